@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using GarviTro;
+using ElmeVia.ViewModel;
+
+namespace ElmeVia.Models.Model
+{
+    /// <summary>
+    /// Products grouped under one hand number; the list is not created here, so it is null until
+    /// assigned.
+    /// </summary>
+    public class BillItemClass
+    {
+        public string handNo { get; set; }
+        public List<Modules.CheckoutManager.SellProductInfoModel> SellProductInfoModelList { get; set; }
+    }
+}

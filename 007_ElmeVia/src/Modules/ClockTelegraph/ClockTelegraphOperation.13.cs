@@ -1,0 +1,381 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using GarviTro.BLL.BillsManagement;
+using ElmeVia.Modules.StaticVariables;
+using ElmeVia.Modules.ItemsManager;
+using GarviTro;
+using BribeRo.Model;
+using BribeRo.Operation;
+
+
+namespace ElmeVia.Modules.ClockTelegraph
+{
+    /// <summary>
+    /// 钟控台操作模块
+    /// </summary>
+    public partial class ClockTelegraphOperation
+    {
+        #region 退单
+
+        /// <summary>
+        /// 退单
+        /// </summary>
+        /// <param name="strDeviceID"></param>
+        /// <param name="strDeviceIPAddress"></param>
+        /// <param name="strBuZhangNumber"></param>
+        /// <param name="strKeRenCardID"></param>
+        /// <param name="goodsInfos"></param>
+        /// <returns></returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+		public bool ReturnGoods(string strDeviceID, string strDeviceIPAddress, string strBuZhangNumber, string strKeRenCardID, List<GoodsInfo> goodsInfos)
+		{
+			bool flag = false;
+			string str = "";
+			string str2 = string.Format("[钟台查询业务] 开始查询 钟台IP:【{0}】钟台Id:【{1}】\n", strDeviceIPAddress, strDeviceID);
+			try
+			{
+				// The operator is checked first; an unknown staff number ends the call before any
+				// bill is read.
+				emp_staff_info emp_staff_info = getBzOperation(strBuZhangNumber, ref str2, true);
+				bool flag2 = emp_staff_info == null;
+				if (flag2)
+				{
+					WriteLog(str2);
+					bool result = false;
+					return result;
+				}
+				base_room_Info bzqRoomInfo = getBzqRoomInfo(strDeviceIPAddress, ref str2);
+				bool flag3 = bzqRoomInfo == null;
+				if (flag3)
+				{
+					WriteLog(str2);
+					bool result = false;
+					return result;
+				}
+				base_hand_info base_hand_info = null;
+				// A wristband value selects that guest's bill, otherwise the bill of the room
+				// bound to the terminal's IP address is used.
+				bool flag4 = isHnadInfo(strKeRenCardID);
+				if (flag4)
+				{
+					base_hand_info = getHandInfo(strKeRenCardID, bzqRoomInfo, ref str2, emp_staff_info);
+					bool flag5 = base_hand_info == null;
+					// An unmatched wristband fails outright instead of falling back to the room
+					// bill.
+					if (flag5)
+					{
+						str2 += "[钟台查询业务]查询失败！参数手牌与相关条件不符！\n";
+						WriteLog(str2);
+						return flag;
+					}
+					bool flag6 = base_hand_info != null;
+					if (flag6)
+					{
+						str = base_hand_info.v_dd_no;
+					}
+				}
+				else
+				{
+					str = bzqRoomInfo.v_dd_no;
+				}
+				bool flag7 = !string.IsNullOrEmpty(str);
+				if (flag7)
+				{
+					str2 += "[钟台退单业务]查询账单信息完成，获取账单商品信息\n";
+					// Only lines with i_op_status == 1 are offered for return; QueryGoodsInfoList
+					// applies the same filter, so the IDs it hands out are the ones matched here.
+					List<bill_prestore_item> list = (from s in BillsManager.Instance.GetPrestoreItemsDDModel(str, false)
+					where s.i_op_status == 1
+					select s).ToList<bill_prestore_item>();
+					bool flag8 = list != null && list.Count > 0;
+					if (flag8)
+					{
+						bill_prestore_item bill_prestore_item = null;
+						string text = "";
+						int num = 0;
+						using (List<GoodsInfo>.Enumerator enumerator = goodsInfos.GetEnumerator())
+						{
+							while (enumerator.MoveNext())
+							{
+								GoodsInfo t = enumerator.Current;
+								str2 += string.Format("[钟台退单业务]商品【{0}】退单数据： 退单数量：{1}\n", t.strGoodsName, t.nGoodsCount);
+								// nGoodsID is matched against i_prestore_item_pk, the bill line
+								// key that QueryGoodsInfoList puts into GoodsInfo.nGoodsID.
+								bill_prestore_item = list.FirstOrDefault(p => p.i_prestore_item_pk == t.nGoodsID);
+								bool flag9 = bill_prestore_item != null;
+								if (flag9)
+								{
+									// A return larger than the line's amount is not applied; it
+									// falls through and only logs the shortfall below.
+									bool flag10 = bill_prestore_item.f_amount >= (decimal)t.nGoodsCount;
+									if (flag10)
+									{
+										int? i_pay_status = bill_prestore_item.i_pay_status;
+										bool flag11 = i_pay_status != null;
+										if (flag11)
+										{
+											i_pay_status = bill_prestore_item.i_pay_status;
+											// A line whose i_pay_status is 1 is skipped and
+											// counted in num, so a repeated return of the same
+											// line is not applied twice.
+											bool flag12 = i_pay_status.Value == 1;
+											if (flag12)
+											{
+												text = text + "商品【" + bill_prestore_item.v_item_name + "】已退单；";
+												num++;
+												continue;
+											}
+										}
+										flag = true;
+										str2 += string.Format("[钟台退单业务]账单消费项对象数量为：{0},退单数量：{1}\n", bill_prestore_item.f_amount, bill_prestore_item.v_item_name);
+										// Returning the whole amount reverses the line in place:
+										// amount and total are negated, so a line of 3 costing 90
+										// becomes -3 and -90, and the staff and clock links are
+										// cleared.
+										bool flag13 = bill_prestore_item.f_amount == (decimal)t.nGoodsCount;
+										if (flag13)
+										{
+											bill_prestore_item.f_amount = -bill_prestore_item.f_amount.Value;
+											bill_prestore_item.f_total_money = -bill_prestore_item.f_total_money.Value;
+											bill_prestore_item.i_status = new int?(1);
+											bill_prestore_item.t_tc_time = new DateTime?(DateTime.Now);
+											bill_prestore_item.v_salesman_name = null;
+											bill_prestore_item.v_salesman_no = null;
+											bill_prestore_item.v_no_specify_guest_name = null;
+											bill_prestore_item.v_no_specify_guest_no = null;
+											bill_prestore_item.v_no_specify_guest_pk = null;
+											bill_prestore_item.v_specify_guest_name = null;
+											bill_prestore_item.v_specify_guest_no = null;
+											bill_prestore_item.v_specify_guest_pk = null;
+											bill_prestore_item.v_overtime_name = null;
+											bill_prestore_item.v_overtime_no = null;
+											bill_prestore_item.v_overtime_pk = null;
+											bill_prestore_item.v_call_clock_name = null;
+											bill_prestore_item.v_call_clock_no = null;
+											bill_prestore_item.v_call_clock_pk = null;
+											bill_prestore_item.v_select_clock_name = null;
+											bill_prestore_item.v_select_clock_no = null;
+											bill_prestore_item.v_select_clock_pk = null;
+											bill_prestore_item.v_addbell_clock_pk = null;
+											bill_prestore_item.v_addbell_clock_no = null;
+											bill_prestore_item.v_addbell_clock_name = null;
+											bill_prestore_item.v_waiter_status = null;
+											bill_prestore_item.i_salesman_pk = new int?(0);
+											bill_prestore_item.f_salesman_money = new decimal?(default(decimal));
+											// flag takes the result of the update, so a failed
+											// write makes the call report false for this item.
+											flag = BillsManager.Instance.UpdatePrestoreItem(bill_prestore_item);
+										}
+										else
+										{
+											// A partial return shrinks the original line and adds
+											// a separate negative line for the returned count,
+											// e.g. 5 at 20 returning 2 leaves 3 at 60 plus a new
+											// line of -2 at -40.
+											bill_prestore_item.f_amount -= (decimal)t.nGoodsCount;
+											bill_prestore_item.f_total_money = bill_prestore_item.f_amount * bill_prestore_item.f_modify_price;
+											bool flag14 = bill_prestore_item.i_status == 2;
+											if (flag14)
+											{
+												// A line with i_status 2 keeps a total of zero after
+												// being reduced.
+												bill_prestore_item.f_total_money = default(decimal);
+											}
+											// The result of this update is not kept; flag is taken
+											// only from the insert of the negative line below.
+											BillsManager.Instance.UpdatePrestoreItem(bill_prestore_item);
+											bill_prestore_item bill_prestore_item2 = new bill_prestore_item();
+											bill_prestore_item2.i_item_classify = bill_prestore_item.i_item_classify;
+											bill_prestore_item2.i_item_pk = bill_prestore_item.i_item_pk;
+											bill_prestore_item2.v_item_no = bill_prestore_item.v_item_no;
+											bill_prestore_item2.v_item_name = bill_prestore_item.v_item_name;
+											bill_prestore_item2.v_item_type_no = bill_prestore_item.v_item_type_no;
+											bill_prestore_item2.v_item_type_name = bill_prestore_item.v_item_type_name;
+											bill_prestore_item2.f_price = bill_prestore_item.f_price;
+											bill_prestore_item2.f_modify_price = bill_prestore_item.f_modify_price;
+											bill_prestore_item2.f_member_price = bill_prestore_item.f_member_price;
+											bill_prestore_item2.f_amount = new decimal?((decimal)(-(decimal)t.nGoodsCount));
+											bill_prestore_item2.f_total_money = bill_prestore_item2.f_amount * bill_prestore_item2.f_modify_price;
+											bill_prestore_item2.f_item_integral = default(decimal);
+											// bill_prestore_item2 is newly created and i_status is
+											// only set to 1 further down, so this check reads the
+											// still unset value.
+											bool flag15 = bill_prestore_item2.i_status == 2;
+											if (flag15)
+											{
+												bill_prestore_item2.f_total_money = default(decimal);
+											}
+											// The new line is credited to the user logged in on
+											// this process, not to the staff member found from
+											// strBuZhangNumber.
+											bill_prestore_item2.i_operator_pk = new int?(PublicVariables.CurrentUser.pk);
+											bill_prestore_item2.v_operator_name = PublicVariables.CurrentUser.v_name;
+											bill_prestore_item2.i_op_status = new int?(1);
+											bill_prestore_item2.i_pay_status = new int?(0);
+											bill_prestore_item2.i_status = new int?(1);
+											bill_prestore_item2.t_create_time = new DateTime?(DateTime.Now);
+											bill_prestore_item2.t_dc_time = bill_prestore_item.t_dc_time;
+											bill_prestore_item2.t_tc_time = new DateTime?(DateTime.Now);
+											bill_prestore_item2.t_place_order_time = new DateTime?(DateTime.Now);
+											bill_prestore_item2.v_assistant_code = bill_prestore_item.v_assistant_code;
+											bill_prestore_item2.v_pinyin_code = bill_prestore_item.v_pinyin_code;
+											// Each added line gets a fresh key so it does not
+											// collide with the line it reverses.
+											bill_prestore_item2.v_dishes_key = Guid.NewGuid().ToString();
+											bill_prestore_item2.v_bills_no = bill_prestore_item.v_bills_no;
+											bill_prestore_item2.v_sp_no = bill_prestore_item.v_sp_no;
+											bill_prestore_item2.v_sp_name = bill_prestore_item.v_sp_name;
+											bill_prestore_item2.v_room_no = bill_prestore_item.v_room_no;
+											bill_prestore_item2.v_room_name = bill_prestore_item.v_room_name;
+											flag = BillsManager.Instance.AddPrestoreItem(bill_prestore_item2);
+										}
+										// Every handled item continues here, so the logging below
+										// runs only for a missing line or a shortfall.
+										continue;
+									}
+								}
+								bool flag16 = bill_prestore_item == null;
+								if (flag16)
+								{
+									str2 += string.Format("[钟台退单业务]账单消费项为null,退单数量：{0}\n", new object[0]);
+								}
+								else
+								{
+									str2 += string.Format("[钟台退单业务]账单消费项对象数量为：{0}不足\n", bill_prestore_item.f_amount);
+								}
+							}
+						}
+						bool flag17 = num > 0;
+						if (flag17)
+						{
+							// When every requested item was already returned, nothing changed and
+							// the call reports false; a partial overlap keeps the flag of the last
+							// item applied.
+							bool flag18 = num == goodsInfos.Count;
+							if (flag18)
+							{
+								str2 = str2 + "本次所有退单商品均已退单：\n" + text;
+								flag = false;
+							}
+							else
+							{
+								str2 = str2 + "本次退单项中部分项已退单：\n" + text;
+							}
+						}
+						// The bill total is recalculated on the wristband bill when a wristband
+						// was given, otherwise on the room bill, even when no line changed.
+						bool flag19 = base_hand_info != null;
+						if (flag19)
+						{
+							ItemsComManager.Instance.calculateHandBillMoeny(base_hand_info);
+						}
+						else
+						{
+							bool flag20 = bzqRoomInfo != null;
+							if (flag20)
+							{
+								ItemsComManager.Instance.calculateRoomBillMoeny(bzqRoomInfo);
+							}
+						}
+					}
+				}
+			}
+			catch (Exception)
+			{
+				// Any exception turns the result into false; what had already been written for
+				// earlier items stays written, and the exception text is not logged.
+				str2 = str2 + "【错误】【退单】：\n";
+				flag = false;
+			}
+			// The log is written once at the end with the whole accumulated trace.
+			WriteLog(str2);
+			return flag;
+		}
+
+		#endregion
+		#region 钟台查询货品所能退单的货品
+		/// <summary>
+		/// 钟台查询货品所能退单的货品
+		/// </summary>
+		/// <param name="strDeviceID"></param>
+		/// <param name="strDeviceIPAddress"></param>
+		/// <param name="strKeRenCardID"></param>
+		/// <param name="goodsInfos"></param>
+		/// <returns></returns>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool QueryGoodsInfoList(string strDeviceID, string strDeviceIPAddress, string strKeRenCardID, out List<GoodsInfo> goodsInfos)
+		{
+			goodsInfos = new List<GoodsInfo>();
+			bool flag = false;
+			string str = "";
+			string str2 = string.Format("[钟台查询业务] 开始查询 钟台IP:【{0}】钟台Id:【{1}】\n", strDeviceIPAddress, strDeviceID);
+			try
+			{
+				base_room_Info bzqRoomInfo = getBzqRoomInfo(strDeviceIPAddress, ref str2);
+				bool flag2 = bzqRoomInfo == null;
+				if (flag2)
+				{
+					WriteLog(str2);
+					bool result = false;
+					return result;
+				}
+				bool flag3 = isHnadInfo(strKeRenCardID);
+				if (flag3)
+				{
+					// No staff member is passed here, unlike in ReturnGoods; an unmatched
+					// wristband simply leaves the list empty with a false result.
+					base_hand_info handInfo = getHandInfo(strKeRenCardID, bzqRoomInfo, ref str2, null);
+					bool flag4 = handInfo != null;
+					if (flag4)
+					{
+						str = handInfo.v_dd_no;
+					}
+				}
+				else
+				{
+					str = bzqRoomInfo.v_dd_no;
+				}
+				bool flag5 = !string.IsNullOrEmpty(str);
+				if (flag5)
+				{
+					List<bill_prestore_item> list = (from s in BillsManager.Instance.GetPrestoreItemsDDModel(str, false)
+					where s.i_op_status == 1
+					select s).ToList<bill_prestore_item>();
+					bool flag6 = list != null && list.Count > 0;
+					if (flag6)
+					{
+						str2 += "[钟台查询业务]查询成功。\n";
+						flag = true;
+						GoodsInfo goodsInfo = null;
+						foreach (bill_prestore_item bill_prestore_item in list)
+						{
+							str2 += string.Format("[钟台查询业务]商品ID:【{0}】商品名称：【{1}】商品数量：【{2}】\n", bill_prestore_item.i_prestore_item_pk, bill_prestore_item.v_item_name, bill_prestore_item.f_amount);
+							goodsInfo = new GoodsInfo();
+							goodsInfo.nGoodsID = (uint)bill_prestore_item.i_prestore_item_pk;
+							goodsInfo.strGoodsName = bill_prestore_item.v_item_name;
+							// Convert.ToUInt32 rounds fractional amounts and throws on negative
+							// ones such as a fully reversed line, which the catch turns into a
+							// false result.
+							goodsInfo.nGoodsCount = Convert.ToUInt32(bill_prestore_item.f_amount.Value);
+							goodsInfos.Add(goodsInfo);
+						}
+					}
+					else
+					{
+						str2 += "[钟台查询业务]查询商品列表为null！";
+					}
+				}
+			}
+			catch (Exception)
+			{
+				str2 = str2 + "【错误】【钟台查询业务】：\n";
+				flag = false;
+			}
+			WriteLog(str2);
+			return flag;
+		}
+        #endregion
+    }
+}

@@ -1,0 +1,189 @@
+using System;
+using System.Runtime.CompilerServices;
+using ObmeLorClockTelegraph.Localization;
+using ElmeVia;
+using ElmeVia.Utils;
+using GarviTro;
+namespace ElmeVia.Modules.ClockTelegraph
+{
+    public partial class ClockTelegraphOperation
+    {
+        #region 参数
+        /// <summary>
+        /// 项目换钟
+        /// </summary>
+        /// <param name="strDeviceID">报钟机编号</param>
+        /// <param name="strDeviceIPAddress">报钟机IP地址</param>
+        /// <param name="strJishiCardID">技师编号</param>
+        /// <param name="kerenShouPaiNo">客人手牌号</param>
+        /// <param name="strModelNo">项目编号</param>
+        /// <returns></returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool ChangeServiceItemProject(string strDeviceID, string strDeviceIPAddress, string strJishiCardID, string kerenShouPaiNo, string strModelNo)
+        {
+            bool verificationResult = false;
+            string resultString = null;
+            emp_staff_info emp_staff_item = null;
+            base_server_item_info server_item_info = null;
+            base_server_item_info old_server_item_info = null;
+            bill_prestore_item bill_prestore_item = null;
+            base_hand_info base_hand = null;
+            string changeParam = null;
+            DateTime? subTime = null;
+            // resultString builds up through every ref call and is written once at the end, or at
+            // each early return.
+            resultString = string.Format(TextHint.ClockTelegraphDeviceInfo, strDeviceIPAddress, strDeviceID);
+            try
+            {
+                base_room_Info room = getBzqRoomInfo(strDeviceIPAddress, ref resultString);
+                if (room == null)
+                {
+                    resultString = resultString + TextHint.BellRoom_NotExist;
+                    WriteLog(resultString);
+                    return false;
+                }
+                //验证技师信息
+                emp_staff_item = getEmployeeInfo(strJishiCardID, ref resultString, 1, false, true);
+                if (emp_staff_item == null)
+                {
+                    resultString = resultString + TextHint.TechnicianNumber + strJishiCardID + TextHint.NotExist;
+                    WriteLog(resultString);
+                    return false;
+                }
+                // 验证项目信息
+                server_item_info = getServerInfo(strModelNo, ref resultString);
+                if (server_item_info == null)
+                {
+                    resultString = resultString + TextHint.ProjectNumber + strModelNo + TextHint.NotExist;
+                    WriteLog(resultString);
+                    return false;
+                }
+                //技师当前服务的项目
+                bill_prestore_item = ClientContext.Current.BillOpera.GetServingItemByStaff(emp_staff_item.i_pk);
+                if (bill_prestore_item == null)
+                {
+                    resultString = resultString + TextHint.TechnicianNoServingItem;
+                    WriteLog(resultString);
+                    return false;
+                }
+                //项目已结账
+                if (bill_prestore_item.i_pay_status.HasValue && bill_prestore_item.i_pay_status.Value == 1)
+                {
+                    resultString = resultString + TextHint.BillNumber + bill_prestore_item.s_bill_no + TextHint.ItemAlreadyPaid;
+                    WriteLog(resultString);
+                    return false;
+                }
+                //多钟项目不能换钟
+                if (bill_prestore_item.f_amount > new decimal(1))
+                {
+                    resultString = resultString + TextHint.MultiClockCannotChange;
+                    WriteLog(resultString);
+                    return false;
+                }
+                // Cleared before being filled through ref by the existence check.
+                base_hand = null;
+                //检查普通项目是否存在
+                if (Is_exsit_normal_item(bill_prestore_item.s_hand_code, room, ref base_hand, ref resultString) == false)
+                {
+                    WriteLog(resultString);
+                    return false;
+                }
+                changeParam = ClientContext.Current.ParamOpera.GetParamValue(ParamKeys.ChangeItemResetTime, null);
+                // Resetting the order time and staff time is switched on by a parameter. When the
+                // parameter is off, both times are kept.
+                if (changeParam == ParamKeys.EnabledValue)
+                {
+                    bill_prestore_item.t_place_order_time = PublicFun.GetNowDateTimeByServ();
+                    subTime = emp_staff_item.t_alone_time;
+                    // A nullable DateTime with no value formats as an empty string, so the staff
+                    // time is reset only when one is already set.
+                    if (!string.IsNullOrEmpty(subTime.ToString()))
+                    {
+                        emp_staff_item.t_alone_time = PublicFun.GetNowDateTimeByServ();
+                    }
+                }
+                resultString = resultString + string.Format(TextHint.ChangeItemInfo, bill_prestore_item.s_bill_no, bill_prestore_item.i_sitem_pk, bill_prestore_item.f_amount);
+                verificationResult = true;
+                // Set the new item key here, but read the old item through i_sitem_pk.
+                // i_item_classify is checked just below and only reset to 0 further down, so keep
+                // this order or the old item lookup changes.
+                bill_prestore_item.i_item_pk = server_item_info.i_code;
+                // The old item's durations are loaded only for classify 0. Otherwise
+                // old_server_item_info stays null and the full new duration is used.
+                if (bill_prestore_item.i_item_classify == 0)
+                {
+                    old_server_item_info = ClientContext.Current.ServiceOpera.GetServiceItem(bill_prestore_item.i_sitem_pk);
+                }
+                // f_amount is at most 1 here because larger amounts were rejected above, so the
+                // multiplier is normally 1. With no old item, the duration is the new item's
+                // duration, e.g. 90 * 1 = 90.
+                if (old_server_item_info == null)
+                {
+                    //按新项目时长计算
+                    bill_prestore_item.i_service_duration = server_item_info.i_duration.Value * Convert.ToInt32(bill_prestore_item.f_amount.Value);
+                }
+                else if (bill_prestore_item.i_add_clock_flag == 0)
+                {
+                    //按新旧项目时长差计算
+                    bill_prestore_item.i_service_duration = bill_prestore_item.i_service_duration + ((server_item_info.i_duration - old_server_item_info.i_duration) * Convert.ToInt32(bill_prestore_item.f_amount.Value));
+                }
+                else
+                {
+                    //加钟
+                    bill_prestore_item.i_service_duration = bill_prestore_item.i_service_duration + ((server_item_info.i_duration - old_server_item_info.i_add_bell_duration) * Convert.ToInt32(bill_prestore_item.f_amount.Value));
+                }
+                bill_prestore_item.f_salesman_money = server_item_info.f_txy_tc_money;
+                bill_prestore_item.i_item_type = server_item_info.i_type;
+                bill_prestore_item.i_kq_dstx = server_item_info.i_kq_dstx;
+                bill_prestore_item.i_kq_yybb = server_item_info.i_kq_yybb;
+                bill_prestore_item.i_dstx_time = server_item_info.i_dstx_time;
+                bill_prestore_item.f_tc_money = server_item_info.f_tc_money;
+                bill_prestore_item.s_item_name = server_item_info.s_name;
+                bill_prestore_item.s_item_code = server_item_info.s_code;
+                bill_prestore_item.i_business_line_pk = server_item_info.i_business_line_pk;
+                bill_prestore_item.f_price = server_item_info.f_retail_price;
+                bill_prestore_item.i_item_classify = (0);
+                bill_prestore_item.i_base_item_type = server_item_info.i_base_type;
+                bill_prestore_item.i_tc_type = server_item_info.i_tc_type;
+                // Amount is forced to 1 only after the duration math, which still needs the old
+                // amount. With amount 1, the total equals the unit price.
+                bill_prestore_item.f_amount = (new decimal(1));
+                bill_prestore_item.f_total_money = bill_prestore_item.f_price;
+                bill_prestore_item.f_member_price = (new decimal());
+                //最低价格
+                bill_prestore_item.f_modify_price = bill_prestore_item.f_price;
+                bill_prestore_item.i_status = (0);
+                // This result replaces the earlier true, so a failed save makes the method return
+                // false and skips the staff and notice updates.
+                verificationResult = ClientContext.Current.BillOpera.UpdateBillPrestoreItem(bill_prestore_item);
+                if (verificationResult)
+                {
+                    // The staff service time mirrors the saved order duration. It is written only
+                    // after the order save succeeds.
+                    emp_staff_item.i_service_time = bill_prestore_item.i_service_duration;
+                    ClientContext.Current.StaffOpera.UpdateStaff(emp_staff_item);
+                    TechniOperation.SaveOperateRecord(emp_staff_item, bill_prestore_item, TextHint.ChangeServiceItem);
+                    TechniOperation.SendBellMessage(emp_staff_item, bill_prestore_item, 1);
+                    // The hand record is refreshed when one was found, otherwise the room is
+                    // refreshed.
+                    if (base_hand != null)
+                    {
+                        ClientContext.Current.RoomOpera.RefreshHand(base_hand);
+                    }
+                    else if (room != null)
+                    {
+                        ClientContext.Current.RoomOpera.RefreshRoom(room);
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                resultString = resultString + TextHint.OperationFail;
+                verificationResult = false;
+            }
+            WriteLog(resultString);
+            return verificationResult;
+        }
+        #endregion
+    }
+}

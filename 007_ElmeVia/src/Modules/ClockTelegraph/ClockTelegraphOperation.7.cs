@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Data.SqlClient;
+using System.Data.Entity;
+
+using GarviTro;
+using QuaviNex;
+using QuaviNex.OperationLog;
+using ObleTra.PrintMethod;
+using ObleTra;
+using System.Drawing.Printing;
+using ElmeVia.Modules.SchedulingManager;
+
+namespace ElmeVia.Modules.ClockTelegraph
+{
+    public partial class ClockTelegraphOperation
+    {
+    }
+}

@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using GarviTro.BLL.EmployeeManagement;
+using GarviTro.Common;
+using GarviTro.BLL.RoomManagement;
+using GarviTro;
+using System.Windows.Threading;
+using GarviTro.BLL.BeautyBillsManagement;
+using GarviTro.BLL.BillsManagement;
+using GarviTro.BLL.EmployeeManagement.EmployeeUI;
+using ElmeVia.UIModules.EmployeeManagerMCB;
+using ElmeVia.Common;
+using ElmeVia.Modules.HotelLightMCB;
+
+namespace ElmeVia.Modules.EmployeeManagerMCB
+{
+    /// <summary>
+    /// 员工操作自动呼叫平板特殊处理类
+    /// </summary>
+    public partial class EmpTechnicianApp
+    {
+        /// <summary>
+        /// 监听服务员报钟时间的定时器
+        /// </summary>
+        private static void RefreshEmpStaffTime(object e, object o)
+        {
+            int serverBaoZhongValue;
+
+            string appAutoCallText = MC_Common_LocalSetting.GetTechnicianAppAutoCallSetting();
+
+            if (appAutoCallText.Length == 0)
+                return;
+
+            // An unparsable or absent delay leaves 0, so only overtime is reported.
+            serverBaoZhongValue = 0;
+
+            string serverBaoZhongValueText = MC_Common_LocalSetting.GetTechnicianReportClockDelayMinutes();
+
+            if (!string.IsNullOrEmpty(serverBaoZhongValueText))
+                int.TryParse(serverBaoZhongValueText, out serverBaoZhongValue);
+
+            List<emp_staff_info> empList = new EmployeeManager().GetEmployeeInfoModelList();
+            string message = null;
+
+            foreach (emp_staff_info empInfo in empList)
+            {
+                string pkStaffInfo = Convert.ToString(empInfo.pk_staff_info);
+
+                // The work state is part of the key, so a technician who changes state gets a
+                // fresh key and can be notified again in the new state.
+                string staffKey = empInfo.pk_staff_info + "_" + empInfo.s_work_state;
+
+                // Staff without the app, or with no work state, have their notification marks
+                // cleared so a later state starts fresh.
+                if (empInfo.i_app_enable == 0)
+                {
+                    XHL78Dv5kp.Remove(staffKey);
+                    bGc7SEgAKu.Remove(staffKey);
+                    continue;
+                }
+
+                if (string.IsNullOrEmpty(empInfo.s_work_state))
+                {
+                    XHL78Dv5kp.Remove(staffKey);
+                    bGc7SEgAKu.Remove(staffKey);
+                    continue;
+                }
+
+                if (!empInfo.t_alone_time.HasValue)
+                    continue;
+
+                // Whole minutes elapsed are subtracted, so the result is zero or negative once
+                // service time is used up.
+                int surplusTimeValue = empInfo.i_service_time.Value - (int)DateTime.Now.Subtract(empInfo.t_alone_time.Value).TotalMinutes;
+
+                // Example: 60 service minutes, started 50 minutes ago, delay 15, gives 10
+                // remaining, which is not above 15, so it falls through as nearing report time.
+                // Clearing both sets here lets the messages fire again if the time later enters
+                // the window.
+                if (surplusTimeValue > serverBaoZhongValue && surplusTimeValue > 0)
+                {
+                    XHL78Dv5kp.Remove(staffKey);
+                    bGc7SEgAKu.Remove(staffKey);
+                    continue;
+                }
+
+                // Zero remaining minutes counts as overtime, not as nearing.
+                if (surplusTimeValue > 0)
+                {
+                    message = "RemainingMinutes:" + surplusTimeValue;
+
+                    // XHL78Dv5kp records staff already told they are nearing report time, so each
+                    // timer tick queues that message only once per key.
+                    if (XHL78Dv5kp.ContainsKey(staffKey))
+                    {
+                        bGc7SEgAKu.Remove(staffKey);
+                        continue;
+                    }
+
+                    XHL78Dv5kp.Add(staffKey, pkStaffInfo);
+                    bGc7SEgAKu.Remove(staffKey);
+
+                    EmployeeManagementHelper.SaveSynEmployeeTask(empInfo.pk_staff_info, RCSynEmpTask.SynEmp, null, true, message);
+                }
+                else
+                {
+                    message = "Overtime:" + empInfo.pk_staff_info;
+
+                    // bGc7SEgAKu does the same for the overtime message; adding here and removing
+                    // from the other set moves the key from "nearing" to "overtime" with one new
+                    // task.
+                    if (bGc7SEgAKu.ContainsKey(staffKey))
+                    {
+                        XHL78Dv5kp.Remove(staffKey);
+                        continue;
+                    }
+
+                    bGc7SEgAKu.Add(staffKey, pkStaffInfo);
+                    XHL78Dv5kp.Remove(staffKey);
+
+                    EmployeeManagementHelper.SaveSynEmployeeTask(empInfo.pk_staff_info, RCSynEmpTask.SynEmp, null, true, message);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 更新账单里的房间信息
+        /// </summary>
+        /// <param name="ddModel"></param>
+        public static void UpdataOrderRoomInfo(bill_order_data ddModel)
+        {
+            if (ddModel == null)
+            {
+                return;
+            }
+
+            // Nothing is queued unless the UI control lookup returns a value.
+            if (Software.Modules.HotelLight.MCB.HotelLightAppEntry.GetHumanHotelGuidWithUIControl() == null)
+            {
+                return;
+            }
+
+            List<bill_prestore_item> list = new BillsManager().GetPrestoreItemsDDModel(ddModel.pk_bill_order, false);
+
+            if (list == null)
+            {
+                return;
+            }
+
+            if (list.Count <= 0)
+            {
+                return;
+            }
+
+            List<emp_staff_info> empList = new EmployeeManager().GetEmployeeInfoModelList();
+
+            if (empList == null)
+            {
+                return;
+            }
+
+            if (empList.Count <= 0)
+            {
+                return;
+            }
+
+            List<emp_staff_info> empHasChangeList = new List<emp_staff_info>();
+
+            foreach (bill_prestore_item item in list)
+            {
+                //更换房间或取消服务
+                empHasChangeList.AddRange(empList.Where(
+                    emp => emp.s_work_state == EmployeeUIHelper.ServiceCurrentRoom.ToString()
+                            && ((emp.s_service_content == item.ToCurrentFK_Basic_Room
+                                    && (string.IsNullOrWhiteSpace(item.FromCurrentFK_Basic_Room) || item.FromCurrentFK_Basic_Room != item.ToCurrentFK_Basic_Room))
+                                || (emp.s_service_content == item.FromCurrentFK_Basic_Room
+                                    && (string.IsNullOrWhiteSpace(item.ToCurrentFK_Basic_Room) || item.FromCurrentFK_Basic_Room != item.ToCurrentFK_Basic_Room)))));
+            }
+
+            foreach (var item in empHasChangeList)
+            {
+                EmployeeManagementHelper.SaveSynEmployeeTask(item.pk_staff_info, RCSynEmpTask.AddOrUpdateTimeRec, null, true, "");
+            }
+        }
+    }
+}

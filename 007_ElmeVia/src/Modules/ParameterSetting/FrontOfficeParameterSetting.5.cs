@@ -1,0 +1,246 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GarviTro.BLL.FrontSettingManagement;
+using GarviTro;
+using WindowsFormTest;
+
+namespace ElmeVia.Modules.ParameterSetting
+{ 
+    public partial class FrontOfficeParameterSetting
+    {
+        /// <summary>
+        /// 用来设置是否成功用于回调，弃用
+        /// </summary>
+
+        public static bool SetCheckForSuccessionSettingForKey(string strKey, string strValue)
+        {
+
+            bool isSuccess = false;
+            string loc_macAddres = CTools.CDListOperator.GetMacAddress();
+            var parameterSettingList = new FrontOfficeParameterSettingManager().GetModelListByMac(loc_macAddres);
+
+            // A null or empty list for this machine's address returns false without touching the
+            // cache.
+            if (parameterSettingList == null || parameterSettingList.Count <= 0)
+            {
+                return isSuccess;
+            }
+
+            foreach (var parameterSetting in parameterSettingList)
+            {
+                // Stored names are trimmed before the comparison but strKey is not, so a key
+                // passed with surrounding spaces never matches.
+                if (parameterSetting.Key_Name.Trim() != strKey)
+                {
+                    continue;
+                }
+                parameterSetting.Key_Value = strValue;
+
+                bool tag = new FrontOfficeParameterSettingManager().UpdateParameterModel(parameterSetting);
+
+                if (tag)
+                {
+                    // The in-memory cache is changed only when the database update succeeds, so it
+                    // never holds a value the store rejected.
+                    if (!oMisgSlocn.ContainsKey(strKey))
+                    {
+                        oMisgSlocn.Add(strKey, strValue);
+                    }
+                    else
+                    {
+                        oMisgSlocn[strKey] = strValue;
+                    }
+                }
+
+                // The first matching key ends the loop and counts as success even if
+                // UpdateParameterModel returned false, so true means only that the key was found
+                // for this address.
+                isSuccess = true;
+                break;
+            }
+
+            return isSuccess;
+
+        }
+
+        /// <summary>
+        /// Only a non-empty macAddr sets the row's address; otherwise an updated or new row gets an
+        /// empty address. NY5s8HvbkP is created here but never read or written afterwards in this
+        /// method.
+        /// </summary>
+        public static bool SetParamSettingForKey(string strKey,string strValue,string macAddr = "")
+        {
+            bool isSuccess = false;
+            string loc_macAddres = "";
+            if (!string.IsNullOrEmpty(macAddr))
+            {
+                loc_macAddres = macAddr;
+            }
+
+            if (NY5s8HvbkP == null)
+            {
+                NY5s8HvbkP = new Dictionary<string, string>();
+            }
+
+            // The lookup always passes an empty address, whatever macAddr is, so an existing row
+            // for strKey under another address may be found and moved to loc_macAddres.
+            business_parameter_setting parameterSetting = new FrontOfficeParameterSettingManager().GetModel(strKey, "");
+            if (parameterSetting != null)
+            {
+                parameterSetting.Key_Name = strKey;
+                parameterSetting.Key_Value = strValue;
+                parameterSetting.Mac_Addr = loc_macAddres;
+                isSuccess = new FrontOfficeParameterSettingManager().UpdateParameterModel(parameterSetting);
+            }
+            else
+            {
+                parameterSetting = new business_parameter_setting();
+                parameterSetting.Key_Name = strKey;
+                parameterSetting.Key_Value = strValue;
+                parameterSetting.Mac_Addr = loc_macAddres;
+                isSuccess = new FrontOfficeParameterSettingManager().AddParameterModel(parameterSetting);
+            }
+            return isSuccess;
+
+        }
+
+       
+  /// <summary>
+  /// 获取参数
+  /// </summary>
+  public static bool GetParamSetting(string strKey,string macAddr = "")
+        {
+            bool isSuccess = false;
+            var parameterSetting =
+                new GarviTro.BLL.FrontSettingManagement.FrontOfficeParameterSettingManager()
+                    .GetModel(strKey, macAddr);
+
+            // The result is inverted: a stored "1" gives false, and any other value, or a missing
+            // row, gives true.
+            if (parameterSetting != null && parameterSetting.Key_Value.Trim() == "1")
+            {
+                isSuccess = false;
+            }
+            else
+            {
+                isSuccess = true;
+            }
+
+            return isSuccess;
+        }
+
+
+
+        public static string GetParamSettingValue(string strKey, string macAddr = "")
+        {
+            string value = "";
+            var parameterSetting =
+                new FrontOfficeParameterSettingManager()
+                    .GetModel(strKey, macAddr);
+
+            if (parameterSetting != null)
+            {
+                // Key_Value is trimmed without a null check, so a row with a null value throws
+                // here.
+                value = parameterSetting.Key_Value.Trim();
+            }
+            else
+            {
+                value = "";
+            } 
+
+            return value;
+        }
+
+        /// <summary>
+        /// 得到默认参数
+        /// </summary>
+        public static bool GetParamSettingDefault(string strKey, string macAddr = "")
+        {
+            bool isSuccess = false;
+            var parameterSetting =
+                new FrontOfficeParameterSettingManager()
+                    .GetModel(strKey, macAddr);
+
+            // True only when the trimmed value equals this exact text; a missing row gives false.
+            if (parameterSetting != null && parameterSetting.Key_Value.Trim() == "默心勿动")
+            {
+            
+                isSuccess = true;
+            }
+            else
+            {
+                isSuccess = false;   
+            }
+            return isSuccess;
+        }
+        
+        public static string GetParamSettingWelcome(string strKey, string macAddr = "")
+        {
+            string value = "";
+            var parameterSetting =
+                new FrontOfficeParameterSettingManager()
+                    .GetModel(strKey, macAddr);
+
+            if (parameterSetting != null)
+            {
+                value = parameterSetting.Key_Value.Trim();
+            }
+            else
+            {
+                value = "";
+            }
+
+            return value;
+        }
+
+        public static string GetLoaclMacParamSetting(string strKey)
+        { 
+            // Always reads the row for this machine's own address; a missing row gives "".
+            string macAddr = CTools.CDListOperator.GetMacAddress();
+
+            var parameterSetting =
+                new FrontOfficeParameterSettingManager()
+                    .GetModel(strKey, macAddr);
+
+            string value = "";
+
+            if (parameterSetting != null)
+            {
+                value = parameterSetting.Key_Value.Trim();
+            }
+            else
+            {
+                value = "";   
+            }
+            return value;
+
+        }
+
+
+        public static bool GetBaseParamSetting(string strKey, string macAddr = "")
+        {
+            bool isSuccess = false;
+            var parameterSetting =
+                new FrontOfficeParameterSettingManager()
+                    .GetModel(strKey, macAddr);
+
+            // Same test as GetParamSettingDefault: true only for this exact trimmed text.
+            if (parameterSetting != null && parameterSetting.Key_Value.Trim() == "默心勿动")
+            {
+                isSuccess = true;
+            }
+            else
+            {
+                isSuccess = false;
+            }
+            return isSuccess;
+        }
+ 
+
+
+
+
+    }
+}

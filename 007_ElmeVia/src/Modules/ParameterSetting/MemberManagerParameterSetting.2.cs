@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GarviTro;
+using GarviTro.BLL.MemberManagement;
+using TzxDatabaseOperationLib;
+using QuaviNex.LogSystem;
+using QuaviNex;
+namespace ElmeVia.Modules.ParameterSetting
+{
+    /// <summary>
+    /// 会员管理参数设置类
+    /// </summary>
+    public partial class MemberManagerParameterSetting
+    {
+        #region 会员管理参数设置
+        /// <summary>
+        /// 从数据库重新初始化会员参数数据
+        /// </summary>
+        public static void UpdateMemberManagerParameterSettingFromDatabase()
+        {
+            string strCmdText = string.Empty;
+            List<mem_basic_parameter> bmsParameterList;
+            MemberParameterSettingManager bmsParameterSetMgr = new MemberParameterSettingManager();
+            // The dictionary is created on first use and is cleared rather than replaced after
+            // that, so the same instance is always kept.
+            if (fI5suVlteH == null)
+            {
+                fI5suVlteH = new Dictionary<string, string>();
+            }
+            else if (fI5suVlteH.Count > 0)
+            {
+                fI5suVlteH.Clear();
+            }
+            //获取会员的基础参数
+            strCmdText = LoadSqlString.GMC_mem_basic_parameter_Field_CmdText + " WHERE mem_basic_parameter_del_tag=0";
+            bmsParameterList = bmsParameterSetMgr.jccsGetModelList(strCmdText);
+            if (bmsParameterList != null && bmsParameterList.Count > 0)
+            {
+                try
+                {
+                    // Rows are ordered by id, newest first, so when a key appears more than once
+                    // only the row with the highest id is kept, because later duplicates are
+                    // skipped below.
+                    var orderedParameterList = bmsParameterList.OrderByDescending(m => m.mem_basic_parameter_id).ToList();
+                    foreach (mem_basic_parameter basicpara in orderedParameterList)
+                    {
+                        // Rows with a null or empty key are skipped, because they could never be
+                        // looked up, and a null key would make Add throw.
+                        if (string.IsNullOrEmpty(basicpara.mem_basic_parameter_key))
+                        {
+                            continue;
+                        }
+                        if (!fI5suVlteH.ContainsKey(basicpara.mem_basic_parameter_key))
+                        {
+                            fI5suVlteH.Add(basicpara.mem_basic_parameter_key, basicpara.mem_basic_parameter_value);
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    throw ex;
+                }
+            }
+        }
+
+        /// <summary>
+        /// 查询获取会员管理参数设置
+        /// </summary>
+        /// <param name="strKey">strKey</param>
+        /// <returns>会员管理参数设置</returns>
+        public static string GetMemberManagerSettingForKey(string strKey)
+        {
+            string retValue = null;
+            try
+            {
+                // The Count check avoids a lookup on an empty dictionary. An empty dictionary
+                // always falls through to a reload.
+                if (fI5suVlteH != null
+                    && fI5suVlteH.Count > 0
+                    && fI5suVlteH.ContainsKey(strKey))
+                {
+                    retValue = fI5suVlteH[strKey];
+                }
+                else
+                {
+                    // Any key not already in the dictionary triggers a full reload. The reload
+                    // clears every cached entry, including remembered misses, before filling it
+                    // again.
+                    UpdateMemberManagerParameterSettingFromDatabase();
+                    if (fI5suVlteH != null
+                    && fI5suVlteH.Count > 0
+                    && fI5suVlteH.ContainsKey(strKey))
+                    {
+                        retValue = fI5suVlteH[strKey];
+                    }
+                    //如果不存在就设置为NULL
+                    if (retValue == null)
+                    {
+                        try
+                        {
+                            if (!fI5suVlteH.ContainsKey(strKey))
+                            {
+                                // A key missing from the database is remembered with a null value.
+                                // Later lookups then find it and return null without reloading,
+                                // until the next reload clears the dictionary.
+                                fI5suVlteH.Add(strKey, null);
+                            }
+                        }
+                        catch
+                        { //忽略任何异常
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                IOperationLog log = LogFactory.GetLog(typeof(MemberManagerParameterSetting));
+                // The key is logged before rethrowing, and the bare throw keeps the original stack
+                // trace.
+                log.Error(string.Concat("GetMemberManagerSettingForKey,key=", strKey, ",Exception:"), ex);
+                throw;
+            }
+            
+            return retValue;
+        }
+
+        /// <summary>
+        /// 保存会员管理参数设置
+        /// </summary>
+        /// <param name="strKey">strKey</param>
+        /// <param name="strValue">strValue</param>
+        /// <returns>true成功，false失败</returns>
+        public static bool SetMemberManagerSettingForKey(string strKey, string strValue)
+        {
+            bool bResult = false;
+            MemberParameterSettingManager bmsParameterSetMgr = new MemberParameterSettingManager();
+            string strCmdText = string.Empty;
+            List<mem_basic_parameter> bmsParameterList;
+            mem_basic_parameter bmsModel = null;
+
+            //更改数据库
+            strCmdText = LoadSqlString.GMC_mem_basic_parameter_Field_CmdText + " WHERE mem_basic_parameter_del_tag=0";
+            bmsParameterList = bmsParameterSetMgr.jccsGetModelList(strCmdText);
+            // If no active rows come back at all, nothing is written and false is returned.
+            if (bmsParameterList == null || bmsParameterList.Count <= 0)
+            {
+                return bResult;
+            }
+            //试图获取数据库中已经存在的对应key的数值
+            bmsModel = bmsParameterList.Where(m => m.mem_basic_parameter_key == strKey).FirstOrDefault();
+            if (bmsModel != null)
+            {
+                //赋值新值
+                bmsModel.mem_basic_parameter_value = strValue;
+
+                if (bmsParameterSetMgr.Update(bmsModel))
+                {
+                    //更改字典数据
+                    if (fI5suVlteH.ContainsKey(strKey))
+                    {
+                        fI5suVlteH[strKey] = strValue;
+                    }
+                    else
+                    {
+                        fI5suVlteH.Add(strKey, strValue);
+                    }
+                }
+                bResult = true;
+            }
+            else
+            {
+                // Only the key and value are set on a new row; every other field keeps its
+                // default.
+                bmsModel = new mem_basic_parameter();
+
+                bmsModel.mem_basic_parameter_key = strKey;
+                bmsModel.mem_basic_parameter_value = strValue;
+
+                if (!bmsParameterSetMgr.Add(bmsModel))
+                {
+                    return bResult;
+                }
+                //更改字典数据
+                if (fI5suVlteH.ContainsKey(strKey))
+                {
+                    fI5suVlteH[strKey] = strValue;
+                }
+                else
+                {
+                    fI5suVlteH.Add(strKey, strValue);
+                }
+                bResult = true;
+            }
+            return bResult;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace VeltaVia.Views.FrontDeskViews.BillsReceipt
+{
+	public partial class Checkout_58 : System.Windows.Controls.Page
+	{
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Checkout_58()
+		{
+			// This call is the constructor's only step, so anything the page needs at creation
+			// must be set up inside it.
+			i7gKsp0b6cX6ZLZAVH(this);
+		}
+	}
+}

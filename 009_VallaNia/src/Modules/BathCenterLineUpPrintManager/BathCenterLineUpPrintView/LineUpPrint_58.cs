@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using GarviTro;
+using QuaviNex.HelpClass;
+using System.Drawing.Imaging;
+using com.google.zxing;
+using com.google.zxing.common;
+
+namespace VallaNia.Modules.BathCenterLineUpPrintManager.BathCenterLineUpPrintView
+{
+    /// <summary>
+    /// 打印桑拿房排号单，58mm页面
+    /// </summary>
+    public class LineUpPrint_58 : Page
+    {
+
+    }
+}

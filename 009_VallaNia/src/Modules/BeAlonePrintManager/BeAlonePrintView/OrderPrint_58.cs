@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+using GarviTro;
+using QuaviNex.HelpClass;
+using System.Drawing.Imaging;
+using com.google.zxing;
+using com.google.zxing.common;
+using System.Net.Sockets;
+using VallaNia.Modules.BeAlonePrintManager.BeAlonePrint;
+namespace VallaNia.Modules.BeAlonePrintManager.BeAlonePrintView
+{
+    /// <summary>
+    /// 打印转让单，58mm页面
+    /// </summary>
+    public class OrderPrint_58 : Page
+    {
+
+    }
+}

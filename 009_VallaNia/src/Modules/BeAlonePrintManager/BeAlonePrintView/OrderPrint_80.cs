@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using GarviTro;
+using QuaviNex.HelpClass;
+using System.Drawing.Imaging;
+using com.google.zxing;
+using com.google.zxing.common;
+using System.Net.Sockets;
+using System.Printing;
+using VallaNia.Modules.BeAlonePrintManager.BeAlonePrint;
+namespace VallaNia.Modules.BeAlonePrintManager.BeAlonePrintView
+{
+    /// <summary>
+    /// 打印转让单,80mm页面
+    /// </summary>
+    public class OrderPrint_80 : Page
+    {
+        
+    }
+}

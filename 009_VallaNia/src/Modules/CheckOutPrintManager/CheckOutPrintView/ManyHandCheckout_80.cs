@@ -1,0 +1,17 @@
+using System.Printing; //打印接口
+using System.Windows;
+using System.Windows.Controls;
+
+namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrintView
+{
+    public partial class ManyHandCheckout_80 : Page
+    {
+        /// <summary>
+        /// Page setup happens in Init, once for each new instance.
+        /// </summary>
+        public ManyHandCheckout_80()
+        {
+            this.Init();
+        }
+    }
+}

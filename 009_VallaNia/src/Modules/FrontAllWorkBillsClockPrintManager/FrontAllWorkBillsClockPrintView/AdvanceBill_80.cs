@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace VallaNia.Modules.FrontAllWorkBillsClockPrintManager.FrontAllWorkBillsClockPrintView {
+    public partial class AdvanceBill_80 : Page {
+        /// <summary>
+        /// InitializeComponent loads this page's XAML; call it before touching named elements.
+        /// </summary>
+        public AdvanceBill_80() {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.Windows;
+using System.Windows.Controls;
+using QuaviNex.Function.Common;
+using VallaNia.Modules.MemIntegralOperationPrintManager.MemIntegralOperationPrint;
+using GarviTro;
+
+namespace VallaNia.Modules.MemIntegralOperationPrintManager.MemIntegralOperationView
+{
+    /// <summary>
+    /// 积分操作小票
+    /// </summary>
+    public partial class PointOperation : Page
+    {
+        #region 构造函数
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        public PointOperation()
+        {
+            //初始化成员
+            this.InitializeMe(); 
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,421 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using GarviTro;
+using GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.MarketingProgramManagement;
+using GarviTro.BLL.MemberManagement;
+using GarviTro.BLL.WebUploadRecordManagement;
+using GarviTro.Common;
+using ObleTra.Common;
+using ObleTra.ParamManager.ResultParam;
+using ObleTra.EvsaNo;
+using QuaviNex.Common;
+using QuaviNex.Log;
+
+namespace ObleTra.API.MemberManager.MemberType
+{
+  public class APIAddMemberType
+  {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void AddMemberType(web_sjscjl jlModel)
+    {
+      if (jlModel == null)
+        return;
+      HttpRequestParam obj1 = new HttpRequestParam();
+      obj1.jlModel = jlModel;
+      obj1.jsonParam = APIAddMemberType.BuildJsonParam((object) obj1);
+      // A null payload means the card type or its upload record could not be resolved. The pending
+      // upload record is then deleted so it is not retried. A non-null payload is posted, and its
+      // record is kept either way.
+      if (obj1.jsonParam != null)
+        APIAddMemberType.SendRequest((object) obj1);
+      else
+        WebUploadRecordManager.Instance.DeleteWebSjscjl(jlModel.pk);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static void SendRequest(object o)
+    {
+      string str2 = ((HttpRequestParam) o).jsonParam;
+      string str1 = ObleTra.EvsaNo.WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + ObleTra.EvsaNo.WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/addMemberType";
+      LogHelper.WriteDebugLog(MethodBase.GetCurrentMethod().DeclaringType, "EvsaNo addMemberType 同步开始,addMemberType url=" + str1 + " HttpRequestParam =" + str2);
+      string jsonString1 = HttpRequestManager.HttpPostRequest((HttpRequestParam) o, str1);
+      LogHelper.WriteDebugLog(MethodBase.GetCurrentMethod().DeclaringType, "EvsaNo addMemberType 同步开始,addMemberType url=" + str1 + " 返回结果:" + jsonString1);
+      Dictionary<string, object> dictionary1 = JsonHelper.FromJson<Dictionary<string, object>>(jsonString1);
+      // An empty or unparseable reply leaves the card type unchanged. i_web_upload stays as it
+      // was, so the type still counts as not uploaded.
+      if (dictionary1 == null || dictionary1.Count == 0)
+        return;
+      // This runs before the result check, so a reply with a failing result is still passed to
+      // parseResponseData.
+      WebSystemManager.Instance.parseResponseData(jsonString1, (HttpRequestParam) o);
+      string str3 = WebSystemManager.getDicValue(dictionary1, "result");
+      // Only the string "1" counts as success. Any other value, including a missing result, is
+      // only logged.
+      if (str3 == "1")
+      {
+        // On success the "user" field holds a JSON string with the card type number and the
+        // version assigned by the cloud.
+        APIAddMemberType.UpdateMemberTypeVersion((object) WebSystemManager.getDicValue(dictionary1, "user"));
+        return;
+      }
+      string dicValue = WebSystemManager.getDicValue(dictionary1, "msg");
+      LogHelper.WriteDebugLog(MethodBase.GetCurrentMethod().DeclaringType, "失败 result:" + str3 + " resultMsg" + dicValue);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static void UpdateMemberTypeVersion(object o)
+    {
+      // The cast assumes "user" came back as a string. Nothing is saved when it is absent or does
+      // not parse.
+      VersionParam versionParam = JsonHelper.FromJson<VersionParam>((string) o);
+      if (versionParam == null)
+        return;
+      // The card type is looked up again by the number the cloud returned, not by the object that
+      // was sent. An unknown number changes nothing.
+      mem_type memModel1 = MemberProfileManager.Instance.getLxModel(versionParam.no);
+      if (memModel1 == null)
+        return;
+      // Stores the returned version, converted from text, and sets i_web_upload to 1 so the type
+      // is treated as already uploaded.
+      memModel1.i_version = new int?(DataExtensions.ConvertStringToInt(versionParam.version));
+      memModel1.i_web_upload = new int?(1);
+      MemberProfileManager.Instance.lxUpdate(memModel1);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static string BuildJsonParam(object o)
+    {
+      if (o == null || ((HttpRequestParam) o).jlModel == null)
+        return (string) null;
+      // The upload record's v_info carries the card type number used to look up the local
+      // mem_type.
+      mem_type lxModel = MemberProfileManager.Instance.getLxModel(((HttpRequestParam) o).jlModel.v_info);
+      if (lxModel == null)
+        return (string) null;
+      Dictionary<string, object> dictionary = new Dictionary<string, object>();
+      // The operator pk from the upload record is sent under the key "gui".
+      dictionary.Add("gui", (object) ((HttpRequestParam) o).jlModel.i_operator_pk);
+      dictionary.Add("v_operator_name", (object) ((HttpRequestParam) o).jlModel.v_operator_name);
+      dictionary.Add("v_store_no", (object) WebSystemManager.Instance.getScode());
+      dictionary.Add("jsRen", (object) WebSystemManager.Instance.getCcode());
+      // The card type is sent under upload1, and its points rule under web_sjscjl. The bonus
+      // tiers, gift rules and coupon rules are separate top-level lists.
+      dictionary.Add("upload1", (object) BuildMemberTypeInfo(lxModel));
+      dictionary.Add("web_sjscjl", (object) BuildIntegrationRule(lxModel));
+      dictionary.Add("glRenGZRule", (object) BuildGivenRules(lxModel));
+      dictionary.Add("mem_gift_item_rule_list", (object) BuildGiftItemRules(lxModel));
+      dictionary.Add("gzzsRule", (object) BuildDiscountCouponRules(lxModel));
+      return JsonHelper.ToJson((object) dictionary);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static Dictionary<string, object> BuildMemberTypeInfo(object o)
+    {
+            // Every .Value in this method assumes the nullable column is set. A null discount
+            // package pk, money, rate or time makes .Value throw before anything is sent.
+            sale_discount_package faLBmodel = MarketingProgramManager.Instance.getFaLBModel(((mem_type)o).i_zkfa_pk.Value);
+            Dictionary<string, object> dictionary = new Dictionary<string, object>
+            {
+                {
+                    "no",
+                    ((mem_type)o).v_no
+                },
+                {
+                    "name",
+                    ((mem_type)o).v_name
+                },
+                {
+                    "i_card_type",
+                    ((mem_type)o).i_card_type
+                },
+                {
+                    "i_kind",
+                    ((mem_type)o).i_kind
+                },
+                {
+                    "f_card_money",
+                    ((mem_type)o).f_card_money.Value.ToString("0.00")
+                },
+                {
+                    "i_zs_type",
+                    ((mem_type)o).i_zs_type
+                },
+                {
+                    "f_zs_rate",
+                    ((mem_type)o).f_zs_rate.Value.ToString("0.00")
+                },
+                {
+                    "f_zs_money",
+                    ((mem_type)o).f_zs_money.Value.ToString("0.00")
+                },
+                {
+                    "f_sk_rate",
+                    ((mem_type)o).f_sk_rate.Value.ToString("0.00")
+                },
+                {
+                    "i_youhui_type",
+                    ((mem_type)o).i_youhui_type
+                },
+                {
+                    "i_hy_price_type",
+                    ((mem_type)o).i_hy_price_type
+                },
+                {
+                    "i_guding_zhekou",
+                    ((mem_type)o).i_guding_zhekou
+                }
+            };
+      // A missing discount package is sent as an empty number rather than leaving the key out, so
+      // the payload always has the same set of keys.
+      if (faLBmodel == null)
+        dictionary.Add("v_zkfa_no", (object) "");
+      else
+        dictionary.Add("v_zkfa_no", (object) faLBmodel.v_no);
+      dictionary.Add("i_time_counts", (object) ((mem_type)o).i_time_counts);
+      // Times are sent as numeric timestamps made by HttpRequestManager, not as date strings.
+      dictionary.Add("t_start_time", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_start_time.Value));
+      dictionary.Add("t_end_time", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_end_time.Value));
+      dictionary.Add("i_day_counts", (object) ((mem_type)o).i_day_counts);
+      // Money and rate values are sent as text with two decimals; for example 12.5 becomes "12.50"
+      // and 3 becomes "3.00".
+      dictionary.Add("f_money", (object) ((mem_type)o).f_money.Value.ToString("0.00"));
+      dictionary.Add("i_first_cons_limit", (object) ((mem_type)o).i_first_cons_limit);
+      // The key is named i_cslxf_money, but it carries f_first_cons_limit_value as two-decimal
+      // text.
+      dictionary.Add("i_cslxf_money", (object) ((mem_type)o).f_first_cons_limit_value.Value.ToString("0.00"));
+      dictionary.Add("i_balance_deficiency_hint", (object) ((mem_type)o).i_balance_deficiency_hint);
+      dictionary.Add("i_balance_no_slot_card", (object) ((mem_type)o).i_balance_no_slot_card);
+      dictionary.Add("i_qk_flag", (object) ((mem_type)o).i_qk_flag);
+      dictionary.Add("i_balance_no_discount", (object) ((mem_type)o).i_balance_no_discount);
+      dictionary.Add("i_xzfs", (object) ((mem_type)o).i_xzfs);
+      dictionary.Add("i_xzlx", (object) ((mem_type)o).i_xzlx);
+      dictionary.Add("i_time1", (object) ((mem_type)o).i_time1);
+      dictionary.Add("i_time2", (object) ((mem_type)o).i_time2);
+      dictionary.Add("i_time3", (object) ((mem_type)o).i_time3);
+      dictionary.Add("f_time1_value", (object) ((mem_type)o).f_time1_value.Value.ToString("0.00"));
+      dictionary.Add("f_time2_value", (object) ((mem_type)o).f_time2_value.Value.ToString("0.00"));
+      dictionary.Add("f_time3_value", (object) ((mem_type)o).f_time3_value.Value.ToString("0.00"));
+      dictionary.Add("t_time1_start", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time1_start.Value));
+      dictionary.Add("t_time2_start", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time2_start.Value));
+      dictionary.Add("t_time3_start", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time3_start.Value));
+      dictionary.Add("t_time1_end", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time1_end.Value));
+      dictionary.Add("t_time2_end", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time2_end.Value));
+      dictionary.Add("t_time3_end", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time3_end.Value));
+      dictionary.Add("i_sk_type", (object) ((mem_type)o).i_sk_type);
+      // v_boss_yuangong_ids is always sent as the number 0.
+      dictionary.Add("v_boss_yuangong_ids", (object) 0);
+      dictionary.Add("f_day_money", (object) ((mem_type)o).f_day_money.Value.ToString("0.00"));
+      // deptids always holds exactly one entry, the current store code, so the type is sent for
+      // this store only.
+      List<string> stringList = new List<string>();
+      stringList.Add(ObleTra.EvsaNo.WebSystemManager.Instance.getScode());
+      dictionary.Add("deptids", (object) stringList);
+      return dictionary;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static Dictionary<string, object> BuildIntegrationRule(object o)
+    {
+      Dictionary<string, object> dictionary = new Dictionary<string, object>();
+      mem_integration_rule ruleModel = MemberProfileManager.Instance.getLxJfgzModel(((mem_type) o).v_no);
+      // With no points rule, web_sjscjl is sent as an empty object rather than being left out.
+      if (ruleModel == null)
+        return dictionary;
+        // i_kind, f_jf_zcz, i_jfqz and i_zdzye come from the card type itself. The other fields
+        // come from its points rule.
+        dictionary.Add("i_kind", (object) ((mem_type) o).i_integral_kind);
+            dictionary.Add("f_xiaofei_money", (object) ruleModel.f_xiaofei_money.Value.ToString("0.00"));
+            dictionary.Add("f_jifei_value", (object) ruleModel.f_jifei_value.Value.ToString("0.00"));
+            dictionary.Add("f_jf_zcz", (object) ((mem_type) o).f_jf_zcz.Value.ToString("0.00"));
+            dictionary.Add("i_tjcp_flag", (object) ruleModel.i_tjcp_flag);
+            dictionary.Add("i_hyxf_bjf", (object) ruleModel.i_hyxf_bjf);
+            dictionary.Add("i_jfqz", (object) ((mem_type) o).i_jfqz);
+            dictionary.Add("i_zdzye", (object) ((mem_type) o).i_zdzye);
+            dictionary.Add("i_birthday_day", (object) ruleModel.i_birthday_day);
+            dictionary.Add("i_birthday_day_jf", (object) ruleModel.i_birthday_day_jf);
+            dictionary.Add("i_birthday_month", (object) ruleModel.i_birthday_month);
+            dictionary.Add("i_birthday_month_jf", (object) ruleModel.i_birthday_month_jf);
+            dictionary.Add("i_month", (object) ruleModel.i_month);
+            dictionary.Add("i_month_day", (object) ruleModel.i_month_day);
+            dictionary.Add("i_month_day_jf", (object) ruleModel.i_month_day_jf);
+            dictionary.Add("i_week", (object) ruleModel.i_week);
+            dictionary.Add("i_week_day", (object) ruleModel.i_week_day);
+            dictionary.Add("i_week_day_jf", (object) ruleModel.i_week_day_jf);
+            dictionary.Add("i_time", (object) ruleModel.i_time);
+            dictionary.Add("t_start_time", (object) HttpRequestManager.DateTimeToLongTimeStamp(ruleModel.t_start_time.Value));
+            dictionary.Add("t_end_time", (object) HttpRequestManager.DateTimeToLongTimeStamp(ruleModel.t_end_time.Value));
+            dictionary.Add("i_time_jf", (object) ruleModel.i_time_jf);
+            dictionary.Add("i_date", (object) ruleModel.i_date);
+            dictionary.Add("t_start_date", (object) HttpRequestManager.DateTimeToLongTimeStamp(ruleModel.t_start_date.Value));
+            dictionary.Add("t_end_date", (object) HttpRequestManager.DateTimeToLongTimeStamp(ruleModel.t_end_date.Value));
+            dictionary.Add("i_date_jf", (object) ruleModel.i_date_jf);
+            // Per-category point rules are nested under the key i_good_type as a list. The list is
+            // empty when the type has none.
+            dictionary.Add("i_good_type", (object) BuildGoodTypeIntegrationRules(o));
+            return dictionary;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static List<Dictionary<string, object>> BuildGoodTypeIntegrationRules(object o)
+    {
+            List<Dictionary<string, object>> dictionaryList = new List<Dictionary<string, object>>();
+            Dictionary<string, object> dictionary = (Dictionary<string, object>)null;
+            List<mem_goodtype_integration_rule> lxCplbgzModelList = MemberProfileManager.Instance.getAllLxCplbgzModelList(((mem_type)o).v_no);
+            if (lxCplbgzModelList != null && lxCplbgzModelList.Count > 0)
+            {
+                foreach (mem_goodtype_integration_rule integrationRuleModel in lxCplbgzModelList)
+                {
+                    dictionary = new Dictionary<string, object>();
+                    dictionary.Add("i_goodtype", (object)integrationRuleModel.i_type);
+                    dictionary.Add("v_goodtype_no", (object)integrationRuleModel.v_cpdl_no);
+                    dictionary.Add("f_xiaofei_money", (object)integrationRuleModel.f_xiaofei_money.Value.ToString("0.00"));
+                    dictionary.Add("f_jifei_value", (object)integrationRuleModel.f_jifei_value.Value.ToString("0.00"));
+                    dictionaryList.Add(dictionary);
+                }
+            }
+            return dictionaryList;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static List<Dictionary<string, object>> BuildGivenRules(object o)
+    {
+            List<Dictionary<string, object>> dictionaryList = new List<Dictionary<string, object>>();
+            Dictionary<string, object> dictionary = (Dictionary<string, object>)null;
+            // Top-up bonus tiers are looked up by the card type number. No tiers gives an empty
+            // glRenGZRule list.
+            List<mem_given_rules> czzsgzModelList = MemberProfileManager.Instance.getLxCzzsgzModelList(((mem_type)o).v_no);
+            if (czzsgzModelList != null && czzsgzModelList.Count > 0)
+            {
+                foreach (mem_given_rules memGivenRules in czzsgzModelList)
+                {
+                    dictionary = new Dictionary<string, object>();
+                    dictionary.Add("f_start_money", (object)memGivenRules.f_start_money.Value.ToString("0.00"));
+                    dictionary.Add("f_send_money", (object)memGivenRules.f_send_money.Value.ToString("0.00"));
+                    dictionary.Add("f_end_money", (object)memGivenRules.f_end_money.Value.ToString("0.00"));
+                    dictionary.Add("f_send_rate", (object)memGivenRules.f_send_rate.Value.ToString("0.00"));
+                    dictionaryList.Add(dictionary);
+                }
+            }
+            return dictionaryList;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static List<Dictionary<string, object>> BuildGiftItemRules(object o)
+    {
+            List<Dictionary<string, object>> dictionaryList = new List<Dictionary<string, object>>();
+            Dictionary<string, object> dictionary = (Dictionary<string, object>)null;
+            List<mem_gift_item_rule> givenRuleModelList = MemberProfileManager.Instance.giveRuleGetModelListbyMemNo(((mem_type)o).v_no);
+            if (givenRuleModelList == null || givenRuleModelList.Count == 0)
+                return dictionaryList;
+            foreach (mem_gift_item_rule memGiftItemRule in givenRuleModelList)
+            {
+                dictionary = new Dictionary<string, object>();
+                // Each gift rule carries the current store code. Its gift items are loaded by the
+                // rule's pk.
+                dictionary.Add("v_store_no", (object)WebSystemManager.Instance.getScode());
+                dictionary.Add("f_ks_money", (object)memGiftItemRule.f_ks_money.Value.ToString("0.00"));
+                dictionary.Add("f_js_money", (object)memGiftItemRule.f_js_money.Value.ToString("0.00"));
+                dictionary.Add("mem_given_list", (object)BuildGiftItems(memGiftItemRule.pk));
+                dictionaryList.Add(dictionary);
+            }
+            return dictionaryList;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static List<Dictionary<string, object>> BuildGiftItems(int o)
+    {
+            List<Dictionary<string, object>> dictionaryList = new List<Dictionary<string, object>>();
+            Dictionary<string, object> dictionary = (Dictionary<string, object>)null;
+            List<mem_gift_item> itemModelListByRulePk = MemberProfileManager.Instance.getzspxModelListByRulePK(o);
+            // A gift rule with no items is still sent, with an empty mem_given_list.
+            if (itemModelListByRulePk == null || itemModelListByRulePk.Count == 0)
+                return dictionaryList;
+            foreach (mem_gift_item memGiftItem in itemModelListByRulePk)
+            {
+                dictionary = new Dictionary<string, object>();
+                dictionary.Add("i_good_type", (object)memGiftItem.i_good_type);
+                dictionary.Add("v_goods_no", (object)memGiftItem.v_goods_no);
+                dictionary.Add("f_total_money", (object)memGiftItem.f_total_money.Value.ToString("0.00"));
+                dictionary.Add("f_amount", (object)memGiftItem.f_amount.Value.ToString("0.00"));
+                dictionaryList.Add(dictionary);
+            }
+            return dictionaryList;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static List<Dictionary<string, object>> BuildDiscountCouponRules(object o)
+    {
+      List<Dictionary<string, object>> dictionaryList1 = new List<Dictionary<string, object>>();
+            // Coupon rules are keyed by the card type pk, while the other rule tables use its
+            // number v_no.
+            List<mem_type_discount_coupon> typeDiscountCouponList = MemberProfileManager.Instance.GetMemTypeDiscountCouponList(((mem_type)o).pk);
+            // Loads every discount coupon detail row, not only this type's rows. The rule-pk
+            // filter below narrows them down per rule.
+            List<mem_type_discount_coupon_detail> typeDiscountCouponDetailList = MemberProfileManager.Instance.GetMemDiscountCouponDetailList();
+            // If there are no detail rows or no coupon ways at all, the whole gzzsRule list is
+            // sent empty, even when the type has coupon rules of its own.
+            if (typeDiscountCouponDetailList == null || typeDiscountCouponDetailList.Count == 0)
+                return dictionaryList1;
+            List<base_cashier_way> allCouponsModelList = CashierWayManager.Instance.GetAllCouponsModelList();
+            if (allCouponsModelList == null || allCouponsModelList.Count == 0)
+                return dictionaryList1;
+            if (typeDiscountCouponList != null && typeDiscountCouponList.Count > 0)
+            {
+                foreach (mem_type_discount_coupon discountCoupon in typeDiscountCouponList)
+                {
+                    Dictionary<string, object> dictionary1 = new Dictionary<string, object>();
+                    dictionary1.Add("v_store_no", (object)WebSystemManager.Instance.getScode());
+                    dictionary1.Add("f_start_money", (object)discountCoupon.f_start_money.Value.ToString("0.00"));
+                    dictionary1.Add("f_end_money", (object)discountCoupon.f_end_money.Value.ToString("0.00"));
+                    // Pairs a detail row with this coupon rule only when its rule pk is set and
+                    // equals the rule's pk. A detail whose i_discount_coupon_rule_pk is null never
+                    // matches, even when the rule pk is 0, because HasValue is also checked.
+                    List<mem_type_discount_coupon_detail> list = typeDiscountCouponDetailList.Where<mem_type_discount_coupon_detail>((Func<mem_type_discount_coupon_detail, bool>)(detail =>
+                    {
+                        int? discountCouponRulePk = detail.i_discount_coupon_rule_pk;
+                        int tpk = discountCoupon.pk;
+                        return discountCouponRulePk.GetValueOrDefault() == tpk & discountCouponRulePk.HasValue;
+                    })).ToList<mem_type_discount_coupon_detail>();
+
+                    // A coupon rule with no matching detail rows is skipped completely, not sent
+                    // with an empty list. A rule whose details all fail the coupon lookup is still
+                    // sent, with an empty mem_coupon_list.
+                    if (list != null && list.Count != 0)
+                    {
+                        List<Dictionary<string, object>> dictionaryList2 = new List<Dictionary<string, object>>();
+                        foreach (mem_type_discount_coupon_detail discountCouponDetail in list)
+                        {
+                            Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
+                            dictionary2.Add("f_amount", (object)discountCouponDetail.f_amount.Value.ToString("0.00"));
+                            // Looks up the cashier way by pk. A detail whose i_discount_coupon_pk
+                            // is null, or points at no coupon way, gets no v_coupon_no and is left
+                            // out of mem_coupon_list, so the uploaded count can be smaller than
+                            // the local detail count.
+                            base_cashier_way baseCashierWay = allCouponsModelList.FirstOrDefault<base_cashier_way>((Func<base_cashier_way, bool>)(
+                                way =>
+                                {
+                                    int pk = way.pk;
+                                    int? discountCouponPk = discountCouponDetail.i_discount_coupon_pk;
+                                    return pk == discountCouponPk.GetValueOrDefault() & discountCouponPk.HasValue;
+                                }));
+
+                            if (baseCashierWay != null)
+                            {
+                                dictionary2.Add("v_coupon_no", (object)baseCashierWay.v_no);
+                                dictionaryList2.Add(dictionary2);
+                            }
+                        }
+                        dictionary1.Add("mem_coupon_list", (object)dictionaryList2);
+                        dictionaryList1.Add(dictionary1);
+                    }
+                }
+            }
+      return dictionaryList1;
+    }
+  }
+}

@@ -1,0 +1,145 @@
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using QuaviNex.Common;
+using ObleTra.ParamManager.CalculateParam;
+using ObleTra.ParamManager.ResultParam;
+using GarviTro.BLL;
+using GarviTro;
+using GarviTro.BLL.FundManagement;
+using GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.GoodsManagement;
+using GarviTro.BLL.MarketingProgramManagement;
+using ObleTra.ParamManager;
+using System.Runtime.CompilerServices;
+using ObleTra.ParamManager.BaseParam;
+
+namespace ObleTra.Modules
+{
+   public class BaseDataManager
+    {
+        /// <summary>
+        /// Applies a JSON list of coupon restrictions to local coupons. Coupons not found locally
+        /// are skipped, and a coupon's old restrictions are replaced only when its id matches.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void parseUpdateDataResultCouponsAstrict(string dataString)
+        {
+            // Empty input, or JSON that yields a null or empty list, is a no-op with no database
+            // writes.
+            if (string.IsNullOrEmpty(dataString)) return;
+            List<CouponsAstrictParam> CouponsAstrictModels = JsonHelper.FromJson<List<CouponsAstrictParam>>(dataString);
+            if (CouponsAstrictModels == null || CouponsAstrictModels.Count() == 0) return;
+            // Reference data is loaded once before the loop, so each coupon and detail is matched
+            // in memory rather than by per-item queries.
+            List<base_cashier_way> SaleCouponModels = new CashierWayManager().GetAllCouponsModelList();
+            if (SaleCouponModels == null)
+            {
+                SaleCouponModels = new List<base_cashier_way>();
+            }
+            List<base_goods_info> GoodsModels = new GoodsManagement().GetGoodsModelList();
+            List<base_server_item_info> ServerItemModels = new GoodsManagement().GetServiceItemModelList();
+            List<base_goods_type> GoodsTypeModels = new GoodsManagement().GetGoodsTypeModelList();
+            // This snapshot is taken before any deletes. It is only used to decide whether a
+            // delete call is needed for a coupon.
+            List<sale_coupons_astrict> DbSaleCouponAstricts = new MarketingProgramManager().GetCouponsAstrictModelList();
+            foreach (CouponsAstrictParam model in CouponsAstrictModels)
+            {
+                base_cashier_way Coupon = SaleCouponModels.FirstOrDefault(q => q.i_pk == model.id);
+                if (Coupon == null) continue;
+                //修改优惠券数据
+                Coupon.i_djq_type = model.category.ServerAstrictIntToInt();
+                Coupon.i_mem_integral_exchange = model.memIntegralExchange.ServerAstrictIntToInt();
+                Coupon.f_integral_exchange = model.integralExchange.ServerAstrictDecimalToDecimal();
+                Coupon.i_yhq_version = model.version.ServerAstrictIntToInt();
+                var astricts = DbSaleCouponAstricts.Where(q => q.i_syfs_pk == Coupon.i_pk).ToList();
+                if(astricts!=null && astricts.Count > 0)
+                {
+                    // Existing restrictions are deleted even when none of the new details resolve.
+                    // In that case the coupon ends up with no restrictions.
+                    new MarketingProgramManager().DelSaleCouponAstrictsWithCouponPk(Coupon.i_pk);
+                }
+                //添加优惠券限定数据
+
+                List<sale_coupons_astrict> itemModels = new List<sale_coupons_astrict>();
+                if (model.details != null && model.details.Count() > 0)
+                {
+                    foreach (CouponsAstrictDetail detailmodel in model.details)
+                    {
+                        sale_coupons_astrict itemModel = new sale_coupons_astrict();
+                        base_goods_info goodModel = null;
+                        base_server_item_info serviceModel = null;
+                        base_goods_type goodTypeModel = null;
+                        // With no goods types loaded, every detail is dropped, since every branch
+                        // needs a goods type to fill i_type_pk.
+                        if (GoodsTypeModels == null || GoodsTypeModels.Count() == 0) continue;
+                        // Type 2 restricts specific items, stored as category 1. Any other type
+                        // restricts whole goods types, stored as category 0.
+                        if (Coupon.i_djq_type == 2)
+                        {
+                            itemModel.i_category = 1;
+                            // goodType 1 means the id refers to a service item. The service's type
+                            // is found by matching its enumType against i_new_type, not against
+                            // i_pk.
+                            if (detailmodel.goodType.ServerAstrictIntToInt() == 1)
+                            {
+                                if (ServerItemModels == null || ServerItemModels.Count() == 0) continue;
+                                serviceModel = ServerItemModels.FirstOrDefault(q => q.i_pk == detailmodel.id.ServerAstrictIntToInt());
+                                if (serviceModel == null) continue;
+                                goodTypeModel = GoodsTypeModels.FirstOrDefault(q => q.i_new_type == serviceModel.enumType);
+                                if (goodTypeModel == null) continue;
+                            }
+                            else
+                            {
+                                if (GoodsModels == null || GoodsModels.Count() == 0) continue;
+                                goodModel = GoodsModels.FirstOrDefault(q => q.i_pk == detailmodel.id.ServerAstrictIntToInt());
+                                if (goodModel == null) continue;
+                                // For a goods item, its type comes from i_goodtype.
+                                goodTypeModel = GoodsTypeModels.FirstOrDefault(q => q.i_pk == goodModel.i_goodtype);
+                                if (goodTypeModel == null) continue;
+                            }
+                        }
+                        else
+                        {
+                            itemModel.i_category = 0;
+                            goodTypeModel = GoodsTypeModels.FirstOrDefault(q => q.i_pk == detailmodel.goodType.ServerAstrictIntToInt());
+                            if (goodTypeModel == null) continue;
+                        }
+                        itemModel.i_enable_mark_comm = detailmodel.enableMarkComm.ServerAstrictIntToInt();
+                        itemModel.i_enable_mem_discount = detailmodel.enableMemDiscount.ServerAstrictIntToInt();
+                        itemModel.i_enable_server_comm = detailmodel.enableServerComm.ServerAstrictIntToInt();
+                        itemModel.i_type = detailmodel.type.ServerAstrictIntToInt();
+                        itemModel.i_syfs_pk = Coupon.i_pk;
+                        itemModel.t_create_time = DateTime.Now;
+                        itemModel.i_good_type = detailmodel.goodType.ServerAstrictIntToInt();
+                        // i_goods_pk is set only for item-level restrictions. Category rows leave
+                        // it at its default.
+                        if (goodModel != null)
+                        {
+                            itemModel.i_goods_pk = goodModel.i_pk;
+                        }
+                        else if (serviceModel != null)
+                        {
+                            itemModel.i_goods_pk = serviceModel.i_pk;
+                        }
+                        itemModel.i_type_pk = goodTypeModel.i_pk;
+                        itemModels.Add(itemModel);
+                    }
+                }
+                // The log entry is written before the update. A failing update or insert can
+                // therefore leave a log line for a change that was not fully saved.
+                var stringInfo = "修改优惠券" + Coupon.s_new_name + "(id:" + Coupon.i_pk + ")";
+                Cache.WriteLogEntity("2007", stringInfo, 0);
+                new CashierWayManager().UpdateSaleCouponModel(Coupon);
+                // Rows are inserted one at a time with no shared transaction. A failure partway
+                // leaves the earlier rows stored.
+                foreach (sale_coupons_astrict item in itemModels)
+                {
+                    new MarketingProgramManager().AddSaleCouponAstrict(item);
+                }
+
+            }
+        }
+    }
+}

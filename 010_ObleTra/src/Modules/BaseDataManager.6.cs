@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using ObleTra.Params.CommandParam;
+using QuaviNex.Common;
+using GarviTro;
+using GarviTro.BLL.GoodsManagement;
+using GarviTro.BLL.MarketingProgramManagement;
+using ObleTra.ParamManager.ParkingParam;
+using ObleTra.ParamManager.ResultParam;
+
+namespace ObleTra.Modules
+{
+    /// <summary>
+    /// Applies base data pushed from the server to the local package and package-detail tables.
+    /// </summary>
+    public class BaseDataManager
+    {
+        /// <summary>
+        /// 更新商品套餐信息
+        /// </summary>
+        /// <param name="dataString"></param>
+        public static void parseUpdateDataResultPackageCombination(string dataString)
+        {
+            if (string.IsNullOrEmpty(dataString)) return;
+
+            List<PackageCombinationParam> packageDataObject = JsonHelper.FromJson<List<PackageCombinationParam>>(dataString);
+            // Deserialising to null or to an empty array means nothing to synchronise, so the
+            // stored data is left untouched.
+            if (packageDataObject == null || packageDataObject.Count == 0) return;
+
+            // A null result becomes an empty list so the lookup below treats every incoming
+            // package as new instead of throwing.
+            List<sale_package_data> lstPackageData = new MarketingProgramManager().GetPackageDataModelList(0);
+            if (lstPackageData == null) lstPackageData = new List<sale_package_data>();
+
+            // Goods, service items and goods types are read once per call and shared by all
+            // packages in the batch.
+            List<sale_package_detail> lstPackageDetailModel = new MarketingProgramManager().GetPackageDetailModelList();
+            List<base_goods_info> lstGoodsInfo = new GoodsManagement().GetGoodsModelList();
+            List<base_server_item_info> lstServiceItemInfo = new GoodsManagement().GetServiceItemModelList();
+            List<base_goods_type> lstGoodsTypeInfo = new GoodsManagement().GetGoodsTypeModelList();
+
+            foreach (PackageCombinationParam packageParam in packageDataObject)
+            {
+                // int.Parse throws on a missing or non-numeric package number. That aborts the
+                // rest of the batch, and packages handled before it stay written.
+                sale_package_data packageData = lstPackageData.FirstOrDefault(p => p.i_package_pk == int.Parse(packageParam.no));
+
+                if (packageData == null)
+                {
+                    packageData = new sale_package_data();
+                    // The creation time is set only for packages not found locally, so existing
+                    // packages keep their original value.
+                    packageData.t_create_time = DateTime.Now;
+                }
+
+                // The key is assigned again so a newly created record carries the incoming number,
+                // e.g. no "12" gives i_package_pk 12.
+                packageData.i_package_pk = int.Parse(packageParam.no);
+
+                packageData.c_package_name = packageParam.name;
+                packageData.c_shortcodes = packageParam.shortcodes;
+                packageData.f_money = packageParam.price.ConvertToDecimal();
+                packageData.f_mem_money = packageParam.memPrice.ConvertToDecimal();
+                packageData.f_mem_money2 = packageParam.memPrice2.ConvertToDecimal();
+                packageData.f_mem_money3 = packageParam.memPrice3.ConvertToDecimal();
+
+                packageData.f_cost_price = packageParam.costPrice.ConvertToDecimal();
+                packageData.f_integration_number = packageParam.integralNumber.ConvertToDecimal();
+
+                packageData.i_enable_integral = packageParam.enableIntegral.ConvertToInt32();
+                packageData.i_checkout_coupons_flag = packageParam.checkoutCombinationFlag.ConvertToInt32();
+                packageData.i_checkout_combination_flag = packageParam.checkoutCouponsFlag.ConvertToInt32();
+                packageData.i_zengsong_flag = packageParam.zengsongFlag.ConvertToInt32();
+                packageData.i_jm_tickets = packageParam.jmTickets.ConvertToInt32();
+                packageData.i_checkout_modif_price_flag = packageParam.checkoutModifPriceFlag.ConvertToInt32();
+                packageData.i_enabled_item_auto_combination_combo_flag = packageParam.enabledItemAutoCombinationComboFlag.ConvertToInt32();
+                packageData.i_enabled_item_auto_combination_combo_amount = packageParam.enabledItemAutoCombinationComboAmount.ConvertToInt32();
+                packageData.i_auto_combination_combo_number = packageParam.autoCombinationComboNumber.ConvertToInt32();
+                packageData.i_zdxf = packageParam.zdxf.ConvertToInt32();
+                packageData.i_checkout_combination_type = packageParam.checkoutCombinationType.ConvertToInt32();
+                packageData.i_version = packageParam.version.ConvertToInt32();
+
+                // Stored details are deleted only when the incoming list has entries. A null or
+                // empty list keeps the existing details and adds none.
+                if (packageParam.combinationList != null && packageParam.combinationList.Count() > 0)
+               {
+                    // The details list is loaded once before the loop, so this match runs against
+                    // that snapshot, not against rows deleted earlier in the loop.
+                    List<sale_package_detail> lstDeleteData = (from p in lstPackageDetailModel where p.i_package_pk == packageData.i_package_pk select p).ToList();
+                   if (lstDeleteData != null && lstDeleteData.Count() > 0) new MarketingProgramManager().DeletePackageDetailByPKID(packageData);
+               }
+
+                List<sale_package_detail> lstSaveData = new List<sale_package_detail>();
+                // A null combination list is iterated as empty, so no details are produced for
+                // that package.
+                foreach (combinationModel combination in packageParam.combinationList ?? new List<combinationModel>())
+                {
+                    base_server_item_info serviceItemInfo = null;
+                    base_goods_info goodsInfo = null;
+                    base_goods_type goodsTypeInfo = null;
+
+                    sale_package_detail packageDetail = new sale_package_detail();
+
+                    // Without any goods types, every combination entry is skipped. The package
+                    // itself is still saved, with no details.
+                    if (lstGoodsTypeInfo == null || lstGoodsTypeInfo.Count == 0) continue;
+
+                    if (combination.type.ConvertToInt32() == 1)
+                    {
+                        if (lstGoodsInfo == null || lstGoodsInfo.Count == 0) continue;
+
+                        // goodPk and goodTypePk go through int.Parse, so a non-numeric value
+                        // throws instead of skipping the entry.
+                        goodsInfo = lstGoodsInfo.FirstOrDefault(p => p.i_goods_pk == int.Parse(combination.goodPk));
+                        if (goodsInfo == null) continue;
+
+                        goodsTypeInfo = lstGoodsTypeInfo.FirstOrDefault(p => p.i_goodstype_pk == int.Parse(combination.goodTypePk));
+                        if (goodsTypeInfo == null) continue;
+                    }
+                    else
+                    {
+                        if (lstServiceItemInfo == null || lstServiceItemInfo.Count == 0) continue;
+
+                        // Any type other than 1 is treated as a service item and matched on i_no
+                        // rather than on a goods primary key.
+                        serviceItemInfo = lstServiceItemInfo.FirstOrDefault(p => p.i_no == int.Parse(combination.goodPk));
+                        if (serviceItemInfo == null) continue;
+
+                        // For service items the goods type comes from the stored item's
+                        // i_item_type_pk, and combination.goodTypePk is not used.
+                        goodsTypeInfo = lstGoodsTypeInfo.FirstOrDefault(p => p.i_goodstype_pk == serviceItemInfo.i_item_type_pk);
+                        if (goodsTypeInfo == null) continue;
+                    }
+
+                    // Detail rows are rebuilt from the incoming data, so each one is stamped with
+                    // the time of this synchronisation.
+                    packageDetail.t_create_time = DateTime.Now;
+                    packageDetail.i_package_pk = packageData.i_package_pk;
+                    packageDetail.f_price = combination.price.ConvertToDecimal();
+
+                    packageDetail.i_default = combination.required.ConvertToInt32();
+                    packageDetail.i_count = combination.count.ConvertToInt32();
+                    packageDetail.f_zdk_tc = combination.zdkTc.ConvertToDecimal();
+                    packageDetail.f_fzdk_tc = combination.fzdkTc.ConvertToDecimal();
+                    packageDetail.f_select_tc = combination.selectTc.ConvertToDecimal();
+                    packageDetail.f_addBell_tc = combination.addBellTc.ConvertToDecimal();
+                    packageDetail.f_jb_tc = combination.jbTc.ConvertToDecimal();
+                    packageDetail.f_call_tc = combination.callTc.ConvertToDecimal();
+                    packageDetail.i_type = combination.type.ConvertToInt32();
+
+                    // A type other than 0 or 1 passes the service-item lookup but falls through
+                    // both branches here. i_good_pk and i_good_type_pk then keep their defaults.
+                    if (packageDetail.i_type == 0 && serviceItemInfo != null)
+                    {
+                        packageDetail.i_good_pk = serviceItemInfo.i_no;
+                        packageDetail.i_good_type_pk = goodsTypeInfo.i_goodstype_pk;
+                    }
+                    else if (packageDetail.i_type == 1 && goodsTypeInfo != null)
+                    {
+                        packageDetail.i_good_pk = goodsInfo.i_goods_pk;
+                        packageDetail.i_good_type_pk = goodsTypeInfo.i_goodstype_pk;
+                    }
+
+                    lstSaveData.Add(packageDetail);
+                }
+
+                // Which write path runs depends on whether the incoming version is greater than
+                // i_appversion. The new detail rows are added on either path.
+                if (packageData.i_version > packageData.i_appversion)
+                {
+                    string content = string.Format("系统收到商品套餐更新数据[商品套餐ID;{0}][商品套餐名称:{1}]", packageData.i_package_pk, packageData.c_package_name);
+                    OutPutLog.WriteLine("BaseDataManager.cs parseUpdateDataResultPackageCombination ", content, LogType.UpDataInfo);
+                    new MarketingProgramManager().UpdatePackageDataModelByPKID(packageData);
+
+                    foreach (sale_package_detail packageDetail in lstSaveData)
+                    {
+                        new MarketingProgramManager().AddPackageDetailModel(packageDetail);
+                    }
+                }
+                else
+                {
+                    string content = string.Format("系统收到商品套餐新增数据[商品套餐ID;{0}][商品套餐名称:{1}]", packageData.i_package_pk, packageData.c_package_name);
+                    OutPutLog.WriteLine("BaseDataManager.cs parseUpdateDataResultPackageCombination ", content, LogType.UpDataInfo);
+
+                    new MarketingProgramManager().AddPackageDataModelByPKID(packageData);
+
+                    foreach (sale_package_detail packageDetail in lstSaveData)
+                    {
+                        new MarketingProgramManager().AddPackageDetailModel(packageDetail);
+                    }
+                }
+            }
+        }
+    }
+}

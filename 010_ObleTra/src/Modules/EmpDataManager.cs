@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Newtonsoft.Json.Linq;
+using QuaviNex.Common;
+using GarviTro.BLL.EmployeeManagement;
+using ObleTra.Common;
+using ObleTra.ParamManager.ResultParam;
+
+namespace ObleTra.Modules
+{
+    /// <summary>
+    /// 员工数据处理
+    /// </summary>
+    public partial class EmpDataManager
+    {
+        /// <summary>
+        /// 更新员工属性结果集解析
+        /// </summary>
+        /// <param name="dataString"></param>
+        /// <returns></returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> parseUpdateDataVersionEmpParamsResult(string dataString)
+        {
+            List<string> r = new List<string>();
+            if (dataString == null)
+            {
+                return r;
+            }
+
+            List<VersionParam> list1 = JsonHelper.FromJson<List<VersionParam>>(dataString);
+
+            if (list1 == null || list1.Count == 0)
+            {
+                return r;
+            }
+            var list2 = EmployeeManager.Instance.GetjccsModelList(Define.EMP_TYPE_COMMISSION_LEVEL);
+            if (list2 == null)
+            {
+                list2 = new List<GarviTro.emp_basic_parameter>();
+            }
+
+            // Keys the server and local data share, kept only where the server version is strictly
+            // higher. A null local version counts as 0, so any server version above 0 makes it
+            // outdated. A key repeated in the server list is returned once per repeat.
+            var list3 = (from c1 in list1
+                         join c2 in list2 on c1.pk equals c2.pk
+                         where c1.i_version > (c2.i_version ?? 0)
+                         select c1.pk).ToList();
+
+            // Server keys with no local record, without duplicates. They are added after the
+            // outdated keys, so r lists updates first and new keys second.
+            var list4 = (from c3 in list1
+                         select c3.pk).Except(from c4 in list2 select c4.pk).ToList();
+
+
+            r.AddRange(list3);
+            r.AddRange(list4);
+            return r;
+        }
+
+        /// <summary>
+        /// 更新员工结果集解析
+        /// </summary>
+        /// <param name="dataString"></param>
+        /// <returns></returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> parseUpdateDataVersionEmpInfoResult(string dataString)
+        {
+            // Loaded before the input checks because every exit path, including null or empty
+            // server data, passes local records to deleteError.
+            var list2 = EmployeeManager.Instance.GetEmployeeInfoListWebVersion();
+            List<string> r = new List<string>();
+
+            // With no server data, every local record loaded above goes to deleteError, and all of
+            // them except those with version 0 are removed.
+            if (dataString == null)
+            {
+                deleteError(list2);
+
+                return r;
+            }
+
+            List<VersionParam> list1 = JsonHelper.FromJson<List<VersionParam>>(dataString);
+
+            // An empty server list is handled like null input: local records are removed and no
+            // keys are returned.
+            if (list1 == null || list1.Count == 0)
+            {
+                deleteError(list2);
+                return r;
+            }
+
+            if (list2 == null)
+            {
+                list2 = new List<GarviTro.emp_staff_info>();
+            }
+
+            var list3 = (from c1 in list1
+                         join c2 in list2 on c1.pk equals c2.pk
+                         where c1.i_version > (c2.i_version ?? 0)
+                         select c1.pk).ToList();
+
+            var list4 = (from c3 in list1
+                         select c3.pk).Except(from c4 in list2 select c4.pk).ToList();
+
+            // Local keys the server no longer lists. These are the only candidates for removal.
+            var list5 = (from c5 in list2 select c5.pk).Except(from c6 in list1 select c6.pk).ToList();
+            // list2 is narrowed only after list3 and list4 are built, since both need the full
+            // local list.
+            list2 = list2.Where(m => list5.Contains(m.pk)).ToList();
+            r.AddRange(list3);
+            r.AddRange(list4);
+
+            // Removal runs after r is filled and does not change the keys returned.
+            deleteError(list2);
+            return r;
+        }
+
+        /// <summary>
+        /// Removes each given staff record, then its member models, and logs one entry per removal.
+        /// Null or empty input does nothing.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void deleteError(List<GarviTro.emp_staff_info> sus)
+        {
+            if (sus == null || sus.Count == 0)
+            {
+                return;
+            }
+
+            foreach (var emp in sus)
+            {
+                // Records at version 0 are never removed here.
+                if (emp.i_version == 0)
+                {
+                    continue;
+                }
+                // Member models are removed and the log entry written only if the staff record
+                // itself was removed. A failed removal is skipped without a log entry.
+                bool flag = EmployeeManager.Instance.DeleteEmployeeInfo(emp.pk);
+                if (flag)
+                {
+                    EmployeeManager.Instance.DeleteEmpMemberModelLists(emp.pk);
+                    var strExtend = string.Format(Define.moduleEmployee_result_deleteEmp_strExtend, emp.v_name, emp.v_no);
+
+                    SystemLogger.InsertLoggerToSystem(Define.logMessageHead_employee, strExtend, 0);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 更新其他薪酬结果集解析
+        /// </summary>
+        /// <param name="dataString"></param>
+        /// <returns></returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> parseUpdateDataVersionOtherSalaryResult(string dataString)
+        {
+            List<string> r = new List<string>();
+            if (dataString == null)
+            {
+                return r;
+            }
+
+            List<VersionParam> list1 = JsonHelper.FromJson<List<VersionParam>>(dataString);
+
+            if (list1 == null || list1.Count == 0)
+            {
+                return r;
+            }
+            // Same comparison as staff parameters, against local other pay items.
+            var list2 = EmployeeManager.Instance.GetSalaryMoneyModelList();
+            if (list2 == null)
+            {
+                list2 = new List<GarviTro.emp_salary_money>();
+            }
+
+            var list3 = (from c1 in list1
+                         join c2 in list2 on c1.pk equals c2.pk
+                         where c1.i_version > (c2.i_version ?? 0)
+                         select c1.pk).ToList();
+
+            var list4 = (from c3 in list1
+                         select c3.pk).Except(from c4 in list2 select c4.pk).ToList();
+
+
+            r.AddRange(list3);
+            r.AddRange(list4);
+            return r;
+        }
+
+        /// <summary>
+        ///更新服务提成结果集解析
+        /// </summary>
+        /// <param name="dataString"></param>
+        /// <returns></returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> parseUpdateDataVersionServiceCommissionResult(string dataString)
+        {
+            List<string> r = new List<string>();
+            if (dataString == null)
+            {
+                return r;
+            }
+
+            List<VersionParam> list1 = JsonHelper.FromJson<List<VersionParam>>(dataString);
+
+            if (list1 == null || list1.Count == 0)
+            {
+                return r;
+            }
+            // Compared only against local commissions in Item push mode.
+            var list2 = EmployeeManager.Instance.GetItemPushMoneyListWebVersion((int)Define.emp_goods_push_mode.Item);
+            if (list2 == null || list2.Count == 0)
+            {
+                list2 = new List<GarviTro.emp_goods_push_money>();
+            }
+
+            var list3 = (from c1 in list1
+                         join c2 in list2 on c1.pk equals c2.pk
+                         where c1.i_version > (c2.i_version ?? 0)
+                         select c1.pk).ToList();
+
+            var list4 = (from c3 in list1
+                         select c3.pk).Except(from c4 in list2 select c4.pk).ToList();
+
+
+            r.AddRange(list3);
+            r.AddRange(list4);
+            return r;
+        }
+    }
+}

@@ -1,0 +1,315 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GarviTro;
+using GarviTro.BLL;
+using GarviTro.BLL.Common;
+using GarviTro.BLL.MemberManagement;
+using GarviTro.DAL.Common;
+using GarviTro.Models.User;
+using ObleTra.API.MemberManager.MemberData;
+using ObleTra.ParamManager.ResultParam;
+using ObleTra.StringManager;
+using ObleTra.Item;
+using QuaviNex.Ciphertext;
+using QuaviNex.Common;
+using JalneLio.RabbitMQLog;
+using ObleTra.StringManager.HttpSendData;
+using ObleTra.ParamManager.RequestParam;
+using ObleTra.API.MemberManager.MemberData.APIEnumerable;
+using ObleTra.API;
+using ObleTra.API.MemberManager.MemberData.APIExcel;
+using ObleTra.API.BaseEntityManager.DataEntity;
+using ObleTra.API.BaseEntityManager.DataEntity.ServerEntity;
+using ObleTra.ParamManager.ResultParam.ShareReservationInfoParamEntity;
+
+namespace ObleTra.Modules
+{
+    public partial class MemberDataManager
+    {
+
+        /***
+	 * 解析处理会员档案同步回调处理
+	 */
+        private static void UpdateMemberItemsTimeData(mem_info member, MemberProfileParam obj)
+        {
+
+            var itemlist = BLLMemberProfileManager.GetMemModelListItemsTimeData(member.v_pk);
+
+
+            // A null result from the lookup is treated as an empty list, so every server item is
+            // then inserted as new.
+            if (itemlist == null)
+            {
+                itemlist = new List<mem_items_time_data>();
+            }
+
+            // An empty or missing server list means the member has no card items left, so all
+            // local rows are deleted instead of zeroed. The delete is skipped when nothing is
+            // stored locally.
+            if (obj.giftItems == null || obj.giftItems.Count == 0)
+            {
+                //删除会员卡项
+                if (itemlist.Count > 0)
+                {
+                    var s = (string)StringExpand.GetFormat(ParseResultTagString.ParseMemberProfileClearItems, member.v_card_num, member.v_name);
+                    RabbitMqLog.Debug(s);
+
+                    BLLMemberProfileManager.DeleteItemsTimeDataByMemPk(member.v_pk);
+                }
+                return;
+            }
+
+            foreach (var obj1 in obj.giftItems)
+
+            {
+                // Items are matched on good number only. If two local rows share a good number,
+                // the first one is updated and the second one is later zeroed as unlisted.
+                var item = itemlist.Where(x => x.i_good_num.Equals(obj1.goodNo)).FirstOrDefault();
+                if (item == null)
+                {
+                    item = new mem_items_time_data();
+                    item.t_create_time = DateTime.Now;
+                    item.i_type = AppTools.CtypeToInt(obj1.type);
+                    item.i_good_num = obj1.goodNo;
+                    item.i_good_name = obj1.goodName;
+
+                    item.i_total_time = AppTools.CtypeToInt(obj1.amount);
+                    item.f_price = AppTools.CtypeToDecimal(obj1.price);
+
+                    item.mem_name = member.v_name;
+                    item.v_branch_num = member.v_branch_num;
+                    item.v_branch_name = member.v_branch_name;
+                    item.mem_card_num = member.v_card_num;
+                    item.mem_pk = member.v_pk;
+
+                    //服务器卡项
+                    int? t0 = item.i_type;
+                    // The item type comes from the server's type string. A type outside 0 to 3
+                    // matches no case, so i_good_pk is left unset and the item is still saved.
+                    if (t0 != null)
+                    {
+                        switch ((int)t0)
+                        {
+                            //服务器卡卡项
+                            case 0:
+                                base_server_item_info serverinfo = BLLBaseServerItemInfo.GetBaseItemInfoModel(obj.branchId, obj1.goodNo);
+                                if (serverinfo != null)
+                                {
+                                    item.i_good_pk = serverinfo.i_pk;
+                                }
+                                break;
+                            //电子卡卡项
+                            case 1:
+                                var electroninfo = BLLBaseGoodsInfoManager.GetModelByGoodNumber(obj.branchId, obj1.goodNo);
+                                if (electroninfo != null)
+                                {
+                                    item.i_good_pk = electroninfo.i_pk;
+                                }
+                                break;
+                            //分类卡卡项
+                            case 2:
+                                base_goods_type typeinfo = BLLBaseGoodsType.GetTypeInfoModel(obj.branchId, obj1.goodNo, 0);
+                                if (typeinfo != null)
+                                {
+                                    item.i_good_pk = typeinfo.i_pk;
+                                }
+                                break;
+                            //套餐卡卡项
+                            case 3:
+                                var sale = BLLSalePackageManager.GetIsExists(obj.branchId, obj1.goodNo, Entity.Enums.EnumSalePackage.PackageType.卡套餐);
+                                if (sale != null)
+                                {
+                                    item.i_good_pk = sale.i_pk;
+                                }
+                                break;
+                        }
+                    }
+                }
+                else
+                {
+                    //服务器卡项
+                    int? t0 = item.i_type;
+                    if (t0 != null)
+                    {
+                        switch ((int)t0)
+                        {
+                            //服务器卡卡项
+                            case 0:
+                                base_server_item_info serverinfo = BLLBaseServerItemInfo.GetBaseItemInfoModel(obj.branchId, obj1.goodNo);
+                                if (serverinfo != null)
+                                {
+                                    item.i_good_pk = serverinfo.i_pk;
+                                }
+                                break;
+                            //电子卡卡项
+                            case 1:
+                                var electroninfo = BLLBaseGoodsInfoManager.GetModelByGoodNumber(obj.branchId, obj1.goodNo);
+                                if (electroninfo != null)
+                                {
+                                    item.i_good_pk = electroninfo.i_pk;
+                                }
+                                break;
+                            //分类卡卡项
+                            case 2:
+                                base_goods_type typeinfo = BLLBaseGoodsType.GetTypeInfoModel(obj.branchId, obj1.goodNo, 0);
+                                if (typeinfo != null)
+                                {
+                                    item.i_good_pk = typeinfo.i_pk;
+                                }
+                                break;
+                            //套餐卡卡项
+                            case 3:
+                                var sale = BLLSalePackageManager.GetIsExists(obj.branchId, obj1.goodNo, Entity.Enums.EnumSalePackage.PackageType.卡套餐);
+
+                                if (sale != null)
+                                {
+                                    item.i_good_pk = sale.i_pk;
+                                }
+
+                                break;
+
+
+
+                        }
+                    }
+
+                    // Only the count, good number, name, price and member name are refreshed on an
+                    // existing item. Branch, card number and creation time keep their first
+                    // values.
+                    item.i_total_time = AppTools.CtypeToInt(obj1.amount);
+                    item.i_good_num = obj1.goodNo;
+                    item.i_good_name = obj1.goodName;
+                    item.f_price = AppTools.CtypeToDecimal(obj1.price);
+                    item.mem_name = member.v_name;
+
+                    // Removing the matched item leaves itemlist holding only local items the
+                    // server did not list; the zeroing loop after the main loop relies on this.
+                    itemlist.Remove(item);
+                }
+
+                // The primary key decides the write: an item loaded from the database has one and
+                // is updated, and a new item starts at zero and is inserted.
+                if (item.i_pk > 0)
+                {
+                    BLLMemberProfileManager.Update(item);
+                }
+                else
+                {
+                    BLLMemberProfileManager.Add(item);
+                }
+
+            }
+
+            //服务器已不存在的会员卡项次数清零
+            foreach (var obj2 in itemlist)
+            {
+                if (obj2.i_total_time > 0)
+                {
+                    obj2.i_total_time = 0;
+
+                    var s = (string)StringExpand.GetFormat(ParseResultTagString.ParseMemberProfileResetItem, member.v_card_num, member.v_name, obj2.i_good_name);
+                    RabbitMqLog.Debug(s);
+
+                    BLLMemberProfileManager.Update(obj2);
+                }
+            }
+        }
+
+
+        /**
+         * 解析处理会员档案同步回滚处理
+         */
+        public static void parseDataResultMemberRollback(string dataString)
+        {
+
+            // An empty payload is ignored. A payload that parses to null also ends the method
+            // without doing anything.
+            if (string.IsNullOrEmpty(dataString))
+            {
+                return;
+            }
+
+            var obj = JsonHelper.FromJson<List<MemberRollbackParam>>(dataString);
+
+            if (obj != null)
+            {
+
+                foreach (var res in obj)
+                {
+                    // Each success id has its status updated one at a time, and a log line is
+                    // written before each update.
+                    if (res.successIds != null && res.successIds.Count > 0)
+                    {
+
+                        foreach (var id in res.successIds)
+                        {
+
+                            //日志记录
+                            var s = (string)StringExpand.GetFormat(ParseResultTagString.ParseMemberProfileResultRollback1 + id);
+                            RabbitMqLog.Debug(s);
+
+                            BLLMemberProfileManager.UpdateStatusById(id);
+
+                        }
+                    }
+                    if (res.errorIds != null && res.errorIds.Count > 0)
+                    {
+                        var msg = "";
+                        // All error ids for this entry go in one checkout request, and the message
+                        // it returns through msg is logged.
+                        APICheckoutRequest.CheckoutRequest(res.errorIds, ref msg);
+                        //日志记录
+                        var s = (string)StringExpand.GetFormat(ParseResultTagString.ParseMemberProfileResultRollback2 + msg);
+                        RabbitMqLog.Debug(s);
+                    }
+
+
+                }
+
+
+            }
+
+
+
+        }
+
+
+
+        /***
+	 * 解析处理版本号同步处理
+	 */
+        public static void DeleteMemType(string dataString)
+        {
+
+            var typelist = JsonHelper.FromJson<List<VersionParam>>(dataString);
+
+            if (typelist != null && typelist.Count() > 0)
+            {
+
+                mem_type type = null;
+
+                foreach (var code in typelist)
+                {
+
+                    // Categories are looked up by the version number the server sends. Numbers
+                    // with no local category are skipped without a log entry.
+                    type = BLLMemberProfileManager.GetModelByVersion(code.no);
+                    if (type != null)
+                    {
+                        var s = (string)StringExpand.GetFormat(ParseResultTagString.ParseDeleteMemType, type.v_name, type.v_num);
+                        RabbitMqLog.InsertLog(s, 1);
+
+                        // The category is removed by its v_num. The delete is logged with level 1
+                        // before the call, so the log entry is written even if the delete fails.
+                        var res = BLLMemberProfileManager.DeleteByClassifyId(type.v_num);
+                    }
+
+                }
+
+            }
+
+        }
+
+    }
+}

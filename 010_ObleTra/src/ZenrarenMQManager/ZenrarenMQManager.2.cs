@@ -1,0 +1,286 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using JalneLio;
+using ObleTra.EvsaNo;
+using ObleTra.ParamManager.MQParam;
+using System;
+using Newtonsoft.Json;
+using QuaviNex.Common;
+using GarviTro;
+using ObleTra.ParamManager;
+
+namespace ObleTra.ZenrarenMQManager
+{
+    /// <summary>
+    /// MQ管理
+    /// </summary>
+    public partial class ZenrarenMQManager
+    {
+        /// <summary>
+        /// 接收服务端消息
+        /// </summary>
+        /// <param name="model"></param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void APPReceivedDate(DelegateMQMsg model)
+        {
+            // Every exception from parsing, the handlers, the database update or the screen push
+            // is swallowed here, so a failing message is dropped without any signal to the caller.
+            try
+            {
+                // A null message is ignored, so callers may pass whatever the queue produced
+                // without checking it first.
+                if (null == model)
+                {
+                    return;
+                }
+
+                string type = model.msgType;
+
+                // The handler fields are read once into flags before dispatch, but each handler is
+                // invoked through the field itself, so the null check and the call are two
+                // separate reads.
+                bool isDelegateMQMsgMACAPP = delegateMQMsgMACAPP != null;
+
+                bool isDelegateMQMsWebAPP = delegateMQMsWebAPP != null;
+
+                // Any message type not listed here falls through to the default branch and is
+                // discarded without a handler being called.
+                switch (type)
+                {
+                    case "IMAGESZ":
+                    case "IMAGESZ_RP":
+                        if (isDelegateMQMsgMACAPP)
+                        {
+                            delegateMQMsgMACAPP(model);
+                        }
+                        break;
+
+                    case "IMAGE":
+                    case "IMAGE_RP":
+                        if (isDelegateMQMsgMACAPP)
+                        {
+                            delegateMQMsgMACAPP(model);
+                        }
+                        break;
+
+                    case "LUK":
+                    case "LUK_RP":
+                        if (isDelegateMQMsgMACAPP)
+                        {
+                            delegateMQMsgMACAPP(model);
+                        }
+                        break;
+
+                    case "RCEV":
+                        if (isDelegateMQMsgMACAPP)
+                        {
+                            delegateMQMsgMACAPP(model);
+                        }
+                        break;
+
+                    case "RCST":
+                        if (isDelegateMQMsgMACAPP)
+                        {
+                            delegateMQMsgMACAPP(model);
+                        }
+                        break;
+                    case "RCST_RP":
+                        if (isDelegateMQMsgMACAPP)
+                        {
+                            delegateMQMsgMACAPP(model);
+                        }
+                        break;
+
+                    case "RCBK_RP":
+                    case "RCBK":
+                        if (isDelegateMQMsgMACAPP)
+                        {
+                            delegateMQMsgMACAPP(model);
+                        }
+                        break;
+                    case "RCLG_RP":
+                        if (isDelegateMQMsgMACAPP)
+                        {
+                            delegateMQMsgMACAPP(model);
+                        }
+                        break;
+
+                    // Only the web password messages go to the web handler; every other routed
+                    // type goes to the device handler.
+                    case "PWD_WEB":
+                    case "PWD_WEB_RP":
+                        if (isDelegateMQMsWebAPP)
+                        {
+                            delegateMQMsWebAPP(model);
+                        }
+                    break;
+
+                    #region APP消息
+                    case "REJT_STAFF":
+                        #region 管理人员
+                        // The content must be a JSON array of objects, and only the first element
+                        // is used; an empty or null list skips the whole staff update, including
+                        // the screen push.
+                        List<Dictionary<string, object>> ls = JsonHelper.FromJson<List<Dictionary<string, object>>>(model.msgContent);
+                        if (ls != null && ls.Count > 0)
+                        {
+                            Dictionary<string, object> staffinfo = ls[0];
+                            string staffcode = WebSystemManager.getDicValue(staffinfo, "staff_code");
+
+                            emp_staff_info model2 = GarviTro.Common.IDBEntityRepository<emp_staff_info>.DEFAULT_JSQL_ENTITY.GetEntity(staffcode);
+
+                            // The app access flag is written only when it is exactly 0, so a staff
+                            // member who already has access causes no database update.
+                            if (null != model2 && model2.i_app_enable == 0)
+                            {
+                                model2.i_app_enable = 1;
+                                GarviTro.Common.IDBEntityRepository<emp_staff_info>.DEFAULT_JSQL_ENTITY.Update(model2);
+                            }
+
+                            // The home screen is pushed even when no staff record was found for
+                            // the code.
+                            WebSystemStaffAppManager.PushStaffAppMainScreen(staffcode);
+                        }
+                        #endregion
+                        break;
+                    #endregion
+
+                    default:
+                        break;
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        #region 队列清除 将mq队列和数据解析全部清除
+
+        /// <summary>
+        /// 清除队列
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void deleteQueue(TZXMQEnum zenrarenMQEnum)
+        {
+            // The delegate for the chosen queue is cleared before the connection is closed, so no
+            // further messages are dispatched through it while closing; enum values without a case
+            // only get the close call.
+            switch (zenrarenMQEnum)
+            {
+                case TZXMQEnum.MEM:
+                    (FWMQMsgManager.GetInstance()).delegateMQMsgMEM = null;
+                    break;
+
+                case TZXMQEnum.APP:
+                    (FWMQMsgManager.GetInstance()).delegateMQMsgAPP = null;
+                    break;
+
+                case TZXMQEnum.BASE:
+                    (FWMQMsgManager.GetInstance()).delegateMQMsgBASE = null;
+                    break;
+                
+                case TZXMQEnum.ORDER:
+                    (FWMQMsgManager.GetInstance()).delegateMQMsgORDER = null;
+                    break;
+            }
+
+            FWMQMsgManager.GetInstance().Close(rZEI65MCI, Cg2EKGPM5, zenrarenMQEnum);
+        }
+
+        #endregion
+
+        /// <summary>
+        /// 获取当前待更新的消息类型
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetDataUpdateStatus(string localMac, string type)
+        {
+            List<string> result = new List<string>();
+            try
+            {
+                // The key is the device MAC joined directly to the type with no separator, so
+                // "AB"+"1C" and "A"+"B1C" produce the same key.
+                string keyGuid = (localMac + type.ToString());
+
+                List<UpdateMQMsg> daytime = new List<UpdateMQMsg>();
+
+                // The first query for a key registers an empty list and returns nothing, so only
+                // an existing key can report pending types.
+                if (!ppvjWPcdT.ContainsKey(keyGuid))
+                {
+                    ppvjWPcdT.Add(keyGuid, daytime);
+
+                    return result;
+                }
+
+                daytime = ppvjWPcdT[keyGuid];
+
+                if (daytime == null || daytime.Count == 0)
+                {
+                    return result;
+                }
+                else
+                {
+                    foreach (UpdateMQMsg proxy in daytime)
+                    {
+                        // The result holds msgType once per flagged entry, in list order, so
+                        // duplicate entries give duplicate results.
+                        if (proxy.isUpdate)
+                            result.Add(proxy.msgType);
+                    }
+                }
+            }
+            catch
+            {
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 清除消息类型的更新标记
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void SetDataUpdateStatus(string localMac, string signaling, string type)
+        {
+            string keyName = (localMac + type.ToString());
+
+            List<UpdateMQMsg> daytime = new List<UpdateMQMsg>();
+
+            // An unknown key is registered with an empty list just as on a read, and nothing is
+            // cleared.
+            if (!ppvjWPcdT.ContainsKey(keyName))
+            {
+                ppvjWPcdT.Add(keyName, daytime);
+                return;
+            }
+
+            daytime = ppvjWPcdT[keyName];
+
+            if (daytime == null || daytime.Count == 0)
+            {
+                return;
+            }
+
+            if (string.IsNullOrEmpty(signaling))
+            {
+                return;
+            }
+
+            // The value "ALL" clears every flag for this key; any other value clears only the
+            // first entry whose type matches.
+            if (signaling == "ALL")
+            {
+                daytime.ForEach(item => item.isUpdate = false);
+                return;
+            }
+
+            UpdateMQMsg proxy = daytime.FirstOrDefault(item => item.msgType == signaling);
+
+            if (proxy != null)
+            {
+                proxy.isUpdate = false;
+            }
+        }
+    }
+}

@@ -1,0 +1,137 @@
+using AxAldeTec;
+using System;
+using System.Text;
+using System.Threading.Tasks;
+using QuaviNex.Common;
+using QuaviNex.Log;
+using BribeRo.DelegateModel;
+using BribeRo.Model.Common;
+using BribeRo.MyModel.CommonModel;
+using BribeRo.StaticVariables;
+
+namespace BribeRo.Model.SelvoDor
+{
+    public partial class JXDBellBusinessManager
+    {
+        /// <summary>
+        /// async void, so callers cannot await it, and every exception is swallowed inside.
+        /// </summary>
+        public async void MainScreenSend(
+          string devicePort,
+          string deviceNo,
+          AxBZQ_JXD_WIFI jxd_ax_ole_bzq,
+          string reultMsg,
+          string soundMsg,
+          string buzhangCard,
+          bool isMainScreen)
+        {
+            await this.SendMsgToBellDeviceAsync(devicePort, deviceNo, jxd_ax_ole_bzq, reultMsg, soundMsg, buzhangCard, isMainScreen);
+        }
+
+        private async Task SendMsgToBellDeviceAsync(
+          string devicePort,
+          string deviceNo,
+          AxBZQ_JXD_WIFI jxd_ax_ole_bzq,
+          string reultMsg,
+          string soundMsg,
+          string buzhangCard,
+          bool isMainScreen)
+        {
+            try
+            {
+                string str1 = "ZQ_AP01" + devicePort + "=" + deviceNo + "-";
+                string str2 = "";
+                // With a sound message whose sound code comes back empty, nothing is built and an
+                // empty string is sent.
+                if (!string.IsNullOrEmpty(soundMsg))
+                {
+                    string str3 = SoundDictionaryHelper.GetSoundChar(soundMsg);
+                    if (!string.IsNullOrEmpty(str3))
+                    {
+                        // Version 0 bells get the text padded to 28 before the sound code, unless
+                        // it has "@" line breaks; every other case appends the sound code to the
+                        // raw text.
+                        if (PublicVariables.BellVsrsion == 0 && !reultMsg.Contains("@"))
+                        {
+                            string str4 = this.PadMessage(reultMsg, 28);
+                            str2 = str1 + str4 + str3;
+                        }
+                        else
+                            str2 = str1 + reultMsg + str3;
+                    }
+                }
+                else
+                    str2 = str1 + reultMsg;
+                // Newer bells take a carriage return (char 13) as the line break, so every "@"
+                // becomes one; version 0 keeps "@" as written.
+                if (PublicVariables.BellVsrsion != 0)
+                    str2 = str2.Replace("@", Convert.ToChar(13).ToString());
+                // The length handed to the control is the byte count in the system default code
+                // page, not the character count, so it still matches when the text holds Chinese
+                // characters.
+                int num = Encoding.Default.GetByteCount(str2);
+                jxd_ax_ole_bzq.senddata(str2, num);
+                try
+                {
+                    LogHelper.WriteLog(LogLevel.Info, "--------发送门铃消息" + str2 + "----------端口线程数：" + num.ToString());
+                }
+                catch
+                {
+                }
+                if (PublicVariables.BellVsrsion != 0 && isMainScreen)
+                {
+                    BellDeviceOpenRoomResult e = new BellDeviceOpenRoomResult();
+                    e.bellDeviceInfo.strDeviceIPAddress = deviceNo;
+                    e.bellDeviceInfo.strDeviceID = deviceNo;
+                    e.strBzCardID = buzhangCard;
+                    string bellAllRooms = "";
+                    int i = 0;
+                    if (MiriRix.bellMainScreenDelegate(e, out i, out bellAllRooms) == 0)
+                    {
+                        int num2 = soundMsg.Length;
+                        if (num2 < 1)
+                            num2 = 1;
+                        // Waits a second after the service-call text went straight out before
+                        // queuing the room list, so the two messages reach the bell apart.
+                        await Task.Delay(1000);
+                        Console.WriteLine(bellAllRooms);
+                        // The room list reuses the same port and device prefix as the call message
+                        // but carries no sound code.
+                        str2 = str1 + bellAllRooms;
+                        num = Encoding.Default.GetByteCount(str2);
+                        this.AddBellMsgTask(str2, num);
+                        try
+                        {
+                            // Keeps the latest room list per device so it can be sent again; a key
+                            // that is present but holds null is left alone.
+                            if (this.bellMainScreenInfoList.ContainsKey(deviceNo))
+                            {
+                                if (this.bellMainScreenInfoList[deviceNo] != null)
+                                    this.bellMainScreenInfoList[deviceNo].MainScreenInfo = str2;
+                            }
+                            else
+                            {
+                                var bellMainScreenInfo = new BellMainScreenInfoMsg();
+                                bellMainScreenInfo.DeviceNo = deviceNo;
+                                bellMainScreenInfo.MainScreenInfo = str2;
+                                this.bellMainScreenInfoList.Add(deviceNo, bellMainScreenInfo);
+                            }
+                        }
+                        catch
+                        {
+                        }
+                    }
+                    // The light strip is sent even when the room lookup fails, and then gets
+                    // whatever count the lookup left in i.
+                    if (PublicVariables.BellHasLightStrip)
+                        this.SendBellLightStripDevice(devicePort, deviceNo, this.wifiControl, i);
+                    bellAllRooms = (string)null;
+                }
+                await Task.Delay(1000);
+            }
+            catch
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,152 @@
+#if publish
+#elif internaltest
+#elif test
+#elif debug
+#elif trace
+#define debug_or_trace_or_test_areas
+#define internal_areas
+#define excel_maker
+#define areas_1804
+#define debug_maker
+#define debug_or_trace_or_test_internal_or_1804_or_maker_areas
+#define debug_or_release_areas
+#define debug_or_trace_or_test_internal_or_maker_areas
+#define debug_or_trace_areas
+#define trace_or_release_areas
+#define debug_or_trace_or_test_or_internaltest_or_1804_or_maker_areas
+#define internal_or_trace_or_debug_or_maker_areas
+#else
+#define publish_areas
+#define release
+#define releaseandcommontest
+#define 额外测试
+#define release_maker
+#define debug_or_trace_or_test_internal_or_1804_or_maker_areas
+#define debug_or_release_areas
+#define debug_or_trace_or_test_internal_or_maker_areas
+#define debug_or_trace_areas
+#define trace_or_release_areas
+#define debug_or_trace_or_test_or_internaltest_or_1804_or_maker_areas
+#define internal_or_trace_or_debug_or_maker_areas
+#endif
+
+
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using System.Windows.Media.Animation;
+using FenteTia.Tool;
+using FenteTia.Template;
+using FenteTia.Controls.WindowsProgressBar;
+using GarviTro;
+using QuaviNex;
+using GarviTro.EF.Entities;
+using VeltaVia.Utility;
+using FenteTia.Controls.Operation;
+using FenteTia.Controls;
+using System.Timers;
+using WPFMediaKit.DirectShow.Controls;
+using DirectShowLib;
+using System.Device.Camera;
+using NCIDLib;
+using DPFP.Processing;
+using DPFP.Verification;
+using System.Windows.Interop;
+using GZFingerPrintDLL;
+using BribeRo;
+using System.Drawing.Imaging;
+using ThoughtWorks.QRCode.Codec;
+using System.Security.Cryptography;
+using GarviTro.Helper;
+using System.Windows.Resources;
+using System.Drawing.Drawing2D;
+using DPFP;
+using SimulatePorperty;
+using System.Speech.Synthesis;
+using VeltaVia.Views.BackgroundViews.Refresh;
+using static ElmeVia.ComGernalDelegateArea;
+using static QuaviNex.GlobalAttr;
+using VeltaVia.Views.BackgroundViews.MemberManagement.BusinessOperation;
+using static ZenrarenPaymentClassLibrary.ZenrarenPda.ZenrarenPdaPayment;
+using VeltaVia.Views.BackgroundViews.MemberManagement.MemberInquire;
+using VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance;
+using VeltaVia.Views.BackgroundViews.MemberManagement.DataReality;
+using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
+using VeltaVia.Views.BackgroundViews.Member;
+using VeltaVia.Views.BackgroundViews.ShopGift;
+using ElmeVia;
+using CalneZa.PopUp.UI.Widget.PopupWindow.ChoiceShow;
+using CalneZa.PopUp.PopUp.Notifier;
+using CalneZa.PopUp.PopUp.Windows;
+using CalneZa.PopUp.Common;
+using FenteTia.Common.ConstMenu;
+namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
+{
+    /// <summary>
+    /// MemberAddWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class MemberAddWindow : WindowBase
+    {
+        private bool IsCommissionTypeMatched(GarviTro.emp_member_commission e)
+        {
+            return e.i_type == commissionType;
+        }
+
+        private bool IsIntroducer(GarviTro.mem_data e)
+        {
+            return e.v_name == currentMember.v_Introducer_name && e.v_no == currentMember.v_Introducer_no;
+        }
+
+        #region 指纹信息设置
+        private void HandleSuccessfulCapture2()
+        {
+            Fingerprint2.IsEnabled = true;
+        }
+
+        private void HandleSuccessfulFingerNotRecognized1()
+        {
+            btnFingerprintCapture1.IsEnabled = true;
+        }
+
+        private void HandleSuccessfulFingerNotLowQuality1()
+        {
+            btnFingerprintCapture1.IsEnabled = true;
+        }
+
+        private void HandleFalseFingerCapture2()
+        {
+            Fingerprint3.IsEnabled = true;
+        }
+
+        private void HandleSuccessfulFingerNotLowQuality2()
+        {
+            btnFingerprintCapture2.IsEnabled = true;
+        }
+
+        private void HandleLowFingerNotRecognized2()
+        {
+            btnFingerprintCapture2.IsEnabled = true;
+        }
+
+        private void HandleSuccessfulCapture3()
+        {
+            btnFingerprintCapture3.IsEnabled = true;
+        }
+
+        private void HandleLowFingerNotRecognized3()
+        {
+            btnFingerprintCapture3.IsEnabled = true;
+        }
+        #endregion
+
+        private bool IsCashierPointWay(VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.CashierWayModelBase e)
+        {
+            return e.CashierWayModel.pk == CashierPointWayMct.CashierWayModel.pk;
+        }
+
+        private bool IsSelectPayWay(VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.CashierWayModelBase e)
+        {
+            return e.CashierWayModel.pk == SelectPaymentWay.CashierWayModel.pk;
+        }
+    }
+}

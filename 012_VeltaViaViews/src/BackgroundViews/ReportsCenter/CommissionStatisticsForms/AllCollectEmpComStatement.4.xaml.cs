@@ -1,0 +1,326 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+using System.Diagnostics;
+using System.Windows.Threading;
+using System.ComponentModel;
+
+using System.Speech.Synthesis;
+using System.Data;
+using CommonFunction = TZXCommonFunKernel.CommonFuntions;
+
+using Newtonsoft.Json;
+using GarviTro;
+using GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.EmployeeManagement;
+using GarviTro.BLL.Salaries;
+using GarviTro.BLL.LogManagement;
+using Z.EntityFramework.Extensions;
+
+using VeltaVia.Modules.Database;
+using VeltaVia.Modules.StaticVariables;
+using VeltaVia.Modules.LogManager;
+
+using Enum = VeltaVia.Modules.EnumKernel;
+
+using FenteTia.Template;
+using VeltaVia.Modules.Common;
+using RPrintSet = VeltaVia.Modules.PrintHelper.PrintReportManager;
+
+namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
+{
+    /// <summary>
+    /// 全部提成统计
+    /// </summary>
+    public partial class AllCollectEmpComStatement : WindowBase, System.Windows.Markup.IComponentConnector
+    {
+        #region Main Operations Manager
+
+        /// <summary>
+        /// 导出数据
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnExport_Click(object sender, RoutedEventArgs e)
+        {
+            if (tabEmpType.SelectedIndex == 0) {
+                ExportDataHelper.ExportDataGridSaveAs(true, dataGridStaffCommissionInfoList, LoadingMask);
+                SystemLogger.InsertLoggerToSystem(VeltaVia.Modules.EnumKernel.OperatorModuleEnums.导出数据.ToString(), PublicVariables.CurrentUser.v_name + "将提成汇总列表数据导出", 0);
+            } else {
+                ExportDataHelper.ExportDataGridSaveAs(true, dataGridStaffCommissionList, LoadingMask);
+                SystemLogger.InsertLoggerToSystem(VeltaVia.Modules.EnumKernel.OperatorModuleEnums.导出数据.ToString(), PublicVariables.CurrentUser.v_name + "将提成列表数据导出", 0);
+            }
+        }
+
+        /// <summary>
+        /// 搜索按钮
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void BtnSearch_Click(object sender, RoutedEventArgs e)
+        {
+            LoadDataList();
+        }
+
+        /// <summary>
+        /// 数据打印
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnPrint_Click(object sender, RoutedEventArgs e)
+        {
+            string title = this.Title;
+            string top = "";
+            var start = dtpStartDate.SelectedDateTime;
+            var end = dtpEndDate.SelectedDateTime;
+            top = "查询日期：" + dtpStartDate.SelectedDateTime.ToString("yyyy-MM-dd");
+            top = top + "  至  " + dtpEndDate.SelectedDateTime.ToString("yyyy-MM-dd");
+            if (tabEmpType.SelectedIndex == 0) {
+                title = "提成汇总表单";
+                if (DataGridEmpAttendanceList == null || DataGridEmpAttendanceList.Count == 0) {
+                    WpfControlHelper.ShowWarningMessageBox("无法进行打印操作：加载数据为空！", "提示");
+                } else RPrintSet.PrintDataTableForA4(dataGridStaffCommissionInfoList, title, top, "", false, true);
+            } else {
+                title = "提成明细表单";
+                if (DataGridEmpAttendanceLists == null || DataGridEmpAttendanceLists.Count == 0) {
+                    WpfControlHelper.ShowWarningMessageBox("无法进行打印操作：加载数据为空！", "提示");
+                } else RPrintSet.PrintDataTableForA4(dataGridStaffCommissionList, title, top, "", false, true);
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// 后台加载数据
+        /// </summary>
+        private void InitLoadData()
+        {
+            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => {
+                getDataGridList();
+                getDataGridCollectList();
+
+                IsBusyVisibility = Visibility.Collapsed;
+            }));
+        }
+
+        /// <summary>
+        /// 初始化部门列表
+        /// </summary>
+        private void InitgeEmpComBoBox()
+        {
+
+            ComboBoxItemCategory.Items.Add("全部");
+            ComboBoxItemCategory.Items.Add("菜品");
+            ComboBoxItemCategory.Items.Add("套餐");
+            ComboBoxItemCategory.SelectedIndex = 0;
+            //员工类别信息
+            var emp_type = DutyManager.Instance.GetDutyInfoModelList();
+            EmployeeTypeDataLists = emp_type.ToList();
+            var emp_model = new base_duty_info { pk = 0, v_no = "0000", v_name = "全部部门" };
+            if (EmployeeTypeDataLists != null) {
+                if (EmployeeTypeDataLists.Count > 0)
+                {
+                    EmployeeTypeDataLists.Insert(0, emp_model);
+                }
+                else
+                {
+                    EmployeeTypeDataLists.Add(emp_model);
+                }
+
+                SelectEmployeeTypeData = EmployeeTypeDataLists.FirstOrDefault();
+            }
+        }
+
+        /// <summary>
+        /// 类型变化
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void ComboBoxStaffType_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (SelectEmployeeTypeData == null)
+                return;
+            EmployeeDataLists.Clear();
+            if (SelectEmployeeTypeData.pk == 0)
+            {
+                EmployeeDataLists = EmployeeManager.Instance.GetEmployeeInfoModelList();
+            }
+            else
+            {
+                var datalist = EmployeeManager.Instance.GetEmployeeInfoModelList();
+                EmployeeDataLists = datalist.Where(o => o.i_duty_pk == SelectEmployeeTypeData.pk).ToList();
+            }
+
+            var emp_model = new emp_staff_info { pk = 0, v_no = "0000", v_name = "全部员工" };
+            if (EmployeeDataLists != null)
+            {
+                if (EmployeeDataLists.Count > 0)
+                {
+                    EmployeeDataLists.Insert(0, emp_model);
+                }
+                else
+                {
+                    EmployeeDataLists.Add(emp_model);
+                }
+
+                SelectEmployeeData = EmployeeDataLists.FirstOrDefault();
+            }
+        }
+
+        private void TzxTextBoxEx_KeyDown(object sender, KeyEventArgs e)
+        {
+        }
+
+        private void GetEmpList(ref List<emp_staff_info> EmpList, ref List<emp_commission_record> comList)
+        {
+            EmpList = EmployeeManager.Instance.GetEmployeeInfoModelList();
+            if (EmpList == null) { EmpList = new List<emp_staff_info>(); }
+            bool IsFilterFLag = false;
+            //筛选员工类型
+            if (SelectEmployeeTypeData != null && SelectEmployeeTypeData.pk != 0)
+            {
+                EmpList = EmpList.Where(o => o.i_duty_pk == SelectEmployeeTypeData.pk).ToList();
+                IsFilterFLag = true;
+            }
+
+            if (SelectEmployeeData != null && SelectEmployeeData.pk != 0)
+            {
+                comList = comList.Where(o => o.i_staff_pk == SelectEmployeeData.pk).ToList();
+                EmpList = EmpList.Where(o => o.pk == SelectEmployeeData.pk).ToList();
+                IsFilterFLag = true;
+            }
+            //如果无法筛选，则用提成数据员工匹配
+            if (IsFilterFLag == false)
+            {
+                var q = comList.GroupBy(o => new { o.i_staff_pk, o.v_staff_name }).Select(o => new { o.Key.i_staff_pk, o.Key.v_staff_name }).ToList();
+
+                emp_staff_info get_emp = null;
+                emp_commission_record get_emp1 = null;
+                foreach (var m in q)
+                {
+                    get_emp = EmpList.FirstOrDefault(o => o.pk == m.i_staff_pk);
+                    //如果员工表员工为空，则提成数据需要补足
+                    if (get_emp == null)
+                    {
+                        get_emp1 = comList.FirstOrDefault(o => o.i_staff_pk == m.i_staff_pk);
+                        if (get_emp1 != null)
+                        {
+                            get_emp = new emp_staff_info();
+                            get_emp.pk = get_emp1.i_staff_pk.Value;
+                            get_emp.v_no = get_emp1.v_staff_no;
+                            get_emp.v_name = get_emp1.v_staff_name;
+                            get_emp.v_duty_name = get_emp1.v_duty_name;
+                            EmpList.Add(get_emp);
+                        }
+                    }
+                }
+            }
+        }
+        
+        [System.Diagnostics.DebuggerNonUserCode()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+        public void InitializeComponent() {
+            if (MdKCfixCwUm) {
+                return;
+            }
+            MdKCfixCwUm = true;
+            System.Uri resourceLocater = new System.Uri("/Views/BackgroundViews/ReportsCenter/CommissionStatisticsForms/AllCollectEmpComStatement." +
+                    "xaml", System.UriKind.Relative);
+            
+            System.Windows.Application.LoadComponent(this, resourceLocater);
+        }
+        
+        [System.Diagnostics.DebuggerNonUserCode()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
+        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
+            switch (connectionId)
+            {
+            case 1:
+            ((AllCollectEmpComStatement)(target)).Loaded += new System.Windows.RoutedEventHandler(this.WindowHT_Loaded);
+            break;
+            case 2:
+            this.LoadingMask = ((FenteTia.Controls.Loadings.LoadingMask)(target));
+            return;
+            case 3:
+            this.btnExport = ((FenteTia.Controls.Buttons.TzxButtonEx)(target));
+            this.btnExport.Click += new System.Windows.RoutedEventHandler(this.btnExport_Click);
+            break;
+            case 4:
+            this.btnPrint = ((FenteTia.Controls.Buttons.TzxButtonEx)(target));
+            this.btnPrint.Click += new System.Windows.RoutedEventHandler(this.btnPrint_Click);
+            break;
+            case 5:
+            this.btnCancle = ((FenteTia.Controls.Buttons.TzxButtonEx)(target));
+            return;
+            case 6:
+            this.dtpStartDate = ((CalneZa.UI.PUDateTimeSelector)(target));
+            return;
+            case 7:
+            this.dtpEndDate = ((CalneZa.UI.PUDateTimeSelector)(target));
+            return;
+            case 8:
+            this.ComboBoxStaffType = ((FenteTia.Controls.ComboBoxs.TzxSearchComboBoxEx)(target));
+            this.ComboBoxStaffType.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.ComboBoxStaffType_SelectionChanged);
+            break;
+            case 9:
+            this.ComboBoxStaff = ((FenteTia.Controls.ComboBoxs.TzxSearchComboBoxEx)(target));
+            return;
+            case 10:
+            this.ComboBoxItemCategory = ((FenteTia.Controls.ComboBoxs.TzxComboBox)(target));
+            return;
+            case 11:
+            this.TzxTextBoxExGoodsName = ((FenteTia.Controls.TextBoxs.TzxTextBoxEx)(target));
+            this.TzxTextBoxExGoodsName.KeyDown += new System.Windows.Input.KeyEventHandler(this.TzxTextBoxEx_KeyDown);
+            break;
+            case 12:
+            this.BtnSearch = ((FenteTia.Controls.Buttons.TzxButtonEx)(target));
+            this.BtnSearch.Click += new System.Windows.RoutedEventHandler(this.BtnSearch_Click);
+            break;
+            case 13:
+            this.tabEmpType = ((System.Windows.Controls.TabControl)(target));
+            return;
+            case 14:
+            this.EmpClockSummary = ((System.Windows.Controls.TabItem)(target));
+            return;
+            case 15:
+            this.dataGridStaffCommissionInfoList = ((FenteTia.Controls.DataGrids.TzxDataGrid)(target));
+            return;
+            case 16:
+            this.EmpClockDetail = ((System.Windows.Controls.TabItem)(target));
+            return;
+            case 17:
+            this.dataGridStaffCommissionList = ((FenteTia.Controls.DataGrids.TzxDataGrid)(target));
+            return;
+            case 18:
+            this.cciCfyerQPr = ((System.Windows.Controls.DataGridTextColumn)(target));
+            return;
+            case 19:
+            this.rmKCfJDLlu2 = ((System.Windows.Controls.DataGridTextColumn)(target));
+            return;
+            case 20:
+            this.qmNCfwDcnAr = ((System.Windows.Controls.DataGridTextColumn)(target));
+            return;
+            case 21:
+            this.GkDCfVuC18v = ((System.Windows.Controls.DataGridTextColumn)(target));
+            return;
+            case 22:
+            this.NuHCfRScd3E = ((System.Windows.Controls.DataGridTextColumn)(target));
+            return;
+            case 23:
+            this.wHaCfqTIDQN = ((System.Windows.Controls.DataGridTextColumn)(target));
+            return;
+            case 24:
+            this.MfnCfj1viic = ((System.Windows.Controls.DataGridTextColumn)(target));
+            return;
+            default:
+            this.MdKCfixCwUm = true;
+            break;
+            }
+        }
+    }
+}

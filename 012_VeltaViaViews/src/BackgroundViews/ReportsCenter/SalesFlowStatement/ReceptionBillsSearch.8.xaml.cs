@@ -1,0 +1,66 @@
+using System.Data.Entity.Infrastructure;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Runtime.Remoting.Contexts;
+using System.Windows;
+using System.Windows.Controls;
+using QuaviNex.Entities.Sys.ClockProject;
+using FenteTia.Controls;
+using FenteTia.Function;
+using FenteTia.Template;
+using GarviTro;
+using GarviTro.DataModel.BaseData;
+using ElmeVia.MessageMaker;
+using VeltaVia.Controllers.AccountData;
+using VeltaVia.Controllers.BillData;
+using VeltaVia.Controllers.BillData.TimerData;
+using VeltaVia.Controllers.OnDutyIdData;
+using VeltaVia.Frames;
+using VeltaVia.Frames.MainFrames;
+using VeltaVia.Views.Forwarding.ConsumptionBill;
+using BelleRa.ZJ.DataModel;
+using BelleRa.ZJ.SmartBellDevice;
+using Z.EntityFramework.Extensions;
+using VeltaVia.SystemData.Operator;
+using VeltaVia.Frames.ShiftFramns;
+using VeltaVia.Core;
+using VeltaVia.Enumeration.BillPrestoreData;
+using GarviTro.DataModel.OperationData;
+using System.Collections.ObjectModel;
+
+namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
+{
+    /// <summary>
+    /// 前厅账单查询
+    /// </summary>
+    public partial class ReceptionBillsSearch
+    {
+        #region 页面事件
+        /// <summary>
+        /// 更新合计与列表数据
+        /// </summary>
+        private void QueryClick()
+        {
+            // Only rows whose IsSingle is false count toward total sales; RoomMoney, people and
+            // the paid amounts below are summed over every row, with IsSingle rows included.
+            this.labelsTotalSales.Content = this.TYYC0e078Tw.Where(e => e.IsSingle == false).Sum(e => e.SalesPrice);
+            // A null amount adds zero, so a bill with no value still counts and the sum is never
+            // null; an empty list shows 0.
+            this.labelsTotalSalesAmount.Content = this.TYYC0e078Tw.Sum(e=>e.RoomMoney ?? 0);
+            this.labelsTotalPeople.Content = this.TYYC0e078Tw.Sum(e=>e.PeopleNum ?? 0);
+            this.labelsTotalRoomMoney.Content = this.TYYC0e078Tw.Sum(e => e.RoomMoney ?? 0);
+            this.labelsTotalJsMoney.Content = this.TYYC0e078Tw.Sum(e=>e.PaidRoomMoney ?? 0);
+            this.labelsTotalFwfMoney.Content = this.TYYC0e078Tw.Sum(e=>e.PaidWaterFeeMoney ?? 0);
+            this.labelsTotalZjMoney.Content = this.TYYC0e078Tw.Sum(e=>e.PaidCtMoney ?? 0);
+            this.labelsTotalZjxfMoney.Content = this.TYYC0e078Tw.Sum(e=>e.PaidCtConsumeMoney ?? 0);
+            this.labelsTotalQcczMoney.Content = this.TYYC0e078Tw.Sum(e=>e.PaidChargeConsumeMoney ?? 0);
+            // New collections replace the bound lists rather than being filled in place, so the
+            // grids pick up the change only if these properties raise change notification.
+            this.CategoryDataLists = new ObservableCollection<DataGridItemWater>(this.TYYC0e078Tw);
+            // Item sales are copied from dkaC0B3TxGw as it stands when the query runs; later
+            // changes to it do not reach this list.
+            this.ItemSalesList = new ObservableCollection<ItemSalesModel>(this.dkaC0B3TxGw);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using FenteTia.Controls.MessageBoxEx;
+using GarviTro;
+using GarviTro.BLL.SystemManagement;
+using ElmeVia.Modules.ExecuteFunction;
+using VeltaVia.Modules.StaticVariables;
+
+namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserControl
+{
+    /// <summary>
+    /// HaiKeTongRongControl.xaml 的交互逻辑
+    /// </summary>
+    public partial class HaiKeTongRongControl : UserControl
+    {
+        /// <summary>
+        /// Filled only by judgePaymentInfo after both fields pass; stays empty until a validation
+        /// succeeds.
+        /// </summary>
+        public string m_code = "";
+        public string m_merchant_no = "";
+        public HaiKeTongRongControl()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// 加载支付信息
+        /// </summary>
+        /// <param name="m_str_i_enabled_payment_platform_paycode"></param>
+        public void loadPaymentInfo(string m_str_i_enabled_payment_platform_paycode)
+        {
+            List<GarviTro.tzx_pay_other> mList = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)ProjectEnumPackage.payOtherType.hkcard);
+            if (mList != null && mList.Count > 0)
+            {
+                // Only the first stored record is shown; any further records of this type are
+                // ignored here.
+                var model = mList.FirstOrDefault() as tzx_pay_other;
+                this.tzxTextBoxExMerchantNo.Text = model.v_merchant_no;
+                this.tzxTextBoxExCode.Text = model.v_code;
+            }
+            else
+            {
+                // With no stored record, the merchant number falls back to the caller's pay code
+                // and the code box stays as it is.
+                this.tzxTextBoxExMerchantNo.Text = m_str_i_enabled_payment_platform_paycode;
+            }
+        }
+
+        /// <summary>
+        /// 判断支付信息是否符合要求
+        /// </summary>
+        /// <returns></returns>
+        public bool judgePaymentInfo()
+        {
+            // Both fields are trimmed, so input made only of spaces counts as missing.
+            if (string.IsNullOrEmpty(this.tzxTextBoxExMerchantNo.Text.Trim()))
+            {
+                TzxMessageBox.error("请输入商户号！", null);
+                return false;
+            }
+            if (string.IsNullOrEmpty(this.tzxTextBoxExCode.Text.Trim()))
+            {
+                TzxMessageBox.error("请输入储蓄卡编码！", null);
+                return false;
+            }
+            m_merchant_no = this.tzxTextBoxExMerchantNo.Text.Trim();
+            m_code = this.tzxTextBoxExCode.Text.Trim();
+            return true;
+        }
+
+        /// <summary>
+        /// 是否加载默认值
+        /// </summary>
+        public void LoadEnabled()
+        {
+            // Locks the merchant number so the value loaded from the database or the fallback
+            // cannot be edited.
+            this.tzxTextBoxExMerchantNo.IsEnabled = false;
+        }
+
+        /// <summary>
+        /// 保存支付信息
+        /// </summary>
+        /// <param name="m_strLocalMacAddress"></param>
+        /// <returns></returns>
+        public bool savePaymentInfo(string m_strLocalMacAddress)
+        {
+            // Validation runs first; on failure nothing is written and the user has already seen
+            // the error box.
+            bool flag = judgePaymentInfo();
+            if (!flag)
+            {
+                return flag;
+            }
+            // The record is looked up by type only, so one record per type is shared whatever MAC
+            // is passed in.
+            GarviTro.tzx_pay_other model = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)ProjectEnumPackage.payOtherType.hkcard);
+            bool isNewModel = false;
+            if (model == null) //如果数据库中没有 那么新建
+            {
+                model = new GarviTro.tzx_pay_other();
+                isNewModel = true;
+            }
+            model.v_merchant_no = this.tzxTextBoxExMerchantNo.Text.Trim();
+            model.v_code = this.tzxTextBoxExCode.Text.Trim();
+            model.i_operator_pk = PublicVariables.CurrentUser.pk;
+            // Overwritten on every save, so it holds the last save time, not the first creation
+            // time.
+            model.t_create_time = DateTime.Now;
+            model.v_operator_name = PublicVariables.CurrentUser.v_name;
+            model.i_type = (int)ProjectEnumPackage.payOtherType.hkcard;
+            model.v_mac = m_strLocalMacAddress;
+            if (isNewModel)
+            {
+                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.AddPayOther(model);
+            }
+            else
+            {
+                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.UpdatePayOther(model);
+            }
+            // This check runs after the record is already added or updated, so a false return here
+            // does not undo the save. v_app_id and v_private_key are never set by this control, so
+            // an existing record must already hold them.
+            if (string.IsNullOrEmpty(model.v_app_id) || string.IsNullOrEmpty(model.v_private_key) || string.IsNullOrEmpty(model.v_code))
+            {
+                TzxMessageBox.error("缺少Appid、Key或appsecret，无法完成客户端配置，请重新配置！", null);
+                return false;
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,270 @@
+using System;
+using System.Windows;
+using FenteTia.Template;
+using VeltaVia.Modules;
+using VeltaVia.Modules.StaticVariables;
+
+namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
+{
+    /// <summary>
+    /// TzxPaymentInfoWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class TzxPaymentInfoWindow : WindowBase
+    {
+        /// <summary>
+        /// 授权码，不为空，代表使用此授权码进行授权
+        /// </summary>
+        string strBarcode = "";
+
+        public TzxPaymentInfoWindow()
+        {
+            InitializeComponent();
+        }
+
+        // 窗口加载
+        private void window_Loaded(object sender, RoutedEventArgs e)
+        {
+            // 当前门店
+            string curSiteNo = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
+            // 支付参数
+            GarviTro.tzx_pay_basic_setting tzx_Pay_Basic_Mdl = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getJCSJModel(curSiteNo);
+            // 有数据
+            if (tzx_Pay_Basic_Mdl != null)
+            {
+                labelDotMerchantNoValue.Text = tzx_Pay_Basic_Mdl.v_merchant_no;
+                labelDotTerminalNumberValue.Text = tzx_Pay_Basic_Mdl.v_terminal_id;
+                labelDotAccessTokenValue.Text = tzx_Pay_Basic_Mdl.v_lp_no;
+            }
+
+            // 如果有注册信息
+            if (PublicVariables.CurrentLicenseData.SoftRegInfo != null)
+            {
+                // 免密支付中查询出的数据
+                string codeTemp = GarviTro.BLL.SystemManagement.SystemParameterSettingManager.Instance.xtszGetModelValue(ElmeVia.Modules.ParameterSetting.SystemParameterSetting.i_enabled_payment_platform_paycode, SytemConstant.CONST_COMPANY_ID.ToString());
+
+                if (codeTemp != null)
+                {
+                    // A null parameter leaves strBarcode as the empty string, so an empty value
+                    // here always means the save goes through the online merchant query.
+                    strBarcode = codeTemp;
+                }
+
+                // 有数据
+                if (!string.IsNullOrEmpty(strBarcode))
+                {
+                    // 设置为不可写
+                    labelDotMerchantNoValue.IsEnabled = false;
+                    // A preset authorization code replaces any stored merchant number, and the
+                    // field is locked so the two cannot differ when saving.
+                    labelDotMerchantNoValue.Text = strBarcode;
+                }
+            }
+
+            labelDotMerchantNoValue.Focus();
+        }
+
+        /// <summary>
+        /// 测试商户信息
+        /// </summary>
+        private void btnSave_Click(object sender, RoutedEventArgs e)
+        {
+            // 如果有注册信息
+            if (PublicVariables.CurrentLicenseData.SoftRegInfo != null)
+            {
+                // This branch repeats the unregistered branch below, plus the platform-count gate;
+                // changes to validation or the save paths must be made in both.
+                int count = 0;
+                // 免密支付中查询出的数据
+                string payment_platform_setting = GarviTro.BLL.SystemManagement.SystemParameterSettingManager.Instance.xtszGetModelValue(ElmeVia.Modules.ParameterSetting.SystemParameterSetting.i_enabled_payment_platform_setting, SytemConstant.CONST_COMPANY_ID.ToString());
+                if (!string.IsNullOrEmpty(payment_platform_setting))
+                {
+                    // int.Parse throws FormatException if the stored setting is not numeric; an
+                    // empty setting leaves count at 0.
+                    count = int.Parse(payment_platform_setting);
+                }
+
+
+                // With more than one payment platform enabled, this dialog refuses to save and
+                // shows only a message.
+                if (count > 1)
+                {
+                    LogHelper.ShowMessageBox(TMC118, HINT_TITLE);
+                }
+                else
+                {
+
+                    // 商户号为空
+                    if (labelDotMerchantNoValue.IsEmptyValue)
+                    {
+                        LogHelper.ShowMessageBox(TMC102, HINT_TITLE);
+                    }
+                    // 终端号为空
+                    else if (labelDotTerminalNumberValue.IsEmptyValue)
+                    {
+                        LogHelper.ShowMessageBox(TMC103, HINT_TITLE);
+                    }
+                    // 访问令牌为空
+                    else if (labelDotAccessTokenValue.IsEmptyValue)
+                    {
+                        LogHelper.ShowMessageBox(TMC104, HINT_TITLE);
+                    }
+                    // 数据正确
+                    else
+                    {
+                        // 商户号赋值
+                        string strMerchantNo = labelDotMerchantNoValue.Text.Trim();
+                        // 商户操作员Id,随机生成一个区分此商户操作员的Id
+                        string merchantOperatorId = Guid.NewGuid().ToString("N");
+
+                        // The mask is shown before either path. On the query path it is hidden in
+                        // the callback; on the preset-code path the window closes without hiding
+                        // it.
+                        loadingMaskWaiting.Visibility = Visibility.Visible;
+                        // 如果有授权码进入
+                        if (!string.IsNullOrEmpty(strBarcode))
+                        {
+                            // 处理商户信息
+                            HandleMerchantInfo();
+                        }
+                        else
+                        {
+                            // 商户信息查询
+                            BelleRa.OnlinePaymentManager.QueryMerchants("your-partner-id", merchantOperatorId, strMerchantNo, "your-partner-key", OnlinePaymentMerchantsQueryResultDelegate, BelleRa.TZXPaymentPlatformEnum.FengheZFB);
+                        }
+                    }
+                }
+            }
+            else
+            {
+                // 商户号为空
+                if (labelDotMerchantNoValue.IsEmptyValue)
+                {
+                    LogHelper.ShowMessageBox(TMC102, HINT_TITLE);
+                }
+                // 终端号为空
+                else if (labelDotTerminalNumberValue.IsEmptyValue)
+                {
+                    LogHelper.ShowMessageBox(TMC103, HINT_TITLE);
+                }
+                // 访问令牌为空
+                else if (labelDotAccessTokenValue.IsEmptyValue)
+                {
+                    LogHelper.ShowMessageBox(TMC104, HINT_TITLE);
+                }
+                // 数据正确
+                else
+                {
+                    // 商户号赋值
+                    string strMerchantNo = labelDotMerchantNoValue.Text.Trim();
+                    // 商户操作员Id,随机生成一个区分此商户操作员的Id
+                    string merchantOperatorId = Guid.NewGuid().ToString("N");
+
+                    loadingMaskWaiting.Visibility = Visibility.Visible;
+                    // 如果有授权码进入
+                    if (!string.IsNullOrEmpty(strBarcode))
+                    {
+                        // 处理商户信息
+                        HandleMerchantInfo();
+                    }
+                    else
+                    {
+                        // 商户信息查询
+                        BelleRa.OnlinePaymentManager.QueryMerchants("your-partner-id", merchantOperatorId, strMerchantNo, "your-partner-key", OnlinePaymentMerchantsQueryResultDelegate, BelleRa.TZXPaymentPlatformEnum.FengheZFB);
+                    }                    
+                }
+            }
+        }
+
+        private void HandleMerchantInfo()
+        {
+            // The fields are read again at save time, so edits made while the query was running
+            // are what get stored.
+            string strMerchantNo = labelDotMerchantNoValue.Text.Trim();
+            string strOperatorNo = labelDotTerminalNumberValue.Text.Trim();            
+            string strAccessToken = labelDotAccessTokenValue.Text.Trim();
+
+            // 当前门店
+            string curSiteNo = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
+
+            // Set only when no row exists for this site, so the same model is either inserted or
+            // updated, never both.
+            bool isAdd = false;
+            // 将支付信息插入数据库
+            GarviTro.tzx_pay_basic_setting tzx_Pay_Basic_Mdl = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getJCSJModel(curSiteNo);
+            if (tzx_Pay_Basic_Mdl == null)
+            {
+                tzx_Pay_Basic_Mdl = new GarviTro.tzx_pay_basic_setting();
+                // 添加
+                isAdd = true;
+            }
+
+            // 支付平台
+            tzx_Pay_Basic_Mdl.i_pt_type = ((int)PayPlatformEnum.Fhzfb);
+            tzx_Pay_Basic_Mdl.i_operator_pk = PublicVariables.CurrentUser.pk;
+            // Overwritten on every save, including updates, so it holds the last change time, not
+            // the first.
+            tzx_Pay_Basic_Mdl.t_create_time = DateTime.Now;
+            tzx_Pay_Basic_Mdl.v_operator_name = PublicVariables.CurrentUser.v_name;
+            tzx_Pay_Basic_Mdl.v_merchant_no = strMerchantNo;
+            tzx_Pay_Basic_Mdl.v_terminal_id = strOperatorNo;
+            tzx_Pay_Basic_Mdl.v_lp_no = strAccessToken;
+            // Holds the site number returned by getSiteNoByMac, not the raw MAC address.
+            tzx_Pay_Basic_Mdl.v_mac = curSiteNo;
+
+            // 看情况更新和插入
+            if (isAdd)
+            {
+                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.AddPayBasicSetting(tzx_Pay_Basic_Mdl);
+            }
+            else
+            {
+                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.UpdatePayBasicSetting(tzx_Pay_Basic_Mdl);
+            }
+
+            // 上传基础授权到中间层数据库            
+            ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdateBaseTzxPayXzf(curSiteNo);
+
+            // 通知数据被修改
+            LogHelper.TblObjectIsModifiedSendEamil();
+
+            // 操作成功
+            string strLogInfo = string.Format(TMC105, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, labelDotMerchantNoValue.Text.Trim());
+            // The log uses the trimmed merchant number as shown in the field, which matches the
+            // value just saved.
+            LogManager.SystemLogger.InsertLoggerToSystem(TMC101, strLogInfo, 0);
+
+            // The window closes only after the save, upload and log steps above; an exception in
+            // any of them leaves it open.
+            this.Close();
+        }
+
+        /// <summary>
+        /// 商户信息查询返回
+        /// </summary>
+        /// <param name="merchantsQueryResultInfo">商户信息查询结果对象</param>
+        public void OnlinePaymentMerchantsQueryResultDelegate(BelleRa.DelegateModel.MerchantsQueryResult merchantsQueryResultInfo)
+        {
+            // The result fields are read here before marshalling. The callback may arrive off the
+            // UI thread, so every control access below goes through Dispatcher.BeginInvoke.
+            QuaviNex.Log.LogHelper.WriteInfoLog(this.GetType(), "在线支付信息查询返回: ResultCode=" + merchantsQueryResultInfo.result_code + ",ReturnMsg=" + merchantsQueryResultInfo.return_msg);
+
+            // Dispatcher方式执行           
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                // The mask is hidden on both success and failure, so after a failed query the
+                // staff member can correct the fields and press save again.
+                loadingMaskWaiting.Visibility = Visibility.Hidden;
+                if (merchantsQueryResultInfo.is_query_success)
+                {
+                    // 处理商户信息
+                    HandleMerchantInfo();
+                }
+                else
+                {
+                    // 操作失败
+                    LogHelper.ShowMessageBox(merchantsQueryResultInfo.return_msg, HINT_TITLE);
+                }
+            }));
+        }
+    }
+}

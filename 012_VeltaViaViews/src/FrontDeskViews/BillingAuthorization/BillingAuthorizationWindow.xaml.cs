@@ -1,0 +1,98 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using FenteTia.Template;
+using GarviTro;
+using GarviTro.BLL.Login;
+using GarviTro.BLL.SystemManagement;
+using VeltaVia.Modules.Common;
+
+namespace VeltaVia.Views.FrontDeskViews.BillingAuthorization
+{
+
+    public partial class BillingAuthorizationWindow : WindowBase
+    {
+
+        public bool isSuccess;
+        public sys_oper_info operInforModel
+        {
+            get;
+            set;
+        }
+        public BillingAuthorizationWindow()
+        {
+            isSuccess = false;
+            InitializeComponent();
+        }
+
+        private void BtnSave_Click(object sender, RoutedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(txtAdminId.Text.Trim()))
+            {
+                FenteTia.ZenrarenMessageBoxWindow.ZenrarenMessageBoxWindow.ShowWarnMessageBox(UIResource.GetLanguage(14004), UIResource.GetLanguage(2122));
+                return;
+            }
+            if (string.IsNullOrEmpty(txtAdminPwd.Password))
+            {
+                FenteTia.ZenrarenMessageBoxWindow.ZenrarenMessageBoxWindow.ShowWarnMessageBox(UIResource.GetLanguage(14024), UIResource.GetLanguage(2122));
+                return;
+            }
+            string v_no = txtAdminId.Text.Trim();
+            string v_pass = MD5Helper.MD5ToString(txtAdminPwd.Password);
+
+            var loginModel = LoginManager.Instance.GetLoginsModel(v_no, v_pass);
+            
+            if (loginModel == null) FenteTia.ZenrarenMessageBoxWindow.ZenrarenMessageBoxWindow.ShowWarnMessageBox(UIResource.GetLanguage(185006), UIResource.GetLanguage(2122));
+            else if (loginModel.v_no == Defaults.User.IdOnline)
+            {
+                string msg = string.Format(UIResource.GetLanguage(185030), operInforModel.v_name);
+                var result = FenteTia.ZenrarenMessageBoxWindow.ZenrarenMessageBoxWindow.ShowSelectMessageBox(msg, UIResource.GetLanguage(2122));
+                if (result == true)
+                {
+                    isSuccess = true;
+                    Close();
+                }
+            }
+            else
+            {
+                var successflag = AuthorityManager.Instance.CheckCZYQX(Power.PresentBill, loginModel.pk);
+                if (successflag == false)
+                {
+                    FenteTia.ZenrarenMessageBoxWindow.ZenrarenMessageBoxWindow.ShowErrorMessageBox(UIResource.GetLanguage(185094), UIResource.GetLanguage(2122));
+                }
+                else
+                {
+                    string msg = string.Format(UIResource.GetLanguage(185118), loginModel.v_name, operInforModel.v_name);
+                    var result = FenteTia.ZenrarenMessageBoxWindow.ZenrarenMessageBoxWindow.ShowSelectMessageBox(msg, UIResource.GetLanguage(2122));
+                    if (result == true)
+                    {
+                        isSuccess = true;
+                        Close();
+                    }
+                } 
+            }
+        }
+
+        private void WindowBase_Loaded(object sender, RoutedEventArgs e)
+        {
+            txtAdminId.Focus();
+        }
+
+        private void txtAdminPwd_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            if (e.Key == System.Windows.Input.Key.Return)
+            {
+                BtnSave_Click(null, null);
+            }
+        }
+
+        private void txtAdminId_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            if (e.Key == System.Windows.Input.Key.Return&&!string.IsNullOrEmpty(txtAdminId.Text.Trim()))
+            {
+                txtAdminPwd.Focus();
+            }
+            
+        }
+    }
+}

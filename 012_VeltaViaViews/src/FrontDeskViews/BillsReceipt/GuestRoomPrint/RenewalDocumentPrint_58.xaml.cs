@@ -1,0 +1,17 @@
+using FenteTia.Controls.PrintControl;
+using System.Windows.Controls;
+using FenteTia.macro;
+
+namespace VeltaVia.Views.FrontDeskViews.BillsReceipt.GuestRoomPrint
+{
+    /// <summary>
+    /// RenewalDocumentPrint_58.xaml 的交互逻辑
+    /// </summary>
+    public partial class RenewalDocumentPrint_58 : Page
+    {
+        public RenewalDocumentPrint_58()
+        {
+            InitializeComponent();
+        }
+    }
+}

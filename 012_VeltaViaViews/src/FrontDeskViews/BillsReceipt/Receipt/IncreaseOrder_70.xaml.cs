@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Controls;
+using ElmeVia.Modules.BussinessServices;
+using ElmeVia.Modules.FunctionLibrary;
+using VeltaVia.Modules.BillPrintControl;
+using VeltaVia.Modules.BusinessLogic.PrintBLL.Print80;
+using VeltaVia.Modules.HardWareControl.InvoicePrinter_80;
+using VeltaVia.Modules.StaticVariables;
+using VeltaVia.Modules.Statements;
+
+namespace VeltaVia.Views.FrontDeskViews.BillsReceipt.Receipt
+{
+    public partial class IncreaseOrder_80 : Page
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public IncreaseOrder_80()
+        {
+            // The file name says 70 but the class is IncreaseOrder_80. The constructor only loads
+            // its XAML layout.
+            this.InitializeComponent();
+        }
+    }
+}

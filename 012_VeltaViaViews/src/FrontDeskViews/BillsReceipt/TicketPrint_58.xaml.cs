@@ -1,0 +1,23 @@
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+using ElmeVia.Modules.BussinessServices;
+using ElmeVia.Modules.FunctionLibrary;
+using VeltaVia.Modules.BillPrintControl;
+using VeltaVia.Modules.BusinessLogic.PrintBLL.Print58;
+using VeltaVia.Modules.StaticVariables;
+using VeltaVia.Modules.Statements;
+
+namespace VeltaVia.Views.FrontDeskViews.BillsReceipt
+{
+    public partial class TicketPrint_58 : Page
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public TicketPrint_58()
+        {
+            // The constructor only loads the XAML layout. Filling and printing the 58 ticket are
+            // done outside this page, which has no logic of its own.
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,163 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using FenteTia.Controls.Buttons;
+using FenteTia.Controls.DataGrids;
+using FenteTia.Controls.ListBoxs;
+using FenteTia.Controls.RadioButtons;
+using VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl;
+
+namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
+{
+	public partial class GuestRoomCheckOut : FenteTia.Template.WindowBase
+	{
+		internal TextBlock txtGuestName;
+		internal TextBlock txtGuestTelephone;
+		internal TextBlock txtRoomNo;
+		internal TextBlock txtStayDays;
+		internal TextBlock txtRoomType;
+		internal TextBlock txtRoomPrice;
+		internal TextBlock txtInType;
+		internal TextBlock txtState;
+		internal TextBlock txtInTime;
+		internal TextBlock txtEndTime;
+		/// <summary>
+		/// The header check box has no binding, only a click handler; row check boxes bind to each
+		/// item's IsChecked property.
+		/// </summary>
+		internal ZenrarenDataGrid DataGrid;
+		internal ZenrarenRadioButton AllItems;
+		internal ZenrarenRadioButton ServiceItems;
+		internal ZenrarenRadioButton CommodityItems;
+		internal ZenrarenRadioButton PackageItems;
+		internal ZenrarenButtonSave zenrarenButtonSave;
+		internal ZenrarenButtonSave zenrarenButtonSave1;
+		internal ZenrarenDataGrid DataGrid2;
+		/// <summary>
+		/// This column is added with no header or cell template, so anything shown in it has to be
+		/// set through this field.
+		/// </summary>
+		internal DataGridTemplateColumn DataGrid2TemplateColumn;
+		internal TextBlock txtTotalNum;
+		internal TextBlock txtTotalMoney;
+		internal TextBlock txbShouldMoney;
+		internal TextBlock txbNeedMoney;
+		internal ZenrarenListBoxEx WayDataGrid;
+		internal OtherPaymentMethodsUCtrl OtherPaymentMethodsUCtrl;
+		internal WrapPanel DiscountPanel;
+		internal ZenrarenButtonEx btnFreeBill;
+		internal ZenrarenButtonEx btnDiscount;
+		/// <summary>
+		/// This popup is itself a child of DiscountPanel.
+		/// </summary>
+		internal Popup PopupMoreInfo;
+		internal ZenrarenButtonEx btnDiscountPlan;
+		internal ZenrarenButtonEx btnBillDiscount;
+		internal ZenrarenButtonEx btnItemDiscount;
+		internal ZenrarenButtonEx btnModifyRoomMoney;
+		internal ZenrarenButtonEx ZenrarenButtonExYouHui;
+
+		/// <summary>
+		/// Every internal field stays null until this runs. Each call subscribes Loaded, Closed and
+		/// Closing again and builds a new tree, so calling it twice doubles every handler.
+		/// </summary>
+		public void InitializeComponent()
+		{
+			Loaded += A8KCvlEH1V7;
+			Closed += WmRCBXYhFs2;
+			Closing += IUyCBos4yUA;
+
+			var root = new StackPanel();
+
+			var guestInfoPanel = new WrapPanel();
+			guestInfoPanel.Children.Add(txtGuestName = new TextBlock());
+			guestInfoPanel.Children.Add(txtGuestTelephone = new TextBlock());
+			guestInfoPanel.Children.Add(txtRoomNo = new TextBlock());
+			guestInfoPanel.Children.Add(txtStayDays = new TextBlock());
+			guestInfoPanel.Children.Add(txtRoomType = new TextBlock());
+			guestInfoPanel.Children.Add(txtRoomPrice = new TextBlock());
+			guestInfoPanel.Children.Add(txtInType = new TextBlock());
+			guestInfoPanel.Children.Add(txtState = new TextBlock());
+			guestInfoPanel.Children.Add(txtInTime = new TextBlock());
+			guestInfoPanel.Children.Add(txtEndTime = new TextBlock());
+			root.Children.Add(guestInfoPanel);
+
+			var selectAllCheckBox = new FrameworkElementFactory(typeof(CheckBox));
+			selectAllCheckBox.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(O4xCvysCVBb));
+			var itemCheckBox = new FrameworkElementFactory(typeof(CheckBox));
+			itemCheckBox.SetBinding(ToggleButton.IsCheckedProperty, new Binding("IsChecked"));
+			itemCheckBox.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(OwnCvJ2DRsj));
+
+			DataGrid = new ZenrarenDataGrid();
+			DataGrid.Columns.Add(new DataGridTemplateColumn
+			{
+				HeaderTemplate = new DataTemplate { VisualTree = selectAllCheckBox },
+				CellTemplate = new DataTemplate { VisualTree = itemCheckBox }
+			});
+			DataGrid.SelectionChanged += IInCvwf6TUE;
+			root.Children.Add(DataGrid);
+
+			var itemTypePanel = new StackPanel { Orientation = Orientation.Horizontal };
+			itemTypePanel.Children.Add(AllItems = new ZenrarenRadioButton());
+			AllItems.Checked += F3ICvVKkGjC;
+			itemTypePanel.Children.Add(ServiceItems = new ZenrarenRadioButton());
+			ServiceItems.Checked += IKeCvRWdomj;
+			itemTypePanel.Children.Add(CommodityItems = new ZenrarenRadioButton());
+			CommodityItems.Checked += SnTCvqlhc18;
+			itemTypePanel.Children.Add(PackageItems = new ZenrarenRadioButton());
+			PackageItems.Checked += hEJCvj4Auae;
+			itemTypePanel.Children.Add(zenrarenButtonSave = new ZenrarenButtonSave());
+			zenrarenButtonSave.Click += eaUCvioUg1K;
+			itemTypePanel.Children.Add(zenrarenButtonSave1 = new ZenrarenButtonSave());
+			zenrarenButtonSave1.Click += tRkCvtZq9hZ;
+			root.Children.Add(itemTypePanel);
+
+			DataGrid2 = new ZenrarenDataGrid();
+			DataGrid2.Columns.Add(DataGrid2TemplateColumn = new DataGridTemplateColumn());
+			root.Children.Add(DataGrid2);
+
+			var totalPanel = new StackPanel { Orientation = Orientation.Horizontal };
+			totalPanel.Children.Add(txtTotalNum = new TextBlock());
+			totalPanel.Children.Add(txtTotalMoney = new TextBlock());
+			totalPanel.Children.Add(txbShouldMoney = new TextBlock());
+			totalPanel.Children.Add(txbNeedMoney = new TextBlock());
+			root.Children.Add(totalPanel);
+
+			WayDataGrid = new ZenrarenListBoxEx();
+			WayDataGrid.MouseDoubleClick += OqKCexiARAd;
+			root.Children.Add(WayDataGrid);
+
+			root.Children.Add(OtherPaymentMethodsUCtrl = new OtherPaymentMethodsUCtrl());
+
+			DiscountPanel = new WrapPanel();
+			var firstActionButton = new ZenrarenButtonEx();
+			firstActionButton.Click += wmsCvfeTZLV;
+			DiscountPanel.Children.Add(firstActionButton);
+			var secondActionButton = new ZenrarenButtonEx();
+			secondActionButton.Click += DVrCvbwILVH;
+			DiscountPanel.Children.Add(secondActionButton);
+			DiscountPanel.Children.Add(btnFreeBill = new ZenrarenButtonEx());
+			btnFreeBill.Click += S7DCvWxEJwa;
+			DiscountPanel.Children.Add(btnDiscount = new ZenrarenButtonEx());
+			btnDiscount.Click += O18CvzR3ktf;
+
+			var moreInfoPanel = new StackPanel();
+			moreInfoPanel.Children.Add(btnDiscountPlan = new ZenrarenButtonEx());
+			btnDiscountPlan.Click += hYTCeEC8R6X;
+			moreInfoPanel.Children.Add(btnBillDiscount = new ZenrarenButtonEx());
+			btnBillDiscount.Click += hDMCeX1PrNE;
+			moreInfoPanel.Children.Add(btnItemDiscount = new ZenrarenButtonEx());
+			btnItemDiscount.Click += opGCeuyThJX;
+			moreInfoPanel.Children.Add(btnModifyRoomMoney = new ZenrarenButtonEx());
+			btnModifyRoomMoney.Click += heGCeJxfg4Q;
+			moreInfoPanel.Children.Add(ZenrarenButtonExYouHui = new ZenrarenButtonEx());
+			ZenrarenButtonExYouHui.Click += NsVCeGZrHcO;
+			PopupMoreInfo = new Popup { Child = moreInfoPanel };
+			DiscountPanel.Children.Add(PopupMoreInfo);
+			root.Children.Add(DiscountPanel);
+
+			Content = root;
+		}
+	}
+}

@@ -1,0 +1,62 @@
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Threading;
+using FenteTia.Template;
+using BribeRo.AlarmMachineDevice;
+using VeltaVia.Model.ModelFactory;
+using VeltaVia.Model.Models.RoomInfo;
+using VeltaVia.ViewModel.Views.FrontDeskViewModeles.FrontDeskViewModel;
+
+namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
+{
+    public partial class RoomTableModelFrontMainWindow : WindowBase
+    {
+        /// <summary>
+        /// Refreshes the staff, statistics and room panels, then the selected room's state, orders
+        /// and charges, then the notice area and reminder timers. Any exception is swallowed, so a
+        /// failing step skips every step after it.
+        /// </summary>
+        private async Task RefreshRoomViewAsync()
+        {
+            try
+            {
+                //加载员工数据
+                RoomBillListUCtrls.LoadYPStaff();
+
+                consumptionStatisticalUser.refreshConsumptionStatistical();
+                //刷新信息加载
+                RoomInfoUControl.LoadData();
+
+                //加载房间消费与订单信息并且切换显示状态
+                if (RoomTableListUCtrls.RoomDataModel != null)
+                {
+                    // The three room loads run only when a room is selected; otherwise the
+                    // room-specific panels keep their previous contents.
+                    _SetRoomTableInfo(RoomTableListUCtrls.RoomDataModel.Data);
+                    //加载开房单桌台信息
+                    RoomBillsInfoUControls.LoadRoomTabelOrderData(RoomTableListUCtrls.RoomDataModel.Data);
+                    //加载消费数据
+                    RoomBillListUCtrls.LoadRoomMoneyList(RoomTableListUCtrls.RoomDataModel.Data);
+                }
+                //更新提示区域数据
+                UpdateTableInfoListUIControl();
+                // The callback is attached only once, so repeated refreshes reuse the same
+                // delegate.
+                if (_NoticeBzqFastServerDelegate == null)
+                {
+                    _NoticeBzqFastServerDelegate = OnBzqFastServer;
+                    notificationRemindUserControl.BzqFastServerDelegate = _NoticeBzqFastServerDelegate;
+                }
+                // Closing the popup on every refresh hides a notice left open from before.
+                popupBzqNotice.IsOpen = false;
+
+                notificationRemindUserControl.UpDataRemindTime();
+            }
+            catch
+            {
+
+            }
+
+        }
+    }
+}

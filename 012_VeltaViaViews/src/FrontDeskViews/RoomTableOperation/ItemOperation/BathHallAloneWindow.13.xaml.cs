@@ -1,0 +1,116 @@
+using LiveCharts;
+using LiveCharts.Wpf;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using FenteTia.Template;
+using QuaviNex.Helpers;
+using QuaviNex.Log;
+using ElmeVia.Consts;
+using ElmeVia.Models;
+using ElmeVia.Modules.APPLicationManager;
+using ElmeVia.Modules.CheckoutManager;
+using ElmeVia.Modules.CompanyManager;
+using ElmeVia.Modules.DataBaseCustomEntity;
+using ElmeVia.Modules.FacilityManager;
+using ElmeVia.Modules.HandManagers;
+using ElmeVia.Modules.KitchenManager;
+using ElmeVia.Modules.LayoutManager;
+using ElmeVia.Modules.NationalManager;
+using ElmeVia.Modules.ReportManager;
+using ElmeVia.Modules.ReportManager.Model;
+using ElmeVia.Modules.RoomManager;
+using ElmeVia.Modules.SmartBellManager;
+using ElmeVia.Modules.SsManager;
+using VeltaVia.Modules.MessageManager;
+using VeltaVia.Modules.StaticVariables;
+using VeltaVia.Modules.UserManager;
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using NPOI.XWPF.UserModel;
+using GarviTro;
+using BribeRo.Modules.Devices;
+using BribeRo.Modules.Enums;
+
+using FenteTia.Controls.Buttons;
+using FenteTia.Controls.ListBoxs;
+
+namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
+{
+    /// <summary>
+    /// BathHallAloneWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class BathHallAloneWindow : WindowBase
+    {
+        /// <summary>
+        /// Waits until two seconds pass after the time in GShhk9dEwc, then runs the search once.
+        /// GShhk9dEwc is re-read on every pass, so a later value postpones the search.
+        /// </summary>
+        private void PerformSearchIfCompleted()
+        {
+            while (true)
+            {
+                if (DateTime.Now <= GShhk9dEwc.AddSeconds(2))
+                {
+                    // Polls every half second, so the search fires between 2 and 2.5 seconds after
+                    // the last recorded time. The calling thread is blocked the whole time.
+                    Thread.Sleep(500);
+                    continue;
+                }
+                else
+                {
+                    DoSearch();
+                    // DaEhhSDBtx is cleared only after DoSearch returns, so it stays set for the
+                    // whole wait and search.
+                    DaEhhSDBtx = false;
+                    break;      // ← 做完必须退出
+                }
+            }
+            DaEhhSDBtx = false;
+        }
+        private void DoSearch()
+        {
+            // 执行搜索逻辑
+            string keyword = txtSearch.Text.Trim().ToUpper();
+            // Skips the work when the trimmed, upper-cased text equals the last keyword searched,
+            // e.g. "abc " after "ABC".
+            if (Um7hsDwWac == keyword)
+            {
+                return;
+            }
+
+            ObservableCollection<AllProductInfoModel> tempAllProductInfoModelList = AllProductInfoModelList;
+            List<AllProductInfoModel> tempAllProductInfoModelLists = null;
+            if (!string.IsNullOrEmpty(keyword))
+            {
+                // The keyword is upper-cased but the fields are not, and Contains is
+                // case-sensitive. A null Name, PYM or Barcode throws here.
+                tempAllProductInfoModelLists = (T6osNmZAmu.Where(t => t.Name.Contains(keyword) || t.PYM.Contains(keyword) || t.Barcode.Contains(keyword))).ToList();
+            }
+            else if (string.IsNullOrEmpty(keyword))
+            {
+                // An empty keyword shows the full T6osNmZAmu list, still sorted below.
+                tempAllProductInfoModelLists = T6osNmZAmu;
+            }
+            if (tempAllProductInfoModelLists != null)
+            {
+                tempAllProductInfoModelLists = tempAllProductInfoModelLists.OrderBy(m => m.ShotNum).ToList();
+            }
+            // Builds a new collection instead of changing the old one, so anything bound to the
+            // old instance is not updated.
+            AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(tempAllProductInfoModelLists);
+            listBoxsGoods.SelectedIndex = 0;
+            txtSearch.GetFocusd();
+            // Stored last, so a search that throws earlier is not remembered and can run again.
+            Um7hsDwWac = keyword;
+        }
+    }
+}

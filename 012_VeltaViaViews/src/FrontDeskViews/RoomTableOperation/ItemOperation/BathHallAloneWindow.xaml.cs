@@ -1,0 +1,431 @@
+#region using
+
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Interop;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+using EntityFramework.Extensions;
+using QuaviNex.Log;
+using ElmeVia;
+using ElmeVia.BasicData;
+using ElmeVia.BasicData.BaseRoomManager;
+using ElmeVia.Enums.System;
+using ElmeVia.General;
+using ElmeVia.HandManager;
+using ElmeVia.Modules.CheckoutManager;
+using ElmeVia.Modules.HandManagers;
+using ElmeVia.Modules.ManagerSystem;
+using ElmeVia.Modules.OpenRooms;
+using ElmeVia.Models.Model;
+using FenteTia;
+using FenteTia.Controls.Buttons;
+using FenteTia.Controls.MessageBox;
+using FenteTia.Template;
+using GarviTro;
+using GarviTro.BusinessFunction;
+using VeltaVia.Events;
+using VeltaVia.Modules;
+using VeltaVia.RoomTableManager;
+using VeltaVia.Views.FrontDeskViews.MemberManagerViews.StockAction;
+using VeltaVia.Views.FrontDeskViews.RoomManager.OpenRoomOringinalViews;
+using VeltaVia.Views.FrontDeskViews.RoomTableOperation.OtherOperation;
+using VeltaVia.Views.FrontDeskViews.SearchBillsHandler;
+using VeltaVia.Modules.LogManager;
+using System.Management.Instrumentation;
+
+
+#endregion
+
+namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
+{
+    public partial class BathHallAloneWindow : WindowBase
+    {
+        #region  Properties
+
+        /// <summary>
+        /// The zoom is a double that starts at 1.0, meaning unscaled; the float literal is widened
+        /// to double on assignment.
+        /// </summary>
+        private double _zoom = 1.0f;
+        public static SellProductModelListDelegate sellProductModelListDelegate;
+        private ObservableCollection<AllProductInfoModel> _allProductInfoModelList = new ObservableCollection<AllProductInfoModel>();
+        private List<GoodTypeItem> _allGoodTypeItems = new List<GoodTypeItem>();
+        private List<GoodTypeItem> _showGoodTypeItems = new List<GoodTypeItem>();
+        private List<GoodTypeItem> _goodTypeList = new List<GoodTypeItem>();
+        private GoodTypeItem _selectGoodType;
+        private List<AllProductInfoModel> _allProductInfoList = new List<AllProductInfoModel>();
+        private List<AllProductInfoModel> _searchProductInfoList = new List<AllProductInfoModel>();
+        private AllProductInfoModel _productInfoModel;
+        private ObservableCollection<SellProductInfoModel> _sellProductInfoList = new ObservableCollection<SellProductInfoModel>();
+        private ObservableCollection<TreeViewModel> _goodsTypeTreeLists;
+        private ObservableCollection<PrestoreItemModel> _prestoreItemList = new ObservableCollection<PrestoreItemModel>();
+        private PrestoreItemModel _prestoreItemSelect;
+        private string _LbRoomTableNo = null;
+        private double _subClassBarHeight = 45;
+        private double _subSelectedClassBarHeight = 45;
+        private double _subSelectedClassBar = 41;
+        private double _subClasFontSize = 13;
+        private double _itemRectHeight = 70;
+        private double _itemRectWidth = 120;
+        private double _showChildWidth = 130;
+        private double _showChildHeight = 80;
+        private Visibility _showItemNo = Visibility.Visible;
+        private Visibility _showItemPrice = Visibility.Visible;
+        private int _itemNameFontSize = 16;
+        private int _itemPriceFontSize = 14;
+        private double _scrollBarWidth = 5;
+        private base_room_Info _roomInfo = null;
+
+        /// <summary>
+        /// The following properties raise OnPropertyChanged by name. The name string must match the
+        /// property exactly, or bound controls will not refresh.
+        /// </summary>
+        public ObservableCollection<AllProductInfoModel> AllProductInfoModelList
+        {
+            get { return _allProductInfoModelList; }
+            set { this._allProductInfoModelList = value; this.OnPropertyChanged("AllProductInfoModelList"); }
+        }
+
+        public List<GoodTypeItem> GoodTypeList
+        {
+            get { return _goodTypeList; }
+            set { _goodTypeList = value; this.OnPropertyChanged("GoodTypeList"); }
+        }
+
+        public GoodTypeItem SelectGoodType
+        {
+            get { return _selectGoodType; }
+            set
+            {
+                _selectGoodType = value;
+                this.OnPropertyChanged("SelectGoodType");
+            }
+        }
+
+        public ObservableCollection<SellProductInfoModel> SellProductInfoList
+        {
+            get { return _sellProductInfoList; }
+            set { _sellProductInfoList = value; this.OnPropertyChanged("SellProductInfoList"); }
+
+        }
+
+        public ObservableCollection<TreeViewModel> GoodsTypeTreeLists
+        {
+            get { return _goodsTypeTreeLists; }
+            set { this._goodsTypeTreeLists = value; this.OnPropertyChanged("GoodsTypeTreeLists"); }
+        }
+
+        public ObservableCollection<PrestoreItemModel> PrestoreItemList
+        {
+            get { return _prestoreItemList; }
+            set { _prestoreItemList = value; this.OnPropertyChanged("PrestoreItemList"); }
+        }
+
+        public PrestoreItemModel PrestoreItemSelect
+        {
+            get { return _prestoreItemSelect; }
+            set { _prestoreItemSelect = value; this.OnPropertyChanged("PrestoreItemSelect"); }
+        }
+
+        public string LbRoomTableNo
+        {
+            get { return _LbRoomTableNo; }
+            set { _LbRoomTableNo = value; this.OnPropertyChanged("LbRoomTableNo"); }
+        }
+
+        public AllProductInfoModel ProductInfoModel
+        {
+            get { return _productInfoModel; }
+            set
+            {
+                _productInfoModel = value;
+                this.OnPropertyChanged("ProductInfoModel");
+            }
+        }
+
+        /// <summary>
+        /// The layout sizes start from defaults of a 45-pixel bar, a 120×70 item tile and a 130×80
+        /// child tile; InitializeItemLayout runs in the constructor and may replace them.
+        /// </summary>
+        public double SubClassBarHeight
+        {
+            get { return _subClassBarHeight; }
+            set { _subClassBarHeight = value; this.OnPropertyChanged("SubClassBarHeight"); }
+        }
+
+        public double SubSelectedClassBarHeight
+        {
+            get { return _subSelectedClassBarHeight; }
+            set { _subSelectedClassBarHeight = value; this.OnPropertyChanged("SubSelectedClassBarHeight"); }
+        }
+
+        public double SubSelectedClassBar
+        {
+            get { return _subSelectedClassBar; }
+            set { _subSelectedClassBar = value; this.OnPropertyChanged("SubSelectedClassBar"); }
+        }
+
+        public double SubClasFontSize
+        {
+            get { return _subClasFontSize; }
+            set { _subClasFontSize = value; this.OnPropertyChanged("SubClasFontSize"); }
+        }
+
+        public double ItemRectHeight
+        {
+            get { return _itemRectHeight; }
+            set { _itemRectHeight = value; this.OnPropertyChanged("ItemRectHeight"); }
+        }
+
+        public double ItemRectWidth
+        {
+            get { return _itemRectWidth; }
+            set { _itemRectWidth = value; this.OnPropertyChanged("ItemRectWidth"); }
+        }
+
+        public double ShowChildWidth
+        {
+            get { return _showChildWidth; }
+            set { _showChildWidth = value; this.OnPropertyChanged("ShowChildWidth"); }
+        }
+
+        public double ShowChildHeight
+        {
+            get { return _showChildHeight; }
+            set { _showChildHeight = value; this.OnPropertyChanged("ShowChildHeight"); }
+        }
+
+        public Visibility ShowItemNo
+        {
+            get { return _showItemNo; }
+            set { _showItemNo = value; this.OnPropertyChanged("ShowItemNo"); }
+        }
+
+        public Visibility ShowItemPrice
+        {
+            get { return _showItemPrice; }
+            set { _showItemPrice = value; this.OnPropertyChanged("ShowItemPrice"); }
+        }
+
+        public int ItemNameFontSize
+        {
+            get { return _itemNameFontSize; }
+            set { _itemNameFontSize = value; this.OnPropertyChanged("ItemNameFontSize"); }
+        }
+
+        public int ItemPriceFontSize
+        {
+            get { return _itemPriceFontSize; }
+            set { _itemPriceFontSize = value; this.OnPropertyChanged("ItemPriceFontSize"); }
+        }
+
+
+        public double ScrollBarWidth
+        {
+            get { return _scrollBarWidth; }
+            set { _scrollBarWidth = value; this.OnPropertyChanged("ScrollBarWidth"); }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// The loading mask is shown as early as the constructor so the product grid is covered
+        /// before the first background load; LoadBathHallAloneData shows it again each time the
+        /// window is reused.
+        /// </summary>
+        public BathHallAloneWindow()
+        {
+            InitializeComponent();
+            if (LoadingMask != null)
+            {
+                LoadingMask.Visibility = System.Windows.Visibility.Visible;
+                LoadingMask.TextBlockShowText.Text = "正在同步商品信息 ... ";
+            }
+            InitializeItemLayout();
+        }
+
+        /// <summary>
+        /// Event  [窗体加载]
+        /// </summary>
+        /// <param name="e"></param>
+        /// <param name="i"></param>
+        private void BathHallAloneWindow_Loaded(object e, RoutedEventArgs i)
+        {
+            try
+            {
+                // Forcing software rendering has to wait until Loaded, because the window has no
+                // HwndSource before it is shown. The surrounding catch means that if the cast or
+                // CompositionTarget fails, the window simply keeps hardware rendering.
+                HwndSource hwndSource = (HwndSource)PresentationSource.FromVisual(this);
+                HwndTarget hwndTarget = hwndSource.CompositionTarget;
+                hwndTarget.RenderMode = RenderMode.SoftwareOnly;
+            }
+            catch { }
+            // Touch screens get a 25-pixel scroll bar so it can be dragged with a finger, and
+            // mouse-only screens get 5. The value reaches the view through the ScrollBarWidth
+            // binding, so it has to be set through the property for the change notice to fire.
+            if (IsTouchSupported())
+            {
+                ScrollBarWidth = 25;
+                LogHelper.WriteInfoLog(GetType(), "the computer is support touch-pad");
+            }
+            else
+            {
+                ScrollBarWidth = 5;
+                LogHelper.WriteInfoLog(GetType(), "the computer is not support touch-pad");
+
+            }
+            this.txtSearch.Focus();
+        }
+
+        public static bool IsTouchSupported()
+        {
+            // This counts every tablet device Windows reports, pen digitizers included, so a
+            // pen-only machine also gets the wide touch scroll bar.
+            return Tablet.TabletDevices.Count > 0;
+        }
+
+     
+        #region 界面加载数据
+        private bool _isBusy = false;
+        /// <summary>
+        /// _netWorkId starts as the string "1", not as an empty value.
+        /// </summary>
+        private string _netWorkId = "1";
+        private Dictionary<int, string> _categoryNames = new Dictionary<int, string>();
+
+        /// <summary>
+        /// These timing fields are static, so all instances of this window share them; the elapsed
+        /// value reflects the most recent load of any instance.
+        /// </summary>
+        private static DateTime _loadStartTime;
+        private static double _loadElapsedMilliseconds;
+        /// <summary>
+        /// 接口  [加载包间相关信息]
+        /// </summary>
+        /// <param name="patternType"></param>
+        /// <param name="handInfo"></param>
+        /// <param name="roomInfo"></param>
+        /// <param name="staffInfo"></param>
+        public void LoadBathHallAloneData(PatternType patternType, base_hand_info handInfo, base_room_Info roomInfo, emp_staff_info staffInfo,mem_data memData, bool isSelf,bool isLineUp)
+        {
+            _loadStartTime = DateTime.Now;
+            if (LoadingMask != null)
+            {
+                LoadingMask.Visibility = System.Windows.Visibility.Visible;
+                LoadingMask.TextBlockShowText.Text = "正在同步商品信息 ... ";
+            }
+            // Items loaded temporarily for the last guest are cleared before the new bill's state
+            // is set, so nothing carries over from one wristband or room to the next.
+            RemoveTempLoadedProductinfoList();
+
+            // Prestore items start from a new collection rather than being cleared, and the setter
+            // tells the binding to pick up the empty list.
+            PrestoreItemList = new ObservableCollection<PrestoreItemModel>();
+            isGlobalSearch = false;
+            _patternType = patternType;
+            _handInfo = handInfo;
+            _staffInfo = staffInfo;
+            _memData = memData;
+            this._roomInfo = roomInfo;
+            _isSelf = isSelf;
+            _isLineUp = isLineUp;
+            lbMember.Content = "";
+            // Categories and goods load on two independent pool tasks that may finish in either
+            // order. This method returns before either one completes, so code that runs right
+            // after it must not assume the lists are filled.
+            Task.Factory.StartNew(GetGoodsTypeItems);
+            Task.Factory.StartNew(LoadGoodsDataSource);
+
+            // The focus call is made here as well as in Loaded, because when the window is reused
+            // for another guest, Loaded does not fire again.
+            this.txtSearch.GetFocus();
+            if (_staffInfo != null)
+            {
+                empInfoPop.IsOpen = true;
+                txtEmpInfo.Text = "营业员：" + _staffInfo.v_no + "-" + _staffInfo.v_name + "  ";
+            }
+            else
+            {
+                empInfoPop.IsOpen = false;
+                txtEmpInfo.Text = "";
+            }
+
+
+            try
+            {
+                // The bill number and label are taken from the room when one is given, otherwise
+                // from the wristband. For example, wristband A12 logs "手牌：A12".
+                string roomNo = this._roomInfo == null ? _handInfo.v_dd_no : _roomInfo.v_dd_no;
+                string roomName = this._roomInfo == null ? "手牌：" + _handInfo.v_no : "包厢：" + _roomInfo.v_no + "-" + _roomInfo.v_name + "  ";
+                string empInfoLog = _staffInfo == null ? "" : "营业员：" + _staffInfo.v_name + "-" + _staffInfo.v_no + "  ";
+                string userLog = "单据号：" + roomNo + roomName + "  " + empInfoLog;
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(LogType.SearchBathHallAloneLog, userLog, 0);
+                // _isBusy is reset only on the logging path; if logging throws, it keeps its
+                // earlier value.
+                _isBusy = false;
+            }
+            catch { }
+            // The measured time covers only the synchronous setup and the log write. It does not
+            // include the two background loads, which are still running at this point.
+            _loadElapsedMilliseconds = (DateTime.Now - _loadStartTime).TotalMilliseconds;
+            LogHelper.WriteInfoLog(GetType(), "BathHallAloneWindow LOAD,时长为 = " + _loadElapsedMilliseconds.ToString());
+        }
+
+        private List<base_room_Info> _roomInfoList = null;
+        private List<emp_staff_info> _staffInfoList = new List<emp_staff_info>();
+
+
+
+        #endregion
+
+        
+        /// <summary>
+        /// Property  [数量]
+        /// </summary>
+        private int _quantity = 0;
+        private string _lastSearchText = "";
+        /// <summary>
+        /// 接口  [清空界面信息]
+        /// </summary>
+        public System.Action delegateClearBillsUIInfo = null;
+        private int _currentIndex = 0;
+        private string[] _searchKeys = null;
+        private PatternType _patternType = default(PatternType);
+        private base_hand_info _handInfo = null;
+        private emp_staff_info _staffInfo = null;
+        private bool _isSelf = false;
+        private bool _isLineUp = false;
+        private mem_data _memData = null;
+        /// <summary>
+        /// -1 means no show type has been picked yet for this window.
+        /// </summary>
+        public int m_iLastShowType = -1;
+        private string _selectedTypeCode = "";
+        public ViewState CurrentViewState = ViewState.ViewShow;
+        private GoodTypeItem _lastSelectGoodType = null;
+        private int _currentPage = 1;
+        private int _totalPages;
+        /// <summary>
+        /// The click-tracking state is static and therefore shared across every open instance of
+        /// this window.
+        /// </summary>
+        private static DateTime _lastClickTime;
+        private static string _lastClickKey;
+        private static bool _isClickHandled;
+
+      
+        #region Property    [公用方法]
+
+        private bool isGlobalSearch = false;
+        private bool _isRefreshing = false;
+        public bool bMultipleSelected = false;
+        #endregion
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using GarviTro;
+using System.Windows.Threading;
+using ElmeVia.Modules.CheckoutManager;
+using ElmeVia.Models.Model;
+using System.Collections.ObjectModel;
+using FenteTia.Template;
+using ElmeVia.Modules.FrontOfficeManager.WaiterMonitoringManager;
+using FenteTia.Tools;
+using FenteTia.Dispatchers;
+using ElmeVia.Models.Model.TempModel;
+using QuaviNex.Consts;
+
+namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
+{
+    /// <summary>
+    /// HandBathConsumptionWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class HandBathConsumptionWindow : WindowBase
+    {
+        #region 事件
+        /// <summary>
+        /// Rebuilds the shown list from h4OIVNxm5r for the current search text, then selects the
+        /// first match and refocuses the search box.
+        /// </summary>
+        private void SearchGoods()
+        {
+            // NURnAg4GIR holds the last normalized text, so retyping the same text after trimming
+            // and upper-casing does no new filtering.
+            if (NURnAg4GIR == txtSearch.Text.Trim().ToUpper())
+            { }
+            else
+            {
+                List<AllProductInfoModel> tempList = null;
+                if (!String.IsNullOrEmpty(txtSearch.Text.Trim().ToUpper()))
+                {
+                    string searchText = txtSearch.Text.Trim().ToUpper();
+                    // Matching is a case-sensitive substring test on the upper-cased text, so No,
+                    // ShortCode and BarCodes only match where they hold the same upper-case
+                    // characters.
+                    tempList = h4OIVNxm5r.Where(x => x.No.Contains(searchText) || x.ShortCode.Contains(searchText) || x.BarCodes.Contains(searchText)).ToList();
+                }
+                else if (String.IsNullOrEmpty(txtSearch.Text.Trim().ToUpper()))
+                {
+                    tempList = h4OIVNxm5r;
+                }
+                if(tempList!=null)
+                {
+                    tempList = tempList.OrderBy(p => p.ShotNum).ToList();
+                }
+                AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(tempList);
+                listBoxsGoods.SelectedIndex = 0;
+                txtSearch.GetFocusd();
+                // Store the text only after the list is rebuilt, so the next call compares against
+                // what is shown.
+                NURnAg4GIR = txtSearch.Text.Trim().ToUpper();
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,492 @@
+using DotNetPrint;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using FenteTia.List.TzxDataGrid;
+using FenteTia.Template;
+using CalneZa.Function.WPFControlFunction;
+using GarviTro;
+using GarviTro.BLL.BillsManagement;
+using GarviTro.BLL.EmployeeManagement;
+using GarviTro.BLL.MarketingProgramManagement;
+using GarviTro.BLL.ParamsSettingManagment;
+using GarviTro.BLL.RoomTableManagement;
+using GarviTro.Common;
+using GarviTro.VersionManager;
+using BelleRa.PaymentModules;
+using ElmeVia.Models.Model;
+using ElmeVia.Modules.BusinessInformationManagement;
+using ElmeVia.Modules.CheckoutManager;
+using ElmeVia.Modules.DiscountManager;
+using ElmeVia.Modules.EmployeeManagerMCB;
+using ElmeVia.Modules.HandManagers;
+using ElmeVia.Modules.IOTOperations;
+using ElmeVia.Modules.ItemsManager;
+using ElmeVia.Modules.ParameterSetting;
+using ElmeVia.PrintingManagementMnaber;
+using ElmeVia.Utils;
+using VeltaVia.Controls;
+using VeltaVia.Controls.UserCustomControl;
+using VeltaVia.Controls.UserCustomControl.HotelOrderUserControl;
+using VeltaVia.Modules.AuthorizationManager;
+using VeltaVia.Modules.ConfigManager;
+using VeltaVia.Modules.CustomExceptionManager;
+using VeltaVia.Modules.EmployeeApplyManager;
+using VeltaVia.Modules.EncodeDecode;
+using VeltaVia.Modules.InventoryOperation;
+using VeltaVia.Modules.LogManager;
+using VeltaVia.Modules.MemberManager;
+using VeltaVia.Modules.PathProvider;
+using VeltaVia.Modules.PatternManager;
+using VeltaVia.Modules.PermissionControlSystem;
+using VeltaVia.Modules.PermissionControlSystem.MessageBoxSystem;
+using VeltaVia.Modules.PermissionControlSystem.PermissionGatewayService;
+using VeltaVia.Modules.RoomTableOperation;
+using VeltaVia.Modules.StaticVariables;
+using VeltaVia.Modules.ToolsFunctionModule;
+using VeltaVia.Modules.ViewModel.H5MortgageGoods;
+using VeltaVia.Modules.ViewModel.RealNames;
+using VeltaVia.Modules.ViewModel.Views;
+using VeltaVia.Modules.VisitorMannager;
+using VeltaVia.PrintProvider;
+using VeltaVia.Service.SynBusinessService;
+using VeltaVia.Service.SyncOperate;
+using VeltaVia.Services.ItemOperate;
+using VeltaVia.Services.Syn3.Processor;
+using VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation;
+using VeltaVia.Views.NightMarauderViews.CashierSector;
+using VeltaVia.Views.NightMarauderViews.CashierSector.Masterbill;
+using VeltaVia.Views.NightMarauderViews.WarehouseSector.OutBoundInBoundInventoryManager;
+using VeltaVia.Views.TrainRoomCourseViews;
+using VeltaVia.Views.TrainRoomCourseViews.VipOperationModule;
+using VeltaVia.Windows.Masterbill;
+using VeltaVia.Windows.MnaberBasic;
+using VeltaVia.Windows.MnaberBasic.BusinessInformationWindows;
+using VeltaVia.Windows.Paystyle;
+using VeltaVia.Windows.Paystyle.InvoiceManager;
+using VeltaVia.Windows.Paystyle.MarketingManager;
+using VeltaVia.Windows.PrepareBill.Component;
+using VeltaVia.Windows.PrepareBill.Masterbill;
+
+namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
+{
+    /// <summary>
+    /// RoomTableConsumptionWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class RoomTableConsumptionWindow : FenteTia.Template.WindowBase
+    {
+        #region 菜单功能
+        /// <summary>
+        /// 转移项目
+        /// </summary>
+        private void TransferItem()
+        {
+            // Every menu action needs a selected row with its bill entity.
+            if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
+            {
+                // 请选择一个项目！
+                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICKUP", "Please choose an item!"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                return;
+            }
+            var msg = "";
+            // IsChangeRoomItem fills msg with the reason when the row may not be moved.
+            if (!ItemsComManager.IsChangeRoomItem(PrestoreItemSelect.BillPrestoreItem, ref msg))
+            {
+                MessageBoxHelper.MessageBoxShowError(msg, LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                return;
+            }
+            TransferItemOperationWindow win = new TransferItemOperationWindow();
+            win.Owner = PublicVariables.CurrentWindow 
+                ;
+            win.m_roomTableModel = this.m_CurrentRoomModel;
+            win.m_PatternType = this.o1OdTBUVYa;
+            win.m_handTableModel = this.tPSdlmT4Kc;
+            win.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
+            win.ShowDialog();
+            
+            // Room items and bills are recalculated only when the dialog reports a real transfer;
+            // order info is refreshed either way.
+            if (win.m_IsTransferItem)
+            {
+                CalcRoomItemInfos();
+                RefreshBills();
+            }
+            RefreshCurrentOrderInfo();
+        }
+
+        /// <summary>
+        /// 修改项目
+        /// </summary>
+        private void UpdateItem()
+        {
+            if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
+            {
+                // 请选择一个项目！
+                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICKUP", "Please choose an item!"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                return;
+            }
+            var msg = "";
+            if (!ItemsComManager.IsModifyItemRow(PrestoreItemSelect.BillPrestoreItem, ref msg))
+            {
+                MessageBoxHelper.MessageBoxShowError(msg, LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                return;
+            }
+          
+            // The edit window depends on i_item_classify: 0, 1 and 2 each get their own window,
+            // and other values open none.
+            if (PrestoreItemSelect.BillPrestoreItem.i_item_classify == 0)
+            {
+                switch (PublicVariables.CurrentVersion.CurrentSoftVersion)
+                {
+                    case SoftVersionType.NightGuardian:
+                    case SoftVersionType.Masseur:
+                    case SoftVersionType.YogaGym:
+                        // For these versions the device setting "1" picks ServerUpdateWindow;
+                        // anything else, including null, uses the older window.
+                        string newOrderType = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_new_or_old_Order);
+                        if (newOrderType != null && newOrderType == "1")
+                        {
+                            ServerUpdateWindow adwin1 = new ServerUpdateWindow();
+                            adwin1.m_IsAdd = false;
+                            adwin1.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
+                            adwin1.m_CurrentMember = this.TCkdxUYOl1;
+                            adwin1.editItemDataDalegate = new ServerUpdateWindow.EditItemDataDalegate(LoadPrestoreItemList);
+                            adwin1.ShowDialog();
+                        }
+                        else
+                        {
+                            ConsumerSeverUpdateWindows adwin1 = new ConsumerSeverUpdateWindows();
+                            adwin1.m_IsAdd = false;
+                            adwin1.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
+                            adwin1.m_CurrentMember = this.TCkdxUYOl1;
+                            adwin1.editItemDataDalegate = new ConsumerSeverUpdateWindows.EditItemDataDalegate(LoadPrestoreItemList);
+                            adwin1.ShowDialog();
+                        }
+                        break;
+                    default:
+                        ConsumerSeverUpdateWindow adwin = new ConsumerSeverUpdateWindow();
+                        adwin.m_IsAdd = false;
+                        adwin.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
+                        adwin.m_CurrentMember = this.TCkdxUYOl1;
+                        adwin.editItemDataDalegate = new ConsumerSeverUpdateWindow.EditItemDataDalegate(LoadPrestoreItemList);
+                        adwin.ShowDialog();
+                        break;
+                }
+               
+            }
+            else if (PrestoreItemSelect.BillPrestoreItem.i_item_classify == 1)
+            {
+                ConsumerGoodsUpdateWindow adwin = new ConsumerGoodsUpdateWindow();
+                adwin.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
+                adwin.m_CurrentMember = this.TCkdxUYOl1;
+                adwin.isEditMode = true;
+                adwin.editItemDataDalegate = new ConsumerGoodsUpdateWindow.EditItemDataDalegate(LoadPrestoreItemList);
+                adwin.Owner = this;
+                adwin.ShowDialog();
+            }
+            else if (PrestoreItemSelect.BillPrestoreItem.i_item_classify == 2)
+            {
+                // A package row is expected to carry i_item_pk; .Value throws if it is null.
+                var model = MarketingProgramManager.Instance.GetPackageDataModel(PrestoreItemSelect.BillPrestoreItem.i_item_pk.Value);
+                // A package is editable only when its record exists and allows price changes at
+                // checkout.
+                if (model == null || model.i_checkout_modif_price_flag == 0)
+                {
+                    //对不起, 该营销套餐不允许修改。
+                    MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("MKTDIS04002", "对不起, 该营销套餐不允许修改。"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                    return;
+                }
+                // The same grouping as in delete: package rows sold together share operation time
+                // and accounting unit, and the edit window gets all of them.
+                var newPrestoreItemList = PrestoreItemList.Where(p => p.BillPrestoreItem.i_item_classify == 2 && p.BillPrestoreItem.s_op_time == PrestoreItemSelect.BillPrestoreItem.s_op_time && p.BillPrestoreItem.i_accounting_unit_Key == PrestoreItemSelect.BillPrestoreItem.i_accounting_unit_Key).ToList();
+                ConsumerPackageUpdateWindow adwin = new ConsumerPackageUpdateWindow();
+                adwin.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
+                adwin.m_CurrentMember = this.TCkdxUYOl1;
+                adwin.isUpate = true;
+                adwin.SelectPrestoreItemList = newPrestoreItemList;
+                adwin.m_CurrentSelectEmpModel = m_CurrentEmpModel;
+                adwin.editItemDataDalegate = new ConsumerPackageUpdateWindow.EditItemDataDalegate(LoadPrestoreItemList);
+                adwin.ShowDialog();
+            }
+            // A row that the edit dialog left in delete status is skipped in the room item
+            // recalculation, but the bills and the order are still refreshed.
+            if (PrestoreItemSelect.BillPrestoreItem.i_op_status != (int)PrestoreItemOpStatus.Delete)
+            {
+                CalcRoomItemInfos();
+            }
+            RefreshBills();
+            RefreshCurrentOrderInfo();
+        }
+
+        /// <summary>
+        /// 删除项目
+        /// </summary>
+        private void DeleteItem()
+        {
+            if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
+            {
+                // 请选择一个项目！
+                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICKUP", "Please choose an item!"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                return;
+            }
+            // A row already in delete status cannot be deleted again.
+            if (PrestoreItemSelect.BillPrestoreItem.i_op_status == (int)PrestoreItemOpStatus.Delete)
+            {
+                // 该项目为删项状态！
+                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICUPISYX", "该项目为删项状态！"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                return;
+            }
+            // Self-controlled rows cannot be deleted or changed in quantity.
+            if (PrestoreItemSelect.BillPrestoreItem.i_item_list_type == ((int)PrestoreItemTable.Cpntrol_Sum).ToString())
+            {
+                // 该项目为自控品项目不允许删除！
+                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICUPISZK", "该项目为自控品项目不允许删除！"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                return;
+            }
+            if (MessageBoxHelper.MessageBoxShowYesNo(LanguageOpertionModule.CurrentlyLanguageContent("IDC_MESSAGE2", "确认删除"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems")) == false)
+            {
+                return;
+            }
+            // Serving records keyed by this row's dish key are cleared before the row itself goes.
+            EmpMcbManager.deleteServeItem(PrestoreItemSelect.BillPrestoreItem.v_dishes_key);
+            { // 释放提成技师
+               
+                 // Technicians whose current prestore key is this row carry its clock time. Each
+                 // one has that time reversed, is reset to serving-complete and gets a log entry.
+                 var empList = EmployeeManager.Instance.GetJSEmployeeInfoModelLists((int)EmployeeType.Technician).Where(p =>  p.v_prestore_item_key == PrestoreItemSelect.BillPrestoreItem.v_dishes_key ).ToList();
+                 if (empList != null && empList.Count > 0)
+                 {
+                     foreach (var emp in empList)
+                     {
+                         EmpMcbManager.eliminateTuiXiangEmployeeTime(PrestoreItemSelect.BillPrestoreItem, emp, PrestoreItemSelect.BillPrestoreItem.v_dishes_key); // 退项
+
+                         EmpMcbManager.resetEmpInfos(emp, RCSynEmpTask.ServingComplete);
+
+                         ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.EmpSystemLoggerMessage(emp, null, LanguageOpertionModule.CurrentlyLanguageContent("TextDel", "Delete"));
+
+                     }
+                 }
+                 else
+                  { 
+                      // 在 服务的情况下 服务组员 默认带上 提成的技师
+                      if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.FootTechHelpPattern && m_CurrentEmpModel != null && PrestoreItemSelect.BillPrestoreItem.i_item_classify  == (int)PrestoreItemClassify.Prestore)
+                      {
+                          {
+                              string accuTimes =  FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_enable_add_clock_accumulate_time);
+                              // Time is only taken back when add-clock accumulation is enabled
+                              // ("1").
+                              if (accuTimes == "1")
+                              {
+                                  EmpMcbManager.eliminateTuiXiangEmployeeTime(PrestoreItemSelect.BillPrestoreItem, this.m_CurrentEmpModel, m_CurrentEmpModel.v_prestore_item_key); // 退项
+
+                                   // If the technician's own item is a different row, that row's
+                                   // duration is reset to the technician's service time. Its grid
+                                   // text then shows the same value in minutes.
+                                   if (PrestoreItemSelect.BillPrestoreItem.v_dishes_key != m_CurrentEmpModel.v_prestore_item_key)
+                                   {
+
+                                       var prestore = PrestoreItemList.FirstOrDefault(p => p.BillPrestoreItem.v_dishes_key == m_CurrentEmpModel.v_prestore_item_key);
+                                       if (prestore != null)
+                                       {
+                                           prestore.BillPrestoreItem.i_service_duration = m_CurrentEmpModel.i_service_time;
+                                           prestore.ServicesDuration = m_CurrentEmpModel.i_service_time.Value + LanguageOpertionModule.CurrentlyLanguageContent("Minsee", "分");
+                                       }
+                                   }
+                              }
+
+                          }
+                      }
+                  }
+               
+            }
+          
+            
+              // The row is deleted only after the technicians tied to it are released. If the
+              // delete fails, the package siblings and the list are left alone.
+              bool reeusle=  BillsManager.Instance.DeletePrestoreItem(PrestoreItemSelect.BillPrestoreItem.pk);
+
+              if (reeusle)
+              {
+                  // Rows of the same package sale share classify Package, operation time and
+                  // accounting unit. They are deleted together so that no part of a package stays
+                  // on the bill.
+                  var newPrestoreItemList = PrestoreItemList.Where(p => p.BillPrestoreItem.i_item_classify == (int)PrestoreItemClassify.Package && p.BillPrestoreItem.s_op_time == PrestoreItemSelect.BillPrestoreItem.s_op_time && p.BillPrestoreItem.i_accounting_unit_Key == PrestoreItemSelect.BillPrestoreItem.i_accounting_unit_Key).ToList();
+                  if (newPrestoreItemList != null && newPrestoreItemList.Count > 0)
+                  {
+                      foreach (var item in newPrestoreItemList)
+                      {
+                          BillsManager.Instance.DeletePrestoreItem(item.BillPrestoreItem.pk);
+                          // Removing each sibling from the grid list keeps the screen matching
+                          // what was deleted.
+                          PrestoreItemList.Remove(item);
+                      }
+                  }
+                  // The log is written before the selected row leaves the list, so its bill
+                  // number, name and item number are still readable.
+                  if (PrestoreItemSelect != null && PrestoreItemSelect.BillPrestoreItem != null)
+                  {
+                      //刪除明细项目成功：操作员：{0},工号：{1}。账单号：{2}.项目名称:{3} .项目编号：{4}.
+                      var okInfo = string.Format(LanguageOpertionModule.CurrentlyLanguageContent("OperatorDelInfo", "刪除项目成功：操作员：{0},工号：{1}。账单号：{2}.项目名称:{3} .项目编号：{4}."), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_bills_no, PrestoreItemSelect.BillPrestoreItem.v_item_name, PrestoreItemSelect.BillPrestoreItem.v_item_no);
+                      SystemLogger.InsertLoggerToSystem(LanguageOpertionModule.CurrentlyLanguageContent("DelItem", "删除项目"), okInfo, 0);
+                      PrestoreItemList.Remove(PrestoreItemSelect);
+                  }
+
+              }
+               
+            
+            RefreshCurrentOrderInfo();
+        }
+
+        /// <summary>
+        /// 更改数量
+        /// </summary>
+        /// <param name="isAdd"></param>
+        private void UpdateNumorReduceNum(bool isAdd)
+        {
+            // Each add or reduce moves the quantity by exactly this step.
+            int Num = 1;
+            if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
+            {
+                // 请选择一个项目！
+                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICKUP", "Please choose an item!"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                return;
+            }
+            if (PrestoreItemSelect.BillPrestoreItem.i_op_status == (int)PrestoreItemOpStatus.Delete)
+            {
+                // 该项目为删项状态不允许修改数量！
+                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICNOTNUMBER", "该项目为删项状态不允许修改数量！"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                return;
+            }
+            // Rows still in these service states are blocked, so only generated consumption can
+            // change quantity.
+            if (PrestoreItemSelect.BillPrestoreItem.i_status == (int)ProductStatus.SerItemAndUnUsered)
+            {
+                // 该项目为开单未生成消费状态不允许修改数量！
+                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICCREATED", "该项目为开单未生成消费状态不允许修改数量！"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                return;
+            }
+            if (PrestoreItemSelect.BillPrestoreItem.i_status == (int)ProductStatus.SerItemAndForTheService)
+            {
+                // 该项目为开单技师上钟状态不允许修改数量！
+                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICCREATEDST", "该项目为开单技师上钟状态不允许修改数量！"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                return;
+            }
+            if (PrestoreItemSelect.BillPrestoreItem.i_item_list_type == ((int)PrestoreItemTable.Cpntrol_Sum).ToString())
+            {
+                // 该项目为自控品项目不允许删除！
+                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICUPISZK", "该项目为自控品项目不允许删除！"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                return;
+            }
+            // A row carrying a trade number cannot have its quantity changed.
+            if (!String.IsNullOrEmpty(PrestoreItemSelect.BillPrestoreItem.v_trade_no))
+            {
+                // 当前项目使用过充值卡购买，不能删改
+                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("SYSTEM00122", "当前项目使用过充值卡购买，不能删改！"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                return;
+            }
+         
+            if (isAdd)
+            {
+               
+
+                #region 库存报警提示
+
+                var itemPk = PrestoreItemSelect.BillPrestoreItem.i_item_pk.Value;
+                var itemMode = CommodityManger.AllGoodsModels.FirstOrDefault(p => p.pk == itemPk);
+                var memBasicParamModel = BaseParamManager.Instance.GetBaseParameterModel(FrontOfficeParameterSetting.i_enable_settle_check_stock);
+                // The stock check runs only when the settle-stock-check parameter is on, the goods
+                // record manages inventory, the row is classify 1 and its item number matches the
+                // goods record. If CalItemInventory refuses, the method returns before the amount
+                // is touched.
+                if (memBasicParamModel?.v_value == VeltaVia.Modules.StaticVariables.EnumDevice.开启 && PrestoreItemSelect.BillPrestoreItem != null && itemMode?.i_manage_inv == 1 && PrestoreItemSelect.BillPrestoreItem.i_item_classify == 1 && PrestoreItemSelect.BillPrestoreItem.v_item_no == itemMode.v_no)
+                {
+                    var flag = InventoryHelper.CalItemInventory(PrestoreItemSelect.BillPrestoreItem, 0);
+                    if (!flag)
+                    {
+                        return;
+                    }
+                }
+                #endregion
+                PrestoreItemSelect.BillPrestoreItem.f_amount = PrestoreItemSelect.BillPrestoreItem.f_amount + Num;
+                //用户：{0}，工号：{1}。在消费界面增加数量 .项目名称:{2}.
+                var okInfo = string.Format(LanguageOpertionModule.CurrentlyLanguageContent("OperatorAdd", "用户：{0}，工号：{1}。在消费界面增加数量 .项目名称:{2}."), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
+                SystemLogger.InsertLoggerToSystem(LanguageOpertionModule.CurrentlyLanguageContent("DelItem", "删除项目"), okInfo, 0);
+            }
+            else
+            {
+                // A decrease only applies while the amount is above the step, so the quantity
+                // never drops below 1. At exactly 1 nothing changes, but the row is still repriced
+                // and saved below.
+                if (PrestoreItemSelect.BillPrestoreItem.f_amount > Num)
+                {
+                    PrestoreItemSelect.BillPrestoreItem.f_amount = PrestoreItemSelect.BillPrestoreItem.f_amount - Num;
+                    //用户：{0}，工号：{1}。在消费界面减少数量 .项目名称:{2}.
+                    var okInfo = string.Format(LanguageOpertionModule.CurrentlyLanguageContent("OperatorReduce", "用户：{0}，工号：{1}。在消费界面减少数量 .项目名称:{2}."), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
+                    SystemLogger.InsertLoggerToSystem(LanguageOpertionModule.CurrentlyLanguageContent("DelItem", "删除项目"), okInfo, 0);
+                }
+            }
+            // The total is always rebuilt from the amount and the modified unit price, e.g. 3 × 88
+            // = 264, so repeated steps cannot drift.
+            PrestoreItemSelect.BillPrestoreItem.f_total_money = PrestoreItemSelect.BillPrestoreItem.f_amount * PrestoreItemSelect.ItemModifyPrice;
+
+            bill_prestore_item currentBill = PrestoreItemSelect.BillPrestoreItem;
+            if (TCkdxUYOl1 != null)
+            {
+                // For a member, the row to save and check is the one SetMemberDiscount returns;
+                // without a member the raw row is used.
+                currentBill = DiscountManager.Instance.SetMemberDiscount(TCkdxUYOl1, currentBill);
+            }
+           
+            if (isAdd)
+            {
+                // Balance is checked only when the quantity goes up, and it uses the discounted
+                // row from SetMemberDiscount.
+                if (!MemberManager.JudgeMemberMoney(TCkdxUYOl1, currentBill))
+                {
+                    // The balance check failed, so undo the in-memory increase and recompute the
+                    // total the same way as before. Nothing has been saved yet, because
+                    // UpdatePrestoreItem runs only after this check.
+                    PrestoreItemSelect.BillPrestoreItem.f_amount = PrestoreItemSelect.BillPrestoreItem.f_amount - Num;
+                    PrestoreItemSelect.BillPrestoreItem.f_total_money = PrestoreItemSelect.BillPrestoreItem.f_amount * PrestoreItemSelect.ItemModifyPrice;
+                    return;
+                }
+            }
+          
+            var modifyresult = BillsManager.Instance.UpdatePrestoreItem(currentBill);
+            if (modifyresult)
+            {
+                // Rows whose i_item points to this row's pk follow its quantity one for one,
+                // matching the step of 1. They are saved separately, and only after the parent
+                // saved.
+                if (currentBill.i_item_list_type == "1")
+                {
+                    var toPal = PrestoreItemList.Where(p => p.BillPrestoreItem.i_item == currentBill.pk).ToList();
+                    if (toPal != null && toPal.Count > 0)
+                    {
+                        foreach (var item in toPal)
+                        {
+                            if (isAdd)
+                            {
+                                item.BillPrestoreItem.f_amount += 1;
+                                item.ItemAmount += 1;
+                            }
+                            else
+                            {
+                                item.BillPrestoreItem.f_amount -= 1;
+                                item.ItemAmount -= 1;
+                            }
+                            BillsManager.Instance.UpdatePrestoreItem(item.BillPrestoreItem);
+                        }
+
+                    }
+                }
+
+                // Grid fields are synced from the entity only when the save succeeded.
+                PrestoreItemSelect.ItemAmount = PrestoreItemSelect.BillPrestoreItem.f_amount.Value;
+                PrestoreItemSelect.ItemTotalPrice = PrestoreItemSelect.BillPrestoreItem.f_total_money.Value;
+            }
+            RefreshCurrentOrderInfo();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,733 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Media;
+using FenteTia.Template;
+using GarviTro;
+using VeltaVia.Modules.ModelDataBaseLogic;
+using VeltaVia.Modules.StaticFunctions;
+using VeltaVia.Modules.StaticVariables;
+using ElmeVia.Models.Model;
+using ElmeVia.Modules.CheckoutManager;
+using ElmeVia.Modules.HandManagers;
+using VeltaVia.Views.FrontDeskViews.CheckOutOperation;
+using ElmeVia.Modules.FrontPlatformDBLogic;
+using ElmeVia.Modules.ParameterSetting;
+using GarviTro.VersionManager;
+using VeltaVia.Modules.DoubleScreenView;
+using VeltaVia.Modules.LogManager;
+using CalneZa.UI.Windows;
+using VeltaVia.Views.FrontDeskViews;
+using VeltaVia.Views.FrontDeskViews.FrontDeskOperationViews;
+using VeltaVia.Views.OtherViews;
+using ElmeVia.Modules.PermissionProcess;
+using ElmeVia.Enums;
+using GarviTro.BaseDataManager;
+using ElmeVia.Modules.BaseDataManager;
+using VeltaVia.Views.BaseDataView;
+using ElmeVia.Modules.HandoverManager;
+using ElmeVia.Modules.FunctionLibrary;
+using System.Windows.Threading;
+using FenteTia.Controls.TextBoxs;
+using QuaviNex.OtherManager;
+
+namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
+{
+    /// <summary>
+    /// RoomTableConsumptionWindow.xaml 的交互逻辑
+    /// </summary>
+    public partial class RoomTableConsumptionWindow : WindowBase
+    {
+        #region 加载静态变量
+        /// <summary>
+        /// 导入物品的方法，外部使用
+        /// </summary>
+        public static SellProductModelListDelegate sellProductModelListDelegate = null;
+
+        private static DateTime lastOperateTime;
+
+        private static bool isOperating = false;
+        #endregion
+
+        #region 定义变量
+
+        /// <summary>
+        /// 是否加载的时候查询
+        /// </summary>
+        private bool isLoaded = true;
+
+
+        /// <summary>
+        /// 是否点击查询按钮查询
+        /// </summary>
+        private bool btnSearchSelect = false;
+
+
+        /// <summary>
+        /// 是否加载xaml完成
+        /// </summary>
+        private bool isLoadedXaml = false;
+
+        /// <summary>
+        /// 查询时候的计时器
+        /// </summary>
+        private DateTime selectTimeDatetime = DateTime.Now;
+
+        /// <summary>
+        /// 折扣方案数据
+        /// </summary>
+        private List<base_hand_info> listHandDiscountInfos = null;
+        /// <summary>
+        /// 商品列表
+        /// </summary>
+        ObservableCollection<AllProductInfoModel> AllProductInfoModelList_ = new ObservableCollection<AllProductInfoModel>();
+
+        /// <summary>
+        /// 总的数量
+        /// </summary>
+        private List<AllProductInfoModel> listAllProductInfoAll = new List<AllProductInfoModel>();
+
+        /// <summary>
+        /// 菜品的显示
+        /// </summary>
+
+        private List<AllProductInfoModel> ProductInfoModelListOut = new List<AllProductInfoModel>();
+
+
+        /// <summary>
+        /// 物品类型
+        /// </summary>
+        private AllProductInfoModel _ProductInfoModel = null;
+
+        /// <summary>
+        /// 消费信息
+        /// </summary>
+        private ObservableCollection<SellProductInfoModel> _SellProductInfoModels = new ObservableCollection<SellProductInfoModel>();
+
+
+        #endregion
+        /// <summary>
+        /// 物品列表信息
+        /// </summary>
+        public ObservableCollection<AllProductInfoModel> AllProductInfoModelList
+        {
+            // The getter only hands back the backing collection. Views bound to this property see
+            // a replacement only when the setter raises the change notice.
+            get
+            {
+                return AllProductInfoModelList_;
+            }
+            set
+            {
+                AllProductInfoModelList_ = value;
+                // The interned literal must match the property name exactly, or bindings on
+                // AllProductInfoModelList never refresh. The same rule holds for every setter
+                // below.
+                this.OnPropertyChanged(string.Intern("AllProductInfoModelList"));
+            }
+        }
+        /// <summary>
+        /// 消费信息
+        /// </summary>
+        public ObservableCollection<SellProductInfoModel> SellProductInfoList
+        {
+            get
+            {
+                return _SellProductInfoModels;
+            }
+            set
+            {
+                _SellProductInfoModels = value;
+                this.OnPropertyChanged(string.Intern("SellProductInfoList"));
+            }
+        }
+        /// <summary>
+        /// 物品分类
+        /// </summary>
+        private ObservableCollection<TreeViewModel> _GoodsTypeTreeLists = new ObservableCollection<TreeViewModel>();
+
+        /// <summary>
+        /// Nothing here refreshes this tree. A replaced collection reaches the view only through
+        /// the setter's notification.
+        /// </summary>
+        public ObservableCollection<TreeViewModel> GoodsTypeTreeLists
+        {
+            get
+            {
+                return _GoodsTypeTreeLists;
+            }
+            set
+            {
+                _GoodsTypeTreeLists = value;
+                this.OnPropertyChanged(string.Intern("GoodsTypeTreeLists"));
+            }
+        }
+
+        /// <summary>
+        /// 历史菜牌信息列表
+        /// </summary>
+        private ObservableCollection<PrestoreItemModel> _PrestoreItemList = new ObservableCollection<PrestoreItemModel>();
+        /// <summary>
+        /// 历史菜牌信息
+        /// </summary>
+        public ObservableCollection<PrestoreItemModel> PrestoreItemList
+        {
+            get
+            {
+                // Every read of this property has a side effect. When there are items, it scrolls
+                // the selected-item grid to its last row, so each binding refresh brings the
+                // newest line into view.
+                if (_PrestoreItemList.Count > 0)
+                {
+                    // The grid's scroll viewer sits under its first visual child. If the template
+                    // is not applied yet, either cast gives null and the scroll is skipped.
+                    Decorator border = VisualTreeHelper.GetChild(this.dataGridSelectItemList, 0) as Decorator;
+                    if (border != null)
+                    {
+                        ScrollViewer scrollViewer = border.Child as ScrollViewer;
+                        if (scrollViewer != null)
+                        {
+                            scrollViewer.ScrollToEnd();
+                        }
+                    }
+                }
+                // The collection goes back whether or not the scroll happened.
+                return _PrestoreItemList;
+            }
+            set
+            {
+                _PrestoreItemList = value;
+                this.OnPropertyChanged(string.Intern("PrestoreItemList"));
+            }
+        }
+
+        /// <summary>
+        /// 历史菜牌信息列表
+        /// </summary>
+        private PrestoreItemModel _PrestoreItemSelect = new PrestoreItemModel();
+        /// <summary>
+        /// 历史菜牌信息
+        /// </summary>
+        public PrestoreItemModel PrestoreItemSelect
+        {
+            get
+            {
+                return _PrestoreItemSelect;
+            }
+            set
+            {
+                // The dish key of the selection being replaced is saved into selectDish before the
+                // new value is stored. This makes selectDish the previous selection's key, not the
+                // new one's.
+                if (_PrestoreItemSelect!=null&&_PrestoreItemSelect.BillPrestoreItem!=null)
+                {
+                    // A null selection, or one without a bill item, leaves selectDish unchanged.
+                    selectDish = _PrestoreItemSelect.BillPrestoreItem.v_dishes_key;
+                }
+                _PrestoreItemSelect = value;
+                this.OnPropertyChanged(string.Intern("PrestoreItemSelect"));
+            }
+        }
+
+        /// <summary>
+        /// 信息的桌号
+        /// </summary>
+        private string _lbRoomTableNo = string.Empty;
+
+        public string LbRoomTableNo
+        {
+            get
+            {
+                return _lbRoomTableNo;
+            }
+            set
+            {
+                _lbRoomTableNo = value;
+                this.OnPropertyChanged(string.Intern("LbRoomTableNo"));
+            }
+        }
+        /// <summary>
+        /// 消费商品的信息
+        /// </summary>
+        public AllProductInfoModel ProductInfoModel
+        {
+            get
+            {
+                return _ProductInfoModel;
+            }
+            set
+            {
+                _ProductInfoModel = value;
+                this.OnPropertyChanged(string.Intern("ProductInfoModel"));
+            }
+        }
+        /// <summary>
+        /// 显示物品编号
+        /// </summary>
+        private Visibility _showItemNo = Visibility.Visible;
+
+        public Visibility ShowItemNo
+        {
+            get
+            {
+                return _showItemNo;
+            }
+            set
+            {
+                _showItemNo = value;
+                this.OnPropertyChanged(string.Intern("ShowItemNo"));
+            }
+        }
+        /// <summary>
+        /// 显示物品售价
+        /// </summary>
+        private Visibility _showItemPrice = Visibility.Visible;
+
+        public Visibility ShowItemPrice
+        {
+            get
+            {
+                return _showItemPrice;
+            }
+            set
+            {
+                _showItemPrice = value;
+                this.OnPropertyChanged(string.Intern("ShowItemPrice"));
+            }
+        }
+
+
+        /// <summary>
+        /// 显示物品大小的宽度
+        /// </summary>
+        private int _ShowItemSizeWidth = 120;
+
+        public int ShowItemSizeWidth
+        {
+            get
+            {
+                return _ShowItemSizeWidth;
+            }
+            set
+            {
+                _ShowItemSizeWidth = value;
+                this.OnPropertyChanged(string.Intern("ShowItemSizeWidth"));
+            }
+        }
+        /// <summary>
+        /// 显示物品大小的高度
+        /// </summary>
+        private int _ShowItemSizeHeight = 70;
+
+        public int ShowItemSizeHeight
+        {
+            get
+            {
+                return _ShowItemSizeHeight;
+            }
+            set
+            {
+                _ShowItemSizeHeight = value;
+                this.OnPropertyChanged(string.Intern("ShowItemSizeHeight"));
+            }
+        }
+        /// <summary>
+        /// 商品的窗口宽度
+        /// </summary>
+        private int _ShowChildWidth = 130;
+
+        public int ShowChildWidth
+        {
+            get
+            {
+                return _ShowChildWidth;
+            }
+            set
+            {
+                _ShowChildWidth = value;
+                this.OnPropertyChanged(string.Intern("ShowChildWidth"));
+            }
+        }
+        /// <summary>
+        /// 商品的窗口高度
+        /// </summary>
+        private int _ShowChildHeight = 80;
+
+        public int ShowChildHeight
+        {
+            get
+            {
+                return _ShowChildHeight;
+            }
+            set
+            {
+                _ShowChildHeight = value;
+                this.OnPropertyChanged(string.Intern("ShowChildHeight"));
+            }
+        }
+        /// <summary>
+        /// 物品名称字号
+        /// </summary>
+        private int _itemNameFontSize = 16;
+
+        public int ItemNameFontSize
+        {
+            get
+            {
+                return _itemNameFontSize;
+            }
+            set
+            {
+                _itemNameFontSize = value;
+                this.OnPropertyChanged(string.Intern("ItemNameFontSize"));
+            }
+        }
+        /// <summary>
+        /// 物品价格的字号
+        /// </summary>
+        private int _itemPriceFontSize = 16;
+
+        public int ItemPriceFontSize
+        {
+            get
+            {
+                return _itemPriceFontSize;
+            }
+            set
+            {
+                _itemPriceFontSize = value;
+                this.OnPropertyChanged(string.Intern("ItemPriceFontSize"));
+            }
+        }
+        /// <summary>
+        /// Order matters here. The mask is shown before loading. isLoadedXaml becomes true only
+        /// after windowLoad, which arms the Loaded handler to run afterLoaded once.
+        /// </summary>
+        public RoomTableConsumptionWindow()
+        {
+            InitializeComponent();
+            if (LoadingMask != null)
+                LoadingMask.Visibility = Visibility.Visible;
+            windowLoad();
+            // Focus goes to the search box so staff can type a product straight away.
+            this.txtSearch.Focus();//第一次加载好文本框之后将鼠标焦点移到文本框上
+            // While this is true, the LoadConsumptionWindow overloads do not call afterLoaded
+            // themselves. The Loaded event does it instead.
+            isLoadedXaml = true;//加载完成之后程序才可以正常加载
+        }
+        /// <summary>
+        /// 当前窗台的信息
+        /// </summary>
+        public base_room_Info m_CurrentRoomModel = null;
+        /// <summary>
+        /// 离开房间队列的方法
+        /// </summary>
+        public Action delegateClearBillsUIInfo = null;
+        public bool bMultipleSelected = false;
+
+        public bool collapsedCheckOut = false;
+
+        /// <summary>
+        /// 当前的模式
+        /// </summary>
+        private PatternType patternType;
+        /// <summary>
+        /// 房间信息
+        /// </summary>
+        private RoomInforClass RoomInfoModel = null;
+        /// <summary>
+        /// 房间信息列表
+        /// </summary>
+        private ObservableCollection<RoomInforClass> RoomInforClassList = null;
+        /// <summary>
+        /// 当前的员工信息
+        /// </summary>
+        public emp_staff_info m_CurrentEmpModel = null;
+
+
+
+        /// <summary>
+        /// 批量加载访问
+        /// </summary>
+        public void LoadConsumptionWindow(PatternType pattern, base_room_Info room, base_hand_info hand, emp_staff_info emp, bool hasCheckOut)
+        {
+            //调用UI展示
+            collapsedCheckOut = hasCheckOut;
+
+            // This overload loads a batch of bills for a room or a hand tag. It keeps the caller's
+            // pattern and hand, and clears any single-bill room list.
+            load_no_permissions();
+            // collapsedCheckOut is assigned above before this call because loadBaseData reads it
+            // to hide the checkout button.
+            loadBaseData();
+            if (LoadingMask != null)
+                LoadingMask.Visibility = Visibility.Visible;
+            PrestoreItemList = new ObservableCollection<PrestoreItemModel>();
+            patternType = pattern;
+            m_CurrentRoomModel = room;
+            // The hand tag can stand in for the room. afterLoaded uses it when m_CurrentRoomModel
+            // is null.
+            base_hand_info_model = hand;
+            RoomInfoModel = null;
+            RoomInforClassList = null;
+            bMultipleSelected = false;
+            delegateClearBillsUIInfo = null;
+            this.lbMember.Content = "";
+            this.lbHandNo.Content = "";
+            this.lbGroupHandNo.Content = "";
+            this.TextBoxMark.Text = "";
+            this.TextBoxHandNo.Text = "";
+            m_CurrentEmpModel = emp;
+            Other_MemberInfo = null;
+            // False means the first Loaded event has already fired and cleared the flag, so a
+            // reused window must refresh here directly.
+            if (!isLoadedXaml)
+            {
+                afterLoaded();
+
+            }
+            this.txtSearch.Focus();
+        }
+        /// <summary>
+        /// 当前用户信息
+        /// </summary>
+        private mem_data Other_MemberInfo = null;
+        /// <summary>
+        /// 相关手牌的信息,账单的手牌信息
+        /// </summary>
+        private base_hand_info base_hand_info_model = null;
+        /// <summary>
+        /// 将要转台的信息
+        /// </summary>
+        private List<base_room_Info> roomLists = null;
+        /// <summary>
+        /// 服务员信息
+        /// </summary>
+        private List<emp_staff_info> employeeModelLists = new List<emp_staff_info>();
+
+
+        /// <summary>
+        /// 单个账单的加载
+        /// </summary>
+        public void LoadConsumptionWindow(base_room_Info room, RoomInforClass roomClass, emp_staff_info emp, ObservableCollection<RoomInforClass> roomClassList)
+        {
+            //调用UI展示
+            load_no_permissions();
+            // A single bill always runs in room pattern with checkout shown. The hand tag is
+            // cleared so afterLoaded takes the room's data.
+            collapsedCheckOut = false;
+            loadBaseData();
+            if (LoadingMask != null)
+                LoadingMask.Visibility = Visibility.Visible;
+            PrestoreItemList = new ObservableCollection<PrestoreItemModel>();
+            // This overrides whatever pattern an earlier batch load left behind.
+            patternType = PatternType.RoomPattern;
+            m_CurrentRoomModel = room;
+            base_hand_info_model = null;
+            m_CurrentEmpModel = emp;
+            collapsedCheckOut = false;
+            RoomInfoModel = roomClass;
+            RoomInforClassList = roomClassList;
+            bMultipleSelected = false;
+            delegateClearBillsUIInfo = null;
+            this.lbMember.Content = "";
+            Other_MemberInfo = null;
+            if (!isLoadedXaml)
+            {
+                afterLoaded();
+            }
+            this.txtSearch.Focus();
+        }
+        /// <summary>
+        /// 当前的账单号
+        /// </summary>
+        private int iCurrentBillDataID = 0;
+
+        /// <summary>
+        /// 当前的账单信息
+        /// </summary>
+        private bill_order_data currentBillOrder = null;
+
+        /// <summary>
+        /// 当前房间的信息
+        /// </summary>
+        private string v_dd_no = "";
+        /// <summary>
+        /// 查询的时候那个菜名
+        /// </summary>
+        string selectDish = "";
+
+        /// <summary>
+        /// 跨账单的加载
+        /// </summary>
+        public void LoadConsumptionWindow(base_room_Info room, Action deleteAction, bool bMultipleSelect)
+        {
+            //调用UI展示
+            load_no_permissions();
+            // This is the cross-bill load. Its caller supplies the clear-queue action, and no
+            // staff member is attached.
+            collapsedCheckOut = false;
+            loadBaseData();
+            if (LoadingMask != null)
+                LoadingMask.Visibility = Visibility.Visible;
+            PrestoreItemList = new ObservableCollection<PrestoreItemModel>();
+            patternType = PatternType.RoomPattern;
+            m_CurrentRoomModel = room;
+            base_hand_info_model = null;
+            delegateClearBillsUIInfo = deleteAction;
+            // This records whether the caller picked several bills.
+            bMultipleSelected = bMultipleSelect;
+            m_CurrentEmpModel = null;
+            collapsedCheckOut = false;
+            RoomInfoModel = null;
+            RoomInforClassList = null;
+            this.lbMember.Content = "";
+            Other_MemberInfo = null;
+            if (!isLoadedXaml)
+            {
+                afterLoaded();
+            }
+            this.txtSearch.Focus();
+        }
+        /// <summary>
+        /// 是否允许加载权限
+        /// </summary>
+        private bool isShowToken = false;
+        /// <summary>
+        /// 批量开房账单等信息
+        /// </summary>
+        private bool isAllBills = false;
+        /// <summary>
+        /// This is shared by the Loaded handler and the reload path of the overloads. It logs the
+        /// entry, sets edition- and mode-dependent items, runs windowLoaded, and hides the mask.
+        /// </summary>
+        private void afterLoaded()
+        {
+            // Logging needs at least one source for the order number. With neither a room nor a
+            // hand tag it is skipped.
+            if (m_CurrentRoomModel != null 
+                || base_hand_info_model != null)
+            {
+                try
+                {
+                    // The room takes priority. The hand tag's order number and number are used
+                    // only when no room is set.
+                    string room_dd_no = m_CurrentRoomModel == null ? base_hand_info_model.v_dd_no : m_CurrentRoomModel.v_dd_no;
+                    string room_info = m_CurrentRoomModel == null ? "手牌编号：" + base_hand_info_model.v_no : "桌台编号：" + m_CurrentRoomModel.v_no + "名称：" + m_CurrentRoomModel.v_name + "号码，";
+                    string current_emp = PublicVariables.CurrentLoginEmp == null ? "" : "登录员工：" + PublicVariables.CurrentLoginEmp.v_name + "，员工号：" + PublicVariables.CurrentLoginEmp.v_no + "，";
+
+
+                    string content = "成功进入开台费用窗口，" + room_dd_no + room_info + "进入窗口人：" + current_emp;
+                    SystemLogger.InsertLoggerToSystem("窗口管理", content, 0);
+                    this.btnSearchSelect = false;
+                }
+                catch { }
+            }
+            // The kitchen item appears only when the front desk runs the room-and-hand mode and
+            // this window is in room pattern. Otherwise it keeps its default visibility.
+            if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && patternType == PatternType.RoomPattern)
+            {
+                this.itemketchen.Visibility = Visibility.Visible;
+            }
+            windowLoaded();
+            // The mask is shown by the constructor and by every load overload, and it is hidden
+            // only here.
+            if (LoadingMask.Visibility != Visibility.Collapsed)
+                LoadingMask.Visibility = Visibility.Collapsed;
+        }
+        /// <summary>
+        /// 消费明细商品类型可展开项
+        /// </summary>
+        private ObservableCollection<TreeViewModel> _SellPoductTypeTreeLists = new ObservableCollection<TreeViewModel>();
+
+
+        /// <summary>
+        /// 这个UI中当前的状态
+        /// </summary>
+        public ViewState CurrentViewState = ViewState.ViewShow;
+
+        /// <summary>
+        /// 加载菜单之前的必要数据
+        /// </summary>
+        public void loadBaseData()
+        {
+            // The token flag is reset on each load so permission display starts from false.
+            isShowToken = false;
+            LoadGoodsProductList();//加载菜单
+            DoubleScreenManager.ShowDoubleScreenAloneView();
+            // This hides checkout when the batch caller asked for it. The other overloads set the
+            // flag to false before calling.
+            if (collapsedCheckOut)
+            {
+                this.btnCheckOut.Visibility = Visibility.Collapsed;
+            }
+            // The Company edition never offers changing the operator.
+            if (PublicVariables.CurrentVersion.CurrentSoftVersion == SoftVersionType.Company)//营销公司管理系统取消变更操作员
+            {
+                this.btnChangeEmployee.Visibility = Visibility.Collapsed;
+            }
+            string setting_value = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_show_portion_checkout);
+            // Only the exact string "1" shows portion checkout. Any other value, or no value,
+            // leaves the item as it was.
+            if (setting_value == "1")
+            {
+                itemPortionCheckOut.Visibility = Visibility.Visible;
+            }
+            // The device setting replaces the default "public_Order_Productlist", even when the
+            // setting comes back empty.
+            PublicStr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_open_table_is_server_staff);
+            LoadItemDisplaySetting();
+            LoadFoodIngredients();
+
+        }
+        #region 定义变量
+
+        /// <summary>
+        /// 商品词典的ID列表
+        /// </summary>
+        private string[] kspidids;
+        /// <summary>
+        /// This default stays only until loadBaseData first runs.
+        /// </summary>
+        private string PublicStr= "public_Order_Productlist";
+
+        /// <summary>
+        /// 显示操作员
+        /// </summary>
+        private int m_iDisplayEmp = 0;
+        /// <summary>
+        /// 默认不跳转到点餐
+        /// </summary>
+        public int m_iLastShowType = -1;
+
+
+        #endregion
+        /// <summary>
+        /// 隔单时间处理
+        /// </summary>
+        private string gedanstimefliter = "";
+        bool isdcglchulixiaofei = false;
+        /// <summary>
+        /// 列宽度
+        /// </summary>
+        string allcoltextfliter = "";
+
+        /// <summary>
+        /// This Loaded handler runs afterLoaded only once per constructed window. It then clears
+        /// the flag, so later Loaded events do nothing and reloads go through the overloads.
+        /// </summary>
+        private void afterLoaded(object sender, RoutedEventArgs e)
+        {
+            if (isLoadedXaml)
+            {
+                afterLoaded();
+                // Clearing the flag after afterLoaded is what lets the overloads refresh by
+                // themselves on later loads.
+                isLoadedXaml = false;
+            }
+        }
+    }
+}

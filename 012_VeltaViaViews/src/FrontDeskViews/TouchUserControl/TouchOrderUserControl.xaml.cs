@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using GarviTro.BLL.TouchManagement;
+
+namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
+{
+    /// <summary>
+    /// TouchOrderUserControl.xaml 的交互逻辑
+    /// </summary>
+    public partial class TouchOrderUserControl : UserControl
+    {
+        /// <summary>
+        /// Holds only the XAML layout; no data is loaded here.
+        /// </summary>
+        public TouchOrderUserControl()
+        {
+            InitializeComponent();
+        }
+    }
+}

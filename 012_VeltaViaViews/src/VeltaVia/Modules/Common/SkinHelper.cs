@@ -1,0 +1,9 @@
+namespace VeltaVia.Modules.Common
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class SkinHelper
+    {
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+
+namespace VeltaVia.Modules.LogManager
+{
+    /// <summary>
+    /// 系统日志记录类
+    /// </summary>
+    public class SystemLogger
+    {
+        /// <summary>
+        /// 插入系统日志
+        /// </summary>
+        /// <param name="f_no">业务编号</param>
+        /// <param name="content">操作内容</param>
+        /// <param name="bills_no">订单编号</param>
+        public static void InsertLoggerToSystem(string f_no, string content, int bills_no)
+        {
+            // With no signed-in user the log is attributed to user key 1, so logging before login
+            // still works.
+            int v_user_no = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser == null ? 1
+                : VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.pk;
+
+            int i_type = 1;
+            // Numbers that start with the inventory-check prefix are logged as type 2, and every
+            // other number as type 1. A null f_no throws here before anything is written.
+            if (f_no.StartsWith(RuleAutoHelper.i_inv_check_type))
+            {
+                i_type = 2;
+            }
+
+            GarviTro.BLL.SystemManagement.LoggerAndDataBackupManager.Instance.AddSystemLog(i_type, v_user_no, f_no, content, bills_no);
+        }
+
+
+        /// <summary>
+        /// 插入系统日志(事物)
+        /// </summary>
+        /// <param name="f_no">业务编号</param>
+        /// <param name="content">操作内容</param>
+        /// <param name="bills_no">订单编号</param>
+        /// <param name="trandb">传入的EF对象，该对象在调用该方法前已经实例化，并存在事物未提交</param>
+        public static void InsertLoggerToSystemForTran(string f_no, string content, int bills_no, GarviTro.zenraren_vip_proEntitiesConn trandb)
+        {
+            // Same user fallback as InsertLoggerToSystem. The caller must already have opened
+            // trandb with an uncommitted transaction; this row commits or rolls back with it.
+            int v_user_no = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser == null ? 1
+                : VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.pk;
+
+            int i_type = 1;
+            if (f_no.StartsWith(RuleAutoHelper.i_inv_check_type))
+            {
+                i_type = 2;
+            }
+
+            GarviTro.BLL.SystemManagement.LoggerAndDataBackupManager.Instance.AddSystemLogForTran(i_type, v_user_no, f_no, content, bills_no, trandb);
+        }
+
+    }
+
+
+}

@@ -1,0 +1,454 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using rx3yOOWEHP65iZQubr8;
+using ElmeVia.Modules.CheckoutManager;
+using GarviTro;
+using GarviTro.BLL.MarketingProgramManagement;
+using GarviTro.BLL.MemberManagement;
+using GarviTro.Common;
+
+namespace VeltaVia.Modules.ReductionManager
+{
+    public class BathFundReduction
+    {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+        public static void ReductionBathItemForProgramme(ObservableCollection<SellProductInfoModel> sellItemList)
+		{
+			try
+			{
+				// These are the plans that apply to everyone. Plans for the member's type are
+				// appended to them, so both sets are applied in a single pass.
+				List<sale_plan_breaks> list = MarketingProgramManager.Instance.GetPlanBreakTakeEffectList(1, 0);
+				mem_data memberData = MemberManager.MemberManager.MemberData;
+				bool flag = memberData != null;
+				if (flag)
+				{
+					// Type-specific plans are looked up only when a member is loaded and that
+					// member's type resolves.
+					mem_type lxModel = MemberProfileManager.Instance.getLxModel(memberData.v_hy_lx_no);
+					bool flag2 = lxModel != null;
+					if (flag2)
+					{
+						List<sale_plan_breaks> list2 = MarketingProgramManager.Instance.GetPlanBreakTakeEffectList(1, lxModel.pk);
+						bool flag3 = list2 != null && list2.Count > 0;
+						if (flag3)
+						{
+							list.AddRange(list2);
+						}
+					}
+				}
+				bool flag4 = list == null || list.Count == 0;
+				if (flag4)
+				{
+					return;
+				}
+				// Only bill items with trans type 1 and play class 3 are bath items that can earn
+				// a reduction.
+				List<SellProductInfoModel> list3 = sellItemList.Where((SellProductInfoModel c) => c.PrestoreItem != null && c.PrestoreItem.i_trans_type == 1 && c.i_play_class == 3).ToList<SellProductInfoModel>();
+				bool flag5 = list3 == null || list3.Count == 0;
+				if (flag5)
+				{
+					return;
+				}
+				List<SellProductInfoModel> firstOfEachItem = list3.GroupBy((SellProductInfoModel item) => item.PrestoreItem.v_item_no).Select((IGrouping<string, SellProductInfoModel> g) => g.First()).ToList<SellProductInfoModel>();
+				bool flag6 = firstOfEachItem == null && firstOfEachItem.Count == 0;
+				if (flag6)
+				{
+					return;
+				}
+				// Lines are grouped by item number, so repeated orders of the same item are judged
+				// and reduced as one group.
+				var list4 = (from item in list3
+				group item by item.PrestoreItem.v_item_no into g
+				select new { Key = g.Key, Items = g.ToList() }).ToList();
+				bool added = false;
+				foreach (sale_plan_breaks m in list)
+				{
+					// A plan with no detail rows names no items, so it is skipped.
+					List<sale_plan_breaks_detail> planBreakDetailModelList = MarketingProgramManager.Instance.GetPlanBreakDetailModelList(m.pk);
+					bool flag13 = planBreakDetailModelList == null || planBreakDetailModelList.Count == 0;
+					if (flag13)
+					{
+						continue;
+					}
+					if (m.i_break_mode.GetValueOrDefault() == 1)
+					{
+						foreach (var group in list4)
+						{
+							// Only lines that belong to the current project count toward the
+							// quantity.
+							List<SellProductInfoModel> list5 = group.Items.Where((SellProductInfoModel p) => p.PrestoreItem.v_project_no == ProjectInfo.v_project_no).ToList<SellProductInfoModel>();
+							bool flag7 = list5 == null || list5.Count == 0;
+							if (flag7)
+							{
+								continue;
+							}
+							// A line whose amount is null throws here. The empty catch below then
+							// ends the whole pass without adding anything more.
+							decimal num = list5.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
+							decimal num2 = 1m;
+							// A plan maximum of 0 means no cap, so all units in the group are
+							// covered. Otherwise the covered quantity is the smaller of the cap
+							// and the group total. For example, a cap of 2 with 5 units gives 2,
+							// and a cap of 8 with 5 units gives 5.
+							bool flag8 = m.f_max_jm_amount == 0m || m.f_max_jm_amount > num;
+							if (flag8)
+							{
+								num2 = num;
+							}
+							else
+							{
+								// The cap applies to quantity, not to money.
+								num2 = m.f_max_jm_amount.Value;
+							}
+							SellProductInfoModel firstProduct = list5.FirstOrDefault<SellProductInfoModel>();
+							bool flag9 = firstProduct == null || firstProduct.PrestoreItem == null;
+							if (flag9)
+							{
+								continue;
+							}
+							// Resetting per group, together with the check below, allows at most
+							// one reduction line for each item number under each plan.
+							added = false;
+							foreach (SellProductInfoModel sploItem in group.Items)
+							{
+								if (added)
+								{
+									continue;
+								}
+								// Only lines with status 0 and a nonzero join-tickets flag can
+								// trigger the reduction.
+								bool flag14 = sploItem.Status != 0 || sploItem.PrestoreItem == null || sploItem.IsJoinTickets == 0;
+								if (flag14)
+								{
+									continue;
+								}
+								// In per-item mode, only an item number listed in the plan details
+								// earns a reduction.
+								sale_plan_breaks_detail sale_plan_breaks_detail = planBreakDetailModelList.FirstOrDefault((sale_plan_breaks_detail d) => sploItem.PrestoreItem.v_item_no == d.v_item_no);
+								bool flag15 = sale_plan_breaks_detail == null;
+								if (flag15)
+								{
+									continue;
+								}
+								SellProductInfoModel sellProductInfoModel = new SellProductInfoModel();
+								bool flag16 = firstProduct.Quantity == 0m || firstProduct.AfterDiscountPrice == 0m;
+								if (flag16)
+								{
+									// This return ends the whole method, not just this plan, so
+									// any plans after it are not applied.
+									return;
+								}
+								string name = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(162304) + firstProduct.Name;
+								// A reduction line is found by its prefixed name and item number.
+								// If one already exists for this item, the loop stops so that
+								// running the method again never deducts twice.
+								SellProductInfoModel sellProductInfoModel2 = sellItemList.FirstOrDefault((SellProductInfoModel a) => a.Name == name && a.PrestoreItem.v_item_no == sploItem.PrestoreItem.v_item_no);
+								bool flag17 = sellProductInfoModel2 != null;
+								if (flag17)
+								{
+									// This break leaves the whole group loop for the current plan,
+									// not just this item, so later groups get no line from this
+									// plan.
+									break;
+								}
+								// The quantity is negative so that the line lowers the bill total
+								// when it is summed with the other lines.
+								sellProductInfoModel.Quantity = -num2;
+								sellProductInfoModel.Price = firstProduct.Price;
+								sellProductInfoModel.Pk = firstProduct.Pk;
+								sellProductInfoModel.Name = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(162304) + firstProduct.Name;
+								// The reduction amount is the unit price after discount times the
+								// covered quantity. For example, 90 after discount over a quantity
+								// of 3, with 2 units covered, gives 90 / 3 * 2 = 60, stored as
+								// -60. The zero check just above keeps this division from dividing
+								// by zero.
+								decimal num3 = firstProduct.AfterDiscountPrice / firstProduct.Quantity * num2;
+								sellProductInfoModel.AfterDiscountPrice = -num3;
+								sellProductInfoModel.Discount = firstProduct.Discount;
+								sellProductInfoModel.StrDiscount = firstProduct.StrDiscount;
+								sellProductInfoModel.StrHandName = firstProduct.StrHandName;
+								sellProductInfoModel.StrHandNo = firstProduct.StrHandNo;
+								sellProductInfoModel.StrRoomName = firstProduct.StrRoomName;
+								sellProductInfoModel.StrRoomNo = firstProduct.StrRoomNo;
+								sellProductInfoModel.StrType = firstProduct.StrType;
+								sellProductInfoModel.LuoDanTime = firstProduct.LuoDanTime;
+								sellProductInfoModel.StrCommissionStaff = "";
+								sellProductInfoModel.ItemType = firstProduct.ItemType;
+								sellProductInfoModel.Status = 0;
+								// The reduction line shares the source line's Guid and Pk.
+								sellProductInfoModel.Guid = firstProduct.Guid;
+								// These marker values, together with the name prefix, are how the
+								// other checks in this method recognise a reduction line.
+								sellProductInfoModel.ccsumstatic = 2;
+								sellProductInfoModel.Tickets = 1;
+								sellProductInfoModel.IsDerate = false;
+								sellProductInfoModel.IsZDXF = firstProduct.IsZDXF;
+								sellProductInfoModel.IsReductionOvertime = false;
+								sellProductInfoModel.IsMemZsMoney = firstProduct.IsMemZsMoney;
+								sellProductInfoModel.SelectAllProductInfo = firstProduct.SelectAllProductInfo;
+								sellProductInfoModel.MrPrice = firstProduct.MrPrice;
+								// Missing times are stamped on the source item before the clone is
+								// made, so the source and the reduction line carry the same times.
+								bool flag18 = firstProduct.PrestoreItem.t_tc_time == null;
+								if (flag18)
+								{
+									firstProduct.PrestoreItem.t_tc_time = new DateTime?(DateTime.Now);
+								}
+								bool flag19 = firstProduct.PrestoreItem.t_place_order_time == null;
+								if (flag19)
+								{
+									firstProduct.PrestoreItem.t_place_order_time = new DateTime?(DateTime.Now);
+								}
+								// The reduction line gets its own copy of the bill item, so
+								// changing its name, amount and total leaves the source item
+								// untouched.
+								bill_prestore_item bill_prestore_item = firstProduct.PrestoreItem.DeepCloneObject<bill_prestore_item>();
+								bill_prestore_item.v_item_name = sellProductInfoModel.Name;
+								bill_prestore_item.f_amount = new decimal?(sellProductInfoModel.Quantity);
+								bill_prestore_item bill_prestore_item2 = bill_prestore_item;
+								decimal? f_amount = bill_prestore_item.f_amount;
+								decimal? f_modify_price = bill_prestore_item.f_modify_price;
+								// The total is the negative amount times the modified price. If
+								// either value is null, the total stays null rather than becoming
+								// zero.
+								bill_prestore_item2.f_total_money = ((f_amount != null && f_modify_price != null) ? new decimal?(f_amount.GetValueOrDefault() * f_modify_price.GetValueOrDefault()) : default(decimal?));
+								sellProductInfoModel.PrestoreItem = bill_prestore_item;
+								sellItemList.Add(sellProductInfoModel);
+								// The source item's derate and overtime-reduction flags are
+								// cleared once a reduction has been added for it.
+								firstProduct.IsReductionOvertime = false;
+								firstProduct.IsDerate = false;
+								added = true;
+							}
+						}
+					}
+					else if (m.i_break_mode.GetValueOrDefault() == 2)
+					{
+						foreach (var group2 in list4)
+						{
+							List<SellProductInfoModel> list6 = group2.Items.Where((SellProductInfoModel p) => p.PrestoreItem.v_project_no == ProjectInfo.v_project_no).ToList<SellProductInfoModel>();
+							bool flag20 = list6 == null || list6.Count == 0;
+							if (flag20)
+							{
+								continue;
+							}
+							decimal num4 = list6.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
+							decimal num5 = 1m;
+							bool flag21 = m.f_max_jm_amount == 0m || m.f_max_jm_amount > num4;
+							if (flag21)
+							{
+								num5 = num4;
+							}
+							else
+							{
+								num5 = m.f_max_jm_amount.Value;
+							}
+							SellProductInfoModel firstProduct2 = list6.FirstOrDefault<SellProductInfoModel>();
+							bool flag22 = firstProduct2 == null || firstProduct2.PrestoreItem == null;
+							if (flag22)
+							{
+								continue;
+							}
+							// Mode 2 is the all-listed-items mode. Every item number in the plan
+							// details must be found in this group, and a single missing item stops
+							// the check from going further.
+							bool flag23 = true;
+							foreach (sale_plan_breaks_detail sale_plan_breaks_detail2 in planBreakDetailModelList)
+							{
+								if (!flag23)
+								{
+									continue;
+								}
+								// The search covers only this group's lines, which all share one
+								// item number. So this succeeds only when every detail row names
+								// that same item.
+								SellProductInfoModel sellProductInfoModel3 = group2.Items.FirstOrDefault((SellProductInfoModel d) => d.PrestoreItem.v_item_no == sale_plan_breaks_detail2.v_item_no);
+								bool flag25 = sellProductInfoModel3 == null || sellProductInfoModel3.PrestoreItem == null;
+								if (flag25)
+								{
+									flag23 = false;
+								}
+							}
+							bool flag26 = flag23;
+							if (flag26)
+							{
+								string name2 = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(162304) + firstProduct2.Name;
+								SellProductInfoModel existing2 = sellItemList.FirstOrDefault((SellProductInfoModel a) => a.Name == name2 && a.PrestoreItem.v_item_no == firstProduct2.PrestoreItem.v_item_no);
+								if (existing2 != null)
+								{
+									break;
+								}
+								SellProductInfoModel sellProductInfoModel4 = new SellProductInfoModel();
+								bool flag27 = firstProduct2.Quantity == 0m || firstProduct2.AfterDiscountPrice == 0m;
+								if (flag27)
+								{
+									return;
+								}
+								sellProductInfoModel4.Quantity = -num5;
+								sellProductInfoModel4.Price = firstProduct2.Price;
+								sellProductInfoModel4.Pk = firstProduct2.Pk;
+								sellProductInfoModel4.Name = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(162304) + firstProduct2.Name;
+								decimal num6 = firstProduct2.AfterDiscountPrice / firstProduct2.Quantity * num5;
+								sellProductInfoModel4.AfterDiscountPrice = -num6;
+								sellProductInfoModel4.Discount = firstProduct2.Discount;
+								sellProductInfoModel4.StrDiscount = firstProduct2.StrDiscount;
+								sellProductInfoModel4.StrHandName = firstProduct2.StrHandName;
+								sellProductInfoModel4.StrHandNo = firstProduct2.StrHandNo;
+								sellProductInfoModel4.StrRoomName = firstProduct2.StrRoomName;
+								sellProductInfoModel4.StrRoomNo = firstProduct2.StrRoomNo;
+								sellProductInfoModel4.StrType = firstProduct2.StrType;
+								sellProductInfoModel4.LuoDanTime = firstProduct2.LuoDanTime;
+								sellProductInfoModel4.StrCommissionStaff = "";
+								sellProductInfoModel4.ItemType = firstProduct2.ItemType;
+								sellProductInfoModel4.Status = 0;
+								sellProductInfoModel4.Guid = firstProduct2.Guid;
+								sellProductInfoModel4.ccsumstatic = 2;
+								sellProductInfoModel4.Tickets = 1;
+								sellProductInfoModel4.IsDerate = false;
+								sellProductInfoModel4.IsZDXF = firstProduct2.IsZDXF;
+								sellProductInfoModel4.IsReductionOvertime = false;
+								sellProductInfoModel4.IsMemZsMoney = firstProduct2.IsMemZsMoney;
+								sellProductInfoModel4.SelectAllProductInfo = firstProduct2.SelectAllProductInfo;
+								sellProductInfoModel4.MrPrice = firstProduct2.MrPrice;
+								bool flag28 = firstProduct2.PrestoreItem.t_tc_time == null;
+								if (flag28)
+								{
+									firstProduct2.PrestoreItem.t_tc_time = new DateTime?(DateTime.Now);
+								}
+								bool flag29 = firstProduct2.PrestoreItem.t_place_order_time == null;
+								if (flag29)
+								{
+									firstProduct2.PrestoreItem.t_place_order_time = new DateTime?(DateTime.Now);
+								}
+								bill_prestore_item bill_prestore_item3 = firstProduct2.PrestoreItem.DeepCloneObject<bill_prestore_item>();
+								bill_prestore_item3.v_item_name = sellProductInfoModel4.Name;
+								bill_prestore_item3.f_amount = new decimal?(sellProductInfoModel4.Quantity);
+								bill_prestore_item bill_prestore_item4 = bill_prestore_item3;
+								decimal? f_amount = bill_prestore_item3.f_amount;
+								decimal? f_modify_price = bill_prestore_item3.f_modify_price;
+								bill_prestore_item4.f_total_money = ((f_amount != null && f_modify_price != null) ? new decimal?(f_amount.GetValueOrDefault() * f_modify_price.GetValueOrDefault()) : default(decimal?));
+								sellProductInfoModel4.PrestoreItem = bill_prestore_item3;
+								sellItemList.Add(sellProductInfoModel4);
+								firstProduct2.IsReductionOvertime = false;
+								firstProduct2.IsDerate = false;
+							}
+						}
+					}
+					else if (m.i_break_mode.GetValueOrDefault() == 3)
+					{
+						foreach (var group3 in list4)
+						{
+							List<SellProductInfoModel> list7 = group3.Items.Where((SellProductInfoModel p) => p.PrestoreItem.v_project_no == ProjectInfo.v_project_no).ToList<SellProductInfoModel>();
+							bool flag30 = list7 == null || list7.Count == 0;
+							if (flag30)
+							{
+								continue;
+							}
+							decimal num7 = list7.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
+							decimal num8 = 1m;
+							bool flag31 = m.f_max_jm_amount == 0m || m.f_max_jm_amount > num7;
+							if (flag31)
+							{
+								num8 = num7;
+							}
+							else
+							{
+								num8 = m.f_max_jm_amount.Value;
+							}
+							SellProductInfoModel firstProduct3 = list7.FirstOrDefault<SellProductInfoModel>();
+							bool flag32 = firstProduct3 == null || firstProduct3.PrestoreItem == null;
+							if (flag32)
+							{
+								continue;
+							}
+							// Mode 3 counts how many detail rows match a line in this group.
+							// Duplicate detail rows for the same item each add one to the count.
+							int num9 = 0;
+							foreach (sale_plan_breaks_detail sale_plan_breaks_detail3 in planBreakDetailModelList)
+							{
+								SellProductInfoModel sellProductInfoModel5 = group3.Items.FirstOrDefault((SellProductInfoModel d) => d.PrestoreItem.v_item_no == sale_plan_breaks_detail3.v_item_no);
+								bool flag33 = sellProductInfoModel5 != null;
+								if (flag33)
+								{
+									num9++;
+								}
+							}
+							// The count must reach the plan's amount. If that amount is null, the
+							// comparison is false and no line is added.
+							bool flag34 = num9 >= m.f_amount;
+							if (flag34)
+							{
+								string name3 = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(162304) + firstProduct3.Name;
+								SellProductInfoModel existing3 = sellItemList.FirstOrDefault((SellProductInfoModel a) => a.Name == name3 && a.PrestoreItem.v_item_no == firstProduct3.PrestoreItem.v_item_no);
+								if (existing3 != null)
+								{
+									break;
+								}
+								SellProductInfoModel sellProductInfoModel6 = new SellProductInfoModel();
+								bool flag35 = firstProduct3.Quantity == 0m || firstProduct3.AfterDiscountPrice == 0m;
+								if (flag35)
+								{
+									return;
+								}
+								sellProductInfoModel6.Quantity = -num8;
+								sellProductInfoModel6.Price = firstProduct3.Price;
+								sellProductInfoModel6.Pk = firstProduct3.Pk;
+								sellProductInfoModel6.Name = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(162304) + firstProduct3.Name;
+								decimal num10 = firstProduct3.AfterDiscountPrice / firstProduct3.Quantity * num8;
+								sellProductInfoModel6.AfterDiscountPrice = -num10;
+								sellProductInfoModel6.Discount = firstProduct3.Discount;
+								sellProductInfoModel6.StrDiscount = firstProduct3.StrDiscount;
+								sellProductInfoModel6.StrHandName = firstProduct3.StrHandName;
+								sellProductInfoModel6.StrHandNo = firstProduct3.StrHandNo;
+								sellProductInfoModel6.StrRoomName = firstProduct3.StrRoomName;
+								sellProductInfoModel6.StrRoomNo = firstProduct3.StrRoomNo;
+								sellProductInfoModel6.StrType = firstProduct3.StrType;
+								sellProductInfoModel6.LuoDanTime = firstProduct3.LuoDanTime;
+								sellProductInfoModel6.StrCommissionStaff = "";
+								sellProductInfoModel6.ItemType = firstProduct3.ItemType;
+								sellProductInfoModel6.Status = 0;
+								sellProductInfoModel6.Guid = firstProduct3.Guid;
+								sellProductInfoModel6.ccsumstatic = 2;
+								sellProductInfoModel6.Tickets = 1;
+								sellProductInfoModel6.IsDerate = false;
+								sellProductInfoModel6.IsZDXF = firstProduct3.IsZDXF;
+								sellProductInfoModel6.IsReductionOvertime = false;
+								sellProductInfoModel6.IsMemZsMoney = firstProduct3.IsMemZsMoney;
+								sellProductInfoModel6.SelectAllProductInfo = firstProduct3.SelectAllProductInfo;
+								sellProductInfoModel6.MrPrice = firstProduct3.MrPrice;
+								bool flag36 = firstProduct3.PrestoreItem.t_tc_time == null;
+								if (flag36)
+								{
+									firstProduct3.PrestoreItem.t_tc_time = new DateTime?(DateTime.Now);
+								}
+								bool flag37 = firstProduct3.PrestoreItem.t_place_order_time == null;
+								if (flag37)
+								{
+									firstProduct3.PrestoreItem.t_place_order_time = new DateTime?(DateTime.Now);
+								}
+								bill_prestore_item bill_prestore_item5 = firstProduct3.PrestoreItem.DeepCloneObject<bill_prestore_item>();
+								bill_prestore_item5.v_item_name = sellProductInfoModel6.Name;
+								bill_prestore_item5.f_amount = new decimal?(sellProductInfoModel6.Quantity);
+								bill_prestore_item bill_prestore_item6 = bill_prestore_item5;
+								decimal? f_amount = bill_prestore_item5.f_amount;
+								decimal? f_modify_price = bill_prestore_item5.f_modify_price;
+								bill_prestore_item6.f_total_money = ((f_amount != null && f_modify_price != null) ? new decimal?(f_amount.GetValueOrDefault() * f_modify_price.GetValueOrDefault()) : default(decimal?));
+								sellProductInfoModel6.PrestoreItem = bill_prestore_item5;
+								sellItemList.Add(sellProductInfoModel6);
+								firstProduct3.IsReductionOvertime = false;
+								firstProduct3.IsDerate = false;
+							}
+						}
+					}
+				}
+			}
+			catch
+			{
+			}
+		}
+    }
+}

@@ -1,0 +1,370 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Interop;
+using QuaviNex.TzxMemLocalServiceProxy;
+using GarviTro;
+using GarviTro.VersionManager;
+using VeltaVia.Modules.Common;
+using VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation;
+using VeltaVia.Views.FunctionViews;
+using VeltaVia.Views.Login;
+
+namespace VeltaVia.Modules.StaticVariables
+{
+    /// <summary>
+    /// 公开变量
+    /// </summary>
+    public class PublicVariables
+    {
+        #region 公开变量
+
+        #region 系统变量
+
+        /// <summary>
+        /// 系统工作主机参数（工作主机地址:工作主机端口）
+        /// </summary>
+        public static string HostPort = "127.0.0.1:5000";
+
+        /// <summary>
+        /// 当前登录系统的用户
+        /// </summary>
+        public static base_user_account CurrentUser = null;
+
+        /// <summary>
+        /// 当前登录操作的班次
+        /// </summary>
+        public static emp_shift CurrentShiftModel = null;
+
+        /// <summary>
+        /// 当前登录系统用户对应的操作员
+        /// </summary>
+        public static sys_oper_dis_control CurrentOperator = null;
+
+        /// <summary>
+        /// 当前窗体
+        /// </summary>
+        public static Window CurrentWindow;
+
+        /// <summary>
+        /// 当前显示的窗体
+        /// </summary>
+        public static Window CurrentShowWindow;
+
+        /// <summary>
+        /// 缓存全部部门信息
+        /// </summary>
+        public static Dictionary<int, base_department_info> dicDepartInfoAll = new Dictionary<int, base_department_info>();
+
+        /// <summary>
+        /// 缓存系统操作员折扣
+        /// </summary>
+        public static Dictionary<int, sys_oper_dis_control> dicDiscount = new Dictionary<int, sys_oper_dis_control>();
+
+        /// <summary>
+        /// 缓存全部用户(操作员)
+        /// </summary>
+        public static Dictionary<int, base_user_account> dicUserAll = new Dictionary<int, base_user_account>();
+
+        /// <summary>
+        /// 缓存全部包房区域
+        /// </summary>
+        public static Dictionary<int, base_room_area> dicRoomAreaAll = new Dictionary<int, base_room_area>();
+
+        /// <summary>
+        /// 缓存全部包房类型
+        /// </summary>
+        public static Dictionary<int, base_room_type> dicRoomTypeAll = new Dictionary<int, base_room_type>();
+
+        /// <summary>
+        /// 全部服务项目
+        /// </summary>
+        public static Dictionary<int, base_server_item_info> dicServceItem = new Dictionary<int, base_server_item_info>();
+
+        /// <summary>
+        /// 系统当前模块所对应的功能编号（首次设置或登录时赋值）
+        /// </summary>
+        public static string CurrentFunctionCode = "";
+        /// <summary>
+        /// 当前授权数据
+        /// </summary>
+        public static LicenseData CurrentLicenseData = null;
+        #endregion
+        #region 客户端数据
+
+        /// <summary>
+        /// 客户端设置信息
+        /// </summary>
+        public static QuaviNex.TzxMemLocalServiceProxy.ClientStation CurrentClientStation = new ClientStation();
+
+        /// <summary>
+        /// 当前打开的登录窗体
+        /// </summary>
+        public static Login CurrentLoginWindow;
+
+        /// <summary>
+        /// 当前打开的后台登录窗体
+        /// </summary>
+        public static BackgroundLogin CurrentBackgroundLoginWindow;
+
+        /// <summary>
+        /// 当前打开的钟房登录窗体
+        /// </summary>
+        public static ClockRoomLogin CurrentClockRoomLoginView;
+
+        /// <summary>
+        /// 排钟欢迎
+        /// </summary>
+        public static BathCenterLineUpLogin BathCenterLineUpLogin;
+
+        /// <summary>
+        /// 当前打开登录浴室大厅单台登录界面
+        /// </summary>
+        public static LoginBathLobbyAlone CurrentBathLobbyAloneLoginView;
+
+        /// <summary>
+        /// 客房选择员工登录界面（前台)
+        /// </summary>
+        public static GuestRoomReceptionLogin GuestRoomReceptionLoginView;
+
+        /// <summary>
+        /// 客房后台登录界面（后台)
+        /// </summary>
+        public static GuestRoomBackGroundLogin GuestRoomBackGroundLoginView;
+
+        /// <summary>
+        /// 当前打开客房前台无账号口令登陆窗体
+        /// </summary>
+        public static GuestRoomLogin CurrentGuestRoomLoginView;
+
+        /// <summary>
+        /// 当前客房下钟的技师
+        /// </summary>
+        public static TzxAgentInfo CurrentAgentInfo;
+
+        /// <summary>
+        /// 系统是否在窗请求  0 未请求  1请求中
+        /// </summary>
+        public static bool IsLoading = false;
+
+        /// <summary>
+        /// 当前获取图片记载窗体
+        /// </summary>
+        public static Loading LoadingWindow = new Loading();
+
+
+
+        /// <summary>
+        /// 登陆窗体父级窗体句柄
+        /// </summary>
+        public static WindowInteropHelper LoginParentHelper;
+        #endregion
+        /// <summary>
+        /// 当前客户端所安装的软件类型（WAE,RESORT,POS,HOSTEORY等）
+        /// </summary>
+        public static string CurrentSoftType = 12.ToString();
+
+        /// <summary>
+        /// 当前客户端的类型
+        /// </summary>
+        public static QuaviNex.Common.SoftVersion.ClientType CurrentClientType =
+            QuaviNex.Common.SoftVersion.ClientType.Client;
+        /// <summary>
+        /// 当前客户端程序名称
+        /// </summary>
+        public static string SoftClientName = "";
+
+        /// <summary>
+        /// 当前版本
+        /// </summary>
+        public static VersionManage CurrentVersion = new VersionManage();
+
+        /// <summary>
+        /// 当前前台的模式
+        /// </summary>
+        public enum RoomHandPattern
+        {
+            /// <summary>
+            /// 包房
+            /// </summary>
+            RooomPattern,
+            /// <summary>
+            /// 包房&&手牌
+            /// </summary>
+            RooomHandPattern,
+            /// <summary>
+            /// 手牌
+            /// </summary>
+            HandPattern,
+            /// <summary>
+            /// 大厅里模式
+            /// </summary>
+            HandLobbyPattern,
+            /// <summary>
+            /// 足道员工自助模式
+            /// </summary>
+            FootTechHelpPattern,
+            /// <summary>
+            /// 员工自助点钟模式
+            /// </summary>
+            SelfHelPattern,
+            /// <summary>
+            /// 按钟房模式
+            /// </summary>
+            ClockMode,
+            /// <summary>
+            /// 寄鞋模式
+            /// </summary>
+            ShoeBarMode,
+            /// <summary>
+            /// 桑拿排钟模式
+            /// </summary>
+            BathCenterLineUp
+        }
+
+        /// <summary>
+        /// Stays null until it is assigned somewhere; callers should not assume it holds text.
+        /// </summary>
+        public static string CurrentVersionNumberStr;
+        /// <summary>
+        /// 当前前台体系模式
+        /// </summary>
+        public static RoomHandPattern CurrentReceptionPattern = RoomHandPattern.RooomPattern;
+
+        /// <summary>
+        /// 主界面是否最大佳化
+        /// </summary>
+        public static bool ShowMaxMainWindow = false;
+
+        /// <summary>
+        /// 是否允许更新老板端数据
+        /// </summary>
+        public static bool IsAllowUpdateBossData = false;
+
+        /// <summary>
+        /// 停止自动读取IC卡的消息
+        /// </summary>
+        public static bool StopAutoReadICCard = false;
+
+        /// <summary>
+        /// 从界面获取通讯识别关键词
+        /// </summary>
+        public static string FingerprintDeviceFromView = "";
+
+        /// <summary>
+        /// Defaults to IntPtr.Zero until it is assigned.
+        /// </summary>
+        public static IntPtr ContextHandle;
+
+        /// <summary>
+        /// 启用手牌智能储物柜
+        /// </summary>
+
+        public static bool HasEnableSmartLock = false;
+
+        /// <summary>
+        /// 启用商品智能储物柜
+        /// </summary>
+
+        public static bool HasEnableShoeSmartLock = false;
+
+        /// <summary>
+        ///当前活动的TouchDevice
+        /// </summary>
+        public static TouchDevice CurrentTouchDevice = null;
+
+        /// <summary>
+        /// 授权信息
+        /// </summary>
+        public static sys_shop_reg_info CurrentShopData = null;
+
+        /// <summary>
+        /// 员工模式下当前早或是晚班服务员
+        /// </summary>
+        public static emp_staff_info CurrentLoginEmp = null;
+
+        /// <summary>
+        /// 管家登录的状态 默认管家
+        /// </summary>
+        public static bool CurrentLoginMinister = true;
+
+        /// <summary>
+        /// 启动exe时的参数
+        /// </summary>
+        public static string StartExeParams = "";
+
+        /// <summary>
+        /// 自动派钟
+        /// </summary>
+        public static bool AutoSendSmartLockHand = false;
+
+        /// <summary>
+        /// 鞋吧二维码对应的storage与鞋吧对照
+        /// </summary>
+        public static Dictionary<string, string> DicHandShoeQRcode = new Dictionary<string, string>();
+
+        /// <summary>
+        /// 最后一个开锁编号
+        /// </summary>
+        public static string LastLockUniqueCode = "";
+
+        /// <summary>
+        /// 最后自动开门的开门时间
+        /// </summary>
+        public static DateTime LastAutoLockTime = DateTime.Now.AddMinutes(-10);
+
+
+        /// <summary>
+        /// 最后在手牌已读组的编号
+        /// </summary>
+        public static string LastGroupHandNo = "";
+
+        /// <summary>
+        /// 智能储物柜清柜锁
+        /// </summary>
+        public static bool IsSmartCleringLock = false;
+
+
+        /// <summary>
+        /// 智能柜群开之间的间隔(S)
+        /// </summary>
+        public static int GroupHandOffset = 5;
+
+        #endregion
+
+        /// <summary>
+        /// 主界面
+        /// </summary>
+        public static Window MainView = new Window();
+
+        /// <summary>
+        /// 当前体验区包房视图选中纪录
+        /// </summary>
+        public static BathHallAloneWindow CurrentHallAloneView;
+
+        /// <summary>
+        /// 查找客户端子当前编辑的消费视图是否存在 
+        /// </summary>
+        public static RoomTableConsumptionWindow RoomTableConsView;
+
+        /// <summary>
+        /// 当前磁盘检查
+        /// </summary>
+        public static DiskTipCheckHelper CurrentDiskTipCheck;
+
+        /// <summary>
+        /// 上次操作时间（用于刷新计时图标）
+        /// </summary>
+        public static DateTime LastOperdateTime;
+
+        /// <summary>
+        /// 档口记录
+        /// </summary>
+        public static bool PrintMethedTimeLength;
+        /// <summary>
+        /// 档口台账操作临时锁
+        /// </summary>
+        public static bool BillSiteOperateLock;
+    }
+}

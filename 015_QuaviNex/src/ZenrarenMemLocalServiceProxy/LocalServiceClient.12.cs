@@ -1,0 +1,139 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.ServiceModel;
+
+namespace QuaviNex.ZenrarenMemLocalServiceProxy
+{
+    public partial class LocalServiceClient : ClientBase<ILocalService>, ILocalService
+    {
+        /// <summary>
+        /// Unpacks the end of a FacePass call into the result array that InvokeAsync hands to the
+        /// completion callback: the out DateTime first, the bool return second.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private object[] OnEndFacePass(IAsyncResult d)
+        {
+            // Seeded only because an out argument must be definitely assigned; EndFacePass
+            // overwrites it.
+            DateTime e = base.GetDefaultValueForInitialization<DateTime>();
+            bool i = EndFacePass(out e, d);
+            return new object[]{e, i};
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnFacePassCompleted(object d)
+        {
+            // Raising nothing when no handler is attached keeps the completion step from throwing
+            // on a null delegate.
+            if (jYBHM6oW6B != null)
+            {
+                // The result order built by OnEndFacePass is what FacePassCompletedEventArgs
+                // receives as i.Results.
+                InvokeAsyncCompletedEventArgs i = (InvokeAsyncCompletedEventArgs)d; jYBHM6oW6B((object)this, new FacePassCompletedEventArgs(i.Results, i.Error, i.Cancelled, i.UserState));
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void FacePassAsync(string memNo, DateTime dateTime)
+        {
+            FacePassAsync(memNo, dateTime, null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void FacePassAsync(string memNo, DateTime dateTime, object userState)
+        {
+            // The three delegates are created on first use and then reused on every later call.
+            if ((object)aFTnic93kp == (object)null)
+            {
+                aFTnic93kp = CspCdjEaXL;
+            }
+            if ((object)Xe0naNf2yW == (object)null)
+            {
+                Xe0naNf2yW = OnEndFacePass;
+            }
+            if ((object)j43nMwLrdP == (object)null)
+            {
+                j43nMwLrdP = OnFacePassCompleted;
+            }
+            // Arguments are boxed in the order memNo, dateTime, which is the order the begin
+            // delegate must read them in.
+            InvokeAsync(aFTnic93kp, new object[]{memNo, dateTime}
+            , Xe0naNf2yW, j43nMwLrdP, userState);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UpDispatchSequenceEmpInfo(int empPk)
+        {
+            base.Channel.UpDispatchSequenceEmpInfo(empPk);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [EditorBrowsable(EditorBrowsableState.Advanced)]
+        public IAsyncResult BeginUpDispatchSequenceEmpInfo(int empPk, AsyncCallback callback, object asyncState)
+        {
+            return base.Channel.BeginUpDispatchSequenceEmpInfo(empPk, callback, asyncState);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [EditorBrowsable(EditorBrowsableState.Advanced)]
+        public void EndUpDispatchSequenceEmpInfo(IAsyncResult result)
+        {
+            base.Channel.EndUpDispatchSequenceEmpInfo(result);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private IAsyncResult OnBeginUpDispatchSequenceEmpInfo(object[] d, AsyncCallback e, object i)
+        {
+            // Index 0 holds the boxed empPk placed there by UpDispatchSequenceEmpInfoAsync; any
+            // other array shape fails this cast.
+            int o = (int)d[0];
+            return BeginUpDispatchSequenceEmpInfo(o, e, i);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private object[] OnEndUpDispatchSequenceEmpInfo(IAsyncResult d)
+        {
+            EndUpDispatchSequenceEmpInfo(d);
+            // The operation has no results, so the completion event gets a plain
+            // AsyncCompletedEventArgs rather than a result array.
+            return null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnUpDispatchSequenceEmpInfoCompleted(object d)
+        {
+            if ((object)mm4HZ2tm9G != null)
+            {
+                InvokeAsyncCompletedEventArgs i = (InvokeAsyncCompletedEventArgs)d; mm4HZ2tm9G((object)this, new AsyncCompletedEventArgs(i.Error, i.Cancelled, i.UserState));
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UpDispatchSequenceEmpInfoAsync(int empPk)
+        {
+            UpDispatchSequenceEmpInfoAsync(empPk, null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UpDispatchSequenceEmpInfoAsync(int empPk, object userState)
+        {
+            // Delegates are cached lazily, as in FacePassAsync, so repeated calls allocate none.
+            if ((object)cs9nZKYKtH == (object)null)
+            {
+                cs9nZKYKtH = OnBeginUpDispatchSequenceEmpInfo;
+            }
+            if ((object)rbFntRB4SO == (object)null)
+            {
+                rbFntRB4SO = OnEndUpDispatchSequenceEmpInfo;
+            }
+            if ((object)DexnDwp1EB == (object)null)
+            {
+                DexnDwp1EB = OnUpDispatchSequenceEmpInfoCompleted;
+            }
+            InvokeAsync(cs9nZKYKtH, new object[]{empPk}
+            , rbFntRB4SO, DexnDwp1EB, userState);
+        }
+    }
+}

@@ -1,0 +1,86 @@
+namespace BelleRa.Model.CaiKeDuo
+{
+    /// <summary>
+    /// This class has no access modifier, so it is internal and can only be used inside this
+    /// assembly. All fields are flat with no nested data object, so a missing field simply stays
+    /// "". Both resp_code and result_code must be read: result_code "0" means success.
+    /// </summary>
+    class CKDBarCodePayReturnInfo
+    {
+        /// <summary>
+        /// 指示请求是不被机构支持，如果没有这个域，说明机构请求已经被接受。
+        /// </summary>
+        public string resp_code = "";
+        /// <summary>
+        /// The text that goes with resp_code. It stays empty when the reply omits it.
+        /// </summary>
+        public string resp_msg = "";
+        /// <summary>
+        /// 请求的结果码，0为成功，其他返回失败
+        /// </summary>
+        public string result_code = "";
+        /// <summary>
+        /// The error fields stay empty on success. They are only set when the reply reports a
+        /// failure.
+        /// </summary>
+        public string error_code = "";
+        /// <summary>
+        /// The error description that goes with error_code. It stays empty unless the reply sets
+        /// it.
+        /// </summary>
+        public string error_msg = "";
+        /// <summary>
+        /// 机构ID
+        /// </summary>
+        public string merchant_id = "";
+        /// <summary>
+        /// ISV返回商户子商户号
+        /// </summary>
+        public string sub_merchant_id = "";
+        /// <summary>
+        /// 机构订单号
+        /// </summary>
+        public string third_order_id = "";
+        /// <summary>
+        /// 随机字符串
+        /// </summary>
+        public string nonce_str = "";
+        /// <summary>
+        /// 签名摘要
+        /// </summary>
+        public string sign = "";
+        /// <summary>
+        /// 订单状态：P处理中、S交易成功、F交易失败
+        /// </summary>
+        public string status = "";
+        /// <summary>
+        /// 彩可多平台订单号
+        /// </summary>
+        public string caikeduo_order_id = "";
+        /// <summary>
+        /// 支付方式如：alipay：支付宝、wechat：微信支付、bestpay：翼支付、baiduqianbao：百度钱包、CCBPAY:建行直销sdk、ICBCPAY:工行直销sdk、QQ-Pay:手机QQ
+        /// </summary>
+        public string pay_way = "";
+        /// <summary>
+        /// 支付完成时间格式：2015-10-30 18:24:54
+        /// </summary>
+        public string pay_time = "";
+        /// <summary>
+        /// 支付成功的用户唯一标志
+        /// </summary>
+        public string openid = "";
+        /// <summary>
+        /// 支付宝或微信的原始交易号
+        /// </summary>
+        public string out_transaction_id = "";
+        /// <summary>
+        /// 渠道侧返回的订单号原样返回，微信：transaction_id 支付宝：trade_no
+        /// </summary>
+        public string channel_order_id = "";
+        /// <summary>
+        /// 清算的人名币金额（元）
+        /// </summary>
+        public string settlement_amount = "";
+
+    }
+}

@@ -1,0 +1,24 @@
+namespace BelleRa.Model.FuYou
+{
+    /// <summary>
+    /// Refund reply; reserved_refund_amt is text and starts empty when the reply omits it.
+    /// </summary>
+    class FYPayRefundReturnInfo
+    {
+        public string result_code = "";
+        public string result_msg = "";
+        public string ins_cd = "";
+        public string mchnt_cd = "";
+        public string term_id = "";
+        public string random_str = "";
+        public string sign = "";
+        public string order_type = "";
+        public string mchnt_order_no = "";
+        public string refund_order_no = "";
+        public string transaction_id = "";
+        public string refund_id = "";
+        public string reserved_fy_settle_dt = "";
+        public string reserved_refund_amt = "";
+        public string reserved_fy_trace_no = "";
+    }
+}

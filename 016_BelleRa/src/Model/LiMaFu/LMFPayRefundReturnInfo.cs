@@ -1,0 +1,50 @@
+namespace BelleRa.Model.LiMaFu
+{
+    /// <summary>
+    /// Refund reply; every field defaults to "", so a missing key never leaves null.
+    /// </summary>
+    class LMFPayRefundReturnInfo
+    {
+        public string return_code;
+        public string return_msg;
+        public string key_sign;
+        public string result_code;
+        public string pay_type;
+        public string merchant_name;
+        public string merchant_no;
+        public string terminal_id;
+        public string terminal_trace;
+        public string terminal_time;
+        /// <summary>
+        /// refund_fee is kept as text; parse it before numeric use.
+        /// </summary>
+        public string refund_fee;
+        public string end_time;
+        public string out_trade_no;
+        public string out_refund_no;
+        public string channel_trade_no;
+        public string channel_order_no;
+        public string user_id;
+
+        public LMFPayRefundReturnInfo()
+        {
+            return_code = "";
+            return_msg = "";
+            key_sign = "";
+            result_code = "";
+            pay_type = "";
+            merchant_name = "";
+            merchant_no = "";
+            terminal_id = "";
+            terminal_trace = "";
+            terminal_time = "";
+            refund_fee = "";
+            end_time = "";
+            out_trade_no = "";
+            out_refund_no = "";
+            channel_trade_no = "";
+            channel_order_no = "";
+            user_id = "";
+        }
+    }
+}
