@@ -512,14 +512,16 @@ namespace mosquitto.net
         /// <param name="cookie">The cookie.</param>
         /// <param name="mid">The mid.</param>
         /// <param name="qosCount">The qos count.</param>
-        /// <param name="grantedQos">The granted qos.</param>
-        private static void OnSubscribeCallback(IntPtr mosquitto, IntPtr cookie, int mid, int qosCount, byte[] grantedQos)
+        /// <param name="grantedQos">The granted qos, qosCount native ints.</param>
+        private static void OnSubscribeCallback(IntPtr mosquitto, IntPtr cookie, int mid, int qosCount, IntPtr grantedQos)
         {
             Mosquitto der = Convert(cookie);
             if (der != null)
             {
                 // qosCount is not forwarded; handlers receive only the granted QoS bytes.
-                der._onSubscribe(der, mid, grantedQos);
+                var qos = new int[qosCount];
+                Marshal.Copy(grantedQos, qos, 0, qosCount);
+                der._onSubscribe(der, mid, Array.ConvertAll(qos, q => (byte)q));
             }
         }
 

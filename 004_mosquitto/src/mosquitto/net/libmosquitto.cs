@@ -22,10 +22,10 @@ namespace mosquitto.net
     public delegate void MessageCallback(IntPtr mosquitto, IntPtr cookie, IntPtr message);
 
     /// <summary>
-    /// grantedQos has qosCount entries.
+    /// grantedQos points to qosCount native ints.
     /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    public delegate void SubscribeCallback(IntPtr mosquitto, IntPtr cookie, Int32 mid, Int32 qosCount, Byte[] grantedQos);
+    public delegate void SubscribeCallback(IntPtr mosquitto, IntPtr cookie, Int32 mid, Int32 qosCount, IntPtr grantedQos);
 
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     public delegate void UnsubscribeCallback(IntPtr mosquitto, IntPtr cookie, Int32 mid);
