@@ -17,12 +17,17 @@ namespace QuaviNex.Core
         
         /// <summary>
         /// Returns true once the channel object is created; no call reaches the server here, so a
-        /// bad address or unreachable service surfaces only on the first real call.
+        /// bad address or unreachable service surfaces only on the first real call. url is either
+        /// the full service address or "host:port", which stands for http://host:port/DataService.
         /// </summary>
-        public static bool Connect(string url, bool httpBinary, out string err)
+        public static bool Connect(string url, bool httpBinary, ref string err)
         {
             try
             {
+                if (!url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+                {
+                    url = "http://" + url + "/DataService";
+                }
                 strURL = url;
 
                 BasicHttpBinding binding = new BasicHttpBinding();

@@ -8,6 +8,21 @@ namespace QuaviNex.Interfaces
     /// </summary>
     public delegate void OnButtonClick(IButtonInfo sender);
 
+    /// <summary>
+    /// A toolbar button as ButtonList holds it and NullButton stands for it.
+    /// </summary>
+    public interface IButtonInfo
+    {
+        string Name { get; set; }
+        string Caption { get; set; }
+        System.Drawing.Image Image { get; set; }
+        int Index { get; set; }
+        object Button { get; set; }
+        bool Enable { get; set; }
+        int Authority { get; set; }
+        object Tag { get; set; }
+    }
+
     public interface IButtonList
     {
         void AddRange(IButtonInfo[] buttons);

@@ -1,8 +1,6 @@
 namespace QuaviNex.ZenrarenMemLocalServiceProxy {
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class LocalServiceClient : System.ServiceModel.ClientBase<QuaviNex.ZenrarenMemLocalServiceProxy.ILocalService>, QuaviNex.ZenrarenMemLocalServiceProxy.ILocalService {
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void OnInitAudoDeviceCompleted(object state) {

@@ -15,10 +15,10 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy
         [MethodImpl(MethodImplOptions.NoInlining)]
         private object[] OnEndFacePass(IAsyncResult d)
         {
-            // Seeded only because an out argument must be definitely assigned; EndFacePass
+            // Seeded only because a ref argument must be definitely assigned; EndFacePass
             // overwrites it.
             DateTime e = base.GetDefaultValueForInitialization<DateTime>();
-            bool i = EndFacePass(out e, d);
+            bool i = EndFacePass(ref e, d);
             return new object[]{e, i};
         }
 
@@ -27,11 +27,11 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy
         {
             // Raising nothing when no handler is attached keeps the completion step from throwing
             // on a null delegate.
-            if (jYBHM6oW6B != null)
+            if (FacePassCompleted != null)
             {
                 // The result order built by OnEndFacePass is what FacePassCompletedEventArgs
                 // receives as i.Results.
-                InvokeAsyncCompletedEventArgs i = (InvokeAsyncCompletedEventArgs)d; jYBHM6oW6B((object)this, new FacePassCompletedEventArgs(i.Results, i.Error, i.Cancelled, i.UserState));
+                InvokeAsyncCompletedEventArgs i = (InvokeAsyncCompletedEventArgs)d; FacePassCompleted((object)this, new FacePassCompletedEventArgs(i.Results, i.Error, i.Cancelled, i.UserState));
             }
         }
 
@@ -45,22 +45,22 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy
         public void FacePassAsync(string memNo, DateTime dateTime, object userState)
         {
             // The three delegates are created on first use and then reused on every later call.
-            if ((object)aFTnic93kp == (object)null)
+            if ((object)onBeginFacePassDelegate == (object)null)
             {
-                aFTnic93kp = CspCdjEaXL;
+                onBeginFacePassDelegate = OnBeginFacePass;
             }
-            if ((object)Xe0naNf2yW == (object)null)
+            if ((object)onEndFacePassDelegate == (object)null)
             {
-                Xe0naNf2yW = OnEndFacePass;
+                onEndFacePassDelegate = OnEndFacePass;
             }
-            if ((object)j43nMwLrdP == (object)null)
+            if ((object)onFacePassCompletedDelegate == (object)null)
             {
-                j43nMwLrdP = OnFacePassCompleted;
+                onFacePassCompletedDelegate = OnFacePassCompleted;
             }
             // Arguments are boxed in the order memNo, dateTime, which is the order the begin
             // delegate must read them in.
-            InvokeAsync(aFTnic93kp, new object[]{memNo, dateTime}
-            , Xe0naNf2yW, j43nMwLrdP, userState);
+            InvokeAsync(onBeginFacePassDelegate, new object[]{memNo, dateTime}
+            , onEndFacePassDelegate, onFacePassCompletedDelegate, userState);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -104,9 +104,9 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnUpDispatchSequenceEmpInfoCompleted(object d)
         {
-            if ((object)mm4HZ2tm9G != null)
+            if ((object)UpDispatchSequenceEmpInfoCompleted != null)
             {
-                InvokeAsyncCompletedEventArgs i = (InvokeAsyncCompletedEventArgs)d; mm4HZ2tm9G((object)this, new AsyncCompletedEventArgs(i.Error, i.Cancelled, i.UserState));
+                InvokeAsyncCompletedEventArgs i = (InvokeAsyncCompletedEventArgs)d; UpDispatchSequenceEmpInfoCompleted((object)this, new AsyncCompletedEventArgs(i.Error, i.Cancelled, i.UserState));
             }
         }
 
@@ -120,20 +120,20 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy
         public void UpDispatchSequenceEmpInfoAsync(int empPk, object userState)
         {
             // Delegates are cached lazily, as in FacePassAsync, so repeated calls allocate none.
-            if ((object)cs9nZKYKtH == (object)null)
+            if ((object)onBeginUpDispatchSequenceEmpInfoDelegate == (object)null)
             {
-                cs9nZKYKtH = OnBeginUpDispatchSequenceEmpInfo;
+                onBeginUpDispatchSequenceEmpInfoDelegate = OnBeginUpDispatchSequenceEmpInfo;
             }
-            if ((object)rbFntRB4SO == (object)null)
+            if ((object)onEndUpDispatchSequenceEmpInfoDelegate == (object)null)
             {
-                rbFntRB4SO = OnEndUpDispatchSequenceEmpInfo;
+                onEndUpDispatchSequenceEmpInfoDelegate = OnEndUpDispatchSequenceEmpInfo;
             }
-            if ((object)DexnDwp1EB == (object)null)
+            if ((object)onUpDispatchSequenceEmpInfoCompletedDelegate == (object)null)
             {
-                DexnDwp1EB = OnUpDispatchSequenceEmpInfoCompleted;
+                onUpDispatchSequenceEmpInfoCompletedDelegate = OnUpDispatchSequenceEmpInfoCompleted;
             }
-            InvokeAsync(cs9nZKYKtH, new object[]{empPk}
-            , rbFntRB4SO, DexnDwp1EB, userState);
+            InvokeAsync(onBeginUpDispatchSequenceEmpInfoDelegate, new object[]{empPk}
+            , onEndUpDispatchSequenceEmpInfoDelegate, onUpDispatchSequenceEmpInfoCompletedDelegate, userState);
         }
     }
 }

@@ -1,6 +1,4 @@
 namespace QuaviNex.ZenrarenMemLocalServiceProxy {
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class LocalServiceClient : System.ServiceModel.ClientBase<ILocalService>, ILocalService {
         public event System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> SendAudioDeviceDataCompleted;
         public event System.EventHandler<GetAudioDeviceOnLineStateCompletedEventArgs> GetAudioDeviceOnLineStateCompleted;

@@ -1,7 +1,5 @@
 namespace QuaviNex.ZenrarenMemLocalServiceProxy
 {
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class LocalServiceClient : System.ServiceModel.ClientBase<ILocalService>, ILocalService
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

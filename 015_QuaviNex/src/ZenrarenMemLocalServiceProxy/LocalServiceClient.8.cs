@@ -7,8 +7,6 @@ using System.ServiceModel;
 
 namespace QuaviNex.ZenrarenMemLocalServiceProxy
 {
-    [GeneratedCode("System.ServiceModel", "4.0.0.0")]
-    [DebuggerStepThrough]
     public partial class LocalServiceClient : ClientBase<ILocalService>, ILocalService
     {
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -395,14 +395,149 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
 
         private System.Threading.SendOrPostCallback onNoticeMobileDataCompletedDelegate;
 
+        private BeginOperationDelegate onBeginClearAllStationDelegate;
+
+        private EndOperationDelegate onEndClearAllStationDelegate;
+
+        private System.Threading.SendOrPostCallback onClearAllStationCompletedDelegate;
+
+        private BeginOperationDelegate onBeginDeleteSiteBillDelegate;
+
+        private EndOperationDelegate onEndDeleteSiteBillDelegate;
+
+        private System.Threading.SendOrPostCallback onDeleteSiteBillCompletedDelegate;
+
+        private BeginOperationDelegate onBeginDownRecommendDelegate;
+
+        private EndOperationDelegate onEndDownRecommendDelegate;
+
+        private System.Threading.SendOrPostCallback onDownRecommendCompletedDelegate;
+
+        private BeginOperationDelegate onBeginDownWelcomDelegate;
+
+        private EndOperationDelegate onEndDownWelcomDelegate;
+
+        private System.Threading.SendOrPostCallback onDownWelcomCompletedDelegate;
+
+        private BeginOperationDelegate onBeginDownloadDataDelegate;
+
+        private EndOperationDelegate onEndDownloadDataDelegate;
+
+        private System.Threading.SendOrPostCallback onDownloadDataCompletedDelegate;
+
+        private BeginOperationDelegate onBeginGetShopInfoDelegate;
+
+        private EndOperationDelegate onEndGetShopInfoDelegate;
+
+        private System.Threading.SendOrPostCallback onGetShopInfoCompletedDelegate;
+
+        private BeginOperationDelegate onBeginInitAccessGateDelegate;
+
+        private EndOperationDelegate onEndInitAccessGateDelegate;
+
+        private System.Threading.SendOrPostCallback onInitAccessGateCompletedDelegate;
+
+        private BeginOperationDelegate onBeginInitAudoDeviceDelegate;
+
+        private EndOperationDelegate onEndInitAudoDeviceDelegate;
+
+        private System.Threading.SendOrPostCallback onInitAudoDeviceCompletedDelegate;
+
+        private BeginOperationDelegate onBeginLockMemberDelegate;
+
+        private EndOperationDelegate onEndLockMemberDelegate;
+
+        private System.Threading.SendOrPostCallback onLockMemberCompletedDelegate;
+
+        private BeginOperationDelegate onBeginLogoutServerDelegate;
+
+        private EndOperationDelegate onEndLogoutServerDelegate;
+
+        private System.Threading.SendOrPostCallback onLogoutServerCompletedDelegate;
+
+        private BeginOperationDelegate onBeginOpenTableDelegate;
+
+        private EndOperationDelegate onEndOpenTableDelegate;
+
+        private System.Threading.SendOrPostCallback onOpenTableCompletedDelegate;
+
+        private BeginOperationDelegate onBeginOperateLightsDeviceDelegate;
+
+        private EndOperationDelegate onEndOperateLightsDeviceDelegate;
+
+        private System.Threading.SendOrPostCallback onOperateLightsDeviceCompletedDelegate;
+
+        private BeginOperationDelegate onBeginSendAudioDeviceDataDelegate;
+
+        private EndOperationDelegate onEndSendAudioDeviceDataDelegate;
+
+        private System.Threading.SendOrPostCallback onSendAudioDeviceDataCompletedDelegate;
+
+        private BeginOperationDelegate onBeginSetBussinessTimeDelegate;
+
+        private EndOperationDelegate onEndSetBussinessTimeDelegate;
+
+        private System.Threading.SendOrPostCallback onSetBussinessTimeCompletedDelegate;
+
+        private BeginOperationDelegate onBeginSetDataUpdateStatusDelegate;
+
+        private EndOperationDelegate onEndSetDataUpdateStatusDelegate;
+
+        private System.Threading.SendOrPostCallback onSetDataUpdateStatusCompletedDelegate;
+
+        private BeginOperationDelegate onBeginSetWordUserBellDelegate;
+
+        private EndOperationDelegate onEndSetWordUserBellDelegate;
+
+        private System.Threading.SendOrPostCallback onSetWordUserBellCompletedDelegate;
+
+        private BeginOperationDelegate onBeginStartCheckShopStatusDelegate;
+
+        private EndOperationDelegate onEndStartCheckShopStatusDelegate;
+
+        private System.Threading.SendOrPostCallback onStartCheckShopStatusCompletedDelegate;
+
+        private BeginOperationDelegate onBeginStartCheckWebSystemStatusDelegate;
+
+        private EndOperationDelegate onEndStartCheckWebSystemStatusDelegate;
+
+        private System.Threading.SendOrPostCallback onStartCheckWebSystemStatusCompletedDelegate;
+
+        private BeginOperationDelegate onBeginStartCurrentUserWorkDelegate;
+
+        private EndOperationDelegate onEndStartCurrentUserWorkDelegate;
+
+        private System.Threading.SendOrPostCallback onStartCurrentUserWorkCompletedDelegate;
+
+        private BeginOperationDelegate onBeginStartVendingMachineServiceDelegate;
+
+        private EndOperationDelegate onEndStartVendingMachineServiceDelegate;
+
+        private System.Threading.SendOrPostCallback onStartVendingMachineServiceCompletedDelegate;
+
+        private BeginOperationDelegate onBeginUnlockMemberDelegate;
+
+        private EndOperationDelegate onEndUnlockMemberDelegate;
+
+        private System.Threading.SendOrPostCallback onUnlockMemberCompletedDelegate;
+
+        private BeginOperationDelegate onBeginUpDispatchSequenceEmpInfoDelegate;
+
+        private EndOperationDelegate onEndUpDispatchSequenceEmpInfoDelegate;
+
+        private System.Threading.SendOrPostCallback onUpDispatchSequenceEmpInfoCompletedDelegate;
+
+        private BeginOperationDelegate onBeginUpdateBellDeviceListDelegate;
+
+        private EndOperationDelegate onEndUpdateBellDeviceListDelegate;
+
+        private System.Threading.SendOrPostCallback onUpdateBellDeviceListCompletedDelegate;
+
         /// <summary>
         /// These are private delegate fields rather than event declarations, so only code inside
         /// this class can attach, detach or raise handlers through them. DebuggerBrowsable Never
         /// hides them from the debugger's variable windows.
         /// </summary>
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetLicenseCompletedEventArgs> GetLicenseCompleted;
-
         /// <summary>
         /// AsyncCompletedEventArgs carries no result value, only Error, Cancelled and UserState.
         /// Handlers of this kind learn only whether the call failed or was cancelled, and nothing
@@ -417,31 +552,7 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
         /// to give.
         /// </summary>
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<LoginServerCompletedEventArgs> LoginServerCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> WriteServerLogCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<KeepLiveToServerCompletedEventArgs> KeepLiveToServerCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetOnlineClientCompletedEventArgs> GetOnlineClientCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<AddShopToZenrarenCloudCompletedEventArgs> AddShopToZenrarenCloudCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<BingdingShopInfoCompletedEventArgs> BingdingShopInfoCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<RemoveBingdingShopCompletedEventArgs> RemoveBingdingShopCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetTimeCompletedEventArgs> GetTimeCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetShopAgentInfoCompletedEventArgs> GetShopAgentInfoCompleted;
 
         /// <summary>
         /// IsLocalCacheBackup completes with the plain AsyncCompletedEventArgs, so the asynchronous
@@ -457,34 +568,10 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> LocalCacheBackupCompleteCompleted;
 
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetCurrentUserWorkCompletedEventArgs> GetCurrentUserWorkCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> AddWorkCompleted;
 
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetServerWordUserSortCompletedEventArgs> GetServerWordUserSortCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetNextWordUserCompletedEventArgs> GetNextWordUserCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> RingWordUserBellCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<ResetWordUserBellCompletedEventArgs> ResetWordUserBellCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<AdjustmentWordUserQueueCompletedEventArgs> AdjustmentWordUserQueueCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<InstallBellDeviceCompletedEventArgs> InstallBellDeviceCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<UnInstallBellDeviceCompletedEventArgs> UnInstallBellDeviceCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<ConnectionBellDeviceCompletedEventArgs> ConnectionBellDeviceCompleted;
 
         /// <summary>
         /// Getting the connected bell device's id and its name both complete with plain
@@ -500,31 +587,10 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> DisconnectBellDeviceCompleted;
 
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<SendTextCompletedEventArgs> SendTextCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<SendSoundCompletedEventArgs> SendSoundCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetBellDrviceDataDownloadResCompletedEventArgs> GetBellDrviceDataDownloadResCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> NewInstallationPackCompleted;
 
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetSvrClientVersionCompletedEventArgs> GetSvrClientVersionCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<TransferFileByteCompletedEventArgs> TransferFileByteCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<NoticeSiteOperateCompletedEventArgs> NoticeSiteOperateCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> StartAutoServeBackupThreadCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetSiteBillsCompletedEventArgs> GetSiteBillsCompleted;
 
         /// <summary>
         /// Both GetSiteMember and GetSiteMemberCount complete with plain AsyncCompletedEventArgs,
@@ -537,28 +603,7 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> GetSiteMemberCountCompleted;
 
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetSiteMemberStatusCompletedEventArgs> GetSiteMemberStatusCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetServerDateTimeCompletedEventArgs> GetServerDateTimeCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> LoginDataBaseCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<OpenAccessGateCompletedEventArgs> OpenAccessGateCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<ManualOperateGateCompletedEventArgs> ManualOperateGateCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<MakeAccessGateQrDataCompletedEventArgs> MakeAccessGateQrDataCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetTurnstileGatesCompletedEventArgs> GetTurnstileGatesCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetAccessGateConnStatusCompletedEventArgs> GetAccessGateConnStatusCompleted;
 
         /// <summary>
         /// Module status and bill online status complete the same way, carrying no status value, so
@@ -569,9 +614,6 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
 
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> GetBillOnLineStatusCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetGoodsInventoryCompletedEventArgs> GetGoodsInventoryCompleted;
 
         /// <summary>
         /// Checking for and starting a database backup both complete without a result. A handler
@@ -584,28 +626,13 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> StartBackupDatabaseCompleted;
 
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetAudioDeviceOnLineStateCompletedEventArgs> GetAudioDeviceOnLineStateCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetAllAudoDeviceStateCompletedEventArgs> GetAllAudoDeviceStateCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetDataUpdateStatusCompletedEventArgs> GetDataUpdateStatusCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> WriteServerQrLogCompleted;
 
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> CheckSubServers_BackupStatusCompleted;
 
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<GetServerDeviceInfoCompletedEventArgs> GetServerDeviceInfoCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> Restart_CosTelServiceCompleted;
-
-        [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
-        private System.EventHandler<FacePassCompletedEventArgs> FacePassCompleted;
 
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> NoticeMobileDataCompleted;

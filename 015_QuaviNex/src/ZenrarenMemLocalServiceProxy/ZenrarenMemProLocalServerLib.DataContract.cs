@@ -577,37 +577,6 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
     }
 }
 namespace QuaviNex.ZenrarenMemLocalServiceProxy {
-    [System.Runtime.Serialization.DataContractAttribute(Name="EStaffWorkStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenrarenMemProLocalServerLib.DataContract")]
-    public enum EStaffWorkStatus : int {
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        On = 1,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Overtime = 2,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        LeaveEarly = 3,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Out = 4,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        StartPotiton = 5,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        WaitPotiton = 6,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Confirmed = 7,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Favorite = 8,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        ApplyPotietion = 9,
-    }
-    
     [System.Runtime.Serialization.DataContractAttribute(Name="ETechnicianGender", Namespace="http://schemas.datacontract.org/2004/07/ZenrarenMemProLocalServerLib.DataContract")]
     public enum ETechnicianGender : int {
         
@@ -618,28 +587,4 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
         Female = 1,
     }
     
-    [System.Runtime.Serialization.DataContractAttribute(Name="EBillStatus", Namespace="http://schemas.datacontract.org/2004/07/ZenrarenMemProLocalServerLib.DataContract")]
-    public enum EBillStatus : int {
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        New = 0,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        BluetoothApply = 1,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Apply = 2,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Service = 3,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Task = 4,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Cancel = 5,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Freeze = 6,
-    }
 }
