@@ -18,7 +18,7 @@ public class AxWifiPort : AxHost {
     
     private AldeTec._DBZQ_BRAVAVEX_WIFI ocx;
     
-    private AxBELVETRO_BRAVAVEX_WIFIEventMulticaster eventMulticaster;
+    private AxBZQ_JXD_WIFIEventMulticaster eventMulticaster;
     
     private ConnectionPointCookie cookie;
     
@@ -230,7 +230,7 @@ public class AxWifiPort : AxHost {
     /// </summary>
     protected override void CreateSink() {
         try {
-            this.eventMulticaster = new AxBELVETRO_BRAVAVEX_WIFIEventMulticaster(this);
+            this.eventMulticaster = new AxBZQ_JXD_WIFIEventMulticaster(this);
             this.cookie = new ConnectionPointCookie(this.ocx, this.eventMulticaster, typeof(AldeTec._DBZQ_BRAVAVEX_WIFIEvents));
         }
         catch (Exception ) {

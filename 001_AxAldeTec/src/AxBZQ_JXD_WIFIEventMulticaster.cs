@@ -8,7 +8,7 @@ namespace AxAldeTec
     /// COM sees only the event interface; no class interface is generated.
     /// </summary>
     [ClassInterface(ClassInterfaceType.None)]
-    public class AxBZQ_JXD_WIFIEventMulticaster :_DBZQ_JXD_WIFIEvents
+    public class AxBZQ_JXD_WIFIEventMulticaster :_DBZQ_BRAVAVEX_WIFIEvents
 	{
 		private AxWifiPort parent;
 		public AxBZQ_JXD_WIFIEventMulticaster(AxWifiPort parent)
@@ -17,13 +17,13 @@ namespace AxAldeTec
 		}
 		public virtual void errormessage(string strMsg, int nLen)
 		{
-			_DBZQ_JXD_WIFIEvents_errormessageEvent args = new _DBZQ_JXD_WIFIEvents_errormessageEvent(strMsg, nLen);
+			_DBZQ_BRAVAVEX_WIFIEvents_errormessageEvent args = new _DBZQ_BRAVAVEX_WIFIEvents_errormessageEvent(strMsg, nLen);
 			// Handlers receive the host control as sender, not this forwarder.
 			this.parent.RaiseOnerrormessage(this.parent, args);
 		}
 		public virtual void dataarrival(string strMsg, int nLen)
 		{
-			_DBZQ_JXD_WIFIEvents_dataarrivalEvent args = new _DBZQ_JXD_WIFIEvents_dataarrivalEvent(strMsg, nLen);
+			_DBZQ_BRAVAVEX_WIFIEvents_dataarrivalEvent args = new _DBZQ_BRAVAVEX_WIFIEvents_dataarrivalEvent(strMsg, nLen);
 			this.parent.RaiseOndataarrival(this.parent, args);
 		}
 	}

@@ -10,8 +10,8 @@ namespace AldeTec
     /// Connects .NET handlers for errormessage and dataarrival to a COM event source, with one sink
     /// helper per handler that is added.
     /// </summary>
-    internal sealed class _DGARNENOR_WIFIEvents_EventProvider :
-           _DGARNENOR_WIFIEvents_Event, IDisposable
+    internal sealed class _DBZQ_BRAVAVEX_WIFIEvents_EventProvider :
+           _DBZQ_BRAVAVEX_WIFIEvents_Event, IDisposable
     {
 	  private IConnectionPointContainer m_ConnectionPointContainer;
         private ArrayList m_aEventSinkHelpers;
@@ -45,17 +45,17 @@ namespace AldeTec
 		m_aEventSinkHelpers = new ArrayList();
         }
 
-        public event _DGARNENOR_WIFIEvents_errormessageEventHandler errormessage
+        public event _DBZQ_BRAVAVEX_WIFIEvents_errormessageEventHandler errormessage
         {
         add
         {
-		_DGARNENOR_WIFIEvents_SinkHelper aEventSinkHelper;
+		_DBZQ_BRAVAVEX_WIFIEvents_SinkHelper aEventSinkHelper;
 		int dwCookie;
 		lock(this)
 		{
 			if (m_ConnectionPoint == null) Init();
 
-			aEventSinkHelper = new _DGARNENOR_WIFIEvents_SinkHelper();
+			aEventSinkHelper = new _DBZQ_BRAVAVEX_WIFIEvents_SinkHelper();
 			dwCookie = 0;
 			// The cookie from Advise is the only handle Unadvise accepts later, so it is stored on
 			// its own helper.
@@ -69,7 +69,7 @@ namespace AldeTec
         {
 		// Walk the sink helper list, looking for matches.
 		int nCount, i;
-		_DGARNENOR_WIFIEvents_SinkHelper aEventSinkHelper;
+		_DBZQ_BRAVAVEX_WIFIEvents_SinkHelper aEventSinkHelper;
 		lock(this)
 		{
 			if(m_aEventSinkHelpers != null)
@@ -77,7 +77,7 @@ namespace AldeTec
 				nCount = m_aEventSinkHelpers.Count;
 				for (i = 0; i < nCount; i++)
 				{
-					aEventSinkHelper = (_DGARNENOR_WIFIEvents_SinkHelper)m_aEventSinkHelpers[i];
+					aEventSinkHelper = (_DBZQ_BRAVAVEX_WIFIEvents_SinkHelper)m_aEventSinkHelpers[i];
 					// Only the first matching helper is removed, so a handler added twice needs
 					// two removes. A null or unregistered value removes nothing.
 					if((aEventSinkHelper.m_errormessageDelegate != null) && (aEventSinkHelper.m_errormessageDelegate == value))
@@ -103,17 +103,17 @@ namespace AldeTec
 		}
         }
         }
-        public event _DGARNENOR_WIFIEvents_dataarrivalEventHandler dataarrival
+        public event _DBZQ_BRAVAVEX_WIFIEvents_dataarrivalEventHandler dataarrival
         {
         add
         {
-		_DGARNENOR_WIFIEvents_SinkHelper aEventSinkHelper;
+		_DBZQ_BRAVAVEX_WIFIEvents_SinkHelper aEventSinkHelper;
 		int dwCookie;
 		lock(this)
 		{
 			if (m_ConnectionPoint == null) Init();
 
-			aEventSinkHelper = new _DGARNENOR_WIFIEvents_SinkHelper();
+			aEventSinkHelper = new _DBZQ_BRAVAVEX_WIFIEvents_SinkHelper();
 			dwCookie = 0;
 			m_ConnectionPoint.Advise((object)aEventSinkHelper, out dwCookie);
 			aEventSinkHelper.m_dwCookie = dwCookie;
@@ -125,7 +125,7 @@ namespace AldeTec
         {
 		// Walk the sink helper list, looking for matches.
 		int nCount, i;
-		_DGARNENOR_WIFIEvents_SinkHelper aEventSinkHelper;
+		_DBZQ_BRAVAVEX_WIFIEvents_SinkHelper aEventSinkHelper;
 		lock(this)
 		{
 			if(m_aEventSinkHelpers != null)
@@ -133,7 +133,7 @@ namespace AldeTec
 				nCount = m_aEventSinkHelpers.Count;
 				for (i = 0; i < nCount; i++)
 				{
-					aEventSinkHelper = (_DGARNENOR_WIFIEvents_SinkHelper)m_aEventSinkHelpers[i];
+					aEventSinkHelper = (_DBZQ_BRAVAVEX_WIFIEvents_SinkHelper)m_aEventSinkHelpers[i];
 					if((aEventSinkHelper.m_dataarrivalDelegate != null) && (aEventSinkHelper.m_dataarrivalDelegate == value))
 					{
 						m_aEventSinkHelpers.RemoveAt(i);
@@ -154,7 +154,7 @@ namespace AldeTec
         }
         }
 
-        public _DGARNENOR_WIFIEvents_EventProvider(object RCWObject)
+        public _DBZQ_BRAVAVEX_WIFIEvents_EventProvider(object RCWObject)
         {
 		// The cast throws if the object is not a connection point container. No connection is made
 		// until a handler is added.

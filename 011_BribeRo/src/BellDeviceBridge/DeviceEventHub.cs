@@ -14,7 +14,7 @@ namespace BellDeviceBridge
     using BribeRo.DelegateModel;
     using BribeRo.MelbeToDevice;
     using BribeRo.Model;
-    using BribeRo.MiriRix;
+    using static BribeRo.MiriRix;
 
     internal partial class DeviceEventHub
     {
@@ -158,6 +158,23 @@ namespace BellDeviceBridge
             while ((object)current != (object)expected);
         }
 
+        /// <summary>
+        /// IF8 message callback of the bell library: every message is handed to the equipment
+        /// listeners with the sender's address, equipment id and command code. The library is told
+        /// the message was taken.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool OnEquipmentMessage(string lpszEquAddress, uint nEquPort, uint nRevPort,
+            int nEquID, int nCommand, IntPtr pParam, int nLen, IntPtr pContext)
+        {
+            EquipmentCommandHandler handlers = equipmentCommandHandlers;
+            if (handlers != null)
+            {
+                RaiseEquipmentEvent(handlers, lpszEquAddress, nEquID, nCommand);
+            }
+            return true;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object CombineDelegates(object first, object second)
             => Delegate.Combine((Delegate)first, (Delegate)second);
@@ -167,7 +184,7 @@ namespace BellDeviceBridge
             => Delegate.Remove((Delegate)source, (Delegate)value);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void InitializeLogger() => Logger.InitLogger();
+        internal static void InitializeLogger() => Logger.InitLogger(nameof(DeviceEventHub));
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void CopyToManagedBuffer(nint source, object destination, int startIndex, int length)

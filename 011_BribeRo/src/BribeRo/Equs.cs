@@ -2268,7 +2268,7 @@ namespace BribeRo
         }
         internal static object LookupText(int e)
         {
-            return ObjectFactory.StringTable.GetText(e);
+            return ObjectFactory.StringTable.NjHTpf4qSg(e);
         }
         internal static object GetFreeShangPinItems(object e)
         {

@@ -34,7 +34,7 @@ namespace DeviceMonitoring
         public DeviceMonitor()
         {
             EnsureLoaded();
-            B3KcfZLzsCgVkUVoJ2x(this);
+            InitializeInstance(this);
             // Event handlers are registered once per constructed instance, so each new
             // DeviceMonitor adds another pair of subscriptions.
             SubscribePgEvent(new BribeRo.MelbeToDevice.PGEventHandler(OnPgEvent));
@@ -51,10 +51,10 @@ namespace DeviceMonitoring
             info = GetHostAndPortInfo(port);
             // The port state is read before the session opens, so it reflects whether something
             // else already holds the port.
-            NativeSdk.Rgc6kqtUR();
-            NativeSdk.MHBA6Ijx1(NativeSdk.NativeEventCode.Log, handle);
+            SmartBellInterop.SmartBellNative.Init();
+            SmartBellInterop.SmartBellNative.SetMessageCallbackIF8((SmartBellInterop.SmartBellNative.EquipmentMessageCallback)BellDeviceBridge.DeviceEventHub.CommandCallback, handle);
             // The port is cast to uint; a negative value would wrap to a large number.
-            NativeSdk.mcd1I13Yo((uint)port, 1);
+            SmartBellInterop.SmartBellNative.AddEquipmentIpPort((uint)port, 1);
             LogInfo(typeof(DeviceMonitor), "和电子秤预定指定端口成功：" + info);
         }
 
@@ -63,13 +63,13 @@ namespace DeviceMonitoring
         /// </summary>
         public void Shutdown()
         {
-            NativeSdk.hhRqXkJBY();
+            SmartBellInterop.SmartBellNative.UnInit();
             LogInfo(typeof(DeviceMonitor), "和电子秤取消指定端口借用");
         }
 
         public void Transmit(String content, UInt32 command, Int32 flag)
         {
-            NativeSdk.waoWksypl(content, command, flag);
+            SmartBellInterop.SmartBellNative.SendUpdateTimeMessage(content, command, flag);
         }
 
         /// <summary>
@@ -172,17 +172,17 @@ namespace DeviceMonitoring
 
         internal static void EnsureLoaded()
         {
-            InitializationHelper.iw1khH2zLwgZq();
+            Bootstrap.StartupHelper.Warmup();
         }
 
         internal static void SubscribePgEvent(BribeRo.MelbeToDevice.PGEventHandler handler)
         {
-            EventBroker.DIPSS6GAPQ(handler);
+            BellDeviceBridge.DeviceEventHub.AddPgListener(handler);
         }
 
         internal static void SubscribeInfoEvent(BribeRo.MelbeToDevice.InfoEventHandler handler)
         {
-            EventBroker.aCESJ191uY(handler);
+            BellDeviceBridge.DeviceEventHub.AddInfoListener(handler);
         }
 
         internal static void LogInfo(Type type, String message)

@@ -3,10 +3,7 @@ using System.Threading;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using BribeRo;
-using CallbackBridge;
-using ValueConverters;
-using ResourceLookup;
-using LibraryStartup;
+using MelbeToDevice = BribeRo.MelbeToDevice;
 namespace SmartBellCommands
 {
     internal partial class CommandDispatcher
@@ -92,7 +89,7 @@ namespace SmartBellCommands
             int num = Marshal.SizeOf<T_COMMAND_PARAM>(emptyParam);
             byte[] array = new byte[num];
             CopyFromPointer(paramBuffer, array, 0, num);
-            T_COMMAND_PARAM tCommandParam = StructMarshaller.Nq83GGBaJ<T_COMMAND_PARAM>(array);
+            T_COMMAND_PARAM tCommandParam = StructMarshalling.StructMarshaler.BytesToStruct<T_COMMAND_PARAM>(array);
             // These fields are static and shared by every call. They are reset here so a command
             // type that sets nothing replies with an empty status rather than the text from the
             // previous command.
@@ -576,7 +573,7 @@ namespace SmartBellCommands
             // and the native string describe the same reply. An empty status gives a length-0
             // reply.
             int statusLength = GetTextLength(CommandDispatcher.statusMessage);
-            CallbackRegistry.BbRWUvqoc(deviceId, port, StringToNativeAnsi(CommandDispatcher.statusMessage), statusLength);
+            SmartBellInterop.SmartBellNative.SendTextMessage(deviceId, port, StringToNativeAnsi(CommandDispatcher.statusMessage), statusLength);
             return CommandDispatcher.succeeded;
         }
 
@@ -605,7 +602,7 @@ namespace SmartBellCommands
             CommandDispatcher.payloadText = "";
             // The dispatcher is wrapped once as a CallbackRegistry.CommandCallback. Keeping it in
             // a static field keeps that delegate reachable for as long as the type is loaded.
-            CommandDispatcher.commandCallback = new CallbackRegistry.CommandCallback(CommandDispatcher.ExecuteCommand);
+            CommandDispatcher.commandCallback = new SmartBellInterop.SmartBellNative.ComPortMessageCallback(CommandDispatcher.ExecuteCommand);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -654,7 +651,7 @@ namespace SmartBellCommands
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetResourceText(int id)
         {
-            return TextResources.Rdi1KlgZK6(id);
+            return ObjectFactory.StringTable.NjHTpf4qSg(id);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -681,7 +678,7 @@ namespace SmartBellCommands
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int GetTextLength(object text)
         {
-            return StructMarshaller.OV9VJGaCM(text);
+            return StructMarshalling.StructMarshaler.CountEncodedBytes(text);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -695,7 +692,7 @@ namespace SmartBellCommands
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void InitializeLibrary()
         {
-            StartupInitializer.yjN01LXzq7yxY();
+            Bootstrap.StartupHelper.Warmup();
         }
     }
 }

@@ -20,7 +20,7 @@ namespace SmartBellDiagnostics
 		public DeviceDiagnostics()
 		{
 			InitializeNative();
-			AttachInstance(this);
+			InitializeInstance(this);
 			RegisterPgHandler(new BribeRo.MelbeToDevice.PGEventHandler(OnPgEvent));
 			RegisterInfoHandler(new BribeRo.MelbeToDevice.InfoEventHandler(OnInfoEvent));
 		}
@@ -136,7 +136,7 @@ namespace SmartBellDiagnostics
 		{
 			InitializeNative();
 			// The static constructor builds the only instance that GetInstance returns. The
-			// instance constructor also calls AttachInstance, so building a second instance
+			// instance constructor also calls InitializeInstance, so building a second instance
 			// registers a second pair of handlers.
 			instance = new DeviceDiagnostics();
 		}
@@ -174,7 +174,7 @@ namespace SmartBellDiagnostics
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		internal static object LoadString(int id)
 		{
-			return ObjectFactory.StringTable.GetString(id);
+			return ObjectFactory.StringTable.NjHTpf4qSg(id);
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

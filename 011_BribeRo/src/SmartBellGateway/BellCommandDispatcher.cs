@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 
 using BribeRo;
+using MelbeToDevice = BribeRo.MelbeToDevice;
 
 namespace SmartBellGateway
 {

@@ -21,12 +21,12 @@ namespace Startup
         public AppStarter()
         {
             InitializeRuntime();
-            iHZI1YqcUjrb6GtEQg5(this);
+            InitializeInstance(this);
         }
 
         static internal void InitializeRuntime()
         {
-            InitializationHelper.iw1khH2zLwgZq();
+            Bootstrap.StartupHelper.Warmup();
         }
 
 

@@ -1,4 +1,5 @@
 using AxAldeTec;
+using BribeRo.SelvoDorDeviceAPI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

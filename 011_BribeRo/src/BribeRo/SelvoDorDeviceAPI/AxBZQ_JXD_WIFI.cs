@@ -197,7 +197,7 @@ namespace BribeRo.SelvoDorDeviceAPI
                 // swallowed, so if the connection point cannot be made, those events are never
                 // raised and no exception reaches the form.
                 this.eventMulticaster = new AxBZQ_JXD_WIFIEventMulticaster(this);
-                this.connectionPoint = new AxHost.ConnectionPointCookie(this.ocx, this.eventMulticaster, typeof(AldeTec._DBZQ_JXD_WIFIEvents));
+                this.connectionPoint = new AxHost.ConnectionPointCookie(this.ocx, this.eventMulticaster, typeof(AldeTec._DBZQ_BRAVAVEX_WIFIEvents));
             }
             catch (System.Exception) {
             }
@@ -222,7 +222,7 @@ namespace BribeRo.SelvoDorDeviceAPI
                 // Casts the hosted control to its dispatch interface. If the cast fails, ocx stays
                 // null, and every property and method below then throws
                 // InvalidActiveXStateException instead of calling into the control.
-                this.ocx = ((AldeTec._DBZQ_JXD_WIFI)(this.GetOcx()));
+                this.ocx = ((AldeTec._DBZQ_BRAVAVEX_WIFI)(this.GetOcx()));
             }
             catch (System.Exception) {
             }

@@ -7,7 +7,7 @@ namespace BribeRo.SelvoDorDeviceAPI
     /// calls these methods as its event sink.
     /// </summary>
     [ClassInterface(ClassInterfaceType.None)]
-    public class AxBZQ_JXD_WIFIEventMulticaster : AldeTec._DBZQ_JXD_WIFIEvents
+    public class AxBZQ_JXD_WIFIEventMulticaster : AldeTec._DBZQ_BRAVAVEX_WIFIEvents
     {
         private AxBZQ_JXD_WIFI parent;
 

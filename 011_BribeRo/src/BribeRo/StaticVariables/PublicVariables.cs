@@ -91,5 +91,23 @@ namespace BribeRo.StaticVariables
         /// </summary>
         public static bool DownloadDataDBMode = false;
         #endregion
+
+        #region 捷信达消息
+
+        /// <summary>
+        /// 场区提醒语：文本中含有此语时，只把此语发给捷信达设备
+        /// </summary>
+        public static string ChangQuRemindWord = "请到场区";
+
+        /// <summary>
+        /// 加客人卡提醒语：文本中含有此语时，只把此语发给捷信达设备
+        /// </summary>
+        public static string AddGuestCardRemindWord = "请加客人卡";
+
+        /// <summary>
+        /// 捷信达设备语音消息的类型码（帧头"&lt;$B端口.设备.6013.类型码&gt;"的最后一段）
+        /// </summary>
+        public static string SelvoDorVoiceCode = "6000";
+        #endregion
     }
 }

@@ -2,11 +2,9 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
-using Interop;
-using Resources;
-using Serialization;
 using Startup;
 using BribeRo;
+using MelbeToDevice = BribeRo.MelbeToDevice;
 
 namespace SmartBell.Commands
 {
@@ -39,14 +37,14 @@ namespace SmartBell.Commands
             CommandText = "";
             // The delegate is kept in a static field so the garbage collector does not collect it
             // while native code still holds the callback pointer made from it.
-            ProcessCommandDelegate = new NativeDelegates.rxF6nuGHCbnirLG9pP(ProcessCommand);
+            ProcessCommandDelegate = new SmartBellInterop.SmartBellNative.ComPortMessageCallback(ProcessCommand);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public BellCommandProcessor()
         {
             InitializeDependencies();
-            wuJbh2fEQ3HEmIljmoU(this);
+            InitializeInstance(this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -132,7 +130,7 @@ namespace SmartBell.Commands
             // The command record is rebuilt from a managed copy of the bytes rather than read in
             // place, so later work does not depend on the native memory staying valid after the
             // copy.
-            T_COMMAND_PARAM param = ParamSerializer.P7cK7avFP<T_COMMAND_PARAM>(buffer);
+            T_COMMAND_PARAM param = StructMarshalling.StructMarshaler.BytesToStruct<T_COMMAND_PARAM>(buffer);
 
             // The three shared fields are reset on every call because they are static and shared
             // across calls. Without the reset, a command type that sets only StatusText, or an
@@ -535,7 +533,7 @@ namespace SmartBell.Commands
             // only the pointer goes to the native layer. Nothing in this method frees that buffer.
             // The length comes from GetByteCount rather than string.Length, so it is a byte count,
             // not a character count.
-            NativeDelegates.O00VCUwc9(port, deviceId, StringToAnsiPointer(StatusText), statusLength);
+            SmartBellInterop.SmartBellNative.SendTextMessage(port, deviceId, StringToAnsiPointer(StatusText), statusLength);
             // Every recognised command sets HasError to true, so true comes back for any handled
             // type and false only for the default branch. Callers therefore see this value as
             // "command was handled," whatever the field's name suggests.
@@ -586,7 +584,7 @@ namespace SmartBell.Commands
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetLocalizedText(int id)
         {
-            return StringTable.chuYQ1rXZ1(id);
+            return ObjectFactory.StringTable.NjHTpf4qSg(id);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -610,7 +608,7 @@ namespace SmartBell.Commands
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int GetByteCount(object text)
         {
-            return ParamSerializer.xvgHT6pEx(text);
+            return StructMarshalling.StructMarshaler.CountEncodedBytes(text);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -622,7 +620,7 @@ namespace SmartBell.Commands
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void InitializeDependencies()
         {
-            DeviceInitializer.BEcmWc8zXpG1B();
+            Bootstrap.StartupHelper.Warmup();
         }
     }
 }

@@ -4,7 +4,7 @@ using System.Text;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using BribeRo;
-using static BribeRo.MelbeToDevice;
+using BribeRo.MelbeToDevice;
 
 namespace SmartBell.Device
 {
@@ -23,7 +23,7 @@ namespace SmartBell.Device
         /// <summary>
         /// A static field holds a reference to this delegate for as long as the class is loaded.
         /// </summary>
-        public static object Callback = new DeviceGateway.CommandCallback(HandleCommand);
+        public static object Callback = new SmartBellInterop.SmartBellNative.ComPortMessageCallback(HandleCommand);
 
         public static void AddInfoHandler(InfoEventHandler e)
         {
@@ -99,7 +99,7 @@ namespace SmartBell.Device
             // struct.
             buf = new byte[count];
             Marshal.Copy(dataPtr, buf, 0, count);
-            T_COMMAND_PARAM param = PacketSerializer.ByteArrayToStructure<T_COMMAND_PARAM>(buf);
+            T_COMMAND_PARAM param = StructMarshalling.StructMarshaler.BytesToStruct<T_COMMAND_PARAM>(buf);
 
             // The status event is raised before the command is decoded, so subscribers get a
             // status call for every incoming command, including unrecognized types.
@@ -271,8 +271,8 @@ namespace SmartBell.Device
             // The reply carries only LastMessage, the short label. CommandText, the detailed
             // notice, goes only to subscribers. The length is taken from the same string that is
             // marshalled on the next line.
-            int length = PacketSerializer.GetByteCount(LastMessage);
-            DeviceGateway.SendResponse(id, port, Marshal.StringToCoTaskMemAnsi((string)LastMessage), length);
+            int length = StructMarshalling.StructMarshaler.CountEncodedBytes(LastMessage);
+            SmartBellInterop.SmartBellNative.SendTextMessage(id, port, Marshal.StringToCoTaskMemAnsi((string)LastMessage), length);
             // Every case in both switches sets this to true, so it reports whether the command
             // type was recognized.
             return HasFailed;
@@ -296,7 +296,7 @@ namespace SmartBell.Device
         /// </summary>
         internal static string LookupText(int id)
         {
-            return (string)ResourceStrings.GetString(id);
+            return (string)ObjectFactory.StringTable.NjHTpf4qSg(id);
         }
     }
 }

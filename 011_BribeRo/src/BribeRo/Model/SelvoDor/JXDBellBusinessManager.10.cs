@@ -1,7 +1,6 @@
 using AxAldeTec;
 using System;
 using QuaviNex.Common;
-using TZXFunctionModel;
 using BribeRo.StaticVariables;
 
 namespace BribeRo.Model.SelvoDor

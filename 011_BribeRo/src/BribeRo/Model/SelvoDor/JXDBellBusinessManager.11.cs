@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using ZenrarenBaseCommonFuntion;
 using BribeRo.StaticVariables;
 
 namespace BribeRo.Model.SelvoDor
@@ -65,7 +64,7 @@ namespace BribeRo.Model.SelvoDor
                         this.ErrorCount += 1;
                         this.SendIndex += equipmentCount;
                     }
-                    if (this.TaskQueue.bIF8DLJiShiLevel)
+                    if (this.TaskQueue.TimerLevelEnabled)
                     {
                         this.ErrorCount += 1;
                         this.SendIndex += equipmentCount;
@@ -122,7 +121,7 @@ namespace BribeRo.Model.SelvoDor
                 {
                     // MessageCounter is incremented only when a controller finishes every enabled
                     // step. The "n/count" shown here counts fully finished controllers plus one.
-                    msg = string.Format("{0}正在下载铃控【{1}】，铃控数量【{2}/{3}】，任务种类【{4}】", text, equ.EquName, this.MessageCounter + 1, this.Equipments.Count, this.ErrorCount);
+                    msg = string.Format("{0}正在下载铃控【{1}】，铃控数量【{2}/{3}】，任务种类【{4}】", text, equ.m_nEquName, this.MessageCounter + 1, this.Equipments.Count, this.ErrorCount);
                     this.ReportResult(Config_Command_Type.IF8Info, return_Type.Info, msg);
 
                     if (this.TaskQueue.bIF8DLParam)//参数
@@ -133,18 +132,18 @@ namespace BribeRo.Model.SelvoDor
                             // is not restarted, and IsDownloadIngData stays true.
                             return;
                         }
-                        if (this.SendBellCommand(equ.EquName, this.BellConfig, equ))
+                        if (this.SendBellCommand(equ.m_nEquName, this.BellConfig, equ))
                         {
                             taskcount++;
-                            msg = string.Format("{0}下载终端【{1}】的铃控参数文件成功", text, equ.EquNo);
+                            msg = string.Format("{0}下载终端【{1}】的铃控参数文件成功", text, equ.EquipmentNumber);
                             this.ReportResult(Config_Command_Type.IF8DLParam, return_Type.Success, msg);
                         }
                         else
                         {
-                            msg = string.Format("{0}下载终端【{1}】的铃控参数文件超时", text, equ.EquNo);
+                            msg = string.Format("{0}下载终端【{1}】的铃控参数文件超时", text, equ.EquipmentNumber);
                             this.ReportResult(Config_Command_Type.IF8DLParam, return_Type.Timeout, msg);
                             await Task.Delay(100);
-                            msg = string.Format("{0}终端【{1}】下载未完成，转到下一台", text, equ.EquName);
+                            msg = string.Format("{0}终端【{1}】下载未完成，转到下一台", text, equ.m_nEquName);
                             this.ReportResult(Config_Command_Type.IF8DLParam, return_Type.Info, msg);
                             continue;
                         }
@@ -172,15 +171,15 @@ namespace BribeRo.Model.SelvoDor
                         if (this.ReceiveDeviceData(equ, moshiData))
                         {
                             taskcount++;
-                            msg = string.Format("{0}下载终端【{1}】播表【spk】文件成功，第【{2}】次，状态【{3}】，任务数量【{4}/{5}】", text, equ.EquNo, this.RetryCount, this.HeartbeatCount, taskcount, JXDBellBusinessManager.TaskTotalCount);
+                            msg = string.Format("{0}下载终端【{1}】播表【spk】文件成功，第【{2}】次，状态【{3}】，任务数量【{4}/{5}】", text, equ.EquipmentNumber, this.RetryCount, this.HeartbeatCount, taskcount, JXDBellBusinessManager.TaskTotalCount);
                             this.ReportResult(Config_Command_Type.IF8DLMoShiSub, return_Type.Info, msg);
                             await Task.Delay(100);
                         }
                         else
                         {
-                            msg = string.Format("{0}下载终端【{1}】播表【spk】文件超时", text, equ.EquNo);
+                            msg = string.Format("{0}下载终端【{1}】播表【spk】文件超时", text, equ.EquipmentNumber);
                             this.ReportResult(Config_Command_Type.IF8DLMoShiSub, return_Type.Timeout, msg);
-                            msg = string.Format("{0}终端【{1}】下载未完成，转到下一台", text, equ.EquName);
+                            msg = string.Format("{0}终端【{1}】下载未完成，转到下一台", text, equ.m_nEquName);
                             this.ReportResult(Config_Command_Type.IF8DLMoShiSub, return_Type.Info, msg);
                             this.IsTaskRunning = false;
                             continue;
@@ -198,7 +197,7 @@ namespace BribeRo.Model.SelvoDor
                         if (this.SyncDownloadData(equ, shangPinData))
                         {
                             taskcount++;
-                            msg = string.Format("{0}下载终端【{1}】上品包【spk】文件成功，第【{2}】次，状态【{3}】，任务数量【{4}/{5}】", text, equ.EquNo, this.RetryCount, this.HeartbeatCount, taskcount, JXDBellBusinessManager.TaskTotalCount);
+                            msg = string.Format("{0}下载终端【{1}】上品包【spk】文件成功，第【{2}】次，状态【{3}】，任务数量【{4}/{5}】", text, equ.EquipmentNumber, this.RetryCount, this.HeartbeatCount, taskcount, JXDBellBusinessManager.TaskTotalCount);
                             this.ReportResult(Config_Command_Type.IF8DLShangPinSub, return_Type.Info, msg);
                             if (!this.IsReady)
                             {
@@ -210,10 +209,10 @@ namespace BribeRo.Model.SelvoDor
                         }
                         else
                         {
-                            msg = string.Format("{0}下载终端【{1}】上品包【spk】文件超时", text, equ.EquNo);
+                            msg = string.Format("{0}下载终端【{1}】上品包【spk】文件超时", text, equ.EquipmentNumber);
                             this.ReportResult(Config_Command_Type.IF8DLShangPinSub, return_Type.Timeout, msg);
                             await Task.Delay(100);
-                            msg = string.Format("{0}终端【{1}】下载未完成，转到下一台", text, equ.EquName);
+                            msg = string.Format("{0}终端【{1}】下载未完成，转到下一台", text, equ.m_nEquName);
                             this.ReportResult(Config_Command_Type.IF8DLShangPinSub, return_Type.Info, msg);
                             this.IsTaskRunning = false;
                             continue;
@@ -230,14 +229,14 @@ namespace BribeRo.Model.SelvoDor
                         if (this.UploadGroupInfo(equ))
                         {
                             taskcount++;
-                            msg = string.Format("{0}下载终端【{1}】计时系统文件成功，任务数量【{2}/{3}】", text, equ.EquNo, taskcount, JXDBellBusinessManager.TaskTotalCount);
+                            msg = string.Format("{0}下载终端【{1}】计时系统文件成功，任务数量【{2}/{3}】", text, equ.EquipmentNumber, taskcount, JXDBellBusinessManager.TaskTotalCount);
                             this.ReportResult(Config_Command_Type.IF8DLJiShiType, return_Type.Success, msg);
                         }
                         else
                         {
-                            msg = string.Format("{0}下载终端【{1}】计时系统文件超时", text, equ.EquNo);
+                            msg = string.Format("{0}下载终端【{1}】计时系统文件超时", text, equ.EquipmentNumber);
                             this.ReportResult(Config_Command_Type.IF8DLJiShiType, return_Type.Timeout, msg);
-                            msg = string.Format("{0}终端【{1}】下载未完成，转到下一台", text, equ.EquName);
+                            msg = string.Format("{0}终端【{1}】下载未完成，转到下一台", text, equ.m_nEquName);
                             this.ReportResult(Config_Command_Type.IF8DLJiShiType, return_Type.Info, msg);
                             continue;
                         }
@@ -256,7 +255,7 @@ namespace BribeRo.Model.SelvoDor
                         if (this.UploadBellData(equ))
                         {
                             taskcount++;
-                            msg = string.Format("{0}下载终端【{1}】房间名称成功，状态【{2}】，任务数量【{3}/{4}】", text, equ.EquNo, this.ReadTimeout, taskcount, JXDBellBusinessManager.TaskTotalCount);
+                            msg = string.Format("{0}下载终端【{1}】房间名称成功，状态【{2}】，任务数量【{3}/{4}】", text, equ.EquipmentNumber, this.ReadTimeout, taskcount, JXDBellBusinessManager.TaskTotalCount);
                             this.ReportResult(Config_Command_Type.IF8DLRoomName, return_Type.Info, msg);
                             if (!this.IsReady)
                             {
@@ -266,9 +265,9 @@ namespace BribeRo.Model.SelvoDor
                         }
                         else
                         {
-                            msg = string.Format("{0}下载终端【{1}】房间名称超时", text, equ.EquNo);
+                            msg = string.Format("{0}下载终端【{1}】房间名称超时", text, equ.EquipmentNumber);
                             this.ReportResult(Config_Command_Type.IF8DLRoomName, return_Type.Timeout, msg);
-                            msg = string.Format("{0}终端【{1}】下载未完成，转到下一台", text, equ.EquName);
+                            msg = string.Format("{0}终端【{1}】下载未完成，转到下一台", text, equ.m_nEquName);
                             this.ReportResult(Config_Command_Type.IF8DLRoomName, return_Type.Info, msg);
                             continue;
                         }
@@ -278,7 +277,7 @@ namespace BribeRo.Model.SelvoDor
                     // advances.
                     await Task.Delay(100);
                     this.MessageCounter += 1;
-                    msg = string.Format("{0}铃控【{1}】下载完成", text, equ.EquName);
+                    msg = string.Format("{0}铃控【{1}】下载完成", text, equ.m_nEquName);
                     this.ReportResult(Config_Command_Type.IF8Info, return_Type.Info, msg);
                 }
 
@@ -311,7 +310,7 @@ namespace BribeRo.Model.SelvoDor
                 {
                     // Pending request handling resumes only outside DB mode. BeginInvoke starts it
                     // on a thread-pool thread and does not wait for it.
-                    new MethodInvoker(this.ProcessRequestsAsync).BeginInvoke(null, null);
+                    new MethodInvoker(this.SendMsgTimer).BeginInvoke(null, null);
                 }
 
                 // Both flags change last, after the end report and the restart have been issued.

@@ -4,12 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using QuaviNex.LogRelated;
 using BribeRo.StaticVariables;
-using BribeRo.Tool.ZenrarenHelperMethod;
-using BribeRo.Model.ObjectModel.ParamModel;
-using BribeRo.Model.ObjectModel.HelperModel;
-using BribeRo.Model.CommonTool;
 
 namespace BribeRo.Model.SelvoDor
 {
@@ -33,10 +28,10 @@ namespace BribeRo.Model.SelvoDor
                     // The loop sends at most one message per second. Any exception is swallowed,
                     // so the loop never stops.
                     await Task.Delay(1000);
-                    // Picks the oldest message by RecordTime that is not yet sent, so messages go
+                    // Picks the oldest message by MsgTime that is not yet sent, so messages go
                     // out in arrival order. An empty queue just waits for the next one-second
                     // tick.
-                    var sendMessage = PendingMessages.OrderBy(p => p.RecordTime).FirstOrDefault(p => !p.SendFlag);
+                    var sendMessage = PendingMessages.OrderBy(p => p.MsgTime).FirstOrDefault(p => !p.SendFlag);
                     if (sendMessage == null)
                     {
                         continue;
@@ -103,7 +98,7 @@ namespace BribeRo.Model.SelvoDor
         {
             try
             {
-                await ProcessDevicesAsync();
+                await SendToAllEquipments();
             }
             catch
             {

@@ -1,11 +1,12 @@
 using AxAldeTec;
+using BribeRo.SelvoDorDeviceAPI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using BribeRo.Common;
 using BribeRo.DelegateModel;
 using BribeRo.StaticVariables;
+using QuaviNex.Log;
 
 namespace BribeRo.Model.SelvoDor
 {
@@ -21,7 +22,7 @@ namespace BribeRo.Model.SelvoDor
             // exception from the log call is swallowed.
             try
             {
-                Common.Common.WriteLog(QuaviNex.Common.LogLevel.INFO, "收到门铃命令" + command);
+                Common.Common.WriteLog(QuaviNex.Common.LogLevel.Info, "收到门铃命令" + command);
             }
             catch { }
             // These are declared outside the main try so the catch block can still put the IP
@@ -227,7 +228,7 @@ namespace BribeRo.Model.SelvoDor
                                     {
                                         // Returning to the main screen discards any messages still
                                         // queued for this device.
-                                        PendingBellMessages.Remove(deviceid);
+                                        ResultFlags.Remove(deviceid);
                                     }
                                     catch { }
                                     break;
@@ -1333,7 +1334,7 @@ namespace BribeRo.Model.SelvoDor
                 int xRealPosition = GetTextXPosition(GetScreenWidth(), error);
                 SendDataToDevice(jxd_ax_ole_bzq, error, xRealPosition);
                 BellDeviceLog(BellDeviceConstant.BELLErrorMSG + GetExceptionMessage(ex));
-                Common.Common.WriteLog(QuaviNex.Common.LogLevel.INFO, BellDeviceConstant.BELLInternalExceptionLog + error + BellDeviceConstant.BELLInternalExceptionLog_X + xRealPosition.ToString());
+                Common.Common.WriteLog(QuaviNex.Common.LogLevel.Info, BellDeviceConstant.BELLInternalExceptionLog + error + BellDeviceConstant.BELLInternalExceptionLog_X + xRealPosition.ToString());
             }
         }
     }

@@ -1,14 +1,12 @@
 using AxAldeTec;
+using BribeRo.SelvoDorDeviceAPI;
 using System;
+using QuaviNex.Log;
 using System.Threading.Tasks;
-using BribeRo.Classes.Model.SelvoDor;
-using BribeRo.Holding;
 using System.Windows.Controls;
 using System.Windows.Forms.Integration;
 using System.Windows.Controls.Primitives;
 using BribeRo.Model.Common;
-using static BribeRo.Model.Common.CommonEnum;
-using BribeRo.Model.Entity;
 
 namespace BribeRo.Model.SelvoDor
 {
@@ -42,6 +40,11 @@ namespace BribeRo.Model.SelvoDor
             wifiControl = jxd_ax_ole_bzq;
             InitMainScreen();
         }
+        // A second SendMsgToBellDeviceAsync / SendBellDeviceMsgAsync stands in
+        // JXDBellBusinessManager.7.cs / .8.cs and is the one built: it sends through senddata, the
+        // member the WiFi bell control has. This copy drives a 6-byte call protocol (SetLedNo,
+        // SetBellMsg, SendMsgASC, ...) that the control does not offer.
+#if false
         /// <summary>
         /// 6字节协议呼叫
         /// </summary>
@@ -110,6 +113,7 @@ namespace BribeRo.Model.SelvoDor
             }
 
         }
+#endif
 
 
         /// <summary>
@@ -128,6 +132,11 @@ namespace BribeRo.Model.SelvoDor
             }
         }
 
+        // A second SendMsgToBellDeviceAsync / SendBellDeviceMsgAsync stands in
+        // JXDBellBusinessManager.7.cs / .8.cs and is the one built: it sends through senddata, the
+        // member the WiFi bell control has. This copy drives a 6-byte call protocol (SetLedNo,
+        // SetBellMsg, SendMsgASC, ...) that the control does not offer.
+#if false
         /// <summary>
         /// 6字节协议呼叫
         /// </summary>
@@ -183,6 +192,7 @@ namespace BribeRo.Model.SelvoDor
             }
 
         }
+#endif
 
         /// <summary>
         ///灯带控制

@@ -1,4 +1,5 @@
 using AxAldeTec;
+using BribeRo.SelvoDorDeviceAPI;
 using System;
 using System.Threading.Tasks;
 
@@ -39,7 +40,7 @@ namespace BribeRo.Model.SelvoDor
                 }
                 if (TaskQueue.bIF8DLJiShiType)
                 {
-                    if (DeviceConfig.IF8DlJiShiType == null)
+                    if (DeviceConfig.IF8DlJishiType == null)
                     {
                         ReportResult(Config_Command_Type.IF8DLJiShiType, return_Type.DataWrong, "参数错误，未发送计时方式。");
                         return ret;
@@ -47,7 +48,7 @@ namespace BribeRo.Model.SelvoDor
                 }
                 if (TaskQueue.TimerLevelEnabled)
                 {
-                    if(DeviceConfig.IF8DlJiShiLevel == null)
+                    if(DeviceConfig.IF8DlJishiLevel == null)
                     {
                         ReportResult(Config_Command_Type.IF8DLJiShiLevel, return_Type.DataWrong, "参数错误，未发送计时等级。");
                         return ret;
@@ -185,10 +186,10 @@ namespace BribeRo.Model.SelvoDor
             m_states.Reply_Code = return_comm;
             m_states.Reply_Info = send_string;
 
-            // Results go only to the HQa1agcs1e handler; with no handler attached they are
+            // Results go only to the message_callback handler; with no handler attached they are
             // dropped.
-            if (HQa1agcs1e != null)
-                HQa1agcs1e(m_states);
+            if (message_callback != null)
+                message_callback(m_states);
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace BribeRo.Model.SelvoDor
             {
                 // Every packet starts with "bzq:" plus the device port and number, e.g. port 3 and
                 // number 12 give "bzq:3,12".
-                string TmpstrResult = "bzq:" + string.Format("{0},{1}", equ.m_nEquPort, equ.m_nEquNo);
+                string TmpstrResult = "bzq:" + string.Format("{0},{1}", equ.m_nEquPort, equ.EquipmentNumber);
                 string strHead = TmpstrResult;
                 StringBuilder sBuilder = new StringBuilder();
                 // The three flag blocks always append exactly one piece each, so the packet keeps
@@ -78,13 +78,13 @@ namespace BribeRo.Model.SelvoDor
                     // In database download mode success is set before sending, because
                     // SendDataToJXDDevice returns nothing to check.
                     nResult = 1;
-                    SendDataToJXDDevice(equ.m_nEquNo.ToString(), 0, TmpstrResult);
+                    SendDataToJXDDevice(equ.EquipmentNumber.ToString(), 0, TmpstrResult);
                     if (PublicVariables.BellVsrsion == 1)
                     {
                         // The room-controller packet reuses the "bzq:port,no" head without the
                         // command body, and goes on channel 10 instead of 0.
                         string strRoomData = strHead + PublicVariables.BellRoomController;
-                        SendDataToJXDDevice(equ.m_nEquNo.ToString(), 10, strRoomData);
+                        SendDataToJXDDevice(equ.EquipmentNumber.ToString(), 10, strRoomData);
                     }
                 }
                 else
@@ -169,7 +169,7 @@ namespace BribeRo.Model.SelvoDor
                 ((EventWaitHandle)SharedValueStore.StoredValue4).Reset();
                  // Packet form is "bzq:port,no:entries:1$", e.g. "bzq:3,12:1,Morning,:1$".
                  strFileName = "bzq:"
-                        + string.Format("{0},{1}", equ.m_nEquPort, equ.m_nEquNo)
+                        + string.Format("{0},{1}", equ.m_nEquPort, equ.EquipmentNumber)
                         + ":" + Builder.ToString()
                         + ":1" + "$";
                 int iLen = Encoding.Default.GetByteCount(strFileName);
@@ -203,7 +203,7 @@ namespace BribeRo.Model.SelvoDor
             int nSendReturnValue = 0;
             StringBuilder sBuilder = new StringBuilder();
             sBuilder.Append(SendData);
-            string strHead = "bzq:" + string.Format("{0},{1}", equ.m_nEquPort, equ.m_nEquNo);
+            string strHead = "bzq:" + string.Format("{0},{1}", equ.m_nEquPort, equ.EquipmentNumber);
             string strFileName = "";
             if (PublicVariables.BellVsrsion == 1)
             {
@@ -216,7 +216,7 @@ namespace BribeRo.Model.SelvoDor
             if (PublicVariables.DownloadDataDBMode)
             {
                 nSendReturnValue = 1;
-                SendDataToJXDDevice(equ.m_nEquNo.ToString(), 1, strFileName);
+                SendDataToJXDDevice(equ.EquipmentNumber.ToString(), 1, strFileName);
             }
             else
             {
@@ -251,7 +251,7 @@ namespace BribeRo.Model.SelvoDor
             int nSendReturnValue = 0;
             StringBuilder sBuilder = new StringBuilder();
             sBuilder.Append(SendData);
-            string strHead = "bzq:" + string.Format("{0},{1}", equ.m_nEquPort, equ.m_nEquNo);
+            string strHead = "bzq:" + string.Format("{0},{1}", equ.m_nEquPort, equ.EquipmentNumber);
             string strFileName = "";
             if (PublicVariables.BellVsrsion == 1)
             {
@@ -265,7 +265,7 @@ namespace BribeRo.Model.SelvoDor
             {
                 // As above, database mode counts as success without a result from the send.
                 nSendReturnValue = 1;
-                SendDataToJXDDevice(equ.m_nEquNo.ToString(), 4, strFileName);
+                SendDataToJXDDevice(equ.EquipmentNumber.ToString(), 4, strFileName);
             }
             else
             {

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using SharedState;
-using BribeRo.AlarmRelateFunction;
-using BribeRo.GeneralEquipment;
-using BribeRo.Model.Bells;
 using BribeRo.StaticVariables;
 
 namespace BribeRo.Model.SelvoDor

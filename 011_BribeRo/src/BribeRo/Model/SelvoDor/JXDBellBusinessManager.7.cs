@@ -1,4 +1,5 @@
 using AxAldeTec;
+using BribeRo.SelvoDorDeviceAPI;
 using System;
 using System.Text;
 using System.Threading.Tasks;
@@ -6,7 +7,6 @@ using QuaviNex.Common;
 using QuaviNex.Log;
 using BribeRo.DelegateModel;
 using BribeRo.Model.Common;
-using BribeRo.MyModel.CommonModel;
 using BribeRo.StaticVariables;
 
 namespace BribeRo.Model.SelvoDor
@@ -73,7 +73,7 @@ namespace BribeRo.Model.SelvoDor
                 jxd_ax_ole_bzq.senddata(str2, num);
                 try
                 {
-                    LogHelper.WriteLog(LogLevel.Info, "--------发送门铃消息" + str2 + "----------端口线程数：" + num.ToString());
+                    Logger.Write(LogLevel.Info, "--------发送门铃消息" + str2 + "----------端口线程数：" + num.ToString());
                 }
                 catch
                 {
@@ -104,17 +104,17 @@ namespace BribeRo.Model.SelvoDor
                         {
                             // Keeps the latest room list per device so it can be sent again; a key
                             // that is present but holds null is left alone.
-                            if (this.bellMainScreenInfoList.ContainsKey(deviceNo))
+                            if (this.m_equInitialInfoMsg.ContainsKey(deviceNo))
                             {
-                                if (this.bellMainScreenInfoList[deviceNo] != null)
-                                    this.bellMainScreenInfoList[deviceNo].MainScreenInfo = str2;
+                                if (this.m_equInitialInfoMsg[deviceNo] != null)
+                                    this.m_equInitialInfoMsg[deviceNo].MainScreenInfo = str2;
                             }
                             else
                             {
                                 var bellMainScreenInfo = new BellMainScreenInfoMsg();
                                 bellMainScreenInfo.DeviceNo = deviceNo;
                                 bellMainScreenInfo.MainScreenInfo = str2;
-                                this.bellMainScreenInfoList.Add(deviceNo, bellMainScreenInfo);
+                                this.m_equInitialInfoMsg.Add(deviceNo, bellMainScreenInfo);
                             }
                         }
                         catch

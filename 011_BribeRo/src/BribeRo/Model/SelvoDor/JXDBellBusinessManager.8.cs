@@ -1,4 +1,5 @@
 using AxAldeTec;
+using BribeRo.SelvoDorDeviceAPI;
 using System;
 using System.Text;
 using System.Threading.Tasks;
@@ -88,9 +89,9 @@ namespace BribeRo.Model.SelvoDor
                     try
                     {
                         //设备信息描述修改
-                        if (this.BellMainScreenInfoDic.ContainsKey(deviceNo) && this.BellMainScreenInfoDic[deviceNo] != null)
+                        if (this.m_equInitialInfoMsg.ContainsKey(deviceNo) && this.m_equInitialInfoMsg[deviceNo] != null)
                         {
-                            this.BellMainScreenInfoDic[deviceNo].MainScreenInfo = s;
+                            this.m_equInitialInfoMsg[deviceNo].MainScreenInfo = s;
                         }
                         else
                         {
@@ -100,7 +101,7 @@ namespace BribeRo.Model.SelvoDor
 
                             model.MainScreenInfo = s;
 
-                            this.BellMainScreenInfoDic.Add(deviceNo, model);
+                            this.m_equInitialInfoMsg.Add(deviceNo, model);
                         }
                     }
                     catch

@@ -236,12 +236,12 @@ namespace BribeRo.Model.SelvoDor
 
             try
             {
-                if (WallAllDoorInfoList.ContainsKey(deviceNo))
+                if (m_equInitialInfoMsg.ContainsKey(deviceNo))
                 {
                     BellMainScreenInfoMsg lightMsgItem = null;
-                    if (WallAllDoorInfoList[deviceNo] != null)
+                    if (m_equInitialInfoMsg[deviceNo] != null)
                     {
-                        lightMsgItem = WallAllDoorInfoList[deviceNo];
+                        lightMsgItem = m_equInitialInfoMsg[deviceNo];
 
                     }
 
@@ -287,17 +287,17 @@ namespace BribeRo.Model.SelvoDor
 
                 // The last body sent is remembered per device; a device whose stored entry is null
                 // is not updated.
-                if (!WallAllDoorInfoList.ContainsKey(deviceNo))
+                if (!m_equInitialInfoMsg.ContainsKey(deviceNo))
                 {
                     BellMainScreenInfoMsg msginfo = new BellMainScreenInfoMsg();
 
                     msginfo.DeviceNo = deviceNo;
                     msginfo.LightStripInfo = lightMsgBody;
-                    WallAllDoorInfoList.Add(deviceNo, msginfo);
+                    m_equInitialInfoMsg.Add(deviceNo, msginfo);
                 }
-                else if (WallAllDoorInfoList[deviceNo] != null)
+                else if (m_equInitialInfoMsg[deviceNo] != null)
                 {
-                    WallAllDoorInfoList[deviceNo].LightStripInfo = lightMsgBody;
+                    m_equInitialInfoMsg[deviceNo].LightStripInfo = lightMsgBody;
                 }
 
             }

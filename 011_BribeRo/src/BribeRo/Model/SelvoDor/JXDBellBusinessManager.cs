@@ -1,4 +1,5 @@
 using AxAldeTec;
+using BribeRo.SelvoDorDeviceAPI;
 using System.Collections.Generic;
 using System.Threading;
 
@@ -7,7 +8,9 @@ namespace BribeRo.Model.SelvoDor
     public partial class JXDBellBusinessManager
     {
         //添加需要返回对象类型声明
-        public delegate void MESSAGE_CALLBACK_IF8Config(object sender, object BaseMsg);
+        // MESSAGE_CALLBACK_IF8Config is declared once, in JXDBellBusinessManager.12.cs, with the
+        // return_state argument that ReportResult raises message_callback with.
+        //public delegate void MESSAGE_CALLBACK_IF8Config(object sender, object BaseMsg);
 
         #region 用户自定义对象
         private Dictionary<string, bool> ResultFlags = new Dictionary<string, bool>();
