@@ -7,7 +7,6 @@ using JalneLio.Controller;
 using GarviTro.BLL.BaseDataManagement;
 using JalneLio;
 using QuaviNex.Log;
-using GarviTro.Model.BaseDataManagement;
 using System.Collections.Generic;
 using QuaviNex.Common;
 
@@ -164,7 +163,7 @@ namespace JalneLio
         private void consumer_Received(object o, BasicDeliverEventArgs s)
         {
             // Message bodies are decoded as UTF-8, so senders must encode them the same way.
-            byte[] sendbytes = s.Body;
+            byte[] sendbytes = s.Body.ToArray();
             string str = Encoding.UTF8.GetString(sendbytes);
 
             if (mqMsgCallBack != null)
@@ -462,6 +461,17 @@ namespace JalneLio
             {
                 WriteMsg("销毁MQ对象异常：" + ex.Message);
             }
+        }
+
+        /// <summary>
+        /// 获取MQ的地址: the MQ address of the current environment; reading it also sets the MQ
+        /// password and virtual host that the connection is made with.
+        /// </summary>
+        private string getMQHostAddress()
+        {
+            string mqHostAddress = BaseWebManager.GetMQUrlAddress();
+            WriteMsg("获取到mq服务中心返回的地址：" + mqHostAddress);
+            return mqHostAddress;
         }
 
         private void WriteMsg(string strMsg)

@@ -495,7 +495,7 @@ namespace JalneLio
         private void Consumer_Received(object o, BasicDeliverEventArgs s)
         {
             //获取消息body
-            byte[] message = s.Body;
+            byte[] message = s.Body.ToArray();
             //转化为字符串
             string resultMessage = Encoding.UTF8.GetString(message);
             // Bodies are decoded as UTF-8; an empty body yields an empty string, which the handler

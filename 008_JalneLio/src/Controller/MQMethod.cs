@@ -11,6 +11,49 @@ namespace JalneLio.Controller
     public class MQMethod
     {
         /// <summary>
+        /// 创建连接（默认虚拟主机）
+        /// </summary>
+        public IConnection CreateConnection(string hostName, string userName, string passWord, ushort heartbeat, out Status status)
+        {
+            return FWCreateConnection(hostName, userName, passWord, heartbeat, out status, "/");
+        }
+
+        /// <summary>
+        /// 创建连接。hostName may carry a scheme and port ("http://host:port"), as the web
+        /// settings store it; the broker port defaults to the AMQP one. status tells a refused
+        /// login from an unreachable broker; the connection is null on either.
+        /// </summary>
+        public IConnection FWCreateConnection(string hostName, string userName, string passWord, ushort heartbeat, out Status status, string virtualHost)
+        {
+            status = Status.Normal;
+            try
+            {
+                int port = AmqpTcpEndpoint.UseDefaultPort;
+                if (hostName.Contains("://"))
+                {
+                    Uri uri = new Uri(hostName);
+                    hostName = uri.Host;
+                    if (!uri.IsDefaultPort)
+                        port = uri.Port;
+                }
+                ConnectionFactory factory = new ConnectionFactory();
+                factory.UserName = userName;
+                factory.Password = passWord;
+                factory.VirtualHost = virtualHost;
+                factory.RequestedHeartbeat = TimeSpan.FromSeconds(heartbeat);
+                factory.Endpoint = new AmqpTcpEndpoint(hostName, port);
+                return factory.CreateConnection();
+            }
+            catch (Exception ex)
+            {
+                status = ex is RabbitMQ.Client.Exceptions.AuthenticationFailureException || ex.InnerException is RabbitMQ.Client.Exceptions.AuthenticationFailureException
+                    ? Status.LoginFailed : Status.ConnectFailed;
+                QuaviNex.Log.LogHelper.WriteDebugLog(this.GetType(), "连接 " + hostName + " 失败信息：" + ex.Message);
+                return null;
+            }
+        }
+
+        /// <summary>
         /// 以推模式获取消息
         /// </summary>
         /// <param name="channel"></param>

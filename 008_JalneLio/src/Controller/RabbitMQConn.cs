@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RabbitMQ.Client;
+using QuaviNex.Common;
 
 namespace JalneLio.Controller
 {
@@ -22,17 +23,17 @@ namespace JalneLio.Controller
             {
                 List<ushort> paramList = new List<ushort>();
                 ConnectionFactory factory = new ConnectionFactory();
-                IniFile iniFile = new IniFile(path);
-                factory.UserName = iniFile.ReadValue("conn", "UserName", "");
-                factory.Password = iniFile.ReadValue("conn", "Password", "");
+                IniFileManager iniFile = new IniFileManager(path);
+                factory.UserName = iniFile.iniReadValue("conn", "UserName");
+                factory.Password = iniFile.iniReadValue("conn", "Password");
                 // The heartbeat value is read as seconds. A missing or non-numeric entry makes the
                 // conversion throw, and the method returns null.
-                factory.RequestedHeartbeat = Convert.ToUInt16(iniFile.ReadValue("conn", "RequestedHeartbeat", ""));
-                string hostname = iniFile.ReadValue("hosts", "name", "");
-                string hostIp = iniFile.ReadValue("hosts", "ip", "");
+                factory.RequestedHeartbeat = TimeSpan.FromSeconds(Convert.ToUInt16(iniFile.iniReadValue("conn", "RequestedHeartbeat")));
+                string hostname = iniFile.iniReadValue("hosts", "name");
+                string hostIp = iniFile.iniReadValue("hosts", "ip");
                 // The port must parse as an Int32. An empty value throws before any connection is
                 // attempted.
-                int port = Convert.ToInt32(iniFile.ReadValue("hosts", "port", ""));
+                int port = Convert.ToInt32(iniFile.iniReadValue("hosts", "port"));
                 // Background I/O threads do not keep the process alive at exit.
                 factory.UseBackgroundThreadsForIO = true;
                 // Tries for at most 2 seconds per connection attempt.
@@ -40,7 +41,7 @@ namespace JalneLio.Controller
                 // The endpoint is built only from hosts.ip. The hosts.name value read above is not
                 // used.
                 factory.Endpoint = new AmqpTcpEndpoint(hostIp, port);
-                factory.VirtualHost = iniFile.ReadValue("conn", "VirtualHost", "");
+                factory.VirtualHost = iniFile.iniReadValue("conn", "VirtualHost");
 
                 //建立连接
                 conn = factory.CreateConnection();

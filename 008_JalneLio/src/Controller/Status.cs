@@ -9,6 +9,7 @@ namespace JalneLio.Controller
         /// </summary>
         Normal = 0,
         LoginFailed,
-        ConnectFailed
+        ConnectFailed,
+        NotConnect
     }
 }
