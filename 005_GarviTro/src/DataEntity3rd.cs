@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.Data.Entity;
 using System.Xml.Serialization;
 using MySql.Data.MySqlClient;
-using Z.EntityFramework.Extensions;
 using QuaviNex;
 
 namespace GarviTro

@@ -295,5 +295,6 @@ namespace GarviTro
         }
         #endregion Model
 
+        public int? i_type { get; set; }
     }
 }

@@ -48,10 +48,10 @@ namespace GarviTro
 		}
 
         /// <summary>
-        /// The "@" prefix only lets an identifier match the field name. The backing field is still
-        /// named pk.
+        /// Each backing field carries the column name behind an underscore, so it does not clash
+        /// with its property.
         /// </summary>
-        private int @pk;
+        private int _pk;
 		/// <summary>
 		/// Required has no effect on a non-nullable int. The value 0 is never null, so it passes
 		/// validation even when the field was never set. The same holds for i_type_pk and
@@ -60,11 +60,11 @@ namespace GarviTro
 		[Required(ErrorMessage = "您需要填写{0}！")]
 		public   int    pk
 		{
-			get { return @pk; }
-			set { @pk = value; }
+			get { return _pk; }
+			set { _pk = value; }
 		}
 
-        private string @v_no;
+        private string _v_no;
 		/// <summary>
 		/// StringLength checks only on validation. A null string passes, and a value set directly
 		/// is not checked until a validator runs. The {0} in the message is filled with the
@@ -73,140 +73,140 @@ namespace GarviTro
 		[StringLength(50, ErrorMessage = "{0}长度不能超过50")]
 		public   string    v_no
 		{
-			get { return @v_no; }
-			set { @v_no = value; }
+			get { return _v_no; }
+			set { _v_no = value; }
 		}
 
-        private string @v_name;
+        private string _v_name;
 		[StringLength(255, ErrorMessage = "{0}长度不能超过255")]
 		public   string    v_name
 		{
-			get { return @v_name; }
-			set { @v_name = value; }
+			get { return _v_name; }
+			set { _v_name = value; }
 		}
 
-        private int @i_type_pk;
+        private int _i_type_pk;
 		[Required(ErrorMessage = "您需要填写{0}！")]
 		public   int    i_type_pk
 		{
-			get { return @i_type_pk; }
-			set { @i_type_pk = value; }
+			get { return _i_type_pk; }
+			set { _i_type_pk = value; }
 		}
 
-        private string @v_type_name;
+        private string _v_type_name;
 		[StringLength(255, ErrorMessage = "{0}长度不能超过255")]
 		public   string    v_type_name
 		{
-			get { return @v_type_name; }
-			set { @v_type_name = value; }
+			get { return _v_type_name; }
+			set { _v_type_name = value; }
 		}
 
-        private string @v_remark;
+        private string _v_remark;
 		[StringLength(255, ErrorMessage = "{0}长度不能超过255")]
 		public   string    v_remark
 		{
-			get { return @v_remark; }
-			set { @v_remark = value; }
+			get { return _v_remark; }
+			set { _v_remark = value; }
 		}
 
         /// <summary>
         /// This is not set by the constructor, so it stays null until the creator fills it in.
         /// </summary>
-        private DateTime? @t_create_time;
+        private DateTime? _t_create_time;
 		public   DateTime?    t_create_time
 		{
-			get { return @t_create_time; }
-			set { @t_create_time = value; }
+			get { return _t_create_time; }
+			set { _t_create_time = value; }
 		}
 
         /// <summary>
         /// This starts as 0 rather than null, so 0 cannot tell "no operator" apart from an unset
         /// field.
         /// </summary>
-        private int? @i_operater_pk;
+        private int? _i_operater_pk;
 		public   int?    i_operater_pk
 		{
-			get { return @i_operater_pk; }
-			set { @i_operater_pk = value; }
+			get { return _i_operater_pk; }
+			set { _i_operater_pk = value; }
 		}
 
-        private string @v_operater;
+        private string _v_operater;
 		[StringLength(255, ErrorMessage = "{0}长度不能超过255")]
 		public   string    v_operater
 		{
-			get { return @v_operater; }
-			set { @v_operater = value; }
+			get { return _v_operater; }
+			set { _v_operater = value; }
 		}
 
-        private int? @i_sort_num;
+        private int? _i_sort_num;
 		public   int?    i_sort_num
 		{
-			get { return @i_sort_num; }
-			set { @i_sort_num = value; }
+			get { return _i_sort_num; }
+			set { _i_sort_num = value; }
 		}
 
-        private int @i_room_area_pk;
+        private int _i_room_area_pk;
 		[Required(ErrorMessage = "您需要填写{0}！")]
 		public   int    i_room_area_pk
 		{
-			get { return @i_room_area_pk; }
-			set { @i_room_area_pk = value; }
+			get { return _i_room_area_pk; }
+			set { _i_room_area_pk = value; }
 		}
 
-        private string @v_room_area_name;
+        private string _v_room_area_name;
 		[StringLength(255, ErrorMessage = "{0}长度不能超过255")]
 		public   string    v_room_area_name
 		{
-			get { return @v_room_area_name; }
-			set { @v_room_area_name = value; }
+			get { return _v_room_area_name; }
+			set { _v_room_area_name = value; }
 		}
 
-        private string @v_hand_isn;
+        private string _v_hand_isn;
 		[StringLength(255, ErrorMessage = "{0}长度不能超过255")]
 		public   string    v_hand_isn
 		{
-			get { return @v_hand_isn; }
-			set { @v_hand_isn = value; }
+			get { return _v_hand_isn; }
+			set { _v_hand_isn = value; }
 		}
 
-        private string @v_cabinet_lock_isn;
+        private string _v_cabinet_lock_isn;
 		[StringLength(255, ErrorMessage = "{0}长度不能超过255")]
 		public   string    v_cabinet_lock_isn
 		{
-			get { return @v_cabinet_lock_isn; }
-			set { @v_cabinet_lock_isn = value; }
+			get { return _v_cabinet_lock_isn; }
+			set { _v_cabinet_lock_isn = value; }
 		}
 
-        private string @v_cabinet_lock_card_isn;
+        private string _v_cabinet_lock_card_isn;
 		[StringLength(255, ErrorMessage = "{0}长度不能超过255")]
 		public   string    v_cabinet_lock_card_isn
 		{
-			get { return @v_cabinet_lock_card_isn; }
-			set { @v_cabinet_lock_card_isn = value; }
+			get { return _v_cabinet_lock_card_isn; }
+			set { _v_cabinet_lock_card_isn = value; }
 		}
 
-        private int? @i_disable;
+        private int? _i_disable;
 		public   int?    i_disable
 		{
-			get { return @i_disable; }
-			set { @i_disable = value; }
+			get { return _i_disable; }
+			set { _i_disable = value; }
 		}
 
-        private int? @i_status;
+        private int? _i_status;
 		public   int?    i_status
 		{
-			get { return @i_status; }
-			set { @i_status = value; }
+			get { return _i_status; }
+			set { _i_status = value; }
 		}
 
-        private int? @i_jfgz_pk;
+        private int? _i_jfgz_pk;
 		public   int?    i_jfgz_pk
 		{
-			get { return @i_jfgz_pk; }
-			set { @i_jfgz_pk = value; }
+			get { return _i_jfgz_pk; }
+			set { _i_jfgz_pk = value; }
 		}
 
-        private string @v_jfgz_name;
+        private string _v_jfgz_name;
 		/// <summary>
 		/// This limit is 256, while most other text fields use 255. Keep it in step with the column
 		/// size if either one changes.
@@ -214,209 +214,211 @@ namespace GarviTro
 		[StringLength(256, ErrorMessage = "{0}长度不能超过256")]
 		public   string    v_jfgz_name
 		{
-			get { return @v_jfgz_name; }
-			set { @v_jfgz_name = value; }
+			get { return _v_jfgz_name; }
+			set { _v_jfgz_name = value; }
 		}
 
         /// <summary>
         /// The money fields are decimal, so sums of charges avoid binary rounding. A null still
         /// means "no value" whenever a caller clears one after construction.
         /// </summary>
-        private decimal? @f_room_money;
+        private decimal? _f_room_money;
 		public   decimal?    f_room_money
 		{
-			get { return @f_room_money; }
-			set { @f_room_money = value; }
+			get { return _f_room_money; }
+			set { _f_room_money = value; }
 		}
 
-        private decimal? @f_sp_money;
+        private decimal? _f_sp_money;
 		public   decimal?    f_sp_money
 		{
-			get { return @f_sp_money; }
-			set { @f_sp_money = value; }
+			get { return _f_sp_money; }
+			set { _f_sp_money = value; }
 		}
 
-        private int? @i_jfsc;
+        private int? _i_jfsc;
 		public   int?    i_jfsc
 		{
-			get { return @i_jfsc; }
-			set { @i_jfsc = value; }
+			get { return _i_jfsc; }
+			set { _i_jfsc = value; }
 		}
 
-        private int? @i_ztjf;
+        private int? _i_ztjf;
 		public   int?    i_ztjf
 		{
-			get { return @i_ztjf; }
-			set { @i_ztjf = value; }
+			get { return _i_ztjf; }
+			set { _i_ztjf = value; }
 		}
 
-        private decimal? @f_fwf_money;
+        private decimal? _f_fwf_money;
 		public   decimal?    f_fwf_money
 		{
-			get { return @f_fwf_money; }
-			set { @f_fwf_money = value; }
+			get { return _f_fwf_money; }
+			set { _f_fwf_money = value; }
 		}
 
-        private int? @i_ztsc;
+        private int? _i_ztsc;
 		public   int?    i_ztsc
 		{
-			get { return @i_ztsc; }
-			set { @i_ztsc = value; }
+			get { return _i_ztsc; }
+			set { _i_ztsc = value; }
 		}
 
         /// <summary>
         /// This holds the pause moment alongside the duration counters nearby. It has no default,
         /// so it stays null until it is set.
         /// </summary>
-        private DateTime? @t_zanting_time;
+        private DateTime? _t_zanting_time;
 		public   DateTime?    t_zanting_time
 		{
-			get { return @t_zanting_time; }
-			set { @t_zanting_time = value; }
+			get { return _t_zanting_time; }
+			set { _t_zanting_time = value; }
 		}
 
-        private int? @i_fwf_ztsc;
+        private int? _i_fwf_ztsc;
 		public   int?    i_fwf_ztsc
 		{
-			get { return @i_fwf_ztsc; }
-			set { @i_fwf_ztsc = value; }
+			get { return _i_fwf_ztsc; }
+			set { _i_fwf_ztsc = value; }
 		}
 
-        private string @v_zuhao_no;
+        private string _v_zuhao_no;
 		[StringLength(256, ErrorMessage = "{0}长度不能超过256")]
 		public   string    v_zuhao_no
 		{
-			get { return @v_zuhao_no; }
-			set { @v_zuhao_no = value; }
+			get { return _v_zuhao_no; }
+			set { _v_zuhao_no = value; }
 		}
 
-        private int? @i_room_pk;
+        private int? _i_room_pk;
 		public   int?    i_room_pk
 		{
-			get { return @i_room_pk; }
-			set { @i_room_pk = value; }
+			get { return _i_room_pk; }
+			set { _i_room_pk = value; }
 		}
 
-        private string @v_room_name;
+        private string _v_room_name;
 		[StringLength(256, ErrorMessage = "{0}长度不能超过256")]
 		public   string    v_room_name
 		{
-			get { return @v_room_name; }
-			set { @v_room_name = value; }
+			get { return _v_room_name; }
+			set { _v_room_name = value; }
 		}
 
-        private DateTime? @t_deal_time;
+        private DateTime? _t_deal_time;
 		public   DateTime?    t_deal_time
 		{
-			get { return @t_deal_time; }
-			set { @t_deal_time = value; }
+			get { return _t_deal_time; }
+			set { _t_deal_time = value; }
 		}
 
-        private string @v_dd_no;
+        private string _v_dd_no;
 		[StringLength(256, ErrorMessage = "{0}长度不能超过256")]
 		public   string    v_dd_no
 		{
-			get { return @v_dd_no; }
-			set { @v_dd_no = value; }
+			get { return _v_dd_no; }
+			set { _v_dd_no = value; }
 		}
 
-        private decimal? @f_dd_money;
+        private decimal? _f_dd_money;
 		public   decimal?    f_dd_money
 		{
-			get { return @f_dd_money; }
-			set { @f_dd_money = value; }
+			get { return _f_dd_money; }
+			set { _f_dd_money = value; }
 		}
 
-        private int? @i_zhuanzhang;
+        private int? _i_zhuanzhang;
 		public   int?    i_zhuanzhang
 		{
-			get { return @i_zhuanzhang; }
-			set { @i_zhuanzhang = value; }
+			get { return _i_zhuanzhang; }
+			set { _i_zhuanzhang = value; }
 		}
 
-        private string @v_room_no;
+        private string _v_room_no;
 		[StringLength(256, ErrorMessage = "{0}长度不能超过256")]
 		public   string    v_room_no
 		{
-			get { return @v_room_no; }
-			set { @v_room_no = value; }
+			get { return _v_room_no; }
+			set { _v_room_no = value; }
 		}
 
-        private int? @i_op_type;
+        private int? _i_op_type;
 		public   int?    i_op_type
 		{
-			get { return @i_op_type; }
-			set { @i_op_type = value; }
+			get { return _i_op_type; }
+			set { _i_op_type = value; }
 		}
 
-        private int? @i_temp;
+        private int? _i_temp;
 		public   int?    i_temp
 		{
-			get { return @i_temp; }
-			set { @i_temp = value; }
+			get { return _i_temp; }
+			set { _i_temp = value; }
 		}
 
-        private decimal? @f_mfj_money;
+        private decimal? _f_mfj_money;
 		public   decimal?    f_mfj_money
 		{
-			get { return @f_mfj_money; }
-			set { @f_mfj_money = value; }
+			get { return _f_mfj_money; }
+			set { _f_mfj_money = value; }
 		}
 
-        private int? @i_guest_room_pk;
+        private int? _i_guest_room_pk;
 		public   int?    i_guest_room_pk
 		{
-			get { return @i_guest_room_pk; }
-			set { @i_guest_room_pk = value; }
+			get { return _i_guest_room_pk; }
+			set { _i_guest_room_pk = value; }
 		}
 
-        private int? @i_takeshoe;
+        private int? _i_takeshoe;
 		public   int?    i_takeshoe
 		{
-			get { return @i_takeshoe; }
-			set { @i_takeshoe = value; }
+			get { return _i_takeshoe; }
+			set { _i_takeshoe = value; }
 		}
 
-        private int? @i_zdxf;
+        private int? _i_zdxf;
 		public   int?    i_zdxf
 		{
-			get { return @i_zdxf; }
-			set { @i_zdxf = value; }
+			get { return _i_zdxf; }
+			set { _i_zdxf = value; }
 		}
 
-        private decimal? @f_zdxf_money;
+        private decimal? _f_zdxf_money;
 		public   decimal?    f_zdxf_money
 		{
-			get { return @f_zdxf_money; }
-			set { @f_zdxf_money = value; }
+			get { return _f_zdxf_money; }
+			set { _f_zdxf_money = value; }
 		}
 
-        private int? @i_zdxf_free_min;
+        private int? _i_zdxf_free_min;
 		public   int?    i_zdxf_free_min
 		{
-			get { return @i_zdxf_free_min; }
-			set { @i_zdxf_free_min = value; }
+			get { return _i_zdxf_free_min; }
+			set { _i_zdxf_free_min = value; }
 		}
 
-        private int? @i_zdxf_dz;
+        private int? _i_zdxf_dz;
 		public   int?    i_zdxf_dz
 		{
-			get { return @i_zdxf_dz; }
-			set { @i_zdxf_dz = value; }
+			get { return _i_zdxf_dz; }
+			set { _i_zdxf_dz = value; }
 		}
 
-        private decimal? @f_kt_zdxf_money;
+        private decimal? _f_kt_zdxf_money;
 		public   decimal?    f_kt_zdxf_money
 		{
-			get { return @f_kt_zdxf_money; }
-			set { @f_kt_zdxf_money = value; }
+			get { return _f_kt_zdxf_money; }
+			set { _f_kt_zdxf_money = value; }
 		}
 
-        private int? @i_version;
+        private int? _i_version;
 		public   int?    i_version
 		{
-			get { return @i_version; }
-			set { @i_version = value; }
+			get { return _i_version; }
+			set { _i_version = value; }
 		}
+	    public decimal f_deposit { get; set; }
+	    public int? i_have_turn_orderno { get; set; }
 	}
 }

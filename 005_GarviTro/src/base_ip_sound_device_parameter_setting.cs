@@ -3,7 +3,6 @@ using System.Data.Linq.Mapping;
 using System.ComponentModel.DataAnnotations;
 using System.Data.Common;
 using System.Linq.Expressions;
-using ZenrarenComFun;
 
 namespace GarviTro
 {

@@ -217,5 +217,9 @@ namespace GarviTro
         /// </summary>
         public int? i_lamp_status { get; set; } = 0;
 
+        public int? i_room_state { get; set; }
+        public int? i_state { get; set; }
+        public decimal? l_ls_price { get; set; }
+        public int? v_type_pk { get; set; }
     }
 }

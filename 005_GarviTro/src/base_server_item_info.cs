@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using MySql.Data;
-using Z.EntityFramework.Extensions;
 
 /// <summary>
 /// 项目明细

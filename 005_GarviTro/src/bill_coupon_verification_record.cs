@@ -437,5 +437,7 @@ namespace GarviTro
             this._i_tg_type = 0;
             this._f_quanmian_money = 0;
         }
+        public decimal f_cost_money { get; set; }
+        public string v_coupon_pk { get; set; }
     }
 }

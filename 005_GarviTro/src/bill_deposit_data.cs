@@ -61,5 +61,9 @@ namespace GarviTro
             i_start = 0;
 
         }
+        public decimal f_money { get; set; }
+        public int? i_cashier_way_type { get; set; }
+        public int? i_tzhz_type { get; set; }
+        public string v_room_pk { get; set; }
     }
 }

@@ -366,5 +366,23 @@ namespace GarviTro
             // null unless it is set here too.
             this.i_kt_type = 0;
         }
+        public decimal f_amount { get; set; }
+        public decimal f_decoration_fee { get; set; }
+        public decimal f_house_money { get; set; }
+        public decimal f_jiaomianling_money { get; set; }
+        public decimal f_room_jiaomianling_money { get; set; }
+        public decimal f_should_income_total { get; set; }
+        public decimal f_total { get; set; }
+        public int? i_hand_flag { get; set; }
+        public int? i_person { get; set; }
+        public int i_roon_time { get; set; }
+        public int? i_state { get; set; }
+        public int? operator_id { get; set; }
+        public string v_dish_person_name { get; set; }
+        public string v_dish_person_pk { get; set; }
+        public string v_room_cate { get; set; }
+        public string v_type { get; set; }
+        public int? i_payment_type { get; set; }
+        public string v_room_cate_name { get; set; }
     }
 }

@@ -98,5 +98,8 @@ namespace GarviTro
                       [StringLength(256, ErrorMessage = "{0}长度不能超过256")]
            public string v_guid {get;set;}
            
+        public int i_emp_id { get; set; }
+        public int i_ord_time { get; set; }
+        public decimal f_money { get; set; }
     }
 }

@@ -388,5 +388,26 @@ public class bill_order_item
 	/// 员工id
 	/// </summary>
 	public int? i_yx_pk { get; set; }
+    public decimal? f_discount_price { get; set; }
+    public decimal? f_fact_total { get; set; }
+    public decimal? f_return_num { get; set; }
+    public decimal? f_return_total_money { get; set; }
+    public int i_amount { get; set; }
+    public int? i_card_record_type { get; set; }
+    public int? i_goods_id { get; set; }
+    public int? i_goods_type_id { get; set; }
+    public int? i_item { get; set; }
+    public int? i_return_flag { get; set; }
+    public int? i_shift_pattern_detail { get; set; }
+    public int? i_type { get; set; }
+    public string uid_relevance_key { get; set; }
+    public string v_fg_emp_no { get; set; }
+    public string v_fg_no { get; set; }
+    public string v_key { get; set; }
+    public string v_return_person_pk { get; set; }
+    public string v_top_relevance_key { get; set; }
+    public decimal f_return_money { get; set; }
+    public string v_goods_type_name { get; set; }
+    public string v_return_good_name { get; set; }
 }
 }

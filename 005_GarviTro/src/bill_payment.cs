@@ -316,5 +316,19 @@ namespace GarviTro
 			// keeps its null default and stays empty until a redemption sets it.
 			this.i_online_verification = 0;
 		}
+	    public decimal? f_cashier_money { get; set; }
+	    public decimal? f_change { get; set; }
+	    public decimal f_money { get; set; }
+	    public decimal f_money_real { get; set; }
+	    public decimal? f_pay_money { get; set; }
+	    public decimal? f_real_money { get; set; }
+	    public int? i_hb_fz_flag { get; set; }
+	    public string payname { get; set; }
+	    public string v_cashier_way_name { get; set; }
+	    public int? v_cashierway_pk { get; set; }
+	    public string v_operator_id { get; set; }
+	    public string v_order_id { get; set; }
+	    public decimal payOrgmount { get; set; }
+	    public string v_person_name { get; set; }
 	}
 }

@@ -765,5 +765,8 @@ namespace GarviTro {
                 _i_enabled_show_private_service = value;
             }
         }
+        public int? i_id { get; set; }
+        public string v_card_account { get; set; }
+        public string v_item_guid { get; set; }
     }
 }

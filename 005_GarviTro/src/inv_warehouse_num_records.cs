@@ -274,6 +274,8 @@ namespace GarviTro
 			private  decimal? _f_stor_item_money=0M;	
 							
 		#endregion
+        public int? copy_goods_pk { get; set; }
+        public int? goods_pk { get; set; }
     }
     #endregion
 }

@@ -378,5 +378,6 @@ public
 			f_last_zs_money = default(decimal);
 			f_last_sc_money = default(decimal);
 		}
+	    public string v_guest_type { get; set; }
 	}
 }

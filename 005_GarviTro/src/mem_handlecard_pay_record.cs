@@ -70,5 +70,8 @@ namespace GarviTro
             this.i_delete = 0;
             this.i_jb_pk = 0;
         }
+        public decimal? f_realitys { get; set; }
+        public int? i_payway { get; set; }
+        public int? i_tj_type { get; set; }
     }
 }

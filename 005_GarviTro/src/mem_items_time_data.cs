@@ -194,5 +194,6 @@ namespace GarviTro
             // rather than with an unknown price.
             this.f_price = 0;
         }
+        public string v_no { get; set; }
     }
 }

@@ -77,5 +77,11 @@ namespace GarviTro
             f_modify_price = 0;
             f_integral = 0;
         }
+        public decimal? f_amount { get; set; }
+        public int i_count { get; set; }
+        public string v_detail_information { get; set; }
+        public int? v_good_pk { get; set; }
+        public string v_mem_pk { get; set; }
+        public decimal f_realitys { get; set; }
     }
 }

@@ -73,5 +73,9 @@ namespace GarviTro
             i_zenraren_status = 0;
             i_rechage_record_pk = 0;
         }
+        public decimal f_realitys { get; set; }
+        public decimal f_should_pay { get; set; }
+        public int? operator_id { get; set; }
+        public string v_recharged_name { get; set; }
     }
 }

@@ -2,12 +2,8 @@ using System.ComponentModel.DataAnnotations;
 using System.Data.Entity;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Data.Common;
-using QuaviNex.CommonObject;
 using System.Data.SqlClient;
 using MySql.Data.MySqlClient;
-using QuaviNex.CommonMethod;
-using QuaviNex.CommonObject.DataBaseInterface.AutoDbMoudle;
-using QuaviNex.CommonObject.DataBaseInterface;
 
 namespace GarviTro
 {

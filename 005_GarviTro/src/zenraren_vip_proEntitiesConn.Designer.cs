@@ -18,6 +18,7 @@ namespace GarviTro
         public virtual DbSet<base_cashier_way> base_cashier_way { get; set; }
         public virtual DbSet<base_department_info> base_department_info { get; set; }
         public virtual DbSet<base_duty_info> base_duty_info { get; set; }
+        public virtual DbSet<base_emp_point> base_emp_point { get; set; }
         public virtual DbSet<base_goods_info> base_goods_info { get; set; }
         public virtual DbSet<base_goods_type> base_goods_type { get; set; }
         public virtual DbSet<base_goods_unit> base_goods_unit { get; set; }

@@ -141,7 +141,9 @@ namespace GarviTro.Common
             // them to DateTime.MinValue.
             builder.AllowZeroDateTime = true;
             builder.ConvertZeroDateTime = true;
-            builder.IntegratedSecurity = true;
+            // Connector/NET refuses integrated security anywhere but on Windows.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                builder.IntegratedSecurity = true;
 
             builder.CharacterSet = "utf8";
             // In seconds. This is the default for commands on this connection when a command does

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Data;
-using GarviTro.Model;
-using GarviTro.BLL.ClothesManagement;
 using GarviTro.BLL;
 using System.Collections.Generic;
 using GarviTro.BLL.BaseDataManagement;

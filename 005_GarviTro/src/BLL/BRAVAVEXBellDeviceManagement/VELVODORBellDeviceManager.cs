@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BRAVAVEXUtility;
 using System.Data.SqlClient;
 using System.Data;
 using MySql.Data.MySqlClient;
-using GarviTro.MySqlProvider;
 using System.Net.NetworkInformation;
 
 namespace GarviTro.BLL.BRAVAVEXBellDeviceManagement

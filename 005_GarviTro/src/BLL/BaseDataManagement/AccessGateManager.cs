@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Data.Entity;
-using GarviTro.Model;
 
 namespace GarviTro.BLL.BaseDataManagement
 {
@@ -36,7 +35,7 @@ namespace GarviTro.BLL.BaseDataManagement
         public bool AddMdzInfoSet(base_mdz_info model)
         {
             bool returnValue = false;
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // Add also marks any new related entities reachable from the model as added. The
                 // result is true when at least one row was written.
@@ -60,7 +59,7 @@ namespace GarviTro.BLL.BaseDataManagement
             }
 
             bool returnValue = false;
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // Attach plus Modified writes every scalar column from the model, so the caller
                 // must pass a fully populated entity; any property left at its default overwrites
@@ -85,7 +84,7 @@ namespace GarviTro.BLL.BaseDataManagement
             bool returnValue = false;
 
             base_mdz_info mdel = null;
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The row is loaded first so Remove has a tracked entity. That costs two round
                 // trips, and a missing key returns false without touching the database.
@@ -116,7 +115,7 @@ namespace GarviTro.BLL.BaseDataManagement
         {
             base_mdz_info model = null;
 
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The returned entity belongs to a context that is disposed on return, so edits to
                 // it must be saved through UpdateMdzInfoSet.
@@ -139,7 +138,7 @@ namespace GarviTro.BLL.BaseDataManagement
         public List<base_mdz_info> GetMdzInfoSetModelList()
         {
             List<base_mdz_info> mlist = null;
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // Loads the whole table in one query. When there are no rows the result is an
                 // empty list.
@@ -164,7 +163,7 @@ namespace GarviTro.BLL.BaseDataManagement
         {
             base_mdz_info model = null;
 
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // With no ordering, if several groups share the same v_id, which one is returned
                 // is unspecified.
@@ -193,7 +192,7 @@ namespace GarviTro.BLL.BaseDataManagement
         public bool AddMdzInfoDeviceSet(base_mdz_device_info model)
         {
             bool returnValue = false;
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The result is true when SaveChanges writes at least one row, including any new
                 // related entities attached to the model.
@@ -217,7 +216,7 @@ namespace GarviTro.BLL.BaseDataManagement
             }
 
             bool returnValue = false;
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // Attach plus Modified overwrites every scalar column with the model's values, so
                 // pass the complete record. A key with no matching row makes SaveChanges throw
@@ -241,7 +240,7 @@ namespace GarviTro.BLL.BaseDataManagement
             bool returnValue = false;
             base_mdz_device_info mdel = null;
 
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // Loading before Remove means an unknown key returns false instead of throwing.
                 mdel = db.base_mdz_device_info.FirstOrDefault(p => p.pk == pk);
@@ -271,7 +270,7 @@ namespace GarviTro.BLL.BaseDataManagement
         {
             base_mdz_device_info model = null;
 
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The returned entity is no longer tracked once the context is disposed. Save
                 // edits through UpdateMdzInfoDeviceSet.
@@ -296,7 +295,7 @@ namespace GarviTro.BLL.BaseDataManagement
         {
             List<base_mdz_device_info> mlist = null;
 
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // Reads every device row across all groups. When there are none the result is an
                 // empty list.
@@ -321,7 +320,7 @@ namespace GarviTro.BLL.BaseDataManagement
         {
             List<base_mdz_device_info> mlist = null;
 
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // Selects the devices of one group by i_mdz_info_pk. A group with no devices
                 // yields an empty list.
@@ -348,7 +347,7 @@ namespace GarviTro.BLL.BaseDataManagement
         {
             base_mdz_device_info model = null;
 
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The first argument is compared with the group key i_mdz_info_pk, not a device
                 // key. All three of group, number and door flag must match. Without an ordering,
@@ -377,7 +376,7 @@ namespace GarviTro.BLL.BaseDataManagement
         public bool AddMdzInfoDeviceMemTypeSet(base_mdz_device_info_mem model)
         {
             bool returnValue = false;
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The result is true when at least one row is written.
                 db.base_mdz_device_info_mem.Add(model);
@@ -400,7 +399,7 @@ namespace GarviTro.BLL.BaseDataManagement
             }
 
             bool returnValue = false;
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // Attach plus Modified rewrites all scalar columns from the model, so a partly
                 // filled model overwrites stored values with defaults. A key with no row throws on
@@ -424,7 +423,7 @@ namespace GarviTro.BLL.BaseDataManagement
             bool returnValue = false;
 
             base_mdz_device_info_mem mdel = null;
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // An unknown key returns false. Otherwise the loaded row is removed and saved.
                 mdel = db.base_mdz_device_info_mem.FirstOrDefault(p => p.pk == pk);
@@ -453,7 +452,7 @@ namespace GarviTro.BLL.BaseDataManagement
         {
             base_mdz_device_info_mem model = null;
 
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The returned entity is detached once the context is disposed. Save edits through
                 // UpdateMdzInfoDeviceMemTypeSet.
@@ -479,7 +478,7 @@ namespace GarviTro.BLL.BaseDataManagement
         {
             base_mdz_device_info_mem model = null;
 
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The first argument is the member type key and the second the device key.
                 // GetMdzInfoDeviceMemTypeByTypeAndDevice takes the same two keys in the opposite
@@ -506,7 +505,7 @@ namespace GarviTro.BLL.BaseDataManagement
         {
             List<base_mdz_device_info_mem> mlist = null;
 
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // Loads every member type row for all devices. When there are none the result is
                 // an empty list.
@@ -533,7 +532,7 @@ namespace GarviTro.BLL.BaseDataManagement
         {
             base_mdz_device_info_mem mlist = null;
 
-            using (GarviTro.Model.zenraren_vip_proEntitiesConn db = new GarviTro.Model.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The first argument is the device key and the second the member type key, the
                 // reverse of GetMdzInfoDeviceMemTypeSetInfo.

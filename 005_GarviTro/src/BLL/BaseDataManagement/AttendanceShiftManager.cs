@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
-using GarviTro.Model;
 
 namespace GarviTro.BLL.BaseDataManagement
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using GarviTro.Common;
 using GarviTro.BLL.SystemManagement;
-using GarviTro.Model;
 using System.Runtime.CompilerServices;
 using System.Data;
 

@@ -5,7 +5,6 @@ using GarviTro.Common;
 using System.Linq.Expressions;
 using QuaviNex;
 using QuaviNex.Log;
-using QuaviNex.Cache;
 using System.Data.Common;
 
 namespace GarviTro.BLL.BaseDataManagement

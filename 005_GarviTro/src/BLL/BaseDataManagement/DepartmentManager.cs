@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using ZenrarenEntity;
 using GarviTro.Common;
-using GarviTro.Model.output_model;
-using ZenrarenEntity.input_model;
 
 namespace GarviTro.BLL.BaseDataManagement
 {

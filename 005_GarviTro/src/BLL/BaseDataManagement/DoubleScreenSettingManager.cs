@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarviTro.DAL;
-using GarviTro.Model;
 
 namespace GarviTro.BLL.BaseDataManagement
 {

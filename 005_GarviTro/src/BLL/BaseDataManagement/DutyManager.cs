@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using GarviTro.Common;
-using GarviTro.DBHelper;
 namespace GarviTro.BLL.BaseDataManagement
 {
     /// <summary>
@@ -31,7 +30,7 @@ namespace GarviTro.BLL.BaseDataManagement
         public bool AddDutyInfo(base_duty_info model)
         {
             bool result = false;
-            using (GarviTro.DBHelper.zenraren_vip_proEntitiesConn zenraren = new DBHelper.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn zenraren = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 zenraren.base_duty_info.Add(model);
                 // A true result means at least one row was written by this call.
@@ -51,7 +50,7 @@ namespace GarviTro.BLL.BaseDataManagement
                 return false;
             }
             bool result = false;
-            using (GarviTro.DBHelper.zenraren_vip_proEntitiesConn zenraren = new DBHelper.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn zenraren = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 zenraren.base_duty_info.Attach(model);   // 更新实体到ObjectContext缓存， STAE设置为UNCHANGED
                 // Attach leaves the entity Unchanged. Marking it Modified makes SaveChanges write
@@ -70,8 +69,8 @@ namespace GarviTro.BLL.BaseDataManagement
         public bool DeleteDutyInfo(int pk)
         {
             bool result = false;
-            DBHelper.base_duty_info dutyinfo = null;
-            using (GarviTro.DBHelper.zenraren_vip_proEntitiesConn zenraren = new DBHelper.zenraren_vip_proEntitiesConn())
+            GarviTro.base_duty_info dutyinfo = null;
+            using (GarviTro.zenraren_vip_proEntitiesConn zenraren = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // Remove needs an entity tracked by this context, so the row is loaded first. An
                 // unknown pk returns false without touching the database.
@@ -90,10 +89,10 @@ namespace GarviTro.BLL.BaseDataManagement
         #region Read
         /// <param name="pk">主键</param>
         /// <returns>Model</returns>
-        public GarviTro.DBHelper.base_duty_info GetDutyInfoModel(int pk)
+        public GarviTro.base_duty_info GetDutyInfoModel(int pk)
         {
-            DBHelper.base_duty_info dutyinfo = null;
-            using (GarviTro.DBHelper.zenraren_vip_proEntitiesConn zenraren = new DBHelper.zenraren_vip_proEntitiesConn())
+            GarviTro.base_duty_info dutyinfo = null;
+            using (GarviTro.zenraren_vip_proEntitiesConn zenraren = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // A pk that matches no row gives null to the caller.
                 dutyinfo = zenraren.base_duty_info.FirstOrDefault(t => t.pk == pk);
@@ -108,8 +107,8 @@ namespace GarviTro.BLL.BaseDataManagement
         /// <param name="no">编号</param>
         public base_duty_info GetDutyInfoModel(string no)
         {
-            DBHelper.base_duty_info dutyinfo = null;
-            using (GarviTro.DBHelper.zenraren_vip_proEntitiesConn zenraren = new DBHelper.zenraren_vip_proEntitiesConn())
+            GarviTro.base_duty_info dutyinfo = null;
+            using (GarviTro.zenraren_vip_proEntitiesConn zenraren = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // When several rows share a v_no, only the first one returned is used.
                 dutyinfo = zenraren.base_duty_info.FirstOrDefault(t => t.v_no == no);
@@ -127,7 +126,7 @@ namespace GarviTro.BLL.BaseDataManagement
         public List<base_duty_info> GetDutyInfoModelList()
         {
             List<base_duty_info> list = null;
-            using (DBHelper.zenraren_vip_proEntitiesConn entity = new DBHelper.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn entity = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 list = entity.base_duty_info.ToList();
             }
@@ -141,7 +140,7 @@ namespace GarviTro.BLL.BaseDataManagement
         public List<base_duty_info> GetDutyInfoListWebVersion()
         {
             List<base_duty_info> dutys = null;
-            using (DBHelper.zenraren_vip_proEntitiesConn entity = new DBHelper.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn entity = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The query projects to an anonymous type first and builds the entities only after
                 // ToList. LINQ to Entities cannot construct a mapped entity type inside the query.
@@ -164,7 +163,7 @@ namespace GarviTro.BLL.BaseDataManagement
         public int modifyDataDutyValue(string dutyName, int dutyPk)
         {
             GarviTro.Common.MySqlHelper mysql = new GarviTro.Common.MySqlHelper();
-            using (new DBHelper.zenraren_vip_proEntitiesConn())
+            using (new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The name is escaped before it is concatenated into the SQL text. A null name
                 // concatenates as an empty string, so it writes ''.
@@ -186,14 +185,14 @@ namespace GarviTro.BLL.BaseDataManagement
             
                 try
                 {
-                    List<DBHelper.base_duty_info> listDutyInfo = null;
-                    using (GarviTro.DBHelper.zenraren_vip_proEntitiesConn dutyContect =
-                        new DBHelper.zenraren_vip_proEntitiesConn())
+                    List<GarviTro.base_duty_info> listDutyInfo = null;
+                    using (GarviTro.zenraren_vip_proEntitiesConn dutyContect =
+                        new GarviTro.zenraren_vip_proEntitiesConn())
                     {
                         listDutyInfo = dutyContect.base_duty_info.ToList();
                         if (listDutyInfo != null && listDutyInfo.Count > 0)
                         {
-                            DBHelper.base_duty_info model =
+                            GarviTro.base_duty_info model =
                                 listDutyInfo.OrderByDescending(t => t.v_no.ConvertStringToInt()).FirstOrDefault();
                             int num = 0;
                             // If the top number cannot be parsed, num stays 0 and the suggestion

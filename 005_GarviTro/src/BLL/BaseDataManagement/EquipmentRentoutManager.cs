@@ -2,12 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using GarviTro.DAL;
-using GarviTro.DBModels;
-using GarviTro.Models;
-using GarviTro.Functions;
 using System.Data;
-using Entity = GarviTro.DBModels;
 
 namespace GarviTro.BLL.BaseDataManagement
 {

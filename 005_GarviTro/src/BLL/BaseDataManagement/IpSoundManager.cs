@@ -4,7 +4,6 @@ using System.Data.Entity.Core.Objects;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Linq.Expressions;
-using Z.EntityFramework.Extensions;
 
 namespace GarviTro.BLL.BaseDataManagement
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using GarviTro.Common;
-using GarviTro.DAL.BaseDataManagement;
 using MySql.Data.MySqlClient;
 using System.Data;
 

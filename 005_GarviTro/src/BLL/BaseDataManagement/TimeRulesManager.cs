@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarviTro.DbEntity;
 using System.Linq.Expressions;
 
 namespace GarviTro.BLL.BaseDataManagement

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Net.Sockets;
-using ZenrarenDatabaseController.ZenrarenModelControlMain;
 
 namespace GarviTro.BLL.BathCenterLineUpManagement
 {

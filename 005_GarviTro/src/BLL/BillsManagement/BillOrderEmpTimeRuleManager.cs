@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.Data.Entity;
-using GarviTro.DAL;
 using MySql.Data.MySqlClient;
 
 namespace GarviTro.BLL.BillsManagement

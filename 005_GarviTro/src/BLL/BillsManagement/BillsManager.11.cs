@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using QuaviNex.Common;
-using GarviTro.DAL;
-using GarviTro.Commons;
 
 namespace GarviTro.BLL.BillsManagement
 {

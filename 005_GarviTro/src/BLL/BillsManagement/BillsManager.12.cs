@@ -8,9 +8,7 @@ using System.Linq;
 
 using GarviTro;
 
-using GarviTro.DAL.SalesPromotion;
 
-using TZCommonFunction;
 
 
 

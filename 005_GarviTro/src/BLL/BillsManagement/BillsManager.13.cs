@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarviTro.Model;
-using GarviTro.Entity;
 using System.Data.Entity;
 
 

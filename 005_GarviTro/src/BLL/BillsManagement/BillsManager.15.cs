@@ -4,10 +4,8 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity;
-using Z.EntityFramework.Extensions;
 using System.Runtime.CompilerServices;
 using System.Data;
-using GarviTro.DataModel;
 
 namespace GarviTro.BLL.BillsManagement
 {

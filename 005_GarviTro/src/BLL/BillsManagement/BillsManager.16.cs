@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarviTro.Helper;
-using GarviTro.DAL;
 using System.Data.Entity;
 
 using QuaviNex.Log;
@@ -17,9 +15,9 @@ namespace GarviTro.BLL.BillsManagement
         /// </summary>
         /// <param name="billNo"></param>
         /// <returns></returns>
-        public List<DAL.bill_deposit_data> GetBillDepositModelList(string billNo)
+        public List<GarviTro.bill_deposit_data> GetBillDepositModelList(string billNo)
         {
-            List<DAL.bill_deposit_data> flow = null;
+            List<GarviTro.bill_deposit_data> flow = null;
             using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn())
             {
                 var rows = db.bill_deposit_data;
@@ -35,9 +33,9 @@ namespace GarviTro.BLL.BillsManagement
         /// </summary>
         /// <param name="billNo"></param>
         /// <returns></returns>
-        public List<DAL.bill_deposit_data> GetBillDepositModelLists(string billNo)
+        public List<GarviTro.bill_deposit_data> GetBillDepositModelLists(string billNo)
         {
-            List<DAL.bill_deposit_data> flow = null;
+            List<GarviTro.bill_deposit_data> flow = null;
             using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn())
             {
                 var rows = db.bill_deposit_data;
@@ -52,9 +50,9 @@ namespace GarviTro.BLL.BillsManagement
         /// </summary>
         /// <param name="JBPK"></param>
         /// <returns></returns>
-        public List<DAL.bill_deposit_data> GetBillDepositJBModelList(int JBPK)
+        public List<GarviTro.bill_deposit_data> GetBillDepositJBModelList(int JBPK)
         {
-            List<DAL.bill_deposit_data> flow = null;
+            List<GarviTro.bill_deposit_data> flow = null;
             using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn())
             {
                 var rows = db.bill_deposit_data;
@@ -69,9 +67,9 @@ namespace GarviTro.BLL.BillsManagement
         /// </summary>
         /// <param name="ddno"></param>
         /// <returns></returns>
-        public List<DAL.bill_deposit_data> GetBillDepositList(string ddno)
+        public List<GarviTro.bill_deposit_data> GetBillDepositList(string ddno)
         {
-            List<DAL.bill_deposit_data> flow = null;
+            List<GarviTro.bill_deposit_data> flow = null;
             using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn())
             {
                 var rows = db.bill_deposit_data;
@@ -87,11 +85,11 @@ namespace GarviTro.BLL.BillsManagement
         /// </summary>
         /// <param name="dds"></param>
         /// <returns></returns>
-        public List<DAL.bill_deposit_data> GetBillDepositModelLists(List<string> dds)
+        public List<GarviTro.bill_deposit_data> GetBillDepositModelLists(List<string> dds)
         {
             // Returns null, not an empty list, both for empty input and when the query throws, so
             // callers must check for null.
-            List<DAL.bill_deposit_data> flow = null;
+            List<GarviTro.bill_deposit_data> flow = null;
             try
             {
                 if (dds == null || dds.Count == 0)
@@ -145,9 +143,9 @@ namespace GarviTro.BLL.BillsManagement
         /// <param name="startTime"></param>
         /// <param name="endTime"></param>
         /// <returns></returns>
-        public List<DAL.bill_deposit_data> GetBillDepositList(DateTime startTime, DateTime endTime)
+        public List<GarviTro.bill_deposit_data> GetBillDepositList(DateTime startTime, DateTime endTime)
         {
-            List<DAL.bill_deposit_data> flow = null;
+            List<GarviTro.bill_deposit_data> flow = null;
             using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn())
             {
                 var rows = db.bill_deposit_data;

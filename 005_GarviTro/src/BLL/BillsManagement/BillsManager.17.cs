@@ -4,8 +4,6 @@ using System.Linq;
 using System.Data;
 using System.Data.Entity;
 using System.Data.SqlClient;
-using GarviTro.Models;
-using CommonMySqlFunction;
 using System.Runtime.CompilerServices;
 
 namespace GarviTro.BLL.BillsManagement

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Z.EntityFramework.Extensions;
 using GarviTro.BLL.Login;
-using GarviTro.BLL.Message;
 namespace GarviTro.BLL.BillsManagement
 {
     public partial class BillsManager

@@ -3,9 +3,8 @@ namespace GarviTro.BLL.BillsManagement
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using GarviTro.Models;
 
-    public class BillsManager
+    public partial class BillsManager
     {
         /// <summary>
         /// 依据指定时间段获取商品消费汇总

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarviTro.DAL;
-using GarviTro.Model.ViewModel.Order;
 using System.Data.Entity;
 using QuaviNex.Common;
 using System.Data;
-using GarviTro.Interface.BillsManagement;
 using System.Linq.Expressions;
 using System.Data.Entity.Infrastructure;
 using System.Runtime.CompilerServices;

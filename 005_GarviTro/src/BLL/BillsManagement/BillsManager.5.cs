@@ -1,14 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarviTro.DAL;
-using GarviTro.DAL.DBContext;
-using GarviTro.DAL.DAOImpl;
-using QuaviNex.SelrarenLogManager;
-using GarviTro.BLL.MessageManagement;
-using GarviTro.BLL.HandManagement;
-using QuaviNex.NewTimeManager;
-using GarviTro.BLL.PriceManagement;
 
 namespace GarviTro.BLL.BillsManagement
 {

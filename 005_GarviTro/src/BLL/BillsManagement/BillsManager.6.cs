@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using GarviTro.DAL.BasicDataHand;
-using GarviTro.Model.OrderManagement;
 
 namespace GarviTro.BLL.BillsManagement
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarviTro.DAL.BasicInfoManagement.BillsManagement;
-using GarviTro.DAL.Models.BillsManagement;
 using System.Xml.Linq;
 
 namespace GarviTro.BLL.BillsManagement

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using GarviTro.DAL;
 
 namespace GarviTro.BLL.BillsManagement
 {
@@ -10,7 +9,7 @@ namespace GarviTro.BLL.BillsManagement
     /// Each method opens its own context and disposes it before returning, so the returned entities
     /// are detached and lazy loading after the return will fail.
     /// </summary>
-    public class BillsManager
+    public partial class BillsManager
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public List<bill_order_item> GetBillOrderItemModelListSum()

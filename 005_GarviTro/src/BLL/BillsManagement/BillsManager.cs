@@ -4,13 +4,12 @@ using System.Data;
 using System.Data.Entity;
 using System.Linq;
 using System.Linq.Expressions;
-using GarviTro.Entity;
 namespace GarviTro.BLL.BillsManagement
 {
     /// <summary>
     /// 账单操作封装类
     /// </summary>
-    public class BillsManager
+    public partial class BillsManager
     {
         private static BillsManager instance = null;
         /// <summary>

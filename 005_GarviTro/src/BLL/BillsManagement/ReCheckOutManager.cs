@@ -5,9 +5,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using GarviTro.DBContext;
-using GarviTro.DBContext.Entity;
-using GarviTro.DBContext.Procedure;
 
 namespace GarviTro.BLL.BillsManagement
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data.Entity;
-using GarviTro.DAL;
 using System.Runtime.CompilerServices;
 
 namespace GarviTro.BLL.BossManagerment{

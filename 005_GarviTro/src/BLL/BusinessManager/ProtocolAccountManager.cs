@@ -238,7 +238,7 @@ namespace GarviTro.BLL.BusinessManager
             // i_gztype is the switch DeleteXYDD(int) reads later to pick which debt to lower, so
             // it must stay 0 for agreement accounts and 1 for members.
             model.i_gztype = 1;
-            if (settleType == SettleEnum.DuanQiPay)
+            if (settleType == SettleEnum.UnitSettle)
             {
                 model.i_gztype = 0;
                 mem_protocol_info infoModel = GetDWModel(f_pk);

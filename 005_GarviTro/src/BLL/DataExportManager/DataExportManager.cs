@@ -5,15 +5,10 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using QuaviNex.Log;
-using Z.EntityFramework.Extensions;
 using QuaviNex.Common;
-using ZenrarenModel.CommonModel;
 using System.Threading.Tasks;
 using System.Reflection;
-using GarviTro.BLL.UserManager;
-using ZenrarenModel.SearchModel;
 using MySql.Data.MySqlClient;
-using ModelConvertLocation.DataBase;
 
 namespace GarviTro.BLL.DataExportManager
 {

@@ -4,12 +4,8 @@ using System.Linq;
 using System.Data;
 using System.Data.Entity;
 
-using QuaviNex.Model;
-using QuaviNex.Class;
 using QuaviNex.Common;
 
-using GarviTro.Model;
-using QuaviNex.Config;
 
 
 namespace GarviTro.BLL.EmployeeManagement

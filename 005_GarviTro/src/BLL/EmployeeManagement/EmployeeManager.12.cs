@@ -7,11 +7,8 @@ using System.Data;
 using System.Runtime.CompilerServices;
 using System.Data.Entity;
 using System.Security.Cryptography;
-using Z.EntityFramework.Extensions;
 using MySql.Data.MySqlClient;
-using GarviTro.DAL;
 using MySqlX.XDevAPI.Relational;
-using CommonModel.Models.EmployeeManagement;
 
 namespace GarviTro.BLL.EmployeeManagement
 {

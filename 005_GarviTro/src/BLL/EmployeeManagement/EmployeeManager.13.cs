@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Z.EntityFramework.Extensions;
 #endregion
 
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Model;
 using GarviTro.BLL.GoodsManagement;
 
 namespace GarviTro.BLL.EmployeeManagement

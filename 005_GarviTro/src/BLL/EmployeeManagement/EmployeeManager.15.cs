@@ -5,8 +5,6 @@ using System.Data.Common;
 using System.ComponentModel.DataAnnotations;
 using System.Data.SqlClient;
 using GarviTro.Common;
-using GarviTro.ZAppClass;
-using GarviTro.RuntimeEntityDBLib;
 namespace GarviTro.BLL.EmployeeManagement
 {
     public partial class EmployeeManager

@@ -1,8 +1,4 @@
 using System.Data.Entity;
-using Z.EntityFramework.Extensions;
-using QuaviNex.Function;
-using GarviTro.BLL.Base;
-using GarviTro.BLL.Goods;
 
 namespace GarviTro.BLL.EmployeeManagement
 {

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using QuaviNex.Log;
-using Z.EntityFramework.Extensions;
 
 namespace GarviTro.BLL.EmployeeManagement
 {

@@ -3,10 +3,6 @@ using System.Linq;
 using System.Data;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
-using GarviTro.BLL.System;
-using LogManagement;
-using GeneralFuncManagement;
-using GarviTro.BLL.AijzProductManagement;
 
 namespace GarviTro.BLL.EmployeeManagement
 {

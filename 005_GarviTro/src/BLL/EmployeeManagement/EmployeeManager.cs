@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using System.Data.Entity;
-using GarviTro.DAL.Table;
-using GarviTro.BLL.LogManagement;
-using GarviTro.DAL;
 using MySql.Data.MySqlClient;
 
 namespace GarviTro.BLL.EmployeeManagement
@@ -14,9 +11,9 @@ namespace GarviTro.BLL.EmployeeManagement
     /// Every method opens and disposes its own context, so any entity it returns is detached and
     /// later changes to it are not tracked.
     /// </summary>
-    public class EmployeeManager
+    public partial class EmployeeManager
     {
-        private static EmployeeManager instance;
+        private static EmployeeManager instance = new EmployeeManager();
         public static EmployeeManager Instance
         {
             get

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GarviTro.DAL;
 
 namespace GarviTro.BLL.EmployeeManagement
 {

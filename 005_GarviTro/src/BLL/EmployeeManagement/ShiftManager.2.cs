@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarviTro.Common.SerializationOrCloneHelper;
 using GarviTro.BLL;
-using GarviTro.DAL;
-using ZENRAREN.Common.ReserveModelsHelper;
 using System.Runtime.CompilerServices;
 
 namespace GarviTro.BLL.EmployeeManagement

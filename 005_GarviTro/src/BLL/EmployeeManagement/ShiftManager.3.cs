@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarviTro.DAL;
 using QuaviNex;
 using System.Data;
-using GarviTro.Model;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.BaseDataManagement;
@@ -333,7 +331,7 @@ namespace GarviTro.BLL.EmployeeManagement
                     }
                 }
                 // Only remaining i_type 0 deposits paid in cash add to the cash total.
-                model.f_cash_money += billDepositModels.Where(m => { return m.i_type == 0 && m.i_cashier_way_type == (int)GarviTro.Shared.YingshoukuanType.Xianjin; }).Sum(m => m.f_money);
+                model.f_cash_money += billDepositModels.Where(m => { return m.i_type == 0 && m.i_cashier_way_type == (int)Enums.CashierYingshoukuanType.Xianjin; }).Sum(m => m.f_money);
             }
             #endregion
 
@@ -355,7 +353,7 @@ namespace GarviTro.BLL.EmployeeManagement
                 }
                 else
                 {
-                    model.f_consumption_per_person = orderModelList.Sum(m => m.f_should_income_total) / consumption_person;
+                    model.f_consumption_per_person = (decimal)(orderModelList.Sum(m => m.f_should_income_total) / consumption_person);
                 }
 
                 // Referrer names are filled in on the checkout objects. Each lookup is a separate
@@ -400,7 +398,7 @@ namespace GarviTro.BLL.EmployeeManagement
                 {
                     model.f_consumption_per_bill = orderModelList.Sum(m => m.f_total) / orderModelList.Count;
                 }
-                model.i_consumption_person = consumption_person;
+                model.i_consumption_person = (int)consumption_person;
                 model.i_should_income_money = checkoutInfoList.Sum(m => m.f_should_income);
                 model.f_shishou_money = checkoutInfoList.Sum(m => m.f_real_income);
                 // The total discount is the sum of the five checkout discount columns plus
@@ -415,7 +413,7 @@ namespace GarviTro.BLL.EmployeeManagement
                 // For example, orders with 20 in room waivers and checkouts with 5 in
                 // f_jiaomianling_kt_money give 25.
                 model.f_jm_kt_room_money = orderModelList.Sum(m => m.f_room_jiaomianling_money) + checkoutInfoList.Sum(m => m.f_jiaomianling_kt_money);
-                model.f_moling_money = checkoutInfoList.Sum(m => m.f_moling_money);
+                model.f_moling_money = (decimal)checkoutInfoList.Sum(m => m.f_moling_money);
                 model.f_ladder_money = checkoutInfoList.Sum(m => m.f_ladder_money);
 
                 // orderGoodList is used here without a null check, unlike the goods-sales section
@@ -487,7 +485,7 @@ namespace GarviTro.BLL.EmployeeManagement
                 {
                     // Only cash payments with an operator key add to the cash total. The same
                     // filter as the name lookup above applies.
-                    model.f_cash_money += paymentList2.Where(m => { return m.i_type == (int)GarviTro.Shared.YingshoukuanType.Xianjin; }).Sum(m => m.f_money);
+                    model.f_cash_money += paymentList2.Where(m => { return m.i_type == (int)Enums.CashierYingshoukuanType.Xianjin; }).Sum(m => m.f_money);
                 }
 
                 List<bill_payment> shopPaymentList = new List<bill_payment>();
@@ -1071,8 +1069,8 @@ namespace GarviTro.BLL.EmployeeManagement
             PayTotal2.AddRange(model.depositPaymentMethod);
             // The grand total leaves out card fee rows and keeps only bill methods whose payType
             // is cash, bank card, WeChat scan or Alipay scan.
-            var shiftCashierWayList = model.shiftCashierWayList.Where(m => m.payType == (int)GarviTro.Shared.YingshoukuanType.Xianjin || m.payType == (int)GarviTro.Shared.YingshoukuanType.YinhangshouShua
-                    || m.payType == (int)GarviTro.Shared.YingshoukuanType.WeixinSaomaShouShua || m.payType == (int)GarviTro.Shared.YingshoukuanType.ZhifubaoSaomaShouShua).ToList();
+            var shiftCashierWayList = model.shiftCashierWayList.Where(m => m.payType == (int)Enums.CashierYingshoukuanType.Xianjin || m.payType == (int)Enums.CashierYingshoukuanType.YinhangshouShua
+                    || m.payType == (int)Enums.CashierYingshoukuanType.WeixinSaomaShouShua || m.payType == (int)Enums.CashierYingshoukuanType.ZhifubaoSaomaShouShua).ToList();
             PayTotal2.AddRange(shiftCashierWayList);
             if (PayTotal2 != null && PayTotal2.Count > 0)
             {
@@ -1318,13 +1316,13 @@ namespace GarviTro.BLL.EmployeeManagement
 
             if (billOrderList_Tt != null && billOrderList_Tt.Count > 0)
             {
-                var billOrderList_Pt = billOrderList_Tt.Where(m => m.i_hand_flag == (int)GarviTro.Shared.Enums.BillHandType.OPENHAND).ToList();
+                var billOrderList_Pt = billOrderList_Tt.Where(m => m.i_hand_flag == (int)Enums.BillHandType.OPENHAND).ToList();
                 int openHandTotal = 0;
                 if (billOrderList_Pt != null && billOrderList_Pt.Count > 0)
                 {
                     // Only open bills with no payment type or cash payment are counted and grouped
                     // by tag.
-                    var nohandZzorderList = billOrderList_Pt.Where(m => m.i_payment_type == null || m.i_payment_type == (int)GarviTro.Shared.Enums.PaymentType.XianjinZhifu).ToList();
+                    var nohandZzorderList = billOrderList_Pt.Where(m => m.i_payment_type == null || m.i_payment_type == (int)Enums.PaymentType.XianjinZhifu).ToList();
                     openHandTotal = nohandZzorderList.Count;
                     var list = (from item in nohandZzorderList
                                 group item by item.i_hand_pk into saber
@@ -1332,8 +1330,8 @@ namespace GarviTro.BLL.EmployeeManagement
                                 {
                                     handPk = saber.Key,
                                     orderList = saber.ToList(),
-                                    handCheckList = saber.Where(m => m.i_state == (int)GarviTro.Shared.Enums.BillState.CHECKOUTED).ToList(),
-                                    handNoCheckList = saber.Where(m => m.i_state == (int)GarviTro.Shared.Enums.BillState.NOCHECKOUT).ToList(),
+                                    handCheckList = saber.Where(m => m.i_state == (int)Enums.BillState.CHECKOUTED).ToList(),
+                                    handNoCheckList = saber.Where(m => m.i_state == (int)Enums.BillState.NOCHECKOUT).ToList(),
 
                                 }).ToList();
 

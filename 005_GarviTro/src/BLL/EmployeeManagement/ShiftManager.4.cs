@@ -4,9 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.Common;
-using vJiGl01UUJfXfNWas3;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.Model.BaseDataManagement;
 using GarviTro.BLL.BaseDataManagement;
 
 namespace GarviTro.BLL.EmployeeManagement
@@ -182,7 +180,7 @@ namespace GarviTro.BLL.EmployeeManagement
             {
                 var list2 = totalList.GroupBy(p => p.i_emp_id).Select(t => new LadderPlayerInfo
                 {
-                    ladderPlayerId = t.Key,
+                    empPk = t.Key,
                     empTimeRuleList = t.ToList()
                 }).ToList();
 
@@ -198,7 +196,7 @@ namespace GarviTro.BLL.EmployeeManagement
                         {
                             // When an employee id has no match, number and name stay empty strings
                             // while time and money are still totalled.
-                            var employeeModel = employeeModelList.FirstOrDefault(p => p.i_id == item.ladderPlayerId);
+                            var employeeModel = employeeModelList.FirstOrDefault(p => p.i_id == item.empPk);
                             if (employeeModel != null)
                             {
                                 shiftModel.ladderPlayerNo = employeeModel.v_no;

@@ -1,8 +1,4 @@
 using System.Collections.Generic;
-using GarviTro.BLL.InfoShareUp;
-using GarviTro.BLL.DbConfig;
-using Z.EntityFramework.Extensions;
-using GarviTro.BLL.Other.Employee;
 
 namespace GarviTro.BLL.EmployeeManagement
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GarviTro.DAL;
 
 namespace GarviTro.BLL.EmployeeManagement
 {
@@ -174,6 +173,8 @@ namespace GarviTro.BLL.EmployeeManagement
         public string v_info { get; set; }
         //收费标准
         public string v_key { get; set; }
+        //所属套餐的 v_key
+        public string v_relevance { get; set; }
     }
 
 

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Entity.Sys;
-using GarviTro.Entity.Entity.Wfp;
-using GarviTro.Entity;
-using GarviTro.Entity.Wfp.Instead;
 using System.Data;
 using System.Data.Entity.Validation;
 using System.Data.SqlClient;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Data.Entity;
-using GarviTro.Model;
 
 namespace GarviTro.BLL.InventoryManagement
 {

@@ -13,10 +13,10 @@ namespace GarviTro.BLL.InventoryManagement
         /// <param name="dtEnd">结束时间</param>
         /// <param name="warehouse">仓库pk，传0时查询所有仓库</param>
         /// <returns></returns>
-        public List<ZenrarenTable.inv_purchase_stor_item> GetStorItmeList(DateTime dtStart, DateTime dtEnd, int warehouse)
+        public List<GarviTro.inv_purchase_stor_item> GetStorItmeList(DateTime dtStart, DateTime dtEnd, int warehouse)
         {
-            List<ZenrarenTable.inv_purchase_stor_item> list = null;
-            using (ZenrarenTable.zenraren_vip_proEntitiesConn conn = new ZenrarenTable.zenraren_vip_proEntitiesConn())
+            List<GarviTro.inv_purchase_stor_item> list = null;
+            using (GarviTro.zenraren_vip_proEntitiesConn conn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // A warehouse of 0 or less searches all warehouses.
                 if (warehouse>0)
@@ -54,11 +54,11 @@ namespace GarviTro.BLL.InventoryManagement
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
-        public ZenrarenTable.inv_inventory_check AddCheckOrder(ZenrarenTable.inv_inventory_check model, List<ZenrarenTable.inv_inventory_check_item> items)
+        public GarviTro.inv_inventory_check AddCheckOrder(GarviTro.inv_inventory_check model, List<GarviTro.inv_inventory_check_item> items)
         {
-            ZenrarenTable.inv_inventory_check res = null;
+            GarviTro.inv_inventory_check res = null;
 
-            using (ZenrarenTable.zenraren_vip_proEntitiesConn conn = new ZenrarenTable.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn conn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 using (System.Data.Entity.DbContextTransaction tran = conn.Database.BeginTransaction())
                 {
@@ -99,10 +99,10 @@ namespace GarviTro.BLL.InventoryManagement
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
-        public bool UpdataCheckOrder(ZenrarenTable.inv_inventory_check model, List<ZenrarenTable.inv_inventory_check_item> items)
+        public bool UpdataCheckOrder(GarviTro.inv_inventory_check model, List<GarviTro.inv_inventory_check_item> items)
         {
             bool res = false;
-            using (ZenrarenTable.zenraren_vip_proEntitiesConn conn = new ZenrarenTable.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn conn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 using (System.Data.Entity.DbContextTransaction tran = conn.Database.BeginTransaction())
                 {
@@ -146,13 +146,13 @@ namespace GarviTro.BLL.InventoryManagement
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
-        public bool UpdataCheckOrder(ZenrarenTable.inv_inventory_check model)
+        public bool UpdataCheckOrder(GarviTro.inv_inventory_check model)
         {
             if (model == null)
                 return false;
 
             bool res = false;
-            using (ZenrarenTable.zenraren_vip_proEntitiesConn conn = new ZenrarenTable.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn conn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // No transaction is used here; the result is true only if the save wrote at least
                 // one row.
@@ -172,9 +172,9 @@ namespace GarviTro.BLL.InventoryManagement
         {
             bool res = false;
 
-            ZenrarenTable.inv_inventory_check dbModel = null;
+            GarviTro.inv_inventory_check dbModel = null;
 
-            using (ZenrarenTable.zenraren_vip_proEntitiesConn conn =new ZenrarenTable.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn conn =new GarviTro.zenraren_vip_proEntitiesConn())
             {
 
                 {
@@ -219,11 +219,11 @@ namespace GarviTro.BLL.InventoryManagement
         /// </summary>
         /// <param name="pk"></param>
         /// <returns></returns>
-        public ZenrarenTable.inv_inventory_check GetCheckOrderModel(int pk)
+        public GarviTro.inv_inventory_check GetCheckOrderModel(int pk)
         {
-            ZenrarenTable.inv_inventory_check res = null;
+            GarviTro.inv_inventory_check res = null;
 
-            using (ZenrarenTable.zenraren_vip_proEntitiesConn conn =new ZenrarenTable.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn conn =new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The context is disposed on return, so the entity is handed back detached from
                 // it.
@@ -240,11 +240,11 @@ namespace GarviTro.BLL.InventoryManagement
         /// </summary>
         /// <param name="no"></param>
         /// <returns></returns>
-        public ZenrarenTable.inv_inventory_check GetCheckOrderModel(string no)
+        public GarviTro.inv_inventory_check GetCheckOrderModel(string no)
         {
-            ZenrarenTable.inv_inventory_check res = null;
+            GarviTro.inv_inventory_check res = null;
 
-            using (ZenrarenTable.zenraren_vip_proEntitiesConn conn = new ZenrarenTable.zenraren_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn conn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // If several orders share this number, the first one the database returns is used.
                 res = conn.inv_inventory_check.FirstOrDefault(n => n.v_no == no);

@@ -12,7 +12,7 @@ namespace GarviTro.BLL.InventoryManagement
     /// 以下相关中的guid主要作用是存储控件加载行的唯一的键值，这样在控件的按钮操作中，
     /// 可以直接获得对应的行的主键值，从而进行仓库、调拨单的相关操作
     /// </summary>
-    public class InventoryManager
+    public partial class InventoryManager
     {
         /// <summary>
         /// 根据盘点表的guid返回相应的盘点项模型

@@ -490,6 +490,6 @@ namespace GarviTro.BLL.InventoryManagement
                 return instance;
             }
         }
-        private static InventoryManager instance;
+        private static InventoryManager instance = new InventoryManager();
     }
 }

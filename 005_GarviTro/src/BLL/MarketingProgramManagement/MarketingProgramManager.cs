@@ -4,12 +4,9 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 
 using System.Linq.Expressions;
-using GarviTro.EntityClass;
 using System.Data.Common;
 using System.Data.Entity;
 
-using Z.EntityFramework.Extensions;
-using GarviTro.EntityClass.Pro;
 
 namespace GarviTro.BLL.MarketingProgramManagement
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarviTro.Model;
-using QuaviNex.DataBaseOperating;
 
 namespace GarviTro.BLL.MemberManagement
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity.Infrastructure;
 using System.Linq;
-using GarviTro.Model;
 
 
 namespace GarviTro.BLL.MemberManagement
@@ -12,7 +11,7 @@ namespace GarviTro.BLL.MemberManagement
    /// across the four tables is not one transaction. A later call can fail after earlier deletes
    /// were committed.
    /// </summary>
-   public class MemberProfileManager 
+   public partial class MemberProfileManager 
     {
         //205.充值记录查询
         public List<mem_recharge_record> GetRechargeModelList(DateTime start, DateTime end, string search)

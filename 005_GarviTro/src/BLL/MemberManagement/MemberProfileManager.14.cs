@@ -1,13 +1,8 @@
-using MemberEntityFunction.ViewModels;
-using MemberEntityFunction.ViewModels.Member;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.DBHelper.EF6Conn;
-using GarviTro.EntityFunction;
-using GarviTro.EntityFunction.Member;
 
 namespace GarviTro.BLL.MemberManagement
 {

@@ -1,10 +1,7 @@
-using DataExtend.DataEntity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using GarviTro.Model;
-using Z.EntityFramework.Extensions;
 
 namespace GarviTro.BLL.MemberManagement
 {
@@ -30,7 +27,7 @@ namespace GarviTro.BLL.MemberManagement
             }
 
             int count = 0;
-            using (var zenraren_vip_proEntitiesConn = new DataExtend.DataEntity.zenraren_vip_proEntitiesConn())
+            using (var zenraren_vip_proEntitiesConn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The window is half-open: startDate is included and endDate is excluded. Passing
                 // the next midnight as endDate therefore covers a whole day exactly once.
@@ -49,7 +46,7 @@ namespace GarviTro.BLL.MemberManagement
         public bool hyXfDeleteByMembenNo(string membenNo)
         {
             bool isReturn = false;
-            using (var zenraren_vip_proEntitiesConn = new DataExtend.DataEntity.zenraren_vip_proEntitiesConn())
+            using (var zenraren_vip_proEntitiesConn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // Only rows with i_delete equal to 0 are removed. Other rows for the same member
                 // are left in place.
@@ -89,7 +86,7 @@ namespace GarviTro.BLL.MemberManagement
             // Both bounds are exclusive in the query below, so only records strictly between these
             // two times are totalled.
             DateTime end = Convert.ToDateTime(currentDate.ToString("yyyy-MM-dd 23:59:59"));
-            using (var zenraren_vip_proEntitiesConn = new DataExtend.DataEntity.zenraren_vip_proEntitiesConn())
+            using (var zenraren_vip_proEntitiesConn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The filtered rows are loaded into memory before summing, so an empty match sums
                 // to 0. Only rows with a non-null amount are included.
@@ -112,7 +109,7 @@ namespace GarviTro.BLL.MemberManagement
                 return false;
             }
             bool isReturn = false;
-            using (var zenraren_vip_proEntitiesConn = new DataExtend.DataEntity.zenraren_vip_proEntitiesConn())
+            using (var zenraren_vip_proEntitiesConn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // Unlike the member-number delete, this does not filter on i_delete. When nothing
                 // matches, SaveChanges affects no rows and the method returns false.
@@ -129,10 +126,10 @@ namespace GarviTro.BLL.MemberManagement
         /// <param name="model">会员类型转换</param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public bool hyLxbgAdd(DataExtend.DataEntity.mem_type_alteration model)
+        public bool hyLxbgAdd(GarviTro.mem_type_alteration model)
         {
             bool isReturn = false;
-            using (var zenraren_vip_proEntitiesConn = new DataExtend.DataEntity.zenraren_vip_proEntitiesConn())
+            using (var zenraren_vip_proEntitiesConn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The entity is inserted as given. A null model is not checked here.
                 zenraren_vip_proEntitiesConn.mem_type_alteration.Add(model);
@@ -147,14 +144,14 @@ namespace GarviTro.BLL.MemberManagement
         /// <param name="model">会员类型转换</param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public bool hyLxbgUpdate(DataExtend.DataEntity.mem_type_alteration model)
+        public bool hyLxbgUpdate(GarviTro.mem_type_alteration model)
         {
             if (model == null)
             {
                 return false;
             }
             bool isReturn = false;
-            using (var zenraren_vip_proEntitiesConn = new DataExtend.DataEntity.zenraren_vip_proEntitiesConn())
+            using (var zenraren_vip_proEntitiesConn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The detached model is attached and marked Modified, so every mapped column is
                 // written from it. Fields left unset overwrite the stored values, and the pk must
@@ -175,8 +172,8 @@ namespace GarviTro.BLL.MemberManagement
         public bool hyLxbgDelete(int pk)
         {
             bool isReturn = false;
-            DataExtend.DataEntity.mem_type_alteration model = null;
-            using (var zenraren_vip_proEntitiesConn = new DataExtend.DataEntity.zenraren_vip_proEntitiesConn())
+            GarviTro.mem_type_alteration model = null;
+            using (var zenraren_vip_proEntitiesConn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The row is loaded first so that Remove works on a tracked entity. A missing pk
                 // returns false.
@@ -200,7 +197,7 @@ namespace GarviTro.BLL.MemberManagement
         public bool hyLxbgDeleteByNo(string no)
         {
             bool isReturn = false;
-            using (var zenraren_vip_proEntitiesConn = new DataExtend.DataEntity.zenraren_vip_proEntitiesConn())
+            using (var zenraren_vip_proEntitiesConn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // As with consumption records, only rows with i_delete equal to 0 are removed, and
                 // an empty match returns true.
@@ -222,10 +219,10 @@ namespace GarviTro.BLL.MemberManagement
         /// <param name="model">会员类型折扣优惠券实体模型</param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public bool AddMemTypeDiscountCoupon(DataExtend.DataEntity.mem_type_discount_coupon model)
+        public bool AddMemTypeDiscountCoupon(GarviTro.mem_type_discount_coupon model)
         {
             bool isReturn = false;
-            using (var zenraren_vip_proEntitiesConn = new DataExtend.DataEntity.zenraren_vip_proEntitiesConn())
+            using (var zenraren_vip_proEntitiesConn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The entity is inserted as given, with the same rules as the type change insert.
                 zenraren_vip_proEntitiesConn.mem_type_discount_coupon.Add(model);
@@ -240,14 +237,14 @@ namespace GarviTro.BLL.MemberManagement
         /// <param name="model">会员类型折扣优惠券实体模型</param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public bool UpdateMemTypeDiscountCoupon(DataExtend.DataEntity.mem_type_discount_coupon model)
+        public bool UpdateMemTypeDiscountCoupon(GarviTro.mem_type_discount_coupon model)
         {
             if (model == null)
             {
                 return false;
             }
             bool isReturn = false;
-            using (var zenraren_vip_proEntitiesConn = new DataExtend.DataEntity.zenraren_vip_proEntitiesConn())
+            using (var zenraren_vip_proEntitiesConn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // Attach plus Modified writes all columns of the coupon, so callers must pass a
                 // fully populated entity.
@@ -267,8 +264,8 @@ namespace GarviTro.BLL.MemberManagement
         public bool DelMemTypeDiscountCoupon(int pk)
         {
             bool isReturn = false;
-            DataExtend.DataEntity.mem_type_discount_coupon model = null;
-            using (var zenraren_vip_proEntitiesConn = new DataExtend.DataEntity.zenraren_vip_proEntitiesConn())
+            GarviTro.mem_type_discount_coupon model = null;
+            using (var zenraren_vip_proEntitiesConn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // A missing pk returns false before anything is removed.
                 model = zenraren_vip_proEntitiesConn.mem_type_discount_coupon.FirstOrDefault(o => o.pk == pk);
@@ -291,8 +288,8 @@ namespace GarviTro.BLL.MemberManagement
         public bool DeleteMemTypeDiscountCouponData(int typepk)
         {
             bool isReturn = false;
-            List<DataExtend.DataEntity.mem_type_discount_coupon> models = null;
-            using (var zenraren_vip_proEntitiesConn = new DataExtend.DataEntity.zenraren_vip_proEntitiesConn())
+            List<GarviTro.mem_type_discount_coupon> models = null;
+            using (var zenraren_vip_proEntitiesConn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // All coupons of the member type are removed regardless of i_delete. When the type
                 // has no coupons, the result is false even though nothing was left to delete.
@@ -309,10 +306,10 @@ namespace GarviTro.BLL.MemberManagement
         /// <param name="pk">会员类型折扣优惠券pk</param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public DataExtend.DataEntity.mem_type_discount_coupon GetMemTypeDiscountCouponModel(int pk)
+        public GarviTro.mem_type_discount_coupon GetMemTypeDiscountCouponModel(int pk)
         {
-            DataExtend.DataEntity.mem_type_discount_coupon model = null;
-            using (var zenraren_vip_proEntitiesConn = new DataExtend.DataEntity.zenraren_vip_proEntitiesConn())
+            GarviTro.mem_type_discount_coupon model = null;
+            using (var zenraren_vip_proEntitiesConn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 // The entity is returned after its context is disposed, so it is detached and any
                 // lazy navigation is no longer available.

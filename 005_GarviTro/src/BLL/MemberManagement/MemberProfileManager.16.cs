@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using MySql.Data.MySqlClient;
-using Z.EntityFramework.Extensions;
 
 namespace GarviTro.BLL.MemberManagement
 {

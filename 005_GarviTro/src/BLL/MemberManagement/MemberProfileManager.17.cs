@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.Entity;
 using System.Data.SqlClient;
 using GarviTro.Common;
-using Z.EntityFramework.Extensions;
 using System.Runtime.CompilerServices;
 
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using MySql.Data.MySqlClient;
 using QuaviNex;
 using System.Data.Entity;
-using GarviTro.Model.veltavia;
 using System.Runtime.CompilerServices;
 
 namespace GarviTro.BLL.MemberManagement

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using GarviTro.DAL.MemberManagement;
-using GarviTro.Model.MemberManagement;
 using System.Data;
 
 

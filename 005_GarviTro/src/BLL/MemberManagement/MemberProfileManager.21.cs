@@ -1,4 +1,3 @@
-using GarviTro.DAL;
 using System.Data.Entity;
 using MySql.Data.MySqlClient;
 

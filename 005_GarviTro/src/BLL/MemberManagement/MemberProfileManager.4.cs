@@ -5,13 +5,9 @@ using MySql.Data;
 using MySql.Data.MySqlClient;
 using System.Data.Common;
 using System.Data.Entity;
-using GarviTro.DAL;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.Model;
 using System.Runtime.CompilerServices;
 using System.Data.Entity.Core.Objects;
-using Z.EntityFramework.Extensions;
-using GarviTro.DTO;
 
 namespace GarviTro.BLL.MemberManagement
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using GarviTro.DAL;
-using GarviTro.Model.MemberManagement;
 using GarviTro.Common;
 using System.Data;
 

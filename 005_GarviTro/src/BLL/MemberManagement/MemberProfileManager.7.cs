@@ -8,9 +8,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Transactions;
 using GarviTro.Common;
-using GarviTro.DAL;
-using ZenrarenDatabaseEntityModelFunction.Model;
-using Z.EntityFramework.Extensions;
 
 namespace GarviTro.BLL.MemberManagement
 {

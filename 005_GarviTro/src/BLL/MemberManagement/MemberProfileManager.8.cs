@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using GarviTro;
-using Garladex.DAL;
 using System.Data;
 using System.Data.Entity;
 using System.Data.SqlClient;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GarviTro.DALL;
 
 namespace GarviTro.BLL.MemberManagement
 {

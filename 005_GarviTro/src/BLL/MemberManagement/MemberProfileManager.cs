@@ -4,7 +4,7 @@ using System;
 
 namespace GarviTro.BLL.MemberManagement
 {
-    public class MemberProfileManager
+    public partial class MemberProfileManager
     {
         //列表的值
         public static string[] m_strMemberCardKind = { "优惠卡", "储值卡" };
@@ -40,7 +40,7 @@ namespace GarviTro.BLL.MemberManagement
         }
 
         //static
-        private static MemberProfileManager instance = null;
+        private static MemberProfileManager instance = new MemberProfileManager();
         public static MemberProfileManager Instance
         {
             get

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.Data.Common;
-using GarviTro.Model;
 
 
 namespace GarviTro.BLL.ParamsSettingManagment

@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarviTro.DAL;
 using System.Data.Common;
 using System.Data.Entity;
-using Z.EntityFramework.Extensions;
 using System.Data;
-using GarviTro.BLL.MemberCard;
-using GarviTro.Model;
-using GarviTro.QuaviNex;
 
 namespace GarviTro.BLL.PointManagement
 {

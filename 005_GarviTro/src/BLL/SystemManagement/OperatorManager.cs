@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GarviTro.DEL;
-using GarviTro.DEL.SystemManagement;
 
 namespace GarviTro.BLL.SystemManagement
 {

@@ -1,27 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarviTro.DALLinqToEntity;
-using GarviTro.BLL.OrderChange;
-using GarviTro.Models;
 using System.Security.Cryptography;
-using GarviTro.Tools;
 using System.Data.SqlClient;
 using System.Data;
 using MySql.Data.MySqlClient;
 using System.Data.Entity;
 using System.Data.Entity.Core.Objects;
-using Z.EntityFramework.Extensions;
 using System.Collections.Concurrent;
-using GarviTro.Models.Sys;
 using System.Runtime.CompilerServices;
-using GarviTro.BLL.EmpManagement;
-using GarviTro.BLL.QuantumVipCenter;
 using System.Xml.Serialization;
 
 namespace GarviTro.BLL.SystemManagement
 {
-    public class SystemDataManager
+    public partial class SystemDataManager
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool DeleteBllDataByDate(DateTime dtStart, DateTime dtEnd, bool clearEmp)

@@ -5,15 +5,13 @@ using System.Data.Entity;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
-using GarviTro.DAL;
-using GarviTro.DAL.Entities;
 
 namespace GarviTro.BLL.SystemManagement
 {
     /// <summary>
     /// 系统数据管理器
     /// </summary>
-    public class SystemDataManager
+    public partial class SystemDataManager
     {
         #region 数据清理
 

@@ -11,7 +11,6 @@ using System.Net.NetworkInformation;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using QuaviNex;
-using GarviTro.Utility;
 
 namespace GarviTro.BLL.SystemManagement
 {

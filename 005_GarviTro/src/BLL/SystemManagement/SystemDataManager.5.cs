@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using GarviTro.Entity;
-using GarviTro.Function;
-using Z.EntityFramework.Extensions;
 using System.Runtime.CompilerServices;
 
 namespace GarviTro.BLL.SystemManagement

@@ -7,9 +7,7 @@ using System.Data.OleDb;
 using System.Runtime.CompilerServices;
 using System.Data;
 using MySql.Data.MySqlClient;
-using GarviTro.BLL.POSManagement;
 using GarviTro.BLL.MemberManagement;
-using Z.EntityFramework.Extensions;
 
 namespace GarviTro.BLL.SystemManagement
 {

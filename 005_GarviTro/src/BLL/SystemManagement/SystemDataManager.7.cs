@@ -1,11 +1,5 @@
 using System;
 using MySql.Data.MySqlClient;
-using GarviTro.Api.PUBLIC;
-using GarviTro.BLL.Account;
-using GarviTro.BLL.Expense;
-using GarviTro.Entity.DB201906;
-using GarviTro.Model.PublicEntityModel;
-using GarviTro.Utils;
 
 namespace GarviTro.BLL.SystemManagement
 {

@@ -1,18 +1,16 @@
 using System;
 using System.Linq;
-using GarviTro.Model;
 using System.Linq.Expressions;
 using System.Data;
 using GarviTro.BLL.EmployeeManagement;
 using System.Runtime.CompilerServices;
-using GarviTro.BLL.RoomManagement;
 
 namespace GarviTro.BLL.SystemManagement
 {
     /// <summary>
     /// 系统管理数据
     /// </summary>
-    public class SystemDataManager
+    public partial class SystemDataManager
     {
         private static  SystemDataManager instance;
 

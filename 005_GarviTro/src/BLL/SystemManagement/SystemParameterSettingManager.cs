@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using System.Data;
-using DAL;
-using Model;
-using DAL.zenraren_vipDAL;
 using System.Data.Common;
 
 namespace GarviTro.BLL.SystemManagement

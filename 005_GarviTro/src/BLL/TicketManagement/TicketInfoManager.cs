@@ -2,8 +2,6 @@ using System.Data;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using GarviTro.Models;
-using GarviTro.DAL;
 
 namespace GarviTro.BLL.TicketManagement
 {
