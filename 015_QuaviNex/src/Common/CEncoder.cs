@@ -5,9 +5,10 @@ namespace QuaviNex.Common
 {
     /// <summary>
     /// The reversible encoding of the values the program keeps in its INI and config files
-    /// (database host and port, paths, the dongle text). Encode turns UTF-8 text into Base64 of
-    /// the bytes mixed with a rolling key; Decode turns that back. Decode of text that is not an
-    /// encoded value gives an empty string.
+    /// (database host and port, paths, the dongle text). Encode turns UTF-8 text into hex digits
+    /// of the bytes mixed with a rolling key, so an encoded text can stand as an INI key or value
+    /// (no '=', ';' or brackets); Decode turns that back. Decode of text that is not an encoded
+    /// value gives an empty string.
     /// </summary>
     public static class CEncoder
     {
@@ -21,7 +22,12 @@ namespace QuaviNex.Common
             }
             byte[] data = Encoding.UTF8.GetBytes(source);
             Mix(data);
-            return Convert.ToBase64String(data);
+            StringBuilder hex = new StringBuilder(data.Length * 2);
+            foreach (byte b in data)
+            {
+                hex.Append(b.ToString("X2"));
+            }
+            return hex.ToString();
         }
 
         public static string Decode(string source)
@@ -30,14 +36,18 @@ namespace QuaviNex.Common
             {
                 return "";
             }
-            byte[] data;
-            try
-            {
-                data = Convert.FromBase64String(source.Trim());
-            }
-            catch (FormatException)
+            string text = source.Trim();
+            if (text.Length % 2 != 0)
             {
                 return "";
+            }
+            byte[] data = new byte[text.Length / 2];
+            for (int i = 0; i < data.Length; i++)
+            {
+                if (!byte.TryParse(text.Substring(i * 2, 2), System.Globalization.NumberStyles.HexNumber, null, out data[i]))
+                {
+                    return "";
+                }
             }
             Mix(data);
             return Encoding.UTF8.GetString(data);

@@ -47,6 +47,11 @@ namespace QuaviNex.Common
         WARNING = 2,
         ERROR = 3,
         CRITICAL = 4,
+        /// <summary>
+        /// The names the device and upload logs write with: Debug is DEBUG, Info is NORMAL.
+        /// </summary>
+        Debug = DEBUG,
+        Info = NORMAL,
     }
 
     public enum LoginAuthType

@@ -42,7 +42,7 @@ namespace QuaviNex.Log
         /// <summary>
         /// The folder the log files of this run go to.
         /// </summary>
-        public static string LogDirectory { get; private set; }
+        private static string LogDirectory;
 
         /// <summary>
         /// Sets up the log files for one kind of program (client, server host, ...). Only the first

@@ -537,8 +537,6 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
         /// These are private delegate fields rather than event declarations, so only code inside
         /// this class can attach, detach or raise handlers through them. DebuggerBrowsable Never
         /// hides them from the debugger's variable windows.
-        /// </summary>
-        /// <summary>
         /// AsyncCompletedEventArgs carries no result value, only Error, Cancelled and UserState.
         /// Handlers of this kind learn only whether the call failed or was cancelled, and nothing
         /// that the service returned.
@@ -546,11 +544,6 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> ClearLicenseCompleted;
 
-        /// <summary>
-        /// Operations with their own event-args type carry the service's reply in those args. A
-        /// handler should look at Error before using the reply, because a failed call has no reply
-        /// to give.
-        /// </summary>
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> WriteServerLogCompleted;
 
