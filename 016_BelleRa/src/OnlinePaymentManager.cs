@@ -8,11 +8,9 @@ using BelleRa.SaoBeiPayment;
 using BelleRa.QianFangPayment;
 using BelleRa.ShouQianBaPayment;
 using BelleRa.Model.ShouQianBa;
-using BelleRa.Model.ShouQianBa.Request;
 using BelleRa.SuiXingFuPayment;
 using BelleRa.AnHuiNongJinPay;
 using BelleRa.Model.AnHuiNongJin;
-using BelleRa.Model.AnHuiNongJin.Response;
 using BelleRa.HaoMaQiPayment;
 using BelleRa.HeZiHaoDaPayment;
 using BelleRa.JingDongPayment;
@@ -44,7 +42,7 @@ namespace BelleRa
     /// <summary>
     /// 在线支付交易管理
     /// </summary>
-    public class OnlinePaymentManager
+    public partial class OnlinePaymentManager
     {
         #region thread
 
@@ -100,65 +98,65 @@ namespace BelleRa
         /// </summary>
         /// <param name="result">返回值</param>
         /// <param name="jsonData">支付结果信息</param>  
-        public delegate void OnlinePaymentBarCodePayResultDelegate(bool result, BarCodePayResponse2 jsonData = null, string httpResponse = "");
+        public delegate void OnlinePaymentBarCodePayResultDelegate(DelegateModel.BarCodePayResult barCodePayResultInfo);
 
         /// <summary>
         /// 委托Delegate
         /// </summary>
         /// <param name="result">返回值</param>
         /// <param name="jsonData">支付结果信息</param>  
-        public delegate void OnlinePaymentUserScanQRCodePayResultDelegate(bool result, UserScanQRCodePayResponse jsonData = null, string httpResponse = "");
+        public delegate void OnlinePaymentUserScanQRCodePayResultDelegate(DelegateModel.UserScanQRCodePayResult userScanQRCodePayResultInfo);
 
         /// <summary>
         /// 委托Delegate
         /// </summary>
         /// <param name="result">返回值</param>
         /// <param name="jsonData">支付结果信息</param>  
-        public delegate void OnlinePaymentPayQueryResultDelegate(bool result, PayQueryResponse jsonData = null, string httpResponse = "");
+        public delegate void OnlinePaymentPayQueryResultDelegate(DelegateModel.BarCodePayResult barCodePayResultInfo);
 
         /// <summary>
         /// 委托Delegate
         /// </summary>
         /// <param name="result">返回值</param>
         /// <param name="jsonData">支付结果信息</param>  
-        public delegate void OnlinePaymentPayRefundResultDelegate(bool result, PayRefundResponse jsonData = null, string httpResponse = "");
+        public delegate void OnlinePaymentPayRefundResultDelegate(DelegateModel.BarCodePayResult barCodePayResultInfo);
 
         /// <summary>
         /// 委托Delegate
         /// </summary>
         /// <param name="result">返回值</param>
         /// <param name="jsonData">支付结果信息</param>  
-        public delegate void OnlinePaymentMerchantsQueryResultDelegate(bool result, MerchantsQueryResponse jsonData = null, string httpResponse = "");
+        public delegate void OnlinePaymentMerchantsQueryResultDelegate(DelegateModel.MerchantsQueryResult merchantsQueryResultInfo);
 
         /// <summary>
         /// 委托Delegate
         /// </summary>
         /// <param name="jsonData">支付结果信息</param>  
-        public delegate void OnlinePaymentShouQianBaPayActivateResultDelegate(SQBResponseBase jsonData = null);
+        public delegate void OnlinePaymentShouQianBaPayActivateResultDelegate(SQBTerminalInfo jsonData = null);
 
         /// <summary>
         /// 委托Delegate
         /// </summary>
         /// <param name="jsonData">支付结果信息</param>  
-        public delegate void OnlinePaymentShouQianBaPayCheckInResultDelegate(SQBResponse_LKLCheckin_ShouQianBa jsonData = null);
+        public delegate void OnlinePaymentShouQianBaPayCheckInResultDelegate(SQBTerminalInfo jsonData = null);
 
         /// <summary>
         /// 委托Delegate
         /// </summary>
         /// <param name="jsonData">支付结果信息</param>  
-        public delegate void OnlinePaymentAnHuiNongJinPayCheckInResultDelegate(AHNonjinResponse_TerminalSignIn jsonData = null);
+        public delegate void OnlinePaymentAnHuiNongJinPayCheckInResultDelegate(AHNongJinTerminalInfo jsonData = null);
 
         /// <summary>
         /// 委托Delegate
         /// </summary>
         /// <param name="jsonData">支付结果信息</param>  
-        public delegate void OnlinePaymentYiXinZhiFuPayActivateResultDelegate(YXZFResponseBase jsonData = null);
+        public delegate void OnlinePaymentYiXinZhiFuPayActivateResultDelegate(SQBTerminalInfo jsonData = null);
 
         /// <summary>
         /// 委托Delegate
         /// </summary>
         /// <param name="jsonData">支付结果信息</param>  
-        public delegate void OnlinePaymentFuXiaoManPayActivateResultDelegate(FXMResponseBase jsonData = null);
+        public delegate void OnlinePaymentFuXiaoManPayActivateResultDelegate(FXMPluginActive jsonData = null);
 
         /// <summary>
         /// 条码支付调用

@@ -10,10 +10,10 @@ namespace BelleRa
     /// </summary>
     class QianFangPaymentAPI
     {
-        //创建接口请求的协议
-        static private string ZENRAREN_HTTP_API_PROTOCOL = "https://";
-        //接口的域名地址
-        static private string ZENRAREN_HTTP_API_ADDRESS = "qfapi.qfpay.com";
+        //创建接口请求的协议(设置QIANFANG_API_PROTOCOL可改)
+        static private string ZENRAREN_HTTP_API_PROTOCOL = Environment.GetEnvironmentVariable("QIANFANG_API_PROTOCOL") ?? "https://";
+        //接口的域名地址(设置QIANFANG_API_ADDRESS可改)
+        static private string ZENRAREN_HTTP_API_ADDRESS = Environment.GetEnvironmentVariable("QIANFANG_API_ADDRESS") ?? "qfapi.qfpay.com";
         //接口请求路径
         static private string ZENRAREN_HTTP_API_PATH = "qr/58/upop";
 

@@ -9,7 +9,7 @@ using System.Runtime.CompilerServices;
 
 namespace BelleRa.AiShouYinPayment
 {
-    class AiShouYinPayManager : OnlinePaymentManager
+    partial class AiShouYinPayManager : OnlinePaymentManager
     {
         //终端密钥CDkey
         public static string m_cdkey = "";

@@ -4,11 +4,10 @@ using System.Runtime.CompilerServices;
 
 using BelleRa.Model ;
 using BelleRa.Model.FuYou;
-using BelleRa.FuYouPayment.FuYouConfig;
 
 namespace BelleRa.FuYouPayment
 {
-    class FuYouPayManager : OnlinePaymentManager
+    partial class FuYouPayManager : OnlinePaymentManager
     {
         /// <summary>
         /// 条码支付线程类
@@ -65,7 +64,7 @@ namespace BelleRa.FuYouPayment
                         case "999999":
                             isQuery = true;
                             string out_trade_no = barCodePayInfo.m_terminal_trace;
-                            PayType userPayType = BelleRa.Model.OnlinePaymentManager.getPayType(barCodePayInfo.m_auth_no);
+                            PayType userPayType = OnlinePaymentManager.getPayType(barCodePayInfo.m_auth_no);
                             // The auth code decides which payment type is used for the status
                             // query.
                             isSuccess = PollingQueryPaymentResult(barCodePayInfo, out_trade_no,userPayType, out payQueryResult, out return_msg, out isTimeout);
@@ -88,7 +87,7 @@ namespace BelleRa.FuYouPayment
                     {
                         isQuery = true;
                         string out_trade_no = barCodePayInfo.m_terminal_trace;
-                        PayType userPayType = BelleRa.Model.OnlinePaymentManager.getPayType(barCodePayInfo.m_auth_no);
+                        PayType userPayType = OnlinePaymentManager.getPayType(barCodePayInfo.m_auth_no);
                         isSuccess = PollingQueryPaymentResult(barCodePayInfo, out_trade_no,userPayType, out payQueryResult, out return_msg, out isTimeout);
                     }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using QuaviNex.Common;
 using QuaviNex.Log;
-using BelleRa.GlobalInterface;
 using BelleRa.Model;
 using BelleRa.Model.HaiKeTongRong;
 

@@ -6,7 +6,6 @@ using System.Threading;
 
 using BelleRa.DelegateModel;
 using BelleRa.Model;
-using BelleRa.Utility;
 
 namespace BelleRa.HaoMaQiPayment
 {

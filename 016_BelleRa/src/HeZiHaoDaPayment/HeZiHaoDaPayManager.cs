@@ -1,6 +1,4 @@
 using System.Threading;
-using QuaviNex.CommonUtility;
-using QuaviNex.EncryptionUtility;
 using BelleRa.DelegateModel;
 using BelleRa.Model;
 using BelleRa.Model.HeZiHaoDa;

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using BelleRa.Utilities;
 using BelleRa.Model;
 using BelleRa.Model.JingDong;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using BelleRa.Common;
 using BelleRa.DelegateModel;
 using BelleRa.KaiDianBaoPayment;
 using BelleRa.Model;

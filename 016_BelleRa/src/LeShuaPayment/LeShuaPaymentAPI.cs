@@ -11,7 +11,7 @@ using BelleRa.Model.LeShua;
 
 namespace BelleRa.LeShuaPayment
 {
-    internal class LeShuaPaymentAPI
+    internal partial class LeShuaPaymentAPI
     {
         private const string ApiPath = "UNREADABLE_API_PATH";
         private const string UrlFormat = "UNREADABLE_URL_FORMAT";

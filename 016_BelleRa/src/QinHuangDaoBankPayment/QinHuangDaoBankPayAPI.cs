@@ -7,8 +7,6 @@ using System.Xml.Serialization;
 using QuaviNex;
 using QuaviNex.Log;
 using QuaviNex.Common;
-using QuaviNex.DBOperate;
-using QuaviNex.Generator;
 using QuaviNex.DataAlgorithm;
 
 using BelleRa.Model.SuiXingFu;

@@ -3,11 +3,9 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using QuaviNex.Log;
-using QuaviNex.ZENRARENTime;
 using BelleRa.DelegateModel;
 using BelleRa.Model;
 using BelleRa.Model.ShengFuTong;
-using BelleRa.PaymentWeiXin;
 
 namespace BelleRa.ShengFuTongPayment
 {

@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using QuaviNex.Common;
 using BelleRa.DelegateModel;
-using BelleRa.DelegateModel.DuiChaTongModel;
 using BelleRa.Model;
 using BelleRa.Model.ShouQianBa;
 

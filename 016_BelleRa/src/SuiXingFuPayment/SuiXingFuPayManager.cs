@@ -6,7 +6,6 @@ using BelleRa.Model;
 using BelleRa.DelegateModel;
 using BelleRa;
 using Newtonsoft.Json;
-using CloudSalePhoneNameSpace;
 using System.Runtime.CompilerServices;
 
 namespace BelleRa.SuiXingFuPayment

@@ -11,7 +11,7 @@ namespace BelleRa.WangPuGuanJiaPayment
     /// argument and reports exactly one final result through the matching static callback, if one
     /// is set.
     /// </summary>
-    class WangPuGuanJiaPayManager : OnlinePaymentManager
+    partial class WangPuGuanJiaPayManager : OnlinePaymentManager
     {
         /// <summary>
         /// 旺铺管家条码支付线程方法

@@ -8,7 +8,6 @@ namespace BelleRa.WangPuGuanJiaPayment
     using QuaviNex.Common;
     using QuaviNex.Core;
     using QuaviNex.Log;
-    using BelleRa.Model.Common;
     using BelleRa.Model.SuiXingFu;
     using BelleRa.Model.WangPuGuanJia;
 

@@ -14,7 +14,7 @@ namespace BelleRa.XingYiFuPayment
     /// All calls are static and share one host. Every request body is the flat parameter map plus
     /// enc_body, serialized as JSON.
     /// </summary>
-    class XingYiFuPaymentAPI
+    partial class XingYiFuPaymentAPI
     {
         //http协议
         private static string ZENRAREN_HTTP_API_PROTOCOL = "https";

@@ -1,0 +1,19 @@
+namespace BelleRa.Model.HaiKeTongRong
+{
+    /// <summary>
+    /// Reply of the provider as the code reads it; every field is text and starts as "".
+    /// </summary>
+    class HKTRBarCodePayReturnInfo
+    {
+        public string attach = "";
+        public string end_time = "";
+        public string out_trade_no = "";
+        public string pay_type = "";
+        public string result_code = "";
+        public string result_msg = "";
+        public string return_code = "";
+        public string return_msg = "";
+        public string trade_no = "";
+        public string trade_status = "";
+    }
+}

@@ -1,0 +1,17 @@
+namespace BelleRa.Model.LeShua
+{
+    /// <summary>
+    /// Reply of the provider as the code reads it; every field is text and starts as "".
+    /// </summary>
+    class LSPayRefundQueryInfo
+    {
+        public string error_msg = "";
+        public string leshua_order_id = "";
+        public string leshua_refund_id = "";
+        public string refund_amount = "";
+        public string refund_time = "";
+        public string resp_code = "";
+        public string resp_msg = "";
+        public string status = "";
+    }
+}

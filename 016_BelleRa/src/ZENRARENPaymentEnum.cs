@@ -1,0 +1,71 @@
+namespace BelleRa
+{
+    /// <summary>
+    /// 在线支付平台
+    /// </summary>
+    public enum ZENRARENPaymentPlatformEnum
+    {
+        ZENRARENPay_SaoBei = 0,             //扫呗
+        ZENRARENPay_QianFang,               //钱方
+        ZENRARENPay_ShouQianBa,             //收钱吧
+        ZENRARENPay_SuiXingFu,              //随行付
+        ZENRARENPay_SuiXingFuDuiJie,        //随行付(对接)
+        ZENRARENPay_AnHuiNongJin,           //安徽农金
+        ZENRARENPay_HaoMaQi,                //好码齐
+        ZENRARENPay_HeZiHaoDa,              //盒子好哒
+        ZENRARENPay_JingDong,               //京东
+        ZENRARENPay_QinHuangDaoBank,        //秦皇岛银行
+        ZENRARENPay_CaiKeDuo,               //彩客多
+        ZENRARENPay_FuYou,                  //富友
+        ZENRARENPay_LiMaFu,                 //立码富
+        ZENRARENPay_YiXinZhiFu,             //翼支付
+        ZENRARENPay_LaKaLa,                 //拉卡拉
+        ZENRARENPay_ZhangYin,               //掌银
+        ZENRARENPay_KaiDianBao,             //开店宝
+        ZENRARENPay_YiShengZhiFu,           //易生支付
+        ZENRARENPay_XingYiFu,               //星驿付
+        ZENRARENPay_WangPuGuanJia,          //网谱管家
+        ZENRARENPay_YiBao,                  //易宝
+        ZENRARENPay_LeShua,                 //乐刷
+        ZENRARENPay_FuXiaoMan,              //富小满
+        ZENRARENPay_ShengFuTong,            //盛付通
+        ZENRARENPay_AiShouYin,              //爱收银
+        ZENRARENPay_HaiKeTongRong           //海科融通
+    }
+
+    /// <summary>
+    /// 用户支付方式
+    /// </summary>
+    public enum PayType
+    {
+        PayType_WeChat = 1,                 //微信
+        PayType_Alipay = 2,                 //支付宝
+        PayType_Cash = 3,                   //现金
+        PayType_UnionpayQRCode,             //银联二维码
+        PayType_QQWallet,                   //QQ钱包
+        PayType_JDWallet,                   //京东钱包
+        PayType_BestPay,                    //翼支付
+        PayType_UNION,                      //银联
+        PayType_DCPAY,                      //数字人民币
+        PayType_ENTPAY,                     //微企付
+        PayType_PublicPraise,               //口碑
+        PayType_SUNING,                     //苏宁
+        PayType_ACCOUNT,                    //账户
+        PayType_RED_PACKET,                 //红包
+        PayType_ICBC,                       //工商银行
+        PayType_AnHuiNongJin,               //安徽农金
+        PayType_CommunityEBank,             //社区e银行
+        PayType_OwnBankCard,                //本行卡
+        PayType_OtherBankCard               //他行卡
+    }
+
+    /// <summary>
+    /// 在线支付错误码
+    /// </summary>
+    public enum ZENRARENPaymentErrorCode
+    {
+        ZENRARENPayErrorCode_None = 0,      //无错误
+        ZENRARENPayErrorCode_Timeout,       //支付超时
+        ZENRARENPayErrorCode_NetWorkError   //网络错误
+    }
+}
