@@ -3,3 +3,16 @@
 set -uo pipefail
 pgrep -x mosquitto >/dev/null || mosquitto -d -p 1883
 pgrep -f 'stubs/PayGateway/bin/Debug/PayGateway.exe' >/dev/null || { dotnet build stubs/PayGateway/PayGateway.csproj -nologo -v q -clp:ErrorsOnly >/dev/null && (mono stubs/PayGateway/bin/Debug/PayGateway.exe 127.0.0.1 18716 >/dev/null 2>&1 &); }
+mariadb-admin ping >/dev/null 2>&1 || { [ -d /var/lib/mysql/mysql ] || mysql_install_db --user=mysql >/dev/null 2>&1; (mysqld_safe --user=mysql --bind-address=127.0.0.1 >/dev/null 2>&1 &); for i in $(seq 30); do mariadb-admin ping >/dev/null 2>&1 && break; sleep 1; done; }
+mariadb -uroot < 018_voicerec/voicerec_mysql.sql
+pgrep -f 'Xvfb :99' >/dev/null || (Xvfb :99 -nolisten tcp >/dev/null 2>&1 &)
+# MariaDB on the port and with the root password the program's DatabaseConfig names.
+if ! mysqladmin -h127.0.0.1 -P6307 -uroot -p'<db-password>' ping >/dev/null 2>&1; then
+  db=/var/lib/zenraren-db
+  [ -d $db/mysql ] || mariadb-install-db --user=mysql --datadir=$db >/dev/null
+  mkdir -p /run/mysqld && chown mysql /run/mysqld
+  (mariadbd --user=mysql --datadir=$db --port=6307 --bind-address=127.0.0.1 --socket=/run/mysqld/zenraren.sock \
+    --pid-file=/run/mysqld/zenraren.pid --skip-log-error >/dev/null 2>&1 &)
+  for i in $(seq 60); do mysqladmin --socket=/run/mysqld/zenraren.sock -uroot ping >/dev/null 2>&1 && break; sleep 0.5; done
+  mysql --socket=/run/mysqld/zenraren.sock -uroot -e "ALTER USER 'root'@'localhost' IDENTIFIED BY '<db-password>'; FLUSH PRIVILEGES;" 2>/dev/null || true
+fi

@@ -6,7 +6,7 @@ namespace GarviTro
     public class zenraren_vip_proEntitiesConn : DbContext
     {
         public zenraren_vip_proEntitiesConn()
-            : base("name=zenraren_vip_proEntities")
+            : base(GarviTro.Common.EfConstantHelper.ConnectionString)
         {
         }
     

@@ -15,6 +15,9 @@ namespace GarviTro.Common {
       // DefaultDbModelStore writes the compiled model next to the assembly, so that folder must be
       // writable or caching fails.
       this.SetModelStore(new DefaultDbModelStore(assemblyLocation));
+      // The EF provider and ADO.NET factory for the invariant name the connection string names.
+      this.SetProviderServices(MySql.Data.EntityFramework.MySqlProviderServices.ProviderInvariantName, MySql.Data.EntityFramework.MySqlProviderServices.Instance);
+      this.SetProviderFactory(MySql.Data.EntityFramework.MySqlProviderServices.ProviderInvariantName, MySql.Data.MySqlClient.MySqlClientFactory.Instance);
     }
   }
   #endregion
