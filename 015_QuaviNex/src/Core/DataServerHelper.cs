@@ -62,6 +62,16 @@ namespace QuaviNex.Core
             return false;
         }
 
+        /// <summary>
+        /// Builds a new IServer channel to the address of the last Connect, for use after calls
+        /// on the old channel failed.
+        /// </summary>
+        public static void CreateServerProxy()
+        {
+            string err = "";
+            Connect(strURL, false, ref err);
+        }
+
         private static int keepDays = 30;
 
         private static void DeleteLog()

@@ -42,7 +42,7 @@ namespace QuaviNex.Log
         /// <summary>
         /// The folder the log files of this run go to.
         /// </summary>
-        private static string LogDirectory;
+        private static string m_logDirectory;
 
         /// <summary>
         /// Sets up the log files for one kind of program (client, server host, ...). Only the first
@@ -73,7 +73,7 @@ namespace QuaviNex.Log
                 hierarchy.Root.AddAppender(appender);
                 hierarchy.Root.Level = log4net.Core.Level.All;
                 hierarchy.Configured = true;
-                LogDirectory = dir;
+                m_logDirectory = dir;
                 m_isInit = true;
             }
         }
@@ -206,8 +206,8 @@ namespace QuaviNex.Log
             EnsureInit();
             lock (m_initLock)
             {
-                Directory.CreateDirectory(LogDirectory);
-                File.AppendAllText(Path.Combine(LogDirectory, fileName + ".log"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + msg + Environment.NewLine);
+                Directory.CreateDirectory(m_logDirectory);
+                File.AppendAllText(Path.Combine(m_logDirectory, fileName + ".log"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + msg + Environment.NewLine);
             }
         }
 
