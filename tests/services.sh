@@ -3,6 +3,7 @@
 set -uo pipefail
 pgrep -x mosquitto >/dev/null || mosquitto -d -p 1883
 pgrep -f 'stubs/LocalService/bin/Debug/LocalService.exe' >/dev/null || { dotnet build stubs/LocalService/LocalService.csproj -nologo -v q -clp:ErrorsOnly >/dev/null && (mono stubs/LocalService/bin/Debug/LocalService.exe 8064 stubs/LocalService/bin/Debug/files >/dev/null 2>&1 &); }
+pgrep -f 'LocalService.exe 18064' >/dev/null || { dotnet build stubs/LocalService/LocalService.csproj -nologo -v q -clp:ErrorsOnly >/dev/null && (cd stubs/LocalService/bin/Debug && mono LocalService.exe 18064 "$OLDPWD/tests/bin/Debug/EvlaVanServer" 5.0.10.1 >/dev/null 2>&1 &); }
 pgrep -f 'stubs/PayGateway/bin/Debug/PayGateway.exe' >/dev/null || { dotnet build stubs/PayGateway/PayGateway.csproj -nologo -v q -clp:ErrorsOnly >/dev/null && (mono stubs/PayGateway/bin/Debug/PayGateway.exe 127.0.0.1 18716 >/dev/null 2>&1 &); }
 mariadb-admin ping >/dev/null 2>&1 || { [ -d /var/lib/mysql/mysql ] || mysql_install_db --user=mysql >/dev/null 2>&1; (mysqld_safe --user=mysql --bind-address=127.0.0.1 >/dev/null 2>&1 &); for i in $(seq 30); do mariadb-admin ping >/dev/null 2>&1 && break; sleep 1; done; }
 mariadb -uroot < 018_voicerec/voicerec_mysql.sql
@@ -17,3 +18,13 @@ if ! mysqladmin -h127.0.0.1 -P6307 -uroot -p'<db-password>' ping >/dev/null 2>&1
   for i in $(seq 60); do mysqladmin --socket=/run/mysqld/zenraren.sock -uroot ping >/dev/null 2>&1 && break; sleep 0.5; done
   mysql --socket=/run/mysqld/zenraren.sock -uroot -e "ALTER USER 'root'@'localhost' IDENTIFIED BY '<db-password>'; FLUSH PRIVILEGES;" 2>/dev/null || true
 fi
+# RabbitMQ with the MQ user, password and virtual host BaseWebManager names.
+if ! rabbitmqctl -q status >/dev/null 2>&1; then
+  rabbitmq-server -detached >/dev/null 2>&1
+  rabbitmqctl -q await_startup >/dev/null 2>&1
+fi
+rabbitmqctl -q list_vhosts 2>/dev/null | grep -qx data_exchange || {
+  rabbitmqctl -q add_vhost data_exchange
+  rabbitmqctl -q add_user admin 'YOUR_MQ_PASSWORD'
+  rabbitmqctl -q set_permissions -p data_exchange admin '.*' '.*' '.*'
+} >/dev/null 2>&1

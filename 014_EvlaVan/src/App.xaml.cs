@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using EvlaVan.Common;
 using EvlaVan.Views;
+using Logger = QuaviNex.Common.Logger;
 
 namespace EvlaVan
 {
@@ -257,7 +258,7 @@ namespace EvlaVan
             {
                 if (!Logger.IsInitLogger)
                 {
-                    Logger.InitLogger();
+                    Logger.InitLogger("Update");
                 }
             }
             catch

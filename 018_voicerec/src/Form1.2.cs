@@ -205,7 +205,7 @@ namespace voice_rec
                             if (v.Length > 0)
                             {
                                 fromname = v[0, 0];
-                                selectsql = "insert into bzq_voicemessage (fromroom,toroom,calltime,descc,state,wavfilename) values ('" + MySqlHelper.EscapeString(fromname ?? "") + "','" + MySqlHelper.EscapeString(toname[i_xh] ?? "") + "'," + getdate + ",'未读','" + MySqlHelper.EscapeString(resfile) + "')";
+                                selectsql = "insert into bzq_voicemessage (fromroom,toroom,calltime,descc,state,wavfilename) values ('" + MySqlHelper.EscapeString(fromname ?? "") + "','" + MySqlHelper.EscapeString(toname[i_xh] ?? "") + "'," + getdate + ",'','未读','" + MySqlHelper.EscapeString(resfile) + "')";
                                 basetool.wf_sqldo(selectsql);
                             }
                         }
@@ -290,7 +290,9 @@ namespace voice_rec
                 Socket myClientSocket1 = (Socket)clientSocket;
                 int portt;
                 bool flag = true;
-                portt = myClientSocket1.ReceiveTimeout % 60000;
+                // The slot is the one whose port the call came in on; the timeout read back from
+                // the socket is rounded by the system and does not keep the slot offset.
+                portt = Array.IndexOf(port, ((IPEndPoint)myClientSocket1.LocalEndPoint).Port);
                 isnow[portt] = "Y";
                 lastdata[portt] = System.DateTime.Now;
                 FileStream fs = null;

@@ -850,20 +850,6 @@ namespace voice_rec
 
 
         }
-        private string wf_sqltext(string value)
-        {
-            if (value == null)
-            {
-                return "";
-            }
-            string s = value;
-            if (this.g_databasetype != "SQL SERVER")
-            {
-                s = s.Replace("\\", "\\\\");
-            }
-            return s.Replace("'", "''");
-        }
-
         private void wf_checktimelabel()
         {
             string sql;

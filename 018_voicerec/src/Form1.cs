@@ -33,12 +33,6 @@ namespace voice_rec
             return result;
         }
 
-        //SQL字符串中的单引号转义
-        private static string wf_sqltext(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-    
         //系统参数设置
         public void BaseData_Reset()
         {
@@ -59,15 +53,14 @@ namespace voice_rec
             CodeBase = Assembly.GetExecutingAssembly().GetName().CodeBase;
             if (CodeBase.ToLower().IndexOf("file:///") >= 0)
             {
-                CodeBase = CodeBase.Substring(8, CodeBase.Length - 8);
+                CodeBase = new Uri(CodeBase).LocalPath;
             }
             nowfilenamewithpath = CodeBase;
-            // The path length minus 13 is taken as the directory part; this only holds while the
-            // executable file name is exactly 13 characters long. Renaming the executable shifts
-            // nowpath, which is later used to load kdxf.bmp.
-            nowpath = CodeBase.Substring(0, CodeBase.Length - 13);
-            nowpath = nowpath.Replace("/", "\\");
-            textBox4.Text ="当前路径:" + CodeBase.Substring(0, CodeBase.Length - 13)+"\r\n"+ textBox4.Text;
+            // The path less the executable's file name is the directory part, later used to load
+            // kdxf.bmp.
+            nowpath = CodeBase.Substring(0, CodeBase.Length - Path.GetFileName(CodeBase).Length);
+            nowpath = nowpath.Replace('/', Path.DirectorySeparatorChar);
+            textBox4.Text ="当前路径:" + CodeBase.Substring(0, CodeBase.Length - Path.GetFileName(CodeBase).Length)+"\r\n"+ textBox4.Text;
           
             // The full path including the file name is stored, so other programs reading this
             // setting get the executable, not its folder.
@@ -77,10 +70,9 @@ namespace voice_rec
             RRoot = Microsoft.Win32.Registry.CurrentUser;
             try
             {
-                // The key is opened writable because the alarm counts below are copied into it; if
-                // the key does not exist OpenSubKey returns null rather than throwing, and the
-                // later SetValue calls would then fail.
-                RSubKey = RRoot.OpenSubKey("Software\\Microsoft\\bzq", true);
+                // The key is opened writable because the alarm counts below are copied into it; it
+                // is created when it does not exist yet.
+                RSubKey = RRoot.CreateSubKey("Software\\Microsoft\\bzq");
             }
             catch
             {
@@ -232,9 +224,9 @@ namespace voice_rec
                             Directory.CreateDirectory(recfilepath);
                         }
                         // The WAVLIB subfolder is always ensured beside the recordings folder.
-                        if (!Directory.Exists(recfilepath + "\\WAVLIB"))
+                        if (!Directory.Exists(Path.Combine(recfilepath, "WAVLIB")))
                         {
-                            Directory.CreateDirectory(recfilepath + "\\WAVLIB");
+                            Directory.CreateDirectory(Path.Combine(recfilepath, "WAVLIB"));
                         }
                         break;
                     case "语音文件保存天数":

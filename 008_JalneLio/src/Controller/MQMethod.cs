@@ -41,6 +41,7 @@ namespace JalneLio.Controller
                 factory.Password = passWord;
                 factory.VirtualHost = virtualHost;
                 factory.RequestedHeartbeat = TimeSpan.FromSeconds(heartbeat);
+                factory.UseBackgroundThreadsForIO = true;
                 factory.Endpoint = new AmqpTcpEndpoint(hostName, port);
                 return factory.CreateConnection();
             }

@@ -32,6 +32,24 @@ namespace VallaNia.Common
         public static System.Windows.Media.ImageSource CurrentGateORCodeImage;
         #endregion
 
+        #region 会员小票参数名
+
+        /// <summary>
+        /// 积分操作是否打印小票
+        /// </summary>
+        public const string SS_PRINT_CARD_MOBILE_PARAMETER_ID = "SS_PRINT_CARD_MOBILE_PARAMETER_ID";
+
+        /// <summary>
+        /// 默认小票打印机
+        /// </summary>
+        public const string BASE_DEFAULT_RECEIPT_PRINTER_ID = "BASE_DEFAULT_RECEIPT_PRINTER_ID";
+
+        /// <summary>
+        /// 小票纸张大小（1 为 80mm）
+        /// </summary>
+        public const string SS_PRINT_CARD_CANCLE_PARAMETER_ID = "SS_PRINT_CARD_CANCLE_PARAMETER_ID";
+        #endregion
+
 
 
         /// <summary>

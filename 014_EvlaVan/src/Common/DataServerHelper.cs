@@ -3,7 +3,7 @@ using EvlaVan.LocalServiceMetaProxy;
 using System.ServiceModel.Description;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
-using EvlaVan.MemLoaclServiceProxy;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 
 namespace EvlaVan.Common
 {

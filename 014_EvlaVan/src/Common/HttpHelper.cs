@@ -7,6 +7,7 @@ using System.IO;
 using Newtonsoft.Json;
 using EvlaVan.Model;
 using Newtonsoft.Json.Linq;
+using QuaviNex.Common;
 
 namespace EvlaVan.Common
 {

@@ -4,6 +4,7 @@ using EvlaVan.Model;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using QuaviNex.Common;
 
 namespace EvlaVan.Common
 {

@@ -11,6 +11,7 @@ using System.IO;
 
 using EvlaVan.Common;
 using EvlaVan.Model;
+using Logger = QuaviNex.Common.Logger;
 
 using Newtonsoft.Json;
 using System.Threading;

@@ -14,6 +14,7 @@ using Html2Markdown;
 using Html2Markdown.Scheme;
 using EvlaVan.Common;
 using EvlaVan.Model;
+using Logger = QuaviNex.Common.Logger;
 using static EvlaVan.Common.SharpZipHelper;
 
 namespace EvlaVan.Views

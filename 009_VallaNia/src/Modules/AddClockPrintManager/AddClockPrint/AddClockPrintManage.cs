@@ -17,7 +17,7 @@ using GarviTro.BLL.FrontSettingManagement;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.SystemManagement;
 using VallaNia.Models.Model;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 
 namespace VallaNia.Modules.AddClockPrintManager.AddClockPrint
 {

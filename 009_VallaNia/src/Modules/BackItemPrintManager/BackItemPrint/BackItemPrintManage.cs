@@ -465,7 +465,7 @@ namespace VallaNia.Modules.BackItemPrintManager.BackItemPrint
         /// that have no data or are switched off are collapsed. The filled page is then appended to
         /// the document. If the template does not load as a FixedPage, nothing is added.
         /// </summary>
-        private static void BuildReceiptPage(ref FixedDocument document, EPrintType printerType, object model)
+        internal static void BuildReceiptPage(ref FixedDocument document, EPrintType printerType, object model)
         {
             BillsReceiptModel receiptModel = (BillsReceiptModel)model;
 

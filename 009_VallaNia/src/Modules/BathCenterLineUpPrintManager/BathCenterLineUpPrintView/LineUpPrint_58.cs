@@ -1,10 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using GarviTro;
-using QuaviNex.HelpClass;
 using System.Drawing.Imaging;
-using com.google.zxing;
-using com.google.zxing.common;
 
 namespace VallaNia.Modules.BathCenterLineUpPrintManager.BathCenterLineUpPrintView
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GarviTro;
-using VallaNia.Models.AppConfig;
 using VallaNia.Common;
 using GarviTro.BLL.BillsManagement;
 using VallaNia.Models.Model;
@@ -20,23 +19,11 @@ using System.Data;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.BusinessManager;
-using GarviTro.BLL.RoomManagement;
 using GarviTro.BLL.MemberManagement;
-using VallaNia.Modules.Common;
-using VallaNia.Common.SoftLock;
 using GarviTro.BLL.FrontSettingManagement;
 using GarviTro.BLL.MarketingProgramManagement;
 using QuaviNex.Log;
-using QuaviNex.RuntimeInfo;
 using System.Drawing.Drawing2D;
-using GarviTro.BLL.EmployeeManagement.DBModel;
-using GarviTro.BLL.ChainShopManagement;
-using GarviTro.BLL.DAL;
-using VallaNia.ServiceModels.ParameterServiceSubjects.Payment.Model;
-using GarviTro.BLL.InCommunicationWithParliament;
-using VallaNia.Common.GlobalThreadData;
-using QuaviNex.FrontSettingManager;
-using QuaviNex.StringHelper;
 
 namespace VallaNia.Modules.BeAlonePrintManager.BeAlonePrint
 {

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using VallaNia.Modules.BeAlonePrintManager.BeAlonePrintView;
+using VallaNia.Common;
 
 namespace VallaNia.Modules.BeAlonePrintManager.BeAlonePrint
 {

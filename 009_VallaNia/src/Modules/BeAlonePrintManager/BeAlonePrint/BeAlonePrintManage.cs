@@ -12,7 +12,7 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using VallaNia.Common;
 using VallaNia.Models.Model;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 using QuaviNex.Log;
 using QuaviNex.Common;
 

@@ -7,7 +7,7 @@ using System.Windows.Markup;
 using System.Windows.Threading;
 using System.Printing;
 using VallaNia.Common;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 using QuaviNex.Common;
 using QuaviNex.Log;
 using GarviTro.BLL.BaseDataManagement;

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Controls;
 using System.Printing;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 using System.Windows.Threading;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;

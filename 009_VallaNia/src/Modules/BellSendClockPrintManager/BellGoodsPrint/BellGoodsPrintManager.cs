@@ -12,16 +12,11 @@ using GarviTro.BLL;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.MSMQ;
 using VallaNia.Common;
-using VallaNia.Modules.PrintModule;
-using VallaNia.Modules.PrintModule.PrintBgSet;
-using VallaNia.Models.BillsManagement;
 using VallaNia.Models.Model;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 using QuaviNex.Common;
 using QuaviNex.Log;
-using VallaNia.Views.PrintTest;
 
 namespace VallaNia.Modules.BellSendClockPrintManager.BellGoodsPrint {
     public class BellGoodsPrintManager {
@@ -143,17 +138,17 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellGoodsPrint {
                     }
                     catch (System.Reflection.TargetInvocationException tex)
                     {
-                        LogHelper.WriteInfoLog(typeof(PrintPageSettings), "PrintPageSettings-pdlg1.PrintDocument异常：" + tex.Message);
+                        LogHelper.WriteInfoLog(typeof(BellGoodsPrintManager), "PrintPageSettings-pdlg1.PrintDocument异常：" + tex.Message);
 
                     }
                     catch (System.AccessViolationException aex)
                     {
-                        LogHelper.WriteInfoLog(typeof(PrintPageSettings), "PrintPageSettings-pdlg1.PrintDocument异常：" + aex.Message);
+                        LogHelper.WriteInfoLog(typeof(BellGoodsPrintManager), "PrintPageSettings-pdlg1.PrintDocument异常：" + aex.Message);
 
                     }
                     catch (Exception ex)
                     {
-                        LogHelper.WriteInfoLog(typeof(PrintPageSettings), "PrintPageSettings-pdlg1.PrintDocument异常：" + ex.Message);
+                        LogHelper.WriteInfoLog(typeof(BellGoodsPrintManager), "PrintPageSettings-pdlg1.PrintDocument异常：" + ex.Message);
 
                     }
                 }));
@@ -443,7 +438,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellGoodsPrint {
                         tb_hykh.Text = billsReceiptModel.MemConsumption.v_hy_name + "  卡号:" + hyno + "  特约";
                     }
                     //积分
-                    bool isAllowPrint = PublicInfoManager.GetParamSetting(ParameterValue.bill_jifen_is_print_key); ;
+                    bool isAllowPrint = PublicInfoManager.GetParamSetting(ParameterValue.bill_jifen_is_print_key, mac); ;
                     if (!isAllowPrint)
                     {
                         WrapPanel wp_jf = fixedPage.FindName("wp_jf") as WrapPanel;
@@ -461,7 +456,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellGoodsPrint {
                         }
                     }
                     //累计余额
-                    bool isAllowPrintLeave = PublicInfoManager.GetParamSetting(ParameterValue.bill_yue_leiji_is_print_key);
+                    bool isAllowPrintLeave = PublicInfoManager.GetParamSetting(ParameterValue.bill_yue_leiji_is_print_key, mac);
                     if (!isAllowPrintLeave)
                     {
                         WrapPanel wp_yeleiji = fixedPage.FindName("wp_yeleiji") as WrapPanel;
@@ -479,7 +474,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellGoodsPrint {
                         }
                     }
                     //当前余额
-                    bool isAllowPrintCurrent = PublicInfoManager.GetParamSetting(ParameterValue.bill_yue_xianshn_is_print_key);
+                    bool isAllowPrintCurrent = PublicInfoManager.GetParamSetting(ParameterValue.bill_yue_xianshn_is_print_key, mac);
                     if (!isAllowPrintCurrent)
                     {
                         WrapPanel wp_yexianhsi = fixedPage.FindName("wp_yexianhsi") as WrapPanel;
@@ -500,7 +495,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellGoodsPrint {
                         }
                     }
                     //锁定积分
-                    bool isAllowPrintLockIntegeal = PublicInfoManager.GetParamSetting(ParameterValue.bill_suodingjf_is_print_key);
+                    bool isAllowPrintLockIntegeal = PublicInfoManager.GetParamSetting(ParameterValue.bill_suodingjf_is_print_key, mac);
                     if (!isAllowPrintLockIntegeal)
                     {
                         WrapPanel wp_suodingjifen = fixedPage.FindName("wp_suodingjifen") as WrapPanel;
@@ -551,7 +546,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellGoodsPrint {
                 }
                 else
                 {
-                    bool isAllowPrintComanyaddr = PublicInfoManager.GetParamSetting(ParameterValue.bill_print_company_addr_is_allow);
+                    bool isAllowPrintComanyaddr = PublicInfoManager.GetParamSetting(ParameterValue.bill_print_company_addr_is_allow, mac);
                     // Here wp_companyaddress and wp_companyTel are used without null checks, so
                     // the templates must define them.
                     if (string.IsNullOrEmpty(billsReceiptModel.ComplanyInfo.v_company_address) || !isAllowPrintComanyaddr)
@@ -569,7 +564,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellGoodsPrint {
 
 
                     //公司电话
-                    bool isAllowprintCompanyphone = PublicInfoManager.GetParamSetting(ParameterValue.bill_print_company_phone_is_allow);
+                    bool isAllowprintCompanyphone = PublicInfoManager.GetParamSetting(ParameterValue.bill_print_company_phone_is_allow, mac);
                     if (string.IsNullOrEmpty(billsReceiptModel.ComplanyInfo.v_company_tel) || !isAllowprintCompanyphone)
                     {
                         wp_companyTel.Visibility = Visibility.Collapsed;

@@ -10,7 +10,7 @@ using System.Windows.Documents;
 using System.Windows.Markup;
 using System.Windows.Xps.Packaging;
 using GarviTro;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 
 namespace VallaNia.Modules.BellSendClockPrintManager.BellSendClockPrint
 {

@@ -11,7 +11,7 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.SystemManagement;
 using VallaNia.Common;
 using VallaNia.Models.Model;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 
 namespace VallaNia.Modules.BellSendClockPrintManager.BellUpClockPrint
 {
@@ -267,7 +267,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellUpClockPrint
                     // setting is on. Otherwise the template's own visibility applies.
                     if (roomModel != null)
                     {
-                        bool xianshi = PublicInfoManager.GetParamSettingDefault("ShuiWu_RoomIsOpen", isShowSystem);
+                        bool xianshi = PublicInfoManager.GetParamSettingDefault("ShuiWu_RoomIsOpen", siteNo);
                         if (xianshi)
                         {
                             WrapPanel pnlShowdeskNo = fixedPage.FindName("pnlShowdeskNo") as WrapPanel;
@@ -289,7 +289,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellUpClockPrint
                     // The wristband row follows the same rule, using ShuiWu_HandIsOpen.
                     if (handModel != null)
                     {
-                        bool xianshi = PublicInfoManager.GetParamSettingDefault("ShuiWu_HandIsOpen", isShowSystem);
+                        bool xianshi = PublicInfoManager.GetParamSettingDefault("ShuiWu_HandIsOpen", siteNo);
                         if (xianshi)
                         {
                             WrapPanel pnlShowHandNo = fixedPage.FindName("pnlShowHandNo") as WrapPanel;
@@ -310,7 +310,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellUpClockPrint
                     #region （3）账单头-单号
                     // When the order number setting is off, the whole order number row is
                     // collapsed, not just left blank.
-                    bool isShowBillNo = VallaNia.Common.PublicInfoManager.GetParamSetting("ShowDDNo", isShowSystem);
+                    bool isShowBillNo = VallaNia.Common.PublicInfoManager.GetParamSetting("ShowDDNo", siteNo);
                     if (isShowBillNo)
                     {
                         TextBlock txt_vNo = fixedPage.FindName("txt_vNo") as TextBlock;
@@ -327,7 +327,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellUpClockPrint
                     #endregion
 
                     #region （3）账单头-开单员
-                    bool isShowBillKDY = VallaNia.Common.PublicInfoManager.GetParamSetting("ShowKDY", isShowSystem);
+                    bool isShowBillKDY = VallaNia.Common.PublicInfoManager.GetParamSetting("ShowKDY", siteNo);
                     if (isShowBillKDY)
                     {
                         TextBlock txt_staff_nick_pk = fixedPage.FindName("txt_staff_nick_pk") as TextBlock;
@@ -348,7 +348,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellUpClockPrint
 
                     #region （3）账单头-账单时间
 
-                    bool isShowBillTime = VallaNia.Common.PublicInfoManager.GetParamSetting("ShowTime", isShowSystem);
+                    bool isShowBillTime = VallaNia.Common.PublicInfoManager.GetParamSetting("ShowTime", siteNo);
                     if (isShowBillTime)
                     {
                         TextBlock txtSaleTime = fixedPage.FindName("txt_v_biil_time") as TextBlock;
@@ -609,7 +609,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellUpClockPrint
                     }
                     else
                     {
-                        bool showAddress = PublicInfoManager.GetParamSetting("ShuiWu_IsShowAdress", isShowSystem);
+                        bool showAddress = PublicInfoManager.GetParamSetting("ShuiWu_IsShowAdress", siteNo);
                         // The address is shown only when the shop has one and ShuiWu_IsShowAdress
                         // is on. The phone below follows the same rule with ShuiWu_IsShowPhone.
                         if (string.IsNullOrEmpty(sys_shop_reg_info.v_shop_address) || !showAddress)
@@ -624,7 +624,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellUpClockPrint
                                 txtCompanyAddress.Text = sys_shop_reg_info.v_shop_address;
                             }
                         }
-                        bool showTel = PublicInfoManager.GetParamSetting("ShuiWu_IsShowPhone", isShowSystem);
+                        bool showTel = PublicInfoManager.GetParamSetting("ShuiWu_IsShowPhone", siteNo);
                         if (string.IsNullOrEmpty(sys_shop_reg_info.v_shop_telphone) || !showTel)
                         {
                             wrapPhoneInfo.Visibility = Visibility.Collapsed;

@@ -8,14 +8,11 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.MemberManagement;
 using VallaNia.Common;
-using GarviTro.DAL.FrontSettingManagement;
-using VallaNia.CheckoutBilles;
 using System.Windows;
 using GarviTro.BLL.FrontSettingManagement;
 using GarviTro.BLL.BusinessManager;
 using GarviTro.BLL.SystemManagement;
 using QuaviNex.Common;
-using GarviTro.DAL.MemberManagement;
 
 namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
 {

@@ -6,7 +6,7 @@ using System.Windows.Documents;
 using GarviTro;
 using GarviTro.BLL.SystemManagement;
 using VallaNia.Models.Model;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 
 namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
 {

@@ -4,15 +4,13 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Markup;
 
-using QuaviNex.BaseEntity;
-using QuaviNex.Core.DataServerHelper;
+using static QuaviNex.Core.DataServerHelper;
 using VallaNia.Models.Model;
 using GarviTro;
 using System.Windows.Media.Imaging;
 using VallaNia.Common;
 using System.Windows.Controls;
-using VallaNia.Models.Model.EnumManager;
-using VallaNia.Modules.ReportPrintManager;
+using static VallaNia.Models.Model.EnumManager;
 using ZXing;
 using ZXing.QrCode;
 

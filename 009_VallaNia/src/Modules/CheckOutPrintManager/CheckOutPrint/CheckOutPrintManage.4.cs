@@ -7,13 +7,11 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Xps.Serialization;
 using GarviTro.Common;
-using GarviTro.EValueType;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.BLL;
-using GarviTro.datactrl;
 using VallaNia.Common;
 using VallaNia.Models.Model;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 using System.Printing;
 using GarviTro;
 

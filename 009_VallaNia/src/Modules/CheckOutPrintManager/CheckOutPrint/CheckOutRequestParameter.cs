@@ -1,5 +1,5 @@
 using VallaNia.Models.Model;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 
 namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
 {

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.CuisineRelationTypeManagement;
-using GarviTro.BLL.DataDictionaryManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.Common;

@@ -11,7 +11,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrintView
         /// </summary>
         public AdvanceBill_80()
         {
-            this.Init();
+            this.InitializeComponent();
         }
     }
 }

@@ -11,7 +11,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrintView
         /// </summary>
         public Checkout_58()
         {
-            this.Init();
+            this.InitializeComponent();
         }
     }
 }

@@ -11,7 +11,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrintView
         /// </summary>
         public ManyHandCheckout_76()
         {
-            this.Init();
+            this.InitializeComponent();
         }
     }
 }

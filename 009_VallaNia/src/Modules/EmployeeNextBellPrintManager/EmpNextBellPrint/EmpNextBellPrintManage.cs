@@ -203,15 +203,15 @@ namespace VallaNia.Modules.EmployeeNextBellPrintManager.EmpNextBellPrint
                 }
                 catch (System.Reflection.TargetInvocationException ex)
                 {
-                    QuaviNex.Log.LogHelper.WriteInfoLog(typeof(NextBellPrintFormat), "打印机异常" + ex.Message);
+                    QuaviNex.Log.LogHelper.WriteInfoLog(typeof(EmpNextBellPrintManage), "打印机异常" + ex.Message);
                 }
                 catch (System.AccessViolationException ex)
                 {
-                    QuaviNex.Log.LogHelper.WriteInfoLog(typeof(NextBellPrintFormat), "打印机异常" + ex.Message);
+                    QuaviNex.Log.LogHelper.WriteInfoLog(typeof(EmpNextBellPrintManage), "打印机异常" + ex.Message);
                 }
                 catch (Exception ex)
                 {
-                    QuaviNex.Log.LogHelper.WriteInfoLog(typeof(NextBellPrintFormat), "打印机异常" + ex.Message);
+                    QuaviNex.Log.LogHelper.WriteInfoLog(typeof(EmpNextBellPrintManage), "打印机异常" + ex.Message);
                 }
             }), new object[0]);
         }

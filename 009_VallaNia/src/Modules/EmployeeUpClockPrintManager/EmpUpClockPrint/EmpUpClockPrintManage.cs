@@ -17,7 +17,7 @@ using VallaNia.Models.Model;
 using VallaNia.Common;
 using QuaviNex.Common;
 using QuaviNex;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 
 namespace VallaNia.Modules.EmployeeUpClockPrintManager.EmpUpClockPrint
 {

@@ -10,7 +10,7 @@ namespace VallaNia.Modules.FrontAllWorkBillsClockPrintManager.FrontAllWorkBillsC
     using System.Windows.Threading;
     using GarviTro;
     using VallaNia.Models.Model;
-    using VallaNia.Models.Model.EnumManager;
+    using static VallaNia.Models.Model.EnumManager;
 
     /// <summary>
     /// Builds and prints the commission receipt for a time span, optionally for one staff member,

@@ -12,7 +12,7 @@ using ZXing;
 using ZXing.Common;
 using ZXing.QrCode;
 using QuaviNex.Log;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 using QuaviNex;
 
 namespace VallaNia.Modules.GateQRCodePrintManager.GateQRCodePrint
@@ -113,7 +113,7 @@ namespace VallaNia.Modules.GateQRCodePrintManager.GateQRCodePrint
 						throw ex;
 					}
 					PageContent pageContent = new PageContent();
-					pageContent.AddChild(fixedPage);
+					((System.Windows.Markup.IAddChild)pageContent).AddChild(fixedPage);
 					fixedDocument.Pages.Add(pageContent);
 				}
 				if (eType == EPrintType.Report_58)

@@ -8,7 +8,7 @@ public partial class GoodsOrderPrint_58 : Page
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public GoodsOrderPrint_58()
 	{
-		// The constructor's only step is LoadView(this); it sets no page data.
-		LoadView(this);
+		// The constructor's only step is InitializeComponent(); it sets no page data.
+		InitializeComponent();
 	}
 }

@@ -256,7 +256,7 @@ namespace VallaNia.Modules.MemCardTransferPrintManager.MemCardTransferPrint
                 if (zcYuEcunKuan != null)
                 {
                     //获得转出账户信息
-                    mem_data zcmem = MemberProfileManager.Instance.getZLModelByCardNo(memberTransferOutData.v_card_no);
+                    mem_data zcmem = MemberProfileManager.Instance.getZLModelByCardNoModel(memberTransferOutData.v_card_no);
                     if (zcmem != null)
                     {
                         // Value throws when the balance is null; the exception reaches the
@@ -268,7 +268,7 @@ namespace VallaNia.Modules.MemCardTransferPrintManager.MemCardTransferPrint
                 if (jsyuecunkuan != null)
                 {
                     //获得转入账号信息
-                    mem_data RCmem = MemberProfileManager.Instance.getZLModelByCardNo(memberTransferInData.v_card_no);
+                    mem_data RCmem = MemberProfileManager.Instance.getZLModelByCardNoModel(memberTransferInData.v_card_no);
                     if (RCmem != null)
                     {
                         jsyuecunkuan.Text = RCmem.f_total_money.Value.ToString("0.00");

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using QuaviNex.Function.Common;
 using VallaNia.Modules.MemIntegralOperationPrintManager.MemIntegralOperationPrint;
 using GarviTro;
 
@@ -18,7 +17,7 @@ namespace VallaNia.Modules.MemIntegralOperationPrintManager.MemIntegralOperation
         public PointOperation()
         {
             //初始化成员
-            this.InitializeMe(); 
+            this.InitializeComponent(); 
         }
         #endregion
     }

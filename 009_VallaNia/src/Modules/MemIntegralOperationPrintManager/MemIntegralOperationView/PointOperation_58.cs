@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using VallaNia.Modules.MemIntegralOperationPrintManager.MemIntegralOperationPrint;
-using QuaviNex.Function.Common;
 using GarviTro;
 
 namespace VallaNia.Modules.MemIntegralOperationPrintManager.MemIntegralOperationView
@@ -18,7 +17,7 @@ namespace VallaNia.Modules.MemIntegralOperationPrintManager.MemIntegralOperation
         public PointOperation_58()
         {
             //初始化成员
-            this.InitializeMe(); 
+            this.InitializeComponent(); 
         }
         #endregion
         

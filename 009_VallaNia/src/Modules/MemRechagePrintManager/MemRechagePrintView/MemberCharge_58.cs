@@ -2,7 +2,6 @@ using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Controls;
 using VallaNia.Modules.MemRechagePrintManager.MemRechagePrint;
-using QuaviNex.Function.Common;
 using GarviTro;
 
 namespace VallaNia.Modules.MemRechagePrintManager.MemRechagePrintView
@@ -19,7 +18,7 @@ namespace VallaNia.Modules.MemRechagePrintManager.MemRechagePrintView
         public MemberCharge_58()
         {
             //初始化成员
-            this.InitializeMe();  
+            this.InitializeComponent();  
         }
         #endregion
     }

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using QuaviNex.Function.Common;
 using GarviTro;
 using VallaNia.Modules.MemRechagePrintManager.MemRechagePrint;
 
@@ -18,7 +17,7 @@ namespace VallaNia.Modules.MemRechagePrintManager.MemRechagePrintView
         public MemberCharge_80()
         {
             //初始化成员
-            this.InitializeMe(); 
+            this.InitializeComponent(); 
         }
         #endregion
 

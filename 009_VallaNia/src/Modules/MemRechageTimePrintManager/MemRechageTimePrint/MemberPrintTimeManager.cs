@@ -10,7 +10,7 @@ namespace VallaNia.Modules.MemRechageTimePrintManager.MemRechageTimePrint
     using GarviTro.BLL.MemberManagement;
     using VallaNia.Common;
     using VallaNia.Models.Model;
-    using VallaNia.Models.Model.EnumManager;
+    using static VallaNia.Models.Model.EnumManager;
     using GarviTro.BLL.SystemManagement;
     using GarviTro.BLL.BaseDataManagement;
     using QuaviNex.Common;

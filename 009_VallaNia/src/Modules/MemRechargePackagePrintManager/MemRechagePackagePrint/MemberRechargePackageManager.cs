@@ -235,7 +235,7 @@ namespace VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint
 
             // The margin comes from the per-printer setting, so it depends on m_PrintMacName
             // having been set first.
-            page.Margin = new Thickness(PublicInfoManager.GetPrintThickNess(m_PrintMacName, 0));
+            page.Margin = PublicInfoManager.GetPrintThickNess(m_PrintMacName, 0);
 
             TextBlock _ShopName = page.FindName((string)Application.Current.Resources["Res_532"]) as TextBlock;
 

@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using GarviTro;
 using System.Windows;
 using VallaNia.Modules.MemRefundPrintManager.MemRefundPrint;
-using VallaNia.NewPrints.StorePrints;
 
 namespace VallaNia.Modules.MemRefundPrintManager.MemRefundPrintView
 {

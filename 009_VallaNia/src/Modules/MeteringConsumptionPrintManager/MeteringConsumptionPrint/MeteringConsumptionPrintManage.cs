@@ -6,7 +6,7 @@ using System.Windows.Documents;
 using System.Windows.Markup;
 using System.Windows.Controls;
 using VallaNia.Models.Model;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 using GarviTro.BLL.BaseDataManagement;
 using QuaviNex.Common;
 using GarviTro.BLL.MemberManagement;

@@ -9,7 +9,7 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.Common;
 using VallaNia.Common;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 using QuaviNex.Common;
 using QuaviNex.Log;
 using XamlReader = System.Windows.Markup.XamlReader;

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Threading;
 using GarviTro;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 using System.Printing;
 using VallaNia.Common;
 using GarviTro.BLL.BaseDataManagement;

@@ -24,7 +24,6 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
         private static string _billNo;
         private static FixedDocument _fixedDocument;
         private static DocumentViewer _documentViewer;
-        private static string _printerName;
         private static string _documentTitle;
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Printing;
-using VallaNia.ZXing;
 using System.Windows.Xps.Packaging;
 using System.Windows.Xps;
 

@@ -1,4 +1,3 @@
-using SharedType.WinForm.Controls.ZXingQrcode;
 using System.Collections.Generic;
 using GarviTro;
 

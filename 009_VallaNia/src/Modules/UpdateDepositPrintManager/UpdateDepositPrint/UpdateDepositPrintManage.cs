@@ -7,12 +7,10 @@ using System.Windows.Xps.Packaging;
 using System.Windows.Xps;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.VIEW;
 using System.Drawing;
 using QuaviNex.Common;
-using QuaviNex.Model;
 using VallaNia.Common;
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 using System.Windows.Threading;
 
 namespace VallaNia.Modules.UpdateDepositPrintManager.UpdateDepositPrint

@@ -1,0 +1,6 @@
+namespace FenteTia.Controls.Labels
+{
+    public class Label : System.Windows.Controls.Label
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace FenteTia.Controls.Passwords
+{
+    public class WaterMaskTextBox : TextBox
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace FenteTia.Controls.TextBoxs
+{
+    public class RadiusTextBox : TextBox
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace FenteTia.Controls.TextBoxs
+{
+    /// <summary>
+    /// 输入编号的搜索框。
+    /// </summary>
+    public class ZenrarenSearchNumberTextBoxEx : ZenrarenSearchTextBoxEx
+    {
+    }
+}
