@@ -1,9 +1,9 @@
 #!/usr/bin/env bash
 # Starts, on 127.0.0.1, the servers the tests talk to; each is left alone when it already runs.
 set -uo pipefail
-pgrep -x mosquitto >/dev/null || mosquitto -d -p 1883
+pgrep -x mosquitto >/dev/null || mosquitto -d -p 1883 >/dev/null 2>&1
 pgrep -f 'stubs/LocalService/bin/Debug/LocalService.exe' >/dev/null || { dotnet build stubs/LocalService/LocalService.csproj -nologo -v q -clp:ErrorsOnly >/dev/null && (mono stubs/LocalService/bin/Debug/LocalService.exe 8064 stubs/LocalService/bin/Debug/files >/dev/null 2>&1 &); }
-pgrep -f 'LocalService.exe 18064' >/dev/null || { dotnet build stubs/LocalService/LocalService.csproj -nologo -v q -clp:ErrorsOnly >/dev/null && (cd stubs/LocalService/bin/Debug && mono LocalService.exe 18064 "$OLDPWD/tests/bin/Debug/EvlaVanServer" 5.0.10.1 >/dev/null 2>&1 &); }
+pgrep -f 'LocalService.exe 18064' >/dev/null || { dotnet build stubs/LocalService/LocalService.csproj -nologo -v q -clp:ErrorsOnly >/dev/null && (cd stubs/LocalService/bin/Debug && exec mono LocalService.exe 18064 "$OLDPWD/tests/bin/Debug/EvlaVanServer" 5.0.10.1) >/dev/null 2>&1 & }
 pgrep -f 'stubs/PayGateway/bin/Debug/PayGateway.exe' >/dev/null || { dotnet build stubs/PayGateway/PayGateway.csproj -nologo -v q -clp:ErrorsOnly >/dev/null && (mono stubs/PayGateway/bin/Debug/PayGateway.exe 127.0.0.1 18716 >/dev/null 2>&1 &); }
 mariadb-admin ping >/dev/null 2>&1 || { [ -d /var/lib/mysql/mysql ] || mysql_install_db --user=mysql >/dev/null 2>&1; (mysqld_safe --user=mysql --bind-address=127.0.0.1 >/dev/null 2>&1 &); for i in $(seq 30); do mariadb-admin ping >/dev/null 2>&1 && break; sleep 1; done; }
 mariadb -uroot < 018_voicerec/voicerec_mysql.sql
@@ -28,3 +28,4 @@ rabbitmqctl -q list_vhosts 2>/dev/null | grep -qx data_exchange || {
   rabbitmqctl -q add_user admin 'YOUR_MQ_PASSWORD'
   rabbitmqctl -q set_permissions -p data_exchange admin '.*' '.*' '.*'
 } >/dev/null 2>&1
+pgrep -f 'stubs/CloudApi/bin/Debug/CloudApi.exe' >/dev/null || { dotnet build stubs/CloudApi/CloudApi.csproj -nologo -v q -clp:ErrorsOnly >/dev/null && (mono stubs/CloudApi/bin/Debug/CloudApi.exe 127.0.0.1 18731 >/dev/null 2>&1 &); }

@@ -66,7 +66,7 @@ namespace JalvaRex
                 try
                 {
 
-                    System.Collections.Generic.List<GarviTro.boss_data_update_records> list = BossManager.Instance.GetBossRecordModelList();
+                    System.Collections.Generic.List<GarviTro.boss_data_update_records> list = GarviTro.BLL.BossManagerment.BossManager.Instance.GetBossRecordModelList();
                     if (list != null && list.Count > 0)
                     {
                         foreach (GarviTro.boss_data_update_records records in list)
@@ -133,7 +133,7 @@ namespace JalvaRex
                                 // A record whose upload throws is deleted here, so it is never
                                 // retried on a later pass; records that succeed are left to the
                                 // upload call itself.
-                                BossManager.Instance.DeleteBossRecord(records.pk);
+                                GarviTro.BLL.BossManagerment.BossManager.Instance.DeleteBossRecord(records.pk);
                                 continue;
                             }
                             // Spaces out uploads by 100 ms per record; a failed record skips this

@@ -4,7 +4,6 @@ using System.Linq;
 using System.IO;
 using System.Threading;
 using System.Runtime.CompilerServices;
-using JalvaRex.Models;
 using JalvaRex.API.Common;
 using JalvaRex.API.BussinessTime;
 using JalvaRex.API.ShiftWork;
@@ -18,9 +17,10 @@ namespace JalvaRex
     /// </summary>
     public class BossManager
     {
-        public static string ZENRAREN_HTTP_API_PROTOCOL = "http";
+        public static string ZENRAREN_HTTP_API_PROTOCOL = "http://";
         public static string ZENRAREN_HTTP_API_ADDRESS = "api.tzxcp.com";
         public static string ZENRAREN_HTTP_API_PATH = "/api/manager/clientdo.ashx";
+        public static string ZENRAREN_HTTP_API_SHIFT_WORK = "shiftWork";
 
         // 会话标识串
         private string sessionId;
@@ -53,7 +53,7 @@ namespace JalvaRex
         {
             if (QuaviNex.Common.GetSystemInfo.getCurrentXPSystem())
             {
-                ZENRAREN_HTTP_API_PROTOCOL = "https";
+                ZENRAREN_HTTP_API_PROTOCOL = "https://";
             }
             return _instance; 
         } }

@@ -2,7 +2,6 @@ using System;
 using QuaviNex;
 using QuaviNex.Common;
 using QuaviNex.Core;
-using QuaviNex.FileHelper.IniFile;
 using QuaviNex.Log;
 using GarviTro;
 

@@ -13,7 +13,6 @@ using GarviTro.BLL.SystemManagement;
 using GarviTro.BLL.FrontSettingManagement;
 using GarviTro.BLL.BaseDataManagement;
 using ObleTra.ParamManager.ResultParam;
-using ObleTra.Common.HardwareManager.Methods;
 using ObleTra.ZenrarenMQManager;
 using ResultParam = ObleTra.ParamManager.ResultParam;
 
@@ -71,7 +70,7 @@ namespace ObleTra.API
                     // its argument.
                     if (WebSystemManager.ztsc > 0)
                     {
-                        BatchUploadManager.APIBatchUploadData.batchUploadData(WebSystemManager.ztsc);
+                        BatchUploadManager.APIBatchUploadData.loadBatchUploadData(WebSystemManager.ztsc);
                     }
 
                     BatchUploadManager.APIBatchUploadData.getWebUpgradeRecord();
@@ -174,7 +173,7 @@ namespace ObleTra.API
             {
                 if (WebSystemManager.ztsc > 0)
                 {
-                    BatchUploadManager.APIBatchUploadData.batchUploadData(WebSystemManager.ztsc);
+                    BatchUploadManager.APIBatchUploadData.loadBatchUploadData(WebSystemManager.ztsc);
                 }
 
                 BatchUploadManager.APIBatchUploadData.getWebUpgradeRecord();
@@ -628,7 +627,7 @@ namespace ObleTra.API
                 // data.
                 if (WebSystemManager.ztsc > 0)
                 {
-                    BatchUploadManager.APIBatchUploadData.batchUploadData(WebSystemManager.ztsc);
+                    BatchUploadManager.APIBatchUploadData.loadBatchUploadData(WebSystemManager.ztsc);
                 }
 
                 BatchUploadManager.APIBatchUploadData.getWebUpgradeRecord();

@@ -4,7 +4,6 @@ using QuaviNex.Common;
 using QuaviNex.Log;
 using GarviTro;
 using ObleTra.Common;
-using ObleTra.Models;
 using ObleTra.EvsaNo;
 
 namespace ObleTra.API

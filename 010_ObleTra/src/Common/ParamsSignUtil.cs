@@ -32,7 +32,7 @@ namespace ObleTra.Common
                 {
                     byte[] PlainTextBArray;
                     string paasPublicKey = PaasPublicKey;
-                    if (EnvironmentHelper.CurrentEnvironment == EnvironmentType.Production)
+                    if (EnvironmentHelper.CurrentEnvironment == EnvironmentType.PRO)
                     {
                         paasPublicKey = PaasProductionPublicKey;
                     }

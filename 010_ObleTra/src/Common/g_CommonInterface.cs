@@ -554,6 +554,14 @@ namespace ObleTra.Common
             /// 技能
             /// </summary>
             RCSynUploadEnum_UpdateEmpServerSkill,
+            /// <summary>
+            /// 清理十个月前的上传记录
+            /// </summary>
+            RCSynUploadEnum_ClearWebTenMonthBefore,
+            /// <summary>
+            /// 清理之前的订单上传记录
+            /// </summary>
+            RCSynUploadEnum_ClearWebOrderBefore,
         }
     }
 

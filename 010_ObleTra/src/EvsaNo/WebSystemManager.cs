@@ -21,7 +21,7 @@ using QuaviNex.Log;
 
 namespace ObleTra.EvsaNo
 {
-    public class WebSystemManager
+    public partial class WebSystemManager
     {
         #region 单例模式
 

@@ -5,7 +5,7 @@ using GarviTro.BLL.WebUploadRecordManagement;
 using GarviTro;
 using QuaviNex.Log;
 using ObleTra.ZenrarenMQManager;
-using ObleTra.Common.RCSynEnum;
+using static ObleTra.Common.RCSynEnum;
 using System.Threading.Tasks;
 
 namespace ObleTra.EvsaNo
@@ -399,7 +399,7 @@ namespace ObleTra.EvsaNo
                                 {
                                     #region 主体管理
 
-                                    case (int)RCSynUploadEnum.MERCHANT_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateMerchantInfo:
                                         ObleTra.API.MerchantInfoManager.APIUpdateMerchantInfo.UpdateMerchantInfo(web_sjscjl);
                                         break;
 
@@ -407,7 +407,7 @@ namespace ObleTra.EvsaNo
 
                                     #region 门店管理
 
-                                    case (int)RCSynUploadEnum.SHOP_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateShopInfo:
                                         ObleTra.API.ShopInfoManager.APIUpdateShopInfo.UpdateShopInfo(web_sjscjl);
                                         break;
 
@@ -415,15 +415,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 收银机管理
 
-                                    case (int)RCSynUploadEnum.CASHIER_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteCashier:
                                         ObleTra.API.CashierManager.APIDeleteCashier.DeleteCashier(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.CASHIER_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_Cashier:
                                         ObleTra.API.CashierManager.APIAddCashier.AddCashier(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.CASHIER_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateCashier:
                                         ObleTra.API.CashierManager.APIUpdateCashier.UpdateCashier(web_sjscjl);
                                         break;
 
@@ -431,15 +431,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 单位管理
 
-                                    case (int)RCSynUploadEnum.UNIT_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteUnit:
                                         ObleTra.API.UnitManager.APIDeleteUnit.DeleteUnit(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.UNIT_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_Unit:
                                         ObleTra.API.UnitManager.APIAddUnit.AddUnit(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.UNIT_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateUnit:
                                         ObleTra.API.UnitManager.APIUpdateUnit.UpdateUnit(web_sjscjl);
                                         break;
 
@@ -447,15 +447,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 包间类型
 
-                                    case (int)RCSynUploadEnum.ROOMTYPE_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteRoomType:
                                         ObleTra.API.RoomTypeManager.APIDeleteRoomType.DeleteRoomType(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.ROOMTYPE_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_RoomType:
                                         ObleTra.API.RoomTypeManager.APIAddRoomType.AddRoomType(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.ROOMTYPE_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateRoomType:
                                         ObleTra.API.RoomTypeManager.APIUpdateRoomType.UpdateRoomType(web_sjscjl);
                                         break;
 
@@ -463,15 +463,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 包间信息
 
-                                    case (int)RCSynUploadEnum.ROOMINFO_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteRoomInfo:
                                         ObleTra.API.RoomInfoManager.APIDeleteRoomInfo.DeleteRoomInfo(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.ROOMINFO_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_RoomInfo:
                                         ObleTra.API.RoomInfoManager.APIAddRoomInfo.AddRoomInfo(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.ROOMINFO_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateRoomInfo:
                                         ObleTra.API.RoomInfoManager.APIUpdateRoomInfo.UpdateRoomInfo(web_sjscjl);
                                         break;
 
@@ -479,15 +479,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 包厢结账规则
 
-                                    case (int)RCSynUploadEnum.ROOMRULE_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteRoomRule:
                                         ObleTra.API.RoomRuleManager.APIDeleteRoomRule.DeleteRoomRule(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.ROOMRULE_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_RoomRule:
                                         ObleTra.API.RoomRuleManager.APIAddRoomRule.AddRoomRule(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.ROOMRULE_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateRoomRule:
                                         ObleTra.API.RoomRuleManager.APIUpdateRoomRule.UpdateRoomRule(web_sjscjl);
                                         break;
 
@@ -495,15 +495,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 手牌类型
 
-                                    case (int)RCSynUploadEnum.HANDTYPE_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteHandType:
                                         ObleTra.API.HandTypeManager.APIDeleteHandType.DeleteHandType(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.HANDTYPE_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_HandType:
                                         ObleTra.API.HandTypeManager.APIAddHandType.AddHandType(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.HANDTYPE_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateHandType:
                                         ObleTra.API.HandTypeManager.APIUpdateHandType.UpdateHandType(web_sjscjl);
                                         break;
 
@@ -511,15 +511,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 手牌信息
 
-                                    case (int)RCSynUploadEnum.HANDINFO_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteHandInfo:
                                         ObleTra.API.HandInfoManager.APIDeleteHandInfo.DeleteHandInfo(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.HANDINFO_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_HandInfo:
                                         ObleTra.API.HandInfoManager.APIAddHandInfo.AddHandInfo(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.HANDINFO_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateHandInfo:
                                         ObleTra.API.HandInfoManager.APIUpdateHandInfo.UpdateHandInfo(web_sjscjl);
                                         break;
 
@@ -527,15 +527,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 手牌结账规则
 
-                                    case (int)RCSynUploadEnum.HANDRULE_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteHandRule:
                                         ObleTra.API.HandRuleManager.APIDeleteHandRule.DeleteHandRule(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.HANDRULE_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_HandRule:
                                         ObleTra.API.HandRuleManager.APIAddHandRule.AddHandRule(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.HANDRULE_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateHandRule:
                                         ObleTra.API.HandRuleManager.APIUpdateHandRule.UpdateHandRule(web_sjscjl);
                                         break;
 
@@ -543,15 +543,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 部门管理 
 
-                                    case (int)RCSynUploadEnum.DEPARTMENT_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteDepartment:
                                         ObleTra.API.DepartmentManager.APIDeleteDepartment.DeleteDepartment(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.DEPARTMENT_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_Department:
                                         ObleTra.API.DepartmentManager.APIAddDepartment.AddDepartment(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.DEPARTMENT_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateDepartment:
                                         ObleTra.API.DepartmentManager.APIUpdateDepartment.UpdateDepartment(web_sjscjl);
                                         break;
 
@@ -559,15 +559,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 操作员部门管理
 
-                                    case (int)RCSynUploadEnum.OPERDEPARTMENT_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteOperDepartment:
                                         ObleTra.API.DepartmentManager.APIDeleteOperDepartment.DeleteOperDepartment(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.OPERDEPARTMENT_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_AddOperDepartment:
                                         ObleTra.API.DepartmentManager.APIAddOperDepartment.AddOperDepartment(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.OPERDEPARTMENT_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateOperDepartment:
                                         ObleTra.API.DepartmentManager.APIUpdateOperDepartment.UpdateOperDepartment(web_sjscjl);
                                         break;
 
@@ -575,15 +575,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 用户管理
 
-                                    case (int)RCSynUploadEnum.OPER_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteOper:
                                         ObleTra.API.OperManager.APIDeleteOper.DeleteOper(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.OPER_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_AddOper:
                                         ObleTra.API.OperManager.APIAddOper.AddOper(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.OPER_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateOper:
                                         ObleTra.API.OperManager.APIUpdateOper.UpdateOper(web_sjscjl);
                                         break;
 
@@ -591,15 +591,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 岗位管理
 
-                                    case (int)RCSynUploadEnum.DUTY_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteDuty:
                                         ObleTra.API.DutyManager.APIDeleteDuty.DeleteDuty(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.DUTY_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_Duty:
                                         ObleTra.API.DutyManager.APIAddDuty.AddDuty(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.DUTY_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateDuty:
                                         ObleTra.API.DutyManager.APIUpdateDuty.UpdateDuty(web_sjscjl);
                                         break;
 
@@ -607,15 +607,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 小区管理
 
-                                    case (int)RCSynUploadEnum.AREA_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteArea:
                                         ObleTra.API.AreaManager.APIDeleteArea.DeleteArea(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.AREA_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_Area:
                                         ObleTra.API.AreaManager.APIAddArea.AddArea(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.AREA_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateArea:
                                         ObleTra.API.AreaManager.APIUpdateArea.UpdateArea(web_sjscjl);
                                         break;
 
@@ -623,15 +623,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 技师类型管理
 
-                                    case (int)RCSynUploadEnum.SERVICETYPE_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteServiceType:
                                         ObleTra.API.ServiceTypeManager.APIDeleteServiceType.DeleteServiceType(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.SERVICETYPE_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_ServiceType:
                                         ObleTra.API.ServiceTypeManager.APIAddServiceType.AddServiceType(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.SERVICETYPE_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateServiceType:
                                         ObleTra.API.ServiceTypeManager.APIUpdateServiceType.UpdateServiceType(web_sjscjl);
                                         break;
 
@@ -639,19 +639,19 @@ namespace ObleTra.EvsaNo
 
                                     #region 技师资料管理
 
-                                    case (int)RCSynUploadEnum.SERVICEINFO_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteServiceInfo:
                                         ObleTra.API.ServiceInfoManager.APIDeleteServiceInfo.DeleteServiceInfo(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.SERVICEINFO_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_ServiceInfo:
                                         ObleTra.API.ServiceInfoManager.APIAddServiceInfo.AddServiceInfo(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.SERVICEINFO_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateServiceInfo:
                                         ObleTra.API.ServiceInfoManager.APIUpdateServiceInfo.UpdateServiceInfo(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.SERVICEINFO_INFO_BATCHUPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BatchUpdateServiceInfo:
                                         ObleTra.API.ServiceInfoManager.APIBatchUpdateServiceInfo.BatchUpdateServiceInfo(web_sjscjl);
                                         break;
 
@@ -659,15 +659,15 @@ namespace ObleTra.EvsaNo
 
                                     #region 经营类别管理
 
-                                    case (int)RCSynUploadEnum.GOODTYPE_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteGoodType:
                                         ObleTra.API.GoodTypeManager.APIDeleteGoodType.DeleteGoodType(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.GOODTYPE_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_GoodType:
                                         ObleTra.API.GoodTypeManager.APIAddGoodType.AddGoodType(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.GOODTYPE_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateGoodType:
                                         ObleTra.API.GoodTypeManager.APIUpdateGoodType.UpdateGoodType(web_sjscjl);
                                         break;
 
@@ -675,19 +675,19 @@ namespace ObleTra.EvsaNo
 
                                     #region 商品资料管理
 
-                                    case (int)RCSynUploadEnum.GOODINFO_INFO_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteGoodInfo:
                                         ObleTra.API.GoodInfoManager.APIDeleteGoodInfo.DeleteGoodInfo(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.GOODINFO_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADD_GoodInfo:
                                         ObleTra.API.GoodInfoManager.APIAddGoodInfo.AddGoodInfo(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.GOODINFO_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateGoodInfo:
                                         ObleTra.API.GoodInfoManager.APIUpdateGoodInfo.UpdateGoodInfo(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.GOODINFO_INFO_BATCHUPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BatchUpdateGoodInfo:
                                         ObleTra.API.GoodInfoManager.APIBatchUpdateGoodInfo.BatchUpdateGoodInfo(web_sjscjl);
                                         break;
 
@@ -695,7 +695,7 @@ namespace ObleTra.EvsaNo
 
                                     #region 服务类别修改服务指标
 
-                                    case (int)RCSynUploadEnum.SERVERCOMMISSION_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateServerCommission:
                                         ObleTra.API.ServiceInfoManager.APIServerCommission.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
@@ -703,7 +703,7 @@ namespace ObleTra.EvsaNo
 
                                     #region 修改员工默认提成
 
-                                    case (int)RCSynUploadEnum.EMPSERVERCOMMISSION_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_AutoUpdateServerCommission:
                                         ObleTra.API.EmpInfoManager.APIEmpAutoServerCommission.APIEmpAutoUpdateServerCommission.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
@@ -711,7 +711,7 @@ namespace ObleTra.EvsaNo
 
                                     #region 服务类别批量修改服务指标
 
-                                    case (int)RCSynUploadEnum.BATCHSERVICEINFO_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BatchUpdateServerCommission:
                                         ObleTra.API.ServiceInfoManager.APIBatchUpdateServerCommissionInfo.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
@@ -719,7 +719,7 @@ namespace ObleTra.EvsaNo
 
                                     #region 服务类别复制指标到其它类别
 
-                                    case (int)RCSynUploadEnum.COPYSERVERCOMMISSION_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ServerCommissionCopy:
                                         ObleTra.API.ServiceInfoManager.APIServerCommissionCopy.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
@@ -727,7 +727,7 @@ namespace ObleTra.EvsaNo
 
                                     #region 商品类别修改商品提成指标
 
-                                    case (int)RCSynUploadEnum.GOODSCOMMISSION_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateGoodCommission:
                                         ObleTra.API.GoodInfoManager.APIGoodCommission.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
@@ -735,41 +735,41 @@ namespace ObleTra.EvsaNo
 
                                     #region 商品类别复制指标到其它类别
 
-                                    case (int)RCSynUploadEnum.COPYGOODSCOMMISSION_INFO_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_GoodCommissionCopy:
                                         ObleTra.API.GoodInfoManager.APIGoodCommissionCopy.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
                                     #endregion
 
                                     #region  新增修改员工业绩提成
-                                    case (int)RCSynUploadEnum.EMP_ACHIEVEMENT_ADD://新增修改员工业绩提成
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADDPerformanceCommission://新增修改员工业绩提成
                                         ObleTra.API.EmpInfoManager.APIEmpAchievementCom.APIAddEmpAchievementComminssion.UploadDataInfoWeb(web_sjscjl);
                                         break;
-                                    case (int)RCSynUploadEnum.EMP_ACHIEVEMENT_UPDATE://批量修改员工业绩提成
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdatePerformanceCommission://批量修改员工业绩提成
                                         ObleTra.API.EmpInfoManager.APIEmpAchievementCom.APIUpdateEmpAchievementComminssion.UploadDataInfoWeb(web_sjscjl);
                                         break;
-                                    case (int)RCSynUploadEnum.EMP_ACHIEVEMENT_DELET://删除员工业绩提成
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeletePerformanceCommission://删除员工业绩提成
                                         ObleTra.API.EmpInfoManager.APIEmpAchievementCom.APIDeleteEmpAchievementComminssion.UploadDataInfoWeb(web_sjscjl);
                                         break;
-                                    case (int)RCSynUploadEnum.EMP_ACHIEVEMENT_COPY://复制到其它员工 业绩提成
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_PerformanceCommissionCopy://复制到其它员工 业绩提成
                                         ObleTra.API.EmpInfoManager.APIEmpAchievementCom.APIUpdateEmpAchievementComminssionCopy.UploadDataInfoWeb(web_sjscjl);
                                         break;
-                                    case (int)RCSynUploadEnum.EMP_RECHARGE_ADD://修改员工充值卡提成
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADDMemCardRechargeCommission://修改员工充值卡提成
                                         ObleTra.API.EmpInfoManager.APIEmpCardCom.APIAddEmpCardRechargeCommission.UploadDataInfoWeb(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 新增修改员工充值提成
 
-                                    case (int)RCSynUploadEnum.EMP_RECHARGE_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateMemCardRechargeCommission:
                                         ObleTra.API.EmpInfoManager.APIEmpCardCom.APIUpdateEmpCardRechargeCommission.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.EMP_RECHARGE_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteMemCardRechargeCommission:
                                         ObleTra.API.EmpInfoManager.APIEmpCardCom.APIDeleteEmpCardRechargeCommission.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.EMP_RECHARGE_COPY:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_MemCardRechargeCommissionCopy:
                                         ObleTra.API.EmpInfoManager.APIEmpCardCom.APIUpdateEmpCardRechargeCommissionCopy.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
@@ -777,7 +777,7 @@ namespace ObleTra.EvsaNo
 
                                     #region 批量修改员工服务指标
 
-                                    case (int)RCSynUploadEnum.BATCH_MODIFY_SERVERCOMM:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_EmpBatchUpdateEnabledServerCommission:
                                         ObleTra.API.EmpInfoManager.APIEmpBatchUpdateEnabledServerCommission.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
@@ -785,7 +785,7 @@ namespace ObleTra.EvsaNo
 
                                     #region 批量修改员工商品指标
 
-                                    case (int)RCSynUploadEnum.BATCH_MODIFY_GOODSCOMM:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_EmpBatchUpdateEnabledGoodsCommission:
                                         ObleTra.API.EmpInfoManager.APIEmpBatchUpdateEnabledGoodsCommission.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
@@ -793,7 +793,7 @@ namespace ObleTra.EvsaNo
 
                                     #region 系统支付设置UPDATE
 
-                                    case (int)RCSynUploadEnum.TZXPAY_BASE_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ZenrarenPayXzfUpdate:
                                         ObleTra.API.ZenrarenPayManager.APIZenrarenPay.APIUpdateBaseZenrarenPay.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
@@ -801,7 +801,7 @@ namespace ObleTra.EvsaNo
 
                                     #region 系统支付设置-附加UPDATE
 
-                                    case (int)RCSynUploadEnum.TZXOTHER_BASE_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ZenrarenPayOtherUpdate:
                                         ObleTra.API.ZenrarenPayManager.APIZenrarenOther.APIUpdateBaseZenrarenOther.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
@@ -809,23 +809,23 @@ namespace ObleTra.EvsaNo
 
                                     #region 员工上下班记录
 
-                                    case (int)RCSynUploadEnum.EMP_WORK_INFO:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_EmpTechnicianClockIn:
                                         ObleTra.API.EmpInfoManager.APIEmpClockIn.APIEmpTechnicianClockIn.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
                                     #endregion
 
                                     #region 员工提成记录
-                                    case (int)RCSynUploadEnum.COMMISSION_RECORD_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_AddEmpCommissionRecord:
                                         ObleTra.API.EmpInfoManager.APIEmpComMoney.APIEmpCommissionRecord.UploadDataInfoWeb(web_sjscjl);
                                         break;
-                                    case (int)RCSynUploadEnum.COMMISSION_RECORD_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteEmpCommissionRecord:
                                         ObleTra.API.EmpInfoManager.APIEmpComMoney.APIDeleteEmpCommissionRecord.UploadDataInfoWeb(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 结账
-                                    case (int)RCSynUploadEnum.CHECKOUT_BILLS:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BossCheckOutBill:
                                         // The checkout handler reports success through the out
                                         // flag. Only on success is this record's retry count reset
                                         // to 0. A record that keeps checking out successfully
@@ -857,361 +857,361 @@ namespace ObleTra.EvsaNo
                                     #endregion
 
                                     #region 反结账
-                                    case (int)RCSynUploadEnum.RECHECKOUT_BILLS:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BossReCheckOutBill:
                                         ObleTra.API.BossUploadManager.APIRecheckoutBills.RecheckoutBills(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 开台
-                                    case (int)RCSynUploadEnum.OPEN_TABLE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BossOpenTable:
                                         ObleTra.API.BossUploadManager.APIOpenTable.OpenTable(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 交班+交班备份
-                                    case (int)RCSynUploadEnum.SHIFT_WORK:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BossShift:
                                         ObleTra.API.BossUploadManager.APIShift.ShiftWork(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 门店修改订单状态
-                                    case (int)RCSynUploadEnum.UPDATE_ORDERINFO:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BossUpdateOrderInfo:
                                         ObleTra.API.BossUploadManager.APIUpdateOrderInfo.UpdateOrderInfo(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 修改房间状态
-                                    case (int)RCSynUploadEnum.UPDATE_ROOM_INFO:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BossUpdateRoomInfo:
                                         ObleTra.API.BossUploadManager.APIUpdateRoomInfo.UpdateRoomInfo(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 百事通预约同步
-                                    case (int)RCSynUploadEnum.UPDATE_RESERVATION_INFO:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BossReservationInfo:
                                         ObleTra.API.BossUploadManager.APIReservationInfo.UpdateReservationInfo(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 添加清洁记录
-                                    case (int)RCSynUploadEnum.UPDATE_ROOM_CLEAR:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BossRoomClearInfo:
                                         ObleTra.API.BossUploadManager.APIRoomClear.UpdateRoomClear(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 更改支付状态
-                                    case (int)RCSynUploadEnum.UPDATE_PAYMENT_INFO:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BossUpdatePaymentInfo:
                                         ObleTra.API.BossUploadManager.ApiUpdatePaymentInfo.UpdatePaymentInfo(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 添加修改会员档案
-                                    case (int)RCSynUploadEnum.ADD_MEMBER_PROFILE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_MemberProfileAdd:
                                         ObleTra.API.MemberManager.MemberData.APIAddMemberProfile.UploadDataInfoWeb(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.UPDATE_MEMBER_PROFILE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_MemberProfileUpdate:
                                         ObleTra.API.MemberManager.MemberData.APIUpdateMemberProfile.UploadDataInfoWeb(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region  刷新会员档案的金额
-                                    case (int)RCSynUploadEnum.UPDATE_MEMBER_PROFILE_MONEY:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_MemberProfileMoneyUpdate:
                                         ObleTra.API.MemberManager.MemberData.APIUpdateMemberProfileMoney.UploadDataInfoWeb(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 删除会员档案
-                                    case (int)RCSynUploadEnum.DELETE_MEMBER_PROFILE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_MemberProfileDelete:
                                         ObleTra.API.MemberManager.MemberData.APIDeleteMemberProfile.UploadDataInfoWeb(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 修改会员档案积分
-                                    case (int)RCSynUploadEnum.UPDATE_MEMBER_INTEGRAL:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_MemberIntegralUpdate:
                                         ObleTra.API.MemberManager.MemberData.APIUpdateMemberIntegral.UploadDataInfoWeb(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 修改会员充值时间
-                                    case (int)RCSynUploadEnum.UPDATE_MEMBER_PROFILE_TIME:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_MemberProfileTimeUpdate:
                                         ObleTra.API.MemberManager.MemberData.APIUpdateMemberProfileTime.UploadDataInfoWeb(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 修改还原会员充值
-                                    case (int)RCSynUploadEnum.MEMBER_PROFILE_REVERSE_TIME:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_MemberProfileReverseTimeUpdate:
                                         ObleTra.API.MemberManager.MemberData.APIMemberProfileReverseTime.UploadDataInfoWeb(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 添加规则
-                                    case (int)RCSynUploadEnum.RULE_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BaseDataRuleAdd:
                                         ObleTra.API.BaseDataRule.APIRuleAdd.UploadDataInfoWeb(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 修改规则
-                                    case (int)RCSynUploadEnum.RULE_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BaseDataRuleUpdate:
                                         ObleTra.API.BaseDataRule.APIRuleUpdate.UploadDataInfoWeb(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 删除规则
-                                    case (int)RCSynUploadEnum.RULE_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BaseDataRuleDelete:
                                         ObleTra.API.BaseDataRule.APIRuleDelete.UploadDataInfoWeb(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 券限制类型设置
-                                    case (int)RCSynUploadEnum.COUPONSASTRICT_INFO_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateCouponsAstrict:
                                         ObleTra.API.CouponsAstrictManager.APIUpdateCouponsAstrict.UpdateCouponsAstrict(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 折扣套餐信息删除
-                                    case (int)RCSynUploadEnum.DISCOUNT_PACKAGE_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteDiscountPackage:
                                         ObleTra.API.DiscountPackageManager.APIDeleteDiscountPackage.DeleteDiscountPackage(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 折扣套餐信息添加
-                                    case (int)RCSynUploadEnum.DISCOUNT_PACKAGE_INSERT:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_AddDiscountPackage:
                                         ObleTra.API.DiscountPackageManager.APIAddDiscountPackage.AddDiscountPackage(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 折扣套餐信息修改
-                                    case (int)RCSynUploadEnum.DISCOUNT_PACKAGE_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateDiscountPackage:
                                         ObleTra.API.DiscountPackageManager.APIUpdateDiscountPackage.UpdateDiscountPackage(web_sjscjl);
                                         break;
                                     #endregion
                                     #region 时价套餐信息删除
-                                    case (int)RCSynUploadEnum.TIMEPACKAGE_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteTimePackage:
                                         ObleTra.API.PackageManager.APIDeleteTimePackage.DeleteTimePackage(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 时价套餐信息添加
-                                    case (int)RCSynUploadEnum.TIMEPACKAGE_INSERT:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_AddTimePackage:
                                         ObleTra.API.PackageManager.APIAddTimePackage.AddTimePackage(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 时价套餐信息修改
-                                    case (int)RCSynUploadEnum.TIMEPACKAGE_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateTimePackage:
                                         ObleTra.API.PackageManager.APIUpdateTimePackage.UpdateTimePackage(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 组合套餐信息分类删除
-                                    case (int)RCSynUploadEnum.COMBINATIONPACKAGE_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteCombinationPackage:
                                         ObleTra.API.PackageManager.APIDeleteCombinationPackage.DeleteCombinationPackage(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 组合套餐信息分类添加
-                                    case (int)RCSynUploadEnum.COMBINATIONPACKAGE_INSERT:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_AddCombinationPackage:
                                         ObleTra.API.PackageManager.APIAddCombinationPackage.AddCombinationPackage(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 组合套餐信息分类修改
-                                    case (int)RCSynUploadEnum.COMBINATIONPACKAGE_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateCombinationPackage:
                                         ObleTra.API.PackageManager.APIUpdateCombinationPackage.UpdateCombinationPackage(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 修改开台订单信息
-                                    case (int)RCSynUploadEnum.UPDATE_OPEN_ORDERINFO:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateOpenOrderInfo:
                                         ObleTra.API.OrderInfoManager.APIUpdateOrderInfo.UpdateOpenOrderInfo(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 分真修改员工信息
-                                    case (int)RCSynUploadEnum.UPDATESTAFFSTATUSINFO:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateEmpStaffStatus:
                                         ObleTra.API.BossUploadManager.APIUpdateStaffStatusInfo.UpdateStaffStatusInfo(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 分真结账
-                                    case (int)RCSynUploadEnum.CHECKOUTWEBINFO:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateWebOrderInfo:
                                         ObleTra.API.CheckoutManager.APIUpdateWebOrderInfo.UpdateWebOrderInfo(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 分真结账
-                                    case (int)RCSynUploadEnum.CHECKOUTPROTOCOLBILL:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_CheckoutProtocolBill:
                                         ObleTra.API.CheckoutManager.APICheckoutProtocolBill.CheckoutProtocolBill(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 新增团队
-                                    case (int)RCSynUploadEnum.ADDTEACHINGASSISTANT:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ADDTeachingAssistant:
                                         ObleTra.API.BossUploadManager.TeachingAssistantManager.APIADDTeachingAssistant.ADDTeachingAssistant(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 删除团队
-                                    case (int)RCSynUploadEnum.DELETETEACHINGASSISTANT:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteTeachingAssistant:
                                         ObleTra.API.BossUploadManager.TeachingAssistantManager.APIDeleteTeachingAssistant.DeleteTeachingAssistant(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 修改团队
-                                    case (int)RCSynUploadEnum.UPDATETEACHINGASSISTANT:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateTeachingAssistant:
                                         ObleTra.API.BossUploadManager.TeachingAssistantManager.APIUpdateTeachingAssistant.UpdateTeachingAssistant(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 修改团队状态
-                                    case (int)RCSynUploadEnum.UPDATESTAFFCLOCK:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateEmpWorkClock:
                                         ObleTra.API.BossUploadManager.APIUpdateStaffClock.UpdateStaffClockInfo(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 删除钟小记
-                                    case (int)RCSynUploadEnum.DELSTAFFCLOCK:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DeleteEmpWorkClock:
                                         ObleTra.API.BossUploadManager.APIDelStaffClock.DelStaffClock(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 换绑设备
-                                    case (int)RCSynUploadEnum.CHANGEDEVICE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_Add_SysParamsHardwareSerial:
                                         ObleTra.API.SysParamsHardwareManager.HardwareSerial.APIUpdateDeviceParameter.updateDeviceParamData(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 修改员工技能
-                                    case (int)RCSynUploadEnum.UPDATE_EMP_SERVER_SKILL:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_UpdateEmpServerSkill:
                                         ObleTra.API.EmpInfoManager.APIEmpServerSkill.APIUpdateEmpServerSkill.UpdateEmpServerSkill(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 清空前十月之前无用数据
-                                    case (int)RCSynUploadEnum.CLEAR_WEB_TEN_MONTH_BEFORE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ClearWebTenMonthBefore:
                                         ObleTra.API.SystemManager.APIDataBaseClearManager.DataBaseClearManager(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 清空当天零点之前订单
-                                    case (int)RCSynUploadEnum.CLEAR_WEB_ORDER_BEFORE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_ClearWebOrderBefore:
                                         ObleTra.API.SystemManager.APIDataBaseOrderClearManager.DataBaseOrderClearManager(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 第三方-券关联信息维护
-                                    case (int)RCSynUploadEnum.COUPON_RELATION_SAVE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_CouponRelationSave:
                                         ObleTra.API.ThirdPartyPlatformManager.APICouponRelationSave.UpdateCouponRelation(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 第三方-券关联信息删除
-                                    case (int)RCSynUploadEnum.COUPON_RELATION_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_CouponRelationDelete:
                                         ObleTra.API.ThirdPartyPlatformManager.APICouponRelationDelete.DeleteCouponRelation(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 系统设置参数
-                                    case (int)RCSynUploadEnum.SYS_PARAM_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_Add_SysParams:
                                         ObleTra.API.SysParamsManager.APIAddSysParams.AddSysParams(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 短信基础信息保存
-                                    case (int)RCSynUploadEnum.SMS_BASE_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_sms_save:
                                         ObleTra.API.SysParamsManager.APISmsSaveManager.SmsSaveManager(web_sjscjl);
                                         break;
                                     #endregion
                                     #region 硬件系统设置更改
-                                    case (int)RCSynUploadEnum.SYS_PARAM_COM_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_Add_SysParamsHardware:
                                         ObleTra.API.SysParamsHardwareManager.APIAddSysParamsHardware.AddSysParamsHardware(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 硬件系统设置机械手链接电脑
-                                    case (int)RCSynUploadEnum.SYS_PARAM_Mdz_Com_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_Add_MdzSysParamsHardware:
                                         ObleTra.API.SysParamsHardwareManager.MdzHardware.APIAddMdzSysParamsHardware.AddMdzSysParamsHardware(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.SYS_PARAM_Mdz_Com_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_MdzSysParamsHardwareUpdate:
                                         ObleTra.API.SysParamsHardwareManager.MdzHardware.APIUpdateMdzSysParamsHardware.UpdateMdzSysParamsHardware(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.SYS_PARAM_Mdz_Com_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_MdzSysParamsHardwareDelete:
                                         ObleTra.API.SysParamsHardwareManager.MdzHardware.APIDeleteMdzSysParamsHardware.DeleteMdzSysParamsHardware(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 硬件系统设置机械手门开闭
-                                    case (int)RCSynUploadEnum.SYS_PARAM_Mdz_Com_Door_ADD:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_Add_DoorMdzSysParamsHardware:
                                         ObleTra.API.SysParamsHardwareManager.MdzDoorHardware.APIAddDoorMdzSysParamsHardware.AddDoorMdzSysParamsHardware(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.SYS_PARAM_Mdz_Com_Door_UPDATE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DoorMdzSysParamsHardwareUpdate:
                                         ObleTra.API.SysParamsHardwareManager.MdzDoorHardware.APIUpdateDoorMdzSysParamsHardware.UpdateDoorMdzSysParamsHardware(web_sjscjl);
                                         break;
 
-                                    case (int)RCSynUploadEnum.SYS_PARAM_Mdz_Com_Door_DELETE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_DoorMdzSysParamsHardwareDelete:
                                         ObleTra.API.SysParamsHardwareManager.MdzDoorHardware.APIDeleteDoorMdzSysParamsHardware.DeleteDoorMdzSysParamsHardware(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 会员参数修改
-                                    case (int)RCSynUploadEnum.UPDATE_MEMBER_PARAMS:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_MemberParamsUpdate:
                                         ObleTra.API.MemberManager.MemberParams.APIUpdateMemberParams.UpdateMemberParams(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 会员类型修改
-                                    case (int)RCSynUploadEnum.UPDATE_MEMBER_TYPE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_MemberTypeUpdate:
                                         ObleTra.API.MemberManager.MemberType.APIUpdateMemberType.UpdateMemberType(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 会员类型新增
-                                    case (int)RCSynUploadEnum.INSERT_MEMBER_TYPE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_MemberTypeAdd:
                                         ObleTra.API.MemberManager.MemberType.APIAddMemberType.AddMemberType(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 会员类型删除
-                                    case (int)RCSynUploadEnum.DELETE_MEMBER_TYPE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_MemberTypeDelete:
                                         ObleTra.API.MemberManager.MemberType.APIDeleteMemberType.DeleteMemberType(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 员工基本资料插入
-                                    case (int)RCSynUploadEnum.INSERT_BASE_ADD_EMPLOYEE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BaseEmpParamsAdd:
                                         ObleTra.API.EmpInfoManager.APIAddBaseEmpParams.AddBaseEmpParams(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 员工工作资料信息插入
-                                    case (int)RCSynUploadEnum.INSERT_WORK_ADD_EMPLOYEE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BusinessEmpInfoAdd:
                                         ObleTra.API.EmpInfoManager.APIAddBusinessEmpInfo.AddBusinessEmpInfo(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 修改员工工作资料信息
-                                    case (int)RCSynUploadEnum.UPDATE_WORK_EMPLOYEE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BusinessEmpInfoUpdate:
                                         ObleTra.API.EmpInfoManager.APIUpdateBusinessEmpInfo.UpdateBusinessEmpInfo(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 删除员工工作资料
-                                    case (int)RCSynUploadEnum.DELETE_WORK_EMPLOYEE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BusinessEmpInfoDelete:
                                         ObleTra.API.EmpInfoManager.APIEmployeeInfo.APIDeleteBusinessEmpInfo.DeleteBusinessEmpInfo(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 更新员工工作资料状态
-                                    case (int)RCSynUploadEnum.UPDATE_WORK_STATE_TYPE:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BusinessEmpInfoStateTypeUpdate:
                                         ObleTra.API.EmpInfoManager.APIEmployeeInfo.APIUpdateBusinessEmpInfoStateType.UpdateBusinessEmpInfoStateType(web_sjscjl);
                                         break;
                                     #endregion
 
                                     #region 员工师傅底薪
-                                    case (int)RCSynUploadEnum.UPDATE_TEACHER_BASE_SALARY:
+                                    case (int)RCSynUploadEnum.RCSynUploadEnum_BusinessEmpOtherSalaryUpdate:
                                         ObleTra.API.EmpOtherSalaryManager.APIEmployeeInfo.APIUpdateBusinessEmpOtherSalary.UpdateBusinessEmpOtherSalary(web_sjscjl);
                                         break;
                                     #endregion

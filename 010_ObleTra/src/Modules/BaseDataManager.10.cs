@@ -7,7 +7,6 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro;
 using ObleTra.ParamManager;
 using QuaviNex.Common;
-using ObleTra.WebServiceDatas;
 using System.Data;
 using GarviTro.BLL.MarketingProgramManagement;
 using System.Runtime.CompilerServices;

@@ -3,21 +3,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using QuaviNex.Common;
-using ObleTra.ParamManager.CalculateParam;
 using ObleTra.ParamManager.ResultParam;
 using GarviTro.BLL;
 using GarviTro;
-using GarviTro.BLL.FundManagement;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MarketingProgramManagement;
 using ObleTra.ParamManager;
 using System.Runtime.CompilerServices;
-using ObleTra.ParamManager.BaseParam;
+using GarviTro.Common;
+using static ObleTra.ParamManager.BaseParam;
 
 namespace ObleTra.Modules
 {
-   public class BaseDataManager
+   public partial class BaseDataManager
     {
         /// <summary>
         /// Applies a JSON list of coupon restrictions to local coupons. Coupons not found locally
@@ -49,10 +48,10 @@ namespace ObleTra.Modules
                 base_cashier_way Coupon = SaleCouponModels.FirstOrDefault(q => q.i_pk == model.id);
                 if (Coupon == null) continue;
                 //修改优惠券数据
-                Coupon.i_djq_type = model.category.ServerAstrictIntToInt();
-                Coupon.i_mem_integral_exchange = model.memIntegralExchange.ServerAstrictIntToInt();
-                Coupon.f_integral_exchange = model.integralExchange.ServerAstrictDecimalToDecimal();
-                Coupon.i_yhq_version = model.version.ServerAstrictIntToInt();
+                Coupon.i_djq_type = model.category.ConvertStringToInt();
+                Coupon.i_mem_integral_exchange = model.memIntegralExchange.ConvertStringToInt();
+                Coupon.f_integral_exchange = model.integralExchange.ConvertStringToDecimal();
+                Coupon.i_yhq_version = model.version.ConvertStringToInt();
                 var astricts = DbSaleCouponAstricts.Where(q => q.i_syfs_pk == Coupon.i_pk).ToList();
                 if(astricts!=null && astricts.Count > 0)
                 {
@@ -82,7 +81,7 @@ namespace ObleTra.Modules
                             // goodType 1 means the id refers to a service item. The service's type
                             // is found by matching its enumType against i_new_type, not against
                             // i_pk.
-                            if (detailmodel.goodType.ServerAstrictIntToInt() == 1)
+                            if (detailmodel.goodType.ConvertStringToInt() == 1)
                             {
                                 if (ServerItemModels == null || ServerItemModels.Count() == 0) continue;
                                 serviceModel = ServerItemModels.FirstOrDefault(q => q.i_pk == detailmodel.id.ServerAstrictIntToInt());
@@ -103,16 +102,16 @@ namespace ObleTra.Modules
                         else
                         {
                             itemModel.i_category = 0;
-                            goodTypeModel = GoodsTypeModels.FirstOrDefault(q => q.i_pk == detailmodel.goodType.ServerAstrictIntToInt());
+                            goodTypeModel = GoodsTypeModels.FirstOrDefault(q => q.i_pk == detailmodel.goodType.ConvertStringToInt());
                             if (goodTypeModel == null) continue;
                         }
-                        itemModel.i_enable_mark_comm = detailmodel.enableMarkComm.ServerAstrictIntToInt();
-                        itemModel.i_enable_mem_discount = detailmodel.enableMemDiscount.ServerAstrictIntToInt();
-                        itemModel.i_enable_server_comm = detailmodel.enableServerComm.ServerAstrictIntToInt();
-                        itemModel.i_type = detailmodel.type.ServerAstrictIntToInt();
+                        itemModel.i_enable_mark_comm = detailmodel.enableMarkComm.ConvertStringToInt();
+                        itemModel.i_enable_mem_discount = detailmodel.enableMemDiscount.ConvertStringToInt();
+                        itemModel.i_enable_server_comm = detailmodel.enableServerComm.ConvertStringToInt();
+                        itemModel.i_type = detailmodel.type.ConvertStringToInt();
                         itemModel.i_syfs_pk = Coupon.i_pk;
                         itemModel.t_create_time = DateTime.Now;
-                        itemModel.i_good_type = detailmodel.goodType.ServerAstrictIntToInt();
+                        itemModel.i_good_type = detailmodel.goodType.ConvertStringToInt();
                         // i_goods_pk is set only for item-level restrictions. Category rows leave
                         // it at its default.
                         if (goodModel != null)

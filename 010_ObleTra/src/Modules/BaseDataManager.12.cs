@@ -10,7 +10,6 @@ using QuaviNex.Common;
 using ObleTra.ParamManager;
 using ObleTra.ParamManager.ResultParam;
 using ObleTra.Common;
-using ObleTra.Model;
 using JalneLio;
 using System.Data;
 using System.Collections.Concurrent;

@@ -8,7 +8,7 @@ using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MarketingProgramManagement;
 using ObleTra.Common;
 using ObleTra.ParamManager.ResultParam;
-using ObleTra.Timer;
+using QuaviNex.Log;
 
 
 namespace ObleTra.Modules

@@ -4,7 +4,6 @@ using System.Linq;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.Login;
-using GarviTro.BLL.ProjectManagement;
 using GarviTro.BLL.SystemManagement;
 using ObleTra.Common;
 using ObleTra.ParamManager.ResultParam;

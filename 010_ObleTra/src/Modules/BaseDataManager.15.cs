@@ -1,19 +1,15 @@
 using System.Collections.Generic;
 using System;
-using QuaviNex.Entity;
 using GarviTro;
 using System.Transactions;
 using NPOI.SS.Formula.Functions;
-using JalneLio.Service;
 using System.Linq;
 using QuaviNex.Common;
-using GarviTro.I.SystemManagement;
 using ObleTra.ParamManager;
 using Newtonsoft.Json;
 using ObleTra.API.DataManager.Param;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.SystemManagement;
-using GarviTro.I.BaseDataManagement;
 
 namespace ObleTra.Modules
 {

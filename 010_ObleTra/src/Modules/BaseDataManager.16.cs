@@ -2,13 +2,8 @@ using Newtonsoft.Json;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using QuaviNex.Config;
-using QuaviNex.Rabbit;
 using GarviTro.Common;
-using JalneLio.Class;
 using ObleTra.Common;
-using ObleTra.Common.Delegate;
-using ObleTra.Common.JsonToObject.MessageToJson;
 using ObleTra.ParamManager;
 
 namespace ObleTra.Modules

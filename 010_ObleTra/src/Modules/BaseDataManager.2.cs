@@ -6,8 +6,6 @@ using ObleTra.ParamManager.ResultParam;
 using GarviTro;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.RecipesManagement;
-using GarviTro.BLL.DepartmentTypeManagement;
 using ObleTra.API.DataManager.Param;
 using QuaviNex.Common;
 

@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using ObleTra.Common;
 using ObleTra.ParamManager;
 using GarviTro;
-using GarviTro.DAL;
 using GarviTro.BLL;
 using GarviTro.BLL.BaseDataManagement;
 using QuaviNex.Common;
 using Newtonsoft.Json;
-using ObleTra.ParamManager.ParamParam;
 using ObleTra.ParamManager.ResultParam;
-using ObleTra.DaltetroExtension;
 using System.Linq;
 
 namespace ObleTra.Modules

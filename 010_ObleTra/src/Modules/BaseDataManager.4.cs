@@ -8,6 +8,7 @@ using ObleTra.API.DataManager.Param;
 using ObleTra.Common;
 using ObleTra.ParamManager.ResultParam;
 using System.Runtime.CompilerServices;
+using GarviTro.Common;
 
 namespace ObleTra.Modules
 {

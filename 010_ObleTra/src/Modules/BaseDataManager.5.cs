@@ -4,19 +4,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using GarviTro;
-using GarviTro.BLL.BasicInfoSetting;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.MarketingProgramManagement;
-using GarviTro.DbContext;
-using GarviTro.Model.Basicfiles;
-using GarviTro.Model.Interface;
-using GarviTro.Model.Interface.RestAPIReturnModel;
 using ObleTra.Common;
-using ObleTra.DownLoader;
 using ObleTra.ParamManager.ResultParam;
 using QuaviNex.Common;
-using QuaviNex.Ftp;
-using static ObleTra.ParamManager.ResultParam.KindsResult;
 
 namespace ObleTra.Modules
 {

@@ -2,20 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using ObleTra.Params.CommandParam;
 using QuaviNex.Common;
 using GarviTro;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MarketingProgramManagement;
-using ObleTra.ParamManager.ParkingParam;
 using ObleTra.ParamManager.ResultParam;
+using GarviTro.Common;
 
 namespace ObleTra.Modules
 {
     /// <summary>
     /// Applies base data pushed from the server to the local package and package-detail tables.
     /// </summary>
-    public class BaseDataManager
+    public partial class BaseDataManager
     {
         /// <summary>
         /// 更新商品套餐信息
@@ -62,26 +61,26 @@ namespace ObleTra.Modules
 
                 packageData.c_package_name = packageParam.name;
                 packageData.c_shortcodes = packageParam.shortcodes;
-                packageData.f_money = packageParam.price.ConvertToDecimal();
-                packageData.f_mem_money = packageParam.memPrice.ConvertToDecimal();
-                packageData.f_mem_money2 = packageParam.memPrice2.ConvertToDecimal();
-                packageData.f_mem_money3 = packageParam.memPrice3.ConvertToDecimal();
+                packageData.f_money = packageParam.price.ConvertStringToDecimal();
+                packageData.f_mem_money = packageParam.memPrice.ConvertStringToDecimal();
+                packageData.f_mem_money2 = packageParam.memPrice2.ConvertStringToDecimal();
+                packageData.f_mem_money3 = packageParam.memPrice3.ConvertStringToDecimal();
 
-                packageData.f_cost_price = packageParam.costPrice.ConvertToDecimal();
-                packageData.f_integration_number = packageParam.integralNumber.ConvertToDecimal();
+                packageData.f_cost_price = packageParam.costPrice.ConvertStringToDecimal();
+                packageData.f_integration_number = packageParam.integralNumber.ConvertStringToDecimal();
 
-                packageData.i_enable_integral = packageParam.enableIntegral.ConvertToInt32();
-                packageData.i_checkout_coupons_flag = packageParam.checkoutCombinationFlag.ConvertToInt32();
-                packageData.i_checkout_combination_flag = packageParam.checkoutCouponsFlag.ConvertToInt32();
-                packageData.i_zengsong_flag = packageParam.zengsongFlag.ConvertToInt32();
-                packageData.i_jm_tickets = packageParam.jmTickets.ConvertToInt32();
-                packageData.i_checkout_modif_price_flag = packageParam.checkoutModifPriceFlag.ConvertToInt32();
-                packageData.i_enabled_item_auto_combination_combo_flag = packageParam.enabledItemAutoCombinationComboFlag.ConvertToInt32();
-                packageData.i_enabled_item_auto_combination_combo_amount = packageParam.enabledItemAutoCombinationComboAmount.ConvertToInt32();
-                packageData.i_auto_combination_combo_number = packageParam.autoCombinationComboNumber.ConvertToInt32();
-                packageData.i_zdxf = packageParam.zdxf.ConvertToInt32();
-                packageData.i_checkout_combination_type = packageParam.checkoutCombinationType.ConvertToInt32();
-                packageData.i_version = packageParam.version.ConvertToInt32();
+                packageData.i_enable_integral = packageParam.enableIntegral.ConvertStringToInt();
+                packageData.i_checkout_coupons_flag = packageParam.checkoutCombinationFlag.ConvertStringToInt();
+                packageData.i_checkout_combination_flag = packageParam.checkoutCouponsFlag.ConvertStringToInt();
+                packageData.i_zengsong_flag = packageParam.zengsongFlag.ConvertStringToInt();
+                packageData.i_jm_tickets = packageParam.jmTickets.ConvertStringToInt();
+                packageData.i_checkout_modif_price_flag = packageParam.checkoutModifPriceFlag.ConvertStringToInt();
+                packageData.i_enabled_item_auto_combination_combo_flag = packageParam.enabledItemAutoCombinationComboFlag.ConvertStringToInt();
+                packageData.i_enabled_item_auto_combination_combo_amount = packageParam.enabledItemAutoCombinationComboAmount.ConvertStringToInt();
+                packageData.i_auto_combination_combo_number = packageParam.autoCombinationComboNumber.ConvertStringToInt();
+                packageData.i_zdxf = packageParam.zdxf.ConvertStringToInt();
+                packageData.i_checkout_combination_type = packageParam.checkoutCombinationType.ConvertStringToInt();
+                packageData.i_version = packageParam.version.ConvertStringToInt();
 
                 // Stored details are deleted only when the incoming list has entries. A null or
                 // empty list keeps the existing details and adds none.
@@ -108,7 +107,7 @@ namespace ObleTra.Modules
                     // itself is still saved, with no details.
                     if (lstGoodsTypeInfo == null || lstGoodsTypeInfo.Count == 0) continue;
 
-                    if (combination.type.ConvertToInt32() == 1)
+                    if (combination.type.ConvertStringToInt() == 1)
                     {
                         if (lstGoodsInfo == null || lstGoodsInfo.Count == 0) continue;
 
@@ -139,17 +138,17 @@ namespace ObleTra.Modules
                     // the time of this synchronisation.
                     packageDetail.t_create_time = DateTime.Now;
                     packageDetail.i_package_pk = packageData.i_package_pk;
-                    packageDetail.f_price = combination.price.ConvertToDecimal();
+                    packageDetail.f_price = combination.price.ConvertStringToDecimal();
 
-                    packageDetail.i_default = combination.required.ConvertToInt32();
-                    packageDetail.i_count = combination.count.ConvertToInt32();
-                    packageDetail.f_zdk_tc = combination.zdkTc.ConvertToDecimal();
-                    packageDetail.f_fzdk_tc = combination.fzdkTc.ConvertToDecimal();
-                    packageDetail.f_select_tc = combination.selectTc.ConvertToDecimal();
-                    packageDetail.f_addBell_tc = combination.addBellTc.ConvertToDecimal();
-                    packageDetail.f_jb_tc = combination.jbTc.ConvertToDecimal();
-                    packageDetail.f_call_tc = combination.callTc.ConvertToDecimal();
-                    packageDetail.i_type = combination.type.ConvertToInt32();
+                    packageDetail.i_default = combination.required.ConvertStringToInt();
+                    packageDetail.i_count = combination.count.ConvertStringToInt();
+                    packageDetail.f_zdk_tc = combination.zdkTc.ConvertStringToDecimal();
+                    packageDetail.f_fzdk_tc = combination.fzdkTc.ConvertStringToDecimal();
+                    packageDetail.f_select_tc = combination.selectTc.ConvertStringToDecimal();
+                    packageDetail.f_addBell_tc = combination.addBellTc.ConvertStringToDecimal();
+                    packageDetail.f_jb_tc = combination.jbTc.ConvertStringToDecimal();
+                    packageDetail.f_call_tc = combination.callTc.ConvertStringToDecimal();
+                    packageDetail.i_type = combination.type.ConvertStringToInt();
 
                     // A type other than 0 or 1 passes the service-item lookup but falls through
                     // both branches here. i_good_pk and i_good_type_pk then keep their defaults.

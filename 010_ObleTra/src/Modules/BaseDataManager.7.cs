@@ -4,25 +4,8 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using GarviTro.BLL.MarketingProgramManagement;
 using ObleTra.Common;
-using GarviTro.BLL.UserManagement;
-using GarviTro.BLL.AssentManagement;
 using ObleTra.ParamManager.ResultParam;
 using GarviTro;
-using GarviTro.Enum;
-using GarviTro.BLL.CustomerManagement;
-using GarviTro.BLL.CycleBillManagement;
-using ObleTra.ParamManager.ReceiveParam;
-using ObleTra.ParamManager.BatchParam;
-using ObleTra.ParamManager.ReceiveParam.AccountReceivable;
-using ObleTra.ParamManager.ReceiveParam.PlatformManagent;
-using GarviTro.BLL.LogManagement;
-using ObleTra.ParamManager.ReceiveParam.BackParam;
-using GarviTro.BLL.StatementsManagement;
-using GarviTro.BLL.CollectDataStatementsManagement;
-using GarviTro.BLL.CollectDataManagement;
-using GarviTro.BLL.AnnouncementManagement;
-using ObleTra.ParamManager.ReceiveParam.UserManagement;
-using GarviTro.BLL.AccountManagement;
 using QuaviNex.Common;
 
 namespace ObleTra.Modules

@@ -9,7 +9,6 @@ using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.Common;
 using ObleTra.ParamManager.ResultParam;
 using System.Runtime.CompilerServices;
-using ObleTra.Modules.BaseMessageResultAction;
 
 namespace ObleTra.Modules
 {

@@ -10,6 +10,7 @@ using GarviTro.BLL.MarketingProgramManagement;
 using ObleTra.Common;
 using ObleTra.ParamManager.ResultParam;
 using QuaviNex.Common;
+using GarviTro.Common;
 
 namespace ObleTra.Modules
 {
@@ -168,7 +169,7 @@ namespace ObleTra.Modules
                 // Before saving a scheme marked enabled, the scheme currently enabled is switched
                 // off, so at most one stays enabled when several arrive; with several enabled in
                 // one batch, the last one processed wins.
-                if (goods2.discountUseFlag.ToInt() == 1)
+                if (goods2.discountUseFlag.ConvertStringToInt() == 1)
                 {
                     //停用当前已启用的优惠方案
                     var zenrarenDiscountInfo = MarketingProgramManager.Instance.getZenrarenDiscountInfoById();
@@ -188,29 +189,29 @@ namespace ObleTra.Modules
                 }
 
                 item.v_no = goods2.no;
-                item.i_aging_type = goods2.agingType.ToInt();
+                item.i_aging_type = goods2.agingType.ConvertStringToInt();
                 item.i_delete = 0;
 
                 //折扣性质标识： 1，同时参与 2，二选一，3，都不参与
-                item.i_discount_property_flag = goods2.discountPropertyFlag.ToInt();
+                item.i_discount_property_flag = goods2.discountPropertyFlag.ConvertStringToInt();
 
                 /**折扣率**/
-                item.i_discount_room_charge = goods2.discountRoomCharge.ToInt();
-                item.i_discount_service_charge = goods2.discountServiceCharge.ToInt();
-                item.i_discount_equipment_charge = goods2.qcDiscount.ToInt();
+                item.i_discount_room_charge = goods2.discountRoomCharge.ConvertStringToInt();
+                item.i_discount_service_charge = goods2.discountServiceCharge.ConvertStringToInt();
+                item.i_discount_equipment_charge = goods2.qcDiscount.ConvertStringToInt();
 
                 //'1 = 启用，0 = 不启用'; 金牛币优惠方案只有一个启用
-                item.i_discount_use_flag = goods2.discountUseFlag.ToInt();
+                item.i_discount_use_flag = goods2.discountUseFlag.ConvertStringToInt();
 
-                item.i_room_money_discount = goods2.roomMoneyDiscount.ToInt();//1：房价打折 0优惠房费
+                item.i_room_money_discount = goods2.roomMoneyDiscount.ConvertStringToInt();//1：房价打折 0优惠房费
 
 
-                item.i_version = goods2.version.ToInt();
+                item.i_version = goods2.version.ConvertStringToInt();
                 // The create time is reset to now on every receive, including updates.
                 item.t_create_time = DateTime.Now;
 
-                item.t_end_time = goods2.endTime.ConvertToDateTime().ToLongFormatDateTime();
-                item.t_start_time = goods2.startTime.ConvertToDateTime().ToLongFormatDateTime();
+                item.t_end_time = goods2.endTime.ConvertStringToDateTime().ToLongFormatDateTime();
+                item.t_start_time = goods2.startTime.ConvertStringToDateTime().ToLongFormatDateTime();
 
                 item.v_name = goods2.name;
                 //折扣商品
@@ -239,8 +240,8 @@ namespace ObleTra.Modules
                         var item2 = new sale_discount_package_detail()
                         {
                             //1：商品小类商品   2：商品大类商品  3：增值类商品
-                            i_type = detail.type.ToInt(),
-                            i_discount_value = detail.discountValue.ToInt(),
+                            i_type = detail.type.ConvertStringToInt(),
+                            i_discount_value = detail.discountValue.ConvertStringToInt(),
                             i_type_pk = goodsType.i_goods_type_pk,
                             v_type_no = goodsType.v_no,
                             v_type_name = goodsType.v_name,

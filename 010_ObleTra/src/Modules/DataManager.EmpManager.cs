@@ -6,20 +6,9 @@ using System.Runtime.CompilerServices;
 using ObleTra.ParamManager.ResultParam;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.base_station_info;
 using GarviTro;
 using QuaviNex.Common;
-using JalneLio.Core.ExchangeQueue;
-using ObleTra.ParamManager.SendParam.AddParam;
-using ObleTra.ParamManager.SendParam.GetParam;
-using ObleTra.ParamManager.SendParam.UpdateParam;
-using static ObleTra.Constant.DataType;
-using static ObleTra.Constant.DataKey;
-using static ObleTra.FragmentManager.RabbitMQFragment;
-using static QuaviNex.Common.CommonLog;
-using static ObleTra.Modules.Scene.ApiManager;
-using static ObleTra.FileManager.ExcelManager;
-using GarviTro.DAL.Common;
+using GarviTro.Common;
 
 namespace ObleTra.Modules
 {
@@ -109,7 +98,7 @@ namespace ObleTra.Modules
                 //查询出单个
                 List<emp_member_commission> empMemberCommissions = empMemberCommissioAdd
                     .Where(t =>
-                        t.i_type == it.type.ToInt32()).ToList();
+                        t.i_type == it.type.ConvertStringToInt()).ToList();
                 // When no tier matches, a new record is built and stamped with the local creation
                 // time; its key stays unset until it is added.
                 emp_member_commission
@@ -129,7 +118,7 @@ namespace ObleTra.Modules
                 {
                     // A tier whose web id matches the incoming id is left out of the overlap
                     // check, so a tier being updated is never deleted as its own overlap.
-                    if (item.i_web_id == it.id.ToInt32())
+                    if (item.i_web_id == it.id.ConvertStringToInt())
                     {
                         continue;
                     }
@@ -138,19 +127,19 @@ namespace ObleTra.Modules
                     // incoming end falls inside it, or the incoming range encloses it. All bounds
                     // are inclusive, so an existing 100–200 tier and an incoming 200–300 tier
                     // overlap because they share 200.
-                    if (it.startMoney.ToDecimal() >= item.f_start_money && it.startMoney.ToDecimal() <= item.f_end_money)
+                    if (it.startMoney.ConvertStringToDecimal() >= item.f_start_money && it.startMoney.ConvertStringToDecimal() <= item.f_end_money)
                     {
                         lsEmpMemberCommission.Add(item);
                         continue;
                     }
 
-                    if (it.endMoney.ToDecimal() >= item.f_start_money && it.endMoney.ToDecimal() <= item.f_end_money)
+                    if (it.endMoney.ConvertStringToDecimal() >= item.f_start_money && it.endMoney.ConvertStringToDecimal() <= item.f_end_money)
                     {
                         lsEmpMemberCommission.Add(item);
                         continue;
                     }
 
-                    if (it.startMoney.ToDecimal() <= item.f_start_money && it.endMoney.ToDecimal() >= item.f_end_money)
+                    if (it.startMoney.ConvertStringToDecimal() <= item.f_start_money && it.endMoney.ConvertStringToDecimal() >= item.f_end_money)
                     {
                         lsEmpMemberCommission.Add(item);
                         continue;
@@ -177,15 +166,15 @@ namespace ObleTra.Modules
                 empMemberCommission.i_staff_pk = staffPk;
                 empMemberCommission.modelNo = it.modelNo;
                 empMemberCommission.s_emp_no = emp_modelNo;
-                empMemberCommission.i_version = it.version.ToInt32();
-                empMemberCommission.f_bktc_money = it.bktcMoney.ToDecimal();
-                empMemberCommission.f_bktc_rate = it.bktcRate.ToDecimal();
-                empMemberCommission.f_cztc_money = it.cztcMoney.ToDecimal();
-                empMemberCommission.f_cztc_rate = it.cztcRate.ToDecimal();
-                empMemberCommission.f_end_money = it.endMoney.ToDecimal();
-                empMemberCommission.f_start_money = it.startMoney.ToDecimal();
-                empMemberCommission.i_web_id = it.id.ToInt32();
-                empMemberCommission.i_type = it.type.ToInt32();
+                empMemberCommission.i_version = it.version.ConvertStringToInt();
+                empMemberCommission.f_bktc_money = it.bktcMoney.ConvertStringToDecimal();
+                empMemberCommission.f_bktc_rate = it.bktcRate.ConvertStringToDecimal();
+                empMemberCommission.f_cztc_money = it.cztcMoney.ConvertStringToDecimal();
+                empMemberCommission.f_cztc_rate = it.cztcRate.ConvertStringToDecimal();
+                empMemberCommission.f_end_money = it.endMoney.ConvertStringToDecimal();
+                empMemberCommission.f_start_money = it.startMoney.ConvertStringToDecimal();
+                empMemberCommission.i_web_id = it.id.ConvertStringToInt();
+                empMemberCommission.i_type = it.type.ConvertStringToInt();
 
                 // A positive key means the record came from the store and is updated in place;
                 // otherwise it is inserted as new.

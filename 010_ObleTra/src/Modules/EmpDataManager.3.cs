@@ -4,7 +4,6 @@ using System.Linq;
 using ObleTra.ParamManager.ResultParam;
 using ObleTra.EvsaNo;
 using QuaviNex.Common;
-using QuaviNex.LogManager;
 using GarviTro;
 
 namespace ObleTra.Modules

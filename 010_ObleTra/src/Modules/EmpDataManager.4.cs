@@ -7,6 +7,7 @@ using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.GoodsManagement;
 using ObleTra.ParamManager.ResultParam;
 using QuaviNex.Common;
+using QuaviNex.Log;
 
 namespace ObleTra.Modules
 {

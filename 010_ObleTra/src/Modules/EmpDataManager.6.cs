@@ -7,6 +7,7 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
 using QuaviNex.Common;
 using ObleTra.ParamManager.ResultParam;
+using QuaviNex.Log;
 
 namespace ObleTra.Modules
 {

@@ -5,7 +5,6 @@ using System.Configuration;
 using QuaviNex.Log;
 using GarviTro;
 using GarviTro.Common;
-using Arch.EntityFramework.UnitOfWork;
 using GarviTro.BLL.EmployeeManagement;
 using ObleTra.ParamManager.ResultParam;
 

@@ -6,14 +6,11 @@ using Newtonsoft.Json;
 using NPOI.OpenXmlFormats.Dml;
 using NPOI.SS.Formula.Functions;
 using GarviTro.Common;
-using GarviTro.Entity.DatabaseEntity;
-using GarviTro.Function;
-using ObleTra.Model;
 
 namespace ObleTra.Modules
 {
     //人員データの調査人数に関するデータの更新・読込・転記を取り扱う
-    public class EmpDataManager
+    public partial class EmpDataManager
     {
         /// <summary>
         /// Counts items whose text converts to an integer from 1 to 4 inclusive. Every item is

@@ -9,8 +9,6 @@ using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL;
 using ObleTra.ParamManager;
 using GarviTro;
-using GarviTro.User;
-using GarviTro.Model;
 using QuaviNex.Log;
 
 namespace ObleTra.Modules

@@ -2,8 +2,6 @@ namespace ObleTra.Modules
 {
     using System.Collections.Generic;
     using System.Linq;
-    using QuaviNex.Handlers;
-    using QuaviNex.Log4netOperation;
     using QuaviNex.Common;
     using GarviTro;
     using GarviTro.BLL.BaseDataManagement;

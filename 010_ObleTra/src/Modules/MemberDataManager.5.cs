@@ -9,18 +9,13 @@ using System.Runtime.CompilerServices;
 
 using System.Security.Cryptography;
 
-using ObleTra.InterfaceWokStation;
-using ZenrarenPackageAlgorithmLibrary.ParameterManagement;
-using ZenrarenPackageAlgorithmLibrary.CalculateMethod;
 using QuaviNex.Common;
-using ZenrarenExamCardStationLibrary;
 
 
 using ObleTra.ParamManager.ResultParam;
 using GarviTro.BLL;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.SettingManagement;
 
 using GarviTro.BLL.SystemManagement;
 using ObleTra.Modules;
@@ -28,9 +23,7 @@ using ObleTra.Modules;
 using GarviTro;
 
 
-using ZenrarenPackageAlgorithmLibrary.Model;
 
-using GarviTro.BLL.ReportManagement;
 
 namespace ObleTra.Modules
 {
@@ -71,12 +64,12 @@ public static void parseUpdateDataResultMemberProfileParam(string dataString,boo
 
     // All members and types are loaded once before the loop. Every lookup and the add-or-update
     // decision in the loop use these snapshots, not fresh database reads.
-    allZL = MemberProfileManager.getInstance().getAllZLList();
+    allZL = MemberProfileManager.Instance.getAllZLList();
     if (allZL == null)
     {
         allZL = new List<mem_data>();
     }
-    allZLType = MemberProfileManager.getInstance().GetAllAndDeleteLxModelList();
+    allZLType = MemberProfileManager.Instance.GetAllAndDeleteLxModelList();
     if (allZLType == null)
     {
         allZLType = new List<mem_type>();
@@ -304,11 +297,11 @@ public static void parseUpdateDataResultMemberProfileParam(string dataString,boo
 
            
 
-            MemberProfileManager.getInstance().Update(zl);
+            MemberProfileManager.Instance.Update(zl);
         }
         else
         {
-            MemberProfileManager.getInstance().Add(zl);
+            MemberProfileManager.Instance.Add(zl);
         }
 
 
@@ -351,7 +344,7 @@ private static void saveMemberCoupons(object member, object profile)
     {
         return;
     }
-    list = CashierWayManager.getInstance().GetAllCouponsModelList();
+    list = CashierWayManager.Instance.GetAllCouponsModelList();
     if (list == null || list.Count == 0)
     {
         return;
@@ -383,16 +376,16 @@ private static void saveMemberCoupons(object member, object profile)
 
         // An existing row for this coupon and card keeps its identity; only the amount and time
         // are refreshed.
-        existing = MemberProfileManager.getInstance().GetModel(zl.i_discount_coupon_pk.Value, zl.s_cardno);
+        existing = MemberProfileManager.Instance.GetModel(zl.i_discount_coupon_pk.Value, zl.s_cardno);
         if (existing == null)
         {
-            MemberProfileManager.getInstance().Add(zl);
+            MemberProfileManager.Instance.Add(zl);
         }
         else
         {
             existing.f_amount = zl.f_amount;
             existing.t_create_time = DateTime.Now;
-            MemberProfileManager.getInstance().Update(existing);
+            MemberProfileManager.Instance.Update(existing);
         }
 
         mem_data data = (mem_data)member;
@@ -405,7 +398,7 @@ private static void saveMemberCoupons(object member, object profile)
     }
 
     // Saves the recalculated total, even when no coupon matched, in which case it is 0.
-    MemberProfileManager.getInstance().Update(((mem_data)member));
+    MemberProfileManager.Instance.Update(((mem_data)member));
 
 }
 
@@ -425,7 +418,7 @@ private static void saveMemberChildrenInfo(object member, object profile)
 
  
 
-        item = MemberProfileManager.getInstance().find_Children_By_CardNo(((MemberProfileParam)profile).basicProfile.cardNo);
+        item = MemberProfileManager.Instance.find_Children_By_CardNo(((MemberProfileParam)profile).basicProfile.cardNo);
         if (item == null)
         {
             item = new mem_auxiliary_information();
@@ -447,13 +440,13 @@ private static void saveMemberChildrenInfo(object member, object profile)
         item.i_card_no = ((mem_data)member).s_cardno;
 
         // Whether to insert or update is decided by a count query rather than by the lookup above.
-        if (MemberProfileManager.getInstance().find_CountChildrenByCardNo(((MemberProfileParam)profile).basicProfile.cardNo) > 0)
+        if (MemberProfileManager.Instance.find_CountChildrenByCardNo(((MemberProfileParam)profile).basicProfile.cardNo) > 0)
         {
-            MemberProfileManager.getInstance().Update(item);
+            MemberProfileManager.Instance.Update(item);
         }
         else
         {
-            MemberProfileManager.getInstance().AddChildrenInfoModelList(item);
+            MemberProfileManager.Instance.AddChildrenInfoModelList(item);
         }
   
     

@@ -3,25 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using GarviTro;
 using GarviTro.BLL;
-using GarviTro.BLL.Common;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.DAL.Common;
-using GarviTro.Models.User;
 using ObleTra.API.MemberManager.MemberData;
 using ObleTra.ParamManager.ResultParam;
-using ObleTra.StringManager;
-using ObleTra.Item;
-using QuaviNex.Ciphertext;
 using QuaviNex.Common;
-using JalneLio.RabbitMQLog;
-using ObleTra.StringManager.HttpSendData;
-using ObleTra.ParamManager.RequestParam;
-using ObleTra.API.MemberManager.MemberData.APIEnumerable;
 using ObleTra.API;
-using ObleTra.API.MemberManager.MemberData.APIExcel;
-using ObleTra.API.BaseEntityManager.DataEntity;
-using ObleTra.API.BaseEntityManager.DataEntity.ServerEntity;
-using ObleTra.ParamManager.ResultParam.ShareReservationInfoParamEntity;
 
 namespace ObleTra.Modules
 {

@@ -2,40 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using ObleTra.ParamManager.Param;
 using ObleTra.ParamManager.ResultParam;
 using GarviTro.Common;
-using QuaviNex.MD5;
-using QuaviNex.Nodb;
 using ObleTra.Common;
 using Newtonsoft.Json;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.PackageManagement;
-using GarviTro.BLL.ParamManagement;
-using GarviTro.BLL.PrintManagement;
-using GarviTro.BLL.ReportManagement;
-using GarviTro.BLL.SurplusManagement;
 using GarviTro.BLL.SystemManagement;
-using GarviTro.BLL.LoggingManagement;
-using GarviTro.Clound;
-using GarviTro.Clound.MemberManagementClound;
-using GarviTro.Clound.SurplusManagementClound;
-using GarviTro.Clound.PackageManagementClound;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MarketingProgramManagement;
-using GarviTro.BLL.DeliveryMachineManagement;
-using GarviTro.BLL.ThirdPartyServerApiManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL;
-using GarviTro.BLL.AnnouncementManagement;
-using GarviTro.Common.ParameterSetting;
 using QuaviNex.Log;
-using QuaviNex.IOHelper;
 using Newtonsoft.Json.Linq;
 
-using ZENRAREN.PrivateComputingInformation;
-using ObleTra.ParamManager.DataTable;
 
 namespace ObleTra.Modules
 {

@@ -3,16 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.BaseDataManagement.Param;
-using GarviTro.ChannelModel;
-using GarviTro.ExternalModel;
 using QuaviNex.Common;
-using ObleTra.API.DataManager.API;
 using ObleTra.API.DataManager.Param;
 using ObleTra.Common;
-using ObleTra.ExternalModel;
 using ObleTra.ParamManager.ResultParam;
-using ObleTra.Scs;
 
 namespace ObleTra.Modules
 {

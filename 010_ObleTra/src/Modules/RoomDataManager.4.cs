@@ -8,7 +8,6 @@ using QuaviNex.Common;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using ObleTra.Common;
-using ObleTra.Config;
 using ObleTra.ParamManager.ResultParam;
 
 namespace ObleTra.Modules

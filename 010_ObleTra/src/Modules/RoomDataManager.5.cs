@@ -5,6 +5,8 @@ using QuaviNex.Common;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using ObleTra.ParamManager.ResultParam;
+using QuaviNex.Log;
+using ObleTra.Common;
 
 namespace ObleTra.Modules
 {

@@ -11,7 +11,7 @@ using ObleTra.Common;
 
 namespace ObleTra.Modules
 {
-    public class RoomDataManager
+    public partial class RoomDataManager
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<string> parseUpdateDataVersionRoomRuleResult(string dataString)

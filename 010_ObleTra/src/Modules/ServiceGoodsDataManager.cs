@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 
-using ObleTra.SocketAction;
 
 using ObleTra.ParamManager;
 
@@ -17,7 +16,6 @@ using ObleTra.Common;
 using ObleTra.API.DataManager.Param;
 
 
-using ObleTra.DataManager;
 
 using GarviTro.Common;
 

@@ -6,8 +6,6 @@ using QuaviNex.Common;
 using GarviTro;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.Common;
-using GarviTro.Model;
-using JalneLio.Respone;
 using ObleTra.Common;
 using ObleTra.ParamManager.ResultParam;
 

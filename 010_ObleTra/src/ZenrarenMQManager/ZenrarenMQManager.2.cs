@@ -168,24 +168,24 @@ namespace ObleTra.ZenrarenMQManager
             // only get the close call.
             switch (zenrarenMQEnum)
             {
-                case TZXMQEnum.MEM:
-                    (FWMQMsgManager.GetInstance()).delegateMQMsgMEM = null;
+                case TZXMQEnum.TZXMQ_MEM:
+                    (FWMQMsgManager.Instance).delegateMQMsgMEM = null;
                     break;
 
-                case TZXMQEnum.APP:
-                    (FWMQMsgManager.GetInstance()).delegateMQMsgAPP = null;
+                case TZXMQEnum.TZXMQ_APP:
+                    (FWMQMsgManager.Instance).delegateMQMsgAPP = null;
                     break;
 
-                case TZXMQEnum.BASE:
-                    (FWMQMsgManager.GetInstance()).delegateMQMsgBASE = null;
+                case TZXMQEnum.TZXMQ_BASE:
+                    (FWMQMsgManager.Instance).delegateMQMsgBASE = null;
                     break;
                 
-                case TZXMQEnum.ORDER:
-                    (FWMQMsgManager.GetInstance()).delegateMQMsgORDER = null;
+                case TZXMQEnum.TZXMQ_ORDER:
+                    (FWMQMsgManager.Instance).delegateMQMsgORDER = null;
                     break;
             }
 
-            FWMQMsgManager.GetInstance().Close(rZEI65MCI, Cg2EKGPM5, zenrarenMQEnum);
+            FWMQMsgManager.Instance.CloseMQDeleteQueue(cCode, sCode, zenrarenMQEnum);
         }
 
         #endregion

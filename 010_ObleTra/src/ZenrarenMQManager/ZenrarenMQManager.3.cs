@@ -74,8 +74,8 @@ namespace ObleTra.ZenrarenMQManager
         /// </summary>
         static ZenrarenMQManager()
         {
-            rZEI65MCI = "";
-            EfB1dMaNU = true;
+            cCode = "";
+            isRunning = true;
             dictionaryORDER = new Dictionary<String, DelegateMQMsg>();
             dictionaryBASE = new Dictionary<string, DelegateMQMsg>();
             DelegateMQMsgMEMList = new List<DelegateMQMsg>();
@@ -85,7 +85,7 @@ namespace ObleTra.ZenrarenMQManager
             // recorded.
             ppvjWPcdT = new Dictionary<String, System.Collections.Generic.List<ObleTra.ParamManager.MQParam.UpdateMQMsg>>();
             DelegateMQMsgAPPList = new List<DelegateMQMsg>();
-            Cg2EKGPM5 = "";
+            sCode = "";
             DelegateMQMsgBASEList = new List<DelegateMQMsg>();
             dictionaryMEM = new Dictionary<string, DelegateMQMsg>();
             dictionaryAPP = new Dictionary<String, DelegateMQMsg>();

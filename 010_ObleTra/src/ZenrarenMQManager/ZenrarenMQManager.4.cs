@@ -1,19 +1,13 @@
 using System.Collections.Generic;
 using JalneLio;
-using GarviTro.BLL.DECManagement;
 using GarviTro.BLL.EmployeeManagement;
 using ObleTra.ParamManager.MQParam;
 using ObleTra.ParamManager;
-using ObleTra.ParamManager.ControlsParamManager;
-using JalneLio.Manager;
 using GarviTro.BLL.WebUploadRecordManagement;
-using GarviTro.BLL.LocalMacManagement;
 using ObleTra.API;
 using ObleTra.API.SysParamsHardwareManager.HardwareSerial;
 using ObleTra.Modules;
 using ObleTra.Common;
-using GarviTro.BLL.ROOMManagement;
-using GarviTro.BLL.COMManagement;
 using GarviTro;
 
 namespace ObleTra.ZenrarenMQManager

@@ -8,9 +8,7 @@ namespace ObleTra.ZenrarenMQManager
     using JalneLio;
     using ObleTra.ParamManager.MQParam;
     using System.Linq;
-    using QuaviNex.ZENRARENLogManager;
     using System.Threading;
-    using ObleTra.BusinessManager;
 
     /// <summary>
     /// MQ消息处理类
@@ -39,6 +37,8 @@ namespace ObleTra.ZenrarenMQManager
         public static List<DelegateMQMsg> DelegateMQMsgORDERList = new List<DelegateMQMsg>();
         public static Thread threadBASE;
         public static Thread threadMEM;
+        // Pending update signals per terminal and kind (mac + type), read by GetDataUpdateStatus.
+        public static Dictionary<string, List<UpdateMQMsg>> ppvjWPcdT;
         public static Thread threadAPP;
         public static Thread threadORDER;
 
@@ -81,7 +81,7 @@ namespace ObleTra.ZenrarenMQManager
             dictionaryBASE.Clear();
             DelegateMQMsgBASEList.Clear();
             ZENRARENLogManager.ZENRARENLogMessage(ZENRARENLogManager.LOGTYPE.FILE, ZENRARENLogManager.LOGLEVEL.INFO, "Create BASE MQ usernames[" + cCode + "]");
-            var b = MQParamManager.MQCreateQueue(cCode, sCode, TZXMQEnum.BASE);
+            var b = MQParamManager.MQCreateQueue(cCode, sCode, TZXMQEnum.TZXMQ_BASE);
             if (b == false)
             {
                 ZENRARENLogManager.ZENRARENLogMessage(ZENRARENLogManager.LOGTYPE.FILE, ZENRARENLogManager.LOGLEVEL.ERROR, "Create BASE MQ Fail");
@@ -174,7 +174,7 @@ namespace ObleTra.ZenrarenMQManager
         /// </summary>  
         public static void deleteQueueBASE()
         {
-            MQParamManager.MQDeleteQueue(TZXMQEnum.BASE);
+            MQParamManager.MQDeleteQueue(TZXMQEnum.TZXMQ_BASE);
         }
 
 
@@ -189,7 +189,7 @@ namespace ObleTra.ZenrarenMQManager
             dictionaryMEM.Clear();
             DelegateMQMsgMEMList.Clear();
             //启动web响应队列
-            var bool2 = MQParamManager.MQCreateQueue(cCode, sCode, TZXMQEnum.MEM);
+            var bool2 = MQParamManager.MQCreateQueue(cCode, sCode, TZXMQEnum.TZXMQ_MEM);
             if (bool2 == false)
             {
                 ZENRARENLogManager.ZENRARENLogMessage(ZENRARENLogManager.LOGTYPE.FILE, ZENRARENLogManager.LOGLEVEL.ERROR, "Create MEM MQ Fail");
@@ -268,7 +268,7 @@ namespace ObleTra.ZenrarenMQManager
         /// </summary>  
         public static void deleteQueueMEM()
         {
-            MQParamManager.MQDeleteQueue(TZXMQEnum.MEM);
+            MQParamManager.MQDeleteQueue(TZXMQEnum.TZXMQ_MEM);
         }
 
 
@@ -282,7 +282,7 @@ namespace ObleTra.ZenrarenMQManager
             // Clears pending APP messages before the queue is set up again.
             dictionaryAPP.Clear();
             DelegateMQMsgAPPList.Clear();
-            var bool0 = MQParamManager.MQCreateQueue(cCode, sCode, TZXMQEnum.APP);
+            var bool0 = MQParamManager.MQCreateQueue(cCode, sCode, TZXMQEnum.TZXMQ_APP);
             if (bool0 == false)
             {
                 ZENRARENLogManager.ZENRARENLogMessage(ZENRARENLogManager.LOGTYPE.FILE, ZENRARENLogManager.LOGLEVEL.ERROR, "Create APP MQ Fail");

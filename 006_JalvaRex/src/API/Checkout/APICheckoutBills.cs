@@ -10,7 +10,6 @@ using System;
 using JalvaRex.API.Common;
 using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.BLL.MemberManagement;
-using JalvaRex.API.Setting;
 using QuaviNex.Log;
 using JalvaRex.API.ShiftWork;
 
@@ -34,7 +33,7 @@ namespace JalvaRex.API.Checkout
                 return;
             }
 
-            QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APITShiftWorking), "执行checkoutBills()方法开始.");
+            QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APIShiftWork), "执行checkoutBills()方法开始.");
             
             HttpRequestParam httpRequestParam = new HttpRequestParam();
 
@@ -51,7 +50,7 @@ namespace JalvaRex.API.Checkout
             // caller waits for the HTTP post to finish.
             uploadBillsDataThreadMethod(httpRequestParam);
 
-            QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APITShiftWorking), "执行checkoutBills()方法结束.");
+            QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APIShiftWork), "执行checkoutBills()方法结束.");
         }
 
         private static String jsonParamCheckBill(object oddNo, object obj)
@@ -314,7 +313,7 @@ namespace JalvaRex.API.Checkout
        */
         public static void uploadBillsDataThreadMethod(object obj)
         {
-            QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APITShiftWorking), "执行uploadBillsDataThreadMethod()方法开始.");
+            QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APIShiftWork), "执行uploadBillsDataThreadMethod()方法开始.");
 
 
             string httpUrl = BossManager.ZENRAREN_HTTP_API_PROTOCOL + BossManager.ZENRAREN_HTTP_API_ADDRESS + BossManager.ZENRAREN_HTTP_API_PATH + "/cashCollection";
@@ -322,7 +321,7 @@ namespace JalvaRex.API.Checkout
 
             if (httpParam == null)
             {
-                QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APITShiftWorking), "执行uploadBillsDataThreadMethod()方法结束,obj is null.");
+                QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APIShiftWork), "执行uploadBillsDataThreadMethod()方法结束,obj is null.");
                 return;
             }
 
@@ -332,7 +331,7 @@ namespace JalvaRex.API.Checkout
             // is deleted instead of being retried.
             if (string.IsNullOrEmpty(param))
             {
-                QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APITShiftWorking), "执行uploadBillsDataThreadMethod()方法结束,param is null.");
+                QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APIShiftWork), "执行uploadBillsDataThreadMethod()方法结束,param is null.");
                 GarviTro.BLL.BossManagerment.BossManager.Instance.DeleteBossRecord(httpParam.jlModel.pk);
                 return;
             }
@@ -367,7 +366,7 @@ namespace JalvaRex.API.Checkout
             // early returns above.
             BossManager.fixedUploadBossDataResponse(httpParam, isSuccess);
 
-            QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APITShiftWorking), "执行uploadBillsDataThreadMethod()方法结束.");
+            QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APIShiftWork), "执行uploadBillsDataThreadMethod()方法结束.");
         }
 
       }

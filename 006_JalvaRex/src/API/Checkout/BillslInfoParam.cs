@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
-using TZXDD.Common;
 using JalvaRex.API.ShiftWork;
 
 namespace JalvaRex.API.Checkout

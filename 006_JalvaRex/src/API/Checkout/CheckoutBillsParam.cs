@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using TZXDD.Common;
 
 namespace JalvaRex.API.Checkout
 {

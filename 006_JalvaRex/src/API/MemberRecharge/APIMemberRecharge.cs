@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using QuaviNex.Common;
-using QuaviNex.Config;
 using QuaviNex.Core;
 using QuaviNex.Log;
 using JalvaRex.API.Common;
 using GarviTro;
 using GarviTro.BLL.BossManagerment;
-using GarviTro.DAL;
-using GarviTro.DAL.BossManagerment;
 
 namespace JalvaRex.API.MemberRecharge
 {

@@ -63,7 +63,7 @@ namespace JalvaRex.API.OpenTable
                 LogHelper.WriteDebugLog(typeof(APIOpenTable), "*****************接口参数为空*************");
                 // A record whose bill, room or hand lookups failed is deleted without posting, so
                 // it is dropped rather than retried.
-                BossManager.Instance.DeleteBossRecord(o.jlModel.pk);
+                GarviTro.BLL.BossManagerment.BossManager.Instance.DeleteBossRecord(o.jlModel.pk);
                 return;
             }
 
@@ -73,7 +73,7 @@ namespace JalvaRex.API.OpenTable
             if (o.jlModel != null)
             {
                 // The record is removed once the post call returns, whatever the service answered.
-                BossManager.Instance.DeleteBossRecord(o.jlModel.pk);
+                GarviTro.BLL.BossManagerment.BossManager.Instance.DeleteBossRecord(o.jlModel.pk);
             }
             LogHelper.WriteDebugLog(typeof(APIOpenTable), "*****************开台数据上传结束*************");
         }

@@ -129,7 +129,7 @@ namespace JalvaRex.API.UpdateTableStatus
                 LogHelper.WriteDebugLog(typeof(APIUpdateTableStatus), "更新台牌状态接口调用:传输字符串为空：");
                 // The pending record is removed even though nothing was sent, so an unbuildable
                 // report is dropped rather than retried.
-                BossManager.Instance.DeleteBossRecord(param_.jlModel.pk);
+                GarviTro.BLL.BossManagerment.BossManager.Instance.DeleteBossRecord(param_.jlModel.pk);
                 return;
             }
 
@@ -140,7 +140,7 @@ namespace JalvaRex.API.UpdateTableStatus
             {
                 // The record is deleted after the post call regardless of the response, so a
                 // failed upload is not retried from this record.
-                BossManager.Instance.DeleteBossRecord(param_.jlModel.pk);
+                GarviTro.BLL.BossManagerment.BossManager.Instance.DeleteBossRecord(param_.jlModel.pk);
             }
 
             LogHelper.WriteDebugLog(typeof(APIUpdateTableStatus), "更新台牌状态接口调用:推送完成");

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using QuaviNex.Common;
 using QuaviNex.Core;
-using QuaviNex.FileHelper;
-using QuaviNex.FileHelper.IniFile;
 using QuaviNex.Log;
 
 namespace JalvaRex.API.UploadTable

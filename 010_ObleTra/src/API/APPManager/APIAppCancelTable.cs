@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GarviTro.BLL;
-using ObleTra.Model.Common;
 using ObleTra.EvsaNo;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro;
@@ -81,7 +80,7 @@ namespace ObleTra.API.APPManager
             sendDic.Add("pushType", pushType);
             sendDic.Add("pcjmzkh", WebSystemManager.getDicValue(dic, "pcjmzkh"));
 
-            base_room_Info roomInfoM = RoomInfoManager.Instance.getCzzlLbModelByNo(v_no);
+            base_room_Info roomInfoM = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.getCzzlLbModelByNo(v_no);
 
             // An unknown room number also yields null, so nothing is posted.
             if (roomInfoM == null)

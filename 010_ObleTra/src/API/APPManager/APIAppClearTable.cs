@@ -85,7 +85,7 @@ namespace ObleTra.API.APPManager
             if (string.IsNullOrEmpty(sRoomNo))
                 return null;
 
-            base_room_Info item = RoomInfoManager.Instance.getCzzlLbModelByNo(sRoomNo);
+            base_room_Info item = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.getCzzlLbModelByNo(sRoomNo);
             if (item == null)
                 return null;
 

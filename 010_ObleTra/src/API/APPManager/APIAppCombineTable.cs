@@ -5,14 +5,9 @@ using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.Common.DataAccess;
-using GarviTro.DAL;
-using GarviTro.DAL.BaseSys;
-using GarviTro.Entity;
 using  GarviTro;
 using QuaviNex.Log;
 using JalneLio;
-using ObleTra.API.APPManager.Common;
 using ObleTra.Common;
 using ObleTra.EvsaNo;
 
@@ -88,7 +83,7 @@ namespace ObleTra.API.APPManager
             dicJson.Add(StaticAPIClass.Common_tableno, tableNo);
             dicJson.Add(StaticAPIClass.Common_newtableno, WebSystemManager.getDicValue(dic, StaticAPIClass.Common_newtableno));
 
-            RoomInfoManager bllRoomInfo = RoomInfoManager.Instance;
+            GarviTro.BLL.BaseDataManagement.RoomInfoManager bllRoomInfo = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance;
             List<base_room_Info> roomInfoModelList = bllRoomInfo.GetRoomInfoModelList();
             if (roomInfoModelList == null || roomInfoModelList.Count == 0)
                 return null;

@@ -64,7 +64,7 @@ namespace ObleTra.API.APPManager
             var handTypeModel = HandManager.Instance.GetHandTypeModel(handModel.i_type_pk);
             if (handTypeModel == null)
                 return null;
-            var roomAreaModel = RoomInfoManager.Instance.GetRoomAreaModel(handModel.i_room_area_pk);
+            var roomAreaModel = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModel(handModel.i_room_area_pk);
             if (roomAreaModel == null)
                 return null;
             dic.Add(WebSystemManager.SHOP_KEY_NAME, vNo);

@@ -61,7 +61,7 @@ namespace ObleTra.API.APPManager
 
             // The room lookup supplies v_name, which the service receives alongside scode and
             // forscode under TableValue.
-            GarviTro.base_room_Info roominfo = RoomInfoManager.Instance.getCzzlLbModelByNo(scode);
+            GarviTro.base_room_Info roominfo = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.getCzzlLbModelByNo(scode);
 
             if (roominfo == null)
             {

@@ -95,7 +95,7 @@ namespace ObleTra.API.APPManager
 
             string loc_no = WebSystemManager.getDicValue(jsonDic, "v_room_no");
 
-            base_room_Info roomInfo = (base_room_Info)RoomInfoManager.Instance.getCzzlLbModelByNo(loc_no);
+            base_room_Info roomInfo = (base_room_Info)GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.getCzzlLbModelByNo(loc_no);
             if (roomInfo == null) return null;
             // The room must have status 1 and a linked bill number; otherwise no request is built
             // and the caller sends nothing.
@@ -106,10 +106,10 @@ namespace ObleTra.API.APPManager
 
             // The type and area keys are read with .Value, so a room whose key is null throws here
             // instead of returning null.
-            base_room_type roomType = (base_room_type)RoomInfoManager.Instance.GetRoomTypeModel(roomInfo.i_czlx_pk.Value);
+            base_room_type roomType = (base_room_type)GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomTypeModel(roomInfo.i_czlx_pk.Value);
             if (roomType == null) return null;
 
-            base_room_area roomArea = (base_room_area)RoomInfoManager.Instance.GetRoomAreaModel(roomInfo.i_czqy_pk.Value);
+            base_room_area roomArea = (base_room_area)GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModel(roomInfo.i_czqy_pk.Value);
             if (roomArea == null) return null;
 
             dicParam.Add("v_order_no", order_no);

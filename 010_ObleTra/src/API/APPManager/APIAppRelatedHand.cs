@@ -117,7 +117,7 @@ namespace ObleTra.API.APPManager
                 return null;
             }
 
-            base_room_Info roomInfo = RoomInfoManager.Instance.getCzzlLbModelByNo(v_room);
+            base_room_Info roomInfo = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.getCzzlLbModelByNo(v_room);
             if (roomInfo == null)
             {
                 return null;

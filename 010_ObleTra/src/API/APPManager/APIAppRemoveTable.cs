@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GarviTro;
-using GarviTro.forSC;
 using ObleTra.Common;
-using QuaviNex.Net;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.ClientDataSync;
-using GarviTro.BLL.forSC;
 using ObleTra.EvsaNo;
 using QuaviNex;
 using QuaviNex.Common;
@@ -93,7 +89,7 @@ namespace ObleTra.API.APPManager
                 rsJobj.Add("i_place_status", i_place_status);
                 rsJobj.Add("createuid", WebSystemManager.getDicValue(rvJobj, "createuid"));
                 //加载台号
-                List<base_room_Info> m_roomInfos = RoomInfoManager.Instance.GetRoomInfoModelList();
+                List<base_room_Info> m_roomInfos = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModelList();
                 // Without table data there is nothing to describe, so a bind request is dropped
                 // rather than sent without tables.
                 if (m_roomInfos == null || m_roomInfos.Count == 0)

@@ -108,7 +108,7 @@ namespace ObleTra.API.APPManager
 
             // The room is looked up by the order number. A booking with no room row is dropped
             // rather than sent without one.
-            base_room_Info roomModel = RoomInfoManager.Instance.getCzzlLbModelByDDNo(v_billOrderNo);
+            base_room_Info roomModel = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.getCzzlLbModelByDDNo(v_billOrderNo);
             if (roomModel == null)
             {
                 return null;

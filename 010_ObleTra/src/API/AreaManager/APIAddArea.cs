@@ -86,7 +86,7 @@ namespace ObleTra.API.AreaManager
             string jsonString = null;
             // v_info on the upload record holds the area key, the same key that modifyVersion
             // later looks up with list.no.
-            base_room_area info = (base_room_area)RoomInfoManager.Instance.GetRoomAreaModel(((HttpRequestParam)o).jlModel.v_info);
+            base_room_area info = (base_room_area)GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModel(((HttpRequestParam)o).jlModel.v_info);
             if (info == null)
                 return null;
             Dictionary<string, Object> jsonMap = new Dictionary<string, Object>();
@@ -111,13 +111,13 @@ namespace ObleTra.API.AreaManager
         static void modifyVersion(object o)
         {
             VersionParam list = JsonHelper.FromJson<VersionParam>((string)o);
-            base_room_area model = (base_room_area)RoomInfoManager.Instance.GetRoomAreaModel(list.no);
+            base_room_area model = (base_room_area)GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModel(list.no);
             if (model == null)
                 return;
             // The version comes back as a string and is converted to an int before the area is
             // saved.
             model.i_version = DataExtensions.ConvertStringToInt(list.version);
-            RoomInfoManager.Instance.UpdateRoomArea(model);
+            GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.UpdateRoomArea(model);
         }
         #endregion
     }

@@ -70,13 +70,13 @@ namespace ObleTra.API.AreaManager
             // RESULT_DATA is cast to string and read as JSON holding the area number and its new
             // version.
             VersionParam p = JsonHelper.FromJson<VersionParam>((string)data);
-            base_room_area model = RoomInfoManager.Instance.GetRoomAreaModel(p.no);
+            base_room_area model = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModel(p.no);
             // The area may have been removed after the upload, so the version is stored only when
             // it still exists locally.
             if (null != model)
             {
                 model.i_version = p.version.ConvertStringToInt();
-                RoomInfoManager.Instance.UpdateRoomArea(model);
+                GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.UpdateRoomArea(model);
             }
         }
 
@@ -89,7 +89,7 @@ namespace ObleTra.API.AreaManager
         {
             HttpRequestParam p = (HttpRequestParam)o;
             // v_info on the queued record holds the area number used for the lookup.
-            base_room_area model = RoomInfoManager.Instance.GetRoomAreaModel(p.jlModel.v_info);
+            base_room_area model = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModel(p.jlModel.v_info);
             // Null here tells UpdateArea to drop the record.
             if (null == model) return null;
             Dictionary<string, object> paraDic = new Dictionary<string, object>();

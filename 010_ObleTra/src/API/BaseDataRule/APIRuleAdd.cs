@@ -6,7 +6,6 @@ using GarviTro.BLL.WebUploadRecordManagement;
 using GarviTro.Common;
 using ObleTra.Common;
 using ObleTra.EvsaNo;
-using GarviTro.Data;
 using System.Data.SqlClient;
 using ObleTra.ParamManager.ResultParam;
 using QuaviNex.Common;

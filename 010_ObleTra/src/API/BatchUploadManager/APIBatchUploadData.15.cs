@@ -11,7 +11,7 @@ namespace ObleTra.API.BatchUploadManager
     /// <summary>
     /// 批量上传数据
     /// </summary>
-    public class APIBatchUploadData
+    public partial class APIBatchUploadData
     {
         #region 上传提点数据接口
         /// <summary>

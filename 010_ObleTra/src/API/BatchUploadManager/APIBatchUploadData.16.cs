@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GarviTro;
-using GarviTro.BLL.Car;
 using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.Common; //全局共用类

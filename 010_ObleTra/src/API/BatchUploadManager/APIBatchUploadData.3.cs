@@ -8,7 +8,6 @@ using GarviTro.BLL.BaseDataManagement;
 using ObleTra.ParamManager.ResultParam;
 using Newtonsoft.Json.Linq;
 using GarviTro.BLL.EmployeeManagement;
-using ObleTra.ParamManager.AddOrUpdateUserParam;
 
 namespace ObleTra.API.BatchUploadManager
 {

@@ -14,7 +14,7 @@ namespace ObleTra.API.BatchUploadManager
     /// Applies a server batch reply to the local tables. Each method takes the reply as a JSON
     /// string and writes back only rows that already exist locally.
     /// </summary>
-    public class APIBatchUploadData
+    public partial class APIBatchUploadData
     {
         /// <summary>
         /// 维护员工工资表

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZenrarenCommonHelper;
 using GarviTro;
 using GarviTro.BLL.SystemManagement;
 using ObleTra.ParamManager.ResultParam;
+using GarviTro.Common;
 
 namespace ObleTra.API.BatchUploadManager
 {
@@ -30,10 +30,10 @@ namespace ObleTra.API.BatchUploadManager
             {
                 // Matching is on the server web id, parsed from the string the server sent; a
                 // local record whose web id was never set matches no entry.
-                var itemModel = list.FirstOrDefault(it => it.i_web_id == item.webId.Parseint());
+                var itemModel = list.FirstOrDefault(it => it.i_web_id == item.webId.ConvertStringToInt());
                 if (itemModel == null) continue;
-                itemModel.i_version = item.version.Parseint();
-                itemModel.i_web_id = item.webId.Parseint();
+                itemModel.i_version = item.version.ConvertStringToInt();
+                itemModel.i_web_id = item.webId.ConvertStringToInt();
                 MethodFactory.GetPaymentByCode().updatePayBasicSetting(itemModel);
             }
         }
@@ -54,15 +54,15 @@ namespace ObleTra.API.BatchUploadManager
             if (list == null) return;
             foreach (var item in vlist)
             {
-                var m = list.FirstOrDefault(it => it.i_web_id == item.webId.Parseint());
+                var m = list.FirstOrDefault(it => it.i_web_id == item.webId.ConvertStringToInt());
                 if (m == null)
                 {
                     // Finding no local record for an entry stops the whole batch here, so later
                     // entries in the list keep their old versions.
                     return;
                 }
-                m.i_version = item.version.Parseint();
-                m.i_web_id = item.webId.Parseint();
+                m.i_version = item.version.ConvertStringToInt();
+                m.i_web_id = item.webId.ConvertStringToInt();
                 MethodFactory.GetPaymentByCode().updatePayOther(m);
             }
         }
@@ -80,7 +80,7 @@ namespace ObleTra.API.BatchUploadManager
                 // and the rest still run.
                 var m = MethodFactory.GetPrice().GetSalePackageDataModel(item.no);
                 if (m == null) continue;
-                m.i_version = item.version.Parseint();
+                m.i_version = item.version.ConvertStringToInt();
                 MethodFactory.GetPrice().updateSalePackageData(m);
             }
         }
@@ -96,7 +96,7 @@ namespace ObleTra.API.BatchUploadManager
             {
                 var m = MethodFactory.GetPrice().GetSalePackageDataModel(item.no);
                 if (m == null) continue;
-                m.i_version = item.version.Parseint();
+                m.i_version = item.version.ConvertStringToInt();
                 MethodFactory.GetPrice().updateSalePackageData(m);
             }
         }
@@ -112,7 +112,7 @@ namespace ObleTra.API.BatchUploadManager
             {
                 var m = MethodFactory.GetPrice().GetSaleDiscountPackageModel(item.no);
                 if (m == null) continue;
-                m.i_version = item.version.Parseint();
+                m.i_version = item.version.ConvertStringToInt();
                 MethodFactory.GetPrice().updateSaleDiscountPackage(m);
             }
         }
@@ -129,7 +129,7 @@ namespace ObleTra.API.BatchUploadManager
                 var m = MethodFactory.GetBaseDictionaryData().GetCashierWayModel(item.no);
                 if (m == null) continue;
                 // Cashier channels keep their on-site version in i_yhq_version, not i_version.
-                m.i_yhq_version = item.version.Parseint();
+                m.i_yhq_version = item.version.ConvertStringToInt();
                 MethodFactory.GetBaseDictionaryData().updateCashierWay(m);
             }
         }
@@ -145,10 +145,10 @@ namespace ObleTra.API.BatchUploadManager
             {
                 // Stored-value card types are found by the client-side id, and the server's web id
                 // is then written onto the record so later lookups can match it.
-                var m = MethodFactory.GetBaseDictionaryData().GetCouponsTypeModel(item.clientId.Parseint());
+                var m = MethodFactory.GetBaseDictionaryData().GetCouponsTypeModel(item.clientId.ConvertStringToInt());
                 if (m == null) continue;
-                m.i_web_id = item.webId.Parseint();
-                m.i_version = item.version.Parseint();
+                m.i_web_id = item.webId.ConvertStringToInt();
+                m.i_version = item.version.ConvertStringToInt();
                 MethodFactory.GetBaseDictionaryData().updateCouponsType(m);
             }
         }

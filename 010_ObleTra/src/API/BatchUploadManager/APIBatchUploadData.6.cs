@@ -11,6 +11,7 @@ using GarviTro.BLL.ServerRulesManagment;
 using GarviTro.BLL.SystemManagement;
 using ObleTra.Common;
 using System;
+using QuaviNex.Log;
 namespace ObleTra.API.BatchUploadManager
 {
     public partial class APIBatchUploadData
@@ -99,51 +100,51 @@ namespace ObleTra.API.BatchUploadManager
             // Each section goes under a key from FdTableNamesDefind, and Dictionary.Add throws if
             // two of those names are equal.
             Dictionary<string, object> p = new Dictionary<string, object>();
-            List<base_goods_type> gt = GoodsManagement.Instance().GetGoodTypeModelList(0);//项目类型
-            List<base_goods_unit> item_unit = GoodsManagement.Instance().GetGoodsUnitModelList();//单位
-            List<base_server_item_info> bsit = GoodsManagement.Instance().GetServiceItemModelList();//项目服务
-            List<base_server_work_role> sro = RulesManager.Instance().GetReservationInfoModelList();//项目角色
+            List<base_goods_type> gt = GoodsManagement.Instance.GetGoodTypeModelList(0);//项目类型
+            List<base_goods_unit> item_unit = GoodsManagement.Instance.GetGoodsUnitModelList();//单位
+            List<base_server_item_info> bsit = GoodsManagement.Instance.GetServiceItemModelList();//项目服务
+            List<base_server_work_role> sro = RulesManager.Instance.GetReservationInfoModelList();//项目角色
             // The reservation rules are built from the service items, units and work roles read
             // just above, so those reads have to come first.
             p.Add(FdTableNamesDefind.serverRulesReservation, serverRulesReservationInformation(o, bsit, item_unit, sro));//预约规则
-            List<base_goods_type> gty = GoodsManagement.Instance().GetGoodTypeModelList(1);//商品类型
-            List<base_goods_info> gi = GoodsManagement.Instance().GetGoodsModelList();//商品列表
-            List<inv_supplier_info> si = GoodsManagement.Instance().GetSupplierInfoList();//进销存供应商
-            List<base_goods_unit_relation> gsu = GoodsManagement.Instance().GetGoodsUnitRelationModelList();//商品单位转换
+            List<base_goods_type> gty = GoodsManagement.Instance.GetGoodTypeModelList(1);//商品类型
+            List<base_goods_info> gi = GoodsManagement.Instance.GetGoodsModelList();//商品列表
+            List<inv_supplier_info> si = GoodsManagement.Instance.GetSupplierInfoList();//进销存供应商
+            List<base_goods_unit_relation> gsu = GoodsManagement.Instance.GetGoodsUnitRelationModelList();//商品单位转换
             p.Add(FdTableNamesDefind.projectServices, projectServicesInformation(o, gi, gty, item_unit, si, gsu));
             p.Add(FdTableNamesDefind.setKeyInf, basicInformation(o));//基础信息
             // The employee and push-money lists are refreshed before the reads below so the
             // commission sections use current data, not cached data.
-            EmployeeManager.Instance().RefreshEmployeeList();
-            EmployeeManager.Instance().RefreshPushMoneyList();
+            EmployeeManager.Instance.RefreshEmployeeList();
+            EmployeeManager.Instance.RefreshPushMoneyList();
             // Argument 0 selects project commissions. Argument 1 on the later call selects goods
             // commissions.
-            List<emp_goods_push_money> emp = EmployeeManager.Instance().GetItemPushMoneyModelList(0);//项目提成
-            List<emp_staff_info> esi = EmployeeManager.Instance().GetAllEmployeeInfoModelLists(0);//员工资料
-            List<base_duty_info> bdi = DutyManager.Instance().GetDutyInfoModelList();//职务
+            List<emp_goods_push_money> emp = EmployeeManager.Instance.GetItemPushMoneyModelList(0);//项目提成
+            List<emp_staff_info> esi = EmployeeManager.Instance.GetAllEmployeeInfoModelLists(0);//员工资料
+            List<base_duty_info> bdi = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModelList();//职务
             // The staff and duty lists are fetched once and shared by all four commission
             // sections.
             p.Add(FdTableNamesDefind.keyProjectsPlanServer, itemPushMoneyInformation(o, emp, esi, bdi));//员工项目加点
-            List<emp_goods_push_money> emp1 = EmployeeManager.Instance().GetItemPushMoneyModelList(1);//商品提成
+            List<emp_goods_push_money> emp1 = EmployeeManager.Instance.GetItemPushMoneyModelList(1);//商品提成
             p.Add(FdTableNamesDefind.raisesPlanServer, raisePlanInformation(o, emp1, esi, bdi));//员工商品加点方案
-            List<emp_performance_commission> empp = EmployeeManager.Instance().GetPerformanceCommissionModelList();//员工绩效设置
+            List<emp_performance_commission> empp = EmployeeManager.Instance.GetPerformanceCommissionModelList();//员工绩效设置
             p.Add(FdTableNamesDefind.performanceSetting, performanceSettingInformation(o, empp, esi, bdi));//绩效设置
-            List<emp_member_commission> emc = EmployeeManager.Instance().GetEmpMemberModelList();
+            List<emp_member_commission> emc = EmployeeManager.Instance.GetEmpMemberModelList();
             p.Add(FdTableNamesDefind.memberMaoney, memberMaoneyInformation(o, emc, esi, bdi));//会员提成计算
             // The pay settings are read inline and are not kept for other sections.
-            p.Add(FdTableNamesDefind.payBasiSetting, payBasiSettingInformation(o, ZENRARENPaymentManager.Instance().GetPayBasicSettingModelList()));//通码配置
+            p.Add(FdTableNamesDefind.payBasiSetting, payBasiSettingInformation(o, ZENRARENPaymentManager.Instance.GetPayBasicSettingModelList()));//通码配置
             p.Add(FdTableNamesDefind.controlConfigInformation, controlConfigInformation(o));//控台配置
             //package 套餐
-            List<sale_package_data> spd = MarketingProgramManager.Instance().GetPackageDataModelList(0);
+            List<sale_package_data> spd = MarketingProgramManager.Instance.GetPackageDataModelList(0);
             // Package lists 0 and 1 are both resolved against the same project types (gt) and
             // goods types (gty).
             p.Add(FdTableNamesDefind.markUpPackage, markUpPackageInformation(o, spd, gt, gty));//活动商品配置
-            List<sale_package_data> spd1 = MarketingProgramManager.Instance().GetPackageDataModelList(1);
+            List<sale_package_data> spd1 = MarketingProgramManager.Instance.GetPackageDataModelList(1);
             p.Add(FdTableNamesDefind.packageSetting, packageInformation(o, spd1, gt, gty));
-            List<sale_discount_package> spd2 = MarketingProgramManager.Instance().getFaLBList();
+            List<sale_discount_package> spd2 = MarketingProgramManager.Instance.getFaLBList();
             p.Add(FdTableNamesDefind.discountPackage, discountPackageInformation(o, spd2, gt, gty));//折扣商品配置
             //有价平台
-            List<base_cashier_way> pay_way = CashierWayManager.Instance().GetAllCouponsModelList();
+            List<base_cashier_way> pay_way = CashierWayManager.Instance.GetAllCouponsModelList();
             // These payment ways come from GetAllCouponsModelList, which is a different list from
             // the cashier ways that getBasicInfo2 sends as payment types.
             p.Add(FdTableNamesDefind.valuablePlatform, valuablePlatformInformation(o, pay_way, bsit, gi, gt, gty));
@@ -163,48 +164,48 @@ namespace ObleTra.API.BatchUploadManager
         {
             // The service items are read once up front because the room-consume, hand and
             // hand-rule sections all resolve against them.
-            List<base_server_item_info> bsit = GoodsManagement.Instance().GetServiceItemModelList();
+            List<base_server_item_info> bsit = GoodsManagement.Instance.GetServiceItemModelList();
             Dictionary<string, object> d = new Dictionary<string, object>();
             //付款方式
-            List<base_cashier_way> pay_way = CashierWayManager.Instance().GetCashierWayModelList();
+            List<base_cashier_way> pay_way = CashierWayManager.Instance.GetCashierWayModelList();
             d.Add(FdTableNamesDefind.paymentType, paymentTypeInformation(o, pay_way));
             //单位设置
-            List<base_goods_unit> gu = GoodsManagement.Instance().GetGoodsUnitModelList();
+            List<base_goods_unit> gu = GoodsManagement.Instance.GetGoodsUnitModelList();
             d.Add(FdTableNamesDefind.projectUnit, projectUnitInformation(o, gu));
             //部门档案
-            List<base_department_info> bdm = DepartmentManager.Instance().GetAllDepartmentModelList();
+            List<base_department_info> bdm = GarviTro.BLL.BaseDataManagement.DepartmentManager.Instance.GetAllDepartmentModelList();
             d.Add(FdTableNamesDefind.departmentFiles, departmentFilesInformation(o, bdm));
             //职务
-            List<base_duty_info> bdi = DutyManager.Instance().GetDutyInfoModelList();
+            List<base_duty_info> bdi = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModelList();
             d.Add(FdTableNamesDefind.posts, postsInformation(o, bdi));
             //房间区域
-            List<base_room_area> brt = RoomInfoManager.Instance().GetRoomAreaModelList();
+            List<base_room_area> brt = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModelList();
             d.Add(FdTableNamesDefind.roomArea, roomAreaInformation(o, brt));
             // Type list 0 holds project categories and list 1 holds goods categories, matching
             // their use in getSaleBasicInfo2.
-            List<base_goods_type> bgt = GoodsManagement.Instance().GetGoodTypeModelList(0);
+            List<base_goods_type> bgt = GoodsManagement.Instance.GetGoodTypeModelList(0);
             //项目类别
             d.Add(FdTableNamesDefind.projectTypeInf, projectTypeInformation(o, bgt));
             //商品类型
-            d.Add(FdTableNamesDefind.goodsType, goodsTypeInformation(o, GoodsManagement.Instance().GetGoodTypeModelList(1)));
-            List<base_room_type> rt = RoomInfoManager.Instance().GetRoomTypeModelList();
+            d.Add(FdTableNamesDefind.goodsType, goodsTypeInformation(o, GoodsManagement.Instance.GetGoodTypeModelList(1)));
+            List<base_room_type> rt = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomTypeModelList();
             // The consume rules are used twice: inside the room archive and as their own
             // roomConsumeRule section.
-            List<base_room_consume_rule> rcr = RoomInfoManager.Instance().GetRoomConsumeRuleModelList();//房间消费规则
-            List<guest_room_rule_info> po = GuestRoomManager.Instance().GetGuestRoomRuleList();
+            List<base_room_consume_rule> rcr = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomConsumeRuleModelList();//房间消费规则
+            List<guest_room_rule_info> po = GuestRoomManager.Instance.GetGuestRoomRuleList();
             d.Add(FdTableNamesDefind.ServiceStaffRelations, serviceStaffRelationsInformation(o, rt, rcr, po));//房间档案
             d.Add(FdTableNamesDefind.roomConsumeRule, roomConsumeRuleInformation(o, rcr, bsit));
             //手牌
-            List<base_hand_type> ht = HandManager.Instance().GetHandTypeModelList();//手牌类别
-            List<base_hand_role> hr = HandManager.Instance().GetHandRolesList();//手牌规则
+            List<base_hand_type> ht = HandManager.Instance.GetHandTypeModelList();//手牌类别
+            List<base_hand_role> hr = HandManager.Instance.GetHandRolesList();//手牌规则
             // The hand rules feed both the hand section and the hand-rule section.
             d.Add(FdTableNamesDefind.hand, handInformation(o, ht, hr, bsit));
             d.Add(FdTableNamesDefind.handRule, handRuleInformation(o, hr, bsit));
             //次卡规则
-            List<base_time_rules> btr = TimeRulesManager.Instance().GetTimeRulesModelList();
-            List<base_time_rules_session> tslist = TimeRulesManager.Instance().GetTimeSessionModelList();
-            List<base_time_rules_exceed_billing> erb = TimeRulesManager.Instance().GetTimeExceedBillingModelList();//超时计费
-            List<base_time_rules_fee> brf = TimeRulesManager.Instance().GetTimeRulesFeeModelList();//计次规则 超时交费
+            List<base_time_rules> btr = TimeRulesManager.Instance.GetTimeRulesModelList();
+            List<base_time_rules_session> tslist = TimeRulesManager.Instance.GetTimeSessionModelList();
+            List<base_time_rules_exceed_billing> erb = TimeRulesManager.Instance.GetTimeExceedBillingModelList();//超时计费
+            List<base_time_rules_fee> brf = TimeRulesManager.Instance.GetTimeRulesFeeModelList();//计次规则 超时交费
             // The time-rule section combines rules, sessions, per-count fees and overtime billing,
             // so all four lists must be read before it is built.
             d.Add(FdTableNamesDefind.serverRulesProject, serverRulesProjectInformation(o, btr, tslist, brf, erb));

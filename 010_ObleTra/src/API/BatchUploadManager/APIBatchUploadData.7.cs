@@ -10,24 +10,16 @@ using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.BLL.FrontSettingManagement;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.DAL;
 using ObleTra.Common;
 using NPOI.HSSF.UserModel;
 using ObleTra.EvsaNo;
 using QuaviNex.Log;
-using ObleTra.Synchronise;
-using QuaviNex.Md5;
-using QuaviNex.ResponseModel;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
 using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Crypto.Encodings;
 using Org.BouncyCastle.Crypto.Engines;
-using ObleTra.Common.DataAES;
-using ObleTra.Common.BLL;
-using ObleTra.API.Common;
 using ObleTra.API;
-using ObleTra.Common.DAL;
 
 namespace ObleTra.API.BatchUploadManager
 {

@@ -1,25 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ObleTra.Message.Search.Request;
-using ObleTra.Message.Search.Response;
 
 using GarviTro;
 using GarviTro.BLL;
-using GarviTro.BLL.Query;
-using ObleTra.Message;
 using ObleTra.Common;
-using GarviTro.Model;
-using GarviTro.BLL.Set;
-using GarviTro.maticsoft;
-using ObleTra.Message.Backup.Request;
-using ObleTra.Message.Backup.Response;
 using Newtonsoft.Json;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.Verification;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.BLL.Login;
-using ObleTra.Common.Zenraren;
 
 namespace ObleTra.API.BatchUploadManager
 {

@@ -5,7 +5,6 @@ using GarviTro;
 using GarviTro.BLL.GoodsManagement;
 using QuaviNex.Common;
 using ObleTra.ParamManager;
-using ObleTra.ParamManager.ParamModel;
 using ObleTra.ParamManager.ResultParam;
 
 namespace ObleTra.API.BatchUploadManager

@@ -470,7 +470,7 @@ namespace ObleTra.API.BossUploadManager
                     billDic.Add("memo", "");
 
                     #region 房台信息
-                    List<base_room_Info> roomInfos = RoomInfoManager.Instance.GetRoomInfoModelList();
+                    List<base_room_Info> roomInfos = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModelList();
                     // Any match on the room pk marks the bill as a room bill with billType "0".
                     base_room_Info roomInfo = roomInfos.Where(r => r.pk == orderData.i_room_pk).FirstOrDefault();
                     if (roomInfo != null)

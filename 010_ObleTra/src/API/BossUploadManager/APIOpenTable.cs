@@ -90,17 +90,17 @@ namespace ObleTra.API.BossUploadManager
             {
                 // Each lookup that returns null ends the build, so a partly resolved room or card
                 // is never sent.
-                room = RoomInfoManager.Instance.GetRoomInfoModel((int)vo.i_room_pk);
+                room = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModel((int)vo.i_room_pk);
                 if (room == null)
                 {
                     return null;
                 }
-                roomType = RoomInfoManager.Instance.GetRoomTypeModel((int)room.i_czlx_pk);
+                roomType = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomTypeModel((int)room.i_czlx_pk);
                 if (roomType == null)
                 {
                     return null;
                 }
-                roomArea = RoomInfoManager.Instance.GetRoomAreaModel((int)room.i_czqy_pk);
+                roomArea = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModel((int)room.i_czqy_pk);
                 if (roomArea == null)
                 {
                     return null;
@@ -118,7 +118,7 @@ namespace ObleTra.API.BossUploadManager
                 {
                     return null;
                 }
-                handArea = RoomInfoManager.Instance.GetRoomAreaModel((int)hand.i_room_area_pk);
+                handArea = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModel((int)hand.i_room_area_pk);
                 if (handArea == null)
                 {
                     return null;

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using GarviTro;
 using GarviTro.BLL.WebUploadRecordManagement;
-using JalneLio.RabbitMq;
 using QuaviNex.Common;
 using ObleTra.Common;
 using ObleTra.EvsaNo;
-using ObleTra.EvsaNo.Beans;
 
 namespace ObleTra.API.BossUploadManager
 {

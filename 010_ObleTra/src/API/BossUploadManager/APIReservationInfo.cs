@@ -5,7 +5,6 @@ using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.ReserveManagement;
 using GarviTro.BLL.WebUploadRecordManagement;
-using JalneLio.PRO;
 using ObleTra.Common;
 using ObleTra.EvsaNo;
 using QuaviNex.Common;
@@ -157,7 +156,7 @@ namespace ObleTra.API.BossUploadManager
 
             // The room area is optional in the payload; its keys are omitted when the area is not
             // found. i_room_area_pk itself must still have a value.
-            base_room_area area = RoomInfoManager.Instance.GetRoomAreaModel(info.i_room_area_pk.Value);
+            base_room_area area = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModel(info.i_room_area_pk.Value);
             if (area != null)
             {
                 parmDic.Add("v_room_area_no", area.v_no);
@@ -312,7 +311,7 @@ namespace ObleTra.API.BossUploadManager
             parmDic.Add("v_yd_mobile", ((base_reservation_info)s).v_yd_mobile);
             parmDic.Add("i_people", ((base_reservation_info)s).i_people);
 
-            base_room_area gjl = RoomInfoManager.Instance.GetRoomAreaModel(((base_reservation_info)s).i_room_area_pk.Value);
+            base_room_area gjl = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModel(((base_reservation_info)s).i_room_area_pk.Value);
             if (gjl != null)
             {
                 parmDic.Add("v_room_area_no", gjl.v_no);

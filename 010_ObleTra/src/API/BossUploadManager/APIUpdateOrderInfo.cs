@@ -147,7 +147,7 @@ namespace ObleTra.API.BossUploadManager
             // be found, the bill's own room number and name are kept.
             if (room_pk != 0)
             {
-                roomModel = RoomInfoManager.Instance.GetRoomInfoModel(room_pk);
+                roomModel = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModel(room_pk);
                 if (roomModel != null)
                 {
                     room_no = roomModel.v_no;
@@ -252,7 +252,7 @@ namespace ObleTra.API.BossUploadManager
                     {
                         empList = new List<emp_staff_info>();
                     }
-                    List<base_room_Info> roomList = RoomInfoManager.Instance.GetRoomInfoModelList();
+                    List<base_room_Info> roomList = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModelList();
                     if (roomList == null)
                     {
                         roomList = new List<base_room_Info>();

@@ -173,7 +173,7 @@ namespace ObleTra.API.BossUploadManager
             {
                 //包间信息
                 string roomid = WebSystemManager.getDicValue(roomInfoDict, "roomid");
-                base_room_Info roomInfoModel = RoomInfoManager.Instance.GetRoomInfoModel(DataExtensions.ConvertStringToInt(roomid));
+                base_room_Info roomInfoModel = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModel(DataExtensions.ConvertStringToInt(roomid));
                 if (roomInfoModel == null)
                 {
                     // A missing room returns null for the same reason: the caller deletes the

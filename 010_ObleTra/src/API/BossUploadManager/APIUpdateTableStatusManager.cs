@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using QuaviNex.Common;
-using QuaviNex.Helper;
 using QuaviNex.Log;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
@@ -24,7 +23,7 @@ namespace ObleTra.API.BossUploadManager
 
         public static void UpdateRoomInfo()
         {
-            CurrenetRoomList = RoomInfoManager.Instance.GetRoomInfoModelList();
+            CurrenetRoomList = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModelList();
             if (CurrenetRoomList == null || CurrenetRoomList.Count == 0)
                 return;
 
@@ -313,7 +312,7 @@ namespace ObleTra.API.BossUploadManager
         {
             // Despite the name this holds all current rooms; empty or missing means nothing to
             // restore.
-            var invalidRooms = RoomInfoManager.Instance.GetRoomInfoModelList();
+            var invalidRooms = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModelList();
             if (invalidRooms == null || invalidRooms.Count == 0) return;
             var prestoreItemList = BillsManager.Instance.GetBossPrestoreItemList();
             var cotimeRelsList = BillOrderEmpTimeRuleManager.Instance.GetBillOrderEmpTimeRuleSList();

@@ -8,8 +8,6 @@ using QuaviNex.Common;
 using static ObleTra.Common.HttpRequestManager;
 using ObleTra.Common;
 using ObleTra.EvsaNo;
-using QuaviNex.EncryptAndDecrypt;
-using static ObleTra.APICommon.DataRequestToString;
 using QuaviNex.Log;
 
 namespace ObleTra.API.CashierManager

@@ -6,7 +6,6 @@ using GarviTro;
 using GarviTro.BLL.WebUploadRecordManagement;
 using ObleTra.Common;
 using ObleTra.EvsaNo;
-using ObleTra.EvsaNo.SessionDataManagement;
 using QuaviNex.Common;
 using QuaviNex.Log;
 

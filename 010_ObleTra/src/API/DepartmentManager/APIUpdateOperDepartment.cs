@@ -4,7 +4,6 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.WebUploadRecordManagement;
 using ObleTra.Common;
-using ObleTra.ParamManager.ProtocolFactory.ResultParam;
 using ObleTra.ParamManager.ResultParam;
 using ObleTra.EvsaNo;
 using QuaviNex.Common;

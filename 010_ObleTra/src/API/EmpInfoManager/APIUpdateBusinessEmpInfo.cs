@@ -177,7 +177,7 @@ namespace ObleTra.API.EmpInfoManager
 
             // When the department lookup fails only the stored name is sent and v_department_pk is
             // left out; when it succeeds the department's v_no is sent under the pk key.
-            base_department_info department = DepartmentManager.Instance.GetDepartmentModel((int)emp_staff.i_department_pk);
+            base_department_info department = GarviTro.BLL.BaseDataManagement.DepartmentManager.Instance.GetDepartmentModel((int)emp_staff.i_department_pk);
             if (department == null)
             {
                 dic.Add("v_department_name", emp_staff.v_department_name);
@@ -190,7 +190,7 @@ namespace ObleTra.API.EmpInfoManager
 
             // Duty follows the same rule as department: the code goes out only when the duty row
             // is found, otherwise just the name kept on the employee.
-            base_duty_info duty = DutyManager.Instance.GetDutyInfoModel((int)emp_staff.i_duty_pk);
+            base_duty_info duty = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModel((int)emp_staff.i_duty_pk);
             if (duty == null)
             {
                 dic.Add("v_duty_name", emp_staff.v_duty_name);

@@ -2,19 +2,10 @@ using System;
 using System.Collections.Generic;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.BaseOperationLog;
-using GarviTro.DAL.BaseOperationLog;
-using GarviTro.IBLL.BaseDataManagement;
-using GarviTro.IBLL.BaseOperationLog;
-using GarviTro.IDAL.BaseDataManagement;
-using GarviTro.IDAL.BaseOperationLog;
-using GarviTro.SqlDAL.BaseDataManagement;
-using GarviTro.SqlDAL.BaseOperationLog;
 using ObleTra.EvsaNo;
 using QuaviNex.Common;
 using QuaviNex.Log;
 using ObleTra.Common;
-using static ObleTra.Common.Constant;
 
 namespace ObleTra.API.FourGHardware
 {

@@ -9,9 +9,7 @@ using GarviTro.BLL.WebUploadRecordManagement;
 using ObleTra.Common;
 using ObleTra.EvsaNo;
 using ObleTra.ParamManager;
-using ObleTra.RabbitMQData;
 using ObleTra.ParamManager.ResultParam;
-using ObleTra.WebAPI.API;
 
 namespace ObleTra.API.GoodInfoManager
 {

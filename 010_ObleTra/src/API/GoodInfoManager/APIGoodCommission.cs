@@ -88,7 +88,7 @@ namespace ObleTra.API.GoodInfoManager
             else
             {
                 //职务信息
-                base_duty_info model_duty = DutyManager.Instance.GetDutyInfoModel(info.i_model_pk.Value);
+                base_duty_info model_duty = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModel(info.i_model_pk.Value);
                 if (model_duty == null)
                 {
                     return result;

@@ -78,7 +78,7 @@ namespace ObleTra.API.GoodTypeManager
                 //请求参数信息
                 string requestStr = ((HttpRequestParam)o).jsonParam;
                 //请求的url地址
-                string url = WebSystemManager.TZX_HTTP_API_PROTOCOL + WebSystemManager.TZX_HTTP_API_ADDRESS + "/BLL/ExecSPWithJSON";
+                string url = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/BLL/ExecSPWithJSON";
                 QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APIUpdateGoodType), "解析响应开卡类型url:" + url + "\r\n请求参数:" + requestStr);
                 //请求结果信息
                 string resopnseStr = HttpRequestManager.HttpPostRequest((HttpRequestParam)o, url);

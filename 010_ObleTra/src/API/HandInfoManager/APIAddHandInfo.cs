@@ -71,7 +71,7 @@ namespace ObleTra.API.HandInfoManager
                 {
                     return jsonParam;
                 }
-                areaModel = RoomInfoManager.Instance.GetRoomAreaModel(handInfo.i_room_area_pk);
+                areaModel = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModel(handInfo.i_room_area_pk);
                 if (areaModel == null)
                 {
                     return jsonParam;

@@ -79,7 +79,7 @@ namespace ObleTra.API.HandInfoManager
                 return null;
             }
 
-            base_room_area room_area = RoomInfoManager.Instance.GetRoomAreaModel(item.i_room_area_pk);
+            base_room_area room_area = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModel(item.i_room_area_pk);
             if (room_area == null)
             {
                 return null;

@@ -10,7 +10,6 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.Common;
-using GarviTro.Entity;
 
 using ObleTra.Modules;
 using ObleTra.ParamManager;

@@ -1,6 +1,5 @@
 using ObleTra.Common;
 using ObleTra.Modules;
-using ObleTra.Service;
 using ObleTra.EvsaNo;
 using GarviTro;
 using GarviTro.Common;

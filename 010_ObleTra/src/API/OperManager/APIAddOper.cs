@@ -42,7 +42,7 @@ namespace ObleTra.API.OperManager
         private static void AddOperExcute(object o)
         {
             HttpRequestParam op = (HttpRequestParam)o;
-            string url = WebSystemManager.TZX_HTTP_API_PROTOCOL + WebSystemManager.TZX_HTTP_API_ADDRESS + "/SynData/AddUserInfo";
+            string url = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/SynData/AddUserInfo";
             LogHelper.WriteDebugLog(typeof(APIAddOper), "添加用户请求：" + url);
             string response = HttpRequestManager.HttpPostRequest(op, url);
             LogHelper.WriteDebugLog(typeof(APIAddOper), "添加用户请求：" + url + "，返回：" + response);
@@ -91,7 +91,7 @@ namespace ObleTra.API.OperManager
             {
                 return null;
             }
-            base_department_info bf = DepartmentManager.Instance.GetDepartmentModel(modelOperator.i_xzbm_pk.Value);
+            base_department_info bf = GarviTro.BLL.BaseDataManagement.DepartmentManager.Instance.GetDepartmentModel(modelOperator.i_xzbm_pk.Value);
             if (bf == null)
             {
                 return null;

@@ -75,8 +75,8 @@ namespace ObleTra.API.OperManager
         private static void SendJsonDataToURL(object o)
         {
             string jsonParam = ((HttpRequestParam)o).jsonParam;
-            String v_API_address = WebSystemManager.TZX_HTTP_API_PROTOCOL
-                + WebSystemManager.TZX_HTTP_API_ADDRESS
+            String v_API_address = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL
+                + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS
                 + "/tzxApi/JxjxApi/jgsc";
             LogHelper.WriteDebugLog(typeof(APIDeleteOper), "v_API_address:" + v_API_address
                            + "\r\n jsonParam:" + jsonParam);

@@ -97,7 +97,7 @@ namespace ObleTra.API.OperManager
             {
                 return null;
             }
-            department = (base_department_info)DepartmentManager.Instance.GetDepartmentModel(info.i_xzbm_pk.Value);
+            department = (base_department_info)GarviTro.BLL.BaseDataManagement.DepartmentManager.Instance.GetDepartmentModel(info.i_xzbm_pk.Value);
             if (department == null)
             {
                 return null;

@@ -7,7 +7,6 @@ using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.BLL.WebUploadRecordManagement;
 using GarviTro.Common;
-using JalneLio.Entity;
 using ObleTra.Common;
 using ObleTra.ParamManager;
 using ObleTra.EvsaNo;

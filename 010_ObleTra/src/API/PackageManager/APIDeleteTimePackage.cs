@@ -9,7 +9,6 @@ using QuaviNex.Log;
 using ObleTra.Common;
 using ObleTra.EvsaNo;
 
-using GarviTro.BLL.DistributeSystemManagement;
 using GarviTro.BLL.WebUploadRecordManagement;
 
 namespace ObleTra.API.PackageManager

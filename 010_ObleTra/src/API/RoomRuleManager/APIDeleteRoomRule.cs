@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using ObleTra.StatusCode;
 using ObleTra.Common;
 using ObleTra.EvsaNo;
 
@@ -14,14 +13,7 @@ using QuaviNex.Common;
 using QuaviNex.Log;
 
 
-using ObleTra.StatusCode.RoomRuleStatusCode;
-using ObleTra.StatusCode.RoomLayoutStatusCode;
-using ObleTra.API.RoomLayoutManager;
 using ObleTra.API.RoomRuleManager;
-using GarviTro.BLL.RoomLayoutManagement;
-using GarviTro.BLL.RoomRuleManagement;
-using GarviTro.BLL.RoomRuleDicManagement;
-using GarviTro.DAL.Model;
 
 namespace ObleTra.API.RoomRuleManager
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using QuaviNex.Common;
-using QuaviNex.Common.Encrypt;
-using QuaviNex.Configuration;
-using QuaviNex.HttpFunction;
 using QuaviNex.Log;
 using Newtonsoft.Json.Linq;
 
@@ -11,17 +8,12 @@ using Newtonsoft.Json.Linq;
 using ObleTra.EvsaNo;
 using GarviTro;
 using GarviTro.BLL;
-using GarviTro.BLL.MemberCardManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.BaseDataManagement;
 
 using GarviTro.Common;
 
 using ObleTra.ParamManager.ResultParam;
-using JalneLio.Model.WebTask;
-using ObleTra.DataManager;
-using QuaviNex.Extensions;
-using GarviTro.SocketModels;
 using GarviTro.BLL.WebUploadRecordManagement;
 using System.Runtime.CompilerServices;
 
@@ -73,7 +65,7 @@ namespace ObleTra.API.RoomRuleManager
 
             // The upload record's v_info holds the rule name, which is the lookup key both here
             // and when the server's reply is applied.
-            model =RoomInfoManager.Instance.GetRoomConsumeRuleModelByName(param.jlModel.v_info);
+            model =GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomConsumeRuleModelByName(param.jlModel.v_info);
             if(model==null)
             {
                 return null;
@@ -177,13 +169,13 @@ namespace ObleTra.API.RoomRuleManager
             VersionParam data=QuaviNex.Common.JsonHelper.FromJson<VersionParam>(dataString);
             // data.no is matched against the rule name, the same key used when building the
             // request.
-            var model=RoomInfoManager.Instance.GetRoomConsumeRuleModelByName(data.no);
+            var model=GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomConsumeRuleModelByName(data.no);
             if(model!=null)
             {
                 // Storing the server's version on the local rule keeps later syncs from treating
                 // the rule as changed again.
                 model.i_version =data.version.ConvertStringToInt();
-                RoomInfoManager.Instance.UpdateRoomConsumeRule(model);
+                GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.UpdateRoomConsumeRule(model);
             }
         }
 

@@ -42,14 +42,14 @@ namespace ObleTra.API.RoomTypeManager
             string paramString = null;
             if (param != null && param.jlModel != null)
             {
-                var roomTypeModel = RoomInfoManager.Instance.GetRoomTypeModelByNo(param.jlModel.v_info);
+                var roomTypeModel = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomTypeModelByNo(param.jlModel.v_info);
                 // A null result makes the caller delete the pending upload record, so a room type
                 // that no longer exists is never retried.
                 if (roomTypeModel == null)
                     return paramString;
                 // Both rule keys are read with .Value, so a room type with a null consume rule or
                 // guest room rule throws here instead of returning null.
-                var roomConsumeRuleModel = RoomInfoManager.Instance.GetRoomConsumeRuleModel(roomTypeModel.i_consum_rule_pk.Value);
+                var roomConsumeRuleModel = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomConsumeRuleModel(roomTypeModel.i_consum_rule_pk.Value);
                 var guestRoomRuleInfoModel = GuestRoomManager.Instance.GetGuestRoomRuleModel(roomTypeModel.i_guest_room_rule_pk.Value);
 
                 var dic = new Dictionary<string, object>();
@@ -140,13 +140,13 @@ namespace ObleTra.API.RoomTypeManager
             {
                 // The room type is looked up again by the number the server returns, so the
                 // version goes to whichever local type has that number.
-                var roomTypeModel = RoomInfoManager.Instance.GetRoomTypeModelByNo(model.no);
+                var roomTypeModel = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomTypeModelByNo(model.no);
                 if (roomTypeModel != null)
                 {
                     // The returned version is stored as an int, giving the local type the same
                     // version the server assigned.
                     roomTypeModel.i_version = model.version.ConvertStringToInt();
-                    RoomInfoManager.Instance.UpdateRoomType(roomTypeModel);
+                    GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.UpdateRoomType(roomTypeModel);
                 }   
             }
         }

@@ -49,7 +49,7 @@ namespace ObleTra.API.RoomTypeManager
             if (param == null || param.jlModel == null) 
                 return null;
 
-            base_room_type room = RoomInfoManager.Instance.GetRoomTypeModelByNo(param.jlModel.v_info);
+            base_room_type room = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomTypeModelByNo(param.jlModel.v_info);
             base_room_consume_rule ruleModel = null;
             guest_room_rule_info jfgzModel = null;
             
@@ -58,7 +58,7 @@ namespace ObleTra.API.RoomTypeManager
             //第一步：检查消费规则
             if (room.i_consum_rule_pk.HasValue)
             {
-                ruleModel = RoomInfoManager.Instance.GetRoomConsumeRuleModel(room.i_consum_rule_pk.Value);
+                ruleModel = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomConsumeRuleModel(room.i_consum_rule_pk.Value);
             }
             //第二步：检查会员积分规则
             if (room.i_guest_room_rule_pk.HasValue)
@@ -169,14 +169,14 @@ namespace ObleTra.API.RoomTypeManager
             //基础数据参数
             VersionParam param = JsonHelper.FromJson<VersionParam>(dataString);
             //查询
-            base_room_type model = RoomInfoManager.Instance.GetRoomTypeModelByNo(param.no);
+            base_room_type model = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomTypeModelByNo(param.no);
             // A room type that no longer exists locally is skipped without any log entry.
             if (model != null)//如果不为空那么更新
             {
                 // The version comes from the service as a string. It is converted and overwrites
                 // the local version of the room type whose code matches param.no.
                 model.i_version = param.version.ConvertStringToInt();//版本是唯一证明   
-                RoomInfoManager.Instance.UpdateRoomType(model);
+                GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.UpdateRoomType(model);
             }
         }
         #endregion

@@ -60,7 +60,7 @@ namespace ObleTra.API.ServiceInfoManager {
             }
             else {
                 /* 职务数据 */
-                base_duty_info dutyModel = (base_duty_info)DutyManager.Instance.GetDutyInfoModel(pushModel.i_model_pk.Value);
+                base_duty_info dutyModel = (base_duty_info)GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModel(pushModel.i_model_pk.Value);
                 if (dutyModel == null) return null;
 
                 v_no = dutyModel.v_no;

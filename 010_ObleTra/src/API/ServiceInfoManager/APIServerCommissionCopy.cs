@@ -8,8 +8,6 @@ using QuaviNex.Log;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.BLL.FactoryManagement;
-using GarviTro.BLL.ItemManagement;
 using GarviTro.BLL.WebUploadRecordManagement;
 using GarviTro.Common;
 using ObleTra.ParamManager.ResultParam;
@@ -114,7 +112,7 @@ namespace ObleTra.API.ServiceInfoManager
             if (list == null)
                 list = new List<emp_staff_info>();
 
-            List<base_duty_info> listDuty = DutyManager.Instance.GetDutyInfoModelList();
+            List<base_duty_info> listDuty = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModelList();
             if (listDuty == null)
                 listDuty = new List<base_duty_info>();
 

@@ -5,7 +5,6 @@ using GarviTro.BLL.WebUploadRecordManagement;
 using ObleTra.EvsaNo;
 using Newtonsoft.Json.Linq;
 using GarviTro.BLL.GoodsManagement;
-using GarviTro.BLL.ComprehensiveManagement;
 using GarviTro;
 using QuaviNex.Common;
 using QuaviNex.Log;

@@ -7,13 +7,11 @@ using GarviTro.BLL.FrontSettingManagement;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.BLL.WebUploadRecordManagement;
 using GarviTro.Common;
-using ObleTra.ApiRequestHelper;
 using ObleTra.Common;
 using QuaviNex.Common;
 using QuaviNex.Log;
 using ObleTra.ParamManager.ResultParam;
 using ObleTra.EvsaNo;
-using static ObleTra.ApiRequestHelper.ApiConstants;
 
 namespace ObleTra.API.SysParamsManager
 {

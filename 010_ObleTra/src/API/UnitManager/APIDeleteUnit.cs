@@ -6,7 +6,6 @@ using ObleTra.EvsaNo;
 using GarviTro;
 using GarviTro.BLL.WebUploadRecordManagement;
 using QuaviNex.Log;
-using ObleTra.API.TenementManager;
 using QuaviNex.Common;
 
 namespace ObleTra.API.UnitManager

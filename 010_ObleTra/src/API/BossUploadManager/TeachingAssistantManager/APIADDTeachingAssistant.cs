@@ -133,7 +133,7 @@ namespace ObleTra.API.BossUploadManager.TeachingAssistantManager
  
             // Room number and name are read at upload time; if the room has been deleted since,
             // packing returns null and the entry is deleted.
-            base_room_Info roomModel = RoomInfoManager.Instance.GetRoomInfoModel(model.i_room_pk.Value); 
+            base_room_Info roomModel = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModel(model.i_room_pk.Value); 
             if (roomModel == null) return null; 
             bodyParam.Add("v_room_no", roomModel.v_no);//房台编号 
             bodyParam.Add("v_room_name", roomModel.v_name);//房台名称 

@@ -110,7 +110,7 @@ namespace ObleTra.API.BossUploadManager.TeachingAssistantManager
                 // Open time is optional too; the receiver must accept records without this key.
                 if (rule.t_kaitai_time != null) addPara.Add("开台时间", HttpRequestManager.DateTimeToLongTimeStamp(rule.t_kaitai_time.Value));
 
-                var room = RoomInfoManager.Instance.GetRoomInfoModel(rule.i_room_pk.Value);
+                var room = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModel(rule.i_room_pk.Value);
                 if (room == null)
                 {
                     // Same as a missing employee: one unknown room drops the entire record rather

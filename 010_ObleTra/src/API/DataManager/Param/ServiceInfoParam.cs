@@ -1,5 +1,4 @@
 using System;
-using ObleTra.API.DataManager.Entity;
 
 namespace ObleTra.API.DataManager.Param
 {

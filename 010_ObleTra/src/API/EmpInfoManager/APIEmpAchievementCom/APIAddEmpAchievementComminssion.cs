@@ -69,7 +69,7 @@ namespace ObleTra.API.EmpInfoManager.APIEmpAchievementCom
             }
             else
             {
-                GarviTro.base_duty_info dutyInfo = DutyManager.Instance.GetDutyInfoModel((int)model.i_staff_pk);
+                GarviTro.base_duty_info dutyInfo = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModel((int)model.i_staff_pk);
                 if (dutyInfo == null)
                 {
                     return param;

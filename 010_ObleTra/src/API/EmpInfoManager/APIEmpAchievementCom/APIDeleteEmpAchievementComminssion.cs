@@ -6,7 +6,6 @@ using QuaviNex.Log;
 using ObleTra.EvsaNo;
 using QuaviNex.Common;
 using GarviTro.Common;
-using ObleTra.BLL.EmpInfoManager.APIEmpAchievementCom;
 
 namespace ObleTra.API.EmpInfoManager.APIEmpAchievementCom
 {

@@ -101,7 +101,7 @@ namespace ObleTra.API.EmpInfoManager.APIEmpAchievementCom
             }
             else
             {
-                var tdm = DutyManager.Instance.GetDutyInfoModel(p.i_staff_pk.Value);
+                var tdm = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModel(p.i_staff_pk.Value);
                 if (tdm == null) return res;
                 no = tdm.v_no;
             }

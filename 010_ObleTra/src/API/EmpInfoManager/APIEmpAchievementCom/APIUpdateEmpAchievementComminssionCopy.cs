@@ -137,7 +137,7 @@ namespace ObleTra.API.EmpInfoManager.APIEmpAchievementCom
                 empInfoList = new List<emp_staff_info>();
             }
 
-            List<base_duty_info> modelNoInfoList = DutyManager.Instance.GetDutyInfoModelList();
+            List<base_duty_info> modelNoInfoList = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModelList();
             if (modelNoInfoList == null)
             {
                 modelNoInfoList = new List<base_duty_info>();

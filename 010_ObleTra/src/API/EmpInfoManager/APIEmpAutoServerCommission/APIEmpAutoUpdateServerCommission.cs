@@ -176,7 +176,7 @@ namespace ObleTra.API.EmpInfoManager.APIEmpAutoServerCommission
                 else
                 {
                     //获取职务信息
-                    base_duty_info dutyModel = DutyManager.Instance.GetDutyInfoModel(moneyModel.i_model_pk.Value);
+                    base_duty_info dutyModel = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModel(moneyModel.i_model_pk.Value);
                     if (dutyModel == null)
                         continue;
                     modelNo = dutyModel.v_no;

@@ -109,7 +109,7 @@ namespace ObleTra.API.EmpInfoManager.APIEmpCardCom
             }
             else
             {
-                var duty = DutyManager.Instance.GetDutyInfoModel(cm.i_staff_pk.Value);
+                var duty = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModel(cm.i_staff_pk.Value);
                 if (duty == null)
                 {
                     return null;

@@ -8,8 +8,6 @@ using GarviTro;
 using ObleTra.EvsaNo;
 using ObleTra.Common;
 using ObleTra.ParamManager.ResultParam;
-using JalneLio.RabbitMQ;
-using JalneLio.RabbitMQ.EntityMQ;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.Common;
@@ -135,7 +133,7 @@ namespace ObleTra.API.EmpInfoManager.APIEmpCardCom
             }
             else
             {
-                base_duty_info dutyModel = DutyManager.Instance.GetDutyInfoModel(commissionModel.i_staff_pk.Value);
+                base_duty_info dutyModel = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModel(commissionModel.i_staff_pk.Value);
 
                 if (dutyModel == null)
                     return jStr;

@@ -7,8 +7,6 @@ using QuaviNex.Common;
 using QuaviNex.Log;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.DataUploadManagement;
-using GarviTro.BLL.DataUploadRecordManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.WebUploadRecordManagement;
 using GarviTro.Common;
@@ -137,7 +135,7 @@ namespace ObleTra.API.EmpInfoManager.APIEmpCardCom
                 staffList = new List<emp_staff_info>();
             }
 
-            var dutyList = DutyManager.Instance.GetDutyInfoModelList();
+            var dutyList = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModelList();
 
             if (dutyList == null)
             {

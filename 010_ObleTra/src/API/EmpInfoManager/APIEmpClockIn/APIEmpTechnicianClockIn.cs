@@ -5,14 +5,11 @@ using ObleTra.EvsaNo;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using QuaviNex.Common;
-using QuaviNex.Trans;
 using JalneLio;
 using QuaviNex.Log;
-using ObleTra.EvsaNo.ZenrarenWxSynData;
 
 using NPOI.POIFS.FileSystem;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.BLL.ExternalSystemInvocation.ExternalDataSource;
 using GarviTro.BLL.WebUploadRecordManagement;
 
 namespace ObleTra.API.EmpInfoManager.APIEmpClockIn

@@ -4,15 +4,8 @@ using ObleTra.EvsaNo;
 using ObleTra.Common;
 using System.Reflection;
 using JalneLio;
-using ObleTra.API.SynData;
-using ObleTra.EvsaNo.MessageParam;
-using QuaviNex.JsonProc;
-using ObleTra.EvsaNo.SynBusiness;
 using QuaviNex.Common;
-using QuaviNex.Html;
 using GarviTro;
-using ObleTra.EmpInfoManager;
-using GarviTro.Entities;
 
 namespace ObleTra.API.EmpInfoManager.APIEmpComMoney
 {

@@ -102,7 +102,7 @@ namespace ObleTra.API.EmpInfoManager.APIEmpComMoney
 
             if (model.i_duty_pk > 0)
             {
-                base_duty_info dutyModel = DutyManager.Instance.GetDutyInfoModel(model.i_duty_pk.Value);
+                base_duty_info dutyModel = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModel(model.i_duty_pk.Value);
                 if (dutyModel != null)
                 {
                     dutyNo = dutyModel.v_no;

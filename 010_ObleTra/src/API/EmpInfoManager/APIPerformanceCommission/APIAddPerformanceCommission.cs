@@ -1,9 +1,7 @@
 using QuaviNex.Log;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.CheckOutManagement;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.Entity.ResultType;
 using ObleTra.EvsaNo;
 using ObleTra.Common;
 using QuaviNex.Common;

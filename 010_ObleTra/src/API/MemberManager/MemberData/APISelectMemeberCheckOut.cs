@@ -3,15 +3,10 @@ using ObleTra.EvsaNo;
 using System;
 using System.Collections.Generic;
 using GarviTro;
-using GarviTro.Method;
 using System.Security.Cryptography;
-using GarviTro.DAL.PersonnelManagement;
 using QuaviNex.Common;
 using QuaviNex.Log;
 using JalneLio;
-using GarviTro.Model.PersonnelManagement;
-using GarviTro.BLL.communityProjectManagement;
-using GarviTro.BLL.personnelBasicInformationManagement;
 using GarviTro.BLL.WebUploadRecordManagement;
 
 //疑似人员参考数据

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.WebUploadRecordManagement;
-using GarviTro.DAL.Context;
 using ObleTra.Common;
 using ObleTra.EvsaNo;
 using QuaviNex.Common;

@@ -1,0 +1,9 @@
+// Names APIUpdateOperDepartment.cs uses for the fields and values of its cloud requests and replies;
+// the cloud's own names are not in this program's sources, so each constant holds its own name.
+namespace ObleTra.API.DepartmentManager
+{
+    public static class ProtocolConstants
+    {
+        public const string DEPARTMENT_PROTOCOL = "DEPARTMENT_PROTOCOL";
+    }
+}

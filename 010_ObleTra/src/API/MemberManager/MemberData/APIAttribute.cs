@@ -1,0 +1,9 @@
+// Names APIMemberProfileReverseTime.cs uses for the fields and values of its cloud requests and replies;
+// the cloud's own names are not in this program's sources, so each constant holds its own name.
+namespace ObleTra.API.MemberManager.MemberData
+{
+    public static class APIAttribute
+    {
+        public const string Flag_Code_Success = "Flag_Code_Success";
+    }
+}

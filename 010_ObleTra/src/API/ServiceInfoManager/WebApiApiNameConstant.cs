@@ -1,0 +1,9 @@
+// Names APIServerCommissionCopy.cs uses for the fields and values of its cloud requests and replies;
+// the cloud's own names are not in this program's sources, so each constant holds its own name.
+namespace ObleTra.API.ServiceInfoManager
+{
+    public static class WebApiApiNameConstant
+    {
+        public const string UploadSjscjl = "UploadSjscjl";
+    }
+}

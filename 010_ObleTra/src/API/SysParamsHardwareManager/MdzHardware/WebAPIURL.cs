@@ -1,0 +1,9 @@
+// Names APIUpdateMdzSysParamsHardware.cs uses for the fields and values of its cloud requests and replies;
+// the cloud's own names are not in this program's sources, so each constant holds its own name.
+namespace ObleTra.API.SysParamsHardwareManager.MdzHardware
+{
+    public static class WebAPIURL
+    {
+        public const string UpdateMdzParam = "UpdateMdzParam";
+    }
+}

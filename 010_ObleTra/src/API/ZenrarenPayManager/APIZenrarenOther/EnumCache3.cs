@@ -1,0 +1,10 @@
+// Names APIUpdateBaseZenrarenOther.cs uses for the fields and values of its cloud requests and replies;
+// the cloud's own names are not in this program's sources, so each constant holds its own name.
+namespace ObleTra.API.ZenrarenPayManager.APIZenrarenOther
+{
+    public static class EnumCache3
+    {
+        public const string PATTERN_TYPE = "PATTERN_TYPE";
+        public const string PATTERN_TYPE_KEY = "PATTERN_TYPE_KEY";
+    }
+}

@@ -1,0 +1,11 @@
+// Names ServiceGoodsDataManager.cs uses for the fields and values of its cloud requests and replies;
+// the cloud's own names are not in this program's sources, so each constant holds its own name.
+namespace ObleTra.Modules
+{
+    public static class COMMON_TAG
+    {
+        public const string BASE_MESSAGE = "BASE_MESSAGE";
+        public const string DELETE = "DELETE";
+        public const string MODIFY = "MODIFY";
+    }
+}

@@ -1,0 +1,10 @@
+// Names BaseDataManager.9.cs uses for the fields and values of its cloud requests and replies;
+// the cloud's own names are not in this program's sources, so each constant holds its own name.
+namespace ObleTra.Modules
+{
+    public static class CommandData
+    {
+        public const string SYNC_DISCOUNT_PACKAGE_INFO = "SYNC_DISCOUNT_PACKAGE_INFO";
+        public const string SYNC_DISCOUNT_PACKAGE_INFO_NAME = "SYNC_DISCOUNT_PACKAGE_INFO_NAME";
+    }
+}

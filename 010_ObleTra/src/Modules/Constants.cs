@@ -1,0 +1,10 @@
+// Names BaseDataManager.13.cs uses for the fields and values of its cloud requests and replies;
+// the cloud's own names are not in this program's sources, so each constant holds its own name.
+namespace ObleTra.Modules
+{
+    public static class Constants
+    {
+        public const string DOUYIN_PLATFORM = "DOUYIN_PLATFORM";
+        public const string MEITUAN_PLATFORM = "MEITUAN_PLATFORM";
+    }
+}

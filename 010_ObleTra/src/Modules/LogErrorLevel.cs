@@ -1,0 +1,9 @@
+// Names MemberDataManager.5.cs uses for the fields and values of its cloud requests and replies;
+// the cloud's own names are not in this program's sources, so each constant holds its own name.
+namespace ObleTra.Modules
+{
+    public static class LogErrorLevel
+    {
+        public const string Information = "Information";
+    }
+}

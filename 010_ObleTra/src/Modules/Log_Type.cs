@@ -1,0 +1,9 @@
+// Names BaseDataManager.8.cs uses for the fields and values of its cloud requests and replies;
+// the cloud's own names are not in this program's sources, so each constant holds its own name.
+namespace ObleTra.Modules
+{
+    public static class Log_Type
+    {
+        public const string INFO = "INFO";
+    }
+}

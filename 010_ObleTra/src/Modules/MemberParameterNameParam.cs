@@ -1,0 +1,9 @@
+// Names MemberDataManager.cs uses for the fields and values of its cloud requests and replies;
+// the cloud's own names are not in this program's sources, so each constant holds its own name.
+namespace ObleTra.Modules
+{
+    public static class MemberParameterNameParam
+    {
+        public const string MEMBER_BASIC_SETTING_SILVER_SPECIFIC_VISIT_TIME_INTERVAL = "MEMBER_BASIC_SETTING_SILVER_SPECIFIC_VISIT_TIME_INTERVAL";
+    }
+}

@@ -1,0 +1,12 @@
+// Names MemberDataManager.2.cs uses for the fields and values of its cloud requests and replies;
+// the cloud's own names are not in this program's sources, so each constant holds its own name.
+namespace ObleTra.Modules
+{
+    public static class OperationTool
+    {
+        public static class OperationResultEnum
+        {
+            public const string SUCCESS_EXECUTE = "SUCCESS_EXECUTE";
+        }
+    }
+}

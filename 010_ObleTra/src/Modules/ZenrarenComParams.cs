@@ -1,0 +1,12 @@
+// Names CheckoutDataManager.cs uses for the fields and values of its cloud requests and replies;
+// the cloud's own names are not in this program's sources, so each constant holds its own name.
+namespace ObleTra.Modules
+{
+    public static class ZenrarenComParams
+    {
+        public static class ActionBlackList
+        {
+            public const string SaveMQAcceptData = "SaveMQAcceptData";
+        }
+    }
+}
