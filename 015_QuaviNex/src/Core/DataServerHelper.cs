@@ -43,6 +43,9 @@ namespace QuaviNex.Core
                 var address = new EndpointAddress(url);
                 var pointFactory = new ChannelFactory<ILocalService>(binding, address);
                 IServer = pointFactory.CreateChannel();
+                // Opened here, before the background calls below and the caller's own calls race to
+                // open it on first use (Mono's client refuses a second open while one is running).
+                ((ICommunicationObject)IServer).Open();
                 err = "";
 
                 // These three run on thread-pool threads and Connect does not wait for them; their
