@@ -746,7 +746,7 @@ namespace VeltaVia.Views.FrontDeskViews
         private void btnCallHand_Click(object sender, RoutedEventArgs e)
         {
 
-            if (!(sender is TzxButtonEx clik))
+            if (!(sender is ZenrarenButtonEx clik))
                 return;
             var name = clik.Name;
 

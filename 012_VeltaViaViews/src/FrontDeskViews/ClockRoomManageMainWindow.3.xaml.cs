@@ -287,7 +287,7 @@ namespace VeltaVia.Views.FrontDeskViews
 		{
 			try
 			{
-				TzxButtonEx button = sender as TzxButtonEx;
+				ZenrarenButtonEx button = sender as ZenrarenButtonEx;
 				if (button == null)
 				{
 					return;

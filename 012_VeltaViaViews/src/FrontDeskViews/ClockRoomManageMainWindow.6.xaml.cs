@@ -254,14 +254,14 @@ namespace VeltaVia.Views.FrontDeskViews
             try
             {
                 AttendanceStaffInfo eventList = null;
-                FenteTia.Controls.ListBoxs.TzxListBoxEx candView = sender as FenteTia.Controls.ListBoxs.TzxListBoxEx;
+                FenteTia.Controls.ListBoxs.ZenrarenListBoxEx candView = sender as FenteTia.Controls.ListBoxs.ZenrarenListBoxEx;
                 if (candView != null)
                 {
                     eventList = candView.SelectedItem as AttendanceStaffInfo;
                 }
                 if (eventList != null)
                 {
-                    FenteTia.Controls.ListBoxs.TzxListBoxEx listBoxEx = sender as FenteTia.Controls.ListBoxs.TzxListBoxEx;
+                    FenteTia.Controls.ListBoxs.ZenrarenListBoxEx listBoxEx = sender as FenteTia.Controls.ListBoxs.ZenrarenListBoxEx;
                     // Gi1BvnQ4XA keeps the first list box seen for each department key. Later
                     // clicks in that department do not replace it.
                     if (!Gi1BvnQ4XA.ContainsKey(eventList.StaffModel.i_department_pk.Value))
@@ -470,7 +470,7 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             try
             {
-                FenteTia.Controls.ListBoxs.TzxListBoxEx listBox = sender as FenteTia.Controls.ListBoxs.TzxListBoxEx;
+                FenteTia.Controls.ListBoxs.ZenrarenListBoxEx listBox = sender as FenteTia.Controls.ListBoxs.ZenrarenListBoxEx;
                 if (listBox == null) return;
                 if (e.LeftButton == MouseButtonState.Pressed)
                 {
@@ -487,7 +487,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     var nodeElement = hitTest.VisualHit.GetParent<ListBoxItem>();//找到位于拖拽节点上的某个元素，比如ListBoxItem。
                     // The source list is looked up from the element that was hit, so a click
                     // outside any ListBoxItem starts no drag.
-                    var sourceView = (hitTest.VisualHit as Visual).GetParent<FenteTia.Controls.ListBoxs.TzxListBoxEx>();
+                    var sourceView = (hitTest.VisualHit as Visual).GetParent<FenteTia.Controls.ListBoxs.ZenrarenListBoxEx>();
 
                     if (sourceView != null && nodeElement != null)
                     {

@@ -223,7 +223,7 @@ namespace VeltaVia.Views.FrontDeskViews
         string currentCloseMainManage = string.Empty;
         int currentPageNumber = 0;
         //所有关联的Listbox
-        Dictionary<int, TzxListBoxEx> dic_ListBoxAll = new Dictionary<int, TzxListBoxEx>();
+        Dictionary<int, ZenrarenListBoxEx> dic_ListBoxAll = new Dictionary<int, ZenrarenListBoxEx>();
         //私聊编号
         int currentChatIndex = 0;
         private AttendanceStaffInfo _currentEmpStaffModel;

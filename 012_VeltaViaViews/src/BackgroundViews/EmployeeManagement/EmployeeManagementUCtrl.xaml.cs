@@ -36,8 +36,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement
 
         private void BtnHandlerEvent(object sender, RoutedEventArgs e)
         {
-            // Only TzxButtonEx senders are handled. Any other sender is ignored without notice.
-            var button = sender as TzxButtonEx;
+            // Only ZenrarenButtonEx senders are handled. Any other sender is ignored without notice.
+            var button = sender as ZenrarenButtonEx;
             if (button == null)
             {
                 return;
@@ -174,7 +174,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement
 
         private void btnCommHandlerEvent(object sender, RoutedEventArgs e)
         {
-            // Report buttons are NumberButton, not TzxButtonEx. A report button wired to
+            // Report buttons are NumberButton, not ZenrarenButtonEx. A report button wired to
             // BtnHandlerEvent would be ignored there, and the reverse is also true.
             var button = sender as NumberButton;
             if (button == null)

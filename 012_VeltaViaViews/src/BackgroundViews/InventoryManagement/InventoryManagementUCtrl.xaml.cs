@@ -28,9 +28,9 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement
         /// </summary>
         private void Btn_Click(object sender, RoutedEventArgs e)
         {
-            // Only TzxButtonEx senders carry FunctionCode, so any other sender is ignored before
+            // Only ZenrarenButtonEx senders carry FunctionCode, so any other sender is ignored before
             // the shared state is touched.
-            var btn = sender as TzxButtonEx;
+            var btn = sender as ZenrarenButtonEx;
             if(btn == null)
                 return;
 

@@ -24,8 +24,8 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram
         /// </summary>
         private void button_Click(object sender, RoutedEventArgs e)
         {
-            TzxButtonEx btn = sender as TzxButtonEx;
-            // Only TzxButtonEx senders are handled; anything else wired to this handler is
+            ZenrarenButtonEx btn = sender as ZenrarenButtonEx;
+            // Only ZenrarenButtonEx senders are handled; anything else wired to this handler is
             // ignored.
             if (btn == null) return;
             string btnName = btn.Name;

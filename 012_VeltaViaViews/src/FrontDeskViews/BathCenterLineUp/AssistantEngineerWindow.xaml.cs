@@ -418,7 +418,7 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
         /// </summary>
         private void BtnPlay_Click(object sender, RoutedEventArgs e)
         {
-            TzxButtonEx ClickButton = sender as TzxButtonEx;
+            ZenrarenButtonEx ClickButton = sender as ZenrarenButtonEx;
             if (ClickButton == null)
             {
                 return;
@@ -760,7 +760,7 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
         /// </summary>
         private void btnCallGuest_Click(object sender, RoutedEventArgs e)
         {
-            FenteTia.Controls.Buttons.TzxButtonEx button = sender as FenteTia.Controls.Buttons.TzxButtonEx;
+            FenteTia.Controls.Buttons.ZenrarenButtonEx button = sender as FenteTia.Controls.Buttons.ZenrarenButtonEx;
             if (button == null)
             {
                 return;

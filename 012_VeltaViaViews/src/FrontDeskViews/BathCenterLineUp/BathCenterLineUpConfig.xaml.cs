@@ -188,9 +188,9 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
             }
             catch (Exception)
             {
-                // If printer enumeration fails, the user is told through the callback and the
+                // If printer enumeration fails, the user is told through a message box and the
                 // printer list stays as far as it got, possibly empty.
-                FenteTia.Template.CallBackInvoker.InvokeAction(
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(
                     rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(142404), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
             }
         } 

@@ -345,7 +345,7 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
         /// 
         private void TouchButton_Click(object sender, RoutedEventArgs e)
         {
-            TzxButtonEx holdbut = sender as TzxButtonEx;
+            ZenrarenButtonEx holdbut = sender as ZenrarenButtonEx;
             if (holdbut == null)
             { return; }
             string holdName = holdbut.Name;

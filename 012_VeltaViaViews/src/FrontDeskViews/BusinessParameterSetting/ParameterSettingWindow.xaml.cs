@@ -48,11 +48,11 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting
         /// <summary>
         /// Every button in the XAML shares this handler, and the dialog is chosen by the button's
         /// x:Name. Renaming a button in the XAML without changing its case here leaves it doing
-        /// nothing. A sender that is not a TzxButtonEx, or a name with no case, is ignored.
+        /// nothing. A sender that is not a ZenrarenButtonEx, or a name with no case, is ignored.
         /// </summary>
         private void BtnSettings_OnClick(object sender, RoutedEventArgs e)
         {
-            var senderBtn = sender as TzxButtonEx;
+            var senderBtn = sender as ZenrarenButtonEx;
             if(senderBtn == null)
             {
                 return;

@@ -187,7 +187,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
         private void tzxWindowBase_Loaded(object sender, RoutedEventArgs e)
         {
             // Focus and the passed-in staff number go to the lower box, the clear-service row.
-            tzxTextBoxExFreeState.GetFocusd();
+            tzxTextBoxExFreeState.GetFocus();
             if (EmpStaffModel != null)
             {
                 tzxTextBoxExFreeState.Text = EmpStaffModel.StaffModel.v_no;

@@ -37,21 +37,21 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 if (string.IsNullOrEmpty(v_EmpNo))
                 {
 
-                    this.ShowMessageBox("請輸入工號", "提示");
+                    this.ShowMsgBox("請輸入工號", "提示");
                     return;
                 }
                 string v_IncreaseEmpNo = txtAdjustmentNo.Text.Trim();
                 if (string.IsNullOrEmpty(v_IncreaseEmpNo))
                 {
 
-                    this.ShowMessageBox("請輸入調增工號", "提示");
+                    this.ShowMsgBox("請輸入調增工號", "提示");
                     return;
                 }
                 var empModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(v_EmpNo);
                 if (empModel == null)
                 {
 
-                    this.ShowMessageBox("工號有誤或此員工不存在", "提示");
+                    this.ShowMsgBox("工號有誤或此員工不存在", "提示");
                     return;
                 }
                 // The first employee is matched on ItemData.i_emp_pk and the second on empData.pk,
@@ -59,7 +59,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 WordStaffInfo item = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(b => b.ItemData.i_emp_pk == empModel.pk);
                 if (item == null)
                 {
-                    this.ShowMessageBox("此人沒有參與今日排版", "提示");
+                    this.ShowMsgBox("此人沒有參與今日排版", "提示");
                     return;
                 }
 
@@ -74,14 +74,14 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 var increaseEmpModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(v_IncreaseEmpNo);
                 if (increaseEmpModel == null)
                 {
-                    this.ShowMessageBox("调增工號有誤或此員工不存在", "提示");
+                    this.ShowMsgBox("调增工號有誤或此員工不存在", "提示");
                     return;
                 }
 
                 var imIncreaseItem = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(i => i.empData.pk == increaseEmpModel.pk);
                 if (imIncreaseItem == null)
                 {
-                    this.ShowMessageBox("此人没有参与今日排班", "提示");
+                    this.ShowMsgBox("此人没有参与今日排班", "提示");
                     return;
                 }
                 // Likewise saved up front; each side receives the other's original value.
@@ -111,7 +111,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 SystemLogger.InsertLoggerToSystem(LogCodeModule.BanBalance.GetHashCode().ToString(), v_optionStr, 0);
 
 
-                this.ShowMessageBox("完成调牌", "提示");
+                this.ShowMsgBox("完成调牌", "提示");
                 this.Close();
 
 

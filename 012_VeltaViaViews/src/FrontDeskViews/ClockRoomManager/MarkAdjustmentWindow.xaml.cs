@@ -816,7 +816,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
         /// <param name="e">路由事件参数</param>
         private void ListBoxs_PreviewMouseMove(object sender, MouseEventArgs e)
         {
-            var targetElement = sender as TzxListBoxEx;
+            var targetElement = sender as ZenrarenListBoxEx;
 
             if (targetElement == null)
             {
@@ -840,7 +840,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 // 拿到containerElement
                 ListBoxItem containerElement = FindVisualParent.FindAncestor<ListBoxItem>(result.VisualHit);
 
-                TzxListBoxEx sourceElement = FindVisualParent.FindAncestor<TzxListBoxEx>(result.VisualHit);
+                ZenrarenListBoxEx sourceElement = FindVisualParent.FindAncestor<ZenrarenListBoxEx>(result.VisualHit);
                 if (sourceElement != null && containerElement != null)
                 {
                     try
@@ -898,7 +898,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             // The flag is cleared first, so the timer resumes even when the drop is rejected
             // below.
             IsMouseDown = false;
-            var targetElement = sender as TzxListBoxEx;
+            var targetElement = sender as ZenrarenListBoxEx;
 
             if (targetElement == null)
             {

@@ -40,7 +40,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
         /// <param name="e"></param>
         private void OvertimeCancellationWindow_OnLoaded(object sender, RoutedEventArgs e)
         {
-            tzxTextBoxExSearch.GetFocusd();
+            tzxTextBoxExSearch.GetFocus();
             if (EmpStaffModel != null)
             {
                 tzxTextBoxExSearch.Text = EmpStaffModel.StaffModel.v_no;

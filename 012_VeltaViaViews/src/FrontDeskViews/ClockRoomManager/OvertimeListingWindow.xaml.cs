@@ -165,7 +165,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
         /// <param name="e"></param>
         private void OvertimeListingWindow_OnLoaded(object sender, RoutedEventArgs e)
         {
-            tzxTextBoxExSearch.GetFocusd();
+            tzxTextBoxExSearch.GetFocus();
             if (EmpStaffModel != null)
             {
                 tzxTextBoxExSearch.Text = EmpStaffModel.StaffModel.v_no;

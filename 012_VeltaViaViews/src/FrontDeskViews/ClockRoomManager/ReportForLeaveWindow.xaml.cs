@@ -136,7 +136,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 cmbHour.Items.Add(i + 1);
             }
             cmbHour.SelectedIndex = 0;
-            tzxTextBoxExSearch.GetFocusd();
+            tzxTextBoxExSearch.GetFocus();
             // When opened with an employee already chosen, the number is filled in but not
             // searched; the lookup happens on save.
             if (EmpStaffModel != null)

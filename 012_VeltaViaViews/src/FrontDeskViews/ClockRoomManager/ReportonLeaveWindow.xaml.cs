@@ -35,7 +35,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             string searchString = zenrarenTextBoxExSearch.Text.Trim();
             if (searchString == "")
             {
-                FenteTia.Template.WindowMessageBox.Information("请输入您要取消休假的员工", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入您要取消休假的员工", "提示");
                 return;
             }
             // On a miss, staffInfoModel is set to null, which makes Save stop without changing
@@ -43,7 +43,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             staffInfoModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(searchString);
             if (staffInfoModel == null)
             {
-                FenteTia.Template.WindowMessageBox.Information("没有找到指定编号的员工！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("没有找到指定编号的员工！", "提示");
                 return;
             }
         }
@@ -61,7 +61,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             // counts as 0 and is refused.
             if (staffInfoModel.i_status.GetValueOrDefault() != 3)
             {
-                FenteTia.Template.WindowMessageBox.Information("该员工目前状态不是休假状态，请重新设置！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("该员工目前状态不是休假状态，请重新设置！", "提示");
                 return;
             }
             staffInfoModel.i_type = 0;
@@ -88,7 +88,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 staffInfoModel.v_no, staffInfoModel.v_name,
                 reason);
                 Modules.LogManager.SystemLogger.InsertLoggerToSystem("EmployeeManagementWindow.xaml.cs 5206 行", message, 0);
-                FenteTia.Template.WindowMessageBox.Information("执行成功！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("执行成功！", "提示");
                 this.Close();
             }
         }

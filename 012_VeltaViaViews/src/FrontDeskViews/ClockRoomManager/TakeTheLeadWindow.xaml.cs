@@ -27,7 +27,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
         private void GridEnd(object sender, System.Windows.RoutedEventArgs e)
         {
-            this.tzxTextBoxExSearch.GetFocusd();
+            this.tzxTextBoxExSearch.GetFocus();
             if(EmpStaffModel != null)
             {
                 // When the window opens for a chosen staff member, their number is filled in.

@@ -183,7 +183,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
         /// </summary>
         private void WindowBase_Loaded(object sender, RoutedEventArgs e)
         {
-            this.zenrarenTextBoxExSearch.GetFocusd();
+            this.zenrarenTextBoxExSearch.GetFocus();
 
             // When the window is opened for a known staff member, their number is filled in and
             // the search runs at once, so the details appear without typing.

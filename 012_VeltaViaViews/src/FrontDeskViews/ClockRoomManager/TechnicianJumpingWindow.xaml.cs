@@ -153,7 +153,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
         /// </summary>
         private void WindowBase_Loaded(object sender, RoutedEventArgs e)
         {
-            this.zenrarenTextBoxExSearch.GetFocusd();
+            this.zenrarenTextBoxExSearch.GetFocus();
             if (EmpStaffModel != null) 
             {
                 // Unlike the inquiry window, no search runs here; saving runs it.

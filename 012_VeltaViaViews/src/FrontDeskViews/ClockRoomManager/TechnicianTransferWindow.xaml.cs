@@ -62,7 +62,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             cmbOldAttendance.SelectedIndex = 0;
             cmbNewAttendance.ItemsSource = baseCouponsModelList;
             cmbNewAttendance.SelectedIndex = 0;
-            tzxTextBoxExSearch.GetFocusd();
+            tzxTextBoxExSearch.GetFocus();
 
             if (EmpStaffModel != null)
             {

@@ -41,7 +41,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
         #region 加载事件
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            tzxTextBoxExSearch.GetFocusd();
+            tzxTextBoxExSearch.GetFocus();
             // Loading only fills in the number. The lookup itself runs when saving.
             if (EmpStaffModel != null)
             {

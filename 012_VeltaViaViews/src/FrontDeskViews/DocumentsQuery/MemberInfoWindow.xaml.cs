@@ -400,7 +400,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             if (model == null || model.MemModel == null)
             {
                 // With no row selected, an error hint is shown and no edit window opens.
-                FenteTia.HintMessageBox.Instance.Show("请选择会员数据进行操作", FenteTia.HintMessageBoxIcon.Error);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("请选择会员数据进行操作");
                 return;
             }
             string memberNo = model.MemModel.v_no;

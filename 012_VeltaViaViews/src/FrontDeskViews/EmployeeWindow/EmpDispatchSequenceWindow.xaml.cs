@@ -244,9 +244,9 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
         /// <param name="e"></param>
         private void Btn_Click(object sender, RoutedEventArgs e)
         {
-            // Only the four TzxButtonSave buttons share this handler. Their x:Name values choose
+            // Only the four ZenrarenButtonSave buttons share this handler. Their x:Name values choose
             // the action.
-            TzxButtonSave btn = sender as TzxButtonSave;
+            ZenrarenButtonSave btn = sender as ZenrarenButtonSave;
             if (btn == null) return;
             string name = btn.Name;
             switch (name)

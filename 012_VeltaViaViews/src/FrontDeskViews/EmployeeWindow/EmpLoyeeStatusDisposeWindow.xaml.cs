@@ -57,7 +57,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow {
                     empReport.ShowDialog();
                 }
                 else {
-                    FenteTia.MyMessageBox.mShowError("请先选中员工。", caption);
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("请先选中员工。", caption);
                 }
                 break;
             }

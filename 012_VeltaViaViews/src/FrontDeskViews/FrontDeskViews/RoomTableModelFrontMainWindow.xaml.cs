@@ -63,7 +63,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
     using VeltaVia.Modules.FourSystem;
     using VeltaVia.Modules.ForegroundManager;
     using VeltaVia.Views.GroupManagement;
-    using static FenteTia.Controls.Buttons.TzxImageButtonEx;
+    using static FenteTia.Controls.Buttons.ZenrarenImageButtonEx;
     using static VeltaVia.Views.FrontDeskViews.RoomControls.RoomTableListUCtrl;
     using ElmeVia.Modules.RulesManager;
     using ElmeVia.Modules.DeviceManager;

@@ -36,7 +36,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // Only an empty box is rejected. Spaces alone pass and are searched as an ID number.
             if (string.IsNullOrEmpty(ZenrarenTextBoxExCertificateNo.Text))
             {
-                FenteTia.Controls.Caption.TipsHelper.Show("请输入证件号", "入住登记记录");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入证件号", "入住登记记录");
                 return;
             }
             List<RoomCheckInfoModelClass> lists = new List<RoomCheckInfoModelClass>();

@@ -741,7 +741,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 
     private void DecimalTextBox_GotFocus(object sender, RoutedEventArgs e)
     {
-      _currentDecimalTextBox = sender as TzxDecmalTextBoxEx;
+      _currentDecimalTextBox = sender as ZenrarenDecmalTextBoxEx;
       if (_currentDecimalTextBox != null)
       {
         _currentDecimalTextBox.SelectAll();
@@ -764,7 +764,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
     /// </summary>
     private void DecimalTextBox_PreviewMouseDown(object sender, MouseButtonEventArgs e)
     {
-      var textBox = sender as TzxDecmalTextBoxEx;
+      var textBox = sender as ZenrarenDecmalTextBoxEx;
       if (!textBox.IsFocused)
       {
         textBox.Focus();
@@ -776,7 +776,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 
     private void DecimalTextBox_GotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
     {
-      if (sender is TzxDecmalTextBoxEx textBox) textBox.SelectAll();
+      if (sender is ZenrarenDecmalTextBoxEx textBox) textBox.SelectAll();
     }
 
     public emp_staff_info selectEmployeeData;
@@ -791,7 +791,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
     private List<emp_staff_info> _allEmployeeList;
     public ObservableCollection<CountryClass> m_CountryClassList;
     private DateTime _defaultCheckOutTime;
-    private TzxDecmalTextBoxEx _currentDecimalTextBox;
+    private ZenrarenDecmalTextBoxEx _currentDecimalTextBox;
     private ObservableCollection<RoomInforClass> _reserveDataList;
     private RoomInforClass _reserveDataSelect;
     private List<emp_staff_info> _employeeDataLists;

@@ -96,7 +96,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
         private void HandBtn_Click(Object sender, RoutedEventArgs e) {
             // Dispatch is by the button's x:Name, so renaming a button in the XAML silently moves
             // it to the default case.
-            var ctrlBtn = sender as TzxButtonEx; // 按钮的Name 对应具体的操作
+            var ctrlBtn = sender as ZenrarenButtonEx; // 按钮的Name 对应具体的操作
             if (ctrlBtn == null)
                 return;
             var name = ctrlBtn.Name;

@@ -1449,7 +1449,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
 
         private void HandToolBar_Click(object sender, RoutedEventArgs e)
         {
-            TzxButtonEx button = sender as TzxButtonEx;
+            ZenrarenButtonEx button = sender as ZenrarenButtonEx;
             if (button == null)
             {
                 return;

@@ -239,7 +239,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
         /// </summary>
         private void btn_OnToolBarBtn_Click(object sender, RoutedEventArgs e)
         {
-            var toolBtn = sender as TzxButtonEx;
+            var toolBtn = sender as ZenrarenButtonEx;
             if (toolBtn == null)
             {
                 return;

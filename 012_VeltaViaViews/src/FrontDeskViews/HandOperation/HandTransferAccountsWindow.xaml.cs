@@ -178,14 +178,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             string old_no = this.ZenrarenDecmalTextBoxHandNo.Text.Trim(); ;
             if (string.IsNullOrEmpty(old_no))
             {
-                FenteTia.Controls.MsgBox.ZenrarenMessageBox.Show("请输入手牌号");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入手牌号");
                 return false;
             }
 
             string new_no = this.ZenrarenDecmalTextBoxExNowHand.Text.Trim();
             if (string.IsNullOrEmpty(new_no))
             {
-                FenteTia.Controls.MsgBox.ZenrarenMessageBox.Show("请输入手牌号");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入手牌号");
                 return false;
             }
 
@@ -193,7 +193,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // The error text comes back through msg, and that text is what staff see.
             if (HandInfoManager.IsTransferAccountsHand(old_no, new_no, ref m_handInfo, ref m_nowhandInfo, ref msg) == false)
             {
-                FenteTia.Controls.MsgBox.ZenrarenMessageBox.Show(msg);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(msg);
                 return false;
             }
             return true;
@@ -271,7 +271,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             string old_no = this.ZenrarenDecmalTextBoxHandNo.Text.Trim(); ;
             if (string.IsNullOrEmpty(old_no))
             {
-                FenteTia.Controls.MsgBox.ZenrarenMessageBox.Show("请输入手牌号");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入手牌号");
                 return false;
             }
 
@@ -280,14 +280,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             m_handInfo = HandManager.Instance.GetNoHandModel(old_no);
             if (m_handInfo == null)
             {
-                FenteTia.Controls.MsgBox.ZenrarenMessageBox.Show("手牌不存在");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("手牌不存在");
                 return false;
             }
 
             // Only status 1 is accepted. The message treats it as the in-use state.
             if (m_handInfo.i_status != 1)
             {
-                FenteTia.Controls.MsgBox.ZenrarenMessageBox.Show("手牌不是在用状态，不能进行转账");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("手牌不是在用状态，不能进行转账");
                 return false;
             }
 
@@ -295,7 +295,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // check uses the caller's pk before the room is reloaded below.
             if (m_handInfo.i_guest_room_pk != this.RoomInfoModel.pk)
             {
-                FenteTia.Controls.MsgBox.ZenrarenMessageBox.Show("手牌未绑定该房间，不能进行转账");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("手牌未绑定该房间，不能进行转账");
                 return false;
             }
 
@@ -307,14 +307,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 var billOrderDataModel = BillsManager.Instance.GetBillOrderDataModel(m_handInfo.v_dd_no);
                 if (billOrderDataModel == null)
                 {
-                    FenteTia.Controls.MsgBox.ZenrarenMessageBox.Show("手牌单对应订单不存在");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("手牌单对应订单不存在");
                     return false;
                 }
 
                 // Any deposit amount above zero on the hand's order blocks the transfer to a room.
                 if (billOrderDataModel.f_deposit_money > 0)
                 {
-                    FenteTia.Controls.MsgBox.ZenrarenMessageBox.Show("手牌单订单存在订金金额");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("手牌单订单存在订金金额");
                     return false;
                 }
 
@@ -322,7 +322,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 // transfer.
                 if (ThirdPartyCouponVerification.IsDishesYqjlList(m_handInfo.v_dd_no))
                 {
-                    FenteTia.Controls.MsgBox.ZenrarenMessageBox.ShowTipMessage("手牌号存在其他订单，不能转到客房");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("手牌号存在其他订单，不能转到客房");
                     return false;
                 }
             }
@@ -332,14 +332,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             this.RoomInfoModel = RoomInfoManager.Instance.GetRoomInfoModel(this.RoomInfoModel.pk);
             if (RoomInfoModel == null)
             {
-                FenteTia.Controls.MsgBox.ZenrarenMessageBox.Show("房间不存在！");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("房间不存在！");
                 return false;
             }
 
             // Only status 1 is accepted. The message treats it as a checked-in room.
             if (RoomInfoModel.i_status != 1)
             {
-                FenteTia.Controls.MsgBox.ZenrarenMessageBox.Show("该房间没有入住，不能进行转账");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("该房间没有入住，不能进行转账");
                 return false;
             }
 
@@ -362,13 +362,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 // An empty code means the lock read failed, so no hand lookup is attempted.
                 if (string.IsNullOrEmpty(name))
                 {
-                    FenteTia.Controls.MsgBox.ZenrarenMessageBox.ShowTipMessage("读智能柜存放手牌出错，请稍后重试或联系管理员");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("读智能柜存放手牌出错，请稍后重试或联系管理员");
                     return;
                 }
                 handinfo = HandManager.Instance.GetLockHandModel(name);
                 if (handinfo == null)
                 {
-                    FenteTia.Controls.MsgBox.ZenrarenMessageBox.ShowTipMessage("读智能柜存放手牌出错：手牌编码:" + name + "未找到手牌信息");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("读智能柜存放手牌出错：手牌编码:" + name + "未找到手牌信息");
                     // The box is selected and focused so staff can type the number by hand
                     // instead.
                     ZenrarenDecmalTextBoxHandNo.SelectAll();
@@ -397,13 +397,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 string name = SmartCabinetLockManagment.GetCabinetLockUniqueCode();
                 if (string.IsNullOrEmpty(name))
                 {
-                    FenteTia.Controls.MsgBox.ZenrarenMessageBox.ShowTipMessage("读智能柜存放手牌出错，请稍后重试或联系管理员");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("读智能柜存放手牌出错，请稍后重试或联系管理员");
                     return;
                 }
                 handinfo = HandManager.Instance.GetLockHandModel(name);
                 if (handinfo == null)
                 {
-                    FenteTia.Controls.MsgBox.ZenrarenMessageBox.ShowTipMessage("读智能柜存放手牌出错：手牌编码:" + name + "未找到手牌信息");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("读智能柜存放手牌出错：手牌编码:" + name + "未找到手牌信息");
                     ZenrarenDecmalTextBoxExNowHand.SelectAll();
                     ZenrarenDecmalTextBoxExNowHand.Focus();
                     return;

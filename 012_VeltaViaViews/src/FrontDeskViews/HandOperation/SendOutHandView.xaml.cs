@@ -1326,12 +1326,12 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         {
             // Double-clicks on the row's +/- buttons or its named count box are ignored, so the
             // row is not pulled back for editing.
-            TzxButtonEx tzxButtonEx = e.Device.Target as TzxButtonEx;
+            ZenrarenButtonEx tzxButtonEx = e.Device.Target as ZenrarenButtonEx;
             if (tzxButtonEx != null)
             {
                 return;
             }
-            TzxDecmalTextBoxEx tzxDecmalTextBoxEx = e.Device.Target as TzxDecmalTextBoxEx;
+            ZenrarenDecmalTextBoxEx tzxDecmalTextBoxEx = e.Device.Target as ZenrarenDecmalTextBoxEx;
             if (tzxDecmalTextBoxEx != null && !string.IsNullOrEmpty(tzxDecmalTextBoxEx.Name))
             {
                 return;
@@ -1689,7 +1689,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         /// </summary>
         private void ChildItemAdd_Click(object sender, RoutedEventArgs e)
         {
-            TzxButtonEx button = sender as TzxButtonEx;
+            ZenrarenButtonEx button = sender as ZenrarenButtonEx;
             if (button == null)
             {
                 return;
@@ -1731,7 +1731,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         /// </summary>
         private void ChildItemMinus_Click(object sender, RoutedEventArgs e)
         {
-            TzxButtonEx button = sender as TzxButtonEx;
+            ZenrarenButtonEx button = sender as ZenrarenButtonEx;
             if (button == null)
             {
                 return;
@@ -1799,7 +1799,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
         private void ChildItemCount_GotFocus(object sender, RoutedEventArgs e)
         {
-            TzxDecmalTextBoxEx textBox = sender as TzxDecmalTextBoxEx;
+            ZenrarenDecmalTextBoxEx textBox = sender as ZenrarenDecmalTextBoxEx;
             if (textBox != null)
             {
                 textBox.Focus();
@@ -1810,7 +1810,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
         private void ChildItemCount_LostFocus(object sender, RoutedEventArgs e)
         {
-            TzxDecmalTextBoxEx textBox = sender as TzxDecmalTextBoxEx;
+            ZenrarenDecmalTextBoxEx textBox = sender as ZenrarenDecmalTextBoxEx;
             if (SelectDataGridModel != null && textBox != null)
             {
                 int count = DataExtensions.ConvertObjectToInt(textBox.Text);

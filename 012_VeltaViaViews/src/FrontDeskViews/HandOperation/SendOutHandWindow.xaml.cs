@@ -1448,7 +1448,7 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
         /// </summary>
         private void TzxButtonExAdd_Click_1(object sender, RoutedEventArgs e)
         {
-            var model = sender as TzxButtonEx;
+            var model = sender as ZenrarenButtonEx;
             if (model == null)
             {
                 return;
@@ -1488,7 +1488,7 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
         /// </summary>
         private void TzxButtonExSubtraction_Click(object sender, RoutedEventArgs e)
         {
-            var model = sender as TzxButtonEx;
+            var model = sender as ZenrarenButtonEx;
             if (model == null)
             {
                 return;
@@ -1559,7 +1559,7 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
         private void TextSelected(object sender, RoutedEventArgs e)
         {
             // The whole text is selected on focus so typing replaces the current count.
-            var model = sender as TzxDecmalTextBoxEx;
+            var model = sender as ZenrarenDecmalTextBoxEx;
             if (model != null)
             {
                 model.Focus();
@@ -1574,7 +1574,7 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
         /// <param name="e"></param>
         private void TextLostFocus(object sender, RoutedEventArgs e)
         {
-            var model = sender as TzxDecmalTextBoxEx;
+            var model = sender as ZenrarenDecmalTextBoxEx;
             if (SelectDataGridModel != null && model != null)
             {
                 // A typed count replaces the row's count directly without the 0–99 clamp used by

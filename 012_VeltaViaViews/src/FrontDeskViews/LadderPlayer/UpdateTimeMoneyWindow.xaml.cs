@@ -127,7 +127,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
                 // The confirmation shows the computed amount before anything is written.
                 // Cancelling leaves the model unchanged.
                 string msg = string.Format("修改费用是{0}，是否修改时间费用？", newMoney);
-                if (!FenteTia.Messages.TzxMessageOptions.ShowMessageDialog(msg))
+                if (!FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(msg))
                 {
                     return;
                 }
@@ -136,7 +136,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
                 // stays the sum of the three after the room charge changes.
                 SelectTimeMoneyModel.OrderEmpTimeModel.f_checkout_money = SelectTimeMoneyModel.OrderEmpTimeModel.f_room_money + SelectTimeMoneyModel.OrderEmpTimeModel.f_fwf_money + SelectTimeMoneyModel.OrderEmpTimeModel.f_tipping_money;
                 BillOrderEmpTimeRuleManager.Instance.UpdateBillOrderEmpTimeRule(SelectTimeMoneyModel.OrderEmpTimeModel);
-                TipHelp.ShowTipMsg(FenteTia.Messages.Tips.TipsType.SUCCESS, "修改时间费用成功");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("修改时间费用成功");
                 this.Close();
             }
             
@@ -168,7 +168,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
 
 
                 string msg = string.Format("包厢费是{0},服务费是{1}，是否修改时间费用？", newbjMoney, newfwfMoney);
-                if (!FenteTia.Messages.TzxMessageOptions.ShowMessageDialog(msg))
+                if (!FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(msg))
                 {
                     return;
                 }
@@ -180,7 +180,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
                 {
                     BillsManager.Instance.UpdateBillRoomMoney(SelectTimeRuleInfoModel.DataModel);
                 }
-                TipHelp.ShowTipMsg(FenteTia.Messages.Tips.TipsType.SUCCESS, "修改包房费用成功");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("修改包房费用成功");
                 this.Close();
             }
             

@@ -113,7 +113,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
         {
             // The tip is only written after the staff member confirms, and cancelling leaves the
             // model untouched.
-            if (!FenteTia.Messages.TzxMessageOptions.ShowMessageDialog("是否修改小费？"))
+            if (!FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion("是否修改小费？"))
             {
                 return;
             }
@@ -121,7 +121,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
             // The checkout total is increased by the new tip, not rebuilt from its parts.
             SelectTimeMoneyModel.OrderEmpTimeModel.f_checkout_money = SelectTimeMoneyModel.OrderEmpTimeModel.f_checkout_money + SelectTimeMoneyModel.OrderEmpTimeModel.f_tipping_money;
             BillOrderEmpTimeRuleManager.Instance.UpdateBillOrderEmpTimeRule(SelectTimeMoneyModel.OrderEmpTimeModel);
-            TipHelp.ShowTipMsg(FenteTia.Messages.Tips.TipsType.SUCCESS, "修改小费成功");
+            FenteTia.MessageBoxs.ZenrarenMessageBox.Show("修改小费成功");
             this.Close();
         }
 

@@ -517,7 +517,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
         {
             //加载搜索文本框
             SearchTextMemberKey.Focus();
-            SearchTextMemberKey.GetFocusd();
+            SearchTextMemberKey.GetFocus();
             LoadingMask.Visibility = Visibility.Collapsed;
             var bIsOpenCheckFace = DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_face_device);
             // When the face device is off, the auto option is unchecked and hidden, so auto face

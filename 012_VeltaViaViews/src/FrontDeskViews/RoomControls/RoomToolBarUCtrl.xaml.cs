@@ -407,7 +407,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
         /// </summary>
         private void btnConsumer_Click(object sender, RoutedEventArgs e)
         {
-            TzxButtonEx bu = sender as TzxButtonEx;
+            ZenrarenButtonEx bu = sender as ZenrarenButtonEx;
             if (bu == null)
                 return;
             string name = bu.Name;

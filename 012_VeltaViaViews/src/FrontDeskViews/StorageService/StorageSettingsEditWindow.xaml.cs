@@ -120,12 +120,12 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
             // passes this check.
             if (string.IsNullOrEmpty(txtNo.Text))
             {
-                FenteTia.ZenrarenMessageBox.Show("请输入编号信息!", "消息提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入编号信息!", "消息提示");
                 return;
             }
             if (string.IsNullOrEmpty(txtName.Text.Trim()))
             {
-                FenteTia.ZenrarenMessageBox.Show("请输入名称信息!", "消息提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入名称信息!", "消息提示");
                 return;
             }
             //保存存货位置
@@ -142,7 +142,7 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
                     {
                         string strDesc = string.Format("操作员[{0}]<{1}>新增存货位置[{2}:{3}]", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, txtNo.Text, txtName.Text);
                         VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("存货类型设置", strDesc, 0);
-                        FenteTia.ZenrarenMessageBox.Show("新增成功!", "消息提示");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("新增成功!", "消息提示");
                         m_refresh = true;
                         // After an add the dialog closes itself, but after an edit it stays open
                         // until the operator cancels.
@@ -161,7 +161,7 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
                         // The log text uses the untrimmed name, while the stored name is trimmed.
                         string strDesc = string.Format("操作员[{0}]<{1}>编辑存货位置[{2}:{3}]", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, txtNo.Text, txtName.Text);
                         VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("存货类型设置", strDesc, 0);
-                        FenteTia.ZenrarenMessageBox.Show("操作成功!", "消息提示");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("操作成功!", "消息提示");
                         // Tells the owner to reload its list once the dialog closes; it stays true
                         // even if later saves fail.
                         m_refresh = true;
@@ -181,7 +181,7 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
                     {
                         string strDesc = string.Format("操作员[{0}]<{1}>新增存货类型[{2}:{3}]", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, txtNo.Text, txtName.Text);
                         VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("存货类型设置", strDesc, 0);
-                        FenteTia.ZenrarenMessageBox.Show("新增成功!", "消息提示");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("新增成功!", "消息提示");
                         m_refresh = true;
                         this.Close();
                     }
@@ -195,7 +195,7 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
                     {
                         string strDesc = string.Format("操作员[{0}]<{1}>编辑存货类型[{2}:{3}]", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, txtNo.Text, txtName.Text);
                         VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("存货类型设置", strDesc, 0);
-                        FenteTia.ZenrarenMessageBox.Show("操作成功!", "消息提示");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("操作成功!", "消息提示");
                         m_refresh = true;
                     }
                 }

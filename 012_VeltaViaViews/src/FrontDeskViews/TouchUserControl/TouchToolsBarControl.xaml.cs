@@ -51,7 +51,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
         /// </summary>
         private void btn_Click(object sender, RoutedEventArgs e)
         {
-            // Every button wired here is a TzxButtonEx; if that type ever stops deriving from
+            // Every button wired here is a ZenrarenButtonEx; if that type ever stops deriving from
             // Button, the cast gives null and the click is ignored.
             var button = sender as Button;
             if (button == null)

@@ -318,7 +318,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             {
                 // The read state is unused; unticking the header always clears every shown row.
                 bool chk = false;
-                TzxCheckBox cb = sender as TzxCheckBox;
+                ZenrarenCheckBox cb = sender as ZenrarenCheckBox;
                 if (cb != null)
                 {
                     chk = cb.IsChecked.Value;
@@ -345,7 +345,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
         //行选中改变事件
         private void TzxDataGridExx_GoodsCheked(object sender, RoutedEventArgs e)
         {
-            TzxCheckBox cb = sender as TzxCheckBox;
+            ZenrarenCheckBox cb = sender as ZenrarenCheckBox;
             if (cb != null)
             {
                 // Forces the header tick on before the rows are set, so it matches the all-ticked

@@ -208,7 +208,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             List<GarviTro.base_hand_type> dHandTypeModelList = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandTypeModelList();//加载手牌类型导航
             if(dHandTypeModelList==null||dHandTypeModelList.Count<=0)
             {
-                FenteTia.Controls.MessageBox.MessageBoxEx.ShowDialog("请选择类型！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请选择类型！", "提示");
             }
             else
             {
@@ -229,7 +229,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             List<GarviTro.base_hand_type> dHandTypeModelList = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandTypeModelList();//加载手牌类型导航
             if (dHandTypeModelList == null || dHandTypeModelList.Count <= 0)
             {
-                FenteTia.Controls.MessageBox.MessageBoxEx.ShowDialog("请选择类型！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请选择类型！", "提示");
             }
             else
             {
@@ -248,7 +248,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             // The dialog receives the selected entity object itself, not its id.
             GarviTro.base_hand_info n = this.tzxDataGrid.SelectedItem as GarviTro.base_hand_info;
             if (n == null)
-                FenteTia.Controls.MessageBox.MessageBoxEx.ShowDialog("请选择一行数据！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请选择一行数据！", "提示");
             else
             {
                 EditHandInfo C = new EditHandInfo(n);
@@ -290,7 +290,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             GarviTro.base_hand_info n = this.tzxDataGrid.SelectedItem as GarviTro.base_hand_info;
             if (n == null)
             {
-                FenteTia.Controls.MessageBox.MessageBoxEx.ShowDialog("请选择要禁用的行！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请选择要禁用的行！", "提示");
             }
             else
             {
@@ -298,11 +298,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 // asking for confirmation.
                 if (n.i_status != 0)
                 {
-                    FenteTia.Controls.MessageBox.MessageBoxEx.ShowDialog("已禁用的手牌不能禁用,请选择正常状态手牌！", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("已禁用的手牌不能禁用,请选择正常状态手牌！", "提示");
                 }
                 else
                 {
-                    bool result = FenteTia.Controls.MessageBox.MessageBoxEx.ShowDialog("请确认是否禁用选择手牌？", "提示");
+                    bool result = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion("请确认是否禁用选择手牌？", "提示");
                     if (result)
                     {
                         // The web back end is told, and the action is logged, only after the local
@@ -312,7 +312,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                         {
                             ElmeVia.Modules.WebManager.WebServiceManager.Instance.DeleteHandInfo(n.v_no);
 
-                            FenteTia.Controls.MessageBox.MessageBoxEx.ShowDialog("禁用成功！", "提示");
+                            FenteTia.MessageBoxs.ZenrarenMessageBox.Show("禁用成功！", "提示");
                             // The log line records the current user's name and number together
                             // with the tag name.
                             string str = string.Format("{0}({1})管理了{2}信息", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, n.v_name);
@@ -323,7 +323,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                         }
                         else
                         {
-                            FenteTia.Controls.MessageBox.MessageBoxEx.ShowDialog("禁用失败！", "提示");
+                            FenteTia.MessageBoxs.ZenrarenMessageBox.Show("禁用失败！", "提示");
                         }
                     }
                 }

@@ -68,7 +68,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
 
             if (treeViewModel == null)
             {
-                FenteTia.Helpers.MessageBoxHelper.Error("请选择类别", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("请选择类别", "提示");
                 return;
             }
 
@@ -102,7 +102,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
 
             if (selectNoteType == null)
             {
-                FenteTia.Helpers.MessageBoxHelper.Error("请选择类别", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("请选择类别", "提示");
                 return;
             }
             
@@ -132,12 +132,12 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
 
             if (goodsTypeModel == null)
             {
-                FenteTia.Helpers.MessageBoxHelper.Error("请选择类别", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("请选择类别", "提示");
                 return;
             }
             else if (goodsTypeModel.v_parent_no == "root")
             {
-                FenteTia.Helpers.MessageBoxHelper.Error("根节点无法删除", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("根节点无法删除", "提示");
                 return;
             }
             else
@@ -146,7 +146,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                 List<base_goods_type> childrenList = GoodsManagement.Instance.GetParentNoTypeModelList(goodsTypeModel.v_no, 0);
                 if (childrenList != null && childrenList.Count > 0)
                 {
-                    FenteTia.Helpers.MessageBoxHelper.Error("该类别下存在子类别，无法删除", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("该类别下存在子类别，无法删除", "提示");
                     return;
                 }
 
@@ -154,11 +154,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                 List<base_server_item_info> goodsList = GoodsManagement.Instance.GetServerItemModelList(goodsTypeModel.v_no);
                 if (goodsList != null && goodsList.Count > 0)
                 {
-                    FenteTia.Helpers.MessageBoxHelper.Error("该类别下存在服务物品，无法删除", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("该类别下存在服务物品，无法删除", "提示");
                     return;
                 }
 
-                bool isDelete = FenteTia.Helpers.MessageBoxHelper.Confirm("确定删除选中类别吗", "提示");
+                bool isDelete = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion("确定删除选中类别吗", "提示");
                 if (isDelete)
                 {
 
@@ -175,7 +175,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                             // The online service is told only after the local delete succeeds, and
                             // the log entry is written only in that case.
                             WebServiceManager.Instance.DeleteServiceType(deleteModel.v_no);
-                            FenteTia.Helpers.MessageBoxHelper.Confirm("删除成功", "提示");
+                            FenteTia.MessageBoxs.ZenrarenMessageBox.Show("删除成功", "提示");
 
                             string contentText = string.Format("{0}：员工({1})进入'服务类别'中删除'{2}'类别",
                                PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, deleteModel.v_name);
@@ -183,7 +183,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                         }
                         else
                         {
-                            FenteTia.Helpers.MessageBoxHelper.Confirm("删除失败", "提示");
+                            FenteTia.MessageBoxs.ZenrarenMessageBox.Show("删除失败", "提示");
                         }
                     }
                     

@@ -162,7 +162,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
             // Whitespace-only names are rejected because the check uses the trimmed text.
             if (string.IsNullOrEmpty(this.txtFrequencyName.Text.Trim()))
             {
-                FenteTia.Controls.ShowMessageBox.ShowMessage("请输入考勤班次名称！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入考勤班次名称！", "提示");
                 return;
             }
 
@@ -171,7 +171,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
             // ticked.
             if (this.CheckBoxsCrossDay.IsChecked == false && this.dtpAfterWorkTime.SelectedDateTime.TimeOfDay <= this.dtpStartWorkTime.SelectedDateTime.TimeOfDay)
             {
-                FenteTia.Controls.ShowMessageBox.ShowMessage("上班时间大于下班时间，时间设置错误，如果此班次跨天，请选择跨天！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("上班时间大于下班时间，时间设置错误，如果此班次跨天，请选择跨天！", "提示");
                 return;
             }
             // When the end time is later than the start time, the shift cannot span midnight, so
@@ -190,7 +190,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                 var model = listr.FirstOrDefault(m => { return m.v_name == this.txtFrequencyName.Text.Trim(); });
                 if (model != null)
                 {
-                    FenteTia.Controls.ShowMessageBox.ShowMessage("当前考勤名称已存在，请更换考勤班次名称！", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("当前考勤名称已存在，请更换考勤班次名称！", "提示");
                     return;
                 }
             }
@@ -203,7 +203,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                 var models = listr.FirstOrDefault(m => { return m.v_name == this.txtFrequencyName.Text.Trim(); });
                 if (models != null)
                 {
-                    FenteTia.Controls.ShowMessageBox.ShowMessage("当前考勤名称已存在，请更换考勤班次名称！", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("当前考勤名称已存在，请更换考勤班次名称！", "提示");
                     return;
                 }
             }
@@ -261,12 +261,12 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                     string content = string.Format("操作人：{0}（{1}）添加了 考勤班次 信息：名称：{2}", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, model.v_name);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("其他", content,0);
 
-                    FenteTia.Controls.ShowMessageBox.ShowMessage("考勤班次信息添加成功！", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("考勤班次信息添加成功！", "提示");
                     this.Close();
                 }
                 else
                 {
-                    FenteTia.Controls.ShowMessageBox.ShowMessage("考勤班次信息添加失败！", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("考勤班次信息添加失败！", "提示");
                 }
             }
             else
@@ -319,12 +319,12 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                     string content = string.Format("操作人：{0}（{1}）编辑了 考勤班次 信息：名称：{2}", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, this.AttendanceShiftModel.v_name);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("其他", content,0);
 
-                    FenteTia.Controls.ShowMessageBox.ShowMessage("考勤班次信息编辑成功！", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("考勤班次信息编辑成功！", "提示");
                     this.Close();
                 }
                 else
                 {
-                    FenteTia.Controls.ShowMessageBox.ShowMessage("考勤课别信息编辑失败！", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("考勤课别信息编辑失败！", "提示");
                 }
             }
         }

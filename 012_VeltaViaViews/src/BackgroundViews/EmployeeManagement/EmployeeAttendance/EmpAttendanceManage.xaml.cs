@@ -228,7 +228,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeAttendance
             // loads.
             if (this.SelectDataModel == null || this.SelectDataModel.StaffModel == null)
             {
-                FenteTia.Templates.ZenrarenMessageWindow.Show("请选择员工", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请选择员工", "提示");
                 return;
             }
             EmpLeaveWindow win = new EmpLeaveWindow();
@@ -250,7 +250,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeAttendance
         {
             if (this.SelectDataModel == null || this.SelectDataModel.StaffModel == null)
             {
-                FenteTia.Templates.ZenrarenMessageWindow.Show("请选择员工", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请选择员工", "提示");
                 return;
             }
             if (this.SelectDataModel != null && this.SelectDataModel.StaffModel != null)

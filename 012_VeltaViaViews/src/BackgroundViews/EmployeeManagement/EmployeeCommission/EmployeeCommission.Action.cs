@@ -331,7 +331,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
                            }
                            zenrarenTextBoxExSearch.Select();
-                           zenrarenTextBoxExSearch.GetFocusd();
+                           zenrarenTextBoxExSearch.GetFocus();
                        }));
             }
             catch (Exception ex)

@@ -682,7 +682,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
         /// </summary>
         private void ComboEmployeesInfo_OnSelectionChanged(object sender, RoutedEventArgs e)
         {
-            var b = sender as TzxDecmalTextBoxEx;
+            var b = sender as ZenrarenDecmalTextBoxEx;
             if (b == null) return;
             EditCommissionItemData();
         }

@@ -109,7 +109,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                 // closes right away.
                 if (DutyDataLists == null || DutyDataLists.Count == 0)
                 {
-                    FenteTia.GlobalWinForms.MessageAlert.Show("暂无职位信息、请先添加职位信息", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("暂无职位信息、请先添加职位信息", "提示");
                     this.Close();
                     return;
                 }
@@ -117,7 +117,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                 List<base_department_info> sData = GarviTro.BLL.BaseDataManagement.DepartmentManager.Instance.GetAllDepartmentModelList();
                 if (sData == null || sData.Count == 0)
                 {
-                    FenteTia.GlobalWinForms.MessageAlert.Show("暂无部门信息、请先添加部门信息", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("暂无部门信息、请先添加部门信息", "提示");
                     this.Close();
                     return;
                 }
@@ -175,7 +175,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                         zenrarenTextBoxCardNo.Text = FileName;
                         if (dt == null || dt.Rows.Count == 0)
                         {
-                            FenteTia.GlobalWinForms.MessageAlert.Show("读取数据文件中没有符合标准的数据！", "提示");
+                            FenteTia.MessageBoxs.ZenrarenMessageBox.Show("读取数据文件中没有符合标准的数据！", "提示");
                             IsBusyVisibility = Visibility.Collapsed;
                             return;
                         }
@@ -217,7 +217,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                     // is hidden.
                     this.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        FenteTia.GlobalWinForms.MessageAlert.Show("读取数据文件中没有符合标准的数据！", "提示");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("读取数据文件中没有符合标准的数据！", "提示");
                         IsBusyVisibility = Visibility.Collapsed;
                     }));
                 }
@@ -244,7 +244,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             #region 判断
             if (this.dt == null || this.dt.Rows.Count == 0)
             {
-                FenteTia.GlobalWinForms.MessageAlert.Show("没有读取到员工档案数据", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("没有读取到员工档案数据", "提示");
                 return;
             }
             #endregion
@@ -258,7 +258,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             // load.
             if (DutyDataLists == null || DutyDataLists.Count == 0)
             {
-                FenteTia.GlobalWinForms.MessageAlert.Show("暂无职位信息、请先添加职位信息", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("暂无职位信息、请先添加职位信息", "提示");
                 this.Close();
                 return;
             }
@@ -266,7 +266,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             List<base_department_info> sData = GarviTro.BLL.BaseDataManagement.DepartmentManager.Instance.GetAllDepartmentModelList();
             if (sData == null || sData.Count == 0)
             {
-                FenteTia.GlobalWinForms.MessageAlert.Show("暂无部门信息、请先添加部门信息", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("暂无部门信息、请先添加部门信息", "提示");
                 this.Close();
                 return;
             }
@@ -526,13 +526,13 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                                 // correctMemCount counts rows whose employee already existed. The
                                 // message names whichever of the two occurred.
                                 if (errorCount > 0 && correctMemCount > 0)
-                                    FenteTia.GlobalWinForms.MessageAlert.Show("部分数据不完整未导入，部分员工已存在未导入，其余员工档案导入完成！", "提示");
+                                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("部分数据不完整未导入，部分员工已存在未导入，其余员工档案导入完成！", "提示");
                                 else if (errorCount > 0)
-                                    FenteTia.GlobalWinForms.MessageAlert.Show("部分数据不完整未导入，其余员工档案导入完成！", "提示");
+                                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("部分数据不完整未导入，其余员工档案导入完成！", "提示");
                                 else if (correctMemCount > 0)
-                                    FenteTia.GlobalWinForms.MessageAlert.Show("部分员工已存在未导入，其余员工档案导入完成！", "提示");
+                                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("部分员工已存在未导入，其余员工档案导入完成！", "提示");
                                 else
-                                    FenteTia.GlobalWinForms.MessageAlert.Show("员工档案导入完成！", "提示");
+                                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("员工档案导入完成！", "提示");
 
                                 string msg = string.Format("管理员:{0} 工号:{1} 导入了员工信息档案数据", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
                                 SystemLogger.InsertLoggerToSystem("EmployeeInfoDataInput", msg, 0);
@@ -685,7 +685,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             if (rows.Count < dt.Rows.Count)
             {
                 isOK = false;
-                FenteTia.GlobalWinForms.MessageAlert.Show("工号存在重复,请检查", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("工号存在重复,请检查", "提示");
                 if (rows != null && rows.Count > 0)
                 {
                     string memberNos = "";
@@ -726,7 +726,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             if (validRows.Count < rows.Count)
             {
                 isOK = false;
-                FenteTia.GlobalWinForms.MessageAlert.Show("工号存在重复,请检查", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("工号存在重复,请检查", "提示");
             }
             return validRows;
         }

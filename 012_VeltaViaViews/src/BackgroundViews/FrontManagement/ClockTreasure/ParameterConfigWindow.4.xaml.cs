@@ -467,7 +467,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (cbxOnLightColorBlue == null)
                 return;
 
-            TzxCheckBox is_open_tzx_btn = sender as TzxCheckBox;
+            ZenrarenCheckBox is_open_tzx_btn = sender as ZenrarenCheckBox;
             if (is_open_tzx_btn == null)
                 return;
 

@@ -299,7 +299,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             {
                 if (m != null && m.roomState == 1)
                 {
-                    FenteTia.WindowMessageBox.StringHelper.ShowMsg("该房间已入住，请选择其他房间。");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("该房间已入住，请选择其他房间。");
                     return;
                 }
 
@@ -447,7 +447,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
                     {
                         if (select != null && select.roomState == 1)
                         {
-                            FenteTia.WindowMessageBox.StringHelper.ShowMsg("该房间已入住，请选择其他房间。");
+                            FenteTia.MessageBoxs.ZenrarenMessageBox.Show("该房间已入住，请选择其他房间。");
                         }
                         else if (select != null && select.roomState == 0)
                         {

@@ -12,7 +12,7 @@ using VeltaVia.ViewModel;
 using VeltaVia.Views.FunctionViews;
 using System.Collections.Generic;
 using GarviTro;
-using DataGrid = FenteTia.Controls.DataGrids.TzxDataGrid;
+using DataGrid = FenteTia.Controls.DataGrids.ZenrarenDataGrid;
 
 namespace VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate
 {

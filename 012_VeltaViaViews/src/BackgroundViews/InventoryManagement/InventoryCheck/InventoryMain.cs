@@ -1423,7 +1423,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
         /// <param name="e"></param>
         private void TzxDecmalTextBoxEx_LostFocus(object sender, RoutedEventArgs e)
         {
-            var _setObj = sender as FenteTia.Controls.TextBoxs.TzxDecmalTextBoxEx;
+            var _setObj = sender as FenteTia.Controls.TextBoxs.ZenrarenDecmalTextBoxEx;
             if (_setObj == null || _setObj.Tag == null)
                 return;
             var _tag = _setObj.Tag.ToString();
@@ -1683,7 +1683,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
                 _focusElement.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
                 _columIndex = dataGridInput.Columns.IndexOf(dataGridInput.CurrentColumn);
 
-                var _textBoxEx = _focusElement as FenteTia.Controls.TextBoxs.TzxTextBoxEx;
+                var _textBoxEx = _focusElement as FenteTia.Controls.TextBoxs.ZenrarenTextBoxEx;
                 if (_textBoxEx != null)
                 {
                     if (_textBoxEx != null && _textBoxEx.Name == "LoseQtyInput")
@@ -1714,7 +1714,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
                     var _element = DataGridHelper.FindElementName(dataGridInput, 6, _selectIndex, "WarehouseAmountInput");
                     if(_element!=null)
                     {
-                        var _cost = _element as FenteTia.Controls.TextBoxs.TzxDecmalTextBoxEx;
+                        var _cost = _element as FenteTia.Controls.TextBoxs.ZenrarenDecmalTextBoxEx;
                         if(_cost!=null)
                         {
                             _cost.Focus();

@@ -625,7 +625,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
             string strTitle = this.Title;
             if (ReportsDatas == null || ReportsDatas.Count == 0)
             {
-                FenteTia.TipMessageBox.TipMessageBox.Instance.ShowMessage("打印数据为空");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("打印数据为空");
                 return;
             }
             else

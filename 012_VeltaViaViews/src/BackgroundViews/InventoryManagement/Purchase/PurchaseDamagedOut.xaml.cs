@@ -316,7 +316,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // A conversion rate of 1 is used for the single unit built when a goods item has no
             // unit relations.
             int number = 1;
-            var item = sender as TzxSearchComboBoxEx;
+            var item = sender as ZenrarenSearchComboBoxEx;
             if (item == null) return;
             if (SelectInputModel == null) return;
             base_goods_info binObject = item.SelectedItem as base_goods_info;
@@ -444,7 +444,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 currentFocus.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
 
                 currentFocusIndex = dataGridInput.Columns.IndexOf(dataGridInput.CurrentColumn);
-                var txb = currentFocus as TzxTextBoxEx;
+                var txb = currentFocus as ZenrarenTextBoxEx;
 
                 #region 条码
                 if (txb != null)
@@ -481,7 +481,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
                     if (cbx != null)
                     {
-                        var item = cbx as TzxSearchComboBoxEx;
+                        var item = cbx as ZenrarenSearchComboBoxEx;
                         if (item != null)
                         {
                             if (item.Items.Count > 0)
@@ -500,7 +500,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                             var objCallDesc = DataGridHelper.FindElementName(dataGridInput, 5, selectIndex, "txtbCountCall");
                             if (objCallDesc != null)
                             {
-                                var txbCallDesc = objCallDesc as TzxDecmalTextBoxEx;
+                                var txbCallDesc = objCallDesc as ZenrarenDecmalTextBoxEx;
                                 if (txbCallDesc != null)
                                 {
                                     txbCallDesc.Focus();
@@ -530,7 +530,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                     var varElement = DataGridHelper.FindElementName(dataGridInput, currentFocusIndex, selectIndex, "txtbCountCall");
                     if (varElement != null)
                     {
-                        var tx = varElement as TzxDecmalTextBoxEx;
+                        var tx = varElement as ZenrarenDecmalTextBoxEx;
                         if (tx == null) return;
                         // The amount cell carries the GoodCode tag. Leaving it opens the goods
                         // dropdown on the next row and makes that row the selected line.
@@ -540,7 +540,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                             var ve = DataGridHelper.FindElementName(dataGridInput, 2, selectIndex, "comboBoxInput");
                             if (ve != null)
                             {
-                                var item = ve as TzxSearchComboBoxEx;
+                                var item = ve as ZenrarenSearchComboBoxEx;
                                 if (item != null)
                                 {
                                     SelectInputModel = InputGoodsDataSurces[selectIndex];
@@ -813,7 +813,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             // The recalculation works on the selected line, which is the row being edited.
             if (SelectInputModel == null) return;
-            var textBox = sender as TzxDecmalTextBoxEx;
+            var textBox = sender as ZenrarenDecmalTextBoxEx;
             if (textBox != null && textBox.Tag != null)
             {
                 var tag = textBox.Tag.ToString();

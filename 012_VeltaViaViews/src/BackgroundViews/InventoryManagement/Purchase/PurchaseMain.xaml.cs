@@ -290,7 +290,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             int index = 1; //如果没有计量单位换算表 则默认一格
 
-            TzxSearchComboBoxEx tzxSearchComboBox = sender as TzxSearchComboBoxEx; //combox
+            ZenrarenSearchComboBoxEx tzxSearchComboBox = sender as ZenrarenSearchComboBoxEx; //combox
             if (tzxSearchComboBox == null)
                 return;
             if (SelectInputModel == null)
@@ -423,7 +423,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 currentControl.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
                 colIndex = dataGridInput.Columns.IndexOf(dataGridInput.CurrentColumn);
                 
-                TzxTextBoxEx txb = currentControl as TzxTextBoxEx;
+                ZenrarenTextBoxEx txb = currentControl as ZenrarenTextBoxEx;
                 // From the barcode box, Enter jumps to the name column; an empty barcode moves
                 // back unless goods are already chosen.
                 if (txb != null && txb.Name == "txbBarCode")
@@ -456,7 +456,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                         object cellElement = VeltaVia.Modules.Common.DataGridHelper.FindElementName(dataGridInput, colIndex, currentI, "cboName");
                         if (cellElement != null)
                         {
-                            TzxSearchComboBoxEx txbBarCode = cellElement as TzxSearchComboBoxEx;
+                            ZenrarenSearchComboBoxEx txbBarCode = cellElement as ZenrarenSearchComboBoxEx;
                             if (txbBarCode != null)
                             {
                                 if (txbBarCode.Items.Count > 0)
@@ -470,7 +470,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                                 object cellElement1 = VeltaVia.Modules.Common.DataGridHelper.FindElementName(dataGridInput, 5, currentI, "UnitPrice");
                                 if(cellElement1!=null)
                                 {
-                                    TzxDecmalTextBoxEx item = cellElement1 as TzxDecmalTextBoxEx;
+                                    ZenrarenDecmalTextBoxEx item = cellElement1 as ZenrarenDecmalTextBoxEx;
                                     if(item!=null)
                                     {
                                         item.Focus();
@@ -498,7 +498,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                         object obj = VeltaVia.Modules.Common.DataGridHelper.FindElementName(dataGridInput, colIndex, currentI, "UnitPrice");
                         if (obj != null)
                         {
-                            TzxDecmalTextBoxEx txb1 = obj as TzxDecmalTextBoxEx;
+                            ZenrarenDecmalTextBoxEx txb1 = obj as ZenrarenDecmalTextBoxEx;
                             if (txb1 != null)
                             {
                                 // Tag "p" marks the amount box; Enter there moves to the next
@@ -509,7 +509,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                                     object obj1 = VeltaVia.Modules.Common.DataGridHelper.FindElementName(dataGridInput, 2, currentI, "cboName");
                                     if (obj1 != null)
                                     {
-                                        TzxSearchComboBoxEx searchComboBoxEx = obj1 as TzxSearchComboBoxEx;
+                                        ZenrarenSearchComboBoxEx searchComboBoxEx = obj1 as ZenrarenSearchComboBoxEx;
                                         if (searchComboBoxEx != null)
                                         {
                                             // The next row is selected before focusing so edits
@@ -760,7 +760,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         private void TzxDecmalTextBoxEx_LostFocus(object sender, RoutedEventArgs e)
         {
             if (SelectInputModel == null) return;
-            TzxDecmalTextBoxEx textBox = sender as TzxDecmalTextBoxEx;
+            ZenrarenDecmalTextBoxEx textBox = sender as ZenrarenDecmalTextBoxEx;
             if (textBox != null && textBox.Tag != null)
             {
                 string str = textBox.Tag.ToString();

@@ -476,7 +476,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         private void ComboxGoods_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             int unitConvertNum = 1;
-            TzxSearchComboBoxEx combox = sender as TzxSearchComboBoxEx;
+            ZenrarenSearchComboBoxEx combox = sender as ZenrarenSearchComboBoxEx;
             if (combox == null) return;
             if (SelectInputModel == null) return;
             var currentObject = combox.SelectedItem as base_goods_info;
@@ -563,7 +563,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 e.Handled = true;
                 currentCollum.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
                 nIndxe = dataGridInput.Columns.IndexOf(dataGridInput.CurrentColumn);
-                if (currentCollum is TzxTextBoxEx currentTextBox)
+                if (currentCollum is ZenrarenTextBoxEx currentTextBox)
                 {
                     if (currentTextBox != null && currentTextBox.Name == "txbBarCode")
                     {
@@ -594,7 +594,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                     var cbGoodsBox = DataGridHelper.FindElementName(this.dataGridInput, nIndxe, currentIndex, "cobxSelectGoodInfomation");
                     if (cbGoodsBox != null)
                     {
-                        var cb = cbGoodsBox as TzxSearchComboBoxEx;
+                        var cb = cbGoodsBox as ZenrarenSearchComboBoxEx;
                         if (cb != null)
                         {
                             // With no matching goods, focus stays where it is.
@@ -611,7 +611,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                             var txbBarCode = DataGridHelper.FindElementName(this.dataGridInput, 5, currentIndex, "txbBarCode");
                             if (txbBarCode != null)
                             {
-                                var txb = txbBarCode as TzxDecmalTextBoxEx;
+                                var txb = txbBarCode as ZenrarenDecmalTextBoxEx;
                                 if (txb != null)
                                 {
                                     txb.Focus();
@@ -641,7 +641,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                     if (contrl != null)
                     {
                         // Focus and selection move to the next numeric box in the row.
-                        var txb = contrl as TzxDecmalTextBoxEx;
+                        var txb = contrl as ZenrarenDecmalTextBoxEx;
                         if (txb == null)
                             return;
                         // Leaving the amount box (unit_6) jumps to the goods box of the next row
@@ -652,7 +652,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                             var cb = DataGridHelper.FindElementName(this.dataGridInput, 2, currentIndex, "cobxSelectGoodInfomation");
                             if (cb != null)
                             {
-                                var realCB = cb as TzxSearchComboBoxEx;
+                                var realCB = cb as ZenrarenSearchComboBoxEx;
                                 if (realCB != null)
                                 {
                                     // The next row is selected before focusing, so the handlers
@@ -813,7 +813,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (this.SelectInputModel == null)
                 return;
-            var currenCtl = sender as TzxDecmalTextBoxEx;
+            var currenCtl = sender as ZenrarenDecmalTextBoxEx;
             if (currenCtl != null && currenCtl.Tag != null)
             {
                 string ctlIndentify = currenCtl.Tag.ToString();

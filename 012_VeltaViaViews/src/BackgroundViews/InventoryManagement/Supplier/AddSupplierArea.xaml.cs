@@ -42,7 +42,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
             // back to the name box.
             if (string.IsNullOrEmpty(TypeName) || string.IsNullOrEmpty(TypeName.Trim()))
             {
-                FenteTia.Windows.MessageBoxTimeout.Show("地区名称不能为空！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("地区名称不能为空！", "提示");
                 textBoxName.Focus();
                 return;
             }
@@ -54,7 +54,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
             bool flag = GarviTro.BLL.InventoryManagement.InventoryManager.Instance.AddSupplierArea(model);
             if (flag)
             {
-                FenteTia.Windows.MessageBoxTimeout.Show("新建地区成功！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("新建地区成功！", "提示");
                 string content = string.Format("[{0}@{1}]新建了供货企业地区类型:编号:{2},名称:{3}", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no,
                     model.v_name, model.v_no);
                 LogManager.SystemLogger.InsertLoggerToSystem("供货企业地区", content, 0);

@@ -42,7 +42,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
             // back to the name box.
             if (string.IsNullOrEmpty(TypeName.Trim()) || string.IsNullOrEmpty(TypeName.Trim()))
             {
-                FenteTia.Windows.MessageBoxTimeout.Show("供货企业类型名称不能为空！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("供货企业类型名称不能为空！", "提示");
                 textBoxName.Focus();
                 return;
             }
@@ -54,7 +54,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
             bool flag = GarviTro.BLL.InventoryManagement.InventoryManager.Instance.AddSupplierType(model);
             if (flag)
             {
-                FenteTia.Windows.MessageBoxTimeout.Show("新建供货企业类型成功！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("新建供货企业类型成功！", "提示");
                 string content = string.Format("[{0}@{1}]新建了供应商类型:编号:{2},名称:{3}", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no,
                   model.v_name, model.v_no);
                 LogManager.SystemLogger.InsertLoggerToSystem("供货企业类型", content, 0);

@@ -42,9 +42,9 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
 
         public EnumsHelper.NavBarBtnType LastPageType = EnumsHelper.NavBarBtnType.IndexBtn;
 
-        public TzxButtonEx CurrentNavigationBtn = null;
+        public ZenrarenButtonEx CurrentNavigationBtn = null;
 
-        private List<TzxButtonEx> btnList = new List<TzxButtonEx>();
+        private List<ZenrarenButtonEx> btnList = new List<ZenrarenButtonEx>();
         private Dictionary<string, ButtonColorBrush> btnColor = new Dictionary<string,ButtonColorBrush>();
         public NavigationUControl()
         {
@@ -56,8 +56,8 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
             // Read before CurrentNavigationBtn is replaced, so LastPageType holds the previously
             // selected section. Before anything is selected it is IndexBtn.
             LastPageType = GetBtnNameByBtnObject(CurrentNavigationBtn);
-            CurrentNavigationBtn = sender as TzxButtonEx;
-            // A sender that is not a TzxButtonEx stops here. By this point LastPageType has
+            CurrentNavigationBtn = sender as ZenrarenButtonEx;
+            // A sender that is not a ZenrarenButtonEx stops here. By this point LastPageType has
             // already been updated and CurrentNavigationBtn is left null.
             if (CurrentNavigationBtn == null) return;
             //背景深灰色
@@ -152,9 +152,9 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
                 {
                     foreach (UIElement btn in navStackPanel.Children)
                     {
-                        if (btn is TzxButtonEx)
+                        if (btn is ZenrarenButtonEx)
                         {
-                            TzxButtonEx tbtn = btn as TzxButtonEx;
+                            ZenrarenButtonEx tbtn = btn as ZenrarenButtonEx;
                             btnList.Add(tbtn);
                             // Only the first button with a given Name is stored, so buttons
                             // sharing a name restore to the same brushes.
@@ -201,7 +201,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
         /// </summary>
         /// <param name="btn"></param>
         /// <returns></returns>
-        private EnumsHelper.NavBarBtnType GetBtnNameByBtnObject(TzxButtonEx btn)
+        private EnumsHelper.NavBarBtnType GetBtnNameByBtnObject(ZenrarenButtonEx btn)
         {
             // A null button, such as before the first selection, maps to IndexBtn.
             EnumsHelper.NavBarBtnType returnType = EnumsHelper.NavBarBtnType.IndexBtn;

@@ -19,7 +19,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
         public delegate void ClickHandler(object sender, EnumsHelper.NavBarBtnType btnType);
 
         /// <summary>
-        /// Raised only after the restyle is done and only for TzxButtonEx senders. With no
+        /// Raised only after the restyle is done and only for ZenrarenButtonEx senders. With no
         /// subscriber, BtnSelectNavChanged would throw NullReferenceException when it raises this
         /// event.
         /// </summary>
@@ -28,9 +28,9 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
         //记录最后一次页面类型
         public EnumsHelper.NavBarBtnType LastPageType;
         //当前按钮
-        public TzxButtonEx CurrentNavigationBtn;
+        public ZenrarenButtonEx CurrentNavigationBtn;
         //所有控件
-        private List<TzxButtonEx> _allContralBaseClass;
+        private List<ZenrarenButtonEx> _allContralBaseClass;
         //所有按钮颜色属性
         private Dictionary<string, ButtonColorBrush> _allbuttonControlClass;
 
@@ -43,7 +43,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
             this.LastPageType = EnumsHelper.NavBarBtnType.IndexBtn;
             this.CurrentNavigationBtn = null;
 
-            _allContralBaseClass = new List<TzxButtonEx>();
+            _allContralBaseClass = new List<ZenrarenButtonEx>();
             _allbuttonControlClass = new Dictionary<string, ButtonColorBrush>();
             InitializeComponent();
         }
@@ -62,9 +62,9 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
             // button instead of the previous one.
             this.LastPageType = GetBtnTypeByBtnName(CurrentNavigationBtn);
 
-            CurrentNavigationBtn = sender as TzxButtonEx;
+            CurrentNavigationBtn = sender as ZenrarenButtonEx;
 
-            // If the sender is not a TzxButtonEx, CurrentNavigationBtn has already been set to
+            // If the sender is not a ZenrarenButtonEx, CurrentNavigationBtn has already been set to
             // null. In that case nothing is restyled and ToolsClick is not raised.
             if (CurrentNavigationBtn == null) return;
 
@@ -170,7 +170,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
                 {
                     foreach (var key in this.navStackPanel.Children)
                     {
-                        TzxButtonEx abc = key as TzxButtonEx;
+                        ZenrarenButtonEx abc = key as ZenrarenButtonEx;
 
                         if (abc != null)
                         {
@@ -232,7 +232,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
         /// </summary>
         /// <param name="btnName"></param>
         /// <returns></returns>
-        private EnumsHelper.NavBarBtnType GetBtnTypeByBtnName(TzxButtonEx btnName)
+        private EnumsHelper.NavBarBtnType GetBtnTypeByBtnName(ZenrarenButtonEx btnName)
         {
             // A null button, which means nothing has been selected yet, maps to IndexBtn.
             EnumsHelper.NavBarBtnType btnType = EnumsHelper.NavBarBtnType.IndexBtn;

@@ -101,7 +101,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
         /// </summary>
         private void checkbox_Checked(object sender, RoutedEventArgs e)
         {
-            FenteTia.Controls.CheckBoxs.TzxCheckBox checkBox = sender as FenteTia.Controls.CheckBoxs.TzxCheckBox;
+            FenteTia.Controls.CheckBoxs.ZenrarenCheckBox checkBox = sender as FenteTia.Controls.CheckBoxs.ZenrarenCheckBox;
             if (checkBox == null) return;
             if (SelectModel == null)
                 return;

@@ -313,7 +313,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
         /// <param name="e"></param>
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {
-            TzxCheckBox checkBox = sender as TzxCheckBox;
+            ZenrarenCheckBox checkBox = sender as ZenrarenCheckBox;
             if (checkBox == null)
             {
                 return;

@@ -107,7 +107,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
 
         private void btnDel_Click(object sender, RoutedEventArgs e)
         {
-            if (!FenteTia.Messager.MessageBoxEx.Show(LanguageResources.DeleteOrNot, LanguageResources.Information))
+            if (!FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(LanguageResources.DeleteOrNot, LanguageResources.Information))
             {
                 return ;
             }
@@ -125,7 +125,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
             // removed.
             if (!checkresult)
             {
-                FenteTia.Messager.MessageBoxEx.Show(LanguageResources.DeleteFail, LanguageResources.Information);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(LanguageResources.DeleteFail, LanguageResources.Information);
                 return;
             }
 
@@ -133,7 +133,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
 
             if (result)
             {
-                FenteTia.Messager.MessageBoxEx.Show(LanguageResources.DeleteSuccessfully, LanguageResources.Information);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(LanguageResources.DeleteSuccessfully, LanguageResources.Information);
 
                 // The remote delete runs only after the local delete succeeded, keyed by the
                 // package number rather than its primary key.

@@ -565,7 +565,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
         /// </summary>
         private void TzxDataGrid_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            var datagrid = sender as TzxDataGrid;
+            var datagrid = sender as ZenrarenDataGrid;
             if (datagrid == null) return;
 
             if ((e.Key == Key.Return) || (e.Key == Key.Tab))
@@ -593,7 +593,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
                     object o = DataGridHelper.FindElementName(datagrid, col, row, "tbxInputValue");
                     if (o != null)
                     {
-                        TzxDecmalTextBoxEx tbEx = o as TzxDecmalTextBoxEx;
+                        ZenrarenDecmalTextBoxEx tbEx = o as ZenrarenDecmalTextBoxEx;
                         if (tbEx != null)
                         {
                             tbEx.SelectAll();

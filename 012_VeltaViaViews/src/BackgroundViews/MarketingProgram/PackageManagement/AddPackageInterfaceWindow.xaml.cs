@@ -121,17 +121,17 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
             #region 验证
             if (string.IsNullOrEmpty(this.tzxTextBoxExPackageName.InputValue))
             {
-                FenteTia.Messages.MessageHelper.ShowInformationMessage("名称不能为空!", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("名称不能为空!", "提示");
                 return;
             }
             if (string.IsNullOrEmpty(this.TextBoxTotalMoney.Text))
             {
-                FenteTia.Messages.MessageHelper.ShowInformationMessage("总金额不能为空!", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("总金额不能为空!", "提示");
                 return;
             }
             if (GoodItemList == null || GoodItemList.Count == 0)
             {
-                FenteTia.Messages.MessageHelper.ShowInformationMessage("套餐详细不可以为空!", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("套餐详细不可以为空!", "提示");
                 return;
             }
 
@@ -193,7 +193,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
                     sale_package_data model = list.Where(x => x.i_auto_combination_combo_number == serialNumber).FirstOrDefault();
                     if (model != null && model.pk != m_packageDataModel.pk)
                     {
-                        FenteTia.Messages.MessageHelper.ShowInformationMessage("自动组合套餐的序列号已存在!", "提示");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("自动组合套餐的序列号已存在!", "提示");
                         return;
                     }
                 }
@@ -263,7 +263,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
                     // The online service is told only the package number, after all local writes
                     // are done.
                     WebServiceManager.Instance.UpdateCombinationPackage(m_packageDataModel.v_no);
-                    FenteTia.Messages.MessageHelper.ShowInformationMessage("恭喜你!核销套餐信息修改成功!", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("恭喜你!核销套餐信息修改成功!", "提示");
                 }
             }
             else
@@ -316,7 +316,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
                     sale_package_data modelInfo = list.Where(x => x.i_auto_combination_combo_number == serialNumber).FirstOrDefault();
                     if (modelInfo != null)
                     {
-                        FenteTia.Messages.MessageHelper.ShowInformationMessage("自动组合套餐的序列号已存在!", "提示");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("自动组合套餐的序列号已存在!", "提示");
                         return;
                     }
                 }
@@ -362,7 +362,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
                 if (m_isAdd)
                 {
                     WebServiceManager.Instance.AddCombinationPackage(model.v_no);
-                    FenteTia.Messages.MessageHelper.ShowInformationMessage("恭喜你!核销套餐添加成功!", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("恭喜你!核销套餐添加成功!", "提示");
                 }
             }
            
@@ -379,7 +379,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
             GoodItemModel selModel = this.dataGrid.SelectedItem as GoodItemModel;
             if (selModel == null)
             {
-                FenteTia.Messages.MessageHelper.ShowInformationMessage("请选择编辑的条目!", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请选择编辑的条目!", "提示");
                 return;
             }
             // This removes the row from the grid only. Stored details change only when the confirm

@@ -81,20 +81,20 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
             //检查参数的合法性
             if (string.IsNullOrEmpty(this.tzxTextBoxExPackageName.InputValue))
             {
-                FenteTia.Template.AlertWindow.ShowAlert("请输入套餐名称!", "确认");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入套餐名称!", "确认");
                 return;
             }
             // Checks the raw Text rather than InputValue, so a box holding only spaces or a
             // non-number still gets past this check.
             if (string.IsNullOrEmpty(TextBoxTotalMoney.Text))
             {
-                FenteTia.Template.AlertWindow.ShowAlert("请输入套餐售价!", "确认");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入套餐售价!", "确认");
                 return;
             }
             // A bundle with no goods is refused before any database work starts.
             if (m_packageItemList == null || m_packageItemList.Count == 0)
             {
-                FenteTia.Template.AlertWindow.ShowAlert("套餐至少选择一个商品或时商品!", "确认");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("套餐至少选择一个商品或时商品!", "确认");
                 return;
             }
             bool isOK = false;
@@ -112,7 +112,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
             // can correct it and save again.
             if (!isOK)
             {
-                FenteTia.Template.AlertWindow.ShowAlert("保存失败！", "确认");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("保存失败！", "确认");
                 return;
             }
             else

@@ -89,7 +89,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     }
                     else
                     {
-                        FenteTia.Controls.MessageBoxs.MessageBox.Show("会员类型不存在，请点击新增会员类型！", "提示");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("会员类型不存在，请点击新增会员类型！", "提示");
                         this.Close();
                     }
                 }
@@ -125,7 +125,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             int_StartCardNo = Convert.ToInt32(this.tbStartNum.InputValue.ToString());
             if (string.IsNullOrEmpty(this.tbEndNum.Text.Trim()))
             {
-                FenteTia.Controls.MessageBoxs.MessageBox.Show("请输入结束卡号！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入结束卡号！", "提示");
                 this.tbEndNum.Focus();
                 return false;
             }
@@ -133,7 +133,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             string CardCodeLength = this.tbCarkIdCodeLength.Text.Trim();
             if (string.IsNullOrEmpty(CardCodeLength) || CardCodeLength == "0")
             {
-                FenteTia.Controls.MessageBoxs.MessageBox.Show("请输入实体卡号码长度！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入实体卡号码长度！", "提示");
                 this.tbCarkIdCodeLength.Focus();
                 return false;
             }
@@ -141,7 +141,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // end of at most 1000099; larger ranges have to be split over several runs.
             if (int_EndCardNo > int_StartCardNo + MaxAddNum - 1)
             {
-                FenteTia.Controls.MessageBoxs.MessageBox.Show("一次最大仅能操作" + MaxAddNum + "张卡,可以通过多次操作", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("一次最大仅能操作" + MaxAddNum + "张卡,可以通过多次操作", "提示");
                 this.tbEndNum.Focus();
                 return false;
             }
@@ -151,7 +151,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             maxValue = Convert.ToInt32("".PadLeft(CodeLength, '9'));
             if (int_EndCardNo > maxValue)
             {
-                FenteTia.Controls.MessageBoxs.MessageBox.Show("结束卡号超出实体卡号码长度!", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("结束卡号超出实体卡号码长度!", "提示");
                 this.tbCarkIdCodeLength.Focus();
                 this.tbCarkIdCodeLength.SelectAll();
                 return false;
@@ -328,7 +328,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             DataShow();
             if (!string.IsNullOrEmpty(exitsCard))
             {
-                FenteTia.Controls.MessageBoxs.MessageBox.Show("批量生成已存在的会员卡,可以通过筛选卡号范围批量修改！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("批量生成已存在的会员卡,可以通过筛选卡号范围批量修改！", "提示");
             }
         }
 
@@ -393,7 +393,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 this.IsBusyVisibility = System.Windows.Visibility.Collapsed;
                 if (returnCode > 0)
                 {
-                    FenteTia.Controls.MessageBoxs.MessageBox.Show("已成功导出Excel。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("已成功导出Excel。", "提示");
                     string message = string.Format("导出会员资料Excel");
                     SystemLogger.InsertLoggerToSystem("导出Excel", message, 0);
                 }
@@ -476,7 +476,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     if (isReturn == 0)
                     {
                         this.IsBusyVisibility = System.Windows.Visibility.Hidden;
-                        FenteTia.Controls.MessageBoxs.MessageBox.Show("批量添加成功！", "提示");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("批量添加成功！", "提示");
                         string message = string.Format("操作员：{0};操作员工号：{1}批量新增会员资料{2}个成功", PublicVariables.CurrentUser.v_name,
                             PublicVariables.CurrentUser.v_no, this.labMemName.Content);
                         SystemLogger.InsertLoggerToSystem("批量新增会员资料", message, 0);
@@ -486,7 +486,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     else
                     {
                         this.IsBusyVisibility = System.Windows.Visibility.Hidden;
-                        FenteTia.Controls.MessageBoxs.MessageBox.Show(responseMessage, "提示");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show(responseMessage, "提示");
                     }
                 }));
             });
@@ -501,7 +501,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // service work starts.
             if (Memberlist == null || Memberlist.Count == 0)
             {
-                FenteTia.Controls.MessageBoxs.MessageBox.Show("没有批量生成列表,不需要保存！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("没有批量生成列表,不需要保存！", "提示");
                 return;
             }
             save();

@@ -36,8 +36,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             if (MemberData == null)
             {
-                FenteTia.MessageWindows.ZenrarenMessageBox.Show(ElmeVia.Main.Resources.OtherResources.MemberNotReadError,
-                    ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle, MessageBoxButton.OK);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(ElmeVia.Main.Resources.OtherResources.MemberNotReadError,
+                    ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle);
                 return;
             }
 
@@ -47,15 +47,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             string confirmPwd = txbMemPwdConfirm.Password.Trim();
             if (string.IsNullOrEmpty(newPwd))
             {
-                FenteTia.MessageWindows.ZenrarenMessageBox.Show(ElmeVia.Main.Resources.OtherResources.NewPasswordError,
-                    ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle, MessageBoxButton.OK);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(ElmeVia.Main.Resources.OtherResources.NewPasswordError,
+                    ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle);
                 txbMemPwd.Focus();
                 return;
             }
             if (newPwd != confirmPwd)
             {
-                FenteTia.MessageWindows.ZenrarenMessageBox.Show(ElmeVia.Main.Resources.OtherResources.PasswordNotSameError,
-                    ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle, MessageBoxButton.OK);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(ElmeVia.Main.Resources.OtherResources.PasswordNotSameError,
+                    ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle);
                 txbMemPwdConfirm.Focus();
                 return;
             }
@@ -67,8 +67,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             bool bRet = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.UpdateMemInfo(MemberData);
             if (bRet)
             {
-                FenteTia.MessageWindows.ZenrarenMessageBox.Show(ElmeVia.Main.Resources.OtherResources.PasswordModifySucceedInfo,
-                    ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle, MessageBoxButton.OK);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(ElmeVia.Main.Resources.OtherResources.PasswordModifySucceedInfo,
+                    ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle);
                 // The log line is written only after a successful update.
                 var logInfo = string.Format(ElmeVia.Main.Resources.OtherResources.ModifyMemberSecondCardPasswordLog,
                     VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, MemberData.v_card_no, MemberData.v_name, MemberData.v_hy_lx_name);
@@ -138,8 +138,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     // OK, while Cancel closes the dialog without saving.
                     if (MemberData.i_pwd_type == 0)
                     {
-                        bRet = FenteTia.MessageWindows.ZenrarenMessageBox.Show(ElmeVia.Main.Resources.OtherResources.MemberNotSetPasswordError,
-                        ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle, MessageBoxButton.OKCancel);
+                        bRet = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(ElmeVia.Main.Resources.OtherResources.MemberNotSetPasswordError,
+                        ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle);
                         if (!bRet)
                             this.Close();
                     }

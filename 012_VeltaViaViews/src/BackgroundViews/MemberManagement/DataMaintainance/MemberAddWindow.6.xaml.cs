@@ -122,7 +122,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CommissionEmployee_SelectionChanged(object e, SelectionChangedEventArgs i)
 		{
-			TzxSearchComboBoxEx tzxSearchComboBoxEx = e as TzxSearchComboBoxEx;
+			ZenrarenSearchComboBoxEx tzxSearchComboBoxEx = e as ZenrarenSearchComboBoxEx;
 			if (SelectEmpCommissionModel == null || tzxSearchComboBoxEx == null || SelectEmpCommissionModel.empMemModel == null)
 			{
 				return;
@@ -198,7 +198,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void PayMode_Checked(object e, RoutedEventArgs i)
 		{
-			if (!(e is TzxRadioButton tzxRadioButton))
+			if (!(e is ZenrarenRadioButton tzxRadioButton))
 			{
 			}
 			else

@@ -35,7 +35,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // sees no confirmation until a non-empty entry.
             if(string.IsNullOrEmpty(this.PassWord))
             {
-                FenteTia.TzxMessageWindow.TzxWindowShow("小妙提醒", "请输入提现会员密码后再确认！");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入提现会员密码后再确认！", "小妙提醒");
             }
             else
             {

@@ -96,20 +96,20 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             {
                 if (QuaviNex.Common.CEncoder.Decode(model.v_password) != oldPwd)
                 {
-                    FenteTia.Functions.MessageWindow.ShowMessage("旧密码不正确，请重新输入");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("旧密码不正确，请重新输入");
                     this.tbxOldPwd.Focus();
                     return;
                 }
             }
             if (string.IsNullOrEmpty(this.tbxPwd.Password.Trim()))
             {
-                FenteTia.Functions.MessageWindow.ShowMessage("请输入新密码，且不能为空");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入新密码，且不能为空");
                 this.tbxConfirmPwd.Focus();
                 return;
             }
             if (this.tbxPwd.Password.Trim() != this.tbxConfirmPwd.Password.Trim())
             {
-                FenteTia.Functions.MessageWindow.ShowMessage("两次输入的密码不一致请检查");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("两次输入的密码不一致请检查");
                 this.tbxConfirmPwd.Focus();
                 return;
             }
@@ -121,7 +121,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 string emsg = "";
                 if (!WebServiceManager.Instance.UpdateMemberProfilePassword(model.v_no, oldPwd, (this.zenrarenCheckPwdCheck.IsChecked == true ? 1 : 0), this.tbxPwd.Password.Trim(), ref emsg))
                 {
-                    FenteTia.Functions.MessageWindow.ShowMessage(emsg);
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show(emsg);
                     return;
                 }
 
@@ -132,7 +132,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 //数据库保存
                 if (!result)
                 {
-                    FenteTia.Functions.MessageWindow.ShowMessage("密码修改成功，但保存到本地失败，请重试。");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("密码修改成功，但保存到本地失败，请重试。");
                     //日志 保存会员密码信息至本地
                     string descLog = string.Format("{2}(编号：{3})的密码修改为密码保密，由操作人{0}(工号：{1})操作", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name,
          VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, model.v_name, model.v_no);
@@ -152,7 +152,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             //数据库保存
             if (result)
             {
-                FenteTia.Functions.MessageWindow.ShowMessage("密码修改成功");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("密码修改成功");
                 //日志 保存会员信息至本地
                 string descLog = string.Format("{2}(编号：{3})的密码修改为密码保密，由操作人{0}(工号：{1})操作", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name,
      VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, model.v_name, model.v_no);

@@ -2080,7 +2080,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 object elementText = Modules.Common.DataGridHelper.FindElementName(this.dataGridGiveList, curColIndex, curRowIndex, "decR");//绑定的第二列
                 if (elementText != null)
                 {
-                    FenteTia.Controls.TextBoxs.TzxDecmalTextBoxEx tb = elementText as FenteTia.Controls.TextBoxs.TzxDecmalTextBoxEx;
+                    FenteTia.Controls.TextBoxs.ZenrarenDecmalTextBoxEx tb = elementText as FenteTia.Controls.TextBoxs.ZenrarenDecmalTextBoxEx;
                     if (tb != null)
                     {
                         tb.SelectAll();

@@ -96,7 +96,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
         public List<mem_gift_item_rule> m_giftItemRuleModelList = new List<mem_gift_item_rule>();
 
-        private TzxDecmalTextBoxEx currentTextBox = null;
+        private ZenrarenDecmalTextBoxEx currentTextBox = null;
 
         public SelectGoodsProjectWindow()
         {
@@ -366,7 +366,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
         private void checkbox_Checked(object sender, RoutedEventArgs e)
         {
-            TzxCheckBox check = sender as TzxCheckBox;
+            ZenrarenCheckBox check = sender as ZenrarenCheckBox;
             if (check == null)
             {
                 return;
@@ -392,7 +392,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
         private void TzxDecmalTextBoxEx_GotFocus(object sender, RoutedEventArgs e)
         {
-            currentTextBox = sender as TzxDecmalTextBoxEx;
+            currentTextBox = sender as ZenrarenDecmalTextBoxEx;
             if (currentTextBox != null)
             {
                 currentTextBox.SelectAll();
@@ -410,7 +410,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
         private void TzxDecmalTextBoxEx_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
-            TzxDecmalTextBoxEx currentTextBox = sender as TzxDecmalTextBoxEx;
+            ZenrarenDecmalTextBoxEx currentTextBox = sender as ZenrarenDecmalTextBoxEx;
             // The first click on an unfocused box only focuses it, and the mouse event is handled
             // so the click does not place the caret; the selection is done through the dispatcher
             // afterwards so the whole value stays selected.
@@ -429,7 +429,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
         private void UIElement_OnGotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
-            TzxDecmalTextBoxEx currentTextBox = sender as TzxDecmalTextBoxEx;
+            ZenrarenDecmalTextBoxEx currentTextBox = sender as ZenrarenDecmalTextBoxEx;
             if (currentTextBox != null)
             {
                 currentTextBox.SelectAll();

@@ -105,7 +105,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
         private void chb_CheckBox_Click(object sender, RoutedEventArgs e)
         {
-            TzxCheckBox chb = sender as TzxCheckBox;
+            ZenrarenCheckBox chb = sender as ZenrarenCheckBox;
 
             if (chb == null)
             {

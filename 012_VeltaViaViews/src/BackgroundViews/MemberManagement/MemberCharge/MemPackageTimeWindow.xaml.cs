@@ -140,7 +140,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         /// 设置搜索方式控件
         /// </summary>
         /// <param name="btn">需要显示的按钮</param>
-        private void setSearchLayoutStyle(TzxButtonSave btn)
+        private void setSearchLayoutStyle(ZenrarenButtonSave btn)
         {
             // Changing the search mode clears the current member and selection, then shows only
             // the given button.

@@ -182,7 +182,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         /// 切换搜索会员的方式
         /// </summary>
         /// <param name="saveBtn"></param>
-        private void SwitchSearchWay(TzxButtonSave saveBtn)
+        private void SwitchSearchWay(ZenrarenButtonSave saveBtn)
         {
             // Switching search mode drops the current member and any selected items.
             ClearWindowsData();

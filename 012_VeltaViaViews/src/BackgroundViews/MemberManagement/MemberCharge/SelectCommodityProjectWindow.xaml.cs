@@ -232,7 +232,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
         private void ckSelect_Checked(object sender, RoutedEventArgs e)
         {
-            var ckSelectTmp = sender as TzxCheckBox;
+            var ckSelectTmp = sender as ZenrarenCheckBox;
             if (ckSelectTmp == null) return;
 
             // The handler acts on the grid's current row, so ticking a box in a row that is not

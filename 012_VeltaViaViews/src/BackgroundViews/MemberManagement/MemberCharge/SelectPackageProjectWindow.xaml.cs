@@ -528,7 +528,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
         private void CheckBoxItem_Checked(object sender, RoutedEventArgs e)
         {
-            TzxCheckBox checkBox = sender as TzxCheckBox;
+            ZenrarenCheckBox checkBox = sender as ZenrarenCheckBox;
             if (checkBox == null) return;
             if (this.SelectItemModel == null) return;
             if (checkBox.IsChecked == true)
@@ -555,7 +555,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         /// </summary>
         private void empSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            TzxSearchComboBoxEx combox = sender as TzxSearchComboBoxEx;
+            ZenrarenSearchComboBoxEx combox = sender as ZenrarenSearchComboBoxEx;
             if (this.SelectEmpCommissionModel == null || combox == null) return;
             if (this.SelectEmpCommissionModel.empMemModel == null) return;
             // The commission tier is chosen by the amount currently in the money box, with

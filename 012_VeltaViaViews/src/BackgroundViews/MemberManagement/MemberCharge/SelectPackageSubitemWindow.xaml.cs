@@ -577,7 +577,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         /// <param name="i"></param>
         private void CheckBoxPackageSelect_Click(object sender, RoutedEventArgs i)
         {
-            TzxCheckBox tgInserpoints = sender as TzxCheckBox;
+            ZenrarenCheckBox tgInserpoints = sender as ZenrarenCheckBox;
             if (tgInserpoints == null)
             {
                 return;
@@ -613,7 +613,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
         private void cmbCommissionType_SelectionChanged(object sender, SelectionChangedEventArgs i)
         {
-            TzxSearchComboBoxEx box = sender as TzxSearchComboBoxEx;
+            ZenrarenSearchComboBoxEx box = sender as ZenrarenSearchComboBoxEx;
             if (SelectEmpCommissionModel == null)
             {
                 return;

@@ -298,7 +298,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
 
             if (SelectEmpCommissionModel == null) { return; }
-            var coco = sender as FenteTia.Controls.ComboBoxs.TzxSearchComboBoxEx;
+            var coco = sender as FenteTia.Controls.ComboBoxs.ZenrarenSearchComboBoxEx;
             if (coco == null) { return; }
 
             if (SelectEmpCommissionModel.empMemModel == null)

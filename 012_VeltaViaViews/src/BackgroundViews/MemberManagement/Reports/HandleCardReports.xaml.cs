@@ -253,7 +253,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             // list or the new one.
             if (MemModelList == null || MemModelList.Count == 0)
             {
-                FenteTia.Helper.MessageBoxHelper.Show("目前还没有数据~", "提 示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("目前还没有数据~", "提 示");
             }
             else
             {

@@ -399,7 +399,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             // Printing is refused when the filtered list is empty, so no blank report is produced.
             if (MemModelList == null || MemModelList.Count == 0)
             {
-                FenteTia.Controls.MessageBoxs.TzxMessageBox.ShowCustomerMessageBox("打印会员汇总表", "暂无数据信息可供打印");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("暂无数据信息可供打印", "打印会员汇总表");
                 return;
             }
             // Like the export, printing works from the DataGrid and uses the window title as the

@@ -116,20 +116,20 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             //第一个个会员状态， 第二个是卡状态，1，正常，2挂失，3退卡，4待制卡，5未领卡, 6临时卡
             if (m_currentMemberModel.i_status == 2)
             {
-                FenteTia.Controls.MessageBoxEx.MessageBoxExShow("会员处于挂失状态无法操作 ！", "tip");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("会员处于挂失状态无法操作 ！", "tip");
                 return false;
             }
 
             if (m_currentMemberModel.i_card_status != 2)
             {
                 var message = string.Format("{0} 会员卡处于非正常状态，无法退卡 ！", m_currentMemberModel.v_no);
-                FenteTia.Controls.MessageBoxEx.MessageBoxExShow(message, "tip");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(message, "tip");
                 return result;
             }
 
             if (m_currentMemberModel.f_total_jifen > 0)
             {
-                FenteTia.Controls.MessageBoxEx.MessageBoxExShow("会员积分不为零，不能进行退会操作 ！", "tip");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("会员积分不为零，不能进行退会操作 ！", "tip");
                 return result;
             }
             return true;
@@ -230,7 +230,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 
             if (model == null)
             {
-                FenteTia.Controls.MessageBoxEx.MessageBoxExShow("会员信息不存在，请尝试重新刷卡！", "tip");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("会员信息不存在，请尝试重新刷卡！", "tip");
                 return;
             }
             else
@@ -262,7 +262,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
         {
             if (m_currentMemberModel == null)
             {
-                FenteTia.Controls.MessageBoxEx.MessageBoxExShow("会员信息不存在，请尝试重新刷卡！ ", "tip");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("会员信息不存在，请尝试重新刷卡！ ", "tip");
                 return;
             }
 
@@ -274,12 +274,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             // refund but never raise it above that amount.
             if (zenrarenTextBoxExMemberKeTuiKaJinEr.InputValue < refundJinEre)
             {
-                FenteTia.Controls.MessageBoxEx.MessageBoxExShow("实退现金金额不能大于可退卡金额 ！", "tip");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("实退现金金额不能大于可退卡金额 ！", "tip");
                 return;
             }
             if (refundJinEre < 0)
             {
-                FenteTia.Controls.MessageBoxEx.MessageBoxExShow("会员实退现金不能小于0 ！", "tip");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("会员实退现金不能小于0 ！", "tip");
                 return;
             }
 
@@ -289,7 +289,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 
             if (m_currentMemberModel.i_card_type == 1)
             {
-                bool result = FenteTia.Controls.MessageBoxEx.MessageBoxExShow("磁条卡无法自动清0，点击是将人工清零会员卡，如取消则直接退卡 ！", "tip", MessageBoxButton.OKCancel);
+                bool result = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion("磁条卡无法自动清0，点击是将人工清零会员卡，如取消则直接退卡 ！", "tip");
                 if (!result)
                 {
                     return;
@@ -297,7 +297,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             }
             else
             {
-                bool result = FenteTia.Controls.MessageBoxEx.MessageBoxExShow("您确定要退卡吗 ！", "tip", MessageBoxButton.OKCancel);
+                bool result = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion("您确定要退卡吗 ！", "tip");
                 if (!result)
                 {
                     return;
@@ -306,7 +306,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 
             if (m_currentMemberModel.i_card_type == 1)
             {
-                var writeResult = FenteTia.Controls.MessageBoxEx.MessageBoxExShow("磁条卡无法自动清0，点击是将人工清零会员卡，如取消则直接退卡 ！", "tip", MessageBoxButton.OKCancel);
+                var writeResult = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion("磁条卡无法自动清0，点击是将人工清零会员卡，如取消则直接退卡 ！", "tip");
                 if (!writeResult)
                 {
                     return;
@@ -438,14 +438,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                     var writeInitInfoToCardRes = ICCardFunction.ResetICCardFactorySettings();
                     if (writeInitInfoToCardRes)
                     {
-                        FenteTia.Controls.MessageBoxEx.MessageBoxExShow("退卡成功 ！", "tip");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("退卡成功 ！", "tip");
                         string tempLogger = string.Format("[{0}]操作:会员退卡,操作人工号：[{1}],操作会员卡号：[{2}],会员姓名：[{3}]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_currentMemberModel.v_no, zenrarenTextBoxExMemberName.Text);
                         SystemLogger.InsertLoggerToSystem("会员退卡", tempLogger, (int)SystemLogger.SystemLoggerType.Warn);
                         SystemLogger.InsertLoggerToSystem("会员管理", tempLogger, (int)SystemLogger.SystemLoggerType.Warn);
                     }
                     else
                     {
-                        FenteTia.Controls.MessageBoxEx.MessageBoxExShow("IC卡初始化失败，请尝试回收IC卡！", "tip");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC卡初始化失败，请尝试回收IC卡！", "tip");
                         string tempLogger = string.Format("[{0}]操作:会员退卡,操作人工号：[{1}],操作会员卡号：[{2}],会员姓名：[{3}]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_currentMemberModel.v_no, zenrarenTextBoxExMemberName.Text);
                         SystemLogger.InsertLoggerToSystem("会员退卡", tempLogger, (int)SystemLogger.SystemLoggerType.Warn);
                         SystemLogger.InsertLoggerToSystem("会员管理", tempLogger, (int)SystemLogger.SystemLoggerType.Warn);
@@ -467,7 +467,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 else
                 {
                     //对于建行卡这里不需要操作
-                    FenteTia.Controls.MessageBoxEx.MessageBoxExShow("退卡成功 ！", "tip");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("退卡成功 ！", "tip");
                     string tempLogger = string.Format("[{0}]操作:会员退卡,操作人工号：[{1}],操作会员卡号：[{2}],会员姓名：[{3}]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_currentMemberModel.v_no, zenrarenTextBoxExMemberName.Text);
                     SystemLogger.InsertLoggerToSystem("会员退卡", tempLogger, (int)SystemLogger.SystemLoggerType.Warn);
                     SystemLogger.InsertLoggerToSystem("会员管理", tempLogger, (int)SystemLogger.SystemLoggerType.Warn);
@@ -500,12 +500,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 
             if (m_currentMemberModel == null)
             {
-                FenteTia.Controls.MessageBoxEx.MessageBoxExShow("会员信息不存在，请尝试重新刷卡！ ", "tip");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("会员信息不存在，请尝试重新刷卡！ ", "tip");
                 return;
             }
             else if (m_currentMemberModel.i_status != 0)
             {
-                FenteTia.Controls.MessageBoxEx.MessageBoxExShow("当前卡的状态未激活，不能进行充值操作，请先激活会员卡！", "tip");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("当前卡的状态未激活，不能进行充值操作，请先激活会员卡！", "tip");
                 return;
             }
             else

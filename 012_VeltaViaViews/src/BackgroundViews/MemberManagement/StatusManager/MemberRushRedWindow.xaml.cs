@@ -156,13 +156,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             if (tempMemberModel == null)
             {
 
-                FenteTia.MessageNotifyWindow.ShowMessageOK("该卡不存在", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("该卡不存在", "提示");
                 return;
             }
             // Any nonzero i_repeat counts as a reported-lost card and blocks the reversal.
             if (tempMemberModel.i_repeat != 0)
             {
-                FenteTia.MessageNotifyWindow.ShowMessageOK("该卡已挂失", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("该卡已挂失", "提示");
                 return;
             }
             if (tempMemberModel != null)
@@ -194,19 +194,19 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             if (m_currentMemberModel == null) //没有
             {
 
-               FenteTia.MessageNotifyWindow.ShowMessageOK("未读取会员数据", "提示");
+               FenteTia.MessageBoxs.ZenrarenMessageBox.Show("未读取会员数据", "提示");
             }
             else if (tzxDecimalTextBoxMemberShiShouRushRedJinEr.InputValue == 0 && tzxDecimalTextBoxZengSongRushRedJinEr.InputValue == 0)
             {
-                FenteTia.MessageNotifyWindow.ShowMessageOK("实收金额和赠送金额不能同时为0元", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("实收金额和赠送金额不能同时为0元", "提示");
             }
             else if (tzxTextBoxExShishouMember.InputValue < tzxDecimalTextBoxMemberShiShouRushRedJinEr.InputValue)
             {
-                FenteTia.MessageNotifyWindow.ShowMessageOK("实收金额不能大于账户实收余额", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("实收金额不能大于账户实收余额", "提示");
             }
             else if (tzxTextBoxExDonateMember.InputValue < tzxDecimalTextBoxZengSongRushRedJinEr.InputValue)
             {
-                FenteTia.MessageNotifyWindow.ShowMessageOK("赠送金额不能大于账户赠送余额", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("赠送金额不能大于账户赠送余额", "提示");
             }
             else
             {
@@ -216,7 +216,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 decimal zongMoney = tzxTextBoxExMemberRushRedZongYuEr.InputValue;
 
                 string hintStr = string.Format("冲红后的总金额为  {0} ,是否执行该操作？", zongMoney.ToString("0.00"));
-                if (!FenteTia.MessageNotifyWindow.ShowMessageYesNo(hintStr, "提示"))
+                if (!FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(hintStr, "提示"))
                 {
                     return;
                 }
@@ -339,7 +339,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             };
                 ElmeVia.Modules.PrintManagerHelper.PrintManager.MemReChagePrint(QuaviNex.Common.JsonHelper.ToJson(tempPrint));
             }
-            FenteTia.MessageNotifyWindow.ShowMessageOK("操作成功", "提示");
+            FenteTia.MessageBoxs.ZenrarenMessageBox.Show("操作成功", "提示");
             //操作日志
             string logText = string.Format("操作员:{0} --工号:{1} 给会员:{2} 冲红--实充:{3} 冲红时间:{4} 会员剩余可用:{5}"
                        , Modules.StaticVariables.PublicVariables.CurrentUser.v_name
@@ -363,12 +363,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             decimal shiShouMoney = tzxDecimalTextBoxMemberShiShouRushRedJinEr.InputValue;
             if (shiShouMoney < 0)
             {
-                FenteTia.MessageNotifyWindow.ShowMessageOK("冲红金额不能小于0", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("冲红金额不能小于0", "提示");
                 tzxDecimalTextBoxMemberShiShouRushRedJinEr.Text = "0.00";
             }
             else if (tzxTextBoxExShishouMember.InputValue < shiShouMoney)
             {
-                FenteTia.MessageNotifyWindow.ShowMessageOK("实收金额不能大于账户实收余额", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("实收金额不能大于账户实收余额", "提示");
                 tzxDecimalTextBoxMemberShiShouRushRedJinEr.Text = "0.00";
             }
             else
@@ -393,12 +393,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             decimal zengSong = tzxDecimalTextBoxZengSongRushRedJinEr.InputValue;
             if (zengSong < 0)
             {
-                FenteTia.MessageNotifyWindow.ShowMessageOK("冲红金额不能小于0", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("冲红金额不能小于0", "提示");
                 tzxDecimalTextBoxZengSongRushRedJinEr.Text = "0.00";
             }
             else if (tzxTextBoxExDonateMember.InputValue < zengSong)
             {
-                FenteTia.MessageNotifyWindow.ShowMessageOK("赠送金额不能大于账户赠送余额", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("赠送金额不能大于账户赠送余额", "提示");
                 tzxDecimalTextBoxZengSongRushRedJinEr.Text = "0.00";
             }
             else

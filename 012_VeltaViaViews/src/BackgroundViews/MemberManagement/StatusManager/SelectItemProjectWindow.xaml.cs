@@ -261,7 +261,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
         
         private void rdb_Checked(object sender, RoutedEventArgs e)
         {
-            TzxRadioButton model = sender as TzxRadioButton;
+            ZenrarenRadioButton model = sender as ZenrarenRadioButton;
             if (model == null)
             {
                 return;

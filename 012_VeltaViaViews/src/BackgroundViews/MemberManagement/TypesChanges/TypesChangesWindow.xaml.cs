@@ -46,7 +46,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.TypesChanges
 
             this.ResizeMode = ResizeMode.NoResize;
 
-            this.ShowMax = false;
+            this.ShowMaximize = false;
             this.ShowMin = false;
         }
 

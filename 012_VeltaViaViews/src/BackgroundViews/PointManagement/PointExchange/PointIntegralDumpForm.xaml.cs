@@ -50,7 +50,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
         {
             InitializeComponent();
 
-            this.ShowMax = false;
+            this.ShowMaximize = false;
             this.ShowMin = false;
             this.ResizeMode = System.Windows.ResizeMode.NoResize;
         }

@@ -255,7 +255,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
         /// 状态按钮
         /// </summary>
         /// <param name="sender"></param>
-        private void ChangeActionButtonShown(TzxButtonSave sender)
+        private void ChangeActionButtonShown(ZenrarenButtonSave sender)
         {
             tzxButtonExSearch.Visibility = Visibility.Hidden;
             tzxButtonExReadCard.Visibility = Visibility.Hidden;

@@ -269,7 +269,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
         /// 搜索按钮改变UI
         /// </summary>
         /// <param name="e"></param>
-        private void searchButtonSelected(TzxButtonSave e)
+        private void searchButtonSelected(ZenrarenButtonSave e)
         {
             tzxButtonExSearch.Visibility = System.Windows.Visibility.Collapsed;
             tzxButtonExReadCard.Visibility = System.Windows.Visibility.Collapsed;

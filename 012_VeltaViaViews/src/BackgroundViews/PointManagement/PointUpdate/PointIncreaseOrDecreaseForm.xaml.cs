@@ -323,7 +323,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
         /// 隐藏查询和读卡按钮，只显示指定的按钮
         /// </summary>
         /// <param name="e"></param>
-        private void EnableHideSearchControl(TzxButtonSave e)
+        private void EnableHideSearchControl(ZenrarenButtonSave e)
         {
             tzxButtonExSearch.Visibility = Visibility.Collapsed;
             tzxButtonExReadCard.Visibility = Visibility.Collapsed;

@@ -192,7 +192,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
             // and nothing is sent to the printer.
             if (ShiftSummaryModelList==null|| ShiftSummaryModelList.Count==0)
             {
-                FenteTia.WindowsShell.WindowMesBox.ShowMessageBoxText("没有数据", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("没有数据", "提示");
                 return;
             }
           
@@ -230,7 +230,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
             // has no recharge records to open.
             if (rowItem.MemSCMoney == 0)
             {
-                FenteTia.WindowsShell.WindowMesBox.ShowMessageBoxText("没有充值记录", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("没有充值记录", "提示");
                 return;
             }
             var win = new ShiftMemRechageWindow();

@@ -247,15 +247,15 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             this.LoadingMask = ((FenteTia.Controls.Loadings.LoadingMask)(target));
             return;
             case 3:
-            this.btnExport = ((FenteTia.Controls.Buttons.TzxButtonEx)(target));
+            this.btnExport = ((FenteTia.Controls.Buttons.ZenrarenButtonEx)(target));
             this.btnExport.Click += new System.Windows.RoutedEventHandler(this.btnExport_Click);
             break;
             case 4:
-            this.btnPrint = ((FenteTia.Controls.Buttons.TzxButtonEx)(target));
+            this.btnPrint = ((FenteTia.Controls.Buttons.ZenrarenButtonEx)(target));
             this.btnPrint.Click += new System.Windows.RoutedEventHandler(this.btnPrint_Click);
             break;
             case 5:
-            this.btnCancle = ((FenteTia.Controls.Buttons.TzxButtonEx)(target));
+            this.btnCancle = ((FenteTia.Controls.Buttons.ZenrarenButtonEx)(target));
             return;
             case 6:
             this.dtpStartDate = ((CalneZa.UI.PUDateTimeSelector)(target));
@@ -264,21 +264,21 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             this.dtpEndDate = ((CalneZa.UI.PUDateTimeSelector)(target));
             return;
             case 8:
-            this.ComboBoxStaffType = ((FenteTia.Controls.ComboBoxs.TzxSearchComboBoxEx)(target));
+            this.ComboBoxStaffType = ((FenteTia.Controls.ComboBoxs.ZenrarenSearchComboBoxEx)(target));
             this.ComboBoxStaffType.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.ComboBoxStaffType_SelectionChanged);
             break;
             case 9:
-            this.ComboBoxStaff = ((FenteTia.Controls.ComboBoxs.TzxSearchComboBoxEx)(target));
+            this.ComboBoxStaff = ((FenteTia.Controls.ComboBoxs.ZenrarenSearchComboBoxEx)(target));
             return;
             case 10:
-            this.ComboBoxItemCategory = ((FenteTia.Controls.ComboBoxs.TzxComboBox)(target));
+            this.ComboBoxItemCategory = ((FenteTia.Controls.ComboBoxs.ZenrarenComboBox)(target));
             return;
             case 11:
-            this.TzxTextBoxExGoodsName = ((FenteTia.Controls.TextBoxs.TzxTextBoxEx)(target));
+            this.TzxTextBoxExGoodsName = ((FenteTia.Controls.TextBoxs.ZenrarenTextBoxEx)(target));
             this.TzxTextBoxExGoodsName.KeyDown += new System.Windows.Input.KeyEventHandler(this.TzxTextBoxEx_KeyDown);
             break;
             case 12:
-            this.BtnSearch = ((FenteTia.Controls.Buttons.TzxButtonEx)(target));
+            this.BtnSearch = ((FenteTia.Controls.Buttons.ZenrarenButtonEx)(target));
             this.BtnSearch.Click += new System.Windows.RoutedEventHandler(this.BtnSearch_Click);
             break;
             case 13:
@@ -288,13 +288,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             this.EmpClockSummary = ((System.Windows.Controls.TabItem)(target));
             return;
             case 15:
-            this.dataGridStaffCommissionInfoList = ((FenteTia.Controls.DataGrids.TzxDataGrid)(target));
+            this.dataGridStaffCommissionInfoList = ((FenteTia.Controls.DataGrids.ZenrarenDataGrid)(target));
             return;
             case 16:
             this.EmpClockDetail = ((System.Windows.Controls.TabItem)(target));
             return;
             case 17:
-            this.dataGridStaffCommissionList = ((FenteTia.Controls.DataGrids.TzxDataGrid)(target));
+            this.dataGridStaffCommissionList = ((FenteTia.Controls.DataGrids.ZenrarenDataGrid)(target));
             return;
             case 18:
             this.cciCfyerQPr = ((System.Windows.Controls.DataGridTextColumn)(target));

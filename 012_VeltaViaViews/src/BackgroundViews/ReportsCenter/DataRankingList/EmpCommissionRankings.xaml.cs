@@ -175,7 +175,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList {
             string filterName = this.Title;
 
             if (this.EmpCommissionRankModelList == null || this.EmpCommissionRankModelList.Count == 0) {
-                FenteTia.MagicWindows.DXMessageBox.ShowInformation("报表中没有数据", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("报表中没有数据", "提示");
                 return;
             }
             string searchCondition = "";

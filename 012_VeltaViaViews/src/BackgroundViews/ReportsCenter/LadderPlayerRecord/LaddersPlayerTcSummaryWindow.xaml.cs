@@ -141,7 +141,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
             var endTime = this.dtpEndDate.SelectedDateTime;
             if (startTime>endTime)
             {
-                FenteTia.MessageBox.TzxMessageBox.Warning("开始时间不能大于结束时间！");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning("开始时间不能大于结束时间！");
                 return;
             }
             var empComission = new List<LadderPlayerCommission>();
@@ -253,7 +253,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
             // Printing is refused when no rows exist. Export has no such check.
             if (LadderPlayerList==null|| LadderPlayerList.Count==0)
             {
-                FenteTia.MessageBox.TzxMessageBox.Warning("暂无数据打印","提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning("暂无数据打印","提示");
             }
             else
             {

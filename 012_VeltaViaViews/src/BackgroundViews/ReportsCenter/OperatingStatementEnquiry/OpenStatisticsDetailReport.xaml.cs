@@ -729,7 +729,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 
         private void MoreAction_Click(object sender, RoutedEventArgs e)
         {
-            TzxButtonEx button = sender as TzxButtonEx;
+            ZenrarenButtonEx button = sender as ZenrarenButtonEx;
             if (button == null || button.Content == null)
             {
                 return;

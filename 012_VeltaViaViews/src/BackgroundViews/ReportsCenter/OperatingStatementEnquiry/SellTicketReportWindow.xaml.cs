@@ -179,7 +179,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             // An empty keyword only shows a prompt; it never resets the list to all tickets.
             if (string.IsNullOrEmpty(keyWord))
             {
-                FenteTia.MessageBox.HandyControl_MessageBox.ShowInforMessage("请输入检索内容!", "");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请输入检索内容!", "");
                 return;
             }
 

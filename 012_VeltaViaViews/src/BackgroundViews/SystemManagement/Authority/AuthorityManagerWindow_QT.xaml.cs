@@ -1061,7 +1061,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority {
         /// <param name="e"></param>
         private void ComboBox_Checked(object sender, RoutedEventArgs e)
         {
-            var checkBox = sender as FenteTia.Controls.CheckBoxs.TzxCheckBox;
+            var checkBox = sender as FenteTia.Controls.CheckBoxs.ZenrarenCheckBox;
             if (checkBox == null)
             {
                 return;
@@ -1097,7 +1097,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority {
         /// <param name="e"></param>
         private void ComboBox_UnChecked(object sender, RoutedEventArgs e)
         {
-            var checkBox = sender as FenteTia.Controls.CheckBoxs.TzxCheckBox;
+            var checkBox = sender as FenteTia.Controls.CheckBoxs.ZenrarenCheckBox;
             if (checkBox == null || checkBox.Tag == null)
             {
                 return;

@@ -34,7 +34,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Company
 
             InitializeComponent();
 
-            this.ShowMax = false;
+            this.ShowMaximize = false;
 
             this.ShowMin = false;
 

@@ -51,11 +51,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
             {
                 if (!this.ShowPwdTip)
                 {
-                    FenteTia.WindowTip.ZenrarenWindowTip.ShowError("您的操作未能通过验证!");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("您的操作未能通过验证!");
                 }
                 else
                 {
-                    FenteTia.WindowTip.ZenrarenWindowTip.ShowError("请输入需要维护的 日期格式 密码,日期格式密码为YYYYMMDD格式!");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("请输入需要维护的 日期格式 密码,日期格式密码为YYYYMMDD格式!");
                 }
                 this.tdxtPwd.SelectAll();
                 this.tdxtPwd.Focus();

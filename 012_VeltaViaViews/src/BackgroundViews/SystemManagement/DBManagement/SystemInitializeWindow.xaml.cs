@@ -76,7 +76,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
             InitializeComponent();
 
             this.DataContext = this;
-            this.ShowMax = false;
+            this.ShowMaximize = false;
             this.ShowMin = false;
 
             WinLoad();
@@ -378,7 +378,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
         {
             if (zenrarenInitPwd.Password != DateTime.Now.ToString("yyyyMMdd"))
             {
-                FenteTia.Controls.Prompt.PromptControl.Instance.ShowPromt("密码错误.", "提示!");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("密码错误.", "提示!");
                 zenrarenInitPwd.Focus();
             }
             else
@@ -399,10 +399,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
                 }
                 if (tablist == null || tablist.Count == 0)
                 {
-                    FenteTia.Controls.Prompt.PromptControl.Instance.ShowPromt("请在列表中勾选需要初始化的表.", "提示!");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请在列表中勾选需要初始化的表.", "提示!");
                     return;
                 }
-                bool isok = FenteTia.Controls.Prompt.PromptControl.Instance.ShowPromtMessage("确定要初始化所选表的数据吗,初始化后将不可恢复,是否继续?", "提示");
+                bool isok = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion("确定要初始化所选表的数据吗,初始化后将不可恢复,是否继续?", "提示");
                 if (!isok) return;
                 //存储初始化的主表
                 List<string> parentTable = null;
@@ -418,7 +418,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
                         SystemLogger.InsertLoggerToSystem("4020305", op, 0);
                     }
 
-                    FenteTia.Controls.Prompt.PromptControl.Instance.ShowPromt("数据库初始化成功.", "提示!");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("数据库初始化成功.", "提示!");
                     zenrarenInitPwd.Text = "";
                     string oplog = string.Format("用户:{0}({1}) ,初始化数据库成功!", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("4020305", oplog, 0);

@@ -36,7 +36,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
         public OperatorPwdReset()
         {
             this.InitializeComponent();
-            this.ShowMax = false;
+            this.ShowMaximize = false;
             this.ShowMin = false;
             this.MinHeight = 360;
             this.MinWidth = 400;
@@ -55,13 +55,13 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             {
                 if (string.IsNullOrEmpty(oldPwd))
                 {
-                    FenteTia.WindowTip.ZenrarenWindowTip.ShowError("请先输入账户原始登录密码!", "密码重置");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("请先输入账户原始登录密码!", "密码重置");
                     return;
                 }
 
                 if (this.m_AccountModel.v_password != MD5Helper.MD5ToString(oldPwd))
                 {
-                    FenteTia.WindowTip.ZenrarenWindowTip.ShowError("账户原始密码对比失败,请检查后重试!", "密码重置");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("账户原始密码对比失败,请检查后重试!", "密码重置");
                     return;
                 }
             }
@@ -69,13 +69,13 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
 
             if (string.IsNullOrEmpty(newPwd) || string.IsNullOrEmpty(lastPwd))
             {
-                FenteTia.WindowTip.ZenrarenWindowTip.ShowError("请先输入需重置的新密码!", "密码重置");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("请先输入需重置的新密码!", "密码重置");
                 return;
             }
 
             if (newPwd != lastPwd)
             {
-                FenteTia.WindowTip.ZenrarenWindowTip.ShowError("新密码前后输入不一样,请确认后输入!", "密码重置");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("新密码前后输入不一样,请确认后输入!", "密码重置");
                 return;
             }
 
@@ -83,7 +83,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             bool flag = LoginManager.Instance.UpdateAccount(m_AccountModel);
             if (flag)
             {
-                FenteTia.WindowTip.ZenrarenWindowTip.ShowError("密码重置成功!", "密码重置");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("密码重置成功!", "密码重置");
 
                 string log = string.Format("用户({0},{1})完成对({2},{3})的密码重置操作", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_AccountModel.v_name, m_AccountModel.v_no);
                 SystemLogger.InsertLoggerToSystem("SystemManagementSystem", log, 0);
@@ -91,7 +91,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
 
                 if (this.m_QuitLogin)
                 {
-                    FenteTia.WindowTip.ZenrarenWindowTip.ShowWarning("密码重置成功,请使用重置后的密码重新登录系统!", "密码重置");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning("密码重置成功,请使用重置后的密码重新登录系统!", "密码重置");
                     string exeLogginPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VeltaVia.exe");
                     Process.Start(exeLogginPath);
                     Environment.Exit(0);

@@ -261,11 +261,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentAgentInfo == null
                 || string.IsNullOrEmpty(VeltaVia.Modules.StaticVariables.PublicVariables.CurrentAgentInfo.AgentTelphone))
             {
-                FenteTia.Controls.MessageBoxs.TzxPromptBox.ShowErrorMessageBox("注册码设置过程出现错误", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("注册码设置过程出现错误", "提示");
             }
             else if (tzxInitPwd.Password.Trim().ToString().ToLower() != VeltaVia.Modules.StaticVariables.PublicVariables.CurrentAgentInfo.AgentTelphone.ToLower() + "your_password_suffix")
             {
-                FenteTia.Controls.MessageBoxs.TzxPromptBox.ShowErrorMessageBox("注册码与密码不匹配", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("注册码与密码不匹配", "提示");
             }
             else
             {
@@ -278,7 +278,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 if (ischeck)
                 {
                     WebServiceManager.Instance.AddSysParams(SystemParameterSetting.i_shield_cashier_plugin, 0);
-                    FenteTia.Controls.MessageBoxs.TzxPromptBox.ShowWarnningMessageBox("修改完成", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning("修改完成", "提示");
                 }
             }
         }

@@ -542,7 +542,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             // box is shown and the window closes, so nothing placed after this call runs while the
             // window is still visible.
             WebServiceManager.Instance.UpdateBaseTzxPayOther((int)m_PaymentType, this.m_strLocalMacAddress);
-            TzxMessageBox.Show(FenteTia.Controls.MessageBoxs.EnumMemberMessageBox.Success, "保存成功");
+            FenteTia.MessageBoxs.ZenrarenMessageBox.Show("保存成功");
             this.Close();
         }
         #endregion
@@ -616,7 +616,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                     }
                     else
                     {
-                        TzxMessageBox.Show(FenteTia.Controls.MessageBoxs.EnumMemberMessageBox.Error, "激活失败：" + merchantsQueryResultInfo.return_msg);
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("激活失败：" + merchantsQueryResultInfo.return_msg);
                     }
                 }));
             });
@@ -738,7 +738,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                     }
                     else
                     {
-                        TzxMessageBox.Show(FenteTia.Controls.MessageBoxs.EnumMemberMessageBox.Error, "激活失败：" + sqbTerminalInfo.errorMsg);
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("激活失败：" + sqbTerminalInfo.errorMsg);
                     }
                 }));
             });
@@ -813,7 +813,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             // default setting or server update.
             if (model == null)
             {
-                TzxMessageBox.Show(FenteTia.Controls.MessageBoxs.EnumMemberMessageBox.Error, "收钱吧激活信息不存在，请重新激活");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("收钱吧激活信息不存在，请重新激活");
                 if (measureDataModel != null)
                 {
                     measureDataModel.v_value = "0";
@@ -907,7 +907,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                     }
                     else
                     {
-                        TzxMessageBox.Show(FenteTia.Controls.MessageBoxs.EnumMemberMessageBox.Error, "登录失败：" + ahNongJinTerminalInfo.batch_no);
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("登录失败：" + ahNongJinTerminalInfo.batch_no);
                     }
                 }));
             });
@@ -953,7 +953,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
 
             if (tzx == null)
             {
-                TzxMessageBox.Show(FenteTia.Controls.MessageBoxs.EnumMemberMessageBox.Error, "终端签到失败");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("终端签到失败");
                 return;
             }
             else
@@ -1021,7 +1021,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                     // window stays open.
                     if (string.IsNullOrEmpty(tzx.v_udid) || string.IsNullOrEmpty(tzx.v_private_key) || string.IsNullOrEmpty(tzx.v_public_key))
                     {
-                        TzxMessageBox.Show(FenteTia.Controls.MessageBoxs.EnumMemberMessageBox.Error, "证书文件未上传");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("证书文件未上传");
                         return;
                     }
                 }
@@ -1312,7 +1312,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                     }
                     else
                     {
-                        TzxMessageBox.Show(FenteTia.Controls.MessageBoxs.EnumMemberMessageBox.Error, "激活失败：" + sqbTerminalInfo.errorMsg);
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("激活失败：" + sqbTerminalInfo.errorMsg);
                     }
                 }));
             });
@@ -1376,7 +1376,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             // With no stored activation the flag is reset to 0 and the common save is skipped.
             if (model == null)
             {
-                TzxMessageBox.Show(FenteTia.Controls.MessageBoxs.EnumMemberMessageBox.Error, "益幸支付激活信息不存在，请重新激活");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("益幸支付激活信息不存在，请重新激活");
                 if (measureDataModel != null)
                 {
                     measureDataModel.v_value = "0";
@@ -1590,7 +1590,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                     }
                     else
                     {
-                        TzxMessageBox.Show(FenteTia.Controls.MessageBoxs.EnumMemberMessageBox.Error, "登录失败：" + dataInfo.msg);
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("登录失败：" + dataInfo.msg);
                     }
                 }));
             });
@@ -1612,7 +1612,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             {
                 // A failed save resets the flag to 0, so the next load offers re-activation again
                 // only on unlicensed installs or if set elsewhere.
-                TzxMessageBox.Show(FenteTia.Controls.MessageBoxs.EnumMemberMessageBox.Error, "富小满保存失败，将切换标记值置为未修改");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("富小满保存失败，将切换标记值置为未修改");
                 if (sqb_appidModel != null)
                 {
                     sqb_appidModel.v_value = "0";

@@ -315,7 +315,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             catch (Exception ex)
             {
                 Console.WriteLine(ex.ToString());
-                FenteTia.Controls.Shows.ZenrarenMessageBox.ShowError("客显设置：操作无效", "Error");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("客显设置：操作无效", "Error");
             }
         }
 

@@ -160,7 +160,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
              int widthValue = (int)this.ZenrarenDecmalTextBoxExWidth.InputValue;
              if (widthValue < 80)
              {
-                 FenteTia.Controls.MessageBox.ZenrarenMessageBox.ShowWarning("按钮宽度不能小于80", "提示");
+                 FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning("按钮宽度不能小于80", "提示");
                  return;
              }
              else
@@ -168,7 +168,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                  int heightValue = (int)this.ZenrarenDecmalTextBoxExHeight.InputValue;
                  if (heightValue < 40)
                  {
-                     FenteTia.Controls.MessageBox.ZenrarenMessageBox.ShowWarning("按钮高度不能小于40", "提示");
+                     FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning("按钮高度不能小于40", "提示");
                      return;
                  }
                  else
@@ -255,7 +255,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
              // The success notice is shown through the warning box.
              if (saveStatus)
              {
-                 FenteTia.Controls.MessageBox.ZenrarenMessageBox.ShowWarning("前台销售界面设置保存成功!", "提示");
+                 FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning("前台销售界面设置保存成功!", "提示");
              }
          }
 

@@ -359,7 +359,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
             }
             catch (Exception)
             {
-                WindowBase.ShowCustomMessageBox("打印机不存在，请检查系统打印机状态！", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("打印机不存在，请检查系统打印机状态！", "提示");
             }
         }
 

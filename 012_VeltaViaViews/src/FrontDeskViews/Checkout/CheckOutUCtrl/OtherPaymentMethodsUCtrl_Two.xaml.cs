@@ -244,7 +244,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 
         private void TzxButtonEx_Click(object sender, RoutedEventArgs e)
         {
-            var button = sender as TzxButtonEx;
+            var button = sender as ZenrarenButtonEx;
             if (button != null && button.Tag != null)
             {
                 int tagNum = 0;
@@ -271,7 +271,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 
         private void TzxButtonEx_Click_1(object sender, RoutedEventArgs e)
         {
-            var button = sender as TzxButtonEx;
+            var button = sender as ZenrarenButtonEx;
             if (button != null && button.Tag != null)
             {
                 int tagNum = 0;
@@ -306,7 +306,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             {
                 return;
             }
-            var button = sender as TzxButtonEx;
+            var button = sender as ZenrarenButtonEx;
             if (button != null && button.Tag != null)
             {
                 int tagNum = 0;

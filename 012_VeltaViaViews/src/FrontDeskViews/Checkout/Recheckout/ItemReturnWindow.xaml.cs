@@ -380,7 +380,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
         /// <param name="e"></param>
         private void tbtlCheckRefund_Click(object sender, RoutedEventArgs e)
         {
-            var item = sender as TzxCheckBox;
+            var item = sender as ZenrarenCheckBox;
             if (item == null) return;
             var orderItem = item.Tag as bill_order_item;
             if (orderItem == null) return;

@@ -432,7 +432,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             //检查参数是否合法
             if (ddModel == null)
             {
-                FenteTia.Controls.MessageBox.TZXMessageBox.Show("承载退款信息模型为空，合法退款失败！", "请确定退款");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("承载退款信息模型为空，合法退款失败！", "请确定退款");
                 return;
             }
             #region 此处做退款操作

@@ -33,7 +33,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // failure and on cancel, and the caller reads it after the window closes.
             if (strRandom != tzxTextBoxAmount.Text)
             {
-                FenteTia.Efficient.CustomMessageWindow.PopTrueMessage("验证失败!", "错误");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("验证失败!", "错误");
                 return;
             }
             IsSaveFlag = true;

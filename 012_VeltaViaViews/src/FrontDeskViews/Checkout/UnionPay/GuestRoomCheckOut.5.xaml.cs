@@ -277,7 +277,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 // overpaid bills pass.
                 if (this.m_CheckoutMoneyInfo.BalanceMoney != 0 && gm < this.m_CheckoutMoneyInfo.BalanceMoney)
                 {
-                    FenteTia.TipDialogWindow.ShowErrorTip("这个账单未结清");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("这个账单未结清");
                     return false;
                 }
                 else

@@ -207,30 +207,30 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         internal System.Windows.Controls.TextBlock txtState;
         internal System.Windows.Controls.TextBlock txtInTime;
         internal System.Windows.Controls.TextBlock txtEndTime;
-        public FenteTia.Controls.DataGrids.TzxDataGrid DataGrid;
-        internal FenteTia.Controls.RadioButtons.TzxRadioButton AllItems;
-        internal FenteTia.Controls.RadioButtons.TzxRadioButton ServiceItems;
-        internal FenteTia.Controls.RadioButtons.TzxRadioButton CommodityItems;
-        internal FenteTia.Controls.RadioButtons.TzxRadioButton PackageItems;
-        internal FenteTia.Controls.Buttons.TzxButtonSave tzxButtonSave;
-        internal FenteTia.Controls.Buttons.TzxButtonSave tzxButtonSave1;
-        public FenteTia.Controls.DataGrids.TzxDataGrid DataGrid2;
+        public FenteTia.Controls.DataGrids.ZenrarenDataGrid DataGrid;
+        internal FenteTia.Controls.RadioButtons.ZenrarenRadioButton AllItems;
+        internal FenteTia.Controls.RadioButtons.ZenrarenRadioButton ServiceItems;
+        internal FenteTia.Controls.RadioButtons.ZenrarenRadioButton CommodityItems;
+        internal FenteTia.Controls.RadioButtons.ZenrarenRadioButton PackageItems;
+        internal FenteTia.Controls.Buttons.ZenrarenButtonSave tzxButtonSave;
+        internal FenteTia.Controls.Buttons.ZenrarenButtonSave tzxButtonSave1;
+        public FenteTia.Controls.DataGrids.ZenrarenDataGrid DataGrid2;
         internal System.Windows.Controls.DataGridTemplateColumn checkColumn;
         internal System.Windows.Controls.TextBlock txtTotalNum;
         internal System.Windows.Controls.TextBlock txtTotalMoney;
         internal System.Windows.Controls.TextBlock txbShouldMoney;
         internal System.Windows.Controls.TextBlock txbNeedMoney;
-        internal FenteTia.Controls.ListBoxs.TzxListBoxEx WayDataGrid;
+        internal FenteTia.Controls.ListBoxs.ZenrarenListBoxEx WayDataGrid;
         internal OtherPaymentMethodsUCtrl OtherPaymentMethodsUCtrl;
         internal System.Windows.Controls.WrapPanel DiscountPanel;
-        internal FenteTia.Controls.Buttons.TzxButtonEx btnFreeBill;
-        internal FenteTia.Controls.Buttons.TzxButtonEx btnDiscount;
+        internal FenteTia.Controls.Buttons.ZenrarenButtonEx btnFreeBill;
+        internal FenteTia.Controls.Buttons.ZenrarenButtonEx btnDiscount;
         internal System.Windows.Controls.Primitives.Popup PopupMoreInfo;
-        internal FenteTia.Controls.Buttons.TzxButtonEx btnDiscountPlan;
-        internal FenteTia.Controls.Buttons.TzxButtonEx btnBillDiscount;
-        internal FenteTia.Controls.Buttons.TzxButtonEx btnItemDiscount;
-        internal FenteTia.Controls.Buttons.TzxButtonEx btnModifyRoomMoney;
-        internal FenteTia.Controls.Buttons.TzxButtonEx TzxButtonExYouHui;
+        internal FenteTia.Controls.Buttons.ZenrarenButtonEx btnDiscountPlan;
+        internal FenteTia.Controls.Buttons.ZenrarenButtonEx btnBillDiscount;
+        internal FenteTia.Controls.Buttons.ZenrarenButtonEx btnItemDiscount;
+        internal FenteTia.Controls.Buttons.ZenrarenButtonEx btnModifyRoomMoney;
+        internal FenteTia.Controls.Buttons.ZenrarenButtonEx TzxButtonExYouHui;
 
         #endregion
 

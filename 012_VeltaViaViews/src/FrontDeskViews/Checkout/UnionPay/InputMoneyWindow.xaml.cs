@@ -168,7 +168,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             if (_PaymentModel.i_fksx == 2 && _InputMoney > _ShouldIncomeMoney)
             {
                 //操作对话框
-                FenteTia.Common.tzxMsgBox.OperReminder("金额错误", "输入金额大于实际付款金额，请检查！");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("输入金额大于实际付款金额，请检查！", "金额错误");
 
                 this.textMoney.SelectAll();
                 return;
@@ -228,7 +228,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 // in the window to correct the amount.
                 if (_PaymentModel.i_fksx == 2 && _InputMoney > _ShouldIncomeMoney)
                 {
-                    FenteTia.Common.tzxMsgBox.OperReminder("金额错误", "输入金额大于实际付款金额，请检查！");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("输入金额大于实际付款金额，请检查！", "金额错误");
 
                     this.textMoney.SelectAll();
                     return;

@@ -225,7 +225,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
                 throw e;
             }
             this.zenrarenTextBoxExSearch.Select();
-            this.zenrarenTextBoxExSearch.GetFocusd();
+            this.zenrarenTextBoxExSearch.GetFocus();
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation.LockView
                 //如果没有开启智能锁功能
                 if (string.IsNullOrEmpty(hno))
                 {
-                    FenteTia.Common.MessageHelper.ShowInfo("请先刷卡。", "系统提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请先刷卡。", "系统提示");
                     return;
                 }
                 // With smart locks off, only the typed hand number identifies the hand.
@@ -67,7 +67,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation.LockView
                 {
                     if (string.IsNullOrEmpty(hno))
                     {
-                        FenteTia.Common.MessageHelper.ShowInfo("请先刷卡。", "系统提示");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请先刷卡。", "系统提示");
                         return;
                     }
                     h = HandManager.Instance.GetNoHandModel(hno);
@@ -89,7 +89,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation.LockView
             // Reached when the number lookup fails or the card matches no hand.
             if (h == null)
             {
-                FenteTia.Common.MessageHelper.ShowInfo("手牌信息有误。", "系统提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("手牌信息有误。", "系统提示");
                 TzxTextBoxExHandNo.SelectAll();
                 TzxTextBoxExHandNo.Focus();
                 return;

@@ -265,7 +265,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // started or continued.
             GShhk9dEwc = DateTime.Now;
             _BackGroundDoInput();
-            txtSearch.GetFocusd();
+            txtSearch.GetFocus();
         }
         private void _BackGroundDoInput()
         {

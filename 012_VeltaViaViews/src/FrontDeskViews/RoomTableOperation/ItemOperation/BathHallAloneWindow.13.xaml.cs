@@ -108,7 +108,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // old instance is not updated.
             AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(tempAllProductInfoModelLists);
             listBoxsGoods.SelectedIndex = 0;
-            txtSearch.GetFocusd();
+            txtSearch.GetFocus();
             // Stored last, so a search that throws earlier is not remembered and can run again.
             Um7hsDwWac = keyword;
         }

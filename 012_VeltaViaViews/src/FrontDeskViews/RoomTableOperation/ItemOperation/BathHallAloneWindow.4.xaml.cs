@@ -182,7 +182,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 listBoxsGoods.SelectedIndex = 0;
                 IsSelectAddProductInfoModelList = true;
             }
-            txtSearch.GetFocusd();
+            txtSearch.GetFocus();
         }
 
         private void txbSeach_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)

@@ -60,7 +60,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 {
                     if (LlOhK6s3ge)
                     {
-                        bool confirmExit = FenteTia.CommonDlg.MessageCenter.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Z7YIb4lB("REIZL"), Z7YIb4lB("FJFES")), Z7YIb4lB("CGN3K"));
+                        bool confirmExit = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Z7YIb4lB("REIZL"), Z7YIb4lB("FJFES")), Z7YIb4lB("CGN3K"));
                         if (confirmExit)
                         {
                             DeleteCurrentUserPrestoreItems();
@@ -79,7 +79,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     }
                     else
                     {
-                        if (!FenteTia.CommonDlg.MessageCenter.ShowMessage(Z7YIb4lB("PLMNS"), Z7YIb4lB("CGN3K")))
+                        if (!FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(Z7YIb4lB("PLMNS"), Z7YIb4lB("CGN3K")))
                         {
                             // Cancelling keeps the window open with every entry and staff
                             // assignment left untouched.
@@ -106,7 +106,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 if (LlOhK6s3ge)
                 {
-                    bool confirmExit = FenteTia.CommonDlg.MessageCenter.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Z7YIb4lB("REIZL"), Z7YIb4lB("FJFES")), Z7YIb4lB("CGN3K"));
+                    bool confirmExit = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Z7YIb4lB("REIZL"), Z7YIb4lB("FJFES")), Z7YIb4lB("CGN3K"));
                     if (confirmExit)
                     {
                         DeleteCurrentUserPrestoreItems();
@@ -221,7 +221,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // No current bill means nothing can be recalculated, and the stored totals are
                 // left as they were.
-                FenteTia.CommonDlg.MessageCenter.ShowTopMessageBox(Z7YIb4lB("TYPVDFQ"), Z7YIb4lB("CGN3K"));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(Z7YIb4lB("TYPVDFQ"), Z7YIb4lB("CGN3K"));
                 return;
             }
 

@@ -356,7 +356,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 else
                 {
-                    FenteTia.Common.DialogBox.ShowNotificationDialog("当前编号找不到服务员", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("当前编号找不到服务员", "提示");
                     Keyboard.Focus(TzxEditStaffNo);
                 }
                 // Return is always marked handled, whether or not a match was found, so it does
@@ -376,7 +376,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             GarviTro.emp_staff_info staff = SelectProductInfoModel.MarketerList.FirstOrDefault(m => m.v_no == staffNo || m.v_name == staffNo || m.v_job_card == staffNo);
             if (staff == null)
             {
-                FenteTia.Common.DialogBox.ShowNotificationDialog("当前编号找不到服务员", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("当前编号找不到服务员", "提示");
             }
             else
                 SelectProductInfoModel.Marketer = staff;
@@ -753,7 +753,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 else
                 {
-                    FenteTia.Common.DialogBox.ShowNotificationDialog("当前编号找不到服务员", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("当前编号找不到服务员", "提示");
                     Keyboard.Focus(TzxEditStaffEmpNo);
                 }
                 e.Handled = true;
@@ -769,7 +769,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             GarviTro.emp_staff_info staff = SelectProductInfoModel.EmpModelList.FirstOrDefault(m => m.v_no == staffNo || m.v_name == staffNo || m.v_job_card == staffNo);
             if (staff == null)
             {
-                FenteTia.Common.DialogBox.ShowNotificationDialog("当前编号找不到服务员", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("当前编号找不到服务员", "提示");
             }
             else
                 SelectProductInfoModel.EmpModel = staff;

@@ -39,14 +39,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // A missing model or bill number closes the window before any database lookup.
             if (m_CurrentRoomModel == null || string.IsNullOrEmpty(m_CurrentRoomModel.v_dd_no))
             {
-                FenteTia.Template.MsgBox.Show("系统提醒：请传入正确的账单参数！", GetString("C_HandleString"));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：请传入正确的账单参数！", GetString("C_HandleString"));
                 Close();
                 return;
             }
             bill_order_data currBillOrderModel = BillsManager.Instance.GetBillOrderDataModel(m_CurrentRoomModel.v_dd_no);//单据信息
             if (currBillOrderModel == null)
             {
-                FenteTia.Template.MsgBox.Show("系统提醒：没有找到账单信息，请添加预存！", GetString("C_HandleString"));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：没有找到账单信息，请添加预存！", GetString("C_HandleString"));
                 Close();
                 return;
             }
@@ -71,7 +71,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             EBillStatus newStatus = SiteBillManager.NoticeServerBillStatus(m_CurrentRoomModel.v_dd_no, EBillStatus.预存成功);
             if (newStatus == EBillStatus.单据冻结)
             {
-                FenteTia.Template.MsgBox.Show("系统提醒：单据已经冻结,不能操作！", GetString("C_HandleString"));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：单据已经冻结,不能操作！", GetString("C_HandleString"));
                 Close();
             }
             AddPrestoreItemList(m_CurrentRoomModel.v_dd_no);//加载商品预消费（添加预存列表）
@@ -85,14 +85,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             topWrapPanelHand.Visibility = Visibility.Collapsed;
             if (m_CurrentHnadModel == null || string.IsNullOrEmpty(m_CurrentHnadModel.v_dd_no))
             {
-                FenteTia.Template.MsgBox.Show("系统提醒：请传入正确的账单参数！", GetString("C_HandleString"));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：请传入正确的账单参数！", GetString("C_HandleString"));
                 Close();
                 return;
             }
             bill_order_data currBillOrderModel = BillsManager.Instance.GetBillOrderDataModel(m_CurrentHnadModel.v_dd_no);//单据信息  
             if (currBillOrderModel == null)
             {
-                FenteTia.Template.MsgBox.Show("系统提醒：没有找到账单信息，请添加预存！", GetString("C_HandleString"));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：没有找到账单信息，请添加预存！", GetString("C_HandleString"));
                 Close();
                 return;
             }
@@ -113,7 +113,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             EBillStatus newStatus = SiteBillManager.NoticeServerBillStatus(m_CurrentHnadModel.v_dd_no, EBillStatus.预存成功);
             if (newStatus == EBillStatus.单据冻结)
             {
-                FenteTia.Template.MsgBox.Show("系统提醒：单据已经冻结,不能操作！", GetString("C_HandleString"));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：单据已经冻结,不能操作！", GetString("C_HandleString"));
                 Close();
             }
         }
@@ -134,7 +134,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // checks.
                     if (m_CurrentHnadModel == null)
                     {
-                        FenteTia.Template.MsgBox.Show("系统提醒：请传入对象数据", GetString("C_HandleString"));
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：请传入对象数据", GetString("C_HandleString"));
                         return false;
                     }
                     break;

@@ -717,7 +717,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             CloseTimeBack();
 
             // Focus goes back to the search box so that the next scanner input lands there.
-            txtSearch.GetFocusd();
+            txtSearch.GetFocus();
         }
 
         private void CloseTimeBack()

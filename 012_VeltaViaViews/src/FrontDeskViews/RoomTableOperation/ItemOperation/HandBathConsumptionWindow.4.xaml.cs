@@ -504,7 +504,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
         private void ButtonBase_OnClick(object sender, RoutedEventArgs e)
         {
-            TzxButtonEx sender1 = sender as TzxButtonEx;
+            ZenrarenButtonEx sender1 = sender as ZenrarenButtonEx;
             if(sender1==null)
             { return; }
             // Every technician-clock button is blocked unless the room and hand card may still

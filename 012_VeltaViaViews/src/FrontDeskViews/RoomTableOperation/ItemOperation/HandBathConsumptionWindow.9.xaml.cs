@@ -55,7 +55,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(tempList);
                 listBoxsGoods.SelectedIndex = 0;
-                txtSearch.GetFocusd();
+                txtSearch.GetFocus();
                 // Store the text only after the list is rebuilt, so the next call compares against
                 // what is shown.
                 NURnAg4GIR = txtSearch.Text.Trim().ToUpper();

@@ -107,7 +107,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // stays attached.
             ItemsComManager.Instance.ItemDataDalegateMothod = null;
             ItemsComManager.Instance.ItemDataDalegateMothod = this.EditItemData;
-            txtSearch.GetFocusd();
+            txtSearch.GetFocus();
 
             switch (o1OdTBUVYa)
             {
@@ -138,7 +138,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 var _handType = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandTypeModel((int)tPSdlmT4Kc.i_type_pk);
                 if (_handType != null && _handType.i_xf_flag == 1)
                 {
-                    FenteTia.MessageBoxX.MessageBox.ShowMessageBoxInfo("该档位不能开消费，请重选！", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("该档位不能开消费，请重选！", "提示");
                     tPSdlmT4Kc = null;
                     TCkdxUYOl1 = null;
                     return;
@@ -256,7 +256,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 var target_handInfo = z0HdhS7CKF.FirstOrDefault(h => (bool)((h.v_no == TextBoxHandNo.Text.Trim() || h.v_dd_no == TextBoxHandNo.Text.Trim()) && h.i_status == 0));
                 if (target_handInfo == null)
                 {
-                    FenteTia.MessageBoxX.MessageBox.ShowMessageBox("没有相关的手牌或者手牌不可用！", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("没有相关的手牌或者手牌不可用！", "提示");
                     return;
                 }
             }
@@ -343,7 +343,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             else if (tPSdlmT4Kc == null || tPSdlmT4Kc.i_status != 1)
             {
-                FenteTia.MessageBoxX.MessageBox.ShowMessageBoxInfo("该手牌不可用", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("该手牌不可用", "提示");
                 tPSdlmT4Kc = null;
                 lbHandNo.Content = "";
                 this.lbGroupHandNo.Content = zuHaoStr;
@@ -369,7 +369,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 var _HandTypeModel = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandTypeModel((int)tPSdlmT4Kc.i_type_pk);
                 if (_HandTypeModel!=null&&_HandTypeModel.i_xf_flag == 1)
                 {
-                    FenteTia.MessageBoxX.MessageBox.ShowMessageBoxInfo("该档位不能开消费，请重选！", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("该档位不能开消费，请重选！", "提示");
                     tPSdlmT4Kc = null;
                     this.lbHandNo.Content = "";
                     this.lbGroupHandNo.Content = zuHaoStr;

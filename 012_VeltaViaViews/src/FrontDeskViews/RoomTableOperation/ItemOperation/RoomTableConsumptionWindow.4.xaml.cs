@@ -352,8 +352,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// </summary>
         void GeneralButtonClick_Click(object sender, RoutedEventArgs e)
         {
-            TzxButtonEx ba;
-            ba = sender as TzxButtonEx;
+            ZenrarenButtonEx ba;
+            ba = sender as ZenrarenButtonEx;
             if (ba == null) return;
             // Every button first checks whether the room can keep consuming, so none of the
             // actions below run on a room that fails this check.

@@ -350,14 +350,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                         if (!App.m_isHandPattern)
                         {
                             string tempError1 = string.Format("合并失败：台位编号为：{0}未开台，不允许合并本台位", temp.NO);
-                            FenteTia.Common.TzxMessageDialog.ShowMessage(tempError1, "提示");
+                            FenteTia.MessageBoxs.ZenrarenMessageBox.Show(tempError1, "提示");
                             return;
                         }
                     }
                     else if (existBillOrder.i_member_pk > 0)
                     {
                         string tempError1 = string.Format("合并失败：台位编号为：{0}存在会员，不允许合并本台位", temp.NO);
-                        FenteTia.Common.TzxMessageDialog.ShowMessage(tempError1, "提示");
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show(tempError1, "提示");
                         return;
                     }
 
@@ -371,7 +371,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             // was checked.
             if (listAddBill == null || listAddBill.Count == 0)
             {
-                FenteTia.Common.TzxMessageDialog.ShowMessage("合并失败：请选择要合并的台位", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("合并失败：请选择要合并的台位", "提示");
                 return;
             }
 

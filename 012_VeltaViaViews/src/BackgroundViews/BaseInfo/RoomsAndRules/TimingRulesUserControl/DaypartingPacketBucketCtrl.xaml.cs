@@ -363,7 +363,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             {
                 return;
             }
-            TzxComboBox comboBox = (TzxComboBox)sender;
+            ZenrarenComboBox comboBox = (ZenrarenComboBox)sender;
             if (comboBox.SelectedItem == null || comboBox.SelectedItem.ToString() == "")
             {
                 return;

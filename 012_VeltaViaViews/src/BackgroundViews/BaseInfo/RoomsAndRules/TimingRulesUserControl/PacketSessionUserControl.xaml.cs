@@ -338,7 +338,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             }
             else
             {
-                TzxComboBox cb = (TzxComboBox)sender;
+                ZenrarenComboBox cb = (ZenrarenComboBox)sender;
                 if (cb.SelectedItem == null || cb.SelectedItem.ToString() == "")
                 {
                     return;

@@ -103,7 +103,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
             bool ret = WebServiceManager.Instance.testHardwareFourControlRelay(m_dksbModel, type, param, ref errMessage);
             if (!ret)
             {
-                FenteTia.Libs.Tools.DialogBox.ShowWarning(errMessage, "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning(errMessage, "提示");
             }
         }
 
@@ -207,7 +207,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
             bool ret = WebServiceManager.Instance.testHardwareFourControlPlayVoice(m_dksbModel, voiceStr, ref errMessage);
             if (!ret)
             {
-                FenteTia.Libs.Tools.DialogBox.ShowWarning(errMessage, "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning(errMessage, "提示");
             }
             else
                 Thread.Sleep(1000);
@@ -271,7 +271,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
             bool ret = WebServiceManager.Instance.UpdateHardwareFourSaveSetting(m_dksbModel, paramList, ref errMessage);
             if (!ret)
             {
-                FenteTia.Libs.Tools.DialogBox.ShowWarning(errMessage, "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning(errMessage, "提示");
                 return;
             }
             else

@@ -99,13 +99,13 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
             var newModel = this.DataGridFourLampInfo.SelectedItem as ElmeVia.Models.Model.FourGLampModel;
             if (newModel == null)
             {
-                FenteTia.MessageBoxHelper.ShowMessage("请选择要删除的信息", "操作提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请选择要删除的信息", "操作提示");
                 return;
             }
             base_four_lamp_association dkbsModel = newModel.FourModel;
             // The prompt tells staff to restart the 4G device, because the deletion only takes
             // effect on the hardware after a restart.
-            bool flag = FenteTia.MessageBoxHelper.ShowQuestion("请问是否要删除该采集项信息[删除完成后，请重启该4G设备，使配置信息生效]", "询问");
+            bool flag = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion("请问是否要删除该采集项信息[删除完成后，请重启该4G设备，使配置信息生效]", "询问");
             if (flag)
             {
                 // Builds the log text before the delete so the details of the removed record are
@@ -115,7 +115,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
                 flag = ElmeVia.Modules.WebManager.WebServiceManager.Instance.deleteHardwareFourRoom(dkbsModel, ref errMsg);
                 if (!flag)
                 {
-                    FenteTia.MessageBoxHelper.ShowMessage(errMsg, "错误提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show(errMsg, "错误提示");
                     return;
                 }
                 // Logs only after the web service reports success; on failure the error is shown

@@ -90,7 +90,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
             bool flag = ElmeVia.Modules.WebManager.WebServiceManager.Instance.testHardwareFourControlRelay(m_dksbModel, netMode, lampSwitch, ref errMsg);
             if (!flag)
             {
-                FenteTia.MessageBoxHelper.ShowMessage(errMsg, "错误提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(errMsg, "错误提示");
                 return;
             }
         }
@@ -116,7 +116,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
             if (!flag)
             {
                 // The window stays open on failure so the setting can be retried.
-                FenteTia.MessageBoxHelper.ShowMessage(errMsg, "错误提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(errMsg, "错误提示");
             }
             else
                 this.Close();

@@ -107,7 +107,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
             string jobnostr = TzxHandNo.Text.Trim();
             if (string.IsNullOrEmpty(jobnostr))
             {
-                FenteTia.TzxMessageBox.Instance.Show("请提供员工工牌！", "停车通行");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请提供员工工牌！", "停车通行");
                 TzxHandNo.Focus();
                 return;
             }
@@ -121,7 +121,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
                 {
                     title = "该载具已绑定当前工牌！";
                 }
-                FenteTia.TzxMessageBox.Instance.Show(title, "停车通行");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(title, "停车通行");
                 TzxHandNo.SelectAll();
                 TzxHandNo.Focus();
                 return;
@@ -130,7 +130,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
             var model = EmployeeManager.Instance.GetNoEmployeeInfoModel(jobnostr);
             if (model == null)
             {
-                FenteTia.TzxMessageBox.Instance.Show("查无员工信息！", "停车通行");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("查无员工信息！", "停车通行");
                 TzxHandNo.SelectAll();
                 TzxHandNo.Focus();
                 return;
@@ -144,7 +144,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
                 // later saves in the same window replace existing bindings without asking again.
                 if (!isReplace)
                 {
-                    result = FenteTia.TzxMessageBox.Instance.ShowMsgBoxYesOrNo("工牌号[" + jobnostr + "]已绑定其他载具，继续绑定将清除原来绑定信息！确定要绑定当前载具吗？", "停车通行");
+                    result = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion("工牌号[" + jobnostr + "]已绑定其他载具，继续绑定将清除原来绑定信息！确定要绑定当前载具吗？", "停车通行");
                     if (result == false)
                     {
                         return;
@@ -157,13 +157,13 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
                 result = EmployeeManager.Instance.UpdateEmployeeJobNo(model.pk, gateCodeString);
                 if (result == true)
                 {
-                    FenteTia.TzxMessageBox.Instance.Show("重绑成功！", "停车通行");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("重绑成功！", "停车通行");
                     TzxHandNo.SelectAll();
                     TzxHandNo.Focus();
                 }
                 else
                 {
-                    FenteTia.TzxMessageBox.Instance.Show("重绑失败，请检查设置！", "停车通行");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("重绑失败，请检查设置！", "停车通行");
                     TzxHandNo.SelectAll();
                     TzxHandNo.Focus();
                 }
@@ -184,7 +184,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
             string jobnostr = TzxHandNo.Text.Trim();
             if (string.IsNullOrEmpty(jobnostr))
             {
-                FenteTia.TzxMessageBox.Instance.Show("请提供工卡！", "停车通行");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("请提供工卡！", "停车通行");
                 TzxHandNo.Focus();
                 return;
             }
@@ -198,7 +198,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
                 {
                     title = "该闸机内部代码已绑定当前工卡！";
                 }
-                FenteTia.TzxMessageBox.Instance.Show(title, "停车通行");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(title, "停车通行");
                 TzxHandNo.SelectAll();
                 TzxHandNo.Focus();
                 return;
@@ -207,7 +207,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
             var model = HandManager.Instance.GetHandInfoModelByNo(jobnostr);
             if (model == null)
             {
-                FenteTia.TzxMessageBox.Instance.Show("该工卡不存在！", "停车通行");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("该工卡不存在！", "停车通行");
                 TzxHandNo.SelectAll();
                 TzxHandNo.Focus();
                 return;
@@ -219,7 +219,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
             {
                 if (!isReplace)
                 {
-                    result = FenteTia.TzxMessageBox.Instance.ShowMsgBoxYesOrNo("工卡号[" + jobnostr + "]已绑定其他卡，继续绑定将清除原来绑定闸机内部代码！确定要绑定当前闸机内部代码吗？", "停车通行");
+                    result = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion("工卡号[" + jobnostr + "]已绑定其他卡，继续绑定将清除原来绑定闸机内部代码！确定要绑定当前闸机内部代码吗？", "停车通行");
                     if (result == false)
                     {
                         return;
@@ -232,13 +232,13 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
                 result = HandManager.Instance.UpdateHandIsnCode(model.pk, gateCodeString);
                 if (result == true)
                 {
-                    FenteTia.TzxMessageBox.Instance.Show("保存成功！", "停车通行");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("保存成功！", "停车通行");
                     TzxHandNo.SelectAll();
                     TzxHandNo.Focus();
                 }
                 else
                 {
-                    FenteTia.TzxMessageBox.Instance.Show("保存失败，请检查设置！", "停车通行");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("保存失败，请检查设置！", "停车通行");
                     TzxHandNo.SelectAll();
                     TzxHandNo.Focus();
                 }

@@ -46,7 +46,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.LockV
         {
             if (HandInputLockList == null || HandInputLockList.Count == 0)
             {
-                FenteTia.CustomControl.MessageBox.TzxMessageBoxHelper.OnlyConfirmAsync("数据为空，请导入数据!", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("数据为空，请导入数据!", "提示");
             }
             else
             {
@@ -122,13 +122,13 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.LockV
                             this.IsBusyVisibility = Visibility.Collapsed;
                             if (errorCount == 0)
                             {
-                                FenteTia.CustomControl.MessageBox.TzxMessageBoxHelper.OnlyConfirmAsync("导入手牌信息成功!", "提示");
+                                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("导入手牌信息成功!", "提示");
                             }
                             else
                             {
                                 // The count covers both unknown hand numbers and rows whose save
                                 // threw.
-                                FenteTia.CustomControl.MessageBox.TzxMessageBoxHelper.OnlyConfirmAsync("导入手牌信息成功,其中" + errorCount.ToString() + "条手牌信息有误未能参与导入!", "提示");
+                                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("导入手牌信息成功,其中" + errorCount.ToString() + "条手牌信息有误未能参与导入!", "提示");
                             }
                         }));
                     }
@@ -204,7 +204,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.LockV
                             (this.tzxTextBoxCardNo as System.Windows.Controls.TextBox).Text = excelfile;
                             if (dt == null || dt.Rows.Count == 0)
                             {
-                                FenteTia.CustomControl.MessageBox.TzxMessageBoxHelper.OnlyConfirmAsync("数据导入失败,请重新导入!", "提示");
+                                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("数据导入失败,请重新导入!", "提示");
                                 this.IsBusyVisibility = Visibility.Collapsed;
                                 return;
                             }
@@ -233,7 +233,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.LockV
                         // mask, so the dialog stays usable.
                         this.Dispatcher.BeginInvoke(new Action(delegate
                         {
-                            FenteTia.CustomControl.MessageBox.TzxMessageBoxHelper.OnlyConfirmAsync("数据导入失败,请重新导入!", "提示");
+                            FenteTia.MessageBoxs.ZenrarenMessageBox.Show("数据导入失败,请重新导入!", "提示");
                             this.IsBusyVisibility = Visibility.Collapsed;
                         }));
                     }

@@ -39,12 +39,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.Sound
             // so the user can correct it.
             if (String.IsNullOrEmpty(this.TzxTextBoxDeviceNo.Text.Trim()))
             {
-                FenteTia.Controls.MessageBoxs.TzxPromptBox.ShowErrorMessageBox("设备编码不能为空", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("设备编码不能为空", "提示");
                 this.TzxTextBoxDeviceNo.Focus();
             }
             else if (string.IsNullOrEmpty(this.TextBoxDeviceIP.Text.Trim()))
             {
-                FenteTia.Controls.MessageBoxs.TzxPromptBox.ShowErrorMessageBox("设备IP地址不能为空", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("设备IP地址不能为空", "提示");
                 this.TextBoxDeviceIP.Focus();
             }
             else
@@ -55,7 +55,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.Sound
                 // the same device's key is allowed, so an unchanged code can be saved.
                 if (m_device_d != null && (this.m_device == null || this.m_device.pk != m_device_d.pk))
                 {
-                    FenteTia.Controls.MessageBoxs.TzxPromptBox.ShowErrorMessageBox("设备编码：" + this.TzxTextBoxDeviceNo.Text.Trim() + "已经存在,请换为别的编码！", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("设备编码：" + this.TzxTextBoxDeviceNo.Text.Trim() + "已经存在,请换为别的编码！", "提示");
                     return;
                 }
                 bool breturn = false;
@@ -84,12 +84,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.Sound
                 // On failure the window stays open so the input can be corrected.
                 if (breturn)
                 {
-                    FenteTia.Controls.MessageBoxs.TzxPromptBox.ShowWarnningMessageBox("保存成功", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning("保存成功", "提示");
                     this.Close();
                 }
                 else
                 {
-                    FenteTia.Controls.MessageBoxs.TzxPromptBox.ShowErrorMessageBox("保存失败，请确认信息是否填写完整。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("保存失败，请确认信息是否填写完整。", "提示");
                 }
             }
         }
