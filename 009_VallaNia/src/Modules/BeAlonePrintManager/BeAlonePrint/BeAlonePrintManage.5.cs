@@ -16,10 +16,10 @@ namespace VallaNia.Modules.BeAlonePrintManager.BeAlonePrint
         {
             // Created first, so the shared instance exists even if the site lookup below throws;
             // that failure would surface as a type initializer error on first use of this class.
-            AmsUPqC87m = new BeAlonePrintManage();
+            _instance = new BeAlonePrintManage();
             //获取本机站点编号
-            fdRUAoi2w5 = ClientSiteManager.Instance.getSiteNoByMac(GetSystemInfo.GetMacAddress());
-            CbjUOXt8Cw = "";
+            siteNo = ClientSiteManager.Instance.getSiteNoByMac(GetSystemInfo.GetMacAddress());
+            strShopName = "";
         }
         /// <summary>
         /// 构造方法
@@ -27,7 +27,7 @@ namespace VallaNia.Modules.BeAlonePrintManager.BeAlonePrint
         public BeAlonePrintManage()
         {
             // Each instance starts with an empty value here.
-            DyjUlLO0IG = "";
+            clientName = "";
         }
         #endregion
     }

@@ -9,8 +9,12 @@ namespace VallaNia.Modules.BeAlonePrintManager.BeAlonePrintView
     /// <summary>
     /// 打印转让单，58mm页面
     /// </summary>
-    public class OrderPrint_58 : Page
+    public partial class OrderPrint_58 : Page
     {
+        public OrderPrint_58()
+        {
+            InitializeComponent();
+        }
 
     }
 }

@@ -10,8 +10,12 @@ namespace VallaNia.Modules.BeAlonePrintManager.BeAlonePrintView
     /// <summary>
     /// 打印转让单,80mm页面
     /// </summary>
-    public class OrderPrint_80 : Page
+    public partial class OrderPrint_80 : Page
     {
+        public OrderPrint_80()
+        {
+            InitializeComponent();
+        }
         
     }
 }

@@ -170,7 +170,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             }
             dc.Document = fd;
 
-            if (billCheckPrintModel.Order != null)
+            if (billCheckPrintModel.BillOrder != null)
             {
                 // The set number of copies applies only when the bill has an order. Otherwise
                 // exactly one copy prints.
