@@ -1,25 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using QuaviNex.Command;
-using QuaviNex.ExceptionLogCom;
 using GarviTro;
-using ElmeVia.Utils;
 using Newtonsoft.Json;
 using ElmeVia.Modules.ItemsManager;
-using ElmeVia.Modules.StaffVirtualManager;
 using QuaviNex.ZenrarenMemLocalServiceProxy;
 using ElmeVia.Modules.SchedulingManager;
-using ElmeVia.Modules.CustomerManager;
-using ElmeVia.Modules.OrderManager;
-using QuaviNex.NetCommAccess;
-using static ElmeVia.Models.Model.APPManagerParameter;
-using ElmeVia.Models.WebsocketModel;
-using SAASVallaNia.Class;
-using VallaNia.Class;
-using ElmeVia.Models.Server;
-using ElmeVia.Modules.StoreManager;
-using ElmeVia.Modules.PaymentInfoManager;
+using ElmeVia.Models.Model.APPManagerParameter;
 using WebSocketSharp;
 
 namespace ElmeVia.Modules.APPManager

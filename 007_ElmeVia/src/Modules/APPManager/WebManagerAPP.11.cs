@@ -4,22 +4,12 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Threading;
-using QuaviNex.CommonFunction.WebSocket;
-using QuaviNex.Extensions;
-using ElmeVia.Modules.Log;
-using ElmeVia.Modules.Log.Enum;
-using ElmeVia.Modules.Reception;
 using ElmeVia.Modules.StaticVariables;
 using ElmeVia.Modules.WebManager;
-using ElmeVia.Peripheral.PaymentSection.Model;
 using GarviTro;
 using GarviTro.BLL;
 using GarviTro.BLL.Login;
-using GarviTro.BLL.RoomManage;
-using GarviTro.BLL.Views;
 using VallaNia;
-using VallaNia.Model.PrintModel;
-using WebService.WebApiClient;
 
 namespace ElmeVia.Modules.APPManager
 {

@@ -13,7 +13,6 @@ using ElmeVia.Modules.RoomManager;
 using System.Windows;
 using ElmeVia.Modules.ItemsManager;
 using ElmeVia.Modules.WebManager;
-using QuaviNex.Redis;
 using ElmeVia.Models.Model.APPManagerParameter;
 
 namespace ElmeVia.Modules.APPManager

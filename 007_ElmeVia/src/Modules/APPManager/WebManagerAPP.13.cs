@@ -107,7 +107,7 @@ namespace ElmeVia.Modules.APPManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetServerItemAmount(object gridModel, decimal value)
         {
-            ((TzxDataGridModel)gridModel).ServerItemAmount = value;
+            ((ZenrarenDataGridModel)gridModel).ServerItemAmount = value;
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace ElmeVia.Modules.APPManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetServerItem(object gridModel, object serverItem)
         {
-            ((TzxDataGridModel)gridModel).ServerItem = (base_server_item_info)serverItem;
+            ((ZenrarenDataGridModel)gridModel).ServerItem = (base_server_item_info)serverItem;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -146,7 +146,7 @@ namespace ElmeVia.Modules.APPManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetGoodsItem(object gridModel, object goodsItem)
         {
-            ((TzxDataGridModel)gridModel).GoodsItem = (base_goods_info)goodsItem;
+            ((ZenrarenDataGridModel)gridModel).GoodsItem = (base_goods_info)goodsItem;
         }
 
         /// <summary>
@@ -167,7 +167,7 @@ namespace ElmeVia.Modules.APPManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetPackageItem(object gridModel, object packageItem)
         {
-            ((TzxDataGridModel)gridModel).PackageItem = (sale_package_data)packageItem;
+            ((ZenrarenDataGridModel)gridModel).PackageItem = (sale_package_data)packageItem;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -209,25 +209,25 @@ namespace ElmeVia.Modules.APPManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetHandInfoData(object gridModel, object hand)
         {
-            ((TzxDataGridModel)gridModel).HandInfoData = (base_hand_info)hand;
+            ((ZenrarenDataGridModel)gridModel).HandInfoData = (base_hand_info)hand;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetYajinMoney(object gridModel, decimal value)
         {
-            ((TzxDataGridModel)gridModel).YajinMoney = value;
+            ((ZenrarenDataGridModel)gridModel).YajinMoney = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetCashierWay(object gridModel, object cashierWay)
         {
-            ((TzxDataGridModel)gridModel).CashierWay = (base_cashier_way)cashierWay;
+            ((ZenrarenDataGridModel)gridModel).CashierWay = (base_cashier_way)cashierWay;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetBillCommissionMoney(object gridModel, decimal value)
         {
-            ((TzxDataGridModel)gridModel).BillCommissionMoney = value;
+            ((ZenrarenDataGridModel)gridModel).BillCommissionMoney = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -239,25 +239,25 @@ namespace ElmeVia.Modules.APPManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetOpenBillingStaffName(object gridModel, object staffName)
         {
-            ((TzxDataGridModel)gridModel).OpenBillingStaffName = (string)staffName;
+            ((ZenrarenDataGridModel)gridModel).OpenBillingStaffName = (string)staffName;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetRemark(object gridModel, object remark)
         {
-            ((TzxDataGridModel)gridModel).Remark = (string)remark;
+            ((ZenrarenDataGridModel)gridModel).Remark = (string)remark;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetMemData(object gridModel, object memData)
         {
-            ((TzxDataGridModel)gridModel).MemData = (mem_data)memData;
+            ((ZenrarenDataGridModel)gridModel).MemData = (mem_data)memData;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SetKtEmpModel(object gridModel, object staff)
         {
-            ((TzxDataGridModel)gridModel).KtEmpModel = (emp_staff_info)staff;
+            ((ZenrarenDataGridModel)gridModel).KtEmpModel = (emp_staff_info)staff;
         }
 
         /// <summary>
@@ -266,7 +266,7 @@ namespace ElmeVia.Modules.APPManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetHandInfoData(object gridModel)
         {
-            return ((TzxDataGridModel)gridModel).HandInfoData;
+            return ((ZenrarenDataGridModel)gridModel).HandInfoData;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,27 +1,17 @@
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
 using QuaviNex.Common;
-using ZenrarenMemoryLib;
 
-using ElmeVia.Models.Model.MessageParameter;
 using System.Net.WebSockets;
 using System.Net;
 using IPAddress = System.Net.IPAddress;
 using ElmeVia.Models.Model.APPManagerParameter;
-using ZenrarenSystemParamEntity.Entity;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Security.Cryptography;
-using ElmeVia.Modules.DoorLockManager;
 using ObleTra.ParamManager.MQParam;
-using ElmeVia.Models.Context;
-using ZenrarenObjectParamEntity.APPParames;
-using ZenrarenRoomPriceEntity.Entity;
-using ZenrarenGoodsControlEntity.APPInterfaceParames;
 using WebSocketSharp;
-using System.Data.SQLite;
 using System.Windows;
-using ZenrarenGoodsControlEntity.Entity;
 using GarviTro;
 
 namespace ElmeVia.Modules.APPManager

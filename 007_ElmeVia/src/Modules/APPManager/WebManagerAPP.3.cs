@@ -5,14 +5,11 @@ using System.Linq;
 using System.Windows;
 using GarviTro;
 using GarviTro.Common;
-using ZenrarenOpenAPI.Common;
 using ElmeVia.Models.Model;
 using ElmeVia.Models.Model.APPManagerParameter;
 using ElmeVia.Models.Model.MethodParameterClass;
-using ElmeVia.Models.Model.WebManagerParameter;
 using ElmeVia.Modules.RoomManager;
 using ElmeVia.Modules.WebManager;
-using ElmeVia.Modules.WebManagerService;
 using WebSocketSharp;
 
 namespace ElmeVia.Modules.APPManager

@@ -7,30 +7,21 @@ using GarviTro;
 using WebSocketSharp;
 using Newtonsoft.Json;
 
-using ElmeVia.Client;
 using ElmeVia.Modules.RoomManager;
 using ElmeVia.Models.Model.APPManagerParameter;
-using ElmeVia.Models.Common;
 using ElmeVia.Models.Model;
 
 using QuaviNex;
-using IxdaVio.Helpers;
-using VallaNia.PrinterTools;
 using VallaNia;
 using System.Windows;
-using ElmeVia.Modules.EquipmentManager;
 using ZXing;
 using System.Drawing.Imaging;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using ElmeVia.Models.Constants;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using BribeRo;
-using BribeRo.Modules;
-using ElmeVia.Modules.SelfServiceDevice;
 using ElmeVia.Modules.APPManager;
-using static ElmeVia.Models.Common.DeviceTypeEnumItem;
 
 namespace ElmeVia.Modules.APPManager
 {

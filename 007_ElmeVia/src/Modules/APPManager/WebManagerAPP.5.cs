@@ -6,22 +6,10 @@ using Newtonsoft.Json;
 using QuaviNex;
 using BelleRa;
 using ElmeVia.Models;
-using ElmeVia.Models.Enum;
-using ElmeVia.Models.Model.WebSocketParameter;
 using ElmeVia.Models.Model;
 using ElmeVia.Models.Model.APPManagerParameter;
-using ElmeVia.Models.Model.StatisticsParameter;
-using ElmeVia.Services.APPManage;
-using ElmeVia.Services.MTPManage.Impl;
-using ElmeVia.Services.MTPManage;
-using ElmeVia.Services.ProjectManage;
-using ElmeVia.Services.ProjectManage.Impl;
-using ElmeVia.Services.SMSManage;
-using ElmeVia.Services.StatisticsManage;
-using ElmeVia.Services.StatisticsManage.Impl;
 using WebSocketSharp;
 using GarviTro;
-using ElmeVia.Modules.WebServerManager;
 
 namespace ElmeVia.Modules.APPManager
 {

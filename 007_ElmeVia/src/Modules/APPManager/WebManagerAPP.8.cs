@@ -1,17 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElmeVia.Modules.Firms;
 using ElmeVia.Modules.HandManagers;
 using ElmeVia.Modules.StaticVariables;
 using ElmeVia.Models.Model.APPManagerParameter;
-using QuaviNex.wClient;
 using QuaviNex;
 using ElmeVia.Models.Model;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using ElmeVia.Modules.Common;
-using ElmeVia.Modules.IOManagers;
 using ElmeVia.Modules.ItemsManager;
 
 namespace ElmeVia.Modules.APPManager

@@ -1,26 +1,16 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using TZXDBLogical;
 using QuaviNex;
 using ElmeVia.Modules.ItemsManager;
 using System.Windows;
-using TzxMCDeviceManger;
-using TzxScPrinteSdk;
 using BribeRo;
 using GarviTro;
-using TzxMCCommonFunction;
-using ElmeVia.Models.DataModel.DataInfomation;
 using ElmeVia.Models.Model.APPManagerParameter;
-using ElmeVia.Modules.OrderManager;
-using ElmeVia.Modules.FilesManager;
 using ElmeVia.Models;
-using ElmeVia.Modules.GiveOut;
-using TzxScSyndataSdk;
 using ElmeVia.Modules.StaticVariables;
 using System.Net.Http;
 using BelleRa;
-using ElmeVia.Modules.APPManager.ReceptionManage;
 
 namespace ElmeVia.Modules.APPManager
 {

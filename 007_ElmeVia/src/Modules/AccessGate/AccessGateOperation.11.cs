@@ -4,14 +4,11 @@ using IxdaVio;
 using IxdaVio.Model;
 
 using GarviTro;
-using GarviTro.CommonModel;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.AccessDataBase;
 using GarviTro.Common;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.EmployeeManagement;
 
-using ElmeVia.Modules.AccessGate.AccessGateModels;
 
 namespace ElmeVia.Modules.AccessGate
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElmeVia.DAL;
 using GarviTro;
 using IxdaVio.Model;
 using ElmeVia.Modules.SMSFunction;

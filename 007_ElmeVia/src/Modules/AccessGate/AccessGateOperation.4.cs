@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using GarviTro.MallBLLs.MembershipAndOtherFunctions;
 using System.Windows;
-using GarviTro.BLL.UserAndMachineControl;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
 

@@ -3,6 +3,7 @@ using ElmeVia.Modules.StaticVariables;
 using GarviTro;
 using ElmeVia.Modules.WebManager;
 using QuaviNex;
+using QuaviNex.Log;
 namespace ElmeVia.Modules.AccessGate
 {
     public partial class AccessGateOperation

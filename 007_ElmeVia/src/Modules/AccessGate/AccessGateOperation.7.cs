@@ -2,7 +2,6 @@ using System;
 using GarviTro;
 using QuaviNex;
 using IxdaVio;
-using TzxDatabase;
 
 namespace ElmeVia.Modules.AccessGate
 {

@@ -1,10 +1,7 @@
 namespace ElmeVia.Modules.AccessGate
 {
     using System;
-    using TZBasedOnEFHelper;
     using System.Collections.Generic;
-    using TZBasedOnEFHelper.TZDBAccessLayer.Order_Management;
-    using ElmeVia.BussinessManger;
     using ElmeVia.Modules.ItemsManager;
     using ElmeVia.Modules.ParameterSetting;
     using GarviTro;

@@ -6,12 +6,9 @@ using GarviTro.BLL.MemberManagement;
 using QuaviNex.Log;
 using GarviTro;
 using ElmeVia.Modules.MemberManager;
-using ElmeVia.Modules.Print;
-using ElmeVia.Modules.SpecialItemsAndVouchers;
 using ElmeVia.Modules.StaticVariables;
 using ElmeVia.Modules.WebManager;
 using VallaNia.Models.Model;
-using VallaNia.PrintFunc;
 using IxdaVio;
 using IxdaVio.Model;
 
@@ -54,10 +51,10 @@ namespace ElmeVia.Modules.AccessGate
             switch (operateType)
             {
                 case 0:
-                    SmartAccessGateManager.ManuCloseDoor(deciveNo, gateNo);
+                    SmartAccessGateManager.CloseNormallyAccessGate(deciveNo, gateNo);
                     break;
                 case 1:
-                    SmartAccessGateManager.ManuOpenDoor(deciveNo, gateNo);
+                    SmartAccessGateManager.OpenNormallyAccessGate(deciveNo, gateNo);
                     break;
                 case 2:
                     SmartAccessGateManager.ManuLockDoor(deciveNo, gateNo);
@@ -77,7 +74,7 @@ namespace ElmeVia.Modules.AccessGate
                 errorMsg = "";
                 return "";
             }
-            return SmartAccessGateManager.MakeCode(cardNo);
+            return SmartAccessGateManager.MakeAccessGateQrData(cardNo);
         }
         public static List<ControlDevice> GetAccessGateData()
         {
@@ -85,7 +82,7 @@ namespace ElmeVia.Modules.AccessGate
         }
         public static bool GetAccessGateStatus()
         {
-            return SmartAccessGateManager.GetStatus();
+            return SmartAccessGateManager.GetAccessGateConnStatus();
         }
         /// <summary>
         /// Deducts gptime from the member's timed items in list order and writes the consumption,

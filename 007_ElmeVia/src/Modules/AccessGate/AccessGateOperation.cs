@@ -30,15 +30,15 @@ namespace ElmeVia.Modules.AccessGate {
             // registered again on every call until a connection succeeds.
             if (isInit == false) {
                 SmartAccessGateManager.GateMessageDelegate findNumberCallback = FindNumberCallback;//获取刷卡信息回调
-                SmartAccessGateManager.SetFindCardCallback(findNumberCallback);
+                SmartAccessGateManager.NoticeGateMessageDelegate = findNumberCallback;
                 SmartAccessGateManager.AccessGateConnResDelegate pfnConnectedCB = AccessGateConnResCallback;
-                SmartAccessGateManager.SetConnResCallback(pfnConnectedCB);
+                SmartAccessGateManager.NoticeAccessGateConnResDelegate = pfnConnectedCB;
             }
             string address = DeviceParamenterSetting.v_equipment_address;
             string port = DeviceParamenterSetting.v_equipment_port;
             // Convert.ToInt32 returns 0 for a null port and throws FormatException for non-numeric
             // text.
-            SmartAccessGateManager.Connect(address, Convert.ToInt32(port));
+            SmartAccessGateManager.InitSmartGateDevice(address, Convert.ToInt32(port));
         }
 
         /// <summary>

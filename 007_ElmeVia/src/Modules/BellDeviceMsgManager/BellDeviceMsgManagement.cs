@@ -14,6 +14,7 @@ using GarviTro.BLL.JXDBellDeviceManagement;
 using ElmeVia.Modules.StaticVariables;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
+using GarviTro.BLL.BRAVAVEXBellDeviceManagement;
 
 namespace ElmeVia.Modules.BellDeviceMsgManager
 {

@@ -5,14 +5,8 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.RoomManagement;
-using GarviTro.BLL.SaleManagement;
 using GarviTro.Common;
-using ElmeVia.Modules.AccountManager;
-using ElmeVia.Modules.CompanyManager;
 using ElmeVia.Modules.LogManager;
-using ElmeVia.Modules.MasterDataManager;
-using ElmeVia.Modules.PMSManager;
 
 namespace ElmeVia.Modules.CheckoutManager
 {

@@ -5,22 +5,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Threading;
 using QuaviNex;
-using ElmeVia.CommandModel;
-using ElmeVia.Modules.ClockManager;
 using ElmeVia.Modules.MemberManager;
-using ElmeVia.Modules.OnlinePayManager;
-using ElmeVia.Modules.PrintManager;
-using ElmeVia.Modules.RemoteSynchro;
-using ElmeVia.Modules.Superviseur;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.DatabaseManage;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MarketingProgramManagement;
-using GarviTro.BLL.MembershipManagement;
 using GarviTro.Common;
 using BelleRa;
-using static ElmeVia.Modules.CheckoutManager.SaveOrders;
 
 namespace ElmeVia.Modules.CheckoutManager
 {

@@ -7,19 +7,11 @@ using QuaviNex.Common;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.Common;
-using ElmeVia.DataManager;
-using ElmeVia.Modules.BillManager;
-using ElmeVia.Modules.CardInfoAnalysis;
 using ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager;
 using ElmeVia.Modules.MemberManager;
-using ElmeVia.Modules.SystemSettingManager;
-using ElmeVia.Modules.SystemSettingManager.EmployeeCommissionManager;
-using ElmeVia.Modules.TimeManager;
 using ElmeVia.Modules.WebManager;
-using ElmeVia.Modules.WebManager.WebClientServices;
-using ElmeVia.Modules.WebManager.WebStructuralData;
 using ObleTra.Modules;
-using ObleTra.Modules.RoomRenewManager;
+using QuaviNex.Log;
 
 namespace ElmeVia.Modules.CheckoutManager
 {

@@ -3,32 +3,13 @@ using System.Linq;
 using System.Data.Entity;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
-using QuaviNex.NetFunction;
-using QuaviNex.AssortFunction;
-using QuaviNex.DataFunction;
 
 using GarviTro;
-using GarviTro.MCEntityModel;
-using GarviTro.RCEntityModel;
-using GarviTro.BSEntityModel;
-using GarviTro.BSIEntityModel;
-using GarviTro.BMEntityModel;
-using GarviTro.BSEntityModel.ClosingBillData;
-using GarviTro.DataEntityModel;
-using GarviTro.DataEntityModel.OutOfWarehouseDataClass;
 
-using ObleTra.ScsyndataModel;
-using ObleTra.ScsyndataDataFunction;
 
-using BelleRa.ApplicationPayment;
 
-using IxdaVio.CallingDevice;
-using IxdaVio.Function;
 
-using BribeRo.SmartBellDevice;
 
-using VallaNia.ScprinteModel.ReceiptPrinterClass.OutOfWarehouseReceiptClass;
-using VallaNia.ScprinteModel.LabelPrinterClass.OutOfWarehouseLabelClass;
 
 using Newtonsoft.Json;
 
@@ -36,20 +17,8 @@ using WebSocketSharp;
 
 using ElmeVia.Modules.ClockTelegraph;
 using ElmeVia.Modules.ItemsManager;
-using ElmeVia.Modules.FloorservicemanagerBox;
-using ElmeVia.Modules.ResourcesConnection;
 using ElmeVia.Modules.SchedulingManager;
-using ElmeVia.Modules.PlatformCommon;
 using ElmeVia.Modules.MemberManager;
-using ElmeVia.Modules.EmpManager;
-using ElmeVia.Modules.EmpManager.EmpArrangementSingle;
-using ElmeVia.ClassModels.EmpModel;
-using ElmeVia.Modules.UserManager;
-using ElmeVia.Modules.CashierSettlement;
-using ElmeVia.ClassModels;
-using ElmeVia.Modules.LightController;
-using ElmeVia.Modules.ResourcesConnection.BzqOperationClass;
-using ElmeVia.Modules.ResourcesSearch;
 
 namespace ElmeVia.Modules.ClockTelegraph
 {

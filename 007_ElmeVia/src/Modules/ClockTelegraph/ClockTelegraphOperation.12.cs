@@ -11,7 +11,6 @@ using GarviTro.BLL.FrontSettingManagement;
 
 using GarviTro;
 
-using ElmeVia.Modules.AccessGateBll;
 using ElmeVia.Modules.ItemsManager;
 
 using BribeRo;

@@ -7,7 +7,6 @@ using ElmeVia.Modules.StaticVariables;
 using ElmeVia.Modules.ItemsManager;
 using GarviTro;
 using BribeRo.Model;
-using BribeRo.Operation;
 
 
 namespace ElmeVia.Modules.ClockTelegraph

@@ -2,28 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
-using ElmeVia.Modules.Common;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.BLL.RoomsManagement;
-using GarviTro.DataModel;
 using QuaviNex;
 using GarviTro;
 
-using GarviTro.BLL.OrderManagement;
 using GarviTro.BLL.GoodsManagement;
-using QuaviNex.Threading;
-using IxdaVio.Modules.GateWayController.GateConnection;
 using Newtonsoft.Json;
 using IxdaVio;
-using IxdaVio.Modules.Responses;
-using IxdaVio.Modules.Requests.GetCallBellEntity;
 
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
-using BelleRa.Alipay;
-using BelleRa.Unionpay;
-using GarviTro.BLL.CookManagement;
 namespace ElmeVia.Modules.ClockTelegraph
 {
     public partial class ClockTelegraphOperation

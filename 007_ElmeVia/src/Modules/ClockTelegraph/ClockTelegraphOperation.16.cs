@@ -5,25 +5,18 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Threading;
-using ElmeVia.Modules.Common;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using ElmeVia.Modules.LogManager;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.PrintManager;
 using ElmeVia.Modules.RoomManager;
 using ElmeVia.Modules.SchedulingManager;
 using ElmeVia.Modules.StaticVariables;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.BLL.RoomManagement;
-using GarviTro.BLL.SetHandSales;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.Common;
-using GarviTro.DalManager.SetEntitiesDataModelManager;
 using BelleRa;
-using BelleRa.Common;
-using BelleRa.JLZF;
 
 namespace ElmeVia.Modules.ClockTelegraph
 {

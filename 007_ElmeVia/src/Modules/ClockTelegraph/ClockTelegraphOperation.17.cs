@@ -1,9 +1,7 @@
 using System;
 using GarviTro;
 using QuaviNex;
-using ElmeVia.DbDataPacket.Members;
 using ElmeVia.Modules.ItemsManager;
-using ElmeVia.DbDataPacket.Items;
 
 namespace ElmeVia.Modules.ClockTelegraph
 {

@@ -4,11 +4,7 @@ using System.Windows;
 using ElmeVia.Modules.RoomManager;
 using ElmeVia.Modules.StaticVariables;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.Prestore;
 using ElmeVia.Modules.HandManagers;
-using ElmeVia.Modules.Report;
-using ElmeVia.Modules.FrontPrice;
-using ElmeVia.Modules.Connection;
 using GarviTro;
 namespace ElmeVia.Modules.ClockTelegraph
 {

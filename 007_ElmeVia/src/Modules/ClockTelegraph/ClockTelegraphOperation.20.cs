@@ -1,9 +1,6 @@
 using System;
 using GarviTro;
 using System.Printing;
-using Tzx_EntityTools;
-using Tzx_LogTools;
-using QuaviNex.Help;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Windows.Threading;
@@ -11,20 +8,14 @@ using System.Windows;
 using System.Printing.IndexedProperties;
 using System.Windows.Media.Animation;
 using System.Security.Cryptography;
-using MyMessageBoxLibrary;
-using CommonAPI;
-using Tzx_xDecodeTool;
-using SnapDjbClassLibrary;
 using System.Windows.Controls;
-using PXSettingsLibrary;
 using System.Data.Common;
 using System.Data.SqlClient;
-using com.google.zxing.common;
 using System.Resources;
 
 namespace ElmeVia.Modules.ClockTelegraph
 {
-    public class ClockTelegraphOperation
+    public partial class ClockTelegraphOperation
     {
         #region 辅助--自定义功能AddXXX
 

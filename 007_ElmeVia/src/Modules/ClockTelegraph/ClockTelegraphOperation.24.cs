@@ -5,40 +5,22 @@ using System.Text;
 using System.Threading;
 using System.Windows;
 using GarviTro;
-using GarviTro.BLL.SuningFinance;
 using System.CodeDom;
 using Newtonsoft.Json;
-using GarviTro.BLL.Adjunct;
-using GarviTro.BLL.ApiInterface;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.DBHelper;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.BLL.Interface.WechatPlatform;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.OperatingMode;
-using GarviTro.BLL.RoomManagement;
-using GarviTro.BLL.TemporaryObject;
-using GarviTro.BLL.TradeManagement;
 
 using System.Data;
 
-using GarviTro.Model.SuningFinance;
-using GarviTro.Model.Base;
 using VallaNia;
-using IxdaVio.Ykp.VideoFlap;
-using ElmeVia.Model;
-using ElmeVia.ConfigModule.ClockTelegraphSetting;
-using QuaviNex.TzxCommonModel;
-using QuaviNex.TzxMemLocalServiceProxy;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 using GarviTro.Common;
 using IxdaVio;
 using BribeRo.Model;
-using BribeRo.ThreadMode;
 using BribeRo;
 using ObleTra;
 using ElmeVia.Modules.BellDeviceMsgManager;
-using ElmeVia.Modules.ClockTelegraph.Model;
-using BribeRo.SerialPortCommData;
 
 namespace ElmeVia.Modules.ClockTelegraph
 {

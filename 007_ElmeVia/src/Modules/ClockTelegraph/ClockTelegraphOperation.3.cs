@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
-using ObmeLorClockTelegraph.Localization;
 using ElmeVia;
-using ElmeVia.Utils;
 using GarviTro;
 namespace ElmeVia.Modules.ClockTelegraph
 {

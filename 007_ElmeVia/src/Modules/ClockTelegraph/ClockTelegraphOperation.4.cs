@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media.Animation;
-using ElmeVia.Modules.Authorization;
-using ElmeVia.Modules.Device;
 
 namespace ElmeVia.Modules.ClockTelegraph
 {

@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using GarviTro;
-using QuaviNex.MessageBoxExpand;
-using GarviTro.EntityOperation;
-using GarviTro.EFOperationClass;
-using GarviTro.EntityFilterClass;
 using ElmeVia.Modules;
 using Newtonsoft.Json;
 using QuaviNex;
 using ElmeVia.Modules.ItemsManager;
 using ElmeVia.Modules.SchedulingManager;
 using static ElmeVia.Modules.ItemsManager.ItemsComManager;
-using GarviTro.DatabaseSqlOperationClass;
 using ElmeVia.Modules.ParameterSetting;
 
 namespace ElmeVia.Modules.ClockTelegraph

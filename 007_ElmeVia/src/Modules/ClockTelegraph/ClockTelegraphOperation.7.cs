@@ -4,8 +4,6 @@ using System.Data.Entity;
 
 using GarviTro;
 using QuaviNex;
-using QuaviNex.OperationLog;
-using ObleTra.PrintMethod;
 using ObleTra;
 using System.Drawing.Printing;
 using ElmeVia.Modules.SchedulingManager;

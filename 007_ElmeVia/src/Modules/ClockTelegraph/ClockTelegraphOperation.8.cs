@@ -2,17 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using QuaviNex;
-using ElmeVia.Modules.BasicManager.BaseRoom;
 using ElmeVia.Modules.EmployeeManagerMCB;
-using ElmeVia.Modules.HandBossBaseManager;
-using ElmeVia.Modules.HardWareManager;
-using ElmeVia.Modules.HardWareManager.HardWareCommon;
 using ElmeVia.Modules.ItemsManager;
 using GarviTro;
 using Newtonsoft.Json;
 using ElmeVia.Common;
 using ElmeVia.Modules.SchedulingManager;
 using GarviTro.Common;
+using GarviTro.BLL.BaseDataManagement;
+using QuaviNex.Log;
 
 namespace ElmeVia.Modules.ClockTelegraph
 {

@@ -1,6 +1,5 @@
 using System;
 using GarviTro;
-using ElmeVia.ZXDataBaseBussiness;
 
 namespace ElmeVia.Modules.ClockTelegraph
 {

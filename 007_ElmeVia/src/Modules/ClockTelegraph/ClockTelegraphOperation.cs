@@ -3,16 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using GarviTro;
 using GarviTro.BLL;
-using GarviTro.BLL.RoomDevice;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.Common;
 
 using ElmeVia.Models.Model.MethodParameterClass;
 using ElmeVia.Modules.RoomManager;
-using ElmeVia.Modules.DataInit;
-using BribeRo.TzxSmartBellCard_520;
 using QuaviNex.Common;
 using VallaNia;
+using QuaviNex.Log;
 namespace ElmeVia.Modules.ClockTelegraph
 {
     public partial class ClockTelegraphOperation

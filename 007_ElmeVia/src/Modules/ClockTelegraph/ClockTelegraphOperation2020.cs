@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GarviTro;
 using GarviTro.BLL.EmployeeManagement;
-using QuaviNex.LogManagement;
 
 namespace ElmeVia.Modules.ClockTelegraph
 {

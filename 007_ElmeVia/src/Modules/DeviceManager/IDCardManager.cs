@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using ElmeVia.Models.Model;
-using ElmeVia.Modules.DeviceManager.SDK;
 
 namespace ElmeVia.Modules.DeviceManager
 {

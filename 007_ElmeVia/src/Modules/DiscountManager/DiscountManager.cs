@@ -4,19 +4,13 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using GarviTro;
-using GarviTro.BLL.CheckoutManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.Common;
-using ElmeVia.Models.DataModel.Constant;
-using ElmeVia.Models.EntityModel;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
-using ElmeVia.Modules.GoodsManager;
 using ElmeVia.Modules.MemberManager;
-using ElmeVia.Structs;
-using TZXMCCommonFunction.Functions.Common;
 
 namespace ElmeVia.Modules.DiscountManager
 {

@@ -8,18 +8,11 @@ using System.Threading;
 using QuaviNex.Core;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.ClockOnInMachine;
-using GarviTro.BLL.CustomerManagement;
 using GarviTro.BLL.EmployeeManagement;
 using ElmeVia.Common;
-using ElmeVia.Modules.ClockOnInMachineMCB;
-using ElmeVia.Modules.ClockOnInMachineMCB.Utils;
-using ElmeVia.Modules.EmployeeManagerMCB.Helper;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.SchedulingManager;
-using ElmeVia.Modules.TroubleShootingMCB.Helpers;
 using ElmeVia.Models.Model;
-using ElmeVia.Modules.SoundManager;
 
 
 namespace ElmeVia.Modules.EmployeeManagerMCB

@@ -2,22 +2,11 @@ using System.Collections.Concurrent;
 using System.ComponentModel.DataAnnotations;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
-using System.Linq.Dynamic;
 using System.Windows;
 using System.Windows.Media.Media3D;
-using TZXDBModel.Dao;
 using GarviTro;
-using ElmeVia.Interface;
 using ElmeVia.Models.Model;
-using ElmeVia.Models.TableModel;
-using ElmeVia.Models.ViewModel;
-using ElmeVia.Modules.ControlManager;
-using ElmeVia.Modules.SaveManager;
 using ElmeVia.Modules.SchedulingManager;
-using ElmeVia.Utils;
-using ElmeVia.Utils.Helpers;
-using ElmeVia.Utils.HttpCore;
-using QuaviNex.Utils;
 
 namespace ElmeVia.Modules.EmployeeManagerMCB
 {

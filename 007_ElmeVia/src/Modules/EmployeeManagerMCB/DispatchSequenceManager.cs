@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Forms;
-using ScsyndataLibrary;
 using GarviTro;
 using ElmeVia.Models.Model;
 using System.Threading.Tasks;
@@ -14,7 +13,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
     /// <summary>
     /// 出钟序列管理
     /// </summary>
-    public class DispatchSequenceManager
+    public partial class DispatchSequenceManager
     {
         /// <summary>
         /// Set after the first start and never cleared, so the background loop starts at most once

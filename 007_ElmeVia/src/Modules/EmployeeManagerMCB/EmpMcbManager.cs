@@ -9,7 +9,6 @@ using GarviTro;
 using ObleTra.EvsaNo;
 using GarviTro.Common;
 using ElmeVia.Modules.LogManager;
-using ElmeVia.Modules.Common;
 using ElmeVia.Modules.ItemsManager;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.WebManager;

@@ -3,16 +3,11 @@ using System.Collections.Generic;
 using System.Windows;
 using QuaviNex;
 using ElmeVia.Modules.ClockTelegraph;
-using ElmeVia.Modules.HumanCSystem;
 using GarviTro;
 using GarviTro.Common;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.ItemsManager;
 using ElmeVia.Modules.SchedulingManager;
-using ElmeVia.Modules.BillManager;
-using ElmeVia.Modules.UserManager;
-using ElmeVia.Modules.CommonFunction;
-using GarviTro.Model;
 
 namespace ElmeVia.Modules.EmployeeManagerMCB
 {

@@ -4,12 +4,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GarviTro;
 using GarviTro.Common;
-using BelleRa.GetWx;
 using ElmeVia.Modules.ClockTelegraph;
-using ElmeVia.Modules.CustomerManagerMCB;
 using ElmeVia.Modules.ItemsManager;
-using ElmeVia.Modules.PrestoreManager;
-using Zenraren.Dao;
 
 namespace ElmeVia.Modules.EmployeeManagerMCB
 {

@@ -4,6 +4,8 @@ using System.Windows.Threading;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.Common;
 using ElmeVia.Modules.StaticVariables;
+using GarviTro.BLL.BaseDataManagement;
+using QuaviNex.Log;
 
 namespace ElmeVia.Modules.EmployeeManagerMCB
 {

@@ -4,15 +4,10 @@ using System.Linq;
 
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.Common;
-using GarviTro.BLL.RoomManagement;
 using GarviTro;
 using System.Windows.Threading;
-using GarviTro.BLL.BeautyBillsManagement;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.EmployeeManagement.EmployeeUI;
-using ElmeVia.UIModules.EmployeeManagerMCB;
 using ElmeVia.Common;
-using ElmeVia.Modules.HotelLightMCB;
 
 namespace ElmeVia.Modules.EmployeeManagerMCB
 {

@@ -7,14 +7,11 @@ using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.FrontSettingManagement;
 using GarviTro.Common;
-using ElmeVia.Misc;
 using ElmeVia.Models.Model;
 using ElmeVia.Models.Model.MethodParameterClass;
-using ElmeVia.Models.Model.ModelViews;
 using ElmeVia.Modules.ClockTelegraph;
 using ElmeVia.Modules.ItemsManager;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.RealTimeCommunication;
 using ElmeVia.Modules.RoomManager;
 
 namespace ElmeVia.Modules.EmployeeManagerMCB

@@ -1,17 +1,9 @@
-using GarviTro.DAL.CommonHandleDAL;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.AppSynchroManagement;
 using GarviTro.BLL.BillsManagement;
 using ElmeVia.Models.Model;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.BLL.DAL;
-using ElmeVia.Modules.DMC;
-using ElmeVia.Modules.ServerCallMCB;
 using GarviTro;
-using QuaviNex.CallSocketFn;
 using ElmeVia.Modules.CheckoutManager;
-using QuaviNex.ServerBaseClassLib;
-using BelleRa.TZXWXPayInterface;
 
 namespace ElmeVia.Modules.EmployeeManagerMCB
 {

@@ -10,14 +10,9 @@ using ObleTra;
 using ObleTra.ZenrarenMQManager;
 using GarviTro;
 using System.Windows.Threading;
-using ElmeVia.Modules.CardServer;
-using ElmeVia.Modules.LoginManager;
 using ElmeVia.Modules.ClockTelegraph;
 using ElmeVia.Modules.SchedulingManager;
-using ElmeVia.Modules.InterfaceDataFor3th;
-using ElmeVia.Modules.DefaultRoomManager;
 using ObleTra.ParamManager.MQParam;
-using ObleTra.ZenrarenMsgDictManager;
 
 using ElmeVia.Modules.ParameterSetting;
 

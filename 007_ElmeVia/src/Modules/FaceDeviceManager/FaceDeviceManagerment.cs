@@ -16,7 +16,7 @@ namespace ElmeVia.Modules.FaceDeviceManager
         /// <summary>
         /// 当前人脸识别设备
         /// </summary>
-        public static FaceDeviceType CurrentFaceDevice = FaceDeviceType.FAST_ZGHC;
+        public static FaceDeviceType CurrentFaceDevice = FaceDeviceType.VisionZenith;
 
         /// <summary>
         /// 识别设备初始化
@@ -30,7 +30,7 @@ namespace ElmeVia.Modules.FaceDeviceManager
             switch (CurrentFaceDevice)
             {
                 //视语凌动
-                case FaceDeviceType.FAST_ZGHC:
+                case FaceDeviceType.VisionZenith:
                     result =  VisionZenithSDK.InitDevice(model);
                     break;
                 default:
@@ -54,7 +54,7 @@ namespace ElmeVia.Modules.FaceDeviceManager
             switch (CurrentFaceDevice)
             {
                 //视语凌动
-                case FaceDeviceType.FAST_ZGHC:
+                case FaceDeviceType.VisionZenith:
                     result =  VisionZenithSDK.AddFaceData(deviceModel, faceData);
                     break;
 
@@ -162,7 +162,7 @@ namespace ElmeVia.Modules.FaceDeviceManager
             {
 
                 //视语凌动
-                case FaceDeviceType.FAST_ZGHC:
+                case FaceDeviceType.VisionZenith:
                     result = VisionZenithSDK.DeleteFaceData(deviceModel, per_id);
                     break;
                     
@@ -242,7 +242,7 @@ namespace ElmeVia.Modules.FaceDeviceManager
 
             switch (CurrentFaceDevice)
             {
-                case FaceDeviceType.FAST_ZGHC:
+                case FaceDeviceType.VisionZenith:
                     result = VisionZenithSDK.GetFaceData(deviceModel, per_id);
                     break;
                 default:
@@ -312,7 +312,7 @@ namespace ElmeVia.Modules.FaceDeviceManager
 
             switch (CurrentFaceDevice)
             {
-                case FaceDeviceType.FAST_ZGHC:
+                case FaceDeviceType.VisionZenith:
                     result = VisionZenithSDK.GetFaceBase64Data(deviceModel);
                     break;             
                 default:
@@ -339,7 +339,7 @@ namespace ElmeVia.Modules.FaceDeviceManager
             bool result = false;
             switch (CurrentFaceDevice)
             {
-                case FaceDeviceType.FAST_ZGHC:
+                case FaceDeviceType.VisionZenith:
                     result = VisionZenithSDK.SendFaceWGData(deviceModel, wgData);
                     break;
                 default:
@@ -364,7 +364,7 @@ namespace ElmeVia.Modules.FaceDeviceManager
 
             switch (CurrentFaceDevice)
             {
-                case FaceDeviceType.FAST_ZGHC:
+                case FaceDeviceType.VisionZenith:
                     state =VisionZenithSDK.SendImageData(deviceModel, data,showImage);
                     break;
                 default:
@@ -388,7 +388,7 @@ namespace ElmeVia.Modules.FaceDeviceManager
 
             switch (CurrentFaceDevice)
             {
-                case FaceDeviceType.FAST_ZGHC:
+                case FaceDeviceType.VisionZenith:
                     result = VisionZenithSDK.SetZenrarenInitData(deviceModel);
                     break;                
                 default:

@@ -4,7 +4,6 @@ using System.Linq;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro;
 using QuaviNex.Log;
-using ElmeVia.Modules.ScTvMcb;
 
 namespace ElmeVia.Modules.GuestRoomMcb
 {

@@ -5,15 +5,14 @@ using System.Linq;
 
 using GarviTro.BLL.MarketingProgramManagement;
 using BD = GarviTro;
-using GarviTro.DataOperation;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.StaticVariables;
-using ElmeVia.Modules.FunctionHelper;
 using ElmeVia.Modules.RoomManager;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.Helper;
 using GarviTro;
 using Newtonsoft.Json;
+using QuaviNex.Common;
+using QuaviNex.Log;
 
 namespace ElmeVia.Modules.HandManagers
 {

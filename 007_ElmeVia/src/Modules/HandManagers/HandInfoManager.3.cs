@@ -2,6 +2,7 @@ using System;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.StaticVariables;
 using GarviTro;
+using QuaviNex.Log;
 
 namespace ElmeVia.Modules.HandManagers
 {

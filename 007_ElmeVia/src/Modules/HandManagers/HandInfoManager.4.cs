@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using GarviTro.BLL.BillsManagement;
 using QuaviNex;
-using QuaviNex.HelperClass;
-using ElmeVia.Modules.Helpers;
 using ElmeVia.Modules.StaticVariables;
 
 namespace ElmeVia.Modules.HandManagers

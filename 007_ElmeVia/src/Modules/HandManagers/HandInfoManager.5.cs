@@ -2,7 +2,6 @@
 
 using System;
 using System.Windows;
-using QuaviNex.zenrarenHelper;
 using GarviTro;
 using ElmeVia.Modules.StaticVariables;
 

@@ -1,18 +1,12 @@
+using QuaviNex.Log;
 namespace ElmeVia.Modules.HandManagers
 {
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
     using GarviTro;
-    using BribeRo.BillingMachine;
-    using ElmeVia.Components.Interfaces;
-    using ElmeVia.Components.Interfaces.DataBaseEntity;
-    using ElmeVia.Modules.Expansions.Tools;
-    using ElmeVia.Modules.MemberDealHandlers;
     using ElmeVia.Modules.StaticVariables;
-    using ElmeVia.Res.Languages;
     using GarviTro.BLL.BaseDataManagement;
-    using GarviTro.BLL.BillDataManagement;
 
     public partial class HandInfoManager
     {

@@ -3,19 +3,9 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Runtime.CompilerServices;
  
-using GarviTro.BLL.CallBlls;
 using QuaviNex;
-using QuaviNex.file;
 using GarviTro;
-using GarviTro.Model;
-using GarviTro.BLL.BaseBlls;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.DataStatisticsBlls;
-using GarviTro.BLL.Settings;
-using GarviTro.BLL.Settings.General;
-using GarviTro.HotelSetting.General;
-using GarviTro.Linq;
-using GarviTro.Linq.LinqModel;
 using ElmeVia.Modules.HandManagers;
 
 namespace ElmeVia.Modules.HandManagers

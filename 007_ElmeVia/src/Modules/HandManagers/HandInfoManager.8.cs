@@ -5,18 +5,11 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using System.Windows;
-using ElmeVia.Modules.DeviceFunction;
-using ElmeVia.Modules.MemberConsumption;
 using ElmeVia.Modules.RoomManager;
 using System.Runtime.CompilerServices;
-using GarviTro.BLL.RoomDeviceManagement;
-using GarviTro.Model;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Common;
-using ElmeVia.Modules.ViewData;
 using ElmeVia.Modules.DeviceManager;
-using BribeRo.Device;
-using ElmeVia.Modules.VestInfoManager;
 
 namespace ElmeVia.Modules.HandManagers
 {

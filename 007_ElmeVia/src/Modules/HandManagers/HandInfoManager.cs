@@ -2,7 +2,7 @@ using GarviTro;
 
 namespace ElmeVia.Modules.HandManagers
 {
-    public class HandInfoManager
+    public partial class HandInfoManager
     {
         /// <summary>
         /// Never assigned here, so Instance returns null.

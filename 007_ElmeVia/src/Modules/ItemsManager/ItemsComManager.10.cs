@@ -1,15 +1,8 @@
 using System;
 using System.Windows;
-using TZXDBEF2017BAKLibrary;
 using GarviTro;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.StaticVariables;
-using ElmeVia.WindowsModule.BillPayment;
-using WiFiBoxUserTest.domain.HTTPPost;
-using WiFiBoxUserTest.domain.Modules.CacheLayer;
-using WiFiBoxUserTest.domain.Modules.ParameterManager;
-using WiFiBoxUserTest.Model.ModelHelper;
-using WiFiBoxUserTest.ViewModel.MemberTopViewItem.MemBalanceMany;
 
 namespace ElmeVia.Modules.ItemsManager
 {

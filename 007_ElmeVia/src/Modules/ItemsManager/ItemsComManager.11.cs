@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using QuaviNex.Utils;
 using GarviTro;
-using GarviTro.Entity;
-using GarviTro.BLL.ItemManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
 

@@ -1,15 +1,10 @@
 using System;
 
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.BreakfastManagement;
 using GarviTro.BLL.GoodsManagement;
-using GarviTro.BLL.MarketingManagement;
-using ElmeVia.Modules.BillsManager;
 using ElmeVia.Modules.LogManager;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.SaleManager;
 using GarviTro;
-using CommonClass;
 
 namespace ElmeVia.Modules.ItemsManager
 {
@@ -110,7 +105,7 @@ namespace ElmeVia.Modules.ItemsManager
         /// </summary>
         static ItemsComManager()
         {
-            Gx7WLxHGuo = new ItemsComManager();
+            _ItemsComManager = new ItemsComManager();
         }
         #endregion
     }

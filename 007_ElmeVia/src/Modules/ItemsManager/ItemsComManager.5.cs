@@ -7,8 +7,6 @@ using System.Windows;
 using GarviTro.BLL;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.PrintManagement.Item;
-using ZenrarenDataSql.BLL.CheckOut;
 namespace ElmeVia.Modules.ItemsManager
 {
     public partial class ItemsComManager

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using QuaviNex;
 using GarviTro;
 using GarviTro.BLL;
-using GarviTro.BLL.CommonBussiness;
 using GarviTro.BLL.EmployeeManagement;
 using ElmeVia.Common;
 

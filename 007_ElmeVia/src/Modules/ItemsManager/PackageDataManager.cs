@@ -7,7 +7,6 @@ using GarviTro;
 using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.Common;
 using ElmeVia.Modules.CheckoutManager;
-using ElmeVia.Modules.MarketingProgramManagement;
 using ElmeVia.Modules.ParameterSetting;
 
 #endregion

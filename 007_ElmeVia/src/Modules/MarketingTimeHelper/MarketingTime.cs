@@ -1,5 +1,4 @@
 using System;
-using QuaviNex.FileOperateHelper;
 using ElmeVia.Modules.StaticVariables;
 
 namespace ElmeVia.Modules.MarketingTimeHelper

@@ -4,7 +4,6 @@ using GarviTro;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.SystemManagement;
 using ObleTra.Common;
-using QuaviNex.FileOperateHelper;
 using QuaviNex.Log;
 
 namespace ElmeVia.Modules.MemberManager

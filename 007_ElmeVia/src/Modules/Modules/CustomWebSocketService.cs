@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using QuaviNex.Log;
-using ElmeVia.Modules.BaseUtil;
 using ElmeVia.Modules.StaticVariables;
 using WebSocketSharp;
 using WebSocketSharp.Server;

@@ -1,4 +1,3 @@
-using ElmeVia.Modules.BaseUtil;
 
 namespace ElmeVia.Modules.Modules
 {

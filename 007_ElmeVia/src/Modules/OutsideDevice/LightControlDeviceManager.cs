@@ -4,7 +4,6 @@ using ElmeVia.Modules.OutsideDevice.SDK;
 using ElmeVia.Modules.ParameterSetting;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.Common;
-using GarviTro.Model;
 using GarviTro;
 
 namespace ElmeVia.Modules.OutsideDevice

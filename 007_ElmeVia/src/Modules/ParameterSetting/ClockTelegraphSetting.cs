@@ -11,8 +11,6 @@ using System.Windows.Input;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.FrontSettingManagement;
 using GarviTro;
-using ElmeVia.Modules.SystemManager;
-using GarviTro.BLL.Api;
 
 namespace ElmeVia.Modules.ParameterSetting
 {

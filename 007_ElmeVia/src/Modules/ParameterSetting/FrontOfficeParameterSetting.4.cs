@@ -1,4 +1,3 @@
-using TZXMCLogCommonFunction;
 using System;
 using System.Collections.Generic;
 using System.Linq;

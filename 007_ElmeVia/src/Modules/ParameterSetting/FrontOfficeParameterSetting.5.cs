@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GarviTro.BLL.FrontSettingManagement;
 using GarviTro;
-using WindowsFormTest;
 
 namespace ElmeVia.Modules.ParameterSetting
 { 

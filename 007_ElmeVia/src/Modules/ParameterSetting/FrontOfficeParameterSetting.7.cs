@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using QuaviNex.Log;
-using ElmeVia.LanguageResource;
-using ElmeVia.Managers;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.FrontSettingManagement;
@@ -79,7 +77,7 @@ namespace ElmeVia.Modules.ParameterSetting
 		/// <returns>是否存在</returns>
 		public static bool IsExistDataParameterByKey(string key)
 		{
-			return FrontOfficeParameterSettingManager.Instance.IsExistParameterDataByKey(GetLoaclMacParamSetting(key), key);
+			return FrontOfficeParameterSettingManager.Instance.IsExistParameterDataByKey(GetLoaclMacParamSettingKey(key), key);
 		}
 
 		/// <summary>
@@ -93,12 +91,12 @@ namespace ElmeVia.Modules.ParameterSetting
 			{
 				// A row is added only when none exists for the same mac value and key, so an
 				// existing value is never overwritten.
-				if (!FrontOfficeParameterSettingManager.Instance.IsExistParameterDataByKey(GetLoaclMacParamSetting(v_key), v_key))
+				if (!FrontOfficeParameterSettingManager.Instance.IsExistParameterDataByKey(GetLoaclMacParamSettingKey(v_key), v_key))
 				{
 					business_parameter_setting bim = new business_parameter_setting();
 					bim.v_key = v_key;
 					bim.v_value = v_value;
-					bim.v_mac = GetLoaclMacParamSetting(v_key);
+					bim.v_mac = GetLoaclMacParamSettingKey(v_key);
 
 					FrontOfficeParameterSettingManager.Instance.AddParameter(bim);
 				}
@@ -146,7 +144,7 @@ namespace ElmeVia.Modules.ParameterSetting
 		/// </summary>
 		/// <param name="macStr"></param>
 		/// <returns></returns>
-		private static string GetLoaclMacParamSetting(string macStr)
+		private static string GetLoaclMacParamSettingKey(string macStr)
 		{
 			// A null or empty key maps to an empty mac value rather than a site lookup.
 			if (string.IsNullOrEmpty(macStr))

@@ -1,13 +1,8 @@
 using System.Collections.Generic;
-using GarviTro.Model.Comm.FrontSetting;
 using GarviTro.BLL.FrontSettingManagement;
-using ElmeVia.Modules.ZenrarenPrintDocument;
 using System.Windows.Media;
 using System.Windows;
 using System.Windows.Threading;
-using ElmeVia.Modules.ZenrarenPrintDocument.Template;
-using GarviTro.BLL.Common;
-using QuaviNex.SystemMethods;
 using System.Drawing.Imaging;
 
 namespace ElmeVia.Modules.ParameterSetting

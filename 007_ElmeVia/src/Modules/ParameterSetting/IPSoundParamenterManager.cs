@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 
-using QuaviNex.Threading;
-using QuaviNex.NetFrameworkCommon;
 using QuaviNex.Log;
 using GarviTro;
 using System.Reflection;

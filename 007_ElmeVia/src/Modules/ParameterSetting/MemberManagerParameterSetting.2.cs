@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
-using TzxDatabaseOperationLib;
-using QuaviNex.LogSystem;
 using QuaviNex;
 namespace ElmeVia.Modules.ParameterSetting
 {

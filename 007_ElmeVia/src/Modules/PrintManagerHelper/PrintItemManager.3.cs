@@ -7,18 +7,9 @@ using System.Windows.Documents;
 using System.Windows;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.StaticVariables;
-using ElmeVia.Modules.StaticVariables.BillsManager;
-using ZENRARENDataEntityHelper.Modules.Functions;
-using ElmeVia.Modules.Methods;
-using ElmeVia.Modules.Helpers.Model;
-using ZENRAREN.DataEntity;
-using ElmeVia.Modules.StaticVariables.Helpers;
 using GarviTro;
-using ElmeVia.Modules.SerialDeviceHelpers;
 using ElmeVia.Modules.ParameterSetting;
 using System.Printing.IndexedProperties;
-using ElmeVia.Function.JsonDataFunction.PrintConfig;
-using ElmeVia.Models.PrintType;
 
 namespace ElmeVia.Modules.PrintManagerHelper
 {

@@ -9,7 +9,6 @@ using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.SystemManagement;
 using ElmeVia.Common;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.SystemPaySetting.Helpers;
 using ObleTra.Common;
 
 namespace ElmeVia.Modules.PrintManagerHelper

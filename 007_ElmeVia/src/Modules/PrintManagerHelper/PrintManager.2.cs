@@ -6,9 +6,6 @@ using System.Windows.Documents;
 using System.Windows.Controls;
 
 
-using GarviTro.AccessDataBase;
-using GarviTro.CommonModel;
-using GarviTro.BLL.BaseSetting;
 
 using GarviTro.Common;
 using QuaviNex.Common;

@@ -1,4 +1,4 @@
-using VallaNia.Models.Model.EnumManager;
+using static VallaNia.Models.Model.EnumManager;
 using VallaNia.Modules;
 
 namespace ElmeVia.Modules.PrintManagerHelper

@@ -10,17 +10,11 @@ namespace ElmeVia.Modules.RoomManager
     using ElmeVia.Modules.CheckoutManager;
     using ElmeVia.Modules.DiscountManager;
     using ElmeVia.Modules.StaticVariables;
-    using ElmeVia.RoomManager.ViewModels;
-    using ElmeVia.Views;
-    using ElmeVia.Views.RoomManage;
-    using ElmeVia.Views.ServerItemManager;
-    using ElmeVia.Views.StaffCommission;
     using GarviTro.BLL.BaseDataManagement;
     using GarviTro.BLL.BillsManagement;
     using GarviTro.BLL.EmployeeManagement;
     using GarviTro.BLL.GoodsManagement;
     using GarviTro.BLL.MemberManagement;
-    using GarviTro.BLL.PrestoreManagement;
     using GarviTro.BLL.ReserveManagement;
     using BribeRo;
 

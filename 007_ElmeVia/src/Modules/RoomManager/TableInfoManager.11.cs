@@ -4,17 +4,13 @@ using GarviTro;
 using ObleTra;
 using QuaviNex;
 using System.Runtime.CompilerServices;
-using NewVersionControlBackgroundProgram.UserControlSon;
 using System.Threading;
 using ElmeVia.Modules.StaticVariables;
 using Newtonsoft.Json;
 using VallaNia;
 using System.Data;
-using NewVersionControlBackgroundProgram.UserControlSon.MemberManage;
-using ElmeVia.Modules.MyWindow;
 using System.Windows;
 using VallaNia.Modules;
-using NewVersionControlBackgroundProgram.Models;
 
 namespace ElmeVia.Modules.RoomManager
 {

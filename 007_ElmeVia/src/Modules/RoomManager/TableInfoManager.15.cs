@@ -4,21 +4,9 @@ using System.Linq;
 using System.Threading;
 using GarviTro;
 using GarviTro.Common;
-using QuaviNex.ZenrarenActionLogHelper;
-using GarviTro.Web.Common;
 using QuaviNex.Core;
 using GarviTro.Enums;
-using QuaviNex.CommonFunction;
-using QuaviNex.Core.ZenrarenHttpClient;
-using QuaviNex.ZenrarenMemLocal;
 using QuaviNex.ZenrarenMemLocalServiceProxy;
-using ElmeVia.Base;
-using ElmeVia.Modules.FrontSystem;
-using ElmeVia.Tools;
-using ElmeVia.ZenrarenClientCore;
-using ElmeVia.ZenrarenClientCore.Enums;
-using ElmeVia.Modules.FrontSystem.PrintManager;
-using GarviTro.CommonDeviceLinkBussiness;
 using ElmeVia.Models.Model;
 
 namespace ElmeVia.Modules.RoomManager

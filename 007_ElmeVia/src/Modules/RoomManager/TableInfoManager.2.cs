@@ -7,23 +7,16 @@ using GarviTro.Common;
 using System.Data.Entity;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.DeviceManager;
-using ElmeVia.Modules.MemberManagement;
-using ElmeVia.Modules.Shift;
 using System.Windows;
 using ElmeVia.Modules.StaticVariables;
 using VallaNia;
 using System.Drawing.Printing;
-using GarviTro.ZenrarenMarkInfo;
-using GarviTro.ZenrarenOpLogTable;
-using QuaviNex.CommonMethod;
-using ElmeVia.Check;
-using ElmeVia.wayModel;
-using ElmeVia.Member;
 using ElmeVia.Models.Model;
 using System.Runtime.CompilerServices;
 using ElmeVia.Models.Model.MethodParameterClass;
 using GarviTro.BLL.MarketingProgramManagement;
 using Newtonsoft.Json;
+using QuaviNex.Log;
 namespace ElmeVia.Modules.RoomManager
 {
     /// <summary>
@@ -37,7 +30,7 @@ namespace ElmeVia.Modules.RoomManager
         /// <param name="startOpenTableClass"></param>
         /// <param name="dataInfoTypeSource"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void StartOpenTable(StartOpenTableClass startOpenTableClass, DataInfoTypeSource dataInfoTypeSource = DataInfoTypeSource.POS_ExecuteClass)
+        public static void StartOpenTable(StartOpenTableClass startOpenTableClass, DataInfoTypeSource dataInfoTypeSource = DataInfoTypeSource.NativeInfo)
         {
             // A null request or room does nothing, and no bill is created.
             if (startOpenTableClass == null || startOpenTableClass.roomInfo == null)

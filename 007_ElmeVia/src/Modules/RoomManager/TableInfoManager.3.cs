@@ -1,15 +1,8 @@
 using System;
 using System.Collections.Generic;
 using GarviTro;
-using ZenrarenDatabaseOperation;
-using ZenrarenDatabaseOperation.BusinessEntity;
-using ElmeVia.Utilities;
 using System.Dynamic;
-using ZenrarenDatabaseOperation.Entity;
-using TprinterLibrary;
 using QuaviNex;
-using ElmeVia.Modules.SystemManage;
-using MsSqlDataOperateLibrary;
 using ElmeVia.Modules.StaticVariables;
 using WebSocketSharp;
 using Newtonsoft.Json;

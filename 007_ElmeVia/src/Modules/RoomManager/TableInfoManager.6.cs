@@ -1,13 +1,8 @@
 using System;
 using GarviTro;
-using ElmeVia.Modules.DatabaseOperate;
-using ElmeVia.Modules.StaticFuctions;
-using ElmeVia.Modules.Commons;
 using ElmeVia.Modules.StaticVariables;
-using ElmeVia.Modules.DefineClassAndEnum;
 using ElmeVia.Modules.DeviceManager;
-using ElmeVia.Modules.Other;
-using ElmeVia.Modules.StaticConfiguration;
+using QuaviNex.Log;
 
 namespace ElmeVia.Modules.RoomManager
 {

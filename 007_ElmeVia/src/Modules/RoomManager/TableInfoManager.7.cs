@@ -7,10 +7,10 @@ using GarviTro.BLL.BillsManagement;
 using GarviTro.VersionManager;
 using ElmeVia.Modules.CloudServerHelper;
 using ElmeVia.Modules.DeviceManager;
-using ElmeVia.Modules.Helper;
 using ElmeVia.Modules.OutsideDevice;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.StaticVariables;
+using QuaviNex.Log;
 
 namespace ElmeVia.Modules.RoomManager
 {

@@ -8,6 +8,7 @@ using ElmeVia.Modules.StaticVariables;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.VersionManager;
+using QuaviNex.Log;
 
 namespace ElmeVia.Modules.RoomManager
 {

@@ -7,7 +7,6 @@ using System.Windows;
 using ObleTra;
 using BelleRa;
 using System.Data.Entity;
-using BelleRa.Common;
 namespace ElmeVia.Modules.RulesManager
 {
     public partial class PaymentRuleManager

@@ -7,9 +7,9 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.VersionManager;
-using QuaviNex.LogManage;
-using ElmeVia.Modules.Extension;
 using ElmeVia.Modules.StaticVariables;
+using ObleTra.Modules;
+using QuaviNex.Common;
 
 
 namespace ElmeVia.Modules.RulesManager

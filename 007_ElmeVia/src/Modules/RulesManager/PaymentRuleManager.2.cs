@@ -2,15 +2,10 @@ using System;
 using System.Collections.Generic;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.EmployeeManager;
-using GarviTro.Extensions.EF_Extensions;
 using ElmeVia.Modules.DeviceManager;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.RoomManager;
 using ElmeVia.Modules.StaticVariables;
-using ElmeVia.Modules.TaskManager;
-using ElmeVia.UserManager;
-using ElmeVia.Utils.Commons.Database;
 
 namespace ElmeVia.Modules.RulesManager
 {

@@ -10,14 +10,9 @@ using ElmeVia.Modules.StaticVariables;
 
 using System.Windows.Threading;
 using Newtonsoft.Json.Linq;
-using TZ_SmartAccessGateLib;
 using QuaviNex;
-using GarviTro.BLL.BaseManagement;
 using GarviTro.BLL.BillsManagement;
-using static QuaviNex.LogManager;
-using static QuaviNex.UpdateHelper;
-using static ElmeVia.Modules.MainForm.MainFormClass;
-using static ElmeVia.Modules.RulesManager.EmpScoreRulesManager;
+using GarviTro.BLL.BaseDataManagement;
 
 namespace ElmeVia.Modules.RulesManager
 {

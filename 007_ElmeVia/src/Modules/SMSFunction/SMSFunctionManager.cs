@@ -6,12 +6,11 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using GarviTro;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.Model.MemberManagement;
 using QuaviNex.Log;
 using ElmeVia.Modules.StaticVariables;
 using ElmeVia.Modules.ParameterSetting;
-using GarviTro.Model.SystemManagement;
 using GarviTro.BLL.SystemManagement;
 
 namespace ElmeVia.Modules.SMSFunction
@@ -780,7 +779,7 @@ namespace ElmeVia.Modules.SMSFunction
         {
             SendSMSInfoObject objectSendSMSInfo = null;
             bool bBatchSend = false;
-            List<GarviTro.Model.MemberManagement.mem_sms_parameter> listSMSParameter;
+            List<GarviTro.mem_sms_parameter> listSMSParameter;
 
             if (e == null)
             {
@@ -802,7 +801,7 @@ namespace ElmeVia.Modules.SMSFunction
             // this thread.
             listSMSParameter = GarviTro.BLL.MemberManagement.SmsGroupSendManager.Instance.getAllSmsCsModelList();
 
-            foreach (GarviTro.Model.MemberManagement.mem_sms_parameter str in listSMSParameter)
+            foreach (GarviTro.mem_sms_parameter str in listSMSParameter)
             {
                 if ((objectSendSMSInfo.m_strMsgContent.Contains(str.v_code)))
                 {

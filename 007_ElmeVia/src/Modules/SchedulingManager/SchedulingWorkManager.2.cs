@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using GarviTro;
-using GarviTro.BLL.Attendance;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.EntityConnection;
-using GarviTro.ImpulseModel;
-using ElmeVia.Modules.Log;
+using QuaviNex.Log;
 
 namespace ElmeVia.Modules.SchedulingManager
 {

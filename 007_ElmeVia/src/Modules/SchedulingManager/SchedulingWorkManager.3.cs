@@ -4,7 +4,6 @@ using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro;
 using QuaviNex;
-using QuaviNex.Business;
 using QuaviNex.Log;
 using System.Windows;
 using System.Windows.Controls;

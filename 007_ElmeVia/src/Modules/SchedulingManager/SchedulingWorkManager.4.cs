@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GarviTro.BLL.EmployeeManagement;
-using ZenrarenMCModel.Modules.MobileDatabaseManager;
 using GarviTro;
 using System.Windows;
 using QuaviNex.Log;
-using GarviTro.CommonFunc;
 namespace ElmeVia.Modules.SchedulingManager
 {
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.Model.BaseDataManagement.AttendanceShift;
 
 namespace ElmeVia.Modules.SchedulingManager
 {

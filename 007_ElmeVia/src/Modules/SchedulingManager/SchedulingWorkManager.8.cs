@@ -1,25 +1,12 @@
 using System;
 using System.Linq;
-using ElmeVia.Enums;
-using ElmeVia.Modules.TopappManager;
 using GarviTro;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.BalanceAccountManager;
-using ElmeVia.Repository;
 using ElmeVia.Common;
-using ElmeVia.Modules.ORGManager;
-using ElmeVia.Tools;
-using ElmeVia.Modules.CommunicateAppManager;
-using ElmeVia.WpfCustomControlLib;
 using System.Windows;
 using ElmeVia.Modules.MemberManager;
-using ElmeVia.Modules.SystemSetting;
-using ElmeVia.Modules.OaManager;
 using Newtonsoft.Json;
-using ElmeVia.RemoteHandler.SocketHandler;
 using System.Runtime.CompilerServices;
-using ElmeVia.Enum;
-using ElmeVia.Model;
 
 namespace ElmeVia.Modules.SchedulingManager
 {

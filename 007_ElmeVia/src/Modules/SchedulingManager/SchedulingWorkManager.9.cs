@@ -7,8 +7,6 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.Common;
-using ElmeVia.DAL;
-using ZENRARENPublicClass;
 
 namespace ElmeVia.Modules.SchedulingManager
 {

@@ -4,12 +4,9 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using GarviTro;
 using ElmeVia.Modules.StaticVariables;
-using ElmeVia.Modules.StaticVariables.Model;
 using ObleTra.API;
-using ObleTra.API.APIEmpCommissionRecordManager;
-using ObleTra.API.APIEmpServeItemManager;
-using ObleTra.API.APIEmpWorkClockManager;
 using ObleTra.API.BossUploadManager;
+using ObleTra.Common;
 
 namespace ElmeVia.Modules.WebManager
 {

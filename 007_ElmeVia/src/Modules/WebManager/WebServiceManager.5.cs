@@ -1,20 +1,12 @@
 using System;
 using System.Collections.Generic;
-using QuaviNex.HttpManagement;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.DAL.BaseEnum;
 using ElmeVia.Modules.APPManager;
 using ElmeVia.Modules.CheckoutManager;
-using ElmeVia.Modules.DataManagerMCB;
-using ElmeVia.Modules.DataManagerMCB.StandingbookDAL;
-using ElmeVia.Modules.DataManagerMCB.StandingbookDAL.SqlServerDAL;
 using ElmeVia.Modules.EmployeeManagerMCB;
-using ElmeVia.Modules.StaticDataManager;
 using ElmeVia.Modules.StaticVariables;
 using ObleTra.API.FourGHardware;
-using ObleTra.API.HardwarePhysical;
-using ObleTra.API.WebManager;
 using ObleTra.EvsaNo;
 
 namespace ElmeVia.Modules.WebManager

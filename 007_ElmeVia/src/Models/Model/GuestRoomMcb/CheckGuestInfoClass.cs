@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Media.Imaging;
 using GarviTro;
 using ElmeVia.Models.Model;
-using ElmeVia.Models.ModelControl.GuestRoomManageMent;
 
 namespace ElmeVia.Models.Model.GuestRoomMcb
 {

@@ -13,17 +13,16 @@ using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.Common;
 using GarviTro.VersionManager;
-using QuaviNex.Core.DataServerHelper;
 using ElmeVia.Common;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.HandManagers;
 using ElmeVia.Modules.ItemsManager;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.PayModeManagers;
 using ElmeVia.Models.Model;
 using ZXing;
 using ZXing.Common;
 using ZXing.QrCode;
+using VallaNia.Common;
 
 namespace ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager
 {
