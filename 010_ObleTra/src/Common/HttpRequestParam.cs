@@ -5,6 +5,8 @@ namespace ObleTra.Common
   /// </summary>
   public   class HttpRequestParam
     {
+        public const string ZENRAREN_ACCESS_GATE_DOOR_MD = "/api/zenraren_access_gate_door_md";
+
         public string jsonParam;
 
         public string msgId;

@@ -599,7 +599,7 @@ namespace ObleTra.Common
         /// Writes one system log entry for the operation f_no with the given content and bill
         /// number.
         /// </summary>
-        public static void InsertLoggerToSystem(string f_no, string content, int bills_no)
+        public static void InsertLoggerToSystem(string f_no, string content, int bills_no = 0)
         {
             // The user key is read at call time, so the log entry is attributed to whoever is
             // logged in when it is written, not when the action began.

@@ -60,5 +60,18 @@ namespace ObleTra.EvsaNo
         public const string c_scode = "c_scode";
         public const string c_yhid = "c_yhid";
         public const string c_yhmc = "c_yhmc";
+
+        /// <summary>
+        /// Paths of the cloud's server-side services (goods rebate upload).
+        /// </summary>
+        public class ServerParam
+        {
+            public string GOODSREBATEUPLOAD = "/api/goodsrebateupload";
+        }
+
+        public ServerParam getServerParam()
+        {
+            return new ServerParam();
+        }
     }
 }

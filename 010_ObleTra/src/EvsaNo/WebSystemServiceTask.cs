@@ -1188,7 +1188,8 @@ namespace ObleTra.EvsaNo
 
                                     #region 员工工作资料信息插入
                                     case (int)RCSynUploadEnum.RCSynUploadEnum_BusinessEmpInfoAdd:
-                                        ObleTra.API.EmpInfoManager.APIAddBusinessEmpInfo.AddBusinessEmpInfo(web_sjscjl);
+                                        // An added employee goes up as a changed one does: the whole record, by its number.
+                                        ObleTra.API.EmpInfoManager.APIUpdateBusinessEmpInfo.UpdateBusinessEmpInfo(web_sjscjl);
                                         break;
                                     #endregion
 

@@ -33,7 +33,7 @@ namespace ObleTra.Modules
                 ClearHelpData(localLst);
                 return results;
             }
-            List<ResultParam.VersionParam> lst = JsonHelper.FromJson<List<ResultParam.VersionParam>>(dataString);
+            List<ParamManager.ResultParam.VersionParam> lst = JsonHelper.FromJson<List<ParamManager.ResultParam.VersionParam>>(dataString);
             // An empty or unparsable list is treated like a null payload.
             if (lst == null || lst.Count == 0)
             {

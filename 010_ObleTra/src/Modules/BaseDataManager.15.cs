@@ -25,7 +25,7 @@ namespace ObleTra.Modules
             {
                 return;
             }
-            var list = JsonHelper.FromJson<List<ResultParam.OperInfoParam>>(dataString);
+            var list = JsonHelper.FromJson<List<ParamManager.ResultParam.OperInfoParam>>(dataString);
             if (list == null)
             {
                 return;
@@ -181,7 +181,7 @@ namespace ObleTra.Modules
         /// <param name="dataString">字符串</param>
         public static void deleteOper(string dataString)
         {
-            var list = JsonHelper.FromJson<List<ResultParam.VersionParam>>(dataString);
+            var list = JsonHelper.FromJson<List<ParamManager.ResultParam.VersionParam>>(dataString);
             if (list == null)
             {
                 return;

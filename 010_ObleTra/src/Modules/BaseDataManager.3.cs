@@ -64,9 +64,8 @@ namespace ObleTra.Modules
 
                 foreach (var department in depparam)
                 {
-                    // The lookup matches the local primary key against the upstream department
-                    // number, so the two must hold the same value for an update to be found.
-                    var existItem = departmentList.FirstOrDefault(m => m.pk == department.no);
+                    // The lookup matches the local department number against the upstream one.
+                    var existItem = departmentList.FirstOrDefault(m => m.v_no == department.no);
 
                     if (existItem == null)
                     {
@@ -92,13 +91,13 @@ namespace ObleTra.Modules
                     {
                         var logStr = string.Format("【{0}】【{1}】{2} {3}", "部门信息", "更新部门信息", existItem.v_name, existItem.v_no);
                         SystemLogger.InsertLoggerToSystem("系统管理", logStr);
-                        DepartmentManager.Instance.UpateDepartment(existItem);
+                        DepartmentManager.Instance.UpdateDepartment(existItem);
                     }
                     else
                     {
                         var logStr2 = string.Format("【{0}】【{1}】{2} {3}", "部门信息", "新增部门信息", existItem.v_name, existItem.v_no);
                         SystemLogger.InsertLoggerToSystem("系统管理", logStr2);
-                        DepartmentManager.Instance.CreateDepartment(existItem);
+                        DepartmentManager.Instance.AddDepartment(existItem);
                     }
                 }
             }
@@ -125,9 +124,9 @@ namespace ObleTra.Modules
 
             foreach (var d in o)
             {
-                // The match is on pk equal to the message id; each matched department is logged
+                // The match is on the department number; each matched department is logged
                 // before it is deleted.
-                var existItem = departmentList.FirstOrDefault(m => m.pk == d.id);
+                var existItem = departmentList.FirstOrDefault(m => m.v_no == d.no);
                 if (existItem != null)
                 {
                     var logStr = string.Format("【{0}】【{1}】{2} {3}", "部门信息", "删除部门信息", existItem.v_name, existItem.v_no);
@@ -172,24 +171,24 @@ namespace ObleTra.Modules
             // version string differs from the local i_version converted to string; e.g. upstream
             // "3" against local 3 is skipped, upstream "4" against local 3 is queued.
             var oldIdList = (from n in jsonObj
-                             join v in oldDutyList on n.id equals v.pk
+                             join v in oldDutyList on n.no equals v.v_no
                              where n.version != v.i_version.ConvertTo<string>(string.Empty)
-                             select n.id).ToList();
+                             select n.no).ToList();
 
             // Ids sent upstream that have no local row are new and must be fetched. Together with
             // the changed ids above, these make up the returned list; an id never appears in both.
-            var newIdList = (from n in jsonObj select n.id).Except(from v in oldDutyList select v.pk).ToList();
+            var newIdList = (from n in jsonObj select n.no).Except(from v in oldDutyList select v.v_no).ToList();
 
             var deleteDepart = from n in jsonObj
-                               select n.id;
+                               select n.no;
 
-            // Local rows whose pk is absent from the upstream list were dropped upstream and are
-            // the delete candidates.
-            var deleteList = (from deleteold in oldDutyList select deleteold.pk).Except(deleteDepart).ToList();
+            // Local rows whose number is absent from the upstream list were dropped upstream and
+            // are the delete candidates.
+            var deleteList = (from deleteold in oldDutyList select deleteold.v_no).Except(deleteDepart).ToList();
 
             // From here on, oldDutyList holds only the delete candidates, so it must not be reused
             // for lookups after this line.
-            oldDutyList = oldDutyList.Where(p => deleteList.Contains(p.pk)).ToList();
+            oldDutyList = oldDutyList.Where(p => deleteList.Contains(p.v_no)).ToList();
             ret.AddRange(oldIdList);
             ret.AddRange(newIdList);
 

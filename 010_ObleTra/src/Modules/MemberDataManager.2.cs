@@ -89,13 +89,13 @@ namespace ObleTra.Modules
                 // Each of the three SMS settings is looked up by its own key and updated in place
                 // if present, otherwise inserted, so repeated messages do not create duplicate
                 // rows.
-                mem_basic_parameter userinfo = MemberParameterSettingManager.Instance.GetModel(SmsReminderCommon.SmsAccount);
+                mem_basic_parameter userinfo = MemberParameterSettingManager.Instance.jccsGetModel(SmsReminderCommon.SmsAccount);
                 //如果为空新建，如果为null新建，赋值
                 if (userinfo != null)
                 {
                     userinfo.v_param_value = param.smsAccount;
                     userinfo.i_version = ChangeVersionStringToInt(param.version);
-                    MemberParameterSettingManager.Instance.Update(userinfo);
+                    MemberParameterSettingManager.Instance.jccsUpdate(userinfo);
                 }
                 else
                 {
@@ -105,17 +105,17 @@ namespace ObleTra.Modules
                      userinfo.t_create_time = DateTime.Now;
                      userinfo.v_param_value = param.smsAccount;
                      userinfo.i_version = ChangeVersionStringToInt(param.version);
-                     MemberParameterSettingManager.Instance.Add(userinfo);
+                     MemberParameterSettingManager.Instance.jccsAdd(userinfo);
                 }
 
-                var userinfo1 = MemberParameterSettingManager.Instance.GetModel(SmsReminderCommon.SmsPassword);
+                var userinfo1 = MemberParameterSettingManager.Instance.jccsGetModel(SmsReminderCommon.SmsPassword);
                 if (userinfo1 != null)
                 {
                     // The password is stored in its cipher form, unlike the account and sign,
                     // which are stored as received.
                     userinfo1.v_param_value = getCipherText(param.smsPassword);
                     userinfo1.i_version = ChangeVersionStringToInt(param.version);
-                    MemberParameterSettingManager.Instance.Update(userinfo1);
+                    MemberParameterSettingManager.Instance.jccsUpdate(userinfo1);
                 }
                 else
                 {
@@ -125,15 +125,15 @@ namespace ObleTra.Modules
                     userinfo1.t_create_time = DateTime.Now;
                     userinfo1.v_param_value = getCipherText(param.smsPassword);
                     userinfo1.i_version = ChangeVersionStringToInt(param.version);
-                    MemberParameterSettingManager.Instance.Add(userinfo1);
+                    MemberParameterSettingManager.Instance.jccsAdd(userinfo1);
                 }
 
-                var userinfo2 = MemberParameterSettingManager.Instance.GetModel(SmsReminderCommon.SmsSign);
+                var userinfo2 = MemberParameterSettingManager.Instance.jccsGetModel(SmsReminderCommon.SmsSign);
                 if (userinfo2 != null)
                 {
                     userinfo2.v_param_value = param.smsSign;
                     userinfo2.i_version = ChangeVersionStringToInt(param.version);
-                    MemberParameterSettingManager.Instance.Update(userinfo2);
+                    MemberParameterSettingManager.Instance.jccsUpdate(userinfo2);
                 }
                 else
                 {
@@ -143,7 +143,7 @@ namespace ObleTra.Modules
                     userinfo2.t_create_time = DateTime.Now;
                     userinfo2.v_param_value = param.smsSign;
                     userinfo2.i_version = ChangeVersionStringToInt(param.version);
-                    MemberParameterSettingManager.Instance.Add(userinfo2);
+                    MemberParameterSettingManager.Instance.jccsAdd(userinfo2);
                 }
                 // Listeners are notified once, after all three settings are written, so they never
                 // see a partial update.
@@ -189,7 +189,7 @@ namespace ObleTra.Modules
             {
                 return;
             }
-            List<ResultParam.SettingParam> settingParams = JsonHelper.FromJson<List<ResultParam.SettingParam>>(dataString);
+            List<ParamManager.ResultParam.SettingParam> settingParams = JsonHelper.FromJson<List<ParamManager.ResultParam.SettingParam>>(dataString);
             if (settingParams == null || settingParams.Count == 0)
             {
                 return;
@@ -240,13 +240,13 @@ namespace ObleTra.Modules
                     param.v_param_value = setting.paramValue;
                     param.i_version = ChangeVersionStringToInt(setting.version);
                     param.t_create_time = DateTime.Now;
-                    MemberParameterSettingManager.Instance.Add(param);
+                    MemberParameterSettingManager.Instance.jccsAdd(param);
                 }
                 else
                 {
                     param.v_param_value = setting.paramValue;
                     param.i_version = ChangeVersionStringToInt(setting.version);
-                    MemberParameterSettingManager.Instance.Update(param);
+                    MemberParameterSettingManager.Instance.jccsUpdate(param);
                 }
             }
             // The change notice is sent even when every setting was skipped.

@@ -121,13 +121,13 @@ namespace ObleTra.Modules
                     {
                         string message = $"会员卡类型:{mem_typeModel.v_name}({mem_typeModel.v_no})已更新";
                         SystemLogger.InsertLoggerToSystem(Constant.UpdateData, message, 0);
-                        MemberProfileManager.Instance.LxUpdate(mem_typeModel);
+                        MemberProfileManager.Instance.lxUpdate(mem_typeModel);
                     }
                     else
                     {
                         string message = $"会员卡类型:{mem_typeModel.v_name}({mem_typeModel.v_no})已新增";
                         SystemLogger.InsertLoggerToSystem(Constant.UpdateData, message, 0);
-                        MemberProfileManager.Instance.LxAdd(mem_typeModel);
+                        MemberProfileManager.Instance.lxAdd(mem_typeModel);
                     }
 
                     // Called after the save so the type row already exists when its cashier ways

@@ -135,7 +135,7 @@ namespace ObleTra.Modules
                       
                         localData.v_no = item.no;
                         localData.v_name = item.name;
-                        localData.v_parent_no = item.parentNo;
+                        localData.v_parent_no = item.parentNode;
                         localData.i_version = item.version.ConvertStringToInt();
                         localData.i_sort_num = item.sortNum.ConvertStringToInt();
                         localData.i_small_items = item.smallItems.ConvertStringToInt();

@@ -128,19 +128,19 @@ namespace ObleTra.ZenrarenMQManager
                             Dictionary<string, object> staffinfo = ls[0];
                             string staffcode = WebSystemManager.getDicValue(staffinfo, "staff_code");
 
-                            emp_staff_info model2 = GarviTro.Common.IDBEntityRepository<emp_staff_info>.DEFAULT_JSQL_ENTITY.GetEntity(staffcode);
+                            emp_staff_info model2 = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetEmployeeInfoVNoModel(staffcode);
 
                             // The app access flag is written only when it is exactly 0, so a staff
                             // member who already has access causes no database update.
                             if (null != model2 && model2.i_app_enable == 0)
                             {
                                 model2.i_app_enable = 1;
-                                GarviTro.Common.IDBEntityRepository<emp_staff_info>.DEFAULT_JSQL_ENTITY.Update(model2);
+                                GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.UpdateEmployeeInfo(model2);
                             }
 
                             // The home screen is pushed even when no staff record was found for
                             // the code.
-                            WebSystemStaffAppManager.PushStaffAppMainScreen(staffcode);
+                            WebSystemStaffAppManager.PushStaffAppMainScreen(staffcode, null, "", 0, GarviTro.Common.RCSynEmpTask.APU);
                         }
                         #endregion
                         break;

@@ -53,17 +53,17 @@ namespace ObleTra.ZenrarenMQManager
         /// </summary>
         public static bool getCCodeAndSCode()
         {
-            var fwParam = fwParamManager.getFwParamList().FirstOrDefault();
+            var fwParam = GarviTro.BLL.WebUploadRecordManagement.WebUploadRecordManager.Instance.GetWebFwModel();
             // Credentials are taken only from the first parameter row, and only when its
             // i_fw_status is 1. Otherwise the stored cCode and sCode stay as they were.
             if (fwParam != null && fwParam.i_fw_status == 1)
             {
                 // Both codes must be non-empty. If either one is empty, the method returns false
                 // and the stored codes are left unchanged.
-                if (!string.IsNullOrEmpty(fwParam.v_c_code) && !string.IsNullOrEmpty(fwParam.v_s_code))
+                if (!string.IsNullOrEmpty(fwParam.v_ccode) && !string.IsNullOrEmpty(fwParam.v_scode))
                 {
-                    cCode = fwParam.v_c_code;
-                    sCode = fwParam.v_s_code;
+                    cCode = fwParam.v_ccode;
+                    sCode = fwParam.v_scode;
                     return true;
                 }
             }
@@ -148,10 +148,10 @@ namespace ObleTra.ZenrarenMQManager
                     // after it.
                     try
                     {
-                        // Re-sorts by createTime on each pass so that index 0 is always the oldest
+                        // Re-sorts by msgTime on each pass so that index 0 is always the oldest
                         // message. The list is rebuilt here, so later lines act on the new list
                         // object.
-                        DelegateMQMsgBASEList = DelegateMQMsgBASEList.OrderBy(o => o.createTime).ToList();
+                        DelegateMQMsgBASEList = DelegateMQMsgBASEList.OrderBy(o => o.msgTime).ToList();
                         delegateMQMsgDispose(DelegateMQMsgBASEList[0]);
                         // Removes the key before the list entry so that a redelivery of the same
                         // msgId after this point is accepted again as a new message.
@@ -247,9 +247,9 @@ namespace ObleTra.ZenrarenMQManager
                 {
                     try
                     {
-                        // Oldest createTime first. A message that keeps failing at index 0 is
+                        // Oldest msgTime first. A message that keeps failing at index 0 is
                         // retried endlessly and holds back later messages.
-                        DelegateMQMsgMEMList = DelegateMQMsgMEMList.OrderBy(o => o.createTime).ToList();
+                        DelegateMQMsgMEMList = DelegateMQMsgMEMList.OrderBy(o => o.msgTime).ToList();
                         delegateMQMsgDispose(DelegateMQMsgMEMList[0]);
                         dictionaryMEM.Remove(DelegateMQMsgMEMList[0].msgId);
                         DelegateMQMsgMEMList.RemoveAt(0);

@@ -143,18 +143,18 @@ namespace ObleTra.API.BaseDataRule
             json.Add("i_ktfz", model.i_ktfz);
             // Each nullable money field is read with .Value, so it must be set. A null here throws
             // InvalidOperationException and aborts the whole upload.
-            json.Add("f_ktfz_money", model.f_ktfz_money.Value.ToString(Common.Format2));
+            json.Add("f_ktfz_money", model.f_ktfz_money.Value.ToString("0.00"));
             json.Add("i_fyfd", model.i_fyfd);
             json.Add("i_jfgz_type", model.i_jfgz_type);
             json.Add("i_xs_zdxf", model.i_xs_zdxf);
             json.Add("i_bd_xs", model.i_bd_xs);
-            json.Add("f_bd_xs_money", model.f_bd_xs_money.Value.ToString(Common.Format2));
+            json.Add("f_bd_xs_money", model.f_bd_xs_money.Value.ToString("0.00"));
             json.Add("i_xs_fwf", model.i_xs_fwf);
             json.Add("i_fsdjf_type", model.i_fsdjf_type);
-            json.Add("f_mxs_money", model.f_mxs_money.Value.ToString(Common.Format2));
-            json.Add("f_fyfd_money", model.f_fyfd_money.Value.ToString(Common.Format2));
+            json.Add("f_mxs_money", model.f_mxs_money.Value.ToString("0.00"));
+            json.Add("f_fyfd_money", model.f_fyfd_money.Value.ToString("0.00"));
             json.Add("i_fz_mfz", model.i_fz_mfz);
-            json.Add("f_fz_mfz_money", model.f_fz_mfz_money.Value.ToString(Common.Format2));
+            json.Add("f_fz_mfz_money", model.f_fz_mfz_money.Value.ToString("0.00"));
             json.Add("i_jfgz_discount", model.i_jfgz_discount);
 
             json.Add("i_hy_jf", model.i_hy_jf);
@@ -205,11 +205,11 @@ namespace ObleTra.API.BaseDataRule
                 json.Add("i_cclx", item.i_cclx);
                 // Each time slot's money fields must be non-null, or .Value throws while building
                 // the list.
-                json.Add("f_mxs_money", item.f_mxs_money.Value.ToString(Common.Format2));
-                json.Add("f_fzd_money", item.f_fzd_money.Value.ToString(Common.Format2));
+                json.Add("f_mxs_money", item.f_mxs_money.Value.ToString("0.00"));
+                json.Add("f_fzd_money", item.f_fzd_money.Value.ToString("0.00"));
                 json.Add("i_fzd", item.i_fzd);
                 json.Add("i_xsd", item.i_xsd);
-                json.Add("f_xsd_money", item.f_xsd_money.Value.ToString(Common.Format2));
+                json.Add("f_xsd_money", item.f_xsd_money.Value.ToString("0.00"));
                 json.Add("i_hyjf", item.i_hyjf);
                 json.Add("i_zdxf", item.i_zdxf);
                 listJson.Add(json);
@@ -236,8 +236,8 @@ namespace ObleTra.API.BaseDataRule
                 json = new Dictionary<string, object>();
                 json.Add("i_jfgz_type", item.i_jfgz_type);
                 json.Add("i_cc_lx", item.i_cc_lx);
-                // The money fields in this section are added as stored values, without the
-                // Common.Format2 string formatting used for the other money fields.
+                // The money fields in this section are added as stored values, without
+                // the two-decimal "0.00" formatting used for the other money fields.
                 json.Add("f_cc_fzn_mfz_money", item.f_cc_fzn_mfz_money);
                 json.Add("i_cc_fzn", item.i_cc_fzn);
                 json.Add("f_cc_mxs_money", item.f_cc_mxs_money);
@@ -281,8 +281,8 @@ namespace ObleTra.API.BaseDataRule
             json.Add("i_fwf_lx", fwfModel.i_fwf_lx);
             json.Add("i_fwf_mmfz", fwfModel.i_fwf_mmfz);
             // Both fee money fields must be non-null for the same reason.
-            json.Add("f_fwf_mmfz_money", fwfModel.f_fwf_mmfz_money.Value.ToString(Common.Format2));
-            json.Add("f_fwf_mxs_money", fwfModel.f_fwf_mxs_money.Value.ToString(Common.Format2));
+            json.Add("f_fwf_mmfz_money", fwfModel.f_fwf_mmfz_money.Value.ToString("0.00"));
+            json.Add("f_fwf_mxs_money", fwfModel.f_fwf_mxs_money.Value.ToString("0.00"));
             json.Add("i_fwf_fz_start", fwfModel.i_fwf_fz_start);
             json.Add("i_fwf_fz_end", fwfModel.i_fwf_fz_end);
             json.Add("i_fsdjf_type", fwfModel.i_fsdjf_type);

@@ -45,14 +45,14 @@ namespace ObleTra.API.CashierManager
             // The message field is itself JSON text holding the method number and the server's
             // version; the cast requires getDicValue to return a string.
             VersionParam result = JsonHelper.FromJson<VersionParam>((string)data);
-            base_cashier_way cw = BaseDataManagement.CashierWayManager.Instance.GetCashierWayModelByNo(result.no);
+            base_cashier_way cw = GarviTro.BLL.BaseDataManagement.CashierWayManager.Instance.GetCashierWayModelByNo(result.no);
             // The method may have been removed between upload and reply, so a missing local copy
             // is skipped.
             if (cw!=null)
             {
                 // The local copy takes the server version so later syncs compare against it.
                 cw.i_version = DataExtensions.ConvertStringToInt(result.version);
-                BaseDataManagement.CashierWayManager.Instance.UpdateCashierWay(cw);
+                GarviTro.BLL.BaseDataManagement.CashierWayManager.Instance.UpdateCashierWay(cw);
             }
         }
         /// <summary>
@@ -62,7 +62,7 @@ namespace ObleTra.API.CashierManager
         {
             // jlModel.v_info is used as the payment-method number; when no such method exists
             // locally the method returns null and AddCashier deletes the pending upload record.
-            base_cashier_way model = BaseDataManagement.CashierWayManager.Instance.GetCashierWayModelByNo(((HttpRequestParam)param).jlModel.v_info);
+            base_cashier_way model = GarviTro.BLL.BaseDataManagement.CashierWayManager.Instance.GetCashierWayModelByNo(((HttpRequestParam)param).jlModel.v_info);
             if (model == null)
             {
                 return null;

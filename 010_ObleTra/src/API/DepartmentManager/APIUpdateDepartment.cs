@@ -37,7 +37,7 @@ namespace ObleTra.API.DepartmentManager
             {
                 // A null request body means the department no longer exists locally, so the
                 // pending upload record is removed instead of being sent.
-                BLL.WebUploadRecordManagement.WebUploadRecordManager.Instance.DeleteWebSjscjl(jlModel.pk);
+                GarviTro.BLL.WebUploadRecordManagement.WebUploadRecordManager.Instance.DeleteWebSjscjl(jlModel.pk);
             }
         }
 
@@ -77,7 +77,7 @@ namespace ObleTra.API.DepartmentManager
         private static string BuildRequestParams(HttpRequestParam o)
         {
             web_sjscjl jlModel = o.jlModel;
-            base_department_info node = BLL.BaseDataManagement.DepartmentManager.Instance.GetDepartmentModel(jlModel.v_info, 0);
+            base_department_info node = GarviTro.BLL.BaseDataManagement.DepartmentManager.Instance.GetDepartmentModel(jlModel.v_info, 0);
             Dictionary<string, object> jsonData = null;
             string r = null;
             // Leaving both jsonData and r null here is the signal UpdateDepartment uses to delete
@@ -109,12 +109,12 @@ namespace ObleTra.API.DepartmentManager
             VersionParam versionModel = result.FromJson<VersionParam>();
             // The department is looked up again by the number echoed in the reply; if it has since
             // been removed, the returned version is dropped.
-            base_department_info jl = BLL.BaseDataManagement.DepartmentManager.Instance.GetDepartmentModel(versionModel.no, 0);
+            base_department_info jl = GarviTro.BLL.BaseDataManagement.DepartmentManager.Instance.GetDepartmentModel(versionModel.no, 0);
             if (jl != null)
             {
                 // Stores the server's version string as an integer on the local department record.
                 jl.i_version = DataExtensions.ConvertStringToInt(versionModel.version);
-                BLL.BaseDataManagement.DepartmentManager.Instance.UpdateDepartment(jl);
+                GarviTro.BLL.BaseDataManagement.DepartmentManager.Instance.UpdateDepartment(jl);
             }
         }
     }

@@ -101,12 +101,12 @@ namespace ObleTra.API.EmpInfoManager
 
             string jsonParam = requestData.jsonParam;
             string routerout = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/api/sjcj/upjccs";
-            LogHelper.WriteDebugLog(typeof(APIUploadEmpInfo), "请求地址:" + routerout + ",请求参数:" + jsonParam);
+            LogHelper.WriteDebugLog(typeof(APIAddBaseEmpParams), "请求地址:" + routerout + ",请求参数:" + jsonParam);
 
             // The whole request object is handed over, not only the JSON, so the HTTP layer can
             // also read jlModel.
             string content = HttpRequestManager.HttpPostRequest(requestData, routerout);
-            LogHelper.WriteDebugLog(typeof(APIUploadEmpInfo), "请求地址:" + routerout + ",响应内容:" + content);
+            LogHelper.WriteDebugLog(typeof(APIAddBaseEmpParams), "请求地址:" + routerout + ",响应内容:" + content);
 
             Dictionary<string, object> responseDic = JsonHelper.FromJson<Dictionary<string, object>>(content);
             // An empty or unparsable reply is ignored, so no versions change.
@@ -122,7 +122,7 @@ namespace ObleTra.API.EmpInfoManager
                 if (code != "100")
                 {
                     string error = WebSystemManager.getDicValue(responseDic, "error");
-                    LogHelper.WriteDebugLog(typeof(APIUploadEmpInfo), "API返回错误代码:" + code + ",error:" + error);
+                    LogHelper.WriteDebugLog(typeof(APIAddBaseEmpParams), "API返回错误代码:" + code + ",error:" + error);
                     return;
                 }
                 else

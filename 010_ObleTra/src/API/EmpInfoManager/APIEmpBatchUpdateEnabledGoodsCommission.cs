@@ -61,7 +61,7 @@ namespace ObleTra.API.EmpInfoManager
 
             WriteDebugLog(typeof(APIEmpBatchUpdateEnabledGoodsCommission), "[Step5]=>" + "API地址" + "," + jsonParamValue + ",返回的数据==" + resultMsg);
 
-            Dictionary<string, object> RemoteDic = FromJson<Dictionary<string, object>>(resultMsg);
+            Dictionary<string, object> RemoteDic = resultMsg.FromJson<Dictionary<string, object>>();
             // An empty or unparseable reply leaves the queue record untouched, and the shared
             // response handler below is skipped.
             if (RemoteDic == null || RemoteDic.Count == 0)
@@ -187,7 +187,7 @@ namespace ObleTra.API.EmpInfoManager
 
             Remotejson.Add((string)"front_data", jsonMapArray);// 商品提成数据
 
-            jsoninfo = ToJson(Remotejson);
+            jsoninfo = Remotejson.ToJson();
             return jsoninfo;
         }
     }

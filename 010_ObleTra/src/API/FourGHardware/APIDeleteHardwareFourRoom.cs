@@ -12,7 +12,7 @@ namespace ObleTra.API.FourGHardware
     /// <summary>
     /// 4G硬件删除区域方法
     /// </summary>
-    public class APIDeleteHardwareFourRoom
+    public partial class APIDeleteHardwareFourRoom
     {
         /// <summary>
         /// 4G硬件删除区域方法

@@ -12,7 +12,7 @@ namespace ObleTra.API.FourGHardware
     /// <summary>
     /// 获取4G终端设备参数设置
     /// </summary>
-    public class APIHardwareFourDeviceGetSetting
+    public partial class APIHardwareFourDeviceGetSetting
     {
         /// <summary>
         /// 获取4G终端设备参数设置

@@ -219,11 +219,11 @@ namespace ObleTra.API.HandRuleManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void parseAddDataResult(string dataString)
         {
-            ResultParam.VersionParam version = null;
+            ParamManager.ResultParam.VersionParam version = null;
             base_hand_role data = null;
 
             // 解析返回结果
-            version = JsonHelper.FromJson<ResultParam.VersionParam>(dataString);
+            version = JsonHelper.FromJson<ParamManager.ResultParam.VersionParam>(dataString);
             // The role is looked up again by the number the server echoes back, not by the one
             // sent, so only a role matching the reply gets the new version. A null version object
             // throws here.

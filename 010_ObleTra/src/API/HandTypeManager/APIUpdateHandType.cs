@@ -184,7 +184,7 @@ namespace ObleTra.API.HandTypeManager
         {
             // No null check follows, so a missing or unparsable "data" value leaves updateResult
             // null and the next line throws.
-            var updateResult = JsonHelper.FromJson<ResultParam.VersionParam>(dataString);
+            var updateResult = JsonHelper.FromJson<ParamManager.ResultParam.VersionParam>(dataString);
 
             // The version is written back to the job type whose number the server returned, not
             // the one read from the upload record.

@@ -107,7 +107,7 @@ namespace ObleTra.API.PackageManager
         {
             // The R_DATA value must be a JSON string holding no and version; a non-string value
             // fails the cast.
-            ResultParam.VersionParam version = QuaviNex.Common.JsonHelper.FromJson<ResultParam.VersionParam>((string)o);
+            ParamManager.ResultParam.VersionParam version = QuaviNex.Common.JsonHelper.FromJson<ParamManager.ResultParam.VersionParam>((string)o);
 
             // The package is looked up again by the number the server returns, not by the record's
             // v_info, so the version is written to whichever package carries that number.

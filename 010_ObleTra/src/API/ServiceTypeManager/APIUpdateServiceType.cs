@@ -98,7 +98,7 @@ namespace ObleTra.API.ServiceTypeManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void UpdateLocalVersion(string data)
         {
-            ResultParam.VersionParam versionParam = JsonHelper.FromJson<ResultParam.VersionParam>(data);
+            ParamManager.ResultParam.VersionParam versionParam = JsonHelper.FromJson<ParamManager.ResultParam.VersionParam>(data);
             if (versionParam == null)
             {
                 return;

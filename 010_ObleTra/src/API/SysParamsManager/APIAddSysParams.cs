@@ -18,7 +18,7 @@ namespace ObleTra.API.SysParamsManager
     /// <summary>
     /// APIAddSysParams 系统参数同步
     /// </summary>
-    public class APIAddSysParams
+    public partial class APIAddSysParams
     {
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace ObleTra.API.SystemManager
         /// Posts the built JSON, logs request and reply, and hands any non-empty reply on before
         /// checking its status.
         /// </summary>
-        private static void parseResposeinfo(object obj)
+        internal static void parseResposeinfo(object obj)
         {
 
             var Param = (HttpRequestParam)obj;

@@ -33,7 +33,7 @@ namespace ObleTra.API.SystemManager
 
             if (Param.jsonParam != null)
             {
-                parseResposeinfo(Param);
+                APIDataBaseClearManager.parseResposeinfo(Param);
                 return;
             }
 

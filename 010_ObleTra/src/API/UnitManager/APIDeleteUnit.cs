@@ -77,13 +77,11 @@ namespace ObleTra.API.UnitManager
 
             //组装完整请求URL
             string apiUrl = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + api_suffix;
-            // Logs go under the APITenementHandleInfo type, so these entries appear with that
-            // type's logs rather than under APIDeleteUnit.
-            LogHelper.WriteDebugLog(typeof(APITenementHandleInfo), "Http请求地址:" + apiUrl + " 请求数据:" + jsonParam);
+            LogHelper.WriteDebugLog(typeof(APIDeleteUnit), "Http请求地址:" + apiUrl + " 请求数据:" + jsonParam);
 
             //执行POST请求
             string response = HttpRequestManager.HttpPostRequest((HttpRequestParam)o, apiUrl);
-            LogHelper.WriteDebugLog(typeof(APITenementHandleInfo), "Http请求地址:" + apiUrl + " 响应数据:" + response);
+            LogHelper.WriteDebugLog(typeof(APIDeleteUnit), "Http请求地址:" + apiUrl + " 响应数据:" + response);
 
             //解析返回数据
             Dictionary<string, Object> responseDic = JsonHelper.FromJson<Dictionary<string, Object>>(response);
@@ -104,7 +102,7 @@ namespace ObleTra.API.UnitManager
                 return;
 
             var error = WebSystemManager.getDicValue(responseDic, RCSDApiParams.API_RERURN_MESSAGE);
-            LogHelper.WriteDebugLog(typeof(APITenementHandleInfo), "删除单元失败，错误码:" + errno + " 原因:" + error);
+            LogHelper.WriteDebugLog(typeof(APIDeleteUnit), "删除单元失败，错误码:" + errno + " 原因:" + error);
         }
 
     }

@@ -72,11 +72,11 @@ namespace ObleTra.API.EmpInfoManager.APIEmpAchievementCom
 
             string apiUrl = $"{WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL}{WebSystemManager.ZENRAREN_HTTP_API_ADDRESS}{ConstParam.API_GET_UPDATE_EMP_ACHIEVEMENT_COM}";
 
-            LogHelper.WriteDebugLog(typeof(APIEmpAchievementCommunication), $" UploadDataInfoWeb 接口=={apiUrl}    json===={requestParam.jsonParam}");
+            LogHelper.WriteDebugLog(typeof(APIUpdateEmpAchievementComminssionCopy), $" UploadDataInfoWeb 接口=={apiUrl}    json===={requestParam.jsonParam}");
 
             string jsonAchievementComResultData = HttpRequestManager.HttpPostRequest(requestParam, apiUrl);
 
-            LogHelper.WriteDebugLog(typeof(APIEmpAchievementCommunication), $" UploadDataInfoWeb 接口=={apiUrl}    jsonData==={jsonAchievementComResultData}");
+            LogHelper.WriteDebugLog(typeof(APIUpdateEmpAchievementComminssionCopy), $" UploadDataInfoWeb 接口=={apiUrl}    jsonData==={jsonAchievementComResultData}");
 
             // 解析结果集
             Dictionary<string, object> dicData = JsonHelper.FromJson<Dictionary<string, object>>(jsonAchievementComResultData);
@@ -104,7 +104,7 @@ namespace ObleTra.API.EmpInfoManager.APIEmpAchievementCom
             //发生错误 打印错误代码
             string msg = WebSystemManager.getDicValue(dicData, "msg");
 
-            LogHelper.WriteDebugLog(typeof(APIEmpAchievementCommunication), $" UploadDataInfoWeb state=={state}    msg=={msg}");
+            LogHelper.WriteDebugLog(typeof(APIUpdateEmpAchievementComminssionCopy), $" UploadDataInfoWeb state=={state}    msg=={msg}");
         }
 
         /// <summary>

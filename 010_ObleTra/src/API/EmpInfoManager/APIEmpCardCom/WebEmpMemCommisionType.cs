@@ -1,9 +1,10 @@
-// Names APIUpdateEmpCardRechargeCommissionCopy.cs uses for the fields and values of its cloud requests and replies;
-// the cloud's own names are not in this program's sources, so each constant holds its own name.
 namespace ObleTra.API.EmpInfoManager.APIEmpCardCom
 {
-    public static class WebEmpMemCommisionType
+    /// <summary>
+    /// 会员卡提成类型：按职位比例提成为 1（其余按员工），与业绩提成的 type "1" 相同
+    /// </summary>
+    public enum WebEmpMemCommisionType
     {
-        public const string 职位比例提成 = "职位比例提成";
+        职位比例提成 = 1
     }
 }

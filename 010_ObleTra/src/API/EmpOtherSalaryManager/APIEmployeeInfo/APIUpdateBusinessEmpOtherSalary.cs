@@ -100,11 +100,11 @@ namespace ObleTra.API.EmpOtherSalaryManager.APIEmployeeInfo {
 
                 webAddress = ObleTra.EvsaNo.WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + ObleTra.EvsaNo.WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "edit_emp_salary_collect";
 
-                QuaviNex.Log.LogHelper.WriteDebugLog(typeof(ObleTra.API.EmployeeManager.APIEmployeeInfo.APIUpdateEmpOperationInfo), "url:" + webAddress + " param:" + param);
+                QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APIUpdateBusinessEmpOtherSalary), "url:" + webAddress + " param:" + param);
 
                 logContent = ObleTra.Common.HttpRequestManager.HttpPostRequest((HttpRequestParam)o, webAddress);
 
-                QuaviNex.Log.LogHelper.WriteDebugLog(typeof(ObleTra.API.EmployeeManager.APIEmployeeInfo.APIUpdateEmpOperationInfo), "url:" + webAddress + " result:" + logContent);
+                QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APIUpdateBusinessEmpOtherSalary), "url:" + webAddress + " result:" + logContent);
 
                 Dictionary<string, object> dicParam = QuaviNex.Common.JsonHelper.FromJson<Dictionary<string, object>>(logContent);
                 // An empty or unparseable reply leaves the record untouched and skips
@@ -124,7 +124,7 @@ namespace ObleTra.API.EmpOtherSalaryManager.APIEmployeeInfo {
                 }
 
                 message = WebSystemManager.getDicValue(dicParam, "msg");
-                QuaviNex.Log.LogHelper.WriteDebugLog(typeof(ObleTra.API.EmployeeManager.APIEmployeeInfo.APIUpdateEmpOperationInfo), "code:" + code + " msg:" + message);
+                QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APIUpdateBusinessEmpOtherSalary), "code:" + code + " msg:" + message);
 
             } catch (Exception e) {
                 string methodInfo = Common.ZenrarenScsyndataExFunction.GetCurrentFilePath() + Common.ZenrarenScsyndataExFunction.GetCurrentClassAndMethod();

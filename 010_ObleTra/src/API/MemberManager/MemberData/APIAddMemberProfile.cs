@@ -42,7 +42,7 @@ namespace ObleTra.API.MemberManager.MemberData
             {
                 // The upload record is looked up by data type and admission card number, so
                 // callers that already hold the record can pass it in and skip the lookup.
-                jlModel = WebSystemManager.Instance.GetWebSjscj((int)WEB_SJSCJL_DATA_TYPE.MEMBER_INFO, zlModel.v_card_no, 1);
+                jlModel = WebSystemManager.Instance.GetWebSjscj((int)RCSynEnum.RCSynUploadEnum.RCSynUploadEnum_MemberProfileAdd, zlModel.v_card_no, 1);
             }
 
             requestParam.jlModel = jlModel;
@@ -422,7 +422,7 @@ namespace ObleTra.API.MemberManager.MemberData
             }
 
             LogHelper.WriteDebugLog(typeof(APIAddMemberProfile), "进入绿方接口,http地址不为空:" + jlModel.v_info);
-            mem_data memModel = MemberProfileManager.Instance.getZLModelByCardNo(jlModel.v_info);
+            mem_data memModel = MemberProfileManager.Instance.getZLModelByCardNoModel(jlModel.v_info);
             // The upload record points at a card number that no longer has a member profile, so
             // the record is deleted rather than retried forever.
             if (memModel == null)
@@ -463,7 +463,7 @@ namespace ObleTra.API.MemberManager.MemberData
           
             if (jlModel == null)
             {
-                jlModel = WebSystemManager.Instance.GetWebSjscj((int)WEB_SJSCJL_DATA_TYPE.MEMBER_INFO, zlModel.v_card_no, 1);
+                jlModel = WebSystemManager.Instance.GetWebSjscj((int)RCSynEnum.RCSynUploadEnum.RCSynUploadEnum_MemberProfileAdd, zlModel.v_card_no, 1);
             }
 
             #region 获取自定义参数列表

@@ -31,9 +31,9 @@ namespace ObleTra.API.MemberManager.MemberData
             }
             string urlCxWt = EvsaNo.WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + EvsaNo.WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/api/v2/member/member_data/batch_add";
 
-            QuaviNex.Log.LogHelper.WriteDebugLog(typeof(EvsaNo.WebSynManager), "Http请求:批量添加会员信息" + "；URL：" + urlCxWt);
+            QuaviNex.Log.LogHelper.WriteDebugLog(typeof(EvsaNo.WebSystemManager), "Http请求:批量添加会员信息" + "；URL：" + urlCxWt);
             string responseStrCxWt = HttpRequestManager.HttpPostRequest(httpRequestParamCxWt, urlCxWt);
-            QuaviNex.Log.LogHelper.WriteDebugLog(typeof(EvsaNo.WebSynManager), "Http请求:批量添加会员信息" + "；URL：" + urlCxWt + "；返回数据：" + responseStrCxWt);
+            QuaviNex.Log.LogHelper.WriteDebugLog(typeof(EvsaNo.WebSystemManager), "Http请求:批量添加会员信息" + "；URL：" + urlCxWt + "；返回数据：" + responseStrCxWt);
 
             if (responseStrCxWt != null)
             {
@@ -95,13 +95,13 @@ namespace ObleTra.API.MemberManager.MemberData
                     else
                     {
                         message = EvsaNo.WebSystemManager.getDicValue(dicCxWt, "message");
-                        QuaviNex.Log.LogHelper.WriteDebugLog(typeof(EvsaNo.WebSynManager), "Http请求:批量添加会员信息失败；状态：" + statusCxWt + "；信息：" + message);
+                        QuaviNex.Log.LogHelper.WriteDebugLog(typeof(EvsaNo.WebSystemManager), "Http请求:批量添加会员信息失败；状态：" + statusCxWt + "；信息：" + message);
                     }
                 }
                 else
                 {
                     message = "返回的数据为空";
-                    QuaviNex.Log.LogHelper.WriteDebugLog(typeof(EvsaNo.WebSynManager), "Http请求:批量添加会员信息返回数据为空：" + (dicCxWt == null ? null : dicCxWt.ToString()) + "；");
+                    QuaviNex.Log.LogHelper.WriteDebugLog(typeof(EvsaNo.WebSystemManager), "Http请求:批量添加会员信息返回数据为空：" + (dicCxWt == null ? null : dicCxWt.ToString()) + "；");
                 }
             }
             else

@@ -226,7 +226,7 @@ namespace ObleTra.API.MemberManager.MemberData
                 return;
             }
 
-            zlModel = MemberProfileManager.Instance.getZLModelByCardNo(recharge_jlModel.v_card_no);
+            zlModel = MemberProfileManager.Instance.getZLModelByCardNoModel(recharge_jlModel.v_card_no);
 
             if (zlModel == null)
             {

@@ -22,7 +22,7 @@ namespace ObleTra.API.MemberManager.MemberData
             HttpRequestParam HttpParam = new HttpRequestParam();
             // The upload record is looked up before anything is sent, because every failure path
             // below deletes it by its pk.
-            HttpParam.jlModel = WebSystemManager.Instance.GetWebSjscj((int)DataGroupingsEnum.BiDuiRenYuan, keyword, 0);
+            HttpParam.jlModel = WebSystemManager.Instance.GetWebSjscj((int)RCSynEnum.RCSynUploadEnum.RCSynUploadEnum_MemeberCheckOutBill, keyword, 0);
             HttpParam.jsonParam = getUpdateDataParam(keyword, type, rollbackId);
             if (HttpParam.jsonParam != null)
             {

@@ -161,7 +161,7 @@ namespace ObleTra.API.MemberManager.MemberData
             }
             else
             {
-                mem_data mModel = MemberProfileManager.Instance.getZLModelByCardNo(jfModel.v_card_no);
+                mem_data mModel = MemberProfileManager.Instance.getZLModelByCardNoModel(jfModel.v_card_no);
                 if (mModel == null)
                 {
                     // Without a member profile the request cannot be built, so the pending record

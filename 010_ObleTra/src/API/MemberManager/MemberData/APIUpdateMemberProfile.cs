@@ -34,7 +34,7 @@ namespace ObleTra.API.MemberManager.MemberData
             // looked up so it can be attached to the request.
             if (jlModel == null)
             {
-                jlModel = WebSystemManager.Instance.GetWebSjscj((int)web_sjscjl_TableInfo.ENUM_WEB_DATA_TYPE.ENUM_WEB_DATA_TYPE_XGZL, zlModel.v_card_no, 1);
+                jlModel = WebSystemManager.Instance.GetWebSjscj((int)RCSynEnum.RCSynUploadEnum.RCSynUploadEnum_MemberProfileUpdate, zlModel.v_card_no, 1);
             }
             //如果是空说明本地没保存过资料,则去查一下
             if (auxiliaryInformationModel == null)
@@ -288,7 +288,7 @@ namespace ObleTra.API.MemberManager.MemberData
             LogHelper.WriteDebugLog(typeof(APIUpdateMemberProfile), "上传修改用户信息，未查到本地卡信息，进行删除会员资料数据库操作 contents:" + jlModel.v_info);
 
             // v_info of the upload record holds the card number used for the lookup.
-            mem_data zlModel = MemberProfileManager.Instance.getZLModelByCardNo(jlModel.v_info);
+            mem_data zlModel = MemberProfileManager.Instance.getZLModelByCardNoModel(jlModel.v_info);
 
             // A card that no longer exists locally cannot be uploaded, so its pending record is
             // dropped rather than retried forever.

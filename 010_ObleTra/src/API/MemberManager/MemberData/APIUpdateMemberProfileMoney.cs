@@ -249,7 +249,7 @@ namespace ObleTra.API.MemberManager.MemberData
                 WebUploadRecordManager.Instance.DeleteWebSjscjl(jlModel.pk);
                 return;
             }
-            mem_data zlModel = MemberProfileManager.Instance.getZLModelByCardNo(czjlModel.v_card_no);
+            mem_data zlModel = MemberProfileManager.Instance.getZLModelByCardNoModel(czjlModel.v_card_no);
 
             if (zlModel == null)
             {

@@ -206,7 +206,7 @@ namespace ObleTra.API.MemberManager.MemberData
                 WebUploadRecordManager.Instance.DeleteWebSjscjl(jlModel.pk);
                 return;
             }
-            mem_data zlModel = (mem_data)MemberProfileManager.Instance.getZLModelByCardNo(rechargeTimeModel.v_card_no);
+            mem_data zlModel = (mem_data)MemberProfileManager.Instance.getZLModelByCardNoModel(rechargeTimeModel.v_card_no);
             if (zlModel == null)
             {
                 //删除无用的上传任务

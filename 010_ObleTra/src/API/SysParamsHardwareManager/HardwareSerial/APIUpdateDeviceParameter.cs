@@ -181,13 +181,13 @@ namespace ObleTra.API.SysParamsHardwareManager.HardwareSerial
                 {
                     return;
                 }
-                List<SerialPortBatchUploadParam> parmList = JsonHelper.FromJson<List<SerialPortBatchUploadParam>>(serialPort);
+                List<SerialPortBatchParam> parmList = JsonHelper.FromJson<List<SerialPortBatchParam>>(serialPort);
                 if (parmList == null || parmList.Count == 0)
                 {
                     LogHelper.WriteInfoLog(typeof(APIUpdateDeviceParameter), "STR_48946" + serialPort + "STR_5978");
                     return;
                 }
-                foreach (SerialPortBatchUploadParam parm in parmList)
+                foreach (SerialPortBatchParam parm in parmList)
                 {
                     // Keys outside m_strMacParameter are ignored, so a device cannot add new kinds
                     // of parameter through this path.
@@ -231,7 +231,7 @@ namespace ObleTra.API.SysParamsHardwareManager.HardwareSerial
                 {
                     return data;
                 }
-                List<SerialPortBatchUploadParam> parmList = JsonHelper.FromJson<List<SerialPortBatchUploadParam>>(basicsParam);
+                List<SerialPortBatchParam> parmList = JsonHelper.FromJson<List<SerialPortBatchParam>>(basicsParam);
                 if (parmList == null || parmList.Count == 0)
                 {
                     return data;
@@ -247,7 +247,7 @@ namespace ObleTra.API.SysParamsHardwareManager.HardwareSerial
                 }
 
                 DataVerParamSite dataInfo = null;
-                foreach (SerialPortBatchUploadParam parm in parmList)
+                foreach (SerialPortBatchParam parm in parmList)
                 {
                     // Entries without a version are never reported, even when there is no local
                     // record for them.

@@ -1,9 +1,0 @@
-// Names APISelectMemeberCheckOut.cs uses for the fields and values of its cloud requests and replies;
-// the cloud's own names are not in this program's sources, so each constant holds its own name.
-namespace ObleTra.API.MemberManager.MemberData
-{
-    public static class DataGroupingsEnum
-    {
-        public const string BiDuiRenYuan = "BiDuiRenYuan";
-    }
-}
