@@ -1,12 +1,10 @@
 using GarviTro;
 using GarviTro.BLL.SystemManagement;
-using GarviTro.DAL.SystemManagement;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using VeltaVia.Modules.StaticVariables;
 using QuaviNex.Core;
-using FenteTia.Business;
 using FenteTia.MessageBoxs;
 using FenteTia.Template;
 

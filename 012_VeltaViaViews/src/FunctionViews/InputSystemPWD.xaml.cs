@@ -53,12 +53,12 @@ namespace VeltaVia.Views.FunctionViews
             String strPWD = textBoxPwd.Password;
             if (string.IsNullOrEmpty(strPlateNo))
             {
-                MessageBoxWindow.Show("账号不能为空", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("账号不能为空", "提示");
                 return;
             }
             if (string.IsNullOrEmpty(strPWD))
             {
-                MessageBoxWindow.Show("密码不能为空", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("密码不能为空", "提示");
                 return;
             }
             strPWD = MD5Helper.MD5ToString(strPWD);
@@ -67,7 +67,7 @@ namespace VeltaVia.Views.FunctionViews
 
             if (accountModel == null)
             {
-                MessageBoxWindow.Show("账号或密码错误", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("账号或密码错误", "提示");
                 return;
             }
 
@@ -83,7 +83,7 @@ namespace VeltaVia.Views.FunctionViews
                 Boolean qx = GarviTro.BLL.SystemManagement.AuthorityManager.Instance.CheckCZYQX(functionCode, accountModel.pk);
                 if (!qx)
                 {
-                    MessageBoxWindow.Show("该账号无权限", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("该账号无权限", "提示");
                     this.okSave = false;
                     return;
                 }
@@ -248,7 +248,7 @@ namespace VeltaVia.Views.FunctionViews
                 String strPlateNo = ZenrarenTextBoxExNo.Text.Trim();
                 if (string.IsNullOrEmpty(strPlateNo))
                 {
-                    MessageBoxWindow.Show("您好,请输入账号！", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("您好,请输入账号！", "提示");
                 }
                 else
                 {
@@ -269,7 +269,7 @@ namespace VeltaVia.Views.FunctionViews
                 String strPlateNo = ZenrarenTextBoxExNo.Text.Trim();
                 if (string.IsNullOrEmpty(strPlateNo))
                 {
-                    MessageBoxWindow.Show("您好,请输入账号！", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("您好,请输入账号！", "提示");
                 }
                 else
                 {

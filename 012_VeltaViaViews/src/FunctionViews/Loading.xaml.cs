@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using QuaviNex.Core;
 using QuaviNex.Log;
-using QuaviNex.TzxMemLocalServiceProxy;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 using FenteTia.Controls.Loadings;
 using GarviTro.BLL.App;
 using GarviTro.BLL.SystemManagement;

@@ -18,10 +18,8 @@ using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.Common;
 using QuaviNex.Log;
 using VeltaVia.Modules.ServiceManager;
-using QuaviNex.Logic;
 using System.ComponentModel;
 using System.Windows.Interop;
-using GarviTro.Logic;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.SystemManagement.SoftRegister;
@@ -32,7 +30,6 @@ using QuaviNex.Common;
 using QuaviNex.Core;
 using QuaviNex.ZenrarenMemLocalServiceProxy;
 using System.Threading.Tasks;
-using VeltaVia.Views.Shift.Model;
 
 namespace VeltaVia.Views.Login
 {
@@ -578,7 +575,7 @@ namespace VeltaVia.Views.Login
 
                     string currentVersionNumberStr = PublicVariables.CurrentVersionNumberStr;
                     bool isFront = this.radioButtonFront.IsChecked == true ? true : false;
-                    PublicVariables.OnRootWindowChang(isFront, currentVersionNumberStr);
+                    VeltaVia.Bootstrap.StartupHelper.ShowMainWindow(isFront, currentVersionNumberStr);
                     //隐藏登录窗口
                     this.Visibility = Visibility.Collapsed;
                     this.loginPanel.Visibility = Visibility.Visible;

@@ -10,7 +10,7 @@ using FenteTia.Controls.Buttons;
 using QuaviNex.Common;
 using QuaviNex.Core;
 using QuaviNex.Log;
-using QuaviNex.TzxMemLocalServiceProxy;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 using GarviTro.BLL.App;
 using GarviTro.BLL.Login;
 using GarviTro.BLL.MemberManagement;
@@ -428,7 +428,7 @@ namespace VeltaVia.Views.Login
                     {
                         var shopModel = SoftShopManagement.Instance.GetShopInfoModel();
                         string shopNo = shopModel != null ? shopModel.v_shop_no : "";
-                        TzxCloudConnectionManager.ConnctionToTzxCloud(true, shopNo, (int)PublicVariables.CurrentVersion.CurrentSoftVersion, loginStationNumber, currentClientVersion);
+                        ZenrarenCloudConnectionManager.ConnctionToZenrarenCloud(true, shopNo, (int)PublicVariables.CurrentVersion.CurrentSoftVersion, loginStationNumber, currentClientVersion);
                     });
 
                     #region 关闭登录窗体

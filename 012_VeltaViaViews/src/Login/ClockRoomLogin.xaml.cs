@@ -395,10 +395,10 @@ namespace VeltaVia.Views.Login
                     return;
                 }
 
-                if(Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus == QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.LicenseNormal)
+                if(Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenseNormal)
                 { 
                 }
-                else if(Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus == QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.LicenseExpired)
+                else if(Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenseExpired)
                 {
                     QuaviNex.Log.TzxMessageBox.ShowErrorMessageBox("登陆失败，授权文件已过期！\r\n请重新申请授权！", "提示");
                     var window = new BackgroundViews.SystemManagement.SoftRegister.SoftRegisterWindow();
@@ -520,7 +520,7 @@ namespace VeltaVia.Views.Login
                 {
                     GarviTro.sys_shop_reg_info shop = GarviTro.BLL.SystemManagement.SoftShopManagement.Instance.GetShopInfoModel();
                     string shopNo = shop != null ? shop.v_shop_no : "";
-                    QuaviNex.Core.TzxCloudConnectionManager.ConnctionToTzxCloud(true, shopNo, (int)Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion, iFlag, version);
+                    QuaviNex.Core.ZenrarenCloudConnectionManager.ConnctionToZenrarenCloud(true, shopNo, (int)Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion, iFlag, version);
                 });
 
                 //加载检查自动处理房态定时器
@@ -620,10 +620,10 @@ namespace VeltaVia.Views.Login
                 bool success = false;
                 try
                 {
-                    QuaviNex.TzxMemLocalServiceProxy.LicenseData data = QuaviNex.Core.DataServerHelper.IServer.EndLoginServer(ar);
+                    QuaviNex.ZenrarenMemLocalServiceProxy.LicenseData data = QuaviNex.Core.DataServerHelper.IServer.EndLoginServer(ar);
                     Modules.StaticVariables.PublicVariables.CurrentLicenseData = data;
                     Modules.StaticVariables.PublicVariables.CurrentAgentInfo = QuaviNex.Core.DataServerHelper.IServer.GetShopAgentInfo();
-                    if (data != null && data.LicenseStatus == QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.LicenseNormal)
+                    if (data != null && data.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenseNormal)
                     {
                         success = true;
                     }
@@ -789,13 +789,13 @@ namespace VeltaVia.Views.Login
         {
             Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
             {
-                QuaviNex.TzxMemLocalServiceProxy.LicenseData data = null;
+                QuaviNex.ZenrarenMemLocalServiceProxy.LicenseData data = null;
                 try
                 {
                     data = QuaviNex.Core.DataServerHelper.IServer.EndGetLicense(ar);
                     Modules.StaticVariables.PublicVariables.CurrentLicenseData = data;
                     Modules.StaticVariables.PublicVariables.CurrentAgentInfo = QuaviNex.Core.DataServerHelper.IServer.GetShopAgentInfo();
-                    if (data.LicenseStatus == QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.LicenseChecking)
+                    if (data.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenseChecking)
                     {
                         txbLoadingInfo.Text = data.LicenseInfo.Replace("......", "");
                         Modules.StaticVariables.PublicVariables.LoadingWindow.ToolTipStr = data.LicenseInfo.Replace("......", "");
@@ -804,11 +804,11 @@ namespace VeltaVia.Views.Login
                     {
                         switch (data.LicenseStatus)
                         {
-                            case QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.LicenseConnecting:
-                            case QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.LicenseServerBusy:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenseConnecting:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenseServerBusy:
                                 if (iRemainTryCount >= 10)
                                 {
-                                    data.LicenseStatus = QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.LicenseNormal;
+                                    data.LicenseStatus = QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenseNormal;
                                     Modules.StaticVariables.PublicVariables.IsLoading = false;
                                 }
                                 break;

@@ -8,12 +8,10 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Threading;
-using QuaviNex.AnimationPlayer;
 using QuaviNex.Common;
 using QuaviNex.Core;
 using QuaviNex.Log;
-using QuaviNex.Notify;
-using QuaviNex.TzxMemLocalServiceProxy;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 using GarviTro;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.Login;
@@ -25,7 +23,6 @@ using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement;
 using VeltaVia.Views.BackgroundViews.SystemManagement.SoftRegister;
 using VeltaVia.Views.FunctionViews;
-using ZXBase;
 
 namespace VeltaVia.Views.Login
 {
@@ -715,7 +712,7 @@ namespace VeltaVia.Views.Login
                 }
 
                 var vserstionInfo = PublicVariables.CurrentVersionNumberStr;
-                CommonHelper._MainWindowShow(false, vserstionInfo);
+                VeltaVia.Bootstrap.StartupHelper.ShowMainWindow(false, vserstionInfo);
 
                 this.Visibility = Visibility.Collapsed;
                 this.loginPanel.Visibility = Visibility.Visible;

@@ -17,7 +17,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Media.Animation;
 using System.Windows.Media;
 using System.ComponentModel;
-using ExceptionHelper = QuaviNex.Common.ExceptionHelper;
 using System.Runtime;
 using System.Runtime.CompilerServices;
 using System.Diagnostics;
@@ -32,7 +31,7 @@ using System.Threading.Tasks;
 using GarviTro.Common;
 using Application = System.Windows.Application;
 using LogHelper = QuaviNex.Log.LogHelper;
-using LicenseData = QuaviNex.TzxMemLocalServiceProxy.LicenseData;
+using LicenseData = QuaviNex.ZenrarenMemLocalServiceProxy.LicenseData;
 using LoginManager = GarviTro.BLL.Login.LoginManager;
 using SoftVersionType = GarviTro.VersionManager.SoftVersionType;
 
@@ -597,9 +596,9 @@ namespace VeltaVia.Views.Login
                     MessageBoxHelper.Information("请输入正确账号/密码！", "提示");
                     return;
                 }
-                if (PublicVariables.CurrentLicenseData.LicenseStatus != QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.Normal)
+                if (PublicVariables.CurrentLicenseData.LicenseStatus != QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Normal)
                 {
-                    if (PublicVariables.CurrentLicenseData.LicenseStatus == QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.Surplus)
+                    if (PublicVariables.CurrentLicenseData.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Surplus)
                     {
                         MessageBoxHelper.Information("软件剩余授权己经不够，请先缴费！", "提示");
                         var SoftRegisterWindow = new SoftRegisterWindow();
@@ -690,7 +689,7 @@ namespace VeltaVia.Views.Login
 
                 var version = PublicVariables.CurrentVersionNumberStr;
                 //初始化主窗口
-                InitMainWindows.OpenMainWindows(radioButtonFront.IsChecked == true, version);
+                VeltaVia.Bootstrap.StartupHelper.ShowMainWindow(radioButtonFront.IsChecked == true, version);
 
                 this.Visibility = Visibility.Collapsed;
                 loginPanel.Visibility = Visibility.Visible;
@@ -752,7 +751,7 @@ namespace VeltaVia.Views.Login
                     LicenseData license = DataServerHelper.IServer.EndLoginServer(result);
                     PublicVariables.CurrentLicenseData = license;
                     PublicVariables.CurrentAgentInfo = DataServerHelper.IServer.GetShopAgentInfo();
-                    if (license != null && license.LicenseStatus == QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.Normal)
+                    if (license != null && license.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Normal)
                     {
                         success = true;
                     }
@@ -1054,7 +1053,7 @@ namespace VeltaVia.Views.Login
 
                     PublicVariables.CurrentLicenseData = licenseData;
                     PublicVariables.CurrentAgentInfo = DataServerHelper.IServer.GetShopAgentInfo();
-                    if (licenseData.LicenseStatus == QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.ClockOff)
+                    if (licenseData.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.ClockOff)
                     {
                         this.txbLoadingInfo.Text = licenseData.LicenseInfo.Replace("..", "");
                         PublicVariables.LoadingWindow.ToolTipStr = licenseData.LicenseInfo.Replace("..", "");
@@ -1063,21 +1062,21 @@ namespace VeltaVia.Views.Login
                     {
                         switch (licenseData.LicenseStatus)
                         {
-                            case QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.Normal:
-                            case QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.Reject:
-                            case QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.Surplus:
-                            case QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.Unauthorized:
-                            case QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.Disabled_Program:
-                            case QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.Exception:
-                            case QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.Machine_Disabled:
-                            case QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.LicenceBreak:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Normal:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Reject:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Surplus:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Unauthorized:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Disabled_Program:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Exception:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Machine_Disabled:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenceBreak:
                                 PublicVariables.IsLoading = false;
                                 break;
-                            case QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.NoConnection:
-                            case QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.Exception_License:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.NoConnection:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Exception_License:
                                 if (connectLicenseServerCounter >= 10)
                                 {
-                                    licenseData.LicenseStatus = QuaviNex.TzxMemLocalServiceProxy.ELicenseStatus.ClockOff;
+                                    licenseData.LicenseStatus = QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.ClockOff;
                                     PublicVariables.IsLoading = false;
                                 }
                                 break;

@@ -14,7 +14,6 @@ using GarviTro.Common;
 using VeltaVia.Modules.Common;
 using System.Threading.Tasks;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.Controls.Message;
 using QuaviNex.Log;
 using QuaviNex.Core;
 

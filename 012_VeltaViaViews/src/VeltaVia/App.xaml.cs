@@ -10,11 +10,10 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Microsoft.Win32;
-using CalneZa.Skin.Themes;
 using QuaviNex.Common;
 using QuaviNex.Core;
 using QuaviNex.Log;
-using QuaviNex.TzxMemLocalServiceProxy;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 using ElmeVia.Common;
 using GarviTro.BLL.App;
 using GarviTro.Common;
@@ -835,7 +834,7 @@ namespace VeltaVia
             {
                 ProcessStartInfo info = new ProcessStartInfo();
                 info.FileName = "updater.exe";
-                string arg = "--url=http://" + hostPort + "/ --autorun";
+                string arg = "-url::http://" + hostPort + "/ -updatetype::1 -from::ixdevia";
                 info.Arguments = arg;
                 
                 Process.Start(info);

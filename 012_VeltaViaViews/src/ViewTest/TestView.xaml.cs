@@ -7,20 +7,12 @@ using System.Windows.Controls.Primitives;
 using System.Collections.ObjectModel;
 using GarviTro;
 using FenteTia.Template;
-using VeltaVia.Views.TableViews;
 using CalneZa.UI;
 using FenteTia.Controls.Buttons;
 using FenteTia.Controls.DataGrids;
-using FenteTia.Controls.Notice;
-using FenteTia.WindowsOther;
 using QuaviNex.Log;
-using VeltaVia.Controls;
-using GarviTro.SQLConfig;
-using QuaviNex.Constant;
 using FenteTia.Controls.CheckBoxs;
-using QuaviNex.Utlity;
 using BribeRo;
-using VeltaVia.FunctionExpandInterface;
 using VeltaVia.Views.FrontDeskViews.DocumentsQuery;
 
 namespace VeltaVia.Views.ViewTest

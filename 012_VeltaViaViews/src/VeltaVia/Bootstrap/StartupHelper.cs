@@ -13,7 +13,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.Xml;
 using rx3yOOWEHP65iZQubr8;
-using LVUH6DiCkByO9Z0Haax;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
@@ -22,7 +21,7 @@ using GarviTro.BLL.SystemManagement;
 using GarviTro.Common;
 using GarviTro.VersionManager;
 using QuaviNex.Common;
-using QuaviNex.Common.SoftVersion;
+using static QuaviNex.Common.SoftVersion;
 using QuaviNex.Core;
 using ElmeVia.Modules.HandManagers;
 using ElmeVia.Modules.ParameterSetting;
@@ -215,7 +214,7 @@ namespace VeltaVia.Bootstrap
 				{
 					sys_shop_reg_info shopInfoModel = SoftShopManagement.Instance.GetShopInfoModel();
 					string s = (shopInfoModel != null) ? shopInfoModel.v_shop_no : "";
-					TzxCloudConnectionManager.ConnctionToTzxCloud(true, s, (int)VeltaVia.Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion, cloudClientType, cloudArgs);
+					ZenrarenCloudConnectionManager.ConnctionToZenrarenCloud(true, s, (int)VeltaVia.Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion, cloudClientType, cloudArgs);
 				});
 				// The login log entry is written only when a user is set, and the site number and
 				// name are added only if this MAC has a site record.
@@ -248,7 +247,7 @@ namespace VeltaVia.Bootstrap
 				{
 					sys_shop_reg_info shopInfoModel = SoftShopManagement.Instance.GetShopInfoModel();
 					string s = (shopInfoModel != null) ? shopInfoModel.v_shop_no : "";
-					TzxCloudConnectionManager.ConnctionToTzxCloud(true, s, (int)VeltaVia.Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion, 0, cloudArgs);
+					ZenrarenCloudConnectionManager.ConnctionToZenrarenCloud(true, s, (int)VeltaVia.Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion, 0, cloudArgs);
 				});
 				if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser != null)
 				{
@@ -456,7 +455,7 @@ namespace VeltaVia.Bootstrap
 				return;
 			}
 			isDatabasePromptShown = true;
-			bool flag = gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.FuupM3jForv(QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(502512), QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+			bool flag = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(502512), QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
 			if (flag)
 			{
 				LoginSettings loginSettings = new LoginSettings();
@@ -466,7 +465,7 @@ namespace VeltaVia.Bootstrap
 				return;
 			}
 			// The second question decides whether the whole process exits.
-			flag = gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.FuupM3jForv(QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(502570) + mysqlServicePath + QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(502638), QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+			flag = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(502570) + mysqlServicePath + QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(502638), QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
 			if (flag)
 			{
 				Environment.Exit(0);
@@ -544,7 +543,7 @@ namespace VeltaVia.Bootstrap
 				// station row is written.
 				if (siteInfoModelByMac == null)
 				{
-					gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu(QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(451988), QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+					FenteTia.MessageBoxs.ZenrarenMessageBox.Show(QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(451988), QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
 					LoginSettings loginSettings = new LoginSettings();
 					loginSettings.Owner = owner;
 					loginSettings.ShowDialog();
@@ -608,7 +607,7 @@ namespace VeltaVia.Bootstrap
 				// The match ignores case, since the text is lowered first.
 				if (message.ToLower() == QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(502666))
 				{
-					gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu(QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(502700), QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+					FenteTia.MessageBoxs.ZenrarenMessageBox.Show(QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(502700), QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
 				}
 			}
 			// Always returns null, whatever was received.

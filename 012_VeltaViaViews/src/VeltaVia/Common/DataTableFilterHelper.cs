@@ -38,7 +38,7 @@ namespace VeltaVia.Common
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public DataTableFilterHelper()
 		{
-			RuntimeIntrospection.InvokeFrameSetup();
+			RuntimeSupport.RuntimeInitializer.Initialize();
 		}
 	}
 }

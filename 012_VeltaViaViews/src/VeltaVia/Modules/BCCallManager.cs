@@ -1,6 +1,4 @@
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.CheckOutManagement.PointOfSale;
-using GarviTro.BLL.PublicDataManager;
 using GarviTro.VersionManager;
 using VeltaVia.Modules.StaticVariables;
 namespace VeltaVia.Modules

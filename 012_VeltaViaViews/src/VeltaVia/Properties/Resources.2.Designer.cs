@@ -1,8 +1,8 @@
 namespace VeltaVia.Properties {
     using System.Resources;
-
-
     using static rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h;
+
+
     using System.Runtime.CompilerServices;
 
     public partial class Resources
@@ -12,7 +12,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418490), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418490), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -22,7 +22,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418512), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418512), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -32,7 +32,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418538), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418538), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -42,7 +42,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418564), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418564), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -52,7 +52,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418590), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418590), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -62,7 +62,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418616), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418616), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -72,7 +72,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418646), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418646), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -82,7 +82,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418674), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418674), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -92,7 +92,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418696), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418696), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -102,7 +102,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418726), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418726), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -112,7 +112,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418756), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418756), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -122,7 +122,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418778), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418778), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -132,7 +132,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418804), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418804), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -142,7 +142,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418830), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418830), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -152,7 +152,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418856), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418856), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -162,7 +162,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418882), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418882), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -172,7 +172,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418906), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418906), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -182,7 +182,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418928), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418928), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -192,7 +192,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418954), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418954), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -202,7 +202,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418980), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(418980), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -212,7 +212,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419006), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419006), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -222,7 +222,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419028), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419028), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -232,7 +232,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419054), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419054), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -242,7 +242,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419076), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419076), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -252,7 +252,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419098), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419098), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -262,7 +262,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419122), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419122), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -272,7 +272,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419150), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419150), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -282,7 +282,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419172), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419172), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -292,7 +292,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419194), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419194), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -302,7 +302,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419224), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419224), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -312,7 +312,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419260), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419260), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -322,7 +322,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419290), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419290), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -332,7 +332,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419330), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419330), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -342,7 +342,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419364), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419364), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -352,7 +352,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419420), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419420), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -362,7 +362,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419476), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419476), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -372,7 +372,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419518), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419518), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -382,7 +382,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419564), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419564), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -392,7 +392,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419610), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419610), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -402,7 +402,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419656), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419656), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -412,7 +412,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419702), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419702), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -422,7 +422,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419748), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419748), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -432,7 +432,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419794), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419794), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -442,7 +442,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419840), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419840), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -452,7 +452,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419886), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419886), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -462,7 +462,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419932), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419932), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -472,7 +472,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419978), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(419978), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -482,7 +482,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420020), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420020), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -492,7 +492,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420062), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420062), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -502,7 +502,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420112), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420112), resourceCulture);
                 return ((byte[])(obj));
             }
         }
@@ -512,7 +512,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420172), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420172), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -522,7 +522,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420216), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420216), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -532,7 +532,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420260), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420260), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -542,7 +542,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420300), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420300), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -552,7 +552,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420350), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420350), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -562,7 +562,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420400), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420400), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -572,7 +572,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420444), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420444), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -582,7 +582,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420488), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420488), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -592,7 +592,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420532), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420532), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -602,7 +602,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420572), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420572), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -612,7 +612,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420612), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420612), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -622,7 +622,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420664), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420664), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -632,7 +632,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420682), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420682), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -642,7 +642,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420724), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420724), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -652,7 +652,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420762), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420762), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -662,7 +662,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420792), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420792), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -672,7 +672,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420826), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420826), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -682,7 +682,7 @@ namespace VeltaVia.Properties {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420866), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(fLIYIYyCOPf(420866), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }

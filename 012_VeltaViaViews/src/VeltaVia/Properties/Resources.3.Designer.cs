@@ -7,7 +7,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_jiaoban {
             get {
-                object obj = ResourceManager.GetObject("guestroom_jiaoban", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_jiaoban", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -17,7 +17,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_jiezhang {
             get {
-                object obj = ResourceManager.GetObject("guestroom_jiezhang", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_jiezhang", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -27,7 +27,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_kerenruzhu {
             get {
-                object obj = ResourceManager.GetObject("guestroom_kerenruzhu", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_kerenruzhu", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -37,7 +37,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_lianfang {
             get {
-                object obj = ResourceManager.GetObject("guestroom_lianfang", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_lianfang", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -47,7 +47,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_logo {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_logo", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_logo", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -57,7 +57,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_right_fangjianxuzhu {
             get {
-                object obj = ResourceManager.GetObject("guestroom_right_fangjianxuzhu", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_right_fangjianxuzhu", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -67,7 +67,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_right_kerenruzhu {
             get {
-                object obj = ResourceManager.GetObject("guestroom_right_kerenruzhu", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_right_kerenruzhu", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -77,7 +77,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_right_lianfang {
             get {
-                object obj = ResourceManager.GetObject("guestroom_right_lianfang", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_right_lianfang", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -87,7 +87,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_right_yudingfangjian {
             get {
-                object obj = ResourceManager.GetObject("guestroom_right_yudingfangjian", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_right_yudingfangjian", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -97,7 +97,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_right_zhuanfang {
             get {
-                object obj = ResourceManager.GetObject("guestroom_right_zhuanfang", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_right_zhuanfang", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -107,7 +107,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_right_修改房台信息 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_right__鍵盤繳換鍵", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_right__鍵盤繳換鍵", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -117,7 +117,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_right_制门卡 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_right_制门卡", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_right_制门卡", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -127,7 +127,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_wanchengqingsao {
             get {
-                object obj = ResourceManager.GetObject("guestroom_wanchengqingsao", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_wanchengqingsao", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -137,7 +137,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_yajindayin {
             get {
-                object obj = ResourceManager.GetObject("guestroom_yajindayin", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_yajindayin", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -147,7 +147,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_yudingfangjian {
             get {
-                object obj = ResourceManager.GetObject("guestroom_yudingfangjian", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_yudingfangjian", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -157,7 +157,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_zhangdandayin {
             get {
-                object obj = ResourceManager.GetObject("guestroom_zhangdandayin", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_zhangdandayin", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -167,7 +167,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap Guestroom_zhedie {
             get {
-                object obj = ResourceManager.GetObject("Guestroom_zhedie", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("Guestroom_zhedie", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -177,7 +177,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap Guestroom_zhediexia {
             get {
-                object obj = ResourceManager.GetObject("Guestroom_zhediexia", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("Guestroom_zhediexia", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -187,7 +187,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_zhuanfang {
             get {
-                object obj = ResourceManager.GetObject("guestroom_zhuanfang", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_zhuanfang", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -197,7 +197,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_关联手牌 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_关联手牌", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_关联手牌", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -207,7 +207,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_删除 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_删除", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_删除", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -217,7 +217,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_制门卡 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_制门卡", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_制门卡", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -227,7 +227,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_刷新 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_刷新", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_刷新", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -237,7 +237,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_加房 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_加房", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_加房", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -247,7 +247,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_单据撤销 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_单据撤销", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_单据撤销", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -257,7 +257,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_历史入住记录 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_历史入住记录", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_历史入住记录", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -267,7 +267,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_反结账 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_反结账", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_反结账", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -277,7 +277,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_发卡 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_发卡", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_发卡", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -287,7 +287,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_发手牌 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_发手牌", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_发手牌", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -297,7 +297,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_发第二张卡 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_发第二张卡", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_发第二张卡", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -307,7 +307,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_同住 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_同住", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_同住", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -317,7 +317,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_售票 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_售票", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_售票", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -327,7 +327,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_增加制门卡 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_增加制门卡", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_增加制门卡", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -337,7 +337,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_头像 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_头像", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_头像", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -347,7 +347,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_密码 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_密码", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_密码", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -357,7 +357,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_密码深色 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_密码深色", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_密码深色", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -367,7 +367,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_手牌入账 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_手牌入账", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_手牌入账", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -377,7 +377,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_扫描身份证 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_扫描身份证", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_扫描身份证", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -387,7 +387,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_押金 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_押金", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_押金", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -397,7 +397,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_换房 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_换房", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_换房", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -407,7 +407,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_服务提醒 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_服务提醒", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_服务提醒", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -417,7 +417,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_洗浴前台右侧背景图 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_洗浴前台右侧背景图", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_洗浴前台右侧背景图", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -427,7 +427,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_洗浴前台背景 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_洗浴前台背景", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_洗浴前台背景", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -437,7 +437,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_洗浴后台管理 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_洗浴后台管理", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_洗浴后台管理", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -447,7 +447,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_洗浴后台管理背景_一级 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_洗浴后台管理背景_一级", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_洗浴后台管理背景_一级", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -457,7 +457,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_洗浴后台背景_二级 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_洗浴后台背景_二级", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_洗浴后台背景_二级", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -467,7 +467,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_洗浴客房管理二级 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_洗浴客房管理二级", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_洗浴客房管理二级", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -477,7 +477,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_洗浴客房管理系统 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_洗浴客房管理系统", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_洗浴客房管理系统", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -487,7 +487,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_清卡 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_清卡", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_清卡", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -497,7 +497,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_留房结账 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_留房结账", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_留房结账", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -507,7 +507,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_白_服务 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_白_服务", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_白_服务", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -517,7 +517,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_白_设置 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_白_设置", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_白_设置", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -527,7 +527,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_白_键盘 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_白_鍵盤", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_白_鍵盤", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -537,7 +537,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_维修 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_维修", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_维修", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -547,7 +547,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_维修房间 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_维修房间", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_维修房间", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -557,7 +557,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_补打 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_補打", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_補打", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -567,7 +567,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_解除维修 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_解除维修", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_解除维修", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -577,7 +577,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_解除锁定 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_解除锁定", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_解除锁定", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -587,7 +587,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_读卡 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_读卡", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_读卡", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -597,7 +597,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_账号 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_账号", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_账号", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -607,7 +607,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_账号深色 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_账号深色", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_账号深色", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -617,7 +617,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_锁定 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_锁定", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_锁定", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -627,7 +627,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_锁定房间 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_锁定房间", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_锁定房间", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -637,7 +637,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_键盘 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_鍵盤", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_鍵盤", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -647,7 +647,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_键盘背景 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_鍵盤背景", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_鍵盤背景", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -657,7 +657,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap GuestRoom_键盘背景图 {
             get {
-                object obj = ResourceManager.GetObject("GuestRoom_鍵盤背景圖", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("GuestRoom_鍵盤背景圖", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -667,7 +667,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap guestroom_门锁码设置 {
             get {
-                object obj = ResourceManager.GetObject("guestroom_門鎢碼設置", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("guestroom_門鎢碼設置", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -677,7 +677,7 @@ namespace VeltaVia.Properties
         /// </summary>
         public static System.Drawing.Bitmap handinfo_下钟 {
             get {
-                object obj = ResourceManager.GetObject("handinfo_下钟", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("handinfo_下钟", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }

@@ -7,7 +7,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap handinfo_加钟 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423368), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423368), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -15,7 +15,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap handinfo_手牌操作 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423394), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423394), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -23,7 +23,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap handinfo_更换房间 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423424), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423424), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -31,7 +31,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap handOperate_在场手牌 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423454), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423454), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -39,7 +39,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap handOperate_客流统计 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423490), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423490), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -47,7 +47,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap handOperate_快速入账 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423526), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423526), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -55,7 +55,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap handOperate_设置维修 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423562), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423562), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -63,7 +63,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap i_capture {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423598), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423598), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -71,7 +71,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap i_face {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423620), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423620), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -79,7 +79,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap icon_play {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423636), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423636), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -87,7 +87,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap icon_支付 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423658), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423658), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -95,7 +95,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap img失败 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423676), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423676), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -103,7 +103,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap img成功 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423690), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423690), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -111,7 +111,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap keyboard_0 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423704), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423704), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -119,7 +119,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap keyboard_1 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423728), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423728), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -127,7 +127,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap keyboard_2 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423752), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423752), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -135,7 +135,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap keyboard_3 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423776), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423776), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -143,7 +143,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap keyboard_4 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423800), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423800), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -151,7 +151,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap keyboard_5 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423824), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423824), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -159,7 +159,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap keyboard_6 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423848), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423848), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -167,7 +167,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap keyboard_7 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423872), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423872), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -175,7 +175,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap keyboard_8 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423896), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423896), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -183,7 +183,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap keyboard_9 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423920), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423920), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -191,7 +191,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap keyboard_C {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423944), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423944), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -199,7 +199,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap keyboard_清除 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423968), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423968), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -207,7 +207,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap login_account {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423994), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(423994), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -215,7 +215,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Login_Bakground {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424024), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424024), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -223,7 +223,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Login_bk {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424058), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424058), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -231,7 +231,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap login_close {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424078), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424078), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -239,7 +239,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap login_keypad {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424104), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424104), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -247,7 +247,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap login_keypadBorder {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424132), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424132), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -255,7 +255,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Login_logo {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424172), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424172), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -263,7 +263,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap login_pwd {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424196), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424196), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -271,7 +271,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap login_shop {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424218), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424218), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -279,7 +279,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Login_top {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424242), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424242), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -287,7 +287,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Login_top_mf {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424264), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424264), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -295,7 +295,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Login_top_zy {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424292), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424292), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -303,7 +303,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Login_zenraren_logo {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424320), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424320), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -311,7 +311,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Login_xb {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424352), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424352), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -319,7 +319,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Login_zf_kf {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424372), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424372), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -327,7 +327,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Login_zf_xy {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424398), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424398), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -335,7 +335,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap login_提示 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424424), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424424), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -343,7 +343,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_主页 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424444), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424444), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -351,7 +351,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_关闭 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424496), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424496), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -359,7 +359,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_刷新 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424548), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424548), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -367,7 +367,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_助工操作 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424600), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424600), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -375,7 +375,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_取消排队 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424656), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424656), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -383,7 +383,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_呼叫 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424712), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424712), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -391,7 +391,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_天之星logo {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424764), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424764), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -399,7 +399,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_恢复 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424826), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424826), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -407,7 +407,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_排队 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424878), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424878), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -415,7 +415,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_撤销 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424930), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424930), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -423,7 +423,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_暂停 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424982), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(424982), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -431,7 +431,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_背景 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425034), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425034), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -439,7 +439,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_背景2 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425086), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425086), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -447,7 +447,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_设置 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425140), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425140), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -455,7 +455,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_设置1 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425192), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425192), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -463,7 +463,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_退出 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425246), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425246), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -471,7 +471,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathCenterLineUp_顶部 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425298), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425298), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -479,7 +479,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathLobbyAlone_logo_2 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425350), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425350), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -487,7 +487,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathLobbyAlone_大厅背景二级 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425406), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425406), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -495,7 +495,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathRoomLobbyAlone_大厅背景二级 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425462), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425462), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -503,7 +503,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap LoginBathRoomLobbyAlone_大厅落单背景 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425526), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425526), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -511,7 +511,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap MainWindow_Front_button_IP音响管理 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425590), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425590), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -519,7 +519,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap MainWindow_Front_button_下钟打印配置 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425654), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425654), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -527,7 +527,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap MainWindow_Front_button_打印单据设置 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425718), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425718), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -535,7 +535,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap MainWindow_Front_button_报钟器商品打印配置 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425782), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425782), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -543,7 +543,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap MainWindow_Front_button_报钟器管理 {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425852), vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(425852), resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }

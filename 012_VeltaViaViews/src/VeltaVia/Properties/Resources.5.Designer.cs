@@ -11,7 +11,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap notification_bk_image {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429100), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429100), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -19,7 +19,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Parameter_Setting_17 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429146), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429146), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -27,7 +27,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Parameter_Setting_下钟打印配置 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429190), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429190), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -35,7 +35,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Parameter_Setting_会员凭证打印配置 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429242), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429242), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -43,7 +43,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Parameter_Setting_双屏设置 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429298), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429298), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -51,7 +51,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Parameter_Setting_取鞋单打印配置 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429346), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429346), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -59,7 +59,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Parameter_Setting_商品分类打印 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429400), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429400), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -67,7 +67,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Parameter_Setting_手牌颜色 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429452), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429452), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -75,7 +75,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Parameter_Setting_报钟器上钟打印配置 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429500), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429500), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -83,7 +83,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Parameter_Setting_报钟器打印配置 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429558), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429558), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -91,7 +91,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Parameter_Setting_派钟打印配置 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429612), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429612), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -99,7 +99,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Parameter_Setting_界面设置 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429664), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429664), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -107,7 +107,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Parameter_Setting_站点管理_前台 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429712), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429712), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -115,7 +115,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Parameter_Setting_结账单设置 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429766), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429766), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -123,7 +123,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Parameter_Setting_落单打印配置 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429816), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429816), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -131,7 +131,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap PointManager_积分兑换优惠券 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429868), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429868), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -139,7 +139,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap Progress_bar_同步进度条 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429912), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429912), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -147,7 +147,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap radio_checked {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429952), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429952), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -155,7 +155,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap radio_uncheck {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429982), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(429982), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -163,7 +163,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap roomTable_休息 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430012), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430012), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -171,7 +171,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap roomTable_开台_zy {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430040), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430040), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -179,7 +179,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap roomTable_待钟 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430074), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430074), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -187,7 +187,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap roomTable_时间 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430102), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430102), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -195,7 +195,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap roomTable_服务 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430130), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430130), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -203,7 +203,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap roomTable_添加陪练 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430158), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430158), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -211,7 +211,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap roomTable_清除陪练 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430190), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430190), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -219,7 +219,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap roomTable_灯 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430222), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430222), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -227,7 +227,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap SelfHelp_shezhi {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430248), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430248), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -235,14 +235,14 @@ namespace VeltaVia.Properties {
         public static string ShortcutKey {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430282), vL0pPzDwAr7);
+                return ResourceManager.GetString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430282), resourceCulture);
             }
         }
         
         public static System.Drawing.Bitmap Storage_导出详情列表 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430308), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430308), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -250,7 +250,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap SystemManager_使用手册 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430340), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430340), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -258,7 +258,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap SystemManager_关于我们 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430380), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430380), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -266,7 +266,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap SystemManager_星支付 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430420), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430420), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -274,7 +274,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap SystemManager_注册软件 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430458), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430458), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -282,14 +282,14 @@ namespace VeltaVia.Properties {
         public static string TableList {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430498), vL0pPzDwAr7);
+                return ResourceManager.GetString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430498), resourceCulture);
             }
         }
         
         public static byte[] template_lock {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430520), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430520), resourceCulture);
                 return ((byte[])(e));
             }
         }
@@ -297,14 +297,14 @@ namespace VeltaVia.Properties {
         public static System.IO.UnmanagedMemoryStream TipSound {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ResourceManager.GetStream(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430550), vL0pPzDwAr7);
+                return ResourceManager.GetStream(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430550), resourceCulture);
             }
         }
         
         public static byte[] TipSound1 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430570), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430570), resourceCulture);
                 return ((byte[])(e));
             }
         }
@@ -312,7 +312,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap ToolStrip_交班 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430592), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430592), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -320,7 +320,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap ToolStrip_交班打印 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430620), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430620), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -328,7 +328,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap ToolStrip_保存 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430652), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430652), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -336,7 +336,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap ToolStrip_删菜 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430680), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430680), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -344,7 +344,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap ToolStrip_刷新 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430708), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430708), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -352,7 +352,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap ToolStrip_应用 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430736), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430736), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -360,7 +360,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap ToolStrip_打印 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430764), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430764), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -368,7 +368,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap ToolStrip_添加 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430792), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430792), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -376,7 +376,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap ToolStrip_确定 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430820), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430820), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -384,7 +384,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap ToolStrip_退出 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430848), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430848), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -392,7 +392,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap zenraren_account {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430876), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430876), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -400,7 +400,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap zenraren_background {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430902), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430902), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -408,7 +408,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap zenraren_black_word_logo {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430934), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430934), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -416,7 +416,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap zenraren_close {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430976), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430976), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -424,7 +424,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap zenraren_logo {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430998), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(430998), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -432,7 +432,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap zenraren_minimize {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431018), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431018), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -440,7 +440,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap zenraren_pwd {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431046), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431046), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -448,7 +448,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap zenraren_setup {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431064), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431064), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -456,7 +456,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap zenraren_shop {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431086), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431086), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -464,7 +464,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap zenraren_white_word_logo {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431106), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431106), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -472,7 +472,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap zenraren_锁屏背景 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431148), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431148), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -480,7 +480,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap tzxreturnpay_剩余退款金额 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431168), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431168), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -488,7 +488,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap tzxreturnpay_退款总金额 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431210), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431210), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -496,7 +496,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap 上一条 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431250), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431250), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -504,7 +504,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap 下一条 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431260), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431260), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -512,7 +512,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap 今日单据 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431270), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431270), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -520,7 +520,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap 今日提醒 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431282), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431282), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -528,7 +528,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap 今日流水 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431294), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431294), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -536,7 +536,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap 会员刷卡 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431306), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431306), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -544,7 +544,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap 余额调整 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431318), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(431318), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }
@@ -552,7 +552,7 @@ namespace VeltaVia.Properties {
         public static System.Drawing.Bitmap 作废 {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(264768), vL0pPzDwAr7);
+                object e = ResourceManager.GetObject(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(264768), resourceCulture);
                 return ((System.Drawing.Bitmap)(e));
             }
         }

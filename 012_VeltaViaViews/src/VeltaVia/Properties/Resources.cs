@@ -15,7 +15,7 @@ namespace VeltaVia.Properties {
                 // culture used for the lookup. If the key is absent, GetObject returns null and
                 // this property returns null. An entry of another type throws InvalidCastException
                 // at the cast.
-                object obj = ResourceManager.GetObject("MainWindow_Front_button_通道闸管理", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Front_button_通道闸管理", resourceCulture);
                 // GetObject builds a fresh Bitmap on every call, so each read allocates a new GDI+
                 // image that the caller is responsible for. Code that reads the property
                 // repeatedly, for example on every repaint, should cache the result.
@@ -28,7 +28,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_Marketing_button_价格方案 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_Marketing_button_价格方案", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Marketing_button_价格方案", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -38,7 +38,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_Marketing_button_减免方案 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_Marketing_button_减免方案", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Marketing_button_减免方案", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -48,7 +48,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_Marketing_button_团购券关联品项服务 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_Marketing_button_团购券关联品项服务", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Marketing_button_团购券关联品项服务", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -61,7 +61,7 @@ namespace VeltaVia.Properties {
                 // This key includes "button" and is a separate entry from
                 // "MainWindow_Marketing_抖音平台" further down. Renaming or merging one does not
                 // change the other.
-                object obj = ResourceManager.GetObject("MainWindow_Marketing_button_抖音平台", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Marketing_button_抖音平台", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -71,7 +71,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_Marketing_button_组合套餐 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_Marketing_button_组合套餐", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Marketing_button_组合套餐", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -83,7 +83,7 @@ namespace VeltaVia.Properties {
             get {
                 // This key includes "button" and is a separate entry from
                 // "MainWindow_Marketing_美团平台". Each key resolves on its own.
-                object obj = ResourceManager.GetObject("MainWindow_Marketing_button_美团平台", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Marketing_button_美团平台", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -95,7 +95,7 @@ namespace VeltaVia.Properties {
             get {
                 // This is distinct from the "MainWindow_Marketing_button_抖音平台" entry. Both keys
                 // must stay in the resource file for both properties to return an image.
-                object obj = ResourceManager.GetObject("MainWindow_Marketing_抖音平台", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Marketing_抖音平台", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -105,7 +105,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_Marketing_空背景 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_Marketing_空背景", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Marketing_空背景", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -117,7 +117,7 @@ namespace VeltaVia.Properties {
             get {
                 // This is distinct from the "MainWindow_Marketing_button_美团平台" entry, and both are
                 // looked up independently.
-                object obj = ResourceManager.GetObject("MainWindow_Marketing_美团平台", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Marketing_美团平台", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -127,7 +127,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_mem_button_会员充次消费明细 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_mem_button_会员充次消费明细", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_mem_button_会员充次消费明细", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -137,7 +137,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_mem_button_会员套餐充次 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_mem_button_会员套餐充次", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_mem_button_会员套餐充次", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -147,7 +147,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_mem_button_会员服务类型充次 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_mem_button_会员服务类型充次", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_mem_button_会员服务类型充次", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -157,7 +157,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_mem_button_售票统计报表 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_mem_button_售票统计报表", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_mem_button_售票统计报表", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -167,7 +167,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_mem_button_批量会员管理 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_mem_button_批量会员管理", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_mem_button_批量会员管理", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -177,7 +177,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_Report_button_办卡充值提成表 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_Report_button_办卡充值提成表", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Report_button_办卡充值提成表", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -187,7 +187,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_Report_button_反结账数据查询 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_Report_button_反结账数据查询", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Report_button_反结账数据查询", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -197,7 +197,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_Report_button_手牌转账明细 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_Report_button_手牌转账明细", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Report_button_手牌转账明细", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -207,7 +207,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_Report_button_未交班数据查询 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_Report_button_未交班数据查询", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Report_button_未交班数据查询", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -217,7 +217,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_Report_button_部长开房记录表 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_Report_button_部长开房记录表", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Report_button_部长开房记录表", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -227,7 +227,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_Report_button_部长派工记录表 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_Report_button_部长派工记录表", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Report_button_部长派工记录表", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -237,7 +237,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_Report_button_验券记录 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_Report_button_验券记录", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_Report_button_验券记录", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -247,7 +247,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_sys_button_其他支付 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_sys_button_其他支付", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_sys_button_其他支付", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -257,7 +257,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_sys_button_增值服务 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_sys_button_增值服务", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_sys_button_增值服务", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -267,7 +267,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_sys_button_声电设备设置 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_sys_button_声电设备设置", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_sys_button_声电设备设置", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -277,7 +277,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_sys_button_报钟器和柜锁设置 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_sys_button_报钟器和柜锁设置", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_sys_button_报钟器和柜锁设置", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -287,7 +287,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_sys_button_播报参数设置 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_sys_button_播报参数设置", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_sys_button_播报参数设置", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -297,7 +297,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_sys_button_硬件参数设置 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_sys_button_硬件参数设置", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_sys_button_硬件参数设置", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -307,7 +307,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_sys_button_移动端打印设置 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_sys_button_移动端打印设置", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_sys_button_移动端打印设置", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -319,7 +319,7 @@ namespace VeltaVia.Properties {
             get {
                 // The key contains two underscores around the final word. Both belong to the
                 // resource name and must be kept.
-                object obj = ResourceManager.GetObject("MainWindow_sys_button_站点管理_后台", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_sys_button_站点管理_后台", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -331,7 +331,7 @@ namespace VeltaVia.Properties {
             get {
                 // The key mixes cases, with "MainWindow" followed by lowercase "zenraren_logo".
                 // Exact spelling is required for the lookup to succeed.
-                object obj = ResourceManager.GetObject("MainWindow_zenraren_logo", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_zenraren_logo", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -341,7 +341,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_web_云端参数设置 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_web_云端参数设置", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_web_云端参数设置", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -351,7 +351,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_web_打开云端后台 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_web_打开云端后台", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_web_打开云端后台", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -361,7 +361,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_web_数据同步日志 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_web_数据同步日志", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_web_数据同步日志", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -371,7 +371,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_云端后台 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_云端后台", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_云端后台", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -381,7 +381,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_云端服务未选中 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_云端服务未选中", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_云端服务未选中", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -391,7 +391,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_云端服务选中 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_云端服务选中", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_云端服务选中", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -401,7 +401,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_会员密码修改 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_会员密码修改", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_会员密码修改", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -414,7 +414,7 @@ namespace VeltaVia.Properties {
                 // The key starts with a lowercase "mainWindow". Because the lookup is
                 // case-sensitive, changing it to "MainWindow" here without renaming the resource
                 // makes this property return null.
-                object obj = ResourceManager.GetObject("mainWindow_会员管理", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("mainWindow_会员管理", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -424,7 +424,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_修改房台信息 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_修改房台信息", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_修改房台信息", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -434,7 +434,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_修改押金 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_修改押金", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_修改押金", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -446,7 +446,7 @@ namespace VeltaVia.Properties {
             get {
                 // The key uses a lowercase "mainWindow" prefix, unlike most entries in this class.
                 // The key has to keep that casing to be found.
-                object obj = ResourceManager.GetObject("mainWindow_其他", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("mainWindow_其他", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -458,7 +458,7 @@ namespace VeltaVia.Properties {
             get {
                 // The lowercase "mainWindow" prefix is part of the resource name and has to stay
                 // as written.
-                object obj = ResourceManager.GetObject("mainWindow_其他操作", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("mainWindow_其他操作", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -468,7 +468,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_助工操作 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_助工操作", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_助工操作", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -478,7 +478,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_反充次 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_反充次", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_反充次", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -488,7 +488,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_员工状态 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_员工状态", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_员工状态", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -498,7 +498,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_员工项目提成 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_员工项目提成", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_员工项目提成", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -508,7 +508,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_快速入账 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_快速入账", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_快速入账", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -518,7 +518,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_房台转账 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_房台转账", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_房台转账", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -528,7 +528,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_打印消费单据 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_打印消费单据", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_打印消费单据", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -538,7 +538,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_技师下钟 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_技师下钟", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_技师下钟", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -548,7 +548,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_技师加钟 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_技师加钟", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_技师加钟", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -558,7 +558,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_报钟器状态 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_报钟器状态", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_报钟器状态", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -568,7 +568,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_更新服务状态 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_更新服务状态", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_更新服务状态", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -578,7 +578,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_洗浴排队 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_洗浴排队", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_洗浴排队", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -590,7 +590,7 @@ namespace VeltaVia.Properties {
             get {
                 // The lowercase "mainWindow" prefix must match the resource file exactly, or the
                 // lookup returns null.
-                object obj = ResourceManager.GetObject("mainWindow_消费管理", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("mainWindow_消费管理", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -600,7 +600,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_设置维修 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_设置维修", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_设置维修", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -610,7 +610,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_陪练管理 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_陪练管理", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_陪练管理", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -620,7 +620,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap MainWindow_默认背景图 {
             get {
-                object obj = ResourceManager.GetObject("MainWindow_默认背景图", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MainWindow_默认背景图", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -632,7 +632,7 @@ namespace VeltaVia.Properties {
             get {
                 // This image is looked up under the short key "mem_default". Callers that show it
                 // when no other member image is available get null if this entry is removed.
-                object obj = ResourceManager.GetObject("mem_default", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("mem_default", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -642,7 +642,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap mem_无储值活动 {
             get {
-                object obj = ResourceManager.GetObject("mem_无储值活动", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("mem_无储值活动", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -652,7 +652,7 @@ namespace VeltaVia.Properties {
         /// </summary>
         public static System.Drawing.Bitmap mem_金币 {
             get {
-                object obj = ResourceManager.GetObject("mem_金币", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("mem_金币", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -666,7 +666,7 @@ namespace VeltaVia.Properties {
                 // its own array, so writing it to disk or changing it does not affect later reads.
                 // A missing key gives null, and the cast then passes null through without
                 // throwing.
-                object obj = ResourceManager.GetObject("MemberImportsDataTemplates", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("MemberImportsDataTemplates", resourceCulture);
                 return ((byte[])(obj));
             }
         }
@@ -678,7 +678,7 @@ namespace VeltaVia.Properties {
             get {
                 // The prefix here is "memberManager" rather than "MainWindow". The key must match
                 // that exact spelling.
-                object obj = ResourceManager.GetObject("memberManager_会员转账", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("memberManager_会员转账", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -693,7 +693,7 @@ namespace VeltaVia.Properties {
                 // playback. The result is null if no resource named "MsgSound" exists. GetStream
                 // throws InvalidOperationException if the entry exists but is not a stream
                 // resource.
-                return ResourceManager.GetStream("MsgSound", vL0pPzDwAr7);
+                return ResourceManager.GetStream("MsgSound", resourceCulture);
             }
         }
         
@@ -705,7 +705,7 @@ namespace VeltaVia.Properties {
                 // The whole setup script comes back as one string. A missing key yields null
                 // rather than an empty string, so callers that run the script should check for
                 // null first.
-                return ResourceManager.GetString("MySqlScript", vL0pPzDwAr7);
+                return ResourceManager.GetString("MySqlScript", resourceCulture);
             }
         }
         
@@ -716,7 +716,7 @@ namespace VeltaVia.Properties {
             get {
                 // This follows the same rule as the other images: it is null when the key is
                 // absent, and each read creates a new Bitmap.
-                object obj = ResourceManager.GetObject("NavBar_logo", vL0pPzDwAr7);
+                object obj = ResourceManager.GetObject("NavBar_logo", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }

@@ -3,7 +3,6 @@ using Newtonsoft.Json.Linq;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.SystemManagement;
-using ElmeVia.Modules.CommonLibrary;
 using ElmeVia.Modules.ParameterSetting;
 using System.Collections.Generic;
 using QuaviNex.Common;

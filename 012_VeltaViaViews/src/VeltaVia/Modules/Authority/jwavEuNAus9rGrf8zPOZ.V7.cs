@@ -31,7 +31,7 @@ namespace VeltaVia.Modules.Authority
             // approval route here, unlike CheckSpecialAuthority.
             if (!i)
             {
-                gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.nNbpMvBRonK(QuaviNex.Utilities.StringHelper.Decrypt("h98Qjt+hnguV1lB1340SZQ=="), QuaviNex.Utilities.StringHelper.Decrypt("cGxQ0Bewzhw="));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning(QuaviNex.Utilities.StringHelper.Decrypt("h98Qjt+hnguV1lB1340SZQ=="), QuaviNex.Utilities.StringHelper.Decrypt("cGxQ0Bewzhw="));
                 return false;
             }
             return true;
@@ -61,7 +61,7 @@ namespace VeltaVia.Modules.Authority
                 {
                     // If the operator declines the confirmation, false is returned before the
                     // password window opens.
-                    if (!gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.FuupM3jForv(QuaviNex.Utilities.StringHelper.Decrypt("h98Qjt+hnguV1lB1340SaA=="), QuaviNex.Utilities.StringHelper.Decrypt("cGxQ0Bewzhw="))) { return false; }
+                    if (!FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(QuaviNex.Utilities.StringHelper.Decrypt("h98Qjt+hnguV1lB1340SaA=="), QuaviNex.Utilities.StringHelper.Decrypt("cGxQ0Bewzhw="))) { return false; }
                     VeltaVia.Views.FunctionViews.InputSystemPWDWindow window = new VeltaVia.Views.FunctionViews.InputSystemPWDWindow();
                     // The owner window keeps the dialog modal over the current screen. ShowDialog
                     // blocks until it closes.
@@ -100,7 +100,7 @@ namespace VeltaVia.Modules.Authority
                 }
                 else
                 {
-                    gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.nNbpMvBRonK(QuaviNex.Utilities.StringHelper.Decrypt("h98Qjt+hnguV1lB1340SZQ=="), QuaviNex.Utilities.StringHelper.Decrypt("cGxQ0Bewzhw="));
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning(QuaviNex.Utilities.StringHelper.Decrypt("h98Qjt+hnguV1lB1340SZQ=="), QuaviNex.Utilities.StringHelper.Decrypt("cGxQ0Bewzhw="));
                     return false;
                 }
             }

@@ -3,22 +3,9 @@ using NPOI.HSSF.Record;
 using System.Windows;
 using System.Windows.Controls;
 using ElmeVia;
-using ElmeVia.BillToWBAPI;
-using ElmeVia.Concrete;
 using ElmeVia.Models;
 using ElmeVia.Models.Model;
-using BelleRa.Models;
-using CalneZa.UI.Container;
 using GarviTro;
-using VeltaVia.Controls;
-using VeltaVia.Controls.CMUserControl;
-using VeltaVia.Controls.Dialog;
-using VeltaVia.Controls.Function;
-using VeltaVia.DataServices;
-using static CalneZa.UI.Container.ZenrarenMessageAlert;
-using static ElmeVia.Concrete.WBAPI;
-using GarviTro.Tools;
-using Z.EntityFramework.Extensions;
 
 namespace VeltaVia.Modules.CheckoutManager
 {

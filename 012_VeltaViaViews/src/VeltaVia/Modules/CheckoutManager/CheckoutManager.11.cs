@@ -1,4 +1,3 @@
-using MyPrint;
 using System;
 using System.Collections.Generic;
 using GarviTro;
@@ -13,8 +12,6 @@ using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views;
 using ElmeVia.Modules;
 using ElmeVia.Modules.CheckoutManager;
-using ElmeVia.Modules.Utils;
-using ElmeVia.Modules.PrintUtils;
 using System.Data.Entity;
 using ElmeVia.Modules.ParameterSetting;
 using System.Windows;

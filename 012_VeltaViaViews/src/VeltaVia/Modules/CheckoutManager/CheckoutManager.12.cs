@@ -8,57 +8,23 @@ using GarviTro.BLL.BillsManagement;
 using GarviTro;
 using VeltaVia.Modules.StaticVariables;
 using QuaviNex.Common;
-using QuaviNex.Common.Interface;
 using ElmeVia.Modules.WebManager;
 using GarviTro.BLL.MemberManagement;
-using VeltaVia.Modules.PaymentManager.Alipay;
 using VeltaVia.Modules.LogManager;
 using GarviTro.BLL.BossManagerment;
 using VeltaVia.Modules.MemberManager;
-using Pb.Module.Device.WIFIPrinter;
-using GarviTro.BLL.CommodityInformation;
 using System.Windows.Threading;
 using GarviTro.BLL.SystemManagement;
-using ElmeVia.Modules.LotteryDraw;
 using System.Transactions;
-using ElmeVia.Modules.BrowserManager;
 using VeltaVia.Modules.Common;
-using VeltaVia.UserControl.AccountsSetWindows;
-using GarviTro.BLL.FileManagement;
-using VeltaVia.UserControl.AccountsSetWindows.ReservationWindows;
-using VeltaVia.Modules.QueueCall;
-using VeltaVia.Modules.CashCompany;
-using VeltaVia.Modules.CheckoutManager.PointConvertManager;
-using GarviTro.BLL.OnlineMallManagement;
-using VeltaVia.UserControl.Common;
 using ElmeVia.Modules.CheckoutManager;
 using GarviTro.BLL.EmployeeManagement;
-using VeltaVia.UserControl.AccountsSetWindows.EmployeeManager;
 using ElmeVia.Modules.CheckOutPrint;
-using GarviTro.ActivityManagement;
-using ElmeVia.Modules.FlagSend;
-using ElmeVia.Modules.EventNotification;
-using GarviTro.BLL.DeviceManagement;
-using GarviTro.BLL.MarketingActivitiesManage;
 using ElmeVia.Modules.LogManager;
 using GeniusCode.Framework.Core.Epson.UnifiedPOS;
-using BribeRo.SmartBellDevice;
-using GarviTro.FiledAttributeEntity;
-using BelleRa.Faster;
 using ElmeVia.Modules.StaticVariables;
-using VeltaVia.UserControl.Common.MyMessageBox;
 using GeniusCode.Framework.Core.Epson.UnifiedPOS.Printer;
-using Pb.Extensions;
-using CalneZa.ToosTipTexts;
-using ElmeVia.Modules.WareHouse;
-using GarviTro.BLL.StorageManagement;
-using GarviTro.BLL.AccountingManagement;
 using ElmeVia.Modules.PrintManagerHelper;
-using VeltaVia.Modules.MemberManager;
-using GarviTro.BLL.AccontSetManagment;
-using ElmeVia.Modules.EventNotification.OnlineShoppingCase;
-using ElmeVia.Modules.EventNotification.ReservationCase;
-using VeltaVia.Modules.OnlineShoppingManager.LineOnlineShoppingManager;
 using ElmeVia.Models.Model;
 
 namespace VeltaVia.Modules.CheckoutManager
@@ -70,7 +36,7 @@ namespace VeltaVia.Modules.CheckoutManager
         /// </summary>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public bool memberReturnThread(mem_data zlModel, base_cashier_way cashierWayModel, string ddNo, decimal memReturnMoeny, decimal memIntegral, tzx_vip_proEntitiesConn db)
+        public bool memberReturnThread(mem_data zlModel, base_cashier_way cashierWayModel, string ddNo, decimal memReturnMoeny, decimal memIntegral, zenraren_vip_proEntitiesConn db)
         {
             // A missing member or payment way is treated as nothing to refund, and returns true so
             // the reversal still goes ahead.
@@ -155,7 +121,7 @@ namespace VeltaVia.Modules.CheckoutManager
         /// <param name="zsMoney">赠送</param>
         /// <param name="qkMoney">欠款</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void saveMemberReturnConsumeInfo(mem_data zlModel, decimal scMoney, decimal zsMoney, decimal qkMoney, decimal XiaoFei, tzx_vip_proEntitiesConn db)
+        public void saveMemberReturnConsumeInfo(mem_data zlModel, decimal scMoney, decimal zsMoney, decimal qkMoney, decimal XiaoFei, zenraren_vip_proEntitiesConn db)
         {
             if (zlModel == null)
             {
@@ -212,7 +178,7 @@ namespace VeltaVia.Modules.CheckoutManager
         /// <param name="lxModel">会员类型模型</param>
         /// <param name="jifen">积分</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void saveMemberJifenInfo(mem_data zlModel, mem_type lxModel, string ddNo, decimal jifen, decimal XiaoFei, tzx_vip_proEntitiesConn db)
+        public void saveMemberJifenInfo(mem_data zlModel, mem_type lxModel, string ddNo, decimal jifen, decimal XiaoFei, zenraren_vip_proEntitiesConn db)
         {
             mem_integral jifenModel = new mem_integral();
             jifenModel.i_operator_pk = PublicVariables.CurrentUser.pk;
@@ -253,7 +219,7 @@ namespace VeltaVia.Modules.CheckoutManager
         /// </summary>
         /// <param name="ddModel"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void fixedReturnBills(bill_order_data ddModel, tzx_vip_proEntitiesConn db)
+        public void fixedReturnBills(bill_order_data ddModel, zenraren_vip_proEntitiesConn db)
         {
             if (ddModel == null)
             {
@@ -267,7 +233,7 @@ namespace VeltaVia.Modules.CheckoutManager
         /// </summary>
         /// <param name="orderModel"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void returnBillsFun (bill_order_data orderModel, tzx_vip_proEntitiesConn db)
+        private void returnBillsFun (bill_order_data orderModel, zenraren_vip_proEntitiesConn db)
         {
             if (orderModel == null)
             {

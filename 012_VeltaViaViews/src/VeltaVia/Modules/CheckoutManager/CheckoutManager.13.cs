@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElmeVia.Modules.ProductManagement;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.Login;
@@ -11,7 +10,6 @@ using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.LogManager;
 using GarviTro.BLL.MemberManagement;
 using System.Windows;
-using GarviTro.BLL.PaymentManagement;
 using System.Windows.Threading;
 using VeltaVia.Modules.CheckoutManager;
 using System.Linq.Expressions;

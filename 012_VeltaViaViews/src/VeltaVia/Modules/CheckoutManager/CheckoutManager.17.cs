@@ -7,11 +7,8 @@ using GarviTro;
 using ElmeVia.Modules.HandManagers;
 using VeltaVia.Modules.StaticVariables;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.PrintInformationManager;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.Interface.EmployeePosition;
 using GarviTro.Common;
-using VeltaVia.BLL;
 using GarviTro.BLL.BaseDataManagement;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using System.Windows.Controls;
@@ -109,7 +106,7 @@ namespace VeltaVia.Modules.CheckoutManager
           //导购员
           List<base_reservation_com> base_reservation_com_List = CreateBaseReservationListData();
 
-          using (var session = new GarviTro.tzx_vip_proEntitiesConn())
+          using (var session = new GarviTro.zenraren_vip_proEntitiesConn())
           {
               using (System.Data.Entity.DbContextTransaction trans = session.Database.BeginTransaction())
               {
@@ -178,7 +175,7 @@ namespace VeltaVia.Modules.CheckoutManager
         /// </summary>
         /// <param name="session"></param>
         /// <returns></returns>
-        private static List<bill_order_item> GetOrderBilItems(tzx_vip_proEntitiesConn session)
+        private static List<bill_order_item> GetOrderBilItems(zenraren_vip_proEntitiesConn session)
         {
             List<bill_order_item> billItems = GarviTro.BLL.BillsManagement.BillsManager.Instance.orderBillsProduct(session,0);
             return billItems;
@@ -276,7 +273,7 @@ namespace VeltaVia.Modules.CheckoutManager
         {
             bool getHandFlag = true;
 
-            using (var session = new GarviTro.tzx_vip_proEntitiesConn())
+            using (var session = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 using (System.Data.Entity.DbContextTransaction trans = session.Database.BeginTransaction())
                 {

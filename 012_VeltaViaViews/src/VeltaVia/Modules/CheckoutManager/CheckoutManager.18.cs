@@ -6,32 +6,13 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.Common;
-using GarviTro.Repository;
-using VeltaVia.Modules.DispatchOrderManager;
-using VeltaVia.Modules.OrderManager;
-using VeltaVia.Modules.PaymentManager;
-using VeltaVia.Modules.StaffManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.UploadManager;
 using VeltaVia.Views.FunctionViews;
-using VeltaVia.Views.PayWindow;
-using VeltaVia.Views.ReportViews.TotalReport;
-using TZX_CommonFuntion;
-using TZX_CommonFuntion.Devices.Printer;
-using TZX_CommonFuntion.Exceptions;
-using TZX_CommonFuntion.ObjectSerialize;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.EmployeeManagerMCB;
-using ElmeVia.Modules.GetCup;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.PayGateWay;
-using ElmeVia.Modules.PayGateWay.Models.Protocol;
-using ElmeVia.Modules.PayGateWay.UnitConversion;
 using ElmeVia.Modules.RoomManager;
-using ElmeVia.Modules.S8Manager;
-using ElmeVia.Modules.SaveBillManager;
 using VeltaVia.Views.FrontDeskViews.Handwindow;
-using VeltaVia.Views.StaffManageView;
 
 namespace VeltaVia.Modules.CheckoutManager
 {

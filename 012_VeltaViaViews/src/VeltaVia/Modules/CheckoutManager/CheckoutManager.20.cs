@@ -4,19 +4,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
-using QuaviNex.CommonMethod;
 using FenteTia;
-using CalneZa.UI.ObservableChart.LiveCharts.Primitives;
 using GarviTro;
-using GarviTro.SqlExecuteSplicing;
 using VeltaVia.Modules.CheckoutManager;
 using ElmeVia.Modules.CheckoutManager;
-using VeltaVia.ProjectCollectionFunctionModel.前厅管理_操作模块.HandManagement.CheckoutManager.CheckoutViews;
-using VeltaVia.ProjectCollectionFunctionModel.后台酒店相关_设置模块.HotelSetting.CheckoutSetting;
-using ElmeVia.Modules.Member;
 using BelleRa;
 using BribeRo;
-using ElmeVia.Modules.Other.DatabaseCommons.BusinessLogic.BusinessLogicModel.DataInOut;
 
 namespace VeltaVia.Modules.CheckoutManager
 {

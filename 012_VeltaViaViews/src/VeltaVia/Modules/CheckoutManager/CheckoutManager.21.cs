@@ -1,9 +1,7 @@
 using System;
 using QuaviNex.Common;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.EntityModels;
 using GarviTro.BLL.MemberManagement;
-using ElmeVia.Modules.BillsManagerMCB;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using ElmeVia.Modules.PrintManagerHelper;

@@ -5,19 +5,15 @@ using System.Collections.Generic;
 using System.Data.Entity.Infrastructure;
 using System.Linq;
 using QuaviNex.Log;
-using QuaviNex.StringCore;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.CommonManagement;
 using ElmeVia.Modules.CheckoutManager;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.Modules.UserManager;
 using static System.Boolean;
 using static System.Convert;
 using static System.Int32;
 using static System.String;
-using Z.EntityFramework.Extensions;
 
 #endregion
 

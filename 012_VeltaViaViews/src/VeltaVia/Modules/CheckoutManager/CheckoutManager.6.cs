@@ -20,7 +20,7 @@ namespace VeltaVia.Modules.CheckoutManager
         /// </summary>
         /// <param name="db"></param>
         /// <param name="result"></param>
-        public bool orderBillsDeductionTimes(GarviTro.tzx_vip_proEntitiesConn db, ref Dictionary<string, object> result)
+        public bool orderBillsDeductionTimes(GarviTro.zenraren_vip_proEntitiesConn db, ref Dictionary<string, object> result)
         {
             // Only non-collective items of Type 0 or 2 are considered. If there are none, the
             // existing records for the bill are left as they are.
@@ -335,7 +335,7 @@ namespace VeltaVia.Modules.CheckoutManager
         /// Writes a zero-money consumption row of type 1 for the member and saves it at once, so
         /// its pk can be used by the callers.
         /// </summary>
-        mem_consumption InsertNewMemData(mem_data ss, tzx_vip_proEntitiesConn doDB)
+        mem_consumption InsertNewMemData(mem_data ss, zenraren_vip_proEntitiesConn doDB)
         {
             GarviTro.mem_consumption memConsumption_nouse = new GarviTro.mem_consumption
             {

@@ -3,20 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using GarviTro;
 using GarviTro.BLL.MarketingProgramManagement;
-using TzxMsgBoxControl;
-using ElmeVia.LogManager;
 using ElmeVia.Modules.CheckoutManager;
-using ElmeVia.Modules.StaffInfoManager.LoadData;
 using ElmeVia.Modules.MemberManager;
-using ElmeVia.Modules.MemberManager.MemberCardPrepaidInfoLoad;
 using VeltaVia.Models;
-using ElmeVia.Modules.OrderManager;
 using BelleRa.Model;
 using ElmeVia.Models.Model;
 using System.Windows.Forms;
-using ElmeVia.Modules.MemberManager.AuxiliaryAccountDetailsLoad;
-using GarviTro.BLL.CrowdManagement;
-using ElmeVia.SystemSettings.GlobalParameterManagement;
 using BelleRa;
 
 namespace VeltaVia.Modules.CheckoutManager

@@ -2,25 +2,16 @@ using System;
 using System.Runtime.CompilerServices;
 using GarviTro;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Windows.CheckoutPage.Checkout;
-using GarviTro.BLL.BaseManagement;
-using VeltaVia.Modules.Members;
 using QuaviNex;
 using System.Windows;
-using VeltaVia.Modules.DataSynchronizationManager;
 using VeltaVia.Modules.MemberManager;
-using VeltaVia.Windows.SystemSetting.SA_5;
 using ElmeVia.Modules;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.WebManager;
 using System.Collections.Generic;
 using ElmeVia.Modules.EnumDefinition;
-using VeltaVia.WebModel.Model;
-using VeltaVia.Windows.CheckoutPage;
 using GarviTro.BLL.BusinessManager;
-using VeltaVia.PrintTemplate;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.Modules.BussinessManage;
 using GarviTro.BLL.MemberManagement;
 
 namespace VeltaVia.Modules.CheckoutManager

@@ -5,11 +5,9 @@ using System.Windows;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.Common;
-using VeltaVia.Modules.AccountManager;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.SystemWindows.CheckoutWin;
 using ElmeVia.Modules.CheckoutManager;
 
 namespace VeltaVia.Modules.CheckoutManager

@@ -15,13 +15,11 @@ using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.MemberManager;
 using ElmeVia.Modules.SMSFunction;
 using ElmeVia.Modules.WebManager;
-using VeltaVia.Modules.BillsManager;
 using ElmeVia.Modules.RoomManager;
 using ElmeVia.Modules.HandManagers;
-using VeltaVia.Modules.RoomManager;
+using ElmeVia.Modules.RoomManager;
 using GarviTro.BLL.PointManagement;
 using GarviTro.BLL.GoodsManagement;
-using VeltaVia.Modules.Operators;
 using System.Data.Entity;
 using VeltaVia.Modules.Common;
 namespace VeltaVia.Modules.CheckoutManager
@@ -324,7 +322,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 List<Dictionary<string, object>> ddJsonList = new List<Dictionary<string, object>>();
                 // The trade list for head office has to be read before deleteDDModelByNo removes
                 // it below.
-                var returnDdLists = TZXPaymentManager.Instance.getReturnDDModelList(ddNo);
+                var returnDdLists = ZENRARENPaymentManager.Instance.getReturnDDModelList(ddNo);
                 if (returnDdLists != null && returnDdLists.Count > 0)
                 {
                     Dictionary<string, object> ddJsonDic = null;
@@ -352,7 +350,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 WebServiceManager.Instance.BossRecheckoutBills(QuaviNex.Common.JsonHelper.ToJson(bossJsonDic));
             }
 
-            TZXPaymentManager.Instance.deleteDDModelByNo(ddNo);
+            ZENRARENPaymentManager.Instance.deleteDDModelByNo(ddNo);
 
             //删除付款记录
             fixedPayRecord(ddNo);
@@ -817,7 +815,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 {
                     logMesg = logMesg.Substring(0, 250);
                 }
-                using (var ctx = new tzx_vip_proEntitiesConn())
+                using (var ctx = new zenraren_vip_proEntitiesConn())
                 {
                     MemberManager.Instance.addMemberOperatorRecord(webMem, MemberProfileManager.MemberOperationType.TIME_RECHARGE_CHECK, ctx, 0, logMesg, 0, 0, 0, totaldays);
                     ctx.SaveChanges();
@@ -1116,7 +1114,7 @@ namespace VeltaVia.Modules.CheckoutManager
             MemberProfileManager.Instance.hyXfDelete(memConsumptionmodel.pk);
             IntegralManager.Instance.hyJfDeleteByDDNoAndHyNo(MemNo, ddNO);
 
-            using (var ctx = new tzx_vip_proEntitiesConn())
+            using (var ctx = new zenraren_vip_proEntitiesConn())
             {
                 MemberManager.Instance.addMemberOperatorRecord(memCardMo, MemberProfileManager.MemberOperationType.WEB_MEMBER_CHECK_OUT, ctx, memConsumptionmodel.f_total_money.Value, memCardMo.v_remark, memConsumptionmodel.f_sc_money.Value, memConsumptionmodel.f_zs_money.Value, memConsumptionmodel.f_total_money.Value, 0);
                 ctx.SaveChanges();

@@ -6,7 +6,6 @@ using QuaviNex;
 using QuaviNex.Common;
 using QuaviNex.Core;
 using QuaviNex.ZenrarenMemLocalServiceProxy;
-using QuaviNex.Funs;
 using GarviTro;
 using GarviTro.BLL;
 using GarviTro.BLL.SystemManagement;

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using VeltaVia.Modules.Common;
-using ElmeVia.Modules.Bill;
 using ElmeVia.Modules.ClockTelegraph;
 using ElmeVia.Modules.PrintManagerHelper;
-using ElmeVia.Modules.SystemManage;
 using GarviTro;
 using GarviTro.Common;
-using QuaviNex.TzxLogger;
 using BribeRo.Model;
 using QuaviNex.Common;
 
@@ -73,29 +70,29 @@ namespace VeltaVia.Modules.ClockTelegraph
         /// <param name="info"></param>
         /// <param name="resultCallBack"></param>
         /// <returns></returns>
-        private static int OnDispatchingTechnician(BribeRo.TZXDispatchingTechnicianTypeEnum e, BribeRo.DelegateModel.DispatchingTechnicianResult info, out bool resultCallBack)
+        private static int OnDispatchingTechnician(BribeRo.ZENRARENDispatchingTechnicianTypeEnum e, BribeRo.DelegateModel.DispatchingTechnicianResult info, out bool resultCallBack)
         {
             bool isHaque = false;
             string msg = "";
             resultCallBack = false;
             switch (e)
             {
-                case BribeRo.TZXDispatchingTechnicianTypeEnum.HaveDispatchingTechnician:
-                case BribeRo.TZXDispatchingTechnicianTypeEnum.MaleDispatchingTechnician:
-                case BribeRo.TZXDispatchingTechnicianTypeEnum.FemaleDispatchingTechnician:
+                case BribeRo.ZENRARENDispatchingTechnicianTypeEnum.HaveDispatchingTechnician:
+                case BribeRo.ZENRARENDispatchingTechnicianTypeEnum.MaleDispatchingTechnician:
+                case BribeRo.ZENRARENDispatchingTechnicianTypeEnum.FemaleDispatchingTechnician:
                     // All three selection modes share one call. The enum's integer value is passed
                     // as the dispatch type, so renumbering TZXDispatchingTechnicianTypeEnum
                     // changes what the business layer receives.
                     isHaque = ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.AddDISPTYPEXUANZHONG(info.bellDeviceInfo.strDeviceID, info.bellDeviceInfo.strDeviceIPAddress, info.strBzCardID, info.strTechnicianStaffCardID, info.strKeRenCardID, info.strModelNo, (int)e, ref msg, ref resultCallBack);
                     break;
-                case BribeRo.TZXDispatchingTechnicianTypeEnum.NotDispatchingTechnician:
+                case BribeRo.ZENRARENDispatchingTechnicianTypeEnum.NotDispatchingTechnician:
                     int strcomfirmstate;
                     int strorderstate;
                     // Cancelling a dispatch also produces confirm and order states. They are not
                     // returned, so the device reply depends only on the bool.
                     isHaque = ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.cancelDispatching(info.bellDeviceInfo.strDeviceID, info.bellDeviceInfo.strDeviceIPAddress, info.strBzCardID, info.strTechnicianStaffCardID, info.strKeRenCardID, out strcomfirmstate, out strorderstate);
                     break;
-                case BribeRo.TZXDispatchingTechnicianTypeEnum.AllDispatchingTechnician:
+                case BribeRo.ZENRARENDispatchingTechnicianTypeEnum.AllDispatchingTechnician:
                     TechnicianArrangementModel paiZhongList = new TechnicianArrangementModel();
                     paiZhongList.FeMaleJiShiCount = GarviTro.Common.DataExtensions.ConvertObjectToInt(info.strFeMaleJiShiCount);
                     paiZhongList.MaleJiShiCount = GarviTro.Common.DataExtensions.ConvertObjectToInt(info.strMaleJiShiCount);
@@ -131,7 +128,7 @@ namespace VeltaVia.Modules.ClockTelegraph
         /// </summary>
         /// <param name="e"></param>
         /// <param name="msg"></param>
-        private static int OnOperationClock(BribeRo.TZXClockTypeEnum e, BribeRo.DelegateModel.BellOperationClockResult bribeRo, out string msg, out string strJiShiCardID)
+        private static int OnOperationClock(BribeRo.ZENRARENClockTypeEnum e, BribeRo.DelegateModel.BellOperationClockResult bribeRo, out string msg, out string strJiShiCardID)
         {
             strJiShiCardID = "";
             msg = "";
@@ -139,7 +136,7 @@ namespace VeltaVia.Modules.ClockTelegraph
 
             switch (e)
             {
-                case BribeRo.TZXClockTypeEnum.UpClock:
+                case BribeRo.ZENRARENClockTypeEnum.UpClock:
                     // An empty model number means a plain start through RiseClock. A given model
                     // number starts that service item, together with the operation clock type.
                     if (string.IsNullOrEmpty(bribeRo.strModelNo))
@@ -151,12 +148,12 @@ namespace VeltaVia.Modules.ClockTelegraph
                         item = ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.AddServerItemBellClock(bribeRo.bellDeviceInfo.strDeviceID, bribeRo.bellDeviceInfo.strDeviceIPAddress, bribeRo.strTechnicianStaffCardID, bribeRo.strGuestCardID, bribeRo.strModelNo, out msg, bribeRo.strOperationClockType);
                     }
                     break;
-                case BribeRo.TZXClockTypeEnum.AddClock:
+                case BribeRo.ZENRARENClockTypeEnum.AddClock:
                     // The requested number of extra clocks is passed on as the device sent it, as
                     // a string.
                     item = ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.AddClockServerItem(bribeRo.bellDeviceInfo.strDeviceID, bribeRo.bellDeviceInfo.strDeviceIPAddress, bribeRo.strTechnicianStaffCardID, bribeRo.strGuestCardID, bribeRo.strModelNo, bribeRo.strAddClockTimes, out msg);
                     break;
-                case BribeRo.TZXClockTypeEnum.DownClock:
+                case BribeRo.ZENRARENClockTypeEnum.DownClock:
                     string back = "";
                     // The third out value is dropped here. OnDownClock performs the same call but
                     // hands that value back as deviceid.
@@ -172,7 +169,7 @@ namespace VeltaVia.Modules.ClockTelegraph
         /// </summary>
         /// <param name="e"></param>
         /// <param name="msg"></param>
-        private static int OnDownClock(BribeRo.TZXClockTypeEnum e, BribeRo.DelegateModel.BellOperationClockResult bribeRo, out string msg, out string strJiShiCardID, out string deviceid)
+        private static int OnDownClock(BribeRo.ZENRARENClockTypeEnum e, BribeRo.DelegateModel.BellOperationClockResult bribeRo, out string msg, out string strJiShiCardID, out string deviceid)
         {
             deviceid = "";
             msg = "";
@@ -408,7 +405,7 @@ namespace VeltaVia.Modules.ClockTelegraph
         /// <summary>
         /// 当前定义的智能钟厂家
         /// </summary>
-        public static BribeRo.TZXBellDeviceManufacturerEnum CurrentDeviceType = BribeRo.TZXBellDeviceManufacturerEnum.ChongQingZKDianZiKeJi;
+        public static BribeRo.ZENRARENBellDeviceManufacturerEnum CurrentDeviceType = BribeRo.ZENRARENBellDeviceManufacturerEnum.ChongQingZKDianZiKeJi;
         /// <summary>
         /// 开始订阅及注册系统
         /// </summary>

@@ -1,5 +1,4 @@
 using System;
-using GarviTro.VipProDataBase;
 using System.Text.RegularExpressions;
 using System.Security.Cryptography;
 using VeltaVia.Modules.StaticVariables;

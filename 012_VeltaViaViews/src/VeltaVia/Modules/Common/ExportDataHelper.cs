@@ -19,14 +19,8 @@ using Microsoft.Win32;
 using System.Threading.Tasks;
 using FenteTia.Controls.Loadings;
 using CalneZa.UI;
-using GarviTro.Model;
-using ZenrarenMemberCardLibrary;
-using ZenrarenMemberCardLibrary.Common;
-using ZenrarenMemberCardSystem.Common;
-using ZenrarenMemberCardSystem.Model;
+using GarviTro;
 using VeltaVia.Common;
-using VeltaVia.Controls.Common;
-using VeltaVia.Logic;
 using VeltaVia.Models;
 using VeltaVia.Modules.DataOperation;
 using VeltaVia.Views.FunctionViews;
@@ -423,7 +417,7 @@ namespace VeltaVia.Modules.Common
                     ExcelDataExportHelper excelExport =
                         new ExcelDataExportHelper(targetFileName); //导出类,先创建excel _workbook对象
                     excelExport.DataTableToExcel(dt, "导出数据", true); //指定工作簿名称，datatable
-                    ModernDialog.ShowMessage("数据已导出完成", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("数据已导出完成", "提示");
                 }
 
 
@@ -784,7 +778,7 @@ namespace VeltaVia.Modules.Common
                         }
                         stream.Close();
                     }
-                    ModernDialog.ShowMessage("数据已导出完成", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("数据已导出完成", "提示");
 
 
                 }

@@ -23,7 +23,7 @@ namespace VeltaVia.Modules.DataOperation
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ExcelDataExportHelper(string fileName)
 		{
-			RuntimeIntrospection.InvokeFrameSetup();
+			RuntimeSupport.RuntimeInitializer.Initialize();
 			this.m_strFileName = null;
 			this.m_workbook = null;
 			this.m_fileStream = null;

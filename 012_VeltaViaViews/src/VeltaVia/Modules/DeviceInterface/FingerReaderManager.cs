@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Drawing;
-using TZXDBHelper;
 using System.Threading;
 using QuaviNex.Device;
 using ElmeVia;

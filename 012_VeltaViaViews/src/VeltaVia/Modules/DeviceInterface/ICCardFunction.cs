@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using VeltaVia.Modules.MainFrame;
 using ElmeVia.Modules.ParameterSetting;
 
 namespace VeltaVia.Modules.DeviceInterface
@@ -96,7 +95,7 @@ namespace VeltaVia.Modules.DeviceInterface
             GetCurrentICCardParameterSetting();//获取IC卡重要参数
             if (s_iEnableICCard == 0)
             {
-                MessageBoxWindow.ShowDialog("IC读卡功能没有在参数设置中打开,无法读取信息。", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC读卡功能没有在参数设置中打开,无法读取信息。", "提示");
                 return rBool;
             }
 
@@ -106,7 +105,7 @@ namespace VeltaVia.Modules.DeviceInterface
             // called before returning.
             if (m_ICCard.IcDev < 0)
             {
-                MessageBoxWindow.ShowDialog("IC读卡器初始化失败。", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC读卡器初始化失败。", "提示");
                 m_ICCard.ExitIC();
                 return rBool;
             }
@@ -119,7 +118,7 @@ namespace VeltaVia.Modules.DeviceInterface
 
             if (!bResult)
             {
-                MessageBoxWindow.ShowDialog("IC读卡器厂家密码加载失败。", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC读卡器厂家密码加载失败。", "提示");
 
                 m_ICCard.ExitIC();
                 return rBool;
@@ -130,7 +129,7 @@ namespace VeltaVia.Modules.DeviceInterface
             int iResult = m_ICCard.WriteICCardPassword(s_StrICCardKey);
             if (iResult == 1)
             {
-                MessageBoxWindow.ShowDialog("IC读卡器密码设置失败。", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC读卡器密码设置失败。", "提示");
 
                 m_ICCard.ExitIC();
                 return rBool;
@@ -138,7 +137,7 @@ namespace VeltaVia.Modules.DeviceInterface
             }
             else if (iResult == 2)
             {
-                MessageBoxWindow.ShowDialog("IC读卡器密码设置失败。", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC读卡器密码设置失败。", "提示");
                 m_ICCard.ExitIC();
                 return rBool;
             }
@@ -147,7 +146,7 @@ namespace VeltaVia.Modules.DeviceInterface
             if (bResult == false)
             {
                 
-                MessageBoxWindow.ShowDialog("IC读卡器密码设置失败。", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC读卡器密码设置失败。", "提示");
                 m_ICCard.ExitIC();
                 return rBool;
             }
@@ -156,7 +155,7 @@ namespace VeltaVia.Modules.DeviceInterface
             bResult = m_ICCard.LoadKey(s_StrICCardKeyAFactory);
             if (bResult == false)
             {
-                MessageBoxWindow.ShowDialog("IC读卡器厂家密码加载失败。", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC读卡器厂家密码加载失败。", "提示");
                 m_ICCard.ExitIC();
                 return rBool;
             }
@@ -164,7 +163,7 @@ namespace VeltaVia.Modules.DeviceInterface
             rBool = m_ICCard.writeCard(s_StrICCardKey, true);
             if (rBool == false)
             {
-                MessageBoxWindow.ShowDialog("IC读卡失败请检查，是否使用本系统制卡，是否放好卡。", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC读卡失败请检查，是否使用本系统制卡，是否放好卡。", "提示");
             }
 
             // The member fields are cleared after making a card so the new card is not treated as
@@ -190,7 +189,7 @@ namespace VeltaVia.Modules.DeviceInterface
             if (s_iEnableICCard == 0)
             {
                 if(bShowWarningMessage)
-                    MessageBoxWindow.ShowDialog("IC读卡功能没有在参数设置中打开,无法清空密码。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC读卡功能没有在参数设置中打开,无法清空密码。", "提示");
                 return rBool;
             }
 
@@ -199,7 +198,7 @@ namespace VeltaVia.Modules.DeviceInterface
             if (m_ICCard.IcDev < 0)
             {
                 if(bShowWarningMessage)
-                    MessageBoxWindow.ShowDialog("IC读卡器初始化失败。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC读卡器初始化失败。", "提示");
                 m_ICCard.ExitIC();
                 return rBool;
             }
@@ -212,7 +211,7 @@ namespace VeltaVia.Modules.DeviceInterface
             if (!bResult)
             {
                 if(bShowWarningMessage)
-                    MessageBoxWindow.ShowDialog("IC読み取りメーカーパスワードの読み取りに失敗しました。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC読み取りメーカーパスワードの読み取りに失敗しました。", "提示");
                 m_ICCard.ExitIC();
                 return rBool;
             }
@@ -221,14 +220,14 @@ namespace VeltaVia.Modules.DeviceInterface
             if (iResult == 1)
             {
                 if(bShowWarningMessage)
-                    MessageBoxWindow.ShowDialog("IC読み取りパスワードの設定に失敗しました。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC読み取りパスワードの設定に失敗しました。", "提示");
                 m_ICCard.ExitIC();
                 return rBool;
             }
             else if (iResult == 2)
             {
                 if(bShowWarningMessage)
-                    MessageBoxWindow.ShowDialog("IC読み取りパスワードの設定に失敗しました。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC読み取りパスワードの設定に失敗しました。", "提示");
                 m_ICCard.ExitIC();
                 return rBool;
             }
@@ -237,7 +236,7 @@ namespace VeltaVia.Modules.DeviceInterface
             if (bResult == false)
             {
                 if(bShowWarningMessage)
-                    MessageBoxWindow.ShowDialog("IC読み取りパスワードの設定に失敗しました。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC読み取りパスワードの設定に失敗しました。", "提示");
                 m_ICCard.ExitIC();
                 return rBool;
             }
@@ -247,7 +246,7 @@ namespace VeltaVia.Modules.DeviceInterface
             if (bResult == false)
             {
                 if(bShowWarningMessage)
-                    MessageBoxWindow.ShowDialog("IC読み取りメーカーパスワードの読み取りに失敗しました。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC読み取りメーカーパスワードの読み取りに失敗しました。", "提示");
                 m_ICCard.ExitIC();
                 return rBool;
             }
@@ -268,13 +267,13 @@ namespace VeltaVia.Modules.DeviceInterface
             if (rBool == false)
             {
                 if(bShowWarningMessage)
-                    MessageBoxWindow.ShowDialog("ICカードの書き込みに失敗しました 正規のメーカーで作成されているか カードを置いているか お確かめください。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("ICカードの書き込みに失敗しました 正規のメーカーで作成されているか カードを置いているか お確かめください。", "提示");
             }
             else
             {
                 rBool = true;
                 if(bShowWarningMessage)
-                    MessageBoxWindow.ShowMessage("出荷前のカードは初期化されました。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("出荷前のカードは初期化されました。", "提示");
             }
 
 
@@ -305,7 +304,7 @@ namespace VeltaVia.Modules.DeviceInterface
             if (s_iEnableICCard == 0)
             {
                 if(bShowWarningMessage)
-                    MessageBoxWindow.ShowDialog("IC読み取り機能は、パラメータ設定でオンになっていないため、読み取ることができません。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC読み取り機能は、パラメータ設定でオンになっていないため、読み取ることができません。", "提示");
                 s_bIsInProcessRead = false;
                 return rBool;
             }
@@ -324,7 +323,7 @@ namespace VeltaVia.Modules.DeviceInterface
             if (m_ICCard.IcDev < 0)
             {
                 if(bShowWarningMessage)
-                    MessageBoxWindow.ShowDialog("IC読み取り機初期化失敗。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC読み取り機初期化失敗。", "提示");
                 QuaviNex.Device.MwrfCard.clearVipCardInfo();
                 s_bIsInProcessRead = false;
                 return rBool;
@@ -351,7 +350,7 @@ namespace VeltaVia.Modules.DeviceInterface
             if (!(rBool && QuaviNex.Device.MwrfCard.vipShopID.Length > 0) || QuaviNex.Device.MwrfCard.vipCardID.Trim() == "")
             {
                 if(bShowWarningMessage)
-                    MessageBoxWindow.ShowDialog("IC読み取り場所には 会員カードが正しく置かれているかお確かめください。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC読み取り場所には 会員カードが正しく置かれているかお確かめください。", "提示");
                 QuaviNex.Device.MwrfCard.clearVipCardInfo();
             }
             m_ICCard.ExitIC();
@@ -371,7 +370,7 @@ namespace VeltaVia.Modules.DeviceInterface
             GetCurrentICCardParameterSetting();//获取IC卡重要参数
             if (s_iEnableICCard == 0)
             {
-                MessageBoxWindow.ShowDialog("IC読み取り機能は、パラメータ設定でオンになっていないため、読み取ることができません。", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC読み取り機能は、パラメータ設定でオンになっていないため、読み取ることができません。", "提示");
                 s_bIsInProcessWrite = false;
                 return rBool;
             }
@@ -386,7 +385,7 @@ namespace VeltaVia.Modules.DeviceInterface
 
             if (m_ICCard.IcDev < 0)
             {
-                MessageBoxWindow.ShowDialog("IC読み取り機初期化失敗。", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC読み取り機初期化失敗。", "提示");
                 s_bIsInProcessWrite = false;
                 return rBool;
             }
@@ -407,14 +406,14 @@ namespace VeltaVia.Modules.DeviceInterface
             // written.
             if (!(QuaviNex.Device.MwrfCard.vipShopID != null && QuaviNex.Device.MwrfCard.vipShopID.Length != 0) || QuaviNex.Device.MwrfCard.vipCardID.Trim() == "")
             {
-                MessageBoxWindow.ShowDialog("没有会员信息.", "提示");
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("没有会员信息.", "提示");
             }
             else
             {
                 rBool = m_ICCard.writeCard(s_StrICCardKey, false);
                 if (rBool == false)
                 {
-                    MessageBoxWindow.ShowDialog("IC読み取り機に会員情報を書き込めません。", "提示");
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show("IC読み取り機に会員情報を書き込めません。", "提示");
 
                 }
             }

@@ -13,7 +13,6 @@ using GarviTro.BLL.SystemManagement;
 using GarviTro.Common;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Views.FrontDeskViews.HandOperation;
-using VeltaVia.Views.SystemSettingViews;
 using QuaviNex.Log;
 using ElmeVia.Modules.ParameterSetting;
 

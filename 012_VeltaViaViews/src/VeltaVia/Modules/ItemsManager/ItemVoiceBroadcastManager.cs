@@ -12,9 +12,7 @@ using QuaviNex.Log;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.Common;
-using VeltaVia.Modules.DatabaseBackup;
 using VeltaVia.Modules.ItemsManager;
-using VeltaVia.Modules.SmartPrePrint;
 using VeltaVia.Modules.StaticVariables;
 using ElmeVia.Modules.ParameterSetting;
 

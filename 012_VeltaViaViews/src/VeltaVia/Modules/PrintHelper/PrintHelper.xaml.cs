@@ -3,7 +3,6 @@ using System.Linq;
 using System.Printing;
 using ElmeVia.Modules.ParameterSetting;
 using System.Windows;
-using VeltaVia.Resources.Languages.Localization;
 
 namespace VeltaVia.Modules.PrintHelper
 {

@@ -17,7 +17,6 @@ using System.Reflection;
 using VeltaVia.Modules.Common;
 using VeltaVia.Views.FunctionViews;
 using QuaviNex.Common;
-using VeltaVia.Resources.Languages.Localization;
 using VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Modules.PrintHelper

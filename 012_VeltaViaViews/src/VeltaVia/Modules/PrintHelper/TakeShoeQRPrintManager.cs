@@ -6,20 +6,13 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Threading;
-using QuaviNex.IO;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.BillDataManagement;
-using GarviTro.BLL.OrderDataManagement;
-using GarviTro.MySqlHelper;
 using ElmeVia.Modules;
 using ElmeVia.Modules.ParameterSetting;
 using VeltaVia.Modules.Common;
-using VeltaVia.Modules.PaymentHelper;
 using VeltaVia.Modules.SmartCabinetLock;
 using VeltaVia.Modules.StaticVariables;
-using VirtualKeyboardSolution.CustomControls;
-using static GarviTro.MySqlHelper.ServerHandlerClient;
 
 namespace VeltaVia.Modules.PrintHelper
 {

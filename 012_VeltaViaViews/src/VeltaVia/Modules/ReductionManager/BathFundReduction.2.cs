@@ -9,7 +9,7 @@ using ElmeVia.Modules.CheckoutManager;
 
 namespace VeltaVia.Modules.ReductionManager
 {
-    public class BathFundReduction
+    public partial class BathFundReduction
     {
         public static void ReductionHandTypeForConsMoneryMoney(List<base_hand_info> m_SelectHandInfoList, System.Collections.ObjectModel.ObservableCollection<SellProductInfoModel> sellItemList, System.Collections.ObjectModel.ObservableCollection<ElmeVia.Models.Model.ListHandModel> SellProductInfoList, bool isHand = false)
         {

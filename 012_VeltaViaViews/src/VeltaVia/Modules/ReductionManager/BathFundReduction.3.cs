@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using ElmeVia.Modules.CheckoutManager;
-using ElmeVia.Modules.OrderManager;
 using GarviTro;
 using GarviTro.Common;
 using ElmeVia.Models.Model;

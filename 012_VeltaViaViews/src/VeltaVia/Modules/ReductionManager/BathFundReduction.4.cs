@@ -8,7 +8,7 @@ using GarviTro.Common;
 
 namespace VeltaVia.Modules.ReductionManager
 {
-    public class BathFundReduction
+    public partial class BathFundReduction
     {
 
         /// <summary>

@@ -12,7 +12,7 @@ using GarviTro.Common;
 
 namespace VeltaVia.Modules.ReductionManager
 {
-    public class BathFundReduction
+    public partial class BathFundReduction
     {
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public static void ReductionBathItemForProgramme(ObservableCollection<SellProductInfoModel> sellItemList)

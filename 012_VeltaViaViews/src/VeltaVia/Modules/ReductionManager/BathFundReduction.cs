@@ -4,14 +4,10 @@ using System.Runtime.CompilerServices;
 using GarviTro;
 using GarviTro.Common;
 using ElmeVia.Modules.CheckoutManager;
-using ElmeVia.HandType;
-using ElmeVia.Base;
 using ElmeVia;
 using System.Collections.ObjectModel;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.IBLL.BaseDataManagement;
 using System.Windows;
-using GarviTro.BLL.system;
 using Newtonsoft.Json;
 
 namespace VeltaVia.Modules.ReductionManager

@@ -33,7 +33,7 @@ namespace VeltaVia.Modules.RegisterSoft
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static ZenrarenRegisterHelper()
 		{
-			RuntimeIntrospection.InvokeFrameSetup();
+			RuntimeSupport.RuntimeInitializer.Initialize();
 			ZenrarenRegisterHelper.MEMBER_VIP_PRO = ProtectedStrings.Get(33616);
 			ZenrarenRegisterHelper.CLIENT_BACKGROUND_MANAGER = ProtectedStrings.Get(3482);
 			ZenrarenRegisterHelper.CLIENT_TOUCH_MODEL_MANAGER = ProtectedStrings.Get(3684);

@@ -1,7 +1,7 @@
 using System;
 using QuaviNex;
 using QuaviNex.Core;
-using QuaviNex.TzxMemLocalServiceProxy;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 using GarviTro.Common;
 using VeltaVia.Modules.StaticVariables;
 using static QuaviNex.Utils;

@@ -10,9 +10,8 @@ using QuaviNex.Log;
 using QuaviNex.Common;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Common;
-using VeltaVia.Modules.ClientManger;
 using GarviTro.BLL.EmployeeManagement;
-using TzxMemLocalServiceProxy = QuaviNex.TzxMemLocalServiceProxy;
+using TzxMemLocalServiceProxy = QuaviNex.ZenrarenMemLocalServiceProxy;
 namespace VeltaVia.Modules.ServiceManager
 {
     public class SiteBillManager

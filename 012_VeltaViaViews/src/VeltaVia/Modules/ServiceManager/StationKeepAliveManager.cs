@@ -61,7 +61,7 @@ namespace VeltaVia.Modules.ServiceManager
                 }
             }
             ReconnectCount = 0;
-            gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(502464), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+            FenteTia.MessageBoxs.ZenrarenMessageBox.Show(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(502464), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
 
 
             if (PublicVariables.CurrentWindow != null)
@@ -124,7 +124,7 @@ namespace VeltaVia.Modules.ServiceManager
                         //若服务器网络环境不稳定，客户端重新登录服务器失败（5秒后重试一次）
                         try
                         {
-                            ByhHSPi5W6Tf3vU5ayp.lFCifaixc7UyNZnpVVw.hckpaOaJmLA();
+                            DataServerHelper.CreateServerProxy();
                             await Task.Delay(5000);
 
                             DataServerHelper.IServer.LoginServer(PublicVariables.CurrentClientStation);
@@ -146,7 +146,7 @@ namespace VeltaVia.Modules.ServiceManager
 
                 try
                 {
-                    ByhHSPi5W6Tf3vU5ayp.lFCifaixc7UyNZnpVVw.hckpaOaJmLA();
+                    DataServerHelper.CreateServerProxy();
                     await Task.Delay(5000);
                     DataServerHelper.IServer.LoginServer(PublicVariables.CurrentClientStation);
                 }
@@ -169,7 +169,7 @@ namespace VeltaVia.Modules.ServiceManager
                 if (model == null) return;
                 if (model.i_status == 1)
                 {
-                    gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(446012), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(446012), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                     Environment.Exit(0);
                 }
             }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VeltaVia.Modules.SmartCabinetLock.SDK;
-using QuaviNex.Poco;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro;
 using VeltaVia.Modules.PrintHelper;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interop;
-using QuaviNex.TzxMemLocalServiceProxy;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 using GarviTro;
 using GarviTro.VersionManager;
 using VeltaVia.Modules.Common;
@@ -96,7 +96,7 @@ namespace VeltaVia.Modules.StaticVariables
         /// <summary>
         /// 客户端设置信息
         /// </summary>
-        public static QuaviNex.TzxMemLocalServiceProxy.ClientStation CurrentClientStation = new ClientStation();
+        public static QuaviNex.ZenrarenMemLocalServiceProxy.ClientStation CurrentClientStation = new ClientStation();
 
         /// <summary>
         /// 当前打开的登录窗体
@@ -141,7 +141,7 @@ namespace VeltaVia.Modules.StaticVariables
         /// <summary>
         /// 当前客房下钟的技师
         /// </summary>
-        public static TzxAgentInfo CurrentAgentInfo;
+        public static ZenrarenAgentInfo CurrentAgentInfo;
 
         /// <summary>
         /// 系统是否在窗请求  0 未请求  1请求中

@@ -7,7 +7,6 @@ using GarviTro.BLL.EmployeeManagement;
 using GarviTro;
 using System.Windows;
 using VeltaVia.Modules.StaticVariables;
-using QuaviNex.Xml.XmlHelper;
 using VeltaVia.Modules.LogManager;
 using QuaviNex;
 using QuaviNex.Common;
@@ -16,37 +15,24 @@ using VeltaVia.Views.FrontDeskViews.EmpTechnician;
 using VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl;
 using VeltaVia.Views.FrontDeskViews.HandOperation;
 using VeltaVia.Views.FrontDeskViews.ClockRoomManager;
-using VeltaVia.Views.FrontDeskViews.ScheduleViews.WorkmanRemindControl;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
-using VeltaVia.Modules.OrderManagerHelper;
 using GarviTro.Common;
 using System.Windows.Threading;
 using GarviTro.BLL.SystemManagement;
-using VeltaVia.Views.BaseDataViews.Print;
 using GarviTro.BLL.GoodsManagement;
-using VeltaVia.Views.BaseDataViews;
-using VeltaVia.Views.HomePageViews;
-using VeltaVia.Views.OrderingViews.MemberOrdering;
 using Newtonsoft.Json;
-using VeltaVia.Common.PrintHelper;
-using VeltaVia.Modules.ScheduleMamager;
 using VeltaVia.Modules.ResourceManager;
 using VeltaVia.Modules.DataOperation;
-using VeltaVia.ProjectHelper;
 using BribeRo;
-using VeltaVia.Common.ClockTeleHelper;
 using GarviTro.BLL.MemberManagement;
 using ElmeVia.Modules.ClockTelegraph;
-using ElmeVia.Modules.ClockTelegraph.SubjectManager;
 using VeltaVia.Modules.ClockRowRulesManager;
 using ElmeVia.Modules.ItemsManager;
 using ElmeVia.Modules.BellDeviceMsgManager;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using ElmeVia.Modules.PrintManagerHelper;
-using BribeRo.SmartDeviceLogic;
 using VeltaVia.Common;
-using VeltaVia.UiModelData;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.SchedulingManager;
 
@@ -203,7 +189,7 @@ namespace VeltaVia.Modules.SubjectManager
                 if (orderEmp.i_serve_state == 1)
                 {
                     // i_item_pk must have a value here, or .Value throws.
-                    QuaviNex.TzxMemLocalServiceProxy.ServerStaffWorkModel serverStaffWorkModel = ClockRowRulesManagment.GetClockRowRulesStaff(item.i_item_pk.Value, item.v_bills_no, true);
+                    QuaviNex.ZenrarenMemLocalServiceProxy.ServerStaffWorkModel serverStaffWorkModel = ClockRowRulesManagment.GetClockRowRulesStaff(item.i_item_pk.Value, item.v_bills_no, true);
                     // If the rules return no one, waitEmp stays null and TransferClock returns
                     // false.
                     if (serverStaffWorkModel != null)

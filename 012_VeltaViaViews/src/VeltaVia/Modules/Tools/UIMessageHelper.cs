@@ -1,4 +1,3 @@
-using FenteTia.Windows.Public;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.FunctionViews;
 namespace VeltaVia.Modules.Tools

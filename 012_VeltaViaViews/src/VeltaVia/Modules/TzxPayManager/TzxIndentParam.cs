@@ -1,3 +1,4 @@
+using VeltaVia.Modules.ZenrarenPayManager;
 using BelleRa.DelegateModel;
 using System.Runtime.CompilerServices;
 
@@ -18,7 +19,7 @@ namespace VeltaVia.Modules.TzxPayManager
             // The amount starts at zero and the type at checkout until the caller fills them in.
             this.payMoney = 0M;
             this.tzxPayOpt = 0;
-            this.tzxPayType = BelleRa.TZXPayType.TZXPayType_Checkout;
+            this.tzxPayType = ZENRARENPayType.ZENRARENPayType_Checkout;
             this.strAccessToken = null;
             this.strTerminalId = null;
             this.strMerchantNo = null;
@@ -39,7 +40,7 @@ namespace VeltaVia.Modules.TzxPayManager
         public int tzxPayOpt;
 
 
-        public BelleRa.TZXPayType tzxPayType;
+        public ZENRARENPayType tzxPayType;
 
 
         public string strAccessToken;

@@ -4,9 +4,8 @@ using System.Linq;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using GarviTro.BLL.SystemManagement;
-using GarviTro.IBLL.SystemManagement;
 using VeltaVia.Modules.StaticVariables;
-using ElmeVia.Tables.ReceiptTables;
+using VeltaVia.Modules.ZenrarenPayManager;
 using System.Windows;
 using FenteTia.Template;
 using BelleRa;
@@ -16,8 +15,6 @@ using VeltaVia.Views.FrontDeskViews.Checkout;
 using VeltaVia.Views.FrontDeskViews.Checkout.Recheckout;
 using GarviTro.Common;
 using QuaviNex.Common;
-using BelleRa.Device;
-using BelleRa.Data;
 using VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment;
 using GarviTro.BLL.BaseDataManagement;
 using ElmeVia.Modules.ParameterSetting;
@@ -34,7 +31,7 @@ namespace VeltaVia.Modules.TzxPayManager
         /// <summary>
         /// 第三方支付平台枚举
         /// </summary>
-        public TZXPaymentPlatformEnum m_PaymentType;
+        public ZENRARENPaymentPlatformEnum m_PaymentType;
 
         /// <summary>
         /// 当前系统的mac地址
@@ -76,7 +73,7 @@ namespace VeltaVia.Modules.TzxPayManager
             // Defaults are set before getPaymentType so that m_PaymentType is MT_Native if the
             // configured value matches no known provider.
             delegateTzxPayManager = null;
-            this.m_PaymentType = TZXPaymentPlatformEnum.MT_Native;
+            this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_Native;
             m_strLocalMacAddress = "";
             // This reads the database and system settings, so creating the static instance already
             // needs the data layer to be available.
@@ -251,7 +248,7 @@ namespace VeltaVia.Modules.TzxPayManager
 
             // An empty setting falls back to MT_Native. A non-numeric value makes int.Parse throw,
             // and since this runs from the constructor, the static initializer fails.
-            int inPaymentType = (int)TZXPaymentPlatformEnum.MT_Native;
+            int inPaymentType = (int)ZENRARENPaymentPlatformEnum.MT_Native;
             string strPaymentType = SystemParameterSettingManager.Instance.xtszGetModelValue(SystemParameterSetting.i_enabled_payment_platform_setting, "");
             if (!string.IsNullOrEmpty(strPaymentType))
                 inPaymentType = int.Parse(strPaymentType);
@@ -259,89 +256,89 @@ namespace VeltaVia.Modules.TzxPayManager
             // default, MT_Native.
             switch (inPaymentType)
             {
-                case (int)TZXPaymentPlatformEnum.MT_SQBPAY:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_SQBPAY;
+                case (int)ZENRARENPaymentPlatformEnum.MT_SQBPAY:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_SQBPAY;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_MTPAY:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_MTPAY;
+                case (int)ZENRARENPaymentPlatformEnum.MT_MTPAY:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_MTPAY;
                     // Only MT_MTPAY runs a terminal check-in while the type is resolved. The other
                     // providers configure themselves later, in getPaymentTypeValue.
                     initAnHuiNongJinPayParameter();
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_Native:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_Native;
+                case (int)ZENRARENPaymentPlatformEnum.MT_Native:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_Native;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_QIANFANGPAY:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_QIANFANGPAY;
+                case (int)ZENRARENPaymentPlatformEnum.MT_QIANFANGPAY:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_QIANFANGPAY;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_AHNJ:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_AHNJ;
+                case (int)ZENRARENPaymentPlatformEnum.MT_AHNJ:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_AHNJ;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_PAYCODE_REC:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_PAYCODE_REC;
+                case (int)ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_HEZHIHADA:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_HEZHIHADA;
+                case (int)ZENRARENPaymentPlatformEnum.MT_HEZHIHADA:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_HEZHIHADA;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_JingDongBank:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_JingDongBank;
+                case (int)ZENRARENPaymentPlatformEnum.MT_JingDongBank:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_JingDongBank;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_QinHuangDaoBank:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_QinHuangDaoBank;
+                case (int)ZENRARENPaymentPlatformEnum.MT_QinHuangDaoBank:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_QinHuangDaoBank;
                     break;
-                case (int)TZXPaymentPlatformEnum.KL_YSY_PAY_TYPE:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.KL_YSY_PAY_TYPE;
+                case (int)ZENRARENPaymentPlatformEnum.KL_YSY_PAY_TYPE:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.KL_YSY_PAY_TYPE;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_FuYouBank:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_FuYouBank;
+                case (int)ZENRARENPaymentPlatformEnum.MT_FuYouBank:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_FuYouBank;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_SuiXingFuBank:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_SuiXingFuBank;
+                case (int)ZENRARENPaymentPlatformEnum.MT_SuiXingFuBank:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_SuiXingFuBank;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_PAYCODE_REC_V2:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_PAYCODE_REC_V2;
+                case (int)ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC_V2:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC_V2;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_YiXinZhiFu:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_YiXinZhiFu;
+                case (int)ZENRARENPaymentPlatformEnum.MT_YiXinZhiFu:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_YiXinZhiFu;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_LaKaLa:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_LaKaLa;
+                case (int)ZENRARENPaymentPlatformEnum.MT_LaKaLa:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_LaKaLa;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_KEPAY:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_KEPAY;
+                case (int)ZENRARENPaymentPlatformEnum.MT_KEPAY:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_KEPAY;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_YISHENGBAOZHIFU;
+                case (int)ZENRARENPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_YISHENGBAOZHIFU;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_KAIDIANBAO:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_KAIDIANBAO;
+                case (int)ZENRARENPaymentPlatformEnum.MT_KAIDIANBAO:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_KAIDIANBAO;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_QUWUMA:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_QUWUMA;
+                case (int)ZENRARENPaymentPlatformEnum.MT_QUWUMA:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_QUWUMA;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_WANGPUGUANJIA:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_WANGPUGUANJIA;
+                case (int)ZENRARENPaymentPlatformEnum.MT_WANGPUGUANJIA:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_WANGPUGUANJIA;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_YIBAO:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_YIBAO;
+                case (int)ZENRARENPaymentPlatformEnum.MT_YIBAO:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_YIBAO;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_DEFAULT_PAY:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_DEFAULT_PAY;
+                case (int)ZENRARENPaymentPlatformEnum.MT_DEFAULT_PAY:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_DEFAULT_PAY;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_FUXIAOMAN:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_FUXIAOMAN;
+                case (int)ZENRARENPaymentPlatformEnum.MT_FUXIAOMAN:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_FUXIAOMAN;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_SHENGFUTONG:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_SHENGFUTONG;
+                case (int)ZENRARENPaymentPlatformEnum.MT_SHENGFUTONG:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_SHENGFUTONG;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_AISHOUYIN:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_AISHOUYIN;
+                case (int)ZENRARENPaymentPlatformEnum.MT_AISHOUYIN:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_AISHOUYIN;
                     break;
-                case (int)TZXPaymentPlatformEnum.MT_HAIKETONGRONG:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_HAIKETONGRONG;
+                case (int)ZENRARENPaymentPlatformEnum.MT_HAIKETONGRONG:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_HAIKETONGRONG;
                     break;
                 default:
-                    this.m_PaymentType = TZXPaymentPlatformEnum.MT_Native;
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_Native;
                     break;
             }
         }
@@ -352,7 +349,7 @@ namespace VeltaVia.Modules.TzxPayManager
         {
             // The lookup uses the current m_PaymentType, so this must be called after
             // m_PaymentType is assigned.
-            tzx_pay_other tpo = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+            zenraren_pay_other tpo = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
             // Check-in runs only when a row exists and its stored time lies outside today: earlier
             // than midnight today, or later than midnight tomorrow. For example, a row stamped
             // yesterday 18:00 triggers it, and one stamped today 09:00 does not.
@@ -376,7 +373,7 @@ namespace VeltaVia.Modules.TzxPayManager
 
             // The row is looked up by MT_MTPAY explicitly rather than by m_PaymentType, so this
             // callback always updates that provider's row.
-            tzx_pay_other tpo = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)TZXPaymentPlatformEnum.MT_MTPAY);
+            zenraren_pay_other tpo = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)ZENRARENPaymentPlatformEnum.MT_MTPAY);
             if (tpo != null)
             {
                 // The row is overwritten only when both the serial and the key came back. A
@@ -389,7 +386,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     tpo.v_terminal_key = e.terminal_key;
                     // The update result is not checked. A failed write is silent, and check-in
                     // repeats on the next call.
-                    bool blnResult = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.UpdatePayOther(tpo);
+                    bool blnResult = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.UpdatePayOther(tpo);
                 }
             }
         }
@@ -406,10 +403,10 @@ namespace VeltaVia.Modules.TzxPayManager
             TzxPaymentPlatformParam tppp = null;
             switch (m_PaymentType)
             {
-                case TZXPaymentPlatformEnum.MT_Native:
+                case ZENRARENPaymentPlatformEnum.MT_Native:
                     // MT_Native takes its settings from the basic setting table, keyed by the site
                     // number that was resolved from this machine's MAC address.
-                    tzx_pay_basic_setting tpbs = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getJCSJModel(m_strLocalMacAddress);
+                    zenraren_pay_basic_setting tpbs = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getJCSJModel(m_strLocalMacAddress);
                     // Without a merchant number the native setting counts as unconfigured, even if
                     // other fields are filled.
                     if (tpbs == null || string.IsNullOrEmpty(tpbs.v_merchant_no))
@@ -423,10 +420,10 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.terminalId = tpbs.v_terminal_id;
                     tppp.platformType = (int)m_PaymentType;
                     break;
-                case TZXPaymentPlatformEnum.MT_SQBPAY:
+                case ZENRARENPaymentPlatformEnum.MT_SQBPAY:
                     // This is a per-site row lookup. A machine whose MAC maps to a different site
                     // gets null here, even when other sites are configured.
-                    tzx_pay_other tpo = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)m_PaymentType, m_strLocalMacAddress);
+                    zenraren_pay_other tpo = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType, m_strLocalMacAddress);
                     if (tpo == null)
                     {
                         return tppp;
@@ -440,10 +437,10 @@ namespace VeltaVia.Modules.TzxPayManager
                     // SetQianFangParameter.
                     OnlinePaymentManager.SetQianFangParameter(tpo.v_code, tpo.v_key, tpo.v_merchant_no);
                     break;
-                case TZXPaymentPlatformEnum.MT_MTPAY:
+                case ZENRARENPaymentPlatformEnum.MT_MTPAY:
                     // MT_MTPAY uses one shared row per type, not a per-site row. Its token and
                     // terminal come from the values written back by the check-in callback.
-                    tpo = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+                    tpo = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo == null)
                     {
                         return tppp;
@@ -459,14 +456,14 @@ namespace VeltaVia.Modules.TzxPayManager
                     // next fetch.
                     initAnHuiNongJinPayParameter();
                     break;
-                case TZXPaymentPlatformEnum.MT_QIANFANGPAY:
+                case ZENRARENPaymentPlatformEnum.MT_QIANFANGPAY:
                     // The list lookup is not per-site. Only the first row is used and the rest are
                     // ignored.
-                    List<tzx_pay_other> tpoQfList = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)m_PaymentType);
+                    List<zenraren_pay_other> tpoQfList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
                     if (tpoQfList == null)
                         return tppp;
 
-                    tzx_pay_other tpoQf = tpoQfList.FirstOrDefault();
+                    zenraren_pay_other tpoQf = tpoQfList.FirstOrDefault();
                     if (tpoQf == null)
                     {
                         return tppp;
@@ -480,8 +477,8 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.accessToken = tpoQf.v_terminal_no;
                     tppp.platformType = (int)m_PaymentType;
                     break;
-                case TZXPaymentPlatformEnum.MT_AHNJ:
-                    tzx_pay_other tpoAHNJ = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)m_PaymentType, m_strLocalMacAddress);
+                case ZENRARENPaymentPlatformEnum.MT_AHNJ:
+                    zenraren_pay_other tpoAHNJ = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType, m_strLocalMacAddress);
                     if (tpoAHNJ == null)
                     {
                         return tppp;
@@ -496,7 +493,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     // batch_no and session_id into this site's row.
                     OnlinePaymentManager.AnHuiNongJinPayCheckIn(tpoAHNJ.v_merchant_no, tpoAHNJ.v_code, tpoAHNJ.v_key, anhuinongjinPayTerminalInfoData);
                     break;
-                case TZXPaymentPlatformEnum.MT_PAYCODE_REC:
+                case ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC:
                     // MT_PAYCODE_REC reads its merchant number and key from system parameters, not
                     // from the provider table. Both must be non-empty.
                     string m_PayCheckPaymentPlatform = SystemParameterSettingManager.Instance.xtszGetModelValue(SystemParameterSetting.i_enabled_payment_platform_paycode, "");
@@ -509,7 +506,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.accessToken = m_PayCheckPaymentPlatformKey;
                     tppp.merchantNo = m_PayCheckPaymentPlatform;
                     tppp.platformType = (int)m_PaymentType;
-                    tzx_pay_other tpoWMM = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)m_PaymentType, m_strLocalMacAddress);
+                    zenraren_pay_other tpoWMM = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType, m_strLocalMacAddress);
                     // A missing per-site row is allowed here. The parameters are still returned,
                     // and terminalId is left unset.
                     if (tpoWMM!=null)
@@ -517,12 +514,12 @@ namespace VeltaVia.Modules.TzxPayManager
                         tppp.terminalId = tpoWMM.v_udid;
                     }
                     break;
-                case TZXPaymentPlatformEnum.MT_HEZHIHADA:
-                    List<tzx_pay_other> tpoHeZihadaList = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_HEZHIHADA:
+                    List<zenraren_pay_other> tpoHeZihadaList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
                     if (tpoHeZihadaList == null)
                         return tppp;
 
-                    tzx_pay_other tpoHeZihada = tpoHeZihadaList.FirstOrDefault();
+                    zenraren_pay_other tpoHeZihada = tpoHeZihadaList.FirstOrDefault();
                     if (tpoHeZihada == null)
                     {
                         return tppp;
@@ -536,12 +533,12 @@ namespace VeltaVia.Modules.TzxPayManager
                     // for this provider.
                     OnlinePaymentManager.SetHeZiHaoDaParameter(tpoHeZihada.v_app_id, tpoHeZihada.v_key);
                     break;
-                case TZXPaymentPlatformEnum.MT_JingDongBank:
-                    List<tzx_pay_other> tpoJingDongBankList = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_JingDongBank:
+                    List<zenraren_pay_other> tpoJingDongBankList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
                     if (tpoJingDongBankList == null)
                         return tppp;
 
-                    tzx_pay_other tpoJingDongBank = tpoJingDongBankList.FirstOrDefault();
+                    zenraren_pay_other tpoJingDongBank = tpoJingDongBankList.FirstOrDefault();
                     if (tpoJingDongBank == null)
                     {
                         return tppp;
@@ -556,12 +553,12 @@ namespace VeltaVia.Modules.TzxPayManager
                     // carries just the merchant number and code.
                     OnlinePaymentManager.SetJingDongParameter(tpoJingDongBank.v_key, tpoJingDongBank.v_terminal_key);
                     break;
-                case TZXPaymentPlatformEnum.MT_QinHuangDaoBank:
-                    List<tzx_pay_other> tpoQinHuangDaoBankList = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_QinHuangDaoBank:
+                    List<zenraren_pay_other> tpoQinHuangDaoBankList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
                     if (tpoQinHuangDaoBankList == null)
                         return tppp;
 
-                    tzx_pay_other tpoQinHuangDaoBank = tpoQinHuangDaoBankList.FirstOrDefault();
+                    zenraren_pay_other tpoQinHuangDaoBank = tpoQinHuangDaoBankList.FirstOrDefault();
                     if (tpoQinHuangDaoBank == null)
                     {
                         return tppp;
@@ -582,12 +579,12 @@ namespace VeltaVia.Modules.TzxPayManager
                         e101 = "本店收银台";
                     OnlinePaymentManager.SetQinHuangDaoBankPayParameter(tpoQinHuangDaoBank.v_app_id, tpoQinHuangDaoBank.v_key, e101);
                     break;
-                case TZXPaymentPlatformEnum.KL_YSY_PAY_TYPE:
-                    List<tzx_pay_other> tpoYsyList = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.KL_YSY_PAY_TYPE:
+                    List<zenraren_pay_other> tpoYsyList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
                     if (tpoYsyList == null)
                         return tppp;
 
-                    tzx_pay_other tpoYsy = tpoYsyList.FirstOrDefault();
+                    zenraren_pay_other tpoYsy = tpoYsyList.FirstOrDefault();
                     if (tpoYsy == null)
                     {
                         return tppp;
@@ -601,12 +598,12 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.accessToken = tpoYsy.v_terminal_key;
                     tppp.platformType = (int)m_PaymentType;
                     break;
-                case TZXPaymentPlatformEnum.MT_FuYouBank:
-                    List<tzx_pay_other> tpoFuYouBankList = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_FuYouBank:
+                    List<zenraren_pay_other> tpoFuYouBankList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
                     if (tpoFuYouBankList == null)
                         return tppp;
 
-                    tzx_pay_other tpoFuYouBank = tpoFuYouBankList.FirstOrDefault();
+                    zenraren_pay_other tpoFuYouBank = tpoFuYouBankList.FirstOrDefault();
                     if (tpoFuYouBank == null)
                     {
                         return tppp;
@@ -632,12 +629,12 @@ namespace VeltaVia.Modules.TzxPayManager
                         e100 = "本店收银台";
                     OnlinePaymentManager.SetFuYouBankPayParameter(tpoFuYouBank.v_udid, tpoFuYouBank.v_private_key, e100);
                     break;
-                case TZXPaymentPlatformEnum.MT_SuiXingFuBank:
-                    List<tzx_pay_other> tpoSuiXingFuBankList = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_SuiXingFuBank:
+                    List<zenraren_pay_other> tpoSuiXingFuBankList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
                     if (tpoSuiXingFuBankList == null)
                         return tppp;
 
-                    tzx_pay_other tpoSuiXingFuBank = tpoSuiXingFuBankList.FirstOrDefault();
+                    zenraren_pay_other tpoSuiXingFuBank = tpoSuiXingFuBankList.FirstOrDefault();
                     if (tpoSuiXingFuBank == null)
                     {
                         return tppp;
@@ -657,8 +654,8 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.platformType = (int)m_PaymentType;
                     OnlinePaymentManager.SetSuiXingFuPayParameter(tpoSuiXingFuBank.v_udid, tpoSuiXingFuBank.v_private_key, tpoSuiXingFuBank.v_public_key);
                     break;
-                case TZXPaymentPlatformEnum.MT_PAYCODE_REC_V2:
-                    tzx_pay_other tpo_fx = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)m_PaymentType, m_strLocalMacAddress);
+                case ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC_V2:
+                    zenraren_pay_other tpo_fx = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType, m_strLocalMacAddress);
                     // This branch uses a per-site row and requires merchant number, code and key.
                     // Any missing one makes the provider count as unconfigured.
                     if (tpo_fx == null || string.IsNullOrEmpty(tpo_fx.v_merchant_no) || string.IsNullOrEmpty(tpo_fx.v_code) || string.IsNullOrEmpty(tpo_fx.v_key))
@@ -672,8 +669,8 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.accessToken = tpo_fx.v_key;
                     tppp.platformType = (int)m_PaymentType;
                     break;
-                case TZXPaymentPlatformEnum.MT_YiXinZhiFu:
-                    tzx_pay_other tpo_yxzf = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_YiXinZhiFu:
+                    zenraren_pay_other tpo_yxzf = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_yxzf == null)
                     {
                         return tppp;
@@ -693,8 +690,8 @@ namespace VeltaVia.Modules.TzxPayManager
                         shopName1 = "本店收银台";
                     OnlinePaymentManager.SetYiXinZhiFuPayParameter(shopName1);
                     break;
-                case TZXPaymentPlatformEnum.MT_LaKaLa:
-                    tzx_pay_other tpo_LaKaLa = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_LaKaLa:
+                    zenraren_pay_other tpo_LaKaLa = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_LaKaLa == null)
                     {
                         return tppp;
@@ -712,8 +709,8 @@ namespace VeltaVia.Modules.TzxPayManager
                         shopName2 = "本店收银台";
                     OnlinePaymentManager.SetLaKaLaPayParameter(shopName2);
                     break;
-                case TZXPaymentPlatformEnum.MT_KEPAY:
-                    tzx_pay_other tpo_KEPAY = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_KEPAY:
+                    zenraren_pay_other tpo_KEPAY = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_KEPAY == null)
                     {
                         return tppp;
@@ -724,8 +721,8 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.accessToken = tpo_KEPAY.v_key;
                     tppp.platformType = (int)m_PaymentType;
                     break;
-                case TZXPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
-                    tzx_pay_other tpo_YSBZF = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
+                    zenraren_pay_other tpo_YSBZF = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_YSBZF == null)
                     {
                         return tppp;
@@ -748,8 +745,8 @@ namespace VeltaVia.Modules.TzxPayManager
                         shopName3 = "本店收银台";
                     OnlinePaymentManager.SetYiShengZhiFuPayParameter(shopName3, tpo_YSBZF.v_udid, tpo_YSBZF.v_public_key, tpo_YSBZF.v_private_key);
                     break;
-                case TZXPaymentPlatformEnum.MT_KAIDIANBAO:
-                    tzx_pay_other tpo_KDB = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_KAIDIANBAO:
+                    zenraren_pay_other tpo_KDB = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_KDB == null)
                     {
                         return tppp;
@@ -767,8 +764,8 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.platformType = (int)m_PaymentType;
                     OnlinePaymentManager.SetKaiDianBaoPayParameter(tpo_KDB.v_udid, tpo_KDB.v_public_key, tpo_KDB.v_private_key);
                     break;
-                case TZXPaymentPlatformEnum.MT_QUWUMA:
-                    tzx_pay_other tpo_QWM = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_QUWUMA:
+                    zenraren_pay_other tpo_QWM = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_QWM == null)
                     {
                         return tppp;
@@ -784,8 +781,8 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.accessToken = tpo_QWM.v_public_key;
                     tppp.platformType = (int)m_PaymentType;
                     break;
-                case TZXPaymentPlatformEnum.MT_WANGPUGUANJIA:
-                    tzx_pay_other tpo_WPGJ = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_WANGPUGUANJIA:
+                    zenraren_pay_other tpo_WPGJ = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_WPGJ == null)
                     {
                         return tppp;
@@ -802,8 +799,8 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.platformType = (int)m_PaymentType;
                     OnlinePaymentManager.SetWangPuGuanJiaPayParameter(tpo_WPGJ.v_udid, tpo_WPGJ.v_public_key, tpo_WPGJ.v_private_key);
                     break;
-                case TZXPaymentPlatformEnum.MT_YIBAO:
-                    tzx_pay_other tpo_YB = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_YIBAO:
+                    zenraren_pay_other tpo_YB = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_YB == null)
                     {
                         return tppp;
@@ -831,8 +828,8 @@ namespace VeltaVia.Modules.TzxPayManager
                         shopName4 = "本店收银台";
                     OnlinePaymentManager.SetYiBaoPayParameter(shopName4, tpo_YB.v_app_id, tpo_YB.v_public_key, tpo_YB.v_private_key);
                     break;
-                case TZXPaymentPlatformEnum.MT_DEFAULT_PAY:
-                    tzx_pay_other tpo_DP = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_DEFAULT_PAY:
+                    zenraren_pay_other tpo_DP = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_DP == null)
                     {
                         return tppp;
@@ -849,8 +846,8 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.accessToken = tpo_DP.v_terminal_key;
                     tppp.platformType = (int)m_PaymentType;
                     break;
-                case TZXPaymentPlatformEnum.MT_FUXIAOMAN:
-                    tzx_pay_other tpo_FXM = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_FUXIAOMAN:
+                    zenraren_pay_other tpo_FXM = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_FXM == null)
                     {
                         return tppp;
@@ -873,8 +870,8 @@ namespace VeltaVia.Modules.TzxPayManager
                         shopName8 = "本店收银台";
                     OnlinePaymentManager.SetFuXiaoManPayParameter(shopName8, tpo_FXM.v_private_key, tpo_FXM.v_code, tpo_FXM.v_terminal_no);
                     break;
-                case TZXPaymentPlatformEnum.MT_SHENGFUTONG:
-                    tzx_pay_other tpo_SFT = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_SHENGFUTONG:
+                    zenraren_pay_other tpo_SFT = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_SFT == null)
                     {
                         return tppp;
@@ -896,8 +893,8 @@ namespace VeltaVia.Modules.TzxPayManager
                         shopName5 = "本店收银台";
                     OnlinePaymentManager.SetShengFuTongPayParameter(shopName5, tpo_SFT.v_private_key, tpo_SFT.v_public_key);
                     break;
-                case TZXPaymentPlatformEnum.MT_AISHOUYIN:
-                    tzx_pay_other tpo_ASY = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_AISHOUYIN:
+                    zenraren_pay_other tpo_ASY = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_ASY == null)
                     {
                         return tppp;
@@ -918,8 +915,8 @@ namespace VeltaVia.Modules.TzxPayManager
                         shopName6 = "本店收银台";
                     OnlinePaymentManager.SetAiShouYinPayParameter(shopName6, tpo_ASY.v_private_key);
                     break;
-                case TZXPaymentPlatformEnum.MT_HAIKETONGRONG:
-                    tzx_pay_other tpo_HKTR = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
+                case ZENRARENPaymentPlatformEnum.MT_HAIKETONGRONG:
+                    zenraren_pay_other tpo_HKTR = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_HKTR == null)
                     {
                         return tppp;
@@ -960,7 +957,7 @@ namespace VeltaVia.Modules.TzxPayManager
 
             int inPayType = (int)tzxIndentParam.barCodePayResultInfo.pay_type;
 
-            tzx_pay_orders tpo = new tzx_pay_orders();
+            zenraren_pay_orders tpo = new zenraren_pay_orders();
             tpo.f_total_money = tzxIndentParam.payMoney;
             // PublicVariables.CurrentUser must be set before saving, because its fields are read
             // without a null check.
@@ -972,7 +969,7 @@ namespace VeltaVia.Modules.TzxPayManager
             tpo.t_end_time = DateTime.Now;
             // i_type is set to 1 only for member payments. Other payments keep the entity's
             // default value.
-            if (tzxIndentParam.tzxPayType == TZXPayType.TZXPayType_Member)
+            if (tzxIndentParam.tzxPayType == ZENRARENPayType.ZENRARENPayType_Member)
             {
                 tpo.i_type = 1;
             }
@@ -981,7 +978,7 @@ namespace VeltaVia.Modules.TzxPayManager
             // For these two providers the trade and channel numbers come from different result
             // fields. For them, tzx_order_number is the outward trade number, and the platform
             // number is stored as the channel order number.
-            if (m_PaymentType == TZXPaymentPlatformEnum.MT_HEZHIHADA || m_PaymentType == TZXPaymentPlatformEnum.KL_YSY_PAY_TYPE)
+            if (m_PaymentType == ZENRARENPaymentPlatformEnum.MT_HEZHIHADA || m_PaymentType == ZENRARENPaymentPlatformEnum.KL_YSY_PAY_TYPE)
             {
                 tpo.v_out_trade_no = tzxIndentParam.barCodePayResultInfo.tzx_order_number;
                 tpo.v_channel_order_no = tzxIndentParam.barCodePayResultInfo.pay_platform_no;
@@ -1002,38 +999,38 @@ namespace VeltaVia.Modules.TzxPayManager
             {
                 // Only MT_Native takes the merchant and terminal from the pay result itself. Every
                 // other provider uses the values the caller passed in.
-                case TZXPaymentPlatformEnum.MT_Native:
+                case ZENRARENPaymentPlatformEnum.MT_Native:
                     tpo.v_merchant_no = tzxIndentParam.barCodePayResultInfo.merchant_no;
                     tpo.v_terminal_id = tzxIndentParam.barCodePayResultInfo.terminal_id;
                     break;
-                case TZXPaymentPlatformEnum.MT_SQBPAY:
-                case TZXPaymentPlatformEnum.MT_MTPAY:
-                case TZXPaymentPlatformEnum.KL_YSY_PAY_TYPE:
-                case TZXPaymentPlatformEnum.MT_PAYCODE_REC:
-                case TZXPaymentPlatformEnum.MT_QIANFANGPAY:
-                case TZXPaymentPlatformEnum.MT_AHNJ:
-                case TZXPaymentPlatformEnum.MT_HEZHIHADA:
-                case TZXPaymentPlatformEnum.MT_JingDongBank:
-                case TZXPaymentPlatformEnum.MT_QinHuangDaoBank:
-                case TZXPaymentPlatformEnum.MT_PAYCODE_REC_V2:
-                case TZXPaymentPlatformEnum.MT_SuiXingFuBank:
-                case TZXPaymentPlatformEnum.MT_FuYouBank:
-                case TZXPaymentPlatformEnum.MT_YiXinZhiFu:
-                case TZXPaymentPlatformEnum.MT_LaKaLa:
-                case TZXPaymentPlatformEnum.MT_KEPAY:
-                case TZXPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
-                case TZXPaymentPlatformEnum.MT_KAIDIANBAO:
-                case TZXPaymentPlatformEnum.MT_WANGPUGUANJIA:
-                case TZXPaymentPlatformEnum.MT_YIBAO:
-                case TZXPaymentPlatformEnum.MT_DEFAULT_PAY:
-                case TZXPaymentPlatformEnum.MT_FUXIAOMAN:
-                case TZXPaymentPlatformEnum.MT_SHENGFUTONG:
-                case TZXPaymentPlatformEnum.MT_AISHOUYIN:
-                case TZXPaymentPlatformEnum.MT_HAIKETONGRONG:
+                case ZENRARENPaymentPlatformEnum.MT_SQBPAY:
+                case ZENRARENPaymentPlatformEnum.MT_MTPAY:
+                case ZENRARENPaymentPlatformEnum.KL_YSY_PAY_TYPE:
+                case ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC:
+                case ZENRARENPaymentPlatformEnum.MT_QIANFANGPAY:
+                case ZENRARENPaymentPlatformEnum.MT_AHNJ:
+                case ZENRARENPaymentPlatformEnum.MT_HEZHIHADA:
+                case ZENRARENPaymentPlatformEnum.MT_JingDongBank:
+                case ZENRARENPaymentPlatformEnum.MT_QinHuangDaoBank:
+                case ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC_V2:
+                case ZENRARENPaymentPlatformEnum.MT_SuiXingFuBank:
+                case ZENRARENPaymentPlatformEnum.MT_FuYouBank:
+                case ZENRARENPaymentPlatformEnum.MT_YiXinZhiFu:
+                case ZENRARENPaymentPlatformEnum.MT_LaKaLa:
+                case ZENRARENPaymentPlatformEnum.MT_KEPAY:
+                case ZENRARENPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
+                case ZENRARENPaymentPlatformEnum.MT_KAIDIANBAO:
+                case ZENRARENPaymentPlatformEnum.MT_WANGPUGUANJIA:
+                case ZENRARENPaymentPlatformEnum.MT_YIBAO:
+                case ZENRARENPaymentPlatformEnum.MT_DEFAULT_PAY:
+                case ZENRARENPaymentPlatformEnum.MT_FUXIAOMAN:
+                case ZENRARENPaymentPlatformEnum.MT_SHENGFUTONG:
+                case ZENRARENPaymentPlatformEnum.MT_AISHOUYIN:
+                case ZENRARENPaymentPlatformEnum.MT_HAIKETONGRONG:
                     tpo.v_merchant_no = tzxIndentParam.strMerchantNo;
                     tpo.v_terminal_id = tzxIndentParam.strTerminalId;
                     break;
-                case TZXPaymentPlatformEnum.MT_QUWUMA:
+                case ZENRARENPaymentPlatformEnum.MT_QUWUMA:
                     // For MT_QUWUMA the access token is blanked. Its "token" is the public key
                     // returned by getPaymentTypeValue, and it is not stored with the order.
                     tpo.v_access_token = "";
@@ -1048,7 +1045,7 @@ namespace VeltaVia.Modules.TzxPayManager
             
             // The new record is written before the original order is adjusted. If the adjustment
             // step fails, the new order row already exists.
-            GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.AddOrders(tpo);
+            GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.AddOrders(tpo);
 
             //如果状态为1，则扣减原订单表里的金额
             if (tpo.i_status == 1 && !string.IsNullOrEmpty(v_out_trade_no))
@@ -1056,11 +1053,11 @@ namespace VeltaVia.Modules.TzxPayManager
                 // With status 1 and a given original trade number, the amount of this record is
                 // subtracted from the original order. For example, an original order of 100 with
                 // this record at 30 leaves 70. A trade number that is not found is skipped.
-                tzx_pay_orders tpo_order = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getDDModel(v_out_trade_no);
+                zenraren_pay_orders tpo_order = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getDDModel(v_out_trade_no);
                 if (tpo_order != null)
                 {
                     tpo_order.f_total_money = tpo_order.f_total_money - tpo.f_total_money;
-                    GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.UpdateOrders(tpo_order);
+                    GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.UpdateOrders(tpo_order);
                 }
             }
         }
@@ -1106,7 +1103,7 @@ namespace VeltaVia.Modules.TzxPayManager
 
             // The lookup is per-site, so the check-in result goes to this machine's MT_AHNJ row
             // only.
-            tzx_pay_other tpo = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)TZXPaymentPlatformEnum.MT_AHNJ, m_strLocalMacAddress);
+            zenraren_pay_other tpo = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)ZENRARENPaymentPlatformEnum.MT_AHNJ, m_strLocalMacAddress);
             if (tpo!=null)
             {
                 // Both values must be present. Otherwise the stored batch and session stay as they
@@ -1116,7 +1113,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     tpo.t_create_time = DateTime.Now;
                     tpo.v_terminal_no = e.batch_no;
                     tpo.v_terminal_key = e.session_id;
-                    bool blnResult = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.UpdatePayOther(tpo);
+                    bool blnResult = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.UpdatePayOther(tpo);
                 }
             }
         }
@@ -1162,34 +1159,34 @@ namespace VeltaVia.Modules.TzxPayManager
             // "unauthorised engine" warning instead of a settings window.
             switch (paymentStatus)
             {
-                case (int)TZXPaymentPlatformEnum.MT_SQBPAY:
-                case (int)TZXPaymentPlatformEnum.MT_MTPAY:
-                case (int)TZXPaymentPlatformEnum.MT_QIANFANGPAY:
-                case (int)TZXPaymentPlatformEnum.MT_AHNJ:
-                case (int)TZXPaymentPlatformEnum.MT_PAYCODE_REC:
-                case (int)TZXPaymentPlatformEnum.MT_HEZHIHADA:
-                case (int)TZXPaymentPlatformEnum.MT_JingDongBank:
-                case (int)TZXPaymentPlatformEnum.MT_QinHuangDaoBank:
-                case (int)TZXPaymentPlatformEnum.KL_YSY_PAY_TYPE:
-                case (int)TZXPaymentPlatformEnum.MT_FuYouBank:
-                case (int)TZXPaymentPlatformEnum.MT_SuiXingFuBank:
-                case (int)TZXPaymentPlatformEnum.MT_PAYCODE_REC_V2:
-                case (int)TZXPaymentPlatformEnum.MT_DEFAULT_PAY:
-                case (int)TZXPaymentPlatformEnum.MT_YiXinZhiFu:
-                case (int)TZXPaymentPlatformEnum.MT_LaKaLa:
-                case (int)TZXPaymentPlatformEnum.MT_KEPAY:
-                case (int)TZXPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
-                case (int)TZXPaymentPlatformEnum.MT_KAIDIANBAO:
-                case (int)TZXPaymentPlatformEnum.MT_QUWUMA:
-                case (int)TZXPaymentPlatformEnum.MT_WANGPUGUANJIA:
-                case (int)TZXPaymentPlatformEnum.MT_YIBAO:
-                case (int)TZXPaymentPlatformEnum.MT_FUXIAOMAN:
-                case (int)TZXPaymentPlatformEnum.MT_SHENGFUTONG:
-                case (int)TZXPaymentPlatformEnum.MT_AISHOUYIN:
-                case (int)TZXPaymentPlatformEnum.MT_HAIKETONGRONG:
+                case (int)ZENRARENPaymentPlatformEnum.MT_SQBPAY:
+                case (int)ZENRARENPaymentPlatformEnum.MT_MTPAY:
+                case (int)ZENRARENPaymentPlatformEnum.MT_QIANFANGPAY:
+                case (int)ZENRARENPaymentPlatformEnum.MT_AHNJ:
+                case (int)ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC:
+                case (int)ZENRARENPaymentPlatformEnum.MT_HEZHIHADA:
+                case (int)ZENRARENPaymentPlatformEnum.MT_JingDongBank:
+                case (int)ZENRARENPaymentPlatformEnum.MT_QinHuangDaoBank:
+                case (int)ZENRARENPaymentPlatformEnum.KL_YSY_PAY_TYPE:
+                case (int)ZENRARENPaymentPlatformEnum.MT_FuYouBank:
+                case (int)ZENRARENPaymentPlatformEnum.MT_SuiXingFuBank:
+                case (int)ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC_V2:
+                case (int)ZENRARENPaymentPlatformEnum.MT_DEFAULT_PAY:
+                case (int)ZENRARENPaymentPlatformEnum.MT_YiXinZhiFu:
+                case (int)ZENRARENPaymentPlatformEnum.MT_LaKaLa:
+                case (int)ZENRARENPaymentPlatformEnum.MT_KEPAY:
+                case (int)ZENRARENPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
+                case (int)ZENRARENPaymentPlatformEnum.MT_KAIDIANBAO:
+                case (int)ZENRARENPaymentPlatformEnum.MT_QUWUMA:
+                case (int)ZENRARENPaymentPlatformEnum.MT_WANGPUGUANJIA:
+                case (int)ZENRARENPaymentPlatformEnum.MT_YIBAO:
+                case (int)ZENRARENPaymentPlatformEnum.MT_FUXIAOMAN:
+                case (int)ZENRARENPaymentPlatformEnum.MT_SHENGFUTONG:
+                case (int)ZENRARENPaymentPlatformEnum.MT_AISHOUYIN:
+                case (int)ZENRARENPaymentPlatformEnum.MT_HAIKETONGRONG:
                     OtherPaymentInfoWindow otherPaymentInfoWindow = new OtherPaymentInfoWindow();
                     otherPaymentInfoWindow.Owner = PublicVariables.CurrentWindow;
-                    otherPaymentInfoWindow.m_PaymentType = (TZXPaymentPlatformEnum)paymentStatus;
+                    otherPaymentInfoWindow.m_PaymentType = (ZENRARENPaymentPlatformEnum)paymentStatus;
                     otherPaymentInfoWindow.ShowDialog();
                     break;
                 default:
@@ -1210,82 +1207,82 @@ namespace VeltaVia.Modules.TzxPayManager
             // report the singleton's provider.
             switch (Instance.m_PaymentType)
             {
-                case TZXPaymentPlatformEnum.MT_MTPAY:
+                case ZENRARENPaymentPlatformEnum.MT_MTPAY:
                     payName = "安徽农金支付";
                     break;
-                case TZXPaymentPlatformEnum.MT_Native:
+                case ZENRARENPaymentPlatformEnum.MT_Native:
                     payName = "联动开发者";
                     break;
-                case TZXPaymentPlatformEnum.MT_SQBPAY:
+                case ZENRARENPaymentPlatformEnum.MT_SQBPAY:
                     payName = "收钱吧支付";
                     break;
-                case TZXPaymentPlatformEnum.MT_JingDongBank:
+                case ZENRARENPaymentPlatformEnum.MT_JingDongBank:
                     payName = "TzxBank支付";
                     break;
-                case TZXPaymentPlatformEnum.MT_QinHuangDaoBank:
+                case ZENRARENPaymentPlatformEnum.MT_QinHuangDaoBank:
                     payName = "秦皇岛支付";
                     break;
-                case TZXPaymentPlatformEnum.KL_YSY_PAY_TYPE:
+                case ZENRARENPaymentPlatformEnum.KL_YSY_PAY_TYPE:
                     payName = "第三方支付";
                     break;
-                case TZXPaymentPlatformEnum.MT_FuYouBank:
+                case ZENRARENPaymentPlatformEnum.MT_FuYouBank:
                     payName = "富友支付";
                     break;
-                case TZXPaymentPlatformEnum.MT_QIANFANGPAY:
+                case ZENRARENPaymentPlatformEnum.MT_QIANFANGPAY:
                     payName = "钱方支付";
                     break;
-                case TZXPaymentPlatformEnum.MT_AHNJ:
+                case ZENRARENPaymentPlatformEnum.MT_AHNJ:
                     payName = "农金支付";
                     break;
-                case TZXPaymentPlatformEnum.MT_PAYCODE_REC:
+                case ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC:
                     payName = "联动收款";
                     break;
-                case TZXPaymentPlatformEnum.MT_HEZHIHADA:
+                case ZENRARENPaymentPlatformEnum.MT_HEZHIHADA:
                     payName = "汇付支付";
                     break;
-                case TZXPaymentPlatformEnum.MT_SuiXingFuBank:
+                case ZENRARENPaymentPlatformEnum.MT_SuiXingFuBank:
                     payName = "随行付支付";
                     break;
-                case TZXPaymentPlatformEnum.MT_PAYCODE_REC_V2:
+                case ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC_V2:
                     payName = "联动支付";
                     break;
-                case TZXPaymentPlatformEnum.MT_QUWUMA:
+                case ZENRARENPaymentPlatformEnum.MT_QUWUMA:
                     payName = "去呜嘛聚合码";
                     break;
-                case TZXPaymentPlatformEnum.MT_YiXinZhiFu:
+                case ZENRARENPaymentPlatformEnum.MT_YiXinZhiFu:
                     payName = "易欣支付";
                     break;
-                case TZXPaymentPlatformEnum.MT_LaKaLa:
+                case ZENRARENPaymentPlatformEnum.MT_LaKaLa:
                     payName = "拉卡拉支付";
                     break;
-                case TZXPaymentPlatformEnum.MT_KEPAY:
+                case ZENRARENPaymentPlatformEnum.MT_KEPAY:
                     payName = "联动瓷码通";
                     break;
-                case TZXPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
+                case ZENRARENPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
                     payName = "亿盛宝聚合码";
                     break;
-                case TZXPaymentPlatformEnum.MT_KAIDIANBAO:
+                case ZENRARENPaymentPlatformEnum.MT_KAIDIANBAO:
                     payName = "开店宝聚合码";
                     break;
-                case TZXPaymentPlatformEnum.MT_WANGPUGUANJIA:
+                case ZENRARENPaymentPlatformEnum.MT_WANGPUGUANJIA:
                     payName = "网铺管家";
                     break;
-                case TZXPaymentPlatformEnum.MT_YIBAO:
+                case ZENRARENPaymentPlatformEnum.MT_YIBAO:
                     payName = "易宝支付";
                     break;
-                case TZXPaymentPlatformEnum.MT_DEFAULT_PAY:
+                case ZENRARENPaymentPlatformEnum.MT_DEFAULT_PAY:
                     payName = "第三方支付";
                     break;
-                case TZXPaymentPlatformEnum.MT_FUXIAOMAN:
+                case ZENRARENPaymentPlatformEnum.MT_FUXIAOMAN:
                     payName = "付小满";
                     break;
-                case TZXPaymentPlatformEnum.MT_SHENGFUTONG:
+                case ZENRARENPaymentPlatformEnum.MT_SHENGFUTONG:
                     payName = "盛付通";
                     break;
-                case TZXPaymentPlatformEnum.MT_AISHOUYIN:
+                case ZENRARENPaymentPlatformEnum.MT_AISHOUYIN:
                     payName = "爱收银";
                     break;
-                case TZXPaymentPlatformEnum.MT_HAIKETONGRONG:
+                case ZENRARENPaymentPlatformEnum.MT_HAIKETONGRONG:
                     payName = "海科融通";
                     break;
 

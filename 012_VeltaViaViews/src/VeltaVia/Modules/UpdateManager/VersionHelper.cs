@@ -4,7 +4,6 @@ using System.IO;
 using System.Diagnostics;
 using QuaviNex.Common;
 using ElmeVia.Models.Model;
-using ElmeVia.Logic;
 using System.Runtime.CompilerServices;
 
 using VeltaVia.Models.Model;

@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using QuaviNex.Log;
-using FenteTia.SmartBox;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 

@@ -1,5 +1,4 @@
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.Entity;
 using QuaviNex.Core;
 using System.Runtime.CompilerServices;
 

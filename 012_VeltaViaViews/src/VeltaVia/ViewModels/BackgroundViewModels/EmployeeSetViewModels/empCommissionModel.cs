@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using GarviTro;
-using VeltaVia.Commands;
 using VeltaVia.ViewModel;
 
 namespace VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels

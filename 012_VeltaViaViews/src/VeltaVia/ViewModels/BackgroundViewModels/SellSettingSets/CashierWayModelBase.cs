@@ -1,5 +1,4 @@
 using GarviTro;
-using VeltaVia.Commands;
 using VeltaVia.ViewModel;
 
 namespace VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets
