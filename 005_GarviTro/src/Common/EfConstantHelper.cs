@@ -9,7 +9,7 @@ namespace GarviTro.Common
     using GarviTro.VersionManager;
     using QuaviNex.Common;
 
-    public class EfConstantHelper
+    public partial class EfConstantHelper
     {
 
         private static string old_ini_configPath = null;

@@ -3,26 +3,35 @@ namespace GarviTro.Common
     public enum RCSynEmpTask
     {
         /// <summary>
-        /// ZPU is -1, below the 0 to 13 range; default 0 is SZU.
+        /// ZPU is -1, below the 0 to 13 range; default 0 is UpClock.
         /// </summary>
         ZPU = -1,
 
-        SZU = 0,
-        XZU = 1,
+        // 上钟 / 下钟
+        UpClock = 0,
+        CloseClock = 1,
         JZU = 2,
         QFW = 3,
         JSU = 4,
         XMU = 5,
 
-        HFW = 6,
+        // 换钟
+        ChangeClock = 6,
         DKU = 7,
         FSU = 8,
         GSU = 9,
         APU = 10,
+        // 派钟 (安排)
+        DispatchClock = APU,
 
         HFU = 11,
-        CZU = 12,
+        // 重置员工
+        ResetEmployee = 12,
 
-        BXGZPU = 13
+        BXGZPU = 13,
+
+        // 请假与删除员工没有对应的任务编码，推送为 T99
+        EmpAskLeave = 14,
+        EmpDelete = 15
     }
 }

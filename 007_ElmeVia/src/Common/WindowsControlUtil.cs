@@ -19,13 +19,13 @@ namespace ElmeVia.Common
                 if (!canSleep)
                 {
                     //屏蔽系统年休眠
-                    SystemSleep.PreventForCurrentThread(true);
+                    QuaviNex.Core.Win32API.PreventForCurrentThread(true);
                 }
                 else
                 {
                     // Restore undoes a prevent made on the current thread, so call it from that
                     // same thread.
-                    SystemSleep.RestoreForCurrentThread();
+                    QuaviNex.Core.Win32API.RestoreForCurrentThread();
                 }
             }
             catch
@@ -38,7 +38,7 @@ namespace ElmeVia.Common
         public static void WinSleepCtr()
         {
             // Blocks sleep with no try/catch and no way to undo it here.
-            SystemSleep.PreventForCurrentThread(true);
+            QuaviNex.Core.Win32API.PreventForCurrentThread(true);
         }
     }
 }

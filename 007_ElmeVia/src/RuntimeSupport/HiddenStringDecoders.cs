@@ -32,4 +32,12 @@ namespace ElmeVia.Modules
             return string.Empty;
         }
     }
+
+    internal static class CptResourceExtensions
+    {
+        internal static string GetCPTStrFromResource(this string key)
+        {
+            return string.Empty;
+        }
+    }
 }

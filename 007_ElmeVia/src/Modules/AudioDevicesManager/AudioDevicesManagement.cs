@@ -19,14 +19,14 @@ namespace ElmeVia.Modules.AudioDevicesManager
             // 音频设备配置
             string deviceConfig = McbResources.GetString(9648);
             // 音频设备状态
-            int deviceState = (int)EAudioDevices.EYPBD;
-            // If the setting is not a number, TryParse sets deviceState to 0, not EYPBD, so UDP
-            // broadcast stays off.
+            int deviceState = (int)EAudioDevices.FoshanOerk;
+            // If the setting is not a number, TryParse sets deviceState to 0, which is FoshanOerk
+            // (UDP broadcast).
             int.TryParse(deviceConfig, out deviceState);
             currentAudioDevice = (EAudioDevices)deviceState;
             // Only the UDP broadcast device opens a socket at start-up; any other value leaves the
             // SDK uninitialised.
-            if (currentAudioDevice == EAudioDevices.EYPBD)
+            if (currentAudioDevice == EAudioDevices.FoshanOerk)
             {
                 // 语音服务器地址
                 string host = McbResources.GetString(78346);
@@ -40,7 +40,7 @@ namespace ElmeVia.Modules.AudioDevicesManager
         public static void SendAudioDataDevices(string serverHost, string sendContent)
         {
             // UDP播报
-            if (currentAudioDevice == EAudioDevices.EYPBD)
+            if (currentAudioDevice == EAudioDevices.FoshanOerk)
             {
                 // Open the socket lazily when start-up did not, using the host passed by the
                 // caller and the same fixed port 16505.
@@ -67,7 +67,7 @@ namespace ElmeVia.Modules.AudioDevicesManager
             EAudioDevices audioDevice = currentAudioDevice;
             switch (audioDevice)
             {
-                case EAudioDevices.EYPBD:
+                case EAudioDevices.FoshanOerk:
                     {
                           if (OerkSDK.LocalSocket == null)
                           {
@@ -94,7 +94,7 @@ namespace ElmeVia.Modules.AudioDevicesManager
             EAudioDevices audioDevice = currentAudioDevice;
             switch (audioDevice)
             {
-                case EAudioDevices.EYPBD:
+                case EAudioDevices.FoshanOerk:
                     {
                         if (OerkSDK.LocalSocket == null)
                         {

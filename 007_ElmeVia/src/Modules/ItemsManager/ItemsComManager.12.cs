@@ -20,21 +20,21 @@ namespace ElmeVia.Modules.ItemsManager
         {
             try
             {
-                string i_enabled_emp_reduce_item_minute = (string)TmpApplicationEnvironmental.Instance.GetSystemSetting(EmployeeParameterSetting.i_enabled_emp_reduce_item_minute, "");
-                // A missing setting gives "", which Convert.ToInt32 cannot parse, so the catch
-                // returns the duration as is.
+                string i_enabled_emp_reduce_item_minute = EmployeeParameterSetting.GetStaffManagerSettingForKey(EmployeeParameterSetting.i_enabled_emp_reduce_item_minute);
+                // A missing setting gives null, which Convert.ToInt32 reads as 0, so the duration
+                // is returned as is.
                 if (Convert.ToInt32(i_enabled_emp_reduce_item_minute) != 1)
                 {
                     return i_service_duration;
                 }
-                string v_enabled_emp_reduce_item_minute_time = (string)TmpApplicationEnvironmental.Instance.GetSystemSetting(EmployeeParameterSetting.v_enabled_emp_reduce_item_minute_time, "");
+                string v_enabled_emp_reduce_item_minute_time = EmployeeParameterSetting.GetStaffManagerSettingForKey(EmployeeParameterSetting.v_enabled_emp_reduce_item_minute_time);
                 if (v_enabled_emp_reduce_item_minute_time == null)
                 {
                     return i_service_duration;
                 }
                 DateTime reduceTimeV = Convert.ToDateTime(v_enabled_emp_reduce_item_minute_time);
-                sys_basic_parameter marketFirstTimeStatus = ((sys_basic_parameter)ParameterManager.Instance.GetParameterValue(SystemParameterSetting.t_marketing_start));
-                sys_basic_parameter endTimeSet = ((sys_basic_parameter)ParameterManager.Instance.GetParameterValue(SystemParameterSetting.t_marketing_end));
+                sys_basic_parameter marketFirstTimeStatus = GarviTro.BLL.SystemManagement.SystemParameterSettingManager.Instance.jccsGetModel(SystemParameterSetting.t_marketing_start);
+                sys_basic_parameter endTimeSet = GarviTro.BLL.SystemManagement.SystemParameterSettingManager.Instance.jccsGetModel(SystemParameterSetting.t_marketing_end);
                 if (marketFirstTimeStatus == null || endTimeSet == null)
                 {
                     return i_service_duration;
@@ -83,7 +83,7 @@ namespace ElmeVia.Modules.ItemsManager
                         return i_service_duration;
                     }
                 }
-                string i_enabled_emp_reduce_item_minute_value = (string)TmpApplicationEnvironmental.Instance.GetSystemSetting(EmployeeParameterSetting.i_enabled_emp_reduce_item_minute_value, "");
+                string i_enabled_emp_reduce_item_minute_value = EmployeeParameterSetting.GetStaffManagerSettingForKey(EmployeeParameterSetting.i_enabled_emp_reduce_item_minute_value);
                 // Example: duration 60 with setting 15 gives 45. A setting of 90 goes to -30 and
                 // is clamped to 0 below.
                 i_service_duration -= Convert.ToInt32(i_enabled_emp_reduce_item_minute_value);

@@ -525,7 +525,7 @@ namespace ElmeVia.Modules.ParameterSetting
                     //如果没有数据库里面没有这个参数，插入到数据库里面
                     model = new base_bzq_parameter_setting();
                     model.v_key = strKey;
-                    model.v_mac = CommonDatabase.GetTermChaNum();
+                    model.v_mac = QuaviNex.Common.GetSystemInfo.GetMacAddress();
                     model.t_create_time = DateTime.Now;
                     model.v_value = strValue;
                     isSave = (GarviTro.BLL.BaseDataManagement.ClockTelegraphManager.Instance).Addjccs(model);
@@ -592,7 +592,7 @@ namespace ElmeVia.Modules.ParameterSetting
             // branch number is found separately from the network MAC address. These two
             // identifiers are not the same value.
             ClockTelegraphManager manager = GarviTro.BLL.BaseDataManagement.ClockTelegraphManager.Instance;
-            string mac = CommonDatabase.GetTermChaNum();
+            string mac = QuaviNex.Common.GetSystemInfo.GetMacAddress();
             // One model variable is reused for every step. Each step creates a fresh instance
             // before calling Addjccs, so no row shares an object with a row written earlier.
             base_bzq_parameter_setting model = null;

@@ -5,8 +5,8 @@ namespace ElmeVia.Modules.PrintManagerHelper
 {
     /// <summary>
     /// Thin static facade over the print module: every method passes its string unchanged to
-    /// ProgramEntryManager.ProgramEntryPrint, tagged with the PrintSourceType member of the same
-    /// name, and holds no state.
+    /// ProgramEntryManager.ProgramEntryPrint, tagged with its PrintSourceType member (declared in
+    /// the same order as the methods here), and holds no state.
     /// </summary>
     public class PrintManager
     {
@@ -18,7 +18,7 @@ namespace ElmeVia.Modules.PrintManagerHelper
         {
             // No check on data here; what happens with a null or empty string rests with
             // ProgramEntryPrint.
-            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.PrintBillCheckInfo, data);
+            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.CheckOutPrint, data);
         }
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace ElmeVia.Modules.PrintManagerHelper
         /// <param name="data"></param>
         public static void MemReChagePrint(string data)
         {
-            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.MemReChagePrint, data);
+            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.MemberRechage, data);
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace ElmeVia.Modules.PrintManagerHelper
         {
             // Receives the payload for timed-card top-ups as a string, despite the model-style
             // parameter name.
-            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.MemReChageTimePrint, m_RechargeTimeModel);
+            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.MemberRechageTime, m_RechargeTimeModel);
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace ElmeVia.Modules.PrintManagerHelper
         {
             // Tag is MemReChagePackagePrint, which differs from the session wording in the summary
             // above.
-            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.MemReChagePackagePrint, m_PackageModel);
+            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.MemberRechagePackage, m_PackageModel);
 
         }
 
@@ -60,7 +60,7 @@ namespace ElmeVia.Modules.PrintManagerHelper
         public static void MemBatchRechagePrint(string m_RechargeModel)
         {
             // Sent once for the whole batch; this method does no per-member splitting.
-            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.MemBatchRechagePrint, m_RechargeModel);
+            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.MemberBatchRechage, m_RechargeModel);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace ElmeVia.Modules.PrintManagerHelper
         /// <param name="m_RechargeTimeModel"></param>
         public static void MemBatchRechageTimePrint(string m_RechargeTimeModel)
         {
-            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.MemBatchRechageTimePrint, m_RechargeTimeModel);
+            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.MemberBatchRechageTime, m_RechargeTimeModel);
         }
         /// <summary>
         /// 会员积分操作
@@ -77,7 +77,7 @@ namespace ElmeVia.Modules.PrintManagerHelper
         /// <param name="m_IntegralModel"></param>
         public static void MemberIntegralOperationPrint(string m_IntegralModel)
         {
-            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.MemberIntegralOperationPrint, m_IntegralModel);
+            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.MemberIntegralOperation, m_IntegralModel);
 
         }
 
@@ -118,7 +118,7 @@ namespace ElmeVia.Modules.PrintManagerHelper
         public static void NextBellPrint(string obj)
         {
             // Front-desk end ticket; the bell-room end uses BellClockNextPrint.
-            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.NextBellPrint, obj);
+            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.FrontNetBellPrint, obj);
         }
 
         /// <summary>
@@ -137,7 +137,7 @@ namespace ElmeVia.Modules.PrintManagerHelper
         public static void PrintBillAdvance(string obj)
         {
             // Pre-settlement bill, tagged separately from the final bill in PrintBillCheckInfo.
-            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.PrintBillAdvance, obj);
+            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.PrePrintBill, obj);
         }
 
         /// <summary>
@@ -178,7 +178,7 @@ namespace ElmeVia.Modules.PrintManagerHelper
         /// <param name="obj"></param>
         public static void BellSendClockPrint(string obj)
         {
-            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.BellSendClockPrint, obj);
+            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.BellSendClockTelegraphPrint, obj);
         }
 
         /// <summary>
@@ -296,7 +296,7 @@ namespace ElmeVia.Modules.PrintManagerHelper
         public static void PrintBathCenterLineUp(string obj)
         {
             // Queue list for the bath centre; the string is passed through untouched.
-            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.PrintBathCenterLineUp, obj);
+            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.LineUpPrint, obj);
 
         }
 
@@ -308,7 +308,7 @@ namespace ElmeVia.Modules.PrintManagerHelper
         {
             // Hand-tag number slip; the same passthrough as every other method here, with no
             // formatting done in this class.
-            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.PrintTakeHandNo, obj);
+            ProgramEntryManager.ProgramEntryPrint(PrintSourceType.TakeHandNoPrint, obj);
         }
     }
 }

@@ -101,7 +101,7 @@ namespace ElmeVia.Modules.RulesManager
 
             // Default-mode fees come only from exceed-billing rows. With no rows the fee is zero,
             // not the base price.
-            List<base_time_rules_exceed_billing> exceedList = new TimeRulesManager().getCcjfModelList(rules.i_bd_id, 1, 0);
+            List<base_time_rules_exceed_billing> exceedList = new TimeRulesManager().getCcjfModelList(rules.pk, 1, 0);
             if (exceedList == null || exceedList.Count == 0)
             {
                 return decimal.Zero;
@@ -175,7 +175,7 @@ namespace ElmeVia.Modules.RulesManager
                 return decimal.Zero;
             }
 
-            List<base_time_rules_exceed_billing> exceedList = new TimeRulesManager().getCcjfModelList(rules.i_bd_id, 1, 0);
+            List<base_time_rules_exceed_billing> exceedList = new TimeRulesManager().getCcjfModelList(rules.pk, 1, 0);
             if (exceedList == null || exceedList.Count == 0)
             {
                 return decimal.Zero;

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GarviTro.BLL.BillsManagement
+{
+    public partial class BillsManager
+    {
+        /// <summary>
+        /// 商品未结账（i_pay_status 为 0）且未退（i_status 不为 1）的预存数量，库存计算时从现存量中扣除
+        /// </summary>
+        /// <param name="goodsPk">商品 pk（i_item_classify 为 1 的 i_item_pk）</param>
+        public decimal GetNoCheckoutPrestoreItemList(int goodsPk)
+        {
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                return db.bill_prestore_item.Where(item => item.i_item_classify == 1 && item.i_item_pk == goodsPk
+                    && item.i_pay_status == 0 && item.i_status != 1)
+                    .Sum(item => item.f_amount) ?? 0m;
+            }
+        }
+
+        /// <summary>
+        /// 多个商品的未结账预存数量，键为商品 pk；没有未结账记录的商品不在字典中
+        /// </summary>
+        public Dictionary<int, decimal> GetNoCheckoutPrestoreItemList(List<int> goodsPks)
+        {
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                return db.bill_prestore_item.Where(item => item.i_item_classify == 1 && item.i_item_pk.HasValue
+                    && goodsPks.Contains(item.i_item_pk.Value) && item.i_pay_status == 0 && item.i_status != 1)
+                    .GroupBy(item => item.i_item_pk.Value)
+                    .ToDictionary(g => g.Key, g => g.Sum(item => item.f_amount) ?? 0m);
+            }
+        }
+    }
+}
