@@ -47,12 +47,12 @@ namespace ObleTra.Modules
             }
             #region 处理放在cashier_way中的优惠券版本信息
 
-            List<string> sameVersionList = lst.Join(localLst, y => y.v_no, p => p.v_payment_way, (y, p) => new { y, p }).Where(p => p.p.i_yhq_version == p.y.version).Select(p => p.p.v_no).ToList();
+            List<string> sameVersionList = lst.Join(localLst, y => y.no, p => p.v_payment_way, (y, p) => new { y, p }).Where(p => p.p.i_yhq_version == GarviTro.Common.DataExtensions.ConvertStringToInt(p.y.version)).Select(p => p.p.v_no).ToList();
             // Server codes with no local entry are new and must be fetched. Except also drops
             // duplicate codes.
-            List<string> otherList = lst.Select(p => p.coupon_no).Except(localLst.Select(p => p.v_no)).ToList();
+            List<string> otherList = lst.Select(p => p.no).Except(localLst.Select(p => p.v_no)).ToList();
 
-            List<string> removedNoList = localLst.Select(p => p.v_no).Except(lst.Select(p => p.coupon_no)).ToList();
+            List<string> removedNoList = localLst.Select(p => p.v_no).Except(lst.Select(p => p.no)).ToList();
             // Keeps only local coupons whose code the server no longer lists, and only these reach
             // ClearHelpData. For example, local A, B, C against server A, C leaves B.
             localLst = localLst.Where(q => removedNoList.Contains(q.v_no)).ToList();
@@ -82,7 +82,7 @@ namespace ObleTra.Modules
                         // entry per coupon.
                         MarketingProgramManager.Instance.DeleteBatchCouponsAstrict(item.pk);
                         string detailStr = string.Format("系统删除优惠券:[优惠券名称：{0},种类:{1},版本号:{2},唯一码:{3}]", "未发现", "1", item.v_payment_way, item.v_no);
-                        ObleTra.Common.SystemLogger.InsertLoggerToSystem(ObleTra.ParamManager.Constant.LogCode.log_remove_data, detailStr, 0);
+                        ObleTra.Common.SystemLogger.InsertLoggerToSystem(SystemLog.MARKETING_PROGRAM, detailStr, 0);
                     }
                 }
             }

@@ -43,7 +43,7 @@ namespace ObleTra.Modules
 
 
             //修改的
-            List<string> modifyEntitys = serverDataList.Join(localremoteDataList, p => p.no, q => q.v_no, (p, q) => new { Local = q, Server = p }).Where(r => r.Server.version != r.Local.i_version).Select(r => r.Server.no).ToList();
+            List<string> modifyEntitys = serverDataList.Join(localremoteDataList, p => p.no, q => q.v_no, (p, q) => new { Local = q, Server = p }).Where(r => GarviTro.Common.DataExtensions.ConvertStringToInt(r.Server.version) != r.Local.i_version).Select(r => r.Server.no).ToList();
             //服务端多的
             List<string> addEntitys = serverDataList.Select(p => p.no).Except(localremoteDataList.Select(q => q.v_no)).ToList();
             //本地多的

@@ -51,7 +51,7 @@ namespace ObleTra.Modules
 
             // Matches rooms by number. A room is listed only when the remote version is strictly
             // newer. For example, remote 5 against local 3 is listed, but 3 against 3 is not.
-            var intoDb = (from info in remoteList.Join(localList, x => x.no, y => y.v_no, (x, y) => new { remote = x, local = y }) where info.remote.version > info.local.i_version select info.remote.no).ToList();
+            var intoDb = (from info in remoteList.Join(localList, x => x.no, y => y.v_no, (x, y) => new { remote = x, local = y }) where GarviTro.Common.DataExtensions.ConvertStringToInt(info.remote.version) > info.local.i_version select info.remote.no).ToList();
             // Except yields distinct values, so a number repeated on the server is returned once.
             var newRemote = (from ccInfo in remoteList select ccInfo.no).Except(from info in localList select info.v_no).ToList();
             var willDel = (from info in localList select info.v_no).Except(from ccInfo in remoteList select ccInfo.no).ToList();
@@ -148,13 +148,13 @@ namespace ObleTra.Modules
 
                 // Type and area are resolved by number. When no match exists, an existing room
                 // keeps its previous link and a new room keeps the entity's default.
-                var roomType = typeList.FirstOrDefault(type => type.no == remote.czlxNo);
+                var roomType = typeList.FirstOrDefault(type => type.v_no == remote.czlxNo);
                 if (roomType != null)
                 {
                     roomInfo.i_czlx_pk = roomType.pk;
                 }
 
-                var roomArea = areaList.FirstOrDefault(area => area.no == remote.czqyNo);
+                var roomArea = areaList.FirstOrDefault(area => area.v_no == remote.czqyNo);
                 if (roomArea != null)
                 {
                     roomInfo.i_czqy_pk = roomArea.pk;

@@ -35,7 +35,7 @@ namespace ObleTra.Modules
                     base_time_rules_fee feeModel = null;
                     List<base_time_rules_fee> feeList = null;
                     TimeRulesManager manager = TimeRulesManager.Instance;
-                    feeList = manager.getFwfModelList(rule.i_jfgz_pk);
+                    feeList = manager.getFwfModelList(rule.pk);
                     // The fee table is treated as one row per rule: an existing row is updated in
                     // place, and a new one is created only when none is stored.
                     bool isExisting = feeList != null && feeList.Count > 0;
@@ -50,7 +50,7 @@ namespace ObleTra.Modules
                         // as they were.
                         feeModel = feeList[0];
                     }
-                    feeModel.i_jfgz_pk = rule.i_jfgz_pk;
+                    feeModel.i_jfgz_pk = rule.pk;
                     // Every field is parsed before anything is written, so one bad value aborts
                     // the whole fee update through the catch below and leaves the stored row
                     // unchanged.
@@ -69,28 +69,28 @@ namespace ObleTra.Modules
                     feeModel.i_fzjf = Int32.Parse(param.timeRulesFee.fzjf);
                     if (isExisting)
                     {
-                        string updateContent = string.Format("[{0}]服费规则更新", rule.i_jfgz_pk);
+                        string updateContent = string.Format("[{0}]服费规则更新", rule.pk);
                         LogHelper.WriteUserOperateLog(updateContent, 0);
-                        manager.UpdateFwfModel(feeModel);
+                        manager.UpdateTimeRulesFee(feeModel);
                     }
                     else
                     {
-                        string insertContent = string.Format("[{0}]服费规则新增", rule.i_jfgz_pk);
+                        string insertContent = string.Format("[{0}]服费规则新增", rule.pk);
                         LogHelper.WriteUserOperateLog(insertContent, 0);
-                        manager.InsertFwfModel(feeModel);
+                        manager.AddTimeRulesFee(feeModel);
                     }
                 }
                 else
                 {
                     // A missing fee section is only logged as a delete. No stored fee row is
                     // removed here.
-                    string deleteContent = string.Format("[{0}]服费规则删除", rule.i_jfgz_pk);
+                    string deleteContent = string.Format("[{0}]服费规则删除", rule.pk);
                     LogHelper.WriteUserOperateLog(deleteContent, 0);
                 }
             }
             catch (Exception ex)
             {
-                string consoleContent2 = string.Format("[{0}]服费规则编辑异常", rule.i_jfgz_pk);
+                string consoleContent2 = string.Format("[{0}]服费规则编辑异常", rule.pk);
                 LogHelper.WriteUserOperateLog(consoleContent2, 0);
                 LogHelper.WriteUserErrorLog("服费规则编辑异常", ex.ToPrintString());
             }
@@ -109,9 +109,9 @@ namespace ObleTra.Modules
             base_time_rules rule = (base_time_rules)s;
             // A null or empty session array leaves the stored time slots untouched. Only a
             // non-empty array replaces them, so the payload cannot clear every slot of a rule.
-            if (param.timeRulesSession == null || param.timeRulesSession.Length == 0)
+            if (param.timeRulesSession == null || param.timeRulesSession.Count == 0)
             {
-                string emptyContent = string.Format("[{0}]时段费用为空", rule.i_jfgz_pk);
+                string emptyContent = string.Format("[{0}]时段费用为空", rule.pk);
                 LogHelper.WriteUserOperateLog(emptyContent, 0);
             }
             else
@@ -122,8 +122,8 @@ namespace ObleTra.Modules
                     // All slots of the rule are deleted before any insert. If a later row fails to
                     // parse, the rule keeps only the rows that came before it, and that failure is
                     // logged and skipped.
-                    manager.DeleteTimeRulesSession(rule.i_jfgz_pk);
-                    string consoleContent = string.Format("[{0}]时段费用删除", rule.i_jfgz_pk);
+                    manager.DeleteTimeSession(rule.pk);
+                    string consoleContent = string.Format("[{0}]时段费用删除", rule.pk);
                     LogHelper.WriteUserOperateLog(consoleContent, 0);
                     foreach (timeRulesSessionParam child in param.timeRulesSession)
                     {
@@ -134,7 +134,7 @@ namespace ObleTra.Modules
                         {
                             base_time_rules_session dataModel = new base_time_rules_session();
                             dataModel.i_jfgz_type = rule.i_jfgz_type;
-                            dataModel.i_jfgz_pk = rule.i_jfgz_pk;
+                            dataModel.i_jfgz_pk = rule.pk;
                             dataModel.i_cclx = Int32.Parse(child.cclx);
                             dataModel.i_start = Int32.Parse(child.start);
                             dataModel.i_end = Int32.Parse(child.end);
@@ -145,13 +145,13 @@ namespace ObleTra.Modules
                             dataModel.i_xsd = Int32.Parse(child.xsd);
                             dataModel.i_hyjf = Int32.Parse(child.hyjf);
                             dataModel.f_mxs_money = Convert.ToDecimal(child.mxsMoney);
-                            manager.InSertTimeRulesSession(dataModel);
-                            string consoleContent1 = string.Format("[{0}]时段开始时间{1}时段费用更新", rule.i_jfgz_pk, child.start);
+                            manager.AddTimeSession(dataModel);
+                            string consoleContent1 = string.Format("[{0}]时段开始时间{1}时段费用更新", rule.pk, child.start);
                             LogHelper.WriteUserOperateLog(consoleContent1, 0);
                         }
                         catch (Exception ex)
                         {
-                            string consoleContent2 = string.Format("[{0}]时段开始时间{1}时段费用更新异常", rule.i_jfgz_pk, child.start);
+                            string consoleContent2 = string.Format("[{0}]时段开始时间{1}时段费用更新异常", rule.pk, child.start);
                             LogHelper.WriteUserOperateLog(consoleContent2, 0);
                             LogHelper.WriteUserErrorLog("更新时段费用异常", ex.ToPrintString());
                         }
@@ -177,9 +177,9 @@ namespace ObleTra.Modules
             base_time_rules rule = (base_time_rules)s;
             // Same rule as the time slots: an empty or null array keeps the existing overtime
             // rows, and only a non-empty array replaces them all.
-            if (param.timeRulesExceedBilling == null || param.timeRulesExceedBilling.Length == 0)
+            if (param.timeRulesExceedBilling == null || param.timeRulesExceedBilling.Count == 0)
             {
-                string emptyContent = string.Format("[{0}]超出收费费用为空", rule.i_jfgz_pk);
+                string emptyContent = string.Format("[{0}]超出收费费用为空", rule.pk);
                 LogHelper.WriteUserOperateLog(emptyContent, 0);
             }
             else
@@ -189,15 +189,15 @@ namespace ObleTra.Modules
                     TimeRulesManager manager = TimeRulesManager.Instance;
                     // Delete-then-insert, not a merge. Rows that fail below are lost, not kept
                     // from before.
-                    manager.DeleteTimeRulesExceedBilling(rule.i_jfgz_pk);
-                    string consoleContent = string.Format("[{0}]超出收费计费删除", rule.i_jfgz_pk);
+                    manager.DeleteTimeExceedBilling(rule.pk);
+                    string consoleContent = string.Format("[{0}]超出收费计费删除", rule.pk);
                     LogHelper.WriteUserOperateLog(consoleContent, 0);
                     foreach (timeRulesExceedBillingParam child in param.timeRulesExceedBilling)
                     {
                         try
                         {
                             base_time_rules_exceed_billing dataModel = new base_time_rules_exceed_billing();
-                            dataModel.i_jfgz_pk = rule.i_jfgz_pk;
+                            dataModel.i_jfgz_pk = rule.pk;
                             dataModel.i_cc_lx = Int32.Parse(child.cclx);
                             dataModel.i_ccfz_start = Int32.Parse(child.ccfzStart);
                             dataModel.i_ccfz_end = Int32.Parse(child.ccfzEnd);
@@ -213,13 +213,13 @@ namespace ObleTra.Modules
                             // Unlike the time slots, which copy the type from the stored rule,
                             // this type is taken from each payload row.
                             dataModel.i_jfgz_type = Int32.Parse(child.jfgzType);
-                            manager.InsertTimeRulesExceedBilling(dataModel);
-                            string consoleContent1 = string.Format("[{0}]超出收费费用更新", rule.i_jfgz_pk);
+                            manager.AddTimeExceedBilling(dataModel);
+                            string consoleContent1 = string.Format("[{0}]超出收费费用更新", rule.pk);
                             LogHelper.WriteUserOperateLog(consoleContent1, 0);
                         }
                         catch (Exception ex)
                         {
-                            string consoleContent2 = string.Format("[{0}]超出收费费用更新异常", rule.i_jfgz_pk);
+                            string consoleContent2 = string.Format("[{0}]超出收费费用更新异常", rule.pk);
                             LogHelper.WriteUserOperateLog(consoleContent2, 0);
                             LogHelper.WriteUserErrorLog("超出收费费用更新异常", ex.ToPrintString());
                         }
@@ -264,14 +264,14 @@ namespace ObleTra.Modules
                 }
                 // Keys are matched as text against the loaded rules, so "007" will not match key
                 // 7. Ids with no stored rule are passed over without a log entry.
-                base_time_rules datum = modelList.FirstOrDefault(m => m.i_jfgz_pk.ToString() == item);
+                base_time_rules datum = modelList.FirstOrDefault(m => m.pk.ToString() == item);
                 if (datum != null)
                 {
-                    string consoleContent = string.Format("[{0}]规则删除", datum.i_jfgz_pk);
+                    string consoleContent = string.Format("[{0}]规则删除", datum.pk);
                     LogHelper.WriteUserOperateLog(consoleContent, 0);
                     // The log entry is written before the delete, so it also appears when the
                     // delete itself fails.
-                    TimeRulesManager.Instance.DeleteTimeRule(datum.i_jfgz_pk);
+                    TimeRulesManager.Instance.DeleteTimeRules(datum.pk);
                 }
             }
         }

@@ -46,7 +46,7 @@ namespace ObleTra.API.BatchUploadManager
                     retItem.Add("v_type_no", item.v_type_no);
 
                     // 计量单位  
-                    base_goods_unit unit = unitlist.FirstOrDefault(s => s.i_pk == item.i_unit_pk);
+                    base_goods_unit unit = unitlist.FirstOrDefault(s => s.pk == item.i_unit_pk);
                     if (unit != null)
                     {
                         retItem.Add("v_unit_no", unit.v_no);
@@ -69,7 +69,7 @@ namespace ObleTra.API.BatchUploadManager
                     if (rolelist != null && rolelist.Count > 0)
                     {
                         // 设置角色  
-                        base_server_work_role role = rolelist.FirstOrDefault(s => s.i_pk == item.i_work_role_pk);
+                        base_server_work_role role = rolelist.FirstOrDefault(s => s.pk == item.i_work_role);
                         if (role != null)
                         {
                             retItem.Add("v_work_role_no", role.v_no);
@@ -179,7 +179,7 @@ namespace ObleTra.API.BatchUploadManager
                 foreach (var item in list)
                 {
                     // 设置类别  
-                    base_goods_type type = typelist.FirstOrDefault(s => s.i_pk == item.i_type_pk);
+                    base_goods_type type = typelist.FirstOrDefault(s => s.pk == item.i_type_pk);
                     if (type == null)
                     {
                         // A goods item with no matching category or base unit is dropped silently
@@ -188,14 +188,14 @@ namespace ObleTra.API.BatchUploadManager
                     }
 
                     //设置基础单位  
-                    base_goods_unit basicUnit = unitlist.FirstOrDefault(s => s.i_pk == item.i_unit_pk);
+                    base_goods_unit basicUnit = unitlist.FirstOrDefault(s => s.pk == item.i_unit_pk);
                     if (basicUnit == null)
                     {
                         continue;
                     }
 
                     // 设置供应商  
-                    inv_supplier_info supplier = supplierlist.FirstOrDefault(s => s.i_pk == item.i_supplier_pk);
+                    inv_supplier_info supplier = supplierlist.FirstOrDefault(s => s.pk == item.i_supplier_pk);
 
                     Dictionary<string, Object> retItem = new Dictionary<string, Object>();
                     retItem.Add("v_scode", WebSystemManager.Instance.getScode());
@@ -253,7 +253,7 @@ namespace ObleTra.API.BatchUploadManager
                     List<Dictionary<string, Object>> childlist = new List<Dictionary<string, object>>();
 
                     // 子单位  
-                    List<base_goods_unit_relation> unitRelationList = relationlist.Where(s => s.i_goods_pk == item.i_pk).ToList();
+                    List<base_goods_unit_relation> unitRelationList = relationlist.Where(s => s.i_info_pk == item.pk).ToList();
                     if (unitRelationList != null && unitRelationList.Count > 0)
                     {
                         foreach (var subItem in unitRelationList)

@@ -27,12 +27,12 @@ namespace ObleTra.API.BatchUploadManager
                     {
                         // The default billing rule is matched by its key. A type with no match
                         // still produces an entry, with an empty rule name.
-                        mr_jfgzm = consumeRules.FirstOrDefault(d => d.i_pk == roomType.i_mr_jfgz_pk);
+                        mr_jfgzm = consumeRules.FirstOrDefault(d => d.pk == roomType.i_mr_jfgz_pk);
                     }
                     if (roomRules != null && roomRules.Count > 0)
                     {
                         // The default room rule is matched by its number, not its key.
-                        mr_fjmm = roomRules.FirstOrDefault(d => d.v_no == roomType.v_mr_fjmm_no);
+                        mr_fjmm = roomRules.FirstOrDefault(d => d.pk == roomType.i_guest_room_rule_pk);
                     }
 
                     // Every key is added once per branch. Dictionary.Add would throw
@@ -124,12 +124,12 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     // roomTypes and roomAreas are only read when rooms is non-empty, and then they
                     // must not be null.
-                    base_room_type roomType = roomTypes.FirstOrDefault(d => d.i_pk == room.i_room_type_pk);
+                    base_room_type roomType = roomTypes.FirstOrDefault(d => d.pk == room.i_czlx_pk);
                     if (roomType == null)
                     {
                         continue;
                     }
-                    base_room_area roomArea = roomAreas.FirstOrDefault(d => d.i_pk == room.i_room_area_pk);
+                    base_room_area roomArea = roomAreas.FirstOrDefault(d => d.pk == room.i_czqy_pk);
                     if (roomArea == null)
                     {
                         continue;
@@ -212,8 +212,8 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     // The role is matched against the wristband type's own key, not a foreign-key
                     // field.
-                    base_hand_role role = handRoles.FirstOrDefault(d => d.i_pk == handType.i_pk);
-                    base_server_item_info serverItemInfo = serverItems.FirstOrDefault(d => d.i_pk == handType.i_server_item_pk);
+                    base_hand_role role = handRoles.FirstOrDefault(d => d.pk == handType.i_hand_role);
+                    base_server_item_info serverItemInfo = serverItems.FirstOrDefault(d => d.pk == handType.i_goods_pk);
                     
                     Dictionary<string, object> dic = new Dictionary<string, object>();
                     dic.Add("scode", WebSystemManager.Instance.getScode());
@@ -262,12 +262,12 @@ namespace ObleTra.API.BatchUploadManager
             {
                 foreach (base_hand_info hand in hands)
                 {
-                    base_hand_type handType = handTypes.FirstOrDefault(d => d.i_pk == hand.i_hand_type_pk);
+                    base_hand_type handType = handTypes.FirstOrDefault(d => d.pk == hand.i_type_pk);
                     if (handType == null)
                     {
                         continue;
                     }
-                    base_room_area roomArea = roomAreas.FirstOrDefault(d => d.i_pk == hand.i_room_area_pk);
+                    base_room_area roomArea = roomAreas.FirstOrDefault(d => d.pk == hand.i_room_area_pk);
                     if (roomArea == null)
                     {
                         continue;

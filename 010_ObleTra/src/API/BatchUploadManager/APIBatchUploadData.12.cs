@@ -30,13 +30,13 @@ namespace ObleTra.API.BatchUploadManager
                     // _ItemModel is reused for both lookups; each lookup is followed by its own
                     // null check, so a missing consumption item never inherits the overtime item's
                     // number.
-                    _ItemModel = _LstItem.FirstOrDefault(item => item.i_server_pk == _Model.i_overtime_item_pk);
+                    _ItemModel = _LstItem.FirstOrDefault(item => item.pk == _Model.i_server_pk);
                     if (_ItemModel != null)
                     {
                         _OtaV_No = _ItemModel.v_no;
                     }
 
-                    _ItemModel = _LstItem.FirstOrDefault(item => item.i_server_pk == _Model.i_consumption_item_pk);
+                    _ItemModel = _LstItem.FirstOrDefault(item => item.pk == _Model.i_consumption_server_pk);
                     if (_ItemModel != null)
                     {
                         _ConV_No = _ItemModel.v_no;
@@ -98,9 +98,9 @@ namespace ObleTra.API.BatchUploadManager
                     {
                         // An unmatched rule gets empty lists, not null. A null source list throws
                         // here and is handled by the catch, so that rule is logged and skipped.
-                        _LstSegment = _LstTimeRuleSeg.Where(q => q.i_time_rules_pk == _Model.i_server_pk).ToList();
-                        _LstCharging = _LstTimeRuleCharging.Where(q => q.i_time_rules_pk == _Model.i_server_pk).ToList();
-                        _LstFee = _LstTimeRuleFee.Where(q => q.i_time_rules_pk == _Model.i_server_pk).ToList();
+                        _LstSegment = _LstTimeRuleSeg.Where(q => q.i_jfgz_pk == _Model.pk).ToList();
+                        _LstCharging = _LstTimeRuleCharging.Where(q => q.i_jfgz_pk == _Model.pk).ToList();
+                        _LstFee = _LstTimeRuleFee.Where(q => q.i_jfgz_pk == _Model.pk).ToList();
 
                         _LstParam.Add(API.BaseDataRule.APIRuleAdd.getDateInfo(_Model, (GarviTro.web_sjscjl)entity, _LstSegment, _LstFee, _LstCharging));
                     }

@@ -88,7 +88,7 @@ namespace ObleTra.API.BatchUploadManager
                     oo.Add("f_end_money", item.f_end_money.Value.ToString("0.00"));
                     // A bundle with no detail rows is skipped entirely rather than sent with an
                     // empty coupons_list.
-                    List<mem_type_discount_coupon_detail> detail = sss.Where(c=>c.pk_main==item.pk).ToList();
+                    List<mem_type_discount_coupon_detail> detail = sss.Where(c=>c.i_discount_coupon_rule_pk==item.pk).ToList();
                     if (detail == null || detail.Count == 0)
                     {
                         continue;
@@ -100,7 +100,7 @@ namespace ObleTra.API.BatchUploadManager
                         w.Add("v_amount", ritem.f_amount.Value.ToString("0.00"));
                         // A detail row is matched to its payment way by pk, and the way's v_no is
                         // what gets sent. Details whose way no longer exists are dropped.
-                        base_cashier_way cshier = cashierList.FirstOrDefault(c=>c.pk==ritem.v_way_no);
+                        base_cashier_way cshier = cashierList.FirstOrDefault(c=>c.pk==ritem.i_discount_coupon_pk);
                         if (cshier == null)
                         {
                             continue;
@@ -280,8 +280,8 @@ namespace ObleTra.API.BatchUploadManager
                     // Each card takes only the first matching pay record, staff record and
                     // subsidiary record. Any further matches are ignored.
                     cradpay=cardpay.FirstOrDefault(c=>c.v_card_no==zlModel.v_card_no);
-                    staff = 市场员工.FirstOrDefault(c => c.pk == zlModel.i_market_person);
-                    info = 附属资料.FirstOrDefault(c => c.v_mem_card_no == zlModel.v_card_no);
+                    staff = 市场员工.FirstOrDefault(c => c.v_mem_no == zlModel.v_no);
+                    info = 附属资料.FirstOrDefault(c => c.v_card_no == zlModel.v_card_no);
 
                     // A v_no already seen in this batch is repaired only when it differs from the
                     // card number: it is reset to v_card_no, logged, and written back to the
@@ -347,7 +347,7 @@ namespace ObleTra.API.BatchUploadManager
                 oo = new Dictionary<string, object>();
                 // Coupons whose type has no matching payment way are omitted. This method fetches
                 // the payment ways again for every member it is called for.
-                base_cashier_way cashier = cashierList.FirstOrDefault(c=>c.pk==item.v_type_no);
+                base_cashier_way cashier = cashierList.FirstOrDefault(c=>c.pk==item.i_discount_coupon_pk);
                 if (cashier == null)
                 {
                     continue;

@@ -50,8 +50,8 @@ namespace ObleTra.API.BatchUploadManager
             Dictionary<string, string> mobileNumbers = new Dictionary<string, string>();
             foreach (emp_staff_info item in staffList)
             {
-                departmentModel = departmentList.FirstOrDefault(a => a.pk == item.f_department_fk);
-                dutyModel = dutyList.FirstOrDefault(a => a.pk == item.f_state_type);
+                departmentModel = departmentList.FirstOrDefault(a => a.pk == item.i_department_pk);
+                dutyModel = dutyList.FirstOrDefault(a => a.pk == item.i_duty_pk);
                 // Staff whose department or duty is not found are skipped entirely. They are
                 // neither uploaded nor counted in the duplicate mobile check, so a skipped record
                 // never takes a number from a later one.
@@ -123,7 +123,7 @@ namespace ObleTra.API.BatchUploadManager
             foreach (emp_salary_money item in salaryList)
             {
                 // Salary rows whose staff member is not in staffList are dropped without notice.
-                empInfo = staffList.FirstOrDefault(a => a.pk == item.f_staff_fk);
+                empInfo = staffList.FirstOrDefault(a => a.pk == item.i_staff_pk);
                 if (empInfo == null) { continue; }
                 result.Add(getDictionaryEmpOtherSalaryModel((web_sjscjl)record, empInfo, item));
             }

@@ -56,7 +56,7 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     // A type of 0 looks the operator up among staff; any other value looks it up
                     // among duties. If several records share the key, the first match wins.
-                    tempStaff = Emp_Staffs.FirstOrDefault(m => m.emp_staff_pk == itemEmp_PerformanceCommission.i_operater_pk);
+                    tempStaff = Emp_Staffs.FirstOrDefault(m => m.pk == itemEmp_PerformanceCommission.i_operater_pk);
                     if (tempStaff == null)
                     {
                         // A commission whose operator is not found is dropped entirely, so the
@@ -70,7 +70,7 @@ namespace ObleTra.API.BatchUploadManager
                 }
                 else
                 {
-                    tempDuty = Base_Duties.FirstOrDefault(m => m.base_duty_pk == itemEmp_PerformanceCommission.i_operater_pk);
+                    tempDuty = Base_Duties.FirstOrDefault(m => m.pk == itemEmp_PerformanceCommission.i_operater_pk);
                     if (tempDuty == null)
                     {
                         continue;
@@ -181,7 +181,7 @@ namespace ObleTra.API.BatchUploadManager
                 // means staff and anything else means duty.
                 if (itemEmp_GoodsPushMoney.i_model_type == 0)
                 {
-                    tempStaff = Emp_Staffs.FirstOrDefault(m => m.emp_staff_pk == itemEmp_GoodsPushMoney.i_operater_pk);
+                    tempStaff = Emp_Staffs.FirstOrDefault(m => m.pk == itemEmp_GoodsPushMoney.i_model_pk);
                     if (tempStaff == null)
                     {
                         // When no operator matches, the record is dropped. The keys already added
@@ -192,7 +192,7 @@ namespace ObleTra.API.BatchUploadManager
                 }
                 else
                 {
-                    tempDuty = Base_Duties.FirstOrDefault(m => m.base_duty_pk == itemEmp_GoodsPushMoney.i_operater_pk);
+                    tempDuty = Base_Duties.FirstOrDefault(m => m.pk == itemEmp_GoodsPushMoney.i_model_pk);
                     if (tempDuty == null)
                     {
                         continue;
@@ -254,7 +254,7 @@ namespace ObleTra.API.BatchUploadManager
 
                 if (itemEmp_GoodsPushMoney.i_model_type == 0)
                 {
-                    tempStaff = Emp_Staffs.FirstOrDefault(m => m.emp_staff_pk == itemEmp_GoodsPushMoney.i_operater_pk);
+                    tempStaff = Emp_Staffs.FirstOrDefault(m => m.pk == itemEmp_GoodsPushMoney.i_model_pk);
                     if (tempStaff == null)
                     {
                         continue;
@@ -263,7 +263,7 @@ namespace ObleTra.API.BatchUploadManager
                 }
                 else
                 {
-                    tempDuty = Base_Duties.FirstOrDefault(m => m.base_duty_pk == itemEmp_GoodsPushMoney.i_operater_pk);
+                    tempDuty = Base_Duties.FirstOrDefault(m => m.pk == itemEmp_GoodsPushMoney.i_model_pk);
                     if (tempDuty == null)
                     {
                         continue;

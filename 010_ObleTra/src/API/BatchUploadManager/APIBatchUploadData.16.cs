@@ -49,11 +49,11 @@ namespace ObleTra.API.BatchUploadManager
                 // built.
                 item.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14870), WebSystemManager.Instance.getScode());
                 item.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14918), commission.i_type);
-                // i_type 0 looks up i_source_pk among staff. Every other value, not only 1, looks
+                // i_type 0 looks up i_staff_pk among staff. Every other value, not only 1, looks
                 // it up among roles, so a new type value is matched against dutyList.
                 if (commission.i_type == 0)
                 {
-                    staff = staffList.FirstOrDefault(o1 => o1.pk == commission.i_source_pk);
+                    staff = staffList.FirstOrDefault(o1 => o1.pk == commission.i_staff_pk);
                     // A commission whose source person no longer exists in staffList is skipped
                     // entirely. No partial record is sent for it.
                     if (staff == null) continue;
@@ -63,7 +63,7 @@ namespace ObleTra.API.BatchUploadManager
                 }
                 else
                 {
-                    duty = dutyList.FirstOrDefault(o1 => o1.pk == commission.i_source_pk);
+                    duty = dutyList.FirstOrDefault(o1 => o1.pk == commission.i_staff_pk);
                     // The same skip applies to role commissions whose role is not found in
                     // dutyList.
                     if (duty == null) continue;
@@ -335,12 +335,12 @@ namespace ObleTra.API.BatchUploadManager
             List<sale_package_detail> allDetails = MarketingProgramManager.Instance.GetPackageDetailModelList();
             foreach (var package in packageList)
             {
-                // A package with no details still produces a record, and OO8I59IuCj receives an
+                // A package with no details still produces a record, and BuildPackageContent receives an
                 // empty list for it.
-                List<sale_package_detail> details = allDetails.Where(r => r.i_package_pk == package.pk).ToList();
-                // The package record is built by OO8I59IuCj, and the type and subtype lists are
+                List<sale_package_detail> details = allDetails.Where(r => r.v_package_no == package.v_no).ToList();
+                // The package record is built by BuildPackageContent, and the type and subtype lists are
                 // passed to it unchanged.
-                result.Add(OO8I59IuCj(parameter, package, goodsTypeList, goodsSubTypeList, details));
+                result.Add(BuildPackageContent(parameter, package, goodsTypeList, goodsSubTypeList, details));
             }
             // This method returns an Array while the other builders return a List, so callers have
             // to handle the two result shapes differently.

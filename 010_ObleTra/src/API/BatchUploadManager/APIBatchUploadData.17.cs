@@ -6,6 +6,7 @@ using System.Data;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
+using GarviTro;
 using ObleTra.EvsaNo;
 using GarviTro.BLL.MarketingProgramManagement;
 using System.Runtime.CompilerServices;
@@ -65,9 +66,9 @@ namespace ObleTra.API.BatchUploadManager
                     // goodsTypes. Mixing up the two lists would give wrong or missing category
                     // codes.
                     if(i.i_type == 1)
-                         bgt = itemTypes.FirstOrDefault(x => x.v_no == i.v_good_type_no);
+                         bgt = itemTypes.FirstOrDefault(x => x.pk == i.i_good_type_pk);
                     else
-                        bgt = goodsTypes.FirstOrDefault(x => x.v_no == i.v_good_type_no);
+                        bgt = goodsTypes.FirstOrDefault(x => x.pk == i.i_good_type_pk);
                     // A detail whose category code is not in the chosen list is left out of the
                     // upload entirely. The half-filled dictionary is dropped and is not added to
                     // packdetails.
@@ -105,9 +106,9 @@ namespace ObleTra.API.BatchUploadManager
             List<sale_package_detail> sale_package_detail_list = MarketingProgramManager.Instance.GetPackageDetailModelList();
             foreach (var item in packages)
             {
-                // Details belong to a package when their v_shortcodes equals the package's. A
+                // Details belong to a package when their v_package_no equals the package v_no. A
                 // package with no matches gets an empty detail list.
-                List<sale_package_detail> detailLs = sale_package_detail_list.Where(x => x.v_shortcodes == item.v_shortcodes).ToList();
+                List<sale_package_detail> detailLs = sale_package_detail_list.Where(x => x.v_package_no == item.v_no).ToList();
                 content.Add(BuildDiscountContent(record, item, goodsTypes, itemTypes, detailLs));
             }
             // The result is a Dictionary array returned as Array, one entry per package in input
@@ -148,9 +149,9 @@ namespace ObleTra.API.BatchUploadManager
                     // The category lookup and skip rule are the same as for set meals. A detail
                     // whose category is not found is omitted.
                     if (i.i_type == 1)
-                        bgt = itemTypes.FirstOrDefault(x => x.v_no == i.v_good_type_no);
+                        bgt = itemTypes.FirstOrDefault(x => x.pk == i.i_good_type_pk);
                     else
-                        bgt = goodsTypes.FirstOrDefault(x => x.v_no == i.v_good_type_no);
+                        bgt = goodsTypes.FirstOrDefault(x => x.pk == i.i_good_type_pk);
                     if (bgt == null)
                         continue;
                     pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(37148), bgt.v_no);
@@ -182,8 +183,8 @@ namespace ObleTra.API.BatchUploadManager
                 // With no discount details at all, detailLs stays null for every package. The
                 // builders shown treat null the same as an empty list.
                 if (sale_package_detail_list != null && sale_package_detail_list.Count > 0)
-                    detailLs = sale_package_detail_list.Where(x => x.v_discount_no == item.v_no).ToList();
-                content.Add(c85IVqovA8(record, item, goodsTypes, itemTypes, detailLs));
+                    detailLs = sale_package_detail_list.Where(x => x.v_discount_scheme_no == item.v_no).ToList();
+                content.Add(BatchDiscountPackageUploadData((web_sjscjl)record, item, goodsTypes, itemTypes, detailLs));
             }
             return content.ToArray();
         }

@@ -129,7 +129,7 @@ namespace ObleTra.API.BatchUploadManager {
             foreach (base_cashier_way baseCashierWay in baseCashierWayList) {
                 // Where() never returns null, so the null check below never triggers. A cashier
                 // way with no matching rows gets an empty list.
-                List<sale_coupons_astrict> lsItemAstrict = lsCouponsAstrict.Where(x => x.v_cashier_way_no == baseCashierWay.v_no).ToList();
+                List<sale_coupons_astrict> lsItemAstrict = lsCouponsAstrict.Where(x => x.i_syfs_pk == baseCashierWay.pk).ToList();
                 if (lsItemAstrict == null) {
                     lsItemAstrict = new List<sale_coupons_astrict>();
                 }
@@ -188,7 +188,7 @@ namespace ObleTra.API.BatchUploadManager {
                         if (baseGoodsInfo == null) {
                             continue;
                         }
-                        baseGoodType = baseGoodTypeList.FirstOrDefault(x => x.pk == baseGoodsInfo.i_goods_type_pk);
+                        baseGoodType = baseGoodTypeList.FirstOrDefault(x => x.pk == baseGoodsInfo.i_type_pk);
                         if (baseGoodType == null) {
                             continue;
                         }
@@ -197,9 +197,8 @@ namespace ObleTra.API.BatchUploadManager {
                         if (baseServerItemInfo == null) {
                             continue;
                         }
-                        // A service item links to its category through i_type, while a goods item
-                        // uses i_goods_type_pk.
-                        baseGoodType = baseServerTypeList.FirstOrDefault(x => x.pk == baseServerItemInfo.i_type);
+                        // A service item links to its category through i_type_pk, as a goods item does.
+                        baseGoodType = baseServerTypeList.FirstOrDefault(x => x.pk == baseServerItemInfo.i_type_pk);
                         if (baseGoodType == null) {
                             continue;
                         }

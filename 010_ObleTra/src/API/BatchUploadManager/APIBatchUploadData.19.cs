@@ -19,7 +19,7 @@ namespace ObleTra.API.BatchUploadManager
             Boolean result = false;
             try
             {
-                web_fw fwModel = (web_fw)Xo5fM7YEETvYGqAOcmoE(WebUploadRecordManager.Instance);
+                web_fw fwModel = (web_fw)WebUploadRecordManager.Instance.GetWebFwModel();
                 if (fwModel == null || fwModel.i_fw_status != 1) { return false; }
 
                 #region 获取基本状态信息
@@ -72,7 +72,7 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     if (ftype == "1")
                     {
-                        byt3GU7vTQ(WebSystemManager.Instance.GetWebSjscj(7, "", 0));
+                        StartBasedataPayUpload(WebSystemManager.Instance.GetWebSjscj(7, "", 0));
                     }
                     else
                     {
@@ -81,7 +81,7 @@ namespace ObleTra.API.BatchUploadManager
 
                     if (sflag == "1")
                     {
-                        yW63b9Nnlk(WebSystemManager.Instance.GetWebSjscj(8, "", 0));
+                        StartBusinessUpload(WebSystemManager.Instance.GetWebSjscj(8, "", 0));
                     }
                     else
                     {
@@ -90,7 +90,7 @@ namespace ObleTra.API.BatchUploadManager
 
                     if (ptype == "1")
                     {
-                        sri3N4DVFg(WebSystemManager.Instance.GetWebSjscj(9, "", 0));
+                        StartPublicUpload(WebSystemManager.Instance.GetWebSjscj(9, "", 0));
                     }
                     else
                     {
@@ -99,7 +99,7 @@ namespace ObleTra.API.BatchUploadManager
 
                     if (pflag == "1")
                     {
-                        aBs3koC0mi(WebSystemManager.Instance.GetWebSjscj(10, "", 0));
+                        StartMemberUpload(WebSystemManager.Instance.GetWebSjscj(10, "", 0));
                     }
                     else
                     {
@@ -116,7 +116,7 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     if (poII0S5EI2 && s24I7OgTwj && OdEItHK20h && T71IX4VLPN)
                     {
-                        DateTime now = YQI8LpYEfMFYyLeWrTnw();
+                        DateTime now = DateTime.Now;
                         // The sync start date is set one day before the current time, so the next
                         // fetch overlaps the last day.
                         APIGetUpdateData.startDate = now.AddDays(-1d);
@@ -132,7 +132,7 @@ namespace ObleTra.API.BatchUploadManager
                         break;
                     }
 
-                    Y8ExRxYEbFSKq8KTDGs8(5000);
+                    System.Threading.Thread.Sleep(5000);
                 }
             }
             catch (Exception ex)
@@ -144,7 +144,7 @@ namespace ObleTra.API.BatchUploadManager
                 s24I7OgTwj = true;
                 OdEItHK20h = true;
                 T71IX4VLPN = true;
-                q6rnnHYTTsDITiNeg6ED(qDoEZnYTBv7qIO4HwZgI(cW8F6BYTsd3ymwFBYEyI(33554940)), "" + bnWAJdYDpM57G17RupSE(ex));
+                QuaviNex.Log.LogHelper.WriteErrorLog(typeof(APIBatchUploadData), "" + ex.Message);
             }
             return result;
         }
@@ -193,7 +193,7 @@ namespace ObleTra.API.BatchUploadManager
                                     web_sjscjl jlModel = WebSystemManager.Instance.GetWebSjscj(7, "", 0);
                                     if (jlModel != null)
                                     {
-                                        byt3GU7vTQ(jlModel);
+                                        StartBasedataPayUpload(jlModel);
                                         bret = true;
                                     }
                                     else
@@ -208,7 +208,7 @@ namespace ObleTra.API.BatchUploadManager
                                     web_sjscjl jlModel = WebSystemManager.Instance.GetWebSjscj(10, "", 0);
                                     if (jlModel != null)
                                     {
-                                        aBs3koC0mi(jlModel);
+                                        StartMemberUpload(jlModel);
                                         bret = true;
                                     }
                                     else
@@ -225,7 +225,7 @@ namespace ObleTra.API.BatchUploadManager
                                     web_sjscjl jlModel = WebSystemManager.Instance.GetWebSjscj(9, "", 0);
                                     if (jlModel != null)
                                     {
-                                        sri3N4DVFg(jlModel);
+                                        StartPublicUpload(jlModel);
                                         bret = true;
                                     }
                                     else

@@ -20,8 +20,51 @@ namespace ObleTra.API.BatchUploadManager
             return (string)bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(id);
         }
 
+        /// <summary>
+        /// Completion flags of the four background uploads (record kinds 7, 8, 9 and 10) that
+        /// loadBatchUploadData waits on.
+        /// </summary>
+        private static volatile bool poII0S5EI2;
+        private static volatile bool s24I7OgTwj;
+        private static volatile bool OdEItHK20h;
+        private static volatile bool T71IX4VLPN;
+
+        /// <summary>基本信息同步上传 (kind 7) on its own thread</summary>
+        private static void StartBasedataPayUpload(web_sjscjl jlModel)
+        {
+            f4CNiAgAIewait8S8DD worker = new f4CNiAgAIewait8S8DD();
+            worker.rwbxU4SnWT = jlModel;
+            new System.Threading.Thread(worker.COfxfNjPYy).Start();
+        }
+
+        /// <summary>业务信息同步上传 (kind 8) on its own thread</summary>
+        private static void StartBusinessUpload(web_sjscjl jlModel)
+        {
+            jFrbV0gmCBvGFeaPSla worker = new jFrbV0gmCBvGFeaPSla();
+            worker.eo5x7rbLA0 = jlModel;
+            new System.Threading.Thread(worker.dtjx0kjCFn).Start();
+        }
+
+        /// <summary>总部信息同步上传 (kind 9) on its own thread</summary>
+        private static void StartPublicUpload(web_sjscjl jlModel)
+        {
+            PublicUploadWorker worker = new PublicUploadWorker();
+            worker.gjfxXYsuJh = jlModel;
+            new System.Threading.Thread(worker.Run).Start();
+        }
+
+        /// <summary>会员信息同步上传 (kind 10) on its own thread</summary>
+        private static void StartMemberUpload(web_sjscjl jlModel)
+        {
+            MemberUploadWorker worker = new MemberUploadWorker();
+            worker.recordModel = jlModel;
+            new System.Threading.Thread(worker.Run).Start();
+        }
+
         private sealed partial class f4CNiAgAIewait8S8DD
         {
+            public web_sjscjl rwbxU4SnWT;
+
             /// <summary>
             /// Uploads one record's data file and handles the reply. Every path ends by setting
             /// poII0S5EI2 to true, so the upload counts as finished even when it fails.
@@ -37,7 +80,7 @@ namespace ObleTra.API.BatchUploadManager
                 // The local folder and the file name passed in the next call are both built from
                 // the same store code, so the two must stay in step.
                 string uploadDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, GetUploadText(88522), WebSystemManager.Instance.getScode() + GetUploadText(97610));
-                string strResult = jm03YWcSSD(url, WebSystemManager.Instance.getScode() + GetUploadText(97610), uploadDir);
+                string strResult = HttpUploadClient.PostIQ(url, WebSystemManager.Instance.getScode() + GetUploadText(97610), uploadDir);
                 LogHelper.WriteDebugLog(typeof(APIBatchUploadData), GetUploadText(97658) + url + GetUploadText(88788) + strResult);
 
                 Dictionary<string, object> dic = QuaviNex.Common.JsonHelper.FromJson<Dictionary<string, object>>(strResult);
@@ -85,7 +128,7 @@ namespace ObleTra.API.BatchUploadManager
 
                 string url = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + GetUploadText(97880) + WebSystemManager.Instance.getScode();
                 string uploadDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, GetUploadText(88522), WebSystemManager.Instance.getScode() + GetUploadText(97952));
-                string strResult = jm03YWcSSD(url, WebSystemManager.Instance.getScode() + GetUploadText(97952), uploadDir);
+                string strResult = HttpUploadClient.PostIQ(url, WebSystemManager.Instance.getScode() + GetUploadText(97952), uploadDir);
                 LogHelper.WriteDebugLog(typeof(APIBatchUploadData), GetUploadText(97994) + url + GetUploadText(88788) + strResult);
 
                 Dictionary<string, object> dic = QuaviNex.Common.JsonHelper.FromJson<Dictionary<string, object>>(strResult);
@@ -111,7 +154,7 @@ namespace ObleTra.API.BatchUploadManager
             }
         }
 
-        private sealed partial class sdoBUHgwE3yY23JWCub
+        private sealed partial class PublicUploadWorker
         {
             public web_sjscjl gjfxXYsuJh;
         }

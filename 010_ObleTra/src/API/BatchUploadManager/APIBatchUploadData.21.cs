@@ -40,7 +40,7 @@ namespace ObleTra.API.BatchUploadManager
 
                 // The post uses the file name and local path built from the same store code, so
                 // the file it sends matches the one written above.
-                responseContent = jm03YWcSSD(url, WebSystemManager.Instance.getScode() + WebSystemManager.ZENRAREN_HTTP_API_SUFFIX_DATA_JSON, dataParams);
+                responseContent = HttpUploadClient.PostIQ(url, WebSystemManager.Instance.getScode() + WebSystemManager.ZENRAREN_HTTP_API_SUFFIX_DATA_JSON, dataParams);
                 LogHelper.WriteDebugLog(typeof(APIBatchUploadData), "全量上传公共数据请求：" + url + "，返回：" + responseContent);
 
                 outDic = JsonHelper.FromJson<Dictionary<string, object>>(responseContent);
@@ -101,7 +101,7 @@ namespace ObleTra.API.BatchUploadManager
                     WebSystemManager.ZENRAREN_HTTP_API_FILE_PATH,
                     WebSystemManager.Instance.getScode() + WebSystemManager.ZENRAREN_HTTP_API_SUFFIX_DATA_JSON);
 
-                var responseContent = jm03YWcSSD(url, WebSystemManager.Instance.getScode() + WebSystemManager.ZENRAREN_HTTP_API_SUFFIX_DATA_JSON, dataParams);
+                var responseContent = HttpUploadClient.PostIQ(url, WebSystemManager.Instance.getScode() + WebSystemManager.ZENRAREN_HTTP_API_SUFFIX_DATA_JSON, dataParams);
                 LogHelper.WriteDebugLog(typeof(APIBatchUploadData), "全量上传会员数据请求：" + url + "，返回：" + responseContent);
 
                 outDic = JsonHelper.FromJson<Dictionary<string, object>>(responseContent);
@@ -167,7 +167,7 @@ namespace ObleTra.API.BatchUploadManager
             /// </summary>
             internal bool IsMatch(sys_basic_parameter o)
             {
-                return GqHplfN4gXnNgiuOLchX(xFgd49N4NJ3p8DhPI1fT(o), settingParam.paramKey);
+                return o.v_key == settingParam.paramKey;
             }
         }
     }

@@ -52,7 +52,7 @@ namespace ObleTra.API.BatchUploadManager
                         // version number.
                         modelSmInfo.i_version = (Convert.ToInt32(p.version));
                         modelSmInfo.i_web_id = (Convert.ToInt32(p.webId));
-                        new EmployeeManager().UpdateSalaryMoneyInfo(modelSmInfo);
+                        new EmployeeManager().UpdateSalaryMoney(modelSmInfo);
                     }
                 }
             }
@@ -86,7 +86,7 @@ namespace ObleTra.API.BatchUploadManager
                     {
                         modelGmInfo.i_version = (Convert.ToInt32(p.version));
                         modelGmInfo.i_web_id = (Convert.ToInt32(p.webId));
-                        new EmployeeManager().UpdateItemPushMoneyInfo(modelGmInfo);
+                        new EmployeeManager().UpdateItemPushMoney(modelGmInfo);
                     }
                 }
             }
@@ -120,7 +120,7 @@ namespace ObleTra.API.BatchUploadManager
                     {
                         modelGmInfo.i_version = (Convert.ToInt32(p.version));
                         modelGmInfo.i_web_id = (Convert.ToInt32(p.webId));
-                        new EmployeeManager().UpdateItemPushMoneyInfo(modelGmInfo);
+                        new EmployeeManager().UpdateItemPushMoney(modelGmInfo);
                     }
                 }
             }
@@ -154,7 +154,7 @@ namespace ObleTra.API.BatchUploadManager
                     {
                         modelPcInfo.i_version = (Convert.ToInt32(p.version));
                         modelPcInfo.i_web_id = (Convert.ToInt32(p.webId));
-                        new EmployeeManager().UpdatePerformanceCommissionInfo(modelPcInfo);
+                        new EmployeeManager().UpdatePerformanceCommission(modelPcInfo);
                     }
                 }
             }
@@ -187,7 +187,7 @@ namespace ObleTra.API.BatchUploadManager
                     {
                         modelMcInfo.i_version = (Convert.ToInt32(p.version));
                         modelMcInfo.i_web_id = (Convert.ToInt32(p.webId));
-                        new EmployeeManager().UpdateEmpMemberInfo(modelMcInfo);
+                        new EmployeeManager().UpdateEmpMember(modelMcInfo);
                     }
                 }
             }
@@ -217,22 +217,22 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     // Settings are matched by paramKey, compared as ordinal, case-sensitive
                     // strings, rather than by a server id. The first local row with that key wins.
-                    modelBpInfo = modelBp.FirstOrDefault(bp1 => bp1.paramKey == p.paramKey);
+                    modelBpInfo = modelBp.FirstOrDefault(bp1 => bp1.v_key == p.paramKey);
 
                     if (modelBpInfo != null)
                     {
-                        modelBpInfo.paramKey = p.paramKey;
+                        modelBpInfo.v_key = p.paramKey;
                         modelBpInfo.i_version = (Convert.ToInt32(p.version));
 
                         // Whether the row is added or updated depends only on
                         // CheckDataExtension.GetStringLength, not on whether the lookup found it.
                         if (CheckDataExtension.GetStringLength(modelBpInfo) == 0)
                         {
-                            new SystemParameterSettingManager().Add(modelBpInfo);
+                            new SystemParameterSettingManager().jccsAdd(modelBpInfo);
                         }
                         else
                         {
-                            new SystemParameterSettingManager().Update(modelBpInfo);
+                            new SystemParameterSettingManager().jccsUpdate(modelBpInfo);
                         }
                     }
                 }

@@ -22,12 +22,12 @@ namespace ObleTra.API.BatchUploadManager
             // Dictionary.Add throws ArgumentException on a duplicate key, so the three section
             // keys here must decrypt to different strings. Each section is built before it is
             // added, so an exception in any builder stops the whole payload.
-            dic.Add(ZenrarenCommonV2_DLL.Utils.EncodingAESUtils.MTDecrypt(33672), getMemberUploadInfo(jlModel));
-            // The member-type list is loaded on its own and passed to getMemberData, so the
+            dic.Add(ZenrarenCommonV2_DLL.Utils.EncodingAESUtils.MTDecrypt(33672), getBasicParameters(jlModel));
+            // The member-type list is loaded on its own and passed to _InputMemberCardTypeInfo, so the
             // member-data section is built from this one snapshot. Judging by the method name,
             // deleted types are included.
             List<mem_type> lxListAll = MemberProfileManager.Instance.GetAllAndDeleteLxModelList();
-            dic.Add(ZenrarenCommonV2_DLL.Utils.EncodingAESUtils.MTDecrypt(33700), getMemberData(jlModel, lxListAll));
+            dic.Add(ZenrarenCommonV2_DLL.Utils.EncodingAESUtils.MTDecrypt(33700), _InputMemberCardTypeInfo(jlModel, lxListAll));
 
             // All four lists are loaded before the member-list section is built and are passed
             // together, so every record in that section comes from the same read.
@@ -35,7 +35,7 @@ namespace ObleTra.API.BatchUploadManager
             List<mem_handlecard_pay_record> handlePayList = MemberProfileManager.Instance.GetCardPayRecordModelList();
             List<mem_market_staff_record> markmemList = MemberProfileManager.Instance.GetMarletStaffRecordList();
             List<mem_auxiliary_information> auxiMemList = MemberProfileManager.Instance.GetAuxiliaryInformationModelList();
-            dic.Add(ZenrarenCommonV2_DLL.Utils.EncodingAESUtils.MTDecrypt(33724), getMemberListData(jlModel, memList, handlePayList, markmemList, auxiMemList));
+            dic.Add(ZenrarenCommonV2_DLL.Utils.EncodingAESUtils.MTDecrypt(33724), getMemberProfile(jlModel, memList, handlePayList, markmemList, auxiMemList));
             // Newtonsoft.Json writes a Dictionary<string, object> as a JSON object. Each Array
             // value becomes a JSON array of objects, one per record.
             return JsonConvert.SerializeObject(dic);

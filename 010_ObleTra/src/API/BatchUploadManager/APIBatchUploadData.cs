@@ -32,7 +32,7 @@ namespace ObleTra.API.BatchUploadManager
                     // Matching is an exact string comparison against the id's text, so an entry
                     // whose no is "007" does not match type 7. FirstOrDefault takes the first
                     // match only.
-                    base_goods_type typeInfo = typeList.FirstOrDefault( z => z.type_id.ToString() == item.no );
+                    base_goods_type typeInfo = typeList.FirstOrDefault( z => z.v_no == item.no );
 
                     // Entries with no local record are skipped silently.
                     if ( typeInfo != null )
@@ -43,7 +43,7 @@ namespace ObleTra.API.BatchUploadManager
                         typeInfo.i_version = Convert.ToInt32( item.version );
                         // Each record is saved separately as soon as it is changed. If the list
                         // holds the same no twice, the last entry's version is the one that stays.
-                        new GoodsManagement().Modify( typeInfo );
+                        new GoodsManagement().UpdateGoodsType( typeInfo );
                     }
                 }
             }
@@ -63,12 +63,12 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     // Each lookup is a separate call with a new manager, so a batch of n entries
                     // makes n lookups.
-                    base_server_item_info model = new GoodsManagement().GetGoodsModel( item.no );
+                    base_server_item_info model = new GoodsManagement().GetServiceItemNoModel( item.no );
 
                     if ( model != null )
                     {
                         model.i_version = Convert.ToInt32( item.version );
-                        new GoodsManagement().Modify( model );
+                        new GoodsManagement().UpdateServiceItem( model );
                     }
                 }
             }
@@ -88,12 +88,12 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     // Looks up the record by its no. A missing record gives null and the entry is
                     // skipped.
-                    base_goods_info model = new GoodsManagement().GetModel( item.no );
+                    base_goods_info model = new GoodsManagement().GetGoodsNoModel( item.no );
 
                     if ( model != null )
                     {
                         model.i_version = Convert.ToInt32( item.version );
-                        new GoodsManagement().Modify( model );
+                        new GoodsManagement().UpdateGoods( model );
                     }
                 }
             }
@@ -111,12 +111,12 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     // Duty records follow the same rule: missing ones are skipped, and the version
                     // is converted to Int32 before saving.
-                    base_duty_info model = new DutyManagement().GetModel(item.no);
+                    base_duty_info model = new GarviTro.BLL.BaseDataManagement.DutyManager().GetDutyInfoModel(item.no);
 
                     if (model != null)
                     {
                         model.i_version = Convert.ToInt32(item.version);
-                        new DutyManagement().Modify(model);
+                        new GarviTro.BLL.BaseDataManagement.DutyManager().UpdateDutyInfo(model);
                     }
                 }
             }
@@ -133,14 +133,14 @@ namespace ObleTra.API.BatchUploadManager
             {
                 foreach ( VersionParam item in list )
                 {
-                    // Areas, room types and rooms are each looked up by their own RoomManagement
-                    // method, but all are saved through Modify.
-                    base_room_area model = new RoomManagement().Get(item.no);
+                    // Areas, room types and rooms are each looked up by their own RoomInfoManager
+                    // method, and each is saved by its own update method.
+                    base_room_area model = new GarviTro.BLL.BaseDataManagement.RoomInfoManager().GetRoomAreaModel(item.no);
 
                     if ( model != null )
                     {
                         model.i_version = Convert.ToInt32( item.version );
-                        new RoomManagement().Modify(model);
+                        new GarviTro.BLL.BaseDataManagement.RoomInfoManager().UpdateRoomArea(model);
                     }
                 }
             }
@@ -156,12 +156,12 @@ namespace ObleTra.API.BatchUploadManager
             {
                 foreach (VersionParam item in list)
                 {
-                    base_room_type model = new RoomManagement().GetModelbyroomType(item.no);
+                    base_room_type model = new GarviTro.BLL.BaseDataManagement.RoomInfoManager().GetRoomTypeModelByNo(item.no);
 
                     if (model != null)
                     {
                         model.i_version = Convert.ToInt32(item.version);
-                        new RoomManagement().Modify(model);
+                        new GarviTro.BLL.BaseDataManagement.RoomInfoManager().UpdateRoomType(model);
                     }
                 }
             }
@@ -177,12 +177,12 @@ namespace ObleTra.API.BatchUploadManager
             {
                 foreach ( VersionParam item in list )
                 {
-                    base_room_Info model = new RoomManagement().RoomMessageIModel(item.no);
+                    base_room_Info model = new GarviTro.BLL.BaseDataManagement.RoomInfoManager().getCzzlLbModelByNo(item.no);
 
                     if ( model != null )
                     {
                         model.i_version = Convert.ToInt32( item.version );
-                        new RoomManagement().Modify( model );
+                        new GarviTro.BLL.BaseDataManagement.RoomInfoManager().UpdateRoomInfo( model );
                     }
                 }
             }
@@ -201,12 +201,12 @@ namespace ObleTra.API.BatchUploadManager
                 List<base_goods_type> typeList = new GoodsManagement().GetTypeModelList(1);
                 foreach (VersionParam item in list)
                 {
-                    base_goods_type typeInfo = typeList.FirstOrDefault(z => z.type_id.ToString() == item.no);
+                    base_goods_type typeInfo = typeList.FirstOrDefault(z => z.v_no == item.no);
 
                     if (typeInfo != null)
                     {
                         typeInfo.i_version = Convert.ToInt32(item.version);
-                        new GoodsManagement().Modify(typeInfo);
+                        new GoodsManagement().UpdateGoodsType(typeInfo);
                     }
                 }
             }
