@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-using VeltaVia.Modules.Member;
 using ElmeVia.Modules.CheckoutManager;
 using GarviTro;
 

@@ -1,4 +1,3 @@
-using LiveCharts.Wpf.Points;
 using NPOI.HSSF.Record.Crypto;
 
 namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow

@@ -1,8 +1,5 @@
 using FenteTia.Template;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.VippaymentLogDataEFGateway;
-using TzxMethodFunction;
-using TzxMethodFunction.Convert;
 using BribeRo;
 using VeltaVia.Modules.StaticVariables;
 

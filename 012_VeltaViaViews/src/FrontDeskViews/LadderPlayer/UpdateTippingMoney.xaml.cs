@@ -1,10 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using FenteTia.Messages;
-using CalneZa.Services;
 using GarviTro.BLL.BillsManagement;
-using TzxDatabaseEntitys;
 
 namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
 {

@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using VeltaVia.Helper;
 using VeltaVia.ViewModel;
 using ElmeVia.Models.Model;
 using GarviTro;

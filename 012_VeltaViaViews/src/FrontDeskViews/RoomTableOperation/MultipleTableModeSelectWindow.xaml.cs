@@ -5,7 +5,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using FenteTia.Template;
 using GarviTro;
-using GarviTro.Models;
 using GarviTro.BLL.BaseDataManagement;
 
 

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using FenteTia.Controls.Buttons;
 using FenteTia.Controls.ListBoxs;
-using FenteTia.Controls.MsgBox;
 using FenteTia.Controls.TextBoxs;
 using GarviTro;
 using GarviTro.BLL.GoodsManagement;

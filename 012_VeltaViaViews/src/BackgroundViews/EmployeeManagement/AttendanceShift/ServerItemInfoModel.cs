@@ -1,8 +1,5 @@
 using System.Data.Entity;
 using GarviTro;
-using GarviTro.BLL.OperatingCost;
-using GarviTro.Common.Parameters.Constant;
-using GarviTro.Web.Response;
 using VeltaVia.ViewModel;
 
 namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift

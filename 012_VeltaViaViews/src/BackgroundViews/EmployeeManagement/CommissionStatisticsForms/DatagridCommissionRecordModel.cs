@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using CalneZa.UI.Template;
 
 namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatisticsForms
 {

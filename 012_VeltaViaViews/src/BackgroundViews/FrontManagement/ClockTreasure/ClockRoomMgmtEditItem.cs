@@ -1,15 +1,7 @@
 using System.Windows;
 
 using VeltaVia.Common;
-using VeltaVia.Authority;
-using VeltaVia.MessageBoxDef;
-using FenteTia.View.CustomWindows;
-using VeltaVia.BaseData.BaseClockItemMgmt;
-using FenteTia.Model;
-using VeltaVia.Views.BackgroundViews.BaseData;
 
-using FenteTia.Function.HotKeyWindow;
-using VeltaVia.HotKeyWindows;
 using ElmeVia.ViewModel;
 
 using GarviTro;

@@ -2,9 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using FenteTia.Template;
 using VeltaVia.Common;
-using FenteTia.Function.HotKeyWindow;
 using ElmeVia.ViewModel;
-using VeltaVia.HotKeyWindows;
 
 namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
 {

@@ -1,12 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using TZXDBModel;
-using ZENRARENVipLocalDB;
-using ZENRARENVipLocalDB.CommonMethod;
 using VeltaVia.Modules.SmartDoorCardLock;
 using VeltaVia.Modules.SmartCabinetLock;
-using ZenrarenSmartDoorCardLockLibrary;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {

@@ -1,17 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using CommonFucationLib;
-using ControlComponentLib;
 
-using TZXDALLib.MemberManager;
-using TZXDBModel;
-using ZENRARENInterFaceLib.MemberInterface;
-using ZENRARENVipLocalDB;
-using ZENRARENVipLocalDB.MemberManagement;
 using VeltaVia.Modules;
 using VeltaVia.Modules.CheckoutManager;
-using VeltaVia.Modules.Member;
 using VeltaVia.Modules.ZenrarenPayManager;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge

@@ -1,13 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using ZENRARENVipLocalDB;
-using ZENRARENVipLocalDB.MemberManagement;
 using VeltaVia.Modules;
-using TZXDALLib.MemberManager;
 
-using ControlComponentLib;
-using CommonFucationLib;
 
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting

@@ -3,15 +3,8 @@ using NPOI.HSSF.Util;
 using NPOI.SS.Util;
 using System.Windows;
 using System.Windows.Controls;
-using TZXWebApp.Areas._041_YPZ.ViewModel;
-using FenteTia.Controls.Panels;
-using FenteTia.Controls.ToggleButtons;
-using ElmeVia.Service;
-using ElmeVia.Service.HYZ;
 using VeltaVia.Common;
 using VeltaVia.ViewModel;
-using VeltaVia.ViewModel.FrontendViewModels;
-using TzxWpfResources.SyncScrollwheelDemo;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
 {

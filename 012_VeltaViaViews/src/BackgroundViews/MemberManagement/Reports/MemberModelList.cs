@@ -1,14 +1,8 @@
 using System;
 using System.Windows;
-using QuaviNex.Common.AesCryptorHelper;
 using GarviTro;
-using ElmeVia.BLL.HYZ;
-using ElmeVia.Service.HYZ;
 using VeltaVia.Common;
-using VeltaVia.IService;
 using VeltaVia.ViewModel;
-using VeltaVia.ViewModel.BackgroundViewModels;
-using TZXWebApp.Areas._041_YPZ.ViewModel;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 {

@@ -3,39 +3,22 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Windows.Media.Effects;
 
-using CommonFucationLib;
 using ElmeVia;
 
-using ZENRARENVipLocalDB;
-using TZXDALLib.MemberManager;
-using ControlComponentLib;
-using TZXDBModel;
-using ZENRARENInterFaceLib.MemberInterface;
-using ZENRARENVipLocalDB.MemberManagement;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
 
 using VeltaVia.Modules;
 using VeltaVia.Views.FrontDeskViews;
 using VeltaVia.Modules.CheckoutManager;
-using VeltaVia.Modules.Member;
 using System.Data.Entity;
-using ZENRARENDaoLibrary.CommonDaoLib.Component.VoiceComponent;
 
 using System.Speech.Synthesis;
-using ZenrarenDialog.ALLUserListDialog;
-using ZenrarenDialog.SMSLoginDialog;
 using NAudio.Wave;
 
-using ZenrarenCardLockEngineLibrary.V69;
-using ZenrarenShoeCabinetLockLibrary.FanDuSDK;
 using VeltaVia.Modules.ShoeCabinetLock;
-using ZenrarenSmartDoorCardLockLibrary;
 using VeltaVia.Modules.SmartCabinetLock;
 using VeltaVia.Modules.SmartDoorCardLock;
-using ZenrarenSmartCabinetLockLibrary;
 using VeltaVia.Modules.ZenrarenPayManager;
-using ZenrarenPayLibrary;
-using ZenrarenSmartDoorLockLibrary;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 {

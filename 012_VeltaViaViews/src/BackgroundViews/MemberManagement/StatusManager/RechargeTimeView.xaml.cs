@@ -3,24 +3,10 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using CalneZa.UI.ControlHelper;
 
-using FenteTia.DeviceControl.RegionControl;
 using QuaviNex;
-using QuaviNex.TZXEvent;
-using ElmeVia.DataBusiness;
-using ElmeVia.DataServices;
 using ElmeVia.Models.Model;
-using BelleRa.PaymentLibrary;
-using BribeRo.SmartBellBusiness;
-using VeltaVia.Business;
-using VeltaVia.ViewModels.Card;
-using VeltaVia.ViewModels.View;
-using QuaviNex.TzxFormate;
 using System.Runtime.Remoting.Messaging;
-using VeltaVia.ViewModels.ToolPageViewModel;
-using CalneZa.UI.Anyi;
-using VeltaVia.ViewModels.ViewMid;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 {

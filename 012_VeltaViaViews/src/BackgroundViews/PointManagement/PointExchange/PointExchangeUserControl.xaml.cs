@@ -1,19 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using CommonFucationLib;
-using ZENRARENVipLocalDB.CommonModels;
-using ZENRARENVipLocalDB;
-using VeltaVia.Modules.Member;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
 using VeltaVia.Modules;
-using ZENRARENVipLocalDB.MemberManagement;
-using TZXDALLib.MemberManager;
-using ControlComponentLib;
-using ZenrarenPrintLibrary;
 using VeltaVia.Modules.ZenrarenPayManager;
 
-using ZenrarenPayLibrary;
 
 namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
 {

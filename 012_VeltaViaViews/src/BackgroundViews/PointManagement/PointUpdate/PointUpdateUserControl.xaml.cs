@@ -1,18 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using CommonFucationLib;
-using ZENRARENVipLocalDB.CommonModels;
-using ZENRARENVipLocalDB;
-using VeltaVia.Modules.Member;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
 using VeltaVia.Modules;
-using ZENRARENVipLocalDB.MemberManagement;
-using TZXDALLib.MemberManager;
-using ControlComponentLib;
 using System.Runtime.Serialization.Json;
-using ZenrarenPrintLibrary;
-using ZenrarenPrintLibrary.Member;
 
 namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
 {

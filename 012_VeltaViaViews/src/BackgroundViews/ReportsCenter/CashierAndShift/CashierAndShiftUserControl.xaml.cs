@@ -1,24 +1,11 @@
 using System.Windows;
 using System.Windows.Controls;
-using CommonFucationLib;
 
-using ZENRARENVipLocalDB.CommonModels;
-using ZENRARENVipLocalDB;
-using TZXDALLib.CashierManage;
 
 using VeltaVia.Modules.CheckoutManager;
-using ZenrarenCashierReportLib;
-using ZenrarenCashierReportLib.CashierReport;
-using ZenrarenCashierReportLib.ShopShiftReport;
-using ZenrarenCashierReportLib.SaleDeskShiftReport;
-using ZenrarenShiftManagerLib;
-using TZXDBModel;
-using VeltaVia.Modules.Member;
 using VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager;
-using VeltaVia.Views.BackgroundViews.ReportsCenter.StoreSaleAnalysis;
 using VeltaVia.Modules.ZenrarenPayManager;
 using System.Windows.Threading;
-using ZenrarenCashierReportLib.ShopShiftReport.clsModels;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
 {

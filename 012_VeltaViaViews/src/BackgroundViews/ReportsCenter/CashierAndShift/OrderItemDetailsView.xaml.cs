@@ -3,13 +3,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using FenteTia.Template;
-using CalneZa.UI.Win10;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.DisposableProductManagement;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.ProviderAdapter;
-using VeltaVia.Controls.DataControl;
 using VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift

@@ -1,10 +1,6 @@
-using VeltaVia.DataService.Interface;
-using VeltaVia.DataService.Model.CommonModels;
-using VeltaVia.Factory;
 using VeltaVia.Models;
 using System.Collections.ObjectModel; //引用此命名空间
 using VeltaVia.ViewModel;
-using VeltaVia.Commands;
 using System.Runtime.CompilerServices;
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 {

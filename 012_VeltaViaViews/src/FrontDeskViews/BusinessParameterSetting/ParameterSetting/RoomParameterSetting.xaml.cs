@@ -1,15 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using CommonFucationLib;
-using TZXDALLib.BasicInformation;
 
-using ZENRARENVipLocalDB.CommonModels;
-using ZENRARENVipLocalDB;
-using ZENRARENVipLocalDB.BasicInformation;
 using System.Data.Entity;
-using ControlComponentLib;
-using ZENRARENVipLocalDB.FrontDesk;
 
 namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSetting
 {

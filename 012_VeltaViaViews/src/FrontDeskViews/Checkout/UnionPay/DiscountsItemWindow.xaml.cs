@@ -12,7 +12,6 @@ using FenteTia.Template;
 using CalneZa.UI;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
-using VeltaVia.Modules.AbstractBaseViewModels;
 using VeltaVia.Views.FrontDeskViews.Checkout;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay

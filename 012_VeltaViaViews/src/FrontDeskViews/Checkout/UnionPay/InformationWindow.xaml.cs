@@ -3,11 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using FenteTia.Template;
-using FenteTia.Utility;
 using GarviTro;
 using VeltaVia.Common;
-using VeltaVia.Modules.PrinterManager;
-using VeltaVia.Modules.RealNameSystem.Model;
 using VeltaVia.ViewModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay

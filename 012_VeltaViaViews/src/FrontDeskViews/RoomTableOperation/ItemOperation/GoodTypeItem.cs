@@ -1,8 +1,6 @@
 using VeltaVia.ViewModel;
 using ElmeVia;
-using ElmeVia.Models.CodeModels;
 using ElmeVia.Models;
-using ElmeVia.Modules.SelectPositionOperation.Models;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

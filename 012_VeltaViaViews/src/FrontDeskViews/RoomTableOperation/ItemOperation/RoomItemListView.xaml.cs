@@ -3,15 +3,8 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Timers;
 
-using ZENRARENVipLocalDB;
-using TZXDALLib.ConsumptionManager;
-using LibComponentEntity.OrderModel;
 
-using CommonFucationLib;
 using ElmeVia;
-using VeltaVia.Modules.ConsoleBussiness;
-using ControlComponentLib;
-using ZENRARENVipLocalDB.FrontDesk;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

@@ -1,14 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using CommonFucationLib;
-using ControlComponentLib;
-using ZenrarenCashierReportLib.CashierReport;
 
-using ZENRARENVipLocalDB.CommonModels;
-using ZENRARENVipLocalDB;
-using VeltaVia.Modules.RoomTable;
-using VeltaVia.Modules.ConsoleBussiness;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
 {

@@ -3,6 +3,7 @@ using System.Linq;
 using System.IO;
 using System.Diagnostics;
 using QuaviNex.Common;
+using QuaviNex.Log;
 using ElmeVia.Models.Model;
 using System.Runtime.CompilerServices;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Controls;
-using FenteTia.Views.Messages;
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserControl
 {
     /// <summary>

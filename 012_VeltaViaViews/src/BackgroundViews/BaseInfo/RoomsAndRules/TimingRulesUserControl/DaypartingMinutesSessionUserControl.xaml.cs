@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using VeltaVia.Common;
-using GarviTro.Functions;
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserControl
 {

@@ -1,13 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using GarviTro.Inherit;
 using GarviTro;
-using GarviTro.Entitys;
-using VeltaVia.Logic.BaseInformationMananger.Rooms;
-using QuaviNex.ComputerFunction;
 
-using VeltaVia.Views.ToolTipWindow;
-using QuaviNex.TemDataHelper;
 
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserControl

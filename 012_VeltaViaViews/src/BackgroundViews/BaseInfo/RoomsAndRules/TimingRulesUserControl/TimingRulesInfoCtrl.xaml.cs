@@ -5,11 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using FenteTia.Controls.Labels;
-using FenteTia.Controls.RightClickMenu;
-using FenteTia.Controls.MessageBox;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro;
-using QuaviNex.Database;
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserControl
 {
     /// <summary>

@@ -6,8 +6,6 @@ using System.Windows.Controls;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.Utils;
-using BribeRo.SmartBellDevice.DeviceHand;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.LockView
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using FenteTia.Template;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.ParameterSetting;
 using ElmeVia.Modules.WebManager;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.SoundElectricDevice
