@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.DiscountManager;
+using VallaNia.Models.Model;
 using GarviTro;
 using Zenraren.Tests.Database;
 using Xunit;
@@ -16,7 +17,7 @@ namespace Zenraren.Tests.ElmeVia
 
         private static SellProductInfoModel Goods(decimal price, decimal quantity)
         {
-            var info = new AllProductInfoModel { Productinfo = new base_goods_info { v_no = "SP001", i_rebate_sale = 1 } };
+            var info = new global::VallaNia.Models.Model.AllProductInfoModel { Productinfo = new base_goods_info { v_no = "SP001", i_rebate_sale = 1 } };
             info.Type = (int)CommodityType.commodity;
             return new SellProductInfoModel { SelectAllProductInfo = info, Price = price, Quantity = quantity };
         }

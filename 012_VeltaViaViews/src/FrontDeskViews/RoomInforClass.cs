@@ -1,5 +1,6 @@
 using GarviTro;
 using ElmeVia.Modules.CheckoutManager;
+using VallaNia.Models.Model;
 using System.Collections.ObjectModel;
 
 namespace VeltaVia.Views.FrontDeskViews

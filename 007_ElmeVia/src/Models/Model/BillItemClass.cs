@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using GarviTro;
-using ElmeVia.ViewModel;
+using VallaNia.Models.Model;
 
 namespace ElmeVia.Models.Model
 {
@@ -11,6 +11,6 @@ namespace ElmeVia.Models.Model
     public class BillItemClass
     {
         public string handNo { get; set; }
-        public List<Modules.CheckoutManager.SellProductInfoModel> SellProductInfoModelList { get; set; }
+        public List<VallaNia.Models.Model.SellProductInfoModel> SellProductInfoModelList { get; set; }
     }
 }

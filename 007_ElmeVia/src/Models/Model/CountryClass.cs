@@ -6,7 +6,7 @@ namespace ElmeVia.Models.Model
     /// Country entry for selection lists. Each setter raises a change notice, so a bound screen
     /// refreshes when code or name is reassigned.
     /// </summary>
-    public class CountryClass : ElmeVia.ViewModel.ViewModelBase
+    public class CountryClass : VallaNia.Models.Model.ViewModelBase
     {
         private string _Code;
         public string Code { get { return _Code; } set { _Code = value; OnPropertyChanged("Code"); } }

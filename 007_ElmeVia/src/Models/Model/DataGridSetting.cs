@@ -8,7 +8,7 @@ namespace ElmeVia.Models.Model
     /// literal, so renaming a property means changing that string too, or the grid stops
     /// refreshing.
     /// </summary>
-    public class DataGridSetting : ElmeVia.ViewModel.ViewModelBase
+    public class DataGridSetting : VallaNia.Models.Model.ViewModelBase
     {
         /// <summary>
         /// 订单主信息

@@ -7,7 +7,7 @@ namespace ElmeVia.Models.Model
     /// Room deposit record for binding. The deposit entity is replaced whole; editing fields inside
     /// DepositModel raises no notice from this class.
     /// </summary>
-    public class DepositDataClass : ElmeVia.ViewModel.ViewModelBase
+    public class DepositDataClass : VallaNia.Models.Model.ViewModelBase
     {
         private int _RoomPk;
         public int RoomPk

@@ -1,5 +1,5 @@
 using System.Drawing;
-using ElmeVia.ViewModel;
+using VallaNia.Models.Model;
 
 namespace ElmeVia.Models.Model
 {

@@ -1,5 +1,5 @@
 using System.Windows.Media;
-using ElmeVia.ViewModel;
+using VallaNia.Models.Model;
 
 namespace ElmeVia.Models.Model
 {

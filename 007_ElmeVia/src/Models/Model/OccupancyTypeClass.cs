@@ -1,4 +1,4 @@
-using ElmeVia.ViewModel;
+using VallaNia.Models.Model;
 
 namespace ElmeVia.Models.Model
 {

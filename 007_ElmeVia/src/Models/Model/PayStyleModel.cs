@@ -1,6 +1,6 @@
 using GarviTro;
 using System.Windows.Media.Imaging;
-using ElmeVia.ViewModel;
+using VallaNia.Models.Model;
 
 namespace ElmeVia.Models.Model
 {  

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using ElmeVia.ViewModel;
+using VallaNia.Models.Model;
 using GarviTro;
 
 namespace ElmeVia.Models.Model

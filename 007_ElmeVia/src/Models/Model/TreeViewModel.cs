@@ -1,5 +1,5 @@
 using System.Collections.ObjectModel;
-using ElmeVia.ViewModel;
+using VallaNia.Models.Model;
 
 namespace ElmeVia.Models.Model
 {

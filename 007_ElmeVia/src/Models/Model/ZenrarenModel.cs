@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using ElmeVia.ViewModel;
+using VallaNia.Models.Model;
 using GarviTro;
 
 namespace ElmeVia.Models.Model

@@ -6,7 +6,7 @@ namespace ElmeVia.Modules.CheckoutManager
     /// <summary>
     /// Model
     /// </summary>
-    public class AllProductInfoModel : ViewModel.ViewModelBase
+    public class AllProductInfoModel : VallaNia.Models.Model.ViewModelBase
     {
         public object Productinfo { get; set; }
         public string Name { get; set; }

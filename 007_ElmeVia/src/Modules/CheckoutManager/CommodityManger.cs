@@ -10,8 +10,8 @@ namespace ElmeVia.Modules.CheckoutManager
 
     public class CommodityManger
     {
-        public static List<SellProductInfoModel> CurrentCommodityList;
-        public static List<AllProductInfoModel> AllProductInfoList;
+        public static List<VallaNia.Models.Model.SellProductInfoModel> CurrentCommodityList;
+        public static List<VallaNia.Models.Model.AllProductInfoModel> AllProductInfoList;
         public static List<base_server_item_info> AllServerModels;
         public static List<base_goods_type> AllItemTypes;
         public static List<base_goods_info> AllGoodsModels;
@@ -65,7 +65,7 @@ namespace ElmeVia.Modules.CheckoutManager
                                 continue;
                             }
                         }
-                        AllProductInfoModel m = new AllProductInfoModel();
+                        VallaNia.Models.Model.AllProductInfoModel m = new VallaNia.Models.Model.AllProductInfoModel();
                         m.Productinfo = currentItem;
                         m.Name = currentItem.v_name;
                         m.No = currentItem.v_no;
@@ -120,7 +120,7 @@ namespace ElmeVia.Modules.CheckoutManager
                                 continue;
                             }
                         }
-                        AllProductInfoModel m2 = new AllProductInfoModel();
+                        VallaNia.Models.Model.AllProductInfoModel m2 = new VallaNia.Models.Model.AllProductInfoModel();
                         m2.Productinfo = item;
                         m2.Name = item.v_name;
                         m2.No = item.v_no;
@@ -166,7 +166,7 @@ namespace ElmeVia.Modules.CheckoutManager
                                 continue;
                             }
                         }
-                        AllProductInfoModel m3 = new AllProductInfoModel();
+                        VallaNia.Models.Model.AllProductInfoModel m3 = new VallaNia.Models.Model.AllProductInfoModel();
                         m3.Productinfo = currentItem;
                         m3.Name = currentItem.v_name;
                         m3.No = currentItem.v_no;
@@ -188,12 +188,12 @@ namespace ElmeVia.Modules.CheckoutManager
             {
                 // OrderBy is a stable sort, so entries with equal ShotNum keep the order service
                 // items, goods, packages, and within each kind the order from the cached list.
-                List<AllProductInfoModel> sortList = (from c in AllProductInfoList
+                List<VallaNia.Models.Model.AllProductInfoModel> sortList = (from c in AllProductInfoList
                                                       orderby c.ShotNum
-                                                      select c).ToList<AllProductInfoModel>();
+                                                      select c).ToList<VallaNia.Models.Model.AllProductInfoModel>();
                 // Assigns a new list instead of sorting in place; holders of the previous
                 // reference keep the unsorted list.
-                AllProductInfoList = new List<AllProductInfoModel>(sortList);
+                AllProductInfoList = new List<VallaNia.Models.Model.AllProductInfoModel>(sortList);
             }
             catch
             {
@@ -206,7 +206,7 @@ namespace ElmeVia.Modules.CheckoutManager
         /// </summary>
         public static object getCommodityDBModel(int commodityType, string commodityNo)
         {
-            AllProductInfoModel model = AllProductInfoList.FirstOrDefault<AllProductInfoModel>(m => (m.Type == commodityType) && (m.No == commodityNo));
+            VallaNia.Models.Model.AllProductInfoModel model = AllProductInfoList.FirstOrDefault<VallaNia.Models.Model.AllProductInfoModel>(m => (m.Type == commodityType) && (m.No == commodityNo));
             return null;
         }
 
@@ -302,8 +302,8 @@ namespace ElmeVia.Modules.CheckoutManager
         /// </summary>
         static CommodityManger()
         {
-            CurrentCommodityList = new List<SellProductInfoModel>();
-            AllProductInfoList = new List<AllProductInfoModel>();
+            CurrentCommodityList = new List<VallaNia.Models.Model.SellProductInfoModel>();
+            AllProductInfoList = new List<VallaNia.Models.Model.AllProductInfoModel>();
             AllServerModels = new List<base_server_item_info>();
             AllItemTypes = new List<base_goods_type>();
             AllGoodsModels = new List<base_goods_info>();

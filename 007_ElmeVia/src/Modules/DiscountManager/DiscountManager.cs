@@ -10,6 +10,7 @@ using GarviTro.BLL.MemberManagement;
 using GarviTro.Common;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
+using VallaNia.Models.Model;
 using ElmeVia.Modules.MemberManager;
 
 namespace ElmeVia.Modules.DiscountManager

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Collections.Generic;
 using ElmeVia.Modules.CheckoutManager;
+using VallaNia.Models.Model;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
 

@@ -1,4 +1,4 @@
-using ElmeVia.ViewModel;
+using VallaNia.Models.Model;
 using GarviTro;
 
 namespace ElmeVia.Modules.RoomManager

@@ -228,9 +228,9 @@ namespace ElmeVia.Modules.RoomManager
         /// </summary>
         /// <param name="reservationModel"></param>
         /// <returns></returns>
-        public static ObservableCollection<SellProductInfoModel> editReservationItemModel(GarviTro.base_reservation_info reservationModel)
+        public static ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> editReservationItemModel(GarviTro.base_reservation_info reservationModel)
         {
-            ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> listSPIM = new ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel>();
+            ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> listSPIM = new ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>();
             if (reservationModel == null)
             {
                 // A null reservation or one without items yields an empty collection instead of
@@ -247,11 +247,11 @@ namespace ElmeVia.Modules.RoomManager
             List<emp_staff_info> empListModel = EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0);
             List<base_reservation_com> comModelList = ReserveManager.Instance.GetNoReservationComModelList(reservationModel.v_no);
             List<base_reservation_com> newComModel = null;
-            StaffCommissionModel scModel = null;
-            SellProductInfoModel singlePIM = null;
+            VallaNia.Models.Model.StaffCommissionModel scModel = null;
+            VallaNia.Models.Model.SellProductInfoModel singlePIM = null;
             foreach (GarviTro.base_reservation_Item czzlModel in ddzlModel)
             {
-                singlePIM = new SellProductInfoModel();
+                singlePIM = new VallaNia.Models.Model.SellProductInfoModel();
                 // These fields use .Value, so a null price, type, integral, quantity, discount or
                 // after-discount price on any item throws.
                 singlePIM.Pk = czzlModel.i_good_pk.Value;
@@ -269,7 +269,7 @@ namespace ElmeVia.Modules.RoomManager
                 singlePIM.AfterDiscountPrice = czzlModel.f_afterDiscountPrice.Value;
                 // Each line gets its own copy of the product list, so the selection on one line is
                 // independent of the others.
-                singlePIM.AllProductInfos = new ObservableCollection<AllProductInfoModel>(CommodityManger.AllProductInfoList);
+                singlePIM.AllProductInfos = new ObservableCollection<VallaNia.Models.Model.AllProductInfoModel>(CommodityManger.AllProductInfoList);
                 singlePIM.SelectAllProductInfo =
                     singlePIM.AllProductInfos
                     .Where(t => (t.No == czzlModel.v_good_no) && singlePIM.Type == t.Type)
@@ -290,10 +290,10 @@ namespace ElmeVia.Modules.RoomManager
                 // Unlike the prestored path, commissions here are matched to the item by guid, so
                 // each line gets only its own staff.
                 newComModel = comModelList.Where(t => t.v_guid == czzlModel.v_guid).ToList();
-                List<StaffCommissionModel> listSCM = new List<StaffCommissionModel>();
+                List<VallaNia.Models.Model.StaffCommissionModel> listSCM = new List<VallaNia.Models.Model.StaffCommissionModel>();
                 foreach (var com in newComModel)
                 {
-                    scModel = new StaffCommissionModel();
+                    scModel = new VallaNia.Models.Model.StaffCommissionModel();
                     scModel.AllEmpStaffInfo = new ObservableCollection<emp_staff_info>(empListModel);
                     scModel.CommissionType = com.i_commission_type.Value;
                     // Commission type, fixed money and ratio are read with .Value, so any null

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 
 using ElmeVia.Modules.CheckoutManager;
+using VallaNia.Models.Model;
 using GarviTro;
 
 namespace VeltaVia.Views.FrontDeskViews.DoubleScreen

@@ -2,7 +2,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 {
     using GarviTro;
     using ElmeVia;
-    using ElmeVia.ViewModel;
+    using VallaNia.Models.Model;
 
     /// <summary>
     /// Pairs one room with its check-in record for the guest room list; each setter raises change

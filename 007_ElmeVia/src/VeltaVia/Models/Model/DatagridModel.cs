@@ -2,7 +2,6 @@ using GarviTro;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using ElmeVia.Models.Model;
-using ElmeVia.ViewModel;
 
 namespace VeltaVia.Models.Model
 {
@@ -10,7 +9,7 @@ namespace VeltaVia.Models.Model
 	/// Every setter raises a change notification, even when the new value equals the old one, so
 	/// bound grid cells refresh on each assignment.
 	/// </summary>
-	public class DatagridModel : ViewModelBase
+	public class DatagridModel : VallaNia.Models.Model.ViewModelBase
 	{
 		private mem_items_time_data dataSource;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using ElmeVia.ViewModel;
+using VallaNia.Models.Model;
 using GarviTro;
 
 

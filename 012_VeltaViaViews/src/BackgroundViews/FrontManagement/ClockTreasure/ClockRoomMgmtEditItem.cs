@@ -2,7 +2,7 @@ using System.Windows;
 
 using VeltaVia.Common;
 
-using ElmeVia.ViewModel;
+using VallaNia.Models.Model;
 
 using GarviTro;
 

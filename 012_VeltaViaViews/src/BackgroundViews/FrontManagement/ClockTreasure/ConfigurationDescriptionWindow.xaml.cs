@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using FenteTia.Template;
 using VeltaVia.Common;
-using ElmeVia.ViewModel;
+using VallaNia.Models.Model;
 
 namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
 {

@@ -1,5 +1,5 @@
 using GarviTro;
-using ElmeVia.ViewModel;
+using VallaNia.Models.Model;
 
 namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
 {

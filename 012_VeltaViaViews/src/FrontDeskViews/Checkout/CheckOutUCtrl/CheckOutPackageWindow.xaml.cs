@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using FenteTia.Template;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
+using VallaNia.Models.Model;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {

@@ -12,6 +12,7 @@ using FenteTia.Template;
 using CalneZa.UI;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
+using VallaNia.Models.Model;
 using VeltaVia.Views.FrontDeskViews.Checkout;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay

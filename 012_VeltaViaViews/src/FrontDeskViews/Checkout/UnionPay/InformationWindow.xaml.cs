@@ -18,8 +18,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         /// Static, so the list is shared by every instance and the last window opened replaces it.
         /// </summary>
         public static List<PackageItemInfo> memGoodList;
-        private List<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> _sellProductList;
-        public InformationWindow(List<PackageItemInfo> memList, List<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> sellproductList)
+        private List<VallaNia.Models.Model.SellProductInfoModel> _sellProductList;
+        public InformationWindow(List<PackageItemInfo> memList, List<VallaNia.Models.Model.SellProductInfoModel> sellproductList)
         {
             // Cleared before InitializeComponent, so nothing triggered during XAML loading sees a
             // list from earlier.

@@ -12,9 +12,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
     /// </summary>
     public class SelectAllProductInfoModel:ViewModel.ViewModelBase
     {
-        private AllProductInfoModel _ServerModel;
+        private VallaNia.Models.Model.AllProductInfoModel _ServerModel;
 
-        public AllProductInfoModel ServerModel
+        public VallaNia.Models.Model.AllProductInfoModel ServerModel
         {
             get { return _ServerModel; }
             set { _ServerModel = value; OnPropertyChanged("ServerModel"); }

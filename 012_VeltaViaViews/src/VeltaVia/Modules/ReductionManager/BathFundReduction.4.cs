@@ -4,6 +4,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 
 using ElmeVia.Modules.CheckoutManager;
+using VallaNia.Models.Model;
 using GarviTro.Common;
 
 namespace VeltaVia.Modules.ReductionManager
