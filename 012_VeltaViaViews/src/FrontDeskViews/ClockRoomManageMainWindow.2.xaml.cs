@@ -10,11 +10,6 @@ using GarviTro.BLL.EmployeeManagement;
 using GarviTro.Common;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.SchedulingManager;
-using VeltaVia.ControlInfo.OperatControlInfo;
-using VeltaVia.ControlInfo.OperatControlInfo.ItemList;
-using VeltaVia.Models.BaseDataManagement;
-using VeltaVia.Models.BaseDataManagement.StaffWheelClockManager;
-using VeltaVia.Models.OperationalManage;
 
 namespace VeltaVia.Views.FrontDeskViews
 {

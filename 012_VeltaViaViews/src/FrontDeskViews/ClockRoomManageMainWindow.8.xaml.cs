@@ -1,7 +1,5 @@
 #define TRACE
 
-using FrontDeskViews.AppClasses;
-using CalneZa.UI.Interfaces;
 using System;
 using System.Collections.Concurrent;
 using System.Data;
@@ -10,32 +8,17 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using QuaviNex.UI.WPF;
 using FenteTia.Template;
-using CalneZa.UI.UserControls.Timers;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.ManageSetting;
-using GarviTro.BLL.StaffManagement;
 using GarviTro.Enums;
-using GarviTro.ModelExt;
-using static CalneZa.UI.UserControls.ImageSpeakControl;
-using Util.HardWare;
 using QuaviNex;
 using GarviTro.BLL.SystemManagement;
 using ElmeVia.Modules.SchedulingManager;
-using ElmeVia.Modules.SchedulingManager.ViewModel;
-using ElmeVia.SchedulingManager;
-using VeltaVia.Global;
-using VeltaVia.Models.ThreadModel.OrderFood;
-using VeltaVia.Modules.CommonTimer;
-using VeltaVia.Controllers;
 using VeltaVia.Modules.SystemManager;
-using VeltaVia.Views.StaffViews;
 
 using System.Speech.Synthesis;
 using System.Windows.Media.Effects;
-using VeltaVia.Controllers.BillsController;
 
 namespace VeltaVia.Views.FrontDeskViews
 {

@@ -8,10 +8,7 @@ using System.Windows.Markup;
 using FenteTia.Template;
 using ElmeVia;
 using ElmeVia.Modules.SchedulingManager;
-using TzxDataPullClass;
 using GarviTro;
-using VeltaVia.Views.Public;
-using static VeltaVia.rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h;
 
 namespace VeltaVia.Views.FrontDeskViews
 {

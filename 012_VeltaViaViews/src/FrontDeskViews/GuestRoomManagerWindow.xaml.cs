@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using FenteTia.Template;
-using GarviTro.Services;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.DoubleScreenView;
 using VeltaVia.Modules.StaticVariables;

@@ -1,72 +1,35 @@
 using System;
 using System.Collections.Generic;
-using VeltaVia.Controller.RoomTable;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using VeltaVia.Modules.RoomTableGuidView;
 using System.Windows.Automation;
 using VeltaVia.Modules.StaticVariables;
 using GarviTro;
 using GarviTro.Common;
 using VeltaVia.Modules.LogManager;
 using FenteTia.Template;
-using FenteTia.Windows.WindowHelpers;
-using VeltaVia.Views.FrontDeskViews.RoomEditViewsInfor;
 using VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation;
 using VeltaVia.Modules.OperateShow;
 using ElmeVia.Modules.RoomManager;
 using ElmeVia.Modules.ItemsManager;
-using FenteTia.Dialogs;
-using GarviTro.DMModel;
 
 using GarviTro.BLL.BillsManagement;
 
 using GarviTro.BLL.BaseDataManagement;
-using VeltaVia.Views.FrontDeskViews.RoomTableOperation.PrestoreOperation;
-using GarviTro.Entity.EntityModel;
-using VeltaVia.Modules.CommenListOpearte;
-using GarviTro.Common.Respond;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.BaseDataManagement.cz_common;
-
-using ElmeVia.Modules.ComManager;
-using GarviTro.DMModel.PY;
-using VeltaVia.Modules.BillOperateManagement.PrintGuestRoomReserveItem;
-
-using VeltaVia.Modules.BillManagement.Entity;
 
 
 
-using FenteTia.GlobalTools;
+
+
 using GarviTro.BLL.BillsManagement;
-using VeltaVia.Modules.EntBaseSettingManager;
-using ElmeVia.Modules.OperateItemManager;
-using VeltaVia.Modules.ServeManager;
 using ElmeVia.Modules.ParameterSetting;
 using System.Windows.Media.Animation;
-using VeltaVia.Modules.RoomTableGuidView.RoomTableUserControl.Filters;
-using VeltaVia.Controller.RoomTable.FilterOperate;
-using VeltaVia.Modules.StaticVariabl;
 using VeltaVia.Views.FrontDeskViews.RoomTableOperation;
-using VeltaVia.Modules.GuestRoomMgrManagement;
 using VeltaVia.Views.FunctionViews;
-using GarviTro.BLL.BillsManagement.BillsPrintManager;
 using VeltaVia.Views.FrontDeskViews.EmployeeWindow;
-using VeltaVia.Views.FrontDeskViews.WineControlOperates;
-using VeltaVia.Modules.OperateItemViewManagement;
-using VeltaVia.Modules.OperateItemViewManagement.AllOperateItemEnterHelper;
-using VeltaVia.Modules.ServeManager.ControlUtils;
-using GarviTro.FrameDescription;
 using VeltaVia.Modules.SmartDoorCardLock;
-using GarviTro.Common.Emun;
-using VeltaVia.Views.FrontDeskViews.BasicSetting;
-using GarviTro.Constants;
-using GarviTro.FrameDescription.FrameModel;
-using VeltaVia.Modules.StaticMethods;
-using GarviTro.DMOperate;
-using VeltaVia.Models.FrontDeskModels;
-using VeltaVia.Views.FrontDeskViews.HallBilingViews;
 
 using VeltaVia.Views.FrontDeskViews.BusinessParameterSetting;
 using VeltaVia.Views.FrontDeskViews.GuestRoomWindow;

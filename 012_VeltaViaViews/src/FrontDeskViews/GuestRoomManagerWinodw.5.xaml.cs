@@ -17,8 +17,6 @@ using VeltaVia.Modules.SmartDoorCardLock;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.FrontDeskViews.GuestRoomWindow;
 using VeltaVia.Views.FrontDeskViews.HandOperation;
-using VeltaVia.Views.FrontDeskViews.TableWindows;
-using VeltaVia.Views.FrontDeskViews.TableWindows.TableOperation;
 
 namespace VeltaVia.Views.FrontDeskViews
 {

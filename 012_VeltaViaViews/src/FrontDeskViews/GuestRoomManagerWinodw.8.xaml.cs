@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using FenteTia.Template;
 using GarviTro;
-using GarviTro.Function;
-using VeltaVia.DataAccessLayer;
 using VeltaVia.ViewModel;
 
 namespace VeltaVia.Views.FrontDeskViews

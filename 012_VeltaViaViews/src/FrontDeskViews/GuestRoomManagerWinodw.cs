@@ -10,40 +10,21 @@ using System.Collections.ObjectModel;
 
 using FenteTia.Controls;
 using FenteTia.Template;
-using FenteTia.ContainerControl;
 using GarviTro.BLL.BaseDataManagement;
 
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.CommonModules;
-using QuaviNex.API_FacilitateClass;
 
-using VeltaVia.Class.FrontDeskClass.GuestRoom.ViewModels;
-using VeltaVia.Class.FrontDeskClass;
-using FenteTia.Tools;
 using GarviTro.BLL.SystemManagement;
-using VeltaVia.Views.FrontDeskViews.前台.客房业务;
 using System.ComponentModel.Design;
 using System.Windows.Input;
-using GarviTro.BLL.ReportManagement;
-using GarviTro.BLL.FlowManagement;
-using GarviTro.BLL.CommonManagement;
 using ElmeVia.Modules.GuestRoomMcb;
 using System.Data;
-using FenteTia.MyControl;
-using FenteTia.UI;
-using FenteTia.MyControl.MessageBox;
-using GarviTro.Model.ASPModels;
 using GarviTro;
-using FenteTia.TemplatesWPFStyle;
-using ElmeVia.Modules.InHotelDirectionGuide;
 using ElmeVia.Modules;
 using ElmeVia.Modules.ParameterSetting;
 using System.Runtime.Remoting.Metadata.W3cXsd2001;
-using GarviTro.BLL.RestaurantManagement;
 using Newtonsoft.Json;
-using GarviTro.DataAccessDetail.ModelFunction;
-using GarviTro.BLL.FlowManagement;
 
 namespace VeltaVia.Views.FrontDeskViews
 {

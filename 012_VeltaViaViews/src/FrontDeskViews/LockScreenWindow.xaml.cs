@@ -11,8 +11,6 @@ using VeltaVia.Modules.StaticVariables;
 using ElmeVia.Modules.ParameterSetting;
 using VeltaVia.Views.FrontDeskViews.HandOperation;
 using System.Runtime.Remoting;
-using FenteTia.Classes;
-using FenteTia.Classes.EditBoxs;
 using FenteTia.Controls.TextBoxs;
 using System.Windows.Controls.Primitives;
 

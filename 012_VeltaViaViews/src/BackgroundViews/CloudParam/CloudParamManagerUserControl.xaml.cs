@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using ElmeVia.Modules.WebManager;
 using FenteTia.Controls.Buttons;
-using FenteTia.Controls.PopupWindow;
-using FenteTia.Controls.Window;
 using VeltaVia.Modules;
 using VeltaVia.Views.BackgroundViews.CloudParam.CloudParamParameterSetting;
 using VeltaVia.Views.BackgroundViews.CloudParam.UploadBaseData;

@@ -6,11 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.HotelDataService;
 using GarviTro.Common;
-using GarviTro.Common.Entity;
-using GarviTro.Common.Parameters.Constant;
-using GarviTro.Web.Response;
 using ElmeVia.Modules.WebManager;
 using VeltaVia.Modules.LogManager;
 

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using VeltaVia.Views.BackgroundViews.GuestRoomControls;
-using VeltaVia.BackgroundViewTools;
-using VeltaVia.MessageCommon;
 using FenteTia.Modules;
 
 namespace VeltaVia.Views.BackgroundViews.FrontManagement

@@ -8,13 +8,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
-using FenteTia.Messages.WindowNotifications;
 using FenteTia.Template;
-using VeltaVia.Modules.ControlTemplate.ControlHelper;
 using VeltaVia.Modules.Enums;
-using VeltaVia.Modules.Helper;
-using VeltaVia.Modules.RelatedHardware.Computer;
-using VeltaVia.Modules.Server;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.SystemManager;
 using VeltaVia.Views.BackgroundViews.MainView.UserControls;
@@ -38,8 +33,6 @@ using GarviTro;
 using GarviTro.Common;
 using ElmeVia.Modules.CloudServerHelper;
 using ElmeVia.Modules.WebManager;
-using QuaviNex.Data;
-using QuaviNex.Wrappers;
 using NavBarBtnType = VeltaVia.Modules.Enums.EnumsHelper.NavBarBtnType;
 
 namespace VeltaVia.Views.BackgroundViews.MainView

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using FenteTia.Controls.Buttons;
-using GarviTro.Entity.BaseInfo.Power;
 using VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.BackgroundViews.MarketingProgram

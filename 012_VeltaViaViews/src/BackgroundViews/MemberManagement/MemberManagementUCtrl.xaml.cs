@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using FenteTia.Classes;
 using FenteTia.Controls.Buttons;
-using FenteTia.Controls.Interface;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;

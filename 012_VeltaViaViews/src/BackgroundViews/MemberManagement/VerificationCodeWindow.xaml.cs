@@ -11,7 +11,6 @@ using GarviTro.BLL.MemberManagement;
 using System.Windows.Threading;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.SMSFunction;
-using FenteTia.Functions.BaseUtilitiesFunctions;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement
 {

@@ -6,10 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using TpOemStoreClient.Common.Log;
 using FenteTia.Template;
 using GarviTro;
-using GarviTro.BLL.Member;
 using GarviTro.BLL.MemberManagement;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement

@@ -11,12 +11,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement
     using VeltaVia.Modules.StaticVariables;
     using GarviTro;
     using System.Windows.Media.Effects;
-    using GarviTro.Entitys;
-    using CalneZa.Grid;
-    using FenteTia.Tools;
-    using GarviTro.Entitys.NewHotel;
     using System.Xml.Linq;
-    using VeltaVia.Modules.DataAccess;
     using VeltaVia.Modules.RegisterSoft;
     
     /// <summary>

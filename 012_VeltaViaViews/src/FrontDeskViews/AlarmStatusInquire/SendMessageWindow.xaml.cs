@@ -1,19 +1,13 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using FenteTia.Tools;
 
 namespace VeltaVia.Views.FrontDeskViews.AlarmStatusInquire
 {
     using FenteTia.Template;
     using FenteTia.Controls.TextBoxs;
-    using CalneZa.Grid;
-    using VeltaVia.Localization;
-    using VeltaVia.Modules.DataAccess.KeFang;
     using VeltaVia.Modules.StaticVariables;
     using FenteTia.Controls.Buttons;
-    using GarviTro.Entitys;
-    using FenteTia.Entitys;
 
     /// <summary>
     /// 发送消息窗体

@@ -8,10 +8,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 
 using BelleRa;
-using static GarviTro.DatabaseManager;
-using static VeltaVia.MainWindow;
 using static VeltaVia.Modules.ResourceManager.LanauageManager;
-using static VeltaVia.Modules.ToolKit.TzxControlsManager;
 
 namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
 {

@@ -9,8 +9,6 @@ using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.ReserveManagement;
 using VeltaVia.Modules.OperateShow;
-using CalneZa.UI.Windows;
-using CalneZa.UI.Notices;
 using QuaviNex.Log;
 using System.Collections.ObjectModel;
 using FenteTia.Controls.TextBoxs;

@@ -7,15 +7,10 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using FenteTia.Template;
 using GarviTro;
-using GarviTro.BLL.BasicInformation;
-using CalneZa.UI.Windows;
 using VeltaVia.Views.FrontDeskViews.FrontUserControl;
 using FenteTia.Controls.TextBoxs;
 using System.Collections.ObjectModel;
-using ElmeVia.Modules.Staff;
-using GarviTro.BLL.MemberAccount;
 using ElmeVia.Modules.CheckoutManager;
-using ElmeVia.Modules.Setting;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
 

@@ -19,12 +19,10 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
   using GarviTro.BLL.MemberManagement;
   using GarviTro.BLL.BaseDataManagement;
   using GarviTro.BLL.ReserveManagement;
-  using GarviTro.BLL.RoomManagement;
   using GarviTro.BLL.EmployeeManagement;
   using GarviTro.BLL.GoodsManagement;
 
   using VeltaVia.Modules.DeviceInterface;
-  using VeltaVia.Modules.FrontDesk;
   using VeltaVia.Modules.MemberManager;
   using VeltaVia.Modules.StaticVariables;
   using VeltaVia.Modules.LogManager;

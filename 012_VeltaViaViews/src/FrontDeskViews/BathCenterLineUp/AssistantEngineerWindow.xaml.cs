@@ -14,33 +14,17 @@ using FenteTia.Controls.Buttons;
 using FenteTia.Controls.ListBoxs;
 using FenteTia.Template;
 using VeltaVia.Modules.OperateShow;
-using VeltaVia.Views.ToolsMethod.AutoSendShortMessages;
-using VeltaVia.Views.FrontDeskViews.WorkManage;
 using VeltaVia.Modules.StaticVariables;
 using GarviTro.Common;
-using VeltaVia.Views.FrontDeskViews.WorkDesk;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.HandManagement;
 using GarviTro.BLL.BathCenterLineUpManagement;
 using GarviTro.BLL.FrontSettingManagement;
 using ElmeVia.Modules.ParameterSetting;
-using VeltaVia.Views.FrontDeskViews.CheckinCheckout;
 using VeltaVia.Views.FrontDeskViews.HandOperation;
 using GarviTro;
-using GarviTro.BLL.StaffInfoManagement;
-using GarviTro.BLL.CouponInterface;
 using System.Drawing.Imaging;
 using QuaviNex.Common;
-using GarviTro.BLL.LoginInfoManagement;
-using GarviTro.Dto.StaffInfoManagement;
-using FenteTia.Printer;
-using GarviTro.BLL.ProductsInfoManagement;
-using VeltaVia.Views.FrontDeskViews.HandOperation.Controls.ExceptionWindow;
-using VeltaVia.Modules.FrontConsumption;
-using VeltaVia.Model;
-using VeltaVia.Views.ComlitPops;
 using FenteTia.Controls.ComboBoxs;
-using VeltaVia.Modules.CardInfoManagement;
 
 namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
 {

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using FenteTia.Controls.TextBoxs;
 using FenteTia.Template;
-using CalneZa.ConversionTools;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BathCenterLineUpManagement;
@@ -16,15 +15,12 @@ using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.FrontSettingManagement;
 using QuaviNex.Common;
-using VeltaVia.Components.MessageBox;
 using VeltaVia.Modules;
-using VeltaVia.Modules.Static;
 using ElmeVia.Modules.ParameterSetting;
 using VeltaVia.Views.FrontDeskViews.EmployeeWindow;
 using GarviTro.Common;
 using VeltaVia.Views.FrontDeskViews.HandOperation;
 using FenteTia.Controls.Buttons;
-using CalneZa.UI.Pages;
 
 namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
 {

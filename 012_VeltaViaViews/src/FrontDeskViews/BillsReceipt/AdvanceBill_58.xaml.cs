@@ -1,8 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using ElmeVia.Modules.BussinessServices;
-using ElmeVia.Modules.FunctionLibrary;
-using VeltaVia.Modules.BillPrintControl;
 using VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.FrontDeskViews.BillsReceipt

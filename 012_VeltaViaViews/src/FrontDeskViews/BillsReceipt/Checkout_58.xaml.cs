@@ -1,11 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using ElmeVia.Modules.BussinessServices;
-using ElmeVia.Modules.FunctionLibrary;
-using VeltaVia.Modules.BillPrintControl;
-using VeltaVia.Modules.BusinessLogic.PrintBLL.Print58;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.Statements;
 
 namespace VeltaVia.Views.FrontDeskViews.BillsReceipt
 {

@@ -1,12 +1,7 @@
- using VeltaVia.Modules.BusinessLogic.PrintBLL.Print80;
 
 using System.Windows;
 using System.Windows.Controls;
-using ElmeVia.Modules.BussinessServices;
-using ElmeVia.Modules.FunctionLibrary;
-using VeltaVia.Modules.HardWareControl.InvoicePrinter_80;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.Statements;
 
 namespace VeltaVia.Views.FrontDeskViews.BillsReceipt
 {

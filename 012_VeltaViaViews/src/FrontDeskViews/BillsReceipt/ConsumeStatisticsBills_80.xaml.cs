@@ -1,14 +1,8 @@
-using App.EntityFramework;
-using App.Entities;
 using System.Windows;
 using System.Windows.Controls;
 using System.Data.SqlClient;
-using ElmeVia.Modules.BussinessServices;
-using ElmeVia.Modules.FunctionLibrary;
-using CustomControls;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.Modules.Statements;
 
 
 

@@ -1,11 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
-using ElmeVia.Modules.BussinessServices;
-using ElmeVia.Modules.FunctionLibrary;
-using VeltaVia.Modules.BillPrintControl;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.Statements;
 
 namespace VeltaVia.Views.FrontDeskViews.BillsReceipt
 {

@@ -4,7 +4,6 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting
     using System.Diagnostics;
     using System.Windows;
     using GarviTro.VersionManager;
-    using VeltaVia.Modules.BussinessClass.FrontDeskClass.HandManegement;
     using VeltaVia.Modules.DoubleScreenView;
     using VeltaVia.Modules.StaticVariables;
     using VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting;
@@ -13,7 +12,6 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting
     using VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.GuestRoomSeting;
     using VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSetting;
     using VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting;
-    using VeltaVia.Views.FrontDeskViews.StoreHouseManageMent.GoodsType;
     using FenteTia.Controls.Buttons;
     using FenteTia.Template;
 

@@ -1,4 +1,3 @@
-using T5Library;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
@@ -11,11 +10,7 @@ using GarviTro;
 using VeltaVia.Modules.StaticVariables;
 using static VeltaVia.Modules.CheckoutManager.CheckoutManager;
 using BelleRa;
-using VeltaVia.Modules.SellOutputsDataModel;
-using VeltaVia.Modules.MemberNetPass;
-using VeltaVia.Modules.UserManagement.CheckoutUserSchedule;
 using BribeRo;
-using VeltaVia.Views.FrontDeskViews.Checkout.Popups.MemberPaymentConfirm;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout
 {

@@ -1,5 +1,4 @@
 using System;
-using FenteTia.Controls.WindowsTip;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 

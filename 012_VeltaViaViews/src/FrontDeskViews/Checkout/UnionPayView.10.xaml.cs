@@ -5,31 +5,18 @@ using FenteTia.Template;
 using CalneZa.UI;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.CheckoutManager;
 using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.Entity;
-using GarviTro.HotelManager;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.DiscountManager;
 using BribeRo;
-using VeltaVia.Helpers.Tools;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.DeviceInterface;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.SystemManager;
-using VeltaVia.Modules.ZENRARENHandlerManager;
-using VeltaVia.ViewModels.FrontDeskViewModel;
-using VeltaVia.Views.CustomControl.Components;
-using VeltaVia.Views.CustomControl.PopControl;
-using VeltaVia.Views.FrontDeskViews.BillManage;
 using VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl;
-using VeltaVia.Views.FrontDeskViews.Member.MemberFiles;
-using VeltaVia.Views.FrontDeskViews.RoomAccount;
-using VeltaVia.Views.FrontDeskViews.RoomAccount.RoomAccountSimpleController;
-using static VeltaVia.Helpers.Tools.MessageDialog;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout
 {

@@ -8,47 +8,24 @@ using System.Windows.Controls;
 
 using Timer = System.Timers.Timer;
 using PageBase = FenteTia.Template.PageBase;
-using MessageBox = VeltaVia.Windows.MessageBox;
 using TextBox = System.Windows.Controls.TextBox;
 using System.Windows.Threading;
 
 using FenteTia.Template;
-using VeltaVia.Modules.Log;
-using ElmeVia.Views;
-using VeltaVia.Modules.SmsManger;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.NumberHelper;
-using VeltaVia.Modules.SelectOptions;
-using VeltaVia.Modules.TouristAttractionCommodity;
 using VeltaVia.Modules.CheckoutManager;
-using VeltaVia.Modules.Http;
-using VeltaVia.Windows.Params;
 using VeltaVia.Models;
-using VeltaVia.Views.FrontDeskViews.Checkout.QRCodePayment;
-using VeltaVia.Views.FrontDeskViews.Checkout.CommodityOne;
 using VeltaVia.Views.FrontDeskViews.DoubleScreen;
 using CalneZa.UI;
 using QuaviNex.Log;
-using TzxSmartBellDevice;
-using ConsumptionManager;
-using TZXAliPayDevice;
-using TzxSmartVoice;
-using FileHelper;
-using PromotionPlan;
-using TzxPref.Entity;
 
-using BankService;
 
 using ElmeVia.Modules.CheckoutManager;
-using ElmeVia.Modules.Websocket;
-using ElmeVia.Modules.SellManger;
 
 using Member = GarviTro.Member;
 using TableInfo = GarviTro.TableInfo;
-using LogHelper = VeltaVia.Modules.Log.LogHelper;
 using SoftVersionType = GarviTro.VersionManager.SoftVersionType;
 using GarviTro;
-using CoreCompanyApi;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Xml.XPath;
@@ -57,7 +34,6 @@ using NPOI.OpenXmlFormats.Dml;
 using System.Net.WebSockets;
 using QuaviNex;
 using System.Data;
-using VeltaVia.Windows;
 using ElmeVia.Modules;
 using NAudio.Wave;
 

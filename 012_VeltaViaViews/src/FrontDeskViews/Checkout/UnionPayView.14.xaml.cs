@@ -6,38 +6,21 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
     using System.Windows.Controls;
     using NPOI.SS.Formula.Functions;
     using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
-    using VeltaVia.Views.PlatFormMessageViews;
-    using VeltaVia.Views.ThirdPartyManagement.FrontDeskViews;
-    using VeltaVia.Views.BackgroundViews.HandManagement;
     using FenteTia.Template;
     using ElmeVia;
-    using ElmeVia.GlobalData;
     using GarviTro;
     using ElmeVia.Models.Model;
     using ElmeVia.Common;
     using GarviTro.BLL.BaseDataManagement;
     using GarviTro.BLL.MemberManagement;
-    using GarviTro.BLL.FrontDesk;
-    using GarviTro.BLL.DataSync;
     using ElmeVia.Modules.CheckoutManager;
     using VeltaVia.Modules.CheckoutManager;
-    using VeltaVia.Modules.TenAssets.TicketAssetsManager;
-    using VeltaVia.Modules.AccountService;
-    using BelleRa.Enum;
-    using VeltaVia.Modules.DepositManager;
-    using VeltaVia.Modules.DeviceInterface.PNPRelatedInterface;
-    using VeltaVia.Modules.DeviceInterface.PosPayment;
-    using static GarviTro.BLL.BaseDataManagement.DictationDataManager;
     using VeltaVia.Views.BackgroundViews.MemberManagement.Reports;
     using VeltaVia.Views.FrontDeskViews.DoubleScreen;
-    using GarviTro.BLL.Inventory;
-    using VeltaVia.Utilities;
     using System.Windows.Threading;
 
     using VeltaVia.Modules.DeviceInterface.FingerReaderManager;
     using static VeltaVia.Modules.DeviceInterface.FingerReaderManager.FingerReaderManager;
-    using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay.CardTypes;
-    using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay.CardTypes.DiscountCoupon;
     using VeltaVia.Modules.CheckoutManager.CheckoutManager;
 
     public partial class UnionPayView : WindowBase

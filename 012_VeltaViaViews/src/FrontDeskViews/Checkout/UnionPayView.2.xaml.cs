@@ -1,4 +1,3 @@
-using SmartGlassRentaTra.Modules.Helper;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,10 +8,6 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Threading;
 using QuaviNex;
-using QuaviNex.WinFormHelper;
-using ZENRARENDeviceDriveLibrary.Printer;
-using ZENRARENLanguageManager.Modules.Helper;
-using ZENRARENLanguageManager.Modules.StaticVariables;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.ThirdParty;
@@ -24,7 +19,6 @@ using VeltaVia.Modules.DoubleScreenView;
 using VeltaVia.Modules.ForegroundManager;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.VipClub;
 using VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout

@@ -15,32 +15,17 @@ using VeltaVia.Modules.DeviceInterface;
 using VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl;
 using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
 using VeltaVia.Modules.MemberManager;
-using ElmeVia.Models.DataBaseModel;
 using System.Timers;
 using System.Media;
-using FenteTia.Windows;
 using VeltaVia.Modules.StaticVariables;
 using ElmeVia.Modules.BaseManager;
-using VeltaVia.Modules.BankCardPayment;
 using System.Windows.Threading;
-using ElmeVia.Modules.SalesmanManager;
 using ElmeVia.Modules.DiscountManager;
 using QuaviNex;
 using QuaviNex.Device;
-using ElmeVia.Modules.AppSvrManager;
-using GarviTro.BLL.SalesOrderCancel;
-using VeltaVia.Modules.DSJManager;
-using ElmeVia.Modules.Payment;
 using ElmeVia.Models.Model;
-using FenteTia.Controls.TimeControls;
 using ElmeVia.Modules.WebManager;
-using ElmeVia.Modules.DJQManager;
-using FenteTia.Windows.MessageBoxWindow;
-using GarviTro.BLL.RoomData;
-using GarviTro.Models.VersionModel;
-using VeltaVia.Modules.RuleManager;
 using VeltaVia.Views.FrontDeskViews.LadderPlayer;
-using ElmeVia.Modules.OrderManager;
 
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout

@@ -6,20 +6,13 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using QuaviNex.Common;
-using QuaviNex.OKClient;
 using ElmeVia.Models.Model;
-using ElmeVia.Modules.AboutMemberCheckout;
 using ElmeVia.Modules.CheckoutManager;
-using BelleRa.Common;
-using FenteTia.Component.RadioButton;
-using FenteTia.Component.TextBlock;
-using FenteTia.Component.TextBox;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.StoreDigitalManager;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.DeviceInterface;
 using VeltaVia.Modules.MemberManager;
@@ -29,7 +22,6 @@ using VeltaVia.Views.FrontDeskViews.Checkout;
 using VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl;
 using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
 using ElmeVia.Modules.CheckoutManager;
-using FenteTia.Component.Window;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout
 {

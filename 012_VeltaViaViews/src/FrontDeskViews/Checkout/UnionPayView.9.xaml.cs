@@ -11,7 +11,6 @@ using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.CommissionManger;
 using VeltaVia.Modules.DeviceInterface;
 using VeltaVia.Modules.MemberManager;
-using VeltaVia.Modules.PublicManager;
 using VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme;
 using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
 using CommodityManger = ElmeVia.Modules.CheckoutManager.CommodityManger;

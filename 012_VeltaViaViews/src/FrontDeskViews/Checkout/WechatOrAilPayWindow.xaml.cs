@@ -9,12 +9,7 @@ using GarviTro.CommonFunction;
 using GarviTro;
 using static VeltaVia.Modules.CheckoutManager.CheckoutManager;
 using BelleRa;
-using T5Library;
-using VeltaVia.Modules.SellOutputsDataModel;
-using VeltaVia.Modules.MemberNetPass;
-using VeltaVia.Modules.UserManagement.CheckoutUserSchedule;
 using BribeRo;
-using VeltaVia.Views.FrontDeskViews.Checkout.Popups.MemberPaymentConfirm;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout
 {

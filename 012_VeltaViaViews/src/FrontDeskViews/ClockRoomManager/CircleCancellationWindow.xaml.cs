@@ -7,14 +7,10 @@ using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.BaseDataManagement;
-using QuaviNex.Dialog;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using VeltaVia.Modules;
-using VeltaVia.Modules.OpManagement.Function;
 using VeltaVia.Modules.StaticVariables;
-using QuaviNex.DB;
 using FenteTia.Controls.TextBoxs;
-using DotNetPrint;
 
 namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 {

@@ -4,13 +4,10 @@ using System.Windows.Controls;
 using FenteTia.Template;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro;
-using VeltaVia.Modules.OpManagement.Function;
 using FenteTia.Controls.TextBoxs;
 using ElmeVia.Modules.EmployeeManagerMCB;
-using QuaviNex.Dialog;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules;
-using QuaviNex.DB;
 
 namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 {

@@ -16,16 +16,10 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using ElmeVia.Modules.SchedulingManager;
 using GarviTro.Common;
-using GarviTro.DAL.BaseDataManagement;
-using GarviTro.DataModels;
 using VeltaVia.Modules.DragDropHelper;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.Modules.OtherTool;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.UIMessageBoxService;
 using VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift;
-using BelleRa.NoDependence.PopUpComponent;
-using BelleRa.NoDependence.TzxMessageBoxNoDependence;
 
 namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 {

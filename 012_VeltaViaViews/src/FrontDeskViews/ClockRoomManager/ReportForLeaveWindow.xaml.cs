@@ -8,7 +8,6 @@ using GarviTro.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
 using GarviTro;
-using ElmeVia.Utility;
 
 namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 {

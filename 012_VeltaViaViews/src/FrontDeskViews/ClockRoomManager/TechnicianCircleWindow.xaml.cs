@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using FenteTia.Controls.Controls;
 using FenteTia.Controls.TextBoxs;
 using FenteTia.Template;
 using GarviTro;

@@ -7,14 +7,10 @@ using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.CustomerManagement;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.BLL.RoomManagement;
 using GarviTro.Common;
-using VeltaVia.Dialogs;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Views.AdminViews.EmployManager.HumanResourcesManager;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.SchedulingManager;
 

@@ -8,10 +8,8 @@ using GarviTro;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.Common;
-using VeltaVia.Dialogs;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Views.AdminViews.EmployManager.HumanResourcesManager;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.SchedulingManager;
 

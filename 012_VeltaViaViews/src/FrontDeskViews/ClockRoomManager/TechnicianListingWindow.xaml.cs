@@ -9,12 +9,8 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
 using VeltaVia.Modules;
-using VeltaVia.Modules.CommonFunctionModules;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.Modules.MessageManagment;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.ParameterManager.AttendanceManager;
-using VeltaVia.Views.FrontDeskViews.ClockRoomManager.CellControl;
 
 
 namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager

@@ -16,11 +16,9 @@ using GarviTro;
 using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.BLL.MemberManagement;
 using VeltaVia.Modules.MemberManager;
-using GarviTro.BLL.BaseManagement;
 using GarviTro.Common;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
-using CalneZa.UI.Common;
 
 namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 {

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using GarviTro;
-using static ElmeVia.Tools.CommonTools;
 
 namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 {

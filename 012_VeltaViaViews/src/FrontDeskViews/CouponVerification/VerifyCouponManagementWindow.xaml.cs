@@ -8,18 +8,10 @@ using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.TzxBaseManage;
-using GarviTro.BLL.TzxSystemManage;
 using ElmeVia.Modules.BaseManager;
-using ElmeVia.Modules.PaymentCenter;
-using ElmeVia.Modules.Publics.ShiftMange;
-using ElmeVia.Modules.Publics.TZXRedis;
 using ElmeVia.Modules.ThirdParty;
 using FenteTia.Controls.Buttons;
-using FenteTia.Controls.Message;
-using VeltaVia.Modules.Controls.FrontDesk;
 using ElmeVia.Models.Model;
-using ElmeVia.Modules.Consumption;
 using BelleRa;
 
 namespace VeltaVia.Views.FrontDeskViews.CouponVerification

@@ -17,19 +17,14 @@ using GarviTro.BLL.BillsManagement;
 using GarviTro.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.CheckoutManager;
-using FenteTia.Enum;
 using ElmeVia.Modules.ItemsManager;
 using GarviTro.BLL.BaseDataManagement;
-using ElmeVia.Modules.CheckOut;
 using ElmeVia.Modules.MarketingTimeHelper;
 using ElmeVia.Models.Model;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.MemberManagement;
 using ElmeVia.Modules.CheckOutPrint;
 using ElmeVia.Modules.PrintManagerHelper;
-using ElmeVia.Modules.CommonManager;
-using ElmeVia.MyUserControls.AppView.CheckoutAppView;
-using GarviTro.BLL.PaymentManagement;
 
 namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
 {

@@ -28,8 +28,6 @@ using FenteTia.Controls.DataGrids;
 using FenteTia.Controls.TextBoxs;
 using CalneZa.UI;
 using FenteTia.Template;
-using static VeltaVia.Consts.ApplicationConsts;
-using static QuaviNex.MessageBoxFunction.MessageBoxFunctions;
 using static VeltaVia.Modules.StaticVariables.PublicVariables;
 using static GarviTro.BLL.BillsManagement.BillsManager;
 

@@ -11,7 +11,6 @@ using CalneZa.UI;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.ReportMangement;
 using VeltaVia.Modules.Common;
 using GarviTro.BLL.EmployeeManagement;
 using System.Windows.Controls.Primitives;

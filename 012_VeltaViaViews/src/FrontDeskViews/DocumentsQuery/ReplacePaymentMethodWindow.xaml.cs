@@ -6,7 +6,6 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using QuaviNex.Common;
 using ElmeVia.Modules.WebManager;
-using FenteTia.Controls.WindowsTip;
 
 namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
 {

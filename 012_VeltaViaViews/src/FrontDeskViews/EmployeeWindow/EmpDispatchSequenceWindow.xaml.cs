@@ -11,7 +11,6 @@ using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.EmployeeManagerMCB;
-using ElmeVia.MsgTxt;
 using System.Windows.Controls;
 
 namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow

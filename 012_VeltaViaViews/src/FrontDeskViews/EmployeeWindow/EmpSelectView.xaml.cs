@@ -3,13 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using FenteTia.Controls.TextBoxs;
 using FenteTia.Template;
-using FenteTia.Views;
 using GarviTro;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.Entity;
-using BelleRa.Entity;
-using VeltaVia.Views.BasicVIPManagement.Print;
-using QuaviNex.Helper;
 
 namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
 {

@@ -7,7 +7,6 @@ using FenteTia.Controls.TextBoxs;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.MemberManagement;
-using VeltaVia.Models.CheckoutManager;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.DeviceInterface;
 using VeltaVia.Modules.LogManager;

@@ -34,7 +34,6 @@ using VeltaVia.Modules.ItemsManager;
 using VeltaVia.Modules.LockHandManager;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.OperateShow;
-using VeltaVia.Modules.PowerManager;
 using VeltaVia.Modules.ResourceManager;
 using VeltaVia.Modules.ShoeCabinetLock;
 using VeltaVia.Modules.SmartCabinetLock;

@@ -2,10 +2,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using FenteTia.Template;
-using BribeRo.AlarmMachineDevice;
-using VeltaVia.Model.ModelFactory;
-using VeltaVia.Model.Models.RoomInfo;
-using VeltaVia.ViewModel.Views.FrontDeskViewModeles.FrontDeskViewModel;
 
 namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 {

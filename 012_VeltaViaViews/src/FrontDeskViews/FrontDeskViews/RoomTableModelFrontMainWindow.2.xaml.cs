@@ -8,27 +8,14 @@ using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.SystemSettingsManagement;
-using GarviTro.BLL.UserManagement;
 using VeltaVia.Views.FrontDeskViews.FrontDeskViews;
-using VeltaVia.Modules.BellCallManagement;
 using VeltaVia.Modules.CheckoutManager;
-using VeltaVia.Modules.DataMaintenance.BillDetails;
-using VeltaVia.Modules.FrontDeskModelFunction.SystemFrontApiFunction;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.Modules.MaintenanceManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.TableSetting;
-using VeltaVia.Views.FrontDeskViews.CustomWindows;
 using VeltaVia.Views.FrontDeskViews.LadderPlayer;
-using VeltaVia.Views.FrontDeskViews.PowerOffManagementWindows;
 using VeltaVia.Views.FrontDeskViews.RoomControls;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using GarviTro.BLL.SystemPaymentManagement;
-using GarviTro.BLL.BaseDataManagement.RoomControl;
-using VeltaVia.Util;
-using VeltaVia.PrintingModels;
 
 namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 {

@@ -15,8 +15,6 @@ using VeltaVia.Views.FrontDeskViews.MeteringConsumption;
 using QuaviNex.Common;
 using ElmeVia.Modules.PrintManagerHelper;
 using VeltaVia.Modules.MemberManager;
-using GarviTro.BLL.BaseSystemManagement;
-using CalneZa.UI.Windows;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.ClockTelegraph;
 

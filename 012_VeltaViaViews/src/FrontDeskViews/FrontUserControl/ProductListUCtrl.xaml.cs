@@ -27,35 +27,18 @@ using VeltaVia.Modules.DoubleScreenView;
 using ElmeVia;
 using GarviTro;
 using GarviTro.Common;
-using GarviTro.DAL.CommonModule;
-using GarviTro.BLL.SystemSetting;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.SalesManagement;
-using GarviTro.BLL.ItemSetting;
-using GarviTro.BLL.Labour;
 using GarviTro.BLL.MarketingProgramManagement;
 using FenteTia.Controls.TextBoxs;
 using QuaviNex;
 using QuaviNex.Common;
 using BelleRa;
-using MemberManager = VeltaVia.Modules.MemberManager.MemberManager;
 #endregion 命名空间
 #region 中心弹出框
-using VeltaVia.Views.WarnWindows;
-using VeltaVia.Views.PromptedBox;
 using CalneZa.UI;
 #endregion
 #region 类型弹出框
 using VeltaVia.Views.FrontDeskViews.Checkout;
-using VeltaVia.Views.FrontDeskViews.Cash.Consumption;
-using VeltaVia.Views.FrontDeskViews.Checkout.OldReceipt;
-using VeltaVia.Views.FrontDeskViews.Checkout.Remark;
-using VeltaVia.Views.FrontDeskViews.Checkout.StaffCommissions;
-using VeltaVia.Views.FrontDeskViews.Checkout.StaffCommissions.CustomServiceCharge;
-using VeltaVia.Views.FrontDeskViews.Checkout.AdvanceCheckout;
-using VeltaVia.Views.FrontDeskViews.Checkout.ReServiceFeeEditing;
-using VeltaVia.Views.FrontDeskViews.Checkout.MemberSimpleRegistration;
-using VeltaVia.Views.FrontDeskViews.Checkout.MemberInformation;
 #endregion
 
 namespace VeltaVia.Views.FrontDeskViews.FrontUserControl

@@ -7,7 +7,6 @@ using FenteTia.Controls.TextBoxs;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.ParametersManagement;
 using ElmeVia.Modules.LogManager;
 using ElmeVia.Modules.StaticVariables;
 

@@ -4,14 +4,11 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using VeltaVia.Modules.TzxCacheManager;
-using VeltaVia.Modules.TzxDevice;
 using VeltaVia.Modules.StaticVariables;
 
 using GarviTro.BLL.BaseDataManagement;
 
 using ElmeVia.Models.Model;
-using VeltaVia.Modules.CustomMessageBox;
 using GarviTro;
 using GarviTro.BLL.SystemManagement;
 using VeltaVia.Views.FrontDeskViews.Checkout.Recheckout;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
-using MessageBox = gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf;
 using ResourceStrings = rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;

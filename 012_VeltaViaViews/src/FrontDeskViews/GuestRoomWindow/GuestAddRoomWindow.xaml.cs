@@ -12,7 +12,6 @@ using GarviTro.BLL.BaseDataManagement;
 using System.Collections.ObjectModel;
 using ElmeVia.Modules;
 using GarviTro;
-using FenteTia.Controls.OrderControl;
 using FenteTia.Controls.CheckBoxs;
 using GarviTro.BLL;
 

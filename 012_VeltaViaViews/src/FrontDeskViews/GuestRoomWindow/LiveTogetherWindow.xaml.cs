@@ -21,7 +21,6 @@ using GarviTro.Common;
 using GarviTro.BLL.BaseDataManagement;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.Common;
-using FenteTia.WPFControl;
 
 namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 {

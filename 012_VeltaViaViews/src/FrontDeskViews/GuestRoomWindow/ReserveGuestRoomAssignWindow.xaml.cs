@@ -9,7 +9,6 @@ using System.Collections.ObjectModel;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro;
 using CalneZa.UI;
-using QuaviNex.Message;
 using ElmeVia.Modules.GuestRoomMcb;
 
 namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow

@@ -9,7 +9,6 @@ using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.TicketManagement;
 using GarviTro.Common;
-using VeltaVia.Modules.PeripheralHelper;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.ZenrarenPayManager;
 using VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo;

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using QuaviNex.StringHandler;
 using FenteTia.Template;
-using PriceBll = ElmeVia.Prices.PriceBll;
 
 
 namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow

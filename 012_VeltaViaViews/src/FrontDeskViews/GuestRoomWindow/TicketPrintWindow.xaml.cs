@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using FenteTia.Template;
-using QuaviNex.Modules.WindowsFileAndMemoryManager;
-using ElmeVia.Modules.DataManager;
 using ElmeVia.Modules.DeviceManager;
 using ElmeVia.Modules.ParameterSetting;
 

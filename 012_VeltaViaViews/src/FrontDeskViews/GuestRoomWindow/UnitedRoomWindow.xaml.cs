@@ -3,11 +3,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using FenteTia.Template;
-using ElmeVia.Modules.BusinessManager.RoomManager;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.Models.BusinessModels.RoomCheckInformation;
-using VeltaVia.Views.BasicDataExpand.Room;
 
 
 namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow

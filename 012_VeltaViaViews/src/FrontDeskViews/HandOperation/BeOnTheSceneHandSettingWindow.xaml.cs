@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using FenteTia.Template;
 using VeltaVia.ViewModel;
-using ElmeVia.Modules.GeneralHelper;
 using ElmeVia.Models;
 using ElmeVia.Modules.PrintManagerHelper;
 using QuaviNex.Common;

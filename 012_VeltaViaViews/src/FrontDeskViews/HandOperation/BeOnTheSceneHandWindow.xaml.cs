@@ -6,7 +6,6 @@ using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
-using ElmeVia.Modules.GeneralHelper;
 using ElmeVia.Modules.PrintManagerHelper;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.ViewModel;

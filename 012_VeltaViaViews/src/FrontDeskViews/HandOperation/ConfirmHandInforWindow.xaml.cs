@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using FenteTia.Template;
 using GarviTro;
-using ElmeVia.Modules.GeneralHelper;
 
 
 namespace VeltaVia.Views.FrontDeskViews.HandOperation

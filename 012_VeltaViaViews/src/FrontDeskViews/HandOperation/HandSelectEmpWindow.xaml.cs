@@ -14,16 +14,10 @@ using VeltaVia.Modules.Common;
 using GarviTro.BLL.EmployeeManagement;
 using System.Transactions;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.Prints.ZwPrintManager;
-using BelleRa.Modules.Prints.ZwPrintManager;
-using QuaviNex.Win32API;
 using QuaviNex;
 using ElmeVia.Common;
 using System.Windows.Markup;
 using System.Data;
-using FenteTia.Commands;
-using VeltaVia.Modules.Common.Data;
-using MessageBox = QuaviNex.MessageBox.ZDesktopMsgBox;
 namespace VeltaVia.Views.FrontDeskViews.HandOperation
 {
     /// <summary>

@@ -12,18 +12,12 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
     using GarviTro;
     using GarviTro.BLL.BaseDataManagement;
     using GarviTro.BLL.BillsManagement;
-    using ZenrarenMessageBox = FenteTia.Controls.MsgBox.ZenrarenMessageBox;
     using ZenrarenWindow = FenteTia.Template.WindowBase;
-    using ZenrarenMessageBoxResult = FenteTia.Controls.MsgBox.ZenrarenMessageBoxResult;
-    using ZenrarenMessageBoxButton = FenteTia.Controls.MsgBox.ZenrarenMessageBoxButton;
     using ElmeVia.Modules.HandManagers;
     using ElmeVia.Modules.ParameterSetting;
     using ElmeVia.Modules.ThirdParty;
 
-    using VeltaVia.Modules.ProcessManagers;
-    using VeltaVia.Modules.HandManage;
     using VeltaVia.Modules.LogManager;
-    using VeltaVia.Customize;
     using VeltaVia.Modules.StaticVariables;
     using VeltaVia.Modules.SmartCabinetLock;
 

@@ -4,12 +4,10 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using SendCardTool.Common;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
-using TzxMessageBox;
 using VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.FrontDeskViews.HandOperation

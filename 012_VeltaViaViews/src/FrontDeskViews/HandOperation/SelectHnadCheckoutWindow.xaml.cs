@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using ElmeVia.Models.Model;
-using FenteTia.Commands;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;

@@ -1,4 +1,3 @@
-using DotNetPrint;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -12,7 +11,6 @@ using FenteTia.Template;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.GoodsManagement;
-using GarviTro.BLL.HandManagement;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
 

@@ -38,7 +38,6 @@ using VeltaVia.Views.FrontDeskViews.Checkout;
 using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
 using VeltaVia.Views.FrontDeskViews.HandOperation.LockView;
 using VeltaVia.Views.FrontDeskViews.MemberPage;
-using static GarviTro.Common.EmunDefine;
 using SoftVersionType = GarviTro.VersionManager.SoftVersionType;
 
 namespace VeltaVia.Views.FrontDeskViews.HandOperation

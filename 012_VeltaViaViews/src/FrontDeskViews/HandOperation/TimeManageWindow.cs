@@ -15,37 +15,20 @@ using System.Windows.Media.Media3D;
 using Newtonsoft.Json;
 
 using QuaviNex.Common;
-using ElmeVia.Modules.DatabaseEntityModelManagement;
-using ElmeVia.Modules.ManagementEquipment;
-using ElmeVia.Modules.GeneralManagement;
-using ElmeVia.Modules.ManagementLibraryEx;
 using Microsoft.Win32;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro;
 using VeltaVia.Models;
 using VeltaVia.Models.Model;
-using VeltaVia.Models.ControlModel;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.Common;
-using VeltaVia.Views.SettingsSystem;
-using VeltaVia.Views.FrontDeskViews.EntityCard;
-using FenteTia.CustomControls;
 using FenteTia.Template;
-using VeltaVia.Modules.AlgorithmXXTEA;
-using ComponentLibrary.TzxControls;
-using VeltaVia.Views.FrontDeskViews.PrintControl;
-using BribeRo.BLL;
 using ElmeVia.Modules.DeviceManager;
 using ElmeVia.Modules.RoomManager;
-using ElmeVia.Modules.JobManage;
 using ElmeVia.Modules.RulesManager;
-using ElmeVia.Modules.Member;
-using VeltaVia.Modules.ClickMusic;
 using GarviTro.BLL.WebUploadRecordManagement;
-using GarviTro.BLL.SettlementContentMisManagement;
 using VeltaVia.Modules.LogManager;
-using GarviTro.BLL.CustomerBook;
 
 namespace VeltaVia.Views.FrontDeskViews.HandOperation
 {

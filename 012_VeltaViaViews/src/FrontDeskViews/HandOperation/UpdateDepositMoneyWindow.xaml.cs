@@ -6,24 +6,19 @@ using System.Windows.Input;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.Common;
-using GarviTro.BLL.BasicSetManagement;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.HandInfoManagement;
 using GarviTro.BLL.SystemManagement;
-using GarviTro.BLL.RoomInfoManagement;
 using QuaviNex.Common;
 using ElmeVia.Modules.LogManager;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.WebManager;
-using ElmeVia.Modules.CashierManager;
 using ElmeVia.Modules.PrintManagerHelper;
 using ElmeVia.Modules.RoomManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.TzxPayManager;
 using VeltaVia.Views.FrontDeskViews.Checkout;
 using VeltaVia.Views.FrontDeskViews.Checkout.Recheckout;
-using VeltaVia.Views.MessageBoxs;
 using StaticVariables = VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.FrontDeskViews.HandOperation

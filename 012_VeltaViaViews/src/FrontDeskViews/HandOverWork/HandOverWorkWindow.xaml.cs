@@ -14,7 +14,6 @@ using System.Windows.Threading;
 using QuaviNex.Common;
 using QuaviNex.Core;
 using QuaviNex.Log;
-using ElmeVia.Model;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.WebManager;
 using FenteTia.Template;
@@ -24,7 +23,6 @@ using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.BossManagerment;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.Model;
 using VeltaVia.Modules;
 using VeltaVia.Modules.StaticVariables;
 

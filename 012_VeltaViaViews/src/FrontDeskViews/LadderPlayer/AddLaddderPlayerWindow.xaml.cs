@@ -10,13 +10,9 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
-using ZenrarenMembershipClub.StaticVariables;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.Utils.GetAndSetMessageClass;
-using ElmeVia.Modules.WindowManager;
-using ElmeVia.Modules.WindowsMessageClass.FrontOffice;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.ViewModel;
 

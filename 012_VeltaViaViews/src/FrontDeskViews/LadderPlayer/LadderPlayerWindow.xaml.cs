@@ -16,9 +16,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
     using GarviTro.BLL.BaseDataManagement;
     using GarviTro.BLL.BillsManagement;
     using GarviTro.BLL.EmployeeManagement;
-    using GarviTro.BLL.StaffManagement;
     using ElmeVia.Models.Model;
-    using FenteTia.Template.Tips;
     using VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation;
     using VeltaVia.Modules.StaticVariables;
     using ElmeVia.Modules.EmployeeManagerMCB;

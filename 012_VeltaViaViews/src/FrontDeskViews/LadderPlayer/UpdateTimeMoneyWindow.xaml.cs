@@ -1,11 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using FenteTia.Messages;
-using CalneZa.Services;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
 using VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl;
-using TzxDatabaseEntitys;
 
 namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
 {

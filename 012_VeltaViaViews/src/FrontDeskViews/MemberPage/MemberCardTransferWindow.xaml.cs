@@ -25,7 +25,6 @@ using QuaviNex.ZenrarenMemLocalServiceProxy;
 using QuaviNex.Device;
 
 using QuaviNex.Common;
-using CalneZa.Models.Attributes;
 using ElmeVia.Modules.WebManager;
 using ElmeVia.Modules.PrintManagerHelper;
 

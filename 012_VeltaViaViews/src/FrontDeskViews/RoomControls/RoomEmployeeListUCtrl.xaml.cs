@@ -16,7 +16,6 @@ using System.Windows.Controls.Primitives;
 using ElmeVia.Modules.SchedulingManager;
 using System.Windows.Threading;
 using System.Windows;
-using VeltaVia.Modules.EmployeeOperation;
 using GarviTro.Common;
 using QuaviNex.Log;
 using GarviTro.VersionManager;
@@ -29,7 +28,6 @@ using ElmeVia.Models.Model;
 using ElmeVia.Modules.MarketingTimeHelper;
 using System.Threading.Tasks;
 using System.Windows.Media.Effects;
-using VeltaVia.Views.CommonViews;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomControls
 {

@@ -25,7 +25,6 @@ using ElmeVia.Modules.RoomManager;
 using ElmeVia.Modules.RulesManager;
 using ElmeVia.Modules.StaticVariables;
 using GarviTro;
-using GarviTro.Others;
 using AppPublicVariables = VeltaVia.Modules.StaticVariables.PublicVariables;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomControls

@@ -11,7 +11,6 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using static FenteTia.Common.StaticFunction;
 using ElmeVia.Modules.WebManager;
 using QuaviNex.Common;
 using GarviTro.BLL.WebUploadRecordManagement;

@@ -7,18 +7,12 @@ using FenteTia.Controls.Buttons;
 using FenteTia.Controls.ComboBoxs;
 using FenteTia.Controls.Labels;
 using FenteTia.Controls.TextBoxs;
-using FenteTia.MessageBox;
 using FenteTia.Template;
 using CalneZa.UI;
 using GarviTro;
 using GarviTro.BLL.StorageServiceManagement;
 using GarviTro.BLL.BaseDataManagement;
-using VeltaVia.Views.FrontDeskViews.BanquetManagement;
-using GarviTro.BLL.GuestProfileManagement;
-using GarviTro.DAL.HotelBaiscData;
-using GarviTro.BUS.HotelBasicDataManagementProject;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.PublicFunction;
 using VeltaVia.Modules.LogManager;
 
 namespace VeltaVia.Views.FrontDeskViews.StorageService

@@ -6,7 +6,6 @@ using VeltaVia.Modules.StaticVariables;
 using System.Collections.Generic;
 using GarviTro.BLL.StorageServiceManagement;
 using LogManager = VeltaVia.Modules.LogManager;
-using VeltaVia.Modules.Logwriter;
 using System.Windows.Controls;
 using FenteTia.Controls.DataGrids;
 using System.Windows.Input;

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using GarviTro.BLL.TouchManagement;
 
 namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
 {

@@ -7,11 +7,9 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
     using System.Windows.Controls;
     using QuaviNex.Core.DataServerHelper;
     using GarviTro.BLL.MemberManagement.MemberProfileManager;
-    using GarviTro.Entity.MemberInfomation;
     using ElmeVia.Modules.ParameterSetting;
     using VeltaVia.Modules;
     using VeltaVia.Modules.StaticVariables;
-    using VeltaVia.Views.BackgroundViews.BusniessMangement;
     using VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance;
     using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
     using VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager;

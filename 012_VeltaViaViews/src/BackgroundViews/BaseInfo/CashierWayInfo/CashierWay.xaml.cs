@@ -6,14 +6,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using QuaviNex.Log;
-using ElmeVia.Modules.NetTool;
 using ElmeVia.Modules.WebManager;
-using FenteTia.BaseClass;
-using FenteTia.Commands;
 using FenteTia.Controls.Buttons;
-using FenteTia.Controls.CustomWindowEx;
 using FenteTia.Controls.DataGrids;
-using FenteTia.Controls.InfoBox;
 using FenteTia.Controls.Loadings;
 using FenteTia.Template;
 using GarviTro;
@@ -21,7 +16,6 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.MemberManagement;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using BelleRa.OuterData.AlipayOrWechatPayment;
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
 {

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using QuaviNex.Log;
 using ElmeVia.Models.Model;
-using FenteTia.MessageBouce.ZENRARENMessageBoxHelper;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.GoodsManagement;

@@ -8,10 +8,8 @@ using System.Windows.Input;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.GoodsManagement;
-using FenteTia.Controls.MessageBoxs;
 using QuaviNex.Common;
 using QuaviNex.Log;
-using FenteTia.Common;
 using System.Collections.ObjectModel;
 using ElmeVia.Modules.ParameterSetting;
 using GarviTro.BLL.InventoryManagement;
@@ -20,7 +18,6 @@ using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
 using GarviTro.VersionManager;
 using VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo;
-using GarviTro.BLL.ServicesProject;
 using ElmeVia.Modules.WebManager;
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
 {

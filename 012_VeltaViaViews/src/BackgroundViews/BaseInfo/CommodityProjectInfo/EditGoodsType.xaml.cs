@@ -9,8 +9,6 @@ using FenteTia.Template;
 using System.Data;
 using VeltaVia.Modules;
 using System.Text.RegularExpressions;
-using FenteTia.Common;
-using VeltaVia.Modules.Basic;
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
 {

@@ -11,23 +11,17 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Threading;
 using FenteTia.Template;
-using FenteTia.Templets.Windows;
-using FenteTia.Views.PromptBox;
 using GarviTro;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.Common;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.StaticVariables;
-using FenteTia.Layouts;
 using FenteTia.Controls.Buttons;
 using FenteTia.Controls.ComboBoxs;
 using FenteTia.Controls.DataGrids;
-using FenteTia.Controls.Expanders;
 using FenteTia.Controls.ListBoxs;
-using FenteTia.Controls.MyCalendar;
 using FenteTia.Controls.TextBoxs;
 using QuaviNex.Log;
-using FenteTia.Controls.DatePickers;
 using ElmeVia.Modules.WebManager;
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo

@@ -16,7 +16,6 @@ using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.SystemManagement;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Views.ShareViews;
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
 {

@@ -5,11 +5,9 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using QuaviNex.HelperClass;
 using System.Linq;
 using ElmeVia.Modules.WebManager;
 using QuaviNex.Log;
-using QuaviNex.GlobalDelegate;
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
 {

@@ -12,7 +12,6 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Views.ExtensionWindows;
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
 {

@@ -5,7 +5,6 @@ using FenteTia.Controls.CheckBoxs;
 using FenteTia.Controls.RadioButtons;
 using FenteTia.Controls.TextBoxs;
 using FenteTia.Template;
-using CalneZa.UI.Dialog.Style002;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.Common;

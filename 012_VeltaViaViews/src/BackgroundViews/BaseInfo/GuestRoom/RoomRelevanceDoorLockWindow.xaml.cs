@@ -7,7 +7,6 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using ElmeVia.Modules.WebManager;
 using QuaviNex.Log;
-using CalneZa.UI.Dialog.Style002;
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.GuestRoom
 {

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using FenteTia.Template;
 using ElmeVia.Modules.WebManager;
 using GarviTro.BLL.BaseDataManagement;
-using VeltaVia.Models.BaseDataManagement;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.SmartCabinetLock;
 using VeltaVia.Modules.StaticVariables;

@@ -10,12 +10,8 @@ using VeltaVia.Modules.LogManager;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.Common;
 using System.Collections.Generic;
-using GarviTro.BLL.VIPManager.OperateManagement;
-using GarviTro.BLL.SpaceMangement;
-using GarviTro.Entities;
 using QuaviNex.Log;
 using QuaviNex.Common;
-using ElmeVia.WPFDataTemplates.VipManagementData;
 using ElmeVia.Modules.WebManager;
 using System.Threading.Tasks;
 

@@ -7,7 +7,6 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using FenteTia.DialogWindow;
 using ElmeVia.Modules.WebManager;
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules

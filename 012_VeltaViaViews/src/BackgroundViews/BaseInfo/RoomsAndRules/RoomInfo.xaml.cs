@@ -11,7 +11,6 @@ using FenteTia.Controls.TextBoxs;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using ElmeVia.Modules.CommonFunction;
 using VeltaVia.Modules;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;

@@ -9,11 +9,9 @@ using GarviTro.Common;
 using QuaviNex.Log;
 using VeltaVia.Modules.LogManager;
 using System.Windows.Controls;
-using CalneZa.UI.Controls;
 using ElmeVia.Modules.WebManager;
 using ElmeVia.Modules;
 using VeltaVia.Modules.StaticVariables;
-using FenteTia.AccessRightManagement;
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using FenteTia.Template;
 using GarviTro;
-using GarviTro.BLL.BaseInfoManagment;
 using GarviTro.BLL.ServerRulesManagment;
 using VeltaVia.Modules.StaticVariables;
 

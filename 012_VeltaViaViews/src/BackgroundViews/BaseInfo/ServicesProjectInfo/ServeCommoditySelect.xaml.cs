@@ -3,21 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
 using FenteTia.Template;
-using CalneZa.UI.Forms;
 using GarviTro.BLL.GoodsManagement;
 using QuaviNex.Log;
-using VeltaVia.Views.BackgroundViews.BaseInfo.TreeInfo;
 using ElmeVia.Models.Model;
 using GarviTro;
 using System.Windows.Controls;
 using System.Windows;
-using FenteTia.Controls.MessageBoxs;
 using FenteTia.Controls.TextBoxs;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo;
-using GarviTro.Models.Semantic.Turnover;
-using GarviTro.Models.GoodsModel.GoodsBasicInfo;
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
 {

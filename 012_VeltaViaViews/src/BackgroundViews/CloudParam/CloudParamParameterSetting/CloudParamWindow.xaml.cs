@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using QuaviNex.Common;
-using TZXComponentLibrary;
 
 namespace VeltaVia.Views.BackgroundViews.CloudParam.CloudParamParameterSetting
 {

@@ -8,12 +8,8 @@ using System.Windows.Threading;
 using ElmeVia.Common;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.WebManager;
-using ElmeVia.Modules.WebManager.Model;
-using ElmeVia.Modules.WebManager.ResultDataModel;
-using FenteTia.Controls.Window;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.RoomTypeManagement;
 using GarviTro.BLL.WebUploadRecordManagement;
 
 namespace VeltaVia.Views.BackgroundViews.CloudParam.UploadBaseData

@@ -4,19 +4,16 @@ using System.Windows;
 using System.Windows.Controls;
 using FenteTia.Template;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.BasicFormats;
 using System.Collections.ObjectModel;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro;
-using FenteTia.Windows.CustomDialogs;
 using NPOI.HSSF.UserModel;
 using QuaviNex.Log;
 using System.IO;
 using Microsoft.Win32;
 using VeltaVia.Modules.LogManager;
 using GarviTro.BLL.GoodsManagement;
-using GarviTro.BLL.ReportFormManagement;
 using NPOI.SS.UserModel;
 
 namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift

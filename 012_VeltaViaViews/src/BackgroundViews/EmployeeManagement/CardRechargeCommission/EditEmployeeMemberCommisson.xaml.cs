@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using FenteTia.Controls.Buttons;
 using FenteTia.Template;
-using CalneZa.UI.UControl;
 using GarviTro;
 using GarviTro.BLL.EmployeeManagement;
 using VeltaVia.Modules.LogManager;

@@ -8,16 +8,13 @@ using System.Windows.Media;
 
 using FenteTia.Template;
 using FenteTia.Controls.Buttons;
-using FenteTia.Controls.Interfaces;
 
 using GarviTro;
-using GarviTro.PublicModel;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
 using QuaviNex.Log;
 using System.Threading.Tasks;
 using System.Windows.Threading;
-using FenteTia.Controls.Messages;
 using ElmeVia.Modules.ParameterSetting;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using QuaviNex.Log;
-using QuaviNex.UI;
 using ElmeVia.Modules;
 using FenteTia.Template;
 using GarviTro;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using FenteTia.Template;
-using VeltaVia.Models.BackgroundModel.EmployeeManagement.EmpAttendanceModel;
 using VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeSalary;
 
 namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeAttendance

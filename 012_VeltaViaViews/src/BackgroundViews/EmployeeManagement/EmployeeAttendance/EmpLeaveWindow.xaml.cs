@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using VeltaVia.Models.BackgroundModel.EmployeeManagement.EmpAttendanceModel;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;

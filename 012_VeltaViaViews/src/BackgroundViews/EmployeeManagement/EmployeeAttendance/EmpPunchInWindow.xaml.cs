@@ -1,4 +1,3 @@
-using PubReport;
 using System;
 using System.Windows;
 using System.Windows.Input;
@@ -7,37 +6,14 @@ using System.Windows.Media.Imaging;
 using QuaviNex.Log;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using FenteTia.Controls.Buttons;
-using FenteTia.Controls.ListViews;
-using FenteTia.Controls.PaginationControl;
 using FenteTia.Controls.TextBoxs;
-using CalneZa.UI.Windows;
 using GarviTro;
-using GarviTro.BLL.Replenishment;
-using VeltaVia.Common.EnumType;
 using VeltaVia.Modules.LogManager;
-using ZenrarenWPFSuperControlLibrary.Source.Controls.Buttons;
 using System.Windows.Threading;
-using ZenrarenMainApp.Modules;
 using VeltaVia.Modules.StaticVariables;
-using ZenrarenWPFSuperControlLibrary.Source.ViewModel;
-using ZenrarenWPFSuperControlLibrary.Source.Controls;
-using ZenrarenWPFSuperControlLibrary.Source.Windows;
 using GarviTro.BLL.EmployeeManagement;
-using ZenrarenMainApp.Views.BackgroundViews.EmployeeManagement.EmployeeAttendance;
-using GarviTro.BLL.Prestore;
-using PrintSDKDLL;
-using VeltaVia.Common.ClassModel;
-using DirectShowLib;
-using ZenrarenWPFSuperControlLibrary.Source.Common.MediaPlayerManager;
-using VeltaVia.Base;
-using ZenrarenMainApp.Common.AudioManagement;
-using ZenrarenMainApp.Views.BackgroundViews.AuxiliaryManagement.GroupPositionSet;
-using ZenrarenMainApp.Modules.AuthorityManager;
-using ZenrarenMainApp.Views.BackgroundViews.EmployeeManagement.EmployeeInformation;
 using System.Windows.Controls;
-using VeltaVia.Common.WebApi.EmployeeWebApiInterface;
 using Newtonsoft.Json;
-using VeltaVia.Common.Function.CommonFunction;
 
 
 

@@ -1,4 +1,3 @@
-using PubReport;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -9,31 +8,11 @@ using System.Windows.Threading;
 using QuaviNex.Log;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using FenteTia.Controls.Buttons;
-using FenteTia.Controls.ListViews;
-using FenteTia.Controls.PaginationControl;
 using FenteTia.Controls.TextBoxs;
-using CalneZa.UI.Windows;
 using GarviTro;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.BLL.Prestore;
-using GarviTro.BLL.Replenishment;
-using ZenrarenMainApp.Views.BackgroundViews.AuxiliaryManagement.GroupPositionSet;
-using ZenrarenMainApp.Views.BackgroundViews.EmployeeManagement.EmployeeAttendance;
-using ZenrarenMainApp.Views.BackgroundViews.EmployeeManagement.EmployeeInformation;
-using VeltaVia.Base;
-using VeltaVia.Common.ClassModel;
-using VeltaVia.Common.EnumType;
-using VeltaVia.Common.Function.CommonFunction;
-using VeltaVia.Common.WebApi.EmployeeWebApiInterface;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using ZenrarenWPFSuperControlLibrary.Source.Common.MediaPlayerManager;
-using ZenrarenWPFSuperControlLibrary.Source.Controls;
-using ZenrarenWPFSuperControlLibrary.Source.Controls.Buttons;
-using ZenrarenWPFSuperControlLibrary.Source.ViewModel;
-using ZenrarenWPFSuperControlLibrary.Source.Windows;
-using ZenrarenMainApp.Modules;
-using ZenrarenMainApp.Common.AudioManagement;
 
 
 

@@ -13,8 +13,6 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeAttendance
     using GarviTro.BLL.EmployeeManagement;
     using GarviTro.Common;
     using GarviTro.Enums;
-    using GarviTro.Modules.SystemParaBLL;
-    using ZenrarenMessageWindow;
     using ElmeVia.Modules.EmployeeManagerMCB;
     using VeltaVia.Modules.LogManager;
     using VeltaVia.Modules.StaticVariables;

@@ -12,7 +12,6 @@ using ElmeVia.Modules.WebManager;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.ResourceManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.WebService.Enmus;
 using BelleRa.Model;
 using GarviTro;
 using GarviTro.BLL.EmployeeManagement;

@@ -18,10 +18,7 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
 using System.Data.Entity;
 using QuaviNex.Common;
-using FenteTia.Windows;
 using FenteTia.Controls.TextBoxs;
-using FenteTia.Manager.DataGridSelectManager;
-using VeltaVia.Modules.Helper;
 
 namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 {

@@ -7,18 +7,12 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using FenteTia.Controls.ComboBoxs;
-using FenteTia.Controls.MessageBoxs;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.DAL;
-using GarviTro.Entity.EmployeeManagement;
-using ElmeVia.DBDcClient;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.WebManager;
-using ElmeVia.Modules.WebManger.Implement;
-using VeltaVia.CommonWindow;
 using VeltaVia.Modules;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
@@ -26,9 +20,6 @@ using System.Windows.Controls.Primitives;
 using FenteTia.Controls.Buttons;
 using FenteTia.Controls.DataGrids;
 using FenteTia.Controls.Loadings;
-using CalneZa.UI.Timeline;
-using GarviTro.Entity.BaseDataManagement;
-using VeltaVia.Modules.UpdateManager.Implement;
 
 namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 {

@@ -9,8 +9,6 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.GoodsManagement;
 using VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure;
 using QuaviNex.Common;
-using QuaviNex.LogInfo;
-using TzxResourceLanguage.TzxHotSwitchLanguagePackage.Publish;
 using VeltaVia.Modules.StaticVariables;
 using ElmeVia.Modules.DeviceManager;
 

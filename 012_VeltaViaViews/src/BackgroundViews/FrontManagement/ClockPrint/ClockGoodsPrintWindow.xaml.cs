@@ -8,8 +8,6 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure;
 using QuaviNex.Common;
-using QuaviNex.LogInfo;
-using TzxResourceLanguage.TzxHotSwitchLanguagePackage.Publish;
 using VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint

@@ -17,19 +17,14 @@ using System.Windows.Media.Animation;
 using Microsoft.Win32;
 using QuaviNex.Core;
 using QuaviNex.Log;
-using QuaviNex.UDP;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.ConfigManagment;
-using ElmeVia.BaseViews;
 using ElmeVia.Modules.DeviceManager;
-using ElmeVia.Modules.DeviceManager.Infrastructure;
-using VeltaVia.Modules.BroadcastManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.ClockRowRulesManager;
-using VeltaVia.Views.BackgroundViews.FrontManagement.DeviceManager;
 
 namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
 {

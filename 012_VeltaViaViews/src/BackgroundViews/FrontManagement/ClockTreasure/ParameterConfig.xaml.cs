@@ -13,13 +13,9 @@ using ElmeVia.Modules;
 using ElmeVia.Modules.ParameterSetting;
 
 using FenteTia.Template;
-using FenteTia.UserMessageBox;
-using CalneZa.Franchisees;
 using VeltaVia.Modules;
-using VeltaVia.Modules.HttpWebApi;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Views.BackgroundViews.FranchiseeManager;
 
 namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
 {

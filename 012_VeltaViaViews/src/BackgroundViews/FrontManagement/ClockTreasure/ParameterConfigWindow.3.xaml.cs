@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using FenteTia.Template;
-using FenteTia.Controls.Manager;
 using System.Threading.Tasks;
-using VeltaVia.Models.Common;
-using VeltaVia.Modules.HardwareOperator.CameraManager;
-using CalneZa.Popups.Controls;
 using VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure

@@ -5,14 +5,9 @@ using System.Windows.Controls;
 using FenteTia;
 using FenteTia.Controls.CheckBoxs;
 using FenteTia.Template;
-using FenteTia.UserControlService;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.Role;
-using VeltaVia.Dal.Model.Parameter;
 using VeltaVia.Models;
 using QuaviNex.Log;
-using QuaviNex.Modules.Constant;
-using VeltaVia.Views.RoommanageViews;
 
 namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
 {

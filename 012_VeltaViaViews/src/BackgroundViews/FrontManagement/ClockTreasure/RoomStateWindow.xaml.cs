@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using FenteTia.Template;
 using FenteTia.Controls.ListBoxs;
-using FenteTia.Controls.TreeViews;
 using CalneZa.UI.Buttons;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
@@ -17,7 +16,6 @@ using ElmeVia.ViewModel;
 using System.Windows.Ink;
 using QuaviNex.Log;
 using VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure;
-using FenteTia.WindowMessageBox;
 using FenteTia.Controls.Buttons;
 
 using System.Reflection;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using ElmeVia.Modules.ParameterSetting;
 using GarviTro.Common;
-using ElmeVia.Common.UserParameter;
 using ElmeVia.Modules.StaticVariables;
 using GarviTro.VersionManager;
 using VeltaVia.Modules.Common;

@@ -8,7 +8,6 @@ using FenteTia.Template;
 using GarviTro.BLL.BaseDataManagement;
 using VeltaVia.Modules.AudioDevice;
 using VeltaVia.Modules.StaticVariables;
-using static FenteTia.Controls.MessageDialog.ZenrarenMessageDialogHelper;
 
 namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
 {

@@ -6,8 +6,6 @@ using System.Windows.Documents;
 using FenteTia.Template;
 using GarviTro.Common;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BaseData;
-using QuaviNex.TzxMemLocalServiceProxy;
 using QuaviNex.Core.DataServerHelper;
 using System.Collections.Generic;
 using GarviTro;

@@ -1,9 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
-using FenteTia.Controls.Messages;
 using FenteTia.Template;
-using FenteTia.Utils;
 using GarviTro.BLL.BaseDataManagement;
 using QuaviNex.Core;
 using VeltaVia.Modules.LogManager;

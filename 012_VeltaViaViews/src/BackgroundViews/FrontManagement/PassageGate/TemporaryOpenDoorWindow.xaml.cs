@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Documents;
 using FenteTia.Consts;
-using FenteTia.Enum;
 using FenteTia.Template;
 using GarviTro.BLL.BaseDataManagement;
 using System.Data.Entity;

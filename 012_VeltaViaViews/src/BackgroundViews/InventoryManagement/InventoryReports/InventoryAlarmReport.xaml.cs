@@ -17,7 +17,6 @@ using VeltaVia.Modules.InventoryOperation;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.UIHelper.UICommand;
 
 namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 {

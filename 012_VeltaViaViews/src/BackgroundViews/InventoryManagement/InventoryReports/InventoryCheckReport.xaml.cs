@@ -15,7 +15,6 @@ using VeltaVia.Modules.StaticVariables;
 using FenteTia.Controls.TextBoxs;
 using QuaviNex.Log;
 using ElmeVia.Models.Model;
-using ElmeVia.Models.VipModel;
 using System.Windows.Threading;
 using System.Data;
 

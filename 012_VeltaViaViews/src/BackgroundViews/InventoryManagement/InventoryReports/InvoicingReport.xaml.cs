@@ -18,7 +18,6 @@ using VeltaVia.Modules.Common;
 using VeltaVia.Modules.InventoryOperation;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
-using VeltaVia.Modules.ShowMsgHelper;
 using VeltaVia.Modules.StaticVariables;
 using ElmeVia.Models.Model;
 

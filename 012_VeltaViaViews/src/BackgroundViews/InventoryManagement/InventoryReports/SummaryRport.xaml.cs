@@ -1,4 +1,3 @@
-using gElc2miY3aN3O9TG7cF;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.SS.Util;
@@ -20,7 +19,6 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using QuaviNex.Log;
-using ElmeVia.Models.Config;
 using ElmeVia.Models.Model;
 using GarviTro.BLL.InventoryManagement;
 using VeltaVia.Modules.Common;

@@ -15,14 +15,11 @@ using System.Windows.Media;
 using System.Windows.Threading;
 
 using QuaviNex.Log;
-using ElmeVia.Models.LoginModels;
 using ElmeVia.Models.Model;
-using ElmeVia.Models.Models.Other;
 using FenteTia.Controls.ComboBoxs;
 using FenteTia.Controls.TextBoxs;
 using FenteTia.Template;
 using GarviTro;
-using GarviTro.BLL.BaseInfoManagement.AccountManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.InventoryManagement;
 using GarviTro.BLL.Login;
@@ -33,7 +30,6 @@ using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo;
-using VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase.Common;
 
 namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 {

@@ -18,7 +18,6 @@ using GarviTro.BLL.Login;
 using GarviTro.BLL.ParamsSettingManagment;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.Modules.MessageCenter;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo;
 

@@ -12,7 +12,6 @@ using GarviTro.BLL.InventoryManagement;
 using GarviTro;
 using System.Data;
 using VeltaVia.Modules.Common;
-using TZXMCControlForWPF;
 using VeltaVia.Modules.LogManager;
 
 namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase

@@ -2,19 +2,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using VeltaVia.Base;
-using VeltaVia.Modules.GlobalBusinessCache;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.ZenrarenAuthorityManage;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.InventoryManagement;
 using VeltaVia.Modules.LogManager;
 using CalneZa.UI;
-using CalneZa.UI.Toast;
-using GarviTro.DAL.InventoryManagement;
 using System;
-using FenteTia.Interface;
 
 namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Warehouse
 {

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
 using ElmeVia.Modules;
-using VeltaVia.Modules.ModelEntity;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports;
 using VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using QuaviNex.Log;
-using FenteTia.Messager;
 using GarviTro;
 using GarviTro.BLL.MarketingProgramManagement;
 using VeltaVia.Modules.LogManager;

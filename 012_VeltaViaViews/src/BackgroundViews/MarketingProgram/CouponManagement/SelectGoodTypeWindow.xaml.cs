@@ -5,8 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Collections.ObjectModel;
-using FenteTia.Controls.GridMessageControl;
-using GarviTro.DataAccess;
 using System.Data;
 using GarviTro.BLL.GoodsManagement;
 using QuaviNex.Log;

@@ -9,15 +9,6 @@ using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.GoodsManagement;
 using ElmeVia.Models.Model;
-using VeltaVia.CommonOperationLayer.FileDB;
-using VeltaVia.Views.BackgroundViews.BasicDataSettings;
-using VeltaVia.Views.BackgroundViews.SystemSettingsPages.ReceiptPrinter;
-using VeltaVia.Views.MainWindowViews.VipManagement;
-using VeltaVia.Views.SubWindowViews.GoodsWindow;
-using VeltaVia.Views.SubWindowViews.MemberManagement.VipWindow;
-using VeltaVia.Views.SubWindowViews.Printer;
-using VeltaVia.Views.SubWindowViews.VipCategoryOperation;
-using VeltaVia.Views.SubWindowViews.VipIntegralOperation;
 
 namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
 {

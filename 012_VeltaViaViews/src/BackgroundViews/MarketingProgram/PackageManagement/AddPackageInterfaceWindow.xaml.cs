@@ -5,29 +5,19 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using FenteTia.DataGridTemplateColumns;
-using FenteTia.Messages;
 using FenteTia.Template;
 using GarviTro;
-using GarviTro.BLL.CustomerRelationManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MarketingProgramManagement;
-using GarviTro.BLL.OperatorManagement;
-using GarviTro.BLL.VersionManagement;
 using GarviTro.Common;
 using GarviTro.VersionManager;
-using VeltaVia.Common.BackgroundCommon;
-using VeltaVia.Common.UIStyle;
-using VeltaVia.Models.Administration;
 using VeltaVia.Views.BackgroundViews.BaseInfo;
-using VeltaVia.Views.BackgroundViews.BaseInfo.CustomerApplication;
 using VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo;
 using QuaviNex.Common;
 using QuaviNex.Log;
 using ElmeVia.Modules.LogManager;
 using ElmeVia.Modules.StaticVariables;
 using ElmeVia.Modules.WebManager;
-using BelleRa.Payment.Helper;
 
 namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
 {

@@ -7,13 +7,11 @@ using FenteTia.Template;
 using VeltaVia.Models;
 using System.Collections.ObjectModel;
 using FenteTia.Controls.DataGrids;
-using ControlLib.Function.LoadRemindInfo;
 using VeltaVia.Modules;
 using VeltaVia.Modules.StaticVariables;
 using GarviTro;
 using GarviTro.BLL.GoodsManagement;
 using ElmeVia.Models.Model;
-using FenteTia.Controls.DialogControls;
 using VeltaVia.Modules.LogManager;
 using GarviTro.BLL.MarketingProgramManagement;
 

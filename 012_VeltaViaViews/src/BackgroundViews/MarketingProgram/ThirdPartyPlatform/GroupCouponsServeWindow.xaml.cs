@@ -8,12 +8,9 @@ using System.Collections.ObjectModel;
 using GarviTro.BLL.BaseDataManagement;
 using ElmeVia.Modules.WebManager;
 using GarviTro.BLL.GoodsManagement;
-using CalneZa.Core;
 using VeltaVia.ViewModel;
 using GarviTro.BLL.MarketingProgramManagement;
 using FenteTia.Template;
-using FenteTia.Controls.Forms;
-using GarviTro.Enum;
 namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
 {
     /// <summary>

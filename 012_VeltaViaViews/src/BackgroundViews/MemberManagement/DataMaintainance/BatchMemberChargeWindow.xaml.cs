@@ -22,7 +22,6 @@ using QuaviNex.Common;
 using ElmeVia.Modules.PrintManagerHelper;
 using ElmeVia.Modules.WebManager;
 using ElmeVia.Modules.SMSFunction;
-using ElmeVia.Modules.VoucherManager;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {

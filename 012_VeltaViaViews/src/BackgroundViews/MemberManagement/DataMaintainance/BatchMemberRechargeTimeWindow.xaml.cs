@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using FenteTia.Controls.Notifications;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
@@ -25,7 +24,6 @@ using ElmeVia.Modules.PrintManagerHelper;
 using QuaviNex.Common;
 using QuaviNex.Common.SoftVersion;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.DataController;
 using VeltaVia.Modules.DeviceInterface;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance

@@ -9,29 +9,15 @@ using System.Collections.ObjectModel;
 using FenteTia.Template;
 using FenteTia.Controls.ComboBoxs;
 using GarviTro;
-using VeltaVia.Modules.PublicOperation;
-using VeltaVia.Modules.Log;
-using GarviTro.BLL.AccessClientManagement;
 using VeltaVia.Properties;
-using VeltaVia.Views.UserControls.AuthorityManagement;
 using GarviTro.BLL.MemberManagement;
 using CalneZa.UI;
-using GarviTro.BLL.SystemSet;
 using GarviTro.BLL.EmployeeManagement;
 using VeltaVia.Modules.StaticVariables;
 using FenteTia.Controls.TextBoxs;
 using GarviTro.Common;
-using VeltaVia.Modules.CardReader;
-using QuaviNex.Utility;
-using VeltaVia.Modules.SmartBell;
-using BribeRo.HandlerEntitys;
-using DirectShowLib;
-using VeltaVia.Modules.WindowsManager;
-using VeltaVia.Modules.MachineReader;
 using QuaviNex.Log;
 using ElmeVia.Modules.SMSFunction;
-using FenteTia.Template.CardReader;
-using ZenrarenJiaJuProClient.Modules.LocalDataModule;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {

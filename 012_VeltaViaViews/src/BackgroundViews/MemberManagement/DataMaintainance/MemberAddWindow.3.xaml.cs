@@ -2,20 +2,14 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using FenteTia.Controls.DataGridVs;
-using FenteTia.Css.CssEntitys;
 using FenteTia.Template;
-using CalneZa.UI.UserControls;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
 using QuaviNex;
 using QuaviNex.Common;
 using QuaviNex.Device;
 using ElmeVia;
-using ElmeVia.PubEnums;
-using VeltaVia.Models.DataMaintainance;
 using VeltaVia.Modules.Common;
-using VeltaVia.Modules.DataMaintainance;
 using VeltaVia.Modules.DeviceInterface;
 using VeltaVia.Modules.MemberManager;
 using System.Collections.Generic;
@@ -25,7 +19,6 @@ using ElmeVia.Modules;
 using ElmeVia.Modules.WebManager;
 using ElmeVia.Modules.ParameterSetting;
 using FenteTia.Controls.ComboBoxs;
-using FenteTia.Controls.ComboBoxs.DataSources;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {

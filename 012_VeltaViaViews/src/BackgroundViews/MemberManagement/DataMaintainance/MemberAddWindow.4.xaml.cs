@@ -1,4 +1,3 @@
-using DirectShowLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,13 +12,7 @@ using GarviTro.BLL.MemberManagement;
 using GarviTro.Common;
 using GarviTro.BLL.EmployeeManagement;
 
-using VeltaVia.Modules.SharpAvi;
-using WPFMediaKit.DirectShow.Controls;
-using WPFMediaKit.DirectShow.MediaPlayers;
-using ElmeVia.Modules.Dialogs;
 using VeltaVia.Modules.Common;
-using CalneZa.Dialogs;
-using ElmeVia.Modules.HintDialog;
 using ElmeVia.Modules.WebManager;
 using ElmeVia.Modules.FaceDeviceManager;
 using ElmeVia;
@@ -27,8 +20,6 @@ using ElmeVia.Modules.ParameterSetting;
 using System.Windows.Media.Imaging;
 using QuaviNex.Log;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
-using VeltaVia.Modules.Keyboards.Net;
-using ElmeVia.Modules.HootITHelpManager;
 
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance

@@ -8,7 +8,6 @@ using ElmeVia.Modules.FaceDeviceManager;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Views.CommonWindows;
 using QuaviNex.Common;
 using ElmeVia.Modules.ParameterSetting;
 

@@ -22,8 +22,6 @@ using VeltaVia.Modules.DeviceInterface;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
-using VeltaVia.Views.SecondaryWindow;
-using WPFMediaKit.DirectShow.Controls;
 using static ElmeVia.Modules.ParameterSetting.MemberManagerParameterSetting;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance

@@ -16,13 +16,11 @@ using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.Common;
-using GarviTro.DatabaseFacility;
 
 
 using VeltaVia.Modules.DeviceInterface.FingerReaderManager;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
 using ElmeVia.Modules.ParameterSetting;
-using VeltaVia.Utility;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using FenteTia.Functions;
 using FenteTia.Template;
 using GarviTro;
 using VeltaVia.Modules.LogManager;

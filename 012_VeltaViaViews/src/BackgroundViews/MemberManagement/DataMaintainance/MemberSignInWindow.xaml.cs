@@ -16,9 +16,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
     using VeltaVia.Modules.Common;
     using VeltaVia.Modules.StaticVariables;
     using ElmeVia.Modules.ParameterSetting;
-    using FenteTia.Tools.MessageBox;
     using VeltaVia.Modules.LogManager;
-    using GarviTro.Entity;
     using GarviTro.BLL.MemberManagement;
     using GarviTro.BLL.PointManagement;
 

@@ -10,7 +10,6 @@ using FenteTia.Controls.TextBoxs;
 using FenteTia.Template;
 using GarviTro;
 using ElmeVia.Models.Model;
-using VeltaVia.Common.Utils;
 using QuaviNex.Log;
 using GarviTro.BLL.GoodsManagement;
 

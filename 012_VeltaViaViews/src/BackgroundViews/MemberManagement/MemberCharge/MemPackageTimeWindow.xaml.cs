@@ -23,7 +23,6 @@ using VeltaVia.Modules;
 using System.Collections.ObjectModel;
 using System.Data.Entity;
 using VeltaVia.Modules.LogManager;
-using GarviTro.DBModule;
 using VeltaVia.Modules.TzxPayManager;
 using VeltaVia.Modules.MemberManager;
 using QuaviNex.Device;
@@ -35,7 +34,6 @@ using VeltaVia.Modules.Common;
 using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.BLL.GoodsManagement;
 using ElmeVia.Modules.PrintManagerHelper;
-using VeltaVia.Views.BackgroundViews.WechatManager;
 using VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting;
 using ElmeVia.Modules.SMSFunction;
 

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Collections.ObjectModel;
-using GarviTro._enum;
 using FenteTia.Template;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge

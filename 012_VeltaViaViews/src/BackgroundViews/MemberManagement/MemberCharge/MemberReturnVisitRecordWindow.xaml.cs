@@ -13,7 +13,6 @@ using GarviTro.BLL.ReturnVisitServiceManager;
 
 using GarviTro;
 using FenteTia.Controls.TextBoxs;
-using FenteTia.Controls.MsgBox;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.PrintHelper;

@@ -30,9 +30,6 @@ using FenteTia.Controls.CheckBoxs;
 using ElmeVia.Modules.SMSFunction;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.DeviceInterface;
-using ElmeVia.Models.Model.EmpCommission;
-using ElmeVia.Modules.SettingsManager;
-using ElmeVia.Models.Settings;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 {

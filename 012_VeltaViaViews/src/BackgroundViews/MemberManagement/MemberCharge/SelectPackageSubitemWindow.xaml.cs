@@ -10,13 +10,10 @@ using FenteTia.Controls.CheckBoxs;
 using FenteTia.Controls.ComboBoxs;
 using FenteTia.Controls.DataGrids;
 using FenteTia.Controls.TextBoxs;
-using FenteTia.MessageCore;
 using FenteTia.Template;
-using CalneZa.UI.Table;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.BLL.FrontOfficePermissions;
 using GarviTro.BLL.MarketingProgramManagement;
 using QuaviNex.Log;
 using VeltaVia.Modules.StaticVariables;
@@ -24,8 +21,6 @@ using FenteTia.Controls.ListBoxs;
 using VeltaVia.Modules.LogManager;
 using FenteTia.Controls.Loadings;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Collections;
-using GarviTro.BLL.MemberMangement;
 using ElmeVia.Models.Model;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge

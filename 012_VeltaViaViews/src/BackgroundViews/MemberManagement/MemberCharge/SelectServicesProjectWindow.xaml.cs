@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using FenteTia.UserProperity;
 using System.Collections.ObjectModel;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro;

@@ -14,11 +14,9 @@ using FenteTia.Controls.TextBoxs;
 using QuaviNex.Common;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.VIPToolkitModels;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.PrintManagerHelper;
 using ElmeVia.Modules.WebManager;
-using BelleRa.Services.ZenrarenPayManager;
 using VeltaVia.Modules;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.DeviceInterface;
@@ -27,9 +25,7 @@ using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.ServiceManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.ZenrarenPayManager;
-using VeltaVia.Utils;
 using VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting;
-using VeltaVia.Widget;
 using QuaviNex.Log;
 using QuaviNex.Device;
 using VeltaVia.Models.Model;
@@ -37,7 +33,6 @@ using FenteTia.Controls.RadioButtons;
 using FenteTia.Controls.Labels;
 using ElmeVia.Models.Model;
 using System.Windows.Controls;
-using CalneZa.UI.WarnWindows;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using FenteTia.Template;
-using CalneZa.UI.MessageBoxAssistant;
 using GarviTro;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.BLL.MemberManagement;

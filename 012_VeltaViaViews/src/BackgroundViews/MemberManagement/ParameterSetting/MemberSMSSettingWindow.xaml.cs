@@ -7,9 +7,7 @@ using FenteTia.Template;
 using ElmeVia.Modules.ParameterSetting;
 using QuaviNex.Log;
 using ElmeVia.Modules.WebManager;
-using ElmeVia.Modules.DistributedFrameWorkQueueNetWork;
 using ElmeVia.Modules.SMSFunction;
-using static ElmeVia.Modules.SMSFunction.SMSFunctionManager;
 using ElmeVia.Modules.SMSFunction.SMSHttpAPI;
 
 

@@ -22,7 +22,6 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Threading;
-    using Z.EntityFramework.Extensions;
 
     /// <summary>
     /// ProtocolChargeFrm

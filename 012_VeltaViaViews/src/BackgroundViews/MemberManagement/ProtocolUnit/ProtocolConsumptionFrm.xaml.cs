@@ -13,11 +13,8 @@ using GarviTro.BLL.BusinessManager;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
-using VeltaVia.Modules.TipControl;
 using VeltaVia.Modules.StaticVariables;
 using ElmeVia.Models.Model;
-using ElmeVia.Models.ModelView;
-using VeltaVia.Views.BackgroundViews.Cashiers.StoredValue;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
 {

@@ -9,8 +9,6 @@ using GarviTro;
 using GarviTro.BLL.BusinessManager;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.Common;
-using GarviTro.WindowHelper;
-using VeltaVia.MainWindowManager;
 using VeltaVia.Modules.LogManager;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit

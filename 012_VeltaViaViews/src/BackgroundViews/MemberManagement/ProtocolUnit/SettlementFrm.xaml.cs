@@ -14,7 +14,6 @@ using GarviTro.BLL.BusinessManager;
 using GarviTro.BLL.MemberManagement;
 using VeltaVia.Modules;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.ViewsWindowManager;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.TzxPayManager;

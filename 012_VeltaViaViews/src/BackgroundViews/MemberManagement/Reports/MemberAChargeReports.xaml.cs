@@ -15,7 +15,6 @@ using GarviTro.BLL.MemberManagement;
 using ElmeVia.Modules.MarketingTimeHelper;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.PrintHelper;
-using FenteTia.Messages;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 {

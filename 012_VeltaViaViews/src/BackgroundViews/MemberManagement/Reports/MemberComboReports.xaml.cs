@@ -21,8 +21,6 @@ using GarviTro.BLL.MemberManagement;
 using ElmeVia.Modules.MarketingTimeHelper;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.SystemPublic;
-using VeltaVia.Views.AddCommonClass;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 {

@@ -18,7 +18,6 @@ using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.Trans;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 {

@@ -8,17 +8,13 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Collections.ObjectModel;
 using VeltaVia.Modules.LogManager;
-using QuaviNex.Lib;
 using FenteTia.Template;
-using FenteTia.Utils;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.PrintHelper;
 using QuaviNex.Log;
 using VeltaVia.Modules.StaticVariables;
 using GarviTro.BLL.MemberManagement;
 using GarviTro;
-using GarviTro.BLL.GroupClubSingletonInstance;
-using CalneZa.Model.Span;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 {

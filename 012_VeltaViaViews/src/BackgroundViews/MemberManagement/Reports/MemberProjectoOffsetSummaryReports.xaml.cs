@@ -8,8 +8,6 @@ using System.Windows.Threading;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.StandardConfigurationManagement;
-using ZenrarenMarketingVipSmartPro.Modules.Common;
 using VeltaVia.Modules;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.PrintHelper;

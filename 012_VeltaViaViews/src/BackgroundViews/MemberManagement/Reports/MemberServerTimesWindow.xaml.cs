@@ -13,17 +13,10 @@ using FenteTia.Template;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.MemberManagement.Views;
-using GarviTro.BLL.SysManagement;
 using VeltaVia.Modules.Common;
 using QuaviNex.Log;
 using GarviTro;
-using VeltaVia.Entities.RoutedCommand;
-using GarviTro.BLL.Common;
-using VeltaVia.Entities.Modules.Common;
-using VeltaVia.Popups.DefaultPopup;
 using CalneZa.UI;
-using TzxControlComponantLib.PopupDialogComponent;
 using ElmeVia.Modules.MarketingTimeHelper;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports

@@ -8,7 +8,6 @@ using System.Windows.Documents;
 using FenteTia.Controls.CheckBoxs;
 using FenteTia.Controls.ComboBoxs;
 using FenteTia.Controls.DataGrids;
-using FenteTia.Controls.Images;
 using FenteTia.Controls.Labels;
 using FenteTia.Controls.TextBoxs;
 using FenteTia.Template;

@@ -11,8 +11,6 @@ using ElmeVia.Modules.SMSFunction;
 using ElmeVia.Modules.ParameterSetting;
 using VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.Repository;
-using VeltaVia.Controls.UserMessageBox;
 using VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder

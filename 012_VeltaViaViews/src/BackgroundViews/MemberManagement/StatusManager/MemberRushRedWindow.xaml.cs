@@ -4,15 +4,12 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using VeltaVia.Result;
 using GarviTro.BLL.MemberManagement;
 using GarviTro;
 using QuaviNex.Device;
 using VeltaVia.Modules.DeviceInterface;
 using VeltaVia.Modules.MemberManager;
-using VeltaVia.ReturnResult;
 using FenteTia.Template;
-using VeltaVia.Views.SmartMessage;
 using GarviTro.BLL.BaseDataManagement;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager

@@ -6,8 +6,6 @@ using CalneZa.UI;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
 using System.Data.SqlClient;
-using ZenrarenTipPromptBox;
-using ZenrarenHelperLibrary;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 {

@@ -10,7 +10,6 @@ using QuaviNex.Log;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.PrintManagerHelper;
 using ElmeVia.Modules.WebManager;
-using BelleRa.Models.Entity;
 using FenteTia.Controls.Buttons;
 using FenteTia.Controls.CheckBoxs;
 using FenteTia.Controls.DataGrids;
@@ -30,7 +29,6 @@ using VeltaVia.Modules.ZenrarenPayManager;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
 using VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting;
 using static ElmeVia.Modules.ParameterSetting.MemberManagerParameterSetting;
-using MemberManager = VeltaVia.Modules.MemberManager.MemberManager;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 {

@@ -10,7 +10,6 @@ using VeltaVia.Modules.StaticVariables;
 using QuaviNex.Common;
 using QuaviNex.Device;
 using QuaviNex.Log;
-using QuaviNex.TzxMemLocalServiceProxy;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;

@@ -3,25 +3,19 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using FenteTia.Template;
-using GarviTro.Entity;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
 using System.Windows;
 using System.Windows.Controls;
-using VeltaVia.Views.BackgroundViews.Common;
 using FenteTia.Controls.Loadings;
-using VeltaVia.Views.BackgroundViews.MemberManagement.StorageCardAdd;
 using GarviTro.BLL.BaseDataManagement;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
 using System.Windows.Threading;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.Views.BackgroundViews.SystemConfig.BaseDataConfig.TimeCardManagement;
-using FenteTia.Message;
 using System.Windows.Controls.Primitives;
 using FenteTia.Controls.RadioButtons;
 using FenteTia.Controls.TextBoxs;
-using VeltaVia.Pos.EntryParameter;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 {

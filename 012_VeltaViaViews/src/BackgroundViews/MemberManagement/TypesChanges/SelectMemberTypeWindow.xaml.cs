@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using FenteTia.Template;
-using FenteTia.Functions.BaseUtilitiesFunctions;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
 using VeltaVia.Modules.LogManager;

@@ -12,7 +12,6 @@ using GarviTro;
 using GarviTro.BLL.PointManagement;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Views.ToolViews;
 
 namespace VeltaVia.Views.BackgroundViews.PointManagement.GiftInfoManagement
 {

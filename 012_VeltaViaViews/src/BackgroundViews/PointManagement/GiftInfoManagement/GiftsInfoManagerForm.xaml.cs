@@ -8,8 +8,6 @@ using QuaviNex.Log;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.PointManagement;
-using VeltaVia.Views.ToolViews;
-using CalneZa.UI.Storyboards;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
 using FenteTia.Controls.Buttons;

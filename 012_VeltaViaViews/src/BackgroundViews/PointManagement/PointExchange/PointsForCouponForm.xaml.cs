@@ -8,7 +8,6 @@ using FenteTia.Controls.Buttons;
 using FenteTia.Controls.ComboBoxs;
 using FenteTia.Controls.TextBoxs;
 using FenteTia.Controls.RadioButtons;
-using FenteTia.Primitives;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.Common;

@@ -18,34 +18,21 @@ using FenteTia.Controls;
 using FenteTia.Template;
 using FenteTia.Controls.Buttons;
 using GarviTro;
-using GarviTro.Model;
 using GarviTro.BLL;
 using VeltaVia.Views.BackgroundViews.MemberManagement.Reports;
 using VeltaVia.Modules.PrintHelper;
-using GarviTro.Model.QueryForms;
-using GarviTro.Model.SystemManagement;
 
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.DataValidate;
-using VeltaVia.Modules.ExceptionManagement;
 using VeltaVia.Modules.LogManager;
-using GarviTro.BLL.WarehousePresalesManagement;
 using GarviTro.BLL.SystemManagement;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using FenteTia.Controls.ComboBoxs;
-using ElmeVia.Modules.CardHelper;
-using BribeRo.MainBoard;
-using ElmeVia.DataBaseExtend.Version3And4;
-using ElmeVia.DataBaseExtend.Version1;
 using VeltaVia.Modules;
 using VeltaVia.Modules.Common;
 using ElmeVia.Modules.MarketingTimeHelper;
 using GarviTro.BLL.PointManagement;
-using GarviTro.Model.PointManagement;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.Model.BillsManagement;
-using ElmeVia.DataModelExtend.Version1;
 using System.Windows.Threading;
 
 #endregion

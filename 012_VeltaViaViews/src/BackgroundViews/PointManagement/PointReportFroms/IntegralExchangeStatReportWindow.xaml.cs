@@ -10,7 +10,6 @@ using FenteTia.Template;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using ElmeVia.Modules.MarketingTimeHelper;
-using GarviTro.DAO.MemberManagement;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.PointManagement;

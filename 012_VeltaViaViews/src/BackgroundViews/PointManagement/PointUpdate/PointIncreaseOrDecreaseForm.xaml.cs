@@ -8,58 +8,31 @@ using System.Windows.Input;
 
 using FenteTia.Template;
 using GarviTro;
-using GarviTro.BLL.BaseConfigurationManagement;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.PointManagement;
 
 using QuaviNex.Common;
-using QuaviNex.Debug;
 using QuaviNex.Device;
 using QuaviNex.Log;
-using QuaviNex.EncryptionHelper;
 
 using ElmeVia.Modules;
-using ElmeVia.Modules.LocalManager;
 using ElmeVia.Modules.WebManager;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.Authentication;
-using ElmeVia.ViewModels.PointManagement.PointUpdate;
-using ElmeVia.ViewModels.PointManagement.PointSearchView;
-using ElmeVia.ViewModels.BaseConfig.BrandManage;
-using ElmeVia.SharedViewModels;
-using ElmeVia.WebChussServiceReference;
 using ElmeVia.Modules.PrintManagerHelper;
 
 using VeltaVia.Modules.DeviceInterface;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.MemberManager;
-using VeltaVia.Modules.LangResource;
-using VeltaVia.Modules.Handlers;
 using VeltaVia.Modules.ServiceManager;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.Modules.LocalManager;
-using VeltaVia.Modules.LocalManager.Security;
-using VeltaVia.Modules.MainWindowManager;
-using VeltaVia.Models.AppComponent.Resource;
-using VeltaVia.Models.AppComponent.Log;
-using VeltaVia.Models.Common;
-using VeltaVia.Views.ClientWindows.ValueServices;
 using System.Windows.Threading;
 
-using FenteTia.Controls.Comboxs;
-using FenteTia.Controls.ProgressControl;
 
-using FenteTia.Controls.Boxes;
 using FenteTia.Controls.CheckBoxs;
 using FenteTia.Controls.ComboBoxs;
 using FenteTia.Controls.DataGrids;
-using FenteTia.Controls.Expanders;
-using FenteTia.Controls.Images;
-using FenteTia.Controls.InternationBoxs;
 using FenteTia.Controls.Labels;
-using FenteTia.Controls.Scrolls;
 using FenteTia.Controls.TextBoxs;
-using FenteTia.Controls.TreeViews;
 using FenteTia.Controls.RadioButtons;
 using FenteTia.Controls.Buttons;
 

@@ -11,7 +11,6 @@ using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.Login;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.Common;
-using VeltaVia.Modules.CommonHelper;
 using VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift

@@ -8,7 +8,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Threading;
 using FenteTia.Template;
-using VeltaVia.Modules.Holder;
 using GarviTro.BLL.BillsManagement;
 using FenteTia.Controls.DataGrids;
 using GarviTro;

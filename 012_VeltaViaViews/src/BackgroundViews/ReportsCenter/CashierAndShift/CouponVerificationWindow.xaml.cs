@@ -9,15 +9,11 @@ using GarviTro;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.Login;
 using GarviTro.Common;
-using VeltaVia.LocalizeConstants;
 using VeltaVia.Modules.Common;
-using VeltaVia.Modules.Helpers;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.ViewModel.ReportCenter;
 using FenteTia.Template;
-using VeltaVia.Views.ControlViews.MessageBoxViews;
 using CalneZa.UI;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift

@@ -5,7 +5,6 @@ using GarviTro;
 using GarviTro.Common;
 using FenteTia.Template;
 using System.Windows.Controls;
-using QuaviNex.ZYBoxMessageBox;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
 {

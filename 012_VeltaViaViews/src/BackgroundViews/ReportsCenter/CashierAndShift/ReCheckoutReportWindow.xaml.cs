@@ -1,4 +1,3 @@
-using CB.Print;
 using NPOI.HSSF.Record;
 using System;
 using System.Collections.Generic;
@@ -15,15 +14,11 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.Login;
-using GarviTro.DalHelper;
-using GarviTro.LinqApplaction;
-using GarviTro.SecurityCenterApplaction;
 using GarviTro.VersionManager;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.Themes;
 using ElmeVia.Modules.MarketingTimeHelper;
 using VeltaVia.ViewModel;
 

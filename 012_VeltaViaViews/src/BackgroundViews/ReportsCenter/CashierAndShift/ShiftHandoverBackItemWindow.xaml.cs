@@ -21,8 +21,6 @@ using VeltaVia.Modules.PrintHelper;
 using System.Printing;
 using GarviTro.BLL.MemberManagement;
 using VeltaVia.Modules.LogManager;
-using FenteTia.Modules.GlobalResourceDictionaryHelper;
-using static GarviTro.Common.GoodInfo;
 using ElmeVia.Modules.MarketingTimeHelper;
 using QuaviNex;
 using ElmeVia.Modules.ParameterSetting;

@@ -8,7 +8,6 @@ using QuaviNex.Log;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.VersionManager;
 using VeltaVia.Modules.Common;
-using VeltaVia.Modules.ExcelNPOI;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.StaticVariables;

@@ -1,4 +1,3 @@
-using MCServiceManager.UsersManager;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -11,16 +10,10 @@ using System.Windows.Documents;
 using System.Windows.Media.Animation;
 using QuaviNex;
 using QuaviNex.Log;
-using QuaviNex.Model;
 using FenteTia.Template;
-using FenteTia.TreeView;
 using GarviTro;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.GoodsManagement;
-using GarviTro.BLL.OutOrder;
-using GarviTro.BLL.SystemSetting;
-using GarviTro.OutputModel.ReportsCenter;
-using GarviTro.UnitOfWork;
 using BribeRo;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms

@@ -11,17 +11,12 @@ using System.ComponentModel;
 
 using System.Speech.Synthesis;
 using System.Data;
-using CommonFunction = TZXCommonFunKernel.CommonFuntions;
 
 using Newtonsoft.Json;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.BLL.Salaries;
-using GarviTro.BLL.LogManagement;
-using Z.EntityFramework.Extensions;
 
-using VeltaVia.Modules.Database;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
 

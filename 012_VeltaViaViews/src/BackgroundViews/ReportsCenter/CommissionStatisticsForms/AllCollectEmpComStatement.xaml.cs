@@ -5,13 +5,8 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using FenteTia.Controls.MessageBoxs;
 using FenteTia.Template;
-using GarviTro.Business;
-using GarviTro.ErrorLog;
-using GarviTro.Managers;
 using GarviTro.VersionManager;
-using ZenrarenExtensions;
 using VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms

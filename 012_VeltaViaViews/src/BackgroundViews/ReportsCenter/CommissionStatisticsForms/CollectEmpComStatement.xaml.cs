@@ -12,7 +12,6 @@ using System.Data;
 using FenteTia.Template;
 using VeltaVia.Models.DataGrids;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.ZenrarenFiles;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 {

@@ -7,9 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using QuaviNex.Log;
-using ElmeVia.Modules.FileHelper;
 using ElmeVia.Modules.MarketingTimeHelper;
-using ElmeVia.Modules.WindowHelper;
 
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;

@@ -7,7 +7,6 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
     using System.Windows.Controls;
     using System.Windows.Documents;
     using FenteTia.Template;
-    using FenteTia.TzxMessageBox;
     using GarviTro;
     using GarviTro.BLL.EmployeeManagement;
     using VeltaVia.Modules.Common;

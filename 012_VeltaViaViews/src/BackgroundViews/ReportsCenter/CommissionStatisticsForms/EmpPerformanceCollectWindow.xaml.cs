@@ -12,8 +12,6 @@ using FenteTia.Controls.Loadings;
 using FenteTia.Controls.ComboBoxs;
 using FenteTia.Template;
 using CalneZa.UI;
-using ElmeVia.BLL;
-using ElmeVia.Common.Bills;
 using ElmeVia.Modules.ParameterSetting;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using QuaviNex.Log;
-using FenteTia.MsgBox;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;

@@ -8,19 +8,14 @@ using System.Windows.Input;
 using FenteTia.Controls.ComboBoxs;
 using FenteTia.Controls.DataGrids;
 using FenteTia.Controls.Loadings;
-using FenteTia.ViewModel;
 using FenteTia.Template;
 using GarviTro.BLL.EmployeeManagement;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.ControlsManagement.ExportOrImport.ExportTo;
 using VeltaVia.Modules.CommissionManger;
 using VeltaVia.Modules.PrintHelper;
-using SimpleDataBase;
-using GarviTro.MembershipCard;
 using GarviTro;
 using GarviTro.Common;
 using VeltaVia.Modules.Common;
-using GarviTro.BLL.OrderManagement;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 {

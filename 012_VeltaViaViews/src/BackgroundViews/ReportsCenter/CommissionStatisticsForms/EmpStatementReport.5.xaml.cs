@@ -6,16 +6,10 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using FenteTia.Template;
-using CalneZa.UIControl;
 using GarviTro;
-using GarviTro.BLL.BasicSetting;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.GoodsManagement;
-using GarviTro.BLL.MarketingCenter;
-using VeltaVia.Views.BackgroundViews.EmployeeForms.EmployeePages.EmpAttendancePages;
-using VeltaVia.Views.BackgroundViews.MarketingCenterForms.RechargeManagementPage;
-using VeltaVia.Views.BackgroundViews.SettingForms.AdminForms.AdminExcelForms;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 {

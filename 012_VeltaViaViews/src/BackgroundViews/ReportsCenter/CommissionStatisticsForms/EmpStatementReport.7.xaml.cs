@@ -2,10 +2,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using FenteTia.Template;
-using QuaviNex.ComFunction;
 using GarviTro;
 using VeltaVia.Models;
-using TCLib.Extensions;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 {

@@ -23,14 +23,6 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
     using GarviTro.BLL.BaseDataManagement;
     using GarviTro.BLL.EmployeeManagement;
     using GarviTro.BLL.GoodsManagement;
-    using GarviTro.BLL.ReportForms;
-    using GarviTro.BLL.SettlementManagements;
-    using GarviTro.JsonModel.MemberInfo;
-    using GarviTro.JsonModel.SettlementManagements;
-    using GarviTro.model;
-    using GarviTro.model.DataModel;
-    using GarviTro.util;
-    using BelleRa.Helper;
     using VeltaVia.Views.BackgroundViews.ReportsCenter;
     public partial class EmpStatementReport : WindowBase
     {

@@ -13,10 +13,8 @@ using VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeSalary;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.MessageCodeOperator;
 using System.Threading.Tasks;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.SettingConfig;
 using QuaviNex.Log;
 using VeltaVia.Modules.PrintHelper;
 

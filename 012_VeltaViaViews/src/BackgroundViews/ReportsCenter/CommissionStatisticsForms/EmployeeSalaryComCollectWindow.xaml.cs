@@ -15,16 +15,12 @@ using FenteTia.Controls.Buttons;
 using GarviTro;
 using GarviTro.BLL;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.DAL;
-using GarviTro.Model;
-using GarviTro.ModelEx;
 
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeSalary;
-using FenteTia.Core.FilterKendoTreeView;
 
 using FenteTia.Controls.DataGrids;
 

@@ -10,7 +10,6 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
     using GarviTro;
     using GarviTro.BLL.EmployeeManagement;
     using GarviTro.BLL.ReserveManagement;
-    using VeltaVia.Modules.ActionOperation;
     using VeltaVia.Modules.Common;
     using VeltaVia.Modules.PrintHelper;
 

@@ -4,20 +4,11 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using ElmeVia.Modules.ParameterSetting;
-using GarviTro.BLL.AccountsPayableOrder;
-using GarviTro.BLL.AccountsReceivable;
-using GarviTro.BLL.AccountsReceivableDetail;
-using GarviTro.BLL.ArrearsRecord;
-using GarviTro.BLL.ChargeOffPayableOrderReContro;
-using GarviTro.BLL.ChargeOffRecords;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.RechargePaymentMethod;
 using GarviTro.Common;
 using VeltaVia.Models.DataGrids;
-using VeltaVia.Modules.ApproveManage;
 using VeltaVia.Modules.ResourceManager;
-using VeltaVia.Views.ViewModels;
 using GarviTro;
 
 

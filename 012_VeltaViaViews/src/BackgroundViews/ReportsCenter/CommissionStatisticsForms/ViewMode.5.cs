@@ -6,19 +6,12 @@ using System.Linq;
 using GarviTro;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.Common;
-using GarviTro.Models.ViewModel;
-using VeltaVia.Commons;
 
 using VeltaVia.Models.DataGrids;
-using ElmeVia.DataGrids;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.CommissionStatistics;
-using ElmeVia.DataTempModels;
 using VeltaVia.Modules.ResourceManager;
 using GarviTro.BLL;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.CommonMg;
-using ElmeVia.DataTempManager.PublicDataManager;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using VeltaVia.Modules.CommonFunction;
-using VeltaVia.Modules.SystemInfo;
 using VeltaVia.Models.DataGrids;
 using VeltaVia.Modules.ResourceManager;
 using GarviTro;

@@ -7,7 +7,6 @@ using System.Windows;
 using GarviTro;
 using GarviTro.BLL.EmployeeManagement;
 using VeltaVia.Models.DataGrids;
-using VeltaVia.Models.EnmuModel;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 {

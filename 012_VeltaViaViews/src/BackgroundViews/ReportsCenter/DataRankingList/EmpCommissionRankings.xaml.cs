@@ -19,7 +19,6 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList {
     using FenteTia.Controls.DataGrids;
     using FenteTia.Controls.Loadings;
     using FenteTia.Template;
-    using FenteTia.UITools;
     using CalneZa.UI;
     using GarviTro.BLL.EmployeeManagement;
     

@@ -11,7 +11,6 @@ using CalneZa.UI;
 using QuaviNex.Log;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.SystemSettingsManagement;
 using VeltaVia.Modules;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;

@@ -7,20 +7,13 @@ using System.Windows.Threading;
 using System.Threading.Tasks;
 using FenteTia.Controls.DataGrids;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.Common.Datas;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
-using VeltaVia.Modules.ToolHelper;
 using ElmeVia.Modules.MarketingTimeHelper;
-using GarviTro.BLL.RetreatManger;
 using VeltaVia.Modules;
-using VeltaVia.Modules.StaticData;
-using VeltaVia.Modules.Helpers.ProductItemHelper;
 using VeltaVia.Modules.StaticVariables;
-using GarviTro.Common.Filter;
 using FenteTia.Template;
-using VeltaVia.Modules.Helpers.DistributeHelpers;
 
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList

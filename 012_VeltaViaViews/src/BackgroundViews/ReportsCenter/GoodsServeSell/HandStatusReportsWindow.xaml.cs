@@ -11,15 +11,12 @@ using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.Login;
 using VeltaVia.Modules;
-using VeltaVia.Windows;
 using ElmeVia.Models.Model;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using GarviTro.BLL.GoodsManagement;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.Common;
-using QuaviNex.SystemHelper;
-using VeltaVia.Pages.MenuPages.BackgroundPages.ReportCenter.GoodsServeSell;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
 {

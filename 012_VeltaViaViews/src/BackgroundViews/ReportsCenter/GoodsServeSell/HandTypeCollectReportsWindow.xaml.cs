@@ -11,7 +11,6 @@ using System.Data;
 
 using QuaviNex.Log;
 
-using GarviTro.BLL.ReportManagement;
 using GarviTro;
 
 using FenteTia.Template;
@@ -22,15 +21,12 @@ using ElmeVia.Models.Model;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.Login;
 
-using ElmeVia.Helpers;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.PrintHelper;
-using VeltaVia.Modules.ExportExcelHelper;
 using VeltaVia.Modules.LogManager;
 using ElmeVia.Modules.MarketingTimeHelper;
-using Z.EntityFramework.Extensions;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
 {

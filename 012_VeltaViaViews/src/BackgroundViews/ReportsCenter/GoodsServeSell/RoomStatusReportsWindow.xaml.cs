@@ -13,7 +13,6 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.Modules.Message;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.StaticVariables;
 

@@ -16,8 +16,6 @@ using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using VeltaVia.Modules.Common;
 using GarviTro;
-using GarviTro.BLL.RoomManagement;
-using GarviTro.BLL.AccountingRulesManagement;
 
 
 

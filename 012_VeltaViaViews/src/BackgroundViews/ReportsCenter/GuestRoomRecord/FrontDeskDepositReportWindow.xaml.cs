@@ -18,7 +18,6 @@ using VeltaVia.Modules.StaticVariables;
 using Application = System.Windows.Application;
 using MessageBox = System.Windows.MessageBox;
 using Task = System.Threading.Tasks.Task;
-using ZenrarenMessageBox = FenteTia.MessageBox.MessageBox;
 
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GuestRoomRecord

@@ -10,13 +10,9 @@ using System.Data;
 using VeltaVia.Modules;
 using GarviTro;
 
-using VeltaVia.Modules.MCDatabaseManagement;
-using ElmeVia.Modules.XMLConfigManger;
-using ElmeVia.Modules.Entity;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using VeltaVia.Views.FrontDeskViews.GuestRoomWindow;
-using QuaviNex.TimeUtils;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
 using ElmeVia.Modules.ParameterSetting;

@@ -16,9 +16,6 @@ using VeltaVia.Modules.PrintHelper;
 using GarviTro.BLL.BillsManagement;
 using System.Data;
 using ElmeVia.Modules.MarketingTimeHelper;
-using FenteTia.Controls.DataGrids.TzxDataGridHelper;
-using ElmeVia.Modules.QuickMessageNotice;
-using ElmeVia.Modules.QuickPopWindowMessage;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
 {

@@ -9,9 +9,7 @@ using System.Windows.Input;
 
 using GarviTro;
 using VeltaVia.Modules.PrintHelper;
-using TzxGeneralPosApplication.Modules.Common;
 using VeltaVia.Views.FrontDeskViews.LadderPlayer;
-using VeltaVia.Classes;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
 {

@@ -9,13 +9,10 @@ using GarviTro;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.BillsManagement;
 using VeltaVia.Modules;
-using TzxApp;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.PrintHelper;
 using ElmeVia.Modules.MarketingTimeHelper;
 using ElmeVia.Modules.HandManagers;
-using VeltaVia.UserControls.BackgroundUcs.ReportCenter;
-using TzxBaseInfo.Model;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
 {

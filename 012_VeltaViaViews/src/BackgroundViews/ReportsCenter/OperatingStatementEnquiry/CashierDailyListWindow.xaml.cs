@@ -19,7 +19,6 @@ using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.UIHelper;
 using VeltaVia.Models.DataGrids;
 using VeltaVia.Models.DataGrids.Themes;
 

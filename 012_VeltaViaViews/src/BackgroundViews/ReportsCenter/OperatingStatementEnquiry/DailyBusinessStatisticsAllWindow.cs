@@ -19,7 +19,6 @@ using VeltaVia.Modules.Common;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms;
-using VeltaVia.Views.ThemeShop.SmartBoardHelper.MealMentChess;
 using QuaviNex.Log;
 using ElmeVia.Modules.LogManager;
 using ElmeVia.Modules.MarketingTimeHelper;

@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.BillsManagement;
 using QuaviNex.Log;
-using FenteTia.Controls.MessageBoxs;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.Common;

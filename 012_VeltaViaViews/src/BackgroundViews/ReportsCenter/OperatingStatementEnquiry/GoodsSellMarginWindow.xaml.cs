@@ -11,7 +11,6 @@ using GarviTro.BLL.GoodsManagement;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.XmlConfigReader;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 {

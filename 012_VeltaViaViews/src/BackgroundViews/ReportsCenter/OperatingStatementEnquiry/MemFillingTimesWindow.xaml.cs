@@ -13,7 +13,6 @@ using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.Tipper;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 {

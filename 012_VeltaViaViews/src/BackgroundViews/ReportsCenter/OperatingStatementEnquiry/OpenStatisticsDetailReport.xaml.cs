@@ -25,22 +25,17 @@ using QuaviNex.Log;
 using FenteTia.Controls.Buttons;
 using FenteTia.Controls.Labels;
 using FenteTia.Template;
-using CalneZa.Base;
 using CalneZa.UI;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.BusinessManager;
-using GarviTro.BLL.CustomBussiness;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.Common;
-using GarviTro.Model;
-using TzxPrintHelper;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.SystemInfo;
 using VeltaVia.Views.BackgroundViews.MemberManagement.Reports;
 #endregion
 

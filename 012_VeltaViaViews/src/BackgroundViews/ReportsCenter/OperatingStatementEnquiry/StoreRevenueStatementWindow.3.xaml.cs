@@ -4,26 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using VeltaVia.ViewModels;
-using SeltezaVipNetTransmit;
-using SeltezaVipNetTransmit.DatabaseORM.BI;
-using SeltezaVipNetTransmit.Entity;
-using FenteTia.DataGridExports;
-using TzxControlsLibrary.UControls;
 using GarviTro;
-using GarviTro.DatabaseOperation;
-using BelleRa.Common;
-using BelleRa.Views;
-using VeltaVia.Reporting;
-using VeltaVia.Vm;
-using VeltaVia.Vm.WpfBasic;
 using System.Windows.Threading;
-using VeltaVia.Utility.Common;
 using FenteTia.Template;
-using TzxCommon.CommonClass;
-using TzxCommon;
-using TzxControlsLibrary;
 using System.Linq.Expressions;
-using FenteTia.Controls.KeyBoardControl;
 
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry

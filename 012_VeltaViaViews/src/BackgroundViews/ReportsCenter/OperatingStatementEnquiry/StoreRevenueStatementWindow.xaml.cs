@@ -5,26 +5,17 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using QuaviNex.Log;
-using ElmeVia.BaseFuncTionsClasses;
-using ElmeVia.ClubPayment;
 using ElmeVia.Modules;
 using BelleRa;
-using FenteTia.Collections;
 using FenteTia.Template;
 using GarviTro;
 using VeltaVia.Models.DataGrids;
 using VeltaVia.Models.DataGrids.Themes;
-using VeltaVia.Models.Report;
-using VeltaVia.Models.SystemHelper;
-using VeltaVia.Models.SystemHelper.PrintInfoGetDataClashes;
 using VeltaVia.Modules;
 using VeltaVia.Modules.Common;
-using VeltaVia.Modules.DatabaseObjects;
-using VeltaVia.Modules.DBhelper;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms;
-using static VeltaVia.Modules.Enumerator.PublicEnum;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 {

@@ -14,7 +14,6 @@ using GarviTro.BLL.BillsManagement;
 using ElmeVia.Modules.MarketingTimeHelper;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.Modules.MessageHandler.MessageBox;
 using VeltaVia.Modules.StaticVariables;
 using System.Windows.Threading;
 

@@ -24,7 +24,6 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
     using QuaviNex.Log;
     using FenteTia.Controls.Labels;
     using ElmeVia.Modules.MarketingTimeHelper;
-    using FenteTia.Common;
 
     /// <summary>
     /// 类型统计报表查询

@@ -14,29 +14,18 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
     using FenteTia.Controls.ComboBoxs;
     using FenteTia.Controls.DataGrids;
     using FenteTia.Controls.Labels;
-    using FenteTia.Controls.ListViews;
     using FenteTia.Controls.Loadings;
     using FenteTia.Controls.TextBoxs;
-    using FenteTia.Language;
     using FenteTia.Template;
-    using FenteTia.Validation;
     using GarviTro.BLL.BillsManagement;
     using GarviTro.BLL.GoodsManagement;
     using GarviTro.BLL.Login;
-    using GarviTro.BLL.TableManagement;
     using GarviTro;
-    using BelleRa.PaymentControls;
     using VeltaVia.Modules.Common;
-    using VeltaVia.Modules.DeviceHelper;
-    using VeltaVia.Modules.SecretHelper;
     using VeltaVia.Modules.LogManager;
     using VeltaVia.Modules.StaticVariables;
     using VeltaVia.Modules.PrintHelper;
-    using VeltaVia.Modules.PermissionControl;
-    using ElmeVia.Modules.VipInformationComManager;
     using ElmeVia.Modules.ItemsManager;
-    using VeltaVia.Views.Payment;
-    using VeltaVia.Views.DiningBackViews;
 
     /// <summary>
     /// Interaction logic for FrontItemSellStatementWindow.xaml

@@ -8,7 +8,6 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
     using System.Windows.Controls;
     using System.Windows.Threading;
     using FenteTia.Controls.ComboBoxs;
-    using ZENRAREN.MC.BaseData;
     using QuaviNex.Log;
     using GarviTro;
     using GarviTro.BLL;

@@ -1,6 +1,3 @@
-using DotNetPrint;
-using LiveCharts;
-using LiveCharts.Wpf;
 using Microsoft.Win32;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -11,8 +8,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using FenteTia.Controls;
-using FenteTia.DateTimeSelection;
-using FenteTia.Extension;
 using FenteTia.Template;
 using FenteTia;
 using CalneZa.UI;
@@ -21,19 +16,10 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.Common;
-using GarviTro.DBAccessCommon;
 using ElmeVia.Modules.ItemsManager;
 using BelleRa;
 using BribeRo;
-using VELTAVIA.Model;
-using VELTAVIA.Modules.Devices;
-using VELTAVIA.Modules.SharedConfigurations;
-using VELTAVIA.View.BackgroundView.DataExport;
-using VELTAVIA.View.FrontHostView.Bills;
-using VeltaVia.Modules.AppSetting;
 using VeltaVia.Modules.ResourceManager;
-using VeltaVia.View;
-using VeltaVia.Views.FrontHostViews;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
 {

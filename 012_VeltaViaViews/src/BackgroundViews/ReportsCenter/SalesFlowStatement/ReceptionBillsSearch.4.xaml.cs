@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.StaffManagement;
 using GarviTro.BLL.GoodsManagement;
 using FenteTia.Template;
 using ElmeVia.Modules.ItemsManager;

@@ -7,22 +7,15 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using FenteTia.Global;
 using FenteTia.Template;
 using GarviTro;
-using GarviTro.AimMember;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.BLL.PrintTaskManagement;
-using GarviTro.BLL.ServiceItemManagement;
-using GarviTro.BLL.SystemDevice;
 using GarviTro.BLL.SystemManagement;
 using VeltaVia.Modules.Common;
-using VeltaVia.Modules.Hook;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.PublicHelpers;
 using VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatisticsForms;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement

@@ -9,7 +9,6 @@ using System.Windows.Markup;
 using System.Windows.Threading;
 using FenteTia.Template;
 using VeltaVia.Models;
-using VeltaVia.Models.ReportModels;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.PrintHelper;
 using ElmeVia.Modules.MarketingTimeHelper;

@@ -4,17 +4,10 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using FenteTia.CustomControl.ClockControl;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.Common;
 using ElmeVia;
-using BribeRo.DeviceOperation;
-using BribeRo.ZenrarenCustomManagement;
-using VeltaVia.BussinessManagement;
-using VeltaVia.Helps;
-using VeltaVia.Views.BackgroundViews.ConsumptionRecord;
-using VeltaVia.Views.BackgroundViews.SystemManagement.VipManagement;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
 {

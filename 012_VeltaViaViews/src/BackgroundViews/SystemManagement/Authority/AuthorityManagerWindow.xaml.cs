@@ -12,17 +12,13 @@ using GarviTro.BLL.Login;
 using GarviTro.BLL.SystemManagement;
 using QuaviNex.Log;
 using VeltaVia.Modules;
-using QuaviNex.MessageHelper;
 using VeltaVia.Modules.StaticVariables;
 using System.Collections.ObjectModel;
 using ElmeVia.Models.Model;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Views.BackgroundViews.SystemManagement.Operator;
-using CalneZa.UI.Style;
-using CalneZa.UI.ViewModel;
 using System.Data;
 using System.Data.Entity;
-using VeltaVia.Views.BackgroundViews.Examination.Teacher;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
 {

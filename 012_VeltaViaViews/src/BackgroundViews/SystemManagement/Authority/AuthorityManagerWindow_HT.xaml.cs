@@ -13,7 +13,6 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
     using GarviTro.BLL.Login;
     using GarviTro.BLL.SystemManagement;
     using ElmeVia.Models.Model;
-    using VeltaVia.Modules.MessageBoxModel;
     using VeltaVia.Modules.StaticVariables;
     using VeltaVia.Views.BackgroundViews.SystemManagement.Operator;
     using base_user_account = GarviTro.base_user_account;

@@ -12,7 +12,6 @@ using FenteTia.Controls.CheckBoxs;
 using FenteTia.Template;
 using ElmeVia.Models.Model;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.Modules.MessageBoxManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.SystemManagement.Operator;
 using BLL = GarviTro.BLL;

@@ -19,7 +19,6 @@ using FenteTia.Controls.CheckBoxs;
 using VeltaVia.Modules;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using FenteTia.Controls.MessageBoxs;
 using VeltaVia.Views.BackgroundViews.SystemManagement.Operator;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using GarviTro;
 using GarviTro.BLL.SystemManagement;
-using FenteTia.Controls.MessageDialog;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.RegisterSoft;

@@ -15,8 +15,6 @@ using FenteTia.Controls;
 using QuaviNex.Common;
 using QuaviNex.Core;
 using QuaviNex.Log;
-using QuaviNex.TzxMemLocalServiceProxy;
-using ElmeVia.Modules.InventoryManager;
 using ElmeVia.Modules.MarketingTimeHelper;
 using ElmeVia.Modules.MemberManager;
 using ElmeVia.Modules.ParameterSetting;

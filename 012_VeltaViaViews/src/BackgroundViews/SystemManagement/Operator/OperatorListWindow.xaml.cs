@@ -9,8 +9,6 @@ using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
 using GarviTro;
 using QuaviNex.Log;
-using VeltaVia.Views.BackgroundViews.SystemManagement.Function;
-using VeltaVia.Views.BackgroundViews.SearchWindows;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
 {

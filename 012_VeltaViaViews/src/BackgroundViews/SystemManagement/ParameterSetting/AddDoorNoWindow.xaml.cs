@@ -5,7 +5,6 @@ using FenteTia.Template;
 using FenteTia.Controls.TextBoxs;
 using FenteTia.Controls.RadioButtons;
 using FenteTia.Controls.Buttons;
-using VeltaVia.Modules.Helpers;
 using VeltaVia.Modules.LogManager;
 using FenteTia.Modules;
 

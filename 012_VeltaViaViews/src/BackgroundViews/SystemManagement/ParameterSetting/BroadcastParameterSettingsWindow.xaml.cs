@@ -7,17 +7,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
     using System.Windows;
     using System.Windows.Controls;
     using FenteTia.Template;
-    using ElmeVia.Common.Classes;
     using GarviTro.Common;
     using ElmeVia.Common;
     using ElmeVia.Modules.ParameterSetting;
-    using GarviTro.DataModel;
-    using GarviTro.Common.DataModel;
     using ElmeVia.Modules.WebManager;
-    using CalneZa.Views.Controls;
-    using ElmeVia.Manager.Gather;
-    using FenteTia.Controls.Windows;
-    using GarviTro.Common.Threading;
     using System.Windows.Threading;
 
     /// <summary>

@@ -6,7 +6,6 @@ using FenteTia.Template;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.VersionManager;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.SoundControl;
 using ElmeVia.Modules.WebManager;
 using VeltaVia.Modules.SmartCabinetLock;
 using ElmeVia.Modules.StaticVariables;

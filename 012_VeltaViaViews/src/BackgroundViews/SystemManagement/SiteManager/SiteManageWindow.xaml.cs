@@ -9,12 +9,10 @@ using FenteTia.Controls.DataGrids;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 
-using VeltaVia.Modules.Helpers;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
 using QuaviNex.Log;
 using System.Windows.Controls;
-using QuaviNex.TzxMemLocalServiceProxy;
 using QuaviNex.Core;
 using QuaviNex.Common;
 

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Windows;
 using System.Windows.Input;
-using FenteTia.Controls.ChildWindows;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.RegisterSoft;
 using FenteTia.Controls.ComboBoxs;
@@ -16,9 +15,6 @@ using QuaviNex.Core;
 using System.Threading;
 using System.Windows.Threading;
 using ElmeVia.Modules.WebManager;
-using ElmeVia.Modules.PrintComponent;
-using VeltaVia.Modules.FuntionHelper;
-using ElmeVia.Modules.DatabaseFunction.SystemManagement;
 using ElmeVia.Modules.LogManager;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.SoftRegister

@@ -1,6 +1,5 @@
 using FenteTia.Template;
 using QuaviNex.Common;
-using ZENRARENMessage;
 using BelleRa;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment

@@ -1,6 +1,4 @@
-using FenteTia.Controls.PrintControl;
 using System.Windows.Controls;
-using FenteTia.macro;
 
 namespace VeltaVia.Views.FrontDeskViews.BillsReceipt.GuestRoomPrint
 {

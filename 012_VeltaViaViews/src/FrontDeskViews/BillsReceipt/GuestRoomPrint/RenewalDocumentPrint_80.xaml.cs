@@ -1,5 +1,3 @@
-using FenteTia.Controls.PrintControl;
-using FenteTia.macro;
 using System.Windows.Controls;
 using System.Windows;
 

@@ -8,13 +8,8 @@ using QuaviNex.Common;
 using GarviTro.Common;
 using System.Net.NetworkInformation;
 using FenteTia.Controls.CheckBoxs;
-using FenteTia.Common;
 using System.Diagnostics.Contracts;
 using GarviTro.VersionManager;
-using GarviTro.BLL.ViewModel;
-using GarviTro.Models.Middle;
-using GarviTro.Models;
-using GarviTro.Tables;
 using static VeltaVia.Modules.StaticVariables.PublicVariables;
 
 namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSetting

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using FenteTia.Template;
-using QuaviNex.Manager;
 using ElmeVia.Modules.StaticVariables;
 using System.Xml;
 using VeltaVia.Properties;

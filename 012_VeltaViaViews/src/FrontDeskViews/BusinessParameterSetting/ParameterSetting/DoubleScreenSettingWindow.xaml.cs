@@ -4,8 +4,6 @@ using System.Windows;
 using QuaviNex.Common;
 using FenteTia.Template;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.Helpers.Registration;
-using VeltaVia.ExceptionHandling;
 using VeltaVia.Modules.StaticVariables;
 using System.Collections.Generic;
 using GarviTro;

@@ -8,7 +8,6 @@ using ElmeVia.Modules.ParameterSetting;
 using VeltaVia.Modules.OutsideDevice;
 using System.Printing;
 using VeltaVia.Modules.LogManager;
-using ElmeVia.Modules.RunVariables;
 using QuaviNex.Log;
 using VeltaVia.Modules.SmartCabinetLock;
 using VeltaVia.Modules.StaticVariables;

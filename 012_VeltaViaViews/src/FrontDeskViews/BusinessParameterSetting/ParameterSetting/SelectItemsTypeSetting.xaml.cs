@@ -13,7 +13,6 @@ using GarviTro;
 using GarviTro.BLL.GoodsManagement;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.Utils;
 
 namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSetting
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using QuaviNex.TzxMemLocalServiceProxy;
 
 namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSetting
 {

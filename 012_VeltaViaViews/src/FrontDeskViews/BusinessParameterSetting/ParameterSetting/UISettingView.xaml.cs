@@ -4,13 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
-using GarviTro.Entitites;
 
-using VeltaVia.Modules.DabaseTableHandle;
 using System.Linq.Expressions;
 using ElmeVia.Modules.ParameterSetting;
 
-using FenteTia.Controls.MessageBox;
 using GarviTro.VersionManager;
 
 namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSetting

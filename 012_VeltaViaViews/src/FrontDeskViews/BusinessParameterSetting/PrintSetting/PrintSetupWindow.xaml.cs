@@ -10,10 +10,8 @@ using GarviTro.VersionManager;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.StaticVariables;
 using QuaviNex.Log;
-using ElmeVia.Modules.CacheManager.CacheManagers;
 using ElmeVia.Modules.DeviceManager;
 using ElmeVia.Modules.ParameterSetting;
-using BelleRa.Modules.PermissionManager;
 using VeltaVia.Modules.LogManager;
 
 using System.Windows.Forms;

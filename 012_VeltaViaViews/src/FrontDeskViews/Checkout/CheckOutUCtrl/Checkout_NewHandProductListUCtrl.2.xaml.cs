@@ -17,15 +17,9 @@ using GarviTro.Common;
 using GarviTro;
 using ElmeVia.Modules.ItemsManager;
 using System.Collections.ObjectModel;
-using ElmeVia.Models.Enum;
-using ElmeVia.Helpers.TransactionDealHelper;
 using VeltaVia.Modules.CheckoutManager;
-using GarviTro.BLL.PaymentModuleManagement;
-using GarviTro.Common.Extension;
 using QuaviNex;
-using QuaviNex.TzxMemLocalServiceProxy;
 using VeltaVia.Modules.ServiceManager;
-using GarviTro.BLL.Common;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {

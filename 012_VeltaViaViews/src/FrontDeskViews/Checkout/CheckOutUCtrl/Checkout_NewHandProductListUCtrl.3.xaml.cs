@@ -7,12 +7,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using FenteTia.CustomControl;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using VeltaVia.Modules.CheckoutManager;
 using ElmeVia.Models.Model;
-using ElmeVia.Models.ViewModels.FrontDesk.Checkout;
 using ElmeVia.Modules.CheckoutManager;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl

@@ -5,21 +5,14 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using static ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting;
-using static ElmeVia.Modules.CheckoutManager.OrderManager;
 using static ElmeVia.Modules.CheckoutManager.OrderBillManager;
 
-using VeltaVia.Attributes;
 using ElmeVia.Modules.CheckoutManager;
-using VeltaVia.Config;
 using VeltaVia.Modules.CheckoutManager;
-using VeltaVia.Modules.FrontDeskManager;
-using VeltaVia.Modules.SentryBox;
 using VeltaVia.Views.FrontDeskViews;
 using static ElmeVia.Modules.CheckoutManager.CommodityManger;
 
-using ElmeVia.Modules.VopBasketManager;
 
-using DorvaLixLib.BasicInfos;
 using FenteTia.Controls.CheckBoxs;
 using ElmeVia.Models.Model;
 

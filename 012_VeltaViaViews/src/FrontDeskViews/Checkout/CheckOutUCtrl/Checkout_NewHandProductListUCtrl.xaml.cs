@@ -8,23 +8,17 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Markup;
 using FenteTia.Controls.ListBoxs;
-using FenteTia.UserControls.MainMenuCtr.Checkout.RightFunctionUCtrl;
 using GarviTro;
 using GarviTro.Common;
 using VeltaVia.Modules;
 using QuaviNex;
-using ElmeVia.Models.FrontDesk;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules;
 using ElmeVia.Modules.CheckoutManager;
-using ElmeVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl;
-using FenteTia.Controls.World;
-using VeltaVia.Views.FrontDeskViews.CustomerManager;
 using VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.SmartCabinetLock;
 using ElmeVia.Modules.ParameterSetting;
-using VeltaVia.Modules.ParameterSetting;
 using FenteTia;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl

@@ -16,14 +16,12 @@ using VeltaVia.Views.FrontDeskViews.LadderPlayer;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.GoodsManagement;
-using GarviTro.BLL.ParamManagement;
 using GarviTro.Common;
 using QuaviNex.Log;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.ThirdParty;
-using ElmeVia.Modules.TimerTaskManager;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {

@@ -5,31 +5,17 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
 using System.Windows.Documents;
-using ElmeVia.Modules.ChargebackService;
-using VeltaVia.Modules.ReductionManager.RoomInfoBathFund;
-using VeltaVia.Modules.PrintOrders;
 using GarviTro.VersionManager;
-using ElmeVia.Modules.OnlineInformationService;
-using VeltaVia.ZENRARENManage.TimeChargeSetting.BalancingRules;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.Common;
 using GarviTro;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Views.PaymentViews.FrmGiveChangeTicket;
 using VeltaVia.Modules.ReductionManager;
 using ElmeVia.Modules.CheckoutManager;
 using VeltaVia.Modules.CheckoutManager;
-using ElmeVia.Modules.DataAccessExtensions;
 using ElmeVia.Modules.ParameterSetting;
-using BribeRo.DeciceManager;
-using VeltaVia.CommonHelper;
-using VeltaVia.View.FrontDeskViews.OperationView;
-using VeltaVia.Views.DerateViews.AuthorizationViews;
 using VeltaVia.Views.FrontDeskViews.LadderPlayer;
-using VeltaVia.Views.MemberViews.VipMemberRelatedViews;
-using VeltaVia.Modules.ReductionManager.HandTimeOutDerate;
 using System.Data;
-using VeltaVia.Modules.ReductionManager.VipTimeReduction;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {

@@ -9,23 +9,16 @@ using VeltaVia.Common;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.SmartCabinetLock;
-using VeltaVia.Views.FrontDeskViews.Checkout.CheckOutWindows;
 using VeltaVia.Views.FrontDeskViews.LadderPlayer;
-using VeltaVia.Views.FrontDeskViews.SamllFunctionWindow;
 using QuaviNex.Log;
-using QuaviNex.ModalWindow.SingleParameter;
 using ElmeVia;
 using ElmeVia.Modules.CheckoutManager;
-using ElmeVia.Modules.CommonFunction;
 using GarviTro;
 using GarviTro.BLL;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.MarketingProgramManagement;
-using VeltaVia.Views.FrontDeskViews.SelectMemberCheckIn;
-using GarviTro.BLL.System_Manage;
 using GarviTro.BLL.MemberManagement;
-using QuaviNex.PublicFunction;
 using System.ComponentModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl

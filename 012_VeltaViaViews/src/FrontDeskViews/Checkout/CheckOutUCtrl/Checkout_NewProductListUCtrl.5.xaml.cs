@@ -7,8 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using GarviTro.Common;
-using VeltaVia.Common.Functions;
-using VeltaVia.Common.Services;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.MemberManager;
 using QuaviNex.Common;

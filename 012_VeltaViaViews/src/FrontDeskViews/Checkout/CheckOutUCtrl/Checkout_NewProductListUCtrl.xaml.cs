@@ -7,11 +7,6 @@ using System.Windows.Input;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using ElmeVia.Modules.CheckoutManager;
-using FenteTia.Modules.SysMessageControl;
-using static FenteTia.Windows.ZenrarenWindow;
-using FenteTia.Modules.SysMessageControl.SysMessageWindowsModels;
-using ElmeVia.Modules.CheckoutManager.CheckoutModels;
-using ElmeVia.Modules.Message;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL;
@@ -20,26 +15,12 @@ using VeltaVia.Modules.StaticVariables;
 using QuaviNex;
 using GarviTro.VersionManager;
 using ElmeVia.Models.Model;
-using GarviTro.BLL.BussinessLibraryTools;
 using System.Windows.Threading;
 using ElmeVia.Modules.ParameterSetting;
-using VeltaVia.Views.FrontDeskViews.MusicBoxView.MusicBoxUCtrl;
-using GarviTro.BLL.BussinessLibraryTools.SysMessageBoxHelper;
-using VeltaVia.Views.GoodManage.GoodFamilyView;
-using ElmeVia.Modules.GoodManage.GoodFamilyManage;
 using VeltaVia.Modules.CheckoutManager;
-using VeltaVia.Views.FrontDeskViews.RoomManageView;
 using VeltaVia.Views.FrontDeskViews.LadderPlayer;
 using VeltaVia.Modules.ServiceManager;
-using VeltaVia.Views.FrontDeskViews.SparringShipView;
 using ElmeVia.Modules.ItemsManager;
-using FenteTia.Modules.SysMessageControl.SystemVoiceModule;
-using ElmeVia.Modules.Agent;
-using QuaviNex.CommonLibrary.CalcLibrary.CalcForFiancial;
-using VeltaVia.Views.FrontDeskViews.Checkout.CheckoutPayUCtrl;
-using ElmeVia.Models.Model.VoiceBroadcast;
-using ZenrarenMCCommonUIDisplay.Bussiness.ZenrarenSpeechAdapter;
-using ElmeVia.Modules.VersionManager;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {

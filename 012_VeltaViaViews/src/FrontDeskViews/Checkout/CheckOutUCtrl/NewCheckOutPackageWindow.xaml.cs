@@ -14,7 +14,6 @@ using System.Threading.Tasks;
 using GarviTro;
 using ElmeVia.Modules.ItemsManager;
 using FenteTia.Controls.CheckBoxs;
-using ElmeVia.Modules.PackageConfigManager;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {

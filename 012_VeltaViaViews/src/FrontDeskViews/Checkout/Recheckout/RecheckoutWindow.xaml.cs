@@ -10,23 +10,16 @@ using QuaviNex.Common;
 using QuaviNex.Log;
 using ElmeVia.Modules.ItemsManager;
 using ElmeVia.Modules.MarketingTimeHelper;
-using FenteTia.Data;
 using FenteTia.Template;
-using FenteTia.Views.MessageBoxs;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.BusinessOrganizationManagement;
-using GarviTro.BLL.ClearAccountsManagement;
-using GarviTro.BLL.ItemManagements;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.SystemManagement;
-using GarviTro.Models;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.ServiceManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.TzxPayManager;
-using BelleRa.TZXPayDll;
 using VeltaVia.Views.FrontDeskViews.DocumentsQuery;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout

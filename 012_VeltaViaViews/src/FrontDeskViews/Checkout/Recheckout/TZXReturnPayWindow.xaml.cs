@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using QuaviNex.Common;
 using VeltaVia.Modules.StaticVariables;
 using GarviTro;
-using CalneZa.UI.Controls;
 using VeltaVia.ViewModel;
 using VeltaVia.Modules.LogManager;
 using BelleRa;

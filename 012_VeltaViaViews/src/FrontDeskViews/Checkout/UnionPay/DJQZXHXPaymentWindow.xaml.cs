@@ -29,8 +29,6 @@ using FenteTia.Controls.Buttons;
 using FenteTia.Controls.Loadings;
 using FenteTia.Controls.RadioButtons;
 using FenteTia.Controls.TextBoxs;
-using FenteTia.Convert.BooleanToVisibilityConverts;
-using FenteTia.Extensions;
 using CheckoutManager = VeltaVia.Modules.CheckoutManager.CheckoutManager;
 using DiscountManager = ElmeVia.Modules.DiscountManager.DiscountManager;
 using GoodsManagement = GarviTro.BLL.GoodsManagement.GoodsManagement;

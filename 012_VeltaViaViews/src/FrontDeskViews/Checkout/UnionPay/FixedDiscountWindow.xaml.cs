@@ -7,7 +7,6 @@ using FenteTia.Controls.KeyBoard;
 using FenteTia.Template;
 using ElmeVia.Modules.ParameterSetting;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.Tool;
 using QuaviNex;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay

@@ -8,19 +8,14 @@ using GarviTro.BLL.BaseDataManagement;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.StaticVariables;
 using FenteTia.Template;
-using FenteTia.CustomWindow;
 using GarviTro.BLL.MemberManagement;
 using ElmeVia.Modules.CheckoutManager;
 using System.Collections.ObjectModel;
 using MemberManager = VeltaVia.Modules.MemberManager;
-using ZLControlComponentLib.CustomEncapsulationControl.MsgCtrl;
-using Z.EntityFramework.Extensions;
 using VeltaVia.Modules.DeviceInterface;
 using System.Windows.Threading;
 using VeltaVia.Views.FrontDeskViews.HandOperation;
 using VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation;
-using GarviTro.BLL.RepeatConsumeManagement;
-using GarviTro.BLL.MasterControl;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {

@@ -7,11 +7,8 @@ using System.Windows.Documents;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.GuestRoomManagement;
 using GarviTro.BLL.MemberManagement;
 using ElmeVia;
-using ElmeVia.Modules.BaseFunctionManager.ConfigManager;
-using ElmeVia.Modules.BaseFunctionManager.PermissionManager;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.GuestRoomMcb;
 using ElmeVia.Modules.MemberManager;
@@ -19,8 +16,6 @@ using ElmeVia.Models.Model;
 using VeltaVia.Modules;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.MemberManager;
-using VeltaVia.Utility;
-using VeltaVia.Utility.DataFormat;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {

@@ -8,24 +8,14 @@ using FenteTia.Template;
 using VeltaVia.Modules.CheckoutManager;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro;
-using VeltaVia.Views.FrontDeskViews.Register;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Views.FrontDeskViews.MemberPage;
 using GarviTro.BLL.MemberManagement;
-using VeltaVia.Modules.FaceRecognition;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.CheckoutManager.CheckoutManager;
-using GarviTro.BLL.RoomControl;
-using GarviTro.BLL.BusinessAlgorithm;
-using GarviTro.BLL.MemberManagement.AggregationData;
-using CalneZa.UI.SoundPlayer;
-using VeltaVia.Views.FrontDeskViews.Payment.PaymentWay;
-using VeltaVia.Views.FrontDeskViews.MemberPage.UnionPay;
-using VeltaVia.Views.FrontDeskViews.Payment;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.GuestRoomMcb;
 using NAudio.Wave;
-using VeltaVia.Views.FrontDeskViews.Checkout.Modles;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {

@@ -14,11 +14,9 @@ using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.DeviceInterface;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.BLL.MemberManagement;
-using QuaviNex.Printer;
 using QuaviNex.Device;
 using ElmeVia.Common;
 using ElmeVia.Modules.CheckoutManager;
-using ElmeVia.Modules.GridInfoManager;
 using QuaviNex.Common;
 using VeltaVia.Views.FrontDeskViews.Checkout.Recheckout;
 

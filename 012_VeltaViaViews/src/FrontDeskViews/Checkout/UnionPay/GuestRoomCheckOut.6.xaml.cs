@@ -1,4 +1,3 @@
-using DirectShowLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,28 +5,14 @@ using System.Printing;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using FenteTia.Custom;
 using FenteTia.Template;
 using GarviTro;
-using GarviTro.BLL.Common;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.RoomStatus;
-using TzxUtility.Logger;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.Common;
-using VeltaVia.Modules.CommonFunction;
-using VeltaVia.Modules.DAOManager;
-using VeltaVia.Modules.DataManager;
 using VeltaVia.Modules.DeviceInterface;
 using VeltaVia.Modules.MemberManager;
-using VeltaVia.Modules.RoomManager;
-using VeltaVia.Modules.RoutePage;
-using VeltaVia.Modules.SensitiveManager;
-using VeltaVia.Modules.UserManager;
-using VeltaVia.Util.DeviceInterface;
 using VeltaVia.Views.BackgroundViews.MemberManagement;
-using VeltaVia.Views.BackgroundViews.Value;
-using static VeltaVia.Models.XMLHardActivatedModels.XMLHardActivatedModel.ActivatedDeviceConfigModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {

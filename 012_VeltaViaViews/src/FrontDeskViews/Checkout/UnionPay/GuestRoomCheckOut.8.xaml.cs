@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Threading;
 using GarviTro;
-using TZXVIPMembershipManagement.BLL.FunctionControl;
 using VeltaVia.Modules.MemberManager;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.CheckoutManager;
@@ -16,7 +15,6 @@ using GarviTro.Common;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.ReductionManager;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.Function.Model.Model;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {

@@ -2,19 +2,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Data.Entity;
-using Z.EntityFramework.Extensions;
 using GarviTro;
 using System.Data.Entity.Core;
 using System.Xml.Serialization;
-using CalneZa.UI.Dialogs;
 using FenteTia.Template;
-using VeltaVia.Modules.SqlService.MemService;
 using FenteTia.Controls;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.ViewModels;
 using VeltaVia.Modules.Common;
-using VeltaVia.Modules.FileDirectoryService;
-using VeltaVia.Modules.JSON;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {

@@ -1,9 +1,6 @@
 using System.Windows;
-using CalneZa.UI.Dialogs;
 using FenteTia.Template;
 using VeltaVia.Modules.CheckoutManager;
-using VeltaVia.Modules.RoomService;
-using VeltaVia.Modules.OrderInfoDBService;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {

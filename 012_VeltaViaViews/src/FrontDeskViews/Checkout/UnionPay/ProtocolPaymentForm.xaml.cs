@@ -13,11 +13,8 @@ using FenteTia.Controls.TextBoxs;
 using FenteTia.Controls.Buttons;
 using VeltaVia.Modules.StaticVariables;
 using FenteTia.Controls.ComboBoxs;
-using VeltaVia.Modules.Extensions.PrintProvider;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Views.FrontDeskViews.MemberPage;
-using FenteTia.MessageShower;
-using FenteTia.KeyPadView;
 using FenteTia.Controls.Labels;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay

@@ -4,11 +4,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using FenteTia.Template;
 using FenteTia.Controls.Buttons;
-using VeltaVia.Helpers;
 using ElmeVia.Modules.WebManager;
 using GarviTro.BLL.BaseDataManagement;
 using Winform = System.Windows.Forms;
-using VeltaVia.Enums;
 using Microsoft.Win32;
 using GarviTro;
 

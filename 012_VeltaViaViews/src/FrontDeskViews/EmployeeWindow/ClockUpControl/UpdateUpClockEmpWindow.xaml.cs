@@ -16,21 +16,14 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
     using GarviTro.BLL.BaseDataManagement;
     using GarviTro.BLL.BillsManagement;
     using GarviTro.BLL.EmployeeManagement;
-    using GarviTro.BLL.SystemSettingManagement;
     using QuaviNex.Log;
     using ElmeVia.Models.Model;
     using ElmeVia.Modules.BellDeviceMsgManager;
     using ElmeVia.Modules.EmployeeManagerMCB;
     using ElmeVia.Modules.ItemsManager;
-    using ElmeVia.Modules.SystemSettingManager;
-    using ElmeVia.Modules.SystemSettingManager.Model;
     using VeltaVia.Modules.LogManager;
-    using VeltaVia.Modules.PowerJurisdictionManager;
     using VeltaVia.Modules.StaticVariables;
     using VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission;
-    using VeltaVia.Views.FrontDeskViews.BillSettlement;
-    using FenteTia.Controls.MessageBox;
-    using ShiftState = ElmeVia.Modules.EmployeeManagerMCB.EmployeeManager.ShiftState;
 
     /// <summary>
     /// UpdateUpClockEmpWindow.xaml 的交互逻辑

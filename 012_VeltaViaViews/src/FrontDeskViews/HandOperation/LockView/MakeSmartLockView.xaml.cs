@@ -7,17 +7,12 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using QuaviNex;
 using FenteTia.Controls.Buttons;
-using CalneZa.Common;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using VeltaVia.Modules.AccessControleLock;
 using VeltaVia.Modules.SmartCabinetLock;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.TcpCode.Models;
 using VeltaVia.Views.FrontDeskViews.HandOperation;
-using BelleRa.Models;
 using VeltaVia.Modules.ShoeCabinetLock;
-using TzxPrintFunction;
 using System.Windows.Threading;
 
 namespace VeltaVia.Views.FrontDeskViews.HandOperation.LockView

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using GarviTro.BLL.BaseDataManagement;
-using VeltaVia.Modules.AccessControleLock;
 
 using VeltaVia.Modules.SmartCabinetLock;
 using VeltaVia.Modules.SmartCabinetLock.SDK;

@@ -1,4 +1,3 @@
-using BD.Steward.Models.Models;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -6,23 +5,19 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ElmeVia.Models.Base;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
-using ElmeVia.Modules.LogManagerBussiness;
 using ElmeVia.Modules.ParameterSetting;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
-using GarviTro.BLL.FrontDeskManagement.RoomStateManager;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.VersionManager;
 using VeltaVia.Modules;
 using VeltaVia.Modules.CommissionManger;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Views.ExtendsWindow;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

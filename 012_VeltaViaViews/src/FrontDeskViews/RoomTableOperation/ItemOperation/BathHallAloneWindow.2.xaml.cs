@@ -24,23 +24,18 @@ using GarviTro;
 using VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation;
 
 //别的窗口引用
-using VeltaVia.Modules.BillOperations;
-using VeltaVia.Modules.ReceptionOperations.ReservationBill;
 
 //别的窗口引用
-using ElmeVia.Modules.BillManagers;
 using GarviTro.BLL.BillsManagement;
 using ElmeVia.Modules.HandManagers; 
 using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.BaseDataManagement;
 using QuaviNex;
 
-using VeltaVia.Publics.PublicWindows;
 using ElmeVia.Modules.CheckoutManager;
 using VeltaVia.Modules.ServiceManager;
 using VeltaVia.Modules.StaticVariables;
 using FenteTia.Template;
-using FenteTia.Others;
 using VeltaVia.Modules;
 using System.Windows.Markup;
 

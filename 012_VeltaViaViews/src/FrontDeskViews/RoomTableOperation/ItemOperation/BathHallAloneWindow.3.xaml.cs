@@ -12,9 +12,7 @@ using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
 using QuaviNex.Log;
-using VeltaVia.Resources.CommonControls;
 using ElmeVia.Modules.CheckoutManager;
-using ElmeVia.Modules.BusinessViewModules.PrestoreControlManager;
 using ElmeVia.Modules.HandManagers;
 using ElmeVia.Modules.ParameterSetting;
 

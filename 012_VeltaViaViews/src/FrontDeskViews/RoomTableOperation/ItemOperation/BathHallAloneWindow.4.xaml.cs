@@ -1,4 +1,3 @@
-using DirectShowLib;
 using NAudio.Wave;
 using System;
 using System.Collections.Generic;
@@ -13,7 +12,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro;
-using ElmeVia.Models.Extension;
 
 using GarviTro.BLL.GoodsManagement;
 using System.Media;
@@ -21,25 +19,16 @@ using FenteTia.Controls.ListBoxs;
 using FenteTia.Controls.TextBoxs;
 using GarviTro.BLL.BillsManagement;
 using BribeRo;
-using VeltaVia.Controls.Views;
 using FenteTia.Controls.Buttons;
 using VeltaVia.Modules.ClockRowRulesManager;
 using ElmeVia.Modules.ParameterSetting;
-using VeltaVia.Modules.Classes;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.WXOrderManager.WXDataParseManager;
 using Newtonsoft.Json;
 using QuaviNex.Log;
-using VeltaVia.Modules.PropertySetting.ParameterSettingExecutor;
-using GarviTro.Modules;
 using ElmeVia.Modules.HandManagers;
 using FenteTia.Template;
-using VeltaVia.Modules.FrontDeskManagers;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Models.Model;
-using ElmeVia.Modules.SystemText;
-using VeltaVia.Views.CashierViews.BasicInformationSettingMainMenu;
-using ElmeVia.Modules.PermissionsManager;
 using VeltaVia.Views.FrontDeskViews.DoubleScreen;
 using SoftVersionType = GarviTro.VersionManager.SoftVersionType;
 

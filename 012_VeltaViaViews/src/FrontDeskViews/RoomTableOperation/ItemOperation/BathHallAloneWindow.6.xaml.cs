@@ -1,13 +1,9 @@
 using System;
 using VeltaVia.Modules.ClockRowRulesManager;
-using VeltaVia.Modules.HandSchedulingManager;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.OperateShow;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.TreatmentChargingManager;
-using VeltaVia.Views.FrontDeskViews.CommonView.HandCreate;
 using VeltaVia.Views.FrontDeskViews.HandOperation;
-using VeltaVia.Views.FrontDeskViews.PromptView;
 using VeltaVia.Views.FrontDeskViews.EmployeeWindow;
 using System.Collections.Generic;
 using System.Windows;
@@ -15,7 +11,6 @@ using System.Windows.Controls;
 using FenteTia.Controls.Buttons;
 using FenteTia.Template;
 using QuaviNex.Common;
-using ElmeVia.Beans;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.BellDeviceMsgManager;
 using ElmeVia.Modules.EmployeeManagerMCB;
@@ -24,14 +19,12 @@ using ElmeVia.Modules.ItemsManager;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.PrintManagerHelper;
 using ElmeVia.Modules.SchedulingManager;
-using ElmeVia.Modules.WebClient;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.VersionManager;
-using VeltaVia.Views.MainScreenView;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

@@ -19,13 +19,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
     using VeltaVia.Modules.LogManager;
     using VeltaVia.Modules.StaticVariables;
     using VeltaVia.Views;
-    using VeltaVia.Views.SystemManager;
-    using static FenteTia.CommonDlg.MessageCenter;
     using GarviTro.BLL.BillsManagement;
     using VeltaVia.Modules.DoubleScreenView;
     using QuaviNex.Core;
     using ElmeVia.Modules.CheckoutManager;
-    using GarviTro.CommonData;
     using VeltaVia.Modules.ResourceManager;
     using ElmeVia.Modules.BellDeviceMsgManager;
     using GarviTro.BLL.BaseDataManagement;
@@ -37,7 +34,6 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
     using ElmeVia.Modules.EmployeeManagerMCB;
     using QuaviNex.Common;
     using VeltaVia.Modules.ForegroundManager;
-    using VeltaVia.Views.FrontDeskViews.RoomTableOperation.CheckOutLayoutViews;
 
     /// <summary>
     /// BathHallAloneWindow.xaml 的交互逻辑

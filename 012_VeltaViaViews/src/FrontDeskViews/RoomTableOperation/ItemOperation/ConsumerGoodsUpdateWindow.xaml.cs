@@ -5,8 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using QuaviNex.PublicValue;
-using QuaviNex.PublicValue;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;

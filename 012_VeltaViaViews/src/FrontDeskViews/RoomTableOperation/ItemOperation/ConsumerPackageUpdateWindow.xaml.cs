@@ -8,46 +8,28 @@ using System.Windows.Input;
 using FenteTia.Controls.Buttons;
 using FenteTia.Controls.DataGrids;
 using FenteTia.Controls.ListBoxs;
-using FenteTia.Controls.Window;
 using FenteTia.Template;
-using FenteTia.Templete;
-using FenteTia.UIExtendPropertys;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.ClockManagement;
 using GarviTro.BLL.GoodsManagement;
-using GarviTro.BLL.GoodsManagementToTop;
 using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.SystemBasic;
 using VeltaVia.Modules.ClockRowRulesManager;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.StaticVariables;
 
-using VeltaVia.Views.FrontDeskViews.RoomTableOperation.RoomItemsControl;
 
 using ElmeVia.Modules.CheckoutManager;
-using static BaseConstantParamenter.EnumPropertys.DrinksOpModelEnum;
 using DBB = GarviTro;
 using VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission;
 using ElmeVia.Modules.EmployeeManagerMCB;
-using VeltaVia.Modules.PrintManage.CreditCard;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.ItemsManager;
 using VeltaVia.Modules.LogManager;
-using FenteTia.UIHelper;
-using BaseConstantParamenter.EnumPropertys;
 using System.Windows.Controls;
-using FenteTia.Templete.FramworkWindow;
-using VeltaVia.Modules.MembershipPassManager;
 using ElmeVia.Models;
 using GarviTro;
-using GarviTro.BLL.Base;
-using BaseConstantParamenter.EnumPropertys.ShopInfo;
-using ElmeVia.Modules.RoomReception;
-using ElmeVia.Modules.EmployeeManager;
 using System.Data;
 using GarviTro.BLL.EmployeeManagement;
-using VeltaVia.Modules.ConstantParamenter;
 
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using FenteTia.Template;
 using GarviTro;
-using GarviTro.BLL.BasicDataManagement.ServerItemManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
 using ElmeVia.Modules.DiscountManager;
@@ -14,10 +13,8 @@ using ElmeVia.Modules.ItemsManager;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.ResourceManager;
-using VeltaVia.Modules.Session;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission;
-using BelleRa.Bussiness.MemberOperations;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

@@ -14,7 +14,6 @@ using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.GoodsManagement;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using WpfControl.PublicClass;
 using VeltaVia.Modules.ResourceManager;
 using ElmeVia.Modules.HandManagers;
 using VeltaVia.Modules.MemberManager;

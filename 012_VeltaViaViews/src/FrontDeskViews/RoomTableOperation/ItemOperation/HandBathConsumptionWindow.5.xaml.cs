@@ -4,8 +4,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.ItemsManager;
-using ZenrarenTools;
-using ZENRARENUsercontrolLib;
 using VeltaVia.Modules;
 using VeltaVia.Views.FrontDeskViews.HandOperation;
 using VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation;

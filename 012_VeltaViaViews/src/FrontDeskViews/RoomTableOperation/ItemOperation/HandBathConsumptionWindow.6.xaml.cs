@@ -14,11 +14,9 @@ using ElmeVia.Models.Model;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.ParamsSettingManagment;
-using VeltaVia.Enums;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.FrontDeskViews.Checkout.Recheckout;
-using ElmeVia.Modules.MessageManager;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

@@ -7,15 +7,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using FenteTia.CustomControls;
-using FenteTia.DataPickers;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.BossManagerment;
 using GarviTro.BLL.EmployeeManagement;
-using ElmeVia.Modules.CardManagement;
 using VeltaVia.Modules.LogManager;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation

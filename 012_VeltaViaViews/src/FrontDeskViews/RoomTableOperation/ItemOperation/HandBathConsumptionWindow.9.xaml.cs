@@ -10,11 +10,6 @@ using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Models.Model;
 using System.Collections.ObjectModel;
 using FenteTia.Template;
-using ElmeVia.Modules.FrontOfficeManager.WaiterMonitoringManager;
-using FenteTia.Tools;
-using FenteTia.Dispatchers;
-using ElmeVia.Models.Model.TempModel;
-using QuaviNex.Consts;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

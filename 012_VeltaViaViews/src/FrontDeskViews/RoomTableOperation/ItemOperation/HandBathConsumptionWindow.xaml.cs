@@ -11,7 +11,6 @@ using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.Common;
 using GarviTro;
 using VeltaVia.Modules.ServiceManager;
-using QuaviNex.TzxMemLocalServiceProxy;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

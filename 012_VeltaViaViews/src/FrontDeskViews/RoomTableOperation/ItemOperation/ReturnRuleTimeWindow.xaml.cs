@@ -9,7 +9,6 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.Common;
 using ElmeVia.Modules.DeviceManager;
 using ElmeVia.Modules.ParameterSetting;
-using VeltaVia.Modules.PrintManager;
 using ElmeVia.Modules.RoomManager;
 using GarviTro.BLL.WebUploadRecordManagement;
 using GarviTro.BLL.BillsManagement;

@@ -10,33 +10,16 @@ using System.Windows.Threading;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.HandManagers;
 using ElmeVia.Modules.ParameterSetting;
-using FenteTia.TzxBillControl.BillsZQGLs;
-using FenteTia.TzxComboBoxs;
-using FenteTia.TzxComboBoxs.AreaConbox;
-using FenteTia.TzxComboBoxs.EmployeeConbox;
-using FenteTia.TzxDataGridsHelper;
-using FenteTia.TzxTools;
-using FenteTia.TzxTools.QuaviNexs;
-using FenteTia.TzxTools.TzxConstans;
-using FenteTia.TzxTools.TzxImages;
-using ResourcesTool;
 using VeltaVia.Modules.ClockRowRulesManager;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.TzxAlertBox;
 using VeltaVia.Views.FrontDeskViews.DoubleScreen;
 using QuaviNex.Core.DataServerHelper;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.BoardViewsManagement;
-using GarviTro.BLL.CouponManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MemberManagement;
-using GarviTro.BLL.PackageManagement;
-using GarviTro.BLL.RoomManagement;
-using GarviTro.ConfigManager;
 using GarviTro.VersionManager;
-using GarviTro.ZXVipDB;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

@@ -12,13 +12,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
     using GarviTro.BLL.BillsManagement;
     using GarviTro.BLL.BossManagerment;
     using GarviTro.BLL.EmployeeManagement;
-    using GarviTro.BLL.PackageManagemnet;
-    using GarviTro.BLL.SpotMeal;
     using BribeRo;
     using VeltaVia.Modules.LogManager;
     using VeltaVia.Modules.StaticVariables;
-    using VeltaVia.Modules.UIFactory;
-    using ElmeVia.Common.Voice;
     using ElmeVia.Modules.EmployeeManagerMCB;
     using ElmeVia.Modules.HandManagers;
     using ElmeVia.Modules.ItemsManager;

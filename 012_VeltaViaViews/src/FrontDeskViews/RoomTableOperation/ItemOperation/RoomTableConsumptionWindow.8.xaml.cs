@@ -7,14 +7,12 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using FenteTia.Template;
-using FenteTia.Toast;
 using GarviTro;
 using ElmeVia.Models.Model;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.DoubleScreenView;
 using VeltaVia.Modules.ForegroundManager;
-using VeltaVia.Modules.HandManager;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.ServiceManager;
@@ -28,14 +26,12 @@ using ElmeVia.Modules.ThirdParty;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.Common;
-using GarviTro.Modules.Model;
 using ElmeVia.Modules.HandManagers;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using ElmeVia.Modules.PrintManagerHelper;
 using QuaviNex.Common;
 using ElmeVia.Modules.BellDeviceMsgManager;
 using GarviTro.BLL.BaseDataManagement;
-using ElmeVia.Modules.MemberFunction;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

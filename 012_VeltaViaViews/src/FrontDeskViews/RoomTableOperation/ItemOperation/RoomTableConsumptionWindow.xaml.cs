@@ -7,32 +7,17 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using FenteTia.Template;
 using GarviTro;
-using VeltaVia.Modules.ModelDataBaseLogic;
-using VeltaVia.Modules.StaticFunctions;
 using VeltaVia.Modules.StaticVariables;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.HandManagers;
-using VeltaVia.Views.FrontDeskViews.CheckOutOperation;
-using ElmeVia.Modules.FrontPlatformDBLogic;
 using ElmeVia.Modules.ParameterSetting;
 using GarviTro.VersionManager;
 using VeltaVia.Modules.DoubleScreenView;
 using VeltaVia.Modules.LogManager;
-using CalneZa.UI.Windows;
 using VeltaVia.Views.FrontDeskViews;
-using VeltaVia.Views.FrontDeskViews.FrontDeskOperationViews;
-using VeltaVia.Views.OtherViews;
-using ElmeVia.Modules.PermissionProcess;
-using ElmeVia.Enums;
-using GarviTro.BaseDataManager;
-using ElmeVia.Modules.BaseDataManager;
-using VeltaVia.Views.BaseDataView;
-using ElmeVia.Modules.HandoverManager;
-using ElmeVia.Modules.FunctionLibrary;
 using System.Windows.Threading;
 using FenteTia.Controls.TextBoxs;
-using QuaviNex.OtherManager;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

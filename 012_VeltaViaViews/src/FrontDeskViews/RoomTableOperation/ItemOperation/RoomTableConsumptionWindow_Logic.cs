@@ -11,28 +11,15 @@ using GarviTro.BLL.BillsManagement;
 using GarviTro;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.HandManagers;
-using VeltaVia.Views.FrontDeskViews.Receptions;
 using VeltaVia.Modules.DoubleScreenView;
 using GarviTro.BLL.EmployeeManagement;
-using ElmeVia.Models.ViewModel;
 using QuaviNex.Log;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL;
 using VeltaVia.Modules.LogManager;
 using QuaviNex.ZenrarenMemLocalServiceProxy;
 using ElmeVia.Modules.CheckoutManager;
-using FenteTia.Controls.PopUpWindows;
 using FenteTia.Controls.Buttons;
-using VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation.RoomTableConsumption;
-using VeltaVia.Views.FrontDeskViews.ReportAnalysis;
-using VeltaVia.Views.FrontDeskViews.ReportAnalysis.ConsumptionReports.WindowDisplay;
-using FenteTia.ResourceManagement;
-using ZenrarenNetPayment;
-using VeltaVia.Views.FingerprintIntegration.FingerprintCheckout;
-using ZenrarenCustomComponents;
-using VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation.CompanyConsumption;
-using VeltaVia.Views.FrontDeskViews.Receptions.ReceptionCashierManagement.PayMoneyManagement;
-using VeltaVia.Views.FrontDeskViews.Receptions.ReceptionCashierManagement.PayMoneyManagement.ReceptionNewPayMoneyWin;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

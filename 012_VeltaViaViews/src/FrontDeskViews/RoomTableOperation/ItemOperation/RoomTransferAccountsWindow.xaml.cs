@@ -4,14 +4,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using VeltaVia.ViewModel;
-using GarviTro.ModelObjs;
 using FenteTia.Template;
 using GarviTro;
-using GarviTro.ModelObjs.RoomOpObjs;
-using VeltaVia.Modules.AddProdsModule;
-using VeltaVia.Modules.VirtualCurrencyModule;
-using VeltaVia.MyCommand;
-using VeltaVia.Modules.QueryDialogModule;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

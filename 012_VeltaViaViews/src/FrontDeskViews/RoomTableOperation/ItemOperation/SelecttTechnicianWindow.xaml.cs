@@ -1,15 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using VeltaVia.Modules.SysSetModule;
 using VeltaVia.ViewModel;
-using GarviTro.ModelObjs;
 using FenteTia.Template;
-using GarviTro.ModelObjs.RoomOpObjs;
-using VeltaVia.Modules.AddProdsModule;
-using VeltaVia.Modules.VirtualCurrencyModule;
-using VeltaVia.MyCommand;
-using VeltaVia.Modules.QueryDialogModule;
 using VeltaVia.Modules.StaticVariables;
 using GarviTro.VersionManager;
 using GarviTro;

@@ -10,11 +10,9 @@ using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
-using GarviTro.BLL.CommonFunctionLogManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.Common;
-using GarviTro.Models.Other;
 using VeltaVia.Modules.CommissionManger;
 using VeltaVia.Modules.ForegroundManager;
 using VeltaVia.Modules.LogManager;
@@ -25,9 +23,6 @@ using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.DiscountManager;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using ElmeVia.Modules.ParameterSetting;
-using GarviTro.EntityMapping.BillsManagement;
-using GarviTro.EntityMapping.BaseDataManagement;
-using GarviTro.EntityMapping.EmployeeManagement;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GarviTro.BLL.ReserveManagement;
 using GarviTro.BLL.GoodsManagement;
-using CalneZa.BaseTypeWindow;
 using ElmeVia.Modules.ItemsManager;
 using GarviTro.BLL.BaseDataManagement;
 using System.Windows.Threading;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using ElmeVia.Modules.PayManager;
 using ElmeVia.Modules.RoomManager;
 using FenteTia.Controls.Buttons;
 using FenteTia.Controls.RadioButtons;
@@ -13,7 +12,6 @@ using GarviTro.Common;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
-using static FenteTia.Common.StaticFunction;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
 {

@@ -20,7 +20,6 @@ using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.Common;
-using GarviTro.MallsDB_Table;
 using GarviTro.VersionManager;
 using VeltaVia.Modules.EmpManage;
 using VeltaVia.Modules.LogManager;
@@ -32,7 +31,6 @@ using VeltaVia.Views.FrontDeskViews.Checkout;
 using VeltaVia.Views.FrontDeskViews.LadderPlayer;
 using VeltaVia.Views.FrontDeskViews.MemberPage;
 using VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation;
-using ElmeVia.Modules.TttCoupon;
 using System.Xml.Serialization;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation

@@ -5,14 +5,11 @@ using System.Linq;
 
 using System.Windows;
 using System.Windows.Controls;
-using GarviTro.TzxModel;
 using System.Windows.Input;
-using FenteTia.Controls.Windows;
 using GarviTro;
 using ElmeVia.Modules.CheckoutManager;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
-using QuaviNex.TzxTips;
 using FenteTia.Template;
 using ElmeVia.Modules.RoomManager;
 using static System.Windows.Application;

@@ -21,9 +21,7 @@ using ElmeVia.Modules.CheckoutManager;
 using GarviTro.BLL.EmployeeManagement;
 using ElmeVia.Modules.CheckOutPrint;
 using ElmeVia.Modules.LogManager;
-using GeniusCode.Framework.Core.Epson.UnifiedPOS;
 using ElmeVia.Modules.StaticVariables;
-using GeniusCode.Framework.Core.Epson.UnifiedPOS.Printer;
 using ElmeVia.Modules.PrintManagerHelper;
 using ElmeVia.Models.Model;
 

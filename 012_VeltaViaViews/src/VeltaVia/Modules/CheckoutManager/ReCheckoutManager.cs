@@ -25,7 +25,6 @@ using VeltaVia.Modules.Common;
 namespace VeltaVia.Modules.CheckoutManager
 {
     using BillsManager = GarviTro.BLL.BillsManagement.BillsManager;
-    using MemberManager = VeltaVia.Modules.MemberManager.MemberManager;
 
     /// <summary>
     /// 重结算管理类

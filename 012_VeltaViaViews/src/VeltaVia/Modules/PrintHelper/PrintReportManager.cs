@@ -9,7 +9,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Threading;
-using VBprinter;
 using System.Drawing.Printing;
 using System.Drawing;
 using System.IO;

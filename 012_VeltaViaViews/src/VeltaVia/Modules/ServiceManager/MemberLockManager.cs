@@ -4,7 +4,6 @@ using QuaviNex.Core;
 using QuaviNex.ZenrarenMemLocalServiceProxy;
 using GarviTro.Common;
 using VeltaVia.Modules.StaticVariables;
-using static QuaviNex.Utils;
 
 namespace VeltaVia.Modules.ServiceManager
 {

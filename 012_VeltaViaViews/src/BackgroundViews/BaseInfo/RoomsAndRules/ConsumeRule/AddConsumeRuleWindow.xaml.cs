@@ -9,7 +9,6 @@ using System.Windows.Threading;
 using GarviTro;
 using VeltaVia.Modules;
 using CalneZa.UI;
-using ElmeVia.BLL.Business;
 using GarviTro.BLL.GoodsManagement;
 using VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo;
 using ElmeVia.Modules.WebManager;

@@ -1,7 +1,5 @@
 using System.Data;
 using GarviTro;
-using VeltaVia.Utils.Common;
-using VeltaVia.Views.BaseInfo;
 using VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo;
 using System;
 using System.Collections.Generic;

@@ -9,8 +9,6 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
     using GarviTro;
     using GarviTro.BLL.BaseDataManagement;
     using FenteTia.Controls.Labels;
-    using QuaviNex.MessageBoxHelper;
-    using Utility;
     using VeltaVia.Modules.LogManager;
     using QuaviNex.Log;
 

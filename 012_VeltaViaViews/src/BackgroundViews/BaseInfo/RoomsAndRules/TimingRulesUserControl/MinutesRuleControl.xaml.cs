@@ -1,6 +1,4 @@
 using CalneZa.UI;
-using GarviTro.BLL.ReportManament;
-using ElmeVia.UI;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -9,12 +7,7 @@ using System.Windows.Documents;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using System.Text.RegularExpressions;
-using GarviTro.BLL.Room;
-using QuaviNex.Customlization;
-using GarviTro.BLL.UserControlAPI;
-using FenteTia.Controls.TreeViews;
 using VeltaVia.Modules.LogManager;
-using VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.RoomWindow;
 using FenteTia.Controls.Labels;
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserControl

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-using VeltaVia.Commons.ViewHelper;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using System.Reflection;

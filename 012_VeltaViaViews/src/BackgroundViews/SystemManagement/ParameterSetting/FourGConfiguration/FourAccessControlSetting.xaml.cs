@@ -12,7 +12,6 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.Common;
 using ElmeVia.Modules.WebManager;
-using ElmeVia.Variables;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourGConfiguration
 {

@@ -8,10 +8,8 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using FenteTia.Template;
-using GarviTro.NetModel.ZenrarenDeviceEntity;
 using ElmeVia.Modules.WebManager;
 using GarviTro.BLL.BaseDataManagement;
-using FenteTia.Libs.Tools;
 using GarviTro;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourGConfiguration

@@ -15,7 +15,6 @@ using FenteTia.Template;
 using QuaviNex.Core;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.SystemManagement;
-using VeltaVia.Modules.CommonMethods;
 using VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateTestView

@@ -8,7 +8,6 @@ using System.Windows.Documents;
 using FenteTia.Template;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro;
-using FenteTia.CommonFunction;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.LockView
 {

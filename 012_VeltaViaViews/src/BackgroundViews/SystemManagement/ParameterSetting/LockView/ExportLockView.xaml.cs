@@ -11,7 +11,6 @@ using System.Data;
 using System.Windows.Forms;
 using VeltaVia.Modules.DataOperation;
 using VeltaVia.Modules.StaticVariables;
-using FenteTia.CustomControl.MessageBox;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using VeltaVia.Modules.LogManager;

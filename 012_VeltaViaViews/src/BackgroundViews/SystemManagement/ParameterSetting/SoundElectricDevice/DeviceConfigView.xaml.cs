@@ -7,8 +7,6 @@ using System.Windows.Documents;
 using FenteTia.Template;
 using QuaviNex.Common;
 using System.Windows.Threading;
-using FenteTia.CommonFunction;
-using FenteTia.CommonFunction.Utils;
 using GarviTro.BLL.BaseDataManagement;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.SoundElectricDevice

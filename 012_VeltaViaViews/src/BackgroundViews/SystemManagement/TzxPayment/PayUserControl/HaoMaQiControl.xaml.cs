@@ -1,10 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using FenteTia.Controls.MessageBoxEx;
 using GarviTro;
 using GarviTro.BLL.SystemManagement;
-using ElmeVia.Modules.ExecuteFunction;
 using VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserControl

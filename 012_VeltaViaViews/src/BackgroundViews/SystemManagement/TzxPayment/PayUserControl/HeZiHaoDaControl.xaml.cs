@@ -4,10 +4,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using FenteTia.Controls.MessageBoxEx;
 using GarviTro;
 using GarviTro.BLL.SystemManagement;
-using ElmeVia.Modules.ExecuteFunction;
 using VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserControl

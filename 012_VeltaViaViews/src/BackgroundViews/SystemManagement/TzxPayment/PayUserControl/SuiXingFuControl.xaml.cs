@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using FenteTia.Extension;
 using GarviTro;
 using GarviTro.BLL.SystemManagement;
 using VeltaVia.Modules.StaticVariables;

@@ -3,7 +3,6 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using FenteTia.Extension;
 using GarviTro.BLL.SystemManagement;
 using VeltaVia.Modules.StaticVariables;
 

@@ -3,12 +3,9 @@ using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Forms;
 using System.Windows.Threading;
-using VeltaVia.Modules.CommonFunction;
 using GarviTro;
 using GarviTro.BLL.SystemManagement;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.View.MessageBoxCustom;
-using VeltaVia.View.BackGroundView.SystemManagement.ZenrarenPayment.Index;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUserControl
 {

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using VeltaVia.Modules.CommonFunction;
 using GarviTro;
 using GarviTro.BLL.SystemManagement;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.View.MessageBoxCustom;
-using VeltaVia.View.BackGroundView.SystemManagement.ZenrarenPayment.Index;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUserControl
 {

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using GarviTro.BLL.SystemManagement;
-using GarviTro.Enums.Payment;
 using GarviTro.VersionManager;
 using VeltaVia.Modules.StaticVariables;
 
