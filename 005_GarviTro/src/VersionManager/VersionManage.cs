@@ -81,5 +81,14 @@ namespace GarviTro.VersionManager
 		{
 			return IxdeViaVersion.getCurrentVersionDBName(softVersionType);
 		}
+
+		/// <summary>
+		/// Whether the edition's sold function modules include the report. No edition of this build
+		/// lists any, so every report behind this gate stays closed.
+		/// </summary>
+		public bool ConditionReportFormExistsByFuncModconditon(string reportKey)
+		{
+			return false;
+		}
 	}
 }

@@ -36,6 +36,12 @@ namespace CalneZa.UI
 
         public static readonly DependencyProperty BackgroundDefaultColorProperty = DependencyProperty.Register(nameof(BackgroundDefaultColor), typeof(Brush), typeof(PUDateTimeSelector), new PropertyMetadata(Brushes.White));
 
+        public static readonly DependencyProperty BackGroundMouseOverProperty = DependencyProperty.Register(nameof(BackGroundMouseOver), typeof(Brush), typeof(PUDateTimeSelector), new PropertyMetadata(Brushes.White));
+
+        public static readonly DependencyProperty IconMarkColorProperty = DependencyProperty.Register(nameof(IconMarkColor), typeof(Brush), typeof(PUDateTimeSelector), new PropertyMetadata(Brushes.Black));
+
+        public static readonly DependencyProperty IconMarkColorMouseOverProperty = DependencyProperty.Register(nameof(IconMarkColorMouseOver), typeof(Brush), typeof(PUDateTimeSelector), new PropertyMetadata(Brushes.Black));
+
         /// <summary>
         /// 选中的日期时间改变时触发，参数为新的日期时间
         /// </summary>
@@ -114,6 +120,33 @@ namespace CalneZa.UI
         {
             get { return (Brush)GetValue(BackgroundDefaultColorProperty); }
             set { SetValue(BackgroundDefaultColorProperty, value); }
+        }
+
+        /// <summary>
+        /// 鼠标悬停时的背景
+        /// </summary>
+        public Brush BackGroundMouseOver
+        {
+            get { return (Brush)GetValue(BackGroundMouseOverProperty); }
+            set { SetValue(BackGroundMouseOverProperty, value); }
+        }
+
+        /// <summary>
+        /// 下拉标记（▼）的颜色
+        /// </summary>
+        public Brush IconMarkColor
+        {
+            get { return (Brush)GetValue(IconMarkColorProperty); }
+            set { SetValue(IconMarkColorProperty, value); }
+        }
+
+        /// <summary>
+        /// 鼠标悬停时下拉标记的颜色
+        /// </summary>
+        public Brush IconMarkColorMouseOver
+        {
+            get { return (Brush)GetValue(IconMarkColorMouseOverProperty); }
+            set { SetValue(IconMarkColorMouseOverProperty, value); }
         }
 
         /// <summary>
@@ -221,11 +254,15 @@ namespace CalneZa.UI
         private void UserControl_MouseEnter(object sender, MouseEventArgs e)
         {
             BdrMain.BorderBrush = BorderHoverColor;
+            BdrMain.Background = BackGroundMouseOver;
+            TgbDropDown.Foreground = IconMarkColorMouseOver;
         }
 
         private void UserControl_MouseLeave(object sender, MouseEventArgs e)
         {
             BdrMain.BorderBrush = BorderDefaultColor;
+            BdrMain.Background = BackgroundDefaultColor;
+            TgbDropDown.Foreground = IconMarkColor;
         }
         #endregion
     }

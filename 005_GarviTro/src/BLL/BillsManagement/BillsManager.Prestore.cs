@@ -44,5 +44,60 @@ namespace GarviTro.BLL.BillsManagement
             }
             return modelList;
         }
+
+        /// <summary>
+        /// 下单时间段内的商品预存流水
+        /// </summary>
+        public List<bill_prestore_item> GetXDPrestoreGoodsItemModelList(DateTime startTime, DateTime endTime)
+        {
+            List<bill_prestore_item> modelList = null;
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                modelList = db.bill_prestore_item.Where(item => item.i_item_classify == 1
+                    && item.t_place_order_time >= startTime && item.t_place_order_time <= endTime)
+                    .OrderBy(item => item.pk).ToList();
+            }
+            return modelList;
+        }
+
+        /// <summary>
+        /// 全部未结账的预存流水（i_pay_status 为 0）
+        /// </summary>
+        public List<bill_prestore_item> GetPrestoreItemModelList()
+        {
+            return GetBossPrestoreItemList();
+        }
+
+        /// <summary>
+        /// 按操作状态获取预存流水（1 为服务中）
+        /// </summary>
+        public List<bill_prestore_item> GetPrestoreItemModelList(int opStatus)
+        {
+            List<bill_prestore_item> modelList = null;
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                modelList = db.bill_prestore_item.Where(item => item.i_op_status == opStatus).OrderBy(item => item.pk).ToList();
+            }
+            return modelList;
+        }
+
+        public List<bill_prestore_item> GetPrestoreItemModelListByOpStatus(int opStatus)
+        {
+            return GetPrestoreItemModelList(opStatus);
+        }
+
+        /// <summary>
+        /// 下单时间段内的全部预存流水
+        /// </summary>
+        public List<bill_prestore_item> GetPrestoreItemModelList(DateTime startTime, DateTime endTime)
+        {
+            List<bill_prestore_item> modelList = null;
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                modelList = db.bill_prestore_item.Where(item => item.t_place_order_time >= startTime && item.t_place_order_time <= endTime)
+                    .OrderBy(item => item.pk).ToList();
+            }
+            return modelList;
+        }
     }
 }

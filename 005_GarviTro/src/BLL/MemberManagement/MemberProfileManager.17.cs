@@ -99,6 +99,29 @@ namespace GarviTro.BLL.MemberManagement
         }
 
         /// <summary>
+        /// 班次内的次卡充值记录（交班统计用）
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<mem_recharge_time_record> GetTimeRechargeModelListByShiftPk(int jbPk)
+        {
+            List<mem_recharge_time_record> model = null;
+            using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn())
+            {
+                model = db.mem_recharge_time_record.Where(e => e.i_jb_pk == jbPk).ToList();
+            }
+            return model;
+        }
+
+        /// <summary>
+        /// 班次内的次卡缴费记录
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<mem_recharge_time_record> GetTimeRechargeListByShiftPk(int jbPk)
+        {
+            return GetTimeRechargeModelListByShiftPk(jbPk);
+        }
+
+        /// <summary>
         /// 根据主键获取充值记录
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
