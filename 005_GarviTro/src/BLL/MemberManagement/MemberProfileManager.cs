@@ -14,6 +14,10 @@ namespace GarviTro.BLL.MemberManagement
         public const string MemberCardKind_youhui = "优惠卡";
         public const string MemberCardKind_chuzhi = "储值卡";
         public const string MemberCardKind_guazhang = "挂账卡";
+        /// <summary>
+        /// 积分转入余额时充值记录的 i_pay_kind（不与现有付款方式编号重复）
+        /// </summary>
+        public const int PAYKIND_JIFEN_COL = 16;
 
         /// <summary>
         /// Unknown text and null fall through to 0, which is the same value as the discount card,

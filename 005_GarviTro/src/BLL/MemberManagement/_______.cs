@@ -172,6 +172,10 @@ namespace GarviTro.BLL.MemberManagement
             [Description("磁卡")] MemberCardMediumTypesMagcard,
             [Description("IC卡")] MemberCardMediumTypesICCard,
             [Description("指纹卡")] MemberCardMediumTypesFingerprintsCard,
+            [Description("人脸")] Faces,
+            [Description("密码")] Password,
+            [Description("一码通")] OneCode,
+            [Description("无")] None = -1,
         }
 
         /// <summary>
@@ -275,6 +279,8 @@ namespace GarviTro.BLL.MemberManagement
             [Description("清零")] MemberOperationTypeClearing = 20,
             [Description("充次")] MemberOperationTypeCCTime = 21,
             [Description("暂停")] MemberOperationTypePause = 22,
+            [Description("裂变")] Fissionable = 23,
+            [Description("扣除费别")] KouchuFeibie = 24,
         }
     }
 
