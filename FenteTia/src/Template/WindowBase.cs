@@ -74,6 +74,9 @@ namespace FenteTia.Template
         /// <summary>关闭时是否播放关闭动画</summary>
         public bool CloseStoryBoard { get; set; }
 
+        /// <summary>关闭前是否须确认（由窗口自己的 Closing 处理询问）</summary>
+        public bool IsCloseConfirm { get; set; }
+
         /// <summary>忙碌遮罩的可见性</summary>
         public Visibility IsNowBusyVisibility
         {
@@ -104,7 +107,7 @@ namespace FenteTia.Template
         }
 
         /// <summary>显示提示</summary>
-        public void ShowMsgBox(string message, string caption)
+        public void ShowMsgBox(string message, string caption = "")
         {
             ZenrarenMessageBox.Show(message, caption);
         }

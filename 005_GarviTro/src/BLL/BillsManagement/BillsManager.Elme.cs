@@ -32,5 +32,29 @@ namespace GarviTro.BLL.BillsManagement
                     .ToDictionary(g => g.Key, g => g.Sum(item => item.f_amount) ?? 0m);
             }
         }
+
+        /// <summary>
+        /// 某商品或服务项目（按 pk 与编号）的未结账预存数量
+        /// </summary>
+        public decimal GetNoCheckoutPrestoreItemList(int itemPk, string itemNo)
+        {
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                return db.bill_prestore_item.Where(item => item.i_item_pk == itemPk && item.v_item_no == itemNo
+                    && item.i_pay_status == 0 && item.i_status != 1)
+                    .Sum(item => item.f_amount) ?? 0m;
+            }
+        }
+
+        /// <summary>
+        /// 全部预存流水
+        /// </summary>
+        public List<bill_prestore_item> GetPrestoreItemList()
+        {
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                return db.bill_prestore_item.OrderBy(item => item.pk).ToList();
+            }
+        }
     }
 }

@@ -99,6 +99,31 @@ namespace GarviTro.BLL.MemberManagement
         }
 
         /// <summary>
+        /// 会员时长中某商品（classify 1）或服务项目（classify 0）的记录
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<mem_items_time_data> GetChagerMemTimeGoodsPkData(int classify, int goodsPk)
+        {
+            using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn())
+            {
+                return db.mem_items_time_data.Where(e => e.i_type == classify && e.i_good_pk == goodsPk).ToList();
+            }
+        }
+
+        /// <summary>
+        /// 删除会员时长中某商品（classify 1）或服务项目（classify 0）的记录
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool hyTimeDataDeleteByGoodsPk(int classify, int goodsPk)
+        {
+            using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn())
+            {
+                db.mem_items_time_data.RemoveRange(db.mem_items_time_data.Where(e => e.i_type == classify && e.i_good_pk == goodsPk));
+                return db.SaveChanges() > 0;
+            }
+        }
+
+        /// <summary>
         /// 班次内的次卡充值记录（交班统计用）
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

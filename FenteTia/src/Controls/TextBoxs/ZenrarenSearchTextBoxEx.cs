@@ -57,5 +57,11 @@ namespace FenteTia.Controls.TextBoxs
                 RaiseEvent(new SearchEventArgs(OnSearchEvent, this, Text));
             }
         }
+
+        /// <summary>选中全部文本</summary>
+        public void Select()
+        {
+            SelectAll();
+        }
     }
 }

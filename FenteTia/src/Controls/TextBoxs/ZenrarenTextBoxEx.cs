@@ -162,5 +162,11 @@ namespace FenteTia.Controls.TextBoxs
                 box.SetCurrentValue(TextProperty, value);
             }
         }
+
+        /// <summary>选中全部文本</summary>
+        public void Select()
+        {
+            SelectAll();
+        }
     }
 }
