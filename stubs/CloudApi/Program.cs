@@ -1,6 +1,8 @@
 // Stand-in for the vendor's cloud HTTP APIs that the shop uploads to: the owner-app service that
 // 006_JalvaRex posts to (path /api/manager/clientdo.ashx followed by the method name) and the
-// cloud web API that 010_ObleTra posts to (/api/gettoken and the upload paths). It is not a cloud:
+// cloud web API that 010_ObleTra posts to (/api/gettoken, /api/checkoutBills, /addzl.do and the
+// other upload paths; the shop's address setting ends in "/", so paths may arrive as "//api/...":
+// runs of "/" count as one). It is not a cloud:
 // it listens on 127.0.0.1 only, keeps every request it receives in memory (path, headers, body),
 // and answers in the JSON shape the callers parse, each method with the reply key its caller reads.
 //
@@ -17,6 +19,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Newtonsoft.Json;
 
@@ -100,7 +103,7 @@ namespace CloudApi
                 body = reader.ReadToEnd();
             Received received = new Received
             {
-                path = Uri.UnescapeDataString(path),
+                path = Regex.Replace(Uri.UnescapeDataString(path), "/{2,}", "/"),
                 headers = request.Headers.AllKeys.ToDictionary(k => k, k => request.Headers[k]),
                 body = body
             };
@@ -113,7 +116,7 @@ namespace CloudApi
                 return BossAnswer(received.path.Substring(BossPath.Length), failCode);
             if (received.path == "/api/gettoken")
                 return TokenAnswer(failCode);
-            return JsonConvert.SerializeObject(new Dictionary<string, object> { { "v_status", failCode ?? "0" }, { "code", failCode ?? "0" } });
+            return WebAnswer(received.path, failCode);
         }
 
         // The owner app answers "1" for success (BossManager.isHttpResponseSuccess), under the key
@@ -129,6 +132,27 @@ namespace CloudApi
                 {
                     { "SessionID", "S" + DateTime.Now.Ticks }, { "BusinessID", "B1" }, { "Status", "1" }
                 });
+            }
+            return JsonConvert.SerializeObject(reply);
+        }
+
+        // The shop's cloud web API: "code" "0" is success (WebSystemManager.parseResponseData), any
+        // other code a failure with its message under "msg". The member profile upload also reads
+        // RESULT_STATUS ("1" success) and, on success, RESULT_DATA holding the record's new version
+        // as JSON; on failure RESULT_MSG holds the reason.
+        private static string WebAnswer(string path, string failCode)
+        {
+            string code = failCode ?? "0";
+            Dictionary<string, object> reply = new Dictionary<string, object> { { "v_status", code }, { "code", code } };
+            if (failCode != null)
+                reply["msg"] = "refused by the stand-in cloud";
+            if (path.EndsWith("/addzl.do"))
+            {
+                reply["RESULT_STATUS"] = failCode == null ? "1" : failCode;
+                if (failCode == null)
+                    reply["RESULT_DATA"] = JsonConvert.SerializeObject(new Dictionary<string, object> { { "version", "1" } });
+                else
+                    reply["RESULT_MSG"] = "refused by the stand-in cloud";
             }
             return JsonConvert.SerializeObject(reply);
         }

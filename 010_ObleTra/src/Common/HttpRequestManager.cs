@@ -456,7 +456,10 @@ namespace ObleTra.Common
                 version = "0.0.0";
                 return version;
             }
-            string versionType = versionModel["VersionType"];
+            // version.ini gives Client and Server only (VersionHelperManager); a key it does not
+            // hold counts as empty.
+            string versionType;
+            versionModel.TryGetValue("VersionType", out versionType);
             if (string.IsNullOrEmpty(versionType))
             {
                 version = "B";
@@ -489,7 +492,8 @@ namespace ObleTra.Common
             {
                 version = "B";
             }
-            string versionNumber = versionModel["VersionNumber"];
+            string versionNumber;
+            versionModel.TryGetValue("VersionNumber", out versionNumber);
             if (!string.IsNullOrEmpty(versionNumber))
             {
                 version = version + versionNumber;

@@ -71,7 +71,8 @@ namespace ObleTra.EvsaNo
 
         static WebSystemManager()
         {
-            ZENRAREN_HTTP_API_PROTOCOL = "http://";
+            // The address BaseWebManager gives already holds its scheme ("http://host:port/").
+            ZENRAREN_HTTP_API_PROTOCOL = "";
             ZENRAREN_HTTP_API_ADDRESS = "";
             ztsc = 0;
             _Threadheartbeat = null;

@@ -45,19 +45,19 @@ namespace ObleTra.Modules
             List<sale_coupons_astrict> DbSaleCouponAstricts = new MarketingProgramManager().GetCouponsAstrictModelList();
             foreach (CouponsAstrictParam model in CouponsAstrictModels)
             {
-                base_cashier_way Coupon = SaleCouponModels.FirstOrDefault(q => q.i_pk == model.id);
+                base_cashier_way Coupon = SaleCouponModels.FirstOrDefault(q => q.v_no == model.cashierWayNo);
                 if (Coupon == null) continue;
                 //修改优惠券数据
                 Coupon.i_djq_type = model.category.ConvertStringToInt();
                 Coupon.i_mem_integral_exchange = model.memIntegralExchange.ConvertStringToInt();
                 Coupon.f_integral_exchange = model.integralExchange.ConvertStringToDecimal();
                 Coupon.i_yhq_version = model.version.ConvertStringToInt();
-                var astricts = DbSaleCouponAstricts.Where(q => q.i_syfs_pk == Coupon.i_pk).ToList();
+                var astricts = DbSaleCouponAstricts.Where(q => q.i_syfs_pk == Coupon.pk).ToList();
                 if(astricts!=null && astricts.Count > 0)
                 {
                     // Existing restrictions are deleted even when none of the new details resolve.
                     // In that case the coupon ends up with no restrictions.
-                    new MarketingProgramManager().DelSaleCouponAstrictsWithCouponPk(Coupon.i_pk);
+                    new MarketingProgramManager().DeleteCouponsAstrictBySyfsPKandCategory(Coupon.pk);
                 }
                 //添加优惠券限定数据
 
@@ -78,64 +78,63 @@ namespace ObleTra.Modules
                         if (Coupon.i_djq_type == 2)
                         {
                             itemModel.i_category = 1;
-                            // goodType 1 means the id refers to a service item. The service's type
-                            // is found by matching its enumType against i_new_type, not against
-                            // i_pk.
+                            // goodType 1 means the number refers to a service item. The goods type
+                            // is the one the detail names by number.
                             if (detailmodel.goodType.ConvertStringToInt() == 1)
                             {
                                 if (ServerItemModels == null || ServerItemModels.Count() == 0) continue;
-                                serviceModel = ServerItemModels.FirstOrDefault(q => q.i_pk == detailmodel.id.ServerAstrictIntToInt());
+                                serviceModel = ServerItemModels.FirstOrDefault(q => q.v_no == detailmodel.goodsNo);
                                 if (serviceModel == null) continue;
-                                goodTypeModel = GoodsTypeModels.FirstOrDefault(q => q.i_new_type == serviceModel.enumType);
+                                goodTypeModel = GoodsTypeModels.FirstOrDefault(q => q.v_no == detailmodel.typeNo);
                                 if (goodTypeModel == null) continue;
                             }
                             else
                             {
                                 if (GoodsModels == null || GoodsModels.Count() == 0) continue;
-                                goodModel = GoodsModels.FirstOrDefault(q => q.i_pk == detailmodel.id.ServerAstrictIntToInt());
+                                goodModel = GoodsModels.FirstOrDefault(q => q.v_no == detailmodel.goodsNo);
                                 if (goodModel == null) continue;
-                                // For a goods item, its type comes from i_goodtype.
-                                goodTypeModel = GoodsTypeModels.FirstOrDefault(q => q.i_pk == goodModel.i_goodtype);
+                                // For a goods item too, the type is the one the detail names.
+                                goodTypeModel = GoodsTypeModels.FirstOrDefault(q => q.v_no == detailmodel.typeNo);
                                 if (goodTypeModel == null) continue;
                             }
                         }
                         else
                         {
                             itemModel.i_category = 0;
-                            goodTypeModel = GoodsTypeModels.FirstOrDefault(q => q.i_pk == detailmodel.goodType.ConvertStringToInt());
+                            goodTypeModel = GoodsTypeModels.FirstOrDefault(q => q.pk == detailmodel.goodType.ConvertStringToInt());
                             if (goodTypeModel == null) continue;
                         }
                         itemModel.i_enable_mark_comm = detailmodel.enableMarkComm.ConvertStringToInt();
                         itemModel.i_enable_mem_discount = detailmodel.enableMemDiscount.ConvertStringToInt();
                         itemModel.i_enable_server_comm = detailmodel.enableServerComm.ConvertStringToInt();
                         itemModel.i_type = detailmodel.type.ConvertStringToInt();
-                        itemModel.i_syfs_pk = Coupon.i_pk;
+                        itemModel.i_syfs_pk = Coupon.pk;
                         itemModel.t_create_time = DateTime.Now;
                         itemModel.i_good_type = detailmodel.goodType.ConvertStringToInt();
                         // i_goods_pk is set only for item-level restrictions. Category rows leave
                         // it at its default.
                         if (goodModel != null)
                         {
-                            itemModel.i_goods_pk = goodModel.i_pk;
+                            itemModel.i_goods_pk = goodModel.pk;
                         }
                         else if (serviceModel != null)
                         {
-                            itemModel.i_goods_pk = serviceModel.i_pk;
+                            itemModel.i_goods_pk = serviceModel.pk;
                         }
-                        itemModel.i_type_pk = goodTypeModel.i_pk;
+                        itemModel.i_type_pk = goodTypeModel.pk;
                         itemModels.Add(itemModel);
                     }
                 }
                 // The log entry is written before the update. A failing update or insert can
                 // therefore leave a log line for a change that was not fully saved.
-                var stringInfo = "修改优惠券" + Coupon.s_new_name + "(id:" + Coupon.i_pk + ")";
-                Cache.WriteLogEntity("2007", stringInfo, 0);
-                new CashierWayManager().UpdateSaleCouponModel(Coupon);
+                var stringInfo = "修改优惠券" + Coupon.v_payment_way + "(id:" + Coupon.pk + ")";
+                Common.SystemLogger.InsertLoggerToSystem("系统同步信息", stringInfo, 0);
+                new CashierWayManager().UpdateCashierWay(Coupon);
                 // Rows are inserted one at a time with no shared transaction. A failure partway
                 // leaves the earlier rows stored.
                 foreach (sale_coupons_astrict item in itemModels)
                 {
-                    new MarketingProgramManager().AddSaleCouponAstrict(item);
+                    new MarketingProgramManager().AddCouponsAstrict(item);
                 }
 
             }

@@ -45,9 +45,9 @@ namespace ObleTra.Modules
             if (vehInfos == null) vehInfos = new List<base_coupons_info>();
             //数据变更
             List<string> lstUpdate = lstVersion.Join(vehInfos,
-                                    e => e.i_coupon_id,
-                                    s => s.i_coupon_id,
-                                    (a, b) => new { a, b }).Where(ab => ab.a.i_relation_version != ab.b.i_relation_version)
+                                    e => e.v_coupon_name,
+                                    s => s.v_coupon_name,
+                                    (a, b) => new { a, b }).Where(ab => ab.a.version.ToInt(0) != ab.b.i_version)
                                     .Select(ab => ab.a.v_coupon_name).ToList();
             //获取新增数据
             List<string> lstAdd = lstVersion.Select(e => e.v_coupon_name).Except(vehInfos.Select(e => e.v_coupon_name)).ToList();
@@ -80,14 +80,14 @@ namespace ObleTra.Modules
             //根据数据进行删除操作
             foreach (var item in dataList)
             {
-                // Only the first local coupon with a matching name is deleted, and names with no
+                // Only the first local coupon with a matching cloud id is deleted, and ids with no
                 // local match are skipped without logging.
-                base_coupons_info vehInfo = vehInfos.FirstOrDefault(e => e.v_coupon_name == item.v_coupon_name);
+                base_coupons_info vehInfo = vehInfos.FirstOrDefault(e => e.i_web_id == item.webId.ToInt(0));
                 if (vehInfo == null) continue;
                 // The log entry is written before the delete, so it is recorded even if the delete
                 // then fails.
-                string s = string.Format(Nfh2At7BxsPwiIZHNRA(10070), vehInfo.v_coupon_name);
-                SystemLogger.InsertLoggerToSystem(Nfh2At7BxsPwiIZHNRA(10122), s, 0);
+                string s = string.Format(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(10070), vehInfo.v_coupon_name);
+                SystemLogger.InsertLoggerToSystem(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(10122), s, 0);
                 ThirdPartyPlatformManager.Instance.DeleteCouponsInfo(vehInfo.pk);
             }
         }
@@ -112,7 +112,7 @@ namespace ObleTra.Modules
                 {
                     ThirdPartyPlatformManager.Instance.DeleteCouponsInfo(item.pk);
                     string s = string.Format(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(10138), bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(7778), bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(7790), item.v_coupon_name);
-                    SystemLogger.InsertLoggerToSystem(Nfh2At7BxsPwiIZHNRA(10122), s, 0);
+                    SystemLogger.InsertLoggerToSystem(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(10122), s, 0);
                 }
                 else
                 {

@@ -32,10 +32,10 @@ namespace ObleTra.Modules
 
             foreach (OperDepartmentParam param in operList)
             {
-                // Match is by pk against the local list loaded once before the loop; a record
-                // inserted earlier in this loop is not in that list, so a duplicate pk in one
+                // Match is by number against the local list loaded once before the loop; a record
+                // inserted earlier in this loop is not in that list, so a duplicate number in one
                 // payload inserts twice.
-                GarviTro.base_department_info departModel = dt.FirstOrDefault(p => p.pk == param.pk);
+                GarviTro.base_department_info departModel = dt.FirstOrDefault(p => p.v_no == param.no);
 
                 if (departModel == null)
                 {
@@ -44,7 +44,7 @@ namespace ObleTra.Modules
                     departModel.t_create_time = DateTime.Now;
                 }
 
-                departModel.n_no = param.no;
+                departModel.v_no = param.no;
                 departModel.v_name = param.name;
                 // Convert.ToInt32 turns a null sortNum or version into 0 and throws on text that
                 // is not a number, which aborts the rest of the batch.
@@ -55,21 +55,20 @@ namespace ObleTra.Modules
                 departModel.i_czy_flag = 1;
                 departModel.v_remark = param.remark;
 
-                // New models keep n_no from param.no, so the insert branch is reached only when
-                // the server sends a no of zero or less; pk is never copied from param, and the pk
-                // match above decides nothing about update versus insert.
-                if (departModel.n_no > 0)
+                // A department found locally carries its pk and is updated; a new one is
+                // inserted.
+                if (departModel.pk > 0)
                 {
                     //更新
-                    string logTitle = string.Format("更新-操作员,{0},{1},", departModel.v_name, departModel.n_no);
+                    string logTitle = string.Format("更新-操作员,{0},{1},", departModel.v_name, departModel.v_no);
                     SystemLogger.InsertLoggerToSystem("更新出警单位-更新", logTitle, 0);
-                    new DepartmentManager().UpdateModel(departModel);
+                    new DepartmentManager().UpdateDepartment(departModel);
                 }
                 else
                 {
-                    string logTitle = string.Format("增加出警单位,{0},{1}", departModel.v_name, departModel.n_no);
+                    string logTitle = string.Format("增加出警单位,{0},{1}", departModel.v_name, departModel.v_no);
                     SystemLogger.InsertLoggerToSystem("进出警单位-更新", logTitle, 0);
-                    new DepartmentManager().InsertModel(departModel);
+                    new DepartmentManager().AddDepartment(departModel);
                 }
             }
         }
@@ -93,14 +92,14 @@ namespace ObleTra.Modules
 
             foreach (VersionParam param in operList)
             {
-                GarviTro.base_department_info departModel = dt.FirstOrDefault(p => p.pk == param.pk);
+                GarviTro.base_department_info departModel = dt.FirstOrDefault(p => p.v_no == param.no);
                 if (departModel != null)
                 {
-                    string strTitle = $"删除 :{departModel.n_no},{departModel.v_name}";
+                    string strTitle = $"删除 :{departModel.v_no},{departModel.v_name}";
                     SystemLogger.InsertLoggerToSystem("出警单位-删除", strTitle, 0);
-                    // Deletion is by n_no, while matching is by pk; pks with no local match are
-                    // skipped silently.
-                    new DepartmentManager().DeleteModel(departModel.n_no);
+                    // Deletion is by pk, while matching is by number; numbers with no local match
+                    // are skipped silently.
+                    new DepartmentManager().DeleteDepartment(departModel.pk);
                 }
             }
         }  
@@ -133,17 +132,17 @@ namespace ObleTra.Modules
             if (null == recDB) recDB = new List<GarviTro.sys_oper_info>();
 
             //服务器存在->本地存在
-            List<string> idListUpdate = (from c in list join e in recDB on c.pk equals e.pk where Convert.ToInt32(c.version) > e.i_version select c.pk).ToList();
+            List<string> idListUpdate = (from c in list join e in recDB on c.no equals e.v_no where Convert.ToInt32(c.version) > e.i_version select c.no).ToList();
 
             //服务器存在->本地不存在
-            List<string> idListAdd = list.Select(p => p.pk).Except(recDB.Select(p => p.pk)).ToList();
+            List<string> idListAdd = list.Select(p => p.no).Except(recDB.Select(p => p.v_no)).ToList();
 
             //服务器不存在->本地存在
-            List<string> idListDelete = recDB.Select(p => p.pk).Except(list.Select(p => p.pk)).ToList();
+            List<string> idListDelete = recDB.Select(p => p.v_no).Except(list.Select(p => p.no)).ToList();
             // From here recDB holds only local operators whose pk the server list lacks; only
             // these are passed for deletion, and the join results above were taken before this
             // filter.
-            recDB = recDB.Where(p => idListDelete.Contains(p.pk)).ToList();
+            recDB = recDB.Where(p => idListDelete.Contains(p.v_no)).ToList();
 
             //删除服务器不存在的人员
             deleteOperatorModelList(recDB);

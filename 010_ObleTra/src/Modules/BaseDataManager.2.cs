@@ -44,19 +44,19 @@ namespace ObleTra.Modules
                 list = new List<base_goods_unit>();
             }
 
-            // Outdated check: pairs each server entry with the local unit of the same pk and keeps
+            // Outdated check: pairs each server entry with the local unit of the same code and keeps
             // the local code (v_no) when the versions differ. For example, server {A:v2, B:v1}
             // against local {A:v1, C:v3} yields A's code here, "B" in deleteList, and C is
             // deleted.
-            var updateList = versionList.Join(list, e => e.fpk_data, j => j.pk, (e, j) => new { j, e }).Where(e => e.j.i_version != e.e.I_version).Select(e => e.j.v_no).ToList();
-            // Server keys with no local unit. These are reported as raw fpk_data values, not
-            // codes, so errList mixes codes and keys.
-            var deleteList = versionList.Select(e => e.fpk_data).Except(list.Select(e => e.pk)).ToList();
+            var updateList = versionList.Join(list, e => e.no, j => j.v_no, (e, j) => new { j, e }).Where(e => e.j.i_version != Convert.ToInt32(e.e.version)).Select(e => e.j.v_no).ToList();
+            // Server codes with no local unit. These are reported as they are, so errList
+            // holds codes only.
+            var deleteList = versionList.Select(e => e.no).Except(list.Select(e => e.v_no)).ToList();
 
-            // Local pks the server no longer lists. Only these are passed on for deletion.
-            var deleteInfoList = list.Select(e => e.pk).Except(versionList.Select(e => e.fpk_data)).ToList();
+            // Local codes the server no longer lists. Only these are passed on for deletion.
+            var deleteInfoList = list.Select(e => e.v_no).Except(versionList.Select(e => e.no)).ToList();
 
-            list = list.Where(e => deleteInfoList.Contains(e.pk)).ToList();
+            list = list.Where(e => deleteInfoList.Contains(e.v_no)).ToList();
             errList.AddRange(updateList);
             errList.AddRange(deleteList);
 
@@ -77,7 +77,7 @@ namespace ObleTra.Modules
                 // even when unlisted.
                 if (entity.i_version > 0)
                 {
-                    // Deletes by pk, while deleteUnit deletes by i_id.
+                    // Deletes by pk, as deleteUnit does.
                     GoodsManagement.Instance.DeleteGoodsUnit(entity.pk);
                     string notice = string.Format("接口：【{0}】，错误：【{1}】，计量单位信息名称【{2}】，编码【{3}】数据不存在", "api/Basic/GetMeasuringUnit", "数据库不存在", entity.v_name, entity.v_no);
                     SystemLogger.InsertLoggerToSystem("系统同步信息", notice, 0);
@@ -126,7 +126,7 @@ namespace ObleTra.Modules
 
                 // A freshly created entity has i_id 0, so a positive i_id means the row already
                 // exists locally and must be updated rather than inserted.
-                if (basicEntity.i_id > 0)
+                if (basicEntity.pk > 0)
                 {
                     string notice = string.Format("更新计量单位信息名称：【{0}】，编码：【{1}】", basicEntity.v_name, basicEntity.v_no);
                     // The log entry is written before the update, so it appears even if the update
@@ -138,7 +138,7 @@ namespace ObleTra.Modules
                 {
                     string notice = string.Format("新增计量单位信息名称：【{0}】，编码：【{1}】", basicEntity.v_name, basicEntity.v_no);
                     SystemLogger.InsertLoggerToSystem("系统同步信息", notice, 0);
-                    GoodsManagement.Instance.InsertGoodsUnit(basicEntity);
+                    GoodsManagement.Instance.AddGoodsUnit(basicEntity);
                 }
             }
         }
@@ -151,7 +151,7 @@ namespace ObleTra.Modules
             if (basicUnitList == null) basicUnitList = new List<base_goods_unit>();
             foreach (VersionParam entity in unitList)
             {
-                base_goods_unit basicEntity = basicUnitList.FirstOrDefault(e => e.pk == entity.fpk_data);
+                base_goods_unit basicEntity = basicUnitList.FirstOrDefault(e => e.v_no == entity.no);
                 // Server entries with no local unit are ignored.
                 if (basicEntity == null)
                 {
@@ -159,7 +159,7 @@ namespace ObleTra.Modules
                 }
                 string notice = string.Format("删除计量单位信息名称：【{0}】，编码：【{1}】", basicEntity.v_name, basicEntity.v_no);
                 SystemLogger.InsertLoggerToSystem("系统同步信息", notice, 0);
-                GoodsManagement.Instance.DeleteGoodsUnit(basicEntity.i_id);
+                GoodsManagement.Instance.DeleteGoodsUnit(basicEntity.pk);
             }
         }
         #region v3.2.0.6 同步数据时增加数据版本进行数据更新和本地科室更新
@@ -192,20 +192,40 @@ namespace ObleTra.Modules
             }
 
             // Same rule as for units: the local code is reported when versions differ, and server
-            // keys missing locally are reported raw.
-            var updateList = versionList.Join(list, e => e.fpk_data, j => j.pk, (e, j) => new { j, e }).Where(e => e.j.i_version != e.e.I_version).Select(e => e.j.v_no).ToList();
-            var deleteList = versionList.Select(e => e.fpk_data).Except(list.Select(e => e.pk)).ToList();
+            // codes missing locally are reported as they are.
+            var updateList = versionList.Join(list, e => e.no, j => j.v_no, (e, j) => new { j, e }).Where(e => e.j.i_version != Convert.ToInt32(e.e.version)).Select(e => e.j.v_no).ToList();
+            var deleteList = versionList.Select(e => e.no).Except(list.Select(e => e.v_no)).ToList();
 
             // Local departments the server no longer lists. Only these are passed to
             // deleteDepartmentVersion.
-            var deleteInfoList = list.Select(e => e.pk).Except(versionList.Select(e => e.fpk_data)).ToList();
+            var deleteInfoList = list.Select(e => e.v_no).Except(versionList.Select(e => e.no)).ToList();
 
-            list = list.Where(e => deleteInfoList.Contains(e.pk)).ToList();
+            list = list.Where(e => deleteInfoList.Contains(e.v_no)).ToList();
             errList.AddRange(updateList);
             errList.AddRange(deleteList);
 
             deleteDepartmentVersion(list);
             return errList;
+        }
+
+        private static void deleteDepartmentVersion(List<base_department_info> list)
+        {
+            if (list == null || list.Count == 0)
+            {
+                return;
+            }
+
+            foreach (var entity in list)
+            {
+                // Departments with version 0 or less were never synced from the server, so they
+                // are kept even when unlisted.
+                if (entity.i_version > 0)
+                {
+                    DepartmentManager.Instance.DeleteDepartment(entity.pk);
+                    string notice = string.Format("接口：【{0}】，错误：【{1}】，科室信息名称【{2}】，编码【{3}】数据不存在", "ws/department/editDepartment", "数据库不存在", entity.v_name, entity.v_no);
+                    SystemLogger.InsertLoggerToSystem("系统同步信息", notice, 0);
+                }
+            }
         }
         #endregion
     }

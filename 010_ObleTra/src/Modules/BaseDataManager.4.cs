@@ -39,7 +39,7 @@ namespace ObleTra.Modules
             foreach (DutyParam info in values)
             {
                 base_duty_info model = null;
-                model = oldModels.FirstOrDefault(a => a.duty_no == info.no);
+                model = oldModels.FirstOrDefault(a => a.v_no == info.no);
 
                 bool isAdd = (model == null);
                 if (isAdd)
@@ -50,10 +50,10 @@ namespace ObleTra.Modules
 
                 // The previous name is captured before the overwrite so a rename can be detected
                 // and pushed to linked user records.
-                string oldName = model.duty_name;
+                string oldName = model.v_name;
 
-                model.duty_name = info.name;
-                model.duty_no = info.no;
+                model.v_name = info.name;
+                model.v_no = info.no;
                 // A missing or unparsable version becomes 0, which keeps the record but means it
                 // will compare unequal to any positive server version.
                 model.i_version = info.version.ToInt(0);
@@ -65,20 +65,20 @@ namespace ObleTra.Modules
 
                 if (isAdd)
                 {
-                    log = Local.Str(8698, model.duty_name, model.duty_no);
+                    log = Local.Str(8698, model.v_name, model.v_no);
                     SystemLogger.InsertLoggerToSystem(logAction, log, 0);
                     DutyManager.Instance.AddDutyInfo(model);
                 }
                 else
                 {
-                    log = Local.Str(8642, model.duty_name, model.duty_no);
+                    log = Local.Str(8642, model.v_name, model.v_no);
                     SystemLogger.InsertLoggerToSystem(logAction, log, 0);
                     DutyManager.Instance.UpdateDutyInfo(model);
 
                     // Linked user records are only rewritten when the name actually changed,
                     // avoiding a bulk update on every version bump.
-                    if (oldName != model.duty_name)
-                        DutyManager.Instance.UpdateUserDutyName(model.duty_name, model.pk);
+                    if (oldName != model.v_name)
+                        DutyManager.Instance.UpdateUserDutyName(model.v_name, model.pk);
                 }
             }
         }
@@ -106,14 +106,14 @@ namespace ObleTra.Modules
             foreach (VersionParam info in values)
             {
                 base_duty_info model = null;
-                model = models.FirstOrDefault(a => a.duty_no == info.no);
+                model = models.FirstOrDefault(a => a.v_no == info.no);
 
                 // Numbers not found locally are skipped silently, so repeated delete requests are
                 // harmless.
                 if (model != null)
                 {
                     string logAction = Local.Str(8626);
-                    string log = Local.Str(8754, model.duty_name, model.duty_no);
+                    string log = Local.Str(8754, model.v_name, model.v_no);
                     // The log is written before the row is removed so the name and number are
                     // still available.
                     SystemLogger.InsertLoggerToSystem(logAction, log, 0);
@@ -153,21 +153,20 @@ namespace ObleTra.Modules
                 dbModels = new List<base_room_area>();
             }
 
-            // Areas are matched by server number against the local primary key, so a local area
-            // whose key differs from its server number is never treated as existing here; only
+            // Areas are matched by server number against the local number; only
             // areas present on both sides with a differing version are queued for refresh.
-            List<string> updateList = queryModels.Join(dbModels, a => a.no, b => b.pk, (a, b) => new { query = a, model = b })
+            List<string> updateList = queryModels.Join(dbModels, a => a.no, b => b.v_no, (a, b) => new { query = a, model = b })
                        .Where(a => a.query.version.ToInt(0) != a.model.i_version)
                        .Select(a => a.query.no).ToList();
             // Server areas with no local row are also returned, so the caller fetches full data
             // for new areas as well as changed ones.
             List<string> updateList_other = queryModels.Select(a => a.no)
-                .Except(dbModels.Select(a => a.pk)).ToList();
+                .Except(dbModels.Select(a => a.v_no)).ToList();
 
             // Local areas absent from the server list are the deletion candidates; dbModels is
             // narrowed to just these before clearing.
-            List<string> deleteList = dbModels.Select(a => a.pk).Except(queryModels.Select(a => a.no)).ToList();
-            dbModels = dbModels.Where(a => deleteList.Contains(a.pk)).ToList();
+            List<string> deleteList = dbModels.Select(a => a.v_no).Except(queryModels.Select(a => a.no)).ToList();
+            dbModels = dbModels.Where(a => deleteList.Contains(a.v_no)).ToList();
 
             list.AddRange(updateList);
             list.AddRange(updateList_other);
@@ -223,9 +222,9 @@ namespace ObleTra.Modules
             foreach (AreaParam info in values)
             {
                 base_room_area model = null;
-                // Areas are looked up by primary key equal to the server number, so updates and
+                // Areas are looked up by number, so updates and
                 // the version comparison use the same key.
-                model = oldModels.FirstOrDefault(a => a.pk == info.no);
+                model = oldModels.FirstOrDefault(a => a.v_no == info.no);
 
                 bool isAdd = (model == null);
 
@@ -245,13 +244,13 @@ namespace ObleTra.Modules
                 {
                     log = Local.Str(8984, model.v_name, model.v_no);
                     SystemLogger.InsertLoggerToSystem(logAction, log, 0);
-                    RoomInfoManager.Instance.AddRoomAreaInfo(model);
+                    RoomInfoManager.Instance.AddRoomArea(model);
                 }
                 else
                 {
                     log = Local.Str(8912, model.v_name, model.v_no);
                     SystemLogger.InsertLoggerToSystem(logAction, log, 0);
-                    RoomInfoManager.Instance.UpdateRoomAreaInfo(model);
+                    RoomInfoManager.Instance.UpdateRoomArea(model);
                     // Unlike duties, linked area names are rewritten on every update whether or
                     // not the name changed.
                     RoomInfoManager.Instance.UpdateRoomAreaName(model.v_name, model.pk);

@@ -45,13 +45,13 @@ namespace ObleTra.Modules
                 List<base_room_area> listbras = new List<base_room_area>();
                 // Only the first local area with this code is removed; further duplicates stay
                 // until the next sync.
-                base_room_area area = listbra.FirstOrDefault(bra => bra.v_no == item.i_code);
+                base_room_area area = listbra.FirstOrDefault(bra => bra.v_no == item.no);
                 if (area!=null)
                 {
                     listbras.Add(area);
-                    WebApiService.deleteArea(listbras); 
-                    string v_error = string.Format("军马编号\t\"{0}\"\t省\t\"{1}\"\t市\t\"{2}\"\t对应的区块编码不存在，已删除该区块编码！", item.i_code, area.v_province, area.v_city);
-                    SystemLogger.InsertLoggerToSystem(Kind_3, v_error, 0);
+                    RoomInfoManager.Instance.DeleteRoomArea(area.pk); 
+                    string v_error = string.Format("军马编号\t\"{0}\"\t省\t\"{1}\"\t市\t\"{2}\"\t对应的区块编码不存在，已删除该区块编码！", item.no, area.v_name, area.v_no);
+                    SystemLogger.InsertLoggerToSystem("系统同步信息", v_error, 0);
                 }
             }
         }
@@ -90,14 +90,14 @@ namespace ObleTra.Modules
             // version; equal or lower local versions are kept. Codes absent from either side are
             // not part of this join.
             List<string> deleteVList1 = versionparams.Join(listsg,
-            pac => pac.v_no, pg => pg.v_no,
-            (vquery, query) => new { vquery, query }).Where(x => x.vquery.i_version < x.query.i_version).Select(x => x.query.v_no).ToList();
+            pac => pac.no, pg => pg.v_no,
+            (vquery, query) => new { vquery, query }).Where(x => Convert.ToInt32(x.vquery.version) < x.query.i_version).Select(x => x.query.v_no).ToList();
             // Codes the service reports but that have no local row are returned too, so the caller
             // learns of combinations missing locally.
-            List<string> deleteVList2 = versionparams.Select(x => x.v_no).Except(listsg.Select(x => x.v_no)).ToList();
+            List<string> deleteVList2 = versionparams.Select(x => x.no).Except(listsg.Select(x => x.v_no)).ToList();
             // Local codes the service no longer lists; only these rows are passed on for deletion
             // below, while mismatched ones are only returned.
-            List<string> others = listsg.Select(x => x.v_no).Except(versionparams.Select(x => x.v_no)).ToList();
+            List<string> others = listsg.Select(x => x.v_no).Except(versionparams.Select(x => x.no)).ToList();
             listsg = listsg.Where(x => others.Contains(x.v_no)).ToList<sale_package_data>();
             deleteVList.AddRange(deleteVList1);
             deleteVList.AddRange(deleteVList2);
@@ -124,7 +124,7 @@ namespace ObleTra.Modules
                 {
                     MarketingProgramManager.Instance.DeletePacageDetial(item);
                     string v_error = string.Format("{0} {1} \"{2}\" 组合编码\"{3}\" 的版本为1，需要重新营销！", "同步药包组合编码时", "药包组合编码", item.v_name, item.v_no);
-                    SystemLogger.InsertLoggerToSystem(Kind_4, v_error, 0);
+                    SystemLogger.InsertLoggerToSystem("系统同步信息", v_error, 0);
                 }
             }
         }

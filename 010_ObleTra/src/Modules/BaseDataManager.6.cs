@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using QuaviNex.Common;
+using QuaviNex.Log;
 using GarviTro;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MarketingProgramManagement;
@@ -43,9 +44,9 @@ namespace ObleTra.Modules
 
             foreach (PackageCombinationParam packageParam in packageDataObject)
             {
-                // int.Parse throws on a missing or non-numeric package number. That aborts the
-                // rest of the batch, and packages handled before it stay written.
-                sale_package_data packageData = lstPackageData.FirstOrDefault(p => p.i_package_pk == int.Parse(packageParam.no));
+                // Packages are matched on their number; a package not found locally is
+                // created.
+                sale_package_data packageData = lstPackageData.FirstOrDefault(p => p.v_no == packageParam.no);
 
                 if (packageData == null)
                 {
@@ -55,19 +56,18 @@ namespace ObleTra.Modules
                     packageData.t_create_time = DateTime.Now;
                 }
 
-                // The key is assigned again so a newly created record carries the incoming number,
-                // e.g. no "12" gives i_package_pk 12.
-                packageData.i_package_pk = int.Parse(packageParam.no);
+                // The number is assigned again so a newly created record carries it.
+                packageData.v_no = packageParam.no;
 
-                packageData.c_package_name = packageParam.name;
-                packageData.c_shortcodes = packageParam.shortcodes;
-                packageData.f_money = packageParam.price.ConvertStringToDecimal();
-                packageData.f_mem_money = packageParam.memPrice.ConvertStringToDecimal();
-                packageData.f_mem_money2 = packageParam.memPrice2.ConvertStringToDecimal();
-                packageData.f_mem_money3 = packageParam.memPrice3.ConvertStringToDecimal();
+                packageData.v_name = packageParam.name;
+                packageData.v_shortcodes = packageParam.shortcodes;
+                packageData.f_price = packageParam.price.ConvertStringToDecimal();
+                packageData.f_mem_price = packageParam.memPrice.ConvertStringToDecimal();
+                packageData.f_mem_price2 = packageParam.memPrice2.ConvertStringToDecimal();
+                packageData.f_mem_price3 = packageParam.memPrice3.ConvertStringToDecimal();
 
                 packageData.f_cost_price = packageParam.costPrice.ConvertStringToDecimal();
-                packageData.f_integration_number = packageParam.integralNumber.ConvertStringToDecimal();
+                packageData.f_integral_number = packageParam.integralNumber.ConvertStringToDecimal();
 
                 packageData.i_enable_integral = packageParam.enableIntegral.ConvertStringToInt();
                 packageData.i_checkout_coupons_flag = packageParam.checkoutCombinationFlag.ConvertStringToInt();
@@ -88,8 +88,8 @@ namespace ObleTra.Modules
                {
                     // The details list is loaded once before the loop, so this match runs against
                     // that snapshot, not against rows deleted earlier in the loop.
-                    List<sale_package_detail> lstDeleteData = (from p in lstPackageDetailModel where p.i_package_pk == packageData.i_package_pk select p).ToList();
-                   if (lstDeleteData != null && lstDeleteData.Count() > 0) new MarketingProgramManager().DeletePackageDetailByPKID(packageData);
+                    List<sale_package_detail> lstDeleteData = (from p in lstPackageDetailModel where p.v_package_no == packageData.v_no select p).ToList();
+                   if (lstDeleteData != null && lstDeleteData.Count() > 0) new MarketingProgramManager().DeletePacageDetial(packageData);
                }
 
                 List<sale_package_detail> lstSaveData = new List<sale_package_detail>();
@@ -111,33 +111,32 @@ namespace ObleTra.Modules
                     {
                         if (lstGoodsInfo == null || lstGoodsInfo.Count == 0) continue;
 
-                        // goodPk and goodTypePk go through int.Parse, so a non-numeric value
-                        // throws instead of skipping the entry.
-                        goodsInfo = lstGoodsInfo.FirstOrDefault(p => p.i_goods_pk == int.Parse(combination.goodPk));
+                        // Goods and goods types are matched on their numbers.
+                        goodsInfo = lstGoodsInfo.FirstOrDefault(p => p.v_no == combination.goodNo);
                         if (goodsInfo == null) continue;
 
-                        goodsTypeInfo = lstGoodsTypeInfo.FirstOrDefault(p => p.i_goodstype_pk == int.Parse(combination.goodTypePk));
+                        goodsTypeInfo = lstGoodsTypeInfo.FirstOrDefault(p => p.v_no == combination.typeNo);
                         if (goodsTypeInfo == null) continue;
                     }
                     else
                     {
                         if (lstServiceItemInfo == null || lstServiceItemInfo.Count == 0) continue;
 
-                        // Any type other than 1 is treated as a service item and matched on i_no
+                        // Any type other than 1 is treated as a service item and matched on v_no
                         // rather than on a goods primary key.
-                        serviceItemInfo = lstServiceItemInfo.FirstOrDefault(p => p.i_no == int.Parse(combination.goodPk));
+                        serviceItemInfo = lstServiceItemInfo.FirstOrDefault(p => p.v_no == combination.goodNo);
                         if (serviceItemInfo == null) continue;
 
                         // For service items the goods type comes from the stored item's
                         // i_item_type_pk, and combination.goodTypePk is not used.
-                        goodsTypeInfo = lstGoodsTypeInfo.FirstOrDefault(p => p.i_goodstype_pk == serviceItemInfo.i_item_type_pk);
+                        goodsTypeInfo = lstGoodsTypeInfo.FirstOrDefault(p => p.pk == serviceItemInfo.i_type_pk);
                         if (goodsTypeInfo == null) continue;
                     }
 
                     // Detail rows are rebuilt from the incoming data, so each one is stamped with
                     // the time of this synchronisation.
                     packageDetail.t_create_time = DateTime.Now;
-                    packageDetail.i_package_pk = packageData.i_package_pk;
+                    packageDetail.v_package_no = packageData.v_no;
                     packageDetail.f_price = combination.price.ConvertStringToDecimal();
 
                     packageDetail.i_default = combination.required.ConvertStringToInt();
@@ -154,41 +153,41 @@ namespace ObleTra.Modules
                     // both branches here. i_good_pk and i_good_type_pk then keep their defaults.
                     if (packageDetail.i_type == 0 && serviceItemInfo != null)
                     {
-                        packageDetail.i_good_pk = serviceItemInfo.i_no;
-                        packageDetail.i_good_type_pk = goodsTypeInfo.i_goodstype_pk;
+                        packageDetail.i_good_pk = serviceItemInfo.pk;
+                        packageDetail.i_good_type_pk = goodsTypeInfo.pk;
                     }
                     else if (packageDetail.i_type == 1 && goodsTypeInfo != null)
                     {
-                        packageDetail.i_good_pk = goodsInfo.i_goods_pk;
-                        packageDetail.i_good_type_pk = goodsTypeInfo.i_goodstype_pk;
+                        packageDetail.i_good_pk = goodsInfo.pk;
+                        packageDetail.i_good_type_pk = goodsTypeInfo.pk;
                     }
 
                     lstSaveData.Add(packageDetail);
                 }
 
-                // Which write path runs depends on whether the incoming version is greater than
-                // i_appversion. The new detail rows are added on either path.
-                if (packageData.i_version > packageData.i_appversion)
+                // A package already stored is updated, a new one is added. The new detail rows
+                // are added on either path.
+                if (packageData.pk > 0)
                 {
-                    string content = string.Format("系统收到商品套餐更新数据[商品套餐ID;{0}][商品套餐名称:{1}]", packageData.i_package_pk, packageData.c_package_name);
-                    OutPutLog.WriteLine("BaseDataManager.cs parseUpdateDataResultPackageCombination ", content, LogType.UpDataInfo);
-                    new MarketingProgramManager().UpdatePackageDataModelByPKID(packageData);
+                    string content = string.Format("系统收到商品套餐更新数据[商品套餐ID;{0}][商品套餐名称:{1}]", packageData.pk, packageData.v_name);
+                    LogHelper.WriteInfoLog(typeof(BaseDataManager), content);
+                    new MarketingProgramManager().UpdatePackageData(packageData);
 
                     foreach (sale_package_detail packageDetail in lstSaveData)
                     {
-                        new MarketingProgramManager().AddPackageDetailModel(packageDetail);
+                        new MarketingProgramManager().AddPackageDetail(packageDetail);
                     }
                 }
                 else
                 {
-                    string content = string.Format("系统收到商品套餐新增数据[商品套餐ID;{0}][商品套餐名称:{1}]", packageData.i_package_pk, packageData.c_package_name);
-                    OutPutLog.WriteLine("BaseDataManager.cs parseUpdateDataResultPackageCombination ", content, LogType.UpDataInfo);
+                    string content = string.Format("系统收到商品套餐新增数据[商品套餐ID;{0}][商品套餐名称:{1}]", packageData.pk, packageData.v_name);
+                    LogHelper.WriteInfoLog(typeof(BaseDataManager), content);
 
-                    new MarketingProgramManager().AddPackageDataModelByPKID(packageData);
+                    new MarketingProgramManager().AddPackageData(packageData);
 
                     foreach (sale_package_detail packageDetail in lstSaveData)
                     {
-                        new MarketingProgramManager().AddPackageDetailModel(packageDetail);
+                        new MarketingProgramManager().AddPackageDetail(packageDetail);
                     }
                 }
             }

@@ -45,11 +45,11 @@ namespace ObleTra.Modules
                 UpdatePackageList = new List<sale_package_data>();
             }
             //需要更新版本的包
-            List<string> noPackageList = versionParams.Join(UpdatePackageList, a => a.v_no, v => v.v_no, (a, v) => new VersionParam { v_name = a.v_name, v_no = a.v_no, status = a.status }).Where(a => !string.IsNullOrEmpty(a.status)).Select(a => a.v_no).ToList();
+            List<string> noPackageList = versionParams.Join(UpdatePackageList, a => a.no, v => v.v_no, (a, v) => new VersionParam { name = a.name, no = a.no, status = a.status }).Where(a => !string.IsNullOrEmpty(a.status)).Select(a => a.no).ToList();
             //新增的红包数据
-            List<string> newPackageList = versionParams.Select(a => a.v_no).Except(UpdatePackageList.Select(v => v.v_no)).ToList();
+            List<string> newPackageList = versionParams.Select(a => a.no).Except(UpdatePackageList.Select(v => v.v_no)).ToList();
             //比较所有大版本红包和这次红包已有的
-            List<string> deletePackageList = UpdatePackageList.Select(v => v.v_no).Except(versionParams.Select(a => a.v_no)).ToList();
+            List<string> deletePackageList = UpdatePackageList.Select(v => v.v_no).Except(versionParams.Select(a => a.no)).ToList();
             // Narrows the local list to entries whose v_no the server no longer lists, so only
             // those reach deleteUpdateVersion; with server [A,B] and local [B,C], only C remains
             // here.

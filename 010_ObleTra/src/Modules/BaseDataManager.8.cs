@@ -31,22 +31,22 @@ namespace ObleTra.Modules
             // A payload that parses to null or an empty list leaves the database unchanged.
             if (mList == null || mList.Count == 0) return;
 
-            List<sale_package_data> allPackageInfos = ZenrarenDatabaseService.MarketingProgramManager().GetPackageDataModelList(1);
+            List<sale_package_data> allPackageInfos = MarketingProgramManager.Instance.GetPackageDataModelList(1);
             if (allPackageInfos == null) allPackageInfos = new List<sale_package_data>();
 
-            List<sale_package_detail> allPreferentialDetails = ZenrarenDatabaseService.MarketingProgramManager().GetPackageDetailModelList();
+            List<sale_package_detail> allPreferentialDetails = MarketingProgramManager.Instance.GetPackageDetailModelList();
 
-            List<base_goods_info> allServicePackageInfo = ZenrarenDatabaseService.BaseServerItemManager().GetGoodsModelList();
+            List<base_goods_info> allServicePackageInfo = GoodsManagement.Instance.GetGoodsModelList();
 
-            List<base_server_item_info> allServiceItemInfos = ZenrarenDatabaseService.BaseServerItemManager().GetServiceItemModelList();
+            List<base_server_item_info> allServiceItemInfos = GoodsManagement.Instance.GetServiceItemModelList();
 
-            List<base_goods_type> allGoodsTypes = ZenrarenDatabaseService.BaseServerItemManager().GetGoodsTypeModelList();
+            List<base_goods_type> allGoodsTypes = GoodsManagement.Instance.GetGoodsTypeModelList();
 
             foreach (PackageTimeParam model in mList)
             {
                 // Packages are matched by number only, and only against the list loaded with
                 // argument 1. A package outside that list is treated as new and inserted.
-                sale_package_data newPackageModel = allPackageInfos.FirstOrDefault(m => m.s_no == model.no);
+                sale_package_data newPackageModel = allPackageInfos.FirstOrDefault(m => m.v_no == model.no);
                 if (newPackageModel == null)
                 {
                     newPackageModel = new sale_package_data();
@@ -55,30 +55,30 @@ namespace ObleTra.Modules
                     newPackageModel.t_create_time = DateTime.Now;
                 }
 
-                newPackageModel.s_no = model.no;
-                newPackageModel.s_name = model.name;
-                newPackageModel.s_code_short = model.shortcodes;
-                newPackageModel.f_price = DataConversion.StringToDecimal(model.price);
-                newPackageModel.f_price_member = DataConversion.StringToDecimal(model.memPrice);
-                newPackageModel.f_cost_price = DataConversion.StringToDecimal(model.costPrice);
-                newPackageModel.i_integral_number = DataConversion.StringToDecimal(model.integralNumber);
-                newPackageModel.i_enable_integral = DataConversion.StringToInt(model.enableIntegral);
+                newPackageModel.v_no = model.no;
+                newPackageModel.v_name = model.name;
+                newPackageModel.v_shortcodes = model.shortcodes;
+                newPackageModel.f_price = model.price.ConvertStringToDecimal();
+                newPackageModel.f_mem_price = model.memPrice.ConvertStringToDecimal();
+                newPackageModel.f_cost_price = model.costPrice.ConvertStringToDecimal();
+                newPackageModel.f_integral_number = model.integralNumber.ConvertStringToDecimal();
+                newPackageModel.i_enable_integral = model.enableIntegral.ConvertStringToInt();
                 // Every package stored here is marked as a combined time package, whatever the
                 // server sent.
                 newPackageModel.i_combination_time_Package = 1;
-                newPackageModel.i_version = DataConversion.StringToInt(model.version);
+                newPackageModel.i_version = model.version.ConvertStringToInt();
                 if (model.timeList != null && model.timeList.Count() > 0)
                 {
                     // Old detail rows are deleted only when the incoming package has at least one
                     // time item. A package sent with an empty or missing time list keeps its
                     // stored details, and the loop below adds nothing.
-                    List<sale_package_detail> preferential = allPreferentialDetails.Where(m => m.s_package_no == model.no).ToList();
+                    List<sale_package_detail> preferential = allPreferentialDetails.Where(m => m.v_package_no == model.no).ToList();
                     if (preferential != null && preferential.Count > 0)
                     {
                         // The delete takes the package model, whose s_no was just set from the
                         // incoming number, so it targets the same package whose details were
                         // matched above.
-                        ZenrarenDatabaseService.MarketingProgramManager().DeletePackageDetailModel(newPackageModel);
+                        MarketingProgramManager.Instance.DeletePacageDetial(newPackageModel);
                     }
                 }
                 List<sale_package_detail> details = new List<sale_package_detail>();
@@ -92,74 +92,74 @@ namespace ObleTra.Modules
                     // saved without details.
                     if (allGoodsTypes == null || allGoodsTypes.Count == 0) continue;
 
-                    if (DataConversion.StringToInt(timeInfoModel.type) == 1)
+                    if (timeInfoModel.type.ConvertStringToInt() == 1)
                     {
                         if (allServicePackageInfo == null || allServicePackageInfo.Count == 0) continue;
-                        good = allServicePackageInfo.FirstOrDefault(o => o.s_no == timeInfoModel.goodNo);
+                        good = allServicePackageInfo.FirstOrDefault(o => o.v_no == timeInfoModel.goodNo);
                         if (serviceItem == null) continue;
-                        type_good = allGoodsTypes.FirstOrDefault(m => m.i_pk == serviceItem.i_good_type_pk);
+                        type_good = allGoodsTypes.FirstOrDefault(m => m.pk == serviceItem.i_type_pk);
                         if (type_good == null) continue;
                     }
                     else
                     {
                         if (allServiceItemInfos == null || allServiceItemInfos.Count == 0) continue;
-                        serviceItem = allServiceItemInfos.FirstOrDefault(o => o.s_no == timeInfoModel.goodNo);
+                        serviceItem = allServiceItemInfos.FirstOrDefault(o => o.v_no == timeInfoModel.goodNo);
                         if (serviceItem == null) continue;
-                        type_good = allGoodsTypes.FirstOrDefault(m => m.i_pk == serviceItem.i_good_type_pk);
+                        type_good = allGoodsTypes.FirstOrDefault(m => m.pk == serviceItem.i_type_pk);
                         if (type_good == null) continue;
                     }
 
                     // All time items get the current time as their creation time, including those
                     // that replace deleted rows.
                     detail.t_create_time = DateTime.Now;
-                    detail.s_package_no = model.no;
-                    detail.f_price = DataConversion.StringToDecimal(timeInfoModel.price);
-                    detail.i_count = DataConversion.StringToInt(timeInfoModel.count);
-                    detail.i_default = DataConversion.StringToInt(timeInfoModel.required);
-                    detail.i_type = DataConversion.StringToInt(timeInfoModel.type);
+                    detail.v_package_no = model.no;
+                    detail.f_price = timeInfoModel.price.ConvertStringToDecimal();
+                    detail.i_count = timeInfoModel.count.ConvertStringToInt();
+                    detail.i_default = timeInfoModel.required.ConvertStringToInt();
+                    detail.i_type = timeInfoModel.type.ConvertStringToInt();
                     // Any type value other than 0 or 1 that passed the lookup above still produces
                     // a detail row, carrying price, count and type but no goods fields.
                     if (detail.i_type == 0 && serviceItem != null)
                     {
-                        detail.i_good_pk = serviceItem.i_pk;
-                        detail.s_good_no = serviceItem.s_no;
-                        detail.s_good_name = serviceItem.s_name;
-                        detail.i_good_type_pk = type_good.i_pk;
-                        detail.s_good_type_name = type_good.s_name;
+                        detail.i_good_pk = serviceItem.pk;
+                        detail.v_good_no = serviceItem.v_no;
+                        detail.v_good_name = serviceItem.v_name;
+                        detail.i_good_type_pk = type_good.pk;
+                        detail.v_good_type_name = type_good.v_name;
                     }
                     else if (detail.i_type == 1 && type_good != null)
                     {
-                        detail.i_good_pk = good.i_pk;
-                        detail.s_good_no = good.s_no;
-                        detail.s_good_name = good.s_name;
-                        detail.i_good_type_pk = type_good.i_pk;
-                        detail.s_good_type_name = type_good.s_name;
+                        detail.i_good_pk = good.pk;
+                        detail.v_good_no = good.v_no;
+                        detail.v_good_name = good.v_name;
+                        detail.i_good_type_pk = type_good.pk;
+                        detail.v_good_type_name = type_good.v_name;
                     }
                     details.Add(detail);
                 }
 
                 // A positive primary key means the row was loaded from the database. A new model
                 // has no key yet, so it goes to the insert branch.
-                if (newPackageModel.i_pk > 0)
+                if (newPackageModel.pk > 0)
                 {
-                    string text = "修改时段包：" + newPackageModel.s_no + ",时段包名称：" + newPackageModel.s_name;
-                    writeLogging(StringManager.getString(Resource.soft_oprationBase) + ",", text, (int)Log_Type.INFO);
-                    ZenrarenDatabaseService.MarketingProgramManager().UpdatePackageDataModel(newPackageModel);
+                    string text = "修改时段包：" + newPackageModel.v_no + ",时段包名称：" + newPackageModel.v_name;
+                    Common.SystemLogger.InsertLoggerToSystem("系统同步信息", text, 0);
+                    MarketingProgramManager.Instance.UpdatePackageData(newPackageModel);
                     // Details are added only after the package row is written. In both branches
                     // they are all inserted fresh, never updated in place.
                     foreach (sale_package_detail detail in details)
                     {
-                        ZenrarenDatabaseService.MarketingProgramManager().AddPackageDetailModel(detail);
+                        MarketingProgramManager.Instance.AddPackageDetail(detail);
                     }
                 }
                 else
                 {
-                    string text = "新增时段包：" + newPackageModel.s_no + ",时段包名称：" + newPackageModel.s_name;
-                    writeLogging(StringManager.getString(Resource.soft_oprationBase) + ",", text, (int)Log_Type.INFO);
-                    ZenrarenDatabaseService.MarketingProgramManager().AddPackageDataModel(newPackageModel);
+                    string text = "新增时段包：" + newPackageModel.v_no + ",时段包名称：" + newPackageModel.v_name;
+                    Common.SystemLogger.InsertLoggerToSystem("系统同步信息", text, 0);
+                    MarketingProgramManager.Instance.AddPackageData(newPackageModel);
                     foreach (sale_package_detail detail in details)
                     {
-                        ZenrarenDatabaseService.MarketingProgramManager().AddPackageDetailModel(detail);
+                        MarketingProgramManager.Instance.AddPackageDetail(detail);
                     }
                 }
             }
@@ -178,7 +178,7 @@ namespace ObleTra.Modules
             if (mList == null || mList.Count == 0) return;
             // Here the list is loaded without the argument used when parsing, so removal looks at
             // the whole package list.
-            List<sale_package_data> packageDatas = ZenrarenDatabaseService.MarketingProgramManager().GetPackageDataModelList();
+            List<sale_package_data> packageDatas = MarketingProgramManager.Instance.GetPackageDataModelList();
             // With no stored packages there is nothing to match, so the whole removal request is
             // ignored.
             if (packageDatas == null || packageDatas.Count == 0) return;
@@ -186,20 +186,20 @@ namespace ObleTra.Modules
             {
                 // Only the first stored package with a matching number is removed for each entry.
                 // Numbers with no match are skipped without logging.
-                sale_package_data packageData = packageDatas.FirstOrDefault(m => m.s_no == model.no);
+                sale_package_data packageData = packageDatas.FirstOrDefault(m => m.v_no == model.no);
                 if (packageData != null)
                 {
-                    string text = "删除时段包：" + packageData.s_no + ",时段包名称：" + packageData.s_name;
+                    string text = "删除时段包：" + packageData.v_no + ",时段包名称：" + packageData.v_name;
                     // The log entry is written before the delete, so it is recorded even if the
                     // delete itself fails.
-                    writeLogging(StringManager.getString(Resource.soft_oprationBase) + ",", text, (int)Log_Type.INFO);
+                    Common.SystemLogger.InsertLoggerToSystem("系统同步信息", text, 0);
                 }
                 else //不删除此项
                 {
                     continue;
                 }
 
-                ZenrarenDatabaseService.MarketingProgramManager().DeletePackageDataModel(packageData);
+                MarketingProgramManager.Instance.DeletePackageData(packageData.pk);
             }
         }
         #endregion

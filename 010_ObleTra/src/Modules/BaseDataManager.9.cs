@@ -57,11 +57,11 @@ namespace ObleTra.Modules
             }
 
             //提取版本未发生变化的数据
-            var nochange = (from f in itemResult join fs in faLBList on f.v_no equals fs.v_no where fs.i_version.Value == f.version select f.v_no).ToList();
+            var nochange = (from f in itemResult join fs in faLBList on f.no equals fs.v_no where fs.i_version.Value == f.version.ConvertStringToInt() select f.no).ToList();
             //提取本地不存在的数据
-            var change = (from f in itemResult select f.v_no).Except(from fs in faLBList select fs.v_no).ToList();
+            var change = (from f in itemResult select f.no).Except(from fs in faLBList select fs.v_no).ToList();
             //提取需要删除的数据（服务器端不存在的数据）
-            faLBList = (from fs in faLBList where !(from f in itemResult select f.v_no).Contains(fs.v_no) select fs).ToList();
+            faLBList = (from fs in faLBList where !(from f in itemResult select f.no).Contains(fs.v_no) select fs).ToList();
 
             //提取版本未发生变化的数据
             filterStr.AddRange(nochange);
@@ -124,7 +124,7 @@ namespace ObleTra.Modules
             foreach (var item in discountList)
             {
                 // Server numbers with no local match are skipped without a log entry.
-                var discount = faLBList.FirstOrDefault(l => l.v_no == item.v_no);
+                var discount = faLBList.FirstOrDefault(l => l.v_no == item.no);
                 if (discount != null)
                 {
                     var log = $"{CommandData.SYNC_DISCOUNT_PACKAGE_INFO}：删除{CommandData.SYNC_DISCOUNT_PACKAGE_INFO_NAME}：-{discount.v_name}（{discount.v_no}）";
@@ -172,11 +172,11 @@ namespace ObleTra.Modules
                 if (goods2.discountUseFlag.ConvertStringToInt() == 1)
                 {
                     //停用当前已启用的优惠方案
-                    var zenrarenDiscountInfo = MarketingProgramManager.Instance.getZenrarenDiscountInfoById();
+                    var zenrarenDiscountInfo = faLBList.FirstOrDefault(s => s.i_discount_use_flag == 1);
                     if (zenrarenDiscountInfo != null)
                     {
                         zenrarenDiscountInfo.i_discount_use_flag = 0;
-                        MarketingProgramManager.Instance.UpdateDiscountPackage(zenrarenDiscountInfo);
+                        MarketingProgramManager.Instance.FaUpdate(zenrarenDiscountInfo);
                     }
                 }
 
@@ -210,8 +210,8 @@ namespace ObleTra.Modules
                 // The create time is reset to now on every receive, including updates.
                 item.t_create_time = DateTime.Now;
 
-                item.t_end_time = goods2.endTime.ConvertStringToDateTime().ToLongFormatDateTime();
-                item.t_start_time = goods2.startTime.ConvertStringToDateTime().ToLongFormatDateTime();
+                item.t_end_time = goods2.endTime.ConvertStringToDateTime();
+                item.t_start_time = goods2.startTime.ConvertStringToDateTime();
 
                 item.v_name = goods2.name;
                 //折扣商品
@@ -220,21 +220,21 @@ namespace ObleTra.Modules
                 // null list keeps the stored details unchanged, while an empty list clears them.
                 if (goods2.details != null)
                 {
-                    var item2Exists = detailList?.Where(m => m.v_package_no == goods2.no).ToList();
+                    var item2Exists = detailList?.Where(m => m.v_discount_scheme_no == goods2.no).ToList();
                     if (item2Exists != null && item2Exists.Count() > 0)
                     {
                         //删除现有方案对应的商品信息集合
-                        MarketingProgramManager.Instance.RemoveDiscountPackage(item);
+                        MarketingProgramManager.Instance.DeleteDiscountPackage(item);
                     }
 
                     foreach (var detail in goods2.details)
                     {
-                        // Details whose category guid matches no local goods type are dropped
+                        // Details whose category number matches no local goods type are dropped
                         // without a log entry, as are all details when the goods type list is
                         // null.
                         if (goodsTypeList == null) continue;
 
-                        var goodsType = goodsTypeList.FirstOrDefault(m => m.v_no == detail.guid);
+                        var goodsType = goodsTypeList.FirstOrDefault(m => m.v_no == detail.typeNo);
                         if (goodsType == null) continue;
 
                         var item2 = new sale_discount_package_detail()
@@ -242,11 +242,11 @@ namespace ObleTra.Modules
                             //1：商品小类商品   2：商品大类商品  3：增值类商品
                             i_type = detail.type.ConvertStringToInt(),
                             i_discount_value = detail.discountValue.ConvertStringToInt(),
-                            i_type_pk = goodsType.i_goods_type_pk,
+                            i_type_pk = goodsType.pk,
                             v_type_no = goodsType.v_no,
                             v_type_name = goodsType.v_name,
                             //优惠方案编号
-                            v_package_no = goods2.no,
+                            v_discount_scheme_no = goods2.no,
                             t_create_time = DateTime.Now
                         };
                         faLBDetailForeachList.Add(item2);
@@ -262,11 +262,11 @@ namespace ObleTra.Modules
                     SystemLogger.InsertLoggerToSystem(SystemLog.MARKETING_PROGRAM, log, 0);
 
                     //修改优惠方案
-                    GarviTro.BLL.MarketingProgramManagement.MarketingProgramManager.Instance.UpdateDiscountPackage(item);
+                    GarviTro.BLL.MarketingProgramManagement.MarketingProgramManager.Instance.FaUpdate(item);
 
                     foreach (var item2 in faLBDetailForeachList)
                     {
-                        MarketingProgramManager.Instance.AddDiscountDetail(item2);
+                        MarketingProgramManager.Instance.MxAdd(item2);
                     }
                 }
                 else
@@ -274,10 +274,10 @@ namespace ObleTra.Modules
                     var log = $"{CommandData.SYNC_DISCOUNT_PACKAGE_INFO}：收到添加{CommandData.SYNC_DISCOUNT_PACKAGE_INFO_NAME}：+{item.v_name}（{item.v_no}）";
                     SystemLogger.InsertLoggerToSystem(SystemLog.MARKETING_PROGRAM, log, 0);
 
-                    MarketingProgramManager.Instance.AddDiscountPackage(item);
+                    MarketingProgramManager.Instance.FaAdd(item);
                     foreach (var item2 in faLBDetailForeachList)
                     {
-                        MarketingProgramManager.Instance.AddDiscountDetail(item2);
+                        MarketingProgramManager.Instance.MxAdd(item2);
                     }
                 }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ObleTra.ParamManager.ResultParam;
 
 namespace ObleTra.Modules
 {
@@ -41,7 +42,7 @@ namespace ObleTra.Modules
             // so they must be fetched again.
             var updateByLe = (from x in list
                               join y in caLists on x.defaultPay equals y.v_payment_way
-                              where x.version > y.i_version
+                              where Convert.ToInt32(x.version) > y.i_version
                               select x.defaultPay).ToList();
             // Codes in the download list with no local row at all; these are also returned for
             // fetching.
@@ -141,7 +142,7 @@ namespace ObleTra.Modules
                 cashier.i_qydjq_dk = Convert.ToInt32(item.qydjqDk);
                 cashier.i_sort_number = Convert.ToInt32(item.sortNumber);
                 cashier.i_version = Convert.ToInt32(item.version);
-                cashier.v_name = item.name;
+                cashier.v_payment_way = item.name;
                 cashier.v_shortcut_key = item.shortcutKey;
                 cashier.f_djq_money = Convert.ToDecimal(item.djqMoney);
                 cashier.f_shishou_momey = Convert.ToDecimal(item.shishouMomey);

@@ -66,7 +66,7 @@ namespace ObleTra.Modules
                 if (it.type == CARD_RECHARGE_COMMISSION_TYPE)
                 {
                     one_duty = dutyInfos.FirstOrDefault((t) =>
-                        t.modelNo == it.id);
+                        t.v_no == it.id);
                     if (one_duty == null)
                     {
                         // An id with no local staff or duty is logged as a warning and skipped,
@@ -75,14 +75,13 @@ namespace ObleTra.Modules
                         continue;
                     }
 
-                    // Throws if the duty has no key, since the nullable key is read through Value.
-                    staffPk = one_duty.i_duty_pk.Value;
-                    emp_modelNo = one_duty.modelNo;
+                    staffPk = one_duty.pk;
+                    emp_modelNo = one_duty.v_no;
 
                 }
                 else{
                     one_emp = empStaffInfos.FirstOrDefault((t) =>
-                        t.modelNo == it.id);
+                        t.v_no == it.id);
 
                     if (one_emp == null)
                     {
@@ -91,8 +90,8 @@ namespace ObleTra.Modules
                     
                     }
 
-                    staffPk = one_emp.i_staff_pk;
-                    emp_modelNo = one_emp.modelNo;
+                    staffPk = one_emp.pk;
+                    emp_modelNo = one_emp.v_no;
                 }
 
                 //查询出单个
@@ -103,7 +102,7 @@ namespace ObleTra.Modules
                 // time; its key stays unset until it is added.
                 emp_member_commission
                     empMemberCommission = empMemberCommissions.FirstOrDefault(t =>
-                        t.modelNo == it.id);
+                        t.v_staff_no == it.id);
                 if (empMemberCommission == null)
                 {
                     empMemberCommission = new emp_member_commission()
@@ -153,19 +152,18 @@ namespace ObleTra.Modules
                         // Removing the tier from the cached list too means later items in the same
                         // batch no longer see it when they check for overlaps.
                         empMemberCommissioAdd.Remove(item);
-                        string sql = string.Format(I18N_EMPCOMMI_MSG_DELETE_OTHER_GRADE_FORMAT, ToJson(item), item.i_type == 0 ? EMPLOYEE: DUTY_ID, item.f_start_money,item.f_end_money,
+                        string sql = string.Format(I18N_EMPCOMMI_MSG_DELETE_OTHER_GRADE_FORMAT, item.ToJson(), item.i_type == 0 ? EMPLOYEE: DUTY_ID, item.f_start_money,item.f_end_money,
                             item.f_bktc_money,
                             item.f_bktc_rate,item.f_cztc_money,item.f_cztc_rate);
                         DeleteSqlData( sql);
-                        new EmployeeManager().DeleteEmpMemberCommission(item.i_commission_pk);
+                        new EmployeeManager().DeleteEmpMember(item.pk);
                     }
                 }
 
                 // Every field is overwritten from the incoming item, so the stored tier fully
                 // mirrors the server copy.
                 empMemberCommission.i_staff_pk = staffPk;
-                empMemberCommission.modelNo = it.modelNo;
-                empMemberCommission.s_emp_no = emp_modelNo;
+                empMemberCommission.v_staff_no = emp_modelNo;
                 empMemberCommission.i_version = it.version.ConvertStringToInt();
                 empMemberCommission.f_bktc_money = it.bktcMoney.ConvertStringToDecimal();
                 empMemberCommission.f_bktc_rate = it.bktcRate.ConvertStringToDecimal();
@@ -178,21 +176,21 @@ namespace ObleTra.Modules
 
                 // A positive key means the record came from the store and is updated in place;
                 // otherwise it is inserted as new.
-                if (empMemberCommission.i_commission_pk > 0)
+                if (empMemberCommission.pk > 0)
                 {
-                    string sql = string.Format(I18N_EMPCOMMI_MSG_INSERT_NEW_FORMAT, ToJson(empMemberCommission), empMemberCommission.i_type == 0 ? EMPLOYEE: DUTY_ID,empMemberCommission.f_start_money,empMemberCommission.f_end_money,
+                    string sql = string.Format(I18N_EMPCOMMI_MSG_INSERT_NEW_FORMAT, empMemberCommission.ToJson(), empMemberCommission.i_type == 0 ? EMPLOYEE: DUTY_ID,empMemberCommission.f_start_money,empMemberCommission.f_end_money,
                         empMemberCommission.f_bktc_money,
                         empMemberCommission.f_bktc_rate,empMemberCommission.f_cztc_money,empMemberCommission.f_cztc_rate);
                     DeleteSqlData(sql);
-                    new EmployeeManager().UpdateEmpMemberCommission(empMemberCommission);
+                    new EmployeeManager().UpdateEmpMember(empMemberCommission);
                 }
                 else
                 {
-                    string sql = string.Format(I18N_EMPCOMMI_MSG_DELETE_OTHER_GRADE_FORMAT, ToJson(empMemberCommission), empMemberCommission.i_type == 0 ? EMPLOYEE: DUTY_ID,empMemberCommission.f_start_money,empMemberCommission.f_end_money,
+                    string sql = string.Format(I18N_EMPCOMMI_MSG_DELETE_OTHER_GRADE_FORMAT, empMemberCommission.ToJson(), empMemberCommission.i_type == 0 ? EMPLOYEE: DUTY_ID,empMemberCommission.f_start_money,empMemberCommission.f_end_money,
                         empMemberCommission.f_bktc_money,
                         empMemberCommission.f_bktc_rate,empMemberCommission.f_cztc_money,empMemberCommission.f_cztc_rate);
                     DeleteSqlData(sql);
-                    new EmployeeManager().AddEmpMemberCommission(empMemberCommission);
+                    new EmployeeManager().AddEmpMember(empMemberCommission);
                 }
             }
         }
@@ -213,16 +211,16 @@ namespace ObleTra.Modules
             
             foreach (var it in optionResultParam)
             {
-                // Ids with no local employee are skipped silently.
-                emp_staff_info one = empStaffInfos.FirstOrDefault(t => t.modelNo == it.id);
+                // Numbers with no local employee are skipped silently.
+                emp_staff_info one = empStaffInfos.FirstOrDefault(t => t.v_no == it.no);
                 if (one == null) continue;
                 // Related data is removed and the change is logged only when the main row delete
                 // reports success.
-                bool line = new EmployeeManager().DeleteEmployeeInfoModel(one.i_staff_pk);
+                bool line = new EmployeeManager().DeleteEmployeeInfo(one.pk);
                 if (line)
                 {
-                    new EmployeeManager().DeleteEmployeeRelatedData(one.i_staff_pk);
-                    string sql = string.Format(I18N_EMPLOYEE_MSG_DELETE_FORMAT, one.modelNo, one.s_staff_fingerprint);
+                    new EmployeeManager().DeleteEmpMemberModelLists(one.pk);
+                    string sql = string.Format(I18N_EMPLOYEE_MSG_DELETE_FORMAT, one.v_no, one.v_name);
                     DeleteSqlData(sql);
                 }
             }

@@ -1,5 +1,6 @@
 // Names EmpDataManager.cs uses for the fields and values of its cloud requests and replies;
-// the cloud's own names are not in this program's sources, so each constant holds its own name.
+// the cloud's own names are not in this program's sources, so each text constant holds its own name;
+// Item is the item mode GetItemPushMoneyListWebVersion takes (1, as EmpDataManager.2 passes it).
 namespace ObleTra.Modules
 {
     public static class Define
@@ -7,7 +8,7 @@ namespace ObleTra.Modules
         public const string EMP_TYPE_COMMISSION_LEVEL = "EMP_TYPE_COMMISSION_LEVEL";
         public static class emp_goods_push_mode
         {
-            public const string Item = "Item";
+            public const int Item = 1;
         }
         public const string logMessageHead_employee = "logMessageHead_employee";
         public const string moduleEmployee_result_deleteEmp_strExtend = "moduleEmployee_result_deleteEmp_strExtend";

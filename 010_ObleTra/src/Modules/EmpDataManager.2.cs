@@ -46,14 +46,14 @@ namespace ObleTra.Modules
                 dataModelList = new List<emp_goods_push_money>();
             }
 
-            // Staff whose version key matches on both sides but whose version number differs; the
+            // Staff whose name matches on both sides but whose version number differs; the
             // name comes from the local row. Duplicate keys on either side yield one entry per
             // matching pair.
-            List<string> updateData = transferModelListWeb.Join(dataModelList, x => x.v_version, y => y.v_version, (X, Y) => new { X, Y }).Where(p => p.X.i_version != p.Y.i_version).Select(p => p.Y.v_staff_name).ToList();
+            List<string> updateData = transferModelListWeb.Join(dataModelList, x => x.v_staff_name, y => y.v_model_name, (X, Y) => new { X, Y }).Where(p => p.X.version.ToInt(0) != p.Y.i_version).Select(p => p.Y.v_model_name).ToList();
 
             // Named "deleteData", but these are staff the server lists and no local row has, so
             // they are returned for fetching, not deleted. Except also removes duplicate names.
-            List<string> deleteData = transferModelListWeb.Select(p => p.v_staff_name).Except(dataModelList.Select(p => p.v_staff_name)).ToList();
+            List<string> deleteData = transferModelListWeb.Select(p => p.v_staff_name).Except(dataModelList.Select(p => p.v_model_name)).ToList();
 
             // The result can hold the same name twice when it appears in both lists, and is empty
             // when nothing differs.
@@ -97,7 +97,7 @@ namespace ObleTra.Modules
                 dataModelList = new List<emp_performance_commission>();
             }
 
-            List<string> updateData = transferModelListWeb.Join(dataModelList, x => x.v_version, y => y.v_version, (X, Y) => new { X, Y }).Where(p => p.X.i_version != p.Y.i_version).Select(p => p.Y.v_staff_name).ToList();
+            List<string> updateData = transferModelListWeb.Join(dataModelList, x => x.v_staff_name, y => y.v_staff_name, (X, Y) => new { X, Y }).Where(p => p.X.version.ToInt(0) != p.Y.i_version).Select(p => p.Y.v_staff_name).ToList();
 
             List<string> deleteData = transferModelListWeb.Select(p => p.v_staff_name).Except(dataModelList.Select(p => p.v_staff_name)).ToList();
 
@@ -177,7 +177,7 @@ namespace ObleTra.Modules
                 dataModelList = new List<emp_member_commission>();
             }
 
-            List<string> updateData = transferModelListWeb.Join(dataModelList, x => x.v_version, y => y.v_version, (X, Y) => new { X, Y }).Where(p => p.X.i_version != p.Y.i_version).Select(p => p.Y.v_staff_name).ToList();
+            List<string> updateData = transferModelListWeb.Join(dataModelList, x => x.v_staff_name, y => y.v_staff_name, (X, Y) => new { X, Y }).Where(p => p.X.version.ToInt(0) != p.Y.i_version).Select(p => p.Y.v_staff_name).ToList();
 
             List<string> deleteData = transferModelListWeb.Select(p => p.v_staff_name).Except(dataModelList.Select(p => p.v_staff_name)).ToList();
 

@@ -5,6 +5,7 @@ using ObleTra.ParamManager.ResultParam;
 using ObleTra.EvsaNo;
 using QuaviNex.Common;
 using GarviTro;
+using GarviTro.Common;
 
 namespace ObleTra.Modules
 {
@@ -42,15 +43,15 @@ namespace ObleTra.Modules
                 // Only parameters that already exist locally are updated. A key with no matching
                 // local row is skipped and never inserted. Where several local rows share a name,
                 // only the first one is changed.
-                empParam = listEmpParam.FirstOrDefault(m => m.paramName == param.paramKey);
+                empParam = listEmpParam.FirstOrDefault(m => m.v_key == param.paramKey);
                 if (empParam == null)
                 {
                     continue;
                 }
-                empParam.paramName = param.paramKey;
-                empParam.paramValue = param.paramValue;
-                empParam.i_version = param.version;
-                GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.ModifyjccsModel(empParam);
+                empParam.v_key = param.paramKey;
+                empParam.v_value = param.paramValue;
+                empParam.i_version = param.version.ToInt(0);
+                GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.Updatejccs(empParam);
             }
 
             // This is written after the loop whether or not any parameter matched. An empty or
@@ -101,14 +102,14 @@ namespace ObleTra.Modules
             {
                 // A record whose department number has no local department is skipped entirely,
                 // with no insert, update or log.
-                base_department_info deptInfo = listDept.FirstOrDefault(m => m.dept_no == empInParam.departmentNo);
+                base_department_info deptInfo = listDept.FirstOrDefault(m => m.v_no == empInParam.departmentNo);
                 if(deptInfo == null)
                 {
                     continue;
                 }
 
                 // A record with no matching local duty is skipped in the same way.
-                base_duty_info dutyInfo = listDuty.FirstOrDefault(m => m.duty_no == empInParam.departmentNo);
+                base_duty_info dutyInfo = listDuty.FirstOrDefault(m => m.v_no == empInParam.dutyNo);
                 if (dutyInfo == null)
                 {
                     continue;
@@ -117,7 +118,7 @@ namespace ObleTra.Modules
                 // Staff are matched on staff number. A new record starts with status 1 and its
                 // five time fields set by MakeDateTimeNull, since these are not part of the
                 // incoming data.
-                emp_staff_info empInfo = empInfoList.FirstOrDefault(m => m.staff_id == empInParam.no);
+                emp_staff_info empInfo = empInfoList.FirstOrDefault(m => m.v_no == empInParam.no);
                 if (empInfo == null)
                 {
                     empInfo = new emp_staff_info();
@@ -129,34 +130,34 @@ namespace ObleTra.Modules
                     empInfo.i_status = 1;
                 }
 
-                empInfo.staff_id = empInParam.no;
-                empInfo.c_name = empInParam.name;
-                empInfo.i_gender = empInParam.sex;
-                empInfo.i_state_type = empInParam.stateType;
+                empInfo.v_no = empInParam.no;
+                empInfo.v_name = empInParam.name;
+                empInfo.i_gender = empInParam.sex.ToInt(0);
+                empInfo.i_state_type = empInParam.stateType.ToInt(0);
                 empInfo.t_datetime_birth = MakeDateTimeNullForDB(empInParam.datetimeBirth);
-                empInfo.c_phone = empInParam.mobileTelephone;
-                empInfo.c_imc_no = empInParam.idNumber;
-                empInfo.c_cardno = empInParam.jobCard;
-                empInfo.c_home_ddress = empInParam.dwellAddress;
+                empInfo.v_mobile_telephone = empInParam.mobileTelephone;
+                empInfo.v_id_number = empInParam.idNumber;
+                empInfo.v_job_card = empInParam.jobCard;
+                empInfo.v_dwell_address = empInParam.dwellAddress;
                 empInfo.t_datetime_entry = MakeDateTimeNullForDB(empInParam.datetimeEntry);
                 
                 //部门
-                empInfo.i_department_pk = deptInfo.department_pk;
-                empInfo.dept_no = deptInfo.dept_no;
+                empInfo.i_department_pk = deptInfo.pk;
+                empInfo.v_department_name = deptInfo.v_no;
 
                 //职务
-                empInfo.i_duty_pk = dutyInfo.duty_pk;
-                empInfo.duty_no = dutyInfo.duty_no;
+                empInfo.i_duty_pk = dutyInfo.pk;
+                empInfo.v_duty_name = dutyInfo.v_no;
 
-                empInfo.f_base_pay = empInParam.basePay;
-                empInfo.i_version = empInParam.version;
+                empInfo.f_base_pay = empInParam.basePay.ConvertStringToDecimal();
+                empInfo.i_version = empInParam.version.ToInt(0);
 
-                empInfo.i_bz_flag = empInParam.bzFlag;
-                empInfo.i_js_flag = empInParam.jsFlag;
-                empInfo.i_txy_flag = empInParam.txyFlag;
-                empInfo.i_sort_number = empInParam.sortNumber;
+                empInfo.i_bz_flag = empInParam.bzFlag.ToInt(0);
+                empInfo.i_js_flag = empInParam.jsFlag.ToInt(0);
+                empInfo.i_txy_flag = empInParam.txyFlag.ToInt(0);
+                empInfo.i_sort_number = empInParam.sortNumber.ToInt(0);
 
-                empInfo.i_app_enable = empInParam.appEnable;
+                empInfo.i_app_enable = empInParam.appEnable.ToInt(0);
 
                 //有缓存先干掉
                 try
@@ -177,19 +178,19 @@ namespace ObleTra.Modules
 
                 // Rows loaded from the database carry a positive key. A newly created object keeps
                 // the default 0, so it takes the add branch.
-                if (empInfo.i_staff_pk > 0)
+                if (empInfo.pk > 0)
                         {
-                            string strLog = string.Format("[GotScsynInfo]: 修改员工【工号{0}，姓名：{1}】信息同步到本地", empInfo.staff_id, empInfo.c_name);
+                            string strLog = string.Format("[GotScsynInfo]: 修改员工【工号{0}，姓名：{1}】信息同步到本地", empInfo.pk, empInfo.v_name);
                             LogManager.WriteLog(LogFile.System, strLog);
 
-                            GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.ModifyEmpParamBack(empInfo);
+                            GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.UpdateEmployeeInfo(empInfo);
                         }
                         else
                         {
-                            string strLog = string.Format("[GotScsynInfo]: 新员工【工号{0}，姓名：{1}】信息同步到本地", empInfo.staff_id, empInfo.c_name);
+                            string strLog = string.Format("[GotScsynInfo]: 新员工【工号{0}，姓名：{1}】信息同步到本地", empInfo.pk, empInfo.v_name);
                             LogManager.WriteLog(LogFile.System, strLog);
 
-                            GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.AddEmpParamBack(empInfo);
+                            GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.AddEmployeeInfo(empInfo);
                         }
             }
         }
@@ -225,7 +226,7 @@ namespace ObleTra.Modules
             }
 
             // This starting value is always replaced inside the loop before it is used.
-            DateTime currTime = MakeDateTimeNull();
+            DateTime? currTime = MakeDateTimeNull();
 
             emp_salary_money info2 = null;
             foreach (EmpOtherSalary parseInfo in otherSalaries)
@@ -233,7 +234,7 @@ namespace ObleTra.Modules
                 // Income for a staff number not found locally is skipped. Staff added by
                 // parseUpdateDataResultEmpInfo are only visible here if that ran earlier, because
                 // this list is read fresh at this point.
-                info = empInfoList.FirstOrDefault(m => m.staff_id == parseInfo.no);
+                info = empInfoList.FirstOrDefault(m => m.v_no == parseInfo.empNo);
                 if (info == null)
                 {
                     continue;
@@ -243,30 +244,30 @@ namespace ObleTra.Modules
                 // Other-income rows are keyed by staff number plus the date built from the
                 // incoming year. A second entry for the same staff and year updates the existing
                 // row instead of adding one.
-                info2 = listSalaryMoney.FirstOrDefault(m => m.staff_id == info.staff_id && m.t_create_time == currTime);
+                info2 = listSalaryMoney.FirstOrDefault(m => m.i_staff_pk == info.pk && m.t_create_time == currTime);
                 if (info2 == null)
                 {
                     info2 = new emp_salary_money();
                 }
                 // The local staff key and number are copied from the matched staff row rather than
                 // from the payload, so the row points at the local record.
-                info2.i_staff_pk = info.i_staff_pk;
-                info2.staff_id = info.staff_id;
+                info2.i_staff_pk = info.pk;
+                info2.i_staff_pk = info.pk;
                 info2.t_create_time = currTime;
-                info2.i_version = parseInfo.version;
-                info2.f_else_money = parseInfo.money;
-                info2.i_web_id = parseInfo.webId;
+                info2.i_version = parseInfo.version.ToInt(0);
+                info2.f_else_money = parseInfo.money.ConvertStringToDecimal();
+                info2.i_web_id = parseInfo.webId.ToInt(0);
                 // An existing row is modified first and then logged. For a new row the log is
                 // written before the add, so the entry appears even if the add fails.
-                if (info2.i_salary_money_pk > 0)
+                if (info2.pk > 0)
                 {
-                    GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.ModifySalaryMoney(info2);
-                    string strLog = string.Format("[GotScsynInfo]: 同步员工【ID：{0},姓名：{1},收益:{2},{3}】", info.staff_id, info.c_name, info2.t_create_time, info2.f_else_money);
+                    GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.UpdateSalaryMoney(info2);
+                    string strLog = string.Format("[GotScsynInfo]: 同步员工【ID：{0},姓名：{1},收益:{2},{3}】", info.pk, info.v_name, info2.t_create_time, info2.f_else_money);
                     LogManager.WriteLog(LogFile.GotScsynInfo, strLog);
                 }
                 else
                 {
-                    string strLog = string.Format("[GotScsynInfo]: 同步员工【ID：{0},姓名：{1},收益:{2},{3}】", info.staff_id, info.c_name, info2.t_create_time, info2.f_else_money);
+                    string strLog = string.Format("[GotScsynInfo]: 同步员工【ID：{0},姓名：{1},收益:{2},{3}】", info.pk, info.v_name, info2.t_create_time, info2.f_else_money);
                     LogManager.WriteLog(LogFile.GotScsynInfo, strLog);
                     GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.AddSalaryMoney(info2);
                 }

@@ -37,30 +37,28 @@ namespace ObleTra.Modules
 
             // This list is loaded once, before the loop. Records added during the loop are not in
             // it, so two entries in one payload with the same id and owner both take the add path.
-            List<emp_goods_push_money> goodsPushMoneyList = ((EmployeeManager)employeeManager).GetItemPushMoneyListsByItemType(0);
+            List<emp_goods_push_money> goodsPushMoneyList = EmployeeManager.Instance.GetItemPushMoneyListsByItemType(0);
             if (goodsPushMoneyList == null || goodsPushMoneyList.Count == 0)
             {
                 // An empty list stands in for a null result, so every entry is treated as new.
                 goodsPushMoneyList = new List<emp_goods_push_money>();
             }
 
-            ((EmployeeManager)employeeManager).BackUp();
-
-            var empList = ((EmployeeManager)employeeManager).GetAllEmployeeInfoModelLists(0);
+            var empList = EmployeeManager.Instance.GetAllEmployeeInfoModelLists(0);
             if (empList == null)
             {
                 // With no employees loaded, every employee entry is skipped.
                 empList = new List<emp_staff_info>();
             }
 
-            var dutyInfoModelList = ((DutyManager)dutyManager).GetDutyInfoModelList();
+            var dutyInfoModelList = DutyManager.Instance.GetDutyInfoModelList();
             if (dutyInfoModelList == null)
             {
                 // With no positions loaded, every position entry is skipped.
                 dutyInfoModelList = new List<base_duty_info>();
             }
 
-            var list = ((GoodsManagement)goodsManager).GetServiceItemModelList();
+            var list = GoodsManagement.Instance.GetServiceItemModelList();
             if (list == null)
             {
                 // With no service items loaded, every entry is skipped.
@@ -78,38 +76,38 @@ namespace ObleTra.Modules
 
             foreach (var each in jsonArray)
             {
-                // Any non-zero model type is treated as a job position, and empId then holds a
-                // duty id. Only zero selects an employee.
+                // Any non-zero model type is treated as a job position, and modelNo then holds a
+                // duty number. Only zero selects an employee.
                 if (Convert.ToInt32(each.modelType) != 0)
                 {
                     //职务
-                    duty = dutyInfoModelList.FirstOrDefault(o => o.i_id == Convert.ToInt32(each.empId));
+                    duty = dutyInfoModelList.FirstOrDefault(o => o.v_no == each.modelNo);
                     if (duty == null)
                     {
                         // Unknown positions are skipped silently.
                         continue;
                     }
 
-                    modelPk = duty.i_id;
-                    modelName = duty.v_dutyname;
+                    modelPk = duty.pk;
+                    modelName = duty.v_name;
                 }
                 else
                 {
                     //员工
-                    staff = empList.FirstOrDefault(o => o.i_id == Convert.ToInt32(each.empId));
+                    staff = empList.FirstOrDefault(o => o.v_no == each.modelNo);
                     if (staff == null)
                     {
                         // Unknown employees are skipped silently.
                         continue;
                     }
 
-                    modelPk = staff.i_id;
-                    modelName = staff.v_empname;
+                    modelPk = staff.pk;
+                    modelName = staff.v_name;
                 }
 
                 //项目
-                itemModel = list.FirstOrDefault(o => o.i_bak.Equals(each.itemPk));
-                // Service items are matched on their i_bak value against itemPk, not on I_ID.
+                itemModel = list.FirstOrDefault(o => o.v_no == each.itemNo);
+                // Service items are matched on their number.
                 // Entries with no matching item are skipped without a log.
                 if (itemModel == null)
                 {
@@ -131,10 +129,9 @@ namespace ObleTra.Modules
                 info.v_model_name = modelName;
                 // The server id is written back so later syncs match this record again.
                 info.i_web_id = Convert.ToInt32(each.id);
-                info.i_item_pk = itemModel.I_ID;
-                info.v_item_no = itemModel.v_item_no;
-                info.v_item_name = itemModel.v_item_name;
-                info.v_item_spec = itemModel.v_item_spec;
+                info.i_item_pk = itemModel.pk;
+                info.v_item_no = itemModel.v_no;
+                info.v_item_name = itemModel.v_name;
 
                 info.f_addbell_money = Convert.ToDecimal(each.addbellMoney);
                 info.f_addbell_rato = Convert.ToDecimal(each.addbellRato);
@@ -189,9 +186,9 @@ namespace ObleTra.Modules
 
                 // Records taken from the loaded list carry a positive id and are updated. Freshly
                 // constructed ones take the add path.
-                if (info.i_id > 0)
+                if (info.pk > 0)
                 {
-                    ((EmployeeManager)employeeManager).UpdateItemPushMoney(info);
+                    EmployeeManager.Instance.UpdateItemPushMoney(info);
                     string updateMessage = string.Format("更新项目提成：{0}，{1}，{2}，{3}", info.v_item_no, info.v_item_name, info.i_model_type == 0 ? "员工" : "职务", info.v_model_name);
                     LogHelper.WriteLog("项目提成同步", updateMessage, 0);
                 }
@@ -200,7 +197,7 @@ namespace ObleTra.Modules
                     // The add is logged before the record is written.
                     string addMessage = string.Format("新增项目提成：{0}，{1}，{2}，{3}", info.v_item_no, info.v_item_name, info.i_model_type == 0 ? "员工" : "职务", info.v_model_name);
                     LogHelper.WriteLog("项目提成同步", addMessage, 0);
-                    ((EmployeeManager)employeeManager).AddEmpItemPushMoney(info);
+                    EmployeeManager.Instance.AddItemPushMoney(info);
                 }
             }
         }

@@ -42,7 +42,7 @@ namespace ObleTra.Modules
             // Runs before the loop, so a reset happens even if every pushed record is later
             // skipped; the list read above is a snapshot taken before it and is what matching
             // uses.
-            new EmployeeManager().ResetItemPushMoney();
+            new EmployeeManager().deleteGoodsItemPushMoneyListsByItemType();
 
             List<emp_staff_info> allStaffList = new EmployeeManager().GetAllEmployeeInfoModelLists(0);
             if (allStaffList == null)
@@ -73,28 +73,27 @@ namespace ObleTra.Modules
                 // looked up as a staff member.
                 if (pm.modelType == "0")
                 {
-                    // Convert.ToInt32 throws on a non-numeric id, which aborts the whole batch
-                    // rather than skipping one entry.
-                    dutyInfo = allDutyList.FirstOrDefault(t => t.id == Convert.ToInt32(pm.model_pk));
+                    // Positions and staff are matched on their numbers.
+                    dutyInfo = allDutyList.FirstOrDefault(t => t.v_no == pm.modelNo);
                     if (dutyInfo == null)
                     {
                         LogHelper.WriteLog(typeof(EmpDataManager), "分润反馈职位不存在,ID:" + pm.id);
                         continue;
                     }
-                    modelPk = dutyInfo.id;
+                    modelPk = dutyInfo.pk;
                 }
                 else
                 {
-                    staffInfo = allStaffList.FirstOrDefault(t => t.id == Convert.ToInt32(pm.model_pk));
+                    staffInfo = allStaffList.FirstOrDefault(t => t.v_no == pm.modelNo);
                     if (staffInfo == null)
                     {
                         LogHelper.WriteLog(typeof(EmpDataManager), "分润反馈员工不存在,ID:" + pm.id);
                         continue;
                     }
-                    modelPk = staffInfo.id;
+                    modelPk = staffInfo.pk;
                 }
 
-                goodsInfo = allGoodsList.FirstOrDefault(t => t.id == Convert.ToInt32(pm.item_fk_id));
+                goodsInfo = allGoodsList.FirstOrDefault(t => t.v_no == pm.itemNo);
                 if (goodsInfo == null)
                 {
                     LogHelper.WriteLog(typeof(EmpDataManager), "分润反馈商品不存在,ID:" + pm.id);
@@ -110,16 +109,15 @@ namespace ObleTra.Modules
                 }
                 epm.i_model_pk = modelPk;
                 // Always the empty string here, so log texts below show no target name.
-                epm.s_model_pk_text = modelPkText;
+                epm.v_model_name = modelPkText;
                 epm.i_web_id = Convert.ToInt32(pm.id);
                 epm.i_enabled = Convert.ToInt32(pm.enabled);
-                epm.i_item_pk = goodsInfo.id;
+                epm.i_item_pk = goodsInfo.pk;
                 epm.i_item_type = 1;
                 epm.i_model_type = Convert.ToInt32(pm.modelType);
                 epm.i_version = Convert.ToInt32(pm.version);
-                epm.s_item_pk_text = goodsInfo.s_code;
-                epm.s_item_text = goodsInfo.s_name;
-                epm.s_item_spec = goodsInfo.s_spec;
+                epm.v_item_no = goodsInfo.v_no;
+                epm.v_item_name = goodsInfo.v_name;
                 epm.i_fzdktc_type = Convert.ToInt32(pm.tcType);
                 epm.f_fzdktc_money = Convert.ToDecimal(pm.tcMoney);
                 epm.f_fzdktc_rato = Convert.ToDecimal(pm.tcRato);
@@ -127,19 +125,19 @@ namespace ObleTra.Modules
                 string modelTypeText = epm.i_model_type == 0 ? "职位" : "员工";
                 // A positive id means the record came from the stored list and is updated; a new
                 // record has id 0 and is added.
-                if (epm.id > 0)
+                if (epm.pk > 0)
                 {
-                    new EmployeeManager().UpdateEmpGoodsPushMoney(epm);
-                    string info = string.Format("商品{0}/{1},{2}{3}分润更新成功", epm.s_item_pk_text, epm.s_item_text, modelTypeText, epm.s_model_pk_text);
+                    new EmployeeManager().UpdateItemPushMoney(epm);
+                    string info = string.Format("商品{0}/{1},{2}{3}分润更新成功", epm.v_item_no, epm.v_item_name, modelTypeText, epm.v_model_name);
                     LogHelper.WriteOperateLog("接收分润信息", info, 0);
                 }
                 else
                 {
                     // The success entry is written before the add call, so it appears even if the
                     // add then fails.
-                    string info = string.Format("商品{0}/{1},{2}{3}分润新增成功", epm.s_item_pk_text, epm.s_item_text, modelTypeText, epm.s_model_pk_text);
+                    string info = string.Format("商品{0}/{1},{2}{3}分润新增成功", epm.v_item_no, epm.v_item_name, modelTypeText, epm.v_model_name);
                     LogHelper.WriteOperateLog("接收分润信息", info, 0);
-                    new EmployeeManager().AddEmpGoodsPushMoney(epm);
+                    new EmployeeManager().AddItemPushMoney(epm);
                 }
             }
         }

@@ -45,12 +45,12 @@ namespace ObleTra.Modules
             string remark = "";
             foreach (EmpAchievementCommissionParam achievementCommissionParam in empWebDataResultLists)
             {
-                // Type "2" is matched against a position's i_post_level. Any other type is matched
-                // against an employee id.
+                // Type "2" is matched against a position's number. Any other type is matched
+                // against an employee number.
                 if (achievementCommissionParam.type == "2")
                 {
                     GarviTro.base_duty_info dutyInfo = dutyInfoLists.FirstOrDefault(item =>
-                        item.i_post_level == Convert.ToInt32(achievementCommissionParam.id));
+                        item.v_no == achievementCommissionParam.modelNo);
                     if (dutyInfo == null)
                     {
                         LogHelper.WriteErrorLog(typeof(EmpDataManager).FullName, $"未找到职位ID为{achievementCommissionParam.id}的职位");
@@ -58,34 +58,33 @@ namespace ObleTra.Modules
                         // rules still run.
                         continue;
                     }
-                    webBranchId = ObleTra.DataCenterFunction.ManagerClass.TitleAndBranchRelation
-                        .getBranchIdByDutyId(dutyInfo.id);
-                    remark = dutyInfo.v_post_name;
+                    webBranchId = dutyInfo.pk;
+                    remark = dutyInfo.v_name;
                 }
                 else
                 {
                     GarviTro.emp_staff_info empInfo =
-                        empStaffInfoList.FirstOrDefault(item => item.id == Convert.ToInt32(achievementCommissionParam.id));
+                        empStaffInfoList.FirstOrDefault(item => item.v_no == achievementCommissionParam.modelNo);
                     if (empInfo == null)
                     {
                         LogHelper.WriteErrorLog(typeof(EmpDataManager).FullName, $"未找到ID为{achievementCommissionParam.id}的员工信息");
                         continue;
                     }
-                    webBranchId = empInfo.i_web_branch_id;
+                    webBranchId = empInfo.pk;
                     remark = empInfo.v_name;
                 }
 
-                // Overlap checks only look at tiers with the same branch and the same source type.
-                // Tiers in other branches or of the other type are never deleted here.
+                // Overlap checks only look at tiers of the same position or employee and the same
+                // source type. Tiers of others or of the other type are never deleted here.
                 List<GarviTro.emp_performance_commission> commissionList = modelLists.Where(item =>
-                    item.i_web_branch_id == webBranchId &&
-                    item.i_title_source == Convert.ToInt32(achievementCommissionParam.type)).ToList();
+                    item.i_staff_pk == webBranchId &&
+                    item.i_type == Convert.ToInt32(achievementCommissionParam.type)).ToList();
                 GarviTro.emp_performance_commission commission =
                     commissionList.FirstOrDefault(item => item.i_web_id == Convert.ToInt32(achievementCommissionParam.id));
 
                 if (commission == null)
                 {
-                    // A new entity keeps i_id at its default of 0, which sends it down the add
+                    // A new entity keeps pk at its default of 0, which sends it down the add
                     // branch below.
                     commission = new GarviTro.emp_performance_commission();
                     commission.t_create_time = DateTime.Now;
@@ -141,17 +140,17 @@ namespace ObleTra.Modules
                         // matching deleted rows. commissionList is a separate snapshot and is not
                         // changed.
                         modelLists.Remove(delCommission);
-                        string msg = $"非重复提成数据【{delCommission.i_id}】=>职位来源【{(delCommission.i_type == 0 ? "职位" : "员工")}】=>提成开始金额【{delCommission.f_start_money}】=>提成结束金额【{delCommission.f_end_money}】=>计算方式【{(delCommission.i_tc_type == 0 ? "绝对值" : "相对值")}】=>提成值【{delCommission.f_tc_money}】=>提成比例【{delCommission.f_tc_rate}】";
+                        string msg = $"非重复提成数据【{delCommission.pk}】=>职位来源【{(delCommission.i_type == 0 ? "职位" : "员工")}】=>提成开始金额【{delCommission.f_start_money}】=>提成结束金额【{delCommission.f_end_money}】=>计算方式【{(delCommission.i_tc_type == 0 ? "绝对值" : "相对值")}】=>提成值【{delCommission.f_tc_money}】=>提成比例【{delCommission.f_tc_rate}】";
                         LogHelper.WriteInfoLog("ObleTra.Modules.EmpDataManager", msg, 0);
 
                         // Each overlap is logged before it is deleted, so the log keeps its values
                         // even if the delete fails.
-                        new EmployeeManager().DeletePerformanceCommissionByID(delCommission.i_id);
+                        new EmployeeManager().DeletePerformanceCommission(delCommission.pk);
                     }
                 }
 
                 commission.i_staff_pk = webBranchId;
-                commission.v_remark = remark;
+                commission.v_staff_name = remark;
                 commission.f_tc_money = Convert.ToDecimal(achievementCommissionParam.tcMoney);
                 commission.f_tc_rate = Convert.ToDecimal(achievementCommissionParam.tcRate);
                 commission.f_end_money = endMoney;
@@ -160,19 +159,19 @@ namespace ObleTra.Modules
                 commission.i_type = Convert.ToInt32(achievementCommissionParam.type);
                 commission.i_version = Convert.ToInt32(achievementCommissionParam.version);
                 commission.i_tc_type = Convert.ToInt32(achievementCommissionParam.tcType);
-                // A positive i_id means the row came from the database, so it is updated rather
+                // A positive pk means the row came from the database, so it is updated rather
                 // than inserted.
-                if (commission.i_id > 0)
+                if (commission.pk > 0)
                 {
-                    string msg = $"返回更新数据【{commission.i_id}】=>职位来源【{(commission.i_type == 0 ? "职位" : "员工")}】=>提成开始金额【{commission.f_start_money}】=>提成结束金额【{commission.f_end_money}】=>计算方式【{(commission.i_tc_type == 0 ? "绝对值" : "相对值")}】=>提成值【{commission.f_tc_money}】=>提成比例【{commission.f_tc_rate}】";
+                    string msg = $"返回更新数据【{commission.pk}】=>职位来源【{(commission.i_type == 0 ? "职位" : "员工")}】=>提成开始金额【{commission.f_start_money}】=>提成结束金额【{commission.f_end_money}】=>计算方式【{(commission.i_tc_type == 0 ? "绝对值" : "相对值")}】=>提成值【{commission.f_tc_money}】=>提成比例【{commission.f_tc_rate}】";
                     LogHelper.WriteInfoLog("ObleTra.Modules.EmpDataManager", msg, 0);
-                    new EmployeeManager().UpdatePerformanceCommissionByID(commission);
+                    new EmployeeManager().UpdatePerformanceCommission(commission);
                 }
                 else
                 {
-                    string msg = $"返回新增数据【{commission.i_id}】=>职位来源【{(commission.i_type == 0 ? "职位" : "员工")}】=>提成开始金额【{commission.f_start_money}】=>提成结束金额【{commission.f_end_money}】=>计算方式【{(commission.i_tc_type == 0 ? "绝对值" : "相对值")}】=>提成值【{commission.f_tc_money}】=>提成比例【{commission.f_tc_rate}】";
+                    string msg = $"返回新增数据【{commission.pk}】=>职位来源【{(commission.i_type == 0 ? "职位" : "员工")}】=>提成开始金额【{commission.f_start_money}】=>提成结束金额【{commission.f_end_money}】=>计算方式【{(commission.i_tc_type == 0 ? "绝对值" : "相对值")}】=>提成值【{commission.f_tc_money}】=>提成比例【{commission.f_tc_rate}】";
                     LogHelper.WriteInfoLog("ObleTra.Modules.EmpDataManager", msg, 0);
-                    new EmployeeManager().AddPerformanceCommissionByID(commission);
+                    new EmployeeManager().AddPerformanceCommission(commission);
                 }
             }
         }

@@ -12,7 +12,7 @@ namespace ObleTra.Modules
     {
         #region 删除成就提成
         /// <summary>
-        /// Deletes the performance commission rules whose pk matches an Id in the JSON list,
+        /// Deletes the performance commission rules whose cloud id matches a webId in the JSON list,
         /// logging each successful removal.
         /// </summary>
         public static void deleteEmpAchievementCommission(string dataString)
@@ -41,15 +41,15 @@ namespace ObleTra.Modules
                 // Ids are matched against one snapshot loaded before the loop. An Id with no match
                 // is skipped silently. A duplicate Id finds the same entry again, because the
                 // snapshot is not pruned after a delete.
-                model = lists.FirstOrDefault(s => s.pk == m.Id);
+                model = lists.FirstOrDefault(s => s.i_web_id == m.webId.ToInt(0));
                 if (model != null)
                 {
                     // The log entry is written only when the delete reports success.
-                    if (EmpDataManager.DeletePerformanceCommission(EmployeeManager.Instance, model.pk))
+                    if (EmployeeManager.Instance.DeletePerformanceCommission(model.pk))
                     {
                         // An i_type or i_tc_type of 0 gives the fixed-amount label. Any other
                         // value gives the rate label.
-                        string detailedRecords = string.Format("收入：{0} 提成类型：{1} 最低提成金额：{2} 最高提成金额：{3} 提成金额：{4} 提成比例：{5}", model.v_nickname, model.i_type == 0 ? "固定提成金额" : "上不封顶提成比例", model.f_start_money, model.f_end_money, model.i_tc_type == 0 ? "固定提成金额" : "固定提成比例", model.f_tc_money, model.f_tc_rate);
+                        string detailedRecords = string.Format("收入：{0} 提成类型：{1} 最低提成金额：{2} 最高提成金额：{3} 提成金额：{4} 提成比例：{5}", model.v_staff_name, model.i_type == 0 ? "固定提成金额" : "上不封顶提成比例", model.f_start_money, model.f_end_money, model.i_tc_type == 0 ? "固定提成金额" : "固定提成比例", model.f_tc_money, model.f_tc_rate);
                         SystemLogger.InsertLoggerToSystem("成就提成删除信息", detailedRecords, 0);
                     }
                 }
@@ -83,13 +83,13 @@ namespace ObleTra.Modules
            
             foreach (var m in msgLists)
             {
-                model = lists.FirstOrDefault(s => s.pk == m.Id);
+                model = lists.FirstOrDefault(s => s.i_web_id == m.webId.ToInt(0));
                 if (model != null)
                 {
                     // Only a successful delete is logged.
-                    if (EmpDataManager.DeleteMemberCommission(EmployeeManager.Instance, model.pk))
+                    if (EmployeeManager.Instance.DeleteEmpMember(model.pk))
                     {
-                        string detailedRecords = string.Format("收入：{0} 提成类型：{1} 金额：{2}~{3} 办卡比例：{4}  办卡金额：{5}部门比例：{6} 部门金额：{7}در", model.v_nickname, model.i_type == 0 ? "固定提成金额" : "上不封顶提成比例", model.f_start_money, model.f_end_money, model.f_bktc_money, model.f_bktc_rate, model.f_cztc_money, model.f_cztc_rate);
+                        string detailedRecords = string.Format("收入：{0} 提成类型：{1} 金额：{2}~{3} 办卡比例：{4}  办卡金额：{5}部门比例：{6} 部门金额：{7}در", model.v_staff_name, model.i_type == 0 ? "固定提成金额" : "上不封顶提成比例", model.f_start_money, model.f_end_money, model.f_bktc_money, model.f_bktc_rate, model.f_cztc_money, model.f_cztc_rate);
                         SystemLogger.InsertLoggerToSystem("会员卡充值提成删除信息", detailedRecords, 0);
                     }
                 }

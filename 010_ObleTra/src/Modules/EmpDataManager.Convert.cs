@@ -9,5 +9,12 @@ namespace ObleTra.Modules
         {
             return null;
         }
+
+        // A date the cloud sends as text; text that is no date is stored as no time.
+        private static DateTime? MakeDateTimeNullForDB(string value)
+        {
+            DateTime result;
+            return DateTime.TryParse(value, out result) ? result : (DateTime?)null;
+        }
     }
 }

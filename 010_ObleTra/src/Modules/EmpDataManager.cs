@@ -45,14 +45,14 @@ namespace ObleTra.Modules
             // higher. A null local version counts as 0, so any server version above 0 makes it
             // outdated. A key repeated in the server list is returned once per repeat.
             var list3 = (from c1 in list1
-                         join c2 in list2 on c1.pk equals c2.pk
-                         where c1.i_version > (c2.i_version ?? 0)
-                         select c1.pk).ToList();
+                         join c2 in list2 on c1.paramKey equals c2.v_key
+                         where c1.version.ToInt(0) > (c2.i_version ?? 0)
+                         select c1.paramKey).ToList();
 
             // Server keys with no local record, without duplicates. They are added after the
             // outdated keys, so r lists updates first and new keys second.
             var list4 = (from c3 in list1
-                         select c3.pk).Except(from c4 in list2 select c4.pk).ToList();
+                         select c3.paramKey).Except(from c4 in list2 select c4.v_key).ToList();
 
 
             r.AddRange(list3);
@@ -98,18 +98,18 @@ namespace ObleTra.Modules
             }
 
             var list3 = (from c1 in list1
-                         join c2 in list2 on c1.pk equals c2.pk
-                         where c1.i_version > (c2.i_version ?? 0)
-                         select c1.pk).ToList();
+                         join c2 in list2 on c1.no equals c2.v_no
+                         where c1.version.ToInt(0) > (c2.i_version ?? 0)
+                         select c1.no).ToList();
 
             var list4 = (from c3 in list1
-                         select c3.pk).Except(from c4 in list2 select c4.pk).ToList();
+                         select c3.no).Except(from c4 in list2 select c4.v_no).ToList();
 
             // Local keys the server no longer lists. These are the only candidates for removal.
-            var list5 = (from c5 in list2 select c5.pk).Except(from c6 in list1 select c6.pk).ToList();
+            var list5 = (from c5 in list2 select c5.v_no).Except(from c6 in list1 select c6.no).ToList();
             // list2 is narrowed only after list3 and list4 are built, since both need the full
             // local list.
-            list2 = list2.Where(m => list5.Contains(m.pk)).ToList();
+            list2 = list2.Where(m => list5.Contains(m.v_no)).ToList();
             r.AddRange(list3);
             r.AddRange(list4);
 
@@ -178,12 +178,12 @@ namespace ObleTra.Modules
             }
 
             var list3 = (from c1 in list1
-                         join c2 in list2 on c1.pk equals c2.pk
-                         where c1.i_version > (c2.i_version ?? 0)
-                         select c1.pk).ToList();
+                         join c2 in list2 on c1.webId equals Convert.ToString(c2.i_web_id)
+                         where c1.version.ToInt(0) > (c2.i_version ?? 0)
+                         select c1.webId).ToList();
 
             var list4 = (from c3 in list1
-                         select c3.pk).Except(from c4 in list2 select c4.pk).ToList();
+                         select c3.webId).Except(from c4 in list2 select Convert.ToString(c4.i_web_id)).ToList();
 
 
             r.AddRange(list3);
@@ -219,12 +219,12 @@ namespace ObleTra.Modules
             }
 
             var list3 = (from c1 in list1
-                         join c2 in list2 on c1.pk equals c2.pk
-                         where c1.i_version > (c2.i_version ?? 0)
-                         select c1.pk).ToList();
+                         join c2 in list2 on c1.webId equals Convert.ToString(c2.i_web_id)
+                         where c1.version.ToInt(0) > (c2.i_version ?? 0)
+                         select c1.webId).ToList();
 
             var list4 = (from c3 in list1
-                         select c3.pk).Except(from c4 in list2 select c4.pk).ToList();
+                         select c3.webId).Except(from c4 in list2 select Convert.ToString(c4.i_web_id)).ToList();
 
 
             r.AddRange(list3);

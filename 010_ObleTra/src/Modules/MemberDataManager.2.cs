@@ -30,12 +30,12 @@ namespace ObleTra.Modules
             dataList = MemberProfileManager.Instance.getAllZLList();
             // An entry without an expiry time never counts as expired; the comparison uses local
             // time, so an entry expiring exactly now is kept until the next run.
-            dataList = dataList.Where(item => (item.t_exprie_time.HasValue && item.t_exprie_time.Value < DateTime.Now)).ToList();
+            dataList = dataList.Where(item => (item.t_youxiao_time.HasValue && item.t_youxiao_time.Value < DateTime.Now)).ToList();
             // A null or empty type list applies no type filter, so expired entries of every user
             // type are processed.
             if (typeList != null && typeList.Count > 0)
             {
-                dataList = dataList.Where(item =>typeList.Contains(item.v_user_type)).ToList();
+                dataList = dataList.Where(item =>typeList.Contains(item.v_hy_lx_no)).ToList();
             }
             foreach (var item in dataList)
             {
@@ -93,17 +93,16 @@ namespace ObleTra.Modules
                 //如果为空新建，如果为null新建，赋值
                 if (userinfo != null)
                 {
-                    userinfo.v_param_value = param.smsAccount;
+                    userinfo.v_value = param.smsAccount;
                     userinfo.i_version = ChangeVersionStringToInt(param.version);
                     MemberParameterSettingManager.Instance.jccsUpdate(userinfo);
                 }
                 else
                 {
                      userinfo = new mem_basic_parameter();
-                     userinfo.v_param_key = SmsReminderCommon.SmsAccount;
-                     userinfo.v_param_type = "mem_basic_parameter";
+                     userinfo.v_key = SmsReminderCommon.SmsAccount;
                      userinfo.t_create_time = DateTime.Now;
-                     userinfo.v_param_value = param.smsAccount;
+                     userinfo.v_value = param.smsAccount;
                      userinfo.i_version = ChangeVersionStringToInt(param.version);
                      MemberParameterSettingManager.Instance.jccsAdd(userinfo);
                 }
@@ -111,19 +110,17 @@ namespace ObleTra.Modules
                 var userinfo1 = MemberParameterSettingManager.Instance.jccsGetModel(SmsReminderCommon.SmsPassword);
                 if (userinfo1 != null)
                 {
-                    // The password is stored in its cipher form, unlike the account and sign,
-                    // which are stored as received.
-                    userinfo1.v_param_value = getCipherText(param.smsPassword);
+                    // The password is stored as received, like the account and sign.
+                    userinfo1.v_value = param.smsPassword;
                     userinfo1.i_version = ChangeVersionStringToInt(param.version);
                     MemberParameterSettingManager.Instance.jccsUpdate(userinfo1);
                 }
                 else
                 {
                     userinfo1 = new mem_basic_parameter();
-                    userinfo1.v_param_key = SmsReminderCommon.SmsPassword;
-                    userinfo1.v_param_type = "mem_basic_parameter";
+                    userinfo1.v_key = SmsReminderCommon.SmsPassword;
                     userinfo1.t_create_time = DateTime.Now;
-                    userinfo1.v_param_value = getCipherText(param.smsPassword);
+                    userinfo1.v_value = param.smsPassword;
                     userinfo1.i_version = ChangeVersionStringToInt(param.version);
                     MemberParameterSettingManager.Instance.jccsAdd(userinfo1);
                 }
@@ -131,17 +128,16 @@ namespace ObleTra.Modules
                 var userinfo2 = MemberParameterSettingManager.Instance.jccsGetModel(SmsReminderCommon.SmsSign);
                 if (userinfo2 != null)
                 {
-                    userinfo2.v_param_value = param.smsSign;
+                    userinfo2.v_value = param.smsSign;
                     userinfo2.i_version = ChangeVersionStringToInt(param.version);
                     MemberParameterSettingManager.Instance.jccsUpdate(userinfo2);
                 }
                 else
                 {
                     userinfo2 = new mem_basic_parameter();
-                    userinfo2.v_param_key = SmsReminderCommon.SmsSign;
-                    userinfo2.v_param_type = "mem_basic_parameter";
+                    userinfo2.v_key = SmsReminderCommon.SmsSign;
                     userinfo2.t_create_time = DateTime.Now;
-                    userinfo2.v_param_value = param.smsSign;
+                    userinfo2.v_value = param.smsSign;
                     userinfo2.i_version = ChangeVersionStringToInt(param.version);
                     MemberParameterSettingManager.Instance.jccsAdd(userinfo2);
                 }
@@ -164,7 +160,7 @@ namespace ObleTra.Modules
                 {
                     return;
                 }
-                // Only the first element of the list is forwarded, in the single-object format;
+                // Only the first element of the list is applied, in the single-object format;
                 // any further elements are ignored.
                 List<SmsSettingParam> settingParams = JsonHelper.FromJson<List<SmsSettingParam>>(msgContent);
                 if (settingParams == null ||settingParams.Count == 0)
@@ -174,7 +170,7 @@ namespace ObleTra.Modules
                 msgContent = JsonHelper.ToJson(settingParams[0]);
                 // Exceptions from parsing or sending are swallowed, so a malformed message is
                 // dropped without a log entry.
-                SmsReminderCommon.SendMsg(msgContent);
+                parseUpdateDataResultSmsReminderParam(msgContent);
             }
             catch { }
         }
@@ -214,16 +210,12 @@ namespace ObleTra.Modules
 
                 if (setting.paramKey == "v_encrypt_param" && !string.IsNullOrEmpty(setting.paramValue))
                 {
-                    // The encrypted parameter is passed through both cipher helpers before
-                    // storage.
-                    string cipherText = getCipherText(setting.paramValue);
-                    if (!string.IsNullOrEmpty(setting.paramValue))
-                    {
-                        setting.paramValue = getLocalCipherText(cipherText);
-                    }
+                    // The encrypted parameter is stored encoded the way this program keeps
+                    // encoded settings.
+                    setting.paramValue = CEncoder.Encode(setting.paramValue);
                 }
 
-                var param = paramList.FirstOrDefault(item => item.v_param_key == setting.paramKey);
+                var param = paramList.FirstOrDefault(item => item.v_key == setting.paramKey);
 
                 if (param == null)
                 {
@@ -236,15 +228,14 @@ namespace ObleTra.Modules
                     // The new row sets no key; only its type, value, version and creation time are
                     // assigned here.
                     param = new mem_basic_parameter();
-                    param.v_param_type = "mem_basic_parameter";
-                    param.v_param_value = setting.paramValue;
+                    param.v_value = setting.paramValue;
                     param.i_version = ChangeVersionStringToInt(setting.version);
                     param.t_create_time = DateTime.Now;
                     MemberParameterSettingManager.Instance.jccsAdd(param);
                 }
                 else
                 {
-                    param.v_param_value = setting.paramValue;
+                    param.v_value = setting.paramValue;
                     param.i_version = ChangeVersionStringToInt(setting.version);
                     MemberParameterSettingManager.Instance.jccsUpdate(param);
                 }

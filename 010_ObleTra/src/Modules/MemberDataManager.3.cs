@@ -103,13 +103,13 @@ namespace ObleTra.Modules
                         mem_typeModel = new mem_type();
                         // The creation time is set only for new types, so an update keeps the
                         // original creation time.
-                        mem_typeModel.t_create_time = TimeHandler.GetTimeStampFromTimeZone(EvsaNo.WebSystemManager.Instance.getMRTZS());
+                        mem_typeModel.t_create_time = System.DateTime.Now;
                     }
 
                     parseMemberTypeBasicSetting(item1, ref mem_typeModel, sale_discount_packageList);
-                    parseMemberTypeIntegrationRule(item1, ref mem_typeModel, jifenguizeList, base_goods_typeList);
-                    parseMemberTypeOtherSetting(item1, ref mem_typeModel);
-                    parseMemberTypeGoodsSetting(item1, ref mem_typeModel, base_goods_infoList, base_server_item_infoList);
+                    ApplyIntegralRule(item1, ref mem_typeModel, jifenguizeList, base_goods_typeList);
+                    ApplyRechargeGivenRules(item1, ref mem_typeModel);
+                    ApplyRechargeGiftItems(item1, ref mem_typeModel, base_goods_infoList, base_server_item_infoList);
 
                     // Every type received from the server is flagged as uploaded, whether it is
                     // new or updated.
@@ -132,7 +132,7 @@ namespace ObleTra.Modules
 
                     // Called after the save so the type row already exists when its cashier ways
                     // are handled.
-                    parseMemberTypeCashierWay(item1, ref mem_typeModel, base_cashier_wayList);
+                    ApplyRechargeCoupons(item1, ref mem_typeModel, base_cashier_wayList);
                     // Runs after the add or update so the delete flag from parsing is written by
                     // card type number. This also reaches a type that was just added and has no pk
                     // in memory.
@@ -166,7 +166,7 @@ namespace ObleTra.Modules
             // package number with no local match, stores 0.
             if (mem_typeModel.i_youhui_type == 3)
             {
-                sale_discount_package sale_discount_package = sale_discount_packageList.FirstOrDefault(e => e.v_pkg_no == item1.basicSetting.zkfa);
+                sale_discount_package sale_discount_package = sale_discount_packageList.FirstOrDefault(e => e.v_no == item1.basicSetting.zkfaNo);
 
                 if (sale_discount_package == null)
                 {
@@ -231,7 +231,7 @@ namespace ObleTra.Modules
             }
             else
             {
-                MemberTypeBasicSettingShops memberTypeBasicSettingShops = item1.basicSetting.shops.FirstOrDefault(e => e.shop == WebSystemManager.Instance.getScode());
+                MemberTypeBasicSettingShops memberTypeBasicSettingShops = item1.basicSetting.shops.FirstOrDefault(e => e.scode == WebSystemManager.Instance.getScode());
 
                 // A matching shop entry with this relation marks the type deleted. No entry for
                 // this store, or any other relation, keeps it active.

@@ -96,7 +96,7 @@ namespace ObleTra.Modules
                 {
                     goodType = goodsTypes.FirstOrDefault(delegate (base_goods_type t)
                     {
-                        return t.v_no == v2.goodTypeNo;
+                        return t.v_no == v2.typeNo;
                     });
 
                     // Categories that are unknown in the local goods types are skipped without
@@ -143,7 +143,7 @@ namespace ObleTra.Modules
         {
             mem_given_rules givenRule = null;
 
-            MemberProfileManager.Instance.deleteMemTypeGiven(memType.pk);
+            foreach (mem_given_rules oldRule in MemberProfileManager.Instance.getLxCzzsgzModelList(memType.v_no) ?? new List<mem_given_rules>()) MemberProfileManager.Instance.lxCzzsgzDelete(oldRule.pk);
 
             if (((MemberTypeParam)param).rechargeZsMoney == null || ((MemberTypeParam)param).rechargeZsMoney.Count == 0)
             {
@@ -159,9 +159,10 @@ namespace ObleTra.Modules
                 givenRule.f_end_money = v2.endMoney.ConvertStringToDecimal();
                 givenRule.f_send_rate = v2.sendRate.ConvertStringToDecimal();
                 givenRule.f_send_money = v2.sendMoney.ConvertStringToDecimal();
-                // The type pk is passed alongside the rule rather than set on it. No check is made
-                // that ranges do not overlap or that the start is below the end.
-                MemberProfileManager.Instance.giveRuleAdd(givenRule, memType.pk);
+                // The rule carries the type number. No check is made that ranges do not overlap or
+                // that the start is below the end.
+                givenRule.v_hy_lx_no = memType.v_no;
+                MemberProfileManager.Instance.lxCzzsgzAdd(givenRule);
             }
         }
         /// <summary>
@@ -219,7 +220,7 @@ namespace ObleTra.Modules
                     // skipped, which can leave a stored tier with no details.
                     var cashier = cashierWays.FirstOrDefault(delegate (base_cashier_way t)
                     {
-                        return t.v_code == couponItem.cashierCode;
+                        return t.v_no == couponItem.cashierWayNo;
                     });
 
                     if (cashier == null)
@@ -287,7 +288,7 @@ namespace ObleTra.Modules
                         {
                             serItemInfo = serverItems.FirstOrDefault(delegate (base_server_item_info t)
                             {
-                                return t.v_no == v2.serItemNo;
+                                return t.v_no == v2.goodsNo;
                             });
                             if (serItemInfo == null)
                             {

@@ -10,6 +10,8 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 
 using QuaviNex.Common;
+using QuaviNex.Log;
+using GarviTro.Common;
 
 
 using ObleTra.ParamManager.ResultParam;
@@ -87,7 +89,7 @@ public static void parseUpdateDataResultMemberProfileParam(string dataString,boo
 
         mem_data zl =  allZL.FirstOrDefault(delegate(mem_data tem)
         {
-            if (tem.s_cardno.Equals(param.basicProfile.cardNo))
+            if (tem.v_card_no.Equals(param.basicProfile.cardNo))
             {
                 return true;
             }
@@ -112,22 +114,22 @@ public static void parseUpdateDataResultMemberProfileParam(string dataString,boo
             {
                
 
-                string str = LogManager.show_mem_data_version(zl.s_cardno, zl.s_name, zl.i_version, param.basicProfile.version);
-                ErrorLogManager.showErrorLog(LogErrorLevel.Information, str);
+                string str = string.Format("会员{0}/{1}本地版本{2}高于云端版本{3}", zl.v_card_no, zl.v_name, zl.i_version, param.basicProfile.version);
+                LogHelper.WriteInfoLog(typeof(MemberDataManager), str);
                 continue;
             }
 
        
         }
 
-        zl.s_address = param.basicProfile.address;
+        zl.v_address = param.basicProfile.address;
 
-        // The type is matched by name against all types, including deleted ones. The member
-        // inherits that type's delete flag. A name with no match skips the record.
+        // The type is matched by number against all types, including deleted ones. The member
+        // inherits that type's delete flag. A number with no match skips the record.
         mem_type memtype = allZLType.FirstOrDefault(delegate(mem_type tem)
         {
             
-            if (tem.s_name == param.basicProfile.type)
+            if (tem.v_no == param.basicProfile.lxNo)
             {
                 return true;
             }
@@ -141,25 +143,25 @@ public static void parseUpdateDataResultMemberProfileParam(string dataString,boo
  
 
         zl.i_delete = memtype.i_delete;
-        zl.i_mem_type = memtype.i_mem_type_pk;
-        zl.s_lxno = param.basicProfile.lxNo;
+        zl.v_hy_lx_name = memtype.v_name;
+        zl.v_hy_lx_no = param.basicProfile.lxNo;
 
-        zl.s_notes_id = param.basicProfile.idCard;
-        zl.s_rfid = param.basicProfile.inlayNo;
-        zl.s_tuijianren = param.basicProfile.introducerName;
-        zl.s_tuijianren_erweima = param.basicProfile.introducerNo;
-        zl.s_telphone = param.basicProfile.mobile;
-        zl.s_cardno = param.basicProfile.cardNo;
-        zl.s_name = param.basicProfile.name;
-        zl.s_birthday = param.basicProfile.nlBirthday;
-        zl.s_no = param.basicProfile.no;
+        zl.v_id_card = param.basicProfile.idCard;
+        zl.v_inlay_no = param.basicProfile.inlayNo;
+        zl.v_Introducer_name = param.basicProfile.introducerName;
+        zl.v_Introducer_no = param.basicProfile.introducerNo;
+        zl.v_mobile = param.basicProfile.mobile;
+        zl.v_card_no = param.basicProfile.cardNo;
+        zl.v_name = param.basicProfile.name;
+        zl.v_nl_birthday = param.basicProfile.nlBirthday;
+        zl.v_no = param.basicProfile.no;
 
-        // A failed photo download is swallowed, and the previous photo path is kept.
+        // A failed photo download is swallowed, and the previous photo is kept.
         if (!(string.IsNullOrEmpty(param.basicProfile.photoData)))
         {
             try
             {
-                zl.s_photo_path = ZenrarenHttpRequestHelper.DownloadFileAndSave(ZenrarenPackageAlgorithmLibrary.ParameterManagement.ConstMessage.GetInstance().getPhotoPath(), param.basicProfile.photoData);
+                zl.v_photo_data = new System.Net.WebClient().DownloadData(param.basicProfile.photoData);
             }
             catch
             { }
@@ -170,28 +172,26 @@ public static void parseUpdateDataResultMemberProfileParam(string dataString,boo
         
  
 
-        // The incoming password is DES-encrypted. It is decrypted and re-encrypted with RSA for
-        // storage. If decryption yields an empty string, s_pwd keeps its stored value.
+        // The incoming password is stored encoded the way this program keeps member passwords.
         if (string.IsNullOrEmpty(param.basicProfile.password))
         {
-            zl.s_pwd = "";
+            zl.v_password = "";
         }
         else
         {
-            param.basicProfile.password = ZenrarenCommonMethodManager.getInstance().decryptDES(param.basicProfile.password);
             if (!(string.IsNullOrEmpty(param.basicProfile.password)))
             {
-                zl.s_pwd = ZenrarenCommonMethodManager.getInstance().EncryptRSA(param.basicProfile.password);
+                zl.v_password = CEncoder.Encode(param.basicProfile.password);
             }
         }
         
  
-        zl.s_remark = param.basicProfile.remark;
-        zl.s_telephone = param.basicProfile.telephone;
-        zl.s_yl_birthday = param.basicProfile.ylBirthday;
-        zl.i_zhiwen1 = param.basicProfile.zhiwen1;
-        zl.i_zhiwen2 = param.basicProfile.zhiwen2;
-        zl.i_zhiwen3 = param.basicProfile.zhiwen3;
+        zl.v_remark = param.basicProfile.remark;
+        zl.v_telephone = param.basicProfile.telephone;
+        zl.v_yl_birthday = param.basicProfile.ylBirthday;
+        zl.v_zhiwen1 = param.basicProfile.zhiwen1;
+        zl.v_zhiwen2 = param.basicProfile.zhiwen2;
+        zl.v_zhiwen3 = param.basicProfile.zhiwen3;
 
 
         zl.i_birthday_type=int.Parse( param.basicProfile.birthdayType);
@@ -209,14 +209,14 @@ public static void parseUpdateDataResultMemberProfileParam(string dataString,boo
         // These overrides run after pwdType is copied, and the last one wins. For example, with
         // pwdType 0, a password set, card type 1 and a barcode, the result is 2. With card type 2
         // it is 1.
-        if (!string.IsNullOrEmpty(zl.s_pwd))
+        if (!string.IsNullOrEmpty(zl.v_password))
         {
             zl.i_pwd_type = 1;
         }
 
 
 
-        if (zl.i_card_type != 2 && !(string.IsNullOrEmpty(zl.s_barcode)))
+        if (zl.i_card_type != 2 && !(string.IsNullOrEmpty(zl.v_inlay_no)))
         {
             zl.i_pwd_type = 2;
         }
@@ -233,8 +233,8 @@ public static void parseUpdateDataResultMemberProfileParam(string dataString,boo
         zl.i_version = int.Parse(param.basicProfile.version);
 
         // This overwrites the faka time set for new members above.
-        zl.t_faka_time = ConstMessage.GetInstance().getDateTime(param.basicProfile.fakaTime);
-        zl.t_youxiao_time = ConstMessage.GetInstance().getDateTime(param.basicProfile.youxiaoTime);
+        zl.t_faka_time = param.basicProfile.fakaTime.ConvertStringToDateTime();
+        zl.t_youxiao_time = param.basicProfile.youxiaoTime.ConvertStringToDateTime();
 
         // Card pay money is only written when a pay amount is present; otherwise the stored value
         // stays.
@@ -243,18 +243,18 @@ public static void parseUpdateDataResultMemberProfileParam(string dataString,boo
             if (!(string.IsNullOrEmpty(param.cardPay.payMoney)))
             {
         
-                zl.f_card_pay_money = ConstMessage.GetInstance().getDecimal(param.cardPay.payMoney);
+                zl.f_card_pay_money = param.cardPay.payMoney.ConvertStringToDecimal();
             }
         }
 
 
 
-        zl.f_current_qk_money = ConstMessage.GetInstance().getDecimal(param.basicProfile.currentQkMoney);
-        zl.f_max_qk_money = ConstMessage.GetInstance().getDecimal(param.basicProfile.maxQkMoney);
-        zl.f_sc_money = ConstMessage.GetInstance().getDecimal(param.basicProfile.scMoney);
-        zl.f_total_jifen = ConstMessage.GetInstance().getDecimal(param.basicProfile.totalJifen);
-        zl.f_total_money = ConstMessage.GetInstance().getDecimal(param.basicProfile.totalMoney);
-        zl.f_zs_money = ConstMessage.GetInstance().getDecimal(param.basicProfile.zsMoney);
+        zl.f_current_qk_money = param.basicProfile.currentQkMoney.ConvertStringToDecimal();
+        zl.f_max_qk_money = param.basicProfile.maxQkMoney.ConvertStringToDecimal();
+        zl.f_sc_money = param.basicProfile.scMoney.ConvertStringToDecimal();
+        zl.f_total_jifen = param.basicProfile.totalJifen.ConvertStringToDecimal();
+        zl.f_total_money = param.basicProfile.totalMoney.ConvertStringToDecimal();
+        zl.f_zs_money = param.basicProfile.zsMoney.ConvertStringToDecimal();
         
 
         // Overwritten again by saveMemberCoupons when coupons are sent and coupon ways exist.
@@ -268,9 +268,9 @@ public static void parseUpdateDataResultMemberProfileParam(string dataString,boo
         
       
 
-        // Profiles carrying this scan code are marked as web shop members, and their repeat flag
+        // Profiles carrying this shop's code are marked as web shop members, and their repeat flag
         // is cleared.
-        if (ZenrarenScsyunfenshu.getInstance().SCAN_CODE.Equals(param.basicProfile.scode))
+        if (EvsaNo.WebSystemManager.Instance.getScode().Equals(param.basicProfile.scode))
         {
             zl.i_web_shop = 1;
             zl.i_repeat = 0;
@@ -283,7 +283,7 @@ public static void parseUpdateDataResultMemberProfileParam(string dataString,boo
         // Checks the snapshot taken before the loop. A card first added in this call is not in it.
         if (allZL.Any(delegate(mem_data tem)
         {
-            if (tem.s_cardno.CompareTo(zl.s_cardno) == 0)
+            if (tem.v_card_no.CompareTo(zl.v_card_no) == 0)
             {
                 return true;
             }
@@ -297,11 +297,11 @@ public static void parseUpdateDataResultMemberProfileParam(string dataString,boo
 
            
 
-            MemberProfileManager.Instance.Update(zl);
+            MemberProfileManager.Instance.zlUpdate(zl);
         }
         else
         {
-            MemberProfileManager.Instance.Add(zl);
+            MemberProfileManager.Instance.zlAdd(zl);
         }
 
 
@@ -314,7 +314,7 @@ public static void parseUpdateDataResultMemberProfileParam(string dataString,boo
         // Called after the member row is saved, because saveMemberCoupons recalculates the coupon
         // total and saves the member again.
         MemberDataManager.saveMemberCoupons(zl, param);
-        MemberDataManager.saveMemberOtherData(zl, param);
+        MemberDataManager.UpdateMemberItemsTimeData(zl, param);
         MemberDataManager.saveMemberChildrenInfo(zl, param);
 
       
@@ -354,7 +354,7 @@ private static void saveMemberCoupons(object member, object profile)
     {
         base_cashier_way way = list.FirstOrDefault(delegate(base_cashier_way b)
         {
-            if (b.s_name == tem.name)
+            if (b.v_payment_way == tem.name)
             {
                 return true;
             }
@@ -367,25 +367,24 @@ private static void saveMemberCoupons(object member, object profile)
         }
 
         zl = new mem_discount_coupon();
-        zl.f_amount = ConstMessage.GetInstance().getDecimal(tem.amount);
-        zl.i_discount_coupon_pk = way.i_cashier_way_pk;
-        zl.s_cardno = ((mem_data)member).s_cardno;
+        zl.f_amount = tem.amount.ConvertStringToDecimal();
+        zl.i_discount_coupon_pk = way.pk;
+        zl.v_mem_card_no = ((mem_data)member).v_card_no;
         zl.t_create_time = DateTime.Now;
         zl.i_operater_pk = 0;
-        zl.s_notes_id = "";
 
         // An existing row for this coupon and card keeps its identity; only the amount and time
         // are refreshed.
-        existing = MemberProfileManager.Instance.GetModel(zl.i_discount_coupon_pk.Value, zl.s_cardno);
+        existing = MemberProfileManager.Instance.GetMemDiscountCouponModel(zl.i_discount_coupon_pk.Value, zl.v_mem_card_no);
         if (existing == null)
         {
-            MemberProfileManager.Instance.Add(zl);
+            MemberProfileManager.Instance.AddMemDiscountCoupon(zl);
         }
         else
         {
             existing.f_amount = zl.f_amount;
             existing.t_create_time = DateTime.Now;
-            MemberProfileManager.Instance.Update(existing);
+            MemberProfileManager.Instance.UpdateMemDiscountCoupon(existing);
         }
 
         mem_data data = (mem_data)member;
@@ -398,7 +397,7 @@ private static void saveMemberCoupons(object member, object profile)
     }
 
     // Saves the recalculated total, even when no coupon matched, in which case it is 0.
-    MemberProfileManager.Instance.Update(((mem_data)member));
+    MemberProfileManager.Instance.zlUpdate(((mem_data)member));
 
 }
 
@@ -418,7 +417,7 @@ private static void saveMemberChildrenInfo(object member, object profile)
 
  
 
-        item = MemberProfileManager.Instance.find_Children_By_CardNo(((MemberProfileParam)profile).basicProfile.cardNo);
+        item = MemberProfileManager.Instance.GetAuxiliaryInformationModel(((MemberProfileParam)profile).basicProfile.cardNo);
         if (item == null)
         {
             item = new mem_auxiliary_information();
@@ -428,25 +427,25 @@ private static void saveMemberChildrenInfo(object member, object profile)
         // Sex fields are parsed as integers, so an empty or non-numeric value throws.
         item.i_children1_sex = int.Parse(((MemberProfileParam)profile).subsidiaryData.children1Sex);
 
-        item.s_children1_name = ((MemberProfileParam)profile).subsidiaryData.children1Name;
-        item.t_children1_birthday_gl = ConstMessage.GetInstance().getDateTime(((MemberProfileParam)profile).subsidiaryData.children1BirthdayGl);
-        item.t_children1_birthday_nl = ConstMessage.GetInstance().getDateTime(((MemberProfileParam)profile).subsidiaryData.children1BirthdayNl);
+        item.v_children1_name = ((MemberProfileParam)profile).subsidiaryData.children1Name;
+        item.t_children1_birthday_gl = ((MemberProfileParam)profile).subsidiaryData.children1BirthdayGl.ConvertStringToDateTime();
+        item.t_children1_birthday_nl = ((MemberProfileParam)profile).subsidiaryData.children1BirthdayNl.ConvertStringToDateTime();
 
         item.i_children2_sex = int.Parse(((MemberProfileParam)profile).subsidiaryData.children2Sex);
-        item.s_children2_name = ((MemberProfileParam)profile).subsidiaryData.children2Name;
-        item.t_children2_birthday_gl = ConstMessage.GetInstance().getDateTime(((MemberProfileParam)profile).subsidiaryData.children2BirthdayGl);
-        item.t_children2_birthday_nl = ConstMessage.GetInstance().getDateTime(((MemberProfileParam)profile).subsidiaryData.children2BirthdayNl);
+        item.v_children2_name = ((MemberProfileParam)profile).subsidiaryData.children2Name;
+        item.t_children2_birthday_gl = ((MemberProfileParam)profile).subsidiaryData.children2BirthdayGl.ConvertStringToDateTime();
+        item.t_children2_birthday_nl = ((MemberProfileParam)profile).subsidiaryData.children2BirthdayNl.ConvertStringToDateTime();
 
-        item.i_card_no = ((mem_data)member).s_cardno;
+        item.v_card_no = ((mem_data)member).v_card_no;
 
-        // Whether to insert or update is decided by a count query rather than by the lookup above.
-        if (MemberProfileManager.Instance.find_CountChildrenByCardNo(((MemberProfileParam)profile).basicProfile.cardNo) > 0)
+        // Whether to insert or update is decided by a second lookup rather than by the one above.
+        if (MemberProfileManager.Instance.GetAuxiliaryInformationModel(((MemberProfileParam)profile).basicProfile.cardNo) != null)
         {
-            MemberProfileManager.Instance.Update(item);
+            MemberProfileManager.Instance.UpdateAuxiliaryInformation(item);
         }
         else
         {
-            MemberProfileManager.Instance.AddChildrenInfoModelList(item);
+            MemberProfileManager.Instance.AddAuxiliaryInformation(item);
         }
   
     

@@ -7,6 +7,10 @@ using GarviTro.BLL.MemberManagement;
 using ObleTra.API.MemberManager.MemberData;
 using ObleTra.ParamManager.ResultParam;
 using QuaviNex.Common;
+using GarviTro.Common;
+using GarviTro.BLL.GoodsManagement;
+using GarviTro.BLL.MarketingProgramManagement;
+using GarviTro.BLL.BillsManagement;
 using ObleTra.API;
 
 namespace ObleTra.Modules
@@ -17,10 +21,10 @@ namespace ObleTra.Modules
         /***
 	 * 解析处理会员档案同步回调处理
 	 */
-        private static void UpdateMemberItemsTimeData(mem_info member, MemberProfileParam obj)
+        private static void UpdateMemberItemsTimeData(mem_data member, MemberProfileParam obj)
         {
 
-            var itemlist = BLLMemberProfileManager.GetMemModelListItemsTimeData(member.v_pk);
+            var itemlist = MemberProfileManager.Instance.GetMemModelListItemsTimeData(member.v_no);
 
 
             // A null result from the lookup is treated as an empty list, so every server item is
@@ -38,10 +42,10 @@ namespace ObleTra.Modules
                 //删除会员卡项
                 if (itemlist.Count > 0)
                 {
-                    var s = (string)StringExpand.GetFormat(ParseResultTagString.ParseMemberProfileClearItems, member.v_card_num, member.v_name);
+                    var s = (string)StringExpand.GetFormat(ParseResultTagString.ParseMemberProfileClearItems, member.v_card_no, member.v_name);
                     RabbitMqLog.Debug(s);
 
-                    BLLMemberProfileManager.DeleteItemsTimeDataByMemPk(member.v_pk);
+                    itemlist.ForEach(x => MemberProfileManager.Instance.DeleteItemsTimeData(x.pk));
                 }
                 return;
             }
@@ -51,23 +55,21 @@ namespace ObleTra.Modules
             {
                 // Items are matched on good number only. If two local rows share a good number,
                 // the first one is updated and the second one is later zeroed as unlisted.
-                var item = itemlist.Where(x => x.i_good_num.Equals(obj1.goodNo)).FirstOrDefault();
+                var item = itemlist.Where(x => x.v_good_no.Equals(obj1.goodNo)).FirstOrDefault();
                 if (item == null)
                 {
                     item = new mem_items_time_data();
                     item.t_create_time = DateTime.Now;
-                    item.i_type = AppTools.CtypeToInt(obj1.type);
-                    item.i_good_num = obj1.goodNo;
-                    item.i_good_name = obj1.goodName;
+                    item.i_type = obj1.type.ConvertStringToInt();
+                    item.v_good_no = obj1.goodNo;
+                    item.v_good_name = obj1.goodName;
 
-                    item.i_total_time = AppTools.CtypeToInt(obj1.amount);
-                    item.f_price = AppTools.CtypeToDecimal(obj1.price);
+                    item.i_total_time = obj1.amount.ConvertStringToInt();
+                    item.f_price = obj1.price.ConvertStringToDecimal();
 
-                    item.mem_name = member.v_name;
-                    item.v_branch_num = member.v_branch_num;
-                    item.v_branch_name = member.v_branch_name;
-                    item.mem_card_num = member.v_card_num;
-                    item.mem_pk = member.v_pk;
+                    item.v_hy_name = member.v_name;
+                    item.v_card_no = member.v_card_no;
+                    item.v_hy_no = member.v_no;
 
                     //服务器卡项
                     int? t0 = item.i_type;
@@ -79,34 +81,34 @@ namespace ObleTra.Modules
                         {
                             //服务器卡卡项
                             case 0:
-                                base_server_item_info serverinfo = BLLBaseServerItemInfo.GetBaseItemInfoModel(obj.branchId, obj1.goodNo);
+                                base_server_item_info serverinfo = GoodsManagement.Instance.GetServiceItemNoModel(obj1.goodNo);
                                 if (serverinfo != null)
                                 {
-                                    item.i_good_pk = serverinfo.i_pk;
+                                    item.i_good_pk = serverinfo.pk;
                                 }
                                 break;
                             //电子卡卡项
                             case 1:
-                                var electroninfo = BLLBaseGoodsInfoManager.GetModelByGoodNumber(obj.branchId, obj1.goodNo);
+                                var electroninfo = GoodsManagement.Instance.GetGoodsNoModel(obj1.goodNo);
                                 if (electroninfo != null)
                                 {
-                                    item.i_good_pk = electroninfo.i_pk;
+                                    item.i_good_pk = electroninfo.pk;
                                 }
                                 break;
                             //分类卡卡项
                             case 2:
-                                base_goods_type typeinfo = BLLBaseGoodsType.GetTypeInfoModel(obj.branchId, obj1.goodNo, 0);
+                                base_goods_type typeinfo = GoodsManagement.Instance.GetGoodsTypeModel(obj1.goodNo);
                                 if (typeinfo != null)
                                 {
-                                    item.i_good_pk = typeinfo.i_pk;
+                                    item.i_good_pk = typeinfo.pk;
                                 }
                                 break;
                             //套餐卡卡项
                             case 3:
-                                var sale = BLLSalePackageManager.GetIsExists(obj.branchId, obj1.goodNo, Entity.Enums.EnumSalePackage.PackageType.卡套餐);
+                                var sale = MarketingProgramManager.Instance.GetPackageDataModel(obj1.goodNo);
                                 if (sale != null)
                                 {
-                                    item.i_good_pk = sale.i_pk;
+                                    item.i_good_pk = sale.pk;
                                 }
                                 break;
                         }
@@ -122,35 +124,35 @@ namespace ObleTra.Modules
                         {
                             //服务器卡卡项
                             case 0:
-                                base_server_item_info serverinfo = BLLBaseServerItemInfo.GetBaseItemInfoModel(obj.branchId, obj1.goodNo);
+                                base_server_item_info serverinfo = GoodsManagement.Instance.GetServiceItemNoModel(obj1.goodNo);
                                 if (serverinfo != null)
                                 {
-                                    item.i_good_pk = serverinfo.i_pk;
+                                    item.i_good_pk = serverinfo.pk;
                                 }
                                 break;
                             //电子卡卡项
                             case 1:
-                                var electroninfo = BLLBaseGoodsInfoManager.GetModelByGoodNumber(obj.branchId, obj1.goodNo);
+                                var electroninfo = GoodsManagement.Instance.GetGoodsNoModel(obj1.goodNo);
                                 if (electroninfo != null)
                                 {
-                                    item.i_good_pk = electroninfo.i_pk;
+                                    item.i_good_pk = electroninfo.pk;
                                 }
                                 break;
                             //分类卡卡项
                             case 2:
-                                base_goods_type typeinfo = BLLBaseGoodsType.GetTypeInfoModel(obj.branchId, obj1.goodNo, 0);
+                                base_goods_type typeinfo = GoodsManagement.Instance.GetGoodsTypeModel(obj1.goodNo);
                                 if (typeinfo != null)
                                 {
-                                    item.i_good_pk = typeinfo.i_pk;
+                                    item.i_good_pk = typeinfo.pk;
                                 }
                                 break;
                             //套餐卡卡项
                             case 3:
-                                var sale = BLLSalePackageManager.GetIsExists(obj.branchId, obj1.goodNo, Entity.Enums.EnumSalePackage.PackageType.卡套餐);
+                                var sale = MarketingProgramManager.Instance.GetPackageDataModel(obj1.goodNo);
 
                                 if (sale != null)
                                 {
-                                    item.i_good_pk = sale.i_pk;
+                                    item.i_good_pk = sale.pk;
                                 }
 
                                 break;
@@ -161,13 +163,12 @@ namespace ObleTra.Modules
                     }
 
                     // Only the count, good number, name, price and member name are refreshed on an
-                    // existing item. Branch, card number and creation time keep their first
-                    // values.
-                    item.i_total_time = AppTools.CtypeToInt(obj1.amount);
-                    item.i_good_num = obj1.goodNo;
-                    item.i_good_name = obj1.goodName;
-                    item.f_price = AppTools.CtypeToDecimal(obj1.price);
-                    item.mem_name = member.v_name;
+                    // existing item. Card number and creation time keep their first values.
+                    item.i_total_time = obj1.amount.ConvertStringToInt();
+                    item.v_good_no = obj1.goodNo;
+                    item.v_good_name = obj1.goodName;
+                    item.f_price = obj1.price.ConvertStringToDecimal();
+                    item.v_hy_name = member.v_name;
 
                     // Removing the matched item leaves itemlist holding only local items the
                     // server did not list; the zeroing loop after the main loop relies on this.
@@ -176,13 +177,13 @@ namespace ObleTra.Modules
 
                 // The primary key decides the write: an item loaded from the database has one and
                 // is updated, and a new item starts at zero and is inserted.
-                if (item.i_pk > 0)
+                if (item.pk > 0)
                 {
-                    BLLMemberProfileManager.Update(item);
+                    MemberProfileManager.Instance.UpdateItemsTimeData(item);
                 }
                 else
                 {
-                    BLLMemberProfileManager.Add(item);
+                    MemberProfileManager.Instance.AddItemsTimeData(item);
                 }
 
             }
@@ -194,10 +195,10 @@ namespace ObleTra.Modules
                 {
                     obj2.i_total_time = 0;
 
-                    var s = (string)StringExpand.GetFormat(ParseResultTagString.ParseMemberProfileResetItem, member.v_card_num, member.v_name, obj2.i_good_name);
+                    var s = (string)StringExpand.GetFormat(ParseResultTagString.ParseMemberProfileResetItem, member.v_card_no, member.v_name, obj2.v_good_name);
                     RabbitMqLog.Debug(s);
 
-                    BLLMemberProfileManager.Update(obj2);
+                    MemberProfileManager.Instance.UpdateItemsTimeData(obj2);
                 }
             }
         }
@@ -235,7 +236,7 @@ namespace ObleTra.Modules
                             var s = (string)StringExpand.GetFormat(ParseResultTagString.ParseMemberProfileResultRollback1 + id);
                             RabbitMqLog.Debug(s);
 
-                            BLLMemberProfileManager.UpdateStatusById(id);
+                            BillsManager.Instance.DeleteBillRequest(id);
 
                         }
                     }
@@ -278,17 +279,16 @@ namespace ObleTra.Modules
                 foreach (var code in typelist)
                 {
 
-                    // Categories are looked up by the version number the server sends. Numbers
+                    // Categories are looked up by the number the server sends. Numbers
                     // with no local category are skipped without a log entry.
-                    type = BLLMemberProfileManager.GetModelByVersion(code.no);
+                    type = MemberProfileManager.Instance.getLxModel(code.no);
                     if (type != null)
                     {
-                        var s = (string)StringExpand.GetFormat(ParseResultTagString.ParseDeleteMemType, type.v_name, type.v_num);
-                        RabbitMqLog.InsertLog(s, 1);
+                        var s = (string)StringExpand.GetFormat(ParseResultTagString.ParseDeleteMemType, type.v_name, type.v_no);
+                        RabbitMqLog.Debug(s);
 
-                        // The category is removed by its v_num. The delete is logged with level 1
-                        // before the call, so the log entry is written even if the delete fails.
-                        var res = BLLMemberProfileManager.DeleteByClassifyId(type.v_num);
+                        // The category is removed by its v_no. The delete is logged before the call, so the log entry is written even if the delete fails.
+                        var res = MemberProfileManager.Instance.DeleteType(type.v_no);
                     }
 
                 }

@@ -73,7 +73,7 @@ namespace ObleTra.Modules
                 string memValue;
                 foreach (var item in list)
                 {
-                    model = MemberProfileManager.Instance.getMemInfoByMemNo(item.memNo, -1);
+                    model = MemberProfileManager.Instance.getZLModelByNo(item.memNo);
 
                     if (model != null)
                     {
@@ -83,13 +83,13 @@ namespace ObleTra.Modules
                         // submit leaves a log line for a status that was not saved.
                         SystemLogger.InsertLoggerToSystem("1910", memValue, 0);
 
-                        // Records are matched by member number including all statuses (-1); a
+                        // Records are matched by member number in any status; a
                         // status string that does not convert still gets assigned whatever
                         // ConvertStringToInt returns.
                         model.i_status = item.status.ConvertStringToInt();
                         // Changes are submitted per member, so earlier members stay updated if a
                         // later one fails.
-                        MemberProfileManager.Instance.DBContextSubmitChanges();
+                        MemberProfileManager.Instance.zlUpdate(model);
                     }
                 }
             }
@@ -109,7 +109,7 @@ namespace ObleTra.Modules
             // clock on each comparison, so records created exactly eighteen months ago to the tick
             // are kept.
             List<mem_data> memlist = MemberProfileManager.Instance.getAllZLList();
-            memlist = memlist.Where(n => n.d_create_time < DateTime.Now.AddMonths(-1 * 18)).ToList();
+            memlist = memlist.Where(n => n.t_create_time < DateTime.Now.AddMonths(-1 * 18)).ToList();
 
             if (memlist != null && memlist.Count != 0)
             {
@@ -140,7 +140,7 @@ namespace ObleTra.Modules
                 }
                 catch (Exception ex)
                 {
-                    Common.SystemLogger.WriteErroLogUseSeparateThread("eror" + Common.SystemLogger.GetExceptionInfo(ex));
+                    QuaviNex.Log.LogHelper.WriteError("eror" + ex.ToString());
                 }
             }
 

@@ -65,17 +65,18 @@ namespace ObleTra.Modules
         internal static bool UpdateMemberProfile(object o, object s) => ((GarviTro.BLL.MemberManagement.MemberProfileManager)o).zlUpdate((GarviTro.mem_data)s);
         internal static bool AddMemberProfile(object o, object s) => ((GarviTro.BLL.MemberManagement.MemberProfileManager)o).zlAdd((GarviTro.mem_data)s);
         /// <summary>
-        /// Thin forwarders so callers can reach these handlers through one uniform object-typed
+        /// Thin forwarders so callers can reach the three savers a member profile runs after it is
+        /// stored (coupons, card items, children), in that order, through one uniform object-typed
         /// signature; the arguments are passed on unchanged.
         /// </summary>
         internal static void InvokeHandler1(object o, object s) {
-            H1oWPjGSCc(o, s);
+            saveMemberCoupons(o, s);
         }
         internal static void InvokeHandler2(object o, object s) {
-            JMuWICqxJD(o, s);
+            UpdateMemberItemsTimeData((GarviTro.mem_data)o, (ObleTra.ParamManager.ResultParam.MemberProfileParam)s);
         }
         internal static void InvokeHandler3(object o, object s) {
-            PQBW3EjeJI(o, s);
+            saveMemberChildrenInfo(o, s);
         }
         /// <summary>
         /// Throws if o is null, because Count is read on the cast list without a null check.

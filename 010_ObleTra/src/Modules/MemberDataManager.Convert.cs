@@ -9,5 +9,16 @@ namespace ObleTra.Modules
         {
             return version.ConvertStringToInt();
         }
+
+        /// <summary>
+        /// Raised with the name of a parameter table after synced values were written to it, so
+        /// the settings read from that table can be loaded again.
+        /// </summary>
+        public static event System.Action<string> ParameterChanged;
+
+        private static void notifyParameterChanged(string tableChanged)
+        {
+            ParameterChanged?.Invoke(tableChanged);
+        }
     }
 }

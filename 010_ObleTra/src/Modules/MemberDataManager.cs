@@ -26,7 +26,7 @@ namespace ObleTra.Modules
 			if (dicResultData == null || dicResultData.Count == 0) {
 				return result;
 			}
-			mem_basic_parameter entity = MemberParameterSettingManager.Instance.GetParamModel (MemberParameterNameParam.MEMBER_BASIC_SETTING_SILVER_SPECIFIC_VISIT_TIME_INTERVAL);
+			mem_basic_parameter entity = MemberParameterSettingManager.Instance.GetMemParamsModel (MemberParameterNameParam.MEMBER_BASIC_SETTING_SILVER_SPECIFIC_VISIT_TIME_INTERVAL);
 			// The check passes when the setting is missing, and a missing setting reports response
 			// code 3.
 			bool isValid = (entity == null);
@@ -61,14 +61,14 @@ namespace ObleTra.Modules
 					mpList = new List<mem_basic_parameter> ();
 				}
 				//交集数据
-				var commonList = resultList.Join (mpList, result => result.name , mp => mp.cpname , (result , mp) => new {
+				var commonList = resultList.Join (mpList, result => result.name , mp => mp.v_key , (result , mp) => new {
 					ver = result ,
 					mp = mp
-				}).Where (join => join.ver.ver != join.mp.i_version).Select (join => join.ver.name).ToList ();
+				}).Where (join => join.ver.version.ToInt (0) != join.mp.i_version).Select (join => join.ver.name).ToList ();
 
 				// These are names the web holds and no local row matches. Except also removes
 				// duplicate names.
-				var differenList = resultList.Select (m => m.name).Except (mpList.Select (n => n.cpname)).ToList ();
+				var differenList = resultList.Select (m => m.name).Except (mpList.Select (n => n.v_key)).ToList ();
 
 				// Joined names can repeat if several rows share a name, so the fail list may hold
 				// duplicates.
@@ -106,7 +106,7 @@ namespace ObleTra.Modules
 			var commonList = resultList.Join (localVersionList , netResult => netResult.name , local => local.v_name , (result , mem) => new {
 				ver = result ,
 				type = mem
-			}).Where (join => join.ver.ver != join.type.i_version).Select (join => join.ver.name).ToList ();
+			}).Where (join => join.ver.version.ToInt (0) != join.type.i_version).Select (join => join.ver.name).ToList ();
 			//差集数据(这里的代码结构是判断web端的数据，而不是会员端的数据)
 			var differenList = resultList.Select (m => m.name).Except (localVersionList.Select (n => n.v_name)).ToList ();
 			//需要删除的数据
@@ -119,6 +119,22 @@ namespace ObleTra.Modules
 			fail.AddRange (differenList);
 			deleteUnExistType (localVersionList);
 			return fail;
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		private static void deleteUnExistMember (List<mem_data> localVersionList , List<string> deleteList)
+		{
+			if (localVersionList == null || localVersionList.Count == 0) {
+				return;
+			}
+			foreach (var mem in localVersionList) {
+				// As for levels, only records that came from the web (positive version) are deleted.
+				if (mem.i_version > 0) {
+					MemberProfileManager.Instance.zlDelete (mem.pk);
+					string content = string.Format ("{0},{1}" , mem.v_name , mem.v_no);
+					SystemLogger.InsertLoggerToSystem (UserTypeParam.APP_USER_MEMBER_MANAGE , content , OperateType.DELETE);
+				}
+			}
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -171,7 +187,7 @@ namespace ObleTra.Modules
 			var commonList = resultList.Join (localVersionList , netResult => netResult.name , local => local.v_no , (result , mem) => new {
 				ver = result ,
 				data = mem
-			}).Where (join => join.ver.ver != join.data.i_version).Select (join => join.ver.name).ToList ();
+			}).Where (join => join.ver.version.ToInt (0) != join.data.i_version).Select (join => join.ver.name).ToList ();
 			var differenList = resultList.Select (m => m.name).Except (localVersionList.Select (n => n.v_no)).ToList ();
 			List<string> deleteList = localVersionList.Select (m => m.v_no).Except (resultList.Select (n => n.name)).ToList ();
 			// The filtered list is passed together with the names it was built from.

@@ -1,9 +1,9 @@
 // Names MemberDataManager.cs uses for the fields and values of its cloud requests and replies;
-// the cloud's own names are not in this program's sources, so each constant holds its own name.
+// DELETE goes where the log takes a bill number: a deletion belongs to no bill.
 namespace ObleTra.Modules
 {
     public static class OperateType
     {
-        public const string DELETE = "DELETE";
+        public const int DELETE = 0;
     }
 }

@@ -1,12 +1,12 @@
 // Names MemberDataManager.2.cs uses for the fields and values of its cloud requests and replies;
-// the cloud's own names are not in this program's sources, so each constant holds its own name.
+// SUCCESS_EXECUTE goes where the log takes a bill number: the entry belongs to no bill.
 namespace ObleTra.Modules
 {
     public static class OperationTool
     {
         public static class OperationResultEnum
         {
-            public const string SUCCESS_EXECUTE = "SUCCESS_EXECUTE";
+            public const int SUCCESS_EXECUTE = 0;
         }
     }
 }

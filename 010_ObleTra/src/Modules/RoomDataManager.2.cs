@@ -131,12 +131,12 @@ namespace ObleTra.Modules
                 }
                 roomType.v_name = item.name;
                 roomType.v_no = item.no;
-                rule = rulelist.FirstOrDefault(p => p.i_pk == item.consumeRulePk);
-                // An unknown consume rule pk is stored as 0 instead of being kept as a dangling
+                rule = rulelist.FirstOrDefault(p => p.v_name == item.consumRuleName);
+                // An unknown consume rule is stored as 0 instead of being kept as a dangling
                 // reference.
-                roomType.i_consum_rule_pk = rule == null ? 0 : rule.i_pk;
+                roomType.i_consum_rule_pk = rule == null ? 0 : rule.pk;
 
-                string timeRuleString = item.consumeTimeRulePk;
+                string timeRuleString = item.kxJfgzId;
                 if (string.IsNullOrWhiteSpace(timeRuleString))
                 {
                     timeRuleString = "";
@@ -149,18 +149,18 @@ namespace ObleTra.Modules
                     if (string.IsNullOrWhiteSpace(pkString)) continue;
                     // int.Parse throws on a non-numeric piece, which aborts the whole loop and
                     // leaves earlier items saved and later items unsaved.
-                    timeRule = timelist.FirstOrDefault(p => p.i_pk == int.Parse(pkString));
+                    timeRule = timelist.FirstOrDefault(p => p.pk == int.Parse(pkString));
                     if (timeRule == null) continue;
                     timeRules.Add(timeRule);
                 }
                 // Only pks found locally are kept, in server order; for example "3,,9" where 9 is
                 // unknown is stored as "3", and an empty input is stored as "".
-                roomType.v_consum_time_rule_pk = string.Join(",", timeRules.Select(p => p.i_pk));
+                roomType.v_kx_jfgz_pk = string.Join(",", timeRules.Select(p => p.pk));
 
-                roomType.i_mr_jfgz_add_way = item.mrJfgzAddWay;
-                roomType.i_mr_jfgz_add_wait_time = item.mrJfgzAddWaitTime;
+                roomType.i_mr_jfgz_add_way = item.mrJfgzAddWay.ToInt(0);
+                roomType.i_mr_jfgz_add_wait_time = item.mrJfgzAddWaitTime.ToInt(0);
 
-                string jfgzPkString = item.jfgzPk;
+                string jfgzPkString = item.mrJfgzId;
                 if (string.IsNullOrWhiteSpace(jfgzPkString)) jfgzPkString = "";
                 string[] jfgzPks = jfgzPkString.Split(',');
                 // Reset needed because timeRule still holds the last match from the time-rule loop
@@ -175,18 +175,16 @@ namespace ObleTra.Modules
                         if (sff) continue;
                         // Takes the first pk that exists locally; for example "x1,5,7" with only 5
                         // and 7 known gives 5.
-                        timeRule = timelist.FirstOrDefault(p2 => p2.i_pk == int.Parse(p));
+                        timeRule = timelist.FirstOrDefault(p2 => p2.pk == int.Parse(p));
                         if (timeRule != null)
                         {
                             break;
                         }
                     }
                 }
-                roomType.i_mr_jfgz_pk = timeRule == null ? 0 : timeRule.i_pk;
+                roomType.i_mr_jfgz_pk = timeRule == null ? 0 : timeRule.pk;
 
-                roomType.v_remark = item.remark;
-
-                roomType.i_version = item.version;
+                roomType.i_version = item.version.ToInt(0);
                 // A pk above 0 means the row came from the local list and already exists; a new
                 // row has pk 0 and is inserted.
                 if (roomType.pk > 0)

@@ -129,9 +129,9 @@ namespace ObleTra.Modules
 
             foreach (var remote in remoteList)
             {
-                // Matches on the primary key, not on the room number used by the version
-                // comparison.
-                var roomInfo = localList.FirstOrDefault(local => local.pk == remote.pk);
+                // Matches on the room number, as the version comparison does (the cloud
+                // sends no local key).
+                var roomInfo = localList.FirstOrDefault(local => local.v_no == remote.no);
 
                 if (roomInfo == null)
                 {
@@ -217,7 +217,7 @@ namespace ObleTra.Modules
 
             foreach (var remote in remoteList)
             {
-                var roomInfo = localList.FirstOrDefault(local => local.pk == remote.pk);
+                var roomInfo = localList.FirstOrDefault(local => local.v_no == remote.no);
 
                 if (roomInfo != null)
                 {

@@ -44,7 +44,7 @@ namespace ObleTra.Modules
             //获取版本号变化、需要更新的计费规则
             var getUpdateTimeRulesView = from post in getTimeRuleVersionParams
                                          join meta in timeRuleList on post.name equals meta.v_name
-                                         where post.version != meta.i_version
+                                         where toInt(post.version) != meta.i_version
                                          select new { post, meta };
             //本地不存在、需要新增的计费规则
             var getUpdateTimeRules = getTimeRuleVersionParams.Select(a => a.name).Except(timeRuleList.Select(t => t.v_name)).ToList();
@@ -128,11 +128,11 @@ namespace ObleTra.Modules
                         // value when one is given, and from the current time otherwise.
                         if (!string.IsNullOrWhiteSpace(item.createTime))
                         {
-                            timeRuleEntity.t_create_time = DateTime.Parse(CheckerMaster.SwitchDateString(item.createTime));
+                            timeRuleEntity.t_create_time = DateTime.Parse(item.createTime);
                         }
                         else
                         {
-                            timeRuleEntity.t_create_time = StandardTime.GetNow();
+                            timeRuleEntity.t_create_time = DateTime.Now;
                         }
                     }
                     timeRuleEntity.v_name = item.name;
@@ -184,11 +184,11 @@ namespace ObleTra.Modules
                         timeRuleEntity.pk = TimeRulesManager.Instance.AddTimeRules(timeRuleEntity);
                     }
 
-                    // Details, sections and prices are saved only after the parent rule has been
+                    // Fees, time slots and overtime charges are saved only after the parent rule has been
                     // written.
-                    saveTimeRuleDetails(item, timeRuleEntity);
-                    saveTimeRuleSections(item, timeRuleEntity);
-                    saveTimeRulePrices(item, timeRuleEntity);
+                    UpdateTimeRulesFee(item, timeRuleEntity);
+                    UpdateTimeRulesSession(item, timeRuleEntity);
+                    UpdateTimeRulesExceedBilling(item, timeRuleEntity);
                 }
                 catch (Exception ex)
                 {
@@ -197,7 +197,7 @@ namespace ObleTra.Modules
                     // undone.
                     var msg = $"update time rule model=[{item.name}] error";
                     SystemLogger.InsertLoggerToSystem(ConfigConst.MODULE_NAME, msg, 0);
-                    SystemLogger.InsertLoggerToSystemError("Exception", ConfigConst.MODULE_NAME + "::" + ex.StackTrace);
+                    QuaviNex.Log.LogHelper.WriteErrorLog("Exception", ConfigConst.MODULE_NAME + "::" + ex.StackTrace);
                 }
             }
         }

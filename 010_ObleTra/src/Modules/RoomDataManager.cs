@@ -49,8 +49,8 @@ namespace ObleTra.Modules
             //有交集的（web端有的，本地端也有的）
             List<string> ishave = (
                 from sv in roomRuleParamList
-                join dv in roomRules on sv.name equals dv.pk
-                where sv.version > dv.i_version
+                join dv in roomRules on sv.name equals dv.v_name
+                where Convert.ToInt32(sv.version) > dv.i_version
                 select sv.name
                 ).ToList();
             //web端有的，本地端没有的
@@ -60,19 +60,19 @@ namespace ObleTra.Modules
                 select sv.name
                 ).Except(
                     from dv in roomRules
-                    select dv.pk
+                    select dv.v_name
                 ).ToList();
             //本地端有的， web端没有的
             List<string> nohaveList =
                 (from dv in roomRules
-                 select dv.pk).Except(
+                 select dv.v_name).Except(
                     from sv in roomRuleParamList
                     select sv.name
                  ).ToList();
 
             //筛选出来的web端没有的本地端拥有的
             roomRules = (from r in roomRules
-                         where nohaveList.Contains(r.pk)
+                         where nohaveList.Contains(r.v_name)
                          select r).
                         ToList();
             //把不用更新的和需要新增的整合在一个列表中
@@ -135,40 +135,40 @@ namespace ObleTra.Modules
             base_room_consume_rule roomRule = null;
             foreach (var roomRuleParam in roomRuleParamList)
             {
-                // Cloud rules are matched to local rows by name equal to pk. A row that is found
+                // Cloud rules are matched to local rows by name. A row that is found
                 // is changed in place, so t_create_time is set only for new rows.
-                roomRule = roomRules.FirstOrDefault(u => u.pk == roomRuleParam.name);
+                roomRule = roomRules.FirstOrDefault(u => u.v_name == roomRuleParam.name);
                 if (roomRule == null)
                 {
                     roomRule = new base_room_consume_rule();
                     roomRule.t_create_time = DateTime.Now;
                 }
-                roomRule.pk = roomRuleParam.name;
+                roomRule.v_name = roomRuleParam.name;
                 // Convert.ToDateTime throws on a string it cannot parse. That stops the loop, and
                 // rules earlier in the list stay saved.
                 roomRule.t_kf_time = Convert.ToDateTime(roomRuleParam.kfTime);
                 roomRule.t_time_bt = Convert.ToDateTime(roomRuleParam.timeBt);
                 roomRule.t_time_zt = Convert.ToDateTime(roomRuleParam.timeZt);
                 roomRule.i_kx_time = Convert.ToInt32(roomRuleParam.kxTime);
-                // When the item pk does not resolve, the rule is saved with i_px_pk_bt 0 and an
-                // empty v_name, so its log line shows empty brackets.
-                base_server_item_info serverItem = BaseDataManager.BaseServerItemManager.GetItemInfoByPk(roomRuleParam.pxNoBt);
+                // When the item number does not resolve, the rule is saved with i_px_pk_bt 0 and an
+                // empty item name.
+                base_server_item_info serverItem = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemNoModel(roomRuleParam.pxNoBt);
                 if (serverItem != null)
                 {
-                    roomRule.i_px_pk_bt = serverItem.i_px_id;
-                    roomRule.v_name = serverItem.v_name;
+                    roomRule.i_px_pk_bt = serverItem.pk;
+                    roomRule.v_px_name_bt = serverItem.v_name;
                 }
                 else
                 {
                     roomRule.i_px_pk_bt = 0;
-                    roomRule.v_name = "";
+                    roomRule.v_px_name_bt = "";
                 }
                 // The stored version is what the next version comparison reads. Writing it is what
                 // keeps an unchanged rule from being fetched again.
                 roomRule.i_version = Convert.ToInt32(roomRuleParam.version);
                 // A positive i_id marks a row already stored, so it is updated. A new object keeps
                 // i_id at its default and is inserted.
-                if (roomRule.i_id > 0)
+                if (roomRule.pk > 0)
                 {
                     string loggerInfo = string.Format("网络接口-数据更新：[{0}]", roomRule.v_name);
                     SystemLogger.InsertLoggerToSystem("网络接口", loggerInfo, 0);
@@ -178,7 +178,7 @@ namespace ObleTra.Modules
                 {
                     string loggerInfo = string.Format("网络接口-数据新增：[{0}]", roomRule.v_name);
                     SystemLogger.InsertLoggerToSystem("网络接口", loggerInfo, 0);
-                    RoomInfoManager.Instance.InsertRoomConsumeRule(roomRule);
+                    RoomInfoManager.Instance.AddRoomConsumeRule(roomRule);
                 }
             }
             #endregion
@@ -207,7 +207,7 @@ namespace ObleTra.Modules
             {
                 // Names with no local row are skipped. Unlike the unused-rule deletion, nothing is
                 // logged here.
-                base_room_consume_rule roomRule = deleteList.FirstOrDefault(u => u.pk == room.name);
+                base_room_consume_rule roomRule = deleteList.FirstOrDefault(u => u.v_name == room.name);
                 if (roomRule != null)
                 {
                     RoomInfoManager.Instance.DeleteRoomConsumeRule(roomRule.pk);

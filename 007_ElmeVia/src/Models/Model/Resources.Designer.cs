@@ -261,7 +261,12 @@ namespace ElmeVia.Modules.DeviceManager
         /// <summary>
         ///   爆闪
         /// </summary>
-        DodgeLamp = 8
+        DodgeLamp = 8,
+
+        /// <summary>
+        ///   LED底部倒计时显示
+        /// </summary>
+        LEDBotViewShow = 9
     }
 }
 

@@ -644,7 +644,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             // operation.
             try
             {
-                LogHelper.WriteInfoLog(typeof(StaticDataHandler), $"[员工钟单任务通知],工号-{empNo}，推送任务-{empTask}");
+                LogHelper.WriteInfoLog(typeof(EmpMcbManager), $"[员工钟单任务通知],工号-{empNo}，推送任务-{empTask}");
 
                 // This overload reads CurrentUser without a null check, while the overload below
                 // falls back to 0 and an empty name.
@@ -664,7 +664,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
         {
             try
             {
-                LogHelper.WriteInfoLog(typeof(StaticDataHandler), $"[员工钟单任务通知],工号-{empNo}，推送任务-{empTask}");
+                LogHelper.WriteInfoLog(typeof(EmpMcbManager), $"[员工钟单任务通知],工号-{empNo}，推送任务-{empTask}");
 
                 int userpk = 0;
                 string username = "";
@@ -872,7 +872,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             }
             catch (Exception e)
             {
-                LogHelper.WriteErrorLog(typeof(StaticDataHandler), "员工钟单记录日志失败", e);
+                LogHelper.WriteErrorLog(typeof(EmpMcbManager), "员工钟单记录日志失败", e);
             }
         }
 

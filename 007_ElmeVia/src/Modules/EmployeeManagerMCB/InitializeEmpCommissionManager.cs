@@ -32,7 +32,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             if (ItemLists == null || ItemLists.Count == 0)
                 return;
 
-            emp_basic_parameter allowStaffSelect = EmployeeManager.Instance.GetJccsModel(DatabaseConstant.AllowStaffSelect, "");
+            emp_basic_parameter allowStaffSelect = EmployeeManager.Instance.GetJccsModel(ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.i_enabled_staff_or_Duty_commission, "");
             int allowStaffSelectValue = 0;
             if (allowStaffSelect != null)
             {

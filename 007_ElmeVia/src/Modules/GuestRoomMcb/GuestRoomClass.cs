@@ -115,17 +115,17 @@ namespace ElmeVia.Modules.GuestRoomMcb
         {
             int roomPrice = 0;
             DayOfWeek dayOfWeek = dateTime.DayOfWeek;
-            int enabledWeekendRoomPrice = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_enabled_weekend_room_price.GetSystemParameterSettingForKey().ConvertStringToInt();
+            int enabledWeekendRoomPrice = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_enabled_weekend_room_price).ConvertStringToInt();
 
-            int weekendMondayDay = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_weekend_monday.GetSystemParameterSettingForKey().ConvertStringToInt();
-            int weekendTuesdayDay = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_weekend_tuesday.GetSystemParameterSettingForKey().ConvertStringToInt();
-            int weekendWednesdayDay = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_weekend_wednesday.GetSystemParameterSettingForKey().ConvertStringToInt();
-            int weekendThursdayDay = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_weekend_thursday.GetSystemParameterSettingForKey().ConvertStringToInt();
-            int weekendFridayDay = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_weekend_friday.GetSystemParameterSettingForKey().ConvertStringToInt();
-            int weekendSaturdayDay = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_weekend_saturday.GetSystemParameterSettingForKey().ConvertStringToInt();
-            int weekendSundayDay = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_weekend_sunday.GetSystemParameterSettingForKey().ConvertStringToInt();
+            int weekendMondayDay = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_weekend_monday).ConvertStringToInt();
+            int weekendTuesdayDay = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_weekend_tuesday).ConvertStringToInt();
+            int weekendWednesdayDay = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_weekend_wednesday).ConvertStringToInt();
+            int weekendThursdayDay = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_weekend_thursday).ConvertStringToInt();
+            int weekendFridayDay = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_weekend_friday).ConvertStringToInt();
+            int weekendSaturdayDay = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_weekend_saturday).ConvertStringToInt();
+            int weekendSundayDay = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_weekend_sunday).ConvertStringToInt();
 
-            int enabledHolidaysRoomPrice = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_enabled_holidays_room_price.GetSystemParameterSettingForKey().ConvertStringToInt();
+            int enabledHolidaysRoomPrice = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_enabled_holidays_room_price).ConvertStringToInt();
             if (enabledWeekendRoomPrice == 1)
             {
                 if (dayOfWeek == DayOfWeek.Monday)
@@ -486,7 +486,7 @@ namespace ElmeVia.Modules.GuestRoomMcb
         public static int getGuestRoomTimeDays(DateTime startDateTime, DateTime endDateTime)
         {
             int days = 0;
-            string totalTimeStr = GuestRoomParameterSetting.t_kt_exceed_time_add_day.GetSystemParameterSettingForKey();
+            string totalTimeStr = GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.t_kt_exceed_time_add_day);
             if (!string.IsNullOrEmpty(totalTimeStr))
             {
                 // Only the time of day from the parsed setting is used. The date
@@ -508,7 +508,7 @@ namespace ElmeVia.Modules.GuestRoomMcb
         public static DateTime getGuestRoomCheckOutTime(DateTime startDateTime, int days)
         {
             DateTime outTime;
-            string totalTimeStr = GuestRoomParameterSetting.t_kt_exceed_time_add_day.GetSystemParameterSettingForKey();
+            string totalTimeStr = GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.t_kt_exceed_time_add_day);
             if (!string.IsNullOrEmpty(totalTimeStr))
             {
                 if (startDateTime.TimeOfDay < Convert.ToDateTime(totalTimeStr).TimeOfDay)
@@ -534,13 +534,13 @@ namespace ElmeVia.Modules.GuestRoomMcb
 
             //未设置默认退房时间时按12点计算
             DateTime checkOutTime = new DateTime(occupancyTime.Year, occupancyTime.Month, occupancyTime.Day, 12, 0, 0);
-            string checkOutTimeStr = GuestRoomParameterSetting.t_default_check_out_time.GetSystemParameterSettingForKey();
+            string checkOutTimeStr = GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.t_default_check_out_time);
             if (!string.IsNullOrEmpty(checkOutTimeStr))
             {
                 checkOutTime = Convert.ToDateTime(checkOutTimeStr);
             }
 
-            string totalTimeStr = GuestRoomParameterSetting.t_kt_exceed_time_add_day.GetSystemParameterSettingForKey();
+            string totalTimeStr = GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.t_kt_exceed_time_add_day);
             if (!string.IsNullOrEmpty(totalTimeStr))
             {
                 // Without a cut-off setting, outTime stays the check-in time itself for types
@@ -610,13 +610,13 @@ namespace ElmeVia.Modules.GuestRoomMcb
 
             //未设置默认退房时间时按12点计算
             DateTime checkOutTime = new DateTime(startTime.Year, startTime.Month, startTime.Day, 12, 0, 0);
-            string checkOutTimeStr = GuestRoomParameterSetting.t_default_check_out_time.GetSystemParameterSettingForKey();
+            string checkOutTimeStr = GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.t_default_check_out_time);
             if (!string.IsNullOrEmpty(checkOutTimeStr))
             {
                 checkOutTime = Convert.ToDateTime(checkOutTimeStr);
             }
 
-            string totalTimeStr = GuestRoomParameterSetting.t_kt_exceed_time_add_day.GetSystemParameterSettingForKey();
+            string totalTimeStr = GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.t_kt_exceed_time_add_day);
             if (!string.IsNullOrEmpty(totalTimeStr))
             {
                 outDay = startTime;

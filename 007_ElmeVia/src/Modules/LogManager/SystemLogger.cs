@@ -16,7 +16,7 @@ namespace ElmeVia.Modules.LogManager
         /// <param name="f_no">操作类型</param>
         /// <param name="content">消息内容</param>
         /// <param name="bills_no">单据号</param>
-        public static void InsertLoggerToSystem(string f_no, string content, int bills_no)
+        public static void InsertLoggerToSystem(string f_no, string content, int bills_no = 0)
         {
             // Every exception is swallowed, so writing a log entry never interrupts the caller.
             try

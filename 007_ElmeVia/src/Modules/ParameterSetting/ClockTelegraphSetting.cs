@@ -45,6 +45,10 @@ namespace ElmeVia.Modules.ParameterSetting
         /// </summary>
         public static string i_Mute_Or_Not = "BellMute_Or_Not";
         /// <summary>
+        /// 钟牌联网状态（1：联网模式）
+        /// </summary>
+        public static string i_networking_status = "Bellnetworking_status";
+        /// <summary>
         /// 查询密码是否需要密码参数键
         /// </summary>
         public static string i_Mem_Pwd_Required_Query = "BellMem_Pwd_Required_Query";

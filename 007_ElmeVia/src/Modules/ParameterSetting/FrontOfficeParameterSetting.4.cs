@@ -43,7 +43,7 @@ namespace ElmeVia.Modules.ParameterSetting
             try
             {
                 // The device's network address chooses which rows are read from the database.
-                string strMac = ZENRARENHelper.ZenrarenPlatformParameterHelper.GetEquipmentParameterStr(ZENRARENHelper.ZenrarenPlatformParameterHelper.enumEquipmentParameterStr.DeviceMac);
+                string strMac = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
                 GarviTro.BLL.FrontSettingManagement.FrontOfficeParameterSettingManager fopsm = new FrontOfficeParameterSettingManager();
 
                 List<business_parameter_setting> lstBPS = fopsm.GetModelListByMac(strMac);
@@ -54,17 +54,17 @@ namespace ElmeVia.Modules.ParameterSetting
                     {
                         // Rows with a null key or a null value are skipped, since a null key
                         // cannot go into a Dictionary.
-                        if ((n.resource_key == null) || (n.resource_value == null)) continue;
+                        if ((n.v_key == null) || (n.v_value == null)) continue;
                         // When two rows share a key, the first one returned wins and later rows
                         // are ignored, so Add never throws on a duplicate.
-                        if (tmpDictionary.ContainsKey(n.resource_key) == false)
+                        if (tmpDictionary.ContainsKey(n.v_key) == false)
                         {
-                            tmpDictionary.Add(n.resource_key, n.resource_value);
+                            tmpDictionary.Add(n.v_key, n.v_value);
                         }
                     }
                     // The dictionary is replaced only when the query returned at least one row. An
                     // empty or null result keeps the values already loaded.
-                    LXYs2ri6Ee = tmpDictionary;
+                    m_parameterDictionary1 = tmpDictionary;
                 }
             }
             catch
@@ -82,9 +82,9 @@ namespace ElmeVia.Modules.ParameterSetting
             {
                 // A cached key is returned without touching the database. A missing key, or an
                 // empty or null dictionary, triggers one reload for this call.
-                if (LXYs2ri6Ee != null && LXYs2ri6Ee.Count > 0 && LXYs2ri6Ee.ContainsKey(strKey))
+                if (m_parameterDictionary1 != null && m_parameterDictionary1.Count > 0 && m_parameterDictionary1.ContainsKey(strKey))
                 {
-                    strResult = LXYs2ri6Ee[strKey];
+                    strResult = m_parameterDictionary1[strKey];
                 }
                 else
                 {
@@ -92,9 +92,9 @@ namespace ElmeVia.Modules.ParameterSetting
                     // since the last load become visible too.
                     UpdateDeviceSettingFromDatabase();
 
-                    if (LXYs2ri6Ee != null && LXYs2ri6Ee.Count > 0 && LXYs2ri6Ee.ContainsKey(strKey))
+                    if (m_parameterDictionary1 != null && m_parameterDictionary1.Count > 0 && m_parameterDictionary1.ContainsKey(strKey))
                     {
-                        strResult = LXYs2ri6Ee[strKey];
+                        strResult = m_parameterDictionary1[strKey];
                     }
 
                     if (strResult == null)
@@ -102,12 +102,12 @@ namespace ElmeVia.Modules.ParameterSetting
                         #region try
                         try
                         {
-                            if (LXYs2ri6Ee.ContainsKey(strKey) == false)
+                            if (m_parameterDictionary1.ContainsKey(strKey) == false)
                             {
                                 // A key that the database does not hold is stored with a null
                                 // value. Later lookups then find the key in the dictionary and
                                 // return null straight away, with no new database read.
-                                LXYs2ri6Ee.Add(strKey, null);
+                                m_parameterDictionary1.Add(strKey, null);
                             }
                         }
                         catch
@@ -120,7 +120,7 @@ namespace ElmeVia.Modules.ParameterSetting
             #region catch and throw
             catch (Exception ex)
             {
-                LogCommonHelper.TraceException(typeof(FrontOfficeParameterSetting), "设备参数有问题：Key:" + strKey + " 错误信息:", ex);
+                QuaviNex.Log.LogHelper.WriteErrorLog(typeof(FrontOfficeParameterSetting), "设备参数有问题：Key:" + strKey + " 错误信息:", ex);
                 // The exception is logged with the key and then rethrown, so the caller still sees
                 // the failure.
                 throw;
@@ -138,7 +138,7 @@ namespace ElmeVia.Modules.ParameterSetting
         {
             bool bResult = false;
 
-            string strMac = ZENRARENHelper.ZenrarenPlatformParameterHelper.GetEquipmentParameterStr(ZENRARENHelper.ZenrarenPlatformParameterHelper.enumEquipmentParameterStr.DeviceMac);
+            string strMac = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
             GarviTro.BLL.FrontSettingManagement.FrontOfficeParameterSettingManager fopsm = new FrontOfficeParameterSettingManager();
 
             List<business_parameter_setting> lstBPS = fopsm.GetModelListByMac(strMac);
@@ -148,53 +148,53 @@ namespace ElmeVia.Modules.ParameterSetting
             if (lstBPS != null && lstBPS.Count > 0)
             {
                 // Only the first row with a matching key is changed, even if there are more.
-                business_parameter_setting bpsCurrent = lstBPS.Where(n => n.resource_key == strKey).FirstOrDefault();
+                business_parameter_setting bpsCurrent = lstBPS.Where(n => n.v_key == strKey).FirstOrDefault();
                 if (bpsCurrent != null)
                 {
                     #region 特殊处理
-                    // These three keys are saved under the shared address "SHARED" rather than
+                    // These three keys are saved under the shared address "" rather than
                     // this machine's address, so one value serves all devices. The same rule is
                     // applied when a row is created below, so both paths must stay in step.
                     if (strKey == FrontOfficeParameterSetting.i_staff_autosort_staff_state
                         || strKey == FrontOfficeParameterSetting.i_arrival_time_lower_clock
                         || strKey == FrontOfficeParameterSetting.i_voice_item)
                     {
-                        bpsCurrent.mac = "SHARED";
+                        bpsCurrent.v_mac = "";
                     }
                     #endregion
-                    bpsCurrent.resource_value = strValue;
-                    bResult = fopsm.Update(bpsCurrent);
+                    bpsCurrent.v_value = strValue;
+                    bResult = fopsm.UpdateParameter(bpsCurrent);
                 }
                 else
                 {
                     bpsCurrent = new business_parameter_setting();
-                    // The new row receives the key through its id field and this machine's address
-                    // in mac.
-                    bpsCurrent.id = strKey;
-                    bpsCurrent.resource_value = strValue;
-                    bpsCurrent.mac = strMac;
+                    // The new row receives the key in v_key and this machine's address
+                    // in v_mac.
+                    bpsCurrent.v_key = strKey;
+                    bpsCurrent.v_value = strValue;
+                    bpsCurrent.v_mac = strMac;
                     #region 特殊处理
                     if (strKey == FrontOfficeParameterSetting.i_staff_autosort_staff_state
                         || strKey == FrontOfficeParameterSetting.i_arrival_time_lower_clock
                         || strKey == FrontOfficeParameterSetting.i_voice_item)
                     {
-                        bpsCurrent.mac = "SHARED";
+                        bpsCurrent.v_mac = "";
                     }
                     #endregion
-                    bResult = fopsm.Add(bpsCurrent);
+                    bResult = fopsm.AddParameter(bpsCurrent);
                 }
 
                 // The dictionary changes only after the database call reports success, so a failed
                 // save leaves the old value in memory.
                 if (bResult == true)
                 {
-                    if (LXYs2ri6Ee.ContainsKey(strKey) == false)
+                    if (m_parameterDictionary1.ContainsKey(strKey) == false)
                     {
-                        LXYs2ri6Ee.Add(strKey, strValue);
+                        m_parameterDictionary1.Add(strKey, strValue);
                     }
                     else
                     {
-                        LXYs2ri6Ee[strKey] = strValue;
+                        m_parameterDictionary1[strKey] = strValue;
                     }
                 }
             }
@@ -207,7 +207,7 @@ namespace ElmeVia.Modules.ParameterSetting
         /// </summary>
         public static void UpdateGeneralSettingFromDatabase()
         {
-            string strMac = ZENRARENHelper.ZenrarenPlatformParameterHelper.GetEquipmentParameterStr(ZENRARENHelper.ZenrarenPlatformParameterHelper.enumEquipmentParameterStr.DeviceMac);
+            string strMac = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
 
             var lstBPS = new FrontOfficeParameterSettingManager().GetModelListByMac(strMac);
 
@@ -217,19 +217,19 @@ namespace ElmeVia.Modules.ParameterSetting
 
                 foreach (var n in lstBPS)
                 {
-                    if ((n.resource_key == null) || (n.resource_value == null)) continue;
+                    if ((n.v_key == null) || (n.v_value == null)) continue;
 
 
-                    if (tmpDictionary.ContainsKey(n.resource_key) == false)
+                    if (tmpDictionary.ContainsKey(n.v_key) == false)
                     {
-                        tmpDictionary.Add(n.resource_key, n.resource_value);
+                        tmpDictionary.Add(n.v_key, n.v_value);
                     }
                 }
 
                 // As with device settings, the dictionary is replaced only when rows came back.
                 // Rows with a null key or value are dropped, and the first row wins for duplicate
                 // keys.
-                lhAsM4vlNd = tmpDictionary;
+                m_parameterDictionary2 = tmpDictionary;
             }
 
         }
@@ -246,11 +246,11 @@ namespace ElmeVia.Modules.ParameterSetting
             {
                 // A cached key returns at once. Otherwise the general settings are reloaded once
                 // and looked up again.
-                if (lhAsM4vlNd != null && lhAsM4vlNd.Count > 0)
+                if (m_parameterDictionary2 != null && m_parameterDictionary2.Count > 0)
                 {
-                    if (lhAsM4vlNd.ContainsKey(strKey) == true)
+                    if (m_parameterDictionary2.ContainsKey(strKey) == true)
                     {
-                        strResult = lhAsM4vlNd[strKey];
+                        strResult = m_parameterDictionary2[strKey];
                         return strResult;
                     }
                 }
@@ -259,16 +259,16 @@ namespace ElmeVia.Modules.ParameterSetting
                 // the database again.
                 UpdateGeneralSettingFromDatabase();
 
-                if (lhAsM4vlNd != null && lhAsM4vlNd.Count > 0 && lhAsM4vlNd.ContainsKey(strKey))
+                if (m_parameterDictionary2 != null && m_parameterDictionary2.Count > 0 && m_parameterDictionary2.ContainsKey(strKey))
                 {
-                    strResult = lhAsM4vlNd[strKey];
+                    strResult = m_parameterDictionary2[strKey];
                 }
             }
             #endregion
             #region catch and throw
             catch (Exception ex)
             {
-                LogCommonHelper.TraceException(typeof(FrontOfficeParameterSetting), "常规前台参数有问题：Key:" + strKey + " 错误信息:", ex);
+                QuaviNex.Log.LogHelper.WriteErrorLog(typeof(FrontOfficeParameterSetting), "常规前台参数有问题：Key:" + strKey + " 错误信息:", ex);
                 throw;
             }
             #endregion
@@ -284,7 +284,7 @@ namespace ElmeVia.Modules.ParameterSetting
         {
             bool bResult = false;
 
-            string strMac = ZENRARENHelper.ZenrarenPlatformParameterHelper.GetEquipmentParameterStr(ZENRARENHelper.ZenrarenPlatformParameterHelper.enumEquipmentParameterStr.DeviceMac);
+            string strMac = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
 
             List<business_parameter_setting> lstBPS = new FrontOfficeParameterSettingManager().GetModelListByMac(strMac);
 
@@ -293,23 +293,23 @@ namespace ElmeVia.Modules.ParameterSetting
             // With no rows for this address the method returns false and saves nothing.
             if (lstBPS != null && lstBPS.Count > 0)
             {
-                business_parameter_setting bpsCurrent = lstBPS.Where(n => n.resource_key == strKey).FirstOrDefault();
+                business_parameter_setting bpsCurrent = lstBPS.Where(n => n.v_key == strKey).FirstOrDefault();
                 if (bpsCurrent != null)
                 {
-                    bpsCurrent.resource_value = strValue;
-                    bResult = new FrontOfficeParameterSettingManager().Update(bpsCurrent);
+                    bpsCurrent.v_value = strValue;
+                    bResult = new FrontOfficeParameterSettingManager().UpdateParameter(bpsCurrent);
 
 
 
                     if (bResult == true)
                     {
-                        if (lhAsM4vlNd.ContainsKey(strKey) == false)
+                        if (m_parameterDictionary2.ContainsKey(strKey) == false)
                         {
-                            lhAsM4vlNd.Add(strKey, strValue);
+                            m_parameterDictionary2.Add(strKey, strValue);
                         }
                         // After the Add above, this assignment writes the same value again. It
                         // also covers the case where the key was already present.
-                        lhAsM4vlNd[strKey] = strValue;
+                        m_parameterDictionary2[strKey] = strValue;
 
 
                     }
@@ -317,21 +317,21 @@ namespace ElmeVia.Modules.ParameterSetting
                 else
                 {
                     bpsCurrent = new business_parameter_setting();
-                    bpsCurrent.id = strKey;
-                    bpsCurrent.resource_value = strValue;
-                    bpsCurrent.mac = strMac;
+                    bpsCurrent.v_key = strKey;
+                    bpsCurrent.v_value = strValue;
+                    bpsCurrent.v_mac = strMac;
 
                     // New general rows keep this machine's address. No key is redirected to the
                     // shared address here.
-                    bResult = new FrontOfficeParameterSettingManager().Add(bpsCurrent);
+                    bResult = new FrontOfficeParameterSettingManager().AddParameter(bpsCurrent);
 
                     if (bResult == true)
                     {
-                        if (lhAsM4vlNd.ContainsKey(strKey) == false)
+                        if (m_parameterDictionary2.ContainsKey(strKey) == false)
                         {
-                            lhAsM4vlNd.Add(strKey, strValue);
+                            m_parameterDictionary2.Add(strKey, strValue);
                         }
-                        lhAsM4vlNd[strKey] = strValue;
+                        m_parameterDictionary2[strKey] = strValue;
                     }
                 }
             }
@@ -347,7 +347,7 @@ namespace ElmeVia.Modules.ParameterSetting
         /// </summary>
         public static void UpdateCheckForSuccessionSettingFromDatabase()
         {
-            string strMac = ZENRARENHelper.ZenrarenPlatformParameterHelper.GetEquipmentParameterStr(ZENRARENHelper.ZenrarenPlatformParameterHelper.enumEquipmentParameterStr.DeviceMac);
+            string strMac = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
 
             var lstBPS = new FrontOfficeParameterSettingManager().GetModelListByMac(strMac);
 
@@ -357,17 +357,17 @@ namespace ElmeVia.Modules.ParameterSetting
 
                 foreach (var n in lstBPS)
                 {
-                    if ((n.resource_key == null) || (n.resource_value == null)) continue;
+                    if ((n.v_key == null) || (n.v_value == null)) continue;
 
-                    if (tmpDictionary.ContainsKey(n.resource_key) == false)
+                    if (tmpDictionary.ContainsKey(n.v_key) == false)
                     {
-                        tmpDictionary.Add(n.resource_key, n.resource_value);
+                        tmpDictionary.Add(n.v_key, n.v_value);
                     }
                 }
 
                 // The stay-extension dictionary is replaced only when rows came back. Nulls are
                 // filtered and duplicates resolved just as in the other loaders.
-                oMisgSlocn = tmpDictionary;
+                m_parameterDictionary3 = tmpDictionary;
             }
 
         }
@@ -385,17 +385,17 @@ namespace ElmeVia.Modules.ParameterSetting
                 // A cached key is returned without a database read. A missing key reloads the
                 // stay-extension settings once, and the result stays null if the key is still
                 // absent.
-                if (oMisgSlocn != null && oMisgSlocn.Count > 0 && oMisgSlocn.ContainsKey(strKey))
+                if (m_parameterDictionary3 != null && m_parameterDictionary3.Count > 0 && m_parameterDictionary3.ContainsKey(strKey))
                 {
-                    strResult = oMisgSlocn[strKey];
+                    strResult = m_parameterDictionary3[strKey];
                 }
                 else
                 {
                     UpdateCheckForSuccessionSettingFromDatabase();
 
-                    if (oMisgSlocn != null && oMisgSlocn.Count > 0 && oMisgSlocn.ContainsKey(strKey))
+                    if (m_parameterDictionary3 != null && m_parameterDictionary3.Count > 0 && m_parameterDictionary3.ContainsKey(strKey))
                     {
-                        strResult = oMisgSlocn[strKey];
+                        strResult = m_parameterDictionary3[strKey];
                     }
                 }
             }
@@ -403,7 +403,7 @@ namespace ElmeVia.Modules.ParameterSetting
             #region catch and throw
             catch (Exception ex)
             {
-                LogCommonHelper.TraceException(typeof(FrontOfficeParameterSetting), "续住前置检查参数有问题：Key:" + strKey + " 错误信息:", ex);
+                QuaviNex.Log.LogHelper.WriteErrorLog(typeof(FrontOfficeParameterSetting), "续住前置检查参数有问题：Key:" + strKey + " 错误信息:", ex);
                 throw;
             }
             #endregion

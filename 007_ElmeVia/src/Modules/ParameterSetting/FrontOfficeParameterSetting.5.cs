@@ -16,7 +16,7 @@ namespace ElmeVia.Modules.ParameterSetting
         {
 
             bool isSuccess = false;
-            string loc_macAddres = CTools.CDListOperator.GetMacAddress();
+            string loc_macAddres = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
             var parameterSettingList = new FrontOfficeParameterSettingManager().GetModelListByMac(loc_macAddres);
 
             // A null or empty list for this machine's address returns false without touching the
@@ -30,25 +30,25 @@ namespace ElmeVia.Modules.ParameterSetting
             {
                 // Stored names are trimmed before the comparison but strKey is not, so a key
                 // passed with surrounding spaces never matches.
-                if (parameterSetting.Key_Name.Trim() != strKey)
+                if (parameterSetting.v_key.Trim() != strKey)
                 {
                     continue;
                 }
-                parameterSetting.Key_Value = strValue;
+                parameterSetting.v_value = strValue;
 
-                bool tag = new FrontOfficeParameterSettingManager().UpdateParameterModel(parameterSetting);
+                bool tag = new FrontOfficeParameterSettingManager().UpdateParameter(parameterSetting);
 
                 if (tag)
                 {
                     // The in-memory cache is changed only when the database update succeeds, so it
                     // never holds a value the store rejected.
-                    if (!oMisgSlocn.ContainsKey(strKey))
+                    if (!m_parameterDictionary3.ContainsKey(strKey))
                     {
-                        oMisgSlocn.Add(strKey, strValue);
+                        m_parameterDictionary3.Add(strKey, strValue);
                     }
                     else
                     {
-                        oMisgSlocn[strKey] = strValue;
+                        m_parameterDictionary3[strKey] = strValue;
                     }
                 }
 
@@ -65,7 +65,7 @@ namespace ElmeVia.Modules.ParameterSetting
 
         /// <summary>
         /// Only a non-empty macAddr sets the row's address; otherwise an updated or new row gets an
-        /// empty address. NY5s8HvbkP is created here but never read or written afterwards in this
+        /// empty address. m_parameterDictionary4 is created here but never read or written afterwards in this
         /// method.
         /// </summary>
         public static bool SetParamSettingForKey(string strKey,string strValue,string macAddr = "")
@@ -77,28 +77,28 @@ namespace ElmeVia.Modules.ParameterSetting
                 loc_macAddres = macAddr;
             }
 
-            if (NY5s8HvbkP == null)
+            if (m_parameterDictionary4 == null)
             {
-                NY5s8HvbkP = new Dictionary<string, string>();
+                m_parameterDictionary4 = new Dictionary<string, string>();
             }
 
             // The lookup always passes an empty address, whatever macAddr is, so an existing row
             // for strKey under another address may be found and moved to loc_macAddres.
-            business_parameter_setting parameterSetting = new FrontOfficeParameterSettingManager().GetModel(strKey, "");
+            business_parameter_setting parameterSetting = new FrontOfficeParameterSettingManager().GetParameterModelByKey(strKey, "");
             if (parameterSetting != null)
             {
-                parameterSetting.Key_Name = strKey;
-                parameterSetting.Key_Value = strValue;
-                parameterSetting.Mac_Addr = loc_macAddres;
-                isSuccess = new FrontOfficeParameterSettingManager().UpdateParameterModel(parameterSetting);
+                parameterSetting.v_key = strKey;
+                parameterSetting.v_value = strValue;
+                parameterSetting.v_mac = loc_macAddres;
+                isSuccess = new FrontOfficeParameterSettingManager().UpdateParameter(parameterSetting);
             }
             else
             {
                 parameterSetting = new business_parameter_setting();
-                parameterSetting.Key_Name = strKey;
-                parameterSetting.Key_Value = strValue;
-                parameterSetting.Mac_Addr = loc_macAddres;
-                isSuccess = new FrontOfficeParameterSettingManager().AddParameterModel(parameterSetting);
+                parameterSetting.v_key = strKey;
+                parameterSetting.v_value = strValue;
+                parameterSetting.v_mac = loc_macAddres;
+                isSuccess = new FrontOfficeParameterSettingManager().AddParameter(parameterSetting);
             }
             return isSuccess;
 
@@ -113,11 +113,11 @@ namespace ElmeVia.Modules.ParameterSetting
             bool isSuccess = false;
             var parameterSetting =
                 new GarviTro.BLL.FrontSettingManagement.FrontOfficeParameterSettingManager()
-                    .GetModel(strKey, macAddr);
+                    .GetParameterModelByKey(strKey, macAddr);
 
             // The result is inverted: a stored "1" gives false, and any other value, or a missing
             // row, gives true.
-            if (parameterSetting != null && parameterSetting.Key_Value.Trim() == "1")
+            if (parameterSetting != null && parameterSetting.v_value.Trim() == "1")
             {
                 isSuccess = false;
             }
@@ -136,13 +136,13 @@ namespace ElmeVia.Modules.ParameterSetting
             string value = "";
             var parameterSetting =
                 new FrontOfficeParameterSettingManager()
-                    .GetModel(strKey, macAddr);
+                    .GetParameterModelByKey(strKey, macAddr);
 
             if (parameterSetting != null)
             {
                 // Key_Value is trimmed without a null check, so a row with a null value throws
                 // here.
-                value = parameterSetting.Key_Value.Trim();
+                value = parameterSetting.v_value.Trim();
             }
             else
             {
@@ -160,10 +160,10 @@ namespace ElmeVia.Modules.ParameterSetting
             bool isSuccess = false;
             var parameterSetting =
                 new FrontOfficeParameterSettingManager()
-                    .GetModel(strKey, macAddr);
+                    .GetParameterModelByKey(strKey, macAddr);
 
             // True only when the trimmed value equals this exact text; a missing row gives false.
-            if (parameterSetting != null && parameterSetting.Key_Value.Trim() == "默心勿动")
+            if (parameterSetting != null && parameterSetting.v_value.Trim() == "默心勿动")
             {
             
                 isSuccess = true;
@@ -180,11 +180,11 @@ namespace ElmeVia.Modules.ParameterSetting
             string value = "";
             var parameterSetting =
                 new FrontOfficeParameterSettingManager()
-                    .GetModel(strKey, macAddr);
+                    .GetParameterModelByKey(strKey, macAddr);
 
             if (parameterSetting != null)
             {
-                value = parameterSetting.Key_Value.Trim();
+                value = parameterSetting.v_value.Trim();
             }
             else
             {
@@ -197,17 +197,17 @@ namespace ElmeVia.Modules.ParameterSetting
         public static string GetLoaclMacParamSetting(string strKey)
         { 
             // Always reads the row for this machine's own address; a missing row gives "".
-            string macAddr = CTools.CDListOperator.GetMacAddress();
+            string macAddr = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
 
             var parameterSetting =
                 new FrontOfficeParameterSettingManager()
-                    .GetModel(strKey, macAddr);
+                    .GetParameterModelByKey(strKey, macAddr);
 
             string value = "";
 
             if (parameterSetting != null)
             {
-                value = parameterSetting.Key_Value.Trim();
+                value = parameterSetting.v_value.Trim();
             }
             else
             {
@@ -223,10 +223,10 @@ namespace ElmeVia.Modules.ParameterSetting
             bool isSuccess = false;
             var parameterSetting =
                 new FrontOfficeParameterSettingManager()
-                    .GetModel(strKey, macAddr);
+                    .GetParameterModelByKey(strKey, macAddr);
 
             // Same test as GetParamSettingDefault: true only for this exact trimmed text.
-            if (parameterSetting != null && parameterSetting.Key_Value.Trim() == "默心勿动")
+            if (parameterSetting != null && parameterSetting.v_value.Trim() == "默心勿动")
             {
                 isSuccess = true;
             }

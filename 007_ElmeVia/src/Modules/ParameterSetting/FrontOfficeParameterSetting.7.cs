@@ -16,7 +16,7 @@ namespace ElmeVia.Modules.ParameterSetting
 	{
 		public static void UpdateParameterSettingFromDatabase()
 		{
-			List<business_parameter_setting> list = FrontOfficeParameterSettingManager.Instance.GetParameterList();
+			List<business_parameter_setting> list = FrontOfficeParameterSettingManager.Instance.GetParameterModelList();
 
 			// The loop starts at index 1, so the first row returned is kept and every later row is
 			// deleted; a failed delete is ignored and the rest still run.

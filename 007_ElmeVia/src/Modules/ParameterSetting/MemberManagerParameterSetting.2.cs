@@ -31,7 +31,7 @@ namespace ElmeVia.Modules.ParameterSetting
                 fI5suVlteH.Clear();
             }
             //获取会员的基础参数
-            strCmdText = LoadSqlString.GMC_mem_basic_parameter_Field_CmdText + " WHERE mem_basic_parameter_del_tag=0";
+            strCmdText = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
             bmsParameterList = bmsParameterSetMgr.jccsGetModelList(strCmdText);
             if (bmsParameterList != null && bmsParameterList.Count > 0)
             {
@@ -40,18 +40,18 @@ namespace ElmeVia.Modules.ParameterSetting
                     // Rows are ordered by id, newest first, so when a key appears more than once
                     // only the row with the highest id is kept, because later duplicates are
                     // skipped below.
-                    var orderedParameterList = bmsParameterList.OrderByDescending(m => m.mem_basic_parameter_id).ToList();
+                    var orderedParameterList = bmsParameterList.OrderByDescending(m => m.pk).ToList();
                     foreach (mem_basic_parameter basicpara in orderedParameterList)
                     {
                         // Rows with a null or empty key are skipped, because they could never be
                         // looked up, and a null key would make Add throw.
-                        if (string.IsNullOrEmpty(basicpara.mem_basic_parameter_key))
+                        if (string.IsNullOrEmpty(basicpara.v_key))
                         {
                             continue;
                         }
-                        if (!fI5suVlteH.ContainsKey(basicpara.mem_basic_parameter_key))
+                        if (!fI5suVlteH.ContainsKey(basicpara.v_key))
                         {
-                            fI5suVlteH.Add(basicpara.mem_basic_parameter_key, basicpara.mem_basic_parameter_value);
+                            fI5suVlteH.Add(basicpara.v_key, basicpara.v_value);
                         }
                     }
                 }
@@ -113,10 +113,9 @@ namespace ElmeVia.Modules.ParameterSetting
             }
             catch (Exception ex)
             {
-                IOperationLog log = LogFactory.GetLog(typeof(MemberManagerParameterSetting));
                 // The key is logged before rethrowing, and the bare throw keeps the original stack
                 // trace.
-                log.Error(string.Concat("GetMemberManagerSettingForKey,key=", strKey, ",Exception:"), ex);
+                QuaviNex.Log.LogHelper.WriteErrorLog(typeof(MemberManagerParameterSetting), string.Concat("GetMemberManagerSettingForKey,key=", strKey, ",Exception:"), ex);
                 throw;
             }
             
@@ -138,7 +137,7 @@ namespace ElmeVia.Modules.ParameterSetting
             mem_basic_parameter bmsModel = null;
 
             //更改数据库
-            strCmdText = LoadSqlString.GMC_mem_basic_parameter_Field_CmdText + " WHERE mem_basic_parameter_del_tag=0";
+            strCmdText = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
             bmsParameterList = bmsParameterSetMgr.jccsGetModelList(strCmdText);
             // If no active rows come back at all, nothing is written and false is returned.
             if (bmsParameterList == null || bmsParameterList.Count <= 0)
@@ -146,13 +145,13 @@ namespace ElmeVia.Modules.ParameterSetting
                 return bResult;
             }
             //试图获取数据库中已经存在的对应key的数值
-            bmsModel = bmsParameterList.Where(m => m.mem_basic_parameter_key == strKey).FirstOrDefault();
+            bmsModel = bmsParameterList.Where(m => m.v_key == strKey).FirstOrDefault();
             if (bmsModel != null)
             {
                 //赋值新值
-                bmsModel.mem_basic_parameter_value = strValue;
+                bmsModel.v_value = strValue;
 
-                if (bmsParameterSetMgr.Update(bmsModel))
+                if (bmsParameterSetMgr.jccsUpdate(bmsModel))
                 {
                     //更改字典数据
                     if (fI5suVlteH.ContainsKey(strKey))
@@ -168,14 +167,15 @@ namespace ElmeVia.Modules.ParameterSetting
             }
             else
             {
-                // Only the key and value are set on a new row; every other field keeps its
-                // default.
+                // A new row gets the key, the value and the all-machines address "ALL", which
+                // the reload reads back; every other field keeps its default.
                 bmsModel = new mem_basic_parameter();
 
-                bmsModel.mem_basic_parameter_key = strKey;
-                bmsModel.mem_basic_parameter_value = strValue;
+                bmsModel.v_key = strKey;
+                bmsModel.v_value = strValue;
+                bmsModel.v_mac = "ALL";
 
-                if (!bmsParameterSetMgr.Add(bmsModel))
+                if (!bmsParameterSetMgr.jccsAdd(bmsModel))
                 {
                     return bResult;
                 }

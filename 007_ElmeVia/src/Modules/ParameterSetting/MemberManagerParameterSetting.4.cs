@@ -19,7 +19,7 @@ namespace ElmeVia.Modules.ParameterSetting
             if (keyValues.Count == 0)
             {
                 keyValues.Clear();
-                List<mem_basic_parameter> list = mem_BasicParameterBLL.GetModelList("m_is_start=1");
+                List<mem_basic_parameter> list = GarviTro.BLL.MemberManagement.MemberParameterSettingManager.Instance.jccsGetModelList(GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress()));
                 // Sorting by pk descending lets the first row seen for a key win, so each key
                 // keeps the value from its highest pk.
                 list = list.OrderByDescending(c => c.pk).ToList();
@@ -51,7 +51,7 @@ namespace ElmeVia.Modules.ParameterSetting
 
             try
             {
-                strRet = MemberManagerParameterSetting.GetMemberParameterValue(SetBasicParameterEnum.IsProdectionStatus.ToString());
+                strRet = MemberManagerParameterSetting.GetMemberParameterValue("IsProdectionStatus");
                 // An empty result falls back to the key "isProdectionStatus".
                 if (string.IsNullOrEmpty(strRet))
                 {
@@ -70,7 +70,7 @@ namespace ElmeVia.Modules.ParameterSetting
 
         public static void GetBasicParameterForMember()
         {
-            ParameterBLL.Instance.GetBasicParameter();
+            UpdateMemberManagerParameterSettingFromDatabase();
         }
     }
 }

@@ -3,5 +3,18 @@ namespace ElmeVia.Modules.ParameterSetting
     /// <summary> 会员管理参数设置 </summary>
     public partial class MemberManagerParameterSetting
     { 
+        /// <summary>
+        /// 会员参数缓存（键 → 值）
+        /// </summary>
+        private static System.Collections.Generic.Dictionary<string, string> fI5suVlteH = new System.Collections.Generic.Dictionary<string, string>();
+
+        /// <summary>
+        /// 初始化会员管理参数。程序里没有会员参数的默认值清单（参数键是隐藏字符串），
+        /// 所以不写默认值，只把数据库里的会员参数重新读入缓存。
+        /// </summary>
+        public static void InitAllMemberManagerSettingToDatabase()
+        {
+            UpdateMemberManagerParameterSettingFromDatabase();
+        }
     }
 }

@@ -51,7 +51,7 @@ namespace ElmeVia.Modules.RoomManager
             {
                 return;
             }
-            strLog = string.Format("手动模拟查台开始:{0};{1};nOperateType={2}", czzlModel.s_room_name, ddModel.s_order_no, nOperateType);
+            strLog = string.Format("手动模拟查台开始:{0};{1};nOperateType={2}", czzlModel.v_name, ddModel.v_no, nOperateType);
             LogHelper.GetLogger(typeof(TableInfoManager)).Info(strLog);
             // 模拟查台
             base_room_Info model = new base_room_Info();
@@ -72,17 +72,16 @@ namespace ElmeVia.Modules.RoomManager
             model.i_jfsc = 0;
             model.i_ztjf = 1;
             model.t_zanting_time = DateTime.Now;
-            model.t_kaitai_time = ddModel.t_create_time;
+            model.t_kaitai_time = ddModel.t_open_room_time;
             model.i_people = ddModel.i_people;
             model.f_guest_room_money = ddModel.f_guest_room_money;
             // Room money combines the order's room money with its jm room money. Example: 30 + 5
             // gives 35.
             model.f_kt_room_money = ddModel.f_kt_room_money + ddModel.f_jm_kt_room_money;
-            model.s_order_no = ddModel.s_order_no;
-            model.s_room_number = czzlModel.s_room_number;
-            model.s_room_name = czzlModel.s_room_name;
-            model.s_remark = null;
-            model.s_member_no = "";
+            model.v_dd_no = ddModel.v_no;
+            model.v_no = czzlModel.v_no;
+            model.v_name = czzlModel.v_name;
+            model.v_remark = null;
             model.f_fwf_money = 0;
             model.f_room_money = 0;
             model.f_dd_money = 0;
@@ -91,10 +90,10 @@ namespace ElmeVia.Modules.RoomManager
             model.i_op_type = nOperateType;
             // CurrentUser must be set, otherwise this line throws after the start has already been
             // logged.
-            model.i_operator_pk = PublicVariables.CurrentUser.Id;
-            new BaseRoomInfoManager().Add(model);
+            model.i_operator_pk = PublicVariables.CurrentUser.pk;
+            GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.AddRoomInfo(model);
 
-            strLog = string.Format("手动模拟查台完成:{0};{1};nOperateType={2}", czzlModel.s_room_name, ddModel.s_order_no, nOperateType);
+            strLog = string.Format("手动模拟查台完成:{0};{1};nOperateType={2}", czzlModel.v_name, ddModel.v_no, nOperateType);
             LogHelper.GetLogger(typeof(TableInfoManager)).Info(strLog);
         }
 
@@ -132,9 +131,9 @@ namespace ElmeVia.Modules.RoomManager
 
             // 更新车位的光控制状态，根据flag是否为true决定是否打开车位光
             roomInfo.i_lamp_status = flag ? 1 : 0;
-            new BaseRoomInfoManager().Update(roomInfo);
+            GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.UpdateRoomInfo(roomInfo);
 
-            OpenLightControlDevice(roomInfo.s_module_number, roomInfo.s_switch_no, flag);
+            OpenLightControlDevice(roomInfo.v_lamp_facility_no, roomInfo.v_lamp_switch_no, flag);
         }
         /// <summary>
         /// 判断是否需要车位灯
@@ -153,7 +152,7 @@ namespace ElmeVia.Modules.RoomManager
             {
                 return false;
             }
-            if (string.IsNullOrEmpty(roomInfo.s_switch_no))
+            if (string.IsNullOrEmpty(roomInfo.v_lamp_switch_no))
             {
                 return false;
             }
@@ -173,8 +172,8 @@ namespace ElmeVia.Modules.RoomManager
                 return false;
             }
 
-            enableVoiceElectricControl = (string)ConfigHelper.GetValue(DeviceParamenterSetting.i_enable_voice_electric_control);
-            isMainDeviceConnected = LoadMainDeviceHelper.IsMainDeviceConnected();
+            enableVoiceElectricControl = (string)DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_voice_electric_control);
+            isMainDeviceConnected = QuaviNex.Core.DataServerHelper.IServer != null;
             lightControlDeviceManufacturers = LightControlDeviceManufacturers.云易通;
             // The 声电宝 manufacturer needs both the voice-electric flag set to 1 and a connected
             // main device; otherwise the default 云易通 path is used. Convert.ToInt32 returns 0 for a
@@ -187,14 +186,14 @@ namespace ElmeVia.Modules.RoomManager
             // 如果使用声电宝控制器
             if (lightControlDeviceManufacturers == LightControlDeviceManufacturers.声电宝)
             {
-                enableVoiceControl = (string)ConfigHelper.GetValue(DeviceParamenterSetting.i_enable_voice_control);
+                enableVoiceControl = (string)DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_voice_control);
                 // For 声电宝 the answer depends only on i_enable_voice_control, and
                 // i_enable_lamp_control is never read. Any value other than "0", including null,
                 // allows control.
                 return enableVoiceControl != "0";
             }
 
-            enableLampControl = (string)ConfigHelper.GetValue(DeviceParamenterSetting.i_enable_lamp_control);
+            enableLampControl = (string)DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_lamp_control);
             //如果没有设置车位光控制器
             if (enableLampControl == "0")
             {
@@ -214,7 +213,7 @@ namespace ElmeVia.Modules.RoomManager
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void OpenLightControlDevice(string m_strModuleNumber, string m_strSwitchNo, bool IsOpenLight)
         {
-            string hostLampControl = (string)ConfigHelper.GetValue(DeviceParamenterSetting.i_host_lamp_control);
+            string hostLampControl = (string)DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_host_lamp_control);
             // The in-process data server is used only when host lamp control is exactly "0" and a
             // server instance exists. Otherwise a data-server connection is set up before the
             // helper sends the command.
@@ -224,8 +223,8 @@ namespace ElmeVia.Modules.RoomManager
             }
             else
             {
-                GarviTro.RemoteConnect.DataServerHelper.CreateDataServerConnect();
-                LampControlHelper.OperateLampControl(m_strModuleNumber, m_strSwitchNo, IsOpenLight);
+                QuaviNex.Core.DataServerHelper.CreateServerProxy();
+                QuaviNex.Core.DataServerHelper.IServer.OperateLampControl(m_strModuleNumber, m_strSwitchNo, IsOpenLight, null, null);
             }
         }
 
@@ -248,11 +247,11 @@ namespace ElmeVia.Modules.RoomManager
                 if (ourList != null && ourList.Count > 0)
                 {
                     // Each Sum over decimal? skips null prices and yields 0, not null, for a
-                    // non-empty list, so the casts below cannot fail. Example: QC_Price values 10,
-                    // null, 5 and QC_guest_Price values 2, 3, null give 15 + 5 = 20.
-                    decimal? qc_money = ourList.Sum(p => p.QC_Price);
+                    // non-empty list, so the casts below cannot fail. Example: f_room_money values 10,
+                    // null, 5 and f_fwf_money values 2, 3, null give 15 + 5 = 20.
+                    decimal? qc_money = ourList.Sum(p => p.f_room_money);
                     money = (decimal)qc_money;
-                    decimal? qc_guest_money = ourList.Sum(p => p.QC_guest_Price);
+                    decimal? qc_guest_money = ourList.Sum(p => p.f_fwf_money);
                     money = (decimal)(money + qc_guest_money);
                 }
             }
@@ -286,6 +285,27 @@ namespace ElmeVia.Modules.RoomManager
             // collected.
             _TimerRemindOrTurnOffLights = new System.Threading.Timer(RemindOrTurnOffLightsTiemrClick, null, 0, 5000);
             LogHelper.WriteLog("RoomLog", string.Format("注销车位开灯--提醒开灯定时器"), 0);
+        }
+
+        /// <summary>
+        /// 定时检查：未开台而灯仍亮着的车位关灯
+        /// </summary>
+        private static void RemindOrTurnOffLightsTiemrClick(object state)
+        {
+            try
+            {
+                foreach (base_room_Info roomInfo in GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModelList())
+                {
+                    if (roomInfo.i_status == 0 && roomInfo.i_lamp_status == 1)
+                    {
+                        IsRoomLightControlDevice(roomInfo, false, false);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteErrorLog(typeof(TableInfoManager), "车位关灯定时检查出错", ex);
+            }
         }
 
     }

@@ -33,7 +33,7 @@ namespace ElmeVia.Modules.RulesManager
 
             if (jfgzModel != null)
             {
-                feeJFGZModel = (base_time_rules_fee)CommandDbManager.GetCommandIntance().command.getOne((int)InitConfigManager.eRuleTableName.base_time_rules_fee, (int)jfgzModel.i_jfgz_type, 0);
+                feeJFGZModel = GarviTro.BLL.BaseDataManagement.TimeRulesManager.Instance.getFwfModel(jfgzModel.pk, (int)jfgzModel.i_jfgz_type, 0);
             }
             else
             {
@@ -49,8 +49,8 @@ namespace ElmeVia.Modules.RulesManager
             // Exit time as decimal hours with seconds included, e.g. 13:30:36 gives 13.51. Entry
             // time at line 55 keeps only hours and minutes.
             StopHourValue = Convert.ToDecimal(stopTime.Hour.ToString()) + (Convert.ToDecimal(stopTime.Minute.ToString()) / 60) + (Convert.ToDecimal(stopTime.Second.ToString()) / 3600);
-            StopTimeDate = GetTimeStamp(stopTime);
-            KTDate = GetTimeStamp(ktDateTime);
+            StopTimeDate = QuaviNex.Common.ToolsFunction.timeToTimeStamp(stopTime);
+            KTDate = QuaviNex.Common.ToolsFunction.timeToTimeStamp(ktDateTime);
             KTHourValue = Convert.ToDecimal(ktDateTime.Hour.ToString()) + (Convert.ToDecimal(ktDateTime.Minute.ToString()) / 60);
             // Whole seconds between the two timestamps; the day count below is derived from this.
             hoursbtw = Convert.ToInt64(StopTimeDate) - Convert.ToInt64(KTDate);

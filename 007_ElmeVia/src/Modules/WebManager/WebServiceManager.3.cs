@@ -213,12 +213,12 @@ namespace ElmeVia.Modules.WebManager
                         message = string.Format("web端{0}操作的会员zl资料表不存在", message);
                     else
                     {
-                        // A positive mem_grid_no selects the wording for a member in use on a
+                        // A positive i_status selects the wording for a member in use on a
                         // grid. Zero or a negative value selects the plain wording.
-                        if (zlModel.mem_grid_no > 0)
-                            message = string.Format("当前{0}改变状态为{1}在当前表格上使用无法添加至云平台，{2}", zlModel.mem_no, zlModel.card_state, message);
+                        if (zlModel.i_status > 0)
+                            message = string.Format("当前{0}改变状态为{1}在当前表格上使用无法添加至云平台，{2}", zlModel.v_no, zlModel.i_card_status, message);
                         else
-                            message = string.Format("当前{0}改变状态为{1}的会员资料，{2}", zlModel.mem_no, zlModel.card_state, message);
+                            message = string.Format("当前{0}改变状态为{1}的会员资料，{2}", zlModel.v_no, zlModel.i_card_status, message);
                     }
                 }
             }

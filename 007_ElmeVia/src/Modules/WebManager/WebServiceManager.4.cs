@@ -7,6 +7,8 @@ using ElmeVia.Modules.StaticVariables;
 using ObleTra.API;
 using ObleTra.API.BossUploadManager;
 using ObleTra.Common;
+using GarviTro.BLL.WebUploadRecordManagement;
+using RCSynUploadEnum = ObleTra.Common.RCSynEnum.RCSynUploadEnum;
 
 namespace ElmeVia.Modules.WebManager
 {
@@ -15,99 +17,99 @@ namespace ElmeVia.Modules.WebManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateBusinessEmpOtherSalary(string pk)//更新员工其他提成方案
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.UPDATE_BUSINESS_EMP_OTHER_SALARY, pk);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_BusinessEmpOtherSalaryUpdate, pk);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateEmpServerCommission(string pk)//更新员工服务提成方案
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.UPDATE_EMP_SERVER_COMMISSION, pk);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_UpdateServerCommission, pk);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AutoUpdateEmpServerCommission(string info)//修改显示在前排的员工，自动计算提成抽佣
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.AUTO_UPDATE_EMP_SERVER_COMMISSION, info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_AutoUpdateServerCommission, info);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BatchEmpUpdateServerCommission(string pk)//批量修改员工服务提成方案
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.BATCH_EMP_UPDATE_SERVERCOMMISSION, pk);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_BatchUpdateServerCommission, pk);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EmpServerCommissionCopy(string v_info)//员工服务提成方案复制
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.EMP_SERVER_COMMISSION_COPY, v_info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_ServerCommissionCopy, v_info);
         }
 
         #region 员工商品提成设置
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateEmpGoodCommission(string pk)//修改员工商品提成
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.UPDATE_EMPGOODCOMMISSION, pk);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_UpdateGoodCommission, pk);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EmpGoodCommissionCopy(string v_info)//员工商品提成设置复制
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.EMP_GOOD_COMMISSION_COPY, v_info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_GoodCommissionCopy, v_info);
         }
         #endregion
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ADDPerformanceCommission(string pk)//俱乐部业绩提成方案新增
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.ADD_PerformanceCommission, pk);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_ADDPerformanceCommission, pk);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdatePerformanceCommission(string pk)//俱乐部业绩提成方案修改
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.UPDATE_PerformanceCommission, pk);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_UpdatePerformanceCommission, pk);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeletePerformanceCommission(string pk)//俱乐部业绩提成方案删除
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.DEL_PerformanceCommission, pk);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_DeletePerformanceCommission, pk);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EmpPerformanceCommissionCopy(string v_info)//员工业绩提成设置复制
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.EMP_PERFORMANCE_COMMISSION_COPY, v_info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_PerformanceCommissionCopy, v_info);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ADDEmpMemCardRechargeCommission(string pk)//俱乐部会员卡续费提成方案新增
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.ADD_EMP_MEM_CARD_RECHARGE_COMMISSION, pk);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_ADDMemCardRechargeCommission, pk);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateEmpMemCardRechargeCommission(string pk)//俱乐部会员卡续费提成方案修改
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.UPDATE_EMP_MEM_CARD_RECHARGE_COMMISSION, pk);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_UpdateMemCardRechargeCommission, pk);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeleteEmpMemCardRechargeCommission(string pk)//俱乐部会员卡续费提成方案删除
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.DELETE_EMP_MEM_CARD_RECHARGE_COMMISSION, pk);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_DeleteMemCardRechargeCommission, pk);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EmpMemCardRechargeCommissionCopy(string v_info)//员工会员卡续费设置复制
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.EMP_MEM_CARD_RECHARGE_COMMISSION_COPY, v_info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_MemCardRechargeCommissionCopy, v_info);
         }
 
         #region 员工设置 - 批量启用和禁用 - （empsettings: EmpServerCommissionCopy）
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EmpBatchUpdateEnabledServerCommission(string v_info)//批量启用/禁用员工提成设置（服务项目）
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.EMP_BATCH_UPDATE_SERVER_COMMISSION, v_info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_EmpBatchUpdateEnabledServerCommission, v_info);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -119,12 +121,12 @@ namespace ElmeVia.Modules.WebManager
             // user.
             if (!isFwAllowUpload() && !isBossAllowUpload()) { return; }
 
-            RCSynUploadEnum uploadEnum = RCSynUploadEnum.EMP_BATCH_UPDATE_GOODS_COMMISSION;
+            RCSynUploadEnum uploadEnum = RCSynUploadEnum.RCSynUploadEnum_EmpBatchUpdateEnabledGoodsCommission;
 
             GarviTro.web_sjscjl model = new GarviTro.web_sjscjl();
             model.i_type = (int)uploadEnum;
-            model.i_way = (int)SynchronousUtils.WebSynDataType.API;
-            model.txt_info = v_info;
+            model.i_way = 1;
+            model.v_info = v_info;
             model.t_create_time = DateTime.Now;
             model.i_operator_pk = PublicVariables.CurrentUser.pk;
             model.v_operator_name = PublicVariables.CurrentUser.v_name;
@@ -132,9 +134,8 @@ namespace ElmeVia.Modules.WebManager
 
             // The enabled flag travels only on the full record. The SyncWebsjscj call below
             // carries just the type and v_info.
-            model.txt_mark = enabled;
-            SynchronousUtils.SyncWebsjscj(BaseDept.GetBaseDept, (int)uploadEnum, v_info);
-            SynchronousUtils.Synwebsjscj(BaseDept.GetBaseDept, model);
+            model.v_mark = enabled;
+            WebUploadRecordManager.Instance.AddWebSjscjl(model);
         }
         #endregion
 
@@ -143,7 +144,7 @@ namespace ElmeVia.Modules.WebManager
         public void AddEmpCommissionRecord(int pk)//员工提成记录增加
         {
             // The int pk is sent as its decimal text, so 42 becomes "42".
-            this.GetWebSjscj((int)RCSynUploadEnum.ADDEMPCOMMISSIONRECORD, pk.ToString());
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_AddEmpCommissionRecord, pk.ToString());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -168,7 +169,7 @@ namespace ElmeVia.Modules.WebManager
         public void DeleteEmpCommissionRecord(int pk)//员工提成记录删除
         {
             // The int pk is sent as text, the same way as AddEmpCommissionRecord.
-            this.GetWebSjscj((int)RCSynUploadEnum.DELETE_EMP_COMMISSION_RECORODBYPK, pk.ToString());
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_DeleteEmpCommissionRecord, pk.ToString());
         }
 
         /// <summary>
@@ -178,7 +179,7 @@ namespace ElmeVia.Modules.WebManager
         public void UpdateEmpWorkClock(int pk)
         {
             // Updates the clock entry of one employee per call.
-            this.GetWebSjscj((int)RCSynUploadEnum.OnUpdateEmpWorkClock, pk.ToString());
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_UpdateEmpWorkClock, pk.ToString());
         }
 
         /// <summary>
@@ -195,13 +196,13 @@ namespace ElmeVia.Modules.WebManager
                 // by dept and key. An example is {"deleteinfo":[{"dept":"...","key":"..."}]}.
                 List<Dictionary<string, string>> list = new List<Dictionary<string, string>>();
                 Dictionary<string, string> dic = new Dictionary<string, string>();
-                dic.Add("dept", model.dept);
-                dic.Add("key", model.key);
+                dic.Add("dept", model.v_emp_no);
+                dic.Add("key", model.v_guid);
                 list.Add(dic);
                 Dictionary<string, object> serve_commission = new Dictionary<string, object>();
                 serve_commission.Add("deleteinfo", list);
                 String strJson = JsonConvert.SerializeObject(serve_commission);//业务信息
-                this.GetWebSjscj((int)RCSynUploadEnum.DELETE_EMP_WORK_CLOCK_BYPK, strJson);
+                this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_DeleteEmpWorkClock, strJson);
             }
             catch (Exception ex) { }
         }
@@ -211,7 +212,7 @@ namespace ElmeVia.Modules.WebManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateBaseZenrarenPayXzf(string vNo)//同步开台消费记录（消费者）
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.updateBaseZenrarenPayXzf, vNo);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_ZenrarenPayXzfUpdate, vNo);
         }
 
         /// <summary>
@@ -265,15 +266,15 @@ namespace ElmeVia.Modules.WebManager
                 model.i_operator_pk = PublicVariables.CurrentUser.pk;
                 model.v_operator_name = PublicVariables.CurrentUser.v_name;
             }
-            model.i_way = (int)SynchronousUtils.WebSynDataType.API;
+            model.i_way = 1;
             // txt_info holds the payment type as text, for example 12 becomes "12". txt_mark holds
             // the site, which by default is an empty string.
-            model.i_type = (int)RCSynUploadEnum.UPDATEBASETZXPAYOTHER; //同步老平台支付信息
-            model.txt_info = paymentType.ToString();
-            model.txt_mark = site;
+            model.i_type = (int)RCSynUploadEnum.RCSynUploadEnum_ZenrarenPayOtherUpdate; //同步老平台支付信息
+            model.v_info = paymentType.ToString();
+            model.v_mark = site;
             // Only the full record is queued here. Unlike GetWebSjscj, there is no SyncWebsjscj
             // call.
-            SynchronousUtils.Synwebsjscj(BaseDept.GetBaseDept, model);
+            WebUploadRecordManager.Instance.AddWebSjscjl(model);
         }
 
         /// <summary>
@@ -283,13 +284,13 @@ namespace ElmeVia.Modules.WebManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BossUpdateOrderInfo(string info)
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.BOSS_UPDATE_ORDER_INFO, info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_BossUpdateOrderInfo, info);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BossUpdatePayment(string info)
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.BOSS_UPDATE_PAYMENT_XZF, info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_BossUpdatePaymentInfo, info);
         }
         #endregion
 
@@ -297,7 +298,7 @@ namespace ElmeVia.Modules.WebManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BossShift(string info)
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.BOSS_SHIFT, info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_BossShift, info);
         }
         #endregion
 
@@ -305,7 +306,7 @@ namespace ElmeVia.Modules.WebManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BossCheckOutBill(string info)
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.BOSS_CHECKOUT_BILL, info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_BossCheckOutBill, info);
         }
         #endregion
 
@@ -313,7 +314,7 @@ namespace ElmeVia.Modules.WebManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BossCheckOutTeachingAssistant(string info)
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.BOSS_CHECKOUT_TEACHING_ASSISTANT, info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_UpdateTeachingAssistant, info);
         }
         #endregion
 
@@ -347,7 +348,7 @@ namespace ElmeVia.Modules.WebManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BossReservationInfo(string info)
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.BOSS_UPDATE_RESERVATION, info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_BossReservationInfo, info);
         }
         #endregion
 
@@ -355,7 +356,7 @@ namespace ElmeVia.Modules.WebManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BossUpdateRoomInfo(string info)
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.BOSS_UPDATEROOMMSG, info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_BossUpdateRoomInfo, info);
         }
         #endregion
 
@@ -363,7 +364,7 @@ namespace ElmeVia.Modules.WebManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BossRoomClearInfo(string info)
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.BOSS_ROOMCLEARMSG, info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_BossRoomClearInfo, info);
         }
         #endregion
 
@@ -374,7 +375,7 @@ namespace ElmeVia.Modules.WebManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BossOpenTableInfo(string info)
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.BOSS_OPEN_TABLE_BILL, info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_BossOpenTable, info);
         }
 
         /// <summary>
@@ -383,7 +384,7 @@ namespace ElmeVia.Modules.WebManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BossRecheckoutBills(string info)
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.BOSS_RECHECKOUT_BILL, info);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_BossReCheckOutBill, info);
         }
         #endregion
 
@@ -393,7 +394,7 @@ namespace ElmeVia.Modules.WebManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateOrderInfo(string no)//(下单回调)通知门店处理“外卖订单”
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.UPDATE_ORDER_INFO, no);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_UpdateOpenOrderInfo, no);
         }
 
         /// <summary>
@@ -402,7 +403,7 @@ namespace ElmeVia.Modules.WebManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateWebOrderInfo(string no)//(下单回调)通知门店处理“外卖订单”
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.UPDATE_WEB_ORDER_INFO, no);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_UpdateWebOrderInfo, no);
         }
 
         /// <summary>
@@ -411,7 +412,7 @@ namespace ElmeVia.Modules.WebManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CheckoutProtocolBill(string no)//(结账完成，开结账单)通知云南餐饮平台
         {
-            this.GetWebSjscj((int)RCSynUploadEnum.CHECKOUT_PROTOCOL_BILL, no);
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_CheckoutProtocolBill, no);
         }
 
         #region 初始化同步
@@ -422,7 +423,7 @@ namespace ElmeVia.Modules.WebManager
         public void InitDataSync(string code)
         {
             // Queues the initial sync notice, with the code as its payload.
-            GetWebSjscj((int)RCSynUploadEnum.INIT_DATA_SYNC,code);
+            GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_InitDataSync,code);
         }
 
         /// <summary>
@@ -432,14 +433,14 @@ namespace ElmeVia.Modules.WebManager
         public void InitOrderDataSync(string info)
         {
             // Queues the order part of the initial sync.
-            this.GetWebSjscj((int)RCSynUploadEnum.INIT_ORDER_DATA_SYNC, info);  
+            this.GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_InitOrderDataSync, info);  
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void InitMemDataSync(string info)
         {
             // Queues the member card part of the initial sync.
-            GetWebSjscj((int)RCSynUploadEnum.INIT_MEMBERCARD,info);
+            GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_InitMemDataSync,info);
         }
         #endregion
 
@@ -484,16 +485,16 @@ namespace ElmeVia.Modules.WebManager
             // Only the Pro and Test environments open a page. Any other environment does nothing.
             switch (GarviTro.Common.EnvironmentHelper.CurrentEnvironment)
             {
-                case GarviTro.Common.EnvironmentType.Pro:
+                case GarviTro.Common.EnvironmentType.PRO:
                     // The more specific "match." pattern is checked before the plain one, because
                     // a string containing the first also contains the second.
-                    if (cho2.ToLower().IndexOf(tStr("match.172.23.200.126:2223")) > -1)
+                    if (cho2.ToLower().IndexOf("match.172.23.200.126:2223") > -1)
                     {
-                        UseSystemFunction("http://match.backoffice.example/");
+                        System.Diagnostics.Process.Start("http://match.backoffice.example/");
                     }
-                    else if (cho2.ToLower().IndexOf(tStr("172.23.200.126:2223")) > -1)
+                    else if (cho2.ToLower().IndexOf("172.23.200.126:2223") > -1)
                     {
-                        UseSystemFunction("http://app.backoffice.example/");
+                        System.Diagnostics.Process.Start("http://app.backoffice.example/");
                     }
                     else
                     {
@@ -501,13 +502,13 @@ namespace ElmeVia.Modules.WebManager
                         // opened.
                         if (string.IsNullOrEmpty(cho2))
                         {
-                            UseSystemFunction("http://app.backoffice.example/");
+                            System.Diagnostics.Process.Start("http://app.backoffice.example/");
                         }
                     }
 
                     break;
-                case GarviTro.Common.EnvironmentType.Test:
-                    UseSystemFunction("http://test.backoffice.example/");
+                case GarviTro.Common.EnvironmentType.TEST:
+                    System.Diagnostics.Process.Start("http://test.backoffice.example/");
                     break;
             }
         }
@@ -541,7 +542,7 @@ namespace ElmeVia.Modules.WebManager
             // records in EmpBatchUpdateEnabledGoodsCommission and UpdateBaseZenrarenPayOther set,
             // so all upload records arrive in one shape.
             pushWebModel.i_type = rCSynUploadEnum;
-            pushWebModel.i_way = (int)SynchronousUtils.WebSynDataType.API;
+            pushWebModel.i_way = 1;
             pushWebModel.t_create_time = DateTime.Now;
             // The operator fields stay unset when no user is logged in, so background callers such
             // as order callbacks do not throw here.
@@ -550,14 +551,13 @@ namespace ElmeVia.Modules.WebManager
                 pushWebModel.i_operator_pk = PublicVariables.CurrentUser.pk;
                 pushWebModel.v_operator_name = PublicVariables.CurrentUser.v_name;
             }
-            pushWebModel.txt_info = v_info;
-            pushWebModel.txt_mark = v_mark;
+            pushWebModel.v_info = v_info;
+            pushWebModel.v_mark = v_mark;
             pushWebModel.i_status = 0;
             // Two calls are made on purpose. SyncWebsjscj gets only the type and payload, while
             // Synwebsjscj gets the whole record with its operator and mark. Keep this order in
             // line with EmpBatchUpdateEnabledGoodsCommission, which makes the same pair of calls.
-            SynchronousUtils.SyncWebsjscj(BaseDept.GetBaseDept, rCSynUploadEnum, v_info);
-            SynchronousUtils.Synwebsjscj(BaseDept.GetBaseDept, pushWebModel);
+            WebUploadRecordManager.Instance.AddWebSjscjl(pushWebModel);
             return pushWebModel;
         }
     }

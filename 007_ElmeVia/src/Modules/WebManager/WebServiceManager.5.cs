@@ -8,6 +8,8 @@ using ElmeVia.Modules.EmployeeManagerMCB;
 using ElmeVia.Modules.StaticVariables;
 using ObleTra.API.FourGHardware;
 using ObleTra.EvsaNo;
+using GarviTro.BLL.WebUploadRecordManagement;
+using RCSynUploadEnum = ObleTra.Common.RCSynEnum.RCSynUploadEnum;
 
 namespace ElmeVia.Modules.WebManager
 {
@@ -19,7 +21,7 @@ namespace ElmeVia.Modules.WebManager
         static WebServiceManager()
         {
             // Runs once, on first use of the type, so every caller shares this single instance.
-            O1f9oEfNw = new WebServiceManager();
+            _instance = new WebServiceManager();
         }
 
         /// <summary>
@@ -41,16 +43,15 @@ namespace ElmeVia.Modules.WebManager
                 sjscjlModle.i_status = 0;
                 sjscjlModle.t_create_time = DateTime.Now;
                 // The operator key and the operator name both come from
-                // PublicVariables.CurrentUser: the key is its int cast and the name is its
-                // ToString().
-                sjscjlModle.i_operator_pk = (int)PublicVariables.CurrentUser;
-                sjscjlModle.v_operator_name = PublicVariables.CurrentUser.ToString();
+                // PublicVariables.CurrentUser.
+                sjscjlModle.i_operator_pk = PublicVariables.CurrentUser.pk;
+                sjscjlModle.v_operator_name = PublicVariables.CurrentUser.v_name;
                 sjscjlModle.i_type = rCSynUploadEnum;
                 sjscjlModle.i_way = 1;
                 // Defaults to an empty string, so a record stored without info has "" rather than
-                // null in v_result.
-                sjscjlModle.v_result = v_info;
-                ((sjcjDAL)new SqlServerSjcjDAL()).AddWebSjsCj(sjscjlModle);
+                // null in v_info.
+                sjscjlModle.v_info = v_info;
+                WebUploadRecordManager.Instance.AddWebSjscjl(sjscjlModle);
             }
             catch (Exception ex)
             {
@@ -270,7 +271,7 @@ namespace ElmeVia.Modules.WebManager
         {
             // The key is sent as text, with an empty third argument. This goes through the same
             // upload path used for other sync records.
-            GetWebSjscj((int)RCSynUploadEnum.WebUpdateCouponRelation, pk.ToString(), "");
+            GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_CouponRelationSave, pk.ToString(), "");
         }
 
         /// <summary>
@@ -280,7 +281,7 @@ namespace ElmeVia.Modules.WebManager
         public void DeleteCouponRelation(int pk)
         {
             // Same path as the update above; only the upload type differs.
-            GetWebSjscj((int)RCSynUploadEnum.WebDeleteCouponAssociatio, pk.ToString(), "");
+            GetWebSjscj((int)RCSynUploadEnum.RCSynUploadEnum_CouponRelationDelete, pk.ToString(), "");
         }
 
         
@@ -616,7 +617,7 @@ namespace ElmeVia.Modules.WebManager
         public void updateCacheScode()
         {
             //调用后开全网的服务查询是否开通并返回服务器相关信息
-            WebSystemManager.Instance.InitEnvirmentPlat(false);
+            WebSystemManager.Instance.InitEnvirmentPlat();
         }
     }
 }

@@ -177,7 +177,7 @@ namespace ObleTra.API.BatchUploadManager
             {
                 foreach (base_room_consume_rule consumeRule in consumeRules)
                 {
-                    base_server_item_info serverItemInfo = serverItems.FirstOrDefault(d => d.i_pk == consumeRule.i_server_item_pk);
+                    base_server_item_info serverItemInfo = serverItems.FirstOrDefault(d => d.pk == consumeRule.i_px_pk_bt);
                     if (serverItemInfo == null)
                     {
                         continue;

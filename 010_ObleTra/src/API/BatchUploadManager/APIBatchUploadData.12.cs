@@ -139,9 +139,9 @@ namespace ObleTra.API.BatchUploadManager
 
                 _DicParam.Add("v_considerations_parameter", getMemberCardBaseInfo(_Model));
                 _DicParam.Add("v_prolong_parameter", getMemberCardIntegralInfo(_Model));
-                _DicParam.Add("v_recharge_gift", getMemberCardGiftInfo(_Model));
-                _DicParam.Add("v_qk_parameter", getMemberCardLetInfo(_Model));
-                _DicParam.Add("v_xf_parameter", getMemberCardConsumptionInfo(_Model));
+                _DicParam.Add("v_recharge_gift", getLxCzzsgz(_Model));
+                _DicParam.Add("v_qk_parameter", getGiveRule(_Model));
+                _DicParam.Add("v_xf_parameter", getCardSetCoupons(_Model));
 
                 _LstParam.Add(_DicParam);
             }
@@ -298,7 +298,7 @@ namespace ObleTra.API.BatchUploadManager
             _Dic.Add("t_date_start", ObleTra.Common.HttpRequestManager.DateTimeToLongTimeStamp(_Model.t_start_date.Value));//日期段开始时间
             _Dic.Add("t_date_end", ObleTra.Common.HttpRequestManager.DateTimeToLongTimeStamp(_Model.t_end_date.Value));//日期结束时间         
             _Dic.Add("i_days_of_date", _Model.i_date_jf);//指定日期顺延天数          
-            _Dic.Add("v_integral_parameter", getMemberCardIntegralRuleInfo(o));
+            _Dic.Add("v_integral_parameter", getLxCplbgz(o));
 
             return _Dic;
         }

@@ -54,7 +54,7 @@ namespace ObleTra.API.BatchUploadManager
                     web_sjscjl jlModel = WebSystemManager.Instance.GetWebSjscj(6, "", 0);
                     HttpRequestParam param = new HttpRequestParam();
                     param.jlModel = jlModel;
-                    param.jsonParam = stEP88dR8U(jlModel);
+                    param.jsonParam = getBasicInfo2(jlModel);
                     if (param.jsonParam != null)
                     {
                         b = gVa3L4Xkjt(param);
@@ -174,7 +174,7 @@ namespace ObleTra.API.BatchUploadManager
                                     web_sjscjl jlModel = WebSystemManager.Instance.GetWebSjscj(6, "", 0);
                                     HttpRequestParam param = new HttpRequestParam();
                                     param.jlModel = jlModel;
-                                    param.jsonParam = stEP88dR8U(jlModel);
+                                    param.jsonParam = getBasicInfo2(jlModel);
                                     if (jlModel != null)
                                     {
                                         gVa3L4Xkjt(param);

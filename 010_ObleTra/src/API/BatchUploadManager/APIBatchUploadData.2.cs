@@ -157,23 +157,23 @@ namespace ObleTra.API.BatchUploadManager
                     {
                         continue;
                     }
-                    objBusinessParamSetting.s_param = setting.paramKey;
+                    objBusinessParamSetting.v_value = setting.paramKey;
                     objBusinessParamSetting.i_version = Convert.ToInt32(setting.version);
                     GetBusinessParamSettingManager().Update(objBusinessParamSetting);
                     continue;
                 }
-                objSysBasicParameter = objSysBasicParameterList.FirstOrDefault(t => t.s_param == setting.paramKey);
+                objSysBasicParameter = objSysBasicParameterList.FirstOrDefault(t => t.v_value == setting.paramKey);
                 if (objSysBasicParameter == null)
                 {
                     continue;
                 }
-                objSysBasicParameter.s_param = setting.paramKey;
+                objSysBasicParameter.v_value = setting.paramKey;
                 objSysBasicParameter.i_version = Convert.ToInt32(setting.version);
                 // A basic parameter row whose i_num is zero or less gets its version set in memory
                 // but is not saved, so its new version is lost.
                 if (objSysBasicParameter.i_num > 0)
                 {
-                    mySysParamSettingManager.Update(objSysBasicParameter);
+                    mySysParamSettingManager.jccsUpdate(objSysBasicParameter);
                 }
             }
         }
@@ -203,7 +203,7 @@ namespace ObleTra.API.BatchUploadManager
                 // basic device list, even if listed there too.
                 if (ParameterSetting.m_strBzqParameter.Contains(param.paramKey))
                 {
-                    objDevClockSetting = objDevClockParamSetting.FirstOrDefault(t => t.s_param == param.paramKey);
+                    objDevClockSetting = objDevClockParamSetting.FirstOrDefault(t => t.v_value == param.paramKey);
                     if (objDevClockSetting == null)
                     {
                         continue;
@@ -213,11 +213,11 @@ namespace ObleTra.API.BatchUploadManager
                     // read from the loaded list is passed to Add.
                     if (objDevClockSetting.i_num > 0)
                     {
-                        objClockTelegraphManager.Update(objDevClockSetting);
+                        objClockTelegraphManager.Updatejccs(objDevClockSetting);
                     }
                     else
                     {
-                        objClockTelegraphManager.Add(objDevClockSetting);
+                        objClockTelegraphManager.Addjccs(objDevClockSetting);
                     }
                     continue;
                 }
@@ -238,11 +238,11 @@ namespace ObleTra.API.BatchUploadManager
                 // Device rows use n_num rather than i_num to choose between Update and Add.
                 if (objDevBasicParameter.n_num > 0)
                 {
-                    objDeviceParamenterSettingManager.Update(objDevBasicParameter);
+                    objDeviceParamenterSettingManager.jccsUpdate(objDevBasicParameter);
                 }
                 else
                 {
-                    objDeviceParamenterSettingManager.Add(objDevBasicParameter);
+                    objDeviceParamenterSettingManager.jccsAdd(objDevBasicParameter);
                 }
             }
         }

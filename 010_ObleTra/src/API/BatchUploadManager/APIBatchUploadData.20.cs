@@ -73,7 +73,7 @@ namespace ObleTra.API.BatchUploadManager
             {
                 HttpRequestParam param = new HttpRequestParam();
                 param.jlModel = rwbxU4SnWT;
-                param.jsonParam = n2ePiBCHAB(rwbxU4SnWT);
+                param.jsonParam = getSaleBasicInfo2(rwbxU4SnWT);
                 createUploadPath(param, "upload");
 
                 string url = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/Upload/dataUpload" + WebSystemManager.Instance.getScode();

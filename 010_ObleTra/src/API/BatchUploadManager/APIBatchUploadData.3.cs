@@ -33,25 +33,25 @@ namespace ObleTra.API.BatchUploadManager
 
             // All three SMS setting rows share the single version in the answer, and a key missing
             // locally is skipped without error.
-            mem_basic_parameter settingInfo = new MemberParameterSettingManager().GetModel("sms_param_key_1");
+            mem_basic_parameter settingInfo = new MemberParameterSettingManager().jccsGetModel("sms_param_key_1");
             if (settingInfo != null)
             {
                 settingInfo.i_version = Common.ZenrarenHelper.ToInt(smsParam.version);
-                new MemberParameterSettingManager().Update(settingInfo);
+                new MemberParameterSettingManager().jccsUpdate(settingInfo);
             }
 
-            settingInfo = new MemberParameterSettingManager().GetModel("sms_param_key_2");
+            settingInfo = new MemberParameterSettingManager().jccsGetModel("sms_param_key_2");
             if (settingInfo != null)
             {
                 settingInfo.i_version = Common.ZenrarenHelper.ToInt(smsParam.version);
-                new MemberParameterSettingManager().Update(settingInfo);
+                new MemberParameterSettingManager().jccsUpdate(settingInfo);
             }
 
-            settingInfo = new MemberParameterSettingManager().GetModel("sms_param_key_3");
+            settingInfo = new MemberParameterSettingManager().jccsGetModel("sms_param_key_3");
             if (settingInfo != null)
             {
                 settingInfo.i_version = Common.ZenrarenHelper.ToInt(smsParam.version);
-                new MemberParameterSettingManager().Update(settingInfo);
+                new MemberParameterSettingManager().jccsUpdate(settingInfo);
             }
         }
         #endregion
@@ -82,7 +82,7 @@ namespace ObleTra.API.BatchUploadManager
             {
                 // A cabinet id the server returns that is not found locally is skipped together
                 // with its door list.
-                base_mdz_info mtBase = baseMdzInfoList.FirstOrDefault(m => m.i_id == p.id);
+                base_mdz_info mtBase = baseMdzInfoList.FirstOrDefault(m => m.pk == p.id);
                 if (mtBase == null)
                 {
                     continue ;
@@ -98,13 +98,13 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     // Doors are loaded per cabinet, so a door id is only matched against the doors
                     // of its own cabinet.
-                    List<base_mdz_device_info> mtDeviceInfoList = new AccessGateManager().GetMdzInfoDeviceSetToInfoModel(mtBase.i_id);
+                    List<base_mdz_device_info> mtDeviceInfoList = new AccessGateManager().GetMdzInfoDeviceSetToInfoModel(mtBase.pk);
                     base_mdz_device_info mtDeviceInfo = null;
                     foreach (var d in p.doorList)
                     {
                         // This lookup assumes the door list came back non-null for a cabinet that
                         // exists.
-                        mtDeviceInfo = mtDeviceInfoList.FirstOrDefault(m => m.i_id == d.id);
+                        mtDeviceInfo = mtDeviceInfoList.FirstOrDefault(m => m.pk == d.id);
                         if (mtDeviceInfo == null)
                         {
                             continue;
@@ -150,7 +150,7 @@ namespace ObleTra.API.BatchUploadManager
                 }
                 settingInfo.s_name = g.paramKey;
                 settingInfo.i_version = Common.ZenrarenHelper.ToInt(g.version);
-                new MemberParameterSettingManager().Update(settingInfo);
+                new MemberParameterSettingManager().jccsUpdate(settingInfo);
             }
         }
         #endregion
@@ -175,7 +175,7 @@ namespace ObleTra.API.BatchUploadManager
 
             foreach (var g in versionList)
             {
-                mem_type memType = memtypeList.FirstOrDefault(m => m.i_id == g.id);
+                mem_type memType = memtypeList.FirstOrDefault(m => m.pk == g.id);
                 if (memType == null)
                 {
                     continue;
@@ -208,7 +208,7 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     continue;
                 }
-                mem_data memData = memtypeList.FirstOrDefault(m => m.i_id == g.id);
+                mem_data memData = memtypeList.FirstOrDefault(m => m.pk == g.id);
                 if (memData == null)
                 {
                     continue;

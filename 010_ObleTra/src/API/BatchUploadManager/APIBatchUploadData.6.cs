@@ -23,9 +23,9 @@ namespace ObleTra.API.BatchUploadManager
         /// <param name="pathName">路径名称</param>
         public static void createUploadPath(HttpRequestParam param, string pathName)
         {
-            // The EntDirectory prefix keeps each shop's parameter and zip files apart in the
+            // The store-code prefix keeps each shop's parameter and zip files apart in the
             // shared ShopConfigData folder. It is also passed to the compressor.
-            pathName = PageNaviManager.Instance().EntDirectory + "_" + pathName;
+            pathName = EvsaNo.WebSystemManager.Instance.getScode() + "_" + pathName;
             string fileName = pathName + "参数.json";
             // The folder sits under the application base directory, not the working directory. It
             // is created on demand, so the first upload on a new install works.
@@ -45,7 +45,7 @@ namespace ObleTra.API.BatchUploadManager
                 // "Shop1_basic.zip" for the parameter file "Shop1_basic参数.json".
                 string zipFile = Path.Combine(path, pathName + ".zip");
                 //压缩
-                FileUtility.CompressFile(jsonFile, zipFile, PageNaviManager.Instance().EntDirectory);
+                FileUtility.CompressFile(jsonFile, zipFile, EvsaNo.WebSystemManager.Instance.getScode());
             }
             catch (Exception e)
             {
@@ -106,17 +106,13 @@ namespace ObleTra.API.BatchUploadManager
             List<base_server_work_role> sro = RulesManager.Instance.GetReservationInfoModelList();//项目角色
             // The reservation rules are built from the service items, units and work roles read
             // just above, so those reads have to come first.
-            p.Add(FdTableNamesDefind.serverRulesReservation, serverRulesReservationInformation(o, bsit, item_unit, sro));//预约规则
+            p.Add(FdTableNamesDefind.serverRulesReservation, getApiItemInfoListData(o, bsit, item_unit, sro));//预约规则
             List<base_goods_type> gty = GoodsManagement.Instance.GetGoodTypeModelList(1);//商品类型
             List<base_goods_info> gi = GoodsManagement.Instance.GetGoodsModelList();//商品列表
             List<inv_supplier_info> si = GoodsManagement.Instance.GetSupplierInfoList();//进销存供应商
             List<base_goods_unit_relation> gsu = GoodsManagement.Instance.GetGoodsUnitRelationModelList();//商品单位转换
-            p.Add(FdTableNamesDefind.projectServices, projectServicesInformation(o, gi, gty, item_unit, si, gsu));
-            p.Add(FdTableNamesDefind.setKeyInf, basicInformation(o));//基础信息
-            // The employee and push-money lists are refreshed before the reads below so the
-            // commission sections use current data, not cached data.
-            EmployeeManager.Instance.RefreshEmployeeList();
-            EmployeeManager.Instance.RefreshPushMoneyList();
+            p.Add(FdTableNamesDefind.projectServices, getApiGoodsInfoListData(o, gi, gty, item_unit, si, gsu));
+            p.Add(FdTableNamesDefind.setKeyInf, GetSystemParameterData(o));//基础信息
             // Argument 0 selects project commissions. Argument 1 on the later call selects goods
             // commissions.
             List<emp_goods_push_money> emp = EmployeeManager.Instance.GetItemPushMoneyModelList(0);//项目提成
@@ -124,32 +120,32 @@ namespace ObleTra.API.BatchUploadManager
             List<base_duty_info> bdi = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModelList();//职务
             // The staff and duty lists are fetched once and shared by all four commission
             // sections.
-            p.Add(FdTableNamesDefind.keyProjectsPlanServer, itemPushMoneyInformation(o, emp, esi, bdi));//员工项目加点
+            p.Add(FdTableNamesDefind.keyProjectsPlanServer, UploadItemByWorkShop(emp, esi, bdi));//员工项目加点
             List<emp_goods_push_money> emp1 = EmployeeManager.Instance.GetItemPushMoneyModelList(1);//商品提成
-            p.Add(FdTableNamesDefind.raisesPlanServer, raisePlanInformation(o, emp1, esi, bdi));//员工商品加点方案
+            p.Add(FdTableNamesDefind.raisesPlanServer, UploadItemByPersonal(emp1, esi, bdi));//员工商品加点方案
             List<emp_performance_commission> empp = EmployeeManager.Instance.GetPerformanceCommissionModelList();//员工绩效设置
-            p.Add(FdTableNamesDefind.performanceSetting, performanceSettingInformation(o, empp, esi, bdi));//绩效设置
+            p.Add(FdTableNamesDefind.performanceSetting, UploadAmountByPersonal(empp, esi, bdi));//绩效设置
             List<emp_member_commission> emc = EmployeeManager.Instance.GetEmpMemberModelList();
-            p.Add(FdTableNamesDefind.memberMaoney, memberMaoneyInformation(o, emc, esi, bdi));//会员提成计算
+            p.Add(FdTableNamesDefind.memberMaoney, GetMemberCommissionUploadData(o, emc, esi, bdi));//会员提成计算
             // The pay settings are read inline and are not kept for other sections.
-            p.Add(FdTableNamesDefind.payBasiSetting, payBasiSettingInformation(o, ZENRARENPaymentManager.Instance.GetPayBasicSettingModelList()));//通码配置
-            p.Add(FdTableNamesDefind.controlConfigInformation, controlConfigInformation(o));//控台配置
+            p.Add(FdTableNamesDefind.payBasiSetting, GetUnionPaySettingUploadData(o, ZENRARENPaymentManager.Instance.GetPayBasicSettingModelList()));//通码配置
+            p.Add(FdTableNamesDefind.controlConfigInformation, GetOtherPaySettingUploadData(o));//控台配置
             //package 套餐
             List<sale_package_data> spd = MarketingProgramManager.Instance.GetPackageDataModelList(0);
             // Package lists 0 and 1 are both resolved against the same project types (gt) and
             // goods types (gty).
-            p.Add(FdTableNamesDefind.markUpPackage, markUpPackageInformation(o, spd, gt, gty));//活动商品配置
+            p.Add(FdTableNamesDefind.markUpPackage, GetPackageUploadData(o, spd, gt, gty));//活动商品配置
             List<sale_package_data> spd1 = MarketingProgramManager.Instance.GetPackageDataModelList(1);
-            p.Add(FdTableNamesDefind.packageSetting, packageInformation(o, spd1, gt, gty));
+            p.Add(FdTableNamesDefind.packageSetting, BuildPackageArray(o, spd1, gt, gty));
             List<sale_discount_package> spd2 = MarketingProgramManager.Instance.getFaLBList();
-            p.Add(FdTableNamesDefind.discountPackage, discountPackageInformation(o, spd2, gt, gty));//折扣商品配置
+            p.Add(FdTableNamesDefind.discountPackage, BuildDiscountArray(o, spd2, gt, gty));//折扣商品配置
             //有价平台
             List<base_cashier_way> pay_way = CashierWayManager.Instance.GetAllCouponsModelList();
             // These payment ways come from GetAllCouponsModelList, which is a different list from
             // the cashier ways that getBasicInfo2 sends as payment types.
-            p.Add(FdTableNamesDefind.valuablePlatform, valuablePlatformInformation(o, pay_way, bsit, gi, gt, gty));
-            List<base_coupons_info> bcs = ThirdPartyPlatformManager.Instance().GetCouponsInfoModelList();//优惠券
-            p.Add(FdTableNamesDefind.coupons, couponInformation(o, bcs));
+            p.Add(FdTableNamesDefind.valuablePlatform, GetCashierWayUploadData((web_sjscjl)o, pay_way, bsit, gi, gt, gty));
+            List<base_coupons_info> bcs = GarviTro.BLL.BaseDataManagement.ThirdPartyPlatformManager.Instance.GetCouponsInfoModelList();//优惠券
+            p.Add(FdTableNamesDefind.coupons, GetCouponsInfoUploadData((web_sjscjl)o, bcs));
             // The whole dictionary is serialized at once, so an exception in any builder above
             // aborts the entire sale payload.
             string js = JsonConvert.SerializeObject(p);
@@ -168,39 +164,39 @@ namespace ObleTra.API.BatchUploadManager
             Dictionary<string, object> d = new Dictionary<string, object>();
             //付款方式
             List<base_cashier_way> pay_way = CashierWayManager.Instance.GetCashierWayModelList();
-            d.Add(FdTableNamesDefind.paymentType, paymentTypeInformation(o, pay_way));
+            d.Add(FdTableNamesDefind.paymentType, getBaseBrenchData(o, pay_way));
             //单位设置
             List<base_goods_unit> gu = GoodsManagement.Instance.GetGoodsUnitModelList();
-            d.Add(FdTableNamesDefind.projectUnit, projectUnitInformation(o, gu));
+            d.Add(FdTableNamesDefind.projectUnit, getBaseGoodsUnitData(o, gu));
             //部门档案
             List<base_department_info> bdm = GarviTro.BLL.BaseDataManagement.DepartmentManager.Instance.GetAllDepartmentModelList();
-            d.Add(FdTableNamesDefind.departmentFiles, departmentFilesInformation(o, bdm));
+            d.Add(FdTableNamesDefind.departmentFiles, getBaseBranchUintData(o, bdm));
             //职务
             List<base_duty_info> bdi = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModelList();
-            d.Add(FdTableNamesDefind.posts, postsInformation(o, bdi));
+            d.Add(FdTableNamesDefind.posts, getBaseDutyData(o, bdi));
             //房间区域
             List<base_room_area> brt = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModelList();
-            d.Add(FdTableNamesDefind.roomArea, roomAreaInformation(o, brt));
+            d.Add(FdTableNamesDefind.roomArea, getBaseRoomareaData(o, brt));
             // Type list 0 holds project categories and list 1 holds goods categories, matching
             // their use in getSaleBasicInfo2.
             List<base_goods_type> bgt = GoodsManagement.Instance.GetGoodTypeModelList(0);
             //项目类别
-            d.Add(FdTableNamesDefind.projectTypeInf, projectTypeInformation(o, bgt));
+            d.Add(FdTableNamesDefind.projectTypeInf, getApiGoodsTypeInfoListData(o, bgt));
             //商品类型
-            d.Add(FdTableNamesDefind.goodsType, goodsTypeInformation(o, GoodsManagement.Instance.GetGoodTypeModelList(1)));
+            d.Add(FdTableNamesDefind.goodsType, getBaseRoomTyeData(o, GoodsManagement.Instance.GetGoodTypeModelList(1)));
             List<base_room_type> rt = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomTypeModelList();
             // The consume rules are used twice: inside the room archive and as their own
             // roomConsumeRule section.
             List<base_room_consume_rule> rcr = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomConsumeRuleModelList();//房间消费规则
             List<guest_room_rule_info> po = GuestRoomManager.Instance.GetGuestRoomRuleList();
-            d.Add(FdTableNamesDefind.ServiceStaffRelations, serviceStaffRelationsInformation(o, rt, rcr, po));//房间档案
-            d.Add(FdTableNamesDefind.roomConsumeRule, roomConsumeRuleInformation(o, rcr, bsit));
+            d.Add(FdTableNamesDefind.ServiceStaffRelations, BuildRoomTypeBatch(o, rt, rcr, po));//房间档案
+            d.Add(FdTableNamesDefind.roomConsumeRule, BuildConsumeRuleBatch(o, rcr, bsit));
             //手牌
             List<base_hand_type> ht = HandManager.Instance.GetHandTypeModelList();//手牌类别
             List<base_hand_role> hr = HandManager.Instance.GetHandRolesList();//手牌规则
             // The hand rules feed both the hand section and the hand-rule section.
-            d.Add(FdTableNamesDefind.hand, handInformation(o, ht, hr, bsit));
-            d.Add(FdTableNamesDefind.handRule, handRuleInformation(o, hr, bsit));
+            d.Add(FdTableNamesDefind.hand, BuildHandTypeBatch(o, ht, hr, bsit));
+            d.Add(FdTableNamesDefind.handRule, _InputStaffHandInfo(o, hr, bsit));
             //次卡规则
             List<base_time_rules> btr = TimeRulesManager.Instance.GetTimeRulesModelList();
             List<base_time_rules_session> tslist = TimeRulesManager.Instance.GetTimeSessionModelList();
@@ -208,7 +204,7 @@ namespace ObleTra.API.BatchUploadManager
             List<base_time_rules_fee> brf = TimeRulesManager.Instance.GetTimeRulesFeeModelList();//计次规则 超时交费
             // The time-rule section combines rules, sessions, per-count fees and overtime billing,
             // so all four lists must be read before it is built.
-            d.Add(FdTableNamesDefind.serverRulesProject, serverRulesProjectInformation(o, btr, tslist, brf, erb));
+            d.Add(FdTableNamesDefind.serverRulesProject, _InputTimeBillingInfo(o, btr, tslist, brf, erb));
             string js = JsonConvert.SerializeObject(d);
             return js;
         }

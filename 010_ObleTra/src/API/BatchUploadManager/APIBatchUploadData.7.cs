@@ -41,33 +41,33 @@ namespace ObleTra.API.BatchUploadManager
             // jlModel.
             Dictionary<string, object> data = new Dictionary<string, object>();
             //房间基础模块
-            var Room = new RoomInfoManager().GetRoomInfoModelList();
-            var RoomType = new RoomInfoManager().GetRoomTypeModelList();
-            var RoomArea = new RoomInfoManager().GetRoomAreaModelList();
+            var Room = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModelList();
+            var RoomType = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomTypeModelList();
+            var RoomArea = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomAreaModelList();
             // The room area list is fetched once and also passed to the hand-tag part below, so
             // both parts are built from the same area read.
-            data.Add("table_jbfjxx", getUploadRoomData(jlModel, Room, RoomType, RoomArea));
+            data.Add("table_jbfjxx", BuildRoomBatch(jlModel, Room, RoomType, RoomArea));
             //手牌系统基础模块
             var Hand = new HandManager().GetHandModelList();
             var HandType = new HandManager().GetHandTypeModelList();
             // This reuses RoomArea from the room block, so keep the room block above this one.
-            data.Add("table_jbsphxx", getUploadHandData(jlModel, Hand, HandType, RoomArea));
+            data.Add("table_jbsphxx", BuildHandBatch(jlModel, Hand, HandType, RoomArea));
 
             //部门基础模块
             var emp = new EmployeeManager().GetAllEmployeeInfoModelLists(0);
-            var duty = new DutyManager().GetDutyInfoModelList();
-            var department = new DepartmentManager().GetAllDepartmentModelList();
-            data.Add("emp_table_employeeinfo", getuploadEmployeeData(jlModel, emp, duty, department));
+            var duty = GarviTro.BLL.BaseDataManagement.DutyManager.Instance.GetDutyInfoModelList();
+            var department = GarviTro.BLL.BaseDataManagement.DepartmentManager.Instance.GetAllDepartmentModelList();
+            data.Add("emp_table_employeeinfo", GetEmpInfoData(jlModel, emp, duty, department));
             //工资模块
             var money = new EmployeeManager().GetSalaryMoneyModelList();
             // Dictionary.Add throws on a duplicate key, so every part needs its own unique key
             // name.
-            data.Add("ywgz_table_gzje", getUploadSalaryMoneyData(jlModel, money, emp));
-            data.Add("key_72468", getUploadEmployeeExtendData(jlModel, emp));
+            data.Add("ywgz_table_gzje", GetEmpOtherSalaryData(jlModel, money, emp));
+            data.Add("key_72468", GetEmpServerSkillData(jlModel, emp));
 
             // Each part is built separately and combined into one string here, so a part that
             // fails to load throws before anything is returned.
-            return MethodBase.sjctGetDataString(data);
+            return JsonConvert.SerializeObject(data);
         }
         /// <summary>
         /// 获取新增批次配置参数数据
@@ -89,12 +89,12 @@ namespace ObleTra.API.BatchUploadManager
 
             //会员系统参数
             data.Add("qtGetParams_String", getMemberParameterData(jlModel));
-            data.Add("key_33638", getQtCommonParameterData(jlModel));
-            data.Add("qtSpecialControltableData", APICommonDataInfoServerData.getSpecialControltableData(jlModel));
+            data.Add("key_33638", GetSystemParameterData(jlModel));
+            data.Add("qtSpecialControltableData", getAccessGateData(jlModel));
             //定时导出控制表和账户控制表新增字段 
             data.Add("qtCurrentTableChange", DateSelect(jlModel));
             data.Add("key_33614", getQtExtendParameterData(jlModel));
-            return MethodBase.sjctGetDataString(data);
+            return JsonConvert.SerializeObject(data);
         }
         /// <summary>
         /// 获取会员参数数据
@@ -274,9 +274,9 @@ namespace ObleTra.API.BatchUploadManager
                 foreach (var item in mdzList)
                 {
                     Dictionary<string, object> gate = new Dictionary<string, object>();
-                    gate.Add("key_39862", item.i_mdz_info_pk);
-                    gate.Add("key_66", item.v_name);
-                    gate.Add("key_86", item.v_ip);
+                    gate.Add("key_39862", item.pk);
+                    gate.Add("key_66", item.v_remark);
+                    gate.Add("key_86", item.v_ip_address);
                     gate.Add("key_108", item.i_port);
                     // Each gate carries its own devices nested inside it. This makes one extra
                     // device query per gate.
@@ -298,18 +298,18 @@ namespace ObleTra.API.BatchUploadManager
             List<Dictionary<string, object>> deviceList = new List<Dictionary<string, object>>();
             // The cast to base_mdz_info throws InvalidCastException if anything else is passed as
             // mdzInfo.
-            var devices = new AccessGateManager().GetMdzInfoDeviceSetToInfoModel(((base_mdz_info)mdzInfo).i_mdz_info_pk);
+            var devices = new AccessGateManager().GetMdzInfoDeviceSetToInfoModel(((base_mdz_info)mdzInfo).pk);
             // A null or empty device result gives an empty array for that gate.
             if (null != devices && devices.Count > 0)
             {
                 foreach (var item in devices)
                 {
                     Dictionary<string, object> device = new Dictionary<string, object>();
-                    device.Add("key_39862", item.i_mdz_device_info_pk);
+                    device.Add("key_39862", item.pk);
                     // Each device repeats its parent gate key, so it still links to its gate after
                     // the nesting is flattened.
                     device.Add("key_47670", item.i_mdz_info_pk);
-                    device.Add("key_198", item.v_device_name);
+                    device.Add("key_198", item.v_no);
                     device.Add("key_178", item.i_door_flag);
                     // These two fields are always sent as empty strings. Keeping them present
                     // keeps every device record the same shape.

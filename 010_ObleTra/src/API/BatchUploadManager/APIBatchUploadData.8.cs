@@ -30,7 +30,7 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     Dictionary<string, object> dic = new Dictionary<string, object>();
 
-                    dic.Add("department_pk", depart.i_department_pk);
+                    dic.Add("department_pk", depart.pk);
 
                     dic.Add("first_department_name", base64Encode(jccsInfo.first_department_name));
 
@@ -38,17 +38,17 @@ namespace ObleTra.API.BatchUploadManager
                                                     string.IsNullOrWhiteSpace(jccsInfo.first_department_code) ?
                                                     "1" : jccsInfo.first_department_code));
 
-                    dic.Add("oper_pk", depart.i_operator_pk);
+                    dic.Add("oper_pk", depart.i_operater_pk);
 
-                    dic.Add("parent_code", base64Encode(depart.s_parent_code));
+                    dic.Add("parent_code", base64Encode(depart.v_parent_no));
 
-                    dic.Add("oper_code", base64Encode(depart.s_code));
+                    dic.Add("oper_code", base64Encode(depart.v_no));
 
-                    dic.Add("oper_name", base64Encode(depart.s_name));
+                    dic.Add("oper_name", base64Encode(depart.v_name));
 
                     dic.Add("sort_num", depart.i_sort_num);
 
-                    dic.Add("memo", base64Encode(depart.s_memo));
+                    dic.Add("memo", base64Encode(depart.v_remark));
 
                     list.Add(dic);
                 }
@@ -77,8 +77,8 @@ namespace ObleTra.API.BatchUploadManager
                 foreach (sys_oper_info oper in modelList)
                 {
                     sys_oper_dis_control discountModel = discount.FirstOrDefault(w => w.i_discount_pk == oper.i_discount_pk);
-                    base_department_info departModel = departModels.FirstOrDefault(w => w.i_department_pk == oper.i_department_pk);
-                    base_user_account account = userList.FirstOrDefault(w => w.s_login_code == oper.s_jgid);
+                    base_department_info departModel = departModels.FirstOrDefault(w => w.pk == oper.i_xzbm_pk);
+                    base_user_account account = userList.FirstOrDefault(w => w.v_no == oper.s_jgid);
 
                     if (departModel == null)
                     {
@@ -95,16 +95,16 @@ namespace ObleTra.API.BatchUploadManager
 
                     dic.Add("oper_code", base64Encode(oper.s_jgid));
 
-                    dic.Add("oper_name", base64Encode(oper.s_name));
+                    dic.Add("oper_name", base64Encode(oper.v_name));
 
                     dic.Add("pass_word", base64Encode(oper.s_pass));
 
-                    dic.Add("tel", base64Encode(oper.s_mobile));
+                    dic.Add("tel", base64Encode(oper.v_phone));
 
-                    dic.Add("oper_memo", base64Encode(oper.email));
+                    dic.Add("oper_memo", base64Encode(oper.v_email));
 
-                    dic.Add("department_code", base64Encode(departModel.s_code));
-                    dic.Add("identity_card", base64Encode(oper.s_ID_card));
+                    dic.Add("department_code", base64Encode(departModel.v_no));
+                    dic.Add("identity_card", base64Encode(oper.v_id_card));
                     dic.Add("birthday", convertDate(oper.t_birthday.Value));
 
                     if (discountModel != null)
@@ -124,13 +124,13 @@ namespace ObleTra.API.BatchUploadManager
                     dic.Add("tssq_flag", oper.i_tssq_flag);
                     dic.Add("cklsjl_flag", oper.i_cklsjl_flag);
                     dic.Add("oper_state", oper.i_state);
-                    dic.Add("department_pk", oper.i_department_pk);
+                    dic.Add("department_pk", oper.i_xzbm_pk);
                     dic.Add("sex", oper.i_sex);
 
 
                     if (account != null)
                     {
-                        dic.Add("account", base64Encode(account.s_login_code));
+                        dic.Add("account", base64Encode(account.v_no));
                     }
                     else
                     {
@@ -165,7 +165,7 @@ namespace ObleTra.API.BatchUploadManager
 
             foreach (base_basic_device_parameter macModel in macModelList)
             {
-                if (macModel.s_mac == "")
+                if (macModel.v_mac == "")
                 {
                     continue;
                 }
@@ -173,7 +173,7 @@ namespace ObleTra.API.BatchUploadManager
                 // 一个设备的参数信息，包括运行设置，业务设置，其他设置等所有设备参数
                 Dictionary<string, object> toReturn = new Dictionary<string, object>();
 
-                toReturn.Add("macModel.s_mac", base64Encode(macModel.s_mac));
+                toReturn.Add("macModel.s_mac", base64Encode(macModel.v_mac));
 
                 List<Dictionary<string, object>> paraTypeGroup = new List<Dictionary<string, object>>();
 
@@ -182,7 +182,7 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     string paraKey = macParameters[index];
 
-                    base_basic_device_parameter tempModel = modelList.FirstOrDefault(w => w.s_mac == macModel.s_mac && w.para_type == paraKey);
+                    base_basic_device_parameter tempModel = modelList.FirstOrDefault(w => w.v_mac == macModel.v_mac && w.para_type == paraKey);
 
                     if (tempModel == null)
                     {
@@ -193,7 +193,7 @@ namespace ObleTra.API.BatchUploadManager
 
                     tempDic.Add("para_type", tempModel.para_type);
 
-                    tempDic.Add("key_value", tempModel.s_para_value);
+                    tempDic.Add("key_value", tempModel.v_value);
 
                     paraTypeGroup.Add(tempDic);
                 }

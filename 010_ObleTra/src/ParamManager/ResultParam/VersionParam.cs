@@ -33,6 +33,22 @@ namespace ObleTra.ParamManager.ResultParam
         /// 站点
         /// </summary>
         public string site;
+        /// <summary>
+        /// 状态
+        /// </summary>
+        public string status;
+        /// <summary>
+        /// 默认支付方式
+        /// </summary>
+        public string defaultPay;
+        /// <summary>
+        /// 券名称
+        /// </summary>
+        public string v_coupon_name;
+        /// <summary>
+        /// 员工名称
+        /// </summary>
+        public string v_staff_name;
 
         /// <summary>
         /// Text fields start empty, but repeat does not. It gets a non-empty default taken from the

@@ -1,0 +1,38 @@
+using System;
+using ElmeVia.Modules.GuestRoomMcb;
+using ElmeVia.Modules.ParameterSetting;
+using GarviTro;
+using GarviTro.BLL.BaseDataManagement;
+using Zenraren.Tests.Database;
+using Xunit;
+
+namespace Zenraren.Tests.ElmeVia
+{
+    public class GuestRoomRateTests
+    {
+        public GuestRoomRateTests()
+        {
+            TestDatabase.EnsureCreated();
+            GuestRoomParameterSetting.InitAllSystemParameterSettingToDatabase();
+        }
+
+        [Fact]
+        public void SaturdaySwitchedOnAsWeekendTakesTheWeekendRate()
+        {
+            Assert.True(GuestRoomParameterSetting.SetSystemParameterSettingForKey(GuestRoomParameterSetting.i_enabled_weekend_room_price, "1"));
+            Assert.True(GuestRoomParameterSetting.SetSystemParameterSettingForKey(GuestRoomParameterSetting.i_weekend_saturday, "1"));
+
+            Assert.Equal(1, GuestRoomClass.RoomType(new DateTime(2026, 12, 12)));
+            Assert.Equal(0, GuestRoomClass.RoomType(new DateTime(2026, 12, 14)));
+        }
+
+        [Fact]
+        public void DayInsideAHolidayTakesTheHolidayRate()
+        {
+            Assert.True(GuestRoomParameterSetting.SetSystemParameterSettingForKey(GuestRoomParameterSetting.i_enabled_holidays_room_price, "1"));
+            Assert.True(GuestRoomManager.Instance.AddHolidaysTime(new guest_room_holidays_time { t_start_time = new DateTime(2026, 10, 1), t_end_time = new DateTime(2026, 10, 7) }));
+
+            Assert.Equal(2, GuestRoomClass.RoomType(new DateTime(2026, 10, 3)));
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using GarviTro;
+using GarviTro.BLL.BaseDataManagement;
+using GarviTro.Common;
+using JalneLio;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using ObleTra.ParamManager.MQParam;
+using Zenraren.Tests.Database;
+using Xunit;
+using CloudMQ = ObleTra.ZenrarenMQManager.ZenrarenMQManager;
+
+namespace Zenraren.Tests.ObleTra
+{
+    /// <summary>
+    /// A change made on the cloud side reaches the shop on its BASE queue of the RabbitMQ broker of
+    /// tests/services.sh and is applied to the local database. ZenrarenMQManager.MQCreateQueueBASE
+    /// first checks the shop's authorisation (i_fw_status 1), which the test shop does not have:
+    /// the test does what it does once that check has passed, creates the queue and hands the
+    /// queue's messages to the manager, then applies the oldest as the manager's worker thread
+    /// (which runs for the life of the program) does.
+    /// </summary>
+    public class CloudChangeTests
+    {
+        [Fact]
+        public void DutyChangedInTheCloudIsAppliedLocally()
+        {
+            TestDatabase.EnsureCreated();
+            EnvironmentHelper.CurrentEnvironment = EnvironmentType.PRO;
+            BaseWebManager.UpdateMQURLAddress("127.0.0.1");
+            Assert.True(DutyManager.Instance.AddDutyInfo(new base_duty_info { v_no = "D91", v_name = "技师", i_sort_num = 1, i_version = 1, t_create_time = DateTime.Now }));
+
+            var mq = (FWMQMsgManager)MQParamManager.getFmqManager();
+            Assert.True(MQParamManager.MQCreateQueue("C1001", "0002", TZXMQEnum.TZXMQ_BASE));
+            mq.delegateMQMsgBASE = CloudMQ.delegateMQMsgBASE;
+            try
+            {
+                // The cloud renames duty D91 and adds D92; the broker side routes by MQMsgType.
+                JObject message = JObject.FromObject(new DelegateMQMsg
+                {
+                    msgId = Guid.NewGuid().ToString("N"),
+                    msgType = "ParseDuty",
+                    msgTime = 1,
+                    msgContent = JsonConvert.SerializeObject(new[]
+                    {
+                        new { no = "D91", name = "高级技师", sortNum = "1", version = "2" },
+                        new { no = "D92", name = "前台", sortNum = "2", version = "1" },
+                    })
+                });
+                message["MQMsgType"] = "BASE";
+                Assert.True(mq.SendMessage(string.Format(Config.EXCHANGENAME_, "C1001", "0002"), "BASE", 2, Encoding.UTF8.GetBytes(message.ToString())));
+                for (int i = 0; i < 50 && CloudMQ.DelegateMQMsgBASEList.Count == 0; i++)
+                    Thread.Sleep(100);
+                Assert.Single(CloudMQ.DelegateMQMsgBASEList);
+
+                // What the BASE worker thread does with the oldest queued message.
+                CloudMQ.delegateMQMsgDispose(CloudMQ.DelegateMQMsgBASEList[0]);
+
+                var duties = DutyManager.Instance.GetDutyInfoModelList();
+                base_duty_info renamed = duties.Single(d => d.v_no == "D91");
+                Assert.Equal("高级技师", renamed.v_name);
+                Assert.Equal(2, renamed.i_version);
+                Assert.Equal("前台", duties.Single(d => d.v_no == "D92").v_name);
+            }
+            finally
+            {
+                mq.CloseMQDeleteQueue("C1001", "0002", TZXMQEnum.TZXMQ_BASE);
+                // Channels left open block the finalizer at exit, so the manager's own teardown runs.
+                mq.delegateMQMsgBASE = null;
+                typeof(FWMQMsgManager).GetMethod("DestroyMQiModel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mq, null);
+            }
+        }
+    }
+}
