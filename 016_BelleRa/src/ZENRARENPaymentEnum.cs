@@ -30,7 +30,53 @@ namespace BelleRa
         ZENRARENPay_FuXiaoMan,              //富小满
         ZENRARENPay_ShengFuTong,            //盛付通
         ZENRARENPay_AiShouYin,              //爱收银
-        ZENRARENPay_HaiKeTongRong           //海科融通
+        ZENRARENPay_HaiKeTongRong,          //海科融通
+
+        // 授权密码选择的平台；本版本没有这些平台的支付实现，取值在以上平台之后
+        OneCard,
+        ActivateGift,
+        FreeGift,
+        One,
+        YoushengGift,
+        LiuxingRefund,
+        Jifenbao,
+        Yuyin,
+        Chuangwei,
+        Ningying,
+        Iyou,
+        XinghuiGift,
+        Jilie,
+        Zhuanwang,
+        Xinka,
+        Youka,
+        Cukia,
+
+        // 会员充值支付窗口按旧平台名分支；本版本没有这些平台的设置与支付实现，取值在以上平台之后
+        ZENRARENPaymentPlatformEnum_BaiduAlipay,
+        ZENRARENPaymentPlatformEnum_BaiduWX,
+        ZENRARENPaymentPlatformEnum_BalaBalaQR,
+        ZENRARENPaymentPlatformEnum_BesttoneAlipay,
+        ZENRARENPaymentPlatformEnum_BesttoneWX,
+        ZENRARENPaymentPlatformEnum_BesttoneWX_ZM,
+        ZENRARENPaymentPlatformEnum_ChooseGood,
+        ZENRARENPaymentPlatformEnum_ChooseGoods,
+        ZENRARENPaymentPlatformEnum_JXYL,
+        ZENRARENPaymentPlatformEnum_JiLiYang,
+        ZENRARENPaymentPlatformEnum_KaiPaiBankCard,
+        ZENRARENPaymentPlatformEnum_KaiPaiWX,
+        ZENRARENPaymentPlatformEnum_LvshuaQB,
+        ZENRARENPaymentPlatformEnum_MSWY_Alipay,
+        ZENRARENPaymentPlatformEnum_MSWY_DCEPAY,
+        ZENRARENPaymentPlatformEnum_MSWY_JDPayment,
+        ZENRARENPaymentPlatformEnum_MSWY_TDUAC,
+        ZENRARENPaymentPlatformEnum_MSWY_WX,
+        ZENRARENPaymentPlatformEnum_PanuPos,
+        ZENRARENPaymentPlatformEnum_RaisBoy,
+        ZENRARENPaymentPlatformEnum_TRT,
+        ZENRARENPaymentPlatformEnum_TTQB_AHZF,
+        ZENRARENPaymentPlatformEnum_WaterQB,
+        ZENRARENPaymentPlatformEnum_YZPosVipNo,
+        ZENRARENPaymentPlatformEnum_ZFB_ZM
     }
 
     /// <summary>

@@ -32,6 +32,14 @@ namespace GarviTro.Common
 
         // 请假与删除员工没有对应的任务编码，推送为 T99
         EmpAskLeave = 14,
-        EmpDelete = 15
+        EmpDelete = 15,
+
+        // 以下任务同样没有对应的任务编码，推送为 T99
+        None = 16,
+        All = 17,
+        EmpReceiveItem = 18,
+        ServingComplete = 19,
+        delete_current = 20,
+        indb_next_work_end_time = 21
     }
 }

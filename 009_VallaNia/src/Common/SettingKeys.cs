@@ -124,7 +124,12 @@ namespace VallaNia.Common
         Alipay = 1,
         WechatPay = 2,
         UnionPay = 3,
-        collect = 4
+        collect = 4,
+
+        // 本版本的支付方式不使用以下种类，取值在以上种类之后
+        储值支付 = 5,
+        微信或支付宝 = 6,
+        扫码支付 = 7
     }
 }
 

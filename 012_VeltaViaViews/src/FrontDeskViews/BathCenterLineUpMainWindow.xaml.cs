@@ -20,7 +20,7 @@ using GarviTro.BLL.BathCenterLineUpManagement;
 using GarviTro.BLL.FrontSettingManagement;
 using GarviTro.Common;
 using QuaviNex.Common;
-using QuaviNex.Core.DataServerHelper;
+using static QuaviNex.Core.DataServerHelper;
 using QuaviNex.Log;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.PrintManagerHelper;
@@ -379,7 +379,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 if (item.HandLineUpModel.i_state == 2 && BOOLPlay)
                 {
                     HandLineUpModelTime = item.HandLineUpModel;
-                    var content = base_hand_info_Const.BathCenterLineUpNUmberPrefix + HandLineUpModelTime.v_hand_no + base_hand_info_Const.BathCenterLineUpNUmberSuffix;
+                    var content = Constants.BathCenterLineUpNUmberPrefix + HandLineUpModelTime.v_hand_no + Constants.BathCenterLineUpNUmberSuffix;
                     SpeakHandNo(HandLineUpModelTime.v_hand_no, content);
                     StartCallAnimation();
                 }
@@ -760,7 +760,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         // A paused entry cannot be called from here.
                         if (model.HandLineUpModel.i_state == 1)
                         {
-                            MsgHelper.ShowConfirmMsgDialog("编号【" + model.HandLineUpModel.v_hand_no + "】已经暂停");
+                            MessageBoxHelper.ShowConfirmMsgDialog("编号【" + model.HandLineUpModel.v_hand_no + "】已经暂停");
                             return;
                         }
                         // Setting state 2 is what makes the detection timer start the spoken call
@@ -789,8 +789,8 @@ namespace VeltaVia.Views.FrontDeskViews
                         if (model == null)
                             return;
                         var content = "删除编号【" + model.HandLineUpModel.v_hand_no + "】撤销呼手？";
-                        var result = MsgHelper.ShowOptionMsgBox(content);
-                        if (result != MsgResult.OK)
+                        var result = MessageBoxHelper.ShowOptionMsgBox(content);
+                        if (result != true)
                             return;
 
                         //进行 撤销呼手
@@ -845,7 +845,7 @@ namespace VeltaVia.Views.FrontDeskViews
             var clientStaionNo = ClientSiteManager.Instance.getSiteNoByMac(GetSystemInfo.GetMacAddress());
 
 
-            var keyStr = base_hand_size_type_SizeTypeConst.GetHandLineTypeGroupDisplay;
+            var keyStr = FrontOfficeParameterSetting.i_select_hand_type_show;
 
 
             var value = FrontOfficeParameterSettingManager.Instance.GetParameterValueDataByKey(keyStr, clientStaionNo);//webApi函数
@@ -858,7 +858,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 // a comma-separated list.
                 if (int.Parse(value) == 1)//需要独特处理
                 {
-                    keyStr = base_hand_size_type_SizeTypeConst.GetTypeOpenHandLineGroupDisplay;
+                    keyStr = FrontOfficeParameterSetting.v_select_hand_type_show;
                     var tempvalue = FrontOfficeParameterSettingManager.Instance.GetParameterValueDataByKey(keyStr, clientStaionNo);
                     if (!string.IsNullOrEmpty(tempvalue))
                     {

@@ -13,6 +13,16 @@ namespace VeltaVia.Views.FrontDeskViews
 {
     public partial class ClockRoomManageMainWindow : WindowBase
     {
+        /// <summary>
+        /// 当前员工筛选类型（0 全部，2 锁定，5/6/7 按状态）
+        /// </summary>
+        private int type = 0;
+
+        /// <summary>
+        /// 为 true 时定时刷新暂停
+        /// </summary>
+        private bool m_pauseRefresh = false;
+
         #region 加载时间
 
         #region 房间及员工
@@ -27,10 +37,10 @@ namespace VeltaVia.Views.FrontDeskViews
                 SchedulingWorkManager.LoadWorkInfo();
                 m_trueWorkStaffList = SchedulingWorkManager.m_trueWorkList;
                 // A type of 0 keeps every on-duty staff member; any other value keeps only staff
-                // that pass IsStaffOfCurrentType.
+                // that pass IsMatchingStatus.
                 if (type != 0)
                 {
-                    m_trueWorkStaffList = m_trueWorkStaffList.Where(IsStaffOfCurrentType).ToList();
+                    m_trueWorkStaffList = m_trueWorkStaffList.Where(IsMatchingStatus).ToList();
                 }
                 var attendanceShiftList = GarviTro.BLL.BaseDataManagement.AttendanceShiftManager.Instance.GetAllAttendanceModelList();
 
@@ -65,12 +75,12 @@ namespace VeltaVia.Views.FrontDeskViews
         }
 
         /// <summary>
-        /// async void lets this be started without awaiting; an exception thrown from LoadDataAsync
+        /// async void lets this be started without awaiting; an exception thrown from LoadRoomAndStaffAsync
         /// is not caught here.
         /// </summary>
         private async void StartLoadData()
         {
-            await LoadDataAsync();
+            await LoadRoomAndStaffAsync();
         }
         #endregion
 
@@ -116,7 +126,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 if (m_pauseRefresh == false)
                 {
                     //刷新状态
-                    RefreshWorkStatus();
+                    SetDeskDatas(type, false);
                 }
                 await Task.Delay(5000);
             }
@@ -124,7 +134,7 @@ namespace VeltaVia.Views.FrontDeskViews
 
         private async void StartRefreshLoop()
         {
-            await RunRefreshLoopAsync();
+            await RefreshStatusLoopAsync();
         }
     }
 

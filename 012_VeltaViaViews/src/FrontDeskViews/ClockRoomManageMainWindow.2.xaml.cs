@@ -18,6 +18,34 @@ namespace VeltaVia.Views.FrontDeskViews
     /// </summary>
     public partial class ClockRoomManageMainWindow : WindowBase
     {
+        // 部门卡片刷新时读取的显示设置
+        private string ohsez5MbI2;   // 轮钟
+        private string n4dBpqssv2;   // 选钟
+        private string bBhBXteqkH;   // call钟
+        private string aoIBEranSd;   // 点钟
+        private string TWBBCaevZh;   // 加班
+        private string DxiBuHZ7LE;   // 加钟
+        private string zH9ejqmJqk;   // 员工休息
+        private string iYseqyRMFh;   // 员工请假
+        private string IXIeJPsDUC;   // 员工空闲
+        private string Fx6eRDpwl1;   // 员工下班
+        private string EOJewU7vjS;   // 员工派工
+        private string CRBeV7iDdU;   // 员工上钟
+        private int VGYeZZOumP;      // 0 显示编号，其他显示姓名
+        private int dNieTn1jGS;      // 1 按部门分组过滤
+        private string[] l6Rex0MJom; // 分组过滤的部门
+        private int dbHelUwWJr;      // 选中员工的主键
+        private List<WordStaffInfo> m_trueWorkStaffList;
+        private List<ClockRoomAttendance> wAMBYgYele;
+        // 语音播报
+        private EmpStaffSpeakInfo m_currentStaffRecord;
+        private List<EmpStaffSpeakInfo> LSpe7WBXEd = new List<EmpStaffSpeakInfo>();
+        private string KyhB3Ogrdm;
+        private int NE9Bo2OPUS;
+        // 列表选择与拖拽
+        private int aANBenvBaa;
+        private bool m_isDragging;
+
         /// <summary>
         /// Rebuilds the department cards: working therapists first, then resting staff from
         /// attendance, filtered by type.
@@ -37,18 +65,18 @@ namespace VeltaVia.Views.FrontDeskViews
                     this.dbHelUwWJr = this.SelectEmpStaffModel.StaffModel.pk;
                 }
                 //获取所有配置
-                GetBaseConfigInfo();
+                LoadDepartmentSetting();
                 // Work info must be loaded before m_trueWorkList is read further down.
                 SchedulingWorkManager.LoadWorkInfo();
                 #region 初始化界面
                 string v_server_sort_mode = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_clock_identical_sort_mode);
                 if (v_server_sort_mode == ResourcesHelper.LoadContextResourcesKey(57))
                 {
-                    this.TzxButtonExCXPZ.Visibility = Visibility.Hidden;
+                    this.ZenrarenButtonExCXPZ.Visibility = Visibility.Hidden;
                 }
                 else
                 {
-                    this.TzxButtonExCXPZ.Visibility = Visibility.Visible;
+                    this.ZenrarenButtonExCXPZ.Visibility = Visibility.Visible;
                 }
 
                 List<ClockRoomAttendance> clockRoomAttendanceList =
@@ -90,13 +118,13 @@ namespace VeltaVia.Views.FrontDeskViews
                 this.n4dBpqssv2 = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_select_clock);
                 this.DxiBuHZ7LE = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_jia_clock);
 
-                this.Nvee4HUdAU = SchedulingWorkManager.m_trueWorkList;
+                this.m_trueWorkStaffList = SchedulingWorkManager.m_trueWorkList;
                 // Type 0 keeps every working therapist; any other type keeps only those whose
                 // comma-separated v_staff_work contains that type number as a whole item, so "12"
                 // does not match type 1.
                 if (type != 0)
                 {
-                    this.Nvee4HUdAU = this.Nvee4HUdAU.Where(x =>
+                    this.m_trueWorkStaffList = this.m_trueWorkStaffList.Where(x =>
                     {
                         return x.empData.v_staff_work.Split(',').Contains(type.ToString());
                     }).ToList();
@@ -130,7 +158,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     if (type != 2)
                     {
                         //更新班牌信息
-                        foreach (var staffModel in this.Nvee4HUdAU)
+                        foreach (var staffModel in this.m_trueWorkStaffList)
                         {
                             //加班状态
                             if (staffModel.empData.i_state_type == 1)
@@ -181,7 +209,7 @@ namespace VeltaVia.Views.FrontDeskViews
                             attendanceStaffInfo.CallClock = "-";
 
                             // Each card's show flags are true only when the matching setting
-                            // equals resource key 57, the same value that hides TzxButtonExCXPZ
+                            // equals resource key 57, the same value that hides ZenrarenButtonExCXPZ
                             // above.
                             attendanceStaffInfo.IsShowWheelClock = this.ohsez5MbI2 == ResourcesHelper.LoadContextResourcesKey(57);
                             attendanceStaffInfo.IsShowOClock = this.aoIBEranSd == ResourcesHelper.LoadContextResourcesKey(57);
@@ -228,7 +256,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         if (type == 0)
                         {
                             //是否显示上钟人员
-                            var tt = this.Nvee4HUdAU.FirstOrDefault(acv => acv.empData.pk == item.i_staff_pk);
+                            var tt = this.m_trueWorkStaffList.FirstOrDefault(acv => acv.empData.pk == item.i_staff_pk);
 
                             //上钟人员
                             if (tt != null)
@@ -312,9 +340,9 @@ namespace VeltaVia.Views.FrontDeskViews
                 // filter by type can pass false.
                 if (isRefEmp)
                 {
-                    RefreshTimerData();//开启等候员工刷新，自动开启定时
+                    StartRefreshTime();//开启等候员工刷新，自动开启定时
                 }
-                StatistOnlineData();
+                RefreshCountsAsync();
             }
             catch
             {
@@ -389,7 +417,7 @@ namespace VeltaVia.Views.FrontDeskViews
                             emp.No = EmpStaffList.Count + 1;
                             emp.State = attendanceStaffInfo.State;
                             emp.Time = attendanceStaffInfo.Time;
-                            var pi = this.GetPrestoreData(workStaffInfo.empData.v_prestore_item_key);
+                            var pi = this.GetPrestoreItemModel(workStaffInfo.empData.v_prestore_item_key);
                             if (pi != null)
                             {
                                 emp.RoomName = pi.v_room_name;

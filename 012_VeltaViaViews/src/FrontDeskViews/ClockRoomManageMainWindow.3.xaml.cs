@@ -22,7 +22,7 @@ using VeltaVia.Views.FrontDeskViews.ClockRoomManager;
 using VeltaVia.Views.FrontDeskViews.EmployeeWindow;
 namespace VeltaVia.Views.FrontDeskViews
 {
-	public partial class ClockRoomManageMainWindow : WindowBase, IComponentConnector, IStyleConnector
+	public partial class ClockRoomManageMainWindow : WindowBase
 	{
 		/// <summary>
 		/// Starts the announcement for the oldest waiting entry. The speakable entry is picked by
@@ -44,43 +44,43 @@ namespace VeltaVia.Views.FrontDeskViews
 				}
 				// If the synthesizer is still speaking, this call is dropped rather than queued.
 				// The running cycle in SpeechSynthesizer_SpeakCompleted picks up waiting entries.
-				if (OhxeyAPSBO.State != SynthesizerState.Ready)
+				if (speechSynthersizer.State != SynthesizerState.Ready)
 				{
 					return;
 				}
 				// The counter goes up before the message is checked, so an empty result still
 				// leaves it raised. It counts this first utterance toward the repeat limit
-				// ufnBHrUmnp.
+				// i_reportNumberTime.
 				NE9Bo2OPUS++;
-				OhxeyAPSBO.Rate = rate;
-				OhxeyAPSBO.Volume = 100;
+				speechSynthersizer.Rate = rate;
+				speechSynthersizer.Volume = 100;
 				string empSpeakMsg = GetEmpSpeakMsg();
 				if (string.IsNullOrEmpty(empSpeakMsg))
 				{
 					return;
 				}
 				KyhB3Ogrdm = empSpeakMsg;
-				if (I4qebeAOxI != null && I4qebeAOxI.Count > 0)
+				if (upEmpStaffInfoList != null && upEmpStaffInfoList.Count > 0)
 				{
 					// The trailing commas are trimmed only for the displayed text. The spoken text
 					// keeps them.
 					VoiceMsg = KyhB3Ogrdm.TrimEnd(',');
-					EmpStaffInfo empStaffInfo = I4qebeAOxI.Where(info => info.pk == staffPk).FirstOrDefault();
+					EmpStaffInfo empStaffInfo = upEmpStaffInfoList.Where(info => info.StaffInfo.pk == staffPk).FirstOrDefault();
 					if (empStaffInfo != null)
 					{
-						MvfeiMeXr1 = empStaffInfo;
+						selectEmpStaffInfoModel = empStaffInfo;
 						SelectEmpStaffInfoModel = empStaffInfo;
 					}
 				}
 				// Every row is recoloured, so at most the matching row stays green and all others
 				// go back to blue.
-				if (YNveW2IAoI != null && YNveW2IAoI.Count > 0)
+				if (upEmpStaffList != null && upEmpStaffList.Count > 0)
 				{
-					foreach (EmpStaffItemInfo item in YNveW2IAoI)
+					foreach (EmpStaffItemInfo item in upEmpStaffList)
 					{
 						if (item.StaffInfoModel.pk == staffPk)
 						{
-							NDlef5Ry0N = item;
+							selectEmpStaffItemModel = item;
 							item.StateColor = "#409C50";
 						}
 						else
@@ -89,11 +89,11 @@ namespace VeltaVia.Views.FrontDeskViews
 						}
 					}
 				}
-				// ufnBHrUmnp comes from the i_broadcast_times setting. At 0 or below nothing is
+				// i_reportNumberTime comes from the i_broadcast_times setting. At 0 or below nothing is
 				// spoken, so SpeakCompleted never fires and the repeat cycle never starts.
-				if (ufnBHrUmnp > 0)
+				if (i_reportNumberTime > 0)
 				{
-					OhxeyAPSBO.SpeakAsync(empSpeakMsg);
+					speechSynthersizer.SpeakAsync(empSpeakMsg);
 				}
 			}
 			catch (Exception ex)
@@ -103,7 +103,7 @@ namespace VeltaVia.Views.FrontDeskViews
 				// gate. Any error from it is ignored so the window keeps running.
 				try
 				{
-					if (ufnBHrUmnp > 0)
+					if (i_reportNumberTime > 0)
 					{
 						SoundPlayer soundPlayer = new SoundPlayer((Stream)Properties.Resources.MsgSound);
 						soundPlayer.Load();
@@ -116,7 +116,7 @@ namespace VeltaVia.Views.FrontDeskViews
 			}
 		}
 		/// <summary>
-		/// Drives the repeats. With ufnBHrUmnp = 3 the same text is spoken three times: the counter
+		/// Drives the repeats. With i_reportNumberTime = 3 the same text is spoken three times: the counter
 		/// goes 1, 2, 3. On the third completion the entry is marked played (PlayState 2) and the
 		/// next entry starts.
 		/// </summary>
@@ -136,18 +136,18 @@ namespace VeltaVia.Views.FrontDeskViews
 				}
 				// The counter resets to 0 and then rises to 1, because starting the next entry is
 				// itself its first utterance.
-				if (NE9Bo2OPUS >= ufnBHrUmnp)
+				if (NE9Bo2OPUS >= i_reportNumberTime)
 				{
 					NE9Bo2OPUS = 0;
-					if (OhxeyAPSBO.State != SynthesizerState.Ready)
+					if (speechSynthersizer.State != SynthesizerState.Ready)
 					{
 						return;
 					}
 					// This must run before GetEmpSpeakMsg. Otherwise the same entry would be
 					// picked again, since it still has PlayState 0.
-					if (MU7eMe8Aji != null)
+					if (m_currentStaffRecord != null)
 					{
-						MU7eMe8Aji.PlayState = 2;
+						m_currentStaffRecord.PlayState = 2;
 					}
 					NE9Bo2OPUS++;
 					string empSpeakMsg = GetEmpSpeakMsg();
@@ -156,26 +156,26 @@ namespace VeltaVia.Views.FrontDeskViews
 						return;
 					}
 					KyhB3Ogrdm = empSpeakMsg;
-                    if (I4qebeAOxI != null && I4qebeAOxI.Count > 0)
+                    if (upEmpStaffInfoList != null && upEmpStaffInfoList.Count > 0)
                         {
                             VoiceMsg = KyhB3Ogrdm.TrimEnd(',');
-                            // MU7eMe8Aji is non-null here: a non-empty message is only returned
+                            // m_currentStaffRecord is non-null here: a non-empty message is only returned
                             // after GetEmpSpeakMsg has assigned it.
-                            EmpStaffInfo empStaffInfo = I4qebeAOxI.Where(info => info.pk == MU7eMe8Aji.StaffPk)
+                            EmpStaffInfo empStaffInfo = upEmpStaffInfoList.Where(info => info.StaffInfo.pk == m_currentStaffRecord.StaffPk)
                                 .FirstOrDefault();
                             if (empStaffInfo != null)
                             {
-                                MvfeiMeXr1 = empStaffInfo;
+                                selectEmpStaffInfoModel = empStaffInfo;
                                 SelectEmpStaffInfoModel = empStaffInfo;
                             }
                         }
-                        if (YNveW2IAoI != null && YNveW2IAoI.Count > 0)
+                        if (upEmpStaffList != null && upEmpStaffList.Count > 0)
                         {
-                            foreach (EmpStaffItemInfo item in YNveW2IAoI)
+                            foreach (EmpStaffItemInfo item in upEmpStaffList)
                             {
-                                if (item.StaffInfoModel.pk == MU7eMe8Aji.StaffPk)
+                                if (item.StaffInfoModel.pk == m_currentStaffRecord.StaffPk)
                                 {
-                                    NDlef5Ry0N = item;
+                                    selectEmpStaffItemModel = item;
                                     item.StateColor = "#409C50";
                                 }
                                 else
@@ -184,16 +184,16 @@ namespace VeltaVia.Views.FrontDeskViews
                                 }
                             }
                         }
-                        OhxeyAPSBO.SpeakAsync(KyhB3Ogrdm);
+                        speechSynthersizer.SpeakAsync(KyhB3Ogrdm);
                         return;
                 }
                 NE9Bo2OPUS++;
-                OhxeyAPSBO.Rate = num;
+                speechSynthersizer.Rate = num;
                 // An empty KyhB3Ogrdm ends the cycle, and nothing more is spoken until
                 // SpeakEmpStaff is called again.
                 if (!string.IsNullOrEmpty(KyhB3Ogrdm))
                 {
-                    OhxeyAPSBO.SpeakAsync(KyhB3Ogrdm);
+                    speechSynthersizer.SpeakAsync(KyhB3Ogrdm);
                 }
             }
             catch
@@ -214,44 +214,44 @@ namespace VeltaVia.Views.FrontDeskViews
 				{
 					return "";
 				}
-				MU7eMe8Aji = (from speakInfo in LSpe7WBXEd
+				m_currentStaffRecord = (from speakInfo in LSpe7WBXEd
 					where speakInfo.PlayState == 0
-					orderby speakInfo.t_accept_time
+					orderby speakInfo.OrderTime
 					select speakInfo).FirstOrDefault();
-				if (MU7eMe8Aji == null)
+				if (m_currentStaffRecord == null)
 				{
 					return "";
 				}
-				int staffPk = MU7eMe8Aji.StaffPk;
+				int staffPk = m_currentStaffRecord.StaffPk;
 				emp_staff_info employeeInfoModel = EmployeeManager.Instance.GetEmployeeInfoModel(staffPk);
 				if (employeeInfoModel == null)
 				{
 					// The entry is removed rather than flagged, because no employee record exists
 					// to check again.
-					LSpe7WBXEd.Remove(MU7eMe8Aji);
+					LSpe7WBXEd.Remove(m_currentStaffRecord);
 					return GetEmpSpeakMsg();
 				}
 				// Only employees with i_type 1, no t_alone_time and a resolvable
 				// v_prestore_item_key are announced. All others are skipped with PlayState 3.
 				if (employeeInfoModel.i_type != 1)
 				{
-					MU7eMe8Aji.PlayState = 3;
+					m_currentStaffRecord.PlayState = 3;
 					return GetEmpSpeakMsg();
 				}
 				if (employeeInfoModel.t_alone_time.HasValue)
 				{
-					MU7eMe8Aji.PlayState = 3;
+					m_currentStaffRecord.PlayState = 3;
 					return GetEmpSpeakMsg();
 				}
 				if (string.IsNullOrEmpty(employeeInfoModel.v_prestore_item_key))
 				{
-					MU7eMe8Aji.PlayState = 3;
+					m_currentStaffRecord.PlayState = 3;
 					return GetEmpSpeakMsg();
 				}
 				bill_prestore_item prestoreItemModel = GetPrestoreItemModel(employeeInfoModel.v_prestore_item_key);
 				if (prestoreItemModel == null)
 				{
-					MU7eMe8Aji.PlayState = 3;
+					m_currentStaffRecord.PlayState = 3;
 					return GetEmpSpeakMsg();
 				}
 				string str = BuildSpeakMsg(employeeInfoModel.v_no, prestoreItemModel);
@@ -373,7 +373,7 @@ namespace VeltaVia.Views.FrontDeskViews
 						attendanceShiftInfo.ShowDialog();
 						// The shift dialog is modal, so the class info is reloaded only after it
 						// closes, picking up any edits made there.
-						LoadClassesInfo();
+						SetDeskDatas(type);
 						break;
 					}
 					case "ButtonName09":
@@ -398,12 +398,12 @@ namespace VeltaVia.Views.FrontDeskViews
 						string broadcastTimes = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_broadcast_times);
 						if (broadcastTimes != null)
 						{
-							ufnBHrUmnp = DataExtensions.ConvertStringToInt(broadcastTimes);
+							i_reportNumberTime = DataExtensions.ConvertStringToInt(broadcastTimes);
 						}
 						roomNameShow = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.v_roomname_show);
 						if (roomNameShow != null)
 						{
-							qS8e0vp9CJ = DataExtensions.ConvertStringToInt(roomNameShow);
+							roomNameAndNoShowStyle = DataExtensions.ConvertStringToInt(roomNameShow);
 						}
 						string waitForClock = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_waitfor_clock);
 						// The dispatch-order button is shown only when i_waitfor_clock equals this
@@ -416,21 +416,21 @@ namespace VeltaVia.Views.FrontDeskViews
 						{
 							btnDispatchSequence.Visibility = Visibility.Collapsed;
 						}
-						LoadEmpStaffList(0, true);
+						SetDeskDatas(0, true);
 						break;
 					}
 					case "ButtonName11":
 						roomNameShow = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.v_roomname_show);
 						if (roomNameShow != null)
 						{
-							qS8e0vp9CJ = DataExtensions.ConvertStringToInt(roomNameShow);
+							roomNameAndNoShowStyle = DataExtensions.ConvertStringToInt(roomNameShow);
 						}
-						// Resets the filter to "all" and clears Gi1BvnQ4XA together with
+						// Resets the filter to "all" and clears dic_ListBoxAll together with
 						// aANBenvBaa, so the refreshed list starts from a clean state.
 						type = 0;
-						LoadEmpStaffList(0, true);
+						SetDeskDatas(0, true);
 						aANBenvBaa = 0;
-						Gi1BvnQ4XA.Clear();
+						dic_ListBoxAll.Clear();
 						break;
 					case "ButtonName12":
 						// The window is hidden rather than closed, so it can be shown again from
@@ -453,29 +453,29 @@ namespace VeltaVia.Views.FrontDeskViews
 		}
 		private void FilterAll_Click(object sender, RoutedEventArgs e)
 		{
-			// type is set before RefreshStateButtons so the buttons reflect the active filter. The
+			// type is set before ChangeViewBackGround so the buttons reflect the active filter. The
 			// same pattern is used in each filter handler below.
 			type = 0;
-			LoadEmpStaffList(0, true);
-			RefreshStateButtons(type);
+			SetDeskDatas(0, true);
+			ChangeViewBackGround(type);
 		}
 		private void FilterType5_Click(object sender, RoutedEventArgs e)
 		{
 			type = 5;
-			LoadEmpStaffList(5, true);
-			RefreshStateButtons(type);
+			SetDeskDatas(5, true);
+			ChangeViewBackGround(type);
 		}
 		private void FilterType6_Click(object sender, RoutedEventArgs e)
 		{
 			type = 6;
-			LoadEmpStaffList(6, true);
-			RefreshStateButtons(type);
+			SetDeskDatas(6, true);
+			ChangeViewBackGround(type);
 		}
 		private void FilterType7_Click(object sender, RoutedEventArgs e)
 		{
 			type = 7;
-			LoadEmpStaffList(7, true);
-			RefreshStateButtons(type);
+			SetDeskDatas(7, true);
+			ChangeViewBackGround(type);
 		}
 	}
 }

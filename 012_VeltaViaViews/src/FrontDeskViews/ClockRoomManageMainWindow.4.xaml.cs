@@ -23,7 +23,7 @@ namespace VeltaVia.Views.FrontDeskViews
             // Stores the lock filter code in the window's type field before it is passed to
             // ChangeViewBackGround, so the field and the highlight use the same code.
             type = 2;
-            ShowClockRoomManagement(2, true);
+            SetDeskDatas(2, true);
             ChangeViewBackGround(type);
         }
 

@@ -14,7 +14,7 @@ using VeltaVia.Views.FrontDeskViews.ClockRoomManager;
 
 namespace VeltaVia.Views.FrontDeskViews
 {
-	public partial class ClockRoomManageMainWindow : WindowBase, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+	public partial class ClockRoomManageMainWindow : WindowBase
 	{
 		/// <summary>
 		/// Shared click handler for the rotation-room toolbar. Each branch writes a system log
@@ -23,7 +23,7 @@ namespace VeltaVia.Views.FrontDeskViews
 		private void ToolButton_Click(object sender, RoutedEventArgs e)
 		{
 			// Any exception thrown by a dialog, the logger or a save is swallowed with no message.
-			// It also skips the Show_RoomSheet reload below, so the sheet can show stale data
+			// It also skips the SetDeskDatas reload below, so the sheet can show stale data
 			// after a failure.
 			try
 			{
@@ -288,7 +288,7 @@ namespace VeltaVia.Views.FrontDeskViews
 					SystemLogger.InsertLoggerToSystem(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(20788), log, 0);
 					// Counters are reset only when the confirmation returns Yes. Any other answer
 					// changes nothing, but the sheet still reloads.
-					if (MessageBoxResult.Yes == WinNormalMessageBox.Show(
+					if (MessageBoxHelper.ShowQuestion(
 						rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(20854),
 						rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(20938)))
 					{
@@ -336,7 +336,7 @@ namespace VeltaVia.Views.FrontDeskViews
 				// Every branch that returns normally, including the collapse branch, ends here.
 				// ShowDialog blocks, so the room sheet reloads only after the opened window closes
 				// and picks up whatever that window changed.
-				Show_RoomSheet(type, true);
+				SetDeskDatas(type, true);
 			}
 			catch
 			{

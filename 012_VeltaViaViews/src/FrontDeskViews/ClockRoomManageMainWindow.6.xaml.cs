@@ -16,7 +16,7 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
 using QuaviNex;
 using QuaviNex.Core;
-using QuaviNex.Core.DataServerHelper;
+using static QuaviNex.Core.DataServerHelper;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using ElmeVia.Modules.SchedulingManager;
@@ -95,7 +95,7 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             try
             {
-                String empNO = this.TzxTextBoxExNo.Text.Trim();
+                String empNO = this.ZenrarenTextBoxExNo.Text.Trim();
                 if (String.IsNullOrEmpty(empNO))
                 {
                     new StatusWindow().TransitStatus("请输员工编号", 2);
@@ -107,7 +107,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 if (model == null)
                 {
                     new StatusWindow().TransitStatus("员工编号错误", 2);
-                    this.TzxTextBoxExNo.SelectAll();
+                    this.ZenrarenTextBoxExNo.SelectAll();
                     return;
                 }
                 base_new_server_work work = AttendanceShiftManager.Instance.GetEmpPKToServerWorkModel(model.pk);
@@ -130,7 +130,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 if (model.i_status == 3)
                 {
                     gg.RestMethodHelper.Repost(model);
-                    prgvyIvrwk();
+                    LoadListBoxData();
                     return;
                 }
                 // Status 1 means on duty; this branch takes the staff member off duty. Any other
@@ -164,7 +164,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     // The second argument 0 marks an off-duty attendance record; the on-duty path
                     // passes 1.
                     ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.AddAttendanceRecord(model, 0, 0, "", true);
-                    this.TzxTextBoxExNo.Text = "";
+                    this.ZenrarenTextBoxExNo.Text = "";
                 }
                 else
                 {
@@ -181,11 +181,11 @@ namespace VeltaVia.Views.FrontDeskViews
                     EmployeeManager.Instance.UpdateEmployeeInfo(model);
                     ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.EmpSystemLoggerMessage(model, null, "在钟");
                     ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.AddAttendanceRecord(model, 1, 0, "", true);
-                    this.TzxTextBoxExNo.Text = "";
+                    this.ZenrarenTextBoxExNo.Text = "";
                 }
-                // Refresh the view through prgvyIvrwk before writing the operator log. Both
+                // Refresh the view through LoadListBoxData before writing the operator log. Both
                 // branches that toggle duty reach this point; the early returns above do not.
-                prgvyIvrwk();
+                LoadListBoxData();
                 // The log text names the operator and the staff member by number and name and adds
                 // the local time, for example 操作人【A】【001】修改员工【015】【B】状态！ followed by the time.
                 string context = String.Format("操作人【{0}】【{1}】修改员工【{2}】【{3}】状态！{4}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.v_no, model.v_name, DateTime.Now);
@@ -258,20 +258,20 @@ namespace VeltaVia.Views.FrontDeskViews
                 if (eventList != null)
                 {
                     FenteTia.Controls.ListBoxs.ZenrarenListBoxEx listBoxEx = sender as FenteTia.Controls.ListBoxs.ZenrarenListBoxEx;
-                    // Gi1BvnQ4XA keeps the first list box seen for each department key. Later
+                    // dic_ListBoxAll keeps the first list box seen for each department key. Later
                     // clicks in that department do not replace it.
-                    if (!Gi1BvnQ4XA.ContainsKey(eventList.StaffModel.i_department_pk.Value))
+                    if (!dic_ListBoxAll.ContainsKey(eventList.StaffModel.i_department_pk.Value))
                     {
-                        Gi1BvnQ4XA.Add(eventList.StaffModel.i_department_pk.Value, listBoxEx);
+                        dic_ListBoxAll.Add(eventList.StaffModel.i_department_pk.Value, listBoxEx);
                     }
                     // When the selection moves to another department, clear the selection in the
                     // list box stored for the previous key in aANBenvBaa. That way only one list
                     // shows a selected staff member at a time.
                     if (eventList.StaffModel.i_department_pk != aANBenvBaa)
                     {
-                        if (Gi1BvnQ4XA.ContainsKey(aANBenvBaa))
+                        if (dic_ListBoxAll.ContainsKey(aANBenvBaa))
                         {
-                            Gi1BvnQ4XA[aANBenvBaa].SelectedItem = null;
+                            dic_ListBoxAll[aANBenvBaa].SelectedItem = null;
                         }
                         // Remember the new department key so the next change of department knows
                         // which list to clear.
@@ -298,6 +298,22 @@ namespace VeltaVia.Views.FrontDeskViews
             {
                 e.Cancel = true;
             }
+        }
+
+        /// <summary>
+        /// 窗体关闭：注销服务连接并结束程序
+        /// </summary>
+        private void Window_Closed(object sender, EventArgs e)
+        {
+            try
+            {
+                IServer.BeginLogoutServer(PublicVariables.CurrentClientStation, null, null);
+            }
+            catch
+            {
+            }
+            // Closing this window ends the whole process.
+            Environment.Exit(0);
         }
 
         /// <summary>
@@ -470,65 +486,65 @@ namespace VeltaVia.Views.FrontDeskViews
                 if (listBox == null) return;
                 if (e.LeftButton == MouseButtonState.Pressed)
                 {
-                    // nbxeQojbZ5 is set before the hit test and reset to false on every path that
+                    // m_isDragging is set before the hit test and reset to false on every path that
                     // does not start a drag.
-                    nbxeQojbZ5 = true;
+                    m_isDragging = true;
                     Point location = e.GetPosition(listBox);  //获取鼠标相对控件的位置
                     var hitTest = VisualTreeHelper.HitTest(listBox, location); //获取鼠标下具体的的某个元素
                     if (hitTest == null)
                     {
-                        nbxeQojbZ5 = false;
+                        m_isDragging = false;
                         return;
                     }
-                    var nodeElement = hitTest.VisualHit.GetParent<ListBoxItem>();//找到位于拖拽节点上的某个元素，比如ListBoxItem。
+                    var nodeElement = VeltaVia.Common.ZenrarenHelpr.FindAncestor<ListBoxItem>(hitTest.VisualHit);//找到位于拖拽节点上的某个元素，比如ListBoxItem。
                     // The source list is looked up from the element that was hit, so a click
                     // outside any ListBoxItem starts no drag.
-                    var sourceView = (hitTest.VisualHit as Visual).GetParent<FenteTia.Controls.ListBoxs.ZenrarenListBoxEx>();
+                    var sourceView = VeltaVia.Common.ZenrarenHelpr.FindAncestor<FenteTia.Controls.ListBoxs.ZenrarenListBoxEx>(hitTest.VisualHit);
 
                     if (sourceView != null && nodeElement != null)
                     {
                         try
                         {
-                            fmIBBjIRXk = nodeElement.Content as AttendanceStaffInfo;
-                            if (fmIBBjIRXk == null)
+                            _currentEmpStaffModel = nodeElement.Content as AttendanceStaffInfo;
+                            if (_currentEmpStaffModel == null)
                             {
-                                this.nbxeQojbZ5 = false;
+                                this.m_isDragging = false;
                                 return;
                             }
                             var pool = sender as Button;
                             var adorner = new VeltaVia.Modules.DragDropHelper.DragDropAdorner(nodeElement);
                             // The adorner goes on the list's adorner layer so the dragged item
                             // image is drawn over the list.
-                            this.lJ2B9Li5Hh = AdornerLayer.GetAdornerLayer(listBox);
-                            this.lJ2B9Li5Hh.Add(adorner);
+                            this._adornerLayer = AdornerLayer.GetAdornerLayer(listBox);
+                            this._adornerLayer.Add(adorner);
 
-                            DataObject data = new DataObject(fmIBBjIRXk);
+                            DataObject data = new DataObject(_currentEmpStaffModel);
                             // DoDragDrop blocks until the drop ends or is cancelled, so the
                             // adorner is removed only after the drag is over.
                             DragDrop.DoDragDrop(listBox, data, DragDropEffects.Copy);
-                            if (this.lJ2B9Li5Hh != null)
+                            if (this._adornerLayer != null)
                             {
-                                // Clearing lJ2B9Li5Hh after removal ensures the adorner is not
+                                // Clearing _adornerLayer after removal ensures the adorner is not
                                 // removed twice.
-                                this.lJ2B9Li5Hh.Remove(adorner);
-                                this.lJ2B9Li5Hh = null;
+                                this._adornerLayer.Remove(adorner);
+                                this._adornerLayer = null;
                             }
                         }
                         catch
                         {
-                            this.nbxeQojbZ5 = false;
+                            this.m_isDragging = false;
                         }
                     }
                     else
                     {
-                        this.nbxeQojbZ5 = false;
+                        this.m_isDragging = false;
                     }
 
                 }
             }
             catch
             {
-                this.nbxeQojbZ5 = false;
+                this.m_isDragging = false;
             }
         }
         #endregion

@@ -95,7 +95,7 @@ namespace VeltaVia.Views.FrontDeskViews
         public void InitializeComponent()
         {
             windowName = this;
-            windowName.Loaded += Window_Loaded;
+            windowName.Loaded += WindowBase_Loaded;
             windowName.Closed += Window_Closed;
             windowName.Closing += Window_Closing;
 
@@ -132,18 +132,18 @@ namespace VeltaVia.Views.FrontDeskViews
             gridOperation.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             gridOperation.RowDefinitions.Add(new RowDefinition());
             btnCollapseNav = new ZenrarenImageButtonEx();
-            btnCollapseNav.Click += NavButton_Click;
+            btnCollapseNav.Click += btnVisibleNav_Click;
             btnVisibleNav = new ZenrarenImageButtonEx { Visibility = Visibility.Collapsed };
-            btnVisibleNav.Click += NavButton_Click;
+            btnVisibleNav.Click += btnVisibleNav_Click;
             var navPanel = new StackPanel { Orientation = Orientation.Horizontal };
             AddChildren(navPanel, btnCollapseNav, btnVisibleNav);
 
             gridBtnList = new Grid();
             Grid.SetRow(gridBtnList, 1);
             ZenrarenTextBoxExNo = new ZenrarenTextBoxEx();
-            ZenrarenTextBoxExNo.KeyDown += ZenrarenTextBoxExNo_KeyDown;
+            ZenrarenTextBoxExNo.KeyDown += TzxTextBoxExNo_KeyDown;
             var btnSearch = new ZenrarenButtonEx();
-            btnSearch.Click += SearchButton_Click;
+            btnSearch.Click += Button_Click;
             btnTechnicianQuery = CreateOperationButton();
             btnExceptionHandling = CreateOperationButton();
             btnTakeTheLead = CreateOperationButton();
@@ -184,19 +184,19 @@ namespace VeltaVia.Views.FrontDeskViews
             listBoxSchedulingInfor = new ZenrarenListBoxEx();
             btnAllRoomCount = new Label();
             BtnAll = new Button { Content = btnAllRoomCount };
-            BtnAll.Click += BtnAll_Click;
+            BtnAll.Click += FilterAll_Click;
             btnFreeCount = new Label();
             BtnIdleRoom = new Button { Content = btnFreeCount };
-            BtnIdleRoom.Click += BtnIdleRoom_Click;
+            BtnIdleRoom.Click += FilterType5_Click;
             btnBebusyCount = new Label();
             BtnUse = new Button { Content = btnBebusyCount };
-            BtnUse.Click += BtnUse_Click;
+            BtnUse.Click += FilterType6_Click;
             btnDispatchCount = new Label();
             BtnMaintain = new Button { Content = btnDispatchCount };
-            BtnMaintain.Click += BtnMaintain_Click;
+            BtnMaintain.Click += FilterType7_Click;
             btnGooffworkCount = new Label();
             BtnLock = new Button { Content = btnGooffworkCount };
-            BtnLock.Click += BtnLock_Click;
+            BtnLock.Click += BtnLock_OnClick;
             var roomPanel = new WrapPanel();
             AddChildren(roomPanel, BtnAll, BtnIdleRoom, BtnUse, BtnMaintain, BtnLock);
             Grid.SetRow(roomPanel, 1);
@@ -255,7 +255,7 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             // Operation buttons start collapsed and are shown elsewhere according to permission.
             var button = new ZenrarenButtonEx { Visibility = Visibility.Collapsed };
-            button.Click += OperationButton_Click;
+            button.Click += ToolButton_Click;
             return button;
         }
 
@@ -270,7 +270,7 @@ namespace VeltaVia.Views.FrontDeskViews
             var staffListFactory = new FrameworkElementFactory(typeof(ZenrarenListBoxEx));
             staffListFactory.SetValue(UIElement.AllowDropProperty, true);
             staffListFactory.AddHandler(UIElement.PreviewMouseWheelEvent, new MouseWheelEventHandler(ListBox_PreviewMouseWheel));
-            staffListFactory.AddHandler(UIElement.PreviewMouseMoveEvent, new MouseEventHandler(StaffListBox_PreviewMouseMove));
+            staffListFactory.AddHandler(UIElement.PreviewMouseMoveEvent, new MouseEventHandler(Listview_MouseDown));
             staffListFactory.AddHandler(DragDrop.QueryContinueDragEvent, new QueryContinueDragEventHandler(StaffListBox_QueryContinueDrag));
             staffListFactory.AddHandler(DragDrop.DragOverEvent, new DragEventHandler(StaffListBox_DragOver));
             staffListFactory.AddHandler(DragDrop.DropEvent, new DragEventHandler(StaffListBox_Drop));
@@ -362,26 +362,26 @@ namespace VeltaVia.Views.FrontDeskViews
             // permission the drop returns silently and shows no message.
             var hasPermission = CommonFunction.BasePermissConfig.HasPermission(BasePermissKey.base_staff_swaptechnician); //交换轮牌号
             if (!hasPermission) return;
-            System.Windows.Controls.ListBoxItem item = CommonMethod.FindParent<System.Windows.Controls.ListBoxItem>(result.VisualHit);
-            System.Windows.Controls.ListBox parentListBox = CommonMethod.FindParent<System.Windows.Controls.ListBox>(result.VisualHit);
+            System.Windows.Controls.ListBoxItem item = VeltaVia.Common.ZenrarenHelpr.FindAncestor<System.Windows.Controls.ListBoxItem>(result.VisualHit);
+            System.Windows.Controls.ListBox parentListBox = VeltaVia.Common.ZenrarenHelpr.FindAncestor<System.Windows.Controls.ListBox>(result.VisualHit);
             if (parentListBox != null && item != null)
             {
                 // Any exception from a drop on an unexpected element is swallowed. Steps already
                 // done before the exception, such as the save or the log entry, are not undone.
                 try
                 {
-                    m_targetStaff = item.Content as AttendanceStaffInfo; //拿到对应的列表对象
+                    _oldEmpStaffModel = item.Content as AttendanceStaffInfo; //拿到对应的列表对象
                     var listBox = parentListBox.ItemsSource as ObservableCollection<AttendanceStaffInfo>;
                     //避免鼠标落在消息和小日历上删除到老对象
-                    if (m_targetStaff != null && listBox != null)
+                    if (_oldEmpStaffModel != null && listBox != null)
                     {
-                        if (m_targetStaff != null)
+                        if (_oldEmpStaffModel != null)
                         {
                             // IndexOf returns -1 when a staff object is not in this nested list,
                             // for example when the drag started in another shift's list. Such a
                             // drop and a drop onto itself both change nothing.
-                            int source = listBox.IndexOf(m_dragStaff);
-                            int target = listBox.IndexOf(m_targetStaff);
+                            int source = listBox.IndexOf(_currentEmpStaffModel);
+                            int target = listBox.IndexOf(_oldEmpStaffModel);
                             if (source != target)
                             {
                                 if (!(source < 0) && !(target < 0))
@@ -389,8 +389,8 @@ namespace VeltaVia.Views.FrontDeskViews
                                     // Both technicians must have an entry in the work list with
                                     // status OnTheMachine. If either lookup finds nothing, the
                                     // drop is ignored without saving anything.
-                                    var staff_in = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(o => o.empData.pk_empinfo == m_dragStaff.StaffModel.pk && o.ItemData.v_status == EnumAttendance.OnTheMachine);
-                                    var staff_int = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(o => o.empData.pk_empinfo == m_targetStaff.StaffModel.pk && o.ItemData.v_status == EnumAttendance.OnTheMachine);
+                                    var staff_in = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(o => o.empData.pk_empinfo == _currentEmpStaffModel.StaffModel.pk && o.ItemData.v_status == EnumAttendance.OnTheMachine);
+                                    var staff_int = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(o => o.empData.pk_empinfo == _oldEmpStaffModel.StaffModel.pk && o.ItemData.v_status == EnumAttendance.OnTheMachine);
 
                                     if (staff_in == null) return;
                                     if (staff_int == null) return;
@@ -477,6 +477,14 @@ namespace VeltaVia.Views.FrontDeskViews
         }
 
         /// <summary>
+        /// 取得窗口的所有者窗口（没有所有者时为 null）
+        /// </summary>
+        private Window GetOwnerWindow(Window child)
+        {
+            return child.Owner;
+        }
+
+        /// <summary>
         /// 窗口显示
         /// </summary>
         private void ShowActiveWindow()
@@ -521,8 +529,8 @@ namespace VeltaVia.Views.FrontDeskViews
         /// <returns></returns>
         private bool IsCurrentEmpStaff(EmpStaffInfo empInfo)
         {
-            // This assumes m_currentEmpStaff is set. It compares primary keys only.
-            return empInfo.StaffInfo.pk == m_currentEmpStaff.StaffInfo.pk;
+            // This assumes selectEmpStaffInfoModel is set. It compares primary keys only.
+            return empInfo.StaffInfo.pk == selectEmpStaffInfoModel.StaffInfo.pk;
         }
 
         /// <summary>

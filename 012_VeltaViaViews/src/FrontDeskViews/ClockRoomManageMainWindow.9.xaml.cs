@@ -9,10 +9,11 @@ using FenteTia.Template;
 using ElmeVia;
 using ElmeVia.Modules.SchedulingManager;
 using GarviTro;
+using static rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h;
 
 namespace VeltaVia.Views.FrontDeskViews
 {
-	public partial class ClockRoomManageMainWindow : WindowBase, IComponentConnector, IStyleConnector
+	public partial class ClockRoomManageMainWindow : WindowBase
 	{
 		private sealed partial class Gi1HmpVxGuQ1tuw1yQD
 		{

@@ -240,7 +240,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 {
                     speechSynthersizer = new SpeechSynthesizer();
                 }
-                speechSynthersizer.SpeakCompleted += new EventHandler<SpeakCompletedEventArgs>(speechSynthersizer_SpeakCompleted);
+                speechSynthersizer.SpeakCompleted += new EventHandler<SpeakCompletedEventArgs>(SpeechSynthesizer_SpeakCompleted);
 
             }
             catch
@@ -262,7 +262,7 @@ namespace VeltaVia.Views.FrontDeskViews
             // switch to the UI thread to get to your GUI elements
             Application.Current.Dispatcher.BeginInvoke(
               DispatcherPriority.Background,
-              new Action(() => ActivateHere()));
+              new Action(() => ShowActiveWindow()));
         }
 
         /// <summary>
@@ -451,7 +451,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 //消息的发送者
                 Dispatcher.BeginInvoke(new Action(OnLeaderMessageAndSpeak), null);
 
-                TzxTextBoxExNo.Focus();
+                ZenrarenTextBoxExNo.Focus();
                 // Registers this window as the shared main view for code that reaches it through
                 // PublicVariables.
                 PublicVariables.MainView = this;

@@ -46,7 +46,7 @@ namespace VeltaVia.Views.FrontDeskViews
             // Runs on a thread-pool thread, so the window work must be marshalled to the UI
             // dispatcher; Background priority lets pending input and rendering finish before the
             // window is raised.
-            Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(ActivateTopWindow));
+            Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(ActivateCurrentShowWindow));
         }
 
         /// <summary>
@@ -204,6 +204,10 @@ namespace VeltaVia.Views.FrontDeskViews
         private RoomTypeClass _roomTypeClassClass;
         private Point _startPoint = new Point();
         private DispatcherTimer timerDispatcher;
+        /// <summary>
+        /// 房间定时刷新（鼠标在房间区域时暂停）
+        /// </summary>
+        private DispatcherTimer regularUpdateTimer;
         double _lastTimeScrollOffset = 0;
         int mouseOffsetNum = 0;
         int mouseToRemOffsetNum = 0;
@@ -226,13 +230,13 @@ namespace VeltaVia.Views.FrontDeskViews
             DoubleScreenManager.ShowDoubleScreenView();
             // Room codes, types, areas and states are loaded before the combo boxes select index
             // 0, so the selection falls on populated lists.
-            _ShowRoomCode();
-            _RoomTypeList();
-            _RoomArea();
-            _GuestRoomState();
+            GetRsRoomList();
+            GetAllRoomTypeList();
+            GetAllRoomAreaList();
+            LoadRoomState();
             cmbTouristSource.SelectedIndex = 0;
             cmbOccupancyType.SelectedIndex = 0;
-            _OccupancyType();
+            LoadHourRoomStatus();
 
             // The toolbar delegates are static fields on the controls, so the last window loaded
             // owns the search and top-bar callbacks.
@@ -262,6 +266,14 @@ namespace VeltaVia.Views.FrontDeskViews
 
         #endregion
 
+        /// <summary>
+        /// 窗口刷新按钮：重新加载客房
+        /// </summary>
+        private void OnRefreshClick(object sender, RoutedEventArgs e)
+        {
+            GetRsRoomList();
+        }
+
         #region 登陆成功初始化系统服务和计时器
 
         /// <summary>
@@ -288,13 +300,14 @@ namespace VeltaVia.Views.FrontDeskViews
             // Despite the name, this timer only drives the room display refresh every 5000 ms (5
             // seconds) on the UI thread.
             DispatcherTimer timer = new DispatcherTimer();
+            regularUpdateTimer = timer;
             timer.Interval = TimeSpan.FromMilliseconds(5000);
             timer.Tick += new EventHandler(_timerTickNOw);
             timer.Start();
         }
         private void _timerTickNOw(object sender, EventArgs e)
         {
-            _TimerRefreshRoom();
+            ReFreshTables();
         }
         #endregion
     }

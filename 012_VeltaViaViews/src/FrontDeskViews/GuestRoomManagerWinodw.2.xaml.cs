@@ -41,8 +41,6 @@ namespace VeltaVia.Views.FrontDeskViews
     /// </summary>
     public partial class GuestRoomManagerWinodw : WindowBase
     {
-        //选取的房间
-        public RoomInforClass SelectRoomInfo { set; get; }
         
         private void btn_click_event(string functionCode)
         {
@@ -54,13 +52,13 @@ namespace VeltaVia.Views.FrontDeskViews
                     win115.ShowDialog();
                     // The room table is refreshed after every dialog that can change room state.
                     // The settings (G117) and staff-release (G120) dialogs skip it.
-                    this.HandleSelectTable();
+                    this.ReFreshTables();
                     break;
                 case "G116":
                     GoustRoomReserveManagement win116 = new GoustRoomReserveManagement();
                     win116.Owner = PublicVariables.CurrentWindow;
                     win116.ShowDialog();
-                    this.HandleSelectTable();
+                    this.ReFreshTables();
                     break;
                 case "G117":
                     ParameterSettingWindow win117 = new ParameterSettingWindow();
@@ -71,7 +69,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     break;
                 case "G120":
                     //员工释放
-                     if(false == CZDataUtil.CZIsEmp("员工释放"))
+                     if(false == Modules.Authority.AuthorityChecker.CheckAuthority("员工释放"))
                      {
                          return;
                      }
@@ -83,7 +81,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     //预收
                     if (this.SelectRoomInfo == null)
                     {
-                        GMessageDialog.showDialog("请选择客房信息", "提示");
+                        MessageBoxHelper.showDialog("请选择客房信息", "提示");
                         return;
                     }
                     ConsumptionDocumentsWindow win122 = new ConsumptionDocumentsWindow();
@@ -92,64 +90,64 @@ namespace VeltaVia.Views.FrontDeskViews
                     break;
                 case "G124":
                     //预结
-                    if (false == CZDataUtil.CZIsEmp("预结"))
+                    if (false == Modules.Authority.AuthorityChecker.CheckAuthority("预结"))
                     {
                         return;
                     }
                     if (this.SelectRoomInfo == null)
                     {
-                        GMessageDialog.showDialog("请选择客房信息", "提示");
+                        MessageBoxHelper.showDialog("请选择客房信息", "提示");
                         return;
                     }
                     // The final true is passed to the room-operation window for both pre-settle
                     // (YJ) and settle (JZ).
                     OperateShowManager.ShowRoomOperationWindow(this.SelectRoomInfo.RoomInfoModel, null, RoomOperationType.YJ, true);
-                    this.HandleSelectTable();
+                    this.ReFreshTables();
                     break;
                 case "G125":
                     //结账
-                    if (false == CZDataUtil.CZIsEmp("结账"))
+                    if (false == Modules.Authority.AuthorityChecker.CheckAuthority("结账"))
                     {
                         return;
                     }
                     if (this.SelectRoomInfo == null)
                     {
-                        GMessageDialog.showDialog("请选择客房信息", "提示");
+                        MessageBoxHelper.showDialog("请选择客房信息", "提示");
                         return;
                     }
                     OperateShowManager.ShowRoomOperationWindow(this.SelectRoomInfo.RoomInfoModel, null, RoomOperationType.JZ, true);
-                    this.HandleSelectTable();
+                    this.ReFreshTables();
                     break;
                     case "G126":
                     //清台
-                      if (false == CZDataUtil.CZIsEmp("清台"))
+                      if (false == Modules.Authority.AuthorityChecker.CheckAuthority("清台"))
                     {
                         return;
                     }
                     qingtai(this.SelectRoomInfo);
-                    this.HandleSelectTable();
+                    this.ReFreshTables();
                     break;
                 case "G127":
                     //锁房
-                      if (false == CZDataUtil.CZIsEmp("锁房"))
+                      if (false == Modules.Authority.AuthorityChecker.CheckAuthority("锁房"))
                     {
                         return;
                     }
                     lockTable(this.SelectRoomInfo);
-                    this.HandleSelectTable();
+                    this.ReFreshTables();
                     break;
                     case "G128":
                     //联房
-                      if (false == CZDataUtil.CZIsEmp("联房"))
+                      if (false == Modules.Authority.AuthorityChecker.CheckAuthority("联房"))
                     {
                         return;
                     }
                     linkTable(this.SelectRoomInfo);
-                    this.HandleSelectTable();
+                    this.ReFreshTables();
                     break;
                     case "G129":
                     //换房
-                      if (false == CZDataUtil.CZIsEmp("换房"))
+                      if (false == Modules.Authority.AuthorityChecker.CheckAuthority("换房"))
                     {
                         return;
                     }
@@ -159,11 +157,11 @@ namespace VeltaVia.Views.FrontDeskViews
                     break;
                 case "G140":
                     //退房
-                      if (false == CZDataUtil.CZIsEmp("退房"))
+                      if (false == Modules.Authority.AuthorityChecker.CheckAuthority("退房"))
                     {
                         return;
                     }
-                     tuifang();
+                     ToCheckOut(this.SelectRoomInfo);
                     break;
                 default:
                     break;
@@ -175,23 +173,23 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             if(null == curren || null == curren.RoomInfoModel)
             {
-                GMessageDialog.showDialog("请选择客房数据信息", "提示");
+                MessageBoxHelper.showDialog("请选择客房数据信息", "提示");
                 return;
             }
             // Only a room with status 1 passes; a null status counts as 0 and is rejected.
             if(curren.RoomInfoModel.i_status.GetValueOrDefault() != 1)
             {
-                GMessageDialog.showDialog("请选择在住客房数据", "提示");
+                MessageBoxHelper.showDialog("请选择在住客房数据", "提示");
                 return;
             }
             // i_op_status is compared directly to 0, so a null value is not treated as "no link"
             // and falls through to the confirmation.
             if(curren.RoomInfoModel.i_op_status == 0)
             {
-                GMessageDialog.showDialog("当前客房没有联房信息", "提示");
+                MessageBoxHelper.showDialog("当前客房没有联房信息", "提示");
                 return;
             }
-            if (false == GMessageDialog.showQuestionDialog("是否取消当前客房的联房？", "提示"))
+            if (false == MessageBoxHelper.showQuestionDialog("是否取消当前客房的联房？", "提示"))
             {
                 return;
             }
@@ -235,17 +233,35 @@ namespace VeltaVia.Views.FrontDeskViews
             SystemLogger.InsertLoggerToSystem("锁房", LogInfor, 0);
         }
 
+        /// <summary>
+        /// 打开换房窗口（isDialog 为 true 时模态显示）
+        /// </summary>
+        private void openChangeRoomWindow(RoomInforClass curren, bool isDialog)
+        {
+            var xcp = new ExchangeHousesWindow();
+            xcp.SelectRoomInfoModel = curren;
+            xcp.Owner = PublicVariables.CurrentWindow;
+            if (isDialog)
+            {
+                xcp.ShowDialog();
+            }
+            else
+            {
+                xcp.Show();
+            }
+        }
+
          //换房
         private void changeTable(RoomInforClass curren)
         {
             if(null == curren || null == curren.RoomInfoModel)
             {
-                GMessageDialog.showDialog("请选择客房数据信息", "提示");
+                MessageBoxHelper.showDialog("请选择客房数据信息", "提示");
                 return;
             }
             if(curren.RoomInfoModel.i_status.GetValueOrDefault() != 1)
             {
-                GMessageDialog.showDialog("请选择在住客房数据", "提示");
+                MessageBoxHelper.showDialog("请选择在住客房数据", "提示");
                 return;
             }
             // The log line is written after the window returns, whether or not a room change
@@ -261,14 +277,14 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             if(null == curren)
             {
-                GMessageDialog.showDialog("请选择客房信息", "提示");
+                MessageBoxHelper.showDialog("请选择客房信息", "提示");
                 return;
             }
             // RoomInfoModel is dereferenced without the null check that lockTable and changeTable
             // make.
             if(curren.RoomInfoModel.i_status.GetValueOrDefault() != 1)
             {
-                GMessageDialog.showDialog("请选择在住客房进行联房", "提示");
+                MessageBoxHelper.showDialog("请选择在住客房进行联房", "提示");
                 return;
             }
             // Linking itself happens nowhere in this method; only the log line is written.
@@ -280,14 +296,14 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             if(null == curren)
             {
-                GMessageDialog.showDialog("请选择客房信息", "提示");
+                MessageBoxHelper.showDialog("请选择客房信息", "提示");
                 return;
             }
             // Only occupied rooms (status 1) can be cleared. A null RoomInfoModel is not checked
             // and throws here.
             if(curren.RoomInfoModel.i_status.GetValueOrDefault() != 1)
             {
-                GMessageDialog.showDialog("当前客房不是在住状态", "提示");
+                MessageBoxHelper.showDialog("当前客房不是在住状态", "提示");
                 return;
             }
             var orderData = BillsManager.Instance.GetBillOrderDataModel(curren.RoomInfoModel.v_dd_no);
@@ -295,12 +311,12 @@ namespace VeltaVia.Views.FrontDeskViews
             // skips this check and the pending-order check below.
             if(null != orderData && orderData.f_deposit_money.GetValueOrDefault() > 0)
             {
-                GMessageDialog.showDialog("客房有存在的押金信息，请先退了押金信息再退客", "提示");
+                MessageBoxHelper.showDialog("客房有存在的押金信息，请先退了押金信息再退客", "提示");
                 return;
             }
             if(null != orderData && orderData.i_leave_order.GetValueOrDefault() == 1)
             {
-                GMessageDialog.showDialog("该房间存在挂单信息", "提示");
+                MessageBoxHelper.showDialog("该房间存在挂单信息", "提示");
                 return;
             }
             // Only the "admin" account skips the password window. Every other user must pass it
@@ -316,7 +332,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     return;
                 }
             }
-            if (false == GMessageDialog.showQuestionDialog("是否退当前房间？", "提示"))
+            if (false == MessageBoxHelper.showQuestionDialog("是否退当前房间？", "提示"))
             {
                 return;
             }
@@ -380,7 +396,7 @@ namespace VeltaVia.Views.FrontDeskViews
             int doorLockEnabled = DataExtensions.ConvertStringToInt(GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.i_enabled_door_lock));
             if (doorLockEnabled == 1)
             {
-                if (GMessageDialog.showQuestionDialog("是否注销客人房卡？", "提示"))
+                if (MessageBoxHelper.showQuestionDialog("是否注销客人房卡？", "提示"))
                 {
                     try
                     {
@@ -404,7 +420,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         {
                             SystemLogger.InsertLoggerToSystem("门锁", "读卡失败：" + readMessage, 0);
                         }
-                        else if (GMessageDialog.showQuestionDialog("是否清除房卡信息？", "提示"))
+                        else if (MessageBoxHelper.showQuestionDialog("是否清除房卡信息？", "提示"))
                         {
                             // The card is erased by the hotel number read from the card itself,
                             // not by this room's number.

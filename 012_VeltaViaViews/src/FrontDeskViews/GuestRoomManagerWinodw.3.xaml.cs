@@ -30,6 +30,35 @@ namespace VeltaVia.Views.FrontDeskViews
     /// </summary>
     public partial class GuestRoomManagerWinodw : WindowBase
     {
+        #region 工具栏按钮
+        /// <summary>
+        /// 客房工具栏按钮：转到与之对应的客房右键功能
+        /// </summary>
+        /// <param name="toolBtnName">工具栏按钮名</param>
+        private void _ButtonSearchClick(string toolBtnName)
+        {
+            switch (toolBtnName)
+            {
+                case "btnGuestCheckIn": RightClick_Checked("guestroom_CheckIn"); break;
+                case "btnReservation": RightClick_Checked("guestroom_Reserve"); break;
+                case "btnRoomRenewal": RightClick_Checked("guestroom_NewRenewal"); break;
+                case "btnUnitedRoom": RightClick_Checked("guestroom_UniteRoom"); break;
+                case "btnTransferRoom": RightClick_Checked("guestroom_ExchangeHouses"); break;
+                case "btnAddGuester": RightClick_Checked("guestroom_LiveTogether"); break;
+                case "btnSendHand": RightClick_Checked("guestroom_SendOutHand"); break;
+                case "btnAssociatedHand": RightClick_Checked("guestroom_AssistantHand"); break;
+                case "btnMembershipCard": RightClick_Checked("guestroom_MemberRegister"); break;
+                case "btnMemberRecharge": RightClick_Checked("guestroom_MemberRecharge"); break;
+                case "btnDeposit": RightClick_Checked("guestroom_Deposit"); break;
+                case "btnPrintBill": RightClick_Checked("guestroom_Repalycheck"); break;
+                case "btnCheckOut": RightClick_Checked("guestroom_GuestCheckOut"); break;
+                case "btnRefresh": RightClick_Checked("guestroom_Refresh"); break;
+                case "btnShiftHandover": RightClick_Checked("guestroom_HandOverWork"); break;
+                default: break;
+            }
+        }
+        #endregion
+
         #region 右键点击某项
         /// <summary>
         /// 桌况右键各项选择类型
@@ -78,8 +107,8 @@ namespace VeltaVia.Views.FrontDeskViews
                     //客房续租（客房右键）
                     if (SelectRoomInfo == null || SelectRoomInfo.RoomInfoModel == null)
                     {
-                        ZenrarenMessageBox.ShowError("无客房信息，请刷新页面或重新选择一个客房");
-                        // An early return also skips the GetStatistics call at the end of the
+                        MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
+                        // An early return also skips the GetClassificationData call at the end of the
                         // method. The same applies to every validation return below.
                         return;
                     }
@@ -87,12 +116,12 @@ namespace VeltaVia.Views.FrontDeskViews
                     // required, because a room in status 1 can still have no RoomCheckInfo.
                     if (SelectRoomInfo.RoomInfoModel.i_status != 1)
                     {
-                        ZenrarenMessageBox.ShowError("当前客房不在状态，无法使用该业务");
+                        MessageBoxHelper.ShowError("当前客房不在状态，无法使用该业务");
                         return;
                     }
                     if (SelectRoomInfo.RoomCheckInfo == null)
                     {
-                        ZenrarenMessageBox.ShowError("当前客房无消费记录，不须新开和续租");
+                        MessageBoxHelper.ShowError("当前客房无消费记录，不须新开和续租");
                         return;
                     }
                     GuestRoomWindow.RoomRenewalWindow RoomRenewalWindow = new GuestRoomWindow.RoomRenewalWindow();
@@ -106,17 +135,17 @@ namespace VeltaVia.Views.FrontDeskViews
                     //客房同住（客房右键）
                     if (SelectRoomInfo == null || SelectRoomInfo.RoomInfoModel == null)
                     {
-                        ZenrarenMessageBox.ShowError("无客房信息，请刷新页面或重新选择一个客房");
+                        MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
                     if (SelectRoomInfo.RoomInfoModel.i_status != 1)
                     {
-                        ZenrarenMessageBox.ShowError("当前客房无消费记录，无法进行入住操作");
+                        MessageBoxHelper.ShowError("当前客房无消费记录，无法进行入住操作");
                         return;
                     }
                     if (SelectRoomInfo.RoomCheckInfo == null)
                     {
-                        ZenrarenMessageBox.ShowError("当前客房无消费记录，无法进行入住操作");
+                        MessageBoxHelper.ShowError("当前客房无消费记录，无法进行入住操作");
                         return;
                     }
                     GuestRoomWindow.LiveTogetherWindow liveTogetherWindow = new GuestRoomWindow.LiveTogetherWindow(SelectRoomInfo.RoomInfoModel);
@@ -136,7 +165,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     //客房送手牌（客房右键）
                     if (SelectRoomInfo == null || SelectRoomInfo.RoomInfoModel == null)
                     {
-                        ZenrarenMessageBox.ShowError("无客房信息，请刷新页面或重新选择一个客房");
+                        MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
                     // The hand-tag dialog gets no room reference, only the isGuestRoomSendHand
@@ -164,12 +193,12 @@ namespace VeltaVia.Views.FrontDeskViews
                     //客房欠手牌转账（客房右键）
                     if (SelectRoomInfo == null || SelectRoomInfo.RoomInfoModel == null)
                     {
-                        ZenrarenMessageBox.ShowError("无客房信息，请刷新页面或重新选择一个客房");
+                        MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
                     if (SelectRoomInfo.RoomInfoModel.i_status != 1)
                     {
-                        ZenrarenMessageBox.ShowError("当前客房不在状态，无法使用该业务");
+                        MessageBoxHelper.ShowError("当前客房不在状态，无法使用该业务");
                         return;
                     }
                     HandOperation.HandTransferAccountsWindow transferToHandWindow = new HandOperation.HandTransferAccountsWindow();
@@ -189,7 +218,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     // here. Any non-zero value lets card making go ahead.
                     if (isOpenMaking == 0)
                     {
-                        ZenrarenMessageBox.ShowError("请先确认门锁是否开启");
+                        MessageBoxHelper.ShowError("请先确认门锁是否开启");
                         return;
                     }
                     // With no selected room the list stays empty, but the card dialog still opens.
@@ -223,12 +252,12 @@ namespace VeltaVia.Views.FrontDeskViews
                     //客房联房（客房右键）
                     if (SelectRoomInfo == null || SelectRoomInfo.RoomInfoModel == null)
                     {
-                        ZenrarenMessageBox.ShowError("无客房信息，请刷新页面或重新选择一个客房");
+                        MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
                     if (SelectRoomInfo.RoomInfoModel.i_status != 1)
                     {
-                        ZenrarenMessageBox.ShowError("当前客房不在状态，无法使用该业务");
+                        MessageBoxHelper.ShowError("当前客房不在状态，无法使用该业务");
                         return;
                     }
                     GuestRoomWindow.UnitedRoomWindow uniteRoomWindow = new GuestRoomWindow.UnitedRoomWindow();
@@ -242,12 +271,12 @@ namespace VeltaVia.Views.FrontDeskViews
                     //客房换房（客房右键）
                     if (SelectRoomInfo == null || SelectRoomInfo.RoomInfoModel == null)
                     {
-                        ZenrarenMessageBox.ShowError("无客房信息，请刷新页面或重新选择一个客房");
+                        MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
                     if (SelectRoomInfo.RoomInfoModel.i_status != 1)
                     {
-                        ZenrarenMessageBox.ShowError("当前客房不在状态，无法使用该业务");
+                        MessageBoxHelper.ShowError("当前客房不在状态，无法使用该业务");
                         return;
                     }
                     GuestRoomWindow.ExchangeHousesWindow exchangeHousesWindow = new GuestRoomWindow.ExchangeHousesWindow();
@@ -287,12 +316,12 @@ namespace VeltaVia.Views.FrontDeskViews
                     //收押金 (客房右键)
                     if (SelectRoomInfo == null || SelectRoomInfo.RoomInfoModel == null)
                     {
-                        ZenrarenMessageBox.ShowError("无客房信息，请刷新页面或重新选择一个客房");
+                        MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
                     if (SelectRoomInfo.RoomInfoModel.i_status != 1)
                     {
-                        ZenrarenMessageBox.ShowError("当前客房不在状态，无法使用该业务");
+                        MessageBoxHelper.ShowError("当前客房不在状态，无法使用该业务");
                         return;
                     }
                     // The deposit is tied to the room's current order number (v_dd_no), not the
@@ -313,12 +342,12 @@ namespace VeltaVia.Views.FrontDeskViews
                     //打印收据(客房右键)
                     if (SelectRoomInfo == null || SelectRoomInfo.RoomInfoModel == null)
                     {
-                        ZenrarenMessageBox.ShowError("无客房信息，请刷新页面或重新选择一个客房");
+                        MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
                     if (SelectRoomInfo.RoomInfoModel.i_status != 1)
                     {
-                        ZenrarenMessageBox.ShowError("当前客房不在状态，无法使用该业务");
+                        MessageBoxHelper.ShowError("当前客房不在状态，无法使用该业务");
                         return;
                     }
                     // The receipt combines deposits from the room's own order with deposits from
@@ -345,13 +374,13 @@ namespace VeltaVia.Views.FrontDeskViews
                     // deposit entries.
                     if (lists.Count == 0)
                     {
-                        ZenrarenMessageBox.ShowError("当前客房无订单押金流水记录，无法使用该业务");
+                        MessageBoxHelper.ShowError("当前客房无订单押金流水记录，无法使用该业务");
                         return;
                     }
                     // type = 1 in the payload below selects the deposit receipt layout for
                     // MakeUpForPrint. The property names are the keys the printer side reads.
                     sys_shop_reg_info shopInfoModel = SoftShopManagement.Instance.GetShopInfoModel();
-                    if (ZenrarenMessageBox.ShowQuestion("确定要打印押金收据吗？"))
+                    if (MessageBoxHelper.ShowQuestion("确定要打印押金收据吗？"))
                     {
                         PrintManager.MakeUpForPrint(JsonHelper.ToJson(new { roomInfo = SelectRoomInfo.RoomInfoModel, type = 1,
                             shopSet = shopInfoModel, zPMOrderInfo = SelectRoomInfo.OrderData,zPMBillsFlowInfo=lists }));
@@ -364,12 +393,12 @@ namespace VeltaVia.Views.FrontDeskViews
                     //重新挂账(客房右键)
                     if (SelectRoomInfo == null || SelectRoomInfo.RoomInfoModel == null)
                     {
-                        ZenrarenMessageBox.ShowError("无客房信息，请刷新页面或重新选择一个客房");
+                        MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
                     if (SelectRoomInfo.RoomInfoModel.i_status != 1)
                     {
-                        ZenrarenMessageBox.ShowError("当前客房不在状态，无法使用该业务");
+                        MessageBoxHelper.ShowError("当前客房不在状态，无法使用该业务");
                         return;
                     }
                     // Both lists start empty and are passed by reference inside the dictionary.
@@ -392,7 +421,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     break;
                 case "guestroom_GuestCheckOut":
                     //结算
-                    MultiplyOrderSettlement();
+                    ToCheckOut(SelectRoomInfo);
                     break;
                 case "guestroom_SendSMS"://发送短信
                     // This is called even with no selection. Only the log entry depends on a room
@@ -410,22 +439,22 @@ namespace VeltaVia.Views.FrontDeskViews
                     break;
                 case "guestroom_Refresh":
                     //刷新（空白处右键，通过判断按钮的tag获取）
-                    roomInfoModels = RoomInfoManager.Instance.GetRoomInfoModelList(0, null, 0);//传0返回所有的客房记录
+                    roomAllList = RoomInfoManager.Instance.GetRoomInfoModelList(0, null, 0);//传0返回所有的客房记录
                     // The order matters: filters and type or area lists are built from the new
-                    // roomInfoModels before the popup and combo reset.
-                    RefreshRoomFilter();
-                    RefreshRoomTypeList();
-                    RefreshRoomAreaList();
+                    // roomAllList before the popup and combo reset.
+                    RefreshRoomStateData();
+                    GetAllRoomTypeList();
+                    GetAllRoomAreaList();
                     AddPopup();
                     // Index 0 resets both combos to their first entry, so no source or occupancy
                     // filter survives the refresh.
                     cmbTouristSource.SelectedIndex = 0;
                     cmbOccupancyType.SelectedIndex = 0;
-                    GetStatistics();
+                    GetClassificationData();
                     tempChangeData = string.Format("客房界面刷新成功，操作员:{0}，操作员工号：{1}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
                     SystemLogger.InsertLoggerToSystem("客房界面刷新成功", tempChangeData, 0);
                     break;
-                // This case has no action, but GetStatistics still runs after the switch.
+                // This case has no action, but GetClassificationData still runs after the switch.
                 case "guestroom_HandReward":
                     break;
                 case "guestroom_MemberCheckOut":// 会员查询
@@ -496,7 +525,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     break;
             }
             //获取数据
-            GetStatistics();
+            GetClassificationData();
         }
         #endregion
     }

@@ -27,6 +27,8 @@ namespace VeltaVia.Views.FrontDeskViews
     using VeltaVia.Modules.LogManager;
     using VeltaVia.Modules.DoubleScreenView;
     using System.Data.SqlClient;
+    using VallaNia.Models.Model;
+    using VeltaVia.Views.FrontDeskViews.RoomTableOperation;
     /// <summary>
     /// 客房管理窗口
     /// </summary>
@@ -62,7 +64,7 @@ namespace VeltaVia.Views.FrontDeskViews
             bool result = ReCheckoutManager.Instance.fixedReCheckoutOperation(OrderNO, true);
             if (result)
             {
-                WindowOpen();
+                GetRsRoomList();
             }
         }
         void ToCheckOut(RoomInforClass RoomModel = null, bool misCheck = false)
@@ -215,7 +217,7 @@ namespace VeltaVia.Views.FrontDeskViews
             // Only rooms with i_op_status 1 count toward the totals. A missing room or equipment
             // service charge counts as 0, so an empty list gives 0 for both.
             roomMoney2 = m_roomInfoList.Where(p => p.i_op_status == 1).Sum(p => p.f_guest_room_money ?? 0);
-                fwfMoney2 = m_roomInfoList.Where(p => p.i_op_status == 1).Sum(p => p.f_equipment_service_money ?? 0);
+                fwfMoney2 = m_roomInfoList.Where(p => p.i_op_status == 1).Sum(p => p.f_fwf_money ?? 0);
             CheckoutManager.roomMoney = roomMoney2;
             CheckoutManager.fwfMoney = fwfMoney2;
             //本次操作单号
@@ -255,7 +257,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 }
                  // Only prestored items with i_qx_flag 0 are loaded. Rooms without an order number
                  // or without such items add nothing.
-                 PoresstorId = BillsManager.Instance.GetPrestoreItemsDDModel(item.v_dd_no, false).Where(p => p.i_qx_flag == 0).ToList(); 
+                 PoresstorId = BillsManager.Instance.GetPrestoreItemsDDModel(item.v_dd_no, false).Where(p => p.i_delete == 0).ToList(); 
                 if (PoresstorId == null || PoresstorId.Count == 0)
                 {
                     continue;
@@ -270,18 +272,18 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             if (SelectRoomInfo == null || SelectRoomInfo.RoomInfoModel == null)
             {
-                MessageBoxForC.showMessageBox("请先选择房态界面的房间", "提示");
+                MessageBoxHelper.showMessageBox("请先选择房态界面的房间", "提示");
                 return;
             }
 
             // Only rooms with status 3 can be cleaned; cleaning sets the status to 0.
             if (SelectRoomInfo.RoomInfoModel.i_status != 3)
             {
-                MessageBoxForC.showMessageBox("房态必须处于脏房状态才允许清理", "提示");
+                MessageBoxHelper.showMessageBox("房态必须处于脏房状态才允许清理", "提示");
                 return;
             }
 
-            if (!MessageBoxForC.showMessageBoxForMessage("确定要清理脏房吗", "提示"))
+            if (!MessageBoxHelper.showMessageBoxForMessage("确定要清理脏房吗", "提示"))
             {
                 return;
             }
@@ -289,7 +291,7 @@ namespace VeltaVia.Views.FrontDeskViews
             SelectRoomInfo.RoomInfoModel.i_status = 0;
             // The update is saved before the board reloads, so the reload shows the cleaned state.
             RoomInfoManager.Instance.UpdateRoomInfo(SelectRoomInfo.RoomInfoModel);
-            WindowOpen();
+            GetRsRoomList();
 
 
             string Cont = string.Format("操作员[编号:{0}]在界面中中进行清理干净房,房间房号[编号:{1}]",
@@ -320,10 +322,10 @@ namespace VeltaVia.Views.FrontDeskViews
             }
             int remind=DataExtensions.ConvertStringToInt(GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.i_check_out_time_insufficient_minute_remind));
 
-            // The ticker is rebuilt from scratch each time, and R2J9ddo2pr is reset to 0 so that
+            // The ticker is rebuilt from scratch each time, and _lastTimeScrollOffset is reset to 0 so that
             // it only holds the summed label widths of this pass.
             wpLable.Children.Clear();
-            R2J9ddo2pr = 0;
+            _lastTimeScrollOffset = 0;
             if (RoomInforClassList != null && RoomInforClassList.Count > 0)
             {
                 foreach (var room in RoomInforClassList)
@@ -349,7 +351,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         // content.
                         label.Measure(new Size(System.Double.PositiveInfinity, System.Double.PositiveInfinity));
                         var desireSize = label.DesiredSize;
-                        R2J9ddo2pr += Math.Ceiling(desireSize.Width);
+                        _lastTimeScrollOffset += Math.Ceiling(desireSize.Width);
 
                         wpLable.Children.Add(label);
                     }
@@ -363,7 +365,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         label.FontSize = 12;
                         label.Measure(new Size(System.Double.PositiveInfinity, System.Double.PositiveInfinity));
                         var desireSize = label.DesiredSize;
-                        R2J9ddo2pr += Math.Ceiling(desireSize.Width);
+                        _lastTimeScrollOffset += Math.Ceiling(desireSize.Width);
                         //显示文本
                         wpLable.Children.Add(label);
                     }
@@ -377,7 +379,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         label.FontSize = 12;
                         label.Measure(new Size(System.Double.PositiveInfinity, System.Double.PositiveInfinity));
                         var desireSize = label.DesiredSize;
-                        R2J9ddo2pr += Math.Ceiling(desireSize.Width);
+                        _lastTimeScrollOffset += Math.Ceiling(desireSize.Width);
                         wpLable.Children.Add(label);
                     }
                     else if (room.RoomCheckInfo != null && room.RoomCheckInfo.t_end_time < DateTime.Now)
@@ -389,7 +391,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         label.FontSize = 12;
                         label.Measure(new Size(System.Double.PositiveInfinity, System.Double.PositiveInfinity));
                         var desireSize = label.DesiredSize;
-                        R2J9ddo2pr += Math.Ceiling(desireSize.Width);
+                        _lastTimeScrollOffset += Math.Ceiling(desireSize.Width);
 
                         wpLable.Children.Add(label);
                     }
@@ -405,36 +407,36 @@ namespace VeltaVia.Views.FrontDeskViews
             {
                 return;
             }
-            myC9UBAWH1 = new DispatcherTimer();
-            pQw9sar3Ap = new Storyboard();
-            pYI9ha0NEo = new DoubleAnimationUsingKeyFrames();
+            timerDispatcher = new DispatcherTimer();
+            stRoomFirstH = new Storyboard();
+            doubleAnimationUsingKeyFramesRoomFirstH = new DoubleAnimationUsingKeyFrames();
             // The timer period grows by 10 seconds for each child of sp1. With 3 children it ticks
             // every 30 seconds.
             var TestTime = sp1.Children.Count ;
             var TimeSeconds = TestTime * 10;
-            myC9UBAWH1.Interval = new TimeSpan(0, 0, 0, TimeSeconds);
+            timerDispatcher.Interval = new TimeSpan(0, 0, 0, TimeSeconds);
 
-            myC9UBAWH1.Tick += MyDispatcherTimer_Tick;
+            timerDispatcher.Tick += MyDispatcherTimer_Tick;
             //SetTarget方法定义动画效果是由谁实现
-            Storyboard.SetTarget(pYI9ha0NEo, sp1);
+            Storyboard.SetTarget(doubleAnimationUsingKeyFramesRoomFirstH, sp1);
             //Storyboard.SetTargetProperty指定动画效果向环境属性播放动画
-            Storyboard.SetTargetProperty(pYI9ha0NEo, new PropertyPath("(Canvas.Left)"));
-            myC9UBAWH1.Start();
+            Storyboard.SetTargetProperty(doubleAnimationUsingKeyFramesRoomFirstH, new PropertyPath("(Canvas.Left)"));
+            timerDispatcher.Start();
         }
         //自定义滚动
         void MyDispatcherTimer_Tick(object sender, EventArgs e)
         {
             // Key frames and storyboard children are cleared on every tick so the animation is not
             // added twice.
-            pYI9ha0NEo.KeyFrames.Clear();
-            pQw9sar3Ap.Children.Clear();
+            doubleAnimationUsingKeyFramesRoomFirstH.KeyFrames.Clear();
+            stRoomFirstH.Children.Clear();
             LinearDoubleKeyFrame start = new LinearDoubleKeyFrame(0, KeyTime.FromTimeSpan(new TimeSpan(0, 0, 0)));
             // Each run slides sp1 from 0 to -1000 over 40 seconds, which is 25 units per second.
             LinearDoubleKeyFrame step1 = new LinearDoubleKeyFrame(-1000, KeyTime.FromTimeSpan(new TimeSpan(0, 0, 40)));
-            pYI9ha0NEo.KeyFrames.Add(start);
-            pYI9ha0NEo.KeyFrames.Add(step1);
-            pQw9sar3Ap.Children.Add(pYI9ha0NEo);
-            pQw9sar3Ap.Begin();
+            doubleAnimationUsingKeyFramesRoomFirstH.KeyFrames.Add(start);
+            doubleAnimationUsingKeyFramesRoomFirstH.KeyFrames.Add(step1);
+            stRoomFirstH.Children.Add(doubleAnimationUsingKeyFramesRoomFirstH);
+            stRoomFirstH.Begin();
         }
         void RunAdd()
         {
@@ -442,14 +444,14 @@ namespace VeltaVia.Views.FrontDeskViews
             {
                 // The ticker starts just past the right edge of the canvas.
                 Canvas.SetLeft(wpLable, canvaRoomRemind.ActualWidth);
-                Canvas.SetRight(wpLable, canvaRoomRemind.ActualWidth + R2J9ddo2pr);
+                Canvas.SetRight(wpLable, canvaRoomRemind.ActualWidth + _lastTimeScrollOffset);
             }
-            myC9UBAWH1 = new DispatcherTimer();
+            timerDispatcher = new DispatcherTimer();
             //1毫秒运动一次
-            myC9UBAWH1.Interval = TimeSpan.FromMilliseconds(1);
+            timerDispatcher.Interval = TimeSpan.FromMilliseconds(1);
 
-            myC9UBAWH1.Tick += new EventHandler(HorizontalMarquee);
-            myC9UBAWH1.Start();
+            timerDispatcher.Tick += new EventHandler(HorizontalMarquee);
+            timerDispatcher.Start();
         }
         //自定义滚动
         void HorizontalMarquee(object o, EventArgs e)
@@ -473,7 +475,7 @@ namespace VeltaVia.Views.FrontDeskViews
             {
                 InitRoomRemind();
                 Canvas.SetLeft(wpLable, canvaRoomRemind.ActualWidth);
-                Canvas.SetRight(wpLable, canvaRoomRemind.ActualWidth + R2J9ddo2pr);
+                Canvas.SetRight(wpLable, canvaRoomRemind.ActualWidth + _lastTimeScrollOffset);
             }
         }
 

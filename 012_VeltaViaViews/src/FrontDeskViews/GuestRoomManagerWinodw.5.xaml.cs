@@ -164,7 +164,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 if (SelectRoomAreaModel != null && SelectRoomAreaModel.AreaModel.pk > 0)
                 {
                     List<RoomInforClass> tempRoomInfoClassList = RoomInforClassList
-                        .Where(p => p.RoomInfoModel.i_area == SelectRoomAreaModel.AreaModel.i_area_no).ToList();
+                        .Where(p => p.RoomInfoModel.i_czqy_pk == SelectRoomAreaModel.AreaModel.pk).ToList();
                     if (tempRoomInfoClassList != null && tempRoomInfoClassList.Count > 0)
                     {
                         RoomInforClassList = new ObservableCollection<RoomInforClass>(tempRoomInfoClassList);
@@ -179,7 +179,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 if (SelectRoomTypeModel != null && SelectRoomTypeModel.RoomTypeModel.pk > 0)
                 {
                     List<RoomInforClass> tempRoomInfoClassList = RoomInforClassList
-                        .Where(p => p.RoomInfoModel.i_room_type == SelectRoomTypeModel.RoomTypeModel.i_room_no).ToList();
+                        .Where(p => p.RoomInfoModel.i_czlx_pk == SelectRoomTypeModel.RoomTypeModel.pk).ToList();
                     if (tempRoomInfoClassList != null && tempRoomInfoClassList.Count > 0)
                     {
                         RoomInforClassList = new ObservableCollection<RoomInforClass>(tempRoomInfoClassList);
@@ -272,10 +272,10 @@ namespace VeltaVia.Views.FrontDeskViews
             // The previously selected entry is cleared first so only one state shows as selected.
             // This assumes it is still in GuestRoomStateList; if the list was rebuilt,
             // FirstOrDefault returns null and the next line throws.
-            if (PQj9DJ91YY != null)
+            if (_guestRoomState != null)
             {
                 var _tempPayTypeClass = GuestRoomStateList
-                    .FirstOrDefault(p => p == PQj9DJ91YY);
+                    .FirstOrDefault(p => p == _guestRoomState);
 
                 _tempPayTypeClass.IsSelect = false;
             }
@@ -285,7 +285,7 @@ namespace VeltaVia.Views.FrontDeskViews
             {
                 return;
             }
-            PQj9DJ91YY = SelectGuestRoomStateModel;
+            _guestRoomState = SelectGuestRoomStateModel;
             var tempGuestRoomStateClass = GuestRoomStateList
                 .FirstOrDefault(p => p == SelectGuestRoomStateModel);
 
@@ -306,10 +306,10 @@ namespace VeltaVia.Views.FrontDeskViews
         private void listBoxFloorList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // The same single-selection handling as the state list, this time for floors.
-            if (EvY9I1RiyP != null)
+            if (_roomAreaClassClass != null)
             {
                 var _tempPayTypeClass = RoomAreaClassList
-                    .FirstOrDefault(p => p == EvY9I1RiyP);
+                    .FirstOrDefault(p => p == _roomAreaClassClass);
 
                 _tempPayTypeClass.IsSelect = false;
             }
@@ -319,7 +319,7 @@ namespace VeltaVia.Views.FrontDeskViews
             {
                 return;
             }
-            EvY9I1RiyP = SelectRoomAreaModel;
+            _roomAreaClassClass = SelectRoomAreaModel;
             var tempRoomAreaClass = RoomAreaClassList
                 .FirstOrDefault(p => p == SelectRoomAreaModel);
 
@@ -340,10 +340,10 @@ namespace VeltaVia.Views.FrontDeskViews
         private void listBoxRoomType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // The same single-selection handling as the state list, this time for room types.
-            if (qHL9nVYyyv != null)
+            if (_roomTypeClassClass != null)
             {
                 var _tempPayTypeClass = RoomTypeClassList
-                    .FirstOrDefault(p => p == qHL9nVYyyv);
+                    .FirstOrDefault(p => p == _roomTypeClassClass);
 
                 _tempPayTypeClass.IsSelect = false;
             }
@@ -353,7 +353,7 @@ namespace VeltaVia.Views.FrontDeskViews
             {
                 return;
             }
-            qHL9nVYyyv = SelectRoomTypeModel;
+            _roomTypeClassClass = SelectRoomTypeModel;
             var tempRoomTypeClass = RoomTypeClassList
                 .FirstOrDefault(p => p == SelectRoomTypeModel);
 
@@ -395,14 +395,14 @@ namespace VeltaVia.Views.FrontDeskViews
             //按房间位置处理
             if (SelectRoomAreaModel != null && SelectRoomAreaModel.AreaModel.pk > 0)
             {
-                List<RoomInforClass> tempRoomInfoClassList = listOld.Where(p => p.RoomInfoModel.i_area == SelectRoomAreaModel.AreaModel.i_area_no).ToList();
+                List<RoomInforClass> tempRoomInfoClassList = listOld.Where(p => p.RoomInfoModel.i_czqy_pk == SelectRoomAreaModel.AreaModel.pk).ToList();
                 listOld = tempRoomInfoClassList;
             }
 
             //按房型处理
             if (SelectRoomTypeModel != null && SelectRoomTypeModel.RoomTypeModel.pk > 0)
             {
-                List<RoomInforClass> tempRoomInfoClassList = listOld.Where(p => p.RoomInfoModel.i_room_type == SelectRoomTypeModel.RoomTypeModel.i_room_no).ToList();
+                List<RoomInforClass> tempRoomInfoClassList = listOld.Where(p => p.RoomInfoModel.i_czlx_pk == SelectRoomTypeModel.RoomTypeModel.pk).ToList();
                 listOld = tempRoomInfoClassList;
             }
 
@@ -472,7 +472,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 }
                 else
                 {
-                    List<RoomInforClass> tempList = allRoomModelList.Where(p => p.RoomInfoModel.s_name.Contains(RoomNum)).ToList();
+                    List<RoomInforClass> tempList = allRoomModelList.Where(p => p.RoomInfoModel.v_no.Contains(RoomNum)).ToList();
                     RoomInforClassList = new ObservableCollection<RoomInforClass>(tempList);
                     if (RoomInforClassList != null)
                     {
@@ -500,10 +500,10 @@ namespace VeltaVia.Views.FrontDeskViews
                 {
                     return;
                 }
-                RoomNum = roomInfoModel.s_name;
+                RoomNum = roomInfoModel.v_no;
                 // Card matches are found by substring too, so several rooms can match. Only the
                 // first one is selected, and the board list itself is left unchanged.
-                List<RoomInforClass> tempList = allRoomModelList.Where(p => p.RoomInfoModel.s_name.Contains(RoomNum)).ToList();
+                List<RoomInforClass> tempList = allRoomModelList.Where(p => p.RoomInfoModel.v_no.Contains(RoomNum)).ToList();
                 ObservableCollection<RoomInforClass> tempRoomInfoClassList = new ObservableCollection<RoomInforClass>(tempList);
                 if (tempRoomInfoClassList != null)
                 {
@@ -545,8 +545,8 @@ namespace VeltaVia.Views.FrontDeskViews
                     // by 10. For example, a click at (50, 30) places the menu's corner at (40,
                     // 20), so it opens under the cursor. CustomPopupPlacementCallBack reads this
                     // field, so it must be set before the popup opens.
-                    this.Vmi9PHuaaf = e.GetPosition(wrap);
-                    this.Vmi9PHuaaf = new Point(this.Vmi9PHuaaf.X - 10, this.Vmi9PHuaaf.Y - 10);
+                    this._startPoint = e.GetPosition(wrap);
+                    this._startPoint = new Point(this._startPoint.X - 10, this._startPoint.Y - 10);
                     this.roomPop.CustomPopupPlacementCallback = new CustomPopupPlacementCallback(CustomPopupPlacementCallBack);
 
                     this.roomPop.PlacementTarget = wrap;
@@ -604,7 +604,7 @@ namespace VeltaVia.Views.FrontDeskViews
 
                             // The modal dialog can change room data, so the board is reloaded
                             // after it closes.
-                            ReLoadForSelect();
+                            GetRsRoomList();
 
                         }
                         else if (SelectRoomInfo.RoomInfoModel.i_status == 0)
@@ -614,7 +614,7 @@ namespace VeltaVia.Views.FrontDeskViews
                             frm.Owner = this;
                             frm.ShowDialog();
 
-                            ReLoadForSelect();
+                            GetRsRoomList();
                         }
                         else if (SelectRoomInfo.RoomInfoModel.i_status == 1)
                         {
@@ -671,7 +671,7 @@ namespace VeltaVia.Views.FrontDeskViews
                                 
                             }
                             
-                            ReLoadForSelect();
+                            GetRsRoomList();
                         }
                     }
                 }
@@ -693,7 +693,7 @@ namespace VeltaVia.Views.FrontDeskViews
             // CustomPopupPlacement is a struct, so the single array slot already exists and can be
             // assigned directly. The popup and target sizes are ignored; the menu is always placed
             // at the stored click point relative to PlacementTarget.
-            ttplaces[0].Point = Vmi9PHuaaf;
+            ttplaces[0].Point = _startPoint;
 
             return ttplaces;
         }

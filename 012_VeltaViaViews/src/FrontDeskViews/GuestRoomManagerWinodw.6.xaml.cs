@@ -60,7 +60,7 @@ namespace VeltaVia.Views.FrontDeskViews
             #region 退出登录
             // Closing continues only when the message box returns true. Both "no" and a dismissed
             // box return something other than true, and both cancel the close.
-            if (CMBMessageBox.Show(LanauageManager.GetStringByKey("M_ExitWindow", "M_ExitWindowTip"), "M_MessageBoxTitle") != true)
+            if (MessageBoxHelper.Show(LanauageManager.GetStringByKey("M_ExitWindow", "M_ExitWindowTip"), "M_MessageBoxTitle") != true)
             {
                 e.Cancel = true;
                 return;
@@ -79,7 +79,7 @@ namespace VeltaVia.Views.FrontDeskViews
             // Settings and the live room data are loaded before the tree view and the filter
             // defaults. The final refresh expects all of these to be in place.
             InitGuestRoomManagerWindowSetting();
-            LoadGuestRoomRealDataList();
+            GetRsRoomList();
             LoadCacheRoomInfoTreeView();
 
             //设置筛选下拉框缺省值
@@ -89,7 +89,7 @@ namespace VeltaVia.Views.FrontDeskViews
             cmbOccupancyType.SelectedIndex = 0;
 
             //刷新客房信息
-            OperationResolvedRefreshFrontGuestRoomInfo();
+            ReFreshTables();
 
         }
 
@@ -170,7 +170,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         windows.SelectRoomInfo = SelectRoomInfo;
                         windows.ShowDialog();
                         logStr = string.Format("操作员{0}-{1},客房{2}进入入住操作界面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectRoomInfo.RoomInfoModel.v_no);
-                        SystemLogger.InsertLoggerToSystem(ManageLevelDefine.I004000048, logStr,
+                        SystemLogger.InsertLoggerToSystem(Constants.I004000048, logStr,
                             (int)SystemLogDefine.OperateActionType.Operator_OpenUI);
                     }
                     else
@@ -179,7 +179,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         windows.Owner = PublicVariables.CurrentWindow;
                         windows.ShowDialog();
                         logStr = string.Format("操作员{0}-{1}进入快速入住操作界面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                        SystemLogger.InsertLoggerToSystem(ManageLevelDefine.I004000048, logStr,
+                        SystemLogger.InsertLoggerToSystem(Constants.I004000048, logStr,
                             (int)SystemLogDefine.OperateActionType.Operator_OpenUI);
                     }
                     break;
@@ -189,14 +189,14 @@ namespace VeltaVia.Views.FrontDeskViews
                     window.Owner = PublicVariables.CurrentWindow;
                     window.ShowDialog();
                     logStr = string.Format("操作员{0}-{1}进入预登记操作界面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(ManageLevelDefine.I004000050, logStr,
+                    SystemLogger.InsertLoggerToSystem(Constants.I004000050, logStr,
                         (int)SystemLogDefine.OperateActionType.Operator_OpenUI);
                     break;
                 //续住客房
                 case "btnContinueCheck":
                     if (SelectRoomInfo == null || SelectRoomInfo.RoomInfoModel == null)
                     {
-                        CMBMessageBox.Show("M_SelectGuestRoom", "M_MessageBoxTitle");
+                        MessageBoxHelper.Show("M_SelectGuestRoom", "M_MessageBoxTitle");
                         return;
                     }
                     // Extending a stay, adding a shared guest, changing rooms and moving guest
@@ -204,14 +204,14 @@ namespace VeltaVia.Views.FrontDeskViews
                     // skips the refresh at the end.
                     if (SelectRoomInfo.RoomInfoModel.i_status != 1)
                     {
-                        CMBMessageBox.Show("M_GuestRoomBusy", "M_MessageBoxTitle");
+                        MessageBoxHelper.Show("M_GuestRoomBusy", "M_MessageBoxTitle");
                         return;
                     }
                     // Extending a stay also needs the current check-in record, because the renewal
                     // window works from it.
                     if (SelectRoomInfo.RoomCheckInfo == null)
                     {
-                        CMBMessageBox.Show("M_GuestRoomStayInfo", "M_MessageBoxTitle");
+                        MessageBoxHelper.Show("M_GuestRoomStayInfo", "M_MessageBoxTitle");
                         return;
                     }
                     var checkWindow = new RoomRenewalWindow();
@@ -219,7 +219,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     checkWindow.roomInfo = SelectRoomInfo;
                     checkWindow.ShowDialog();
                     logStr = string.Format("操作员{0}-{1},客房{2}进入续住操作界面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectRoomInfo.RoomInfoModel.v_no);
-                    SystemLogger.InsertLoggerToSystem(ManageLevelDefine.I004000054, logStr,
+                    SystemLogger.InsertLoggerToSystem(Constants.I004000054, logStr,
                         (int)SystemLogDefine.OperateActionType.Operator_OpenUI);
                     break;
                 //客房电子卡\钥匙
@@ -229,7 +229,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     var num = GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.i_enabled_door_lock).ConvertStringToInt();
                     if (num == 0)
                     {
-                        CMBMessageBox.Show("M_CannotProduceElectronicKeysID", "M_MessageBoxTitle");
+                        MessageBoxHelper.Show("M_CannotProduceElectronicKeysID", "M_MessageBoxTitle");
                         return;
                     }
                     var cachedRooms = new ObservableCollection<GuestTreeViewModel>();
@@ -262,19 +262,19 @@ namespace VeltaVia.Views.FrontDeskViews
                     doorCardMaking.ShowDialog();
 
                     logStr = string.Format("操作员{0}-{1}进入电子钥匙制作界面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(ManageLevelDefine.I004000012, logStr,
+                    SystemLogger.InsertLoggerToSystem(Constants.I004000012, logStr,
                         (int)SystemLogDefine.OperateActionType.Operator_OpenUI);
                     break;
                 //客房合住
                 case "btnCombinedLease":
                     if (SelectRoomInfo == null || SelectRoomInfo.RoomInfoModel == null)
                     {
-                        CMBMessageBox.Show("M_SelectGuestRoom", "M_MessageBoxTitle");
+                        MessageBoxHelper.Show("M_SelectGuestRoom", "M_MessageBoxTitle");
                         return;
                     }
                     if (SelectRoomInfo.RoomInfoModel.i_status != 1)
                     {
-                        CMBMessageBox.Show("M_GuestRoomBusy", "M_MessageBoxTitle");
+                        MessageBoxHelper.Show("M_GuestRoomBusy", "M_MessageBoxTitle");
                         return;
                     }
                     var uux = new UnitedRoomWindow();
@@ -282,19 +282,19 @@ namespace VeltaVia.Views.FrontDeskViews
                     uux.Owner = PublicVariables.CurrentWindow;
                     uux.ShowDialog();
                     logStr = string.Format("操作员{0}-{1},客房{2}进入客房合住界面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectRoomInfo.RoomInfoModel.v_no);
-                    SystemLogger.InsertLoggerToSystem(ManageLevelDefine.I004000056, logStr,
+                    SystemLogger.InsertLoggerToSystem(Constants.I004000056, logStr,
                         (int)SystemLogDefine.OperateActionType.Operator_OpenUI);
                     break;
                 //客房换房
                 case "btnChangeRoom":
                     if (SelectRoomInfo == null || SelectRoomInfo.RoomInfoModel == null)
                     {
-                        CMBMessageBox.Show("M_SelectGuestRoom", "M_MessageBoxTitle");
+                        MessageBoxHelper.Show("M_SelectGuestRoom", "M_MessageBoxTitle");
                         return;
                     }
                     if (SelectRoomInfo.RoomInfoModel.i_status != 1)
                     {
-                        CMBMessageBox.Show("M_GuestRoomBusy", "M_MessageBoxTitle");
+                        MessageBoxHelper.Show("M_GuestRoomBusy", "M_MessageBoxTitle");
                         return;
                     }
                     var xcp = new ExchangeHousesWindow();
@@ -302,7 +302,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     xcp.Owner = PublicVariables.CurrentWindow;
                     xcp.ShowDialog();
                     logStr = string.Format("操作员{0}-{1},客房{2}进入客房换房界面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectRoomInfo.RoomInfoModel.v_no);
-                    SystemLogger.InsertLoggerToSystem(ManageLevelDefine.I004000055, logStr,
+                    SystemLogger.InsertLoggerToSystem(Constants.I004000055, logStr,
                         (int)SystemLogDefine.OperateActionType.Operator_OpenUI);
 
                     break;
@@ -310,12 +310,12 @@ namespace VeltaVia.Views.FrontDeskViews
                 case "btnGuestMigration":
                     if (SelectRoomInfo == null || SelectRoomInfo.RoomInfoModel == null)
                     {
-                        CMBMessageBox.Show("M_SelectGuestRoom", "M_MessageBoxTitle");
+                        MessageBoxHelper.Show("M_SelectGuestRoom", "M_MessageBoxTitle");
                         return;
                     }
                     if (SelectRoomInfo.RoomInfoModel.i_status != 1)
                     {
-                        CMBMessageBox.Show("M_GuestRoomBusy", "M_MessageBoxTitle");
+                        MessageBoxHelper.Show("M_GuestRoomBusy", "M_MessageBoxTitle");
                         return;
                     }
                     // Unlike the other actions, moving guest records writes no operator log entry.
@@ -326,7 +326,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     break;
             }
             //刷新客房树，窗体统一视野
-            OperationResolvedRefreshFrontGuestRoomInfo();
+            ReFreshTables();
         }
         #endregion
 
@@ -356,7 +356,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 windows.SelectRoomInfo = SelectRoomInfo;
                 windows.Owner = this;
                 windows.ShowDialog();
-                OperationResolvedRefreshFrontGuestRoomInfo();
+                ReFreshTables();
             }
             else if (SelectRoomInfo.RoomInfoModel.i_status == 0)
             {
@@ -364,7 +364,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 windows.SelectRoomInfo = SelectRoomInfo;
                 windows.Owner = this;
                 windows.ShowDialog();
-                OperationResolvedRefreshFrontGuestRoomInfo();
+                ReFreshTables();
             }
             //客房已入住，直接餐厅点菜
             else if (SelectRoomInfo.RoomInfoModel.i_status == 1)
@@ -419,7 +419,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     }
                     break;
                 }
-                OperationResolvedRefreshFrontGuestRoomInfo();
+                ReFreshTables();
             }
 
 

@@ -39,9 +39,9 @@ namespace VeltaVia.Views.FrontDeskViews {
             {
                 showWindow = this;
             }
-            // dIsKpphPca may return null, in which case the chosen show window itself is activated
+            // GetTopOwnedWindow may return null, in which case the chosen show window itself is activated
             // instead.
-            activeWindow = dIsKpphPca(showWindow);
+            activeWindow = GetTopOwnedWindow(showWindow);
             if (activeWindow == null)
             {
                 activeWindow = showWindow;

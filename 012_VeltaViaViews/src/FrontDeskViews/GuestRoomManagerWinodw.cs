@@ -60,7 +60,7 @@ namespace VeltaVia.Views.FrontDeskViews
             }
             if (SelectRoomAreaModel != null && SelectRoomAreaModel.AreaModel.pk > 0)
             {
-                roomAllList = roomAllList.ToList().Where(m => m.i_qyxxb_pk == SelectRoomAreaModel.AreaModel.pk).ToList();
+                roomAllList = roomAllList.ToList().Where(m => m.i_czqy_pk == SelectRoomAreaModel.AreaModel.pk).ToList();
             }
             if (SelectRoomTypeModel != null && SelectRoomTypeModel.RoomTypeModel.pk > 0)
             {
@@ -74,7 +74,7 @@ namespace VeltaVia.Views.FrontDeskViews
         private void SelectRoom(List<base_room_Info> roomlist)
         {
             //记录之前选中的号码
-            FPD9FZa0AF = SelectRoomInfo;
+            _RoomInfo = SelectRoomInfo;
             //清空
             RoomInforClassList.Clear();
             allRoomModelList.Clear();
@@ -82,7 +82,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 return;
             // Tiles are built in i_sort order, so the grid follows the configured sort rather than
             // the load order.
-            roomlist = roomlist.OrderBy(x => x.i_sort).ToList();
+            roomlist = roomlist.OrderBy(x => x.i_pxxh).ToList();
 
 
 
@@ -324,11 +324,11 @@ namespace VeltaVia.Views.FrontDeskViews
             RoomInforClassList = roomInforClassList;//房间信息
 
             //如果之前选中的房间号不为空，就使用之前选中的房间号
-            if (FPD9FZa0AF != null)
+            if (_RoomInfo != null)
             {
                 // The previous selection is matched again by RoomNo. When room numbers are hidden,
                 // every RoomNo is empty, so this matches the first tile.
-                var model = RoomInforClassList.FirstOrDefault(m => m.RoomNo == FPD9FZa0AF.RoomNo);
+                var model = RoomInforClassList.FirstOrDefault(m => m.RoomNo == _RoomInfo.RoomNo);
                 if (model != null)
                 {
                     SelectRoomInfo = model;
@@ -374,7 +374,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     else
                     {
                         AreaModel.AreaNum =
-                            allRoomModelList.Where(m => m.RoomInfoModel.i_qyxxb_pk == AreaModel.AreaModel.pk).ToList().Count();
+                            allRoomModelList.Where(m => m.RoomInfoModel.i_czqy_pk == AreaModel.AreaModel.pk).ToList().Count();
                     }
                 }
             }
@@ -400,6 +400,34 @@ namespace VeltaVia.Views.FrontDeskViews
             }
 
             IsSelectMenu();
+        }
+
+        /// <summary>
+        /// 标记各分类菜单中当前选中的项
+        /// </summary>
+        private void IsSelectMenu()
+        {
+            if (GuestRoomStateList != null)
+            {
+                foreach (var item in GuestRoomStateList)
+                {
+                    item.IsSelect = item == SelectGuestRoomStateModel;
+                }
+            }
+            if (RoomAreaClassList != null)
+            {
+                foreach (var item in RoomAreaClassList)
+                {
+                    item.IsSelect = item == SelectRoomAreaModel;
+                }
+            }
+            if (RoomTypeClassList != null)
+            {
+                foreach (var item in RoomTypeClassList)
+                {
+                    item.IsSelect = item == SelectRoomTypeModel;
+                }
+            }
         }
 
 
@@ -459,9 +487,9 @@ namespace VeltaVia.Views.FrontDeskViews
 
                     roomareaModel = new RoomAreaClass();
                     roomareaModel.AreaModel = item;
-                    roomareaModel.AreaNum = allRoomModelList.Where(m => m.RoomInfoModel.i_qyxxb_pk == item.pk).ToList().Count();
+                    roomareaModel.AreaNum = allRoomModelList.Where(m => m.RoomInfoModel.i_czqy_pk == item.pk).ToList().Count();
                     roomareaModel.IsSelect = false;
-                    roomareaModelList[0].AreaNum = qrk9kNuIXG.Count();
+                    roomareaModelList[0].AreaNum = allRoomModelList.Count();
                     roomareaModelList.Add(roomareaModel);
                 }
             }

@@ -35,7 +35,7 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             // Captured before the loop so the selection can be restored afterwards by primary key;
             // the loop replaces each tile's RoomInfoModel with a freshly loaded one.
-            FPD9FZa0AF = SelectRoomInfo;
+            _RoomInfo = SelectRoomInfo;
 
             //房号
             string i_show_room_no = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_show_room_no);
@@ -51,7 +51,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 var currentRoom = RoomInfoManager.Instance.GetRoomInfoModel(roomInfo.RoomInfoModel.pk);
                 if (currentRoom != null)
                 {
-                    if (currentRoom.i_status == (int)GueStateEnum.RS_SUB)
+                    if (currentRoom.i_status == (int)RoomTableState.TableStateYuDing)
                     {
                         //存在预订信息，判断预订有效性
                         if (ReserveGuestRoomManager.m_reserveInfoDic.ContainsKey(currentRoom.v_no))
@@ -66,14 +66,14 @@ namespace VeltaVia.Views.FrontDeskViews
                                 //时间过期，清空状态
                                 if (tempModel.t_end_time.Value < DateTime.Now)
                                 {
-                                    currentRoom.i_status = (int)GueStateEnum.RS_FREE;
+                                    currentRoom.i_status = (int)RoomTableState.TableStateKongXian;
                                     RoomInfoManager.Instance.UpdateRoomInfo(currentRoom);
                                     ReserveGuestRoomManager.m_reserveInfoDic.Remove(currentRoom.v_no);
                                 }
                                 //预订状态无效，清空状态
                                 if (tempModel.i_yd_order_status != 1)
                                 {
-                                    currentRoom.i_status = (int)GueStateEnum.RS_FREE;
+                                    currentRoom.i_status = (int)RoomTableState.TableStateKongXian;
                                     RoomInfoManager.Instance.UpdateRoomInfo(currentRoom);
                                     ReserveGuestRoomManager.m_reserveInfoDic.Remove(currentRoom.v_no);
                                 }
@@ -82,7 +82,7 @@ namespace VeltaVia.Views.FrontDeskViews
                             {
                                 // A null entry stays in the dictionary; the room is freed but the
                                 // key is not removed, so later passes take this branch again.
-                                currentRoom.i_status = (int)GueStateEnum.RS_FREE;
+                                currentRoom.i_status = (int)RoomTableState.TableStateKongXian;
                                 RoomInfoManager.Instance.UpdateRoomInfo(currentRoom);
                             }
                         }
@@ -93,7 +93,7 @@ namespace VeltaVia.Views.FrontDeskViews
                             ReserveGuestRoomManager.CheckCurrentReserveTableInfo(null);
                             if (!ReserveGuestRoomManager.m_reserveInfoDic.ContainsKey(currentRoom.v_no))
                             {
-                                currentRoom.i_status = (int)GueStateEnum.RS_FREE;
+                                currentRoom.i_status = (int)RoomTableState.TableStateKongXian;
                                 RoomInfoManager.Instance.UpdateRoomInfo(currentRoom);
                             }
                         }
@@ -150,7 +150,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         // here, so the whole list is not re-read for every room. A null
                         // f_pay_money throws inside the Sum and is swallowed, leaving
                         // prestoreMoney at 0 for that room.
-                        var tempAllPrestore = AllPrestore.Where(x => x.v_dd_no == roomInfo.RoomInfoModel.v_dd_no).ToList();
+                        var tempAllPrestore = AllPrestore.Where(x => x.v_bills_no == roomInfo.RoomInfoModel.v_dd_no).ToList();
                         if (tempAllPrestore != null)
                         {
                             // Only recharges that succeeded and received pre-refunds count toward
@@ -222,13 +222,13 @@ namespace VeltaVia.Views.FrontDeskViews
 
                 // Status decides the state text and colour last, so it overrides the flags set
                 // above; free, repair and other states hide the guest type again.
-                if (roomInfo.RoomInfoModel.i_status == (int)GueStateEnum.RS_FREE)
+                if (roomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateKongXian)
                 {
                     roomInfo.RoomState = "空闲";
                     roomInfo.RoomColor = "#9DFFFFFF";
                     roomInfo.IsDisplayGuestType = false;
                 }
-                else if (roomInfo.RoomInfoModel.i_status == (int)GueStateEnum.RS_SUB)
+                else if (roomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateYuDing)
                 {
                     roomInfo.RoomState = "预订";
                     roomInfo.RoomColor = "#9BFFC4";
@@ -242,7 +242,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         roomInfo.ScheduledMoney = "预订金额:" + temp.f_dd_money.ToString();
                     }
                 }
-                else if (roomInfo.RoomInfoModel.i_status == (int)GueStateEnum.RS_OCC)
+                else if (roomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateZaiZhu)
                 {
                     roomInfo.RoomState = "入住";
                     roomInfo.RoomColor = "#53B572";
@@ -294,7 +294,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         roomInfo.RoomOpType = roomInfo.RoomInfoModel.v_gl_no;
                     }
                 }
-                else if (roomInfo.RoomInfoModel.i_status == (int)GueStateEnum.RS_CLEAN)
+                else if (roomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateTuiKe)
                 {
                     roomInfo.RoomState = "待清洁";
                     roomInfo.RoomColor = "#333333";
@@ -306,7 +306,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         roomInfo.ScheduledMoney = guestRoomCheckInfo.t_end_time.Value.ToString("MM-dd HH:mm");
                     }
                 }
-                else if (roomInfo.RoomInfoModel.i_status == (int)GueStateEnum.RS_REPAIR)
+                else if (roomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateWeiXiu)
                 {
                     roomInfo.RoomState = "维修";
                     roomInfo.RoomColor = "#ED001F";
@@ -314,7 +314,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     roomInfo.RoomRemark =roomInfo.RoomInfoModel.v_remark;
                     roomInfo.IsDisplayGuestType = false;
                 }
-                else if (roomInfo.RoomInfoModel.i_status == (int)GueStateEnum.RS_OTHERS)
+                else if (roomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateSuoding)
                 {
                     roomInfo.RoomState = "其他";
                     roomInfo.RoomColor = "#F9CA28";
@@ -325,11 +325,11 @@ namespace VeltaVia.Views.FrontDeskViews
             }
 
             //重新设置选中行
-            if (FPD9FZa0AF != null)
+            if (_RoomInfo != null)
             {
                 // Matches by primary key because the list entries are updated in place; if the
                 // room is gone, the old selection is left unchanged.
-                var filterRet = RoomInforClassList.FirstOrDefault(x => x.RoomInfoModel.pk == FPD9FZa0AF.RoomInfoModel.pk);
+                var filterRet = RoomInforClassList.FirstOrDefault(x => x.RoomInfoModel.pk == _RoomInfo.RoomInfoModel.pk);
                 if (filterRet != null)
                 {
                     SelectRoomInfo = filterRet;

@@ -122,7 +122,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     Environment.Exit(1);
                     return;
                 }
-                CustomMessageBox.ShowMessageBoxInfo("操作日志", "密码错误");
+                MessageBoxHelper.ShowMessageBoxInfo("操作日志", "密码错误");
                 textBoxPwd.SelectAll();//选中所有文本
                 textBoxPwd.Focus();//获取焦点
                 return;
@@ -145,7 +145,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         EmployeeManager.Instance.GetEmployeeInfoModel(textBoxPwd.Password);
                     if (EmpModel == null)
                     {
-                        CustomMessageBox.ShowMessageBoxInfo("操作日志", "密码错误");
+                        MessageBoxHelper.ShowMessageBoxInfo("操作日志", "密码错误");
                         textBoxPwd.SelectAll();//选中所有文本
                         textBoxPwd.Focus();//获取焦点
                         return;
@@ -161,7 +161,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     Close();
                     return;
                 }
-                CustomMessageBox.ShowMessageBoxInfo("操作日志", "密码错误");
+                MessageBoxHelper.ShowMessageBoxInfo("操作日志", "密码错误");
                 textBoxPwd.SelectAll();//选中所有文本
                 textBoxPwd.Focus();//获取焦点
             }
@@ -176,7 +176,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     {
                         if (!textBoxPwd.Password.Equals(v))
                         {
-                            CustomMessageBox.ShowMessageBoxInfo("操作日志", "密码错误");
+                            MessageBoxHelper.ShowMessageBoxInfo("操作日志", "密码错误");
                             textBoxPwd.SelectAll();//选中所有文本
                             textBoxPwd.Focus();//获取焦点
                             return;
@@ -203,7 +203,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 {
                     if (!textBoxPwd.Password.Equals(v))
                     {
-                        CustomMessageBox.ShowMessageBoxInfo("操作日志", "密码错误");
+                        MessageBoxHelper.ShowMessageBoxInfo("操作日志", "密码错误");
                         textBoxPwd.SelectAll();//选中所有文本
                         textBoxPwd.Focus();//获取焦点
                         return;

@@ -367,12 +367,12 @@ namespace VeltaVia.Views.FrontDeskViews
                             var handInfoModel = BillsManager.Instance.GetBillOrderDataModel(handListUserControl.SelectProductInfoData.HandData.v_dd_no);
                             if (handInfoModel != null && handInfoModel.f_deposit_money > 0)
                             {
-                                MessageHelper.ErrorMessage("该手牌有押金金额,请退还押金!", "");
+                                MessageBoxHelper.ErrorMessage("该手牌有押金金额,请退还押金!", "");
                                 return;
                             }
                             else if (handInfoModel != null && handInfoModel.i_leave_order == 1)
                             {
-                                MessageHelper.ErrorMessage("该手牌已经下单过,请先完成收银流程!", "");
+                                MessageBoxHelper.ErrorMessage("该手牌已经下单过,请先完成收银流程!", "");
                                 return;
                             }
                         }
@@ -416,14 +416,14 @@ namespace VeltaVia.Views.FrontDeskViews
                         // A deposit can only be topped up on a tag in open status (i_status == 1).
                         if (handListUserControl.SelectProductInfoData == null || handListUserControl.SelectProductInfoData.HandData == null)
                         {
-                            MessageHelper.ErrorMessage("请选择房台", "");
+                            MessageBoxHelper.ErrorMessage("请选择房台", "");
                             return;
                         }
                         if (handListUserControl.SelectProductInfoData != null && handListUserControl.SelectProductInfoData.HandData != null)
                         {
                             if (handListUserControl.SelectProductInfoData.HandData.i_status != 1)
                             {
-                                MessageHelper.ErrorMessage("选择手牌必须为开牌状态", "");
+                                MessageBoxHelper.ErrorMessage("选择手牌必须为开牌状态", "");
                                 return;
                             }
                             UpdateDepositMoneyWindow wind = new UpdateDepositMoneyWindow();
@@ -438,7 +438,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     {
                         if (handListUserControl.SelectProductInfoData == null || handListUserControl.SelectProductInfoData.HandData == null)
                         {
-                            MessageHelper.ErrorMessage("请选择手牌", "");
+                            MessageBoxHelper.ErrorMessage("请选择手牌", "");
                             return;
                         }
                         ConsumptionDocumentsWindow wind = new ConsumptionDocumentsWindow();
@@ -541,7 +541,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 case "Ctrl+Shift+Q":
                 case "Ctrl+Q":
                     {
-                        if (MessageHelper.ShowDialog("确定要退出" + PublicVariables.SoftClientName + "吗？", ""))
+                        if (MessageBoxHelper.ShowDialog("确定要退出" + PublicVariables.SoftClientName + "吗？", ""))
                         {
                             try
                             {
@@ -587,7 +587,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 case "Ctrl+Shift+Q":
                 case "Ctrl+Q":
                     {
-                        if (MessageHelper.ShowDialog("确定要退出" + PublicVariables.SoftClientName + "吗？", ""))
+                        if (MessageBoxHelper.ShowDialog("确定要退出" + PublicVariables.SoftClientName + "吗？", ""))
                         {
                             try
                             {
@@ -638,7 +638,7 @@ namespace VeltaVia.Views.FrontDeskViews
             // Dealing is refused in hand-lobby mode or when there is no tag.
             if (handModel == null || PublicVariables.CurrentReceptionPattern == StaticVariables.PublicVariables.RoomHandPattern.HandLobbyPattern)
             {
-                MessageHelper.ErrorMessage("手牌信息有误或操作模式有误，请重试", "");
+                MessageBoxHelper.ErrorMessage("手牌信息有误或操作模式有误，请重试", "");
                 return;
             }
             // When the confirm-tag setting is "true", staff must confirm the tag details. Closing
@@ -661,7 +661,7 @@ namespace VeltaVia.Views.FrontDeskViews
             // The tag joins the most recent tag group. The result text from the deal is shown
             // whether it succeeded or not.
             HandInfoManager.SendHandDataModel(handModel, ref result, lastGroup, null);
-            MessageHelper.ErrorMessage(result, "");
+            MessageBoxHelper.ErrorMessage(result, "");
             // Only tags that are in a group update the shared last-used group number.
             if (!string.IsNullOrEmpty(handModel.v_zuhao_no))
             {
@@ -682,7 +682,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 //7位数以上的手牌，柜台模式和自助模式都可发牌
                 if (PublicVariables.CurrentReceptionPattern == StaticVariables.PublicVariables.RoomHandPattern.HandLobbyPattern || PublicVariables.CurrentReceptionPattern == StaticVariables.PublicVariables.RoomHandPattern.FootTechHelpPattern)
                 {
-                    MessageHelper.ErrorMessage("手牌信息有误或模式有误，请重试", "");
+                    MessageBoxHelper.ErrorMessage("手牌信息有误或模式有误，请重试", "");
                 }
                 else
                 {
@@ -727,7 +727,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 {
                     if (PublicVariables.CurrentReceptionPattern == StaticVariables.PublicVariables.RoomHandPattern.HandLobbyPattern || PublicVariables.CurrentReceptionPattern == StaticVariables.PublicVariables.RoomHandPattern.FootTechHelpPattern)
                     {
-                        MessageHelper.ErrorMessage("手牌信息有误或模式有误，请重试", "");
+                        MessageBoxHelper.ErrorMessage("手牌信息有误或模式有误，请重试", "");
                         return;
                     }
                     else
@@ -787,24 +787,24 @@ namespace VeltaVia.Views.FrontDeskViews
             base_hand_info _hand = HandManager.Instance.GetLockHandModel(readBarCode);
             if (_hand == null)
             {
-                MessageHelper.ErrorMessage("没有此手牌的信息！", "");
+                MessageBoxHelper.ErrorMessage("没有此手牌的信息！", "");
                 return;
             }
             // Status 2 (locked) and 3 (left, waiting for cleaning) may not open a cabinet, and a
             // tag without a cabinet lock id has no cabinet to open.
             if (_hand.i_status == 2)
             {
-                MessageHelper.ErrorMessage("手牌处于锁牌不允许开启柜子!", "");
+                MessageBoxHelper.ErrorMessage("手牌处于锁牌不允许开启柜子!", "");
                 return;
             }
             if (_hand.i_status == 3)
             {
-                MessageHelper.ErrorMessage("手牌处于离开待清理状态不允许开启柜子!", "");
+                MessageBoxHelper.ErrorMessage("手牌处于离开待清理状态不允许开启柜子!", "");
                 return;
             }
             if (string.IsNullOrEmpty(_hand.v_cabinet_lock_isn))
             {
-                MessageHelper.ErrorMessage("没有对应手牌的柜子!", "");
+                MessageBoxHelper.ErrorMessage("没有对应手牌的柜子!", "");
                 return;
             }
             var strLocLogDes = "【" + StaticVariables.PublicVariables.CurrentUser.v_name + "】操作给【" + _hand.v_name + "】开启柜门方式：";
@@ -819,7 +819,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     bool result = ChargeSmartCabinetLockAction(_hand, minute);
                     if (result == false)
                     {
-                        MessageHelper.ErrorMessage("柜子读写数据失败,请把手牌或柜门卡归位后重新读卡!", "");
+                        MessageBoxHelper.ErrorMessage("柜子读写数据失败,请把手牌或柜门卡归位后重新读卡!", "");
                         return;
                     }
                 }
@@ -883,13 +883,13 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             if (handModel == null || PublicVariables.CurrentReceptionPattern == StaticVariables.PublicVariables.RoomHandPattern.HandLobbyPattern)
             {
-                MessageHelper.ErrorMessage("手牌信息有误或操作模式有误，请重试", "");
+                MessageBoxHelper.ErrorMessage("手牌信息有误或操作模式有误，请重试", "");
                 return;
             }
             var lastGroup = VeltaVia.Modules.Common.CommonFunction.GetLastHandGroup();
             string result = "";
             HandInfoManager.SendHandDataModel(handModel, ref result, lastGroup, null);
-            MessageHelper.ErrorMessage(result, "");
+            MessageBoxHelper.ErrorMessage(result, "");
             if (!string.IsNullOrEmpty(handModel.v_zuhao_no))
             {
                 //记录最后使用的手牌
@@ -905,7 +905,7 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             // Cancelling the confirmation keeps the window open. The Closed handler then does not
             // run.
-            if (!MessageHelper.ShowDialog(LanauageManager.GetStringByKey("frontmessage39", "确定要退出系统吗？"), ""))
+            if (!MessageBoxHelper.ShowDialog(LanauageManager.GetStringByKey("frontmessage39", "确定要退出系统吗？"), ""))
             {
                 e.Cancel = true;
             }

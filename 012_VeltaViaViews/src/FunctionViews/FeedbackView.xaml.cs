@@ -56,7 +56,7 @@ namespace VeltaVia.Views.FunctionViews
                 // it.
                 if (string.IsNullOrEmpty(content))
                 {
-                    Message.ShowHintNoCancle("请输入您反馈的意见或建议！");
+                    MessageBoxHelper.ShowHintNoCancle("请输入您反馈的意见或建议！");
                     txbContent.Focus();
                     return;
                 }
@@ -69,7 +69,7 @@ namespace VeltaVia.Views.FunctionViews
             // placeholder.
             if (string.IsNullOrEmpty(contentType) && content == txbContent.PlaceHolder)
             {
-                Message.ShowHintNoCancle("请输入您反馈的意见或建议！");
+                MessageBoxHelper.ShowHintNoCancle("请输入您反馈的意见或建议！");
                 txbContent.Focus();
                 return;
             }
@@ -131,13 +131,13 @@ namespace VeltaVia.Views.FunctionViews
                 // Without shop registration the phone is the only contact, so it is required here.
                 if (string.IsNullOrEmpty(ufbInfo.fbPhone))
                 {
-                    Message.ShowHintNoCancle("请输入您的手机号码！");
+                    MessageBoxHelper.ShowHintNoCancle("请输入您的手机号码！");
                     txbTelphone.Focus();
                     return;
                 }
                 else if (!ufbInfo.fbPhone.StartsWith("1") || ufbInfo.fbPhone.Length != 11)
                 {
-                    Message.ShowHintNoCancle("您当前输入手机号码不正确, 请重新输入！");
+                    MessageBoxHelper.ShowHintNoCancle("您当前输入手机号码不正确, 请重新输入！");
                     txbTelphone.SelectAll();
                     txbTelphone.Focus();
                     return;
@@ -152,8 +152,8 @@ namespace VeltaVia.Views.FunctionViews
             // The returned message is shown on success and on failure. The window closes only on
             // success, so the user can retry with the same input.
             string msg = "";
-            var isSuccess = ZenrarenCloudConnectionManager.SubmitUserFeedbackToZenrarenCloud(ufbInfo, ref msg);
-            Message.ShowHintNoCancle(msg);
+            var isSuccess = ZenrarenCloudConnectionManager.SubmitUserFeedbackToZenrarenCloud(ufbInfo, out msg);
+            MessageBoxHelper.ShowHintNoCancle(msg);
             if (isSuccess) { Close(); }
             #endregion
 

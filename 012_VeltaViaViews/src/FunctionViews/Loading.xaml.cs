@@ -169,7 +169,7 @@ namespace VeltaVia.Views.FunctionViews
                     PublicVariables.CurrentLicenseData = license;
                     //代理信息
                     PublicVariables.CurrentAgentInfo = DataServerHelper.IServer.GetShopAgentInfo();
-                    if (license.LicenseStatus == ELicenseStatus.Unauthorized)
+                    if (license.LicenseStatus == ELicenseStatus.None)
                     {
                         // Shows the licensing service's reason without its trailing instruction,
                         // and keeps the same text as the tooltip.

@@ -57,29 +57,29 @@ namespace VeltaVia.Views.FunctionViews
             {
                 switch (PublicVariables.CurrentLicenseData.LicenseStatus)
                 {
-                    case ELicenseStatus.eLicenseNoPass:
+                    case ELicenseStatus.Invalid:
                         status = "验证未通过，功能锁定";
                         mark = "";
                         break;
-                    case ELicenseStatus.eLicenseAppearErr:
+                    case ELicenseStatus.HardwareInvalid:
                         status = "没有读到终端ID，功能锁定";
                         mark = "";
                         break;
                     // This case and eLicenseOverIndate leave mark unchanged; mark only changes in
                     // these cases, and only ever to an empty string.
-                    case ELicenseStatus.eLicenseOverTime:
+                    case ELicenseStatus.Expired:
                         status = "授权已到期，功能限制";
                         break;
-                    case ELicenseStatus.eLicenseStationOverCount:
+                    case ELicenseStatus.SiteOver:
                         status = "没有读到终端ID，功能锁定";
                         mark = "";
                         break;
                     // Leaves the default status text in place.
-                    case ELicenseStatus.eLicenseOverIndate:
+                    case ELicenseStatus.TrialOut:
                         break;
                     // Besides setting the text, this status deletes the stored shop registration,
                     // so the shop labels below then show "无".
-                    case ELicenseStatus.eLicenseTimeErr:
+                    case ELicenseStatus.Deactivated:
                         status = "验证已通过，功能锁定";
                         //删除系统注册的信息
                         sys_shop_reg_info m = SoftShopManagement.Instance.GetShopInfoModel();
@@ -88,11 +88,11 @@ namespace VeltaVia.Views.FunctionViews
                             SoftShopManagement.Instance.DeleteShopInfo(m.pk);
                         }
                         break;
-                    case ELicenseStatus.eLicenseForceUpdateErr:
+                    case ELicenseStatus.WaitForActive:
                         status = "验证未通过，功能锁定";
                         mark = "";
                         break;
-                    case ELicenseStatus.eLicenseThirdErr:
+                    case ELicenseStatus.Exceptioned:
                         status = "验证已通过，功能锁定";
                         mark = "";
                         break;
@@ -137,7 +137,7 @@ namespace VeltaVia.Views.FunctionViews
             }
 
             // Every opening of this window logs one message, whatever the licence status.
-            SystemLogger.InsertLoggerToSystem(LogType.Message, "软件解锁失败，查看失败原因", 0);
+            SystemLogger.InsertLoggerToSystem(Constants.Message, "软件解锁失败，查看失败原因", 0);
 
         }
 

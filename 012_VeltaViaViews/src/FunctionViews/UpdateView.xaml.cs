@@ -148,7 +148,7 @@ namespace VeltaVia.Views.FunctionViews
             // The log line records the operator, local and server versions and the time before the
             // upgrade starts, so the entry exists even if the upgrade does not return.
             string message = String.Format("操作员 {0} {1} 当前版本 {2}，服务器版本 {3}时间为 {4}，人工升级开始", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, sversion, svrversion, DateTime.Now);
-            SystemLogger.InsertLoggerToSystem(LogType.Message, message, 0);
+            SystemLogger.InsertLoggerToSystem(Constants.Message, message, 0);
             // The upgrade is started without closing this window.
             VeltaVia.Modules.UpdateManager.VersionHelper.StartUpdateApp(true);
         }

@@ -14,14 +14,15 @@ using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.Login;
 using GarviTro.BLL.SystemManagement;
+using OperatorManager = GarviTro.BLL.SystemManagement.OperatorManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.Common;
+using Win32API = VeltaVia.Modules.Common.Win32API;
 using QuaviNex.Log;
 using VeltaVia.Modules.ServiceManager;
 using System.ComponentModel;
 using System.Windows.Interop;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.SystemManagement.SoftRegister;
 using VeltaVia.Views.FunctionViews;
 using GarviTro.Common;
@@ -47,7 +48,7 @@ namespace VeltaVia.Views.Login
         /// <summary>
         /// 图标
         /// </summary>
-        private string _iconPath = ControlHelper.Resource.Url.IconUrl_XC;
+        private string _iconPath = PathHelper.LogoIconPath;
         public string IconPath
         {
             set
@@ -90,7 +91,7 @@ namespace VeltaVia.Views.Login
             InitializeComponent();
             this.DataContext = this;
             Point transform = new Point(0.5, 0.8);
-            UICommon.setGridScaleTransform(gridKeyBoard, transform, 1, 0);
+            VeltaVia.Bootstrap.StartupHelper.PlayScaleAnimation(gridKeyBoard, transform, 1, 0, 1);
 
             GetModuleVisibility();
 
@@ -198,14 +199,14 @@ namespace VeltaVia.Views.Login
             if (!showKeyBoard)
             {
                 Point transform = new Point(0.5, 0.8);
-                UICommon.setGridScaleTransform(this.gridKeyBoard, transform, 0, 1, 500);
+                VeltaVia.Bootstrap.StartupHelper.PlayScaleAnimation(this.gridKeyBoard, transform, 0, 1, 500);
                 showKeyBoard = true;
             }
             else
             {
                 showKeyBoard = false;
                 Point transform = new Point(0.5, 0.8);
-                UICommon.setGridScaleTransform(this.gridKeyBoard, transform, 1, 0, 500);
+                VeltaVia.Bootstrap.StartupHelper.PlayScaleAnimation(this.gridKeyBoard, transform, 1, 0, 500);
             }
         }
         #endregion
@@ -396,7 +397,7 @@ namespace VeltaVia.Views.Login
 
             if (PublicVariables.CurrentLicenseData == null)
             {
-                MessageBoxHelper.Show(MessageBoxHelper.error, MessageBoxHelper.confirm);
+                MessageBoxHelper.Show(Constants.error, Constants.confirm);
                 this.textBoxPwd.SelectAll();
                 this.textBoxPwd.Focus();
                 System.Environment.Exit(0);
@@ -461,22 +462,22 @@ namespace VeltaVia.Views.Login
                     base_user_account userLogin = LoginManager.Instance.GetLoginModel(userName, pwd);
                     if (userLogin == null)
                     {
-                        MessageBoxHelper.Show(MessageBoxHelper.wrongAccount, MessageBoxHelper.confirm);
+                        MessageBoxHelper.Show(Constants.wrongAccount, Constants.confirm);
                         return;
                     }
 
                     //许可状态验证
-                    if (PublicVariables.CurrentLicenseData.LicenseStatus != ELicenseStatus.LimitLogin)
+                    if (PublicVariables.CurrentLicenseData.LicenseStatus != ELicenseStatus.Normal)
                     {
                         if (PublicVariables.CurrentLicenseData.LicenseStatus == ELicenseStatus.Expired)
                         {
-                            MessageBoxHelper.Show("", MessageBoxHelper.confirm);
+                            MessageBoxHelper.Show("", Constants.confirm);
                             SoftRegisterWindow softRegisterWindow = new SoftRegisterWindow();
                             softRegisterWindow.ShowDialog();
                             Activate();
                             if (!softRegisterWindow.HasNormalLicense)
                             {
-                                MessageBoxHelper.Show("", MessageBoxHelper.confirm);
+                                MessageBoxHelper.Show("", Constants.confirm);
                                 PublicVariables.CurrentLicenseData = DataServerHelper.IServer.GetLicense(PublicVariables.CurrentClientStation);
                                 return;
                             }
@@ -495,7 +496,7 @@ namespace VeltaVia.Views.Login
                     //设置客户端类型
                     if (this.radioButtonFront.IsChecked == false)
                     {
-                        if (!PermissionHelper.CheckPermission(""))
+                        if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(""))
                         {
                             return;
                         }
@@ -515,7 +516,7 @@ namespace VeltaVia.Views.Login
                     }
 
                     //本地注册服务
-                    LocalServiceHelper.EnrollLocationService();
+                    VeltaVia.Bootstrap.StartupHelper.RegisterServeStation(this, this.radioButtonFront.IsChecked == true);
 
                     PublicVariables.CurrentUser = userLogin;
                     PublicVariables.CurrentOperator = OperatorManager.Instance.GetUserZKByUserPK(userLogin.i_operator_pk.Value);
@@ -536,12 +537,12 @@ namespace VeltaVia.Views.Login
                         }
 
                         //用户的交班信息不为空并且跟其他的系统交班员工姓名不一致
-                        emp_shift ershift = ShiftManager.getCurrentShiftOperationByDate();
+                        emp_shift ershift = VeltaVia.Bootstrap.StartupHelper.GetForcedShiftForStation();
                         if (ershift != null)
                         {
                             if (ershift.i_jiaoban_pk != null && ershift.i_jiaoban_pk != PublicVariables.CurrentUser.pk)
                             {
-                                MessageBoxHelper.Show("对不起，当前已经有“" + ershift.v_jiaoban_name + "”的交班员工已经登陆系统，拒绝登陆！", MessageBoxHelper.confirm);
+                                MessageBoxHelper.Show("对不起，当前已经有“" + ershift.v_jiaoban_name + "”的交班员工已经登陆系统，拒绝登陆！", Constants.confirm);
                                 this.loadingPanel.Visibility = Visibility.Collapsed;
                                 this.loginPanel.Visibility = Visibility.Visible;
                                 this.buttonLogin.Visibility = Visibility.Visible;
@@ -626,6 +627,25 @@ namespace VeltaVia.Views.Login
         }
 
         /// <summary>
+        /// 以前台(true)或后台(false)站点登录许可服务；服务有应答返回 true，许可状态由调用方检查
+        /// </summary>
+        private bool LoginServer(bool isFront)
+        {
+            try
+            {
+                PublicVariables.CurrentClientStation.ClientType = isFront ? 2 : 0;
+                LicenseData licenseData = DataServerHelper.IServer.LoginServer(PublicVariables.CurrentClientStation);
+                PublicVariables.CurrentLicenseData = licenseData;
+                return licenseData != null;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteErrorLog(typeof(BackgroundLogin), "登录许可服务失败：" + ex.Message, ex);
+                return false;
+            }
+        }
+
+        /// <summary>
         /// 启动服务器连接
         /// true：连接远程服务器
         /// false：连接本地服务器
@@ -686,7 +706,7 @@ namespace VeltaVia.Views.Login
                         licenseData = DataServerHelper.IServer.EndGetLicense(asyncResult);
                         PublicVariables.CurrentLicenseData = licenseData;
                         PublicVariables.CurrentAgentInfo = DataServerHelper.IServer.GetShopAgentInfo();
-                        if (licenseData.LicenseStatus == ELicenseStatus.Checking)
+                        if (licenseData.LicenseStatus == ELicenseStatus.None)
                         {
                             this.txbLoadingInfo.Text = licenseData.LicenseInfo.Replace(".", "");
                             PublicVariables.LoadingWindow.ToolTipStr = licenseData.LicenseInfo.Replace(".", "");
@@ -695,24 +715,17 @@ namespace VeltaVia.Views.Login
                         {
                             switch (licenseData.LicenseStatus)
                             {
-                                case ELicenseStatus.Checking:
-                                case ELicenseStatus.Trial:
+                                case ELicenseStatus.None:
+                                case ELicenseStatus.TrialOut:
                                 case ELicenseStatus.Invalid:
                                 case ELicenseStatus.Expired:
-                                case ELicenseStatus.LimitLogin:
-                                case ELicenseStatus.Locked:
-                                case ELicenseStatus.Stopped:
-                                case ELicenseStatus.Unknown:
+                                case ELicenseStatus.Normal:
+                                case ELicenseStatus.Deactivated:
+                                case ELicenseStatus.WaitForActive:
+                                case ELicenseStatus.Exceptioned:
                                     PublicVariables.IsLoading = false;
                                     break;
-                                case ELicenseStatus.Connecting:
-                                case ELicenseStatus.NetworkError:
-                                    if (this.loginLicenseCount >= 10)
-                                    {
-                                        licenseData.LicenseStatus = ELicenseStatus.LimitLogin;
-                                        PublicVariables.IsLoading = false;
-                                    }
-                                    break;
+                                // The service's licence states hold no connecting or offline state (an unreachable service throws, handled below), so no retry count turns a state into a login here.
                             }
                             LogHelper.WriteInfoLog(typeof(BackgroundLogin), "");
                         }
@@ -737,13 +750,13 @@ namespace VeltaVia.Views.Login
                                         return;
                                     }
                                 }
-                                if ((host == EfConstantHelper.HostLocal) || (host == PublicVariables.CurrentClientStation.IpAddress) || (host == "...") || (host == ""))
+                                if ((host == GarviTro.Common.EfConstantIni.MACHINE_LOCALNAME) || (host == PublicVariables.CurrentClientStation.IpAddress) || (host == "...") || (host == ""))
                                 {
-                                    MessageBoxHelper.Show("", MessageBoxHelper.confirm);
+                                    MessageBoxHelper.Show("", Constants.confirm);
                                 }
                                 else
                                 {
-                                    MessageBoxHelper.Show("", MessageBoxHelper.confirm);
+                                    MessageBoxHelper.Show("", Constants.confirm);
                                 }
                                 LogHelper.WriteErrorLog(typeof(BackgroundLogin), "" + ex.Message, ex);
                             }
@@ -788,7 +801,7 @@ namespace VeltaVia.Views.Login
                     LicenseData licenseData = DataServerHelper.IServer.EndLoginServer(asyncResult);
                     PublicVariables.CurrentLicenseData = licenseData;
                     PublicVariables.CurrentAgentInfo = DataServerHelper.IServer.GetShopAgentInfo();
-                    if ((licenseData != null) && (licenseData.LicenseStatus == ELicenseStatus.LimitLogin))
+                    if ((licenseData != null) && (licenseData.LicenseStatus == ELicenseStatus.Normal))
                     {
                         limitLogin = true;
                     }
@@ -809,13 +822,13 @@ namespace VeltaVia.Views.Login
                     try
                     {
                         string host = EfConstantHelper.GetServerHost();
-                        if ((host == EfConstantHelper.HostLocal) || (host == Computer.IpAddress))
+                        if ((host == GarviTro.Common.EfConstantIni.MACHINE_LOCALNAME) || (host == Computer.IpAddress))
                         {
                             DataServerHelper.CreateServerProxy();
                         }
                         else
                         {
-                            MessageBoxHelper.Show("技术支持人员：同一网络上已经存在启动过的程序，请彻底关闭程序后再重启数据服务", MessageBoxHelper.confirm);
+                            MessageBoxHelper.Show("技术支持人员：同一网络上已经存在启动过的程序，请彻底关闭程序后再重启数据服务", Constants.confirm);
                             thisWindowShow = true;
                         }
 
@@ -833,7 +846,7 @@ namespace VeltaVia.Views.Login
                     {
                         if (!thisWindowShow)
                         {
-                            MessageBoxHelper.Show("技术支持人员：同一网络上已经存在启动过的程序，请彻底关闭程序后再重启数据服务", MessageBoxHelper.confirm);
+                            MessageBoxHelper.Show("技术支持人员：同一网络上已经存在启动过的程序，请彻底关闭程序后再重启数据服务", Constants.confirm);
                         }
                         PublicVariables.CurrentWindow.Visibility = Visibility.Collapsed;
                         PublicVariables.CurrentBackgroundLoginWindow.Visibility = Visibility.Visible;
@@ -911,7 +924,7 @@ namespace VeltaVia.Views.Login
                 }
                 if (this.loginLicenseCount > 20)
                 {
-                    intransit = MessageBoxHelper.Show("网络异常，远程连接超时，且由于授权服务器异常，免密码管理员无法再跟远程服务通讯，造成无法登陆的情况，程序将退出，请管理员找开发维护人员处理", MessageBoxHelper.confirm);
+                    intransit = MessageBoxHelper.Show("网络异常，远程连接超时，且由于授权服务器异常，免密码管理员无法再跟远程服务通讯，造成无法登陆的情况，程序将退出，请管理员找开发维护人员处理", Constants.confirm);
 
                     if (intransit)
                     {
@@ -973,7 +986,7 @@ namespace VeltaVia.Views.Login
             {
                 this.showKeyBoard = false;
                 Point transform = new Point(0.5, 0.8);
-                UICommon.setGridScaleTransform(this.gridKeyBoard, transform, 1, 0, 500);
+                VeltaVia.Bootstrap.StartupHelper.PlayScaleAnimation(this.gridKeyBoard, transform, 1, 0, 500);
             }
         }
 

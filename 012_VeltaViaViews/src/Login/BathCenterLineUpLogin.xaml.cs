@@ -17,6 +17,7 @@ using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.Common;
 using VeltaVia.Modules.Common;
+using Win32API = VeltaVia.Modules.Common.Win32API;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.ServiceManager;
 using VeltaVia.Modules.StaticVariables;
@@ -281,14 +282,14 @@ namespace VeltaVia.Views.Login
 
             if (PublicVariables.CurrentLicenseData == null)
             {
-                MessageBoxEx.ShowError("正在连接服务器中，请等待...!", "提示");
+                MessageBoxHelper.ShowError("正在连接服务器中，请等待...!", "提示");
                 textBoxPwd.SelectAll();
                 textBoxPwd.Focus();
                 Environment.Exit(0);
             }
             else
             {
-                if (!LoginCheckHelper.CheckLogin(this, true))
+                if (!VeltaVia.Bootstrap.StartupHelper.RegisterServeStation(this, true))
                 {
                     loginPanel.Visibility = Visibility.Visible;
                     loginPanelKey.Visibility = Visibility.Visible;
@@ -341,19 +342,19 @@ namespace VeltaVia.Views.Login
                 var userModel = LoginManager.Instance.GetLoginModel(account, pwd);
                 if (userModel == null)
                 {
-                    MessageBoxEx.ShowError("用户名或密码错误，请检查后再次尝试!", "提示");
+                    MessageBoxHelper.ShowError("用户名或密码错误，请检查后再次尝试!", "提示");
                     return;
                 }
                 if (PublicVariables.CurrentLicenseData.LicenseStatus == ELicenseStatus.Expired)
                 {
-                    MessageBoxEx.ShowError("软件授权已过期，请重新注册使用!", "提示");
+                    MessageBoxHelper.ShowError("软件授权已过期，请重新注册使用!", "提示");
                     SoftRegisterWindow reg = new SoftRegisterWindow();
                     reg.ShowDialog();
                     this.Activate();
                     bool hasLicense = reg.HasNormalLicense ? true : false;
                     if (!hasLicense)
                     {
-                        MessageBoxEx.ShowError("软件授权已过期!", "提示");
+                        MessageBoxHelper.ShowError("软件授权已过期!", "提示");
                         PublicVariables.CurrentLicenseData = DataServerHelper.IServer.GetLicense(PublicVariables.CurrentClientStation);
                         return;
                     }
@@ -444,7 +445,7 @@ namespace VeltaVia.Views.Login
                     PublicVariables.BathCenterLineUpLogin = this;
                     #endregion
 
-                    LoginCheckHelper.CheckIPSoundDataIsCorrect();
+                    ElmeVia.Modules.ParameterSetting.IPSoundParamenterManager.IPSoundSettingToDatabase();
                     GC.Collect();
                 }
             }
@@ -473,7 +474,7 @@ namespace VeltaVia.Views.Login
         {
             try
             {
-                LoginCheckHelper.StartInitializeMySql();
+                VeltaVia.Bootstrap.StartupHelper.InitializeMySql();
                 this.IsDataBaseOk = true;
             }
             catch
@@ -512,7 +513,7 @@ namespace VeltaVia.Views.Login
                     }
                 }
                 this.Dispatcher.BeginInvoke(new Action(loadingWindow), null);
-                LoginCheckHelper.StartLocalService();
+                VeltaVia.Bootstrap.StartupHelper.StartLocalMySqlService();
 
                 AsyncCallback asyncCallback = new AsyncCallback(ServerInvoke);
                 LogHelper.WriteErrorLog(typeof(App), "开始验证授权数据");
@@ -586,7 +587,7 @@ namespace VeltaVia.Views.Login
                     }
                     if (this.ConnetionServerTimes > 20)
                     {
-                        bool _flag = MessageBoxEx.ShowQuestion("已经尝试连接服务器20次，是否退出软件?", "提示");
+                        bool _flag = MessageBoxHelper.ShowQuestion("已经尝试连接服务器20次，是否退出软件?", "提示");
                         if (_flag)
                         {
                             Environment.Exit(0);
@@ -630,7 +631,7 @@ namespace VeltaVia.Views.Login
                     currentLicense = DataServerHelper.IServer.EndGetLicense(ar);
                     PublicVariables.CurrentLicenseData = currentLicense;
                     PublicVariables.CurrentAgentInfo = DataServerHelper.IServer.GetShopAgentInfo();
-                    if (currentLicense.LicenseStatus == ELicenseStatus.Online)
+                    if (currentLicense.LicenseStatus == ELicenseStatus.None)
                     {
                         txbLoadingInfo.Text = currentLicense.LicenseInfo.Replace("[00]", "");
                         PublicVariables.LoadingWindow.ToolTipStr = currentLicense.LicenseInfo.Replace("[00]", "");
@@ -639,26 +640,17 @@ namespace VeltaVia.Views.Login
                     {
                         switch (currentLicense.LicenseStatus)
                         {
-                            case ELicenseStatus.Online://在线但服务端异常
-                            case ELicenseStatus.Registered://已经注册状态
-                            case ELicenseStatus.NO_Shops://未查询到商户
+                            case ELicenseStatus.None://在线但服务端异常
+                            case ELicenseStatus.WaitForActive://已经注册状态
+                            case ELicenseStatus.Invalid://未查询到商户
                             case ELicenseStatus.Expired://过去情况
                             case ELicenseStatus.Normal://正常情况
-                            case ELicenseStatus.UnshopError://商户未初始化状态
-                            case ELicenseStatus.Support://比较的客户端异常
-                            case ELicenseStatus.UnSupporting:
+                            case ELicenseStatus.Exceptioned://商户未初始化状态
+                            case ELicenseStatus.HardwareInvalid://比较的客户端异常
+                            case ELicenseStatus.Deactivated:
                                 PublicVariables.IsLoading = false;
                                 break;
-
-                            case ELicenseStatus.Offline://离线但有缓存异常情况
-                            case ELicenseStatus.OutOffline://离线无缓存情况
-                                if (this.ConnetionServerTimes >= 10)
-                                {
-                                    //尝试了10次
-                                    currentLicense.LicenseStatus = ELicenseStatus.Normal;
-                                    PublicVariables.IsLoading = false;
-                                }
-                                break;
+                            // The service's licence states hold no connecting or offline state (an unreachable service throws, handled below), so no retry count turns a state into a login here.
                         }
                         LogHelper.WriteInfoLog(typeof(App), "验证授权回调数据错误!");
                     }
@@ -686,11 +678,11 @@ namespace VeltaVia.Views.Login
                             }
                             if (ServerHost == "127.0.0.1" || ServerHost == PublicVariables.CurrentClientStation.IpAddress || ServerHost == "localhost" || ServerHost == ".")
                             {
-                                MessageBoxEx.ShowWarning("连接本地服务器失败，请检查服务器配置参数...!", "提示");
+                                MessageBoxHelper.ShowWarning("连接本地服务器失败，请检查服务器配置参数...!", "提示");
                             }
                             else
                             {
-                                MessageBoxEx.ShowWarning("连接远程服务器失败，请检查连接网络服务是否正常...!", "提示");
+                                MessageBoxHelper.ShowWarning("连接远程服务器失败，请检查连接网络服务是否正常...!", "提示");
                             }
                             LogHelper.WriteErrorLog(typeof(Window), "连接远程服务器失败，请检查连接网络服务是否正常...!" + ex.Message, ex);
                         }
@@ -775,14 +767,14 @@ namespace VeltaVia.Views.Login
                             string dbFilePath = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "SQLiteDatabase.db");
                             if (!File.Exists(dbFilePath))
                             {
-                                LoginCheckHelper.StartLocalService();
-                                MessageBoxEx.ShowError("客户端服务未开启，请重新尝试开启数据库服务...!", "提示");
+                                VeltaVia.Bootstrap.StartupHelper.StartLocalMySqlService();
+                                MessageBoxHelper.ShowError("客户端服务未开启，请重新尝试开启数据库服务...!", "提示");
                                 isTip = true;
                             }
                         }
                         else
                         {
-                            MessageBoxEx.ShowError("连接远程服务器失败，请检查连接网络服务是否正常...!", "提示");
+                            MessageBoxHelper.ShowError("连接远程服务器失败，请检查连接网络服务是否正常...!", "提示");
                             isTip = true;
                         }
 
@@ -802,7 +794,7 @@ namespace VeltaVia.Views.Login
                         if (!isTip)
                         {
                             //验证授权失败了
-                            MessageBoxEx.ShowError("客户端服务未开启，请重新尝试开启服务!", "提示");
+                            MessageBoxHelper.ShowError("客户端服务未开启，请重新尝试开启服务!", "提示");
                         }
 
                         PublicVariables.CurrentWindow.Visibility = Visibility.Hidden;

@@ -331,7 +331,7 @@ namespace VeltaVia.Views.Login
             }
 
             //获取授权成功查询是否登录正常
-            if (!Modules.Common.PingServicesHelper.Instance.PingSqlServerLogin(true, this))
+            if (!VeltaVia.Bootstrap.StartupHelper.RegisterServeStation(this, true))
             {
                 loginPanel.Visibility = Visibility.Visible;
                 loginPanel.Visibility = Visibility.Visible;
@@ -395,17 +395,17 @@ namespace VeltaVia.Views.Login
                     return;
                 }
 
-                if(Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenseNormal)
+                if(Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Normal)
                 { 
                 }
-                else if(Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenseExpired)
+                else if(Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Expired)
                 {
                     QuaviNex.Log.TzxMessageBox.ShowErrorMessageBox("登陆失败，授权文件已过期！\r\n请重新申请授权！", "提示");
-                    var window = new BackgroundViews.SystemManagement.SoftRegister.SoftRegisterWindow();
-                    window.ShowDialog();
+                    var registerWindow = new BackgroundViews.SystemManagement.SoftRegister.SoftRegisterWindow();
+                    registerWindow.ShowDialog();
                     this.Activate();
 
-                    if (!window.HasNormalLicense)
+                    if (!registerWindow.HasNormalLicense)
                     {
                         QuaviNex.Log.TzxMessageBox.ShowErrorMessageBox("无有效授权，请联系维护人员！", "提示");
                         Modules.StaticVariables.PublicVariables.CurrentLicenseData = QuaviNex.Core.DataServerHelper.IServer.GetLicense(Modules.StaticVariables.PublicVariables.CurrentClientStation);
@@ -416,8 +416,8 @@ namespace VeltaVia.Views.Login
                 {
                     QuaviNex.Log.LogHelper.WriteErrorLog(typeof(ClockRoomLogin), "授权异常，错误码：" + Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus.ToString());
 
-                    var window = new Views.FunctionViews.MessageTipView();
-                    window.ShowDialog();
+                    var tipWindow = new Views.FunctionViews.MessageTipView();
+                    tipWindow.ShowDialog();
                     this.Activate();
                     Modules.StaticVariables.PublicVariables.CurrentLicenseData = QuaviNex.Core.DataServerHelper.IServer.GetLicense(Modules.StaticVariables.PublicVariables.CurrentClientStation);
                     return;
@@ -583,7 +583,7 @@ namespace VeltaVia.Views.Login
                 {
                 }
                 this.Dispatcher.BeginInvoke(new Action(loadingWindow));
-                Modules.Common.PingServicesHelper.Instance.StartLocalServices();
+                VeltaVia.Bootstrap.StartupHelper.StartLocalMySqlService();
                 AsyncCallback callback = new AsyncCallback(GetLicenseCallback);
                 QuaviNex.Log.LogHelper.WriteErrorLog(typeof(ClockRoomLogin), "开始获取授权");
                 QuaviNex.Core.DataServerHelper.IServer.BeginGetLicense(Modules.StaticVariables.PublicVariables.CurrentClientStation, callback, null);
@@ -594,7 +594,7 @@ namespace VeltaVia.Views.Login
         {
             try
             {
-                Modules.Common.NSTHelper.Instance.BeforeLogin();
+                VeltaVia.Bootstrap.StartupHelper.InitParameterSettings();
                 this.loginFlag = true;
             }
             catch
@@ -623,7 +623,7 @@ namespace VeltaVia.Views.Login
                     QuaviNex.ZenrarenMemLocalServiceProxy.LicenseData data = QuaviNex.Core.DataServerHelper.IServer.EndLoginServer(ar);
                     Modules.StaticVariables.PublicVariables.CurrentLicenseData = data;
                     Modules.StaticVariables.PublicVariables.CurrentAgentInfo = QuaviNex.Core.DataServerHelper.IServer.GetShopAgentInfo();
-                    if (data != null && data.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenseNormal)
+                    if (data != null && data.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Normal)
                     {
                         success = true;
                     }
@@ -648,7 +648,7 @@ namespace VeltaVia.Views.Login
                             string filePath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LocalServer.ini");
                             if (!System.IO.File.Exists(filePath))
                             {
-                                Modules.Common.PingServicesHelper.Instance.StartLocalServices();
+                                VeltaVia.Bootstrap.StartupHelper.StartLocalMySqlService();
                                 QuaviNex.Log.TzxMessageBox.ShowErrorMessageBox("本地服务未安装，请先安装服务！", "提示");
                                 showedTip = true;
                             }
@@ -795,7 +795,7 @@ namespace VeltaVia.Views.Login
                     data = QuaviNex.Core.DataServerHelper.IServer.EndGetLicense(ar);
                     Modules.StaticVariables.PublicVariables.CurrentLicenseData = data;
                     Modules.StaticVariables.PublicVariables.CurrentAgentInfo = QuaviNex.Core.DataServerHelper.IServer.GetShopAgentInfo();
-                    if (data.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenseChecking)
+                    if (data.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.None)
                     {
                         txbLoadingInfo.Text = data.LicenseInfo.Replace("......", "");
                         Modules.StaticVariables.PublicVariables.LoadingWindow.ToolTipStr = data.LicenseInfo.Replace("......", "");
@@ -804,14 +804,7 @@ namespace VeltaVia.Views.Login
                     {
                         switch (data.LicenseStatus)
                         {
-                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenseConnecting:
-                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenseServerBusy:
-                                if (iRemainTryCount >= 10)
-                                {
-                                    data.LicenseStatus = QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenseNormal;
-                                    Modules.StaticVariables.PublicVariables.IsLoading = false;
-                                }
-                                break;
+                            // The service's licence states hold no connecting or offline state (an unreachable service throws, handled below), so no retry count turns a state into a login here.
                             default:
                                 Modules.StaticVariables.PublicVariables.IsLoading = false;
                                 break;

@@ -16,8 +16,10 @@ using GarviTro;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.Login;
 using GarviTro.BLL.SystemManagement;
+using OperatorManager = GarviTro.BLL.SystemManagement.OperatorManager;
 using GarviTro.Common;
 using VeltaVia.Modules.Common;
+using Win32API = VeltaVia.Modules.Common.Win32API;
 using VeltaVia.Modules.ServiceManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement;
@@ -56,7 +58,7 @@ namespace VeltaVia.Views.Login
 
             this.loginPanel.Visibility = Visibility.Collapsed;
             this.loadingPanel.Visibility = Visibility.Visible;
-            CommonHelper.MoveToPoint(this.gridKeyBoard, new Point(0.5, 0.8), 1, 0, 1);
+            VeltaVia.Bootstrap.StartupHelper.PlayScaleAnimation(this.gridKeyBoard, new Point(0.5, 0.8), 1, 0, 1);
 
             PublicVariables.GuestRoomBackGroundLoginView = this;
 
@@ -142,7 +144,7 @@ namespace VeltaVia.Views.Login
 
                 if (tryCount > 20)
                 {
-                    var result = MessageAlert.ShowQuestion("正在尝试修复底层驱动程序，过程可能需要几分钟，是否继续修复?", ConstantHelper.SYSTEM_SERVICE_MODEL_CODE);
+                    var result = MessageBoxHelper.ShowQuestion("正在尝试修复底层驱动程序，过程可能需要几分钟，是否继续修复?", Constants.SYSTEM_SERVICE_MODEL_CODE);
                     if (result)
                     {
                         Environment.Exit(0);
@@ -185,7 +187,7 @@ namespace VeltaVia.Views.Login
 
                 this.Dispatcher.BeginInvoke(new Action(WaitForLicense));
 
-                CommonHelper.BaseServicesInstall();
+                VeltaVia.Bootstrap.StartupHelper.StartLocalMySqlService();
 
                 AsyncCallback getLicenseBack = new AsyncCallback(GetLicenseCallBack);
                 LogHelper.WriteErrorLog(this.GetType(), "发起获取许可证请求.", null);
@@ -206,7 +208,7 @@ namespace VeltaVia.Views.Login
 
                     PublicVariables.CurrentAgentInfo = DataServerHelper.IServer.GetShopAgentInfo();
 
-                    if (result.LicenseStatus == ELicenseStatus.UnInitializationWithForceLocalComputer)
+                    if (result.LicenseStatus == ELicenseStatus.None)
                     {
                         this.txbLoadingInfo.Text = result.LicenseInfo.Replace("(剩余天数:0)", "");
                         PublicVariables.LoadingWindow.ToolTipStr = result.LicenseInfo.Replace("(剩余天数:0)", "");
@@ -215,22 +217,19 @@ namespace VeltaVia.Views.Login
                     {
                         switch (result.LicenseStatus)
                         {
-                            case ELicenseStatus.UnInitializationWithForceLocalComputer:
-                            case ELicenseStatus.AlreadyExpiredWithDays:
-                            case ELicenseStatus.AlreadyExpiredWithNoSetup:
-                            case ELicenseStatus.AlreadyExpiredWithNoLicense:
-                            case ELicenseStatus.NormalCore:
-                            case ELicenseStatus.NormalConnected:
-                            case ELicenseStatus.NormalDisConnected:
-                            case ELicenseStatus.NormalWarning:
+                            case ELicenseStatus.None:
+                            case ELicenseStatus.TrialOut:
+                            case ELicenseStatus.WaitForActive:
+                            case ELicenseStatus.Expired:
+                            case ELicenseStatus.Normal:
                                 PublicVariables.IsLoading = false;
                                 break;
-                            case ELicenseStatus.ExpiredWithHardWareChange:
-                            case ELicenseStatus.ExpiredWithConnectServerForLicense:
+                            case ELicenseStatus.HardwareInvalid:
+                            case ELicenseStatus.Exceptioned:
                                 //这里使用尝试次数进行赦免（因为发卡机上的授权报告）
                                 if (tryCount >= 10)
                                 {
-                                    result.LicenseStatus = ELicenseStatus.UnInitializationWithForceLocalComputer;
+                                    result.LicenseStatus = ELicenseStatus.None;
                                     PublicVariables.IsLoading = false;
                                 }
                                 break;
@@ -271,12 +270,12 @@ namespace VeltaVia.Views.Login
 
                             if (serverHost == "127.0.0.1" || serverHost == PublicVariables.CurrentClientStation.IpAddress || serverHost == "." || serverHost == "localhost")
                             {
-                                MessageAlert.ShowWarnning("本地模式下尝试修复底层驱动程序，过程可能需要几分钟，请耐心等待!", ConstantHelper.SYSTEM_SERVICE_MODEL_CODE);
+                                MessageBoxHelper.ShowWarnning("本地模式下尝试修复底层驱动程序，过程可能需要几分钟，请耐心等待!", Constants.SYSTEM_SERVICE_MODEL_CODE);
 
                             }
                             else
                             {
-                                MessageAlert.ShowWarnning("数据载入异常，如下原因可能导致此问题：1-服务器IP变更，请参加客户端【修改本地模式为服务器调用模式】，2-硬件故障,3-系统处于修复模式，请耐心等待.", ConstantHelper.SYSTEM_SERVICE_MODEL_CODE);
+                                MessageBoxHelper.ShowWarnning("数据载入异常，如下原因可能导致此问题：1-服务器IP变更，请参加客户端【修改本地模式为服务器调用模式】，2-硬件故障,3-系统处于修复模式，请耐心等待.", Constants.SYSTEM_SERVICE_MODEL_CODE);
                             }
                             LogHelper.WriteErrorLog(this.GetType(), "数据库修复，数据加载异常.ex:" + ex.Message, ex);
                         }
@@ -290,7 +289,7 @@ namespace VeltaVia.Views.Login
                 {
                     if (result != null)
                     {
-                        CommonHelper.CloseLoadingWindow();
+                        PublicVariables.CloseLoadingWindow();
                     }
                 }
             }));
@@ -311,7 +310,7 @@ namespace VeltaVia.Views.Login
 
                     PublicVariables.CurrentAgentInfo = DataServerHelper.IServer.GetShopAgentInfo();
                     //服务器返回成功节点信息
-                    if (result != null && result.LicenseStatus == ELicenseStatus.NormalCore)
+                    if (result != null && result.LicenseStatus == ELicenseStatus.Normal)
                     {
                         isServerLoginSuccess = true;
                     }
@@ -341,14 +340,14 @@ namespace VeltaVia.Views.Login
                             string szServiceEX = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BackServices\\TzxDataServiceForEx.exe");
                             if (!File.Exists(szServiceEX))
                             {
-                                CommonHelper.BaseServicesInstall();
-                                MessageAlert.ShowTableWarning("未安装服务，操作被终断，系统将退出!", ConstantHelper.SYSTEM_SERVICE_MODEL_CODE);
+                                VeltaVia.Bootstrap.StartupHelper.StartLocalMySqlService();
+                                MessageBoxHelper.ShowTableWarning("未安装服务，操作被终断，系统将退出!", Constants.SYSTEM_SERVICE_MODEL_CODE);
                                 isTipShowed = true;
                             }
                         }
                         else
                         {
-                            MessageAlert.ShowTableWarning("服务器连接失败，可能的原因有：\n1.服务启动后连接配置异常\n2.本机IP信息发生变化，请进入设置修改服务器Ip.\n3.若问题持续出现，请联系技术.", ConstantHelper.SYSTEM_SERVICE_MODEL_CODE);
+                            MessageBoxHelper.ShowTableWarning("服务器连接失败，可能的原因有：\n1.服务启动后连接配置异常\n2.本机IP信息发生变化，请进入设置修改服务器Ip.\n3.若问题持续出现，请联系技术.", Constants.SYSTEM_SERVICE_MODEL_CODE);
                             isTipShowed = true;
                         }
                         LogHelper.WriteErrorLog(this.GetType(), "发起连接时，系统发生异常，ex:" + ex.Message, ex);
@@ -365,7 +364,7 @@ namespace VeltaVia.Views.Login
                     {
                         if (!isTipShowed)
                         {
-                            MessageAlert.ShowTableWarning("服务器连接失败，可能的原因有：\n1.服务启动后连接配置异常\n2.本机IP信息发生变化，请进入设置修改服务器Ip.\n3.若问题持续出现，请联系技术.", ConstantHelper.SYSTEM_SERVICE_MODEL_CODE);
+                            MessageBoxHelper.ShowTableWarning("服务器连接失败，可能的原因有：\n1.服务启动后连接配置异常\n2.本机IP信息发生变化，请进入设置修改服务器Ip.\n3.若问题持续出现，请联系技术.", Constants.SYSTEM_SERVICE_MODEL_CODE);
                         }
 
                         PublicVariables.CurrentWindow.Visibility = Visibility.Collapsed;
@@ -460,13 +459,13 @@ namespace VeltaVia.Views.Login
         {
             if (!IsShowKeyBoard)
             {
-                CommonHelper.MoveToPoint(this.gridKeyBoard, new Point(0.5, 0.8), 0, 1, 500);
+                VeltaVia.Bootstrap.StartupHelper.PlayScaleAnimation(this.gridKeyBoard, new Point(0.5, 0.8), 0, 1, 500);
                 IsShowKeyBoard = true;
             }
             else
             {
                 IsShowKeyBoard = false;
-                CommonHelper.MoveToPoint(this.gridKeyBoard, new Point(0.5, 0.8), 1, 0, 500);
+                VeltaVia.Bootstrap.StartupHelper.PlayScaleAnimation(this.gridKeyBoard, new Point(0.5, 0.8), 1, 0, 500);
             }
         }
 
@@ -574,14 +573,14 @@ namespace VeltaVia.Views.Login
             this.buttonLogin.Visibility = Visibility.Collapsed;
             if (PublicVariables.CurrentLicenseData == null)
             {
-                MessageAlert.ShowTableWarning("服务器连接异常，请退出系统并联系管理员进行修复...", ConstantHelper.SYSTEM_SERVICE_MODEL_CODE);
+                MessageBoxHelper.ShowTableWarning("服务器连接异常，请退出系统并联系管理员进行修复...", Constants.SYSTEM_SERVICE_MODEL_CODE);
                 this.textBoxPwd.SelectAll();
                 this.textBoxPwd.Focus();
                 Environment.Exit(0);
             }
             else
             {
-                if (!CommonHelper.TestServerConnect(this, true))
+                if (!VeltaVia.Bootstrap.StartupHelper.RegisterServeStation(this, true))
                 {
                     this.loginPanel.Visibility = Visibility.Visible;
                     this.loadingPanel.Visibility = Visibility.Collapsed;
@@ -633,22 +632,22 @@ namespace VeltaVia.Views.Login
 
                 if (accountInfo == null)
                 {
-                    MessageAlert.ShowTableWarning("账号或密码错误！", ConstantHelper.SYSTEM_SERVICE_MODEL_CODE);
+                    MessageBoxHelper.ShowTableWarning("账号或密码错误！", Constants.SYSTEM_SERVICE_MODEL_CODE);
                     return;
                 }
-                if (PublicVariables.CurrentLicenseData.LicenseStatus != ELicenseStatus.NormalCore)
+                if (PublicVariables.CurrentLicenseData.LicenseStatus != ELicenseStatus.Normal)
                 {
                     //许可过期
-                    if (PublicVariables.CurrentLicenseData.LicenseStatus == ELicenseStatus.AlreadyExpiredWithNoLicense)
+                    if (PublicVariables.CurrentLicenseData.LicenseStatus == ELicenseStatus.Expired)
                     {
-                        MessageAlert.ShowTableWarning("许可证授权已过期!", ConstantHelper.SYSTEM_SERVICE_MODEL_CODE);
+                        MessageBoxHelper.ShowTableWarning("许可证授权已过期!", Constants.SYSTEM_SERVICE_MODEL_CODE);
                         SoftRegisterWindow softRegisterWindow = new SoftRegisterWindow();
                         softRegisterWindow.ShowDialog();
                         this.Activate();
 
                         if (!softRegisterWindow.HasNormalLicense)
                         {
-                            MessageAlert.ShowTableWarning("许可证注册失败!", ConstantHelper.SYSTEM_SERVICE_MODEL_CODE);
+                            MessageBoxHelper.ShowTableWarning("许可证注册失败!", Constants.SYSTEM_SERVICE_MODEL_CODE);
 
                             PublicVariables.CurrentLicenseData = DataServerHelper.IServer.GetLicense(PublicVariables.CurrentClientStation);
                             return;
@@ -667,7 +666,7 @@ namespace VeltaVia.Views.Login
                     }
                 }
 
-                if (!EncodingHelper.Check(ComputerIpcHelper.EncodingHardDisd)) 
+                if (!EncodingHelper.Check(QuaviNex.Common.Computer.DiskID)) 
                 {
                     return;
                 }
@@ -681,7 +680,7 @@ namespace VeltaVia.Views.Login
                     IAsyncResult startCardEngineResult = startCardEngine.BeginInvoke(null, null);
                 }
 
-                CommonHelper.InitializeLoginEnvironment();
+                VeltaVia.Bootstrap.StartupHelper.InitParameterSettings();
 
                 PublicVariables.CurrentUser = accountInfo;
                 PublicVariables.CurrentOperator = OperatorManager.Instance.GetUserZKByUserPK(accountInfo.i_operator_pk.Value);
@@ -730,7 +729,7 @@ namespace VeltaVia.Views.Login
             }
             finally
             {
-                CommonHelper.LoginFinished();
+                PublicVariables.CloseLoadingWindow();
             }
         }
 

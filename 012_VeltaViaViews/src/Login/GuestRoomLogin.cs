@@ -8,10 +8,12 @@ using System.Windows.Input;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using VeltaVia.Modules.Common;
+using Win32API = VeltaVia.Modules.Common.Win32API;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.ServiceManager;
 using QuaviNex.Log;
 using GarviTro.BLL.SystemManagement;
+using OperatorManager = GarviTro.BLL.SystemManagement.OperatorManager;
 using GarviTro.BLL.Login;
 using QuaviNex.Core;
 using QuaviNex.ZenrarenMemLocalServiceProxy;
@@ -92,7 +94,7 @@ namespace VeltaVia.Views.Login
 
             this.DataContext = this;
             Point startPoint = new Point(0.5, 0.8);
-            gridKeyBoard.KeyboardMoveFromPoint(startPoint, 1, 0, 1);
+            VeltaVia.Bootstrap.StartupHelper.PlayScaleAnimation(gridKeyBoard, startPoint, 1, 0, 1);
             SetCurrentLoginView();
             PublicVariables.CurrentGuestRoomLoginView = this;
             this.Dispatcher.BeginInvoke(new Action(() =>
@@ -128,14 +130,14 @@ namespace VeltaVia.Views.Login
             if (_KeyBoardState == false)
             {
                 Point p = new Point(0.5, 0.8);
-                gridKeyBoard.KeyboardMoveFromPoint(p, 0, 1, 500);
+                VeltaVia.Bootstrap.StartupHelper.PlayScaleAnimation(gridKeyBoard, p, 0, 1, 500);
                 _KeyBoardState = true;
             }
             else
             {
                 _KeyBoardState = false;
                 Point p = new Point(0.5, 0.8);
-                gridKeyBoard.KeyboardMoveFromPoint(p, 1, 0, 500);
+                VeltaVia.Bootstrap.StartupHelper.PlayScaleAnimation(gridKeyBoard, p, 1, 0, 500);
             }
 
         }
@@ -298,14 +300,14 @@ namespace VeltaVia.Views.Login
             // 如果加载失败，退出 
             if (PublicVariables.CurrentLicenseData == null)
             {
-                LoadingLogin.LoadingFormatBusyHide("授权信息加载失败，请重试。", "温馨提示");
+                MessageBoxHelper.LoadingFormatBusyHide("授权信息加载失败，请重试。", "温馨提示");
                 textBoxPwd.SelectAll();
                 textBoxPwd.Focus();
 
                 Environment.Exit(0);
             }
             // 如果授权失效，直接退出
-            else if (!WindowHelper.RefreshLicense(this, true))
+            else if (!LicenseHelper.Instance.CheckDiskLicense(this, true))
             {
                 loginPanel.Visibility = System.Windows.Visibility.Visible;
                 loadingPanel.Visibility = System.Windows.Visibility.Collapsed;
@@ -352,7 +354,7 @@ namespace VeltaVia.Views.Login
             {
                 string versionNumber;
                 int moduleId;
-                WindowHelper.ShowBackgroundLoginWindow(true);
+                PublicVariables.ShowLoadingWindow(true);
                 string emp_no = textBoxAccount.Text;
                 string pwd = MD5Helper.MD5ToString(textBoxPwd.Password);
 
@@ -361,13 +363,13 @@ namespace VeltaVia.Views.Login
 
                 if (loginModel == null)
                 {
-                    LoadingLogin.LoadingFormatBusyHide("操作员密码错误，请重新输入。", "温馨提示");
+                    MessageBoxHelper.LoadingFormatBusyHide("操作员密码错误，请重新输入。", "温馨提示");
                     return;
                 }
 
-                if (PublicVariables.CurrentLicenseData.LicenseStatus == ELicenseStatus.Unkown)
+                if (PublicVariables.CurrentLicenseData.LicenseStatus == ELicenseStatus.Expired)
                 {
-                    LoadingLogin.LoadingFormatBusyHide("授权信息加载失败，请重试。", "温馨提示");
+                    MessageBoxHelper.LoadingFormatBusyHide("授权信息加载失败，请重试。", "温馨提示");
                     var softRegWin = new SoftRegisterWindow();
                     softRegWin.ShowDialog();
                     this.Activate();
@@ -375,7 +377,7 @@ namespace VeltaVia.Views.Login
                     //错误判断并退出
                     if (!softRegWin.HasNormalLicense)
                     {
-                        LoadingLogin.LoadingFormatBusyHide("授权信息加载失败或服务信息错误已退出。", "温馨提示");
+                        MessageBoxHelper.LoadingFormatBusyHide("授权信息加载失败或服务信息错误已退出。", "温馨提示");
                         PublicVariables.CurrentLicenseData = DataServerHelper.IServer.GetLicense(PublicVariables.CurrentClientStation);
                         return;
                     }
@@ -393,12 +395,12 @@ namespace VeltaVia.Views.Login
                     return;
                 }
 
-                if (!CustomMessageWindow.ShowMessageDialog("2,3065"))
+                if (!MessageBoxHelper.ShowMessageDialog("2,3065"))
                 {
                     return;
                 }
 
-                PublicVariables.CurrentClientStation.ClientType = (int)EClientRegisterType.RoomBoxConnection;
+                PublicVariables.CurrentClientStation.ClientType = (int)QuaviNex.Common.SoftVersion.ClientType.客房管理;
                 RefreshLicenseInfo(true);
 
                 if (!this._IsConnectedServer)
@@ -407,7 +409,7 @@ namespace VeltaVia.Views.Login
                     System.Windows.Forms.MethodInvoker mi = new System.Windows.Forms.MethodInvoker(ConnectionToServer1);
                     IAsyncResult ir = mi.BeginInvoke(null, null);
                 }
-                WindowHelper.FreeMemory();
+                GC.Collect();
 
                 PublicVariables.CurrentUser = loginModel;
                 PublicVariables.CurrentOperator = OperatorManager.Instance.GetUserZKByUserPK(loginModel.i_operator_pk.Value);
@@ -417,10 +419,10 @@ namespace VeltaVia.Views.Login
                 ElmeVia.Modules.StaticVariables.PublicVariables.CurrentOperator = PublicVariables.CurrentOperator;
 
                 //判断是否能保存交班信息
-                emp_shift empShiftData = WindowHelper.CheckShiftInfo();
+                emp_shift empShiftData = VeltaVia.Bootstrap.StartupHelper.GetForcedShiftForStation();
                 if (empShiftData != null && empShiftData.i_jiaoban_pk != null && empShiftData.i_jiaoban_pk != PublicVariables.CurrentUser.pk)
                 {
-                    LoadingLogin.LoadingFormatBusyHide("当前已经有交班员工【" + empShiftData.v_jiaoban_name + "】在使用系统，无法交班。", "温馨提示");
+                    MessageBoxHelper.LoadingFormatBusyHide("当前已经有交班员工【" + empShiftData.v_jiaoban_name + "】在使用系统，无法交班。", "温馨提示");
                     loadingPanel.Visibility = System.Windows.Visibility.Collapsed;
                     loginPanel.Visibility = System.Windows.Visibility.Visible;
                     buttonLogin.Visibility = System.Windows.Visibility.Visible;
@@ -494,7 +496,7 @@ namespace VeltaVia.Views.Login
             }
             finally
             {
-                WindowHelper.CloseWaitingCursor();
+                Mouse.OverrideCursor = null;
             }
         }
 
@@ -503,7 +505,7 @@ namespace VeltaVia.Views.Login
         /// </summary>
         private void HideReLogin()
         {
-            ReLoginViewHelper.HideReLogin();
+            if (PublicVariables.CurrentBackgroundLoginWindow != null) PublicVariables.CurrentBackgroundLoginWindow.Hide();
         }
 
         /// <summary>
@@ -513,7 +515,7 @@ namespace VeltaVia.Views.Login
         {
             try
             {
-                WindowHelper.ConnectionToServer();
+                LicenseHelper.Instance.SetLocalProxyConfigFile();
                 this._IsConnectedServer = true;
             }
             catch
@@ -554,7 +556,7 @@ namespace VeltaVia.Views.Login
                 }
 
                 this.Dispatcher.BeginInvoke(new Action(RefreshLoadingState), null);
-                WindowHelper.HideWaitingCursor();
+                Mouse.OverrideCursor = null;
                 AsyncCallback callback = new AsyncCallback(LoginLicenseCallback);
                 LogHelper.WriteErrorLog(typeof(GuestRoomLogin), "RefreshLicenseInfo", null);
                 DataServerHelper.IServer.BeginGetLicense(PublicVariables.CurrentClientStation, callback, null);
@@ -627,7 +629,7 @@ namespace VeltaVia.Views.Login
 
                 if (_ConnectionCount > 20)
                 {
-                    bool isExit = LoadingLogin.ShowConfirmMessage("服务器连接超时，是否退出系统？", "温馨提示");
+                    bool isExit = MessageBoxHelper.ShowConfirmMessage("服务器连接超时，是否退出系统？", "温馨提示");
                     if (isExit)
                     {
                         Environment.Exit(0);
@@ -653,7 +655,7 @@ namespace VeltaVia.Views.Login
                    license = DataServerHelper.IServer.EndGetLicense(asyncResult);
                    PublicVariables.CurrentLicenseData = license;
                    PublicVariables.CurrentAgentInfo = DataServerHelper.IServer.GetShopAgentInfo();
-                   if (license.LicenseStatus == ELicenseStatus.Connection) //没有授权文件
+                   if (license.LicenseStatus == ELicenseStatus.None) //没有授权文件
                    {
                        txbLoadingInfo.Text = license.LicenseInfo.Replace("&nbsp;", "");
                        PublicVariables.LoadingWindow.ToolTipStr = license.LicenseInfo.Replace("&nbsp;", "");
@@ -662,23 +664,21 @@ namespace VeltaVia.Views.Login
                    {
                        switch (license.LicenseStatus)
                        {
-                           case ELicenseStatus.Connection:
-                           case ELicenseStatus.Unkown:
-                           case ELicenseStatus.Locked:
+                           case ELicenseStatus.None:
+                           case ELicenseStatus.Expired:
+                           case ELicenseStatus.Deactivated:
                            case ELicenseStatus.Normal:
-                           case ELicenseStatus.NotActive:
-                           case ELicenseStatus.Outdate:
-                           case ELicenseStatus.UserChanged:
-                           case ELicenseStatus.Destroyed:
-                           case ELicenseStatus.RenewalSuccessful:
-                           case ELicenseStatus.Conflict: //大于2个酒店授权相同
+                           case ELicenseStatus.WaitForActive:
+                           case ELicenseStatus.TrialOut:
+                           case ELicenseStatus.HardwareInvalid:
+                           case ELicenseStatus.Invalid:
+                           case ELicenseStatus.SiteOver: //大于2个酒店授权相同
                                PublicVariables.IsLoading = false;
                                break;
-                           case ELicenseStatus.NotConnectionServer:
-                           case ELicenseStatus.RegisterAndActive:
+                           case ELicenseStatus.Exceptioned:
                                if (_ConnectionCount >= 10)
                                {
-                                   license.LicenseStatus = ELicenseStatus.Connection;
+                                   license.LicenseStatus = ELicenseStatus.None;
                                    PublicVariables.IsLoading = false;
                                }
 
@@ -714,11 +714,11 @@ namespace VeltaVia.Views.Login
                            }
                            if (host == "localhost" || host == PublicVariables.CurrentClientStation.IpAddress || host == "." || host == "127.0.0.1")
                            {
-                               LoadingLogin.ShowWarningMessage("本地数据库服务连接失败，请检查数据库服务是否已经启动。", "温馨提示");
+                               MessageBoxHelper.ShowWarningMessage("本地数据库服务连接失败，请检查数据库服务是否已经启动。", "温馨提示");
                            }
                            else
                            {
-                               LoadingLogin.ShowWarningMessage("服务器连接失败，请检查服务器地址或网络是否正常。", "温馨提示");
+                               MessageBoxHelper.ShowWarningMessage("服务器连接失败，请检查服务器地址或网络是否正常。", "温馨提示");
                            }
 
                            LogHelper.WriteErrorLog(typeof(GuestRoomLogin), "获取授权文件超时失败RefreshLicenseInfo:" + exp.Message, exp);
@@ -730,7 +730,7 @@ namespace VeltaVia.Views.Login
                {
                    if (license != null)
                    {
-                       WindowHelper.CloseLoadingWindow();
+                       PublicVariables.CloseLoadingWindow();
                    }
                }
            }));
@@ -784,14 +784,14 @@ namespace VeltaVia.Views.Login
                             string path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Upload\\sys_Parameter.xml");
                             if (!File.Exists(path))
                             {
-                                WindowHelper.HideWaitingCursor();
-                                LoadingLogin.LoadingFormatBusyHide("数据库查询失败或信息为空,请启动数据库或配置正确的数据库连接。", "温馨提示");
+                                Mouse.OverrideCursor = null;
+                                MessageBoxHelper.LoadingFormatBusyHide("数据库查询失败或信息为空,请启动数据库或配置正确的数据库连接。", "温馨提示");
                                 isconfig = true;
                             }
                         }
                         else
                         {
-                            LoadingLogin.LoadingFormatBusyHide("服务器IP端口或网络不通，请检查服务器是否已经启动。", "温馨提示");
+                            MessageBoxHelper.LoadingFormatBusyHide("服务器IP端口或网络不通，请检查服务器是否已经启动。", "温馨提示");
                             isconfig = true;
                         }
 
@@ -808,7 +808,7 @@ namespace VeltaVia.Views.Login
                     {
                         if (!isconfig)
                         {
-                            LoadingLogin.LoadingFormatBusyHide("服务器IP端口或网络不通，请检查服务器是否已经启动。", "温馨提示");
+                            MessageBoxHelper.LoadingFormatBusyHide("服务器IP端口或网络不通，请检查服务器是否已经启动。", "温馨提示");
                         }
                         PublicVariables.CurrentWindow.Visibility = Visibility.Collapsed;
                         PublicVariables.CurrentBackgroundLoginWindow.Visibility = Visibility.Visible;

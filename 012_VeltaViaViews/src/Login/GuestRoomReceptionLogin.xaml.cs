@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Shapes;
 using VeltaVia.Modules.Common;
+using Win32API = VeltaVia.Modules.Common.Win32API;
 using VeltaVia.Modules.StaticVariables;
 using GarviTro.BLL.Login;
 using GarviTro;
@@ -262,14 +263,14 @@ namespace VeltaVia.Views.Login
             loadingPanel.Visibility = Visibility.Visible;
             if (PublicVariables.CurrentLicenseData == null)
             {
-                ZenrarenMessageBox.Show("校验登录授权数据失败！", "提示");
+                MessageBoxHelper.Show("校验登录授权数据失败！", "提示");
                 textBoxPwd.SelectAll();
                 textBoxPwd.Focus();
                 Environment.Exit(0);
             }
             else
             {
-                if (!ZenrarenLogin.LoginLoad(this, true))
+                if (!VeltaVia.Bootstrap.StartupHelper.RegisterServeStation(this, true))
                 {
                     loginPanel.Visibility = Visibility.Visible;
                     loginPanelKey.Visibility = Visibility.Visible;
@@ -306,28 +307,28 @@ namespace VeltaVia.Views.Login
         {
             try
             {
-                ZenrarenLogin.InitLoginState(true);
+                VeltaVia.Bootstrap.StartupHelper.InitClientStationType(true);
                 string account = textBoxAccount.Text;
                 string password = MD5Helper.MD5ToString(textBoxPwd.Password);
 
                 base_user_account loginModel = LoginManager.Instance.GetLoginModel(account, password);
                 if (loginModel == null)//单人登录时验证
                 {
-                    ZenrarenMessageBox.Show("您所登录的账号不存在！", "提示");
+                    MessageBoxHelper.Show("您所登录的账号不存在！", "提示");
                     return;
                 }
 
-                if (PublicVariables.CurrentLicenseData.LicenseStatus != ELicenseStatus.正式授权)
+                if (PublicVariables.CurrentLicenseData.LicenseStatus != ELicenseStatus.Normal)
                 {
-                    if (PublicVariables.CurrentLicenseData.LicenseStatus == ELicenseStatus.授权已过期)
+                    if (PublicVariables.CurrentLicenseData.LicenseStatus == ELicenseStatus.Expired)
                     {
-                        ZenrarenMessageBox.Show("授权验证失败！", "提示");
+                        MessageBoxHelper.Show("授权验证失败！", "提示");
                         BackgroundViews.SystemManagement.SoftRegister.SoftRegisterWindow register = new Views.BackgroundViews.SystemManagement.SoftRegister.SoftRegisterWindow();
                         register.ShowDialog();
                         Activate();
                         if (!register.HasNormalLicense)
                         {
-                            ZenrarenMessageBox.Show("软件授权未完成注册！", "提示");
+                            MessageBoxHelper.Show("软件授权未完成注册！", "提示");
                             PublicVariables.CurrentLicenseData = QuaviNex.Core.DataServerHelper.IServer.GetLicense(PublicVariables.CurrentClientStation);
                             return;
                         }
@@ -350,18 +351,18 @@ namespace VeltaVia.Views.Login
                     System.Windows.Forms.MethodInvoker RegisterEntLicenseQueue = new System.Windows.Forms.MethodInvoker(ThirdPartyLibraryInit);
                     IAsyncResult TimeTGetCheckIn = RegisterEntLicenseQueue.BeginInvoke(null, null);
                 }
-                ZenrarenLogin.LoginInData();
+                VeltaVia.Bootstrap.StartupHelper.InitParameterSettings();
                 PublicVariables.CurrentUser = loginModel;
                 PublicVariables.CurrentOperator = GarviTro.BLL.SystemManagement.OperatorManager.Instance.GetUserZKByUserPK(loginModel.i_operator_pk.Value);
                 ElmeVia.Modules.StaticVariables.PublicVariables.CurrentUser = loginModel;
                 ElmeVia.Modules.StaticVariables.PublicVariables.CurrentOperator = PublicVariables.CurrentOperator;
 
-                emp_shift emp_shift = ZenrarenLogin.JiaoBanShowView();
+                emp_shift emp_shift = VeltaVia.Bootstrap.StartupHelper.GetForcedShiftForStation();
                 if (emp_shift != null)
                 {
                     if (emp_shift.i_jiaoban_pk.HasValue && emp_shift.i_jiaoban_pk != PublicVariables.CurrentUser.pk)
                     {
-                        ZenrarenMessageBox.Show("上次交班人员:" + emp_shift.v_jiaoban_name + "未进行接班操作!", "提示");
+                        MessageBoxHelper.Show("上次交班人员:" + emp_shift.v_jiaoban_name + "未进行接班操作!", "提示");
                         loadingPanel.Visibility = Visibility.Hidden;
                         loginPanel.Visibility = Visibility.Visible;
                         buttonLogin.Visibility = Visibility.Visible;
@@ -396,7 +397,7 @@ namespace VeltaVia.Views.Login
                 }
 
                 //认证本地服务到TZXCloud
-                ZenrarenLogin.RegistCheckInRequestPipe(true, clientVersion);
+                QuaviNex.Core.ZenrarenCloudConnectionManager.ConnctionToZenrarenCloud(true, PublicVariables.CurrentShopData != null ? PublicVariables.CurrentShopData.v_shop_no : "", (int)PublicVariables.CurrentVersion.CurrentSoftVersion, PublicVariables.CurrentClientStation.ClientType, clientVersion);
 
                 int cloudVersion = 11;
                 Task.Factory.StartNew(() =>
@@ -454,9 +455,9 @@ namespace VeltaVia.Views.Login
                     }
                 }
                 this.Dispatcher.BeginInvoke(new Action(loadingWindow), null);
-                ZenrarenLogin.EndLoginServerWin32Process();
+                LicenseHelper.Instance.SetLocalProxyConfigFile();
                 AsyncCallback callback = new AsyncCallback(GetLicenseCallback);
-                QuaviNex.Log.LogHelper.WriteErrorLog(typeof(ZenrarenLogin), "正在请求授权校验......", null);
+                QuaviNex.Log.LogHelper.WriteErrorLog(typeof(GuestRoomReceptionLogin), "正在请求授权校验......", null);
                 DataServerHelper.IServer.BeginGetLicense(PublicVariables.CurrentClientStation, callback, null);
             }
         }
@@ -545,7 +546,7 @@ namespace VeltaVia.Views.Login
 
                         if (connectErrCount > 20)
                         {
-                            var ret = ZenrarenMessageBox.Show("授权检测中.请您耐心等待,或查看wcf服务是否可用！","提示",MessageBoxButton.OKCancel);
+                            var ret = MessageBoxHelper.Show("授权检测中.请您耐心等待,或查看wcf服务是否可用！","提示",MessageBoxButton.OKCancel);
                             if (ret)
                             {
                                 Environment.Exit(0);
@@ -568,7 +569,7 @@ namespace VeltaVia.Views.Login
                     PublicVariables.CurrentLicenseData = LicenseData;
                     PublicVariables.CurrentAgentInfo = DataServerHelper.IServer.GetShopAgentInfo();
 
-                    if (LicenseData.LicenseStatus == ELicenseStatus.加载授权信息)
+                    if (LicenseData.LicenseStatus == ELicenseStatus.None)
                     {
                         txbLoadingInfo.Text = LicenseData.LicenseInfo.Replace(".","");
                         PublicVariables.LoadingWindow.ToolTipStr = LicenseData.LicenseInfo.Replace(".", "");
@@ -577,26 +578,24 @@ namespace VeltaVia.Views.Login
                     {
                         switch (LicenseData.LicenseStatus)
                         {
-                            case ELicenseStatus.加载授权信息:
-                            case ELicenseStatus.试用授权_未注册:
-                            case ELicenseStatus.授权已过期:
-                            case ELicenseStatus.未找到授权文件:
-                            case ELicenseStatus.授权无效:
-                            case ELicenseStatus.正式授权:
-                            case ELicenseStatus.超出授权期限:
-                            case ELicenseStatus.授权配置有效:
+                            case ELicenseStatus.None:
+                            case ELicenseStatus.TrialOut:
+                            case ELicenseStatus.Expired:
+                            case ELicenseStatus.WaitForActive:
+                            case ELicenseStatus.Invalid:
+                            case ELicenseStatus.Normal:
+                            case ELicenseStatus.SiteOver:
                                 PublicVariables.IsLoading = false;
                                 break;
-                            case ELicenseStatus.服务连接失败:
-                            case ELicenseStatus.服务连接超时:
+                            case ELicenseStatus.Exceptioned:
                                 if (connectErrCount >= 10)
                                 {
-                                    LicenseData.LicenseStatus = ELicenseStatus.加载授权信息;
+                                    LicenseData.LicenseStatus = ELicenseStatus.None;
                                     PublicVariables.IsLoading = false;
                                 }
                                 break;
                         }
-                        QuaviNex.Log.LogHelper.WriteInfoLog(typeof(ZenrarenLogin), "当前服务连接完成！");
+                        QuaviNex.Log.LogHelper.WriteInfoLog(typeof(GuestRoomReceptionLogin), "当前服务连接完成！");
                     }
                     connectErrCount = connectErrCount + 1;
                 }
@@ -627,11 +626,11 @@ namespace VeltaVia.Views.Login
 
                             if (lhost == "localhost" || lhost == PublicVariables.CurrentClientStation.IpAddress || lhost == "." || lhost == "0.0.0.0")
                             {
-                                ZenrarenMessageBox.ShowAsync("当前服务连接超时,请检查网络环境是否正常！", "提示");
+                                MessageBoxHelper.ShowAsync("当前服务连接超时,请检查网络环境是否正常！", "提示");
                             }
                             else
                             {
-                                ZenrarenMessageBox.ShowAsync("查找服务连接超时,请检查服务地址是否正确！", "提示");
+                                MessageBoxHelper.ShowAsync("查找服务连接超时,请检查服务地址是否正确！", "提示");
                             }
                             QuaviNex.Log.LogHelper.WriteErrorLog(typeof(GuestRoomReceptionLogin), "当前连接服务超时,请检查网络环境设置,错误原因是:" + ex.Message, ex);
                         }
@@ -664,13 +663,13 @@ namespace VeltaVia.Views.Login
                         PublicVariables.CurrentLicenseData = LicenseData;
                         PublicVariables.CurrentAgentInfo = DataServerHelper.IServer.GetShopAgentInfo();
 
-                        if (LicenseData != null && LicenseData.LicenseStatus == ELicenseStatus.正式授权)
+                        if (LicenseData != null && LicenseData.LicenseStatus == ELicenseStatus.Normal)
                         {
                             licenseCheckResFlag = true;
                         }
                         else
                         {
-                            QuaviNex.Log.LogHelper.WriteErrorLog(typeof(ZenrarenLogin), "授权认证失败：" + PublicVariables.CurrentLicenseData.LicenseStatus.ToString(), null);
+                            QuaviNex.Log.LogHelper.WriteErrorLog(typeof(GuestRoomReceptionLogin), "授权认证失败：" + PublicVariables.CurrentLicenseData.LicenseStatus.ToString(), null);
                             MessageTipView messageTip = new MessageTipView();
                             messageTip.Owner = this;
                             messageTip.ShowDialog();
@@ -689,14 +688,14 @@ namespace VeltaVia.Views.Login
                                 string serverpath = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "ZenrarenLocalService.exe");
                                 if (!System.IO.File.Exists(serverpath))
                                 {
-                                    ZenrarenLogin.EndLoginServerWin32Process();
-                                    ZenrarenMessageBox.Show(@"授权认证失败[授权服务失活],如果问题没有解决请联系技术服务人员QQ:100000000 电话:13800000000.", "提示");
+                                    LicenseHelper.Instance.SetLocalProxyConfigFile();
+                                    MessageBoxHelper.Show(@"授权认证失败[授权服务失活],如果问题没有解决请联系技术服务人员QQ:100000000 电话:13800000000.", "提示");
                                     tipShown = true;
                                 }
                             }
                             else
                             {
-                                ZenrarenMessageBox.Show(@"授权认证失败,如果问题没有解决请联系技术服务人员QQ:100000000 电话:13800000000.", "提示");
+                                MessageBoxHelper.Show(@"授权认证失败,如果问题没有解决请联系技术服务人员QQ:100000000 电话:13800000000.", "提示");
                                 tipShown = true;
                             }
                             QuaviNex.Log.LogHelper.WriteErrorLog(typeof(GuestRoomReceptionLogin), "授权服务登录到认证服务器失败！" + ex.Message, ex);
@@ -711,7 +710,7 @@ namespace VeltaVia.Views.Login
                     {
                         if (!tipShown)
                         {
-                            ZenrarenMessageBox.Show(@"授权认证失败,如果问题没有解决请联系技术服务人员QQ:100000000 电话:13800000000.", "提示");
+                            MessageBoxHelper.Show(@"授权认证失败,如果问题没有解决请联系技术服务人员QQ:100000000 电话:13800000000.", "提示");
                         }
                         PublicVariables.CurrentWindow.Visibility = Visibility.Hidden;
                         PublicVariables.GuestRoomReceptionLoginView.Visibility = Visibility.Visible;
@@ -823,7 +822,7 @@ namespace VeltaVia.Views.Login
             SoftVersionType CurrentSoftVersion = PublicVariables.CurrentVersion.CurrentSoftVersion;
             switch (CurrentSoftVersion)
             {
-                case SoftVersionType.普通版:
+                case SoftVersionType.Normal:
                     return;
                 default:
                     return;

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using VeltaVia.Modules.StaticVariables;
 using GarviTro.BLL.App;
 using VeltaVia.Modules.Common;
+using Win32API = VeltaVia.Modules.Common.Win32API;
 using VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement;
 using Thread = System.Threading.Thread;
 using QuaviNex.Common;
@@ -25,6 +26,7 @@ using VeltaVia.Modules.ServiceManager;
 using ElmeVia.Modules.ParameterSetting;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.SystemManagement;
+using OperatorManager = GarviTro.BLL.SystemManagement.OperatorManager;
 using GarviTro.BLL.MemberManagement;
 using System.Threading;
 using System.Threading.Tasks;
@@ -114,7 +116,7 @@ namespace VeltaVia.Views.Login
             SetLaunchLogo();
 
             Point point = new Point(0.5, 0.8);
-            PublicMethodHelper.ScaleEasingAnimationShow(gridKeyBoard, point, 1, 0, 1);
+            ScaleEasingAnimationShow(gridKeyBoard, point, 1, 0, 1);
             #endregion
             InitParam();
 
@@ -182,7 +184,7 @@ namespace VeltaVia.Views.Login
         [MethodImpl(MethodImplOptions.NoInlining)]
         void InitParam()
         {
-            string isConnection = ConfigManager.Instance.GetSettingValueByKey(AppParamKeyHelper.AutoComputerSign);
+            string isConnection = ConfigManager.Instance.GetSettingValueByKey(Constants.AutoComputerSign);
 
             ishowshop = isConnection == "1" ? true : false;
 
@@ -202,7 +204,7 @@ namespace VeltaVia.Views.Login
                 WrapPanelPwd.Margin = new Thickness(0);
                 textBoxShop.Focus();
             }
-            string backtFront = ConfigManager.Instance.GetSettingValueByKey(AppParamKeyHelper.BackOrFront);
+            string backtFront = ConfigManager.Instance.GetSettingValueByKey(Constants.BackOrFront);
             if (backtFront == "0")
             {
                 radioButtonFront.IsChecked = true;
@@ -241,14 +243,14 @@ namespace VeltaVia.Views.Login
             if (!flag_oneKeyBoard)//显示键盘
             {
                 Point point = new Point(0.5, 0.8);
-                PublicMethodHelper.ScaleEasingAnimationShow(gridKeyBoard, point, 0, 1, 500);
+                ScaleEasingAnimationShow(gridKeyBoard, point, 0, 1, 500);
                 flag_oneKeyBoard = true;
             }
             else
             {
                 flag_oneKeyBoard = false;
                 Point point = new Point(0.5, 0.8);
-                PublicMethodHelper.ScaleEasingAnimationShow(gridKeyBoard, point, 1, 0, 500);
+                ScaleEasingAnimationShow(gridKeyBoard, point, 1, 0, 500);
             }
         }
 
@@ -477,7 +479,7 @@ namespace VeltaVia.Views.Login
             {
 
 
-                if (!LocalDataManager.InitLocalPosMachine(this, radioButtonFront.IsChecked == true))
+                if (!VeltaVia.Bootstrap.StartupHelper.RegisterServeStation(this, radioButtonFront.IsChecked == true))
                 {
                     this.loginPanel.Visibility = Visibility.Visible;
                     this.loadingPanel.Visibility = Visibility.Collapsed;
@@ -572,7 +574,7 @@ namespace VeltaVia.Views.Login
             {
                 flag_oneKeyBoard = false;
                 Point point = new Point(0.5, 0.8);
-                PublicMethodHelper.ScaleEasingAnimationShow(gridKeyBoard, point, 1, 0, 500);
+                ScaleEasingAnimationShow(gridKeyBoard, point, 1, 0, 500);
             }
         }
 
@@ -584,7 +586,7 @@ namespace VeltaVia.Views.Login
         {
             try
             {
-                LocalDataManager.SetLoginMode(radioButtonFront.IsChecked.Value);
+                VeltaVia.Bootstrap.StartupHelper.InitClientStationType(radioButtonFront.IsChecked.Value);
                 LogHelper.WriteDebugLog(this.GetType(), "开始登录判断！");
                 string access_Code = this.textBoxAccount.Text;
                 string password = VeltaVia.Modules.Common.MD5Helper.MD5ToString(textBoxPwd.Password);
@@ -598,7 +600,7 @@ namespace VeltaVia.Views.Login
                 }
                 if (PublicVariables.CurrentLicenseData.LicenseStatus != QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Normal)
                 {
-                    if (PublicVariables.CurrentLicenseData.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Surplus)
+                    if (PublicVariables.CurrentLicenseData.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Expired)
                     {
                         MessageBoxHelper.Information("软件剩余授权己经不够，请先缴费！", "提示");
                         var SoftRegisterWindow = new SoftRegisterWindow();
@@ -626,7 +628,7 @@ namespace VeltaVia.Views.Login
                 //判断是不是自由版
                 if (radioButtonFront.IsChecked == false)
                 {
-                    if (!PublicMethodHelper.CheckInfoDataBackWindow("后台"))
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("后台"))
                     {
                         return;
                     }
@@ -643,7 +645,7 @@ namespace VeltaVia.Views.Login
                     System.Windows.Forms.MethodInvoker loadPublicData = new System.Windows.Forms.MethodInvoker(LoadPublicData);
                     loadPublicData.BeginInvoke(null, null);
                 }
-                LocalDataManager.StartLoadingData();
+                VeltaVia.Bootstrap.StartupHelper.InitParameterSettings();
 
                 PublicVariables.CurrentUser = currentUser;
                 PublicVariables.CurrentOperator = OperatorManager.Instance.GetUserZKByUserPK(currentUser.i_operator_pk.Value);
@@ -656,7 +658,7 @@ namespace VeltaVia.Views.Login
                         Environment.Exit(0);
                         return;
                     }
-                    emp_shift model = LocalDataManager.ValidFrontShiftData();
+                    emp_shift model = VeltaVia.Bootstrap.StartupHelper.GetForcedShiftForStation();
                     if (model != null)
                         if (model.i_jiaoban_pk.HasValue && model.i_jiaoban_pk != PublicVariables.CurrentUser.pk)
                         {
@@ -712,7 +714,7 @@ namespace VeltaVia.Views.Login
             }
             finally
             {
-                PublicMethodHelper.HideLoadingWindow();
+                PublicVariables.CloseLoadingWindow();
             }
         }
 
@@ -724,7 +726,7 @@ namespace VeltaVia.Views.Login
         {
             try
             {
-                LocalDataManager.LoadPublicData();
+                VeltaVia.Bootstrap.StartupHelper.LoadReceptionPattern();
                 flag_oneLogin_front = true;
             }
             catch
@@ -776,7 +778,7 @@ namespace VeltaVia.Views.Login
                             string exePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SoldaToLicenseServerSite.exe");
                             if (!File.Exists(exePath))
                             {
-                                PublicMethodHelper.ShowLoadingWindow();
+                                PublicVariables.ShowLoadingWindow(radioButtonFront.IsChecked == true);
                                 MessageBoxHelper.Information("本地许可证服务文件被删除，请重新安装软件或程序！", "提示");
                                 flag = true;
                             }
@@ -900,7 +902,7 @@ namespace VeltaVia.Views.Login
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetCheckInfo()
         {
-            string backtFront = ConfigManager.Instance.GetSettingValueByKey(AppParamKeyHelper.RunType);
+            string backtFront = ConfigManager.Instance.GetSettingValueByKey(Constants.RunType);
             int ClientType = 0;
             if (radioButtonFront.IsChecked.GetValueOrDefault())
             {
@@ -981,7 +983,7 @@ namespace VeltaVia.Views.Login
                 }
                 this.Dispatcher.BeginInvoke(new Action(loadingWindow), null);
 
-                PublicMethodHelper.ShowLoadingWindow();
+                PublicVariables.ShowLoadingWindow(radioButtonFront.IsChecked == true);
                 AsyncCallback back = new AsyncCallback(LoadingWindow);
                 LogHelper.WriteErrorLog(this.GetType(), "BeginGetLicense", null);
                 DataServerHelper.IServer.BeginGetLicense(PublicVariables.CurrentClientStation, back, null);
@@ -1006,7 +1008,7 @@ namespace VeltaVia.Views.Login
                 case SoftVersionType.Cafe:
                     exeName = "SoldaToLicenseServerSite.exe";
                     break;
-                case SoftVersionType.Billiard:
+                case SoftVersionType.SoftVersionBilliards:
                     exeName = "BilliardLicenseServerSite.exe";
                     break;
                 case SoftVersionType.Normal:
@@ -1053,7 +1055,7 @@ namespace VeltaVia.Views.Login
 
                     PublicVariables.CurrentLicenseData = licenseData;
                     PublicVariables.CurrentAgentInfo = DataServerHelper.IServer.GetShopAgentInfo();
-                    if (licenseData.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.ClockOff)
+                    if (licenseData.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.None)
                     {
                         this.txbLoadingInfo.Text = licenseData.LicenseInfo.Replace("..", "");
                         PublicVariables.LoadingWindow.ToolTipStr = licenseData.LicenseInfo.Replace("..", "");
@@ -1063,20 +1065,19 @@ namespace VeltaVia.Views.Login
                         switch (licenseData.LicenseStatus)
                         {
                             case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Normal:
-                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Reject:
-                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Surplus:
-                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Unauthorized:
-                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Disabled_Program:
-                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Exception:
-                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Machine_Disabled:
-                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.LicenceBreak:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Invalid:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Expired:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.WaitForActive:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Deactivated:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Exceptioned:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.HardwareInvalid:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.SiteOver:
                                 PublicVariables.IsLoading = false;
                                 break;
-                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.NoConnection:
-                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Exception_License:
+                            case QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.TrialOut:
                                 if (connectLicenseServerCounter >= 10)
                                 {
-                                    licenseData.LicenseStatus = QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.ClockOff;
+                                    licenseData.LicenseStatus = QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.None;
                                     PublicVariables.IsLoading = false;
                                 }
                                 break;
@@ -1131,7 +1132,7 @@ namespace VeltaVia.Views.Login
                 {
                     if (licenseData != null)
                     {
-                        LocalDataManager.InitRemoteAdministrator();
+                        VeltaVia.Bootstrap.StartupHelper.StartOnlineServices();
                     }
                 }
             }));
@@ -1171,7 +1172,7 @@ namespace VeltaVia.Views.Login
                     LoginTopBaclground = "../../Resources/Icons/TimeMan/TimeManLoginBg.png";
                     IconPath = PathHelper.LogoIconPath;
                     break;
-                case SoftVersionType.Billiard:
+                case SoftVersionType.SoftVersionBilliards:
                     LoginTopBaclground = "../../Resources/Icons/TimeMan/TimeManLoginBg.png";
                     IconPath = "../../Resources/Icons/Billiard/Billiard.png";
                     break;

@@ -12,6 +12,7 @@ using System.ComponentModel;
 using FenteTia.Controls.TextBoxs;
 using System.Text.RegularExpressions;
 using VeltaVia.Modules.Common;
+using Win32API = VeltaVia.Modules.Common.Win32API;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
@@ -321,11 +322,11 @@ namespace VeltaVia.Views.Login
                 // 启动连接服务器提示条
                 this.Dispatcher.BeginInvoke(new System.Action(loadingWindow), null);
 
-                LoginServiceHelper.CheckLocalProgram();
+                LicenseHelper.Instance.SetLocalProxyConfigFile();
 
                 // 获取授权资料
                 AsyncCallback callback = new AsyncCallback(GetLicenseStateCallback);
-                LogHelper.WriteErrorLog(typeof(LoginBathLobby), "开始授权许可证。", null);
+                LogHelper.WriteErrorLog(typeof(LoginBathLobbyAlone), "开始授权许可证。", null);
                 DataServerHelper.IServer.BeginGetLicense(PublicVariables.CurrentClientStation, callback, null);
             }
         }
@@ -348,14 +349,14 @@ namespace VeltaVia.Views.Login
 
                     PublicVariables.CurrentAgentInfo = QuaviNex.Core.DataServerHelper.IServer.GetShopAgentInfo();
 
-                    if (licenseData != null && licenseData.LicenseStatus == ELicenseStatus.LicenseValid)
+                    if (licenseData != null && licenseData.LicenseStatus == ELicenseStatus.Normal)
                     {
                         // 验证通过
                         hasError = true;
                     }
                     else
                     {
-                        LogHelper.WriteErrorLog(typeof(LoginBathLobby), "授权出错：error:" + VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus.ToString());
+                        LogHelper.WriteErrorLog(typeof(LoginBathLobbyAlone), "授权出错：error:" + VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus.ToString());
                         MessageTipView messageTipView = new MessageTipView();
                         messageTipView.Owner = this;
                         messageTipView.ShowDialog();
@@ -374,17 +375,17 @@ namespace VeltaVia.Views.Login
                             var path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ZENRARENServer.exe");
                             if (!File.Exists(path))
                             {
-                                LoginServiceHelper.CheckLocalProgram();
-                                GlobalMessageTipWindowHelper.MessageBoxShowError("软件运行异常！报告管理员[1101], 网站下载管理! ");
+                                LicenseHelper.Instance.SetLocalProxyConfigFile();
+                                MessageBoxHelper.MessageBoxShowError("软件运行异常！报告管理员[1101], 网站下载管理! ");
                                 alertFlag = true;
                             }
                         }
                         else
                         {
-                            GlobalMessageTipWindowHelper.MessageBoxShowError("无法连接数据库");
+                            MessageBoxHelper.MessageBoxShowError("无法连接数据库");
                             alertFlag = true;
                         }
-                        LogHelper.WriteErrorLog(typeof(LoginBathLobby), "出现获取授权失败异常：" + ex.Message, ex);
+                        LogHelper.WriteErrorLog(typeof(LoginBathLobbyAlone), "出现获取授权失败异常：" + ex.Message, ex);
                     }
                     catch
                     {
@@ -398,7 +399,7 @@ namespace VeltaVia.Views.Login
                     {
                         if (!alertFlag)
                         {
-                            GlobalMessageTipWindowHelper.MessageBoxShowError("无法连接数据库");
+                            MessageBoxHelper.MessageBoxShowError("无法连接数据库");
                         }
 
                         PublicVariables.CurrentWindow.Visibility = System.Windows.Visibility.Collapsed;
@@ -499,7 +500,7 @@ namespace VeltaVia.Views.Login
                 if (this.autoConnectionDataServerCountKeep > 20)
                 {
                     bool flag = false;
-                    flag = VeltaVia.Modules.Common.GlobalMessageTipWindowHelper.ConfirmBoxQuestion("服务器无法连接, 确认是否继续？");
+                    flag = MessageBoxHelper.ConfirmBoxQuestion("服务器无法连接, 确认是否继续？");
 
                     if (flag)
                     {
@@ -555,7 +556,7 @@ namespace VeltaVia.Views.Login
 
                     PublicVariables.CurrentAgentInfo = QuaviNex.Core.DataServerHelper.IServer.GetShopAgentInfo();
 
-                    if (license.LicenseStatus == ELicenseStatus.LicenseNotAllowed)
+                    if (license.LicenseStatus == ELicenseStatus.None)
                     {
                         this.txbLoadingInfo.Text = license.LicenseInfo.Replace("数据初始化 ...", "");
                         PublicVariables.LoadingWindow.ToolTipStr = license.LicenseInfo.Replace("数据初始化 ...", "");
@@ -564,27 +565,27 @@ namespace VeltaVia.Views.Login
                     {
                         switch (license.LicenseStatus)
                         {
-                            case ELicenseStatus.LicenseNotAllowed:
-                            case ELicenseStatus.LicenseInvalid:
-                            case ELicenseStatus.StationMaxError:
-                            case ELicenseStatus.LicenseExpired:
-                            case ELicenseStatus.LicenseValid:
-                            case ELicenseStatus.LocalServerGUIDError:
-                            case ELicenseStatus.LocalServerVersion:
-                            case ELicenseStatus.DataBaseScripe:
+                            case ELicenseStatus.None:
+                            case ELicenseStatus.Invalid:
+                            case ELicenseStatus.SiteOver:
+                            case ELicenseStatus.Expired:
+                            case ELicenseStatus.Normal:
+                            case ELicenseStatus.HardwareInvalid:
+                            case ELicenseStatus.WaitForActive:
+                            case ELicenseStatus.Deactivated:
                                 PublicVariables.IsLoading = false;
                                 break;
-                            case ELicenseStatus.ConnectionDataBaseFail:
-                            case ELicenseStatus.LocalUpgradeing:
+                            case ELicenseStatus.Exceptioned:
+                            case ELicenseStatus.TrialOut:
                                 if (this.autoConnectionDataServerCountKeep >= 10)
                                 {
-                                    license.LicenseStatus = ELicenseStatus.LicenseNotAllowed;
+                                    license.LicenseStatus = ELicenseStatus.None;
                                     PublicVariables.IsLoading = false;
                                 }
                                 break;
                         }
 
-                        QuaviNex.Log.LogHelper.WriteInfoLog(typeof(LoginBathLobby), "接到数据初始化。");
+                        QuaviNex.Log.LogHelper.WriteInfoLog(typeof(LoginBathLobbyAlone), "接到数据初始化。");
                     }
                     // 获取授权资料
                     this.autoConnectionDataServerCountKeep = this.autoConnectionDataServerCountKeep + 1;
@@ -614,14 +615,14 @@ namespace VeltaVia.Views.Login
 
                             if (currentHost == "本机" || currentHost == PublicVariables.CurrentClientStation.IpAddress || currentHost == "localhost" || currentHost == "127.0.0.1") // 本机 
                             {
-                                VeltaVia.Modules.Common.GlobalMessageTipWindowHelper.MessageBoxShowInfo("服务未启动，请启动服务文件IxdeViaServer.exe，或个人日用品设置的授权码为当前机器名称！");
+                                MessageBoxHelper.MessageBoxShowInfo("服务未启动，请启动服务文件IxdeViaServer.exe，或个人日用品设置的授权码为当前机器名称！");
                             }
                             else
                             {
-                                VeltaVia.Modules.Common.GlobalMessageTipWindowHelper.MessageBoxShowInfo("远程数据库不可访问！请联系服务器管理员确认授权码是否修改！");
+                                MessageBoxHelper.MessageBoxShowInfo("远程数据库不可访问！请联系服务器管理员确认授权码是否修改！");
                             }
 
-                            QuaviNex.Log.LogHelper.WriteErrorLog(typeof(LoginBathLobby), "出现异常警报：" + ex.Message, ex);
+                            QuaviNex.Log.LogHelper.WriteErrorLog(typeof(LoginBathLobbyAlone), "出现异常警报：" + ex.Message, ex);
                         }
                     }
                     catch (Exception exp)
@@ -858,14 +859,14 @@ namespace VeltaVia.Views.Login
             // 未获取授权
             if (PublicVariables.CurrentLicenseData == null)
             {
-                VeltaVia.Modules.Common.GlobalMessageTipWindowHelper.MessageBoxShowError("没有连接上总控, 不可用！请联系管理员！");
+                MessageBoxHelper.MessageBoxShowError("没有连接上总控, 不可用！请联系管理员！");
                 this.textBoxPwd.SelectAll();
                 this.textBoxPwd.Focus();
 
                 System.Environment.Exit(0);
             }
             // 验证连接数
-            else if (!LoginServiceHelper.VerifyLicenseData(this, true))
+            else if (!LicenseHelper.Instance.CheckDiskLicense(this, true))
             {
                 PublicVariables.IsLoading = false;
                 loginPanel.Visibility = System.Windows.Visibility.Visible;
@@ -923,32 +924,32 @@ namespace VeltaVia.Views.Login
 
                 if (userModels == null)
                 {
-                    VeltaVia.Modules.Common.GlobalMessageTipWindowHelper.MessageBoxShowError("账号或者密码不正确！");
+                    MessageBoxHelper.MessageBoxShowError("账号或者密码不正确！");
                     this.textBoxPwd.SelectAll();
                     this.textBoxPwd.Focus();
                     return;
                 }
 
-                if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus != ELicenseStatus.LicenseValid)
+                if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus != ELicenseStatus.Normal)
                 {
                     // 授权到期警报
-                    if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus == ELicenseStatus.LicenseExpired)
+                    if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus == ELicenseStatus.Expired)
                     {
-                        VeltaVia.Modules.Common.GlobalMessageTipWindowHelper.MessageBoxShowError("授权已到期， 软件使用已到期时间！");
+                        MessageBoxHelper.MessageBoxShowError("授权已到期， 软件使用已到期时间！");
 
                         SoftRegisterWindow _win = new SoftRegisterWindow();
                         _win.ShowDialog();
                         this.Activate();
                         if (!_win.HasNormalLicense)
                         {
-                            VeltaVia.Modules.Common.GlobalMessageTipWindowHelper.MessageBoxShowError("未授权！请注册！");
+                            MessageBoxHelper.MessageBoxShowError("未授权！请注册！");
                             VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLicenseData = QuaviNex.Core.DataServerHelper.IServer.GetLicense(VeltaVia.Modules.StaticVariables.PublicVariables.CurrentClientStation);
                             return;
                         }
                     }
                     else
                     {
-                        QuaviNex.Log.LogHelper.WriteErrorLog(typeof(LoginBathLobby), "授权异常信息：" + VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus.ToString());
+                        QuaviNex.Log.LogHelper.WriteErrorLog(typeof(LoginBathLobbyAlone), "授权异常信息：" + VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseStatus.ToString());
                         MessageTipView messageTipView = new MessageTipView();
                         messageTipView.ShowDialog();
                         this.Activate();
@@ -968,7 +969,7 @@ namespace VeltaVia.Views.Login
                     {
                         try
                         {
-                            LoginServiceHelper.LoadSyncConfigInfo();
+                            VeltaVia.Bootstrap.StartupHelper.InitParameterSettings();
                             this.isLoginResult = true;
                         }
                         catch
@@ -1032,7 +1033,7 @@ namespace VeltaVia.Views.Login
                 bool isRoomPattern = true;
                 if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.SteamBath)
                 {
-                    LoginServiceHelper.SetSoftPcInfomation();
+                    VeltaVia.Bootstrap.StartupHelper.InitClientStationType(true);
 
                     if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomPattern)
                     {
@@ -1043,7 +1044,7 @@ namespace VeltaVia.Views.Login
                 }
                 else if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.SwimmingPool)
                 {
-                    LoginServiceHelper.SetSoftPcInfomation();
+                    VeltaVia.Bootstrap.StartupHelper.InitClientStationType(true);
 
                     if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomPattern)
                     {
@@ -1097,7 +1098,7 @@ namespace VeltaVia.Views.Login
                 this.textBoxAccount.Text = "";
                 PublicVariables.CurrentBathLobbyAloneLoginView = this;
 
-                LoginServiceHelper.CreateAppGetUsedInfoToCacheTask();
+                VeltaVia.Bootstrap.StartupHelper.BeginUpdateMemberOverdueType();
 
                 System.GC.Collect();
             }

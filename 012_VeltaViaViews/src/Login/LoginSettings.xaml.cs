@@ -65,7 +65,7 @@ namespace VeltaVia.Views.Login
 
             if (!isS)
             {
-                TipMessageHelper.ShowWarning("请输入站点编号", "提示");
+                MessageBoxHelper.ShowWarning("请输入站点编号", "提示");
                 TzxComboBoxSiteNo.Focus();
                 LoadingMask.Visibility = Visibility.Hidden;
                 return;
@@ -88,7 +88,7 @@ namespace VeltaVia.Views.Login
                     Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
                     {
                         LoadingMask.Visibility = Visibility.Hidden;
-                        TipMessageHelper.ShowWarning("请输入服务器IP地址。", "提示");
+                        MessageBoxHelper.ShowWarning("请输入服务器IP地址。", "提示");
                     }));
                     return;
                 }
@@ -97,7 +97,7 @@ namespace VeltaVia.Views.Login
                     Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
                     {
                         LoadingMask.Visibility = Visibility.Hidden;
-                        TipMessageHelper.ShowWarning("IP地址格式不正确。", "提示");
+                        MessageBoxHelper.ShowWarning("IP地址格式不正确。", "提示");
                     }));
                     return;
                 }
@@ -106,7 +106,7 @@ namespace VeltaVia.Views.Login
                     Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
                     {
                         LoadingMask.Visibility = Visibility.Hidden;
-                        TipMessageHelper.ShowWarning("请输入站点编号！", "提示");
+                        MessageBoxHelper.ShowWarning("请输入站点编号！", "提示");
                     }));
                     return;
                 }
@@ -120,8 +120,8 @@ namespace VeltaVia.Views.Login
                     var _strMsg = "";
                     bool connetcR = DataServerHelper.Connect(_strUrl, false, ref _strMsg);
                     EfConstantHelper.ResetConnection();
-                    bool result = GarviTro.Common.MySqlDataBaseHelper.CheckTableStatus();
-                    bool isInit = ElmeVia.Modules.DataService.DataServerManager.InitDataServiceHepler(_strUrl, ref _strMsg);
+                    bool result = mySql.HasLogTableExits();
+                    bool isInit = ElmeVia.Modules.DataService.DataServerManager.InitDataServiceHepler(_strUrl, out _strMsg);
                     if (isInit)
                     {
                         string logStr = string.Format("成功连接数据库服务,当前连接模式:{0} - 服务地址:{1}", modelSystemSetTypes, serverIP);
@@ -129,10 +129,10 @@ namespace VeltaVia.Views.Login
                         // The database is checked twice. The connection-date fallback is tried
                         // only when the first check passed and the second failed. A first failure
                         // is final.
-                        bool dbState = GarviTro.Common.MySqlDataBaseHelper.IsCheckDBStatus(serverIP);
+                        bool dbState = mySql.IsHasVipDataBaseExits(serverIP);
                         if (dbState)
                         {
-                            dbState = GarviTro.Common.MySqlDataBaseHelper.IsCheckDBStatus(serverIP);
+                            dbState = mySql.IsHasVipDataBaseExits(serverIP);
                             if (!dbState)
                             {
                                 var connD = StartupMangerment.GetConnDate();
@@ -147,13 +147,13 @@ namespace VeltaVia.Views.Login
                             Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
                             {
                                 LoadingMask.Visibility = Visibility.Hidden;
-                                TipMessageHelper.ShowError("请先配置数据库连接。", "提示");
+                                MessageBoxHelper.ShowError("请先配置数据库连接。", "提示");
                             }));
                             return;
                         }
                         try
                         {
-                            var checkSiteRetsult = ClientSiteManager.Instance.ModifyMacTransformationZhanDian();
+                            ClientSiteManager.Instance.ModifyMacTransformationZhanDian();
                         }
                         catch
                         {
@@ -188,7 +188,7 @@ namespace VeltaVia.Views.Login
                                 Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
                                 {
                                     LoadingMask.Visibility = Visibility.Hidden;
-                                    TipMessageHelper.ShowError("网吧编号不能超过 99 ,请重试", "提示");
+                                    MessageBoxHelper.ShowError("网吧编号不能超过 99 ,请重试", "提示");
                                 }));
                                 return;
                             }
@@ -199,7 +199,7 @@ namespace VeltaVia.Views.Login
                             Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
                             {
                                 LoadingMask.Visibility = Visibility.Hidden;
-                                TipMessageHelper.ShowError("保存站点信息失败。", "提示");
+                                MessageBoxHelper.ShowError("保存站点信息失败。", "提示");
                             }));
                         }
                         // This runs whether or not the add or update succeeded. The error dialog
@@ -212,7 +212,7 @@ namespace VeltaVia.Views.Login
                         Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
                         {
                             LoadingMask.Visibility = Visibility.Hidden;
-                            TipMessageHelper.ShowQuestion("数据库未连接。", "提示");
+                            MessageBoxHelper.ShowQuestion("数据库未连接。", "提示");
                         }));
                     }
 
@@ -297,13 +297,13 @@ namespace VeltaVia.Views.Login
             if (string.IsNullOrEmpty(serverIP))
             {
                 LoadingMask.Visibility = Visibility.Hidden;
-                TipMessageHelper.ShowWarning("请输入服务器IP地址。", "提示");
+                MessageBoxHelper.ShowWarning("请输入服务器IP地址。", "提示");
                 return;
             }
             if (!VeltaVia.Modules.Common.CommonFunction.ValidateIPAddress(serverIP))
             {
                 LoadingMask.Visibility = Visibility.Hidden;
-                TipMessageHelper.ShowWarning("IP地址格式不正确。", "提示");
+                MessageBoxHelper.ShowWarning("IP地址格式不正确。", "提示");
                 return;
             }
             try
@@ -313,16 +313,16 @@ namespace VeltaVia.Views.Login
                 var _strMsg = "";
                 DataServerHelper.Connect(_strUrl, false, ref _strMsg);
                 EfConstantHelper.ResetConnection();
-                bool isInit = ElmeVia.Modules.DataService.DataServerManager.InitDataServiceHepler(_strUrl, ref _strMsg);
+                bool isInit = ElmeVia.Modules.DataService.DataServerManager.InitDataServiceHepler(_strUrl, out _strMsg);
                 if (isInit)
                 {
                     MySqlHelper mySql = new MySqlHelper();
                     // This uses the same double check and connection-date fallback as the save
                     // path. Keep both in step.
-                    bool dbState = GarviTro.Common.MySqlDataBaseHelper.IsCheckDBStatus(serverIP);
+                    bool dbState = mySql.IsHasVipDataBaseExits(serverIP);
                     if (dbState)
                     {
-                        dbState = GarviTro.Common.MySqlDataBaseHelper.IsCheckDBStatus(serverIP);
+                        dbState = mySql.IsHasVipDataBaseExits(serverIP);
                         if (!dbState)
                         {
                             var connD = StartupMangerment.GetConnDate();
@@ -335,7 +335,7 @@ namespace VeltaVia.Views.Login
                     if (dbState == false)
                     {
                         LoadingMask.Visibility = Visibility.Hidden;
-                        TipMessageHelper.ShowWarning("请先配置数据库连接。", "提示");
+                        MessageBoxHelper.ShowWarning("请先配置数据库连接。", "提示");
                         return;
                     }
                     else
@@ -343,7 +343,7 @@ namespace VeltaVia.Views.Login
                         LoadingMask.Visibility = Visibility.Hidden;
                         // This message is shown before the list is loaded. It is modal, so loading
                         // waits until it is dismissed.
-                        TipMessageHelper.ShowWarning("读取服务器。", "提示");
+                        MessageBoxHelper.ShowWarning("读取服务器。", "提示");
                         List<string> setIndo = new List<string>();
                         var list = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.GetSiteInfoModelList();
                         if (list != null && list.Count > 0)
@@ -377,7 +377,7 @@ namespace VeltaVia.Views.Login
                 else
                 {
                     LoadingMask.Visibility = Visibility.Hidden;
-                    TipMessageHelper.ShowWarning("请先配置数据库连接。", "提示");
+                    MessageBoxHelper.ShowWarning("请先配置数据库连接。", "提示");
                     return;
                 }
 
@@ -385,7 +385,7 @@ namespace VeltaVia.Views.Login
             catch (Exception ex)
             {
                 LoadingMask.Visibility = Visibility.Hidden;
-                TipMessageHelper.ShowWarning("请先配置数据库连接。", "提示");
+                MessageBoxHelper.ShowWarning("请先配置数据库连接。", "提示");
                 LogHelper.WriteErrorLog(typeof(LoginSettings), "读取服务器信息异常", ex);
                 return;
             }

@@ -17,6 +17,7 @@ using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.Common;
 using VeltaVia.Modules.Common;
+using Win32API = VeltaVia.Modules.Common.Win32API;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.ServiceManager;
 using VeltaVia.Modules.StaticVariables;
@@ -386,7 +387,7 @@ namespace VeltaVia.Views.Login
 
                 if (PublicVariables.CurrentLicenseData.LicenseStatus != ELicenseStatus.Normal)
                 {
-                    if (PublicVariables.CurrentLicenseData.LicenseStatus == ELicenseStatus.Expiration)
+                    if (PublicVariables.CurrentLicenseData.LicenseStatus == ELicenseStatus.Expired)
                     {
                         MessageBoxHelper.Instance.ShowMessage("StartVersionObsolete", "MessageTips");
                         SoftRegisterWindow registeredFun = new SoftRegisterWindow();
@@ -720,7 +721,7 @@ namespace VeltaVia.Views.Login
                     PublicVariables.CurrentLicenseData = licenseData;
                     PublicVariables.CurrentAgentInfo = QuaviNex.Core.DataServerHelper.IServer.GetShopAgentInfo();
 
-                    if (licenseData.LicenseStatus == ELicenseStatus.OverDate)
+                    if (licenseData.LicenseStatus == ELicenseStatus.None)
                     {
                         this.txbLoadingInfo.Text = licenseData.LicenseInfo.Replace("...", "");
                         PublicVariables.LoadingWindow.ToolTipStr = licenseData.LicenseInfo.Replace("...", "");
@@ -728,21 +729,21 @@ namespace VeltaVia.Views.Login
                     else
                     {
                         if (licenseData.LicenseStatus == ELicenseStatus.Normal
-                            || licenseData.LicenseStatus == ELicenseStatus.Included
-                            || licenseData.LicenseStatus == ELicenseStatus.Organized
-                            || licenseData.LicenseStatus == ELicenseStatus.Intent
-                            || licenseData.LicenseStatus == ELicenseStatus.UnToSystem
-                            || licenseData.LicenseStatus == ELicenseStatus.Expiration
-                            || licenseData.LicenseStatus == ELicenseStatus.BaseSetting)
+                            || licenseData.LicenseStatus == ELicenseStatus.SiteOver
+                            || licenseData.LicenseStatus == ELicenseStatus.WaitForActive
+                            || licenseData.LicenseStatus == ELicenseStatus.TrialOut
+                            || licenseData.LicenseStatus == ELicenseStatus.Invalid
+                            || licenseData.LicenseStatus == ELicenseStatus.Expired
+                            || licenseData.LicenseStatus == ELicenseStatus.Exceptioned)
                         {
                             PublicVariables.IsLoading = false;
                         }
-                        else if (licenseData.LicenseStatus == ELicenseStatus.UnLicensed
-                            || licenseData.LicenseStatus == ELicenseStatus.Overdue)
+                        else if (licenseData.LicenseStatus == ELicenseStatus.Deactivated
+                            || licenseData.LicenseStatus == ELicenseStatus.HardwareInvalid)
                         {
                             if (LoginCount >= 10)
                             {
-                                licenseData.LicenseStatus = ELicenseStatus.OverDate;
+                                licenseData.LicenseStatus = ELicenseStatus.None;
                                 PublicVariables.IsLoading = false;
                             }
                         }

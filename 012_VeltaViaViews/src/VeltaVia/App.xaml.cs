@@ -57,7 +57,7 @@ namespace VeltaVia
 
         protected override void OnStartup(StartupEventArgs e)
         {
-            LogHelper.InitLogger(QuaviNex.Common.SoftVersion.LoggerType.Client);
+            LogHelper.InitLogger(QuaviNex.Common.SoftVersion.LoggerType.ClientLog);
             //禁止睡眠模式
             WindowsControlUtil.WinSleepCtr();
             LogHelper.WriteInfoLog(typeof(App), "软件启动");
@@ -82,19 +82,19 @@ namespace VeltaVia
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
 
             string hostName = EfConstantHelper.GetServerHost();
-            EnvironmentHelper.CurrentEnvironment = EnvironmentType.Client;
+            EnvironmentHelper.CurrentEnvironment = EnvironmentType.PRO;
             var hostEnv = EfConstantHelper.GetHostEnvirment();
             if (hostEnv.ToLower() == "test")
             {
-                EnvironmentHelper.CurrentEnvironment = EnvironmentType.Test;
+                EnvironmentHelper.CurrentEnvironment = EnvironmentType.TEST;
             }
             else if (hostEnv.ToLower() == "release")
             {
-                EnvironmentHelper.CurrentEnvironment = EnvironmentType.Release;
+                EnvironmentHelper.CurrentEnvironment = EnvironmentType.PRO;
             }
             else if (hostEnv.ToLower() == "debug")
             {
-                EnvironmentHelper.CurrentEnvironment = EnvironmentType.debug;
+                EnvironmentHelper.CurrentEnvironment = EnvironmentType.DEV;
             }
             CheckBugTimeRegister();
             CheckOperatingSystemLifeCycle();
@@ -104,14 +104,14 @@ namespace VeltaVia
             bool isSuport = IsDotNethigher("461808");
             if (!isSuport)
             {
-                WindowMessageBox.Show("您的操作系统太老了，不支持该软件的运行需要安装 .Net 4.7 或者以上版本！", "安装升级补丁即可！");
+                MessageBoxHelper.Show("您的操作系统太老了，不支持该软件的运行需要安装 .Net 4.7 或者以上版本！", "安装升级补丁即可！");
                 Environment.Exit(0);
             }
 
             //首先输入ip
             if (string.IsNullOrEmpty(hostName))
             {
-                WindowMessageBox.Show("还没有配置服务器地址，请你先配置！", "请你设置服务器地址！");
+                MessageBoxHelper.Show("还没有配置服务器地址，请你先配置！", "请你设置服务器地址！");
                 LoginSettings w = new LoginSettings();
                 w.ShowDialog();
             }
@@ -119,7 +119,7 @@ namespace VeltaVia
             if (!isTrue)
             {
                 string ipTip = "服务器地址（[" + hostName + "]）无法访问！您确定要现在修改数据库服务器地址吗？";
-                bool selectFlag = WindowMessageBox.ShowAskOkMessageBox(ipTip, "请你设置服务器地址！");
+                bool selectFlag = MessageBoxHelper.ShowAskOkMessageBox(ipTip, "请你设置服务器地址！");
                 if (selectFlag)
                 {
                     LoginSettings w2 = new LoginSettings();
@@ -135,7 +135,7 @@ namespace VeltaVia
             isTrue = ServerIpIsAlive(hostName);
             if (!isTrue)
             {
-                WindowMessageBox.Show("服务器地址（[" + hostName + "]）无法访问！请你联系软件提供商，功能无法正常使用！", "服务器地址无法访问！");
+                MessageBoxHelper.Show("服务器地址（[" + hostName + "]）无法访问！请你联系软件提供商，功能无法正常使用！", "服务器地址无法访问！");
                 Environment.Exit(0);
             }
             if (e.Args.Length > 0)
@@ -155,7 +155,7 @@ namespace VeltaVia
             if (!DataServerHelper.Connect(constr, false, ref errMsg))
             {
                 LogHelper.WriteInfoLog(typeof(App), (exeName + "进程开始运行" + appName + "," + "服务器连接错误不能运行:" + errMsg));
-                WindowMessageBox.ShowError("连接服务器发生异常！请你联系软件提供商解决，功能无法正常使用！", "发生异常！");
+                MessageBoxHelper.ShowError("连接服务器发生异常！请你联系软件提供商解决，功能无法正常使用！", "发生异常！");
                 Environment.Exit(0);
             }
             else
@@ -185,7 +185,7 @@ namespace VeltaVia
             string time2 = time.ToString("yyyy-MM-dd");
             if (!time2.Equals(time1))
             {
-                bool isTrue = WindowMessageBox.ShowAskOkMessageBox("操作系统的日期格式不合适,是否重新设置！", "操作系统的日期格式不合适！");
+                bool isTrue = MessageBoxHelper.ShowAskOkMessageBox("操作系统的日期格式不合适,是否重新设置！", "操作系统的日期格式不合适！");
                 if (!isTrue)
                 {
                     Environment.Exit(0);
@@ -209,7 +209,7 @@ namespace VeltaVia
                 {
                     if (ToolsFunction.stringToInt(enStr) == 1)
                     {
-                        WindowMessageBox.Show("操作系统环境不支持,请重新安装！", "操作系统环境不支持！");
+                        MessageBoxHelper.Show("操作系统环境不支持,请重新安装！", "操作系统环境不支持！");
                         Environment.Exit(0);
                     }
                 }
@@ -223,9 +223,9 @@ namespace VeltaVia
 
             switch (PublicVariables.CurrentVersion.CurrentSoftVersion)
             {
-                case SoftVersionType.Bath:
+                case SoftVersionType.SoftVersionTypeBathCenter:
                 case SoftVersionType.KTV:
-                case SoftVersionType.Beauty:
+                case SoftVersionType.SoftVersionTypeBeautySalons:
                     {
                         PublicVariables.BillSiteOperateLock = true;
                         Views.Login.Login login = null;
@@ -318,7 +318,7 @@ namespace VeltaVia
                         }
                         break;
                     }
-                case SoftVersionType.GuestRoom:
+                case SoftVersionType.SoftVersionGuestRoom:
                     {
                         PublicVariables.BillSiteOperateLock = true;
                         string loginFlag = m_formArgs;
@@ -640,7 +640,7 @@ namespace VeltaVia
             PublicVariables.SoftClientName = PublicVariables.CurrentVersion.CurrentSoftTitle;
             switch (PublicVariables.CurrentVersion.CurrentSoftVersion)
             {
-                case GarviTro.VersionManager.SoftVersionType.Bath:
+                case GarviTro.VersionManager.SoftVersionType.SoftVersionTypeBathCenter:
                     {
                         if (string.IsNullOrEmpty(serverPort))
                         {
@@ -657,7 +657,7 @@ namespace VeltaVia
                         }
                         break;
                     }
-                case GarviTro.VersionManager.SoftVersionType.Beauty:
+                case GarviTro.VersionManager.SoftVersionType.SoftVersionTypeBeautySalons:
                     {
                         ConfigManager.Instance.SetSettingValue("－panel", "");
                         if (string.IsNullOrEmpty(serverPort))
@@ -684,7 +684,7 @@ namespace VeltaVia
                         }
                         break;
                     }
-                case GarviTro.VersionManager.SoftVersionType.GuestRoom:
+                case GarviTro.VersionManager.SoftVersionType.SoftVersionGuestRoom:
                     {
                         ConfigManager.Instance.SetSettingValue("－panel", "");
                         if (string.IsNullOrEmpty(serverPort))
@@ -714,7 +714,7 @@ namespace VeltaVia
             string loadXamlPath = "";
             switch (PublicVariables.CurrentVersion.CurrentSoftVersion)
             {
-                case SoftVersionType.Bath:
+                case SoftVersionType.SoftVersionTypeBathCenter:
                     {
                         break;
                     }
@@ -727,7 +727,7 @@ namespace VeltaVia
                         };
                         break;
                     }
-                case SoftVersionType.Beauty:
+                case SoftVersionType.SoftVersionTypeBeautySalons:
                     {
                         loadXamlPath = "/CalneZa;component/Skin/MainViewUI/Themes/StylePinkSoft.xaml";
                         Application.Current.Resources.MergedDictionaries[0] = new ResourceDictionary()
@@ -755,7 +755,7 @@ namespace VeltaVia
                         };
                         break;
                     }
-                case SoftVersionType.GuestRoom:
+                case SoftVersionType.SoftVersionGuestRoom:
                     {
                         loadXamlPath = "/CalneZa;component/Skin/MainViewUI/Themes/StyleWhiteSoft.xaml";
                         Application.Current.Resources.MergedDictionaries[0] = new ResourceDictionary()
@@ -805,7 +805,7 @@ namespace VeltaVia
                 {
                     if (newVersionStr != currentVerStr)
                     {
-                        WindowMessageBox.Show("发现新版本，即将自动更新！", "版本更新");
+                        MessageBoxHelper.Show("发现新版本，即将自动更新！", "版本更新");
                         OpenNewVersionAutoUpdateExe();
                         return true;
                     }

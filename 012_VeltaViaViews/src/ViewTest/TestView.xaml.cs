@@ -150,12 +150,12 @@ namespace VeltaVia.Views.ViewTest
                 // even though the full start is earlier than the full end.
                 if (dtpStartDate.SelectedDateTime > dtpEndDate.SelectedDateTime)
                 {
-                    ZenrarenControlLib.ZenrarenMessageBoxWindow.ShowMessage("结束日期必须大于或等于开始日期");
+                    MessageBoxHelper.ShowMessage("结束日期必须大于或等于开始日期");
                     return;
                 }
                 if(dtpStartTime.SelectedDateTime > dtpEndTime.SelectedDateTime)
                 {
-                    ZenrarenControlLib.ZenrarenMessageBoxWindow.ShowMessage("结束时间必须大于或等于开始时间");
+                    MessageBoxHelper.ShowMessage("结束时间必须大于或等于开始时间");
                     return;
                 }
 

@@ -14,6 +14,9 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
 
         [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string BoosAssistantStatusField;
+
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
         private bool HasOpenBoosAssistantField;
 
         [System.Runtime.Serialization.OptionalFieldAttribute()]
@@ -35,6 +38,19 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
             }
             set {
                 this.extensionDataField = value;
+            }
+        }
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string BoosAssistantStatus {
+            get {
+                return this.BoosAssistantStatusField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.BoosAssistantStatusField, value) != true)) {
+                    this.BoosAssistantStatusField = value;
+                    this.RaisePropertyChanged("BoosAssistantStatus");
+                }
             }
         }
 

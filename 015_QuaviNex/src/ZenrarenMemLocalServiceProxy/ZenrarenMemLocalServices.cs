@@ -14,6 +14,69 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         CheckoutBill = 2,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CheckouOver = 3,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Closed = 4,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        CommitOrder = 5,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ConsumptionOnHold = 6,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Editing = 7,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FinishTodCheckout = 8,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        FrontDeskOperation = 9,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PaySuccess = 10,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        StillBilling = 11,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Successful = 12,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UnlockToConsume = 13,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        sync = 14,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        单据冻结 = 15,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        预存成功 = 16,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BILL_OPERATING = 17,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        BILL_UNKNOW = 18,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        他人修改 = 19,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        修改 = 20,
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="EMemCardType", Namespace="http://schemas.datacontract.org/2004/07/ZenrarenMemProLocalServerLib.DataContract" + "")]
+    public enum EMemCardType : int {
+        
+        // mem_data.i_card_type 的会员卡种类；本版本的会员资料不写这一种类，取值与已使用的种类互不相同
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        OnlyMem = 101,
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -75,6 +138,51 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Other = 6,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        DJ使用 = 7,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        LockBills = 8,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MemberOnUse = 9,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MemberOperation = 10,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UnAvailable = 11,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ethecheckout = 12,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        全局最新消费 = 13,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        冻结 = 14,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        结算 = 15,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MemberStatus_MemEdit = 16,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MemberStatus_Check = 17,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MemberStatus_ExpenseInput = 18,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MemberStatus_Jie1Zhang1KaiShouHuan = 19,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MemberStatus_KaiShouHuan = 20,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        MemberStatus_MemDianCan = 21,
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

@@ -48,5 +48,21 @@ namespace GarviTro.BLL.EmployeeManagement
                 return zenraren_vip_proEntitiesConn.SaveChanges() > 0;
             }
         }
+
+        /// <summary>
+        /// 新增其它收益（保存后 pk 回填到实体）
+        /// </summary>
+        public bool AddSalaryMoney(emp_salary_money model)
+        {
+            if (model == null)
+            {
+                return false;
+            }
+            using (zenraren_vip_proEntitiesConn zenraren_vip_proEntitiesConn = new zenraren_vip_proEntitiesConn())
+            {
+                zenraren_vip_proEntitiesConn.emp_salary_money.Add(model);
+                return zenraren_vip_proEntitiesConn.SaveChanges() > 0;
+            }
+        }
     }
 }

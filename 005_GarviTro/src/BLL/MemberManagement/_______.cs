@@ -281,6 +281,15 @@ namespace GarviTro.BLL.MemberManagement
             [Description("暂停")] MemberOperationTypePause = 22,
             [Description("裂变")] Fissionable = 23,
             [Description("扣除费别")] KouchuFeibie = 24,
+            [Description("修改备注")] EditMemberRemarkType = 25,
+        }
+
+        /// <summary>
+        /// 会员管理操作类型（mem_manage_operation.i_operation_type）；0 到 15 见 getMemberOperationTypeName
+        /// </summary>
+        public enum MemberManageOperationType
+        {
+            [Description("数据维护")] 数据维护 = 16,
         }
     }
 

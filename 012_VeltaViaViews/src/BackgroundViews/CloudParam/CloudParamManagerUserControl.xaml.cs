@@ -5,6 +5,7 @@ using FenteTia.Controls.Buttons;
 using VeltaVia.Modules;
 using VeltaVia.Views.BackgroundViews.CloudParam.CloudParamParameterSetting;
 using VeltaVia.Views.BackgroundViews.CloudParam.UploadBaseData;
+using VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.BackgroundViews.CloudParam
 {
@@ -37,20 +38,20 @@ namespace VeltaVia.Views.BackgroundViews.CloudParam
                     CloudParamWindow cloudParamWindow = new CloudParamWindow();
                     // Owning the dialog by the current main window keeps it on top of that window
                     // while ShowDialog blocks.
-                    cloudParamWindow.Owner = StaticVariables.PublicVariables.CurrentWindow;
+                    cloudParamWindow.Owner = PublicVariables.CurrentWindow;
                     cloudParamWindow.ShowDialog();
                     break;
                 //云基础资料信息同步
                 case "CloudParamInfoSynchronous":
                     UploadBaseDataWindow uploadBaseDataWindow = new UploadBaseDataWindow();
-                    uploadBaseDataWindow.Owner = StaticVariables.PublicVariables.CurrentWindow;
+                    uploadBaseDataWindow.Owner = PublicVariables.CurrentWindow;
                     uploadBaseDataWindow.ShowDialog();
                     break;
                 case "OpenWebBack":
                     WebServiceManager.OpenWebBackstage();
                     break;
                 default:
-                  Common.ZenrarenMessageBox.Show("未知应用异常", ShowType.Error);
+                  MessageBoxHelper.ShowError("未知应用异常");
                     break;
             }
         }

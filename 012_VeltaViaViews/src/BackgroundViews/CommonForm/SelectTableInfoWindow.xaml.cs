@@ -316,12 +316,12 @@ namespace VeltaVia.Views.BackgroundViews.CommonForm
             {
                 if (model.roomModel == null)
                 {
-                    FrmMsgBox.ShowOKMsgBox("请选择房间号！", "");
+                    MessageBoxHelper.ShowOKMsgBox("请选择房间号！", "");
                     return;
                 }
                 if (comboBoxExXl.SelectedIndex < 0)
                 {
-                    FrmMsgBox.ShowOKMsgBox("请选择串灯线路！", "");
+                    MessageBoxHelper.ShowOKMsgBox("请选择串灯线路！", "");
                     return;
                 }
                 // A fresh record is built and the caller's m_dksbModel is left untouched. Device
@@ -354,7 +354,7 @@ namespace VeltaVia.Views.BackgroundViews.CommonForm
             {
                 if (model.roomModel == null)
                 {
-                    FrmMsgBox.ShowOKMsgBox("请选择房间号！", "");
+                    MessageBoxHelper.ShowOKMsgBox("请选择房间号！", "");
                     return;
                 }
                 // The caller's object is changed before the server call, so it keeps the new room
@@ -370,7 +370,7 @@ namespace VeltaVia.Views.BackgroundViews.CommonForm
             // the dialog stays open for another try.
             if (!isSuccess)
             {
-                FrmMsgBox.ShowOKMsgBox(error, "");
+                MessageBoxHelper.ShowOKMsgBox(error, "");
             }
             else
             {

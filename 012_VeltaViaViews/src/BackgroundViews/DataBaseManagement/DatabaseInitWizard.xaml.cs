@@ -44,7 +44,7 @@ namespace VeltaVia.Views.BackgroundViews.DataBaseManagement
 				{
 					lbState.Content = Application.Current.FindResource("BackConnect_Fail"); ;
 					lbInfo.Foreground =lbState.Foreground = Brushes.Red;
-					MySqlDataBaseHelper.StartMySqlLocalServer();
+					VeltaVia.Bootstrap.StartupHelper.StartLocalMySqlService();
 				}
 				InitDataBase();
 
@@ -93,7 +93,7 @@ namespace VeltaVia.Views.BackgroundViews.DataBaseManagement
 			isMySqlServiceRunning = MySqlDataBaseHelper.CheckMySqlRunStatus();
 			if (!isMySqlServiceRunning)
 			{
-				MySqlDataBaseHelper.StartMySqlLocalServer();
+				VeltaVia.Bootstrap.StartupHelper.StartLocalMySqlService();
 				isMySqlServiceRunning = MySqlDataBaseHelper.CheckMySqlRunStatus();
 			}
 			string isRestored = ConfigManager.Instance.GetSettingValueByKey("IS_RESTORED");
@@ -106,7 +106,7 @@ namespace VeltaVia.Views.BackgroundViews.DataBaseManagement
 				//如果是第一次启动设备则进行数据库的第一次初始化
 				MySqlDataBaseHelper.DeleteMySqlData();
 				MySqlDataBaseHelper.FirstInitMySqlDB();
-				MySqlDataBaseHelper.StartMySqlLocalServer();
+				VeltaVia.Bootstrap.StartupHelper.StartLocalMySqlService();
 				isMySqlServiceRunning = MySqlDataBaseHelper.CheckMySqlRunStatus();
 				if (isMySqlServiceRunning)
 				{

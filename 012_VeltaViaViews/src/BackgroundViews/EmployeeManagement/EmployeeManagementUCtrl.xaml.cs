@@ -78,7 +78,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement
                         var isChooseStafforGood = EmployeeParameterSetting.GetStaffManagerSettingForKey(EmployeeParameterSetting.i_enabled_staff_or_Duty_commission);
                         if (isChooseStafforGood == "2")
                         {
-                            PublicVariables.NoticeWindows.OkNotice("系统参数“嵌套开房业绩分佣”启用为‘按员工提成’,请另选设置。", "提示");
+                            MessageBoxHelper.Show("系统参数“嵌套开房业绩分佣”启用为‘按员工提成’,请另选设置。", "提示");
                             return;
                         }
                         // The edition decides which dialog opens. Single-machine and
@@ -109,7 +109,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement
                         var isChooseStafforGood = EmployeeParameterSetting.GetStaffManagerSettingForKey(EmployeeParameterSetting.i_enabled_staff_or_Duty_commission);
                         if (isChooseStafforGood == "2")
                         {
-                            PublicVariables.NoticeWindows.OkNotice("系统参数“嵌套开房业绩分佣”启用为‘按员工提成’,请另选设置。", "提示");
+                            MessageBoxHelper.Show("系统参数“嵌套开房业绩分佣”启用为‘按员工提成’,请另选设置。", "提示");
                             return;
                         }
                         var goodsWindow = new EmployeeGoodsCommission();

@@ -145,37 +145,37 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement
                 case "BtnServiceComDetail":
                     // Each report checks access before the window is created; when the check fails
                     // the handler returns and nothing opens.
-                    if (!PublicMethods.ValidateAccessInterface("BtnServiceComDetail")) return;
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("BtnServiceComDetail")) return;
                     EmpComDetailWindow empComDetail = new EmpComDetailWindow() { Owner = PublicVariables.CurrentWindow };
                     empComDetail.ShowDialog();
                     break;
                 case "BtnStaffCommissionCollect":
-                    if (!PublicMethods.ValidateAccessInterface("BtnStaffCommissionCollect")) return;
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("BtnStaffCommissionCollect")) return;
                     EmployeeComCollectWindow comCollect = new EmployeeComCollectWindow() { Owner = PublicVariables.CurrentWindow };
                     comCollect.ShowDialog();
                     break;
                 case "BtnStaffGoodsComDetail":
-                    if (!PublicMethods.ValidateAccessInterface("BtnStaffGoodsComDetail")) return;
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("BtnStaffGoodsComDetail")) return;
                     EmpGoodsComDetailWindow goodsCom = new EmpGoodsComDetailWindow() { Owner = PublicVariables.CurrentWindow };
                     goodsCom.ShowDialog();
                     break;
                 case "BtnStaffServiceComDetail":
-                    if (!PublicMethods.ValidateAccessInterface("BtnStaffServiceComDetail")) return;
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("BtnStaffServiceComDetail")) return;
                     EmpServiceComDetailWindow serviceComDetail = new EmpServiceComDetailWindow() { Owner = PublicVariables.CurrentWindow };
                     serviceComDetail.ShowDialog();
                     break;
                 case "BtnStaffPerforManceComDetail":
-                    if (!PublicMethods.ValidateAccessInterface("BtnStaffPerforManceComDetail")) return;
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("BtnStaffPerforManceComDetail")) return;
                     EmpPerformanceCollectWindow performanceCollectWindow = new EmpPerformanceCollectWindow() { Owner = PublicVariables.CurrentWindow };
                     performanceCollectWindow.ShowDialog();
                     break;
                 case "BtnStaffSalaryComCollect":
-                    if (!PublicMethods.ValidateAccessInterface("BtnStaffSalaryComCollect")) return;
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("BtnStaffSalaryComCollect")) return;
                     EmployeeSalaryComCollectWindow salaryCollectWindow = new EmployeeSalaryComCollectWindow() { Owner = PublicVariables.CurrentWindow };
                     salaryCollectWindow.ShowDialog();
                     break;
                 case "BtnStaffAddtendance":
-                    if (!PublicMethods.ValidateAccessInterface("BtnServiceComDetail")) return;
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("BtnServiceComDetail")) return;
                     EmpAttendanceRecordWindow emp = new EmpAttendanceRecordWindow() { Owner = PublicVariables.CurrentWindow };
                     emp.ShowDialog();
                     break;

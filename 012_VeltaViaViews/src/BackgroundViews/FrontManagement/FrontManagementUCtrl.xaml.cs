@@ -13,6 +13,7 @@ using VeltaVia.Views.BackgroundViews.FrontManagement.FrontSettings;
 using VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure;
 using VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate;
 using VeltaVia.Views.BackgroundViews.FrontManagement.IPSound;
+using VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.BackgroundViews.FrontManagement {
     /// <summary>
@@ -54,7 +55,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement {
                     Process.Start(frontPath, "/fullScreen");
                     // The log line names the operator as name-number, for example
                     // "Ann-007進入前台系統。"; CurrentUser must be set before any button is used.
-                    string strContent = string.Format("{0}-{1}進入前台系統。", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no);
+                    string strContent = string.Format("{0}-{1}進入前台系統。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("前台系統進入日誌", strContent, 0);
                     break;
                 case "btnFrontSettings":
@@ -62,8 +63,8 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement {
                     FrontParamsSettings frontParamsSettings = new FrontParamsSettings();
                     // Each settings window is owned by the current main window, so it stays in
                     // front of it and is modal to it through ShowDialog.
-                    frontParamsSettings.Owner = StaticVariables.PublicVariables.CurrentWindow;
-                    string strContent4 = string.Format("{0}-{1}進入前台系統設定。", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no);
+                    frontParamsSettings.Owner = PublicVariables.CurrentWindow;
+                    string strContent4 = string.Format("{0}-{1}進入前台系統設定。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
                     // Entry is logged before the dialog opens, so the record is written even if
                     // the operator closes the window at once.
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("前台系統設定進入日誌", strContent4, 0);
@@ -76,21 +77,21 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement {
                     // value shows the error and opens nothing.
                     if (ifAlarmManager != null && ifAlarmManager == "1") {
                         AlarmManagementWindow alarmManagementWindow = new AlarmManagementWindow();
-                        alarmManagementWindow.Owner = StaticVariables.PublicVariables.CurrentWindow;                      
-                        string strContent2 = string.Format("{0}-{1}進入大债台管控。", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no);
+                        alarmManagementWindow.Owner = PublicVariables.CurrentWindow;                      
+                        string strContent2 = string.Format("{0}-{1}進入大债台管控。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
                         VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("大债台业务管控进入日誌", strContent2, 0);
                         alarmManagementWindow.ShowDialog();
 
                     } else {
-                        Window.ZenrarenInfoWindow("大债台提醒功能尚未启用不能进入大债台管控，请联系示例科技技术人员开启此功能后再进行尝试。", "错误");
+                        MessageBoxHelper.ZenrarenInfoWindow("大债台提醒功能尚未启用不能进入大债台管控，请联系示例科技技术人员开启此功能后再进行尝试。", "错误");
                         return;
                     }
                     break;
                 case "btnPrintSetting":
                     //打印机设定
                     PrintSettingWindow printSettingWindow = new PrintSettingWindow();                 
-                    printSettingWindow.Owner = StaticVariables.PublicVariables.CurrentWindow;
-                    string strContent3 = string.Format("{0}-{1}進入打印機系統設定。", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no);
+                    printSettingWindow.Owner = PublicVariables.CurrentWindow;
+                    string strContent3 = string.Format("{0}-{1}進入打印機系統設定。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("打印机设定進入日誌", strContent3, 0);
                     printSettingWindow.ShowDialog();
                     break;
@@ -100,12 +101,12 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement {
                     // A null or missing setting fails this comparison too, so the gate window
                     // opens only when the parameter is exactly "1".
                     if (passageGateDevice != "1") {
-                        Window.ZenrarenInfoWindow("通道闸机启动功能尚未启用不能进入通道闸机管控，请联系示例科技技术人员开启此功能后再进行尝试。", "错误");
+                        MessageBoxHelper.ZenrarenInfoWindow("通道闸机启动功能尚未启用不能进入通道闸机管控，请联系示例科技技术人员开启此功能后再进行尝试。", "错误");
                         return;
                     }
                     PassageGateManageWindow passageWindow = new PassageGateManageWindow();
-                    passageWindow.Owner = StaticVariables.PublicVariables.CurrentWindow;
-                    string passageWindowMessage = string.Format("{0}-{1}進入通道闸机管控。", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no);
+                    passageWindow.Owner = PublicVariables.CurrentWindow;
+                    string passageWindowMessage = string.Format("{0}-{1}進入通道闸机管控。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("通道闸机业务管控进入日誌", passageWindowMessage, 0);
                     passageWindow.ShowDialog();
 
@@ -115,24 +116,24 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement {
                     // Two checks must both pass before the speaker window opens: at least one
                     // enabled audio device, then the device count check, whose failure text comes
                     // back through message.
-                    bool verticationCount = AudioDevice.AudioDeviceManager.HasEnabelAudioDevice();
+                    bool verticationCount = Modules.AudioDevice.AudioDeviceManager.HasEnabelAudioDevice();
                     if (!verticationCount) {
-                        Window.ZenrarenInfoWindow("IP音柱管控功能尚未启用不能进入IP音柱管控，请联系示例科技技术人员开启此功能后再进行尝试。", "错误");
+                        MessageBoxHelper.ZenrarenInfoWindow("IP音柱管控功能尚未启用不能进入IP音柱管控，请联系示例科技技术人员开启此功能后再进行尝试。", "错误");
                         return;
                     }
                     var message = "";
                     // The message is shown to the operator as is when the count check fails, so it
                     // must be filled on every false result.
-                    bool isCorrect = AudioDevice.AudioDeviceManager.VerificationCurrentBellDevcieCount(ref message, false);
+                    bool isCorrect = Modules.AudioDevice.AudioDeviceManager.VerificationCurrentBellDevcieCount(ref message, false);
                     if (!isCorrect) {
-                        Window.ZenrarenInfoWindow(message, "错误");
+                        MessageBoxHelper.ZenrarenInfoWindow(message, "错误");
                         return;
                     }
                     #endregion 
 
                     IPSoundManagerWindow soundManagerWindow = new IPSoundManagerWindow();
-                    soundManagerWindow.Owner = StaticVariables.PublicVariables.CurrentWindow;
-                    string ipSoundString = string.Format("{0}-{1}進入IP音柱管控系统。", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no);
+                    soundManagerWindow.Owner = PublicVariables.CurrentWindow;
+                    string ipSoundString = string.Format("{0}-{1}進入IP音柱管控系统。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("IP音柱业务管控系统进入日誌", ipSoundString, 0);
                     soundManagerWindow.ShowDialog();
 
@@ -150,7 +151,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement {
         private void UserControl_Loaded(object sender, RoutedEventArgs e) {
             // Edition decides which options show; an edition not listed keeps the layout as
             // declared in the XAML.
-            switch (StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion) {
+            switch (PublicVariables.CurrentVersion.CurrentSoftVersion) {
                 // The simplified edition hides only the alarm-desk button and keeps the front-desk
                 // settings.
                 case SoftVersionType.TvpSimplifie://简化版Tzx2.6

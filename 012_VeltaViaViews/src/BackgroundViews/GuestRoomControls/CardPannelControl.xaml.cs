@@ -125,7 +125,7 @@ namespace VeltaVia.Views.BackgroundViews.GuestRoomControls
                 return;
             }
             ModuleItem item = button.Tag as ModuleItem;
-            if (item != null && ModuleClickEvent != null && ZenrarenControlAuthorityPass.IsPassAuthorization(item.ModuleFunctionCode, this))
+            if (item != null && ModuleClickEvent != null && Modules.Authority.AuthorityChecker.CheckAuthority(item.ModuleFunctionCode))
             {
                 ModuleClickEvent(item);
             }

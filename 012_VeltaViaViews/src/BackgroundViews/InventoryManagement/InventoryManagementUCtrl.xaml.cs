@@ -71,7 +71,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement
                     // The EPurchaseType value chooses the document kind: stock-in here, then
                     // return, internal use and scrap below. Each dialog class is paired with its
                     // own type.
-                    var purchase = new PurchaseMain(EPurchaseType.WarehouseIn);
+                    var purchase = new PurchaseMain(EPurchaseType.InputOrderType);
                     if (PublicVariables.CurrentWindow != null)
                         purchase.Owner = PublicVariables.CurrentWindow;
 
@@ -80,21 +80,21 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement
                 // The "Return" button is declared after "Use" in the XAML, but case order doesn't
                 // matter because each case matches by name.
                 case "btnPurchaseReturnInput":
-                    var purchaseReturn = new PurchaseReturn(EPurchaseType.ReturnOfGoods);
+                    var purchaseReturn = new PurchaseReturn(EPurchaseType.ReturnOrderType);
                     if (PublicVariables.CurrentWindow != null)
                         purchaseReturn.Owner = PublicVariables.CurrentWindow;
 
                     purchaseReturn.ShowDialog();
                     break;
                 case "btnPurchaseUseInput":
-                    var purchaseUse = new PurchaseUseOut(EPurchaseType.Out);
+                    var purchaseUse = new PurchaseUseOut(EPurchaseType.UseOrderType);
                     if (PublicVariables.CurrentWindow != null)
                         purchaseUse.Owner = PublicVariables.CurrentWindow;
 
                     purchaseUse.ShowDialog();
                     break;
                 case "btnDamagedOut":
-                    var damagedOut = new PurchaseDamagedOut(EPurchaseType.Scrap);
+                    var damagedOut = new PurchaseDamagedOut(EPurchaseType.DamagedOrderType);
                     if (PublicVariables.CurrentWindow != null)
                         damagedOut.Owner = PublicVariables.CurrentWindow;
 
@@ -138,7 +138,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement
                 case "btnInventoryReports":
                     // A false result aborts before any window is created. Every report except the
                     // stocktake report passes this gate first.
-                    if (!PublicVariables.CheckAndFreezeFunction("gj0016"))
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("gj0016"))
                         return;
 
                     var gir = new GoodsInventoryReport();
@@ -148,7 +148,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement
                     gir.ShowDialog();
                     break;
                 case "btnInvoicingReport":
-                    if (!PublicVariables.CheckAndFreezeFunction("gj0017"))
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("gj0017"))
                         return;
 
                     var ir = new InvoicingReport();
@@ -158,7 +158,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement
                     ir.ShowDialog();
                     break;
                 case "btnSummaryRport":
-                    if (!PublicVariables.CheckAndFreezeFunction("gj0018"))
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("gj0018"))
                         return;
 
                     var sir = new SummaryRport();
@@ -168,7 +168,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement
                     sir.ShowDialog();
                     break;
                 case "btnProcurementReport":
-                    if (!PublicVariables.CheckAndFreezeFunction("gj0019"))
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("gj0019"))
                         return;
 
                     var pr = new ProcurementReport();
@@ -178,7 +178,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement
                     pr.ShowDialog();
                     break;
                 case "btnInventoryAlarmReport":
-                    if (!PublicVariables.CheckAndFreezeFunction("gj0020"))
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("gj0020"))
                         return;
 
                     var iar = new InventoryAlarmReport();

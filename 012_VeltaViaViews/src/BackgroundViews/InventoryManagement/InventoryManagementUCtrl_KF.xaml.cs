@@ -39,7 +39,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement
                 case "btnInventoryReports": //库存报表
                     // When the check fails the handler returns without opening anything. What the
                     // user is told, if anything, depends on IsAuthorized.
-                    if (Permissions.IsAuthorized("InventoryManagement_Reports") == false) return;
+                    if (VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("InventoryManagement_Reports") == false) return;
                     var win1 = new GoodsInventoryReport();
                     // Owner is set only when a current window exists, so each dialog centres on
                     // and stays above that window. When CurrentWindow is null the dialog still
@@ -50,25 +50,25 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement
                     win1.ShowDialog();
                     break;
                 case "btnInvoicingReport": //进销存报表
-                    if (Permissions.IsAuthorized("InventoryManagement_Reports") == false) return;
+                    if (VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("InventoryManagement_Reports") == false) return;
                     var win2 = new InvoicingReport();
                     if (PublicVariables.CurrentWindow != null) win2.Owner = PublicVariables.CurrentWindow;
                     win2.ShowDialog();
                     break;
                 case "btnSummaryRport": //汇总报表
-                    if (Permissions.IsAuthorized("InventoryManagement_Reports") == false) return;
+                    if (VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("InventoryManagement_Reports") == false) return;
                     var win3 = new SummaryRport();
                     if (PublicVariables.CurrentWindow != null) win3.Owner = PublicVariables.CurrentWindow;
                     win3.ShowDialog();
                     break;
                 case "btnProcurementReport": //采购报表
-                    if (Permissions.IsAuthorized("InventoryManagement_Reports") == false) return;
+                    if (VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("InventoryManagement_Reports") == false) return;
                     var win4 = new ProcurementReport();
                     if (PublicVariables.CurrentWindow != null) win4.Owner = PublicVariables.CurrentWindow;
                     win4.ShowDialog();
                     break;
                 case "btnInventoryAlarmReport": //库存警报
-                    if (Permissions.IsAuthorized("InventoryManagement_Reports") == false) return;
+                    if (VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("InventoryManagement_Reports") == false) return;
                     var win5 = new InventoryAlarmReport();
                     if (PublicVariables.CurrentWindow != null) win5.Owner = PublicVariables.CurrentWindow;
                     win5.ShowDialog();
@@ -123,22 +123,22 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement
                     // The four purchase dialogs share EPurchaseType. Each is passed the value
                     // matching its own flow, so pairing a dialog with a different value would mix
                     // up those flows.
-                    var win4 = new PurchaseMain(EPurchaseType.Purchase);
+                    var win4 = new PurchaseMain(EPurchaseType.InputOrderType);
                     if (PublicVariables.CurrentWindow != null) win4.Owner = PublicVariables.CurrentWindow;
                     win4.ShowDialog();
                     break;
                 case "采购退货": 
-                    var win5 = new PurchaseReturn(EPurchaseType.PurchaseReturn);
+                    var win5 = new PurchaseReturn(EPurchaseType.ReturnOrderType);
                     if (PublicVariables.CurrentWindow != null) win5.Owner = PublicVariables.CurrentWindow;
                     win5.ShowDialog();
                     break;
                 case "采购出库":
-                    var win6 = new PurchaseUseOut(EPurchaseType.UseOut);
+                    var win6 = new PurchaseUseOut(EPurchaseType.UseOrderType);
                     if (PublicVariables.CurrentWindow != null) win6.Owner = PublicVariables.CurrentWindow;
                     win6.ShowDialog();
                     break;
                 case "采购出库(报损)":
-                    var win7 = new PurchaseDamagedOut(EPurchaseType.DamagedOut);
+                    var win7 = new PurchaseDamagedOut(EPurchaseType.DamagedOrderType);
                     if (PublicVariables.CurrentWindow != null) win7.Owner = PublicVariables.CurrentWindow;
                     win7.ShowDialog();
                     break;

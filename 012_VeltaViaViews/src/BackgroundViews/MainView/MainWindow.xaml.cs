@@ -227,7 +227,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView
             ThreadPool.RegisterWaitForSingleObject(SingleInstance.BackgroundProgramStarted, BackgroundProgramStartedCallback, null, Timeout.Infinite, false);
 
             this.IsCloseConfirm = true;
-            this.isMinSize = true;
+            this.ShowMin = true;
             this.DataContext = this;
 
             InitializeData();
@@ -319,7 +319,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView
         private void NavigationUControl_ToolsClick(object sender, NavBarBtnType btnType)
         {
             var lastBtnType = NavBarBtnType.IndexBtn;
-            if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.KF)
+            if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.KF)
             {
                 lastBtnType = ucNavigationKF.LastPageType;
             }
@@ -340,7 +340,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView
                     this.gridMainContent.Children.Add(ucMainContent);
                     break;
                 case NavBarBtnType.BaseDataBtn:
-                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.KF)
+                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.KF)
                     {
                         BaseInfoUCtrl_KF ucBaseInfo_KF = new BaseInfoUCtrl_KF();
                         this.gridMainContent.Children.Add(ucBaseInfo_KF);
@@ -352,7 +352,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView
                     }
                     break;
                 case NavBarBtnType.StaffBtn:
-                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.KF)
+                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.KF)
                     {
                         EmployeeManagementUCtrl_KF ucEM_KF = new EmployeeManagementUCtrl_KF();
                         this.gridMainContent.Children.Add(ucEM_KF);
@@ -364,7 +364,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView
                     }
                     break;
                 case NavBarBtnType.MemberBtn:
-                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.KF)
+                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.KF)
                     {
                         MemberManagementUCtrl_KF ucMM_KF = new MemberManagementUCtrl_KF();
                         this.gridMainContent.Children.Add(ucMM_KF);
@@ -384,7 +384,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView
                     this.gridMainContent.Children.Add(ucMarketingProgram);
                     break;
                 case NavBarBtnType.InventoryBtn:
-                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.KF)
+                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.KF)
                     {
                         InventoryManagementUCtrl_KF ucIM_KF = new InventoryManagementUCtrl_KF();
                         this.gridMainContent.Children.Add(ucIM_KF);
@@ -401,7 +401,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView
                     break;
                 // Under KF the finance entry opens the reports center, not financial management.
                 case NavBarBtnType.FinanceBtn:
-                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.KF)
+                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.KF)
                     {
                         ReportsCenterUCtrl_KF ucReportsCenter_KF = new ReportsCenterUCtrl_KF();
                         this.gridMainContent.Children.Add(ucReportsCenter_KF);
@@ -413,7 +413,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView
                     }
                     break;
                 case NavBarBtnType.SysBtn:
-                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.KF)
+                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.KF)
                     {
                         SystemManagerUserControl_KF ucSystemManagementSV_KF = new SystemManagerUserControl_KF();
                         this.gridMainContent.Children.Add(ucSystemManagementSV_KF);
@@ -425,7 +425,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView
                     }
                     break;
                 case NavBarBtnType.CloudParamBtn:
-                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.KF)
+                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.KF)
                     {
                         CloudParamManagerUserControl ucCMSV = new CloudParamManagerUserControl();
                         this.gridMainContent.Children.Add(ucCMSV);
@@ -496,7 +496,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView
         {
             // The negation binds to the dialog result before the comparison, so the close is
             // cancelled whenever the user does not confirm.
-            if (!MessageBoxWindow.ShowMessageBoxWindowDialog("确定要关闭“" + PublicVariables.SoftClientName + "”吗？", MessageBoxWindow.WindowType.YesNo) == true)
+            if (!MessageBoxHelper.ShowMessageBoxWindowDialog("确定要关闭“" + PublicVariables.SoftClientName + "”吗？", MessageBoxHelper.WindowType.YesNo) == true)
             {
                 e.Cancel = true;
                 return;
@@ -541,7 +541,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView
             if (PublicVariables.CurrentLicenseData != null)
             {
                 // Trial licenses never show license text.
-                if (PublicVariables.CurrentLicenseData.SoftVersion != (LicenseCheckHelper.SoftVersion.Trial))//试用版本
+                if (PublicVariables.CurrentLicenseData.SoftVersion != (QuaviNex.ZenrarenMemLocalServiceProxy.ESoftRegisterState.TrialVersion))//试用版本
                 {
                     this.LicenseInfo = PublicVariables.CurrentLicenseData.LicenseInfo;
                 }
@@ -572,7 +572,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView
         /// </summary>
         private void UpShow()
         {
-            if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.KF)
+            if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.KF)
             {
                 ucNavigation.Visibility = Visibility.Hidden;
                 ucNavigationKF.Visibility = Visibility.Visible;

@@ -5,7 +5,7 @@ using FenteTia.Controls.Buttons;
 using ElmeVia.Modules.ParameterSetting;
 
 using VeltaVia.Views.BackgroundViews.GuestRoomControls;
-using VeltaVia.Views.BackgroundViews.GuestRoomControls.CardPannelControl;
+using static VeltaVia.Views.BackgroundViews.GuestRoomControls.CardPannelControl;
 using VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
 using VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting;

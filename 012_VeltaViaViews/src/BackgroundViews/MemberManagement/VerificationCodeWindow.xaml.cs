@@ -100,7 +100,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement
                     // nothing is saved or sent.
                     if (string.IsNullOrEmpty(memberData.v_mobile))
                     {
-                        HHMessageBox.ShowMessageBoxWarring("非常抱歉，该卡的手机号为空，不能发送验证码！", "贵宾卡");
+                        MessageBoxHelper.ShowMessageBoxWarring("非常抱歉，该卡的手机号为空，不能发送验证码！", "贵宾卡");
                         return;
                     }
                 }
@@ -110,7 +110,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement
                     smsInfo.v_mem_phone = txbTelephone.Text;
                     if (string.IsNullOrEmpty(txbTelephone.Text))
                     {
-                        HHMessageBox.ShowMessageBoxWarring("非常抱歉，没有指定的手机号或者属性，无法发送验证码！", "贵宾卡");
+                        MessageBoxHelper.ShowMessageBoxWarring("非常抱歉，没有指定的手机号或者属性，无法发送验证码！", "贵宾卡");
                         return;
                     }
                 }
@@ -215,7 +215,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement
         {
             if (string.IsNullOrEmpty(txtVerificationCode.Text.Trim()))
             {
-                HHMessageBox.ShowMessageBoxWarring("验证码不能为空！", "贵宾卡");
+                MessageBoxHelper.ShowMessageBoxWarring("验证码不能为空！", "贵宾卡");
                 return;
             }
             string no = "";
@@ -228,7 +228,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement
             isSuccess = MemSmsVerificationManager.Instance.CheckSmsComsVeriCode(no, ddno, txtVerificationCode.Text.Trim());
             if (!isSuccess)
             {
-                HHMessageBox.ShowMessageBoxWarring("验证码错误！", "贵宾卡");
+                MessageBoxHelper.ShowMessageBoxWarring("验证码错误！", "贵宾卡");
                 return;
             }
 

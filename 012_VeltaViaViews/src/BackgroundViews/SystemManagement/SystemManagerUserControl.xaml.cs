@@ -21,6 +21,7 @@ using VeltaVia.Views.BackgroundViews.SystemManagement.SiteManager;
 using VeltaVia.Views.BackgroundViews.SystemManagement.SoftRegister;
 using VeltaVia.Views.BackgroundViews.SystemManagement.SysLog;
 using VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment;
+using VeltaVia.Modules.ResourceManager;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement
 {
@@ -128,8 +129,8 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement
                     {
                         // This button shows the same "window not found" message as the default
                         // branch, so it opens no dialog.
-                        ZenrarenMsgBoxPlay.ZenrarenMessageBox.Show(HTMultilingualHelper.GetMsgString("PrototypeWindowA138", "未找到此窗体，请联系技术支持。"),
-                           "ZenrarenMsgCaption".ZenrarenLangString(),
+                        MessageBoxHelper.Show(LanauageManager.GetStringByKey("PrototypeWindowA138", "未找到此窗体，请联系技术支持。"),
+                           LanauageManager.GetStringByKey("ZenrarenMsgCaption"),
                            MessageBoxButton.OK, MessageBoxImage.Information);
                         break;
                     }
@@ -241,7 +242,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement
                     }
                 case "ZenrarenPaymentInfoBtn":
                     {
-                        ZenrarenPaymentInfoWindow wnd = new ZenrarenPaymentInfoWindow();
+                        TzxPayment.TzxPaymentInfoWindow wnd = new TzxPayment.TzxPaymentInfoWindow();
                         wnd.Owner = PublicVariables.CurrentWindow;
                         wnd.ShowDialog();
                         break;
@@ -250,7 +251,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement
                     {
                         // This payment window is opened by the pay manager itself. No Owner is set
                         // here.
-                        ZenrarenPayManager.showElsePaymentWindow();
+                        Modules.TzxPayManager.TzxPayManager.showElsePaymentWindow();
                         break;
                     }
                 case "AboutUsBtn":
@@ -319,8 +320,8 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement
                     {
                         // Reached for any button name without a case above. It shows the same
                         // message as PrintParameterBtn.
-                        ZenrarenMsgBoxPlay.ZenrarenMessageBox.Show(HTMultilingualHelper.GetMsgString("PrototypeWindowA138", "未找到此窗体，请联系技术支持。"),
-                           "ZenrarenMsgCaption".ZenrarenLangString(),
+                        MessageBoxHelper.Show(LanauageManager.GetStringByKey("PrototypeWindowA138", "未找到此窗体，请联系技术支持。"),
+                           LanauageManager.GetStringByKey("ZenrarenMsgCaption"),
                            MessageBoxButton.OK, MessageBoxImage.Information);
                         break;
                     }

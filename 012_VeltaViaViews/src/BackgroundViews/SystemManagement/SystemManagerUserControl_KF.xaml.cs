@@ -137,7 +137,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement
                 // with return instead of break; both end the handler.
                 case "7":
                     {
-                        MessageBoxEx.Show("功能正在开发中 , 请联系开发商 !", "提示信息");
+                        MessageBoxHelper.Show("功能正在开发中 , 请联系开发商 !", "提示信息");
                         return;
 
                     }
@@ -256,7 +256,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement
                         // Shop info is fetched before the payment window opens, and a failure here
                         // is not caught, so the window is not shown.
                         QuaviNex.Core.DataServerHelper.IServer.GetShopInfo();
-                        VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.ZenrarenPaymentInfoWindow dialog = new VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.ZenrarenPaymentInfoWindow();
+                        VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.TzxPaymentInfoWindow dialog = new VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.TzxPaymentInfoWindow();
                         dialog.Owner = PublicVariables.CurrentWindow;
                         dialog.ShowDialog();
                     }
@@ -265,7 +265,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement
                     {
                         // This opens the other payment window through ZenrarenPayManager instead of
                         // building a dialog here, so no Owner is set in this method.
-                        Modules.ZenrarenPayManager.ZenrarenPayManager.showElsePaymentWindow();
+                        Modules.TzxPayManager.TzxPayManager.showElsePaymentWindow();
                     }
                     break;
                 case "19":  //关于
@@ -314,7 +314,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement
                     {
                         // This catches every module name with no case above, including names added
                         // to the panel before a case is written for them.
-                        MessageBoxEx.Show("功能正在开发中 , 请联系开发商 !", "提示信息");
+                        MessageBoxHelper.Show("功能正在开发中 , 请联系开发商 !", "提示信息");
                         break;
                     }
             }

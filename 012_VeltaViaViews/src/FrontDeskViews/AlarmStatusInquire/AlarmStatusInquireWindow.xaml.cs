@@ -254,7 +254,7 @@ namespace VeltaVia.Views.FrontDeskViews.AlarmStatusInquire
             // below.
             if (this.SelectRoomData == null || SelectRoomData.alarmModel == null)
             {
-                MessageBoxWindow.ShowDialogBox("请先选择闹钟位置！", "TzxVip提醒");
+                MessageBoxHelper.ShowDialogBox("请先选择闹钟位置！", "TzxVip提醒");
                 return;
             }
 
@@ -267,7 +267,7 @@ namespace VeltaVia.Views.FrontDeskViews.AlarmStatusInquire
                     bool isOnLine = IServer.ConnectionBellDevice(SelectRoomData.alarmModel.v_ip_address);
                     if (!isOnLine)
                     {
-                        MessageBoxWindow.ShowDialogBox("闹钟设备不在线，请检查闹钟设备是否通电且连接正常！", "TzxVip提醒");
+                        MessageBoxHelper.ShowDialogBox("闹钟设备不在线，请检查闹钟设备是否通电且连接正常！", "TzxVip提醒");
                         return;
                     }
                 }
@@ -301,7 +301,7 @@ namespace VeltaVia.Views.FrontDeskViews.AlarmStatusInquire
             // message.
             if (roomInfo.i_status != 1)
             {
-                MessageBoxWindow.ShowDialogBox("房间非占用状态,不能第三方服务！", "TzxVip提醒");
+                MessageBoxHelper.ShowDialogBox("房间非占用状态,不能第三方服务！", "TzxVip提醒");
                 return;
             }
             else
@@ -334,7 +334,7 @@ namespace VeltaVia.Views.FrontDeskViews.AlarmStatusInquire
                 if (prestores == null || prestores.Count == 0)
                 {
                     //未预授权任何消费，无法呼叫技师
-                    MessageBoxWindow.ShowDialogBox("房间未预授权任何第三方服务，无法呼叫技师！", "TzxVip提醒");
+                    MessageBoxHelper.ShowDialogBox("房间未预授权任何第三方服务，无法呼叫技师！", "TzxVip提醒");
                     return;
                 }
                 else
@@ -415,11 +415,11 @@ namespace VeltaVia.Views.FrontDeskViews.AlarmStatusInquire
                         if (!string.IsNullOrEmpty(noCallBellRooms))
                         {
                             noCallBellRooms = noCallBellRooms.TrimEnd(',');
-                            MessageBoxWindow.ShowDialogBox("已呼叫"+ callBellRooms + "技师,"+ noCallBellRooms + "服务时间大于闹钟阈值，请稍后再试！", "TzxVip提醒");
+                            MessageBoxHelper.ShowDialogBox("已呼叫"+ callBellRooms + "技师,"+ noCallBellRooms + "服务时间大于闹钟阈值，请稍后再试！", "TzxVip提醒");
                         }
                         else
                         {
-                            MessageBoxWindow.ShowDialogBox("已呼叫" + callBellRooms + "号技师！", "TzxVip提醒");
+                            MessageBoxHelper.ShowDialogBox("已呼叫" + callBellRooms + "号技师！", "TzxVip提醒");
                         }
                     }
                     else
@@ -427,11 +427,11 @@ namespace VeltaVia.Views.FrontDeskViews.AlarmStatusInquire
                         if (!string.IsNullOrEmpty(noCallBellRooms))
                         {
                             noCallBellRooms = noCallBellRooms.TrimEnd(',');
-                            MessageBoxWindow.ShowDialogBox("已呼叫" + noCallBellRooms + "服务时间大于闹钟阈值，请稍后再试！", "TzxVip提醒");
+                            MessageBoxHelper.ShowDialogBox("已呼叫" + noCallBellRooms + "服务时间大于闹钟阈值，请稍后再试！", "TzxVip提醒");
                         }
                         else
                         {
-                            MessageBoxWindow.ShowDialogBox("未服务，无法呼叫！", "TzxVip提醒");
+                            MessageBoxHelper.ShowDialogBox("未服务，无法呼叫！", "TzxVip提醒");
                         }
                     }
                 }
@@ -629,7 +629,7 @@ namespace VeltaVia.Views.FrontDeskViews.AlarmStatusInquire
             // not reported.
             if (count > 0)
             {
-                MessageBoxWindow.ShowDialogBox("呼叫闹钟设备成功！", "TzxVip提醒");
+                MessageBoxHelper.ShowDialogBox("呼叫闹钟设备成功！", "TzxVip提醒");
             }
         }
 

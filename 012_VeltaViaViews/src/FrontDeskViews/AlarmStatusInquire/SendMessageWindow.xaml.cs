@@ -48,13 +48,13 @@ namespace VeltaVia.Views.FrontDeskViews.AlarmStatusInquire
             bool res=true ;
             if (string.IsNullOrEmpty(ip))
             {
-                MessageBoxEx.Show("请输入IP", "提示信息");
+                MessageBoxHelper.Show("请输入IP", "提示信息");
                 res = false ;
                 return res; 
             }
             if (string.IsNullOrEmpty(content))
             {
-                MessageBoxEx.Show("请输入发送内容", "提示信息");
+                MessageBoxHelper.Show("请输入发送内容", "提示信息");
                 res = false ;
                 return res; 
             }

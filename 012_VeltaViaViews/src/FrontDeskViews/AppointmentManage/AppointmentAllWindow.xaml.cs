@@ -17,6 +17,7 @@ using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.WebManager;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
 {
@@ -147,13 +148,13 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                 TzxWarningWindow.ShowDialog("请选择预约人信息！");
                 return;
             }
-            bool ok = TzxMessageWindow.ShowDialogYesOrNo("是否确认作废该预约信息？", "提示", PublicVariables.MessageWindowSize);
+            bool ok = MessageBoxHelper.ShowDialogYesOrNo("是否确认作废该预约信息？", "提示", PublicVariables.MessageWindowSize);
             if (ok)
             {
                 // Status 4 is written for a voided booking.
                 SelectDataModel.i_yd_order_status = 4;
                 ReserveManager.Instance.UpdateReservationInfo(SelectDataModel);
-                TzxTipWindow.ShowDialog("作废成功！","提示", PublicVariables.TipWindowSize);
+                MessageBoxHelper.ShowDialog("作废成功！","提示", PublicVariables.TipWindowSize);
                 //是BOSS账号
                 if (WebServiceManager.Instance.isBossAllowUpload())
                 {
@@ -192,7 +193,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                 TzxWarningWindow.ShowDialog("请选择预约人信息！");
                 return;
             }
-            bool ok = TzxMessageWindow.ShowDialogYesOrNo("是否确认取消预约？", "提示", PublicVariables.MessageWindowSize);
+            bool ok = MessageBoxHelper.ShowDialogYesOrNo("是否确认取消预约？", "提示", PublicVariables.MessageWindowSize);
             if (ok)
             {
                 if (m_RoomTableAppointment)
@@ -201,7 +202,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                     // window stays open.
                     if (SelectDataModel.i_room_pk < 1)
                     {
-                        TzxTipWindow.ShowDialog("没有预约房间！", "提示", PublicVariables.TipWindowSize);
+                        MessageBoxHelper.ShowDialog("没有预约房间！", "提示", PublicVariables.TipWindowSize);
                         return;
                     }
                 }
@@ -211,7 +212,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                     // the window was not opened from the room table.
                     SelectDataModel.i_yd_order_status = 2;
                     ReserveManager.Instance.UpdateReservationInfo(SelectDataModel);
-                    TzxTipWindow.ShowDialog("取消预约成功！", "提示", PublicVariables.TipWindowSize);
+                    MessageBoxHelper.ShowDialog("取消预约成功！", "提示", PublicVariables.TipWindowSize);
                     //操作日志
                     string strLog = string.Format("{0}({1})取消预约单号：{2},房间：{3},预约时间：{4},预约人：{5}", new object[] { PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,
                                                                                                             selectDataModel.v_no,selectDataModel.v_room_no, selectDataModel.t_yd_time, selectDataModel.v_yd_name});

@@ -13,6 +13,7 @@ using System.Collections.ObjectModel;
 using ElmeVia.Modules.CheckoutManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
 {

@@ -27,6 +27,7 @@ using ElmeVia.Modules.WebManager;
 using ElmeVia.Modules.SMSFunction;
 using VeltaVia.Modules.LogManager;
 using ElmeVia.Models.Model;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
 {
@@ -329,7 +330,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                 List<base_room_Info> list = RoomInfoManager.Instance.getCzzlLBListByAreaPK(pk);
                 // In this version, rooms whose type has a guest room rule (i_guest_room_rule_pk >
                 // 0) are removed from the list. The list is only assigned when room types exist.
-                if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.桌访)
+                if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.桌访)
                 {
                     var roomType = RoomInfoManager.Instance.GetGuestRoomTypeModelList();
                     if (roomType != null && roomType.Count > 0)
@@ -369,7 +370,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
 
             if (rbtnGuest.IsChecked == true)
             {
-                MessageNotification.Show("散客不需要搜索会员", "提示");
+                MessageBoxHelper.Show("散客不需要搜索会员", "提示");
                 return;
             }
             else
@@ -504,19 +505,19 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
             {
                 // Name and phone are required for both walk-ins and members. The phone is not
                 // trimmed, so blanks count as a value.
-                MessageNotification.Show("客人姓名不能为空！", "提示");
+                MessageBoxHelper.Show("客人姓名不能为空！", "提示");
                 return;
             }
             if (string.IsNullOrEmpty(TextBoxPhone.Text))
             {
-                MessageNotification.Show("客人电话不能为空！", "提示");
+                MessageBoxHelper.Show("客人电话不能为空！", "提示");
                 return;
             }
             // Comparison is to the second. A default time only minutes ahead can already be in the
             // past if the dialog stays open long enough.
             if (dtpStartDate.SelectedDateTime < DateTime.Now)   //当前时间才可以预约
             {
-                MessageNotification.Show("预约的时间不能小于当前的时间！", "提示");
+                MessageBoxHelper.Show("预约的时间不能小于当前的时间！", "提示");
                 return;
             }
             // The room and clash checks apply only when room/table booking is on. Otherwise the
@@ -527,7 +528,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                 // placeholders.
                 if (RoomInfoDataModel == null || RoomInfoDataModel.pk < 1)
                 {
-                    MessageNotification.Show("预约时房台不能为空！", "提示");
+                    MessageBoxHelper.Show("预约时房台不能为空！", "提示");
                     return;
                 }
 
@@ -577,7 +578,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                                 endt = each.t_yd_time.Value.AddMinutes(each.i_ydscfz.Value + each.i_ycfz.Value);
                                 if ((leftTime1 >= dd && leftTime1 <= endt) || (leftTime2 >= dd && leftTime2 <= endt) || (dd >= leftTime1 && endt <= leftTime2))
                                 {
-                                    MessageNotification.Show("房台：" + RoomInfoDataModel.v_no + "已经预约！", "提示");
+                                    MessageBoxHelper.Show("房台：" + RoomInfoDataModel.v_no + "已经预约！", "提示");
                                     return;
                                 }
                             }
@@ -603,7 +604,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                             }
                             if (RoomInfoDataModel.pk == each.i_room_pk)
                             {
-                                MessageNotification.Show("房台：" + RoomInfoDataModel.v_no + "已经预约！", "提示");
+                                MessageBoxHelper.Show("房台：" + RoomInfoDataModel.v_no + "已经预约！", "提示");
                                 return;
                             }
                         }
@@ -621,13 +622,13 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
             }
             if (!sFlag)
             {
-                MessageNotification.Show("保存失败，请重新操作", "提示");
+                MessageBoxHelper.Show("保存失败，请重新操作", "提示");
                 // After a failed save the dialog stays open with its fields kept.
                 this.m_ReservationModel = null;
                 return;
             }
             this.DialogResult = true;
-            MessageNotification.Show("操作成功！", "提示");
+            MessageBoxHelper.Show("操作成功！", "提示");
             //成功之后发送短信信息
             SMSFunctionManager.SendSMSNofityForReserve(m_ReservationModel);
             string str = string.Format("预约修改：操作员：{0}，操作员编号：{1}，预约人：{2}，电话：{3}，人数：{4}， 预约单号：{5}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, this.TextBoxName.Text.Trim(), this.TextBoxPhone.Text, this.TextBoxPeople.Text, this.labelSubscribeMark.Content);
@@ -646,7 +647,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
         public bool addReservationModel()
         {
             bool isSend = false;
-            using (var context = new tzx_vip_proEntitiesConn())
+            using (var context = new zenraren_vip_proEntitiesConn())
             {
                 using (var transaction = context.Database.BeginTransaction())
                 {
@@ -788,7 +789,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                             isSend = WebServiceManager.Instance.webReservationInfo(baseModel, list, ref msg);
                             if (!isSend)
                             {
-                                MessageNotification.Show("添加失败" + msg, "提示");
+                                MessageBoxHelper.Show("添加失败" + msg, "提示");
                                 return false;
                             }
                         }
@@ -822,7 +823,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
         public bool upDataReservationModel()
         {
             bool isSend = false;
-            using (var context = new tzx_vip_proEntitiesConn())
+            using (var context = new zenraren_vip_proEntitiesConn())
             {
                 using (var transaction = context.Database.BeginTransaction())
                 {

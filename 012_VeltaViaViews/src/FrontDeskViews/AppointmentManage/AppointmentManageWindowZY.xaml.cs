@@ -1,3 +1,4 @@
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
 {
   //预约办理
@@ -727,7 +728,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
         List<base_room_Info> roomList = RoomInfoManager.Instance.getCzzlLBListByAreaPK ( pk );
         // In this edition, room types that carry a rule pk are removed. If no guest room types
         // come back, the list stays null rather than showing every room.
-        if ( PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.客栈云平台旗舰版 )
+        if ( PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.客栈云平台旗舰版 )
         {
           var guestRoom = RoomInfoManager.Instance.GetGuestRoomTypeModelList ();
           if ( guestRoom != null && guestRoom.Count > 0 )
@@ -764,7 +765,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
     {
       if ( this.rbtnGuest.IsChecked == true )
       {
-        TzxControlLibrary.MessageWindow.NormalMessageWindow.ShowWarn ( "散客不需要执行会员查找操作!", "提示:" );
+        MessageBoxHelper.ShowWarn ( "散客不需要执行会员查找操作!", "提示:" );
       }
       else
       {
@@ -882,19 +883,19 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
     {
       if ( string.IsNullOrEmpty ( this.TextBoxName.Text.Trim () ) )
       {
-        TzxControlLibrary.MessageWindow.NormalMessageWindow.ShowWarn ( "未输入预约人姓名!", "提示:" );
+        MessageBoxHelper.ShowWarn ( "未输入预约人姓名!", "提示:" );
         return;
       }
 
       if ( string.IsNullOrEmpty ( this.TextBoxPhone.Text ) )
       {
-        TzxControlLibrary.MessageWindow.NormalMessageWindow.ShowWarn ( "未输入预约人电话号码!", "提示:" );
+        MessageBoxHelper.ShowWarn ( "未输入预约人电话号码!", "提示:" );
         return;
       }
 
       if ( this.dtpStartDate.SelectedDateTime < System.DateTime.Now )
       {
-        TzxControlLibrary.MessageWindow.NormalMessageWindow.ShowWarn ( "预约时间不得小于当前时间!", "提示:" );
+        MessageBoxHelper.ShowWarn ( "预约时间不得小于当前时间!", "提示:" );
         return;
       }
       string isEmp = FrontOfficeParameterSetting.GetDeviceSettingForKey ( FrontOfficeParameterSetting.i_enable_appointment_select_salesman );
@@ -902,14 +903,14 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
       // pick has already become null by this point.
       if ( isEmp == "true" && this.StaffDataModel == null )
       {
-        TzxControlLibrary.MessageWindow.NormalMessageWindow.ShowError ( "必须选择销售员!", "提示:" );
+        MessageBoxHelper.ShowError ( "必须选择销售员!", "提示:" );
         return;
       }
       if ( this.m_RoomTableAppointment )
       {
         if ( this.RoomInfoDataModel == null || this.RoomInfoDataModel.pk < 1 )
         {
-          TzxControlLibrary.MessageWindow.NormalMessageWindow.ShowWarn ( "未选中房间编号!", "提示:" );
+          MessageBoxHelper.ShowWarn ( "未选中房间编号!", "提示:" );
           return;
         }
         string isTimeout = FrontOfficeParameterSetting.GetDeviceSettingForKey ( FrontOfficeParameterSetting.i_enable_appointment_interva_time );
@@ -951,7 +952,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                 //开始小于大于并且结束也是时间在区域内
                 if ( reserveStart <= start && reserveEnd >= start || reserveStart <= end && reserveEnd >= end || ( reserveStart >= start && reserveEnd <= end ) )
                 {
-                  TzxControlLibrary.MessageWindow.NormalMessageWindow.ShowError ( "该区域时间段已有预约,不可重复预约:" + this.RoomInfoDataModel.v_no + "号房间!", "提示:" );
+                  MessageBoxHelper.ShowError ( "该区域时间段已有预约,不可重复预约:" + this.RoomInfoDataModel.v_no + "号房间!", "提示:" );
                   return;
                 }
               }
@@ -977,7 +978,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
               }
               if ( this.RoomInfoDataModel.pk == info.i_room_pk.GetValueOrDefault () )
               {
-                TzxControlLibrary.MessageWindow.NormalMessageWindow.ShowError ( "该区域时间段已有预约,不可重复预约:" + this.RoomInfoDataModel.v_no + "号房间!", "提示:" );
+                MessageBoxHelper.ShowError ( "该区域时间段已有预约,不可重复预约:" + this.RoomInfoDataModel.v_no + "号房间!", "提示:" );
                 return;
               }
             }
@@ -998,7 +999,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
       }
       if ( !isTrue )
       {
-        TzxControlLibrary.MessageWindow.NormalMessageWindow.ShowError ( "预约办理失败!", "提示:" );
+        MessageBoxHelper.ShowError ( "预约办理失败!", "提示:" );
         this.m_ReservationModel = null;
       }
       else
@@ -1007,7 +1008,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
         // in this method.
         this.DialogResult = true;
         //消息提示框
-        TzxControlLibrary.MessageWindow.NormalMessageWindow.ShowError ( "预约办理成功!", "提示:" );
+        MessageBoxHelper.ShowError ( "预约办理成功!", "提示:" );
         //发送通知预约短信
         SMSFunctionManager.SendSMSNofityForReserve ( this.m_ReservationModel );
         //插入系统日志
@@ -1036,7 +1037,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
       int quantity = 1;
       decimal Discount = 100;
       bool isTrue = false;
-      using (tzx_vip_proEntitiesConn db = new tzx_vip_proEntitiesConn ())
+      using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn ())
       {
         using (DbContextTransaction dbTran = db.Database.BeginTransaction ())
         {
@@ -1122,10 +1123,10 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
             if ( WebServiceManager.Instance.isAllowUpload () && this.m_ReservationModel != null )
             {
               string error = "";
-              isTrue = WebServiceManager.Instance.webReservationInfo ( this.m_ReservationModel, itemItems, ref error );
+              isTrue = WebServiceManager.Instance.webReservationInfo ( this.m_ReservationModel, itemItems, out error );
               if ( !isTrue )
               {
-                TzxControlLibrary.MessageWindow.NormalMessageWindow.ShowError ( "远程上传失败原因：" + error, "提示:" );
+                MessageBoxHelper.ShowError ( "远程上传失败原因：" + error, "提示:" );
                 return false;
               }
             }
@@ -1160,7 +1161,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
       int quantity = 1;
       decimal Discount = 100;
       bool isTrue = false;
-      using (tzx_vip_proEntitiesConn db = new tzx_vip_proEntitiesConn ())
+      using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn ())
       {
         using (DbContextTransaction dbTran = db.Database.BeginTransaction ())
         {

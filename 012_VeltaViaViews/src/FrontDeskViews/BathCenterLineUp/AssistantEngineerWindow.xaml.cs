@@ -420,7 +420,7 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
 
                     if (this.SelectBatnCenterModel.i_state == 1)
                     {
-                        TzxMessageBox.Information(
+                        MessageBoxHelper.Information(
                             $"钟头[{SelectBatnCenterModel.v_hand_no}]已是开钟状态！");
                         return;
                     }
@@ -470,13 +470,13 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
 
                     if (SelectBatnCenterModel.i_state != 1)
                     {
-                        TzxMessageBox.Information(
+                        MessageBoxHelper.Information(
                             $"钟头[{SelectBatnCenterModel.v_hand_no}]不是暂停开钟中，不能执行停顿操作，请刷新数据！");
                         return;
                     }
 
                     string hand = $"确定恢复钟头{SelectBatnCenterModel.v_hand_no}";
-                    if (!TzxMessageBox.Question(hand))
+                    if (!MessageBoxHelper.Question(hand))
                     {
                         return;
                     }
@@ -499,7 +499,7 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
                         return;
                     }
                     string Callthemsg = $"确定删除钟头【{SelectBatnCenterModel.v_hand_no}】？";
-                    if (!TzxMessageBox.Question(Callthemsg))
+                    if (!MessageBoxHelper.Question(Callthemsg))
                     {
                         return;
                     }
@@ -523,13 +523,13 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
 
                     if (SelectBatnCenterModel.i_state == 1)
                     {
-                        TzxMessageBox.Information(
+                        MessageBoxHelper.Information(
                                     "钟头已是停钟状态！");
                         return;
                     }
 
                     string stopHandNO = $"确定停钟钟头【{SelectBatnCenterModel.v_hand_no}】？";
-                    if (!TzxMessageBox.Question(stopHandNO))
+                    if (!MessageBoxHelper.Question(stopHandNO))
                     {
                         return;
                     }
@@ -583,7 +583,7 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
             // skipping to the next entry.
             if (firstModel.i_state == 1)
             {
-                TzxMessageBox.Information(
+                MessageBoxHelper.Information(
                     $"钟头[{firstModel.v_hand_no}]已是开钟状态！");
                 return;
             }
@@ -782,7 +782,7 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
                         else
                         {
                             //确认当前钟头是否完成
-                            bool CheckHandNo = TzxMessageBox.Question(
+                            bool CheckHandNo = MessageBoxHelper.Question(
                                 $"钟头[{SelectModel.v_hand_no}]本次是否完成，点击呼叫下一位吗？");
                             if (!CheckHandNo)
                             {
@@ -804,7 +804,7 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
                                 }
                                 if (CallModel.i_state != 0)
                                 {
-                                    TzxMessageBox.Information(
+                                    MessageBoxHelper.Information(
                                         "钟号已不在服务状态，请刷新数据！");
                                     SelectModel = null;
                                     Common();
@@ -843,13 +843,13 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
                     {
                         if (SelectModel == null)
                         {
-                            TzxMessageBox.Information(
+                            MessageBoxHelper.Information(
                                 $"您暂无执行中的钟头，不能进行暂停开钟操作！");
                             return;
                         }
 
                         string msg = $"确定暂停钟头【{SelectModel.v_hand_no}】？";
-                        if (!TzxMessageBox.Question(msg))
+                        if (!MessageBoxHelper.Question(msg))
                         {
                             return;
                         }
@@ -876,13 +876,13 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
                     {
                         if (SelectModel == null)
                         {
-                            TzxMessageBox.Information(
+                            MessageBoxHelper.Information(
                                 $"您暂无执行中的钟头，不能进行撤销操作！");
                             return;
                         }
 
                         string msg = $"确定撤销钟头【{SelectModel.v_hand_no}】？";
-                        if (!TzxMessageBox.Question(msg))
+                        if (!MessageBoxHelper.Question(msg))
                         {
                             return;
                         }
@@ -917,7 +917,7 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
                         // Tags with status 0 cannot take an order.
                         if (handSelectInput.handInfo.i_status == 0)
                         {
-                            TzxMessageBox.Information("手牌状态不可用！");
+                            MessageBoxHelper.Information("手牌状态不可用！");
                             return;
                         }
 
@@ -959,7 +959,7 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
                     }
                     else
                     {
-                        TzxMessageBox.Information("未选择手牌！");
+                        MessageBoxHelper.Information("未选择手牌！");
                         return;
                     }
                     #endregion

@@ -21,6 +21,7 @@ using VeltaVia.Views.FrontDeskViews.EmployeeWindow;
 using GarviTro.Common;
 using VeltaVia.Views.FrontDeskViews.HandOperation;
 using FenteTia.Controls.Buttons;
+using StaticVariables = VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
 {
@@ -114,7 +115,7 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
             // the list box empty instead of stale.
             BathCenterLinesList.Clear();
             string SiteNo = ClientSiteManager.Instance.getSiteNoByMac(GetSystemInfo.GetMacAddress());
-            string QueryKey = Public.i_js_is_listen;
+            string QueryKey = FrontOfficeParameterSetting.i_select_hand_type_show;
             string HandPlayListrule = FrontOfficeParameterSettingManager.Instance.GetParameterValueDataByKey(QueryKey, SiteNo);
             string[] holdHandPlayTypePkList = null;
             if (HandPlayListrule != null)
@@ -123,7 +124,7 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
                 // configured tag types; any other number shows every tag.
                 if (int.Parse(HandPlayListrule) == 1)
                 {
-                    QueryKey = Public.v_js_hand_type;
+                    QueryKey = FrontOfficeParameterSetting.v_select_hand_type_show;
                     string HandPlayType = FrontOfficeParameterSettingManager.Instance.GetParameterValueDataByKey(QueryKey, SiteNo);
                     if (!string.IsNullOrEmpty(HandPlayType))
                     {
@@ -357,11 +358,11 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
                 case "btnUnqueue":
                     if (SelectBathCenterLineModel == null)
                     {
-                        TzxMessageBox.MessageBoxShow("请先选择一条排队信息", "提示");
+                        MessageBoxHelper.MessageBoxShow("请先选择一条排队信息", "提示");
                         return;
                     }
                     string OperateDesc = "退牌操作  操作客牌：" + SelectBathCenterLineModel.v_hand_no;
-                    if (!TzxMessageBox.MessageBoxYesOrNo(OperateDesc, "提示"))
+                    if (!MessageBoxHelper.MessageBoxYesOrNo(OperateDesc, "提示"))
                     {
                         return;
                     }
@@ -424,14 +425,14 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
             string staffNo = this.SearchTextStaffKey.Text;
             if (string.IsNullOrEmpty(staffNo))
             {
-                TzxMessageBox.MessageBoxShow("请输入员工编号", "提示");
+                MessageBoxHelper.MessageBoxShow("请输入员工编号", "提示");
             }
             else
             {
                 emp_staff_info staff = EmployeeManager.Instance.GetEmployeeInfoVNoModel(staffNo);
                 if (staff == null)
                 {
-                    TzxMessageBox.MessageBoxShow("无当前员工查询信息", "提示");
+                    MessageBoxHelper.MessageBoxShow("无当前员工查询信息", "提示");
                     return;
                 }
                 else

@@ -29,12 +29,12 @@ namespace VeltaVia.Views.FrontDeskViews.BillingAuthorization
         {
             if (string.IsNullOrEmpty(txtAdminId.Text.Trim()))
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning(UIResource.GetLanguage(14004), UIResource.GetLanguage(2122));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning(StringTable.Get(14004), StringTable.Get(2122));
                 return;
             }
             if (string.IsNullOrEmpty(txtAdminPwd.Password))
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning(UIResource.GetLanguage(14024), UIResource.GetLanguage(2122));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning(StringTable.Get(14024), StringTable.Get(2122));
                 return;
             }
             string v_no = txtAdminId.Text.Trim();
@@ -42,11 +42,11 @@ namespace VeltaVia.Views.FrontDeskViews.BillingAuthorization
 
             var loginModel = LoginManager.Instance.GetLoginsModel(v_no, v_pass);
             
-            if (loginModel == null) FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning(UIResource.GetLanguage(185006), UIResource.GetLanguage(2122));
+            if (loginModel == null) FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning(StringTable.Get(185006), StringTable.Get(2122));
             else if (loginModel.v_no == Defaults.User.IdOnline)
             {
-                string msg = string.Format(UIResource.GetLanguage(185030), operInforModel.v_name);
-                var result = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(msg, UIResource.GetLanguage(2122));
+                string msg = string.Format(StringTable.Get(185030), operInforModel.v_name);
+                var result = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(msg, StringTable.Get(2122));
                 if (result == true)
                 {
                     isSuccess = true;
@@ -58,12 +58,12 @@ namespace VeltaVia.Views.FrontDeskViews.BillingAuthorization
                 var successflag = AuthorityManager.Instance.CheckCZYQX(Power.PresentBill, loginModel.pk);
                 if (successflag == false)
                 {
-                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError(UIResource.GetLanguage(185094), UIResource.GetLanguage(2122));
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError(StringTable.Get(185094), StringTable.Get(2122));
                 }
                 else
                 {
-                    string msg = string.Format(UIResource.GetLanguage(185118), loginModel.v_name, operInforModel.v_name);
-                    var result = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(msg, UIResource.GetLanguage(2122));
+                    string msg = string.Format(StringTable.Get(185118), loginModel.v_name, operInforModel.v_name);
+                    var result = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(msg, StringTable.Get(2122));
                     if (result == true)
                     {
                         isSuccess = true;

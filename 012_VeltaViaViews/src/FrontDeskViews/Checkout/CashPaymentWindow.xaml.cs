@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using FenteTia.Template;
-using GarviTro.CommonFunction;
 using GarviTro;
 
 using VeltaVia.Modules.StaticVariables;
@@ -74,7 +73,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             //金额不足
             if (this.textMoney.InputValue < ShouldIncomeMoney)
             {
-                MessageBoxEx.Show("输入金额不足", "提示");
+                MessageBoxHelper.Show("输入金额不足", "提示");
                 return;
             }
 

@@ -153,7 +153,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
                             // Logged only on success, with the card number taken from this
                             // window's MemberData.
-                            SystemLogger.InsertLoggerToSystem(SystemLogCommon.LoggerType.INFO.ToString(), logStr, 0);
+                            SystemLogger.InsertLoggerToSystem(Constants.LoggerType.INFO.ToString(), logStr, 0);
 
                             TooltipEx.Visibility = System.Windows.Visibility.Visible;
                             HidePromptTimer = new DispatcherTimer();

@@ -132,7 +132,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             {
                 // Without an order number, the result could not be matched to this checkout, so
                 // the window closes at once.
-                TZXMessageBox.Show("本次交易生成订单号出错 ，支付失败", "提示");
+                MessageBoxHelper.Show("本次交易生成订单号出错 ，支付失败", "提示");
 
                 this.Close();
                 return;
@@ -169,7 +169,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             IsBusyVisibility = Visibility.Visible;
             if (iCount == 1)
             {
-                TZXMessageBox.ShowTip("异常情况", "提示");
+                MessageBoxHelper.ShowTip("异常情况", "提示");
                 IsBusyVisibility = Visibility.Collapsed;
                 this.textPayCode.IsEnabled = true;
                 return;
@@ -178,7 +178,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             // An empty or whitespace-only code is rejected before anything is sent.
             if (this.textPayCode.Text.Trim().Length == 0)
             {
-                TZXMessageBox.ShowTip("请扫描读取", "提示");
+                MessageBoxHelper.ShowTip("请扫描读取", "提示");
                 IsBusyVisibility = Visibility.Collapsed;
                 this.textPayCode.IsEnabled = true;
                 return;
@@ -197,7 +197,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             }
             if (iPayMoney <= 0)
             {
-                TZXMessageBox.Show("请确保你的本次结算的价格是大于0的", "提示");
+                MessageBoxHelper.Show("请确保你的本次结算的价格是大于0的", "提示");
                 IsBusyVisibility = Visibility.Collapsed;
                 this.textPayCode.IsEnabled = true;
                 return;
@@ -247,7 +247,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
                     if (string.IsNullOrEmpty(m_strTerminalId) || string.IsNullOrEmpty(m_strAccessToken))
                     {
-                        TZXMessageBox.ShowTip("快联支付配置信息不足", "提示");
+                        MessageBoxHelper.ShowTip("快联支付配置信息不足", "提示");
                         IsBusyVisibility = Visibility.Collapsed;
                         this.textPayCode.IsEnabled = true;
                         return;
@@ -297,7 +297,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
                     if (string.IsNullOrEmpty(m_strMerchantNo) || string.IsNullOrEmpty(m_strTerminalId) || string.IsNullOrEmpty(m_strAccessToken))
                     {
-                        TZXMessageBox.ShowTip("安徽农金支付配置信息不足", "提示");
+                        MessageBoxHelper.ShowTip("安徽农金支付配置信息不足", "提示");
                         IsBusyVisibility = Visibility.Collapsed;
                         this.textPayCode.IsEnabled = true;
                         return;
@@ -314,7 +314,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
                     // The system trace number is fetched before the log entry so the same value is
                     // logged and sent.
-                    string systemTraceNo = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getSystemTraceNoOfAHNJ();
+                    string systemTraceNo = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getSystemTraceNoOfAHNJ();
 
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起安徽农金支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney
@@ -829,10 +829,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 // A result whose order number differs from the trace code sent last belongs to an
                 // earlier attempt. It is only logged, and the busy mask stays up. A null order
                 // number is not treated as stale.
-                if ((barCodePayResultInfo.tzx_order_number != null && barCodePayResultInfo.tzx_order_number != this.currentBillsNo))
+                if ((barCodePayResultInfo.zenraren_order_number != null && barCodePayResultInfo.zenraren_order_number != this.currentBillsNo))
                 {
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", "收到收银机线程正在处理的返回订单(此时锁屏,结账不成功请重试)"
-                        + this.currentBillsNo + "传入：" + barCodePayResultInfo.tzx_order_number + " 支付方式" + TzxPayManager.Instance.getPayName(), 0);
+                        + this.currentBillsNo + "传入：" + barCodePayResultInfo.zenraren_order_number + " 支付方式" + TzxPayManager.Instance.getPayName(), 0);
                 }
                 else
                 {
@@ -1109,7 +1109,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
             string result = BelleRa.OnlinePaymentManager.UserScanQRCodeToPay(m_strMerchantNo, m_strTerminalId, m_strAccessToken,
                 QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now), iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatform_AliPay,
-                 PayType.WxPay, null, "", "", "", "");
+                 PayType.PayType_WeChat, null, "", "", "", "");
         }
 
         /// <summary>
@@ -1121,7 +1121,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             // While a payment is in progress and not yet successful, the window refuses to close.
             if (IsBusyVisibility == Visibility.Visible && !isPaySuccess)
             {
-                TZXMessageBox.ShowWarning("不能结束付款", "提示");
+                MessageBoxHelper.ShowWarning("不能结束付款", "提示");
                 e.Cancel = true;
             }
         }

@@ -59,19 +59,19 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         {
             // Staff confirm before the code is checked, so a wrong code means confirming again on
             // the next try.
-            if (!WindowsMessageBox.Show("是否确定收取押金？", "系统提示"))
+            if (!MessageBoxHelper.Show("是否确定收取押金？", "系统提示"))
             {
                 return;
             }
             if (string.IsNullOrEmpty(txtVerificationCode.Text.Trim()))
             {
-                WindowsMessageBox.Show("验证码不能为空", "系统提示");
+                MessageBoxHelper.Show("验证码不能为空", "系统提示");
                 return;
             }
             // Plain string comparison after trimming both sides.
             if (txtVerificationCode.Text.Trim() != txtCode.Text.Trim())
             {
-                WindowsMessageBox.Show("验证码不正确", "系统提示");
+                MessageBoxHelper.Show("验证码不正确", "系统提示");
                 return;
             }
             this.IsFlag = true;

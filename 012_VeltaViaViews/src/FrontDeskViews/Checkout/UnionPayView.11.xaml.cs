@@ -174,7 +174,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
                     if (Checkout_ProductListUCtrl.EquipmentInfoList != null && Checkout_ProductListUCtrl.EquipmentInfoList.Count > 0)
                     {
-                        f_equipment_money = Checkout_ProductListUCtrl.EquipmentInfoList.Sum(t => t.f_cost);
+                        f_equipment_money = Checkout_ProductListUCtrl.EquipmentInfoList.Sum(t => t.Price);
                     }
                 }
 
@@ -258,9 +258,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 case SoftVersionType.VeltaViaSX:
                 case SoftVersionType.VeltaViaHotel:
                 case SoftVersionType.VeltaViaSpa:
-                    StrConsumptionTotal = Res.UnionPayView_StrConsumptionTotal + FoodMoney.ToString() + Res.UnionPayView_StrConsumptionTotal2 +
-                                          CheckoutManager.handMoney.ToString() + Res.UnionPayView_StrConsumptionTotal3 + CheckoutManager.roomMoney.ToString() +
-                                           Res.UnionPayView_StrConsumptionTotal4 + CheckoutManager.fwfMoney.ToString() + Res.UnionPayView_StrConsumptionTotal5 + roomLastCost.ToString() + Res.UnionPayView_StrConsumptionTotal6;
+                    StrConsumptionTotal = Constants.UnionPayView_StrConsumptionTotal + FoodMoney.ToString() + Constants.UnionPayView_StrConsumptionTotal2 +
+                                          CheckoutManager.handMoney.ToString() + Constants.UnionPayView_StrConsumptionTotal3 + CheckoutManager.roomMoney.ToString() +
+                                           Constants.UnionPayView_StrConsumptionTotal4 + CheckoutManager.fwfMoney.ToString() + Constants.UnionPayView_StrConsumptionTotal5 + roomLastCost.ToString() + Constants.UnionPayView_StrConsumptionTotal6;
 
                     if (CheckoutManager.dxcMoney > 0)
                     {
@@ -269,37 +269,37 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         // expected to be exactly one closing character; a longer value would leave
                         // part of it mid-string.
                         StrConsumptionTotal = StrConsumptionTotal.Substring(0, StrConsumptionTotal.Length - 1);
-                        StrConsumptionTotal = StrConsumptionTotal + Res.UnionPayView_StrConsumptionTotal7 + CheckoutManager.dxcMoney.ToString() + Res.UnionPayView_StrConsumptionTotal6;
+                        StrConsumptionTotal = StrConsumptionTotal + Constants.UnionPayView_StrConsumptionTotal7 + CheckoutManager.dxcMoney.ToString() + Constants.UnionPayView_StrConsumptionTotal6;
                     }
                     break;
 
                 case SoftVersionType.TzxVipRetail:
-                    StrConsumptionTotal = Res.UnionPayView_StrConsumptionTotal + FoodMoney.ToString();
+                    StrConsumptionTotal = Constants.UnionPayView_StrConsumptionTotal + FoodMoney.ToString();
                     break;
                 case SoftVersionType.TzxVipClassicLock:
-                    StrConsumptionTotal = Res.UnionPayView_StrConsumptionTotal + FoodMoney.ToString() + Res.UnionPayView_StrConsumptionTotal3 + CheckoutManager.roomMoney.ToString() +
-                                           Res.UnionPayView_StrConsumptionTotal4 + CheckoutManager.fwfMoney.ToString() + Res.UnionPayView_StrConsumptionTotal5 + roomLastCost.ToString() + Res.UnionPayView_StrConsumptionTotal6;
+                    StrConsumptionTotal = Constants.UnionPayView_StrConsumptionTotal + FoodMoney.ToString() + Constants.UnionPayView_StrConsumptionTotal3 + CheckoutManager.roomMoney.ToString() +
+                                           Constants.UnionPayView_StrConsumptionTotal4 + CheckoutManager.fwfMoney.ToString() + Constants.UnionPayView_StrConsumptionTotal5 + roomLastCost.ToString() + Constants.UnionPayView_StrConsumptionTotal6;
 
                     if (CheckoutManager.m_peiLianYingShouMoney > 0)
                     {
                         StrConsumptionTotal = StrConsumptionTotal.Substring(0, StrConsumptionTotal.Length - 1);
-                        StrConsumptionTotal = StrConsumptionTotal + Res.UnionPayView_StrConsumptionTotal8 + CheckoutManager.m_peiLianYingShouMoney.ToString() + Res.UnionPayView_StrConsumptionTotal6;
+                        StrConsumptionTotal = StrConsumptionTotal + Constants.UnionPayView_StrConsumptionTotal8 + CheckoutManager.m_peiLianYingShouMoney.ToString() + Constants.UnionPayView_StrConsumptionTotal6;
                     }
                     //架位费用
                     if (CheckoutManager.qcfMoney > 0)
                     {
                         StrConsumptionTotal = StrConsumptionTotal.Substring(0, StrConsumptionTotal.Length - 1);
-                        StrConsumptionTotal = StrConsumptionTotal + Res.UnionPayView_StrConsumptionTotal9 + CheckoutManager.qcfMoney.ToString() + Res.UnionPayView_StrConsumptionTotal6;
+                        StrConsumptionTotal = StrConsumptionTotal + Constants.UnionPayView_StrConsumptionTotal9 + CheckoutManager.qcfMoney.ToString() + Constants.UnionPayView_StrConsumptionTotal6;
                     }
                     break;
             }
 
             //现在折扣总赠送+抹零+舍零+自定义优惠
-            StrDiscountsTotal = Res.UnionPayView_StrDiscountsTotal + GiveTotal.ToString()
-                                + Res.UnionPayView_StrDiscountsTotal2 + DiscountsMoney.ToString()
-                                + Res.UnionPayView_StrDiscountsTotal3 + YouhuiMoney.ToString()
-                                + Res.UnionPayView_StrDiscountsTotal4 + CheckoutManager.Instance().molingMoney.ToString()
-                                + Res.UnionPayView_StrDiscountsTotal5 + CheckoutManager.roomJmKtMoney.ToString() + Res.UnionPayView_StrDiscountsTotal6;
+            StrDiscountsTotal = Constants.UnionPayView_StrDiscountsTotal + GiveTotal.ToString()
+                                + Constants.UnionPayView_StrDiscountsTotal2 + DiscountsMoney.ToString()
+                                + Constants.UnionPayView_StrDiscountsTotal3 + YouhuiMoney.ToString()
+                                + Constants.UnionPayView_StrDiscountsTotal4 + CheckoutManager.Instance().molingMoney.ToString()
+                                + Constants.UnionPayView_StrDiscountsTotal5 + CheckoutManager.roomJmKtMoney.ToString() + Constants.UnionPayView_StrDiscountsTotal6;
 
 
             var info = new CheckInfoModel();

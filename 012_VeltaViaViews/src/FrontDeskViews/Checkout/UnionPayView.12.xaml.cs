@@ -21,6 +21,7 @@ using BribeRo.Model;
 using CalneZa.UI;
 using FenteTia.Template;
 using static VeltaVia.Modules.CheckoutManager.CheckoutManager;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout
 {

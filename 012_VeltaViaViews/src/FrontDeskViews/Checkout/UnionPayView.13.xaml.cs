@@ -22,6 +22,7 @@ using VeltaVia.Views.BackgroundViews.MemberManagement.Reports;
 using VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl;
 using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
 using VeltaVia.Views.FrontDeskViews.DocumentsQuery;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout
 {
@@ -474,50 +475,6 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         /// <summary>
         /// Controls are created in code; the tree is built in InitializeComponent below.
         /// </summary>
-        internal UnionPayView CheckoutView;
-        internal Checkout_NewProductListUCtrl Checkout_ProductListUCtrl;
-        internal Checkout_NewHandProductListUCtrl Checkout_HandProductListUCtrl;
-        internal UniformGrid ufMemInfo;
-        internal TextBlock TextBlockMobile;
-        internal Popup menuMemberPop;
-        internal Image pbCutPhoto;
-        internal Hyperlink hlMemTimesCons;
-        internal TextBlock textValidTime;
-        internal ZenrarenTabControl tabMemCons;
-        internal TabItem tbMemMoney;
-        internal ZenrarenDataGrid ZenrarenDataGridMoney;
-        internal TabItem tbMemTimes;
-        internal ZenrarenDataGrid ZenrarenDataGridTimes;
-        internal TextBlock txbHeji;
-        internal TextBlock txbTotalMoney;
-        internal TextBlock txbYouhuiMoney;
-        internal TextBlock txbJifen;
-        internal OtherPaymentMethodsUCtrl_Two OtherPaymentMethodsUCtrl;
-        internal TextBlock txbShouldMoney;
-        internal TextBlock txbNeedMoney;
-        internal ZenrarenListBoxEx DataGrid;
-        internal WrapPanel DiscountPanel;
-        internal ZenrarenButtonEx btnFreeBill;
-        internal ZenrarenButtonEx btnDiscount;
-        internal ZenrarenButtonEx ZenrarenButtonExYouHui;
-        internal ZenrarenButtonEx ZenrarenButtonExCoupon;
-        internal ZenrarenButtonEx ZenrarenButtonExSwipeCard;
-        internal Popup PopupMoreInfo;
-        internal ZenrarenButtonEx btnDiscountPlan;
-        internal ZenrarenButtonEx btnBillDiscount;
-        internal ZenrarenButtonEx btnItemDiscount;
-        internal ZenrarenButtonEx btnPriceScheme;
-        internal Popup PopupMoreInfoSwipeCard;
-        internal ZenrarenButtonEx ZenrarenButtonExICCard;
-        internal ZenrarenButtonEx ZenrarenButtonExZHIWENCard;
-        internal ZenrarenButtonEx ZenrarenButtonExXZFCheckout;
-        internal ZenrarenButtonEx ZenrarenButtonExCheckout;
-        internal StackPanel pretypingAndexit;
-        internal ZenrarenButtonEx ZenrarenButtonExPreprintBill;
-        internal ZenrarenButtonEx ZenrarenButtonExExit;
-        internal ZenrarenCheckBox ZenrarenCheckBoxPoint;
-        internal ZenrarenCheckBox ZenrarenCheckBoxSendSms;
-        internal ZenrarenCheckBox ZenrarenCheckBoxLeaveHand;
 
         /// <summary>
         /// 创建结账界面的控件并绑定事件

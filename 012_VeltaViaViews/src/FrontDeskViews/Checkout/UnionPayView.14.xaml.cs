@@ -1,3 +1,4 @@
+using VeltaVia.Modules.DeviceInterface;
 #pragma warning disable CS1591
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout
@@ -19,9 +20,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
     using VeltaVia.Views.FrontDeskViews.DoubleScreen;
     using System.Windows.Threading;
 
-    using VeltaVia.Modules.DeviceInterface.FingerReaderManager;
-    using static VeltaVia.Modules.DeviceInterface.FingerReaderManager.FingerReaderManager;
-    using VeltaVia.Modules.CheckoutManager.CheckoutManager;
+    using static VeltaVia.Modules.DeviceInterface.FingerReaderManager;
+    using static VeltaVia.Modules.CheckoutManager.CheckoutManager;
 
     public partial class UnionPayView : WindowBase
     {

@@ -67,7 +67,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             CheckoutManager.checkOutPaymentWayList.Clear();
             OtherPaymentMethodsUCtrl.PaymentClickDelegateMethod = PaymentClick;
             string electronicTicket = ConfigManager.Instance.GetSettingValueByKey("Electronic_ticket");
-            if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.Standard && electronicTicket != ConstString.String_Yes)
+            if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.Standard && electronicTicket != Constants.String_Yes)
             {
                 //标准版
                 this.ZenrarenButtonExPreprintBill.Visibility = System.Windows.Visibility.Collapsed;
@@ -147,9 +147,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     if (CheckoutManager.m_DataHandInfo != null)
                     {
                         var no = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_display_hand_no_or_name);
-                        Checkout_ProductListUCtrl.tbxRoomNo.Content = (no == ConstString.String_Yes) ? CheckoutManager.m_DataHandInfo.v_no : CheckoutManager.m_DataHandInfo.v_name;
-                        Checkout_ProductListUCtrl.labRoomNo.Content = ConstString.String_Hand_No;
-                        Checkout_ProductListUCtrl.labRoomMoney.Content = ConstString.String_Hand_Money;
+                        Checkout_ProductListUCtrl.tbxRoomNo.Content = (no == Constants.String_Yes) ? CheckoutManager.m_DataHandInfo.v_no : CheckoutManager.m_DataHandInfo.v_name;
+                        Checkout_ProductListUCtrl.labRoomNo.Content = Constants.String_Hand_No;
+                        Checkout_ProductListUCtrl.labRoomMoney.Content = Constants.String_Hand_Money;
                         // When a hand tag is being checked out, the room money label shows the
                         // room money plus the hand money.
                         Checkout_ProductListUCtrl.tbxRoomMoney.Text = (CheckoutManager.roomMoney + CheckoutManager.handMoney).ToString("0.00");
@@ -268,7 +268,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     MemData = null;
                     MemberManager.MemberData = null;
                     RefreshMemberInfo();
-                    ShowMessageBoxInfo.ShowTimerDialogBox(ConstString.String_Mei_You_Xuan_Ze_Hui_Yuan_Can_Jia_Zhe_Ke_Hui_2s_Zi_Dong_Guan_Bi, ConstString.String_Tips);
+                    ShowMessageBoxInfo.ShowTimerDialogBox(Constants.String_Mei_You_Xuan_Ze_Hui_Yuan_Can_Jia_Zhe_Ke_Hui_2s_Zi_Dong_Guan_Bi, Constants.String_Tips);
                 }
                 else
                 {
@@ -303,8 +303,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             #endregion
 
             #region 加载收银员干预实际收款 的权限
-            var mCash = SystemParameterSetting.GetSystemParameterSettingForKey(ConstString.String_Cashier_Interfere);
-            if (mCash == ConstString.String_Yes)
+            var mCash = SystemParameterSetting.GetSystemParameterSettingForKey(Constants.String_Cashier_Interfere);
+            if (mCash == Constants.String_Yes)
             {
                 CashierInterferenceShow = Visibility.Visible;
 
@@ -355,7 +355,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 // member at 100, meaning no discount.
                 if (_MemberTypemodel != null && _MemberTypemodel.i_balance_no_discount == 1 && totalRate > MemData.f_total_money)
                 {
-                    if (ShowMessageBoxInfo.ShowConfirmDialogBox(ConstString.String_Hui_Yuan_Zhe_Ke_Wei_Ling_Shi_Fou_Guan_Bi_Hui_Yuan_Xin_Xi_Zhi_Xing_Shi_Jia_Zhe_Ke, ConstString.String_Tips))
+                    if (ShowMessageBoxInfo.ShowConfirmDialogBox(Constants.String_Hui_Yuan_Zhe_Ke_Wei_Ling_Shi_Fou_Guan_Bi_Hui_Yuan_Xin_Xi_Zhi_Xing_Shi_Jia_Zhe_Ke, Constants.String_Tips))
                     {
                         MemData = null;
                         MemberManager.MemberData = null;
@@ -368,15 +368,15 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             }
             #region 禁用交款点菜
             var ls = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_show_portion_checkout);
-            if (ls == ConstString.String_Yes)
+            if (ls == Constants.String_Yes)
             {
                 if (CheckoutManager.m_handInfoList != null && CheckoutManager.m_handInfoList.Count > 0)
                 {
-                    ZenrarenCheckBoxLeaveHand.Content = ConstString.String_Jiang_Hou_Fu_Dian_Cai_Hui_Jie_Can_Hou_Bang_Ding_Dao_Shou_Pai_Xia;
+                    ZenrarenCheckBoxLeaveHand.Content = Constants.String_Jiang_Hou_Fu_Dian_Cai_Hui_Jie_Can_Hou_Bang_Ding_Dao_Shou_Pai_Xia;
                 }
                 else
                 {
-                    ZenrarenCheckBoxLeaveHand.Content = ConstString.String_Jiao_Kuan_Bu_Bang_Ding;
+                    ZenrarenCheckBoxLeaveHand.Content = Constants.String_Jiao_Kuan_Bu_Bang_Ding;
                 }
                 this.ZenrarenCheckBoxLeaveHand.Visibility = Visibility.Visible;
                 // A pay-now deposit order is always bound, so the box is forced on and hidden. The
@@ -391,7 +391,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             #endregion
             #region 打印小票
             var prontTicket = FrontOfficeParameterSetting.GetGeneralSettingForKey(FrontOfficeParameterSetting.i_pay_bills_print);
-            if (prontTicket != null && prontTicket == ConstString.String_Yes)
+            if (prontTicket != null && prontTicket == Constants.String_Yes)
             {
                 ZenrarenCheckBoxPoint.IsChecked = true;
             }
@@ -402,7 +402,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             var genChoices = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_default_portion_check);
             // The leave-hand box is checked by default only when both partial checkout and its
             // default setting are on. This runs after the pay-now branch and so overrides it.
-            if (genChoices == ConstString.String_Yes && ls == ConstString.String_Yes)
+            if (genChoices == Constants.String_Yes && ls == Constants.String_Yes)
             {
                 ZenrarenCheckBoxLeaveHand.IsChecked = true;
             }
@@ -424,7 +424,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void loadShopWindowKeys()
         {
-            ((Button)this.ZenrarenButtonExPreprintBill).Content = ShortCutKeysToolStripManager.loadShortCutKeysDic(ConstString.Binding_Key_Print_Pre_Bill, ((Button)this.ZenrarenButtonExPreprintBill).Content.ToString(), 2);
+            ((Button)this.ZenrarenButtonExPreprintBill).Content = ShortCutKeysToolStripManager.loadShortCutKeysDic(Constants.Binding_Key_Print_Pre_Bill, ((Button)this.ZenrarenButtonExPreprintBill).Content.ToString(), 2);
             ((Button)this.ZenrarenButtonExICCard).Content = ShortCutKeysToolStripManager.loadShortCutKeysDic(ZenrarenButtonExICCard.FunctionCode, ((Button)this.ZenrarenButtonExICCard).Content.ToString(), 2);
             ((Button)this.ZenrarenButtonExZHIWENCard).Content = ShortCutKeysToolStripManager.loadShortCutKeysDic(ZenrarenButtonExZHIWENCard.FunctionCode, ((Button)this.ZenrarenButtonExZHIWENCard).Content.ToString(), 2);
             ((Button)this.btnFreeBill).Content = ShortCutKeysToolStripManager.loadShortCutKeysDic(btnFreeBill.FunctionCode, ((Button)this.btnFreeBill).Content.ToString(), 2);
@@ -433,7 +433,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             ((Button)this.btnBillDiscount).Content = ShortCutKeysToolStripManager.loadShortCutKeysDic(btnBillDiscount.FunctionCode, ((Button)this.btnBillDiscount).Content.ToString(), 2);
             ((Button)this.btnItemDiscount).Content = ShortCutKeysToolStripManager.loadShortCutKeysDic(btnItemDiscount.FunctionCode, ((Button)this.btnItemDiscount).Content.ToString(), 2);
             ((Button)this.btnPriceScheme).Content = ShortCutKeysToolStripManager.loadShortCutKeysDic(btnPriceScheme.FunctionCode, ((Button)this.btnPriceScheme).Content.ToString(), 2);
-            ((Button)this.ZenrarenButtonExExit).Content = ShortCutKeysToolStripManager.loadShortCutKeysDic(ConstString.Binding_Key_Exit_Button_Content, ((Button)this.ZenrarenButtonExExit).Content.ToString(), 2);
+            ((Button)this.ZenrarenButtonExExit).Content = ShortCutKeysToolStripManager.loadShortCutKeysDic(Constants.Binding_Key_Exit_Button_Content, ((Button)this.ZenrarenButtonExExit).Content.ToString(), 2);
         }
         /// <summary>
         /// 会员结账是否强制结束房间、会员结账是否自动扣服务费
@@ -444,14 +444,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             var genChoices = FrontOfficeParameterSetting.GetGeneralSettingForKey(FrontOfficeParameterSetting.i_member_checkout_close);
             // A missing setting counts as yes, so member checkout closes the room unless the
             // setting is explicitly no.
-            if (genChoices == null || genChoices == ConstString.String_Yes)
+            if (genChoices == null || genChoices == Constants.String_Yes)
             {
                 //会员结账强制结束房间
                 m_i_member_checkout_close = 1;
             }
             var memAutoFee = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_member_auto_deduction_fee);
             // The fee deduction stays at its current value unless the setting is explicitly no.
-            if (memAutoFee != null && memAutoFee == ConstString.String_No)
+            if (memAutoFee != null && memAutoFee == Constants.String_No)
             {
                 //会员结账会员卡卡服务费不自动扣
                 m_i_member_auto_deduction_fee = 0;
@@ -467,7 +467,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             {
                 this.ZenrarenButtonExCheckout.Tag = modelCashierWay;
             }
-            modelCashierWay = GarviTro.BLL.BaseDataManagement.CashierWayManager.Instance.GetCashierWayModelByNo(ConstString.XXZFB_NO);
+            modelCashierWay = GarviTro.BLL.BaseDataManagement.CashierWayManager.Instance.GetCashierWayModelByNo(Constants.XXZFB_NO);
             if (modelCashierWay != null)
             {
                 this.ZenrarenButtonExXZFCheckout.Tag = modelCashierWay;

@@ -28,6 +28,8 @@ using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.ServiceManager;
 using VeltaVia.Modules.StaticVariables;
 using CheckOutPaymentWayModel = VeltaVia.Modules.CheckoutManager.CheckoutManager.CheckOutPaymentWayModel;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using VeltaVia.Views.BackgroundViews.MainView;
 
 #endregion
 
@@ -80,7 +82,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             foreach (CheckOutPaymentWayModel info in needRemoveList)
             {
                 this.CheckOutPaymentWayModelDataSource.Remove(info);
-                CheckoutManager.CheckoutManager.checkOutPaymentWayList.Remove(info);
+                Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.Remove(info);
             }
 
             // The member deposit is added again only when the refresh comes from loading member
@@ -156,7 +158,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             Dictionary<int, decimal> paymentUnionPayDic = new Dictionary<int, decimal>();
             // Sums every payment-type-6 entry per cashier way pk, so the cap is checked once
             // against the total of all entries of that way.
-            foreach (CheckOutPaymentWayModel info in CheckoutManager.CheckoutManager.checkOutPaymentWayList)
+            foreach (CheckOutPaymentWayModel info in Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList)
             {
                 if (info.baseCashierWay.i_payment_type == 6)
                 {
@@ -186,8 +188,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         // The amount a way may cover is its own coupon deduction on these
                         // products, plus the coupon time discount and the room amount held by
                         // CheckoutManager.
-                        tmpM = DiscountManager.Instance.getDJQMoney(cashierWay, new ObservableCollection<SellProductInfoModel>(Checkout_HandProductListUCtrl.m_SellProductInfoModelList)) + CheckoutManager.CheckoutManager.m_yhjYouHuiTimeMoney
-                             + CheckoutManager.CheckoutManager.roomKtMoney;
+                        tmpM = DiscountManager.Instance.getDJQMoney(cashierWay, new ObservableCollection<SellProductInfoModel>(Checkout_HandProductListUCtrl.m_SellProductInfoModelList)) + Modules.CheckoutManager.CheckoutManager.m_yhjYouHuiTimeMoney
+                             + Modules.CheckoutManager.CheckoutManager.roomKtMoney;
                         // Only the part paid above that cap is cleared. Example: 120 paid against
                         // a cap of 100 clears 20. When the paid amount is at or under the cap,
                         // nothing changes.
@@ -199,7 +201,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     }
                     else
                     {
-                        tmpM = DiscountManager.Instance.getDJQMoney(cashierWay, new ObservableCollection<SellProductInfoModel>(this.Checkout_ProductListUCtrl.SellProductInfoList.Where(x => x.i_discard == 0).ToList())) + CheckoutManager.CheckoutManager.m_yhjYouHuiTimeMoney + CheckoutManager.CheckoutManager.roomKtMoney;
+                        tmpM = DiscountManager.Instance.getDJQMoney(cashierWay, new ObservableCollection<SellProductInfoModel>(this.Checkout_ProductListUCtrl.SellProductInfoList.Where(x => x.i_discard == 0).ToList())) + Modules.CheckoutManager.CheckoutManager.m_yhjYouHuiTimeMoney + Modules.CheckoutManager.CheckoutManager.roomKtMoney;
                         if (tmpM < kv.Value)
                         {
                             tmpM = kv.Value - tmpM;
@@ -253,13 +255,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 if (info.CouponData == null)
                 {
                     this.CheckOutPaymentWayModelDataSource.Remove(info);
-                    CheckoutManager.CheckoutManager.checkOutPaymentWayList.Remove(info);
+                    Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.Remove(info);
                 }
             }
 
             // The shared payment list is rebuilt from the grid so both hold the same entries after
             // the removals.
-            CheckoutManager.CheckoutManager.checkOutPaymentWayList = this.CheckOutPaymentWayModelDataSource.ToList();
+            Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList = this.CheckOutPaymentWayModelDataSource.ToList();
             DataGrid.Items.Refresh();
         }
 
@@ -270,8 +272,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         private void UpdateMemberCouponPayment()
         {
             // Nothing to adjust without a member or without payment entries.
-            if (!(MemberManager.MemberData != null && CheckoutManager.CheckoutManager.checkOutPaymentWayList != null &&
-                CheckoutManager.CheckoutManager.checkOutPaymentWayList.Count != 0)) return;
+            if (!(MemberManager.MemberData != null && Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList != null &&
+                Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.Count != 0)) return;
 
             List<mem_discount_coupon> memDiscountCouponList = MemberProfileManager.Instance.GetMemDiscountCouponListByMemCardNo(MemberManager.MemberData.v_card_no);
             if (memDiscountCouponList == null)
@@ -344,7 +346,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             }
 
             // Resyncs the shared list from the grid, which also removes any rows dropped above.
-            CheckoutManager.CheckoutManager.checkOutPaymentWayList = this.CheckOutPaymentWayModelDataSource.ToList();
+            Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList = this.CheckOutPaymentWayModelDataSource.ToList();
             DataGrid.Items.Refresh();
         }
 
@@ -356,7 +358,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         {
             // Same guard as the coupon adjustment. Only the used-up check follows, with no amount
             // capping.
-            if (!(MemberManager.MemberData != null && CheckoutManager.CheckoutManager.checkOutPaymentWayList != null && CheckoutManager.CheckoutManager.checkOutPaymentWayList.Count != 0))
+            if (!(MemberManager.MemberData != null && Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList != null && Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.Count != 0))
             {
                 return;
             }
@@ -400,7 +402,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 }
             }
 
-            CheckoutManager.CheckoutManager.checkOutPaymentWayList = this.CheckOutPaymentWayModelDataSource.ToList();
+            Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList = this.CheckOutPaymentWayModelDataSource.ToList();
             DataGrid.Items.Refresh();
         }
         #endregion
@@ -420,7 +422,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 if (Checkout_ProductListUCtrl.PlaceOrderIng || Checkout_HandProductListUCtrl.PlaceOrderIng)
                 {
                     XWEC3mOpO9N = null;
-                    CheckoutManager.CheckoutManager.Instance().clearBillsInfo();
+                    Modules.CheckoutManager.CheckoutManager.Instance().clearBillsInfo();
                     if (!string.IsNullOrEmpty(Checkout_ProductListUCtrl.BillNo))
                     {
                         OrderBillManager.CurrentBillsNo = Checkout_ProductListUCtrl.BillNo;
@@ -449,7 +451,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
                         // Coupon reversal is offered only when there is no order data model.
                         // Declining it also cancels the close.
-                        if (CheckoutManager.CheckoutManager.m_OrderDataModel == null)
+                        if (Modules.CheckoutManager.CheckoutManager.m_OrderDataModel == null)
                         {
                             var verifyCouponList = CheckOutPaymentWayModelDataSource.Where(b => b.IsCanceDiscountCoupon == true).ToList();
                             if (verifyCouponList != null && verifyCouponList.Count > 0)
@@ -466,7 +468,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                             }
                         }
                         XWEC3mOpO9N = null;
-                        CheckoutManager.CheckoutManager.Instance().clearBillsInfo();
+                        Modules.CheckoutManager.CheckoutManager.Instance().clearBillsInfo();
                         OrderBillManager.CurrentBillsNo = Checkout_ProductListUCtrl.BillNo;
                         SiteBillManager.DeleteServerBill();
                     }
@@ -558,8 +560,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         {
             if(!YIGC3AHcXZB)
             {
-                CheckoutManager.CheckoutManager.checkOutPaymentWayList.Clear();
-                CheckoutManager.CheckoutManager.Instance().youhuiMoney = 0;
+                Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.Clear();
+                Modules.CheckoutManager.CheckoutManager.Instance().youhuiMoney = 0;
 
                 // With the first flag false, member data is cleared in modes 1 and 3, and in mode
                 // 0 when the second flag is set. With the first flag true it is always cleared.

@@ -22,9 +22,9 @@ using QuaviNex.ZenrarenMemLocalServiceProxy;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.ParameterSetting;
-using ElmeVia.Modules.StaticVariables;
 using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
 using VeltaVia.Views.FrontDeskViews.HandOperation;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout
@@ -52,7 +52,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 // A negative deposit on the row means there is nothing to refund.
                 if (checkOutPaymentWayModel.DepositData.f_deposit_money < 0)
                 {
-                    GrowlWindow.Error("Checkout_NoRefundDeposit", "Tip");
+                    MessageBoxHelper.Error("Checkout_NoRefundDeposit", "Tip");
                     return;
                 }
                 bill_order_data billOrderDataModel =
@@ -64,7 +64,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     // refunded even though the row still shows it.
                     if (billOrderDataModel.f_deposit_money == 0)
                     {
-                        GrowlWindow.Error("Checkout_NoRefundDeposit1", "Tip");
+                        MessageBoxHelper.Error("Checkout_NoRefundDeposit1", "Tip");
                         return;
                     }
                     // A positive hand key means the deposit is tied to a wristband key; otherwise
@@ -138,7 +138,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     }
                 }
             }
-            else if (!GrowlWindow.Confirmation("Checkout_DeleteConfirmation", "Tip"))
+            else if (!MessageBoxHelper.Confirmation("Checkout_DeleteConfirmation", "Tip"))
             {
                 return;
             }
@@ -288,7 +288,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 if (handList != null && handList.Count > 0)
                 {
                     string handNos = GetHandNoString(handList);
-                    GrowlWindow.Error("Hand lock not cleared: " + handNos + ", please clear it first", "Tip");
+                    MessageBoxHelper.Error("Hand lock not cleared: " + handNos + ", please clear it first", "Tip");
                     return;
                 }
             }
@@ -311,7 +311,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             }
             if (cashierWayModel.i_disable_flag == 1)
             {
-                GrowlWindow.Error(cashierWayModel.v_payment_way + " is disabled", "Tip");
+                MessageBoxHelper.Error(cashierWayModel.v_payment_way + " is disabled", "Tip");
                 return;
             }
             // When change is owed (a negative balance), only payment types 0, 1 and 15 may be
@@ -319,7 +319,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             if (this.BalanceMoney < 0.0m && cashierWayModel.i_payment_type != 0 &&
                 cashierWayModel.i_payment_type != 1 && cashierWayModel.i_payment_type != 15)
             {
-                GrowlWindow.Error("This payment method cannot be used for a negative balance", "Tip");
+                MessageBoxHelper.Error("This payment method cannot be used for a negative balance", "Tip");
                 return;
             }
             string text = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_show_portion_checkout);
@@ -419,7 +419,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         // This flag must be set or the coupon-verification route is refused.
                         if (!this.aI8C3FlN7Et)
                         {
-                            GrowlWindow.Error("Checkout_NotHaveCoupon", "Tip");
+                            MessageBoxHelper.Error("Checkout_NotHaveCoupon", "Tip");
                             return;
                         }
                         
@@ -469,7 +469,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                                                                                select r).FirstOrDefault<CheckoutManager.CheckOutPaymentWayModel>();
                             if (checkOutPaymentWayModel != null)
                             {
-                                GrowlWindow.Error("Checkout_AddNotSameFukuan", "Tip");
+                                MessageBoxHelper.Error("Checkout_AddNotSameFukuan", "Tip");
                                 return;
                             }
                         }
@@ -578,7 +578,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             // Change of 100 or more is rejected, and the agreement payment is not recorded.
             if (num >= 100.0m)
             {
-                GrowlWindow.Warning("Checkout_LessNopass", "Tip");
+                MessageBoxHelper.Warning("Checkout_LessNopass", "Tip");
                 return;
             }
             if (num > 0.0m)

@@ -26,6 +26,7 @@ using QuaviNex.Device;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.WebManager;
 using VeltaVia.Views.FrontDeskViews.LadderPlayer;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout
@@ -66,7 +67,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
             // When any deposit payment is already on the list, change is forced to zero. The cap
             // then never applies, and the full entered amount is added to the received total.
-            var ss = CheckoutManager.CheckoutManager.checkOutPaymentWayList.FirstOrDefault(e => e.IsCashPledge == true);
+            var ss = Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.FirstOrDefault(e => e.IsCashPledge == true);
 
             if (ss != null)
             {
@@ -78,7 +79,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             // which is accepted.
             if (yuE >= 100)
             {
-                MessageBoxWindow.ShowDialog("找零不能大于100，请检查您是否输入正确的金额");
+                MessageBoxHelper.ShowDialog("找零不能大于100，请检查您是否输入正确的金额");
                 return;
             }
             else
@@ -130,11 +131,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         {
             // This flag is reset on every call so that a value left from an earlier checkout
             // cannot carry over when there is no member.
-            MemberManager.MemberManager.Instance.onlyMemberIntegral = false;
+            Modules.MemberManager.MemberManager.Instance.onlyMemberIntegral = false;
             //查找会员信息是否含有会员卡支付
-            if (MemberManager.MemberManager.MemberData != null)
+            if (Modules.MemberManager.MemberManager.MemberData != null)
             {
-                var vipLxModel = MemberProfileManager.Instance.getLxModel(MemberManager.MemberManager.MemberData.v_hy_lx_no);
+                var vipLxModel = MemberProfileManager.Instance.getLxModel(Modules.MemberManager.MemberManager.MemberData.v_hy_lx_no);
                 if (vipLxModel == null)
                 {
                     return;
@@ -143,7 +144,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 // For card type 1 the physical card is read and looked up online, and its card
                 // number must match the loaded member. Any failure stops the checkout before the
                 // checkout manager is touched.
-                if (MemberManager.MemberManager.MemberData.i_card_type == 1)
+                if (Modules.MemberManager.MemberManager.MemberData.i_card_type == 1)
                 {
                     bool isRead = ICCardFunction.ReadInfoFromICCard(true, true);
                     if (!isRead)
@@ -152,15 +153,15 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     }
 
 
-                    if (!MemberManager.MemberManager.SelectWebMemberInfo(MwrfCard.vipCardID, 1, true))
+                    if (!Modules.MemberManager.MemberManager.SelectWebMemberInfo(MwrfCard.vipCardID, 1, true))
                     {
                         return;
                     }
 
                     var m = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
-                    if (m.v_card_no != MemberManager.MemberManager.MemberData.v_card_no)
+                    if (m.v_card_no != Modules.MemberManager.MemberManager.MemberData.v_card_no)
                     {
-                        MessageBoxWindow.Show("卡号不一致，请检查您刷的卡号是否正确");
+                        MessageBoxHelper.Show("卡号不一致，请检查您刷的卡号是否正确");
                         return;
                     }
 
@@ -169,11 +170,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 // deposits are present, the member is credited points only.
                 if (CheckOutPaymentWayModelDataSource.ToList().Where(e => e.IsCashPledge == false).ToList() != null && CheckOutPaymentWayModelDataSource.ToList().Where(e => e.IsCashPledge == false).ToList().Count > 0)
                 {
-                    MemberManager.MemberManager.Instance.IsMemberCheckout = true;
+                    Modules.MemberManager.MemberManager.Instance.IsMemberCheckout = true;
                 }
                 else
                 {
-                    MemberManager.MemberManager.Instance.onlyMemberIntegral = true;
+                    Modules.MemberManager.MemberManager.Instance.onlyMemberIntegral = true;
                 }
 
             }
@@ -183,43 +184,43 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             if (method == SpecialPayment.SpecialPaymentFreeBills)
             {
                 FreeBillsPaymentSet(cashierWay);
-                CheckoutManager.CheckoutManager.Instance().needPay =
+                Modules.CheckoutManager.CheckoutManager.Instance().needPay =
           this.ConsumptionTotal - BalanceMoney;
 
             }
             else
             {
-                CheckoutManager.CheckoutManager.Instance().needPay =
+                Modules.CheckoutManager.CheckoutManager.Instance().needPay =
           this.ConsumptionTotal;
             }
 
 
-            CheckoutManager.CheckoutManager.Instance().zengsongMoney = this.GiveTotal; CheckoutManager.CheckoutManager.Instance().dishesCount = this.NumberTotal;
-            CheckoutManager.CheckoutManager.Instance().youhuiMoney =
+            Modules.CheckoutManager.CheckoutManager.Instance().zengsongMoney = this.GiveTotal; Modules.CheckoutManager.CheckoutManager.Instance().dishesCount = this.NumberTotal;
+            Modules.CheckoutManager.CheckoutManager.Instance().youhuiMoney =
            this.YouhuiMoney;
-            CheckoutManager.CheckoutManager.Instance().zhekouMoney =
+            Modules.CheckoutManager.CheckoutManager.Instance().zhekouMoney =
     this.DiscountsMoney;
 
-            CheckoutManager.CheckoutManager.Instance().xiaoFeiMoney = this.ConsumptionTotal;
+            Modules.CheckoutManager.CheckoutManager.Instance().xiaoFeiMoney = this.ConsumptionTotal;
 
 
 
-            CheckoutManager.CheckoutManager.Instance().memberConsumeMoney = this.ConsumptionTotal;
-            CheckoutManager.CheckoutManager.Instance().handworkNo = Checkout_ProductListUCtrl.HandwordNo;
+            Modules.CheckoutManager.CheckoutManager.Instance().memberConsumeMoney = this.ConsumptionTotal;
+            Modules.CheckoutManager.CheckoutManager.Instance().handworkNo = Checkout_ProductListUCtrl.HandwordNo;
 
             //是否打印账单
-            CheckoutManager.CheckoutManager.Instance().IsPrintBill =
-                TzxCheckBoxPoint.IsChecked.Value;
+            Modules.CheckoutManager.CheckoutManager.Instance().IsPrintBill =
+                ZenrarenCheckBoxPoint.IsChecked.Value;
 
             //是否打印结账小票
-            CheckoutManager.CheckoutManager.Instance().IsCheckOutPrint =
-                TzxCheckBoxPoint.IsChecked.Value;
+            Modules.CheckoutManager.CheckoutManager.Instance().IsCheckOutPrint =
+                ZenrarenCheckBoxPoint.IsChecked.Value;
 
-            CheckoutManager.CheckoutManager.Instance().IsSendBillSms = TzxCheckBoxSendSms.IsChecked.Value;
+            Modules.CheckoutManager.CheckoutManager.Instance().IsSendBillSms = ZenrarenCheckBoxSendSms.IsChecked.Value;
             // Both lists are cleared before they are filled again, so rules and equipment from a
             // previous checkout are not carried over.
-            CheckoutManager.CheckoutManager.m_empTimeRulesInfoList.Clear();
-            CheckoutManager.CheckoutManager.m_equipmentInfoList.Clear();
+            Modules.CheckoutManager.CheckoutManager.m_empTimeRulesInfoList.Clear();
+            Modules.CheckoutManager.CheckoutManager.m_equipmentInfoList.Clear();
             //换订金/换账单，数据在结账之前就已经生成，这个列表是空的
             if (m_UnionPayMode != 3)
             {
@@ -231,7 +232,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 if (Checkout_ProductListUCtrl.SellProductInfoList != null && Checkout_ProductListUCtrl.SellProductInfoList.Count > 0 && (CommodityManger.CurrentCommodityList == null || CommodityManger.CurrentCommodityList.Count == 0))
                 {
                     CommodityManger.CurrentCommodityList = Checkout_ProductListUCtrl.SellProductInfoList.ToList();
-                    MessageBoxWindow.Show("结账台商品与订单商品不匹配，请重新点击口袋！");
+                    MessageBoxHelper.Show("结账台商品与订单商品不匹配，请重新点击口袋！");
                     return;
                 }
 
@@ -239,7 +240,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 {
                     foreach (var item in Checkout_ProductListUCtrl.EmpTimeRuleModelList)
                     {
-                        CheckoutManager.CheckoutManager.m_empTimeRulesInfoList.Add(item.EmpTimeModel);
+                        Modules.CheckoutManager.CheckoutManager.m_empTimeRulesInfoList.Add(item.EmpTimeModel);
                     }
                 }
 
@@ -247,12 +248,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 {
                     foreach (var item in Checkout_ProductListUCtrl.EquipmentInfoList)
                     {
-                        CheckoutManager.CheckoutManager.m_equipmentInfoList.Add(item);
+                        Modules.CheckoutManager.CheckoutManager.m_equipmentInfoList.Add(item);
                     }
                 }
             }
             //结账
-            IsCheckoutOver = CheckoutManager.CheckoutManager.Instance().BeginCheckOut(ClearDataUnionPay, method);
+            IsCheckoutOver = Modules.CheckoutManager.CheckoutManager.Instance().BeginCheckOut(ClearDataUnionPay, method);
         }
 
         /// <summary>
@@ -284,16 +285,16 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         /// </summary>
         private void ydZhanghu()
         {
-            if (CheckoutManager.CheckoutManager.m_billOrderDataList == null || CheckoutManager.CheckoutManager.m_billOrderDataList.Count == 0)
+            if (Modules.CheckoutManager.CheckoutManager.m_billOrderDataList == null || Modules.CheckoutManager.CheckoutManager.m_billOrderDataList.Count == 0)
             {
                 return;
             }
-            if (CheckoutManager.CheckoutManager.checkoutType == CheckoutManager.CheckoutType.CheckoutTypeNowPayment)//快速收款时不去做下面的操作
+            if (Modules.CheckoutManager.CheckoutManager.checkoutType == Modules.CheckoutManager.CheckoutType.CheckoutTypeNowPayment)//快速收款时不去做下面的操作
             {
                 return;
             }
             var paymentcode = "";
-            foreach (var item in CheckoutManager.CheckoutManager.m_billOrderDataList)
+            foreach (var item in Modules.CheckoutManager.CheckoutManager.m_billOrderDataList)
             {
                 var list = BillsManager.Instance.GetBillDepositModelList(item.v_no);
                 if (list != null && list.Count > 0)
@@ -316,7 +317,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
             // The list is copied first so that Remove can be called on the live source during the
             // loop without breaking the enumeration.
-            var ActivePaymentList = new ObservableCollection<CheckoutManager.CheckoutManager.CheckOutPaymentWayModel>(CheckOutPaymentWayModelDataSource);
+            var ActivePaymentList = new ObservableCollection<Modules.CheckoutManager.CheckoutManager.CheckOutPaymentWayModel>(CheckOutPaymentWayModelDataSource);
 
             foreach (var listItem in ActivePaymentList)
             {
@@ -347,7 +348,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         /// </summary>
         private void YdtoHY()
         {
-            if (CheckoutManager.CheckoutManager.m_billOrderDataList == null || CheckoutManager.CheckoutManager.m_billOrderDataList.Count == 0)
+            if (Modules.CheckoutManager.CheckoutManager.m_billOrderDataList == null || Modules.CheckoutManager.CheckoutManager.m_billOrderDataList.Count == 0)
             {
                 return;
             }
@@ -363,7 +364,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 listx = Checkout_ProductListUCtrl.SellProductInfoList;
             }
 
-            foreach (var item in CheckoutManager.CheckoutManager.m_billOrderDataList)
+            foreach (var item in Modules.CheckoutManager.CheckoutManager.m_billOrderDataList)
             {
                 var couponList = BillsManager.Instance.GetCouponVerificationByDdNoList(item.v_no);
 
@@ -373,7 +374,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     {
                         // In quick payment, the first coupon that is not type 1 stops all
                         // remaining coupons and orders, not only the current one.
-                        if (CheckoutManager.CheckoutManager.checkoutType == CheckoutType.CheckoutTypeNowPayment)
+                        if (Modules.CheckoutManager.CheckoutManager.checkoutType == CheckoutType.CheckoutTypeNowPayment)
                         {
                             if (jsp.i_coupon_type != 1)
                             {
@@ -402,11 +403,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         // The coupon value is the product-based coupon amount plus time and room
                         // offsets, capped at the recorded deduction amount. Example: 120 computed
                         // against a deduction of 100 gives 100.
-                        decimal paymentAmount = DiscountManager.Instance.getDJQMoney(model, listx) + CheckoutManager.CheckoutManager.m_yhjYouHuiTimeMoney + CheckoutManager.CheckoutManager.roomKtMoney;
+                        decimal paymentAmount = DiscountManager.Instance.getDJQMoney(model, listx) + Modules.CheckoutManager.CheckoutManager.m_yhjYouHuiTimeMoney + Modules.CheckoutManager.CheckoutManager.roomKtMoney;
 
                         if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.CZSK && App.m_GuestRoomManagerWinodw != null)
                         {
-                            paymentAmount = paymentAmount + CheckoutManager.CheckoutManager.roomMoney;
+                            paymentAmount = paymentAmount + Modules.CheckoutManager.CheckoutManager.roomMoney;
                         }
 
                         if (paymentAmount > jsp.f_dk_money)
@@ -470,7 +471,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             cashierWay.f_djq_money = bill_coupon.f_ss_money;
             cashierWay.f_shishou_momey = bill_coupon.f_dk_money;//写入当时的量
 
-            CheckoutManager.CheckoutManager.CheckOutPaymentWayModel model = new CheckoutManager.CheckoutManager.CheckOutPaymentWayModel();
+            Modules.CheckoutManager.CheckoutManager.CheckOutPaymentWayModel model = new Modules.CheckoutManager.CheckoutManager.CheckOutPaymentWayModel();
             model.PaymentWayName = cashierWay.v_payment_way;
             model.Amount = 1;
             model.PaymentWayNo = cashierWay.v_no;
@@ -483,10 +484,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             model.CouponData = bill_coupon;
             model.Money = payMoney;
             model.ChangeMoney = 0M;
-            CheckoutManager.CheckoutManager.checkOutPaymentWayList.Add(model);
+            Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.Add(model);
             CheckOutPaymentWayModelDataSource.Add(model);
             //消费金额打印
-            if (cashierWay.i_payment_type == 6 && MemberManager.MemberManager.MemberData != null)
+            if (cashierWay.i_payment_type == 6 && Modules.MemberManager.MemberManager.MemberData != null)
             {
                 MemberXfInfoPrint();
             }
@@ -527,7 +528,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
                 if (!ret)
                 {
-                    MessageBoxWindow.Show(err);
+                    MessageBoxHelper.Show(err);
                     return false;
                 }
 
@@ -609,7 +610,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     }
 
                     // The order price is recalculated only when no current order model is loaded.
-                    if (CheckoutManager.CheckoutManager.m_OrderDataModel == null)
+                    if (Modules.CheckoutManager.CheckoutManager.m_OrderDataModel == null)
                     {
                         ModifyOrderPrice();
                     }

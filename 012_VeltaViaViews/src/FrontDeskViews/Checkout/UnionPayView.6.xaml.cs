@@ -17,7 +17,7 @@ using GarviTro.BLL.SystemManagement;
 using BribeRo;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.DeviceInterface;
-using VeltaVia.Modules.DeviceInterface.FingerReaderManager;
+using static VeltaVia.Modules.DeviceInterface.FingerReaderManager;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.ZenrarenPayManager;
@@ -149,7 +149,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             }
             else if (this.BalanceMoney != 0)
             {
-                ZENRARENMessageBox.xxErrorDialog("还有未付金额，请结清后再结账！");
+                MessageBoxHelper.xxErrorDialog("还有未付金额，请结清后再结账！");
                 return false;
             }
             return true;
@@ -190,14 +190,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 returnPay();
                 return;
             }
-            var form = ZenrarenPayManager.Instance.initZenrarenPayWindow();
+            var form = Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayWindow();
             if (form == null)
             {
                 return;
             }
             form.m_payMoney = BalanceMoney;
             form.m_InCheckout = false;
-            form.delegateZENRARENPayForm = new ZENRARENPayWindow.ZENRARENPayFormDelegate(zenraRenPayFormDelegate);
+            form.delegateTZXPayForm = new TZXPayWindow.TZXPayFormDelegate(zenraRenPayFormDelegate);
             form.currentBillsNo = OrderBillManager.CurrentBillsNo;
             form.Owner = this;
             form.ShowDialog();
@@ -223,13 +223,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             var currentPayWay = CheckoutManager.checkOutPaymentWayList.FirstOrDefault(t => t.baseCashierWay.i_payment_type == 18);
             if (currentPayWay == null)
             {
-                ZENRARENMessageBox.xxWarningDialog("没有操作退预付费金额！");
+                MessageBoxHelper.xxWarningDialog("没有操作退预付费金额！");
                 return;
             }
             var payWayList = CheckoutManager.checkOutPaymentWayList.Where(t => t.baseCashierWay.i_payment_type == 18).ToList();
             if (payWayList == null)
             {
-                ZENRARENMessageBox.xxWarningDialog("没有操作退预付费金额！");
+                MessageBoxHelper.xxWarningDialog("没有操作退预付费金额！");
                 return;
             }
             List<zenraren_pay_orders> modeList = new List<zenraren_pay_orders>();
@@ -243,7 +243,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     // stops the refund before anything is changed.
                     if (modeList.Count > 0)
                     {
-                        ZENRARENMessageBox.xxWarningDialog("没有操作退预付费金额！");
+                        MessageBoxHelper.xxWarningDialog("没有操作退预付费金额！");
                         return;
                     }
                     // Remembers the bill whose orders will be refunded. The refund window and the
@@ -256,7 +256,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             // opened.
             if (modeList == null || modeList.Count == 0 || modeList.Sum(t => t.f_total_money ?? 0) == 0)
             {
-                ZENRARENMessageBox.xxWarningDialog("没有操作退预付费金额！");
+                MessageBoxHelper.xxWarningDialog("没有操作退预付费金额！");
                 return;
             }
             //按金额倒序
@@ -288,7 +288,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             {
                 s9rC3hAb2o5 = CheckoutManager.m_billOrderDataList[0];
             }
-            var form = ZenrarenPayManager.Instance.initZenrarenReturnPayForm(s9rC3hAb2o5.v_no);
+            var form = Modules.TzxPayManager.TzxPayManager.Instance.initTzxReturnPayForm(s9rC3hAb2o5.v_no);
             if (form != null)
             {
                 form.ddList = returnList;
@@ -298,7 +298,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 // passed separately as returnBillsNo.
                 form.currentBillsNo = ToolsFunction.timeToTimeStamp(DateTime.Now);
                 form.returnBillsNo = s9rC3hAb2o5.v_no;
-                form.delegateZENRARENReturnPayForm = new ZENRARENReturnPayWindow.ZENRARENReturnPayFormDelegate(zenraRenReturnPayFormDelegate);
+                form.delegateTZXReturnPayForm = new TZXReturnPayWindow.TZXReturnPayFormDelegate(zenraRenReturnPayFormDelegate);
                 form.Owner = this;
                 form.ShowDialog();
             }
@@ -372,7 +372,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         {
             if (!isOk)
             {
-                ZENRARENMessageBox.Show("指纹读取失败，请重试！");
+                MessageBoxHelper.Show("指纹读取失败，请重试！");
                 return;
             }
             PublicVariables.FingerprintDeviceFromView = "天德俊";
@@ -386,7 +386,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     mem_data memInfo = MemberProfileManager.Instance.getZLModelByFinger(fingerData);
                     if (memInfo == null)
                     {
-                        ZENRARENMessageBox.Show("未找到指纹对应的会员信息！");
+                        MessageBoxHelper.Show("未找到指纹对应的会员信息！");
                     }
                     else
                     {
@@ -408,7 +408,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     mem_data memInfo = MemberProfileManager.Instance.getNormalZLModelByFinger(fingerData, MemberManager.MemberData.v_card_no);
                     if (memInfo == null)
                     {
-                        ZENRARENMessageBox.Show("未找到指纹对应的会员信息！");
+                        MessageBoxHelper.Show("未找到指纹对应的会员信息！");
                         return;
                     }
                     if (!MemberManager.IsWebMemberInfo(ref memInfo))
@@ -438,7 +438,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 .Where(t => t.IsMember == true).ToList();
             if (list != null && list.Count > 0)
             {
-                ZENRARENMessageBox.xxWarningDialog("会员已刷卡，不能多次识别！");
+                MessageBoxHelper.xxWarningDialog("会员已刷卡，不能多次识别！");
                 return;
             }
             if (!memberFingerVerify(e))
@@ -495,10 +495,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             // failure.
             if (openCode != FingerprintDeviceOpenCode.HasDeviceOvered)
             {
-                ZENRARENMessageBox.Show("指纹设备初始化失败，请检查！");
+                MessageBoxHelper.Show("指纹设备初始化失败，请检查！");
             }
             else
-                ZENRARENMessageBox.Show("指纹设备初始化成功！");
+                MessageBoxHelper.Show("指纹设备初始化成功！");
         }
 
         /// <summary>
@@ -519,7 +519,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     X3gC3s5KJQZ = true;
                     // Returns false when the operator confirms, so that member verification and
                     // deduction go on. Declining returns true and stops them.
-                    if (ZENRARENMessageBox.xxQuestionDialog("识别小票成功，确定后开始会员验证和扣款！"))
+                    if (MessageBoxHelper.xxQuestionDialog("识别小票成功，确定后开始会员验证和扣款！"))
                     {
                         return false;
                     }

@@ -6,6 +6,7 @@ using ElmeVia.Modules.ParameterSetting;
 using GarviTro.BLL.MemberManagement;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout
 {

@@ -22,6 +22,7 @@ using VeltaVia.Views.FrontDeskViews.Checkout;
 using VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl;
 using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
 using ElmeVia.Modules.CheckoutManager;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout
 {

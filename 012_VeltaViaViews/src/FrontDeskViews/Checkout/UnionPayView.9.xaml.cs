@@ -14,7 +14,7 @@ using VeltaVia.Modules.MemberManager;
 using VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme;
 using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
 using CommodityManger = ElmeVia.Modules.CheckoutManager.CommodityManger;
-using SellProductInfoModel = ElmeVia.Modules.CheckoutManager.SellProductInfoModel;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout
 {
@@ -31,7 +31,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         {
             if (YouhuiMoney > 0)
             {
-                if (!MessageTip.ShowConfirm("<cancel-fixed-discount-confirm>", "<tip-title>"))
+                if (!MessageBoxHelper.ShowConfirm("<cancel-fixed-discount-confirm>", "<tip-title>"))
                 {
                     return;
                 }
@@ -282,7 +282,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 if (isdiscount == false)
                 {
                     clearMemberInfo();
-                    MessageTip.ShowWarning("该会员无此权限！", "<tip-title>");
+                    MessageBoxHelper.ShowWarning("该会员无此权限！", "<tip-title>");
                     return;
                 }
             }
@@ -393,7 +393,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 return true;
             }
 
-            if (MessageTip.ShowChoice("<clear-member-payment-confirm>", 5, "<tip-title>") != 0)
+            if (MessageBoxHelper.ShowChoice("<clear-member-payment-confirm>", 5, "<tip-title>") != 0)
             {
                 return false;
             }
@@ -457,7 +457,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 if (handList != null && handList.Count > 0)
                 {
                     string handNumStr = getExistNoCloseLockNumStr(handList);
-                    MessageTip.ShowError("<no-close-lock-prefix>" + handNumStr + "<no-close-lock-suffix>", "<tip-title>");
+                    MessageBoxHelper.ShowError("<no-close-lock-prefix>" + handNumStr + "<no-close-lock-suffix>", "<tip-title>");
                     return;
                 }
             }

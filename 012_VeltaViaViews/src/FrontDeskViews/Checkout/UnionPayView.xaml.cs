@@ -13,7 +13,7 @@ using FenteTia.Controls.TabControls;
 using FenteTia.Template;
 using GarviTro;
 using VeltaVia.Modules.CheckoutManager;
-using VeltaVia.Modules.CheckoutManager.CheckoutManager;
+using static VeltaVia.Modules.CheckoutManager.CheckoutManager;
 using VeltaVia.Modules.OutsideDevice;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.MemberManagement.Reports;
@@ -387,9 +387,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         internal TextBlock textValidTime;
         internal ZenrarenTabControl tabMemCons;
         internal TabItem tbMemMoney;
-        internal ZenrarenDataGrid TzxDataGridMoney;
+        internal ZenrarenDataGrid ZenrarenDataGridMoney;
         internal TabItem tbMemTimes;
-        internal ZenrarenDataGrid TzxDataGridTimes;
+        internal ZenrarenDataGrid ZenrarenDataGridTimes;
         internal TextBlock txbHeji;
         internal TextBlock txbTotalMoney;
         internal TextBlock txbYouhuiMoney;
@@ -401,25 +401,25 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         internal WrapPanel DiscountPanel;
         internal ZenrarenButtonEx btnFreeBill;
         internal ZenrarenButtonEx btnDiscount;
-        internal ZenrarenButtonEx TzxButtonExYouHui;
-        internal ZenrarenButtonEx TzxButtonExCoupon;
-        internal ZenrarenButtonEx TzxButtonExSwipeCard;
+        internal ZenrarenButtonEx ZenrarenButtonExYouHui;
+        internal ZenrarenButtonEx ZenrarenButtonExCoupon;
+        internal ZenrarenButtonEx ZenrarenButtonExSwipeCard;
         internal Popup PopupMoreInfo;
         internal ZenrarenButtonEx btnDiscountPlan;
         internal ZenrarenButtonEx btnBillDiscount;
         internal ZenrarenButtonEx btnItemDiscount;
         internal ZenrarenButtonEx btnPriceScheme;
         internal Popup PopupMoreInfoSwipeCard;
-        internal ZenrarenButtonEx TzxButtonExICCard;
-        internal ZenrarenButtonEx TzxButtonExZHIWENCard;
-        internal ZenrarenButtonEx TzxButtonExXZFCheckout;
-        internal ZenrarenButtonEx TzxButtonExCheckout;
+        internal ZenrarenButtonEx ZenrarenButtonExICCard;
+        internal ZenrarenButtonEx ZenrarenButtonExZHIWENCard;
+        internal ZenrarenButtonEx ZenrarenButtonExXZFCheckout;
+        internal ZenrarenButtonEx ZenrarenButtonExCheckout;
         internal StackPanel pretypingAndexit;
-        internal ZenrarenButtonEx TzxButtonExPreprintBill;
-        internal ZenrarenButtonEx TzxButtonExExit;
-        internal ZenrarenCheckBox TzxCheckBoxPoint;
-        internal ZenrarenCheckBox TzxCheckBoxSendSms;
-        internal ZenrarenCheckBox TzxCheckBoxLeaveHand;
+        internal ZenrarenButtonEx ZenrarenButtonExPreprintBill;
+        internal ZenrarenButtonEx ZenrarenButtonExExit;
+        internal ZenrarenCheckBox ZenrarenCheckBoxPoint;
+        internal ZenrarenCheckBox ZenrarenCheckBoxSendSms;
+        internal ZenrarenCheckBox ZenrarenCheckBoxLeaveHand;
 
         public UnionPayView()
         {

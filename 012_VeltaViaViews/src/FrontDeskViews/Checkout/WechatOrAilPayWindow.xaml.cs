@@ -5,7 +5,6 @@ using System.Windows.Controls;
 
 using VeltaVia.Modules.StaticVariables;
 using FenteTia.Template;
-using GarviTro.CommonFunction;
 using GarviTro;
 using static VeltaVia.Modules.CheckoutManager.CheckoutManager;
 using BelleRa;

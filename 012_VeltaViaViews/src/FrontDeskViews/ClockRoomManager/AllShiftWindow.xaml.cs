@@ -8,6 +8,7 @@ using GarviTro;
 using GarviTro.Common;
 using VeltaVia.Modules.LogManager;
 using static VeltaVia.Modules.StaticVariables.PublicVariables;
+using static ElmeVia.Modules.StaticVariables.PublicVariables;
 
 namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 {
@@ -40,12 +41,12 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
         {
             if (cmbOldAttendance.SelectedValue == null || cmbNewAttendance.SelectedValue == null)
             {
-                gClass.MessageWindow.ShowTipMessage("请选择班次替换", "提示");
+                MessageBoxHelper.ShowTipMessage("请选择班次替换", "提示");
                 return;
             }
             else if (Equals(cmbOldAttendance.SelectedValue, cmbNewAttendance.SelectedValue))
             {
-                gClass.MessageWindow.ShowTipMessage("所选班次相同", "提示");
+                MessageBoxHelper.ShowTipMessage("所选班次相同", "提示");
                 return;
             }
             else
@@ -101,7 +102,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                             item.ItemData.v_bc_name = oldmodel.v_name;
                         }
                     }
-                    gClass.MessageWindow.ShowTipMessage("班次替换成功", "提示");
+                    MessageBoxHelper.ShowTipMessage("班次替换成功", "提示");
                     // Records operator name and number with both shift names, e.g. a swap from
                     // shift A to shift B.
                     string message = string.Format("操作员{0},工号{1},成功将班表由{2}替换为{3}", CurrentUser.v_name, CurrentUser.v_no, oldmodel.v_name, newmodel.v_name);
@@ -110,7 +111,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 }
                 else
                 {
-                    gClass.MessageWindow.ShowTipMessage("班表获取异常,请刷新后替换", "提示");
+                    MessageBoxHelper.ShowTipMessage("班表获取异常,请刷新后替换", "提示");
                     return;
                 }
             }

@@ -47,7 +47,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 // Status 1 means already on duty. Nothing is written and the window stays open.
                 if (empStaffModel.i_status == 1)
                 {
-                    DialogBoxHelper.Information(UserOpLanguageResources.txsbzw_HaveClockOn, UserOpLanguageResources.Hint_DropDialogTitle);
+                    MessageBoxHelper.Information(UserOpLanguageResources.txsbzw_HaveClockOn, UserOpLanguageResources.Hint_DropDialogTitle);
                     return;
                 }
                 // Status 3 goes to the login reset path instead. This path writes no update, log
@@ -67,7 +67,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 if (result)
                 {
                     var systemLoggerMsg = String.Format("[{0}][{1}]将[{2}][{3}]员工重置为在岗状态。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, empStaffModel.v_name, empStaffModel.v_no);
-                    LogManager.SystemLogger.InsertLoggerToSystem(UserOpLanguageResources.txsbzw_HaveClockOn, systemLoggerMsg, 0);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(UserOpLanguageResources.txsbzw_HaveClockOn, systemLoggerMsg, 0);
                     // 发布消息队列
                     EmpMcbManager.EmpSystemLoggerMessage(empStaffModel, null, SmartBellOpType.StaffOnBank);
                     EmpMcbManager.AddAttendanceRecord(empStaffModel, 1, 0, "");
@@ -75,7 +75,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 }
                 else
                 {
-                    DialogBoxHelper.Information(UserOpLanguageResources.Ope_Exceptions, UserOpLanguageResources.Hint_DropDialogTitle);
+                    MessageBoxHelper.Information(UserOpLanguageResources.Ope_Exceptions, UserOpLanguageResources.Hint_DropDialogTitle);
                 }
             }
             else if (TabControlType.SelectedIndex == 1)
@@ -110,7 +110,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                         if (result)
                         {
                             var systemLoggerMsg = String.Format("[{0}][{1}]将[{2}][{3}]员工重置为在岗状态。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, empStaff.v_name, empStaff.v_no);
-                            LogManager.SystemLogger.InsertLoggerToSystem(UserOpLanguageResources.txsbzw_HaveClockOn, systemLoggerMsg, 0);
+                            Modules.LogManager.SystemLogger.InsertLoggerToSystem(UserOpLanguageResources.txsbzw_HaveClockOn, systemLoggerMsg, 0);
 
                             // 发布消息队列
                             EmpMcbManager.EmpSystemLoggerMessage(empStaff, null, SmartBellOpType.StaffOnBank);
@@ -156,7 +156,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             var empNo = tzxTextBoxExSearch.Text.Trim();
             if (string.IsNullOrEmpty(empNo))
             {
-                DialogBoxHelper.Information(UserOpLanguageResources.Hint_PleachInputFieldInfoCMB);
+                MessageBoxHelper.Information(UserOpLanguageResources.Hint_PleachInputFieldInfoCMB);
                 return;
             }
             // Sets the employee that the Save path acts on. This is null when the number is not
@@ -164,7 +164,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             empStaffModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(empNo);
             if (empStaffModel == null)
             {
-                DialogBoxHelper.Information(UserOpLanguageResources.Hint_StaffNotExist);
+                MessageBoxHelper.Information(UserOpLanguageResources.Hint_StaffNotExist);
                 return;
             }
         }

@@ -55,7 +55,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             }
             string systemLoggerMsg = String.Format("确定将" + empStaffModelFree.v_name + "的服务状态调整为空闲状态", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
             // Nothing is changed unless the user confirms.
-            if (DialogBoxHelper.Confirm(systemLoggerMsg))
+            if (MessageBoxHelper.Confirm(systemLoggerMsg))
             {
                 // 修改服务状态为状态为 空闲
                 empStaffModelFree.i_status = 1;
@@ -69,10 +69,10 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 {
                     // 发布消息队列
                     EmpMcbManager.EmpSystemLoggerMessage(empStaffModelFree, null, SmartBellOpType.ModifyEmployeeServiceState);
-                    DialogBoxHelper.Information("成功！");
+                    MessageBoxHelper.Information("成功！");
                 }
                 else
-                    DialogBoxHelper.Information("失败！");
+                    MessageBoxHelper.Information("失败！");
             }
         }
 
@@ -95,7 +95,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 return;
             }
             string systemLoggerMsg = String.Format("确定清空" + empStaffModelUpClock.v_name + "的服务异常状态", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            if (DialogBoxHelper.Confirm(systemLoggerMsg))
+            if (MessageBoxHelper.Confirm(systemLoggerMsg))
             {
                 // Clears the service fields back to zero or empty: type, prestored item key, alone
                 // time, service time, serve and error states, and the order number. i_status is
@@ -119,12 +119,12 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                     // The employee's number comes before their name here, the reverse of the
                     // on-duty reset log message.
                     string systemLoggerMsgs = String.Format("[{0}][{1}]将[{2}][{3}]员工服务的异常状态清理。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, empStaffModelUpClock.v_no, empStaffModelUpClock.v_name);
-                    LogManager.SystemLogger.InsertLoggerToSystem("清理员工服务异常", systemLoggerMsgs, 0);
-                    DialogBoxHelper.Information("成功！");
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem("清理员工服务异常", systemLoggerMsgs, 0);
+                    MessageBoxHelper.Information("成功！");
                     this.Close();
                 }
                 else
-                    DialogBoxHelper.Information("失败！");
+                    MessageBoxHelper.Information("失败！");
             }
         }
 
@@ -139,7 +139,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             var clockNo = tzxTextBoxExFreeState.Text.Trim();
             if (string.IsNullOrEmpty(clockNo))
             {
-                DialogBoxHelper.Information("请输入参数！");
+                MessageBoxHelper.Information("请输入参数！");
                 return;
             }
 
@@ -148,7 +148,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             empStaffModelUpClock = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(clockNo);
             if (empStaffModelUpClock == null)
             {
-                DialogBoxHelper.Information("没有该员工！");
+                MessageBoxHelper.Information("没有该员工！");
             }
         }
 
@@ -163,7 +163,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             var clockNo = tzxTextBoxExUpClockState.Text.Trim();
             if (string.IsNullOrEmpty(clockNo))
             {
-                DialogBoxHelper.Information("请输入参数！");
+                MessageBoxHelper.Information("请输入参数！");
                 return;
             }
 
@@ -172,7 +172,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             empStaffModelFree = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(clockNo);
             if (empStaffModelFree == null)
             {
-                DialogBoxHelper.Information("没有该员工！");
+                MessageBoxHelper.Information("没有该员工！");
             }
         }
 

@@ -479,13 +479,13 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
         {
             if (SelectEmpStaffModel == null)
             {
-                TzxMessageBox.Show("请选择员工！", "提示");
+                MessageBoxHelper.Show("请选择员工！", "提示");
                 return;
             }
             var item = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(x => x.empData.pk == SelectEmpStaffModel.StaffModel.pk);
             if (item != null)
             {
-                bool result = TzxMessageBox.PromptUser("确定升为最前了吗？", "提示");
+                bool result = MessageBoxHelper.PromptUser("确定升为最前了吗？", "提示");
                 if (result == true)
                 {
                     // A current number of 0 places the person ahead of the positions numbered from
@@ -497,7 +497,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                     SystemLogger.InsertLoggerToSystem(Constants.F_WINDOW_MARK_ROOM_ON_DUTY_ADJUSTMENT, content);
 
                     SaveCardLog();
-                    TzxMessageBox.Show("升为最前成功！", "提示");
+                    MessageBoxHelper.Show("升为最前成功！", "提示");
                 }
             }
             LoadData(0);
@@ -512,13 +512,13 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
         {
             if (SelectEmpStaffModel == null)
             {
-                TzxMessageBox.Show("请选择员工！", "提示");
+                MessageBoxHelper.Show("请选择员工！", "提示");
                 return;
             }
             var item = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(x => x.empData.pk == SelectEmpStaffModel.StaffModel.pk); // 上一个操作的员工模型
             if (item != null)
             {
-                bool result = TzxMessageBox.PromptUser("确定升为最后了吗？", "提示");
+                bool result = MessageBoxHelper.PromptUser("确定升为最后了吗？", "提示");
                 if (result == true)
                 {
                     // Count plus one is above every position from 1 to Count, so the person sorts
@@ -530,7 +530,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                     SystemLogger.InsertLoggerToSystem(Constants.F_WINDOW_MARK_ROOM_ON_DUTY_ADJUSTMENT, content);
 
                     SaveCardLog();
-                    TzxMessageBox.Show("升为最后成功！", "提示");
+                    MessageBoxHelper.Show("升为最后成功！", "提示");
                 }
             }
             LoadData(0);
@@ -545,7 +545,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
         {
             if (SelectEmpStaffModel == null)
             {
-                TzxMessageBox.Show("请选择员工！", "提示");
+                MessageBoxHelper.Show("请选择员工！", "提示");
                 return;
             }
             var item = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(x => x.empData.pk == SelectEmpStaffModel.StaffModel.pk); // 上一个操作的员工模型
@@ -561,7 +561,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
             string content = string.Format(Constants.f_window_mark_room_on_duty_adjustment_log_3, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, item.empData.v_no, item.empData.v_name);
             SystemLogger.InsertLoggerToSystem(Constants.F_WINDOW_MARK_ROOM_ON_DUTY_ADJUSTMENT, content);
-            TzxMessageBox.Show("加一圈成功！", "提示");
+            MessageBoxHelper.Show("加一圈成功！", "提示");
         }
 
         /// <summary>
@@ -573,7 +573,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
         {
             if (SelectEmpStaffModel == null)
             {
-                TzxMessageBox.Show("请选择员工！", "提示");
+                MessageBoxHelper.Show("请选择员工！", "提示");
                 return;
             }
             var item = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(x => x.empData.pk == SelectEmpStaffModel.StaffModel.pk); // 上一个操作的员工模型
@@ -590,7 +590,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             LoadData(0);
             string content = string.Format(Constants.f_window_mark_room_on_duty_adjustment_log_4, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, item.empData.v_no, item.empData.v_name);
             SystemLogger.InsertLoggerToSystem(Constants.F_WINDOW_MARK_ROOM_ON_DUTY_ADJUSTMENT, content);
-            TzxMessageBox.Show("减一圈成功！", "提示");
+            MessageBoxHelper.Show("减一圈成功！", "提示");
         }
         #endregion
         #region 协同平板
@@ -605,7 +605,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             var item = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(x => x.ItemData.i_emp_pk == DataExtensions.ConvertObjectToInt(cmbTuneCards.SelectedValue)); // 调牌员工
             if (item == null)
             {
-                TzxMessageBox.Show("请选择员工！", "提示");
+                MessageBoxHelper.Show("请选择员工！", "提示");
                 return;
             }
             int i_now_temp = item.ItemData.i_now_number.Value;
@@ -613,13 +613,13 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             var item2 = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(x => x.empData.pk == DataExtensions.ConvertObjectToInt(cmbTarget.SelectedValue));
             if (item2 == null)
             {
-                TzxMessageBox.Show("请选择员工！", "提示");
+                MessageBoxHelper.Show("请选择员工！", "提示");
                 return;
             }
             // The same staff in both boxes is rejected only after both lookups have succeeded.
             if (DataExtensions.ConvertObjectToInt(cmbTuneCards.SelectedValue) == DataExtensions.ConvertObjectToInt(cmbTarget.SelectedValue))
             {
-                TzxMessageBox.Show("选择的调牌员工不能相同", "提示");
+                MessageBoxHelper.Show("选择的调牌员工不能相同", "提示");
                 return;
             }
             int i_now_temp2 = item2.ItemData.i_now_number.Value;
@@ -633,7 +633,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             string content = string.Format(Constants.f_window_mark_room_on_duty_adjustment_log_5, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, item.empData.v_no, item.empData.v_name, item2.empData.v_no, item2.empData.v_name);
             SystemLogger.InsertLoggerToSystem(Constants.F_WINDOW_MARK_ROOM_ON_DUTY_ADJUSTMENT, content);
             SaveCardLog();
-            TzxMessageBox.Show("换牌成功！", "提示");
+            MessageBoxHelper.Show("换牌成功！", "提示");
             LoadData(0);
         }
         #endregion
@@ -649,13 +649,13 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             var item = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(x => x.empData.pk == DataExtensions.ConvertObjectToInt(cmbTuneCards.SelectedValue)); // 调牌员工
             if (item == null)
             {
-                TzxMessageBox.Show("请选择员工！", "提示");
+                MessageBoxHelper.Show("请选择员工！", "提示");
                 return;
             }
             var item2 = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(x => x.empData.pk == DataExtensions.ConvertObjectToInt(cmbTarget.SelectedValue));
             if (item2 == null)
             {
-                TzxMessageBox.Show("请选择员工！", "提示");
+                MessageBoxHelper.Show("请选择员工！", "提示");
                 return;
             }
             else
@@ -668,7 +668,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 SystemLogger.InsertLoggerToSystem(Constants.F_WINDOW_MARK_ROOM_ON_DUTY_ADJUSTMENT, content);
 
                 SaveCardLog();
-                TzxMessageBox.Show("换牌成功！", "提示");
+                MessageBoxHelper.Show("换牌成功！", "提示");
                 LoadData(0);
             }
         }
@@ -683,13 +683,13 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             var item = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(x => x.empData.pk == DataExtensions.ConvertObjectToInt(cmbTuneCards.SelectedValue)); // 调牌员工
             if (item == null)
             {
-                TzxMessageBox.Show("请选择员工！", "提示");
+                MessageBoxHelper.Show("请选择员工！", "提示");
                 return;
             }
             var item2 = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(x => x.empData.pk == DataExtensions.ConvertObjectToInt(cmbTarget.SelectedValue));
             if (item2 == null)
             {
-                TzxMessageBox.Show("请选择员工！", "提示");
+                MessageBoxHelper.Show("请选择员工！", "提示");
                 return;
             }
             else
@@ -711,7 +711,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 SystemLogger.InsertLoggerToSystem(Constants.F_WINDOW_MARK_ROOM_ON_DUTY_ADJUSTMENT, content);
 
                 SaveCardLog();
-                TzxMessageBox.Show("换牌成功！", "提示");
+                MessageBoxHelper.Show("换牌成功！", "提示");
                 LoadData(0);
             }
         }
@@ -832,9 +832,9 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                     return;
                 }
                 // 拿到containerElement
-                ListBoxItem containerElement = FindVisualParent.FindAncestor<ListBoxItem>(result.VisualHit);
+                ListBoxItem containerElement = VeltaVia.Common.ZenrarenHelpr.FindAncestor<ListBoxItem>(result.VisualHit);
 
-                ZenrarenListBoxEx sourceElement = FindVisualParent.FindAncestor<ZenrarenListBoxEx>(result.VisualHit);
+                ZenrarenListBoxEx sourceElement = VeltaVia.Common.ZenrarenHelpr.FindAncestor<ZenrarenListBoxEx>(result.VisualHit);
                 if (sourceElement != null && containerElement != null)
                 {
                     try
@@ -910,12 +910,12 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             // silently.
             if (!IsCanMove)
             {
-                TzxMessageBox.Show("该账户没有操作权限！", "提示");
+                MessageBoxHelper.Show("该账户没有操作权限！", "提示");
                 return;
             }
 
-            ListBoxItem targetItem = FindVisualParent.FindAncestor<ListBoxItem>(result.VisualHit);
-            ListBox targetListBox = FindVisualParent.FindAncestor<ListBox>(result.VisualHit);
+            ListBoxItem targetItem = VeltaVia.Common.ZenrarenHelpr.FindAncestor<ListBoxItem>(result.VisualHit);
+            ListBox targetListBox = VeltaVia.Common.ZenrarenHelpr.FindAncestor<ListBox>(result.VisualHit);
             if (targetListBox == null || targetItem == null)
             {
                 return;
@@ -961,7 +961,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                         // swap places, and the drop is abandoned before anything is reordered.
                         if (!CompareClockNumberSize(temp1.StaffInfor, temp2.StaffInfor, out str_prompt_msg))
                         {
-                            TzxMessageBox.Show(str_prompt_msg, "提示");
+                            MessageBoxHelper.Show(str_prompt_msg, "提示");
                             return;
                         }
 
@@ -1044,7 +1044,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                             string str_prompt_msg = "";
                             if (!CompareClockNumberSize(temp1, temp2, out str_prompt_msg))
                             {
-                                TzxMessageBox.Show(str_prompt_msg, "提示");
+                                MessageBoxHelper.Show(str_prompt_msg, "提示");
                                 return;
                             }
 
@@ -1175,7 +1175,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             // be pending.
             if (TzxButtonExBJPW.Content.ToString() == "保存牌位")//正在编辑牌位
             {
-                if (!TzxMessageBox.PromptUser(Constants.f_window_mark_room_on_duty_adjustment_log_8, "提示"))
+                if (!MessageBoxHelper.PromptUser(Constants.f_window_mark_room_on_duty_adjustment_log_8, "提示"))
                 {
                     // Cancelling keeps the window open, so the user can still save.
                     e.Cancel = true;//不能被关闭

@@ -57,14 +57,14 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             string temporarilyNoCode = tzxTextBoxExSearch.Text.Trim();
             if (temporarilyNoCode == null)
             {
-                ShowAlertWindow("员工编号为空", "警告信息");
+                ShowMsgBox("员工编号为空", "警告信息");
                 return;
             }
             _empStaffModel =
                 EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(temporarilyNoCode);
             if (_empStaffModel == null)
             {
-                ShowAlertWindow("员工不存在", "警告信息");
+                ShowMsgBox("员工不存在", "警告信息");
                 return;
             }
         }
@@ -87,13 +87,13 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             WordStaffInfo wordStaffModel = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(a => a.empData.pk == _empStaffModel.pk);
             if (wordStaffModel == null)
             {
-                ShowAlertWindow("员工并没有加班！", "警告信息");
+                ShowMsgBox("员工并没有加班！", "警告信息");
                 return;
             }
             // Only an active overtime (flag 1) can be cancelled. Any other value is refused.
             if (wordStaffModel.empData.i_overtime_flag != 1)
             {
-                ShowAlertWindow("员工并没有加班！", "警告信息");
+                ShowMsgBox("员工并没有加班！", "警告信息");
                 return;
             }
             // Clearing the overtime flag together with status 0 and type 2 marks the employee off
@@ -117,13 +117,13 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 // Attendance type 4 with a zero amount is the same entry type that overtime
                 // registration writes.
                 EmpMcbManager.AddAttendanceRecord(wordStaffModel.empData, 4, 0.00M,"取消加班记录", true);
-                ShowAlertWindow("取消加班登记成功！", "警告信息");
+                ShowMsgBox("取消加班登记成功！", "警告信息");
                 string warehouseoutrecEx = string.Format("操作员:{0}({1}),员工编号:{2},员工姓名:{3}",
                     PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, wordStaffModel.empData.v_no,
                     wordStaffModel.empData.v_name);
                 // This is logged under code 20326, separate from the 20260 used when overtime is
                 // registered.
-                SystemLogger.InsertLoggerToSystem(20326, warehouseoutrecEx, 0);
+                SystemLogger.InsertLoggerToSystem("20326", warehouseoutrecEx, 0);
             }
             Close();
         }

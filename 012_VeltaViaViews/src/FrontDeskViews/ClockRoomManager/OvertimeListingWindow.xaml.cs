@@ -50,7 +50,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             // Only an employee with status 0 can start overtime.
             if(_empStaffModel.i_status!=0)
             {
-                ShowAlertWindow("员工没有没有在岗！", "警告信息");
+                ShowMsgBox("员工没有没有在岗！", "警告信息");
                 return;
             }
             //获取班次ID
@@ -58,20 +58,20 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 AttendanceShiftManager.Instance.GetEmpPkToAttendanceShitModel(_empStaffModel.pk);
             if (shiftUserModel == null)
             {
-                ShowAlertWindow("操作失败!请配置该人员的考勤班次", "警告信息");
+                ShowMsgBox("操作失败!请配置该人员的考勤班次", "警告信息");
                 return;
             }
             //获取班次信息
             var shiftModel = AttendanceShiftManager.Instance.GetAllCouponsModel(shiftUserModel.i_attendance_pk.Value);
             if (shiftModel == null)
             {
-                ShowAlertWindow("操作失败!员工考勤班次信息为空", "警告信息");
+                ShowMsgBox("操作失败!员工考勤班次信息为空", "警告信息");
                 return;
             }
             //下班时间大于当前时间
             if (DateTime.Now < shiftModel.t_after_work_time)
             {
-                ShowAlertWindow("操作失败!只有下班才能加班", "警告信息");
+                ShowMsgBox("操作失败!只有下班才能加班", "警告信息");
                 return;
             }
              if (_empStaffModel.i_status == 3)
@@ -128,8 +128,8 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                     PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, _empStaffModel.v_no,
                     _empStaffModel.v_name);
                 // This is logged under code 20260, separate from the 20326 used for cancellation.
-                SystemLogger.InsertLoggerToSystem(20260, warehouseoutrecEx,0);
-                ShowAlertWindow("加班登记成功成功！", "警告信息");
+                SystemLogger.InsertLoggerToSystem("20260", warehouseoutrecEx,0);
+                ShowMsgBox("加班登记成功成功！", "警告信息");
                 // Unlike cancellation, the window closes only when the save succeeds, so a failed
                 // save can be retried.
                 Close();
@@ -146,14 +146,14 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             string temporarilyNoCode = tzxTextBoxExSearch.Text.Trim();
             if (temporarilyNoCode == null)
             {
-                ShowAlertWindow("员工编号为空", "警告信息");
+                ShowMsgBox("员工编号为空", "警告信息");
                 return;
             }
             _empStaffModel =
                 EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(temporarilyNoCode);
             if (_empStaffModel == null)
             {
-                ShowAlertWindow("员工不存在", "警告信息");
+                ShowMsgBox("员工不存在", "警告信息");
                 return;
             }
         }

@@ -40,14 +40,14 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             //判断员工是否离职状态
             if (_empStaffInfo.i_type != 0)
             {
-                MessageBoxEx.Show("该员工目前不是在职状态 不是可收银人员 请确认", "");
+                MessageBoxHelper.Show("该员工目前不是在职状态 不是可收银人员 请确认", "");
                 return;
             }
             // The range check applies only to leave by day; leave by hour builds its own range
             // from now.
             if (dtpEndDate.SelectedDateTime <= dtpStartDate.SelectedDateTime && radioDay.IsChecked == true)
             {
-                MessageBoxEx.Show("请假的开始时间不能大于或等于结束时间", "");
+                MessageBoxHelper.Show("请假的开始时间不能大于或等于结束时间", "");
                 return;
             }
             //3.更新数据库
@@ -80,7 +80,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 EmpMcbManager.AddAttendanceRecord(_empStaffInfo, 3, 0, txtRemark.Text, true);
                 var strMsg = string.Format("当前操作人工号:{0}姓名:{1}操作了工号:{2}姓名:{3}请假操作", PublicVariables.CurrentUser.v_no, PublicVariables.CurrentUser.v_name, _empStaffInfo.v_no, _empStaffInfo.v_name);
                 SystemLogger.InsertLoggerToSystem("请假", strMsg, 0);
-                MessageBoxEx.Show("该员工已设置为请假状态 请假成功", "");
+                MessageBoxHelper.Show("该员工已设置为请假状态 请假成功", "");
                 Close();
             }
         }
@@ -94,13 +94,13 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             if (string.IsNullOrEmpty(empno))
             {
                 _empStaffInfo = null;
-                MessageBoxEx.Show("员工编号不能为空", "");
+                MessageBoxHelper.Show("员工编号不能为空", "");
                 return;
             }
             _empStaffInfo = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(empno);
             if (_empStaffInfo == null)
             {
-                MessageBoxEx.Show("该员工编号不存在或重复 该员工工号是>>" + empno, "");
+                MessageBoxHelper.Show("该员工编号不存在或重复 该员工工号是>>" + empno, "");
                 return;
             }
         }

@@ -384,14 +384,14 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                     tableModel.ColorStr = "#FF23D3E2";
                     break;
             }
-            // Reserved rooms are checked against the reservation cache kept in FrontDeskView,
+            // Reserved rooms are checked against the reservation cache kept in CustomServicePackageManager,
             // keyed by room number, and may be changed back to idle both on screen and in the
             // database.
             if (eat_room_info.i_status == 4)
             {
-                if (FrontDeskView.yuDingInfoForroomPk.ContainsKey(eat_room_info.v_no))
+                if (RoomTableOperation.ReserveManager.CustomServicePackageManager.DicReserveInfo.ContainsKey(eat_room_info.v_no))
                 {
-                    base_reservation_info yuDingInfo = FrontDeskView.yuDingInfoForroomPk[eat_room_info.v_no];
+                    base_reservation_info yuDingInfo = RoomTableOperation.ReserveManager.CustomServicePackageManager.DicReserveInfo[eat_room_info.v_no];
                     if (yuDingInfo != null)
                     {
                         // Only the hour and minute are compared, both placed on a fixed date with
@@ -406,7 +406,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                         {
                             eat_room_info.i_status = 0;
                             RoomInfoManager.Instance.UpdateRoomInfo(eat_room_info);
-                            FrontDeskView.yuDingInfoForroomPk.Remove(eat_room_info.v_no);
+                            RoomTableOperation.ReserveManager.CustomServicePackageManager.DicReserveInfo.Remove(eat_room_info.v_no);
                         }
                         tableModel.ConsInfo = yuDingInfo.v_member_name + "/预定";
                         tableModel.UseDuration = yuDingInfo.t_yd_time.Value.Hour.ToString() + "点" + yuDingInfo.t_yd_time.Value.Minute;
@@ -418,7 +418,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                             ChangeRoomStatus2IdleRoom(tableModel, eat_room_info);
                             eat_room_info.i_status = 0;
                             RoomInfoManager.Instance.UpdateRoomInfo(eat_room_info);
-                            FrontDeskView.yuDingInfoForroomPk.Remove(eat_room_info.v_no);
+                            RoomTableOperation.ReserveManager.CustomServicePackageManager.DicReserveInfo.Remove(eat_room_info.v_no);
                         }
                     }
                     else
@@ -434,7 +434,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                     // below runs only if the cache contains the room number.
                     ChangeRoomStatus2IdleRoom(tableModel, eat_room_info);
                     eat_room_info.i_status = 0;
-                    if (FrontDeskView.yuDingInfoForroomPk.ContainsKey(eat_room_info.v_no))
+                    if (RoomTableOperation.ReserveManager.CustomServicePackageManager.DicReserveInfo.ContainsKey(eat_room_info.v_no))
                     {
                         RoomInfoManager.Instance.UpdateRoomInfo(eat_room_info);
                     }

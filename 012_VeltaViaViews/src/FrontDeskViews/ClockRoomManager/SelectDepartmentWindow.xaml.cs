@@ -144,7 +144,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             // stays open.
             if (string.IsNullOrEmpty(ids))
             {
-                TzxMessageBox.Show("没有选择！", "提示");
+                MessageBoxHelper.Show("没有选择！", "提示");
                 return;
             }
             else

@@ -225,50 +225,50 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
         private void InitControlItem()
         {
             //记牌方式行牌排钟
-            this.cmbRowClockNumber.Items.Add(TXTValue.CP);
-            this.cmbRowClockNumber.Items.Add(TXTValue.RCP);
+            this.cmbRowClockNumber.Items.Add(Constants.CP);
+            this.cmbRowClockNumber.Items.Add(Constants.RCP);
             //行牌方式
-            this.cmbRowClockType.Items.Add(TXTValue.AutoTypeClock);//按排钟方式
-            this.cmbRowClockType.Items.Add(TXTValue.ClockOrder);//按钟情顺序
+            this.cmbRowClockType.Items.Add(Constants.AutoTypeClock);//按排钟方式
+            this.cmbRowClockType.Items.Add(Constants.ClockOrder);//按钟情顺序
 
             //排钟方式
-            this.cmbRowClockMode.Items.Add(TXTValue.SingleClick);//单击排钟
-            this.cmbRowClockMode.Items.Add(TXTValue.DoubleClick);//双击排钟
-            this.cmbRowClockMode.Items.Add(TXTValue.MultipleClick);//多次排钟
-            this.cmbRowClockMode.Items.Add(TXTValue.RapidMultipleClick);//快速多次排钟
-            this.cmbRowClockMode.Items.Add(TXTValue.AccumulationMachinery);//积累排钟
-            this.cmbRowClockMode.Items.Add(TXTValue.RowClockModeSix);
-            this.cmbRowClockMode.Items.Add(TXTValue.RowClockModeSeven);
+            this.cmbRowClockMode.Items.Add(Constants.SingleClick);//单击排钟
+            this.cmbRowClockMode.Items.Add(Constants.DoubleClick);//双击排钟
+            this.cmbRowClockMode.Items.Add(Constants.MultipleClick);//多次排钟
+            this.cmbRowClockMode.Items.Add(Constants.RapidMultipleClick);//快速多次排钟
+            this.cmbRowClockMode.Items.Add(Constants.AccumulationMachinery);//积累排钟
+            this.cmbRowClockMode.Items.Add(Constants.RowClockModeSix);
+            this.cmbRowClockMode.Items.Add(Constants.RowClockModeSeven);
             //班次重叠
-            this.cmbShifOverlap.Items.Add(TXTValue.ArrangeClock);
-            this.cmbShifOverlap.Items.Add(TXTValue.CheckInTime);
-            this.cmbShifOverlap.Items.Add(TXTValue.Overlapping);
+            this.cmbShifOverlap.Items.Add(Constants.ArrangeClock);
+            this.cmbShifOverlap.Items.Add(Constants.CheckInTime);
+            this.cmbShifOverlap.Items.Add(Constants.Overlapping);
 
             //播报设计
             for (int i = 0; i < 11; i++)
             {
                 // Item i has the text i followed by the times suffix, so SelectedIndex equals the
                 // broadcast count from 0 to 10. Load and save both use the index.
-                this.cmbBroadcastTimes.Items.Add(i + TXTValue.Times);
+                this.cmbBroadcastTimes.Items.Add(i + Constants.Times);
             }
 
             #region 打印设置
 
             //宽度
             this.cmbPrintPageCount.Items.Clear();
-            this.cmbPrintPageCount.Items.Add(TXTValue.One);
-            this.cmbPrintPageCount.Items.Add(TXTValue.Log50);
-            this.cmbPrintPageCount.Items.Add(TXTValue.Log56);
-            this.cmbPrintPageCount.Items.Add(TXTValue.Log58);
-            this.cmbPrintPageCount.Items.Add(TXTValue.Log80);
+            this.cmbPrintPageCount.Items.Add(Constants.One);
+            this.cmbPrintPageCount.Items.Add(Constants.Log50);
+            this.cmbPrintPageCount.Items.Add(Constants.Log56);
+            this.cmbPrintPageCount.Items.Add(Constants.Log58);
+            this.cmbPrintPageCount.Items.Add(Constants.Log80);
             this.cmbPrintPageCount.SelectedIndex = 0;
 
             //单据格式
 
-            this.cmbCasherBill.Items.Add(TXTValue.WindowsReceipt);
-            this.cmbCasherBill.Items.Add(TXTValue.BWCheckOut);
+            this.cmbCasherBill.Items.Add(Constants.WindowsReceipt);
+            this.cmbCasherBill.Items.Add(Constants.BWCheckOut);
 
-            this.cmbCasherBill.SelectedItem = TXTValue.WindowsReceipt;
+            this.cmbCasherBill.SelectedItem = Constants.WindowsReceipt;
 
             #endregion
         }
@@ -289,7 +289,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             }
             catch (Exception)
             {
-                TzxMessageBox.ShowError(TXTValue.PrinterExceptionPrompt, TXTValue.Prompt);
+                MessageBoxHelper.ShowError(Constants.PrinterExceptionPrompt, Constants.Prompt);
             }
         }
 
@@ -757,7 +757,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             }
             else
             {
-                this.cmbVoiceSpeed.SelectedItem = TXTValue.Zero;
+                this.cmbVoiceSpeed.SelectedItem = Constants.Zero;
             }
 
 
@@ -766,7 +766,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             this.v_play_room_way = GarviTro.Common.DataExtensions.ConvertStringToInt(sPlayRoomWay);
             // Room-name announcement is on only when the stored text equals TXTValue.One; any
             // other value selects nothing here.
-            if (sPlayRoomWay == TXTValue.One)
+            if (sPlayRoomWay == Constants.One)
             {
                 this.RadioButtonRoomName.IsChecked = true;
             }
@@ -787,7 +787,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             }
             else
             {
-                if (sPlayHandno == TXTValue.One)
+                if (sPlayHandno == Constants.One)
                 {
                     this.TzxCheckBoxPlayHandNo.IsChecked = true;
                 }
@@ -802,7 +802,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
             string paraIsShow = ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.i_show_lun_clock);
             this.d_lunclk = GarviTro.Common.DataExtensions.ConvertStringToInt(paraIsShow);
-            if (paraIsShow == TXTValue.One)
+            if (paraIsShow == Constants.One)
             {
                 haveigonreNum++;
                 this.cbShowLunClock.IsChecked = true;
@@ -817,7 +817,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
             string paraIsCommonTalk = ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.i_show_dian_clock);
             this.d_dianclock = GarviTro.Common.DataExtensions.ConvertStringToInt(paraIsCommonTalk);
-            if (paraIsCommonTalk == TXTValue.One)
+            if (paraIsCommonTalk == Constants.One)
             {
                 haveigonreNum++;
                 this.cbShowDianClock.IsChecked = true;
@@ -832,7 +832,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
             string paraIsExchangeClock = ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.i_show_jia_ban);
             this.d_jiaban = GarviTro.Common.DataExtensions.ConvertStringToInt(paraIsExchangeClock);
-            if (paraIsExchangeClock == TXTValue.One)
+            if (paraIsExchangeClock == Constants.One)
             {
                 haveigonreNum++;
                 this.cbShowJiaBan.IsChecked = true;
@@ -847,7 +847,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
             string paraShowTakeClock = ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.i_show_call_clock);
             this.d_call = GarviTro.Common.DataExtensions.ConvertStringToInt(paraShowTakeClock);
-            if (paraShowTakeClock == TXTValue.One)
+            if (paraShowTakeClock == Constants.One)
             {
                 haveigonreNum++;
                 this.cbShowCallClock.IsChecked = true;
@@ -862,7 +862,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
             string paraShowChoosClock = ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.i_show_select_clock);
             this.d_xuanzhong = GarviTro.Common.DataExtensions.ConvertStringToInt(paraShowChoosClock);
-            if (paraShowChoosClock == TXTValue.One)
+            if (paraShowChoosClock == Constants.One)
             {
                 haveigonreNum++;
                 this.cbShowSelectClock.IsChecked = true;
@@ -877,7 +877,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             #region   加钟区
             string paraShowJiaClock = ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.i_show_jia_clock);
             this.d_jiaClock = GarviTro.Common.DataExtensions.ConvertStringToInt(paraShowJiaClock);
-            if (paraShowJiaClock == TXTValue.One)
+            if (paraShowJiaClock == Constants.One)
             {
                 haveigonreNum++;
                 this.cbShowJiaClock.IsChecked = true;
@@ -1027,15 +1027,15 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 string typeValue = "";
                 if (this.paraSortClockwayNo == 1)
                 {
-                    typeValue =  TXTValue.Start;
+                    typeValue =  Constants.Start;
                 }
                 else
                 {
-                    typeValue = TXTValue.Close;
+                    typeValue = Constants.Close;
                 }
 
-                string contentValue = string.Format(YXTXTValue.ChangeTheParameterSetFormat, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, typeValue);
-                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(TXTValue.ParameterSetting, contentValue);
+                string contentValue = string.Format(Constants.ChangeTheParameterSetFormat, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, typeValue);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.ParameterSetting, contentValue);
             }
 
 
@@ -1050,14 +1050,14 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 string typeValue = "";
                 if (this.paraClockWaitFor == 1)
                 {
-                    typeValue =  TXTValue.Enable;
+                    typeValue =  Constants.Enable;
                 }
                 else
                 {
-                    typeValue = TXTValue.Prohibit;
+                    typeValue = Constants.Prohibit;
                 }
-                string contentValue = string.Format(YXTXTValue.ChangeTheParameterSetFormat, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, typeValue);
-                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(TXTValue.ParameterSetting, contentValue);
+                string contentValue = string.Format(Constants.ChangeTheParameterSetFormat, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, typeValue);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.ParameterSetting, contentValue);
             }
             //步钟时钟按第几步下一步
             num = this.TzxRadioButtonFirstWait.IsChecked == true ? 1 : 0;
@@ -1070,15 +1070,15 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 string typeValue = "";
                 if (this.paraWaitfirst == 1)
                 {
-                    typeValue =  TXTValue.FirstStep;
+                    typeValue =  Constants.FirstStep;
                 }
                 else
                 {
-                    typeValue =  TXTValue.NextStep;
+                    typeValue =  Constants.NextStep;
                 }
 
-                string contentValue = string.Format(YXTXTValue.ChangeTheParameterSetFormat, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, typeValue);
-                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(TXTValue.ParameterSetting, contentValue);
+                string contentValue = string.Format(Constants.ChangeTheParameterSetFormat, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, typeValue);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.ParameterSetting, contentValue);
             }
             //截钟技师不自动回牌
             num = this.cbBackClockHint.IsChecked == true ? 1 : 0;
@@ -1091,14 +1091,14 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 string typeValue = "";
                 if (this.paraBackClockHint == 1)
                 {
-                    typeValue =  TXTValue.BackClockHintStart;
+                    typeValue =  Constants.BackClockHintStart;
                 }
                 else
                 {
-                    typeValue = TXTValue.BackClockHintClose;
+                    typeValue = Constants.BackClockHintClose;
                 }
-                string contentValue = string.Format(YXTXTValue.ChangeTheParameterSetFormat, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, typeValue);
-                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(TXTValue.ParameterSetting, contentValue);
+                string contentValue = string.Format(Constants.ChangeTheParameterSetFormat, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, typeValue);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.ParameterSetting, contentValue);
             }
 
             num = this.cbPreSentEmp.IsChecked == true ? 1 : 0;
@@ -1111,16 +1111,16 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 string typeValue = "";
                 if (this.iSentKxWaiter == 1)
                 {
-                    typeValue =  TXTValue.Open;
+                    typeValue =  Constants.Open;
                 }
                 else
                 {
-                    typeValue =  TXTValue.PreSentEmpClose;
+                    typeValue =  Constants.PreSentEmpClose;
                 }
 
 
-                string contentValue = string.Format(YXTXTValue.ChangeTheParameterSetFormat, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, typeValue);
-                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(TXTValue.ParameterSetting, contentValue);
+                string contentValue = string.Format(Constants.ChangeTheParameterSetFormat, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, typeValue);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.ParameterSetting, contentValue);
             }
 
             num = 0;
@@ -1142,24 +1142,24 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.SetSystemParameterSetForKey(ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.i_pre_sent_emp_setting, num.ToString());
 
                 //修改记录，预排设置
-                string typeValue = TXTValue.OperationTip;
+                string typeValue = Constants.OperationTip;
                 if (this.d_yuPaiSetting == 1)
                 {
-                    typeValue += TXTValue.TimesSentYu;
+                    typeValue += Constants.TimesSentYu;
                 }
                 else if (this.d_yuPaiSetting == 2)
                 {
-                    typeValue += TXTValue.IncomeYu;
+                    typeValue += Constants.IncomeYu;
                 }
                 else
                 {
-                    typeValue += TXTValue.IntervalYu;
+                    typeValue += Constants.IntervalYu;
 
 
                 }
 
-                string contentValue = string.Format(YXTXTValue.ChangeTheParameterSetFormat, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, typeValue);
-                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(TXTValue.ParameterSetting, contentValue);
+                string contentValue = string.Format(Constants.ChangeTheParameterSetFormat, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, typeValue);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.ParameterSetting, contentValue);
             }
             #endregion
             #endregion
@@ -1536,7 +1536,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
             // Success is shown through ShowError, and the window closes right after the message
             // whether or not anything changed.
-            TzxMessageBox.ShowError(TXTValue.ApplySuccess, TXTValue.Prompt);
+            MessageBoxHelper.ShowError(Constants.ApplySuccess, Constants.Prompt);
             this.Close();
         }
 
@@ -1683,8 +1683,8 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 }
                 else
                 {
-                    this.cmbVoiceSpeed.Text = TXTValue.Zero;
-                    this.cmbVoiceSpeed.SelectedItem = TXTValue.Zero;
+                    this.cmbVoiceSpeed.Text = Constants.Zero;
+                    this.cmbVoiceSpeed.SelectedItem = Constants.Zero;
                 }
             }
             catch
@@ -1716,7 +1716,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             // boxes.
             if (this.haveigonreNum > 4)
             {
-                TzxMessageBox.ShowError(TXTValue.ClockCategory, TXTValue.Prompt);
+                MessageBoxHelper.ShowError(Constants.ClockCategory, Constants.Prompt);
                 cbShowLunClock.IsChecked = false;
             }
 
@@ -1727,7 +1727,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             this.haveigonreNum++;
             if (this.haveigonreNum > 4)
             {
-                TzxMessageBox.ShowError(TXTValue.ClockCategory, TXTValue.Prompt);
+                MessageBoxHelper.ShowError(Constants.ClockCategory, Constants.Prompt);
                 cbShowDianClock.IsChecked = false;
             }
         }
@@ -1737,7 +1737,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             this.haveigonreNum++;
             if (this.haveigonreNum > 4)
             {
-                TzxMessageBox.ShowError(TXTValue.ClockCategory, TXTValue.Prompt);
+                MessageBoxHelper.ShowError(Constants.ClockCategory, Constants.Prompt);
                 cbShowJiaBan.IsChecked = false;
             }
         }
@@ -1747,7 +1747,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             this.haveigonreNum++;
             if (this.haveigonreNum > 4)
             {
-                TzxMessageBox.ShowError(TXTValue.ClockCategory, TXTValue.Prompt);
+                MessageBoxHelper.ShowError(Constants.ClockCategory, Constants.Prompt);
                 cbShowCallClock.IsChecked = false;
             }
         }
@@ -1757,7 +1757,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             this.haveigonreNum++;
             if (this.haveigonreNum > 4)
             {
-                TzxMessageBox.ShowError(TXTValue.ClockCategory, TXTValue.Prompt);
+                MessageBoxHelper.ShowError(Constants.ClockCategory, Constants.Prompt);
                 cbShowSelectClock.IsChecked = false;
             }
 
@@ -1768,7 +1768,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             this.haveigonreNum++;
             if (this.haveigonreNum > 4)
             {
-                TzxMessageBox.ShowError(TXTValue.ClockCategory, TXTValue.Prompt);
+                MessageBoxHelper.ShowError(Constants.ClockCategory, Constants.Prompt);
                 cbShowJiaClock.IsChecked = false;
             }
         }

@@ -56,10 +56,10 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             });
             if(staffInfo == null)
             {
-                WPFMessageBoxLib.MessageBoxPrompt.Instance.Show("未获取到工号","提示");
+                MessageBoxHelper.Instance.Show("未获取到工号","提示");
                 return;
             }
-            if (WPFMessageBoxLib.MessageBoxPrompt.Instance.Show("确定抢中?", "提示", WPFMessageBoxLib.EnumMessageBoxButtons.YesNo))
+            if (MessageBoxHelper.Show("确定抢中?", "提示", MessageBoxButton.YesNo))
             {
                 // A count of zero puts this person at the front of the service queue.
                 staffInfo.ItemData.i_now_number = 0;
@@ -80,14 +80,14 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             var key = tzxTextBoxExSearch.Text.Trim();
             if (key == null)
             {
-                WPFMessageBoxLib.MessageBoxPrompt.Instance.Show("请输入工号", "提示");
+                MessageBoxHelper.Instance.Show("请输入工号", "提示");
                 return;
             }
             // Each search overwrites the field, and a miss sets it to null.
             empInfo = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(key);
             if (empInfo == null)
             {
-                WPFMessageBoxLib.MessageBoxPrompt.Instance.Show("未查询到员工信息", "提示");
+                MessageBoxHelper.Instance.Show("未查询到员工信息", "提示");
                 return;
             }
         }

@@ -49,7 +49,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             // and is neither logged nor searched.
             if (string.IsNullOrEmpty(searchStr))
             {
-                MessageBoxEx.Show("搜索内容不为空", "提示");
+                MessageBoxHelper.Show("搜索内容不为空", "提示");
                 return;
             }
 

@@ -50,7 +50,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             // in the rotation changes.
             if (isRemoveCard == TipsHelper.Tips0005)
             {
-                MessageBoxEx.Show(TipsHelper.Tips0146);
+                MessageBoxHelper.Show(TipsHelper.Tips0146);
             }
             else
             {
@@ -61,7 +61,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
                 if (string.IsNullOrEmpty(this.txtNo.Text.Trim()))
                 {
-                    MessageBoxEx.Show(TipsHelper.Tips0147);
+                    MessageBoxHelper.Show(TipsHelper.Tips0147);
                     return;
                 }
 
@@ -75,7 +75,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                     t.empData.pk == EmpModel.pk);
                 if (empJumpModel == null) 
                 {
-                    MessageBoxEx.Show(TipsHelper.Tips0148);
+                    MessageBoxHelper.Show(TipsHelper.Tips0148);
                     return;
                 }
 
@@ -115,7 +115,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 SystemLogger.InsertLoggerToSystem("技师跳钟", logContent, 0);
 
                 //关闭窗体
-                MessageBoxEx.Show(TipsHelper.Tips0149);
+                MessageBoxHelper.Show(TipsHelper.Tips0149);
                 Close();
             }
           
@@ -130,7 +130,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             // the employee lookup.
             if (searchStr == null)
             {
-                MessageBoxEx.Show(TipsHelper.Tips0103, TipsHelper.Tips0017);
+                MessageBoxHelper.Show(TipsHelper.Tips0103, TipsHelper.Tips0017);
                 return;
             }
 
@@ -138,7 +138,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             EmpModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(searchStr);
             if (EmpModel == null) 
             {
-                MessageBoxEx.Show(TipsHelper.Tips0150);
+                MessageBoxHelper.Show(TipsHelper.Tips0150);
                 return; 
             }
             // Focus moves to the position box only when a technician is found, so Enter there

@@ -80,14 +80,14 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             string strSearch = this.zenrarenTextBoxExSearch.Text.Trim();
             if (strSearch == null)
             {
-                MessagesWindow.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInput, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInput, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
                 return;
             }
             // This overwrites any earlier result, so a failed lookup clears the previous employee.
             this.EmpStaffInfoModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(strSearch);
             if (this.EmpStaffInfoModel == null)
             {
-                MessagesWindow.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquireEmpTypeNull, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquireEmpTypeNull, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
 
             }
         }
@@ -115,7 +115,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 // reset the start time and write a duplicate attendance record.
                 if (EmpStaffInfoModel.i_status == (int)ZenrarenAttendCalculation.正在工作)
                 {
-                    MessagesWindow.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquireEmpTypeScrollBar, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                    MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquireEmpTypeScrollBar, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
                     return;
                 }
                 else if (EmpStaffInfoModel.i_status == (int)ZenrarenAttendCalculation.中途下钟)
@@ -160,7 +160,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                         (int)ZenrarenVipGlobal.LogTypesCatalog.UserOperationLoggingType);
 
                     // The window closes only after a successful save.
-                    MessagesWindow.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquirePitchEmp, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                    MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquirePitchEmp, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
                    
 
                     this.Close();
@@ -239,7 +239,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 }
                 // Success is reported and the window closes even if the shift had no members or
                 // some saves failed.
-                MessagesWindow.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquirePitchEmp, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquirePitchEmp, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
                 this.Close();
 
             }

@@ -77,13 +77,13 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             string strSearch = this.zenrarenTextBoxExSearch.Text.Trim();
             if (strSearch == null)
             {
-                MessagesWindow.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInput, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInput, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
                 return;
             }
             EmpStaffInfoModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(strSearch);
             if (EmpStaffInfoModel == null)
             {
-                MessagesWindow.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquireEmpTypeNull, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquireEmpTypeNull, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
 
             }
         }
@@ -118,7 +118,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 {
                     // An 上钟员工 with a pending v_prestore_item_key is refused, so an item in
                     // progress is not cut off.
-                    MessagesWindow.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquireWhetherLesson, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                    MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquireWhetherLesson, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
                     return;
 
                 }
@@ -190,7 +190,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                         {
                             // Each blocked member gets a separate message that names the badge,
                             // and the loop goes on to the next member.
-                            MessagesWindow.ShowMessage("工牌号：[" + StaffCardInfoModel.v_no + "]存在正在上课的商品，无法执行下钟operations.", ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                            MessageBoxHelper.ShowMessage("工牌号：[" + StaffCardInfoModel.v_no + "]存在正在上课的商品，无法执行下钟operations.", ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
                             continue;
 
                         }

@@ -92,12 +92,12 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             var vipNumber = this.tzxTextBoxExSearch.Text.Trim();
 
             if (vipNumber == null)
-                CustomMessageBox.ShowError("工号无效");
+                MessageBoxHelper.ShowError("工号无效");
             else
             {
                 empStaffModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(vipNumber);
                 if (empStaffModel == null)
-                    CustomMessageBox.ShowError("当前搜索工号不存在");
+                    MessageBoxHelper.ShowError("当前搜索工号不存在");
                 else
                 {
                     // An employee may exist with no shift binding. The old-shift box then stays
@@ -125,7 +125,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             tzxTextBoxExSearch_OnSearch(null, null);
             if (base_attendance_shiftUserModel == null)
             {
-                CustomMessageBox.ShowError("此员工暂未绑定班次关系!");
+                MessageBoxHelper.ShowError("此员工暂未绑定班次关系!");
                 return;
             }
 
@@ -133,13 +133,13 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             // Choosing the shift the employee already has is rejected before anything is written.
             if (base_attendance_shiftUserModel.i_attendance_pk == newswhiftpk)
             {
-                CustomMessageBox.ShowError("当前选择班次没有发生改变!");
+                MessageBoxHelper.ShowError("当前选择班次没有发生改变!");
                 return;
             }
             var newAttendance = baseCouponsModelList.FirstOrDefault(x => x.pk == cmbNewAttendance.SelectedValue.ConvertObjectToInt());
             if (newAttendance == null)
             {
-                CustomMessageBox.ShowError("选择的新班次无效!");
+                MessageBoxHelper.ShowError("选择的新班次无效!");
                 return;
             }
             else
@@ -166,12 +166,12 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                         PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,
                         empStaffModel.v_no, empStaffModel.v_name, base_attendance_shiftUserModel.v_attendance_name);
                     SystemLogger.InsertLoggerToSystem("调整摸钟房班次", loggerStr, 0);
-                    CustomMessageBox.ShowSuccess("保存成功!");
+                    MessageBoxHelper.ShowSuccess("保存成功!");
                     this.Close();
                 }
                 else
                 {
-                    CustomMessageBox.ShowError("班次修改失败!");
+                    MessageBoxHelper.ShowError("班次修改失败!");
                 }
             }
         }

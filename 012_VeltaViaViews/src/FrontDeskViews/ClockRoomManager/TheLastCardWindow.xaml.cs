@@ -64,17 +64,17 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             var bcModel = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(x => x.empData.pk == empStaffModel.pk);
             if (bcModel == null)
             {
-                CustomMessageBox.ShowError("此员工没有在班!");
+                MessageBoxHelper.ShowError("此员工没有在班!");
                 return;
             }
-            if (!CustomMessageBox.ShowQuestion("确定要将此员工标记为最后一个上钟?"))
+            if (!MessageBoxHelper.ShowQuestion("确定要将此员工标记为最后一个上钟?"))
             {
                 return;
             }
             // One more than the list size. For example, with 5 staff on duty this sets 6, placing
             // the employee after the others.
             bcModel.ItemData.i_now_number = SchedulingWorkManager.m_trueWorkList.Count + 1;
-            CustomMessageBox.ShowSuccess("操作完成!");
+            MessageBoxHelper.ShowSuccess("操作完成!");
             // Refresh the rotation list after the number changes.
             SchedulingWorkManager.UpTrueWorkList(false);
             var loggerStr = string.Format(@"{0}-{1}成功将{2}:{3}标记为最后一个上钟厅",
@@ -97,12 +97,12 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             var vipNumber = this.tzxTextBoxExSearch.Text.Trim();
 
             if (vipNumber == null)
-                CustomMessageBox.ShowError("工号无效");
+                MessageBoxHelper.ShowError("工号无效");
             else
             {
                 empStaffModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(vipNumber);
                 if (empStaffModel == null)
-                    CustomMessageBox.ShowError("当前搜索工号不存在");
+                    MessageBoxHelper.ShowError("当前搜索工号不存在");
             }
         }
         #endregion

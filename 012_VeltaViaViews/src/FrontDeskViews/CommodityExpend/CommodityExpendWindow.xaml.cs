@@ -24,7 +24,7 @@ using VeltaVia.Modules.DeviceInterface;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.ServiceManager;
-using MessageBox = FenteTia.Template.PromptBoxWindow;
+using MessageBox = VeltaVia.MessageBoxHelper;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.ZenrarenPayManager;
 using VeltaVia.Views.FrontDeskViews.Checkout;
@@ -37,6 +37,9 @@ using VeltaVia.Views.BackgroundViews.MemberManagement;
 using FenteTia.Controls.Buttons;
 using FenteTia.Controls.RadioButtons;
 using FenteTia.Controls.DataGrids;
+using VallaNia.Common;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using SystemLogger = VeltaVia.Modules.LogManager.SystemLogger;
 
 namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 {
@@ -416,7 +419,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 
             if (rbtnGuest.IsChecked == true)
             {
-                MessageBox.ShowDialog(MessageUtil.MEMBER_NON_POINT); 
+                MessageBox.ShowDialog(Constants.MEMBER_NON_POINT); 
                 return;
             }
 
@@ -455,7 +458,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                 //1代金券会员不能使用
                 if (memberQueryUCtrl.MemberData != null && memberQueryUCtrl.MemberData.i_card_type == (int)ECardType.代金券)
                 {
-                    MessageBox.ShowDialog(MessageUtil.MEMBER_NON_POINT);
+                    MessageBox.ShowDialog(Constants.MEMBER_NON_POINT);
                     memberQueryUCtrl.MemberData = null;
                     return;
                 }
@@ -584,7 +587,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
         /// <param name="e"></param>
         private void btnClear_Click(object sender, RoutedEventArgs e)
         {
-            if (!MemberManager.MemberAuthority(MessageUtil.AUTHORITY_CLEAR_SHOPPING))
+            if (!MemberManager.MemberAuthority(Constants.AUTHORITY_CLEAR_SHOPPING))
             {
                 return;
             }
@@ -600,7 +603,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
         /// <param name="e"></param>
         private void btnDonate_Click(object sender, RoutedEventArgs e)
         {
-            if (!MemberManager.MemberAuthority(MessageUtil.AUTHORITY_DONATE))
+            if (!MemberManager.MemberAuthority(Constants.AUTHORITY_DONATE))
             {
                 return;
             }
@@ -629,7 +632,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 
             if (list == null || list.Count == 0)
             {
-                MessageBox.ShowDialog(MessageUtil.CHECKOUT_SELECT_AT_LEAST_ONE_COMMODITY);
+                MessageBox.ShowDialog(Constants.CHECKOUT_SELECT_AT_LEAST_ONE_COMMODITY);
                 return;
             }
             base_cashier_way order_Paymentway = CashierWayManager.Instance.GetCashierWayModelByNo(strPayment);
@@ -640,7 +643,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 
             if (order_Paymentway.i_disable_flag == 1)
             {
-                MessageBox.ShowDialog(order_Paymentway.v_payment_way + MessageUtil.CHECKOUT_PAY_FORBIDDEN);
+                MessageBox.ShowDialog(order_Paymentway.v_payment_way + Constants.CHECKOUT_PAY_FORBIDDEN);
                 return;
             }
 
@@ -673,7 +676,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                     // swapped in.
                     if (memberModel.v_card_no != MemberManager.MemberData.v_card_no)
                     {
-                        MessageBox.ShowDialog(MessageUtil.MEMBER_INFO_ERROR_TEST);
+                        MessageBox.ShowDialog(Constants.MEMBER_INFO_ERROR_TEST);
                         return;
                     }
                 }
@@ -689,7 +692,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                     {
                         if (MemberManager.MemberData.f_total_money < consumptionListUCtrl.AfterDiscountTotal)
                         {
-                            MessageBox.ShowDialog(MessageUtil.CHECKOUT_BALANCE_IS_NOT_ENOUGH);
+                            MessageBox.ShowDialog(Constants.CHECKOUT_BALANCE_IS_NOT_ENOUGH);
                             return;
                         }
 
@@ -699,7 +702,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 
                     if (MemberManager.Instance.swipingCardLimitType(memberType) == 4)
                     {
-                        MessageBox.ShowDialog(MessageUtil.ZS_ORDER_BAN_USE_BALANCE);
+                        MessageBox.ShowDialog(Constants.ZS_ORDER_BAN_USE_BALANCE);
                         return;
                     }
                     // onlyMemberIntegral is reset to false at the top of every payment click. Here
@@ -726,7 +729,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 
                     if (bl)
                     {
-                        MessageBox.ShowDialog(MessageUtil.CHECKOUT_CANT_USE_SHOPPING_CARD);
+                        MessageBox.ShowDialog(Constants.CHECKOUT_CANT_USE_SHOPPING_CARD);
                         return;
                     }
 
@@ -750,7 +753,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                                 continue;
                             }
 
-                            MessageBox.ShowDialog(MessageUtil.CHECKOUT_BALANCE_IS_NOT_ENOUGH);
+                            MessageBox.ShowDialog(Constants.CHECKOUT_BALANCE_IS_NOT_ENOUGH);
 
                             // When the balance cannot cover a type that gets no balance discount,
                             // the member and the member discount are both dropped, and the cart
@@ -762,14 +765,14 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                             return;
                         }
 
-                        MessageBox.ShowDialog(MessageUtil.CHECKOUT_BALANCE_IS_NOT_ENOUGH);
+                        MessageBox.ShowDialog(Constants.CHECKOUT_BALANCE_IS_NOT_ENOUGH);
                         return;
                     }
 
                     bool kGoodType = this.getMemberBalanceUseItemMoney(MemberManager.MemberData, mrMoney, ref shishouMoney);
                     if (!kGoodType)
                     {
-                        MessageBox.ShowDialog(MessageUtil.CHECKOUT_BALANCE_IS_NOT_ENOUGH);
+                        MessageBox.ShowDialog(Constants.CHECKOUT_BALANCE_IS_NOT_ENOUGH);
                         return;
                     }
                 }
@@ -795,7 +798,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                     //普通会员结账
                     if (MemberManager.MemberData == null || memberQueryUCtrl.MemberData == null)
                     {
-                        MessageBox.ShowDialog(MessageUtil.AUTHORITY_NEED_MEMBER);
+                        MessageBox.ShowDialog(Constants.AUTHORITY_NEED_MEMBER);
                         break;
                     }
 
@@ -1008,7 +1011,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
         /// <param name="checkOutObject"></param>
         private void clickZenrarenPayment(CheckoutManager.CheckOutObject checkOutObject)
         {
-            ZENRARENPayWindow zenrarenPayWindow = ZenrarenPayManager.Instance.initZenrarenPayWindow();
+            TZXPayWindow zenrarenPayWindow = Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayWindow();
             if (zenrarenPayWindow == null)
                 return;
 
@@ -1030,7 +1033,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
             List<SellProductInfoModel> list = consumptionListUCtrl.SellProductInfoList.Where(e => e.SelectAllProductInfo != null && !string.IsNullOrEmpty(e.SelectAllProductInfo.No)).ToList();
             if (list == null || list.Count == 0)
             {
-                MessageBox.ShowDialog(MessageUtil.CHECKOUT_SELECT_AT_LEAST_ONE_COMMODITY);
+                MessageBox.ShowDialog(Constants.CHECKOUT_SELECT_AT_LEAST_ONE_COMMODITY);
                 return;
             }
 
@@ -1162,7 +1165,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
             {
                 if (obj.i_disable_flag == 1)
                 {
-                    MessageBox.ShowDialog(obj.v_payment_way + MessageUtil.CHECKOUT_PAY_FORBIDDEN);
+                    MessageBox.ShowDialog(obj.v_payment_way + Constants.CHECKOUT_PAY_FORBIDDEN);
                     return;
                 }
 

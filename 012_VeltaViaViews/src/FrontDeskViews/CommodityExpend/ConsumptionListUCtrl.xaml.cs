@@ -19,6 +19,7 @@ using VeltaVia.Modules.MemberManager;
 using GarviTro.Common;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 {

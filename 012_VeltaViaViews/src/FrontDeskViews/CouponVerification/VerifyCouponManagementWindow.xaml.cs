@@ -98,7 +98,7 @@ namespace VeltaVia.Views.FrontDeskViews.CouponVerification
             bill_order_data billOrderModel = BillsManager.Instance.GetBillOrderDataModel(strDdno);
             if (billOrderModel == null)
             {
-                MsgBox.ShowWarning("未找到该订单信息", "提示");
+                MessageBoxHelper.ShowWarning("未找到该订单信息", "提示");
                 return;
             }
             LoadData( );
@@ -184,7 +184,7 @@ namespace VeltaVia.Views.FrontDeskViews.CouponVerification
             // Adding coupons is refused when online third-party verification is not enabled.
             if (!ThirdPartyCouponVerification.GetThirdPartyCouponStatus())
             {
-                MsgBox.ShowInformation("没有开通在线核销无权限进行操作", "提示");
+                MessageBoxHelper.ShowInformation("没有开通在线核销无权限进行操作", "提示");
                 return;
             }
             base_cashier_way syfsModel = McbCashierWayManager.getSyfsModel();
@@ -226,7 +226,7 @@ namespace VeltaVia.Views.FrontDeskViews.CouponVerification
             // row.
             if (SelectCouponVerificationRecord == null)
             {
-                MsgBox.ShowInformation("请选中一条删除数据", "提示");
+                MessageBoxHelper.ShowInformation("请选中一条删除数据", "提示");
                 return;
             }
 

@@ -25,6 +25,7 @@ using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.MemberManagement;
 using ElmeVia.Modules.CheckOutPrint;
 using ElmeVia.Modules.PrintManagerHelper;
+using FenteTia.MessageBoxs;
 
 namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
 {
@@ -171,7 +172,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             // WelreZo also shows the equipment money and discount columns, which start collapsed.
-            if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.WelreZo)
+            if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.WelreZo)
             {
                 colQcMoney.Visibility = System.Windows.Visibility.Visible;
                 colYouHuiMoney.Visibility = System.Windows.Visibility.Visible;
@@ -200,21 +201,21 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
 
             switch (PublicVariables.CurrentVersion.CurrentSoftVersion)
             {
-                case VersionManager.SoftVersionType.GarbeniaSimple:
+                case GarviTro.VersionManager.SoftVersionType.GarbeniaSimple:
                     break;
-                case VersionManager.SoftVersionType.Garbenia:
+                case GarviTro.VersionManager.SoftVersionType.Garbenia:
                     break;
-                case VersionManager.SoftVersionType.Snack:
+                case GarviTro.VersionManager.SoftVersionType.Snack:
                     // Snack hides the cleaner and tag columns of the merged grid. WelreZo hides
                     // only the tag column.
                     colCleaner.Visibility = System.Windows.Visibility.Collapsed;
                     colHandName.Visibility = System.Windows.Visibility.Collapsed;
                     break;
-                case VersionManager.SoftVersionType.IO:
+                case GarviTro.VersionManager.SoftVersionType.IO:
                     break;
-                case VersionManager.SoftVersionType.Cy:
+                case GarviTro.VersionManager.SoftVersionType.Cy:
                     break;
-                case VersionManager.SoftVersionType.WelreZo:
+                case GarviTro.VersionManager.SoftVersionType.WelreZo:
                     colHandName.Visibility = System.Windows.Visibility.Collapsed;
                     break;
                 default:
@@ -881,13 +882,13 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             switch (PublicVariables.CurrentVersion.CurrentSoftVersion)
             {
 
-                case VersionManager.SoftVersionType.Snack:
+                case GarviTro.VersionManager.SoftVersionType.Snack:
                     lbHand.Visibility = System.Windows.Visibility.Collapsed;
                     ZenrarenTextBoxExGoodsName.Visibility = System.Windows.Visibility.Collapsed;
                     colMenuName.Visibility = System.Windows.Visibility.Collapsed;
                     colMerchandisePrice.Visibility = System.Windows.Visibility.Collapsed;
                     break;
-                case VersionManager.SoftVersionType.WelreZo:
+                case GarviTro.VersionManager.SoftVersionType.WelreZo:
                     lbHand.Visibility = System.Windows.Visibility.Collapsed;
                     ZenrarenTextBoxExGoodsName.Visibility = System.Windows.Visibility.Collapsed;
                     colMenuName.Visibility = System.Windows.Visibility.Collapsed;

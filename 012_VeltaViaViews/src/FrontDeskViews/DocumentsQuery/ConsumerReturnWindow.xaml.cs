@@ -163,7 +163,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             endTime = MarketingTime.GetMarketingTime(endTime, false);
             funShowBusinessDocumentList(startTime, endTime);
             string remarkInfo = string.Format("操作员：{0}[{1}] 进行了昨日账务超过12小时退房订单搜索", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(LogOperationConst.ConstOperationSearch, remarkInfo);
+            SystemLogger.InsertLoggerToSystem(Constants.ConstOperationSearch, remarkInfo);
             //设置时间控件显示标准时间
             dtpStartDate.SelectedDateTime = startTime;
             dtpEndDate.SelectedDateTime = endTime;
@@ -184,7 +184,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             endTime = MarketingTime.GetMarketingTime(endTime, false);
             funShowBusinessDocumentList(startTime, endTime);
             string remarkInfo = string.Format("操作员：{0}[{1}] 进行了今日账务超过12小时退房订单搜索", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(LogOperationConst.ConstOperationSearch, remarkInfo);
+            SystemLogger.InsertLoggerToSystem(Constants.ConstOperationSearch, remarkInfo);
             //设置时间控件显示标准时间
             dtpStartDate.SelectedDateTime = startTime;
             dtpEndDate.SelectedDateTime = endTime;
@@ -292,7 +292,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
         {
             searchTime();
             string remarkInfo = string.Format("操作员：{0}[{1}] 进行了消费退房-账单编号【{2}】搜索", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SearchTextBillNoKey.Text.Trim());
-            SystemLogger.InsertLoggerToSystem(LogOperationConst.ConstOperationSearch, remarkInfo);
+            SystemLogger.InsertLoggerToSystem(Constants.ConstOperationSearch, remarkInfo);
         }
 
         /// <summary>
@@ -304,7 +304,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
         {
             searchTime();
             string remarkInfo = string.Format("操作员：{0}[{1}] 进行了消费退房-会员搜索:{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SearchTextCardNoKey.Text.Trim());
-            SystemLogger.InsertLoggerToSystem(LogOperationConst.ConstOperationSearch, remarkInfo);
+            SystemLogger.InsertLoggerToSystem(Constants.ConstOperationSearch, remarkInfo);
         }
 
         /// <summary>
@@ -318,7 +318,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             if (item == null)
             {
 
-                ShowMessageBoxWarning("请先选择账单!");
+                MessageBoxHelper.ShowMessageBoxWarning("请先选择账单!");
                 return;
             }
             if (item.OrderDataModel.i_chargeback == 1)
@@ -344,7 +344,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             window.ShowDialog();
 
             string remarkInfo = string.Format("操作员：{0}[{1}] 进行了退款:{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, item.OrderDataModel.v_no);
-            SystemLogger.InsertLoggerToSystem(LogOperationConst.ConstOperationSearch, remarkInfo);
+            SystemLogger.InsertLoggerToSystem(Constants.ConstOperationSearch, remarkInfo);
             // The list is reloaded after the dialog closes, whether or not anything was returned,
             // so the grid reflects any reversal made inside it.
             funShowBusinessDocumentList(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime);
@@ -360,12 +360,12 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             BillOrderModel item = this.dataGridConsumptionList.SelectedItem as BillOrderModel;
             if (item == null)
             {
-                ShowMessageBoxWarning("请先选择账单!");
+                MessageBoxHelper.ShowMessageBoxWarning("请先选择账单!");
                 return;
             }
             // Any recorded online pay order for this bill blocks a whole-bill refund here. That
             // path belongs to the paid-order refund button.
-            List<tzx_pay_orders> payOrders = TZXPaymentManager.Instance.getDDModelList(item.OrderDataModel.v_no);
+            List<zenraren_pay_orders> payOrders = TZXPaymentManager.Instance.getDDModelList(item.OrderDataModel.v_no);
             if (payOrders != null && payOrders.Count > 0)
             {
                 ShowMessageBoxInfo("该订单已操作过退款，暂不支持再退!");
@@ -412,7 +412,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 ParameterizedThreadStart parstart = new ParameterizedThreadStart(o =>
                 {
                     bill_order_data billOrder = (bill_order_data)o;
-                    using (tzx_vip_proEntitiesConn db = new tzx_vip_proEntitiesConn())
+                    using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn())
                     {
                         CheckoutManager.Instance().fixedReturnBills(billOrder, db);
                     }
@@ -450,7 +450,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 // reload that follow may run before the reversal has finished.
                 thr.Start(item.OrderDataModel);
                 string remarkInfo = string.Format("操作员：{0}[{1}] 进行了订单退款:{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, item.OrderDataModel.v_no);
-                SystemLogger.InsertLoggerToSystem(LogOperationConst.ConstOperationSearch, remarkInfo);
+                SystemLogger.InsertLoggerToSystem(Constants.ConstOperationSearch, remarkInfo);
                 funShowBusinessDocumentList(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime);
             }
         }
@@ -466,7 +466,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             if (item == null)
             {
 
-                ShowMessageBoxWarning("请先选择账单!");
+                MessageBoxHelper.ShowMessageBoxWarning("请先选择账单!");
                 return;
             }
             // The paid-order refund applies the same remaining-item and no-prior-return checks as
@@ -562,7 +562,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 if (billOrder == null)
                     return;
                 //使冲正生效
-                using (tzx_vip_proEntitiesConn db = new tzx_vip_proEntitiesConn())
+                using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn())
                 {
                     CheckoutManager.Instance().fixedReturnBills(billOrder, db);
                 }
@@ -571,7 +571,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                     ((GeneralModelFrontMainWindow)PublicVariables.CurrentWindow).BillNo = OrderBillManager.CurrentBillsNo;
                 ShowMessageBoxInfo("该账单已退单，所有菜品已退回原来单据!");
                 string remarkInfo = string.Format("操作员：{0}[{1}] 进行了全单退款:{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, item.OrderDataModel.v_no);
-                SystemLogger.InsertLoggerToSystem(LogOperationConst.ConstOperationSearch, remarkInfo);
+                SystemLogger.InsertLoggerToSystem(Constants.ConstOperationSearch, remarkInfo);
                 // The in-memory row is marked as reversed so the filter below drops it without a
                 // database reload.
                 item.OrderDataModel.i_chargeback = 1;
@@ -598,7 +598,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             // rather than snapped to business-day bounds.
             funShowBusinessDocumentList(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime);
             string remarkInfo = string.Format("操作员：{0}[{1}] 进行了超过12小时退房账务信息刷新", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(LogOperationConst.ConstOperationSearch, remarkInfo);
+            SystemLogger.InsertLoggerToSystem(Constants.ConstOperationSearch, remarkInfo);
         }
     }
 }

@@ -23,6 +23,7 @@ using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckOutPrint;
 using ElmeVia.Modules.PrintManagerHelper;
 using ElmeVia.Modules.MarketingTimeHelper;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 
 namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
 {
@@ -343,7 +344,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
         private void btnYestodayDocuments_Click(object sender, RoutedEventArgs e)
         {
             string str = string.Format("操作员[{0}({1})]点击【昨天单据】按钮", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            LogManager.SystemLogger.InsertLoggerToSystem(PublicLoggerType.PublicLoggerTypeButton, str, 0);
+            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.PublicLoggerTypeButton, str, 0);
             //要是按昨天查询得话，那么会改成昨天数据
             dtpStartDate.SelectedDateTime = DateTime.Today.AddDays(-1);
             dtpEndDate.SelectedDateTime = DateTime.Today.AddDays(-1);
@@ -362,7 +363,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
         private void btnTodayDocuments_Click(object sender, RoutedEventArgs e)
         {
             string str = string.Format("操作员[{0}({1})]点击【今日单据】按钮", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            LogManager.SystemLogger.InsertLoggerToSystem(PublicLoggerType.PublicLoggerTypeButton, str, 0);
+            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.PublicLoggerTypeButton, str, 0);
             //要是按今天查询得话，那么会改成今天数据
             dtpStartDate.SelectedDateTime = DateTime.Today;
             dtpEndDate.SelectedDateTime = DateTime.Today;
@@ -456,7 +457,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                                            dtpStartTime.SelectedDateTime,
                                            dtpEndTime.SelectedDateTime
                                           );
-            LogManager.SystemLogger.InsertLoggerToSystem(PublicLoggerType.PublicLoggerTypeButton, str, 0);
+            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.PublicLoggerTypeButton, str, 0);
         }
 
         /// <summary>

@@ -92,12 +92,12 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
         {
             if (cmbNewPaymentType.SelectedIndex <0)
             {
-                WindowsMessageBox.Show("请选择换后支付类型", "系统提示");
+                MessageBoxHelper.Show("请选择换后支付类型", "系统提示");
                 return;
             }
             if (this.list == null || list.Count == 0)
             {
-                WindowsMessageBox.Show("没有查询到支付方式，修改失败", "系统提示");
+                MessageBoxHelper.Show("没有查询到支付方式，修改失败", "系统提示");
                 return;
             }
             // The cases match the display text added in Window_Loaded, so the strings must stay
@@ -158,7 +158,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 this.flag = BillsManager.Instance.UpdateBillPayment(SelectBillPayment);
                 if (!this.flag)
                 {
-                    WindowsMessageBox.Show("替换失败", "系统提示");
+                    MessageBoxHelper.Show("替换失败", "系统提示");
                 }
                 else
                 {

@@ -12,6 +12,7 @@ using GarviTro.BLL.BillsManagement;
 using VeltaVia.Modules.DoubleScreenView;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.FrontDeskViews.Checkout;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.DoubleScreen
 {
@@ -21,7 +22,7 @@ namespace VeltaVia.Views.FrontDeskViews.DoubleScreen
     public partial class CheckOutWindow : Window
     {
 
-        public static System.Collections.ObjectModel.ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> SellProductInfoLists = new System.Collections.ObjectModel.ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel>();
+        public static System.Collections.ObjectModel.ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> SellProductInfoLists = new System.Collections.ObjectModel.ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>();
         public bool isShowToHomeScreen = false;
 
         #region 广告推荐语滚动显示

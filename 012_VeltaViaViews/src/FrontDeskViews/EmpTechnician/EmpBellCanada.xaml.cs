@@ -24,6 +24,7 @@ using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo;
 using DataExtensions = GarviTro.Common.DataExtensions;
+using VersionManager = GarviTro.VersionManager;
 
 namespace VeltaVia.Views.FrontDeskViews.EmpTechnician
 {

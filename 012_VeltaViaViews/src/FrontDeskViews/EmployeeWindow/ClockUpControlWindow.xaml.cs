@@ -257,12 +257,12 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                 case "btnClockUp"://上钟
                     if (SelectClockModel == null || SelectClockModel.StaffModel == null)
                     {
-                        MessageDialog.ShowMessageBox("请先选择人员", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("请先选择人员", "提示信息");
                         return;
                     }
                     if (SelectClockModel.StaffModel.t_alone_time != null)
                     {
-                        MessageDialog.ShowMessageBox("人员已上钟", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("人员已上钟", "提示信息");
                         return;
                     }
                     string LogStrtemp5 = string.Format("技师{0}单独上钟", SelectClockModel.StaffModel.v_no + "-" + SelectClockModel.PrestoreModel.v_room_no + "-" + SelectClockModel.PrestoreModel.v_bills_no);
@@ -272,18 +272,18 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                 case "btnBellFall"://落钟
                     if (SelectClockModel == null || SelectClockModel.StaffModel == null)
                     {
-                        MessageDialog.ShowMessageBox("请先选择人员", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("请先选择人员", "提示信息");
                         return;
                     }
                     if (SelectClockModel.StaffModel.t_alone_time == null)
                     {
-                        MessageDialog.ShowMessageBox("人员未上钟", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("人员未上钟", "提示信息");
                         return;
                     }
                     // The confirmation text is empty unless the running version is Family.
                     string shopTypeTemp2 = PublicVariables.CurrentVersion.CurrentSoftVersion == SoftVersionType.Family ? "亲民落钟" : "";
 
-                    if (MessageDialog.ShowConfirmMessageBox(shopTypeTemp2, "提示信息"))
+                    if (MessageBoxHelper.ShowConfirmMessageBox(shopTypeTemp2, "提示信息"))
                     {
 
                         string tempMsg = "";
@@ -295,14 +295,14 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                             string clockDownAuthorization = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_clock_down_authorization);
                             if (clockDownAuthorization == "1")
                             {
-                                if (MessageDialog.ShowYesOrNoMessageBox("人员服务状态异常，是否授权落钟？", "提示信息"))
+                                if (MessageBoxHelper.ShowYesOrNoMessageBox("人员服务状态异常，是否授权落钟？", "提示信息"))
                                 {
                                     var lockHandWindow = new LockHandWindow(LockHandWindow.HandType.ClockDownAuthorization);
                                     lockHandWindow.Owner = PublicVariables.CurrentWindow;
                                     lockHandWindow.ShowDialog();
                                     if (lockHandWindow.IsFlag == false)
                                     {
-                                        MessageDialog.ShowMessageBox(tempMsg, "提示信息");
+                                        MessageBoxHelper.ShowMessageBox(tempMsg, "提示信息");
                                         return;
                                     }
                                     else
@@ -322,7 +322,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                             }
                             else
                             {
-                                MessageDialog.ShowMessageBox(tempMsg, "提示信息");
+                                MessageBoxHelper.ShowMessageBox(tempMsg, "提示信息");
                                 return;
                             }
                         }
@@ -427,7 +427,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                     }
                     if (SelectClockModel.StaffModel.t_alone_time == null)
                     {
-                        MessageDialog.ShowMessageBox("人员未上钟", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("人员未上钟", "提示信息");
                         return;
                     }
                     string LogStrtemp4 = "操作员：" + PublicVariables.CurrentUser.v_name + "--给技师" + SelectClockModel.StaffModel.v_name + "的"  + SelectClockModel.PrestoreModel.v_room_no + "-" + SelectClockModel.PrestoreModel.v_bills_no;
@@ -451,12 +451,12 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                 case "btnUpdateRemainingTime"://修改剩余时间
                     if (SelectClockModel == null || SelectClockModel.StaffModel == null)
                     {
-                        MessageDialog.ShowMessageBox("请先选择人员", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("请先选择人员", "提示信息");
                         return;
                     }
                     if (SelectClockModel.StaffModel.t_alone_time == null)
                     {
-                        MessageDialog.ShowMessageBox("人员未上钟", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("人员未上钟", "提示信息");
                         return;
                     }
                     string LogStrtemp = "操作员：" + PublicVariables.CurrentUser.v_name + "--给技师" + SelectClockModel.StaffModel.v_name + "的" + SelectClockModel.PrestoreModel.v_room_no + "-" + SelectClockModel.PrestoreModel.v_bills_no;
@@ -478,12 +478,12 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                 case "btnAddClock":
                     if (SelectClockModel == null || SelectClockModel.StaffModel == null)
                     {
-                        MessageDialog.ShowMessageBox("请先选择人员", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("请先选择人员", "提示信息");
                         return;
                     }
                     if (SelectClockModel.StaffModel.t_alone_time == null)
                     {
-                        MessageDialog.ShowMessageBox("人员未上钟", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("人员未上钟", "提示信息");
                         return;
                     }
                     string LogStrtemp1 = "操作员：" + PublicVariables.CurrentUser.v_name + "--给技师" + SelectClockModel.StaffModel.v_name + "的" + SelectClockModel.PrestoreModel.v_room_no + "-" + SelectClockModel.PrestoreModel.v_bills_no;
@@ -512,7 +512,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                 case "btnUpdateUpClockType"://更新登钟类型
                     if (SelectClockModel == null || SelectClockModel.StaffModel == null)
                     {
-                        MessageDialog.ShowMessageBox("请先选择人员", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("请先选择人员", "提示信息");
                         return;
                     }
                     if (SelectClockModel.StaffModel.i_serve_state == 0)
@@ -538,7 +538,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                 case "btnServerItem":
                     if (SelectClockModel == null || SelectClockModel.StaffModel == null)
                     {
-                        MessageDialog.ShowMessageBox("请先选择人员", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("请先选择人员", "提示信息");
                         return;
                     }
                     string LogStrtemp7 = "操作员：" + PublicVariables.CurrentUser.v_name + "给技师" + SelectClockModel.StaffModel.v_name + "的" + SelectClockModel.PrestoreModel.v_room_no + "-" + SelectClockModel.PrestoreModel.v_bills_no;
@@ -560,14 +560,14 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                 case "btnUpSendClock":
                     if (SelectClockModel == null || SelectClockModel.StaffModel == null)
                     {
-                        MessageDialog.ShowMessageBox("请先选择人员", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("请先选择人员", "提示信息");
                         return;
                     }
                     // Send-clock time can only be edited before the staff member has a start time,
                     // the reverse of the service-time edit below.
                     if (SelectClockModel.StaffModel.t_alone_time != null)
                     {
-                        MessageDialog.ShowMessageBox("人员已上钟", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("人员已上钟", "提示信息");
                         return;
                     }
                     string LogStrtemp8 = "操作员：" + PublicVariables.CurrentUser.v_name + "--修改送钟时间" + SelectClockModel.PrestoreModel.v_room_no + "-" + SelectClockModel.PrestoreModel.v_bills_no;
@@ -589,12 +589,12 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                 case "btnUpdateUpClockEmp":
                     if (SelectClockModel == null || SelectClockModel.StaffModel == null)
                     {
-                        MessageDialog.ShowMessageBox("请先选择人员", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("请先选择人员", "提示信息");
                         return;
                     }
                     if (SelectClockModel.StaffModel.t_alone_time == null)
                     {
-                        MessageDialog.ShowMessageBox("人员未上钟", "提示信息");
+                        MessageBoxHelper.ShowMessageBox("人员未上钟", "提示信息");
                         return;
                     }
                     string LogStrtemp6 = "操作员：" + PublicVariables.CurrentUser.v_name + "--修改服务时间" + SelectClockModel.PrestoreModel.v_room_no + "-" + SelectClockModel.PrestoreModel.v_bills_no;

@@ -272,27 +272,27 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
         {
             if (this.SelectWaitForClock == null)
             {
-                ShowMessageError.ShowError("请先选择一个项目","提示");
+                MessageBoxHelper.ShowError("请先选择一个项目","提示");
                 return;
             }
             // Moving needs at least two waiting items to have something to swap with.
             if (this.WaitForClockProjectList.Count<=1)
             {
-                ShowMessageError.ShowError("项目列表不够两个 没法进行操作。", "提示");
+                MessageBoxHelper.ShowError("项目列表不够两个 没法进行操作。", "提示");
                 return;
             }
             // Sort number 1 is taken as the top of the queue, so moving up or to the front is
             // refused.
             if (this.SelectWaitForClock.ItemModel.i_sort_num==1 && (i ==0||i==2))
             {
-                ShowMessageError.ShowError("选择的是第一个等待接待项目已经是最高优先级。", "提示");
+                MessageBoxHelper.ShowError("选择的是第一个等待接待项目已经是最高优先级。", "提示");
                 return;
             }
             // This assumes sort numbers run 1..Count, so a number equal to Count marks the last
             // item.
             if (this.SelectWaitForClock.ItemModel.i_sort_num == this.WaitForClockProjectList.Count && (i == 1 || i == 3))
             {
-                ShowMessageError.ShowError("选择的是最后一个等待接待项目已经是最低优先级。", "提示");
+                MessageBoxHelper.ShowError("选择的是最后一个等待接待项目已经是最低优先级。", "提示");
                 return;
             }
             if (i==0)

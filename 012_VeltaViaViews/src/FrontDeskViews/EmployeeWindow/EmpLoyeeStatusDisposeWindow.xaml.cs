@@ -13,6 +13,10 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow {
     public partial class EmpLoyeeStatusDisposeWindow : WindowBase {
         public System.Windows.Controls.TabItem TabItemStaffType { get; set; }
         public int DutyPk = 0;
+        /// <summary>
+        /// 提示框标题
+        /// </summary>
+        private string caption = "提示";
        
         public int CornerRadius { get { return cornerRadius; } set { cornerRadius = value; OnPropertyChanged(); } }
         int cornerRadius = 5;

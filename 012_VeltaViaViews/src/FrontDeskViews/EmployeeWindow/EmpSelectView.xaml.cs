@@ -55,21 +55,21 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
             var code = tzxTextBoxExSearch.Text.Trim();
             if (string.IsNullOrEmpty(code))
             {
-                MessageBoxEx.Show("请输入员工卡号", "提示");
+                MessageBoxHelper.Show("请输入员工卡号", "提示");
                 return;
             }
             // Null means the card number matched no employee card.
             var empModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(code);
             if (empModel == null)
             {
-                MessageBoxEx.Show("员工卡验证不正确", "提示");
+                MessageBoxHelper.Show("员工卡验证不正确", "提示");
                 return;
             }
             // A found card with i_js_flag 0 is not pre-authorized and is rejected here, so a
             // search never returns such a card as the result.
             if (empModel.i_js_flag == 0)
             {
-                MessageBoxEx.Show("卡非预授权卡", "提示");
+                MessageBoxHelper.Show("卡非预授权卡", "提示");
                 return;
             }
 
@@ -84,7 +84,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
             {
                 // Confirming closes with SelectResult false, so the caller goes on with no
                 // employee.
-                var confirm = MessageBoxEx.ShowConfirm("确定选择无员工信息?", "提示");
+                var confirm = MessageBoxHelper.ShowConfirm("确定选择无员工信息?", "提示");
                 if (confirm)
                 {
                     Close();
@@ -97,7 +97,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                 // SelectResult still false.
                 if (CurrentEmpModel.i_js_flag == 0)
                 {
-                    var confirm = MessageBoxEx.ShowConfirm("卡非预授权卡,确定?", "提示");
+                    var confirm = MessageBoxHelper.ShowConfirm("卡非预授权卡,确定?", "提示");
                     if (confirm)
                     {
                         Close();

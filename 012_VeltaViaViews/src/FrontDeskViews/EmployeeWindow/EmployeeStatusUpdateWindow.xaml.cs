@@ -7,7 +7,6 @@ using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.FrontDeskViews.HandOperation;
-using CalneZa.UI.Buttons;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -21,6 +20,10 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow {
     /// 员工上钟更新界面
     /// </summary>
     public partial class EmployeeStatusUpdateWindow : WindowBase {
+        /// <summary>
+        /// 提示框标题
+        /// </summary>
+        private string caption = "提示";
         /// <summary>
         /// 员工信息
         /// </summary>
@@ -54,14 +57,14 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow {
         private void zenrarenButtonSave_Click(object sender, RoutedEventArgs e) {
             string v_no = zenrarenTextBoxExSearch.Text.Trim();
             if(v_no == null) {
-                MyMessageBox.mShowError("没有查询到员工！", caption);
+                MessageBoxHelper.mShowError("没有查询到员工！", caption);
                 this.DialogResult = false; return;
             }
             // The record is always looked up again from the typed number, replacing any record
             // passed in before the dialog opened.
             staffInfoModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(v_no);
             if(staffInfoModel == null) {
-                MyMessageBox.mShowError("没有查询到员工信息！", caption);
+                MessageBoxHelper.mShowError("没有查询到员工信息！", caption);
                 this.DialogResult = false; return;
             }
             if(isNextbell) {
@@ -73,7 +76,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow {
                 // setting is "1".
                 if(IsCheck == "1") {
                     if(staffInfoModel.t_alone_time.HasValue == false) {
-                        MyMessageBox.mShowError("员工没有下钟时间，请重新选择员工！", caption);
+                        MessageBoxHelper.mShowError("员工没有下钟时间，请重新选择员工！", caption);
                         this.DialogResult = false; return;
                     }
                     // The earliest allowed start is t_alone_time plus i_service_time minus the
@@ -86,11 +89,11 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow {
                         // The supervisor override is offered only when the authorization setting
                         // is "1"; otherwise the start is simply refused.
                         if(IsCheck2 != "1") {
-                            MyMessageBox.mShowError("等待时间太短,下钟时间：", caption);
+                            MessageBoxHelper.mShowError("等待时间太短,下钟时间：", caption);
                             this.DialogResult = false;
                             this.Close();
                         } else {
-                            if(MyMessageBox.mShowQuestion("下钟时间至,是否重新安排钟？", caption)) {
+                            if(MessageBoxHelper.mShowQuestion("下钟时间至,是否重新安排钟？", caption)) {
                                 // A supervisor must authorize in a modal lock dialog, and IsFlag
                                 // reports whether that succeeded.
                                 var f = new LockHandWindow(LockHandWindow.HandType.ClockDownAuthorization);
@@ -105,7 +108,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow {
                                     this.DialogResult = true;
                                     if(f.authorization != null) {
                                         var s = $"员工：【{f.authorization.v_no} {f.authorization.v_name}】对员工:【{staffInfoModel.v_name}】安排上钟进行授权。";
-                                        SystemLogger.InsertLoggerToSystem(DataParameters.OperationModuleTypeInfo.HandOperationClockView, s, 0);
+                                        SystemLogger.InsertLoggerToSystem(Constants.HandOperationClockView, s, 0);
                                     }
                                     this.Close();
                                 }

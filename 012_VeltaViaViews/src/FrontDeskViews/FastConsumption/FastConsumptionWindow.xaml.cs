@@ -23,6 +23,7 @@ using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.ParameterSetting;
 using static VeltaVia.Modules.CheckoutManager.CheckoutManager;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.FastConsumption
 {
@@ -163,12 +164,12 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
         {
             if (txtConsumeMoney.InputValue <= 0)
             {
-                LayerMessageBox.Instance.ShowMessage("消费金额必须大于0！", CalneZa.TipType.Warning);
+                MessageBoxHelper.Instance.ShowMessage("消费金额必须大于0！", CalneZa.TipType.Warning);
                 return false;
             }
             else if (txtConsumeMoney.InputValue < txtAfterDiscountMoney.InputValue)
             {
-                LayerMessageBox.Instance.ShowMessage("优惠后金额必须小于消费金额", CalneZa.TipType.Warning);
+                MessageBoxHelper.Instance.ShowMessage("优惠后金额必须小于消费金额", CalneZa.TipType.Warning);
                 return false;
             }
             else
@@ -221,7 +222,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
         {
             if (!bVerificationSuccess)
             {
-                LayerMessageBox.Instance.ShowMessage("指纹验证失败，请使用其他结算方式", CalneZa.TipType.Warning);
+                MessageBoxHelper.Instance.ShowMessage("指纹验证失败，请使用其他结算方式", CalneZa.TipType.Warning);
             }
             else
             {
@@ -235,7 +236,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                         strIdentifyFingerprintBase64, MemberManager.MemberData.v_card_no);
                     if (memberModel == null)
                     {
-                        LayerMessageBox.Instance.ShowMessage("会员卡识别失败，请使用其他结算方式", CalneZa.TipType.Warning);
+                        MessageBoxHelper.Instance.ShowMessage("会员卡识别失败，请使用其他结算方式", CalneZa.TipType.Warning);
                         return;
                     }
                     if (!MemberManager.IsWebMemberInfo(ref memberModel))
@@ -280,10 +281,10 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
         {
             if (FingerReaderManager.FingerprintDeviceOpenCode.Success != openCode)
             {
-                LayerMessageBox.Instance.ShowMessage("指纹识别仪打开失败，验证方式退出使用指纹验证", CalneZa.TipType.Warning);
+                MessageBoxHelper.Instance.ShowMessage("指纹识别仪打开失败，验证方式退出使用指纹验证", CalneZa.TipType.Warning);
                 return;
             }
-            LayerMessageBox.Instance.ShowMessage("请验证指纹", CalneZa.TipType.Warning);
+            MessageBoxHelper.Instance.ShowMessage("请验证指纹", CalneZa.TipType.Warning);
         }
         #endregion
 
@@ -336,7 +337,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
             //禁用状态不让使用
             if (paymentModel.i_disable_flag == 1)
             {
-                LayerMessageBox.Instance.ShowMessage(paymentModel.v_payment_way + "已被管理员禁用，不能使用！", CalneZa.TipType.Warning);
+                MessageBoxHelper.Instance.ShowMessage(paymentModel.v_payment_way + "已被管理员禁用，不能使用！", CalneZa.TipType.Warning);
                 return;
             }
             if (MemberManager.MemberData != null)
@@ -360,7 +361,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                     var member = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
                     if (member == null || member.v_card_no != MemberManager.MemberData.v_card_no)
                     {
-                        LayerMessageBox.Instance.ShowMessage("请刷你当前使用的会员卡！", CalneZa.TipType.Warning);
+                        MessageBoxHelper.Instance.ShowMessage("请刷你当前使用的会员卡！", CalneZa.TipType.Warning);
                         return;
                     }
                 }
@@ -383,12 +384,12 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                         }
                         if (MemberManager.MemberData.f_total_money < zsMoney)
                         {
-                            LayerMessageBox.Instance.ShowMessage("会员账户余额不足，不能使用该支付方式结算", CalneZa.TipType.Warning);
+                            MessageBoxHelper.Instance.ShowMessage("会员账户余额不足，不能使用该支付方式结算", CalneZa.TipType.Warning);
                             return;
                         }
                         else
                         {
-                            LayerMessageBox.Instance.ShowMessage("已开启会员卡余额和积分同时抵扣开关", CalneZa.TipType.Success);
+                            MessageBoxHelper.Instance.ShowMessage("已开启会员卡余额和积分同时抵扣开关", CalneZa.TipType.Success);
                             return;
                         }
                     }
@@ -397,7 +398,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                         var member = MemberManager.Instance.swipingCardLimitType(islx);
                         if (member == 4)
                         {
-                            LayerMessageBox.Instance.ShowMessage("卡种禁止使用积分", CalneZa.TipType.Warning);
+                            MessageBoxHelper.Instance.ShowMessage("卡种禁止使用积分", CalneZa.TipType.Warning);
                             return;
                         }
                         //同卡种便携刷卡使用非余额结算
@@ -438,7 +439,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                 case (int)PaymentType.MEMBER_SETTLEMENT:
                     if (MemberManager.MemberData == null || fastConsumptionUCtrl.MemberData == null)
                     {
-                        LayerMessageBox.Instance.ShowMessage("未选择会员，不能使用储值卡结算", CalneZa.TipType.Warning);
+                        MessageBoxHelper.Instance.ShowMessage("未选择会员，不能使用储值卡结算", CalneZa.TipType.Warning);
                         return;
                     }
                     if (MemberManager.MemberData.i_pwd_type != null)
@@ -456,7 +457,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                                 }
                                 if (CEncoder.Decode(MemberManager.MemberData.v_password) != memberPasswordWin.PassWord && memberPasswordWin.IsConfirm)
                                 {
-                                    LayerMessageBox.Instance.ShowMessage("支付密码错误！请重试", CalneZa.TipType.Error);
+                                    MessageBoxHelper.Instance.ShowMessage("支付密码错误！请重试", CalneZa.TipType.Error);
                                     return;
                                 }
                             }
@@ -479,7 +480,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                             if (fingerprintList != null && fingerprintList.Count > 0)
                             {
                                 FingerReaderManager.FingerprintVerification(fingerprintList, FingerprintVerificationCompleteDelegateMethod, FingerprintOpenDeviceCallBackMethod);
-                                LayerMessageBox.Instance.ShowMessage("请验证指纹", CalneZa.TipType.Warning);
+                                MessageBoxHelper.Instance.ShowMessage("请验证指纹", CalneZa.TipType.Warning);
                                 break;
                             }
                         }
@@ -611,7 +612,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
             {
                 if (baseCashierWay.i_disable_flag == 1)
                 {
-                    LayerMessageBox.Instance.ShowMessage(baseCashierWay.v_payment_way + "已被管理员禁用，不能使用！", CalneZa.TipType.Warning);
+                    MessageBoxHelper.Instance.ShowMessage(baseCashierWay.v_payment_way + "已被管理员禁用，不能使用！", CalneZa.TipType.Warning);
                 }
                 else
                 {
@@ -654,7 +655,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
             if (rbtnGuest.IsChecked == true)
             {
                 //顾客信息禁用
-                LayerMessageBox.Instance.ShowMessage("您选中的客户为顾客，不允许查找！", CalneZa.TipType.Warning);
+                MessageBoxHelper.Instance.ShowMessage("您选中的客户为顾客，不允许查找！", CalneZa.TipType.Warning);
                 return;
             }
 
@@ -678,7 +679,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
             {
                 string memberNo = queryModel.v_no;
                 string card_no = queryModel.v_card_no;
-                bool lockSearchSuccess = MemberLockManager.Instance.GetMemberStatus(memberNo, card_no, QuaviNex.TzxMemLocalServiceProxy.EMemberStatus.结算);
+                bool lockSearchSuccess = MemberLockManager.Instance.GetMemberStatus(memberNo, card_no, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.结算);
                 if (lockSearchSuccess == false)
                 {
                     fastConsumptionUCtrl.MemberData = null;
@@ -826,7 +827,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                 }
                 if (IsSuccess)
                 {
-                    LayerMessageBox.Instance.ShowMessage("快捷消费成功", CalneZa.TipType.Success);
+                    MessageBoxHelper.Instance.ShowMessage("快捷消费成功", CalneZa.TipType.Success);
                     IsSuccess = false;
                 }
                 this.Close();

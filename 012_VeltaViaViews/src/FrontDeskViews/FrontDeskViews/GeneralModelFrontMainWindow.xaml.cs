@@ -11,7 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Media3D;
 using System.Windows.Threading;
-using QuaviNex.Core.DataServerHelper;
+using static QuaviNex.Core.DataServerHelper;
 using VeltaVia.Modules;
 using FenteTia.Controls;
 using FenteTia.Template;
@@ -50,6 +50,7 @@ using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.ParameterSetting;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 {
@@ -86,10 +87,10 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         }
 
         private void Window_Loaded( object sender, RoutedEventArgs e ) {
-            RefreshClickEvent = RefreshData;
+            RefreshClickEvent = (s, a) => RefreshData();
             DoubleScreenManager.ShowDoubleScreenView();
 
-            if ( PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.Cosmetology || PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.Med )
+            if ( PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.Cosmetology || PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.Med )
             {
                 wpReturnVisit.Visibility = Visibility;
             }
@@ -302,7 +303,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 else if ( MemberManager.MemberManager.MemberData != null && MemberManager.MemberManager.MemberData.i_card_type == 1 )
                 {
                     //检查IC卡是否和FG卡相同
-                    MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "br_member_check_IC_card_is_same_text" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                    MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "br_member_check_IC_card_is_same_text" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                     MemberManager.MemberManager.MemberData = null;
                 }
             }
@@ -387,7 +388,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // 查询
             string searchKey = tbxSearchName.Text.Trim();
             if (string.IsNullOrEmpty( searchKey )) {
-                MiniMsgBox.ShowBox( "请输入查询关键词。" , "提 示" );
+                MessageBoxHelper.ShowBox( "请输入查询关键词。" , "提 示" );
                 return;
             }
             var allList = CommodityManger.AllProductInfoList;
@@ -462,7 +463,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {
             // Cancelling here keeps the window open. On confirmation, Environment.Exit ends the
             // process inside Closing, so Window_Closed does not run after this path.
-            if ( !MiniMsgBox.ShowConfirm( LanauageManager.GetStringByKey( "front_exit_confirm_text" , "front_exit_confirm_section" ) , "提 示" ) )
+            if ( !MessageBoxHelper.ShowConfirm( LanauageManager.GetStringByKey( "front_exit_confirm_text" , "front_exit_confirm_section" ) , "提 示" ) )
             {
                 e.Cancel = true;
                 return;
@@ -563,7 +564,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             if ( string.IsNullOrEmpty( cashierWayNo ) ) { return; }
             if ( commodityList == null || commodityList.Count == 0 )
             {
-                MiniMsgBox.ShowBox( "商品列表为空，无法结算" , "提 示" );
+                MessageBoxHelper.ShowBox( "商品列表为空，无法结算" , "提 示" );
                 return;
             }
 
@@ -571,7 +572,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             if ( model == null ) { return; }
             if ( model.i_disable_flag == 1 )
             {
-                MiniMsgBox.ShowBox( model.v_payment_way + PromptWordLanauageManager.GetStringByKey( "cashier_way_is_forbidden_text" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                MessageBoxHelper.ShowBox( model.v_payment_way + Modules.ResourceManager.LanauageManager.GetStringByKey( "cashier_way_is_forbidden_text" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                 return;
             }
 
@@ -596,7 +597,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     mem_data model1 = MemberProfileManager.Instance.getZLModelByCardNo( MwrfCard.vipCardID );
                     if ( model1.v_card_no != MemberManager.MemberManager.MemberData.v_card_no )
                     {
-                        MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "please_change_emp_card_text" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                        MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "please_change_emp_card_text" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                         return;
                     }
                 }
@@ -613,11 +614,11 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         if ( MemberManager.MemberManager.MemberData.f_total_money < ProductListUCtrl.AfterDiscountTotal )
                         {
-                            MiniMsgBox.ShowBox( "会员卡余额不足，请用其他支付方式结算。" , "提 示" );
+                            MessageBoxHelper.ShowBox( "会员卡余额不足，请用其他支付方式结算。" , "提 示" );
                             return;
                         }
 
-                        MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "mem_checkout_allow_member_card_consume_other_first_text" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                        MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "mem_checkout_allow_member_card_consume_other_first_text" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                         return;
                     }
                     else
@@ -625,7 +626,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         //禁止储值二消耗
                         if ( MemberManager.MemberManager.Instance.swipingCardLimitType( memType ) == 4 )
                         {
-                            MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "mem_limit_metering_member_card_payment_text" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                            MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "mem_limit_metering_member_card_payment_text" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                             return;
                         }
                         //仅仅消耗积分
@@ -651,7 +652,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
                     if ( flag == true )
                     {
-                        MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "mem_class_not_supported_by_checkout_by_metering_text" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                        MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "mem_class_not_supported_by_checkout_by_metering_text" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                         return;
                     }
 
@@ -692,7 +693,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     if ( !isUsable )
                     {
                         //会员储值余额不足
-                        MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "mem_balance_insufficient_other_payments_discounts_text" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                        MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "mem_balance_insufficient_other_payments_discounts_text" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                         cmbClientType.SelectedIndex = 0;
                         MemberManager.MemberManager.MemberData = null;
                         MemBerInfoUCtrl.MemberData = null;
@@ -706,7 +707,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     if ( !isNeedMemberZSMoney )
                     {
                         //会员储值余额不足
-                        MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "mem_balance_insufficient_other_payments_discounts_text" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                        MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "mem_balance_insufficient_other_payments_discounts_text" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                         return;
                     }
                 }
@@ -746,7 +747,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 case ( int ) EnumCashierWayType.MemberPayment:
                     if ( MemberManager.MemberManager.MemberData == null )
                     {
-                        MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "mem_pay_card_no_check_member_text" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                        MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "mem_pay_card_no_check_member_text" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                         return;
                     }
 
@@ -769,7 +770,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         if ( fingerprintBase64s != null && fingerprintBase64s.Count > 0 )
                         {
                             FingerReaderManager.FingerprintVerification( fingerprintBase64s , FingerprintVerificationComplete , FingerprintDeviceOpen );
-                            MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "身份验证中..." , PublicVariables.LanguageCode ) );
+                            MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "身份验证中..." ) );
                             isfingerprintVerification = true;
                             break;
                         }
@@ -939,7 +940,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 clearUIBillInfo();
                 if ( isActivate )
                 {
-                    MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "entryOrdersBills_reactivated_successfully_text" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                    MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "entryOrdersBills_reactivated_successfully_text" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                     isActivate = false;
                     MemBerInfoUCtrl.Remark = "";
                 }
@@ -948,7 +949,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
         private void QianDanPay( CheckoutManager.CheckOutObject checkOutObject )
         {
-            ZENRARENPayWindow zenrarenPayWindow = ZenrarenPayManager.Instance.initZenrarenPayWindow();
+            TZXPayWindow zenrarenPayWindow = Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayWindow();
             if ( zenrarenPayWindow == null ) { return; }
             zenrarenPayWindow.m_payMoney = ProductListUCtrl.AfterDiscountTotal;
             zenrarenPayWindow.checkOutObject = checkOutObject;
@@ -966,7 +967,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             List<SellProductInfoModel> tempList = new List<SellProductInfoModel>( ProductListUCtrl.SellProductInfoList.Where( e => e.SelectAllProductInfo != null && !string.IsNullOrEmpty( e.SelectAllProductInfo.No ) ) );
             if ( tempList == null || tempList.Count == 0 )
             {
-                MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "productlist_is_null" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "productlist_is_null" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                 return;
             }
             for ( int i = 0 ; i < tempList.Count ; i++ )
@@ -1080,7 +1081,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             List<SellProductInfoModel> productList = new List<SellProductInfoModel>( ProductListUCtrl.SellProductInfoList.Where( p => p.SelectAllProductInfo != null && !string.IsNullOrEmpty( p.SelectAllProductInfo.No ) ) );
             if ( productList == null || productList.Count == 0 )
             {
-                MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "productlist_is_null" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "productlist_is_null" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                 return;
             }
 
@@ -1091,7 +1092,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             string remark = MemBerInfoUCtrl.Remark;
             if ( CheckoutManager.HangBillOperation( HandwordNo , ProductListUCtrl.ConsumptionTotal , remark ) )
             {
-                MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "entryorersbills_hangup_success_text" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "entryorersbills_hangup_success_text" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                 string content = String.Format( "操作员:{0},操作员编号:{1},成功挂单，订单号码:{2},金额:{3}" , PublicVariables.CurrentUser.v_name , PublicVariables.CurrentUser.v_no , BillNo , ProductListUCtrl.ConsumptionTotal );
                 SystemLogger.InsertLoggerToSystem( Modules.EnumParamCore.EnumTypeLoggerType.Business , content );
                 CommodityManger.CurrentCommodityList = null;
@@ -1236,7 +1237,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 //2 判断支付方式是否启用
                 if ( model.i_disable_flag == 1 )
                 {
-                    MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "cashier_way_is_forbidden_text" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                    MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "cashier_way_is_forbidden_text" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                     return;
                 }
                 ReadyCheckOut( model.v_no );
@@ -1307,7 +1308,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {
             if ( !bVerificationSuccess )
             {
-                MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "mem_check_fingerprint_fail_text" , PublicVariables.LanguageCode ) );
+                MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "mem_check_fingerprint_fail_text" ) );
                 return;
             }
 
@@ -1321,7 +1322,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 mem_data memData = MemberProfileManager.Instance.getNormalZLModelByFinger( strIdentifyFingerprintBase64 , MemberManager.MemberManager.MemberData.v_card_no );
                 if ( memData == null )
                 {
-                    MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "mem_check_fingerprint_fail_text" , PublicVariables.LanguageCode ) );
+                    MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "mem_check_fingerprint_fail_text" ) );
                     return;
                 }
                 if ( !MemberManager.MemberManager.IsWebMemberInfo( ref memData ) )
@@ -1349,7 +1350,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 mem_data memData = MemberProfileManager.Instance.getZLModelByFinger( strIdentifyFingerprintBase64 );
                 if ( memData == null )
                 {
-                    MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "mem_check_fingerprint_fail_text" , PublicVariables.LanguageCode ) );
+                    MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "mem_check_fingerprint_fail_text" ) );
                     return;
                 }
 
@@ -1385,10 +1386,10 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {
             if ( openCode == FingerReaderManager.FingerprintDeviceOpenCode.OpenSucceed )
             {
-                MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "打开指纹设备成功" , PublicVariables.LanguageCode ) );
+                MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "打开指纹设备成功" ) );
             }
             else
-                MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "打开指纹设备失败" , PublicVariables.LanguageCode ) );
+                MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "打开指纹设备失败" ) );
         }
 
         /// <summary>
@@ -1418,7 +1419,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // missing.
             if ( MemberManager.MemberManager.MemberData == null || MemBerInfoUCtrl.MemberData == null )
             {
-                MiniMsgBox.ShowBox( PromptWordLanauageManager.GetStringByKey( "mem_no_had_clear" , PublicVariables.LanguageCode ) , PromptWordLanauageManager.GetStringByKey( "11" ) );
+                MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "mem_no_had_clear" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                 return;
             }
 

@@ -49,6 +49,7 @@ using VeltaVia.Views.FrontDeskViews.HandOperation;
 using VeltaVia.Views.FrontDeskViews.HandOverWork;
 using VeltaVia.Views.FrontDeskViews.MeteringConsumption;
 using VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 
 
 namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
@@ -770,7 +771,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         if (handListUserControl.SelectProductInfoData == null || handListUserControl.SelectProductInfoData.HandData == null)
                         {
-                            PublicControls.ZenrarenMessageBox.Show("请先选择手牌！", "提示");
+                            MessageBoxHelper.Show("请先选择手牌！", "提示");
                             return;
                         }
                         OperateShowManager.ShowRoomOperationWindow(null, handListUserControl.SelectProductInfoData.HandData, RoomOperationType.ChangeRoom, false);
@@ -785,7 +786,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                             if (!HandInfoManager.IsHandClearBillMessage(handListUserControl.SelectProductInfoData.HandData, ref strHandClearBillMessage))
                             {
                                 //提示
-                                PublicControls.ZenrarenMessageBox.Show(strHandClearBillMessage, "提示");
+                                MessageBoxHelper.Show(strHandClearBillMessage, "提示");
                                 return;
                             }
                         }
@@ -817,7 +818,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         if (handListUserControl.SelectProductInfoData == null || handListUserControl.SelectProductInfoData.HandData == null)
                         {
-                            PublicControls.ZenrarenMessageBox.Show("请先选择手牌！", "提示");
+                            MessageBoxHelper.Show("请先选择手牌！", "提示");
                             return;
                         }
 
@@ -826,7 +827,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                             // A deposit can only be changed for a wristband in use (status 1).
                             if (handListUserControl.SelectProductInfoData.HandData.i_status != 1)
                             {
-                                PublicControls.ZenrarenMessageBox.Show("手牌未使用，不能修改押金！", "提示");
+                                MessageBoxHelper.Show("手牌未使用，不能修改押金！", "提示");
                                 return;
                             }
                             UpdateDepositMoneyWindow bcw = new UpdateDepositMoneyWindow();
@@ -842,7 +843,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         if (handListUserControl.SelectProductInfoData == null || handListUserControl.SelectProductInfoData.HandData == null)
                         {
-                            PublicControls.ZenrarenMessageBox.Show("请先选择手牌！", "提示");
+                            MessageBoxHelper.Show("请先选择手牌！", "提示");
                             return;
                         }
 
@@ -1045,7 +1046,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         // Exit asks first. Logout is only begun and not awaited, and a failure is
                         // ignored, so Environment.Exit always follows a confirmed exit.
-                        if (PublicControls.ZenrarenMessageBox.ShowConfirm("确定要退出" + PublicVariables.SoftClientName + "吗？", "提示"))
+                        if (MessageBoxHelper.ShowConfirm("确定要退出" + PublicVariables.SoftClientName + "吗？", "提示"))
                         {
                             try
                             {
@@ -1164,7 +1165,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         if (handListUserControl.SelectProductInfoData == null || handListUserControl.SelectProductInfoData.HandData == null)
                         {
-                            PublicControls.ZenrarenMessageBox.Show("请先选择手牌！", "提示");
+                            MessageBoxHelper.Show("请先选择手牌！", "提示");
                             return;
                         }
 
@@ -1224,7 +1225,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 case "btnExitApplication":
                 case "btnExit":// 足疗辅助系统 -》 退出
                     {
-                        if (PublicControls.ZenrarenMessageBox.ShowConfirm("确定要退出" + PublicVariables.SoftClientName + "吗？", "提示"))
+                        if (MessageBoxHelper.ShowConfirm("确定要退出" + PublicVariables.SoftClientName + "吗？", "提示"))
                         {
                             try
                             {
@@ -1273,7 +1274,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {  //退出系统
             // Closing asks for confirmation. Cancelling keeps the window; confirming logs out
             // without waiting and ends the process.
-            if (!PublicControls.ZenrarenMessageBox.ShowConfirm(LanauageManager.GetStringByKey("ConfirmExitApp", "确定要退出系统吗？"), "提示"))
+            if (!MessageBoxHelper.ShowConfirm(LanauageManager.GetStringByKey("ConfirmExitApp", "确定要退出系统吗？"), "提示"))
             {
                 e.Cancel = true;
                 return;
@@ -1427,7 +1428,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // opening is never reachable from that pattern.
             if (handModel == null || PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.HandLobbyPattern)
             {
-                PublicControls.ZenrarenMessageBox.Show("请先选择手牌！", "提示");
+                MessageBoxHelper.Show("请先选择手牌！", "提示");
                 return;
             }
 
@@ -1456,7 +1457,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
             HandInfoManager.SendHandDataModel(handModel, ref saveFuwumeiyongFlag, lastGroupno, null);
             // The message from the send routine is always shown, on success and on failure.
-            PublicControls.ZenrarenMessageBox.Show(saveFuwumeiyongFlag, "提示");
+            MessageBoxHelper.Show(saveFuwumeiyongFlag, "提示");
             // The group number is remembered even when the open fails, as long as the model came
             // back with one.
             if (!string.IsNullOrEmpty(handModel.v_zuhao_no))
@@ -1530,7 +1531,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     // list; staff get a prompt instead.
                     if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.HandLobbyPattern || PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.FootTechHelpPattern)
                     {
-                        PublicControls.ZenrarenMessageBox.Show("请先开启手牌！", "提示");
+                        MessageBoxHelper.Show("请先开启手牌！", "提示");
                         return;
                     }
 
@@ -1561,7 +1562,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
                             if (string.IsNullOrEmpty(Enc_UniqueCodeKey))
                             {
-                                PublicControls.ZenrarenMessageBox.Show("未读取到智能柜编码！", "提示");
+                                MessageBoxHelper.Show("未读取到智能柜编码！", "提示");
                                 return;
                             }
 
@@ -1580,13 +1581,13 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                                 }
                                 else
                                 {
-                                    PublicControls.ZenrarenMessageBox.Show("开柜失败！", "提示");
+                                    MessageBoxHelper.Show("开柜失败！", "提示");
                                     return;
                                 }
                             }
                             else
                             {
-                                PublicControls.ZenrarenMessageBox.Show("智能柜编码不匹配！", "提示");
+                                MessageBoxHelper.Show("智能柜编码不匹配！", "提示");
                                 return;
                             }
                         }
@@ -1618,7 +1619,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         // missing type record does not block it.
                         if (handDO != null && handDO.i_xf_flag == 1)
                         {
-                            PublicControls.ZenrarenMessageBox.ShowWarning("该手牌类型不允许消费！", "提示");
+                            MessageBoxHelper.ShowWarning("该手牌类型不允许消费！", "提示");
 
                             return;
                         }
@@ -1648,7 +1649,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // wristband" message as a null model.
             if (handDataInfo == null || PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.HandLobbyPattern)
             {
-                PublicControls.ZenrarenMessageBox.Show("请先选择手牌！", "提示");
+                MessageBoxHelper.Show("请先选择手牌！", "提示");
                 return;
             }
 
@@ -1660,7 +1661,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // Unlike OpenHandWithConfirm, no confirmation dialog is shown here, even when the
             // confirm-info setting is on.
             HandInfoManager.SendHandDataModel(handDataInfo, ref msg, lastgropno, null);
-            PublicControls.ZenrarenMessageBox.Show(msg, "提示");
+            MessageBoxHelper.Show(msg, "提示");
             if (!string.IsNullOrEmpty(handDataInfo.v_zuhao_no))
             {
                 PublicVariables.LastGroupHandNo = handDataInfo.v_zuhao_no;
@@ -1763,20 +1764,20 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     if (handdata.i_status == 2)
                     {
                         PublicVariables.LastLockUniqueCode = "";
-                        PublicControls.ZenrarenMessageBox.Show("手牌处于维修状态！", "提示");
+                        MessageBoxHelper.Show("手牌处于维修状态！", "提示");
 
                     }
                     else if (handdata.i_status == 3)
                     {
                         PublicVariables.LastLockUniqueCode = "";
-                        PublicControls.ZenrarenMessageBox.Show("手牌不存在！", "提示");
+                        MessageBoxHelper.Show("手牌不存在！", "提示");
 
                     }
                     else if (string.IsNullOrEmpty(handdata.v_cabinet_lock_isn))
                     {
                         //说明 手牌不存在智能柜
                         PublicVariables.LastLockUniqueCode = "";
-                        PublicControls.ZenrarenMessageBox.Show("手牌未绑定智能柜！", "提示");
+                        MessageBoxHelper.Show("手牌未绑定智能柜！", "提示");
                     }
                     else
                     {
@@ -1944,7 +1945,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             }
             else
             {
-                PublicControls.ZenrarenMessageBox.Show("没有可以反结账的账单！", "提示");
+                MessageBoxHelper.Show("没有可以反结账的账单！", "提示");
             }
         }
         #endregion
@@ -1994,7 +1995,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             string staffNo = ZenrarenTextBoxExStaffNo.Text.Trim();
             if (string.IsNullOrEmpty(staffNo))
             {
-                PublicControls.ZenrarenMessageBox.Show("请输入员工工号！", "提示");
+                MessageBoxHelper.Show("请输入员工工号！", "提示");
                 return;
             }
 
@@ -2004,7 +2005,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             emp_staff_info staff = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(staffNo);
             if (staff == null)
             {
-                PublicControls.ZenrarenMessageBox.Show("员工不存在！", "提示");
+                MessageBoxHelper.Show("员工不存在！", "提示");
                 ZenrarenTextBoxExStaffNo.SelectAll();
                 return;
             }
@@ -2047,7 +2048,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         return;
                     }
-                    if (PublicControls.ZenrarenMessageBox.ShowQuestion("是否为该员工上钟？", "提示"))
+                    if (MessageBoxHelper.ShowQuestion("是否为该员工上钟？", "提示"))
                     {
                         StaffSwipeClockManager.StaffUpClock(staff);
                     }
@@ -2060,7 +2061,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         return;
                     }
-                    if (PublicControls.ZenrarenMessageBox.ShowQuestion("是否为该员工下钟？", "提示"))
+                    if (MessageBoxHelper.ShowQuestion("是否为该员工下钟？", "提示"))
                     {
                         StaffSwipeClockManager.StaffDownClock(staff);
                     }
@@ -2248,11 +2249,11 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // shows a message.
             if (handListUserControl == null || handListUserControl.SelectProductInfoData == null || handListUserControl.SelectProductInfoData.HandData == null)
             {
-                PublicControls.ZenrarenMessageBox.Show("请先选择手牌！", "提示");
+                MessageBoxHelper.Show("请先选择手牌！", "提示");
             }
             else if (handListUserControl.SelectProductInfoData.HandData.i_status != 1)
             {
-                PublicControls.ZenrarenMessageBox.Show("手牌未使用！", "提示");
+                MessageBoxHelper.Show("手牌未使用！", "提示");
             }
             else
             {

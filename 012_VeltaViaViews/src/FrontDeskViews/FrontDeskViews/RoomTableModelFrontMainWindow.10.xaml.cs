@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using FenteTia.Template;
+using VeltaVia.Views.FrontDeskViews.RoomControls;
 
 namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 {

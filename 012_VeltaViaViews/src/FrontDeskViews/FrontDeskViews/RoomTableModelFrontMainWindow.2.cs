@@ -41,8 +41,8 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
                 bool isMultipleTable = currentRoom.i_op_status != 0
                     && (currentRoom.i_op_type == 3 || currentRoom.i_op_type == 4);
                 if (isMultipleTable) {
-                    var selectWindow = new VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation.MultipleTableModeSelectWindow();
-                    selectWindow.m_eMultipleTableMode = VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation.MultipleTableModeSelectWindow.MultipleTableMode.MultipleTableMode_CheckOut;
+                    var selectWindow = new VeltaVia.Views.FrontDeskViews.RoomTableOperation.MultipleTableModeSelectWindow();
+                    selectWindow.m_eMultipleTableMode = VeltaVia.Views.FrontDeskViews.RoomTableOperation.MultipleTableModeSelectWindow.MultipleTableMode.MultipleTableMode_CheckOut;
                     selectWindow.m_modeCurrentUseRoom = currentRoom;
                     selectWindow.ShowDialog();
                     if (selectWindow.m_CancelTable) {
@@ -139,14 +139,14 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
             // order that is editing or already in checkout elsewhere, so only one conflict message
             // is shown and checkout is refused.
             foreach (var order in orders) {
-                var status = VeltaVia.Modules.ServiceManager.SiteBillManager.NoticeServerBillStatus(order.v_no, QuaviNex.TzxMemLocalServiceProxy.EBillStatus.Checkout);
-                if (status == QuaviNex.TzxMemLocalServiceProxy.EBillStatus.Editing) {
+                var status = VeltaVia.Modules.ServiceManager.SiteBillManager.NoticeServerBillStatus(order.v_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.CheckoutBill);
+                if (status == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.Editing) {
                     billInUse = true;
-                    var stateModel = VeltaVia.Modules.ServiceManager.SiteBillManager.GetOrderMonitorModel(order.v_no, QuaviNex.TzxMemLocalServiceProxy.EBillStatus.Editing);
+                    var stateModel = VeltaVia.Modules.ServiceManager.SiteBillManager.GetOrderMonitorModel(order.v_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.Editing);
                     if (stateModel != null) {
                         string message = "";
                         try {
-                            var site = VeltaVia.Modules.ServiceManager.SiteBillManager.GetClientSite(order.v_no, QuaviNex.TzxMemLocalServiceProxy.EBillStatus.Editing);
+                            var site = VeltaVia.Modules.ServiceManager.SiteBillManager.GetClientSite(order.v_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.Editing);
                             if (site != null) {
                                 message = rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(123986) + site.v_name + rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(21366) + site.v_no + rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(124008);
                             } else {
@@ -162,8 +162,8 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
                 // A Checkout status returned here means another station already holds this bill
                 // for checkout. When no monitor model exists, the checkout is still refused, but
                 // no message is shown.
-                if (status == QuaviNex.TzxMemLocalServiceProxy.EBillStatus.Checkout) {
-                    var stateModel = VeltaVia.Modules.ServiceManager.SiteBillManager.GetOrderMonitorModel(order.v_no, QuaviNex.TzxMemLocalServiceProxy.EBillStatus.Checkout);
+                if (status == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.CheckoutBill) {
+                    var stateModel = VeltaVia.Modules.ServiceManager.SiteBillManager.GetOrderMonitorModel(order.v_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.CheckoutBill);
                     billInUse = true;
                     string message = "";
                     if (stateModel != null) {
@@ -171,7 +171,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
                             // The client site is looked up with the Editing status even in this
                             // Checkout branch. If the lookup throws, the message falls back to
                             // text built from the order number.
-                            var site = VeltaVia.Modules.ServiceManager.SiteBillManager.GetClientSite(order.v_no, QuaviNex.TzxMemLocalServiceProxy.EBillStatus.Editing);
+                            var site = VeltaVia.Modules.ServiceManager.SiteBillManager.GetClientSite(order.v_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.Editing);
                             if (site != null) {
                                 message = rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(123986) + site.v_name + rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(21366) + site.v_no + rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(124242);
                             } else {
@@ -228,7 +228,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
 
             var payView = new VeltaVia.Views.FrontDeskViews.Checkout.UnionPayView();
             payView.Owner = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentWindow;
-            payView.Checkout_ProductListUCtrl.SellProductInfoList = new System.Collections.ObjectModel.ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel>(products);
+            payView.Checkout_ProductListUCtrl.SellProductInfoList = new System.Collections.ObjectModel.ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>(products);
             payView.Checkout_ProductListUCtrl.BillNo = currentRoom.v_dd_no;
             payView.m_UnionPayMode = 1;
             // After a completed payment, the dialog calls back to clear the selected room and

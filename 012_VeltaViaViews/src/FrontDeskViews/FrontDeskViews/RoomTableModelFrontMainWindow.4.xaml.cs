@@ -13,6 +13,7 @@ using System.Windows.Threading;
 using VeltaVia.Modules.StaticVariables;
 using System.Windows.Resources;
 using Newtonsoft.Json;
+using VeltaVia.Views.FrontDeskViews.RoomControls;
 
 namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 {

@@ -225,7 +225,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         if (RoomTableListUCtrls.RoomDataModel == null || RoomTableListUCtrls.RoomDataModel.Data == null)
                         {
-                            MessageDialogWindow.Show("正在使用的台位数据信息为空，请刷新后重试！", "友情提示！");
+                            MessageBoxHelper.Show("正在使用的台位数据信息为空，请刷新后重试！", "友情提示！");
                             return;
                         }
 
@@ -233,7 +233,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         // bill number.
                         if (RoomTableListUCtrls.RoomDataModel.Data.i_status != (int)YesOrNoEnum.Yes || string.IsNullOrEmpty(RoomTableListUCtrls.RoomDataModel.Data.v_dd_no))
                         {
-                            MessageDialogWindow.Show("台位不是正在使用状态，无法进行此操作。", "友情提示！");
+                            MessageBoxHelper.Show("台位不是正在使用状态，无法进行此操作。", "友情提示！");
                             return;
                         }
 
@@ -242,7 +242,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         // action continues.
                         if (billInfo != null && billInfo.i_recheckout == (int)YesOrNoEnum.Yes)
                         {
-                            MessageDialogWindow.ShowAlert("台位使用单已重新结账，无法进行此操作。", "友情提示！");
+                            MessageBoxHelper.ShowAlert("台位使用单已重新结账，无法进行此操作。", "友情提示！");
                             return;
                         }
 
@@ -271,20 +271,20 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         if (RoomTableListUCtrls.RoomDataModel == null || RoomTableListUCtrls.RoomDataModel.Data == null)
                         {
-                            MessageDialogWindow.ShowAlert("正在使用的台位数据信息为空，请刷新后重试！", "友情提示！");
+                            MessageBoxHelper.ShowAlert("正在使用的台位数据信息为空，请刷新后重试！", "友情提示！");
                             return;
                         }
 
                         // Single-order rooms have no package time to reset.
                         if (RoomTableListUCtrls.RoomDataModel.Data.i_op_type == (int)OpenModelEnum.Single)
                         {
-                            MessageDialogWindow.ShowAlert("台位是散单状态，无法进行此操作。", "友情提示！");
+                            MessageBoxHelper.ShowAlert("台位是散单状态，无法进行此操作。", "友情提示！");
                             return;
                         }
 
                         if (string.IsNullOrEmpty(RoomTableListUCtrls.RoomDataModel.Data.v_dd_no))
                         {
-                            MessageDialogWindow.ShowAlert("台位使用单据信息为空，无法进行此操作。", "友情提示！");
+                            MessageBoxHelper.ShowAlert("台位使用单据信息为空，无法进行此操作。", "友情提示！");
                             return;
                         }
 
@@ -292,7 +292,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         // waiting rule (i_jfgz_pk_wait > 0) is pending.
                         if (RoomTableListUCtrls.RoomDataModel.Data.i_jfgz_pk == null || RoomTableListUCtrls.RoomDataModel.Data.i_jfgz_pk < 0 || (RoomTableListUCtrls.RoomDataModel.Data.i_jfgz_pk == 0 && RoomTableListUCtrls.RoomDataModel.Data.i_jfgz_pk_wait > 0))
                         {
-                            MessageDialogWindow.ShowAlert("台位能进行计费时状态运行时间。", "友情提示！");
+                            MessageBoxHelper.ShowAlert("台位能进行计费时状态运行时间。", "友情提示！");
                             return;
                         }
 
@@ -304,7 +304,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         base_time_rules ruleInfo = TimeRulesManager.Instance.getJfgzModel((int)RoomTableListUCtrls.RoomDataModel.Data.i_jfgz_pk);
                         if (ruleInfo == null)
                         {
-                            MessageDialogWindow.ShowAlert("台位计费规则为空，无法进行此操作。", "友情提示！");
+                            MessageBoxHelper.ShowAlert("台位计费规则为空，无法进行此操作。", "友情提示！");
                             return;
                         }
 
@@ -319,7 +319,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                             // below the bill amount.
                             if (billInfo != null && billInfo.f_deposit_money != 0.0m && billInfo.f_deposit_money <= RoomTableListUCtrls.RoomDataModel.Data.f_dd_money)
                             {
-                                MessageDialogWindow.Show("台位使用单单为预付台位且使用单余额为零或小于等于使用单金额，无法进行此操作。", "友情提示！");
+                                MessageBoxHelper.Show("台位使用单单为预付台位且使用单余额为零或小于等于使用单金额，无法进行此操作。", "友情提示！");
                                 return;
                             }
                         }
@@ -430,19 +430,19 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         if (RoomTableListUCtrls.RoomDataModel == null || RoomTableListUCtrls.RoomDataModel.Data == null)
                         {
-                            MessageDialogWindow.ShowAlert("正在使用的台位数据信息为空，请刷新后重试！", "友情提示！");
+                            MessageBoxHelper.ShowAlert("正在使用的台位数据信息为空，请刷新后重试！", "友情提示！");
                             return;
                         }
 
                         if (RoomTableListUCtrls.RoomDataModel.Data.i_op_type == (int)OpenModelEnum.Single)
                         {
-                            MessageDialogWindow.ShowAlert("台位是散单状态，无法进行此操作。", "友情提示！");
+                            MessageBoxHelper.ShowAlert("台位是散单状态，无法进行此操作。", "友情提示！");
                             return;
                         }
 
                         if (string.IsNullOrEmpty(RoomTableListUCtrls.RoomDataModel.Data.v_dd_no))
                         {
-                            MessageDialogWindow.ShowAlert("台位使用单单号信息为空，无法进行此操作。", "友情提示！");
+                            MessageBoxHelper.ShowAlert("台位使用单单号信息为空，无法进行此操作。", "友情提示！");
                             return;
                         }
 
@@ -450,7 +450,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         // also refused, with no exception for waiting rules.
                         if (RoomTableListUCtrls.RoomDataModel.Data.i_jfgz_pk == null || RoomTableListUCtrls.RoomDataModel.Data.i_jfgz_pk <= 0)
                         {
-                            MessageDialogWindow.ShowAlert("台位未运行中。", "友情提示！");
+                            MessageBoxHelper.ShowAlert("台位未运行中。", "友情提示！");
                             return;
                         }
 

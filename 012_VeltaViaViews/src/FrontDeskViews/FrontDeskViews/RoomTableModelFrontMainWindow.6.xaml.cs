@@ -213,7 +213,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // The dialog is owned by the current window, and the chosen bill comes back through
             // the delegate while the dialog is open.
             RecheckoutWindow recheckoutWindow = new RecheckoutWindow();
-            recheckoutWindow.Owner = StaticVariables.PublicVariables.CurrentWindow;
+            recheckoutWindow.Owner = Modules.StaticVariables.PublicVariables.CurrentWindow;
             recheckoutWindow.delegateReCheckoutBillListForm = new RecheckoutWindow.ReCheckoutBillListFormDelegate(reCheckoutBillListMethod);
             recheckoutWindow.ShowDialog();
         }
@@ -244,7 +244,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {
             // Pattern 1 is passed so the settings window opens in its front-desk mode.
             ParameterSettingWindow message = new ParameterSettingWindow();
-            message.Owner = StaticVariables.PublicVariables.CurrentWindow;
+            message.Owner = Modules.StaticVariables.PublicVariables.CurrentWindow;
             message.m_InterPattern = 1;
             message.ShowDialog();
 
@@ -268,9 +268,9 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // The opening is logged before the dialog is shown, so it is recorded even if the
             // dialog fails.
             BusinessDocumentsWindow queryBss = new BusinessDocumentsWindow();
-            queryBss.Owner = StaticVariables.PublicVariables.CurrentWindow;
+            queryBss.Owner = Modules.StaticVariables.PublicVariables.CurrentWindow;
 
-            string message = string.Format("{0} {1} <translated: no打开了单据查询界面>", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no);
+            string message = string.Format("{0} {1} <translated: no打开了单据查询界面>", Modules.StaticVariables.PublicVariables.CurrentUser.v_name, Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
             VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.QUERY_BUINESS_DOC_LOGTITLE, message, 0);
             queryBss.ShowDialog();
 
@@ -283,8 +283,8 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // The opening of shift handover is logged with the current user's name and number
             // before showing.
             HandOverWorkWindow tableStatus = new HandOverWorkWindow();
-            tableStatus.Owner = StaticVariables.PublicVariables.CurrentWindow;
-            string message = string.Format("{0} {1} <translated: no打开了班次交接界面>", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no);
+            tableStatus.Owner = Modules.StaticVariables.PublicVariables.CurrentWindow;
+            string message = string.Format("{0} {1} <translated: no打开了班次交接界面>", Modules.StaticVariables.PublicVariables.CurrentUser.v_name, Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
             VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.RELIEVEINFO_TITLE, message, 0);
             tableStatus.ShowDialog();
         }
@@ -298,13 +298,13 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 // does not stop the program from exiting.
                 try
                 {
-                    QuaviNex.Core.DataServerHelper.IServer.BeginLoginServer(StaticVariables.PublicVariables.CurrentClientStation, null, null);
+                    QuaviNex.Core.DataServerHelper.IServer.BeginLoginServer(Modules.StaticVariables.PublicVariables.CurrentClientStation, null, null);
                 }
                 catch
                 { }
                 // The log is written before Environment.Exit, which ends the process at once, so
                 // nothing after it runs.
-                string message = string.Format("{0} {1} <translated: no按退出键退出了系统>", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no);
+                string message = string.Format("{0} {1} <translated: no按退出键退出了系统>", Modules.StaticVariables.PublicVariables.CurrentUser.v_name, Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
                 VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.SYSTEM_OPERATE_TIP, message, 0);
                 System.Environment.Exit(0);
             }
@@ -316,8 +316,8 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {
             // The opening of member info is logged before the dialog is shown.
             MemberInfoWindow memberInfo = new MemberInfoWindow();
-            memberInfo.Owner = StaticVariables.PublicVariables.CurrentWindow;
-            string message = string.Format("{0} {1} <translated: no打开了顾客信息窗体>", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no);
+            memberInfo.Owner = Modules.StaticVariables.PublicVariables.CurrentWindow;
+            string message = string.Format("{0} {1} <translated: no打开了顾客信息窗体>", Modules.StaticVariables.PublicVariables.CurrentUser.v_name, Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
             VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.BILL_INFO_TITLE, message, 0);
             memberInfo.ShowDialog();
         }
@@ -333,18 +333,18 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             if (value == "2")
             {
                 MemberChargeNewWindow memberCharge = new MemberChargeNewWindow();
-                memberCharge.Owner = StaticVariables.PublicVariables.CurrentWindow;
+                memberCharge.Owner = Modules.StaticVariables.PublicVariables.CurrentWindow;
                 memberCharge.ShowDialog();
             }
             else
             {
                 MemberChargeWindow memberCharge = new MemberChargeWindow();
-                memberCharge.Owner = StaticVariables.PublicVariables.CurrentWindow;
+                memberCharge.Owner = Modules.StaticVariables.PublicVariables.CurrentWindow;
                 memberCharge.ShowDialog();
             }
             
             // Unlike the other screens, this log is written after the charge dialog closes.
-            string message = string.Format("{0} {1} <translated: no打开了会员充值窗体>", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no);
+            string message = string.Format("{0} {1} <translated: no打开了会员充值窗体>", Modules.StaticVariables.PublicVariables.CurrentUser.v_name, Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
             VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.MEMBER_CHARGE_TITLE, message, 0);
         }
         /// <summary>
@@ -354,8 +354,8 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {
             // The member add window starts with an empty string as its argument.
             MemberAddWindow memberAddWin = new MemberAddWindow("");
-            memberAddWin.Owner = StaticVariables.PublicVariables.CurrentWindow;
-            string message = string.Format("{0} {1} <translated: no打开了会员添加窗体>", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no);
+            memberAddWin.Owner = Modules.StaticVariables.PublicVariables.CurrentWindow;
+            string message = string.Format("{0} {1} <translated: no打开了会员添加窗体>", Modules.StaticVariables.PublicVariables.CurrentUser.v_name, Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
             VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.MEMBER_ADD_TITLE, message, 0);
             memberAddWin.ShowDialog();
         }
@@ -380,7 +380,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             }
             // The room list is not refreshed after the deposit dialog closes.
             HandOperation.UpdateDepositMoneyWindow updateDepositWin = new HandOperation.UpdateDepositMoneyWindow();
-            updateDepositWin.Owner = StaticVariables.PublicVariables.CurrentWindow;
+            updateDepositWin.Owner = Modules.StaticVariables.PublicVariables.CurrentWindow;
             updateDepositWin.roomInforModel = roomInfo;
             updateDepositWin.ShowDialog();
         }
@@ -392,8 +392,8 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {
             // The opening of goods sales is logged before the dialog is shown.
             CommodityExpendWindow commodityExpendWin = new CommodityExpendWindow();
-            commodityExpendWin.Owner = StaticVariables.PublicVariables.CurrentWindow;
-            string message = string.Format("{0} {1} <translated: no打开了物品销售模块>", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no);
+            commodityExpendWin.Owner = Modules.StaticVariables.PublicVariables.CurrentWindow;
+            string message = string.Format("{0} {1} <translated: no打开了物品销售模块>", Modules.StaticVariables.PublicVariables.CurrentUser.v_name, Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
             VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.DATAQUERY_COMMODITYEXPEND_TITLE, message, 0);
             commodityExpendWin.ShowDialog();
         }

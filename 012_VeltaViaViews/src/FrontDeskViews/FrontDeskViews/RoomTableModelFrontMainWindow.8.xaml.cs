@@ -40,7 +40,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 // until a room with data is selected.
                 if (RoomTableListUCtrls.RoomDataModel == null || RoomTableListUCtrls.RoomDataModel.Data == null)
                 {
-                    MessageWindowHelper.Show(EncryptedStrings.Get(30912), EncryptedStrings.Get(2122));
+                    MessageBoxHelper.Show(EncryptedStrings.Get(30912), EncryptedStrings.Get(2122));
                     return;
                 }
                 ConsumptionDocumentsWindow cdw = new ConsumptionDocumentsWindow();
@@ -82,7 +82,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             else if (e == EncryptedStrings.Get(30672) || e == EncryptedStrings.Get(30688))
             {
                 // The prompt shows the client name, and only a confirmed answer ends the program.
-                if (MessageWindowHelper.Confirm(EncryptedStrings.Get(31114) + PublicVariables.SoftClientName + EncryptedStrings.Get(31126), EncryptedStrings.Get(2122)))
+                if (MessageBoxHelper.Confirm(EncryptedStrings.Get(31114) + PublicVariables.SoftClientName + EncryptedStrings.Get(31126), EncryptedStrings.Get(2122)))
                 {
                     try
                     {
@@ -149,7 +149,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         {
                             // Declining here cancels the whole checkout and leaves wristbands and
                             // bills unchanged.
-                            if (!MessageWindowHelper.Confirm(EncryptedStrings.Get(123050), EncryptedStrings.Get(2122)))
+                            if (!MessageBoxHelper.Confirm(EncryptedStrings.Get(123050), EncryptedStrings.Get(2122)))
                             {
                                 return;
                             }
@@ -160,7 +160,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                                 // failing wristband stops the transfer before anything is changed.
                                 if (!ElmeVia.Modules.HandManagers.HandInfoManager.IsUseTransferAccountsHand(handInfo, ref message))
                                 {
-                                    MessageWindowHelper.Show(message, EncryptedStrings.Get(2122));
+                                    MessageBoxHelper.Show(message, EncryptedStrings.Get(2122));
                                     return;
                                 }
                             }
@@ -352,7 +352,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         /// <param name="e"></param>
         /// <param name="e1"></param>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void BindAppointmentRoom(GarviTro.base_reservation_info e, ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> e1)
+        private void BindAppointmentRoom(GarviTro.base_reservation_info e, ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> e1)
         {
             // A reservation without a room pk of at least 1 is ignored without a message.
             if (e.i_room_pk == null || e.i_room_pk < 1)
@@ -364,7 +364,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
             if (roomInfo == null)
             {
-                MessageWindowHelper.Show(
+                MessageBoxHelper.Show(
                     EncryptedStrings.Get(123152),
                     EncryptedStrings.Get(2122)
                 );
@@ -374,7 +374,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // A reservation can only be bound to a room with status 0 or 4.
             if (roomInfo.i_status != 0 && roomInfo.i_status != 4)
             {
-                MessageWindowHelper.Show(
+                MessageBoxHelper.Show(
                     EncryptedStrings.Get(123170),
                     EncryptedStrings.Get(2122)
                 );
@@ -425,7 +425,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             GarviTro.base_room_Info room = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModel(e.Data.pk);
             if (!TableInfoManager.IsStartOpenTable(room, ref message))
             {
-                MessageWindowHelper.Show(message, EncryptedStrings.Get(2122));
+                MessageBoxHelper.Show(message, EncryptedStrings.Get(2122));
                 return;
             }
 
@@ -435,7 +435,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             if (room.i_status == 4)
             {
                 //走这里是预约开台
-                if (MessageWindowHelper.Confirm(EncryptedStrings.Get(123214), EncryptedStrings.Get(2122)))
+                if (MessageBoxHelper.Confirm(EncryptedStrings.Get(123214), EncryptedStrings.Get(2122)))
                 {
                     if (ReservationOpenTableManager.ReservationsByRoomNo.ContainsKey(room.v_no))
                     {
@@ -445,7 +445,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     }
                     else
                     {
-                        MessageWindowHelper.Show(
+                        MessageBoxHelper.Show(
                             EncryptedStrings.Get(123232),
                             EncryptedStrings.Get(2122)
                         );
@@ -516,7 +516,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // A room with status 0 has nothing to check out, so only a tip is shown.
             if (roomInfo.i_status == 0)
             {
-                MessageWindowHelper.ShowTip(
+                MessageBoxHelper.ShowTip(
                     EncryptedStrings.Get(123246),
                     EncryptedStrings.Get(2122)
                 );
@@ -540,7 +540,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             //进行判断
             if (!isHaveBillOrder)
             {
-                MessageWindowHelper.ShowTip(
+                MessageBoxHelper.ShowTip(
                     EncryptedStrings.Get(123282),
                     EncryptedStrings.Get(2122)
                 );
@@ -591,7 +591,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // The change is refused with the manager's message before the change window is opened.
             if (!ChangeRoomManager.ChangeTableMessage(e.Data, ref message))
             {
-                MessageWindowHelper.Show(message, EncryptedStrings.Get(2122));
+                MessageBoxHelper.Show(message, EncryptedStrings.Get(2122));
                 return;
             }
             ChangeTableWindow changeTableWindow = new ChangeTableWindow();

@@ -41,7 +41,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             string staffCardNo = TzxTextBoxExStaffNo.Text.Trim();
             if (string.IsNullOrEmpty(staffCardNo))
             {
-                WindowDialogs.Show("请输入员工号牌！", "提示");
+                MessageBoxHelper.Show("请输入员工号牌！", "提示");
                 return;
             }
             //清空我隐方式
@@ -49,7 +49,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             emp_staff_info staffInfo = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(staffCardNo);
             if (staffInfo == null)
             {
-                WindowDialogs.Show("员工号牌不存在！", "提示");
+                MessageBoxHelper.Show("员工号牌不存在！", "提示");
                 TzxTextBoxExStaffNo.SelectAll();
                 return;
             }
@@ -101,7 +101,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                             return;
                         }
                         // The chime is only sent after staff confirm; choosing no changes nothing.
-                        if (WindowDialogs.ShowQuestion("员工确认出钟?", "提示"))
+                        if (MessageBoxHelper.ShowQuestion("员工确认出钟?", "提示"))
                         {
                             HandStaffChimeOutService.chime.chimesForUpOutEmpInfo(staffInfo);
                         }
@@ -114,7 +114,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         {
                             return;
                         }
-                        if (WindowDialogs.ShowQuestion("员工确认下钟?", "提示"))
+                        if (MessageBoxHelper.ShowQuestion("员工确认下钟?", "提示"))
                         {
                             HandStaffChimeOutService.chime.chimesForDowOutEmpInfo(staffInfo);
                         }
@@ -193,11 +193,6 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         private async void startRefreshTableStatus()
         {
             await refreshTableStatusTask();
-        }
-
-        private async Task refreshTableStatusTask()
-        {
-            await TaskServices.RefreshRoomTableStatusTask();
         }
         #endregion
 

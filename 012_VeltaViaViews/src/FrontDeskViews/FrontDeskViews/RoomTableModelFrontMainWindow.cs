@@ -31,7 +31,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {
             if (e == null || e.Data == null)
             {
-                TzxWindow.TzxMessageBox.ShowWarning("请选择一个包厢");
+                MessageBoxHelper.ShowWarning("请选择一个包厢");
                 return;
             }
 
@@ -40,7 +40,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // to it unchanged.
             if (!MergeRoomManager.MergeTablesMessage(e.Data, out msg, IsWrite))
             {
-                TzxWindow.TzxMessageBox.ShowInformation(msg);
+                MessageBoxHelper.ShowInformation(msg);
                 return;
             }
 
@@ -69,12 +69,12 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             string msg = "";
             if (!TableInfoManager.CutTableMessage(e.Data, out msg))
             {
-                TzxWindow.TzxMessageBox.ShowInformation(msg);
+                MessageBoxHelper.ShowInformation(msg);
                 return;
             }
 
             // Nothing is changed until the operator confirms.
-            if (!TzxWindow.TzxMessageBox.ShowQuestion("是否切换包厢?"))
+            if (!MessageBoxHelper.ShowQuestion("是否切换包厢?"))
                 return;
 
             // The table is separated first; the log entry and the main screen message that follow
@@ -112,11 +112,11 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             string msg = "";
             if (!TableInfoManager.IsCancelRoomMessage(roomInfo, out msg))
             {
-                TzxWindow.TzxMessageBox.ShowWarning(msg);
+                MessageBoxHelper.ShowWarning(msg);
                 return;
             }
 
-            if (!TzxWindow.TzxMessageBox.ShowQuestion("是否取消预定?"))
+            if (!MessageBoxHelper.ShowQuestion("是否取消预定?"))
                 return;
 
             // Runs only after both the manager check and the operator confirmation pass.
@@ -141,10 +141,10 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // may not.
             if (!TableInfoManager.IsStripButtonSweepTable(e.Data, out msg))
             {
-                TzxWindow.TzxMessageBox.ShowInformation(msg);
+                MessageBoxHelper.ShowInformation(msg);
                 return;
             }
-            if (!TzxWindow.TzxMessageBox.ShowQuestion("是否清台?"))
+            if (!MessageBoxHelper.ShowQuestion("是否清台?"))
                 return;
 
             TableInfoManager.StripButtonSweepTable(e.Data);
@@ -206,7 +206,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     //下单后的房间、桌号不能修改
                     if (e.Data != null && e.Data.i_status == 5)
                     {
-                        TzxWindow.TzxMessageBox.ShowInformation("当前包厢已入厢/已下手牌，不能选择手牌");
+                        MessageBoxHelper.ShowInformation("当前包厢已入厢/已下手牌，不能选择手牌");
                         return;
                     }
 
@@ -221,7 +221,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         if (e.Data != null && e.Data.i_status == 5)
                         {
-                            TzxWindow.TzxMessageBox.ShowInformation("当前包厢已入厢/已下手牌，不能选择手牌");
+                            MessageBoxHelper.ShowInformation("当前包厢已入厢/已下手牌，不能选择手牌");
                             return;
                         }
 
@@ -249,7 +249,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             {
                 // The hand-window build uses a window; other builds use the view. Both take only
                 // the room number.
-                if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.HandWindowVersion)
+                if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.HandWindowVersion)
                 {
                     var sendOutHandWindow = new VeltaVia.Views.FrontDeskViews.HandOperation.SendOutHandWindow();
                     sendOutHandWindow.Owner = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentWindow;
@@ -322,13 +322,13 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 case 2:
                     break;
                 default:
-                    TzxWindow.TzxMessageBox.ShowWarning("当前包厢不允许下单。");
+                    MessageBoxHelper.ShowWarning("当前包厢不允许下单。");
                     return;
             }
             // A room without an order number cannot be booked even when its status allows it.
             if (String.IsNullOrEmpty(e.Data.v_dd_no))
             {
-                TzxWindow.TzxMessageBox.ShowWarning("当前包厢不允许下单,没有订单号。");
+                MessageBoxHelper.ShowWarning("当前包厢不允许下单,没有订单号。");
                 return;
             }
 
@@ -340,7 +340,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             if (RoomDataModel == null || RoomDataModel.Data == null)
             {
 
-                TzxWindow.TzxMessageBox.ShowWarning("选择手牌后，可以入厢");
+                MessageBoxHelper.ShowWarning("选择手牌后，可以入厢");
 
                 return;
             }
@@ -355,7 +355,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // the IsNullOrEmpty check in SendInOperation.
             if (RoomDataModel == null || RoomDataModel.v_dd_no == null || RoomDataModel.i_status == 0)
             {
-                TzxWindow.TzxMessageBox.ShowWarning("选择手牌后，可以入厢");
+                MessageBoxHelper.ShowWarning("选择手牌后，可以入厢");
                 return;
             }
 
@@ -363,7 +363,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // with the earlier warning.
             if (RoomDataModel.i_status == 0)
             {
-                TzxWindow.TzxMessageBox.ShowWarning("无订单的厢房，不能下手牌");
+                MessageBoxHelper.ShowWarning("无订单的厢房，不能下手牌");
 
                 return;
             }

@@ -434,7 +434,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                             tempModel.Data.i_bkt_kdsc = 0;
                             RoomInfoManager.Instance.UpdateCzzlBktKdkz(tempModel.Data);
 
-                            SystemLogger.InsertLoggerToSystem(OperationLogType.包厢操作日志,
+                            SystemLogger.InsertLoggerToSystem(Constants.包厢操作日志,
                                                               string.Format("房台：{0}{1}开灯", tempModel.Data.v_name, tempModel.Data.v_no), 0);
                             break;
                         }
@@ -460,7 +460,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                             tempModel.Data.i_bkt_kdsc = 0;
                             RoomInfoManager.Instance.UpdateCzzlBktKdkz(tempModel.Data);
 
-                            SystemLogger.InsertLoggerToSystem(OperationLogType.包厢操作日志,
+                            SystemLogger.InsertLoggerToSystem(Constants.包厢操作日志,
                                                               string.Format("房台：{0}{1}开灯", tempModel.Data.v_name, tempModel.Data.v_no), 0);
                         }
                     }
@@ -540,7 +540,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                                 break;
                             }
 
-                            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(OperationLogType.包厢操作日志,
+                            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.包厢操作日志,
                                                                                             "员工：" + PublicVariables.CurrentUser.v_name + "(" + PublicVariables.CurrentUser.v_no + ")" + "取消包厢：" + tempModel.Data.v_no + " 解锁【" + tempModel.Data.i_ztsc + "】分钟"
                                                                                             , 0);
 

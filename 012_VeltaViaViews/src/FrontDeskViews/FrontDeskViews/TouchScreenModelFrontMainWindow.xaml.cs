@@ -20,7 +20,7 @@ using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.ReserveManagement;
 using GarviTro.Common;
-using QuaviNex.Core.DataServerHelper;
+using static QuaviNex.Core.DataServerHelper;
 using QuaviNex.Device;
 using QuaviNex.ZenrarenMemLocalServiceProxy;
 using ElmeVia.Models.Model;
@@ -47,6 +47,7 @@ using VeltaVia.Views.FrontDeskViews.FastConsumption;
 using VeltaVia.Views.FrontDeskViews.MemberPage;
 using VeltaVia.Views.FrontDeskViews.OrderBills;
 using VeltaVia.Views.FrontDeskViews.TouchUserControl;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 {
@@ -148,7 +149,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {
             // Bound here rather than in the constructor so the refresh hook is set only once the
             // window has loaded.
-            RefreshClickEvent = RefreshWindow;
+            RefreshClickEvent = (s, a) => RefreshWindow();
             DoubleScreenManager.ShowDoubleScreenView();
 
             // Defaults to 0 when the device setting is absent; a present but non-numeric value
@@ -394,7 +395,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // that path and not after holding a bill.
             if (isHangBillProcess)
             {
-                MessageBoxEx.Show("结账成功！", "提示");
+                MessageBoxHelper.Show("结账成功！", "提示");
                 isHangBillProcess = false;
             }
         }
@@ -458,7 +459,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
             if (temCommodityList == null || temCommodityList.Count == 0)
             {
-                MessageBoxEx.Show("请添加商品消费项目!", "提示");
+                MessageBoxHelper.Show("请添加商品消费项目!", "提示");
                 return;
             }
 
@@ -474,7 +475,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // A disabled payment way is refused with its name in the message.
             if (temModel.i_disable_flag == 1)
             {
-                MessageBoxEx.Show(temModel.v_payment_way + "已禁用！", "提示");
+                MessageBoxHelper.Show(temModel.v_payment_way + "已禁用！", "提示");
                 return;
             }
 
@@ -513,7 +514,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
                     if (tempMem == null || tempMem.v_card_no != MemberManager.MemberData.v_card_no)
                     {
-                        MessageBoxEx.Show("请刷正确的会员号，划卡时，请使用会员本人的会员卡！", "提示");
+                        MessageBoxHelper.Show("请刷正确的会员号，划卡时，请使用会员本人的会员卡！", "提示");
                         return;
                     }
 
@@ -532,12 +533,12 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         if ((MemberManager.MemberData.f_total_money) < shouldIncomeMoney)
                         {
-                            MessageBoxEx.Show("使用会员卡余额支付，该支付方式功能需要与余额账户同时使用，目前余额不足，请增加会员余额！", "提示");
+                            MessageBoxHelper.Show("使用会员卡余额支付，该支付方式功能需要与余额账户同时使用，目前余额不足，请增加会员余额！", "提示");
                             return;
                         }
                         else
                         {
-                            MessageBoxEx.Show("使用会员卡余额支付，该支付方式功能需要与余额账户同时使用，请先使用余额账户支付", "提示");
+                            MessageBoxHelper.Show("使用会员卡余额支付，该支付方式功能需要与余额账户同时使用，请先使用余额账户支付", "提示");
                             return;
                         }
                     }
@@ -545,7 +546,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     // A swipe-limit type of 4 blocks non-balance payment for this member type.
                     if (MemberManager.Instance.swipingCardLimitType(memLeixingModel) == 4)
                     {
-                        MessageBoxEx.Show("会员类型设置为刷卡", "提示");
+                        MessageBoxHelper.Show("会员类型设置为刷卡", "提示");
                         return;
                     }
 
@@ -571,7 +572,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     //刷卡扣费不允许以需要扣费商品
                     if (ifSkip)
                     {
-                        MessageBoxEx.Show("该商品不允许使用会员折扣扣费", "提示");
+                        MessageBoxHelper.Show("该商品不允许使用会员折扣扣费", "提示");
                         return;
                     }
 
@@ -587,7 +588,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     //根据计算判断是否能够实现会员折扣。如果够算，则代表可满足该支付方式
                     if (!cheackMemCheckOutIfCanCosume(MemberManager.MemberData, accountMoney, ref memberChange))
                     {
-                        MessageBoxEx.Show("存在无法使用会员赠送金额扣费的，请重新调整要购买的消费项目", "提示");
+                        MessageBoxHelper.Show("存在无法使用会员赠送金额扣费的，请重新调整要购买的消费项目", "提示");
                         return;
                     }
                 }
@@ -620,7 +621,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     // payment was checked above.
                     if (MemberManager.MemberData == null)
                     {
-                        MessageBoxEx.Show("请先添加会员信息", "提示");
+                        MessageBoxHelper.Show("请先添加会员信息", "提示");
                         return;
                     }
                     MemberPayWindow tempMemberPayWindow = new MemberPayWindow();
@@ -732,7 +733,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         /// </summary>
         private void unionPay(CheckoutManager.CheckOutObject checkOutObject)
         {
-            ZENRARENPayWindow zenrarenPayWindow = ZenrarenPayManager.Instance.initZenrarenPayWindow();
+            TZXPayWindow zenrarenPayWindow = Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayWindow();
 
             if (zenrarenPayWindow == null)
             {
@@ -823,7 +824,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             var items = this.touchCommodityListControl.SellProductInfoList.Where(item => item.SelectAllProductInfo != null && !string.IsNullOrEmpty(item.SelectAllProductInfo.No)).ToList();
             if (items == null || items.Count == 0)
             {
-                MessageBoxEx.Show("请添加商品消费项目!", "提示");
+                MessageBoxHelper.Show("请添加商品消费项目!", "提示");
                 return;
             }
 
@@ -1036,7 +1037,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 // Card type 1 members may only be found by swiping, never by typed key.
                 if (MemberManager.MemberData != null && MemberManager.MemberData.i_card_type == 1)
                 {
-                    MessageBoxEx.Show("会员刷卡会员，不允许手输查找，请刷卡", "提示");
+                    MessageBoxHelper.Show("会员刷卡会员，不允许手输查找，请刷卡", "提示");
                     MemberManager.MemberData = null;
                 }
             }
@@ -1123,7 +1124,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             var items = this.touchCommodityListControl.SellProductInfoList.Where(item => item.SelectAllProductInfo != null && !string.IsNullOrEmpty(item.SelectAllProductInfo.No)).ToList();
             if (items == null || items.Count == 0)
             {
-                MessageBoxEx.Show("请添加商品消费项目!", "提示");
+                MessageBoxHelper.Show("请添加商品消费项目!", "提示");
                 return;
             }
 
@@ -1137,7 +1138,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 return;
             }
 
-            MessageBoxEx.Show("挂单成功！", "提示");
+            MessageBoxHelper.Show("挂单成功！", "提示");
 
             //挂单操作写入系统日志
             string desc1 = string.Format("操作员：{0}【{1}】。单据号边号： {2}  ， 本次挂单金额为：{3}"
@@ -1320,7 +1321,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         private void ZenrarenMainWindow_OnClosing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Any answer other than OK cancels closing.
-            bool check = MessageBoxEx.Show(LanauageManager.GetStringByKey("closeCCCAlery", "确定退出CCC客户端吗？"), "提示", MessageBoxButtonEx.OK | MessageBoxButtonEx.Cancel) != MessageBoxButtonEx.OK;
+            bool check = MessageBoxHelper.Show(LanauageManager.GetStringByKey("closeCCCAlery", "确定退出CCC客户端吗？"), "提示", MessageBoxButtonEx.OK | MessageBoxButtonEx.Cancel) != MessageBoxButtonEx.OK;
             if (check)
             {
                 e.Cancel = true;
@@ -1340,7 +1341,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             {
                 if (ifModel.i_disable_flag == 1)
                 {
-                    MessageBoxEx.Show("该支付方式已被禁用", "提示");
+                    MessageBoxHelper.Show("该支付方式已被禁用", "提示");
                     return;
                 }
 

@@ -98,7 +98,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                         // This is the shared log format. An operator named Li with number 007
                         // produces "操作员:[Li(007)]打开了预定窗口".
                         string strContentReserve = string.Format("操作员:[{0}({1})]打开了预定窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                        SystemLogger.InsertLoggerToSystem(LogTypeEnum.前台操作, strContentReserve);
+                        SystemLogger.InsertLoggerToSystem(Constants.前台操作, strContentReserve);
                         Btn_Reserve_Click();
                     }
                     break;
@@ -107,7 +107,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                     VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance.MemberAddWindow memberAddWindow = new VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance.MemberAddWindow("");
                     memberAddWindow.Owner = PublicVariables.CurrentWindow;
                     string strContentAddMember = string.Format("操作员:[{0}({1})]打开了添加会员窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(LogTypeEnum.会员管理, strContentAddMember);
+                    SystemLogger.InsertLoggerToSystem(Constants.会员管理, strContentAddMember);
                     memberAddWindow.ShowDialog();
                     break;
                 case "btnUpdateMemberPwd":
@@ -115,7 +115,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                     VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance.MembenEditPwd memEditWindow = new VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance.MembenEditPwd();
                     memEditWindow.Owner = PublicVariables.CurrentWindow;
                     string strEditMemPwdContent = string.Format("操作员:[{0}({1})]打开了编辑会员密码窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(LogTypeEnum.会员管理, strEditMemPwdContent);
+                    SystemLogger.InsertLoggerToSystem(Constants.会员管理, strEditMemPwdContent);
                     memEditWindow.ShowDialog();
                     break;
                 case "btnAddMoney":
@@ -129,7 +129,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                         VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.MemberChargeNewWindow newWindow = new BackgroundViews.MemberManagement.MemberCharge.MemberChargeNewWindow();
                         newWindow.Owner = PublicVariables.CurrentWindow;
                         string strContentCharge = string.Format("操作员:[{0}({1})]打开了会员充值窗口 ", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                        SystemLogger.InsertLoggerToSystem(LogTypeEnum.会员充值, strContentCharge);
+                        SystemLogger.InsertLoggerToSystem(Constants.会员充值, strContentCharge);
                         newWindow.ShowDialog();
                     }
                     else
@@ -138,7 +138,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                         VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.MemberChargeWindow memChargeWindow = new BackgroundViews.MemberManagement.MemberCharge.MemberChargeWindow();
                         memChargeWindow.Owner = PublicVariables.CurrentWindow;
                         string strContentCharge = string.Format("操作员:[{0}({1})]打开了会员充值窗口 ", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                        SystemLogger.InsertLoggerToSystem(LogTypeEnum.会员充值, strContentCharge);
+                        SystemLogger.InsertLoggerToSystem(Constants.会员充值, strContentCharge);
                         memChargeWindow.ShowDialog();
                     }
                     break;
@@ -151,25 +151,25 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                     // ShowDialog.
                     packageWindow.ShowDialog();
                     string strContentPackageTimeCharge = string.Format("操作员:[{0}({1})]打开了增加时长窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(LogTypeEnum.会员增时, strContentPackageTimeCharge);
+                    SystemLogger.InsertLoggerToSystem(Constants.会员增时, strContentPackageTimeCharge);
                     break;
                 case "btnAddPackage":
                     //会员充时长
                     VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.RechargeTimeWindow rechargeTimewindow = new BackgroundViews.MemberManagement.MemberCharge.RechargeTimeWindow();
                     rechargeTimewindow.Owner = PublicVariables.CurrentWindow;
                     string strContentTimeCharge = string.Format("操作员:[{0}({1})]打开了充时长窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(LogTypeEnum.会员增时, strContentTimeCharge);
+                    SystemLogger.InsertLoggerToSystem(Constants.会员增时, strContentTimeCharge);
                     rechargeTimewindow.ShowDialog();
                     break;
                 case "btnMemberManager":
                     //会员减时
                     VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager.MemberSubtractTimeWindow memberSubtime = new BackgroundViews.MemberManagement.StatusManager.MemberSubtractTimeWindow();
-                    memberSubtime.Owner = StaticVariables.PublicVariables.CurrentWindow;
+                    memberSubtime.Owner = Modules.StaticVariables.PublicVariables.CurrentWindow;
                     memberSubtime.ShowDialog();
                     break;
                 case "btnMemberSearch":
                     //会员查询
-                    VeltaVia.Views.FrontDeskViews.MemberPage.SeekMemberWindow frontMemberManagerWindow = new FrontDeskViews.MemberPage.SeekMemberWindow();
+                    VeltaVia.Views.FrontDeskViews.MemberPage.SeekMemberWindow frontMemberManagerWindow = new VeltaVia.Views.FrontDeskViews.MemberPage.SeekMemberWindow();
                     frontMemberManagerWindow.Owner = PublicVariables.CurrentWindow;
                     frontMemberManagerWindow.ShowDialog();
                     // MemberData stays null when the search closes without a selection. In that
@@ -214,33 +214,33 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                     PopopMoreAccountMem.IsOpen = true;
                     break;
                 case "btnConsumerReturn":
-                    VeltaVia.Views.FrontDeskViews.CommodityExpend.CommodityExpendWindow CommodityExpendWindow = new FrontDeskViews.CommodityExpend.CommodityExpendWindow();
+                    VeltaVia.Views.FrontDeskViews.CommodityExpend.CommodityExpendWindow CommodityExpendWindow = new VeltaVia.Views.FrontDeskViews.CommodityExpend.CommodityExpendWindow();
                     CommodityExpendWindow.Owner = PublicVariables.CurrentWindow;
                     // The consumption window calls back through setclearMainMemberInfo rather than
                     // the field itself. The delegate the host holds at callback time is the one
                     // that runs.
                     CommodityExpendWindow.delegateClearMainMemberInfo = new VeltaVia.Views.FrontDeskViews.CommodityExpend.CommodityExpendWindow.DelegateClearMainMemberInfo(setclearMainMemberInfo);
                     string strContentcommodityExpend = string.Format("操作员:[{0}({1})]打开商品消费窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(LogTypeEnum.永久性消费, strContentcommodityExpend);
+                    SystemLogger.InsertLoggerToSystem(Constants.永久性消费, strContentcommodityExpend);
                     CommodityExpendWindow.ShowDialog();
                     break;
                 case "btnMemberSearch1":
                     break;
                 case "btnDocumentsQuery":
-                    VeltaVia.Views.FrontDeskViews.FastConsumption.FastConsumptionWindow fastConsumptionWindow = new FrontDeskViews.FastConsumption.FastConsumptionWindow();
+                    VeltaVia.Views.FrontDeskViews.FastConsumption.FastConsumptionWindow fastConsumptionWindow = new VeltaVia.Views.FrontDeskViews.FastConsumption.FastConsumptionWindow();
                     fastConsumptionWindow.Owner = PublicVariables.CurrentWindow;
                     // The same forwarding is used here, so clearing the main member info works
                     // only if the host has set delegateClearMainMemberInfo.
                     fastConsumptionWindow.delegateClearMainMemberInfo = new VeltaVia.Views.FrontDeskViews.FastConsumption.FastConsumptionWindow.DelegateClearMainMemberInfo(setclearMainMemberInfo);
                     string strContentFast = string.Format("操作员:[{0}({1})]打开快捷消费窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(LogTypeEnum.永久性消费, strContentFast);
+                    SystemLogger.InsertLoggerToSystem(Constants.永久性消费, strContentFast);
                     fastConsumptionWindow.ShowDialog();
                     break;
                 case "btnExit":
-                    VeltaVia.Views.FrontDeskViews.MeteringConsumption.MeteringConsumptionWindow metering = new FrontDeskViews.MeteringConsumption.MeteringConsumptionWindow();
+                    VeltaVia.Views.FrontDeskViews.MeteringConsumption.MeteringConsumptionWindow metering = new VeltaVia.Views.FrontDeskViews.MeteringConsumption.MeteringConsumptionWindow();
                     metering.Owner = PublicVariables.CurrentWindow;
                     string strMetering = string.Format("操作员:[{0}({1})]打开计时消费窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(LogTypeEnum.临时性消费, strMetering);
+                    SystemLogger.InsertLoggerToSystem(Constants.临时性消费, strMetering);
                     metering.ShowDialog();
                     break;
                 case "btnOther":
@@ -249,35 +249,35 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                     VeltaVia.Views.FrontDeskViews.DocumentsQuery.ConsumerReturnWindow consumerReturnWindow = new VeltaVia.Views.FrontDeskViews.DocumentsQuery.ConsumerReturnWindow();
                     consumerReturnWindow.Owner = PublicVariables.CurrentWindow;
                     string strContentreturn = string.Format("操作员:[{0}({1})]打开消费退单窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(LogTypeEnum.消费退单, strContentreturn);
+                    SystemLogger.InsertLoggerToSystem(Constants.消费退单, strContentreturn);
                     consumerReturnWindow.ShowDialog();
                     break;
                 case "zenrarenButtonMemSignIn":
                     VeltaVia.Views.FrontDeskViews.DocumentsQuery.MemberInfoWindow memberInfoWindow = new VeltaVia.Views.FrontDeskViews.DocumentsQuery.MemberInfoWindow();
                     memberInfoWindow.Owner = PublicVariables.CurrentWindow;
                     string strContentmemberInfo = string.Format("操作员:[{0}({1})]打开会员信息窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(LogTypeEnum.会员资料, strContentmemberInfo);
+                    SystemLogger.InsertLoggerToSystem(Constants.会员资料, strContentmemberInfo);
                     memberInfoWindow.ShowDialog();
                     break;
                 case "zenrarenAlarmStatus":
                     VeltaVia.Views.FrontDeskViews.DocumentsQuery.BusinessDocumentsWindow businessDocumentsWindow = new VeltaVia.Views.FrontDeskViews.DocumentsQuery.BusinessDocumentsWindow();
                     businessDocumentsWindow.Owner = PublicVariables.CurrentWindow;
                     string strContentbusinessDoc = string.Format("操作员:[{0}({1})]打开营业流水窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(LogTypeEnum.营业流水, strContentbusinessDoc);
+                    SystemLogger.InsertLoggerToSystem(Constants.营业流水, strContentbusinessDoc);
                     businessDocumentsWindow.ShowDialog();
                     break;
                 case "zenrarenBusinessTemporaryOpen":
                     VeltaVia.Views.FrontDeskViews.DocumentsQuery.ConsumptionHistoryWindow consumptionHistoryWindow = new VeltaVia.Views.FrontDeskViews.DocumentsQuery.ConsumptionHistoryWindow();
                     consumptionHistoryWindow.Owner = PublicVariables.CurrentWindow;
                     string strContenthistory = string.Format("操作员:[{0}({1})]打开消费历史窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(LogTypeEnum.消费记录, strContenthistory);
+                    SystemLogger.InsertLoggerToSystem(Constants.消费记录, strContenthistory);
                     consumptionHistoryWindow.ShowDialog();
                     break;
                 case "btnReCheckOut":
                     VeltaVia.Views.FrontDeskViews.Checkout.Recheckout.RecheckoutWindow recheckoutWindow = new VeltaVia.Views.FrontDeskViews.Checkout.Recheckout.RecheckoutWindow();
                     recheckoutWindow.Owner = PublicVariables.CurrentWindow;
                     string strContentchange = string.Format("操作员:[{0}({1})]打开重新结账窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(LogTypeEnum.会员结账, strContentchange);
+                    SystemLogger.InsertLoggerToSystem(Constants.会员结账, strContentchange);
                     recheckoutWindow.ShowDialog();
                     break;
                 case "btnCheckOut":
@@ -285,30 +285,30 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                     if (Btn_checkout_Click != null)
                     {
                         string strContentcheckOut = string.Format("操作员:[{0}({1})]打开了会员结账窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                        SystemLogger.InsertLoggerToSystem(LogTypeEnum.系统登录, strContentcheckOut);
+                        SystemLogger.InsertLoggerToSystem(Constants.系统登录, strContentcheckOut);
                         Btn_checkout_Click();
                     }
                     break;
                 case "btnShift":
-                    VeltaVia.Views.FrontDeskViews.HandOverWork.HandOverWorkWindow handOverWorkWindow = new FrontDeskViews.HandOverWork.HandOverWorkWindow();
+                    VeltaVia.Views.FrontDeskViews.HandOverWork.HandOverWorkWindow handOverWorkWindow = new VeltaVia.Views.FrontDeskViews.HandOverWork.HandOverWorkWindow();
                     handOverWorkWindow.Owner = PublicVariables.CurrentWindow;
                     string strContentHandOverWork = string.Format("操作员:[{0}({1})]打开了交接班窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(LogTypeEnum.交班历史, strContentHandOverWork);
+                    SystemLogger.InsertLoggerToSystem(Constants.交班历史, strContentHandOverWork);
                     handOverWorkWindow.ShowDialog();
                     break;
                 case "btnBusinessParameterSetting2":
-                    VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettingWindow parameListWindow = new FrontDeskViews.BusinessParameterSetting.ParameterSettingWindow();
+                    VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettingWindow parameListWindow = new VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettingWindow();
                     parameListWindow.Owner = PublicVariables.CurrentWindow;
                     // The parameter window reaches AutoReadICCradHandle through
                     // settingAutoReadICCrad, so the host's handler is looked up when the setting
                     // changes, not when the window opens.
-                    parameListWindow.AutoSettingAutoReadICCradHandle = new FrontDeskViews.BusinessParameterSetting.ParameterSettingWindow.DelegateSettingAutoReadICCrad(settingAutoReadICCrad);
+                    parameListWindow.AutoSettingAutoReadICCradHandle = new VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettingWindow.DelegateSettingAutoReadICCrad(settingAutoReadICCrad);
                     string strContentPara = string.Format("操作员:[{0}({1})]打开了营业参数设置窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(LogTypeEnum.参数设置, strContentPara);
+                    SystemLogger.InsertLoggerToSystem(Constants.参数设置, strContentPara);
                     parameListWindow.ShowDialog();
                     break;
                 case "btnRemoteOpen":
-                    VeltaVia.Views.FrontDeskViews.MemberPage.SeekMemberWindow newSeekmemberWindow = new FrontDeskViews.MemberPage.SeekMemberWindow();
+                    VeltaVia.Views.FrontDeskViews.MemberPage.SeekMemberWindow newSeekmemberWindow = new VeltaVia.Views.FrontDeskViews.MemberPage.SeekMemberWindow();
                     newSeekmemberWindow.Owner = PublicVariables.CurrentWindow;
                     newSeekmemberWindow.m_IsHairpin = true;
                     newSeekmemberWindow.ShowDialog();
@@ -331,7 +331,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                                 // The owner here is CurrentShowWindow, not the CurrentWindow used
                                 // elsewhere, so this dialog is centred and parented on that
                                 // window.
-                                loginWindow.Owner = StaticVariables.PublicVariables.CurrentShowWindow;
+                                loginWindow.Owner = Modules.StaticVariables.PublicVariables.CurrentShowWindow;
                                 loginWindow.ShowDialog();
                             }
                             else
@@ -454,7 +454,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                 // The exit is logged under 系统登录. It must be written before Environment.Exit,
                 // because nothing runs after that call.
                 string strOutContentLogin = string.Format("操作员:[{0}({1})]退出系统", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                SystemLogger.InsertLoggerToSystem(LogTypeEnum.系统登录, strOutContentLogin);
+                SystemLogger.InsertLoggerToSystem(Constants.系统登录, strOutContentLogin);
 
                 System.Environment.Exit(0);
             }
@@ -468,12 +468,12 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
             VeltaVia.Views.FunctionViews.FeedbackView feedback = new FunctionViews.FeedbackView();
             // Only this handler checks CurrentWindow for null before assigning Owner. The other
             // handlers assign it unconditionally.
-            if (StaticVariables.PublicVariables.CurrentWindow != null)
+            if (Modules.StaticVariables.PublicVariables.CurrentWindow != null)
             {
-                feedback.Owner = StaticVariables.PublicVariables.CurrentWindow;
+                feedback.Owner = Modules.StaticVariables.PublicVariables.CurrentWindow;
             }
             string strleave = string.Format("操作员:[{0}({1})]打开了意见反馈窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(LogTypeEnum.意见反馈, strleave);
+            SystemLogger.InsertLoggerToSystem(Constants.意见反馈, strleave);
             feedback.ShowDialog();
         }
 
@@ -482,11 +482,11 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
         /// </summary>
         private void btnBusinessDeposit_Click(object sender, RoutedEventArgs e)
         {
-          VeltaVia.Views.FrontDeskViews.StorageService.StorageServiceWindow StorageWindow = new FrontDeskViews.StorageService.StorageServiceWindow();
+          VeltaVia.Views.FrontDeskViews.StorageService.StorageServiceWindow StorageWindow = new VeltaVia.Views.FrontDeskViews.StorageService.StorageServiceWindow();
             StorageWindow.Owner = PublicVariables.CurrentWindow;
             string strContentStorage = string.Format("操作员:[{0}({1})]打开了寄存业务窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
             // The storage window's opening is logged under 会员资料.
-            SystemLogger.InsertLoggerToSystem(LogTypeEnum.会员资料, strContentStorage);
+            SystemLogger.InsertLoggerToSystem(Constants.会员资料, strContentStorage);
             StorageWindow.ShowDialog();
         }
 
@@ -500,7 +500,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
             VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry.OpenStatisticsDetailReport OpenStatisticsDetailReportWindow = new BackgroundViews.ReportsCenter.OperatingStatementEnquiry.OpenStatisticsDetailReport();
             OpenStatisticsDetailReportWindow.Owner = PublicVariables.CurrentWindow;
             string strContentStatistics = string.Format("操作员:[{0}({1})]打开了开房统计明细窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(LogTypeEnum.营业统计, strContentStatistics);
+            SystemLogger.InsertLoggerToSystem(Constants.营业统计, strContentStatistics);
             OpenStatisticsDetailReportWindow.ShowDialog();
         }
 
@@ -514,7 +514,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
           VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatisticsForms.EmpComDetailWindow EmpComDetailWindow = new BackgroundViews.EmployeeManagement.CommissionStatisticsForms.EmpComDetailWindow();
             EmpComDetailWindow.Owner = PublicVariables.CurrentWindow;
             string strContentempCommission = string.Format("操作员:[{0}({1})]打开了人员提成统计窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(LogTypeEnum.人员提成, strContentempCommission);
+            SystemLogger.InsertLoggerToSystem(Constants.人员提成, strContentempCommission);
             EmpComDetailWindow.ShowDialog();
         }
 
@@ -523,10 +523,10 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
         /// </summary>
         private void btnBusinessReviews_Click(object sender, RoutedEventArgs e)
         {
-          VeltaVia.Views.FrontDeskViews.AlarmStatusInquire.AlarmStatusInquireWindow alarmStatusInquire = new FrontDeskViews.AlarmStatusInquire.AlarmStatusInquireWindow();
+          VeltaVia.Views.FrontDeskViews.AlarmStatusInquire.AlarmStatusInquireWindow alarmStatusInquire = new VeltaVia.Views.FrontDeskViews.AlarmStatusInquire.AlarmStatusInquireWindow();
             alarmStatusInquire.Owner = PublicVariables.CurrentWindow;
             string strContentAlarmStatus = string.Format("操作员:[{0}({1})]打开了报警状态窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(LogTypeEnum.报警状态, strContentAlarmStatus);
+            SystemLogger.InsertLoggerToSystem(Constants.报警状态, strContentAlarmStatus);
             alarmStatusInquire.ShowDialog();
         }
         /// <summary>
@@ -539,7 +539,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
           VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate.TemporaryOpenDoorWindow temporaryOpenDoorWindow = new BackgroundViews.FrontManagement.PassageGate.TemporaryOpenDoorWindow();
             temporaryOpenDoorWindow.Owner = PublicVariables.CurrentWindow;
             string strContentPassageGate = string.Format("操作员:[{0}({1})]打开了临时开通道窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(LogTypeEnum.开道开门, strContentPassageGate);
+            SystemLogger.InsertLoggerToSystem(Constants.开道开门, strContentPassageGate);
             temporaryOpenDoorWindow.ShowDialog();
         }
 

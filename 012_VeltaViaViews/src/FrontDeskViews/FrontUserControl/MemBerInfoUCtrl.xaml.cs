@@ -54,7 +54,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
 
             // The service log and return visit links are shown only in these two editions; in the
             // others they stay collapsed as declared in the XAML.
-            if (Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.迎宾服务版 || Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.会所版)
+            if (Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.迎宾服务版 || Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.会所版)
             {
                 this.btnReturnVisit.Visibility = Visibility;
                 this.btnServiceLog.Visibility = Visibility;
@@ -155,7 +155,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
             // Both record windows need a selected member; without one, only a prompt is shown.
             if (MemberData == null)
             {
-                Common.MessageBoxEx.ShowInfo("请先选择会员！", "提示");
+                MessageBoxHelper.ShowInfo("请先选择会员！", "提示");
                 return;
             }
 
@@ -174,7 +174,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
         {
             if (MemberData == null)
             {
-                Common.MessageBoxEx.ShowInfo("请先选择会员！", "提示");
+                MessageBoxHelper.ShowInfo("请先选择会员！", "提示");
                 return;
             }
 

@@ -94,7 +94,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
             // Only methods not marked as stopped are fetched, ordered by i_sort_number. Each
             // method below is looked up by its v_no code; a code absent from the list gets no
             // card.
-            List<GarviTro.base_cashier_way> blist = BaseDataManagement.CashierWayManager
+            List<GarviTro.base_cashier_way> blist = GarviTro.BLL.BaseDataManagement.CashierWayManager
                 .Instance.GetCashierWayNoStopModelList().OrderBy(x => x.i_sort_number).ToList();
             //现金支付
             GarviTro.base_cashier_way model = null;

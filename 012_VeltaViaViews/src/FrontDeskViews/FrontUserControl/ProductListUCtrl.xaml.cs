@@ -39,6 +39,8 @@ using CalneZa.UI;
 #endregion
 #region 类型弹出框
 using VeltaVia.Views.FrontDeskViews.Checkout;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using VeltaVia.Modules.MemberManager;
 #endregion
 
 namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
@@ -389,7 +391,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
 
             if (SelectSellProductInfo == null || SelectSellProductInfo.SelectAllProductInfo == null || String.IsNullOrEmpty(SelectSellProductInfo.Name))
             {
-                CustomerMessageBoxWindow.Show("没有选择商品！", "提示");
+                MessageBoxHelper.Show("没有选择商品！", "提示");
                 return;
             }
 
@@ -402,18 +404,18 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                     var modelTemp = MarketingProgramManager.Instance.GetPackageDataModel(SelectSellProductInfo.Pk);
                     if (modelTemp == null)
                     {
-                        CustomerMessageBoxWindow.ShowWarning("获取数据失败！", "提示");
+                        MessageBoxHelper.ShowWarning("获取数据失败！", "提示");
                         return;
                     }
                     if (modelTemp.i_zengsong_flag == 0)
                     {
-                        CustomerMessageBoxWindow.ShowWarning("获取数据失败！", "提示");
+                        MessageBoxHelper.ShowWarning("获取数据失败！", "提示");
                         return;
                     }
                 }
 
                 #endregion
-                if (!CustomerMessageBoxWindow.Show("确定赠送该行？", "提示"))
+                if (!MessageBoxHelper.Show("确定赠送该行？", "提示"))
                 {
                     return;
                 }
@@ -480,7 +482,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
             }
             else if (SelectSellProductInfo.Status == 2)
             {
-                if (!CustomerMessageBoxWindow.Show("确定退赠该行？", "提示"))
+                if (!MessageBoxHelper.Show("确定退赠该行？", "提示"))
                 {
                     return;
                 }
@@ -506,7 +508,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
             // dismissed, execution continues with a null selection.
             if (this.SelectSellProductInfo == null)
             {
-                var b = CustomerMessageBoxWindow.Show("请先选择一行再操作！", "提示");
+                var b = MessageBoxHelper.Show("请先选择一行再操作！", "提示");
                 if (b)
                 {
                     blOk = false;
@@ -523,7 +525,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                 SellProductInfoList[0] = temp;
                 return blOk;
             }
-            var bb = CustomerMessageBoxWindow.Show("确定删除选中行？", "提示");
+            var bb = MessageBoxHelper.Show("确定删除选中行？", "提示");
             if (!bb)
             {
                 blOk = false;
@@ -551,7 +553,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
         /// </summary>
         public void ClearRow()
         {
-            var b = CustomerMessageBoxWindow.Show("确定清空数据？", "提示");
+            var b = MessageBoxHelper.Show("确定清空数据？", "提示");
             if (!b)
             {
                 return;

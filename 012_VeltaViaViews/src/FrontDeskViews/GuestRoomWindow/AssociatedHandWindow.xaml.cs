@@ -55,18 +55,18 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         {
             if (string.IsNullOrEmpty(txtHandNo.Text.Trim()))
             {
-                TzxTipWindow.ShowTipWindow("请输入手牌号！", "");
+                MessageBoxHelper.ShowTipWindow("请输入手牌号！", "");
                 return;
             }
             var handModel = HandManager.Instance.GetHandInfoModelToNo(txtHandNo.Text);
             if (handModel == null)
             {
-                TzxTipWindow.ShowTipWindow("未找到该手牌信息！", "");
+                MessageBoxHelper.ShowTipWindow("未找到该手牌信息！", "");
                 return;
             }
             if (handModel.i_status != 1)
             {
-                TzxTipWindow.ShowTipWindow("该手牌不是有效状态！", "");
+                MessageBoxHelper.ShowTipWindow("该手牌不是有效状态！", "");
                 return;
             }
             // An empty room number means "unlink this tag". RoomInfoModel becomes null, which
@@ -81,12 +81,12 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                     txtRoomNo.Text.Trim());
                 if (RoomInfoModel == null)
                 {
-                    TzxTipWindow.ShowTipWindow("未找到该房间信息！", "");
+                    MessageBoxHelper.ShowTipWindow("未找到该房间信息！", "");
                     return;
                 }
                 if (RoomInfoModel.i_status != 1)
                 {
-                    TzxTipWindow.ShowTipWindow("该房间不是有效状态！", "");
+                    MessageBoxHelper.ShowTipWindow("该房间不是有效状态！", "");
                     return;
                 }
                 // A room whose type has no guest room rule (key 0) cannot take tags. The same
@@ -94,7 +94,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 var roomTypeModel = RoomInfoManager.Instance.GetRoomTypeModel(RoomInfoModel.i_czlx_pk.Value);
                 if (roomTypeModel == null || roomTypeModel.i_guest_room_rule_pk == 0)
                 {
-                    TzxTipWindow.ShowTipWindow("该房间的类型没有设置客房规则，请先设置房型客房规则后再进行手牌绑定！", "");
+                    MessageBoxHelper.ShowTipWindow("该房间的类型没有设置客房规则，请先设置房型客房规则后再进行手牌绑定！", "");
                     return;
                 }
             }
@@ -103,7 +103,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // first, while unlinking an already-bound tag is allowed.
             if (handModel.i_guest_room_pk > 0 && RoomInfoModel != null)
             {
-                TzxTipWindow.ShowTipWindow("该手牌已经和房间绑定，请先解绑后再重新绑定！", "");
+                MessageBoxHelper.ShowTipWindow("该手牌已经和房间绑定，请先解绑后再重新绑定！", "");
                 return;
             }
 
@@ -126,7 +126,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             {
                 if (RoomInfoModel != null)
                 {
-                    TzxTipWindow.ShowTipWindow("房间绑定手牌成功！", "");
+                    MessageBoxHelper.ShowTipWindow("房间绑定手牌成功！", "");
                     // Waiving runs only after the tag update succeeded and only when binding to a
                     // room, never on unlink.
                     if (TzxCheckBoxJianMianYuZi.IsChecked == true)
@@ -151,18 +151,18 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 }
                 else
                 {
-                    TzxTipWindow.ShowTipWindow("手牌解绑房间成功！", "");
+                    MessageBoxHelper.ShowTipWindow("手牌解绑房间成功！", "");
                 }
 
                 var _Log_Desci = string.Format("操作人：{0}(no:{1}),为手牌:{2},绑定房间no:{3}！",
                     PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, handModel.v_room_no,
                     handModel.v_no);
-                SystemLogger.InsertLoggerToSystem(LoggerTypeEnum.FrontDeskManagement, _Log_Desci);
+                SystemLogger.InsertLoggerToSystem(Constants.FrontDeskManagement, _Log_Desci);
                 Close();
             }
             else
             {
-                TzxTipWindow.ShowTipWindow("绑定操作失败！", "");
+                MessageBoxHelper.ShowTipWindow("绑定操作失败！", "");
             }
         }
 
@@ -189,26 +189,26 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         {
             if (string.IsNullOrEmpty(txtRoomNo.Text.Trim()))
             {
-                TzxTipWindow.ShowTipWindow("请输入房间号！", "");
+                MessageBoxHelper.ShowTipWindow("请输入房间号！", "");
                 return;
             }
             RoomInfoModel = RoomInfoManager.Instance.getCzzlLbModelByNo(
                 txtRoomNo.Text.Trim());
             if (RoomInfoModel == null)
             {
-                TzxTipWindow.ShowTipWindow("未找到该房间信息！", "");
+                MessageBoxHelper.ShowTipWindow("未找到该房间信息！", "");
                 return;
             }
             if (RoomInfoModel.i_status != 1)
             {
-                TzxTipWindow.ShowTipWindow("该房间不是有效状态！", "");
+                MessageBoxHelper.ShowTipWindow("该房间不是有效状态！", "");
                 return;
             }
 
             var roomTypeModel = RoomInfoManager.Instance.GetRoomTypeModel(RoomInfoModel.i_czlx_pk.Value);
             if (roomTypeModel == null || roomTypeModel.i_guest_room_rule_pk == 0)
             {
-                TzxTipWindow.ShowTipWindow("该房间的类型没有设置客房规则，请先设置房型客房规则后再进行手牌绑定！", "");
+                MessageBoxHelper.ShowTipWindow("该房间的类型没有设置客房规则，请先设置房型客房规则后再进行手牌绑定！", "");
                 return;
             }
 
@@ -224,10 +224,10 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                     HandManager.Instance.UpdateHand(item);
                 }
             }
-            TzxTipWindow.ShowTipWindow("手牌解绑房间成功！", "");
+            MessageBoxHelper.ShowTipWindow("手牌解绑房间成功！", "");
             var _Log_Desci = string.Format("操作人：{0}(no:{1}),手牌解绑房间,房间no:{2}！",
                 PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, RoomInfoModel.v_no);
-            SystemLogger.InsertLoggerToSystem(LoggerTypeEnum.FrontDeskManagement, _Log_Desci);
+            SystemLogger.InsertLoggerToSystem(Constants.FrontDeskManagement, _Log_Desci);
             Close();
         }
 

@@ -206,7 +206,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             GuestTreeViewModel vRoomClassModel = treeRoomInfo.SelectedItem as GuestTreeViewModel;
             if (vRoomClassModel == null)
             {
-                ShowMessageBox.showTzxMessageBox("请选择房间", "提示");
+                MessageBoxHelper.showTzxMessageBox("请选择房间", "提示");
                 return;
             }
             string v_cardNo = "";
@@ -215,7 +215,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             DoorCardContentModel vMyDoorCarkContModel = SmartDoorCardLockManagment.ReadCard(out v_cardNo, "");
             if (vMyDoorCarkContModel == null)
             {
-                ShowMessageBox.showTzxMessageBox(v_cardNo, "提示");
+                MessageBoxHelper.showTzxMessageBox(v_cardNo, "提示");
                 return;
             }
             else
@@ -245,22 +245,22 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             DoorCardContentModel vMyDoorCarkContModel = SmartDoorCardLockManagment.ReadCard(out v_cardNo, "");
             if (vMyDoorCarkContModel == null)
             {
-                ShowMessageBox.showTzxMessageBox(v_cardNo, "提示");
+                MessageBoxHelper.showTzxMessageBox(v_cardNo, "提示");
                 return;
             }
             // Confirmation comes after a successful read, so staff are never asked when no card is
             // present.
-            if (ShowMessageBox.showTzxMessageBoxYesNo("是否确认擦除卡片信息？", "提示") == false)
+            if (MessageBoxHelper.showTzxMessageBoxYesNo("是否确认擦除卡片信息？", "提示") == false)
                 return;
             // Erasing is keyed by the hotel number read from the card, not by the selected room.
             bool isSuccess = SmartDoorCardLockManagment.EraseDoorCardLock(vMyDoorCarkContModel.HotelNo);
             if (isSuccess)
             {
-                ShowMessageBox.showTzxMessageBox("擦除成功", "提示");
+                MessageBoxHelper.showTzxMessageBox("擦除成功", "提示");
             }
             else
             {
-                ShowMessageBox.showTzxMessageBox("擦除失败", "提示");
+                MessageBoxHelper.showTzxMessageBox("擦除失败", "提示");
             }
         }
 
@@ -276,13 +276,13 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // before writing.
             if (NowLoadDorCardContent == null)
             {
-                ShowMessageBox.showTzxMessageBox("请先读卡", "提示");
+                MessageBoxHelper.showTzxMessageBox("请先读卡", "提示");
                 return;
             }
             GuestTreeViewModel vRoomClassModel = treeRoomInfo.SelectedItem as GuestTreeViewModel;
             if (vRoomClassModel == null)
             {
-                ShowMessageBox.showTzxMessageBox("请选择房间", "提示");
+                MessageBoxHelper.showTzxMessageBox("请选择房间", "提示");
                 return;
             }
             var vbase_room_info = RoomInfoManager.Instance.GetRoomInfoModel(vRoomClassModel.Pk);
@@ -309,19 +309,19 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             {
                 if (IsKaiTable)
                 {
-                    if (ShowMessageBox.showTzxMessageBoxYesNo("制卡成功，是否继续制卡？", "提示"))
+                    if (MessageBoxHelper.showTzxMessageBoxYesNo("制卡成功，是否继续制卡？", "提示"))
                     {
                         this.Close();
                     }
                 }
                 else
                 {
-                    ShowMessageBox.showTzxMessageBox("制作房卡成功", "提示");
+                    MessageBoxHelper.showTzxMessageBox("制作房卡成功", "提示");
                 }
             }
             else
             {
-                ShowMessageBox.showTzxMessageBox("制作房卡失败", "提示");
+                MessageBoxHelper.showTzxMessageBox("制作房卡失败", "提示");
             }
         }
     }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
-using ResourceStrings = rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using ElmeVia.Modules;
@@ -89,12 +88,12 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         {
             if (SelectRoomType == null)
             {
-                MessageBox.jBRpMBjumDu(ResourceStrings.fLIYIYyCOPf(105090), ResourceStrings.fLIYIYyCOPf(2122));
+                MessageBoxHelper.Show(ResourceStrings.fLIYIYyCOPf(105090), ResourceStrings.fLIYIYyCOPf(2122));
                 return;
             }
             if (SelectRoomInfo == null)
             {
-                MessageBox.jBRpMBjumDu(ResourceStrings.fLIYIYyCOPf(105110), ResourceStrings.fLIYIYyCOPf(2122));
+                MessageBoxHelper.Show(ResourceStrings.fLIYIYyCOPf(105110), ResourceStrings.fLIYIYyCOPf(2122));
                 return;
             }
             // When the dialog was opened from the tree view, saving only hands the discounted
@@ -218,7 +217,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // The window stays open if the last check-in update reports failure.
             if (flag)
             {
-                MessageBox.jBRpMBjumDu(ResourceStrings.fLIYIYyCOPf(105126), ResourceStrings.fLIYIYyCOPf(2122));
+                MessageBoxHelper.Show(ResourceStrings.fLIYIYyCOPf(105126), ResourceStrings.fLIYIYyCOPf(2122));
                 base.Close();
             }
         }
@@ -386,7 +385,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // none, nothing is recalculated.
             if (SelectRoomInfo.RoomModel.i_status != 0)
             {
-                MessageBox.jBRpMBjumDu(ResourceStrings.fLIYIYyCOPf(105186), ResourceStrings.fLIYIYyCOPf(2122));
+                MessageBoxHelper.Show(ResourceStrings.fLIYIYyCOPf(105186), ResourceStrings.fLIYIYyCOPf(2122));
                 if (m_oldRoomInfoModels == null)
                 {
                     return;
@@ -451,12 +450,12 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             }
             if (textBoxDiscount.InputValue == 0)
             {
-                MessageBox.jBRpMBjumDu(ResourceStrings.fLIYIYyCOPf(105206), ResourceStrings.fLIYIYyCOPf(2122));
+                MessageBoxHelper.Show(ResourceStrings.fLIYIYyCOPf(105206), ResourceStrings.fLIYIYyCOPf(2122));
                 return;
             }
             else if (textBoxDiscount.InputValue > 100)
             {
-                MessageBox.jBRpMBjumDu(ResourceStrings.fLIYIYyCOPf(105226), ResourceStrings.fLIYIYyCOPf(2122));
+                MessageBoxHelper.Show(ResourceStrings.fLIYIYyCOPf(105226), ResourceStrings.fLIYIYyCOPf(2122));
                 return;
             }
             if (textBoxDiscount.InputValue == 0)

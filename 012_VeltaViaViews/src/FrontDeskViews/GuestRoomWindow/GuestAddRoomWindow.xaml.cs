@@ -14,6 +14,7 @@ using ElmeVia.Modules;
 using GarviTro;
 using FenteTia.Controls.CheckBoxs;
 using GarviTro.BLL;
+using ParameterSetting = ElmeVia.Modules.ParameterSetting;
 
 namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 {
@@ -379,7 +380,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             //检测索引是否可用
             if (SelectItemRoom == null)
             {
-                ZenrarenMessageBox.Instance().ShowInfo("未选择可添加房间", "提示");
+                MessageBoxHelper.Instance.ShowInfo("未选择可添加房间", "提示");
                 return;
             }
             else

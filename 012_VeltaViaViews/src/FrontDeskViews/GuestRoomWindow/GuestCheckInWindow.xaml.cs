@@ -417,7 +417,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             int isEnableDoorLock = GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.i_enabled_door_lock).ConvertStringToInt();
             if (isEnableDoorLock == 0)
             {
-                ModifyWindow.ShowMsgWindow("请在设置模块启用智能门锁功能！");
+                MessageBoxHelper.ShowMsgWindow("请在设置模块启用智能门锁功能！");
             }
             else
             {
@@ -435,7 +435,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             FocusMethod();
             if (itemModel == null)
             {
-                ModifyWindow.ShowMsgWindow("请先选择客人！");
+                MessageBoxHelper.ShowMsgWindow("请先选择客人！");
             }
             else
             {
@@ -519,7 +519,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             FocusMethod();
             if (itemModel == null || itemModel.ItemType == 0)
             {
-                ModifyWindow.ShowMsgWindow("请先选中要换房的客户！");
+                MessageBoxHelper.ShowMsgWindow("请先选中要换房的客户！");
             }
             else
             {
@@ -595,7 +595,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 // selected guest is removed.
                 if (guestModel.ChildList.Count == 0 || guestModel.ChildList.Count == 1)
                 {
-                    if (ModifyWindow.ShowConfirmWindow("你确定删除" + guestModel.Name + "房号吗？"))
+                    if (MessageBoxHelper.ShowConfirmWindow("你确定删除" + guestModel.Name + "房号吗？"))
                     {
                         string log = string.Format("操作员【{0}】【{1}】将客房【{2}】删除了，客人与房号都删除了！", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, guestModel.No);
                         SystemLogger.InsertLoggerToSystem("房间管理", log, 0);
@@ -604,7 +604,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 }
                 else
                 {
-                    if (ModifyWindow.ShowConfirmWindow("你确定删除" + guestModel.Name + "房号中的【" + itemModel.Name))
+                    if (MessageBoxHelper.ShowConfirmWindow("你确定删除" + guestModel.Name + "房号中的【" + itemModel.Name))
                     {
                         string log = string.Format("操作员【{0}】【{1}】，在客房【{2}】删除了【{3},只删除了客人信息】", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, guestModel.No, itemModel.Name);
                         SystemLogger.InsertLoggerToSystem("房间管理", log, 0);
@@ -625,18 +625,18 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             FocusMethod();
             if (itemModel == null || itemModel.ItemType == 0)
             {
-                ModifyWindow.ShowMsgWindow("请先选中客人！");
+                MessageBoxHelper.ShowMsgWindow("请先选中客人！");
                 return;
             }
             GuestTreeViewModel guestModel = RoomInfoTreeLists.FirstOrDefault(p => p.Pk == itemModel.Pk);
             if (guestModel == null)
             {
-                ModifyWindow.ShowMsgWindow("请先选中客户！");
+                MessageBoxHelper.ShowMsgWindow("请先选中客户！");
             }
             else if (guestModel.DepositData != null)
             {
                 // Each room holds at most one deposit; a second one is refused.
-                ModifyWindow.ShowMsgWindow("已经交了押金了！");
+                MessageBoxHelper.ShowMsgWindow("已经交了押金了！");
             }
             else
             {
@@ -665,7 +665,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             Boolean success = GuestRoomInfoManager.getIdentityCardScanFlag();
             if (!success)
             {
-                ModifyWindow.ShowMsgWindow("请先在基础设置模块中启用身份证识别！");
+                MessageBoxHelper.ShowMsgWindow("请先在基础设置模块中启用身份证识别！");
             }
             else
             {
@@ -673,7 +673,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 FocusMethod();
                 if (itemModel == null)
                 {
-                    ModifyWindow.ShowMsgWindow("请先选中要编辑的客户！");
+                    MessageBoxHelper.ShowMsgWindow("请先选中要编辑的客户！");
                 }
                 else
                 {
@@ -681,7 +681,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                     IDCardModel model = IDCardManager.GetIDCardModel(ref msg);
                     if (!string.IsNullOrEmpty(msg))
                     {
-                        ModifyWindow.ShowMsgWindow(msg);
+                        MessageBoxHelper.ShowMsgWindow(msg);
                     }
                     else if (model != null)
                     {
@@ -764,7 +764,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         {
             if (RoomInfoTreeLists == null || RoomInfoTreeLists.Count == 0)
             {
-                ModifyWindow.ShowMsgWindow("请先选中要入住的房间！");
+                MessageBoxHelper.ShowMsgWindow("请先选中要入住的房间！");
             }
             else
             {
@@ -852,7 +852,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                     // The check-in slip is printed only after the loop, and it covers every room
                     // that was collected.
                     GuestRoomPrintManager.CheckInPrint(roomInfoList);
-                    ModifyWindow.ShowMsgWindow("操作成功！");
+                    MessageBoxHelper.ShowMsgWindow("操作成功！");
                     this.Close();
                 }
             }
@@ -1059,7 +1059,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                     // aborts this room before anything is written.
                     if (payWay != null && payWay.i_payment_type == 15)
                     {
-                        ZENRARENPayWindow window = ZenrarenPayManager.Instance.initZenrarenPayWindow();
+                        Checkout.TZXPayWindow window = Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayWindow();
                         if (window == null)
                         {
                             return false;
@@ -1163,7 +1163,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 if (roomInfo == null)
                 {
                     msg = string.Format("{0}号房所属的房间类型错误！", treeItem.Name);
-                    ModifyWindow.ShowMsgWindow(msg);
+                    MessageBoxHelper.ShowMsgWindow(msg);
                     return false;
                 }
                 // Only statuses 0 and 4 allow check-in. The same rule filters reservation rooms
@@ -1171,7 +1171,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 if (roomInfo.i_status != 0 && roomInfo.i_status != 4)
                 {
                     msg = string.Format("{0}号房已被占用，无法入住！", treeItem.Name);
-                    ModifyWindow.ShowMsgWindow(msg);
+                    MessageBoxHelper.ShowMsgWindow(msg);
                     return false;
                 }
                 // Room-level fields are checked first, then guests and reservation conflicts.
@@ -1196,13 +1196,13 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         {
             if (treeModel == null || treeModel.GuestRoomInfoClassModel == null)
             {
-                ModifyWindow.ShowMsgWindow("请您确认客房有信息填写！");
+                MessageBoxHelper.ShowMsgWindow("请您确认客房有信息填写！");
                 return false;
             }
             else if (treeModel.GuestRoomInfoClassModel.OccupancyDay <= 0 && treeModel.GuestRoomInfoClassModel.SelectOccupancyType.No != 1)
             {
                 String msg = string.Format("【{0}】的占用天数为【0】 天！", treeModel.Name);
-                ModifyWindow.ShowMsgWindow(msg);
+                MessageBoxHelper.ShowMsgWindow(msg);
                 return false;
             }
 
@@ -1218,7 +1218,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             if (guestModel.ChildList == null || guestModel.ChildList.Count == 0)
             {
                 msg = string.Format("【{0}】的客人为空所有的客人都没有填写基本信息！", guestModel.Name);
-                ModifyWindow.ShowMsgWindow(msg);
+                MessageBoxHelper.ShowMsgWindow(msg);
                 return false;
             }
 
@@ -1244,7 +1244,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                     if (bModel != null)
                     {
                         msg = string.Format("房号:【{0}】在该时间段被预定，已经在【{1}】占用了,时间在【{2}】到【{3}】！", guestModel.Name, room.v_yd_dd_no, room.t_start_time, room.t_end_time);
-                        ModifyWindow.ShowMsgWindow(msg);
+                        MessageBoxHelper.ShowMsgWindow(msg);
                         return false;
                     }
                 }
@@ -1254,7 +1254,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 if (checkInfo.RoomCheckInfo == null)
                 {
                     msg = string.Format("房号:【{0}】的客人信息的客人信息里面没有房间信息！", checkInfo.Name);
-                    ModifyWindow.ShowMsgWindow(msg);
+                    MessageBoxHelper.ShowMsgWindow(msg);
                     return false;
                 }
                 // The "今日入住" placeholder is never saved as a name; it is stored as an empty name.
@@ -1773,15 +1773,15 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             }
             if (string.IsNullOrEmpty(this.textBoxZhekou.Text))
             {
-                ModifyWindow.ShowMsgWindow("请输入折扣！");
+                MessageBoxHelper.ShowMsgWindow("请输入折扣！");
             }
             else if (this.textBoxZhekou.InputValue == 0)
             {
-                ModifyWindow.ShowMsgWindow("折扣不能为0！");
+                MessageBoxHelper.ShowMsgWindow("折扣不能为0！");
             }
             else if (this.textBoxZhekou.InputValue > 100)
             {
-                ModifyWindow.ShowMsgWindow("折扣不能大于100！");
+                MessageBoxHelper.ShowMsgWindow("折扣不能大于100！");
             }
             else
             {

@@ -547,7 +547,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         addState = GuestRoomManager.Instance.UpdateGuestRoomInfo(m_reserveInfo);
         if (addState)
         {
-          HintWindow.ShowHintWindow("订单编辑成功", "操作提示");
+          MessageBoxHelper.ShowHintWindow("订单编辑成功", "操作提示");
           Close();
         }
       }
@@ -556,7 +556,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         addState = GuestRoomManager.Instance.AddGuestRoomInfo(m_reserveInfo);
         if (addState)
         {
-          HintWindow.ShowHintWindow("预定成功", "操作提示");
+          MessageBoxHelper.ShowHintWindow("预定成功", "操作提示");
           Close();
         }
       }
@@ -578,50 +578,50 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
       var isNormalData = false;
       if (string.IsNullOrEmpty(TzxTextBoxExReserveaName.Text))
       {
-        HintWindow.ShowHintWindow("请填写预订人姓名!", "操作提示");
+        MessageBoxHelper.ShowHintWindow("请填写预订人姓名!", "操作提示");
         return isNormalData;
       }
 
       if (string.IsNullOrEmpty(TzxDecmalTextBoxExYDMobile.Text))
       {
-        HintWindow.ShowHintWindow("请填写预订人手机号!", "操作提示");
+        MessageBoxHelper.ShowHintWindow("请填写预订人手机号!", "操作提示");
         return isNormalData;
       }
 
       if (string.IsNullOrEmpty(TzxDecmalTextBoxExPeople.Text))
       {
-        HintWindow.ShowHintWindow("请填写所需床位数量!", "操作提示");
+        MessageBoxHelper.ShowHintWindow("请填写所需床位数量!", "操作提示");
         return isNormalData;
       }
 
       if (TzxDecmalTextBoxExPeople.InputValue == 0)
       {
-        HintWindow.ShowHintWindow("床位数量不能为0!", "操作提示");
+        MessageBoxHelper.ShowHintWindow("床位数量不能为0!", "操作提示");
         return isNormalData;
       }
 
       // The check is against one second, although the hint text speaks of minutes.
       if (timeSpanData.TotalSeconds < 1)
       {
-        HintWindow.ShowHintWindow("住店时长需大于1分钟!", "操作提示");
+        MessageBoxHelper.ShowHintWindow("住店时长需大于1分钟!", "操作提示");
         return isNormalData;
       }
 
       if (ReserveDataList == null || ReserveDataList.Count == 0)
       {
-        HintWindow.ShowHintWindow("尚未安排房间!", "操作提示");
+        MessageBoxHelper.ShowHintWindow("尚未安排房间!", "操作提示");
         return isNormalData;
       }
 
       if (dtpStartDate.SelectedDateTime < DateTime.Now)
       {
-        HintWindow.ShowHintWindow("抵店时间需大于当前时间!", "操作提示");
+        MessageBoxHelper.ShowHintWindow("抵店时间需大于当前时间!", "操作提示");
         return isNormalData;
       }
 
       if (dtpDateBirth.SelectedDateTime > DateTime.Now)
       {
-        HintWindow.ShowHintWindow("生日时间不能大于当前时间!", "操作提示");
+        MessageBoxHelper.ShowHintWindow("生日时间不能大于当前时间!", "操作提示");
         return isNormalData;
       }
 
@@ -654,7 +654,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             var roomInfo = ReserveDataList.FirstOrDefault(e => e.RoomInfoModel.v_no == no);
             if (roomInfo != null)
             {
-              HintWindow.ShowHintWindow("房间[" + no + "]已被占用，请重新选择房间", "操作提示");
+              MessageBoxHelper.ShowHintWindow("房间[" + no + "]已被占用，请重新选择房间", "操作提示");
               return isNormalData;
             }
           }

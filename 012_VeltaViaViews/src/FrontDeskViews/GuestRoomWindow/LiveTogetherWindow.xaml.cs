@@ -168,12 +168,12 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 			bool result;
 			if (string.IsNullOrEmpty(this.textBoxName.Text))
 			{
-				TZX_Message.ShowMessageBoxError("请输入同住人姓名！", "提示");
+				MessageBoxHelper.ShowMessageBoxError("请输入同住人姓名！", "提示");
 				result = false;
 			}
 			else if (string.IsNullOrEmpty(this.textBoxCertificateNo.Text))
 			{
-				TZX_Message.ShowMessageBoxError("请输入同住人证件号！", "提示");
+				MessageBoxHelper.ShowMessageBoxError("请输入同住人证件号！", "提示");
 				result = false;
 			}
 			else
@@ -220,7 +220,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 			bool flag = !string.IsNullOrEmpty(text);
 			if (flag)
 			{
-				TZX_Message.ShowMessageBoxError(text, "提示");
+				MessageBoxHelper.ShowMessageBoxError(text, "提示");
 			}
 			else
 			{

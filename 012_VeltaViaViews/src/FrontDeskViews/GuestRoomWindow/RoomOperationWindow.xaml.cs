@@ -320,12 +320,12 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 				bool result = TableInfoManager.RoomMaintenanceLock(m_roomInfo, m_roomOperationType, TzxTextBoxExRemark.Text);
 				if (result)
 				{
-					TzxMessageWindow.ShowMessageBoxDialog("操作成功", "提示");
+					MessageBoxHelper.ShowMessageBoxDialog("操作成功", "提示");
 					this.Close();
 				}
 				else
 				{
-					TzxMessageWindow.ShowMessageBoxDialog("操作失败", "提示");
+					MessageBoxHelper.ShowMessageBoxDialog("操作失败", "提示");
 				}
 			}
 			else
@@ -366,12 +366,12 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 				bool result = HandManager.Instance.UpdateHand(m_handInfo);
 				if (result)
 				{
-					TzxMessageWindow.ShowMessageBoxDialog("操作成功", "提示");
+					MessageBoxHelper.ShowMessageBoxDialog("操作成功", "提示");
 					this.Close();
 				}
 				else
 				{
-					TzxMessageWindow.ShowMessageBoxDialog("操作失败", "提示");
+					MessageBoxHelper.ShowMessageBoxDialog("操作失败", "提示");
 				}
 			}
 		}

@@ -135,7 +135,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         {
             if (this.roomInfo == null || this.roomInfo.RoomInfoModel == null)
             {
-                MyMessageBox.Show("参数错误", "提示");
+                MessageBoxHelper.Show("参数错误", "提示");
                 return;
             }
 
@@ -213,7 +213,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // price.
             if (string.IsNullOrEmpty(this.textBoxRoomPrice.Text))
             {
-                MyMessageBox.Show("房价不能为空", "提示");
+                MessageBoxHelper.Show("房价不能为空", "提示");
                 textBoxRoomPrice.Focus();
                 return;
             }
@@ -230,7 +230,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         {
             if (string.IsNullOrEmpty(this.textBoxDayNum.Text))
             {
-                MyMessageBox.Show("续房天数不能为空", "提示");
+                MessageBoxHelper.Show("续房天数不能为空", "提示");
                 return;
             }
 
@@ -238,7 +238,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // amounts keep their last values.
             if (this.textBoxDayNum.InputValue <= 0.0M)
             {
-                MyMessageBox.Show("续房天数不能小于0", "提示");
+                MessageBoxHelper.Show("续房天数不能小于0", "提示");
                 return;
             }
 
@@ -276,13 +276,13 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // having run.
             if (string.IsNullOrEmpty(this.textBoxDayNum.Text))
             {
-                MyMessageBox.Show("续房天数不能为空", "提示");
+                MessageBoxHelper.Show("续房天数不能为空", "提示");
                 return;
             }
 
             if (this.textBoxDayNum.InputValue <= 0.0M)
             {
-                MyMessageBox.Show("续房天数不能小于0", "提示");
+                MessageBoxHelper.Show("续房天数不能小于0", "提示");
                 return;
             }
             //续房之前先判断下续房时间段房间是否已经被预定
@@ -310,7 +310,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             this.m_orderDataInfo = BillsManager.Instance.GetBillOrderDataModel(this.m_orderDataInfo.v_no); //获取账单信息
             if (this.m_orderDataInfo == null)
             {
-                MyMessageBox.Show("续房时消费信息更新错误", "提示");
+                MessageBoxHelper.Show("续房时消费信息更新错误", "提示");
                 return;
             }
 
@@ -350,7 +350,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             }
 
 
-            MyMessageBox.Show("续费成功", "提示");
+            MessageBoxHelper.Show("续费成功", "提示");
             this.Close();
         }
 

@@ -84,22 +84,22 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // ShowTicketDataGridList builds the voucher list from both values.
             if (string.IsNullOrEmpty(this.textBoxCodingDigit.Text))
             {
-                ZenrarenMessageBox.ShowErrorMessageBox("请输入编码位数", @"提示");
+                MessageBoxHelper.ShowErrorMessageBox("请输入编码位数", @"提示");
                 return;
             }
             if (this.textBoxCodingDigit.InputValue <= 0M)
             {
-                ZenrarenMessageBox.ShowErrorMessageBox("请输入正确的编码位数", @"提示");
+                MessageBoxHelper.ShowErrorMessageBox("请输入正确的编码位数", @"提示");
                 return;
             }
             if (string.IsNullOrEmpty(this.textBoxQuantity.Text))
             {
-                ZenrarenMessageBox.ShowErrorMessageBox("请输入卡券数量", @"提示");
+                MessageBoxHelper.ShowErrorMessageBox("请输入卡券数量", @"提示");
                 return;
             }
             if (this.textBoxQuantity.InputValue <= 0M)
             {
-                ZenrarenMessageBox.ShowErrorMessageBox("请输入正确的卡券数量", @"提示");
+                MessageBoxHelper.ShowErrorMessageBox("请输入正确的卡券数量", @"提示");
                 return;
             }
             ServeCommoditySelect wn = new ServeCommoditySelect();
@@ -176,19 +176,19 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         {
             if (string.IsNullOrEmpty(this.textBoxName.Text))
             {
-                ZenrarenMessageBox.ShowErrorMessageBox("请输入客户姓名", @"提示");
+                MessageBoxHelper.ShowErrorMessageBox("请输入客户姓名", @"提示");
                 return;
             }
             if (string.IsNullOrEmpty(this.textBoxContactNumber.Text))
             {
-                ZenrarenMessageBox.ShowErrorMessageBox("请输入客户联系方式", @"提示");
+                MessageBoxHelper.ShowErrorMessageBox("请输入客户联系方式", @"提示");
                 return;
             }
             // The list is filled only after a service item has been chosen, so an empty list means
             // no item was selected.
             if (TicketRecordSurfaceList.Count <= 0)
             {
-                ZenrarenMessageBox.ShowErrorMessageBox("空空如也暂未选择核销项目", @"提示");
+                MessageBoxHelper.ShowErrorMessageBox("空空如也暂未选择核销项目", @"提示");
                 return;
             }
             bool bNext = AddTicketInforModel();
@@ -198,7 +198,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             }
             else
             {
-                ZenrarenMessageBox.ShowErrorMessageBox("卡券添加失败", @"提示");
+                MessageBoxHelper.ShowErrorMessageBox("卡券添加失败", @"提示");
             }
         }
         /// <summary>
@@ -212,7 +212,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 // Index 4 is the fifth entry added in InitComboBox, so reordering that list
                 // changes which method opens the online payment window. A zero total skips the
                 // window and saves directly.
-                ZENRARENPayWindow paywindow = ZenrarenPayManager.Instance.initZenrarenPayWindow();
+                Checkout.TZXPayWindow paywindow = Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayWindow();
                 if (paywindow == null)
                 {
                     return false;

@@ -84,11 +84,11 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         private void ServeBookStatisticsReportWindow_OnLoaded(object sender, RoutedEventArgs e)
         {
             // The dates are first set to today and six days ahead, then passed through
-            // GetMarketingTime. The start uses the default form and the end passes false, so the
+            // GetMarketingTime. The start passes true and the end passes false, so the
             // order of these assignments matters.
             dtpStartDate.SelectedDateTime = DateTime.Today;
             dtpEndDate.SelectedDateTime = DateTime.Now.AddDays(6);
-            dtpStartDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime);
+            dtpStartDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime, true);
             dtpEndDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime,false);
 
             RoomTypeLists = RoomInfoManager.Instance.GetRoomTypeModelList();
@@ -136,7 +136,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 DateTime searchDateTime = dtpStartDate.SelectedDateTime.AddDays(30).Date.AddHours(23).AddMinutes(59).AddSeconds(59);
                 if (searchDateTime < dtpEndDate.SelectedDateTime)
                 {
-                    ZenrarenControlsMessageBox.ShowMessageBoxInfo("可预定的日期超过预定时间范围,请重新选择预定时间范围", "提示");
+                    MessageBoxHelper.ShowMessageBoxInfo("可预定的日期超过预定时间范围,请重新选择预定时间范围", "提示");
                     IsBusyVisibility = Visibility.Collapsed;
                     return;
                 }
@@ -321,7 +321,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             catch (Exception)
             {
                 IsBusyVisibility = Visibility.Collapsed;
-                ZenrarenControlsMessageBox.ShowMessageBoxInfo("统计失败,请重新统计","提示");
+                MessageBoxHelper.ShowMessageBoxInfo("统计失败,请重新统计","提示");
             }
             #endregion
         }
@@ -359,7 +359,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 DateTime searchDateTime = dtpStartDate.SelectedDateTime.AddDays(30).Date.AddHours(23).AddMinutes(59).AddSeconds(59);
                 if (searchDateTime < dtpEndDate.SelectedDateTime)
                 {
-                    ZenrarenControlsMessageBox.ShowMessageBoxInfo("可预定的日期超过预定时间范围,请重新选择预定时间范围", "提示");
+                    MessageBoxHelper.ShowMessageBoxInfo("可预定的日期超过预定时间范围,请重新选择预定时间范围", "提示");
                     IsBusyVisibility = Visibility.Collapsed;
                     return;
                 }
@@ -547,7 +547,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             catch (Exception)
             {
                 IsBusyVisibility = Visibility.Collapsed;
-                ZenrarenControlsMessageBox.ShowMessageBoxInfo("统计失败,请重新统计","提示");
+                MessageBoxHelper.ShowMessageBoxInfo("统计失败,请重新统计","提示");
             }
             #endregion
         }

@@ -229,7 +229,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // At least one room must be checked.
             if (mRoomCheckInforClassList_Ck.Count == 0)
             {
-                ShowMessageBoxControl.ShowMessageBoxInfo("请至少选中一房间加入并房", "提示");
+                MessageBoxHelper.ShowMessageBoxInfo("请至少选中一房间加入并房", "提示");
                 return;
             }
 
@@ -266,12 +266,12 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 
             if (IsSave)
             {
-                ShowMessageBoxControl.ShowMessageBoxInfo("合房成功", "提示");
+                MessageBoxHelper.ShowMessageBoxInfo("合房成功", "提示");
                 this.Close();
             }
             else
             {
-                ShowMessageBoxControl.ShowMessageBoxInfo("合房失败", "提示");
+                MessageBoxHelper.ShowMessageBoxInfo("合房失败", "提示");
             }
         }
     }

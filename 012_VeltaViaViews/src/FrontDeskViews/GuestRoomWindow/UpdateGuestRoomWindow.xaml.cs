@@ -188,12 +188,12 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // reported even when no room is selected.
             if(!GuestRoomInfoManager.getIdentityCardScanFlag())
             {
-                TzxMessageBox.Show("身份证识别功能已到期，请联系供应商", "温馨提示");
+                MessageBoxHelper.Show("身份证识别功能已到期，请联系供应商", "温馨提示");
                 return;
             }
             if(SelectRoomInfoModel == null || SelectRoomInfoModel.RoomCheckInfo == null)
             {
-                TzxMessageBox.Show("请先选择一个入住中的房间", "温馨提示");
+                MessageBoxHelper.Show("请先选择一个入住中的房间", "温馨提示");
                 return;
             }
             string result = "";
@@ -202,7 +202,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // then ignored.
             if (!string.IsNullOrEmpty(result))
             {
-                TzxMessageBox.Show(result, "温馨提示");
+                MessageBoxHelper.Show(result, "温馨提示");
             }
             else
             {
@@ -247,7 +247,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             string s = "更新房间" + SelectRoomInfoModel.RoomInfoModel.v_no + "顾客信息";
 
             // Nothing on the record is changed unless the clerk confirms.
-            bool flg = TzxMessageBox.ShowQuestion(s, "温馨提示");
+            bool flg = MessageBoxHelper.ShowQuestion(s, "温馨提示");
             if (!flg)
             {
                 return;
@@ -282,12 +282,12 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             flg = GuestRoomManager.Instance.UpdateGuestRoomInfo(SelectRoomInfoModel.RoomCheckInfo);
             if(flg)
             {
-                TzxMessageBox.Show("更新顾客信息成功", "温馨提示");
+                MessageBoxHelper.Show("更新顾客信息成功", "温馨提示");
                 this.Close();
             }
             else
             {
-                TzxMessageBox.Show("更新顾客信息失败", "温馨提示");
+                MessageBoxHelper.Show("更新顾客信息失败", "温馨提示");
             }
         }
 

@@ -121,7 +121,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                         FrontOfficeParameterSetting.i_uclock_order);
                     if (!PublicVariables.CurrentLoginMinister && PublicVariables.CurrentLoginEmp != null &&
                         !string.IsNullOrEmpty(PublicVariables.CurrentLoginEmp.v_prestore_item_key) &&
-                        PublicVariables.CurrentLoginEmp.t_alone_time != null && lockFlag == PublicString.YES) {
+                        PublicVariables.CurrentLoginEmp.t_alone_time != null && lockFlag == Constants.YES) {
                         var billPrestoreItem =
                             BillsManager.Instance.GetPrestoreItemModel(
                                 PublicVariables.CurrentLoginEmp.v_prestore_item_key);
@@ -230,7 +230,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                     PublicOperation.EmpAddClock();
                     var addClockLockScreen = FrontOfficeParameterSetting.GetDeviceSettingForKey(
                         FrontOfficeParameterSetting.i_add_clock_lock_screen);
-                    if (addClockLockScreen == PublicString.YES) {
+                    if (addClockLockScreen == Constants.YES) {
                         var addClockLockWindow = new LockScreenWindow();
                         addClockLockWindow.Owner = PublicVariables.CurrentWindow;
                         addClockLockWindow.ShowDialog();
@@ -282,12 +282,12 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                         // A logged-in technician without a bill key cannot end a service, and the
                         // handler stops with a message.
                         if (string.IsNullOrEmpty(hand.v_prestore_item_key)) {
-                            CommonMessageBoxWindow.ShowMessageDialog(PublicString.DialogStateErrorTextStringNull, PublicString.DialogConfirmMsg);
+                            MessageBoxHelper.ShowMessageDialog(Constants.DialogStateErrorTextStringNull, Constants.DialogConfirmMsg);
                             return;
                         }
                         var item2 = BillsManager.Instance.GetPrestoreItemModel(hand.v_prestore_item_key);
                         if (item2 == null) {
-                            CommonMessageBoxWindow.ShowWarningDialog("没有找到员工的单据信息,不允许点钟", PublicString.DialogConfirmMsg);
+                            MessageBoxHelper.ShowWarningDialog("没有找到员工的单据信息,不允许点钟", Constants.DialogConfirmMsg);
                             return;
                         }
                         // The clock checks and the confirmation apply only to staff of type
@@ -302,19 +302,19 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                             }
 
                             if (hand.t_alone_time == null) {
-                                CommonMessageBoxWindow.ShowMessageDialog("员工还没有上钟,请先进行上钟再进行点钟操作！", PublicString.DialogConfirmMsg);
+                                MessageBoxHelper.ShowMessageDialog("员工还没有上钟,请先进行上钟再进行点钟操作！", Constants.DialogConfirmMsg);
                                 return;
                             }
 
-                            var msgSmartWatch = PublicString.SMS_SMARTWATCH_MSG_TC;
+                            var msgSmartWatch = Constants.SMS_SMARTWATCH_MSG_TC;
                             // In hourly-billing versions a different confirmation text is shown.
                             if (PublicVariables.CurrentVersion.CurrentSoftVersion == SoftVersionType.Hour) {
-                                msgSmartWatch = PublicString.SMS_SMARTWATCH_MSG_PHOUR;
+                                msgSmartWatch = Constants.SMS_SMARTWATCH_MSG_PHOUR;
                             }
 
                             // If the user declines the confirmation, the rule check is skipped but
                             // the clock-down still runs below.
-                            if (CommonMessageBoxWindow.ShowConfirmDialog(msgSmartWatch, PublicString.DialogConfirmMsg)) {
+                            if (MessageBoxHelper.ShowConfirmDialog(msgSmartWatch, Constants.DialogConfirmMsg)) {
 
                                 #region - 钟房数超过最大钟房数 提高下钟权限 -
 
@@ -331,8 +331,8 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                                     // With supervisor authorization enabled, a supervisor can
                                     // override the rule. Otherwise the service cannot be ended and
                                     // the handler returns without changing anything.
-                                    if (downManagerAuthorization == PublicString.YES) {
-                                        if (CommonMessageBoxWindow.ShowQuestionDialog(PublicString.Authorization_Down_Clock, PublicString.DialogConfirmMsg)) {
+                                    if (downManagerAuthorization == Constants.YES) {
+                                        if (MessageBoxHelper.ShowQuestionDialog(Constants.Authorization_Down_Clock, Constants.DialogConfirmMsg)) {
                                             var hLockClockWindow = new LockHandWindow(LockHandWindow.HandType.ClockDownAuthorization);
                                             hLockClockWindow.Owner = PublicVariables.CurrentWindow;
                                             hLockClockWindow.ShowDialog();
@@ -341,7 +341,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                                             // happened yet at this point.
                                             if (hLockClockWindow.IsFlag == false) {
                                                 // 现在超过钟房个数的限制 不允许强制下钟
-                                                CommonMessageBoxWindow.ShowMessageDialog(msgStaffClock, PublicString.DialogConfirmMsg);
+                                                MessageBoxHelper.ShowMessageDialog(msgStaffClock, Constants.DialogConfirmMsg);
                                                 return;
                                             }
                                             // The approving supervisor is logged only when the
@@ -353,14 +353,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                                                                 hLockClockWindow.authorization.v_name + "下钟授权操作人：" +
                                                                 hand.v_name + "下钟授权成功！";
 
-                                                SystemLogger.InsertLoggerToSystem(PublicString.O_Other, logDetail);
+                                                SystemLogger.InsertLoggerToSystem(Constants.O_Other, logDetail);
                                             }
                                         } else {
                                             return;
                                         }
                                     } else {
                                         // 现在超过钟房个数的限制 不允许强制下钟
-                                        CommonMessageBoxWindow.ShowMessageDialog(msgStaffClock, PublicString.DialogConfirmMsg);
+                                        MessageBoxHelper.ShowMessageDialog(msgStaffClock, Constants.DialogConfirmMsg);
                                         return;
                                     }
                                 }
@@ -383,10 +383,10 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                         serverState = hand.i_serve_state.Value;
                         var sys_shop_reg_info = SoftShopManagement.Instance.GetShopInfoModel();
                         Dictionary<string, object> keyValuePairs = new Dictionary<string, object>();
-                        keyValuePairs.Add(PublicString.KEY_BillPreStoreItem, currentItem);
-                        keyValuePairs.Add(PublicString.KEY_EmpInfo, hand);
-                        keyValuePairs.Add(PublicString.KEY_ShopInfo, sys_shop_reg_info);
-                        keyValuePairs.Add(PublicString.KEY_ServeState, hand.i_serve_state.Value);
+                        keyValuePairs.Add(Constants.KEY_BillPreStoreItem, currentItem);
+                        keyValuePairs.Add(Constants.KEY_EmpInfo, hand);
+                        keyValuePairs.Add(Constants.KEY_ShopInfo, sys_shop_reg_info);
+                        keyValuePairs.Add(Constants.KEY_ServeState, hand.i_serve_state.Value);
                         // The print payload is a JSON dictionary keyed by the PublicString KEY_
                         // constants. Whatever reads it on the print side relies on these keys, so
                         // renaming one breaks the slip.
@@ -397,7 +397,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                                       "选择员工" + hand.v_name +
                                       "进行点钟操作！" + currentItem.v_item_name + "，房间编号：" +
                                       currentItem.v_room_no + "，小票号码：" + currentItem.v_bills_no;
-                        SystemLogger.InsertLoggerToSystem(PublicString.O_Other, content);
+                        SystemLogger.InsertLoggerToSystem(Constants.O_Other, content);
                         // 员工工作量确认
                         EmpMcbManager.AddEmpServeItem(hand, currentItem,
                             (int)EmpServeItemClock.TechClockForConsume);
@@ -414,7 +414,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                         // The clock start time is filled in only when add-clock amounts
                         // accumulate, or when this item is not an add-clock item. With
                         // no-accumulate set and an add-clock item, t_alone_time is left as it is.
-                        if (amountAccumulation != PublicString.YES || currentItem.i_add_clock_flag.GetValueOrDefault() != PublicString.ADD_CLOCK_FLAG) {
+                        if (amountAccumulation != Constants.YES || currentItem.i_add_clock_flag.GetValueOrDefault() != Constants.ADD_CLOCK_FLAG) {
                             // The start time is only ever set if it is missing, so an existing
                             // start time is never overwritten.
                             if (hand.t_alone_time == null) {
@@ -445,7 +445,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                     // not be used after this point.
                     EmpMcbManager.resetEmpInfo(ref empTemp1);
                     // 记录日志信息
-                    EmpMcbManager.EmpSystemLoggerMessage(empTemp1, null, PublicString.NEXTBELL_SUCCESS);
+                    EmpMcbManager.EmpSystemLoggerMessage(empTemp1, null, Constants.NEXTBELL_SUCCESS);
                     DispatchSequenceManager.upDataEmpInfo(empTemp1);
 
                     // 退出主窗体显示
@@ -467,7 +467,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                     // This only locks after ending a service when the device setting is on. The
                     // block inside mirrors the lock-screen button.
                     var lowerBellLockingScreen = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_lower_bell_lock_screen);
-                    if (lowerBellLockingScreen == PublicString.YES) {
+                    if (lowerBellLockingScreen == Constants.YES) {
                         var lockscreenWindow = new LockScreenWindow();
                         lockscreenWindow.Owner = PublicVariables.CurrentWindow;
                         lockscreenWindow.ShowDialog();
@@ -477,7 +477,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                             FrontOfficeParameterSetting.i_uclock_order);
                         if (!PublicVariables.CurrentLoginMinister && PublicVariables.CurrentLoginEmp != null &&
                             !string.IsNullOrEmpty(PublicVariables.CurrentLoginEmp.v_prestore_item_key) &&
-                            PublicVariables.CurrentLoginEmp.t_alone_time != null && lockFlag1 == PublicString.YES) {
+                            PublicVariables.CurrentLoginEmp.t_alone_time != null && lockFlag1 == Constants.YES) {
                             var billPrestoreItem =
                                 BillsManager.Instance.GetPrestoreItemModel(
                                     PublicVariables.CurrentLoginEmp.v_prestore_item_key);

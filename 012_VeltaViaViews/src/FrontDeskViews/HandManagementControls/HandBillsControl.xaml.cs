@@ -16,6 +16,8 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.MemberManagement;
 using VeltaVia.Views.BackgroundViews.MemberManagement.Reports;
 using System.Threading.Tasks;
+using StaticVariables = VeltaVia.Modules.StaticVariables;
+using VersionManager = GarviTro.VersionManager;
 namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
 {
     /// <summary>

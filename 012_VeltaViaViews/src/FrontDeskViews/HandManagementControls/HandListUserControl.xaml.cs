@@ -29,6 +29,7 @@ using VeltaVia.Modules.ResourceManager;
 using VeltaVia.Modules.SmartCabinetLock;
 using VeltaVia.Modules.SmartCabinetLock.SDK;
 using VeltaVia.Modules.StaticVariables;
+using HandStatus = GarviTro.BLL.BaseDataManagement.HandStatus;
 
 namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
 {
@@ -89,7 +90,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
         private Dictionary<int, int> _handOrderCountDic = new Dictionary<int, int>();
         private List<bill_order_data> _openOrderList = new List<bill_order_data>();
         public int m_handTypePk = 0;
-        public HandStatus m_handStatus = HandStatus.All;
+        public HandStatus m_handStatus = HandStatus.HandStatusAll;
         private List<base_server_item_info> _serverItemList = null;
         private static DispatcherTimer _groupHandTimer = null;
         public static ListHandModel m_selectHandModel = null;
@@ -260,7 +261,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                 HandDefine.AllHandTypeColours = HandManager.Instance.GetAllHandTypeColourList();
                 // With flag false under the All filter, only the tiles already shown are
                 // refreshed. Otherwise the list is rebuilt from the current filter.
-                if (!flag && m_handStatus == HandStatus.All)
+                if (!flag && m_handStatus == HandStatus.HandStatusAll)
                 {
                     UpDataListHandInfoModel();
                 }
@@ -442,7 +443,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
             // of these.
             switch (status)
             {
-                case HandStatus.Idle:
+                case HandStatus.HandStatusKongXian:
                     model.IsGroup = false;
                     model.UseDuration = "";
                     model.ColorStr = IdleColorText;
@@ -451,7 +452,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                     model.SendHandTime = "";
                     model.ShowHandTimeImg = false;
                     break;
-                case HandStatus.Using:
+                case HandStatus.HandStatusShiYong:
                     if (PaymentRuleRemindManager.Instance.remindHand(handInfo.v_dd_no))
                     {
                         // The payment remind check uses the order number, so a hand without an
@@ -561,14 +562,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                         model.ConsInfo = "";
                     }
                     break;
-                case HandStatus.Lock:
+                case HandStatus.HandStatusSuoDing:
                     model.IsGroup = false;
                     model.UseDuration = "";
                     model.ColorStr = "";
                     model.RoomName = "";
                     model.ShowHandTimeImg = false;
                     break;
-                case HandStatus.Maintain:
+                case HandStatus.HandStatusWeixiu:
                     model.IsGroup = false;
                     model.UseDuration = "";
                     model.ColorStr = "";
@@ -654,7 +655,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                 // they are then reordered by order number.
                 _handInfoList = _handInfoList.OrderBy(p => p.i_sort_num).ToList();
                 string sortBySendTime = SwitchOff;
-                if (m_handStatus == HandStatus.Using)
+                if (m_handStatus == HandStatus.HandStatusShiYong)
                 {
                     sortBySendTime = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_sort_send_time);
                     if (sortBySendTime == SwitchOn)
@@ -733,7 +734,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                     {
                         continue;
                     }
-                    bool remove = handInfo == null || (m_handStatus != HandStatus.All && handInfo.i_status != (int)m_handStatus);
+                    bool remove = handInfo == null || (m_handStatus != HandStatus.HandStatusAll && handInfo.i_status != (int)m_handStatus);
                     if (remove)
                     {
                         removeList.Add(model);
@@ -800,7 +801,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
             BtnUse.Background = Brushes.Transparent;
             BtnIdleRoom.Background = Brushes.Transparent;
             BtnAll.Background = Brushes.Transparent;
-            m_handStatus = HandStatus.Lock;
+            m_handStatus = HandStatus.HandStatusSuoDing;
             // The list is cleared before reloading, so the tiles are rebuilt in the order of the
             // new filter instead of being merged with the old ones.
             AllProductInfoDataList.Clear();
@@ -814,7 +815,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
             BtnUse.Background = Brushes.Transparent;
             BtnIdleRoom.Background = Brushes.Transparent;
             BtnAll.Background = Brushes.Transparent;
-            m_handStatus = HandStatus.Maintain;
+            m_handStatus = HandStatus.HandStatusWeixiu;
             AllProductInfoDataList.Clear();
             UpDataHandListInfo(true);
         }
@@ -826,7 +827,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
             BtnLocks.Background = Brushes.Transparent;
             BtnIdleRoom.Background = Brushes.Transparent;
             BtnAll.Background = Brushes.Transparent;
-            m_handStatus = HandStatus.Using;
+            m_handStatus = HandStatus.HandStatusShiYong;
             AllProductInfoDataList.Clear();
             UpDataHandListInfo(true);
         }
@@ -838,7 +839,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
             BtnUse.Background = Brushes.Transparent;
             BtnLocks.Background = Brushes.Transparent;
             BtnAll.Background = Brushes.Transparent;
-            m_handStatus = HandStatus.Idle;
+            m_handStatus = HandStatus.HandStatusKongXian;
             AllProductInfoDataList.Clear();
             UpDataHandListInfo(true);
         }
@@ -850,7 +851,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
             BtnUse.Background = Brushes.Transparent;
             BtnIdleRoom.Background = Brushes.Transparent;
             BtnLocks.Background = Brushes.Transparent;
-            m_handStatus = HandStatus.All;
+            m_handStatus = HandStatus.HandStatusAll;
             AllProductInfoDataList.Clear();
             UpDataHandListInfo(true);
         }
@@ -888,7 +889,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
             string lockCode = SmartCabinetLockManagment.GetCabinetLockUniqueCode();
             if (string.IsNullOrEmpty(lockCode))
             {
-                MessageTipHelper.ShowMessage(LockCodeEmptyMessage, MessageCaption);
+                MessageBoxHelper.ShowMessage(LockCodeEmptyMessage, MessageCaption);
                 return;
             }
             base_hand_info lockHand = HandManager.Instance.GetLockHandModel(lockCode);
@@ -899,7 +900,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                 base_hand_type handType = HandTypeManager.GetShowHandType().FirstOrDefault(p => p.pk == lockHand.i_type_pk);
                 if (handType == null)
                 {
-                    MessageTipHelper.ShowMessage(HandTypeHiddenPrefix + lockHand.v_type_name + HandNoPrefix + lockHand.v_no + HandTypeHiddenSuffix, MessageCaption);
+                    MessageBoxHelper.ShowMessage(HandTypeHiddenPrefix + lockHand.v_type_name + HandNoPrefix + lockHand.v_no + HandTypeHiddenSuffix, MessageCaption);
                     return;
                 }
             }
@@ -928,7 +929,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                 base_hand_info handInfo = HandManager.Instance.GetLockHandModel(lockCode);
                 if (handInfo == null)
                 {
-                    MessageTipHelper.ShowMessage(LockHandNotFoundMessage, MessageCaption);
+                    MessageBoxHelper.ShowMessage(LockHandNotFoundMessage, MessageCaption);
                     return;
                 }
                 // A hand found only in the database gets a new model that is not added to the
@@ -967,7 +968,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                 base_hand_type handType = HandTypeManager.GetShowHandType().FirstOrDefault(p => p.pk == handInfo.i_type_pk);
                 if (handType == null)
                 {
-                    MessageTipHelper.ShowMessage(HandTypeHiddenPrefix + handInfo.v_type_name + HandNoPrefix + handInfo.v_no + HandTypeHiddenSuffix, MessageCaption);
+                    MessageBoxHelper.ShowMessage(HandTypeHiddenPrefix + handInfo.v_type_name + HandNoPrefix + handInfo.v_no + HandTypeHiddenSuffix, MessageCaption);
                     return;
                 }
                 model = new ListHandModel();

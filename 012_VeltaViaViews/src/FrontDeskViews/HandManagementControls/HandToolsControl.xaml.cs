@@ -265,9 +265,9 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                             if (seekMember.m_IsConfirm)
                             {
                                 var memberStatus = (GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus)seekMember.MemberData.i_card_status;
-                                // Only an unopened card goes on to card issuing; any other status
+                                // Only a made but not yet issued card goes on to card issuing; any other status
                                 // shows an alert and returns from the handler.
-                                if (memberStatus == GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.UnOpenCard)
+                                if (memberStatus == GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.MemberCardStatusHaveCard)
                                 {
                                     var memberAddWin = new MemberAddWindow(seekMember.MemberData.v_no, EMemberOperate.SendCard, seekMember.MemberData.v_card_no);
                                     // This dialog is owned by CurrentShowWindow, while most others
@@ -277,7 +277,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                                 }
                                 else
                                 {
-                                    TzxMessageBox.AlertTzx("catch_no_no", "info");
+                                    MessageBoxHelper.AlertTzx("catch_no_no", "info");
                                     return;
                                 }
                             }
@@ -460,7 +460,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                     {
                         // The operator must confirm before anything is read from the lock;
                         // choosing cancel leaves the lock and the hand record untouched.
-                        var resu = TzxMessageBox.ConfirmTzx("face_couch_no_open", "info");
+                        var resu = MessageBoxHelper.ConfirmTzx("face_couch_no_open", "info");
                         if (!resu)
                         {
                             return;
@@ -475,7 +475,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                         if (String.IsNullOrEmpty(code) || code == "0")
                         {
                             // 锁柜码为空;
-                            TzxMessageBox.AlertTzx("face_couch_exsit", "info");
+                            MessageBoxHelper.AlertTzx("face_couch_exsit", "info");
                             return;
                         }
                         var handModel = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetLockHandModel(code);
@@ -484,18 +484,18 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                         {
                             // There is no return after this alert, so a null handModel still goes
                             // on to ClearSmartLockHandInfo.
-                            TzxMessageBox.AlertTzx("face_couch_no_info", "info");
+                            MessageBoxHelper.AlertTzx("face_couch_no_info", "info");
                         }
                         var flag = SmartCabinetLockManagment.ClearSmartLockHandInfo(handModel, true);
                         if (!flag)
                         {
                             //手牌操作：锁柜信息清空失败
-                            TzxMessageBox.AlertTzx("face_couch_exsit", "info");
+                            MessageBoxHelper.AlertTzx("face_couch_exsit", "info");
                         }
                         else
                         {
                             //手牌操作：锁柜信息清空成功
-                            TzxMessageBox.AlertTzx("face_clear_couch_success", "info");
+                            MessageBoxHelper.AlertTzx("face_clear_couch_success", "info");
                         }
                     }
                     break;
@@ -507,11 +507,11 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                         var result2 = SmartCabinetLockManagment.HasEnableSmartLock(out index);
                         if (!result2)
                         {
-                            TzxMessageBox.AlertTzx("other_hand_no_cabinet_lock", "info"); //该终端没有锁柜
+                            MessageBoxHelper.AlertTzx("other_hand_no_cabinet_lock", "info"); //该终端没有锁柜
                             return;
                         }
 
-                        var resu = TzxMessageBox.ConfirmTzx("face_couch_no_open", "info");
+                        var resu = MessageBoxHelper.ConfirmTzx("face_couch_no_open", "info");
                         if (!resu)
                         {
                             return;
@@ -522,13 +522,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                         if (String.IsNullOrEmpty(code) || code == "0")
                         {
                             // 锁柜码为空;
-                            TzxMessageBox.AlertTzx("face_couch_exsit", "info");
+                            MessageBoxHelper.AlertTzx("face_couch_exsit", "info");
                             return;
                         }
                         var handModel = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetLockHandModel(code);
                         if (handModel == null)
                         {
-                            TzxMessageBox.AlertTzx("face_couch_no_info", "info");
+                            MessageBoxHelper.AlertTzx("face_couch_no_info", "info");
                             return;
                         }
 
@@ -541,7 +541,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                         if (String.IsNullOrEmpty(currJiaosuoma) || handModel.v_cabinet_lock_isn != currJiaosuoma)
                         {
                             // 写入md卡;
-                            TzxMessageBox.AlertTzx("face_couch_fail", "info");
+                            MessageBoxHelper.AlertTzx("face_couch_fail", "info");
                             return;
                         }
                         else

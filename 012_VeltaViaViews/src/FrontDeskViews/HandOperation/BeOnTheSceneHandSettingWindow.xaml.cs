@@ -104,7 +104,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.i_beonthescenehand_receipt_page_index, this.comboBoxPrintMode.SelectedIndex.ToString());
             }
             // Reports success even when nothing changed.
-            WindowHelper.ShowMessageBoxInfo("设置保存成功！", "提示");
+            MessageBoxHelper.ShowMessageBoxInfo("设置保存成功！", "提示");
             this.Close();
         }
 

@@ -108,7 +108,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // print order.
             if (HandInfoList == null || HandInfoList.Count == 0)
             {
-                WindowHelper.ShowMessageBoxInfo("没有现场手牌信息，不能打印！", "提示");
+                MessageBoxHelper.ShowMessageBoxInfo("没有现场手牌信息，不能打印！", "提示");
                 return;
             }
             Dictionary<string, object> dic = new Dictionary<string, object>();

@@ -51,7 +51,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             }
             else
             {
-                WindowHelper.ShowMessageBoxInfo("输入错误，请重新输入或退出。", "提示");
+                MessageBoxHelper.ShowMessageBoxInfo("输入错误，请重新输入或退出。", "提示");
                 this.TextBoxsHandInternalCode.SelectAll();
             }
         }
@@ -80,7 +80,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 }
                 else
                 {
-                    WindowHelper.ShowMessageBoxInfo("输入错误，请重新输入或退出。", "提示");
+                    MessageBoxHelper.ShowMessageBoxInfo("输入错误，请重新输入或退出。", "提示");
                     this.TextBoxsHandInternalCode.SelectAll();
                 }
             }

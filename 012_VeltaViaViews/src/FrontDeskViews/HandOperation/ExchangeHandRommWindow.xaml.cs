@@ -68,7 +68,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // target room is set.
             if (m_RoomNo!=null&&m_handInfo.i_room_pk==m_RoomNo.pk)
             {
-                GeneralMethodLibrary.MessageShow("该手牌已在该房间上！");
+                MessageBoxHelper.MessageShow("该手牌已在该房间上！");
                 return;
             }
             string roomPk = "";
@@ -120,20 +120,20 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             string handNo = this.TzxDecmalTextBoxHandNo.Text.Trim();
             if (string.IsNullOrEmpty(handNo))
             {
-                GeneralMethodLibrary.MessageShow("卡号不能为空");
+                MessageBoxHelper.MessageShow("卡号不能为空");
                 return false;
             }
             m_handInfo = HandManager.Instance.GetNoHandModel(handNo);
             if (m_handInfo == null)
             {
-                GeneralMethodLibrary.MessageShow("该手牌不存在");
+                MessageBoxHelper.MessageShow("该手牌不存在");
                 return false;
             }
             // Only a tag whose i_status equals 1 may be swapped. Every other status stops the save
             // here.
             if (m_handInfo.i_status != 1)
             {
-                GeneralMethodLibrary.MessageShow("该手牌不在空闲状态，不能换牌");
+                MessageBoxHelper.MessageShow("该手牌不在空闲状态，不能换牌");
                 return false;
             }
             // When unbinding is checked, m_RoomNo stays null, because the checkbox click cleared
@@ -143,7 +143,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 string roomNumber = this.TzxTextBoxEx.Text.Trim();
                 if (string.IsNullOrEmpty(roomNumber))
                 {
-                    GeneralMethodLibrary.MessageShow("客房不能为空");
+                    MessageBoxHelper.MessageShow("客房不能为空");
                     return false;
                 }
                 // This overwrites any room passed to the constructor, so the text box is what
@@ -151,7 +151,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 m_RoomNo = RoomInfoManager.Instance.getCzzlLbModelByNo(roomNumber);
                 if (m_RoomNo == null)
                 {
-                    GeneralMethodLibrary.MessageShow("没有名称为： " + roomNumber + "的房间");
+                    MessageBoxHelper.MessageShow("没有名称为： " + roomNumber + "的房间");
                     return false;
                 }
                 if (PublicVariables.CurrentVersion.CurrentSoftVersion == SoftVersionType.民宿版_单机)
@@ -161,7 +161,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     var roomTypeInfo = RoomInfoManager.Instance.GetRoomTypeModel(m_RoomNo.i_czlx_pk.Value);
                     if (roomTypeInfo != null && roomTypeInfo.i_guest_room_rule_pk > 0)
                     {
-                        GeneralMethodLibrary.MessageShow("不能绑定独立房间");
+                        MessageBoxHelper.MessageShow("不能绑定独立房间");
                         return false;
                     }
                 }
@@ -261,7 +261,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 string strUniq = SmartCabinetLockManagment.GetCabinetLockUniqueCode();
                 if (string.IsNullOrEmpty(strUniq))
                 {
-                    GeneralMethodLibrary.WarnShow("智能柜门锁参数未设置");
+                    MessageBoxHelper.WarnShow("智能柜门锁参数未设置");
                     return;
                 }
                 handInfo = HandManager.Instance.GetLockHandModel(strUniq);
@@ -269,7 +269,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 {
                     // The tag must be bound to the cabinet's unique serial number. On failure the
                     // number field is selected so it can be typed over.
-                    GeneralMethodLibrary.WarnShow("通过序列号：" + strUniq + "，获取手牌信息失败，注意：手牌必须绑定唯一的智能柜维护的序列号");
+                    MessageBoxHelper.WarnShow("通过序列号：" + strUniq + "，获取手牌信息失败，注意：手牌必须绑定唯一的智能柜维护的序列号");
                     this.TzxDecmalTextBoxHandNo.SelectAll();
                     this.TzxDecmalTextBoxHandNo.Focus();
                     return;

@@ -59,7 +59,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             {
                 string cardIsn = "";
                 string lockCode = "";
-                bool confirmWrite = InformationMessageBox.ShowConfirm("柜锁：" + m_newHandInfo.v_no + "，请将新手牌放到读卡器上，确定写入柜锁信息？", "提示");
+                bool confirmWrite = MessageBoxHelper.ShowConfirm("柜锁：" + m_newHandInfo.v_no + "，请将新手牌放到读卡器上，确定写入柜锁信息？", "提示");
                 if (confirmWrite)
                 {
                     // Builds the card value from the current hour plus the smart-lock hours, read
@@ -114,13 +114,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             {
                 // The old card is cleared only if staff confirm. A failed clear is shown and
                 // logged but does not stop the swap, so the old tag is still emptied below.
-                bool clearLock = InformationMessageBox.ShowConfirm("柜锁：" + m_handInfo.v_no + "，请将老手牌放到读卡器上，确定清除柜锁信息？", "提示");
+                bool clearLock = MessageBoxHelper.ShowConfirm("柜锁：" + m_handInfo.v_no + "，请将老手牌放到读卡器上，确定清除柜锁信息？", "提示");
                 if (clearLock)
                 {
                     clearLock = SmartCabinetLockManagment.ClearSmartLockHandInfo(m_handInfo, false);
                     if (!clearLock)
                     {
-                        InformationMessageBox.Show("柜锁：" + m_handInfo.v_no + " 清除柜锁信息失败！", "提示");
+                        MessageBoxHelper.Show("柜锁：" + m_handInfo.v_no + " 清除柜锁信息失败！", "提示");
                         SystemLogger.InsertLoggerToSystem("合卡-清除柜锁录入缓存", "清除老手牌柜锁信息" + m_handInfo.v_no + "失败");
                     }
                     else
@@ -146,7 +146,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             });
             SystemLogger.InsertLoggerToSystem("更换手牌", log);
             string message = "更换手牌成功！";
-            InformationMessageBox.Show(message, "提示");
+            MessageBoxHelper.Show(message, "提示");
             Close();
 
         }
@@ -161,20 +161,20 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             if (string.IsNullOrEmpty(handNoOld))
             {
                 // 手牌不能为空
-                InformationMessageBox.Show("请输入需要更换的手牌号！", "提示");
+                MessageBoxHelper.Show("请输入需要更换的手牌号！", "提示");
                 return false;
             }
 
             string newHandNo = this.TzxTextBoxExNowHand.Text.Trim();
             if (string.IsNullOrEmpty(newHandNo))
             {
-                InformationMessageBox.Show("请输入新手牌号！", "提示");
+                MessageBoxHelper.Show("请输入新手牌号！", "提示");
                 return false;
             }
             string msg = "";
             if (!ElmeVia.Modules.HandManagers.HandInfoManager.IsReplaceHandMessage(handNoOld, newHandNo, ref m_handInfo, ref m_newHandInfo, ref msg))
             {
-                InformationMessageBox.Show(msg, "提示");
+                MessageBoxHelper.Show(msg, "提示");
                 return false;
             }
             return true;
@@ -232,14 +232,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 string cabinetCode = SmartCabinetLockManagment.GetCabinetLockUniqueCode();
                 if (string.IsNullOrEmpty(cabinetCode))
                 {
-                    InformationMessageBox.ShowWarning("读取柜锁信息失败！", "提示");
+                    MessageBoxHelper.ShowWarning("读取柜锁信息失败！", "提示");
                 }
                 else
                 {
                     model = HandManager.Instance.GetLockHandModel(cabinetCode);
                     if (null == model)
                     {
-                        InformationMessageBox.ShowWarning("柜锁编码：" + cabinetCode + " 未绑定手牌！", "提示");
+                        MessageBoxHelper.ShowWarning("柜锁编码：" + cabinetCode + " 未绑定手牌！", "提示");
 
                         this.TzxDecmalTextBoxHandNo.SelectAll();
                         this.TzxDecmalTextBoxHandNo.Focus();
@@ -269,14 +269,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 string cabinetCode = SmartCabinetLockManagment.GetCabinetLockUniqueCode();
                 if (string.IsNullOrEmpty(cabinetCode))
                 {
-                    InformationMessageBox.ShowWarning("读取柜锁信息失败！", "提示");
+                    MessageBoxHelper.ShowWarning("读取柜锁信息失败！", "提示");
                 }
                 else
                 {
                     model = HandManager.Instance.GetLockHandModel(cabinetCode);
                     if (null == model)
                     {
-                        InformationMessageBox.ShowWarning("柜锁编码：" + cabinetCode + " 未绑定手牌！", "提示");
+                        MessageBoxHelper.ShowWarning("柜锁编码：" + cabinetCode + " 未绑定手牌！", "提示");
 
                         this.TzxTextBoxExNowHand.SelectAll();
                         this.TzxTextBoxExNowHand.Focus();

@@ -26,6 +26,8 @@ using ElmeVia.Modules.HandManagers;
 using ElmeVia.Modules.ItemsManager;
 using ElmeVia.Models.Model;
 using FenteTia.Controls.ListBoxs;
+using VallaNia.Models.Model;
+using VersionManager = GarviTro.VersionManager;
 
 namespace VeltaVia.Views.FrontDeskViews.HandOperation
 {

@@ -179,7 +179,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // Nothing chosen: warn the user and keep the dialog open.
             if (m_empInfo == null)
             {
-                MessageBox.ShowBox("请选择员工,在保存数据.","警告");
+                MessageBoxHelper.ShowBox("请选择员工,在保存数据.","警告");
                 return;
             }
             bool blnFlag= CheckEmpState(m_empInfo);
@@ -248,7 +248,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             if (m_empInfoLists == null || m_empInfoLists.Count == 0)
             {
                 string strFormat = string.Format("没有查询服务人员的员工号或工作牌为{0}的人员.", strEmpNo);
-                MessageBox.ShowBox2(strFormat,"警告");
+                MessageBoxHelper.ShowBox(strFormat,"警告");
                 // The inputs are cleared after each failed lookup so the next number can be typed
                 // from scratch.
                 this.TzxTextBoxExEmpNo.Text = "";
@@ -271,7 +271,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             else
             {
                 string strFormat = string.Format("没有查询服务人员的员工号或工作牌为{0}的人员.", strEmpNo);
-                MessageBox.ShowBox2(strFormat,"警告");
+                MessageBoxHelper.ShowBox(strFormat,"警告");
 
                 this.TzxTextBoxExEmpNo.Text = "";
                 this.TzxTextBoxExEmpName.Text = "";
@@ -299,7 +299,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             if (empItem == null)
             {
                 string strFromat = string.Format("员工编码或工牌为[{0}]的员工没有当前门店权限.不允许派工", strEmpNo);
-                MessageBox.ShowBox2(strFromat,"警告");
+                MessageBoxHelper.ShowBox(strFromat,"警告");
                 blnFlag = false;
                 return blnFlag;
             }
@@ -309,7 +309,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             if (empItem.i_js_flag == 0)
             {
                 string strFormat = string.Format("员工编码或工牌号为[{0}]的人员正在休假.\n不允许派工！", strEmpNo);
-                MessageBox.ShowBox2(strFormat,"警告");
+                MessageBoxHelper.ShowBox(strFormat,"警告");
                 blnFlag = false;
                 return blnFlag;
             }
@@ -339,7 +339,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     // The end time is shown as hour and minute only, e.g. 14:05 shows as "14点5分".
                     strFormat = string.Format("员工编码或工牌号为[{0}]的人员数据计算处理中.\n预计[{1}点{2}分]之后结束,不允许派工.", empItem.v_no, empItem.t_qj_js_time.Value.Hour,empItem.t_qj_js_time.Value.Minute);
                 }
-                MessageBox.ShowBox2(strFormat,"警告");
+                MessageBoxHelper.ShowBox(strFormat,"警告");
                 blnFlag = false;
                 return blnFlag;
             }
@@ -383,7 +383,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         if (currentShift != null)
                         {
                             string strFormat = string.Format("员工编码或工牌号为[{0}]的员工没有排班.禁止派工.", empItem.v_no);
-                            MessageBox.ShowBox2(strFormat,"警告");
+                            MessageBoxHelper.ShowBox(strFormat,"警告");
                             blnFlag = false;
                         }
                     }
@@ -393,7 +393,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         if (serverinfo != null)
                         {
                             string strFormat = string.Format("员工编码或工牌号为[{0}]的员工没有排班.禁止派工.", empItem.v_no);
-                            MessageBox.ShowBox2(strFormat,"警告");
+                            MessageBoxHelper.ShowBox(strFormat,"警告");
                             blnFlag = false;
                         }
 

@@ -166,7 +166,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     string unique_code = SmartCabinetLockManagment.GetCabinetLockUniqueCode();
                     if (string.IsNullOrEmpty(unique_code))
                     {
-                        HttpMessage.ShowMessageUpdate("请扫描智能柜上的条码。", "提示");
+                        MessageBoxHelper.ShowMessageUpdate("请扫描智能柜上的条码。", "提示");
                         this.ZenrarenTextBoxExHandNo.SelectAll();
                         this.ZenrarenTextBoxExHandNo.Focus();
                         return;
@@ -182,7 +182,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 }
                 else
                 {
-                    HttpMessage.ShowMessageUpdate("手牌号不能为空。", "提示");
+                    MessageBoxHelper.ShowMessageUpdate("手牌号不能为空。", "提示");
                     this.ZenrarenTextBoxExHandNo.SelectAll();
                     this.ZenrarenTextBoxExHandNo.Focus();
                     return;
@@ -192,7 +192,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
             if (hand == null)
             {
-                HttpMessage.ShowMessageUpdate("该手牌不存在。", "提示");
+                MessageBoxHelper.ShowMessageUpdate("该手牌不存在。", "提示");
                 this.ZenrarenTextBoxExHandNo.SelectAll();
                 this.ZenrarenTextBoxExHandNo.Focus();
                 return;
@@ -205,7 +205,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     // query, needs status 1.
                     if (hand.i_status != 0)
                     {
-                        HttpMessage.ShowMessageUpdate("手牌已在使用中，不可进行发牌操作。", "提示");
+                        MessageBoxHelper.ShowMessageUpdate("手牌已在使用中，不可进行发牌操作。", "提示");
 
                         this.ZenrarenTextBoxExHandNo.SelectAll();
                         this.ZenrarenTextBoxExHandNo.Focus();
@@ -222,7 +222,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 case HandInputOperate.HandCardConsumption://消费
                     if (hand.i_status != 1)
                     {
-                        HttpMessage.ShowMessageUpdate("该手牌未在使用中，不可进行消费操作。", "提示");
+                        MessageBoxHelper.ShowMessageUpdate("该手牌未在使用中，不可进行消费操作。", "提示");
                         this.ZenrarenTextBoxExHandNo.SelectAll();
                         this.ZenrarenTextBoxExHandNo.Focus();
                         return;
@@ -265,11 +265,11 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                             {
                                 string takeshoe_bill_print = FrontOfficeParameterSetting.GetGeneralSettingForKey(FrontOfficeParameterSetting.i_TakeShoePrintformatType);
                             }
-                            HttpMessage.ShowMessageUpdate("换鞋成功。", "提示");
+                            MessageBoxHelper.ShowMessageUpdate("换鞋成功。", "提示");
                         }
                         else 
                         {
-                            HttpMessage.ShowMessageUpdate("超出了换鞋时间。", "提示");
+                            MessageBoxHelper.ShowMessageUpdate("超出了换鞋时间。", "提示");
                             this.ZenrarenTextBoxExHandNo.SelectAll();
                             this.ZenrarenTextBoxExHandNo.Focus();
                             return;
@@ -278,7 +278,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     }
                     else 
                     {
-                        HttpMessage.ShowMessageUpdate("该手牌无法换鞋。", "提示");
+                        MessageBoxHelper.ShowMessageUpdate("该手牌无法换鞋。", "提示");
                         this.ZenrarenTextBoxExHandNo.SelectAll();
                         this.ZenrarenTextBoxExHandNo.Focus();
                         return;  
@@ -295,7 +295,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     bool res = HandInfoManager.IsGroupHandCardMessage(hand, hand_no, out message);
                     if (!res)
                     {
-                        HttpMessage.ShowMessageUpdate(message, "提示");
+                        MessageBoxHelper.ShowMessageUpdate(message, "提示");
                         this.ZenrarenTextBoxExHandNo.SelectAll();
                         this.ZenrarenTextBoxExHandNo.Focus();
                         return;
@@ -303,7 +303,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
                     string judge_message = "";
                     judge_message = "确定结组手牌:" + hand.v_no + "吗？";
-                    bool judge = HttpMessage.ShowMessage(judge_message, "提示");
+                    bool judge = MessageBoxHelper.ShowMessage(judge_message, "提示");
                     if (judge)
                     {
                         // The band is read again by number before the group number is written. The
@@ -340,7 +340,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
                             // Answering "no" closes the window. Answering "yes" keeps it open and
                             // refocuses the box so the next band can be grouped.
-                            judge = HttpMessage.ShowMessage("结组成功，是否继续进行结组操作?", "提示");
+                            judge = MessageBoxHelper.ShowMessage("结组成功，是否继续进行结组操作?", "提示");
                             if (!judge)
                             {
                                 this.Close();
@@ -376,7 +376,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 case HandInputOperate.QueryHand:
                     if (hand.i_status != 1)
                     {
-                        HttpMessage.ShowMessageUpdate("该手牌未在使用中，不可查看手牌。", "提示");
+                        MessageBoxHelper.ShowMessageUpdate("该手牌未在使用中，不可查看手牌。", "提示");
 
                         this.ZenrarenTextBoxExHandNo.SelectAll();
                         this.ZenrarenTextBoxExHandNo.Focus();
@@ -387,7 +387,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     // for checkout.
                     if (string.IsNullOrEmpty(hand.v_dd_no))
                     {
-                        HttpMessage.ShowMessageUpdate("该手牌是自定义手牌,没有订单信息。", "提示");
+                        MessageBoxHelper.ShowMessageUpdate("该手牌是自定义手牌,没有订单信息。", "提示");
 
                         this.ZenrarenTextBoxExHandNo.SelectAll();
                         this.ZenrarenTextBoxExHandNo.Focus();
@@ -400,7 +400,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
                     if (bath_hand_line_up != null)
                     {
-                        HttpMessage.ShowMessageUpdate("该手牌在排队状态中，不做此操作。", "提示");
+                        MessageBoxHelper.ShowMessageUpdate("该手牌在排队状态中，不做此操作。", "提示");
                         this.ZenrarenTextBoxExHandNo.SelectAll();
                         this.ZenrarenTextBoxExHandNo.Focus();
                         return;
@@ -421,7 +421,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
                     // The window stays open after queuing, so several bands can be called in a
                     // row.
-                    HttpMessage.ShowMessageUpdate("已叫手牌:" + hand.v_no + "(" + hand.v_name + ")请客人到前台结算台结账。<br/>", "提示");
+                    MessageBoxHelper.ShowMessageUpdate("已叫手牌:" + hand.v_no + "(" + hand.v_name + ")请客人到前台结算台结账。<br/>", "提示");
                     this.ZenrarenTextBoxExHandNo.SelectAll();
                     this.ZenrarenTextBoxExHandNo.Focus();
 

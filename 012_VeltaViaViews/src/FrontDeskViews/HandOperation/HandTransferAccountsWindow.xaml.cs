@@ -116,7 +116,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     // and written to the system log, and the window still closes.
                     if (!tmpatmp)
                     {
-                        ZenrarenMessageBox.Show("手牌号：" + m_handInfo.v_no + "在离开房间时，上锁的手牌清除失败!");
+                        MessageBoxHelper.Show("手牌号：" + m_handInfo.v_no + "在离开房间时，上锁的手牌清除失败!");
                         VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("清除手牌号信息失败", "手牌号：" + m_handInfo.v_no + "在离开房间时，上锁的手牌清除失败!", 0);
                     }
                 }
@@ -149,7 +149,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     bool tmpatmp = VeltaVia.Modules.SmartCabinetLock.SmartCabinetLockManagment.ClearSmartLockHandInfo(m_handInfo, true);
                     if (!tmpatmp)
                     {
-                        ZenrarenMessageBox.Show("手牌号：" + m_handInfo.v_no + "在离开房间时，上锁的手牌清除失败!");
+                        MessageBoxHelper.Show("手牌号：" + m_handInfo.v_no + "在离开房间时，上锁的手牌清除失败!");
                         VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("清除手牌号信息失败", "手牌号：" + m_handInfo.v_no + "在离开房间时，上锁的手牌清除失败!", 0);
                     }
                 }

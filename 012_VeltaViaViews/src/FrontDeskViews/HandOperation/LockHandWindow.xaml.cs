@@ -206,20 +206,20 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 String noStr = ZenrarenDecmalTextBoxHandNo.Text.Trim();
                 if (String.IsNullOrEmpty(noStr))
                 {
-                    ElmeVia.Views.MessageDialog.ShowError("技师房牌号不能为空", "错误");
+                    MessageBoxHelper.ShowError("技师房牌号不能为空", "错误");
                     return;
                 }
                 GarviTro.emp_staff_info empModel = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetNoEmployeeInfoModel(noStr);
                 if (null == empModel)
                 {
-                    ElmeVia.Views.MessageDialog.ShowError("校验未通过，请重新输入", "错误");
+                    MessageBoxHelper.ShowError("校验未通过，请重新输入", "错误");
                     return;
                 }
                 // An i_type of 1 is treated as a therapist card, here and in the extra-time
                 // branch.
                 if (1 != empModel.i_type)
                 {
-                    ElmeVia.Views.MessageDialog.ShowError("校验未通过，该卡不是技师卡", "错误");
+                    MessageBoxHelper.ShowError("校验未通过，该卡不是技师卡", "错误");
                     return;
                 }
                 //跳转轮牌页面//
@@ -234,7 +234,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 String noStr = ZenrarenDecmalTextBoxHandNo.Text.Trim();
                 if (String.IsNullOrEmpty(noStr))
                 {
-                    ElmeVia.Views.MessageDialog.ShowError("技师房牌号不能为空", "错误");
+                    MessageBoxHelper.ShowError("技师房牌号不能为空", "错误");
                     return;
                 }
                 // This mode uses the card-based employee lookup, not the number-based one used for
@@ -242,7 +242,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 GarviTro.emp_staff_info employee = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(noStr);
                 if (null == employee || string.IsNullOrEmpty(employee.v_prestore_item_key) || 1 != employee.i_type)
                 {
-                    ElmeVia.Views.MessageDialog.ShowError("该卡不是技师卡 ,请重试", "错误");
+                    MessageBoxHelper.ShowError("该卡不是技师卡 ,请重试", "错误");
                     return;
                 }
                 ElmeVia.Views.ItinerantNumber.SlelctEmployeeAddCickWindow.confirmationEmployee(employee);
@@ -253,20 +253,20 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 String noStr = ZenrarenDecmalTextBoxHandNo.Text.Trim();
                 if (String.IsNullOrEmpty(noStr))
                 {
-                    ElmeVia.Views.MessageDialog.ShowError("录入审核管理员卡号：", "错误");
+                    MessageBoxHelper.ShowError("录入审核管理员卡号：", "错误");
                     return;
                 }
                 GarviTro.emp_staff_info employee_admin = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(noStr);
                 if (null == employee_admin)
                 {
-                    ElmeVia.Views.MessageDialog.ShowError("校验未通过，卡号不存在", "错误");
+                    MessageBoxHelper.ShowError("校验未通过，卡号不存在", "错误");
                     return;
                 }
                 // A zero i_bz_flag means the card lacks manager level. Any other value is accepted
                 // as approval.
                 if (0 == employee_admin.i_bz_flag)
                 {
-                    ElmeVia.Views.MessageDialog.ShowError("工号不是管理级别,请重试.", "错误");
+                    MessageBoxHelper.ShowError("工号不是管理级别,请重试.", "错误");
                     return;
                 }
                 IsFlag = true;
@@ -278,13 +278,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 String noStr = ZenrarenDecmalTextBoxHandNo.Text.Trim();
                 if (String.IsNullOrEmpty(noStr))
                 {
-                    ElmeVia.Views.MessageDialog.ShowError("手牌号不能为空", "错误");
+                    MessageBoxHelper.ShowError("手牌号不能为空", "错误");
                     return;
                 }
                 GarviTro.base_hand_info handModel = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetNoHandModel(noStr);
                 if (null == handModel)
                 {
-                    ElmeVia.Views.MessageDialog.ShowError("手牌不存在", "错误");
+                    MessageBoxHelper.ShowError("手牌不存在", "错误");
                     return;
                 }
                 // Only the first looked-up hand is kept. A value passed in by the caller is not
@@ -296,7 +296,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 switch (m_eHandType)
                 {
                     case HandType.HandLock:
-                        handModel.i_status = (int)GarviTro.Model.HandState.Stop;
+                        handModel.i_status = (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusSuoDing;
                         GarviTro.BLL.BaseDataManagement.HandManager.Instance.UpdateHand(handModel);
                         break;
                     case HandType.HandUnlock:
@@ -305,18 +305,18 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                             // hand with an open bill number goes back to Use; otherwise it goes to
                             // Empty.
                             if (null == handModel.i_status ||
-                                (int)GarviTro.Model.HandState.Stop != handModel.i_status)
+                                (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusSuoDing != handModel.i_status)
                             {
-                                ElmeVia.Views.MessageDialog.ShowError("手牌未处于锁定状态", "错误");
+                                MessageBoxHelper.ShowError("手牌未处于锁定状态", "错误");
                                 return;
                             }
                             if (!String.IsNullOrEmpty(handModel.v_dd_no))
                             {
-                                handModel.i_status = (int)GarviTro.Model.HandState.Use;
+                                handModel.i_status = (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusShiYong;
                             }
                             else
                             {
-                                handModel.i_status = (int)GarviTro.Model.HandState.Empty;
+                                handModel.i_status = (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusKongXian;
                             }
                            GarviTro.BLL.BaseDataManagement.HandManager.Instance.UpdateHand(handModel);
                         }
@@ -326,10 +326,10 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         // only asked about hands that can be cleared.
                         if (!ElmeVia.Modules.HandManagers.HandInfoManager.IsHandClearBillMessage(handModel, ref strTextError))
                         {
-                            ElmeVia.Views.MessageDialog.ShowError(strTextError, "错误");
+                            MessageBoxHelper.ShowError(strTextError, "错误");
                             return;
                         }
-                        if (!ElmeVia.Views.MessageDialog.ShowAsk(String.Format("是否清除手牌{0}的账单信息？", handModel.v_no), "错误"))
+                        if (!MessageBoxHelper.ShowAsk(String.Format("是否清除手牌{0}的账单信息？", handModel.v_no), "错误"))
                         {
                             return;
                         }
@@ -341,7 +341,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         Boolean isSuccess = VeltaVia.Modules.SmartCabinetLock.SmartCabinetLockManagment.ClearSmartLockHandInfo(handModel, false);
                         if (!isSuccess)
                         {
-                            ElmeVia.Views.MessageDialog.ShowError("清除："+ m_handInfo.v_no +" 维修柜智能锁，失败！", "错误");
+                            MessageBoxHelper.ShowError("清除："+ m_handInfo.v_no +" 维修柜智能锁，失败！", "错误");
                             VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("智能锁", "清除维修柜智能锁:" + m_handInfo.v_no + " 失败！", 0);
                         }
                         else
@@ -362,9 +362,9 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     case HandType.HandGroups:
                         {
                             if (null == handModel.i_status ||
-                                (int)GarviTro.Model.HandState.Use != handModel.i_status)
+                                (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusShiYong != handModel.i_status)
                             {
-                                ElmeVia.Views.MessageDialog.ShowError("不是在使用中的手牌无法编组", "错误");
+                                MessageBoxHelper.ShowError("不是在使用中的手牌无法编组", "错误");
                                 return;
                             }
                             if (!OpenHandGroupWindow(handModel)) 
@@ -376,9 +376,9 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     case HandType.DepartureHandGroups:
                         {
                             if (null == handModel.i_status ||
-                                (int)GarviTro.Model.HandState.Empty != handModel.i_status)
+                                (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusKongXian != handModel.i_status)
                             {
-                                ElmeVia.Views.MessageDialog.ShowError("不是已离店的手牌无法编组", "错误");
+                                MessageBoxHelper.ShowError("不是已离店的手牌无法编组", "错误");
                                 return;
                             }
                             if (!OpenHandGroupWindow(handModel))
@@ -393,9 +393,9 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                             // Use and its bill amount is 0. A hand in Use with a zero amount, or a
                             // hand not in Use with a nonzero amount, still goes to checkout.
                             if ((null == handModel.i_status ||
-                                (int)GarviTro.Model.HandState.Use != handModel.i_status) && 0 == handModel.f_dd_money)
+                                (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusShiYong != handModel.i_status) && 0 == handModel.f_dd_money)
                             {
-                                ElmeVia.Views.MessageDialog.ShowError("手牌是否未开台,或结算额为0,无法结账", "错误");
+                                MessageBoxHelper.ShowError("手牌是否未开台,或结算额为0,无法结账", "错误");
                                 return;
                             }
                             VeltaVia.Modules.CheckoutManager.CheckoutManager.StripButtonCheckOutTable(handModel, false, true);
@@ -407,9 +407,9 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     case HandType.TheTechnician:
                         {
                             if (null == handModel.i_status ||
-                               (int)GarviTro.Model.HandState.Use != handModel.i_status)
+                               (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusShiYong != handModel.i_status)
                             {
-                                ElmeVia.Views.MessageDialog.ShowError("不是在使用中的手牌无法编组", "错误");
+                                MessageBoxHelper.ShowError("不是在使用中的手牌无法编组", "错误");
                                 return;
                             }
                             this.Close();
@@ -425,14 +425,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     case HandType.CouponVerification:
                         {
                             if (null == handModel.i_status ||
-                              (int)GarviTro.Model.HandState.Use != handModel.i_status)
+                              (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusShiYong != handModel.i_status)
                             {
-                                ElmeVia.Views.MessageDialog.ShowError("不是在使用中的手牌无法编组", "错误");
+                                MessageBoxHelper.ShowError("不是在使用中的手牌无法编组", "错误");
                                 return;
                             }
                             if (String.IsNullOrEmpty(handModel.v_dd_no))
                             {
-                                ElmeVia.Views.MessageDialog.ShowError("手环账单编号为空,无法验证.", "错误");
+                                MessageBoxHelper.ShowError("手环账单编号为空,无法验证.", "错误");
                                 return;
                             }
                             this.Close();
@@ -453,13 +453,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         {
             if (String.IsNullOrEmpty(handModel.v_zuhao_no))
             {
-                ElmeVia.Views.MessageDialog.ShowError("手牌编组为空无法编组", "错误");
+                MessageBoxHelper.ShowError("手牌编组为空无法编组", "错误");
                 return false;
             }
             List<GarviTro.base_hand_info> list = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetZuHaoNoHandModel(handModel.v_zuhao_no);
             if (null == list || list.Count == 0)
             {
-                ElmeVia.Views.MessageDialog.ShowError("手牌编组为空无法编组", "错误");
+                MessageBoxHelper.ShowError("手牌编组为空无法编组", "错误");
                 return false;
             }
             // This window closes before the modal group window opens. The caller then reaches the
@@ -499,7 +499,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 String uCode = VeltaVia.Modules.SmartCabinetLock.SmartCabinetLockManagment.GetCabinetLockUniqueCode();
                 if (string.IsNullOrEmpty(uCode))
                 {
-                    ElmeVia.Views.MessageDialog.ShowError("设备注册码不存在", "错误");
+                    MessageBoxHelper.ShowError("设备注册码不存在", "错误");
                     return;
                 }
                 handInfo = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetLockHandModel(uCode);
@@ -507,7 +507,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 {
                     // No hand is bound to this device code. The text is selected and focused so
                     // the number can be typed by hand instead.
-                    ElmeVia.Views.MessageDialog.ShowError("设备：" + uCode + " 与手牌未绑定，请提交管理重新设置绑定", "错误");
+                    MessageBoxHelper.ShowError("设备：" + uCode + " 与手牌未绑定，请提交管理重新设置绑定", "错误");
                     ZenrarenDecmalTextBoxHandNo.SelectAll();
                     ZenrarenDecmalTextBoxHandNo.Focus();
                     return;

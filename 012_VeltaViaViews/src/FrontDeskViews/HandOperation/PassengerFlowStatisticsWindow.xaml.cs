@@ -90,7 +90,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         {
             if (this.dtpStartDate.SelectedDateTime > this.dtpEndDate.SelectedDateTime)
             {
-                TzxShowBox.Show("开始时间不能小于结束日期！", "提示", TzxShowBoxButton.OK, TzxShowBoxIcon.Question);
+                MessageBoxHelper.Show("开始时间不能小于结束日期！", "提示", TzxShowBoxButton.OK, TzxShowBoxIcon.Question);
                 return;
             }
 
@@ -203,7 +203,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         }
 
                         //未结案的数据
-                        if (handModel.i_status == (int)HandStatus.InUse)
+                        if (handModel.i_status == (int)HandStatus.HandStatusShiYong)
                         {
                             var orderInfoModel = BillsManager.Instance.GetBillOrderDataModel(handModel.v_dd_no);
                             if (orderInfoModel != null)
@@ -272,7 +272,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         }
                     }
 
-                    var syHandList = handInfoList.Where(a => a.i_status != (int)HandStatus.InUse).ToList();
+                    var syHandList = handInfoList.Where(a => a.i_status != (int)HandStatus.HandStatusShiYong).ToList();
                     if (syHandList != null && syHandList.Count > 0)
                     {
                         handTypeInfo.SyHandNumber = syHandList.Count;
@@ -360,7 +360,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             {
                 foreach (var item in malHandList)
                 {
-                    if (item.i_status == (int)HandStatus.InUse)
+                    if (item.i_status == (int)HandStatus.HandStatusShiYong)
                     {
                         if (string.IsNullOrEmpty(item.v_dd_no))
                             continue;

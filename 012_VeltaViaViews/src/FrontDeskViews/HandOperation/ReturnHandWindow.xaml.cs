@@ -45,18 +45,18 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             string handNo = ZenrarenDecmalTextBoxHandNo.Text.Trim();
             if (string.IsNullOrEmpty(handNo))
             {
-                DialogBox.Msg("手牌号为空", "提示");
+                MessageBoxHelper.Msg("手牌号为空", "提示");
                 return;
             }
             var handInfo = HandManager.Instance.GetNoHandModel(handNo);
             if (handInfo == null)
             {
-                DialogBox.Msg("手牌信息不存在", "提示");
+                MessageBoxHelper.Msg("手牌信息不存在", "提示");
                 return;
             }
             else if (handInfo.i_status != 1)
             {
-                DialogBox.Msg("非占用手牌，不能还牌", "提示");
+                MessageBoxHelper.Msg("非占用手牌，不能还牌", "提示");
                 return;
             }
 
@@ -73,7 +73,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 {
                     if (order_items.Count > 0)
                     {
-                        DialogBox.Msg("有酒水点单未结算，无法还牌", "提示");
+                        MessageBoxHelper.Msg("有酒水点单未结算，无法还牌", "提示");
                         return;
                     }
                 }
@@ -87,7 +87,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 {
                     if (order_items.Count > 1)
                     {
-                        DialogBox.Msg("有酒水点单未结算，无法还牌", "提示");
+                        MessageBoxHelper.Msg("有酒水点单未结算，无法还牌", "提示");
                         return;
                     }
                     var order_item = order_items.FirstOrDefault();
@@ -95,7 +95,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     {
                         if (order_item.i_ydc != 1)
                         {
-                            DialogBox.Msg("有酒水点单未结算，无法还牌", "提示");
+                            MessageBoxHelper.Msg("有酒水点单未结算，无法还牌", "提示");
                             return;
                         }
 
@@ -105,7 +105,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                             double _timeOutMinutes = (DateTime.Now - order_item.t_place_order_time.Value).TotalMinutes;
                             if (_timeOutMinutes > i_ordertime_limit)
                             {
-                                DialogBox.Msg("无法直接还牌，请结算出品后再操作", "提示");
+                                MessageBoxHelper.Msg("无法直接还牌，请结算出品后再操作", "提示");
                                 return;
                             }
                             else
@@ -131,13 +131,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             {
                 if (handInfo.f_dd_money != 0)
                 {
-                    DialogBox.Msg("有酒水点单未结算，不能还牌", "提示");
+                    MessageBoxHelper.Msg("有酒水点单未结算，不能还牌", "提示");
                     return;
                 }
 
                 if (order_info.f_deposit_money > 0)
                 {
-                    DialogBox.Msg("有订金未首台结算，不能还牌", "提示");
+                    MessageBoxHelper.Msg("有订金未首台结算，不能还牌", "提示");
                     return;
                 }
 
@@ -176,7 +176,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // stays emptied.
             if (!result3)
             {
-                DialogBox.Msg("智能锁清除手牌[" + handInfo.v_no + "]信息失败", "提示");
+                MessageBoxHelper.Msg("智能锁清除手牌[" + handInfo.v_no + "]信息失败", "提示");
                 SystemLogger.InsertLoggerToSystem(GarviTro.ZenrarenDBEntityLibrary.CommonData.SystemLogType, "智能锁清除手牌[" + handInfo.v_no + "]信息失败", 0);
             }
 
@@ -250,7 +250,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 string uniqueCode = SmartCabinetLockManagment.GetCabinetLockUniqueCode();
                 if (string.IsNullOrEmpty(uniqueCode))
                 {
-                    DialogBox.Msg("获取智能锁唯一码失败", "提示");
+                    MessageBoxHelper.Msg("获取智能锁唯一码失败", "提示");
                     return;
                 }
 
@@ -259,7 +259,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 handInfo = HandManager.Instance.GetLockHandModel(uniqueCode);
                 if (handInfo == null)
                 {
-                    DialogBox.Msg("智能柜[" + uniqueCode + "]无对应手牌", "提示");
+                    MessageBoxHelper.Msg("智能柜[" + uniqueCode + "]无对应手牌", "提示");
                     ZenrarenDecmalTextBoxHandNo.SelectAll();
                     ZenrarenDecmalTextBoxHandNo.Focus();
                     return;

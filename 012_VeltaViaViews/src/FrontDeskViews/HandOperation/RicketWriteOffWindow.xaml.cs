@@ -93,7 +93,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // An empty box is refused; whitespace alone passes and is used as a substring match.
             if (string.IsNullOrEmpty(keyword))
             {
-                MsgBox.Show("Please enter a name or telephone number.", "Prompt");
+                MessageBoxHelper.Show("Please enter a name or telephone number.", "Prompt");
             }
             else
             {
@@ -155,13 +155,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // Null checks come first so the status test never dereferences a missing record.
             if (SelectNotUsedTicketRecordModel == null || SelectNotUsedTicketRecordModel.TicketRecordModel == null)
             {
-                MsgBox.Show("Please select an unused ticket.", "Prompt");
+                MessageBoxHelper.Show("Please select an unused ticket.", "Prompt");
             }
             else if (SelectNotUsedTicketRecordModel.TicketRecordModel != null && SelectNotUsedTicketRecordModel.TicketRecordModel.i_status == 1)
             {
                 // Only status 1 is refused here; a selection always comes from the unused grid,
                 // which was filtered on status 0.
-                MsgBox.Show("This ticket has already been used.", "Prompt");
+                MessageBoxHelper.Show("This ticket has already been used.", "Prompt");
             }
             else
             {

@@ -13,6 +13,7 @@ using VeltaVia.Modules.CheckoutManager;
 using ElmeVia.Modules.HandManagers;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Views.FrontDeskViews.Checkout;
+using VallaNia.Models.Model;
 
 namespace VeltaVia.Views.FrontDeskViews.HandOperation
 {

@@ -294,7 +294,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // The save requires an item from the item combo box.
             if (SelectedItemsData == null)
             {
-                CalneZa.UI.TzxPopupWindow.ShowAndPrompt("您还没有选择钟牌！", "提示");
+                MessageBoxHelper.ShowAndPrompt("您还没有选择钟牌！", "提示");
                 return;
             }
             //把以价前的数据给清空了
@@ -317,7 +317,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             if (updateStauts)
             {
                 //本地消费项目 更新成功
-                CalneZa.UI.TzxPopupWindow.ShowAndPrompt("本地消费项目 更新成功", "提示");
+                MessageBoxHelper.ShowAndPrompt("本地消费项目 更新成功", "提示");
                 // The log records the operator and the order number of the clock tag. It is
                 // written only when the item update succeeded.
                 string contentStr = string.Format("钟牌操作：操作人：{0}，工号：{1}，钟牌编号：{2}。", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, m_handModel.v_dd_no);

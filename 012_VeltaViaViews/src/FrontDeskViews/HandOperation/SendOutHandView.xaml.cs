@@ -57,8 +57,8 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         private List<base_time_rules> _AllItemsTimeWayData;
         private emp_staff_info _SelectDestClerkData;
         private List<emp_staff_info> _AllDestClerkDataList;
-        private TzxDataGridModel _SelectDataGridModel;
-        private ObservableCollection<TzxDataGridModel> _DataGridModelList;
+        private ZenrarenDataGridModel _SelectDataGridModel;
+        private ObservableCollection<ZenrarenDataGridModel> _DataGridModelList;
         private string _LabGroup;
         private List<base_cashier_way> _CashierWayList;
         private base_cashier_way m_SelectCashierWay;
@@ -85,13 +85,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             set { _AllDestClerkDataList = value; OnPropertyChanged("AllDestClerkDataList"); }
         }
 
-        public TzxDataGridModel SelectDataGridModel
+        public ZenrarenDataGridModel SelectDataGridModel
         {
             get { return _SelectDataGridModel; }
             set {  _SelectDataGridModel = value; OnPropertyChanged("SelectDataGridModel"); }
         }
 
-        public ObservableCollection<TzxDataGridModel> DataGridModelList
+        public ObservableCollection<ZenrarenDataGridModel> DataGridModelList
         {
             get { return _DataGridModelList; }
             set { _DataGridModelList = value; OnPropertyChanged("DataGridModelList"); }
@@ -123,7 +123,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         public base_goods_info m_GoodsModel;
         public sale_package_data m_SalePackageModel;
         public int itemType = -1;
-        public ObservableCollection<TzxDataGridModel> m_DataGridModelList;
+        public ObservableCollection<ZenrarenDataGridModel> m_DataGridModelList;
         public mem_data m_memData;
         public decimal m_i_open_start_deposit_money = 0;            //开台时，默认的押金金额
         public int m_i_deposit_money_cashier_way = 0;               //开台时，默认的押金金额支付渠道
@@ -131,7 +131,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         {
             AllItemsTimeWayData = new List<base_time_rules>();
             AllDestClerkDataList = new List<emp_staff_info>();
-            DataGridModelList = new ObservableCollection<TzxDataGridModel>();
+            DataGridModelList = new ObservableCollection<ZenrarenDataGridModel>();
             LabGroup = "";
             CashierWayList = new List<base_cashier_way>();
             InitializeComponent();
@@ -412,14 +412,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     // then rejects the empty number and returns false.
                     if (string.IsNullOrEmpty(TextBoxHandNo.Text.Trim()))
                     {
-                        TzxMessageBox.ShowMsgTipFail("请输入手牌号", "提示");
+                        MessageBoxHelper.ShowMsgTipFail("请输入手牌号", "提示");
                     }
                     if (!AddHandCoinMeans())
                     {
                         return;
                     }
                     break;
-                case SoftVersionType.BathCenter:
+                case SoftVersionType.SoftVersionTypeBathCenter:
                     break;
                 default:
                     break;
@@ -441,12 +441,12 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 //先判断手牌号是否有，再判断房间号，最后判断是否存在已经发放
                 if (DataGridModelList.Count == 0 || DataGridModelList == null)
                 {
-                    TzxMessageBox.ShowException("请添加至列表", "提示");
+                    MessageBoxHelper.ShowException("请添加至列表", "提示");
                     return;
                 }
                 else if (DataGridModelList.Where(e => e.CashierWay != null && e.CashierWay.i_payment_type == 15 && e.HandInfoData.i_status == 0).ToList().Count>1)
                 {
-                    TzxMessageBox.ShowException("存在两个智能柜锁，会带来单张存在多个押金，请处理", "提示");
+                    MessageBoxHelper.ShowException("存在两个智能柜锁，会带来单张存在多个押金，请处理", "提示");
                     return;
                 }
                 // When smart locks are enabled, this either writes the single card now or sets
@@ -499,13 +499,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             base_room_Info roomInfoModel = RoomInfoManager.Instance.getCzzlLbModelByNo(TextBoxRoomNo.Text.Trim());
             if (roomInfoModel == null)
             {
-                TzxMessageBox.ShowException("该包厢不存在，请重新输入", "提示");
+                MessageBoxHelper.ShowException("该包厢不存在，请重新输入", "提示");
                 return isSuccess;
             }
             // Only a room in status 0 can be opened from this window.
             if (roomInfoModel.i_status != 0)
             {
-                TzxMessageBox.ShowException("该包厢不是空闲状态，请重新输入", "提示");
+                MessageBoxHelper.ShowException("该包厢不是空闲状态，请重新输入", "提示");
                 return isSuccess;
             }
 
@@ -561,7 +561,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             bool isSuccess = false;
 
             //判断是否存在需要支付押金的智能柜锁手牌
-            TzxDataGridModel yjGridModel = DataGridModelList.FirstOrDefault(e => e.HandInfoData.i_status == 0 && e.CashierWay!=null && e.CashierWay.i_payment_type == 15 && e.YajinMoney>0);
+            ZenrarenDataGridModel yjGridModel = DataGridModelList.FirstOrDefault(e => e.HandInfoData.i_status == 0 && e.CashierWay!=null && e.CashierWay.i_payment_type == 15 && e.YajinMoney>0);
             string resultMsg = null;
             string ddNo ;
             //执行以一单一发放全部的先询问押金再操作
@@ -588,7 +588,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     HandInfoManager.SendOutHand(yjGridModel,LabGroup,ref resultMsg,ddNo);
                     if (!string.IsNullOrEmpty(resultMsg))
                     {
-                        TzxMessageBox.ShowMsgTipFail(resultMsg, "提示");
+                        MessageBoxHelper.ShowMsgTipFail(resultMsg, "提示");
                     }
 
                     if (yjGridModel != null && yjGridModel.HandInfoData != null && yjGridModel.HandInfoData.i_room_pk > 0)
@@ -630,7 +630,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             }
             if (!string.IsNullOrWhiteSpace(allResultMsg))
             {
-                TzxMessageBox.ShowMsgTipFail(allResultMsg, "提示");
+                MessageBoxHelper.ShowMsgTipFail(allResultMsg, "提示");
             }
 
             #region 押金打印
@@ -706,7 +706,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     else if (DataGridModelList.Count > 1)
                     {
                         //发放多张
-                        TzxMessageBox.ShowMsgTipFail("只能发放一张手牌，其余手牌请更改使用为吃住模式", "提示");
+                        MessageBoxHelper.ShowMsgTipFail("只能发放一张手牌，其余手牌请更改使用为吃住模式", "提示");
                         return result;
                     }
                 }
@@ -727,16 +727,16 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         bool onSendSmartLockHand(decimal start)
         {
             bool result = false;
-            TzxDataGridModel tempDataGridModel = DataGridModelList.FirstOrDefault();
+            ZenrarenDataGridModel tempDataGridModel = DataGridModelList.FirstOrDefault();
             if (tempDataGridModel == null || tempDataGridModel.HandInfoData == null)
             {
-                TzxMessageBox.ShowMsgTipFail("请检查手牌柜锁开启参数，至少选择一张手牌", "提示");
+                MessageBoxHelper.ShowMsgTipFail("请检查手牌柜锁开启参数，至少选择一张手牌", "提示");
                 return result;
             }
             base_hand_info handInfo = HandManager.Instance.GetNoHandModel(tempDataGridModel.HandInfoData.v_no);
             if (handInfo == null)
             {
-                TzxMessageBox.ShowMsgTipFail("扣减失败手牌记录不存在", "提示");
+                MessageBoxHelper.ShowMsgTipFail("扣减失败手牌记录不存在", "提示");
                 return result;
             }
             // A hand with no lock ISN is not written to a card. It is only logged, and the method
@@ -749,14 +749,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 string smartCode = SmartCabinetLockManagment.GetCabinetLockUniqueCode();
                 if (string.IsNullOrEmpty(smartCode))
                 {
-                    TzxMessageBox.ShowMsgTipFail("获取智能开柜识别参数号失败，请重试", "提示");
+                    MessageBoxHelper.ShowMsgTipFail("获取智能开柜识别参数号失败，请重试", "提示");
                     return result;
                 }
                 SystemLogger.InsertLoggerToSystem("手牌操作", serviceInfo, 0);
                 result = ReduceHandCoinMeansOfSmartId(handInfo, start);
                 if (!result)
                 {
-                    TzxMessageBox.ShowMsgTipFail("手牌智能开柜失败，请重组", "提示");
+                    MessageBoxHelper.ShowMsgTipFail("手牌智能开柜失败，请重组", "提示");
                     return result;
                 }
 
@@ -856,13 +856,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         {
             if (string.IsNullOrEmpty(TextBoxHandNo.Text.Trim()))
             {
-                TzxMessageBox.ShowException("请正确输入手牌号", "提示");
+                MessageBoxHelper.ShowException("请正确输入手牌号", "提示");
                 return false;
             }
             m_handModel = HandManager.Instance.GetNoHandModel(TextBoxHandNo.Text.Trim());
             if (m_handModel == null)
             {
-                TzxMessageBox.ShowException("对不起，未知该手牌信息，请检查手牌号是否正确", "提示");
+                MessageBoxHelper.ShowException("对不起，未知该手牌信息，请检查手牌号是否正确", "提示");
                 return false;
             }
             base_room_Info roomModel = null;
@@ -871,12 +871,12 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 roomModel = RoomInfoManager.Instance.getCzzlLbModelByNo(TextBoxRoomNo.Text.Trim());
                 if (roomModel == null)
                 {
-                    TzxMessageBox.ShowException("该包厢不存在，请重新输入", "提示");
+                    MessageBoxHelper.ShowException("该包厢不存在，请重新输入", "提示");
                     return false;
                 }
                 else if (roomModel.i_status == 3)
                 {
-                    TzxMessageBox.ShowException("该房间被损坏，不能使用该房间发放手牌", "提示");
+                    MessageBoxHelper.ShowException("该房间被损坏，不能使用该房间发放手牌", "提示");
                     return false;
                 }
             }
@@ -886,7 +886,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             //检测相同手牌是否已在列表中
             if (DataGridModelList.Where(e => e.HandInfoData.pk == m_handModel.pk).ToList().Count > 0)
             {
-                TzxMessageBox.ShowException("相同手牌不能同时发放", "提示");
+                MessageBoxHelper.ShowException("相同手牌不能同时发放", "提示");
                 return false;
             }
             switch (m_handType)
@@ -896,7 +896,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     // are copied onto the shared hand model before it is added.
                     if (m_handModel.i_status != 0)
                     {
-                        TzxMessageBox.ShowException("该手牌必须是可操作状态的", "提示");
+                        MessageBoxHelper.ShowException("该手牌必须是可操作状态的", "提示");
                         return false;
                     }
                     if (roomModel != null)
@@ -915,14 +915,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     // When merging, hands in status 2 or 3 are refused.
                     if (m_handModel.i_status == 3 || m_handModel.i_status == 2)
                     {
-                        TzxMessageBox.ShowException("该手牌状态不允许合单", "提示");
+                        MessageBoxHelper.ShowException("该手牌状态不允许合单", "提示");
                         return false;
                     }
 
                     // In lobby mode, an empty hand (status 0) cannot be merged into a group.
                     if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.HandLobbyPattern && m_handModel.i_status == 0)
                     {
-                        TzxMessageBox.ShowException("只有迎宾界面可以发放空墙往空房间里面", "提示");
+                        MessageBoxHelper.ShowException("只有迎宾界面可以发放空墙往空房间里面", "提示");
                         return false;
                     }
 
@@ -935,7 +935,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         if (m_handModel.i_status == 1)
                         {
                             if (m_handModel.i_room_pk > 0 && m_handModel.i_room_pk != roomModel.pk)
-                                if (!TzxMessageBox.ShowYesNoAndTipMsg("对不起，房间号不相同，你确定要调整 这张单至新的房间嘛", "提示"))
+                                if (!MessageBoxHelper.ShowYesNoAndTipMsg("对不起，房间号不相同，你确定要调整 这张单至新的房间嘛", "提示"))
                                 {
                                     isJoin = false;
                                 }
@@ -961,7 +961,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             }
 
 
-            TzxDataGridModel handModel = new TzxDataGridModel();
+            ZenrarenDataGridModel handModel = new ZenrarenDataGridModel();
             handModel.HandInfoData = m_handModel;
             handModel.Remark = TextBoxMark.Text.Trim();
             // The deposit is taken as typed for every row. Whether it is actually charged depends
@@ -1006,7 +1006,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 bool isSet = true;
                 if ((m_ItemModel != null || m_GoodsModel != null || m_SalePackageModel != null) && TextBoxOpenBillItemAmount.InputValue > 0)
                 {
-                    isSet = TzxMessageBox.ShowYesNoAndTipMsg("您输入的数量，将会不起作用，因为还使用了券，你是否还继续呢？(确定为继续，取消为是手动操作)", "提示");
+                    isSet = MessageBoxHelper.ShowYesNoAndTipMsg("您输入的数量，将会不起作用，因为还使用了券，你是否还继续呢？(确定为继续，取消为是手动操作)", "提示");
                 }
 
                 if (!isSet)
@@ -1080,7 +1080,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
             if (SelectDataGridModel == null)
             {
-                TzxMessageBox.ShowException("操作失败，您未选中具体的操作对象", "提示");
+                MessageBoxHelper.ShowException("操作失败，您未选中具体的操作对象", "提示");
                 return;
             }
             switch (m_handType)
@@ -1132,7 +1132,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     // shorter.
                     Height -= 210;
                     break;
-                case SoftVersionType.BathCenter:
+                case SoftVersionType.SoftVersionTypeBathCenter:
                     break;
                 default:
                     break;
@@ -1213,13 +1213,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                             base_hand_info handModel = HandManager.Instance.GetNoHandModel(TextBoxHandNo.Text.Trim());
                             if (handModel == null)
                             {
-                                TzxMessageBox.ShowException("对不起，未知该手牌信息，请检查手牌号是否正确", "提示");
+                                MessageBoxHelper.ShowException("对不起，未知该手牌信息，请检查手牌号是否正确", "提示");
                                 return;
                             }
                             //如果当前的手牌和列表的最后一条一样则保存
                             if (DataGridModelList != null && DataGridModelList.Count > 0)
                             {
-                                TzxDataGridModel tzxDataGridModel = DataGridModelList.Last();
+                                ZenrarenDataGridModel tzxDataGridModel = DataGridModelList.Last();
                                 // Entering a hand that is already the last list row means "done",
                                 // so it saves instead of adding the hand again.
                                 if (handModel.pk == tzxDataGridModel.HandInfoData.pk)
@@ -1290,7 +1290,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                             }
                             else
                             {
-                                TzxMessageBox.ShowException("请正确输入手牌号", "提示");
+                                MessageBoxHelper.ShowException("请正确输入手牌号", "提示");
                             }
                         }
                         break;
@@ -1490,13 +1490,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                             base_hand_info handModel = HandManager.Instance.GetNoHandModel(TextBoxHandNo.Text.Trim());
                             if (handModel == null)
                             {
-                                TzxMessageBox.ShowException("对不起，未知该手牌信息，请检查手牌号是否正确", "提示");
+                                MessageBoxHelper.ShowException("对不起，未知该手牌信息，请检查手牌号是否正确", "提示");
                                 return;
                             }
                             //如果当前的手牌和列表的最后一条一样则保存
                             if (DataGridModelList != null && DataGridModelList.Count > 0)
                             {
-                                TzxDataGridModel tzxDataGridModel = DataGridModelList.Last();
+                                ZenrarenDataGridModel tzxDataGridModel = DataGridModelList.Last();
                                 if (handModel.pk == tzxDataGridModel.HandInfoData.pk)
                                 {
                                     tzxButtonSave.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
@@ -1553,7 +1553,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                             }
                             else
                             {
-                                TzxMessageBox.ShowException("请正确输入手牌号", "提示");
+                                MessageBoxHelper.ShowException("请正确输入手牌号", "提示");
                             }
                         }
                         break;
@@ -1576,7 +1576,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             {
                 if (string.IsNullOrEmpty(TextBoxHandNo.Text.Trim()))
                 {
-                    TzxMessageBox.ShowException("请正确输入手牌号", "提示");
+                    MessageBoxHelper.ShowException("请正确输入手牌号", "提示");
                     return;
                 }
                 else
@@ -1584,7 +1584,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     handModel = HandManager.Instance.GetNoHandModel(TextBoxHandNo.Text.Trim());
                     if (handModel == null)
                     {
-                        TzxMessageBox.ShowException("手牌不存在，请检查手牌号【" + TextBoxHandNo.Text.Trim() + "】", "提示");
+                        MessageBoxHelper.ShowException("手牌不存在，请检查手牌号【" + TextBoxHandNo.Text.Trim() + "】", "提示");
                         return;
                     }
                 }
@@ -1597,7 +1597,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 string ss = SmartCabinetLockManagment.GetCabinetLockUniqueCode();
                 if (string.IsNullOrEmpty(ss))
                 {
-                    TzxMessageBox.ShowException("读取智能柜锁卡片失败，请重试", "提示");
+                    MessageBoxHelper.ShowException("读取智能柜锁卡片失败，请重试", "提示");
                     return;
                 }
                 else
@@ -1605,7 +1605,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     handModel = HandManager.Instance.GetLockHandModel(ss);
                     if (handModel == null)
                     {
-                        TzxMessageBox.ShowException("手牌不存在，请检查输入信息【" + TextBoxHandNo.Text.Trim() + "】", "提示");
+                        MessageBoxHelper.ShowException("手牌不存在，请检查输入信息【" + TextBoxHandNo.Text.Trim() + "】", "提示");
                         return;
                     }
                 }
@@ -1659,10 +1659,10 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         {
             if (SelectDataGridModel == null)
             {
-                TzxMessageBox.ShowMsgTipFail("请选择需要添加备注的手牌", "提示");
+                MessageBoxHelper.ShowMsgTipFail("请选择需要添加备注的手牌", "提示");
                 return;
             }
-            TzxDataGridModel gridModel = DataGridModelList.FirstOrDefault(a => a.HandInfoData.pk == SelectDataGridModel.HandInfoData.pk);
+            ZenrarenDataGridModel gridModel = DataGridModelList.FirstOrDefault(a => a.HandInfoData.pk == SelectDataGridModel.HandInfoData.pk);
             if (gridModel != null)
             {
                 gridModel.HandInfoData.v_remark = TextBoxMark.Text;
@@ -1853,7 +1853,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 //如果当前的手牌已在列表中则保存
                 if (DataGridModelList != null && DataGridModelList.Count > 0)
                 {
-                    TzxDataGridModel tzxDataGridModel = DataGridModelList.LastOrDefault(a => a.HandInfoData != null && a.HandInfoData.v_no == handModel.v_no);
+                    ZenrarenDataGridModel tzxDataGridModel = DataGridModelList.LastOrDefault(a => a.HandInfoData != null && a.HandInfoData.v_no == handModel.v_no);
                     // Swiping a card already in the list saves. Otherwise the hand number is
                     // filled in and a simulated Enter goes through the normal add path.
                     if (tzxDataGridModel != null && handModel.v_no == tzxDataGridModel.HandInfoData.v_no)
@@ -1900,11 +1900,11 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         {
             if (SelectDataGridModel == null)
             {
-                TzxMessageBox.ShowMsgTipFail("选择需要使用优惠劵的，表格行数据", "提示");
+                MessageBoxHelper.ShowMsgTipFail("选择需要使用优惠劵的，表格行数据", "提示");
             }
             else if (!ThirdPartyCouponVerification.GetThirdPartyCouponStatus())
             {
-                TzxMessageBox.ShowMsgTipFail("请先在【参数设置-->前台-->预约参数设置】开启【开台前台优惠劵验证】", "提示");
+                MessageBoxHelper.ShowMsgTipFail("请先在【参数设置-->前台-->预约参数设置】开启【开台前台优惠劵验证】", "提示");
             }
             else
             {
@@ -1956,7 +1956,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     HandInfoManager.SendOutHand(SelectDataGridModel, LabGroup, ref resultMsg, serviceNo);
                     if (!string.IsNullOrEmpty(resultMsg))
                     {
-                        TzxMessageBox.ShowMsgTipFail(resultMsg, "提示");
+                        MessageBoxHelper.ShowMsgTipFail(resultMsg, "提示");
                     }
 
                     if (SelectDataGridModel != null && SelectDataGridModel.HandInfoData != null && SelectDataGridModel.HandInfoData.i_room_pk > 0)

@@ -89,14 +89,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             }
         }
 
-        private TzxDataGridModel _SelectDataGridModel;
-        public TzxDataGridModel SelectDataGridModel
+        private ZenrarenDataGridModel _SelectDataGridModel;
+        public ZenrarenDataGridModel SelectDataGridModel
         {
             get { return _SelectDataGridModel; }
             set { _SelectDataGridModel = value; this.OnPropertyChanged("SelectDataGridModel"); }
         }
-        private ObservableCollection<TzxDataGridModel> _DataGridModelList = new ObservableCollection<TzxDataGridModel>();
-        public ObservableCollection<TzxDataGridModel> DataGridModelList
+        private ObservableCollection<ZenrarenDataGridModel> _DataGridModelList = new ObservableCollection<ZenrarenDataGridModel>();
+        public ObservableCollection<ZenrarenDataGridModel> DataGridModelList
         {
             get { return _DataGridModelList; }
             set { _DataGridModelList = value; this.OnPropertyChanged("DataGridModelList"); }
@@ -163,7 +163,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         /// <summary>
         /// 出手牌操作对象列表
         /// </summary>
-        public ObservableCollection<TzxDataGridModel> m_DataGridModelList = null;
+        public ObservableCollection<ZenrarenDataGridModel> m_DataGridModelList = null;
 
         /// <summary>
         /// 会员资料
@@ -435,7 +435,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 case SoftVersionType.MineZo:
                     if (string.IsNullOrEmpty(TextBoxHandNo.Text.Trim()))
                     {
-                        TzxMessageBox.Show("请输入手牌号", "提示");
+                        MessageBoxHelper.Show("请输入手牌号", "提示");
                     }
                     if (!CheckCheckoutInfo())
                     {
@@ -456,13 +456,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 // both stop the save before anything is issued or paid.
                 if (DataGridModelList.Count > 1)
                 {
-                    TzxMessageBox.Show("请选择1个手牌进行储物柜开柜操作", "提示");
+                    MessageBoxHelper.Show("请选择1个手牌进行储物柜开柜操作", "提示");
                     return;
                 }
                 var m_dataGridModel = DataGridModelList.FirstOrDefault();
                 if (m_dataGridModel == null || m_dataGridModel.HandInfoData == null)
                 {
-                    TzxMessageBox.Show("请选择一个手牌进行储物柜开柜操作", "提示");
+                    MessageBoxHelper.Show("请选择一个手牌进行储物柜开柜操作", "提示");
                     return;
                 }
                 // The hand is reloaded by number so that the lock fields come from the stored
@@ -470,7 +470,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 var model = HandManager.Instance.GetNoHandModel(m_dataGridModel.HandInfoData.v_no);
                 if (model == null)
                 {
-                    TzxMessageBox.Show("获取手牌信息失败", "提示");
+                    MessageBoxHelper.Show("获取手牌信息失败", "提示");
                     return;
                 }
                 if (!string.IsNullOrEmpty(model.v_cabinet_lock_isn))
@@ -479,7 +479,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     string uniqueCode = SmartCabinetLockManagment.GetCabinetLockUniqueCode();
                     if (string.IsNullOrEmpty(uniqueCode))
                     {
-                        TzxMessageBox.Show("获取服务器的唯一身份标识失败", "提示");
+                        MessageBoxHelper.Show("获取服务器的唯一身份标识失败", "提示");
                         return;
                     }
                     SystemLogger.InsertLoggerToSystem("智能锁柜", cabinetLockNoDevice);
@@ -487,7 +487,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     bool isWrite = WriteLockCabinet(model, lockNo);
                     if (!isWrite)
                     {
-                        TzxMessageBox.Show("写入锁柜卡号失败，取消牌操作，请检查设备是否接入", "提示");
+                        MessageBoxHelper.Show("写入锁柜卡号失败，取消牌操作，请检查设备是否接入", "提示");
                         return;
                     }
                     // The shoe lock is opened only after the locker card was written and verified.
@@ -508,9 +508,9 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 {
                     // Each deposit opens a modal payment window, so only one idle hand per save
                     // may carry a cashier way. The loop below would otherwise prompt once per row.
-                    if (DataGridModelList.Where(m => m.CashierWay != null && m.HandInfoData.i_status == (int)hand_info_status.HandIdle).ToList().Count > 1)
+                    if (DataGridModelList.Where(m => m.CashierWay != null && m.HandInfoData.i_status == (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusKongXian).ToList().Count > 1)
                     {
-                        TzxMessageBox.ShowWarning("每次只能为一个闲置手牌收取押金", "提示");
+                        MessageBoxHelper.ShowWarning("每次只能为一个闲置手牌收取押金", "提示");
                         return;
                     }
                     foreach (var item in DataGridModelList)
@@ -519,7 +519,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         // payment window and to SendOutHand so the deposit and the issued hand
                         // stay linked.
                         string billsNo = OrderBillManager.createOrderNo();
-                        if (item.HandInfoData.i_status == (int)hand_info_status.HandIdle &&
+                        if (item.HandInfoData.i_status == (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusKongXian &&
     item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariables.TzxPayType.TpayDeposit && item.YajinMoney > 0)
                         {
                             TzxPayManager payManager = TzxPayManager.Instance;
@@ -543,7 +543,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         // The message is shown once per row, so several rows produce several
                         // prompts.
                         HandInfoManager.SendOutHand(item, LabGroup, ref roomHandMessage, billsNo);
-                        TzxMessageBox.Show(roomHandMessage, "提示");
+                        MessageBoxHelper.Show(roomHandMessage, "提示");
                     }
                 }
                 else
@@ -552,13 +552,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     base_room_Info model = RoomInfoManager.Instance.getCzzlLbModelByNo(TextBoxRoomNo.Text.Trim());
                     if (model == null)
                     {
-                        TzxMessageBox.ShowWarning("该台桌不存在，无法进行开台操作", "提示");
+                        MessageBoxHelper.ShowWarning("该台桌不存在，无法进行开台操作", "提示");
                         return;
                     }
-                    // Only a table in the RoomQuick state can be opened directly.
-                    if (model.i_status != (int)room_info_status.RoomQuick)
+                    // Only a free (TableStateKongXian) table can be opened directly.
+                    if (model.i_status != (int)RoomTableState.TableStateKongXian)
                     {
-                        TzxMessageBox.ShowWarning("该台桌不是闲置状态，无法开台", "提示");
+                        MessageBoxHelper.ShowWarning("该台桌不是闲置状态，无法开台", "提示");
                         return;
                     }
                     //酒店发牌的时候判断房间类型是否属于房间租赁（酒店返牌的时候先返牌再返款）
@@ -568,7 +568,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     if (roomType != null && roomType.i_guest_room_rule_pk > 0)
                     {
                         model = null;
-                        TzxMessageBox.ShowWarning("该台桌为客房，无法直接开台", "提示");
+                        MessageBoxHelper.ShowWarning("该台桌为客房，无法直接开台", "提示");
                         return;
                     }
                     // orderNo is created before payment so the deposit and StartOpenTable use the
@@ -615,14 +615,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             {
                 if (DataGridModelList.Count == 0 || DataGridModelList == null)
                 {
-                    TzxMessageBox.ShowWarning("请先添加手牌信息", "提示");
+                    MessageBoxHelper.ShowWarning("请先添加手牌信息", "提示");
                     return;
                 }
                 // The rule is the same as on the table path: at most one idle hand with a
                 // deposit-type cashier way per save.
-                if (DataGridModelList.Where(m => m.CashierWay != null && m.CashierWay.i_payment_type == (int)PublicVariables.TzxPayType.TpayDeposit && m.HandInfoData.i_status == (int)hand_info_status.HandIdle).ToList().Count > 1)
+                if (DataGridModelList.Where(m => m.CashierWay != null && m.CashierWay.i_payment_type == (int)PublicVariables.TzxPayType.TpayDeposit && m.HandInfoData.i_status == (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusKongXian).ToList().Count > 1)
                 {
-                    TzxMessageBox.ShowWarning("每次只能为一个闲置手牌收取押金", "提示");
+                    MessageBoxHelper.ShowWarning("每次只能为一个闲置手牌收取押金", "提示");
                     return;
                 }
                 foreach (var item in DataGridModelList)
@@ -631,7 +631,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     // The bill number is per row, shared by this row's payment and its SendOutHand
                     // call.
                     string billsNo = OrderBillManager.createOrderNo();
-                    if (item.HandInfoData.i_status == (int)hand_info_status.HandIdle &&
+                    if (item.HandInfoData.i_status == (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusKongXian &&
 item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariables.TzxPayType.TpayDeposit && item.YajinMoney > 0)
                     {
                         TzxPayManager payManager = TzxPayManager.Instance;
@@ -653,7 +653,7 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
                         }
                     }
                     HandInfoManager.SendOutHand(item, LabGroup, ref handMessage, billsNo);
-                    TzxMessageBox.Show(handMessage, "提示");
+                    MessageBoxHelper.Show(handMessage, "提示");
                 }
             }
             // Deposit receipts are printed for every row with a positive deposit, using the hand
@@ -710,7 +710,7 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
             }
             // The log records what was typed before the fields are reset below.
             string messag = string.Format("操作员[{0}]{1},添加牌信息。台桌：{2}，手牌：{3}，押金：{4}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, TextBoxHandNo.Text, TextBoxRoomNo.Text, TextBoxYJMoney.Text);
-            SystemLogger.InsertLoggerToSystem(SystemLogType.HandOperationLog, messag);
+            SystemLogger.InsertLoggerToSystem(Constants.HandOperationLog, messag);
             TextBoxHandNo.Text = "";
             // After an add, the table number returns to the one passed in, not to blank.
             TextBoxRoomNo.Text = m_strRoomNo;
@@ -736,13 +736,13 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
         {
             if (string.IsNullOrEmpty(TextBoxHandNo.Text.Trim()))
             {
-                TzxMessageBox.ShowWarning("请输入手牌号", "提示");
+                MessageBoxHelper.ShowWarning("请输入手牌号", "提示");
                 return false;
             }
             var handModel = HandManager.Instance.GetNoHandModel(TextBoxHandNo.Text.Trim());
             if (handModel == null)
             {
-                TzxMessageBox.ShowWarning("该手牌不存在，无法进行牌操作", "提示");
+                MessageBoxHelper.ShowWarning("该手牌不存在，无法进行牌操作", "提示");
                 return false;
             }
             // roomModel stays null when no table number is typed. The hand is then added without
@@ -753,21 +753,21 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
                 roomModel = RoomInfoManager.Instance.getCzzlLbModelByNo(TextBoxRoomNo.Text.Trim());
                 if (roomModel == null)
                 {
-                    TzxMessageBox.ShowWarning("该台桌不存在，无法进行开台操作", "提示");
+                    MessageBoxHelper.ShowWarning("该台桌不存在，无法进行开台操作", "提示");
                     return false;
                 }
                 // A table in use is rejected, but any other status, including non-idle ones, may
                 // be linked.
-                if (roomModel.i_status == (int)room_info_status.RoomUse)
+                if (roomModel.i_status == (int)RoomTableState.TableStateZaiZhu)
                 {
-                    TzxMessageBox.ShowWarning("该台桌正在被使用，无法关联手牌", "提示");
+                    MessageBoxHelper.ShowWarning("该台桌正在被使用，无法关联手牌", "提示");
                     return false;
                 }
                 var roomType = RoomInfoManager.Instance.GetRoomTypeModel(roomModel.i_czlx_pk.Value);
                 if (roomType != null && roomType.i_guest_room_rule_pk > 0)
                 {
                     roomModel = null;
-                    TzxMessageBox.ShowWarning("该台桌为客房，无法关联手牌", "提示");
+                    MessageBoxHelper.ShowWarning("该台桌为客房，无法关联手牌", "提示");
                     return false;
                 }
             }
@@ -775,7 +775,7 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
             // however its number was entered.
             if (DataGridModelList.ToList().Where(e => e.HandInfoData.pk == handModel.pk).ToList().Count > 0)
             {
-                TzxMessageBox.ShowWarning("该手牌已经添加", "提示");
+                MessageBoxHelper.ShowWarning("该手牌已经添加", "提示");
                 return false;
             }
             switch (m_handType)
@@ -783,9 +783,9 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
                 case HandType.SendOutHand:
                     // Issuing requires an idle hand. The remark, table and time rule are copied
                     // onto the loaded hand model here, before the row is built.
-                    if (handModel.i_status != (int)hand_info_status.HandIdle)
+                    if (handModel.i_status != (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusKongXian)
                     {
-                        TzxMessageBox.ShowWarning("该手牌不是闲置状态，无法进行牌操作", "提示");
+                        MessageBoxHelper.ShowWarning("该手牌不是闲置状态，无法进行牌操作", "提示");
                         return false;
                     }
                     handModel.v_remark = TextBoxMark.Text.Trim();
@@ -819,16 +819,16 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
                     // states.
                     if (handModel.i_status == (int)hand_info_status.GuestRoomNoUse || handModel.i_status == (int)hand_info_status.WholeRoomUse)
                     {
-                        TzxMessageBox.ShowWarning("该手牌当前状态无法修改提成", "提示");
+                        MessageBoxHelper.ShowWarning("该手牌当前状态无法修改提成", "提示");
                         return false;
                     }
                     // In lobby pattern an idle hand has not been issued yet, so it has no
                     // commission to change.
                     if (StaticVariables.PublicVariables.CurrentReceptionPattern == StaticVariables.PublicVariables.RoomHandPattern.HandLobbyPattern &&
-                        handModel.i_status == (int)hand_info_status.HandIdle
+                        handModel.i_status == (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusKongXian
                         )
                     {
-                        TzxMessageBox.ShowWarning("该手牌未出牌，无法修改提成", "提示");
+                        MessageBoxHelper.ShowWarning("该手牌未出牌，无法修改提成", "提示");
                         return false;
                     }
                     if (roomModel != null)
@@ -837,11 +837,11 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
                         // For a hand in use, the time rule and remark are left as they are. Only
                         // the table can be overwritten, and only after the operator confirms when
                         // it points to a different table.
-                        if (handModel.i_status == (int)hand_info_status.HandInUse)
+                        if (handModel.i_status == (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusShiYong)
                         {
                             if (handModel.i_room_pk > 0 && handModel.i_room_pk != roomModel.pk)
                             {
-                                isCoverRoomInfo = TzxMessageBox.ShowQuestion("该手牌已经存在其他台桌,是否覆盖原有台桌", "提示");
+                                isCoverRoomInfo = MessageBoxHelper.ShowQuestion("该手牌已经存在其他台桌,是否覆盖原有台桌", "提示");
                             }
                         }
                         else
@@ -865,7 +865,7 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
                     }
                     break;
             }
-            TzxDataGridModel gridModel = new TzxDataGridModel();
+            ZenrarenDataGridModel gridModel = new ZenrarenDataGridModel();
             gridModel.HandInfoData = handModel;
             // The deposit is captured per row at add time. Later edits to the deposit box do not
             // change rows already in the grid.
@@ -934,14 +934,14 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
         {
             if (SelectDataGridModel == null)
             {
-                TzxMessageBox.ShowWarning("请选择要移除的手牌信息", "提示");
+                MessageBoxHelper.ShowWarning("请选择要移除的手牌信息", "提示");
                 return;
             }
             switch (m_handType)
             {
                 case HandType.SendOutHand:
                     string messag = string.Format("操作员[{0}]{1},移除牌信息。手牌：{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectDataGridModel.HandInfoData.v_no);
-                    SystemLogger.InsertLoggerToSystem(SystemLogType.HandOperationLog, messag);
+                    SystemLogger.InsertLoggerToSystem(Constants.HandOperationLog, messag);
                     DataGridModelList.Remove(SelectDataGridModel);
                     break;
                 case HandType.MergeHandSplit:
@@ -949,18 +949,18 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
                     DataGridModelList.Remove(SelectDataGridModel);
                     //删除
                     string messag2 = string.Format("操作员[{0}]{1},移除牌信息。手牌：{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, handInfoModel.v_no);
-                    SystemLogger.InsertLoggerToSystem(SystemLogType.HandOperationLog, messag2);
+                    SystemLogger.InsertLoggerToSystem(Constants.HandOperationLog, messag2);
                     // When a hand in use is removed from the group being edited, it gets a fresh
                     // group number and is saved at once. The other hands keep the current
                     // LabGroup.
-                    if (handInfoModel.i_status == (int)hand_info_status.HandInUse && handInfoModel.v_zuhao_no == LabGroup)
+                    if (handInfoModel.i_status == (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusShiYong && handInfoModel.v_zuhao_no == LabGroup)
                     {
                         // GetHandGroup is also used to start a new group in SendOutHand mode, so
                         // the removed hand lands in a group of its own.
                         handInfoModel.v_zuhao_no = HandManager.Instance.GetHandGroup();
                         HandManager.Instance.UpdateHand(handInfoModel);
                         string mesagk2 = string.Format("操作员[{0}]{1},修改手牌牌组信息。手牌：{2},新组号：{3}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, handInfoModel.v_no, handInfoModel.v_zuhao_no);
-                        SystemLogger.InsertLoggerToSystem(SystemLogType.HandOperationLog, mesagk2);
+                        SystemLogger.InsertLoggerToSystem(Constants.HandOperationLog, mesagk2);
                     }
                     break;
             }
@@ -1120,14 +1120,14 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
                             }
                             else
                             {
-                                TzxMessageBox.ShowWarning("请输入手牌号", "提示");
+                                MessageBoxHelper.ShowWarning("请输入手牌号", "提示");
                             }
                             return;
                         }
                         var handModel = HandManager.Instance.GetNoHandModel(TextBoxHandNo.Text.Trim());
                         if (handModel == null)
                         {
-                            TzxMessageBox.ShowWarning("该手牌不存在，无法进行牌操作", "提示");
+                            MessageBoxHelper.ShowWarning("该手牌不存在，无法进行牌操作", "提示");
                             return;
                         }
                         if (DataGridModelList != null && DataGridModelList.Count > 0)
@@ -1209,13 +1209,13 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
             {
                 if (string.IsNullOrEmpty(TextBoxHandNo.Text.Trim()))
                 {
-                    TzxMessageBox.ShowWarning("请输入手牌号", "提示");
+                    MessageBoxHelper.ShowWarning("请输入手牌号", "提示");
                     return;
                 }
                 handInfo = HandManager.Instance.GetNoHandModel(TextBoxHandNo.Text.Trim());
                 if (handInfo == null)
                 {
-                    TzxMessageBox.ShowWarning("手牌[" + TextBoxHandNo.Text.Trim() + "]不存在", "提示");
+                    MessageBoxHelper.ShowWarning("手牌[" + TextBoxHandNo.Text.Trim() + "]不存在", "提示");
                     return;
                 }
             }
@@ -1226,14 +1226,14 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
                 string cabinetLockNoDevice = SmartCabinetLockManagment.GetCabinetLockUniqueCode();//是通过读取的卡号去查询的模糊键值查询
                 if (string.IsNullOrEmpty(cabinetLockNoDevice))
                 {
-                    TzxMessageBox.ShowWarning("读取锁柜卡号失败", "提示");
+                    MessageBoxHelper.ShowWarning("读取锁柜卡号失败", "提示");
                     return;
                 }
 
                 handInfo = HandManager.Instance.GetLockHandModel(cabinetLockNoDevice);
                 if (handInfo == null)
                 {
-                    TzxMessageBox.ShowWarning("未找到锁柜卡号对应的手牌[" + TextBoxHandNo.Text.Trim() + "]", "提示");
+                    MessageBoxHelper.ShowWarning("未找到锁柜卡号对应的手牌[" + TextBoxHandNo.Text.Trim() + "]", "提示");
                     return;
                 }
             }
@@ -1283,12 +1283,12 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
         {
             if (SelectDataGridModel == null)
             {
-                TzxMessageBox.Show("请选择一条操作信息", "提示");
+                MessageBoxHelper.Show("请选择一条操作信息", "提示");
                 return;
             }
             // The remark is written to the selected row's hand model. Refresh redraws the grid so
             // the change shows.
-            TzxDataGridModel tzxDataGridModel = DataGridModelList.FirstOrDefault(m => m.HandInfoData.pk == SelectDataGridModel.HandInfoData.pk);
+            ZenrarenDataGridModel tzxDataGridModel = DataGridModelList.FirstOrDefault(m => m.HandInfoData.pk == SelectDataGridModel.HandInfoData.pk);
             if (tzxDataGridModel != null)
             {
                 tzxDataGridModel.HandInfoData.v_remark = TextBoxMark.Text;
@@ -1371,7 +1371,7 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
         private void btnMemberSlotCard_Click(object sender, RoutedEventArgs e)
         {
             string consumermsg = string.Format("操作员[{0}]{1},查看会员", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(SystemLogType.HandOperationLog, consumermsg);
+            SystemLogger.InsertLoggerToSystem(Constants.HandOperationLog, consumermsg);
             SeekMemberWindow selectmember = new SeekMemberWindow();
             selectmember.Owner = PublicVariables.CurrentWindow;
             selectmember.MemberData = m_memData;
@@ -1381,7 +1381,7 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
         private void btnEliminateMember_Click(object sender, RoutedEventArgs e)
         {
             string memberinfomsg = string.Format("操作员[{0}]{1},取消会员", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(SystemLogType.HandOperationLog, memberinfomsg);
+            SystemLogger.InsertLoggerToSystem(Constants.HandOperationLog, memberinfomsg);
             this.textBoxMember.Text = "";
             m_memData = null;
         }
@@ -1577,13 +1577,13 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
         {
             if (this.SelectDataGridModel == null)
             {
-                TzxMessageBox.Show("请选择手牌操作信息", "提示");
+                MessageBoxHelper.Show("请选择手牌操作信息", "提示");
                 return;
             }
 
             if (!ThirdPartyCouponVerification.GetThirdPartyCouponStatus())
             {
-                TzxMessageBox.Show("未启用三方券验券模式", "提示");
+                MessageBoxHelper.Show("未启用三方券验券模式", "提示");
                 return;
             }
 
@@ -1628,7 +1628,7 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
                 HandInfoManager.SendOutHand(SelectDataGridModel, LabGroup, ref msg, BillNo);
                 if (!string.IsNullOrEmpty(msg))
                 {
-                    TzxMessageBox.Show(msg, "提示");
+                    MessageBoxHelper.Show(msg, "提示");
                 }
                 // The bell main screen is updated only for a hand linked to a table.
                 if (SelectDataGridModel != null && SelectDataGridModel.HandInfoData != null && SelectDataGridModel.HandInfoData.i_room_pk > 0)

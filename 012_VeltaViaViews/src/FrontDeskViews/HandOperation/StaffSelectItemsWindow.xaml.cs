@@ -504,7 +504,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
             {
 
-                ElmeVia.Utilities.Notification.NotificationManager.nNbpMvBRonK("请选择项目", "温馨提示");
+                MessageBoxHelper.Show("请选择项目", "温馨提示");
 
                 return;
 
@@ -514,7 +514,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
             {
 
-                ElmeVia.Utilities.Notification.NotificationManager.nNbpMvBRonK("消费类型为：" + BasicData.PublicConsumTypes.ConsumeType5, "温馨提示");
+                MessageBoxHelper.Show("消费类型为：" + BasicData.PublicConsumTypes.ConsumeType5, "温馨提示");
 
                 return;
 
@@ -541,7 +541,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // no order to change and the replacement is refused.
             if (this.m_prestoreItem == null)
             {
-                ElmeVia.Utilities.Notification.NotificationManager.nNbpMvBRonK("对不起，未下单不能更换", "温馨提示");
+                MessageBoxHelper.Show("对不起，未下单不能更换", "温馨提示");
 
                 return;
             }
@@ -554,7 +554,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
             {
 
-                ElmeVia.Utilities.Notification.NotificationManager.nNbpMvBRonK("传钟后不能更换项目", "温馨提示");
+                MessageBoxHelper.Show("传钟后不能更换项目", "温馨提示");
 
                 return;
 
@@ -571,7 +571,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
             {
 
-                ElmeVia.Utilities.Notification.NotificationManager.nNbpMvBRonK("替换成功", "温馨提示");
+                MessageBoxHelper.Show("替换成功", "温馨提示");
 
                 // flag stays false unless a replacement succeeded, so the caller can tell a save
                 // from a cancel.

@@ -187,7 +187,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // reloaded.
             if (this.SelectDatagridModel.StatusName == "计费中")
             {
-                TzxMessageWindow.ShowMesage("当前状态不能操作", "提示信息");
+                MessageBoxHelper.ShowMesage("当前状态不能操作", "提示信息");
                 return;
 
             }
@@ -202,7 +202,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 var jfgzModel = GarviTro.BLL.BaseDataManagement.TimeRulesManager.Instance.getJfgzModel((int)handInfo.i_jfgz_pk);
                 if (jfgzModel == null)
                 {
-                    TzxMessageWindow.ShowMesage("房间使用的计费规则不存在", "提示信息");
+                    MessageBoxHelper.ShowMesage("房间使用的计费规则不存在", "提示信息");
                     return;
                 }
                 // When the billing rule sets i_xs_fwf to 1, the paused service-fee time is tracked
@@ -250,7 +250,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 var jfgzModel = GarviTro.BLL.BaseDataManagement.TimeRulesManager.Instance.getJfgzModel((int)roomInfo.i_jfgz_pk);
                 if (jfgzModel == null)
                 {
-                    TzxMessageWindow.ShowMesage("房间使用的计费规则不存在", "提示信息");
+                    MessageBoxHelper.ShowMesage("房间使用的计费规则不存在", "提示信息");
                     return;
                 }
                 if (jfgzModel.i_xs_fwf == 1)
@@ -325,7 +325,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // record.
             if (this.SelectDatagridModel.StatusName == "暂停")
             {
-                TzxMessageWindow.ShowMesage("当前状态不能操作", "提示信息");
+                MessageBoxHelper.ShowMesage("当前状态不能操作", "提示信息");
                 return;
             }
 
@@ -375,7 +375,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         {
             if (SelectDatagridModel == null)
             {
-                TzxMessageWindow.ShowMesage("请先选择要操作的记录", "提示信息");
+                MessageBoxHelper.ShowMesage("请先选择要操作的记录", "提示信息");
                 return false;
             }
             roomInfo = null;
@@ -385,14 +385,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 handInfo = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandModel(SelectDatagridModel.Pk);
                 if (handInfo == null)
                 {
-                    TzxMessageWindow.ShowMesage("手牌记录不存在或者已开房", "提示信息");
+                    MessageBoxHelper.ShowMesage("手牌记录不存在或者已开房", "提示信息");
                     return false;
                 }
                 // A hand is usable only while i_status is 1. Any other value is reported with the
                 // same message as a missing record.
                 if (handInfo.i_status != 1)
                 {
-                    TzxMessageWindow.ShowMesage("手牌记录不存在或者已开房", "提示信息");
+                    MessageBoxHelper.ShowMesage("手牌记录不存在或者已开房", "提示信息");
                     return false;
                 }
             }
@@ -401,14 +401,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 roomInfo = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModel(SelectDatagridModel.Pk);
                 if (roomInfo == null)
                 {
-                    TzxMessageWindow.ShowMesage("房间记录不存在", "提示信息");
+                    MessageBoxHelper.ShowMesage("房间记录不存在", "提示信息");
                     return false;
                 }
                 // Rooms with i_op_type 1 are not time-billed. This matches the filter used when
                 // the list is loaded.
                 if (roomInfo.i_op_type == 1)
                 {
-                    TzxMessageWindow.ShowMesage("该房间不是计时状态", "提示信息");
+                    MessageBoxHelper.ShowMesage("该房间不是计时状态", "提示信息");
                     return false;
                 }
             }

@@ -145,7 +145,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     {
                         if (roomInforModel == null)
                         {
-                            TZXMessageBox.ShowErrorMessage(StaticVariables.Prompt.Failure_EmptyRoomInforModel, StaticVariables.MessageBoxTitle.REMIND);
+                            MessageBoxHelper.ShowErrorMessage(StaticVariables.Prompt.Failure_EmptyRoomInforModel, StaticVariables.MessageBoxTitle.REMIND);
                             return;
                         }
                         else
@@ -161,7 +161,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     {
                         if (handInforModel == null)
                         {
-                            TZXMessageBox.ShowErrorMessage(StaticVariables.Prompt.Failure_EmptyHandInforModel, StaticVariables.MessageBoxTitle.REMIND);
+                            MessageBoxHelper.ShowErrorMessage(StaticVariables.Prompt.Failure_EmptyHandInforModel, StaticVariables.MessageBoxTitle.REMIND);
                             return;
                         }
                         else
@@ -262,25 +262,25 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             //非空验证
             if (SelectCashierWay == null)
             {
-                TZXMessageBox.ShowErrorMessage(Prompt.Failure_InputCashierWay, MessageBoxTitle.REMIND);
+                MessageBoxHelper.ShowErrorMessage(Prompt.Failure_InputCashierWay, MessageBoxTitle.REMIND);
                 return;
             }
             // An empty amount is accepted only for a refund through the verification-code payment
             // type (15). Every collection, and every refund by another method, needs an amount.
             if (string.IsNullOrEmpty(txtUpdateDepositMoney.Text.Trim()) && (RadioButtonsCollectDeposit.IsChecked.GetValueOrDefault() || SelectCashierWay.i_payment_type.GetValueOrDefault() != VerifyCodePaymentType))
             {
-                TZXMessageBox.ShowErrorMessage(Prompt.Failure_ValidateDepositMoney, MessageBoxTitle.REMIND);
+                MessageBoxHelper.ShowErrorMessage(Prompt.Failure_ValidateDepositMoney, MessageBoxTitle.REMIND);
                 return;
             }
             // A zero amount is rejected for every method except the verification-code type.
             if (txtUpdateDepositMoney.InputValue == 0 && (SelectCashierWay.i_payment_type.GetValueOrDefault() != VerifyCodePaymentType))
             {
-                TZXMessageBox.ShowErrorMessage(Prompt.Failure_ValidateDepositMoneyNotZero, MessageBoxTitle.REMIND);
+                MessageBoxHelper.ShowErrorMessage(Prompt.Failure_ValidateDepositMoneyNotZero, MessageBoxTitle.REMIND);
                 return;
             }
             if (currentOrderModel == null)
             {
-                TZXMessageBox.ShowErrorMessage(StaticVariables.Prompt.Failure_SaveFailure, StaticVariables.MessageBoxTitle.REMIND);
+                MessageBoxHelper.ShowErrorMessage(StaticVariables.Prompt.Failure_SaveFailure, StaticVariables.MessageBoxTitle.REMIND);
                 return;
             }
             // A refund larger than the order's recorded deposit is refused. The verification-code
@@ -288,7 +288,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // at the sum of its own deposit records.
             if (RadioButtonsRetreatDeposit.IsChecked.GetValueOrDefault() && txtUpdateDepositMoney.InputValue > currentOrderModel.f_deposit_money && SelectCashierWay.i_payment_type.GetValueOrDefault() != VerifyCodePaymentType)
             {
-                TZXMessageBox.ShowErrorMessage(StaticVariables.Prompt.Failure_ValidateRefundDepositMoney, StaticVariables.MessageBoxTitle.REMIND);
+                MessageBoxHelper.ShowErrorMessage(StaticVariables.Prompt.Failure_ValidateRefundDepositMoney, StaticVariables.MessageBoxTitle.REMIND);
                 return;
             }
             //选择的是储值方式
@@ -325,7 +325,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     if (txtUpdateDepositMoney.InputValue <= decimal.Zero)
                     {
                         this.IsEnabled = true;
-                        TZXMessageBox.ShowErrorMessage(StaticVariables.Prompt.Failure_ValidateRefundDepositMoneyZero, StaticVariables.MessageBoxTitle.REMIND);
+                        MessageBoxHelper.ShowErrorMessage(StaticVariables.Prompt.Failure_ValidateRefundDepositMoneyZero, StaticVariables.MessageBoxTitle.REMIND);
                         return;
                     }
                     //验证码支付
@@ -583,7 +583,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 List<Depositdata> returnData = new List<Depositdata>();
                 if (currentOrderModel == null)
                 {
-                    TZXMessageBox.ShowErrorMessage(Prompt.Return_Empty, MessageBoxTitle.REMIND);
+                    MessageBoxHelper.ShowErrorMessage(Prompt.Return_Empty, MessageBoxTitle.REMIND);
                 }
                 else
                 {

@@ -25,6 +25,7 @@ using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.EmployeeManagement;
 using VeltaVia.Modules;
 using VeltaVia.Modules.StaticVariables;
+using VeltaVia.Modules.CheckoutManager;
 
 namespace VeltaVia.Views.FrontDeskViews.HandOverWork
 {
@@ -433,11 +434,11 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
             // mm layout.
             if (_width == 1)
             {
-                ShiftCreateFixedDocument(ref fd, CheckoutManager.EPrintType.Report_80, _shiftData);
+                ShiftCreateFixedDocument(ref fd, Modules.CheckoutManager.EPrintType.Report_80, _shiftData);
             }
             else
             {
-                ShiftCreateFixedDocument(ref fd, CheckoutManager.EPrintType.Report_58, _shiftData);
+                ShiftCreateFixedDocument(ref fd, Modules.CheckoutManager.EPrintType.Report_58, _shiftData);
             }
 
             dvHandOverWorkBills.Document = fd;
@@ -449,14 +450,14 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
         /// <param name="fixedDoc"></param>
         /// <param name="pt"></param>
         /// <param name="v"></param>
-        private void ShiftCreateFixedDocument(ref FixedDocument fixedDoc, CheckoutManager.EPrintType pt, ShiftDataModel v)
+        private void ShiftCreateFixedDocument(ref FixedDocument fixedDoc, Modules.CheckoutManager.EPrintType pt, ShiftDataModel v)
         {
             Uri uri = new Uri("Views/PrintModels/CheckoutInfoPrint.xaml", UriKind.Relative);
             // The page width converts millimetres to WPF units at 96 per inch: 80 / 25.4 * 96 ≈
             // 302.4, and 58 mm gives ≈ 219.2. The height of 10000 leaves room for a long receipt
             // on a single page.
             fixedDoc.DocumentPaginator.PageSize = new Size(80 / 25.4 * 96, 10000);
-            if (pt == CheckoutManager.EPrintType.Report_58)
+            if (pt == Modules.CheckoutManager.EPrintType.Report_58)
             {
                 uri = new Uri("Views/PrintModels/CheckoutInfoPrint_58.xaml", UriKind.Relative);
                 fixedDoc.DocumentPaginator.PageSize = new Size(58 / 25.4 * 96, 10000);
@@ -999,21 +1000,21 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
 
             if (_width == 1)
             {
-                ConsumptionFixedDocument(ref fd, CheckoutManager.EPrintType.Report_80, data);
+                ConsumptionFixedDocument(ref fd, Modules.CheckoutManager.EPrintType.Report_80, data);
             }
             else
             {
-                ConsumptionFixedDocument(ref fd, CheckoutManager.EPrintType.Report_58, data);
+                ConsumptionFixedDocument(ref fd, Modules.CheckoutManager.EPrintType.Report_58, data);
             }
 
             dvConsumeStatisticsBills.Document = fd;
         }
 
-        private void ConsumptionFixedDocument(ref FixedDocument fixedDoc, CheckoutManager.EPrintType pt, ShiftGoodsData data)
+        private void ConsumptionFixedDocument(ref FixedDocument fixedDoc, Modules.CheckoutManager.EPrintType pt, ShiftGoodsData data)
         {
             Uri uri = new Uri("Views/PrintModels/GoodsDetailsInfoPrint.xaml", UriKind.Relative);
             fixedDoc.DocumentPaginator.PageSize = new Size(80 / 25.4 * 96, 10000);
-            if (pt == CheckoutManager.EPrintType.Report_58)
+            if (pt == Modules.CheckoutManager.EPrintType.Report_58)
             {
                 uri = new Uri("Views/PrintModels/GoodsDetailsInfoPrint_58.xaml", UriKind.Relative);
                 fixedDoc.DocumentPaginator.PageSize = new Size(58 / 25.4 * 96, 10000);
@@ -1110,21 +1111,21 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
 
             if (_width == 1)
             {
-                RefundStatisticsFixedDocument(ref fd, CheckoutManager.EPrintType.Report_80, v);
+                RefundStatisticsFixedDocument(ref fd, Modules.CheckoutManager.EPrintType.Report_80, v);
             }
             else
             {
-                RefundStatisticsFixedDocument(ref fd, CheckoutManager.EPrintType.Report_58, v);
+                RefundStatisticsFixedDocument(ref fd, Modules.CheckoutManager.EPrintType.Report_58, v);
             }
 
             dvRefundStatisticsBills.Document = fd;
         }
 
-        private void RefundStatisticsFixedDocument(ref FixedDocument fixedDoc, CheckoutManager.EPrintType pt, List<ShiftReturnGoodModel> v)
+        private void RefundStatisticsFixedDocument(ref FixedDocument fixedDoc, Modules.CheckoutManager.EPrintType pt, List<ShiftReturnGoodModel> v)
         {
             Uri uri = new Uri("Views/PrintModels/RefundItemDetails.xaml", UriKind.Relative);
             fixedDoc.DocumentPaginator.PageSize = new Size(80 / 25.4 * 96, 10000);
-            if (pt == CheckoutManager.EPrintType.Report_58)
+            if (pt == Modules.CheckoutManager.EPrintType.Report_58)
             {
                 uri = new Uri("Views/PrintModels/RefundItemDetails_58.xaml", UriKind.Relative);
                 fixedDoc.DocumentPaginator.PageSize = new Size(58 / 25.4 * 96, 10000);
@@ -1195,21 +1196,21 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
 
             if (_width == 1)
             {
-                RoomMoneyInfoFixedDocument(ref fd, CheckoutManager.EPrintType.Report_80, v);
+                RoomMoneyInfoFixedDocument(ref fd, Modules.CheckoutManager.EPrintType.Report_80, v);
             }
             else
             {
-                RoomMoneyInfoFixedDocument(ref fd, CheckoutManager.EPrintType.Report_58, v);
+                RoomMoneyInfoFixedDocument(ref fd, Modules.CheckoutManager.EPrintType.Report_58, v);
             }
 
             dvRoomMoneyPrint.Document = fd;
         }
 
-        private void RoomMoneyInfoFixedDocument(ref FixedDocument fixedDoc, CheckoutManager.EPrintType pt, ShiftReturnRoomMoneyInfoModel v)
+        private void RoomMoneyInfoFixedDocument(ref FixedDocument fixedDoc, Modules.CheckoutManager.EPrintType pt, ShiftReturnRoomMoneyInfoModel v)
         {
             Uri uri = new Uri("Views/ReportsStatistics/RoomMoneyInfo.xaml", UriKind.Relative);
             fixedDoc.DocumentPaginator.PageSize = new Size(80 / 25.4 * 96, 10000);
-            if (pt == CheckoutManager.EPrintType.Report_58)
+            if (pt == Modules.CheckoutManager.EPrintType.Report_58)
             {
                 uri = new Uri("Views/ReportsStatistics/RoomMoneyInfo_58.xaml", UriKind.Relative);
                 fixedDoc.DocumentPaginator.PageSize = new Size(58 / 25.4 * 96, 10000);
@@ -1312,21 +1313,21 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
 
             if (_width == 1)
             {
-                RoomLadderPlayerFixedDocument(ref fd, CheckoutManager.EPrintType.Report_80, memLadderPlayerModel);
+                RoomLadderPlayerFixedDocument(ref fd, Modules.CheckoutManager.EPrintType.Report_80, memLadderPlayerModel);
             }
             else
             {
-                RoomLadderPlayerFixedDocument(ref fd, CheckoutManager.EPrintType.Report_58, memLadderPlayerModel);
+                RoomLadderPlayerFixedDocument(ref fd, Modules.CheckoutManager.EPrintType.Report_58, memLadderPlayerModel);
             }
 
             dvLadderPlayerPrint.Document = fd;
         }
 
-        private void RoomLadderPlayerFixedDocument(ref FixedDocument fixedDoc, CheckoutManager.EPrintType pt, List<LadderPlayerModel> memLadderPlayerModel)
+        private void RoomLadderPlayerFixedDocument(ref FixedDocument fixedDoc, Modules.CheckoutManager.EPrintType pt, List<LadderPlayerModel> memLadderPlayerModel)
         {
             Uri uri = new Uri("Views/PrintModels/LadderPlayerInfo_80.xaml", UriKind.Relative);
             fixedDoc.DocumentPaginator.PageSize = new Size(80 / 25.4 * 96, 10000);
-            if (pt == CheckoutManager.EPrintType.Report_58)
+            if (pt == Modules.CheckoutManager.EPrintType.Report_58)
             {
                 uri = new Uri("Views/PrintModels/LadderPlayerInfo_58.xaml", UriKind.Relative);
                 fixedDoc.DocumentPaginator.PageSize = new Size(58 / 25.4 * 96, 10000);
@@ -1391,21 +1392,21 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
 
             if (_width == 1)
             {
-                RoomWaivePaymentFixedDocument(ref fd, CheckoutManager.EPrintType.Report_80, memLadderPlayerModel);
+                RoomWaivePaymentFixedDocument(ref fd, Modules.CheckoutManager.EPrintType.Report_80, memLadderPlayerModel);
             }
             else
             {
-                RoomWaivePaymentFixedDocument(ref fd, CheckoutManager.EPrintType.Report_58, memLadderPlayerModel);
+                RoomWaivePaymentFixedDocument(ref fd, Modules.CheckoutManager.EPrintType.Report_58, memLadderPlayerModel);
             }
 
             dvShiftWaivePaymentPrint.Document = fd;
         }
 
-        private void RoomWaivePaymentFixedDocument(ref FixedDocument fixedDoc, CheckoutManager.EPrintType pt, List<WaivePaymentModel> memLadderPlayerModel)
+        private void RoomWaivePaymentFixedDocument(ref FixedDocument fixedDoc, Modules.CheckoutManager.EPrintType pt, List<WaivePaymentModel> memLadderPlayerModel)
         {
             Uri uri = new Uri("Views/ReportsStatistics/WaivePaymentInfo_80.xaml", UriKind.Relative);
             fixedDoc.DocumentPaginator.PageSize = new Size(80 / 25.4 * 96, 10000);
-            if (pt == CheckoutManager.EPrintType.Report_58)
+            if (pt == Modules.CheckoutManager.EPrintType.Report_58)
             {
                 uri = new Uri("Views/ReportsStatistics/WaivePaymentInfo_58.xaml", UriKind.Relative);
                 fixedDoc.DocumentPaginator.PageSize = new Size(58 / 25.4 * 96, 10000);
@@ -1466,21 +1467,21 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
 
             if (_width == 1)
             {
-                RechageTimeInfoFixedDocument(ref fd, CheckoutManager.EPrintType.Report_80, memLadderPlayerModel);
+                RechageTimeInfoFixedDocument(ref fd, Modules.CheckoutManager.EPrintType.Report_80, memLadderPlayerModel);
             }
             else
             {
-                RechageTimeInfoFixedDocument(ref fd, CheckoutManager.EPrintType.Report_58, memLadderPlayerModel);
+                RechageTimeInfoFixedDocument(ref fd, Modules.CheckoutManager.EPrintType.Report_58, memLadderPlayerModel);
             }
 
             dvShiftRechageTimePrint.Document = fd;
         }
 
-        private void RechageTimeInfoFixedDocument(ref FixedDocument fixedDoc, CheckoutManager.EPrintType pt, ShiftMemTimeInfoModel memLadderPlayerModel)
+        private void RechageTimeInfoFixedDocument(ref FixedDocument fixedDoc, Modules.CheckoutManager.EPrintType pt, ShiftMemTimeInfoModel memLadderPlayerModel)
         {
             Uri uri = new Uri("Views/ReportsStatistics/RechageTimeInfo_80.xaml", UriKind.Relative);
             fixedDoc.DocumentPaginator.PageSize = new Size(80 / 25.4 * 96, 10000);
-            if (pt == CheckoutManager.EPrintType.Report_58)
+            if (pt == Modules.CheckoutManager.EPrintType.Report_58)
             {
                 uri = new Uri("Views/ReportsStatistics/RechageTimeInfo_58.xaml", UriKind.Relative);
                 fixedDoc.DocumentPaginator.PageSize = new Size(58 / 25.4 * 96, 10000);
@@ -1540,7 +1541,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
             // The paper switch is logged with the user's name and employee number before the
             // previews are rebuilt.
             string str = $"{PublicVariables.CurrentUser.v_name}（工号:{PublicVariables.CurrentUser.v_no}）点击【58纸切换按钮 】";
-            Modules.LogManager.SystemLogger.InsertLoggerToSystem(CommonEnums.LogType.System.ToString(), str, 0);
+            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.LogType.System.ToString(), str, 0);
 
 
             // All seven previews are rebuilt with the new width, so the handover and reprint paths
@@ -1562,7 +1563,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
         private void btn80Print_Checked(object sender, RoutedEventArgs e)
         {
             string str = $"{PublicVariables.CurrentUser.v_name}（工号:{PublicVariables.CurrentUser.v_no}）点击【80纸切换按钮 】";
-            Modules.LogManager.SystemLogger.InsertLoggerToSystem(CommonEnums.LogType.System.ToString(), str, 0);
+            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.LogType.System.ToString(), str, 0);
 
             _width = 1;
             ShiftWindow_Print_Loaded(null, null);
@@ -1665,7 +1666,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
 
                     // 交班日志
                     string logInfo = $"{PublicVariables.CurrentUser.v_name}（工号:{PublicVariables.CurrentUser.v_no}）交班成功";
-                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(CommonEnums.LogType.System.ToString(), logInfo, 0);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.LogType.System.ToString(), logInfo, 0);
 
 
                     // 如果启用了老板端，上传交接班数据
@@ -1770,7 +1771,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
 
             // 交班日志
             string logInfo = $"{PublicVariables.CurrentUser.v_name}（工号:{PublicVariables.CurrentUser.v_no}）补打交班账单";
-            Modules.LogManager.SystemLogger.InsertLoggerToSystem(CommonEnums.LogType.System.ToString(), logInfo, 0);
+            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.LogType.System.ToString(), logInfo, 0);
         }
 
         /// <summary>

@@ -256,12 +256,12 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
         {
             if (SelectEmpStaffModel == null)
             {
-                WindowMessage.GetDefaultInstance().ShowCRMAutoClosedMessageWindow("可点扶梯员不能为空", "提示");
+                MessageBoxHelper.ShowAndAutoHide("可点扶梯员不能为空", "提示");
                 return;
             }
             if (SelectTimeRuleModel == null)
             {
-                WindowMessage.GetDefaultInstance().ShowCRMAutoClosedMessageWindow("计费规则不能为空", "提示");
+                MessageBoxHelper.ShowAndAutoHide("计费规则不能为空", "提示");
                 return;
             }
             // Both checks above run first, so every branch below can rely on a staff member and a

@@ -100,6 +100,16 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
         public string TimeRulesMinute { get { return timeRulesMinute; } set { timeRulesMinute = value; OnPropertyChanged("TimeRulesMinute"); } }
         string timeRulesMinute = null;
 
+        /// <summary>
+        /// 消费金额（结账时算出的该条陪玩计时金额）
+        /// </summary>
+        public decimal AmountConsumed { get { return empTimeModel == null ? 0 : empTimeModel.f_checkout_money.GetValueOrDefault(); } }
+
+        /// <summary>
+        /// 所在房间主键
+        /// </summary>
+        public int RoomPK { get { return empTimeModel == null ? 0 : empTimeModel.i_room_pk.GetValueOrDefault(); } }
+
 
 
     }

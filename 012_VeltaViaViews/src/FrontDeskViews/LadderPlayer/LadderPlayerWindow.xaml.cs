@@ -93,7 +93,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
             bill_order_data billOrderData = BillsManager.Instance.GetBillOrderDataModel(selectModel.Data.v_dd_no);
             if (billOrderData != null && billOrderData.i_recheckout == 1)//已结账
             {
-                MessageWindow.ShowTipMessageBox("该房间已经结账，无法操作!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("该房间已经结账，无法操作!", MessageBoxButton.OK);
                 this.Close();
 
                 btnAdd.IsEnabled = false;
@@ -213,7 +213,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
             // added.
             if (selectModel.Data.i_op_type == 1)
             {
-                MessageWindow.ShowTipMessageBox("当前点钟已结账，无法添加模特!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("当前点钟已结账，无法添加模特!", MessageBoxButton.OK);
                 this.Close();
             }
             else
@@ -255,12 +255,12 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
         {
             if (SelectOrderEmpTimeRules == null)
             {
-                MessageWindow.ShowTipMessageBox("您没有选择模特点钟!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("您没有选择模特点钟!", MessageBoxButton.OK);
                 return;
             }
             if (selectModel.Data.i_op_type == 1)
             {
-                MessageWindow.ShowTipMessageBox("当前点钟已结账， 开启无效!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("当前点钟已结账， 开启无效!", MessageBoxButton.OK);
                 this.Close();
                 return;
             }
@@ -269,7 +269,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
             // (i_state == 1) can do neither.
             if (SelectOrderEmpTimeRules.OrderEmpTimeModel.i_state == 1)
             {
-                MessageWindow.ShowTipMessageBox("模特已经结束计费， 开启无效!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("模特已经结束计费， 开启无效!", MessageBoxButton.OK);
             }
             else if (SelectOrderEmpTimeRules.OrderEmpTimeModel.i_ztjf == 0)
             {
@@ -358,24 +358,24 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
         {
             if (SelectOrderEmpTimeRules == null)
             {
-                MessageWindow.ShowTipMessageBox("您没有选择模特点钟!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("您没有选择模特点钟!", MessageBoxButton.OK);
                 return;
             }
 
             if (selectModel.Data.i_op_type == 1)
             {
-                MessageWindow.ShowTipMessageBox("当前点钟已结账， 开启无效!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("当前点钟已结账， 开启无效!", MessageBoxButton.OK);
                 return;
             }
 
             if (SelectOrderEmpTimeRules.OrderEmpTimeModel.i_state == 1)
             {
-                MessageWindow.ShowTipMessageBox("该模特已经服务完毕，无法终止计时!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("该模特已经服务完毕，无法终止计时!", MessageBoxButton.OK);
 
             }
             else if (SelectOrderEmpTimeRules.OrderEmpTimeModel.i_ztjf == 1)
             {
-                MessageWindow.ShowTipMessageBox("该模特已经暂停计时， 无法终止计时!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("该模特已经暂停计时， 无法终止计时!", MessageBoxButton.OK);
             }
             else
             {
@@ -392,7 +392,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
                 emp_staff_info stInfo = EmployeeManager.Instance.GetEmployeeInfoModel(SelectOrderEmpTimeRules.OrderEmpTimeModel.i_emp_pk.Value);
                 if (stInfo == null)
                 {
-                    MessageWindow.ShowTipMessageBox("没有找到该员工信息!", MessageBoxButton.OK);
+                    MessageBoxHelper.ShowTipMessageBox("没有找到该员工信息!", MessageBoxButton.OK);
                     return;
                 }
 
@@ -418,18 +418,18 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
         {
             if (SelectOrderEmpTimeRules == null)
             {
-                MessageWindow.ShowTipMessageBox("您没有选择模特点钟!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("您没有选择模特点钟!", MessageBoxButton.OK);
                 return;
             }
 
             if (selectModel.Data.i_op_type == 1)
             {
-                MessageWindow.ShowTipMessageBox("当前点钟已结账， 终止无效!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("当前点钟已结账， 终止无效!", MessageBoxButton.OK);
                 return;
             }
             if (SelectOrderEmpTimeRules.OrderEmpTimeModel.i_state == 1)
             {
-                MessageWindow.ShowTipMessageBox("您已经终止服务了!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("您已经终止服务了!", MessageBoxButton.OK);
             }
             else
             {
@@ -455,7 +455,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
                 // This log entry is written even when the status above was not changed.
                 EmpMcbManager.EmpSystemLoggerMessage(stInfo, null, "员工状态转换成  [空闲]！");
 
-                MessageWindow.ShowTipMessageBox("终止服务成功!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("终止服务成功!", MessageBoxButton.OK);
 
                 //刷新页面
                 Timer_Tick(null, null);
@@ -474,12 +474,12 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
         {
             if (SelectOrderEmpTimeRules == null)
             {
-                MessageWindow.ShowTipMessageBox("您没有选择模特点钟!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("您没有选择模特点钟!", MessageBoxButton.OK);
                 return;
             }
             if (selectModel.Data.i_op_type == 1)
             {
-                MessageWindow.ShowTipMessageBox("当前点钟已结账， 开启无效!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("当前点钟已结账， 开启无效!", MessageBoxButton.OK);
                 this.Close();
                 return;
             }
@@ -488,7 +488,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
 
             if (SelectOrderEmpTimeRules.OrderEmpTimeModel.i_ztjf == 1)
             {
-                MessageWindow.ShowTipMessageBox("该模特已经暂停计费， 请点击[开启计时]后再次修改 !", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("该模特已经暂停计费， 请点击[开启计时]后再次修改 !", MessageBoxButton.OK);
                 return;
             }
 
@@ -496,7 +496,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
             // text says) first resets that pause time to zero. The operator must confirm this.
             if (SelectOrderEmpTimeRules.OrderEmpTimeModel.i_ztsc > 0)
             {
-                if (MessageWindow.ShowTipMessageBox("模特部分时间为暂停时间， 如修改，计费时间将会被清零! 你是否确定要修改时间?", MessageBoxButton.OKCancel) != MessageBoxResult.OK)
+                if (MessageBoxHelper.ShowTipMessageBox("模特部分时间为暂停时间， 如修改，计费时间将会被清零! 你是否确定要修改时间?", MessageBoxButton.OKCancel) != MessageBoxResult.OK)
                 {
                     return;
                 }
@@ -538,7 +538,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
         {
             if (SelectOrderEmpTimeRules == null)
             {
-                MessageWindow.ShowTipMessageBox("您没有选择模特点钟!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("您没有选择模特点钟!", MessageBoxButton.OK);
                 return;
             }
 
@@ -561,14 +561,14 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
         {
             if (SelectOrderEmpTimeRules == null)
             {
-                MessageWindow.ShowTipMessageBox("您没有选择模特点钟!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("您没有选择模特点钟!", MessageBoxButton.OK);
                 return;
             }
             // Amounts may only be edited after the service has ended, when the row's totals are
             // final.
             if (SelectOrderEmpTimeRules.OrderEmpTimeModel.i_state != 1)
             {
-                MessageWindow.ShowTipMessageBox("该模特还没有完成服务， 请点击终止服务后再修改金额!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("该模特还没有完成服务， 请点击终止服务后再修改金额!", MessageBoxButton.OK);
             }
             else
             {
@@ -591,17 +591,17 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
         {
             if (SelectOrderEmpTimeRules == null)
             {
-                MessageWindow.ShowTipMessageBox("您没有选择模特点钟!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("您没有选择模特点钟!", MessageBoxButton.OK);
                 return;
             }
 
             if (selectModel.Data.i_op_type == 1)
             {
-                MessageWindow.ShowTipMessageBox("当前点钟已结账， 终止无效!", MessageBoxButton.OK);
+                MessageBoxHelper.ShowTipMessageBox("当前点钟已结账， 终止无效!", MessageBoxButton.OK);
                 return;
             }
 
-            if (MessageWindow.ShowTipMessageBox("你是否确定要退出钟信息!", MessageBoxButton.OKCancel) != MessageBoxResult.OK)
+            if (MessageBoxHelper.ShowTipMessageBox("你是否确定要退出钟信息!", MessageBoxButton.OKCancel) != MessageBoxResult.OK)
             {
                 return;
             }
@@ -649,7 +649,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
             SystemLogger.InsertLoggerToSystem(SYS_SYSLOG_TYPE.操作统计, logMessage, 0);
 
 
-            MessageWindow.ShowTipMessageBox("退钟成功!", MessageBoxButton.OK);
+            MessageBoxHelper.ShowTipMessageBox("退钟成功!", MessageBoxButton.OK);
 
             //刷新页面
             Timer_Tick(null, null);

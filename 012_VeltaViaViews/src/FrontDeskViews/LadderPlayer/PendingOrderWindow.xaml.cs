@@ -99,7 +99,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
             #region 必填项校验
             if (SelectRoomInfoModel == null)
             {
-                cn.ZenrarenWPFMessageView.MessageBoxView.Instance.Show("请选择需要转至的房间！", "提示");
+                MessageBoxHelper.Instance.Show("请选择需要转至的房间！", "提示");
                 return;
             }
             #endregion
@@ -107,7 +107,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
             var bill = BillsManager.Instance.GetBillOrderDataModel(SelectRoomInfoModel.RoomData.v_dd_no);
             if (bill == null)
             {
-                cn.ZenrarenWPFMessageView.MessageBoxView.Instance.Show("房间订单信息失效，请先到业务窗口点击房间!", "提示");
+                MessageBoxHelper.Instance.Show("房间订单信息失效，请先到业务窗口点击房间!", "提示");
                 return;
             }
             // Prepaid items are re-pointed to the target bill and room one at a time. An empty or

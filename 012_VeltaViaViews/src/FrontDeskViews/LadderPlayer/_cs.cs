@@ -63,7 +63,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
             // Only checked-out bills in the current business period count; open bills are left
             // out.
             var orderList = BillsManager.Instance.GetTimeBillOrderDataModelList(timeStart, timeEnd)
-                .Where(x => x.i_status == (int)BillStatus.CheckOut).ToList();
+                .Where(x => x.i_status == (int)ElmeVia.Modules.CheckoutManager.BillsStatus.BillsStatusJieZhang).ToList();
             if (orderList != null)
             {
                 foreach (var item in orderList)

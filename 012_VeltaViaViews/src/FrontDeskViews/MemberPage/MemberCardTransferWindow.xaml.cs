@@ -27,6 +27,7 @@ using QuaviNex.Device;
 using QuaviNex.Common;
 using ElmeVia.Modules.WebManager;
 using ElmeVia.Modules.PrintManagerHelper;
+using FenteTia.MessageBoxs;
 
 namespace VeltaVia.Views.FrontDeskViews.MemberPage
 {
@@ -422,7 +423,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
 
             // The $FG350$, $BR$ and $ENDFG$ markers are interpreted by ZenrarenMessageBox.
             string reminder = "$FG350$确定执行本次余额转卡吗？$BR$" + transferOperatorMark + "$ENDFG$";
-            if (!ZenrarenMessageBox.ShowConfirm(reminder, "温馨提示"))
+            if (!MessageBoxHelper.ShowConfirm(reminder, "温馨提示"))
                 return;
             //进行余额转存 转出
             var transferOutRS = UpdateTransferMoney(MemberTransferOutData, -transferOutMoneySum, -transferOutZsMoneySum, transferOperatorMark, true, MemberTransferInData);

@@ -11,6 +11,8 @@ using VeltaVia.Modules.DeviceInterface;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.ServiceManager;
 using static FenteTia.Template.WindowBase;
+using QuaviNex.Log;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 
 namespace VeltaVia.Views.FrontDeskViews.MemberPage
 {
@@ -65,7 +67,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
             {
                 if (this.tzxTextBoxSearch.Text.Trim().Length == 0)
                 {
-                    TzxMessageBox.ShowError("请输入搜索条件", "提示");
+                    MessageBoxHelper.ShowError("请输入搜索条件", "提示");
                     return;
                 }
                 bool b = false;
@@ -105,7 +107,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                 this.tzxTextBoxType.Text = "";
                 this.tzxTextBoxPhone.Text = "";
                 this.tzxTextProtocol.Text = "";
-                TzxMessageBox.ShowError("没有搜索到会员！", "提示");
+                MessageBoxHelper.ShowError("没有搜索到会员！", "提示");
             }
             else
             {
@@ -139,14 +141,14 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
             // rather than from typed text.
             if (this.tzxTextBoxSearch.Text.Trim().Length == 0 && this.tzxRadioButtonICCard.IsChecked == false)
             {
-                TzxMessageBox.ShowError("请输入或读取查询条件", "提示");
+                MessageBoxHelper.ShowError("请输入或读取查询条件", "提示");
                 return;
             }
             // currentMemberModel is only set on a successful bind, and a failed search does not
             // clear it. So the member from an earlier search can still be confirmed here.
             if (this.currentMemberModel == null)
             {
-                TzxMessageBox.ShowError("请选择交接班会员", "提示");
+                MessageBoxHelper.ShowError("请选择交接班会员", "提示");
                 return;
             }
             // The handover is approved only through this exact status text that bindModel writes.
@@ -154,7 +156,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
             // member can ever be confirmed.
             if (this.tzxTextProtocol.Text != "协议约定可接班")
             {
-                TzxMessageBox.ShowError("会员不在协议额度内", "提示");
+                MessageBoxHelper.ShowError("会员不在协议额度内", "提示");
                 return;
             }
             // If no caller has subscribed, the window closes without passing the member on.

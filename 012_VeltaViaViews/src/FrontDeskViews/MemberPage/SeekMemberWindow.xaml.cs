@@ -156,7 +156,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                 string messageLoggerString = string.Format("操作简述：点击选择会员，操作员姓名：{0}，操作员编号：{1}，选择到的会员卡号：{2}，选择到的会员姓名：{3}，会员类型名称：{4}",
                 PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, MemberData.v_card_no, MemberData.v_name, MemberData.v_hy_lx_name);
 
-                SystemLogger.InsertLoggerToSystem(LogModuleFlag.ClickSelectMember, messageLoggerString, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.ClickSelectMember, messageLoggerString, 0);
                 this.m_IsConfirm = true;
                 // BuiltCodeNo is set only on a successful confirm. It is blanked when the handler
                 // starts, so cancelled or failed attempts leave it empty.
@@ -231,7 +231,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                         string messageLoggerString = string.Format("操作简述：点击选择会员，操作员姓名：{0}，操作员编号：{1}，选择到的会员卡号：{2}，选择到的会员姓名：{3}，会员类型名称：{4}",
                         PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, MemberData.v_card_no, MemberData.v_name, MemberData.v_hy_lx_name);
 
-                        SystemLogger.InsertLoggerToSystem(LogModuleFlag.ClickSelectMember, messageLoggerString, 0);
+                        SystemLogger.InsertLoggerToSystem(Constants.ClickSelectMember, messageLoggerString, 0);
                         this.m_IsConfirm = true;
                         MemberManager.BuiltCodeNo = SearchTextMemberKey.Text.Trim();
                         Close();
@@ -382,7 +382,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                             MemberData.i_total_time = amount;
                             MemberProfileManager.Instance.UpdateMemTimes(MemberData);
                         }
-                        if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.IMITATION_SKIN_TIME_VERSION || PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.EXTERNAL_TIME_VERSION)
+                        if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.IMITATION_SKIN_TIME_VERSION || PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.EXTERNAL_TIME_VERSION)
                         {
                             txTimeComs.Visibility = Visibility.Visible;
                         }
@@ -641,7 +641,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
 
             string messageLoggerString = string.Format("操作简述：点击新建会员，操作员姓名：{0}，操作员编号：{1}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
 
-            SystemLogger.InsertLoggerToSystem(LogModuleFlag.ClickMemberCreate, messageLoggerString, 0);
+            SystemLogger.InsertLoggerToSystem(Constants.ClickMemberCreate, messageLoggerString, 0);
 
             memberAddWindow.ShowDialog();
             if (memberAddWindow.currentNewAddMeme != null)

@@ -38,6 +38,7 @@ using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
 using VeltaVia.Views.FrontDeskViews.FrontUserControl;
 using VeltaVia.Views.FrontDeskViews.MemberPage;
 using ElmeVia.Models.Model;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 
 
 namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
@@ -264,7 +265,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
             }
             if (ItemsDataModels.i_total_time == 0)
             {
-                PromptManagerWindow.promptMessageInfo("剩余时长为0，不能计时", "提示");
+                MessageBoxHelper.promptMessageInfo("剩余时长为0，不能计时", "提示");
                 return;
             }
             //项目剩余时长-
@@ -412,7 +413,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
             int number = DataModels.Amount;
             if (string.IsNullOrEmpty(number.ToString()))
             {
-                PromptManagerWindow.promptMessageInfo("您输入项目数量有误", "提示");
+                MessageBoxHelper.promptMessageInfo("您输入项目数量有误", "提示");
                 DataModels.Amount = DataModels.DefaultAmount;
                 return;
             }
@@ -420,7 +421,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
             // row is done with the delete button.
             if (DataModels.Amount < 1)
             {
-                PromptManagerWindow.promptMessageInfo("您输入项目数量有误", "提示");
+                MessageBoxHelper.promptMessageInfo("您输入项目数量有误", "提示");
                 DataModels.Amount = DataModels.DefaultAmount;
                 return;
             }
@@ -444,7 +445,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
                     {
                         // The check fails when the delta is more than the time left, for example 3
                         // wanted with 2 left. The quantity then goes back and nothing is reserved.
-                        PromptManagerWindow.promptMessageInfo("超出项目的总消费次数", "提示");
+                        MessageBoxHelper.promptMessageInfo("超出项目的总消费次数", "提示");
                         DataModels.Amount = DataModels.DefaultAmount;
                     }
                     break;
@@ -479,7 +480,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
                     mem_data memInfo = MemberProfileManager.Instance.getNormalZLModelByFinger(strIdentifyFingerprintBase64, m_memberData.v_card_no);
                     if (memInfo == null)
                     {
-                        PromptManagerWindow.promptMessageInfo("未检测会员信息");
+                        MessageBoxHelper.promptMessageInfo("未检测会员信息");
 
                         return;
                     }
@@ -503,12 +504,12 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
                         bool bSuccess = MemberDeductionTimes();
                         if (bSuccess)
                         {
-                            PromptManagerWindow.promptMessageInfo("计时成功", "提示");
+                            MessageBoxHelper.promptMessageInfo("计时成功", "提示");
 
                             // The totals labels are read before they are reset below.
                             string remarkInfo = string.Format("操作员：{0},({1}) 服务项计时，结果金额：{2}，积分：{3}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, labelCountTotal.Content, labelIntegralTotal.Content);
                             //日志记录
-                            SystemLogger.InsertLoggerToSystem(SystemLogCenter.ModuleFunctionOperation, remarkInfo, 0);
+                            SystemLogger.InsertLoggerToSystem(Constants.ModuleFunctionOperation, remarkInfo, 0);
 
                             // The reset clears the screen state only. The receipt model and the
                             // upload record made during deduction are kept for printing and the
@@ -534,14 +535,14 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
                         }
                         else
                         {
-                            PromptManagerWindow.promptMessageInfo("计时失败", "提示");
+                            MessageBoxHelper.promptMessageInfo("计时失败", "提示");
                         }
                     }
                 }
             }
             else//指纹验证不通过
             {
-                PromptManagerWindow.promptMessageInfo("指纹验证失败");
+                MessageBoxHelper.promptMessageInfo("指纹验证失败");
             }
         }
 
@@ -561,10 +562,10 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
             // Only the XYID identify-mode success code counts as connected.
             if (openCode != FingerReaderManager.FingerprintDeviceOpenCode.SuccessForXYIDIdentifyMode)
             {
-                PromptManagerWindow.promptMessageInfo("指纹连接失败");
+                MessageBoxHelper.promptMessageInfo("指纹连接失败");
                 return;
             }
-            PromptManagerWindow.promptMessageInfo("指纹连接成功");
+            MessageBoxHelper.promptMessageInfo("指纹连接成功");
         }
 
         /// <summary>
@@ -610,7 +611,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
             //首先检查会员的刷卡受限制的状态
             if (MemberManager.Instance.swipingCardLimitType(type) == 4) //受限，没有继续往下面执行
             {
-                PromptManagerWindow.promptMessageInfo("该会员已经欠款，不能计时，请联系客服充值", "提示");
+                MessageBoxHelper.promptMessageInfo("该会员已经欠款，不能计时，请联系客服充值", "提示");
                 return;
             }
             else
@@ -618,7 +619,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
                 //检查会员刷卡是否收到限制，（单位时间刷卡次数是否超标）
                 if (!MemberManager.Instance.detectMemberSlotCardPayment(m_memberData, type))
                 {
-                    PromptManagerWindow.promptMessageInfo("该会员刷卡次数过于频繁，请稍后再刷卡", "提示");
+                    MessageBoxHelper.promptMessageInfo("该会员刷卡次数过于频繁，请稍后再刷卡", "提示");
                     return;
                 }
             }
@@ -636,7 +637,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
                 if (fingerList.Count > 0)
                 {
                     FingerReaderManager.FingerprintVerification(fingerList, IdentifyFingerprintReceived, OpenDeviceComplite);
-                    PromptManagerWindow.promptMessageInfo("请按卡验证指纹记录!");
+                    MessageBoxHelper.promptMessageInfo("请按卡验证指纹记录!");
                     return;
                 }
             }
@@ -647,11 +648,11 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
             {
                 //4、提示消费成功
 
-                PromptManagerWindow.promptMessageInfo("计时成功", "提示");
+                MessageBoxHelper.promptMessageInfo("计时成功", "提示");
 
                 string remarkInfo = string.Format("操作员：{0},({1}) 服务项计时，结果金额：{2}，积分：{3}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, labelCountTotal.Content, labelIntegralTotal.Content);
                 //日志记录
-                SystemLogger.InsertLoggerToSystem(SystemLogCenter.ModuleFunctionOperation, remarkInfo, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.ModuleFunctionOperation, remarkInfo, 0);
 
                 m_memberData = null;
                 memberQueryUCtrl.MemberData = null;
@@ -678,7 +679,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
             }
             else
             {
-                PromptManagerWindow.promptMessageInfo("计时失败", "提示");
+                MessageBoxHelper.promptMessageInfo("计时失败", "提示");
             }
         }
 

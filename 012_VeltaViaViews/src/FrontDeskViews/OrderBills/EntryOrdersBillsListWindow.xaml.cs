@@ -143,7 +143,7 @@ namespace VeltaVia.Views.FrontDeskViews.OrderBills
                 // closes only then. On failure it stays open.
                 string logMsg = string.Format("员工【{0}】【{1}】合单了账单数据,【账单中心账单号：{2}】", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, orderBillsData.v_no);
                 //进入系统日志
-                SystemLogger.InsertLoggerToSystem(v_log.ENTRY_BILLS_DATA, logMsg);
+                SystemLogger.InsertLoggerToSystem(Constants.ENTRY_BILLS_DATA, logMsg);
                 this.Close(); 
                 return;
             }
@@ -175,7 +175,7 @@ namespace VeltaVia.Views.FrontDeskViews.OrderBills
                 MessageBox.Show("已成功撤销账单数据!", "提示");
                 string logMsg = string.Format("员工【{0}】【{1}】作废了账单数据,【账单中心账单号：{2}】", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, consumptionBillModel.v_no);
                 //进入系统日志
-                SystemLogger.InsertLoggerToSystem(v_log.ENTRY_BILLS_DATA, logMsg); 
+                SystemLogger.InsertLoggerToSystem(Constants.ENTRY_BILLS_DATA, logMsg); 
                 //数据源重新加载
                 this.winBusinessDocuments_Loaded(null, null);
             } 

@@ -13,7 +13,7 @@ using GarviTro.BLL.BillsManagement;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.ViewModel;
-using TzxMemLocalServiceProxy = QuaviNex.TzxMemLocalServiceProxy;
+using TzxMemLocalServiceProxy = QuaviNex.ZenrarenMemLocalServiceProxy;
 
 namespace VeltaVia.Views.FrontDeskViews.OrderBills
 {
@@ -120,9 +120,9 @@ namespace VeltaVia.Views.FrontDeskViews.OrderBills
                 // appear.
                 switch (model.SiteBillStatus)
                 {
-                    case TzxMemLocalServiceProxy.EBillStatus.开台: siteModel.OrderState = ""; break;
-                    case TzxMemLocalServiceProxy.EBillStatus.暂存: siteModel.OrderState = "正在点单"; break;
-                    case TzxMemLocalServiceProxy.EBillStatus.结账: siteModel.OrderState = "正在结账"; break;
+                    case TzxMemLocalServiceProxy.EBillStatus.NoneBill: siteModel.OrderState = ""; break;
+                    case TzxMemLocalServiceProxy.EBillStatus.PlaceOrder: siteModel.OrderState = "正在点单"; break;
+                    case TzxMemLocalServiceProxy.EBillStatus.CheckoutBill: siteModel.OrderState = "正在结账"; break;
                 }
 
                 if (!string.IsNullOrEmpty(siteModel.OrderState))
@@ -173,7 +173,7 @@ namespace VeltaVia.Views.FrontDeskViews.OrderBills
             //删除账单
             DataServerHelper.IServer.DeleteSiteBill(siteMac);
             //删除账单成功，插入系统日志
-            SystemLogger.InsertLoggerToSystem(v_log.SITE_ORDER_DATA, "【员工：" + PublicVariables.CurrentUser.v_name + "】删除了账单数据,【账单中心账单号：" + SelectedBillItem.OrderNo + "】【站点名称：" + SelectedBillItem.ComputerIp + "，MAC地址：" + SelectedBillItem.ComputerMAC + "】【账单状态：" + SelectedBillItem.OrderState + "】");
+            SystemLogger.InsertLoggerToSystem(Constants.SITE_ORDER_DATA, "【员工：" + PublicVariables.CurrentUser.v_name + "】删除了账单数据,【账单中心账单号：" + SelectedBillItem.OrderNo + "】【站点名称：" + SelectedBillItem.ComputerIp + "，MAC地址：" + SelectedBillItem.ComputerMAC + "】【账单状态：" + SelectedBillItem.OrderState + "】");
 
             // The list is rebuilt from the server right away, so the deleted workstation drops out
             // of the grid.

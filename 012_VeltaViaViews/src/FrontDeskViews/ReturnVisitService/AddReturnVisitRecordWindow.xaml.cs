@@ -77,12 +77,12 @@ namespace VeltaVia.Views.FrontDeskViews.ReturnVisitService
 
             if (isYes)
             {
-                CWYAlertWindow.ShowDialog("保存成功！", "提示");
+                MessageBoxHelper.ShowDialog("保存成功！", "提示");
                 this.Close();
             }
             else
             {
-                CWYAlertWindow.ShowDialog("保存失败！", "提示");
+                MessageBoxHelper.ShowDialog("保存失败！", "提示");
             }
         }
 

@@ -59,12 +59,12 @@ namespace VeltaVia.Views.FrontDeskViews.ReturnVisitService
                 bool isYes = ReturnVisitServiceLog.Instance.UpdateReturnVisitService(this.recordModel);
                 if (isYes)
                 {
-                    CWYAlertWindow.ShowDialog("修改成功！", "提示");
+                    MessageBoxHelper.ShowDialog("修改成功！", "提示");
                     this.Close();
                 }
                 else
                 {
-                    CWYAlertWindow.ShowDialog("修改失败！", "提示");
+                    MessageBoxHelper.ShowDialog("修改失败！", "提示");
                 }
             }
             else
@@ -89,12 +89,12 @@ namespace VeltaVia.Views.FrontDeskViews.ReturnVisitService
                 bool isYes = ReturnVisitServiceLog.Instance.AddReturnVisitService(model);
                 if (isYes)
                 {
-                    CWYAlertWindow.ShowDialog("添加成功！", "提示");
+                    MessageBoxHelper.ShowDialog("添加成功！", "提示");
                     this.Close();
                 }
                 else
                 {
-                    CWYAlertWindow.ShowDialog("添加失败！", "提示");
+                    MessageBoxHelper.ShowDialog("添加失败！", "提示");
                 }
             }
         }
@@ -109,21 +109,21 @@ namespace VeltaVia.Views.FrontDeskViews.ReturnVisitService
             // scheduled.
             if (this.dtpServiceDate.SelectedDateTime == null)
             {
-                CWYAlertWindow.ShowDialog("请选择服务日期", "提示");
+                MessageBoxHelper.ShowDialog("请选择服务日期", "提示");
                 return false;
             }
             if (this.cbCheckEnable.IsChecked == true)
             {
                 if (this.dtpReturnVisitDate.SelectedDateTime == null)
                 {
-                    CWYAlertWindow.ShowDialog("请选择回访日期", "提示");
+                    MessageBoxHelper.ShowDialog("请选择回访日期", "提示");
                     return false;
                 }
             }
             // Only null or empty text is rejected here, so whitespace-only service items pass.
             if (string.IsNullOrEmpty(this.textBoxNursingProject.Text))
             {
-                CWYAlertWindow.ShowDialog("请填写服务项目", "提示");
+                MessageBoxHelper.ShowDialog("请填写服务项目", "提示");
                 return false;
             }
             return true;

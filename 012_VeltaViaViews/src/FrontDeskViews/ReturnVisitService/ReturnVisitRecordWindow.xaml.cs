@@ -77,7 +77,7 @@ namespace VeltaVia.Views.FrontDeskViews.ReturnVisitService
             // covers the member-list use.
             if (this.memDataModel == null)
             {
-                MessageBoxEx.Show("请选择会员", "提示");
+                MessageBoxHelper.Show("请选择会员", "提示");
                 return;
             }
             AddReturnVisitRecordWindow addReturnVisitRecordWindow = new AddReturnVisitRecordWindow();
@@ -156,7 +156,7 @@ namespace VeltaVia.Views.FrontDeskViews.ReturnVisitService
         {
             if (this._nowPage == 1)
             {
-                MessageBoxEx.Show("已经是第一页", "提示");
+                MessageBoxHelper.Show("已经是第一页", "提示");
                 return;
             }
             _nowPage -= 1;
@@ -172,7 +172,7 @@ namespace VeltaVia.Views.FrontDeskViews.ReturnVisitService
             // Also stops paging when nothing has loaded, since _pageCount is then 0.
             if (_nowPage >= _pageCount)
             {
-                MessageBoxEx.Show("已经是最后一页", "提示");
+                MessageBoxHelper.Show("已经是最后一页", "提示");
                 return;
             }
             _nowPage += 1;
@@ -197,7 +197,7 @@ namespace VeltaVia.Views.FrontDeskViews.ReturnVisitService
         {
             if (SelectServerRecordModel == null)
             {
-                MessageBoxEx.Show("请选择一条服务记录", "提示");
+                MessageBoxHelper.Show("请选择一条服务记录", "提示");
                 return;
             }
             // A grid row always gets a ServerModel when built here, so this only guards against an
@@ -206,7 +206,7 @@ namespace VeltaVia.Views.FrontDeskViews.ReturnVisitService
                 return;
             if (SelectServerRecordModel.ServerModel != null && SelectServerRecordModel.ServerModel.i_read_flag == 1)
             {
-                MessageBoxEx.Show("该记录已经变为已处理状态", "提示");
+                MessageBoxHelper.Show("该记录已经变为已处理状态", "提示");
                 return;
             }
 
@@ -217,10 +217,10 @@ namespace VeltaVia.Views.FrontDeskViews.ReturnVisitService
             Boolean success = ReturnVisitServiceLog.Instance.UpdateReturnVisitService(SelectServerRecordModel.ServerModel);
             if (!success)
             {
-                MessageBoxEx.Show("状态修改失败", "提示");
+                MessageBoxHelper.Show("状态修改失败", "提示");
                 return;
             }
-            MessageBoxEx.Show("状态修改成功", "提示");
+            MessageBoxHelper.Show("状态修改成功", "提示");
             // Reloading reorders the list, so the handled row moves after the unhandled ones and
             // may leave this page.
             this.Window_Loaded(null, null);
@@ -234,7 +234,7 @@ namespace VeltaVia.Views.FrontDeskViews.ReturnVisitService
         {
             if (SelectServerRecordModel == null)
             {
-                MessageBoxEx.Show("请选择一条服务记录", "提示");
+                MessageBoxHelper.Show("请选择一条服务记录", "提示");
                 return;
             }
 

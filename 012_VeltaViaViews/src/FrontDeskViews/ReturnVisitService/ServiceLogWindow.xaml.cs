@@ -143,7 +143,7 @@ namespace VeltaVia.Views.FrontDeskViews.ReturnVisitService
                 return;
             if (this._nowPage == 1)
             {
-                MessageBoxEx.Show("已经是第一页", "提示");
+                MessageBoxHelper.Show("已经是第一页", "提示");
                 return;
             }
             _nowPage -= 1;
@@ -161,7 +161,7 @@ namespace VeltaVia.Views.FrontDeskViews.ReturnVisitService
                 return;
             if (_nowPage >= _pageCount)
             {
-                MessageBoxEx.Show("已经是最后一页", "提示");
+                MessageBoxHelper.Show("已经是最后一页", "提示");
                 return;
             }
             _nowPage += 1;

@@ -21,6 +21,7 @@ using ElmeVia.Modules.ParameterSetting;
 using GarviTro;
 using GarviTro.VersionManager;
 using VeltaVia.Views.BackgroundViews.BaseInfo.EquipmentManager;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomControls
 {
@@ -415,7 +416,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 EmpInfoModelClass empInfoModel;
                 List<string> allOrderDDnos = new List<string>();
                 //账单数据
-                List<GarviTro.bill_order_data> orderData = BillsManager.Instance.GetBillCurrentDataModelList(ref allOrderDDnos);
+                List<GarviTro.bill_order_data> orderData = BillsManager.Instance.GetBillCurrentDataModelList(out allOrderDDnos);
                 //员工状态订单
                 List<GarviTro.bill_order_emp_time_rules> dataemprule = BillOrderEmpTimeRuleManager.Instance.GetBillOrderEmpStatusTimeRuleList();
                 //员工暂停订单
@@ -678,7 +679,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
         {
             if (SelectEmpInfoModels == null || SelectEmpInfoModels.StaffInfoModel == null)
             {
-                MessageBoxWin.Show("请选择您要开钟的技师!", "提示");
+                MessageBoxHelper.Show("请选择您要开钟的技师!", "提示");
                 return;
             }
             if (poolRoomEmpDelegate != null)
@@ -693,7 +694,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
         {
             if (SelectEmpInfoModels == null || SelectEmpInfoModels.StaffInfoModel == null)
             {
-                MessageBoxWin.Show("请选择您要结单的技师!", "提示");
+                MessageBoxHelper.Show("请选择您要结单的技师!", "提示");
                 return;
             }
             if (poolRoomEmpDelegate != null)
@@ -706,7 +707,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
         {
             if (SelectEmpInfoModels == null || SelectEmpInfoModels.StaffInfoModel == null)
             {
-                MessageBoxWin.Show("请选择您要撤消的技师!", "提示");
+                MessageBoxHelper.Show("请选择您要撤消的技师!", "提示");
                 return;
             }
 
@@ -726,16 +727,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
         {
             if (SelectReservationData == null || SelectReservationData.ReservationInfo == null || SelectReservationData.ReservationInfo.pk == 0)
             {
-                MessageBoxWin.Show("请选择您要执行预约的台包/房间!", "提示");
+                MessageBoxHelper.Show("请选择您要执行预约的台包/房间!", "提示");
                 return;
             }
             var reservationModel = SelectReservationData.ReservationInfo;
             if (reservationModel == null)
             {
-                MessageBoxWin.Show("请选择您要执行预约的台包/房间!", "提示");
+                MessageBoxHelper.Show("请选择您要执行预约的台包/房间!", "提示");
                 return;
             }
-            bool boss = MessageBoxWin.Show("请确定执行预约操作！", "系统提示");
+            bool boss = MessageBoxHelper.Show("请确定执行预约操作！", "系统提示");
             if (!boss) return;
             // In table mode a booking must have a room before it is handed on. In the other mode
             // the booking is marked executed (2) and saved here before the callback runs.
@@ -743,7 +744,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             {
                 if (reservationModel.i_room_pk < 1)
                 {
-                    MessageBoxWin.Show("请选择台包/房间!", "提示");
+                    MessageBoxHelper.Show("请选择台包/房间!", "提示");
                     return;
                 }
             }
@@ -755,7 +756,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 SystemLogger.InsertLoggerToSystem("预约管理", content);
                 reservationModel.i_yd_order_status = 2;
                 ReserveManager.Instance.UpdateReservationInfo(reservationModel);
-                MessageBoxWin.Show("执行预约完成", "系统提示");
+                MessageBoxHelper.Show("执行预约完成", "系统提示");
             }
             if (appointmentDalegate != null)
             {
@@ -775,17 +776,17 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             // This check reads ReservationInfo.pk without first checking ReservationInfo itself.
             if (SelectReservationData == null || SelectReservationData.ReservationInfo.pk == 0)
             {
-                MessageBoxWin.Show("请选择您要取消保留的台包/房间!", "提示");
+                MessageBoxHelper.Show("请选择您要取消保留的台包/房间!", "提示");
                 return;
             }
             var reservationModel = SelectReservationData.ReservationInfo;
-            bool boss = MessageBoxWin.Show("如果预约已执行完，则不需再取消预约，确定取消预约操作？", "系统提示");
+            bool boss = MessageBoxHelper.Show("如果预约已执行完，则不需再取消预约，确定取消预约操作？", "系统提示");
             if (!boss) return;
             // Status 4 cancels the booking. It is saved before the log entry, so the log only
             // records a cancellation that was stored.
             reservationModel.i_yd_order_status = 4;
             ReserveManager.Instance.UpdateReservationInfo(reservationModel);
-            MessageBoxWin.Show("取消预约完成", "系统提示");
+            MessageBoxHelper.Show("取消预约完成", "系统提示");
             string content = string.Format("员工【{0}-{1}】取消预约[{2}],桌台号【{3}】,创建时间【{4}】"
                    , PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no
                    , reservationModel.v_no, reservationModel.v_room_name, reservationModel.t_create_time);
@@ -914,10 +915,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
         {
             if (SelectPendingOrderBillInfo == null)
             {
-                MessageBoxWin.Show("请选择您要操作的挂单信息！", "提示");
+                MessageBoxHelper.Show("请选择您要操作的挂单信息！", "提示");
                 return;
             }
-            bool boss = MessageBoxWin.Show("请确定恢复挂账操作！", "系统提示");
+            bool boss = MessageBoxHelper.Show("请确定恢复挂账操作！", "系统提示");
             if (!boss) return;
             if (poolRoomPendingOrderDelegate != null)
             {
@@ -929,10 +930,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
         {
             if (SelectPendingOrderBillInfo == null)
             {
-                MessageBoxWin.Show("请选择您要操作的挂单信息！", "提示");
+                MessageBoxHelper.Show("请选择您要操作的挂单信息！", "提示");
                 return;
             }
-            bool boss = MessageBoxWin.Show("请确定转销售操作！", "系统提示");
+            bool boss = MessageBoxHelper.Show("请确定转销售操作！", "系统提示");
             if (!boss) return;
             if (poolRoomPendingOrderDelegate != null)
             {
@@ -944,10 +945,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
         {
             if (SelectPendingOrderBillInfo == null)
             {
-                MessageBoxWin.Show("请选择您要操作的挂单信息！", "提示");
+                MessageBoxHelper.Show("请选择您要操作的挂单信息！", "提示");
                 return;
             }
-            bool boss = MessageBoxWin.Show("请确定结账操作！", "系统提示");
+            bool boss = MessageBoxHelper.Show("请确定结账操作！", "系统提示");
             if (!boss) return;
             if (poolRoomPendingOrderDelegate != null)
             {
@@ -1013,7 +1014,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
         {
             if (SelectEquipmentModel == null)
             {
-                MessageBoxWin.Show("请选择您要开始的设备!", "提示");
+                MessageBoxHelper.Show("请选择您要开始的设备!", "提示");
                 return;
             }
 
@@ -1027,7 +1028,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
         {
             if (EquipmentRentoutInfo == null)
             {
-                MessageBoxWin.Show("请选择您要操作的设备!", "提示");
+                MessageBoxHelper.Show("请选择您要操作的设备!", "提示");
                 return;
             }
             // Ending a rental sets i_state to 0, which is the same value the list shows as "租赁中".
@@ -1040,7 +1041,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             var value = EquipmentRentoutManager.Instance.UpdateEquipmentRecord(EquipmentRentoutInfo.EquipmentRecordModel);
             if (!value)
             {
-                MessageBoxWin.Show("结束设备租赁失败!", "提示");
+                MessageBoxHelper.Show("结束设备租赁失败!", "提示");
                 return;
             }
 
@@ -1056,10 +1057,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
         {
             if (EquipmentRentoutInfo == null)
             {
-                MessageBoxWin.Show("请选择您要操作的设备!", "提示");
+                MessageBoxHelper.Show("请选择您要操作的设备!", "提示");
                 return;
             }
-            bool boss = MessageBoxWin.Show("请确定要删除设备的租赁记录操作！", "系统提示");
+            bool boss = MessageBoxHelper.Show("请确定要删除设备的租赁记录操作！", "系统提示");
             if (!boss) return;
 
             var checkoutModel = BillsManager.Instance.GetBillOrderDataModel(EquipmentRentoutInfo.EquipmentRecordModel.v_dd_no);
@@ -1067,7 +1068,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             // i_recheckout 1 cannot be deleted.
             if (checkoutModel.i_recheckout == 1)
             {
-                MessageBoxWin.Show("订单已结账,无法删除租赁记录", "提示");
+                MessageBoxHelper.Show("订单已结账,无法删除租赁记录", "提示");
                 return;
             }
 
@@ -1076,7 +1077,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             var value = EquipmentRentoutManager.Instance.DelEquipmentRecord(EquipmentRentoutInfo.EquipmentRecordModel.pk);
             if (!value)
             {
-                MessageBoxWin.Show("删除设备租赁记录失败!", "提示");
+                MessageBoxHelper.Show("删除设备租赁记录失败!", "提示");
                 return;
             }
 

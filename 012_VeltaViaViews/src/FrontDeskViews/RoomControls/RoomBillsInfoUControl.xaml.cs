@@ -86,7 +86,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
         {
             switch (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion)
             {
-                case GarviTro.VersionManager.SoftVersionType.BILLIARDS:
+                case GarviTro.VersionManager.SoftVersionType.SoftVersionBilliards:
                     // Billiards and private-room builds both hide the hand card row; only the
                     // private-room build enlarges the panel and shows the equipment and extra-rule
                     // charge rows.

@@ -1312,7 +1312,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 // void the bill after confirming.
                 if (!staff_info.t_alone_time.HasValue)
                 {
-                    MessageAlertWindow.ShowMessage("当前员工没有服务中,无法操作 ", "温馨提示");
+                    MessageBoxHelper.ShowMessage("当前员工没有服务中,无法操作 ", "温馨提示");
                 }
                 else
                 {
@@ -1321,7 +1321,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     {
                         _strss = "员工正在服务中，不可下钟操作。\r\n是否强制原账单作废";
                     }
-                    if (MessageAlertWindow.ShowQuestion(_strss, "温馨提示"))
+                    if (MessageBoxHelper.ShowQuestion(_strss, "温馨提示"))
                     {
                         EmpStaffMcbManager.billZN(staff_info);
                     }
@@ -1360,10 +1360,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     case SoftVersionType.四川绵阳_康体:
                     case SoftVersionType.浙江蜂蝶_家庭:
                     case SoftVersionType.高发版:
-                        MessageAlertWindow.ShowDialog("当前员工没有服务中,无法更换项目", "温馨提示");
+                        MessageBoxHelper.ShowDialog("当前员工没有服务中,无法更换项目", "温馨提示");
                         break;
                     default:
-                        MessageAlertWindow.ShowDialog("当前员工没有接单,无法更换项目", "温馨提示");
+                        MessageBoxHelper.ShowDialog("当前员工没有接单,无法更换项目", "温馨提示");
                         break;
                 }
             }
@@ -1399,10 +1399,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     case SoftVersionType.四川绵阳_康体:
                     case SoftVersionType.浙江蜂蝶_家庭:
                     case SoftVersionType.高发版:
-                        MessageAlertWindow.ShowDialog("当前员工没有服务中,无法操作 ", "温馨提示");
+                        MessageBoxHelper.ShowDialog("当前员工没有服务中,无法操作 ", "温馨提示");
                         break;
                     default:
-                        MessageAlertWindow.ShowDialog("当前员工没有接单,无法操作加钟", "温馨提示");
+                        MessageBoxHelper.ShowDialog("当前员工没有接单,无法操作加钟", "温馨提示");
                         break;
                 }
             }
@@ -1430,7 +1430,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             // the employee unchanged.
             if (staff_info.i_serve_state != 0)
             {
-                if (!MessageAlertWindow.ShowWarning("该员工正在服务中，是否解除关联账单继续操作", "温馨提示"))
+                if (!MessageBoxHelper.ShowWarning("该员工正在服务中，是否解除关联账单继续操作", "温馨提示"))
                 {
                     return;
                 }
@@ -1440,7 +1440,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             // status opens the rest dialog.
             if (staff_info.i_status == 2)
             {
-                if (MessageAlertWindow.ShowQuestion("员工休息中，是否确认上班", "温馨提示"))
+                if (MessageBoxHelper.ShowQuestion("员工休息中，是否确认上班", "温馨提示"))
                 {
                     // The card is updated at once so the desk sees the change before the next
                     // refresh.
@@ -1454,7 +1454,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             }
             else if (staff_info.i_status == 0 || staff_info.i_status == 3)
             {
-                MessageAlertWindow.ShowMessage("员工当前状态不可设置休息", "温馨提示");
+                MessageBoxHelper.ShowMessage("员工当前状态不可设置休息", "温馨提示");
             }
             else
             {

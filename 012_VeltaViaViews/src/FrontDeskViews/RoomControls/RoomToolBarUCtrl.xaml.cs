@@ -14,7 +14,7 @@ using VeltaVia.Views.FrontDeskViews.FastConsumption;
 using VeltaVia.Views.FrontDeskViews.MeteringConsumption;
 using VeltaVia.Views.BackgroundViews.SystemManagement.About;
 using QuaviNex.Core;
-using static GarviTro.VersionManager;
+using GarviTro.VersionManager;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomControls
 {

@@ -39,7 +39,7 @@ using VeltaVia.Views.FrontDeskViews.OrderBills;
 using VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement;
 using NPOI.OpenXmlFormats.Vml;
 using System.Windows.Media.Animation;
-using QuaviNex.Core.DataServerHelper;
+using static QuaviNex.Core.DataServerHelper;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomControls
 {
@@ -91,17 +91,17 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             switch (itemName)
             {
                 /*****************住客预约*************************************/
-                case "ServeBook": if (!PermissionHelper.CheckPermission("ServeBook")) return; if (roomTopBarDalegate != null) { roomTopBarDalegate(itemName); }; break;
+                case "ServeBook": if (!Modules.Authority.AuthorityChecker.CheckAuthority("ServeBook")) return; if (roomTopBarDalegate != null) { roomTopBarDalegate(itemName); }; break;
                 // Booking, booking management and prepayment are handled by the room view, so
                 // after the rights check only the name is forwarded.
-                case "ServeBookManage": if (!PermissionHelper.CheckPermission("ServeBookManage")) return; if (roomTopBarDalegate != null) { roomTopBarDalegate(itemName); }; break;
+                case "ServeBookManage": if (!Modules.Authority.AuthorityChecker.CheckAuthority("ServeBookManage")) return; if (roomTopBarDalegate != null) { roomTopBarDalegate(itemName); }; break;
                 // This entry has no rights check and opens modeless, unlike the other entries.
                 case "ServeBookStatisticsReport": ServeBookStatisticsReportWindow bookStatisticsReportWindow = new ServeBookStatisticsReportWindow(); bookStatisticsReportWindow.Owner = PublicVariables.CurrentWindow; bookStatisticsReportWindow.Show(); break;
                 // Every case that fails its rights check returns at once, so no window opens and
                 // nothing is logged.
-                case "ServeDeposit": if (!PermissionHelper.CheckPermission("ServeDeposit")) return; var t = new StorageServiceWindow(); t.Owner = PublicVariables.CurrentWindow; t.ShowDialog(); break;
-                case "ServeImprestManage": if (!PermissionHelper.CheckPermission("ServeImprestManage")) return; if (roomTopBarDalegate != null) { roomTopBarDalegate(itemName); }; break;
-                case "ServeShiftReconciliation": if (!PermissionHelper.CheckPermission("ServeShiftReconciliation")) return; HandOverWorkWindow handOverView = new HandOverWorkWindow(); handOverView.Owner = PublicVariables.CurrentWindow; handOverView.ShowDialog(); break;
+                case "ServeDeposit": if (!Modules.Authority.AuthorityChecker.CheckAuthority("ServeDeposit")) return; var t = new StorageServiceWindow(); t.Owner = PublicVariables.CurrentWindow; t.ShowDialog(); break;
+                case "ServeImprestManage": if (!Modules.Authority.AuthorityChecker.CheckAuthority("ServeImprestManage")) return; if (roomTopBarDalegate != null) { roomTopBarDalegate(itemName); }; break;
+                case "ServeShiftReconciliation": if (!Modules.Authority.AuthorityChecker.CheckAuthority("ServeShiftReconciliation")) return; HandOverWorkWindow handOverView = new HandOverWorkWindow(); handOverView.Owner = PublicVariables.CurrentWindow; handOverView.ShowDialog(); break;
                 // Front-desk check, debt recharge, balance query and refund-item query are matched
                 // here but do nothing.
                 case "ServeFrontDeskCheck": break;
@@ -109,45 +109,45 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 // status shows an error and opens nothing. Closing the search without a pick
                 // leaves MemberData null and does nothing. The add window here is owned by
                 // CurrentShowWindow, not CurrentWindow.
-                case "MemTuckComb": if (!PermissionHelper.CheckPermission("MemTuckComb")) return; seek = new SeekMemberWindow(); seek.Owner = PublicVariables.CurrentWindow; seek.m_IsHairpin = true; seek.ShowDialog(); if (seek.MemberData != null) { GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus status = (GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus)seek.MemberData.i_card_status.Value; if (status == GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.Kongbai) { MemberAddWindow addwindow = new MemberAddWindow(seek.MemberData.v_no, EMemberOperate.SendCard, seek.MemberData.v_card_no); addwindow.Owner = PublicVariables.CurrentShowWindow; addwindow.ShowDialog(); } else { ExeclUtils.ShowException("该会员账号不是空白会员账号！", "错误提示！"); return; } } break;
-                case "MemAddComb": if (!PermissionHelper.CheckPermission("MemAddComb")) return; MemberAddWindow memberwindow = new MemberAddWindow(""); memberwindow.Owner = PublicVariables.CurrentWindow; memberwindow.ShowDialog(); break;
+                case "MemTuckComb": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemTuckComb")) return; seek = new SeekMemberWindow(); seek.Owner = PublicVariables.CurrentWindow; seek.m_IsHairpin = true; seek.ShowDialog(); if (seek.MemberData != null) { GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus status = (GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus)seek.MemberData.i_card_status.Value; if (status == GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.Kongbai) { MemberAddWindow addwindow = new MemberAddWindow(seek.MemberData.v_no, EMemberOperate.SendCard, seek.MemberData.v_card_no); addwindow.Owner = PublicVariables.CurrentShowWindow; addwindow.ShowDialog(); } else { ExeclUtils.ShowException("该会员账号不是空白会员账号！", "错误提示！"); return; } } break;
+                case "MemAddComb": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemAddComb")) return; MemberAddWindow memberwindow = new MemberAddWindow(""); memberwindow.Owner = PublicVariables.CurrentWindow; memberwindow.ShowDialog(); break;
                 /************************临时计时开房***********************/
-                case "MitemTimeRoomManager": if (!PermissionHelper.CheckPermission("ServeImprestManage")) return; TimeManageWindow timeManage = new TimeManageWindow(); timeManage.Owner = PublicVariables.CurrentWindow; timeManage.ShowDialog(); break;
+                case "MitemTimeRoomManager": if (!Modules.Authority.AuthorityChecker.CheckAuthority("ServeImprestManage")) return; TimeManageWindow timeManage = new TimeManageWindow(); timeManage.Owner = PublicVariables.CurrentWindow; timeManage.ShowDialog(); break;
                 /************************会员刷卡***********************/
-                case "MemRushRed": if (!PermissionHelper.CheckPermission("MemRushRed")) return; seek = new SeekMemberWindow(); seek.Owner = PublicVariables.CurrentWindow; seek.ShowDialog(); if (seek.MemberData != null) { MemberRushRedWindow mrw = new MemberRushRedWindow(); mrw.Owner = PublicVariables.CurrentWindow; mrw.m_currentMemberModel = seek.MemberData; mrw.ShowDialog(); } break;
+                case "MemRushRed": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemRushRed")) return; seek = new SeekMemberWindow(); seek.Owner = PublicVariables.CurrentWindow; seek.ShowDialog(); if (seek.MemberData != null) { MemberRushRedWindow mrw = new MemberRushRedWindow(); mrw.Owner = PublicVariables.CurrentWindow; mrw.m_currentMemberModel = seek.MemberData; mrw.ShowDialog(); } break;
                 // The charge-bonus setting picks the window. Only the exact string "1" opens the
                 // newer charge window, and any other value, including null, opens the older one.
-                case "MemRecharge": if (!PermissionHelper.CheckPermission("MemRecharge")) return; var serviceTyperCharge = MemberManagerParameterSetting.GetMemberManagerSettingForKey(MemberManagerParameterSetting.i_enable_chong_zhi_zeng_song); if (serviceTyperCharge == "1") { MemberChargeNewWindow chargeNewWindow = new MemberChargeNewWindow() { Owner = PublicVariables.CurrentWindow }; chargeNewWindow.ShowDialog(); } else { MemberChargeWindow charge = new MemberChargeWindow(); charge.Owner = PublicVariables.CurrentWindow; charge.ShowDialog(); } break;
-                case "MemRechargeTimes": if (!PermissionHelper.CheckPermission("MemRechargeTimes")) return; RechargeTimeWindow rechargeTime = new RechargeTimeWindow(); rechargeTime.Owner = PublicVariables.CurrentWindow; rechargeTime.ShowDialog(); break; //充值钟
+                case "MemRecharge": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemRecharge")) return; var serviceTyperCharge = MemberManagerParameterSetting.GetMemberManagerSettingForKey(MemberManagerParameterSetting.i_enable_chong_zhi_zeng_song); if (serviceTyperCharge == "1") { MemberChargeNewWindow chargeNewWindow = new MemberChargeNewWindow() { Owner = PublicVariables.CurrentWindow }; chargeNewWindow.ShowDialog(); } else { MemberChargeWindow charge = new MemberChargeWindow(); charge.Owner = PublicVariables.CurrentWindow; charge.ShowDialog(); } break;
+                case "MemRechargeTimes": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemRechargeTimes")) return; RechargeTimeWindow rechargeTime = new RechargeTimeWindow(); rechargeTime.Owner = PublicVariables.CurrentWindow; rechargeTime.ShowDialog(); break; //充值钟
 
                 // Package recharge and package count recharge are both gated by the
                 // MemRechargeSererTimes right.
-                case "MemRechargeSererTimes": if (!PermissionHelper.CheckPermission("MemRechargeSererTimes")) return; MemRechargePackageWindow window = new MemRechargePackageWindow(); window.Owner = PublicVariables.CurrentWindow; window.ShowDialog(); break;
-                case "MemRechargePageTimes": if (!PermissionHelper.CheckPermission("MemRechargeSererTimes")) return; MemPackageTimeWindow memPackageWindow = new MemPackageTimeWindow(); memPackageWindow.Owner = PublicVariables.CurrentWindow; memPackageWindow.ShowDialog(); break;
-                case "MemRechargePageItemTimes": if (!PermissionHelper.CheckPermission("MemRechargePageItemTimes")) return; ServiceTypeTimesWindow serviceTypeCharge = new ServiceTypeTimesWindow(); serviceTypeCharge.Owner = PublicVariables.CurrentWindow; serviceTypeCharge.ShowDialog(); break;
-                case "MemReverseChargingTimes": if (!PermissionHelper.CheckPermission("MemReverseChargingTimes")) return; MemberSubtractTimeWindow memSubtractTime = new MemberSubtractTimeWindow(); memSubtractTime.Owner = PublicVariables.CurrentWindow; memSubtractTime.ShowDialog(); break;
-                case "MemTimesConsumption": if (!PermissionHelper.CheckPermission("MemTimesConsumption")) return; MeteringConsumptionWindow consumptionNumWin = new MeteringConsumptionWindow(); consumptionNumWin.Owner = PublicVariables.CurrentWindow; consumptionNumWin.ShowDialog(); break; //计次消费
+                case "MemRechargeSererTimes": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemRechargeSererTimes")) return; MemRechargePackageWindow window = new MemRechargePackageWindow(); window.Owner = PublicVariables.CurrentWindow; window.ShowDialog(); break;
+                case "MemRechargePageTimes": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemRechargeSererTimes")) return; MemPackageTimeWindow memPackageWindow = new MemPackageTimeWindow(); memPackageWindow.Owner = PublicVariables.CurrentWindow; memPackageWindow.ShowDialog(); break;
+                case "MemRechargePageItemTimes": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemRechargePageItemTimes")) return; ServiceTypeTimesWindow serviceTypeCharge = new ServiceTypeTimesWindow(); serviceTypeCharge.Owner = PublicVariables.CurrentWindow; serviceTypeCharge.ShowDialog(); break;
+                case "MemReverseChargingTimes": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemReverseChargingTimes")) return; MemberSubtractTimeWindow memSubtractTime = new MemberSubtractTimeWindow(); memSubtractTime.Owner = PublicVariables.CurrentWindow; memSubtractTime.ShowDialog(); break;
+                case "MemTimesConsumption": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemTimesConsumption")) return; MeteringConsumptionWindow consumptionNumWin = new MeteringConsumptionWindow(); consumptionNumWin.Owner = PublicVariables.CurrentWindow; consumptionNumWin.ShowDialog(); break; //计次消费
 
                 /*************************会员转卡***********************/
-                case "MemReturnCard": if (!PermissionHelper.CheckPermission("MemReturnCard")) return; seek = new SeekMemberWindow(); seek.Owner = PublicVariables.CurrentWindow; seek.ShowDialog(); if (seek.MemberData != null) { MemberCancelCardWindow mr = new MemberCancelCardWindow(); mr.Owner = PublicVariables.CurrentWindow; mr.m_currentMemberModel = seek.MemberData; mr.ShowDialog(); } break;
-                case "MemberCardTransfer": if (!PermissionHelper.CheckPermission("MemberCardTransfer")) return; MemberCardTransferWindow memberTransferCart = new MemberCardTransferWindow(); memberTransferCart.Owner = PublicVariables.CurrentWindow; memberTransferCart.ShowDialog(); break;
+                case "MemReturnCard": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemReturnCard")) return; seek = new SeekMemberWindow(); seek.Owner = PublicVariables.CurrentWindow; seek.ShowDialog(); if (seek.MemberData != null) { MemberCancelCardWindow mr = new MemberCancelCardWindow(); mr.Owner = PublicVariables.CurrentWindow; mr.m_currentMemberModel = seek.MemberData; mr.ShowDialog(); } break;
+                case "MemberCardTransfer": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemberCardTransfer")) return; MemberCardTransferWindow memberTransferCart = new MemberCardTransferWindow(); memberTransferCart.Owner = PublicVariables.CurrentWindow; memberTransferCart.ShowDialog(); break;
                 case "MemDebtRecharge": break;
                 /***************************积分***********************/
-                case "MemIntegralManage": if (!PermissionHelper.CheckPermission("MemIntegralManage")) return; PointIncreaseOrDecreaseForm window6 = new PointIncreaseOrDecreaseForm(); window6.Owner = PublicVariables.CurrentWindow; window6.ShowDialog(); break;
+                case "MemIntegralManage": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemIntegralManage")) return; PointIncreaseOrDecreaseForm window6 = new PointIncreaseOrDecreaseForm(); window6.Owner = PublicVariables.CurrentWindow; window6.ShowDialog(); break;
                 /************************会员 查询***********************/
-                case "MemInquireInfo": if (!PermissionHelper.CheckPermission("MemInquireInfo")) return; MemberInfoWindow member = new MemberInfoWindow(); member.Owner = PublicVariables.CurrentWindow; member.ShowDialog(); break;
-                case "MemConsumptionInfo": if (!PermissionHelper.CheckPermission("MemConsumptionInfo")) return; ConsumptionHistoryWindow consum = new ConsumptionHistoryWindow(); consum.Owner = PublicVariables.CurrentWindow; consum.ShowDialog(); break;
+                case "MemInquireInfo": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemInquireInfo")) return; MemberInfoWindow member = new MemberInfoWindow(); member.Owner = PublicVariables.CurrentWindow; member.ShowDialog(); break;
+                case "MemConsumptionInfo": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemConsumptionInfo")) return; ConsumptionHistoryWindow consum = new ConsumptionHistoryWindow(); consum.Owner = PublicVariables.CurrentWindow; consum.ShowDialog(); break;
                 case "MemBalanceInfo": break;
-                case "MemRechargeInfo": if (!PermissionHelper.CheckPermission("MemRechargeInfo")) return; MemberChargeReports report = new MemberChargeReports(); report.Owner = PublicVariables.CurrentWindow; report.ShowDialog(); break;
+                case "MemRechargeInfo": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemRechargeInfo")) return; MemberChargeReports report = new MemberChargeReports(); report.Owner = PublicVariables.CurrentWindow; report.ShowDialog(); break;
                 /************************会员 其它***********************/
-                case "MemberCardEditPwd": if (!PermissionHelper.CheckPermission("MemberCardEditPwd")) return; MembenEditPwd pwd = new MembenEditPwd(); pwd.Owner = PublicVariables.CurrentWindow; pwd.ShowDialog(); break;
-                case "MemberSignIn": if (!PermissionHelper.CheckPermission("MemberSignIn")) return; MemberSignInWindow signIn = new MemberSignInWindow(); signIn.Owner = PublicVariables.CurrentWindow; signIn.ShowDialog(); break;
+                case "MemberCardEditPwd": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemberCardEditPwd")) return; MembenEditPwd pwd = new MembenEditPwd(); pwd.Owner = PublicVariables.CurrentWindow; pwd.ShowDialog(); break;
+                case "MemberSignIn": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemberSignIn")) return; MemberSignInWindow signIn = new MemberSignInWindow(); signIn.Owner = PublicVariables.CurrentWindow; signIn.ShowDialog(); break;
                 /************************报表 查询***********************/
-                case "InquireBusinessDocuments": if (!PermissionHelper.CheckPermission("InquireBusinessDocuments")) return; BusinessDocumentsWindow bdwind = new BusinessDocumentsWindow(); bdwind.Owner = PublicVariables.CurrentWindow; bdwind.ShowDialog(); break;
-                case "InquireSynthesizeRevenue": if (!PermissionHelper.CheckPermission("InquireSynthesizeRevenue")) return; OpenStatisticsDetailReport os = new OpenStatisticsDetailReport(); os.Owner = PublicVariables.CurrentWindow; os.ShowDialog(); break;
-                case "InquireCashierSituation": if (!PermissionHelper.CheckPermission("InquireCashierSituation")) return; CashierSummaryWindow cs = new CashierSummaryWindow(); cs.Owner = PublicVariables.CurrentWindow; cs.ShowDialog(); break;
+                case "InquireBusinessDocuments": if (!Modules.Authority.AuthorityChecker.CheckAuthority("InquireBusinessDocuments")) return; BusinessDocumentsWindow bdwind = new BusinessDocumentsWindow(); bdwind.Owner = PublicVariables.CurrentWindow; bdwind.ShowDialog(); break;
+                case "InquireSynthesizeRevenue": if (!Modules.Authority.AuthorityChecker.CheckAuthority("InquireSynthesizeRevenue")) return; OpenStatisticsDetailReport os = new OpenStatisticsDetailReport(); os.Owner = PublicVariables.CurrentWindow; os.ShowDialog(); break;
+                case "InquireCashierSituation": if (!Modules.Authority.AuthorityChecker.CheckAuthority("InquireCashierSituation")) return; CashierSummaryWindow cs = new CashierSummaryWindow(); cs.Owner = PublicVariables.CurrentWindow; cs.ShowDialog(); break;
                 case "BtnReceptionBillsSearch":
-                    if (!PermissionHelper.CheckPermission("BtnReceptionBillsSearch"))
+                    if (!Modules.Authority.AuthorityChecker.CheckAuthority("BtnReceptionBillsSearch"))
                         return;
                     // The log text is built from the current user's name and number. It is written
                     // before the window opens, so opening alone is recorded.
@@ -161,28 +161,28 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     bill.WindowTitle = bill.Title = "前台单据查询";
                     bill.ShowDialog();
                     break;
-                case "ChargeConsumption": if (!PermissionHelper.CheckPermission("ChargeConsumption")) return; MemFillingTimesWindow fill = new MemFillingTimesWindow(); fill.Owner = PublicVariables.CurrentWindow; fill.ShowDialog(); break;
+                case "ChargeConsumption": if (!Modules.Authority.AuthorityChecker.CheckAuthority("ChargeConsumption")) return; MemFillingTimesWindow fill = new MemFillingTimesWindow(); fill.Owner = PublicVariables.CurrentWindow; fill.ShowDialog(); break;
                 /************************报表 会员***********************/
                 case "InquireRefundItem": break;
-                case "RechargeChargeManage": if (!PermissionHelper.CheckPermission("RechargeChargeManage")) return; MemberActionRevocationReports re = new MemberActionRevocationReports(); re.Owner = PublicVariables.CurrentWindow; re.ShowDialog(); break;
+                case "RechargeChargeManage": if (!Modules.Authority.AuthorityChecker.CheckAuthority("RechargeChargeManage")) return; MemberActionRevocationReports re = new MemberActionRevocationReports(); re.Owner = PublicVariables.CurrentWindow; re.ShowDialog(); break;
                 /************************报表 房态***********************/
-                case "OrderMonitors": if (!PermissionHelper.CheckPermission("OrderMonitors")) return; OrderStatueMonitor orderMonitor = new OrderStatueMonitor(); orderMonitor.Owner = PublicVariables.CurrentWindow; orderMonitor.ShowDialog(); break;
-                case "HistoricalOccupancy": if (!PermissionHelper.CheckPermission("HistoricalOccupancy")) return; GuestRoomLiveInRecordWindow liveInRecord = new GuestRoomLiveInRecordWindow(); liveInRecord.Owner = PublicVariables.CurrentWindow; liveInRecord.ShowDialog(); break;
+                case "OrderMonitors": if (!Modules.Authority.AuthorityChecker.CheckAuthority("OrderMonitors")) return; OrderStatueMonitor orderMonitor = new OrderStatueMonitor(); orderMonitor.Owner = PublicVariables.CurrentWindow; orderMonitor.ShowDialog(); break;
+                case "HistoricalOccupancy": if (!Modules.Authority.AuthorityChecker.CheckAuthority("HistoricalOccupancy")) return; GuestRoomLiveInRecordWindow liveInRecord = new GuestRoomLiveInRecordWindow(); liveInRecord.Owner = PublicVariables.CurrentWindow; liveInRecord.ShowDialog(); break;
                 /************************报表 员工***********************/
-                case "EmployeeInquire": if (!PermissionHelper.CheckPermission("EmployeeInquire")) return; EmployeeInfos employeeInfo = new EmployeeInfos(); employeeInfo.Owner = PublicVariables.CurrentWindow; employeeInfo.ShowDialog(); break;
-                case "EmployeeCommissionInquire": if (!PermissionHelper.CheckPermission("EmployeeCommissionInquire")) return; EmpComDetailWindow empComDetail = new EmpComDetailWindow(); empComDetail.Owner = PublicVariables.CurrentWindow; empComDetail.ShowDialog(); break;
+                case "EmployeeInquire": if (!Modules.Authority.AuthorityChecker.CheckAuthority("EmployeeInquire")) return; EmployeeInfos employeeInfo = new EmployeeInfos(); employeeInfo.Owner = PublicVariables.CurrentWindow; employeeInfo.ShowDialog(); break;
+                case "EmployeeCommissionInquire": if (!Modules.Authority.AuthorityChecker.CheckAuthority("EmployeeCommissionInquire")) return; EmpComDetailWindow empComDetail = new EmpComDetailWindow(); empComDetail.Owner = PublicVariables.CurrentWindow; empComDetail.ShowDialog(); break;
                 /************************其他***********************/
-                case "btnEmpAttendance": if (!PermissionHelper.CheckPermission("btnEmpAttendance")) return; EmpAttendanceManage empAttendanceManage = new EmpAttendanceManage(); empAttendanceManage.Owner = PublicVariables.CurrentWindow; empAttendanceManage.ShowDialog(); break;
-                case "btnEmpPosition": if (!PermissionHelper.CheckPermission("btnEmpPosition")) return; MarkAdjustmentWindow markAdjusthment = new MarkAdjustmentWindow(); markAdjusthment.Owner = PublicVariables.CurrentWindow; markAdjusthment.ShowDialog(); break;
-                case "btnStaffWorkDetail": if (!PermissionHelper.CheckPermission("btnStaffWorkDetail")) return; EmpWorkServeWindow empWorkServe = new EmpWorkServeWindow(); empWorkServe.Owner = PublicVariables.CurrentWindow; empWorkServe.ShowDialog(); break;
-                case "btnClockUpControl": if (!PermissionHelper.CheckPermission("btnClockUpControl")) return; ClockUpControlWindow clockUpControl = new ClockUpControlWindow(); clockUpControl.Owner = PublicVariables.CurrentWindow; clockUpControl.ShowDialog(); break;
+                case "btnEmpAttendance": if (!Modules.Authority.AuthorityChecker.CheckAuthority("btnEmpAttendance")) return; EmpAttendanceManage empAttendanceManage = new EmpAttendanceManage(); empAttendanceManage.Owner = PublicVariables.CurrentWindow; empAttendanceManage.ShowDialog(); break;
+                case "btnEmpPosition": if (!Modules.Authority.AuthorityChecker.CheckAuthority("btnEmpPosition")) return; MarkAdjustmentWindow markAdjusthment = new MarkAdjustmentWindow(); markAdjusthment.Owner = PublicVariables.CurrentWindow; markAdjusthment.ShowDialog(); break;
+                case "btnStaffWorkDetail": if (!Modules.Authority.AuthorityChecker.CheckAuthority("btnStaffWorkDetail")) return; EmpWorkServeWindow empWorkServe = new EmpWorkServeWindow(); empWorkServe.Owner = PublicVariables.CurrentWindow; empWorkServe.ShowDialog(); break;
+                case "btnClockUpControl": if (!Modules.Authority.AuthorityChecker.CheckAuthority("btnClockUpControl")) return; ClockUpControlWindow clockUpControl = new ClockUpControlWindow(); clockUpControl.Owner = PublicVariables.CurrentWindow; clockUpControl.ShowDialog(); break;
                 // The password reset window gets the signed-in account. It is given no Owner.
-                case "SysChangePassword": if (!PermissionHelper.CheckPermission("SysChangePassword")) return; OperatorPwdReset editOperatorWindow = new OperatorPwdReset(); editOperatorWindow.m_AccountModel = PublicVariables.CurrentUser; editOperatorWindow.ShowDialog(); break;
+                case "SysChangePassword": if (!Modules.Authority.AuthorityChecker.CheckAuthority("SysChangePassword")) return; OperatorPwdReset editOperatorWindow = new OperatorPwdReset(); editOperatorWindow.m_AccountModel = PublicVariables.CurrentUser; editOperatorWindow.ShowDialog(); break;
                 /************************系统***********************/
                 case "SysFeedback": FeedbackView feedbackView = new FeedbackView(); if (PublicVariables.CurrentWindow != null) feedbackView.Owner = PublicVariables.CurrentWindow; feedbackView.ShowDialog(); break;
                 case "SysLogout":
                     // Logout is checked under the right "退出登录", not under the item name.
-                    if (!PermissionHelper.CheckPermission("退出登录"))
+                    if (!Modules.Authority.AuthorityChecker.CheckAuthority("退出登录"))
                         return;
                     // The prompt combines the client name with the question. Declining leaves the
                     // session as it is.
@@ -203,7 +203,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     }
                     break;
                 case "SysQuit":
-                    if (!PermissionHelper.CheckPermission("SysQuit"))
+                    if (!Modules.Authority.AuthorityChecker.CheckAuthority("SysQuit"))
                         return;
                     yesOrNo = ExeclUtils.DialogBox(PublicVariables.SoftClientName + "软件提醒" + "\r\n" + "你确定要退出系统吗？", "疑问提醒");
                     if (yesOrNo)
@@ -223,7 +223,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     }
                     break;
                 case "AlarmStatusInquire":
-                    if (!PermissionHelper.CheckPermission("AlarmStatusInquire"))
+                    if (!Modules.Authority.AuthorityChecker.CheckAuthority("AlarmStatusInquire"))
                         return;
                     string i_start_clock_treasure_function = ClockTelegraphSetting.GetClockTelegraphManagerSettingForKey(ClockTelegraphSetting.i_start_clock_treasure_function);
                     // Both device entries need the timer-service flag set to exactly "1".
@@ -244,7 +244,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     }
                     break;
                 case "SendMessage":
-                    if (!PermissionHelper.CheckPermission("SendMessage"))
+                    if (!Modules.Authority.AuthorityChecker.CheckAuthority("SendMessage"))
                         return;
                     string i_start_clock_treasure_functionMessage = ClockTelegraphSetting.GetClockTelegraphManagerSettingForKey(ClockTelegraphSetting.i_start_clock_treasure_function);
                     // This uses the same flag check as the alarm entry. The log record is written
@@ -265,7 +265,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
 
                     break;
                 case "btnEmpDispatchSequence":
-                    if (!PermissionHelper.CheckPermission("btnEmpDispatchSequence"))
+                    if (!Modules.Authority.AuthorityChecker.CheckAuthority("btnEmpDispatchSequence"))
                         return;
                     EmpDispatchSequenceWindow empDispatchSequenceWindow = new EmpDispatchSequenceWindow();
                     empDispatchSequenceWindow.Owner = PublicVariables.CurrentWindow;
@@ -277,7 +277,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     empDispatchSequenceWindow.ShowDialog();
                     break;
                 case "TemporaryOpen":
-                    if (!PermissionHelper.CheckPermission("TemporaryOpen"))
+                    if (!Modules.Authority.AuthorityChecker.CheckAuthority("TemporaryOpen"))
                         return;
                     TemporaryOpenDoorWindow temporaryOpenDoor = new TemporaryOpenDoorWindow();
                     temporaryOpenDoor.Owner = PublicVariables.CurrentWindow;
@@ -285,7 +285,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     break;
 
                 case "btnLadderPlayerQuery":
-                    if (!PermissionHelper.CheckPermission("btnLadderPlayerQuery"))
+                    if (!Modules.Authority.AuthorityChecker.CheckAuthority("btnLadderPlayerQuery"))
                         return;
                     // Both ladder queries log first and then open their windows.
                     string logMessage = string.Format("{0}于{1}操作梯位统计查询窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
@@ -295,7 +295,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     ladderPlayerStatisticsQuery.ShowDialog();
                     break;
                 case "btnLadderPlayerTimeQuery":
-                    if (!PermissionHelper.CheckPermission("btnLadderPlayerTimeQuery"))
+                    if (!Modules.Authority.AuthorityChecker.CheckAuthority("btnLadderPlayerTimeQuery"))
                         return;
                     string logMessage1 = string.Format("{0}于{1}操作梯位计费报表明细查询窗口", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
                     SystemLogger.InsertLoggerToSystem("btnLadderPlayerTimeQuery", logMessage1, 0);

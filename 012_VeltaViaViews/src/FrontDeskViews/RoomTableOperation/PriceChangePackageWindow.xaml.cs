@@ -39,7 +39,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation
             // Blank input asks first; declining leaves the price unchanged and the window open.
             if (string.IsNullOrEmpty(packageMoney.Text.Trim()))
             {
-                if (!ConfirmMessageBox.Show("当前设置的打包价格为空，是否将打包价格设置为 0 ", "是否："))
+                if (!MessageBoxHelper.Show("当前设置的打包价格为空，是否将打包价格设置为 0 ", "是否："))
                 {
                     return;
                 }

@@ -60,7 +60,7 @@ namespace VeltaVia.Views.FrontDeskViews.RulesWindow
 
         private void ZenrarenButtonSave_Click(object sender, RoutedEventArgs e)
         {
-            if (!MessageBoxWindow.ShowQuestion("确定修改放客不计时时间吗？", "提示"))
+            if (!MessageBoxHelper.ShowQuestion("确定修改放客不计时时间吗？", "提示"))
             {
                 return;
             }

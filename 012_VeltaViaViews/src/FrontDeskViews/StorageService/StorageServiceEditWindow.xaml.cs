@@ -89,7 +89,7 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
             InitializeComponent();
 
             //设置MessageBox所属窗口
-            MessageBoxWindow.Owner = this;
+            MessageBoxHelper.Owner = this;
         }
 
         private void StorageServiceEditWindow_Loaded(object sender, RoutedEventArgs e)
@@ -260,17 +260,17 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
             //保存前做一些检查
             if (textBoxClientName.Text.Trim() == "")
             {
-                MessageBoxWindow.Show("请输入客人称呼", "提示");
+                MessageBoxHelper.Show("请输入客人称呼", "提示");
                 return;
             }
             if (this.textBoxXGoodsName.Text.Trim() == "")
             {
-                MessageBoxWindow.Show("请输入物品名称", "提示");
+                MessageBoxHelper.Show("请输入物品名称", "提示");
                 return;
             }
             if (this.dateTimeInputStart.SelectedDateTime > this.dateTimeInputEnd.SelectedDateTime)
             {
-                MessageBoxWindow.Show("结束时间不能小于开始时间", "提示");
+                MessageBoxHelper.Show("结束时间不能小于开始时间", "提示");
                 return;
             }
 
@@ -288,9 +288,9 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
                           this.textBoxClientName.Text, this.textBoxXCode.Text, this.textBoxXGoodsName.Text, this.textBoxAmount.Text, this.dateTimeInputStart.SelectedDateTime, this.dateTimeInputEnd.SelectedDateTime);
                     // The entry is logged only after a successful save, so the log never records a
                     // failed attempt.
-                    SystemLogger.InsertLoggerToSystem(HotelFuntionMode.FrontDesk, Logstr, 0);
+                    SystemLogger.InsertLoggerToSystem(Constants.FrontDesk, Logstr, 0);
 
-                    MessageBoxWindow.Show("修改成功", "成功");
+                    MessageBoxHelper.Show("修改成功", "成功");
 
                 }
 
@@ -306,9 +306,9 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
                     //日志
                     var Logstr = string.Format("{0}于{1}新增了客人为{2}的{3}物品{4}件，时间起止时间：{5} 至 {6 }", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,
                           this.textBoxClientName.Text, this.textBoxXCode.Text, this.textBoxXGoodsName.Text, this.textBoxAmount.Text, this.dateTimeInputStart.SelectedDateTime, this.dateTimeInputEnd.SelectedDateTime);
-                    SystemLogger.InsertLoggerToSystem(HotelFuntionMode.FrontDesk, Logstr, 0);
+                    SystemLogger.InsertLoggerToSystem(Constants.FrontDesk, Logstr, 0);
 
-                    MessageBoxWindow.Show("新增成功", "成功");
+                    MessageBoxHelper.Show("新增成功", "成功");
 
                 }
             }

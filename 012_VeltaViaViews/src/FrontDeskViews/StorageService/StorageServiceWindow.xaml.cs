@@ -170,7 +170,7 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
                 return;
             }
             string str = string.Format("({0})[{1}]操作[添加存包]，这次操作的内存包信息为", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            LogManager.SystemLogger.InsertLoggerToSystem(SystemLogTypeEnum.Debug.ToString(), str, 0);
+            LogManager.SystemLogger.InsertLoggerToSystem(Constants.Debug.ToString(), str, 0);
 
             StorageServiceEditWindow StorageServiceEditWindow = new StorageServiceEditWindow();
             // The counter steps 1, 2, ... 9 and then goes back to 0, so the edit window always
@@ -229,7 +229,7 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
             {
 
                 string str = string.Format("({0})[{1}]操作[客户取包]，这次操作客户【{2}】已完成[客户取包]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, storageModel.v_kh_name, storageModel.v_kh_name);
-                LogManager.SystemLogger.InsertLoggerToSystem(SystemLogTypeEnum.Debug.ToString(), str, 0);
+                LogManager.SystemLogger.InsertLoggerToSystem(Constants.Debug.ToString(), str, 0);
                 MessageBoxHelper.ShowSuccessMessage("[客户取包]操作成功");
             }
             loadStorageStatesList(true);
@@ -320,7 +320,7 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
             StorageServiceDealWithWindow.Owner = this;
             StorageServiceDealWithWindow.ShowDialog();
             string str = string.Format("({0})[{1}]操作[处理存包],这次操作的处理包信息为：", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            LogManager.SystemLogger.InsertLoggerToSystem(SystemLogTypeEnum.Debug.ToString(), str, 0);
+            LogManager.SystemLogger.InsertLoggerToSystem(Constants.Debug.ToString(), str, 0);
         }
         #endregion
         #region 删除按钮
@@ -357,7 +357,7 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
             // stays in the store as a soft delete.
             storageModel.i_delete = 1;
             string str = string.Format("({0})[{1}]操作[删除存物信息],这次操作客户[{2}]的存物[{3}]已被删除，删除时间为{4}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, storageModel.v_kh_name, storageModel.v_wp_name, DateTime.Now);
-            LogManager.SystemLogger.InsertLoggerToSystem(SystemLogTypeEnum.Debug.ToString(), str, 0);
+            LogManager.SystemLogger.InsertLoggerToSystem(Constants.Debug.ToString(), str, 0);
 
             bool result = StorageServiceManager.Instance.UpdateStorageItems(storageModel);
             if (result == true)
@@ -374,7 +374,7 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
             StorageTypeWindow.Owner = this;
             StorageTypeWindow.ShowDialog();
             string str = string.Format("({0})[{1}]操作[类型]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            LogManager.SystemLogger.InsertLoggerToSystem(SystemLogTypeEnum.Debug.ToString(), str, 0);
+            LogManager.SystemLogger.InsertLoggerToSystem(Constants.Debug.ToString(), str, 0);
             this.loadStoragLocationTree();
         }
         #endregion
@@ -386,7 +386,7 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
             StorageLocationWindow.ShowDialog();
 
             string str = string.Format("({0})[{1}]操作[存包位置]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            LogManager.SystemLogger.InsertLoggerToSystem(SystemLogTypeEnum.Debug.ToString(), str, 0);
+            LogManager.SystemLogger.InsertLoggerToSystem(Constants.Debug.ToString(), str, 0);
             this.loadStoragLocationTree();
         }
         #endregion

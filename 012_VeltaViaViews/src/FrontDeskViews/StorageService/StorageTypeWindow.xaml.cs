@@ -9,6 +9,7 @@ using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.StorageServiceManagement;
 using GarviTro;
 using System.Windows.Controls.Primitives;
+using FenteTia.MessageBoxs;
 
 namespace VeltaVia.Views.FrontDeskViews.StorageService
 {

@@ -13,6 +13,7 @@ using ElmeVia.Modules.MemberManager;
 using VeltaVia.Modules.DoubleScreenView;
 using ElmeVia.Modules.ParameterSetting;
 using System.Collections.ObjectModel;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
 {

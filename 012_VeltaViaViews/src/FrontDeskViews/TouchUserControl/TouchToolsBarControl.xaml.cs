@@ -1,3 +1,4 @@
+using GarviTro.BLL.MemberManagement;
 namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
 {
     using System;
@@ -5,8 +6,8 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
     using System.Text;
     using System.Windows;
     using System.Windows.Controls;
-    using QuaviNex.Core.DataServerHelper;
-    using GarviTro.BLL.MemberManagement.MemberProfileManager;
+    using static QuaviNex.Core.DataServerHelper;
+    using static GarviTro.BLL.MemberManagement.MemberProfileManager;
     using ElmeVia.Modules.ParameterSetting;
     using VeltaVia.Modules;
     using VeltaVia.Modules.StaticVariables;
@@ -69,7 +70,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                             // logged-in user's name and number; PublicVariables.CurrentUser must
                             // be set before any button is pressed.
                             storyBuilder.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                            LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.SystemShift, storyBuilder.ToString(), 0);
+                            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.SystemShift, storyBuilder.ToString(), 0);
                        
                             // The host decides what these buttons do. If nothing has been assigned
                             // to delegateTouchToop, the button does nothing at all and no log
@@ -82,7 +83,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         windowMemberAdd.Owner = PublicVariables.CurrentWindow;
                         var storyBuilder1 = new StringBuilder();
                         storyBuilder1.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                        LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.AddMember, storyBuilder1.ToString(), 0);
+                        Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.AddMember, storyBuilder1.ToString(), 0);
                        
                         windowMemberAdd.ShowDialog();
                         break;
@@ -91,7 +92,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         windowMemberPassword.Owner = PublicVariables.CurrentWindow;
                         var storyBuilder2 = new StringBuilder();
                         storyBuilder2.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                        LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.MemberModifyPwd, storyBuilder2.ToString(), 0);
+                        Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.MemberModifyPwd, storyBuilder2.ToString(), 0);
                        
                         windowMemberPassword.ShowDialog();
                         break;
@@ -117,14 +118,14 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         // made.
                         var storyBuilder3 = new StringBuilder();
                         storyBuilder3.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                        LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.MemberCharge, storyBuilder3.ToString(), 0);
+                        Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.MemberCharge, storyBuilder3.ToString(), 0);
                         break;
                     case "btnAddTime":
                         var windowMemRecharge = new RechargeTimeWindow();
                         windowMemRecharge.Owner = PublicVariables.CurrentWindow;
                         var storyBuilder4 = new StringBuilder();
                         storyBuilder4.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                        LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.RechargeMemberTime, storyBuilder4.ToString(), 0);
+                        Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.RechargeMemberTime, storyBuilder4.ToString(), 0);
                         windowMemRecharge.ShowDialog();
                         break;
                     case "btnAddPackage":
@@ -135,7 +136,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         // it.
                         var storyBuilder5 = new StringBuilder();
                         storyBuilder5.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                        LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.RechargeMemberTimePacage, storyBuilder5.ToString(), 0);
+                        Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.RechargeMemberTimePacage, storyBuilder5.ToString(), 0);
                         break;
                     case "MemJiCiHistory":
                         var memberJiCiKuDialog = new MemberSubtractTimeWindow();
@@ -164,7 +165,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         {
                             var storyBuilder7 = new StringBuilder();
                             storyBuilder7.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                            LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.Consumption, storyBuilder7.ToString(), 0);
+                            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.Consumption, storyBuilder7.ToString(), 0);
                             delegateTouchToop(btnName);
                         }
                         break;
@@ -173,7 +174,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         {
                             var storyBuilder8 = new StringBuilder();
                             storyBuilder8.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                            LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.FastConsumption, storyBuilder8.ToString(), 0);
+                            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.FastConsumption, storyBuilder8.ToString(), 0);
                             delegateTouchToop(btnName);
                         }
                         break;
@@ -182,7 +183,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         windowTimeConsumption.Owner = PublicVariables.CurrentWindow;
                         var storyBuilder9 = new StringBuilder();
                         storyBuilder9.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                        LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.MeteringConsumption, storyBuilder9.ToString(), 0);
+                        Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.MeteringConsumption, storyBuilder9.ToString(), 0);
                         windowTimeConsumption.ShowDialog();
                         break;
                     case "btnConsumerReturn":
@@ -190,7 +191,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         consumerReturnWindow.Owner = PublicVariables.CurrentWindow;
                         var storyBuilder10 = new StringBuilder();
                         storyBuilder10.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                        LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.ConsumptionRefund, storyBuilder10.ToString(), 0);
+                        Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.ConsumptionRefund, storyBuilder10.ToString(), 0);
                         consumerReturnWindow.ShowDialog();
                         break;
                     case "btnMembercard":
@@ -198,7 +199,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         {
                             var storyBuilder11 = new StringBuilder();
                             storyBuilder11.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                            LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.MemberCardBinding, storyBuilder11.ToString(), 0);
+                            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.MemberCardBinding, storyBuilder11.ToString(), 0);
                             delegateTouchToop(btnName);
                         }
                         break;
@@ -207,7 +208,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         windowMemberInfo.Owner = PublicVariables.CurrentWindow;
                         var storyBuilder12 = new StringBuilder();
                         storyBuilder12.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                        LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.MemberQuery, storyBuilder12.ToString(), 0);
+                        Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.MemberQuery, storyBuilder12.ToString(), 0);
                         windowMemberInfo.ShowDialog();
                         break;
                     case "btnDocumentsQuery":
@@ -215,7 +216,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         windowDocumentsQuery.Owner = PublicVariables.CurrentWindow;
                         var storyBuilder13 = new StringBuilder();
                         storyBuilder13.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                        LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.DocQuery, storyBuilder13.ToString(), 0);
+                        Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.DocQuery, storyBuilder13.ToString(), 0);
                         windowDocumentsQuery.ShowDialog();
                         break;
                     case "btnConsumptionHistoryEnquiry"://消费历史查询
@@ -226,7 +227,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         // This history query is logged under the AlertStatusQuery frame, not a
                         // consumption-history frame, so entries for it are filed together with
                         // alert status queries.
-                        LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.AlertStatusQuery, storyBuilder14.ToString(), 0);
+                        Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.AlertStatusQuery, storyBuilder14.ToString(), 0);
                         xxfl_window.ShowDialog();
                         break;
                     case "btnCheckReturn":
@@ -235,7 +236,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                             var storyBuilder15 = new StringBuilder();
                             storyBuilder15.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
                             // Logged under AlertStatusCheckBackout before the host is called.
-                            LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.AlertStatusCheckBackout, storyBuilder15.ToString(), 0);
+                            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.AlertStatusCheckBackout, storyBuilder15.ToString(), 0);
                             delegateTouchToop(btnName);
                         }
                         break;
@@ -244,7 +245,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         windowHandOut.Owner = PublicVariables.CurrentWindow;
                         var storyBuilder16 = new StringBuilder();
                         storyBuilder16.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                        LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.HandOverWork, storyBuilder16.ToString(), 0);
+                        Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.HandOverWork, storyBuilder16.ToString(), 0);
                         windowHandOut.ShowDialog();
                         break;
                     case "btnBusinessParameterSetting":
@@ -252,7 +253,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         {
                             var storyBuilder17 = new StringBuilder();
                             storyBuilder17.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                            LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.ParameterSetting, storyBuilder17.ToString(), 0);
+                            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.ParameterSetting, storyBuilder17.ToString(), 0);
                             delegateTouchToop(btnName);
                         }
                         break;
@@ -261,7 +262,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         window_check.Owner = PublicVariables.CurrentWindow;
                         var storyBuilder18 = new StringBuilder();
                         storyBuilder18.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(")");
-                        LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.DevStatusQuery, storyBuilder18.ToString(), 0);
+                        Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.DevStatusQuery, storyBuilder18.ToString(), 0);
                         window_check.ShowDialog();
                         break;
                     // No button in the XAML is named btnMemberManage (the toolbar has
@@ -273,7 +274,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                     case "btnExit":
                         // Exit needs confirmation; answering no leaves the application running and
                         // writes no log.
-                        if (StringHelper.ShowConfirmDialog("确定退出" + PublicVariables.SoftClientName + "吗？", TzxMsg.Error))
+                        if (MessageBoxHelper.ShowConfirmDialog("确定退出" + PublicVariables.SoftClientName + "吗？", TzxMsg.Error))
                         {
                             // The server notification is started asynchronously with no callback,
                             // and any exception it throws is swallowed so that a failing server
@@ -287,7 +288,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                             // other entries.
                             var studyBuilder = new StringBuilder();
                             studyBuilder.Append("当前操作人 ：").Append(PublicVariables.CurrentUser.v_name).Append(" (编号 :").Append(PublicVariables.CurrentUser.v_no).Append(" 下班时间 :").Append(DateTime.Now).Append(")");
-                            LogManager.SystemLogger.InsertLoggerToSystem(SystemFrames.SystemLogout, studyBuilder.ToString(), 0);
+                            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.SystemLogout, studyBuilder.ToString(), 0);
                             // Environment.Exit ends the process immediately with code 0. The log
                             // write above therefore has to finish before this line, and no window
                             // closing handlers get a chance to run.
@@ -330,7 +331,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                                     // A member whose card status is anything other than Hairpin
                                     // cannot be issued a card; the error is shown and the handler
                                     // returns.
-                                    StringHelper.ShowDialog(SystemFrames.CardSendErrorDesc,TzxMsg.Error);
+                                    MessageBoxHelper.ShowDialog(SystemFrames.CardSendErrorDesc,TzxMsg.Error);
                                     return;
                                 }
                             }

@@ -49,7 +49,7 @@ namespace VeltaVia.Views.FrontDeskViews.handUserControl
 					// null, a prompt is shown and nothing is logged or sent.
 					if (VeltaVia.Views.FrontDeskViews.RoomControls.RoomTableListUCtrl.m_roomTableModel == null)
 					{
-						VeltaVia.UserControls.MessageBoxUC.MessageBoxTZX.Show("请选择房间!", "提示");
+						MessageBoxHelper.Show("请选择房间!", "提示");
 					}
 					else if (this.roomToolBarDalegate != null)
 					{
@@ -63,7 +63,7 @@ namespace VeltaVia.Views.FrontDeskViews.handUserControl
 				case "btnTurnTab":
 					if (VeltaVia.Views.FrontDeskViews.RoomControls.RoomTableListUCtrl.m_roomTableModel == null)
 					{
-						VeltaVia.UserControls.MessageBoxUC.MessageBoxTZX.Show("请选择房间!", "提示");
+						MessageBoxHelper.Show("请选择房间!", "提示");
 					}
 					else if (this.roomToolBarDalegate != null)
 					{
@@ -75,7 +75,7 @@ namespace VeltaVia.Views.FrontDeskViews.handUserControl
 				case "btnCombineTab":
 					if (VeltaVia.Views.FrontDeskViews.RoomControls.RoomTableListUCtrl.m_roomTableModel == null)
 					{
-						VeltaVia.UserControls.MessageBoxUC.MessageBoxTZX.Show("请选择房间!", "提示");
+						MessageBoxHelper.Show("请选择房间!", "提示");
 					}
 					else if (this.roomToolBarDalegate != null)
 					{
@@ -87,7 +87,7 @@ namespace VeltaVia.Views.FrontDeskViews.handUserControl
 				case "btnDisassemblTab":
 					if (VeltaVia.Views.FrontDeskViews.RoomControls.RoomTableListUCtrl.m_roomTableModel == null)
 					{
-						VeltaVia.UserControls.MessageBoxUC.MessageBoxTZX.Show("请选择房间!", "提示");
+						MessageBoxHelper.Show("请选择房间!", "提示");
 					}
 					else if (this.roomToolBarDalegate != null)
 					{
@@ -99,7 +99,7 @@ namespace VeltaVia.Views.FrontDeskViews.handUserControl
 				case "btnCancelTab":
 					if (VeltaVia.Views.FrontDeskViews.RoomControls.RoomTableListUCtrl.m_roomTableModel == null)
 					{
-						VeltaVia.UserControls.MessageBoxUC.MessageBoxTZX.Show("请选择房间!", "提示");
+						MessageBoxHelper.Show("请选择房间!", "提示");
 					}
 					else if (this.roomToolBarDalegate != null)
 					{
@@ -115,7 +115,7 @@ namespace VeltaVia.Views.FrontDeskViews.handUserControl
 						// before the prompt appears.
 						string messageNoRoom = string.Format("操作人：{0}；操作员号：{1}", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
 						VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("修改房间", messageNoRoom, 0);
-						VeltaVia.UserControls.MessageBoxUC.MessageBoxTZX.Show("请选择房间!", "提示");
+						MessageBoxHelper.Show("请选择房间!", "提示");
 					}
 					else if (this.roomToolBarDalegate != null)
 					{
@@ -128,7 +128,7 @@ namespace VeltaVia.Views.FrontDeskViews.handUserControl
 					// A room model with no Data counts as no selection for repair.
 					if (VeltaVia.Views.FrontDeskViews.RoomControls.RoomTableListUCtrl.m_roomTableModel == null || VeltaVia.Views.FrontDeskViews.RoomControls.RoomTableListUCtrl.m_roomTableModel.Data == null)
 					{
-						VeltaVia.UserControls.MessageBoxUC.MessageBoxTZX.Show("请选择房间!", "提示");
+						MessageBoxHelper.Show("请选择房间!", "提示");
 					}
 					else if (this.roomToolBarDalegate != null)
 					{

@@ -138,7 +138,7 @@ namespace VeltaVia.Bootstrap
 					App.m_GeneralModelFrontMainWindow = generalModelFrontMainWindow;
 					generalModelFrontMainWindow.Show();
 					cloudClientType = 6;
-					VeltaVia.Modules.StaticVariables.PublicVariables.CurrentClientType = ClientType.General;
+					VeltaVia.Modules.StaticVariables.PublicVariables.CurrentClientType = ClientType.正常模式;
 				}
 				else if (settingValueByKey == QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(3684))
 				{
@@ -186,7 +186,7 @@ namespace VeltaVia.Bootstrap
 						roomTableModelFrontMainWindow.Show();
 						cloudClientType = 7;
 					}
-					VeltaVia.Modules.StaticVariables.PublicVariables.CurrentClientType = ClientType.Hall;
+					VeltaVia.Modules.StaticVariables.PublicVariables.CurrentClientType = ClientType.房台模式;
 				}
 				else if (settingValueByKey == QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(7284))
 				{
@@ -195,7 +195,7 @@ namespace VeltaVia.Bootstrap
 					App.m_TouchScreenModelFrontMainWindow = touchScreenModelFrontMainWindow;
 					touchScreenModelFrontMainWindow.WindowState = windowState;
 					touchScreenModelFrontMainWindow.Show();
-					VeltaVia.Modules.StaticVariables.PublicVariables.CurrentClientType = ClientType.TouchScreen;
+					VeltaVia.Modules.StaticVariables.PublicVariables.CurrentClientType = ClientType.触摸前台;
 				}
 				else
 				{
@@ -305,7 +305,7 @@ namespace VeltaVia.Bootstrap
 			if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentReceptionPattern == VeltaVia.Modules.StaticVariables.PublicVariables.RoomHandPattern.RooomPattern || VeltaVia.Modules.StaticVariables.PublicVariables.CurrentReceptionPattern == VeltaVia.Modules.StaticVariables.PublicVariables.RoomHandPattern.RooomHandPattern)
 			{
 				// The shop number falls back to an empty string when the shop is not registered.
-				BfaGbqiyHdKbfcUhAIk.sQRpQC7KqYj();
+				RuntimeSupport.RuntimeInitializer.Initialize();
 				sys_shop_reg_info shopInfoModel = SoftShopManagement.Instance.GetShopInfoModel();
 				if (shopInfoModel != null)
 				{
@@ -351,7 +351,7 @@ namespace VeltaVia.Bootstrap
 					string arg = "";
 					string mysqlServicePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(11890));
 					string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(12206));
-					Logger.Instance.Debug("Mysql_startMysqlAsync|SoftHelper.exe");
+					Logger.Write(LogLevel.DEBUG, "Mysql_startMysqlAsync|SoftHelper.exe");
 					// A version not listed keeps the default service path and an empty task name.
 					switch (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion)
 					{
@@ -427,11 +427,11 @@ namespace VeltaVia.Bootstrap
 							// to launching the service program directly.
 							Process.Start(mysqlServicePath);
 						}
-						Logger.Instance.Debug("Mysql_startMysqlAsync|SoftHelper.exe成功!");
+						Logger.Write(LogLevel.DEBUG, "Mysql_startMysqlAsync|SoftHelper.exe成功!");
 					}
 					else
 					{
-						Logger.Instance.Debug("Mysql_startMysqlAsync|" + Path.Combine(mysqlServicePath, "MySQL服务准备启动.exe") + " 文件不存在,请安装! " + path);
+						Logger.Write(LogLevel.DEBUG, "Mysql_startMysqlAsync|" + Path.Combine(mysqlServicePath, "MySQL服务准备启动.exe") + " 文件不存在,请安装! " + path);
 						// The prompt is queued on the UI dispatcher at background priority, so
 						// this method returns without waiting for the user.
 						System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => ShowMySqlServiceMissingPrompt(mysqlServicePath)));
@@ -440,7 +440,7 @@ namespace VeltaVia.Bootstrap
 			}
 			catch (Exception value)
 			{
-				Logger.Instance.Debug("Mysql_startMysqlAsync|" + value);
+				Logger.Write(LogLevel.DEBUG, "Mysql_startMysqlAsync|" + value);
 			}
 		}
 

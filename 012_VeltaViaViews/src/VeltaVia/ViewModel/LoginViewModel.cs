@@ -17,7 +17,7 @@ namespace VeltaVia.ViewModel
     public class ViewModelBase : System.ComponentModel.INotifyPropertyChanged
     {
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-        public void OnPropertyChanged(string propertyName)
+        public void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             // The check keeps the call from throwing a null reference when no binding has
             // subscribed.

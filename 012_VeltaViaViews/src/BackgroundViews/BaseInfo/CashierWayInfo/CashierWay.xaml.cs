@@ -128,7 +128,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
             base_cashier_way cashierModel = tzxDataGrid.SelectedItem as base_cashier_way;
             if (cashierModel == null)
             {
-                TzxMessageBox.ShowErrorTip("请选择要修改的消费方式！", "系统提示");
+                MessageBoxHelper.ShowErrorTip("请选择要修改的消费方式！", "系统提示");
                 return;
             }
             EditCashierWay editCashierWay = new EditCashierWay();
@@ -143,10 +143,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
             base_cashier_way cashierModel = tzxDataGrid.SelectedItem as base_cashier_way;
             if (cashierModel == null)
             {
-                TzxMessageBox.ShowErrorTip("请选择要删除的消费方式！", "系统提示");
+                MessageBoxHelper.ShowErrorTip("请选择要删除的消费方式！", "系统提示");
                 return;
             }
-            bool bresult = TzxMessageBox.ShowQuestionTip("确定是否要删除选择的消费方式？", "系统提示");
+            bool bresult = MessageBoxHelper.ShowQuestionTip("确定是否要删除选择的消费方式？", "系统提示");
             if (bresult)
             {
                 // The row is read again by pk instead of using the grid copy, so the i_delete
@@ -158,7 +158,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
                     // coupon lookup or delete happens.
                     if (deleteModel.i_delete == 1)
                     {
-                        TzxMessageBox.ShowErrorTip("该消费方式为系统默认不允许删除！", "系统提示");
+                        MessageBoxHelper.ShowErrorTip("该消费方式为系统默认不允许删除！", "系统提示");
                         return;
                     }
                     else
@@ -168,7 +168,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
                         var couponLists = MemberProfileManager.Instance.GetMemDiscountCouponList(deleteModel.pk);
                         if (couponLists != null && couponLists.Count > 0)
                         {
-                            TzxMessageBox.ShowErrorTip("该消费方式已被使用不允许删除！建议删除时先去会员优惠券配置的上删除，再回来删除！", "系统提示");
+                            MessageBoxHelper.ShowErrorTip("该消费方式已被使用不允许删除！建议删除时先去会员优惠券配置的上删除，再回来删除！", "系统提示");
                             return;
                         }
                         bresult = CashierWayManager.Instance.DeleteCashierWay(deleteModel.pk);
@@ -178,7 +178,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
                             // local delete succeeds. Its result isn't checked, so a remote failure
                             // still reports success here.
                             WebServiceManager.Instance.DeleteCashierWay(deleteModel.v_no);
-                            TzxMessageBox.ShowErrorTip("消费方式删除成功！", "系统提示");
+                            MessageBoxHelper.ShowErrorTip("消费方式删除成功！", "系统提示");
                             // The log text uses the grid copy's name and number, which were read
                             // before the delete.
                             var sMsg = string.Format("{0}:对{1}消费方式进行了删除操作,删除的消费方式信息为：（消费方式名称：{2},消费方式编号：{3}）",
@@ -188,7 +188,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
                         }
                         else
                         {
-                            TzxMessageBox.ShowErrorTip("消费方式删除失败", "系统提示");
+                            MessageBoxHelper.ShowErrorTip("消费方式删除失败", "系统提示");
                         }
                     }
                 }

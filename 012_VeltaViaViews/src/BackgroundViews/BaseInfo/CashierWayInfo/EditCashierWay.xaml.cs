@@ -191,7 +191,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
             // combo.
             if (string.IsNullOrEmpty(textBoxName.Text.Trim()))
             {
-                ElmeVia.Message.MessageBoxWindow.OpenMsgBoxWindow("名称不能为空", "提示");
+                MessageBoxHelper.OpenMsgBoxWindow("名称不能为空", "提示");
                 return;
             }
             //如果为充值券，折扣和抵用券挂账赠送处理金额不能都为0，独一无二不能被使用。
@@ -200,7 +200,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
                  && tzxCheckBoxDYHX.IsChecked == false)
                 && tzxCheckBoxMTHX.IsChecked == false)
             {
-                ElmeVia.Message.MessageBoxWindow.OpenMsgBoxWindow("当录入券项目金额为0时，如需使用该项目，请勾选独一无二券或者满头减项目。金额为0的项目不可使用", "提示");
+                MessageBoxHelper.OpenMsgBoxWindow("当录入券项目金额为0时，如需使用该项目，请勾选独一无二券或者满头减项目。金额为0的项目不可使用", "提示");
                 return;
             }
             // This is the same rule for vouchers not enabled, where the face amount is the one
@@ -210,7 +210,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
                  && tzxCheckBoxDYHX.IsChecked==false
                  && tzxCheckBoxMTHX.IsChecked==false)
             {
-                ElmeVia.Message.MessageBoxWindow.OpenMsgBoxWindow("当录入券项目金额为0时，如需使用该项目，请勾选独一无二券或者满头减项目。金额为0的项目不可使用", "提示");
+                MessageBoxHelper.OpenMsgBoxWindow("当录入券项目金额为0时，如需使用该项目，请勾选独一无二券或者满头减项目。金额为0的项目不可使用", "提示");
                 return;
             }
 
@@ -226,7 +226,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
                 //判断快捷键是否被使用
                 if (cashierWay != null && (m_cashierModel == null || (m_cashierModel != null && cashierWay.pk != m_cashierModel.pk)))
                 {
-                    ElmeVia.Message.MessageBoxWindow.OpenMsgBoxWindow("快捷键已存在", "提示");
+                    MessageBoxHelper.OpenMsgBoxWindow("快捷键已存在", "提示");
                     return;
                 }
             }
@@ -281,7 +281,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
                 opResult = CashierWayManager.Instance.AddCashierWay(newCashierWay);
                 if (opResult)
                 {
-                    ElmeVia.Message.MessageBoxWindow.OpenMsgBoxWindow("添加收款方式成功！", "提示");
+                    MessageBoxHelper.OpenMsgBoxWindow("添加收款方式成功！", "提示");
                     WebServiceManager.Instance.AddCashierWay(newCashierWay.v_no);
                     // The dialog stays open after an add so another method can be entered.
                     // initData recomputes the number and sort order to include the record just
@@ -303,7 +303,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
                 }
                 else
                 {
-                    ElmeVia.Message.MessageBoxWindow.OpenMsgBoxWindow("添加收款方式失败！", "提示");
+                    MessageBoxHelper.OpenMsgBoxWindow("添加收款方式失败！", "提示");
                 }
             }
             else
@@ -348,14 +348,14 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
                 {
                     //远程同步
                     WebServiceManager.Instance.UpdateCashierWay(m_cashierModel.v_no);
-                    ElmeVia.Message.MessageBoxWindow.OpenMsgBoxWindow("修改收款方式成功！", "提示");
+                    MessageBoxHelper.OpenMsgBoxWindow("修改收款方式成功！", "提示");
                     var logInfo = $"管理员:{PublicVariables.CurrentUser.v_name},工号:{PublicVariables.CurrentUser.v_no}修改收款方式:{originalName}->{m_cashierModel.v_payment_way}";
                     SystemLogger.InsertLoggerToSystem("添加收款方式", logInfo, 0);
                     this.Close();
                 }
                 else
                 {
-                    ElmeVia.Message.MessageBoxWindow.OpenMsgBoxWindow("修改收款方式失败！", "提示");
+                    MessageBoxHelper.OpenMsgBoxWindow("修改收款方式失败！", "提示");
                 }
             }
         }
@@ -522,7 +522,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
                 // but the empty string is skipped, so the warning does not repeat.
                 if (!Regex.IsMatch(textShortcut, "^[a-zA-Z0-9]$") || textShortcutLength > 1)
                 {
-                    ElmeVia.Message.MessageBoxWindow.OpenMsgBoxWindow("快捷键只能为0-9数字和大小写字母", "提示");
+                    MessageBoxHelper.OpenMsgBoxWindow("快捷键只能为0-9数字和大小写字母", "提示");
                     textBoxShortcut.Text = "";
                 }
 

@@ -17,6 +17,14 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
     /// </summary>
     public partial class BatchUpdateCommodity : WindowBase
     {
+        /// <summary>
+        /// 显示提示
+        /// </summary>
+        private void ShowAttentionMessage(string message)
+        {
+            MessageBoxHelper.Show(message);
+        }
+
 
         /// <summary>
         /// Sent to the server as v_type_no so it can apply the same flags to the category. The
@@ -118,7 +126,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 // whole batch and the server request is built only once.
                 if (item == serverItemList[0])
                 {
-                    dicParam.Add("scode", WebServiceManager.Instance.getScode());
+                    dicParam.Add("scode", ObleTra.EvsaNo.WebSystemManager.Instance.getScode());
                     dicParam.Add("v_type_no", typeNo);
                     dicParam.Add("i_manage_inv", item.i_manage_inv);
                     dicParam.Add("i_txy_tc_modify", item.i_txy_tc_modify);

@@ -202,7 +202,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                     TreeViewModel treeModel = GoodsTypeTreeLists[0];
                     if (treeModel.ChildList == null || treeModel.ChildList.Count == 0)
                     {
-                        PromptWindow.ShowPromptWindow("请先创建需要的商品分类类别", "提示");
+                        MessageBoxHelper.ShowPromptWindow("请先创建需要的商品分类类别", "提示");
                         return;
                     }
                 }
@@ -226,7 +226,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
 
             if (SelecedGoodsData == null)
             {
-                PromptWindow.ShowPromptWindow("TrunBackText.CommodityBaseInfo.PleaseSelectGoods01", "提示");
+                MessageBoxHelper.ShowPromptWindow("TrunBackText.CommodityBaseInfo.PleaseSelectGoods01", "提示");
                 return;
             }
             CommodityProjectEdit commodityProjectEdit = new CommodityProjectEdit(SelecedGoodsData);
@@ -262,7 +262,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             {
                 if (SelecedGoodsData == null)
                 {
-                    PromptWindow.ShowPromptWindow("TrunBackText.CommodityBaseInfo.PleaseSelectGoods01", "提示");
+                    MessageBoxHelper.ShowPromptWindow("TrunBackText.CommodityBaseInfo.PleaseSelectGoods01", "提示");
                     return;
                 }
                 CommodityProjectEdit commodityProjectEdit = new CommodityProjectEdit(SelecedGoodsData);
@@ -390,7 +390,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
         {
             if (SelecedGoodsData == null)
             {
-                PromptWindow.ShowPromptWindow("TrunBackText.CommodityBaseInfo.PleaseSelectGoods01", "提示");
+                MessageBoxHelper.ShowPromptWindow("TrunBackText.CommodityBaseInfo.PleaseSelectGoods01", "提示");
                 return;
             }
 
@@ -404,7 +404,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 if (useNum > 0)
                 {
                     //会员时长中包含此项目，不可删除
-                    PromptWindow.ShowPromptWindow("PromptMessage.CommodityBaseInfo.MemberTimeGoods", "提示");
+                    MessageBoxHelper.ShowPromptWindow("PromptMessage.CommodityBaseInfo.MemberTimeGoods", "提示");
                     return;
                 }
             }
@@ -419,7 +419,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 // unchecked-out amount is above zero.
                 if (goodsPrestore != null && goodsPrestore.Count > 0 && sheng > 0)
                 {
-                    PromptWindow.ShowPromptWindow("PromptMessage.CommodityBaseInfo.ExistsPreSavedCard", "提示");
+                    MessageBoxHelper.ShowPromptWindow("PromptMessage.CommodityBaseInfo.ExistsPreSavedCard", "提示");
                     return;
                 }
             }
@@ -427,20 +427,20 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             List<base_coupons_info> couponGLPXs = ThirdPartyPlatformManager.Instance.GetCouponsGLPXList(1, SelecedGoodsData.v_no);
             if (couponGLPXs != null && couponGLPXs.Count > 0)
             {
-                PromptWindow.ShowPromptWindow("PromptMessage.CommodityBaseInfo.ExistCoupon", "提示");
+                MessageBoxHelper.ShowPromptWindow("PromptMessage.CommodityBaseInfo.ExistCoupon", "提示");
                 return;
             }
 
             // Confirmation is asked only after the three blocking checks pass, and the reference
             // check below gives a second chance to cancel.
-            bool deleteRt = PromptWindow.ShowConfirmWindow("MessageText.CommodityBaseInfo.isDelete01", "提示");
+            bool deleteRt = MessageBoxHelper.ShowConfirmWindow("MessageText.CommodityBaseInfo.isDelete01", "提示");
             if (deleteRt)
             {
                 //判断该商品是否被引用
                 bool rt = GoodsManagement.Instance.HasUseGoodsInfo(SelecedGoodsData.pk);
                 if (rt)
                 {
-                    bool docontinue = PromptWindow.ShowConfirmWindow("MessageText.CommodityBaseInfo.HaveBeenUsed02", "提示");
+                    bool docontinue = MessageBoxHelper.ShowConfirmWindow("MessageText.CommodityBaseInfo.HaveBeenUsed02", "提示");
                     if (!docontinue)
                     {
                         return;
@@ -454,7 +454,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                     // succeeds, so a failed delete leaves them untouched.
                     WebServiceManager.Instance.DeleteGoodInfo(SelecedGoodsData.v_no);
                     MemberProfileManager.Instance.hyTimeDataDeleteByGoodsPk(1, SelecedGoodsData.pk);//删除会员时长中的相关数据结构
-                    PromptWindow.ShowPromptWindow("PromptMessage.CommodityBaseInfo.DeleteSuccess", "提示");
+                    MessageBoxHelper.ShowPromptWindow("PromptMessage.CommodityBaseInfo.DeleteSuccess", "提示");
 
                     // SelecedGoodsData is still the deleted row here because the grid is not
                     // reloaded until the line below.
@@ -521,7 +521,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
 
             if (GoodsDataLists == null || GoodsDataLists.Count == 0)
             {
-                PromptWindow.ShowMessageWindow("当前没有符合要求的数据可导出！", "提示");
+                MessageBoxHelper.ShowMessageWindow("当前没有符合要求的数据可导出！", "提示");
                 return;
 
             }
@@ -596,7 +596,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 FileStream sw = System.IO.File.OpenWrite(saveFileDialog.FileName);
                 workBook.Write(sw);
                 sw.Close();
-                PromptWindow.ShowMessageWindow("导出成功！", "提示");
+                MessageBoxHelper.ShowMessageWindow("导出成功！", "提示");
             }
             catch
             {
@@ -615,7 +615,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             TreeViewModel selectedItem = treeGoodsType.SelectedItem as TreeViewModel;
             if (selectedItem == null)
             {
-                PromptWindow.ShowPromptWindow("请选择要操作的类型", "提示");
+                MessageBoxHelper.ShowPromptWindow("请选择要操作的类型", "提示");
                 return;
             }
 
@@ -624,7 +624,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             List<base_goods_info> serverItemList = GoodsManagement.Instance.GetGoodsModelList(selectedItem.No, "");
             if (serverItemList == null || serverItemList.Count == 0)
             {
-                PromptWindow.ShowPromptWindow("无可操作数据", "提示");
+                MessageBoxHelper.ShowPromptWindow("无可操作数据", "提示");
                 return;
             }
 

@@ -227,7 +227,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             base_goods_type wKind = zenrarenDataGrid.SelectedItem as base_goods_type;
             if(wKind==null)
             {
-                ZENRARENMessageBoxHelper.ShowMessageDialogBox("请选择数据", "提示");
+                MessageBoxHelper.ShowMessageDialogBox("请选择数据", "提示");
                 return;
             }
             EditGoodsType subType = new EditGoodsType(wKind);
@@ -273,7 +273,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             base_goods_type wKind = zenrarenDataGrid.SelectedItem as base_goods_type;
             if (wKind == null)
             {
-                ZENRARENMessageBoxHelper.ShowMessageDialogBox("请选择数据", "提示");
+                MessageBoxHelper.ShowMessageDialogBox("请选择数据", "提示");
                 return;
             }
 
@@ -282,7 +282,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             List<base_goods_type> base_Goods_Types = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetParentNoTypeModelList(wKind.v_no, 1);
             if(base_Goods_Types!=null && base_Goods_Types.Count>0)
             {
-                ZENRARENMessageBoxHelper.ShowMessageDialogBox("此分类存在其他二级分类，请先删除二级分类", "提示");
+                MessageBoxHelper.ShowMessageDialogBox("此分类存在其他二级分类，请先删除二级分类", "提示");
                 return;
             }
 
@@ -292,10 +292,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             // blocks the delete.
             if (base_Goods_Infos != null && base_Goods_Infos.Count > 0)
             {
-                ZENRARENMessageBoxHelper.ShowMessageDialogBox("此分类存在商品数据，不能删除操作", "提示");
+                MessageBoxHelper.ShowMessageDialogBox("此分类存在商品数据，不能删除操作", "提示");
                 return;
             }
-            bool result = ZENRARENMessageBoxHelper.ShowMessageBox("确认要删除分类吗？", "提示");
+            bool result = MessageBoxHelper.ShowMessageBox("确认要删除分类吗？", "提示");
             if (result == false) return;
 
             //删除本地WebApi数据
@@ -341,7 +341,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             var gt = treeGoodsType.SelectedItem as TreeViewModel;
             if (gt == null)
             {
-                ZENRARENMessageBoxHelper.ShowMessageDialogBox("请选择某一项", "提示");
+                MessageBoxHelper.ShowMessageDialogBox("请选择某一项", "提示");
             }
             else
             {

@@ -245,7 +245,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                     // overwrites the short code; this branch then restores the stored one.
                     if (string.IsNullOrEmpty(goodsInfo.v_short_code))
                     {
-                        var spellCode = PinYinLogogramToString.GetSpellCode(goodsInfo.v_name);
+                        var spellCode = VeltaVia.Modules.Common.PinYinLogogramToString.GetSpellCode(goodsInfo.v_name);
                         textBoxSortCode.Text = spellCode;
                     }
                     else
@@ -392,37 +392,37 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
         {
             if (textBoxNo.IsEmptyValue)
             {
-                CustomMessageBox.ShowInfoMsg("编号不能为空！","保存商品");
+                MessageBoxHelper.ShowInfoMsg("编号不能为空！","保存商品");
                 textBoxNo.Focus();
                 return;
             }
             if (string.IsNullOrEmpty(textBoxName.Text.Trim()))
             {
-                CustomMessageBox.ShowInfoMsg("名称不能为空!", "保存商品");
+                MessageBoxHelper.ShowInfoMsg("名称不能为空!", "保存商品");
                 return;
             }
             if (StringExtendClass.IsSpecialChar(this.textBoxName.Text))
             {
-                CustomMessageBox.ShowInfoMsg("名称中无法输入中间符字符!", "保存商品");
+                MessageBoxHelper.ShowInfoMsg("名称中无法输入中间符字符!", "保存商品");
                 textBoxName.SelectAll();
                 textBoxName.Focus();
                 return;
             }
             if (this.SelectSupplierItem == null)
             {
-                CustomMessageBox.ShowInfoMsg("供应商不能为空!", "保存商品");
+                MessageBoxHelper.ShowInfoMsg("供应商不能为空!", "保存商品");
                 comboBoxSupplier.Focus();
                 return;
             }
             if (this.SelectUnitItem == null)
             {
-                CustomMessageBox.ShowInfoMsg("单位不能为空!", "保存商品");
+                MessageBoxHelper.ShowInfoMsg("单位不能为空!", "保存商品");
                 comboBoxUnit.Focus();
                 return;
             }
             if (this.SelectTypeItem == null)
             {
-                CustomMessageBox.ShowInfoMsg("请选择商品类型！", "保存商品");
+                MessageBoxHelper.ShowInfoMsg("请选择商品类型！", "保存商品");
                 comboBoxType.Focus();
                 return;
             }
@@ -442,7 +442,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                         if (goodsInfo == null ||
                             goodsInfo.v_barcode != good.v_barcode)
                         {
-                            CustomMessageBox.ShowInfoMsg("该条码已经存在!", "保存商品");
+                            MessageBoxHelper.ShowInfoMsg("该条码已经存在!", "保存商品");
                             textBoxBarcode.Focus();
                             textBoxBarcode.SelectAll();
                             return;
@@ -454,13 +454,13 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             // save from running.
             if (textBoxDecmalDownlimit.InputValue > textBoxDecmalUplimit.InputValue)
             {
-                CustomMessageBox.ShowInfoMsg("下限不能大于上限!", "保存商品");
+                MessageBoxHelper.ShowInfoMsg("下限不能大于上限!", "保存商品");
                 textBoxDecmalDownlimit.Focus();
                 textBoxDecmalDownlimit.SelectAll();
             }
             else if (textBoxDecmalGrossProfit.InputValue > 1.0m)
             {
-                CustomMessageBox.ShowInfoMsg("毛利必须小于0.9!", "保存商品");
+                MessageBoxHelper.ShowInfoMsg("毛利必须小于0.9!", "保存商品");
                 textBoxDecmalGrossProfit.Focus();
                 textBoxDecmalGrossProfit.SelectAll();
             }
@@ -504,7 +504,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                     }
                     if (b)
                     {
-                        CustomMessageBox.ShowInfoMsg("还有单位信息未填写", "保存商品");
+                        MessageBoxHelper.ShowInfoMsg("还有单位信息未填写", "保存商品");
                         return;
                     }
                 }
@@ -518,7 +518,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                     {
                         WebServiceManager.Instance.AddGoodInfo(model.v_no);
 
-                        CustomMessageBox.ShowInfoMsg("新增数据成功", "保存商品");
+                        MessageBoxHelper.ShowInfoMsg("新增数据成功", "保存商品");
                         //记录日志
                         string log = string.Format("员工{0}({1}) 新增商品： {2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.v_name);
                         SystemLogger.InsertLoggerToSystem("基础资料", log, 0);
@@ -538,7 +538,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                     {
                         WebServiceManager.Instance.UpdateGoodInfo(model.v_no);
                         // The edit path shows the same "新增数据成功" text as the add path.
-                        CustomMessageBox.ShowInfoMsg("新增数据成功", "保存商品");
+                        MessageBoxHelper.ShowInfoMsg("新增数据成功", "保存商品");
                         string log = string.Format("员工{0}({1}) 修改商品： {2}",
                             PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.v_name);
                         SystemLogger.InsertLoggerToSystem("基础资料", log, 0);
@@ -566,7 +566,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
 
         private void textBoxName_TextChanged(object sender, TextChangedEventArgs e)
         {
-            var shortCode = PinYinLogogramToString.GetSpellCode(textBoxName.InputValue);
+            var shortCode = VeltaVia.Modules.Common.PinYinLogogramToString.GetSpellCode(textBoxName.InputValue);
             textBoxSortCode.Text = shortCode;
         }
 
@@ -650,17 +650,17 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             {
                 if (SelectRelationItem == null)
                 {
-                    CustomMessageBox.ShowInfoMsg("请选择要删除的行!", "保存商品");
+                    MessageBoxHelper.ShowInfoMsg("请选择要删除的行!", "保存商品");
                     return;
                 }
                 // The base row mirrors the main form fields and must stay.
                 if (SelectRelationItem.i_base == 1)
                 {
-                    CustomMessageBox.ShowInfoMsg("基本单位,不能删除!", "保存商品");
+                    MessageBoxHelper.ShowInfoMsg("基本单位,不能删除!", "保存商品");
                     return;
                 }
 
-                var result = CustomMessageBox.ShowQuestionMsg("是否确定删除行!", "保存商品");
+                var result = MessageBoxHelper.ShowQuestionMsg("是否确定删除行!", "保存商品");
                 if (result)
                 {
                     // Rows with pk 0 were never saved, so they are only removed from the list.
@@ -802,7 +802,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
         {
             // Asks for confirmation before reading the tag. Units still in use are refused, and
             // the web service is told only when the delete succeeds.
-            var result = CustomMessageBox.ShowQuestionMsg("确定删除单位信息吗?", "保存商品");
+            var result = MessageBoxHelper.ShowQuestionMsg("确定删除单位信息吗?", "保存商品");
             if (result)
             {
                 var btn = sender as Button;
@@ -815,7 +815,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                         var state = GoodsManagement.Instance.HasGoodsUnitData(pk);
                         if (state)
                         {
-                            CustomMessageBox.ShowInfoMsg("项目已经被使用不能删除!", "保存商品");
+                            MessageBoxHelper.ShowInfoMsg("项目已经被使用不能删除!", "保存商品");
                             return;
                         }
                         var model = GoodsManagement.Instance.GetGoodsUnitModel(pk);
@@ -844,7 +844,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
         /// </summary>
         private void SupplierDel_Click(object sender, RoutedEventArgs e)
         {
-            var result = CustomMessageBox.ShowQuestionMsg("确定删除供应商信息吗?", "保存商品");
+            var result = MessageBoxHelper.ShowQuestionMsg("确定删除供应商信息吗?", "保存商品");
             if (result)
             {
                 var btn = sender as Button;
@@ -859,7 +859,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                         var state = InventoryManager.Instance.HasSupplierInfoData(pk);
                         if (state)
                         {
-                            CustomMessageBox.ShowInfoMsg("项目已经被使用不能删除!", "保存商品");
+                            MessageBoxHelper.ShowInfoMsg("项目已经被使用不能删除!", "保存商品");
                             return;
                         }
                         state = InventoryManager.Instance.DeleteSupplierInfo(pk);
@@ -945,7 +945,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                     break;
                 case SoftVersionType.Mendian:
                 case SoftVersionType.Malatang:
-                case SoftVersionType.BeautySalon:
+                case SoftVersionType.SoftVersionTypeBeautySalons:
                     this.checkBoxShowTouch.Visibility = Visibility.Collapsed;
                     break;
                 case SoftVersionType.Yiliao:

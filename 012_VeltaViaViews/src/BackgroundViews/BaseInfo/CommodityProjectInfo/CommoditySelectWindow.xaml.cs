@@ -318,7 +318,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             // window open.
             if (GoodsDic.Count == 0)
             {
-                bool isExit = MessageBoxEx.ShowSelectMsgBox("未选择该商品，是否退出？", "提示");
+                bool isExit = MessageBoxHelper.ShowSelectMsgBox("未选择该商品，是否退出？", "提示");
                 if (!isExit)
                 {
                     return;

@@ -112,7 +112,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             // typeName starts as "", so Trim does not fail before the user has typed.
             if (string.IsNullOrEmpty(TypeName.Trim()))
             {
-                MessageBoxT.Show("类型名称不能为空!", "友情提示");
+                MessageBoxHelper.Show("类型名称不能为空!", "友情提示");
                 return;
             }
             bool re_value = true;
@@ -170,7 +170,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                     {
                         ElmeVia.Modules.WebManager.WebServiceManager.Instance.AddGoodType(goodsType.v_no);
                     }
-                    MessageBoxT.Show(titles + "类型添加成功!", "友情提示");
+                    MessageBoxHelper.Show(titles + "类型添加成功!", "友情提示");
                     string strContent = string.Format(titles + "类型添加日志<操作员:{0},工号:{1},新" + titles + "类型编号:{2}>操作", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, goodsType.v_name);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLocation.v_location_id, strContent, 0);
 
@@ -246,7 +246,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                             }
                         }
                     }
-                    MessageBoxT.Show(titles + "信息编辑成功!", "友情提示");
+                    MessageBoxHelper.Show(titles + "信息编辑成功!", "友情提示");
                     // The number is read from the box, which is read-only while editing, so it
                     // shows the stored number.
                     string strContent = string.Format(titles + "类型编辑日志<操作员:{0},工号:{1},原" + titles + "类型编号;{2},旧名称;{3},新名称;{4}>操作", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, this.TextBoxNo.Text, oldName, _goodstypeModel.v_name);

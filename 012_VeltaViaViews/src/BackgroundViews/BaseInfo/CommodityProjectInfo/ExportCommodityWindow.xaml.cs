@@ -142,18 +142,18 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                                         // 0, so rowIndex + 1 matches the spreadsheet row number
                                         // the user sees.
                                         string nameMessage = string.Format("第{0}件商品的商品名称不能为空", rowIndex + 1);
-                                        NotificationWindow.Instance.Show(nameMessage, "高级权限", 0);
+                                        MessageBoxHelper.Instance.Show(nameMessage, "高级权限", 0);
                                         return;
                                     case 1:  //商品类别
                                         string typeMessage = string.Format("第{0}件商品的商品类别不能为空", rowIndex + 1);
-                                        NotificationWindow.Instance.Show(typeMessage, "高级权限", 0);
+                                        MessageBoxHelper.Instance.Show(typeMessage, "高级权限", 0);
                                         return;
                                     case 2:  //条形码
                                         goods.v_barcode = "";
                                         break;
                                     case 3:  //单位
                                         string unitMessage = string.Format("第{0}件商品的商品单位不能为空", rowIndex + 1);
-                                        NotificationWindow.Instance.Show(unitMessage, "高级权限", 0);
+                                        MessageBoxHelper.Instance.Show(unitMessage, "高级权限", 0);
                                         return;
                                     case 4:  //成本价
                                         goods.f_purchase_price = Convert.ToDecimal(0);
@@ -185,7 +185,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                             if (importGoodsList.Exists(o => o.v_no == goods.v_no))
                             {
                                 string duplicateMessage = string.Format("第{0}件商品的编号与其他商品相同,请修正Excel中的编号为{1}的数据!", rowIndex + 1, goods.v_no);
-                                NotificationWindow.Instance.Show(duplicateMessage,"高级权限",0);
+                                MessageBoxHelper.Instance.Show(duplicateMessage,"高级权限",0);
                                 return;
                             }
                             else
@@ -204,7 +204,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 }
                 catch (Exception ex)
                 {
-                    NotificationWindow.Instance.Show("导入的Excel格式与导出格式有差异.请重新导出模板查看格式", "高级权限", 0);
+                    MessageBoxHelper.Instance.Show("导入的Excel格式与导出格式有差异.请重新导出模板查看格式", "高级权限", 0);
                     var msg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                     LogHelper.WriteErrorLog(GetType(), "【标准商品模板导入】异常 " + msg, ex);
                 }
@@ -247,7 +247,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                     FileStream fileStream = File.OpenWrite(saveFileDialog.FileName);
                     workbook.Write(fileStream);
                     fileStream.Close();
-                    NotificationWindow.Instance.Show("商品信息模板导出成功", "高级权限", 0);
+                    MessageBoxHelper.Instance.Show("商品信息模板导出成功", "高级权限", 0);
                 }
                 catch (Exception ex)
                 {
@@ -269,7 +269,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             failedGoodsList.Clear();
             if (!(importGoodsList.Count > 0))
             {
-                NotificationWindow.Instance.Show("请先导入标准商品信息！", "高级权限", 0);
+                MessageBoxHelper.Instance.Show("请先导入标准商品信息！", "高级权限", 0);
             }
             else
             {
@@ -382,14 +382,14 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 if (!(failedGoodsList.Count > 0))
                 {
                     DataGridComInfo.ItemsSource = null;
-                    NotificationWindow.Instance.Show("批量导入成功！", "高级权限", 0);
+                    MessageBoxHelper.Instance.Show("批量导入成功！", "高级权限", 0);
                     Close();
                 }
                 else
                 {
                     DataGridComInfo.ItemsSource = failedGoodsList;
                     string failedMessage = string.Format("有{0}件商品信息导入失败，请检查单签商品信息", failedGoodsList.Count);
-                    NotificationWindow.Instance.Show(failedMessage, "高级权限", 0);
+                    MessageBoxHelper.Instance.Show(failedMessage, "高级权限", 0);
                     Close();
                 }
             }

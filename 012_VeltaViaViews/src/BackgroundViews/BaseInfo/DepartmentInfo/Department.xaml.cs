@@ -16,6 +16,7 @@ using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.SystemManagement;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
+using OperatorManager = GarviTro.BLL.SystemManagement.OperatorManager;
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
 {
@@ -104,13 +105,13 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
             TreeViewModel request = zenrarenDepartmentTreeView.SelectedItem as TreeViewModel;
             if (request == null)
             {
-                MessageCommon.ShowMessageTooltip("请选择一节点增加部门", "_warningMessageShow");
+                MessageBoxHelper.ShowMessageTooltip("请选择一节点增加部门", "_warningMessageShow");
                 return;
             }
             // Nodes with ItemType 1 cannot be given new departments from this window.
             if (request.ItemType == 1)
             {
-                MessageCommon.ShowMessageTooltip("添加一级部门是系统级别操作请您联系您公司当地运维人员,感谢您配合", "_warningMessageShow");
+                MessageBoxHelper.ShowMessageTooltip("添加一级部门是系统级别操作请您联系您公司当地运维人员,感谢您配合", "_warningMessageShow");
                 return;
             }
             // Remembered so the same node can be found and reselected after the tree is rebuilt. A
@@ -171,7 +172,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
             base_department_info modelInfo = this.zenrarenDataGrid.SelectedItem as base_department_info;
             if (modelInfo == null)
             {
-                MessageCommon.ShowMessageTooltip("请先选中某行", "_warningMessageShow");
+                MessageBoxHelper.ShowMessageTooltip("请先选中某行", "_warningMessageShow");
                 return;
             }
             EditDepartment editDepartment = new EditDepartment(modelInfo) { Owner = this };
@@ -208,7 +209,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
             base_department_info modelInfo = this.zenrarenDataGrid.SelectedItem as base_department_info;
             if (modelInfo == null)
             {
-                MessageCommon.ShowMessageTooltip("请先选中某行", "_warningMessageShow");
+                MessageBoxHelper.ShowMessageTooltip("请先选中某行", "_warningMessageShow");
                 return;
             }
 
@@ -217,7 +218,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
             List<base_department_info> departmentInfowheres = DepartmentManager.Instance.GetDepartmentInfoModelList(modelInfo.v_no);
             if (departmentInfowheres != null && departmentInfowheres.Count > 0)
             {
-                MessageCommon.ShowMessageTooltip("该部门下有子部门，请先删除子部门", "_warningMessageShow");
+                MessageBoxHelper.ShowMessageTooltip("该部门下有子部门，请先删除子部门", "_warningMessageShow");
                 return;
             }
 
@@ -225,16 +226,16 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
             List<emp_staff_info> wheres = EmployeeManager.Instance.GetEmployeeInfoModelList().Where(tmp => tmp.i_department_pk == modelInfo.pk).ToList();
             if (wheres != null && wheres.Count > 0)
             {
-                MessageCommon.ShowMessageTooltip("请先移动该部门的员工，再进行删除", "_warningMessageShow");
+                MessageBoxHelper.ShowMessageTooltip("请先移动该部门的员工，再进行删除", "_warningMessageShow");
                 return;
             }
             List<sys_oper_info> sysInfos = OperatorManager.Instance.GetDepartmentAllOperInfoModelLists(modelInfo.pk);
             if (sysInfos != null && sysInfos.Count > 0)
             {
-                MessageCommon.ShowMessageTooltip("该部门下有用户,请先删除所有用户", "_warningMessageShow");
+                MessageBoxHelper.ShowMessageTooltip("该部门下有用户,请先删除所有用户", "_warningMessageShow");
                 return;
             }
-            bool isDel = MessageCommon.ShowMessageConfirm("您确定要删除吗？", "_warningMessageShow");
+            bool isDel = MessageBoxHelper.ShowMessageConfirm("您确定要删除吗？", "_warningMessageShow");
             if (isDel)
             {
                 var entityModel = DepartmentManager.Instance.GetDepartmentModel(modelInfo.pk);
@@ -246,11 +247,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
                     if (isDel)
                     {
                         WebServiceManager.Instance.DeleteDepartment(entityModel.v_no);
-                        MessageCommon.ShowMessageTooltip("删除成功", "_warningMessageShow");
+                        MessageBoxHelper.ShowMessageTooltip("删除成功", "_warningMessageShow");
                         // Log text takes the form "<user name> 在 <user number> 删除部门 <department
                         // name>".
                         var logContent = string.Format("{0} 在 {1} 删除部门 {2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, entityModel.v_name);
-                        SystemLogger.InsertLoggerToSystem(LogType.LOG_OPERATION, logContent, 0);
+                        SystemLogger.InsertLoggerToSystem(Constants.LOG_OPERATION, logContent, 0);
 
                         // Rebuild the tree and reselect the last selected node so the grid
                         // reflects the removal.
@@ -262,7 +263,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
                     }
                     else
                     {
-                        MessageCommon.ShowMessageTooltip("删除失败", "_warningMessageShow");
+                        MessageBoxHelper.ShowMessageTooltip("删除失败", "_warningMessageShow");
                     }
                 }
             }

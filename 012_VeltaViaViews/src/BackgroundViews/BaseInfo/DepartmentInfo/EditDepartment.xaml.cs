@@ -155,7 +155,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
             // work on unless the property is set to null.
             if (string.IsNullOrEmpty(TypeName.Trim()))
             {
-                OtherPopupWindows.MessageBoxHelper.ShowMsgBoxError("请先输入名称");
+                MessageBoxHelper.ShowMsgBoxError("请先输入名称");
                 return false;
             }
             else
@@ -179,7 +179,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
                 // saving.
                 var code = DepartmentManager.Instance.GetDepartmentModel(TypeNo.ToString());
                 if (code != null)
-                    TypeNo = DataExtensions.ConvertStringToInt(DepartmentManager.Instance.MaxGetDepartmentNo());
+                    TypeNo = DataExtensions.ConvertStringToInt(DepartmentManager.Instance.MaxGetDepartmentNo(0));
                 //添加
                 base_department_info model = new base_department_info();
                 model.i_sort_num = TypeSortNume;
@@ -196,7 +196,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
                 {
                     // The web service is notified only after the database insert reports success.
                     WebServiceManager.Instance.AddDepartment(model.v_no);
-                    OtherPopupWindows.MessageBoxHelper.ShowMsgBoxInformation("保存成功");
+                    MessageBoxHelper.ShowMsgBoxInformation("保存成功");
                     string str = string.Format("使用人:{0},编号:{1},增加部门类型:{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.v_name);
                     SystemLogger.InsertLoggerToSystem("基础信息管理", str);
                     // In add mode the window stays open for the next entry. Both counters advance,
@@ -207,7 +207,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
                 }
                 else
                 {
-                    OtherPopupWindows.MessageBoxHelper.ShowMsgBoxError("保存失败，可能编号重复");
+                    MessageBoxHelper.ShowMsgBoxError("保存失败，可能编号重复");
                 }
             }
             else
@@ -228,7 +228,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
                     WebServiceManager.Instance.UpdateDepartment(m_editModel.v_no);
                     // Pushes the new name, keyed by pk, to data that refers to this department.
                     DepartmentManager.Instance.modifyDataDepartmentValue(m_editModel.v_name, m_editModel.pk);
-                    OtherPopupWindows.MessageBoxHelper.ShowMsgBoxInformation("修改成功");
+                    MessageBoxHelper.ShowMsgBoxInformation("修改成功");
                     string str = string.Format("使用人:{0},编号:{1},修改部门名称:{2}=>{3}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_editModel.v_name,oldname,this.TypeName.Trim());
                     SystemLogger.InsertLoggerToSystem("基础信息管理", str);
                     // After an edit the window closes, unlike add mode, which stays open.
@@ -236,7 +236,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
                 }
                 else
                 {
-                    OtherPopupWindows.MessageBoxHelper.ShowMsgBoxError("修改失败");
+                    MessageBoxHelper.ShowMsgBoxError("修改失败");
                 }
             }
         }

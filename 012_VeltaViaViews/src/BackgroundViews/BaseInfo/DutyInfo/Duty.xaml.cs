@@ -121,7 +121,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
             m_dutyModel = zenrarenDataGrid.SelectedItem as base_duty_info;
             if (m_dutyModel == null)
             {
-                MessageExbox.Show("请选择你要操作的部门信息！");
+                MessageBoxHelper.Show("请选择你要操作的部门信息！");
                 return;
             }
             EditDuty editWindow = new EditDuty(m_dutyModel);
@@ -135,7 +135,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
             m_dutyModel = zenrarenDataGrid.SelectedItem as base_duty_info;
             if (m_dutyModel == null)
             {
-                MessageExbox.Show("请选择你要删除的睡眠组信息！");
+                MessageBoxHelper.Show("请选择你要删除的睡眠组信息！");
                 return;
             }
             // Employees are looked up by the position's pk; any match blocks deletion, so a
@@ -143,10 +143,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
             var inforModel = EmployeeManager.Instance.GetAllEmployeeInfoModelLists(m_dutyModel.pk);
             if (inforModel != null && inforModel.Count > 0)
             {
-                MessageExbox.Show("该班次下存在职工信息，请先删除职工信息。");
+                MessageBoxHelper.Show("该班次下存在职工信息，请先删除职工信息。");
                 return;
             }
-            bool flag = MessageExbox.Show("确认要删除此岗位？");
+            bool flag = MessageBoxHelper.Show("确认要删除此岗位？");
             if (flag)
             {
                 // The record is re-read by pk before deleting, so a position already removed
@@ -160,7 +160,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
                         // The remote service is told only after the local delete succeeds, keyed
                         // by v_no rather than pk; its result is not checked.
                         WebServiceManager.Instance.DeleteDuty(model.v_no);
-                        MessageExbox.Show("岗位信息删除成功！");
+                        MessageBoxHelper.Show("岗位信息删除成功！");
 
                         // The log uses the grid's selected item for name and number, which are
                         // still readable after the record is deleted.
@@ -171,7 +171,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
                     }
                     else
                     {
-                        MessageExbox.Show("部门信息删除失败！");
+                        MessageBoxHelper.Show("部门信息删除失败！");
                     }
                 }
             }

@@ -168,7 +168,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
             // on null here.
             if (string.IsNullOrEmpty(TypeName.Trim()))
             {
-                MessageBoxShow.ShowMessageBoxInfo("请输入班次名称！", "提示");
+                MessageBoxHelper.ShowMessageBoxInfo("请输入班次名称！", "提示");
                 return;
             }
 
@@ -197,14 +197,14 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
                 {
                     // Remote sync and the audit log run only after the local insert succeeds.
                     ElmeVia.Modules.WebManager.WebServiceManager.Instance.AddDuty(dutyModel.v_no);
-                    MessageBoxShow.ShowMessageBoxInfo("保存成功！", "提示");
+                    MessageBoxHelper.ShowMessageBoxInfo("保存成功！", "提示");
 
                     //系统日志
                     string desc = string.Format("{0}对操作员【{1}{0}】添加班次【{2}】",
                         PublicVariables.CurrentUser.v_name,
                         PublicVariables.CurrentUser.v_no,
                         dutyModel.v_name);
-                    LogManager.SystemLogger.InsertLoggerToSystem("班次信息录入", desc);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem("班次信息录入", desc);
 
                     // The window stays open after an add, ready for the next entry: the sort order
                     // and number each go up by 1 and the name is cleared. For example, after
@@ -215,7 +215,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
                 }
                 else
                 {
-                    MessageBoxShow.ShowMessageBoxInfo("保存失败！", "提示");
+                    MessageBoxHelper.ShowMessageBoxInfo("保存失败！", "提示");
                 }
             }
             else//修改
@@ -234,7 +234,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
                 if (sqlResult && OldDutyName != null)
                 {
                     ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdateDuty(m_editModel.v_no);
-                    MessageBoxShow.ShowMessageBoxInfo("修改成功！", "提示");
+                    MessageBoxHelper.ShowMessageBoxInfo("修改成功！", "提示");
 
                     //系统日志
                     string desc = string.Format("{0}对操作员【{1}{2}】修改班次信息，旧【{3}】，新【{4}】",
@@ -243,7 +243,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
                         m_editModel.v_name,
                         OldDutyName,
                         TypeName.Trim());
-                    LogManager.SystemLogger.InsertLoggerToSystem("班次信息录入", desc);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem("班次信息录入", desc);
 
                     // The rename is passed on through modifyDataDutyValue only when the name
                     // actually changed.
@@ -256,7 +256,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
                 }
                 else
                 {
-                    MessageBoxShow.ShowMessageBoxInfo("修改失败！", "提示");
+                    MessageBoxHelper.ShowMessageBoxInfo("修改失败！", "提示");
                 }
             }
         }

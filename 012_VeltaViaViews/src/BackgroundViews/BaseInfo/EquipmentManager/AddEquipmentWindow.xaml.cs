@@ -74,7 +74,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.EquipmentManager
             // box's own parsing.
             if (string.IsNullOrEmpty(TextBoxEquipmentName.Text.Trim()))
             {
-                WarnControl.WarnHelper.PopInformationWindow("设备名称不能为空！");
+                MessageBoxHelper.PopInformationWindow("设备名称不能为空！");
                 return;
             }
             if (selectEquipmentModel == null)
@@ -109,7 +109,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.EquipmentManager
                 bool isSucceed = EquipmentRentoutManager.Instance.AddEquipment(equipmentModel);
                 if (!isSucceed)
                 {
-                    WarnControl.WarnHelper.PopInformationWindow("设备租赁项目新增失败！");
+                    MessageBoxHelper.PopInformationWindow("设备租赁项目新增失败！");
                     return;
                 }
                 // The log records only the name and the two flags, not the prices.
@@ -141,7 +141,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.EquipmentManager
                 bool isSucceed = EquipmentRentoutManager.Instance.UpdateEquipment(selectEquipmentModel);
                 if (!isSucceed)
                 {
-                    WarnControl.WarnHelper.PopInformationWindow("设备租赁项目修改失败！");
+                    MessageBoxHelper.PopInformationWindow("设备租赁项目修改失败！");
                     return;
                 }
                 string log = string.Format("操作员【{0}】,工号【{1}】,修改设备租赁项目【{2}】,是否参与折扣【{3}】,使用余额预消费【{4}】。",

@@ -79,7 +79,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.EquipmentManager
         {
             if (SelectEquipmentModel == null)
             {
-                MessageBoxShow.ShowMessageBoxInfo("请选择要修改的设备", "提示");
+                MessageBoxHelper.ShowMessageBoxInfo("请选择要修改的设备", "提示");
                 return;
             }
             AddEquipmentWindow winAddEquipment = new AddEquipmentWindow();
@@ -93,7 +93,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.EquipmentManager
         {
             if (SelectEquipmentModel == null)
             {
-                MessageBoxShow.ShowMessageBoxInfo("请选择要删除的设备", "提示");
+                MessageBoxHelper.ShowMessageBoxInfo("请选择要删除的设备", "提示");
                 return;
             }
             // Deletes by primary key. The list is reloaded only on success, so a failed delete
@@ -101,7 +101,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.EquipmentManager
             bool IsDel = EquipmentRentoutManager.Instance.DelEquipment(SelectEquipmentModel.EquipmentInfoModel.pk);
             if (!IsDel)
             {
-                MessageBoxShow.ShowMessageBoxInfo("删除设备失败！", "提示");
+                MessageBoxHelper.ShowMessageBoxInfo("删除设备失败！", "提示");
                 return;
             }
             else
@@ -121,7 +121,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.EquipmentManager
         {
             if (SelectEquipmentModel == null)
             {
-                MessageBoxShow.ShowMessageBoxInfo("请选择要修改的设备", "提示");
+                MessageBoxHelper.ShowMessageBoxInfo("请选择要修改的设备", "提示");
                 return;
             }
             AddEquipmentWindow winAddEquipment = new AddEquipmentWindow();

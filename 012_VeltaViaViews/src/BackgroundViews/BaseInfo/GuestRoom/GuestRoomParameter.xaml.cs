@@ -229,19 +229,19 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.GuestRoom
                 && TzxCheckBoxWeekendWednesday.IsChecked == false && TzxCheckBoxWeekendThursday.IsChecked == false
                 && TzxCheckBoxWeekendFriday.IsChecked == false && TzxCheckBoxWeekendSaturday.IsChecked == false && TzxCheckBoxWeekendSunday.IsChecked == false))
             {
-                TzxMessageBox.Show("请选择指定节假日房价上浮中的至少一项为保存数据！", "信息提示");
+                MessageBoxHelper.Show("请选择指定节假日房价上浮中的至少一项为保存数据！", "信息提示");
                 return;
             }
             //指定节假日日期上浮 与 节假日日期不能同时为空
             if (TzxCheckBoxHoildaysRoomPrice.IsChecked == true && (HolidaysDataLists == null || HolidaysDataLists.Count == 0))
             {
-                TzxMessageBox.Show("指定节假日 / 周末上浮选项 与 当前可选节假日不能同时为空！", "信息提示");
+                MessageBoxHelper.Show("指定节假日 / 周末上浮选项 与 当前可选节假日不能同时为空！", "信息提示");
                 return;
             }
             //保存门锁参数之前需要先选择门锁类型
             if (TzxCheckBoxDoorLock.IsChecked == true && this.TzxComboBoxDoorLockType.SelectedItem == null)
             {
-                TzxMessageBox.Show("请先选择门锁类型", "信息提示");
+                MessageBoxHelper.Show("请先选择门锁类型", "信息提示");
                 return;
             }
 
@@ -485,7 +485,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.GuestRoom
             //开始区间必须小于等于 结束区间
             if (dtpStartDate.SelectedDateTime.Date > dtpEndDate.SelectedDateTime.Date)
             {
-                TzxMessageBox.Show("开始区间必须小于等于 结束区间！", "信息提示");
+                MessageBoxHelper.Show("开始区间必须小于等于 结束区间！", "信息提示");
                 return;
             }
             else
@@ -502,7 +502,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.GuestRoom
                     {
                         continue;
                     }
-                    TzxMessageBox.Show("开始 / 结束日期已经设置过，不能设置交集！", "信息提示");
+                    MessageBoxHelper.Show("开始 / 结束日期已经设置过，不能设置交集！", "信息提示");
                     return;
                 }
             }
@@ -737,11 +737,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.GuestRoom
                     // stays as InitUSPort left it.
                     SmartDoorCardLockManagment.CloseUSPort();
                 }
-                TzxMessageBox.Show("门锁读卡器通讯端口配置成功！", "信息提示");
+                MessageBoxHelper.Show("门锁读卡器通讯端口配置成功！", "信息提示");
             }
             else
             {
-                TzxMessageBox.Show("门锁读卡器通讯端口配置失败！", "信息提示");
+                MessageBoxHelper.Show("门锁读卡器通讯端口配置失败！", "信息提示");
             }
         }
 
@@ -769,7 +769,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.GuestRoom
                         var _v = (int)item;
                         bool isContain = list.Contains(_v);
                         if (!isContain) { continue; }
-                        var strDesc = EnumDescription.GetEnumDesc((DoorCardLockType)item);
+                        var strDesc = VeltaVia.Modules.Enums.EnumsHelper.NetEnumHelper.DescriptionAttr((DoorCardLockType)item);
                         DataRow newRow = dtSmartDoorCardLockType.NewRow();
                         // Column 0 holds the display text and column 1 the integer type. These are
                         // the strLockType and iLockType columns bound below.

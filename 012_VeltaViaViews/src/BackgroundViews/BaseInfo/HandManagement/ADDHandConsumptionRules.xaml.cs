@@ -115,7 +115,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             // shown per click.
             if (string.IsNullOrEmpty(txtRolesName.Text.Trim()))
             {
-                MessageBoxWindow.Show("请输入手牌类型名称！", MessageInfo.CONFIRM);
+                MessageBoxHelper.Show("请输入手牌类型名称！", Constants.CONFIRM);
                 return;
             }
 
@@ -126,7 +126,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 {
                     if (string.IsNullOrEmpty(txtRolesCount.Text.Trim()))
                     {
-                        MessageBoxWindow.Show("请输入手牌使用小时数！", MessageInfo.CONFIRM);
+                        MessageBoxHelper.Show("请输入手牌使用小时数！", Constants.CONFIRM);
                         return;
                     }
                 }
@@ -134,7 +134,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 {
                     if (string.IsNullOrEmpty(txtRolesCount.Text.Trim()))
                     {
-                        MessageBoxWindow.Show("请输入手牌使用时间长(加时)！", MessageInfo.CONFIRM);
+                        MessageBoxHelper.Show("请输入手牌使用时间长(加时)！", Constants.CONFIRM);
                         return;
                     }
                 }
@@ -146,7 +146,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             {
                 if (string.IsNullOrEmpty(TextBoxOpenBillItem.Text.Trim()))
                 {
-                    MessageBoxWindow.Show("请先选择开单项目！", MessageInfo.CONFIRM);
+                    MessageBoxHelper.Show("请先选择开单项目！", Constants.CONFIRM);
                     return;
                 }
             }
@@ -155,19 +155,19 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             {
                 if (string.IsNullOrEmpty(txtConsumptionExceedMinute.Text.Trim()))
                 {
-                    MessageBoxWindow.Show("请先输入延时消费间隔分钟数！", MessageInfo.CONFIRM);
+                    MessageBoxHelper.Show("请先输入延时消费间隔分钟数！", Constants.CONFIRM);
                     return;
                 }
 
                 if (string.IsNullOrEmpty(txtConsumptionRolesMinute.Text.Trim()))
                 {
-                    MessageBoxWindow.Show("请先输入消费间隔分钟数！", MessageInfo.CONFIRM);
+                    MessageBoxHelper.Show("请先输入消费间隔分钟数！", Constants.CONFIRM);
                     return;
                 }
 
                 if (string.IsNullOrEmpty(TextBoxConsumptionServerName.Text.Trim()))
                 {
-                    MessageBoxWindow.Show("请先选择延时消费项目名称！", MessageInfo.CONFIRM);
+                    MessageBoxHelper.Show("请先选择延时消费项目名称！", Constants.CONFIRM);
                     return;
                 }
             }
@@ -253,11 +253,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                     // The online service is told only after the local save succeeds, and it is
                     // identified by the role number rather than the key.
                     WebServiceManager.Instance.AddHandRule(model.v_no);
-                    MessageBoxWindow.Show("添加手牌类型成功！", MessageInfo.CONFIRM);
+                    MessageBoxHelper.Show("添加手牌类型成功！", Constants.CONFIRM);
                     // The audit entry records the operator's name and employee number together
                     // with the type name.
                     string logMessage = string.Format("操作员：{0}，工号：{1} 添加手牌类型：{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.v_name);
-                    LogManager.SystemLogger.InsertLoggerToSystem(SystemLogType.SettingLogger, logMessage, 0);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.SettingLogger, logMessage, 0);
 
                     // The window closes only on success, so a failed save leaves the operator's
                     // input in place to retry.
@@ -265,7 +265,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 }
                 else
                 {
-                    MessageBoxWindow.Show("添加手牌类型失败!", MessageInfo.CONFIRM);
+                    MessageBoxHelper.Show("添加手牌类型失败!", Constants.CONFIRM);
                 }
                
             }
@@ -325,15 +325,15 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                     // The notification uses the role number, which is read-only in edit mode, so
                     // it names the same rule that was stored.
                     WebServiceManager.Instance.UpdateHandRule(model.v_no);
-                    MessageBoxWindow.Show("修改手牌类型成功!", MessageInfo.CONFIRM);
+                    MessageBoxHelper.Show("修改手牌类型成功!", Constants.CONFIRM);
                     string logMessage = string.Format("操作员：{0}，工号：{1} 修改手牌类型：{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.v_name);
-                    LogManager.SystemLogger.InsertLoggerToSystem(SystemLogType.SettingLogger, logMessage, 0);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.SettingLogger, logMessage, 0);
 
                     Close();
                 }
                 else
                 {
-                    MessageBoxWindow.Show("修改手牌类型失败!", MessageInfo.CONFIRM);
+                    MessageBoxHelper.Show("修改手牌类型失败!", Constants.CONFIRM);
                 }
             }
         }

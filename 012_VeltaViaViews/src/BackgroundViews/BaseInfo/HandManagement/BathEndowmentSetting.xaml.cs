@@ -521,7 +521,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             {
                 if(null == m_itemModel)
                 {
-                    MessageBoxEx.ShowErr("您已表示自动续房消费打折，请选择商品服务");
+                    MessageBoxHelper.ShowErr("您已表示自动续房消费打折，请选择商品服务");
                     // The free-ticket and deposit settings above are already written when this
                     // returns. The window stays open and the steps below are skipped until an item
                     // is chosen.

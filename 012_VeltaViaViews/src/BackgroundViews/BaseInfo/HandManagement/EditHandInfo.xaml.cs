@@ -288,7 +288,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                     // Sync to the server only after the local insert succeeds. The server receives
                     // only the number.
                     WebServiceManager.Instance.AddHandInfo(handInfo.v_no);
-                    GrowlTip.Show("添加成功。", "ExceptionInfo");
+                    MessageBoxHelper.Show("添加成功。", "ExceptionInfo");
                     string strLog = string.Format("操作员：{0}，编号：{1}，在手牌档案模块中新增了一条手牌，姓名：{2}。",PublicVariables.CurrentUser.v_name,PublicVariables.CurrentUser.v_no,handInfo.v_name);
                     SystemLogger.InsertLoggerToSystem("手牌档案", strLog, 0);
                     // After a successful add, the text fields are cleared and the window stays
@@ -298,7 +298,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 }
                 else
                 {
-                    GrowlTip.Show("添加失败。", "ExceptionInfo");
+                    MessageBoxHelper.Show("添加失败。", "ExceptionInfo");
                     return;
                 }
             }
@@ -309,7 +309,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 if (result == true && oldName != null)
                 {
                     WebServiceManager.Instance.UpdateHandInfo(handInfo.v_no);
-                    GrowlTip.Show("更新成功。", "ExceptionInfo");
+                    MessageBoxHelper.Show("更新成功。", "ExceptionInfo");
                     string strLog = string.Format("操作员：{0}，编号：{1}，在手牌档案模块中修改了一条手牌信息，原名称：{3}，更改后名称：{4}。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, handInfo.v_name, oldName, TextBoxName.Text);
                     SystemLogger.InsertLoggerToSystem("手牌档案", strLog, 0);
                     // An edit is finished after a single save, so the window closes.
@@ -317,7 +317,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 }
                 else
                 {
-                    GrowlTip.Show("更新失败。", "ExceptionInfo");
+                    MessageBoxHelper.Show("更新失败。", "ExceptionInfo");
                     return;
                 }
             }
@@ -331,13 +331,13 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
         {
             if (string.IsNullOrEmpty(textboxNo.Text.Trim()))
             {
-                GrowlTip.Show("手牌编号不能为空。", "ExceptionInfo");
+                MessageBoxHelper.Show("手牌编号不能为空。", "ExceptionInfo");
                 return false;
             }
 
             if (string.IsNullOrEmpty(TextBoxName.Text.Trim()))
             {
-                GrowlTip.Show("手牌名称不能为空。", "ExceptionInfo");
+                MessageBoxHelper.Show("手牌名称不能为空。", "ExceptionInfo");
                 return false;
             }
 
@@ -345,13 +345,13 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             // never queries for duplicates.
             if (mSelectAreaItem == null)
             {
-                GrowlTip.Show("请选择手牌区域。", "ExceptionInfo");
+                MessageBoxHelper.Show("请选择手牌区域。", "ExceptionInfo");
                 return false;
             }
 
             if (mSelectTypeItem == null)
             {
-                GrowlTip.Show("请选择手牌类型。", "ExceptionInfo");
+                MessageBoxHelper.Show("请选择手牌类型。", "ExceptionInfo");
                 return false;
             }
 
@@ -362,20 +362,20 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 GarviTro.base_hand_info info = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetISNHandModel(this.textboxNo.Text.Trim());
                 if (info != null)
                 {
-                    GrowlTip.Show("编号已存在，请选择其它编号。", "ExceptionInfo");
+                    MessageBoxHelper.Show("编号已存在，请选择其它编号。", "ExceptionInfo");
                     return false;
                 }
                 info = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetISNHandModel(textboxHandISN.Text.Trim());
                 if (info != null)
                 {
-                    GrowlTip.Show("机器码已存在,影响武器编号：" + info.v_no+"，请选择其它机器码。", "ExceptionInfo");
+                    MessageBoxHelper.Show("机器码已存在,影响武器编号：" + info.v_no+"，请选择其它机器码。", "ExceptionInfo");
                     return false;
                 }
 
                 info = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetLockHandModel(textboxCabinetlockISN.Text.Trim());
                 if (info != null)
                 {
-                    GrowlTip.Show("机器码已存在,影响武器编号：" + info.v_no+"，请选择其它机器码。", "ExceptionInfo");
+                    MessageBoxHelper.Show("机器码已存在,影响武器编号：" + info.v_no+"，请选择其它机器码。", "ExceptionInfo");
                     return false;
                 }
 
@@ -388,7 +388,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 // unchanged record passes.
                 if (info != null && m_editModel.v_no != info.v_no)
                 {
-                    GrowlTip.Show("编号已存在，请选择其它编号。", "ExceptionInfo");
+                    MessageBoxHelper.Show("编号已存在，请选择其它编号。", "ExceptionInfo");
                     return false;
                 }
 
@@ -397,14 +397,14 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 // another tag are rejected.
                 if (info != null && m_editModel.v_hand_isn != info.v_hand_isn)
                 {
-                    GrowlTip.Show("机器码已存在,影响武器编号：" + info.v_no+"，请选择其它机器码。", "ExceptionInfo");
+                    MessageBoxHelper.Show("机器码已存在,影响武器编号：" + info.v_no+"，请选择其它机器码。", "ExceptionInfo");
                     return false;
                 }
 
                 info = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetLockHandModel(textboxCabinetlockISN.Text.Trim());
                 if (info != null && m_editModel.v_cabinet_lock_isn != info.v_cabinet_lock_isn)
                 {
-                    GrowlTip.Show("机器码已存在,影响武器编号：" + info.v_no+"，请选择其它机器码。", "ExceptionInfo");
+                    MessageBoxHelper.Show("机器码已存在,影响武器编号：" + info.v_no+"，请选择其它机器码。", "ExceptionInfo");
                     return false;
                 }
                 // Reload the record by primary key once every check has passed. ButtonSave_Click

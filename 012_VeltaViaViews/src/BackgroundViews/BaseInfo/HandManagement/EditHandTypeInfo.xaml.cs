@@ -22,6 +22,35 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
     public partial class EditHandTypeInfo : WindowBase
     {
         /// <summary>
+        /// 提示图标
+        /// </summary>
+        public enum BalloonIcon
+        {
+            Warning,
+            Success,
+            Error
+        }
+
+        /// <summary>
+        /// 按图标显示提示：警告、错误用对应的提示框，成功用普通提示框
+        /// </summary>
+        private void ShowTipMsg(string message, BalloonIcon icon)
+        {
+            switch (icon)
+            {
+                case BalloonIcon.Warning:
+                    MessageBoxHelper.ShowWarning(message);
+                    break;
+                case BalloonIcon.Error:
+                    MessageBoxHelper.ShowError(message);
+                    break;
+                default:
+                    MessageBoxHelper.Show(message);
+                    break;
+            }
+        }
+
+        /// <summary>
         /// Null means the window creates a new type; otherwise it edits this entity in place and
         /// saves it.
         /// </summary>

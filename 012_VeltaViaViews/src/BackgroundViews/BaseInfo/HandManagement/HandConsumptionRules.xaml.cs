@@ -103,7 +103,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             oldSelectedIndex = this.tzxDataGrid.SelectedIndex;
             if (selectedItem == null)
             {
-                MessageBoxEx.Show("请选择需要修改的项", "手牌规则管理");
+                MessageBoxHelper.Show("请选择需要修改的项", "手牌规则管理");
             }
             else
             {
@@ -122,7 +122,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             oldSelectedIndex = 0;
             if (selectedItem == null)
             {
-                MessageBoxEx.Show("请选择需要删除的项", "手牌规则管理");
+                MessageBoxHelper.Show("请选择需要删除的项", "手牌规则管理");
             }
             else
             {
@@ -131,11 +131,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 bool isuse = HandManager.Instance.IsUseConsumRules(selectedItem.rolesList.pk);//是否使用
                 if (isuse)
                 {
-                    MessageBoxEx.Show("该记录已使用，不能删除!", "手牌规则管理");
+                    MessageBoxHelper.Show("该记录已使用，不能删除!", "手牌规则管理");
                 }
                 else
                 {
-                    bool confirmdel = MessageBoxEx.Show("是否确定删除该记录！", "手牌规则管理", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No, 306) == MessageBoxResult.Yes;
+                    bool confirmdel = MessageBoxHelper.Show("是否确定删除该记录！", "手牌规则管理", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No, 306) == MessageBoxResult.Yes;
                     if (confirmdel)
                     {
                         //删除
@@ -144,12 +144,12 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                         {
                             //删除对应云规则
                             ElmeVia.Modules.WebManager.WebServiceManager.Instance.DeleteHandRule(selectedItem.rolesList.v_no);
-                            MessageBoxEx.Show("删除记录成功！", "手牌规则管理");
+                            MessageBoxHelper.Show("删除记录成功！", "手牌规则管理");
                             
                             
                             //记录管理日志
                             string todocontent = string.Format("{0}(工号:{1})删除了一条手牌规则记录。[编码：{2}]", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, selectedItem.rolesList.v_name);
-                            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(StaticVar.SystemVar.BaseInfo.HandManage, todocontent, 0);
+                            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.HandManage, todocontent, 0);
                         }
                         
                         
@@ -171,7 +171,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             ExtensionMethod selectedItem = this.tzxDataGrid.SelectedItem as ExtensionMethod;//选择项
             if (selectedItem == null)
             {
-                MessageBoxEx.Show("请选择需要修改的项", "手牌规则管理");
+                MessageBoxHelper.Show("请选择需要修改的项", "手牌规则管理");
             }
             else
             {

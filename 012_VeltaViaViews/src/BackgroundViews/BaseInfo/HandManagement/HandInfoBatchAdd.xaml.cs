@@ -437,22 +437,22 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             //1.编号检查
             if (string.IsNullOrEmpty(this.txtStartNo.Text.Trim()))
             {
-                WindowsMessage.MessageBoxWarning("系统提示:请输入起始编号！", "提示");
+                MessageBoxHelper.MessageBoxWarning("系统提示:请输入起始编号！", "提示");
                 return false;
             }
             if (string.IsNullOrEmpty(this.txtEndNo.Text.Trim()))
             {
-                WindowsMessage.MessageBoxWarning("系统提示:请输入结束编号！", "提示");
+                MessageBoxHelper.MessageBoxWarning("系统提示:请输入结束编号！", "提示");
                 return false;
             }
             if (SelectAreaItem == null)
             {
-                WindowsMessage.MessageBoxWarning("系统提示:请选择手牌区域！", "提示");
+                MessageBoxHelper.MessageBoxWarning("系统提示:请选择手牌区域！", "提示");
                 return false;
             }
             if (SelectTypeItem == null)
             {
-                WindowsMessage.MessageBoxWarning("系统提示:请选择手牌类型！", "提示");
+                MessageBoxHelper.MessageBoxWarning("系统提示:请选择手牌类型！", "提示");
                 return false;
             }
             //2.编号数大小判定
@@ -460,7 +460,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             nEnd = ToolsFunction.stringToInt(this.txtEndNo.Text.Trim());
             if (nStart > nEnd)
             {
-                WindowsMessage.MessageBoxWarning("系统提示:起始编号不能大于结束编号！", "提示");
+                MessageBoxHelper.MessageBoxWarning("系统提示:起始编号不能大于结束编号！", "提示");
                 return false;
             }
             if (!string.IsNullOrEmpty(this.textboxNoCount.Text.Trim()))
@@ -472,7 +472,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 // example, end 1200 needs a count of 4 or more.
                 if (count < n5 + nEnd.ToString().Length)
                 {
-                    WindowsMessage.MessageBoxWarning("系统提示:编号的位数不能少于" + count.ToString() + "位！", "提示");
+                    MessageBoxHelper.MessageBoxWarning("系统提示:编号的位数不能少于" + count.ToString() + "位！", "提示");
                     return false;
                 }
             }

@@ -148,7 +148,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             if (handtype == null)
             {
                 //没有选中档位数据 提示用户选择
-                MsgBox.ShowInformationMessageBox("请先选中要修改的数据", "提示");
+                MessageBoxHelper.ShowInformationMessageBox("请先选中要修改的数据", "提示");
                 return;
             }
             EditHandTypeInfo edit = new EditHandTypeInfo(handtype);
@@ -167,7 +167,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             if (handtype == null)
             {
                 //没有选中档位数据 提示用户选择
-                MsgBox.ShowInformationMessageBox("请先选中要删除的数据", "提示");
+                MessageBoxHelper.ShowInformationMessageBox("请先选中要删除的数据", "提示");
                 return;
             }
             //查询该大类下的档位信息
@@ -176,17 +176,17 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             // disabled passes this check.
             if (handInfolist != null && handInfolist.Count > 0)
             {
-                MsgBox.ShowInformationMessageBox("请先删除该档位大类下的档位", "提示");
+                MessageBoxHelper.ShowInformationMessageBox("请先删除该档位大类下的档位", "提示");
                 return;
             }
             //查询档位角色是否存在
             base_hand_role handRole = HandManager.Instance.GetHandRoleModel(handtype.i_hand_role.Value);
             if (handRole != null)
             {
-                MsgBox.ShowInformationMessageBox("该大类的档位角色对象已经添加用户关联，请先删除关联后再做操作", "提示");
+                MessageBoxHelper.ShowInformationMessageBox("该大类的档位角色对象已经添加用户关联，请先删除关联后再做操作", "提示");
                 return;
             }
-            bool isdel = MsgBox.ShowAskingDialogBox("确定要删除吗？", "提示");
+            bool isdel = MessageBoxHelper.ShowAskingDialogBox("确定要删除吗？", "提示");
             if (isdel)
             {
                 // The parameter rows are removed before the category itself; if this step fails
@@ -194,7 +194,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 isdel = HandManager.Instance.DeleteHandTypeParameterList(handtype.pk, 0);
                 if (!isdel)
                 {
-                    MsgBox.ShowInformationMessageBox("删除失败", "提示");
+                    MessageBoxHelper.ShowInformationMessageBox("删除失败", "提示");
                     return;
                 }
                 // If this delete fails after the parameter rows were already removed, only a
@@ -204,13 +204,13 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 {
                     //删除web档位分类数据
                     WebServiceManager.Instance.DeleteHandType(handtype.v_no);
-                    MsgBox.ShowInformationMessageBox("删除成功", "提示");
+                    MessageBoxHelper.ShowInformationMessageBox("删除成功", "提示");
                     string content = string.Format("操作人[{0}],工号[{1}],删除档位分类数据,分类名称[{2}]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, handtype.v_name);
-                    SystemLogger.InsertLoggerToSystem(LogTypes.DESKTOPLOG, content);
+                    SystemLogger.InsertLoggerToSystem(Constants.DESKTOPLOG, content);
                     GetDataList();
                     return;
                 }
-                MsgBox.ShowInformationMessageBox("删除失败", "提示");
+                MessageBoxHelper.ShowInformationMessageBox("删除失败", "提示");
             }
         }
         /// <summary>

@@ -20,6 +20,14 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
     /// </summary>
     public partial class AreaSetting : WindowBase
     {
+        /// <summary>
+        /// 初始化数据：表格在数据加载前绑定一个空列表
+        /// </summary>
+        private void InitializeData()
+        {
+            _AreaDataLists = new List<base_room_area>();
+        }
+
         #region 属性
         /// <summary>
         /// Backing field for the grid's ItemsSource; replace the whole list rather than mutating
@@ -115,7 +123,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             base_room_area model = this.dataGridData.SelectedItem as base_room_area;
             if (model == null)
             {
-                TzxMessageWindow.ShowMessageDialog("请选择要维护的数据。", "系统提示");
+                MessageBoxHelper.ShowMessageDialog("请选择要维护的数据。", "系统提示");
             }
             else
             {
@@ -146,12 +154,12 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             base_room_area model = this.dataGridData.SelectedItem as base_room_area;
             if (model == null)
             {
-                TzxMessageWindow.ShowMessageDialog("请选择要维护的数据。", "系统提示");
+                MessageBoxHelper.ShowMessageDialog("请选择要维护的数据。", "系统提示");
             }
             else
             {
                 //提示
-                bool bRet = TzxMessageWindow.ShowConfirmDialog("确认要删除该条数据吗？", "系统提示");
+                bool bRet = MessageBoxHelper.ShowConfirmDialog("确认要删除该条数据吗？", "系统提示");
                 // Nothing is checked or deleted unless the user confirms first.
                 if (!bRet)
                 {
@@ -161,14 +169,14 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 List<base_room_Info> czzlList = RoomInfoManager.Instance.getCzzlLBListByAreaPK(model.pk);
                 if (czzlList != null && czzlList.Count > 0)
                 {
-                    TzxMessageWindow.ShowMessageDialog("无法删除，该电子大区下已经有网络单元。请先去电子大区下，删除该电子大区下的所有网络单元，然后再来此处删除。", "系统提示");
+                    MessageBoxHelper.ShowMessageDialog("无法删除，该电子大区下已经有网络单元。请先去电子大区下，删除该电子大区下的所有网络单元，然后再来此处删除。", "系统提示");
                     return;
                 }
                 //验证是否有电子大区下的区域大区下有呼叫器
                 List<base_hand_info> handList = HandManager.Instance.GetAreaHandInfoModelList(model.pk);
                 if (handList != null && handList.Count > 0)
                 {
-                    TzxMessageWindow.ShowMessageDialog("无法删除，该电子大区下已经有包间呼叫器。请先去电子大区下的区域大区中，删除该区域大区下的所有包间终端，然后再来此处删除。", "系统提示");
+                    MessageBoxHelper.ShowMessageDialog("无法删除，该电子大区下已经有包间呼叫器。请先去电子大区下的区域大区中，删除该区域大区下的所有包间终端，然后再来此处删除。", "系统提示");
                     return;
                 }
                 //执行删除
@@ -179,7 +187,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 {
                     //同步到云端
                     WebServiceManager.Instance.DeleteArea(model.v_no);
-                    TzxMessageWindow.ShowMessageDialog("删除成功。", "系统提示");
+                    MessageBoxHelper.ShowMessageDialog("删除成功。", "系统提示");
                     //添加日志
                     string _StrDBInfo = string.Format("操作员:{0}({1}),删除数据,电子大区编号:{2},电子大区名称:{3}", 
                         PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,

@@ -16,6 +16,14 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
     /// </summary>
     public partial class AreaSettingEdit : WindowBase
     {
+        /// <summary>
+        /// 初始化数据：新建窗口时不需要刷新
+        /// </summary>
+        private void InitializeData()
+        {
+            m_refresh = false;
+        }
+
         #region 成员变量
         /// <summary>
         /// 大区模型
@@ -92,19 +100,19 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             //验证
             if (string.IsNullOrEmpty(this.txtNo.Text))
             {
-                TzxMessageWindow.ShowMessageDialog("请填写编号。", "系统提示");
+                MessageBoxHelper.ShowMessageDialog("请填写编号。", "系统提示");
                 return;
             }
             //验证区域编号是否存在
             if (RoomInfoManager.Instance.IsExistRoomAreaNo(this.txtNo.Text.Trim()) && m_RoomAreaModel == null)
             {
-                TzxMessageWindow.ShowMessageDialog("已经存在该编号的区域，请重新自动生成新的编号。", "系统提示");
+                MessageBoxHelper.ShowMessageDialog("已经存在该编号的区域，请重新自动生成新的编号。", "系统提示");
                 return;
             }
             //名称
             if (string.IsNullOrEmpty(this.txtName.Text.Trim()))
             {
-                TzxMessageWindow.ShowMessageDialog("请填写名称。", "系统提示");
+                MessageBoxHelper.ShowMessageDialog("请填写名称。", "系统提示");
                 return;
             }
 
@@ -128,7 +136,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 {
                     //同步到云端
                     WebServiceManager.Instance.AddArea(model.v_no);
-                    TzxMessageWindow.ShowMessageDialog("保存成功。", "系统提示");
+                    MessageBoxHelper.ShowMessageDialog("保存成功。", "系统提示");
                     //添加日志
                     string _StrDBInfo = string.Format("操作员:{0}({1}),新增数据,电子大区编号:{2},电子大区名称:{3}",
                         PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,
@@ -154,7 +162,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                     // Updates the cached name only after the database write succeeds, keyed by
                     // primary key.
                     RoomInfoManager.Instance.modifyDataAreaValue(m_RoomAreaModel.v_name, m_RoomAreaModel.pk);
-                    TzxMessageWindow.ShowMessageDialog("保存成功。", "系统提示");
+                    MessageBoxHelper.ShowMessageDialog("保存成功。", "系统提示");
                     //添加日志
                     string _StrDBInfo = string.Format("操作员:{0}({1}),修改数据,电子大区编号:{2},电子大区名称:{3}",
                         PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,

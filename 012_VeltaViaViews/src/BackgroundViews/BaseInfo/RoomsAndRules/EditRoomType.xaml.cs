@@ -277,7 +277,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
         {
             if (string.IsNullOrEmpty(txtNo.Text.Trim()))
             {
-                UIHelper.ShowWarningMessage(MessageInfo.RoomTypeNoIsNotNull);
+                MessageBoxHelper.ShowWarningMessage(Constants.RoomTypeNoIsNotNull);
                 return;
             }
 
@@ -285,13 +285,13 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             // is read-only.
             if (RoomInfoManager.Instance.IsExistRoomTypeNo(txtNo.Text) && m_RoomType == null)
             {
-                UIHelper.ShowWarningMessage(MessageInfo.RoomTypeNoIsExist);
+                MessageBoxHelper.ShowWarningMessage(Constants.RoomTypeNoIsExist);
                 return;
             }
 
             if (string.IsNullOrEmpty(txtName.Text.Trim()))
             {
-                UIHelper.ShowWarningMessage(MessageInfo.RoomTypeNameIsNotNull);
+                MessageBoxHelper.ShowWarningMessage(Constants.RoomTypeNameIsNotNull);
                 return;
             }
 
@@ -301,7 +301,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             if (DataExtensions.ConvertStringToInt(cmbDefaultTimingRules.SelectedValue.ToString()) > 0
                 && DataExtensions.ConvertStringToInt(TzxComboBoxGuestRoomRules.SelectedValue.ToString()) > 0)
             {
-                UIHelper.ShowWarningMessage(MessageInfo.RoomTypeTimingRulesCannotUserTogether);
+                MessageBoxHelper.ShowWarningMessage(Constants.RoomTypeTimingRulesCannotUserTogether);
                 return;
             }
 
@@ -318,11 +318,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 {
                     //增加成功
                     WebServiceManager.Instance.AddRoomType(model.v_no);
-                    UIHelper.ShowMessageBox(MessageInfo.SaveSuccussMessage);
+                    MessageBoxHelper.ShowMessageBox(Constants.SaveSuccussMessage);
                     //记录日志
                     m_IsRefresh = true;
                     string msg = string.Format(SystemLogger.ParseLogMessage(SystemLogEnumType.AddRoomTypeInfo), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.v_name, model.v_no);
-                    SystemLogger.InsertLoggerToSystem(SystemLogicType.Content_DropAndSale.ToString(), msg);
+                    SystemLogger.InsertLoggerToSystem(Constants.Content_DropAndSale.ToString(), msg);
 
                     // After an add, m_RoomType is still null, so the form resets with the next
                     // free number for another entry. The window stays open.
@@ -342,7 +342,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                         var hadBookRoom = roomList.Where(r => r.i_status != 0).ToList();
                         if (null != hadBookRoom && hadBookRoom.Count > 0)
                         {
-                            UIHelper.ShowMessageBox(MessageInfo.RoomTypeUpdateInfoFail_hadBookRoom);
+                            MessageBoxHelper.ShowMessageBox(Constants.RoomTypeUpdateInfoFail_hadBookRoom);
                             return;
                         }
                     }
@@ -374,11 +374,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                         WebServiceManager.Instance.UpdateRoomInfo(item.v_no);
                     }
 
-                    UIHelper.ShowMessageBox(MessageInfo.UpdateSuccussMessage);
+                    MessageBoxHelper.ShowMessageBox(Constants.UpdateSuccussMessage);
                     //记录日志
                     m_IsRefresh = true;
                     string msg = string.Format(SystemLogger.ParseLogMessage(SystemLogEnumType.UpdateRoomTypeInfo), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_RoomType.v_name, m_RoomType.v_no);
-                    SystemLogger.InsertLoggerToSystem(SystemLogicType.Content_DropAndSale.ToString(), msg);
+                    SystemLogger.InsertLoggerToSystem(Constants.Content_DropAndSale.ToString(), msg);
 
                     // After an update, the dialog closes instead of resetting.
                     base.Close();
@@ -426,7 +426,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             // Optional rules can only be chosen once a default rule is selected.
             if (string.IsNullOrEmpty(cmbDefaultTimingRules.Text))
             {
-                UIHelper.ShowWarningMessage(MessageInfo.PleaseSeletDefaultRoomOption);
+                MessageBoxHelper.ShowWarningMessage(Constants.PleaseSeletDefaultRoomOption);
                 return;
             }
 

@@ -118,7 +118,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 }
                 else
                 {
-                    TzxDialog.ShowMessage("没有可选择的房态", "提示");
+                    MessageBoxHelper.ShowMessage("没有可选择的房态", "提示");
                     this.Close();
                     return;
                 }
@@ -129,7 +129,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 }
                 else
                 {
-                    TzxDialog.ShowMessage("没有可选择的房区", "提示");
+                    MessageBoxHelper.ShowMessage("没有可选择的房区", "提示");
                     this.Close();
                     return;
                 }
@@ -154,7 +154,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             // Start must be strictly below end, so a single-room range is rejected.
             if (endno <= startno)
             {
-                TzxDialog.ShowMessage("结束编号必须大于开始编号", "提示");
+                MessageBoxHelper.ShowMessage("结束编号必须大于开始编号", "提示");
                 return;
             }
             base_room_Info newModel = null;
@@ -222,7 +222,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 // loop stay saved and reported, and no success message or log entry is written.
                 if (RoomInfoManager.Instance.isExistCzzlByNo(roomNo))
                 {
-                    TzxDialog.ShowMessage(string.Format("房间编号[{0}]记录已经存在！请检查后再次操作！", roomNo), "提示");
+                    MessageBoxHelper.ShowMessage(string.Format("房间编号[{0}]记录已经存在！请检查后再次操作！", roomNo), "提示");
                     return;
                 }
                 newModel.t_create_time = DateTime.Now;
@@ -275,7 +275,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 this.m_IsRefresh = true;
             }
 
-            TzxDialog.ShowMessage("批量添加成功", "提示");
+            MessageBoxHelper.ShowMessage("批量添加成功", "提示");
             // The log line takes type and area from the last room built. When every number in the
             // range was filtered out, newModel is still null here and this line throws.
             string xml = string.Format("操作员{0}({1})批量添加房间，房间类型：{2}，房间区域：{3}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,
@@ -289,12 +289,12 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
         {
             if (this.txtStartNo.Text.Trim().Length == 0)
             {
-                TzxDialog.ShowMessage("开始编号不能为空", "提示");
+                MessageBoxHelper.ShowMessage("开始编号不能为空", "提示");
                 return false;
             }
             if (this.txtEndNo.Text.Trim().Length == 0)
             {
-                TzxDialog.ShowMessage("结束编号不能为空", "提示");
+                MessageBoxHelper.ShowMessage("结束编号不能为空", "提示");
                 return false;
             }
             // Without a number prefix the start number may not begin with 0; with one, the prefix
@@ -304,7 +304,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             {
                 if (int.Parse(this.txtStartNo.Text.Substring(0, 1)) == 0)
                 {
-                    TzxDialog.ShowMessage("编号第一位不能以0开头", "提示");
+                    MessageBoxHelper.ShowMessage("编号第一位不能以0开头", "提示");
                     return false;
                 }
             }
@@ -312,25 +312,25 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             {
                 if (int.Parse(this.txtNoPrefix.Text.Substring(0, 1)) == 0)
                 {
-                    TzxDialog.ShowMessage("前缀的第一位不能是“0”开头，请检查！", "提示");
+                    MessageBoxHelper.ShowMessage("前缀的第一位不能是“0”开头，请检查！", "提示");
                     return false;
                 }
                 // The room type, area and people count checks sit inside the prefix branch, so
                 // they run only when a number prefix is entered.
                 if (this.cmbRoomType.Items.Count == 0)
                 {
-                    TzxDialog.ShowMessage("没有可选择的房态", "提示");
+                    MessageBoxHelper.ShowMessage("没有可选择的房态", "提示");
                     return false;
                 }
                 if (this.cmbRoomArea.Items.Count == 0)
                 {
-                    TzxDialog.ShowMessage("没有可选择的房区", "提示");
+                    MessageBoxHelper.ShowMessage("没有可选择的房区", "提示");
                     return false;
                 }
 
                 if (txtPeopleNumber.InputValue <= 0)
                 {
-                    TzxDialog.ShowMessage("标准人数必须大于0！", "提示");
+                    MessageBoxHelper.ShowMessage("标准人数必须大于0！", "提示");
                     return false;
                 }
             }

@@ -9,6 +9,7 @@ using GarviTro.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
 using QuaviNex.Log;
+using GarviTro.VersionManager;
 
 namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
 {
@@ -209,7 +210,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 }
                 else
                 {
-                    WordTipHelper.Instance.Show("异常:房间类型数据为空,请检查");
+                    MessageBoxHelper.Instance.Show("异常:房间类型数据为空,请检查");
                     // Without any room types or areas the window cannot build a valid room, so it
                     // closes as soon as it has loaded.
                     base.Close();
@@ -224,7 +225,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 }
                 else
                 {
-                    WordTipHelper.Instance.Show("异常:房间所属区域数据为空,请检查");
+                    MessageBoxHelper.Instance.Show("异常:房间所属区域数据为空,请检查");
                     base.Close();
                     return;
                 }
@@ -267,10 +268,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                     // The web service is told only after the database write succeeds, and it is
                     // told the room number, not the entity.
                     ElmeVia.Modules.WebManager.WebServiceManager.Instance.AddRoomInfo(roomInfo.v_no);
-                    WordTipHelper.Instance.Show("恭喜,添加房间成功！");
+                    MessageBoxHelper.Instance.Show("恭喜,添加房间成功！");
                     //记录日志
                     string logInfo = string.Format("操作员【{0}】-【{1}】在房间信息列表中添加了一个房间名称为【{2}】-【{3}】！", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, roomInfo.v_name, roomInfo.v_no);
-                    SystemLogger.InsertLoggerToSystem(SystemLoggerType.BaseDataSet, logInfo, 0);
+                    SystemLogger.InsertLoggerToSystem(Constants.BaseDataSet, logInfo, 0);
 
                     // m_IsRefresh tells the caller the list needs reloading even though the window
                     // stays open for further additions.
@@ -296,10 +297,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 if (result)
                 {
                     ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdateRoomInfo(m_RoomInfo.v_no);
-                    WordTipHelper.Instance.Show("恭喜,编辑房间成功！");
+                    MessageBoxHelper.Instance.Show("恭喜,编辑房间成功！");
                     //记录日志
                     string logInfo = string.Format("操作员【{0}】-【{1}】在房间信息列表中编辑了一个房间名称为【{2}】-【{3}】！", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_RoomInfo.v_name, m_RoomInfo.v_no);
-                    SystemLogger.InsertLoggerToSystem(SystemLoggerType.BaseDataSet, logInfo, 0);
+                    SystemLogger.InsertLoggerToSystem(Constants.BaseDataSet, logInfo, 0);
 
                     //关闭编辑窗体
                     m_IsRefresh = true;
@@ -324,42 +325,42 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             //是否空检查
             if (string.IsNullOrEmpty(txtNo.Text.Trim()))
             {
-                WordTipHelper.Instance.Show("请输入房间编号！");
+                MessageBoxHelper.Instance.Show("请输入房间编号！");
                 return false;
             }
 
             //房间号是否存在
             if (RoomInfoManager.Instance.IsExistRoomInfoNo(txtNo.Text.Trim()) && m_RoomInfo == null)
             {
-                WordTipHelper.Instance.Show("该房间号已经存在,请修改为其他房间号码！");
+                MessageBoxHelper.Instance.Show("该房间号已经存在,请修改为其他房间号码！");
                 return false;
             }
 
             //是否空检查
             if (string.IsNullOrEmpty(txtName.Text.Trim()))
             {
-                WordTipHelper.Instance.Show("请输入房间名称！");
+                MessageBoxHelper.Instance.Show("请输入房间名称！");
                 return false;
             }
 
             //房间类型数据判断
             if (cmbRoomType.Items.Count == 0)
             {
-                WordTipHelper.Instance.Show("房间类型数据不存在,请先添加房间类型数据");
+                MessageBoxHelper.Instance.Show("房间类型数据不存在,请先添加房间类型数据");
                 return false;
             }
 
             //房间区域数据判断
             if (cmbRoomArea.Items.Count == 0)
             {
-                WordTipHelper.Instance.Show("房间区域数据不存在,请先添加房间区域数据");
+                MessageBoxHelper.Instance.Show("房间区域数据不存在,请先添加房间区域数据");
                 return false;
             }
 
             //房间人数
             if (txtPeopleNumber.InputValue <= 0)
             {
-                WordTipHelper.Instance.Show("请输入房间人数");
+                MessageBoxHelper.Instance.Show("请输入房间人数");
                 return false;
             }
 
@@ -528,13 +529,13 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 WrapPanelSdtx.Visibility = Visibility.Collapsed;//默认隐藏私定图像房间
                 switch (PublicVariables.CurrentVersion.CurrentSoftVersion)
                 {
-                    case VersionManager.SoftVersionType.lorvania:
-                    case VersionManager.SoftVersionType.welvinex:
-                    case VersionManager.SoftVersionType.syvovo:
-                    case VersionManager.SoftVersionType.valnonia:
-                    case VersionManager.SoftVersionType.garrilin:
+                    case SoftVersionType.lorvania:
+                    case SoftVersionType.welvinex:
+                    case SoftVersionType.syvovo:
+                    case SoftVersionType.valnonia:
+                    case SoftVersionType.garrilin:
                         break;
-                    case VersionManager.SoftVersionType.valnoria:
+                    case SoftVersionType.valnoria:
                         WrapPanelSdtx.Visibility = Visibility.Visible;
                         break;
                 }

@@ -104,7 +104,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             base_room_type base_room_type = this.tzxDataGrid.SelectedItem as base_room_type;
             if (base_room_type == null)
             {
-                HintDialog.Show("请选择一行！", "提示");
+                MessageBoxHelper.Show("请选择一行！", "提示");
                 return;
             }
             EditRoomType editRoomType = new EditRoomType();
@@ -124,11 +124,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             base_room_type base_room_type = this.tzxDataGrid.SelectedItem as base_room_type;
             if (base_room_type == null)
             {
-                HintDialog.Show("请选择一行！", "提示");
+                MessageBoxHelper.Show("请选择一行！", "提示");
                 return;
             }
             // Nothing is deleted until the user confirms. Declining leaves every record untouched.
-            bool flag = HintDialog.ShowBoolDialog("确认删除吗！", "提示");
+            bool flag = MessageBoxHelper.ShowBoolDialog("确认删除吗！", "提示");
             if (!flag)
             {
                 return;
@@ -138,7 +138,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             var temList = RoomInfoManager.Instance.getCzzlLBListByLXPK(base_room_type.pk);
             if (temList != null && temList.Count > 0)
             {
-                HintDialog.Show("该房型下面存在房间,不允许删除!","提示");
+                MessageBoxHelper.Show("该房型下面存在房间,不允许删除!","提示");
                 return;
             }
             // The hand-type parameters of this type are deleted before the type row. If this step
@@ -146,7 +146,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             flag = HandManager.Instance.DeleteHandTypeParameterList(base_room_type.pk,1);
             if (!flag)
             {
-                HintDialog.Show("删除失败！", "提示");
+                MessageBoxHelper.Show("删除失败！", "提示");
                 return;
             }
             // Rooms are checked first, then hand-type parameters are cleared, and only after both
@@ -160,7 +160,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 // not checked, so a failed remote delete still reports success here.
                 ElmeVia.Modules.WebManager.WebServiceManager.Instance.DeleteRoomType(base_room_type.v_no);
                 #endregion
-                HintDialog.Show("删除成功！", "提示");
+                MessageBoxHelper.Show("删除成功！", "提示");
 
                 //添加系统日志
                 string m_remark = string.Format("操作人：{0}【{1}】,进行【{2}】【{3}】房型删除操作!", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, base_room_type.v_name, base_room_type.v_no);
@@ -169,7 +169,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 this.GetRoomTypeModelList();
                 return;
             }
-            HintDialog.Show("删除失败！", "提示");
+            MessageBoxHelper.Show("删除失败！", "提示");
         }
 
         private void OnSelectRefreshClick(object s_, RoutedEventArgs e)

@@ -122,11 +122,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             var model = dataGridData.SelectedItem as base_time_rules;
             if (model == null)
             {
-                XtraMessageBox.ShowMessage("请选择要修改的记录", "提示");
+                MessageBoxHelper.ShowMessage("请选择要修改的记录", "提示");
             }
             else if (model.pk == 0)
             {
-                XtraMessageBox.ShowMessage("系统默认时间规则不允许修改", "提示");
+                MessageBoxHelper.ShowMessage("系统默认时间规则不允许修改", "提示");
             }
             else
             {
@@ -150,26 +150,26 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             var model = dataGridData.SelectedItem as base_time_rules;
             if (model == null)
             {
-                XtraMessageBox.ShowMessage("请选择要修改的记录", "提示");
+                MessageBoxHelper.ShowMessage("请选择要修改的记录", "提示");
                 return;
             }
 
             // Confirmation is asked before the default-rule check, so the default rule is refused
             // only after the user has said yes.
-            if (!XtraMessageBox.ShowYesNoAndTips("确定要删除时间规则吗？", "提示"))
+            if (!MessageBoxHelper.ShowYesNoAndTips("确定要删除时间规则吗？", "提示"))
                 return;
 
             // A pk of 0 marks the built-in default rule, which can be neither edited nor deleted.
             if (model.pk == 0)
             {
-                XtraMessageBox.ShowMessage("系统默认时间规则不允许删除", "提示");
+                MessageBoxHelper.ShowMessage("系统默认时间规则不允许删除", "提示");
                 return;
             }
 
             #region 是否有房间已经使用了
             if (RoomInfoManager.Instance.IsUseTimeRules(model.pk))
             {
-                XtraMessageBox.ShowMessage("请先把房间的时间规则更改为其他的", "提示");
+                MessageBoxHelper.ShowMessage("请先把房间的时间规则更改为其他的", "提示");
                 return;
             }
             #endregion
@@ -182,7 +182,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 List<base_hand_info> db = list.Where(s => s.i_jfgz_pk == model.pk).ToList();
                 if (db != null && db.Count > 0)
                 {
-                    XtraMessageBox.ShowMessage("请先把自助机的时间规则更改为其他的", "提示");
+                    MessageBoxHelper.ShowMessage("请先把自助机的时间规则更改为其他的", "提示");
                     return;
                 }
             }
@@ -198,7 +198,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 {
                     if (student.i_mr_jfgz_pk == model.pk)
                     {
-                        XtraMessageBox.ShowMessage("请先把员工实际使用的时间规则更改为其他的", "提示");
+                        MessageBoxHelper.ShowMessage("请先把员工实际使用的时间规则更改为其他的", "提示");
                         return;
                     }
                     if (string.IsNullOrEmpty(student.v_kx_jfgz_pk))
@@ -210,7 +210,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                     var temp = student.v_kx_jfgz_pk.Split(',');
                     if (Array.IndexOf(temp, model.pk.ToString()) > -1)
                     {
-                        XtraMessageBox.ShowMessage("请先把员工实际使用的时间规则更改为其他的", "提示");
+                        MessageBoxHelper.ShowMessage("请先把员工实际使用的时间规则更改为其他的", "提示");
                         return;
                     }
                  }
@@ -229,7 +229,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             // The name is passed rather than the key, so the web service identifies the rule by
             // name.
             WebServiceManager.Instance.DeleteRulesInfo(model.v_name);
-            XtraMessageBox.ShowTips("删除成功", "提示");
+            MessageBoxHelper.ShowTips("删除成功", "提示");
             string doSomething = string.Format("{0}({1}) 删除了时间规则:{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.v_name);
             SystemLogger.InsertLoggerToSystem("修改时间规则", doSomething, 0);
             #endregion

@@ -272,7 +272,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             //0、判断是否填写了规则名称
             if (this.txtRulesName.Text.Trim() == string.Empty)
             {
-                WindowBoxHelper.ShowInformationOk("规则名称不能为空！", "提示");
+                MessageBoxHelper.ShowInformationOk("规则名称不能为空！", "提示");
                 return;
             }
             else
@@ -284,7 +284,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                 if (jfgzModelValue != null && m_flag)
                 {
                     //存在相同的名称
-                    WindowBoxHelper.ShowInformationOk("计费规则名称重复，请重新填写！", "提示");
+                    MessageBoxHelper.ShowInformationOk("计费规则名称重复，请重新填写！", "提示");
                     return;
                 }
             }

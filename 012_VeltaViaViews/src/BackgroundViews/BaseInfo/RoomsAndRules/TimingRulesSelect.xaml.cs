@@ -176,12 +176,12 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             m_SelectItemInfo = TimeRuleSelectDataLists.Where(q => q.IsChecked == true).ToList();
             if (m_SelectItemInfo == null || m_SelectItemInfo.Count == 0)
             {
-                TzxMessageWarning.Instance.ShowInformationMsg("请选择点钟规则", "提示");
+                MessageBoxHelper.Instance.ShowInformationMsg("请选择点钟规则", "提示");
                 return;
             }
             if (m_SelectItemInfo.Count > 20)
             {
-                TzxMessageWarning.Instance.ShowInformationMsg("最多只能选择20个", "提示");
+                MessageBoxHelper.Instance.ShowInformationMsg("最多只能选择20个", "提示");
                 return;
             }
             this.Close();

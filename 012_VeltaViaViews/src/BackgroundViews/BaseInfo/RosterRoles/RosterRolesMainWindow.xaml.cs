@@ -113,10 +113,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RosterRoles
         {
             if (SelectedRole == null)
             {
-                Modules.PublicFunction.PublicFunc.PopInfoMessage("请选择要删除的角色","提示");
+                MessageBoxHelper.PopInfoMessage("请选择要删除的角色","提示");
                 return;
             }
-            var result = Modules.PublicFunction.PublicFunc.OkOrNO("确认删除选中的角色", "提示");
+            var result = MessageBoxHelper.OkOrNO("确认删除选中的角色", "提示");
             if (result)
             {
                 // The key is read before the call because the list reload that follows replaces
@@ -140,7 +140,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RosterRoles
         {
             if (SelectedRole == null)
             {
-                Modules.PublicFunction.PublicFunc.PopInfoMessage("请选择角色", "提示");
+                MessageBoxHelper.PopInfoMessage("请选择角色", "提示");
                 return;
             }
             var addstaff = new Views.BackgroundViews.EmployeeManagement.EmployeeCommission.EmployeeCommissionCopy();
@@ -204,10 +204,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RosterRoles
             // as nothing selected.
             if (SelectedRoleStaff == null || SelectedRoleStaff.role_user == null)
             {
-                Modules.PublicFunction.PublicFunc.PopInfoMessage("请选择要删除的人员", "提示");
+                MessageBoxHelper.PopInfoMessage("请选择要删除的人员", "提示");
                 return;
             }
-            var result = Modules.PublicFunction.PublicFunc.OkOrNO("确认删除选中的员工人员", "提示");
+            var result = MessageBoxHelper.OkOrNO("确认删除选中的员工人员", "提示");
             if (result)
             {
                 // This is the key of the role-to-staff link. Only the assignment is removed; the
@@ -288,7 +288,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RosterRoles
                    ? ex.Message
                    : ex.InnerException.Message;
                 QuaviNex.Log.LogHelper.WriteErrorLog(
-                    typeof(Modules.PublicFunction.PublicFunc),
+                    typeof(MessageBoxHelper),
                     "获取预定规则设置：" + messageex, ex);
             }
         }

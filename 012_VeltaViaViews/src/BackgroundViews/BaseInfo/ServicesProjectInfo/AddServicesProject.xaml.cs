@@ -27,6 +27,9 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
     /// </summary>
     public partial class AddServicesProject : WindowBase
         {
+            // 询问是否给技师分配新项目的提示文本键（原文本不在源码中，存放它自己的名字）
+            private readonly string title = "title";
+
         #region 项目类型相关
         /// <summary>
         /// 项目类型列表
@@ -521,24 +524,24 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
             // name, or on a missing unit or type; nothing is written in those cases.
             if (string.IsNullOrEmpty(textboxName.Text.Trim()))
             {
-                MessageBoxExtend.ShowWarning("名称不可为空！");
+                MessageBoxHelper.ShowWarning("名称不可为空！");
                 return;
             }
             if (this.textboxName.Text.IsSpecialChar())
             {
-                MessageBoxExtend.ShowWarning("名称不可含有特殊字符！");
+                MessageBoxHelper.ShowWarning("名称不可含有特殊字符！");
                 this.textboxName.SelectAll();
                 this.textboxName.Focus();
                 return;
             }
             if (SelectUnitItem == null)
             {
-                MessageBoxExtend.ShowWarning("请选择项目单位！");
+                MessageBoxHelper.ShowWarning("请选择项目单位！");
                 return;
             }
             if (SelectTypeItem == null)
             {
-                MessageBoxExtend.ShowWarning("请选择项目类型！");
+                MessageBoxHelper.ShowWarning("请选择项目类型！");
                 return;
             }
             // Barber and hairdresser versions hide the add-duration panel, so its value is copied
@@ -641,7 +644,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                     // The online service is told the new number only; the item is not sent from
                     // here.
                     WebServiceManager.Instance.AddServiceInfo(model.v_no);
-                    MessageBoxExtend.Success("保存成功");
+                    MessageBoxHelper.Success("保存成功");
                     // Staff are assigned after the success message, so the optional assignment
                     // prompt appears on top of a save that is already done.
                     AddServiceStaff(model);
@@ -656,7 +659,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                 }
                 else
                 {
-                    MessageBoxExtend.Error("保存失败");
+                    MessageBoxHelper.Error("保存失败");
                     return;
                 }
                 #endregion 添加操作
@@ -736,14 +739,14 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                     // The new name and the item pk are handed on after every successful edit,
                     // whether or not the name changed.
                     GoodsManagement.Instance.modifyDataServerItemValue(_modelModify.v_name, _modelModify.pk);
-                    MessageBoxExtend.Success("修改成功");
+                    MessageBoxHelper.Success("修改成功");
                     string log = string.Format("操作人:{0}【{1}】修改一条{2}【{3}】日志", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, _modelModify.v_name, _modelModify.v_no);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("基础信息-项目服务", log);
                     this.Close();
                 }
                 else
                 {
-                    MessageBoxExtend.Error("修改失败");
+                    MessageBoxHelper.Error("修改失败");
                     return;
                 }
                 #endregion
@@ -766,10 +769,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
             itemModel = GoodsManagement.Instance.GetServiceItemNoModel(itemModel.v_no);
             if (itemModel == null) return;
 
-            var result = MessageAlertDefine.ShowDialog(LanauageManager.GetStringByKey(this.title, "TWo"));
-            // Any answer other than exactly "yes" skips the assignment; the item itself is already
+            var result = MessageBoxHelper.ShowDialog(LanauageManager.GetStringByKey(this.title, "TWo"));
+            // Any answer other than yes skips the assignment; the item itself is already
             // saved.
-            if(result != "yes")
+            if(!result)
             {
                 return;
             }

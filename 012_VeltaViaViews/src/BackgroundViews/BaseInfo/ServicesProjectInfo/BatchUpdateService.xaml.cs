@@ -267,7 +267,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                     // These fields are shared by the whole batch: the store code, the first-level
                     // business type (typeNo) and the user below. They tie the one upload to this
                     // store and operator.
-                    list.Add("scode", WebServiceManager.Instance.getScode());
+                    list.Add("scode", ObleTra.EvsaNo.WebSystemManager.Instance.getScode());
                     list.Add("typeNo", typeNo);
                     list.Add("i_edit_price_sale", child.i_edit_price_sale);
                     list.Add("i_rebate_sale", child.i_rebate_sale);
@@ -408,7 +408,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                         this.checkboxSelectTechnician.Content = "手工工资";
                         break;
                     case SoftVersionType.FootMassage:
-                    case SoftVersionType.BathCenter:
+                    case SoftVersionType.SoftVersionTypeBathCenter:
                     case SoftVersionType.HealthClub:
                         // Only these three versions show the call-clock, select-clock and add-bell
                         // commission rows. In the other versions those rows stay collapsed and

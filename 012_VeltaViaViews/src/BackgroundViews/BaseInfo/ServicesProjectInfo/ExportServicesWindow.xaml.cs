@@ -170,7 +170,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                     case SoftVersionType.BarberShopChain:
                         item.i_employee_amount = 9;
                         break;
-                    case SoftVersionType.BeautySalon:
+                    case SoftVersionType.SoftVersionTypeBeautySalons:
                     case SoftVersionType.BeautySalonChain:
                     case SoftVersionType.Massage:
                         item.i_employee_amount = 1;

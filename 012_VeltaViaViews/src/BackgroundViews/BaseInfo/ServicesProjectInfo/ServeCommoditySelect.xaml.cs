@@ -480,7 +480,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
             // Confirming without a selected row leaves the window open.
             if (this.SelecedGoodsData == null)
             {
-                ZenrarenMessageBox.Error("请选择一个商品…");
+                MessageBoxHelper.Error("请选择一个商品…");
                 return;
             }
 

@@ -23,6 +23,14 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
     /// </summary>
     public partial class ServicesProject : WindowBase
     {
+        // 导出用的提示文本和工作表名（原文本不在源码中，提示文本存放它自己的名字）
+        private const string NoDataForOutModel = "NoDataForOutModel";
+        private const string ByeSuccessOutModel = "ByeSuccessOutModel";
+        private const string MsgTitleNormal = "MsgTitleNormal";
+        private const string GoodsProListFromExcelNumber = "GoodsProListFromExcelNumber";
+        // 保存对话框的文件类型
+        private const string Excel2007Filter = "Excel 2007|*.xlsx";
+
         //正在执行中
         private Visibility _IsBusyVisibility;
         /// <summary>
@@ -305,7 +313,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                     TreeViewModel rootNode = GoodsTypeTreeLists[0];
                     if (rootNode.ChildList == null || rootNode.ChildList.Count == 0)
                     {
-                        MessageBoxWindow.ShowMsg("请先创建一个分类", "提示");
+                        MessageBoxHelper.ShowMsg("请先创建一个分类", "提示");
                         return;
                     }
                 }
@@ -370,7 +378,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
         {
             if (SelecedServerData == null)
             {
-                MessageBoxWindow.ShowMsg("请先选择需要修改的数据", "提示");
+                MessageBoxHelper.ShowMsg("请先选择需要修改的数据", "提示");
                 return;
             }
             AddServicesProject project = new AddServicesProject(SelecedServerData);
@@ -386,7 +394,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
         {
             if (SelecedServerData == null)
             {
-                MessageBoxWindow.ShowMsg("请先选择需要删除的数据", "提示");
+                MessageBoxHelper.ShowMsg("请先选择需要删除的数据", "提示");
                 return;
             }
             //先检查会员项目服务时间表是否已经相同的服务项目的商品使用
@@ -398,7 +406,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                 var costSumTime = memItemTimeList.Sum(c => c.i_total_time.Value);
                 if (costSumTime > 0)
                 {
-                    MessageBoxWindow.ShowMsg("该项目不能删除!原因：会员消费时间表已经有记录", "提示");
+                    MessageBoxHelper.ShowMsg("该项目不能删除!原因：会员消费时间表已经有记录", "提示");
                     return;
                 }
             }
@@ -412,7 +420,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                 // unchecked-out amount is positive.
                 if (model != null && model.Count > 0 && noPic > 0)
                 {
-                    MessageBoxWindow.ShowMsg(string.Format("该项目不能删除!原因：该商品已经预收款{0}", noPic), "提示");
+                    MessageBoxHelper.ShowMsg(string.Format("该项目不能删除!原因：该商品已经预收款{0}", noPic), "提示");
                     return;
                 }
             }
@@ -421,7 +429,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
             if (packageDetailModel != null)
             {
                 string promt = string.Format("该项目不能删除!原因：该商品已经在赠送卡{0}中被使用", packageDetailModel.v_package_no);
-                MessageBoxWindow.ShowMsg(promt, "提示");
+                MessageBoxHelper.ShowMsg(promt, "提示");
                 return;
             }
             //检查该服务项目是否是优惠券的营销活动适用项目使用
@@ -429,11 +437,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
             // Category 2 selects service items in the coupon lookup, as noted on the call.
             if (couponsGLPXList != null && couponsGLPXList.Count > 0)
             {
-                MessageBoxWindow.ShowMsg("该项目不能删除!原因：该商品已经在优惠券营销活动中被使用", "提示");
+                MessageBoxHelper.ShowMsg("该项目不能删除!原因：该商品已经在优惠券营销活动中被使用", "提示");
                 return;
             }
             //弹出提醒是否确认删除
-            bool pormt = MessageBoxWindow.ShowAsk("确认是否删除该服务项目？", "提示");
+            bool pormt = MessageBoxHelper.ShowAsk("确认是否删除该服务项目？", "提示");
             if (pormt)
             {
                 // The item is removed first; the server notification and clearing of unused time
@@ -445,7 +453,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                     ElmeVia.Modules.WebManager.WebServiceManager.Instance.DeleteServiceInfo(SelecedServerData.v_no);
                     //清除时间表中改商品没有消费的记录
                     GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.hyTimeDataDeleteByGoodsPk(0, SelecedServerData.pk);
-                    MessageBoxWindow.ShowMsg("删除服务项目成功", "提示");
+                    MessageBoxHelper.ShowMsg("删除服务项目成功", "提示");
                     string promtMessage = string.Format("{0}[{1}]执行删除服务项目档案操作。[服务项目:{2}，编码:{3}]", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, SelecedServerData.v_name, SelecedServerData.v_no);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("档案管理", promtMessage, 0);
                     //刷新列表
@@ -490,7 +498,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
             // This throws if no data has been loaded yet, because ServerDataLists starts as null.
             if (ServerDataLists.Count == 0)
             {
-                MessageBoxWindow.ShowMsg(NoDataForOutModel, MsgTitleNormal);
+                MessageBoxHelper.ShowMsg(NoDataForOutModel, MsgTitleNormal);
                 return;
             }
             Microsoft.Win32.SaveFileDialog saveDialog = new Microsoft.Win32.SaveFileDialog();
@@ -558,7 +566,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                 FileStream fileStreamEsc = System.IO.File.Create(saveDialog.FileName);
                 workbook.Write(fileStreamEsc);
                 fileStreamEsc.Close();
-                MessageBoxWindow.ShowMsg(ByeSuccessOutModel, MsgTitleNormal);
+                MessageBoxHelper.ShowMsg(ByeSuccessOutModel, MsgTitleNormal);
             }
             catch
             {
@@ -571,11 +579,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
         private void btnBatchUpdateModify_Click(object sender, RoutedEventArgs e)
         {
             var treeData = treeGoodsType.SelectedItem as TreeViewModel;
-            if (treeData == null) { MessageBoxWindow.ShowMsg("请选择左侧分类", "提示"); return; }
+            if (treeData == null) { MessageBoxHelper.ShowMsg("请选择左侧分类", "提示"); return; }
             var list = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServerItemModelList(treeData.No);
             if (list == null || list.Count == 0)
             {
-                MessageBoxWindow.ShowMsg("该分类下未有服务项目存在，无法操作", "提示");
+                MessageBoxHelper.ShowMsg("该分类下未有服务项目存在，无法操作", "提示");
                 return;
             }
             BatchUpdateService batchUpdateService = new BatchUpdateService();

@@ -222,7 +222,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
         {
             //获取DataGridRow
             Point HitPoint = e.GetPosition(tzxDataGrid);
-            System.Windows.Input.IInputElement HitElement = tzxDataGrid.InputHitTest(HitPoint);
+            System.Windows.IInputElement HitElement = tzxDataGrid.InputHitTest(HitPoint);
 
             DependencyObject parent = HitElement as DependencyObject;
             bool IsJudge = false;

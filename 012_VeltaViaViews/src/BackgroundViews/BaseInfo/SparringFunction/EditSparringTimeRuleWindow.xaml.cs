@@ -148,7 +148,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.SparringFunction
                 EmpDataLists = EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0).Where(e1=>e1.i_mr_jfgz_pk==0 && e1.v_mr_jfgz_name !="尚未设置").ToList();
                 if (EmpDataLists == null || EmpDataLists.Count == 0)
                 {
-                    MessageBoxWindow.Instance.Show("没有可选的人员", "提示");
+                    MessageBoxHelper.Instance.Show("没有可选的人员", "提示");
                     // Returning here skips BindDataGrid, so the rule combo and the grid stay
                     // empty.
                     return;
@@ -337,7 +337,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.SparringFunction
             emp_staff_info empItem = this.cmbEmpInfo.SelectedItem as emp_staff_info;
             if (empItem == null)
             {
-                MessageBoxWindow.Instance.Show("请选择要设置的人员", "提示");
+                MessageBoxHelper.Instance.Show("请选择要设置的人员", "提示");
                 return;
             }
             // The employee is reloaded by key, so the save writes a fresh record rather than the
@@ -345,13 +345,13 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.SparringFunction
             empItem = EmployeeManager.Instance.GetEmployeeInfoModel(empItem.pk);
             if (empItem == null)
             {
-                MessageBoxWindow.Instance.Show("未知的人员信息", "提示");
+                MessageBoxHelper.Instance.Show("未知的人员信息", "提示");
                 return;
             }
             base_time_rules sltRule = this.cmbTimeRule.SelectedItem as base_time_rules;
             if (sltRule == null)
             {
-                MessageBoxWindow.Instance.Show("请选择人员使用的默认时间规则", "提示");
+                MessageBoxHelper.Instance.Show("请选择人员使用的默认时间规则", "提示");
                 return;
             }
             empItem.i_mr_jfgz_pk = sltRule.pk;
@@ -363,7 +363,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.SparringFunction
             int count = TimeRuleSelectDataLists.Where(e1 => e1.IsChecked).Count();
             if (count > 20)
             {
-                MessageBoxWindow.Instance.Show("选择可使用的时间规则不能超过20个", "提示");
+                MessageBoxHelper.Instance.Show("选择可使用的时间规则不能超过20个", "提示");
                 return;
             }
             foreach (var item in TimeRuleSelectDataLists)

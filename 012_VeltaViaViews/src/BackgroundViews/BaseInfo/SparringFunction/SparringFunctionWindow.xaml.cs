@@ -14,6 +14,14 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.SparringFunction
     public partial class SparringFunctionWindow : WindowBase
     {
         /// <summary>
+        /// 显示提示
+        /// </summary>
+        private void ShowMessageBox(string message)
+        {
+            MessageBoxHelper.Show(message);
+        }
+
+        /// <summary>
         /// Starts as Visible so the loading mask covers the grid until the first LoadData finishes;
         /// LoadData collapses it on both success and failure.
         /// </summary>

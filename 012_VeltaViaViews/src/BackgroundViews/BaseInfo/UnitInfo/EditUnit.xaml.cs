@@ -122,7 +122,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
              // entry of spaces alone counts as empty.
              if(string.IsNullOrEmpty(TypeName.Trim()))
              {
-                 TzxMessageBox.ShowMessage("请输入商品单位名称","提示");
+                 MessageBoxHelper.ShowMessage("请输入商品单位名称","提示");
                  return;
              }
 
@@ -154,7 +154,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
                 {
                     WebServiceManager.Instance.AddUnit(m.v_no);
 
-                    TzxMessageBox.ShowMessage("添加成功!", "提示");
+                    MessageBoxHelper.ShowMessage("添加成功!", "提示");
                     String log = string.Format("{0}({1})操作员新增商品单位({2})。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m.v_name);
                     SystemLogger.InsertLoggerToSystem("用户资料", log, 0);
 
@@ -164,7 +164,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
                 }
                 else
                 {
-                    TzxMessageBox.ShowMessage("添加失败!", "提示");
+                    MessageBoxHelper.ShowMessage("添加失败!", "提示");
                 }
                 #endregion
             }
@@ -226,7 +226,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
                     }
                     #endregion 
 
-                    TzxMessageBox.ShowMessage("修改成功!", "提示");
+                    MessageBoxHelper.ShowMessage("修改成功!", "提示");
                     // The log records the old and new names, not the number.
                     String log = string.Format("{0}({1})操作员将商品单位({2})修改为({3})。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, oldName, TypeName.Trim());
                     SystemLogger.InsertLoggerToSystem("用户资料", log, 0);
@@ -235,7 +235,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
                 }
                 else
                 {
-                    TzxMessageBox.ShowMessage("修改失败!", "提示");
+                    MessageBoxHelper.ShowMessage("修改失败!", "提示");
                 }
                 #endregion
             }          

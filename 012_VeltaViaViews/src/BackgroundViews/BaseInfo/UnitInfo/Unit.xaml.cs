@@ -98,7 +98,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
             var m = tzxDataGrid.SelectedItem as base_goods_unit;
             if (m == null)
             {
-                TzxMessageBox.ShowMessage("请选择其中一项。", "提示");
+                MessageBoxHelper.ShowMessage("请选择其中一项。", "提示");
                 return;
             }
             var ui = new EditUnit(m);
@@ -112,11 +112,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
             var m = tzxDataGrid.SelectedItem as base_goods_unit;
             if (m == null)
             {
-                TzxMessageBox.ShowMessage("请选择其中一项。", "提示");
+                MessageBoxHelper.ShowMessage("请选择其中一项。", "提示");
                 return;
             }
 
-            var result = TzxMessageBox.ShowDialogMessage("要删除所选项吗？", "提示");
+            var result = MessageBoxHelper.ShowDialogMessage("要删除所选项吗？", "提示");
             if (result)
             {
                 // The unit is fetched again by key, so a row that has already been deleted
@@ -130,7 +130,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
                     result = GoodsManagement.Instance.HasGoodsUnitData(m.pk);
                     if (result)
                     {
-                        TzxMessageBox.ShowMessage("该商品单位已经被商品使用，不可删除。", "提示");
+                        MessageBoxHelper.ShowMessage("该商品单位已经被商品使用，不可删除。", "提示");
                         return;
                     }
                     #endregion
@@ -142,7 +142,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
                         // The unit is synced to the web service only after the local delete
                         // succeeds; the number removed is the one from the reloaded record.
                         ElmeVia.Modules.WebManager.WebServiceManager.Instance.DeleteUnit(bG.v_no);
-                        TzxMessageBox.ShowMessage("删除成功!",  "提示");
+                        MessageBoxHelper.ShowMessage("删除成功!",  "提示");
                         String log = string.Format("{0}({1})操作员删除了商品单位({2})。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, bG.v_name);
                         SystemLogger.InsertLoggerToSystem("用户资料", log, 0);
 
@@ -152,7 +152,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
                     }
                     else
                     {
-                        TzxMessageBox.ShowMessage("未能成功删除!",  "提示");
+                        MessageBoxHelper.ShowMessage("未能成功删除!",  "提示");
                     }
                 }
             }

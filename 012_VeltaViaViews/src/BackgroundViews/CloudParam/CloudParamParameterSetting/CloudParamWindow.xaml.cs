@@ -108,7 +108,7 @@ namespace VeltaVia.Views.BackgroundViews.CloudParam.CloudParamParameterSetting
                 iniFileManager.iniWriteValue("coming", "ComingQueueInfo", "https://vipcheck-kaifa.orderhub.example/getQueueStatus");//排队信息取得接口
                 iniFileManager.iniWriteValue("coming", "WriteNumberToBell", "https://vipcheck-kaifa.orderhub.example/Take_Number?company_id=3_station_id=1&machcode=H62082100000124&num=1788&mach_type=screen&mach_name=test"); //写号到门口机接口
             }
-            TzxMessageBox.ShowMessage("保存成功!");
+            MessageBoxHelper.ShowMessage("保存成功!");
         }
     }
 }

@@ -168,7 +168,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
             // Edit is refused when no shift is selected or the row holds no entity.
             if (SelectAttendanceModel == null || SelectAttendanceModel.AttendanceShiftModel == null)
             {
-                MessageWindow.ShowDialog("请选择要修改的班次！");
+                MessageBoxHelper.ShowDialog("请选择要修改的班次！");
                 return;
             }
 
@@ -193,12 +193,12 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
             AttendanceShiftClass attendance=dataGridData.SelectedItem as AttendanceShiftClass;
             if (attendance == null || attendance.AttendanceShiftModel == null)
             {
-                MessageWindow.ShowDialog("请选择要删除的班次信息！");
+                MessageBoxHelper.ShowDialog("请选择要删除的班次信息！");
                 return;
             }
             // Cancelling the confirmation skips the deletion but still reloads the list below. A
             // failed delete returns without reloading.
-            if (MessageWindow.ShowQuestion("确认删除该班次信息？并且删除该员工的该班次信息！", "操作提示"))
+            if (MessageBoxHelper.ShowQuestion("确认删除该班次信息？并且删除该员工的该班次信息！", "操作提示"))
             {
                 //班次下有人员。直接删除。
                 List<base_attendance_shift_user> models=AttendanceShiftManager.Instance.GetAllAttendancePKtoUserModelList(attendance.AttendanceShiftModel.pk);
@@ -216,11 +216,11 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                 {
                     string str = string.Format("操作人用户：[{0}]工号：[{1}]删除了班次名称为：[{2}]的班次。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, attendance.AttendanceShiftModel.v_name);
                     SystemLogger.InsertLoggerToSystem("班次管理", str);
-                    MessageWindow.ShowDialog("删除班次成功！");
+                    MessageBoxHelper.ShowDialog("删除班次成功！");
                 }
                 else
                 {
-                    MessageWindow.ShowDialog("删除班次失败！");
+                    MessageBoxHelper.ShowDialog("删除班次失败！");
                     return;
                 }
             }
@@ -263,7 +263,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
             SystemLogger.InsertLoggerToSystem("班次管理", str);
             if (SelectAttendanceModel == null || SelectAttendanceModel.AttendanceShiftModel == null)
             {
-                MessageWindow.ShowDialog("请先选择一个班次！");
+                MessageBoxHelper.ShowDialog("请先选择一个班次！");
                 return;
             }
             EmployeeCommissionCopy copy = new EmployeeCommissionCopy();
@@ -358,7 +358,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
             // rows from the shift currently shown.
             if (SelectAttendanceUser == null || SelectAttendanceModel == null)
             {
-                MessageWindow.ShowDialog("请先选择一个班次下的员工！");
+                MessageBoxHelper.ShowDialog("请先选择一个班次下的员工！");
                 return;
             }
 
@@ -381,7 +381,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                 string str = string.Format("操作人用户：[{0}]工号：[{1}]把班次名称：[{2}],对应的员工号：[{3}]，对应人员名称：[{4}]," +
                                            "删除成功！", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectAttendanceModel.AttendanceShiftModel.v_name, SelectAttendanceUser.v_no,SelectAttendanceUser.v_name);
                 SystemLogger.InsertLoggerToSystem("班次管理", str);
-                MessageWindow.ShowDialog("删除成功！");
+                MessageBoxHelper.ShowDialog("删除成功！");
             }
             GetAllCoupons();
         }

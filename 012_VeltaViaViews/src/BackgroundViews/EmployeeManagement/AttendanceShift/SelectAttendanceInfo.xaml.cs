@@ -3,6 +3,7 @@ using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using VeltaVia.Modules;
+using LogManager = VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
 using System;
 using System.Collections.Generic;
@@ -116,7 +117,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
             // Guards both branches below, which dereference the selected shift's entity.
             if (SelectAttendanceModel == null)
             {
-                GarviTro.PrintMessageBox.ShowErrMsg("无班次可选择", "温馨提示");
+                MessageBoxHelper.ShowError("无班次可选择", "温馨提示");
                 return;
             }
             if (this.AddStaffAttendanceFlag)
@@ -195,7 +196,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
             // With no staff on the shift the dialog stays open, so another shift can be chosen.
             if (cyDeskModelList == null || cyDeskModelList.Count == 0)
             {
-                GarviTro.PrintMessageBox.ShowErrMsg("修改生效班次的没有员工，不需要修改", "温馨提示");
+                MessageBoxHelper.ShowError("修改生效班次的没有员工，不需要修改", "温馨提示");
             }
             else
             {
@@ -208,12 +209,12 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                 switch (ElmeVia.Modules.SchedulingManager.SchedulingWorkManager.m_i_row_clock_mode)
                 {
                     case 4:
-                        if (GarviTro.PrintMessageBox.ShowYesNoMsg("当前班次将重新开始排序，确定修改班次？", "温馨提示") == true)
+                        if (MessageBoxHelper.ShowYesNo("当前班次将重新开始排序，确定修改班次？", "温馨提示") == true)
                         {
                             // This entry is written before the transaction runs, so it is logged
                             // even when the save rolls back.
                             LogManager.SystemLogger.InsertLoggerToSystem("员工管理", "修改生效班次为桌号序--将、桌号序设置为初始状态--修改班次生效员工为：", 0);
-                            using (tzx_vip_proEntitiesConn dbContext = new tzx_vip_proEntitiesConn())
+                            using (zenraren_vip_proEntitiesConn dbContext = new zenraren_vip_proEntitiesConn())
                             {
                                 using (var txScope = dbContext.Database.BeginTransaction())
                                 {
@@ -250,7 +251,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                     case 5:
                         // cyDeskModelList[0] is the entry with the lowest queue number, and it
                         // becomes fixed number 0.
-                        if (GarviTro.PrintMessageBox.ShowYesNoMsg("当前班次将 " + cyDeskModelList[0].v_emp_name + " 开始排序，确定修改班次？", "温馨提示") == true)
+                        if (MessageBoxHelper.ShowYesNo("当前班次将 " + cyDeskModelList[0].v_emp_name + " 开始排序，确定修改班次？", "温馨提示") == true)
                         {
                             string msg = "修改生效班次为固定号序--将固定号序--修改班次生效员工为：";
                             int number = 0;
@@ -267,7 +268,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                         }
                         break;
                     default:
-                        if (GarviTro.PrintMessageBox.ShowYesNoMsg("当前班次将重新开始排序，确定修改班次？", "温馨提示") == true)
+                        if (MessageBoxHelper.ShowYesNo("当前班次将重新开始排序，确定修改班次？", "温馨提示") == true)
                         {
                             string msg = "修改生效班次为顺序--将固定号序设置为初始状态--修改班次生效员工为：";
                             int number = 0;

@@ -222,14 +222,14 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
         {
             if (SelecedStaffData == null || SelecedStaffData.EmpstaffModel == null)
             {
-                TzxMessageBox.Show("请先选择活复制的员工后再操作", "提示");
+                MessageBoxHelper.Show("请先选择活复制的员工后再操作", "提示");
                 return;
             }
             // This only tests that the grid has rows. If no row is checked, the loop changes
             // nothing and success is still reported.
             if (StaffInfoDataLists == null || StaffInfoDataLists.Count == 0)
             {
-                TzxMessageBox.Show("请先选择要复制的目标员工", "提示");
+                MessageBoxHelper.Show("请先选择要复制的目标员工", "提示");
                 return;
             }
             try
@@ -278,12 +278,12 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                 string oper_info1 = string.Format("{0}[{1}]对服务项目信息进行在复制操作,操作资料为:workno={2},name={3}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelecedStaffData.EmpstaffModel.v_no, SelecedStaffData.EmpstaffModel.v_name);
                 SystemLogger.InsertLoggerToSystem("更新", oper_info1);
                 IsBusyVisibility = Visibility.Collapsed;
-                TzxMessageBox.Show("技师信息复制成功", "提示");
+                MessageBoxHelper.Show("技师信息复制成功", "提示");
             }
             catch (Exception ex)
             {
                 IsBusyVisibility = Visibility.Collapsed;
-                TzxMessageBox.Show("技师信息复制失败", "提示");
+                MessageBoxHelper.Show("技师信息复制失败", "提示");
                 string error_msg = ((ex.InnerException == null) ? ex.Message : ex.InnerException.Message);
                 LogHelper.WriteErrorLog(this.GetType(), "复制错误信 " + error_msg, ex);
             }
@@ -293,7 +293,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
         {
             if(SelecedStaffData == null || SelecedStaffData.EmpstaffModel == null)
             {
-                TzxMessageBox.Show("请先选择员工信息", "提示");
+                MessageBoxHelper.Show("请先选择员工信息", "提示");
                 return;
             }
             SaveFileDialog pSaveFileDialog = new SaveFileDialog();
@@ -473,7 +473,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                 // The audit entry is written only after the file write succeeds.
                 string oper_info1 = string.Format("{0}[{1}]对服务项目信息进行在导出操作,操作资料为:workno={2},name={3}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelecedStaffData.EmpstaffModel.v_no, SelecedStaffData.EmpstaffModel.v_name);
                 SystemLogger.InsertLoggerToSystem("更新", oper_info1);
-                TzxMessageBox.Show("导出成功", "提示");
+                MessageBoxHelper.Show("导出成功", "提示");
             }
             catch (Exception ex)
             {

@@ -93,25 +93,25 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CardRechargeCommissi
 		{
 			if (string.IsNullOrEmpty(textboxStartMoney.Text.Trim()))
 			{
-				CalneZa.UI.USugar.USmartDialog.ShowTipBoxMessage("请输入金额上限", "提示");
+				MessageBoxHelper.Show("请输入金额上限", "提示");
 				return;
 			}
 			if (string.IsNullOrEmpty(textboxEndMoney.Text.Trim()))
 			{
-				CalneZa.UI.USugar.USmartDialog.ShowTipBoxMessage("请输入金额下限", "提示");
+				MessageBoxHelper.Show("请输入金额下限", "提示");
 				return;
 			}
 			// The start box is labelled as the upper limit, but the rule enforced here is start <=
 			// end, and the overlap check relies on that order.
 			if (textboxStartMoney.InputValue > textboxEndMoney.InputValue)
 			{
-				CalneZa.UI.USugar.USmartDialog.ShowTipBoxMessage("输入的上限金额不能少于下限金额", "提示");
+				MessageBoxHelper.Show("输入的上限金额不能少于下限金额", "提示");
 				return;
 			}
 			bool bf = CheckMecommon();
 			if (!bf)
 			{
-				CalneZa.UI.USugar.USmartDialog.ShowTipBoxMessage("设置金额提成数据重复", "提示");
+				MessageBoxHelper.Show("设置金额提成数据重复", "提示");
 				return;
 			}
 
@@ -156,7 +156,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CardRechargeCommissi
 					// Server sync runs only after the local save succeeds and uses the key that
 					// the add call assigned, so the order must stay.
 					WebServiceManager.Instance.ADDEmpMemCardRechargeCommission(mtModel.pk.ToString());
-					CalneZa.UI.USugar.USmartDialog.ShowTipBoxMessage("设置金额提成数据成功", "提示");
+					MessageBoxHelper.Show("设置金额提成数据成功", "提示");
 					string logger = string.Format("操作员:{0}[{1}]添加金额提成设置：会员金额上限:{2}元，下限:{3}元，本卡充值提成：{4}，他卡充值提成：{5}。",
 						PublicVariables.CurrentUser.v_name,
 						PublicVariables.CurrentUser.v_no,
@@ -171,7 +171,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CardRechargeCommissi
 				}
 				else
 				{
-					CalneZa.UI.USugar.USmartDialog.ShowTipBoxMessage("设置金额提成数据失败", "提示");
+					MessageBoxHelper.Show("设置金额提成数据失败", "提示");
 				}
 			}
 			else
@@ -180,7 +180,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CardRechargeCommissi
 				if (bf)
 				{
 					WebServiceManager.Instance.UpdateEmpMemCardRechargeCommission(mtModel.pk.ToString());
-					CalneZa.UI.USugar.USmartDialog.ShowTipBoxMessage("修改金额提成数据成功", "提示");
+					MessageBoxHelper.Show("修改金额提成数据成功", "提示");
 					string logger = string.Format("操作员:{0}[{1}]修改金额提成设置：会员金额上限:{2}元，下限:{3}元，本卡充值提成：{4}，他卡充值提成：{5}。",
 						PublicVariables.CurrentUser.v_name,
 						PublicVariables.CurrentUser.v_no,
@@ -193,7 +193,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CardRechargeCommissi
 				}
 				else
 				{
-					CalneZa.UI.USugar.USmartDialog.ShowTipBoxMessage("修改金额提成数据失败", "提示");
+					MessageBoxHelper.Show("修改金额提成数据失败", "提示");
 				}
 			}
 		}

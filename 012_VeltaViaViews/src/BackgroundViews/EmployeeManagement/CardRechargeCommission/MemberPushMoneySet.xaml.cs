@@ -280,13 +280,13 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CardRechargeCommissi
             var TabIndex = TabControlType.SelectedIndex;
             if (SelectEmployeeData == null && TabIndex == 0)
             {
-                CMB_MessageBox.ShowErrorDialog("请您先选择员工后再增加售卡充值提成设置！", "确定");
+                MessageBoxHelper.ShowErrorDialog("请您先选择员工后再增加售卡充值提成设置！", "确定");
                 return;
             }
 
             if (SelecedDutyData == null && TabIndex == 1)
             {
-                CMB_MessageBox.ShowErrorDialog("请您先选择班次后再增加售卡充值提成设置！", "确定");
+                MessageBoxHelper.ShowErrorDialog("请您先选择班次后再增加售卡充值提成设置！", "确定");
                 return;
             }
 
@@ -326,7 +326,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CardRechargeCommissi
         {
             if (SelecedcardData == null)
             {
-                CMB_MessageBox.ShowErrorDialog("请您在右侧选择会员卡，然后再进行编辑！", "确定");
+                MessageBoxHelper.ShowErrorDialog("请您在右侧选择会员卡，然后再进行编辑！", "确定");
                 return;
             }
             // The editor receives the existing rule, not an employee or a shift.
@@ -348,10 +348,10 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CardRechargeCommissi
         {
             if (SelecedcardData == null)
             {
-                CMB_MessageBox.ShowErrorDialog("请您在右侧选择会员卡，然后再进行删除！", "确定");
+                MessageBoxHelper.ShowErrorDialog("请您在右侧选择会员卡，然后再进行删除！", "确定");
                 return;
             }
-            if (CMB_MessageBox.ShowSureCancelDialog("您确定删除该会员卡提成到员工的设置吗？", "确定"))
+            if (MessageBoxHelper.ShowSureCancelDialog("您确定删除该会员卡提成到员工的设置吗？", "确定"))
             {
                 // The record is read again by pk before deleting. If it no longer exists, nothing
                 // is deleted and no message is shown.
@@ -364,7 +364,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CardRechargeCommissi
                         // The online copy is removed by its i_web_id, and only after the local
                         // delete has succeeded.
                         WebServiceManager.Instance.DeleteEmpMemCardRechargeCommission(memberCardmodel.i_web_id.ToString());
-                        CMB_MessageBox.ShowErrorDialog("删除会员卡提成到员工成功。", "确定");
+                        MessageBoxHelper.ShowErrorDialog("删除会员卡提成到员工成功。", "确定");
                         // The log entry records the current user's name and number and the deleted
                         // record's pk.
                         string msgContent = string.Format(@"{0} 删除了卡充值提成员工或值班设置: 编号:{1},主键:{2}"
@@ -377,7 +377,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CardRechargeCommissi
                     }
                     else
                     {
-                        CMB_MessageBox.ShowErrorDialog("删除会员卡提成到员工失败！", "确定");
+                        MessageBoxHelper.ShowErrorDialog("删除会员卡提成到员工失败！", "确定");
                     }
                 }                
             }

@@ -143,19 +143,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
 			bool result;
 			if (SelectEmployeeData == null)
 			{
-				PromptBox.Show("请选择员工", "提示");
+				MessageBoxHelper.Show("请选择员工", "提示");
 				return;
 			}
 			// Only these two item types require a member. The other types save with no member, and
 			// the record is then marked as a walk-in ("散客").
 			if ((TzxComboBoxItemType.Text == "会员卡金额" || TzxComboBoxItemType.Text == "会员卡次") && MemModel == null)
 			{
-				PromptBox.Show("请选择会员", "提示");
+				MessageBoxHelper.Show("请选择会员", "提示");
 				return;
 			}
 			if (string.IsNullOrEmpty(TzxDbComMoney.Text.Trim()))
 			{
-				PromptBox.Show("请输入营业金额", "提示");
+				MessageBoxHelper.Show("请输入营业金额", "提示");
 				return;
 			}
 			emp_commission_record model = new emp_commission_record();
@@ -252,7 +252,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
 			{
 				//添加跑分记录指令给员工提成客户端通知
 				ElmeVia.Modules.WebManager.WebServiceManager.Instance.AddEmpCommissionRecord(model.pk);
-				PromptBox.Show("添加成功", "提示");
+				MessageBoxHelper.Show("添加成功", "提示");
 
 				//记录到系统日志里面
 				string mssg = $"{PublicVariables.CurrentUser.v_name}({PublicVariables.CurrentUser.v_no}) 提成类型：{TzxTextBoxExName.Text}-{TzxDbComMoney.Text}";
@@ -261,7 +261,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
 			}
 			else
 			{
-				PromptBox.Show("添加失败", "提示");
+				MessageBoxHelper.Show("添加失败", "提示");
 			}
 		}
 
@@ -356,7 +356,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
 						return;
 					}
 					//读取卡信息
-					memData = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+					memData = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
 				}
 			}
 			else
@@ -375,7 +375,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
 				// this check.
 				if (memData != null && memData.i_card_type.GetValueOrDefault() == 1)
 				{
-					PromptBox.Show("只能选择实体卡", "提示");
+					MessageBoxHelper.Show("只能选择实体卡", "提示");
 					memData = null;
 				}
 			}

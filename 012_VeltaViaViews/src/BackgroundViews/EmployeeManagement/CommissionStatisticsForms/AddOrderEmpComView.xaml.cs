@@ -152,7 +152,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
             // choice.
             if (SelectEmployeeData == null || SelectEmployeeData.pk < 0)
             {
-                TzxMessageBox.Information("请选择员工", "garmedor");
+                MessageBoxHelper.Information("请选择员工", "garmedor");
                 return;
             }
             else
@@ -164,7 +164,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
                     // same prompt is reused.
                     if (SelectStaffCommissionModel == null)
                     {
-                        TzxMessageBox.Information("请选择员工", "garmedor");
+                        MessageBoxHelper.Information("请选择员工", "garmedor");
                         return;
                     }
 
@@ -251,7 +251,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
                     bool IsSuccess = EmployeeManager.Instance.AddEommissionRecord(record);
                     if (!IsSuccess)
                     {
-                        TzxMessageBox.Information("添加员工提成失败", "garmedor");
+                        MessageBoxHelper.Information("添加员工提成失败", "garmedor");
                         return;
                     }
                     ElmeVia.Modules.WebManager.WebServiceManager.Instance.AddEmpCommissionRecord(record.pk);
@@ -272,7 +272,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
                     {
                         if (m_modifyRecord.pk != recordresult.pk)
                         {
-                            TzxMessageBox.Information("该商品已经有提成记录", "garmedor");
+                            MessageBoxHelper.Information("该商品已经有提成记录", "garmedor");
                             return;
                         }
 
@@ -325,7 +325,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
                     bool IsSuccess = EmployeeManager.Instance.AddEommissionRecord(record);
                     if (!IsSuccess)
                     {
-                        TzxMessageBox.Information("添加员工提成失败", "garmedor");
+                        MessageBoxHelper.Information("添加员工提成失败", "garmedor");
                         return;
                     }
                     ElmeVia.Modules.WebManager.WebServiceManager.Instance.AddEmpCommissionRecord(record.pk);
@@ -338,7 +338,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
                 // closes whatever the outcome.
                 if (m_modifyRecord == null)
                 {
-                    TzxMessageBox.Information("该记录不存在", "garmedor");
+                    MessageBoxHelper.Information("该记录不存在", "garmedor");
                 }
                 else
                 {
@@ -347,7 +347,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
                     if (IS)
                     {
                         ElmeVia.Modules.WebManager.WebServiceManager.Instance.DeleteEmpCommissionRecord(m_modifyRecord.pk);
-                        TzxMessageBox.Information("删除成功", "garmedor");
+                        MessageBoxHelper.Information("删除成功", "garmedor");
                         SystemLogger.InsertLoggerToSystem("销售", "操作员（" + PublicVariables.CurrentUser.v_name + "）删除" + m_modifyRecord.v_staff_name + " " + m_modifyRecord.v_dd_no + " " + m_modifyRecord.v_goods_name, 0);
 
                         //手动修改操作
@@ -356,7 +356,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
                     }
                     else
                     {
-                        TzxMessageBox.Information("删除失败", "garmedor");
+                        MessageBoxHelper.Information("删除失败", "garmedor");
                     }
                 }
 

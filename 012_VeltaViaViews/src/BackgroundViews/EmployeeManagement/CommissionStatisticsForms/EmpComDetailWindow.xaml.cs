@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using QuaviNex.Log;
 using ElmeVia.Modules;
+using MarketingTimeHelper = ElmeVia.Modules.MarketingTimeHelper;
 using FenteTia.Template;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
@@ -571,7 +572,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
         {
             if (this.CommissionRecordDataLists == null || this.CommissionRecordDataLists.Count == 0)
             {
-                UIHandler.ConfirmMessageBox("无导出数据.", "友情提示");
+                MessageBoxHelper.Show("无导出数据.", "友情提示");
                 return;
             }
             else
@@ -581,7 +582,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
                 // lists export directly.
                 if (this.CommissionRecordDataLists.Count >= 2000)
                 {
-                    isConfirm = UIHandler.ConfirmMessageBox("数据记录较多,导出时间可能会比较长,请稍后.", "友情提示");
+                    isConfirm = MessageBoxHelper.Show("数据记录较多,导出时间可能会比较长,请稍后.", "友情提示");
                 }
                 if (isConfirm == false)
                 {
@@ -615,7 +616,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
             // only after the header text is prepared.
             if (this.CommissionRecordDataLists == null || this.CommissionRecordDataLists.Count == 0)
             {
-                UIHandler.ShowMessageBox("无打印数据.", "友情提示");
+                MessageBoxHelper.ShowMessageBox("无打印数据.", "友情提示");
                 return;
             }
             PrintReportManager.PrintDataTableForA4(dataGridStaffCommissionList, title, content, "", false, true);

@@ -126,9 +126,9 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
                     // memory and nothing is saved here.
                     if (item.i_operation_type == 3)
                     {
-                        item.i_commission_type = (int)EmpCommissionTypeEnum.DeductibleEmpCommission;
+                        item.i_commission_type = (int)GarviTro.Enums.EmpCommissionTypeEnum.DeductibleEmpCommission;
                         if (item.i_commission_way == 0)
-                            item.i_commission_way = (int)EmpCommissionWayEnum.FixedValue;
+                            item.i_commission_way = (int)GarviTro.Enums.EmpCommissionWayEnum.FixedValue;
                     }
                 }
             }
@@ -153,12 +153,12 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
         {
             if (SelectedEmpComsRecord == null)
             {
-                CalneZa.TzxDialog.Show("尚未选中目标", "提示");
+                MessageBoxHelper.Show("尚未选中目标", "提示");
                 return;
             }
             // The name is taken before deleting so the log entry can still state it.
             string strEmp = SelectedEmpComsRecord.v_staff_name;
-            if (CalneZa.TzxDialog.ShowDialog("确认删除吗？", "提示"))
+            if (MessageBoxHelper.ShowDialog("确认删除吗？", "提示"))
             {
                 int pk = SelectedEmpComsRecord.pk;
                 bool isok = EmployeeManager.Instance.DeleteEommissionRecord(pk);
@@ -171,7 +171,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
                     // _itemModel is read here without a null check. Deletion assumes an item was
                     // loaded.
                     ElmeVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("提成记录", "用户名：" + Modules.StaticVariables.PublicVariables.CurrentUser.v_name + "删除提成记录员工：" + strEmp + "，订单号：" + _itemModel.v_bill_no + "，项目编号：" + _itemModel.v_goods_name, 0);
-                    CalneZa.TzxDialog.Show("操作成功", "提示");
+                    MessageBoxHelper.Show("操作成功", "提示");
                 }
             }
             // Reloads even when the user cancels or the delete fails.

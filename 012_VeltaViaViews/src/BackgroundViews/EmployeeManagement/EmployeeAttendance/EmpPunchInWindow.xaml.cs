@@ -136,7 +136,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeAttendance
                     //已被清除
                     if (empInfo.i_status == 3)
                     {
-                        AlarmClearPage.AlarmClearPages(empInfo);
+                        Helper.EmpAttendanceHelper.Instance.ShowQingJiaInfo(empInfo);
                         return;
                     }
                     // Any type above 1 becomes 0. Type 1 is kept, so an employee holding a prepaid
@@ -176,7 +176,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeAttendance
                 }
                 else
                 {
-                    HintWindow.ShowHintWindow("该员工不存在！", "提示");
+                    MessageBoxHelper.ShowHintWindow("该员工不存在！", "提示");
                 }
             }
             // Runs on every path except the status-3 return, so the box is emptied and refocused

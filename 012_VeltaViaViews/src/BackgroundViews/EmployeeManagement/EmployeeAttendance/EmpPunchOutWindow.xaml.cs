@@ -131,7 +131,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeAttendance
                     //已被清除
                     if (empInfo.i_status == 3)
                     {
-                        AlarmClearPage.AlarmClearPages(empInfo);
+                        Helper.EmpAttendanceHelper.Instance.ShowQingJiaInfo(empInfo);
                         return;
                     }
                     else
@@ -141,7 +141,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeAttendance
                         // punches out.
                         if (!string.IsNullOrEmpty(empInfo.v_prestore_item_key) && empInfo.i_type == 1)
                         {
-                            HintWindow.ShowHintWindow("预存服务员不可以操作下班！", "提示");
+                            MessageBoxHelper.ShowHintWindow("预存服务员不可以操作下班！", "提示");
                             return;
                         }
                     }
@@ -186,7 +186,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeAttendance
                 }
                 else
                 {
-                    HintWindow.ShowHintWindow("该员工不存在！", "提示");
+                    MessageBoxHelper.ShowHintWindow("该员工不存在！", "提示");
                 }
             }
             // Runs on every path except the status-3 and prepaid returns, which leave the typed

@@ -16,6 +16,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeAttendance
     using ElmeVia.Modules.EmployeeManagerMCB;
     using VeltaVia.Modules.LogManager;
     using VeltaVia.Modules.StaticVariables;
+    using FenteTia.MessageBoxs;
 
     /// <summary>
     /// EmpRestWindow.xaml 的交互逻辑
@@ -106,12 +107,12 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeAttendance
                 if (m_empInfo.i_xz_xx_flag == 1)
                 {
                     string message = string.Format("员工:{0}[{1}]设置{2}[{3}] 休假时间为{4}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_empInfo.v_name, m_empInfo.v_no, m_empInfo.i_xz_xx_time);
-                    SystemLogger.InsertLoggerToSystem(SystemLogType.EmployeeInfo, message);
+                    SystemLogger.InsertLoggerToSystem(Constants.EmployeeInfo, message);
                 }
                 else
                 {
                     string message = string.Format("员工:{0}[{1}]取消员工{2}[{3}] 设置自主休假", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_empInfo.v_name, m_empInfo.v_no);
-                    SystemLogger.InsertLoggerToSystem(SystemLogType.EmployeeInfo, message);
+                    SystemLogger.InsertLoggerToSystem(Constants.EmployeeInfo, message);
                     EmpMcbManager.EmpSystemLoggerMessage(m_empInfo, null, "休息");
                     EmpMcbManager.AddAttendanceRecord(m_empInfo, 2, restTime, "", true);
                 }

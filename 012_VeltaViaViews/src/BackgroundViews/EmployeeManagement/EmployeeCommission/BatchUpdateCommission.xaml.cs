@@ -76,12 +76,12 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             // call, requested and extended session rows; all others keep them collapsed.
             switch (PublicVariables.CurrentVersion.CurrentSoftVersion)
             {
-                case VersionManager.SoftVersionType.SocialBallRoom:
+                case GarviTro.VersionManager.SoftVersionType.SocialBallRoom:
                     break;
-                case VersionManager.SoftVersionType.CashTicket:
+                case GarviTro.VersionManager.SoftVersionType.CashTicket:
                     break;
-                case VersionManager.SoftVersionType.MacDragonLowe:
-                case VersionManager.SoftVersionType.FootBathTechnicianDuty:
+                case GarviTro.VersionManager.SoftVersionType.MacDragonLowe:
+                case GarviTro.VersionManager.SoftVersionType.FootBathTechnicianDuty:
                     {
                         wpCallClock.Visibility = Visibility.Visible;
                         wpSelectClock.Visibility = Visibility.Visible;
@@ -382,7 +382,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
         /// </summary>
         private void RecordOperateLogMessage()
         {
-            string messageStr = "批量修改 【" + SelectEmployeeData.v_name + "】 抽成设置：" + LanauageManager.GetStringByKey(LanguageCommonKeys.Home_PersonalCenter_UploadingLogOperations, "[按日、月、季度]") + "   ";
+            string messageStr = "批量修改 【" + SelectEmployeeData.v_name + "】 抽成设置：" + LanauageManager.GetStringByKey(Constants.Home_PersonalCenter_UploadingLogOperations, "[按日、月、季度]") + "   ";
             if (comboBoxfzdk.SelectedIndex == 0)
             {
                 messageStr += "小费抽成(";
@@ -391,7 +391,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             {
                 messageStr += "小费抽成(";
             }
-            messageStr = messageStr + "：" + textboxfzdk.InputValue.ToString() + "%" + LanauageManager.GetStringByKey(LanguageCommonKeys.下卡抽成, "下卡抽成") + "   ";
+            messageStr = messageStr + "：" + textboxfzdk.InputValue.ToString() + "%" + LanauageManager.GetStringByKey(Constants.下卡抽成, "下卡抽成") + "   ";
             if (comboboxzdk.SelectedIndex == 0)
             {
                 messageStr += "小费抽成(";
@@ -410,7 +410,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 messageStr += "小费抽成(";
             }
             messageStr = messageStr + "：" + textboxOvertime.InputValue.ToString();
-            if (PublicVariables.CurrentVersion.CurrentSoftVersion != VersionManager.SoftVersionType.SocialBallRoom || !(PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.CashTicket))
+            if (PublicVariables.CurrentVersion.CurrentSoftVersion != GarviTro.VersionManager.SoftVersionType.SocialBallRoom || !(PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.CashTicket))
             {
                 messageStr += "[叫钟抽成](";
                 if (comboboxCallClock.SelectedIndex == 0)
@@ -468,8 +468,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             // The keys match the field names of the commission item, so each rule is sent as a
             // type followed by its money and rate pair.
             var dict = new Dictionary<string, object>();
-            dict.Add("scode", WebServiceManager.Instance.getScode());
-            dict.Add("ccode", WebServiceManager.Instance.getCcode());
+            dict.Add("scode", ObleTra.EvsaNo.WebSystemManager.Instance.getScode());
+            dict.Add("ccode", ObleTra.EvsaNo.WebSystemManager.Instance.getCcode());
             // These are the logged-in operator's id and name, not the person or role being edited.
             dict.Add("emp_pkid", PublicVariables.CurrentUser.pk);
             dict.Add("emp_name", PublicVariables.CurrentUser.v_name);

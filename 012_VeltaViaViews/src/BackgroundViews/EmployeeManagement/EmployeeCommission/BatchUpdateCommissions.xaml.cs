@@ -653,8 +653,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             // T3Pub and T4Pub leave out the call, select and add-bell parts, matching
             // initSoftView, which keeps those rows hidden for them. The leading comma is added
             // only when more parts follow.
-            if (PublicVariables.CurrentVersion.CurrentSoftVersion != VersionManager.SoftVersionType.T3Pub
-                && PublicVariables.CurrentVersion.CurrentSoftVersion != VersionManager.SoftVersionType.T4Pub)
+            if (PublicVariables.CurrentVersion.CurrentSoftVersion != GarviTro.VersionManager.SoftVersionType.T3Pub
+                && PublicVariables.CurrentVersion.CurrentSoftVersion != GarviTro.VersionManager.SoftVersionType.T4Pub)
             {
                 colValue += ",";
                 if (this.comboboxCallClock.SelectedIndex == 0)
@@ -725,8 +725,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
             // The same version rule as for the normal entry keeps the two log lines in the same
             // shape.
-            if (PublicVariables.CurrentVersion.CurrentSoftVersion != VersionManager.SoftVersionType.T3Pub
-                && PublicVariables.CurrentVersion.CurrentSoftVersion != VersionManager.SoftVersionType.T4Pub)
+            if (PublicVariables.CurrentVersion.CurrentSoftVersion != GarviTro.VersionManager.SoftVersionType.T3Pub
+                && PublicVariables.CurrentVersion.CurrentSoftVersion != GarviTro.VersionManager.SoftVersionType.T4Pub)
             {
                 hkcolValue += ",";
                 if (this.comboboxhkCallClock.SelectedIndex == 0)
@@ -812,11 +812,11 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             // collapsed XAML layout at height 470.
             switch (PublicVariables.CurrentVersion.CurrentSoftVersion)
             {
-                case VersionManager.SoftVersionType.T3Pub:
-                case VersionManager.SoftVersionType.T4Pub:
+                case GarviTro.VersionManager.SoftVersionType.T3Pub:
+                case GarviTro.VersionManager.SoftVersionType.T4Pub:
                     break;
-                case VersionManager.SoftVersionType.T2Pub:
-                case VersionManager.SoftVersionType.T5Pub:
+                case GarviTro.VersionManager.SoftVersionType.T2Pub:
+                case GarviTro.VersionManager.SoftVersionType.T5Pub:
                     this.wphkCallClock.Visibility = Visibility.Visible;
                     this.wphkSelectClock.Visibility = Visibility.Visible;
                     this.wpCallClock.Visibility = Visibility.Visible;
@@ -867,8 +867,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 return;
             }
             Dictionary<string, object> dic = new Dictionary<string, object>();
-            dic.Add("storeNo", WebServiceManager.Instance.getScode()); 
-            dic.Add("branchStoreNo",  WebServiceManager.Instance.getCcode()); 
+            dic.Add("storeNo", ObleTra.EvsaNo.WebSystemManager.Instance.getScode()); 
+            dic.Add("branchStoreNo",  ObleTra.EvsaNo.WebSystemManager.Instance.getCcode()); 
             dic.Add("operatorNo", PublicVariables.CurrentUser.pk); 
             dic.Add("operatorName",  PublicVariables.CurrentUser.v_name);
             dic.Add("i_model_type", item.i_model_type);

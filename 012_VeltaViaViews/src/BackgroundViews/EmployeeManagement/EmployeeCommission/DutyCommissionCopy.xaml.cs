@@ -249,7 +249,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             // mNo identifies the source position by its number, not its key.
             dic.Add("mNo", m_model.v_no);
             // 门店
-            dic.Add("mScode", WebServiceManager.Instance.getScode());
+            dic.Add("mScode", ObleTra.EvsaNo.WebSystemManager.Instance.getScode());
             // 新增
             dic.Add("mIsadd", 1);
             // 复制的职务编码
@@ -558,7 +558,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
         private void AddPageInfoToDataBase()
         {
-            using (GarviTro.tzx_vip_proEntitiesConn CurrentDataContext = new GarviTro.tzx_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn CurrentDataContext = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 using (System.Data.Entity.DbContextTransaction transaction = CurrentDataContext.Database.BeginTransaction())
                 {
@@ -631,7 +631,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                         // about copies that were stored locally.
                         EnableUI();
 
-                        TipWindow.ShowTipWindow(title + "应用成功", "提示");
+                        MessageBoxHelper.ShowTipWindow(title + "应用成功", "提示");
                         string title2 = string.Format("用户：{0}，ID：{1}，{2} 应用成功", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,title);
                         SystemLogger.InsertLoggerToSystem("提成设置", title2, 0);
                     }

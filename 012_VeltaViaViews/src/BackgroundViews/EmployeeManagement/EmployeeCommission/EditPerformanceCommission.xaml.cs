@@ -105,20 +105,20 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             // Only emptiness is checked here; the amount itself comes from InputValue.
             if (string.IsNullOrEmpty(textboxStartMoney.Text.Trim()))
             {
-                ElmeVia.Modules.WindowManager.TzxMCGeneralMessageBox.ShowMB("请输入起步金额！", "提示");
+                MessageBoxHelper.Show("请输入起步金额！", "提示");
                 return;
             }
 
             if (string.IsNullOrEmpty(textboxEndMoney.Text.Trim()))
             {
-                ElmeVia.Modules.WindowManager.TzxMCGeneralMessageBox.ShowMB("请输入终止金额！", "提示");
+                MessageBoxHelper.Show("请输入终止金额！", "提示");
                 return;
             }
 
             // Equal start and end are allowed, giving a single-amount range such as 100~100.
             if (this.textboxStartMoney.InputValue > this.textboxEndMoney.InputValue)
             {
-                ElmeVia.Modules.WindowManager.TzxMCGeneralMessageBox.ShowMB("区间金额不合法！", "提示");
+                MessageBoxHelper.Show("区间金额不合法！", "提示");
                 return;
             }
 
@@ -128,7 +128,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
             if (!bResult)
             {
-                ElmeVia.Modules.WindowManager.TzxMCGeneralMessageBox.ShowMB("当前提成方案存在金额区间覆盖！", "提示");
+                MessageBoxHelper.Show("当前提成方案存在金额区间覆盖！", "提示");
                 return;
             }
 
@@ -189,7 +189,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 if (bResult)
                 {
                     ElmeVia.Modules.WebManager.WebServiceManager.Instance.ADDPerformanceCommission(pcModel.pk.ToString());
-                    ElmeVia.Modules.WindowManager.TzxMCGeneralMessageBox.ShowMB("添加操作已完成", "提示");
+                    MessageBoxHelper.Show("添加操作已完成", "提示");
 
                     // The log records f_tc_money only, so a percentage rule is logged with
                     // commission 0.
@@ -201,7 +201,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 }
                 else
                 {
-                    ElmeVia.Modules.WindowManager.TzxMCGeneralMessageBox.ShowMB("数据处理失败，请重新尝试！", "提示");
+                    MessageBoxHelper.Show("数据处理失败，请重新尝试！", "提示");
                 }
             }
             else
@@ -210,7 +210,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 if (bResult)
                 {
                     ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdatePerformanceCommission(pcModel.pk.ToString());
-                    ElmeVia.Modules.WindowManager.TzxMCGeneralMessageBox.ShowMB("修改操作已完成", "提示");
+                    MessageBoxHelper.Show("修改操作已完成", "提示");
 
                     string SysLog = string.Format("操作人：{0}/工号：{1} --- 编辑提成方案 起止金额：{2}~{3},提成金额：{4}", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, pcModel.f_start_money, pcModel.f_end_money, pcModel.f_tc_money);
                     // The edit path uses the same log title as the add path; only the message text
@@ -220,7 +220,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 }
                 else
                 {
-                    ElmeVia.Modules.WindowManager.TzxMCGeneralMessageBox.ShowMB("数据处理失败，请重新尝试！", "提示");
+                    MessageBoxHelper.Show("数据处理失败，请重新尝试！", "提示");
                 }
             }
         }

@@ -441,7 +441,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                         }
                         else
                         {
-                            ZENRARENDialog.ShowDialog("系统启用员工管理，员工状态【不是空闲中】无法查询", "系统提示");
+                            MessageBoxHelper.ShowDialog("系统启用员工管理，员工状态【不是空闲中】无法查询", "系统提示");
                             return;
                         }
                     }
@@ -451,13 +451,13 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                     bool b = m_SelectStaffList.Contains(list[0].StaffModel.pk);
                     if (b)
                     {
-                        ZENRARENDialog.ShowDialog("员工已存在", "系统提示");
+                        MessageBoxHelper.ShowDialog("员工已存在", "系统提示");
                         return;
                     }
                     // At most 4 staff: this blocks a fifth when 4 are already chosen.
                     if (m_SelectStaffList.Count > 3)
                     {
-                        ZENRARENDialog.ShowDialog("最多添加4个", "系统提示");
+                        MessageBoxHelper.ShowDialog("最多添加4个", "系统提示");
                         return;
                     }
                     if (m_enuParameter == 0)//未启用
@@ -474,7 +474,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                         }
                         else
                         {
-                            ZENRARENDialog.ShowDialog("系统启用员工管理，员工状态【不是空闲中】无法查询", "系统提示");
+                            MessageBoxHelper.ShowDialog("系统启用员工管理，员工状态【不是空闲中】无法查询", "系统提示");
                             return;
                         }
                     }

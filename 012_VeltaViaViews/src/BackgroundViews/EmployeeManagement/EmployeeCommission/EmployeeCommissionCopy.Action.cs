@@ -276,7 +276,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
         {
             if (m_SelectStaffList == null || m_SelectStaffList.Count == 0)
             {
-                ZENRARENDialog.ShowDialog("请选择员工", "系统提示");
+                MessageBoxHelper.ShowDialog("请选择员工", "系统提示");
             }
             else
             {
@@ -357,7 +357,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                         // The upload runs after the commit. If it throws, the catch rolls back a
                         // transaction that has already committed.
                         UploadCommissionCopy();
-                        ZENRARENDialog.ShowDialog(commissionName + "复制成功", "系统提示");
+                        MessageBoxHelper.ShowDialog(commissionName + "复制成功", "系统提示");
                     }
                     catch
                     {
@@ -386,7 +386,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             }
             Dictionary<string, object> dic = new Dictionary<string, object>();
             dic.Add("v_no", m_model.v_no);
-            dic.Add("scode", WebServiceManager.Instance.getScode());
+            dic.Add("scode", ObleTra.EvsaNo.WebSystemManager.Instance.getScode());
             dic.Add("i_type", 0);
             dic.Add("v_copy_nos", staffNos.ToArray());
             dic.Add("i_operater_pk", PublicVariables.CurrentUser.pk);
@@ -666,7 +666,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                         || !string.IsNullOrEmpty(model.StaffModel.v_sparring_dd_no);
                     if (isBusy)
                     {
-                        ZENRARENDialog.ShowDialog("系统启用员工管理，员工状态【不是空闲中】无法查询", "系统提示");
+                        MessageBoxHelper.ShowDialog("系统启用员工管理，员工状态【不是空闲中】无法查询", "系统提示");
                         return;
                     }
                     m_SelectStaffList.Add(model.StaffModel.pk);
@@ -679,7 +679,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                     if (m_SelectStaffList != null && m_SelectStaffList.Count > 1)
                     {
                         m_SelectStaffList.Remove(model.StaffModel.pk);
-                        ZENRARENDialog.ShowDialog("只能选择一个员工", "系统提示");
+                        MessageBoxHelper.ShowDialog("只能选择一个员工", "系统提示");
                         return;
                     }
                 }
@@ -687,7 +687,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 if (m_SelectStaffList != null && m_SelectStaffList.Count > 3)
                 {
                     m_SelectStaffList.Remove(model.StaffModel.pk);
-                    ZENRARENDialog.ShowDialog("最多选择4个员工", "系统提示");
+                    MessageBoxHelper.ShowDialog("最多选择4个员工", "系统提示");
                     return;
                 }
                 model.IsChecked = true;

@@ -179,7 +179,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             {
                 string exceptionMessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
 
-                QuaviNex.Log.LogHelper.WriteErrorLog(type: GetType(), log: "ERROR-GLOBAL：" + exceptionMessage, ex);
+                QuaviNex.Log.LogHelper.WriteErrorLog(GetType(), "ERROR-GLOBAL：" + exceptionMessage, ex);
             }
 
         }
@@ -297,7 +297,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             {
                 string exceptionMessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
 
-                QuaviNex.Log.LogHelper.WriteErrorLog(type: GetType(), log: "ERROR-GLOBAL：" + exceptionMessage, ex);
+                QuaviNex.Log.LogHelper.WriteErrorLog(GetType(), "ERROR-GLOBAL：" + exceptionMessage, ex);
             }
 
             QuaviNex.Log.LogHelper.WriteInfoLog(GetType(), "员工BASE数据绑定-----结束");
@@ -347,7 +347,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             {
                 string exceptionMessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
 
-                QuaviNex.Log.LogHelper.WriteErrorLog(type: GetType(), log: "ERROR-GLOBAL：" + exceptionMessage, ex);
+                QuaviNex.Log.LogHelper.WriteErrorLog(GetType(), "ERROR-GLOBAL：" + exceptionMessage, ex);
             }
 
             QuaviNex.Log.LogHelper.WriteInfoLog(GetType(), "员工BASE服务数据绑定-----结束");
@@ -606,7 +606,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             {
                 string exceptionMessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
 
-                QuaviNex.Log.LogHelper.WriteErrorLog(type: GetType(), log: "ERROR-GLOBAL：" + exceptionMessage, ex);
+                QuaviNex.Log.LogHelper.WriteErrorLog(GetType(), "ERROR-GLOBAL：" + exceptionMessage, ex);
             }
 
             QuaviNex.Log.LogHelper.WriteInfoLog(GetType(), "绑定服务提成数据-----结束");
@@ -679,19 +679,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), oldResource, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), newResource);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_zdktc_rato != update.f_zdktc_rato)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), original.f_zdktc_rato, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), update.f_zdktc_rato);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_zdktc_money != update.f_zdktc_money)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), original.f_zdktc_money, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), update.f_zdktc_money);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             #endregion 展示卡
 
@@ -703,19 +703,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), oldResource, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), newResource);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_fzdktc_rato != update.f_fzdktc_rato)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), original.f_fzdktc_rato, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), update.f_fzdktc_rato);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_fzdktc_money != update.f_fzdktc_money)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), original.f_fzdktc_money, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), update.f_fzdktc_money);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             #endregion 项目方分配
 
@@ -727,19 +727,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "次", oldResource, "次", newResource);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_jbtc_rato != update.f_jbtc_rato)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "次", original.f_jbtc_rato, "次", update.f_jbtc_rato);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_jbtc_money != update.f_jbtc_money)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "次", original.f_jbtc_money, "次", update.f_jbtc_money);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             #endregion 计次提成
 
@@ -751,19 +751,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "呼叫", oldResource, "呼叫", newResource);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_call_rato != update.f_call_rato)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "呼叫", original.f_call_rato, "呼叫", update.f_call_rato);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_call_money != update.f_call_money)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "呼叫", original.f_call_money, "呼叫", update.f_call_money);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             #endregion 呼叫
 
@@ -775,19 +775,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "点钟", oldResource, "点钟", newResource);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_select_rato != update.f_select_rato)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "点钟", original.f_select_rato, "点钟", update.f_select_rato);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_select_money != update.f_select_money)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "点钟", original.f_select_money, "点钟", update.f_select_money);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             #endregion 点钟
 
@@ -799,19 +799,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "加钟", oldResource, "加钟", newResource);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_addbell_rato != update.f_addbell_rato)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "加钟", original.f_addbell_rato, "加钟", update.f_addbell_rato);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_addbell_money != update.f_addbell_money)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "加钟", original.f_addbell_money, "加钟", update.f_addbell_money);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             #endregion 加钟
 
@@ -825,19 +825,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), oldResource, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), newResource);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_zdktc_rato != update.f_hk_zdktc_rato)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), original.f_hk_zdktc_rato, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), update.f_hk_zdktc_rato);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_zdktc_money != update.f_hk_zdktc_money)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), original.f_hk_zdktc_money, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), update.f_hk_zdktc_money);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             #endregion 展示卡
 
@@ -849,19 +849,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), oldResource, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), newResource);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_fzdktc_rato != update.f_hk_fzdktc_rato)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), original.f_hk_fzdktc_rato, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), update.f_hk_fzdktc_rato);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_fzdktc_money != update.f_hk_fzdktc_money)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), original.f_hk_fzdktc_money, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), update.f_hk_fzdktc_money);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             #endregion 项目方(成本)
 
@@ -873,19 +873,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "次", oldResource, "次", newResource);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_jbtc_rato != update.f_hk_jbtc_rato)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "次", original.f_hk_jbtc_rato, "次", update.f_hk_jbtc_rato);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_jbtc_money != update.f_hk_jbtc_money)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "次", original.f_hk_jbtc_money, "次", update.f_hk_jbtc_money);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             #endregion 次(成本)
 
@@ -897,19 +897,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "呼叫", oldResource, "呼叫", newResource);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_call_rato != update.f_hk_call_rato)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "呼叫", original.f_hk_call_rato, "呼叫", update.f_hk_call_rato);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_call_money != update.f_hk_call_money)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "呼叫", original.f_hk_call_money, "呼叫", update.f_hk_call_money);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             #endregion 呼叫(成本)
 
@@ -921,19 +921,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "点钟", oldResource, "点钟", newResource);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_select_rato != update.f_hk_select_rato)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "点钟", original.f_hk_select_rato, "点钟", update.f_hk_select_rato);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_select_money != update.f_hk_select_money)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "点钟", original.f_hk_select_money, "点钟", update.f_hk_select_money);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             #endregion 点钟(成本)
 
@@ -945,19 +945,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "加钟", oldResource, "加钟", newResource);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_addbell_rato != update.f_hk_addbell_rato)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "加钟", original.f_hk_addbell_rato, "加钟", update.f_hk_addbell_rato);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_addbell_money != update.f_hk_addbell_money)
             {
                 var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "加钟", original.f_hk_addbell_money, "加钟", update.f_hk_addbell_money);
 
-                SystemLogger.InsertLoggerToSystem(Modules.LogManager.Log4net.LogType.UPDATE, log);
+                SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             #endregion 加钟(成本)
         }
@@ -1212,11 +1212,11 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             Dictionary<string, dynamic> result = new Dictionary<string, dynamic>();
 
             #region 门店代码
-            result.Add("___v_shop_no", WebServiceManager.Instance.getScode());
+            result.Add("___v_shop_no", ObleTra.EvsaNo.WebSystemManager.Instance.getScode());
             #endregion 门店代码
 
             #region 企业代码
-            result.Add("___v_company_no", WebServiceManager.Instance.getCcode());
+            result.Add("___v_company_no", ObleTra.EvsaNo.WebSystemManager.Instance.getCcode());
             #endregion 企业代码
 
             #region 修改员工信息

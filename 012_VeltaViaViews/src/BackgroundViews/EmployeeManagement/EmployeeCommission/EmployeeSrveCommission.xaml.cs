@@ -843,7 +843,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             {
                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                 {
-                    using (var db = new tzx_vip_proEntitiesConn())
+                    using (var db = new zenraren_vip_proEntitiesConn())
                     {
                         using (var ts = db.Database.BeginTransaction())
                         {
@@ -905,8 +905,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             }
 
             var uploadData = new Dictionary<string, object>();
-            uploadData.Add("scode", WebServiceManager.Instance.getScode());
-            uploadData.Add("ccode", WebServiceManager.Instance.getCcode());
+            uploadData.Add("scode", ObleTra.EvsaNo.WebSystemManager.Instance.getScode());
+            uploadData.Add("ccode", ObleTra.EvsaNo.WebSystemManager.Instance.getCcode());
             // On any tab other than 0 or 1, model_no is left out of the payload.
             if (TabControlType.SelectedIndex == 0)
             {

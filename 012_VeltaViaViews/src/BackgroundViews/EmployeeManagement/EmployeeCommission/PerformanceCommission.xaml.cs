@@ -387,13 +387,13 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             // tab does not matter.
             if (SelectEmployeeData == null && tmp_iSelectedIndex == 0)
             {
-                TzxDialog.ShowMessageBox("请选择一个员工!", "提示");
+                MessageBoxHelper.ShowMessageBox("请选择一个员工!", "提示");
                 return;
             }
 
             if (SelecedDutyData == null && tmp_iSelectedIndex == 1)
             {
-                TzxDialog.ShowMessageBox("请选择一个职务!", "提示");
+                MessageBoxHelper.ShowMessageBox("请选择一个职务!", "提示");
                 return;
             }
 
@@ -434,7 +434,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
         {
             if (this.SelecedPerformanceData == null)
             {
-                TzxDialog.ShowMessageBox("请选择一个条目!", "提示");
+                MessageBoxHelper.ShowMessageBox("请选择一个条目!", "提示");
                 return;
             }
 
@@ -462,11 +462,11 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
         {
             if (this.SelecedPerformanceData == null)
             {
-                TzxDialog.ShowMessageBox("请选择一个条目!", "提示");
+                MessageBoxHelper.ShowMessageBox("请选择一个条目!", "提示");
                 return;
             }
 
-            bool bResult = TzxDialog.ShowMessageBox("您确定要删除选中的条目数据吗？", "提示");
+            bool bResult = MessageBoxHelper.ShowMessageBox("您确定要删除选中的条目数据吗？", "提示");
 
             if(bResult)
             {
@@ -484,18 +484,18 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                         // 同步删除WEB端的数据
                         WebServiceManager.Instance.DeletePerformanceCommission( Model.i_web_id.ToString());
 
-                        TzxDialog.ShowMessageBox("删除成功", "提示");
+                        MessageBoxHelper.ShowMessageBox("删除成功", "提示");
                         // The log records the current user's name and number together with the
                         // deleted row's pk, amount and rate.
                         string strLog = string.Format("登录用户：{0}（{1}），删除了业绩提成的条目,删除的主键：{2}  金额：{3} 比率：{4} ", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, 
                             Model.pk,Model.f_tc_money,Model.f_tc_rate);
-                        SystemLogger.InsertLoggerToSystem(ConstTypeConfig.OPERATE_ITEM_EMPLOYEE, strLog, 0);
+                        SystemLogger.InsertLoggerToSystem(Constants.OPERATE_ITEM_EMPLOYEE, strLog, 0);
 
                         SwitchDataView();
                     }
                     else
                     {
-                        TzxDialog.ShowMessageBox("删除失败", "提示");
+                        MessageBoxHelper.ShowMessageBox("删除失败", "提示");
                     }
                 }
             }

@@ -315,7 +315,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                 //请输入员工号
                 TextBoxNO.Focus();
 
-                TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString("str_tb_MessageBox_EmployeeCode1"), MessageType.Warning);
+                MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_tb_MessageBox_EmployeeCode1"), MessageType.Warning);
                 return;
             }
 
@@ -325,7 +325,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             {
                 //请输入姓名
                 TextBoxName.Focus();
-                TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString("str_StaffManageMessage13"), MessageType.Warning);
+                MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_StaffManageMessage13"), MessageType.Warning);
                 return;
             }
 
@@ -336,7 +336,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                 //数据有效性验证
                 if (!decimal.TryParse(TextBoxCardNumber.Text.Trim(), out num) || TextBoxCardNumber.Text.Trim().Contains("."))
                 {
-                    TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString("str_StaaffJobCardVerifyPrompt"), MessageType.Warning);
+                    MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_StaaffJobCardVerifyPrompt"), MessageType.Warning);
                     TextBoxCardNumber.Focus();
                     return;
                 }
@@ -345,14 +345,14 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             if (SelectDutyModel == null)
             {
                 //岗位不能为空
-                TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString("str_StaffManageMessage5"), MessageType.Warning);
+                MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_StaffManageMessage5"), MessageType.Warning);
                 return;
             }
 
             if (SelectDepartmentModel == null)
             {
                 //部门不能为空
-                TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString("str_StaffManageMessage4"), MessageType.Warning);
+                MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_StaffManageMessage4"), MessageType.Warning);
                 return;
             }
 
@@ -361,7 +361,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             if (datePickerEntry.SelectedDate < datePickerBirth.SelectedDate)
             {
                 //入职时间不能小于出生时间
-                TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString("str_StaffManageMessage16"), MessageType.Warning);
+                MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_StaffManageMessage16"), MessageType.Warning);
                 return;
             }
 
@@ -372,7 +372,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                 if (isstuff != null)
                 {
                     //该员工号已存在
-                    TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString("str_StaffManageMessage9"), MessageType.Warning);
+                    MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_StaffManageMessage9"), MessageType.Warning);
                     return;
                 }
             }
@@ -385,7 +385,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                 {
                     if (m_editModel == null)
                     {
-                        TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString("str_StaffMessage16"), MessageType.Warning);
+                        MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_StaffMessage16"), MessageType.Warning);
                         return;
                     }
                     else
@@ -395,7 +395,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                         // two or more, is treated as a duplicate.
                         if (employeemodel.Count > 1 || employeemodel[0].pk != m_editModel.pk)
                         {
-                            TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString("str_StaffMessage16"), MessageType.Warning);
+                            MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_StaffMessage16"), MessageType.Warning);
                             return;
                         }
                     }
@@ -460,7 +460,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                     success = EmployeeManager.Instance.EmployeeJobCardExits(itab.v_job_card);
                     if (success)
                     {
-                        TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString("str_StaffWorkCardVerify"), MessageType.Warning);
+                        MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_StaffWorkCardVerify"), MessageType.Warning);
                         TextBoxCardNumber.Focus();
                         TextBoxCardNumber.SelectAll();
                         return;
@@ -475,7 +475,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                 if (success)
                 {
                     //添加成功
-                    TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString("str_StaffManageMessage17"), MessageType.Success);
+                    MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_StaffManageMessage17"), MessageType.Success);
 
                     //自动同步员工到WEB网站
                     WebServiceManager.Instance.AddBusinessEmpInfo(itab.v_no);
@@ -487,9 +487,9 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                         AddSchedulingPlanData(itab);
                     }
 
-                    string LogContent = string.Format(PublicStaticFunction.GetResourceString("Str_hey_add_employee"),
+                    string LogContent = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("Str_hey_add_employee"),
                     PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, itab.v_name, itab.v_no);
-                    SystemLogger.InsertLoggerToSystem(StaticData.SystemLoggerType.EmployeeOperationalManagement, LogContent);
+                    SystemLogger.InsertLoggerToSystem(Constants.EmployeeOperationalManagement, LogContent);
 
                     // The window stays open after an add so the next employee can be entered; the
                     // number box is cleared and enabled again.
@@ -501,7 +501,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                 else
                 {
                     //添加失败
-                    TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString(MessageShow.STR_TZX_ShowMsgFail), MessageType.Warning);
+                    MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Constants.STR_TZX_ShowMsgFail), MessageType.Warning);
                 }
 
 
@@ -524,7 +524,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                             success = EmployeeManager.Instance.EmployeeJobCardExits(TextBoxCardNumber.Text.Trim());
                             if (success)
                             {
-                                TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString("str_StaffWorkCardVerify"), MessageType.Warning);
+                                MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_StaffWorkCardVerify"), MessageType.Warning);
 
                                 TextBoxCardNumber.Focus();
                                 TextBoxCardNumber.SelectAll();
@@ -544,17 +544,17 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
 
                     // The message reminder, web sync and log run only after the update has
                     // returned success.
-                    EmpMcbManager.EmpSystemLoggerMessage(itab, null, PublicStaticFunction.GetResourceString("str_StaffManageMessage1"));
+                    EmpMcbManager.EmpSystemLoggerMessage(itab, null, VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_StaffManageMessage1"));
 
                     //自动同步员工到WEB网站
                     WebServiceManager.Instance.UpdateBusinessEmpInfo(itab.v_no);
 
                     //修改成功
-                    TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString("str_StaffManaege_EditSuccessMessage0"), MessageType.Success);
+                    MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_StaffManaege_EditSuccessMessage0"), MessageType.Success);
 
-                    string newLogContent = string.Format(PublicStaticFunction.GetResourceString("str_hey_employee_information_changes"),
+                    string newLogContent = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_hey_employee_information_changes"),
                     PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, itab.v_name, oldName, TextBoxName.Text);
-                    SystemLogger.InsertLoggerToSystem(StaticData.SystemLoggerType.EmployeeOperationalManagement, newLogContent);
+                    SystemLogger.InsertLoggerToSystem(Constants.EmployeeOperationalManagement, newLogContent);
 
 
                     this.Close();
@@ -565,7 +565,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                 else
                 {
                     //修改失败
-                    TzxMessageWindow.ShowMessage(PublicStaticFunction.GetResourceString(MessageShow.STR_TZX_EditErrorMessage0), MessageType.Warning);
+                    MessageBoxHelper.ShowMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Constants.STR_TZX_EditErrorMessage0), MessageType.Warning);
                 }
                 #endregion
             }
@@ -583,8 +583,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             QXKZGrid.Visibility = System.Windows.Visibility.Collapsed;
             switch (PublicVariables.CurrentVersion.CurrentSoftVersion)
             {
-                case VersionManager.SoftVersionType.SaaSVersion:
-                case VersionManager.SoftVersionType.ZTVersion:
+                case GarviTro.VersionManager.SoftVersionType.SaaSVersion:
+                case GarviTro.VersionManager.SoftVersionType.ZTVersion:
                     // These versions hide the role choice and force both marketing and technician
                     // on, so every saved employee is placed on a shift.
                     wpRole.Visibility = System.Windows.Visibility.Collapsed;
@@ -594,15 +594,15 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                     TzxCheckBoxBz.Visibility = System.Windows.Visibility.Collapsed;
                     TzxCheckBoxTechnician.IsChecked = true;
                     break;
-                case VersionManager.SoftVersionType.StandardProfessionalEdition:
+                case GarviTro.VersionManager.SoftVersionType.StandardProfessionalEdition:
                     TzxCheckBoxBz.Visibility = System.Windows.Visibility.Collapsed;
                     this.TzxCheckBoxTechnician.Content = "技师前台显示";
                     break;
-                case VersionManager.SoftVersionType.PaddleVersion:
+                case GarviTro.VersionManager.SoftVersionType.PaddleVersion:
                     this.TzxDTViewCom.Content = "首页显示";
                     this.QXKZGrid.Visibility = System.Windows.Visibility.Visible;
                     break;
-                case VersionManager.SoftVersionType.HBEWerVersion:
+                case GarviTro.VersionManager.SoftVersionType.HBEWerVersion:
                     this.TzxDTViewCom.Content = "后台app显示";
                     this.QXKZGrid.Visibility = System.Windows.Visibility.Visible;
                     break;
@@ -692,9 +692,9 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                 bool success = AttendanceShiftManager.Instance.AddAttendanceShiftUser(info);
                 if (success)
                 {
-                    string strLogContent = string.Format(PublicStaticFunction.GetResourceString("str_hey_employee_AddSchedulingPlanData"),
+                    string strLogContent = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("str_hey_employee_AddSchedulingPlanData"),
                 PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model[0].v_name, e.v_name, e.v_no);
-                    SystemLogger.InsertLoggerToSystem(StaticData.SystemLoggerType.AttendancePin, strLogContent);
+                    SystemLogger.InsertLoggerToSystem(Constants.AttendancePin, strLogContent);
                 }
             }
         }

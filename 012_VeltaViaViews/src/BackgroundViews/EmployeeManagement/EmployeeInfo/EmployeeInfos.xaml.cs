@@ -165,7 +165,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             var duty = DutyManager.Instance.GetDutyInfoModelList();                  //岗位
             if (duty == null || duty.Count == 0)
             {
-                bool bo = DialogBox.ShowDialog("当前系统中没有发现岗位!立即构建?");
+                bool bo = MessageBoxHelper.ShowDialog("当前系统中没有发现岗位!立即构建?");
                 if (bo)
                 {
                     EditDuty editDuty = new EditDuty();
@@ -178,7 +178,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             {
                 if (this.DutyTreeView.Items.Count == 0)
                 {
-                    DialogBox.Show("请先添加岗位");
+                    MessageBoxHelper.Show("请先添加岗位");
                 }
                 else
                 {
@@ -186,7 +186,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                     var department = DepartmentManager.Instance.GetDepartmentModelList().Where(d => d.v_parent_no != "0" && d.i_czy_flag != 1).ToList();
                     if (department == null || department.Count == 0)
                     {
-                        bool bo = DialogBox.ShowDialog("当前系统中没有发现单位部门!立即构建?");
+                        bool bo = MessageBoxHelper.ShowDialog("当前系统中没有发现单位部门!立即构建?");
                         if (bo)
                         {
                             var editBaseOrg = new EditDepartment("修改单位部门");
@@ -218,14 +218,14 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
         {
             if (SelecedStaffData == null)
             {
-                DialogBox.Show("请先选中员工");
+                MessageBoxHelper.Show("请先选中员工");
             }
             else
             {
                 var duty = DutyManager.Instance.GetDutyInfoModelList();           //岗位
                 if (duty == null || duty.Count == 0)
                 {
-                    DialogBox.Show("请先添加岗位");
+                    MessageBoxHelper.Show("请先添加岗位");
                 }
                 else
                 {
@@ -233,7 +233,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                     var department = DepartmentManager.Instance.GetDepartmentModelList().Where(d => d.v_parent_no != "0" && d.i_czy_flag != 1).ToList();
                     if (department == null || department.Count == 0)
                     {
-                        DialogBox.Show("请先添加单位部门");
+                        MessageBoxHelper.Show("请先添加单位部门");
                     }
                     else
                     {
@@ -257,11 +257,11 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
         {
             if (SelecedStaffData == null)
             {
-                DialogBox.Show("请先选中数据");
+                MessageBoxHelper.Show("请先选中数据");
             }
             else
             {
-                bool bo = DialogBox.ShowDialog("确定删除吗?");
+                bool bo = MessageBoxHelper.ShowDialog("确定删除吗?");
                 if (bo)
                 {
                     // Fetch the stored record again rather than trusting the grid row, so the type
@@ -273,7 +273,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                         // attempted.
                         if (empData.i_type == 1)
                         {
-                            DialogBox.Show("超级管理员不允许删除");
+                            MessageBoxHelper.Show("超级管理员不允许删除");
                             return;
                         }
                         // The local delete runs first. The online service and the employee's
@@ -285,14 +285,14 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                             WebServiceManager.Instance.DeleteBusinessEmpInfo(empData.v_no);
                             //删除员工相关券
                             EmployeeManager.Instance.DeleteEmpMemberModelLists(empData.pk);
-                            DialogBox.Show("删除成功");
+                            MessageBoxHelper.Show("删除成功");
                             string logContent = string.Format("员工[{0}/{1}]删除了员工[{2}/{3}]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, empData.v_name, empData.v_no);
                             SystemLogger.InsertLoggerToSystem("操作员日志", logContent, 0);
                             LoadDepartmentMemberInfoList(pk);
                         }
                         else
                         {
-                            DialogBox.Show("删除失败");
+                            MessageBoxHelper.Show("删除失败");
                         }
                     }
                 }
@@ -385,7 +385,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
         {
             if (SelecedStaffData == null)
             {
-                DialogBox.Show("请先选中员工");
+                MessageBoxHelper.Show("请先选中员工");
                 return;
             }
 
@@ -393,11 +393,11 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             // last loaded.
             if (SelecedStaffData.i_state_type == 1)
             {
-                DialogBox.Show("此员工已解职,若要恢复员工,请点击‘复职’按钮");
+                MessageBoxHelper.Show("此员工已解职,若要恢复员工,请点击‘复职’按钮");
                 return;
             }
 
-            bool flag = DialogBox.ShowDialog("是否解职此员工?");
+            bool flag = MessageBoxHelper.ShowDialog("是否解职此员工?");
             if (flag)
             {
                 // The state change is written to a freshly fetched record, not to the grid row, so
@@ -411,7 +411,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                     {
                         //更新企业员工的职务状态
                         WebServiceManager.Instance.UpdateBusinessEmpInfoStateType(empData.v_no);
-                        DialogBox.ShowDialog("解职成功");
+                        MessageBoxHelper.ShowDialog("解职成功");
                         // Reloading rebuilds the list, which replaces the row object that
                         // SelecedStaffData pointed at.
                         LoadDepartmentMemberInfoList(pk);
@@ -420,7 +420,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                     }
                     else
                     {
-                        DialogBox.ShowDialog("解职失败");
+                        MessageBoxHelper.ShowDialog("解职失败");
                     }
                 }
             }
@@ -435,7 +435,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
         {
             if (SelecedStaffData == null)
             {
-                DialogBox.Show("请先选中员工");
+                MessageBoxHelper.Show("请先选中员工");
                 return;
             }
 
@@ -443,11 +443,11 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             // are turned away.
             if (SelecedStaffData.i_state_type == 0)
             {
-                DialogBox.Show("此员工已復职,若要解职员工,请先点击‘解职’按钮");
+                MessageBoxHelper.Show("此员工已復职,若要解职员工,请先点击‘解职’按钮");
                 return;
             }
 
-            bool flag = DialogBox.ShowDialog("是否复职此员工?");
+            bool flag = MessageBoxHelper.ShowDialog("是否复职此员工?");
             if (flag)
             {
                 var empData = EmployeeManager.Instance.GetEmployeeInfoModel(SelecedStaffData.pk);
@@ -461,14 +461,14 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                     {
                         //更新企业员工的职务状态
                         WebServiceManager.Instance.UpdateBusinessEmpInfoStateType(empData.v_no);
-                        DialogBox.ShowDialog("复职成功");
+                        MessageBoxHelper.ShowDialog("复职成功");
                         LoadDepartmentMemberInfoList(pk);
                         string logContent = string.Format("员工[{0}/{1}]对员工[{2}/{3}]的职务状态做了复职操作!", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, empData.v_name, empData.v_no);
                         SystemLogger.InsertLoggerToSystem("操作员日志", logContent, 0);
                     }
                     else
                     {
-                        DialogBox.ShowDialog("复職失败");
+                        MessageBoxHelper.ShowDialog("复職失败");
                     }
                 }
             }
@@ -485,7 +485,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             // the matched rows.
             if (this.StaffInfoDataLists == null || this.StaffInfoDataLists.Count == 0)
             {
-                DialogBox.Show("没有可导出的数据");
+                MessageBoxHelper.Show("没有可导出的数据");
                 return;
             }
 
@@ -527,7 +527,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                 if (iReturn > 0)
                 {
                     IsBusyVisibility = Visibility.Collapsed;
-                    DialogBox.Show("导出成功");
+                    MessageBoxHelper.Show("导出成功");
                     string str = string.Format("员工导出了员工信息档案");
                     SystemLogger.InsertLoggerToSystem("操作员日志", str, 0);
                 }

@@ -9,7 +9,6 @@ using System.Windows.Threading;
 using ElmeVia.Modules.ParameterSetting;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
-using GarviTro.BLL.CardCouponMemberManagement;
 using GarviTro.BLL.EmployeeManagement;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;

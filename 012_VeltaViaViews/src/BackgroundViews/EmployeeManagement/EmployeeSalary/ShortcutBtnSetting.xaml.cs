@@ -4,7 +4,6 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeSalary
     using global::QuaviNex.Log;
     using global::ElmeVia.Modules.ParameterSetting;
     using global::VeltaVia.Modules.LogManager;
-    using global::VeltaVia.Modules.PublicFunction;
     using global::VeltaVia.Modules.StaticVariables;
     using System;
     using System.Collections.Generic;

@@ -11,6 +11,7 @@ using VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure;
 using QuaviNex.Common;
 using VeltaVia.Modules.StaticVariables;
 using ElmeVia.Modules.DeviceManager;
+using VeltaVia.Modules.ResourceManager;
 
 namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
 {
@@ -44,17 +45,17 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
             // The five page-count entries map to stored counts by position: index = count - 1, so
             // a stored count of 1 selects the first entry.
             cmbPrintPageCount.Items.Clear();
-            cmbPrintPageCount.Items.Add(ChangeUIManager.Instance.GetUITransByKey("3684"));
-            cmbPrintPageCount.Items.Add(ChangeUIManager.Instance.GetUITransByKey("7284"));
-            cmbPrintPageCount.Items.Add(ChangeUIManager.Instance.GetUITransByKey("7290"));
-            cmbPrintPageCount.Items.Add(ChangeUIManager.Instance.GetUITransByKey("7296"));
-            cmbPrintPageCount.Items.Add(ChangeUIManager.Instance.GetUITransByKey("7302"));
+            cmbPrintPageCount.Items.Add(LanauageManager.GetStringByKey("3684"));
+            cmbPrintPageCount.Items.Add(LanauageManager.GetStringByKey("7284"));
+            cmbPrintPageCount.Items.Add(LanauageManager.GetStringByKey("7290"));
+            cmbPrintPageCount.Items.Add(LanauageManager.GetStringByKey("7296"));
+            cmbPrintPageCount.Items.Add(LanauageManager.GetStringByKey("7302"));
             cmbPrintPageCount.SelectedIndex = 0;
             // The entry order here is what gets stored: save writes cmbCasherBill.SelectedIndex,
             // so inserting or reordering entries changes the meaning of saved values.
-            cmbCasherBill.Items.Add(ChangeUIManager.Instance.GetUITransByKey("87882"));
-            cmbCasherBill.Items.Add(ChangeUIManager.Instance.GetUITransByKey("87894"));
-            cmbCasherBill.SelectedItem = ChangeUIManager.Instance.GetUITransByKey("87882");
+            cmbCasherBill.Items.Add(LanauageManager.GetStringByKey("87882"));
+            cmbCasherBill.Items.Add(LanauageManager.GetStringByKey("87894"));
+            cmbCasherBill.SelectedItem = LanauageManager.GetStringByKey("87882");
         }
         /// <summary>
         /// Fills the printer list from the printers installed on this machine; on failure the list
@@ -72,7 +73,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
             }
             catch (Exception)
             {
-                CustomMsgBox.ShowMyMessageBox(ChangeUIManager.Instance.GetUITransByKey("142404"), ChangeUIManager.Instance.GetUITransByKey("2122"));
+                MessageBoxHelper.ShowMyMessageBox(LanauageManager.GetStringByKey("142404"), LanauageManager.GetStringByKey("2122"));
             }
         }
 
@@ -81,7 +82,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
             // Only the group header changes; the fields and what is saved are the same either way.
             if (IsClockOrMove)
             {
-                gbName.Header = ChangeUIManager.Instance.GetUITransByKey("358976");
+                gbName.Header = LanauageManager.GetStringByKey("358976");
             }
             switch (this.settingType)
             {
@@ -189,7 +190,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
                         }
                         if (isOk)
                         {
-                            CustomMsgBox.ShowMyMessageBox(ChangeUIManager.Instance.GetUITransByKey("175766"),ChangeUIManager.Instance.GetUITransByKey("2122"));
+                            MessageBoxHelper.ShowMyMessageBox(LanauageManager.GetStringByKey("175766"),LanauageManager.GetStringByKey("2122"));
                             this.Close();
                         }
                         break;
@@ -238,7 +239,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
                         }
                         if (isOk)
                         {
-                            CustomMsgBox.ShowMyMessageBox(ChangeUIManager.Instance.GetUITransByKey("175766"),ChangeUIManager.Instance.GetUITransByKey("2122"));
+                            MessageBoxHelper.ShowMyMessageBox(LanauageManager.GetStringByKey("175766"),LanauageManager.GetStringByKey("2122"));
                             this.Close();
                         }
                         break;

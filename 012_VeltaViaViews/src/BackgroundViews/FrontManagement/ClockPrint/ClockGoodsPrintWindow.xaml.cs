@@ -9,6 +9,7 @@ using GarviTro.BLL.BaseDataManagement;
 using VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure;
 using QuaviNex.Common;
 using VeltaVia.Modules.StaticVariables;
+using VeltaVia.Modules.ResourceManager;
 
 namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
 {
@@ -67,11 +68,11 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
                         // record also show blank columns.
                         if (roomAreaParameter.i_printer_type == 0)
                         {
-                            roomAreaItem.printMode = ChangeUIManager.Instance.GetUITransByKey("174568");
+                            roomAreaItem.printMode = LanauageManager.GetStringByKey("174568");
                         }
                         else if (roomAreaParameter.i_printer_type == 1)
                         {
-                            roomAreaItem.printMode = ChangeUIManager.Instance.GetUITransByKey("174578");
+                            roomAreaItem.printMode = LanauageManager.GetStringByKey("174578");
                         }
                     }
                     roomAreInfoModelList.Add(roomAreaItem);

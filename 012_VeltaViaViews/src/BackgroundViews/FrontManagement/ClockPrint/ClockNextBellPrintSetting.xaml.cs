@@ -25,7 +25,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
         {
             // Initialize runs before InitializeComponent, so base setup is in place before the
             // XAML elements are built.
-            Initialize();
+            RuntimeSupport.RuntimeInitializer.Initialize();
             InitializeComponent();
         }
 

@@ -19,7 +19,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
         public bool IsClockOrMove = false;
         public ClockNextBellPrintWindow()
         {
-            Initialize();
+            RuntimeSupport.RuntimeInitializer.Initialize();
             InitializeComponent();
             // Printers must be loaded before Loaded runs, since Loaded looks up the saved printer
             // name in this list.
@@ -56,7 +56,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
             catch (Exception)
             {
                 // A failed lookup leaves the printer list empty; the window still opens.
-                CalneZa.TzxMsgPrompt.ShowDialog("获取系统打印机异常！", "提示");
+                MessageBoxHelper.ShowDialog("获取系统打印机异常！", "提示");
             }
         }
         /// <summary>
@@ -145,7 +145,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
             // On failure the dialog stays open and shows no message.
             if (isSave)
             {
-                CalneZa.TzxMsgPrompt.ShowDialog("打印机设置成功！", "提示");
+                MessageBoxHelper.ShowDialog("打印机设置成功！", "提示");
                 this.Close();
             }
         }

@@ -59,22 +59,22 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure {
 
             // Trim is used only for the empty checks; the untrimmed text is what gets stored.
             if (string.IsNullOrEmpty(txtDeverNo.Text.Trim())) {
-                MessageBoxWindow.Show("请先录入钟磬编号", "提示");
+                MessageBoxHelper.Show("请先录入钟磬编号", "提示");
                 return;
             }
             if (string.IsNullOrEmpty(txtRoomID.Text.Trim())) {
-                MessageBoxWindow.Show("请先选择钟磬所在房间", "提示");
+                MessageBoxHelper.Show("请先选择钟磬所在房间", "提示");
                 return;
             }
             if (!_isLocalClockTreasure) {
                 if (string.IsNullOrEmpty(txtIPAdress.Text.Trim())) {
-                    MessageBoxWindow.Show("请先录入钟磬IP地址", "提示");
+                    MessageBoxHelper.Show("请先录入钟磬IP地址", "提示");
                     return;
                 }
                 string pattern = @"^(25[0-5]|2[0-4]\d|[0-1]\d{2}|[1-9]?\d)\.(25[0-5]|2[0-4]\d|[0-1]\d{2}|[1-9]?\d)\.(25[0-5]|2[0-4]\d|[0-1]\d{2}|[1-9]?\d)\.(25[0-5]|2[0-4]\d|[0-1]\d{2}|[1-9]?\d)$";
                 bool ipAdressState = Regex.IsMatch(txtIPAdress.Text, pattern);
                 if (!ipAdressState) {
-                    MessageBoxWindow.Show("ip地址格式错误", "提示");
+                    MessageBoxHelper.Show("ip地址格式错误", "提示");
                     return;
                 }
             }
@@ -90,7 +90,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure {
                 //店面钟磬台账数超出合同约定钟磬台账数
                 bool state = ClockRowRulesManagment.VerificationCurrentBellDevcieCount(ref errMsg, true);
                 if (!state) {
-                    MessageBoxWindow.Show(errMsg, "提示");
+                    MessageBoxHelper.Show(errMsg, "提示");
                     Close();
                     return;
                 }
@@ -117,7 +117,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure {
 
                 bool isSuccess = ClockTelegraphManager.Instance.AddClockTreasure(db);
                 if (isSuccess) {
-                    MessageBoxWindow.Show("添加成功", "提示");
+                    MessageBoxHelper.Show("添加成功", "提示");
                     string strLoggerContent = string.Format("用户:{0}[{1}]添加钟磬设备IP地址：{2}[{3}]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, db.v_id, db.v_ip_address);
                     SystemLogger.InsertLoggerToSystem("系统事件", strLoggerContent, 0);
                     // The form is cleared but left open so the next device can be entered; the
@@ -151,7 +151,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure {
 
                 bool isSuccess = ClockTelegraphManager.Instance.UpdateClockTreasure(db);
                 if (isSuccess) {
-                    MessageBoxWindow.Show("修改成功", "提示");
+                    MessageBoxHelper.Show("修改成功", "提示");
 
                     string strLoggerContent = string.Format("用户:{0}[{1}]修改钟纂设备IP地址：{2}[{3}]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, db.v_id, db.v_ip_address);
                     SystemLogger.InsertLoggerToSystem("系统事件", strLoggerContent, 0);
@@ -192,7 +192,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure {
             // selection, and stores it in the field used by the save handler.
             roomModel = RoomInfoManager.Instance.getCzzlLbModelByNo(txtRoomID.Text.Trim());
             if (roomModel == null) {
-                MessageBoxWindow.Show("选择房台错误", "提示");
+                MessageBoxHelper.Show("选择房台错误", "提示");
                 return returnState;
             }
 
@@ -206,21 +206,21 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure {
                     //逐步验证：先验证钟磬录入编号
                     clockModel = dataSource.Where(u => u.v_id == txtDeverNo.Text.Trim()).FirstOrDefault();
                     if (clockModel != null) {
-                        MessageBoxWindow.Show("钟磬录入编号已存在请重新录入", "提示");
+                        MessageBoxHelper.Show("钟磬录入编号已存在请重新录入", "提示");
                         return returnState;
                     }
 
                     //逐步验证：再验证钟磬录入IP地址
                     clockModel = dataSource.Where(u => u.v_ip_address == txtIPAdress.Text.Trim()).FirstOrDefault();
                     if (clockModel != null) {
-                        MessageBoxWindow.Show("钟磬录入IP地址已存在请重新录入", "提示");
+                        MessageBoxHelper.Show("钟磬录入IP地址已存在请重新录入", "提示");
                         return returnState;
                     }
 
                     //验证钟磬所在房间
                     clockModel = dataSource.Where(u => u.i_room_pk == roomModel.pk).FirstOrDefault();
                     if (clockModel != null) {
-                        MessageBoxWindow.Show("钟磬要选择的房间已经存在钟磬，请重新选择", "提示");
+                        MessageBoxHelper.Show("钟磬要选择的房间已经存在钟磬，请重新选择", "提示");
                         return returnState;
                     }
                 }
@@ -231,7 +231,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure {
 
                     if (clockModel != null) {
                         if (clockTelegraphDataModel.DataSource.pk != clockModel.pk) {
-                            MessageBoxWindow.Show("钟磬录入编号已存在请重新录入", "提示");
+                            MessageBoxHelper.Show("钟磬录入编号已存在请重新录入", "提示");
                             return returnState;
                         }
                     }
@@ -240,7 +240,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure {
                     clockModel = dataSource.Where(u => u.v_ip_address == txtIPAdress.Text.Trim()).FirstOrDefault();
                     if (clockModel != null) {
                         if (clockTelegraphDataModel.DataSource.pk != clockModel.pk) {
-                            MessageBoxWindow.Show("钟磬录入IP地址已存在请重新录入", "提示");
+                            MessageBoxHelper.Show("钟磬录入IP地址已存在请重新录入", "提示");
                             return returnState;
                         }
                     }
@@ -249,7 +249,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure {
                     clockModel = dataSource.Where(u => u.i_room_pk == roomModel.pk).FirstOrDefault();
                     if (clockModel != null) {
                         if (clockTelegraphDataModel.DataSource.pk != clockModel.pk) {
-                            MessageBoxWindow.Show("钟磬要选择的房间已经存在钟磬，请重新选择", "提示");
+                            MessageBoxHelper.Show("钟磬要选择的房间已经存在钟磬，请重新选择", "提示");
                             return returnState;
                         }
                     }

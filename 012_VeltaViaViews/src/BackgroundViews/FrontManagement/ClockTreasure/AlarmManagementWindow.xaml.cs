@@ -34,6 +34,15 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
     public partial class AlarmManagementWindow : WindowBase
     {
         /// <summary>
+        /// 报警器类型：钟表报警器（默认），老鼠报警器（串口，按设备地址）
+        /// </summary>
+        private enum BellDeviceType
+        {
+            BZQ,
+            ADDRESSER
+        }
+
+        /// <summary>
         /// Signature of a message-notification handler with the text to show and the confirmation
         /// to send.
         /// </summary>
@@ -140,7 +149,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
                 var result = ClockRowRulesManagment.VerificationCurrentBellDevcieCount(ref msg);
                 if (result == false)
                 {
-                    EchoPromptBoxHelper.ShowMessageBoxInfo(msg, ConfigHelper.WarningDialog);
+                    MessageBoxHelper.ShowMessageBoxInfo(msg, Constants.WarningDialog);
                     this.btnParameterConfig.IsEnabled = false;
                     this.wpSynchData.IsEnabled = false;
                     return;
@@ -188,14 +197,14 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
         {
             if (SelectDataModel != null)
             {
-                var messageBoxResult = EchoPromptBoxHelper.ShowMessageBoxQuestion("确定删除当前选中的报警呼叫信息吗？", ConfigHelper.QuestionDialog);
+                var messageBoxResult = MessageBoxHelper.ShowMessageBoxQuestion("确定删除当前选中的报警呼叫信息吗？", Constants.QuestionDialog);
                 if (messageBoxResult)
                 {
                     bool is_ok = ClockTelegraphManager.Instance.DeleteClockTreasure(SelectDataModel.DataSource.pk);
                     if (is_ok)
                     {
                         DataServerHelper.IServer.UpdateBellDeviceList();
-                        EchoPromptBoxHelper.ShowMessageBoxInfo("删除成功！", ConfigHelper.INFODialog);
+                        MessageBoxHelper.ShowMessageBoxInfo("删除成功！", Constants.INFODialog);
                         string logMessage = string.Format("{0}[{1}]删除了钟表手环管理中的报警按钮,报警按钮ID号[{2}],报警按钮IP[{3}]。",
                             PublicVariables.CurrentUser.v_name,
                             PublicVariables.CurrentUser.v_no,
@@ -257,7 +266,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             var result = ClockRowRulesManagment.VerificationCurrentBellDevcieCount(ref msg, true);
             if (result == false)
             {
-                EchoPromptBoxHelper.ShowMessageBoxInfo(msg, ConfigHelper.WarningDialog);
+                MessageBoxHelper.ShowMessageBoxInfo(msg, Constants.WarningDialog);
             }
             else
             {
@@ -302,7 +311,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             string[] strarray = GetRoomArray();
             if (strarray == null || strarray.Length == 0)
             {
-                EchoPromptBoxHelper.ShowMessageBoxInfo("您未添加任何钟表报警设备！", ConfigHelper.INFODialog);
+                MessageBoxHelper.ShowMessageBoxInfo("您未添加任何钟表报警设备！", Constants.INFODialog);
             }
             else
             {
@@ -333,7 +342,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             string[] strarray = GetRoomArray();
             if (strarray == null || strarray.Length == 0)
             {
-                EchoPromptBoxHelper.ShowMessageBoxInfo("您未添加任何钟表报警设备！", ConfigHelper.INFODialog);
+                MessageBoxHelper.ShowMessageBoxInfo("您未添加任何钟表报警设备！", Constants.INFODialog);
             }
             else
             {
@@ -354,7 +363,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             string[] strarray = GetRoomArray();
             if (strarray == null || strarray.Length == 0)
             {
-                EchoPromptBoxHelper.ShowMessageBoxInfo("您未添加任何钟表报警设备！", ConfigHelper.INFODialog);
+                MessageBoxHelper.ShowMessageBoxInfo("您未添加任何钟表报警设备！", Constants.INFODialog);
             }
             else
             {
@@ -382,7 +391,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             string[] strarray = GetRoomArray();
             if (strarray == null || strarray.Length == 0)
             {
-                EchoPromptBoxHelper.ShowMessageBoxInfo("您未添加任何钟表报警设备！", ConfigHelper.INFODialog);
+                MessageBoxHelper.ShowMessageBoxInfo("您未添加任何钟表报警设备！", Constants.INFODialog);
             }
             else
             {
@@ -410,7 +419,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             string[] strarray = GetRoomArray();
             if (strarray == null || strarray.Length == 0)
             {
-                EchoPromptBoxHelper.ShowMessageBoxInfo("您未添加任何钟表报警设备！", ConfigHelper.INFODialog);
+                MessageBoxHelper.ShowMessageBoxInfo("您未添加任何钟表报警设备！", Constants.INFODialog);
             }
             else
             {
@@ -439,7 +448,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             string[] strarray = GetRoomArray();
             if (strarray == null || strarray.Length == 0)
             {
-                EchoPromptBoxHelper.ShowMessageBoxInfo("您未添加任何钟表报警设备！", ConfigHelper.INFODialog);
+                MessageBoxHelper.ShowMessageBoxInfo("您未添加任何钟表报警设备！", Constants.INFODialog);
             }
             else
             {
@@ -462,7 +471,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             string[] strarray = GetRoomArray();
             if (strarray == null || strarray.Length == 0)
             {
-                EchoPromptBoxHelper.ShowMessageBoxInfo("您未添加任何钟表报警设备！", ConfigHelper.INFODialog);
+                MessageBoxHelper.ShowMessageBoxInfo("您未添加任何钟表报警设备！", Constants.INFODialog);
             }
             else
             {

@@ -468,7 +468,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             }
             catch (Exception)
             {
-                ClassHintDialog.showHintDlg("未获取到打印机","提示");
+                MessageBoxHelper.showHintDlg("未获取到打印机","提示");
             }
         }
 

@@ -280,7 +280,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             // Both branches write the same two keys, but from different checkbox pairs. Which pair
             // is read depends on the radio button, and the type key records the choice: 0 for the
             // salesman pair, 1 for the other pair.
-            if (TzxRadioButtonMinisterSalesman.IsChecked.GetValueOrDefault())//营业员
+            if (ZenrarenRadioButtonMinisterSalesman.IsChecked.GetValueOrDefault())//营业员
             {
                 //切换到营业员
                 if (ministerSalesmanComType != 0)
@@ -331,7 +331,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
 
             //启用到钟时间报时
 
-            int id_EnabledServeArrivalTimeTheClock = tzxCheckEnabledServeArrivalTimeTheClock.IsChecked.GetValueOrDefault() ? 1 : 0;
+            int id_EnabledServeArrivalTimeTheClock = zenrarenCheckEnabledServeArrivalTimeTheClock.IsChecked.GetValueOrDefault() ? 1 : 0;
             // The cached value is updated together with the write, so the next comparison is made
             // against what was last saved.
             if (id_EnabledServeArrivalTimeTheClock != enabledServeArrivalTimeTheClock)
@@ -341,7 +341,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             }
 
             //到钟前剩余服务报时时间
-            int id_setServeArrivalTimeTheClockTime = (int)tzxCheckResidueServeMinuteTheClock.InputValue;
+            int id_setServeArrivalTimeTheClockTime = (int)zenrarenCheckResidueServeMinuteTheClock.InputValue;
             // The input value is cast to int, so any fraction is dropped before the comparison.
             // For example, 4.7 becomes 4, and if 4 is already cached, nothing is written.
             if (id_setServeArrivalTimeTheClockTime != residueServeMinuteTheClock)
@@ -360,7 +360,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
 
             // The notice tells the user not to edit goods while the server is still processing the
             // data that was just pushed.
-            RemindeTips.ShowInfo("服务器正在处理数据，请勿操作商品", true);
+            MessageBoxHelper.ShowInfo("服务器正在处理数据，请勿操作商品", true);
 
             // The window closes right after the notice, so the notice is the only feedback shown
             // for this save.
@@ -375,7 +375,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             // the text, card or bell settings below are saved, and no log entry is written.
             if (roomArray == null || roomArray.Length == 0)
             {
-                RemindeTips.ShowInfo("项目房间已经全部同步", true);
+                MessageBoxHelper.ShowInfo("项目房间已经全部同步", true);
                 return;
             }
             // Text settings are trimmed so that leading or trailing spaces typed into the boxes
@@ -419,7 +419,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
 
             // The log records the current user's name and number. The CRLF ends the entry on its
             // own line.
-            string detailed = string.Format("{0}({1}) 修改了时钟宝座机参数\r\n", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no);
+            string detailed = string.Format("{0}({1}) 修改了时钟宝座机参数\r\n", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
             // The last argument, 0, is passed to the logger unchanged.
             SystemLogger.InsertLoggerToSystem("客部设置", detailed, 0);
 

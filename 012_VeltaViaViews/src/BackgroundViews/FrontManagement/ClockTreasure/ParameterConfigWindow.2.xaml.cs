@@ -755,7 +755,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             {
                 // Kept as a number in the field, while the box below shows the raw stored text
                 // unchanged.
-                residueServeMinute = JXDServerArrivalMinuteValue.ConvertStringToInt();
+                residueServeMinuteTheClock = JXDServerArrivalMinuteValue.ConvertStringToInt();
                 zenrarenCheckResidueServeMinuteTheClock.Text = JXDServerArrivalMinuteValue;
             }
             // 派钟起始号

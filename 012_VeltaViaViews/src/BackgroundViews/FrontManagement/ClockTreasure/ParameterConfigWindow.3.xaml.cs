@@ -196,7 +196,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             // dialog and the log are all skipped.
             if (roomArray == null || roomArray.Length == 0)
             {
-                CustomMaterialMessageBox.ShowOnlyError("当前没有挂牌标展", "温馨提示");
+                MessageBoxHelper.ShowOnlyError("当前没有挂牌标展", "温馨提示");
                 return;
             }
             // The welcome message is sent to every room in the array before the progress dialog
@@ -224,7 +224,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Recommend_Project, this.txtRecommendProject.Text.Trim());
             if (roomArray == null || roomArray.Length == 0)
             {
-                CustomMaterialMessageBox.ShowOnlyError("当前没有挂牌标展", "温馨提示");
+                MessageBoxHelper.ShowOnlyError("当前没有挂牌标展", "温馨提示");
                 return;
             }
             // The recommendations are sent before the dialog opens, following the same order as
@@ -247,7 +247,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             // is started, nothing is written and no log entry is made.
             if (roomArray == null || roomArray.Length == 0)
             {
-                CustomMaterialMessageBox.ShowOnlyError("当前没有挂牌标展", "温馨提示");
+                MessageBoxHelper.ShowOnlyError("当前没有挂牌标展", "温馨提示");
                 return;
             }
             // Runs in the background without being awaited, so it can still be running while the
@@ -255,7 +255,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             // recommendation dialogs are not.
             Task.Factory.StartNew(() =>
             {
-                ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.InitializeParamsConfigure();
+                ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.ClockTelegraphSettingToDatabase();
             });
             SynchronizationProgressBarWindow syncWindow = new SynchronizationProgressBarWindow(roomArray);
             syncWindow.Owner = this;

@@ -14,7 +14,6 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
 {
     public partial class ParameterConfigWindow : WindowBase
     {
-        string[] roomArray = null;
 
         internal TabControl tabControlsParams;
         internal TabItem tabFXTParams;
@@ -121,7 +120,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
         /// </summary>
         public void InitializeComponent()
         {
-            Loaded += aVHpCsk6Huu;
+            Loaded += WindowBase_Loaded;
 
             tabControlsParams = new TabControl();
 
@@ -177,16 +176,16 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             cbxBulkDownloadParameter = AddTo<ZenrarenCheckBox>(fxtPanel);
             cbxRoomNameEmpty = AddTo<ZenrarenCheckBox>(fxtPanel);
             btnSynchronizationParmaeter = AddTo<ImageButton>(fxtPanel);
-            btnSynchronizationParmaeter.Click += GpxpCP5csc2;
+            btnSynchronizationParmaeter.Click += BtnDovnDispatchingStartNumber_Click;
             var helpLink = new Hyperlink();
-            helpLink.Click += KPIpCDoK1V6;
+            helpLink.Click += BtnConfigurationDescription_Click;
             fxtPanel.Children.Add(new TextBlock(helpLink));
             txtStanyWelcomeSpeech = AddTo<ZenrarenTextBoxEx>(fxtPanel);
             btnSynchronizationWelcom = AddTo<ImageButton>(fxtPanel);
-            btnSynchronizationWelcom.Click += uUNpCIAHci7;
+            btnSynchronizationWelcom.Click += BtnDovnStanyWelcomeWord_Click;
             txtRecommendProject = AddTo<ZenrarenTextBoxEx>(fxtPanel);
             btnRecommendableProjects = AddTo<ImageButton>(fxtPanel);
-            btnRecommendableProjects.Click += kijpCnlhiFh;
+            btnRecommendableProjects.Click += BtnDovnRecommendProject_Click;
             tabControlsParams.Items.Add(tabFXTParams);
 
             var jxdPanel = new WrapPanel();
@@ -200,7 +199,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             txtJXDRecProject = AddTo<ZenrarenTextBoxEx>(jxdPanel);
             txtJXDContact = AddTo<ZenrarenTextBoxEx>(jxdPanel);
             btnSynchronizationParmaeterJXD = AddTo<ImageButton>(jxdPanel);
-            btnSynchronizationParmaeterJXD.Click += WeIpC7l0YVf;
+            btnSynchronizationParmaeterJXD.Click += btnSubmit_Click;
             cbxOpenTable = AddTo<ZenrarenCheckBox>(jxdPanel);
             cbxSendHand = AddTo<ZenrarenCheckBox>(jxdPanel);
             cbxBragHand = AddTo<ZenrarenCheckBox>(jxdPanel);
@@ -211,43 +210,43 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             gpLightStrip = new GroupBox { Content = lightStripPanel };
             jxdPanel.Children.Add(gpLightStrip);
             cbxGuestsHandLightStrip = AddTo<ZenrarenCheckBox>(lightStripPanel);
-            cbxGuestsHandLightStrip.Checked += WELpCMF5pT8;
-            cbxGuestsHandLightStrip.Unchecked += cJNpCaOu2Nn;
+            cbxGuestsHandLightStrip.Checked += WpIsLightsStripSetting_Checked;
+            cbxGuestsHandLightStrip.Unchecked += WpIsLightsStripSetting_Unchecked;
 
             wpOnLightStrip = AddTo<WrapPanel>(lightStripPanel);
             cbxOnLightColorRed = AddTo<ZenrarenCheckBox>(wpOnLightStrip);
-            cbxOnLightColorRed.Checked += WbOpCc0AZUm;
-            cbxOnLightColorRed.Unchecked += XRGpCSfTfq8;
+            cbxOnLightColorRed.Checked += TestRingingLightEvent;
+            cbxOnLightColorRed.Unchecked += cbx_OnLightColor_Red_checked;
             cbxOnLightColorGreen = AddTo<ZenrarenCheckBox>(wpOnLightStrip);
-            cbxOnLightColorGreen.Checked += WbOpCc0AZUm;
-            cbxOnLightColorGreen.Unchecked += XRGpCSfTfq8;
+            cbxOnLightColorGreen.Checked += TestRingingLightEvent;
+            cbxOnLightColorGreen.Unchecked += cbx_OnLightColor_Red_checked;
             cbxOnLightColorBlue = AddTo<ZenrarenCheckBox>(wpOnLightStrip);
-            cbxOnLightColorBlue.Checked += WbOpCc0AZUm;
-            cbxOnLightColorBlue.Unchecked += XRGpCSfTfq8;
+            cbxOnLightColorBlue.Checked += TestRingingLightEvent;
+            cbxOnLightColorBlue.Unchecked += cbx_OnLightColor_Red_checked;
             labelOnColorDemo = AddTo<Label>(wpOnLightStrip);
 
             wpOffLightStrip = AddTo<WrapPanel>(lightStripPanel);
             cbxOffLightColorRed = AddTo<ZenrarenCheckBox>(wpOffLightStrip);
-            cbxOffLightColorRed.Checked += SG5pCrkVC72;
-            cbxOffLightColorRed.Unchecked += PXqpC4N7N3f;
+            cbxOffLightColorRed.Checked += cbx_OffLightColor_Red_checked;
+            cbxOffLightColorRed.Unchecked += cbx_OffLightColor_Green_checked;
             cbxOffLightColorGreen = AddTo<ZenrarenCheckBox>(wpOffLightStrip);
-            cbxOffLightColorGreen.Checked += SG5pCrkVC72;
-            cbxOffLightColorGreen.Unchecked += PXqpC4N7N3f;
+            cbxOffLightColorGreen.Checked += cbx_OffLightColor_Red_checked;
+            cbxOffLightColorGreen.Unchecked += cbx_OffLightColor_Green_checked;
             cbxOffLightColorBlue = AddTo<ZenrarenCheckBox>(wpOffLightStrip);
-            cbxOffLightColorBlue.Checked += SG5pCrkVC72;
-            cbxOffLightColorBlue.Unchecked += PXqpC4N7N3f;
+            cbxOffLightColorBlue.Checked += cbx_OffLightColor_Red_checked;
+            cbxOffLightColorBlue.Unchecked += cbx_OffLightColor_Green_checked;
             labelOffColorDemo = AddTo<Label>(wpOffLightStrip);
 
             wpClearLightStrip = AddTo<WrapPanel>(lightStripPanel);
             cbxClearLightColorRed = AddTo<ZenrarenCheckBox>(wpClearLightStrip);
-            cbxClearLightColorRed.Checked += AyjpCTHAIRL;
-            cbxClearLightColorRed.Unchecked += sZhpCxZQIYx;
+            cbxClearLightColorRed.Checked += cbx_ClearLightColor_Red_checked;
+            cbxClearLightColorRed.Unchecked += cbx_ClearLightColor_Green_checked;
             cbxClearLightColorGreen = AddTo<ZenrarenCheckBox>(wpClearLightStrip);
-            cbxClearLightColorGreen.Checked += AyjpCTHAIRL;
-            cbxClearLightColorGreen.Unchecked += sZhpCxZQIYx;
+            cbxClearLightColorGreen.Checked += cbx_ClearLightColor_Red_checked;
+            cbxClearLightColorGreen.Unchecked += cbx_ClearLightColor_Green_checked;
             cbxClearLightColorBlue = AddTo<ZenrarenCheckBox>(wpClearLightStrip);
-            cbxClearLightColorBlue.Checked += AyjpCTHAIRL;
-            cbxClearLightColorBlue.Unchecked += sZhpCxZQIYx;
+            cbxClearLightColorBlue.Checked += cbx_ClearLightColor_Red_checked;
+            cbxClearLightColorBlue.Unchecked += cbx_ClearLightColor_Green_checked;
             labelClearColorDemo = AddTo<Label>(wpClearLightStrip);
 
             cbxBellHasRoomControl = AddTo<ZenrarenCheckBox>(jxdPanel);
@@ -259,7 +258,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             btnSave = AddTo<ZenrarenButtonSave>(jxdPanel);
             btnSave.Click += f2apC1Y5yKc;
             btnCancle = AddTo<ZenrarenButtonCancel>(jxdPanel);
-            btnCancle.Click += pg3pC2P1GHH;
+            btnCancle.Click += CloseButton;
             tabControlsParams.Items.Add(tabJXDParams);
 
             var ministerPanel = new WrapPanel();
@@ -275,7 +274,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             var ministerSave = AddTo<ZenrarenButtonSave>(ministerPanel);
             ministerSave.Click += f2apC1Y5yKc;
             var ministerCancel = AddTo<ZenrarenButtonCancel>(ministerPanel);
-            ministerCancel.Click += pg3pC2P1GHH;
+            ministerCancel.Click += CloseButton;
             tabControlsParams.Items.Add(ministerTab);
 
             Content = tabControlsParams;

@@ -48,7 +48,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.FrontSettings
         {
             // No stored value leaves currentCheckedIndex at 0 and no button checked; a non-numeric
             // value makes int.Parse throw.
-            string frontEndValue = ConfigManager.Instance.GetSettingValueByKey(ConstVars.FrontEndKey);
+            string frontEndValue = ConfigManager.Instance.GetSettingValueByKey(Constants.FrontEndKey);
             if (frontEndValue != null)
             {
                 currentCheckedIndex = int.Parse(frontEndValue);
@@ -93,12 +93,12 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.FrontSettings
             // Common then writes nothing.
             if (currentCheckedIndex!=currentCheckedTabIndex)
             {
-                ConfigManager.Instance.SetSettingValue(ConstVars.FrontEndKey, currentCheckedTabIndex.ToString());
+                ConfigManager.Instance.SetSettingValue(Constants.FrontEndKey, currentCheckedTabIndex.ToString());
             }
             // Success message and log entry happen even when nothing was written.
-            MessageToolsWindow.ShowTishi("保存成功", "提示");
-            string i_bussiness_desc = string.Format(ConstVarsLog.SystemLoggerContentFormatGottenAboutEditEmployeeCheckOutparam,PublicVariables.CurrentUser.v_name,PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(ConstVarsLog.SystemLoggerMallFunctionEditEmployeeCheckoutNotice, i_bussiness_desc, 0);
+            MessageBoxHelper.ShowTishi("保存成功", "提示");
+            string i_bussiness_desc = string.Format(Constants.SystemLoggerContentFormatGottenAboutEditEmployeeCheckOutparam,PublicVariables.CurrentUser.v_name,PublicVariables.CurrentUser.v_no);
+            SystemLogger.InsertLoggerToSystem(Constants.SystemLoggerMallFunctionEditEmployeeCheckoutNotice, i_bussiness_desc, 0);
             this.Close();
         }
         #endregion

@@ -62,7 +62,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.FrontSettings
                     {
                         // The open-table-time option stays visible in this edition only when the
                         // club-selection setting is exactly "1".
-                        var isShowSelectUserroom = ConfigManager.Instance.GetSettingValueByKey(SettingConfigKeys.是否选择会所);
+                        var isShowSelectUserroom = ConfigManager.Instance.GetSettingValueByKey(Constants.是否选择会所);
                         // An empty or missing setting counts as "no club selection" and hides the
                         // option.
                         if (string.IsNullOrEmpty(isShowSelectUserroom))

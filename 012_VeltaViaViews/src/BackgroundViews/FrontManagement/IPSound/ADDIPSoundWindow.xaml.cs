@@ -86,23 +86,23 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
         {
             if (string.IsNullOrEmpty(textboxName.Text.Trim()))
             {
-                ModuleMessageBox.ShowDialog("请输入终端名称", "提示");
+                MessageBoxHelper.ShowDialog("请输入终端名称", "提示");
                 return;
             }
             if (string.IsNullOrEmpty(textboxPWD.Text.Trim()))
             {
-                ModuleMessageBox.ShowDialog("请输入终端密码", "提示");
+                MessageBoxHelper.ShowDialog("请输入终端密码", "提示");
                 return;
             }
             if (string.IsNullOrEmpty(textboxNo.Text.Trim()))
             {
-                ModuleMessageBox.ShowDialog("请输入呼出号码", "提示");
+                MessageBoxHelper.ShowDialog("请输入呼出号码", "提示");
                 return;
             }
 
             if (string.IsNullOrEmpty(txtRoomID.Text.Trim()))
             {
-                ModuleMessageBox.ShowDialog("请输入房间号码", "提示");
+                MessageBoxHelper.ShowDialog("请输入房间号码", "提示");
                 return;
             }
 
@@ -112,7 +112,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
                 string addressPattern = @"((?:(?:25[0-5]|2[0-4]\d|[01]?\d?\d)\.){3}(?:25[0-5]|2[0-4]\d|[01]?\d?\d))";
                 if (!System.Text.RegularExpressions.Regex.IsMatch(textboxAddress.Text, addressPattern))
                 {
-                    ModuleMessageBox.ShowDialog("请输入正确IP地址", "提示");
+                    MessageBoxHelper.ShowDialog("请输入正确IP地址", "提示");
                     return;
                 }
             }
@@ -140,7 +140,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
                 bool info = IPSoundManager.Instance.AddIPSound(model);
                 if (info)
                 {
-                    ModuleMessageBox.ShowDialog("添加成功", "提示");
+                    MessageBoxHelper.ShowDialog("添加成功", "提示");
                 
                     string log = string.Format("操作员{0}[{1}]添加了IP音响设备，设备名称:[{2}]，设备IP地址:[{3}],呼出号码:[{4}]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.v_terminal_name, model.v_terminal_address, model.v_callout_no);
                     SystemLogger.InsertLoggerToSystem("IP音响管理", log, 0);
@@ -176,7 +176,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
                 bool info = IPSoundManager.Instance.UpdateIPSound(selectModel);
                 if (info)
                 {
-                    ModuleMessageBox.ShowDialog("修改成功", "提示");
+                    MessageBoxHelper.ShowDialog("修改成功", "提示");
 
                     string log = string.Format("操作员{0}[{1}]修改了IP音响设备，设备名称:[{2}]，设备IP地址:[{3}],呼出号码:[{4}]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, selectModel.v_terminal_name, selectModel.v_terminal_address, selectModel.v_callout_no);
                     SystemLogger.InsertLoggerToSystem("IP音响管理", log, 0);
@@ -200,7 +200,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
             roomModel = RoomInfoManager.Instance.getCzzlLbModelByNo(txtRoomID.Text.Trim());
             if (roomModel == null)
             {
-                ModuleMessageBox.ShowDialog("房间号码不存在", "提示");
+                MessageBoxHelper.ShowDialog("房间号码不存在", "提示");
                 return flag;
             }
             base_ip_sound_device model = null;
@@ -216,13 +216,13 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
                     model = list.Where(e => e.v_terminal_name == textboxName.Text.Trim()).FirstOrDefault();
                     if (model != null)
                     {
-                        ModuleMessageBox.ShowDialog("终端名称重复", "提示");
+                        MessageBoxHelper.ShowDialog("终端名称重复", "提示");
                         return flag;
                     }
                     model = list.Where(e => e.v_callout_no == textboxNo.Text.Trim()).FirstOrDefault();
                     if (model != null)
                     {
-                        ModuleMessageBox.ShowDialog("呼出号码重复", "提示");
+                        MessageBoxHelper.ShowDialog("呼出号码重复", "提示");
                         return flag;
                     }
                     // A blank address is allowed and never compared, so several devices can share
@@ -232,7 +232,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
                         model = list.Where(e => e.v_terminal_address == textboxAddress.Text.Trim()).FirstOrDefault();
                         if (model != null)
                         {
-                            ModuleMessageBox.ShowDialog("终端IP地址重复", "提示");
+                            MessageBoxHelper.ShowDialog("终端IP地址重复", "提示");
                             return flag;
                         }
                     }
@@ -241,7 +241,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
                     model = list.Where(e => e.i_room_pk == roomModel.pk).FirstOrDefault();
                     if (model != null)
                     {
-                        ModuleMessageBox.ShowDialog("该房间号已绑定音响", "提示");
+                        MessageBoxHelper.ShowDialog("该房间号已绑定音响", "提示");
                         return flag;
                     }
                 }
@@ -252,13 +252,13 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
                     // keeping the same name, number, address or room still passes.
                     if (model != null && selectModel.pk != model.pk)
                     {
-                        ModuleMessageBox.ShowDialog("终端名称重复", "提示");
+                        MessageBoxHelper.ShowDialog("终端名称重复", "提示");
                         return flag;
                     }
                     model = list.Where(e => e.v_callout_no == textboxNo.Text.Trim()).FirstOrDefault();
                     if (model != null && selectModel.pk != model.pk)
                     {
-                        ModuleMessageBox.ShowDialog("呼出号码重复", "提示");
+                        MessageBoxHelper.ShowDialog("呼出号码重复", "提示");
                         return flag;
                     }
                     if (!string.IsNullOrEmpty(textboxAddress.Text.Trim()))
@@ -266,14 +266,14 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
                         model = list.Where(e => e.v_terminal_address == textboxAddress.Text.Trim()).FirstOrDefault();
                         if (model != null && selectModel.pk != model.pk)
                         {
-                            ModuleMessageBox.ShowDialog("终端IP地址重复", "提示");
+                            MessageBoxHelper.ShowDialog("终端IP地址重复", "提示");
                             return flag;
                         }
                     }
                     model = list.Where(e => e.i_room_pk == roomModel.pk).FirstOrDefault();
                     if (model != null && selectModel.pk != model.pk)
                     {
-                        ModuleMessageBox.ShowDialog("该房间号已绑定音响", "提示");
+                        MessageBoxHelper.ShowDialog("该房间号已绑定音响", "提示");
                         return flag;
                     }
                 }

@@ -17,6 +17,18 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
     public partial class IPSoundManagerWindow : WindowBase
     {
         /// <summary>
+        /// 提示框：只给确定按钮时为提示，给了取消按钮时为询问；返回 true 表示按了确定
+        /// </summary>
+        private bool? ShowCustomerMessageDialog(string message, string okText, string cancelText = null)
+        {
+            if (cancelText == null)
+            {
+                return MessageBoxHelper.Show(message);
+            }
+            return MessageBoxHelper.ShowQuestion(message);
+        }
+
+        /// <summary>
         /// 列表数据
         /// </summary>
         public ObservableCollection<IPSoundModel> GridDataList

@@ -6,10 +6,11 @@ using System.Windows.Documents;
 using FenteTia.Template;
 using GarviTro.Common;
 using GarviTro.BLL.BaseDataManagement;
-using QuaviNex.Core.DataServerHelper;
+using QuaviNex.Core;
 using System.Collections.Generic;
 using GarviTro;
 using ElmeVia.Modules.ParameterSetting;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 
 namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
 {
@@ -79,7 +80,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
         {
             if (string.IsNullOrEmpty(textboxRoomNo.Text.Trim()))
             {
-                MessageToolsWindow.ShowTishi("请输入播放机器号码", "提示");
+                MessageBoxHelper.ShowTishi("请输入播放机器号码", "提示");
                 return;
             }
             // The typed number must match a device the local client knows, or nothing is played.
@@ -87,7 +88,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
             if (ipmodel == null)
             {
                 string showmessage = "本地客户端没有获取到号码：" + textboxRoomNo.Text.Trim() + "请联系管理员进行配置！";
-                MessageToolsWindow.ShowTishi(showmessage, "提示");
+                MessageBoxHelper.ShowTishi(showmessage, "提示");
                 return;
             }
             // Volume and text are copied into fields before the thread starts, so the worker never
@@ -128,7 +129,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
                 task.PlayType = EPlayType.ImmediatePlay;
                 // The same task is resent on every pass; only PlayContent may change between
                 // sends.
-                task.TaskState = ETaskState.Waiting;
+                task.TaskState = ETaskState.PLAY;
                 // Used when the content box is empty.
                 task.PlayContent = "欢迎您光临！";
                 while (isPressed)
@@ -184,7 +185,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
             if (ipmodels == null || ipmodels.Count == 0)
             {
                 string showmessage = "房态机没有配置！";
-                MessageToolsWindow.ShowTishi(showmessage, "提示");
+                MessageBoxHelper.ShowTishi(showmessage, "提示");
                 return;
             }
             isPressed = true;

@@ -107,7 +107,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate
         {
             if (SelectPassageGateModel == null)
             {
-                MMessage.ShowError("请选择要配置的通道闸！");
+                MessageBoxHelper.ShowError("请选择要配置的通道闸！");
                 return;
             }
             // The current user is read without a null check, so an operator must be logged in
@@ -165,7 +165,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate
             // device's v_no. A row whose gate lookup failed is refused here.
             if (SelectPassageGateModel == null || SelectPassageGateModel.MdzInfo == null || SelectPassageGateModel.MdzDeviceInfo == null)
             {
-                MMessage.ShowError("请选择要常开的通道闸！");
+                MessageBoxHelper.ShowError("请选择要常开的通道闸！");
                 return;
             }
             string txtInfo = "确定通道闸常开?";
@@ -208,7 +208,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate
             // the device row must be present.
             if (SelectPassageGateModel == null || SelectPassageGateModel.MdzInfo == null || SelectPassageGateModel.MdzDeviceInfo == null)
             {
-                MMessage.ShowError("请选择要复位的通道闸！");
+                MessageBoxHelper.ShowError("请选择要复位的通道闸！");
                 return;
             }
 
@@ -246,7 +246,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate
             // confirmed dialog, no command is sent.
             if (SelectPassageGateModel == null || SelectPassageGateModel.MdzInfo == null || SelectPassageGateModel.MdzDeviceInfo == null)
             {
-                MMessage.ShowError("请选择要常开的通道闸！");
+                MessageBoxHelper.ShowError("请选择要常开的通道闸！");
                 return;
             }
 

@@ -530,7 +530,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate
                 // check and stores hand type 0. Only having nothing selected at all is rejected.
                 if (SelectHandType == null)
                 {
-                    ZenrarenWindow.ShowMessagerError("请选择手牌类型");
+                    MessageBoxHelper.ShowMessagerError("请选择手牌类型");
                     return;
                 }
 
@@ -562,7 +562,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate
 
             WebServiceManager.Instance.UpdateDoorMdzSysParamsHardware(SelectPassageGateModel.MdzDeviceInfo.pk.ToString());
 
-            LogManager.SystemLogger.InsertLoggerToSystem(SystemLogInfoClassify.one, LogStr, 0);
+            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.one, LogStr, 0);
 
             // The open-door-once flag is inverted compared with the checkbox. Checked stores "0"
             // and unchecked stores "1", matching how WindowBase_Loaded reads it back.

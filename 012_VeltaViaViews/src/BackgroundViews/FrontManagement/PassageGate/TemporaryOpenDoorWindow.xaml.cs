@@ -83,10 +83,10 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate
                     var content = string.Format("用户\"{0}-{1}\"开启设备\"{2}:{3}\"", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.ControllerSN, model.Name);
                     SystemLogger.InsertLoggerToSystem(FenteTia.Consts.SystemFunConst.SYSTEM_FUN_GATETEST_TITLE, content);
 
-                    WindowHelper.ShowNoticeNoCloseWindow("门禁开启成功", MsgButtons.OK);
+                    MessageBoxHelper.ShowNoticeNoCloseWindow("门禁开启成功", MsgButtons.OK);
                 }
                 else {
-                    WindowHelper.ShowNoticeNoCloseWindow("门禁开启失败", MsgButtons.OK);
+                    MessageBoxHelper.ShowNoticeNoCloseWindow("门禁开启失败", MsgButtons.OK);
                 }
             }
         }
@@ -181,10 +181,10 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate
                     var content = string.Format("用户\"{0}-{1}\"开启设备\"{2}:{3}\"", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.ControllerSN, model.Name);
                     SystemLogger.InsertLoggerToSystem(FenteTia.Consts.SystemFunConst.SYSTEM_FUN_GATETEST_TITLE, content);
 
-                    WindowHelper.ShowNoticeNoCloseWindow("门禁开启成功", MsgButtons.OK);
+                    MessageBoxHelper.ShowNoticeNoCloseWindow("门禁开启成功", MsgButtons.OK);
                 }
                 else {
-                    WindowHelper.ShowNoticeNoCloseWindow("门禁开启失败", MsgButtons.OK);
+                    MessageBoxHelper.ShowNoticeNoCloseWindow("门禁开启失败", MsgButtons.OK);
                 }
             }
         }

@@ -425,7 +425,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
                 {
                     // With no warehouse the window cannot work. The user may open the warehouse
                     // window, and this window closes in either case.
-                    bool isSure = DialogHelper.SureOrCancle("需先建立仓库，是否现在建立仓库？", "提示");
+                    bool isSure = MessageBoxHelper.SureOrCancle("需先建立仓库，是否现在建立仓库？", "提示");
                     if (isSure)
                     {
                         WarehouseMain view = new WarehouseMain();
@@ -593,7 +593,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
         {
             if (this.InventoryCheckOrder != null && this.InventoryCheckOrder.i_state > 0)
             {
-                DialogHelper.MessageTipDialogWindow("盘点单已经生效，不能修改！", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("盘点单已经生效，不能修改！", "提示");
                 return;
             }
             var _listID = new List<int>();
@@ -714,7 +714,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
             canOperate = VerifyOrderBeforeSave();
             if (canOperate)
             {
-                DialogHelper.MessageTipDialogWindow("单据中没有数据可操作。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("单据中没有数据可操作。", "提示");
             }
             else
                 ExportDataHelper.ExportDataGridSaveAs(true, tzxDataGrid);
@@ -729,21 +729,21 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
             // The placeholder warehouse entry named 新建仓库 counts as no warehouse selected.
             if (this.SelectWarehouseItem == null || this.SelectWarehouseItem.v_name == "新建仓库")
             {
-                DialogHelper.MessageTipDialogWindow("请先选择仓库再操作。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("请先选择仓库再操作。", "提示");
                 return;
             }
             bool canOperate = false;
             canOperate = VerifyOrderBeforeSave();
             if (canOperate)
             {
-                DialogHelper.MessageTipDialogWindow("单据中没有数据可操作。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("单据中没有数据可操作。", "提示");
                 return;
             }
             // An unsaved sheet must be saved first. It is approved only if saving produced a sheet
             // that is still in state 0.
             if (this.InventoryCheckOrder == null)
             {
-                canOperate = DialogHelper.SureOrCancle("盘点单未保存，是否现在保存？", "提示");
+                canOperate = MessageBoxHelper.SureOrCancle("盘点单未保存，是否现在保存？", "提示");
                 if (canOperate)
                 {
                     SaveInvertoryOrder();
@@ -751,7 +751,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
                     {
                         AuditOrder(this.InventoryCheckOrder);
                         string _record = string.Format("操作人：{0}，工号：{1}，操作内容：盘点单({2})审核/生效", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, this.InventoryCheckOrder.v_no);
-                        SystemLogger.InsertLoggerToSystem(ErpLogModule.KeHuGuanLi, _record);
+                        SystemLogger.InsertLoggerToSystem(Constants.KeHuGuanLi, _record);
                     }
                 }
             }
@@ -759,12 +759,12 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
             {
                 if (this.InventoryCheckOrder.i_state > 0)
                 {
-                    DialogHelper.MessageTipDialogWindow("盘点单已生效。", "提示");
+                    MessageBoxHelper.MessageTipDialogWindow("盘点单已生效。", "提示");
                     return;
                 }
                 AuditOrder(this.InventoryCheckOrder);
                 string _record = string.Format("操作人：{0}，工号：{1}，操作内容：盘点单({2})审核/生效", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, this.InventoryCheckOrder.v_no);
-                SystemLogger.InsertLoggerToSystem(ErpLogModule.KeHuGuanLi, _record);
+                SystemLogger.InsertLoggerToSystem(Constants.KeHuGuanLi, _record);
             }
         }
         /// <summary>
@@ -832,7 +832,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
                 }
                 // One stock movement of type KUCUNPANDIAN is written per saved line, keyed by the
                 // line pk and the sheet number.
-                InventoryRecordHelper.ChangeInvertoryRecord(_item.v_check_no, e.i_warehouse.Value, _item.i_goods.Value, 0, _item.f_inventory_amount.Value, EInvRecordsType.KUCUNPANDIAN, _item.pk, _item.f_cost_price.Value, _item.f_cost_money.Value, _item.v_goods_guid, _item.v_goods);
+                InventoryRecordHelper.ChangeInvertoryRecord(_item.v_check_no, e.i_warehouse.Value, _item.i_goods.Value, 0, _item.f_inventory_amount.Value, EInvRecordsType.InventoryType, _item.pk, _item.f_cost_price.Value, _item.f_cost_money.Value, _item.v_goods_guid, _item.v_goods);
             }
         }
 
@@ -935,19 +935,19 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
         {
             if (this.SelectWarehouseItem == null || this.SelectWarehouseItem.v_name == "新建仓库")
             {
-                DialogHelper.MessageTipDialogWindow("请先选择仓库再操作。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("请先选择仓库再操作。", "提示");
                 return;
             }
             if (InventoryCheckOrder != null && InventoryCheckOrder.i_state > 0)
             {
-                DialogHelper.MessageTipDialogWindow("盘点单已经生效，不能再做修改。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("盘点单已经生效，不能再做修改。", "提示");
                 return;
             }
             bool canOperate = false;
             canOperate = VerifyOrderBeforeSave();
             if (canOperate)
             {
-                DialogHelper.MessageTipDialogWindow("单据中没有数据可操作。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("单据中没有数据可操作。", "提示");
                 return;
             }
             // Blank placeholder rows are dropped from a copy before packing, so they are never
@@ -973,9 +973,9 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
                     this.InventoryCheckOrder = mode;
                     this.lbOrderTitle.Content = mode.v_no;
 
-                    isSuccess = DialogHelper.SureOrCancle("盘点单保存成功，是否生效？（可以生效也可以稍后生效）", "提示");
+                    isSuccess = MessageBoxHelper.SureOrCancle("盘点单保存成功，是否生效？（可以生效也可以稍后生效）", "提示");
                     string _record = string.Format("操作人：{0}，工号：{1}，操作内容：新建盘点单(编号：{2})", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, this.InventoryCheckOrder.v_no);
-                    SystemLogger.InsertLoggerToSystem(ErpLogModule.KeHuGuanLi, _record); 
+                    SystemLogger.InsertLoggerToSystem(Constants.KeHuGuanLi, _record); 
                     if (isSuccess)
                     {
                         AuditOrder(this.InventoryCheckOrder);
@@ -1005,9 +1005,9 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
             isSuccess = AuditOrder(this.InventoryCheckOrder,1);
             if (isSuccess)
             {
-                DialogHelper.MessageTipDialogWindow("盘点单保存成功。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("盘点单保存成功。", "提示");
                 string _record = string.Format("操作人：{0}，工号：{1}，操作内容：修改盘点单(编号：{2})", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, this.InventoryCheckOrder.v_no);
-                SystemLogger.InsertLoggerToSystem(ErpLogModule.KeHuGuanLi, _record);
+                SystemLogger.InsertLoggerToSystem(Constants.KeHuGuanLi, _record);
                 TitletLable_Select(1);
             }
         }
@@ -1052,7 +1052,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
         {
             if (SelectChectItem == null)
             {
-                DialogHelper.MessageTipDialogWindow("当前没有盘点单可预览。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("当前没有盘点单可预览。", "提示");
                 return;
             }
             if (InventoryCheckOrder == null)
@@ -1061,7 +1061,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
                 canOperate = VerifyOrderBeforeSave();
                 if (!canOperate)
                 {
-                    canOperate = DialogHelper.SureOrCancle("盘点单未保存，是否现在保存？", "提示");
+                    canOperate = MessageBoxHelper.SureOrCancle("盘点单未保存，是否现在保存？", "提示");
                     if (canOperate)
                     {
                         SaveInvertoryOrder();
@@ -1153,13 +1153,13 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
         {
             if (this.SelectChectItem == null)
             {
-                DialogHelper.MessageTipDialogWindow("没有盘点单可预览。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("没有盘点单可预览。", "提示");
                 return;
             }
             // Only drafts can be approved from the list, and the same check blocks voiding below.
             if (SelectChectItem.i_state > 0)
             {
-                DialogHelper.MessageTipDialogWindow("当前盘点单已经审核", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("当前盘点单已经审核", "提示");
                 return;
             }
             SelectChectItem.i_state = 1;
@@ -1167,9 +1167,9 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
             if (isSure)
             {
                 SelectChectItem.i_state = 1;
-                DialogHelper.MessageTipDialogWindow("审核成功", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("审核成功", "提示");
                 string _record = string.Format("操作人：{0}，工号：{1}，操作内容：盘点单审核(编号：{2})", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, this.SelectChectItem.v_no);
-                SystemLogger.InsertLoggerToSystem(ErpLogModule.KeHuGuanLi, _record);
+                SystemLogger.InsertLoggerToSystem(Constants.KeHuGuanLi, _record);
             }
             this.tzxDataGrid.Items.Refresh();
         }
@@ -1183,20 +1183,20 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
         {
             if (this.SelectChectItem == null)
             {
-                DialogHelper.MessageTipDialogWindow("没有盘点单行可操作。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("没有盘点单行可操作。", "提示");
                 return;
             }
             if (SelectChectItem.i_state > 0)
             {
-                DialogHelper.MessageTipDialogWindow("盘点单已经审核完成", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("盘点单已经审核完成", "提示");
                 return;
             }
             bool isSure = AuditOrder(this.SelectChectItem, 2);
             if (isSure)
             {
-                 DialogHelper.MessageTipDialogWindow("操作成功，盘点单已取消强制。", "提示");
+                 MessageBoxHelper.MessageTipDialogWindow("操作成功，盘点单已取消强制。", "提示");
                  string _record = string.Format("操作人：{0}，工号：{1}，操作内容：取消强制/作废盘点单(编号：{2})", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, this.SelectChectItem.v_no);
-                 SystemLogger.InsertLoggerToSystem(ErpLogModule.KeHuGuanLi, _record);
+                 SystemLogger.InsertLoggerToSystem(Constants.KeHuGuanLi, _record);
             }
             this.tzxDataGrid.Items.Refresh();
         }
@@ -1212,16 +1212,16 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
         {
             if (this.SelectChectItem == null)
             {
-                DialogHelper.MessageTipDialogWindow("没有盘点单行可操作。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("没有盘点单行可操作。", "提示");
                 return;
             }
             // Only drafts may be deleted. Approved sheets have already posted stock movements.
             if (SelectChectItem.i_state > 0)
             {
-                DialogHelper.MessageTipDialogWindow("已生效状态盘点单不允许删除。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("已生效状态盘点单不允许删除。", "提示");
                 return;
             }
-            bool isSure = DialogHelper.SureOrCancle("盘点单删除之后不可恢复，确定要删除吗？", "删除确认");
+            bool isSure = MessageBoxHelper.SureOrCancle("盘点单删除之后不可恢复，确定要删除吗？", "删除确认");
             if (!isSure)
                 return;
             var _orderNo = SelectChectItem.v_no;
@@ -1249,8 +1249,8 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
                     InventoryCheckItemList.Clear();
                 }
                 string _record = string.Format("操作人：{0}，工号：{1}，操作内容：删除盘点单(编号：{2})", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, _orderNo);
-                SystemLogger.InsertLoggerToSystem(ErpLogModule.KeHuGuanLi, _record);
-                DialogHelper.MessageTipDialogWindow("删除成功", "提示");
+                SystemLogger.InsertLoggerToSystem(Constants.KeHuGuanLi, _record);
+                MessageBoxHelper.MessageTipDialogWindow("删除成功", "提示");
             }
         }
 
@@ -1266,12 +1266,12 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
             {
                 if (this.InventoryCheckOrder == null)
                 {
-                    canOperate = DialogHelper.SureOrCancle("盘点单未保存，是否现在保存？", "提示");
+                    canOperate = MessageBoxHelper.SureOrCancle("盘点单未保存，是否现在保存？", "提示");
                     if (canOperate)
                     {
                         SaveInvertoryOrder();
                         string _record = string.Format("操作人：{0}，工号：{1}，操作内容：保存盘点单(编号：{2})", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, this.InventoryCheckOrder.v_no);
-                        SystemLogger.InsertLoggerToSystem(ErpLogModule.KeHuGuanLi, _record);
+                        SystemLogger.InsertLoggerToSystem(Constants.KeHuGuanLi, _record);
                     }
                 }
                 else
@@ -1279,7 +1279,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
                    var _state= InventoryCheckOrder.i_state;
                     if (_state ==0)
                     {
-                        bool issure = DialogHelper.SureOrCancle("当前是未审核状态更改与否","提示");
+                        bool issure = MessageBoxHelper.SureOrCancle("当前是未审核状态更改与否","提示");
                         if (issure)
                         {
                             AuditOrder(this.InventoryCheckOrder);
@@ -1459,29 +1459,29 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
         {
             if (this.InventoryCheckOrder != null && this.InventoryCheckOrder.i_state > 0)
             {
-                DialogHelper.MessageTipDialogWindow("当前盘点单已经审核", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("当前盘点单已经审核", "提示");
                 return;
             }
             bool canOperate = VerifyOrderBeforeSave();
             if (canOperate)
             {
-                DialogHelper.MessageTipDialogWindow("单据中没有数据可操作。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("单据中没有数据可操作。", "提示");
                 return;
             }
             if (this.SelectInvertoryItem == null)
             {
-                DialogHelper.MessageTipDialogWindow("没有盘点单子项行可操作。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("没有盘点单子项行可操作。", "提示");
                 return;
             }
             if (this.SelectInvertoryItem != null && this.SelectInvertoryItem.CurrentGoods != null)
             {
                 if (this.SelectInvertoryItem.CurrentGoods.pk == 0)
                 {
-                    DialogHelper.MessageTipDialogWindow("盘点单子项中没有该商品记录。", "提示");
+                    MessageBoxHelper.MessageTipDialogWindow("盘点单子项中没有该商品记录。", "提示");
                     return;
                 }
             }
-            var _isSure = DialogHelper.SureOrCancle("是否删除该子项？", "删除确认");
+            var _isSure = MessageBoxHelper.SureOrCancle("是否删除该子项？", "删除确认");
             if (_isSure)
             {
                 var _invertoryList = InvertoryInputList.ToList<InvertoryModel>();
@@ -1732,7 +1732,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
             // Export works on what the list currently shows, so an empty search result stops it.
             if (this.InventoryCheckList == null || this.InventoryCheckList.Count == 0)
             {
-                DialogHelper.MessageTipDialogWindow("当前条件下没有盘点单可以导出。", "提示");
+                MessageBoxHelper.MessageTipDialogWindow("当前条件下没有盘点单可以导出。", "提示");
                 return;
             }
             ExportDataHelper.ExportDataGridSaveAs(true, tzxDataGrid);

@@ -441,11 +441,11 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                                     reportModel.SysNumber += objWareTemp.f_cost_num.Value;
                                 }
 
-                                reportModel.InputNumber += GetRecordsNumber(invRecords, objWarehouse.pk, EInvRecordsType.Input, pkGoodsInfo);
-                                reportModel.ReturnNumber += GetRecordsNumber(invRecords, objWarehouse.pk, EInvRecordsType.SaleReturn, pkGoodsInfo);
-                                reportModel.UserNumber += GetRecordsNumber(invRecords, objWarehouse.pk, EInvRecordsType.Sale, pkGoodsInfo);
-                                reportModel.GiveNumber += GetRecordsNumber(invRecords, objWarehouse.pk, EInvRecordsType.Strip, pkGoodsInfo);
-                                reportModel.DamagedNumber += GetRecordsNumber(invRecords, objWarehouse.pk, EInvRecordsType.Damaged, pkGoodsInfo);
+                                reportModel.InputNumber += GetRecordsNumber(invRecords, objWarehouse.pk, EInvRecordsType.InputType, pkGoodsInfo);
+                                reportModel.ReturnNumber += GetRecordsNumber(invRecords, objWarehouse.pk, EInvRecordsType.ReturnType, pkGoodsInfo);
+                                reportModel.UserNumber += GetRecordsNumber(invRecords, objWarehouse.pk, EInvRecordsType.UseType, pkGoodsInfo);
+                                reportModel.GiveNumber += GetRecordsNumber(invRecords, objWarehouse.pk, EInvRecordsType.GiveType, pkGoodsInfo);
+                                reportModel.DamagedNumber += GetRecordsNumber(invRecords, objWarehouse.pk, EInvRecordsType.DamagedType, pkGoodsInfo);
                             }
                         }
                         else
@@ -462,11 +462,11 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                                     reportModel.SysNumber += objWareTemp.f_cost_num.Value;
                                 }
 
-                                reportModel.InputNumber += GetRecordsNumber(invRecords, iWareHouseId, EInvRecordsType.Input, pkGoodsInfo);
-                                reportModel.ReturnNumber += GetRecordsNumber(invRecords, iWareHouseId, EInvRecordsType.SaleReturn, pkGoodsInfo);
-                                reportModel.UserNumber += GetRecordsNumber(invRecords, iWareHouseId, EInvRecordsType.Sale, pkGoodsInfo);
-                                reportModel.GiveNumber += GetRecordsNumber(invRecords, iWareHouseId, EInvRecordsType.Strip, pkGoodsInfo);
-                                reportModel.DamagedNumber += GetRecordsNumber(invRecords, iWareHouseId, EInvRecordsType.Damaged, pkGoodsInfo);
+                                reportModel.InputNumber += GetRecordsNumber(invRecords, iWareHouseId, EInvRecordsType.InputType, pkGoodsInfo);
+                                reportModel.ReturnNumber += GetRecordsNumber(invRecords, iWareHouseId, EInvRecordsType.ReturnType, pkGoodsInfo);
+                                reportModel.UserNumber += GetRecordsNumber(invRecords, iWareHouseId, EInvRecordsType.UseType, pkGoodsInfo);
+                                reportModel.GiveNumber += GetRecordsNumber(invRecords, iWareHouseId, EInvRecordsType.GiveType, pkGoodsInfo);
+                                reportModel.DamagedNumber += GetRecordsNumber(invRecords, iWareHouseId, EInvRecordsType.DamagedType, pkGoodsInfo);
                             }
                         }
                     }

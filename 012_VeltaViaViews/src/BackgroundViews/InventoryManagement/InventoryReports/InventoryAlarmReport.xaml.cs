@@ -185,7 +185,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
             // printer.
             if (ReportsDatas == null || ReportsDatas.Count == 0)
             {
-                TopMostMessageBox.Warning("暂无报表数据可打印！", "提示");
+                MessageBoxHelper.Warning("暂无报表数据可打印！", "提示");
                 return;
             }
             else

@@ -223,16 +223,16 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                                                           report.SysNumber += numModel.f_cost_num.Value;
                                                       }
                                                       //入库
-                                                      report.InputNumber += GetNumType(goodsNumList, warehouse.pk, EInvRecordsType.入库, gPk);
+                                                      report.InputNumber += GetNumType(goodsNumList, warehouse.pk, EInvRecordsType.InputType, gPk);
 
                                                       //退货
-                                                      report.ReturnNumber += GetNumType(goodsNumList, warehouse.pk, EInvRecordsType.退货, gPk);
+                                                      report.ReturnNumber += GetNumType(goodsNumList, warehouse.pk, EInvRecordsType.ReturnType, gPk);
 
                                                       //盘点
-                                                      report.UserNumber += GetNumType(goodsNumList, warehouse.pk, EInvRecordsType.盘点, gPk);
+                                                      report.UserNumber += GetNumType(goodsNumList, warehouse.pk, EInvRecordsType.InventoryType, gPk);
 
                                                       //调仓
-                                                      report.OffsetNumber += GetNumType(goodsNumList, warehouse.pk, EInvRecordsType.调库, gPk);
+                                                      report.OffsetNumber += GetNumType(goodsNumList, warehouse.pk, EInvRecordsType.TransferType, gPk);
                                                   }
                                               }
                                               else
@@ -246,19 +246,19 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                                                           report.SysNumber += lastModel.f_cost_num.Value;
                                                       }
                                                       //入库
-                                                      report.InputNumber += GetNumType(goodsNumList, warehousePk, EInvRecordsType.入库, gPk);
+                                                      report.InputNumber += GetNumType(goodsNumList, warehousePk, EInvRecordsType.InputType, gPk);
 
                                                       //退货
-                                                      report.ReturnNumber += GetNumType(goodsNumList, warehousePk, EInvRecordsType.退货, gPk);
+                                                      report.ReturnNumber += GetNumType(goodsNumList, warehousePk, EInvRecordsType.ReturnType, gPk);
 
                                                       //盘点
-                                                      report.UserNumber += GetNumType(goodsNumList, warehousePk, EInvRecordsType.盘点, gPk);
+                                                      report.UserNumber += GetNumType(goodsNumList, warehousePk, EInvRecordsType.InventoryType, gPk);
 
                                                       //调仓
-                                                      report.OffsetNumber += GetNumType(goodsNumList, warehousePk, EInvRecordsType.调库, gPk);
+                                                      report.OffsetNumber += GetNumType(goodsNumList, warehousePk, EInvRecordsType.TransferType, gPk);
 
                                                       //赠送
-                                                      report.GiveNumber += GetNumType(goodsNumList, warehousePk, EInvRecordsType.赠送,
+                                                      report.GiveNumber += GetNumType(goodsNumList, warehousePk, EInvRecordsType.GiveType,
                                                           gPk);
                                                   }
                                               }
@@ -396,7 +396,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
             // the underlying list.
             if (ReportsDatas == null || ReportsDatas.Count == 0)
             {
-                common.showting("请选择导出的数据!", "提示");
+                MessageBoxHelper.Show("请选择导出的数据!", "提示");
             }
             else
             {

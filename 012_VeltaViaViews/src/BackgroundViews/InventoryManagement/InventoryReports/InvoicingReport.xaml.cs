@@ -289,7 +289,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 				where e.i_type == new int?(type2) && e.i_goods == new int?(goods_pk)
 				select e).ToList<inv_warehouse_num_records>();
 			}
-			else if (type == EInvRecordsType.盘点)
+			else if (type == EInvRecordsType.InventoryType)
 			{
 				if (isInOrOut)
 				{
@@ -346,7 +346,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 				where e.i_type == new int?(type2) && e.i_goods == new int?(warehouse)
 				select e).ToList<inv_warehouse_num_records>();
 			}
-			else if (type == EInvRecordsType.盘点)
+			else if (type == EInvRecordsType.InventoryType)
 			{
 				if (isInOrOut)
 				{
@@ -573,7 +573,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 			// Printing is refused when there are no rows.
 			if (this.ReportsDatas == null || this.ReportsDatas.Count == 0)
 			{
-				XtraMessageBox.ShowWarning("数据为空,无需打印!", "提示");
+				MessageBoxHelper.ShowWarning("数据为空,无需打印!", "提示");
 				return;
 			}
 			string searchDescribe = "";
@@ -683,24 +683,24 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                     // 进销存
                     if (inputItems != null)
                     {
-                        InvoicingItem.InputNumber = this.GetPurchaseNum(inputItems, EPurchaseType.入库, goodsPk);
+                        InvoicingItem.InputNumber = this.GetPurchaseNum(inputItems, EPurchaseType.InputOrderType, goodsPk);
                         // SysMoney only briefly holds the inbound money here. It is read once to
                         // derive InputPrice and later replaced by closing quantity times SysPrice.
-                        InvoicingItem.SysMoney = this.GetPurchaseNum(inputItems, EPurchaseType.入库, goodsPk, false, true);
+                        InvoicingItem.SysMoney = this.GetPurchaseNum(inputItems, EPurchaseType.InputOrderType, goodsPk, false, true);
 
-                        InvoicingItem.ReturnNumber = this.GetPurchaseNum(inputItems, EPurchaseType.退货, goodsPk, false);
-                        InvoicingItem.ReturnMoney = this.GetPurchaseNum(inputItems, EPurchaseType.退货, goodsPk, false, true);
+                        InvoicingItem.ReturnNumber = this.GetPurchaseNum(inputItems, EPurchaseType.ReturnOrderType, goodsPk, false);
+                        InvoicingItem.ReturnMoney = this.GetPurchaseNum(inputItems, EPurchaseType.ReturnOrderType, goodsPk, false, true);
 
-                        InvoicingItem.DamagedNumber = this.GetPurchaseNum(inputItems, EPurchaseType.报损, goodsPk, false);
-                        InvoicingItem.DamagedMoney = this.GetPurchaseNum(inputItems, EPurchaseType.报损, goodsPk, false, true);
+                        InvoicingItem.DamagedNumber = this.GetPurchaseNum(inputItems, EPurchaseType.DamagedOrderType, goodsPk, false);
+                        InvoicingItem.DamagedMoney = this.GetPurchaseNum(inputItems, EPurchaseType.DamagedOrderType, goodsPk, false, true);
 
-                        InvoicingItem.UserNumber = this.GetPurchaseNum(inputItems, EPurchaseType.领用, goodsPk, false);
-                        InvoicingItem.UserMoney = this.GetPurchaseNum(inputItems, EPurchaseType.领用, goodsPk, false, true);
+                        InvoicingItem.UserNumber = this.GetPurchaseNum(inputItems, EPurchaseType.UseOrderType, goodsPk, false);
+                        InvoicingItem.UserMoney = this.GetPurchaseNum(inputItems, EPurchaseType.UseOrderType, goodsPk, false, true);
 
                         // Gift quantities and money come from the give columns of 入库 documents,
                         // not from a separate document type.
-                        InvoicingItem.GiveNumber = this.GetPurchaseNum(inputItems, EPurchaseType.入库, goodsPk, true);
-                        InvoicingItem.GiveMoney = this.GetPurchaseNum(inputItems, EPurchaseType.入库, goodsPk, true, true);
+                        InvoicingItem.GiveNumber = this.GetPurchaseNum(inputItems, EPurchaseType.InputOrderType, goodsPk, true);
+                        InvoicingItem.GiveMoney = this.GetPurchaseNum(inputItems, EPurchaseType.InputOrderType, goodsPk, true, true);
 
                         InvoicingItem.OffsetNumber = this.GetInventoryCost(checkItemList, goodsPk);
                         InvoicingItem.OffsetMoney = this.GetInventoryCost(checkItemList, goodsPk, true);

@@ -263,7 +263,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
             // Printing is refused when the report has no rows.
             if (ReportsDatas == null || this.ReportsDatas.Count == 0)
             {
-                SnackMessageHelper.ShowMessage("打印失败", "数据为空，无法打印");
+                MessageBoxHelper.ShowMessage("打印失败", "数据为空，无法打印");
                 return;
             }
             string Subtitle = "";
@@ -355,17 +355,17 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                                     continue;
                                 }
 
-                                model.InputNumber += GetInventorySummation(DbNewRecords, warehouseItem.pk, EInvRecordsType.InsertIn, wayType);
+                                model.InputNumber += GetInventorySummation(DbNewRecords, warehouseItem.pk, EInvRecordsType.InputType, wayType);
                                 model.SysNumber += model.InputNumber;
-                                model.ReturnNumber += GetInventorySummation(DbNewRecords, warehouseItem.pk, EInvRecordsType.ReturnIn, wayType);
-                                model.UserNumber += GetInventorySummation(DbNewRecords, warehouseItem.pk, EInvRecordsType.UserOut, wayType);
+                                model.ReturnNumber += GetInventorySummation(DbNewRecords, warehouseItem.pk, EInvRecordsType.ReturnType, wayType);
+                                model.UserNumber += GetInventorySummation(DbNewRecords, warehouseItem.pk, EInvRecordsType.UseType, wayType);
 
-                                model.OffsetNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.Stocktaking, wayType);
+                                model.OffsetNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.InventoryType, wayType);
 
-                                model.GiveNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.GiveOut, wayType);
-                                model.GiveMoney += GetInventoryMoney(DbNewRecords, warehouse, EInvRecordsType.GiveOut, wayType);
+                                model.GiveNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.GiveType, wayType);
+                                model.GiveMoney += GetInventoryMoney(DbNewRecords, warehouse, EInvRecordsType.GiveType, wayType);
 
-                                model.SysMoney += GetInventoryMoney(DbNewRecords, warehouse, EInvRecordsType.InsertIn, wayType);
+                                model.SysMoney += GetInventoryMoney(DbNewRecords, warehouse, EInvRecordsType.InputType, wayType);
 
                             }
                         }
@@ -374,17 +374,17 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                             var modelTemp = DbNewRecords.Where(e => e.i_warehouse == warehouse).OrderByDescending(e => e.pk).FirstOrDefault();
                             if (modelTemp != null)
                             {
-                                model.InputNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.InsertIn, wayType);
+                                model.InputNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.InputType, wayType);
                                 model.SysNumber += model.InputNumber;
-                                model.ReturnNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.ReturnIn, wayType);
-                                model.UserNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.UserOut, wayType);
+                                model.ReturnNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.ReturnType, wayType);
+                                model.UserNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.UseType, wayType);
 
-                                model.OffsetNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.Stocktaking, wayType);
+                                model.OffsetNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.InventoryType, wayType);
 
-                                model.GiveNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.GiveOut, wayType);
-                                model.GiveMoney += GetInventoryMoney(DbNewRecords, warehouse, EInvRecordsType.GiveOut, wayType);
+                                model.GiveNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.GiveType, wayType);
+                                model.GiveMoney += GetInventoryMoney(DbNewRecords, warehouse, EInvRecordsType.GiveType, wayType);
 
-                                model.SysMoney += GetInventoryMoney(DbNewRecords, warehouse, EInvRecordsType.InsertIn, wayType);
+                                model.SysMoney += GetInventoryMoney(DbNewRecords, warehouse, EInvRecordsType.InputType, wayType);
                             }
                         }
                     }

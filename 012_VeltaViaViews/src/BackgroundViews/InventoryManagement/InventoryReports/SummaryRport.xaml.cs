@@ -174,7 +174,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
         /// <summary>
         /// 选择采购入库单
         /// </summary>
-        public ElmeVia.Models.Model.PurchaseStorModelClass SelectPurchaseStorModel
+        public PurchaseStorModelClass SelectPurchaseStorModel
         {
             get { return _selectPurchaseStorModel; }
             set
@@ -444,33 +444,33 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                         {
                             // Quantities use the converted input number; money uses the storage
                             // money of the same lines.
-                            invModel.InputNumber = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.采购入库, good_id);
+                            invModel.InputNumber = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.InputOrderType, good_id);
 
                             // SysMoney temporarily holds the purchase money. It is divided into
                             // InputPrice below and only then replaced with the stock value, so
                             // these two steps must keep their order.
-                            invModel.SysMoney = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.采购入库, good_id, false, true);
+                            invModel.SysMoney = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.InputOrderType, good_id, false, true);
 
-                            invModel.ReturnNumber = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.采购退货, good_id);
+                            invModel.ReturnNumber = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.ReturnOrderType, good_id);
 
-                            invModel.ReturnMoney = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.采购退货, good_id, false, true);
-
-
-                            invModel.DamagedNumber = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.盘亏调整, good_id);
-
-                            invModel.DamagedMoney = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.盘亏调整, good_id, false, true);
+                            invModel.ReturnMoney = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.ReturnOrderType, good_id, false, true);
 
 
-                            invModel.UserNumber = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.盘赢调整, good_id);
+                            invModel.DamagedNumber = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.DamagedOrderType, good_id);
 
-                            invModel.UserMoney = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.盘赢调整, good_id, false, true);
+                            invModel.DamagedMoney = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.DamagedOrderType, good_id, false, true);
+
+
+                            invModel.UserNumber = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.UseOrderType, good_id);
+
+                            invModel.UserMoney = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.UseOrderType, good_id, false, true);
 
 
                             // Gift figures come from the same purchase document type, but from the
                             // gift quantity and gift money fields.
-                            invModel.GiveNumber = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.采购入库, good_id, true);
+                            invModel.GiveNumber = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.InputOrderType, good_id, true);
 
-                            invModel.GiveMoney = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.采购入库, good_id, true, true);
+                            invModel.GiveMoney = this.SumPurchaseStorItems(PurchaseStorItemModelList, EPurchaseType.InputOrderType, good_id, true, true);
 
 
                             // OffsetNumber and OffsetMoney add up the count differences of all
@@ -898,7 +898,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
             // the new ones load.
             if (PurchaseStorDatas == null)
             {
-                PurchaseStorDatas = new ObservableCollection<ElmeVia.Models.Model.PurchaseStorModelClass>();
+                PurchaseStorDatas = new ObservableCollection<PurchaseStorModelClass>();
             }
             else
             {

@@ -40,23 +40,23 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventorySettings
             List<mem_basic_parameter> inventoryParams = new List<mem_basic_parameter>();
 
             // 销售欠款提示
-            mem_basic_parameter oweSalesParam = GetCheckBoxParam(ConstantValue.SELLPURCHASESYSTEM_INVENTORYPARAMS_OWESALES, chbxOweSales);
+            mem_basic_parameter oweSalesParam = GetCheckBoxParam(Constants.SELLPURCHASESYSTEM_INVENTORYPARAMS_OWESALES, chbxOweSales);
             inventoryParams.Add(oweSalesParam);
 
             // 超标提示
-            mem_basic_parameter overrunWarnParam = GetCheckBoxParam(ConstantValue.SELLPURCHASESYSTEM_INVENTORYPARAMS_OVERRUNWARN, chbxOverrunWarn);
+            mem_basic_parameter overrunWarnParam = GetCheckBoxParam(Constants.SELLPURCHASESYSTEM_INVENTORYPARAMS_OVERRUNWARN, chbxOverrunWarn);
             inventoryParams.Add(overrunWarnParam);
 
             // 低于参考售价
-            mem_basic_parameter belowPriceParam = GetCheckBoxParam(ConstantValue.SELLPURCHASESYSTEM_INVENTORYPARAMS_BELOWPRICE, chbxBelowPrice);
+            mem_basic_parameter belowPriceParam = GetCheckBoxParam(Constants.SELLPURCHASESYSTEM_INVENTORYPARAMS_BELOWPRICE, chbxBelowPrice);
             inventoryParams.Add(belowPriceParam);
 
             // 记忆价格
-            mem_basic_parameter remaberPriceParam = GetCheckBoxParam(ConstantValue.SELLPURCHASESYSTEM_INVENTORYPARAMS_REMABERPRICE, chbxRemaberPrice);
+            mem_basic_parameter remaberPriceParam = GetCheckBoxParam(Constants.SELLPURCHASESYSTEM_INVENTORYPARAMS_REMABERPRICE, chbxRemaberPrice);
             inventoryParams.Add(remaberPriceParam);
 
             // 订货防恶意审核
-            mem_basic_parameter antiAuditParam = GetCheckBoxParam(ConstantValue.SELLPURCHASESYSTEM_INVENTORYPARAMS_ANTIAUDIT, chbxAntiAudit);
+            mem_basic_parameter antiAuditParam = GetCheckBoxParam(Constants.SELLPURCHASESYSTEM_INVENTORYPARAMS_ANTIAUDIT, chbxAntiAudit);
             inventoryParams.Add(antiAuditParam);
 
             rtn = SaveInventoryParams(inventoryParams);
@@ -64,7 +64,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventorySettings
             if (rtn == true)
             {
                 // 写入系统日志
-                LoggerBizHelper.WriteOperationLog("销售见面参数设置", ConstantValue.SELLPURCHASESYSTEM_INVENTORYPARAMS_MENUID);
+                LoggerBizHelper.WriteOperationLog("销售见面参数设置", Constants.SELLPURCHASESYSTEM_INVENTORYPARAMS_MENUID);
 
                 // 构建日志
                 string infoContent = String.Format("操作员[{0}]修改了销售进补货配置，操作员工号[{1}]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
@@ -92,7 +92,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventorySettings
         private void InitializeBaseParams()
         {
             // 通过菜单标识获取参数
-            List<mem_basic_parameter> paramList = BaseParamManager.Instance.GetBaseParameterList(ConstantValue.SELLPURCHASEPARAMS_MAC, ConstantValue.SELLPURCHASESYSTEM_INVENTORYPARAMS_MENUID);
+            List<mem_basic_parameter> paramList = BaseParamManager.Instance.GetBaseParameterList(Constants.SELLPURCHASEPARAMS_MAC, Constants.SELLPURCHASESYSTEM_INVENTORYPARAMS_MENUID);
             if (paramList == null || paramList.Count == 0)
             {
                 return;
@@ -103,23 +103,23 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventorySettings
                 switch (item.v_key)
                 {
                     // 欠款销售
-                    case ConstantValue.SELLPURCHASESYSTEM_INVENTORYPARAMS_OWESALES:
+                    case Constants.SELLPURCHASESYSTEM_INVENTORYPARAMS_OWESALES:
                         this.chbxOweSales.IsChecked = item.v_value == "true" ? true : false;
                         break;
                     // 超标提示
-                    case ConstantValue.SELLPURCHASESYSTEM_INVENTORYPARAMS_OVERRUNWARN:
+                    case Constants.SELLPURCHASESYSTEM_INVENTORYPARAMS_OVERRUNWARN:
                         this.chbxOverrunWarn.IsChecked = item.v_value == "true" ? true : false;
                         break;
                     // 低于参考售价
-                    case ConstantValue.SELLPURCHASESYSTEM_INVENTORYPARAMS_BELOWPRICE:
+                    case Constants.SELLPURCHASESYSTEM_INVENTORYPARAMS_BELOWPRICE:
                         this.chbxBelowPrice.IsChecked = item.v_value == "true" ? true : false;
                         break;
                     // 记忆价格
-                    case ConstantValue.SELLPURCHASESYSTEM_INVENTORYPARAMS_REMABERPRICE:
+                    case Constants.SELLPURCHASESYSTEM_INVENTORYPARAMS_REMABERPRICE:
                         this.chbxRemaberPrice.IsChecked = item.v_value == "true" ? true : false;
                         break;
                     // 防恶意审核
-                    case ConstantValue.SELLPURCHASESYSTEM_INVENTORYPARAMS_ANTIAUDIT:
+                    case Constants.SELLPURCHASESYSTEM_INVENTORYPARAMS_ANTIAUDIT:
                         this.chbxAntiAudit.IsChecked = item.v_value == "true" ? true : false;
                         break;
                 }
@@ -150,7 +150,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventorySettings
                 // 定义Entity
                 result = new mem_basic_parameter();
 
-                result.v_mac = ConstantValue.SELLPURCHASEPARAMS_MAC;
+                result.v_mac = Constants.SELLPURCHASEPARAMS_MAC;
                 result.v_key = key;
                 result.t_create_time = Convert.ToDateTime(DateTime.Now);
             }

@@ -230,7 +230,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         /// <summary>
         /// 当前操作类型
         /// </summary> 
-        EPurchaseType m_OperType = EPurchaseType.DamagedStor;
+        EPurchaseType m_OperType = EPurchaseType.DamagedOrderType;
 
         /// <summary>
         /// tab切换索引
@@ -568,7 +568,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // An audited or revoked document (state above 0) cannot take more goods.
             if (CurrentSelectOrder != null && CurrentSelectOrder.i_state > 0)
             {
-                QiPaoMessageBox.TzxMessage("保单单据已经审核，不允许修改编辑", "提示");
+                MessageBoxHelper.TzxMessage("保单单据已经审核，不允许修改编辑", "提示");
                 return;
             }
             #region 追加商品
@@ -676,7 +676,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 // prompts to audit, which also posts its stock.
                 if (CurrentSelectOrder == null)
                 {
-                    bool b = QiPaoMessageBox.TzxConfirm("正在保存单据？", "提示");
+                    bool b = MessageBoxHelper.TzxConfirm("正在保存单据？", "提示");
                     if (b)
                     {
                         KeepDocument_Pay(false);
@@ -684,7 +684,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 }
                 else if (CurrentSelectOrder.i_state == 0)
                 {
-                    bool b = QiPaoMessageBox.TzxConfirm("当前单据还未审核，是否现在审核？", "提示");
+                    bool b = MessageBoxHelper.TzxConfirm("当前单据还未审核，是否现在审核？", "提示");
                     if (b)
                     {
                         Stock_into_system(CurrentSelectOrder, 1);
@@ -724,13 +724,13 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // A warehouse is required because PackageOrderModel reads its pk and name.
             if (SelectWarehouseItem == null)
             {
-                QiPaoMessageBox.TzxMessage("仓库不能为空", "提示");
+                MessageBoxHelper.TzxMessage("仓库不能为空", "提示");
                 return;
             }
             //单据已经审核，不允许保存
             if (CurrentSelectOrder != null && CurrentSelectOrder.i_state > 0)
             {
-                QiPaoMessageBox.TzxMessage("保单单据已经审核，不允许修改编辑", "提示");
+                MessageBoxHelper.TzxMessage("保单单据已经审核，不允许修改编辑", "提示");
                 return;
             }
             bool isRepeal;
@@ -738,7 +738,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             isRepeal = IsContentChange();
             if (isRepeal)
             {
-                QiPaoMessageBox.TzxMessage("至少添加一项商品", "提示");
+                MessageBoxHelper.TzxMessage("至少添加一项商品", "提示");
             }
             else
             {
@@ -762,7 +762,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // Audit from the edit tab only applies to documents in state 0 or not yet saved.
             if (CurrentSelectOrder != null && CurrentSelectOrder.i_state > 0)
             {
-                QiPaoMessageBox.TzxMessage("保单单据已经审核，不允许修改编辑", "提示");
+                MessageBoxHelper.TzxMessage("保单单据已经审核，不允许修改编辑", "提示");
                 return;
             }
 
@@ -770,14 +770,14 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             isRepeal = IsContentChange();
             if (isRepeal)
             {
-                QiPaoMessageBox.TzxMessage("至少添加一项商品", "提示");
+                MessageBoxHelper.TzxMessage("至少添加一项商品", "提示");
                 return;
             }
             else if (CurrentSelectOrder == null)
             {
                 // An unsaved document has to be saved first. KeepDocument_Pay(true) saves and then
                 // audits without asking again.
-                bool isReAudit = QiPaoMessageBox.TzxConfirm("单据还没保存，是否进行保存在审批？", "提示");
+                bool isReAudit = MessageBoxHelper.TzxConfirm("单据还没保存，是否进行保存在审批？", "提示");
                 if (isReAudit == false)
                 {
                     return;
@@ -988,7 +988,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             // The fallback unit uses a conversion rate of 1.
             int number = 1;
-            LogHelper.WriteInfoLog(typeof(PurchaseDamagedIn), "开始初始化当前正在编辑的进货订单 InitSelectOrder");
+            LogHelper.WriteInfoLog(typeof(PurchaseDamagedOut), "开始初始化当前正在编辑的进货订单 InitSelectOrder");
             if (CurrentSelectOrder == null)
                 return;
             try
@@ -1062,10 +1062,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             catch (Exception ex)
             {
                 string errorMessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                LogHelper.WriteErrorLog(typeof(PurchaseDamagedIn), "初始化当前正编辑的进货时发生异常-->" + errorMessage, ex);
+                LogHelper.WriteErrorLog(typeof(PurchaseDamagedOut), "初始化当前正编辑的进货时发生异常-->" + errorMessage, ex);
             }
 
-            LogHelper.WriteInfoLog(typeof(PurchaseDamagedIn), "初始化当前正在编辑的进货订单成功 InitSelectOrder");
+            LogHelper.WriteInfoLog(typeof(PurchaseDamagedOut), "初始化当前正在编辑的进货订单成功 InitSelectOrder");
         }
 
         /// <summary>
@@ -1090,12 +1090,12 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // Saving is refused for audited or revoked documents.
             if (CurrentSelectOrder != null && CurrentSelectOrder.i_state > 0)
             {
-                QiPaoMessageBox.TzxMessage("单据已经审核，不允许保存", "提示");
+                MessageBoxHelper.TzxMessage("单据已经审核，不允许保存", "提示");
                 return;
             }
             if (InputGoodsDataSurces == null && InputGoodsDataSurces.Count == 0)
             {
-                QiPaoMessageBox.TzxMessage("至少添加一项商品", "提示");
+                MessageBoxHelper.TzxMessage("至少添加一项商品", "提示");
                 return;
             }
             #region 保存数据前的一些正确性验证
@@ -1110,7 +1110,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             if (newPageOriginInputData.Count == 0)
             {
-                QiPaoMessageBox.TzxMessage("至少添加一项商品", "提示");
+                MessageBoxHelper.TzxMessage("至少添加一项商品", "提示");
                 return;
             }
             int number = 0;
@@ -1128,7 +1128,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             }
             if (hadZeroInputNum)
             {
-                QiPaoMessageBox.TzxMessage("第" + number.ToString() + "行输入的数量为0,请输入其他非零值", "提示");
+                MessageBoxHelper.TzxMessage("第" + number.ToString() + "行输入的数量为0,请输入其他非零值", "提示");
                 return;
             }
 
@@ -1175,7 +1175,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 {
                     // After a plain save the user can audit at once. With reload set, the audit
                     // happens without asking.
-                    isRepeal = QiPaoMessageBox.TzxConfirm("单据保存成功，是否审核？", "提示");
+                    isRepeal = MessageBoxHelper.TzxConfirm("单据保存成功，是否审核？", "提示");
                     SystemLogger.InsertLoggerToSystem("操作日志", PublicVariables.CurrentUser.v_name + "保存并考核单据" + CurrentSelectOrder.v_no, 0);
                 }
                 else
@@ -1207,7 +1207,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             if (newPageOriginInputData.Count == 0)
             {
-                QiPaoMessageBox.TzxMessage("至少添加一项商品", "提示");
+                MessageBoxHelper.TzxMessage("至少添加一项商品", "提示");
                 return false;
             }
             int number = 0;
@@ -1223,7 +1223,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             }
             if (hadZeroInputNum)
             {
-                QiPaoMessageBox.TzxMessage("第" + number.ToString() + "行输入的数量为0,请输入其他非零值", "提示");
+                MessageBoxHelper.TzxMessage("第" + number.ToString() + "行输入的数量为0,请输入其他非零值", "提示");
                 return false;
             }
             return true;
@@ -1428,19 +1428,19 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                         case 1:
                             lbOrderStatus.Content = "已审核";
                             lbOrderStatus.Foreground = Brushes.Green;
-                            QiPaoMessageBox.TzxMessage("保存成功！", "提示");
+                            MessageBoxHelper.TzxMessage("保存成功！", "提示");
                             IsEditMode = false;
                             break;
                         case 2:
                             lbOrderStatus.Content = "已撤销";
                             lbOrderStatus.Foreground = Brushes.Red;
-                            QiPaoMessageBox.TzxMessage("撤销成功！", "提示");
+                            MessageBoxHelper.TzxMessage("撤销成功！", "提示");
                             IsEditMode = false;
                             break;
                         case 0:
                             lbOrderStatus.Content = "未审核";
                             lbOrderStatus.Foreground = Brushes.Red;
-                            QiPaoMessageBox.TzxMessage("保存成功！", "提示");
+                            MessageBoxHelper.TzxMessage("保存成功！", "提示");
                             break;
                         default:
                             break;
@@ -1485,7 +1485,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                                                                                             item.i_goods_pk.Value,
                                                                                             item.i_input_unit.Value,
                                                                                             conversion_num,//商品数量
-                                                                                            EInvRecordsType.Storage,
+                                                                                            EInvRecordsType.DamagedType,
                                                                                             item.pk,//审核完单据id
                                                                                             item.f_purchas_price.Value,//商品成本价
                                                                                             item.f_purchas_price.Value * conversion_num,
@@ -1505,7 +1505,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
     item.i_goods_pk.Value,
     item.i_input_unit.Value,
     -conversion_num,
-    EInvRecordsType.Storage,
+    EInvRecordsType.DamagedType,
     item.pk,
     item.f_purchas_price.Value,
     item.f_purchas_price.Value * conversion_num,
@@ -1530,22 +1530,22 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // Lines of an audited or revoked document cannot be removed.
             if (CurrentSelectOrder != null && CurrentSelectOrder.i_state > 0)
             {
-                QiPaoMessageBox.TzxMessage("保单单据已经审核，不允许修改编辑", "提示");
+                MessageBoxHelper.TzxMessage("保单单据已经审核，不允许修改编辑", "提示");
                 return;
             }
             if (SelectInputModel == null)
             {
-                QiPaoMessageBox.TzxMessage("请先选中明细项再执行该操作", "提示");
+                MessageBoxHelper.TzxMessage("请先选中明细项再执行该操作", "提示");
                 return;
             }
             // A blank row is only reported, never removed.
             if (SelectInputModel.CurrentObject == null || SelectInputModel.CurrentObject.pk == 0)
             {
-                QiPaoMessageBox.TzxMessage("选中项未设置商品对象，为空白行", "提示");
+                MessageBoxHelper.TzxMessage("选中项未设置商品对象，为空白行", "提示");
             }
             else
             {
-                bool isSure = QiPaoMessageBox.TzxConfirm("当前项不是空白项，你确定要执行删除选中项的操作？", "提示");
+                bool isSure = MessageBoxHelper.TzxConfirm("当前项不是空白项，你确定要执行删除选中项的操作？", "提示");
                 if (isSure == false)
                 {
                     return;
@@ -1587,7 +1587,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             isRepeal = IsContentChange();
             if (isRepeal)
             {
-                QiPaoMessageBox.TzxMessage("当前订单不存在可以导出的内容", "提示");
+                MessageBoxHelper.TzxMessage("当前订单不存在可以导出的内容", "提示");
             }
         }
 
@@ -1813,7 +1813,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             bool iSuccess = InventoryManager.Instance.UpdataPurchaseStor(SelectPurchaseStorModel);
             if (iSuccess)
             {
-                QiPaoMessageBox.TzxMessage("操作成功！", "提示");
+                MessageBoxHelper.TzxMessage("操作成功！", "提示");
                 dateStart.SelectedDate = DateTime.Now.AddDays(-7);
                 dateEnd.SelectedDate = DateTime.Now;
 
@@ -1834,12 +1834,12 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // The current edit page needs a warehouse before a document can be opened.
             if (SelectWarehouseItem == null || SelectWarehouseItem.v_name == "--请选择仓库--")
             {
-                QiPaoMessageBox.TzxMessage("仓库不能为空", "提示");
+                MessageBoxHelper.TzxMessage("仓库不能为空", "提示");
                 return;
             }
             if (SelectPurchaseStorModel == null)
             {
-                QiPaoMessageBox.TzxMessage("请先选择订单", "提示");
+                MessageBoxHelper.TzxMessage("请先选择订单", "提示");
                 return;
             }
 
@@ -1857,7 +1857,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             {
                 if (CurrentSelectOrder == null)
                 {
-                    bool b = QiPaoMessageBox.TzxConfirm("是否保存单据", "提示");
+                    bool b = MessageBoxHelper.TzxConfirm("是否保存单据", "提示");
                     if (b)
                     {
                         KeepDocument_Pay(false);
@@ -1884,18 +1884,18 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (SelectPurchaseStorModel == null)
             {
-                QiPaoMessageBox.TzxMessage("请先选择订单", "提示");
+                MessageBoxHelper.TzxMessage("请先选择订单", "提示");
                 return;
             }
 
             // Only state 0 documents can be audited from the preview tab.
             if (SelectPurchaseStorModel.i_state > 0)
             {
-                QiPaoMessageBox.TzxMessage("当前选中订单不可以审核调拨操作", "提示");
+                MessageBoxHelper.TzxMessage("当前选中订单不可以审核调拨操作", "提示");
                 return;
             }
             bool b = false;
-            b = QiPaoMessageBox.TzxConfirm("确定要审核当前订单吗？", "提示");
+            b = MessageBoxHelper.TzxConfirm("确定要审核当前订单吗？", "提示");
             if (b)
             {
                 Stock_into_system(SelectPurchaseStorModel, 1);
@@ -1913,17 +1913,17 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             if (SelectPurchaseStorModel == null)
             {
-                QiPaoMessageBox.TzxMessage("请先选择订单", "提示");
+                MessageBoxHelper.TzxMessage("请先选择订单", "提示");
                 return;
             }
             // Revoke is offered only for state 0. A revoked document's stock is not posted.
             if (SelectPurchaseStorModel.i_state > 0)
             {
-                QiPaoMessageBox.TzxMessage("当前选中订单不可以审核调拨操作", "提示");
+                MessageBoxHelper.TzxMessage("当前选中订单不可以审核调拨操作", "提示");
                 return;
             }
             bool b = false;
-            b = QiPaoMessageBox.TzxConfirm("确定要撤消当前订单吗？", "提示");
+            b = MessageBoxHelper.TzxConfirm("确定要撤消当前订单吗？", "提示");
             if (b)
             {
                 Stock_into_system(SelectPurchaseStorModel, 2);
@@ -1940,7 +1940,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (SelectPurchaseStorModel == null)
             {
-                QiPaoMessageBox.TzxMessage("请先选择订单", "提示");
+                MessageBoxHelper.TzxMessage("请先选择订单", "提示");
                 return;
             }
 
@@ -1948,11 +1948,11 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // for both states the posted quantities are reversed.
             if (SelectPurchaseStorModel.i_state == 0)
             {
-                QiPaoMessageBox.TzxMessage("当前选中订单不可以撤消操作", "提示");
+                MessageBoxHelper.TzxMessage("当前选中订单不可以撤消操作", "提示");
                 return;
             }
             bool b = false;
-            b = QiPaoMessageBox.TzxConfirm("重新审核当前订单吗？", "提示");
+            b = MessageBoxHelper.TzxConfirm("重新审核当前订单吗？", "提示");
             if (b)
             {
                 Stock_into_system(SelectPurchaseStorModel, 0);
@@ -1969,17 +1969,17 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (SelectPurchaseStorModel == null)
             {
-                QiPaoMessageBox.TzxMessage("请先选择订单", "提示");
+                MessageBoxHelper.TzxMessage("请先选择订单", "提示");
                 return;
             }
             // Only state 0 documents can be deleted.
             if (SelectPurchaseStorModel.i_state > 0)
             {
-                QiPaoMessageBox.TzxMessage("已审核的订单不允许删除", "提示");
+                MessageBoxHelper.TzxMessage("已审核的订单不允许删除", "提示");
                 return;
             }
             bool b = false;
-            b = QiPaoMessageBox.TzxConfirm("确定要删除当前订单吗？", "提示");
+            b = MessageBoxHelper.TzxConfirm("确定要删除当前订单吗？", "提示");
             if (b)
             {
                 string orderNo = SelectPurchaseStorModel.v_no;
@@ -1998,7 +1998,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                             CurrentSelectOrder = null;
                         }
                     }
-                    QiPaoMessageBox.TzxMessage("删除成功！", "提示");
+                    MessageBoxHelper.TzxMessage("删除成功！", "提示");
                     SystemLogger.InsertLoggerToSystem("操作日志", PublicVariables.CurrentUser.v_name + "在预览界面执行删除订单操作，订单号:" + orderNo, 0);
                     dateStart.SelectedDate = DateTime.Now.AddDays(-7);
                     dateEnd.SelectedDate = DateTime.Now;
@@ -2022,16 +2022,16 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             int type = 0;
             switch (m_OperType)
             {
-                case EPurchaseType.PurchaseBill:
+                case EPurchaseType.InputOrderType:
                     type = 0;
                     break;
-                case EPurchaseType.PurchaseStor:
+                case EPurchaseType.ReturnOrderType:
                     type = 1;
                     break;
-                case EPurchaseType.DamagedBill:
+                case EPurchaseType.UseOrderType:
                     type = 2;
                     break;
-                case EPurchaseType.DamagedStor:
+                case EPurchaseType.DamagedOrderType:
                     type = 3;
                     break;
                 default:
@@ -2049,7 +2049,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (PurchaseStorDatas == null || PurchaseStorDatas.Count == 0)
             {
-                QiPaoMessageBox.TzxMessage("没有可导出内容", "提示");
+                MessageBoxHelper.TzxMessage("没有可导出内容", "提示");
                 return;
             }
             // The header grid is exported as it is currently filtered.

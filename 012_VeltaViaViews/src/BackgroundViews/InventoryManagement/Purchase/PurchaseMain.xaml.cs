@@ -47,7 +47,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         private decimal _TotalGiveCount;
         private bool _IsEditMode = true;
         private inv_purchase_stor _CurrentPurchaseData = null;
-        private EPurchaseType _CurrentPurchaseType = EPurchaseType.入库;
+        private EPurchaseType _CurrentPurchaseType = EPurchaseType.InputOrderType;
         private int _CurrentPageIndex = 0;
         private ObservableCollection<inv_supplier_info> _SupplierDatasPreview;
         private inv_supplier_info _SelectSupplierItemPreview;
@@ -233,7 +233,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             WarehouseDatas = new ObservableCollection<inv_warehouse_info>();
             IsEditMode = true;
             _CurrentPurchaseData = null;
-            this._CurrentPurchaseType = EPurchaseType.入库;
+            this._CurrentPurchaseType = EPurchaseType.InputOrderType;
             this._CurrentPageIndex = 0;
             InitializeComponent();
         }
@@ -571,7 +571,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // Goods can only be added while the receipt is new or unconfirmed.
             if (this._CurrentPurchaseData != null && this._CurrentPurchaseData.i_state != null && this._CurrentPurchaseData.i_state > 0)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("该订单状态不能修改！");
+                MessageBoxHelper.Instance.ShowWarningMessage("该订单状态不能修改！");
                 return;
             }
             //1.获取已添加的商品 打开商品选择
@@ -664,19 +664,19 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // The placeholder warehouse named "请选择" counts as no warehouse.
             if (this.SelectWarehouseItem == null || this.SelectWarehouseItem.v_name =="请选择")
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请选择仓库信息！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请选择仓库信息！");
                 return;
             }
             if (this._CurrentPurchaseData != null && this._CurrentPurchaseData.i_state != null && this._CurrentPurchaseData.i_state > 0)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("该订单状态不能修改！");
+                MessageBoxHelper.Instance.ShowWarningMessage("该订单状态不能修改！");
                 return;
             }
             bool isLast = false;
             isLast = ValidateSubmitBalance();
             if (isLast)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请添加商品数据！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请添加商品数据！");
                 return;
             }
 
@@ -691,21 +691,21 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (this._CurrentPurchaseData != null && this._CurrentPurchaseData.i_state != null && this._CurrentPurchaseData.i_state > 0)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("该订单状态不能修改！");
+                MessageBoxHelper.Instance.ShowWarningMessage("该订单状态不能修改！");
                 return;
             }
             if (SelectInputModel == null)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请选择要删除的单据！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请选择要删除的单据！");
                 return;
             }
             if (SelectInputModel.CurrentObject == null || SelectInputModel.CurrentObject.pk == 0)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("数据为空不能删除！");
+                MessageBoxHelper.Instance.ShowWarningMessage("数据为空不能删除！");
                 return;
             }
 
-            bool isOk = ShowMessageHelper.Instance.ShowOKCanelMessage("是否确认删除数据？");
+            bool isOk = MessageBoxHelper.Instance.ShowOKCanelMessage("是否确认删除数据？");
             if (!isOk)
                 return;
             // Only a row that was already saved has a stored item; unsaved rows are just removed
@@ -745,7 +745,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             isLast = ValidateSubmitBalance();
             if (isLast)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请添加商品数据！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请添加商品数据！");
                 return;
             }
             // This exports the receipt list grid, not the goods grid on this tab.
@@ -822,7 +822,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             {
                 if (this._CurrentPurchaseData == null)
                 {
-                    bool IsOk = ShowMessageHelper.Instance.ShowOKCanelMessage("确定要保存该订单？");
+                    bool IsOk = MessageBoxHelper.Instance.ShowOKCanelMessage("确定要保存该订单？");
                     if (IsOk)
                     {
                         //添加保存方法
@@ -835,7 +835,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                     //修改状态
                     if (this._CurrentPurchaseData.i_state == 0)
                     {
-                        bool IsOk = ShowMessageHelper.Instance.ShowOKCanelMessage("确定要保存该订单？");
+                        bool IsOk = MessageBoxHelper.Instance.ShowOKCanelMessage("确定要保存该订单？");
                         if (IsOk)
                         {
                             UpdatePurchaseRecordState(this._CurrentPurchaseData, 1);
@@ -877,16 +877,16 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if(this.SelectPurchaseStorModel==null)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请选择要操作的数据！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请选择要操作的数据！");
                 return;
             }
             // Only unconfirmed receipts can be confirmed, voided or deleted.
             if (this.SelectPurchaseStorModel.i_state > 0)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("该订单状态不允许操作！");
+                MessageBoxHelper.Instance.ShowWarningMessage("该订单状态不允许操作！");
                 return;
             }
-            bool IsOk = ShowMessageHelper.Instance.ShowOKCanelMessage("是否确认了该订单已到货？");
+            bool IsOk = MessageBoxHelper.Instance.ShowOKCanelMessage("是否确认了该订单已到货？");
             if (IsOk)
             {
                 UpdatePurchaseRecordState(this.SelectPurchaseStorModel, 1);
@@ -905,15 +905,15 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (this.SelectPurchaseStorModel == null)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请选择要操作的数据！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请选择要操作的数据！");
                 return;
             }
             if (this.SelectPurchaseStorModel.i_state > 0)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("该订单状态不允许操作！");
+                MessageBoxHelper.Instance.ShowWarningMessage("该订单状态不允许操作！");
                 return;
             }
-            bool IsOk = ShowMessageHelper.Instance.ShowOKCanelMessage("是否作废该订单？");
+            bool IsOk = MessageBoxHelper.Instance.ShowOKCanelMessage("是否作废该订单？");
             if (IsOk)
             {
                 UpdatePurchaseRecordState(this.SelectPurchaseStorModel, 2);
@@ -931,17 +931,17 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (this.SelectPurchaseStorModel == null)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请选择要操作的数据！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请选择要操作的数据！");
                 return;
             }
             // Reverting resets the receipt to unconfirmed and reverses stock; reverting a voided
             // one also posts a reversal although void booked none.
             if (this.SelectPurchaseStorModel.i_state == 0)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("该订单未确认，无需撤销！");
+                MessageBoxHelper.Instance.ShowWarningMessage("该订单未确认，无需撤销！");
                 return;
             }
-            bool IsOk = ShowMessageHelper.Instance.ShowOKCanelMessage("是否撤销该订单操作？");
+            bool IsOk = MessageBoxHelper.Instance.ShowOKCanelMessage("是否撤销该订单操作？");
             if (IsOk)
             {
                 UpdatePurchaseRecordState(this.SelectPurchaseStorModel, 0);
@@ -959,15 +959,15 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (this.SelectPurchaseStorModel == null)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请选择要删除的数据！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请选择要删除的数据！");
                 return;
             }
             if (this.SelectPurchaseStorModel.i_state > 0)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("该订单状态不允许删除！");
+                MessageBoxHelper.Instance.ShowWarningMessage("该订单状态不允许删除！");
                 return;
             }
-            bool IsOk = ShowMessageHelper.Instance.ShowOKCanelMessage("是否删除该订单？");
+            bool IsOk = MessageBoxHelper.Instance.ShowOKCanelMessage("是否删除该订单？");
             if (!IsOk)
                 return;
             string purno = this.SelectPurchaseStorModel.v_no;
@@ -981,7 +981,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 {
                     this._CurrentPurchaseData = null;
                 }
-                ShowMessageHelper.Instance.ShowWarningMessage("删除数据成功！");
+                MessageBoxHelper.Instance.ShowWarningMessage("删除数据成功！");
                 //记录日志
                 string content = string.Format("「{0}」{1} 操作删除了采购单号为「{2}」 ", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, purno);
                 SystemLogger.InsertLoggerToSystem("操作员操作记录", content);
@@ -1009,16 +1009,16 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             int type = 0;
             switch (this._CurrentPurchaseType)
             {
-                case EPurchaseType.入库:
+                case EPurchaseType.InputOrderType:
                     type = 0;
                     break;
-                case EPurchaseType.采购退货:
+                case EPurchaseType.ReturnOrderType:
                     type = 1;
                     break;
-                case EPurchaseType.调拨:
+                case EPurchaseType.UseOrderType:
                     type = 2;
                     break;
-                case EPurchaseType.调拨退回:
+                case EPurchaseType.DamagedOrderType:
                     type = 3;
                     break;
             }
@@ -1246,12 +1246,12 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // read-only.
             if (this._CurrentPurchaseData != null && this._CurrentPurchaseData.i_state > 0)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("该订单状态不能保存！");
+                MessageBoxHelper.Instance.ShowWarningMessage("该订单状态不能保存！");
                 return;
             }
             if (this.InputGoodsDataSurces == null || this.InputGoodsDataSurces.Count == 0)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请添加商品数据！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请添加商品数据！");
                 return;
             }
             //获取商品数据判断是否
@@ -1265,7 +1265,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             //为空进行判断
             if (addedGoodsList.Count == 0)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请添加商品数据！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请添加商品数据！");
                 return;
             }
             int order = 0;
@@ -1283,7 +1283,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             }
             if (isOrderAdd)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("第" + order.ToString() + "个商品入库数量不能为0！");
+                MessageBoxHelper.Instance.ShowWarningMessage("第" + order.ToString() + "个商品入库数量不能为0！");
                 return;
             }
 
@@ -1320,7 +1320,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 if (!isHiden)
                 {
                     //订单确认
-                    IsOk = ShowMessageHelper.Instance.ShowOKCanelMessage("确定要确认订单吗？");
+                    IsOk = MessageBoxHelper.Instance.ShowOKCanelMessage("确定要确认订单吗？");
                     string content = string.Format("「{0}」{1} 操作保存了入库单号为「{2}」", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, this._CurrentPurchaseData.v_no);
                     SystemLogger.InsertLoggerToSystem("操作员操作记录", content);
                 }
@@ -1387,7 +1387,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             addedGoodsList.Remove(gis);
             if (addedGoodsList.Count == 0)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请添加商品数据！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请添加商品数据！");
                 return false;
             }
             int order = 0;
@@ -1403,7 +1403,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             }
             if (isOrderAdd)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("第" + order.ToString() + "个商品入库数量不能为0！");
+                MessageBoxHelper.Instance.ShowWarningMessage("第" + order.ToString() + "个商品入库数量不能为0！");
                 return false;
             }
             return true;
@@ -1575,19 +1575,19 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                             //	未确认 =0   已确认 =1   已作废 = 2
                             this.lbOrderStatus.Content = "已确认";
                             this.lbOrderStatus.Foreground = Brushes.Green;
-                            ShowMessageHelper.Instance.ShowWarningMessage("订单已确认！");
+                            MessageBoxHelper.Instance.ShowWarningMessage("订单已确认！");
                             this.IsEditMode = false;
                             break;
                         case 2:
                             this.lbOrderStatus.Content = "已作废";
                             this.lbOrderStatus.Foreground = Brushes.Red;
-                            ShowMessageHelper.Instance.ShowWarningMessage("订单已作废！");
+                            MessageBoxHelper.Instance.ShowWarningMessage("订单已作废！");
                             this.IsEditMode = false;
                             break;
                         case 0:
                             this.lbOrderStatus.Content = "未确认";
                             this.lbOrderStatus.Foreground = Brushes.Red;
-                            ShowMessageHelper.Instance.ShowWarningMessage("订单已撤销确认！");
+                            MessageBoxHelper.Instance.ShowWarningMessage("订单已撤销确认！");
                             this.IsEditMode = true;
                             break;
                     }
@@ -1629,7 +1629,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 if (!isDelete)
                 {
                     InventoryRecordHelper.ChangeInvertoryRecord(item.v_stor_no,
-                        mode.i_warehouse_pk.Value, item.i_goods_pk.Value, item.i_input_unit.Value, purNum, GarviTro.BLL.InventoryManagement.EInvRecordsType.入库,
+                        mode.i_warehouse_pk.Value, item.i_goods_pk.Value, item.i_input_unit.Value, purNum, GarviTro.BLL.InventoryManagement.EInvRecordsType.InputType,
                      item.pk, item.f_purchas_price.Value, item.f_purchas_price.Value * purNum, "", item.v_goods_info);
                 }
                 else
@@ -1637,22 +1637,22 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                     // Reverting books the same quantity negated, with the same record type, rather
                     // than deleting the earlier stock record.
                     InventoryRecordHelper.ChangeInvertoryRecord(item.v_stor_no,
-                       mode.i_warehouse_pk.Value, item.i_goods_pk.Value, item.i_input_unit.Value, 0-purNum, GarviTro.BLL.InventoryManagement.EInvRecordsType.入库,
+                       mode.i_warehouse_pk.Value, item.i_goods_pk.Value, item.i_input_unit.Value, 0-purNum, GarviTro.BLL.InventoryManagement.EInvRecordsType.InputType,
                     item.pk, item.f_purchas_price.Value, item.f_purchas_price.Value * purNum, "", item.v_goods_info);
                 }
-                // Free extras are booked as a separate movement of type 入库赠送 using
+                // Free extras are booked as a separate stock-in movement (InputType) using
                 // f_give_conv_num, the give quantity already converted to base units.
                 purNum = item.f_give_conv_num.Value;
                 if (!isDelete)
                 {
                     InventoryRecordHelper.ChangeInvertoryRecord(item.v_stor_no,
-                        mode.i_warehouse_pk.Value, item.i_goods_pk.Value, item.i_input_unit.Value, purNum, GarviTro.BLL.InventoryManagement.EInvRecordsType.入库赠送,
+                        mode.i_warehouse_pk.Value, item.i_goods_pk.Value, item.i_input_unit.Value, purNum, GarviTro.BLL.InventoryManagement.EInvRecordsType.InputType,
                      item.pk, item.f_purchas_price.Value, item.f_give_money.Value, "", item.v_goods_info);
                 }
                 else
                 {
                     InventoryRecordHelper.ChangeInvertoryRecord(item.v_stor_no,
-                       mode.i_warehouse_pk.Value, item.i_goods_pk.Value, item.i_input_unit.Value, 0-purNum, GarviTro.BLL.InventoryManagement.EInvRecordsType.入库赠送,
+                       mode.i_warehouse_pk.Value, item.i_goods_pk.Value, item.i_input_unit.Value, 0-purNum, GarviTro.BLL.InventoryManagement.EInvRecordsType.InputType,
                     item.pk, item.f_purchas_price.Value, item.f_purchas_price.Value*purNum, "", item.v_goods_info);
                 }
             }
@@ -1925,7 +1925,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if(this.PurchaseStorDatas==null|| this.PurchaseStorDatas.Count==0)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请检查数据是否存在！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请检查数据是否存在！");
                 return;
             }
 
@@ -1955,7 +1955,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if(this.SelectPurchaseStorModel==null)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请选择需要展示的数据！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请选择需要展示的数据！");
                 return;
             }
             List<PurchaseInputModel> addedGoodsList = this.InputGoodsDataSurces.ToList();
@@ -1969,7 +1969,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 // them.
                 if (this._CurrentPurchaseData == null)
                 {
-                    bool isOk = ShowMessageHelper.Instance.ShowOKCanelMessage("确定要保存该订单？");
+                    bool isOk = MessageBoxHelper.Instance.ShowOKCanelMessage("确定要保存该订单？");
                     if (isOk)
                     {
                         Save(false);
@@ -2074,24 +2074,24 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (this.SelectWarehouseItem == null || this.SelectWarehouseItem.v_name == "请选择")
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请选择仓库信息！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请选择仓库信息！");
                 return;
             }
             if (this._CurrentPurchaseData != null && this._CurrentPurchaseData.i_state > 0)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("该订单状态不能修改！");
+                MessageBoxHelper.Instance.ShowWarningMessage("该订单状态不能修改！");
                 return;
             }
             bool isLast = false;
             isLast = ValidateSubmitBalance();
             if (isLast)
             {
-                ShowMessageHelper.Instance.ShowWarningMessage("请添加商品数据！");
+                MessageBoxHelper.Instance.ShowWarningMessage("请添加商品数据！");
                 return;
             }
             if (this._CurrentPurchaseData == null)
             {
-                bool isBool = ShowMessageHelper.Instance.ShowOKCanelMessage("确定要审核订单？");
+                bool isBool = MessageBoxHelper.Instance.ShowOKCanelMessage("确定要审核订单？");
                 if (!isBool)
                     return;
                 // A new receipt is checked for zero quantities, then saved and confirmed in one

@@ -114,7 +114,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             this.WarehouseDatas = new ObservableCollection<inv_warehouse_info>();
             this.IsEditMode = true;
             _modifyPurchaseStorModel = null;
-            this._currentInputType = EPurchaseType.Purchase_1;
+            this._currentInputType = EPurchaseType.InputOrderType;
             this._selectTabIndex = 0;
             InitializeComponent();
         }
@@ -1270,7 +1270,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                         item.i_goods_pk.Value,
                         item.i_input_unit.Value,
                         currentMix,
-                        EInvRecordsType.Purchase_1,
+                        EInvRecordsType.ReturnType,
                         item.pk,
                         item.f_purchas_price.Value,
                         (item.f_purchas_price.Value) * (currentMix),
@@ -1290,7 +1290,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                         item.i_goods_pk.Value,
                         item.i_input_unit.Value,
                         -currentMix,
-                        EInvRecordsType.Purchase_1,
+                        EInvRecordsType.ReturnType,
                         item.pk,
                         item.f_purchas_price.Value,
                         (item.f_purchas_price.Value) * (currentMix),
@@ -1580,16 +1580,16 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             int inputType = 0;
             switch (this._currentInputType)
             {
-                case EPurchaseType.Purchase_1:
+                case EPurchaseType.InputOrderType:
                     inputType = 0;
                     break;
-                case EPurchaseType.PurchaseDebt_2:
+                case EPurchaseType.ReturnOrderType:
                     inputType = 1;
                     break;
-                case EPurchaseType.PurchaseReturn_4:
+                case EPurchaseType.UseOrderType:
                     inputType = 2;
                     break;
-                case EPurchaseType.Allocation_6:
+                case EPurchaseType.DamagedOrderType:
                     inputType = 3;
                     break;
             }

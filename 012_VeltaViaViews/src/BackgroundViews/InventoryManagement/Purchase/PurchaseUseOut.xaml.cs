@@ -299,7 +299,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             _currentPurchaseModel = null;
 
-            cType = EPurchaseType.Common;
+            cType = EPurchaseType.UseOrderType;
 
             mark = 0;
         }
@@ -326,7 +326,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             string _string = string.Format("{0}/{1}查看了领用出库单列表", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
 
-            SystemLogger.InsertLoggerToSystem(ELoggerType.Operation.ToString(), _string);
+            SystemLogger.InsertLoggerToSystem(Constants.Operation.ToString(), _string);
 
             tabPurchase.SelectedIndex = 1;
         }
@@ -646,13 +646,13 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // Rows of an audited document cannot be removed.
             if (_currentPurchaseModel != null && _currentPurchaseModel.i_state > 0)
             {
-                RemindWindow.ShowTipMsg("单据已经通过审核，不能再进行修改！", "提示");
+                MessageBoxHelper.ShowTipMsg("单据已经通过审核，不能再进行修改！", "提示");
             }
             else
             {
                 if (SelectInputModel == null)
                 {
-                    RemindWindow.ShowTipMsg("请选择要删除的行", "提示");
+                    MessageBoxHelper.ShowTipMsg("请选择要删除的行", "提示");
                     return;
                 }
 
@@ -660,11 +660,11 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 // deleted.
                 if (SelectInputModel.CurrentObject == null || SelectInputModel.CurrentObject.pk == 0)
                 {
-                    RemindWindow.ShowTipMsg("请选择要删除的行", "提示");
+                    MessageBoxHelper.ShowTipMsg("请选择要删除的行", "提示");
                     return;
                 }
 
-                bool flag = RemindWindow.ShowQuestionMsg("确认是否删除？", "提示");
+                bool flag = MessageBoxHelper.ShowQuestionMsg("确认是否删除？", "提示");
 
                 if (!flag)
                     return;
@@ -679,7 +679,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
                     string _string = string.Format("{0}/{1}删除了{2}中的商品{3}（{4}）", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, _purchase_stor_item.v_no, _purchase_stor_item.v_goods_info, _purchase_stor_item.v_stor_no);
 
-                    SystemLogger.InsertLoggerToSystem(ELoggerType.Operation.ToString(), _string);
+                    SystemLogger.InsertLoggerToSystem(Constants.Operation.ToString(), _string);
                 }
 
                 InputGoodsDataSurces.Remove(SelectInputModel);
@@ -711,7 +711,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             if (_temp)
             {
-                RemindWindow.ShowTipMsg("商品数据为空，请先添加商品！", "提示");
+                MessageBoxHelper.ShowTipMsg("商品数据为空，请先添加商品！", "提示");
             }
         }
 
@@ -786,7 +786,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             if (_temp)
             {
-                RemindWindow.ShowTipMsg("商品数据为空，请先添加商品！", "提示");
+                MessageBoxHelper.ShowTipMsg("商品数据为空，请先添加商品！", "提示");
                 return;
             }
 
@@ -796,24 +796,24 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 // offered for audit before being cleared.
                 if (_currentPurchaseModel == null)
                 {
-                    _temp = RemindWindow.ShowQuestionMsg("当前单据尚未保存，是否保存？", "提示");
+                    _temp = MessageBoxHelper.ShowQuestionMsg("当前单据尚未保存，是否保存？", "提示");
 
                     if (_temp)
                     {
                         FixedPurchaseStor(false);
 
-                        SystemLogger.InsertLoggerToSystem(ELoggerType.Operation.ToString(), "新增单据前保存了当前领用出库单");
+                        SystemLogger.InsertLoggerToSystem(Constants.Operation.ToString(), "新增单据前保存了当前领用出库单");
                     }
                 }
                 else if (_currentPurchaseModel.i_state == 0)
                 {
-                    _temp = RemindWindow.ShowQuestionMsg("当前单据尚未审核，是否审核？", "提示");
+                    _temp = MessageBoxHelper.ShowQuestionMsg("当前单据尚未审核，是否审核？", "提示");
 
                     if (_temp)
                     {
                         ExchangeInventoryNum(_currentPurchaseModel, 1);
 
-                        SystemLogger.InsertLoggerToSystem(ELoggerType.Operation.ToString(), PublicVariables.CurrentUser.v_name + "审核了领用出库单:" + _currentPurchaseModel.v_no);
+                        SystemLogger.InsertLoggerToSystem(Constants.Operation.ToString(), PublicVariables.CurrentUser.v_name + "审核了领用出库单:" + _currentPurchaseModel.v_no);
                     }
                 }
             }
@@ -855,7 +855,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (_currentPurchaseModel != null && _currentPurchaseModel.i_state > 0)
             {
-                RemindWindow.ShowTipMsg("单据已经通过审核，不能再进行修改！", "提示");
+                MessageBoxHelper.ShowTipMsg("单据已经通过审核，不能再进行修改！", "提示");
                 return;
             }
             //默认成数量
@@ -977,14 +977,14 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             //检查是否选择仓库
             if (SelectWarehouseItem == null)
             {
-                RemindWindow.ShowTipMsg("请先选择仓库！", "提示");
+                MessageBoxHelper.ShowTipMsg("请先选择仓库！", "提示");
                 return;
             }
 
             //当前选中的是已经审核的单据就不能修改
             if (_currentPurchaseModel != null && _currentPurchaseModel.i_state > 0)
             {
-                RemindWindow.ShowTipMsg("单据已经通过审核，不能再进行修改！", "提示");
+                MessageBoxHelper.ShowTipMsg("单据已经通过审核，不能再进行修改！", "提示");
                 return;
             }
 
@@ -996,7 +996,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             if (_flag)
             {
-                RemindWindow.ShowTipMsg("商品数据为空，请先添加商品！", "提示");
+                MessageBoxHelper.ShowTipMsg("商品数据为空，请先添加商品！", "提示");
                 return;
             }
 
@@ -1006,7 +1006,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             {
                 _str = string.Format("{0}/{1}添加了{2}入库单", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, _currentPurchaseModel.v_no);
 
-                SystemLogger.InsertLoggerToSystem(ELoggerType.Operation.ToString(), _str);
+                SystemLogger.InsertLoggerToSystem(Constants.Operation.ToString(), _str);
             }
         }
 
@@ -1021,7 +1021,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             //当前选中的是已经审核的单据就不能修改
             if (_currentPurchaseModel != null && _currentPurchaseModel.i_state > 0)
             {
-                RemindWindow.ShowTipMsg("单据已经通过审核，不能再进行修改！", "提示");
+                MessageBoxHelper.ShowTipMsg("单据已经通过审核，不能再进行修改！", "提示");
                 return;
             }
 
@@ -1031,7 +1031,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             if (_temp)
             {
-                RemindWindow.ShowTipMsg("商品数据为空，请先添加商品！", "提示");
+                MessageBoxHelper.ShowTipMsg("商品数据为空，请先添加商品！", "提示");
                 return;
             }
 
@@ -1042,7 +1042,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             if (_currentPurchaseModel == null)
             {
                 //确认审核
-                _temp = RemindWindow.ShowQuestionMsg("确定要审核吗？", "提示");
+                _temp = MessageBoxHelper.ShowQuestionMsg("确定要审核吗？", "提示");
 
                 if (_temp == false)
                 {
@@ -1063,7 +1063,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 {
                     string _string = string.Format("{0}/{1}审核了{2}采购入库", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, _currentPurchaseModel.v_no);
 
-                    SystemLogger.InsertLoggerToSystem(ELoggerType.Operation.ToString(), _string);
+                    SystemLogger.InsertLoggerToSystem(Constants.Operation.ToString(), _string);
                 }
             }
             else
@@ -1090,18 +1090,18 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (SelectPurchaseStorModel == null)
             {
-                RemindWindow.ShowTipMsg("单据为空，删除失败！", "提示");
+                MessageBoxHelper.ShowTipMsg("单据为空，删除失败！", "提示");
                 return;
             }
 
             // Audited or voided documents cannot be deleted.
             if (SelectPurchaseStorModel.i_state > 0)
             {
-                RemindWindow.ShowTipMsg("单据已通过审核，不能删除！", "提示");
+                MessageBoxHelper.ShowTipMsg("单据已通过审核，不能删除！", "提示");
                 return;
             }
 
-            var isAlert = RemindWindow.ShowQuestionMsg("确定要删除吗？", "提示");
+            var isAlert = MessageBoxHelper.ShowQuestionMsg("确定要删除吗？", "提示");
 
             if (!isAlert)
                 return;
@@ -1118,11 +1118,11 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 {
                     _currentPurchaseModel = null;
                 }
-                RemindWindow.ShowTipMsg("删除成功！", "提示");
+                MessageBoxHelper.ShowTipMsg("删除成功！", "提示");
 
                 _string = string.Format("{0}/{1}删除了{2}入库单", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, _string);
 
-                SystemLogger.InsertLoggerToSystem(ELoggerType.Operation.ToString(), _string);
+                SystemLogger.InsertLoggerToSystem(Constants.Operation.ToString(), _string);
 
                 dateStart.SelectedDate = DateTime.Now.AddDays(-7);
                 dateEnd.SelectedDate = DateTime.Now;
@@ -1141,7 +1141,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (PurchaseStorDatas == null || PurchaseStorDatas.Count == 0)
             {
-                RemindWindow.ShowTipMsg("数据为空，导出失败！", "提示");
+                MessageBoxHelper.ShowTipMsg("数据为空，导出失败！", "提示");
                 return;
             }
 
@@ -1164,7 +1164,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             string _temp = string.Format("{0}对采购单导出Excel", PublicVariables.CurrentUser.v_name);
 
-            SystemLogger.InsertLoggerToSystem(ELoggerType.Operation.ToString(), _temp);
+            SystemLogger.InsertLoggerToSystem(Constants.Operation.ToString(), _temp);
         }
 
         /// <summary>
@@ -1332,7 +1332,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 workbook.Write(fs);
                 fs.Close();
 
-                RemindWindow.ShowTipMsg("表格导出成功！", "提示");
+                MessageBoxHelper.ShowTipMsg("表格导出成功！", "提示");
             }
             catch (Exception ex)
             {
@@ -1649,25 +1649,25 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (SelectPurchaseStorModel == null)
             {
-                RemindWindow.ShowTipMsg("请选择单据后再审核。", "提示");
+                MessageBoxHelper.ShowTipMsg("请选择单据后再审核。", "提示");
                 return;
             }
 
             //当前选中的是已经审核的单据就不能修改
             if (SelectPurchaseStorModel.i_state > 0)
             {
-                RemindWindow.ShowTipMsg("单据已经通过审核，不能再进行修改！", "提示");
+                MessageBoxHelper.ShowTipMsg("单据已经通过审核，不能再进行修改！", "提示");
                 return;
             }
 
-            var isAlert = RemindWindow.ShowQuestionMsg("确定要审核吗？", "提示");
+            var isAlert = MessageBoxHelper.ShowQuestionMsg("确定要审核吗？", "提示");
             if (isAlert)
             {
                 ExchangeInventoryNum(SelectPurchaseStorModel, 1);
 
                 string _string = string.Format("{0}/{1}审核了{2}采购入库", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectPurchaseStorModel.v_no);
 
-                SystemLogger.InsertLoggerToSystem(ELoggerType.Operation.ToString(), _string);
+                SystemLogger.InsertLoggerToSystem(Constants.Operation.ToString(), _string);
             }
         }
 
@@ -1684,13 +1684,13 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // The "所有仓库" entry is not a real warehouse and is rejected.
             if (SelectWarehouseItem == null || SelectWarehouseItem.v_name == "所有仓库")
             {
-                RemindWindow.ShowTipMsg("请先选择仓库！", "提示");
+                MessageBoxHelper.ShowTipMsg("请先选择仓库！", "提示");
                 return;
             }
 
             if (SelectPurchaseStorModel == null)
             {
-                RemindWindow.ShowTipMsg("请先选择单据！", "提示");
+                MessageBoxHelper.ShowTipMsg("请先选择单据！", "提示");
                 return;
             }
 
@@ -1707,7 +1707,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             {
                 if (_currentPurchaseModel == null)
                 {
-                    bool isSave = RemindWindow.ShowQuestionMsg("当前单据尚未保存，是否保存？", "提示");
+                    bool isSave = MessageBoxHelper.ShowQuestionMsg("当前单据尚未保存，是否保存？", "提示");
 
                     if (isSave)
                     {
@@ -2012,13 +2012,13 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (_currentPurchaseModel != null && _currentPurchaseModel.i_state > 0)
             {
-                RemindWindow.ShowTipMsg("单据已经通过审核，不能再进行修改！", "提示");
+                MessageBoxHelper.ShowTipMsg("单据已经通过审核，不能再进行修改！", "提示");
                 return;
             }
 
             if (InputGoodsDataSurces == null && InputGoodsDataSurces.Count == 0)
             {
-                RemindWindow.ShowTipMsg("数据为空，保存失败！", "提示");
+                MessageBoxHelper.ShowTipMsg("数据为空，保存失败！", "提示");
                 return;
             }
 
@@ -2031,7 +2031,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             if (datas.Count == 0)
             {
-                RemindWindow.ShowTipMsg("数据为空，保存失败！", "提示");
+                MessageBoxHelper.ShowTipMsg("数据为空，保存失败！", "提示");
                 return;
             }
 
@@ -2052,7 +2052,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             if (flag)
             {
-                RemindWindow.ShowTipMsg("第" + num.ToString() + "行，数量没有输入，保存失败", "提示");
+                MessageBoxHelper.ShowTipMsg("第" + num.ToString() + "行，数量没有输入，保存失败", "提示");
                 return;
             }
 
@@ -2073,7 +2073,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             if (flag1)
             {
-                RemindWindow.ShowTipMsg("第" + num1.ToString() + "行，请选择员工", "提示");
+                MessageBoxHelper.ShowTipMsg("第" + num1.ToString() + "行，请选择员工", "提示");
                 return;
             }
 
@@ -2117,9 +2117,9 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 // button saves and audits in one step.
                 if (!isAffiliated)
                 {
-                    isAdd = RemindWindow.ShowQuestionMsg("是否现在审核？", "提示");
+                    isAdd = MessageBoxHelper.ShowQuestionMsg("是否现在审核？", "提示");
 
-                    SystemLogger.InsertLoggerToSystem(ELoggerType.Operation.ToString(), PublicVariables.CurrentUser.v_name + "成功保存采购单:" + _currentPurchaseModel.v_no);
+                    SystemLogger.InsertLoggerToSystem(Constants.Operation.ToString(), PublicVariables.CurrentUser.v_name + "成功保存采购单:" + _currentPurchaseModel.v_no);
                 }
                 else
                 {
@@ -2316,19 +2316,19 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                         case 1:
                             lbOrderStatus.Content = "已审核";
                             lbOrderStatus.Foreground = Brushes.Green;
-                            RemindWindow.ShowTipMsg("库存变化已通过审核！", "提示");
+                            MessageBoxHelper.ShowTipMsg("库存变化已通过审核！", "提示");
                             IsEditMode = false;
                             break;
                         case 2:
                             lbOrderStatus.Content = "已退货";
                             lbOrderStatus.Foreground = Brushes.Red;
-                            RemindWindow.ShowTipMsg("库存变化已销审！", "提示");
+                            MessageBoxHelper.ShowTipMsg("库存变化已销审！", "提示");
                             IsEditMode = false;
                             break;
                         case 0:
                             lbOrderStatus.Content = "未审核";
                             lbOrderStatus.Foreground = Brushes.Red;
-                            RemindWindow.ShowTipMsg("库存变化已反审核！", "提示");
+                            MessageBoxHelper.ShowTipMsg("库存变化已反审核！", "提示");
                             IsEditMode = true;
                             break;
                         default:
@@ -2383,13 +2383,13 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 {
                     // Called once per saved item line, so stock changes match the lines stored in
                     // the database, not the rows shown in the grid.
-                    InventoryRecordHelper.ChangeInvertoryRecord(item.v_stor_no, model.i_warehouse_pk.Value, item.i_goods_pk.Value, item.i_input_unit.Value, _conv_num, EInvRecordsType.Purchase, item.pk, item.f_purchas_price.Value, item.f_purchas_price.Value * _conv_num, "", item.v_goods_info, "", "");
+                    InventoryRecordHelper.ChangeInvertoryRecord(item.v_stor_no, model.i_warehouse_pk.Value, item.i_goods_pk.Value, item.i_input_unit.Value, _conv_num, EInvRecordsType.UseType, item.pk, item.f_purchas_price.Value, item.f_purchas_price.Value * _conv_num, "", item.v_goods_info, "", "");
                 }
                 else
                 {
                     // The quantity is negated to undo the earlier audit, while the amount argument
                     // stays positive.
-                    InventoryRecordHelper.ChangeInvertoryRecord(item.v_stor_no, model.i_warehouse_pk.Value, item.i_goods_pk.Value, item.i_input_unit.Value, -_conv_num, EInvRecordsType.Purchase, item.pk, item.f_purchas_price.Value, item.f_purchas_price.Value * _conv_num, "", item.v_goods_info, "", "");
+                    InventoryRecordHelper.ChangeInvertoryRecord(item.v_stor_no, model.i_warehouse_pk.Value, item.i_goods_pk.Value, item.i_input_unit.Value, -_conv_num, EInvRecordsType.UseType, item.pk, item.f_purchas_price.Value, item.f_purchas_price.Value * _conv_num, "", item.v_goods_info, "", "");
                 }
             }
         }
@@ -2444,7 +2444,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // Audit needs at least one real line, and every real line needs a non-zero quantity.
             if (datas.Count == 0)
             {
-                RemindWindow.ShowTipMsg("数据为空，审核失败！", "提示");
+                MessageBoxHelper.ShowTipMsg("数据为空，审核失败！", "提示");
                 return false;
             }
 
@@ -2463,7 +2463,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             if (flag)
             {
-                RemindWindow.ShowTipMsg("第" + num.ToString() + "行，数量没有输入，保存失败", "提示");
+                MessageBoxHelper.ShowTipMsg("第" + num.ToString() + "行，数量没有输入，保存失败", "提示");
                 return false;
             }
 
@@ -2755,7 +2755,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             if (_suc)
             {
-                RemindWindow.ShowTipMsg("操作成功！", "提示");
+                MessageBoxHelper.ShowTipMsg("操作成功！", "提示");
 
                 dateStart.SelectedDate = DateTime.Now.AddDays(-7);
                 dateEnd.SelectedDate = DateTime.Now;
@@ -3044,17 +3044,17 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (SelectPurchaseStorModel == null)
             {
-                RemindWindow.ShowTipMsg("请先选择订单后再进行操作", "提示");
+                MessageBoxHelper.ShowTipMsg("请先选择订单后再进行操作", "提示");
                 return;
             }
 
             if (SelectPurchaseStorModel.i_state == 0)
             {
-                RemindWindow.ShowTipMsg("单据未审核，不能反审核！", "提示");
+                MessageBoxHelper.ShowTipMsg("单据未审核，不能反审核！", "提示");
                 return;
             }
 
-            bool isAlert = RemindWindow.ShowQuestionMsg("确定要标记为草稿吗？", "提示");
+            bool isAlert = MessageBoxHelper.ShowQuestionMsg("确定要标记为草稿吗？", "提示");
 
             if (isAlert)
             {
@@ -3063,7 +3063,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
                 string _string = string.Format("{0}/{1}反审核了{2}采购入库", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectPurchaseStorModel.v_no);
 
-                SystemLogger.InsertLoggerToSystem(ELoggerType.Operation.ToString(), _string);
+                SystemLogger.InsertLoggerToSystem(Constants.Operation.ToString(), _string);
             }
         }
 
@@ -3076,18 +3076,18 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (SelectPurchaseStorModel == null)
             {
-                RemindWindow.ShowTipMsg("请先选择订单后再进行操作", "提示");
+                MessageBoxHelper.ShowTipMsg("请先选择订单后再进行操作", "提示");
                 return;
             }
 
             //当选中单据已通过审核时
             if (SelectPurchaseStorModel.i_state > 0)
             {
-                RemindWindow.ShowTipMsg("单据已经通过审核，不能再进行修改！", "提示");
+                MessageBoxHelper.ShowTipMsg("单据已经通过审核，不能再进行修改！", "提示");
                 return;
             }
 
-            bool isAlert = RemindWindow.ShowQuestionMsg("确定要销审单据吗？", "提示");
+            bool isAlert = MessageBoxHelper.ShowQuestionMsg("确定要销审单据吗？", "提示");
             if (isAlert)
             {
                 // State 2 marks the document as voided or returned without any stock posting.
@@ -3095,7 +3095,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
                 string _string = string.Format("{0}/{1}作废了{2}入库单", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, ((TextBox)txbPurNo).Text);
 
-                SystemLogger.InsertLoggerToSystem(ELoggerType.Operation.ToString(), _string);
+                SystemLogger.InsertLoggerToSystem(Constants.Operation.ToString(), _string);
             }
         }
 
@@ -3110,38 +3110,22 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             switch (cType)
             {
-                case EPurchaseType.Common:
-                    doctype = (int)EPurchaseType.Common;
+                case EPurchaseType.UseOrderType:
+                    doctype = (int)EPurchaseType.UseOrderType;
                     break;
-                case EPurchaseType.Return:
-                    doctype = (int)EPurchaseType.Return;
+                case EPurchaseType.ReturnOrderType:
+                    doctype = (int)EPurchaseType.ReturnOrderType;
                     break;
-                case EPurchaseType.Seal:
-                    doctype = (int)EPurchaseType.Seal;
+                case EPurchaseType.DamagedOrderType:
+                    doctype = (int)EPurchaseType.DamagedOrderType;
                     break;
-                case EPurchaseType.GiftOut:
-                    doctype = (int)EPurchaseType.GiftOut;
+                case EPurchaseType.InputOrderType:
+                    doctype = (int)EPurchaseType.InputOrderType;
                     break;
             }
             return doctype;
         }
 
         #endregion
-    }
-
-    /// <summary>
-    /// 数据源
-    /// </summary>
-    public class PurchasOrderItem
-    {
-        /// <summary>
-        /// 主表数据
-        /// </summary>
-        public inv_purchase_stor PurchaseStorModel { get; set; }
-
-        /// <summary>
-        /// 子表数据
-        /// </summary>
-        public List<inv_purchase_stor_item> PurchaseStorItemList { get; set; }
     }
 }

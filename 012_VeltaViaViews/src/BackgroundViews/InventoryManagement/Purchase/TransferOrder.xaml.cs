@@ -686,7 +686,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // Goods cannot be added to a confirmed or reversed order.
             if (_selectOrder != null && _selectOrder.i_state > 0)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("采购单已确认，不可进行保存操作！", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("采购单已确认，不可进行保存操作！", PromptInfoType.Error);
                 return;
             }
             // The goods already in the grid are passed on, so the select window knows what is
@@ -761,15 +761,15 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             bool result = false;
             if (_selectOrder != null && _selectOrder.i_state > 0)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("订单已审核过，不可进行冲正操作！", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("订单已审核过，不可进行冲正操作！", PromptInfoType.Error);
                 return;
             }
             if (SelectInputModel == null)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("请选择需要删除的商品项", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("请选择需要删除的商品项", PromptInfoType.Error);
                 return;
             }
-            result = PromptBoxWindow.ShowPromptDialog("确认删除当前选中的商品订单项吗？", PromptInfoType.Ask);
+            result = MessageBoxHelper.ShowPromptDialog("确认删除当前选中的商品订单项吗？", PromptInfoType.Ask);
             if (!result)
                 return;
             //1.将指定子项从订单中删除
@@ -778,7 +778,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             {
                 result = InventoryManager.Instance.DeletePurchaseStorItem(tag.pk);
                 var logInfo = $"用户：{PublicVariables.CurrentUser.v_name}[{PublicVariables.CurrentUser.v_no}]删除了单号为[{this.txbPurNo.Text}]的出库单项商品信息成功！";
-                SystemLogger.InsertLoggerToSystem(SystemFunctionName.FunctionName_BackendMainWindow, logInfo);
+                SystemLogger.InsertLoggerToSystem(Constants.FunctionName_BackendMainWindow, logInfo);
             }
             //2.再从列表中移除
             this.InputGoodsDataSurces.Remove(this.SelectInputModel);
@@ -797,11 +797,11 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             result = GetIsInvalitItem();
             if (result)
             {
-                PromptBoxWindow.ShowPromptDialog("存在非法数据，不可导出格式表格！", PromptInfoType.Error);
+                MessageBoxHelper.ShowPromptDialog("存在非法数据，不可导出格式表格！", PromptInfoType.Error);
             }
             else
             {
-                ExportDataHelper.ExportDataGridSaveAs(isShowLoadAnimation: true, this.dataGridInput, null);
+                ExportDataHelper.ExportDataGridSaveAs(true, this.dataGridInput, null);
             }
         }
         /// <summary>
@@ -883,17 +883,17 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // quantities before anything is stored.
             if (SelectWarehouseItem == null || SelectWarehouseItem.v_name == "")
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("转仓调拨单【转入仓库】不可以为空！", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("转仓调拨单【转入仓库】不可以为空！", PromptInfoType.Error);
                 return;
             }
             if (SelectWarehouseItemOut == null || SelectWarehouseItemOut.v_name == "")
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("调拨单【目标仓库】不可以为空！", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("调拨单【目标仓库】不可以为空！", PromptInfoType.Error);
                 return;
             }
             if (_selectOrder != null && _selectOrder.i_state > 0)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("订单已审核过，不可进行冲正操作！", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("订单已审核过，不可进行冲正操作！", PromptInfoType.Error);
                 return;
             }
             bool result = false;
@@ -901,7 +901,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             result = GetIsInvalitItem();
             if (result)
             {
-                PromptBoxWindow.ShowPromptDialog("当前单据含有非法数据，不可进行审核操作！", PromptInfoType.Error);
+                MessageBoxHelper.ShowPromptDialog("当前单据含有非法数据，不可进行审核操作！", PromptInfoType.Error);
                 return;
             }
             // Save is called with false, so the user is asked whether to confirm after the save.
@@ -910,7 +910,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 return;
             SaveTransferOrder(false);
             var logInfo = $"用户：{PublicVariables.CurrentUser.v_name}[{PublicVariables.CurrentUser.v_no}]对单号为：[{this.txbPurNo.Text}]的调拨单进行了保存操作";
-            SystemLogger.InsertLoggerToSystem(SystemFunctionName.FunctionName_BackendMainWindow, logInfo);
+            SystemLogger.InsertLoggerToSystem(Constants.FunctionName_BackendMainWindow, logInfo);
         }
 
         /// <summary>
@@ -946,29 +946,29 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (_selectOrder != null && _selectOrder.i_state > 0)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("采购单已确认，不可进行保存操作！", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("采购单已确认，不可进行保存操作！", PromptInfoType.Error);
                 return;
             }
             if (InputGoodsDataSurces == null || InputGoodsDataSurces.Count == 0)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("商品信息为空,不可保存数据", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("商品信息为空,不可保存数据", PromptInfoType.Error);
                 return;
             }
             if (SelectWarehouseItem == null)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("转仓调拨单【转入仓库】不可以为空！", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("转仓调拨单【转入仓库】不可以为空！", PromptInfoType.Error);
                 return;
             }
             if (SelectWarehouseItemOut == null)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("转仓调拨单【转出仓库】不可以为空！", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("转仓调拨单【转出仓库】不可以为空！", PromptInfoType.Error);
                 return;
             }
             // The source and target warehouses must differ. Otherwise the two stock records would
             // cancel out in the same warehouse.
             if (SelectWarehouseItem.pk == SelectWarehouseItemOut.pk)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("转仓调拨单出库仓库、入库仓库ID不可以相同！", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("转仓调拨单出库仓库、入库仓库ID不可以相同！", PromptInfoType.Error);
                 return;
             }
             var oorginalOrderList = this.InputGoodsDataSurces.ToList();
@@ -978,7 +978,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             oorginalOrderList.Remove(invalitModel);
             if (oorginalOrderList.Count == 0)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("商品信息为空,不可保存数据", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("商品信息为空,不可保存数据", PromptInfoType.Error);
                 return;
             }
             var transferOrder = AssignOrderModel();
@@ -1013,9 +1013,9 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 // goes straight to confirmation.
                 if (!isConfirmed)
                 {
-                    needConfirm = PromptBoxWindow.ShowPromptDialog("保存成功，是否立即审核当前单据？", PromptInfoType.Ask);
+                    needConfirm = MessageBoxHelper.ShowPromptDialog("保存成功，是否立即审核当前单据？", PromptInfoType.Ask);
                     var logInfo = $"用户：{PublicVariables.CurrentUser.v_name}[{PublicVariables.CurrentUser.v_no}]保存了单号为[{transferOrder.v_no}]的转仓调拨单";
-                    SystemLogger.InsertLoggerToSystem(SystemFunctionName.FunctionName_BackendMainWindow, logInfo);
+                    SystemLogger.InsertLoggerToSystem(Constants.FunctionName_BackendMainWindow, logInfo);
                 }
                 else
                 {
@@ -1192,10 +1192,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             {
                 //转入仓库增加
                 InventoryRecordHelper.ChangeInvertoryRecord(item.v_transfer_no, model.i_input_warehouse.Value, item.i_goods.Value, item.i_input_unit.Value, item.f_input_conv_num.Value,
-                EInvRecordsType.ETransferOrder, item.pk, item.f_input_price.Value, item.f_input_price.Value * item.f_input_conv_num.Value, item.v_goods_guid, item.v_goods, "", "");
+                EInvRecordsType.TransferType, item.pk, item.f_input_price.Value, item.f_input_price.Value * item.f_input_conv_num.Value, item.v_goods_guid, item.v_goods, "", "");
                 //转出仓库扣减
                 InventoryRecordHelper.ChangeInvertoryRecord(item.v_transfer_no, model.i_output_warehouse.Value, item.i_goods.Value, item.i_input_unit.Value, -item.f_input_conv_num.Value,
-                EInvRecordsType.ETransferOrder, item.pk, item.f_input_price.Value, -item.f_input_price.Value * item.f_input_conv_num.Value, item.v_goods_guid, item.v_goods, "", "");
+                EInvRecordsType.TransferType, item.pk, item.f_input_price.Value, -item.f_input_price.Value * item.f_input_conv_num.Value, item.v_goods_guid, item.v_goods, "", "");
             }
         }
 
@@ -1209,32 +1209,32 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (SelectWarehouseItem == null || SelectWarehouseItem.v_name == "")
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("转仓调拨单【转入仓库】不可以为空！", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("转仓调拨单【转入仓库】不可以为空！", PromptInfoType.Error);
                 return;
             }
             // A confirmed or reversed order (state above 0) cannot be confirmed again. This stops
             // stock from being moved twice.
             if (_selectOrder != null && _selectOrder.i_state > 0)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("订单已审核过，不可进行冲正操作！", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("订单已审核过，不可进行冲正操作！", PromptInfoType.Error);
                 return;
             }
             bool opation = false;
             opation = GetIsInvalitItem();
             if (opation)
             {
-                PromptBoxWindow.ShowPromptDialog("当前单据含有非法数据，不可进行审核操作！", PromptInfoType.Error);
+                MessageBoxHelper.ShowPromptDialog("当前单据含有非法数据，不可进行审核操作！", PromptInfoType.Error);
                 return;
             }
             // An unsaved order is asked about once, then saved with isConfirmed true, so
             // SaveTransferOrder does not ask a second time before confirming.
             if (_selectOrder == null)
             {
-                opation = PromptBoxWindow.ShowPromptDialog("确认进行审核操作吗？", PromptInfoType.Ask);
+                opation = MessageBoxHelper.ShowPromptDialog("确认进行审核操作吗？", PromptInfoType.Ask);
                 if (!opation) return;
                 SaveTransferOrder(true);
                 var logInfo = $"用户：{PublicVariables.CurrentUser.v_name}[{PublicVariables.CurrentUser.v_no}]对单号为：[{this.txbPurNo.Text}]的采购单进行了审核操作";
-                SystemLogger.InsertLoggerToSystem(SystemFunctionName.FunctionName_BackendMainWindow, logInfo);
+                SystemLogger.InsertLoggerToSystem(Constants.FunctionName_BackendMainWindow, logInfo);
             }
             else
             {
@@ -1255,7 +1255,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             checkList.Remove(emptyItem);
             if (checkList.Count == 0)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("请至少选择一个商品进行操作！", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("请至少选择一个商品进行操作！", PromptInfoType.Error);
                 return false;
             }
             int index = 0;
@@ -1274,7 +1274,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             }
             if (checkTage)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("第【" + index.ToString() + "】行的数据有错误，可能是数据被置为0继续操作可能会造成空白数据", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("第【" + index.ToString() + "】行的数据有错误，可能是数据被置为0继续操作可能会造成空白数据", PromptInfoType.Error);
                 return false;
             }
             return true;
@@ -1301,19 +1301,19 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 {
                     // Saving an unsaved order goes ahead only when both warehouses are chosen.
                     // Otherwise the edits are discarded by the reset below.
-                    bool result = PromptBoxWindow.ShowPromptDialog("当前单据尚未保存，是否保存？", PromptInfoType.Ask);
+                    bool result = MessageBoxHelper.ShowPromptDialog("当前单据尚未保存，是否保存？", PromptInfoType.Ask);
                     if (result && SelectWarehouseItem != null && SelectWarehouseItemOut != null)
                     {
                         SaveTransferOrder(false);
                         var logInfo = $"用户：{PublicVariables.CurrentUser.v_name}[{PublicVariables.CurrentUser.v_no}]保存了单号为[{this.txbPurNo.Text}]的转仓调拨单，转入仓库：{SelectWarehouseItem.v_name}，转出仓库：{SelectWarehouseItemOut.v_name}";
-                        SystemLogger.InsertLoggerToSystem(SystemFunctionName.FunctionName_BackendMainWindow, logInfo);
+                        SystemLogger.InsertLoggerToSystem(Constants.FunctionName_BackendMainWindow, logInfo);
                     }
                 }
                 else if (_selectOrder.i_state == 0)
                 {
                     // A saved pending order can be confirmed before the window is reset. Stock
                     // moves if the user agrees.
-                    bool result = PromptBoxWindow.ShowPromptDialog("当前单据尚未审核，是否审核？", PromptInfoType.Ask);
+                    bool result = MessageBoxHelper.ShowPromptDialog("当前单据尚未审核，是否审核？", PromptInfoType.Ask);
                     if (result)
                     {
                         ConFrimRecord(_selectOrder);
@@ -1347,13 +1347,13 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             // state change below.
             if (_selectOrder != null && _selectOrder.i_state > 0)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("订单已审核过，不可进行冲正操作！", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("订单已审核过，不可进行冲正操作！", PromptInfoType.Error);
                 return;
             }
             bool result = false;
             if (_selectOrder == null)
             {
-                var warnTips = PromptBoxWindow.ShowPromptDialog("请选择单号后再进行操作！", PromptInfoType.Error);
+                var warnTips = MessageBoxHelper.ShowPromptDialog("请选择单号后再进行操作！", PromptInfoType.Error);
                 return;
             }
             // State 2 marks the order as reversed. The audit fields record who reversed it and
@@ -1371,7 +1371,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 this.lbOrderStatus.Foreground = Brushes.Red;
                 IsEditMode = false;
                 var logInfo = $"用户：{PublicVariables.CurrentUser.v_name}[{PublicVariables.CurrentUser.v_no}]对单号为：[{_selectOrder.v_no}]的订单进行了冲正操作";
-                SystemLogger.InsertLoggerToSystem(SystemFunctionName.FunctionName_BackendMainWindow, logInfo);
+                SystemLogger.InsertLoggerToSystem(Constants.FunctionName_BackendMainWindow, logInfo);
                 // The blank row is removed because the order becomes read-only.
                 var delItem = InputGoodsDataSurces.Where(e => e.CurrentObject.pk == 0).FirstOrDefault();
                 InputGoodsDataSurces.Remove(delItem);

@@ -230,14 +230,14 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (SelectTransferModel == null)
             {
-                WPFMessageBox.Show("请先选中要查看的调拨单", "提示");
+                MessageBoxHelper.Show("请先选中要查看的调拨单", "提示");
                 return;
             }
             TransferOrder win = new TransferOrder(SelectTransferModel);
             win.ShowDialog();
             Task.Factory.StartNew(() => { loadData(); });
             string content = string.Format("{0}[{1}]查看的调出调拨单信息!", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(LoggerType.SpecialOperation.ToString(), content, 0);
+            SystemLogger.InsertLoggerToSystem(Constants.SpecialOperation.ToString(), content, 0);
         }
 
         /// <summary>
@@ -261,12 +261,12 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (TransferDatas == null || TransferDatas.Count == 0)
             {
-                WPFMessageBox.Show("没有数据可以导出", "提示");
+                MessageBoxHelper.Show("没有数据可以导出", "提示");
                 return;
             }
 
             ExportDataHelper.ExportDataGridSaveAs(true, tzxDataGrid, null);
-            SystemLogger.InsertLoggerToSystem(LoggerType.SpecialOperation.ToString(), PublicVariables.CurrentUser.v_name + "浏览导调出调拨记录表！", 0);
+            SystemLogger.InsertLoggerToSystem(Constants.SpecialOperation.ToString(), PublicVariables.CurrentUser.v_name + "浏览导调出调拨记录表！", 0);
         }
 
         /// <summary>
@@ -276,7 +276,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (SelectTransferModel == null)
             {
-                WPFMessageBox.Show("请先选中调拨单", "提示");
+                MessageBoxHelper.Show("请先选中调拨单", "提示");
                 return;
             }
 
@@ -284,22 +284,22 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             {
                 if (SelectTransferModel.i_state == 1)
                 {
-                    WPFMessageBox.Show("已审核的调拨单不能删除!", "提示");
+                    MessageBoxHelper.Show("已审核的调拨单不能删除!", "提示");
                 }
                 else
                 {
-                    WPFMessageBox.Show("只能删除未撤销未审核的调拨单!", "提示");
+                    MessageBoxHelper.Show("只能删除未撤销未审核的调拨单!", "提示");
                 }
                 return;
             }
             else
             {
-                if (WPFMessageBox.Show("请确认删除调拨单!", "提示", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
+                if (MessageBoxHelper.Show("请确认删除调拨单!", "提示", MessageBoxButton.OKCancel) == true)
                 {
                     string codeStr = SelectTransferModel.v_no;
                     bool isOkk = InventoryManager.Instance.DeleteInvTransfer(SelectTransferModel.pk);
                     string content = string.Format("{0}[{1}]删除了调出调拨单[{2}]!", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, codeStr);
-                    SystemLogger.InsertLoggerToSystem(LoggerType.SpecialOperation.ToString(), content, 0);
+                    SystemLogger.InsertLoggerToSystem(Constants.SpecialOperation.ToString(), content, 0);
                     Task.Factory.StartNew(() => { loadData(); });
                 }
             }
@@ -312,20 +312,20 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (SelectTransferModel == null)
             {
-                WPFMessageBox.Show("请先选中调拨单", "提示");
+                MessageBoxHelper.Show("请先选中调拨单", "提示");
                 return;
             }
 
             if (SelectTransferModel.i_state > 0)
             {
-                WPFMessageBox.Show("只能操作未撤销未审核的调拨单!", "提示");
+                MessageBoxHelper.Show("只能操作未撤销未审核的调拨单!", "提示");
                 return;
             }
             else
             {
                 UpdateTransferState(SelectTransferModel, 1);
                 string content = string.Format("{0}[{1}]审核了调出调拨单[{2}]!", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectTransferModel.v_no);
-                SystemLogger.InsertLoggerToSystem(LoggerType.SpecialOperation.ToString(), content, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.SpecialOperation.ToString(), content, 0);
             }
         }
 
@@ -361,10 +361,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             {
                 //出库
                 InventoryRecordHelper.ChangeInvertoryRecord(item.v_transfer_no, model.i_output_warehouse.Value,
-                      item.i_goods.Value, item.i_input_unit.Value, item.f_input_conv_num.Value, EInvRecordsType.调拨单变动, item.pk, item.f_input_price.Value, item.f_input_price.Value * item.f_input_price.Value, item.v_goods_guid, item.v_goods, "", "");
+                      item.i_goods.Value, item.i_input_unit.Value, item.f_input_conv_num.Value, EInvRecordsType.TransferType, item.pk, item.f_input_price.Value, item.f_input_price.Value * item.f_input_price.Value, item.v_goods_guid, item.v_goods, "", "");
                 //入库
                 InventoryRecordHelper.ChangeInvertoryRecord(item.v_transfer_no, model.i_input_warehouse.Value,
-                    item.i_goods.Value, item.i_input_unit.Value, -item.f_input_conv_num.Value, EInvRecordsType.调拨单变动, item.pk, item.f_input_price.Value, -item.f_input_price.Value * item.f_input_price.Value, item.v_goods_guid, item.v_goods, "", "");
+                    item.i_goods.Value, item.i_input_unit.Value, -item.f_input_conv_num.Value, EInvRecordsType.TransferType, item.pk, item.f_input_price.Value, -item.f_input_price.Value * item.f_input_price.Value, item.v_goods_guid, item.v_goods, "", "");
             }
         }
 
@@ -375,20 +375,20 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         {
             if (SelectTransferModel == null)
             {
-                WPFMessageBox.Show("请先选中调拨单", "提示");
+                MessageBoxHelper.Show("请先选中调拨单", "提示");
                 return;
             }
 
             if (SelectTransferModel.i_state > 0)
             {
-                WPFMessageBox.Show("只能操作未撤销未审核的调拨单!", "提示");
+                MessageBoxHelper.Show("只能操作未撤销未审核的调拨单!", "提示");
                 return;
             }
             else
             {
                 UpdateTransferState(SelectTransferModel, 2);
                 string content = string.Format("{0}[{1}]撤销了调出调拨单[{2}]!", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectTransferModel.v_no);
-                SystemLogger.InsertLoggerToSystem(LoggerType.SpecialOperation.ToString(), content, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.SpecialOperation.ToString(), content, 0);
             }
         }
 

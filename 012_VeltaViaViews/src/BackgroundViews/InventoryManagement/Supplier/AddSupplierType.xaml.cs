@@ -5,6 +5,8 @@ using System.Windows.Controls;
 using System.Runtime.CompilerServices;
 using System.Windows.Threading;
 using VeltaVia.Modules;
+using StaticVariables = VeltaVia.Modules.StaticVariables;
+using LogManager = VeltaVia.Modules.LogManager;
 
 namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
 {

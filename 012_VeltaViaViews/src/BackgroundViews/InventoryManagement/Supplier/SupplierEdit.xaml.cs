@@ -472,7 +472,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
             inv_supplier_info.v_remark = this.txbRemark.InputValue;
             // The short name is always taken from the name's spelling code, so it follows every
             // change of name.
-            inv_supplier_info.v_short_name = QuaviNex.Common.PinYinLogogramToString.GetSpellCode(inv_supplier_info.v_name);
+            inv_supplier_info.v_short_name = VeltaVia.Modules.Common.PinYinLogogramToString.GetSpellCode(inv_supplier_info.v_name);
             inv_supplier_info.v_tax_code = this.txbTaxCode.InputValue;
             return inv_supplier_info;
         }

@@ -95,7 +95,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
         {
             if (SelectSupplierItem == null)
             {
-                DialogShow.ShowAlarmMessageEx("未选中供应商！", "提示");
+                MessageBoxHelper.ShowAlarmMessageEx("未选中供应商！", "提示");
                 return;
             }
             SupplierEdit supplierEdit = new SupplierEdit(SelectSupplierItem);
@@ -128,17 +128,17 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
         {
             if (SelectSupplierItem == null)
             {
-                DialogShow.ShowAlarmMessageEx("未选中供应商！", "提示");
+                MessageBoxHelper.ShowAlarmMessageEx("未选中供应商！", "提示");
                 return;
             }
             // A pk of 0 is treated as an unsaved or corrupted record. Neither the usage check nor
             // the delete is attempted for it.
             if (SelectSupplierItem.pk == 0)
             {
-                DialogShow.ShowAlarmMessageEx("供应商数据损坏！", "提示");
+                MessageBoxHelper.ShowAlarmMessageEx("供应商数据损坏！", "提示");
                 return;
             }
-            var result = DialogShow.ShowAffirmMessage("是否删除供应商？", "提示");
+            var result = MessageBoxHelper.ShowAffirmMessage("是否删除供应商？", "提示");
             if (result)
             {
                 // The supplier is refused while stock receipts still reference it. This check must
@@ -146,19 +146,19 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
                 var isExist = InventoryManager.Instance.HasSupplierInfoData(SelectSupplierItem.pk);
                 if (isExist)
                 {
-                    DialogShow.ShowAlarmMessageEx("所选供应商已绑定入库信息，删除失败", "提示");
+                    MessageBoxHelper.ShowAlarmMessageEx("所选供应商已绑定入库信息，删除失败", "提示");
                     return;
                 }
                 var isResult = InventoryManager.Instance.DeleteSupplierInfo(SelectSupplierItem.pk);
                 if (isResult)
                 {
-                    DialogShow.ShowAlarmMessageEx("删除成功", "提示");
+                    MessageBoxHelper.ShowAlarmMessageEx("删除成功", "提示");
                     // The log text reads the operator and the supplier's name and number from
                     // SelectSupplierItem. It is built before GetSupplierList replaces the list.
                     string message = string.Format("操作人:{0}({1}),删除供应商:{2}({3})", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectSupplierItem.v_name, SelectSupplierItem.v_no);
                     // The log is written only when the delete reports success. A refused or failed
                     // delete leaves no entry.
-                    SystemLogger.InsertLoggerToSystem(SystemActions.Inventory.PA_SupplierManage, message);
+                    SystemLogger.InsertLoggerToSystem(Constants.PA_SupplierManage, message);
                     GetSupplierList();
                 }
             }
@@ -226,7 +226,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
                 // SelectedItem back yet. So the null check is repeated here.
                 if (SelectSupplierItem == null)
                 {
-                    DialogShow.ShowAlarmMessageEx("未选中供应商！", "提示");
+                    MessageBoxHelper.ShowAlarmMessageEx("未选中供应商！", "提示");
                     return;
                 }
                 SupplierEdit supplierEdit = new SupplierEdit(SelectSupplierItem);

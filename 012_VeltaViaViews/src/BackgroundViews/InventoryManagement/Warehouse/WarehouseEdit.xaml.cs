@@ -77,14 +77,14 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Warehouse
         {
             if (txbNo.IsEmptyValue)
             {
-                ZenrarenMessageBox.ShowDefault("请输入仓库编码");
+                MessageBoxHelper.ShowDefault("请输入仓库编码");
                 txbNo.Focus();
                 return;
             }
             // A name made only of spaces counts as empty.
             if (string.IsNullOrEmpty(txbName.InputValue.Trim()))
             {
-                ZenrarenMessageBox.ShowDefault("请输入仓库名称");
+                MessageBoxHelper.ShowDefault("请输入仓库名称");
                 txbName.Focus();
                 return;
             }
@@ -114,7 +114,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Warehouse
                 if (isSuccess == true)
                 {
                     //提示信息
-                    ZenrarenMessageBox.ShowDefault("保存成功");
+                    MessageBoxHelper.ShowDefault("保存成功");
                     //写入日志
                     string content = string.Format("{1}【{0}】新增仓库【{3}】，仓库号【{2}】",
                                PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.v_name, model.v_no);
@@ -161,7 +161,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Warehouse
                         }
                     }
                     //提示信息
-                    ZenrarenMessageBox.ShowDefault("保存成功");
+                    MessageBoxHelper.ShowDefault("保存成功");
                     //写入日志
                     string content = string.Format("{1}【{0}】更新仓库【{3}】，仓库号【{2}】",
                                PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.v_name, model.v_no);
@@ -299,7 +299,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Warehouse
             // the replacement happens on save.
             if (defaultWarehouse != null && defaultWarehouse.i_enable == 1)
             {
-                var defaultResult = ZenrarenMessageBox.ShowMsg("当前默认仓库是【" + defaultWarehouse.v_name + "】确认要更换默认仓库吗");
+                var defaultResult = MessageBoxHelper.ShowMsg("当前默认仓库是【" + defaultWarehouse.v_name + "】确认要更换默认仓库吗");
                 if (defaultResult == false)
                 {
                     this.chbxDefault.IsChecked = false;

@@ -71,7 +71,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
 
             funTipsList.Add(new AttentionModel() { Modelid = 11, ChildCount = 0, FunTips = "生日提醒", FunIco = null, NoReadMsgCount = day_memInfo_count, GroupName = "信息提醒" });
 
-            string expire_date = ParameterSetting.MemberManagerParameterSetting.GetMemberManagerSettingForKey(ParameterSetting.MemberManagerParameterSetting.i_expired_reminder_days);
+            string expire_date = ElmeVia.Modules.ParameterSetting.MemberManagerParameterSetting.GetMemberManagerSettingForKey(ElmeVia.Modules.ParameterSetting.MemberManagerParameterSetting.i_expired_reminder_days);
             if (!string.IsNullOrEmpty(expire_date))
             {
                 // If parsing fails, TryParse sets the value to 0, so only members whose expiry is

@@ -138,7 +138,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
 
             // The rights check uses the button's FunctionCode, but the switch below picks the form
             // by Name. Both must be set on each button.
-            if (!OperatorHelper.CheckOperatorForEntrance(code)) return;
+            if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(code)) return;
             // Case labels must match the x:Name values in the XAML exactly. A name with no
             // matching case passes the rights check and does nothing.
             switch (currentBtn.Name)
@@ -240,7 +240,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
         private void btnExit_Click(object sender, RoutedEventArgs e)
         {
 
-            if (CalneZa.UI.Window.ZenrarenMessageBox.Show("是否要退出" + PublicVariables.SoftClientName, "提示", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
+            if (MessageBoxHelper.Show("是否要退出" + PublicVariables.SoftClientName, "提示", MessageBoxButton.OKCancel))
             {
                 try
                 {

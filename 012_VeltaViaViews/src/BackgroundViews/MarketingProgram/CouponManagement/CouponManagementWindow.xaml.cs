@@ -16,6 +16,7 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.MarketingProgramManagement;
 using VeltaVia.Modules;
 using VeltaVia.Modules.StaticVariables;
+using QuaviNex.Log;
 
 namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
 {
@@ -385,7 +386,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
                 WebServiceManager.Instance.UpdateCouponsAstrict(SelectCashierModel.v_no);
 
                 string remark = string.Format("员工名[{0}],员工编号[{1}],收银方式[{2}]删除优惠券使用范围的信息",PublicVariables.CurrentUser.v_name,PublicVariables.CurrentUser.v_no,selectCashier.v_no);
-                LogManager.SystemLogger.InsertLoggerToSystem("优惠券使用范围管理", remark, 0);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("优惠券使用范围管理", remark, 0);
 
                 // The row is removed from the list only after the database delete and the server
                 // update have returned.
@@ -404,7 +405,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
                 WebServiceManager.Instance.UpdateCouponsAstrict(SelectCashierModel.v_no);
 
                 string remark = string.Format("员工名[{0}],员工编号[{1}],收银方式[{2}]删除优惠券使用范围的信息", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, selectCashier.v_no);
-                LogManager.SystemLogger.InsertLoggerToSystem("优惠券使用范围管理", remark, 0);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("优惠券使用范围管理", remark, 0);
 
                 SelectedCpzlData.Remove(temp);
             }
@@ -432,7 +433,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
                 WebServiceManager.Instance.UpdateCouponsAstrict(selectCashier.v_no);
 
                 string remark = string.Format("员工名[{0}],员工编号[{1}],收银方式[{2}]清空专属券使用范围信息", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, selectCashier.v_no);
-                LogManager.SystemLogger.InsertLoggerToSystem("优惠券使用范围管理", remark, 0);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("优惠券使用范围管理", remark, 0);
             }
             else if (zenrarenRadioButtonDishes.IsChecked == true)
             {
@@ -442,7 +443,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
                 WebServiceManager.Instance.UpdateCouponsAstrict(selectCashier.v_no);
 
                 string remark = string.Format("员工名[{0}],员工编号[{1}],收银方式[{2}]清空专属券使用范围信息", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, selectCashier.v_no);
-                LogManager.SystemLogger.InsertLoggerToSystem("优惠券使用范围管理", remark, 0);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("优惠券使用范围管理", remark, 0);
             }
         }
 

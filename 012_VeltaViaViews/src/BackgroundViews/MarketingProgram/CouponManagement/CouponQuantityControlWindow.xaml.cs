@@ -107,12 +107,12 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
             // this check.
             if (DateStartTime.SelectedDate > DateEndTime.SelectedDate)
             {
-                MessageBoxEx.Show(LanguageResources.StartEndTime, LanguageResources.Information);
+                MessageBoxHelper.Show(Constants.StartEndTime, Constants.Information);
                 return;
             }
             else if ((rdbTicketControl.IsChecked ?? false) && (tbStartNum.InputValue == 0 || tbEndNum.InputValue == 0))
             {
-                MessageBoxEx.Show(LanguageResources.TicketNumberControl, LanguageResources.Information);
+                MessageBoxHelper.Show(Constants.TicketNumberControl, Constants.Information);
                 return;
             }
 
@@ -161,17 +161,17 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
 
             if (result)
             {
-                MessageBoxEx.Show(LanguageResources.SaveSuccessfully, LanguageResources.Information);
+                MessageBoxHelper.Show(Constants.SaveSuccessfully, Constants.Information);
 
                 //添加系统日志
-                var logstr = String.Format(LanguageResources.SystemLog_ModifyCouponsQuantityControl,
+                var logstr = String.Format(Constants.SystemLog_ModifyCouponsQuantityControl,
                                                                         PublicVariables.CurrentUser.v_name,
                                                                         PublicVariables.CurrentUser.v_no,
                                                                         m_CouponsQuantityControl.i_total_quantity);
                 
                 // The log entry is written only after the insert or update reports success, and
                 // records the total quantity that was saved.
-                SystemLogger.InsertLoggerToSystem(LanguageResources.SystemLog_ModifyCouponsPayment, logstr, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.SystemLog_ModifyCouponsPayment, logstr, 0);
             }
             
         }

@@ -126,7 +126,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
             // with a warning.
             if (m_SelectItemList.Count == 0)
             {
-                MessageControl.ShowMsgWarning("请先选择商品类别", "提示");
+                MessageBoxHelper.ShowMsgWarning("请先选择商品类别", "提示");
                 return;
             }
             this.DialogResult = true;

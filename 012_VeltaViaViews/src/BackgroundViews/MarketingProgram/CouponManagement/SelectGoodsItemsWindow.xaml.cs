@@ -345,7 +345,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
             //保存
             if (m_SelectItemList.Count == 0)
             {
-                MainWindow.NotifierWindow.ShowNotifier("请选择项目！", SmallTipsWindow.NotifierTipType.Warning);
+                MessageBoxHelper.ShowWarning("请选择项目！");
                 return;
             }
 

@@ -106,7 +106,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
 
         private void btnDel_Click(object sender, RoutedEventArgs e)
         {
-            if (!FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(LanguageResources.DeleteOrNot, LanguageResources.Information))
+            if (!FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(Constants.DeleteOrNot, Constants.Information))
             {
                 return ;
             }
@@ -124,7 +124,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
             // removed.
             if (!checkresult)
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(LanguageResources.DeleteFail, LanguageResources.Information);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(Constants.DeleteFail, Constants.Information);
                 return;
             }
 
@@ -132,18 +132,18 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
 
             if (result)
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(LanguageResources.DeleteSuccessfully, LanguageResources.Information);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(Constants.DeleteSuccessfully, Constants.Information);
 
                 // The remote delete runs only after the local delete succeeded, keyed by the
                 // package number rather than its primary key.
                 ElmeVia.Modules.WebManager.WebServiceManager.Instance.DeleteDiscountPackage(thisRow.v_no);
                 //添加系统日志
-                var logstr = String.Format(LanguageResources.SystemLog_DeleteDiscountPackage,
+                var logstr = String.Format(Constants.SystemLog_DeleteDiscountPackage,
                                                 VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, 
                                                 VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, 
                                                 thisRow.v_name);
 
-                SystemLogger.InsertLoggerToSystem(LanguageResources.SystemLog_DiscountPackage, logstr, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.SystemLog_DiscountPackage, logstr, 0);
             }
 
             Init();

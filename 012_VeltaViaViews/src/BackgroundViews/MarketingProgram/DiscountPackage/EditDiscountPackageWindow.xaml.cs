@@ -94,7 +94,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
             try
             {
                 //特定版本显示服务金额折扣
-                if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.ZK_NOJF)
+                if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.ZK_NOJF)
                 {
                     this.WrapPanelEquipmentZK.Visibility = Visibility.Visible;
                 }
@@ -267,31 +267,31 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
             // all of them pass.
             if (textBoxXCode.Text.Trim().Length == 0)
             {
-                Dialog.Alert("请输入编号！", "提示");
+                MessageBoxHelper.Alert("请输入编号！", "提示");
             }
             else if (textBoxXName.Text.Trim().Length == 0)
             {
-                Dialog.Alert("请输入名称！", "提示");
+                MessageBoxHelper.Alert("请输入名称！", "提示");
             }
             else if (cmbTime.SelectedIndex == 1 && startDatePicker.SelectedDateTime.Ticks > endDatePicker.SelectedDateTime.Ticks)
             {
-                Dialog.Alert("开始时间不能小于结束时间！", "提示");
+                MessageBoxHelper.Alert("开始时间不能小于结束时间！", "提示");
             }
             else if (textBoxRoomMoneyZK.InputValue == decimal.Zero)
             {
-                Dialog.Alert("必须填写设备时价折扣！", "提示");
+                MessageBoxHelper.Alert("必须填写设备时价折扣！", "提示");
             }
             else if (textBoxServeMoneyZK.InputValue == decimal.Zero)
             {
-                Dialog.Alert("必须填写服务时价折扣！", "提示");
+                MessageBoxHelper.Alert("必须填写服务时价折扣！", "提示");
             }
             else if (textBoxGdRoomZK.InputValue == decimal.Zero)
             {
-                Dialog.Alert("必须填写设备金额折扣！", "提示");
+                MessageBoxHelper.Alert("必须填写设备金额折扣！", "提示");
             }
             else if (textBoxEquipmentZK.InputValue == decimal.Zero)
             {
-                Dialog.Alert("必须填写服务金额折扣！", "提示");
+                MessageBoxHelper.Alert("必须填写服务金额折扣！", "提示");
             }
             else
             {
@@ -301,7 +301,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
                     // Any row with a discount of 0 or less stops the whole save.
                     if (item.i_discount_value <= 0)
                     {
-                        Dialog.Alert("请填写商品折扣值(0~100)！", "提示");
+                        MessageBoxHelper.Alert("请填写商品折扣值(0~100)！", "提示");
                         return;
                     }
                 }
@@ -310,7 +310,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
                 {
                     if (item.i_discount_value <= 0)
                     {
-                        Dialog.Alert("请填写服务折扣值(0~100)！", "提示");
+                        MessageBoxHelper.Alert("请填写服务折扣值(0~100)！", "提示");
                         return;
                     }
                 }
@@ -322,7 +322,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
                     // box is disabled, so the code cannot change.
                     if (MarketingProgramManager.Instance.isExistFA(textBoxXCode.InputValue.ToString()))
                     {
-                        Dialog.Alert("已存在相同编号方案", "提示");
+                        MessageBoxHelper.Alert("已存在相同编号方案", "提示");
                         return;
                     }
                     isSuccess = AddGoodsSchemeInfo();
@@ -333,12 +333,12 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
                 }
                 if (isSuccess)
                 {
-                    Dialog.Alert("数据保存成功!", "提示");
+                    MessageBoxHelper.Alert("数据保存成功!", "提示");
                     this.DialogResult = true;
                 }
                 else
                 {
-                    Dialog.Alert("数据保存失败,请联系供应商!", "提示");
+                    MessageBoxHelper.Alert("数据保存失败,请联系供应商!", "提示");
                 }
             }
 
@@ -351,7 +351,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
         private bool AddGoodsSchemeInfo()
         {
             bool result = false;
-            using (tzx_vip_proEntitiesConn db = new tzx_vip_proEntitiesConn())
+            using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn())
             {
                 using (var tran = db.Database.BeginTransaction())
                 {
@@ -461,7 +461,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
         private bool UpdateGoodsSchemeInfo()
         {
             bool result = false;
-            using (tzx_vip_proEntitiesConn db = new tzx_vip_proEntitiesConn())
+            using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn())
             {
                 using (var tran = db.Database.BeginTransaction())
                 {

@@ -97,7 +97,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
         /// </summary>
         private void tzxTextBoxExPackageName_TextChanged(object sender, TextChangedEventArgs e)
         {
-            string spellCode = QuaviNex.Common.PinYinLogogramToString.GetSpellCode(this.tzxTextBoxExPackageName.InputValue);
+            string spellCode = VeltaVia.Modules.Common.PinYinLogogramToString.GetSpellCode(this.tzxTextBoxExPackageName.InputValue);
             this.tzxTextBoxExPackageCode.Text = spellCode;
         }
 
@@ -394,7 +394,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
             window.ShowDialog();
 
             string logInfo = string.Format("操作人:{0}({1})进行了套餐选择商品的动作!", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(ModuleDefineNameCollection.BACKGROUND_MARKETING_PROGRAM, logInfo, 0);
+            SystemLogger.InsertLoggerToSystem(Constants.BACKGROUND_MARKETING_PROGRAM, logInfo, 0);
 
             if (window.DialogResult == true)
             {
@@ -575,7 +575,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
                 // The inner exception message is preferred, because it usually carries the
                 // underlying database error.
                 string errorInfo = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                LogHelper.WriteErrorLog(this.GetType(), ModuleDefineNameCollection.BACKGROUND_MARKETING_PROGRAM + "!" + errorInfo, ex);
+                LogHelper.WriteErrorLog(this.GetType(), Constants.BACKGROUND_MARKETING_PROGRAM + "!" + errorInfo, ex);
             }
         }
 

@@ -58,7 +58,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
             mSPPWin.ShowDialog();
             //添加操作日志
             string logContent = string.Format("操作员:{0}({1}),点击【选择商品】按钮!", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(SystemLoggerOperation.ButtonOperation, logContent, 0);
+            SystemLogger.InsertLoggerToSystem(Constants.ButtonOperation, logContent, 0);
             // Only a confirmed selection replaces the list; cancelling keeps the earlier goods in
             // the grid.
             if (mSPPWin.DialogResult == true)
@@ -131,7 +131,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
         {
             bool isOk = false;
             //建立事务
-            using (var conn = new tzx_vip_proEntitiesConn())
+            using (var conn = new zenraren_vip_proEntitiesConn())
             {
                 using (var transaction = conn.Database.BeginTransaction())
                 {
@@ -162,7 +162,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
                         string logContent = string.Format("操作员:{0}({1}),插入套餐数据,套餐名称{2},套餐编号{3}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_packageDataModel.v_name, m_packageDataModel.v_no);
                         // The log entry is written before SaveChanges, so a rollback still leaves
                         // a log of an insert that never happened.
-                        SystemLogger.InsertLoggerToSystem(SystemLoggerOperation.ButtonOperation, logContent, 0);
+                        SystemLogger.InsertLoggerToSystem(Constants.ButtonOperation, logContent, 0);
 
                         //套餐详情
                         foreach (var item in m_packageItemList)
@@ -221,7 +221,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
             }
             bool isOk = false;
             //建立事务
-            using (var conn = new tzx_vip_proEntitiesConn())
+            using (var conn = new zenraren_vip_proEntitiesConn())
             {
                 using (var transaction = conn.Database.BeginTransaction())
                 {
@@ -250,7 +250,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
 
                         //添加操作日志
                         string logContent = string.Format("操作员:{0}({1}),修改套餐数据,套餐名称{2},套餐编号{3}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_packageDataModel.v_name, m_packageDataModel.v_no);
-                        SystemLogger.InsertLoggerToSystem(SystemLoggerOperation.ButtonOperation, logContent, 0);
+                        SystemLogger.InsertLoggerToSystem(Constants.ButtonOperation, logContent, 0);
 
                         //删除原来套餐详情
                         var detailList = conn.sale_package_detail.Where(c => c.v_package_no == m_packageDataModel.v_no).ToList();

@@ -332,7 +332,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
         {
             // Confirmation is asked before the selection is checked. With nothing selected,
             // confirming does nothing.
-            if (!MessageControl.MsgDialog.showYNDialog("是否要删除?","提醒"))
+            if (!MessageBoxHelper.ShowYesNo("是否要删除?","提醒"))
                 return;
 
             sale_package_data packageData = dataGridPackage.SelectedItem as sale_package_data;
@@ -347,7 +347,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
                 List<base_coupons_info> listcoupons = ThirdPartyPlatformManager.Instance.GetCouponsGLPXList(3, packageData.v_no);
                 if (listcoupons != null && listcoupons.Count > 0)
                 {
-                    MessageControl.MsgDialog.showTipDialog("该套餐已生成优惠券，不允许删除", "提醒");
+                    MessageBoxHelper.ShowTip("该套餐已生成优惠券，不允许删除", "提醒");
                     return;
                 }
             }
@@ -356,7 +356,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
             bool bl = MarketingProgramManager.Instance.DeletePacageDetial(packageData);
             if (bl)
             {
-                MessageControl.MsgDialog.showTipDialog("删除成功", "提醒");
+                MessageBoxHelper.ShowTip("删除成功", "提醒");
                 // Which web service call is made depends on the window's mode flag, not on any
                 // field of the deleted row.
                 if (isCombinationPackage)

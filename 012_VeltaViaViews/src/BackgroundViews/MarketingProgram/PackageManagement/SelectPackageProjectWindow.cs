@@ -392,14 +392,14 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
             if (m_SelectItemList.Count == 0)
             {
                 ControlLib.Function.Sound.SoundPlayHelper.Instance.PlayRepeat(Properties.Resources.PackSaleErrorSound, "");
-                MessageBoxEx.ShowError("请选择商品");
+                MessageBoxHelper.ShowError("请选择商品");
                 return;
             }
             // Only ticked entries are checked for a zero quantity.
             if (m_SelectItemList.Where(t => t.IsSelect&&t.i_count==0).ToList().Count > 0)
             {
                 ControlLib.Function.Sound.SoundPlayHelper.Instance.PlayRepeat(Properties.Resources.PackSaleErrorSound, "");
-                MessageBoxEx.ShowError("数量不能为0，请重新设置数量");
+                MessageBoxHelper.ShowError("数量不能为0，请重新设置数量");
                 return;
             }
 

@@ -209,7 +209,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme
                 result = PriceSchemeManager.Instance.addPriceScheme(PriceScheme);
                 if (result != true)
                 {
-                    MessageBoxCustom.Show("创建会员折扣方案服务项目失败！", "提示");
+                    MessageBoxHelper.Show("创建会员折扣方案服务项目失败！", "提示");
                     return;
                 }
                 else
@@ -248,7 +248,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme
                 result = PriceSchemeManager.Instance.UpdatePriceScheme(this.SelectPriceSchemeModel.ItemPriceScheme);
                 if (result != true)
                 {
-                    MessageBoxCustom.Show("修改会员折扣方案服务项目失败！", "提示");
+                    MessageBoxHelper.Show("修改会员折扣方案服务项目失败！", "提示");
                     return;
                 }
                 else
@@ -275,7 +275,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme
 
             if (string.IsNullOrEmpty(this.textBoxSchemeName.Text))
             {
-                MessageBoxCustom.Show("方案名称不能为空！", "提示");
+                MessageBoxHelper.Show("方案名称不能为空！", "提示");
                 check = false;
 
                 return check;
@@ -283,7 +283,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme
 
             if (string.IsNullOrEmpty(this.TextBoxServerMoney.Text))
             {
-                MessageBoxCustom.Show("服务项目金额不能为空！", "提示");
+                MessageBoxHelper.Show("服务项目金额不能为空！", "提示");
                 check = false;
 
                 return check;
@@ -291,7 +291,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme
 
             if (string.IsNullOrEmpty(this.textBoxServerOtherName.Text))
             {
-                MessageBoxCustom.Show("服务项目别名不能为空！", "提示");
+                MessageBoxHelper.Show("服务项目别名不能为空！", "提示");
                 check = false;
 
                 return check;
@@ -299,21 +299,21 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme
 
             if (string.IsNullOrEmpty(this.TextBoxServerNum.Text))
             {
-                MessageBoxCustom.Show("服务项目数量不能为空！", "提示");
+                MessageBoxHelper.Show("服务项目数量不能为空！", "提示");
                 check = false;
 
                 return check;
             }
             if (string.IsNullOrEmpty(this.TextBoxSchemeMoney.Text))
             {
-                MessageBoxCustom.Show("服务项目优惠价格不能为空！", "提示");
+                MessageBoxHelper.Show("服务项目优惠价格不能为空！", "提示");
                 check = false;
 
                 return check;
             }
             if (string.IsNullOrEmpty(this.TextBoxSchemeMoney.Text))
             {
-                MessageBoxCustom.Show("服务项目优惠价格不能为空！", "提示");
+                MessageBoxHelper.Show("服务项目优惠价格不能为空！", "提示");
                 check = false;
 
                 return check;
@@ -321,7 +321,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme
 
             if (this.SelectWayType == null)
             {
-                MessageBoxCustom.Show("方案支付方式不能为空！", "提示");
+                MessageBoxHelper.Show("方案支付方式不能为空！", "提示");
                 check = false;
 
                 return check;
@@ -333,7 +333,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme
             // over a missing item.
             if (m_currentItemInfo == null)
             {
-                MessageBoxCustom.Show("请选择方案服务项目！", "提示");
+                MessageBoxHelper.Show("请选择方案服务项目！", "提示");
                 check = false;
 
                 return check;

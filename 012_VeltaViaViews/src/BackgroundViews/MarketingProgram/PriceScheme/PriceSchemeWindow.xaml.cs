@@ -141,7 +141,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme
                 // The log is built from the still-held model after the delete, so the scheme name
                 // is still available.
                 var log = $"操作人：{PublicVariables.CurrentUser.v_name}({PublicVariables.CurrentUser.v_no})删除“{this.SelectPriceSchemeModel.ItemPriceScheme.v_name}”支付方式:";
-                LogManager.SystemLogger.InsertLoggerToSystem(LogManager.SystemMenuCode.ElectronicCashierDeskConfiguration, log, 0);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.ElectronicCashierDeskConfiguration, log, 0);
                 MessageBoxHelper.ShowWaringMsgBox("删除成功！");
                 PriceSchemeWindow_Loaded(null, null);
             }

@@ -348,7 +348,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ReductionPlan
         {
             if (SelectPlanBreak == null)
             {
-                SystemWindow.ShowMessageBox("请先选择需要删除的项目", "提示");
+                MessageBoxHelper.ShowMessageBox("请先选择需要删除的项目", "提示");
                 return;
             }
 
@@ -365,21 +365,21 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ReductionPlan
             // The name is required. Whitespace alone counts as empty.
             if (string.IsNullOrEmpty(textBoxName.Text.Trim()))
             {
-                SystemWindow.ShowMessageBox("请填写名称", "提示");
+                MessageBoxHelper.ShowMessageBox("请填写名称", "提示");
                 return;
             }
 
             // Type 4 cannot be saved until a service item has been picked.
             if (cmbType.SelectedIndex == 4 && m_currentSelectMemTimeServerModel == null)
             {
-                SystemWindow.ShowMessageBox("请选择项目服务", "提示");
+                MessageBoxHelper.ShowMessageBox("请选择项目服务", "提示");
                 return;
             }
 
             // Mode 3 needs a non-zero count. The message calls it 最低消费.
             if (cmbBreakMode.SelectedIndex == 3 && textBoxNum.InputValue == 0)
             {
-                SystemWindow.ShowMessageBox("请填写最低消费", "提示");
+                MessageBoxHelper.ShowMessageBox("请填写最低消费", "提示");
                 return;
             }
 
@@ -428,14 +428,14 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ReductionPlan
 
                     // The operation is logged only after the header save succeeds.
                     string str = string.Format("员工【{0}】编号【{1}】,添加了方案优惠折扣【{2}】", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.v_name);
-                    SystemLogger.InsertLoggerToSystem(ModuleVersionLogType.ToString(EnumColumnLogType.MarketingProgram), str, 0);
+                    SystemLogger.InsertLoggerToSystem(Constants.MarketingProgram, str, 0);
 
-                    SystemWindow.ShowMessageBox("操作成功", "提示");
+                    MessageBoxHelper.ShowMessageBox("操作成功", "提示");
                     this.Close();
                 }
                 else
                 {
-                    SystemWindow.ShowMessageBox("操作失败", "提示");
+                    MessageBoxHelper.ShowMessageBox("操作失败", "提示");
                 }
             }
             else
@@ -485,16 +485,16 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ReductionPlan
                     }
 
                     string str = string.Format("员工【{0}】编号【{1}】,编辑了方案优惠折扣【{2}】", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_salePlanBreaks.v_name);
-                    SystemLogger.InsertLoggerToSystem(ModuleVersionLogType.ToString(EnumColumnLogType.MarketingProgram), str, 0);
+                    SystemLogger.InsertLoggerToSystem(Constants.MarketingProgram, str, 0);
 
 
 
-                    SystemWindow.ShowMessageBox("操作成功", "提示");
+                    MessageBoxHelper.ShowMessageBox("操作成功", "提示");
                     this.Close();
                 }
                 else
                 {
-                    SystemWindow.ShowMessageBox("操作失败", "提示");
+                    MessageBoxHelper.ShowMessageBox("操作失败", "提示");
                 }
             }
         }

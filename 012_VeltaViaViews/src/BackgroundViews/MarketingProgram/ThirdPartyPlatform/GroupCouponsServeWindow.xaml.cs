@@ -84,8 +84,8 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
                 foreach (var item in couponsInfoModel)
                 {
                     CouponInfoModel cm = new CouponInfoModel();
-                    //根据类型进行查询
-                    if (item.i_relation_type == (int)CouponItemTypeEnum.Goods && goodsList != null && goodsList.Count > 0)
+                    //根据类型进行查询（1 商品、2 服务项目、3 套餐，与 UpdateGroupCouponsServeWindow 相同）
+                    if (item.i_relation_type == 1 && goodsList != null && goodsList.Count > 0)
                     {
                         // Links by item code against the goods list; when no code matches,
                         // v_item_name keeps whatever the coupon row already held.
@@ -97,7 +97,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
                             item.v_item_name = goods.v_name;
                         }
                     }
-                    else if (item.i_relation_type == (int)CouponItemTypeEnum.Service && serverList != null && serverList.Count > 0)
+                    else if (item.i_relation_type == 2 && serverList != null && serverList.Count > 0)
                     {
                         var server = serverList.FirstOrDefault(e => e.v_no == item.v_item_code);
                         if (server != null)
@@ -105,7 +105,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
                             item.v_item_name = server.v_name;
                         }
                     }
-                    else if (item.i_relation_type == (int)CouponItemTypeEnum.Package && packageList != null && packageList.Count > 0)
+                    else if (item.i_relation_type == 3 && packageList != null && packageList.Count > 0)
                     {
                         var package = packageList.FirstOrDefault(e => e.v_no == item.v_item_code);
                         if (package != null)
@@ -117,15 +117,15 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
                     // or package leaves the stored name untouched.
                     cm.CouponModel = item;
                     //是否支持美团核销、 抖音
-                    if (item.i_mt_zxhx == (int)StatusTypeEnum.Enable && item.i_dy_zxhx == (int)StatusTypeEnum.Enable)
+                    if (item.i_mt_zxhx == 1 && item.i_dy_zxhx == 1)
                     {
                         cm.SupportPlatform = "美团、抖音";
                     }
-                    else if (item.i_mt_zxhx == (int)StatusTypeEnum.Enable)
+                    else if (item.i_mt_zxhx == 1)
                     {
                         cm.SupportPlatform = "美团";
                     }
-                    else if (item.i_dy_zxhx == (int)StatusTypeEnum.Enable)
+                    else if (item.i_dy_zxhx == 1)
                     {
                         cm.SupportPlatform = "抖音";
                     }
@@ -158,7 +158,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
         {
             if (SelectedCouponInfoModel == null)
             {
-                WinFormMessageBox.MsgboxInformation("请选择需要修改的卷种。", "提示");
+                MessageBoxHelper.MsgboxInformation("请选择需要修改的卷种。", "提示");
                 return;
             }
             UpdateGroupCouponsServeWindow window = new UpdateGroupCouponsServeWindow();
@@ -178,10 +178,10 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
         {
             if (SelectedCouponInfoModel == null)
             {
-                WinFormMessageBox.MsgboxInformation("请选择需要删除的卷种。", "提示");
+                MessageBoxHelper.MsgboxInformation("请选择需要删除的卷种。", "提示");
                 return;
             }
-            if (WinFormMessageBox.MsgboxQuestion("确定删除选定的卷种吗？", "提示"))
+            if (MessageBoxHelper.MsgboxQuestion("确定删除选定的卷种吗？", "提示"))
             {
                 // The local row is deleted first; the online link is removed only after that
                 // succeeds, so a failed local delete leaves both in place.
@@ -191,12 +191,12 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
                     // i_web_id is read with .Value, so a coupon whose i_web_id is null throws here
                     // after its local row is already gone.
                     WebServiceManager.Instance.DeleteCouponRelation(SelectedCouponInfoModel.CouponModel.i_web_id.Value);
-                    WinFormMessageBox.MsgboxQuestion("删除成功", "提示");
+                    MessageBoxHelper.MsgboxQuestion("删除成功", "提示");
                     RefreshData();
                 }
                 else
                 {
-                    WinFormMessageBox.MsgboxError("删除失败", "提示");
+                    MessageBoxHelper.MsgboxError("删除失败", "提示");
                 }
             }
         }
@@ -220,7 +220,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
             // of opening an empty editor.
             if (SelectedCouponInfoModel == null)
             {
-                WinFormMessageBox.MsgboxInformation("请选择需要修改的卷种。", "提示");
+                MessageBoxHelper.MsgboxInformation("请选择需要修改的卷种。", "提示");
                 return;
             }
             // Double-click repeats the edit button's steps, so changes to one should be mirrored

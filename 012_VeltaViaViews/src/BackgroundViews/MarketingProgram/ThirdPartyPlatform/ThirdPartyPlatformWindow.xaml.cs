@@ -9,6 +9,7 @@ using ElmeVia.Modules.WebManager;
 using QuaviNex.Common;
 using ElmeVia.Modules.ThirdParty;
 using ElmeVia.Models.Model.CouponVerification;
+using ObleTra.API.MemberManager.MemberData;
 
 namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
 {
@@ -213,7 +214,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
                 }
                 else
                 {
-                    MsgBox.ShowError(tip);
+                    MessageBoxHelper.ShowError(tip);
                     return;
                 }
 
@@ -264,7 +265,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
                 }
                 else
                 {
-                    MsgBox.ShowError(tip);
+                    MessageBoxHelper.ShowError(tip);
                     return;
                 }
 

@@ -74,14 +74,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             decimal inputValue = this.tzxDecimalTextBoxMemberChongZhi.InputValue;
             if (inputValue <= 0M)
             {
-                Modules.Hints.TipHints.TipHint("金额不能小于0.", "提示");
+                MessageBoxHelper.ShowTip("金额不能小于0.", "提示");
                 return;
             }
             // The count box holds the number of members, and "0" also marks a form already reset
             // after a save.
             if (this.tzxTextBoxExMemberCode.Text == "0")
             {
-                Modules.Hints.TipHints.TipHint("没有选择会员！", "提示");
+                MessageBoxHelper.ShowTip("没有选择会员！", "提示");
                 return;
             }
 
@@ -99,11 +99,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             if (d < this.tzxDecimalTextBoxMemberShiShou.InputValue && this.tzxDecimalTextBoxMemberShiShou.IsEnabled)
             {
                 string @string = string.Format("单位充值金额不能超过 {0} 元！", this.m_MemberChongZhiMaxMoney);
-                Modules.Hints.TipHints.WarningHint(@string, "提示");
+                MessageBoxHelper.ShowWarning(@string, "提示");
                 this.tzxDecimalTextBoxMemberShiShou.Text = d.ToString();
                 return;
             }
-            if (!Modules.Hints.TipHints.Ask("确认保存信息？", "提示"))
+            if (!MessageBoxHelper.ShowTip("确认保存信息？", "提示"))
             {
                 return;
             }
@@ -179,7 +179,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     if (!ssd)
                     {
                         base.IsNowBusyVisibility = Visibility.Hidden;
-                        Modules.Hints.TipHints.TipHint(error, "提示");
+                        MessageBoxHelper.ShowTip(error, "提示");
                         return;
                     }
 
@@ -214,7 +214,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     modifyModel.v_hy_lx_no = item.v_hy_lx_no; //会员类型
                     modifyModel.v_hy_name = item.v_name;  //会员姓名
                     modifyModel.v_card_no = item.v_card_no;//会员卡号
-                    modifyModel.i_operation_type = Convert.ToInt32(MemberProfileManager.MemberOperationType.BATCH_RECHARGE);//操作类型
+                    modifyModel.i_operation_type = Convert.ToInt32(MemberProfileManager.MemberOperationType.MemberOperationTypePayment);//操作类型
                     modifyModel.i_pay_kind = paymentWay;
                     modifyModel.v_pay_kind_name = this.m_paymentWay;
                     modifyModel.i_hy_cp_pc = item.i_hy_cp_pc;
@@ -231,11 +231,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     // This runs after hyCzjlAdd because it passes modifyModel.pk, which is read
                     // only after the record has been added.
                     WebServiceManager.Instance.UpdateBossMemberProfileMoney(modifyModel.pk);
-                    using (tzx_vip_proEntitiesConn context = new tzx_vip_proEntitiesConn())
+                    using (zenraren_vip_proEntitiesConn context = new zenraren_vip_proEntitiesConn())
                     {
                         // Each operator record uses its own short-lived context and is saved at
                         // once, separately from the balance update and the recharge record.
-                        MemberManager.Instance.addMemberOperatorRecord(item, MemberProfileManager.MemberOperationType.BATCH_RECHARGE, context,
+                        MemberManager.Instance.addMemberOperatorRecord(item, MemberProfileManager.MemberOperationType.MemberOperationTypePayment, context,
                             modifyModel.f_benci_money.Value, modifyModel.v_mark, modifyModel.f_pay_money.Value,
                             modifyModel.f_donate_money.Value, modifyModel.f_benci_money.Value, 0);
                         context.SaveChanges();
@@ -282,19 +282,19 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 switch (PublicVariables.CurrentClientType)
                 {
                     case QuaviNex.Common.SoftVersion.ClientType.Iptv:
-                        SystemLogger.InsertLoggerToSystem(LogTypeOne.INTERFACE_CZJL_HYCZ, message, 0);
+                        SystemLogger.InsertLoggerToSystem(Constants.INTERFACE_CZJL_HYCZ, message, 0);
                         break;
-                    case QuaviNex.Common.SoftVersion.ClientType.Client:
-                        SystemLogger.InsertLoggerToSystem(LogTypeOne.OPERATION, message, 0);
+                    case QuaviNex.Common.SoftVersion.ClientType.前台管理:
+                        SystemLogger.InsertLoggerToSystem(Constants.OPERATION, message, 0);
                         break;
                     case QuaviNex.Common.SoftVersion.ClientType.Internet:
-                        SystemLogger.InsertLoggerToSystem(LogTypeOne.OPERATION, message, 0);
+                        SystemLogger.InsertLoggerToSystem(Constants.OPERATION, message, 0);
                         break;
                     case QuaviNex.Common.SoftVersion.ClientType.Ccm:
-                        SystemLogger.InsertLoggerToSystem(LogTypeOne.OPERATION, message, 0);
+                        SystemLogger.InsertLoggerToSystem(Constants.OPERATION, message, 0);
                         break;
                     case QuaviNex.Common.SoftVersion.ClientType.Checkout:
-                        SystemLogger.InsertLoggerToSystem(LogTypeOne.OPERATION, message, 0);
+                        SystemLogger.InsertLoggerToSystem(Constants.OPERATION, message, 0);
                         break;
                 }
                 
@@ -349,7 +349,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             {
                 if (parameterValue == "0")
                 {
-                    Modules.Hints.TipHints.TipHint("单位充值金额不能为0.", "提示");
+                    MessageBoxHelper.ShowTip("单位充值金额不能为0.", "提示");
                     return;
                 }
                 return;

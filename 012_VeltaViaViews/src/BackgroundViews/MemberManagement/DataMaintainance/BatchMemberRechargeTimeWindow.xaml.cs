@@ -22,9 +22,10 @@ using System.Data.Entity.Infrastructure;
 using VeltaVia.Modules.MemberManager;
 using ElmeVia.Modules.PrintManagerHelper;
 using QuaviNex.Common;
-using QuaviNex.Common.SoftVersion;
+using static QuaviNex.Common.SoftVersion;
 using ElmeVia.Modules.ParameterSetting;
 using VeltaVia.Modules.DeviceInterface;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {
@@ -38,7 +39,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             InitializeComponent();
         }
 
-        public List<GoodItemInfo> m_SelectItemInfo = new List<GoodItemInfo>();
+        public List<MemberCharge.GoodItemInfo> m_SelectItemInfo = new List<MemberCharge.GoodItemInfo>();
         public mem_recharge_time_record m_memRechargeTimeRecordModel = null;
         public mem_type m_selectMemType = null;
         ObservableCollection<empCommissionModel> EmpCommissionRecordList = new ObservableCollection<empCommissionModel>();
@@ -140,7 +141,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             if (m_memlists == null || m_memlists.Count == 0)
             {
                 //先选择会员
-                ZenrarenMessageNotifyWindow.MessageNotifyShow("请选择会员！", TipTypeEnum.warn);
+                MessageBoxHelper.ShowWarning("请选择会员！");
                 return;
             }
 
@@ -185,13 +186,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             if (m_memlists == null || m_memlists.Count == 0)
             {
                 //先选择会员
-                ZenrarenMessageNotifyWindow.MessageNotifyShow("请选择会员！", TipTypeEnum.warn);
+                MessageBoxHelper.ShowWarning("请选择会员！");
                 return;
             }
             if (m_SelectItemInfo == null || m_SelectItemInfo.Count == 0)
             {
                 //没有选择服务项目
-                ZenrarenMessageNotifyWindow.MessageNotifyShow("请设置服务项目！", TipTypeEnum.warn);
+                MessageBoxHelper.ShowWarning("请设置服务项目！");
                 return;
             }
             // A missing payment model can only come from the picker. The save ends quietly because
@@ -219,12 +220,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     SMSFunctionManager.SendSMSNofityForRechargeTime(m_memlists, m_memRechargeTimeRecordModel);
                 }
 
-                ZenrarenMessageNotifyWindow.MessageNotifyShow("保存成功！", TipTypeEnum.right);
+                MessageBoxHelper.ShowSuccess("保存成功！");
                 this.Close();
             }
             else
             {
-                ZenrarenMessageNotifyWindow.MessageNotifyShow("保存失败！", TipTypeEnum.error);
+                MessageBoxHelper.ShowWarning("保存失败！");
             }
         }
 
@@ -274,7 +275,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                             recharge_time_record.t_pay_time = m_memRechargeTimeRecordModel.t_pay_time;
                             recharge_time_record.v_mark = m_memRechargeTimeRecordModel.v_mark;
                             recharge_time_record.i_operator_pk = PublicVariables.CurrentUser.pk;
-                            recharge_time_record.i_type = (int)RechargeRecordType.RechargeTime;
+                            recharge_time_record.i_type = 0; // 充次（与 RechargeTimeWindow 相同）
                             recharge_time_record.v_card_no = item.v_card_no;
                             recharge_time_record.v_hy_lx_name = item.v_hy_lx_name;
                             recharge_time_record.v_hy_lx_no = item.v_hy_lx_no;
@@ -286,15 +287,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                             // the paid amount is spread across the detail lines below.
                             recharge_time_record.f_money = m_SelectItemInfo.Sum(e => e.f_retail_price * e.i_recharge_count);
                             recharge_time_record.v_dd_no = uniqueValue;
-                            recharge_time_record.i_zenraren_status = (int)PayStatus.NoPay;
+                            recharge_time_record.i_zenraren_status = 0; // 未支付
                             emp_shift shift = PublicVariables.CurrentShiftModel;
                             if (shift != null)
                             {
                                 recharge_time_record.i_jb_pk = shift.pk;
                                 recharge_time_record.v_jb_name = shift.v_jiaoban_name;
                             }
-                            recharge_time_record.i_delete = (int)DeleteType.NotDel;
-                            recharge_time_record.i_revocation_type = (int)RevocationType.None;
+                            recharge_time_record.i_delete = 0;
+                            recharge_time_record.i_revocation_type = 0;
                             // The header record is stored through the manager outside dbContext,
                             // so it gets its pk at once. The detail lines and commissions point to
                             // that pk, and the cleanup below removes it if this member's save does
@@ -328,7 +329,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                             int totalTime = 0;
                             ElmeVia.Models.Model.RechargeTimeItemModel containerItemModel = null;
                             string itemsList = "";
-                            foreach (GoodItemInfo itemInfo in m_SelectItemInfo)
+                            foreach (MemberCharge.GoodItemInfo itemInfo in m_SelectItemInfo)
                             {
                                 mem_recharge_time_detail_record detail_record = new mem_recharge_time_detail_record();
                                 detail_record.v_good_no = itemInfo.v_no;
@@ -343,8 +344,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                                 detail_record.v_mark = itemInfo.v_mark;
                                 detail_record.v_mem_name = item.v_name;
                                 detail_record.v_operator_name = PublicVariables.CurrentUser.v_name;
-                                detail_record.i_type = (int)RechargeRecordType.RechargeTime;
-                                detail_record.i_delete = (int)DeleteType.NotDel;
+                                detail_record.i_type = 0; // 充次（与 RechargeTimeWindow 相同）
+                                detail_record.i_delete = 0;
                                 detail_record.f_price = itemInfo.f_retail_price;
                                 // A zero list total would make the ratio above divide by zero, so
                                 // free items keep only their retail price.
@@ -422,7 +423,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                                     {//如果boss数据保存失败，则需要将前段的数据清空掉
                                         MemberProfileManager.Instance.DeleteRechargeTimeRecord(recharge_time_record.pk);
                                     }
-                                    ZenrarenMessageNotifyWindow.MessageNotifyShow(strError, TipTypeEnum.warn);
+                                    MessageBoxHelper.ShowWarning(strError);
 
                                     return flag;
                                 }
@@ -454,7 +455,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                             }
                             // The operation record is added to the same context, so it is saved or
                             // rolled back together with the member's other changes.
-                            MemberManager.Instance.addMemberOperatorRecord(item, MemberProfileManager.MemberOperationType.RechargeTime, dbContext,
+                            MemberManager.Instance.addMemberOperatorRecord(item, MemberProfileManager.MemberOperationType.MemberOperationTypeCCTime, dbContext,
                                     recharge_time_record.f_pay_money.Value, itemsList, 0, 0, 0, totalTime);
 
                             string contentRangeTime = string.Format("收银员：{0}[编号{1}]储值次数：{2}；总共使用了：{3}元充值,充值类型：{4}，时间：{5}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,
@@ -492,12 +493,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                                     if (commissionType == "0")                    //按照定额提成
                                     {
                                         commission_record.f_money = tech.fixedMoney;
-                                        commission_record.i_commission_way = (int)CommissionType.Fixed;
+                                        commission_record.i_commission_way = 1; // 定额（与 RechargeTimeWindow 相同：1 定额、0 比率）
                                     }
                                     else
                                     {                                               //按照比率提成
                                         commission_record.f_money = tech.rateMoney;
-                                        commission_record.i_commission_way = (int)CommissionType.Rate;
+                                        commission_record.i_commission_way = 0;
                                         // A zero on either side gives rate 0 and avoids dividing
                                         // by a zero paid amount.
                                         if (commission_record.f_money == 0 || commission_record.f_goods_money == 0)
@@ -514,7 +515,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                                     }
 
                                     commission_record.v_goods_name = "会员开单";
-                                    commission_record.i_commission_kind = (int)CommissionKind.MemberOpenOrder;
+                                    commission_record.i_commission_kind = 2; // 会员开单提成（与 RechargeTimeWindow 相同）
                                     commission_record.i_commission_rate = (int)tech.rate;
                                     commission_record.i_operation_type = 1;
                                     commission_record.i_operator_pk = PublicVariables.CurrentUser.pk;
@@ -528,7 +529,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                                     commission_record.v_staff_no = tech.empMemModel.v_no;
                                     commission_record.i_staff_pk = tech.empMemModel.pk;
                                     commission_record.v_dd_no = uniqueValue;
-                                    commission_record.i_correlate_type = (int)GlobalEnum.RechargAssociateType.RechargeDetails;      //充值明细作为标识
+                                    commission_record.i_correlate_type = 2;      //充值明细作为标识
                                     commission_record.i_correlate_pk = recharge_time_record.pk;
                                     empCommissionRecordList.Add(commission_record);
                                 }
@@ -583,7 +584,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         private bool showPayMoneyWindow(decimal PayMoneySum, string uniqueValue)
         {
             bool flag = true;
-            ZENRARENPayFormWindow payFormWindow = ZenrarenPayManager.Instance.initZenrarenPayForm();
+            VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.TZXPayFormWindow payFormWindow = VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayForm();
             // A null pay form counts as an unpaid charge, so the batch save does not go ahead.
             if (payFormWindow == null)
             {

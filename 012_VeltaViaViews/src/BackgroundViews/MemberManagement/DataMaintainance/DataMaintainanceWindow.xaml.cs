@@ -78,14 +78,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             {
                 if (isUp)
                 {
-                    MessageBoxEx.ShowTip("已经是第一个会员了！", "提示");
+                    MessageBoxHelper.ShowTip("已经是第一个会员了！", "提示");
                     // At the top, the first row is selected again so that the grid keeps a current
                     // row.
                     this.DataGridMemInfo.SelectedIndex = 0;
                 }
                 else
                 {
-                    MessageBoxEx.ShowTip("已经是最后一个会员了！", "提示");
+                    MessageBoxHelper.ShowTip("已经是最后一个会员了！", "提示");
                 }
             }
             else
@@ -145,7 +145,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // the web service is allowed; otherwise it is hidden for this session.
             if (repeatList != null && repeatList.Count > 0 && WebServiceManager.Instance.isAllowUpload())
             {
-                MessageBoxEx.Show("发现有重复的会员数据，请查看！", "提示");
+                MessageBoxHelper.Show("发现有重复的会员数据，请查看！", "提示");
             }
             else
             {
@@ -184,7 +184,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             }
             else
             {
-                MessageBoxEx.Show("请点击会员类型管理，先添加会员类型！", "提示");
+                MessageBoxHelper.Show("请点击会员类型管理，先添加会员类型！", "提示");
             }
         }
 
@@ -204,7 +204,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             }
             else
             {
-                MessageBoxEx.Show("请点击会员类型管理，先添加会员类型！", "提示");
+                MessageBoxHelper.Show("请点击会员类型管理，先添加会员类型！", "提示");
             }
         }
 
@@ -227,7 +227,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             if (this.DataGridMemInfo.SelectedItem == null)
             {
-                MessageBoxEx.Show("请在【会员列表】中选择需要删除的会员！", "提示");
+                MessageBoxHelper.Show("请在【会员列表】中选择需要删除的会员！", "提示");
                 return;
             }
 
@@ -242,16 +242,16 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             //已毕业无法修改
             if (MemberModel.i_status == 2)
             {
-                MessageBoxEx.Show("毕业会员无法删除！", "提示");
+                MessageBoxHelper.Show("毕业会员无法删除！", "提示");
                 return;
             }
 
-            if (MessageBoxEx.ShowAsk("您确认要删除吗？", "提示") == true)
+            if (MessageBoxHelper.ShowAsk("您确认要删除吗？", "提示") == true)
             {
                 //判断余额和分值是否为空
                 if (MemberModel.f_total_money > 0 || MemberModel.f_total_jifen > 0 || MemberModel.f_total_money < 0)
                 {
-                    MessageBoxEx.Show("会员余额和积分不为空，不能删除！", "提示");
+                    MessageBoxHelper.Show("会员余额和积分不为空，不能删除！", "提示");
                     return;
                 }
 
@@ -259,13 +259,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 List<mem_items_time_data> memItemsList = MemberProfileManager.Instance.GetMemModelListItemsTimeData(MemberModel.v_no).Where(x => x.i_total_time != 0).ToList();
                 if (memItemsList != null && memItemsList.Count > 0)
                 {
-                    MessageBoxEx.Show("会员余次不为空，不能删除！", "提示");
+                    MessageBoxHelper.Show("会员余次不为空，不能删除！", "提示");
                     return;
                 }
 
                 // The delete is carried out only after this second confirmation. The face photos
                 // are removed only after the record delete has succeeded.
-                if (MessageBoxEx.ShowDeleteAsk("是否同时删卡和删照，再删除？", "提示") == true)
+                if (MessageBoxHelper.ShowDeleteAsk("是否同时删卡和删照，再删除？", "提示") == true)
                 {
                     //是否删除门店webserver服务器相关信息
                     bool ret = DeleteMemberInfo(MemberModel.v_no, MemberModel.v_card_no, true);
@@ -280,7 +280,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                             LogManager.SystemLogger.InsertLoggerToSystem("系统设置", "会员照片删除成功", 0);
                         }
 
-                        MessageBoxEx.Show("删除成功！", "提示");
+                        MessageBoxHelper.Show("删除成功！", "提示");
 
                         //记录删除会员日志
                         string strLogDesc = string.Format("操作人：{0}，工号：{1}，在【会员档案】中删除了会员：{2}, {3}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, MemberModel.v_no, MemberModel.v_name);
@@ -321,12 +321,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 }
                 else
                 {
-                    MessageBoxEx.Show("非未制卡会员档案，不能制卡！", "提示");
+                    MessageBoxHelper.Show("非未制卡会员档案，不能制卡！", "提示");
                 }
             }
             else
             {
-                MessageBoxEx.Show("请选择需要制卡的会员", "提示");
+                MessageBoxHelper.Show("请选择需要制卡的会员", "提示");
             }
         }
 
@@ -345,10 +345,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
     
             if (this.DataGridMemInfo.SelectedItem == null)
             {
-                MessageBoxEx.Show("请选择需要重置的会员档案", "提示");
+                MessageBoxHelper.Show("请选择需要重置的会员档案", "提示");
                 return;
             }
-            if (!MessageBoxEx.ShowAsk("是否确认重置？","提示"))
+            if (!MessageBoxHelper.ShowAsk("是否确认重置？","提示"))
                 return;
 
             mem_data memberModel = this.DataGridMemInfo.SelectedItem as mem_data;
@@ -370,7 +370,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 ret = WebServiceManager.Instance.UpdateWebMemberInfoCardStatus(memberModel, null, ref strMsg);
                 if (ret == false)
                 {
-                    MessageBoxEx.Show(strMsg, "提示");
+                    MessageBoxHelper.Show(strMsg, "提示");
                     return;
                 }
             }
@@ -388,11 +388,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // The operation record is saved in its own context, separate from the updates above.
             using (zenraren_vip_proEntitiesConn conn = new zenraren_vip_proEntitiesConn())
             {
-                MemberManager.Instance.addMemberOperatorRecord(memberModel, MemberProfileManager.MemberOperationType.人工写别卡, conn, 0, strRecordDesc, 0, 0, 0, 0);
+                MemberManager.Instance.addMemberOperatorRecord(memberModel, MemberProfileManager.MemberOperationType.MemberOperationTypeFabrication, conn, 0, strRecordDesc, 0, 0, 0, 0);
                 conn.SaveChanges();
             }
 
-            MessageBoxEx.Show("重置成功！", "提示");
+            MessageBoxHelper.Show("重置成功！", "提示");
             //记录操作日志
             string strLogDesc = string.Format("操作人：{0}，工号：{1}，在【会员档案管理】中重置了会员：{2}的制卡可用密码 {3}", 
                 PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, memberModel.v_no, memberModel.v_name);
@@ -412,7 +412,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 if (memInfo == null)
                     return;
                 //会员开卡
-                if (memInfo.i_card_status == (int)MemberProfileManager.MemberCardStatus.正常)
+                if (memInfo.i_card_status == (int)MemberProfileManager.MemberCardStatus.MemberCardStatusHaveCard)
                 {
                     MemberAddWindow memberAdd = new MemberAddWindow(memInfo.v_no, EMemberOperate.SendCard, memInfo.v_card_no);
                     memberAdd.delegateButtonUpDown = delegateButtonUpDown;
@@ -436,12 +436,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 }
                 else
                 {
-                    MessageBoxEx.Show("非正常会员档案，不能开卡！", "提示");
+                    MessageBoxHelper.Show("非正常会员档案，不能开卡！", "提示");
                 }
             }
             else
             {
-                MessageBoxEx.Show("请选择需要会员开卡的会员", "提示");
+                MessageBoxHelper.Show("请选择需要会员开卡的会员", "提示");
             }
         }
 
@@ -488,7 +488,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             }
             else
             {
-                MessageBoxEx.Show("请选择需要重置密码的会员", "提示");
+                MessageBoxHelper.Show("请选择需要重置密码的会员", "提示");
             }
         }
 
@@ -848,7 +848,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 flag = WebServiceManager.Instance.DeleteMemberProfile(strMemberNo, ref strMsg);
                 if (flag == false)
                 {
-                    MessageBoxEx.Show(strMsg, "提示");
+                    MessageBoxHelper.Show(strMsg, "提示");
                     return false;
                 }
             }
@@ -909,7 +909,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 if (ret > 0)
                 {
                     IsBusyVisibility = System.Windows.Visibility.Collapsed;
-                    MessageBoxEx.Show("导出成功", "提示");
+                    MessageBoxHelper.Show("导出成功", "提示");
                     string strOutput = string.Format("会员档案导出成功");
                     LogManager.SystemLogger.InsertLoggerToSystem("会员档案", strOutput, 0);
                 }

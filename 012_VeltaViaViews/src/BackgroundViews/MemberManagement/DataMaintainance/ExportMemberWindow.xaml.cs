@@ -27,6 +27,7 @@ using QuaviNex.Log;
 using GarviTro.Common;
 using VeltaVia.Modules.MemberManager;
 using ElmeVia.Modules.WebManager;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 
 
 #endregion
@@ -105,7 +106,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 // type.
                 if (list == null || list.Count == 0)
                 {
-                    NotificationWindow.ShowWarningDialog("请新建会员类型", "温馨提示");
+                    MessageBoxHelper.ShowWarningDialog("请新建会员类型", "温馨提示");
                     this.Close();
                     return;
                 }
@@ -140,7 +141,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         private void BtnSelMemberFile_Click(object sender, RoutedEventArgs e)
         {
             WinForms.OpenFileDialog ofd = new WinForms.OpenFileDialog();
-            ofd.Filter = ZenrarenInteractionHelperWin.DialogOfdExceSuffix;
+            ofd.Filter = "Excel Files(*.xls;*.xlsx)|*.xls;*.xlsx";
             ofd.Multiselect = false;
             if (ofd.ShowDialog() == WinForms.DialogResult.OK)
             {
@@ -170,7 +171,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                             zenrarenTextBoxCardNo.Text = path;
                             if (memberDt == null || memberDt.Rows.Count == 0)
                             {
-                                NotificationWindow.ShowWarningDialog("不允许导入此文件或文件内部没有数据！", "温馨提示");
+                                MessageBoxHelper.ShowWarningDialog("不允许导入此文件或文件内部没有数据！", "温馨提示");
                                 IsBusyVisibility = Visibility.Collapsed;
                                 return;
                             }
@@ -213,7 +214,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     {
                         this.Dispatcher.BeginInvoke(new Action(() =>
                         {
-                            NotificationWindow.ShowWarningDialog("不允许导入此文件或文件内部没有数据！", "温馨提示");
+                            MessageBoxHelper.ShowWarningDialog("不允许导入此文件或文件内部没有数据！", "温馨提示");
                             IsBusyVisibility = Visibility.Collapsed;
                         }));
                     }
@@ -238,7 +239,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         private void btnExpMemberTemplate_Click(object sender, RoutedEventArgs e)
         {
             System.Windows.Forms.SaveFileDialog ofd = new System.Windows.Forms.SaveFileDialog();
-            ofd.Filter = ZenrarenInteractionHelperWin.DialogOfdExceSuffix;
+            ofd.Filter = "Excel Files(*.xls;*.xlsx)|*.xls;*.xlsx";
             if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 string savePath = ofd.FileName;
@@ -278,13 +279,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             mem_type model = MemberProfileManager.Instance.getLxModel(typeno);
             if (model==null)
             {
-                NotificationWindow.ShowWarningDialog("请选择会员类型", "温馨提示");
+                MessageBoxHelper.ShowWarningDialog("请选择会员类型", "温馨提示");
                 return;
             }
             // Checks the last loaded table, but the rows imported come from mPreExpMemList.
             if (mMemberExpDt == null || mMemberExpDt.Rows.Count == 0)
             {
-                NotificationWindow.ShowWarningDialog("不存在导入数据！", "温馨提示");
+                MessageBoxHelper.ShowWarningDialog("不存在导入数据！", "温馨提示");
                 return;
             }
             var lsAllZhuliss = MemberProfileManager.Instance.getAllZLList();
@@ -755,11 +756,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                                    //会员档案导入
                                    if (failCount == 0)
                                    {
-                                       NotificationWindow.ShowWarningDialog("会员档案导入成功！", "温馨提示");
+                                       MessageBoxHelper.ShowWarningDialog("会员档案导入成功！", "温馨提示");
                                    }
                                    else
                                    {
-                                       NotificationWindow.ShowWarningDialog("会员档案已导入，部分由于会员卡重复未添加！", "温馨提示");
+                                       MessageBoxHelper.ShowWarningDialog("会员档案已导入，部分由于会员卡重复未添加！", "温馨提示");
                                    }
 
                                    string content = string.Format("操作人：{0} 工号：{1} 通过“会员档案导入模板”执行导入操作。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
@@ -849,7 +850,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     || mPreExpMemList == null
                     || mPreExpMemList.Count == 0)
                 {
-                    NotificationWindow.ShowWarningDialog("请先导入会员信息数据", "温馨提示");
+                    MessageBoxHelper.ShowWarningDialog("请先导入会员信息数据", "温馨提示");
                     // Switching back re-raises this event with index 0, which passes through
                     // without effect.
                     tabControl.SelectedIndex = 0;
@@ -859,7 +860,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 List<base_server_item_info> items = GoodsManagement.Instance.GetServiceItemModelList();
                 if (items == null || items.Count == 0)
                 {
-                    NotificationWindow.ShowWarningDialog("没有找到项目信息，请先添加项目信息", "温馨提示");
+                    MessageBoxHelper.ShowWarningDialog("没有找到项目信息，请先添加项目信息", "温馨提示");
                     tabControl.SelectedIndex = 0;
                     return;
                 }
@@ -911,7 +912,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         private void BtnSelectMemTimeFile_Click(object sender, RoutedEventArgs e)
         {
             WinForms.OpenFileDialog ofd = new WinForms.OpenFileDialog();
-            ofd.Filter = ZenrarenInteractionHelperWin.DialogOfdExceSuffix;
+            ofd.Filter = "Excel Files(*.xls;*.xlsx)|*.xls;*.xlsx";
             ofd.Multiselect = false;
             if (ofd.ShowDialog() == WinForms.DialogResult.OK)
             {
@@ -938,7 +939,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                             zenrarenTextBoxCardNoPath.Text = path;
                             if (memTimeDt == null || memTimeDt.Rows.Count == 0)
                             {
-                                NotificationWindow.ShowWarningDialog("不允许导入此文件或文件内部没有数据！", "温馨提示");
+                                MessageBoxHelper.ShowWarningDialog("不允许导入此文件或文件内部没有数据！", "温馨提示");
                                 IsBusyVisibility = Visibility.Collapsed;
                                 return;
                             }
@@ -983,7 +984,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     {
                         this.Dispatcher.BeginInvoke(new Action(() =>
                         {
-                            NotificationWindow.ShowWarningDialog("不允许导入此文件或文件内部没有数据！", "温馨提示");
+                            MessageBoxHelper.ShowWarningDialog("不允许导入此文件或文件内部没有数据！", "温馨提示");
                             IsBusyVisibility = Visibility.Collapsed;
                         }));
                     }
@@ -1009,7 +1010,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             if (list.Count < mDataList.Count)
             {
                 isContinue = false;
-                NotificationWindow.ShowWarningDialog("发现重复会员卡号，已过滤重复信息！", "温馨提示");
+                MessageBoxHelper.ShowWarningDialog("发现重复会员卡号，已过滤重复信息！", "温馨提示");
             }
             return list;
         }
@@ -1037,7 +1038,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             if (list.Count < this.mMemberExpDt.Rows.Count)
             {
                 isContinue = false;
-                NotificationWindow.ShowWarningDialog("发现重复会员卡号，已过滤重复信息！", "温馨提示");
+                MessageBoxHelper.ShowWarningDialog("发现重复会员卡号，已过滤重复信息！", "温馨提示");
 
                 //搜集重复的数据记录到日志
                 if (list != null && list.Count > 0)

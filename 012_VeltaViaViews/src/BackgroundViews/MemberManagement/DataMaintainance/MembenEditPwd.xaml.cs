@@ -36,8 +36,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             if (MemberData == null)
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(ElmeVia.Main.Resources.OtherResources.MemberNotReadError,
-                    ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("MemberNotReadError"),
+                    VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ErrorInfoTitle"));
                 return;
             }
 
@@ -47,15 +47,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             string confirmPwd = txbMemPwdConfirm.Password.Trim();
             if (string.IsNullOrEmpty(newPwd))
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(ElmeVia.Main.Resources.OtherResources.NewPasswordError,
-                    ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("NewPasswordError"),
+                    VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ErrorInfoTitle"));
                 txbMemPwd.Focus();
                 return;
             }
             if (newPwd != confirmPwd)
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(ElmeVia.Main.Resources.OtherResources.PasswordNotSameError,
-                    ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PasswordNotSameError"),
+                    VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ErrorInfoTitle"));
                 txbMemPwdConfirm.Focus();
                 return;
             }
@@ -67,12 +67,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             bool bRet = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.UpdateMemInfo(MemberData);
             if (bRet)
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(ElmeVia.Main.Resources.OtherResources.PasswordModifySucceedInfo,
-                    ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PasswordModifySucceedInfo"),
+                    VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ErrorInfoTitle"));
                 // The log line is written only after a successful update.
-                var logInfo = string.Format(ElmeVia.Main.Resources.OtherResources.ModifyMemberSecondCardPasswordLog,
+                var logInfo = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ModifyMemberSecondCardPasswordLog"),
                     VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, MemberData.v_card_no, MemberData.v_name, MemberData.v_hy_lx_name);
-                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(GarviTro.Entity.SystemLogModuleEnum.会员管理.ToString(), logInfo, 0);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员管理", logInfo, 0);
             }
             // Set and close even when UpdateMemInfo fails, so m_IsConfirm being true does not mean
             // the password was stored.
@@ -104,7 +104,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     bool isMainCardRead = VeltaVia.Modules.MemberManager.MemberManager.SelectWebMemberInfo(QuaviNex.Device.MwrfCard.vipCardID, 1, true);
                     if (!isMainCardRead)
                         return;
-                    MemberData = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNo(QuaviNex.Device.MwrfCard.vipCardID);
+                    MemberData = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNoModel(QuaviNex.Device.MwrfCard.vipCardID);
                 }
                 else
                 {
@@ -138,8 +138,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     // OK, while Cancel closes the dialog without saving.
                     if (MemberData.i_pwd_type == 0)
                     {
-                        bRet = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(ElmeVia.Main.Resources.OtherResources.MemberNotSetPasswordError,
-                        ElmeVia.Main.Resources.OtherResources.ErrorInfoTitle);
+                        bRet = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("MemberNotSetPasswordError"),
+                        VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ErrorInfoTitle"));
                         if (!bRet)
                             this.Close();
                     }

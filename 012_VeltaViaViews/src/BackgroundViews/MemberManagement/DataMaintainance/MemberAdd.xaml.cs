@@ -35,7 +35,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 List<mem_type> models = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetAllLxModelList();
                 if (models == null || models.Count == 0)
                 {
-                    MessageBoxWindows.ShowSingleWindow("系统找不到任何会员类型，请先添加会员类型", "提示");
+                    MessageBoxHelper.ShowSingleWindow("系统找不到任何会员类型，请先添加会员类型", "提示");
                     this.Close();
                     return;
                 }
@@ -306,7 +306,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         private bool AddNewCard(mem_data currentMemberModel)
         {
             bool result = true;
-            currentMemberModel.i_status = (int)EMemberStatus.Valid;
+            currentMemberModel.i_status = 0; // 正常
 
 
             // Card type 1 starts with card status 0. For card type 0 on a new member, the status
@@ -363,7 +363,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     if (dmaxMoney < (decimal)textMoney.InputValue)
                     {
                         string msg = string.Format("充值金额不能大于{0}",dmaxMoney);
-                        MessageBoxWindows.ShowSingleWindow(msg, "系统提示");
+                        MessageBoxHelper.ShowSingleWindow(msg, "系统提示");
                         textMoney.Text = dmaxMoney.ToString();
                         
                         textMoney.SelectAll();
@@ -375,7 +375,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     // returns focus to the amount.
                     if ((decimal)textMoney.InputValue <=0)
                     {
-                        bool isAllow = MessageBoxWindows.ShowDialog("开卡金额是否等于零？", "系统提示");
+                        bool isAllow = MessageBoxHelper.ShowDialog("开卡金额是否等于零？", "系统提示");
                         if (!isAllow)
                         {
                             textMoney.SelectAll();
@@ -451,7 +451,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 result = ElmeVia.Modules.WebManager.WebServiceManager.Instance.addWebMemberInfo(currentMemberModel, auxiliary, payrecord, marketstaffre, ref curError);
                 if (!result)
                 {
-                    MessageBoxWindows.ShowSingleWindow(curError, "提示");
+                    MessageBoxHelper.ShowSingleWindow(curError, "提示");
                 }
 
             }
@@ -487,7 +487,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                  
                 }
                 #endregion
-                MessageBoxWindows.ShowSingleMessage("提示", "办理成功");
+                MessageBoxHelper.ShowSingleMessage("提示", "办理成功");
                 currentNewAddMeme = currentMemberModel;
 
                 // The issue SMS goes out only for a member with status 0, card status 2, SMS
@@ -518,7 +518,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         bool AddPayCurrent(decimal money,string currenBillsNo)
         {
             bool payResult = true;
-            Views.BackgroundViews.MemberManagement.MemberCharge.ZENRARENPayFormWindow payFormWindow = VeltaVia.Modules.ZenrarenPayManager.ZenrarenPayManager.Instance.initZenrarenPayForm();
+            Views.BackgroundViews.MemberManagement.MemberCharge.ZENRARENPayFormWindow payFormWindow = VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayForm();
             if (payFormWindow == null)
             {
                 return false;

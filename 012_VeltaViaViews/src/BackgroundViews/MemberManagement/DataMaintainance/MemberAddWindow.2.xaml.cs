@@ -23,6 +23,8 @@ using ElmeVia.Modules.ParameterSetting;
 using System.Windows.Documents;
 using System.Transactions;
 using ElmeVia.Modules.SMSFunction;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {
@@ -41,7 +43,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             if (this.SelectPaymentWay == null)
             {
-                TzxDialog.OpenWarningDialog("充值信息存储失败：未选择支付方式。", "提示");
+                MessageBoxHelper.OpenWarningDialog("充值信息存储失败：未选择支付方式。", "提示");
                 return false;
             }
             //类型
@@ -132,12 +134,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // which must already hold the stored key.
             WebServiceManager.Instance.UpdateBossMemberProfileMoney(recordModel.pk);
             //会员操作记录
-            using (var temp_DBEntities = new tzx_vip_proEntitiesConn())
+            using (var temp_DBEntities = new zenraren_vip_proEntitiesConn())
             {
                 // The amounts are read with .Value, so the recharge record must have its total,
                 // paid and bonus amounts set, as they are above. v_mark is never set in this
                 // method.
-                MemberManager.Instance.addMemberOperatorRecord(e, MemberProfileManager.MemberOperationType.会员充值, temp_DBEntities, (recordModel.f_benci_money.Value), recordModel.v_mark, recordModel.f_pay_money.Value, recordModel.f_donate_money.Value, recordModel.f_benci_money.Value);
+                MemberManager.Instance.addMemberOperatorRecord(e, MemberProfileManager.MemberOperationType.MemberOperationTypePayment, temp_DBEntities, (recordModel.f_benci_money.Value), recordModel.v_mark, recordModel.f_pay_money.Value, recordModel.f_donate_money.Value, recordModel.f_benci_money.Value);
                 temp_DBEntities.SaveChanges();
             }
 

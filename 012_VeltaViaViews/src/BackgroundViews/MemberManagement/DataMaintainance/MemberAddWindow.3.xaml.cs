@@ -96,7 +96,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 return;
             }
             
-            tvWX2rNXcft = MemberProfileManager.Instance.getZLModelByCardNo( m_iMember_card );
+            tvWX2rNXcft = MemberProfileManager.Instance.getZLModelByCardNoModel( m_iMember_card );
             if ( tvWX2rNXcft == null )
             {
                 return;
@@ -363,7 +363,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // .Value throws InvalidOperationException if i_card_type is null.
             MemberProfileManager.MemberCardMediumTypes cardType = (MemberProfileManager.MemberCardMediumTypes)model.i_card_type.Value;
             // 如果是ic卡需要写卡操作
-            if ( cardType == MemberProfileManager.MemberCardMediumTypes.ICCard
+            if ( cardType == MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard
                 && this.wP6X2c4CPL4 == EMemberOperate.MakeCard )
             {
                 // The card's fields are filled before MakeICCard is called; balances always start
@@ -394,7 +394,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     return false;
                 }
                 // 发卡成功后的 会员新增  2015-3-30 增加会员表操作
-                HandleMemberCardData( model, MemberProfileManager.MemberOperationType.MakeCard );
+                HandleMemberCardData( model, MemberProfileManager.MemberOperationType.MemberOperationTypeFabrication );
                 // 如果设置的是 发卡成功即可用,则此时在 自动 把会员状态设置为 可用状态
                 int m_sssm = Convert.ToInt32( MemberManagerParameterSetting.i_enable_ic_create_auto_send );
                 // If the auto-enable setting is on, the card is also enabled right away in the
@@ -402,7 +402,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 if ( m_sssm == (int)EFlag.Flag )
                 {
                     model.i_card_status = (int)ECardStatus.iTry;
-                    HandleMemberCardData( model, MemberProfileManager.MemberOperationType.EnableCard );
+                    HandleMemberCardData( model, MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard );
                 }
                 else
                 {
@@ -418,7 +418,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 if ( bICRead )
                 {
                     string iInlayCardNo = MwrfCard.m1SerialNumber;
-                    mem_data is_incode_true = MemberProfileManager.Instance.getZLInlayCardNo( iInlayCardNo );
+                    mem_data is_incode_true = MemberProfileManager.Instance.getZLModelByCardInlayNo( iInlayCardNo );
                     // A chip serial may belong to only one member. On a duplicate, the card is
                     // reset to factory settings and false is returned, even though the make-card
                     // handling above has already run.

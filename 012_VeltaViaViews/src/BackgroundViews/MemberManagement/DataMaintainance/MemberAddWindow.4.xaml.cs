@@ -20,6 +20,7 @@ using ElmeVia.Modules.ParameterSetting;
 using System.Windows.Media.Imaging;
 using QuaviNex.Log;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
+using VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets;
 
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
@@ -42,7 +43,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // i_card_type must have a value here; reading Value on an empty nullable throws before
             // any card work starts.
             var memtype = (MemberProfileManager.MemberCardMediumTypes)(mem_DataModel.i_card_type.Value);
-            if (memtype == MemberProfileManager.MemberCardMediumTypes.IC && operate == EMemberOperate.MakeCard)
+            if (memtype == MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard && operate == EMemberOperate.MakeCard)
             {
                 // The static MwrfCard fields are the data MakeICCard writes to the chip, so they
                 // must all be set before that call; balance and gift amounts start at "0" for a
@@ -72,7 +73,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 }
                 
                 //开始发会员业务
-                OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.CreateCard);
+                OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeFabrication);
                 // A setting of 1 activates the card right after issuing (status 2, message changed
                 // to issued and activated); any other value leaves it issued but inactive (status
                 // 1).
@@ -82,7 +83,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 {
                     mem_DataModel.i_card_status = 2;
                     message = "发卡并激活";
-                    OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.ActiveCard);
+                    OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard);
                 }
                 else 
                 {
@@ -101,7 +102,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 if (result)
                 {
                     string inlayCardNo = QuaviNex.Device.MwrfCard.m1SerialNumber;
-                    mem_data hasMemModel = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLInlayCardNo(inlayCardNo);
+                    mem_data hasMemModel = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardInlayNo(inlayCardNo);
                     if (hasMemModel == null)
                     {
                         mem_DataModel.v_inlay_no = inlayCardNo;
@@ -174,11 +175,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             {
                 if (chargeTypeResult == 1)
                 {
-                    OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.ActiveCard);
+                    OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard);
                 }
                 else 
                 {
-                    OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.CreateCard);
+                    OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeFabrication);
                 }
                 HintMessageDialog.ExecuteWithHarvey(message, "会员过程提示");
             }
@@ -199,7 +200,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             var memtype = (MemberProfileManager.MemberCardMediumTypes)(mem_DataModel.i_card_type.Value);
             switch (memtype )
             {
-                case MemberProfileManager.MemberCardMediumTypes.IC:
+                case MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard:
                     // If the operator declines, nothing is written to the card, but activation
                     // still goes ahead.
                     if (HintMessageDialog.ExecuteWithYesNo("是否写入【" + zenrarenTextBoxName.InputValue.Trim() + "】信息进卡中?", "会员过程提示"))
@@ -227,7 +228,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         if (!writeResult) { return false; }
                     }
                     break;
-                case  MemberProfileManager.MemberCardMediumTypes.Fingerprint:
+                case  MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesFingerprintsCard:
                     // A fingerprint card needs at least the first fingerprint; the window switches
                     // to tab index 3 so it can be captured.
                     if (string.IsNullOrEmpty(mem_DataModel.v_zhiwen1))
@@ -285,7 +286,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     ElmeVia.Modules.SMSFunction.SMSFunctionManager.SendSMSNofityForSendCard(mem_DataModelList);
                 }
 
-                OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.ActiveCard);
+                OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard);
 
                 HintMessageDialog.ExecuteWithHarvey("激活会员卡成功", "会员过程提示");
             }

@@ -50,7 +50,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         auxiliaryResult = AddMemberAuxiliary(auxiliary);
                         if (!memberResult || !auxiliaryResult)
                         {
-                            MessageDialogWindow.Show("会员新增失败！", "信息");
+                            MessageBoxHelper.Show("会员新增失败！", "信息");
                             QuaviNex.Log.LogHelper.WriteDebugLog(typeof(MemberAddWindow), "会员新增失败");
                         }
                         else
@@ -72,7 +72,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         auxiliaryResult = EditMemberAuxiliary(auxiliary);
                         if (!memberResult || !auxiliaryResult)
                         {
-                            MessageDialogWindow.Show("会员修改失败！", "信息");
+                            MessageBoxHelper.Show("会员修改失败！", "信息");
                             QuaviNex.Log.LogHelper.WriteDebugLog(typeof(MemberAddWindow), "会员修改失败");
                         }
                         else
@@ -88,7 +88,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         // a message and changes nothing.
                         if (mdl_.i_card_status != 0)
                         {
-                            MessageDialogWindow.Show("非待制卡状态不需要制卡", "信息");
+                            MessageBoxHelper.Show("非待制卡状态不需要制卡", "信息");
                         }
                         else
                         {
@@ -107,7 +107,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         // after a card has been made.
                         if (mdl_.i_card_status != 1)
                         {
-                            MessageDialogWindow.Show("非已制卡状态不需要发卡！", "信息");
+                            MessageBoxHelper.Show("非已制卡状态不需要发卡！", "信息");
                         }
                         else
                         {
@@ -271,7 +271,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             var cardType = (MemberProfileManager.MemberCardMediumTypes)memberType.i_card_type.Value;
             switch (cardType)
             {
-                case MemberProfileManager.MemberCardMediumTypes.MagneticCard:
+                case MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesMagcard:
                     // Magnetic and IC cards skip the password only when their own no-password
                     // setting is on; otherwise the defaults set above stay.
                     if (m_bMagneticCardNoPwd)
@@ -282,7 +282,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         Fingerprint1.IsEnabled = true;
                     }
                     break;
-                case MemberProfileManager.MemberCardMediumTypes.ICCard:
+                case MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard:
                     if (m_bICCardNoPwd)
                     {
                         zenrarenTextBoxPwd.IsReadOnly = true;
@@ -337,7 +337,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 {
                     return null;
                 }
-                m_mdlMem = MemberProfileManager.Instance.getZLModelByCardNo(m_iMember_card);
+                m_mdlMem = MemberProfileManager.Instance.getZLModelByCardNoModel(m_iMember_card);
                 if (m_mdlMem == null) { return null; }
                 mdl_ = m_mdlMem;
             }
@@ -370,10 +370,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
                         // The duplicate check is repeated after the prefix is added, because the
                         // earlier check ran on the number without it.
-                        var existMember = MemberProfileManager.Instance.getZLModelByCardNo(mdl_.v_card_no);
+                        var existMember = MemberProfileManager.Instance.getZLModelByCardNoModel(mdl_.v_card_no);
                         if (existMember != null)
                         {
-                            MessageDialogWindow.Show("卡号已存在！", "信息");
+                            MessageBoxHelper.Show("卡号已存在！", "信息");
                             zenrarenTextBoxCardNo.Focus();
                             zenrarenTextBoxCardNo.SelectAll();
                             return null;
@@ -561,12 +561,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             if (!string.IsNullOrEmpty(mdl_.v_inlay_no))
             {
                 //验证该卡是否已经被使用
-                var memberA = MemberProfileManager.Instance.getZLInlayCardNo(mdl_.v_inlay_no);
+                var memberA = MemberProfileManager.Instance.getZLModelByCardInlayNo(mdl_.v_inlay_no);
                 // An inlay number already on another member is rejected; the same member keeping
                 // its own number passes.
                 if (memberA != null && (m_mdlMem == null || (memberA.pk != m_mdlMem.pk)))
                 {
-                    MessageDialogWindow.Show("嵌入卡号已存在请更换", "信息");
+                    MessageBoxHelper.Show("嵌入卡号已存在请更换", "信息");
                     mdl_ = null;
                 }
             }
@@ -587,7 +587,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             {
                 if (zenrarenTextBoxCardNo.Text.Trim().Length == 0)
                 {
-                    MessageDialogWindow.Show("请输入【卡号】！", "信息");
+                    MessageBoxHelper.Show("请输入【卡号】！", "信息");
                     return false;
                 }
             }
@@ -602,7 +602,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             //判断会员名称
             if (string.IsNullOrEmpty(zenrarenTextBoxName.InputValue.Trim()))
             {
-                MessageDialogWindow.Show("请输入【会员名称】！", "信息");
+                MessageBoxHelper.Show("请输入【会员名称】！", "信息");
                 return false; //提示
             }
 
@@ -611,10 +611,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             if (FlagAddMember == EMemberOperate.AddMember)
             {
                 //判断卡号是否被占用
-                mem_data tmpMdl = MemberProfileManager.Instance.getZLModelByCardNo(zenrarenTextBoxCardNo.Text.Trim());
+                mem_data tmpMdl = MemberProfileManager.Instance.getZLModelByCardNoModel(zenrarenTextBoxCardNo.Text.Trim());
                 if (tmpMdl != null)
                 {
-                    MessageDialogWindow.Show("卡号已存在！", "信息");
+                    MessageBoxHelper.Show("卡号已存在！", "信息");
                     zenrarenTextBoxCardNo.Focus();
                     zenrarenTextBoxCardNo.SelectAll();
                     return false;

@@ -23,6 +23,7 @@ using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
 using static ElmeVia.Modules.ParameterSetting.MemberManagerParameterSetting;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {
@@ -525,7 +526,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void AddMemberOperatorRecord(mem_data e, MemberProfileManager.MemberOperationType i)
 		{
-			using (tzx_vip_proEntitiesConn tzx_vip_proEntitiesConn2 = new tzx_vip_proEntitiesConn())
+			using (zenraren_vip_proEntitiesConn tzx_vip_proEntitiesConn2 = new zenraren_vip_proEntitiesConn())
 			{
 				// The operator record is saved in its own context with every amount set to zero,
 				// so it carries no money figures.

@@ -16,6 +16,7 @@ using FenteTia.Template;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.WebManager;
+using VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {
@@ -215,7 +216,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 								var good_model = GoodsManagement.Instance.GetServiceItemModel(item.i_goods_pk.Value);
 								if (good_model == null)
 								{
-									MessageBoxEx.Show("[" + item.v_goods_name + "-" + item.v_goods_no + "] 不存在",
+									MessageBoxHelper.Show("[" + item.v_goods_name + "-" + item.v_goods_no + "] 不存在",
 										MessageBoxButton.OK);
 									// An item whose goods record no longer exists is reported and
 									// skipped; the remaining items are still booked.
@@ -236,7 +237,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 								var good_model = GoodsManagement.Instance.GetGoodsModel(item.i_goods_pk.Value);
 								if (good_model == null)
 								{
-									MessageBoxEx.Show("[" + item.v_goods_name + "-" + item.v_goods_no + "] 不存在",
+									MessageBoxHelper.Show("[" + item.v_goods_name + "-" + item.v_goods_no + "] 不存在",
 										MessageBoxButton.OK);
 									continue;
 								}

@@ -18,9 +18,11 @@ using GarviTro.BLL.MemberManagement;
 using GarviTro.Common;
 
 
-using VeltaVia.Modules.DeviceInterface.FingerReaderManager;
+using static VeltaVia.Modules.DeviceInterface.FingerReaderManager;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
 using ElmeVia.Modules.ParameterSetting;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
+using VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {

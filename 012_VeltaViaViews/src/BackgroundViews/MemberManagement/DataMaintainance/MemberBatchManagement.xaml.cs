@@ -164,17 +164,17 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             String lxNo = this.m_selectMemType.v_no;
             if (lxNo == "ALL")
             {
-                ErrorOperationTip("请选择具体的会员类型进行操作");
+                MessageBoxHelper.ShowTip("请选择具体的会员类型进行操作");
             }
             else
             {
                 if (this.m_list == null || this.m_list.Count == 0)
                 {
-                    ErrorOperationTip("请先查询数据");
+                    MessageBoxHelper.ShowTip("请先查询数据");
                 }
                 else
                 {
-                     if(ErrorCode.Deal == ErrorOperationTip("请确认是否真的对该查询结果批量清空余额"))
+                     if(MessageBoxHelper.ShowAsk("请确认是否真的对该查询结果批量清空余额"))
                      {
 
                          //打开管理员验证窗口
@@ -214,7 +214,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                             this.IsNowBusyVisibility = System.Windows.Visibility.Collapsed;
                         }));
 
-                        ErrorOperationTip("批量清结余额完成");
+                        MessageBoxHelper.ShowTip("批量清结余额完成");
                     }
                     // The grid is reloaded whether or not the operator confirmed, so the filter
                     // always returns to "ALL".
@@ -289,7 +289,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     // record, and the donated balance after the change is 0.
                     MemberManager.Instance.addMemberOperatorRecord(
                         mm,
-                        MemberProfileManager.MemberOperationType.余额清零,
+                        MemberProfileManager.MemberOperationType.MemberOperationTypeCancelMoney,
                         mycon,
                         (Decimal)hyczjl.f_benci_money,//会员余额操作金额
                         "余额清零",//操作原因
@@ -394,7 +394,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 {
                     MemberManager.Instance.addMemberOperatorRecord(
                         mm,
-                        MemberProfileManager.MemberOperationType.次数清零,
+                        MemberProfileManager.MemberOperationType.MemberOperationTypeClearing,
                         mycon,
                         0,//会员次数操作次数
                         "次数清零",//操作原因
@@ -418,17 +418,17 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             String lxNo = this.m_selectMemType.v_no;
             if (lxNo == "ALL")
             {
-                ErrorOperationTip("请选择具体的会员类型进行操作");
+                MessageBoxHelper.ShowTip("请选择具体的会员类型进行操作");
             }
             else
             {
                 if (this.m_list == null || this.m_list.Count == 0)
                 {
-                    ErrorOperationTip("请先查询数据");
+                    MessageBoxHelper.ShowTip("请先查询数据");
                 }
                 else
                 {
-                    if (ErrorCode.Deal == ErrorOperationTip("请确认是否真的对该查询结果批量清空余额"))
+                    if (MessageBoxHelper.ShowAsk("请确认是否真的对该查询结果批量清空余额"))
                     {
                         //打开管理员验证窗口
                         PasswordVerfityView view = new PasswordVerfityView();
@@ -460,7 +460,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                             this.IsNowBusyVisibility = System.Windows.Visibility.Collapsed;
                         }));
 
-                        ErrorOperationTip("批量清结次数完成");
+                        MessageBoxHelper.ShowTip("批量清结次数完成");
                     }
 
                     this.InitGird();
@@ -510,17 +510,17 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             String lxNo = this.m_selectMemType.v_no;
             if (lxNo == "ALL")
             {
-                ErrorOperationTip("请选择具体的会员类型进行操作");
+                MessageBoxHelper.ShowTip("请选择具体的会员类型进行操作");
             }
             else
             {
                 if (this.m_list == null || this.m_list.Count == 0)
                 {
-                    ErrorOperationTip("请先查询数据");
+                    MessageBoxHelper.ShowTip("请先查询数据");
                 }
                 else
                 {
-                    if (ErrorCode.Deal == ErrorOperationTip("请确认是否真的对该查询结果批量清空余额"))
+                    if (MessageBoxHelper.ShowAsk("请确认是否真的对该查询结果批量清空余额"))
                     {
                         //打开管理员验证窗口
                         PasswordVerfityView view = new PasswordVerfityView();
@@ -547,7 +547,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                             this.InitGird();
                             this.IsNowBusyVisibility = System.Windows.Visibility.Collapsed;
                         }));
-                        ErrorOperationTip("批量清结积分完成");
+                        MessageBoxHelper.ShowTip("批量清结积分完成");
                     }
                     this.InitGird();
                 }
@@ -570,17 +570,17 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             }
             if (lxNo == "ALL")
             {
-                ErrorOperationTip("请选择具体的会员类型进行操作");
+                MessageBoxHelper.ShowTip("请选择具体的会员类型进行操作");
             }
             else
             {
                 if (this.m_list == null || this.m_list.Count == 0)
                 {
-                    ErrorOperationTip("请先查询数据");
+                    MessageBoxHelper.ShowTip("请先查询数据");
                 }
                 else
                 {
-                    if (ErrorCode.Deal == ErrorOperationTip("请确认是否真的对该查询结果批量清空余额"))
+                    if (MessageBoxHelper.ShowAsk("请确认是否真的对该查询结果批量清空余额"))
                     {
                         // The charge window receives the list as currently filtered, and the grid
                         // is reloaded once the window closes.
@@ -632,7 +632,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     {
                         if (reCode > 0)
                         {
-                            ErrorOperationTip(ExportDataTips.ExportSuccessTip);
+                            MessageBoxHelper.ShowTip(Constants.ExportSuccessTip);
                         }
                     });
                 }, exportHandler);
@@ -740,7 +740,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             if (typeList == null || typeList.Count == 0)
             {
                 this.IsNowBusyVisibility = System.Windows.Visibility.Collapsed;
-                ErrorOperationTip(ErrorCode.MSG0378);
+                MessageBoxHelper.ShowTip(Constants.MSG0378);
                 return;
             }
 
@@ -804,17 +804,17 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             String lxNo = this.m_selectMemType.v_no;
             if (lxNo == "ALL")
             {
-                ErrorOperationTip("请选择具体的会员类型进行操作");
+                MessageBoxHelper.ShowTip("请选择具体的会员类型进行操作");
             }
             else
             {
                 if (this.m_list == null || this.m_list.Count == 0)
                 {
-                    ErrorOperationTip("请先查询数据");
+                    MessageBoxHelper.ShowTip("请先查询数据");
                 }
                 else
                 {
-                    if (ErrorCode.Deal == ErrorOperationTip("请确认是否真的对该查询结果批量清空余额"))
+                    if (MessageBoxHelper.ShowAsk("请确认是否真的对该查询结果批量清空余额"))
                     {
                         BatchMemberRechargeTimeWindow view = new BatchMemberRechargeTimeWindow();
                         view.Owner = this;
@@ -841,15 +841,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // failure.
             if (m_list == null || m_list.Count == 0)
             {
-                ErrorOperationTip("请先查询数据");
+                MessageBoxHelper.ShowTip("请先查询数据");
             }
             else
             {
                 int sCount = FaceDeviceManagerment.BatchAddFace(m_list);
                 if (sCount > 0)
-                    ErrorOperationTip("成功同步会员数据 " + sCount.ToString() + " 条");
+                    MessageBoxHelper.ShowTip("成功同步会员数据 " + sCount.ToString() + " 条");
                 else
-                    ErrorOperationTip("同步会员数据失败");
+                    MessageBoxHelper.ShowTip("同步会员数据失败");
             }
         }
     }

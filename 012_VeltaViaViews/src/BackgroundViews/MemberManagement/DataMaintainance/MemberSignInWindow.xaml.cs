@@ -252,7 +252,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             zenrarenTextBoxExSearch.Visibility = Visibility.Visible;
 
             zenrarenTextBoxExSearch.Focus();
-            zenrarenTextBoxExSearch.Select();
+            zenrarenTextBoxExSearch.SelectAll();
 
 
             //打开指纹，采集数据
@@ -288,13 +288,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
             // The member is looked up online before the local profile is read by card number, so
             // the local profile reflects that lookup.
-            if(!MemberManager.SelectWebMemberInfo(MwrfCard.vipCardID, (int)MemberQueryType.CardNo, true))
+            if(!MemberManager.SelectWebMemberInfo(MwrfCard.vipCardID, (int)MemberManager.ConditionalSale.cardNo, true))
             {
                 zenrarenButtonExReadCard.IsEnabled = true;
                 return;
             }
             
-            mem_data memData = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+            mem_data memData = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
             
             //会员状态验证
             if (!MemberManager.Instance.checkMemberUseStatus(memData))
@@ -306,7 +306,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             updateUI(memData);
             zenrarenButtonExReadCard.IsEnabled = true;
             string description = string.Format("操作员：{0}[{1}]点击了会员签到窗口的读卡按钮, {2}[{3}]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, zenrarenTextBoxExMemberName.Text, zenrarenTextBoxExMemberCode.Text);
-            SystemLogger.InsertLoggerToSystem(ZenrarenSystemLogType.Operation, description);
+            SystemLogger.InsertLoggerToSystem(Constants.Operation, description);
         }
 
         /// <summary>
@@ -318,7 +318,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             if (zenrarenTextBoxExSearch.Text.Trim().Length==0)
             {
-                ZenrarenMessageBoxHelper.Show("请先输入查询方式!", "提示");
+                MessageBoxHelper.Show("请先输入查询方式!", "提示");
                 return;
             }
 
@@ -335,7 +335,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // the confirm prompt on the sign-in button.
             if(memData != null && memData.i_sign_in == 1)
             {
-                ZenrarenMessageBoxHelper.Show("今日该会员一已签到!", "提示");
+                MessageBoxHelper.Show("今日该会员一已签到!", "提示");
                 return;
             }
 
@@ -348,7 +348,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             updateUI(memData);
 
             string description = string.Format("操作员：{0}[{1}]通过会员签到窗口的检索按钮来检索会员", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(ZenrarenSystemLogType.Operation, description);
+            SystemLogger.InsertLoggerToSystem(Constants.Operation, description);
         }
 
         #region 指纹识别的回调
@@ -383,7 +383,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         {
                             // The online lookup must succeed before the member is shown. On
                             // failure nothing is displayed.
-                            if (!MemberManager.SelectWebMemberInfo(zlMOdel.v_card_no, (int)MemberQueryType.CardNo, true))
+                            if (!MemberManager.SelectWebMemberInfo(zlMOdel.v_card_no, (int)MemberManager.ConditionalSale.cardNo, true))
                             {
                                 return;
                             }
@@ -398,7 +398,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 }
                 else
                 {
-                    ZenrarenMessageBoxHelper.Show("会员未被注册！", "提示");
+                    MessageBoxHelper.Show("会员未被注册！", "提示");
                 }
 
             }));
@@ -412,9 +412,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             Dispatcher.Invoke(new Action(() =>
             {
-                if (openCode != FingerReaderManager.FingerprintDeviceOpenCode.Success)
+                if (openCode != FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess)
                 {
-                    ZenrarenMessageBoxHelper.Error("指纹设备打开错误");
+                    MessageBoxHelper.Error("指纹设备打开错误");
                 }
             }));
         }
@@ -452,7 +452,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             if (model == null)
             {
-                ZenrarenMessageBoxHelper.Show("请先选择会员!", "提示");
+                MessageBoxHelper.Show("请先选择会员!", "提示");
                 return;
             }
 
@@ -460,7 +460,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // same day go ahead, and that one awards points again.
             if (IntegralManager.Instance.IsSignInToday(model))
             {
-                if (!ZenrarenMessageBoxHelper.Confirm("今日该会员一已签到！是否再次签到？", "提示"))
+                if (!MessageBoxHelper.Confirm("今日该会员一已签到！是否再次签到？", "提示"))
                     return;
             }
 
@@ -496,7 +496,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             intR.v_hy_name = model.v_name;
             intR.v_hy_lx_name = model.v_hy_lx_name;
             intR.v_hy_lx_no = model.v_hy_lx_no;
-            intR.i_kind = (int)IntegralGainType.签到;
+            intR.i_kind = 7; // 签到（IntegralManager.getMemberIntegralOperatorTypeName：7 签到）
             intR.f_value = mData.i_integral;
             intR.i_operator_pk = PublicVariables.CurrentUser.pk;
             intR.v_operator_name = PublicVariables.CurrentUser.v_name;
@@ -521,10 +521,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
             MemberProfileManager.Instance.UpdateMemJiFen(model);
             TextBoxJiFen.Text = model.f_total_jifen.Value.ToString();
-            ZenrarenMessageBoxHelper.Show(string.Format("会员签到成功，本次签到赠送积分数为{0}", mData.i_integral), "提示");
+            MessageBoxHelper.Show(string.Format("会员签到成功，本次签到赠送积分数为{0}", mData.i_integral), "提示");
 
             string description = string.Format("操作员：{0}[{1}]对会员[{2}]进行了签到操作", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, mData.v_hy_name);
-            SystemLogger.InsertLoggerToSystem(ZenrarenSystemLogType.Operation, description);
+            SystemLogger.InsertLoggerToSystem(Constants.Operation, description);
 
             //刷新签到列表
             zenrarenDataGrid.ItemsSource = IntegralManager.Instance.GetSignInRecordModelListByMemNo(mData.v_hy_no);

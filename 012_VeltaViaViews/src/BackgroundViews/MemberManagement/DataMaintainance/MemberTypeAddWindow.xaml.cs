@@ -283,7 +283,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 bool bResult = SettingCardHardwareInit();
                 if (!bResult)
                 {
-                    DialogBoxHelper.ShowDialogBox("未启用会员卡设备,请先在参数设置中启用!", "提示");
+                    MessageBoxHelper.ShowDialogBox("未启用会员卡设备,请先在参数设置中启用!", "提示");
                     this.Close();
                     GC.Collect();
                     return;
@@ -362,7 +362,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 // handler also resets the text to "0", so the rate has to be assigned after this
                 // call, not before.
                 cbxSwipeType_SelectionChanged(null, null);
-                if (mlx.i_sk_type == (int)MemberProfileManager.EConsumptionLimitMode.FixedLimit)
+                if (mlx.i_sk_type == (int)MemberProfileManager.EConsumptionLimitMode.LimitByMoney)
                 {
                     this.tbxSwipeLimitValue.Text = mlx.f_money.ToString();
                 }
@@ -385,23 +385,23 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
                 switch ((MemberProfileManager.MemberDiscountsTypes)mlx.i_youhui_type.Value)
                 {
-                    case MemberProfileManager.MemberDiscountsTypes.NoDiscounts:
+                    case MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesNone:
                         //无优惠的情况
                         this.labeltitleinfo.Visibility = Visibility.Hidden;
                         this.cbxDiscountNo.Visibility = Visibility.Hidden;
                         this.tbFixedValue.Visibility = Visibility.Hidden;
                         this.cbxSpecialType.Visibility = Visibility.Hidden;
                         break;
-                    case MemberProfileManager.MemberDiscountsTypes.SpecialPriceForMember:
+                    case MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesSpecialOffer:
                         this.cbxSpecialType.SelectedValue = mlx.i_hy_price_type;
                         break;
-                    case MemberProfileManager.MemberDiscountsTypes.FixedDiscounts:
+                    case MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesFixedDiscount:
                         if (mlx.i_guding_zhekou > 0)
                         {
                             this.tbFixedValue.Text = mlx.i_guding_zhekou.ToString();
                         }
                         break;
-                    case MemberProfileManager.MemberDiscountsTypes.UsePlan:
+                    case MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesPlanDiscount:
                         this.cbxDiscountNo.SelectedValue = mlx.i_zkfa_pk;
                         break;
                 }
@@ -750,7 +750,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             //一：开始时间大于结束时间判断
             if (sStartDate.HasValue && sEndDate.HasValue && sStartDate.Value > sEndDate.Value)
             {
-                DialogBoxHelper.ShowDialogBox("优惠卡开始时间不能大于结束时间!", "提示");
+                MessageBoxHelper.ShowDialogBox("优惠卡开始时间不能大于结束时间!", "提示");
                 return;
             }
 
@@ -759,7 +759,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
             if (sStartDate.HasValue && sEndDate.HasValue && sStartDate.Value > sEndDate.Value)
             {
-                DialogBoxHelper.ShowDialogBox("积分规则开始时间不能大于结束时间!", "提示");
+                MessageBoxHelper.ShowDialogBox("积分规则开始时间不能大于结束时间!", "提示");
                 return;
             }
 
@@ -767,25 +767,25 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // second compare as equal and pass.
             if (DateTime.Parse(dtStartTime.SelectedDateTime.ToString("yyyy-MM-dd HH:mm:ss")) > DateTime.Parse(dtEndTime.SelectedDateTime.ToString("yyyy-MM-dd HH:mm:ss")))
             {
-                DialogBoxHelper.ShowDialogBox("当前日赠送积分时，开始时间不能大于结束时间!", "提示");
+                MessageBoxHelper.ShowDialogBox("当前日赠送积分时，开始时间不能大于结束时间!", "提示");
                 return;
             }
             //2.判断时间积分
             if (DateTime.Parse(dtpStartTime1.SelectedDateTime.ToString("yyyy-MM-dd HH:mm:ss")) > DateTime.Parse(dtpEndTime1.SelectedDateTime.ToString("yyyy-MM-dd HH:mm:ss")))
             {
-                DialogBoxHelper.ShowDialogBox("积分时间段1,开始时间不能大于结束时间!", "提示");
+                MessageBoxHelper.ShowDialogBox("积分时间段1,开始时间不能大于结束时间!", "提示");
                 return;
             }
             //3
             if (DateTime.Parse(dtpStartTime2.SelectedDateTime.ToString("yyyy-MM-dd HH:mm:ss")) > DateTime.Parse(dtpEndTime2.SelectedDateTime.ToString("yyyy-MM-dd HH:mm:ss")))
             {
-                DialogBoxHelper.ShowDialogBox("积分时间段2,开始时间不能大于结束时间!", "提示");
+                MessageBoxHelper.ShowDialogBox("积分时间段2,开始时间不能大于结束时间!", "提示");
                 return;
             }
             //4
             if (DateTime.Parse(dtpStartTime3.SelectedDateTime.ToString("yyyy-MM-dd HH:mm:ss")) > DateTime.Parse(dtpEndTime3.SelectedDateTime.ToString("yyyy-MM-dd HH:mm:ss")))
             {
-                DialogBoxHelper.ShowDialogBox("积分时间段3,开始时间不能大于结束时间!", "提示");
+                MessageBoxHelper.ShowDialogBox("积分时间段3,开始时间不能大于结束时间!", "提示");
                 return;
             }
 
@@ -836,7 +836,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     WebServiceManager.Instance.AddMemberType(mlx.v_no);
                     string sLog = string.Format("{0}({1}) 新增会员类型:{2}({3})", new object[] { PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, mlx.v_name, mlx.v_no });
                     SystemLogger.InsertLoggerToSystem("会员类型设置", sLog, 0);
-                    DialogBoxHelper.ShowSuccessDialogBox();
+                    MessageBoxHelper.ShowSuccessDialogBox();
                     // Prepares the window for the next new type. The card device stays selected
                     // because bClear is false.
                     GenerateMemberType_no();
@@ -848,7 +848,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 }
                 else
                 {
-                    DialogBoxHelper.ShowErrorDialogBox("添加会员类型失败!", "提示");
+                    MessageBoxHelper.ShowErrorDialogBox("添加会员类型失败!", "提示");
                 }
             }
             catch (Exception ex)
@@ -873,7 +873,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // A missing i_web_store counts as 0.
             if (model.i_web_store.GetValueOrDefault() == 1)
             {
-                DialogBoxHelper.ShowDialogBox("该分类为网店会员店共享分类,不能更改!", "提示");
+                MessageBoxHelper.ShowDialogBox("该分类为网店会员店共享分类,不能更改!", "提示");
                 return;
             }
 
@@ -905,7 +905,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             {
                 // Reports the change to the store service under the number shown in the box.
                 WebServiceManager.Instance.UpdateMemberType(this.tbNo.Text.Trim());
-                DialogBoxHelper.ShowDialogBox("保存成功!", "提示");
+                MessageBoxHelper.ShowDialogBox("保存成功!", "提示");
                 string sLog = string.Format("{0}({1}) 修改会员类型:{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, this.tbNo.Text.Trim());
                 SystemLogger.InsertLoggerToSystem("会员类型设置", sLog, 0);
                 this.Close();
@@ -921,7 +921,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             mem_type model = MemberProfileManager.Instance.getLxModel(m_sType_no);
             if (model == null)
             {
-                DialogBoxHelper.ShowDialogBox("该会员类型不存在!", "提示");
+                MessageBoxHelper.ShowDialogBox("该会员类型不存在!", "提示");
                 return false;
             }
 
@@ -1124,14 +1124,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 MemberProfileManager.EConsumptionLimitMode mode = (MemberProfileManager.EConsumptionLimitMode)cbxSwipeType.SelectedValue;
 
                 //闲卡选择
-                if (mode == MemberProfileManager.EConsumptionLimitMode.NoLimit)
+                if (mode == MemberProfileManager.EConsumptionLimitMode.LimitNone)
                 {
                     this.tbxSwipeLimitValue.Visibility = Visibility.Hidden;
                     this.lbProportionTitle.Visibility = Visibility.Hidden;
                     return;
                 }
                 //固定额度
-                if (mode == MemberProfileManager.EConsumptionLimitMode.FixedLimit)
+                if (mode == MemberProfileManager.EConsumptionLimitMode.LimitByMoney)
                 {
                     this.lbProportionTitle.Visibility = Visibility.Visible;
                     this.tbxSwipeLimitValue.Visibility = Visibility.Visible;
@@ -1166,28 +1166,28 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 MemberProfileManager.MemberDiscountsTypes type = (MemberProfileManager.MemberDiscountsTypes)cbxDiscountType.SelectedValue;
                 switch (type)
                 {
-                    case MemberProfileManager.MemberDiscountsTypes.NoDiscounts:
+                    case MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesNone:
                         //无优惠的情况
                         this.labeltitleinfo.Visibility = Visibility.Hidden;
                         this.cbxDiscountNo.Visibility = Visibility.Hidden;
                         this.tbFixedValue.Visibility = Visibility.Hidden;
                         this.cbxSpecialType.Visibility = Visibility.Hidden;
                         break;
-                    case MemberProfileManager.MemberDiscountsTypes.SpecialPriceForMember:
+                    case MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesSpecialOffer:
                         this.labeltitleinfo.Content = "SelectSpecialPrice";
                         this.labeltitleinfo.Visibility = Visibility.Visible;
                         this.cbxDiscountNo.Visibility = Visibility.Hidden;
                         this.tbFixedValue.Visibility = Visibility.Hidden;
                         this.cbxSpecialType.Visibility = Visibility.Visible;
                         break;
-                    case MemberProfileManager.MemberDiscountsTypes.FixedDiscounts:
+                    case MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesFixedDiscount:
                         this.labeltitleinfo.Content = "FixedDiscountPercent";
                         this.labeltitleinfo.Visibility = Visibility.Visible;
                         this.cbxDiscountNo.Visibility = Visibility.Hidden;
                         this.tbFixedValue.Visibility = Visibility.Visible;
                         this.cbxSpecialType.Visibility = Visibility.Hidden;
                         break;
-                    case MemberProfileManager.MemberDiscountsTypes.UsePlan:
+                    case MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesPlanDiscount:
                         this.labeltitleinfo.Content = "SelectUsePlan";
                         this.labeltitleinfo.Visibility = Visibility.Visible;
                         this.cbxDiscountNo.Visibility = Visibility.Visible;
@@ -1214,7 +1214,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 // Choosing by goods category rebuilds the grid from every category with 0 amount
                 // and 0 points. Any edits made in the grid are lost.
                 MemberProfileManager.MemberIntegralTypes type = (MemberProfileManager.MemberIntegralTypes)cbxIntegraStyle.SelectedValue;
-                if (type == MemberProfileManager.MemberIntegralTypes.NoIntegral)
+                if (type == MemberProfileManager.MemberIntegralTypes.IntegralNone)
                 {
                     gpBaseJiFen.IsEnabled = false;
                     gpOtherSetting.IsEnabled = false;
@@ -1226,7 +1226,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 {
                     gpOtherSetting.IsEnabled = true;
                     gpBaseJiFen.IsEnabled = true;
-                    if (type == MemberProfileManager.MemberIntegralTypes.GoodsType)
+                    if (type == MemberProfileManager.MemberIntegralTypes.IntegralByDishesBigClass)
                     {
                         //按商品类别生成积分规则
                         GoodtypeIntegrationRuleList = new ObservableCollection<mem_goodtype_integration_rule>();
@@ -1307,7 +1307,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             this.cbxSwipeType.SelectedValuePath = "iValue";
             this.cbxSwipeType.SelectedIndex = 0;
 
-            this.cbxSpecialType.ItemsSource = MemberTypeAddWindow.GetDataTableFromEnumValue(typeof(MemberProfileManager.MemberPriceTypes));
+            this.cbxSpecialType.ItemsSource = MemberTypeAddWindow.GetDataTableFromEnumValue(typeof(MemberProfileManager.EMemberPrice));
             this.cbxSpecialType.DisplayMemberPath = "szName";
             this.cbxSpecialType.SelectedValuePath = "iValue";
             this.cbxSpecialType.SelectedIndex = 0;
@@ -1433,7 +1433,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             {
                 if (string.IsNullOrEmpty(this.tbNo.Text.Trim()))
                 {
-                    DialogBoxHelper.ShowDialogBox("会员类型编号不能为空!", "提示");
+                    MessageBoxHelper.ShowDialogBox("会员类型编号不能为空!", "提示");
                     this.tbNo.Focus();
                     return null;
                 }
@@ -1451,7 +1451,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 bool bResult = CheckMemLxBh();
                 if (bResult)
                 {
-                    DialogBoxHelper.ShowDialogBox("会员类型编号已存在，请使用新的会员类型编号!", "提示");
+                    MessageBoxHelper.ShowDialogBox("会员类型编号已存在，请使用新的会员类型编号!", "提示");
                     this.tbNo.Focus();
                     return null;
                 }
@@ -1460,7 +1460,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             string sMemLxName = this.tbName.Text.Trim();
             if (string.IsNullOrEmpty(sMemLxName))
             {
-                DialogBoxHelper.ShowDialogBox("会员类型名称不能为空!", "提示");
+                MessageBoxHelper.ShowDialogBox("会员类型名称不能为空!", "提示");
                 this.tbName.Focus();
                 return null;
             }
@@ -1475,22 +1475,22 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 // Only the fixed and percent modes store a value. The other modes leave f_money
                 // and f_sk_rate unset.
                 MemberProfileManager.EConsumptionLimitMode sk_type = (MemberProfileManager.EConsumptionLimitMode)this.cbxSwipeType.SelectedValue;
-                if (sk_type == MemberProfileManager.EConsumptionLimitMode.FixedLimit)
+                if (sk_type == MemberProfileManager.EConsumptionLimitMode.LimitByMoney)
                 {
                     if (string.IsNullOrEmpty(this.tbxSwipeLimitValue.Text.Trim()))
                     {
-                        DialogBoxHelper.ShowDialogBox("使用限制不能为空!", "提示");
+                        MessageBoxHelper.ShowDialogBox("使用限制不能为空!", "提示");
                         this.tbxSwipeLimitValue.Focus();
                         this.tbxSwipeLimitValue.SelectAll();
                         return null;
                     }
                     mlx.f_money = this.tbxSwipeLimitValue.InputValue;
                 }
-                else if (sk_type == MemberProfileManager.EConsumptionLimitMode.DiscountLimit)
+                else if (sk_type == MemberProfileManager.EConsumptionLimitMode.LimitByRate)
                 {
                     if (string.IsNullOrEmpty(this.tbxSwipeLimitValue.Text.Trim()))
                     {
-                        DialogBoxHelper.ShowDialogBox("使用限制不能为空!", "提示");
+                        MessageBoxHelper.ShowDialogBox("使用限制不能为空!", "提示");
                         this.tbxSwipeLimitValue.Focus();
                         this.tbxSwipeLimitValue.SelectAll();
                         return null;
@@ -1503,26 +1503,26 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 mlx.i_youhui_type = (int)youhui_type;
                 switch (youhui_type)
                 {
-                    case MemberProfileManager.MemberDiscountsTypes.NoDiscounts:
+                    case MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesNone:
                         break;
-                    case MemberProfileManager.MemberDiscountsTypes.SpecialPriceForMember:
+                    case MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesSpecialOffer:
                         mlx.i_hy_price_type = Convert.ToInt32(this.cbxSpecialType.SelectedValue);
                         break;
-                    case MemberProfileManager.MemberDiscountsTypes.FixedDiscounts:
+                    case MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesFixedDiscount:
                         if (!string.IsNullOrEmpty(this.tbFixedValue.Text.Trim()))
                         {
                             mlx.i_guding_zhekou = Convert.ToInt32(this.tbFixedValue.Text.Trim());
                         }
                         else
                         {
-                            DialogBoxHelper.ShowDialogBox("固定折扣值不能为空!", "提示");
+                            MessageBoxHelper.ShowDialogBox("固定折扣值不能为空!", "提示");
                             return null;
                         }
                         break;
-                    case MemberProfileManager.MemberDiscountsTypes.UsePlan:
+                    case MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesPlanDiscount:
                         if (this.cbxDiscountNo.SelectedValue == null)
                         {
-                            DialogBoxHelper.ShowDialogBox("请先选择折扣方案!", "提示");
+                            MessageBoxHelper.ShowDialogBox("请先选择折扣方案!", "提示");
                             return null;
                         }
                         // The plan list is read again here, so a plan selected from an emptied
@@ -1534,7 +1534,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         }
                         else
                         {
-                            DialogBoxHelper.ShowDialogBox("请先进行折扣方案设置!", "提示");
+                            MessageBoxHelper.ShowDialogBox("请先进行折扣方案设置!", "提示");
                             return null;
                         }
                         break;
@@ -1571,7 +1571,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     case 1:
                         if (string.IsNullOrEmpty(this.textBoxXZSMoney.Text.Trim()))
                         {
-                            DialogBoxHelper.ShowDialogBox("赠送数值不能为空!", "提示");
+                            MessageBoxHelper.ShowDialogBox("赠送数值不能为空!", "提示");
                             this.textBoxXZSMoney.Focus();
                             this.textBoxXZSMoney.SelectAll();
                             return null;
@@ -1581,7 +1581,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     case 2:
                         if (string.IsNullOrEmpty(this.textBoxXZSMoney.Text.Trim()))
                         {
-                            DialogBoxHelper.ShowDialogBox("赠送数值不能为空!", "提示");
+                            MessageBoxHelper.ShowDialogBox("赠送数值不能为空!", "提示");
                             this.textBoxXZSMoney.Focus();
                             this.textBoxXZSMoney.SelectAll();
                             return null;
@@ -1704,7 +1704,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             List<mem_goodtype_integration_rule> jfgzmodelList = new List<mem_goodtype_integration_rule>();
             var type = (MemberProfileManager.MemberIntegralTypes)cbxIntegraStyle.SelectedValue;
-            if (type == MemberProfileManager.MemberIntegralTypes.GoodsType)
+            if (type == MemberProfileManager.MemberIntegralTypes.IntegralByDishesBigClass)
             {
                 // Rows are returned only for the goods-category kind. For the other kinds the list
                 // is empty, so saving clears the category rules.
@@ -1731,7 +1731,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             {
                 if (item.f_start_money > item.f_end_money)
                 {
-                    DialogBoxHelper.ShowDialogBox("充值赠送设置的起始值不能大于结束值!", "提示");
+                    MessageBoxHelper.ShowDialogBox("充值赠送设置的起始值不能大于结束值!", "提示");
                     sResult = false;
                     return null;
                 }
@@ -1744,7 +1744,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     || (t.f_start_money <= item.f_end_money && t.f_end_money >= item.f_end_money)).ToList();
                 if (results != null && results.Count > 1)
                 {
-                    DialogBoxHelper.ShowDialogBox("充值赠送设置的充值金额不能与其它充值赠送设置的充值金额重复!", "提示");
+                    MessageBoxHelper.ShowDialogBox("充值赠送设置的充值金额不能与其它充值赠送设置的充值金额重复!", "提示");
                     sResult = false;
                     return null;
                 }
@@ -1768,7 +1768,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             {
                 if (discountRule.CouponModel.f_start_money > discountRule.CouponModel.f_end_money)
                 {
-                    DialogBoxHelper.ShowDialogBox("赠送设置的起始值不能大于结束值!", "提示");
+                    MessageBoxHelper.ShowDialogBox("赠送设置的起始值不能大于结束值!", "提示");
                     sResult = false;
                     return null;
                 }
@@ -1780,7 +1780,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     || (t.CouponModel.f_start_money <= discountRule.CouponModel.f_end_money && t.CouponModel.f_end_money >= discountRule.CouponModel.f_end_money)).ToList();
                 if (result != null && result.Count > 1)
                 {
-                    DialogBoxHelper.ShowDialogBox("赠送设置的充值金额不能与其它充值赠送设置的充值金额重复!", "提示");
+                    MessageBoxHelper.ShowDialogBox("赠送设置的充值金额不能与其它充值赠送设置的充值金额重复!", "提示");
                     sResult = false;
                     return null;
                 }
@@ -1883,11 +1883,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             giveItemsRuleModel model = gridDataGiftItem.SelectedItem as giveItemsRuleModel;
             if (model == null)
             {
-                DialogBoxHelper.ShowDialogBox("请选择项目规则行!", "提示");
+                MessageBoxHelper.ShowDialogBox("请选择项目规则行!", "提示");
                 return;
             }
 
-            if (!DialogBoxHelper.ShowAskDialogBox("您确定要删除该项目规则行吗?", "提示"))
+            if (!MessageBoxHelper.ShowAskDialogBox("您确定要删除该项目规则行吗?", "提示"))
             {
                 return;
             }
@@ -1897,7 +1897,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             mem_gift_item_rule rule = m_AllGiftItemRule.FirstOrDefault(t => t.f_ks_money == model.startMoney);
             if (rule == null)
             {
-                DialogBoxHelper.ShowDialogBox("找不到当前项目规则行!", "提示");
+                MessageBoxHelper.ShowDialogBox("找不到当前项目规则行!", "提示");
                 return;
             }
             GiveItemsRuleModels.Remove(model);
@@ -1917,7 +1917,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             //原先的选中行
             if (SelectGiveItemsRuleModel == null)
             {
-                DialogBoxHelper.ShowDialogBox("请先选择项目规则行!", "提示");
+                MessageBoxHelper.ShowDialogBox("请先选择项目规则行!", "提示");
                 return;
             }
             var modelOld = m_AllGiftItemRule.FirstOrDefault(t => t.f_ks_money == SelectGiveItemsRuleModel.startMoney);
@@ -2150,7 +2150,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             if (SelectMoneyRuleData.f_start_money > SelectMoneyRuleData.f_end_money)
             {
                 SelectMoneyRuleData.f_start_money = 0;
-                DialogBoxHelper.ShowDialogBox("充值起始金额不能大于结束金额!", "提示");
+                MessageBoxHelper.ShowDialogBox("充值起始金额不能大于结束金额!", "提示");
             }
         }
 
@@ -2237,7 +2237,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             //原先的选中行
             if (SelectGivenDiscountCoupon == null)
             {
-                DialogBoxHelper.ShowDialogBox("请先选择赠送记录行", "提示");
+                MessageBoxHelper.ShowDialogBox("请先选择赠送记录行", "提示");
                 return;
             }
 
@@ -2283,7 +2283,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             if (SelectGivenDiscountCoupon == null)
             {
-                DialogBoxHelper.ShowDialogBox("请先选择赠送记录行", "提示");
+                MessageBoxHelper.ShowDialogBox("请先选择赠送记录行", "提示");
                 return;
             }
 

@@ -116,7 +116,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             if (memTypeDataGrid.SelectedItems.Count == 0)
             {
-                MessageWindow.ShowWarning("请选择要删除的行", "提示");
+                MessageBoxHelper.ShowWarning("请选择要删除的行", "提示");
                 return;
             }
             // The grid allows single selection only, so SelectedItem is the one row being deleted.
@@ -130,11 +130,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             var dataList = MemberProfileManager.Instance.getZLModelListByLxNo(typeNo, 0);
             if (dataList.Count > 0)
             {
-                MessageWindow.ShowWarning("会员类型已被使用，不能删除！", "提示");
+                MessageBoxHelper.ShowWarning("会员类型已被使用，不能删除！", "提示");
                 return;
             }
             //删除前确认
-            var isOk = MessageWindow.ShowConfirm("是否确定删除该条数据?", "提示");
+            var isOk = MessageBoxHelper.ShowConfirm("是否确定删除该条数据?", "提示");
             // A closed or cancelled confirmation gives false or null, and both are treated as no.
             if (isOk != true)
             {
@@ -148,7 +148,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 // The online delete runs only after the local deletion has succeeded, so the
                 // server is never told about a type that still exists here.
                 WebServiceManager.Instance.DeleteMemberType(typeNo);
-                MessageWindow.ShowSuccess("删除成功!", "提示");
+                MessageBoxHelper.ShowSuccess("删除成功!", "提示");
                 var logMsg = string.Format("操作员[{0}][{1}]删除了类型名称为[{2}]编号为[{3}]的会员类型",
                     PublicVariables.CurrentUser.v_name,
                     PublicVariables.CurrentUser.v_no, model.v_name, model.v_no);
@@ -191,7 +191,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             if (memTypeDataGrid.SelectedItem == null)
             {
-                MessageWindow.ShowWarning("请选择要编辑的行", "提示");
+                MessageBoxHelper.ShowWarning("请选择要编辑的行", "提示");
                 return;
             }
             var model = memTypeDataGrid.SelectedItem as mem_type;

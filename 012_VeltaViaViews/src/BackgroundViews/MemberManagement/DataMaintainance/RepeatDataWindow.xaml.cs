@@ -306,7 +306,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             if (this.DataGridMemInfo.SelectedItem == null)
             {
-                UIHelper.ShowMessage("请选择要删除记录", "提示");
+                MessageBoxHelper.ShowMessage("请选择要删除记录", "提示");
                 return;
             }
 
@@ -315,23 +315,23 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 return;
 
             // Cards that are already cancelled (销卡) cannot be deleted from this window.
-            if (model.i_status == (int)EuMemState.Destroy)
+            if (model.i_status == (int)GarviTro.BLL.MemberManagement.MemberProfileManager.MemberStatus.MemberStatusInvalid)
             {
-                UIHelper.ShowMessage("卡已销卡，无法删除信息！", "提示");
+                MessageBoxHelper.ShowMessage("卡已销卡，无法删除信息！", "提示");
                 return;
             }
 
-            if (UIHelper.ShowConfirm("确认删除选中的会员信息？", "提示") == true)
+            if (MessageBoxHelper.ShowConfirm("确认删除选中的会员信息？", "提示") == true)
             {
                 mem_data modelData = model;
                 // The record is deleted only when both confirmations are accepted. Declining the
                 // second prompt removes nothing.
-                if (UIHelper.ShowConfirm("是否同时删除选中会员的会员卡信息？", "提示") == true)
+                if (MessageBoxHelper.ShowConfirm("是否同时删除选中会员的会员卡信息？", "提示") == true)
                 {
                     bool bo = DeleteMemInfo(model.v_no, model.v_card_no, true);
                     if (bo == true)
                     {
-                        UIHelper.ShowMessage("删除会员信息成功", "提示");
+                        MessageBoxHelper.ShowMessage("删除会员信息成功", "提示");
                         string logInfo = string.Format("[{0}]-[{1}]在重复数据清洗界面-删除[{2}]-[{3}]会员信息",
                                                    PublicVariables.CurrentUser.v_name,
                                                    PublicVariables.CurrentUser.v_no,

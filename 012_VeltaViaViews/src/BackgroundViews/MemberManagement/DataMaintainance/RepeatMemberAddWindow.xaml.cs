@@ -29,6 +29,8 @@ using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.ZenrarenPayManager;
 using WPFMediaKit.DirectShow.Controls;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
+using VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {
@@ -259,7 +261,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
         public RepeatMemberAddWindow()
         {
-            string_PaymentName = m_Lang.PaymentModePredepositCardRemainingSum;
+            string_PaymentName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PaymentModePredepositCardRemainingSum");
             InitializeComponent();
         }
 
@@ -270,7 +272,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
             if (operate == EMemberOperate.EditorMember)
             {
-                btnSave.Content = m_Lang.SaveChange;
+                btnSave.Content = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("SaveChange");
             }
             m_iMember_no = v_no;
             m_iMember_card = v_card_no;
@@ -315,7 +317,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 List<mem_type> memberTypeList = MemberProfileManager.Instance.GetAllLxModelList();
                 if (memberTypeList == null || memberTypeList.Count == 0)
                 {
-                    Log.CMessageBox.ShowWarning(this.m_Lang.AddMember2MemberTypeSettings2, this.m_Lang.ConsolePrompt);
+                    MessageBoxHelper.ShowWarning(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("AddMember2MemberTypeSettings2"), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ConsolePrompt"));
                     this.Close();
                     return;
                 }
@@ -424,7 +426,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         private bool operateIntegralNotEnoughWindowShow(decimal charge, string str)
         {
             bool isPaySuccess = true;
-            var wnd = ZenrarenPayManager.Instance.initZenrarenPayForm();
+            var wnd = VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayForm();
             if (wnd == null)
             {
                 return false;
@@ -551,7 +553,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             #region 初始化
             // The member is loaded by card number, not by member number. A missing member leaves
             // the form with its default values.
-            modifyMem = MemberProfileManager.Instance.getZLModelByCardNo(m_iMember_card);
+            modifyMem = MemberProfileManager.Instance.getZLModelByCardNoModel(m_iMember_card);
             if (modifyMem == null)
                 return;
             modifyMemPk = modifyMem.pk;
@@ -751,7 +753,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             if (MultimediaUtil.VideoInputNames.Length == 0)
             {
-                Log.CMessageBox.Show(this.m_Lang.MemberInfoNotAvailable, this.m_Lang.ConsolePrompt);
+                MessageBoxHelper.Show(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("MemberInfoNotAvailable"), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ConsolePrompt"));
                 return;
             }
             comboBoxCamera.ItemsSource = MultimediaUtil.VideoInputNames;
@@ -837,7 +839,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
             IntroducerDataSource = allIntroducerList;
             loadMemberType();
-            zenrarenTextBoxCardStatus.Text = m_Lang.NormalText;
+            zenrarenTextBoxCardStatus.Text = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("NormalText");
             if (modifyMem != null)
             {
                 // modifyMem is still null at this point on first load, because initUIByModel sets
@@ -1094,7 +1096,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             if (operate == EMemberOperate.AddMember)
             {
-                if (zenrarenTextBoxCardType.InputValue == this.m_Lang.MagneticStripeCard)
+                if (zenrarenTextBoxCardType.InputValue == VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("MagneticStripeCard"))
                 {
                     if (m_strInlayInputNum == 0)
                     {
@@ -1125,31 +1127,31 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 case "rdbCard":
                     {
                         this.int_PaymentType = 0;
-                        this.string_PaymentName = m_Lang.PaymentModePredepositCardRemainingSum;
+                        this.string_PaymentName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PaymentModePredepositCardRemainingSum");
                         break;
                     }
                 case "rdbCach":
                     {
                         this.int_PaymentType = 3;
-                        this.string_PaymentName = m_Lang.PaymentModeCash;
+                        this.string_PaymentName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PaymentModeCash");
                         break;
                     }
                 case "rdbWeiXin":
                     {
                         this.int_PaymentType = 1;
-                        this.string_PaymentName = m_Lang.PaymentModeWeChat;
+                        this.string_PaymentName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PaymentModeWeChat");
                         break;
                     }
                 case "rdbAliay":
                     {
                         this.int_PaymentType = 2;
-                        this.string_PaymentName = m_Lang.PaymentModeAlipay;
+                        this.string_PaymentName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PaymentModeAlipay");
                         break;
                     }
                 case "rdbMem":
                     {
                         this.int_PaymentType = 6;
-                        this.string_PaymentName = m_Lang.PaymentModeAliDepositAccount;
+                        this.string_PaymentName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PaymentModeAliDepositAccount");
                         break;
                     }
             }
@@ -1196,11 +1198,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     // message follows in a second box.
                     if (!isWebSuccess)
                     {
-                        Log.CMessageBox.ShowWarning(err, this.m_Lang.ConsolePrompt);
+                        MessageBoxHelper.ShowWarning(err, VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ConsolePrompt"));
                     }
                     if (!isWebSuccess || !isEditor)
                     {
-                        Log.CMessageBox.ShowWarning("重复办卡失败!", this.m_Lang.ConsolePrompt);
+                        MessageBoxHelper.ShowWarning("重复办卡失败!", VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ConsolePrompt"));
                         LogHelper.WriteDebugLog(this.GetType(), "RepeatMemberAddWindow:重复办卡失败");
                     }
                     else
@@ -1243,7 +1245,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // that row has disappeared since the window opened, the method returns null.
             if (modifyMem != null)
             {
-                modifyMem = MemberProfileManager.Instance.getZLModelByCardNo(m_iMember_card);
+                modifyMem = MemberProfileManager.Instance.getZLModelByCardNoModel(m_iMember_card);
                 if (modifyMem == null)
                     return null;
                 model = modifyMem;
@@ -1428,12 +1430,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // match on this same member's own pk is allowed.
             if (!string.IsNullOrEmpty(model.v_inlay_no))
             {
-                mem_data temp = MemberProfileManager.Instance.getZLInlayCardNo(model.v_inlay_no);
+                mem_data temp = MemberProfileManager.Instance.getZLModelByCardInlayNo(model.v_inlay_no);
                 if (temp != null)
                 {
                     if (modifyMem == null || temp.pk != modifyMem.pk)
                     {
-                        Log.CMessageBox.ShowWarning(this.m_Lang.AlreadyExistsInTheSystemCardNumberDifferentMemberCard, this.m_Lang.ConsolePrompt);
+                        MessageBoxHelper.ShowWarning(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("AlreadyExistsInTheSystemCardNumberDifferentMemberCard"), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ConsolePrompt"));
                         model = null;
                     }
                 }
@@ -1465,7 +1467,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     }
                     break;
 
-                case MemberProfileManager.MemberCardMediumTypes.ICStripe:
+                case MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard:
                     if (this.isPasswordIC)
                     {
                         if (!string.IsNullOrEmpty(zhiwen_1))
@@ -1481,7 +1483,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         }
                     }
                     break;
-                case MemberProfileManager.MemberCardMediumTypes.MagneticStripe:
+                case MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesMagcard:
                     if (this.isPasswordMagneticStripe)
                     {
                         if (!string.IsNullOrEmpty(zhiwen_1))
@@ -1510,7 +1512,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // Starts from the defaults of an editable password and a hidden IC hint, then lets the
             // card medium loosen them.
             this.zenrarenTextBoxPwd.IsReadOnly = false;
-            this.zenrarenTextBoxPwd.PlaceHolder = this.m_Lang.CreateRequiredFields;
+            this.zenrarenTextBoxPwd.PlaceHolder = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("CreateRequiredFields");
             this.lbPwdTip.Visibility = Visibility.Visible;
 
             this.labelIC.Visibility = System.Windows.Visibility.Hidden;
@@ -1538,23 +1540,23 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 MemberProfileManager.MemberCardMediumTypes type = (MemberProfileManager.MemberCardMediumTypes)model.i_card_type.Value;
                 switch (type)
                 {
-                    case MemberProfileManager.MemberCardMediumTypes.ICStripe:
+                    case MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard:
                         {
                             if (this.isPasswordIC)
                             {
                                 this.zenrarenTextBoxPwd.IsReadOnly = true;
-                                this.zenrarenTextBoxPwd.PlaceHolder = this.m_Lang.NoPassword;
+                                this.zenrarenTextBoxPwd.PlaceHolder = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("NoPassword");
                                 this.lbPwdTip.Visibility = Visibility.Collapsed;
                                 this.Fingerprint1.IsEnabled = true;
                             }
                         }
                         break;
-                    case MemberProfileManager.MemberCardMediumTypes.MagneticStripe:
+                    case MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesMagcard:
                         {
                             if (this.isPasswordMagneticStripe)
                             {
                                 this.zenrarenTextBoxPwd.IsReadOnly = true;
-                                this.zenrarenTextBoxPwd.PlaceHolder = this.m_Lang.NoPassword;
+                                this.zenrarenTextBoxPwd.PlaceHolder = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("NoPassword");
                                 this.lbPwdTip.Visibility = Visibility.Collapsed;
                                 this.Fingerprint1.IsEnabled = true;
                             }
@@ -1566,7 +1568,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                             this.isBrushCard = true;
                             this.Fingerprint1.IsEnabled = true;
                             this.lbPwdTip.Visibility = Visibility.Collapsed;
-                            zenrarenTextBoxPwd.PlaceHolder = this.m_Lang.CreateRequiredFields;
+                            zenrarenTextBoxPwd.PlaceHolder = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("CreateRequiredFields");
                         }
                         break;
                 }
@@ -1591,7 +1593,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // An empty card number is allowed only for face types, where isBrushCard is true.
             if (!isBrushCard && zenrarenTextBoxCardNo.Text.Trim().Length == 0)
             {
-                Log.CMessageBox.Show(this.m_Lang.CardNumberSystemGeneratesAutomatically, this.m_Lang.ConsolePrompt);
+                MessageBoxHelper.Show(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("CardNumberSystemGeneratesAutomatically"), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ConsolePrompt"));
                 return false;
             }
             else if (comboBoxMemberType.SelectedValue == null)
@@ -1600,17 +1602,17 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             }
             else if (string.IsNullOrEmpty(zenrarenTextBoxName.InputValue.Trim()))
             {
-                Log.CMessageBox.Show(this.m_Lang.PleaseEnterTheNameForTheCard, this.m_Lang.ConsolePrompt);
+                MessageBoxHelper.Show(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PleaseEnterTheNameForTheCard"), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ConsolePrompt"));
                 return false;
             }
             else
             {
                 // The duplicate check looks at the typed number, so re-using the old card number
                 // is rejected as well.
-                var temp = MemberProfileManager.Instance.getZLModelByCardNo(zenrarenTextBoxCardNo.Text.Trim());
+                var temp = MemberProfileManager.Instance.getZLModelByCardNoModel(zenrarenTextBoxCardNo.Text.Trim());
                 if (temp != null)
                 {
-                    Log.CMessageBox.Show(this.m_Lang.ExistingCardForTheSystem, this.m_Lang.ConsolePrompt);
+                    MessageBoxHelper.Show(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ExistingCardForTheSystem"), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ConsolePrompt"));
                     zenrarenTextBoxCardNo.Focus();
                     zenrarenTextBoxCardNo.SelectAll();
                     return false;

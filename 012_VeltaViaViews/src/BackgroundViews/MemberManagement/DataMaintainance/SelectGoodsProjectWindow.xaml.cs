@@ -282,23 +282,23 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             if (textBoxMoneyInputStart.Text == "")
             {
-                EMessageBox.Show(AppMessage.MSG0328, AppMessage.MSG_SYSTEM_NAME);
+                MessageBoxHelper.Show(Constants.MSG0328, Constants.MSG_SYSTEM_NAME);
             }
             else if (textBoxMoneyInputEnd.Text == "")
             {
-                EMessageBox.Show(AppMessage.MSG0329, AppMessage.MSG_SYSTEM_NAME);
+                MessageBoxHelper.Show(Constants.MSG0329, Constants.MSG_SYSTEM_NAME);
             }
             else if (textBoxMoneyInputStart.InputValue > textBoxMoneyInputEnd.InputValue)
             {
-                EMessageBox.Show(AppMessage.MSG0330, AppMessage.MSG_SYSTEM_NAME);
+                MessageBoxHelper.Show(Constants.MSG0330, Constants.MSG_SYSTEM_NAME);
             }
             else if (m_SelectItemList.Count == 0)
             {
-                EMessageBox.Show(AppMessage.MSG0331, AppMessage.MSG_SYSTEM_NAME);
+                MessageBoxHelper.Show(Constants.MSG0331, Constants.MSG_SYSTEM_NAME);
             }
             else if (m_SelectItemList.Where(c => c.IsSelect == true && c.i_count == 0).ToList().Count > 0)
             {
-                EMessageBox.ShowError(AppMessage.MSG0332, AppMessage.MSG_SYSTEM_NAME);
+                MessageBoxHelper.ShowError(Constants.MSG0332, Constants.MSG_SYSTEM_NAME);
             }
             else
             {
@@ -318,7 +318,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         || (item.f_ks_money >= textBoxMoneyInputStart.InputValue && item.f_js_money <= textBoxMoneyInputEnd.InputValue)
                         || (item.f_ks_money <= textBoxMoneyInputEnd.InputValue && item.f_js_money >= textBoxMoneyInputEnd.InputValue))
                     {
-                        EMessageBox.Show(AppMessage.MSG0333, AppMessage.MSG_SYSTEM_NAME);
+                        MessageBoxHelper.Show(Constants.MSG0333, Constants.MSG_SYSTEM_NAME);
                         return;
                     }
                 }

@@ -36,7 +36,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             }
             else
             {
-                UiMessageBoxManager.Instance.Info("密码错误！", "提示");
+                MessageBoxHelper.Info("密码错误！", "提示");
                 m_bPwdPass = false;
                 txtSpecialPwd.SelectAll();
                 txtSpecialPwd.Focus();

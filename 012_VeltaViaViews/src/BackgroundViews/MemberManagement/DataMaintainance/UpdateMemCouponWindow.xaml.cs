@@ -155,12 +155,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
             if (m_SelectItemList.Count == 0 && couponType == CouponType.UpdateCoupon)
             {
-                UiMessageBoxManager.Instance.Warning("充值优惠券不能为空！", "提示");
+                MessageBoxHelper.Warning("充值优惠券不能为空！", "提示");
                 return;
             }
             else if (m_SelectItemList.Where(x => x.IsSelect && x.Amount == 0.00M).ToList().Count > 0)
             {
-                UiMessageBoxManager.Instance.Info("优惠券的填写金额不能为0.0000！", "提示");
+                MessageBoxHelper.Info("优惠券的填写金额不能为0.0000！", "提示");
                 return;
             }
             else

@@ -36,6 +36,9 @@ using GarviTro.BLL.GoodsManagement;
 using ElmeVia.Modules.PrintManagerHelper;
 using VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting;
 using ElmeVia.Modules.SMSFunction;
+using VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 {
@@ -187,7 +190,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
             if (MemberManager.SelectWebMemberInfo(MwrfCard.vipCardID, 1, true))
             {
-                mem_data memModel = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+                mem_data memModel = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
                 if (MemberManager.Instance.checkMemberUseStatus(memModel))
                 {
                     setMemInfoContent(memModel);
@@ -214,7 +217,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             MemberLockManager.Instance.UnLockMemeber();
             if (tzxTextBoxExSearch.Text.Trim().Length == 0)
             {
-                TzxMessagebox.Instance.WaringMessageBox("搜索信息", "搜索内容不能为空");
+                MessageBoxHelper.Instance.WaringMessageBox("搜索信息", "搜索内容不能为空");
                 return;
             }
             bool isHasFinger = false;
@@ -242,7 +245,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 string cardno = memModel.v_card_no;
                 // The member must be taken for top-up through the lock manager first. If it cannot
                 // be taken, the search stops without showing the member.
-                bool flag = MemberLockManager.Instance.GetMemberStatus(memno, cardno, QuaviNex.TzxMemLocalServiceProxy.EMemberStatus.Chongzhi);
+                bool flag = MemberLockManager.Instance.GetMemberStatus(memno, cardno, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Recharge);
                 if (flag == false)
                 {
                     return;
@@ -273,7 +276,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             }
             /* 指纹验证完成事件 */
             String InfoString = String.Format("会员充值操作：指纹验证完成事件，验证结果={0}，提取指纹的Base64字符串={1}，验证时指纹的相似度={2}", bVerificationSuccess, strIdentifyFingerprintBase64, nIdentifyScore);
-            LogHelper.WriteDebugLog(typeof(RegSale), InfoString);
+            LogHelper.WriteDebugLog(typeof(MemPackageTimeWindow), InfoString);
             if (bVerificationSuccess)
             {
                 if (strIdentifyFingerprintBase64 != null && strIdentifyFingerprintBase64.Length > 0)
@@ -294,7 +297,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             }
             else
             {
-                TzxMessagebox.Instance.WaringMessageBox("验证失败", "指纹验证失败");
+                MessageBoxHelper.Instance.WaringMessageBox("验证失败", "指纹验证失败");
             }
         }
         /// <summary>
@@ -306,10 +309,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         }
         void setDeviceOpenCompleteText(FingerReaderManager.FingerprintDeviceOpenCode openCode)
         {
-            if (openCode != FingerReaderManager.FingerprintDeviceOpenCode.TzxFPrintDrv_SUCCESS)
+            if (openCode != FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess)
             {
                 /* 启动设备异常 */
-                TzxMessagebox.Instance.WaringMessageBox("信息提示", "指纹设备启动异常");
+                MessageBoxHelper.Instance.WaringMessageBox("信息提示", "指纹设备启动异常");
             }
         }
 
@@ -344,7 +347,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             labelXSearchDescribe.Visibility = Visibility.Visible; // 显示搜索关键字Label
             tzxTextBoxExSearch.Visibility = Visibility.Visible; // 显示搜索文本框
             tzxTextBoxExSearch.Focus();
-            tzxTextBoxExSearch.Select();
+            tzxTextBoxExSearch.SelectAll();
 
             List<string> allFingerList = MemberProfileManager.Instance.getFingerMemberFingerList();
             if (allFingerList != null && allFingerList.Count > 0)
@@ -399,7 +402,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         {
             if (currentMemModel == null)
             {
-                TzxMessagebox.Instance.WaringMessageBox("操作提示", "请选择会员");
+                MessageBoxHelper.Instance.WaringMessageBox("操作提示", "请选择会员");
 
                 return;
             }
@@ -440,12 +443,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         {
             if (currentMemModel == null)
             {
-                TzxMessagebox.Instance.WaringMessageBox("操作提示", "请选择会员");
+                MessageBoxHelper.Instance.WaringMessageBox("操作提示", "请选择会员");
                 return;
             }
             if (m_SelectItemInfo == null || m_SelectItemInfo.Count == 0)
             {
-                TzxMessagebox.Instance.WaringMessageBox("操作提示", "请先添加计次套餐");
+                MessageBoxHelper.Instance.WaringMessageBox("操作提示", "请先添加计次套餐");
                 return;
             }
 
@@ -467,7 +470,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     List<mem_data> allMemList = new List<mem_data> { currentMemModel };
                     SMSFunctionManager.SendSMSPackageRechargeTime(allMemList, m_memRechargeTimeRecordModel);
                 }
-                TzxMessagebox.Instance.WaringMessageBox("操作提示", "操作成功");
+                MessageBoxHelper.Instance.WaringMessageBox("操作提示", "操作成功");
 
                 string loggerContent = string.Format("操作人[{0}]工号[{1}],计次套餐充值操作，会员[{2}]卡号[{3}]充套餐成功！", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, currentMemModel.v_name, currentMemModel.v_card_no);
                 switch (PublicVariables.CurrentClientType)
@@ -493,7 +496,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             }
             else
             {
-                TzxMessagebox.Instance.WaringMessageBox("操作提示", "会员充值操作取消");
+                MessageBoxHelper.Instance.WaringMessageBox("操作提示", "会员充值操作取消");
                 // A failed or cancelled top-up may already have stored the time record. A positive
                 // pk means it was inserted, so it is deleted here.
                 if (m_memRechargeTimeRecordModel.pk > 0)
@@ -524,7 +527,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 }
             }
             Decimal allRate = new Decimal(0, 0, 0, false, 2);
-            using (veltaviaEntitiesConn dbconn = new veltaviaEntitiesConn())
+            using (zenraren_vip_proEntitiesConn dbconn = new zenraren_vip_proEntitiesConn())
             {
                 using (DbContextTransaction tran = dbconn.Database.BeginTransaction())
                 {
@@ -545,7 +548,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                         m_memRechargeTimeRecordModel.v_operator_name = PublicVariables.CurrentUser.v_name;
 
                         m_memRechargeTimeRecordModel.v_dd_no = OrderNo;
-                        m_memRechargeTimeRecordModel.i_tzx_status = 0;
+                        m_memRechargeTimeRecordModel.i_zenraren_status = 0;
                         m_memRechargeTimeRecordModel.f_money = allRate; // 当前充值次数记录总额
                         emp_shift currentShiftModel = PublicVariables.CurrentShiftModel;
                         if (currentShiftModel != null)
@@ -615,7 +618,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
                             dbconn.mem_recharge_package_record.Add(packageRecord);
 
-                            recordPackageModel = new global::VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.PackageItemModel();
+                            recordPackageModel = new PackageItemModel();
                             recordPackageModel.ItemName = "【套餐明细】" + recordModel.v_name;
                             recordPackageModel.ItemTime = recordModel.i_recharge_count;
                             recordPackageModel.PackageDetailsItemModelList = new List<PackageDetailsItemModel>();
@@ -660,7 +663,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                                     base_server_item_info itemsModel = GoodsManagement.Instance.GetServiceItemModel((int)detailModel.i_good_pk);
                                     if (itemsModel == null)
                                     {
-                                        TzxMessagebox.Instance.WaringMessageBox("操作提示", "计次套餐：" + detailModel.v_good_name + "（" + detailModel.v_good_no + ",服务项目已不存在，请取消相关计次套餐添加");
+                                        MessageBoxHelper.Instance.WaringMessageBox("操作提示", "计次套餐：" + detailModel.v_good_name + "（" + detailModel.v_good_no + ",服务项目已不存在，请取消相关计次套餐添加");
                                         // Returning here leaves the using blocks without a commit,
                                         // so the transaction is disposed and this package's rows
                                         // are not saved. The record already written by
@@ -682,7 +685,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                                     base_goods_info goodsModel = GoodsManagement.Instance.GetGoodsModel((int)detailModel.i_good_pk);
                                     if (goodsModel == null)
                                     {
-                                        TzxMessagebox.Instance.WaringMessageBox("操作提示", "计次套餐：" + detailModel.v_good_name + "（" + detailModel.v_good_no + ",商品已不存在，请取消相关计次套餐添加");
+                                        MessageBoxHelper.Instance.WaringMessageBox("操作提示", "计次套餐：" + detailModel.v_good_name + "（" + detailModel.v_good_no + ",商品已不存在，请取消相关计次套餐添加");
                                         return false;
                                     }
                                     detailModelItem = new mem_recharge_time_detail_record();

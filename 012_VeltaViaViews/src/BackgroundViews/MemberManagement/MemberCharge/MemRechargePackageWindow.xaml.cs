@@ -35,6 +35,9 @@ using VeltaVia.Modules.ServiceManager;
 using FenteTia.Controls.RadioButtons;
 using FenteTia.Controls.CheckBoxs;
 using FenteTia.Controls.DataGrids;
+using VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
@@ -230,7 +233,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 return;
             }
 
-            mem_data memberModel = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+            mem_data memberModel = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
             //会员当前使用状态
             if (!MemberManager.Instance.checkMemberUseStatus(memberModel))
             {
@@ -260,11 +263,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             MemberLockManager.Instance.UnLockMemeber();
             if (tzxTextBoxExSearch.Text.Trim().Length == 0)
             {
-                TzxMessageBox.Show("请输入充值信息", "提示");
+                MessageBoxHelper.Show("请输入充值信息", "提示");
                 return;
             }
             bool isOpeningMemberPanl = false;
-            mem_data memberModel = MemberManager.searchMemberModel(tzxTextBoxExSearch.Text.Trim(), this, out isOpeningMemberPanl);
+            mem_data memberModel = MemberManager.searchMemberModel(tzxTextBoxExSearch.Text.Trim(), this, ref isOpeningMemberPanl);
             if (isOpeningMemberPanl)
                 return;
             if (memberModel != null)
@@ -289,7 +292,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 string value = memberModel.v_card_no;
                 // The member is locked for recharge before display. If the lock fails, the search
                 // stops. Every new search first releases the previous lock.
-                bool isHaveLock = MemberLockManager.Instance.GetMemberStatus(content, value, QuaviNex.TzxMemLocalServiceProxy.EMemberStatus.充值);
+                bool isHaveLock = MemberLockManager.Instance.GetMemberStatus(content, value, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Recharge);
                 if (isHaveLock == false) return;
             }
             //查询到会员
@@ -342,7 +345,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 }
                 else
                 {
-                    TzxMessageBox.Show("采集指纹失败", "提示");
+                    MessageBoxHelper.Show("采集指纹失败", "提示");
                 }
             }
         }
@@ -377,7 +380,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             tzxTextBoxExSearch.Visibility = System.Windows.Visibility.Visible;
 
             tzxTextBoxExSearch.Focus();//需要使textbox获得焦点,才会产生闪烁
-            tzxTextBoxExSearch.Select();//选择文本光标闪烁
+            tzxTextBoxExSearch.SelectAll();//选择文本光标闪烁
 
             //会员指纹初始化
             List<string> fingerList = MemberProfileManager.Instance.getFingerMemberFingerList();
@@ -390,9 +393,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 {
                     this.Dispatcher.Invoke(new Action(delegate()
                     {
-                        if (code != FingerReaderManager.FingerprintDeviceOpenCode.成功)
+                        if (code != FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess)
                         {
-                            TzxMessageBox.Show("请安装指纹CS设备");
+                            MessageBoxHelper.Show("请安装指纹CS设备");
                         }
                     }));
 
@@ -453,7 +456,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         {
             if (_memberModel == null)
             {
-                TzxMessageBox.Show("请选择会员", "提示"); return;
+                MessageBoxHelper.Show("请选择会员", "提示"); return;
             }
 
             SelectPackageProjectWindow win = new SelectPackageProjectWindow();
@@ -495,12 +498,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         {
             if (_memberModel == null)
             {
-                TzxMessageBox.Show("请搜索会员", "提示"); return;
+                MessageBoxHelper.Show("请搜索会员", "提示"); return;
             }
 
             if (m_SelectItemInfo == null || m_SelectItemInfo.Count == 0)
             {
-                TzxMessageBox.Show("请选择充值项目", "提示"); return;
+                MessageBoxHelper.Show("请选择充值项目", "提示"); return;
             }
             // A null record model is possible when the item list is set without it, and the save
             // stops here without any message.
@@ -525,7 +528,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     SMSFunctionManager.SendSMSNofityForRechargeTime(memDataList, m_memRechargeTimeRecordModel);
                 }
 
-                TzxMessageBox.Show("充值成功", "提示");
+                MessageBoxHelper.Show("充值成功", "提示");
                 string content = string.Format("（操作员：{0}-{1}）会员充值时间套餐(会员：{2}【{3}】)", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, _memberModel.v_name, _memberModel.v_card_no);
                 switch (PublicVariables.CurrentClientType)
                 {
@@ -539,7 +542,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             }
             else
             {
-                TzxMessageBox.Show("充值失败", "提示");
+                MessageBoxHelper.Show("充值失败", "提示");
                 // pk is above zero only if the record was added in DBPackageRecharge. This removes
                 // it after a failure, since its insert is not covered by the rollback.
                 if (m_memRechargeTimeRecordModel.pk > 0)
@@ -571,7 +574,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             }
 
             decimal totalMoney = 0.00M;
-            using (var db = new tzx_vip_proEntitiesConn())
+            using (var db = new zenraren_vip_proEntitiesConn())
             {
                 using (var tran = db.Database.BeginTransaction())
                 {
@@ -594,7 +597,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                         m_memRechargeTimeRecordModel.v_hy_no = _memberModel.v_no;
                         m_memRechargeTimeRecordModel.v_operator_name = PublicVariables.CurrentUser.v_name;
                         m_memRechargeTimeRecordModel.v_dd_no = currentBillsNo;
-                        m_memRechargeTimeRecordModel.i_tzx_status = (int)EnumMemberManagementOperatorStatus.冲正成功;
+                        m_memRechargeTimeRecordModel.i_zenraren_status = (int)EnumMemberManagementOperatorStatus.冲正成功;
                         m_memRechargeTimeRecordModel.f_money =totalMoney;
                         emp_shift m = PublicVariables.CurrentShiftModel;
                         if (m != null)
@@ -725,7 +728,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                             // returns null, the item gets no detail row, no voucher line and no
                             // count toward addUpCount, although its package record above is still
                             // added.
-                            mem_items_time_data entity = MemberManager.Instance.GetItemsTimeData(recordModel, _memberModel, item.f_price, out isUpdateData);
+                            mem_items_time_data entity = MemberManager.Instance.GetItemsTimeData(recordModel, _memberModel, item.f_price, ref isUpdateData);
                             if (entity != null)
                             {
                                 if (!isUpdateData)

@@ -8,6 +8,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Collections.ObjectModel;
 using FenteTia.Template;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 {
@@ -838,7 +839,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
 
             //本地查询
-            Entity.mem_data member = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNo(QuaviNex.Device.MwrfCard.vipCardID);
+            Entity.mem_data member = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNoModel(QuaviNex.Device.MwrfCard.vipCardID);
 
             //会员类型停用
             if (!VeltaVia.Modules.MemberManager.MemberManager.Instance.checkMemberUseStatus(member))
@@ -887,7 +888,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         {
             if (currentMemberModel == null)
             {
-                ZenrarenCheck.ZenrarenMessageBox.Error("请先选择会员!");
+                MessageBoxHelper.Error("请先选择会员!");
                 return;
             }
 
@@ -901,19 +902,19 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             //会员卡状态
             if (currentMemberModel.i_card_status != 2)
             {
-                ZenrarenCheck.ZenrarenMessageBox.Error("会员已经挂记名领, 不能充值!");
+                MessageBoxHelper.Error("会员已经挂记名领, 不能充值!");
                 return;
             }
 
             if (currentMemberModel.i_status == 2)
             {
-                ZenrarenCheck.ZenrarenMessageBox.Error("会员已经挂失, 不能充值!");
+                MessageBoxHelper.Error("会员已经挂失, 不能充值!");
                 return;
             }
 
             if (currentMemberModel.i_status == 3)
             {
-                ZenrarenCheck.ZenrarenMessageBox.Error("会员已经退卡, 不能充值!");
+                MessageBoxHelper.Error("会员已经退卡, 不能充值!");
                 return;
             }
 
@@ -925,7 +926,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             if (jLingMoney < this.zenrarenDecimalTextBoxMemberShiShou.InputValue && this.zenrarenDecimalTextBoxMemberShiShou.IsEnabled)
             {
                 var content = string.Format("实收不能大于{0}元", maxChongZhiMoney);
-                ZenrarenCheck.ZenrarenMessageBox.Error(content);
+                MessageBoxHelper.Error(content);
                 this.zenrarenDecimalTextBoxMemberShiShou.Text = jLingMoney.ToString();
                 this.zenrarenDecimalTextBoxMemberShiShou.Focus();
                 return;
@@ -933,7 +934,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             else if (jLingMoney < this.zenrarenDecimalTextBoxMemberChongZhi.InputValue)
             {
                 var content = string.Format("充值不能大于{0}元", maxChongZhiMoney);
-                ZenrarenCheck.ZenrarenMessageBox.Error(content);
+                MessageBoxHelper.Error(content);
                 this.zenrarenDecimalTextBoxMemberShiShou.Focus();
                 return;
             }
@@ -944,7 +945,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             var deltaValue = zenrarenDecimalTextBoxMemberShiShou.InputValue + zenrarenDecimalTextBoxZengSong.InputValue - currentMemberModel.f_current_qk_money.Value;
             if(this.zenrarenDecimalTextBoxMemberChongZhi.InputValue != deltaValue)
             {
-                ZenrarenCheck.ZenrarenMessageBox.Error("输入的充值金额错误，请重新输入");
+                MessageBoxHelper.Error("输入的充值金额错误，请重新输入");
                 return;
             }
 
@@ -952,13 +953,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             // case the operator must confirm a gift-only charge.
             if (currentCreditMoney == 0 && this.isAllowShiShouMomeyIsLing == 0 && deltaValue == 0)
             {
-                ZenrarenCheck.ZenrarenMessageBox.Error("实收金额不能为零");
+                MessageBoxHelper.Error("实收金额不能为零");
                 return;
             }
             //允许实收为零
             else if (currentCreditMoney == 0 && this.isAllowShiShouMomeyIsLing == 1 && deltaValue == 0)
             {
-                var isConitue = ZenrarenCheck.ZenrarenMessageBox.ShowDialog("实收金额为零，是否确认赠送", "系统信息", ZenrarenCheck.ZenrarenMessageBoxButton.OkCancel);
+                var isConitue = MessageBoxHelper.ShowAsk("实收金额为零，是否确认赠送", "系统信息");
                 if (!isConitue)
                 {
                     return;
@@ -966,7 +967,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             }
 
             //提醒
-            var isContinue = ZenrarenCheck.ZenrarenMessageBox.ShowDialog("您确定要进行充值操作吗", "充值提示", ZenrarenCheck.ZenrarenMessageBoxButton.OkCancel);
+            var isContinue = MessageBoxHelper.ShowAsk("您确定要进行充值操作吗", "充值提示");
             if (!isContinue)
             {
                 return;
@@ -977,7 +978,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
             if (SelectPaymentWay == null)
             {
-                ZenrarenCheck.ZenrarenMessageBox.Show("请选择支付方式");
+                MessageBoxHelper.Show("请选择支付方式");
                 return;
 
             }
@@ -1001,7 +1002,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 if (!isCommisionHash)
                 {
                     //没有会籍
-                    var isContinueText = ZenrarenCheck.ZenrarenMessageBox.ShowDialog("创建订单没有添加会籍，没有会籍不会计算业绩，是否继续操作", "系统信息", ZenrarenCheck.ZenrarenMessageBoxButton.YesNo);
+                    var isContinueText = MessageBoxHelper.ShowAsk("创建订单没有添加会籍，没有会籍不会计算业绩，是否继续操作", "系统信息");
                     if (!isContinueText)
                     {
                         return;
@@ -1061,7 +1062,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 // new balance would be written to another person's card.
                 if (QuaviNex.Device.MwrfCard.vipCardID != currentMemberModel.v_card_no)
                 {
-                    ZenrarenCheck.ZenrarenMessageBox.Error("读卡会员信息和查询会员信息不一致，操作失败。");
+                    MessageBoxHelper.Error("读卡会员信息和查询会员信息不一致，操作失败。");
                     return;
                 }
 
@@ -1154,7 +1155,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             bool bResult = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.UpdateMemMoney(currentMemberModel);
             if (!bResult)
             {
-                ZenrarenCheck.ZenrarenMessageBox.Error("余额更新失败，请稍后再试");
+                MessageBoxHelper.Error("余额更新失败，请稍后再试");
                 return;
 
             }
@@ -1186,7 +1187,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
                 using (Entity.zenraren_vip_proEntitiesConn conn = new Entity.zenraren_vip_proEntitiesConn())
                 {
-                    VeltaVia.Modules.MemberManager.MemberManager.Instance.addMemberOperatorRecord(currentMemberModel, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.Recharge, conn, record.f_benci_money.Value, memberOperationContent, record.f_pay_money.Value, record.f_donate_money.Value, record.f_benci_money.Value,0);
+                    VeltaVia.Modules.MemberManager.MemberManager.Instance.addMemberOperatorRecord(currentMemberModel, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.MemberOperationTypePayment, conn, record.f_benci_money.Value, memberOperationContent, record.f_pay_money.Value, record.f_donate_money.Value, record.f_benci_money.Value,0);
                     conn.SaveChanges();
                 }
 
@@ -1199,7 +1200,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     var content = "充值金额" + chargeTotalMoney.ToString() + "元， 其中本次充值扣除赠送欠款" + currentCreditMoney.ToString() + "元，实际充值" + (chargeTotalMoney - currentCreditMoney).ToString() + "元";
                     using (Entity.zenraren_vip_proEntitiesConn conn = new Entity.zenraren_vip_proEntitiesConn())
                     {
-                        VeltaVia.Modules.MemberManager.MemberManager.Instance.addMemberOperatorRecord(currentMemberModel, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.Charge_Credit, conn, currentCreditMoney, content, decimal.Zero, decimal.Zero, currentCreditMoney, 0);
+                        VeltaVia.Modules.MemberManager.MemberManager.Instance.addMemberOperatorRecord(currentMemberModel, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.MemberOperationTypeQKPayment, conn, currentCreditMoney, content, decimal.Zero, decimal.Zero, currentCreditMoney, 0);
                         conn.SaveChanges();
                     }
                 }
@@ -1298,7 +1299,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     msg = "余额支付成功，是否返回充值页面";
                 }
 
-                bool confrimFlag = ZenrarenCheck.ZenrarenMessageBox.ShowDialog(msg, "系统提示", ZenrarenCheck.ZenrarenMessageBoxButton.OkCancel);
+                bool confrimFlag = MessageBoxHelper.ShowAsk(msg, "系统提示");
 
                 if (confrimFlag)
                 {
@@ -1384,7 +1385,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                                 {
                                     // A gift whose goods no longer exist is reported and skipped.
                                     // The remaining gifts are still saved.
-                                    ZenrarenCheck.ZenrarenMessageBox.Show("赠送项目" + giftItem.v_goods_name + " ( " + giftItem.v_goods_no + ")不存在，跳过操作!");
+                                    MessageBoxHelper.Show("赠送项目" + giftItem.v_goods_name + " ( " + giftItem.v_goods_no + ")不存在，跳过操作!");
                                     continue;
                                 }
 
@@ -1407,7 +1408,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                                 var goodItemModel = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetGoodsModel(giftItem.i_goods_pk.Value);
                                 if (goodItemModel == null)
                                 {
-                                    ZenrarenCheck.ZenrarenMessageBox.Show("赠送项目" + giftItem.v_goods_name + " ( " + giftItem.v_goods_no + ")不存在，跳过操作!");
+                                    MessageBoxHelper.Show("赠送项目" + giftItem.v_goods_name + " ( " + giftItem.v_goods_no + ")不存在，跳过操作!");
                                     continue;
                                 }
 
@@ -1544,7 +1545,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
             if (zenrarenTextBoxExSearch.Text.Trim().Length == 0)
             {
-                ZenrarenCheck.ZenrarenMessageBox.Error("请输入您要查询的数据 ");
+                MessageBoxHelper.Error("请输入您要查询的数据 ");
                 return;
             }
 
@@ -1571,7 +1572,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 string hykcprn = member.v_card_no;
                 // The member is locked for charging. If the lock is refused, the member is not
                 // loaded.
-                bool flag = VeltaVia.Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(hykh, hykcprn, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.EMemberStatus_CHARGE);
+                bool flag = VeltaVia.Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(hykh, hykcprn, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Recharge);
 
                 if (!flag)
                 {
@@ -1729,7 +1730,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                         }
                         else
                         {
-                            ZenrarenCheck.ZenrarenMessageBox.Error("充值指纹信息不存在，请重新添加");
+                            MessageBoxHelper.Error("充值指纹信息不存在，请重新添加");
                         }
 
 
@@ -1745,10 +1746,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         {
             Dispatcher.Invoke(new FingerprintDeviceOpenDelegateProxy(delegate (VeltaVia.Modules.DeviceInterface.FingerReaderManager.FingerprintDeviceOpenCode bussOpenCode)
             {
-                if (bussOpenCode != VeltaVia.Modules.DeviceInterface.FingerReaderManager.FingerprintDeviceOpenCode.Success)
+                if (bussOpenCode != VeltaVia.Modules.DeviceInterface.FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess)
                 {
 
-                    ZenrarenCheck.ZenrarenMessageBox.Error("指纹机打开失败，请重新打开");
+                    MessageBoxHelper.Error("指纹机打开失败，请重新打开");
 
                 }
             }), openCode);
@@ -1782,7 +1783,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             this.labelXSearchDescribe.Visibility = Visibility.Visible;
             this.zenrarenTextBoxExSearch.Visibility = Visibility.Visible;
             this.zenrarenTextBoxExSearch.Focus();
-            this.zenrarenTextBoxExSearch.Select();
+            this.zenrarenTextBoxExSearch.SelectAll();
 
 
             List<string> strIdentifyFingerprintBase64ArrayList = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getFingerMemberFingerList();
@@ -1945,7 +1946,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             // the fields. ChongZhi stops on that false.
             if (money < currentMemberModel.f_current_qk_money)
             {
-                ZenrarenCheck.ZenrarenMessageBox.Show("会员有欠款，充值金额不能小于欠款金额");
+                MessageBoxHelper.Show("会员有欠款，充值金额不能小于欠款金额");
             }
             else
             {
@@ -2040,7 +2041,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             var currentPayWay = PaymentWayList.FirstOrDefault(c => c.i_payment_type == 15);
             if (currentPayWay == null)
             {
-                ZenrarenCheck.ZenrarenMessageBox.Show("会员卡支付方式不存在，请设置会员卡支付方式");
+                MessageBoxHelper.Show("会员卡支付方式不存在，请设置会员卡支付方式");
                 return;
             }
             SelectPaymentWay = currentPayWay;
@@ -2055,7 +2056,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         private bool ZenrarenPayToTZXPAYSystem(decimal payMoney, string curBillNum)
         {
             bool isPaySuccess = true;
-            var payForm = VeltaVia.Modules.ZenrarenPayManager.ZenrarenPayManager.Instance.initZenrarenPayForm();
+            var payForm = VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayForm();
             if (payForm == null)
             {
                 return false;
@@ -2591,7 +2592,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             // Page 1 is the lowest page, so going back from it only shows a message.
             if (currentEditRowIndex == 1)
             {
-                ZenrarenCheck.ZenrarenMessageBox.Show("没有上一页");
+                MessageBoxHelper.Show("没有上一页");
                 return;
             }
             currentEditRowIndex -= 1;

@@ -34,6 +34,8 @@ using VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance;
 using VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting;
 using static VeltaVia.Modules.DeviceInterface.FingerReaderManager;
 using QuaviNex.ZenrarenMemLocalServiceProxy;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 {
@@ -556,13 +558,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 				this.zenrarenButtonExReadCard.IsEnabled = true;
 				return;
 			}
-			bool isSucess = MemberManager.SelectWebMemberInfo(MwrfCard.vipCardID, SelectMemberInfoMode.SearchByCardNo, true);
+			bool isSucess = MemberManager.SelectWebMemberInfo(MwrfCard.vipCardID, (int)MemberManager.ConditionalSale.cardNo, true);
 			if (!isSucess)
 			{
 				this.zenrarenButtonExReadCard.IsEnabled = true;
 				return;
 			}
-			mem_data model = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+			mem_data model = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
 			if (!MemberManager.Instance.checkMemberUseStatus(model))
 			{
 				this.zenrarenButtonExReadCard.IsEnabled = true;
@@ -591,7 +593,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
 			if (this.currentMemberModel == null)
 			{
-				MessageBoxAssistant.ErrorMessageAjust("请确定会员", "提示");
+				MessageBoxHelper.ErrorMessageAjust("请确定会员", "提示");
 				return;
 			}
 			bool isQk = CheckMemberIsQK();
@@ -602,17 +604,17 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
 			if (this.currentMemberModel.i_card_status != 2)
 			{
-				MessageBoxAssistant.ErrorMessageAjust("该会员卡已经挂失！", "提示");
+				MessageBoxHelper.ErrorMessageAjust("该会员卡已经挂失！", "提示");
 				return;
 			}
 			if (this.currentMemberModel.i_status == 2)
 			{
-				MessageBoxAssistant.ErrorMessageAjust("该会员卡已经冻结！", "提示");
+				MessageBoxHelper.ErrorMessageAjust("该会员卡已经冻结！", "提示");
 				return;
 			}
 			if (this.currentMemberModel.i_status == 3)
 			{
-				MessageBoxAssistant.ErrorMessageAjust("该会员卡已经注销！", "提示");
+				MessageBoxHelper.ErrorMessageAjust("该会员卡已经注销！", "提示");
 				return;
 			}
 
@@ -622,7 +624,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 			{
 				string strNote = string.Format("金额不得大于:{0}", shishou_money_max);
 
-				MessageBoxAssistant.ErrorMessageAjust(strNote, "提示");
+				MessageBoxHelper.ErrorMessageAjust(strNote, "提示");
 				this.zenrarenDecimalTextBoxMemberShiShou.Text = maxMoney.ToString();
 				return;
 			}
@@ -630,7 +632,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 			{
 				string strNote = string.Format("总充值金额不得大于:{0}", shishou_money_max);
 
-				MessageBoxAssistant.ErrorMessageAjust(strNote, "提示");
+				MessageBoxHelper.ErrorMessageAjust(strNote, "提示");
 				this.zenrarenDecimalTextBoxMemberShiShou.Focus();
 				return;
 			}
@@ -644,7 +646,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 			// card and the records are never written with a figure that does not add up.
 			if (this.zenrarenDecimalTextBoxMemberChongZhi.InputValue != chargeDiffer)
 			{
-				MessageBoxAssistant.ErrorMessageAjust("输入金额错误！", "提示");
+				MessageBoxHelper.ErrorMessageAjust("输入金额错误！", "提示");
 				return;
 			}
 			//如果充值金额为0，则要确定是否允许充值。
@@ -655,26 +657,26 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 				// they were loaded.
 				if (isMoney0_kaiqigo == 0 && chargeDiffer == 0)
 				{
-					MessageBoxAssistant.ErrorMessageAjust("未开启充值金额不可为0！", "提示");
+					MessageBoxHelper.ErrorMessageAjust("未开启充值金额不可为0！", "提示");
 					return;   //如果没开启 并且充值金额为0
 				}
 				else if (isMoney0_kaiqigo == 1 && chargeDiffer == 0)
 				{
-					bool isAllow = MessageBoxAssistant.MessageBoxShowSure("您正在进行0充值操作，请确定是否允许?", "提示");
+					bool isAllow = MessageBoxHelper.MessageBoxShowSure("您正在进行0充值操作，请确定是否允许?", "提示");
 					if (isAllow == false)
 					{
 						return;
 					}
 				}
 			}
-			bool do_SureOperater = MessageBoxAssistant.MessageBoxShowSure("您确定要继续会员充值操作吗？", "提示");
+			bool do_SureOperater = MessageBoxHelper.MessageBoxShowSure("您确定要继续会员充值操作吗？", "提示");
 			if (!do_SureOperater)
 			{
 				return;
 			}
 			if (this.SelectPaymentWay == null)
 			{
-				MessageBoxAssistant.InfoMessageAjust("请先选择一个支付方式！", "提示");
+				MessageBoxHelper.InfoMessageAjust("请先选择一个支付方式！", "提示");
 				return;
 			}
 
@@ -691,7 +693,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 				}
 				// have_no_select becomes true as soon as any row has a staff member chosen. The
 				// prompt only appears when no row has one.
-				if (!have_no_select && !MessageBoxAssistant.MessageBoxShowSure("你没有选择员工，确定要继续吗？", "提示"))
+				if (!have_no_select && !MessageBoxHelper.MessageBoxShowSure("你没有选择员工，确定要继续吗？", "提示"))
 				{
 					return;
 				}
@@ -736,7 +738,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 				if (updateSuccess == false) { return; }
 				if (MwrfCard.vipCardID != this.currentMemberModel.v_card_no)
 				{
-					MessageBoxAssistant.ErrorMessageAjust("会员卡和当前读取的卡不符！", "提示");
+					MessageBoxHelper.ErrorMessageAjust("会员卡和当前读取的卡不符！", "提示");
 					return;
 				}
 
@@ -778,7 +780,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 				reChargeModel.v_hy_lx_no = this.currentMemberModel.v_hy_lx_no;
 				reChargeModel.v_hy_name = this.currentMemberModel.v_name;
 				reChargeModel.v_card_no = this.currentMemberModel.v_card_no;
-				reChargeModel.i_operation_type = (int)MemberProfileManager.MemberOperationType.MemberRecharge;
+				reChargeModel.i_operation_type = (int)MemberProfileManager.MemberOperationType.MemberOperationTypePayment;
 				reChargeModel.i_pay_kind = paymentWayFlag;
 				reChargeModel.v_pay_kind_name = paymentWayNo;
 				reChargeModel.i_hy_cp_pc = this.currentMemberModel.i_hy_cp_pc;
@@ -800,7 +802,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 				bool flag0 = MemberProfileManager.Instance.UpdateMemMoney(currentMemberModel);
 				if (!flag0)
 				{
-					MessageBoxAssistant.ErrorMessageAjust("更新数据没有成功！", "提示");
+					MessageBoxHelper.ErrorMessageAjust("更新数据没有成功！", "提示");
 				}
 				else
 				{
@@ -816,7 +818,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 					{
 						// One operation record is saved for the recharge. A second record, written
 						// below, describes the debt repayment.
-						MemberManager.Instance.addMemberOperatorRecord(currentMemberModel, MemberProfileManager.MemberOperationType.MemberRecharge, conn, reChargeModel.f_benci_money.Value, reChargeModel.v_mark, reChargeModel.f_pay_money.Value, reChargeModel.f_donate_money.Value, reChargeModel.f_benci_money.Value, 0);
+						MemberManager.Instance.addMemberOperatorRecord(currentMemberModel, MemberProfileManager.MemberOperationType.MemberOperationTypePayment, conn, reChargeModel.f_benci_money.Value, reChargeModel.v_mark, reChargeModel.f_pay_money.Value, reChargeModel.f_donate_money.Value, reChargeModel.f_benci_money.Value, 0);
 						conn.SaveChanges();
 					}
 					if (chMoney > 0)
@@ -829,7 +831,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
 						using (zenraren_vip_proEntitiesConn conn0 = new zenraren_vip_proEntitiesConn())
 						{
-							MemberManager.Instance.addMemberOperatorRecord(currentMemberModel, MemberProfileManager.MemberOperationType.QKHKMemberRecharge, conn0, chMoney, str_buyhuanqian_youhuiquan, reChargeModel.f_pay_money.Value, reChargeModel.f_donate_money.Value, chMoney, 0);
+							MemberManager.Instance.addMemberOperatorRecord(currentMemberModel, MemberProfileManager.MemberOperationType.MemberOperationTypeQKPayment, conn0, chMoney, str_buyhuanqian_youhuiquan, reChargeModel.f_pay_money.Value, reChargeModel.f_donate_money.Value, chMoney, 0);
 							conn0.SaveChanges();
 						}
 					}
@@ -916,7 +918,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 					{
 						message = "该会员保存成功,该员工没有提成，是否继续充值";
 					}
-					bool isContinue = MessageBoxAssistant.MessageBoxShowSure(message, "充值提示");
+					bool isContinue = MessageBoxHelper.MessageBoxShowSure(message, "充值提示");
 					if (isContinue)
 					{
 						this.Close();
@@ -1153,7 +1155,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 								base_server_item_info itemModel = GoodsManagement.Instance.GetServiceItemModel(m.i_goods_pk.Value);
 								if (itemModel == null)
 								{
-									MessageBoxAssistant.InfoMessageAjust("该员工赠送的商品" + m.v_goods_name + "(" + m.v_goods_no + ")在库中没有找到，请检查!", "提示");
+									MessageBoxHelper.InfoMessageAjust("该员工赠送的商品" + m.v_goods_name + "(" + m.v_goods_no + ")在库中没有找到，请检查!", "提示");
 									continue;
 								}
 								timeDetailModel = new mem_recharge_time_detail_record();
@@ -1174,7 +1176,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 								base_goods_info itemModel = GoodsManagement.Instance.GetGoodsModel(m.i_goods_pk.Value);
 								if (itemModel == null)
 								{
-									MessageBoxAssistant.InfoMessageAjust("该员工赠送的商品" + m.v_goods_name + "(" + m.v_goods_no + ")在库中没有找到，请检查!", "提示");
+									MessageBoxHelper.InfoMessageAjust("该员工赠送的商品" + m.v_goods_name + "(" + m.v_goods_no + ")在库中没有找到，请检查!", "提示");
 									continue;
 								}
 								timeDetailModel = new mem_recharge_time_detail_record();
@@ -1287,7 +1289,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 			MemberLockManager.Instance.UnLockMemeber();
 			if (this.zenrarenTextBoxExSearch.Text.Trim().Length == 0)
 			{
-				MessageBoxAssistant.ErrorMessageAjust("请输入卡号查询！", "提示");
+				MessageBoxHelper.ErrorMessageAjust("请输入卡号查询！", "提示");
 				return;
 			}
 
@@ -1310,7 +1312,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 				string mem_card_no = model.v_card_no;
 				// If the lock manager reports that this member may not take a recharge or bonus
 				// now, the search stops and the form is not filled.
-				bool willbreak = !MemberLockManager.Instance.GetMemberStatus(mem_no, mem_card_no, EMemberStatus.nochongzhizengsong);
+				bool willbreak = !MemberLockManager.Instance.GetMemberStatus(mem_no, mem_card_no, EMemberStatus.Recharge);
 				if (willbreak)
                 {
 					return;
@@ -1437,7 +1439,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 					{
 						// A matched member is first refreshed from the web by card number, then
 						// read again locally by pk.
-						if (!MemberManager.SelectWebMemberInfo(model.v_card_no, SelectMemberInfoMode.SearchByCardNo, true))
+						if (!MemberManager.SelectWebMemberInfo(model.v_card_no, (int)MemberManager.ConditionalSale.cardNo, true))
 						{
 							return;
 						}
@@ -1447,7 +1449,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 				}
 				return;
 			}
-			MessageBoxAssistant.ErrorMessageAjust("没有找到此会员卡信息！", "提示");
+			MessageBoxHelper.ErrorMessageAjust("没有找到此会员卡信息！", "提示");
 		}
 		/// <summary>
 		/// 打开指纹阅读器回调
@@ -1467,9 +1469,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 		/// <param name="openCode">指纹设备打开返回代码</param>
 		private void openFingerprintDeviceCallbackByUi(FingerprintDeviceOpenCode openCode)
 		{
-			if (openCode != FingerprintDeviceOpenCode.Success)
+			if (openCode != FingerprintDeviceOpenCode.DeviceOpenSuccess)
 			{
-				MessageBoxAssistant.MessageBoxShow("请检查指纹阅读器是否可用！");
+				MessageBoxHelper.MessageBoxShow("请检查指纹阅读器是否可用！");
 			}
 		}
 		/// <summary>
@@ -1500,7 +1502,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 			this.labelXSearchDescribe.Visibility = Visibility.Visible;
 			this.zenrarenTextBoxExSearch.Visibility = Visibility.Visible;
 			this.zenrarenTextBoxExSearch.Focus();
-			this.zenrarenTextBoxExSearch.Select();
+			this.zenrarenTextBoxExSearch.SelectAll();
 			List<string> fingerMemberFingerList = MemberProfileManager.Instance.getFingerMemberFingerList();
 			// Verification starts only when at least one member has a stored fingerprint.
 			if (fingerMemberFingerList != null && fingerMemberFingerList.Count > 0)
@@ -1617,7 +1619,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 			}
 			if (this.zenrarenDecimalTextBoxMemberShiShou.InputValue < this.currentMemberModel.f_current_qk_money)
 			{
-				MessageBoxAssistant.InfoMessageAjust("实付金额不能小于本次抵扣金额！！", "提示");
+				MessageBoxHelper.InfoMessageAjust("实付金额不能小于本次抵扣金额！！", "提示");
 			}
 			else
 			{
@@ -1679,7 +1681,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 			base_cashier_way model = PaymentWayList.FirstOrDefault(p => { return p.i_payment_type == Convert.ToInt32(QuaviNex.Common.PaymentWayKind.VirtualAccount); });
 			if (model == null)
 			{
-				MessageBoxAssistant.InfoMessageAjust("请先设置虚拟账户支付类型！", "提示");
+				MessageBoxHelper.InfoMessageAjust("请先设置虚拟账户支付类型！", "提示");
 				return;
 			}
 			this.SelectPaymentWay = model;
@@ -1692,7 +1694,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 		private bool isMoneyIsVirtualAccount(decimal neexPayMoney, string currentBillsNo)
 		{
 			bool payBool = true;
-			ZENRARENPayFormWindow tzxpay = ZenrarenPayManager.Instance.initZenrarenPayForm();
+			VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.TZXPayFormWindow tzxpay = VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayForm();
 			// If the pay form cannot be created, the payment counts as failed.
 			if (tzxpay == null)
 			{
@@ -1945,7 +1947,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 				qkhkjlmodel.v_remark = "会员充值还钱";
 				qkhkjlmodel.v_settle_uname = "";
 				qkhkjlmodel.v_settleno = CreateZJJSNumber();
-				qkhkjlmodel.i_settletype = (int)ProtocolAccountManager.SETTLEWAY.XYCZ;
+				qkhkjlmodel.i_settletype = (int)GarviTro.BLL.BusinessManager.SettleEnum.MemberSettle;
 				qkhkjlmodel.f_qkmoney = money;
 				qkhkjlmodel.i_f_pk = this.currentMemberModel.pk;
 				qkhkjlmodel.f_lastmoney = 0;

@@ -232,7 +232,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             // Printing is refused on an empty list so no blank A4 page is produced.
             if (MemMarketStaffRecordList == null || MemMarketStaffRecordList.Count == 0)
             {
-                TzxMessageBox.MessageShow("无数据可打印", "提示");
+                MessageBoxHelper.MessageShow("无数据可打印", "提示");
                 return;
             }
             var searchDate = "";

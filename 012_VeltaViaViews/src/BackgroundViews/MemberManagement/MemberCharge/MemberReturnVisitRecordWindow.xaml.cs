@@ -167,7 +167,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             // Printing an empty list is refused up front with a prompt.
             if (ServerRecordList == null || ServerRecordList.Count == 0)
             {
-                MessageDialog.ShowPromptMessage("没有数据，无法打印");
+                MessageBoxHelper.ShowPromptMessage("没有数据，无法打印");
                 return;
             }
             string searchStr = "";

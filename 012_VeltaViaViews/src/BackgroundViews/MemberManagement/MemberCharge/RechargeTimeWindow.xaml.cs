@@ -30,6 +30,8 @@ using FenteTia.Controls.CheckBoxs;
 using ElmeVia.Modules.SMSFunction;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.DeviceInterface;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 {
@@ -185,7 +187,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 zenrarenButtonExReadCard.IsEnabled = true;
                 return;
             }
-            mem_data TempMem = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+            mem_data TempMem = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
             if (!MemberManager.Instance.checkMemberUseStatus(TempMem))
             {
                 zenrarenButtonExReadCard.IsEnabled = true;
@@ -226,7 +228,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             bool isCan = false;
             // When isCan comes back true, the search routine has handled the input itself and
             // nothing more is done.
-            mem_data _searchMember = MemberManager.searchMemberModel(zenrarenTextBoxExSearch.Text.Trim(), this, out isCan);
+            mem_data _searchMember = MemberManager.searchMemberModel(zenrarenTextBoxExSearch.Text.Trim(), this, ref isCan);
             if (isCan)
             {
                 return;
@@ -247,7 +249,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 string v_card_no = _searchMember.v_card_no;
                 // The member is locked for the recharge-time operation. The lock is released on a
                 // new search or when the window closes.
-                bool lockSuccess = MemberLockManager.Instance.GetMemberStatus(v_mem_no, v_card_no, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.OPER_RECHARGE_TIME);
+                bool lockSuccess = MemberLockManager.Instance.GetMemberStatus(v_mem_no, v_card_no, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.ChargeTimes);
                 if (!lockSuccess)
                 {
                     return;
@@ -322,7 +324,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             labelXSearchDescribe.Visibility = Visibility.Visible;
             zenrarenTextBoxExSearch.Visibility = Visibility.Visible;
             zenrarenTextBoxExSearch.Focus();
-            zenrarenTextBoxExSearch.Select();
+            zenrarenTextBoxExSearch.SelectAll();
 
             //刷指纹
             List<String> allFingerValus = MemberProfileManager.Instance.getFingerMemberFingerList();
@@ -399,7 +401,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         private void fingerprintDeviceOpenJobCallBack(FingerprintDeviceOpenCode openCode)
         {
             //打开成功
-            if (openCode == FingerprintDeviceOpenCode.OPEN_SUCCESS)
+            if (openCode == FingerprintDeviceOpenCode.DeviceOpenSuccess)
             {
                 return;
             }
@@ -668,7 +670,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                             // A null result skips the item entirely: it adds no detail row, its
                             // count is not added to successTime and it does not appear on the
                             // receipt. It is still written into the log text.
-                            mem_items_time_data items_time_data = MemberManager.Instance.GetItemsTimeData(model, member, item.f_retail_price.Value, out isNew);
+                            mem_items_time_data items_time_data = MemberManager.Instance.GetItemsTimeData(model, member, item.f_retail_price.Value, ref isNew);
                             if (items_time_data != null)
                             {
                                 // The isNew flag chooses between adding the row and attaching it
@@ -730,7 +732,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
                         // The operator record is given the same context, so it is committed or
                         // rolled back with the rest.
-                        MemberManager.Instance.addMemberOperatorRecord(member, MemberProfileManager.MemberOperationType.MT_CHARGE_TIME, context, 0, goodMsgList, 0, 0, 0, successTime);
+                        MemberManager.Instance.addMemberOperatorRecord(member, MemberProfileManager.MemberOperationType.MemberOperationTypeCCTime, context, 0, goodMsgList, 0, 0, 0, successTime);
 
                         List <emp_commission_record> commissionRecords = new List<emp_commission_record>();
                         var empCommissionType = MemberManagerParameterSetting.GetMemberManagerSettingForKey(MemberManagerParameterSetting.i_enable_yuan_gong_ti_cheng);
@@ -840,7 +842,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         {
             bool result = true;
             // If no pay form can be created, the payment counts as failed.
-            ZENRARENPayFormWindow ftzxPayFormWindow = ZenrarenPayManager.Instance.initZenrarenPayForm();
+            VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.TZXPayFormWindow ftzxPayFormWindow = VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayForm();
             if (null == ftzxPayFormWindow)
             {
                 return false;

@@ -264,7 +264,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             var selectList = m_SelectItemList.Where(s => s.IsSelect && s.i_count == 0).ToList();
             if(selectList.Count>0)
             {
-                this.ShowMessageBox("提示", "请填写预警数量！");
+                MessageBoxHelper.ShowMessageBox("请填写预警数量！", "提示");
                 return;
             }
             // Setting DialogResult closes the dialog; the caller reads the chosen items from

@@ -17,6 +17,8 @@ using ElmeVia.Modules.ParameterSetting;
 using GarviTro.BLL.EmployeeManagement;
 using FenteTia.Controls.ComboBoxs;
 using FenteTia.Controls.CheckBoxs;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
+using VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 {
@@ -480,13 +482,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         {
             if (string.IsNullOrEmpty(this.textMoney.Text.Trim()))
             {
-                CoolMessageBox.Show("请输入支付金额", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                MessageBoxHelper.Show("请输入支付金额");
                 return;
             }
             // A checked package with a count of 0 is rejected before the selection is rebuilt.
             if (PackageDataLists.ToList<PackageItemInfo>().Where(p => p.IsSelect && p.i_recharge_count == 0).ToList<PackageItemInfo>().Count > 0)
             {
-                CoolMessageBox.Show("请输入包项目次数", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                MessageBoxHelper.Show("请输入包项目次数");
                 return;
             }
             // The selection is rebuilt from the checked rows, not from the list kept by the
@@ -494,12 +496,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             this.m_SelectItemInfo = PackageDataLists.ToList<PackageItemInfo>().Where<PackageItemInfo>(p => p.IsSelect).ToList<PackageItemInfo>();
             if (this.m_SelectItemInfo.Count == 0)
             {
-                CoolMessageBox.Show("必须选择包项目", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                MessageBoxHelper.Show("必须选择包项目");
                 return;
             }
             if (SelectPaymentWay == null)
             {
-                CoolMessageBox.Show("请选择支付方式", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                MessageBoxHelper.Show("请选择支付方式");
                 return;
             }
             m_memRechargeTimeRecordModel = new mem_recharge_time_record();

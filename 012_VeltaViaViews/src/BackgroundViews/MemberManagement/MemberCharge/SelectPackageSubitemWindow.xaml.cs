@@ -22,6 +22,8 @@ using VeltaVia.Modules.LogManager;
 using FenteTia.Controls.Loadings;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Models.Model;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
+using VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 {
@@ -453,7 +455,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         {
             if (string.IsNullOrEmpty(textMoney.Text.Trim()))
             {
-                MessageBoxEx.ShowError("请输入充值金额");
+                MessageBoxHelper.ShowError("请输入充值金额");
                 return;
             }
             // This checks for selected packages whose quantity is zero. It runs before the
@@ -461,20 +463,20 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             // message.
             if (PackageDataLists.Where(e => e.IsSelect && e.i_recharge_count == 0).ToList().Count > 0)
             {
-                MessageBoxEx.ShowError("购买数量不能为空,且数量为大于0整数");
+                MessageBoxHelper.ShowError("购买数量不能为空,且数量为大于0整数");
                 return;
             }
             m_SelectItemInfo = PackageDataLists.Where(e => e.IsSelect == true).ToList();
             if (m_SelectItemInfo.Count == 0)
             {
-                MessageBoxEx.ShowError("请选择至少一个充值套餐");
+                MessageBoxHelper.ShowError("请选择至少一个充值套餐");
                 return;
             }
 
 
             if (SelectPaymentWay == null)
             {
-                MessageBoxEx.ShowError("请选择一个支付方式!");
+                MessageBoxHelper.ShowError("请选择一个支付方式!");
                 return;
             }
             m_memRechargeTimeRecordModel = new mem_recharge_time_record();

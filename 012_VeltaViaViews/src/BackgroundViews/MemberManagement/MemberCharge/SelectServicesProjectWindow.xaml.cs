@@ -18,6 +18,8 @@ using FenteTia.Controls.ComboBoxs;
 using QuaviNex.Log;
 using FenteTia;
 using GarviTro.Common;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
+using VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 {
@@ -531,7 +533,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         {
             if (string.IsNullOrEmpty(textMoney.Text.Trim()))
             {
-                MessageBoxWindow.ShowDialog("请输入充次金额！", "TIP");
+                MessageBoxHelper.ShowDialog("请输入充次金额！", "TIP");
                 return;
             }
             else
@@ -540,21 +542,21 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 m_SelectItemInfo.AddRange(ServerDataLists.Where(p => p.IsSelect == true).ToList());
                 if (m_SelectItemInfo.Count == 0)
                 {
-                    MessageBoxWindow.ShowDialog("请选择物品！", "TIP");
+                    MessageBoxHelper.ShowDialog("请选择物品！", "TIP");
                     return;
                 }
 
                 //判断选中的物品里面是否有充次金额为0的数据 
                 if (m_SelectItemInfo.Where(p => p.i_recharge_count == 0).ToList().Count > 0)
                 {
-                    MessageBoxWindow.ShowDialog("请输入选中物品的服务次数！", "TIP");
+                    MessageBoxHelper.ShowDialog("请输入选中物品的服务次数！", "TIP");
                     //把不符合规则的数据清除掉
                     foreach (var temp in ServerDataLists.Where(p => p.IsSelect == true)) { m_SelectItemInfo.Remove(temp); }
                     return;
                 }
                 if (this.SelectPaymentWay == null)
                 {
-                    MessageBoxWindow.ShowDialog("请选择支付方式！", "TIP");
+                    MessageBoxHelper.ShowDialog("请选择支付方式！", "TIP");
                     return;
                 }
 

@@ -18,6 +18,8 @@ using VeltaVia.Modules.StaticVariables;
 using ElmeVia.Modules.ParameterSetting;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
+using VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 {
@@ -352,7 +354,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
             if (string.IsNullOrEmpty(this.textMoney.Text.Trim()))
             {
-                TzxMessageBox.Show("储值额不能为空!", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
+                MessageBoxHelper.Show("储值额不能为空!", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
                 return;
             }
             // Selections from other categories are already held in m_SelectItemInfo (added when
@@ -361,7 +363,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             m_SelectItemInfo.AddRange(ServerDataLists.Where(w => w.IsSelect == true).ToList());
             if (m_SelectItemInfo.Count == 0)
             {
-                TzxMessageBox.Show("请选择服务项目!", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
+                MessageBoxHelper.Show("请选择服务项目!", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
                 return;
             }
             else
@@ -371,7 +373,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 // add them twice. Rows from earlier categories stay in m_SelectItemInfo.
                 if (m_SelectItemInfo.Where(w => w.i_recharge_count == 0).ToList().Count > 0)
                 {
-                    TzxMessageBox.Show("储值项目有次数为零，将不会充值!", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
+                    MessageBoxHelper.Show("储值项目有次数为零，将不会充值!", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
                     foreach (var item in ServerDataLists.Where(w => w.IsSelect == true).ToList())
                     {
                         m_SelectItemInfo.Remove(item);
@@ -380,7 +382,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 }
                 else if (SelectPaymentWay == null)
                 {
-                    TzxMessageBox.Show("请选择支付方式!", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
+                    MessageBoxHelper.Show("请选择支付方式!", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
                     return;
                 }
 

@@ -33,6 +33,8 @@ using FenteTia.Controls.RadioButtons;
 using FenteTia.Controls.Labels;
 using ElmeVia.Models.Model;
 using System.Windows.Controls;
+using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 {
@@ -236,7 +238,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             zenrarenTextBoxExSearch.Visibility = Visibility.Visible;
 
             zenrarenTextBoxExSearch.Focus();
-            zenrarenTextBoxExSearch.Select();
+            zenrarenTextBoxExSearch.SelectAll();
 
 
             // Verification only starts when at least one enrolled fingerprint exists. Otherwise
@@ -330,7 +332,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             }
             else
             {
-                MessageBoxWindow.ShowMessageBoxWarning("验证失败");
+                MessageBoxHelper.ShowMessageBoxWarning("验证失败");
             }
         }
 
@@ -383,9 +385,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         private void openCodeExec(FingerReaderManager.FingerprintDeviceOpenCode openCode)
         {
             // Only a failure to open the device is reported. A successful open shows nothing.
-            if (FingerReaderManager.FingerprintDeviceOpenCode.Success != openCode)
+            if (FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess != openCode)
             {
-                MessageBoxWindow.ShowMessageBox("打开设备失败");
+                MessageBoxHelper.ShowMessageBox("打开设备失败");
             }
         }
         #endregion
@@ -408,12 +410,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
             if (zenrarenTextBoxExSearch.Text.Trim().Length == 0)
             {
-                MessageBoxWindow.ShowMessageBoxWarning("请输入搜索内容");
+                MessageBoxHelper.ShowMessageBoxWarning("请输入搜索内容");
                 return;
             }
 
             bool isOutInterface = false;
-            mem_data model = MemberManager.searchMemberModel(zenrarenTextBoxExSearch.Text.Trim(), this, out isOutInterface);
+            mem_data model = MemberManager.searchMemberModel(zenrarenTextBoxExSearch.Text.Trim(), this, ref isOutInterface);
             // When an external interface handled the search, this window does nothing more.
             if (isOutInterface)
             {
@@ -436,7 +438,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 string memNo = model.v_no;
                 string cardNo = model.v_card_no;
                 //判断锁定会员信息
-                bool lockStatus = MemberLockManager.Instance.GetMemberStatus(memNo, cardNo);
+                bool lockStatus = MemberLockManager.Instance.GetMemberStatus(memNo, cardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.ChargeTimes);
                 // If the member is locked elsewhere, the search stops and nothing is selected.
                 if (!lockStatus)
                 {
@@ -451,7 +453,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             // whether or not a member was found.
             string log_remark = string.Format("操作员：{0}，{1}登录系统,卡次充值界面", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
             //插入日志
-            SystemLogger.InsertLoggerToSystem(LogConsts.LogModuleEnum.i_sys_log, log_remark);
+            SystemLogger.InsertLoggerToSystem(Constants.i_sys_log, log_remark);
         }
         #endregion
         #region 读取会员卡按钮事件
@@ -479,7 +481,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 return;
             }
 
-            mem_data model = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+            mem_data model = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
             //检查会员是否可用
             if (!MemberManager.Instance.checkMemberUseStatus(model))
             {
@@ -500,7 +502,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         {
             if (m_memberModel == null)
             {
-                MessageBoxWindow.ShowMessageBox("请先选择会员信息");
+                MessageBoxHelper.ShowMessageBox("请先选择会员信息");
                 return;
             }
 
@@ -547,12 +549,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         {
             if (m_memberModel == null)
             {
-                MessageBoxWindow.ShowMessageBox("请先选择会员信息");
+                MessageBoxHelper.ShowMessageBox("请先选择会员信息");
                 return;
             }
             if (m_SelectItemInfo == null || m_SelectItemInfo.Count == 0)
             {
-                MessageBoxWindow.ShowMessageBox("请先选择充值的次条服务");
+                MessageBoxHelper.ShowMessageBox("请先选择充值的次条服务");
                 return;
             }
             // Without a record from the service sub-window, the button returns silently.
@@ -570,25 +572,25 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     PrintManager.MemReChageTimePrint(JsonHelper.ToJson(model));
                 }
 
-                MessageBoxWindow.ShowMessageBox("充值成功");
+                MessageBoxHelper.ShowMessageBox("充值成功");
                 string remark = string.Format("操作员：{0}，{1},会员：{2}，{3}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_memberModel.v_name, m_memberModel.v_no);
                 //插入日志
                 switch (PublicVariables.CurrentClientType)
                 {
                     case SoftVersion.ClientType.收银PC:
-                        SystemLogger.InsertLoggerToSystem(LogConsts.LogModuleEnum.i_sys_log, remark);
+                        SystemLogger.InsertLoggerToSystem(Constants.i_sys_log, remark);
                         break;
                     case SoftVersion.ClientType.管理平台:
-                        SystemLogger.InsertLoggerToSystem(LogConsts.LogModuleEnum.i_day_dk, remark);
+                        SystemLogger.InsertLoggerToSystem(Constants.i_day_dk, remark);
                         break;
                     case SoftVersion.ClientType.PAD:
-                        SystemLogger.InsertLoggerToSystem(LogConsts.LogModuleEnum.i_day_dk, remark);
+                        SystemLogger.InsertLoggerToSystem(Constants.i_day_dk, remark);
                         break;
                     case SoftVersion.ClientType.单机版:
-                        SystemLogger.InsertLoggerToSystem(LogConsts.LogModuleEnum.i_day_dk, remark);
+                        SystemLogger.InsertLoggerToSystem(Constants.i_day_dk, remark);
                         break;
                     case SoftVersion.ClientType.微商城:
-                        SystemLogger.InsertLoggerToSystem(LogConsts.LogModuleEnum.i_day_dk, remark);
+                        SystemLogger.InsertLoggerToSystem(Constants.i_day_dk, remark);
                         break;
                     default:
                         break;
@@ -599,7 +601,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             }
             else
             {
-                MessageBoxWindow.ShowMessageBox("充值失败");
+                MessageBoxHelper.ShowMessageBox("充值失败");
                 // On failure, a record that already has a key is deleted.
                 if (m_memRechargeTimeRecordModel.pk > 0)
                 {
@@ -728,7 +730,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                             bool isUpdate = false;
                             // isUpdate tells whether the member already holds this service. An
                             // existing row is attached as Modified, and a new row is added.
-                            mem_items_time_data dataModel = MemberManager.Instance.GetItemsTimeData(m_memRechargeTimeDetailRecordModel, m_memberModel, v.i_type_price, out isUpdate); //会员服务表
+                            mem_items_time_data dataModel = MemberManager.Instance.GetItemsTimeData(m_memRechargeTimeDetailRecordModel, m_memberModel, v.i_type_price, ref isUpdate); //会员服务表
                             // When no service data comes back, the line is skipped completely: no
                             // detail row, no receipt line, and its count is not added to the
                             // total.
@@ -859,7 +861,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         private bool showZenrarenPayForm(decimal dd_total_amount, string dd_no)
         {
             bool flag = true;
-            ZENRARENPayFormWindow zenrarenPayWindow = ZenrarenPayManager.Instance.initZenrarenPayForm();
+            VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.TZXPayFormWindow zenrarenPayWindow = VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayForm();
             if (zenrarenPayWindow == null)
             {
                 return false;

@@ -68,7 +68,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         /// <summary>
         /// This value is passed unchanged into the saved payment record.
         /// </summary>
-        public VeltaVia.Modules.TzxPayManager.TZXPayType tzxPayType = VeltaVia.Modules.TzxPayManager.TZXPayType.TZXPayType_Member;  
+        public VeltaVia.Modules.ZenrarenPayManager.ZENRARENPayType tzxPayType = VeltaVia.Modules.ZenrarenPayManager.ZENRARENPayType.ZENRARENPayType_Member;  
 
         private GarviTro.sys_shop_reg_info shopInfo = null;
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:命名样式", Justification = "<挂起>")]
@@ -117,14 +117,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             textPayCode.IsEnabled = false;
             if (m_currentPayCodeNumber == 1)
             {
-                AlertModel.DefaultAlert.ShowAlertInfo("请等待上一笔支付结果返回.", "确定");
+                MessageBoxHelper.Show("请等待上一笔支付结果返回.");
                 textPayCode.IsEnabled = true;
                 return;
             }
 
             if (this.textPayCode.Text.Trim().Length == 0)
             {
-                AlertModel.DefaultAlert.ShowAlertInfo("请输入支付金额.", "确定");
+                MessageBoxHelper.Show("请输入支付金额.");
                 textPayCode.IsEnabled = true;
                 return;
             }
@@ -144,7 +144,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
             if (payMoneyOfCent <= 0)
             {
-                AlertModel.DefaultAlert.ShowAlertInfo("付款金额必须大于0", "确定");
+                MessageBoxHelper.Show("付款金额必须大于0");
                 IsBusyVisibility = Visibility.Collapsed;
                 textPayCode.IsEnabled = true;
                 return;
@@ -176,7 +176,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     // payment is refused and the input re-enabled.
                     if (string.IsNullOrEmpty(m_strTerminalId) || string.IsNullOrEmpty(m_strAccessToken))
                     {
-                        AlertModel.DefaultAlert.ShowAlertInfo("睿仕科技没有注册商戶信息，请先注册！", "确定");
+                        MessageBoxHelper.Show("睿仕科技没有注册商戶信息，请先注册！");
                         IsBusyVisibility = Visibility.Collapsed;
                         textPayCode.IsEnabled = true;
                         return;
@@ -188,7 +188,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     currentBillsNo = strBillNo;
                     BelleRa.OnlinePaymentManager.BarCodePay("", m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_RaisBoy, LogRemark_RaisBoy, LogRemark_OperName);                    
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_AHNJ:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
                 case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_TTQB_AHZF:
                     // The order number is the bill number plus a timestamp, prefixed with the shop
                     // number when one is known.
@@ -215,7 +215,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                    
                     if (m_strMerchantNo == null || m_strMerchantNo == "" || m_strTerminalId == null || m_strTerminalId == "" || m_strAccessToken == null || m_strAccessToken == "")
                     {
-                        AlertModel.DefaultAlert.ShowAlertInfo("中免系统缺少配置信息,请联系管理员进行添加", "确定");
+                        MessageBoxHelper.Show("中免系统缺少配置信息,请联系管理员进行添加");
                         IsBusyVisibility = Visibility.Collapsed;
                         textPayCode.IsEnabled = true;
                         return;
@@ -224,7 +224,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     string out_authcode_ZFBZM = barCode;
                     string store_id_ZFBZM = string.Format("订单号：{0}，支付金额：{1}", strBillNo, payMoneyOfCent);
                     string seller_id_ZFBZM = string.Format("{0}({1})", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
-                    string systemTrace_ZFBZM = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getSystemTraceNoOfAHNJ();
+                    string systemTrace_ZFBZM = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getSystemTraceNoOfAHNJ();
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "中免支付宝支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString()
                        + "， store_id:" + store_id_ZFBZM + "， order_attach: " + seller_id_ZFBZM + ", system_trace: " + systemTrace_ZFBZM);
                     currentBillsNo = strBillNo;
@@ -548,19 +548,19 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             // touching the success state. This happens when a late reply arrives for an earlier
             // attempt after currentBillsNo was regenerated. The input is re-enabled so the cashier
             // can retry. A null order number skips this check.
-            if (e.tzx_order_number != null && e.tzx_order_number != currentBillsNo)
+            if (e.zenraren_order_number != null && e.zenraren_order_number != currentBillsNo)
             {
                 //如果订单号不一致，则不处理
                 IsBusyVisibility = System.Windows.Visibility.Collapsed;
                 textPayCode.IsEnabled = true;
                 textPayCode.SelectAll();
                 textPayCode.Focus();
-                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("支付订单号不匹配", "当前订单号:" + currentBillsNo + ",返回订单号:" + e.tzx_order_number + "", 0);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("支付订单号不匹配", "当前订单号:" + currentBillsNo + ",返回订单号:" + e.zenraren_order_number + "", 0);
                 return;
             }
 
             //是否为支付过程中断支付
-            if (!e.is_pay_success && e.pay_error_code == TZXPaymentErrorCode.TZXPaymentErrorCode_NetWorkError)
+            if (!e.is_pay_success && e.pay_error_code == ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_NetWorkError)
             {
                 if (TzxPayManager.Instance.isPaymentTimeoutConfirm())
                 {
@@ -791,7 +791,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             //判断是否正在支付中
             if (this.IsBusyVisibility == Visibility.Visible)
             {
-                if (!AlertModel.DefaultAlert.ShowQuestionAlert("输入密码正在支付中，强行的退出可能会掉单，确定要退出吗？", "确定"))
+                if (!MessageBoxHelper.ShowQuestion("输入密码正在支付中，强行的退出可能会掉单，确定要退出吗？"))
                     e.Cancel = true;
             }
         }

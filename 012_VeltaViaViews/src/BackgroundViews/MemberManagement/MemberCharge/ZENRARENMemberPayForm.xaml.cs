@@ -17,6 +17,7 @@ using QuaviNex.Device;
 using VeltaVia.Modules.DeviceInterface;
 using ElmeVia.Modules;
 using VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting;
+using FenteTia.MessageBoxs;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 {
@@ -126,7 +127,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             {
                 returnMoney = memberModel.f_sc_money.Value;
             }
-            var returnform = ZenrarenPayManager.Instance.initZenrarenReturnPayForm(returnBillsNo);//退款窗体初始化
+            var returnform = VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.initTzxReturnPayForm(returnBillsNo);//退款窗体初始化
             // A null form means the reversal cannot start; nothing has been changed yet, so
             // returning leaves all records as they were.
             if (returnform == null)
@@ -214,13 +215,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 {
                     MemberManager.Instance.addMemberOperatorRecord(
                    m_memberModel,
-                   MemberProfileManager.MemberOperationType.会员退款,
+                   MemberProfileManager.MemberOperationType.MemberOperationTypeRefund,
                    dbContext,
                    czjlModel.f_benci_money.Value,
                    "会员退款",
                    czjlModel.f_pay_money.Value,
-                   donate_money: czjlModel.f_donate_money.Value,
-                   voucher_money: czjlModel.f_benci_money.Value);
+                   czjlModel.f_donate_money.Value,
+                   czjlModel.f_benci_money.Value);
                     dbContext.SaveChanges();
                 }
                 // Only card type 1 gets the new total written to the chip card.
@@ -238,7 +239,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     p.Add("memberModel", m_memberModel);
                     p.Add("czry", PublicVariables.CurrentUser.v_name);
                     p.Add("i_operation_type", SelectRecordModel.i_operation_type);
-                    PrintManagerHelper.PrintManager.MemRefundPrint(JsonHelper.ToJson(p));
+                    ElmeVia.Modules.PrintManagerHelper.PrintManager.MemRefundPrint(JsonHelper.ToJson(p));
                 }
                 RefreshRechargeRecord();
             }

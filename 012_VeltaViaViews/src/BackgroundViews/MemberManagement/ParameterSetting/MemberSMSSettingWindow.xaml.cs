@@ -8,7 +8,7 @@ using ElmeVia.Modules.ParameterSetting;
 using QuaviNex.Log;
 using ElmeVia.Modules.WebManager;
 using ElmeVia.Modules.SMSFunction;
-using ElmeVia.Modules.SMSFunction.SMSHttpAPI;
+using static ElmeVia.Modules.SMSFunction.SMSHttpAPI;
 
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
@@ -29,7 +29,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
         /// when nothing is stored, any accepted signature differs from this and gets written on
         /// save.
         /// </summary>
-        string m_MessageSignaturesOld = VeltaVia.Resources.LocalizationResource.None;//消息签名
+        string m_MessageSignaturesOld = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("None");//消息签名
 
         public MemberSMSSettingWindow()
         {
@@ -42,13 +42,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
             // this check.
             if (zenrarenTextBoxExSMSAccount.Text.Trim() == "" || zenrarenTextBoxExSMSPassword.Text == "")
             {
-                Modules.MessageWindow.MessageDialog.ShowWarningMessage(VeltaVia.Resources.LocalizationResource.PleaseInputSMSAccountEtc);  //请输入短信平台账号、密码等信息
+                MessageBoxHelper.ShowWarningMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PleaseInputSMSAccountEtc"));  //请输入短信平台账号、密码等信息
                 return;
             }
 
             if (zenrarenTextBoxTestMobileNumber.Text.Trim() == "")
             {
-                Modules.MessageWindow.MessageDialog.ShowWarningMessage(VeltaVia.Resources.LocalizationResource.PleaseInputTestMobileNumber);
+                MessageBoxHelper.ShowWarningMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PleaseInputTestMobileNumber"));
                 return;
             }
 
@@ -63,7 +63,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
             sendSMSContactsObject.m_listStrMobile.Add(zenrarenTextBoxTestMobileNumber.Text.Trim());
 
             SMSFunctionManager.SendSMSInfo(zenrarenTextBoxExSMSAccount.Text, zenrarenTextBoxExSMSPassword.Text, sendSMSContactsObject,
-                VeltaVia.Resources.LocalizationResource.SMSTestSendContent, VeltaVia.Resources.LocalizationResource.SMSTestSendRemark,
+                VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("SMSTestSendContent"), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("SMSTestSendRemark"),
                 SendSMSInfoResultCallBack);
         }
 
@@ -85,21 +85,21 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                 // decimal first, so the two displays can format the same amount differently.
                 zenrarenTextBoxExSMSBalance.Text = string.Format("{0}元", sendSMSInfoResult.strBalanceInquiry);
 
-                string strInfo = string.Format(VeltaVia.Resources.LocalizationResourceStringFormat.SMSTestSendSMSInfoResult,
+                string strInfo = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("SMSTestSendSMSInfoResult"),
                 sendSMSInfoResult.strDeductionFee, sendSMSInfoResult.strChargebackAmount, sendSMSInfoResult.strBalanceInquiry);
 
                 // decimal.Parse throws if the balance text is null or not a number. The limit is
                 // inclusive, so a balance of "5.00" still gets the recharge reminder.
                 if (decimal.Parse(sendSMSInfoResult.strBalanceInquiry) <= 5.00m)
                 {
-                    strInfo += VeltaVia.Resources.LocalizationResource.PleaseChargeInTime;
+                    strInfo += VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PleaseChargeInTime");
                 }
-                Modules.MessageWindow.MessageDialog.ShowSuccessMessage(strInfo);
+                MessageBoxHelper.ShowSuccessMessage(strInfo);
             }
             else
             {
                 // A failed send appends the platform's error message to the failure text.
-                Modules.MessageWindow.MessageDialog.ShowSuccessMessage(VeltaVia.Resources.LocalizationResource.TestSendSMSFailed + sendSMSInfoResult.errmsg);
+                MessageBoxHelper.ShowSuccessMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("TestSendSMSFailed") + sendSMSInfoResult.errmsg);
             }
         }
 
@@ -157,7 +157,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                 // The inner exception's message is preferred because it usually carries the
                 // underlying cause. The full exception is still passed to the log.
                 string messageDetail = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                LogHelper.WriteErrorLog(this.GetType(), VeltaVia.Resources.LocalizationResource.GettingDefaultSettings + messageDetail, ex);
+                LogHelper.WriteErrorLog(this.GetType(), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("GettingDefaultSettings") + messageDetail, ex);
             }
         }
 
@@ -168,7 +168,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
             // cleared.
             if (string.IsNullOrEmpty(zenrarenTextBoxExSMSAccount.Text) || string.IsNullOrEmpty(zenrarenTextBoxExSMSPassword.Text))
             {
-                if (Modules.MessageWindow.MessageDialog.ShowQuestionMessage(VeltaVia.Resources.LocalizationResource.SMSAccountEmptyConfirmSave))
+                if (MessageBoxHelper.ShowQuestion(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("SMSAccountEmptyConfirmSave")))
                 {
                     ApplySMSMachineSetting();
                 }
@@ -177,12 +177,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
 
             if (string.IsNullOrEmpty(zenrarenTextBoxMessageSignatures.Text))
             {
-                Modules.MessageWindow.MessageDialog.ShowWarningMessage(VeltaVia.Resources.LocalizationResource.PleaseInputMessageSignatureContent);  //请输入消息签名内容
+                MessageBoxHelper.ShowWarningMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PleaseInputMessageSignatureContent"));  //请输入消息签名内容
                 return;
             }
-            else if (zenrarenTextBoxMessageSignatures.Text == VeltaVia.Resources.LocalizationResource.None)
+            else if (zenrarenTextBoxMessageSignatures.Text == VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("None"))
             {
-                Modules.MessageWindow.MessageDialog.ShowWarningMessage(VeltaVia.Resources.LocalizationResource.PleaseInputMessageSignatureContent);  //请输入消息签名内容
+                MessageBoxHelper.ShowWarningMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PleaseInputMessageSignatureContent"));  //请输入消息签名内容
                 return;
             }
 
@@ -195,7 +195,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                 bool bEnd = strMessageSignatures.EndsWith("】");
                 if(!bStart || !bEnd)
                 {
-                    Modules.MessageWindow.MessageDialog.ShowSuccessMessage(VeltaVia.Resources.LocalizationResource.PleaseKeepMessageConsistentWithFormat);
+                    MessageBoxHelper.ShowSuccessMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PleaseKeepMessageConsistentWithFormat"));
                     return;
                 }
             }
@@ -208,9 +208,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
             SMSFunctionManager.QuerySMSUserInfo(zenrarenTextBoxExSMSAccount.Text.Trim(),
                 zenrarenTextBoxExSMSPassword.Text, QuerySMSUserInfoResult);
 
-            string strLog = string.Format(VeltaVia.Resources.LocalizationResourceStringFormat.StaffSetSMSAccount, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name
+            string strLog = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("StaffSetSMSAccount"), VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name
                 , VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
-            Modules.LogManager.SystemLogger.InsertLoggerToSystem(VeltaVia.Resources.LocalizationResource.LogMemberManager, strLog);
+            Modules.LogManager.SystemLogger.InsertLoggerToSystem(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("LogMemberManager"), strLog);
         }
 
         private void Cancel_Setting_Button(object sender, RoutedEventArgs e)
@@ -247,7 +247,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
             string strLog = string.Format("员工：[{0}]编号：[{1}]，短信账号：[{2}]。", 
                 VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name,
                 VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, zenrarenTextBoxExSMSAccount.Text);
-            Modules.LogManager.SystemLogger.InsertLoggerToSystem(VeltaVia.Resources.LocalizationResource.LogMemberManager, strLog);
+            Modules.LogManager.SystemLogger.InsertLoggerToSystem(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("LogMemberManager"), strLog);
 
             // The service is notified on every apply, even when no value changed.
             WebServiceManager.Instance.AddSmsSetting();
@@ -262,29 +262,29 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
 
                 if (bSuccess)
                 {
-                    string strTip = VeltaVia.Resources.LocalizationResource.SMSAccountSettingSuccess;
+                    string strTip = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("SMSAccountSettingSuccess");
 
                     // Settings are persisted only when the account belongs to the expected dealer.
                     // Otherwise nothing is saved and the window stays open for correction.
                     if (smsHttpAPIRespondResult.strAffiliatedDealer == SMSFunctionManager.ZENRAREN_JXT_SMS_ACCOUNT)
                     {
                         ApplySMSMachineSetting();
-                        Modules.MessageWindow.MessageDialog.ShowSuccessMessage(strTip);
+                        MessageBoxHelper.ShowSuccessMessage(strTip);
 
                         this.Close();
                     }
                     else
                     {
-                        strTip = VeltaVia.Resources.LocalizationResource.SMSAccountSuccessButNotJXT;
-                        Modules.MessageWindow.MessageDialog.ShowSuccessMessage(strTip);
+                        strTip = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("SMSAccountSuccessButNotJXT");
+                        MessageBoxHelper.ShowSuccessMessage(strTip);
                     }
                 }
                 else
                 {
                     // errmsg comes from the platform response. The added text tells the user to
                     // contact the platform.
-                    Modules.MessageWindow.MessageDialog.ShowSuccessMessage(VeltaVia.Resources.LocalizationResource.SMSAccountSettingFailed + smsHttpAPIRespondResult.errmsg +
-                        VeltaVia.Resources.LocalizationResource.SettingFailedContactPlatform);
+                    MessageBoxHelper.ShowSuccessMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("SMSAccountSettingFailed") + smsHttpAPIRespondResult.errmsg +
+                        VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("SettingFailedContactPlatform"));
                 }
             });
         }
@@ -293,7 +293,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
         {
             if (zenrarenTextBoxExSMSAccount.Text.Trim() == "" || zenrarenTextBoxExSMSPassword.Text == "")
             {
-                Modules.MessageWindow.MessageDialog.ShowWarningMessage(VeltaVia.Resources.LocalizationResource.PleaseInputSMSAccountEtc);  //请输入短信平台账号、密码等信息
+                MessageBoxHelper.ShowWarningMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PleaseInputSMSAccountEtc"));  //请输入短信平台账号、密码等信息
                 return;
             }
 
@@ -318,13 +318,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
             {
                 zenrarenTextBoxExSMSBalance.Text = string.Format("{0}元", decimal.Parse(smsHttpApiRespondResult.strBalanceInquiry));
 
-                string msg = string.Format(VeltaVia.Resources.LocalizationResourceStringFormat.SMSTestGetBalanceResult, decimal.Parse(smsHttpApiRespondResult.strBalanceInquiry));
+                string msg = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("SMSTestGetBalanceResult"), decimal.Parse(smsHttpApiRespondResult.strBalanceInquiry));
 
-                Modules.MessageWindow.MessageDialog.ShowSuccessMessage(msg);
+                MessageBoxHelper.ShowSuccessMessage(msg);
             }
             else
             {
-                Modules.MessageWindow.MessageDialog.ShowSuccessMessage(VeltaVia.Resources.LocalizationResource.GetBalanceFailed + smsHttpApiRespondResult.errmsg);
+                MessageBoxHelper.ShowSuccessMessage(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("GetBalanceFailed") + smsHttpApiRespondResult.errmsg);
             }
         }
     }

@@ -143,7 +143,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            if (Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.ZY_CARWASH)
+            if (Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.ZY_CARWASH)
             {
                 wpReturnVisitDay.Visibility= this.Visibility;
             }
@@ -1082,12 +1082,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                         this.IsBusyVisibility = Visibility.Collapsed;
                         return;
                     }
-                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(ConstantManager.OperateModeType_SystemLogger, "保存会员参数设置 1" + Modules.StaticVariables.PublicVariables.CurrentUser.v_name + "保存成功！");
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.OperateModeType_SystemLogger, "保存会员参数设置 1" + Modules.StaticVariables.PublicVariables.CurrentUser.v_name + "保存成功！");
                 }
                 catch (Exception ex)
                 {
                     string strErrMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(ConstantManager.OperateModeType_SystemLogger, "保存会员参数设置 2" + strErrMsg);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.OperateModeType_SystemLogger, "保存会员参数设置 2" + strErrMsg);
                     this.IsBusyVisibility = Visibility.Collapsed;
                 }
 
@@ -1103,7 +1103,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                 catch (Exception ex)
                 {
                     string strErrMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(ConstantManager.OperateModeType_SystemLogger, "保存会员参数设置 3" + strErrMsg);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.OperateModeType_SystemLogger, "保存会员参数设置 3" + strErrMsg);
                     this.IsBusyVisibility = Visibility.Collapsed;
                 }
 
@@ -1119,7 +1119,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                 catch (Exception ex)
                 {
                     string strErrMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(ConstantManager.OperateModeType_SystemLogger, "保存会员参数设置 4" + strErrMsg);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.OperateModeType_SystemLogger, "保存会员参数设置 4" + strErrMsg);
                     this.IsBusyVisibility = Visibility.Collapsed;
                 }
 
@@ -1135,7 +1135,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                 catch (Exception ex)
                 {
                     string strErrMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(ConstantManager.OperateModeType_SystemLogger, "保存会员参数设置 5" + strErrMsg);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.OperateModeType_SystemLogger, "保存会员参数设置 5" + strErrMsg);
                     this.IsBusyVisibility = Visibility.Collapsed;
                 }
 
@@ -1151,7 +1151,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                 catch (Exception ex)
                 {
                     string strErrMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(ConstantManager.OperateModeType_SystemLogger, "保存高级参数设置 " + strErrMsg);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.OperateModeType_SystemLogger, "保存高级参数设置 " + strErrMsg);
                     this.IsBusyVisibility = Visibility.Collapsed;
                 }
 
@@ -1165,12 +1165,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                 catch (Exception ex)
                 {
                     string strErrMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(ConstantManager.OperateModeType_SystemLogger, "保存会员参数设置 6" + strErrMsg);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.OperateModeType_SystemLogger, "保存会员参数设置 6" + strErrMsg);
                     this.IsBusyVisibility = Visibility.Collapsed;
                 }
 
                 String str = string.Format("保存会员参数设置 7 {0}, {1}", Modules.StaticVariables.PublicVariables.CurrentUser.v_name, Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
-                Modules.LogManager.SystemLogger.InsertLoggerToSystem(ConstantManager.OperateModeType_SystemLogger, str);
+                Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.OperateModeType_SystemLogger, str);
 
                 // Reached only when no save step returned false. The window also closes after an
                 // exception that was caught and logged above.
@@ -1546,7 +1546,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                 // Text, while the value stored below comes from Password.
                 if (tzxTextBoxExICCardPassword.Text.Trim() == "")
                 {
-                    gMessage.gMessage.showMessage("请输入'卡设备读写口令'!", "提示");
+                    MessageBoxHelper.ShowMessage("请输入'卡设备读写口令'!", "提示");
                     isSaveSuccessed = false;
                     return isSaveSuccessed;
                 }
@@ -1557,7 +1557,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                 {
                     if (tzxTextBoxExICCardPassword.Text.Length > 6 || IsNumber(tzxTextBoxExICCardPassword.Password.Trim()) == false)
                     {
-                        gMessage.gMessage.showMessage("'卡设备读写口令'必须为数字且长度不超过6位!", "提示");
+                        MessageBoxHelper.ShowMessage("'卡设备读写口令'必须为数字且长度不超过6位!", "提示");
                         isSaveSuccessed = false;
                         return isSaveSuccessed;
                     }
@@ -1624,7 +1624,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                 {
                     if (tzxTextBoxExICCardPassword.Text.Length > 6 || IsNumber(tzxTextBoxExICCardPassword.Password.Trim()) == false)
                     {
-                        gMessage.gMessage.showMessage("'卡设备读写口令'必须为数字且长度不超过6位!", "提示");
+                        MessageBoxHelper.ShowMessage("'卡设备读写口令'必须为数字且长度不超过6位!", "提示");
                         isSaveSuccessed = false;
                         return isSaveSuccessed;
                     }
@@ -1805,7 +1805,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
             try
             {
                 //先加载会员卡,储值卡的操作员
-                List<base_user_account> list_user = AuthorityManager.Instance.GetUserListByAuthorityNo(ConstantManager.QX_CZY_MEMBERPWD);
+                List<base_user_account> list_user = AuthorityManager.Instance.GetUserListByAuthorityNo(Constants.QX_CZY_MEMBERPWD);
                 // A null list leaves the existing OperInfoList unchanged, so rows removed by
                 // btnDel_Click stay removed.
                 if (list_user == null)
@@ -1870,7 +1870,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                     if (operList.Contains(item.pk)) continue;
                     sys_oper_auth newInfo = new sys_oper_auth();
                     newInfo.i_operator_pk = item.pk;
-                    newInfo.v_qx_no = ConstantManager.QX_CZY_MEMBERPWD;
+                    newInfo.v_qx_no = Constants.QX_CZY_MEMBERPWD;
                     newInfo.i_delete = 0;
                     AuthorityManager.Instance.CzyQXAdd(newInfo);
                 }
@@ -1893,9 +1893,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                 if (selectUser != null)
                 {
                     OperInfoList.Remove(selectUser);
-                    AuthorityManager.Instance.DeleteCZYQX(ConstantManager.QX_CZY_MEMBERPWD, selectUser.pk);
+                    AuthorityManager.Instance.DeleteCZYQX(Constants.QX_CZY_MEMBERPWD, selectUser.pk);
                     String log = string.Format("删除操作员：{0}   {1} {2}", Modules.StaticVariables.PublicVariables.CurrentUser.v_name, Modules.StaticVariables.PublicVariables.CurrentUser.v_no, selectUser.pk);
-                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(ConstantManager.QX_CZY_MEMBERPWD, log);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.QX_CZY_MEMBERPWD, log);
                 }
 
                 FillOperPasswordListView();
@@ -2006,12 +2006,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
             if (ret < 0)
             {
                 //失败
-                gMessage.gMessage.showMessage("请不要忘记插入IC卡 !", "提示");
+                MessageBoxHelper.ShowMessage("请不要忘记插入IC卡 !", "提示");
             }
             else
             {
                 mwrfcard.Beep();
-                gMessage.gMessage.showMessage("设备连接成功 请拨打购买设备的电话 400-000-0000 -.-", "提示");
+                MessageBoxHelper.ShowMessage("设备连接成功 请拨打购买设备的电话 400-000-0000 -.-", "提示");
             }
 
             // ExitIC runs whether the open succeeded or failed.
@@ -2079,7 +2079,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
             VeltaVia.Modules.DeviceInterface.ICCardFunction.ResetICCardFactorySettings(true);
 
             string strTempLog = string.Format("重置IC卡出厂设置：{0} {1}", Modules.StaticVariables.PublicVariables.CurrentUser.v_name, Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
-            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(ConstantManager.ManagerType_ICCard, strTempLog);
+            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.ManagerType_ICCard, strTempLog);
         }
 
         #region tzxButtonFingerprintDeviceTest_Click 指纹仪测试
@@ -2158,7 +2158,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
                 int iValidityDays = int.Parse(tzxTextBoxExBirthdayReminderDays.Text);
                 if (iValidityDays <= 0)
                 {
-                    gMessage.gMessage.showTips("提醒天数必须大于0天!", "提示");
+                    MessageBoxHelper.ShowTips("提醒天数必须大于0天!", "提示");
                     this.tzxTextBoxExBirthdayReminderDays.Text = "";
                 }
             }

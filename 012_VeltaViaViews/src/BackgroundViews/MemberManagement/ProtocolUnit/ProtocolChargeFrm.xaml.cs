@@ -9,19 +9,16 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
     using global::VeltaVia.Modules;
     using global::VeltaVia.Modules.Common;
     using global::VeltaVia.Modules.LogManager;
-    using global::VeltaVia.Modules.SmartRingManager;
     using global::VeltaVia.Modules.StaticVariables;
     using global::VeltaVia.Modules.TzxPayManager;
-    using global::VeltaVia.Modules.TzxVipPrintManager;
-    using global::VeltaVia.Views.BackgroundViews.MemberManagement.AdvanceUnit;
     using global::VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
-    using global::VeltaVia.ViewServices;
     using System;
     using System.Collections.ObjectModel;
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Threading;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 
     /// <summary>
     /// ProtocolChargeFrm
@@ -151,7 +148,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
             // run whatever AddYCK returned.
             if (isOk)
             {
-                TZXMsgBox.Show("预付款存入", MsgType.Done);        
+                MessageBoxHelper.Show("预付款存入");        
             }
         }
 
@@ -272,12 +269,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
         {
             if (string.IsNullOrEmpty(this.tzxTextBoxPayUserName.Text.Trim()))
             {
-                TZXMsgBox.Show("操作人员不能为空", MsgType.Error);
+                MessageBoxHelper.Show("操作人员不能为空");
                 this.tzxTextBoxPayUserName.Focus();
             }
             else if (this.tzxDecimalTextBoxPayMoney.InputValue == 0)
             {
-                TZXMsgBox.Show("预付款金额不能为空", MsgType.Error);
+                MessageBoxHelper.Show("预付款金额不能为空");
                 this.tzxDecimalTextBoxPayMoney.Focus();
             }
             else

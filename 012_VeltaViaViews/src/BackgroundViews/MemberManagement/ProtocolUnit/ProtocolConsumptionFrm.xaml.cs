@@ -267,7 +267,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
             // Printing stops when there are no rows and shows a tip instead.
             if (ProtocolDataSource == null || ProtocolDataSource.Count == 0)
             {
-                new TipInformationForm("当前没有数据可以供打印！", "确定").Show();
+                MessageBoxHelper.Show("当前没有数据可以供打印！");
             }
             else
             {

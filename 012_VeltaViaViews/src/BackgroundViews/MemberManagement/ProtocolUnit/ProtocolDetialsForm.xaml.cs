@@ -53,7 +53,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
 
         private void btnExport_Click(object sender, RoutedEventArgs e)
         {
-            ExportDataHelper.ExportDataGridSaveAs(blnCellFormat: true,dg: this.zenrarenDataGrid,mask: this.LoadingMask);
+            ExportDataHelper.ExportDataGridSaveAs(withHeaders: true,grid: this.zenrarenDataGrid,loadControl: this.LoadingMask);
             // The log entry is written whether or not the user completed or cancelled the save
             // dialog.
             SystemLogger.InsertLoggerToSystem("会员卡协议", PublicVariables.CurrentUser.v_name + "推出了会员协议详情的excel报表", 0);
@@ -232,7 +232,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
             // become the report heading.
             if (this.ProtocolDataSource == null || this.ProtocolDataSource.Count == 0)
             {
-                MessageWindow.ShowDialog("没有数据可以被打印", "系统提示");
+                MessageBoxHelper.ShowDialog("没有数据可以被打印", "系统提示");
                 return;
             }
             DateTime _from = this.dtpStartDate.SelectedDateTime;

@@ -123,7 +123,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
             var status = ProtocolAccountManager.Instance.AddDW(protocolUnit);
             if (status == true)
             {
-                MessageBoxTip.Show("协议单位信息添加成功！");
+                MessageBoxHelper.Show("协议单位信息添加成功！");
                 txtNo.Text = GetProtocalUnitCode();//继续操作
                 txtAddress.Text = "";
                 txtContact.Text = "";
@@ -189,7 +189,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
                 // sets status 3, declining returns null and btnCreate_Click stops without saving.
                 if (dateTimePickerValidTime.SelectedDate.Value <= DateTime.Now)
                 {
-                    var result = MessageBoxTip.Show("您设置的过期时间小于当前时间，是否要关闭此协议单位？");
+                    var result = MessageBoxHelper.Show("您设置的过期时间小于当前时间，是否要关闭此协议单位？");
                     if (!result)
                     {
                         return null;
@@ -216,7 +216,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
             bool status = true;
             if (string.IsNullOrEmpty(txtNo.Text.Trim()))
             {
-                MessageBoxTip.Show("请输入协议单位编号！");
+                MessageBoxHelper.Show("请输入协议单位编号！");
                 txtNo.Focus();
                 status = false;
                 return status;
@@ -230,7 +230,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
                 var model = modelList.Where(e => e.v_no == txtNo.Text.Trim()).FirstOrDefault();
                 if (model != null)
                 {
-                    MessageBoxTip.Show("协议单位编号已存在！");
+                    MessageBoxHelper.Show("协议单位编号已存在！");
                     txtNo.Focus();
                     status = false;
                     return status;
@@ -238,7 +238,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
             }
             if (string.IsNullOrEmpty(txtName.Text.Trim()))
             {
-                MessageBoxTip.Show("请输入协议单位！");
+                MessageBoxHelper.Show("请输入协议单位！");
                 txtName.Focus();
                 status = false;
                 return status;
@@ -246,7 +246,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
 
             if (string.IsNullOrEmpty(txtContact.Text.Trim()))
             {
-                MessageBoxTip.Show("请输入联系人姓名！");
+                MessageBoxHelper.Show("请输入联系人姓名！");
                 txtContact.Focus();
                 status = false;
                 return status;
@@ -254,7 +254,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
 
             if (string.IsNullOrEmpty(txtPhoneNo.Text.Trim()))
             {
-                MessageBoxTip.Show("请输入联系人电话！");
+                MessageBoxHelper.Show("请输入联系人电话！");
                 txtPhoneNo.Focus();
                 status = false;
                 return status;

@@ -141,7 +141,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
                 return;
             }
             //从数据库拿取最新的数据
-            SelectMemData = MemberProfileManager.Instance.getZLModelByCardNo(SelectMemData.v_card_no);
+            SelectMemData = MemberProfileManager.Instance.getZLModelByCardNoModel(SelectMemData.v_card_no);
             //再次检查数据的获取
             if (SelectMemData != null)
             {
@@ -151,7 +151,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
                 {
                     return;
                 }
-                SelectMemData = MemberProfileManager.Instance.getZLModelByCardNo(SelectMemData.v_card_no);
+                SelectMemData = MemberProfileManager.Instance.getZLModelByCardNoModel(SelectMemData.v_card_no);
             }
 
             if (SelectMemData != null)
@@ -277,7 +277,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
             {
                 //获取错误类型
                 var errorType = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                QuaviNex.Log.LogHelper.WriteErrorLog(typeof(MemberManager), "系统错误--》" + errorType, ex);
+                QuaviNex.Log.LogHelper.WriteErrorLog(typeof(ProtocolMemberManager), "系统错误--》" + errorType, ex);
             }
 
             this.IsBusyVisibility = Visibility.Collapsed;

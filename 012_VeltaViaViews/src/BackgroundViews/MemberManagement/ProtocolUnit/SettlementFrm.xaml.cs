@@ -26,6 +26,7 @@ using ElmeVia.Models.Model;
 using VeltaVia.Modules.PrintHelper;
 using QuaviNex.Log;
 using FenteTia.Template;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
 {
@@ -48,10 +49,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
         public SettlementFrm(mem_protocol_info info)
             : this()
         {
-            p_settlement = SettleEnum.DW_Settlement;
+            p_settlement = SettleEnum.UnitSettle;
             p_total_money = info.f_account_money.Value;
             p_qk_money = info.f_qk_money.Value;
-            p_mem_protocol_info = info;
+            m_memProtocolInfo = info;
         }
 
         /// <summary>
@@ -61,7 +62,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
         public SettlementFrm(mem_data info)
             : this()
         {
-            p_settlement = SettleEnum.HY_Settlement;
+            p_settlement = SettleEnum.MemberSettle;
             p_total_money = info.f_total_money.Value;
             p_qk_money = info.f_current_qk_money.Value;
             _MemberInfo = info;
@@ -153,11 +154,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
         {
             if (!decimal.TryParse(tzxDecimalShiFuPay.Text.Trim(), out p_payment_money))
             {
-                MessageBoxEx.Show("支付金额不是正确的金额数据", "提示:");
+                MessageBoxHelper.Show("支付金额不是正确的金额数据", "提示:");
             }
             else
             {
-                if (!MessageBoxEx.ShowQuestion("你确定要结账？", "提示:"))
+                if (!MessageBoxHelper.ShowQuestion("你确定要结账？", "提示:"))
                 {
                     return;
                 }
@@ -167,7 +168,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
                 // and becomes account credit.
                 if (p_qk_money == decimal.Zero && p_payment_money == decimal.Zero)
                 {
-                    MessageBoxEx.Show("账单金额不能为0，无法<结算>", "提示:");
+                    MessageBoxHelper.Show("账单金额不能为0，无法<结算>", "提示:");
                 }
                 else
                 {
@@ -207,7 +208,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
                 List<GarviTro.mem_protocol_bill> datas = null;
                 mem_protocol_bill prePayBill;
 
-                if (p_settlement == SettleEnum.DW_Settlement)
+                if (p_settlement == SettleEnum.UnitSettle)
                 {
                     p_total_money = m_memProtocolInfo.f_account_money.Value;
                     p_qk_money = m_memProtocolInfo.f_qk_money.Value;
@@ -418,7 +419,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
             settlePayment.i_settletype = (int)p_settlement;
 
             //如过是单位结算
-            if (p_settlement == SettleEnum.DW_Settlement)
+            if (p_settlement == SettleEnum.UnitSettle)
             {
                 settlePayment.f_qkmoney = m_memProtocolInfo.f_qk_money;
                 settlePayment.i_f_pk = m_memProtocolInfo.pk;
@@ -455,7 +456,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
 
                 #region 修改协议单位信息
 
-                if (p_settlement == SettleEnum.DW_Settlement)
+                if (p_settlement == SettleEnum.UnitSettle)
                 {
                     // The company record is re-read from the store rather than taken from the
                     // window's copy, so the update starts from the current debt.
@@ -524,7 +525,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
 
                             if (!settleSuccess)
                             {
-                                MessageBoxEx.Show(returnMemberNo, "提示:");
+                                MessageBoxHelper.Show(returnMemberNo, "提示:");
                                 return;
                             }
                         }
@@ -544,7 +545,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
                         SystemLogger.InsertLoggerToSystem("协议会员结账", "协议结算会员付款方式", 0);
 
                         //记录充值日志
-                        addMemberOperatorLog(zlDatas, MemberProfileManager.MemberOperationType.ProtocolPayment, settlePayment.f_lastmoney.Value);
+                        addMemberOperatorLog(zlDatas, MemberProfileManager.MemberOperationType.MemberOperationTypePayment, settlePayment.f_lastmoney.Value);
                     }
                 }
 
@@ -645,7 +646,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
             settlePayment.v_settleno = GetSettleNo(settlementNo);
             settlePayment.i_settletype = (int)p_settlement;
 
-            if (p_settlement == SettleEnum.DW_Settlement)
+            if (p_settlement == SettleEnum.UnitSettle)
             {
                 settlePayment.i_f_pk = m_memProtocolInfo.pk;
                 // Here f_settlemoney never exceeds the displayed debt, so the leftover is usually
@@ -664,7 +665,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
 
             if (settleSuccess)
             {
-                if (p_settlement == SettleEnum.DW_Settlement)
+                if (p_settlement == SettleEnum.UnitSettle)
                 {
                     mem_protocol_info zadjiabcInfo = ProtocolAccountManager.Instance.GetDWModel(m_memProtocolInfo.pk);
 
@@ -742,7 +743,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
 
                             if (!settleSuccess)
                             {
-                                MessageBoxEx.Show(returnMemberNo, "提示:");
+                                MessageBoxHelper.Show(returnMemberNo, "提示:");
                                 return;
                             }
                         }
@@ -757,7 +758,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
                         MemberProfileManager.Instance.UpdateMemMoney(memberData);
 
                         //记录充值日志
-                        addMemberOperatorLog(memberData, MemberProfileManager.MemberOperationType.ProtocolPayment, settlePayment.f_settlemoney.Value);
+                        addMemberOperatorLog(memberData, MemberProfileManager.MemberOperationType.MemberOperationTypePayment, settlePayment.f_settlemoney.Value);
                     }
                 }
             }
@@ -833,7 +834,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
         private void addMemberOperatorLog(mem_data memdatas, MemberProfileManager.MemberOperationType operate, decimal money)
         {
             string fsc_money = "支付金额:" + money.ToString();
-            using (tzx_vip_proEntitiesConn Conn = new tzx_vip_proEntitiesConn())
+            using (zenraren_vip_proEntitiesConn Conn = new zenraren_vip_proEntitiesConn())
             {
                 MemberManager.Instance.addMemberOperatorRecord(memdatas, operate, Conn, money, fsc_money, 0, 0, money, 0);
                 Conn.SaveChanges();
@@ -864,7 +865,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
             //刷新离线欠款 账单
             if (finalBills.Count == 0)
             {
-                MessageBoxEx.Show("离线挂账账单已经结算完毕！", "提示:");
+                MessageBoxHelper.Show("离线挂账账单已经结算完毕！", "提示:");
                 DateTime startDate = dateTimeInputStartDate.SelectedDateTime;
                 DateTime endDate = dateTimeInputEndDate.SelectedDateTime;
 
@@ -899,7 +900,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
             // message.
             if (settleSuccess)
             {
-                MessageBoxEx.Show("离线挂账账单已经结算完毕！", "提示:");
+                MessageBoxHelper.Show("离线挂账账单已经结算完毕！", "提示:");
             }
         }
 
@@ -1095,7 +1096,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
 
             mem_protocol_bill_settle prepaySettle = null;
 
-            if (p_settlement == SettleEnum.DW_Settlement)
+            if (p_settlement == SettleEnum.UnitSettle)
             {
                 pk = m_memProtocolInfo.pk;
             }
@@ -1118,7 +1119,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
             prepayBill.f_dd_money = 0;
             prepayBill.v_ddno = prepaySettle.v_settleno;
             prepayBill.f_pk = 0;
-            if (p_settlement == SettleEnum.DW_Settlement)
+            if (p_settlement == SettleEnum.UnitSettle)
             {
                 prepayBill.v_gzuname = m_memProtocolInfo.v_name;
             }
@@ -1127,7 +1128,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
                 prepayBill.v_gzuname = _MemberInfo.v_name;
             }
 
-            if (p_settlement == SettleEnum.DW_Settlement)
+            if (p_settlement == SettleEnum.UnitSettle)
             {
                 // The prepay row carries the previous settlement's leftover as its amount, and
                 // InitBillData reads it from here.
@@ -1148,7 +1149,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
 
         private void frmSettlement_Loaded(object sender, RoutedEventArgs e)
         {
-            if (p_settlement == SettleEnum.DW_Settlement)
+            if (p_settlement == SettleEnum.UnitSettle)
             {
                 this.labelTitle.Content = "协议单位结算";
                 this.tzxTextBoxName.Text = m_memProtocolInfo.v_name;
@@ -1211,7 +1212,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
 
             int memPk = 0;
 
-            if (p_settlement == SettleEnum.DW_Settlement)
+            if (p_settlement == SettleEnum.UnitSettle)
             {
                 memPk = m_memProtocolInfo.pk;
             }
@@ -1240,7 +1241,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
 
             if (!decimal.TryParse(tzxDecimalShiFuPay.Text.Trim(), out shiFuInputMoney))
             {
-                MessageBoxEx.Show("支付金额不是正确的数据，请检查！", "提示:");
+                MessageBoxHelper.Show("支付金额不是正确的数据，请检查！", "提示:");
             }
             else
             {

@@ -109,7 +109,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 
             // Only records with i_revocation_type 0 are listed. The text filter below is applied
             // on top of this.
-            var mem_recharge_time_recordList = MemberProfileManager.Instance.getTimeMemRecTimeModelList(srear, end).Where(e => e.i_revocation_type == 0).ToList();
+            var mem_recharge_time_recordList = MemberProfileManager.Instance.GetTimeRechargeModelList(srear, end).Where(e => e.i_revocation_type == 0).ToList();
 
             dataLists = mem_recharge_time_recordList;
             if (!string.IsNullOrEmpty(name))
@@ -302,7 +302,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             // The totals row counts here, so any listed record makes the count at least 2.
             if (MemModelDataLists == null || MemModelDataLists.Count == 0)
             {
-                MessageManager.Instance.ShowMessageBoxDialog("提示","暂时无数据，无法打印！");
+                MessageBoxHelper.ShowMessageBoxDialog("暂时无数据，无法打印！", "提示");
                 return;
             }
             string tjstr = "";

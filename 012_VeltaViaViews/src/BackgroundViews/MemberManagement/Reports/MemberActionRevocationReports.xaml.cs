@@ -125,8 +125,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                         // rows have i_type 0 and package rows have i_type 3. Index 0 loads all
                         // three kinds.
                         lstMrr = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getTimeHyczModelList(dtpBe, dtpEn).Where(p => p.i_operation_type == 9).ToList();
-                        lstMrr2 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getTimeMemRecTimeModelList(dtpBe, dtpEn).Where(e => e.i_type == 0).ToList();
-                        lstMrr3 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getTimeMemRecTimeModelList(dtpBe, dtpEn).Where(e => e.i_type == 3).ToList();
+                        lstMrr2 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetTimeRechargeModelList(dtpBe, dtpEn).Where(e => e.i_type == 0).ToList();
+                        lstMrr3 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetTimeRechargeModelList(dtpBe, dtpEn).Where(e => e.i_type == 3).ToList();
                     }
                     else if (index == 1)
                     {
@@ -134,11 +134,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     }
                     else if (index == 2)
                     {
-                        lstMrr2 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getTimeMemRecTimeModelList(dtpBe, dtpEn).Where(e => e.i_type == 0).ToList();
+                        lstMrr2 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetTimeRechargeModelList(dtpBe, dtpEn).Where(e => e.i_type == 0).ToList();
                     }
                     else if (index == 3)
                     {
-                        lstMrr3 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getTimeMemRecTimeModelList(dtpBe, dtpEn).Where(e => e.i_type == 3).ToList();
+                        lstMrr3 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetTimeRechargeModelList(dtpBe, dtpEn).Where(e => e.i_type == 3).ToList();
                     }
 
 
@@ -198,7 +198,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             {
                 IsBusyVisibility = Visibility.Collapsed;
 
-                CustomControlLibrary.CustomControl.WindowMessageBox.Show("数据加载异常，请重试！", "提示");
+                MessageBoxHelper.Show("数据加载异常，请重试！", "提示");
 
                 string msg = exce.InnerException == null ? exce.Message : exce.InnerException.Message;
                 LogHelper.WriteErrorLog(this.GetType(), "会员记录账目记录数据加载异常：" + msg, exce);
@@ -283,7 +283,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 
             string str = string.Format("："+ "\n" +
                                       "操作员【{0}】：工号：【{1}】导出会员盈余记录", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(LogType.MemberOperate, str);
+            SystemLogger.InsertLoggerToSystem(Constants.MemberOperate, str);
         }
 
         private void btnCancle_Click(object sender, RoutedEventArgs e)
@@ -320,11 +320,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
         {
             if(SelectMemModelData==null)
             {
-                CustomControlLibrary.CustomControl.WindowMessageBox.Show("请选择其中一项", "提示");
+                MessageBoxHelper.Show("请选择其中一项", "提示");
                 return;
             }
 
-            bool isRevoca = CustomControlLibrary.CustomControl.WindowMessageBox.ShowConfirm("确认撤销？", "提示");
+            bool isRevoca = MessageBoxHelper.ShowConfirm("确认撤销？", "提示");
             if (!isRevoca)
             {
                 return;
@@ -400,7 +400,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 // already been reversed, so neither kind may be reversed again.
                 if (MemRecord.i_revocation_type != 0)
                 {
-                    CustomControlLibrary.CustomControl.WindowMessageBox.Show("已经撤销无需重复撤销！", "提示");
+                    MessageBoxHelper.Show("已经撤销无需重复撤销！", "提示");
                     return;
                 }
 
@@ -421,14 +421,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 //判断实际标志卡内余额是否小于复写的充值金额
                 if (mumdata.f_sc_money < MemRecord.f_pay_money)
                 {
-                    CustomControlLibrary.CustomControl.WindowMessageBox.Show("充值金额不足，不能撤销", "提示");
+                    MessageBoxHelper.Show("充值金额不足，不能撤销", "提示");
                     return;
                 }
 
                 //判断赠送标志卡内余额是否小于复写的充值金额
                 if (mumdata.f_zs_money < MemRecord.f_donate_money)
                 {
-                    CustomControlLibrary.CustomControl.WindowMessageBox.Show("赠送金额不足，不能撤销", "提示");
+                    MessageBoxHelper.Show("赠送金额不足，不能撤销", "提示");
                     return;
                 }
 
@@ -437,7 +437,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 // checked above.
                 if (MemRecord.v_pay_kind_name == "帐户金额" || MemRecord.i_pay_kind == 15)
                 {
-                    CustomControlLibrary.CustomControl.WindowMessageBox.Show("该笔充值已经被撤销过，改充值不需要再撤销", "提示");
+                    MessageBoxHelper.Show("该笔充值已经被撤销过，改充值不需要再撤销", "提示");
                     return;
                 }
 
@@ -460,7 +460,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                         // negative, so the whole revocation stops before any balance is touched.
                         if (item2 == null || mrdcr.f_amount > item2.f_amount)
                         {
-                            CustomControlLibrary.CustomControl.WindowMessageBox.Show("营销优惠券||" +mrdcr.v_discount_coupon_name+ "||不足，不能撤销充值", "提示");
+                            MessageBoxHelper.Show("营销优惠券||" +mrdcr.v_discount_coupon_name+ "||不足，不能撤销充值", "提示");
                             return;
                         }
                     }
@@ -472,7 +472,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 // has been written yet.
                 if (mumdata != null)
                 {
-                    if (!Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(mumdata.v_no, mumdata.v_card_no, EMemberStatus.Lock))
+                    if (!Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(mumdata.v_no, mumdata.v_card_no, EMemberStatus.Other))
                     {
                         return;
                     }
@@ -514,7 +514,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     item.i_jb_pk = PublicVariables.CurrentShiftModel.pk;
                     item.v_jb_name = PublicVariables.CurrentShiftModel.v_jiaoban_name;
                 }
-                item.i_delete = (int)EDeleteFlagType.正常;
+                item.i_delete = 0;
                 //修改撤销状态
                 item.i_revocation_type = (int)ERevocationType.记录是撤销;
 
@@ -541,7 +541,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 using (GarviTro.zenraren_vip_proEntitiesConn db = new GarviTro.zenraren_vip_proEntitiesConn())
                 {
                     VeltaVia.Modules.MemberManager.MemberManager.Instance.
-                        addMemberOperatorRecord(mumdata, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.会员消费明细撤销记录,
+                        addMemberOperatorRecord(mumdata, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.MemberOperationTypeFJZPayment,
                             db, item.f_benci_money.Value, item.v_mark, item.f_pay_money.Value, item.f_donate_money.Value, item.f_benci_money.Value, 0);
 
                     db.SaveChanges();
@@ -557,7 +557,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                                        "将会员卡号【{2}】消费【{3}】元的记录执行撤销", PublicVariables.CurrentUser.v_name
                                        , PublicVariables.CurrentUser.v_no, SelectMemModelData.CardNo, SelectMemModelData.CzMoney);
 
-                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(LogType.EmpOperate, str);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.EmpOperate, str);
 
                 //撤销营销优惠券
                 List<VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.RechageDiscountCouponClass> lstRechageDiscountCouponClass = new List<RechageDiscountCouponClass>();
@@ -638,14 +638,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                         }
 
                     }
-                    CustomControlLibrary.CustomControl.WindowMessageBox.Show("优惠券撤销失败，联系管理员！", "提示");
+                    MessageBoxHelper.Show("优惠券撤销失败，联系管理员！", "提示");
 
                     string str2 = string.Format("撤销会员消费操作：\n" +
                                        "操作人员【{0}】：工号【{1}】\n" +
                                        "将会员卡号【{2}】的消费记录执行撤销时，优惠券扣除失败", PublicVariables.CurrentUser.v_name
                                        , PublicVariables.CurrentUser.v_no, SelectMemModelData.CardNo);
 
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(LogType.EmpOperate, str2);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.EmpOperate, str2);
 
                     return;
                 }
@@ -690,7 +690,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 mdoelNew.v_staff_name = model.v_staff_name;
                 mdoelNew.v_staff_no = model.v_staff_no;
                 mdoelNew.i_staff_pk = model.i_staff_pk;
-                mdoelNew.i_delete = (int)EDeleteFlagType.正常;
+                mdoelNew.i_delete = 0;
                 mdoelNew.v_dd_no = ddno;
                 mdoelNew.i_correlate_type = type;
                 mdoelNew.i_correlate_pk = pk;
@@ -699,7 +699,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 
             }
             // The success message is shown even when no commission rows exist for the record.
-            CustomControlLibrary.CustomControl.WindowMessageBox.Show("销毁当次员工归属记录成功！", "提示");
+            MessageBoxHelper.Show("销毁当次员工归属记录成功！", "提示");
         }
 
         /// <summary>
@@ -721,13 +721,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 
             if (MemItemRecord.i_revocation_type != 0)
             {
-                CustomControlLibrary.CustomControl.WindowMessageBox.Show("已经撤销无需重复撤销！", "提示");
+                MessageBoxHelper.Show("已经撤销无需重复撤销！", "提示");
                 return;
             }
 
             if (MemItemRecord.v_pay_kind_name == "帐户金额" || MemItemRecord.i_pay_kind == 15)
             {
-                CustomControlLibrary.CustomControl.WindowMessageBox.Show("该笔充值已经被撤销过，改充值不需要再撤销", "提示");
+                MessageBoxHelper.Show("该笔充值已经被撤销过，改充值不需要再撤销", "提示");
                 return;
             }
 
@@ -748,7 +748,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 {
                     // Time revocations take the time lock instead of the money lock that
                     // consumption revocations use.
-                    if (!Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(item.v_no, item.v_card_no, EMemberStatus.TimeLock))
+                    if (!Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(item.v_no, item.v_card_no, EMemberStatus.ChargeTimes))
                     {
                         return;
                     }
@@ -772,7 +772,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     if (itd != null && model2.i_good_time > itd.i_total_time)
                     {
                         string msg = string.Format("项目【{0}】剩余次数不足，不能撤销", model2.v_good_name);
-                        CustomControlLibrary.CustomControl.WindowMessageBox.Show(msg, "提示");
+                        MessageBoxHelper.Show(msg, "提示");
                         return;
                     }
                 }
@@ -797,7 +797,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     item2.i_jb_pk = shift.pk;
                     item2.v_jb_name = shift.v_jiaoban_name;
                 }
-                item2.i_delete = (int)EDeleteFlagType.正常;
+                item2.i_delete = 0;
                 item2.i_revocation_type = (int)ERevocationType.记录是撤销;
 
                 int total = 0;
@@ -873,7 +873,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     string str = string.Format("撤销会员卡停车操作：\n" +
                         "操作人员【{0}】：工号【{1}】\n" +
                         "将会员卡号【{2}】的充值停车记录执行撤销", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectMemModelData.CardNo);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(LogType.EmpOperate, str);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.EmpOperate, str);
                 }
                 else
                 {
@@ -884,7 +884,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     string str = string.Format("撤销会员卡舞蹈操作：\n" +
                         "操作人员【{0}】：工号【{1}】\n" +
                         "将会员卡号【{2}】的充值舞蹈记录执行撤销", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectMemModelData.CardNo);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(LogType.EmpOperate, str);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.EmpOperate, str);
                 }
         }
 
@@ -903,7 +903,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     model = new GarviTro.mem_recharge_package_record();
                     model.v_mark = models.v_mark;
                     model.i_correlate_pk = RevItemRecord.pk;
-                    model.i_delete = (int)EDeleteFlagType.正常;
+                    model.i_delete = 0;
                     model.i_now_total_time = 0;
                     model.i_operator_pk = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.pk;
                     model.i_package_pk = models.i_package_pk;
@@ -930,7 +930,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
         {
             if (SelectMemModelData == null)
             {
-                CustomControlLibrary.CustomControl.WindowMessageBox.Show("请选择其中一项", "提示");
+                MessageBoxHelper.Show("请选择其中一项", "提示");
                 return;
             }
 
@@ -946,7 +946,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                         obj.Add("Item", item);
                         // The consumption reprint reads the member's current profile by card
                         // number, not the balance at the time of the recharge.
-                        obj.Add("MemberInfo", GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNo( item.v_card_no));
+                        obj.Add("MemberInfo", GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNoModel( item.v_card_no));
                         obj.Add("Type", 0);
                         obj.Add("IsHaveRechageSend", true);
                         PrintManager.MemReChagePrint(JsonHelper.ToJson(obj));
@@ -973,7 +973,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                                        "将会员卡号【{2}】的上笔会员盈余记录【{3}】元重新打印", PublicVariables.CurrentUser.v_name
                                        , PublicVariables.CurrentUser.v_no, SelectMemModelData.CardNo, SelectMemModelData.CzMoney);
 
-            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(LogType.EmpOperate, str);
+            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.EmpOperate, str);
         }
 
 
@@ -1037,7 +1037,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
         /// <param name="MemItemRecord"></param>
         public void PaymentPackage(GarviTro.mem_recharge_time_record MemItemRecord)
         {
-            VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.PackageModel model = new VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.PackageModel();
+            VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint.PackageModel model = new VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint.PackageModel();
             model.MemCardNo = MemItemRecord.v_card_no;
             model.MemName = MemItemRecord.v_hy_name;
             model.MemTypeName = MemItemRecord.v_hy_lx_name;
@@ -1055,9 +1055,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             model.Remark = MemItemRecord.v_mark;
             model.IsPatchwork = true;
 
-            model.RechargeTimeItemModelList = new List<VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.PackageItemModel>();
+            model.RechargeTimeItemModelList = new List<VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint.PackageItemModel>();
 
-            VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.PackageItemModel item = null;
+            VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint.PackageItemModel item = null;
 
             List<GarviTro.mem_recharge_package_record> lstRpr =
                 GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetModelListRechargePackageCorrelatePkDetail(MemItemRecord.pk);
@@ -1065,20 +1065,20 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             List<GarviTro.mem_recharge_time_detail_record> lstRpdr = null;
             foreach (GarviTro.mem_recharge_package_record model3 in lstRpr)
             {
-                item = new VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.PackageItemModel();
+                item = new VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint.PackageItemModel();
                 item.ItemName = "套餐名称:" + model3.v_package_name;
                 item.ItemTime = model3.i_package_time.Value;
                 
-                item.PackageDetailsItemModelList = new List<VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.PackageDetailsItemModel>();
+                item.PackageDetailsItemModelList = new List<VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint.PackageDetailsItemModel>();
                 //打印会员充值套餐对应的套餐详情
                 lstRpdr =
                     GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.
                     GetModelListRechargeTimeCorrelatePackagePkDetail(model3.i_correlate_pk.Value, model3.i_package_pk.Value);
 
-                VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.PackageDetailsItemModel item2 = null;
+                VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint.PackageDetailsItemModel item2 = null;
                 foreach (GarviTro.mem_recharge_time_detail_record model4 in lstRpdr)
                 {
-                    item2 = new VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.PackageDetailsItemModel();
+                    item2 = new VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint.PackageDetailsItemModel();
                     item2.ItemDetailsName =  model4.v_good_name;
                     item2.ItemDetailsTime = model4.i_good_time.Value;
                     // A null current total in a package detail would throw here. The parking

@@ -166,8 +166,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             ExportDataHelper.ExportDataGridSaveAs(true, this.dataGridSignIn, this.LoadingMask);
             string userLoginName = string.Format(
                     "操作员:{0} [{1}];操作方式:点击[导出签到记录报表按钮]导出会员签到记录信息",
-                    CurrentUser.v_name,
-                    CurrentUser.v_no);
+                    VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name,
+                    VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
             // The export is logged as an operator action whether or not the user finished the save
             // dialog.
             InsertLoggerToSystem("会员管理", userLoginName, 0);
@@ -196,7 +196,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             // Printing an empty report is refused with a warning instead of sending a blank page.
             if (SignINModelList == null || SignINModelList.Count == 0)
             {
-                DatabaseWarningWin.ShowDefaultWarningWin("打印会员签到信息统计表操作出错", "签到记录集合为空");
+                MessageBoxHelper.ShowWarning("打印会员签到信息统计表操作出错", "签到记录集合为空");
                 return;
             }
             string headInfo = "";

@@ -169,7 +169,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports {
         private void btnExport_Click(object sender, RoutedEventArgs e) {
             ExportDataHelper.ExportDataGridSaveAs(true, this.dataGrid, LoadingMask);
             string msg = string.Format("导出了会员推荐统计报表数据,操作人:{0},操作人编号:{1}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(LogType.PushReport, msg, 0);
+            SystemLogger.InsertLoggerToSystem(Constants.PushReport, msg, 0);
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports {
             var titleName = this.Title;
             // Printing is refused when the grid is empty.
             if (MemModelDataLists == null || MemModelDataLists.Count == 0) {
-                PubMethod.M_ShowMessageHelper.ShowMessageBoxError("没有数据不允许打印", "1");
+                MessageBoxHelper.ShowMessageBoxError("没有数据不允许打印", "1");
                 return;
             }
             var conditions = "";

@@ -154,8 +154,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 			dtpEndDate.SelectedDateTime = DateTime.Now;
 			// Today and now are moved to the business-day bounds: true gives the start bound,
 			// false the end bound.
-			dtpStartDate.SelectedDateTime = MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime, true);
-			dtpEndDate.SelectedDateTime = MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime, false);
+			dtpStartDate.SelectedDateTime = ElmeVia.Modules.MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime, true);
+			dtpEndDate.SelectedDateTime = ElmeVia.Modules.MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime, false);
 			// A caller that sets startData, endData and m_IsDateTime before the window loads
 			// overrides the marketing-time defaults, so this check has to come after them.
 			if (m_IsDateTime)
@@ -243,7 +243,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 					catch (Exception ex)
 					{
 						string message = ((ex.InnerException == null) ? ex.Message : ex.InnerException.Message);
-						LogHelper.WriteErrorLog(typeof(MemAccountReports), "会员充值的数据[ViewModel]初始化失败，失败信息：" + message, ex);
+						LogHelper.WriteErrorLog(typeof(MemberChargeReports), "会员充值的数据[ViewModel]初始化失败，失败信息：" + message, ex);
 					}
 				});
 			});
@@ -280,7 +280,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 			// This stops the print when there are no rows.
 			if (RechargeModelList == null || RechargeModelList.Count == 0)
 			{
-				MessageBoxDialog.ShowError("报表为空，请重新选择日期和分类", "温馨提示");
+				MessageBoxHelper.ShowError("报表为空，请重新选择日期和分类", "温馨提示");
 				return;
 			}
 			string reportTips = "";
@@ -294,7 +294,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 		{
 			if (SelectMemRechargeRecordModel == null)
 			{
-				MessageBoxDialog.ShowError("请先选择要补打的充值记录，然后再打印", "温馨提示");
+				MessageBoxHelper.ShowError("请先选择要补打的充值记录，然后再打印", "温馨提示");
 				return;
 			}
 			// The online member lookup must succeed first. If it fails, the method returns with no
@@ -305,10 +305,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 			}
 			// The member is looked up again by card number, because the receipt needs both the
 			// record and the member data.
-			mem_data zLModelByCardNo = MemberProfileManager.Instance.getZLModelByCardNo(SelectMemRechargeRecordModel.v_card_no);
+			mem_data zLModelByCardNo = MemberProfileManager.Instance.getZLModelByCardNoModel(SelectMemRechargeRecordModel.v_card_no);
 			if (zLModelByCardNo == null)
 			{
-				MessageBoxDialog.ShowError("会员账号不存在，补打失败", "温馨提示");
+				MessageBoxHelper.ShowError("会员账号不存在，补打失败", "温馨提示");
 				return;
 			}
 			// The printer gets this dictionary as JSON, so the key names are part of what the

@@ -115,7 +115,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 
                 // Only records with i_type 3 and i_revocation_type 0 are kept, so every listed row
                 // is a refunded recharge that has not itself been revoked.
-                Lists = MemberProfileManager.Instance.getTimeMemRecTimeModelList(start, end).Where(p => p.i_type == 3 && p.i_revocation_type == 0).ToList();
+                Lists = MemberProfileManager.Instance.GetTimeRechargeModelList(start, end).Where(p => p.i_type == 3 && p.i_revocation_type == 0).ToList();
 
                 if (!string.IsNullOrEmpty(strWhere))
                 {

@@ -430,7 +430,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 // finished with rows.
                 if (ConsumptionModelList == null || ConsumptionModelList.Count == 0)
                 {
-                    XMessageBox.Show("暂无数据！", PublicVariables.XMessageBoxTitle);
+                    MessageBoxHelper.Show("暂无数据！", PublicVariables.XMessageBoxTitle);
                     return;
                 }
                 else
@@ -441,7 +441,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 string printHeadTitle = "会员消费统计明细报表";
                 if (ConsumptionItemModelList == null || ConsumptionItemModelList.Count == 0)
                 {
-                    XMessageBox.Show("暂无数据！", PublicVariables.XMessageBoxTitle);
+                    MessageBoxHelper.Show("暂无数据！", PublicVariables.XMessageBoxTitle);
                     return;
                 }
                 else

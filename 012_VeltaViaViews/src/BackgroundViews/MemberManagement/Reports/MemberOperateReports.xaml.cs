@@ -404,7 +404,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 
             if (DataGridsList == null || DataGridsList.Count == 0)
             {
-                "没有可打印的数据".MessageBoxShow();
+                MessageBoxHelper.MessageBoxShow("没有可打印的数据");
                 return;
             }
             string strTimeCondition = "";

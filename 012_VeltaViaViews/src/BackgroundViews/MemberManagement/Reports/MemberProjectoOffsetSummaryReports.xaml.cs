@@ -12,6 +12,7 @@ using VeltaVia.Modules;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.PrintHelper;
 using QuaviNex.Log;
+using FenteTia.MessageBoxs;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 {

@@ -191,7 +191,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             // Stops printing when the filtered list is null or empty.
             if (this.RechargeModelList == null || this.RechargeModelList.Count == 0)
             {
-                Modules.MessageBoxTool.MessageBoxEx.Show("会员退款单统计列表不能为空,操作失败！", "提示");
+                MessageBoxHelper.Show("会员退款单统计列表不能为空,操作失败！", "提示");
                 return;
             }
             string strMsg = "";

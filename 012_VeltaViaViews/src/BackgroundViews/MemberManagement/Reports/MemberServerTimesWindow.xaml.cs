@@ -92,7 +92,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 				var models = new List<mem_recharge_time_record>();
 				// Only records with i_type 4 and i_revocation_type 0 are listed. The search text
 				// then matches member type number, name or card number, case-sensitively.
-				models = MemberProfileManager.Instance.getTimeMemRecTimeModelList(startTime, endTime).Where(p => p.i_type == 4 && p.i_revocation_type == 0).ToList();
+				models = MemberProfileManager.Instance.GetTimeRechargeModelList(startTime, endTime).Where(p => p.i_type == 4 && p.i_revocation_type == 0).ToList();
 				if (!string.IsNullOrEmpty(contant))
 				{
 					models = models.Where(p => p.v_hy_lx_no.Contains(contant) || p.v_hy_name.Contains(contant) || p.v_card_no.Contains(contant)).ToList();

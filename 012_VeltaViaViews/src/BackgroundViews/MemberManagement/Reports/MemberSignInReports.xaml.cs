@@ -152,7 +152,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             // The check reads the filtered list, not the full one.
             if (this._SignINModelList == null || this._SignINModelList.Count == 0)
             {
-                MessageBoxHelper.ShowMessage(MessageType.Warning, TipMsg.SearchBeforPrint, "MessageTitle_System");
+                MessageBoxHelper.ShowMessage(Constants.SearchBeforPrint, "MessageTitle_System", MessageType.Warning);
                 return;
             }
 

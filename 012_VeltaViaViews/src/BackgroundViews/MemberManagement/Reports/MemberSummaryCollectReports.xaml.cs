@@ -214,7 +214,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             //充次记录
             var cxhylist = new List<mem_recharge_time_detail_record>();
             //时间范围内的充次会员表
-            var timehyclist = MemberProfileManager.Instance.getTimeMemRecTimeModelList(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime);
+            var timehyclist = MemberProfileManager.Instance.GetTimeRechargeModelList(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime);
 
             foreach (var item in timehyclist)
             {
@@ -386,7 +386,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             // before the first load finishes.
             if (MemModelList == null || MemModelList.Count == 0)
             {
-                VeltaVia.Modules.Popup.TopAlertMsgWindow.ShowAlertMessage("没有数据可以打印，请重新查询条件", "2");
+                MessageBoxHelper.TopAlertMsg("没有数据可以打印，请重新查询条件", "2");
                 return;
             }
             string subtitle = "";

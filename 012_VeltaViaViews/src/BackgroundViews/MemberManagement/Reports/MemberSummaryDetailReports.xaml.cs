@@ -166,7 +166,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                                           e.i_operation_type == (int)StaticVariables.MemberOperaEnum.RechargeGift)).ToList();   //充值赠送记录 
                 // Time-package records use the same date range but have no revocation or
                 // operation-type filter.
-                var alrTimerecord = MemberProfileManager.Instance.getTimeMemRecTimeModelList(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime);//充时间记录
+                var alrTimerecord = MemberProfileManager.Instance.GetTimeRechargeModelList(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime);//充时间记录
                 DataGridsList.Clear();
                 List<MemberModelList> list = new List<MemberModelList>();
                 foreach (var memData in memList)
@@ -283,7 +283,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             // Printing needs loaded rows; an empty grid only shows a prompt.
             if (DataGridsList == null || DataGridsList.Count == 0)
             {
-                TzxMessage.ShowInformationMessageBox("请查询数据后再进行打印", "");
+                MessageBoxHelper.ShowInformationMessageBox("请查询数据后再进行打印", "");
                 return;
             }
             string wherestr = "";

@@ -99,10 +99,10 @@ public partial class SMSCommonlyUsedPhraseListWindow : WindowBase
     {
         if (DataGridInfo.SelectedIndex == -1)
         {
-            CustomerMsgBox.CreateInfoMsgBox("请选择要操作的数据！", "PRODIALOG_TITLE_VIP");
+            MessageBoxHelper.CreateInfoMsgBox("请选择要操作的数据！", "PRODIALOG_TITLE_VIP");
             return;
         }
-        if (CustomerMsgBox.CreateQuestionMsgBox("确定要删除【\"】数据吗？", "PRODIALOG_TITLE_VIP") == true)
+        if (MessageBoxHelper.CreateQuestionMsgBox("确定要删除【\"】数据吗？", "PRODIALOG_TITLE_VIP") == true)
         {
             // A selected index of -1 is rejected above, but the item may still not be a phrase
             // model, so null is checked here.
@@ -116,7 +116,7 @@ public partial class SMSCommonlyUsedPhraseListWindow : WindowBase
             // The log entry names the current user and the deleted phrase title, and is written
             // only after the delete call returns.
             string strLog = string.Format("用户[{0}({1})]删除了常用语[{2}]",PublicVariables.CurrentUser.v_name,PublicVariables.CurrentUser.v_no,dbModel.v_title);
-			LogManager.SystemLogger.InsertLoggerToSystem("rspic_artificial_producthasnotget", strLog, 0);
+			VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("rspic_artificial_producthasnotget", strLog, 0);
             LoadData();
         }
     }
@@ -124,7 +124,7 @@ public partial class SMSCommonlyUsedPhraseListWindow : WindowBase
     {
         if (DataGridInfo.SelectedIndex == -1)
         {
-            CustomerMsgBox.CreateInfoMsgBox("请选择要操作的数据！", "PRODIALOG_TITLE_VIP");
+            MessageBoxHelper.CreateInfoMsgBox("请选择要操作的数据！", "PRODIALOG_TITLE_VIP");
             return;
         }
         // Stores the chosen phrase for the caller; setting DialogResult to true closes the modal
@@ -140,7 +140,7 @@ public partial class SMSCommonlyUsedPhraseListWindow : WindowBase
     {
         if (DataGridInfo.SelectedIndex == -1)
         {
-            CustomerMsgBox.CreateInfoMsgBox("请选择要操作的数据！", "PRODIALOG_TITLE_VIP");
+            MessageBoxHelper.CreateInfoMsgBox("请选择要操作的数据！", "PRODIALOG_TITLE_VIP");
             return;
         }
         // The selected object is passed to the edit window as is, so edits made there act on the

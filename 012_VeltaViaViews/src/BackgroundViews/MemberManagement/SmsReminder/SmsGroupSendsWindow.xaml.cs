@@ -180,7 +180,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
         {
             if (this.dataGridViewXSMSContactsList.SelectedItem == null)
             {
-                TzxMessageBox.ShowError("请选择需要删除的联系人", "系统提示");
+                MessageBoxHelper.ShowError("请选择需要删除的联系人", "系统提示");
                 return;
             }
 
@@ -190,7 +190,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
 
             //添加系统日志
             string systemLogContent = string.Format("{0} - ({1})  操作删除了会员 {2} ，从群发短信列表里面", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, selectedMemData.v_name);
-            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(SystemLogSet.Logger_category_SMS_SignResult_Send, systemLogContent);
+            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.Logger_category_SMS_SignResult_Send, systemLogContent);
 
             // List<T>.Remove does not notify the grid, so the displayed items are refreshed by
             // hand.
@@ -236,13 +236,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
             // stops the send.
             if (this.dataGridViewXSMSContactsList.Items == null || this.dataGridViewXSMSContactsList.Items.Count == 0)
             {
-                TzxMessageBox.ShowError("请选择【添加联系人】按钮，添加联系人", "系统提示");
+                MessageBoxHelper.ShowError("请选择【添加联系人】按钮，添加联系人", "系统提示");
                 return;
             }
 
             if (tzxTextBoxExSendSMSContent.Text == "")
             {
-                TzxMessageBox.ShowError("请输入短信内容", "系统提示");
+                MessageBoxHelper.ShowError("请输入短信内容", "系统提示");
                 return;
             }
 
@@ -250,7 +250,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
             // trimmed content with no separator.
             if (tzxTextBoxMessageSignatures.Text == "" || tzxTextBoxMessageSignatures.Text == "输入短信签名")
             {
-                TzxMessageBox.ShowError("请输入短信签名", "系统提示");
+                MessageBoxHelper.ShowError("请输入短信签名", "系统提示");
                 return;
             }
 
@@ -265,7 +265,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
             // check.
             if (stringJxtSmsAccount == null || stringJxtSmsPassword == null)
             {
-                TzxMessageBox.ShowError("请选择【设置】按钮，来配置短信接口参数", "系统提示");
+                MessageBoxHelper.ShowError("请选择【设置】按钮，来配置短信接口参数", "系统提示");
                 return;
             }
 
@@ -317,7 +317,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
                     string sendResult = string.Format("扣费总数为：{0}，退款总数为：{1}，余额为：{2} ，请在短信记录页面查看详情", sendSMSInfoResult.strDeductionFee, sendSMSInfoResult.strChargebackAmount, sendSMSInfoResult.strBalanceInquiry);
 
                     //添加系统日志
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(SystemLogSet.Logger_category_SMS_SignResult_Send, sendResult);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.Logger_category_SMS_SignResult_Send, sendResult);
 
                     // A non-batch send shows only the balance. A batch send shows the deduction,
                     // chargeback and balance text that was also written to the system log.
@@ -343,11 +343,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
                         }
                     }
 
-                    TzxMessageBox.ShowSuccess(rStringSendResult, "系统提示");
+                    MessageBoxHelper.ShowSuccess(rStringSendResult, "系统提示");
                 }
                 else
                 {
-                    TzxMessageBox.ShowSuccess("发送失败：" + sendSMSInfoResult.errmsg, "系统提示");
+                    MessageBoxHelper.ShowSuccess("发送失败：" + sendSMSInfoResult.errmsg, "系统提示");
                 }
             }), bSuccess, bBatchGroupSend, sendSMSInfoResult);
         }
@@ -361,7 +361,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
         {
             if (tzxTextBoxExSendSMSContent.Text == "")
             {
-                TzxMessageBox.ShowError("请输入短信内容", "系统提示");
+                MessageBoxHelper.ShowError("请输入短信内容", "系统提示");
                 return;
             }
 
@@ -369,13 +369,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
             // only when it is sent.
             if (tzxTextBoxExSendTestMobilePhone.Text == "" || tzxTextBoxExSendTestMobilePhone.Text.Length != 11)
             {
-                TzxMessageBox.ShowError("请录入测试人的手机号码", "系统提示");
+                MessageBoxHelper.ShowError("请录入测试人的手机号码", "系统提示");
                 return;
             }
 
             if (tzxTextBoxMessageSignatures.Text == "" || tzxTextBoxMessageSignatures.Text == "输入短信签名")
             {
-                TzxMessageBox.ShowError("请输入短信签名", "系统提示");
+                MessageBoxHelper.ShowError("请输入短信签名", "系统提示");
                 return;
             }
 
@@ -386,7 +386,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
 
             if (stringJxtSmsAccount == null || stringJxtSmsPassword == null)
             {
-                TzxMessageBox.ShowError("请选择【设置】按钮，来配置短信接口参数", "系统提示");
+                MessageBoxHelper.ShowError("请选择【设置】按钮，来配置短信接口参数", "系统提示");
                 return;
             }
 
@@ -431,11 +431,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
                         strSendResult = strSendResult + "\n 提示：您的余额仅有5元，余额已经不多了，请尽快充值";
                     }
 
-                    TzxMessageBox.ShowSuccess(strSendResult, "系统提示");
+                    MessageBoxHelper.ShowSuccess(strSendResult, "系统提示");
                 }
                 else
                 {
-                    TzxMessageBox.ShowSuccess("发送失败：" + sendSMSInfoResult.errmsg, "系统提示");
+                    MessageBoxHelper.ShowSuccess("发送失败：" + sendSMSInfoResult.errmsg, "系统提示");
                 }
 
             }), bSuccess, bBatchGroupSend, sendSMSInfoResult);

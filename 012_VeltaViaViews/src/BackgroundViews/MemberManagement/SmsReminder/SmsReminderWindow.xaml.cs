@@ -978,52 +978,52 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
             // A disabled notice may keep empty text. Only ticked rows must have content.
             if (tzxCheckBoxEnableSendCardNotify.IsChecked == true && tzxTextBoxExSendCardSMSContent.Text.Length == 0)
             {
-                WindowMessageHelper.MessageToBoxTishi("发卡短信内容不能为空！");
+                MessageBoxHelper.MessageToBoxTishi("发卡短信内容不能为空！");
                 return;
             }
             else if (tzxCheckBoxEnableChongZhiNotify.IsChecked == true && tzxTextBoxExChongZhiSMSContent.Text.Length == 0)
             {
-                WindowMessageHelper.MessageToBoxTishi("充值短信内容不能为空！");
+                MessageBoxHelper.MessageToBoxTishi("充值短信内容不能为空！");
                 return;
             }
             else if (tzxCheckBoxEnableXiaoFeiNotify.IsChecked == true && tzxTextBoxExXiaoFeiSMSContent.Text.Length == 0)
             {
-                WindowMessageHelper.MessageToBoxTishi("消费短信内容不能为空！");
+                MessageBoxHelper.MessageToBoxTishi("消费短信内容不能为空！");
                 return;
             }
             else if (tzxCheckBoxEnableRechargeTimesNotify.IsChecked == true && tzxTextBoxExRechargeTimesSMSContent.Text.Length == 0)
             {
-                WindowMessageHelper.MessageToBoxTishi("充次通知短信内容不能为空！");
+                MessageBoxHelper.MessageToBoxTishi("充次通知短信内容不能为空！");
                 return;
             }
             else if (CheckBoxsDeductionTimes.IsChecked == true && tzxTextBoxExDeductionTimesSMSContent.Text.Length == 0)
             {
-                WindowMessageHelper.MessageToBoxTishi("消次通知短信内容不能为空！");
+                MessageBoxHelper.MessageToBoxTishi("消次通知短信内容不能为空！");
                 return;
             }
             else if (CheckBoxsVerificationCode.IsChecked == true && tzxTextBoxExVerificationCodeSMSContent.Text.Length == 0)
             {
-                WindowMessageHelper.MessageToBoxTishi("验证码短信内容不能为空！");
+                MessageBoxHelper.MessageToBoxTishi("验证码短信内容不能为空！");
                 return;
             }
             else if (tzxCheckBoxEnableAppointmentNotify.IsChecked == true && tzxTextBoxExAppointmentSMSContent.Text.Length == 0)
             {
-                WindowMessageHelper.MessageToBoxTishi("预约短信内容不能为空！");
+                MessageBoxHelper.MessageToBoxTishi("预约短信内容不能为空！");
                 return;
             }
             else if (tzxCheckBoxEnableRechargePackageTimesNotify.IsChecked == true && tzxTextBoxExRechargePackageTimesSMSContent.Text.Length == 0)
             {
-                WindowMessageHelper.MessageToBoxTishi("期限卡通知短信内容不能为空！");
+                MessageBoxHelper.MessageToBoxTishi("期限卡通知短信内容不能为空！");
                 return;
             }
             else if (tzxCheckBoxEnableReverseCheckoutSMSNotice.IsChecked == true && tzxTextBoxExReverseCheckoutSMSContent.Text.Length == 0)
             {
-                WindowMessageHelper.MessageToBoxTishi("反结账通知短信内容不能为空！");
+                MessageBoxHelper.MessageToBoxTishi("反结账通知短信内容不能为空！");
                 return;
             }
             else if (tzxCheckBoxEnableWithdrawMoneySMSNotice.IsChecked == true && tzxTextBoxExWithdrawMoneySMSContent.Text.Length == 0)
             {
-                WindowMessageHelper.MessageToBoxTishi("提款通知短信内容不能为空！");
+                MessageBoxHelper.MessageToBoxTishi("提款通知短信内容不能为空！");
                 return;
             }
             else
@@ -1036,7 +1036,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
                 if (MemberManagerParameterSetting.GetMemberManagerSettingForKey(MemberManagerParameterSetting.v_member_jxt_sms_account) == null
                     || MemberManagerParameterSetting.GetMemberManagerSettingForKey(MemberManagerParameterSetting.v_member_jxt_sms_password) == null)
                 {
-                    WindowMessageHelper.MessageToBoxTishi("保存成功");
+                    MessageBoxHelper.MessageToBoxTishi("保存成功");
                     // The log names the current user by name and staff number, taken from
                     // PublicVariables.CurrentUser.
                     String systemLog = string.Format("操作人【{0}】工号【{1}】在【提醒设置】修改通知信息", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);

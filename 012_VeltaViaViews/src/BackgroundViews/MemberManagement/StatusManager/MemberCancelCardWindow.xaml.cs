@@ -90,7 +90,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             {
                 string memberCode = m_currentMemberModel.v_no;
                 string memberCardNo = m_currentMemberModel.v_card_no;
-                bool lockIsOk = Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(memberCode, memberCardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.会员退卡);
+                bool lockIsOk = Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(memberCode, memberCardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Other);
                 if (!lockIsOk)
                 {
                     // Without the lock, the member is dropped, so the cancel and recharge buttons
@@ -226,7 +226,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             {
                 return;
             }
-            mem_data model = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNo(QuaviNex.Device.MwrfCard.vipCardID);
+            mem_data model = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNoModel(QuaviNex.Device.MwrfCard.vipCardID);
 
             if (model == null)
             {
@@ -239,7 +239,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 {
                     string memberCode = model.v_no;
                     string memberCardNo = model.v_card_no;
-                    bool lockIsOk = Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(memberCode, memberCardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.会员退卡);
+                    bool lockIsOk = Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(memberCode, memberCardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Other);
                     if (!lockIsOk)
                     {
                         model = null;
@@ -336,7 +336,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                     // The member lock is requested again just before anything is written. If it is
                     // refused, nothing is recorded and the card data already written stays as it
                     // is.
-                    bool lockIsOk = Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(memberCode, memberCardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.会员退卡);
+                    bool lockIsOk = Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(memberCode, memberCardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Other);
                     if (!lockIsOk)
                     {
                         return;
@@ -352,7 +352,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 {
                     // The amount is passed as a negative number, because it is money leaving the
                     // account.
-                    MemberManager.Instance.addMemberOperatorRecord(m_currentMemberModel, MemberProfileManager.MemberOperationType.Destroy, conn, -refundJinEre, zenrarenTextBoxExMemberNote.Text);
+                    MemberManager.Instance.addMemberOperatorRecord(m_currentMemberModel, MemberProfileManager.MemberOperationType.MemberOperationTypeCancelCard, conn, -refundJinEre, zenrarenTextBoxExMemberNote.Text);
                     conn.SaveChanges();
                 }
 
@@ -390,7 +390,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 recordModel.f_total_money = m_currentMemberModel.f_total_money;
                 recordModel.v_hy_lx_name = m_currentMemberModel.v_hy_lx_name;
                 recordModel.v_hy_lx_no = m_currentMemberModel.v_hy_lx_no;
-                recordModel.i_operation_type = (int)MemberProfileManager.MemberOperationType.Destroy;
+                recordModel.i_operation_type = (int)MemberProfileManager.MemberOperationType.MemberOperationTypeCancelCard;
                 recordModel.v_hy_name = m_currentMemberModel.v_name;
                 recordModel.v_card_no = m_currentMemberModel.v_card_no;
                 recordModel.i_pay_kind = SelectPaymentWay.i_payment_type;

@@ -78,17 +78,17 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
         {
             if (this.tzxTextBoxMemberCardNoNewCard.Text.Trim() == "")
             {
-                PopTipWindow.TopAlertMsg("请输入新的会员卡号！");
+                MessageBoxHelper.TopAlertMsg("请输入新的会员卡号！");
                 return;
             }
 
             // The new card number must not belong to any existing member. An empty entry is
             // rejected above.
-            GarviTro.mem_data model = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNo(this.tzxTextBoxMemberCardNoNewCard.Text.Trim());
+            GarviTro.mem_data model = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNoModel(this.tzxTextBoxMemberCardNoNewCard.Text.Trim());
 
             if (model != null)
             {
-                PopTipWindow.TopAlertMsg("新的会员卡号已经被其他会员使用，请重新输入！");
+                MessageBoxHelper.TopAlertMsg("新的会员卡号已经被其他会员使用，请重新输入！");
                 return;
             }
 
@@ -102,10 +102,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 
                 // An inlay number already bound to another card blocks the reissue and shows that
                 // card's number.
-                var cmodel = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLInlayCardNo(no);
+                var cmodel = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardInlayNo(no);
                 if (cmodel != null)
                 {
-                    PopTipWindow.TopAlertMsg("输入的刻号已使用，属于会员卡(" + cmodel.v_card_no + ")，请重新输入！");
+                    MessageBoxHelper.TopAlertMsg("输入的刻号已使用，属于会员卡(" + cmodel.v_card_no + ")，请重新输入！");
                     return;
                 }
             }
@@ -126,7 +126,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 bool iRet = VeltaVia.Modules.DeviceInterface.ICCardFunction.MakeICCard();
                 if (!iRet)
                 {
-                    PopTipWindow.TopAlertMsg("IC卡写卡失败，请重试！");
+                    MessageBoxHelper.TopAlertMsg("IC卡写卡失败，请重试！");
                     return;
                 }
             }
@@ -221,11 +221,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 
             // The operation record is written through its own context and committed by
             // SaveChanges.
-            using (GarviTro.tzx_vip_proEntitiesConn conn = new GarviTro.tzx_vip_proEntitiesConn())
+            using (GarviTro.zenraren_vip_proEntitiesConn conn = new GarviTro.zenraren_vip_proEntitiesConn())
             {
                 VeltaVia.Modules.MemberManager.MemberManager.Instance.addMemberOperatorRecord(
                     this.m_hyMemberInfo,
-                    GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.ReMakeCard,
+                    GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.MemberOperationTypeReMakeCard,
                     conn,
                     0,
                     "补卡作业", 0, 0, 0, 0);
@@ -233,7 +233,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 conn.SaveChanges();
             }
 
-            PopTipWindow.TopAlertMsg("会员补卡成功");
+            MessageBoxHelper.TopAlertMsg("会员补卡成功");
 
             this.m_hyMemberInfo.i_status = 0;
             GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.zlUpdate(this.m_hyMemberInfo);

@@ -100,7 +100,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 {
                     string memNo = m_currentMemberModel.v_no;
                     string memCardNo = m_currentMemberModel.v_card_no;
-                    bool islock = Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(memNo, memCardNo, QuaviNex.TzxMemLocalServiceProxy.EMemberStatus.冲红);
+                    bool islock = Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(memNo, memCardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.RedRecharge);
                     if (!islock)
                     {
                         return;
@@ -149,7 +149,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 tzxButtonExReadCard.IsEnabled = true;
                 return;
             }
-            mem_data tempMemberModel = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+            mem_data tempMemberModel = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
             if (tempMemberModel == null)
             {
 
@@ -168,7 +168,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 string memCardNo = tempMemberModel.v_card_no;
                 // The member is only adopted once the reversal status check passes. On failure,
                 // the previously shown member stays current.
-                bool islock = Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(memNo, memCardNo, QuaviNex.TzxMemLocalServiceProxy.EMemberStatus.冲红);
+                bool islock = Modules.ServiceManager.MemberLockManager.Instance.GetMemberStatus(memNo, memCardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.RedRecharge);
                 if (!islock)
                 {
                     return;
@@ -304,11 +304,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 
             ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdateBossMemberProfileMoney(MemReChargeRecord.pk);
 
-            using (var ctx = new tzx_vip_proEntitiesConn())
+            using (var ctx = new zenraren_vip_proEntitiesConn())
             {
                 // The total reversal is passed in both total positions, along with the negative
                 // paid and bonus parts, and 0 as the last argument.
-                MemberManager.Instance.addMemberOperatorRecord(m_currentMemberModel, MemberProfileManager.MemberOperationType.冲红, ctx,
+                MemberManager.Instance.addMemberOperatorRecord(m_currentMemberModel, MemberProfileManager.MemberOperationType.MemberOperationTypeRushRed, ctx,
                                 MemReChargeRecord.f_benci_money.Value,
                                  tzxTextBoxExMemberNote.Text,
                                  MemReChargeRecord.f_pay_money.Value, MemReChargeRecord.f_donate_money.Value,
@@ -345,7 +345,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                        , MemReChargeRecord.f_benci_money
                        , tzxTextBoxExMemberRushRedTime.Text
                        , MemReChargeRecord.f_total_money);
-            Modules.LogManager.SystemLogger.InsertLoggerToSystem(LogTypeConfig.MemberRedResource, logText, 0);
+            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.MemberRedResource, logText, 0);
             // Closing the window raises Closed, which releases the member lock.
             base.Close();
         }

@@ -121,7 +121,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             // The member name is read from the label, which stays empty when no member info was
             // passed in.
             string strText = string.Format("确定要将【{0}】会员状态设置为【{1}】吗?", labelMemberName.Content, m_strChangedStatus);
-            if (TipPromptBoxWindow.PopDialog(strText, "提示") == false)
+            if (MessageBoxHelper.PopDialog(strText, "提示") == false)
                 return;
 
             //保存备注

@@ -244,7 +244,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 zenrarenButtonExReadCard.IsEnabled = true;
                 return;
             }
-            mem_data temMemData = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+            mem_data temMemData = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
 
             // A member that fails the use-status check is not shown, and the current selection
             // stays as it is.
@@ -286,7 +286,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 
             if (zenrarenTextBoxExSearch.Text.Trim().Length == 0)
             {
-                PopTip.prompt.Show("请输入搜索条件！", PopTip.Tip.Warning);
+                MessageBoxHelper.ShowWarning("请输入搜索条件！");
                 return;
             }
             bool useWebSearch = false;
@@ -310,7 +310,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 
                 // The member must pass the lock check for the Operate status before being shown.
                 // If the check fails, the window keeps its previous member.
-                bool B = MemberLockManager.Instance.GetMemberStatus(MemberCode, MemberCardNumber, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Operate);
+                bool B = MemberLockManager.Instance.GetMemberStatus(MemberCode, MemberCardNumber, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Other);
                 if (!B) return;
             }
             // A null model here is passed on to the display method.
@@ -366,7 +366,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             }
             else
             {
-                PopTip.prompt.Show("向上级会员指纹未注册，请重新采集或联系管理员操作。", PopTip.Tip.Warning);
+                MessageBoxHelper.ShowWarning("向上级会员指纹未注册，请重新采集或联系管理员操作。");
             }
         }
 
@@ -385,9 +385,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
         private void FingerprintVerificationDeviceOpenFailCallbackUI(FingerprintDeviceOpenCode openCode)
         {
             // Only failed opens are reported, so a Success code raises no prompt.
-            if (openCode != FingerprintDeviceOpenCode.Success)
+            if (openCode != FingerprintDeviceOpenCode.DeviceOpenSuccess)
             {
-                ZenrarenDialog.PopTip.Show("向上级，指纹功能打开失败");
+                MessageBoxHelper.Show("向上级，指纹功能打开失败");
             }
         }
         #endregion
@@ -432,7 +432,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             zenrarenTextBoxExSearch.Visibility = Visibility.Visible;
 
             zenrarenTextBoxExSearch.Focus();
-            zenrarenTextBoxExSearch.Select();
+            zenrarenTextBoxExSearch.SelectAll();
 
             List<string> lFinger = MemberProfileManager.Instance.getFingerMemberFingerList();
             // The reader is started only when at least one member has a registered fingerprint.
@@ -476,7 +476,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
         {
             if (m_memData == null)
             {
-                PopTip.prompt.Show("当前会员为空,无法继续操作.", PopTip.Tip.Warning);
+                MessageBoxHelper.ShowWarning("当前会员为空,无法继续操作.");
                 return;
             }
 
@@ -516,11 +516,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
         {
             if (m_memData == null)
             {
-                PopTip.prompt.Show("当前会员为空,无法继续操作.", PopTip.Tip.Warning);
+                MessageBoxHelper.ShowWarning("当前会员为空,无法继续操作.");
             }
             else if (m_SelectItemInfo == null || m_SelectItemInfo.Count == 0)
             {
-                PopTip.prompt.Show("未选择需要充值的会员服务项目,操作失败.", PopTip.Tip.Warning);
+                MessageBoxHelper.ShowWarning("未选择需要充值的会员服务项目,操作失败.");
             }
             else if (m_memRechargeTimeRecordModel == null)
             {
@@ -540,7 +540,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                         // inside the transaction.
                         PrintManager.MemReChageTimePrint(JsonHelper.ToJson(rechargeTimeModel));
                     }
-                    PopTip.prompt.Show("减时成功", PopTip.Tip.Suc);
+                    MessageBoxHelper.ShowSuccess("减时成功");
 
                     //添加日志 {0}，操作员{1}，会员卡号{2}减时，减时后余额{3}
                     string strLog = string.Format("{0}，操作员{1}，会员卡号{2}减时，减时后余额{3}",
@@ -557,7 +557,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 else
                 {
 
-                    PopTip.prompt.Show("减时失败,请重新减时操作.", PopTip.Tip.Warning);
+                    MessageBoxHelper.ShowWarning("减时失败,请重新减时操作.");
 
                     //删除该充时记录
                     if (m_memRechargeTimeRecordModel.pk > 0)
@@ -583,7 +583,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             bool success = MemberManager.SelectWebMemberInfo(m_memData.v_card_no, 1, true);
             if (!success) return false;
 
-            m_memData = MemberProfileManager.Instance.getZLModelByCardNo(m_memData.v_card_no);
+            m_memData = MemberProfileManager.Instance.getZLModelByCardNoModel(m_memData.v_card_no);
 
             //会员退款为负数
             m_memRechargeTimeRecordModel.f_pay_money = -m_memRechargeTimeRecordModel.f_pay_money;
@@ -745,7 +745,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                         // The member operation record is passed the same context, so it is saved
                         // together with the other changes in this transaction.
                         MemberManager.Instance.addMemberOperatorRecord(m_memData,
-                            MemberProfileManager.MemberOperationType.MEM_FAN_SUAN,
+                            MemberProfileManager.MemberOperationType.MemberOperationTypeFCCTime,
                             dbContext,
                             0,
                             strDetail,
@@ -789,7 +789,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
         private bool ChangeToPayManager(decimal money)
         {
             bool isSuccess = true;
-            ZENRARENPayFormWindow view = ZenrarenPayManager.Instance.initZenrarenPayForm();
+            VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.TZXPayFormWindow view = VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayForm();
             if (view == null) return false;
             // The amount passed to the payment window is already negated.
             view.m_payMoney = money;

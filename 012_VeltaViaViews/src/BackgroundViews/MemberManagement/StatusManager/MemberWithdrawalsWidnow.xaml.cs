@@ -18,6 +18,7 @@ using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.PrintManagerHelper;
 using ElmeVia.Modules.SMSFunction;
 using ElmeVia.Modules.WebManager;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 {
@@ -97,7 +98,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                     var memberNo = m_currentMemberModel.v_no;
                     var cardNmubr = m_currentMemberModel.v_card_no;
                     var islocker = MemberLockManager.Instance.GetMemberStatus(memberNo, cardNmubr,
-                        EMemberStatus.更新会员);
+                        EMemberStatus.Other);
                     if (!islocker)
                     {
                         return;
@@ -182,7 +183,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 return;
             }
 
-            var memberModel = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+            var memberModel = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
             if (memberModel == null)
             {
                 MessageBoxHelper.Show("不存在该会员信息", "提示");
@@ -201,7 +202,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 var memberNo = memberModel.v_no;
                 var cardNmubr = memberModel.v_card_no;
                 var islocker = MemberLockManager.Instance.GetMemberStatus(memberNo, cardNmubr,
-                    EMemberStatus.更新会员);
+                    EMemberStatus.Other);
                 if (!islocker)
                 {
                     return;
@@ -360,10 +361,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 MemberProfileManager.Instance.hyCzjlAdd(m_czjl_model);
                 WebServiceManager.Instance.UpdateBossMemberProfileMoney(m_czjl_model.pk);
 
-                using (var db = new tzx_vip_proEntitiesConn())
+                using (var db = new zenraren_vip_proEntitiesConn())
                 {
                     MemberManager.Instance.addMemberOperatorRecord(m_currentMemberModel,
-                        MemberProfileManager.MemberOperationType.退款, db, m_czjl_model.f_benci_money.Value, tzxTextBoxExMemberNote.Text,
+                        MemberProfileManager.MemberOperationType.MemberOperationTypeRefund, db, m_czjl_model.f_benci_money.Value, tzxTextBoxExMemberNote.Text,
                         m_czjl_model.f_pay_money.Value, m_czjl_model.f_donate_money.Value, m_czjl_model.f_benci_money.Value, 0);
 
                     db.SaveChanges();

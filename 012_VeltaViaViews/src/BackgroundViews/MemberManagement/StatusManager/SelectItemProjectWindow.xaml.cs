@@ -16,6 +16,7 @@ using VeltaVia.Modules.LogManager;
 using System.Windows.Controls.Primitives;
 using FenteTia.Controls.RadioButtons;
 using FenteTia.Controls.TextBoxs;
+using VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 {
@@ -198,7 +199,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
         {
             if (string.IsNullOrEmpty(this.textMoney.Text.Trim()))
             {
-                MessageBoxWindows.ShowDialog("请输入充值金额！");
+                MessageBoxHelper.ShowDialog("请输入充值金额！");
                 return;
             }
             // Checks run in order: amount present, no ticked row with a zero count, no ticked row
@@ -208,14 +209,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             if (ServerDataLists.Where(c =>
              c.IsSelect == true && c.i_recharge_count == 0).ToList().Count > 0)
             {
-                MessageBoxWindows.ShowDialog("选中计次项庄次数不能为0");
+                MessageBoxHelper.ShowDialog("选中计次项庄次数不能为0");
                 return;
             }
 
             if (ServerDataLists.Where(c =>
                 c.IsSelect == true && c.i_recharge_count > c.i_total_time).ToList().Count > 0)
             {
-                MessageBoxWindows.ShowDialog("选中计次项庄次数大于存储次数");
+                MessageBoxHelper.ShowDialog("选中计次项庄次数大于存储次数");
                 return;
             }
             //选中的数据
@@ -223,13 +224,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
 
             if (m_SelectItemInfo.Count == 0)
             {
-                MessageBoxWindows.ShowDialog("至少选中一项存储项");
+                MessageBoxHelper.ShowDialog("至少选中一项存储项");
                 return;
             }
 
             if (this.SelectPaymentWay == null)
             {
-                MessageBoxWindows.ShowDialog("请选择支付方式！");
+                MessageBoxHelper.ShowDialog("请选择支付方式！");
                 return;
             }
 

@@ -230,7 +230,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                         {
                             // Status actions record zero amounts, with only the remark entered in
                             // the dispose window.
-                            MemberManager.Instance.addMemberOperatorRecord(member, MemberProfileManager.MemberOperationType.Freeze, context, 0m, disposeWindow.m_strAdditionalRemark, 0m, 0m, 0m, 0m);
+                            MemberManager.Instance.addMemberOperatorRecord(member, MemberProfileManager.MemberOperationType.MemberOperationTypeStop, context, 0m, disposeWindow.m_strAdditionalRemark, 0m, 0m, 0m, 0m);
                             context.SaveChanges();
                         }
                         BtnRefresh_Click(null, null);
@@ -283,7 +283,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                         WebServiceManager.Instance.UpdateBossWebMemberInfo(member.v_card_no);
                         using (GarviTro.zenraren_vip_proEntitiesConn context = new GarviTro.zenraren_vip_proEntitiesConn())
                         {
-                            MemberManager.Instance.addMemberOperatorRecord(member, MemberProfileManager.MemberOperationType.ReportLoss, context, 0m, disposeWindow.m_strAdditionalRemark, 0m, 0m, 0m, 0m);
+                            MemberManager.Instance.addMemberOperatorRecord(member, MemberProfileManager.MemberOperationType.MemberOperationTypeLoss, context, 0m, disposeWindow.m_strAdditionalRemark, 0m, 0m, 0m, 0m);
                             context.SaveChanges();
                         }
                         BtnRefresh_Click(null, null);
@@ -347,7 +347,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                         WebServiceManager.Instance.UpdateBossWebMemberInfo(member.v_card_no);
                         using (GarviTro.zenraren_vip_proEntitiesConn context = new GarviTro.zenraren_vip_proEntitiesConn())
                         {
-                            MemberManager.Instance.addMemberOperatorRecord(member, MemberProfileManager.MemberOperationType.Void, context, 0m, disposeWindow.m_strAdditionalRemark, 0m, 0m, 0m, 0m);
+                            MemberManager.Instance.addMemberOperatorRecord(member, MemberProfileManager.MemberOperationType.MemberOperationTypeInvalid, context, 0m, disposeWindow.m_strAdditionalRemark, 0m, 0m, 0m, 0m);
                             context.SaveChanges();
                         }
                         BtnRefresh_Click(null, null);
@@ -404,7 +404,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                         WebServiceManager.Instance.UpdateBossWebMemberInfo(member.v_card_no);
                         using (GarviTro.zenraren_vip_proEntitiesConn context = new GarviTro.zenraren_vip_proEntitiesConn())
                         {
-                            MemberManager.Instance.addMemberOperatorRecord(member, MemberProfileManager.MemberOperationType.Normal, context, 0m, disposeWindow.m_strAdditionalRemark, 0m, 0m, 0m, 0m);
+                            MemberManager.Instance.addMemberOperatorRecord(member, MemberProfileManager.MemberOperationType.MemberOperationTypeNormal, context, 0m, disposeWindow.m_strAdditionalRemark, 0m, 0m, 0m, 0m);
                             context.SaveChanges();
                         }
                         BtnRefresh_Click(null, null);
@@ -469,7 +469,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                         // The refund goes ahead only if the member could be locked for Refund; on
                         // any later early return the lock stays until the next action or window
                         // close.
-                        bool isLocked = MemberLockManager.Instance.GetMemberStatus(member.v_no, member.v_card_no, EMemberStatus.Refund);
+                        bool isLocked = MemberLockManager.Instance.GetMemberStatus(member.v_no, member.v_card_no, EMemberStatus.Other);
                         if (!isLocked)
                         {
                             return;
@@ -543,7 +543,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                         WebServiceManager.Instance.UpdateBossMemberProfileMoney(record.pk);
                         using (GarviTro.zenraren_vip_proEntitiesConn context = new GarviTro.zenraren_vip_proEntitiesConn())
                         {
-                            MemberManager.Instance.addMemberOperatorRecord(member, MemberProfileManager.MemberOperationType.Refund, context, record.f_benci_money.Value, "会员退款", record.f_pay_money.Value, record.f_donate_money.Value, record.f_benci_money.Value, 0m);
+                            MemberManager.Instance.addMemberOperatorRecord(member, MemberProfileManager.MemberOperationType.MemberOperationTypeRefund, context, record.f_benci_money.Value, "会员退款", record.f_pay_money.Value, record.f_donate_money.Value, record.f_benci_money.Value, 0m);
                             context.SaveChanges();
                         }
                         // The receipt gets the refund after any card-fee deduction, not the zeroed
@@ -635,7 +635,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 }
                 if (member != null)
                 {
-                    bool isLocked = MemberLockManager.Instance.GetMemberStatus(member.v_no, member.v_card_no, EMemberStatus.CancelCard);
+                    bool isLocked = MemberLockManager.Instance.GetMemberStatus(member.v_no, member.v_card_no, EMemberStatus.Other);
                     if (!isLocked)
                     {
                         return;
@@ -875,7 +875,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                         WebServiceManager.Instance.UpdateBossWebMemberInfo(member.v_card_no);
                         using (GarviTro.zenraren_vip_proEntitiesConn context = new GarviTro.zenraren_vip_proEntitiesConn())
                         {
-                            MemberManager.Instance.addMemberOperatorRecord(member, MemberProfileManager.MemberOperationType.Pause, context, 0m, disposeWindow.m_strAdditionalRemark, 0m, 0m, 0m, 0m);
+                            MemberManager.Instance.addMemberOperatorRecord(member, MemberProfileManager.MemberOperationType.MemberOperationTypePause, context, 0m, disposeWindow.m_strAdditionalRemark, 0m, 0m, 0m, 0m);
                             context.SaveChanges();
                         }
                         BtnRefresh_Click(null, null);

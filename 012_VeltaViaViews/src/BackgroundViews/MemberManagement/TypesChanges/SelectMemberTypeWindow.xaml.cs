@@ -61,7 +61,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.TypesChanges
             // while the grid is changing.
             if (this.DataGridMemType.SelectedItems.Count == 0 || this.DataGridMemType.SelectedItem == null)
             {
-                HHMessageBox.ShowMessageBoxWarring("请选择会员类型！", "会员类型转换");
+                MessageBoxHelper.ShowMessageBoxWarring("请选择会员类型！", "会员类型转换");
                 return;
             }
             mem_type memType = this.DataGridMemType.SelectedItem as mem_type;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using MessageTips = VeltaVia.Modules.Common.MessageTips;
-using StringTable = VeltaVia.Modules.Common.StringTable;
 using System.Windows.Controls;
 using System.Windows.Input;
 
@@ -134,7 +132,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.TypesChanges
 
             // The card is looked up in the local database after SelectWebMemberInfo has had the
             // chance to refresh it from the server.
-            GarviTro.mem_data qModel = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNo(QuaviNex.Device.MwrfCard.vipCardID);
+            GarviTro.mem_data qModel = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNoModel(QuaviNex.Device.MwrfCard.vipCardID);
 
             memSearchInfoToModel(qModel);
         }
@@ -146,7 +144,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.TypesChanges
         {
             if (null == _vipCardModel)
             {
-                MessageTips.ShowWarning(StringTable.Get(270940), StringTable.Get(2122));
+                MessageBoxHelper.ShowWarning(StringTable.Get(270940), StringTable.Get(2122));
                 return;
             }
             // IsWebMemberInfo receives the model by ref and can replace it, so the checks below
@@ -156,7 +154,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.TypesChanges
 
             if (!(this.zenrarenTextBoxExChangedMemberNo.Text != null && this.zenrarenTextBoxExChangedMemberNo.Text.Length > 0 && this.zenrarenTextBoxExChangedMemberType.Text != null && this.zenrarenTextBoxExChangedMemberType.Text.Length > 0))
             {
-                MessageTips.ShowTip(StringTable.Get(270996), StringTable.Get(2122));
+                MessageBoxHelper.ShowTip(StringTable.Get(270996), StringTable.Get(2122));
                 return;
             }
             // The confirm-and-write path runs only when both the new number and the new name
@@ -166,7 +164,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.TypesChanges
             {
                 //弹出提示框
                 string sigContent = string.Format(StringTable.Get(271042), _vipCardModel.v_hy_lx_name, this.zenrarenTextBoxExChangedMemberType.Text);
-                if (!MessageTips.ShowConfirm(sigContent, StringTable.Get(2122)))
+                if (!MessageBoxHelper.ShowConfirm(sigContent, StringTable.Get(2122)))
                 {
                     return;
                 }
@@ -223,7 +221,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.TypesChanges
                             // already overwritten in memory.
                             if (!ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdateMemberProfileType(_vipCardModel.v_no, _vipCardModel.v_hy_lx_no, ref strMessage))
                             {
-                                MessageTips.ShowTip(strMessage, StringTable.Get(2122));
+                                MessageBoxHelper.ShowTip(strMessage, StringTable.Get(2122));
                                 return;
                             }
                         }
@@ -246,7 +244,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.TypesChanges
                         typeAlteration.t_time = DateTime.Now;
                         GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.hyLxbgAdd(typeAlteration);
 
-                        MessageTips.ShowTip(StringTable.Get(271100), StringTable.Get(2122));
+                        MessageBoxHelper.ShowTip(StringTable.Get(271100), StringTable.Get(2122));
                         //write log
                         string strSystemLog = string.Format(StringTable.Get(271120), VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, _vipCardModel.v_no, this.zenrarenTextBoxExChangedMemberType.Text);
                         VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(StringTable.Get(270720), strSystemLog, 0);
@@ -299,7 +297,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.TypesChanges
             this.labelXSearchDescribe.Visibility = Visibility.Visible;
             this.zenrarenTextBoxExSearch.Visibility = Visibility.Visible;
             this.zenrarenTextBoxExSearch.Focus();
-            zenrarenTextBoxExSearch.Select();
+            zenrarenTextBoxExSearch.SelectAll();
 
             clearmembersearchinfo();
         }
@@ -311,7 +309,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.TypesChanges
             this.labelXSearchDescribe.Visibility = Visibility.Visible;
             this.zenrarenTextBoxExSearch.Visibility = Visibility.Visible;
             this.zenrarenTextBoxExSearch.Focus();
-            this.zenrarenTextBoxExSearch.Select();
+            this.zenrarenTextBoxExSearch.SelectAll();
             clearmembersearchinfo();
 
             //读取指纹信息
@@ -330,7 +328,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.TypesChanges
         {
             if (this.zenrarenTextBoxExSearch.Text.Trim().Length == 0)
             {
-                MessageTips.ShowWarning(StringTable.Get(75826), StringTable.Get(2122));
+                MessageBoxHelper.ShowWarning(StringTable.Get(75826), StringTable.Get(2122));
             }
             else
             {
@@ -397,7 +395,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.TypesChanges
             }
             else
             {
-                MessageTips.ShowWarning(StringTable.Get(263016), StringTable.Get(2122));
+                MessageBoxHelper.ShowWarning(StringTable.Get(263016), StringTable.Get(2122));
             }
         }
 
@@ -416,11 +414,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.TypesChanges
         {
             switch (openCode)
             {
-                case VeltaVia.Modules.DeviceInterface.FingerReaderManager.FingerprintDeviceOpenCode.Successful:
+                case VeltaVia.Modules.DeviceInterface.FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess:
                     break;
                 default:
                     //提示指纹仪打开失败
-                    MessageTips.ShowError(StringTable.Get(73288));
+                    MessageBoxHelper.ShowError(StringTable.Get(73288));
                     break;
             }
         }
@@ -454,11 +452,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.TypesChanges
             // they leave any previously loaded member in place.
             if (null==model||model.i_delete.GetValueOrDefault()==1)
             {
-                MessageTips.ShowWarning(StringTable.Get(271218), StringTable.Get(2122));
+                MessageBoxHelper.ShowWarning(StringTable.Get(271218), StringTable.Get(2122));
             }
             else if (model.i_web_shop.GetValueOrDefault() == 1)
             {
-                MessageTips.ShowWarning(StringTable.Get(271248), StringTable.Get(2122));
+                MessageBoxHelper.ShowWarning(StringTable.Get(271248), StringTable.Get(2122));
             }
             else
             {

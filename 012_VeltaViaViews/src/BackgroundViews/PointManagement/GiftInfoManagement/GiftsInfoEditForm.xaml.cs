@@ -90,12 +90,12 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.GiftInfoManagement
             // saved.
             if (string.IsNullOrEmpty(textboxName.Text.Trim()))
             {
-                WindowsMessageBox.Show(Application.Current.Resources["GiftsInfoEditFormNameMsg"].ToString());
+                MessageBoxHelper.Show(Application.Current.Resources["GiftsInfoEditFormNameMsg"].ToString());
                 return;
             }
             if (string.IsNullOrEmpty(textboxIntegral.Text.Trim()))
             {
-                WindowsMessageBox.Show(Application.Current.Resources["GiftsInfoEditFormIntegralMsg"].ToString());
+                MessageBoxHelper.Show(Application.Current.Resources["GiftsInfoEditFormIntegralMsg"].ToString());
                 return;
             }
 
@@ -126,7 +126,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.GiftInfoManagement
                 isSucceed = IntegralManager.Instance.AddIntegralGifts(gModel);
                 if (isSucceed)
                 {
-                    WindowsMessageBox.Show(Application.Current.Resources["GiftsInfoEditFormAddSucceedMsg"].ToString());
+                    MessageBoxHelper.Show(Application.Current.Resources["GiftsInfoEditFormAddSucceedMsg"].ToString());
                     //文字说明
                     //登录账号/姓名 新增礼品 礼品编号和名称；   
                     string strLogCenter = string.Format(Application.Current.Resources["GiftsInfoEditFormAddSucceedLog"].ToString(), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, gModel.v_no, gModel.v_name);
@@ -140,7 +140,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.GiftInfoManagement
                 }
                 else
                 {
-                    WindowsMessageBox.Show(Application.Current.Resources["GiftsInfoEditFormAddFailedMsg"].ToString());
+                    MessageBoxHelper.Show(Application.Current.Resources["GiftsInfoEditFormAddFailedMsg"].ToString());
                 }
             }
 
@@ -149,7 +149,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.GiftInfoManagement
                 isSucceed = IntegralManager.Instance.UpdateIntegralGifts(gModel);
                 if (isSucceed)
                 {
-                    WindowsMessageBox.Show(Application.Current.Resources["UpdateSucceedPromptsInformation"].ToString());
+                    MessageBoxHelper.Show(Application.Current.Resources["UpdateSucceedPromptsInformation"].ToString());
                     // 记录数据操作日志
                     string strLogCenter = string.Format(Application.Current.Resources["GiftsInfoEditFormUpdateSucceedLog"].ToString(), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, old_giftName, textboxName.Text, old_jifen, textboxIntegral.InputValue);
                     //记录日志数据
@@ -160,7 +160,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.GiftInfoManagement
                 }
                 else
                 {
-                    WindowsMessageBox.Show(Application.Current.Resources["UpdateFailedPromptsInformation"].ToString());
+                    MessageBoxHelper.Show(Application.Current.Resources["UpdateFailedPromptsInformation"].ToString());
                 }
             }
         }

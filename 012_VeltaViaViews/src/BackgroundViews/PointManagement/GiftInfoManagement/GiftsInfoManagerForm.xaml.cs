@@ -113,7 +113,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.GiftInfoManagement
         {
             if (SelecedGiftsData == null)
             {
-                WindowsMessageBox.Show(Application.Current.Resources["GiftsInfoManagerUpdateselectederror"].ToString());
+                MessageBoxHelper.Show(Application.Current.Resources["GiftsInfoManagerUpdateselectederror"].ToString());
                 return;
             }
 
@@ -129,11 +129,11 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.GiftInfoManagement
         {
             if (SelecedGiftsData == null)
             {
-                WindowsMessageBox.Show(Application.Current.Resources["GiftsInfoManagerDeleteselectederror"].ToString());
+                MessageBoxHelper.Show(Application.Current.Resources["GiftsInfoManagerDeleteselectederror"].ToString());
                 return;
             }
 
-            var azsResult = WindowsMessageBox.Show(Application.Current.Resources["DeletePromptsInformation"].ToString(), PromptBoxButton.OKCancel);
+            var azsResult = MessageBoxHelper.ShowAsk(Application.Current.Resources["DeletePromptsInformation"].ToString());
             if (azsResult)
             {
                 // The gift is fetched again by primary key, so a row already deleted elsewhere
@@ -148,7 +148,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.GiftInfoManagement
                 if (azsResult)
                 {
                     // 删除成功
-                    WindowsMessageBox.Show(Application.Current.Resources["DeleteSucceedPromptsInformation"].ToString());
+                    MessageBoxHelper.Show(Application.Current.Resources["DeleteSucceedPromptsInformation"].ToString());
                     // 插入日志
                     string stagLogCenter = string.Format(Application.Current.Resources["GiftsInfoManagerDeleteLog"].ToString(), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, giftProduct.v_no, giftProduct.v_name);
                     SystemLogger.InsertLoggerToSystem(Application.Current.Resources["VipPointLogTitle"].ToString(), stagLogCenter, 0);
@@ -156,7 +156,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.GiftInfoManagement
                 }
                 else
                 {
-                    WindowsMessageBox.Show(Application.Current.Resources["DeleteFailedPromptsInformation"].ToString());
+                    MessageBoxHelper.Show(Application.Current.Resources["DeleteFailedPromptsInformation"].ToString());
                     return;
                 }
             }

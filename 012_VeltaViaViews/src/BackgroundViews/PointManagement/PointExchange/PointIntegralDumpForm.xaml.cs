@@ -115,7 +115,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             this.labelXSearchDescribe.Visibility = System.Windows.Visibility.Visible;
             this.zenrarenTextBoxExSearch.Visibility = System.Windows.Visibility.Visible;
             this.zenrarenTextBoxExSearch.Focus();
-            this.zenrarenTextBoxExSearch.Select();
+            this.zenrarenTextBoxExSearch.SelectAll();
             ClearMemberInfo();
         }
         /// <summary>
@@ -127,7 +127,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             this.labelXSearchDescribe.Visibility = System.Windows.Visibility.Visible;
             this.zenrarenTextBoxExSearch.Visibility = System.Windows.Visibility.Visible;
             this.zenrarenTextBoxExSearch.Focus();
-            this.zenrarenTextBoxExSearch.Select();
+            this.zenrarenTextBoxExSearch.SelectAll();
             ClearMemberInfo();
 
             //得到要进行匹配的库中的所有指纹
@@ -155,7 +155,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             MemberLockManager.Instance.UnLockMemeber();
             if (this.zenrarenTextBoxExSearch.Text.Trim().Length == 0)
             {
-                SystemMessageManager.ShowMessageBox("请输入查询值", "提示");
+                MessageBoxHelper.ShowMessageBox("请输入查询值", "提示");
                 return;
             }
             Boolean bCanLockOrUnLock = false;
@@ -180,7 +180,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
 
                 // Only a found member is checked against the lock service for a points-deduction
                 // operation. A null result still goes on to setMemberInfo.
-                Boolean bCanContinue = MemberLockManager.Instance.GetMemberStatus(strMemberNo, strJingBanRen, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.消积分操作);
+                Boolean bCanContinue = MemberLockManager.Instance.GetMemberStatus(strMemberNo, strJingBanRen, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Other);
                 if (!bCanContinue)
                 {
                     return;
@@ -237,7 +237,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             //指纹识别失败
             else
             {
-                SystemMessageManager.ShowMessageBox("未找到匹配的指纹会员", "提示");
+                MessageBoxHelper.ShowMessageBox("未找到匹配的指纹会员", "提示");
             }
         }
 
@@ -257,9 +257,9 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
         /// <param name="openCode"></param>
         private void FingerprintOpenDeviceCallBackFunc01(FingerReaderManager.FingerprintDeviceOpenCode openCode)
         {
-            if (openCode != FingerReaderManager.FingerprintDeviceOpenCode.成功)
+            if (openCode != FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess)
             {
-                SystemMessageManager.ShowMessageBox("指纹仪打开失败，请连接指纹仪");
+                MessageBoxHelper.ShowMessageBox("指纹仪打开失败，请连接指纹仪");
             }
         }
         #endregion
@@ -316,7 +316,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
 
             if (null == lxModel)
             {
-                SystemMessageManager.ShowMessageBox("抱歉,没有找到会员类型表，请确认会员类型表是否已经被删除", "提示");
+                MessageBoxHelper.ShowMessageBox("抱歉,没有找到会员类型表，请确认会员类型表是否已经被删除", "提示");
                 return;
             }
             // The member is stored only after its type is found, so the save step can rely on
@@ -350,7 +350,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
                 return;
             }
             //IC卡查询会员
-            mem_data oMemData = MemberProfileManager.Instance.getZLModelByCardNo(QuaviNex.Device.MwrfCard.vipCardID);
+            mem_data oMemData = MemberProfileManager.Instance.getZLModelByCardNoModel(QuaviNex.Device.MwrfCard.vipCardID);
             setMemberInfo(oMemData);
         }
         /// <summary>
@@ -360,18 +360,18 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
         {
             if (null == m_modelMemberInfo)
             {
-                SystemMessageManager.ShowMessageBox("请先选择会员", "提示");
+                MessageBoxHelper.ShowMessageBox("请先选择会员", "提示");
                 return;
             }
             // The amount must be more than 0 and no more than the current point total.
             if (this.zenrarenDecimalTextBoxUsePointValue.InputValue <= 0)
             {
-                SystemMessageManager.ShowMessageBox("兑换积分数额必须是大于0的数", "提示");
+                MessageBoxHelper.ShowMessageBox("兑换积分数额必须是大于0的数", "提示");
                 return;
             }
             if (this.zenrarenDecimalTextBoxUsePointValue.InputValue > m_modelMemberInfo.f_total_jifen)
             {
-                SystemMessageManager.ShowMessageBox("可用积分值不足，请重新输入", "提示");
+                MessageBoxHelper.ShowMessageBox("可用积分值不足，请重新输入", "提示");
                 return;
             }
             mem_type lxModel = MemberProfileManager.Instance.getLxModel(m_modelMemberInfo.v_hy_lx_no);
@@ -391,7 +391,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             integralModel.v_hy_no = m_modelMemberInfo.v_no;
             integralModel.v_operator_name = PublicVariables.CurrentUser.v_name;
             integralModel.i_operator_pk = PublicVariables.CurrentUser.pk;
-            integralModel.i_kind = (int)IntegralManager.IntegralType.倾倒;
+            integralModel.i_kind = 7; // 积分倾倒：积分转余额（积分兑换类 6 礼品、7 倾倒、10 代金券）
             integralModel.f_value = -this.zenrarenDecimalTextBoxUsePointValue.InputValue;
             // Points per unit of money come from the member type's f_jf_zcz; a rate of 0 gives no
             // money rather than dividing by zero. Example: 500 points at a rate of 100 give 5 in
@@ -423,7 +423,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
                 //更新WEB
                 ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdateBossMemberIntegral(integralModel.pk);
 
-                SystemMessageManager.ShowMessageBox("积分倾倒成功", "提示");
+                MessageBoxHelper.ShowMessageBox("积分倾倒成功", "提示");
 
                 //记录日志信息(操作日志)
                 String strLogString = String.Format("操作员：{0};操作员工号：{1};对会员卡号为：{2}的会员进行了倾倒积分,操作积分{3},", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, integralModel.v_card_no, this.zenrarenTextBoxExSrcPointSum.Text);
@@ -431,7 +431,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             }
             else
             {
-                SystemMessageManager.ShowMessageBox("积分倾倒失败", "提示");
+                MessageBoxHelper.ShowMessageBox("积分倾倒失败", "提示");
                 return;
             }
 
@@ -442,13 +442,13 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             if (this.zenrarenCheckBoxPrintVoucher.IsChecked == true)
             {
                 Dictionary<string, object> tagObject = new Dictionary<string, object>();
-                tagObject.Add("printModel", integralModel);
-                tagObject.Add("mem_data", m_modelMemberInfo);
+                tagObject.Add("jfModel", integralModel);
+                tagObject.Add("m_modelMemberInfo", m_modelMemberInfo);
                 // The voucher gets both the points record and the updated member, serialised
                 // together under the keys "printModel" and "mem_data".
                 PrintManager.MemberIntegralOperationPrint(JsonHelper.ToJson(tagObject));
             }
-            SystemMessageManager.ShowInfoMessageBox(String.Format("倾倒积分成功\r\n倾倒积分值：{0}\r\n转入的金额为：{1}的余额", integralModel.f_value, integralModel.f_exchange_money), "提示");
+            MessageBoxHelper.ShowInfoMessageBox(String.Format("倾倒积分成功\r\n倾倒积分值：{0}\r\n转入的金额为：{1}的余额", integralModel.f_value, integralModel.f_exchange_money), "提示");
             //记录会员积分操作日志
             string strlog = String.Format("操作员： {0} ； 工号： {1} ； 对会员： {4} ； 卡号： {5} 进行积分倾倒操作，倾倒积分值： {2} ； 转入金额为： {3} 的余额；", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, integralModel.f_value, integralModel.f_exchange_money, integralModel.v_hy_name, integralModel.v_hy_no);
 
@@ -492,7 +492,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
                 rechargeModel.i_jb_pk = PublicVariables.CurrentShiftModel.pk;
                 rechargeModel.v_jb_name = PublicVariables.CurrentShiftModel.v_jiaoban_name;
             }
-            rechargeModel.i_operation_type = (int)MemberManager.MemberOperationType.积分倾倒;
+            rechargeModel.i_operation_type = (int)MemberProfileManager.MemberOperationType.MemberOperationTypeJFDH;
 
             MemberProfileManager.Instance.hyCzjlAdd(rechargeModel);
 
@@ -504,7 +504,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
                 // This uses .Value on the nullable money fields; both were set from
                 // f_exchange_money a few lines above. The operation record is kept only by the
                 // SaveChanges that follows.
-                VeltaVia.Modules.MemberManager.MemberManager.Instance.addMemberOperatorRecord(m_modelMemberInfo, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.积分倾倒, oDBConnection, rechargeModel.f_benci_money.Value, "积分倾倒", 0, rechargeModel.f_donate_money.Value, rechargeModel.f_benci_money.Value, 0);
+                VeltaVia.Modules.MemberManager.MemberManager.Instance.addMemberOperatorRecord(m_modelMemberInfo, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.MemberOperationTypeJFDH, oDBConnection, rechargeModel.f_benci_money.Value, "积分倾倒", 0, rechargeModel.f_donate_money.Value, rechargeModel.f_benci_money.Value, 0);
                 oDBConnection.SaveChanges();
             }
 

@@ -137,7 +137,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             labelXSearchDescribe.Visibility = Visibility.Visible;
             tzxTextBoxExSearch.Visibility = Visibility.Visible;
             tzxTextBoxExSearch.Focus();
-            tzxTextBoxExSearch.Select();
+            tzxTextBoxExSearch.SelectAll();
             InitCouponGift();
         }
 
@@ -148,7 +148,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             labelXSearchDescribe.Visibility = Visibility.Visible;
             tzxTextBoxExSearch.Visibility = Visibility.Visible;
             tzxTextBoxExSearch.Focus();
-            tzxTextBoxExSearch.Select();
+            tzxTextBoxExSearch.SelectAll();
             InitCouponGift();
 
             List<string> fingerIdentifyFeatureDataList = MemberProfileManager.Instance.getFingerMemberFingerList();
@@ -172,7 +172,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             MemberLockManager.Instance.UnLockMemeber();
             if (tzxTextBoxExSearch.Text.Trim().Length == 0)
             {
-                TzxMessageBox.TzxInformation("请输入条码查询内容!", "警告");
+                MessageBoxHelper.TzxInformation("请输入条码查询内容!", "警告");
                 return;
             }
 
@@ -193,7 +193,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
                 string cardNo = memberModel.v_card_no;
                 // The member is locked for coupon operation; when the lock is refused the search
                 // stops and the fields keep what they showed before.
-                bool bStatu = MemberLockManager.Instance.GetMemberStatus(memberNo, cardNo, QuaviNex.TzxMemLocalServiceProxy.EMemberStatus.OperationCoupon);
+                bool bStatu = MemberLockManager.Instance.GetMemberStatus(memberNo, cardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Other);
                 if (!bStatu)
                 {
                     return;
@@ -220,7 +220,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
                         {   //若是回执结果成功保存成功则查询会员信息
                             // The member is refreshed from the web service and reloaded by pk, so
                             // the local copy is current before points are shown.
-                            if (!MemberManager.SelectWebMemberInfo(memberModel.v_card_no, (int)QuaviNex.TzxMemLocalServiceProxy.ESelectMemberType.HAND_READ_REGISTE, true))
+                            if (!MemberManager.SelectWebMemberInfo(memberModel.v_card_no, (int)MemberManager.ConditionalSale.cardNo, true))
                             {
                                 return;
                             }
@@ -234,7 +234,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
                 }
                 else
                 {
-                    TzxMessageBox.TzxInformation("指纹验证未通过!", "警告");
+                    MessageBoxHelper.TzxInformation("指纹验证未通过!", "警告");
                 }
             }), new object[] { bVerificationSuccess , strIdentifyFingerprintBase64, nIdentifyScore });
         }
@@ -243,9 +243,9 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
         {
             this.Dispatcher.Invoke(new FingerprintDeviceOpenDelegate(delegate (FingerReaderManager.FingerprintDeviceOpenCode e)
             {
-                if (e != FingerReaderManager.FingerprintDeviceOpenCode.Success)
+                if (e != FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess)
                 {
-                    TzxMessageBox.TzxInformation("指纹设备初始化失败，请更换键盘接口!");
+                    MessageBoxHelper.TzxInformation("指纹设备初始化失败，请更换键盘接口!");
                 }
             }), new object[] { openCode });
         }
@@ -286,7 +286,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             mem_type m_modelMemberLx = MemberProfileManager.Instance.getLxModel(memberModel.v_hy_lx_no);
             if (null == m_modelMemberLx)
             {
-                TzxMessageBox.TzxInformation("未分配会员类型!", "警告");
+                MessageBoxHelper.TzxInformation("未分配会员类型!", "警告");
                 return;
             }
             m_modelMemberInfo = memberModel;
@@ -311,12 +311,12 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
         {
             if (m_modelMemberInfo == null)
             {
-                TzxMessageBox.TzxInformation("请先查询会员信息", "警告");
+                MessageBoxHelper.TzxInformation("请先查询会员信息", "警告");
                 return;
             }
             if (this.comboBoxGifts.SelectedIndex == -1)
             {
-                TzxMessageBox.TzxInformation("请选择兑换券", "警告");
+                MessageBoxHelper.TzxInformation("请选择兑换券", "警告");
                 return;
             }
 
@@ -324,13 +324,13 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             // without parsing.
             if (this.tzxDecimalTextBoxDestPointValue.InputValue != "0" && this.tzxDecimalTextBoxDestPointValue.InputValue.ConvertStringToDecimal() < 0)
             {
-                TzxMessageBox.TzxInformation("当前剩余积分少于零，不能进行积分兑换优惠券操作!", "警告");
+                MessageBoxHelper.TzxInformation("当前剩余积分少于零，不能进行积分兑换优惠券操作!", "警告");
                 return;
             }
             // A zero count would log a zero-point change and grant nothing, so it is refused.
             if (this.tzxDecimalTextBoxUsePointValue.InputValue == 0)
             {
-                TzxMessageBox.TzxWarningInformation("本次兑换积分为零，不能进行积分兑换优惠券操作!", "警告");
+                MessageBoxHelper.TzxWarningInformation("本次兑换积分为零，不能进行积分兑换优惠券操作!", "警告");
                 return;
             }
             //会员积分操作
@@ -365,7 +365,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
                 // The upload reads memIntegral.pk after hyJfAdd, so it relies on that call having
                 // filled in the key of the saved row.
                 WebServiceManager.Instance.UpdateBossMemberIntegral(memIntegral.pk);
-                TzxMessageBox.TzxInformation("会员积分数据保存成功！", "警告");
+                MessageBoxHelper.TzxInformation("会员积分数据保存成功！", "警告");
                 string logContentDesc = string.Format("操作员：{0};{1} {2}: {3}; 卡号:{4};  会员姓名:{5}; 数额:{6};",
                     PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, memIntegral.v_djj_name,
                     memIntegral.v_djj_no, memIntegral.v_card_no, memIntegral.v_hy_name, memIntegral.i_djj_amount);
@@ -375,11 +375,11 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             {
                 if (WebServiceManager.Instance.isAllowUpload())
                 {
-                    TzxMessageBox.TzxInformation("会员兑换券操作失败！", "警告");
+                    MessageBoxHelper.TzxInformation("会员兑换券操作失败！", "警告");
                 }
                 else
                 {
-                    TzxMessageBox.TzxInformation("会员兑换券操作失败！没有找到上传Boss服务", "警告");
+                    MessageBoxHelper.TzxInformation("会员兑换券操作失败！没有找到上传Boss服务", "警告");
                 }               
                 return;
             }
@@ -403,7 +403,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             // here returns with the deduction kept.
             if (!MemberManager.IsUpdateMemberProfileCoupon(m_modelMemberInfo, memDiscountCouponlist, 0))
             {
-                TzxMessageBox.TzxInformation("会员兑换券操作失败！没有找到上传Boss服务", "警告");
+                MessageBoxHelper.TzxInformation("会员兑换券操作失败！没有找到上传Boss服务", "警告");
                 return;
             }
             // One row per voucher kind and card: if a row exists its amount is increased,
@@ -451,8 +451,8 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             if (this.tzxCheckBoxPrintVoucher.IsChecked == true)
             {
                 Dictionary<string, object> dic = new Dictionary<string, object>();
-                dic.Add(GlobalConstants.INTEGRAL_FILED_VALUE, memIntegral);
-                dic.Add(GlobalConstants.MEMBER_FILED_VALUE, m_modelMemberInfo);
+                dic.Add("jfModel", memIntegral);
+                dic.Add("m_modelMemberInfo", m_modelMemberInfo);
                 PrintManager.MemberIntegralOperationPrint(QuaviNex.Common.JsonHelper.ToJson(dic));
             }
 
@@ -470,11 +470,11 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             if (!bReadSuccess) return;
 
            
-            if (!MemberManager.SelectWebMemberInfo(MwrfCard.vipCardID,(int)QuaviNex.TzxMemLocalServiceProxy.ESelectMemberType.HAND_READ_REGISTE, true))
+            if (!MemberManager.SelectWebMemberInfo(MwrfCard.vipCardID,(int)MemberManager.ConditionalSale.cardNo, true))
             {
                 return;
             }
-            mem_data memberModel = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+            mem_data memberModel = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
             ReadCardSuccess(memberModel);
         }
 

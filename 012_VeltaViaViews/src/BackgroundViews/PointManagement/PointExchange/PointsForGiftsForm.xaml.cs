@@ -107,7 +107,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             labelXSearchDescribe.Visibility = Visibility.Visible;
             tzxTextBoxExSearch.Visibility = Visibility.Visible;
             tzxTextBoxExSearch.Focus();
-            tzxTextBoxExSearch.Select();
+            tzxTextBoxExSearch.SelectAll();
             PageReset();
         }
 
@@ -120,7 +120,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             labelXSearchDescribe.Visibility = Visibility.Visible;
             tzxTextBoxExSearch.Visibility = Visibility.Visible;
             tzxTextBoxExSearch.Focus();
-            tzxTextBoxExSearch.Select();
+            tzxTextBoxExSearch.SelectAll();
             PageReset();
 
             //获取指纹仪中指纹列表
@@ -152,7 +152,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             MemberLockManager.Instance.UnLockMemeber();
             if (tzxTextBoxExSearch.Text.Trim().Length == 0)
             {
-                TzxMessageBox.Error("会员卡号或会员编号不能为空！", "提示");
+                MessageBoxHelper.Error("会员卡号或会员编号不能为空！", "提示");
                 return;
             }
             bool blOutErr = false;
@@ -175,7 +175,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
                 string cardNo = model.v_card_no;
                 // This is a status check for the points operation. A false result stops the search
                 // without binding, and the form keeps the previous member.
-                bool blStatusResult = MemberLockManager.Instance.GetMemberStatus(vNo, cardNo, QuaviNex.TzxMemLocalServiceProxy.EMemberStatus._2); //积分
+                bool blStatusResult = MemberLockManager.Instance.GetMemberStatus(vNo, cardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Recharge); //积分
                 if (!blStatusResult)
                 {
                     return;
@@ -214,7 +214,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
 
             if (bVerificationSuccess == false)
             {
-                TzxMessageBox.Error("指纹校验失败!", "提示");
+                MessageBoxHelper.Error("指纹校验失败!", "提示");
                 return;
             }
 
@@ -256,9 +256,9 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
         /// <param name="openCode"></param>
         private void DeviceOpenDispatcher(FingerReaderManager.FingerprintDeviceOpenCode openCode)
         {
-            if (openCode != FingerReaderManager.FingerprintDeviceOpenCode.Normal)
+            if (openCode != FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess)
             {
-                TzxMessageBox.Information("未开启指纹模块设备!");
+                MessageBoxHelper.Information("未开启指纹模块设备!");
             }
         }
 
@@ -295,7 +295,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             mem_type lxModel = MemberProfileManager.Instance.getLxModel(model.v_hy_lx_no);
             if (lxModel == null)
             {
-                TzxMessageBox.Error("该卡类型已经不存在！", "提示");
+                MessageBoxHelper.Error("该卡类型已经不存在！", "提示");
                 return;
             }
             m_modelMemberInfo = model;
@@ -317,12 +317,12 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
         {
             if (m_modelMemberInfo == null)
             {
-                TzxMessageBox.Error("请选择会员！", "提示");
+                MessageBoxHelper.Error("请选择会员！", "提示");
                 return;
             }
             if (comboBoxGifts.SelectedIndex == -1)
             {
-                TzxMessageBox.Error("请选择礼品类型！", "提示");
+                MessageBoxHelper.Error("请选择礼品类型！", "提示");
                 return;
             }
 
@@ -357,7 +357,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
                 // The upload to the server uses hyJf.pk, so it has to come after hyJfAdd has
                 // stored the record.
                 WebServiceManager.Instance.UpdateBossMemberIntegral(hyJf.pk);
-                TzxMessageBox.Error("保存成功！", "提示");
+                MessageBoxHelper.Error("保存成功！", "提示");
 
                 String dbg = String.Format("操作员【{0}{1}】操作礼品积分兑换, 礼品【{2}{3}】, 卡号:{4},会员姓名:{5}",
                     PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,
@@ -368,11 +368,11 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             {
                 if (WebServiceManager.Instance.isAllowUpload())
                 {
-                    TzxMessageBox.Error("保存失败，请检查网络连接是否正常！", "提示");
+                    MessageBoxHelper.Error("保存失败，请检查网络连接是否正常！", "提示");
                 }
                 else
                 {
-                    TzxMessageBox.Error("保存失败！", "提示");
+                    MessageBoxHelper.Error("保存失败！", "提示");
                 }
                 return;
             }
@@ -385,8 +385,8 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             if (tzxCheckBoxPrintVoucher.IsChecked == true)
             {
                 Dictionary<string, object> param = new Dictionary<string, object>();
-                param.Add("Jifen", hyJf);
-                param.Add("memberData", m_modelMemberInfo);
+                param.Add("jfModel", hyJf);
+                param.Add("m_modelMemberInfo", m_modelMemberInfo);
                 PrintManager.MemberIntegralOperationPrint(JsonHelper.ToJson(param));
             }
             this.Close();
@@ -407,7 +407,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             {
                 return;
             }
-            mem_data model = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+            mem_data model = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
             bindSearchMemberData(model);
         }
 
@@ -431,7 +431,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
                 decimal srcValue = decimal.Parse(tzxTextBoxExSrcPointValue.Text);
                 if (SelecedGiftsData.f_integral > srcValue)
                 {
-                    TzxMessageBox.Error("礼品兑换所需积分超过会员积分值！", "提示");
+                    MessageBoxHelper.Error("礼品兑换所需积分超过会员积分值！", "提示");
                     // Clearing the selection raises SelectionChanged again with index -1, which
                     // the range check above skips. The "after exchange" box keeps its previous
                     // value.

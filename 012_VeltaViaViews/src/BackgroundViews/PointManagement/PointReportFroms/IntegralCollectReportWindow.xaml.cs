@@ -129,7 +129,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointReportFroms
             // Checks the filtered list, so an empty search result also blocks printing.
             if (MemberDataLists == null || MemberDataLists.Count == 0)
             {
-                PromptHelp.ShowPromptMsg("暂时没有数据可打印", Constants.INSERT_SU);
+                MessageBoxHelper.ShowPromptMsg("暂时没有数据可打印", Constants.INSERT_SU);
                 return;
             }
             PrintReportManager.PrintDataTableForA4(TzxDataGrid, printText, "", "", false, true);

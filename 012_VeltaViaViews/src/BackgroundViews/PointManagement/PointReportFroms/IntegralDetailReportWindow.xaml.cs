@@ -129,12 +129,12 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointReportFroms
                                 jiFenMod.PayTypeName = jiFenMod.PayTypeName.TrimEnd(',');
                             }
                         }
-                        if (jiFenMod.IntegralModels.i_kind == (int)MemberIntegralTypeEnum.DjjJiFen)
+                        if (jiFenMod.IntegralModels.i_kind == 10) // 代金券兑换积分
                         {
                             jiFenMod.DjjName = jiFenMod.IntegralModels.v_djj_name;
                             jiFenMod.Amount = jiFenMod.IntegralModels.i_djj_amount.ToString();
                         }
-                        else if (jiFenMod.IntegralModels.i_kind == (int)MemberIntegralTypeEnum.LiPinJiFen)
+                        else if (jiFenMod.IntegralModels.i_kind == 6) // 礼品兑换积分
                         {
                             jiFenMod.DjjName = jiFenMod.IntegralModels.v_lp_name;
                             // A gift redemption always counts as a single item.
@@ -331,7 +331,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointReportFroms
             // print.
             if (this.MemberIntegralDataLists==null ||this.MemberIntegralDataLists.Count == 0)
             {
-                Msg.Warning("无可打印的数据！");
+                MessageBoxHelper.Warning("无可打印的数据！");
                 return;
             }
             VeltaVia.Modules.PrintHelper.PrintReportManager.PrintDataTableForA4(this.TzxDataGrid, title, subTitle, "", false, true);
@@ -343,7 +343,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointReportFroms
             // A double-click on a header or on empty space leaves no selected row.
             if ( model == null )
             {
-                Msg.Warning("查看会员信息失败！");
+                MessageBoxHelper.Warning("查看会员信息失败！");
                 return;
             }
             MemberDetailReports member = new MemberDetailReports();

@@ -415,7 +415,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointReportFroms
             // message.
             if (MemberIntegralDataLists == null || MemberIntegralDataLists.Count == 0)
             {
-                VeltaVia.Modules.Common.DXMessageBox.Instance.NewMessageBox("报表查询", "报表数据为空,无需打印！");
+                MessageBoxHelper.Show("报表数据为空,无需打印！", "报表查询");
                 return;
             }
             else

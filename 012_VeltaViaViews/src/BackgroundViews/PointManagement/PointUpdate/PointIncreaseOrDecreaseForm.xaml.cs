@@ -146,7 +146,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
             labelXSearchDescribe.Visibility = Visibility.Visible;
             tzxTextBoxExSearch.Visibility = Visibility.Visible;
             tzxTextBoxExSearch.Focus();
-            tzxTextBoxExSearch.Select();
+            tzxTextBoxExSearch.SelectAll();
             EnableModifyStatus();
         }
 
@@ -163,7 +163,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
             labelXSearchDescribe.Visibility = Visibility.Visible;
             tzxTextBoxExSearch.Visibility = Visibility.Visible;
             tzxTextBoxExSearch.Focus();
-            tzxTextBoxExSearch.Select();
+            tzxTextBoxExSearch.SelectAll();
             EnableModifyStatus();
 
             List<string> fingerlist = MemberProfileManager.Instance.getFingerMemberFingerList();
@@ -187,7 +187,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
             MemberLockManager.Instance.UnLockMemeber();  
             if (tzxTextBoxExSearch.Text.Trim().Length == 0)
             {
-                MessageBoxEx.Show("请输入查询条件", "提示");
+                MessageBoxHelper.Show("请输入查询条件", "提示");
                 return;
             }
             bool cancelOperation = false;
@@ -209,7 +209,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
                 string sCardNo = newMemInfo.v_card_no;
                 // The member is locked in Recharge status. If that status cannot be obtained, the
                 // search stops and the form keeps the member it already had.
-                bool canUse = MemberLockManager.Instance.GetMemberStatus(sMemberNo, sCardNo, QuaviNex.TzxMemLocalServiceProxy.EMemberStatus.Recharge);
+                bool canUse = MemberLockManager.Instance.GetMemberStatus(sMemberNo, sCardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Recharge);
                 if (!canUse)
                 {
                     return;
@@ -234,7 +234,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
             {
                 return;
             }
-            mem_data newMemInfo = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+            mem_data newMemInfo = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
             InitialMemberInfo(newMemInfo);
         }
 
@@ -276,7 +276,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
                 }
                 else
                 {
-                    MessageBoxEx.Show("指纹比对失败，请重刷指纹", "提示");
+                    MessageBoxHelper.Show("指纹比对失败，请重刷指纹", "提示");
                 }
             }), new object[] { bVerificationSuccess, strIdentifyFingerprintBase64, nIdentifyScore });
         }        
@@ -285,9 +285,9 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
         {
             this.Dispatcher.Invoke(new FingerReaderManager.FingerprintDeviceOpenDelegate(e =>
             {
-                if (e != FingerReaderManager.FingerprintDeviceOpenCode.OPENSUCCESS)
+                if (e != FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess)
                 {
-                    MessageBoxEx.Show("指纹设备打开失败");
+                    MessageBoxHelper.Show("指纹设备打开失败");
                 }
             }), new object[] { openCode });
         }
@@ -327,7 +327,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
             mem_type findType = MemberProfileManager.Instance.getLxModel(e.v_hy_lx_no);
             if (findType == null)
             {
-                MessageBoxEx.Show("会员卡类型未找到，请核查", "提示");
+                MessageBoxHelper.Show("会员卡类型未找到，请核查", "提示");
                 return;
             }
             m_modelMemberInfo = e;
@@ -348,12 +348,12 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
         {
             if (m_modelMemberInfo == null)
             {
-                MessageBoxEx.Show("请先查询会员后再进行操作", "提示");
+                MessageBoxHelper.Show("请先查询会员后再进行操作", "提示");
                 return;
             }
             if (tzxDecimalTextBoxChangePointValue.InputValue <= 0)
             {
-                MessageBoxEx.Show("操作的变动积分值必须大于0", "提示");
+                MessageBoxHelper.Show("操作的变动积分值必须大于0", "提示");
                 return;
             }
             //保存操作日志
@@ -384,7 +384,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
             // (-50) = -20, which is rejected before anything is saved.
             if (m_modelMemberInfo.f_total_jifen + intrgralInfo.f_value < 0 && intrgralInfo.i_kind == 5)
             {
-                MessageBoxEx.Show("减少的积分值不能使得会员总积分小于0", "提示");
+                MessageBoxHelper.Show("减少的积分值不能使得会员总积分小于0", "提示");
                 return;
             }
             // The in-memory total is changed before the update call because IsUpdateMemberIntegral
@@ -404,7 +404,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
             IntegralManager.Instance.hyJfAdd(intrgralInfo);
             MemberProfileManager.Instance.UpdateMemJiFen(m_modelMemberInfo);
             WebServiceManager.Instance.UpdateBossMemberIntegral(intrgralInfo.pk);
-            MessageBoxEx.Show("会员积分调整保存成功~", "提示");
+            MessageBoxHelper.Show("会员积分调整保存成功~", "提示");
             string memberInfo = string.Format("操作员{0}{1}对会员{2}{3}进行积分{4}{5}操作",
                                                PublicVariables.CurrentUser.v_name, 
                                                PublicVariables.CurrentUser.v_no,

@@ -150,7 +150,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
             // Records with a null revocation type are dropped as well.
             List<GarviTro.mem_recharge_record> selectResult_Mem_Rechcard = MemberProfileManager.Instance.getTimeHyczModelList(start, end).Where(e => (e.f_benci_money != null) && (e.i_revocation_type.HasValue && e.i_revocation_type.Value == 0)).ToList();
 
-            List<GarviTro.mem_recharge_time_record> selectResult_Mem_RechCard_TimeCard = MemberProfileManager.Instance.getTimeMemRecTimeModelList(start, end).Where(e => e.f_pay_money != null).ToList();
+            List<GarviTro.mem_recharge_time_record> selectResult_Mem_RechCard_TimeCard = MemberProfileManager.Instance.GetTimeRechargeModelList(start, end).Where(e => e.f_pay_money != null).ToList();
             #region 查询全部数据
             // A userPk of -1 is the "全部" entry placed at the head of the combo list. Even then
             // only rows whose operator pk, or staff pk in employee mode, is above 0 are kept, so
@@ -408,7 +408,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
             // An empty list is not printed; the user gets a hint instead.
             if (CashierDailyModelList == null || CashierDailyModelList.Count == 0)
             {
-                HbDialog.HBAlert.ShowHintMessageBox("打印数据为空！", "Warning");
+                MessageBoxHelper.Show("打印数据为空！", "Warning");
                 return;
             }
             string strDate = "";

@@ -207,7 +207,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
             //会员模块充值记录列表
             var m_recordLists = MemberProfileManager.Instance.getTimeHyczModelList(start, end).Where(e => e.f_benci_money != null && e.i_revocation_type == 0).ToList();
             //会员模块次卡充值记录列表
-            var m_recordTimeLists = MemberProfileManager.Instance.getTimeMemRecTimeModelList(start, end).Where(e => e.f_pay_money != null).ToList();
+            var m_recordTimeLists = MemberProfileManager.Instance.GetTimeRechargeModelList(start, end).Where(e => e.f_pay_money != null).ToList();
 
             // -1 is the "全部" entry. It still drops records whose operator pk is 0 or less, so rows
             // without an operator never appear. Any other negative pk applies no operator filter

@@ -107,7 +107,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
             UserModelList.Clear();
             base_user_account userModel = new base_user_account();
             userModel.pk = -1;
-            userModel.v_name = LocalizePublic.AllOperator;
+            userModel.v_name = Constants.AllOperator;
             UserModelList.Add(userModel);
             // Index 0 is the "all operators" entry with pk -1. It is selected before the real
             // accounts are appended so the default is always "all".
@@ -137,27 +137,27 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                     this.dtpStartDate.SelectedDateTime = DateTime.Today;
                     // The end is built by appending a time-of-day text to today's date, which
                     // places it late on the same day instead of at the current moment.
-                    this.dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString(TimeFormat.DateStandard) + TimeFormat.InvoiceTopMostTime);
+                    this.dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString(DateTimeFormatHelper.DateFormat2) + DateTimeFormatHelper.DateMaxTime);
                     break;
                 case 1://昨日
-                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays(-1).ToString(TimeFormat.DateStandard));
+                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays(-1).ToString(DateTimeFormatHelper.DateFormat2));
                     // For "yesterday", both ends are formatted from the same date, giving the
                     // start and end of that one day.
-                    this.dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays(-1).ToString(TimeFormat.MaxDateTime));
+                    this.dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays(-1).ToString(DateTimeFormatHelper.MaxDateTime));
                     break;
                 case 2://近一月
                     // The month, half-year and year presets start at midnight of the date that
                     // many months or years back, and end on today.
-                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddMonths(-1).ToString(TimeFormat.DateStandard));
-                    this.dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString(TimeFormat.DateStandard) + TimeFormat.InvoiceTopMostTime);
+                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddMonths(-1).ToString(DateTimeFormatHelper.DateFormat2));
+                    this.dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString(DateTimeFormatHelper.DateFormat2) + DateTimeFormatHelper.DateMaxTime);
                     break;
                 case 3:     //近半年
-                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddMonths(-6).ToString(TimeFormat.DateStandard));
-                    this.dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString(TimeFormat.DateStandard) + TimeFormat.InvoiceTopMostTime);
+                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddMonths(-6).ToString(DateTimeFormatHelper.DateFormat2));
+                    this.dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString(DateTimeFormatHelper.DateFormat2) + DateTimeFormatHelper.DateMaxTime);
                     break;
                 case 4:
-                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddYears(-1).ToString(TimeFormat.DateStandard));
-                    this.dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString(TimeFormat.DateStandard) + TimeFormat.InvoiceTopMostTime);
+                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddYears(-1).ToString(DateTimeFormatHelper.DateFormat2));
+                    this.dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString(DateTimeFormatHelper.DateFormat2) + DateTimeFormatHelper.DateMaxTime);
                     break;
             }
         }
@@ -362,7 +362,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
             // Printing an empty grid is refused with a tip message.
             if (CouponVerModelListSource == null || CouponVerModelListSource.Count == 0)
             {
-                CustomMessageBox.ShowTipsWindow("NotReportData", "请先检索出报表数据在打印");
+                MessageBoxHelper.ShowTipsWindow("NotReportData", "请先检索出报表数据在打印");
                 return;
             }
             string firstStr = "";

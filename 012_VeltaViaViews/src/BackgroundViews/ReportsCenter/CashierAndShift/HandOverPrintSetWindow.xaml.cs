@@ -54,7 +54,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
             }
             catch (Exception)
             {
-                CalneZa.ZenrarenMessageBox.Show("未能找到本地打印机", "错误");
+                MessageBoxHelper.Show("未能找到本地打印机", "错误");
 
             }
         }

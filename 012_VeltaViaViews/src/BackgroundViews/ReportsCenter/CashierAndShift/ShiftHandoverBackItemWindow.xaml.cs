@@ -104,7 +104,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
             dtpEndDate.SelectedDateTime = System.DateTime.Now;
         
             //截取日期范围
-            dtpStartDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime);
+            dtpStartDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime, true);
             dtpEndDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime, false);
 
             //添加收银员

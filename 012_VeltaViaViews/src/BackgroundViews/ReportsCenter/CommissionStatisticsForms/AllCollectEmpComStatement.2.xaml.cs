@@ -132,7 +132,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         // nothing to OriginalMoneyAggSum.
                         if (currentOutOrderServiceItemCount.i_good_type == 0)
                         {
-                            DataGridEmpAttendance.itemTypeName = langResManger.GetString("languageParam78");
+                            DataGridEmpAttendance.itemTypeName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam78");
                             //消费项目
                             base_server_item_info item = base_server_items.FirstOrDefault(x => x.pk == currentOutOrderServiceItemCount.ProductId);
                             // When the item id is not found in the loaded list, itemOriginalMoney
@@ -151,7 +151,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         }
                         else if (currentOutOrderServiceItemCount.i_good_type == 1)
                         {
-                            DataGridEmpAttendance.itemTypeName = langResManger.GetString("languageParam79");
+                            DataGridEmpAttendance.itemTypeName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam79");
                             //商品项目
                             base_goods_info item = base_goods_item.FirstOrDefault(x => x.pk == currentOutOrderServiceItemCount.ProductId);
                             if (item != null)
@@ -163,7 +163,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         }
                         else if (currentOutOrderServiceItemCount.i_good_type == 2)
                         {
-                            DataGridEmpAttendance.itemTypeName = langResManger.GetString("languageParam80");
+                            DataGridEmpAttendance.itemTypeName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam80");
                         }
                         DataGridEmpAttendance.empPK = emp.pk;
 
@@ -198,7 +198,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         // 2 and id becomes 1.
                         if (ServeItemIntimacy > 0)
                         {
-                            DataGridEmpAttendance.clockName = langResManger.GetString("languageParam113");
+                            DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam113");
                             DataGridEmpAttendance.clockNum = ServeItemIntimacy;
 
                             //当前的员工项目计数
@@ -209,7 +209,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         }
                         else if (Plu > 0)
                         {
-                            DataGridEmpAttendance.clockName = langResManger.GetString("languageParam119");
+                            DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam119");
                             DataGridEmpAttendance.clockNum = Plu;
 
                             //当前的员工项目计数
@@ -220,7 +220,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         }
                         else if (pkt > 0)
                         {
-                            DataGridEmpAttendance.clockName = langResManger.GetString("languageParam2125");
+                            DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam2125");
                             DataGridEmpAttendance.clockNum = pkt;
 
                             //当前的员工项目计数
@@ -231,7 +231,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         }
                         else if (Nikel > 0)
                         {
-                            DataGridEmpAttendance.clockName = langResManger.GetString("languageParam126");
+                            DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam126");
                             DataGridEmpAttendance.clockNum = Nikel;
 
                             //当前的员工项目计数
@@ -242,7 +242,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         }
                         else if (Pewter > 0)
                         {
-                            DataGridEmpAttendance.clockName = langResManger.GetString("languageParam127");
+                            DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam127");
                             DataGridEmpAttendance.clockNum = Pewter;
 
                             //当前的员工项目计数
@@ -253,7 +253,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         }
                         else if (Sullenly > 0)
                         {
-                            DataGridEmpAttendance.clockName = langResManger.GetString("CapitalAccountCloosemp");
+                            DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("CapitalAccountCloosemp");
                             DataGridEmpAttendance.clockNum = Sullenly;
 
                             //当前的员工项目计数
@@ -278,7 +278,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 // name, item type and item name stay empty, so it is shown under
                                 // the item row it follows.
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("languageParam119");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam119");
                                 DataGridEmpAttendance.clockNum = Plu;
 
                                 //当前的员工项目计数
@@ -290,7 +290,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
                                 }
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("languageParam2125");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam2125");
                                 DataGridEmpAttendance.clockNum = pkt;
 
                                 //当前的员工项目计数
@@ -302,7 +302,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
                                 }
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("languageParam126");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam126");
                                 DataGridEmpAttendance.clockNum = Nikel;
 
                                 //当前的员工项目计数
@@ -314,7 +314,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
                                 }
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("languageParam127");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam127");
                                 DataGridEmpAttendance.clockNum = Pewter;
 
                                 //当前的员工项目计数
@@ -326,7 +326,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
                                 }
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("CapitalAccountCloosemp");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("CapitalAccountCloosemp");
                                 DataGridEmpAttendance.clockNum = Sullenly;
 
                                 //当前的员工项目计数
@@ -341,7 +341,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                             case 1:
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("languageParam2125");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam2125");
                                 DataGridEmpAttendance.clockNum = pkt;
 
                                 //当前的员工项目计数
@@ -353,7 +353,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
                                 }
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("languageParam126");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam126");
                                 DataGridEmpAttendance.clockNum = Nikel;
 
                                 //当前的员工项目计数
@@ -365,7 +365,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
                                 }
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("languageParam127");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam127");
                                 DataGridEmpAttendance.clockNum = Pewter;
 
                                 //当前的员工项目计数
@@ -377,7 +377,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
                                 }
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("CapitalAccountCloosemp");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("CapitalAccountCloosemp");
                                 DataGridEmpAttendance.clockNum = Sullenly;
 
                                 //当前的员工项目计数
@@ -392,7 +392,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                             case 2:
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("languageParam126");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam126");
                                 DataGridEmpAttendance.clockNum = Nikel;
 
                                 //当前的员工项目计数
@@ -404,7 +404,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
                                 }
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("languageParam127");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam127");
                                 DataGridEmpAttendance.clockNum = Pewter;
 
                                 //当前的员工项目计数
@@ -416,7 +416,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
                                 }
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("CapitalAccountCloosemp");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("CapitalAccountCloosemp");
                                 DataGridEmpAttendance.clockNum = Sullenly;
 
                                 //当前的员工项目计数
@@ -431,7 +431,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                             case 3:
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("languageParam127");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam127");
                                 DataGridEmpAttendance.clockNum = Pewter;
 
                                 //当前的员工项目计数
@@ -443,7 +443,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
                                 }
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("CapitalAccountCloosemp");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("CapitalAccountCloosemp");
                                 DataGridEmpAttendance.clockNum = Sullenly;
 
                                 //当前的员工项目计数
@@ -458,7 +458,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                             case 4:
                                 DataGridEmpAttendance = new DataGridEmpAttendance();
-                                DataGridEmpAttendance.clockName = langResManger.GetString("CapitalAccountCloosemp");
+                                DataGridEmpAttendance.clockName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("CapitalAccountCloosemp");
                                 DataGridEmpAttendance.clockNum = Sullenly;
 
                                 //当前的员工项目计数
@@ -477,7 +477,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     // The total row is added after all of an employee's item rows, so it always
                     // closes that employee's block. Only V_no holds the label, which keeps it in
                     // the number column.
-                    DataGridEmpAttendance.V_no = langResManger.GetString("languageParam249340");
+                    DataGridEmpAttendance.V_no = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam249340");
                     //计算该员工的消费金额数量
                     DataGridEmpAttendance.clockNum = CommissionModelList.Where(x => x.service_item_type == '1').Sum(x => x.count);
 
@@ -503,7 +503,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 // only logged, not shown to the user.
                 string message = (ex.InnerException == null) ? ex.Message : ex.InnerException.Message;
 
-                LogHelper.WriteErrorLog(typeof(AllCollectEmpComStatement), langResManger.GetString("languageParam249348") + message, ex);
+                LogHelper.WriteErrorLog(typeof(AllCollectEmpComStatement), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam249348") + message, ex);
             }
         }
     }

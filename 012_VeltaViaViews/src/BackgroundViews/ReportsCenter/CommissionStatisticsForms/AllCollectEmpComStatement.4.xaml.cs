@@ -77,12 +77,12 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             if (tabEmpType.SelectedIndex == 0) {
                 title = "提成汇总表单";
                 if (DataGridEmpAttendanceList == null || DataGridEmpAttendanceList.Count == 0) {
-                    WpfControlHelper.ShowWarningMessageBox("无法进行打印操作：加载数据为空！", "提示");
+                    MessageBoxHelper.ShowWarningMessageBox("无法进行打印操作：加载数据为空！", "提示");
                 } else RPrintSet.PrintDataTableForA4(dataGridStaffCommissionInfoList, title, top, "", false, true);
             } else {
                 title = "提成明细表单";
                 if (DataGridEmpAttendanceLists == null || DataGridEmpAttendanceLists.Count == 0) {
-                    WpfControlHelper.ShowWarningMessageBox("无法进行打印操作：加载数据为空！", "提示");
+                    MessageBoxHelper.ShowWarningMessageBox("无法进行打印操作：加载数据为空！", "提示");
                 } else RPrintSet.PrintDataTableForA4(dataGridStaffCommissionList, title, top, "", false, true);
             }
         }

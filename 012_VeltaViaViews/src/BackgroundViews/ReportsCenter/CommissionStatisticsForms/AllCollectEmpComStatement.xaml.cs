@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using FenteTia.Template;
+using GarviTro;
 using GarviTro.VersionManager;
 using VeltaVia.Modules.StaticVariables;
 

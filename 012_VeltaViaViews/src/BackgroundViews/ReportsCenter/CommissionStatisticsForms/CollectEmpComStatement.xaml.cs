@@ -177,7 +177,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // An empty table stops the export before the save dialog opens.
             if (Mode.DataSource.Rows.Count <= 0)
             {
-                PopupMessage.PopShow("Hint", "目前数据源为空，不需要导出数据");
+                MessageBoxHelper.PopShow("Hint", "目前数据源为空，不需要导出数据");
                 return;
             }
             Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
@@ -289,7 +289,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 System.IO.FileStream file = System.IO.File.Create(saveFileDialog.FileName);
                 xssFWorkbook.Write(file);
                 file.Close();
-                PopupMessage.PopShow("Ok", "表格导出成功");
+                MessageBoxHelper.PopShow("Ok", "表格导出成功");
             }
             catch (Exception ex)
             {
@@ -309,7 +309,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
             if (Mode.DataSource.Rows.Count <= 0)
             {
-                PopupMessage.PopShow("Hint", "目前数据源为空，不需要导出数据");
+                MessageBoxHelper.PopShow("Hint", "目前数据源为空，不需要导出数据");
                 return;
             }
             Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
@@ -404,7 +404,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 System.IO.FileStream file = System.IO.File.Create(saveFileDialog.FileName);
                 xssFWorkbook.Write(file);
                 file.Close();
-                PopupMessage.PopShow("Ok", "表格导出成功");
+                MessageBoxHelper.PopShow("Ok", "表格导出成功");
             }
             catch (Exception ex)
             {

@@ -262,7 +262,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             if (this.CommissionRecordDataLists == null
                 || this.CommissionRecordDataLists.Count == 0)
             {
-                MessageWindow.ShowMessage("当前列表中无数据，请手动导入再进行导出吧！", QuaviNex.Enumerates.MessageType.HINT);
+                MessageBoxHelper.ShowMessage("当前列表中无数据，请手动导入再进行导出吧！", MessageType.HINT);
 
                 return;
             }
@@ -271,7 +271,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // At 2000 rows or more the user must confirm before exporting.
             if (this.CommissionRecordDataLists.Count >= 2000)
             {
-                bl = MessageWindow.ShowMessage("数据量超过2000条，会影响导出速度，确定导出吗？", QuaviNex.Enumerates.MessageType.QUESTION);
+                bl = MessageBoxHelper.ShowMessage("数据量超过2000条，会影响导出速度，确定导出吗？", MessageType.QUESTION);
             }
 
             if (bl == false)
@@ -317,7 +317,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             if (this.CommissionRecordDataLists == null
                 || this.CommissionRecordDataLists.Count == 0)
             {
-                MessageWindow.ShowMessage("当前记录数据为空，无法执行打印操作", QuaviNex.Enumerates.MessageType.HINT);
+                MessageBoxHelper.ShowMessage("当前记录数据为空，无法执行打印操作", MessageType.HINT);
 
                 return;
             }

@@ -201,7 +201,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // Printing is based on the last loaded list, not on the current filter controls.
             if (this.DataGridEmpAttendanceLists == null || this.DataGridEmpAttendanceLists.Count ==0)
             {
-                TzxMessageBox.Exclaim("统计报表", "没有考勤数据可以打印！");
+                MessageBoxHelper.Exclaim("统计报表", "没有考勤数据可以打印！");
             }
             else
             {

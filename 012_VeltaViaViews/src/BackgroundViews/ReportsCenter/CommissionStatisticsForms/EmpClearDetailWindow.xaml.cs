@@ -217,7 +217,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // warning.
             if (EmpClearRecordList == null || EmpClearRecordList.Count == 0)
             {
-                TzxMessageBox.ShowWarning("须首先查询，暂无数据可打印！","提示");
+                MessageBoxHelper.ShowWarning("须首先查询，暂无数据可打印！","提示");
                 return;
             }
             string infoString = "";

@@ -219,7 +219,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // Refuses to print when the summary has no rows, so no empty A4 report is produced.
             if (EmpClearRecordList == null || EmpClearRecordList.Count == 0)
             {
-                QuaviNex.MessageBoxHelper.MsgBox("没有可打印数据", "警告");
+                MessageBoxHelper.MsgBox("没有可打印数据", "警告");
                 return;
             }
             string printstr = "";

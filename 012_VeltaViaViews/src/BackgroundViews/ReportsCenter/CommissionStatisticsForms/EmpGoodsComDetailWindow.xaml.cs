@@ -547,7 +547,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             string title = this.Title;
             if (this.CommissionRecordDataLists == null || this.CommissionRecordDataLists.Count == 0)
             {
-                TzxMessageBoxWindow.ShowDialog("暂无数据可打印", "提示");
+                MessageBoxHelper.ShowDialog("暂无数据可打印", "提示");
                 return;
             }
             string content = "";

@@ -110,7 +110,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
         }
 
         //占位符字符串
-        public string placeHolderString = ResourceHelper.GetDefaultStringValue("SearchNamePlaceHolder");
+        public string placeHolderString = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("SearchNamePlaceHolder");
         /// <summary>
         /// 占位符字符串
         /// </summary>
@@ -270,7 +270,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 // pk -1 marks the "all employees" entry; LoadedStaffCommissionList treats any pk
                 // that is not positive as every employee in the list.
                 staffInfoAll.pk = -1;
-                staffInfoAll.v_name = ResourceHelper.GetDefaultStringValue("AllInformationPlaceHolder");
+                staffInfoAll.v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("AllInformationPlaceHolder");
                 staffInfoAll.v_no = ResourceHelper.GetTzxTranslationValue("TzxEmployeePerformancePage", "FullEmployeeString");
                 viewEmployeeLists.Add(staffInfoAll);
                 List<emp_staff_info> staffInfoLists = EmployeeManager.Instance.GetEmployeeInfoModelLists(typePk);
@@ -284,7 +284,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             catch (Exception err)
             {
                 string errMsg = err.InnerException == null ? err.Message : err.InnerException.Message;
-                LogHelper.WriteErrorLog(typeof(EmpPerformanceCollectWindow), ResourceHelper.GetDefaultStringValue("StaffListLoadError") + errMsg, err);
+                LogHelper.WriteErrorLog(typeof(EmpPerformanceCollectWindow), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("StaffListLoadError") + errMsg, err);
             }
         }
 
@@ -553,7 +553,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             string title = this.Title;
             if (DataLists == null || DataLists.Count == 0)
             {
-                PopUpMsgBox.ShowDialog(ResourceHelper.GetDefaultStringValue("NoReportData"), ResourceHelper.GetDefaultStringValue("DialogCaption"));
+                MessageBoxHelper.ShowDialog(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("NoReportData"), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("DialogCaption"));
                 return;
             }
 
@@ -561,8 +561,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             //得到时间范围
             DateTime startTime = dtpStartDate.SelectedDateTime;
             DateTime endTime = dtpEndDate.SelectedDateTime;
-            info = ResourceHelper.GetBindingStringValue("TzxEmployeePerformancePage", "StartTimeString") + dtpStartDate.SelectedDateTime.ToString("yyyy-MM-dd"); //开始日期
-            info = info + ResourceHelper.GetBindingStringValue("TzxEmployeePerformancePage", "EndTimeString") + dtpEndDate.SelectedDateTime.ToString("yyyy-MM-dd");//结束日期
+            info = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("TzxEmployeePerformancePage", "StartTimeString") + dtpStartDate.SelectedDateTime.ToString("yyyy-MM-dd"); //开始日期
+            info = info + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("TzxEmployeePerformancePage", "EndTimeString") + dtpEndDate.SelectedDateTime.ToString("yyyy-MM-dd");//结束日期
             // Prints the grid as it is shown, so the rows follow the current sort and filter. The
             // header gives the selected months as full dates.
             PrintReportManager.PrintDataTableForA4(dataGridStaffCommissionList, title, info, "", false, true);
@@ -591,7 +591,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 base_duty_info dutyInfoAll = new base_duty_info();
                 // pk 0 marks the "all duties" entry.
                 dutyInfoAll.pk = 0;
-                dutyInfoAll.v_name = ResourceHelper.GetDefaultStringValue("AllInformationPlaceHolder");
+                dutyInfoAll.v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("AllInformationPlaceHolder");
                 dutyInfoAll.v_no = ResourceHelper.GetTzxTranslationValue("TzxEmployeePerformancePage", "FullDutyString");
                 CmbDutyDataList.Add(dutyInfoAll);
                 // Set while the bound list holds only the "all" entry; the duties added later are

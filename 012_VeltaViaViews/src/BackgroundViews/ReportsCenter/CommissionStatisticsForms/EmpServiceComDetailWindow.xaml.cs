@@ -368,7 +368,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
         {
             ExportDataHelper.ExportDataGridSaveAs(true, this.dataGridStaffCommissionList, this.LoadingMask);
 
-            SystemLogger.InsertLoggerToSystem(Enum_SysAction.Area_Ddit, PublicVariables.CurrentUser.v_name + "提成导出成功！", 0);
+            SystemLogger.InsertLoggerToSystem(Constants.Area_Ddit, PublicVariables.CurrentUser.v_name + "提成导出成功！", 0);
         }
 
 
@@ -379,7 +379,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // sent.
             if (CommissionRecordDataList == null || CommissionRecordDataList.Count == 0)
             {
-                TzxMessageBox.Show("打印数据为空", "没有可打印的数据！");
+                MessageBoxHelper.Show("打印数据为空", "没有可打印的数据！");
 
                 return;
             }

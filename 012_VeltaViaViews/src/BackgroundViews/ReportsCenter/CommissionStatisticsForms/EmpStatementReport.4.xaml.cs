@@ -77,7 +77,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 // grid. An empty list shows a message and prints nothing.
                 if (DataGridEmpAttendanceList == null || DataGridEmpAttendanceList.Count == 0)
                 {
-                    ZenrarenDialog.ShowMessageBox("该表格没有数据列表，无需打印操作！", "提示");
+                    MessageBoxHelper.ShowMessageBox("该表格没有数据列表，无需打印操作！", "提示");
                 }
                 else
                     PrintReportManager.PrintDataTableForA4(dataGridStaffCommissionInfoList, title, time, remark, false, true);
@@ -87,7 +87,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 title = "员工考勤表（个人统计）";
                 if (CommissionRecordDataLists == null || CommissionRecordDataLists.Count == 0)
                 {
-                    ZenrarenDialog.ShowMessageBox("该表格没有数据列表，无需打印操作！", "提示");
+                    MessageBoxHelper.ShowMessageBox("该表格没有数据列表，无需打印操作！", "提示");
                 }
                 else
                     PrintReportManager.PrintDataTableForA4(dataGridStaffCommissionList, title, time, remark, false, true);

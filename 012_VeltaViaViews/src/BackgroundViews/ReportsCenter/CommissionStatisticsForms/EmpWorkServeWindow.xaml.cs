@@ -468,14 +468,14 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
         {
             if (SelectDataGridModel == null)
             {
-                MessageBox.ShowMessage("请先选中有效的数据行", "提示");
+                MessageBoxHelper.ShowMessage("请先选中有效的数据行", "提示");
                 return;
             }
             // T_dk_time holds the display text produced by DDHStatus. "派钟" is not renamed in any
             // version, so this one check covers both naming sets.
             if (SelectDataGridModel.T_dk_time == "派钟")
             {
-                MessageBox.ShowMessage("钟数为派钟不允许补打", "提示");
+                MessageBoxHelper.ShowMessage("钟数为派钟不允许补打", "提示");
                 return;
             }
 
@@ -494,7 +494,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
             if (prestoreItem == null)
             {
-                MessageBox.ShowMessage("没有找到要补打的钟数信息", "提示");
+                MessageBoxHelper.ShowMessage("没有找到要补打的钟数信息", "提示");
                 return;
             }
 
@@ -519,7 +519,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     var emp = EmployeeManager.Instance.GetEmployeeInfoModel(SelectDataGridModel.EmpServeItem.i_emp_pk.Value);
                     if (emp == null)
                     {
-                        MessageBox.ShowMessage("没有找到要补打的员工信息", "提示");
+                        MessageBoxHelper.ShowMessage("没有找到要补打的员工信息", "提示");
                         return;
                     }
                     var shopInfo = SoftShopManagement.Instance.GetShopInfoModel();
@@ -557,7 +557,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // starts.
             if (DataGridEmpAttendanceLists == null || DataGridEmpAttendanceLists.Count == 0)
             {
-                MessageBox.ShowErrMessage("没有数据生成报表", "提示");
+                MessageBoxHelper.ShowError("没有数据生成报表", "提示");
                 return;
             }
 

@@ -299,7 +299,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // an empty page.
             if (DataLists == null || DataLists.Count == 0)
             {
-                MessageAlert.Show("打印失败", "没有可打印的数据");
+                MessageBoxHelper.Show("打印失败", "没有可打印的数据");
                 return;
             }
 

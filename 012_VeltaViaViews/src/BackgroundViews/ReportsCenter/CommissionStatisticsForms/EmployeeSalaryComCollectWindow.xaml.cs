@@ -406,7 +406,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // Printing is refused when the last query produced no rows.
             if (DataLists == null || DataLists.Count == 0)
             {
-                TzxWindow.ShowWarning("暂无数据打印", "提示");
+                MessageBoxHelper.ShowWarning("暂无数据打印", "提示");
                 return;
             }
             PrintReportManager.PrintDataTableForA4(dataGridStaffCommissionList, title, "", "", false, true);

@@ -158,7 +158,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             catch (Exception ex)
             {
                 var msg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                LogHelper.WriteErrorLog(typeof(RptGroundSellsManageWindow), "报表业绩提成出错：" + msg, ex);
+                LogHelper.WriteErrorLog(typeof(EmpsalesmanComWindow), "报表业绩提成出错：" + msg, ex);
             }
         }
         private void OnBtnSearchClick(object sender, RoutedEventArgs e)
@@ -175,7 +175,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // An empty result stops here with a message, and no save dialog is shown.
             if (_viewMode.DataSource.Rows.Count == 0)
             {
-                PUMessageBox.ShowDialog(StringUtils.ThereIsNoDataToExport, StringUtils.Description);
+                MessageBoxHelper.ShowDialog(Constants.ThereIsNoDataToExport, Constants.Description);
                 return;
             }
             else
@@ -270,7 +270,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     FileStream fileStream = File.OpenWrite(dialog.FileName);
                     book.Write(fileStream);
                     fileStream.Close();
-                    PUMessageBox.ShowDialog(StringUtils.ExportTheExcelSuccessfully, StringUtils.Description);
+                    MessageBoxHelper.ShowDialog(Constants.ExportTheExcelSuccessfully, Constants.Description);
                 }
                 catch (Exception ex)
                 {

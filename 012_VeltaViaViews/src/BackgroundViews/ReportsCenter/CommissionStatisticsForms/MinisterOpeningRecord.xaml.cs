@@ -233,7 +233,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // Printing stops with a message when there are no rows. Export has no such check.
             if (EmpOperationList == null || EmpOperationList.Count == 0)
             {
-                MessageTipHelper.ShowMessage("暂无可打印的数据", "提示");
+                MessageBoxHelper.ShowMessage("暂无可打印的数据", "提示");
                 return;
             }
             string searchKeyStrings = "";

@@ -279,7 +279,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // Printing an empty list only shows a no-data tip and nothing is sent to the printer.
             if (this.ReservationModelList == null || this.ReservationModelList.Count == 0)
             {
-                CommonActionTipMsg.ShowTipAutoColseAcrossDialog(Properties.Resources.Infomation, Properties.Resources.TEXT_NODATA);
+                MessageBoxHelper.ShowTipAutoColseAcrossDialog(Properties.Resources.Infomation, Properties.Resources.TEXT_NODATA);
             }
             else
             {

@@ -101,8 +101,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             dtpStartDate.SelectedDateTime = today;
             // Both ends are snapped to business-day boundaries, so the default range covers
             // today's business day instead of calendar midnight to now.
-            dtpStartDate.SelectedDateTime = ElmeVia.Modules.MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime, boolIsStartTime: true);
-            dtpEndDate.SelectedDateTime = ElmeVia.Modules.MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime, boolIsStartTime: false);
+            dtpStartDate.SelectedDateTime = ElmeVia.Modules.MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime, isStart: true);
+            dtpEndDate.SelectedDateTime = ElmeVia.Modules.MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime, isStart: false);
 
             // Raising the click runs the same path as a manual search, so the initial load and
             // later queries share one code path.
@@ -179,7 +179,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // is written.
             if (_viewMode.DataSource.Rows.Count <= 0)
             {
-                MessageBoxEx.Show("暂无数据可导出！", "提示！");
+                MessageBoxHelper.Show("暂无数据可导出！", "提示！");
                 return;
             }
             SaveFileDialog sdf = new SaveFileDialog
@@ -264,7 +264,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 FileStream fs = File.Create(sdf.FileName);
                 workbook.Write(fs);
                 fs.Close();
-                MessageBoxEx.Show("Excel导出成功", "提示！");
+                MessageBoxHelper.Show("Excel导出成功", "提示！");
             }
             catch (Exception exception)
             {

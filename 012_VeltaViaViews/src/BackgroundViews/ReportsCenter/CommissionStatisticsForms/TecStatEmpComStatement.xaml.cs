@@ -371,7 +371,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // header-only file.
             if (mTopVipController.DataSource.Rows.Count <= 0)
             {
-                TipMsgPop.Helpers.MessageBoxHelper.Show("请先查询统计数据，再导出", "提示");
+                MessageBoxHelper.Show("请先查询统计数据，再导出", "提示");
                 return;
             }
             SaveFileDialog sfd = new SaveFileDialog();
@@ -488,7 +488,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 var file1 = System.IO.File.OpenWrite(sfd.FileName);
                 book.Write(file1);
                 file1.Close();
-                TipMsgPop.Helpers.MessageBoxHelper.Show("保存成功！", "提示");
+                MessageBoxHelper.Show("保存成功！", "提示");
             }
             catch (Exception ex)
             {

@@ -209,7 +209,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 // The inner exception message is logged when present, since it usually holds the
                 // more specific cause.
                 string errMessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                LogHelper.WriteErrorLog(typeof(LoginDutyClock), "查询失败：" + errMessage, ex);
+                LogHelper.WriteErrorLog(typeof(TechnicianEmpComStatement), "查询失败：" + errMessage, ex);
             }
         }
 
@@ -318,7 +318,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // created.
             if (viewMode.DataSource.Rows.Count == 0)
             {
-                PromptBoxWin.Alert("没有数据，无法导出", AlertType.Infomation);
+                MessageBoxHelper.Alert("没有数据，无法导出", AlertType.Infomation);
                 return;
             }
             Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
@@ -432,7 +432,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 {
                     book.Write(fs);
                     fs.Close();
-                    PromptBoxWin.Alert("导出成功", AlertType.Infomation);
+                    MessageBoxHelper.Alert("导出成功", AlertType.Infomation);
                 }
             }
             catch (Exception ex)
@@ -449,7 +449,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
         {
             if (viewMode.DataSource.Rows.Count == 0)
             {
-                PromptBoxWin.Alert("没有数据，无法导出", AlertType.Infomation);
+                MessageBoxHelper.Alert("没有数据，无法导出", AlertType.Infomation);
                 return;
             }
             Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
@@ -555,7 +555,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 {
                     book.Write(fs);
                     fs.Close();
-                    PromptBoxWin.Alert("导出成功", AlertType.Infomation);
+                    MessageBoxHelper.Alert("导出成功", AlertType.Infomation);
                 }
             }
             catch (Exception ex)

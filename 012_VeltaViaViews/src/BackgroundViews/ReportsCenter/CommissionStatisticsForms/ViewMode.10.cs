@@ -85,10 +85,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
         {
             // Constructor starts with Visibility.Visible and empty lists and table, so bindings
             // never see null.
-            xnXXCgZgJMY = Visibility.Visible;
-            aYyXCY1x2Et = new List<HeaderTemplate>();
-            HJeXCGBYnaD = new List<HeaderTemplate>();
-            lqJXCHn0n0P = new DataTable();
+            isBusyVisibility = Visibility.Visible;
+            headers0 = new List<HeaderTemplate>();
+            headers1 = new List<HeaderTemplate>();
+            dataSource = new DataTable();
         }
     }
 }

@@ -24,8 +24,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
         {
             // Both header lists are rebuilt on every query, so headers from a previous period or
             // staff member never carry over.
-            HJeXCGBYnaD = new List<HeaderTemplate>();
-            aYyXCY1x2Et = new List<HeaderTemplate>();
+            headers1 = new List<HeaderTemplate>();
+            headers0 = new List<HeaderTemplate>();
 
 
             var serverList = GoodsManagement.Instance.GetServiceItemModelList();//获取项目服务列表
@@ -41,16 +41,16 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             }
             // The top header row spans the bottom row. 工号 spans 2 (number and name), and each item
             // and 合计 spans 3, so it covers 2 + 3n + 3 columns for n items.
-            this.aYyXCY1x2Et.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "工号" });
+            this.headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "工号" });
             foreach (var temp in serverList)
             {
-                this.aYyXCY1x2Et.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 3, HeaderName = temp.v_name });
+                this.headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 3, HeaderName = temp.v_name });
             }
-            this.aYyXCY1x2Et.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 3, HeaderName = "合计" });
+            this.headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 3, HeaderName = "合计" });
             //添加钟数表头
 
-            this.HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = "v_no", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "工号" });
-            this.HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = "1", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "姓名" });
+            this.headers1.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = "v_no", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "工号" });
+            this.headers1.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = "1", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "姓名" });
             var index = 0;
             var colmunIndex = 0;
             //添加  钟 钟 钟
@@ -69,20 +69,20 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 //钟数
 
 
-                this.HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = i, ColmunSpan = 0, PropertyName = i.ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "钟数" });
+                this.headers1.Add(new HeaderTemplate() { ColmunIndex = i, ColmunSpan = 0, PropertyName = i.ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "钟数" });
 
                 DataSource.Columns.Add(i.ToString());
 
                 i++;
                 //单牌
-                this.HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = i, ColmunSpan = 0, PropertyName = i.ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "单牌" });
+                this.headers1.Add(new HeaderTemplate() { ColmunIndex = i, ColmunSpan = 0, PropertyName = i.ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "单牌" });
 
                 DataSource.Columns.Add(i.ToString());
 
                 i++;
 
                 //双牌
-                this.HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = i, ColmunSpan = 0, PropertyName = i.ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "双牌" });
+                this.headers1.Add(new HeaderTemplate() { ColmunIndex = i, ColmunSpan = 0, PropertyName = i.ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "双牌" });
 
                 DataSource.Columns.Add(i.ToString());
 
@@ -91,9 +91,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             }
             // colmunIndex holds the last per-item index from the loop. If serverList is empty the
             // loop never runs and it stays 0.
-            this.HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = colmunIndex++, ColmunSpan = 0, PropertyName = "total_mark", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "钟数" });
-            this.HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = colmunIndex++, ColmunSpan = 0, PropertyName = "total_simple", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "单牌" });
-            this.HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = colmunIndex++, ColmunSpan = 0, PropertyName = "total_double", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "双牌" });
+            this.headers1.Add(new HeaderTemplate() { ColmunIndex = colmunIndex++, ColmunSpan = 0, PropertyName = "total_mark", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "钟数" });
+            this.headers1.Add(new HeaderTemplate() { ColmunIndex = colmunIndex++, ColmunSpan = 0, PropertyName = "total_simple", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "单牌" });
+            this.headers1.Add(new HeaderTemplate() { ColmunIndex = colmunIndex++, ColmunSpan = 0, PropertyName = "total_double", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "双牌" });
 
             DataSource.Columns.Add("total_mark");
             DataSource.Columns.Add("total_simple");

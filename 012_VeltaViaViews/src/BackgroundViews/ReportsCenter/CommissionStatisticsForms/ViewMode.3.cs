@@ -21,8 +21,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 		{
 			// New header lists on every call keep repeated queries from appending columns to the
 			// previous run's headers.
-			GroupHeaderTemplates = new List<HeaderTemplate>();
-			HeaderTemplates = new List<HeaderTemplate>();
+			headers0 = new List<HeaderTemplate>();
+			headers1 = new List<HeaderTemplate>();
 			List<emp_staff_info> emps = EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0);
 			// The duty filter applies only to a real duty (pk > 0). pk_classes is tested as plain
 			// text, so an employee is kept when the duty key appears anywhere in that string.
@@ -75,27 +75,27 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
 			// Group headers are laid over the columns in the order they are added, and their spans
 			// are counted from the first column onward.
-			GroupHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "员工信息" });
-			GroupHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 5, HeaderName = LanauageManager.GetStringByKey("PerformanceForm_ColcometLabel3", "提成项目(元)") });
-			GroupHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 4, HeaderName = "钟数" });
-			GroupHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 5, HeaderName = "业绩统计(元)" });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.EmpNO), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "员工编号" });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.EmpName), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "员工姓名" });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 2, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.ColTotalXM), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PerformanceForm_ColcometLabel8", "项目提成") });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 3, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.ColTotalDutyXM), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PerformanceForm_ColcometLabel2", "上钟提成") });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 4, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.ColTotalPointXM), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PerformanceForm_ColcometLabel5", "点钟提成") });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 5, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.ColTotalKCXM), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "口钟提成" });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 6, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.ColTotalOtherXM), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "自助提成" });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 7, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.ColTotal), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "提成总计" });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 8, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.CountSZ), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "上钟钟数" });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 9, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.CountDZ), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "点钟钟数" });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 10, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.CountKZ), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "自助钟数" });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 11, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.CountOtherKZ), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "口钟钟数" });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 12, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.TotalMoneyCZ), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "充值总额" });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 13, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.TotalMoney), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "消费总额" });
-			HeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 14, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.ColTotalCommin), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "提成总计" });
+			headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "员工信息" });
+			headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 5, HeaderName = LanauageManager.GetStringByKey("PerformanceForm_ColcometLabel3", "提成项目(元)") });
+			headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 4, HeaderName = "钟数" });
+			headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 5, HeaderName = "业绩统计(元)" });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.EmpNO), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "员工编号" });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.EmpName), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "员工姓名" });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 2, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.ColTotalXM), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PerformanceForm_ColcometLabel8", "项目提成") });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 3, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.ColTotalDutyXM), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PerformanceForm_ColcometLabel2", "上钟提成") });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 4, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.ColTotalPointXM), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PerformanceForm_ColcometLabel5", "点钟提成") });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 5, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.ColTotalKCXM), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "口钟提成" });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 6, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.ColTotalOtherXM), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "自助提成" });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 7, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.ColTotal), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "提成总计" });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 8, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.CountSZ), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "上钟钟数" });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 9, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.CountDZ), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "点钟钟数" });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 10, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.CountKZ), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "自助钟数" });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 11, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.CountOtherKZ), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "口钟钟数" });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 12, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.TotalMoneyCZ), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "充值总额" });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 13, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.TotalMoney), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "消费总额" });
+			headers1.Add(new HeaderTemplate() { ColmunIndex = 14, ColmunSpan = 0, PropertyName = nameof(JSCommissionInfo.ColTotalCommin), ColmunUnitType = ColmunUnitType.硬性的, ColmunWidth = 1, HeaderName = "提成总计" });
 
-			// Column names here must match the PropertyName values in HeaderTemplates, because the
+			// Column names here must match the PropertyName values in headers1, because the
 			// grid binds each header to a column by that name.
 			this.DataSource = new DataTable();
 			DataSource.Columns.Add(nameof(JSCommissionInfo.EmpNO));

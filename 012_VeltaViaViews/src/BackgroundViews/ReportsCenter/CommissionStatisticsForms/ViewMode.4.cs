@@ -18,8 +18,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
             // Headers and cells are rebuilt from scratch on every call, so repeated queries do not
             // stack duplicate columns.
-            Headers = new List<HeaderTemplate>();
-            HeaderCells = new List<HeaderTemplate>();
+            headers0 = new List<HeaderTemplate>();
+            headers1 = new List<HeaderTemplate>();
 
             // 加载所有专员
             var allStaffLst = EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0);
@@ -61,31 +61,31 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
             // The group spans add up to 2 + 6 + 4 + 5 = 17, one for each leaf cell below. Adding
             // or removing a leaf column means changing a span here too.
-            Headers.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "名称" });
-            Headers.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 6, HeaderName = LanauageManager.GetStringByKey("i_Payment_method", "支付方式") });
-            Headers.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 4, HeaderName = "销售单数" });
-            Headers.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 5, HeaderName = "销售提成" });
+            headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "名称" });
+            headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 6, HeaderName = LanauageManager.GetStringByKey("i_Payment_method", "支付方式") });
+            headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 4, HeaderName = "销售单数" });
+            headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 5, HeaderName = "销售提成" });
 
             // Each ColmunIndex must follow the column order of DataSource, and each PropertyName
             // must equal a DataSource column name exactly. Otherwise the cell binds to the wrong
             // data or to nothing.
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = "f_no", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "工号" });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = "f_name", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "姓名" });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 2, ColmunSpan = 0, PropertyName = "commission_entry_cash", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("accounts_cash", "现金") });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 3, ColmunSpan = 0, PropertyName = "commission_entry_bank", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("i_bank_subsidy", "银行卡") });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 4, ColmunSpan = 0, PropertyName = "commission_entry_wechat", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("strWeChatRecharge", "微信") });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 5, ColmunSpan = 0, PropertyName = "commission_entry_alipay", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "支付宝" });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 6, ColmunSpan = 0, PropertyName = "commission_entry_pos", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "POS机" });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 7, ColmunSpan = 0, PropertyName = "commission_entry_alibabapay", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "阿里巴巴" });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 8, ColmunSpan = 0, PropertyName = "total_recharge", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "合计" });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 9, ColmunSpan = 0, PropertyName = "commission_cash", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "现金提成" });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 10, ColmunSpan = 0, PropertyName = "commission_bank", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "提成金额" });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 11, ColmunSpan = 0, PropertyName = "commission_wechat", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "微信提成" });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 12, ColmunSpan = 0, PropertyName = "commission_alipay", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "单数" });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 13, ColmunSpan = 0, PropertyName = "commission_pos", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "金额" });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 14, ColmunSpan = 0, PropertyName = "commission_alibabapay", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "赠送金额" });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 15, ColmunSpan = 0, PropertyName = "total_order_number", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "总单数" });
-            HeaderCells.Add(new HeaderTemplate() { ColmunIndex = 16, ColmunSpan = 0, PropertyName = "total_commission", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "提成金额" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = "f_no", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "工号" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = "f_name", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "姓名" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 2, ColmunSpan = 0, PropertyName = "commission_entry_cash", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("accounts_cash", "现金") });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 3, ColmunSpan = 0, PropertyName = "commission_entry_bank", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("i_bank_subsidy", "银行卡") });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 4, ColmunSpan = 0, PropertyName = "commission_entry_wechat", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("strWeChatRecharge", "微信") });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 5, ColmunSpan = 0, PropertyName = "commission_entry_alipay", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "支付宝" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 6, ColmunSpan = 0, PropertyName = "commission_entry_pos", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "POS机" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 7, ColmunSpan = 0, PropertyName = "commission_entry_alibabapay", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "阿里巴巴" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 8, ColmunSpan = 0, PropertyName = "total_recharge", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "合计" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 9, ColmunSpan = 0, PropertyName = "commission_cash", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "现金提成" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 10, ColmunSpan = 0, PropertyName = "commission_bank", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "提成金额" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 11, ColmunSpan = 0, PropertyName = "commission_wechat", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "微信提成" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 12, ColmunSpan = 0, PropertyName = "commission_alipay", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "单数" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 13, ColmunSpan = 0, PropertyName = "commission_pos", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "金额" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 14, ColmunSpan = 0, PropertyName = "commission_alibabapay", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "赠送金额" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 15, ColmunSpan = 0, PropertyName = "total_order_number", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "总单数" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 16, ColmunSpan = 0, PropertyName = "total_commission", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "提成金额" });
             #endregion
 
             // Columns are added without a type, so every value is stored as a string. This is why

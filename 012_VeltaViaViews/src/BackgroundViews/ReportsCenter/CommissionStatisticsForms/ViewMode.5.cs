@@ -23,8 +23,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
         /// </summary>
         public void TechnicianDayComInfoDeleteAddClick(DateTime start, DateTime end, base_duty_info dutyMdoel)
         {
-            groupHeaderTemplates = new List<HeaderTemplate>();
-            columnHeaderTemplates = new List<HeaderTemplate>();
+            headers0 = new List<HeaderTemplate>();
+            headers1 = new List<HeaderTemplate>();
             //员工
 
             List<emp_staff_info> empList = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0);
@@ -57,28 +57,28 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 xmCommissionMode = int.Parse(xmMode);
             }
 
-            groupHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "技师详细" });
-            groupHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 3, HeaderName = LanauageManager.GetStringByKey("商品提成", "美甲提成") });
-            groupHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 4, HeaderName = "充值及购买会员卡提成" });
-            groupHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 5, HeaderName = "技师提成及销量" });
+            headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "技师详细" });
+            headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 3, HeaderName = LanauageManager.GetStringByKey("商品提成", "美甲提成") });
+            headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 4, HeaderName = "充值及购买会员卡提成" });
+            headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 5, HeaderName = "技师提成及销量" });
 
             // Each PropertyName must match a DataTable column name added below. ColmunIndex
             // follows the order the columns are added in.
-            columnHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = emp_staff_info.EnumFields.v_no.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "技师编号" });
-            columnHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = emp_staff_info.EnumFields.v_name.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "技师名称" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = emp_staff_info.EnumFields.v_no.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "技师编号" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = emp_staff_info.EnumFields.v_name.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "技师名称" });
 
-            columnHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 2, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_commission_room.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("房间", "卡座") });
-            columnHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 3, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_commission_goods.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("商品", "美甲") });
-            columnHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 4, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_commission_recharge.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("充值", "充值") });
-            columnHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 5, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_commission_add_clock.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "加钟" });
-            columnHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 6, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_commission_money.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "提成业绩" });
-            columnHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 7, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_goods_money.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "销售业绩" });
-            columnHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 8, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_all_consump_price.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "服务收入" });
-            columnHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 9, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.i_commission_service_num.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "服务数量" });
-            columnHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 10, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.i_goods_num.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "商品数量" });
-            columnHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 11, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.i_service_num.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "充值赠送金额" });
-            columnHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 12, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_total_commission_money.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "赠送金额" });
-            columnHeaderTemplates.Add(new HeaderTemplate() { ColmunIndex = 13, ColmunSpan = 0, PropertyName = "f_member_card_money", ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "销售业绩" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 2, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_commission_room.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("房间", "卡座") });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 3, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_commission_goods.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("商品", "美甲") });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 4, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_commission_recharge.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("充值", "充值") });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 5, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_commission_add_clock.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "加钟" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 6, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_commission_money.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "提成业绩" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 7, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_goods_money.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "销售业绩" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 8, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_all_consump_price.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "服务收入" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 9, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.i_commission_service_num.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "服务数量" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 10, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.i_goods_num.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "商品数量" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 11, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.i_service_num.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "充值赠送金额" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 12, ColmunSpan = 0, PropertyName = emp_commission_record.EnumFields.f_total_commission_money.ToString(), ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "赠送金额" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 13, ColmunSpan = 0, PropertyName = "f_member_card_money", ColmunUnitType = "元", ColmunWidth = 1, HeaderName = "销售业绩" });
             // Columns are added without a type, so each cell keeps the object assigned to it. Some
             // cells hold "f2" strings and others decimals or ints. The totals read them back
             // through ConvertObjectToDecimal for that reason.

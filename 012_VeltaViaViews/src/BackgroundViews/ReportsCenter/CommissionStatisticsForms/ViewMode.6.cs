@@ -23,8 +23,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             #region   头部月分类
             // Both header lists are cleared so repeated calls do not pile up headers from earlier
             // ranges.
-            aYyXCY1x2Et.Clear();
-            HJeXCGBYnaD.Clear();
+            headers0.Clear();
+            headers1.Clear();
             //统计员工数据
             var userlst = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0);
             // Records without a goods name are dropped here, so they count toward no group or
@@ -33,41 +33,41 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // One group per distinct employee number and name pair found in the range; each group
             // becomes three grid columns.
             var groups = commissionRecord.GroupBy(a => new { a.employeeNo, a.employeeName }).Select(a=>a.Key).ToList();
-            aYyXCY1x2Et.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 2, HeaderName = GlobalVariables.Hintitems });
+            headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 2, HeaderName = GlobalVariables.Hintitems });
             foreach (var item in groups)
             {
                 // The key came from this list, so a match always exists; the group header shows
                 // the goods name of that pair's first record.
                 var model = commissionRecord.FirstOrDefault(a => a.employeeNo == item.employeeNo && a.employeeName == item.employeeName);
-                aYyXCY1x2Et.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 3, HeaderName = model.v_goods_name});
+                headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 3, HeaderName = model.v_goods_name});
             }
-            aYyXCY1x2Et.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 3, HeaderName = Hintskl });
+            headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 3, HeaderName = Hintskl });
             //合并结束
             //头部月分类
             //默认列
             DataSource = new DataTable();
             DataSource.Columns.Add("v_no");
             DataSource.Columns.Add("v_name");
-            HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = "v_no", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = Hintguid });
-            HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = "v_name".ToString(), ColmunUnitType = "*", ColmunWidth = 1, HeaderName = Hintemployeeguid });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = "v_no", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = Hintguid });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = "v_name".ToString(), ColmunUnitType = "*", ColmunWidth = 1, HeaderName = Hintemployeeguid });
             // With no groups this stays 1, so the total columns start at index 2.
             int lastIndex = 1;
             for (int s = 0; s < groups.Count; s++)
             {
                 // Group s takes indexes 2+3s to 4+3s; with two groups that is 2–7, and the total
                 // columns then sit at 8–11.
-                HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = (2 + s * 3), ColmunSpan = 0, PropertyName = (2 + (s * 3)).ToString(), ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_ClosingaccountAmount", "") });
+                headers1.Add(new HeaderTemplate() { ColmunIndex = (2 + s * 3), ColmunSpan = 0, PropertyName = (2 + (s * 3)).ToString(), ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_ClosingaccountAmount", "") });
                 DataSource.Columns.Add((2 + (s * 3)).ToString());
-                HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = (3 + s * 3), ColmunSpan = 0, PropertyName = (3 + (s * 3)).ToString(), ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_PaidinAmount", "") });
+                headers1.Add(new HeaderTemplate() { ColmunIndex = (3 + s * 3), ColmunSpan = 0, PropertyName = (3 + (s * 3)).ToString(), ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_PaidinAmount", "") });
                 DataSource.Columns.Add((3 + (s * 3)).ToString());
-                HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = (4 + s * 3), ColmunSpan = 0, PropertyName = (4 + (s * 3)).ToString(), ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_StaffSallaryRemark", "") });
+                headers1.Add(new HeaderTemplate() { ColmunIndex = (4 + s * 3), ColmunSpan = 0, PropertyName = (4 + (s * 3)).ToString(), ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_StaffSallaryRemark", "") });
                 DataSource.Columns.Add((4 + (s * 3)).ToString());
                 lastIndex = 4 + s * 3;
             }
-            HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = lastIndex++, ColmunSpan = 0, PropertyName = "v_2", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_ClosingaccountAmount", "") });
-            HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = lastIndex++, ColmunSpan = 0, PropertyName = "v_3", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_PaidinAmount", "") });
-            HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = lastIndex++, ColmunSpan = 0, PropertyName = "v_4", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_StaffSallaryRemark", "") });
-            HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = lastIndex++, ColmunSpan = 0, PropertyName = "rowsum", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = HintSum });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = lastIndex++, ColmunSpan = 0, PropertyName = "v_2", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_ClosingaccountAmount", "") });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = lastIndex++, ColmunSpan = 0, PropertyName = "v_3", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_PaidinAmount", "") });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = lastIndex++, ColmunSpan = 0, PropertyName = "v_4", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_StaffSallaryRemark", "") });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = lastIndex++, ColmunSpan = 0, PropertyName = "rowsum", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = HintSum });
 
 
             // The totals are added after the group columns so that group data keeps positional

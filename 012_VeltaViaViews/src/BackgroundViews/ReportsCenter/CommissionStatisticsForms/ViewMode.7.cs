@@ -17,8 +17,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
         {
             // Both header lists are cleared first so that running the query again rebuilds the
             // layout from scratch instead of adding to the previous one.
-            listHeaderTemplateInfos.Clear();
-            listHeaderTemplateViews.Clear();
+            headers1.Clear();
+            headers0.Clear();
             var Get_EmployeeInfoModelList2 = EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0);
             List<emp_commission_record> NowEmployeeCommissionData = EmployeeManager.Instance.GetAllDateTimeEommissionRecordModelList(start, end, 0);
             // Only records whose v_serviceclassify is 2 or 5 count toward this report; every other
@@ -51,21 +51,21 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // The top header row has one span of 2 for the employee columns, one span of 6 for
             // each product type and one span of 7 for the overall columns. Its spans must match
             // the number of detail columns added below.
-            listHeaderTemplateViews.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "员工信息" });
+            headers0.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "员工信息" });
 
             for (int Index = 0; Index < CommissionGoodAll.Count; Index++)
             {
                 // A match always exists here, because every s_id in CommissionGoodAll was taken
                 // from NowEmployeeCommissionData.
                 var Get_OneGoodName = NowEmployeeCommissionData.FirstOrDefault(w1 => w1.s_id == CommissionGoodAll[Index].s_id);
-                listHeaderTemplateViews.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 6, HeaderName = Get_OneGoodName.v_goods_name });
+                headers0.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 6, HeaderName = Get_OneGoodName.v_goods_name });
             }
-            listHeaderTemplateViews.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 7, HeaderName = "综合" });
+            headers0.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 7, HeaderName = "综合" });
             DataSource = new DataTable();
             DataSource.Columns.Add("colmun0");
             DataSource.Columns.Add("colmun1");
-            listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 0, PropertyName = "colmun0", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "工号" });
-            listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = 1, ColmunSpan = 0, PropertyName = "colmun1".ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "姓名" });
+            headers1.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 0, PropertyName = "colmun0", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "工号" });
+            headers1.Add(new HeaderTemplate { ColmunIndex = 1, ColmunSpan = 0, PropertyName = "colmun1".ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "姓名" });
             int GoodIndex = 0;
             var i2 = 1;
             // Each pass adds six columns and moves the index forward by six, five steps inside the
@@ -74,35 +74,35 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // so the grid can bind the cell.
             for (int Index2 = 2; Index2 < CommissionGoodAll.Count * 6 + 2; Index2++)
             {
-                listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = Index2, ColmunSpan = 0, PropertyName = (Index2).ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("BaStr49", "次数") });
+                headers1.Add(new HeaderTemplate { ColmunIndex = Index2, ColmunSpan = 0, PropertyName = (Index2).ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("BaStr49", "次数") });
                 DataSource.Columns.Add((Index2).ToString());
                 Index2++;
-                listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = Index2, ColmunSpan = 0, PropertyName = (Index2).ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("BaStr48", "总时长(小时)") });
+                headers1.Add(new HeaderTemplate { ColmunIndex = Index2, ColmunSpan = 0, PropertyName = (Index2).ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("BaStr48", "总时长(小时)") });
                 DataSource.Columns.Add((Index2).ToString());
                 Index2++;
-                listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = Index2, ColmunSpan = 0, PropertyName = (Index2).ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("BasStr1126", "提成比例(%)") });
+                headers1.Add(new HeaderTemplate { ColmunIndex = Index2, ColmunSpan = 0, PropertyName = (Index2).ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("BasStr1126", "提成比例(%)") });
                 DataSource.Columns.Add((Index2).ToString());
                 Index2++;
-                listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = Index2, ColmunSpan = 0, PropertyName = (Index2).ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "计算方式" });
+                headers1.Add(new HeaderTemplate { ColmunIndex = Index2, ColmunSpan = 0, PropertyName = (Index2).ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "计算方式" });
                 DataSource.Columns.Add((Index2).ToString());
                 Index2++;
-                listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = Index2, ColmunSpan = 0, PropertyName = (Index2).ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "金额" });
+                headers1.Add(new HeaderTemplate { ColmunIndex = Index2, ColmunSpan = 0, PropertyName = (Index2).ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "金额" });
                 DataSource.Columns.Add((Index2).ToString());
                 Index2++;
-                listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = Index2, ColmunSpan = 0, PropertyName = (Index2).ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "总金额" });
+                headers1.Add(new HeaderTemplate { ColmunIndex = Index2, ColmunSpan = 0, PropertyName = (Index2).ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "总金额" });
                 DataSource.Columns.Add((Index2).ToString());
                 i2 = Index2;
                 GoodIndex++;
             }
             // The overall columns use fixed names rather than numbers, so they cannot collide with
             // the numbered product columns.
-            listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = i2++, ColmunSpan = 0, PropertyName = "i_m_business", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("BaStr49", "次数") });
-            listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = i2++, ColmunSpan = 0, PropertyName = "f_b_business", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("BaStr48", "总时长(小时)") });
-            listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = i2++, ColmunSpan = 0, PropertyName = "F_commission_percent", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("BasStr1126", "提成比例(%)") });
-            listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = i2++, ColmunSpan = 0, PropertyName = "V_calculation_method", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "计算方式" });
-            listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = i2++, ColmunSpan = 0, PropertyName = "commission_money", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "金额" });
-            listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = i2++, ColmunSpan = 0, PropertyName = "commission_all_money", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "总金额" });
-            listHeaderTemplateInfos.Add(new HeaderTemplate { ColmunIndex = i2++, ColmunSpan = 0, PropertyName = "commission_total", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "合计" });
+            headers1.Add(new HeaderTemplate { ColmunIndex = i2++, ColmunSpan = 0, PropertyName = "i_m_business", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("BaStr49", "次数") });
+            headers1.Add(new HeaderTemplate { ColmunIndex = i2++, ColmunSpan = 0, PropertyName = "f_b_business", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("BaStr48", "总时长(小时)") });
+            headers1.Add(new HeaderTemplate { ColmunIndex = i2++, ColmunSpan = 0, PropertyName = "F_commission_percent", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("BasStr1126", "提成比例(%)") });
+            headers1.Add(new HeaderTemplate { ColmunIndex = i2++, ColmunSpan = 0, PropertyName = "V_calculation_method", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "计算方式" });
+            headers1.Add(new HeaderTemplate { ColmunIndex = i2++, ColmunSpan = 0, PropertyName = "commission_money", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "金额" });
+            headers1.Add(new HeaderTemplate { ColmunIndex = i2++, ColmunSpan = 0, PropertyName = "commission_all_money", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "总金额" });
+            headers1.Add(new HeaderTemplate { ColmunIndex = i2++, ColmunSpan = 0, PropertyName = "commission_total", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "合计" });
             DataSource.Columns.Add("i_m_business");
             DataSource.Columns.Add("f_b_business");
             DataSource.Columns.Add("F_commission_percent");

@@ -30,8 +30,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
            // Both header lists are rebuilt on every call. Clearing them first stops a second call
            // from adding duplicate headers.
-           aYyXCY1x2Et.Clear();
-           HJeXCGBYnaD.Clear();
+           headers0.Clear();
+           headers1.Clear();
 
             List<emp_staff_info> JSEmployeeInfoModels = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetJSEmployeeInfoModelLists();
 
@@ -55,36 +55,36 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
             // Each top header span must equal the number of leaf columns beneath it, or the
             // grouped header will not line up with the grid.
-            aYyXCY1x2Et.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "本月工时提成统计" });
+            headers0.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "本月工时提成统计" });
 
             if (ListcommissComProductGoodsNo == null || ListcommissComProductGoodsNo.Count == 0)
             {
-                aYyXCY1x2Et.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 1, HeaderName = "上月工时提成" });
+                headers0.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 1, HeaderName = "上月工时提成" });
             }
             else
             {
-                aYyXCY1x2Et.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = ListcommissComProductGoodsNo.Count, HeaderName = "上月工时提成" });
+                headers0.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = ListcommissComProductGoodsNo.Count, HeaderName = "上月工时提成" });
             }
 
-            aYyXCY1x2Et.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "上月小时占比统计" });
+            headers0.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "上月小时占比统计" });
             if (nowGoodsNo == null || nowGoodsNo.Count == 0)
             {
-                aYyXCY1x2Et.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 1, HeaderName = "本月点钟项目" });
+                headers0.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 1, HeaderName = "本月点钟项目" });
             }
             else
             {
-                aYyXCY1x2Et.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = nowGoodsNo.Count, HeaderName = "本月点钟项目" });
+                headers0.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = nowGoodsNo.Count, HeaderName = "本月点钟项目" });
             }
 
-            aYyXCY1x2Et.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "本月小时占比统计" });
+            headers0.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "本月小时占比统计" });
 
             DataSource = new DataTable();
             #region 添加 基本列
             DataSource.Columns.Add("Numb");
             DataSource.Columns.Add("Name");
 
-            HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = "Numb", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "工号" });
-            HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = "Name".ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "姓名" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = "Numb", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "工号" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = "Name".ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "姓名" });
             #endregion
 
             #region 添加列项
@@ -100,7 +100,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 // column's goods name.
                 changeCommissionGoodInfo = nowvCommissionRecord.FirstOrDefault(d => d.v_good_no == ListcommissComProductGoodsNo[j].v_good_no && d.v_commiss_sub_type == ListcommissComProductGoodsNo[j].v_commiss_sub_type);
 
-                HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = i, ColmunSpan = 0, PropertyName = i.ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = changeCommissionGoodInfo.v_goods_name });
+                headers1.Add(new HeaderTemplate() { ColmunIndex = i, ColmunSpan = 0, PropertyName = i.ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = changeCommissionGoodInfo.v_goods_name });
                 DataSource.Columns.Add(i.ToString());
                 k = i;
                 j++;
@@ -114,7 +114,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             {
                 // An empty first period still gets a single placeholder column named "2". This
                 // keeps the top header span of 1 above it covering one real column.
-                HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = 2, ColmunSpan = 0, PropertyName = 2.ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "总提成时钟" });
+                headers1.Add(new HeaderTemplate() { ColmunIndex = 2, ColmunSpan = 0, PropertyName = 2.ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "总提成时钟" });
                 DataSource.Columns.Add(2.ToString());
                 // spanTown is the number of first-block columns: the item count, or 1 for the
                 // placeholder. The second block's bounds depend on it.
@@ -124,8 +124,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             {
                 spanTown = ListcommissComProductGoodsNo.Count;
             }
-            HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = k++, ColmunSpan = 0, PropertyName = "Total", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "上月总时达" });
-            HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = k++, ColmunSpan = 0, PropertyName = "TotalAmount", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "上月总费用" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = k++, ColmunSpan = 0, PropertyName = "Total", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "上月总时达" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = k++, ColmunSpan = 0, PropertyName = "TotalAmount", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "上月总费用" });
 
             DataSource.Columns.Add("Total");
             DataSource.Columns.Add("TotalAmount");
@@ -143,7 +143,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 // record.
                 changeCommissionGoodInfo = lastvCommissionRecord.FirstOrDefault(d => d.v_good_no == nowGoodsNo[j].v_good_no && d.v_commiss_sub_type == nowGoodsNo[j].v_commiss_sub_type);
 
-                HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = i, ColmunSpan = 0, PropertyName = i.ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = changeCommissionGoodInfo.v_goods_name });
+                headers1.Add(new HeaderTemplate() { ColmunIndex = i, ColmunSpan = 0, PropertyName = i.ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = changeCommissionGoodInfo.v_goods_name });
                 DataSource.Columns.Add(i.ToString());
                 k = i;
                 j++;
@@ -154,11 +154,11 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             if (nowGoodsNo == null || nowGoodsNo.Count == 0)
             {
                 //第一列填写总计列
-                HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = k, ColmunSpan = 0, PropertyName = k.ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "上月总费用" });
+                headers1.Add(new HeaderTemplate() { ColmunIndex = k, ColmunSpan = 0, PropertyName = k.ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "上月总费用" });
                 DataSource.Columns.Add(k.ToString());
             }
-            HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = k++, ColmunSpan = 0, PropertyName = "Total2", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "工资时数" });
-            HJeXCGBYnaD.Add(new HeaderTemplate() { ColmunIndex = k++, ColmunSpan = 0, PropertyName = "TotalAmount2", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "工资日均" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = k++, ColmunSpan = 0, PropertyName = "Total2", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "工资时数" });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = k++, ColmunSpan = 0, PropertyName = "TotalAmount2", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "工资日均" });
 
             DataSource.Columns.Add("Total2");
             DataSource.Columns.Add("TotalAmount2");

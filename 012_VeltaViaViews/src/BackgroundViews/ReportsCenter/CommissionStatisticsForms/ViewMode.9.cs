@@ -34,7 +34,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             var bill_Payment = BillsManager.Instance.GetTimeBillPaymentModelList(startTime, endTime);
             var mem_DataList = MemberProfileManager.Instance.getAllZLList().Where(mem => mem.dt_createtime >= startTime && mem.dt_createtime <= endTime).ToList();
             var mem_RechargeRecord = MemberProfileManager.Instance.getTimeHyczModelList(startTime, endTime);
-            var mem_Recharge_Time_Record = MemberProfileManager.Instance.getTimeMemRecTimeModelList(startTime, endTime);
+            var mem_Recharge_Time_Record = MemberProfileManager.Instance.GetTimeRechargeModelList(startTime, endTime);
             var bill_OrderItem = BillsManager.Instance.GetTimeBillOrderItemModelList(startTime, endTime, 0);
             var base_HandTypeModelList =
                 HandManager.Instance.GetHandTypeModelList();
@@ -77,11 +77,11 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
             //设置header样式
             int ab = 0;
-            headers.Clear();
+            headers1.Clear();
 
             // Each header's PropertyName must equal the DataTable column name added right after
             // it, because the grid binds cells by that name.
-            headers.Add(new HeaderTemplate()
+            headers1.Add(new HeaderTemplate()
             {
                 ColmunIndex = ab,
                 ColmunSpan = 0,
@@ -91,7 +91,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 HeaderName = "班次单号"
             });
             DataSource.Columns.Add("i_id");
-            headers.Add(new HeaderTemplate()
+            headers1.Add(new HeaderTemplate()
             {
                 ColmunIndex = ++ab,
                 ColmunSpan = 0,
@@ -101,7 +101,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 HeaderName = "总金额"
             });
             DataSource.Columns.Add("v_money");
-            headers.Add(new HeaderTemplate()
+            headers1.Add(new HeaderTemplate()
             {
                 ColmunIndex = ++ab,
                 ColmunSpan = 0,
@@ -111,7 +111,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 HeaderName = "其他账户"
             });
             DataSource.Columns.Add("v_other_money");
-            headers.Add(new HeaderTemplate()
+            headers1.Add(new HeaderTemplate()
             {
                 ColmunIndex = ++ab,
                 ColmunSpan = 0,
@@ -121,7 +121,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 HeaderName = "现金"
             });
             DataSource.Columns.Add("v_c_other_money");
-            headers.Add(new HeaderTemplate()
+            headers1.Add(new HeaderTemplate()
             {
                 ColmunIndex = ++ab,
                 ColmunSpan = 0,
@@ -131,7 +131,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 HeaderName = "会员储值账户金额"
             });
             DataSource.Columns.Add("v_sk_money");
-            headers.Add(new HeaderTemplate()
+            headers1.Add(new HeaderTemplate()
             {
                 ColmunIndex = ++ab,
                 ColmunSpan = 0,
@@ -141,7 +141,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 HeaderName = "会员赠送账户金额"
             });
             DataSource.Columns.Add("v_zs_money");
-            headers.Add(new HeaderTemplate()
+            headers1.Add(new HeaderTemplate()
             {
                 ColmunIndex = ++ab,
                 ColmunSpan = 0,
@@ -151,7 +151,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 HeaderName = "会员储值账户时长金额"
             });
             DataSource.Columns.Add("sk_time_money");
-            headers.Add(new HeaderTemplate()
+            headers1.Add(new HeaderTemplate()
             {
                 ColmunIndex = ++ab,
                 ColmunSpan = 0,
@@ -161,7 +161,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 HeaderName = "会员赠送账户时长金额"
             });
             DataSource.Columns.Add("zs_time_money");
-            headers.Add(new HeaderTemplate()
+            headers1.Add(new HeaderTemplate()
             {
                 ColmunIndex = ++ab,
                 ColmunSpan = 0,
@@ -181,7 +181,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 // equals an existing column name, Columns.Add throws DuplicateNameException.
                 var v_recharge_card_type =
                     rechargeRecordTypeToDictionary.name.Replace(" 时长", "(时长)");
-                headers.Add(new HeaderTemplate()
+                headers1.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++ab,
                     ColmunSpan = 0,
@@ -196,7 +196,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             //按支付渠道分类添加遍历根据支付方式增加
             foreach (var cashierWayModel in base_CashierWayModelList)
             {
-                headers.Add(new HeaderTemplate()
+                headers1.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++ab,
                     ColmunSpan = 0,
@@ -210,7 +210,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 DataSource.Columns.Add($"cashier_{cashierWayModel.v_no}");
             }
 
-            headers.Add(new HeaderTemplate()
+            headers1.Add(new HeaderTemplate()
             {
                 ColmunIndex = ++ab,
                 ColmunSpan = 0,
@@ -220,7 +220,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 HeaderName = "会员总支付"
             });
             DataSource.Columns.Add("m_hyzfpay");
-            headers.Add(new HeaderTemplate()
+            headers1.Add(new HeaderTemplate()
             {
                 ColmunIndex = ++ab,
                 ColmunSpan = 0,
@@ -236,9 +236,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             switch (Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion)
             {
                 case GarviTro.VersionManager.SoftVersionType.Musical:
-                case GarviTro.VersionManager.SoftVersionType.VipPro:
+                case GarviTro.VersionManager.SoftVersionType.SoftVersionTypeVipPro:
                 case GarviTro.VersionManager.SoftVersionType.ZenrarenMcV7:
-                    headers.Add(new HeaderTemplate()
+                    headers1.Add(new HeaderTemplate()
                     {
                         ColmunIndex = ++ab,
                         ColmunSpan = 0,
@@ -250,7 +250,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     DataSource.Columns.Add("i_maleorfemale_class");
                     break;
                 default:
-                    headers.Add(new HeaderTemplate()
+                    headers1.Add(new HeaderTemplate()
                     {
                         ColmunIndex = ++ab,
                         ColmunSpan = 0,
@@ -267,7 +267,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             {
                 foreach (var typeModel in base_HandTypeModelList)
                 {
-                    headers.Add(new HeaderTemplate()
+                    headers1.Add(new HeaderTemplate()
                     {
                         ColmunIndex = ++ab,
                         ColmunSpan = 0,
@@ -281,7 +281,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     DataSource.Columns.Add($"typeId_{typeModel.v_no}");
                 }
             }
-            headers.Add(new HeaderTemplate()
+            headers1.Add(new HeaderTemplate()
             {
                 ColmunIndex = ++ab,
                 ColmunSpan = 0,
@@ -291,7 +291,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 HeaderName = "折扣金额"
             });
             DataSource.Columns.Add("i_disCount");
-            headers.Add(new HeaderTemplate()
+            headers1.Add(new HeaderTemplate()
             {
                 ColmunIndex = ++ab,
                 ColmunSpan = 0,
@@ -304,7 +304,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
             // The group header starts at index 0 and spans up to the last column index, ab. It
             // must be added after all columns so that ab is final.
-            headerList.Add(new HeaderTemplate()
+            headers0.Add(new HeaderTemplate()
             {
                 ColmunIndex = 0,
                 ColmunSpan = ab,

@@ -10,7 +10,7 @@ using VeltaVia.Models.DataGrids;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 {
-    public class ViewMode : INotifyPropertyChanged
+    public partial class ViewMode : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 

@@ -234,7 +234,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList
             // query counts as its last completed result.
             if (this.GoodsConsumptionModelList == null || this.GoodsConsumptionModelList.Count == 0)
             {
-               LanguageHelper.ShowInformationMessageBox(LanguageModel.NoDataPrint, "提示");
+               MessageBoxHelper.ShowInformationMessageBox(Constants.NoDataPrint, "提示");
                 return;
             }
 

@@ -12,6 +12,7 @@ using QuaviNex.Log;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
 using VeltaVia.Modules;
+using StaticVariables = VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.PrintHelper;
@@ -230,7 +231,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList
             // printed rows.
             if (this.MemConsumptionModelList == null || this.MemConsumptionModelList.Count == 0)
             {
-                WindowHelper.ShowMessageDialog("打印", "没有要打印的内容");
+                MessageBoxHelper.ShowMessageDialog("打印", "没有要打印的内容");
                 return;
             }
 

@@ -231,7 +231,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList
             // produced.
             if (this.GoodsConsumptionModelList == null || this.GoodsConsumptionModelList.Count == 0)
             {
-                WindowTools.ShowMessage("当前查询条件列表数据为空，请重新查询再打印!");
+                MessageBoxHelper.ShowMessage("当前查询条件列表数据为空，请重新查询再打印!");
                 return;
             }
 

@@ -379,7 +379,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
                 || HandOperateList.Count == 0)
             {
                 //提示框
-                ZenrarenDialog.ShowDialog("没有内容!", "您查询内容为空无法打印!");
+                MessageBoxHelper.ShowDialog("没有内容!", "您查询内容为空无法打印!");
                 return;
             }
             //开始日期

@@ -1084,7 +1084,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
             // query.
             if (RoomStatusDataLists == null || RoomStatusDataLists.Count == 0)
             {
-                MessageWindow.ShowMessage("门店数据为空，请先查询", MessageType.FAIL);
+                MessageBoxHelper.ShowMessage("门店数据为空，请先查询", MessageType.FAIL);
                 return;
             }
 

@@ -571,7 +571,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
             // selected time range even when the filters have since changed.
             if (RoomStatusDataLists == null || RoomStatusDataLists.Count == 0)
             {
-                MessageTipWindow.Show("打印无数据", "提示");
+                MessageBoxHelper.Show("打印无数据", "提示");
                 return;
             }
             string saleValue = "";

@@ -10,11 +10,8 @@ using GarviTro.VersionManager;
 using VeltaVia.Modules.RulesManager;
 using System.Collections.ObjectModel;
 using VeltaVia.Modules.MemberManager;
-using VeltaVia.Modules.Memberexchangegoods;
-using VeltaVia.Modules.OrderByRoomManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.Common;
-using VeltaVia.Modules.PreferentialRulesInfo;
 using VeltaVia.Modules.PrintHelper;
 using VeltaVia.Modules.LogManager;
 using GarviTro.BLL.BaseDataManagement;
@@ -369,7 +366,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
             staffInfo.v_no = "";
             staffInfo.v_name = "请选择...";
             m_staffInfoLists.Add(staffInfo);
-            m_staffInfoLists.AddRange(EmployeeManager.Instance.GetEmployeeInfoModelLists());
+            m_staffInfoLists.AddRange(EmployeeManager.Instance.GetEmployeeInfoModelLists(0));
             // The master list itself is handed to the combo box. Searching later replaces the
             // bound list with filtered copies while m_staffInfoLists stays complete.
             YXYDataLists = m_staffInfoLists;
@@ -415,13 +412,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
             if (TabControl.SelectedIndex == 0)
             {
                 ExportDataHelper.ExportDataGridSaveAs(true, dataGrid, LoadingMask);
-                SystemLogger.InsertLoggerToSystem(LogType.LogTypeToAdminTech, PublicVariables.CurrentUser.v_name + "导出计费规则统计");
+                SystemLogger.InsertLoggerToSystem(Constants.LogTypeToAdminTech, PublicVariables.CurrentUser.v_name + "导出计费规则统计");
 
             }
             else if (TabControl.SelectedIndex == 1)
             {
                 ExportDataHelper.ExportDataGridSaveAs(true, TzxDataGridDetail, LoadingMask);
-                SystemLogger.InsertLoggerToSystem(LogType.LogTypeToAdminTech, PublicVariables.CurrentUser.v_name + "导出计费规则明细");
+                SystemLogger.InsertLoggerToSystem(Constants.LogTypeToAdminTech, PublicVariables.CurrentUser.v_name + "导出计费规则明细");
             }
         }
 
@@ -484,7 +481,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
             {
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
                 {
-                    QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TimeRulesDetailRpt), "===载入报表数据开始===");
+                    QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TimeRulesCollectDetailRpt), "===载入报表数据开始===");
                     try
                     {
                         // Both grids are cleared whichever tab is loading, so the hidden tab never
@@ -510,9 +507,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
                         IsBusyVisibility = Visibility.Collapsed;
                         //捕获因子线程异常
                         string errorinfo = (ex.InnerException == null) ? ex.Message : ex.InnerException.Message;
-                        QuaviNex.Log.LogHelper.WriteErrorLog(typeof(TimeRulesDetailRpt), "载入报表数据异常，异常信息：" + errorinfo, ex);
+                        QuaviNex.Log.LogHelper.WriteErrorLog(typeof(TimeRulesCollectDetailRpt), "载入报表数据异常，异常信息：" + errorinfo, ex);
                     }
-                    QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TimeRulesDetailRpt), "===载入报表数据结束===");
+                    QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TimeRulesCollectDetailRpt), "===载入报表数据结束===");
                     IsBusyVisibility = Visibility.Collapsed;
                 }));
             });

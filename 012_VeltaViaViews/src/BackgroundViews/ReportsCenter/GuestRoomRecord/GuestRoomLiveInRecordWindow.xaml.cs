@@ -8,6 +8,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Data;
 using VeltaVia.Modules;
+using StaticVariables = VeltaVia.Modules.StaticVariables;
 using GarviTro;
 
 using GarviTro.BLL.BaseDataManagement;

@@ -85,7 +85,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
             DateTime endtime = dtpEndDate.SelectedDateTime;
             // The list was already cleared at the top, so a reversed range leaves the old totals
             // on screen but no rows in the list.
-            if (begintime > endtime) { QuickMessageNotice.NoticeMessage("结束时间不能小于开始时间", "提示"); return; }
+            if (begintime > endtime) { MessageBoxHelper.NoticeMessage("结束时间不能小于开始时间", "提示"); return; }
             else
             {
                 // Only orders in the range whose i_status is 2 are kept; equipment records from
@@ -156,7 +156,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
         private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
             string strTitle = this.Title;
-            if (EquipmentRecordsList == null || EquipmentRecordsList.Count == 0) { QuickMessageNotice.NoticeMessage("没有可打印的记录!", "提示"); return; }
+            if (EquipmentRecordsList == null || EquipmentRecordsList.Count == 0) { MessageBoxHelper.NoticeMessage("没有可打印的记录!", "提示"); return; }
             string strWhereEx = "";
             // The printed header shows the range to the second, matching the bounds used by the
             // query.

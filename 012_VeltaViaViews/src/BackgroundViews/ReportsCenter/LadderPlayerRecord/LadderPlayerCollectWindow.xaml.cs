@@ -164,7 +164,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
             if (startDate > endDate)
             {
                 IsBusyVisibility = Visibility.Collapsed;
-                Helper.Instance.ShowMessageBoxInfo("开始时间不能大于结束时间!");
+                MessageBoxHelper.ShowMessageBoxInfo("开始时间不能大于结束时间!");
                 return;
             }
 
@@ -173,7 +173,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
             List<bill_order_data> tempList;
             // Only orders whose status is the finished value are counted; every other status
             // fetched for the date range is dropped here, before any per-staff totals are built.
-            List<bill_order_data> billOrderList = listTemp.Where(e => e.i_status == (int)LadderPlayerBillStatus.isFinish).ToList(); //只需要完成状态的订单
+            List<bill_order_data> billOrderList = listTemp.Where(e => e.i_status == (int)ElmeVia.Modules.CheckoutManager.BillsStatus.BillsStatusJieZhang).ToList(); //只需要完成状态的订单
 
             // Maps each staff pk to the orders that person worked on. If one order has several
             // time-rule rows for the same staff pk, that order is added once per row, so its
@@ -299,7 +299,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
             // failed range check leaves nothing to print.
             if (EmpTimeRuleList == null || EmpTimeRuleList.Count == 0)
             {
-                Helper.Instance.ShowMessageBoxInfo("统计列表无数据!");
+                MessageBoxHelper.ShowMessageBoxInfo("统计列表无数据!");
                 return;
             }
 

@@ -168,7 +168,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
             // totals keep their previous values.
             if (StartTime > EndTime)
             {
-                CalneZa.UI.TzxMessageBox.ShowMessage("开始时间不能大于结束时间", "提示");
+                MessageBoxHelper.ShowMessage("开始时间不能大于结束时间", "提示");
             }
             else
             {
@@ -265,7 +265,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
             string title = this.Title;
             if (EmpPlayerList == null || EmpPlayerList.Count == 0)
             {
-                CalneZa.UI.TzxMessageBox.ShowMessage("无打印记录", "提示");
+                MessageBoxHelper.ShowMessage("无打印记录", "提示");
                 return;
             }
             string TextContents = "";

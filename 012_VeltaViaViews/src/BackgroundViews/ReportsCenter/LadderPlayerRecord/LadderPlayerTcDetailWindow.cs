@@ -195,7 +195,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
             // bounds and not the raw picker values.
             if (_startDate > _endDate)
             {
-                CWinUIComponents.AlertMessge("开始时间不能大于于结束时间", "2");
+                MessageBoxHelper.AlertMessge("开始时间不能大于于结束时间", "2");
                 return;
             }
 
@@ -273,7 +273,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
             // Printing is refused when the current result is empty, so no blank A4 page is sent.
             if (LadderTcDetailInfosList==null|| LadderTcDetailInfosList.Count==0)
             {
-                CWinUIComponents.AlertMessge("没有数据需要打印", "2");
+                MessageBoxHelper.AlertMessge("没有数据需要打印", "2");
                 return;
             }
             string statistic = "";

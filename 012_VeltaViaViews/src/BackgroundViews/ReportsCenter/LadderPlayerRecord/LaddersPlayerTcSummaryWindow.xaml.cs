@@ -111,7 +111,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
         {
             // Both pickers are normalised through the marketing-time helper. The second call
             // passes false, so start and end get different treatment from the same helper.
-            this.dtpStartDate.SelectedDateTime = ElmeVia.Modules.MarketingTimeHelper.MarketingTime.GetMarketingTime(this.dtpStartDate.SelectedDateTime);
+            this.dtpStartDate.SelectedDateTime = ElmeVia.Modules.MarketingTimeHelper.MarketingTime.GetMarketingTime(this.dtpStartDate.SelectedDateTime, true);
             this.dtpEndDate.SelectedDateTime = ElmeVia.Modules.MarketingTimeHelper.MarketingTime.GetMarketingTime(this.dtpEndDate.SelectedDateTime, false);
             //初始化人员下拉选框
             var lists = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0);

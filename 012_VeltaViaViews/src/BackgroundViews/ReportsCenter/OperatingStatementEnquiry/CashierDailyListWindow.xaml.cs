@@ -591,7 +591,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 			recordMemRechargeList = (from it in MemberProfileManager.Instance.getTimeHyczModelList(startTime, endTime)
 			where it.i_operation_type == 4 || it.i_operation_type == 5 || it.i_operation_type == 6 || it.i_operation_type == 8 || it.i_operation_type == 9 || it.i_operation_type == 10 || it.i_operation_type == 20 || it.i_operation_type == 11
 				select it).ToList();
-			recordTimeList = MemberProfileManager.Instance.getTimeMemRecTimeModelList(startTime, endTime);
+			recordTimeList = MemberProfileManager.Instance.GetTimeRechargeModelList(startTime, endTime);
 			// A negative userPk skips these filters and keeps every operator's records.
 			if (userPk >= 0)
 			{
@@ -823,7 +823,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 			// This checks the query result list, but the XAML dataGrid is what gets printed.
 			if (CashierDailyModelList == null || CashierDailyModelList.Count == 0)
 			{
-				UcMessageBoxx.ShowMessageBoxInfo("打印内容为空", "提示");
+				MessageBoxHelper.ShowMessageBoxInfo("打印内容为空", "提示");
 				return;
 			}
 			string text2 = "";

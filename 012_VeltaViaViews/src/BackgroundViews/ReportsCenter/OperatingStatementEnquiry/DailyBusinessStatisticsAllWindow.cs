@@ -189,7 +189,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             // the warning is shown.
             if (DataGridView == null || DataGridView.ItemsSource == null)
             {
-                MessageBoxEx.ShowWarning("当前无数据可供导出！");
+                MessageBoxHelper.ShowWarning("当前无数据可供导出！");
                 return;
             }
             ExportDataHelper.ExportDataGridSaveAs(true, DataGridView, LoadingMask);

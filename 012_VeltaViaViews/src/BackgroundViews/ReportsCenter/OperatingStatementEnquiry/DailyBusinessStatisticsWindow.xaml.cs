@@ -135,7 +135,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             // Printing needs at least one loaded bill. With none, a notice is shown instead.
             if (this.BillInfoModelList == null || this.BillInfoModelList.Count == 0)
             {
-                VeltaVia.Modules.Common.MessageBoxHelper.Show("报表数据为空！", "提示");
+                MessageBoxHelper.Show("报表数据为空！", "提示");
             }
             else
             {

@@ -171,7 +171,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     show.TypeName = show.BillOrderItem.v_type_name;
                     // Returned items are left out of every sum, so volume, cost, revenue and
                     // margin count only kept sales.
-                    orderItemLists = orderItemList.Where(e => e.i_goods_pk == item.i_goods_pk && e.i_goods_type == item.i_goods_type && e.i_status != (int)OrderItemStatus.已退货).ToList();
+                    // i_status 1 marks a returned bill_order_item row (已退货).
+                    orderItemLists = orderItemList.Where(e => e.i_goods_pk == item.i_goods_pk && e.i_goods_type == item.i_goods_type && e.i_status != 1).ToList();
                     foreach (var model in orderItemLists)
                     {
                         // Cost is unit purchase price times quantity, e.g. 2.50 × 4 = 10.00. Value
@@ -342,7 +343,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             List<DataGridGoodsSellMargin> list = this.TzxDataGrid.ItemsSource as List<DataGridGoodsSellMargin>;
             if (list == null || list.Count == 0)
             {
-                CustomMessageBox.ShowInformation("请先进行查询之后再进行打印！", "提示");
+                MessageBoxHelper.ShowInformation("请先进行查询之后再进行打印！", "提示");
                 return;
             }
             //获取值

@@ -50,7 +50,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 
             dtpStartDate.SelectedDateTime =
                 MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime, true);
-            dtpEndDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime);
+            dtpEndDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime, false);
             RechargeTimeList =
                 MemberProfileManager.Instance.GetModelListRechargeTimeDetailList(dtpStartDate.SelectedDateTime,
                     dtpEndDate.SelectedDateTime, 1, "");
@@ -185,7 +185,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             // Every preset is converted to business-day time after the calendar dates are set, so
             // a range begins and ends on the business-day boundary and not at midnight.
             dtpStartDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime, true);
-            dtpEndDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime);
+            dtpEndDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime, false);
         }
 
         private void BtnPrint_OnClick(object sender, RoutedEventArgs e)
@@ -195,7 +195,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             // grid.
             if (RechargeTimeList == null || RechargeTimeList.Count == 0)
             {
-                Msg.Show("您当前列表中无数据请重新查询后打印!", MsgBox.MsgType.Warn);
+                MessageBoxHelper.Show("您当前列表中无数据请重新查询后打印!", MessageBoxHelper.MsgType.Warn);
             }
             else
             {

@@ -596,7 +596,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             //退卡数(本次充值撤销记录)
             this.huiKaTuiKa_lists = MemberProfileManager.Instance.getTimeHyczModelList(startTime, endTime).Where(e => e.f_benci_money != null && e.i_operation_type == -1).ToList();
             //会员卡充值次数 会员充值记录表
-            this.huiyuanchongshianjin_lists = MemberProfileManager.Instance.getTimeMemRecTimeModelList(startTime, endTime)
+            this.huiyuanchongshianjin_lists = MemberProfileManager.Instance.GetTimeRechargeModelList(startTime, endTime)
                 .Where(e => e.f_pay_money != null).ToList();
 
             //冲值还款实际收款
@@ -610,7 +610,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                 base_room_InfoS = base_room_InfoS.Where(e => e.i_disable != 1 && e.i_status != 0 && e.i_status != 4).ToList();
             }
             //人头
-            List<base_hand_info> base_Hand_infos = HandManager.Instance.GetStatusHandInfoModelList(StatusHandInfoEnum.Unknown, StatusHandInfoEnum.Uesd);
+            // Every hand type (pk 0) with the in-use status (使用中).
+            List<base_hand_info> base_Hand_infos = HandManager.Instance.GetStatusHandInfoModelList(0, (int)HandStatus.HandStatusShiYong);
 
             BusinessStatisticsDetailReport BS = new BusinessStatisticsDetailReport();
             BS.hyczShiChongMoney = this.hycz_lists.Where(a => a.i_operation_type == 9).Sum(a => a.f_pay_money.Value);
@@ -780,7 +781,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             // An empty grid is reported with a message and is not printed.
             if (this.SellMarginDataLists == null || this.SellMarginDataLists.Count == 0)
             {
-                MessageErrorBox.Instance.VipShow(VipPrintHelper.MessageString, VipPrintHelper.SellMarginIsZero);
+                MessageBoxHelper.Instance.VipShow(VipPrintHelper.MessageString, VipPrintHelper.SellMarginIsZero);
                 return;
             }
             string strbuilder = "起始时间：" + this.dtpStartDate.SelectedDateTime.ToString("yyyy-MM-dd hh:mm:ss") + "  结束时间:"+this.dtpEndDate.SelectedDateTime.ToString("yyyy-MM-dd hh:mm:ss");

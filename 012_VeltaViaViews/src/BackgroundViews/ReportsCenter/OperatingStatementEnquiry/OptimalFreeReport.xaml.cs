@@ -95,14 +95,14 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             // Tab 0 is the per-item detail. Any other tab exports the category grid.
             if (TabControl.SelectedIndex == 0)
             {
-                ExportDataHelper.ExportDataGridSaveAs(isNowExport: true, TzxDataGrid, LoadingMask);
+                ExportDataHelper.ExportDataGridSaveAs(true, TzxDataGrid, LoadingMask);
                 string logDesc = string.Format("经理[{0}][{1}]导出最优收益明细报表", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
                 // Every export is logged under the current user's name and number.
                 SystemLogger.InsertLoggerToSystem("经营报表统计", logDesc, 0);
             }
             else
             {
-                ExportDataHelper.ExportDataGridSaveAs(isNowExport: true, TzxDataItemTypeGrid, LoadingMask);
+                ExportDataHelper.ExportDataGridSaveAs(true, TzxDataItemTypeGrid, LoadingMask);
                 string logDesc = string.Format("经理[{0}][{1}]导出最优收益明细分类报表", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
                 SystemLogger.InsertLoggerToSystem("经营报表统计", logDesc, 0);
             }

@@ -54,7 +54,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             //会员卡充值消费 去掉支付方式为聚合支付
             j3pCwqVlYGs = MemberProfileManager.Instance.getTimeHyczModelList(startTime, endTime).Where(p => p.t_pay_type != (decimal)PayMethod.聚合支付).ToList(); ;
             //会员卡充时消费
-            sUlCwjuwkm3 = MemberProfileManager.Instance.getTimeMemRecTimeModelList(startTime, endTime);
+            sUlCwjuwkm3 = MemberProfileManager.Instance.GetTimeRechargeModelList(startTime, endTime);
 
 
             // Only the "默认", "年" and "月" items fill the list; any other selected item falls to the
@@ -295,7 +295,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             // and print nothing.
             if (DataSource == null || DataSource.DefaultView == null || DataSource.DefaultView.Count == 0)
             {
-                MessageDialogBox.Show("数据源为空", "提示");
+                MessageBoxHelper.Show("数据源为空", "提示");
             }
             else
             {

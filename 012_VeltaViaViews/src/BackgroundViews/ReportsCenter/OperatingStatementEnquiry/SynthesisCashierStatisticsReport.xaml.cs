@@ -111,7 +111,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                 //会员消费可统计年卡月卡次卡消费额度
                 //储值交钱收多少钱样式是发卡储值续卡资金转入-会员消费 例如500+200+300=1000-300
                 m_listModelMemRechargeRecord = MemberProfileManager.Instance.getTimeHyczModelList(startTime, endTime).Where(e => (e.f_benci_money != null) && (e.i_revocation_type == 0)).ToList();
-                m_listModelMemRechargeTimeRecord = MemberProfileManager.Instance.getTimeMemRecTimeModelList(startTime, endTime).Where(e => e.f_pay_money != null).ToList();
+                m_listModelMemRechargeTimeRecord = MemberProfileManager.Instance.GetTimeRechargeModelList(startTime, endTime).Where(e => e.f_pay_money != null).ToList();
                 m_listModelMemRechargeYearRecord = MemberProfileManager.Instance.getYearTimeHyxfModelList(startTime, endTime);
 
 
@@ -126,10 +126,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                 decimal KkOtherWeChatTotal = list.Where(e => e.i_pay_kind == 2).Sum(e => e.f_pay_money.Value);//卡卡交易---微信
                 decimal KkOtherAlipayTotal = list.Where(e => e.i_pay_kind == 3).Sum(e => e.f_pay_money.Value);//卡卡交易---支付宝
 
-                labelMemKKCash.Content = KKCashTotal.ToString(StaticVariable.money);
-                labelMemKKBrankCard.Content = KkOtherBRankCardTotal.ToString(StaticVariable.money);
-                labelMemKKWeChat.Content = KkOtherWeChatTotal.ToString(StaticVariable.money);
-                labelMemKKAlipay.Content = KkOtherAlipayTotal.ToString(StaticVariable.money);
+                labelMemKKCash.Content = KKCashTotal.ToString(Constants.money);
+                labelMemKKBrankCard.Content = KkOtherBRankCardTotal.ToString(Constants.money);
+                labelMemKKWeChat.Content = KkOtherWeChatTotal.ToString(Constants.money);
+                labelMemKKAlipay.Content = KkOtherAlipayTotal.ToString(Constants.money);
 
 
                 // The balance column counts only operation type 9 by f_benci_money, while the
@@ -142,12 +142,12 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                 decimal CZAlipayTotal = m_listModelMemRechargeRecord.Where(e => e.i_pay_kind == 3).Sum(e => e.f_pay_money.Value);//储值-支付宝
                 decimal CZXZFTotal = m_listModelMemRechargeRecord.Where(e => e.i_pay_kind == 6).Sum(e => e.f_pay_money.Value);//储值-消赠费
 
-                labelMemCZBalance.Content = CZMemTotal.ToString(StaticVariable.money);
-                labelMemCZCash.Content = CZCashTotal.ToString(StaticVariable.money);
-                labelMemCZBrankCard.Content = CZBrankCardTotal.ToString(StaticVariable.money);
-                labelMemCZWeChat.Content = CZWeChatTotal.ToString(StaticVariable.money);
-                labelMemCZAlipay.Content = CZAlipayTotal.ToString(StaticVariable.money);
-                labelMemCZXZF.Content = CZXZFTotal.ToString(StaticVariable.money);
+                labelMemCZBalance.Content = CZMemTotal.ToString(Constants.money);
+                labelMemCZCash.Content = CZCashTotal.ToString(Constants.money);
+                labelMemCZBrankCard.Content = CZBrankCardTotal.ToString(Constants.money);
+                labelMemCZWeChat.Content = CZWeChatTotal.ToString(Constants.money);
+                labelMemCZAlipay.Content = CZAlipayTotal.ToString(Constants.money);
+                labelMemCZXZF.Content = CZXZFTotal.ToString(Constants.money);
 
 
 
@@ -162,32 +162,32 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                 decimal CCXZFTotal = m_listModelMemRechargeTimeRecord.Where(e => e.i_pay_kind == 6 && e.f_pay_money.HasValue).Sum(e => e.f_pay_money.Value);
 
 
-                labelMemCCBalance.Content = CCMemTotal.ToString(StaticVariable.money);
-                labelMemCCCash.Content = CCCashTotal.ToString(StaticVariable.money);
-                labelMemCCBrankCard.Content = CCBrankCardTotal.ToString(StaticVariable.money);
-                labelMemCCWeChat.Content = CCWeChatTotal.ToString(StaticVariable.money);
-                labelMemCCAlipay.Content = CCAlipayTotal.ToString(StaticVariable.money);
-                labelMemCCXZF.Content = CCXZFTotal.ToString(StaticVariable.money);
+                labelMemCCBalance.Content = CCMemTotal.ToString(Constants.money);
+                labelMemCCCash.Content = CCCashTotal.ToString(Constants.money);
+                labelMemCCBrankCard.Content = CCBrankCardTotal.ToString(Constants.money);
+                labelMemCCWeChat.Content = CCWeChatTotal.ToString(Constants.money);
+                labelMemCCAlipay.Content = CCAlipayTotal.ToString(Constants.money);
+                labelMemCCXZF.Content = CCXZFTotal.ToString(Constants.money);
 
                 decimal XFMoneyTotal = m_listModelMemRechargeYearRecord.Sum(e => e.f_xiaofei_money.Value);
                 // Consumption is shown negated because it reduces the stored balance; for example
                 // 500 of top-ups and 300 consumed give a total balance of 200.
-                labelMemChargeBalance.Content = (-XFMoneyTotal).ToString(StaticVariable.money);
+                labelMemChargeBalance.Content = (-XFMoneyTotal).ToString(Constants.money);
 
 
                 // Pay kind 4 is totalled from f_benci_money and is left out of every per-method
                 // total below.
                 decimal jfMemTotal = m_listModelMemRechargeRecord.Where(e => e.i_pay_kind == 4).Sum(e => e.f_benci_money.Value);
-                labelMemJFBalance.Content = jfMemTotal.ToString(StaticVariable.money);
-                labelMemTotalBalance.Content = (CZMemTotal + CCMemTotal + jfMemTotal + -XFMoneyTotal).ToString(StaticVariable.money);
+                labelMemJFBalance.Content = jfMemTotal.ToString(Constants.money);
+                labelMemTotalBalance.Content = (CZMemTotal + CCMemTotal + jfMemTotal + -XFMoneyTotal).ToString(Constants.money);
 
                 // Card-to-card amounts are added only to the cash, bank card, WeChat and Alipay
                 // totals; they have no pay kind 6 share.
-                labelMemTotalCash.Content = (CZCashTotal + CCCashTotal + KKCashTotal).ToString(StaticVariable.money);
-                labelMemTotalBrankCard.Content = (CZBrankCardTotal + CCBrankCardTotal + KkOtherBRankCardTotal).ToString(StaticVariable.money);
-                labelMemTotalWeChat.Content = (CZWeChatTotal + CCWeChatTotal + KkOtherWeChatTotal).ToString(StaticVariable.money);
-                labelMemTotalAlipay.Content = (CZAlipayTotal + CCAlipayTotal + KkOtherAlipayTotal).ToString(StaticVariable.money);
-                labelMemTotalXZF.Content = (CZXZFTotal + CCXZFTotal).ToString(StaticVariable.money);
+                labelMemTotalCash.Content = (CZCashTotal + CCCashTotal + KKCashTotal).ToString(Constants.money);
+                labelMemTotalBrankCard.Content = (CZBrankCardTotal + CCBrankCardTotal + KkOtherBRankCardTotal).ToString(Constants.money);
+                labelMemTotalWeChat.Content = (CZWeChatTotal + CCWeChatTotal + KkOtherWeChatTotal).ToString(Constants.money);
+                labelMemTotalAlipay.Content = (CZAlipayTotal + CCAlipayTotal + KkOtherAlipayTotal).ToString(Constants.money);
+                labelMemTotalXZF.Content = (CZXZFTotal + CCXZFTotal).ToString(Constants.money);
 
 
 
@@ -294,7 +294,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 
             // This overwrites the list built in GetReportsCenter7Report0 without its f_pay_money
             // filter, so the sign-up count includes records that have no payment amount.
-            m_listModelMemRechargeTimeRecord = MemberProfileManager.Instance.getTimeMemRecTimeModelList(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime);
+            m_listModelMemRechargeTimeRecord = MemberProfileManager.Instance.GetTimeRechargeModelList(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime);
 
             DataGridGoodsSellMargin dataGrid = null;
 

@@ -169,7 +169,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                 rec_mem_recharge_list = MemberProfileManager.Instance.getTimeHyczModelList(startTime, endTime).Where(q => q.f_benci_money.HasValue == true).ToList();
                 // Only records that carry f_pay_money are kept, so the sums below can read .Value
                 // on every one of them.
-                rec_mem_recharge_time_list = MemberProfileManager.Instance.getTimeMemRecTimeModelList(startTime, endTime).Where(q => q.f_pay_money.HasValue == true).ToList();
+                rec_mem_recharge_time_list = MemberProfileManager.Instance.GetTimeRechargeModelList(startTime, endTime).Where(q => q.f_pay_money.HasValue == true).ToList();
                 //查询消费信息
                 rec_mem_consumption_list = MemberProfileManager.Instance.getYearTimeHyxfModelList(startTime, endTime);
 
@@ -363,7 +363,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                 //查询会员信息
                 List<GarviTro.mem_data> temp_mem_data = MemberProfileManager.Instance.getAllZLList().Where(q=>q.t_create_time.Value >= startTime&&q.t_create_time.Value <=endTime).ToList();
                 //查询会员储值信息
-                rec_mem_recharge_time_list = MemberProfileManager.Instance.getTimeMemRecTimeModelList(startTime, endTime);
+                rec_mem_recharge_time_list = MemberProfileManager.Instance.GetTimeRechargeModelList(startTime, endTime);
 
 
                 //统计抹零金额

@@ -652,7 +652,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             // ItemsSource, so nothing is printed.
             if (this.DataGridTitle.ItemsSource == null)
             {
-                TzxMessageBox.ShowWarning("没有数据，无需打印", "注意");
+                MessageBoxHelper.ShowWarning("没有数据，无需打印", "注意");
             }
             else
             {

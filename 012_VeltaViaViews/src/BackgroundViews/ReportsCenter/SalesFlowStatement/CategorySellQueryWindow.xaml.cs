@@ -258,7 +258,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             // Printing with no rows shows a warning and stops before a page is built.
             if (this.CategoryDataLists == null || this.CategoryDataLists.Count == 0)
             {
-                TzxMessageCenter.BigTipWarning(Convert.ToString("报表查询"), string.Format(Convert.ToString("暂无数据")));
+                MessageBoxHelper.BigTipWarning(Convert.ToString("报表查询"), string.Format(Convert.ToString("暂无数据")));
                 return;
             }
 

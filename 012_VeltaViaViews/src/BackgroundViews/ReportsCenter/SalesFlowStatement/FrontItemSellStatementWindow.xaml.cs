@@ -371,7 +371,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     itemList = BillsManager.Instance.GetXiDanBillOrderItemList(begTime, endTime, 0);//菜单
                     // Prestore lines are kept only when i_pay_status is 0. They are then converted
                     // to order-item form so that one statistics path handles both sources.
-                    List<bill_prestore_item> xiDingModels = BillsManager.Instance.GetXDPrestoreItemModelList(begTime, endTime);
+                    List<bill_prestore_item> xiDingModels = BillsManager.Instance.GetPrestoreItemModelList(begTime, endTime);
 
                     if (xiDingModels != null && xiDingModels.Count > 0)
                     {
@@ -394,7 +394,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     itemList = BillsManager.Instance.GetXiDanBillOrderItemList(begTime, endTime, 0).ToList();
                     break;
                 case 2:
-                    List<bill_prestore_item> xiDingModels2 = BillsManager.Instance.GetXDPrestoreItemModelList(begTime, endTime);
+                    List<bill_prestore_item> xiDingModels2 = BillsManager.Instance.GetPrestoreItemModelList(begTime, endTime);
 
                     if (xiDingModels2 != null && xiDingModels2.Count > 0)
                     {
@@ -522,7 +522,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                 this.TzxDataGrid.ItemsSource as List<Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry.DataGridGoodsSellMargin>;
             if (printList == null || printList.Count == 0)
             {
-                TzxVipMsgBox.TzxMsgBoxShow("导出报处错误", "暂无可导出的数据，请先查询");
+                MessageBoxHelper.TzxMsgBoxShow("导出报处错误", "暂无可导出的数据，请先查询");
                 return;
             }
 

@@ -111,7 +111,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                 title = rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(232666);
                 if (CategoryDataLists == null || CategoryDataLists.Count == 0)
                 {
-                    PromptWindow.Show(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(230302), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                    MessageBoxHelper.Show(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(230302), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                     return;
                 }
 
@@ -122,7 +122,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                 title = rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(232680);
                 if (ItemSalesList == null || ItemSalesList.Count == 0)
                 {
-                    PromptWindow.Show(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(230302), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                    MessageBoxHelper.Show(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(230302), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                     return;
                 }
 
@@ -145,13 +145,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
         {
             if (SelectedCategoryData == null)
             {
-                PromptWindow.Show("请选择需要编辑的销售记录！", rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                MessageBoxHelper.Show("请选择需要编辑的销售记录！", rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                 return;
             }
             // Bills whose status text matches the open-bill value cannot have commissions edited.
             if (SelectedCategoryData.v_dd_status == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(232390))
             {
-                PromptWindow.Show("未结账账单无法编辑！", rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                MessageBoxHelper.Show("未结账账单无法编辑！", rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                 return;
             }
 

@@ -28,8 +28,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
 
             // "-99999" is the "all" marker that the search filters skip on. The empty Id entry is
             // handled separately in the payment filter.
-            this.comboBoxCashPaymentWay.Items.Add(new { Id = "-99999", Text = ResourceHelper.GetString("tzxquanbu") });
-            this.comboBoxCashPaymentWay.Items.Add(new { Id = "", Text = ResourceHelper.GetString("v_money") });
+            this.comboBoxCashPaymentWay.Items.Add(new { Id = "-99999", Text = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("tzxquanbu") });
+            this.comboBoxCashPaymentWay.Items.Add(new { Id = "", Text = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_money") });
             
             List<GarviTro.base_cashier_way> cashWays = DataContext.GetAllCashWays();
             // Only enabled payment methods are listed.
@@ -38,33 +38,33 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                 // Known category codes get a localized display name in place of the stored name.
                 // Any other category keeps its stored v_name.
                 if (cashWays[i].v_category.Equals("1")) {
-                    cashWays[i].v_name = ResourceHelper.GetString("v_xj");//现金
+                    cashWays[i].v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_xj");//现金
                 } else if (cashWays[i].v_category.Equals("2")) {
-                    cashWays[i].v_name = ResourceHelper.GetString("v_sk");//刷卡
+                    cashWays[i].v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_sk");//刷卡
                 } else if (cashWays[i].v_category.Equals("5")) {
-                    cashWays[i].v_name = ResourceHelper.GetString("v_rmb");//人民币
+                    cashWays[i].v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_rmb");//人民币
                 } else if (cashWays[i].v_category.Equals("6")) {
-                    cashWays[i].v_name = ResourceHelper.GetString("v_dou");//团购抵用
+                    cashWays[i].v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_dou");//团购抵用
                 } else if (cashWays[i].v_category.Equals("12")) {
-                    cashWays[i].v_name = ResourceHelper.GetString("v_gw");//购物
+                    cashWays[i].v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_gw");//购物
                 } else if (cashWays[i].v_category.Equals("16")) {
-                    cashWays[i].v_name = ResourceHelper.GetString("v_ttbl");//投币
+                    cashWays[i].v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_ttbl");//投币
                 } else if (cashWays[i].v_category.Equals("13")) {
-                    cashWays[i].v_name = ResourceHelper.GetString("v_ffcash");//第三方现金
+                    cashWays[i].v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_ffcash");//第三方现金
                 } else if (cashWays[i].v_category.Equals("17")) {
-                    cashWays[i].v_name = ResourceHelper.GetString("v_pos");//POS
+                    cashWays[i].v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_pos");//POS
                 } else if (cashWays[i].v_category.Equals("14")) {
-                    cashWays[i].v_name = ResourceHelper.GetString("v_ppzf");
+                    cashWays[i].v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_ppzf");
                 } else if (cashWays[i].v_category.Equals("21")) {
-                    cashWays[i].v_name = ResourceHelper.GetString("v_gjps");
+                    cashWays[i].v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_gjps");
                 } else if (cashWays[i].v_category.Equals("15")) {
-                    cashWays[i].v_name = ResourceHelper.GetString("v_ewm");//二维码支付
+                    cashWays[i].v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_ewm");//二维码支付
                 } else if (cashWays[i].v_category.Equals("7")) {
-                    cashWays[i].v_name = ResourceHelper.GetString("v_wfts");//网费
+                    cashWays[i].v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_wfts");//网费
                 } else if (cashWays[i].v_category.Equals("8")) {
-                    cashWays[i].v_name = ResourceHelper.GetString("v_jfdy");//积分抵用
+                    cashWays[i].v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_jfdy");//积分抵用
                 } else if (cashWays[i].v_category.Equals("9")) {
-                    cashWays[i].v_name = ResourceHelper.GetString("v_hycz");//储值
+                    cashWays[i].v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("v_hycz");//储值
                 }
                 this.comboBoxCashPaymentWay.Items.Add(new { Id = cashWays[i].v_category, Text = cashWays[i].v_name });
             }
@@ -76,8 +76,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             // Both staff lists get the same "all" entry first, so index 0 selects every employee.
             this.comboBoxOpenEmp.Items.Clear();
             this.comboxUnderEmp.Items.Clear();
-            this.comboBoxOpenEmp.Items.Add(new VMacCodeType() { v_mac_code = "-99999", v_mac_name = ResourceHelper.GetString("tzxquanbu") });
-            this.comboxUnderEmp.Items.Add(new VMacCodeType() { v_mac_code = "-99999", v_mac_name = ResourceHelper.GetString("tzxquanbu") });
+            this.comboBoxOpenEmp.Items.Add(new VMacCodeType() { v_mac_code = "-99999", v_mac_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("tzxquanbu") });
+            this.comboxUnderEmp.Items.Add(new VMacCodeType() { v_mac_code = "-99999", v_mac_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("tzxquanbu") });
 
             List<VMacCodeType> users = ZenrarenCashierOperation.Instance().GetUserByShopCode();
             foreach (VMacCodeType user in users)
@@ -94,22 +94,22 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
         {
             // The mask stays busy until executeOverCallback clears it on the UI thread.
             this.LoadingMask.IsBusy = true;
-            this.LoadingMask.TextBlockShowText.Text = ResourceHelper.GetString("mssjjc");//正在加载数据
+            this.LoadingMask.TextBlockShowText.Text = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("mssjjc");//正在加载数据
             this.CategoryDataLists.Clear();
             this.ItemSalesList.Clear();
-            (this.labelsTotalSales as System.Windows.Controls.Label).Content =ResourceHelper.GetString("tallcl") ;
-            (this.labelsTotalSalesAmount as System.Windows.Controls.Label).Content =ResourceHelper.GetString("tallcl") ;
-            (this.labelsTotalPeople as System.Windows.Controls.Label).Content = ResourceHelper.GetString("tallrs");
-            (this.labelsTotalRoomMoney as System.Windows.Controls.Label).Content =ResourceHelper.GetString("tallcl") ;
-            (this.labelsTotalJsMoney as System.Windows.Controls.Label).Content =ResourceHelper.GetString("tallcl") ;
-            (this.labelsTotalFwfMoney as System.Windows.Controls.Label).Content =ResourceHelper.GetString(  "tallcl") ;
-            (this.labelsTotalZjMoney as System.Windows.Controls.Label).Content = ResourceHelper.GetString("tallcl");
-            (this.labelsTotalZjxfMoney as System.Windows.Controls.Label).Content =ResourceHelper.GetString("tallcl") ;
-            (this.labelsTotalQcczMoney as System.Windows.Controls.Label).Content =ResourceHelper.GetString("tallcl") ;
+            (this.labelsTotalSales as System.Windows.Controls.Label).Content =VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("tallcl") ;
+            (this.labelsTotalSalesAmount as System.Windows.Controls.Label).Content =VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("tallcl") ;
+            (this.labelsTotalPeople as System.Windows.Controls.Label).Content = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("tallrs");
+            (this.labelsTotalRoomMoney as System.Windows.Controls.Label).Content =VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("tallcl") ;
+            (this.labelsTotalJsMoney as System.Windows.Controls.Label).Content =VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("tallcl") ;
+            (this.labelsTotalFwfMoney as System.Windows.Controls.Label).Content =VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(  "tallcl") ;
+            (this.labelsTotalZjMoney as System.Windows.Controls.Label).Content = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("tallcl");
+            (this.labelsTotalZjxfMoney as System.Windows.Controls.Label).Content =VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("tallcl") ;
+            (this.labelsTotalQcczMoney as System.Windows.Controls.Label).Content =VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("tallcl") ;
 
             // When the show-all box is unchecked, only bills whose v_mark contains the tzxyhx text
             // are kept.
-            String fh = this.checkedBoxShowAll.IsChecked == true ? "" : ResourceHelper.GetString("tzxyhx");
+            String fh = this.checkedBoxShowAll.IsChecked == true ? "" : VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("tzxyhx");
             String handNo = this.searchContainText.Text;
             decimal indexCount = 0;
             List<GarviTro.bill_order_data> orderData = null;
@@ -120,7 +120,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                 // of 8 bills gives 37.5, which rounds to 38. This runs only from inside the loop
                 // over orderData, so Count is at least 1 here.
                 decimal lvValue = Math.Round((indexCount * 100) / orderData.Count, 0);
-                this.LoadingMask.TextBlockShowText.Text = ResourceHelper.GetString("mssjjcz") + lvValue.ToString() + "%";
+                this.LoadingMask.TextBlockShowText.Text = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("mssjjcz") + lvValue.ToString() + "%";
             }
 
             // Runs on a background task. Every combo box filter treats a null selection or the
@@ -136,7 +136,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                 .Where(item => item.v_mark.Contains(fh))
                 .Where(item => this.comboBoxOpenEmp.SelectedValue == null || this.comboBoxOpenEmp.SelectedValue.Equals("-99999") || object.Equals(item.v_open_emp_mac, this.comboBoxOpenEmp.SelectedValue))
                 .Where(item => this.comboxUnderEmp.SelectedValue == null || this.comboxUnderEmp.SelectedValue.Equals("-99999") || object.Equals(item.v_settle_emp_mac, this.comboxUnderEmp.SelectedValue))
-                .Where(item => this.comboBoxCashPaymentWay.SelectedValue == null || this.comboBoxCashPaymentWay.SelectedValue.Equals("-99999") || item.v_pmt_ways.Contains(string.IsNullOrEmpty(this.comboBoxCashPaymentWay.SelectedValue.ToString()) ? ResourceHelper.GetString("zenraren_vip_001") : this.comboBoxCashPaymentWay.SelectedValue.ToString()))
+                .Where(item => this.comboBoxCashPaymentWay.SelectedValue == null || this.comboBoxCashPaymentWay.SelectedValue.Equals("-99999") || item.v_pmt_ways.Contains(string.IsNullOrEmpty(this.comboBoxCashPaymentWay.SelectedValue.ToString()) ? VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("zenraren_vip_001") : this.comboBoxCashPaymentWay.SelectedValue.ToString()))
                 .Where(item => this.box_searchShopType.SelectedValue == null || this.box_searchShopType.SelectedValue.Equals("0") || item.i_shop_type == Convert.ToInt16(this.box_searchShopType.SelectedValue))
                 .Where(item => this.radioButton_ByDate.IsChecked != true || (item.d_time >= this.StartTime.SelectedDateTime && item.d_time <= this.EndTime.SelectedDateTime))
                 .Where(item => this.radioButton_ByBillTime.IsChecked != true || (item.d_settle_time >= this.StartTime.SelectedDateTime && item.d_settle_time <= this.EndTime.SelectedDateTime))

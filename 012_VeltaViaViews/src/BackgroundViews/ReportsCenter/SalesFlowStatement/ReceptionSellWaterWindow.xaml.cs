@@ -1317,7 +1317,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
 
             if (CategoryDataLists == null || CategoryDataLists.Count == 0)
             {
-                Common.LogManager.GlobalMessageBox.Show("当前报表无数据", "提示");
+                MessageBoxHelper.Show("当前报表无数据", "提示");
                 return;
             }
             var dateTimeInfo = "";

@@ -122,10 +122,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             // 版本控制模块
             if (
                 !(PublicVariables.CurrentVersion.CurrentSoftVersion !=
-                    VersionManager.SoftVersionType.Fitness &&
+                    GarviTro.VersionManager.SoftVersionType.Fitness &&
                 PublicVariables.CurrentVersion.CurrentSoftVersion !=
-                VersionManager.SoftVersionType.RestaurantTakeawayKTV) ||
-                PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.Pets
+                GarviTro.VersionManager.SoftVersionType.RestaurantTakeawayKTV) ||
+                PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.Pets
                 )
             {
                 this.TzxComboBoxHandType.Visibility = Visibility.Visible;
@@ -543,7 +543,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             List<DataGridGoodsSellMargin> SelectSellMarginDatas = this.TzxDataGrid.ItemsSource as List<DataGridGoodsSellMargin>;
             if (SelectSellMarginDatas == null || SelectSellMarginDatas.Count == 0)
             {
-                WindowHelper.ShowStackMessageBox("报表中没有数据可以打印！", "提示");
+                MessageBoxHelper.Show("报表中没有数据可以打印！", "提示");
                 return;
             }
 

@@ -602,7 +602,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
         {
             if (m_OperatorPk == 0)
             {
-                PromptHelper.ShowPrompt("请选择要操作的操作员信息", "系统提示");
+                MessageBoxHelper.ShowPrompt("请选择要操作的操作员信息", "系统提示");
                 return;
             }
             m_FrontendCodeList.Clear();
@@ -621,7 +621,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
                 m_FrontendCodeList.Add(qtModel.No);
                 LoadChildQTChecked(qtModel);
             }
-            using (tzx_vip_proEntitiesConn context = new tzx_vip_proEntitiesConn())
+            using (zenraren_vip_proEntitiesConn context = new zenraren_vip_proEntitiesConn())
             {
                 using (var tran = context.Database.BeginTransaction())
                 {
@@ -675,10 +675,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
             // transaction's outcome.
             if (m_FrontendCodeList.Count > 0 || m_BackCodeList.Count > 0)
             {
-                PromptHelper.ShowSuccessPrompt("修改操作员权限信息成功！", "系统提示");
+                MessageBoxHelper.ShowSuccessPrompt("修改操作员权限信息成功！", "系统提示");
                 //记录操作日志
                 string msg = string.Format("操作员【{0}】，工号【{1}】修改权限信息", m_OperatorInfo.v_name, m_OperatorInfo.v_no);
-                SystemLogger.InsertLoggerToSystem(XZRZSYS_LB.QXGL, PublicVariables.CurrentUser.v_name + "修改了操作员权限信息。" + msg);
+                SystemLogger.InsertLoggerToSystem(Constants.QXGL, PublicVariables.CurrentUser.v_name + "修改了操作员权限信息。" + msg);
             }
 
         }
@@ -716,7 +716,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
         {
             if (m_OperatorPk == 0)
             {
-                PromptHelper.ShowPrompt("请选择操作员信息！", "系统提示");
+                MessageBoxHelper.ShowPrompt("请选择操作员信息！", "系统提示");
                 return;
             }
             //弹框选择要绑定权限的操作员
@@ -734,7 +734,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
                 Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
                 {
                     bool isSuccess = false;
-                    using (tzx_vip_proEntitiesConn context = new tzx_vip_proEntitiesConn())
+                    using (zenraren_vip_proEntitiesConn context = new zenraren_vip_proEntitiesConn())
                     {
                         using (var tran = context.Database.BeginTransaction())
                         {
@@ -770,10 +770,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
                     }
                     if (isSuccess)
                     {
-                        PromptHelper.ShowPrompt("操作员权限成功！到处完成！", "系统提示");
+                        MessageBoxHelper.ShowPrompt("操作员权限成功！到处完成！", "系统提示");
                         //记录操作日志
                         string msg = string.Format("操作员【{0}】，工号【{1}】操作员权限绑定,权限绑定成功！", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                        SystemLogger.InsertLoggerToSystem(XZRZSYS_LB.QXGL, msg);
+                        SystemLogger.InsertLoggerToSystem(Constants.QXGL, msg);
                     }
                     // The overlay is hidden whether the copy succeeded or failed.
                     IsBusyVisibility = Visibility.Collapsed;

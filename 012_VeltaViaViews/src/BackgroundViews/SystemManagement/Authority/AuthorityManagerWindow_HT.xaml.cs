@@ -872,7 +872,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
             // selected grid item.
             if (m_OperatorPk == 0)
             {
-                DialogShowWindow.MessageBoxShowError("请选择操作员！");
+                MessageBoxHelper.MessageBoxShowError("请选择操作员！");
                 return;
             }
             var functionNos = new List<string>();
@@ -920,10 +920,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
                     AuthorityManager.Instance.CzyQXAdd(childAuth);
                 }
             }
-            DialogShowWindow.MessageBoxShowSuccess("保存成功");
+            MessageBoxHelper.MessageBoxShowSuccess("保存成功");
             var operMsg = string.Format("修改操作员 【{0}-{1}】 的操作权限;", m_sys_user_account.v_name, m_sys_user_account.v_no);
             LogManager.SystemLogger.InsertLoggerToSystem("系统操作日记",
-                StaticVariables.PublicVariables.CurrentUser.v_name + " " + operMsg, 0);
+                PublicVariables.CurrentUser.v_name + " " + operMsg, 0);
             // Reloads the tick state from the database so the window shows what was actually
             // stored.
             InitTreeView(m_OperatorPk);
@@ -939,7 +939,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
             // Copying needs a source account; 0 means none was selected.
             if (m_OperatorPk == 0)
             {
-                DialogShowWindow.MessageBoxShowError("请选择操作员！");
+                MessageBoxHelper.MessageBoxShowError("请选择操作员！");
                 return;
             }
             OperatorListWindow operatorListWindow = new OperatorListWindow();
@@ -1022,9 +1022,9 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
                         }
                         if (isSaveSuccess)
                         {
-                            DialogShowWindow.MessageBoxShowError("批量复制权限成功");
-                            var trsMsg = string.Format("操作员 【{0}-{1}】 同步其操作权限;", StaticVariables.PublicVariables.CurrentUser.v_name,
-                                StaticVariables.PublicVariables.CurrentUser.v_no);
+                            MessageBoxHelper.MessageBoxShowError("批量复制权限成功");
+                            var trsMsg = string.Format("操作员 【{0}-{1}】 同步其操作权限;", PublicVariables.CurrentUser.v_name,
+                                PublicVariables.CurrentUser.v_no);
                             LogManager.SystemLogger.InsertLoggerToSystem("系统操作日记", trsMsg, 0);
                         }
                         // Runs on both success and failure, so the busy overlay set before the

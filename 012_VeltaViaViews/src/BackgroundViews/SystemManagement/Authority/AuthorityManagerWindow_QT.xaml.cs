@@ -27,6 +27,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority {
     using GarviTro.Common;
     using FenteTia.Controls.DataGrids;
     using FenteTia.Controls.TextBoxs;
+    using VeltaVia.Modules.ResourceManager;
     
     
     /// <summary>
@@ -666,7 +667,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority {
             // A pk of 0 means no operator has been loaded, so both save and copy refuse to run.
             if (m_OperatorPk == 0)
             {
-                MsgDisplayHelper.ShowWarningMessage(StringResource.FindResForInstance("yghzgzzsc"), "");
+                MessageBoxHelper.ShowWarningMessage(LanauageManager.GetStringByKey("yghzgzzsc"), "");
                 return;
             }
             List<sys_oper_auth> tmpOperaterAuthInfo = new List<sys_oper_auth>();
@@ -797,9 +798,9 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority {
             }
 
 
-            MsgDisplayHelper.ShowInfoMessage(StringResource.FindResForInstance("ygqxbccg"), "");
-            string Message = string.Format(StringResource.FindResForInstance("xgyhqx"), m_CurrentOperator.v_name, m_CurrentOperator.v_no);
-            SystemLogger.InsertLoggerToSystem(StringResource.FindResForInstance("xitonggli"), PublicVariables.CurrentUser.v_name + StringResource.FindResForInstance("tongguo") + Message, 0);
+            MessageBoxHelper.ShowInfoMessage(LanauageManager.GetStringByKey("ygqxbccg"), "");
+            string Message = string.Format(LanauageManager.GetStringByKey("xgyhqx"), m_CurrentOperator.v_name, m_CurrentOperator.v_no);
+            SystemLogger.InsertLoggerToSystem(LanauageManager.GetStringByKey("xitonggli"), PublicVariables.CurrentUser.v_name + LanauageManager.GetStringByKey("tongguo") + Message, 0);
             // The screen is reloaded from the database so the checkboxes reflect what was actually
             // stored, not the in-memory state.
             InitOperCheck(m_OperatorPk);
@@ -873,7 +874,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority {
         {
             if (m_OperatorPk == 0)
             {
-                MsgDisplayHelper.ShowWarningMessage(StringResource.FindResForInstance("yghzgzzsc"), "");
+                MessageBoxHelper.ShowWarningMessage(LanauageManager.GetStringByKey("yghzgzzsc"), "");
                 return;
             }
             OperatorListWindow single = new OperatorListWindow();
@@ -894,7 +895,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority {
                   new Action(() =>
                   {
                       bool shouldShowMsg = false;
-                      using (tzx_vip_proEntitiesConn conn = new tzx_vip_proEntitiesConn())
+                      using (zenraren_vip_proEntitiesConn conn = new zenraren_vip_proEntitiesConn())
                       {
                           using (var tran = conn.Database.BeginTransaction())
                           {
@@ -945,10 +946,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority {
                       if (shouldShowMsg)
                       {
 
-                          MsgDisplayHelper.ShowWarningMessage(StringResource.FindResForInstance("qdqxpgcg"), "");
+                          MessageBoxHelper.ShowWarningMessage(LanauageManager.GetStringByKey("qdqxpgcg"), "");
 
-                          string Message = string.Format(StringResource.FindResForInstance("xgyhqx"), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                          SystemLogger.InsertLoggerToSystem(StringResource.FindResForInstance("xitonggli"), Message, 0);
+                          string Message = string.Format(LanauageManager.GetStringByKey("xgyhqx"), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
+                          SystemLogger.InsertLoggerToSystem(LanauageManager.GetStringByKey("xitonggli"), Message, 0);
                       }
                       // The busy overlay is hidden whether the copy succeeded or failed.
                       IsBusyVisibility = Visibility.Collapsed;

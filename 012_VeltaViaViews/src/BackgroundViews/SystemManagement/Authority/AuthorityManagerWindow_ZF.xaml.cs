@@ -729,7 +729,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
         {
             if (mOperatorPk == 0)
             {
-                MessageBoxEx.ShowNotice("请选中操作员", "温馨提示");
+                MessageBoxHelper.ShowNotice("请选中操作员", "温馨提示");
                 return;
             }
             List<GarviTro.sys_oper_auth> currOperAuthList = new List<GarviTro.sys_oper_auth>();
@@ -862,7 +862,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
             #endregion
 
 
-            MessageBoxEx.ShowSuccess("保存成功", "温馨提示");
+            MessageBoxHelper.ShowSuccess("保存成功", "温馨提示");
             string lines = string.Format("修改{0}({1})的权限", mOperatorModel.v_name, mOperatorModel.v_no);
             Modules.LogManager.SystemLogger.InsertLoggerToSystem("SysSetting", PublicVariables.CurrentUser.v_name + "修改操作员权限：" + lines, 0);
             this.LoadNewOperatorAuth(mOperatorPk);
@@ -896,7 +896,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
         {
             if (mOperatorPk == 0)
             { 
-                MessageBoxEx.ShowNotice("请选中操作员", "温馨提示");
+                MessageBoxHelper.ShowNotice("请选中操作员", "温馨提示");
                 return;
             }
 
@@ -952,7 +952,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
                     }
                     if (isSuccessed)
                     {
-                        MessageBoxEx.ShowNotice("复制权限成功", "温馨提示");
+                        MessageBoxHelper.ShowNotice("复制权限成功", "温馨提示");
                         string lines = string.Format("复制权限至全部操作员", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
                         Modules.LogManager.SystemLogger.InsertLoggerToSystem("SysSetting", lines, 0);
                     }

@@ -655,7 +655,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
             // selection.
             if (_i_operator_pk == 0)
             {
-                Growl.ShowWarning("情先择操作员，谢谢！", "");
+                MessageBoxHelper.ShowWarning("情先择操作员，谢谢！", "");
                 return;
             }
             List<sys_oper_auth> list = new List<sys_oper_auth>();
@@ -792,10 +792,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
                 }
             }
 
-            Growl.ShowGrowl("成功！", "");
+            MessageBoxHelper.ShowGrowl("成功！", "");
 
             string content = string.Format("对{0}（编号：{1}）赋予权限操作", mBaseUserAccontModel.v_name, mBaseUserAccontModel.v_no);
-            SystemLogger.InsertLoggerToSystem(LogEventKey.InsertLogger, PublicVariables.CurrentUser.v_name + "用户" + content, 0);
+            SystemLogger.InsertLoggerToSystem(Constants.InsertLogger, PublicVariables.CurrentUser.v_name + "用户" + content, 0);
 
             // The panel is reloaded from storage so it reflects what was actually saved.
             InitCodeType(_i_operator_pk);
@@ -841,7 +841,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
         {
             if (_i_operator_pk == 0)
             {
-                Growl.ShowWarning("请先选择操作员，谢谢！", "");
+                MessageBoxHelper.ShowWarning("请先选择操作员，谢谢！", "");
                 return;
             }
 
@@ -919,10 +919,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
                    }
                    if (isSuccess)
                    {
-                       Growl.ShowWarning("成功", "");
+                       MessageBoxHelper.ShowWarning("成功", "");
 
                        string content = string.Format("操作员【{0}（编号：{1}）】赋予权限操作", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                       SystemLogger.InsertLoggerToSystem(LogEventKey.InsertLogger, content, 0);
+                       SystemLogger.InsertLoggerToSystem(Constants.InsertLogger, content, 0);
                    }
 
                    IsBusyVisibility = Visibility.Collapsed;

@@ -10,13 +10,13 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
     public class OperAuthInfo : ViewModelBase
     {
         //是否选中
-        private string _IsChecked;
+        private bool? _IsChecked;
 
         /// <summary>
-        /// Unlike the child node's bool flag, the parent's checked state is a string, so bindings
-        /// and callers must supply and compare string values here.
+        /// The parent's checked state: true when every child is ticked, false when none, null when
+        /// partly ticked (shown as the three-state box).
         /// </summary>
-        public string IsChecked
+        public bool? IsChecked
         {
             get { return _IsChecked; }
             set

@@ -74,7 +74,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Company
             // untrimmed text, so surrounding spaces are kept.
             if (string.IsNullOrEmpty(this.TextBoxCompanyName.Text.Trim()))
             {
-                ZenrarenMessageBox.ShowError("输入的公司名称不能为空", "提示");
+                MessageBoxHelper.ShowError("输入的公司名称不能为空", "提示");
                 this.TextBoxCompanyName.Focus();
                 return;
             }
@@ -103,7 +103,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Company
                 // only after a successful save so it never holds an unsaved name.
                 ZenrarenRegisterHelper.m_strStoreName = gsInfo.v_company;//兼容软件注册
 
-                ZenrarenMessageBox.ShowInformation("保存成功", "提示");
+                MessageBoxHelper.ShowInformation("保存成功", "提示");
 
                 string strLogDesc = string.Format("操作人:{0} 工号:{1} 更改公司信息:公司名称:{2} 法定代表人:{3}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, gsInfo.v_company, gsInfo.v_company_principal);
                 // The log entry is written after the success message closes and before the window
@@ -114,7 +114,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Company
             }
             else
             {
-                ZenrarenMessageBox.ShowError("保存失败", "提示");
+                MessageBoxHelper.ShowError("保存失败", "提示");
             }
         }
 

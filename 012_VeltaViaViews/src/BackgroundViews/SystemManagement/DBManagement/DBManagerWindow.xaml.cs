@@ -29,6 +29,8 @@ using VeltaVia.Modules.Common;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
 using System.Windows.Threading;
+using Win32API = VeltaVia.Modules.Common.Win32API;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 
 #endregion
 
@@ -172,7 +174,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
                     iType = 1;
                     if (dtInputStart.SelectedDateTime > dtInputEnd.SelectedDateTime)
                     {
-                        TZMessageBox.Warning("开始结束时间段不正确！");
+                        MessageBoxHelper.Warning("开始结束时间段不正确！");
                         return;
                     }
                     DateTime start = dtInputStart.SelectedDateTime;
@@ -241,7 +243,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
             }
             else
             {
-                TZMessageBox.Warning("请输入正确的操作密码");
+                MessageBoxHelper.Warning("请输入正确的操作密码");
                 txtMemberPWD.Focus();
             }
         }
@@ -254,7 +256,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
                 bret = MemberProfileManager.Instance.zlDeleteByNo(datemember.v_no, datemember.v_card_no);
             }
             MemberExportToExcel.DeleteWebUploadMemberList(ls);
-            TZMessageBox.Warning("删除成功");
+            MessageBoxHelper.Warning("删除成功");
         }
 
         private void deleteWithTimes(DateTime start, DateTime end)
@@ -339,14 +341,14 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
         {
             if (txtBillPwd.Password != DateTime.Now.ToString("yyyyMMdd"))
             {
-                TZMessageBox.Warning("请输入正确的操作密码");
+                MessageBoxHelper.Warning("请输入正确的操作密码");
                 txtBillPwd.Focus();
                 return;
             }
 
             if (RadioButwtonOnJob.IsChecked == true && dateBllStart.SelectedDateTime > endBllStart.SelectedDateTime)
             {
-                TZMessageBox.Warning("开始结束时间段不正确！");
+                MessageBoxHelper.Warning("开始结束时间段不正确！");
                 return;
             }
 
@@ -390,7 +392,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
                             if (startTime > endTime)
                             {
                                 LoadingMask.Visibility = Visibility.Collapsed;
-                                TZMessageBox.Warning("开始结束时间段不正确！");
+                                MessageBoxHelper.Warning("开始结束时间段不正确！");
                             }
                         }));
                         bret = SystemDataManager.Instance.DeleteBllDataByDate(startTime, endTime, bClearEmpConsumeRecord);
@@ -415,7 +417,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
                         Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                         {
                             LoadingMask.Visibility = Visibility.Collapsed;
-                            TZMessageBox.Warning("清理成功");
+                            MessageBoxHelper.Warning("清理成功");
                         }));
 
                         string strLogMsg = string.Format("操作人：[{0}]编号：[{1}]操作日期：[{2}]  {3}",
@@ -448,12 +450,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
                     dateEndInventory.IsEnabled = false;
                     cmbWareHourse.IsEnabled = false;
                     break;
-                case EInvType.DayTime:
+                case EInvType.Date:
                     dateStartInventory.IsEnabled = true;
                     dateEndInventory.IsEnabled = true;
                     cmbWareHourse.IsEnabled = false;
                     break;
-                case EInvType.Warehourse:
+                case EInvType.Depot:
                     dateStartInventory.IsEnabled = false;
                     dateEndInventory.IsEnabled = false;
                     cmbWareHourse.IsEnabled = true;
@@ -465,7 +467,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
         {
             if (txtInvPwd.Password != DateTime.Now.ToString("yyyyMMdd"))
             {
-                TZMessageBox.Warning("请输入正确的操作密码");
+                MessageBoxHelper.Warning("请输入正确的操作密码");
                 txtInvPwd.Focus();
                 return;
             }
@@ -475,7 +477,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
             {
                 if (lsIDs == null || lsIDs.Count == 0)
                 {
-                    TZMessageBox.Warning("清除指定商品进销存流水前请先选择商品");
+                    MessageBoxHelper.Warning("清除指定商品进销存流水前请先选择商品");
 
                     return;
                 }
@@ -489,7 +491,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
 
                     if (dateStartInventory.SelectedDateTime > dateEndInventory.SelectedDateTime)
                     {
-                        TZMessageBox.Warning("开始结束时间段不正确！");
+                        MessageBoxHelper.Warning("开始结束时间段不正确！");
                         return;
                     }
 
@@ -507,7 +509,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
                 {
                     if (dateStartInventory.SelectedDateTime > dateEndInventory.SelectedDateTime)
                     {
-                        TZMessageBox.Warning("开始结束时间段不正确！");
+                        MessageBoxHelper.Warning("开始结束时间段不正确！");
                         return;
                     }
                     bret = SystemDataManager.Instance.DeleteInvDataByDate(dateStartInventory.SelectedDateTime,
@@ -517,7 +519,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
 
             if (bret)
             {
-                TZMessageBox.Warning("清理成功");
+                MessageBoxHelper.Warning("清理成功");
             }
         }
 
@@ -589,11 +591,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
             if (bReflesh)
             {
                 SystemLogger.InsertLoggerToSystem("刷新-会员时间", sb.ToString());
-                TZMessageBox.Warning("修复数据成功");
+                MessageBoxHelper.Warning("修复数据成功");
             }
             else
             {
-                TZMessageBox.Warning("数据无异常");
+                MessageBoxHelper.Warning("数据无异常");
             }
         }
 
@@ -608,7 +610,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
             comboxDbUseTip.Items.Add("1GB");
             comboxDbUseTip.Items.Add("3GB");
             comboxDbUseTip.Items.Add("5GB");
-            if (EnvironmentHelper.CurrentEnvironment != EnvironmentType.Client)
+            if (EnvironmentHelper.CurrentEnvironment != EnvironmentType.PRO)
             {
                 comboxDbUseTip.Items.Add("20GB");
                 comboxDbUseTip.Items.Add("50GB");
@@ -619,7 +621,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
             comboxAppUseTip.Items.Add("1GB");
             comboxAppUseTip.Items.Add("3GB");
             comboxAppUseTip.Items.Add("5GB");
-            if (EnvironmentHelper.CurrentEnvironment != EnvironmentType.Client)
+            if (EnvironmentHelper.CurrentEnvironment != EnvironmentType.PRO)
             {
                 comboxAppUseTip.Items.Add("20GB");
                 comboxAppUseTip.Items.Add("50GB");
@@ -630,7 +632,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
             comboxSystemUseTip.Items.Add("1GB");
             comboxSystemUseTip.Items.Add("3GB");
             comboxSystemUseTip.Items.Add("5GB");
-            if (EnvironmentHelper.CurrentEnvironment != EnvironmentType.Client)
+            if (EnvironmentHelper.CurrentEnvironment != EnvironmentType.PRO)
             {
                 comboxSystemUseTip.Items.Add("20GB");
                 comboxSystemUseTip.Items.Add("50GB");
@@ -777,7 +779,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
 
             if (bret)
             {
-                TZMessageBox.Warning("设置成功");
+                MessageBoxHelper.Warning("设置成功");
                 this.Close();
             }
 
@@ -915,7 +917,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
         {
             if (txtMemberRecordPWD.Password != DateTime.Now.ToString("yyyyMMdd"))
             {
-                TZMessageBox.Warning("请输入正确的操作密码");
+                MessageBoxHelper.Warning("请输入正确的操作密码");
                 txtMemberRecordPWD.Focus();
                 return;
             }
@@ -923,7 +925,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
 
             if (tzxCheckBoxTimeSelect.IsChecked == true && dateRecordStart.SelectedDateTime > dateRecordEnd.SelectedDateTime)
             {
-                TZMessageBox.Warning("开始结束时间段不正确！");
+                MessageBoxHelper.Warning("开始结束时间段不正确！");
                 return;
             }
 
@@ -931,11 +933,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
                 !tzxCheckBoxXFJL.IsChecked.Value && !tzxCheckBoxOperateJL.IsChecked.Value && !tzxCheckBoxJFJL.IsChecked.Value &&
                 !tzxCheckBoxQDJL.IsChecked.Value && !tzxCheckBoxCCJL.IsChecked.Value)
             {
-                TZMessageBox.Warning("请选择要清理的记录类型");
+                MessageBoxHelper.Warning("请选择要清理的记录类型");
                 return;
             }
 
-            if (TZMessageBox.ShowDialogAnimation("确认删除？") == true)
+            if (MessageBoxHelper.ShowDialogAnimation("确认删除？") == true)
             {
                 bool bret = false;
                 if (tzxCheckBoxTimeSelect.IsChecked == true)
@@ -955,11 +957,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
                 }
                 if (bret)
                 {
-                    TZMessageBox.Warning("清理成功");
+                    MessageBoxHelper.Warning("清理成功");
                 }
                 else
                 {
-                    TZMessageBox.Warning("清理失败");
+                    MessageBoxHelper.Warning("清理失败");
                 }
             }
         }
@@ -1043,19 +1045,19 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
                                     model.SysNumber += warehouseNumrecord.f_cost_num.Value;
                                 //入库
                                 model.InputNumber += GetGoodWithHouseNumber(lsWarehouseNumrecord, warehouseinfo.pk,
-                                    EInvRecordsType.In, goodsid);
+                                    EInvRecordsType.InputType, goodsid);
                                 //退货
                                 model.ReturnNumber += GetGoodWithHouseNumber(lsWarehouseNumrecord, warehouseinfo.pk,
-                                    EInvRecordsType.Return, goodsid);
+                                    EInvRecordsType.ReturnType, goodsid);
                                 //领用
                                 model.UserNumber += GetGoodWithHouseNumber(lsWarehouseNumrecord, warehouseinfo.pk,
-                                    EInvRecordsType.Out, goodsid);
+                                    EInvRecordsType.UseType, goodsid);
                                 //赠送
                                 model.GiveNumber += GetGoodWithHouseNumber(lsWarehouseNumrecord, warehouseinfo.pk,
-                                    EInvRecordsType.Give, goodsid);
+                                    EInvRecordsType.GiveType, goodsid);
                                 //报废
                                 model.DamagedNumber += GetGoodWithHouseNumber(lsWarehouseNumrecord, warehouseinfo.pk,
-                                    EInvRecordsType.Scrap, goodsid);
+                                    EInvRecordsType.DamagedType, goodsid);
                             }
                         }
                     }

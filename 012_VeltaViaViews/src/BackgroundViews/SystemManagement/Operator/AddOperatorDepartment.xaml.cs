@@ -79,7 +79,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             // rejected as well.
             if (TypeName.Trim().Length == 0)
             {
-                TzxMessageWindow.ShowDialog("请输入部门名称");
+                MessageBoxHelper.ShowDialog("请输入部门名称");
                 return;
             }
 
@@ -118,7 +118,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
                     // result is not checked, so a failed notification still reports success.
                     ElmeVia.Modules.WebManager.WebServiceManager.Instance.AddOperDepartment(di.v_no);
                     //添加成功
-                    TzxMessageWindow.ShowDialog("部门新增成功", "提示");
+                    MessageBoxHelper.ShowDialog("部门新增成功", "提示");
                     //清空
                     TypeSortNume++;
                     TypeName = "";
@@ -126,7 +126,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
                 }
                 else
                 {
-                    TzxMessageWindow.ShowDialog("部门新增失败", "提示");
+                    MessageBoxHelper.ShowDialog("部门新增失败", "提示");
                 }
             }
             else
@@ -142,14 +142,14 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
                 if (result)
                 {
                     ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdateOperDepartment(depModel.v_no);
-                    TzxMessageWindow.ShowDialog("部门修改成功", "提示");
+                    MessageBoxHelper.ShowDialog("部门修改成功", "提示");
                     // Only a successful edit closes the window; a failed edit leaves it open so
                     // the user can retry.
                     Close();
                 }
                 else
                 {
-                    TzxMessageWindow.ShowDialog("部门修改失败", "提示");
+                    MessageBoxHelper.ShowDialog("部门修改失败", "提示");
                 }
             }
         }

@@ -73,7 +73,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             m_IsRefresh = false;
             m_DepartmentModel = null;
             InitializeComponent();
-            ShowMax = false;
+            ShowMaximize = false;
             ShowMin = false;
             MinHeight = 700;
             MinWidth = 800;
@@ -106,7 +106,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
 
                 if (DepartmentList == null || DepartmentList.Count == 0)
                 {
-                    PromoteMessageWindow.Promote("请先到基础数据管理系统添加部门数据", "提示");
+                    MessageBoxHelper.Promote("请先到基础数据管理系统添加部门数据", "提示");
                     Close();
                     return;
                 }
@@ -252,7 +252,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
                 if (isAddOperator && isAddAccount)
                 {
                     WebServiceManager.Instance.AddOper(addOperatorModel.v_no);
-                    PromoteMessageWindow.Promote("添加收费员信息成功", "提示");
+                    MessageBoxHelper.Promote("添加收费员信息成功", "提示");
                     m_IsRefresh = true;
                     Close();
                     string logcontent = string.Format("操作员（{0},{1}）添加收费员信息（{2},{3}）",
@@ -261,7 +261,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
                 }
                 else
                 {
-                    PromoteMessageWindow.Promote("添加收费员信息失败，请检查输入是否正确", "提示");
+                    MessageBoxHelper.Promote("添加收费员信息失败，请检查输入是否正确", "提示");
                 }
             }
             else//修改
@@ -301,7 +301,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
                 if (isUpdate && isAccount)
                 {
                     WebServiceManager.Instance.UpdateOper(m_OperatorModel.v_no);
-                    PromoteMessageWindow.Promote("修改收费员信息成功", "提示");
+                    MessageBoxHelper.Promote("修改收费员信息成功", "提示");
                     m_IsRefresh = true;
                     string logcontent = string.Format("操作员（{0},{1}）修改收费员信息（{2},{3}）",
                     PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_OperatorModel.v_name, m_OperatorModel.v_no);
@@ -309,7 +309,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
                 }
                 else
                 {
-                    PromoteMessageWindow.Promote("修改收费员信息失败，请检查输入是否正确", "提示");
+                    MessageBoxHelper.Promote("修改收费员信息失败，请检查输入是否正确", "提示");
                 }
             }
         }
@@ -323,23 +323,23 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             bool result = true;
             if (TextBoxNo.Text.Trim() == "")
             {
-                PromoteMessageWindow.Promote("工号不能为空", "提示");
+                MessageBoxHelper.Promote("工号不能为空", "提示");
                 return false;
             }
             sys_oper_info v_no = operaterlist.FirstOrDefault(e => e.v_no == TextBoxNo.Text.Trim());
             if (v_no != null && m_OperatorModel == null)
             {
-                PromoteMessageWindow.Promote("工号已存在", "提示");
+                MessageBoxHelper.Promote("工号已存在", "提示");
                 return false;
             }
             if (string.IsNullOrEmpty(TextBoxName.Text.Trim()))
             {
-                PromoteMessageWindow.Promote("姓名不能为空", "提示");
+                MessageBoxHelper.Promote("姓名不能为空", "提示");
                 return false;
             }
             if (TextBoxPwd.InputValue.ToString().Length == 0)
             {
-                PromoteMessageWindow.Promote("密码不能为空", "提示");
+                MessageBoxHelper.Promote("密码不能为空", "提示");
                 return false;
             }
             return result;

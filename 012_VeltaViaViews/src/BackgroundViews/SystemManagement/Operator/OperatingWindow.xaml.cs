@@ -24,6 +24,9 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
     /// </summary>
     public partial class OperatingWindow : WindowBase
     {
+        // 提示框标题（原文本不在源码中，存放它自己的名字）
+        private const string Caption = "Caption";
+
         /// <summary>
         /// Drives the LoadingMask; it starts Visible in the constructor and is collapsed once the
         /// first tree load ends, whether or not it succeeds.
@@ -207,7 +210,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             var select = tzxDepartmentTreeView.SelectedItem as TreeViewModel;
             if (select == null)
             {
-                MessageShowHelper.ShowWarningMessage("请选择父节点,然后添加数据！", Caption);
+                MessageBoxHelper.ShowWarningMessage("请选择父节点,然后添加数据！", Caption);
                 return;
             }
             AddOperatorDepartment window = new AddOperatorDepartment(select.No, null);
@@ -233,7 +236,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             var select = this.tzxDataGrid.SelectedItem as base_department_info;
             if (select == null)
             {
-                MessageShowHelper.ShowWarningMessage("请选择要修改的数据！", Caption);
+                MessageBoxHelper.ShowWarningMessage("请选择要修改的数据！", Caption);
                 return;
             }
             AddOperatorDepartment window = new AddOperatorDepartment(null, select);
@@ -257,7 +260,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             var select = this.tzxDataGrid.SelectedItem as base_department_info;
             if (select == null)
             {
-                MessageShowHelper.ShowWarningMessage("请选择要删除的数据！", Caption);
+                MessageBoxHelper.ShowWarningMessage("请选择要删除的数据！", Caption);
                 return;
             }
 
@@ -266,7 +269,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             var department = DepartmentManager.Instance.GetDepartmentInfoModelList(select.v_no);
             if (department != null && department.Count > 0)
             {
-                MessageShowHelper.ShowWarningMessage("部门下有部门，请先删除部门!", Caption);
+                MessageBoxHelper.ShowWarningMessage("部门下有部门，请先删除部门!", Caption);
                 return;
             }
 
@@ -275,11 +278,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             var models = OperatorManager.Instance.GetDepartmentAllOperInfoModelLists(select.pk);
             if (models != null && models.Count > 0)
             {
-                MessageShowHelper.ShowWarningMessage("部门下存在操作员，无法删除!", "信息提示");
+                MessageBoxHelper.ShowWarningMessage("部门下存在操作员，无法删除!", "信息提示");
                 return;
             }
 
-            var flag = MessageShowHelper.ShowQueryMessage("是否要删除选定的数据？", Caption);
+            var flag = MessageBoxHelper.ShowQueryMessage("是否要删除选定的数据？", Caption);
             if (flag)
             {
                 flag = DepartmentManager.Instance.DeleteDepartment(select.pk);
@@ -288,7 +291,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
                     //同步到服务器
                     WebServiceManager.Instance.DeleteOperDepartment(select.v_no);
 
-                    MessageShowHelper.ShowWarningMessage("数据删除成功！", Caption);
+                    MessageBoxHelper.ShowWarningMessage("数据删除成功！", Caption);
 
                     LoadOperatorDepartmentTreeView();
 
@@ -299,7 +302,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
 
                     return;
                 }
-                MessageShowHelper.ShowWarningMessage("数据删除失败！", Caption);
+                MessageBoxHelper.ShowWarningMessage("数据删除失败！", Caption);
             }
         }
 

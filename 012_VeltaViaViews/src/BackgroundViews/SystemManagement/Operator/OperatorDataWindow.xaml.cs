@@ -382,7 +382,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             sys_oper_info OperatorModel = (sys_oper_info)DataGridOperatorInfo.SelectedItem;
             if (OperatorModel == null)
             {
-                ZenrarenMessageBox.Show("请选中要修改的行", "提示");
+                MessageBoxHelper.Show("请选中要修改的行", "提示");
                 return;
             }
 
@@ -430,7 +430,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             sys_oper_info OperatorModel = (sys_oper_info)DataGridOperatorInfo.SelectedItem;
             if (OperatorModel == null)
             {
-                ZenrarenMessageBox.Show("请选中要修改的行", "提示");
+                MessageBoxHelper.Show("请选中要修改的行", "提示");
                 return;
             }
 
@@ -458,7 +458,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             sys_oper_info OperatorModel = (sys_oper_info)DataGridOperatorInfo.SelectedItem;
             if (OperatorModel == null)
             {
-                ZenrarenMessageBox.Show("请选中要删除的行", "提示");
+                MessageBoxHelper.Show("请选中要删除的行", "提示");
                 return;
             }
 
@@ -466,12 +466,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             // from deleting themselves.
             if (OperatorModel.pk == PublicVariables.CurrentUser.i_operator_pk)
             {
-                ZenrarenMessageBox.Show("当前用户无法删除", "提示");
+                MessageBoxHelper.Show("当前用户无法删除", "提示");
                 return;
             }
 
             string strShow = string.Format("确定要删除操作员 {0} (编号：{1}) 吗？", OperatorModel.v_name, OperatorModel.v_no);
-            if (!ZenrarenMessageBox.Confirm(strShow, "提示"))
+            if (!MessageBoxHelper.Confirm(strShow, "提示"))
             {
                 return;
             }
@@ -502,7 +502,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
                     throw;
                 }
                 AuthorityManager.Instance.DeleteAuthorityByUserPk(OperatorModel.pk);
-                ZenrarenMessageBox.Show("删除成功", "提示");
+                MessageBoxHelper.Show("删除成功", "提示");
                 string str = string.Format("操作员【{0}({1})】删除了操作员【{2}({3})】",
                     PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, OperatorModel.v_name, OperatorModel.v_no);
                 SystemLogger.InsertLoggerToSystem("操作员管理", str, 0);//记录日志

@@ -121,7 +121,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
                 // The inner exception message is logged when present because it usually carries
                 // the data-layer cause.
                 string strErrorMessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                LogHelper.WriteErrorLog(typeof(UserRoleList), "Get User Exception：" + strErrorMessage, ex);
+                LogHelper.WriteErrorLog(typeof(OperatorListWindow), "Get User Exception：" + strErrorMessage, ex);
             }
         }
 
@@ -189,7 +189,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             // Confirming with nothing checked keeps the window open and shows a prompt instead.
             if (m_SelectItemInfo == null || m_SelectItemInfo.Count == 0)
             {
-                ZenrarenErrorMessageBox.ShowMessageBox("Please select the user", "tip");
+                MessageBoxHelper.ShowMessageBox("Please select the user", "tip");
             }
             else
             {

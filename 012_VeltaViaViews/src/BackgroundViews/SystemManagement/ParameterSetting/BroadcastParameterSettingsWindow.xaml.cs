@@ -196,7 +196,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
 
             // The success message is shown on every save, including when no setting differed from
             // the loaded values.
-            MsgBox.OK("保存成功！", "提示");
+            MessageBoxHelper.OK("保存成功！", "提示");
 
             // 更改结果显示
             v_dispalyreselt = true;

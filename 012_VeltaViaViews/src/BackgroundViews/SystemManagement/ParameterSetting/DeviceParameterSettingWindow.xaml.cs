@@ -593,7 +593,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                         continue;
                     }
 
-                    string _name = VeltaVia.Modules.Common.EnumDescription.GetEnumDesc((Enum)(CabinetLockType)_type);
+                    string _name = VeltaVia.Modules.Enums.EnumsHelper.NetEnumHelper.DescriptionAttr((Enum)(CabinetLockType)_type);
                     DataRow dr = _dt.NewRow();
                     // Column 0 is the display name and column 1 the id; they must match
                     // DisplayMemberPath "name" and SelectedValuePath "id".
@@ -651,7 +651,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                         continue;
                     }
 
-                    string _name = VeltaVia.Modules.Common.EnumDescription.GetEnumDesc((Enum)(ShoeLockType)_type);
+                    string _name = VeltaVia.Modules.Enums.EnumsHelper.NetEnumHelper.DescriptionAttr((Enum)(ShoeLockType)_type);
                     DataRow dr = _dt.NewRow();
                     dr[0] = _name;
                     dr[1] = (int)_type;
@@ -758,12 +758,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 }
                 else
                 {
-                    TzxWindow.ShowMessage("读取鞋锁唯一码失败！", PublicVariables.CurrentVersion.SOFTNAME);
+                    MessageBoxHelper.ShowMessage("读取鞋锁唯一码失败！", PublicVariables.CurrentVersion.CurrentSoftTitle);
                 }
             }
             else
             {
-                TzxWindow.ShowMessage("请选择鞋柜类型", PublicVariables.CurrentVersion.SOFTNAME);
+                MessageBoxHelper.ShowMessage("请选择鞋柜类型", PublicVariables.CurrentVersion.CurrentSoftTitle);
             }
         }
 
@@ -793,16 +793,16 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 if (!string.IsNullOrEmpty(_lockInnerCode))
                 {
                     this.txbLockInnerCode.Text = _lockInnerCode;
-                    TzxWindow.ShowMessage("下发鞋锁唯一码成功！", PublicVariables.CurrentVersion.SOFTNAME);
+                    MessageBoxHelper.ShowMessage("下发鞋锁唯一码成功！", PublicVariables.CurrentVersion.CurrentSoftTitle);
                 }
                 else
                 {
-                    TzxWindow.ShowMessage("下发鞋锁唯一码失败！", PublicVariables.CurrentVersion.SOFTNAME);
+                    MessageBoxHelper.ShowMessage("下发鞋锁唯一码失败！", PublicVariables.CurrentVersion.CurrentSoftTitle);
                 }
             }
             else
             {
-                TzxWindow.ShowMessage("请选择鞋柜类型", PublicVariables.CurrentVersion.SOFTNAME);
+                MessageBoxHelper.ShowMessage("请选择鞋柜类型", PublicVariables.CurrentVersion.CurrentSoftTitle);
             }
         }
 
@@ -831,17 +831,17 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 if (!string.IsNullOrEmpty(_lockInnerCode))
                 {
                     this.txbLockInnerCode.Text = _lockInnerCode;
-                    TzxWindow.ShowMessage("清除鞋锁唯一码成功！", PublicVariables.CurrentVersion.SOFTNAME);
+                    MessageBoxHelper.ShowMessage("清除鞋锁唯一码成功！", PublicVariables.CurrentVersion.CurrentSoftTitle);
 
                 }
                 else
                 {
-                    TzxWindow.ShowMessage("清除鞋锁唯一码失败！", PublicVariables.CurrentVersion.SOFTNAME);
+                    MessageBoxHelper.ShowMessage("清除鞋锁唯一码失败！", PublicVariables.CurrentVersion.CurrentSoftTitle);
                 }
             }
             else
             {
-                TzxWindow.ShowMessage("请选择鞋柜类型", PublicVariables.CurrentVersion.SOFTNAME);
+                MessageBoxHelper.ShowMessage("请选择鞋柜类型", PublicVariables.CurrentVersion.CurrentSoftTitle);
             }
         }
 
@@ -875,13 +875,13 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 }
                 else
                 {
-                    TzxWindow.ShowMessage("获取关键编码失败！", PublicVariables.CurrentVersion.SOFTNAME);
+                    MessageBoxHelper.ShowMessage("获取关键编码失败！", PublicVariables.CurrentVersion.CurrentSoftTitle);
                 }
 
             }
             else
             {
-                TzxWindow.ShowMessage("请选择鞋柜类型", PublicVariables.CurrentVersion.SOFTNAME);
+                MessageBoxHelper.ShowMessage("请选择鞋柜类型", PublicVariables.CurrentVersion.CurrentSoftTitle);
             }
         }
         #endregion // 基本信息
@@ -1136,7 +1136,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 // whatever is selected.
                 if (this.cmbShoeLockManufacturer.SelectedIndex < 0)
                 {
-                    TzxWindow.ShowMessage("请选择 Wifi 鞋柜类型", PublicVariables.CurrentVersion.SOFTNAME);
+                    MessageBoxHelper.ShowMessage("请选择 Wifi 鞋柜类型", PublicVariables.CurrentVersion.CurrentSoftTitle);
                     return false;
                 }
             }
@@ -1226,7 +1226,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                             // remaining rows are still written.
                             if (!_isOkk)
                             {
-                                TzxWindow.ShowMessage(item.v_hand_type_name + "  更新失败 ！", PublicVariables.CurrentVersion.SOFTNAME);
+                                MessageBoxHelper.ShowMessage(item.v_hand_type_name + "  更新失败 ！", PublicVariables.CurrentVersion.CurrentSoftTitle);
                             }
                         }
                     }
@@ -1390,7 +1390,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 // saved with no type.
                 if (this.cmbLockCabinetManufacturer.SelectedIndex < 0)
                 {
-                    TzxWindow.ShowMessage("请选择鞋柜类型", PublicVariables.CurrentVersion.SOFTNAME);
+                    MessageBoxHelper.ShowMessage("请选择鞋柜类型", PublicVariables.CurrentVersion.CurrentSoftTitle);
                     return _b_issuccess;
                 }
             }

@@ -296,7 +296,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                         continue;
                     }
 
-                    string desc = EnumDescription.GetEnumDesc((Enum)eml);
+                    string desc = VeltaVia.Modules.Enums.EnumsHelper.NetEnumHelper.DescriptionAttr((Enum)eml);
                     var row = dt.NewRow();
                     row[0] = desc;
                     row[1] = (int)eml;
@@ -428,7 +428,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
 
             if (cmbPassageGateManufacturer.SelectedIndex < 0)
             {
-                MessageBoxX.Show("请选择型号", "温馨提示");
+                MessageBoxHelper.Show("请选择型号", "温馨提示");
                 return isChange;
             }
 
@@ -570,7 +570,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                         continue;
                     }
 
-                    string desc = EnumDescription.GetEnumDesc((Enum)eml);
+                    string desc = VeltaVia.Modules.Enums.EnumsHelper.NetEnumHelper.DescriptionAttr((Enum)eml);
                     var row = dt.NewRow();
                     row[0] = desc;
                     row[1] = (int)eml;
@@ -647,7 +647,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
 
             if (cmbVendingMachineManufacturer.SelectedIndex < 0)
             {
-                MessageBoxX.Show("请选择型号", "温馨提示");
+                MessageBoxHelper.Show("请选择型号", "温馨提示");
                 return isChange;
             }
 
@@ -727,7 +727,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                         continue;
                     }
 
-                    string desc = EnumDescription.GetEnumDesc((Enum)eml);
+                    string desc = VeltaVia.Modules.Enums.EnumsHelper.NetEnumHelper.DescriptionAttr((Enum)eml);
                     var row = dt.NewRow();
                     row[0] = desc;
                     row[1] = (int)eml;
@@ -817,7 +817,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
 
             if (cmbFaceDeviceManufacturer.SelectedIndex < 0)
             {
-                MessageBoxX.Show("请选择型号", "温馨提示");
+                MessageBoxHelper.Show("请选择型号", "温馨提示");
                 return isChange;
             }
 
@@ -892,7 +892,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 // is let through.
                 if (this.cbxEnablePassageGate.IsChecked == false)
                 {
-                    MessageBoxX.Show("请启用声波闸机后再添加", "温馨提示");
+                    MessageBoxHelper.Show("请启用声波闸机后再添加", "温馨提示");
                     return;
                 }
 
@@ -915,7 +915,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             {
                 if (this.cbxEnableFaceDevice.IsChecked == false)
                 {
-                    MessageBoxX.Show("请启用人脸抓拍设备后再添加", "温馨提示");
+                    MessageBoxHelper.Show("请启用人脸抓拍设备后再添加", "温馨提示");
                     return;
                 }
 
@@ -943,7 +943,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             // through mdz_Info.
             if (this.cbxEnablePassageGate.IsChecked == false)
             {
-                MessageBoxX.Show("请启用声波闸机后再添加", "温馨提示");
+                MessageBoxHelper.Show("请启用声波闸机后再添加", "温馨提示");
                 return;
             }
 
@@ -978,7 +978,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             {
                 if (this.cbxEnablePassageGate.IsChecked == false)
                 {
-                    MessageBoxX.Show("请启用声波闸机后再添加", "温馨提示");
+                    MessageBoxHelper.Show("请启用声波闸机后再添加", "温馨提示");
                     return;
                 }
                 base_mdz_info model = zenrarenDataGridEquipment.SelectedItem as base_mdz_info;
@@ -992,7 +992,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 List<base_mdz_device_info> list = AccessGateManager.Instance.GetMdzInfoDeviceSetToInfoModel(model.pk);
                 if (list != null && list.Count > 0)
                 {
-                    if (!MessageBoxX.Confirm($"该控制器下有控制门,请问是否一起删除？", "温馨提示"))
+                    if (!MessageBoxHelper.Confirm($"该控制器下有控制门,请问是否一起删除？", "温馨提示"))
                     {
                         // Cancelling here leaves the controller and all its doors as they are.
                         return;
@@ -1012,13 +1012,13 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 bool result = AccessGateManager.Instance.DeleteMdzInfoSet(model.pk);
                 if (result)
                 {
-                    MessageBoxX.Show("删除成功", "温馨提示");
+                    MessageBoxHelper.Show("删除成功", "温馨提示");
                     // The online delete is sent only after the local delete reports success.
                     WebServiceManager.Instance.DeleteMdzSysParamsHardware(model.i_web_id.ToString());
                 }
                 else
                 {
-                    MessageBoxX.Show("删除失败", "温馨提示");
+                    MessageBoxHelper.Show("删除失败", "温馨提示");
                 }
 
                 // The reload selects the first remaining controller, if any. When none remain, the
@@ -1034,7 +1034,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             {
                 if (this.cbxEnableFaceDevice.IsChecked == false)
                 {
-                    MessageBoxX.Show("请启用人脸抓拍设备后再删除", "温馨提示");
+                    MessageBoxHelper.Show("请启用人脸抓拍设备后再删除", "温馨提示");
                     return;
                 }
                 base_face_device_info model = zenrarenDataGridFaceDevice.SelectedItem as base_face_device_info;
@@ -1042,12 +1042,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 {
                     return;
                 }
-                if (MessageBoxX.Confirm($"确定要删除该设备吗？", "温馨提示"))
+                if (MessageBoxHelper.Confirm($"确定要删除该设备吗？", "温馨提示"))
                 {
                     bool result = GarviTro.BLL.BaseDataManagement.FaceDeviceManager.Instance.DeleteFaceDeviceInfoSet(model.pk);
                     if (result)
                     {
-                        MessageBoxX.Show("删除成功", "温馨提示");
+                        MessageBoxHelper.Show("删除成功", "温馨提示");
 
                         List<GarviTro.base_face_device_info> list = GarviTro.BLL.BaseDataManagement.FaceDeviceManager.Instance.GetFaceDeviceInfoSetModelList();
                         if (list != null && list.Count > 0)
@@ -1063,7 +1063,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                     }
                     else
                     {
-                        MessageBoxX.Show("删除失败", "温馨提示");
+                        MessageBoxHelper.Show("删除失败", "温馨提示");
                     }
                 }
             }
@@ -1078,7 +1078,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
         {
             if (this.cbxEnablePassageGate.IsChecked == false)
             {
-                MessageBoxX.Show("请启用声波闸机后再添加", "温馨提示");
+                MessageBoxHelper.Show("请启用声波闸机后再添加", "温馨提示");
                 return;
             }
 
@@ -1087,7 +1087,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             // passed to the door window as mdzInfo.
             if (model == null)
             {
-                MessageBoxX.Show("请选择控制器信息后再添加", "温馨提示");
+                MessageBoxHelper.Show("请选择控制器信息后再添加", "温馨提示");
                 return;
             }
 
@@ -1110,7 +1110,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
         {
             if (this.cbxEnablePassageGate.IsChecked == false)
             {
-                MessageBoxX.Show("请启用声波闸机后再添加", "温馨提示");
+                MessageBoxHelper.Show("请启用声波闸机后再添加", "温馨提示");
                 return;
             }
 
@@ -1239,7 +1239,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
         {
             if (this.cbxEnablePassageGate.IsChecked == false)
             {
-                MessageBoxX.Show("请启用声波闸机后再添加", "温馨提示");
+                MessageBoxHelper.Show("请启用声波闸机后再添加", "温馨提示");
                 return;
             }
 
@@ -1253,12 +1253,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             bool result = AccessGateManager.Instance.DeleteMdzInfoDeviceSet(model.MdzDeviceInfo.pk);
             if (result)
             {
-                MessageBoxX.Show("删除成功", "温馨提示");
+                MessageBoxHelper.Show("删除成功", "温馨提示");
                 WebServiceManager.Instance.DeleteDoorMdzSysParamsHardware(model.MdzDeviceInfo.i_web_id.ToString());
             }
             else
             {
-                MessageBoxX.Show("删除失败", "温馨提示");
+                MessageBoxHelper.Show("删除失败", "温馨提示");
             }
             zenrarenDataGridEquipment_SelectionChanged(null, null);
         }
@@ -1375,7 +1375,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
         {
             if (this.cbxEnableFaceDevice.IsChecked == false)
             {
-                MessageBoxX.Show("请启用人脸设备再添加", "温馨提示");
+                MessageBoxHelper.Show("请启用人脸设备再添加", "温馨提示");
                 return;
             }
 
@@ -1408,7 +1408,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             string port = ZenrarenDecmalTextBoxExEquipmentPort.Text;
             if (string.IsNullOrEmpty(ipaddress) || string.IsNullOrEmpty(port))
             {
-                MessageBoxX.Show("IP地址与端口不能为空", "温馨提示");
+                MessageBoxHelper.Show("IP地址与端口不能为空", "温馨提示");
                 return;
             }
 
@@ -1462,11 +1462,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 string logTip = $"{PublicVariables.CurrentUser.v_name}[{PublicVariables.CurrentUser.v_no}]进行声波闸机通道闸[{model.v_id}:{infoModel.MdzDeviceInfo.v_no}]进行直开";
                 SystemLogger.InsertLoggerToSystem("声波通道闸", logTip);
 
-                MessageBoxX.Show("打开成功", "温馨提示");
+                MessageBoxHelper.Show("打开成功", "温馨提示");
             }
             else
             {
-                MessageBoxX.Show("打开失败", "温馨提示");
+                MessageBoxHelper.Show("打开失败", "温馨提示");
             }
         }
 
@@ -1500,7 +1500,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 //进行发布
                 if (FaceDeviceManagerment.SetZenrarenParamsDevice(model) && isShow)
                 {
-                    MessageBoxX.Show("发布" + item.v_device_ip + "设备成功", "温馨提示");
+                    MessageBoxHelper.Show("发布" + item.v_device_ip + "设备成功", "温馨提示");
                 }
             }
         }

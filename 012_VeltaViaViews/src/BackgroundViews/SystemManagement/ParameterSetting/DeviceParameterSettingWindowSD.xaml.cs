@@ -234,7 +234,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             if (TzxCheckBoxVoiceElectricMachine.IsChecked == true)
             {
                 TzxCheckBoxLampControl.IsChecked = false;
-                PopWindow.ShowPopWindow("关闭语音电器后，才能启用灯控功能!");
+                MessageBoxHelper.ShowPopWindow("关闭语音电器后，才能启用灯控功能!");
             }
         }
         private void TzxCheckBoxLampControl_Unchecked(object sender, RoutedEventArgs e)
@@ -415,7 +415,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                     {
                         continue;
                     }
-                    string name = EnumDescription.GetEnumDesc((Enum)item);
+                    string name = VeltaVia.Modules.Enums.EnumsHelper.NetEnumHelper.DescriptionAttr((Enum)item);
                     var newrow = table.NewRow();
                     newrow[0] = name;
                     newrow[1] = (int)item;
@@ -448,7 +448,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             {
                 if (this.TzxComboBoxLampControlManufacturer.SelectedIndex < 0)
                 {
-                    PopWindow.ShowPopWindow("请选择灯控品牌!");
+                    MessageBoxHelper.ShowPopWindow("请选择灯控品牌!");
                     return false;
                 }
             }
@@ -544,7 +544,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
 
             if (saveRes)
             {
-                PopWindow.ShowPopWindow("受控设备灯控设置已保存【软件下次启动后生效】");
+                MessageBoxHelper.ShowPopWindow("受控设备灯控设置已保存【软件下次启动后生效】");
             }
             // Save always reports success from here on, so the window closes.
             saveRes = true;
@@ -575,17 +575,17 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
         {
             if (this.TzxComboBoxLampControlManufacturer.SelectedIndex < 0)
             {
-                PopWindow.ShowPopWindow("请选择灯控品牌!");
+                MessageBoxHelper.ShowPopWindow("请选择灯控品牌!");
                 return;
             }
             if (string.IsNullOrEmpty(TzxTextBoxExLampModuleNo.Text.Trim()))
             {
-                PopWindow.ShowPopWindow("请输入模块号。");
+                MessageBoxHelper.ShowPopWindow("请输入模块号。");
                 return;
             }
             if (isall == false && (string.IsNullOrEmpty(this.TzxTextBoxExLampSwithNo.Text.Trim())))
             {
-                PopWindow.ShowPopWindow("请输入开关号。");
+                MessageBoxHelper.ShowPopWindow("请输入开关号。");
                 return;
             }
             // The SelectedValue cast to the enum requires the bound value to be a boxed int of
@@ -653,7 +653,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             if (TzxCheckBoxVoiceControlElectric.IsChecked == true)
             {
                 cbxEnableIPSound.IsChecked = false;
-                PopWindow.ShowPopWindow("受控语音模式下，关闭远程对讲功能!");
+                MessageBoxHelper.ShowPopWindow("受控语音模式下，关闭远程对讲功能!");
             }
             else
                 this.wpIPSoundFactory.Visibility = System.Windows.Visibility.Visible;
@@ -667,7 +667,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             {
                 if (ipSoundFactory < 0)
                 {
-                    PopWindow.ShowPopWindow("请选择远程对讲品牌!");
+                    MessageBoxHelper.ShowPopWindow("请选择远程对讲品牌!");
                     return false;
                 }
             }
@@ -909,7 +909,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             string text = TextBoxIpYebz.Text;
             if (string.IsNullOrEmpty(text))
             {
-                PopWindow.ShowTipMsg("无语音提示可试听!");
+                MessageBoxHelper.ShowTipMsg("无语音提示可试听!");
                 return;
             }
             // The placeholders are replaced with sample values before speaking, for example the
@@ -925,7 +925,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
 
             Thread thread = new System.Threading.Thread(delegate ()
             {
-                SpeechHelper.Speak(text);
+                VeltaVia.Modules.Voice.SpeechManager.Speak(text);
                 // The icon is reset after about 1 s per 4 characters, plus 1 s. A 20-character
                 // text waits (20/4+1)×1000 = 6000 ms.
                 Thread.Sleep((text.Length / 4 + 1) * 1000);
@@ -953,7 +953,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             string text = TextBoxIpSjds.Text;
             if (string.IsNullOrEmpty(text))
             {
-                PopWindow.ShowTipMsg("无语音提示可试听!");
+                MessageBoxHelper.ShowTipMsg("无语音提示可试听!");
                 return;
             }
             if (text.Contains(DeviceParamenterSetting.v_ip_sound_sjds_replace_param))
@@ -968,7 +968,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             }
             Thread thread = new System.Threading.Thread(delegate ()
             {
-                SpeechHelper.Speak(text);
+                VeltaVia.Modules.Voice.SpeechManager.Speak(text);
                 Thread.Sleep((text.Length / 4 + 1) * 1000);
                 this.Dispatcher.Invoke(new Action(() =>
                 {
@@ -1199,12 +1199,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
 
             if (selectDeviceInfo == null)
             {
-                PopWindow.ShowPopWindow("请选择声控电器!能");
+                MessageBoxHelper.ShowPopWindow("请选择声控电器!能");
                 return;
             }
             // Deletion is by primary key after confirmation, and the reload removes the row from
             // the grid.
-            bool keep = PopWindow.ShowAskMsg("确认删除设备【" + selectDeviceInfo.v_no + "】吗!");
+            bool keep = MessageBoxHelper.ShowAskMsg("确认删除设备【" + selectDeviceInfo.v_no + "】吗!");
             if (!keep) return;
             GarviTro.BLL.BaseDataManagement.BaseDeviceInfoManager.Instance.DelDevice(selectDeviceInfo.pk);
             LoadSoundElectricDeviceList();
@@ -1220,7 +1220,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             if (TzxCheckBoxLampControl.IsChecked == true)
             {
                 this.TzxCheckBoxControlVoice.IsChecked = false;
-                PopWindow.ShowPopWindow("关闭灯控后，才能启用语音动态!");
+                MessageBoxHelper.ShowPopWindow("关闭灯控后，才能启用语音动态!");
             }
         }
         //远程对讲打开 关闭受控语音
@@ -1231,7 +1231,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             if (this.cbxEnableIPSound.IsChecked == true)
             {
                 this.TzxCheckBoxVoiceControlElectric.IsChecked = false;
-                PopWindow.ShowPopWindow("关闭远程对讲后，才能启用语音动态!");
+                MessageBoxHelper.ShowPopWindow("关闭远程对讲后，才能启用语音动态!");
             }
         }
 
@@ -1245,7 +1245,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             if (!electricAu)
             {
                 TzxCheckBoxVoiceElectricMachine.IsChecked = false;
-                PopWindow.ShowPopWindow("该市分行暂无此权限，请联系销售咨询!");
+                MessageBoxHelper.ShowPopWindow("该市分行暂无此权限，请联系销售咨询!");
                 return;
             }
             this.gridVoiceTip.IsEnabled = true;
@@ -1278,7 +1278,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
         {
             if (SelectVoiceElectricDevice == null)
             {
-                PopWindow.ShowPopWindow("请选择声控电器!");
+                MessageBoxHelper.ShowPopWindow("请选择声控电器!");
                 return;
             }
             string ip = SelectVoiceElectricDevice.v_ip_address;
@@ -1292,7 +1292,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
         {
             if (SelectVoiceElectricDevice == null)
             {
-                PopWindow.ShowPopWindow("请选择声控电器!");
+                MessageBoxHelper.ShowPopWindow("请选择声控电器!");
                 return;
             }
             string ip = SelectVoiceElectricDevice.v_ip_address;
@@ -1304,7 +1304,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
         {
             if (SelectVoiceElectricDevice == null)
             {
-                PopWindow.ShowPopWindow("请选择声控电器!");
+                MessageBoxHelper.ShowPopWindow("请选择声控电器!");
                 return;
             }
             string ip = SelectVoiceElectricDevice.v_ip_address;
@@ -1316,7 +1316,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
         {
             if (SelectVoiceElectricDevice == null)
             {
-                PopWindow.ShowPopWindow("请选择声控电器!");
+                MessageBoxHelper.ShowPopWindow("请选择声控电器!");
                 return;
             }
             string ip = SelectVoiceElectricDevice.v_ip_address;
@@ -1329,7 +1329,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
         {
             if (SelectVoiceElectricDevice == null)
             {
-                PopWindow.ShowPopWindow("请选择声控电器!");
+                MessageBoxHelper.ShowPopWindow("请选择声控电器!");
                 return;
             }
             string ip = SelectVoiceElectricDevice.v_ip_address;
@@ -1362,7 +1362,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
         {
             if (SelectVoiceElectricDevice == null)
             {
-                PopWindow.ShowPopWindow("请选择声控电器!");
+                MessageBoxHelper.ShowPopWindow("请选择声控电器!");
                 return;
             }
             string ip = SelectVoiceElectricDevice.v_ip_address;
@@ -1510,7 +1510,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
         {
             if (SelectVoiceElectricDevice == null)
             {
-                PopWindow.ShowPopWindow("请选择设备!");
+                MessageBoxHelper.ShowPopWindow("请选择设备!");
                 return;
             }
             // The config dialog may change the device IP. The database is updated only when the
@@ -1566,7 +1566,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             {
                 if (PublicVariables.CurrentLicenseData.SoftRegInfo == null)
                 {
-                    PopWindow.ShowPopWindow("软件未授权，请联系厂家授权后使用【3,0,1】");
+                    MessageBoxHelper.ShowPopWindow("软件未授权，请联系厂家授权后使用【3,0,1】");
                     this.TzxCheckBoxFourLampControl.IsChecked = false;
                     return;
                 }
@@ -1597,7 +1597,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             if (flag == false)
             {
                 this.DataGridFourLampInfo.ItemsSource = null;
-                PopWindow.ShowPopWindow(retMsg);
+                MessageBoxHelper.ShowPopWindow(retMsg);
                 return;
             }
             LoadFourLampDataGrid();
@@ -1708,7 +1708,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             bool flag = WebServiceManager.Instance.getHardwareFourDeviceGetSetting(fourmodel, ref paramList, ref retMsg);
             if (flag == false)
             {
-                PopWindow.ShowPopWindow(retMsg);
+                MessageBoxHelper.ShowPopWindow(retMsg);
                 return;
             }
             if (fourmodel.i_device_type == 1)
@@ -1763,7 +1763,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 // opens the table picker instead.
                 if (!string.IsNullOrEmpty(fourmodel.v_czzl_no))
                 {
-                    var okkkk = PopWindow.ShowAskMsg("此设备处置阻拦已绑定确定解绑吗!");
+                    var okkkk = MessageBoxHelper.ShowAskMsg("此设备处置阻拦已绑定确定解绑吗!");
                     if (!okkkk)
                     {
                         return;
@@ -1773,7 +1773,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                     bool flag = WebServiceManager.Instance.deleteHardwareFourRoom(fourmodel, ref retMsg);
                     if (flag == false)
                     {
-                        PopWindow.ShowPopWindow(retMsg);
+                        MessageBoxHelper.ShowPopWindow(retMsg);
                         return;
                     }
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(LogTypeEnum.MainSiteOnly.GetDescription(), paramtext, 0);
@@ -1809,7 +1809,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 keep = WebServiceManager.Instance.UpdateHardwareFourSaveSetting(null, paramList, ref retMsg);
                 if (keep == false)
                 {
-                    PopWindow.ShowPopWindow(retMsg);
+                    MessageBoxHelper.ShowPopWindow(retMsg);
                     return keep;
                 }
                 DeviceParamenterSetting.SetSystemParameterSettingForKey(DeviceParamenterSetting.fourGControl, lampControl.ToString());

@@ -221,7 +221,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 // agents get an empty table.
                 if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentAgentInfo.AgentTelphone == "13800000001")
                 {
-                    string desc = VeltaVia.Modules.Common.EnumDescription.GetEnumDesc((CabinetLockType)item);
+                    string desc = VeltaVia.Modules.Enums.EnumsHelper.NetEnumHelper.DescriptionAttr((CabinetLockType)item);
                     if (desc == "Susion柜锁")
                     {
                         DataRow dr = dt.NewRow();
@@ -233,7 +233,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 else if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentAgentInfo.AgentTelphone == "13800000002")
                 {
 
-                    string desc = VeltaVia.Modules.Common.EnumDescription.GetEnumDesc((CabinetLockType)item);
+                    string desc = VeltaVia.Modules.Enums.EnumsHelper.NetEnumHelper.DescriptionAttr((CabinetLockType)item);
                     if (desc == "锦盒云智能柜")
                     {
                         DataRow dr = dt.NewRow();

@@ -15,6 +15,7 @@ using QuaviNex.Log;
 using System.Windows.Controls;
 using QuaviNex.Core;
 using QuaviNex.Common;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.SiteManager
 {
@@ -124,7 +125,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SiteManager
                                 , data.v_name
                                 , data.v_no
                                 , data.v_ip_address);
-                    SystemLogger.InsertLoggerToSystem(SystemLogDefinition.UserActionLog, txtLog, 0);
+                    SystemLogger.InsertLoggerToSystem(Constants.UserActionLog, txtLog, 0);
 
                     RefreshStationInfo();
                 }

@@ -117,13 +117,13 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SoftRegister
             string shopId = this.textBoxSerialNumber.InputValue.Trim();
             if (string.IsNullOrEmpty(shopId))
             {
-                CustomMaterialMessageBox.ShowError("请输入门店编号", "提示");
+                MessageBoxHelper.ShowError("请输入门店编号", "提示");
                 return;
             }
             string shopFeastCode = this.textBoxAgentMobile.InputValue.Trim();
             if (string.IsNullOrEmpty(shopFeastCode))
             {
-                CustomMaterialMessageBox.ShowError("请输入节假码", "提示");
+                MessageBoxHelper.ShowError("请输入节假码", "提示");
                 this.textBoxShopName.Focus();
                 return;
             }
@@ -134,7 +134,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SoftRegister
             long.TryParse(shopId, out feastCode);
             if (feastCode == 0)
             {
-                CustomMaterialMessageBox.ShowError("绑定的门店编号不能为0", "提示");
+                MessageBoxHelper.ShowError("绑定的门店编号不能为0", "提示");
                 return;
             }
             QuaviNex.ZenrarenMemLocalServiceProxy.ShopInfoData shopInfo = DataServerHelper.IServer.BingdingShopInfo(shopId, shopFeastCode);
@@ -145,7 +145,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SoftRegister
                 // A hardware mismatch stops the binding before anything is written locally.
                 if (shopInfo.HardwareIsMatch == false)
                 {
-                    CustomMaterialMessageBox.ShowError("门店信息绑定失败，该门店已对应另一台绑定机器", "门店编号错误");
+                    MessageBoxHelper.ShowError("门店信息绑定失败，该门店已对应另一台绑定机器", "门店编号错误");
                     this.textBoxShopName.Focus();
                     return;
                 }
@@ -173,7 +173,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SoftRegister
                 // reflect the new binding.
                 getCurrentLicenseInfo();
 
-                CustomMaterialMessageBox.ShowSuccess("门店信息绑定成功", "通知");
+                MessageBoxHelper.ShowSuccess("门店信息绑定成功", "通知");
 
                 //日志记录
                 string loggerStr = string.Format("编辑租户编号:{0}，门店编号:{1}绑定门店信息成功", shopId, shopFeastCode);
@@ -189,7 +189,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SoftRegister
                     // generic failure message.
                     msgStr = shopInfo.ResError;
                 }
-                CustomMaterialMessageBox.ShowError(msgStr, "门店编号错误");
+                MessageBoxHelper.ShowError(msgStr, "门店编号错误");
             }
         }
 
@@ -403,7 +403,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SoftRegister
         /// <param name="e"></param>
         private void btnRemoveSerialNumber_Click(object sender, RoutedEventArgs e)
         {
-            bool result = CustomMaterialMessageBox.showConfirm("门店信息删除后将重新启动程序,是否确认?");
+            bool result = MessageBoxHelper.showConfirm("门店信息删除后将重新启动程序,是否确认?");
             if (result)
             {
 
@@ -444,7 +444,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SoftRegister
 
                 if (removeSuccess == false)
                 {
-                    CustomMaterialMessageBox.ShowError("删除门店信息失败!", "提示");
+                    MessageBoxHelper.ShowError("删除门店信息失败!", "提示");
                     return;
                 }
 
@@ -493,7 +493,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SoftRegister
                 // An empty shop id resets the web service state to unbound.
                 WebServiceManager.Instance.checkWebServiceStatus("", App.m_formArgs);
                 GarviTro.BLL.SystemManagement.SoftShopManagement.Instance.modifyShopInfoVersionValue();
-                CustomMaterialMessageBox.ShowSuccess("删除门店信息成功!", "提示");
+                MessageBoxHelper.ShowSuccess("删除门店信息成功!", "提示");
 
                 // The program restarts through Zenraren.Security.exe in the base directory, and
                 // Environment.Exit then ends this process at once. No code after the success
@@ -532,7 +532,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SoftRegister
 
             // HasNormalLicense is only ever set to true here. A later unavailable licence does not
             // reset it.
-            if (licenseInfo != null && licenseInfo.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.ELicenseStatus_AVAILABLE)
+            if (licenseInfo != null && licenseInfo.LicenseStatus == QuaviNex.ZenrarenMemLocalServiceProxy.ELicenseStatus.Normal)
             {
                 this.HasNormalLicense = true;
                 if (licenseInfo != null && licenseInfo.SoftRegInfo != null)

@@ -75,9 +75,9 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SysLog
             {
                 // The dictionary is shared and may already hold users. Add throws on an existing
                 // key, so keys already present are skipped.
-                if (!StaticVariables.PublicVariables.dicUserAll.ContainsKey(u.pk))
+                if (!PublicVariables.dicUserAll.ContainsKey(u.pk))
                 {
-                    StaticVariables.PublicVariables.dicUserAll.Add(u.pk, u);
+                    PublicVariables.dicUserAll.Add(u.pk, u);
                 }
             }
 
@@ -240,7 +240,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SysLog
             /* 时间相等视为同一天 */
             if (startDate > endDate)
             {
-                WinFormMsg.ShowError("查询日期段不合法", "提示");
+                MessageBoxHelper.ShowError("查询日期段不合法", "提示");
                 return;
             }
             int operatorPk = Convert.ToInt32(this.cmbOperator.SelectedValue);
@@ -297,7 +297,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SysLog
                     // it.
                     delegateFunc.BeginInvoke(saveFileDialog.FileName, LogLists, AfterLogExportToExcelLost, delegateFunc);
                 }
-                SystemLogger.InsertLoggerToSystem("导出日志信息", StaticVariables.PublicVariables.CurrentUser.v_name + " 导出了日志列表", 0);
+                SystemLogger.InsertLoggerToSystem("导出日志信息", PublicVariables.CurrentUser.v_name + " 导出了日志列表", 0);
             }
         }
 
@@ -319,7 +319,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SysLog
                 // that case only the overlay is hidden and no message appears.
                 if (resultMessage > 0)
                 {
-                    WinFormMsg.ShowSucceedMessage("导出成功", "提示");
+                    MessageBoxHelper.ShowSucceedMessage("导出成功", "提示");
                 }
             }));
         }
@@ -430,14 +430,14 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SysLog
             {
                 if (isUp)
                 {
-                    WinFormMsg.ShowError("已经是第一行数据", "提示");
+                    MessageBoxHelper.ShowError("已经是第一行数据", "提示");
                     // Reselects the first row, because the failed step up may have cleared the
                     // selection.
                     this.DataGridOperatorInfo.SelectedIndex = 0;
                 }
                 else
                 {
-                    WinFormMsg.ShowError("已经是最后第一行数据", "提示");
+                    MessageBoxHelper.ShowError("已经是最后第一行数据", "提示");
                 }
             }
             else

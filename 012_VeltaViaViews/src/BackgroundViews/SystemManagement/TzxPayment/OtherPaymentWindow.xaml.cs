@@ -13,7 +13,6 @@ using QuaviNex.Log;
 using ElmeVia.Modules.WebManager;
 using VeltaVia.Modules.StaticVariables;
 using BelleRa;
-using ElmeVia.Modules.LogManager;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Models;
 using QuaviNex.Common;
@@ -32,7 +31,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
         /// </summary>
         public string m_strLocalMacAddress = "";
         // 指定对象支付
-        public TZXPaymentPlatformEnum m_PaymentType = TZXPaymentPlatformEnum.QianFang;
+        public ZENRARENPaymentPlatformEnum m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang;
 
         /// <summary>
         /// This holds the enum value of the default platform, read from parameters; 0 when unset.
@@ -156,14 +155,14 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             switch (m_PaymentType)
             {
                 // 千方
-                case TZXPaymentPlatformEnum.QianFang:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang:
                     this.qianFangPayment.Visibility = System.Windows.Visibility.Visible;
                     // QianFang, AnHuiNongJin, WeiXinHongSui and LiMaFu receive the site value;
                     // most others receive only the stored paycode.
                     this.qianFangPayment.loadPaymentInfo(this.m_strLocalMacAddress);
                     break;
                 // 收钱吧
-                case TZXPaymentPlatformEnum.ShouQianBa:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa:
                     this.shouQianBaPayment.Visibility = System.Windows.Visibility.Visible;
                     this.shouQianBaPayment.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     // Without registration info the caption always switches to re-activation. With
@@ -184,32 +183,32 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
 
                     break;
                 // 安徽农金
-                case TZXPaymentPlatformEnum.AnHuiNongJin:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
                     this.anHuiNongJinControl.Visibility = System.Windows.Visibility.Visible;
                     this.anHuiNongJinControl.loadPaymentInfo(this.m_strLocalMacAddress, this.m_str_i_enabled_payment_platform_paycode);
                     break;
                 // 随行付
-                case TZXPaymentPlatformEnum.SuiXingFu:
-                case TZXPaymentPlatformEnum.HuaTongSuiXingPayment:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFuDuiJie:
                     this.suiXingFuControl.Visibility = System.Windows.Visibility.Visible;
                     // The type is passed because one control serves both SuiXingFu variants, and
                     // the same value is written to i_type on save.
                     this.suiXingFuControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode, m_PaymentType);
                     break;
                 // 微信好嗨奇支付
-                case TZXPaymentPlatformEnum.WeiXinHongSui:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HaoMaQi:
                     this.haoMaQiControl.Visibility = System.Windows.Visibility.Visible;
                     this.haoMaQiControl.loadPaymentInfo(this.m_strLocalMacAddress);
                     break;
-                case TZXPaymentPlatformEnum.ZhiFuBaoHongSui:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HeZiHaoDa:
                     this.heZiHaoDaControl.Visibility = System.Windows.Visibility.Visible;
                     this.heZiHaoDaControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.JingDong:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_JingDong:
                     this.jingDongControl.Visibility = System.Windows.Visibility.Visible;
                     this.jingDongControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.QinHuangDaoBank:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_QinHuangDaoBank:
                     // The wider window is set only for this platform; the height already follows
                     // the content.
                     this.Width = 560;
@@ -217,19 +216,19 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                     this.qinHuangDaoBankControl.Visibility = System.Windows.Visibility.Visible;
                     this.qinHuangDaoBankControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.CaiKeDuo:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_CaiKeDuo:
                     this.caiKeDuoControl.Visibility = System.Windows.Visibility.Visible;
                     this.caiKeDuoControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.FuYou:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_FuYou:
                     this.fuYouControl.Visibility = System.Windows.Visibility.Visible;
                     this.fuYouControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.LiMaFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LiMaFu:
                     this.liMaFuControl.Visibility = Visibility.Visible;
                     this.liMaFuControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode, m_strLocalMacAddress);
                     break;
-                case TZXPaymentPlatformEnum.YiXinZhiFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiXinZhiFu:
                     this.yiXinZhiFuControl.Visibility = Visibility.Visible;
                     this.yiXinZhiFuControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     if (PublicVariables.CurrentLicenseData.SoftRegInfo == null)
@@ -246,39 +245,39 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                         }
                     }
                     break;
-                case TZXPaymentPlatformEnum.LaKaLa:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LaKaLa:
                     this.laKaLaControl.Visibility = Visibility.Visible;
                     this.laKaLaControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.YinLianQuanMian:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ZhangYin:
                     this.zhangYinControl.Visibility = Visibility.Visible;
                     this.zhangYinControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.YiShengZhiFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiShengZhiFu:
                     this.yiShengZhiFuControl.Visibility = Visibility.Visible;
                     this.yiShengZhiFuControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.KaiDianBao:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_KaiDianBao:
                     this.kaiDianBaoControl.Visibility = Visibility.Visible;
                     this.kaiDianBaoControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.XingYiFuWeiCha:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_XingYiFu:
                     this.xingYiFuControl.Visibility = Visibility.Visible;
                     this.xingYiFuControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.WangPuGuanJia:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_WangPuGuanJia:
                     this.wangPuGuanJiaControl.Visibility = Visibility.Visible;
                     this.wangPuGuanJiaControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.YiBao:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiBao:
                     this.YiBaoControl.Visibility = Visibility.Visible;
                     this.YiBaoControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.LeShua:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LeShua:
                     this.leShuaControl.Visibility = Visibility.Visible;
                     this.leShuaControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.FuXiaoMan:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_FuXiaoMan:
                     if (PublicVariables.CurrentLicenseData.SoftRegInfo == null)
                     {
                         // 重新激活
@@ -295,15 +294,15 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                     this.fuXiaoManUserControl.Visibility = Visibility.Visible;
                     this.fuXiaoManUserControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.ShengFuTong:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ShengFuTong:
                     this.shengFuTongControl.Visibility = Visibility.Visible;
                     this.shengFuTongControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.AiShouYin:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_AiShouYin:
                     this.aiShouYinControl.Visibility = Visibility.Visible;
                     this.aiShouYinControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
-                case TZXPaymentPlatformEnum.HaiKeTongRong:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HaiKeTongRong:
                     this.haiKeTongRongControl.Visibility = Visibility.Visible;
                     this.haiKeTongRongControl.loadPaymentInfo(this.m_str_i_enabled_payment_platform_paycode);
                     break;
@@ -358,10 +357,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             switch (m_PaymentType)
             {
                 // 千方
-                case TZXPaymentPlatformEnum.QianFang:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang:
                     this.saveQianFangPaymentInfo();
                     break;
-                case TZXPaymentPlatformEnum.ShouQianBa:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa:
                     // The button caption doubles as the mode switch. Loaded sets it to the
                     // re-activation text, and this comparison reads it back, so both literals must
                     // stay identical. If they differ, the save always goes down the direct path
@@ -377,35 +376,35 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                         this.SaveShouQianBaPayment();
                     }
                     break;
-                case TZXPaymentPlatformEnum.SuiXingFu:
-                case TZXPaymentPlatformEnum.HuaTongSuiXingPayment:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFuDuiJie:
                     this.SaveSuiXingFuPayment();
                     break;
-                case TZXPaymentPlatformEnum.AnHuiNongJin:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
                     this.SaveAnHuiNongJinPaymentInfoToData();
                     break;
-                case TZXPaymentPlatformEnum.WeiXinHongSui:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HaoMaQi:
                     this.SaveHaoMaQiWeiXinPayment();
                     break;
-                case TZXPaymentPlatformEnum.ZhiFuBaoHongSui:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HeZiHaoDa:
                     this.SaveHeZiHaoDaPayment();
                     break;
-                case TZXPaymentPlatformEnum.JingDong:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_JingDong:
                     this.SaveJingDongPayment();
                     break;
-                case TZXPaymentPlatformEnum.QinHuangDaoBank:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_QinHuangDaoBank:
                     this.SaveQinHuangDaoBankPayment();
                     break;
-                case TZXPaymentPlatformEnum.CaiKeDuo:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_CaiKeDuo:
                     this.SaveCaiKeDuoPayment();
                     break;
-                case TZXPaymentPlatformEnum.FuYou:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_FuYou:
                     this.FuYouPayment();
                     break;
-                case TZXPaymentPlatformEnum.LiMaFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LiMaFu:
                     this.liMaFuPayment();
                     break;
-                case TZXPaymentPlatformEnum.YiXinZhiFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiXinZhiFu:
                     // Same caption check as for ShouQianBa. Only this exact text routes to
                     // activation; any other caption saves the stored terminal data without
                     // contacting the provider.
@@ -420,31 +419,31 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                         this.SavePaymentInfoByType();
                     }
                     break;
-                case TZXPaymentPlatformEnum.LaKaLa:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LaKaLa:
                     this.laKaLaPaymentPayment();
                     break;
-                case TZXPaymentPlatformEnum.YinLianQuanMian:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ZhangYin:
                     this.yinLianQuanMianPayment();
                     break;
-                case TZXPaymentPlatformEnum.YiShengZhiFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiShengZhiFu:
                     this.yiShengZhiFuPayment();
                     break;
-                case TZXPaymentPlatformEnum.KaiDianBao:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_KaiDianBao:
                     this.kaiDianBaoPayment();
                     break;
-                case TZXPaymentPlatformEnum.XingYiFuWeiCha:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_XingYiFu:
                     this.xingYiPayment();
                     break;
-                case TZXPaymentPlatformEnum.WangPuGuanJia:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_WangPuGuanJia:
                     this.wangPuGuanJiaPayment();
                     break;
-                case TZXPaymentPlatformEnum.YiBao:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiBao:
                     this.yiBaoPayment();
                     break;
-                case TZXPaymentPlatformEnum.LeShua:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LeShua:
                     this.leShuaPayment();
                     break;
-                case TZXPaymentPlatformEnum.FuXiaoMan:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_FuXiaoMan:
                     // Same caption check. Activation stores the returned plugin data on the
                     // control before saving, while the direct path saves whatever the control
                     // already holds.
@@ -461,13 +460,13 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
 
                     
                     break;
-                case TZXPaymentPlatformEnum.ShengFuTong:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ShengFuTong:
                     this.ShengFuTongPayment();
                     break;
-                case TZXPaymentPlatformEnum.AiShouYin:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_AiShouYin:
                     this.aiShouYinPayment();
                     break;
-                case TZXPaymentPlatformEnum.HaiKeTongRong:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HaiKeTongRong:
                     this.haiKeTongRongPayment();
                     break;
             }
@@ -484,19 +483,19 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             // nothing here.
             switch (m_PaymentType)
             {
-                case TZXPaymentPlatformEnum.QianFang:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang:
                     this.SaveQianFangPaymentInfoToData();
                     break;
-                case TZXPaymentPlatformEnum.ShouQianBa:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa:
                     this.SaveShouQianBaPayment();
                     break;
-                case TZXPaymentPlatformEnum.AnHuiNongJin:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
                     this.SavcAnHuiNongJinPaymentInfoData();
                     break;
-                case TZXPaymentPlatformEnum.YiXinZhiFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiXinZhiFu:
                     this.SaveYiXinZhiFuPayment();
                     break;
-                case TZXPaymentPlatformEnum.FuXiaoMan:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_FuXiaoMan:
                     this.FuXiaoManPayment();
                     break;
             }
@@ -529,7 +528,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             // Every successful save path ends here. The server copy is updated, then the success
             // box is shown and the window closes, so nothing placed after this call runs while the
             // window is still visible.
-            WebServiceManager.Instance.UpdateBaseTzxPayOther((int)m_PaymentType, this.m_strLocalMacAddress);
+            WebServiceManager.Instance.UpdateBaseZenrarenPayOther((int)m_PaymentType, this.m_strLocalMacAddress);
             FenteTia.MessageBoxs.ZenrarenMessageBox.Show("保存成功");
             this.Close();
         }
@@ -572,7 +571,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             OnlinePaymentManager.SetQianFangParameter(code, key, mchid);
             // The empty arguments query the merchant with only the credentials set just above.
             // This serves as the activation check; no terminal data comes back to be stored.
-            OnlinePaymentManager.QueryMerchants("", "", "", "", OnlinePaymentMerchantsQueryResultDelegate, TZXPaymentPlatformEnum.QianFang);
+            OnlinePaymentManager.QueryMerchants("", "", "", "", OnlinePaymentMerchantsQueryResultDelegate, ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang);
         }
 
         /// <summary>
@@ -618,10 +617,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             bool flag = false;
             // The QianFang record is per site. When none exists, a new one is added; otherwise the
             // same object is updated in place.
-            tzx_pay_other tzx = TZXPaymentManager.Instance.getOtherModel((int)TZXPaymentPlatformEnum.QianFang, this.m_strLocalMacAddress);
+            zenraren_pay_other tzx = ZENRARENPaymentManager.Instance.getOtherModel((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang, this.m_strLocalMacAddress);
             if (tzx == null)
             {
-                tzx = new tzx_pay_other();
+                tzx = new zenraren_pay_other();
                 flag = true;
             }
             tzx.v_code = this.qianFangPayment.m_code;
@@ -630,18 +629,18 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             // first.
             tzx.t_create_time = DateTime.Now;
             tzx.v_operator_name = PublicVariables.CurrentUser.v_name;
-            tzx.i_type = (int)TZXPaymentPlatformEnum.QianFang;
+            tzx.i_type = (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang;
             tzx.v_key = qianFangPayment.m_key;
             tzx.v_mac = this.m_strLocalMacAddress;
             tzx.v_merchant_no = qianFangPayment.m_mchid;
             tzx.v_udid = qianFangPayment.m_udid;
             if (flag)
             {
-                TZXPaymentManager.Instance.AddPayOther(tzx);
+                ZENRARENPaymentManager.Instance.AddPayOther(tzx);
             }
             else
             {
-                TZXPaymentManager.Instance.UpdatePayOther(tzx);
+                ZENRARENPaymentManager.Instance.UpdatePayOther(tzx);
             }
 
             this.SaveAndSetPayMentInfo();
@@ -684,7 +683,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             // The audit entry is written before the activation request, so an attempt is logged
             // even if it fails.
             string logMemo = string.Format("门店激活操作人：{0} 人员编号：{1}；门店编码：{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, merchant_no);
-            SystemLogger.InsertLoggerToSystem(SystemOperatorTypeManageMent.Update, logMemo);
+            SystemLogger.InsertLoggerToSystem(Constants.Update, logMemo);
 
             OnlinePaymentManager.ShouQianBaPayActivate(
                merchant_no,
@@ -740,19 +739,19 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
         {
             // The record is looked up by type only, not by site, so there is at most one record
             // per type across sites as far as this code is concerned.
-            tzx_pay_other model = TZXPaymentManager.Instance.getTypeOtherModel((int)TZXPaymentPlatformEnum.ShouQianBa);
+            zenraren_pay_other model = ZENRARENPaymentManager.Instance.getTypeOtherModel((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa);
             // A new record is added only when none exists and the control has a terminal number
             // and key, so a direct save before any activation adds nothing. An existing record is
             // rewritten only when the terminal key changed, so saving with the same key writes no
             // record. Either way the flow continues to judgeShouQianBaIDModify.
             if (model == null && !string.IsNullOrEmpty(this.shouQianBaPayment.m_terminal_no) && !string.IsNullOrEmpty(this.shouQianBaPayment.m_terminal_key))
             {
-                model = new tzx_pay_other();
+                model = new zenraren_pay_other();
                 model.v_code = this.shouQianBaPayment.m_code;
                 model.i_operator_pk = PublicVariables.CurrentUser.pk;
                 model.t_create_time = DateTime.Now;
                 model.v_operator_name = PublicVariables.CurrentUser.v_name;
-                model.i_type = (int)TZXPaymentPlatformEnum.ShouQianBa;
+                model.i_type = (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa;
                 model.v_key = this.shouQianBaPayment.m_key;
                 model.v_mac = this.m_strLocalMacAddress;
                 model.v_merchant_no = this.shouQianBaPayment.m_merchant_no;
@@ -760,7 +759,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 model.v_app_id = shouQianBaPayment.m_appid;
                 model.v_terminal_no = this.shouQianBaPayment.m_terminal_no;
                 model.v_terminal_key = this.shouQianBaPayment.m_terminal_key;
-                TZXPaymentManager.Instance.AddPayOther(model);
+                ZENRARENPaymentManager.Instance.AddPayOther(model);
             }
             else if (model != null && model.v_terminal_key != this.shouQianBaPayment.m_terminal_key)
             {
@@ -774,7 +773,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
 
                 model.v_terminal_no = this.shouQianBaPayment.m_terminal_no;
                 model.v_terminal_key = this.shouQianBaPayment.m_terminal_key;
-                TZXPaymentManager.Instance.UpdatePayOther(model);
+                ZENRARENPaymentManager.Instance.UpdatePayOther(model);
             }
 
             // 判断这里是否修改了sqb
@@ -795,7 +794,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
 
             #region 激活判断
             // 首先激活判断，然后判断
-            tzx_pay_other model = TZXPaymentManager.Instance.getTypeOtherModel((int)TZXPaymentPlatformEnum.ShouQianBa);
+            zenraren_pay_other model = ZENRARENPaymentManager.Instance.getTypeOtherModel((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa);
             // The record is read back after the save. If none exists (for example, a direct save
             // before any activation), the flag goes to 0 and the window stays open without the
             // default setting or server update.
@@ -908,27 +907,27 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
         {
             // The record is keyed by type and site value, so each site keeps its own check-in
             // result.
-            tzx_pay_other tzx = TZXPaymentManager.Instance.getOtherModel((int)TZXPaymentPlatformEnum.AnHuiNongJin, this.m_strLocalMacAddress);
+            zenraren_pay_other tzx = ZENRARENPaymentManager.Instance.getOtherModel((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin, this.m_strLocalMacAddress);
             if (tzx == null)
             {
-                tzx = new tzx_pay_other();
+                tzx = new zenraren_pay_other();
                 tzx.v_code = this.anHuiNongJinControl.m_code;
                 tzx.i_operator_pk = PublicVariables.CurrentUser.pk;
                 tzx.t_create_time = DateTime.Now;
                 tzx.v_operator_name = PublicVariables.CurrentUser.v_name;
-                tzx.i_type = (int)TZXPaymentPlatformEnum.AnHuiNongJin;
+                tzx.i_type = (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin;
                 tzx.v_key = this.anHuiNongJinControl.m_key;
                 tzx.v_mac = this.m_strLocalMacAddress;
                 tzx.v_merchant_no = this.anHuiNongJinControl.m_merchant_no;
                 tzx.v_terminal_no = this.anHuiNongJinControl.m_terminal_no;
                 tzx.v_terminal_key = this.anHuiNongJinControl.m_terminal_key;
-                TZXPaymentManager.Instance.AddPayOther(tzx);
+                ZENRARENPaymentManager.Instance.AddPayOther(tzx);
             }
             else
             {
                 tzx.i_operator_pk = PublicVariables.CurrentUser.pk;
                 tzx.v_operator_name = PublicVariables.CurrentUser.v_name;
-                tzx.i_type = (int)TZXPaymentPlatformEnum.AnHuiNongJin;
+                tzx.i_type = (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin;
                 tzx.v_key = this.anHuiNongJinControl.m_key;
                 tzx.v_mac = this.m_strLocalMacAddress;
                 tzx.v_merchant_no = this.anHuiNongJinControl.m_merchant_no;
@@ -936,7 +935,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 tzx.v_terminal_no = this.anHuiNongJinControl.m_terminal_no;
                 tzx.v_terminal_key = this.anHuiNongJinControl.m_terminal_key;
                 tzx.t_create_time = DateTime.Now;
-                TZXPaymentManager.Instance.UpdatePayOther(tzx);
+                ZENRARENPaymentManager.Instance.UpdatePayOther(tzx);
             }
 
             if (tzx == null)
@@ -970,15 +969,15 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 // All records of this type are fetched regardless of site, and the first one is
                 // reused. Saving from another site therefore overwrites that record's v_mac with
                 // this site's value rather than adding a second one.
-                var list = TZXPaymentManager.Instance.getOtherModel((int)this.m_PaymentType);
-                tzx_pay_other tzx = null;
+                var list = ZENRARENPaymentManager.Instance.getOtherModel((int)this.m_PaymentType);
+                zenraren_pay_other tzx = null;
                 if (list != null && list.Count > 0)
                 {
                     tzx = list.FirstOrDefault();
                 }
                 else
                 {
-                    tzx = new tzx_pay_other();
+                    tzx = new zenraren_pay_other();
                     flag = true;
                 }
 
@@ -993,16 +992,16 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
 
                 if (flag)
                 {
-                    TZXPaymentManager.Instance.AddPayOther(tzx);
+                    ZENRARENPaymentManager.Instance.AddPayOther(tzx);
                 }
                 else
                 {
-                    TZXPaymentManager.Instance.UpdatePayOther(tzx);
+                    ZENRARENPaymentManager.Instance.UpdatePayOther(tzx);
                 }
 
                 // The certificate fields are read from the stored record, because this method
                 // never sets them. A new record therefore always fails this check.
-                if (m_PaymentType == TZXPaymentPlatformEnum.HuaTongSuiXingPayment)
+                if (m_PaymentType == ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFuDuiJie)
                 {
                     // The record was already saved above. When the check fails, the merchant data
                     // stays stored, but the default setting and server update are skipped and the
@@ -1066,19 +1065,19 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 }
 
                 // This record is per site. The openid is stored in v_udid.
-                tzx_pay_other tzx = TZXPaymentManager.Instance.getOtherModel((int)TZXPaymentPlatformEnum.WeiXinHongSui, this.m_strLocalMacAddress);
+                zenraren_pay_other tzx = ZENRARENPaymentManager.Instance.getOtherModel((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_HaoMaQi, this.m_strLocalMacAddress);
                 if (tzx == null)
                 {
-                    tzx = new tzx_pay_other();
+                    tzx = new zenraren_pay_other();
                     // Only v_udid and operator fields are set for this platform. The appid and key
                     // live in the global parameter rows above, not on the record.
                     tzx.v_udid = this.haoMaQiControl.m_openid;
                     tzx.i_operator_pk = PublicVariables.CurrentUser.pk;
                     tzx.t_create_time = DateTime.Now;
                     tzx.v_operator_name = PublicVariables.CurrentUser.v_name;
-                    tzx.i_type = (int)TZXPaymentPlatformEnum.WeiXinHongSui;
+                    tzx.i_type = (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_HaoMaQi;
                     tzx.v_mac = this.m_strLocalMacAddress;
-                    TZXPaymentManager.Instance.AddPayOther(tzx);
+                    ZENRARENPaymentManager.Instance.AddPayOther(tzx);
                 }
                 else
                 {
@@ -1087,7 +1086,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                     tzx.i_operator_pk = PublicVariables.CurrentUser.pk;
                     tzx.t_create_time = DateTime.Now;
                     tzx.v_operator_name = PublicVariables.CurrentUser.v_name;
-                    TZXPaymentManager.Instance.UpdatePayOther(tzx);
+                    ZENRARENPaymentManager.Instance.UpdatePayOther(tzx);
                 }
 
                 this.SaveAndSetPayMentInfo();
@@ -1112,15 +1111,15 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 bool flag = false;
                 // One record per type across all sites; the first match is updated and takes this
                 // site's v_mac.
-                var list = TZXPaymentManager.Instance.getOtherModel((int)TZXPaymentPlatformEnum.ZhiFuBaoHongSui);
-                tzx_pay_other tzx = null;
+                var list = ZENRARENPaymentManager.Instance.getOtherModel((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_HeZiHaoDa);
+                zenraren_pay_other tzx = null;
                 if (list != null && list.Count > 0)
                 {
                     tzx = list.FirstOrDefault();
                 }
                 else
                 {
-                    tzx = new tzx_pay_other();
+                    tzx = new zenraren_pay_other();
                     flag = true;
                 }
                 tzx.v_merchant_no = this.heZiHaoDaControl.m_merchant_no;
@@ -1130,16 +1129,16 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 tzx.i_operator_pk = PublicVariables.CurrentUser.pk;
                 tzx.t_create_time = DateTime.Now;
                 tzx.v_operator_name = PublicVariables.CurrentUser.v_name;
-                tzx.i_type = (int)TZXPaymentPlatformEnum.ZhiFuBaoHongSui;
+                tzx.i_type = (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_HeZiHaoDa;
                 tzx.v_mac = this.m_strLocalMacAddress;
 
                 if (flag)
                 {
-                    TZXPaymentManager.Instance.AddPayOther(tzx);
+                    ZENRARENPaymentManager.Instance.AddPayOther(tzx);
                 }
                 else
                 {
-                    TZXPaymentManager.Instance.UpdatePayOther(tzx);
+                    ZENRARENPaymentManager.Instance.UpdatePayOther(tzx);
                 }
 
                 this.SaveAndSetPayMentInfo();
@@ -1259,7 +1258,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             // Here the store code fills the code slot of the log text; this platform sends no
             // merchant number.
             string logMemo = string.Format("门店激活操作人：{0} 人员编号：{1}；门店编码：{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, code);
-            SystemLogger.InsertLoggerToSystem(SystemOperatorTypeManageMent.Update, logMemo);
+            SystemLogger.InsertLoggerToSystem(Constants.Update, logMemo);
 
             OnlinePaymentManager.YiXinPayActivate(
                key,
@@ -1311,24 +1310,24 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
         /// </summary>
         private void SaveYiXinZhiFuPayment()
         {
-            tzx_pay_other model = TZXPaymentManager.Instance.getTypeOtherModel((int)TZXPaymentPlatformEnum.YiXinZhiFu);
+            zenraren_pay_other model = ZENRARENPaymentManager.Instance.getTypeOtherModel((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_YiXinZhiFu);
             // Same add/update rule as ShouQianBa. A record is added only with terminal data, and
             // rewritten only when the terminal key differs.
             if (model == null && !string.IsNullOrEmpty(this.yiXinZhiFuControl.m_terminal_no) && !string.IsNullOrEmpty(this.yiXinZhiFuControl.m_terminal_key))
             {
-                model = new tzx_pay_other();
+                model = new zenraren_pay_other();
                 model.v_code = this.yiXinZhiFuControl.m_code;
                 model.i_operator_pk = PublicVariables.CurrentUser.pk;
                 model.t_create_time = DateTime.Now;
                 model.v_operator_name = PublicVariables.CurrentUser.v_name;
-                model.i_type = (int)TZXPaymentPlatformEnum.YiXinZhiFu;
+                model.i_type = (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_YiXinZhiFu;
                 model.v_key = this.yiXinZhiFuControl.m_key;
                 model.v_mac = this.m_strLocalMacAddress;
                 model.v_udid = this.yiXinZhiFuControl.m_udid;
                 model.v_app_id = this.yiXinZhiFuControl.m_appid;
                 model.v_terminal_no = this.yiXinZhiFuControl.m_terminal_no;
                 model.v_terminal_key = this.yiXinZhiFuControl.m_terminal_key;
-                TZXPaymentManager.Instance.AddPayOther(model);
+                ZENRARENPaymentManager.Instance.AddPayOther(model);
             }
             else if (model != null && model.v_terminal_key != this.yiXinZhiFuControl.m_terminal_key)
             {
@@ -1340,7 +1339,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 model.t_create_time = DateTime.Now;
                 model.v_terminal_no = this.yiXinZhiFuControl.m_terminal_no;
                 model.v_terminal_key = this.yiXinZhiFuControl.m_terminal_key;
-                TZXPaymentManager.Instance.UpdatePayOther(model);
+                ZENRARENPaymentManager.Instance.UpdatePayOther(model);
             }
 
             // 判断这里是否修改了sqb
@@ -1360,7 +1359,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
 
             #region 激活判断
             // 首先激活判断，然后判断
-            tzx_pay_other model = TZXPaymentManager.Instance.getTypeOtherModel((int)TZXPaymentPlatformEnum.YiXinZhiFu);
+            zenraren_pay_other model = ZENRARENPaymentManager.Instance.getTypeOtherModel((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_YiXinZhiFu);
             // With no stored activation the flag is reset to 0 and the common save is skipped.
             if (model == null)
             {

@@ -3,6 +3,7 @@ using System.Windows;
 using FenteTia.Template;
 using VeltaVia.Modules;
 using VeltaVia.Modules.StaticVariables;
+using QuaviNex.Log;
 
 namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
 {
@@ -27,7 +28,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             // 当前门店
             string curSiteNo = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
             // 支付参数
-            GarviTro.tzx_pay_basic_setting tzx_Pay_Basic_Mdl = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getJCSJModel(curSiteNo);
+            GarviTro.zenraren_pay_basic_setting tzx_Pay_Basic_Mdl = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getJCSJModel(curSiteNo);
             // 有数据
             if (tzx_Pay_Basic_Mdl != null)
             {
@@ -88,7 +89,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 // shows only a message.
                 if (count > 1)
                 {
-                    LogHelper.ShowMessageBox(TMC118, HINT_TITLE);
+                    MessageBoxHelper.ShowMessageBox(Constants.TMC118, Constants.HINT_TITLE);
                 }
                 else
                 {
@@ -96,17 +97,17 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                     // 商户号为空
                     if (labelDotMerchantNoValue.IsEmptyValue)
                     {
-                        LogHelper.ShowMessageBox(TMC102, HINT_TITLE);
+                        MessageBoxHelper.ShowMessageBox(Constants.TMC102, Constants.HINT_TITLE);
                     }
                     // 终端号为空
                     else if (labelDotTerminalNumberValue.IsEmptyValue)
                     {
-                        LogHelper.ShowMessageBox(TMC103, HINT_TITLE);
+                        MessageBoxHelper.ShowMessageBox(Constants.TMC103, Constants.HINT_TITLE);
                     }
                     // 访问令牌为空
                     else if (labelDotAccessTokenValue.IsEmptyValue)
                     {
-                        LogHelper.ShowMessageBox(TMC104, HINT_TITLE);
+                        MessageBoxHelper.ShowMessageBox(Constants.TMC104, Constants.HINT_TITLE);
                     }
                     // 数据正确
                     else
@@ -129,7 +130,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                         else
                         {
                             // 商户信息查询
-                            BelleRa.OnlinePaymentManager.QueryMerchants("your-partner-id", merchantOperatorId, strMerchantNo, "your-partner-key", OnlinePaymentMerchantsQueryResultDelegate, BelleRa.TZXPaymentPlatformEnum.FengheZFB);
+                            BelleRa.OnlinePaymentManager.QueryMerchants("your-partner-id", merchantOperatorId, strMerchantNo, "your-partner-key", OnlinePaymentMerchantsQueryResultDelegate, BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_SaoBei);
                         }
                     }
                 }
@@ -139,17 +140,17 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 // 商户号为空
                 if (labelDotMerchantNoValue.IsEmptyValue)
                 {
-                    LogHelper.ShowMessageBox(TMC102, HINT_TITLE);
+                    MessageBoxHelper.ShowMessageBox(Constants.TMC102, Constants.HINT_TITLE);
                 }
                 // 终端号为空
                 else if (labelDotTerminalNumberValue.IsEmptyValue)
                 {
-                    LogHelper.ShowMessageBox(TMC103, HINT_TITLE);
+                    MessageBoxHelper.ShowMessageBox(Constants.TMC103, Constants.HINT_TITLE);
                 }
                 // 访问令牌为空
                 else if (labelDotAccessTokenValue.IsEmptyValue)
                 {
-                    LogHelper.ShowMessageBox(TMC104, HINT_TITLE);
+                    MessageBoxHelper.ShowMessageBox(Constants.TMC104, Constants.HINT_TITLE);
                 }
                 // 数据正确
                 else
@@ -169,7 +170,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                     else
                     {
                         // 商户信息查询
-                        BelleRa.OnlinePaymentManager.QueryMerchants("your-partner-id", merchantOperatorId, strMerchantNo, "your-partner-key", OnlinePaymentMerchantsQueryResultDelegate, BelleRa.TZXPaymentPlatformEnum.FengheZFB);
+                        BelleRa.OnlinePaymentManager.QueryMerchants("your-partner-id", merchantOperatorId, strMerchantNo, "your-partner-key", OnlinePaymentMerchantsQueryResultDelegate, BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_SaoBei);
                     }                    
                 }
             }
@@ -190,16 +191,16 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             // updated, never both.
             bool isAdd = false;
             // 将支付信息插入数据库
-            GarviTro.tzx_pay_basic_setting tzx_Pay_Basic_Mdl = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getJCSJModel(curSiteNo);
+            GarviTro.zenraren_pay_basic_setting tzx_Pay_Basic_Mdl = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getJCSJModel(curSiteNo);
             if (tzx_Pay_Basic_Mdl == null)
             {
-                tzx_Pay_Basic_Mdl = new GarviTro.tzx_pay_basic_setting();
+                tzx_Pay_Basic_Mdl = new GarviTro.zenraren_pay_basic_setting();
                 // 添加
                 isAdd = true;
             }
 
             // 支付平台
-            tzx_Pay_Basic_Mdl.i_pt_type = ((int)PayPlatformEnum.Fhzfb);
+            tzx_Pay_Basic_Mdl.i_pt_type = ((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_SaoBei);
             tzx_Pay_Basic_Mdl.i_operator_pk = PublicVariables.CurrentUser.pk;
             // Overwritten on every save, including updates, so it holds the last change time, not
             // the first.
@@ -214,24 +215,24 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             // 看情况更新和插入
             if (isAdd)
             {
-                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.AddPayBasicSetting(tzx_Pay_Basic_Mdl);
+                GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.AddPayBasicSetting(tzx_Pay_Basic_Mdl);
             }
             else
             {
-                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.UpdatePayBasicSetting(tzx_Pay_Basic_Mdl);
+                GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.UpdatePayBasicSetting(tzx_Pay_Basic_Mdl);
             }
 
             // 上传基础授权到中间层数据库            
-            ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdateBaseTzxPayXzf(curSiteNo);
+            ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdateBaseZenrarenPayXzf(curSiteNo);
 
             // 通知数据被修改
             LogHelper.TblObjectIsModifiedSendEamil();
 
             // 操作成功
-            string strLogInfo = string.Format(TMC105, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, labelDotMerchantNoValue.Text.Trim());
+            string strLogInfo = string.Format(Constants.TMC105, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, labelDotMerchantNoValue.Text.Trim());
             // The log uses the trimmed merchant number as shown in the field, which matches the
             // value just saved.
-            LogManager.SystemLogger.InsertLoggerToSystem(TMC101, strLogInfo, 0);
+            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.TMC101, strLogInfo, 0);
 
             // The window closes only after the save, upload and log steps above; an exception in
             // any of them leaves it open.
@@ -262,7 +263,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 else
                 {
                     // 操作失败
-                    LogHelper.ShowMessageBox(merchantsQueryResultInfo.return_msg, HINT_TITLE);
+                    MessageBoxHelper.ShowMessageBox(merchantsQueryResultInfo.return_msg, Constants.HINT_TITLE);
                 }
             }));
         }

@@ -26,7 +26,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment
             string getPwd = ZenrarenTextBoxExPassword.Text.Trim();
             if (string.IsNullOrEmpty(getPwd))
             {
-                ZenrarenMessage.MessageBox.information("请输入授权密码");
+                MessageBoxHelper.information("请输入授权密码");
                 return;
             }
 
@@ -78,7 +78,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment
                     break;
                 case "11":
                     isCanPass = true;
-                    m_PaymentType = ZENRARENPaymentPlatformEnum.Fuyou;
+                    m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_FuYou;
                     break;
                 case "12":
                     isCanPass = true;
@@ -120,7 +120,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment
             }
             else
             {
-                ZenrarenMessage.MessageBox.information("授权密码不正确");
+                MessageBoxHelper.information("授权密码不正确");
             }
         }
     }

@@ -83,7 +83,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.CashierShiftSet
                 case GarviTro.VersionManager.SoftVersionType.LiveRoom:
                     break;
                 // 台球
-                case GarviTro.VersionManager.SoftVersionType.Billiards:
+                case GarviTro.VersionManager.SoftVersionType.SoftVersionBilliards:
                     this.cbShiftHandStatistical.Visibility = Visibility.Visible;
                     break;
             }

@@ -74,7 +74,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.GuestRoomSeting
             {
                 // A failure to list printers is reported but does not stop the dialog; the printer
                 // list then stays empty.
-                MessageHelper.ShowError(shs_69t.Language.StrRes.A25, shs_69t.Language.StrRes.A24);
+                MessageBoxHelper.ShowError(shs_69t.Language.StrRes.A25, shs_69t.Language.StrRes.A24);
             }
         }
         /// <summary>

@@ -123,7 +123,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             }
             else
             {
-                WindowsUtils.ShowMessage("保存失败，请重新设置", "提示");
+                MessageBoxHelper.ShowMessage("保存失败，请重新设置", "提示");
             }
             //解锁显示输入框
             var temp_Cb_OpenShowTechHandInput = tzxCheckBoxUnLockShowHandInput.IsChecked == true ? 1 : 0;

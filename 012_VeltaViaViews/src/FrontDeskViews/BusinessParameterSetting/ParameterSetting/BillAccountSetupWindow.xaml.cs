@@ -194,7 +194,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             {
                 // The window stays open on failure. Keys written earlier in this handler are not
                 // rolled back.
-                WindowHelper.ShowMessageWindow("系统", "保存失败");
+                MessageBoxHelper.ShowMessageWindow("系统", "保存失败");
             }
         }
         /// <summary>

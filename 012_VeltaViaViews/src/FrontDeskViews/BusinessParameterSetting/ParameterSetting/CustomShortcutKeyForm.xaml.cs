@@ -262,7 +262,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             // message is shown and the window stays open.
             if (count > 0)
             {
-                WindowsManager.ShowWindow("淇濆瓨璁剧疆鎴愬姛", "鎻愮ず绐楀彛");
+                MessageBoxHelper.ShowWindow("淇濆瓨璁剧疆鎴愬姛", "鎻愮ず绐楀彛");
             }
         }
 
@@ -350,7 +350,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                         if (findExistKJJ != null && !String.IsNullOrEmpty(SelectDataItem.TableKeyModel.StrKJJ))
                         {
                             SelectDataItem.TableKeyModel.StrKJJ = "";
-                            WindowsManager.ShowWindow("蹇嵎閿噸澶", "鎻愮ず绐楀彛");
+                            MessageBoxHelper.ShowWindow("蹇嵎閿噸澶", "鎻愮ず绐楀彛");
                         }
                         else
                         {
@@ -376,7 +376,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                         if (findExistKJJ != null && !String.IsNullOrEmpty(SelectDataItem.TableKeyModel0.StrKJJ))
                         {
                             SelectDataItem.TableKeyModel0.StrKJJ = "";
-                            WindowsManager.ShowWindow("蹇嵎閿噸澶", "鎻愮ず绐楀彛");
+                            MessageBoxHelper.ShowWindow("蹇嵎閿噸澶", "鎻愮ず绐楀彛");
                         }
                         else
                         {
@@ -400,7 +400,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                         if (findExistKJJ != null && !String.IsNullOrEmpty(SelectDataItem.TableKeyModel1.StrKJJ))
                         {
                             SelectDataItem.TableKeyModel1.StrKJJ = "";
-                            WindowsManager.ShowWindow("蹇嵎閿噸澶", "鎻愮ず绐楀彛");
+                            MessageBoxHelper.ShowWindow("蹇嵎閿噸澶", "鎻愮ず绐楀彛");
                         }
                         else
                         {
@@ -452,7 +452,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             try
             {
                 XmlDocument xmlDoc = new XmlDocument();
-                xmlDoc.LoadXml(Resources.ShortcutKey);
+                xmlDoc.LoadXml(Properties.Resources.ShortcutKey);
                 XmlNodeList keyGroupNodes = xmlDoc.SelectNodes("ShortcutKey/KeyGroup");
                 var dataList = ShortCutKeyManager.Instance.GetShortcutKeySetModelList();
 
@@ -637,7 +637,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                         if (findExistKJJ != null && !String.IsNullOrEmpty(findExistKJJ.TableKeyModel.StrKJJ))
                         {
                             SelectOrderItem.TableKeyModel.StrKJJ = "";
-                            WindowsManager.ShowWindow("蹇嵎閿噸澶", "鎻愮ず绐楀彛");
+                            MessageBoxHelper.ShowWindow("蹇嵎閿噸澶", "鎻愮ず绐楀彛");
                         }
                         else
                         {
@@ -691,7 +691,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                         if (findExistKJJ != null && !String.IsNullOrEmpty(findExistKJJ.TableKeyModel.StrKJJ))
                         {
                             SelectBillItem.TableKeyModel.StrKJJ = "";
-                            WindowsManager.ShowWindow("蹇嵎閿噸澶", "鎻愮ず绐楀彛");
+                            MessageBoxHelper.ShowWindow("蹇嵎閿噸澶", "鎻愮ず绐楀彛");
                         }
                         else
                         {

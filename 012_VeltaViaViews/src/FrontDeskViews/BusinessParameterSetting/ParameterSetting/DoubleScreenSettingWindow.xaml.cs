@@ -283,7 +283,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             // List edits (add, delete, move) are stored as they happen. Only the scalar settings
             // depend on this Save.
             DoubleScreenSettingManager.Instance.UpdateDoubleScreenSet(this.selectModel);
-            MyMessageBox.ShowDialog("保存成功!", "提示");
+            MessageBoxHelper.ShowDialog("保存成功!", "提示");
             this.Close();
         }
 
@@ -364,11 +364,11 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
 
             if (!result)
             {
-                MyMessageBox.ShowDialog("未知错误!","提示");
+                MessageBoxHelper.ShowDialog("未知错误!","提示");
             }
             else
             {
-                MyMessageBox.ShowDialog("删除成功!", "提示");
+                MessageBoxHelper.ShowDialog("删除成功!", "提示");
                 this.DoubleScreensImgOrAdvertising = DoubleScreenSettingManager.Instance.GetGlDoubleScreenSetList(this.selectModel.pk, 0);
                 if ((bool)this.radioButtonAdvertising.IsChecked)
                 {
@@ -388,7 +388,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         {
             if (this.SelectImgOrAdvertising == null)
             {
-                MyMessageBox.ShowDialog("请选择您要操作的项!","提示");
+                MessageBoxHelper.ShowDialog("请选择您要操作的项!","提示");
                 return;
             }
             else
@@ -401,7 +401,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 // guards against a selection that is no longer in the reloaded list.
                 if (this.DoubleScreensImgOrAdvertising.FirstOrDefault().pk == this.SelectImgOrAdvertising.pk)
                 {
-                    MyMessageBox.ShowDialog("您选择的是第一条数据,无法上移!", "提示");
+                    MessageBoxHelper.ShowDialog("您选择的是第一条数据,无法上移!", "提示");
                     return;
                 }
                 int index = this.DoubleScreensImgOrAdvertising.FindIndex(item => item.pk == this.SelectImgOrAdvertising.pk);
@@ -438,7 +438,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         {
             if (this.SelectImgOrAdvertising == null)
             {
-                MyMessageBox.ShowDialog("请选择您要操作的项!","提示");
+                MessageBoxHelper.ShowDialog("请选择您要操作的项!","提示");
                 return;
             }
             else
@@ -447,7 +447,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 // below always stays in range.
                 if(this.DoubleScreensImgOrAdvertising.Last().pk == this.SelectImgOrAdvertising.pk)
                 {
-                    MyMessageBox.ShowDialog("您选择的是最后一条数据,无法下移!", "提示");
+                    MessageBoxHelper.ShowDialog("您选择的是最后一条数据,无法下移!", "提示");
                     return;
                 }
                 int index = this.DoubleScreensImgOrAdvertising.FindIndex(item => item.pk == this.SelectImgOrAdvertising.pk);
@@ -515,11 +515,11 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
 
             if (!result)
             {
-                MyMessageBox.ShowDialog("未知错误!", "提示");
+                MessageBoxHelper.ShowDialog("未知错误!", "提示");
             }
             else
             {
-                MyMessageBox.ShowDialog("删除成功!", "提示");
+                MessageBoxHelper.ShowDialog("删除成功!", "提示");
                 this.DoubleScreensMedia = DoubleScreenSettingManager.Instance.GetGlDoubleScreenSetList(this.selectModel.pk, 2);
             }
         }
@@ -533,7 +533,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         {
             if (this.SelectMedia == null)
             {
-                MyMessageBox.ShowDialog("请选择您要操作的项!", "提示");
+                MessageBoxHelper.ShowDialog("请选择您要操作的项!", "提示");
                 return;
             }
             else
@@ -545,7 +545,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 // Same swap rule as the ad list, applied to the type-2 text list.
                 if (this.DoubleScreensMedia.FirstOrDefault().pk == this.SelectMedia.pk)
                 {
-                    MyMessageBox.ShowDialog("您选择的是第一条数据,无法上移!", "提示");
+                    MessageBoxHelper.ShowDialog("您选择的是第一条数据,无法上移!", "提示");
                     return;
                 }
                 int index = this.DoubleScreensMedia.FindIndex(item => item.pk == this.SelectMedia.pk);
@@ -573,7 +573,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         {
             if (this.SelectMedia == null)
             {
-                MyMessageBox.ShowDialog("请选择您要操作的项!", "提示");
+                MessageBoxHelper.ShowDialog("请选择您要操作的项!", "提示");
                 return;
             }
             else
@@ -582,7 +582,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 // before the selection matters.
                 if (this.DoubleScreensMedia.Last().pk == this.SelectMedia.pk)
                 {
-                    MyMessageBox.ShowDialog("您选择的是最后一条数据,无法下移!", "提示");
+                    MessageBoxHelper.ShowDialog("您选择的是最后一条数据,无法下移!", "提示");
                     return;
                 }
                 int index = this.DoubleScreensMedia.FindIndex(item => item.pk == this.SelectMedia.pk);

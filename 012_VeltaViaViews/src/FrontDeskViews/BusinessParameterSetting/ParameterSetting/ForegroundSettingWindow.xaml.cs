@@ -1205,7 +1205,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 // does not check this, so the remaining saves still run and the window closes.
                 if (string.IsNullOrEmpty(xzfVerifySmsPhone))
                 {
-                    CMessageBox.Instance.ShowMessageBox("指定结账验证手机号码不能为空", "系统提示");
+                    MessageBoxHelper.Instance.ShowMessageBox("指定结账验证手机号码不能为空", "系统提示");
                     zenrarenSMSVerifyCode.Focus();
                     return;
                 }

@@ -67,7 +67,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         {
             if (editTag != EditColorType.None)
             {
-                TzxMessage.ShowHintMessageOK("请先编辑完选中的颜色！");
+                MessageBoxHelper.ShowHintMessageOK("请先编辑完选中的颜色！");
                 return;
             }
             editTag = EditColorType.EmptyColor;
@@ -78,7 +78,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         {
             if (editTag != EditColorType.None)
             {
-                TzxMessage.ShowHintMessageOK("请先编辑完选中的颜色！");
+                MessageBoxHelper.ShowHintMessageOK("请先编辑完选中的颜色！");
                 return;
             }
             editTag = EditColorType.UserColor;
@@ -89,7 +89,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         {
             if (editTag != EditColorType.None)
             {
-                TzxMessage.ShowHintMessageOK("请先编辑完选中的颜色！");
+                MessageBoxHelper.ShowHintMessageOK("请先编辑完选中的颜色！");
                 return;
             }
             editTag = EditColorType.MaintainColor;
@@ -100,7 +100,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         {
             if (editTag != EditColorType.None)
             {
-                TzxMessage.ShowHintMessageOK("请先编辑完选中的颜色！");
+                MessageBoxHelper.ShowHintMessageOK("请先编辑完选中的颜色！");
                 return;
             }
             editTag = EditColorType.LockColor;
@@ -175,7 +175,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         /// </summary>
         private void Ellipse_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            bool flag = TzxMessage.ShowConfirmMessage("请确认是否将此颜色设置该状态颜色？");
+            bool flag = MessageBoxHelper.ShowConfirmMessage("请确认是否将此颜色设置该状态颜色？");
             if (flag)
             {
                 GridColor.Visibility = Visibility.Collapsed;
@@ -279,7 +279,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             }
             if (result)
             {
-                TzxMessage.ShowHintMessageOK("颜色设置成功！");
+                MessageBoxHelper.ShowHintMessageOK("颜色设置成功！");
                 Close();
             }
         }
@@ -316,7 +316,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         /// </summary>
         private void ButtonReset_Click(object sender, RoutedEventArgs e)
         {
-            bool resout = TzxMessage.ShowConfirmMessage("确认重置颜色？");
+            bool resout = MessageBoxHelper.ShowConfirmMessage("确认重置颜色？");
 
             if (resout)
             {

@@ -448,7 +448,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             
             //添加日志
             string v_context = string.Format("{0}>>{1}在系统设置界面对房台物品总金额类型显示进行修改", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(ModuleLogName.系统设置日志报表名称, v_context, 0);
+            SystemLogger.InsertLoggerToSystem(Constants.系统设置日志报表名称, v_context, 0);
             // Leaving self-service means restarting the program. The pattern save above may
             // already have moved CurrentReceptionPattern away from SelfHelPattern, so it must run
             // before this test. The self-help preference is stored as "Y", the program starts
@@ -844,7 +844,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                     App.m_RoomTableModelFrontMainWindow.RoomTableListUCtrls.initRoomTabelSize();
 
                 string strContext = string.Format("{0}>>{1}在系统设置界面对房台及单位属性进行了修改", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                SystemLogger.InsertLoggerToSystem(ModuleLogName.系统设置日志报表名称, strContext, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.系统设置日志报表名称, strContext, 0);
             }
         }
 
@@ -1300,7 +1300,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                     App.m_HandManagementFrontMainWindow.handListUserControl.initHandRectangleSize();
 
                 string strContext = string.Format("{0}>>{1}在系统设置界面对手牌类型显示进行了修改", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                SystemLogger.InsertLoggerToSystem(ModuleLogName.系统设置日志报表名称, strContext, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.系统设置日志报表名称, strContext, 0);
             }
         }
         /// <summary>
@@ -1462,7 +1462,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             }
 
             string strContext = string.Format("{0}>>{1}在系统设置小屏界面对显示开单及加单类型进行修改", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(ModuleLogName.系统设置日志报表名称, strContext, 0);
+            SystemLogger.InsertLoggerToSystem(Constants.系统设置日志报表名称, strContext, 0);
 
             if (IsDataChanage == true)
             {
@@ -1787,7 +1787,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 // This log entry is written on every save, whether or not anything changed.
                 // Exceptions in this method are swallowed.
                 string strLog = string.Format("{0}>>{1}在系统消费物品界面对钟牌相关时间内红灯提醒、钟牌打印名称、打印份数、钟牌标签打印模式进行了修改", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                SystemLogger.InsertLoggerToSystem(ModuleLogName.系统设置日志报表名称, strLog, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.系统设置日志报表名称, strLog, 0);
             }
             catch
             {

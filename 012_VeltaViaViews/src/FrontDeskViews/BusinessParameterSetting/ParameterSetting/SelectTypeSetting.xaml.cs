@@ -180,7 +180,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             // never holds an empty list.
             if (string.IsNullOrEmpty(showIds))
             {
-                MessageShowHelper.TipMessageShow("展示列表不允许设置为0项，该设备设置失败", "信息提示");
+                MessageBoxHelper.TipMessageShow("展示列表不允许设置为0项，该设备设置失败", "信息提示");
                 return;
             }
             // roomTypeFlag picks which device-setting key is written; it must be set before the

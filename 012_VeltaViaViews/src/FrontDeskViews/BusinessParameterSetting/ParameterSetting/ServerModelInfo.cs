@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 
 namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSetting
 {

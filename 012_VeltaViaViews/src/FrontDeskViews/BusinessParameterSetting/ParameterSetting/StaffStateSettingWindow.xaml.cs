@@ -19,7 +19,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         private int _empModelIndex = 0;
         private Dictionary<int, int> _selectedServerWorkSaveIndexDic = new Dictionary<int, int>();
         private ObservableCollection<ServerModelInfo> _workServerModelDataSource = new ObservableCollection<ServerModelInfo>();
-        private ObservableCollection<QuaviNex.TzxMemLocalServiceProxy.ServerStaffWorkModel> _serverStaffWorkModel = new ObservableCollection<QuaviNex.TzxMemLocalServiceProxy.ServerStaffWorkModel>();
+        private ObservableCollection<QuaviNex.ZenrarenMemLocalServiceProxy.ServerStaffWorkModel> _serverStaffWorkModel = new ObservableCollection<QuaviNex.ZenrarenMemLocalServiceProxy.ServerStaffWorkModel>();
         private int _i_staff_area_size_height = 70;
         private int _i_staff_area_size_width = 110;
         private int _i_staff_font_size = 12;
@@ -78,7 +78,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 this._selectedServerModelInfo = value;
                 if (this._selectedServerModelInfo != null)
                 {
-                    this.ServerStaffWorkModel = new ObservableCollection<QuaviNex.TzxMemLocalServiceProxy.ServerStaffWorkModel>(this._selectedServerModelInfo.ServerStaffWorkModel);
+                    this.ServerStaffWorkModel = new ObservableCollection<QuaviNex.ZenrarenMemLocalServiceProxy.ServerStaffWorkModel>(this._selectedServerModelInfo.ServerStaffWorkModel);
                     if (!this._selectedServerWorkSaveIndexDic.ContainsKey(this._selectedServerModelInfo.pk))
                     {
                         this._selectedServerWorkSaveIndexDic.Add(this._selectedServerModelInfo.pk, this._empModelIndex);
@@ -107,7 +107,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         /// <summary>
         /// 获取或设置 ServerStaffWorkModel 的值
         /// </summary>
-        public ObservableCollection<QuaviNex.TzxMemLocalServiceProxy.ServerStaffWorkModel> ServerStaffWorkModel
+        public ObservableCollection<QuaviNex.ZenrarenMemLocalServiceProxy.ServerStaffWorkModel> ServerStaffWorkModel
         {
             get { return this._serverStaffWorkModel; }
 
@@ -999,7 +999,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
 
                                 // The queue list replaces the model's list. The model also keeps
                                 // the order returned by the service.
-                                work.ServerStaffWorkModel = new List<QuaviNex.TzxMemLocalServiceProxy.ServerStaffWorkModel>();
+                                work.ServerStaffWorkModel = new List<QuaviNex.ZenrarenMemLocalServiceProxy.ServerStaffWorkModel>();
                                 work.ServerStaffWorkModel = item.Value.ToList();
                                 this.WorkServerModelDataSource.Add(work);
                             }
@@ -1148,10 +1148,10 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         /// <param name="e">e</param>
         private void btnUpMove_Click(object sender, RoutedEventArgs e)
         {
-            var item = this.tzxDataGridStaff.SelectedItem as QuaviNex.TzxMemLocalServiceProxy.ServerStaffWorkModel;
+            var item = this.tzxDataGridStaff.SelectedItem as QuaviNex.ZenrarenMemLocalServiceProxy.ServerStaffWorkModel;
             if (item == null)
             {
-                TzxMessageWindow.ShowMessageBoxView("请先选择", "提示");
+                MessageBoxHelper.ShowMessageBoxView("请先选择", "提示");
                 return;
             }
             // The row index is remembered before the move so that the same position can be
@@ -1180,10 +1180,10 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         /// <param name="e">e</param>
         private void btnDownMove_Click(object sender, RoutedEventArgs e)
         {
-            var item = this.tzxDataGridStaff.SelectedItem as QuaviNex.TzxMemLocalServiceProxy.ServerStaffWorkModel;
+            var item = this.tzxDataGridStaff.SelectedItem as QuaviNex.ZenrarenMemLocalServiceProxy.ServerStaffWorkModel;
             if (item == null)
             {
-                TzxMessageWindow.ShowMessageBoxView("请先选择", "提示");
+                MessageBoxHelper.ShowMessageBoxView("请先选择", "提示");
                 return;
             }
 
@@ -1238,7 +1238,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             this._isLunClockFlag++;
             if (this._isLunClockFlag > 4)
             {
-                TzxMessageWindow.ShowMessageBoxView("此选项最大支持4个选项,请取消其他选项", "提示");
+                MessageBoxHelper.ShowMessageBoxView("此选项最大支持4个选项,请取消其他选项", "提示");
                 this.cbShowLunClock.IsChecked = false;
             }
 
@@ -1254,7 +1254,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             this._isLunClockFlag++;
             if (this._isLunClockFlag > 4)
             {
-                TzxMessageWindow.ShowMessageBoxView("此选项最大支持4个选项,请取消其他选项", "提示");
+                MessageBoxHelper.ShowMessageBoxView("此选项最大支持4个选项,请取消其他选项", "提示");
                 this.cbShowDianClock.IsChecked = false;
             }
         }
@@ -1269,7 +1269,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             this._isLunClockFlag++;
             if (this._isLunClockFlag > 4)
             {
-                TzxMessageWindow.ShowMessageBoxView("此选项最大支持4个选项,请取消其他选项", "提示");
+                MessageBoxHelper.ShowMessageBoxView("此选项最大支持4个选项,请取消其他选项", "提示");
                 this.cbShowJiaBan.IsChecked = false;
             }
         }
@@ -1284,7 +1284,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             this._isLunClockFlag++;
             if (this._isLunClockFlag > 4)
             {
-                TzxMessageWindow.ShowMessageBoxView("此选项最大支持4个选项,请取消其他选项", "提示");
+                MessageBoxHelper.ShowMessageBoxView("此选项最大支持4个选项,请取消其他选项", "提示");
                 this.cbShowCallClock.IsChecked = false;
             }
         }
@@ -1299,7 +1299,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             this._isLunClockFlag++;
             if (this._isLunClockFlag > 4)
             {
-                TzxMessageWindow.ShowMessageBoxView("此选项最大支持4个选项,请取消其他选项", "提示");
+                MessageBoxHelper.ShowMessageBoxView("此选项最大支持4个选项,请取消其他选项", "提示");
                 this.cbShowSelectClock.IsChecked = false;
             }
         }
@@ -1314,7 +1314,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             this._isLunClockFlag++;
             if (this._isLunClockFlag > 4)
             {
-                TzxMessageWindow.ShowMessageBoxView("此选项最大支持4个选项,请取消其他选项", "提示");
+                MessageBoxHelper.ShowMessageBoxView("此选项最大支持4个选项,请取消其他选项", "提示");
                 this.cbShowJiaClock.IsChecked = false;
             }
         }

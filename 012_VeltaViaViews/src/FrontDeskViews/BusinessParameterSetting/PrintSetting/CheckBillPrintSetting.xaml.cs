@@ -1,6 +1,7 @@
 using VeltaVia.Modules;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.StaticVariables;
+using StaticVariables = VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
 {

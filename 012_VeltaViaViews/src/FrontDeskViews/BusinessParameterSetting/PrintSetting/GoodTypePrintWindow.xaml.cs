@@ -11,6 +11,7 @@ using GarviTro.BLL.GoodsManagement;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint;
 using VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure;
+using StaticVariables = VeltaVia.Modules.StaticVariables;
 
 namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
 {

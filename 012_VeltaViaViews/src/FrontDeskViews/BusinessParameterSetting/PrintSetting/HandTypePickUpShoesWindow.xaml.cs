@@ -69,7 +69,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
             }
             catch (Exception)
             {
-                Win_ESCMessageBox.Show("未找到本机设置的本布机！", "提示");
+                MessageBoxHelper.Show("未找到本机设置的本布机！", "提示");
             }
         }
 
@@ -122,7 +122,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
             // On failure the window stays open with no message, so the operator can retry.
             if (result == true)
             {
-                Win_ESCMessageBox.Show("保存成功", "提示");
+                MessageBoxHelper.Show("保存成功", "提示");
                 this.Close();
             }
         }

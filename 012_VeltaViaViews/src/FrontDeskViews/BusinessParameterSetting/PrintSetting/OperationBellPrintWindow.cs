@@ -136,7 +136,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
             }
             catch (Exception)
             {
-                UIHelper.ShowMessageBox("加载打印机列表失败", "提示");
+                MessageBoxHelper.ShowMessageBox("加载打印机列表失败", "提示");
             }
         }
         /// <summary>

@@ -57,7 +57,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
             }
             catch (System.Exception ex)
             {
-                QuaviNex.MessageHelper.ShowMessage("获取打印机信息失败!","提示");
+                MessageBoxHelper.ShowMessage("获取打印机信息失败!","提示");
             }
 
         }
@@ -138,7 +138,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
             // On failure the window stays open with the entries kept, so the user can retry.
             if (result)
             {
-                QuaviNex.MessageHelper.ShowMessage("操作成功!", "提示");
+                MessageBoxHelper.ShowMessage("操作成功!", "提示");
                 Close();
             }
         }

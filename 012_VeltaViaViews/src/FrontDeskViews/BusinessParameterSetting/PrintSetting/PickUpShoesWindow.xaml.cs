@@ -57,7 +57,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
             var menu = string.Format("操作人:{0}(ID:{1}); 修改机构取鞋设置", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
             SystemLogger.InsertLoggerToSystem("更新机构设置", menu, 0);
 
-            TZXMessageBox.MessageBox.Warning("设置保存成功！");
+            MessageBoxHelper.Warning("设置保存成功！");
 
             this.Close();
 

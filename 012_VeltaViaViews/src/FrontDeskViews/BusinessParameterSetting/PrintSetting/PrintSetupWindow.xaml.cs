@@ -184,7 +184,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
                     // already written.
                     if (cmbPort.SelectedIndex < 1)
                     {
-                        MessageBoxEx.Show("请选择端口号!", "提示");
+                        MessageBoxHelper.Show("请选择端口号!", "提示");
                         return;
                     }
                     bool res = PortTest();
@@ -380,7 +380,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
             catch (Exception)
             {
                 // The message shows from the constructor, before the window itself is displayed.
-                MessageBoxEx.Show("未能查询到本地系统打印设置", "提示");
+                MessageBoxHelper.Show("未能查询到本地系统打印设置", "提示");
             }
         }
         /// <summary>

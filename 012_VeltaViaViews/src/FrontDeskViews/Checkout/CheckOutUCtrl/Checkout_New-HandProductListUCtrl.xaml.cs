@@ -22,6 +22,8 @@ using VeltaVia.Modules.SmartCabinetLock;
 using GarviTro.BLL.BillsManagement;
 using ElmeVia.Modules.ThirdParty;
 using FenteTia.Controls.TextBoxs;
+using FenteTia.MessageBoxs;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {
@@ -89,7 +91,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 // is no card to look up.
                 if (string.IsNullOrEmpty(strLockPackage))
                 {
-                    ZenrarenMessageBox.Show("没有选择可用的智能柜或钥匙柜，请确认后操作！", ZenrarenMessageBox.MessageType.Warming);
+                    ZenrarenMessageBox.Show("没有选择可用的智能柜或钥匙柜，请确认后操作！", MessageBoxHelper.MessageType.Warming);
                     return;
                 }
 
@@ -103,25 +105,25 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     var model = BillsManager.Instance.GetBillOrderDataModel(handModel.v_dd_no);
                     if (model?.i_leave_order == 1)
                     {
-                        ZenrarenMessageBox.Show("订单已经离店，该钥匙卡不能用于钥匙存取！", ZenrarenMessageBox.MessageType.Warming);
+                        ZenrarenMessageBox.Show("订单已经离店，该钥匙卡不能用于钥匙存取！", MessageBoxHelper.MessageType.Warming);
                         return;
                     }
 
                     if (ThirdPartyCouponVerification.IsDishesYqjlList(handModel.v_dd_no))
                     {
-                        ZenrarenMessageBox.Show("涉及优麒麟的钥匙卡不能用于钥匙存取！", ZenrarenMessageBox.MessageType.Warming);
+                        ZenrarenMessageBox.Show("涉及优麒麟的钥匙卡不能用于钥匙存取！", MessageBoxHelper.MessageType.Warming);
                         return;
                     }
 
                     if (handModel.i_status != 1)
                     {
-                        ZenrarenMessageBox.Show("钥匙卡已过期，请换一张钥匙卡！", ZenrarenMessageBox.MessageType.Warming);
+                        ZenrarenMessageBox.Show("钥匙卡已过期，请换一张钥匙卡！", MessageBoxHelper.MessageType.Warming);
                         return;
                     }
 
                     // Duplicates are detected by v_hand_no, so the same card scanned twice is
                     // refused rather than listed again.
-                    var entity = m_handInfoList.FirstOrDefault(j => j.v_hand_no == handModel.v_hand_no);
+                    var entity = m_handInfoList.FirstOrDefault(j => j.v_no == handModel.v_no);
                     if (entity == null)
                     {
                         m_handInfoList.Add(handModel);
@@ -141,7 +143,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     }
                     else
                     {
-                        ZenrarenMessageBox.Show("对不起，系统中已存在该钥匙卡！", ZenrarenMessageBox.MessageType.Warming);
+                        ZenrarenMessageBox.Show("对不起，系统中已存在该钥匙卡！", MessageBoxHelper.MessageType.Warming);
                     }
 
                     // The view is refreshed both after a successful add and after a duplicate
@@ -177,23 +179,23 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     var model = BillsManager.Instance.GetBillOrderDataModel(handModel.v_dd_no);
                     if (model?.i_leave_order == 1)
                     {
-                        ZenrarenMessageBox.Show("订单已经离店，该钥匙卡不能用于钥匙存取！", ZenrarenMessageBox.MessageType.Warming);
+                        ZenrarenMessageBox.Show("订单已经离店，该钥匙卡不能用于钥匙存取！", MessageBoxHelper.MessageType.Warming);
                         return;
                     }
                     if (ThirdPartyCouponVerification.IsDishesYqjlList(handModel.v_dd_no))
                     {
-                        ZenrarenMessageBox.Show("涉及优麒麟的钥匙卡不能用于钥匙存取！", ZenrarenMessageBox.MessageType.Warming);
+                        ZenrarenMessageBox.Show("涉及优麒麟的钥匙卡不能用于钥匙存取！", MessageBoxHelper.MessageType.Warming);
                         return;
                     }
                     // Unlike SaveNewHandInfo, an invalid card does not return here, so the search
                     // box is still cleared below.
                     if (handModel.i_status != 1)
                     {
-                        ZenrarenMessageBox.Show("钥匙卡已过期，请换一张钥匙卡！", ZenrarenMessageBox.MessageType.Warming);
+                        ZenrarenMessageBox.Show("钥匙卡已过期，请换一张钥匙卡！", MessageBoxHelper.MessageType.Warming);
                     }
                     else
                     {
-                        var entity = m_handInfoList.FirstOrDefault(j => j.v_hand_no == handModel.v_hand_no);
+                        var entity = m_handInfoList.FirstOrDefault(j => j.v_no == handModel.v_no);
                         if (entity == null)
                         {
                             m_handInfoList.Add(handModel);
@@ -208,7 +210,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         }
                         else
                         {
-                            ZenrarenMessageBox.Show("对不起，系统中已存在该钥匙卡！", ZenrarenMessageBox.MessageType.Warming);
+                            ZenrarenMessageBox.Show("对不起，系统中已存在该钥匙卡！", MessageBoxHelper.MessageType.Warming);
                         }
 
                         RefreshView();

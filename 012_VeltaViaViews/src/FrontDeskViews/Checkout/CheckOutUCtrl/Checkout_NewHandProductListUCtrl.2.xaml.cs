@@ -20,6 +20,8 @@ using System.Collections.ObjectModel;
 using VeltaVia.Modules.CheckoutManager;
 using QuaviNex;
 using VeltaVia.Modules.ServiceManager;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {
@@ -85,17 +87,17 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 string l_billno = BillNo;
                 // The bill is announced as being settled before its state is read back; a returned
                 // 已点单 or 已结账 with a monitor record means another till already holds it.
-                var l_state = SiteBillManager.NoticeServerBillStatus(item.v_dd_no, EBillStatus.已结账);
-                if (l_state == EBillStatus.已点单)
+                var l_state = SiteBillManager.NoticeServerBillStatus(item.v_dd_no, EBillStatus.CheckoutBill);
+                if (l_state == EBillStatus.PlaceOrder)
                 {
-                    var siteModel = SiteBillManager.GetOrderMonitorModel(item.v_dd_no, EBillStatus.已点单);
+                    var siteModel = SiteBillManager.GetOrderMonitorModel(item.v_dd_no, EBillStatus.PlaceOrder);
                     if (siteModel != null)
                     {
                         string nostr = "";
                         try
                         {
                             //申请人【v_name/v_no】收银员没有点击【确认】按钮，请重收银管理页面选中手牌解除锁定！
-                            var l_site = SiteBillManager.GetClientSite(l_billno, EBillStatus.已点单);
+                            var l_site = SiteBillManager.GetClientSite(l_billno, EBillStatus.PlaceOrder);
                             if (l_site != null)
                             {
                                 nostr = "申请人【" + l_site.v_name + "/" + l_site.v_no + "】收银员没有点击【确认】按钮，请重收银管理页面选中手牌解除锁定！";
@@ -112,7 +114,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                             // whole load.
                             nostr = "[" + item.v_no + "]]手牌被其他收银站[iP]申请结账锁定，无法结账！";
                         }
-                        DialogBoxHelper.Warning(nostr, "信息");
+                        MessageBoxHelper.Warning(nostr, "信息");
                         // A skipped wristband is only recorded here. m_handInfoList is still being
                         // enumerated, so removing it now would throw; removal waits until after
                         // the loop.
@@ -120,15 +122,15 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         continue;
                     }
                 }
-                if (l_state == EBillStatus.已结账)
+                if (l_state == EBillStatus.CheckoutBill)
                 {
-                    var siteModel = SiteBillManager.GetOrderMonitorModel(item.v_dd_no, EBillStatus.已结账);
+                    var siteModel = SiteBillManager.GetOrderMonitorModel(item.v_dd_no, EBillStatus.CheckoutBill);
                     if (siteModel != null)
                     {
                         string nostr = "";
                         try
                         {
-                            var l_site = SiteBillManager.GetClientSite(l_billno, EBillStatus.已点单);
+                            var l_site = SiteBillManager.GetClientSite(l_billno, EBillStatus.PlaceOrder);
                             if (l_site != null)
                             {
                                 nostr = "申请人【" + l_site.v_name + "/" + l_site.v_no + "】正在结账！";
@@ -142,7 +144,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         {
                             nostr = "[" + item.v_no + "]]手牌被其他收银站[iP]申请结账锁定，无法结账！";
                         }
-                        DialogBoxHelper.Warning(nostr, "信息");
+                        MessageBoxHelper.Warning(nostr, "信息");
                         delhandlist.Add(item.v_no);
                         continue;
                     }
@@ -155,7 +157,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 {
                     var guestRoomInfo = RoomInfoManager.Instance.GetRoomInfoModel((int)item.i_guest_room_pk);
                     string errStr = string.Format("手牌[{0}]正在为包房[{1}]续费，请结账包房后再结账手牌",item.v_no,guestRoomInfo.v_no);
-                    DialogBoxHelper.Warning(errStr, "信息");
+                    MessageBoxHelper.Warning(errStr, "信息");
                     delhandlist.Add(item.v_no);
                     continue;
                 }
@@ -206,7 +208,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                             {
                                 if (ChildItem.PrestoreItem != null && ChildItem.PrestoreItem.i_item_classify == 0)
                                 {
-                                    var serverItem = l_item_list.Where(Q => Q.v_no == ChildItem.PrestoreItem.v_no).FirstOrDefault();
+                                    var serverItem = l_item_list.Where(Q => Q.v_no == ChildItem.PrestoreItem.v_item_no).FirstOrDefault();
                                     if (serverItem != null && serverItem.i_mem_zsmoney == 1)
                                     {
                                         ChildItem.PayRemark = "料理:料理的消费金额，料理的消费金额屏蔽抹零";
@@ -218,7 +220,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                                 }
                                 else if (ChildItem.PrestoreItem != null && ChildItem.PrestoreItem.i_item_classify == 1)
                                 {
-                                    var goodInfoItem = l_goodinfo_list.Where(Q => Q.v_no == ChildItem.PrestoreItem.v_no).FirstOrDefault();
+                                    var goodInfoItem = l_goodinfo_list.Where(Q => Q.v_no == ChildItem.PrestoreItem.v_item_no).FirstOrDefault();
                                     if (goodInfoItem != null && goodInfoItem.i_mem_zsmoney == 1)
                                     {
                                         ChildItem.PayRemark = "料理:料理的消费金额，料理的消费金额屏蔽抹零";

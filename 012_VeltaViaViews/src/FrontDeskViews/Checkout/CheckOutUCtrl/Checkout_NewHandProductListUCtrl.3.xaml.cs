@@ -12,6 +12,7 @@ using GarviTro.BLL.BaseDataManagement;
 using VeltaVia.Modules.CheckoutManager;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {
@@ -177,7 +178,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 return slectHandStr;
             }
 
-            var handStrList = CheckoutManager.m_handInfoList.Select(x => x.v_hand_no);
+            var handStrList = CheckoutManager.m_handInfoList.Select(x => x.v_no);
             slectHandStr = String.Join("/", handStrList);
             // The group number is added only when one is set.
             if (CheckoutManager.m_handGroupNO != null)

@@ -19,6 +19,7 @@ using ElmeVia.Models.Model;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
 using System.ComponentModel;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {
@@ -297,7 +298,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     return;
                 // Finds the hand by matching the order number against the prestore item's bill
                 // number; hands with null HandData would throw here.
-                ListHandModel listHandModel = SellProductInfoList.FirstOrDefault(x => x.HandData.v_dd_no == prestore_data.v_bill_no);
+                ListHandModel listHandModel = SellProductInfoList.FirstOrDefault(x => x.HandData.v_dd_no == prestore_data.v_bills_no);
                 if (listHandModel == null)
                     return;
                 if (listHandModel.SellProductInfoModelList == null) return;

@@ -18,6 +18,7 @@ using GarviTro.BLL.MemberManagement;
 using VeltaVia.Modules.ForegroundManager;
 using VeltaVia.Modules.SmartCabinetLock;
 using VeltaVia.Modules.StaticVariables;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {
@@ -305,7 +306,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     } 
                     // Hands are matched by v_hand_id, so reading the same lock twice adds the hand
                     // only once.
-                    var model = m_handInfoList.FirstOrDefault(t => t.v_hand_id.Equals(selectModel.v_hand_id));
+                    var model = m_handInfoList.FirstOrDefault(t => t.v_hand_isn.Equals(selectModel.v_hand_isn));
                     if (model==null)
                     {
                         m_handInfoList.Add(selectModel);
@@ -363,7 +364,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     return ;
                 }
                 //通过开锁编码判定是否是当前手牌墙含有的手牌
-                var model = VeltaVia.Modules.CheckoutManager.CheckoutManager.m_handInfoList.FirstOrDefault(t => t.v_cabinet_locker_id != null && t.v_cabinet_locker_id.Equals(cabinetLockCode));
+                var model = VeltaVia.Modules.CheckoutManager.CheckoutManager.m_handInfoList.FirstOrDefault(t => t.v_cabinet_lock_isn != null && t.v_cabinet_lock_isn.Equals(cabinetLockCode));
                 if (model != null)
                 {
                     SmartCabinetLockManagment.AutoClearSmartLockHandInfo(model);

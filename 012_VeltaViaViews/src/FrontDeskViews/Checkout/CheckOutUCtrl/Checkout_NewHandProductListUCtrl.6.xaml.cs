@@ -1,3 +1,4 @@
+using GarviTro.BLL.SystemManagement;
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {
     using BillsManager = GarviTro.BLL.BillsManagement.BillsManager;
@@ -49,7 +50,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 
             if (item == null)
             {
-                StaticParameter.LocalMessageTipManager.ShowError("未找到该预存单，消账失败", "Tip");
+                MessageBoxHelper.ShowError("未找到该预存单，消账失败", "Tip");
                 return;
             }
 
@@ -57,43 +58,43 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             // trial-checked, reservation, room fee, receipt with trade number, or transferred.
             if (item.i_op_status == 0)//已划账
             {
-                StaticParameter.LocalMessageTipManager.ShowTip("已划账，无法对该项目消账", "Tip");
+                MessageBoxHelper.ShowTip("已划账，无法对该项目消账", "Tip");
                 return;
             }
 
             if (item.i_status == 1)
             {
-                StaticParameter.LocalMessageTipManager.ShowTip("已试算，无法进行消账", "Tip");
+                MessageBoxHelper.ShowTip("已试算，无法进行消账", "Tip");
                 return;
             }
 
             if (item.i_ydc == 2)
             {
-                StaticParameter.LocalMessageTipManager.ShowTip("该订单为预定单，无法消账", "Tip");
+                MessageBoxHelper.ShowTip("该订单为预定单，无法消账", "Tip");
                 return;
             }
 
             if (item.i_item_list_type == EnumItemListType.YC_Room)
             {
-                StaticParameter.LocalMessageTipManager.ShowTip("房费需下午12点后才可跳过消账", "Tip");
+                MessageBoxHelper.ShowTip("房费需下午12点后才可跳过消账", "Tip");
                 return;
             }
 
             if (false == string.IsNullOrEmpty(item.v_trade_no))
             {
-                StaticParameter.LocalMessageTipManager.ShowTip("收款单不可消账", "Tip");
+                MessageBoxHelper.ShowTip("收款单不可消账", "Tip");
                 return;
             }
 
 
             if (item.i_pay_status == 1)
             {
-                StaticParameter.LocalMessageTipManager.ShowTip("已挂转，无法消账", "Tip");
+                MessageBoxHelper.ShowTip("已挂转，无法消账", "Tip");
                 return;
             }
 
             // Nothing is changed until the operator confirms.
-            var sn = StaticParameter.LocalMessageTipManager.ShowDialog("是否跳过【" + item.v_item_name + "】的消账", "Tip");
+            var sn = MessageBoxHelper.ShowDialog("是否跳过【" + item.v_item_name + "】的消账", "Tip");
 
             if (sn == false)
             {
@@ -148,7 +149,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             bill_prestore_item itemswitch = BillsManager.Instance.GetPrestoreItemModel(item.pk);
             if (itemswitch == null)
             {
-                StaticParameter.LocalMessageTipManager.ShowError("跳过消账失败", "Tip");
+                MessageBoxHelper.ShowError("跳过消账失败", "Tip");
                 return;
             }
 

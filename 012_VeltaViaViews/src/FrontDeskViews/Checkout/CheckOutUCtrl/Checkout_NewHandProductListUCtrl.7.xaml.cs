@@ -6,6 +6,7 @@ using System.ComponentModel;
 using GarviTro;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Models.Model;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {
@@ -137,8 +138,6 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 			public base_hand_info Hand;
 		}
 
-		public delegate void ChangeCheckoutItemDelegate();
 
-		public delegate void MoreHandDalegate(string toolBtnName);
 	}
 }

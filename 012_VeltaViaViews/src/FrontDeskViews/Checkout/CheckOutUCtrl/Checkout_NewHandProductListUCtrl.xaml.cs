@@ -20,6 +20,7 @@ using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.SmartCabinetLock;
 using ElmeVia.Modules.ParameterSetting;
 using FenteTia;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {

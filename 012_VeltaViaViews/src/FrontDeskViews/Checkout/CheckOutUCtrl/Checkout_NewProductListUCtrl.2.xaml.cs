@@ -22,6 +22,7 @@ using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.ThirdParty;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {
@@ -170,7 +171,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 
             if (EquipmentInfoList != null && EquipmentInfoList.Count > 0)
             {
-                TextBlockEquipmentMoney.Text = EquipmentInfoList.Sum(s => s.AmountConsumed).ToString("f2");
+                TextBlockEquipmentMoney.Text = EquipmentInfoList.Sum(s => s.Price).ToString("f2");
             }
 
             if (SellProductInfoList == null)
@@ -312,16 +313,16 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 // all three goes on to the selection handler.
                 if (orderData != null && orderData.i_leave_order == 1)
                 {
-                    CustomerMessageBoxWin.ShowWindow("寄存订单不会显示在外烩盘列表中!", "提示");
+                    MessageBoxHelper.ShowWindow("寄存订单不会显示在外烩盘列表中!", "提示");
 
                 }
                 else if (ThirdPartyCouponVerification.IsDishesYqjlList(handInfo.v_dd_no))
                 {
-                    CustomerMessageBoxWin.ShowWindow("外卖订单已被外烩取走!", "提示");
+                    MessageBoxHelper.ShowWindow("外卖订单已被外烩取走!", "提示");
                 }
                 else if (handInfo.i_status != 1)
                 {
-                    CustomerMessageBoxWin.ShowWindow("没有这个手牌或手牌状态为已结账!", "提示");
+                    MessageBoxHelper.ShowWindow("没有这个手牌或手牌状态为已结账!", "提示");
                 }
                 else
                 {
@@ -344,7 +345,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 else
                 {
                     ClosePopup();
-                    CustomerMessageBoxWin.ShowWindow("该手牌已被选中!", "提示");
+                    MessageBoxHelper.ShowWindow("该手牌已被选中!", "提示");
 
                 }
 

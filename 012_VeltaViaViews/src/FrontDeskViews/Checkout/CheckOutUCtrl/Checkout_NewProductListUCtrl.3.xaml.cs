@@ -16,6 +16,7 @@ using VeltaVia.Modules.CheckoutManager;
 using ElmeVia.Modules.ParameterSetting;
 using VeltaVia.Views.FrontDeskViews.LadderPlayer;
 using System.Data;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {

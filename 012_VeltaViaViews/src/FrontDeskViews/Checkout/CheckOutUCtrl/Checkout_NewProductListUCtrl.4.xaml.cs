@@ -20,6 +20,7 @@ using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.BLL.MemberManagement;
 using System.ComponentModel;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {
@@ -528,7 +529,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 string lockUniqueCode = SmartCabinetLockManagment.GetCabinetLockUniqueCode(); 
                 if (string.IsNullOrEmpty(lockUniqueCode))
                 {
-                    MRXAMessageBox.Show("请设置关联的智能锁柜!", "提示！");
+                    MessageBoxHelper.Show("请设置关联的智能锁柜!", "提示！");
                     return;
                 }
                 base_hand_info lockHandInfo = HandManager.Instance.GetLockHandModel(lockUniqueCode);
@@ -539,20 +540,20 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     bill_order_data orderdataModel = BillsManager.Instance.GetBillOrderDataModel(lockHandInfo.v_dd_no);
                     if(orderdataModel!=null&&orderdataModel.i_leave_order==(int)GarviTro.Model.Enums.OrderMarkEnum.LeaveOrder)
                     {
-                        MRXAMessageBox.Show("此账单是挂账账单,不能在本台操作！", "提示！");
+                        MessageBoxHelper.Show("此账单是挂账账单,不能在本台操作！", "提示！");
                         return;
                     }
                     //判断第三方优惠券和云签到码是否是菜品自带的券（不能结账）
                     if (ThirdPartyCouponVerification.IsDishesYqjlList(lockHandInfo.v_dd_no))
                     {
-                        MRXAMessageBox.Show("第三方优惠券、云签到码是菜品自带的券，请在对应的餐台上进行结账!", "提示！");
+                        MessageBoxHelper.Show("第三方优惠券、云签到码是菜品自带的券，请在对应的餐台上进行结账!", "提示！");
                         return;
                     }
                     // Only bills whose hand status is Out are opened here; any other status sends
                     // the guest to the front desk.
                     if (lockHandInfo.i_status != (int)HandStatusEnum.Out)
                     {
-                        MRXAMessageBox.Show("应付金额已经超过规定的存放金额，请去前台关柜交款!", "提示！");
+                        MessageBoxHelper.Show("应付金额已经超过规定的存放金额，请去前台关柜交款!", "提示！");
                         return;
                     }
                     else
@@ -572,7 +573,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 else//直接提示关柜成功
                 {
                     this.RefreshHandInfo();
-                    MRXAMessageBox.Show("入场密码正确，关柜成功!", "提示！");
+                    MessageBoxHelper.Show("入场密码正确，关柜成功!", "提示！");
                 }
             }
             catch (Exception ex)

@@ -10,6 +10,7 @@ using GarviTro.BLL.BaseDataManagement;
 using VeltaVia.Views;
 using VeltaVia.Views.FrontDeskViews.LadderPlayer;
 using VeltaVia.Modules.StaticVariables;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {
@@ -21,13 +22,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         private void BtnDeleteOrder_Click(object sender, RoutedEventArgs e)
         {
             if (DataGrid.SelectedItem == null)
-                SystemControl.ShowErrorMsg("请选择数据!");
+                MessageBoxHelper.ShowErrorMsg("请选择数据!");
             else
             {
 
-                ElmeVia.Modules.CheckoutManager.SellProductInfoModel model = DataGrid.SelectedItem as ElmeVia.Modules.CheckoutManager.SellProductInfoModel;
+                VallaNia.Models.Model.SellProductInfoModel model = DataGrid.SelectedItem as VallaNia.Models.Model.SellProductInfoModel;
                 if (model == null || model.PrestoreItem == null)
-                    SystemControl.ShowErrorMsg("请选择消费数据!");
+                    MessageBoxHelper.ShowErrorMsg("请选择消费数据!");
                 else
                 {
                     // The checks run in order and the first one that matches stops the delete: op
@@ -35,33 +36,33 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     // already paid, or carrying a trade number.
                     if (model.PrestoreItem.i_op_status == 0)
                     {
-                        SystemControl.ShowMsg("数据改变状态看，请刷新数据!");
+                        MessageBoxHelper.ShowMsg("数据改变状态看，请刷新数据!");
                     }
                     else if (model.PrestoreItem.i_status == 1)
                     {
-                        SystemControl.ShowMsg("数据已经逻辑删除，请刷新!");
+                        MessageBoxHelper.ShowMsg("数据已经逻辑删除，请刷新!");
                     }
                     else if (model.PrestoreItem.i_ydc == 2)
                     {
-                        SystemControl.ShowMsg("已确认的预打厨数据，不能删除!");
+                        MessageBoxHelper.ShowMsg("已确认的预打厨数据，不能删除!");
                     }
                     else if (model.PrestoreItem.i_item_list_type == General.i_item_list_11)
                     {
-                        SystemControl.ShowMsg("赠送麻将台费记录不能删除!");
+                        MessageBoxHelper.ShowMsg("赠送麻将台费记录不能删除!");
                     }
                     else if (model.PrestoreItem.i_pay_status == 1)
                     {
-                        SystemControl.ShowMsg("已经结账数据，不能删除!");
+                        MessageBoxHelper.ShowMsg("已经结账数据，不能删除!");
                     }
                     else if (!string.IsNullOrEmpty(model.PrestoreItem.v_trade_no))
                     {
-                        SystemControl.ShowMsg("效方会员消费数据，不能删除!");
+                        MessageBoxHelper.ShowMsg("效方会员消费数据，不能删除!");
                     }
                     else
                     {
                         // The deletion goes ahead only after the user confirms; cancelling leaves
                         // the data unchanged.
-                        if (!SystemControl.ShowConfirmMsg("确定删除商品【" + model.PrestoreItem.v_item_name + "】吗?"))
+                        if (!MessageBoxHelper.ShowConfirmMsg("确定删除商品【" + model.PrestoreItem.v_item_name + "】吗?"))
                             return;
                         // Logging is best effort; any failure in it is swallowed so the deletion
                         // still proceeds.
@@ -101,7 +102,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         GarviTro.bill_prestore_item itemModel = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetPrestoreItemModel(model.PrestoreItem.pk);
                         if (itemModel == null)
                         {
-                            SystemControl.ShowErrorMsg("请刷新数据，信息已更变!");
+                            MessageBoxHelper.ShowErrorMsg("请刷新数据，信息已更变!");
                             return;
                         }
                         // For list type 7 the device setting i_show_merge_overitem decides the
@@ -167,7 +168,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             // the consumption window to open.
             if (CheckoutManager.m_DataHandInfo == null && CheckoutManager.m_DataRoomTable == null)
             {
-                SystemControl.ShowMsg("没有获取当前消费信息，无法进行赎出操作!");
+                MessageBoxHelper.ShowMsg("没有获取当前消费信息，无法进行赎出操作!");
                 return;
             }
             else
@@ -211,7 +212,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             {
                 // The shared list is copied into a new collection, so a null list gives an empty
                 // grid instead of an error.
-                SellProductInfoList = new ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel>(ElmeVia.Modules.CheckoutManager.CommodityManger.CurrentCommodityList);
+                SellProductInfoList = new ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>(ElmeVia.Modules.CheckoutManager.CommodityManger.CurrentCommodityList);
             }
             else
             {

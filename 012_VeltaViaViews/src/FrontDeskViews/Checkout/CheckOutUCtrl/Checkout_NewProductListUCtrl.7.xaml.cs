@@ -61,7 +61,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     // else changes.
                     if (String.IsNullOrEmpty(hand_smart_lock_number))
                     {
-                        HandyControl.Controls.MessageBox.Show(ZenrarenDBLanguageToCHN.ucheckoutlanguages_var_39022, ZenrarenDBLanguageToCHN.SystemNotification);
+                        HandyControl.Controls.MessageBox.Show(Constants.ucheckoutlanguages_var_39022, Constants.SystemNotification);
                         return;
                     }
                     base_hand_info hModel = HandManager.Instance.GetLockHandModel(hand_smart_lock_number);
@@ -75,7 +75,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         // the card's v_dd_no.
                         if (orderModel != null && orderModel.i_leave_order == 1)
                         {
-                            HandyControl.Controls.MessageBox.Show(ZenrarenDBLanguageToCHN.ucheckoutlanguages_var_39024, ZenrarenDBLanguageToCHN.SystemNotification);
+                            HandyControl.Controls.MessageBox.Show(Constants.ucheckoutlanguages_var_39024, Constants.SystemNotification);
                             return;
                         }
 
@@ -85,7 +85,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         if (checkTicket)
                         {
                             //当前火牌在进行优惠劵使用
-                            HandyControl.Controls.MessageBox.Show(ZenrarenDBLanguageToCHN.ZenrarenDB_var_75736, ZenrarenDBLanguageToCHN.SystemNotification);
+                            HandyControl.Controls.MessageBox.Show(Constants.ZenrarenDB_var_75736, Constants.SystemNotification);
                             return;
                         }
 
@@ -94,7 +94,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         // refused with a message.
                         if (hModel.i_status != 1)
                         {
-                            HandyControl.Controls.MessageBox.Show("您当前使用的智能柜火牌，火牌关联的门店未开台状态不允许进行操作！", ZenrarenDBLanguageToCHN.SystemNotification);
+                            HandyControl.Controls.MessageBox.Show("您当前使用的智能柜火牌，火牌关联的门店未开台状态不允许进行操作！", Constants.SystemNotification);
                             return;
                         }
                         if (delegateSelectCheckoutHnad != null)
@@ -119,7 +119,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         // The card already matches the current bill, so only the cabinet is
                         // cleared and a notice is shown.
                         ClearSmartLockCabinet();
-                        HandyControl.Controls.MessageBox.Show("智能柜火牌提示", ZenrarenDBLanguageToCHN.SystemNotification);
+                        HandyControl.Controls.MessageBox.Show("智能柜火牌提示", Constants.SystemNotification);
                     }
                 }
             }
@@ -154,7 +154,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 {
                     // The cabinet code is matched against v_number of the loaded hand cards; if no
                     // card matches, nothing is cleared.
-                    var findHanItemModel = CheckoutManager.m_handInfoList.FirstOrDefault(w => w.v_number == code);
+                    var findHanItemModel = CheckoutManager.m_handInfoList.FirstOrDefault(w => w.v_no == code);
                     if (findHanItemModel != null)
                     {
                         //调用清空智能柜读到的火牌信息方法
@@ -237,13 +237,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             {
                 if (SelectOrderEmpTimeRules == null)
                 {
-                    HandyControl.Controls.MessageBox.Prompt(ZenrarenDBLanguageToCHN.Prompt_NoData_Please_SingleData, ZenrarenDBLanguageToCHN.SystemNotification);
+                    HandyControl.Controls.MessageBox.Prompt(Constants.Prompt_NoData_Please_SingleData, Constants.SystemNotification);
                     return;
                 }
                 // Only records with i_state 1 can be edited; other states are refused as finished.
                 if (SelectOrderEmpTimeRules.EmpTimeModel.i_state != 1)
                 {
-                    HandyControl.Controls.MessageBox.Prompt(ZenrarenDBLanguageToCHN.Prompt_Service_Completed, ZenrarenDBLanguageToCHN.SystemNotification);
+                    HandyControl.Controls.MessageBox.Prompt(Constants.Prompt_Service_Completed, Constants.SystemNotification);
                     return;
                 }
                 OrderEmpTimeRuleModel model = new OrderEmpTimeRuleModel();
@@ -295,7 +295,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             {
                 if (SelectTimeRuleInfoModel == null)
                 {
-                    HandyControl.Controls.MessageBox.Prompt(ZenrarenDBLanguageToCHN.Prompt_NoData_Please_SingleData, ZenrarenDBLanguageToCHN.SystemNotification);
+                    HandyControl.Controls.MessageBox.Prompt(Constants.Prompt_NoData_Please_SingleData, Constants.SystemNotification);
                     return;
                 }
                 UpdateTimeMoneyWindow w = new UpdateTimeMoneyWindow();
@@ -342,7 +342,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         {
             if (SelectOrderEmpTimeRules == null)
             {
-                HandyControl.Controls.MessageBox.Prompt(ZenrarenDBLanguageToCHN.Prompt_NoData_Please_SingleData, ZenrarenDBLanguageToCHN.SystemNotification);
+                HandyControl.Controls.MessageBox.Prompt(Constants.Prompt_NoData_Please_SingleData, Constants.SystemNotification);
                 return;
             }
 
@@ -415,17 +415,17 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         {
             if (SelectTimeRuleInfoModel == null)
             {
-                HandyControl.Controls.MessageBox.Show(ZenrarenDBLanguageToCHN.Prompt_NoData_Please_SingleData, ZenrarenDBLanguageToCHN.SystemNotification);
+                HandyControl.Controls.MessageBox.Show(Constants.Prompt_NoData_Please_SingleData, Constants.SystemNotification);
                 return;
             }
 
 
-            if (HandyControl.Controls.MessageBox.Show(ZenrarenDBLanguageToCHN.EdgeMatching_sure_delete, ZenrarenDBLanguageToCHN.SystemNotification, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
+            if (HandyControl.Controls.MessageBox.Show(Constants.EdgeMatching_sure_delete, Constants.SystemNotification, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
             {
                 // The database row is deleted before the screen values are adjusted, so the record
                 // is gone even if nothing on screen matches.
                 BillsManager.Instance.DeleteBillRoomMoney(SelectTimeRuleInfoModel.DataModel.pk);
-                HandyControl.Controls.MessageBox.Show(ZenrarenDBLanguageToCHN.Prompt_del_successful, ZenrarenDBLanguageToCHN.SystemNotification);
+                HandyControl.Controls.MessageBox.Show(Constants.Prompt_del_successful, Constants.SystemNotification);
                 var list = new List<TimeRuleInfoModel>(TimeRuleInfoModelList);
                 var findModel = list.FirstOrDefault(w => w.DataModel.pk == SelectTimeRuleInfoModel.DataModel.pk);
 

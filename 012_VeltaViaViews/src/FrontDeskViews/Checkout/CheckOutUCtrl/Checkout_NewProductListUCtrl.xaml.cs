@@ -21,6 +21,7 @@ using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Views.FrontDeskViews.LadderPlayer;
 using VeltaVia.Modules.ServiceManager;
 using ElmeVia.Modules.ItemsManager;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {
@@ -273,7 +274,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             {
                 checkIfShowEmployeeToolStyle();
             }
-            if (StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion == SoftVersionType.餐饮版)
+            if (Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion == SoftVersionType.餐饮版)
             {
                 this.StackPanelSparring.Visibility = Visibility.Visible;
                 this.GridBtn.Visibility = Visibility.Visible;
@@ -299,18 +300,18 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             //极端情况下单据在App端修改未保存时的状态
             string billNo = this.BillNo;
             //服务器修改单据状态
-            ZenrarenMemLocalServiceProxy.EBillStatus serverBillStatus = SiteBillManager.NoticeServerBillStatus(billNo, ZenrarenMemLocalServiceProxy.EBillStatus.修改);
-            if (serverBillStatus == ZenrarenMemLocalServiceProxy.EBillStatus.他人修改)
+            QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus serverBillStatus = SiteBillManager.NoticeServerBillStatus(billNo, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.修改);
+            if (serverBillStatus == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.他人修改)
             {
                 PlaceOrderIng = true;
-                ZenrarenMemLocalServiceProxy.SiteBillStateModel billStateModel = SiteBillManager.GetOrderMonitorModel(billNo, ZenrarenMemLocalServiceProxy.EBillStatus.他人修改);
+                QuaviNex.ZenrarenMemLocalServiceProxy.SiteBillStateModel billStateModel = SiteBillManager.GetOrderMonitorModel(billNo, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.他人修改);
                 if (billStateModel != null)
                 {
                     string siteInfo = "";
                     try
                     {
                         //站点
-                        GarviTro.base_serve_station stationModel = SiteBillManager.GetClientSite(billNo, ZenrarenMemLocalServiceProxy.EBillStatus.他人修改);
+                        GarviTro.base_serve_station stationModel = SiteBillManager.GetClientSite(billNo, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.他人修改);
                         if (stationModel != null)
                         {
                             siteInfo = "已被服务器站点" + stationModel.v_name + "，站点编号：" + stationModel.v_no + " 修改";
@@ -330,7 +331,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     return;
                 }
             }
-            if (serverBillStatus == ZenrarenMemLocalServiceProxy.EBillStatus.修改)
+            if (serverBillStatus == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.修改)
             {
                 PlaceOrderIng = true;
                 QuaviNex.WPFcommon.WPFMessageBox.Show("单据已被其他站点删除", "确认");

@@ -14,6 +14,7 @@ using System.Threading.Tasks;
 using GarviTro;
 using ElmeVia.Modules.ItemsManager;
 using FenteTia.Controls.CheckBoxs;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {

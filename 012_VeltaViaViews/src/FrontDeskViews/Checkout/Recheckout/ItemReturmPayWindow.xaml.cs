@@ -28,6 +28,7 @@ using ElmeVia.Modules.PrintManagerHelper;
 using System.Linq; 
 using ElmeVia.Modules.WebManager;
 using VeltaVia.Views.FrontDeskViews.FrontDeskViews;
+using VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout  
 {
@@ -173,7 +174,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             // the refund to that member.
             if (cashierWayModel.i_payment_type == 1 && m_MemModel == null)
             {
-                TzxMessageWindow.ShowMessageBoxWindow("请刷卡后使用会员支付！", "提示"); 
+                MessageBoxHelper.ShowMessageBoxWindow("请刷卡后使用会员支付！", "提示"); 
                 return;
             } 
             // This is kept in a field because ModelPayment and the member refund read the chosen
@@ -181,10 +182,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             _currentPayWay = cashierWayModel;
             if (cashierWayModel.i_payment_type == (int)PaymentInstrumentType.BdPayment) //百度码牌单独处理
             {
-                List<tzx_pay_orders> ddOrders = TZXPaymentManager.Instance.getDDModelList(m_CurrentBillOrderModel.OrderDataModel.v_no);
+                List<zenraren_pay_orders> ddOrders = TZXPaymentManager.Instance.getDDModelList(m_CurrentBillOrderModel.OrderDataModel.v_no);
                 if (ddOrders == null || ddOrders.Count == 0)
                 {
-                    TzxMessageWindow.ShowMessageBoxWindow("当前单未找到渠道付款信息,只可用现金退款！", "提示"); 
+                    MessageBoxHelper.ShowMessageBoxWindow("当前单未找到渠道付款信息,只可用现金退款！", "提示"); 
                     return;
                 }
                 // The channel orders together must cover the full refund, whatever its sign.
@@ -192,14 +193,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                 // reach zero.
                 if (ddOrders.Sum(t => t.f_total_money.Value) < Math.Abs(txtMoney.Text.ConvertStringToDecimal()))
                 {
-                    TzxMessageWindow.ShowMessageBoxWindow("当前渠道退款金额小于要退款的金额,只可用现金退款！", "提示"); 
+                    MessageBoxHelper.ShowMessageBoxWindow("当前渠道退款金额小于要退款的金额,只可用现金退款！", "提示"); 
                     return;
                 }
                 // Largest payments come first, so the refund is spread over as few channel orders
                 // as possible. ddOrders[0] below is the largest one.
                 ddOrders = ddOrders.OrderByDescending(t => t.f_total_money).ToList();
 
-                List<tzx_pay_orders> returnOrders = new List<tzx_pay_orders>();
+                List<zenraren_pay_orders> returnOrders = new List<zenraren_pay_orders>();
                 // returnMoney starts as the negated box value, and the loop spends it only while
                 // it is below zero. For example, with -150 and channel orders of 100 and 80, the
                 // 100 order is used whole and leaves -50. The 80 order is then capped to 50 and
@@ -266,7 +267,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                 AfterRefund(); 
                 // This flag lets the opener know the return went through after the window closes.
                 m_IsReturnSuccess = true;
-                TzxMessageWindow.ShowMessageBoxWindow("退款成功！", "提示"); 
+                MessageBoxHelper.ShowMessageBoxWindow("退款成功！", "提示"); 
                 string des = string.Format("[{0}]账号[{1}]执行退款功能，退单:{2}，支付方式:[{3}]！", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, lbBillsNo.Content, SelectPaymentWay.CashierWayModel.v_payment_way);
                 SystemLogger.InsertLoggerToSystem("退款功能", des);
                 IsBusyVisibility = Visibility.Collapsed;
@@ -274,7 +275,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             }
             else
             {
-                TzxMessageWindow.ShowMessageBoxWindow("退款失败！", "提示");
+                MessageBoxHelper.ShowMessageBoxWindow("退款失败！", "提示");
                 IsBusyVisibility = Visibility.Collapsed;
             }
         }
@@ -400,7 +401,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             checkout.f_concessions_money = checkout.f_receivable_money - checkout.f_actual_income_money;
             checkout.f_discount_money = orderItems.Where(item => item.i_item_list_type != (int)OrderItemListType.PromotionList).Sum(item => item.f_price * item.f_amount - item.f_total_money); 
             checkout.f_fixed_discount = checkout.f_concessions_money - checkout.f_discount_money; //折扣优惠
-            using (tzx_vip_proEntitiesConn conn = new tzx_vip_proEntitiesConn())
+            using (zenraren_vip_proEntitiesConn conn = new zenraren_vip_proEntitiesConn())
             {
                 using (var dbcontextbuilder = conn.Database.BeginTransaction())
                 {
@@ -435,7 +436,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                                 , conn);
                             if (!flag)
                             {
-                                TzxMessageWindow.ShowMessageBoxWindow("会员信息保存失败，请稍后重试！", "提示");
+                                MessageBoxHelper.ShowMessageBoxWindow("会员信息保存失败，请稍后重试！", "提示");
                                 return false;
                             }
                         }

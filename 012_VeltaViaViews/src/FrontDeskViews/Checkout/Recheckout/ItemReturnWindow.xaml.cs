@@ -21,6 +21,8 @@ using BribeRo;
 using VeltaVia.Views.FrontDeskViews.DocumentsQuery;
 using VeltaVia.Modules.Common;
 using ElmeVia.Modules.WebManager;
+using GarviTro;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
 {
@@ -30,9 +32,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
     public partial class ItemReturnWindow : WindowBase
     {
         //头部虚拟商品退货信息
-        private ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> _SellProductInfoList = new ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel>();
+        private ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> _SellProductInfoList = new ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>();
 
-        public ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> SellProductInfoList
+        public ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> SellProductInfoList
         {
             get { return _SellProductInfoList; }
             set
@@ -172,7 +174,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
               , m_CurrentBillOrderModel.CheckoutInfoModel.v_bills_no);
 
             //记录日志
-            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(SystemConstants.RecheckoutLogType, message);
+            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.RecheckoutLogType, message);
         }
 
         /// <summary>
@@ -194,7 +196,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             , m_CurrentBillOrderModel.CheckoutInfoModel.v_bills_no);
 
             //记录日志
-            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(SystemConstants.RecheckoutLogType, message);
+            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.RecheckoutLogType, message);
             #endregion
         }
 

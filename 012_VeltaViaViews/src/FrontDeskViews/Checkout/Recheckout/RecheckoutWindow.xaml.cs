@@ -268,7 +268,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             //检测是否为两天内的账单数据
             if (startDate.AddHours(48) < DateTime.Now)
             {
-                TZXMessageBox.ShowAndAutoHide("开始日期不能为2天以前！");
+                MessageBoxHelper.ShowAndAutoHide("开始日期不能为2天以前！");
                 return;
             }
 
@@ -348,13 +348,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                 // of 06:00 is rejected even when the dates differ.
                 if (dtpStartDate.SelectedDateTime > dtpEndDate.SelectedDateTime)
                 {
-                    TZXMessageBox.ShowAndAutoHide("开始日期不能大于截至日期！");
+                    MessageBoxHelper.ShowAndAutoHide("开始日期不能大于截至日期！");
                     return;
                 }
                 if (dtpStartTime.SelectedDateTime > dtpEndTime.SelectedDateTime)
                 {
 
-                    TZXMessageBox.ShowAndAutoHide("开始时间不能大于截至时间！");
+                    MessageBoxHelper.ShowAndAutoHide("开始时间不能大于截至时间！");
                     return;
                 }
                 //数据查询
@@ -587,12 +587,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             //账单号
             String centrality = selectModel.CheckoutInfoModel.v_bills_no;
 
-            List<tzx_pay_orders> orderList = TZXPaymentManager.Instance.getDDModelList(centrality);
+            List<zenraren_pay_orders> orderList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getDDModelList(centrality);
 
             //判断微信是否有支付金额
             if (orderList != null && orderList.Count > 0 && orderList.Sum(a => a.f_total_money) > 0)
             {
-                TZXMessageBox.Show("微信消费已支付,请先撤销微信后进行反结!");
+                MessageBoxHelper.Show("微信消费已支付,请先撤销微信后进行反结!");
                 return;
             }
             if (!String.IsNullOrEmpty(selectModel.OrderDataModel.v_member_card))
@@ -612,7 +612,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     string memberCardNo = memberModel.v_card_no;
                     // If the member's bill lock cannot be obtained, the method stops silently and
                     // the bill is not handed back.
-                    bool lockResult = MemberLockManager.Instance.GetMemberStatus(memberNo, memberCardNo, QuaviNex.TzxMemLocalServiceProxy.EMemberStatus.LockBills);
+                    bool lockResult = MemberLockManager.Instance.GetMemberStatus(memberNo, memberCardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.LockBills);
                     if (!lockResult)
                     {
                         return;
@@ -662,7 +662,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             }
             // The user must confirm before the refund flow starts. Declining leaves the bill
             // untouched.
-            if (!TZXMessageBox.Show("是否要重新反结账!"))
+            if (!MessageBoxHelper.Show("是否要重新反结账!"))
             {
                 return;
             }
@@ -680,18 +680,18 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             // timestamp unit would get the same number.
             String refundOrderNumber = QuaviNex.Common.ToolsFunction.timeToTimeStamp(System.DateTime.Now);
 
-            List<tzx_pay_orders> orderList = TZXPaymentManager.Instance.getDDModelList(centrality);
+            List<zenraren_pay_orders> orderList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getDDModelList(centrality);
 
             // This path is only for bills with online orders that still have money on them. A
             // total of zero means everything has already been refunded.
             if (orderList == null || orderList.Count == 0)
             {
-                TZXMessageBox.Show("账单没有关联微信订单!");
+                MessageBoxHelper.Show("账单没有关联微信订单!");
                 return;
             }
             if (orderList.Sum(a => a.f_total_money) == 0)
             {
-                TZXMessageBox.Show("账单关联微信订单已经全部退款!");
+                MessageBoxHelper.Show("账单关联微信订单已经全部退款!");
                 return;
             }
 
@@ -787,7 +787,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     delegateReCheckoutBillListForm(ddNo);
                 }
                 // Success is reported even when no reversing deposit was booked.
-                TZXMessageBox.Show("重新反结账成功！");
+                MessageBoxHelper.Show("重新反结账成功！");
 
                 this.Close();
             }));

@@ -141,7 +141,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
         /// <summary>
         /// 选择支付的订单实体
         /// </summary>
-        GarviTro.tzx_pay_orders ddModel = null;
+        GarviTro.zenraren_pay_orders ddModel = null;
         /// <summary>
         /// 充值记录
         /// </summary>
@@ -149,7 +149,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
         /// <summary>
         /// 要退的订单集合
         /// </summary>
-        public List<tzx_pay_orders> ddList = null;
+        public List<zenraren_pay_orders> ddList = null;
         /// <summary>
         /// 退的金额
         /// </summary>
@@ -232,19 +232,19 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                 //-获取支付订单信息
                 if (ddList == null || ddList.Count == 0)
                 {
-                    this.ddList = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getDDModelList(returnBillsNo);
+                    this.ddList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getDDModelList(returnBillsNo);
 
                     if (!string.IsNullOrEmpty(this.returnBillsReserveNo))
                     {
                         if (this.ddList == null || this.ddList.Count == 0)
                         {
-                            this.ddList = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getDDModelList(returnBillsReserveNo);
+                            this.ddList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getDDModelList(returnBillsReserveNo);
                         }
                         else
                         {
                             // Deposit orders are appended after the bill's own orders. The split
                             // below fills the bill's orders first.
-                            this.ddList.AddRange(GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getDDModelList(returnBillsReserveNo));
+                            this.ddList.AddRange(GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getDDModelList(returnBillsReserveNo));
                         }
                     }
                 }
@@ -524,7 +524,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                                                                VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
                     // A fresh trace number is fetched for every refund attempt. It is passed along
                     // with the original trade number.
-                    string oriSystemTraceNoOfAHNJ = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getSystemTraceNoOfAHNJ();
+                    string oriSystemTraceNoOfAHNJ = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getSystemTraceNoOfAHNJ();
                     //退款
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
@@ -838,13 +838,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
         /// 操作支付信息
         /// </summary>
         /// <param name="barCodePayResultInfo"></param>
-        public void SafeSendOnlinePayInfoToUI(DelegateModel.BarCodePayResult barCodePayResultInfo)
+        public void SafeSendOnlinePayInfoToUI(BelleRa.DelegateModel.BarCodePayResult barCodePayResultInfo)
         {
             // Provider callbacks may arrive on any thread. Everything that touches controls or the
             // shared fields therefore runs through the dispatcher. The inner BeginInvoke queues
             // the work once more, so it runs after anything already waiting on the UI thread.
             Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background,
-                                                          new ReturnPayDelegate(delegate (DelegateModel.BarCodePayResult e)
+                                                          new ReturnPayDelegate(delegate (BelleRa.DelegateModel.BarCodePayResult e)
                                                           {
                                                               Application.Current.Dispatcher.BeginInvoke(new Action(delegate ()
                                                               {
@@ -992,7 +992,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
         /// Returns true only when the provider reported success, and saves the refund record in
         /// that case. The trade number passed is v_out_trade_no, the original payment's number.
         /// </summary>
-        private bool SaveTZXPaymentIndent(DelegateModel.BarCodePayResult barCodePayResultInfo)
+        private bool SaveTZXPaymentIndent(BelleRa.DelegateModel.BarCodePayResult barCodePayResultInfo)
         {
             bool isSaveTZXPaymentSf = false;
             if (barCodePayResultInfo.is_pay_success)
@@ -1026,11 +1026,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             /// <summary>
             /// 支付订单
             /// </summary>
-            tzx_pay_orders payOrdersModel;
+            zenraren_pay_orders payOrdersModel;
             /// <summary>
             /// 支付订单
             /// </summary>
-            public tzx_pay_orders PayOrdersModel
+            public zenraren_pay_orders PayOrdersModel
             {
                 get
                 {
@@ -1086,6 +1086,6 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
         /// 退款结果回调
         /// </summary>
         /// <param name="barCodePayResultInfo"></param>
-        private delegate void ReturnPayDelegate(DelegateModel.BarCodePayResult barCodePayResultInfo);
+        private delegate void ReturnPayDelegate(BelleRa.DelegateModel.BarCodePayResult barCodePayResultInfo);
     }
 }

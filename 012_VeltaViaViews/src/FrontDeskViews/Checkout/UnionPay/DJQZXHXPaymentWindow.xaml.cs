@@ -32,6 +32,7 @@ using FenteTia.Controls.TextBoxs;
 using CheckoutManager = VeltaVia.Modules.CheckoutManager.CheckoutManager;
 using DiscountManager = ElmeVia.Modules.DiscountManager.DiscountManager;
 using GoodsManagement = GarviTro.BLL.GoodsManagement.GoodsManagement;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {

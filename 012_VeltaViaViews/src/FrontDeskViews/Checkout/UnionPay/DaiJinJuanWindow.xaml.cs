@@ -15,6 +15,7 @@ using GarviTro.BLL.MarketingProgramManagement;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.DiscountManager;
 using VeltaVia.Modules.LogManager;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {
@@ -220,21 +221,21 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 if (model != null && num > model.f_amount)
                 {
                     memCouponAmount.Content = string.Format("可用优惠券{0}张", (int)model.f_amount.Value);
-                    Messenger.KMsgxQuery("输入张数超出可用张数");
+                    MessageBoxHelper.KMsgxQuery("输入张数超出可用张数");
                     return;
                 }
             }
 
             if (num <= 0)
             {
-                Messenger.KMsgxQuery("输入张数必须大于0");
+                MessageBoxHelper.KMsgxQuery("输入张数必须大于0");
                 return;
             }
             //代金券张数不能超过商品项优惠总代金券金额
             if (num > maxAccount)
             {
                 string str = "本次全部结算共需要付款" + maxAccount.ToString() + "，最多可输入代金券" + maxAccount.ToString();
-                var result = Messenger.YMsgbox(str);
+                var result = MessageBoxHelper.YMsgbox(str);
                 if (result)
                 {
                     // Setting Text raises TextChanged, which recomputes sumMoney and the label.
@@ -256,7 +257,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 // caller.
                 if (couponQuantityControl.t_start_date > DateTime.Now || Convert.ToDateTime(couponQuantityControl.t_end_date.ToString("9999-01-01")) < DateTime.Now)
                 {
-                    Messenger.KMsgxQuery("当前支付方式有效期【" + couponQuantityControl.t_start_date.ToString("yyyy-MM-dd") + "】到【" + couponQuantityControl.t_end_date.ToString("yyyy-MM-dd") + "】");
+                    MessageBoxHelper.KMsgxQuery("当前支付方式有效期【" + couponQuantityControl.t_start_date.ToString("yyyy-MM-dd") + "】到【" + couponQuantityControl.t_end_date.ToString("yyyy-MM-dd") + "】");
                     return;
                 }
                 if (couponQuantityControl.i_control_type != null)
@@ -289,7 +290,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         // vouchers of this way are accepted.
                         if (discountCouponsAmount >= hlX)
                         {
-                            Messenger.KMsgxQuery("代金券已全部结清，已支付金额等于订单应付金额。");
+                            MessageBoxHelper.KMsgxQuery("代金券已全部结清，已支付金额等于订单应付金额。");
                             return;
                         }
                         // The limit covers recorded uses, queued uses and this entry together. A
@@ -300,7 +301,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         if (sjDiscountCoupons > couponQuantityControl.i_total_quantity && couponQuantityControl.i_total_quantity != 0)
                         {
                             decimal amount = Convert.ToDecimal(couponQuantityControl.i_total_quantity) - discountCoupons - discountCouponsHystAmount;
-                            Messenger.KMsgxQuery("最多可输入" + (int)amount + "张代金券！");
+                            MessageBoxHelper.KMsgxQuery("最多可输入" + (int)amount + "张代金券！");
                             return;
                         }
                     }
@@ -321,7 +322,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 }
                 if (discountCouponsAmount >= hlX)
                 {
-                    Messenger.KMsgxQuery("代金券已全部结清，已支付金额等于订单应付金额。");
+                    MessageBoxHelper.KMsgxQuery("代金券已全部结清，已支付金额等于订单应付金额。");
                     return;
                 }
             }
@@ -338,7 +339,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             labelXSumMoney.Content = sumMoney.ToString();
             if (sumMoney <= 0)
             {
-                Messenger.KMsgxError("代金额必须大于0，请检查代金券金额！");
+                MessageBoxHelper.KMsgxError("代金额必须大于0，请检查代金券金额！");
                 return;
             }
             decimal allSumMoney = sumMoney;

@@ -24,6 +24,8 @@ using ElmeVia.Modules.HandManagers;
 using ElmeVia.Modules.MemberManager;
 using ElmeVia.Modules.ThirdParty;
 using ElmeVia.Modules.WebManager;
+using ElmeVia.Models.Model;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {

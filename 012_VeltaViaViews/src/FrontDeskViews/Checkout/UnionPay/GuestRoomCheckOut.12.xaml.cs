@@ -1,5 +1,6 @@
 using FenteTia.Template;
-using VeltaVia.Modules.DeviceInterface.FingerReaderManager;
+using static VeltaVia.Modules.DeviceInterface.FingerReaderManager;
+using VeltaVia.Modules.DeviceInterface;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {

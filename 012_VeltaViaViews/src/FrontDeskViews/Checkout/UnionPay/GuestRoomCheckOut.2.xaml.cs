@@ -48,8 +48,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     handInfoList = handInfoList.Where(t => t.i_bath_room_plan_status == 1).ToList();
                     if (handInfoList != null && handInfoList.Count > 0)
                     {
-                        string handTexts = string.Join(",", handInfoList.Select(t => t.v_hand).ToList());
-                        if (MessageBoxEx.Show(string.Format("{0} 号房间的服务项目为 {1} 有未签名的浴场计划表，是否现在签名?", SelectRoomInfo.RoomInfoModel.v_no, handTexts), "提示") == true)
+                        string handTexts = string.Join(",", handInfoList.Select(t => t.v_no).ToList());
+                        if (MessageBoxHelper.Show(string.Format("{0} 号房间的服务项目为 {1} 有未签名的浴场计划表，是否现在签名?", SelectRoomInfo.RoomInfoModel.v_no, handTexts), "提示") == true)
                         {
                             BtnHandTransferInClick(null, null);
                         }
@@ -63,14 +63,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     // Items with the fixed category pk are removed from the room's own list, not
                     // just from the view. This matters because ClickBathItems and ClickAllItems
                     // later filter this same list.
-                    SelectRoomInfo.SellProductInfoModelList = new ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel>(SelectRoomInfo.SellProductInfoModelList.Where(t => t.service_project_category_pk != "4e4b5a8e-f31b-41bc-ae3f-61c666855b0a").ToList());
+                    SelectRoomInfo.SellProductInfoModelList = new ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>(SelectRoomInfo.SellProductInfoModelList.Where(t => t.service_project_category_pk != "4e4b5a8e-f31b-41bc-ae3f-61c666855b0a").ToList());
                 }
                 PaymentWayCanUseProcessing();
                 // setBillDiscount(100) is applied on every room switch, so discounts from a
                 // previously selected room do not carry over to this one.
                 setBillDiscount(100);
                 _GetAllItemsTrue(SelectRoomInfo);
-                SellProductInfoList = new ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel>(SelectRoomInfo.SellProductInfoModelList);
+                SellProductInfoList = new ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>(SelectRoomInfo.SellProductInfoModelList);
 
                 this.AllItems.IsChecked = true;
 
@@ -111,8 +111,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     handInfoList = handInfoList.Where(t => t.i_bath_room_plan_status == 1).ToList();
                     if (handInfoList != null && handInfoList.Count > 0)
                     {
-                        string handTexts = string.Join(",", handInfoList.Select(t => t.v_hand).ToList());
-                        if (MessageBoxEx.Show(string.Format("{0} 号房间的服务项目为 {1} 有未签名的浴场计划表，是否现在签名?", SelectRoomInfo.RoomInfoModel.v_no, handTexts), "提示") == true)
+                        string handTexts = string.Join(",", handInfoList.Select(t => t.v_no).ToList());
+                        if (MessageBoxHelper.Show(string.Format("{0} 号房间的服务项目为 {1} 有未签名的浴场计划表，是否现在签名?", SelectRoomInfo.RoomInfoModel.v_no, handTexts), "提示") == true)
                         {
                             BtnHandTransferInClick(null, null);
                         }
@@ -130,7 +130,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // Each filter builds a new collection from the room's list instead of filtering it in
             // place. Payments are cleared and totals recalculated because the billed set of items
             // has changed.
-            SellProductInfoList = new ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel>(SelectRoomInfo.SellProductInfoModelList);
+            SellProductInfoList = new ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>(SelectRoomInfo.SellProductInfoModelList);
             deletePayPaymentWayList();
             CalJMTotal();
             SetQuickPayment();
@@ -141,8 +141,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             if (SelectRoomInfo == null)
                 return;
 
-            List<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> newBillList = SelectRoomInfo.SellProductInfoModelList.Where(t => t.service_project_category_pk == "4e4b5a8e-f31b-41bc-ae3f-61c666855b0a").ToList();
-            SellProductInfoList = new ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel>(newBillList);
+            List<VallaNia.Models.Model.SellProductInfoModel> newBillList = SelectRoomInfo.SellProductInfoModelList.Where(t => t.service_project_category_pk == "4e4b5a8e-f31b-41bc-ae3f-61c666855b0a").ToList();
+            SellProductInfoList = new ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>(newBillList);
             deletePayPaymentWayList();
             CalJMTotal();
             SetQuickPayment();
@@ -153,8 +153,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             if (SelectRoomInfo == null)
                 return;
 
-            List<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> newBillList = SelectRoomInfo.SellProductInfoModelList.Where(t => t.service_project_category_pk != "4e4b5a8e-f31b-41bc-ae3f-61c666855b0a").ToList();
-            SellProductInfoList = new ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel>(newBillList);
+            List<VallaNia.Models.Model.SellProductInfoModel> newBillList = SelectRoomInfo.SellProductInfoModelList.Where(t => t.service_project_category_pk != "4e4b5a8e-f31b-41bc-ae3f-61c666855b0a").ToList();
+            SellProductInfoList = new ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>(newBillList);
             deletePayPaymentWayList();
             CalJMTotal();
             SetQuickPayment();
@@ -179,10 +179,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             {
                 if (handTransferAccountsWindow.prestoreItemList != null && handTransferAccountsWindow.prestoreItemList.Count() > 0)
                 {
-                    List<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> checkOutItemList = CheckoutManager.loadCheckOutItem(handTransferAccountsWindow.prestoreItemList);
+                    List<VallaNia.Models.Model.SellProductInfoModel> checkOutItemList = CheckoutManager.loadCheckOutItem(handTransferAccountsWindow.prestoreItemList);
                     if (checkOutItemList != null && checkOutItemList.Count > 0)
                     {
-                        foreach (ElmeVia.Modules.CheckoutManager.SellProductInfoModel itemModel in checkOutItemList)
+                        foreach (VallaNia.Models.Model.SellProductInfoModel itemModel in checkOutItemList)
                         {
                             SelectRoomInfo.SellProductInfoModelList.Add(itemModel);
                         }
@@ -217,10 +217,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // list returned by the window is added to the room.
             if (yPXFDataEntryWindow.m_GuestGoodCheckOutPrestoreList != null && yPXFDataEntryWindow.m_GuestGoodCheckOutPrestoreList.Count > 0)
             {
-                List<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> checkOutItemList = CheckoutManager.loadCheckOutItem(yPXFDataEntryWindow.m_GuestGoodCheckOutPrestoreList);
+                List<VallaNia.Models.Model.SellProductInfoModel> checkOutItemList = CheckoutManager.loadCheckOutItem(yPXFDataEntryWindow.m_GuestGoodCheckOutPrestoreList);
                 if (checkOutItemList != null && checkOutItemList.Count > 0)
                 {
-                    foreach (ElmeVia.Modules.CheckoutManager.SellProductInfoModel itemModel in checkOutItemList)
+                    foreach (VallaNia.Models.Model.SellProductInfoModel itemModel in checkOutItemList)
                     {
                         SelectRoomInfo.SellProductInfoModelList.Add(itemModel);
                     }
@@ -340,7 +340,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         /// </summary>
         private void ClickFreeSingle(object sender, RoutedEventArgs e)
         {
-            if (MessageBoxEx.Show(string.Format("当前金额为{0}是否免单？", m_CheckoutMoneyInfo.LastMoney.ToString("0.##")), "提示") == false)
+            if (MessageBoxHelper.Show(string.Format("当前金额为{0}是否免单？", m_CheckoutMoneyInfo.LastMoney.ToString("0.##")), "提示") == false)
             {
                 return;
             }
@@ -379,7 +379,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
         private void setDiscountPlan(sale_discount_package selectDiscountPlanModel)
         {
-            ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> orgBillList = setCurrentLoginBill();
+            ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> orgBillList = setCurrentLoginBill();
             // The discount plan is applied to the current bill. When g3ECBLa2obr is set it is also
             // applied to every room's list. Each list is passed by ref, so it may be replaced.
             ElmeVia.Modules.DiscountManager.DiscountManager.Instance.CalDiscountFA(selectDiscountPlanModel.pk, ref orgBillList, MemberManager.MemberManager.MemberData, GetDiscountPk());
@@ -415,7 +415,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
         private void setBillDiscount(decimal discountValue)
         {
-            ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> orgBillList = setCurrentLoginBill();
+            ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> orgBillList = setCurrentLoginBill();
             // The value is truncated to an int before the manager applies it. For example, 85.7
             // becomes 85. The untruncated decimal is still passed to CalDiscountRequest.
             ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetDiscountValue((int)discountValue, ref orgBillList, MemberManager.MemberManager.MemberData, GetDiscountPk());
@@ -452,7 +452,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             if (selectItem == null || selectItem.Count == 0)
                 return;
 
-            ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> orgBillList = setCurrentLoginBill();
+            ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> orgBillList = setCurrentLoginBill();
             ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetMoreItemDiscountValue(selectItem, ref orgBillList, MemberManager.MemberManager.MemberData);
 
             if (g3ECBLa2obr == true)
@@ -484,7 +484,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // works as a toggle that cancels it. Otherwise it asks for a new amount.
             if (m_CheckoutMoneyInfo.YouhuiMoney > (Decimal)0)
             {
-                if (MessageBoxEx.Show("取消抹零优惠之后应付金额是否确定？", "提示") == false)
+                if (MessageBoxHelper.Show("取消抹零优惠之后应付金额是否确定？", "提示") == false)
                 {
                     return;
                 }

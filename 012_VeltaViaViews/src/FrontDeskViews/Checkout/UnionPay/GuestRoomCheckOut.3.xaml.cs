@@ -16,6 +16,7 @@ using ElmeVia.Models.Model;
 using VeltaVia.Modules;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.MemberManager;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {

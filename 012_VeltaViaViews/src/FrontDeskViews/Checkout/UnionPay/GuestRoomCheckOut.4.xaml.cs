@@ -12,10 +12,11 @@ using VeltaVia.Modules.MemberManager;
 using VeltaVia.Views.FrontDeskViews.MemberPage;
 using GarviTro.BLL.MemberManagement;
 using VeltaVia.Modules.StaticVariables;
-using VeltaVia.Modules.CheckoutManager.CheckoutManager;
+using static VeltaVia.Modules.CheckoutManager.CheckoutManager;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.GuestRoomMcb;
 using NAudio.Wave;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {
@@ -221,14 +222,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             }
             if (e.i_disable_flag == 1)
             {
-                WarningBoxs.showDialog(e.v_payment_way + @"收银方式已被禁用！");
+                MessageBoxHelper.showDialog(e.v_payment_way + @"收银方式已被禁用！");
                 return;
             }
             // A negative balance means overpayment. Only cash (0), member (1) and other (15) may
             // still be used then.
             if (m_CheckoutMoneyInfo.BalanceMoney < 0 && e.i_payment_type != 0 && e.i_payment_type != 1 && e.i_payment_type != 15)
             {
-                WarningBoxs.showDialog(@"还有金额没有收完不支持非现金收款！");
+                MessageBoxHelper.showDialog(@"还有金额没有收完不支持非现金收款！");
                 return;
             }
             switch (e.i_payment_type)
@@ -278,7 +279,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                                 bool isEnablePayment = MemberManager.Instance.detectMemberSlotCardPayment(memberWindow.MemberData, mem_types);
                                 if (!isEnablePayment)
                                 {
-                                    WarningBoxs.showDialog(@"该会员有会员类型,但并未对应收款方式,请更换支付方式");
+                                    MessageBoxHelper.showDialog(@"该会员有会员类型,但并未对应收款方式,请更换支付方式");
                                     return;
                                 }
                             }
@@ -340,7 +341,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         //代金券
                         if (!AlrCB6GSUEU)
                         {
-                            WarningBoxs.showDialog("请选择订单或者关联订单");
+                            MessageBoxHelper.showDialog("请选择订单或者关联订单");
                             break;
                         }
                         if (MemberManager.MemberData != null)
@@ -368,7 +369,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                             var payWayModel2 = CheckOutPaymentWayModelDataSource.FirstOrDefault(p => p.CheckOutPaymentWayInfoModelTmp.v_no == e.v_no);
                             if (payWayModel2 != null)
                             {
-                                WarningBoxs.showDialog("已经存在该支付方式！");
+                                MessageBoxHelper.showDialog("已经存在该支付方式！");
                                 return;
                             }
                         }
@@ -432,7 +433,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // Change of 100 or more is rejected, so the limit is strictly under 100.
             if (decChange >= 100)
             {
-                WarningBoxs.showDialog("找零请控制在100元内");
+                MessageBoxHelper.showDialog("找零请控制在100元内");
                 return;
             }
             else
@@ -502,7 +503,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             }
             if (decChange >= 100)
             {
-                WarningBoxs.showDialog("找零请控制在100元内");
+                MessageBoxHelper.showDialog("找零请控制在100元内");
                 return;
             }
             else

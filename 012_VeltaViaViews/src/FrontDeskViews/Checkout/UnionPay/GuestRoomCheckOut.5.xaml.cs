@@ -19,6 +19,7 @@ using ElmeVia.Common;
 using ElmeVia.Modules.CheckoutManager;
 using QuaviNex.Common;
 using VeltaVia.Views.FrontDeskViews.Checkout.Recheckout;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {
@@ -59,7 +60,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     var memData = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
                     if (memData.v_card_no != MemberManager.MemberData.v_card_no)
                     {
-                        ToolTipWindow.ShowErrorTip("当卡与折扣方式中选取的卡号不匹配");
+                        MessageBoxHelper.ShowErrorTip("当卡与折扣方式中选取的卡号不匹配");
                         return;
                     }
                 }
@@ -129,7 +130,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             {
                 this.SelectRoomInfo = this.RoomInfoList.FirstOrDefault();
 
-                ToolTipWindow.ShowErrorTip("请继续结算下一间客房");
+                MessageBoxHelper.ShowErrorTip("请继续结算下一间客房");
             }
         }
 
@@ -302,7 +303,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
             if (defaultCashierWay.i_disable_flag == 1)
             {
-                ToolTipWindow.ShowErrorTip(defaultCashierWay.v_payment_way + "已停用");
+                MessageBoxHelper.ShowErrorTip(defaultCashierWay.v_payment_way + "已停用");
             }
             else if (defaultCashierWay.v_no == "zhuanzhang")
             {
@@ -343,7 +344,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 return;
             }
 
-            ZENRARENPayWindow PayForm = ZenrarenPayManager.Instance.initZenrarenPayWindow();
+            TZXPayWindow PayForm = Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayWindow();
             if (PayForm == null)
             {
                 return;
@@ -351,7 +352,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             PayForm.m_payMoney = this.m_CheckoutMoneyInfo.BalanceMoney;
             PayForm.m_InCheckout = false;
             // OnPayWindowPaid receives the amount paid in the dialog.
-            PayForm.delegateZENRARENPayForm = new ZENRARENPayWindow.ZENRARENPayFormDelegate(this.OnPayWindowPaid);
+            PayForm.delegateTZXPayForm = new TZXPayWindow.TZXPayFormDelegate(this.OnPayWindowPaid);
             PayForm.currentBillsNo = OrderBillManager.CurrentBillsNo;
             PayForm.Owner = this;
             PayForm.ShowDialog();
@@ -372,13 +373,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         {
             if (VeltaVia.Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.FirstOrDefault(q => q.baseCashierWay != null && q.baseCashierWay.i_payment_type == 15) == null)
             {
-                ToolTipWindow.ShowErrorTip("当前是没有实际支付的付款，支付退款款项会无效哦");
+                MessageBoxHelper.ShowErrorTip("当前是没有实际支付的付款，支付退款款项会无效哦");
                 return;
             }
             var payWayList = VeltaVia.Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.Where(q => q.baseCashierWay != null && q.baseCashierWay.i_payment_type == 15).ToList();
             if (payWayList == null)
             {
-                ToolTipWindow.ShowErrorTip("当前是没有实际支付的付款，支付退款款项会无效哦");
+                MessageBoxHelper.ShowErrorTip("当前是没有实际支付的付款，支付退款款项会无效哦");
                 return;
             }
             List<zenraren_pay_orders> ddModelList = new List<zenraren_pay_orders>();
@@ -394,7 +395,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     // refund is aborted rather than spread across bills.
                     if (ddModelList.Count > 0)
                     {
-                        ToolTipWindow.ShowErrorTip("当前是没有实际支付的付款，支付退款款项会无效哦");
+                        MessageBoxHelper.ShowErrorTip("当前是没有实际支付的付款，支付退款款项会无效哦");
                         return;
                     }
                     gpWCBapbtvh = billOrderData;
@@ -405,7 +406,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // nothing to return money against.
             if (ddModelList == null || ddModelList.Count == 0 || ddModelList.Sum(f => f.f_total_money.GetValueOrDefault()) == 0)
             {
-                ToolTipWindow.ShowErrorTip("当前是没有实际支付的付款，支付退款款项会无效哦");
+                MessageBoxHelper.ShowErrorTip("当前是没有实际支付的付款，支付退款款项会无效哦");
                 return;
             }
             // Largest pay orders are drawn first until the overpayment is covered. Example:
@@ -439,7 +440,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 gpWCBapbtvh = VeltaVia.Modules.CheckoutManager.CheckoutManager.m_billOrderDataList[0];
             }
             //手动单号 
-            ZENRARENReturnPayWindow window = ZenrarenPayManager.Instance.initZenrarenReturnPayForm(gpWCBapbtvh.v_no);
+            TZXReturnPayWindow window = Modules.TzxPayManager.TzxPayManager.Instance.initTzxReturnPayForm(gpWCBapbtvh.v_no);
             if (window != null)
             {
                 window.ddList = ddItemList;
@@ -449,7 +450,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 // order's number goes in returnBillsNo.
                 window.currentBillsNo = ToolsFunction.timeToTimeStamp(DateTime.Now);
                 window.returnBillsNo = gpWCBapbtvh.v_no;
-                window.delegateZENRARENReturnPayForm = new ZENRARENReturnPayWindow.ZENRARENReturnPayFormDelegate(this.OnRefundCompleted);
+                window.delegateTZXReturnPayForm = new TZXReturnPayWindow.TZXReturnPayFormDelegate(this.OnRefundCompleted);
                 window.ShowDialog();
             }
         }

@@ -125,7 +125,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
             mem_items_time_data ModelGoodTimeData = null;
 
-            foreach (ElmeVia.Modules.CheckoutManager.SellProductInfoModel tag in ElmeVia.Modules.CheckoutManager.CommodityManger.CurrentCommodityList)
+            foreach (VallaNia.Models.Model.SellProductInfoModel tag in ElmeVia.Modules.CheckoutManager.CommodityManger.CurrentCommodityList)
             {
                 // Only lines that are derate-eligible, not in status 1 or 2, and not of list type
                 // 2 can take a package. The same filter is used again when the negative lines are
@@ -394,7 +394,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         {
                             addTime = (int)info.Quantity;
                         }
-                        var add_merch_bill = new ElmeVia.Modules.CheckoutManager.SellProductInfoModel();
+                        var add_merch_bill = new VallaNia.Models.Model.SellProductInfoModel();
                         // Zero-quantity lines are skipped only after the negative line has been
                         // built, so no line with a quantity of zero is ever added.
                         if (info.Quantity == 0)

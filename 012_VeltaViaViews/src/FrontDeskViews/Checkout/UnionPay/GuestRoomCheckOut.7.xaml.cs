@@ -21,6 +21,8 @@ using GarviTro.BLL.GoodsManagement;
 using ElmeVia.Modules.DiscountManager;
 using VeltaVia.Modules.DeviceInterface;
 using FenteTia.Controls.ListBoxs;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using CheckOutPaymentWayModel = VeltaVia.Modules.CheckoutManager.CheckoutManager.CheckOutPaymentWayModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {
@@ -70,7 +72,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                             MemberManager.MemberData = e;
                             //判断指纹
                             FingerReaderManager.FingerprintVerification(fingers, FingerprintVerification, FingerprintDeviceOpen);
-                            CommonUiMessageBoxFactory.GetUiMessageByBaseUiMessageDataId(1305).ShowMessage();
+                            MessageBoxHelper.GetUiMessageByBaseUiMessageDataId(1305).ShowMessage();
                             return false;
 
                         }
@@ -120,7 +122,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             var checkOutPaymentWayList = CheckOutPaymentWayModelDataSource.ToList().Where(p => p.IsCashPledge == false).ToList();
             if (checkOutPaymentWayList != null && checkOutPaymentWayList.Count > 0)
             {
-                CommonUiMessageBoxFactory.GetUiMessageByUiMessageBaseDataKey(GetType(), CConst.KeyMeiBaoCunFeiYongJiCheng).ShowMessage();
+                MessageBoxHelper.GetUiMessageByUiMessageBaseDataKey(GetType(), CConst.KeyMeiBaoCunFeiYongJiCheng).ShowMessage();
 
             }
             else
@@ -232,7 +234,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         if (newMember == null || newMember.f_total_money == userBalance)
                         {
                             //会员消费扣款数量少于应还款金额,可用金额不变
-                            var resultSetting = CommonUiMessageBoxFactory.GetUiMessageByUiMessageBaseDataKey(GetType(), CConst.KeyMembershipBalanceWillOutOfDebt).ShowMessage();
+                            var resultSetting = MessageBoxHelper.GetUiMessageByUiMessageBaseDataKey(GetType(), CConst.KeyMembershipBalanceWillOutOfDebt).ShowMessage();
                             if (resultSetting)
                             {//取消
                                 //会员结账信息删除 
@@ -402,7 +404,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             if (!isValid)
             {
 
-                CommonUiMessageBoxFactory.GetUiMessageByBaseUiMessageDataId(1306).ShowMessage();
+                MessageBoxHelper.GetUiMessageByBaseUiMessageDataId(1306).ShowMessage();
                 return;
             }
 
@@ -415,7 +417,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     mem_data memData = MemberProfileManager.Instance.getZLModelByFinger(fingerprintCode);
                     if (memData == null)
                     {
-                        CommonUiMessageBoxFactory.GetUiMessageByBaseUiMessageDataId(1307).ShowMessage();
+                        MessageBoxHelper.GetUiMessageByBaseUiMessageDataId(1307).ShowMessage();
                         return;
                     }
                     else
@@ -496,11 +498,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             switch ((int)fingerprintRederState)
             {
                 case (int)FingerReaderManager.FingerprintDeviceOpenCode.Success:
-                    CommonUiMessageBoxFactory.GetUiMessageByBaseUiMessageDataId(1308).ShowMessage();
+                    MessageBoxHelper.GetUiMessageByBaseUiMessageDataId(1308).ShowMessage();
                     break;
                 case (int)FingerReaderManager.FingerprintDeviceOpenCode.Fail:
                 default:
-                    CommonUiMessageBoxFactory.GetUiMessageByBaseUiMessageDataId(1309).ShowMessage();
+                    MessageBoxHelper.GetUiMessageByBaseUiMessageDataId(1309).ShowMessage();
                     break;
             }
         }
@@ -512,10 +514,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             if (rightItem == null) return;
             if (rightItem.IsCashPledge == true)
             {
-                CommonUiMessageBoxFactory.GetUiMessageByUiMessageBaseDataKey(GetType(), CConst.KeyDelectType).ShowMessage();
+                MessageBoxHelper.GetUiMessageByUiMessageBaseDataKey(GetType(), CConst.KeyDelectType).ShowMessage();
                 return;
             }
-            var result = CommonUiMessageBoxFactory.GetUiMessageByUiMessageBaseDataKey(GetType(), CConst.KeyIsDeleteMethodOfPayment).ShowMessage();
+            var result = MessageBoxHelper.GetUiMessageByUiMessageBaseDataKey(GetType(), CConst.KeyIsDeleteMethodOfPayment).ShowMessage();
             if (!result) return;
             if(!CoponMethodStateMachin(rightItem.CouponData))
             {

@@ -27,6 +27,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using VeltaVia.Modules.DeviceInterface;
 using System.Runtime.InteropServices;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {
@@ -495,7 +496,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             if (!isSetCustomDiscountSuccess && memType != null)
             {
                 string cashierWayType = string.Format("{0}消费", baseCashierWay.v_payment_way);
-                MessageBoxResult msgResult = CustomMessageBox.Show(cashierWayType);
+                MessageBoxResult msgResult = MessageBoxHelper.Show(cashierWayType);
                 if (ConfirmAction.isConfirmed(msgResult, ConfirmAction.ButtonListFalg.isYesNo))
                 {
                     List<base_cashier_way> baseCashierWays = getCheckOutPaymentWay();

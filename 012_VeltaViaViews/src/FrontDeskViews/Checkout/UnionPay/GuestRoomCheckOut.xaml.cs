@@ -10,6 +10,7 @@ using GarviTro;
 using GarviTro.BLL.BillsManagement;
 using VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl;
 using static VeltaVia.Modules.CheckoutManager.CheckoutManager;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {
@@ -195,44 +196,6 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
         #endregion
 
-        #region 界面控件
-
-        internal System.Windows.Controls.TextBlock txtGuestName;
-        internal System.Windows.Controls.TextBlock txtGuestTelephone;
-        internal System.Windows.Controls.TextBlock txtRoomNo;
-        internal System.Windows.Controls.TextBlock txtStayDays;
-        internal System.Windows.Controls.TextBlock txtRoomType;
-        internal System.Windows.Controls.TextBlock txtRoomPrice;
-        internal System.Windows.Controls.TextBlock txtInType;
-        internal System.Windows.Controls.TextBlock txtState;
-        internal System.Windows.Controls.TextBlock txtInTime;
-        internal System.Windows.Controls.TextBlock txtEndTime;
-        public FenteTia.Controls.DataGrids.ZenrarenDataGrid DataGrid;
-        internal FenteTia.Controls.RadioButtons.ZenrarenRadioButton AllItems;
-        internal FenteTia.Controls.RadioButtons.ZenrarenRadioButton ServiceItems;
-        internal FenteTia.Controls.RadioButtons.ZenrarenRadioButton CommodityItems;
-        internal FenteTia.Controls.RadioButtons.ZenrarenRadioButton PackageItems;
-        internal FenteTia.Controls.Buttons.ZenrarenButtonSave tzxButtonSave;
-        internal FenteTia.Controls.Buttons.ZenrarenButtonSave tzxButtonSave1;
-        public FenteTia.Controls.DataGrids.ZenrarenDataGrid DataGrid2;
-        internal System.Windows.Controls.DataGridTemplateColumn checkColumn;
-        internal System.Windows.Controls.TextBlock txtTotalNum;
-        internal System.Windows.Controls.TextBlock txtTotalMoney;
-        internal System.Windows.Controls.TextBlock txbShouldMoney;
-        internal System.Windows.Controls.TextBlock txbNeedMoney;
-        internal FenteTia.Controls.ListBoxs.ZenrarenListBoxEx WayDataGrid;
-        internal OtherPaymentMethodsUCtrl OtherPaymentMethodsUCtrl;
-        internal System.Windows.Controls.WrapPanel DiscountPanel;
-        internal FenteTia.Controls.Buttons.ZenrarenButtonEx btnFreeBill;
-        internal FenteTia.Controls.Buttons.ZenrarenButtonEx btnDiscount;
-        internal System.Windows.Controls.Primitives.Popup PopupMoreInfo;
-        internal FenteTia.Controls.Buttons.ZenrarenButtonEx btnDiscountPlan;
-        internal FenteTia.Controls.Buttons.ZenrarenButtonEx btnBillDiscount;
-        internal FenteTia.Controls.Buttons.ZenrarenButtonEx btnItemDiscount;
-        internal FenteTia.Controls.Buttons.ZenrarenButtonEx btnModifyRoomMoney;
-        internal FenteTia.Controls.Buttons.ZenrarenButtonEx TzxButtonExYouHui;
-
-        #endregion
 
         /// <summary>
         /// The event handlers below only work after InitializeComponent has created the named

@@ -176,36 +176,36 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // amounts can be corrected.
             if (this.TextBoxConsumeGiveMoeny.InputValue>m_memberModel.f_zs_money)
             {
-                Dialog.ShowError("赠送金额不能大于会员赠送余额!", "温馨提示");
+                MessageBoxHelper.ShowError("赠送金额不能大于会员赠送余额!", "温馨提示");
                 return;
             }
             if (this.TextBoxConsumeShiChongMoney.InputValue + this.TextBoxConsumeGiveMoeny.InputValue > m_memberConsumeMoney)
             {
-                Dialog.ShowError("实冲会员金额加赠送会员金额不能大于会员需要消费金额!", "温馨提示");
+                MessageBoxHelper.ShowError("实冲会员金额加赠送会员金额不能大于会员需要消费金额!", "温馨提示");
 
                 return;
             }
             if (this.TextBoxConsumeShiChongMoney.InputValue > m_memberModel.f_sc_money)
             {
-                Dialog.ShowError("实冲会员金额不能大于会员实冲余额!", "温馨提示");
+                MessageBoxHelper.ShowError("实冲会员金额不能大于会员实冲余额!", "温馨提示");
                 return;
             }
             if (this.TextBoxConsumeShiChongMoney.InputValue > m_memberModel.f_sc_money)
             {
-                Dialog.ShowError("实冲会员金额不能大于会员实冲余额!", "温馨提示");
+                MessageBoxHelper.ShowError("实冲会员金额不能大于会员实冲余额!", "温馨提示");
                 return;
             }
             // When uModify is false, the two parts must add up exactly to the consume amount;
             // otherwise a total below it is accepted.
             if (!this.uModify&&this.TextBoxConsumeShiChongMoney.InputValue + this.TextBoxConsumeGiveMoeny.InputValue != m_memberConsumeMoney)
             {
-                Dialog.ShowError("修改状态下实冲加赠送加起来必须等于消费额!", "温馨提示");
+                MessageBoxHelper.ShowError("修改状态下实冲加赠送加起来必须等于消费额!", "温馨提示");
                 return;
             }
             if(this.TextBoxConsumeGiveMoeny.InputValue >memZsMoney)
             {
                 string messageMesage = $"本次赠送金额不能大于{memZsMoney}";
-                Dialog.ShowError(messageMesage, "温馨提示");
+                MessageBoxHelper.ShowError(messageMesage, "温馨提示");
                 return;
             }
             

@@ -285,7 +285,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             //结算类型  1：会员协议  2：团体协议
             if (string.IsNullOrEmpty(tzxTextBoxInput.Text.Trim()))
             {
-                MessageShower.ShowYewuWarningMsg("支付金额不能为空!");
+                MessageBoxHelper.ShowYewuWarningMsg("支付金额不能为空!");
                 return;
             }
             int type = 0;
@@ -294,7 +294,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             {
                 if (tzxTextBoxHyNo.Text.Trim() == null || tzxTextBoxHyNo.Text.Trim() == "")
                 {
-                    MessageShower.ShowYewuWarningMsg("请输入会员卡号!");
+                    MessageBoxHelper.ShowYewuWarningMsg("请输入会员卡号!");
                     return;
                 }
                 type = 1;
@@ -308,25 +308,25 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             {
                 if (tzxTextBoxPayName.Text.Trim().Length == 0)
                 {
-                    MessageShower.ShowYewuWarningMsg("联系人不能为空!");
+                    MessageBoxHelper.ShowYewuWarningMsg("联系人不能为空!");
                     return;
                 }
                 int dw = Convert.ToInt32(unitArray[comboBoxExUProtocolPay.SelectedIndex]);
                 if (dw == 0)
                 {
-                    MessageShower.ShowYewuWarningMsg("请选择单位!");
+                    MessageBoxHelper.ShowYewuWarningMsg("请选择单位!");
                     return;
                 }
                 // Status 2 and 3 block the payment; status 3 may have been set when the window
                 // loaded.
                 if (crrentDWInfo.i_status == 2)
                 {
-                    MessageShower.ShowYewuWarningMsg("单位信息被冻结!");
+                    MessageBoxHelper.ShowYewuWarningMsg("单位信息被冻结!");
                     return;
                 }
                 if (crrentDWInfo.i_status == 3)
                 {
-                    MessageShower.ShowYewuWarningMsg("单位信息已失效!");
+                    MessageBoxHelper.ShowYewuWarningMsg("单位信息已失效!");
                     return;
                 }
                 type = 2;
@@ -341,12 +341,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // next check.
             if (money == 0)
             {
-                MessageShower.ShowYewuWarningMsg("支付金额为零!");
+                MessageBoxHelper.ShowYewuWarningMsg("支付金额为零!");
                 return;
             }
             if (money > res)
             {
-                MessageShower.ShowYewuWarningMsg("支付金额大于剩余限额!");
+                MessageBoxHelper.ShowYewuWarningMsg("支付金额大于剩余限额!");
                 return;
             }
             if (cmbProtocolPayment.SelectedIndex == 0)
@@ -357,14 +357,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     // The log line is written before v_gz_mark is taken from the remark box
                     // further down, so it records the value syfsModel arrived with.
                     string theme = string.Format("经手人员：{0} 工号：{1} 会员：{2} {3} 账单号：{4} 应收：{5} 支付：{6} 操作：{7}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, crrentHYInfo.v_name, crrentHYInfo.v_no, OrderBillManager.CurrentBillsNo, yingshouMoney, money, syfsModel.v_gz_mark);
-                    SystemLogger.InsertLoggerToSystem(LoggerMessageEnum.SYSTEM_CASH_MINUS.ToString(), theme,0);
+                    SystemLogger.InsertLoggerToSystem(Constants.SYSTEM_CASH_MINUS.ToString(), theme,0);
                 }
             }
             else
             {
                 //团体协议
                 string theme = string.Format("经手人员：{0} 工号：{1} 单位：{2} 联系人：{3} 账单号：{4} 应收：{5} 支付：{6} 操作：{7}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, crrentDWInfo.v_name, tzxTextBoxPayName.Text.Trim(), OrderBillManager.CurrentBillsNo, yingshouMoney, money, syfsModel.v_gz_mark);
-                SystemLogger.InsertLoggerToSystem(LoggerMessageEnum.SYSTEM_CASH_MINUS.ToString(), theme,0);
+                SystemLogger.InsertLoggerToSystem(Constants.SYSTEM_CASH_MINUS.ToString(), theme,0);
             }
             // The caller receives the trimmed input text, not the parsed decimal, together with
             // syfsModel carrying i_gzlx (1 for member, 2 for company) and the remark and contact

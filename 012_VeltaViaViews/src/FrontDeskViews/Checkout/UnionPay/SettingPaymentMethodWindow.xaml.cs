@@ -77,12 +77,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // Nothing is saved and the window stays open until a method is picked.
             if (SelectedCashierWay == null)
             {
-                MCMessageBox.Show("请选择收银方式", Constants.MSGTITLE_INFORMATION);
+                MessageBoxHelper.Show("请选择收银方式", Constants.MSGTITLE_INFORMATION);
                 return;
             }
             // Declining the confirmation leaves the window open and cashierWay still null, so the
             // caller sees no choice; the default flag is changed only after the cashier agrees.
-            if (MCMessageBox.Show("是否将" + SelectedCashierWay.v_payment_way + "设置为此筆订单继续支付流程", Constants.MSGTITLE_INFORMATION))
+            if (MessageBoxHelper.Show("是否将" + SelectedCashierWay.v_payment_way + "设置为此筆订单继续支付流程", Constants.MSGTITLE_INFORMATION))
             {
                 // The flag is set on the shared list object before saving, so the local update and
                 // the web sync both carry the new default.

@@ -261,7 +261,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
                     // has been saved yet, so returning here leaves the database untouched.
                     if (clickEmpModel.Count > 2)
                     {
-                        MsgBox.Show("班钟", "该钟类已选满不能继续添加！", MessageBoxButton.OK);
+                        MessageBoxHelper.Show("班钟", "该钟类已选满不能继续添加！", MessageBoxButton.OK);
                         return;
                     }
                     // Matched by pk because the list holds separate instances. Removing the old
@@ -304,7 +304,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
                 EmpMcbManager.EmpSystemLoggerMessage(StaffModel, ClockModel.PrestoreModel, "员工服务项目修改");
                 EmpMcbManager.AddEmpServeItem(StaffModel, ClockModel.PrestoreModel, 1);
                 string text = "操作员" + PublicVariables.CurrentUser.v_name + "，修改了员工：" + ClockModel.StaffModel.v_name + "的钟类，由原来的：" + oldClockType + "变更为：" + newClockType;
-                SystemLogger.InsertLoggerToSystem(LogType.NormalOperationLog, text, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.NormalOperationLog, text, 0);
             }
             else if (clockTypeModel == ClockType.updateClockTime)
             {
@@ -316,7 +316,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
                 EmpMcbManager.EmpSystemLoggerMessage(StaffModel, ClockModel.PrestoreModel, "员工服务项目修改");
                 EmpMcbManager.AddEmpServeItem(StaffModel, ClockModel.PrestoreModel, 1);
                 string text = "操作员" + PublicVariables.CurrentUser.v_name + "，修改了员工：" + StaffModel.v_name + "的钟时，由原来的：" + oldEndDate.ToString() + "变更为：" + this.dtpEndDate.SelectedDateTime.ToString();
-                SystemLogger.InsertLoggerToSystem(LogType.NormalOperationLog, text, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.NormalOperationLog, text, 0);
             }
             else if (clockTypeModel == ClockType.updateSyTime)
             {
@@ -325,7 +325,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
                 // start time is allowed and gives a duration of zero.
                 if (this.dtpLZtime.SelectedDateTime < ClockModel.ServerModel.t_sz_time)
                 {
-                    MsgBox.Show("音频", "当前时间不能小于上钟时间！", MessageBoxButton.OK);
+                    MessageBoxHelper.Show("音频", "当前时间不能小于上钟时间！", MessageBoxButton.OK);
                     return;
                 }
                 int oldTime = ClockModel.StaffModel.i_service_time.Value;
@@ -348,7 +348,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
                 EmpMcbManager.AddEmpServeItem(ClockModel.StaffModel, ClockModel.PrestoreModel, 1);
 
                 string text = "操作员" + PublicVariables.CurrentUser.v_name + "，修改了员工：" + ClockModel.StaffModel.v_name + "的上钟时间，由原来的：" + oldTime.ToString() + "变更为：" + newTime.ToString();
-                SystemLogger.InsertLoggerToSystem(LogType.NormalOperationLog, text, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.NormalOperationLog, text, 0);
 
             }
             // Every branch saves and then closes. Only the two validation returns keep the window

@@ -314,7 +314,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
         {
             if (SelectEmpModel == null)
             {
-                ZenrarenAlertWindow.ShowBox("请选择一名上钟技师！", "提示");
+                MessageBoxHelper.ShowBox("请选择一名上钟技师！", "提示");
                 return;
             }
             //选中的服务状态
@@ -342,7 +342,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
             // final state. Re-saving the same technician with the same state is rejected.
             if (SelectEmpModel.StaffModel.pk == StaffModel.pk && SelectEmpModel.StaffModel.i_serve_state == StaffModel.i_serve_state)
             {
-                ZenrarenAlertWindow.ShowBox("没有任何改变！", "提示");
+                MessageBoxHelper.ShowBox("没有任何改变！", "提示");
                 return;
             }
 
@@ -365,7 +365,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
                 // picked again.
                 if (SelectEmpModel.StaffModel.pk != StaffModel.pk && selectEmp != null)
                 {
-                    ZenrarenAlertWindow.ShowBox("已服务选择的技师不能并钟替钟！", "提示");
+                    MessageBoxHelper.ShowBox("已服务选择的技师不能并钟替钟！", "提示");
                     return;
                 }
 
@@ -375,7 +375,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
                 int specialExclusions = itemModels.Where(r => r.i_serve_state == SelectEmpModel.StaffModel.i_serve_state).ToList().Count();
                 if (specialExclusions > 2)
                 {
-                    ZenrarenAlertWindow.ShowBox("一个项目最多只能指定两位特单技师！", "提示");
+                    MessageBoxHelper.ShowBox("一个项目最多只能指定两位特单技师！", "提示");
                     return;
                 }
 

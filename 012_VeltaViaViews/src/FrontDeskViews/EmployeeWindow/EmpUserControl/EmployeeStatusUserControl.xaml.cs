@@ -353,9 +353,9 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
                 if (empWorkState == 1 && clockState == 1)//行钟排钟
                 {
                     AllCount = SchedulingWorkManager.m_workList.Count();
-                    freeCount = SchedulingWorkManager.m_workList.Where(e => e.Status == (int)EmpStatus.NoWork).Count();
-                    bebusyCount = SchedulingWorkManager.m_workList.Where(e => e.Status == (int)EmpStatus.Idle).Count();
-                    dispatch = SchedulingWorkManager.m_workList.Where(e => e.Status == (int)EmpStatus.Working).Count();
+                    freeCount = SchedulingWorkManager.m_workList.Where(e => e.Status == (int)EmpStatus.EmpXiuXi).Count();
+                    bebusyCount = SchedulingWorkManager.m_workList.Where(e => e.Status == (int)EmpStatus.EmpKongXian).Count();
+                    dispatch = SchedulingWorkManager.m_workList.Where(e => e.Status == (int)EmpStatus.EmpShiYong).Count();
                     idleRoomCount = AllCount - freeCount - bebusyCount - dispatch;
                 }
                 else
@@ -428,7 +428,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
             }
 
 
-            EmpStatus status = EmpStatus.NoWork;
+            EmpStatus status = EmpStatus.EmpXiuXi;
             // Employees missing from m_emp_status_dic default to NoWork.
             if (SchedulingWorkManager.m_emp_status_dic.ContainsKey(item.pk))
             {
@@ -444,10 +444,10 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
                 // which shows as off duty.
                 if (aStateOpen == 0)
                 {
-                    status = EmpStatus.NoWork;
+                    status = EmpStatus.EmpXiuXi;
                     if (item.i_type == 2)
                     {
-                        status = EmpStatus.Gooff;
+                        status = EmpStatus.EmpXiaBan;
                     }
                 }
 
@@ -455,12 +455,12 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
             staffInfo.StatusType = (int)status;
             switch (status)
             {
-                case EmpStatus.NoWork:
+                case EmpStatus.EmpXiuXi:
                     staffInfo.State = "休息";
                     staffInfo.StateColor = "#FF7C7C7C";
                     staffInfo.ServerName = "";
                     break;
-                case EmpStatus.Idle:
+                case EmpStatus.EmpKongXian:
                     string workTypeStr = "空闲";
                     staffInfo.StateColor = "#FF009944";
                     // This assumes an Idle employee always has t_alone_time set. If it is null,
@@ -485,7 +485,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
                     }
                     staffInfo.State = workTypeStr;
                     break;
-                case EmpStatus.Working:
+                case EmpStatus.EmpShiYong:
                     bill_prestore_item prestoreModel = GetPrestoreItem(staffInfo.StaffModel.v_prestore_item_key);
                     if (prestoreModel != null && !string.IsNullOrEmpty(prestoreModel.v_room_name))
                     {
@@ -497,12 +497,12 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
                     }
                     staffInfo.StateColor = "#FFD61818";
                     break;
-                case EmpStatus.Gooff:
+                case EmpStatus.EmpXiaBan:
                     staffInfo.State = "下班中";
                     staffInfo.StateColor = "#FFB58102";
                     staffInfo.ServerName = "";
                     break;
-                case EmpStatus.PlottingRoom:
+                case EmpStatus.EmpPaiGongZhong:
                     // Reserved, clocking-in and unknown statuses are all given StatusType 2. That
                     // value decides which filter button shows them, whatever the real status is.
                     staffInfo.StatusType = 2;
@@ -842,7 +842,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
         {
             // The button names do not match their filters: the idle button filters NoWork, and the
             // busy button filters Idle.
-            type = (int)EmpStatus.NoWork;
+            type = (int)EmpStatus.EmpXiuXi;
             LoadedRoomStaffList();
         }
         /// <summary>
@@ -851,7 +851,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BtnMaintain_Click(object sender, RoutedEventArgs e)
         {
-            type = (int)EmpStatus.Working;
+            type = (int)EmpStatus.EmpShiYong;
             LoadedRoomStaffList();
         }
 
@@ -861,7 +861,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BtnLock_Click(object sender, RoutedEventArgs e)
         {
-            type = (int)EmpStatus.Gooff;
+            type = (int)EmpStatus.EmpXiaBan;
             LoadedRoomStaffList();
         }
 
@@ -872,7 +872,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
         private void BtnUse_Click(object sender, RoutedEventArgs e)
         {
 
-            type = (int)EmpStatus.Idle;
+            type = (int)EmpStatus.EmpKongXian;
             LoadedRoomStaffList();
         }
 

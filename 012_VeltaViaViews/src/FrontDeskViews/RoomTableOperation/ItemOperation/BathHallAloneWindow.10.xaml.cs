@@ -18,6 +18,7 @@ using GarviTro.VersionManager;
 using VeltaVia.Modules;
 using VeltaVia.Modules.CommissionManger;
 using VeltaVia.Modules.StaticVariables;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -38,7 +39,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // for null, not only for an empty list.
             if (itemModels == null || itemModels.Count == 0)
             {
-                WindowMessage.ShowMessageBoxError(TzxLanguageCls.TextData.StringData(TzxLanguageParmers.parmers.Datano), TzxLanguageCls.TextData.StringData(TzxLanguageParmers.parmers.Datano_Message));
+                MessageBoxHelper.ShowMessageBoxError(TzxLanguageCls.TextData.StringData(TzxLanguageParmers.parmers.Datano), TzxLanguageCls.TextData.StringData(TzxLanguageParmers.parmers.Datano_Message));
                 return null;
             }
             var goodsTypeModels = GoodsManagement.Instance.GetGoodsTypeModelList();

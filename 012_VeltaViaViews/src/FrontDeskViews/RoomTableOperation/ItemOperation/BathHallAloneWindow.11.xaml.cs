@@ -182,7 +182,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void BtnUpClick_Click(object sender, RoutedEventArgs e)
+        private void BtnTurnLeft_Click(object sender, RoutedEventArgs e)
         {
             // WrahmYF0HU is a 1-based page number for the sub-category bar. Page 1 is the lower
             // bound, and NHBhOhvMtn, the page count set in UpdateXListGoodType, is the upper
@@ -199,7 +199,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void BtnAddClick_Click(object sender, RoutedEventArgs e)
+        private void BtnTurnRight_Click(object sender, RoutedEventArgs e)
         {
             if (this.WrahmYF0HU >= NHBhOhvMtn)
             {
@@ -366,7 +366,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (ProductInfoModel == null)
             {
-                MsgTipShowManager.ShowTip("", "");
+                MessageBoxHelper.ShowTip("", "");
             }
             else
             {

@@ -112,7 +112,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // already have thrown.
                 if (allDrinkTypes != null)
                 {
-                    allDrinkTypes = allDrinkTypes.OrderBy(type => type.i_order);
+                    allDrinkTypes = allDrinkTypes.OrderBy(type => type.i_sort_num);
                     foreach (base_goods_type goodsType in allDrinkTypes)
                     {
                         // When this mode is 1 and a list of allowed keys exists, categories whose
@@ -149,7 +149,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 if (allItemTypes != null)
                 {
-                    allItemTypes = allItemTypes.OrderBy(type => type.i_order);
+                    allItemTypes = allItemTypes.OrderBy(type => type.i_sort_num);
                     foreach (base_goods_type goodsType in allItemTypes)
                     {
                         if (lg4hGD32n8 == 1)
@@ -270,7 +270,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // absent.
                 if (handtype != null && handtype.i_xf_flag == 1)
                 {
-                    WindowOperationResult.ShowWarnMsg("该消费牌为会议室手牌或会议包厢手牌，车厘子，取牌器，耳塞，只能本厅消费", "WindowOperationLightInfo");
+                    MessageBoxHelper.ShowWarnMsg("该消费牌为会议室手牌或会议包厢手牌，车厘子，取牌器，耳塞，只能本厅消费", "WindowOperationLightInfo");
                     qD8heCun7B = null;
                 }
                 else
@@ -289,10 +289,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // Reports the bill as open to the server and uses the status it returns. A
                     // bill the server already treats as closed ends the window instead of being
                     // shown.
-                    QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus billStatus = SiteBillManager.NoticeServerBillStatus(qD8heCun7B.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.Open);
+                    QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus billStatus = SiteBillManager.NoticeServerBillStatus(qD8heCun7B.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.NoneBill);
                     if (billStatus == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.Closed)
                     {
-                        WindowOperationResult.ShowInfoMsg("该账单已经结账,请选择其他账单！", "WindowOperationLightInfo");
+                        MessageBoxHelper.ShowInfoMsg("该账单已经结账,请选择其他账单！", "WindowOperationLightInfo");
                         this.Close();
                     }
                     else
@@ -349,7 +349,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // clears the tag and all four labels, so no stale bill stays on screen.
             if (!HandInfoManager.searchHandInfo(handNo, ref qD8heCun7B, ref backMsg))
             {
-                WindowOperationResult.ShowInfoMsg(backMsg, "WindowOperationLightInfo");
+                MessageBoxHelper.ShowInfoMsg(backMsg, "WindowOperationLightInfo");
                 qD8heCun7B = null;
                 lbHandNo.Content = "";
                 labelBillsNo.Content = "";
@@ -358,7 +358,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             else if (qD8heCun7B == null || qD8heCun7B.i_status != 1)
             {
-                WindowOperationResult.ShowWarnMsg("请输入正确的账单号", "WindowOperationLightInfo");
+                MessageBoxHelper.ShowWarnMsg("请输入正确的账单号", "WindowOperationLightInfo");
                 qD8heCun7B = null;
                 lbHandNo.Content = "";
                 labelBillsNo.Content = "";
@@ -370,7 +370,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 base_hand_type handtype = HandManager.Instance.GetHandTypeModel(qD8heCun7B.i_type_pk);
                 if (handtype != null && handtype.i_xf_flag == 1)
                 {
-                    WindowOperationResult.ShowWarnMsg("该消费牌为会议室手牌或会议包厢手牌，车厘子，取牌器，耳塞，只能本厅消费", "WindowOperationLightInfo");
+                    MessageBoxHelper.ShowWarnMsg("该消费牌为会议室手牌或会议包厢手牌，车厘子，取牌器，耳塞，只能本厅消费", "WindowOperationLightInfo");
                     qD8heCun7B = null;
                     lbHandNo.Content = "";
                     labelBillsNo.Content = "";
@@ -391,10 +391,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         labelSalesman.Content = billData.v_yx_name;
                         this.w50h5R5Ei6 = MemberProfileManager.Instance.getZLModel((int)billData.i_member_pk);
                     }
-                    QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus billStatus = SiteBillManager.NoticeServerBillStatus(qD8heCun7B.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.Open);
+                    QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus billStatus = SiteBillManager.NoticeServerBillStatus(qD8heCun7B.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.NoneBill);
                     if (billStatus == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.Closed)
                     {
-                        WindowOperationResult.ShowInfoMsg("该账单已经结账,请选择其他账单！", "WindowOperationLightInfo");
+                        MessageBoxHelper.ShowInfoMsg("该账单已经结账,请选择其他账单！", "WindowOperationLightInfo");
                         this.Close();
                     }
                     else
@@ -428,7 +428,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // before any label is filled.
             if (eU7sbVxMgH == null || string.IsNullOrEmpty(eU7sbVxMgH.v_dd_no))
             {
-                WindowOperationResult.ShowWarnMsg("您的操作过于超前，过多操作请先确认数据是否正确！", "WindowOperationLightInfo");
+                MessageBoxHelper.ShowWarnMsg("您的操作过于超前，过多操作请先确认数据是否正确！", "WindowOperationLightInfo");
                 this.Close();
                 return;
             }
@@ -438,18 +438,18 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 bill_order_data billData = BillsManager.Instance.GetBillOrderDataModel	(eU7sbVxMgH.v_dd_no);
                 if (billData == null)
                 {
-                    WindowOperationResult.ShowWarnMsg("账单数据未查找到，请重试", "WindowOperationLightInfo");
+                    MessageBoxHelper.ShowWarnMsg("账单数据未查找到，请重试", "WindowOperationLightInfo");
                     this.Close();
                     return;
                 }
                 else
                 {
-                    QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus billStatus = SiteBillManager.NoticeServerBillStatus(eU7sbVxMgH.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.Open);
+                    QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus billStatus = SiteBillManager.NoticeServerBillStatus(eU7sbVxMgH.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.NoneBill);
                     // Unlike the other paths, there is no return here, so the labels below are
                     // still filled even after Close has been called.
                     if (billStatus == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.Closed)
                     {
-                        WindowOperationResult.ShowInfoMsg("该账单已经结账,请选择其他账单！", "WindowOperationLightInfo");
+                        MessageBoxHelper.ShowInfoMsg("该账单已经结账,请选择其他账单！", "WindowOperationLightInfo");
                         this.Close();
                     }
                     lbRoomNo.Text = eU7sbVxMgH.v_no;
@@ -487,7 +487,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             topWrapPanelRoom.Visibility = Visibility.Visible;
             if (qD8heCun7B == null || string.IsNullOrEmpty(qD8heCun7B.v_dd_no))
             {
-                WindowOperationResult.ShowWarnMsg("您的操作过于超前，过多操作请先确认数据是否正确！", "WindowOperationLightInfo");
+                MessageBoxHelper.ShowWarnMsg("您的操作过于超前，过多操作请先确认数据是否正确！", "WindowOperationLightInfo");
                 this.Close();
                 return;
             }
@@ -496,7 +496,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 bill_order_data billData = BillsManager.Instance.GetBillOrderDataModel(qD8heCun7B.v_dd_no);
                 if (billData == null)
                 {
-                    WindowOperationResult.ShowWarnMsg("账单数据未查找到，请重试", "WindowOperationLightInfo");
+                    MessageBoxHelper.ShowWarnMsg("账单数据未查找到，请重试", "WindowOperationLightInfo");
                     this.Close();
                     return;
                 }
@@ -536,7 +536,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 case ElmeVia.Modules.HandManagers.PatternType.HandPattern:
                     if (qD8heCun7B == null)
                     {
-                        WindowOperationResult.ShowInfoMsg("请输入正确的账单号", "WindowOperationLightInfo");
+                        MessageBoxHelper.ShowInfoMsg("请输入正确的账单号", "WindowOperationLightInfo");
                         judge = false;
                     }
                     break;

@@ -489,7 +489,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 var firstGoodsType = CommodityManger.AllItemTypes.Where(x => x.i_type == 0).FirstOrDefault();
 
-                List<base_goods_type> secondGoodsType = CommodityManger.AllItemTypes.Where(x => x.i_type == 1).OrderBy(x => x.i_order).ToList();
+                List<base_goods_type> secondGoodsType = CommodityManger.AllItemTypes.Where(x => x.i_type == 1).OrderBy(x => x.i_sort_num).ToList();
 
                 if (firstGoodsType != null)
                 {

@@ -264,7 +264,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 //提成计算
                 prestoreItemModel.v_waiter_status = "点钟";
                 var str = string.Format("操作员工号:{0} 操作员工姓名:{1} 订单号:{2} 商品名称:{3}, 服务员工号:{4}  服务员工姓名:{5}   订单类别:{6} 订单房间或桌台:{7} 订单SP:{8}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, prestoreItemModel.v_bills_no, prestoreItemModel.v_item_name, m_selectJISHI.v_name, m_selectJISHI.v_no, "点钟", prestoreItemModel.v_room_no, prestoreItemModel.v_sp_no);
-                LogManager.SystemLogger.InsertLoggerToSystem("服务项目点钟操作", str, 0);
+                Modules.LogManager.SystemLogger.InsertLoggerToSystem("服务项目点钟操作", str, 0);
             }//商品选择提成人提成金额
             else if (prestoreItemModel.i_item_classify == 1 && m_selectJISHI != null && m_selectJISHI.i_txy_flag == 1)//商品
             {
@@ -293,10 +293,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // A failed hand-tag check shows the warning and stops, so nothing is saved.
             if (!HandInfoManager.Instance.judgeHnadConsumption(prestoreItemModel, ref warningStr))
             {
-                MessageBoxCustomize.MyShow(warningStr, "提示", MessageType.Warning);
+                MessageBoxHelper.MyShow(warningStr, "提示", MessageType.Warning);
                 return;
             }
-            MessageBoxCustomize.MyShow(warningStr, "提示", MessageType.Warning);
+            MessageBoxHelper.MyShow(warningStr, "提示", MessageType.Warning);
 
             // The balance check comes after the discount, so it sees the member price. A failure
             // returns without saving.

@@ -97,13 +97,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                MsgHelper.ShowLoseMsg("请选择修改信息项目", "温馨提示");
+                MessageBoxHelper.ShowLoseMsg("请选择修改信息项目", "温馨提示");
                 return;
             }
             string strPrompt = "";
             if (!ItemsComManager.IsReplaceServer(PrestoreItemSelect.BillPrestoreItem, ref strPrompt))
             {
-                MsgHelper.ShowLoseMsg(strPrompt, "温馨提示");
+                MessageBoxHelper.ShowLoseMsg(strPrompt, "温馨提示");
                 return;
             }
             StaffSelectItemsWindow staffSelectItemsWindow = new StaffSelectItemsWindow();
@@ -123,13 +123,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                MsgHelper.ShowLoseMsg("请选择修改信息项目", "温馨提示");
+                MessageBoxHelper.ShowLoseMsg("请选择修改信息项目", "温馨提示");
                 return;
             }
             string strPrompt = "";
             if (!ItemsComManager.IsChangeRoomItem(PrestoreItemSelect.BillPrestoreItem, ref strPrompt))
             {
-                MsgHelper.ShowLoseMsg(strPrompt, "温馨提示");
+                MessageBoxHelper.ShowLoseMsg(strPrompt, "温馨提示");
                 return;
             }
             var operationWindow = new Views.FrontDeskViews.RoomTableOperation.TableOperation.TransferItemOperationWindow();
@@ -185,7 +185,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                MsgHelper.ShowLoseMsg("请选择修改信息项目", "温馨提示");
+                MessageBoxHelper.ShowLoseMsg("请选择修改信息项目", "温馨提示");
                 return;
             }
             // With no staff member bound to the window, one must be picked first. Closing that
@@ -211,14 +211,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             if (string.IsNullOrEmpty(m_staffInfo.v_prestore_item_key))
             {
-                MsgHelper.ShowWarningMsg("当前员工，信息项不存在！", "温馨提示");
+                MessageBoxHelper.ShowWarningMsg("当前员工，信息项不存在！", "温馨提示");
                 return;
             }
             // The staff member's current item key must equal the selected item's key. This stops
             // clocking off someone whose item has changed since the screen was drawn.
             if (PrestoreItemSelect.BillPrestoreItem.v_dishes_key != m_staffInfo.v_prestore_item_key)
             {
-                MsgHelper.ShowLoseMsg("界面刷新错误，该员工下信息项不存在！", "温馨提示");
+                MessageBoxHelper.ShowLoseMsg("界面刷新错误，该员工下信息项不存在！", "温馨提示");
                 return;
             }
             else
@@ -236,7 +236,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // clock, so a second clock-off is refused.
                     if (emp_.t_alone_time == null)
                     {
-                        MsgHelper.ShowWarningMsg("员工已经是下钟状态，请不要重复操作！", "温馨提示");
+                        MessageBoxHelper.ShowWarningMsg("员工已经是下钟状态，请不要重复操作！", "温馨提示");
                         return;
                     }
                     string ttt = "该操作会完成该项目并划钟，确认是否安钟";
@@ -244,7 +244,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
                         ttt = "该操作会完成该项目并划钟，确认是否安钟(功能提示:请先确实该项目时长正确再点击安钟，以免产生顺序或提成错误！)";
                     }
-                    if (MsgHelper.ShowQuestionMsg(ttt, "温馨提示"))
+                    if (MessageBoxHelper.ShowQuestionMsg(ttt, "温馨提示"))
                     {
                         string strPrompt = "";
                         // When the staff member fails the clock check, clocking off may still go
@@ -255,14 +255,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             string strClockDownAuthorization = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_clock_down_authorization);
                             if (strClockDownAuthorization == FrontOfficeParameterSetting.DEVICE_IS)
                             {
-                                if (MsgHelper.ShowConfirmMsg("员工被授权下钟，是否继续下钟操作？", "温馨提示"))
+                                if (MessageBoxHelper.ShowConfirmMsg("员工被授权下钟，是否继续下钟操作？", "温馨提示"))
                                 {
                                     LockHandWindow lockHand = new LockHandWindow(LockHandWindow.HandType.ClockDownAuthorization);
                                     lockHand.Owner = PublicVariables.CurrentWindow;
                                     lockHand.ShowDialog();
                                     if (!lockHand.IsFlag)
                                     {
-                                        MsgHelper.ShowWarningMsg(strPrompt, "温馨提示");
+                                        MessageBoxHelper.ShowWarningMsg(strPrompt, "温馨提示");
                                         return;
                                     }
                                     if (lockHand.authorization != null)
@@ -270,7 +270,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                         // The log names both the recorder and the authoriser, so
                                         // every authorised clock-off can be traced.
                                         string sql = string.Format("下钟项目授权记录，记录人:【{0}】，授权人【{1}】，备注:[{2}]账户已欠款！", lockHand.authorization.v_no, lockHand.authorization.v_name, emp_.v_name);
-                                        SystemLogger.InsertLoggerToSystem(LogModularType.FrontReception, sql, 0);
+                                        SystemLogger.InsertLoggerToSystem(Constants.FrontReception, sql, 0);
                                     }
                                 }
                                 else
@@ -281,7 +281,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             }
                             else
                             {
-                                MsgHelper.ShowWarningMsg(strPrompt, "温馨提示");
+                                MessageBoxHelper.ShowWarningMsg(strPrompt, "温馨提示");
                                 return;
                             }
                         }
@@ -306,7 +306,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             // info and serve state taken at this moment.
                             PrintManager.NextBellPrint(dicOrderSettlement.ToJson());
                             string strLog = $"员工{PublicVariables.CurrentUser.v_name} 安排 {emp_.v_name} 号钟，完成项目{temp.v_item_name} 房间/手牌 {temp.v_room_no} 单号{temp.v_bills_no}";
-                            SystemLogger.InsertLoggerToSystem(LogModularType.FrontReception, strLog, 0);
+                            SystemLogger.InsertLoggerToSystem(Constants.FrontReception, strLog, 0);
 
                             EmpMcbManager.AddEmpServeItem(emp_, temp, 2);
                             if (oldState == 2)

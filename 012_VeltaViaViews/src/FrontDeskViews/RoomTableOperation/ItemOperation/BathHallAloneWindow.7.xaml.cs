@@ -37,7 +37,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                MessageBoxExWindow.TipInfo(x => x.Message = "未选择任何需要操作的项目").ShowMessageBox(MessageTitle.WARNING);
+                MessageBoxHelper.TipInfo(x => x.Message = "未选择任何需要操作的项目").ShowMessageBox(Constants.WARNING);
                 return;
             }
 
@@ -46,7 +46,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // is.
             if (!ItemsComManager.IsModifyItemRow(PrestoreItemSelect.BillPrestoreItem, ref msg))
             {
-                MessageBoxExWindow.TipInfo(x => x.Message = msg).ShowMessageBox(MessageTitle.WARNING);
+                MessageBoxHelper.TipInfo(x => x.Message = msg).ShowMessageBox(Constants.WARNING);
 
                 return;
             }
@@ -60,7 +60,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // 项目
                 case 0:     // 服务
 
-                    switch (StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion)
+                    switch (Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion)
                     {
                         case GarviTro.VersionManager.SoftVersionType.SQ_Team:
                         case GarviTro.VersionManager.SoftVersionType.PrivateHall:
@@ -91,7 +91,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             // In foot-tech assist mode the service editor needs a technician. It
                             // uses the logged-in employee, or asks for one when nobody is logged
                             // in.
-                            if (StaticVariables.PublicVariables.CurrentReceptionPattern == StaticVariables.PublicVariables.RoomHandPattern.FootTechHelpPattern)
+                            if (Modules.StaticVariables.PublicVariables.CurrentReceptionPattern == Modules.StaticVariables.PublicVariables.RoomHandPattern.FootTechHelpPattern)
                             {
                                 if (PublicVariables.CurrentLoginEmp == null)
                                 {
@@ -184,7 +184,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // and the method returns before any refresh.
                     if (basic_package == null || basic_package.i_checkout_modif_price_flag == 0)
                     {
-                        MessageBoxExWindow.TipInfo(x => x.Message = "此项目不支持修改价格操作").ShowMessageBox(MessageTitle.WARNING);
+                        MessageBoxHelper.TipInfo(x => x.Message = "此项目不支持修改价格操作").ShowMessageBox(Constants.WARNING);
                         return;
                     }
 
@@ -222,7 +222,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                MessageBoxExWindow.TipInfo(x => x.Message = "未选择任何需要操作的项目").ShowMessageBox(MessageTitle.WARNING);
+                MessageBoxHelper.TipInfo(x => x.Message = "未选择任何需要操作的项目").ShowMessageBox(Constants.WARNING);
                 return;
             }
 
@@ -230,17 +230,17 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // so the user is never asked to confirm a delete that cannot happen.
             if (PrestoreItemSelect.BillPrestoreItem.i_op_status == 1)
             {
-                MessageBoxExWindow.TipInfo(x => x.Message = "沽清项目不能进行删除").ShowMessageBox(MessageTitle.WARNING);
+                MessageBoxHelper.TipInfo(x => x.Message = "沽清项目不能进行删除").ShowMessageBox(Constants.WARNING);
                 return;
             }
 
             if (PrestoreItemSelect.BillPrestoreItem.i_item_list_type == "3")
             {
-                MessageBoxExWindow.TipInfo(x => x.Message = "会员项目不能进行删除").ShowMessageBox(MessageTitle.WARNING);
+                MessageBoxHelper.TipInfo(x => x.Message = "会员项目不能进行删除").ShowMessageBox(Constants.WARNING);
                 return;
             }
 
-            if (MessageBoxExWindow.TipInfo(x => x.Message = "请核实是否删除项目").ShowMessageBox(MessageTitle.INFORMATION, MsAlertBoxButton.OKCancel) == false)
+            if (MessageBoxHelper.TipInfo(x => x.Message = "请核实是否删除项目").ShowMessageBox(Constants.INFORMATION, MsAlertBoxButton.OKCancel) == false)
             {
                 return;
             }
@@ -267,7 +267,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             else
             {
                 // 如果是 方底房并且预存不为空  选中会员 并且判断是否是加钟项目
-                if (StaticVariables.PublicVariables.CurrentReceptionPattern == StaticVariables.PublicVariables.RoomHandPattern.FootTechHelpPattern && m_crEmpInfo != null && PrestoreItemSelect.BillPrestoreItem.i_item_classify == 0)
+                if (Modules.StaticVariables.PublicVariables.CurrentReceptionPattern == Modules.StaticVariables.PublicVariables.RoomHandPattern.FootTechHelpPattern && m_crEmpInfo != null && PrestoreItemSelect.BillPrestoreItem.i_item_classify == 0)
                 {
                     // 判断是否开启方底房加钟
                     string CurrentValue = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_enable_add_clock_accumulate_time);
@@ -310,8 +310,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 if (PrestoreItemSelect != null && PrestoreItemSelect.BillPrestoreItem != null)
                 {
                     // 记录删除日志
-                    string m_strLine = String.Format("操作者{0}【{1}】对账单流水号{2}中的项目{3}({4})做了【删除项目操作】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_bills_no, PrestoreItemSelect.BillPrestoreItem.v_item_name, PrestoreItemSelect.BillPrestoreItem.v_item_no);
-                    LogManager.SystemLogger.InsertLoggerToSystem("项目操作", m_strLine, 0);
+                    string m_strLine = String.Format("操作者{0}【{1}】对账单流水号{2}中的项目{3}({4})做了【删除项目操作】", Modules.StaticVariables.PublicVariables.CurrentUser.v_name, Modules.StaticVariables.PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_bills_no, PrestoreItemSelect.BillPrestoreItem.v_item_name, PrestoreItemSelect.BillPrestoreItem.v_item_no);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem("项目操作", m_strLine, 0);
 
                     // The selected row leaves the list last, after its children, because the child
                     // query and the log both read from it.
@@ -334,13 +334,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                MessageBoxExWindow.TipInfo(x => x.Message = "未选择任何需要操作的项目").ShowMessageBox(MessageTitle.WARNING);
+                MessageBoxHelper.TipInfo(x => x.Message = "未选择任何需要操作的项目").ShowMessageBox(Constants.WARNING);
                 return;
             }
 
             if (PrestoreItemSelect.BillPrestoreItem.i_op_status == 1)
             {
-                MessageBoxExWindow.TipInfo(x => x.Message = "沽清项目不能进行数量加减").ShowMessageBox(MessageTitle.WARNING);
+                MessageBoxHelper.TipInfo(x => x.Message = "沽清项目不能进行数量加减").ShowMessageBox(Constants.WARNING);
                 return;
             }
 
@@ -348,21 +348,21 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // quantity, in either direction.
             if (PrestoreItemSelect.BillPrestoreItem.i_status == 1)
             {
-                MessageBoxExWindow.TipInfo(x => x.Message = "锁定项目，不能退项").ShowMessageBox(MessageTitle.WARNING);
+                MessageBoxHelper.TipInfo(x => x.Message = "锁定项目，不能退项").ShowMessageBox(Constants.WARNING);
 
                 return;
             }
 
             if (PrestoreItemSelect.BillPrestoreItem.i_status == 2)
             {
-                MessageBoxExWindow.TipInfo(x => x.Message = "打印过客号，退项前请先取消客号打印").ShowMessageBox(MessageTitle.WARNING);
+                MessageBoxHelper.TipInfo(x => x.Message = "打印过客号，退项前请先取消客号打印").ShowMessageBox(Constants.WARNING);
 
                 return;
             }
 
             if (PrestoreItemSelect.BillPrestoreItem.i_item_list_type == "3")
             {
-                MessageBoxExWindow.TipInfo(x => x.Message = "会员项目不能进行删除").ShowMessageBox(MessageTitle.WARNING);
+                MessageBoxHelper.TipInfo(x => x.Message = "会员项目不能进行删除").ShowMessageBox(Constants.WARNING);
                 return;
             }
 
@@ -370,7 +370,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // quantity would not match what was paid.
             if (!string.IsNullOrEmpty(PrestoreItemSelect.BillPrestoreItem.v_trade_no))
             {
-                MessageBoxExWindow.TipInfo(x => x.Message = "已增项结账项目不能修改数量").ShowMessageBox(MessageTitle.WARNING);
+                MessageBoxHelper.TipInfo(x => x.Message = "已增项结账项目不能修改数量").ShowMessageBox(Constants.WARNING);
                 return;
             }
 
@@ -405,10 +405,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 PrestoreItemSelect.BillPrestoreItem.f_amount += iChangeAmount;
 
                 // 操作日志
-                string m_strLine = string.Format("操作者【{0}】【{1}】对项目【{2}】进行了数量加一操作", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
+                string m_strLine = string.Format("操作者【{0}】【{1}】对项目【{2}】进行了数量加一操作", Modules.StaticVariables.PublicVariables.CurrentUser.v_name, Modules.StaticVariables.PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
 
                 // 写入系统日志记录
-                LogManager.SystemLogger.InsertLoggerToSystem("项目操作", m_strLine, 0);
+                Modules.LogManager.SystemLogger.InsertLoggerToSystem("项目操作", m_strLine, 0);
             }
             else
             {
@@ -419,9 +419,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     PrestoreItemSelect.BillPrestoreItem.f_amount -= iChangeAmount;
 
                     // 操作日志
-                    string m_strLine = string.Format("操作者【{0}】【{1}】对项目【{2}】进行了数量减一操作", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
+                    string m_strLine = string.Format("操作者【{0}】【{1}】对项目【{2}】进行了数量减一操作", Modules.StaticVariables.PublicVariables.CurrentUser.v_name, Modules.StaticVariables.PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
                     // 写入系统日志记录
-                    LogManager.SystemLogger.InsertLoggerToSystem("项目操作", m_strLine, 0);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem("项目操作", m_strLine, 0);
                 }
                 else
                 {

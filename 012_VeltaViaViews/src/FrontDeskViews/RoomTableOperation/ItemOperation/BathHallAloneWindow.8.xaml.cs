@@ -49,14 +49,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                DialogShow.ShowMessageOK("请选择要赠送的项目", "提示");
+                MessageBoxHelper.ShowMessageOK("请选择要赠送的项目", "提示");
                 return;
             }
 
             string strOut = "";
             if (!ItemsComManager.IsGiveItemMessage(PrestoreItemSelect.BillPrestoreItem, ref strOut, false))
             {
-                DialogShow.ShowMessageOK(strOut, "提示");
+                MessageBoxHelper.ShowMessageOK(strOut, "提示");
                 return;
             }
             if (PrestoreItemSelect.BillPrestoreItem.i_status == (int)Item_SaleStatus.Som)
@@ -80,7 +80,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private void GiveItem()
         {
             //大于1条数据 弹出数量框
-            if (!DialogShow.ShowDialog("确定要进行增送操作吗?", "提示"))
+            if (!MessageBoxHelper.ShowDialog("确定要进行增送操作吗?", "提示"))
             {
                 return;
             }
@@ -107,7 +107,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             //已送是增送的数据 没有已送状态
             bool result = false;
-            if (!DialogShow.ShowDialog("确定要进行取消增送操作吗?", "提示"))
+            if (!MessageBoxHelper.ShowDialog("确定要进行取消增送操作吗?", "提示"))
             {
                 return;
             }
@@ -153,17 +153,17 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                DialogShow.ShowMessageOK("请选择要赠送的项目", "提示");
+                MessageBoxHelper.ShowMessageOK("请选择要赠送的项目", "提示");
                 return;
             }
 
             string strOut = "";
             if (!ItemsComManager.IsRefundPrestoreItemMessage(PrestoreItemSelect.BillPrestoreItem, ref strOut, false))
             {
-                DialogShow.ShowMessageOK(strOut, "提示");
+                MessageBoxHelper.ShowMessageOK(strOut, "提示");
                 return;
             }
-            if (!DialogShow.ShowDialog("确定要进行退单操作吗?", "提示"))
+            if (!MessageBoxHelper.ShowDialog("确定要进行退单操作吗?", "提示"))
             {
                 return;
             }
@@ -172,7 +172,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // database values instead of the stale copy on screen.
             if (!string.IsNullOrEmpty(PrestoreItemSelect.BillPrestoreItem.v_trade_no))
             {
-                if (!DialogShow.ShowDialog("该项目已支付，确定要继续退单吗?", "提示"))
+                if (!MessageBoxHelper.ShowDialog("该项目已支付，确定要继续退单吗?", "提示"))
                 {
                     return;
                 }
@@ -184,7 +184,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 PrestoreItemSelect.BillPrestoreItem = BillsManager.Instance.GetPrestoreItemModel(PrestoreItemSelect.BillPrestoreItem.pk);
                 if (PrestoreItemSelect.BillPrestoreItem == null)
                 {
-                    DialogShow.ShowMessageOK("没有找到需要退单的项目", "提示");
+                    MessageBoxHelper.ShowMessageOK("没有找到需要退单的项目", "提示");
                     return;
                 }
                 // The price shown on screen is switched to the member price of the reloaded row.
@@ -255,7 +255,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             List<bill_prestore_item> bill_List = qOBkocmrsd(0, false);
             if (bill_List == null || bill_List.Count == 0)
             {
-                DialogShow.ShowMessageOK("没有找到需要报钟下单的商品", "提示");
+                MessageBoxHelper.ShowMessageOK("没有找到需要报钟下单的商品", "提示");
                 return;
             }
             //员工接单通知
@@ -266,7 +266,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // The prompt is shown only when distribution succeeded; if it failed, placing the
                 // order goes ahead without asking.
-                result = DialogShow.ShowDialog("确定要进行增送下单操作吗?" + strShowMessage + "，如果存在下单出错，请在该界面进行报钟。", "提示");
+                result = MessageBoxHelper.ShowDialog("确定要进行增送下单操作吗?" + strShowMessage + "，如果存在下单出错，请在该界面进行报钟。", "提示");
                 if (!result)
                 {
                     // Declining the confirmation undoes the staff assignment made by
@@ -302,7 +302,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             batchUpdateBillItemInfo(bill_List);
             string strLogsContext = string.Format("{0}-{1}商品项大厅独自报钟下单，当前单号{2}。"
              , PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, N7Bkvagq4q());
-            SystemLogger.InsertLoggerToSystem(PubWorkLogStr.FrontOperation, strLogsContext, 0);
+            SystemLogger.InsertLoggerToSystem(Constants.FrontOperation, strLogsContext, 0);
 
             // The list is cleared after batchUpdateBillItemInfo has read it to sync the local
             // models, so the clear must not move above that call.
@@ -341,7 +341,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 string billsNo = eU7sbVxMgH == null ? qD8heCun7B.v_dd_no : eU7sbVxMgH.v_dd_no;
                 string roomShowNo = eU7sbVxMgH == null ? "号牌：" + qD8heCun7B.v_no : "房间号：" + eU7sbVxMgH.v_no + " 房间名：" + eU7sbVxMgH.v_name + " ";
                 string strLogsContextGuaZhang = "单号:" + billsNo + roomShowNo + " 报钟增送商品";
-                SystemLogger.InsertLoggerToSystem(PubWorkLogStr.ConsumptionInfo, strLogsContextGuaZhang, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.ConsumptionInfo, strLogsContextGuaZhang, 0);
                 o8hhXtm0rA = true;
             }
             catch
@@ -453,7 +453,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 string strLogsContext = string.Format("{0}-{1}项目{2}增送商品项，数量{3}，总额{4}，"
                            , PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_PrestoreItem.v_bills_no, m_PrestoreItem.v_item_name, m_PrestoreItem.f_amount, m_PrestoreItem.v_salesman_name, m_PrestoreItem.f_total_money);
 
-                SystemLogger.InsertLoggerToSystem(PubWorkLogStr.FrontItemsInfo, strLogsContext, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.FrontItemsInfo, strLogsContext, 0);
             }
             SKKk4Xcneb();
         }

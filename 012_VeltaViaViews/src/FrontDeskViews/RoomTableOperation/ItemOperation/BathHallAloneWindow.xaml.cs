@@ -22,6 +22,7 @@ using GarviTro;
 using VeltaVia.Modules;
 using VeltaVia.Modules.LogManager;
 using System.Management.Instrumentation;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 
 #endregion
@@ -350,7 +351,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 string roomName = this._roomInfo == null ? "手牌：" + _handInfo.v_no : "包厢：" + _roomInfo.v_no + "-" + _roomInfo.v_name + "  ";
                 string empInfoLog = _staffInfo == null ? "" : "营业员：" + _staffInfo.v_name + "-" + _staffInfo.v_no + "  ";
                 string userLog = "单据号：" + roomNo + roomName + "  " + empInfoLog;
-                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(LogType.SearchBathHallAloneLog, userLog, 0);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.SearchBathHallAloneLog, userLog, 0);
                 // _isBusy is reset only on the logging path; if logging throws, it keeps its
                 // earlier value.
                 _isBusy = false;

@@ -396,7 +396,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                             m_PrestoreItem.v_salesman_name,
                                             m_PrestoreItem.f_modify_price
                                             );
-                SystemLogger.InsertLoggerToSystem(LoggerNames.FrontDesk.FDPreprintOperation, desc);
+                SystemLogger.InsertLoggerToSystem(Constants.FrontDesk.FDPreprintOperation, desc);
 
             }
         }
@@ -424,14 +424,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             switch (PublicVariables.CurrentVersion.CurrentSoftVersion)
             {
-                case VersionManager.SoftVersionType.FootUppercaseMusic:
+                case GarviTro.VersionManager.SoftVersionType.FootUppercaseMusic:
                     break;
-                case VersionManager.SoftVersionType.FootSmallMusic:
+                case GarviTro.VersionManager.SoftVersionType.FootSmallMusic:
                     this.OpenRoomTableIcon = @".\Images\FrontDeskMainWindow\FootBarRoomTable.png";
                     break;
-                case VersionManager.SoftVersionType.MallFootBath:
+                case GarviTro.VersionManager.SoftVersionType.MallFootBath:
                     break;
-                case VersionManager.SoftVersionType.HairSalon:
+                case GarviTro.VersionManager.SoftVersionType.HairSalon:
                     break;
             }
         }

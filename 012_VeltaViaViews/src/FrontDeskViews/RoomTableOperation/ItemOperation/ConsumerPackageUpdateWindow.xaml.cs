@@ -425,7 +425,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             else
             {
-                StarRocketMessageBox.Show("不可增加重复的项目！", MessageType: MessageType.Warning);
+                MessageBoxHelper.Show("不可增加重复的项目！", MessageType: MessageType.Warning);
                 return;
             }
             #region 总金额统计
@@ -457,7 +457,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem.i_item_classify != 0)
             {
                 
-                StarRocketMessageBox.Show("请选择服务项目进行操作！", MessageType: MessageType.Warning);
+                MessageBoxHelper.Show("请选择服务项目进行操作！", MessageType: MessageType.Warning);
                 return;
             }
 
@@ -485,7 +485,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (string.IsNullOrEmpty(PrestoreItemSelect.ItemWaiterNo) ||
                 string.IsNullOrEmpty(PrestoreItemSelect.ItemWaiter))
             {
-                StarRocketMessageBox.Show("该项目暂无技师可指定！", MessageType: MessageType.Warning);
+                MessageBoxHelper.Show("该项目暂无技师可指定！", MessageType: MessageType.Warning);
                 return;
             }
             SelecttTechnicianWindow selecttTechnicianWindow = new SelecttTechnicianWindow();
@@ -555,7 +555,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem.i_item_classify != 0)
             {
                
-                StarRocketMessageBox.Show("请选择服务项目进行操作！", MessageType: MessageType.Warning);
+                MessageBoxHelper.Show("请选择服务项目进行操作！", MessageType: MessageType.Warning);
                 return;
             }
             #region 判断是否强制选择技师
@@ -643,7 +643,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (PrestoreItemList == null || PrestoreItemList.Count == 0)
             {
               
-                StarRocketMessageBox.Show("您未对当前商品进行操作！", MessageType: MessageType.Warning);
+                MessageBoxHelper.Show("您未对当前商品进行操作！", MessageType: MessageType.Warning);
                 return;
             }
 
@@ -659,7 +659,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 if (item == null)
                 {
                     
-                    StarRocketMessageBox.Show("默认项目列表缺少项目，不能进行下单操作！", MessageType: MessageType.Warning);
+                    MessageBoxHelper.Show("默认项目列表缺少项目，不能进行下单操作！", MessageType: MessageType.Warning);
                     return;
                 }
             }
@@ -689,7 +689,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 {
                     // The answer chooses whether saving goes on. Answering no returns here, so
                     // staff can be added before ordering.
-                    if (!StarRocketMessageBox.DiaLogResultShow("系统检测到收银项目列表中存在强制指定的项目，" +
+                    if (!MessageBoxHelper.DiaLogResultShow("系统检测到收银项目列表中存在强制指定的项目，" +
                         "您是否需要返回项目操作界面进行补充技师操作，是“【否】”较下单的选择"))
                     {
                         return;
@@ -1061,14 +1061,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 if ((item == null) || (item.i_checkout_modif_price_flag == 0))
                 {
                     
-                    StarRocketMessageBox.Show("您的权限暂无法对套包进行价格修改！", MessageType: MessageType.Warning);
+                    MessageBoxHelper.Show("您的权限暂无法对套包进行价格修改！", MessageType: MessageType.Warning);
                     return;
                 }
                 //验证是否为兑换券支持条件
                 if (!string.IsNullOrEmpty(m_PrestoreItem.v_trade_no))
                 {
                     
-                    StarRocketMessageBox.Show("当前套包为兑换券支付不支持价格更改功能！", MessageType: MessageType.Warning);
+                    MessageBoxHelper.Show("当前套包为兑换券支付不支持价格更改功能！", MessageType: MessageType.Warning);
                     return;
                 }
                 PriceChangePackageWindow m_Partner = new PriceChangePackageWindow();

@@ -281,7 +281,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             if (string.IsNullOrEmpty(m_PrestoreItem.v_waiter_status))
             {
-                if (!MessageBoxPrompt.ShowYseOrNoMessageBox("未设置此状态下的项目的状态信息，确定保存？", "提示"))
+                if (!MessageBoxHelper.ShowYseOrNoMessageBox("未设置此状态下的项目的状态信息，确定保存？", "提示"))
                 {
                     return;
                 }
@@ -292,12 +292,12 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // member balance check.
             if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, ref str))
             {
-                MessageBoxPrompt.ShowOkMessageBox(str, "提示");
+                MessageBoxHelper.ShowOkMessageBox(str, "提示");
                 return;
             }
             else
             {
-                MessageBoxPrompt.ShowOkMessageBox(str, "提示");
+                MessageBoxHelper.ShowOkMessageBox(str, "提示");
                 bool result = MemberManager.JudgeMemberMoney(m_CurrentMember, m_PrestoreItem);               //会员余额不足是否可以购买
 
                 if (!result)
@@ -526,7 +526,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 else
                 {
-                    MessageBoxPrompt.ShowOkMessageBox("没有找到该业务员或已经被锁定", "提示");
+                    MessageBoxHelper.ShowOkMessageBox("没有找到该业务员或已经被锁定", "提示");
                     Keyboard.Focus(ZenrarenEditStaffNo);
                 }
                 e.Handled = true;
@@ -552,7 +552,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // selected and is what the save uses.
             if (JsEmployee == null)
             {
-                MessageBoxPrompt.ShowOkMessageBox("没有找到该业务员或已经被锁定", "提示");
+                MessageBoxHelper.ShowOkMessageBox("没有找到该业务员或已经被锁定", "提示");
             }
         }
 

@@ -384,7 +384,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // after the loop, once unchecked and zero-quantity entries have been skipped.
             if(tempAllProductInfoList == null || tempAllProductInfoList.Count == 0)
             {
-                DialogBox.ShowNotificationDialog("无选中的项目！", "提示");
+                MessageBoxHelper.ShowNotificationDialog("无选中的项目！", "提示");
                 return;
             }
             if(m_ComeType == ComeType.XiaoFeiRuZhang)
@@ -598,7 +598,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // Stops before printing when no line qualified, and the window stays open.
                 if(prestoreItems.Count == 0)
                 {
-                    DialogBox.ShowNotificationDialog("无选中的项目！", "提示");
+                    MessageBoxHelper.ShowNotificationDialog("无选中的项目！", "提示");
                     return;
                 }
                 Dictionary<string, object> tempDict = new Dictionary<string, object>();
@@ -617,7 +617,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 tempRequestDict.Add("b_is_only", false);
                 tempRequestDict.Add("IsReprint", true);
                 ElmeVia.Modules.PrintManagerHelper.PrintManager.FrontUpClockPrint(QuaviNex.Common.JsonHelper.ToJson(tempRequestDict));
-                DialogBox.ShowNotificationDialog("保存成功", "提示");
+                MessageBoxHelper.ShowNotificationDialog("保存成功", "提示");
             }
             else
             {

@@ -285,7 +285,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // written.
             if (this.m_selectJISHI == null)
             {
-                InterceptDialog.ShowPsDialog("选择员工号有误", "系统提示");
+                MessageBoxHelper.ShowPsDialog("选择员工号有误", "系统提示");
                 return;
             }
 
@@ -360,18 +360,18 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // Asks for confirmation when the item has no waiter status; cancelling leaves the
                 // record unsaved.
-                if (!InterceptDialog.ConfirmPsDialog("该商品不是服务员下单,是否继续", "系统提示")) return;
+                if (!MessageBoxHelper.ConfirmPsDialog("该商品不是服务员下单,是否继续", "系统提示")) return;
             }
             //判断物品是多少手，是否满足消费数量
             string names = "";
             //获取手牌类型
             if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, ref names))
             {
-                InterceptDialog.ShowPsDialog(names, "系统提示");
+                MessageBoxHelper.ShowPsDialog(names, "系统提示");
             }
             else
             {
-                InterceptDialog.ShowPsDialog(names, "系统提示");
+                MessageBoxHelper.ShowPsDialog(names, "系统提示");
                 //多工种会员卡金额消费判断
                 if (!MemberManager.JudgeMemberMoney(this.m_CurrentMember, m_PrestoreItem))
                 {
@@ -481,7 +481,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 else
                 {
-                    InterceptDialog.ShowPsDialog("对应的员工号不存在", "系统提示");
+                    MessageBoxHelper.ShowPsDialog("对应的员工号不存在", "系统提示");
                     Keyboard.Focus(this.TzxEditStaffNo);
                 }
                 i.Handled = true;
@@ -499,7 +499,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             emp_staff_info empModel = m_salesmanList.FirstOrDefault(ss => ss.v_no == key || ss.v_name == key || ss.v_job_card == key);
             if (empModel == null)
             {
-                InterceptDialog.ShowPsDialog("对应的员工号不存在", "系统提示");
+                MessageBoxHelper.ShowPsDialog("对应的员工号不存在", "系统提示");
             }
         }
 

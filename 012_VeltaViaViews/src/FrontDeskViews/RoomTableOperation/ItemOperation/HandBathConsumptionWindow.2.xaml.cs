@@ -16,6 +16,7 @@ using VeltaVia.Modules.ServiceManager;
 using GarviTro.BLL.MemberManagement;
 using ElmeVia.Modules.CheckoutManager;
 using System.Windows.Markup;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 
 #pragma warning disable
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
@@ -156,7 +157,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         billPrestoreItems = BillsManager.Instance.GetPrestoreItemsDDModel(m_CurrentRoomModel.v_dd_no, false).ToList();
                     else
                         billPrestoreItems = BillsManager.Instance.GetPrestoreItemsDDModel(m_CurrentRoomModel.v_dd_no, false).Where(_m =>
-                                                        !_m.v_bill_dd_no.Equals(m_CurrentRoomModel.v_dd_no)).ToList();
+                                                        !_m.v_bills_no.Equals(m_CurrentRoomModel.v_dd_no)).ToList();
                     break;
                 case PatternType.ShowHandModel:
                     if (m_CurrentHnadModel != null)
@@ -165,7 +166,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             billPrestoreItems = BillsManager.Instance.GetPrestoreItemsDDModel(m_CurrentHnadModel.v_dd_no, false);
                         else
                             billPrestoreItems = BillsManager.Instance.GetPrestoreItemsDDModel(m_CurrentHnadModel.v_dd_no, false).Where(_m =>
-                                                        !_m.v_bill_dd_no.Equals(m_CurrentHnadModel.v_dd_no)).ToList();
+                                                        !_m.v_bills_no.Equals(m_CurrentHnadModel.v_dd_no)).ToList();
                     }
                     break;
                 default:
@@ -455,7 +456,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // 1，商品主类型  
                 base_goods_type zl = CommodityManger.AllItemTypes.Where(item => item.i_parent_pk <= 0
                        && item.i_gt_type == (int)CommodityTypeEnum.Goods).FirstOrDefault();
-                List<base_goods_type> goodsTypeModelsZiList = CommodityManger.AllItemTypes.OrderBy(_m => _m.i_sequence).ToList();
+                List<base_goods_type> goodsTypeModelsZiList = CommodityManger.AllItemTypes.OrderBy(_m => _m.i_sort_num).ToList();
                 if (zl != null)
                 {
                     TreeViewModel goodsTreeZl = new TreeViewModel(); //商品主类型  

@@ -45,7 +45,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // dialog whatever the edition.
                 switch (PublicVariables.CurrentVersion.CurrentSoftVersion)
                 {
-                    case VersionManager.SoftVersionType.JiaHaoEnterprise:
+                    case GarviTro.VersionManager.SoftVersionType.JiaHaoEnterprise:
                         {
                             if (i_new_or_old_order != null && i_new_or_old_order == "1")
                             {
@@ -73,8 +73,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             }
 						break;
                         }
-                    case VersionManager.SoftVersionType.DouLeAuto:
-                    case VersionManager.SoftVersionType.JiaZhaoAuto:
+                    case GarviTro.VersionManager.SoftVersionType.DouLeAuto:
+                    case GarviTro.VersionManager.SoftVersionType.JiaZhaoAuto:
                         {
                             // In the foot-technician help pattern, both auto editions skip the
                             // order-mode setting and always use the hall dialog.
@@ -219,7 +219,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 prestoreItemModel.v_waiter_status = "已点钟";
                 string log = string.Format("员工{0}（{1})为手牌 {2}服务 {3} 指定 {4}（{5}） 状态为：{6}房号{7}序号：{8}"
                 , PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, prestoreItemModel.v_bills_no, prestoreItemModel.v_item_name, m_CurrentEmpModel.v_name, m_CurrentEmpModel.v_no, "已点钟", prestoreItemModel.v_room_no, prestoreItemModel.v_sp_no);
-                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(SystemLoggerModuleManager.SystemModule.HandManager, log);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.SystemModule.HandManager, log);
             }
 
 

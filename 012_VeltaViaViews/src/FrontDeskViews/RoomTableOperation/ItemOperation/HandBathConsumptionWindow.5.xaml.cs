@@ -32,7 +32,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 return;
             }
             var transferItemOperationWindow = new TransferItemOperationWindow();
-            transferItemOperationWindow.Owner = StaticVariables.PublicVariables.CurrentWindow;
+            transferItemOperationWindow.Owner = Modules.StaticVariables.PublicVariables.CurrentWindow;
             transferItemOperationWindow.m_roomTableModel = this.m_CurrentRoomModel;
             transferItemOperationWindow.m_PrestoreItem = this.PrestoreItemSelect.BillPrestoreItem;
             transferItemOperationWindow.ShowDialog();
@@ -96,7 +96,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // opens no window but still runs the refresh below.
             if (PrestoreItemSelect.BillPrestoreItem.i_item_classify == 0)
             {
-                switch (StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion)
+                switch (Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion)
                 {
                     case GarviTro.VersionManager.SoftVersionType.BrabeRix:
                     case GarviTro.VersionManager.SoftVersionType.CommTechnician:
@@ -122,9 +122,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     case GarviTro.VersionManager.SoftVersionType.HallPoint:
                         // In foot-tech-help mode a technician must be attached. With no logged-in
                         // technician one is picked first, and cancelling stops the edit.
-                        if (StaticVariables.PublicVariables.CurrentReceptionPattern == StaticVariables.PublicVariables.RoomHandPattern.FootTechHelpPattern)
+                        if (Modules.StaticVariables.PublicVariables.CurrentReceptionPattern == Modules.StaticVariables.PublicVariables.RoomHandPattern.FootTechHelpPattern)
                         {
-                            if (StaticVariables.PublicVariables.CurrentLoginEmp == null)
+                            if (Modules.StaticVariables.PublicVariables.CurrentLoginEmp == null)
                             {
                                 HandSelectEmpWindow handSelectEmpWindow = new HandSelectEmpWindow();
                                 handSelectEmpWindow.m_crEmpInfo = this.m_CurrentEmpModel;
@@ -147,7 +147,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 hallAloneSeverUpdateWindow.m_PrestoreItem = this.PrestoreItemSelect.BillPrestoreItem;
                                 hallAloneSeverUpdateWindow.m_CurrentMember = m_CurrentMemberModel;
                                 hallAloneSeverUpdateWindow.editItemDataDalegate = EditItemData;
-                                hallAloneSeverUpdateWindow.m_selectJISHI = StaticVariables.PublicVariables.CurrentLoginEmp;
+                                hallAloneSeverUpdateWindow.m_selectJISHI = Modules.StaticVariables.PublicVariables.CurrentLoginEmp;
                                 hallAloneSeverUpdateWindow.ShowDialog();
                             }
                         }
@@ -277,7 +277,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // With no bound technician, in foot-tech-help mode with a current technician and a
                 // service item, the item is treated as an added clock.
-                if (StaticVariables.PublicVariables.CurrentReceptionPattern == StaticVariables.PublicVariables.RoomHandPattern.FootTechHelpPattern && m_CurrentEmpModel != null && PrestoreItemSelect.BillPrestoreItem.i_item_classify == 0)/**说明是添加钟*/
+                if (Modules.StaticVariables.PublicVariables.CurrentReceptionPattern == Modules.StaticVariables.PublicVariables.RoomHandPattern.FootTechHelpPattern && m_CurrentEmpModel != null && PrestoreItemSelect.BillPrestoreItem.i_item_classify == 0)/**说明是添加钟*/
                 {
                     var timeAdd=ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.GetDeviceSettingForKey(ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.i_enable_add_clock_accumulate_time);
                     // The added-clock time is only given back when the front office setting for
@@ -322,8 +322,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 if (PrestoreItemSelect != null && PrestoreItemSelect.BillPrestoreItem != null)
                 {
                     //前台删除了消费项目
-                    string descriptions = string.Format(StaticVariables.PublicVariables.OperationDescription.DeleteExpenseProject, StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_bills_no, PrestoreItemSelect.BillPrestoreItem.v_item_name, PrestoreItemSelect.BillPrestoreItem.v_item_no);
-                    LogManager.SystemLogger.InsertLoggerToSystem(StaticVariables.PublicVariables.OperationDescription.DeleteExpenseProjectTitle, descriptions, 0);
+                    string descriptions = string.Format(Modules.StaticVariables.PublicVariables.OperationDescription.DeleteExpenseProject, Modules.StaticVariables.PublicVariables.CurrentUser.v_name, Modules.StaticVariables.PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_bills_no, PrestoreItemSelect.BillPrestoreItem.v_item_name, PrestoreItemSelect.BillPrestoreItem.v_item_no);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Modules.StaticVariables.PublicVariables.OperationDescription.DeleteExpenseProjectTitle, descriptions, 0);
 
 
                     PrestoreItemList.Remove(PrestoreItemSelect);

@@ -37,32 +37,32 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // service item and not tied to a trade number.
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                VipMessageBox.ShowError(LanguagesManager.Instance.GetValueByKey("wuyunxinxi"));
+                MessageBoxHelper.ShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("wuyunxinxi"));
                 return;
             }
             if (PrestoreItemSelect.BillPrestoreItem.i_op_status == 1)
             {
-                VipMessageBox.ShowError(LanguagesManager.Instance.GetValueByKey("yituanIbuNeng"));
+                MessageBoxHelper.ShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("yituanIbuNeng"));
                 return;
             }
             if (PrestoreItemSelect.BillPrestoreItem.i_status == 1)
             {
-                VipMessageBox.ShowError(LanguagesManager.Instance.GetValueByKey("yijintuianbIbu"));
+                MessageBoxHelper.ShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("yijintuianbIbu"));
                 return;
             }
             if (PrestoreItemSelect.BillPrestoreItem.i_status == 2)
             {
-                VipMessageBox.ShowError(LanguagesManager.Instance.GetValueByKey("yizengsongIbuNe"));
+                MessageBoxHelper.ShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("yizengsongIbuNe"));
                 return;
             }
             if (PrestoreItemSelect.BillPrestoreItem.i_item_list_type == ItemsKind.SERVICE)
             {
-                VipMessageBox.ShowError(LanguagesManager.Instance.GetValueByKey("fuwuxiangmuIbuN"));
+                MessageBoxHelper.ShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("fuwuxiangmuIbuN"));
                 return;
             }
             if (!string.IsNullOrEmpty(PrestoreItemSelect.BillPrestoreItem.v_trade_no))
             {
-                VipMessageBox.ShowError(LanguagesManager.Instance.GetValueByKey("chongzhiordingd"));
+                MessageBoxHelper.ShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("chongzhiordingd"));
                 return;
             }
             // e true raises the amount by one, false lowers it; each change is logged as a special
@@ -70,8 +70,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (e)
             {
                 PrestoreItemSelect.BillPrestoreItem.f_amount = PrestoreItemSelect.BillPrestoreItem.f_amount + intAmount;
-                hintInfo  = String.Format(LanguagesManager.Instance.GetValueByKey("xitongxinxi9"), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
-                SystemLogger.InsertLoggerToSystem(LoggerRecordType.TypeSpecialOperation, hintInfo, 0);
+                hintInfo  = String.Format(Modules.ResourceManager.LanauageManager.GetStringByKey("xitongxinxi9"), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
+                SystemLogger.InsertLoggerToSystem(Constants.TypeSpecialOperation, hintInfo, 0);
             }
             else
             {
@@ -80,8 +80,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 if (PrestoreItemSelect.BillPrestoreItem.f_amount > intAmount)
                 {
                     PrestoreItemSelect.BillPrestoreItem.f_amount = PrestoreItemSelect.BillPrestoreItem.f_amount - intAmount;
-                    hintInfo  = String.Format(LanguagesManager.Instance.GetValueByKey("xitongxinxi10"), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
-                    SystemLogger.InsertLoggerToSystem(LoggerRecordType.TypeSpecialOperation, hintInfo, 0);
+                    hintInfo  = String.Format(Modules.ResourceManager.LanauageManager.GetStringByKey("xitongxinxi10"), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
+                    SystemLogger.InsertLoggerToSystem(Constants.TypeSpecialOperation, hintInfo, 0);
                 }
             }
             // The total is recomputed from the line's modified price, not from the stored price;
@@ -138,7 +138,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // The package's sub-lines on the same bill are stepped by one together with
                     // the package, and each is saved on its own; a failure on a sub-line is not
                     // checked.
-                    var package_item_list = PrestoreItemList.Where(i => i.BillPrestoreItem.v_package_no == addModel.v_item_no && i.BillPrestoreItem.v_bill_no == addModel.v_bill_no).ToList();
+                    var package_item_list = PrestoreItemList.Where(i => i.BillPrestoreItem.v_package_no == addModel.v_item_no && i.BillPrestoreItem.v_bills_no == addModel.v_bills_no).ToList();
                     if (package_item_list != null && package_item_list.Count > 0)
                     {
                         foreach (var item in package_item_list)
@@ -175,13 +175,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                VipMessageBox.ShowError(LanguagesManager.Instance.GetValueByKey("wuyunxinxi"));
+                MessageBoxHelper.ShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("wuyunxinxi"));
                 return;
             }
             string strMsg = "";
             if (!ElmeVia.Modules.ItemsManager.ItemsComManager.IsGiveItemMessage(PrestoreItemSelect.BillPrestoreItem, out strMsg))
             {
-                VipMessageBox.ShowError(strMsg);
+                MessageBoxHelper.ShowError(strMsg);
                 return;
             }
             // Status 2 means given free, so a second click cancels the gift; status 0 gives it
@@ -210,7 +210,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             int intCount = 1;
             //您确定要赠送这个产品吗？
-            if (!VipMessageBox.ShowConfirmMessageBox(LanguagesManager.Instance.GetValueByKey("ninquedingyaoz")))
+            if (!MessageBoxHelper.ShowConfirmMessageBox(Modules.ResourceManager.LanauageManager.GetStringByKey("ninquedingyaoz")))
             {
                 return;
             }
@@ -241,7 +241,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         void ItemReCall()
         {
             //您确定要取消这个项目信息吗(赠送取消)？
-            if (!VipMessageBox.ShowConfirmMessageBox(LanguagesManager.Instance.GetValueByKey("ninquedingyaoq1")))
+            if (!MessageBoxHelper.ShowConfirmMessageBox(Modules.ResourceManager.LanauageManager.GetStringByKey("ninquedingyaoq1")))
             {
                 return;
             }
@@ -257,7 +257,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 if (PrestoreItemSelect.BillPrestoreItem.i_item_list_type == ItemsKind.PACKAGE)
                 {
-                    var package_item_list = PrestoreItemList.Where(i => i.BillPrestoreItem.v_package_no == PrestoreItemSelect.BillPrestoreItem.v_item_no && i.BillPrestoreItem.v_bill_no == PrestoreItemSelect.BillPrestoreItem.v_bill_no).ToList();
+                    var package_item_list = PrestoreItemList.Where(i => i.BillPrestoreItem.v_package_no == PrestoreItemSelect.BillPrestoreItem.v_item_no && i.BillPrestoreItem.v_bills_no == PrestoreItemSelect.BillPrestoreItem.v_bills_no).ToList();
                     if (package_item_list != null && package_item_list.Count > 0)
                     {
                         foreach (var item in package_item_list)
@@ -289,24 +289,24 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             int intCount = 1;
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                VipMessageBox.ShowError(LanguagesManager.Instance.GetValueByKey("wuyunxinxi"));
+                MessageBoxHelper.ShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("wuyunxinxi"));
                 return;
             }
             string strMsg = "";
             if (!ElmeVia.Modules.ItemsManager.ItemsComManager.IsRefundPrestoreItemMessage(PrestoreItemSelect.BillPrestoreItem, out strMsg))
             {
-                VipMessageBox.ShowError(strMsg);
+                MessageBoxHelper.ShowError(strMsg);
                 return;
             }
             //您确定要扣除这个项目的数量吗？
-            if (!VipMessageBox.ShowConfirmMessageBox(LanguagesManager.Instance.GetValueByKey("ninquedingyaok")))
+            if (!MessageBoxHelper.ShowConfirmMessageBox(Modules.ResourceManager.LanauageManager.GetStringByKey("ninquedingyaok")))
             {
                 return;
             }
             //分销
             if (!string.IsNullOrEmpty(PrestoreItemSelect.BillPrestoreItem.v_trade_no))
             {
-                if (!VipMessageBox.ShowConfirmMessageBox(LanguagesManager.Instance.GetValueByKey("qingshurumima")))
+                if (!MessageBoxHelper.ShowConfirmMessageBox(Modules.ResourceManager.LanauageManager.GetStringByKey("qingshurumima")))
                 {
                     return;
                 }
@@ -320,7 +320,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 PrestoreItemSelect.BillPrestoreItem = BillsManager.Instance.GetPrestoreItemModel(PrestoreItemSelect.BillPrestoreItem.pk);
                 if (PrestoreItemSelect.BillPrestoreItem == null)
                 {
-                    VipMessageBox.ShowError(LanguagesManager.Instance.GetValueByKey("dingdanxinxiIb"));
+                    MessageBoxHelper.ShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("dingdanxinxiIb"));
                     return;
                 }
                 // The modified price and total in the grid are taken from the reloaded line, so

@@ -39,7 +39,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             List<bill_prestore_item> newItemList = VdaDZvT771(0, false);
             if (newItemList == null || newItemList.Count == 0)
             {
-                MessageDialog.ShowPromptMessage("没有需要新下的商品！");
+                MessageBoxHelper.ShowPromptMessage("没有需要新下的商品！");
             }
             else
             {
@@ -52,7 +52,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                bool result = VeltaVia.Modules.ClockRowRulesManager.ClockRowRulesManagment.placeOrderItemDistribution(newItemList, out serverWordList, out tipmsg);
                 if (result)
                 {
-                    result = MessageDialog.ShowMessageBoxDialog("消费商品：" + tipmsg + "，是否继续结账下单？");
+                    result = MessageBoxHelper.ShowMessageBoxDialog("消费商品：" + tipmsg + "，是否继续结账下单？");
                     // When the staff member declines, the performance times that
                     // placeOrderItemDistribution moved are put back, and nothing is printed, saved
                     // or logged.
@@ -289,7 +289,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             bill_order_data bodModel = uEGDycRYO2();
             if (bodModel == null)
             {
-                MessageDialog.ShowPromptMessage("未找到当前最新账单！");
+                MessageBoxHelper.ShowPromptMessage("未找到当前最新账单！");
                 return;
             }
             // Totals are rebuilt from every qualifying item on the bill, not only the new ones.
@@ -420,7 +420,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // checkout was not started from this window. Choosing "no" keeps the window open.
                 if (!lG9nYLpgOV)
                 {
-                    if (!MessageDialog.ShowMessageBoxDialog("新下商品已经计算提成，请先完成结账！"))
+                    if (!MessageBoxHelper.ShowMessageBoxDialog("新下商品已经计算提成，请先完成结账！"))
                     {
                         e.Cancel = true;
                         return;

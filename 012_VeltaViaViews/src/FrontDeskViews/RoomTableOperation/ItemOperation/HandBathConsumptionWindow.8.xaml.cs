@@ -65,7 +65,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             else if (prestoreItemModel.i_item_classify == 0)
             {
                 //商品是否允许点菜
-                if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.BCenter || PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.ERPBBK)
+                if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.BCenter || PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.ERPBBK)
                 {
                     // Repeats the outer check; classify 0 is already known here.
                     if (prestoreItemModel.i_item_classify == 0)
@@ -175,7 +175,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // the bell.
                 if (showType == "1")
                 {
-                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.BCenter)
+                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.BCenter)
                     {
                         string parameterValue = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_consumption_item_set);
                         if (parameterValue != null && parameterValue == "1")

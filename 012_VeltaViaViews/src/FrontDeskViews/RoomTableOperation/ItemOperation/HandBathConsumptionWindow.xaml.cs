@@ -11,6 +11,7 @@ using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.Common;
 using GarviTro;
 using VeltaVia.Modules.ServiceManager;
+using QuaviNex.ZenrarenMemLocalServiceProxy;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -45,11 +46,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
         private List<ElmeVia.Modules.CheckoutManager.AllProductInfoModel> _searchProductInfoModelList = new List<ElmeVia.Modules.CheckoutManager.AllProductInfoModel>();
 
-        private ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> _sellProductInfoList = new ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel>();
+        private ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> _sellProductInfoList = new ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>();
 		/// <summary>
         /// 所有選中的商品的数据集合
         /// </summary>
-        public ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> SellProductInfoList
+        public ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> SellProductInfoList
         {
             get
             {

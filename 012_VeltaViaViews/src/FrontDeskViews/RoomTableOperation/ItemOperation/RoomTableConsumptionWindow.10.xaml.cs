@@ -185,7 +185,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 // A failure while building or writing the log entry is swallowed
                                 // so that closing always completes.
                                 string info = $"机构号为{orgdareNo}的{roomNo}的营业数据消费退出，共享网络，重新提交账单！";
-                                SystemLogger.InsertLoggerToSystem( ParameterCode.Title_CrashLog, info, 0 );
+                                SystemLogger.InsertLoggerToSystem( Constants.Title_CrashLog, info, 0 );
                             }
                             catch
                             {
@@ -346,7 +346,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 						var roomNo = m_CurrentRoomModel != null ? $"房间号为{m_CurrentRoomModel.v_no}，房间名称为{m_CurrentRoomModel.v_name}" : $"房台号为{m_OrderRoomRelationInfo.v_no}";
 
 						string info = $"机构号为{orgdareNo}的{roomNo}";
-						SystemLogger.InsertLoggerToSystem( ParameterCode.Title_CrashLog, info, 0 );
+						SystemLogger.InsertLoggerToSystem( Constants.Title_CrashLog, info, 0 );
 					}
 					catch
 					{

@@ -15,6 +15,7 @@ using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia;
 using VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

@@ -169,7 +169,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 var code = SiteBillManager.NoticeServerBillStatus(tPSdlmT4Kc.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.sync);
                 if (code == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.checkout)
                 {
-                    MessageBoxX.ShowMessageBoxInfo("此牌已经结算不可继续开单！", "提示");
+                    MessageBoxHelper.ShowMessageBoxInfo("此牌已经结算不可继续开单！", "提示");
                     this.Close();
                 }
                 initProductInfoData(tPSdlmT4Kc.v_dd_no);
@@ -197,7 +197,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             var lockCode = SmartCabinetLockManagment.GetCabinetLockUniqueCode();
             if (string.IsNullOrEmpty(lockCode))
             {
-                MessageBoxX.ShowMessageBoxInfo("没有找到智能柜的唯一号!", "提示");
+                MessageBoxHelper.ShowMessageBoxInfo("没有找到智能柜的唯一号!", "提示");
                 return;
             }
             var handInfo = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetLockHandModel(lockCode);
@@ -207,7 +207,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             else
             {
-                MessageBoxX.ShowMessageBoxInfo("智能柜里未找到可用手牌", "提示");
+                MessageBoxHelper.ShowMessageBoxInfo("智能柜里未找到可用手牌", "提示");
             }
         }
         private void TextBoxHandNo_KeyDown(object sender, KeyEventArgs e)
@@ -321,7 +321,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // and the remark, so no stale key stays on screen.
             if (b == false)
             {
-                MessageBoxX.ShowMessageBoxInfo(log,"提示");
+                MessageBoxHelper.ShowMessageBoxInfo(log,"提示");
                 tPSdlmT4Kc = null;
                 lbHandNo.Content = "";
                 this.lbGroupHandNo.Content = zuHaoStr;
@@ -342,7 +342,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 var code = SiteBillManager.NoticeServerBillStatus(tPSdlmT4Kc.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.sync);
                 if (code == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.checkout)
                 {
-                    MessageBoxX.ShowMessageBoxInfo("此牌已经结算不可继续开单！", "提示");
+                    MessageBoxHelper.ShowMessageBoxInfo("此牌已经结算不可继续开单！", "提示");
                     this.Close();
                 }
                 else

@@ -13,13 +13,14 @@ using ElmeVia.Modules.ParameterSetting;
 using VeltaVia.Modules.ClockRowRulesManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.FrontDeskViews.DoubleScreen;
-using QuaviNex.Core.DataServerHelper;
+using static QuaviNex.Core.DataServerHelper;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.VersionManager;
+using QuaviNex.Log;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -156,7 +157,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
                         if (tPSdlmT4Kc == null)
                         {
-                            TzxMessageBox.Time_Show(default_string._hd_500032, default_string.DingDanDiang);
+                            MessageBoxHelper.Time_Show(default_string._hd_500032, default_string.DingDanDiang);
                             return;
                         }
                         prestoreItemModel.v_bills_no = tPSdlmT4Kc.v_dd_no;
@@ -396,7 +397,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 || (goodsOrServerModel.f_current_unused_count.GetValueOrDefault() <= 0
                                 && goodsOrServerModel.i_item_classify.GetValueOrDefault() == 1))
                                 {
-                                    TzxMessageBox.Show(default_string._hd_600370, default_string.TiShi, MessageBoxButton.OK, MessageBoxImage.Warning);
+                                    MessageBoxHelper.Show(default_string._hd_600370, default_string.TiShi, MessageBoxButton.OK, MessageBoxImage.Warning);
                                     return; //没有库存
                                 }
                             }
@@ -407,14 +408,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             {
                                 //商品的库存为0 不让下单
 
-                                TzxMessageBox.Show(default_string.MSG_31, default_string.TiShi);
+                                MessageBoxHelper.Show(default_string.MSG_31, default_string.TiShi);
                                 return;
                             }
                             //如果配置上了商品最低库存；  需要弹出警告框
                             if(goodsOrServerModel.f_store_num.GetValueOrDefault() <= (decimal)MinInventory &&
                                 goodsOrServerModel.i_item_classify.GetValueOrDefault() == 0)
                             {
-                                bool Isttest = TzxMessageBox.Show(default_string.MSG_12, default_string.TiShi);
+                                bool Isttest = MessageBoxHelper.Show(default_string.MSG_12, default_string.TiShi);
                                 if (!Isttest)
                                 {
                                     // Declining the prompt leaves InventoryFlag false, so the

@@ -109,10 +109,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             var isHandConsum = HandInfoManager.Instance.judgeHnadConsumption(prestoreItemModel, ref message);
             if (!isHandConsum)
             {
-                PXMessageBox.Show(message, PXMessageBox.PXMessageType.Warning);
+                MessageBoxHelper.Show(message, MessageBoxHelper.PXMessageType.Warning);
                 return;
             }
-            PXMessageBox.Show(message, PXMessageBox.PXMessageType.Warning);
+            MessageBoxHelper.Show(message, MessageBoxHelper.PXMessageType.Warning);
             //判断会员余额
             if (!MemberManager.JudgeMemberMoney(TCkdxUYOl1, prestoreItemModel))
             {
@@ -397,14 +397,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 case "btn_cancelEmp":
                     if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
                     {
-                        PXMessageBox.Show("目前没有项目可操作", PXMessageBox.PXMessageType.Warning);
+                        MessageBoxHelper.Show("目前没有项目可操作", MessageBoxHelper.PXMessageType.Warning);
                         return;
                     }
 
                     string message = "";
                     if (!ItemsComManager.IsItemChangeEmployee(PrestoreItemSelect.BillPrestoreItem, ref message, false))
                     {
-                        PXMessageBox.Show(message, PXMessageBox.PXMessageType.Warning);
+                        MessageBoxHelper.Show(message, MessageBoxHelper.PXMessageType.Warning);
                         return;
                     }
                     // When the bound item is handled directly, only the list is refreshed.
@@ -419,7 +419,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     else
                     {
                         var i_waitfor_clock = GarviTro.Common.DataExtensions.ConvertStringToInt(AttendanceShiftManager.Instance.GetJccsValueByKey(WorkParamenterSetting.i_waitfor_clock));
-                        if (i_waitfor_clock == 1 && PXMessageBox.ShowDialogResult("待钟状态下项目解绑后钟状态将会被取消是否解绑当前员工？", PXMessageBox.PXMessageType.Ask))
+                        if (i_waitfor_clock == 1 && MessageBoxHelper.ShowDialogResult("待钟状态下项目解绑后钟状态将会被取消是否解绑当前员工？", MessageBoxHelper.PXMessageType.Ask))
                         {
                             var emplist = ItemsComManager.tuiPrestoreEmployee(PrestoreItemSelect.BillPrestoreItem);
                             List<emp_staff_info> techlist = new List<emp_staff_info>();
@@ -448,14 +448,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                PXMessageBox.Show("目前没有项目可操作", PXMessageBox.PXMessageType.Warning);
+                MessageBoxHelper.Show("目前没有项目可操作", MessageBoxHelper.PXMessageType.Warning);
                 return;
             }
 
             string message = "";
             if (!ItemsComManager.IsReplaceServer(PrestoreItemSelect.BillPrestoreItem, ref message))
             {
-                PXMessageBox.Show(message, PXMessageBox.PXMessageType.Warning);
+                MessageBoxHelper.Show(message, MessageBoxHelper.PXMessageType.Warning);
                 return;
             }
 

@@ -39,14 +39,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
                 // 请选择一个项目！
-                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICKUP", "Please choose an item!"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                MessageBoxHelper.MessageBoxShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("PICKUP", "Please choose an item!"), Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;
             }
             var msg = "";
             // IsChangeRoomItem fills msg with the reason when the row may not be moved.
             if (!ItemsComManager.IsChangeRoomItem(PrestoreItemSelect.BillPrestoreItem, ref msg))
             {
-                MessageBoxHelper.MessageBoxShowError(msg, LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                MessageBoxHelper.MessageBoxShowError(msg, Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;
             }
             TransferItemOperationWindow win = new TransferItemOperationWindow();
@@ -76,13 +76,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
                 // 请选择一个项目！
-                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICKUP", "Please choose an item!"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                MessageBoxHelper.MessageBoxShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("PICKUP", "Please choose an item!"), Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;
             }
             var msg = "";
             if (!ItemsComManager.IsModifyItemRow(PrestoreItemSelect.BillPrestoreItem, ref msg))
             {
-                MessageBoxHelper.MessageBoxShowError(msg, LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                MessageBoxHelper.MessageBoxShowError(msg, Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;
             }
           
@@ -147,7 +147,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 if (model == null || model.i_checkout_modif_price_flag == 0)
                 {
                     //对不起, 该营销套餐不允许修改。
-                    MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("MKTDIS04002", "对不起, 该营销套餐不允许修改。"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                    MessageBoxHelper.MessageBoxShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("MKTDIS04002", "对不起, 该营销套餐不允许修改。"), Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                     return;
                 }
                 // The same grouping as in delete: package rows sold together share operation time
@@ -180,24 +180,24 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
                 // 请选择一个项目！
-                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICKUP", "Please choose an item!"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                MessageBoxHelper.MessageBoxShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("PICKUP", "Please choose an item!"), Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;
             }
             // A row already in delete status cannot be deleted again.
             if (PrestoreItemSelect.BillPrestoreItem.i_op_status == (int)PrestoreItemOpStatus.Delete)
             {
                 // 该项目为删项状态！
-                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICUPISYX", "该项目为删项状态！"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                MessageBoxHelper.MessageBoxShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("PICUPISYX", "该项目为删项状态！"), Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;
             }
             // Self-controlled rows cannot be deleted or changed in quantity.
             if (PrestoreItemSelect.BillPrestoreItem.i_item_list_type == ((int)PrestoreItemTable.Cpntrol_Sum).ToString())
             {
                 // 该项目为自控品项目不允许删除！
-                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICUPISZK", "该项目为自控品项目不允许删除！"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                MessageBoxHelper.MessageBoxShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("PICUPISZK", "该项目为自控品项目不允许删除！"), Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;
             }
-            if (MessageBoxHelper.MessageBoxShowYesNo(LanguageOpertionModule.CurrentlyLanguageContent("IDC_MESSAGE2", "确认删除"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems")) == false)
+            if (MessageBoxHelper.MessageBoxShowYesNo(Modules.ResourceManager.LanauageManager.GetStringByKey("IDC_MESSAGE2", "确认删除"), Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems")) == false)
             {
                 return;
             }
@@ -216,7 +216,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                          EmpMcbManager.resetEmpInfos(emp, RCSynEmpTask.ServingComplete);
 
-                         ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.EmpSystemLoggerMessage(emp, null, LanguageOpertionModule.CurrentlyLanguageContent("TextDel", "Delete"));
+                         ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.EmpSystemLoggerMessage(emp, null, Modules.ResourceManager.LanauageManager.GetStringByKey("TextDel", "Delete"));
 
                      }
                  }
@@ -243,7 +243,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                        if (prestore != null)
                                        {
                                            prestore.BillPrestoreItem.i_service_duration = m_CurrentEmpModel.i_service_time;
-                                           prestore.ServicesDuration = m_CurrentEmpModel.i_service_time.Value + LanguageOpertionModule.CurrentlyLanguageContent("Minsee", "分");
+                                           prestore.ServicesDuration = m_CurrentEmpModel.i_service_time.Value + Modules.ResourceManager.LanauageManager.GetStringByKey("Minsee", "分");
                                        }
                                    }
                               }
@@ -280,8 +280,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                   if (PrestoreItemSelect != null && PrestoreItemSelect.BillPrestoreItem != null)
                   {
                       //刪除明细项目成功：操作员：{0},工号：{1}。账单号：{2}.项目名称:{3} .项目编号：{4}.
-                      var okInfo = string.Format(LanguageOpertionModule.CurrentlyLanguageContent("OperatorDelInfo", "刪除项目成功：操作员：{0},工号：{1}。账单号：{2}.项目名称:{3} .项目编号：{4}."), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_bills_no, PrestoreItemSelect.BillPrestoreItem.v_item_name, PrestoreItemSelect.BillPrestoreItem.v_item_no);
-                      SystemLogger.InsertLoggerToSystem(LanguageOpertionModule.CurrentlyLanguageContent("DelItem", "删除项目"), okInfo, 0);
+                      var okInfo = string.Format(Modules.ResourceManager.LanauageManager.GetStringByKey("OperatorDelInfo", "刪除项目成功：操作员：{0},工号：{1}。账单号：{2}.项目名称:{3} .项目编号：{4}."), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_bills_no, PrestoreItemSelect.BillPrestoreItem.v_item_name, PrestoreItemSelect.BillPrestoreItem.v_item_no);
+                      SystemLogger.InsertLoggerToSystem(Modules.ResourceManager.LanauageManager.GetStringByKey("DelItem", "删除项目"), okInfo, 0);
                       PrestoreItemList.Remove(PrestoreItemSelect);
                   }
 
@@ -302,13 +302,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
                 // 请选择一个项目！
-                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICKUP", "Please choose an item!"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                MessageBoxHelper.MessageBoxShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("PICKUP", "Please choose an item!"), Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;
             }
             if (PrestoreItemSelect.BillPrestoreItem.i_op_status == (int)PrestoreItemOpStatus.Delete)
             {
                 // 该项目为删项状态不允许修改数量！
-                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICNOTNUMBER", "该项目为删项状态不允许修改数量！"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                MessageBoxHelper.MessageBoxShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("PICNOTNUMBER", "该项目为删项状态不允许修改数量！"), Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;
             }
             // Rows still in these service states are blocked, so only generated consumption can
@@ -316,26 +316,26 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (PrestoreItemSelect.BillPrestoreItem.i_status == (int)ProductStatus.SerItemAndUnUsered)
             {
                 // 该项目为开单未生成消费状态不允许修改数量！
-                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICCREATED", "该项目为开单未生成消费状态不允许修改数量！"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                MessageBoxHelper.MessageBoxShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("PICCREATED", "该项目为开单未生成消费状态不允许修改数量！"), Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;
             }
             if (PrestoreItemSelect.BillPrestoreItem.i_status == (int)ProductStatus.SerItemAndForTheService)
             {
                 // 该项目为开单技师上钟状态不允许修改数量！
-                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICCREATEDST", "该项目为开单技师上钟状态不允许修改数量！"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                MessageBoxHelper.MessageBoxShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("PICCREATEDST", "该项目为开单技师上钟状态不允许修改数量！"), Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;
             }
             if (PrestoreItemSelect.BillPrestoreItem.i_item_list_type == ((int)PrestoreItemTable.Cpntrol_Sum).ToString())
             {
                 // 该项目为自控品项目不允许删除！
-                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("PICUPISZK", "该项目为自控品项目不允许删除！"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                MessageBoxHelper.MessageBoxShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("PICUPISZK", "该项目为自控品项目不允许删除！"), Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;
             }
             // A row carrying a trade number cannot have its quantity changed.
             if (!String.IsNullOrEmpty(PrestoreItemSelect.BillPrestoreItem.v_trade_no))
             {
                 // 当前项目使用过充值卡购买，不能删改
-                MessageBoxHelper.MessageBoxShowError(LanguageOpertionModule.CurrentlyLanguageContent("SYSTEM00122", "当前项目使用过充值卡购买，不能删改！"), LanguageOpertionModule.CurrentlyLanguageContent("TRANSFERITEMS", "Transferitems"));
+                MessageBoxHelper.MessageBoxShowError(Modules.ResourceManager.LanauageManager.GetStringByKey("SYSTEM00122", "当前项目使用过充值卡购买，不能删改！"), Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;
             }
          
@@ -363,8 +363,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 #endregion
                 PrestoreItemSelect.BillPrestoreItem.f_amount = PrestoreItemSelect.BillPrestoreItem.f_amount + Num;
                 //用户：{0}，工号：{1}。在消费界面增加数量 .项目名称:{2}.
-                var okInfo = string.Format(LanguageOpertionModule.CurrentlyLanguageContent("OperatorAdd", "用户：{0}，工号：{1}。在消费界面增加数量 .项目名称:{2}."), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
-                SystemLogger.InsertLoggerToSystem(LanguageOpertionModule.CurrentlyLanguageContent("DelItem", "删除项目"), okInfo, 0);
+                var okInfo = string.Format(Modules.ResourceManager.LanauageManager.GetStringByKey("OperatorAdd", "用户：{0}，工号：{1}。在消费界面增加数量 .项目名称:{2}."), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
+                SystemLogger.InsertLoggerToSystem(Modules.ResourceManager.LanauageManager.GetStringByKey("DelItem", "删除项目"), okInfo, 0);
             }
             else
             {
@@ -375,8 +375,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 {
                     PrestoreItemSelect.BillPrestoreItem.f_amount = PrestoreItemSelect.BillPrestoreItem.f_amount - Num;
                     //用户：{0}，工号：{1}。在消费界面减少数量 .项目名称:{2}.
-                    var okInfo = string.Format(LanguageOpertionModule.CurrentlyLanguageContent("OperatorReduce", "用户：{0}，工号：{1}。在消费界面减少数量 .项目名称:{2}."), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
-                    SystemLogger.InsertLoggerToSystem(LanguageOpertionModule.CurrentlyLanguageContent("DelItem", "删除项目"), okInfo, 0);
+                    var okInfo = string.Format(Modules.ResourceManager.LanauageManager.GetStringByKey("OperatorReduce", "用户：{0}，工号：{1}。在消费界面减少数量 .项目名称:{2}."), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
+                    SystemLogger.InsertLoggerToSystem(Modules.ResourceManager.LanauageManager.GetStringByKey("DelItem", "删除项目"), okInfo, 0);
                 }
             }
             // The total is always rebuilt from the amount and the modified unit price, e.g. 3 × 88

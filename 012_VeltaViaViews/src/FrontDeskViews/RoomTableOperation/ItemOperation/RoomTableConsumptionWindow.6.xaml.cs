@@ -373,7 +373,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // list, not only that bill's items.
                 if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && o1OdTBUVYa == PatternType.inputDecide)
                 {
-                    List<AbOqF1OdQHRuEdfDM8D.yIe4fFOvZtEM4XyyhEh<string, List<bill_prestore_item>>> billGroups = orderList.GroupBy(bill => bill.v_bill_no).Select(group => new AbOqF1OdQHRuEdfDM8D.yIe4fFOvZtEM4XyyhEh<string, List<bill_prestore_item>>(group.Key, group.ToList())).ToList();
+                    List<AbOqF1OdQHRuEdfDM8D.yIe4fFOvZtEM4XyyhEh<string, List<bill_prestore_item>>> billGroups = orderList.GroupBy(bill => bill.v_bills_no).Select(group => new AbOqF1OdQHRuEdfDM8D.yIe4fFOvZtEM4XyyhEh<string, List<bill_prestore_item>>(group.Key, group.ToList())).ToList();
                     if (billGroups != null && billGroups.Count() > 0)
                     {
                         foreach (var anoGroups in billGroups)

@@ -67,7 +67,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
 
             // On TableBoard and MealandTableBoard the flag is always 1, whatever the setting says.
-            if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.TableBoard||PublicVariables.CurrentVersion.CurrentSoftVersion==VersionManager.SoftVersionType.MealandTableBoard)
+            if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.TableBoard||PublicVariables.CurrentVersion.CurrentSoftVersion==GarviTro.VersionManager.SoftVersionType.MealandTableBoard)
             {  //V3.5映月版本都走铃铛播报
                 isOpen = 1;
             }
@@ -163,7 +163,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                 // One system log entry is written per confirmed item, after its staff handling.
                 string empLogMessage = String.Format(LogMessageModel.MSG96, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, beModel.v_bills_no, beModel.v_item_name, beModel.f_amount, beModel.v_salesman_name, beModel.f_total_money);
-               SystemLogger.InsertLoggerToSystem(LogMessageModel.MSG39, empLogMessage, 0);
+               SystemLogger.InsertLoggerToSystem(Constants.MSG39, empLogMessage, 0);
             }
 
             //判断当前前台销售的模式是房务合一模式还是联系模式  UpDataCuurentItems  PQUpDataCuurentItems 
@@ -194,7 +194,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // through to true.
             if (!string.IsNullOrEmpty(isLdpcPrams) && isLdpcPrams == "1")
             {
-                if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.MealBoard)
+                if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.MealBoard)
                 {
                     string isOpenRoomBell = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_consumption_item_set);
                     if (isOpenRoomBell != null && isOpenRoomBell == "1")

@@ -32,6 +32,8 @@ using ElmeVia.Modules.PrintManagerHelper;
 using QuaviNex.Common;
 using ElmeVia.Modules.BellDeviceMsgManager;
 using GarviTro.BLL.BaseDataManagement;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

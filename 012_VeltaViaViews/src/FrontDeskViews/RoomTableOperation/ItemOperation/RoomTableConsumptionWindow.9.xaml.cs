@@ -352,7 +352,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 if (prestoreItemModel.i_item_classify == 0)
                 {
-                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.KTV || PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.Taobao)
+                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.KTV || PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.Taobao)
                     {
                         if (prestoreItemModel.i_item_classify == 0)
                         {

@@ -12,6 +12,7 @@ using GarviTro;
 using GarviTro.BLL.GoodsManagement;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
+using FenteTia.Controls.Loadings;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

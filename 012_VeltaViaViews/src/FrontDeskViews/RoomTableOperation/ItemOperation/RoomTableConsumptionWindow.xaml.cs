@@ -18,6 +18,8 @@ using VeltaVia.Modules.LogManager;
 using VeltaVia.Views.FrontDeskViews;
 using System.Windows.Threading;
 using FenteTia.Controls.TextBoxs;
+using FenteTia.Controls.Loadings;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

@@ -20,6 +20,7 @@ using VeltaVia.Modules.LogManager;
 using QuaviNex.ZenrarenMemLocalServiceProxy;
 using ElmeVia.Modules.CheckoutManager;
 using FenteTia.Controls.Buttons;
+using FenteTia.Controls.Loadings;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -85,7 +86,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // Without a bill number there is nothing to load or lock, so the window closes.
                 if (m_CurrentRoomModel == null || string.IsNullOrEmpty(m_CurrentRoomModel.v_dd_no))
                 {
-                    ZenrarenCustomMessageBox.MessageBox.Show("请先建立账单!", "提示");
+                    MessageBoxHelper.MessageBox.Show("请先建立账单!", "提示");
                     this.Close();
                     return;
                 }
@@ -93,7 +94,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 var dBillOrderModel = BillsManager.Instance.GetBillOrderDataModel(m_CurrentRoomModel.v_dd_no);
                 if (dBillOrderModel == null)
                 {
-                    ZenrarenCustomMessageBox.MessageBox.Show("账单单据不存在，!", "提示");
+                    MessageBoxHelper.MessageBox.Show("账单单据不存在，!", "提示");
                     this.Close();
                     return;
                 }
@@ -125,7 +126,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 //如果账单在其他地方已经结账则执行以下方法
                 if (tempStatus == EBillStatus.FinishTodCheckout)
                 {
-                    ZenrarenCustomMessageBox.MessageBox.Show("账单结账，不能消费!", "提示");
+                    MessageBoxHelper.MessageBox.Show("账单结账，不能消费!", "提示");
                     this.Close();
                     return;
                 }
@@ -157,7 +158,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         // passes.
                         if (m_HandSelectModel == null)
                         {
-                            ZenrarenCustomMessageBox.MessageBox.Show("请选择手牌，再点击刷卡操作喔", "提示");
+                            MessageBoxHelper.MessageBox.Show("请选择手牌，再点击刷卡操作喔", "提示");
                             re = false;
                         }
                     }
@@ -553,7 +554,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 {
                     if (PrestoreItemSelect == null)
                     {
-                        PrestoreItemSelect = PrestoreItemList.FirstOrDefault(s => s.BillPrestoreItem.v_dd_no.Equals(ddBH) && s.BillPrestoreItem.v_item_name.Equals(dddMC) && s.BillPrestoreItem.v_sp_no.Equals(dddBH));
+                        PrestoreItemSelect = PrestoreItemList.FirstOrDefault(s => s.BillPrestoreItem.v_bills_no.Equals(ddBH) && s.BillPrestoreItem.v_item_name.Equals(dddMC) && s.BillPrestoreItem.v_sp_no.Equals(dddBH));
                     }
                 }
                 DoubleScreenManager.ShowDoubleScreenAloneView();

@@ -154,7 +154,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (SelectRoomInfoModel == null)
             {
-                Tipwin.Show("请选择要转房的房台", "提交");
+                MessageBoxHelper.Show("请选择要转房的房台", "提交");
                 return;
             }
             // IsFlag is set only on this path. Cancel or closing the window leaves it false and

@@ -26,6 +26,7 @@ using VeltaVia.Modules.ResourceManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission;
 using QuaviNex;
+using SystemLogger = VeltaVia.Modules.LogManager.SystemLogger;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -315,13 +316,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, ref strError))
             {
 
-                UIHelper.ShowMessage(strError, "提示");
+                MessageBoxHelper.ShowMessage(strError, "提示");
                 return;
             }
             else
             {
                 if (!string.IsNullOrEmpty(strError))
-                    UIHelper.ShowMessage(strError, "提示");
+                    MessageBoxHelper.ShowMessage(strError, "提示");
             }
 
             m_PrestoreItem.v_hand_no = ZenrarenTextBoxExHndworkNo.Text.Trim();
@@ -372,7 +373,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             SchedulingWorkManager.InitParameter();
             if (SchedulingWorkManager.m_i_staff_autosort_staff_state == 0)
             {
-                UIHelper.ShowMessage("未开启服务员自动排序，不能直落！", "提示");
+                MessageBoxHelper.ShowMessage("未开启服务员自动排序，不能直落！", "提示");
                 return;
             }
 
@@ -380,7 +381,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             List<base_attendance_staff_server> clockwork = AttendanceShiftManager.Instance.GetServerItems(m_PrestoreItem.i_item_pk.Value);
             if (clockwork == null || clockwork.Count == 0)
             {
-                UIHelper.ShowMessage("项目绑定服务员有误！", "提示");
+                MessageBoxHelper.ShowMessage("项目绑定服务员有误！", "提示");
                 return;
             }
             // This gender code (0 boy, 1 girl, 2 any) is what the scheduler expects. It differs
@@ -553,13 +554,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, ref strError))
             {
 
-                UIHelper.ShowMessage(strError, "提示");
+                MessageBoxHelper.ShowMessage(strError, "提示");
                 return;
             }
             else
             {
                 if (!string.IsNullOrEmpty(strError))
-                    UIHelper.ShowMessage(strError, "提示");
+                    MessageBoxHelper.ShowMessage(strError, "提示");
             }
 
 
@@ -636,7 +637,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // An empty waiter status is allowed only after the user confirms the change to idle.
             if (string.IsNullOrEmpty(m_PrestoreItem.v_waiter_status))
             {
-                if (!UIHelper.ShowConfirm(@"系统检测到服务员状态有误！
+                if (!MessageBoxHelper.ShowConfirm(@"系统检测到服务员状态有误！
 
 是否确认要修改状态为空闲并更新！！", @"提示"))
                 {
@@ -784,7 +785,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 else
                 {
-                    UIHelper.ShowMessage("服务编号不存在！", "提示");
+                    MessageBoxHelper.ShowMessage("服务编号不存在！", "提示");
                     Keyboard.Focus(ZenrarenEditStaffNo);
                 }
                 e.Handled = true;
@@ -800,7 +801,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             emp_staff_info empty = m_salesmanList.FirstOrDefault(pp => pp.v_no == empnos || pp.v_name == empnos || pp.v_job_card == empnos);
             if (empty == null)
             {
-                UIHelper.ShowMessage("服务编号不存在！", "提示");
+                MessageBoxHelper.ShowMessage("服务编号不存在！", "提示");
             }
         }
         /// <summary>

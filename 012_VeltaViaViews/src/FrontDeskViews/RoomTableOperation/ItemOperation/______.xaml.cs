@@ -23,6 +23,7 @@ using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.DiscountManager;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using ElmeVia.Modules.ParameterSetting;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {

@@ -17,6 +17,7 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BossManagerment;
 using GarviTro.VersionManager;
 using VeltaVia.Modules.StaticVariables;
+using GarviTro;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
 {
@@ -239,14 +240,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             string shd_no = TzxTextBoxExRoomNo.Text.Trim();
             if (string.IsNullOrEmpty(shd_no))
             {
-                MessageWindow.ShowMessage("请输入换台房台", "提示");
+                MessageBoxHelper.ShowMessage("请输入换台房台", "提示");
                 return false;
             }
 
             var item = m_AllRoomTablelist.FirstOrDefault(it => it.v_no == shd_no);
             if (item == null)
             {
-                MessageWindow.ShowMessage("房号有误,请检查饭店或房间设置", "提示");
+                MessageBoxHelper.ShowMessage("房号有误,请检查饭店或房间设置", "提示");
                 return false;
             }
 
@@ -254,7 +255,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             m_selectRoomTableModel = RoomInfoManager.Instance.getCzzlLbModelByNo(shd_no);
             if (m_selectRoomTableModel == null || m_selectRoomTableModel.i_status != 0)
             {
-                MessageWindow.ShowMessage("房号有误,请检查饭店或房间设置", "提示");
+                MessageBoxHelper.ShowMessage("房号有误,请检查饭店或房间设置", "提示");
                 return false;
             }
 

@@ -60,7 +60,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             {
                 if (string.IsNullOrEmpty(textBoxLampDuration.Text))
                 {
-                    TzxWindow.ShowMessage("开灯时长不能为空！", "提示");
+                    MessageBoxHelper.ShowMessage("开灯时长不能为空！", "提示");
                     return;
                 }
 
@@ -71,7 +71,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                 // Zero is rejected, but a negative value passes this check.
                 if (time_lenth_val == 0)
                 {
-                    TzxWindow.ShowMessage("开灯时长不能为 0", "提示");
+                    MessageBoxHelper.ShowMessage("开灯时长不能为 0", "提示");
                     return;
                 }
             }

@@ -32,6 +32,7 @@ using VeltaVia.Views.FrontDeskViews.LadderPlayer;
 using VeltaVia.Views.FrontDeskViews.MemberPage;
 using VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation;
 using System.Xml.Serialization;
+using GarviTro;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
 {
@@ -593,7 +594,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             m_roomModel = RoomInfoManager.Instance.GetRoomInfoModel(m_roomModel.pk);
             if (m_roomModel == null || m_roomModel.i_status != (int)RoomWorkState.Frees)
             {
-                PromptboxWindow.MessageBox("房台不是空台，不能开台！", "CAIBAI.BMP");
+                MessageBoxHelper.MessageBox("房台不是空台，不能开台！", "CAIBAI.BMP");
                 return;
             }
             string strMark = textBoxRemark.Text;
@@ -715,11 +716,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                 textBoxStaffMoney.InputValue, timeRulesDataModel, staffDataModel, m_memData, out message);
             if (!option)
             {
-                PromptboxWindow.MessageBox(message, "CAIBAI.BMP");
+                MessageBoxHelper.MessageBox(message, "CAIBAI.BMP");
             }
             else
             {
-                PromptboxWindow.MessageBox("房台信息修改成功！", "CAIBAI.BMP");
+                MessageBoxHelper.MessageBox("房台信息修改成功！", "CAIBAI.BMP");
                 string s = string.Format("操作员：{0}({1}) 修改了房台 {2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, editRoomData.v_no);
                 SystemLogger.InsertLoggerToSystem("修改房台", s, 0);
                 this.Close();
@@ -997,7 +998,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                     int czkz_tzjfsc = this.textBoxTzjf.Text.Trim().ConvertStringToInt();
                     if (czkz_tzjfsc < remind)
                     {
-                        PromptboxWindow.MessageBoxWarning("停止计费时间较消费完当期项目的提示时间，请修改！", "CAIBAI.BMP");
+                        MessageBoxHelper.MessageBoxWarning("停止计费时间较消费完当期项目的提示时间，请修改！", "CAIBAI.BMP");
                     }
                     else
                     {
@@ -1014,7 +1015,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                     // threshold 100 shows the warning and stops the save.
                     if (txtDepositMoney.InputValue < TextBoxSyyj.Text.ConvertStringToDecimal())
                     {
-                        PromptboxWindow.MessageBoxWarning("押金小于提示金额，如不修改提示金额，会在开台后自动消费一次！", "CAIBAI.BMP");
+                        MessageBoxHelper.MessageBoxWarning("押金小于提示金额，如不修改提示金额，会在开台后自动消费一次！", "CAIBAI.BMP");
                     }
                     else
                     {
@@ -1072,13 +1073,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             m_roomModel = RoomInfoManager.Instance.GetRoomInfoModel(m_roomModel.pk);
             if (m_roomModel == null || m_roomModel.i_status != (int)RoomWorkState.Frees)
             {
-                PromptboxWindow.MessageBox("房台不是空台，不能开台！", "CAIBAI.BMP");
+                MessageBoxHelper.MessageBox("房台不是空台，不能开台！", "CAIBAI.BMP");
                 return;
             }
             // Coupon opening is blocked when third-party coupon verification is not set up.
             if (!ThirdPartyCouponVerification.GetThirdPartyCouponStatus())
             {
-                PromptboxWindow.MessageBox("无法验证优惠券信息，请联系管理员配置优惠券验证密钥！", "CAIBAI.BMP");
+                MessageBoxHelper.MessageBox("无法验证优惠券信息，请联系管理员配置优惠券验证密钥！", "CAIBAI.BMP");
                 return;
             }
             base_cashier_way payModel = McbCashierWayManager.getSyfsModel();

@@ -22,6 +22,8 @@ using ElmeVia.Modules.EmployeeManagerMCB;
 using ElmeVia.Modules.HandManagers;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
+using BelleRa;
+using QuaviNex.Log;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
 {
@@ -358,12 +360,12 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                 case PatternType.OpenTable:
                     if (string.IsNullOrEmpty(content))
                     {
-                        TzxMessageBox.Show("转台失败，餐座编号不允许为空", TzxMessageButton.OK);
+                        MessageBoxHelper.Show("转台失败，餐座编号不允许为空", TzxMessageButton.OK);
                         return result;
                     }
                     if (m_roomModelList.FirstOrDefault(o => o.v_no == content) == null)
                     {
-                        TzxMessageBox.Show("转台失败,无此餐台或此餐台已开台或已被禁用，请修改后重试", TzxMessageButton.OK);
+                        MessageBoxHelper.Show("转台失败,无此餐台或此餐台已开台或已被禁用，请修改后重试", TzxMessageButton.OK);
                         return result;
                     }
                     // The list check above only confirms the number; the full record is fetched
@@ -371,27 +373,27 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                     m_selectRoomTableModel = RoomInfoManager.Instance.getCzzlLbModelByNo(content);
                     if (m_selectRoomTableModel == null)
                     {
-                        TzxMessageBox.Show("转台失败,无此餐台或此餐台已开台或已被禁用，请修改后重试", TzxMessageButton.OK);
+                        MessageBoxHelper.Show("转台失败,无此餐台或此餐台已开台或已被禁用，请修改后重试", TzxMessageButton.OK);
                         return result;
                     }
                     break;
                 case PatternType.HandInfo:
                     if (string.IsNullOrEmpty(content))
                     {
-                        TzxMessageBox.Show("转菜失败，技师工号不允许为空", TzxMessageButton.OK);
+                        MessageBoxHelper.Show("转菜失败，技师工号不允许为空", TzxMessageButton.OK);
                         return result;
                     }
                     // A technician can be entered either by v_hand_isn or by v_no, but the lookup
                     // that follows uses only the entered text through GetNoHandModel.
                     if (m_handModelList.FirstOrDefault(o => o.v_hand_isn == content || o.v_no == content) == null)
                     {
-                        TzxMessageBox.Show("转菜失败,无此技师或此技师不可用，请修改后重试", TzxMessageButton.OK);
+                        MessageBoxHelper.Show("转菜失败,无此技师或此技师不可用，请修改后重试", TzxMessageButton.OK);
                         return result;
                     }
                     m_selectHandTableModel = HandManager.Instance.GetNoHandModel(content);
                     if (m_selectHandTableModel == null)
                     {
-                        TzxMessageBox.Show("转菜失败,无此技师或此技师不可用，请修改后重试", TzxMessageButton.OK);
+                        MessageBoxHelper.Show("转菜失败,无此技师或此技师不可用，请修改后重试", TzxMessageButton.OK);
                         return result;
                     }
                     break;
@@ -473,7 +475,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                 string msg = "";
                 string oldbillno = m_roomTableModel.v_dd_no;
                 msg = string.Format("操作员：（{0}）工号：（{1}）从餐座（{2}）工号：（{3}）转菜{4}至餐座 ({5}) （工号{6}）", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_roomTableModel.v_name, m_roomTableModel.v_no, m_PrestoreItem.v_item_name, m_selectRoomTableModel.v_name, m_selectRoomTableModel.v_no);
-                TzxMessageBox.Show(msg, TzxMessageButton.OK);
+                MessageBoxHelper.Show(msg, TzxMessageButton.OK);
                 // m_selectRoomTableModel is not reloaded after opening a table, so in that case
                 // the logged new bill number may not be the one just created.
                 msg = msg + "，原账单号：（" + oldbillno + "）转台后账单号：（" + m_selectRoomTableModel.v_dd_no;
@@ -503,7 +505,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                 string msg = "";
                 HandInfoManager.SendHandDataModel(m_selectHandTableModel, ref msg);
 
-                TzxMessageBox.Show(msg, TzxMessageButton.OK);
+                MessageBoxHelper.Show(msg, TzxMessageButton.OK);
                 if (msg == "操作成功!")
                 {
                     m_selectHandTableModel = HandManager.Instance.GetHandModel(m_selectHandTableModel.pk);
@@ -529,7 +531,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                 string msg = "";
                 string oldbillno = m_handTableModel.v_dd_no;
                 msg = string.Format("操作员：（{0}）工号：（{1}）从技师（{2}）工号：（{3}）转菜" + m_PrestoreItem.v_item_name + "至技师 (" + m_selectHandTableModel.v_name + ") （工号" + m_selectHandTableModel.v_no + "）", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_handTableModel.v_name, m_handTableModel.v_no);
-                TzxMessageBox.Show(msg, TzxMessageButton.OK);
+                MessageBoxHelper.Show(msg, TzxMessageButton.OK);
                 msg = msg + "，原账单号：（" + oldbillno + "）转台后账单号：（" + m_selectHandTableModel.v_dd_no + "）";
                 SystemLogger.InsertLoggerToSystem("转菜操作", msg, 0);
 

@@ -199,7 +199,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             // A start later than now is refused before anything is loaded or saved.
             if (dtpOpenTableDate.SelectedDateTime > DateTime.Now)
             {
-                ElmeVia.UserControls.MessageDialog.ShowWarningDialog("开台时间不可大于当前时间", "提示");
+                MessageBoxHelper.ShowWarningDialog("开台时间不可大于当前时间", "提示");
             }
             else
             {
@@ -211,14 +211,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                     // An attendant's start may not fall before the room itself was opened.
                     if (roomInfo.t_kaitai_time > dtpOpenTableDate.SelectedDateTime)
                     {
-                        ElmeVia.UserControls.MessageDialog.ShowWarningDialog("开台时间不可大于房台开时间", "提示");
+                        MessageBoxHelper.ShowWarningDialog("开台时间不可大于房台开时间", "提示");
                         return;
                     }
                 }
 
                 string strMessage = string.Format("是否确认将【开台人：{0}/{1}】的理台时间已修改为【{2}】", staffInfoModel.v_no, staffInfoModel.v_name
                     , dtpOpenTableDate.SelectedDateTime);
-                if (ElmeVia.UserControls.MessageDialog.ShowDialog(strMessage, "提示"))
+                if (MessageBoxHelper.ShowDialog(strMessage, "提示"))
                 {
                     var nowTime = ToolsFunction.timeToTimeStamp(DateTime.Now);
                     var openTime = ToolsFunction.timeToTimeStamp(dtpOpenTableDate.SelectedDateTime);
@@ -245,7 +245,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                     var time = long.Parse(nowTime) - long.Parse(openTime) - zaTingSc;
                     if (time < 0)
                     {
-                        ElmeVia.UserControls.MessageDialog.ShowWarningDialog("开台时间不可超过当前时间", "提示");
+                        MessageBoxHelper.ShowWarningDialog("开台时间不可超过当前时间", "提示");
                         return;
                     }
 
@@ -267,7 +267,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                         staffInfoModel.v_no, oldTime, _nowTime);
                     SystemLogger.InsertLoggerToSystem("用户操作日志", str, 0);
 
-                    ElmeVia.UserControls.MessageDialog.ShowWarningDialog("修改完成", "提示");
+                    MessageBoxHelper.ShowWarningDialog("修改完成", "提示");
 
                     Close();
                 }
@@ -283,7 +283,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             // list.
             if (TimeRulesDataModel == null)
             {
-                ElmeVia.UserControls.MessageDialog.ShowWarningDialog("请选择计费方式", "提示");
+                MessageBoxHelper.ShowWarningDialog("请选择计费方式", "提示");
                 return;
             }
 
@@ -292,7 +292,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             var newTimeRules = TimeRulesDataModel.v_name;
             string strMessage = string.Format("是否确认将【{0}/{1}】的计费方式已修改为【{2}】", roomInfo.v_no, roomInfo.v_name
                 , TimeRulesDataModel.v_name);
-            if (ElmeVia.UserControls.MessageDialog.ShowDialog(strMessage, "提示"))
+            if (MessageBoxHelper.ShowDialog(strMessage, "提示"))
             {
                 roomInfo.i_jfgz_pk = TimeRulesDataModel.pk;
                 roomInfo.v_jfgz_name = TimeRulesDataModel.v_name;
@@ -325,7 +325,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                     roomInfo.v_no, oldTimeRules, newTimeRules);
                 SystemLogger.InsertLoggerToSystem("用户操作日志", str, 0);
 
-                ElmeVia.UserControls.MessageDialog.ShowWarningDialog("修改完成", "提示");
+                MessageBoxHelper.ShowWarningDialog("修改完成", "提示");
 
                 Close();
             }
@@ -341,13 +341,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             // A start later than now is refused, and the window stays open for another try.
             if (dtpOpenTableDate.SelectedDateTime > DateTime.Now)
             {
-                ElmeVia.UserControls.MessageDialog.ShowWarningDialog("开台时间不可大于当前时间", "提示");
+                MessageBoxHelper.ShowWarningDialog("开台时间不可大于当前时间", "提示");
             }
             else
             {
                 string strMessage = string.Format("是否确认将【{0}/{1}】的开台时间已修改为【{2}】", roomInfo.v_no, roomInfo.v_name
                     , dtpOpenTableDate.SelectedDateTime);
-                if (ElmeVia.UserControls.MessageDialog.ShowDialog(strMessage, "提示"))
+                if (MessageBoxHelper.ShowDialog(strMessage, "提示"))
                 {
                     var nowTime = ToolsFunction.timeToTimeStamp(DateTime.Now);
                     var openTime = ToolsFunction.timeToTimeStamp(dtpOpenTableDate.SelectedDateTime);
@@ -369,7 +369,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                     var time = long.Parse(nowTime) - long.Parse(openTime) - zaTingSc;
                     if (time < 0)
                     {
-                        ElmeVia.UserControls.MessageDialog.ShowWarningDialog("开台时间不可超过当前时间", "提示");
+                        MessageBoxHelper.ShowWarningDialog("开台时间不可超过当前时间", "提示");
                         return;
                     }
 
@@ -395,7 +395,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                         roomInfo.v_no, oldTime, _nowTime);
                     SystemLogger.InsertLoggerToSystem("用户操作日志", str, 0);
 
-                    ElmeVia.UserControls.MessageDialog.ShowWarningDialog("修改完成", "提示");
+                    MessageBoxHelper.ShowWarningDialog("修改完成", "提示");
 
                     Close();
                 }

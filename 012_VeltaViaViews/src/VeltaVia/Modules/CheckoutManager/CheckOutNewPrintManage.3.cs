@@ -440,7 +440,7 @@ namespace VeltaVia.Modules.CheckoutManager
                             // banker's rounding (0.50 becomes 0, 1.50 becomes 2).
                             decimal money = 0 - tempItemList.Sum(i => i.f_total_money.Value);
 
-                            string remark = item.v_goods_name.Replace("抹零", "");
+                            string goodsRemark = item.v_goods_name.Replace("抹零", "");
 
                             //billpayment类型为临时类型，部分打印模板使用billpayment数据，将抹零金额在此处创建抹零打印实体
                             //添加抹零打印信息
@@ -448,7 +448,7 @@ namespace VeltaVia.Modules.CheckoutManager
                             // Only the text carries the rounding amount; the realized income below
                             // is zero, so adding these entries leaves the sum of PayMentMoney
                             // unchanged.
-                            tempPayment.v_cashierway_name = "POS[刷卡]" + remark + "【抹零】" + Math.Round(money, 0).ToString();
+                            tempPayment.v_cashierway_name = "POS[刷卡]" + goodsRemark + "【抹零】" + Math.Round(money, 0).ToString();
                             tempPayment.f_realized_income_money = (decimal?)0.00m;
                             tempPaymentList.Add(tempPayment);
                         }

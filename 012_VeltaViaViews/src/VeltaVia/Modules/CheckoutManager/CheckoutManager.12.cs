@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using GarviTro.BLL.BillsManagement;
 using GarviTro;
 using VeltaVia.Modules.StaticVariables;
@@ -21,7 +22,6 @@ using ElmeVia.Modules.CheckoutManager;
 using GarviTro.BLL.EmployeeManagement;
 using ElmeVia.Modules.CheckOutPrint;
 using ElmeVia.Modules.LogManager;
-using ElmeVia.Modules.StaticVariables;
 using ElmeVia.Modules.PrintManagerHelper;
 using ElmeVia.Models.Model;
 

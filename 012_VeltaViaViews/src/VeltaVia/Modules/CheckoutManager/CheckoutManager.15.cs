@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using GarviTro;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Views.FrontDeskViews.Checkout;
@@ -12,6 +13,7 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.MemberManagement;
 using VeltaVia.Modules.Common;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
 using System.Collections.ObjectModel;
@@ -40,7 +42,7 @@ namespace VeltaVia.Modules.CheckoutManager
             bool isGetEffectiveCard = ThirdPartyCouponVerification.IsDishesYqjlList(handInfoModel.v_dd_no);
             if (isGetEffectiveCard == true)
             {
-                UIDialog.ShowMessage(BaseWords.KeNeng1, "提示");
+                MessageBoxHelper.ShowMessage(BaseWords.KeNeng1, "提示");
                 return;
             }
 
@@ -156,7 +158,7 @@ namespace VeltaVia.Modules.CheckoutManager
                             // If the room's bill still has items, the room is moved into the tag
                             // before the multi-tag checkout opens. Declining the prompt cancels
                             // the whole checkout.
-                            if (UIDialog.Threeselect("是否恢复客房，并转入手牌结账？", "提示") == false)
+                            if (MessageBoxHelper.Threeselect("是否恢复客房，并转入手牌结账？", "提示") == false)
                             {
                                 return;
                             }

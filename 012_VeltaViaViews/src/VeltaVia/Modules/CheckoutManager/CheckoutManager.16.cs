@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules;
 using ElmeVia.Modules.CheckoutManager;

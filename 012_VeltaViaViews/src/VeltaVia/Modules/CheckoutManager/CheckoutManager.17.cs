@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Models.Model;
 using GarviTro;
@@ -177,7 +178,7 @@ namespace VeltaVia.Modules.CheckoutManager
         /// <returns></returns>
         private static List<bill_order_item> GetOrderBilItems(zenraren_vip_proEntitiesConn session)
         {
-            List<bill_order_item> billItems = GarviTro.BLL.BillsManagement.BillsManager.Instance.orderBillsProduct(session,0);
+            List<bill_order_item> billItems = Instance().orderBillsProduct(session, 0);
             return billItems;
         }
         /// <summary>
@@ -332,7 +333,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     //1.房间状态
                     if (R_roomInfo == null)
                     {
-                        TzxMessageBox.ErrorBox("房间不存在", "系统提示");
+                        MessageBoxHelper.ErrorBox("房间不存在", "系统提示");
                         return Flag;
                     }
                     // Only room status 1 or 2 allows an extension. Every other status is shown as
@@ -342,26 +343,26 @@ namespace VeltaVia.Modules.CheckoutManager
                     }
                     else
                     {
-                        TzxMessageBox.ErrorBox("房间异常", "系统提示");
+                        MessageBoxHelper.ErrorBox("房间异常", "系统提示");
                         return Flag;
                     }
                     //2.关联底单状态
                     if (R_roomInfo.v_dd_no != RoomInfo.v_dd_no)
                     {
-                        TzxMessageBox.ErrorBox("房间底单异常", "系统提示");
+                        MessageBoxHelper.ErrorBox("房间底单异常", "系统提示");
                         return Flag;
                     }
                     bill_order_data m_billOrderData_check = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetBillOrderDataModel(RoomInfo.v_dd_no);
                     if (m_billOrderData_check == null)
                     {
-                        TzxMessageBox.ErrorBox("未找到相应的底单信息", "系统提示");
+                        MessageBoxHelper.ErrorBox("未找到相应的底单信息", "系统提示");
                         return Flag;
                     }
                     // Only bill status 0 or 1 can be extended, so a parked bill with status 4 is
                     // rejected.
                     if (m_billOrderData_check.i_status != 0 && m_billOrderData_check.i_status != 1)
                     {
-                        TzxMessageBox.ErrorBox("底单不合法", "系统提示");
+                        MessageBoxHelper.ErrorBox("底单不合法", "系统提示");
                         return Flag;
                     }
                     break;
@@ -376,7 +377,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     //1.手牌状态
                     if (R_HandInfo == null)
                     {
-                        TzxMessageBox.ErrorBox("手牌不存在", "系统提示");
+                        MessageBoxHelper.ErrorBox("手牌不存在", "系统提示");
                         return Flag;
                     }
                     if (R_HandInfo.i_status == 1 || R_HandInfo.i_status == 2)
@@ -384,24 +385,24 @@ namespace VeltaVia.Modules.CheckoutManager
                     }
                     else
                     {
-                        TzxMessageBox.ErrorBox("手牌异常", "系统提示");
+                        MessageBoxHelper.ErrorBox("手牌异常", "系统提示");
                         return Flag;
                     }
                     //2.关联底单状态
                     if (R_HandInfo.v_dd_no != HandInfo.v_dd_no)
                     {
-                        TzxMessageBox.ErrorBox("手牌底单异常", "系统提示");
+                        MessageBoxHelper.ErrorBox("手牌底单异常", "系统提示");
                         return Flag;
                     }
                     bill_order_data m_billOrderData_check2 = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetBillOrderDataModel(HandInfo.v_dd_no);
                     if (m_billOrderData_check2 == null)
                     {
-                        TzxMessageBox.ErrorBox("未找到相应的底单信息", "系统提示");
+                        MessageBoxHelper.ErrorBox("未找到相应的底单信息", "系统提示");
                         return Flag;
                     }
                     if (m_billOrderData_check2.i_status != 0 && m_billOrderData_check2.i_status != 1)
                     {
-                        TzxMessageBox.ErrorBox("底单不合法", "系统提示");
+                        MessageBoxHelper.ErrorBox("底单不合法", "系统提示");
                         return Flag;
                     }
                     break;

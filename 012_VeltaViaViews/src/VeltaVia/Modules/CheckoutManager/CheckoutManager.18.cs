@@ -24,7 +24,7 @@ namespace VeltaVia.Modules.CheckoutManager
 
             // Only the H5 version checks dispatch queues. Every other version always allows
             // checkout to continue.
-            if (PublicVariables.CurrentVersion.CurrentSoftVersion != VersionManager.SoftVersionType.H5)
+            if (PublicVariables.CurrentVersion.CurrentSoftVersion != GarviTro.VersionManager.SoftVersionType.H5)
             {
                 return isNextOperate;
             }
@@ -301,7 +301,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     {
                         string query = string.Format("还有包厢“{0}({1})”存在钟未结账是否继续操作？(点确认包厢算款，取消手牌算款)", handInfoModel.v_name, handInfoModel.v_no);
 
-                        if (!DialogeFunction.DisplayWarningMessages(query))
+                        if (!MessageBoxHelper.DisplayWarningMessages(query))
                         {
                             // On cancel, this wristband is left out of the returned list, so it is
                             // not checked out by wristband.
@@ -326,7 +326,7 @@ namespace VeltaVia.Modules.CheckoutManager
         public static bool IsGuestRoomCorrelationHand(base_hand_info handInfoModel)
         {
             // Outside the KTVPlus version this always returns false.
-            if (PublicVariables.CurrentVersion.CurrentSoftVersion != VersionManager.SoftVersionType.KTVPlus)
+            if (PublicVariables.CurrentVersion.CurrentSoftVersion != GarviTro.VersionManager.SoftVersionType.KTVPlus)
             {
                 return false;
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
@@ -14,7 +15,7 @@ using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
 using System.Collections.ObjectModel;
 using VeltaVia.Views.FrontDeskViews;
 using VeltaVia.Modules.MemberManager;
-using static VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl;
+using VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl;
 using System.Data.Entity;
 using System.Windows;
 using VeltaVia.Modules.DoubleScreenView;
@@ -127,7 +128,7 @@ namespace VeltaVia.Modules.CheckoutManager
         /// </summary>
         public static bool IsGuestRoomCorrelationHandCheckout(base_hand_info handInfoModel)
         {
-            if (PublicVariables.CurrentVersion.CurrentSoftVersion != VersionManager.SoftVersionType.ChuangYe)
+            if (PublicVariables.CurrentVersion.CurrentSoftVersion != GarviTro.VersionManager.SoftVersionType.ChuangYe)
             {
                 return false;
             }
@@ -212,7 +213,7 @@ namespace VeltaVia.Modules.CheckoutManager
                         // This filters the prestore records loaded once before the loop, so the
                         // store is not queried again for each room. Any failure while summing is
                         // swallowed, and the gift amount then stays at 0.
-                        List<bill_prestore_item> prestoreItemList2 = prestoreItemList.Where(c => c.v_dd_no == item.v_dd_no).ToList();
+                        List<bill_prestore_item> prestoreItemList2 = prestoreItemList.Where(c => c.v_bills_no == item.v_dd_no).ToList();
                         if (prestoreItemList2 != null)
                         {
                             zsMoney = prestoreItemList2.Where(c => c.f_be_consumed_money.HasValue).Sum(c => c.f_be_consumed_money.Value);
@@ -336,7 +337,7 @@ namespace VeltaVia.Modules.CheckoutManager
             // window adds 0 to the room money. Null charges and null service fees are skipped
             // rather than treated as errors.
             m_roomMoney = roomInfoList.Where(c => c.f_guest_room_money != null).Sum(c => c.f_guest_room_money.Value);//房资
-            m_fwfMoney = roomInfoList.Where(c => c.f_fwf != null).Sum(c => c.f_fwf.Value);//服务费
+            m_fwfMoney = roomInfoList.Where(c => c.f_fwf_money != null).Sum(c => c.f_fwf_money.Value);//服务费
             roomMoney = m_roomMoney;
             fwfMoney = m_fwfMoney;
             // The shared fields are set before the dialog opens, so the dialog can read them while

@@ -12,6 +12,7 @@ using GarviTro.BLL.PointManagement;
 using GarviTro.BLL.SystemManagement;
 using VeltaVia.Modules.CommissionManger;
 using VeltaVia.Modules.Common;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.MemberManager;
 using VeltaVia.Modules.OutsideDevice;
@@ -55,26 +56,26 @@ namespace VeltaVia.Modules.CheckoutManager
             bill_order_data orderDataResult = null;
             // With no order model loaded, the bill is saved here first and the checkout is treated
             // as a normal one.
-            if (this.m_OrderDataModel == null)
+            if (m_OrderDataModel == null)
             {
                 orderDataResult = this.saveOrderBills();
-                this.checkoutType = CheckoutType.CheckoutTypeNormal;
+                checkoutType = CheckoutType.CheckoutTypeNormal;
                 CommonFunction.PrintMethedRunTimeLog("结账步骤记录日志开始：保存订单---结束");
             }
             else
             {
                 ///立即付款的情况
-                if (this.checkoutType == CheckoutType.CheckoutTypeNowPayment)
+                if (checkoutType == CheckoutType.CheckoutTypeNowPayment)
                 {
                     //生成新的订单
-                    orderDataResult = BatchOrderManager.CreateBatchOrder(this.m_OrderDataModel);
-                    orderDataResult.v_room_name = this.m_OrderDataModel.v_room_name;
-                    orderDataResult.i_room_pk = this.m_OrderDataModel.i_room_pk.Value;
-                    orderDataResult.i_room_type_pk = this.m_OrderDataModel.i_room_type_pk.Value;
-                    orderDataResult.i_hand_pk = this.m_OrderDataModel.i_hand_pk.Value;
-                    orderDataResult.v_hand_no = this.m_OrderDataModel.v_hand_no;
-                    orderDataResult.v_hand_name = this.m_OrderDataModel.v_hand_name;
-                    orderDataResult.v_room_no = this.m_OrderDataModel.v_room_no;
+                    orderDataResult = BatchOrderManager.CreateBatchOrder(m_OrderDataModel);
+                    orderDataResult.v_room_name = m_OrderDataModel.v_room_name;
+                    orderDataResult.i_room_pk = m_OrderDataModel.i_room_pk.Value;
+                    orderDataResult.i_room_type_pk = m_OrderDataModel.i_room_type_pk.Value;
+                    orderDataResult.i_hand_pk = m_OrderDataModel.i_hand_pk.Value;
+                    orderDataResult.v_hand_no = m_OrderDataModel.v_hand_no;
+                    orderDataResult.v_hand_name = m_OrderDataModel.v_hand_name;
+                    orderDataResult.v_room_no = m_OrderDataModel.v_room_no;
                     orderDataResult.i_status = 2;
                     OrderBillManager.CurrentBillsNo = orderDataResult.v_no;
                 }
@@ -82,16 +83,16 @@ namespace VeltaVia.Modules.CheckoutManager
                 {
                     // Fills in the room number from the room record when only the room key is set,
                     // so the room number is present on the saved order and on printouts.
-                    if (this.m_OrderDataModel.v_room_no == null && this.m_OrderDataModel.i_room_pk != null && this.m_OrderDataModel.i_room_pk != 0)
+                    if (m_OrderDataModel.v_room_no == null && m_OrderDataModel.i_room_pk != null && m_OrderDataModel.i_room_pk != 0)
                     {
-                        base_room_Info roomInfoModel = RoomInfoManager.Instance.GetRoomInfoModel(this.m_OrderDataModel.i_room_pk.Value);
+                        base_room_Info roomInfoModel = RoomInfoManager.Instance.GetRoomInfoModel(m_OrderDataModel.i_room_pk.Value);
                         if (roomInfoModel != null)
                         {
-                            this.m_OrderDataModel.v_room_no = roomInfoModel.v_no;
+                            m_OrderDataModel.v_room_no = roomInfoModel.v_no;
                         }
                     }
-                    orderDataResult = this.m_OrderDataModel;
-                    orderDataResult.v_relevance_no = this.m_OrderDataModel.v_no;
+                    orderDataResult = m_OrderDataModel;
+                    orderDataResult.v_relevance_no = m_OrderDataModel.v_no;
                 }
             }
             if (MemberManager.MemberManager.MemberData != null)
@@ -111,12 +112,12 @@ namespace VeltaVia.Modules.CheckoutManager
                 orderDataResult.v_member_name = MemberManager.MemberManager.MemberData.v_name;
                 orderDataResult.v_member_card = MemberManager.MemberManager.MemberData.v_card_no;
                 checkParam.lxModel = MemberProfileManager.Instance.getLxModel(MemberManager.MemberManager.MemberData.v_hy_lx_no);
-                checkParam.jifen = this.getMemberIntegral(checkParam.lxModel);
-                checkParam.jfgzbjrjfMoney = this.jfgzbjrjfMoney;
-                checkParam.jfgzjrjfMoney = this.jfgzjrjfMoney;
+                checkParam.jifen = getMemberIntegral(checkParam.lxModel);
+                checkParam.jfgzbjrjfMoney = jfgzbjrjfMoney;
+                checkParam.jfgzjrjfMoney = jfgzjrjfMoney;
                 CommonFunction.PrintMethedRunTimeLog("结账步骤记录日志开始：会员积分参数---结束");
             }
-            orderDataResult.v_mark = this.orderRemark;
+            orderDataResult.v_mark = orderRemark;
             decimal returnResult = 0;
             // The payment batch number is read once and passed to payments, checkout info, item
             // totals and printing, so every record of this checkout carries the same batch.
@@ -145,9 +146,9 @@ namespace VeltaVia.Modules.CheckoutManager
             List<bill_order_emp_time_rules> orderTeachandRegineEmpModelList = new List<bill_order_emp_time_rules>();
             // Staff time rules are bound to this order and marked paused and settled; the pause
             // time is set only when it was not already paused, so an earlier pause time is kept.
-            if (this.m_empTimeRulesInfoList != null && this.m_empTimeRulesInfoList.Count > 0)
+            if (m_empTimeRulesInfoList != null && m_empTimeRulesInfoList.Count > 0)
             {
-                foreach (var item in this.m_empTimeRulesInfoList)
+                foreach (var item in m_empTimeRulesInfoList)
                 {
                     item.v_dd_no = orderDataResult.v_no;
                     if (item.i_ztjf == 0)
@@ -161,9 +162,9 @@ namespace VeltaVia.Modules.CheckoutManager
             }
             List<base_equipment_record> equipmentModelList = new List<base_equipment_record>();
 
-            if (this.m_equipmentInfoList != null && this.m_equipmentInfoList.Count > 0)
+            if (m_equipmentInfoList != null && m_equipmentInfoList.Count > 0)
             {
-                foreach (var item in this.m_equipmentInfoList)
+                foreach (var item in m_equipmentInfoList)
                 {
                     equipmentModelList.Add(item.EquipmentRecordModel);
                 }
@@ -172,12 +173,12 @@ namespace VeltaVia.Modules.CheckoutManager
             // For a normal checkout, pay orders already held by the other merged bills are
             // collected so they can be moved to this order below. The order itself is skipped
             // because its pay orders already point at it.
-            if (this.checkoutType != CheckoutType.CheckoutTypeNowPayment)
+            if (checkoutType != CheckoutType.CheckoutTypeNowPayment)
             {
-                if (this.m_billOrderDataList != null && this.m_billOrderDataList.Count > 0)
+                if (m_billOrderDataList != null && m_billOrderDataList.Count > 0)
                 {
                     List<zenraren_pay_orders> payOrderagainList = null;
-                    foreach (var item in this.m_billOrderDataList)
+                    foreach (var item in m_billOrderDataList)
                     {
                         if (item.v_no == orderDataResult.v_no)
                         {
@@ -195,9 +196,9 @@ namespace VeltaVia.Modules.CheckoutManager
             {
                 // For immediate payment, only non-deposit payment lines of type 15 that carry a
                 // pay order are moved to the new order.
-                if (this.checkOutPaymentWayList != null && this.checkOutPaymentWayList.Count > 0)
+                if (checkOutPaymentWayList != null && checkOutPaymentWayList.Count > 0)
                 {
-                    foreach (var item in this.checkOutPaymentWayList)
+                    foreach (var item in checkOutPaymentWayList)
                     {
                         if (!item.IsCashPledge && item.baseCashierWay != null && item.baseCashierWay.i_payment_type == 15 && item.payOrdersData != null)
                         {
@@ -213,17 +214,17 @@ namespace VeltaVia.Modules.CheckoutManager
             // Paused time is added to each bill's i_ztjfsc using its tag or room pause time; tags
             // take priority, and rooms are used only when there are no tags. Entries that were
             // never paused or have op type 1 are skipped.
-            if (this.checkoutType != CheckoutType.CheckoutTypeNowPayment)
+            if (checkoutType != CheckoutType.CheckoutTypeNowPayment)
             {
-                if (this.m_handInfoList != null && this.m_handInfoList.Count > 0)
+                if (m_handInfoList != null && m_handInfoList.Count > 0)
                 {
-                    foreach (base_hand_info handInfo in this.m_handInfoList)
+                    foreach (base_hand_info handInfo in m_handInfoList)
                     {
                         if (handInfo.i_ztjf == 0 || handInfo.i_op_type == 1)
                         {
                             continue;
                         }
-                        bill_order_data tempOrderData = this.m_billOrderDataList.FirstOrDefault(p => p.v_no == handInfo.v_dd_no);
+                        bill_order_data tempOrderData = m_billOrderDataList.FirstOrDefault(p => p.v_no == handInfo.v_dd_no);
                         if (tempOrderData == null)
                         {
                             continue;
@@ -238,15 +239,15 @@ namespace VeltaVia.Modules.CheckoutManager
                         }
                     }
                 }
-                else if (this.m_roomInfoList != null && this.m_roomInfoList.Count > 0)
+                else if (m_roomInfoList != null && m_roomInfoList.Count > 0)
                 {
-                    foreach (base_room_Info roomInfo in this.m_roomInfoList)
+                    foreach (base_room_Info roomInfo in m_roomInfoList)
                     {
                         if (roomInfo.i_ztjf == 0 || roomInfo.i_op_type == 1)
                         {
                             continue;
                         }
-                        bill_order_data tempOrderData = this.m_billOrderDataList.FirstOrDefault(p => p.v_no == roomInfo.v_dd_no);
+                        bill_order_data tempOrderData = m_billOrderDataList.FirstOrDefault(p => p.v_no == roomInfo.v_dd_no);
                         if (tempOrderData == null)
                         {
                             continue;
@@ -309,7 +310,7 @@ namespace VeltaVia.Modules.CheckoutManager
                             // Amount owed after all reductions, for example 200 needed minus 20
                             // discount, 10 off and 0.5 rounded off gives 169.5. The same formula
                             // is used again for the SMS check.
-                            decimal allOrderBillMoney = this.needPay - this.youhuiMoney - this.zhekouMoney - this.zengsongMoney - molingMoney - this.djqYHMoney - this.m_guestRoomYouHuiMoney;
+                            decimal allOrderBillMoney = this.needPay - this.youhuiMoney - this.zhekouMoney - this.zengsongMoney - molingMoney - this.djqYHMoney - m_guestRoomYouHuiMoney;
                             ///网络会员
                             if (checkParam.memPayMoney > 0)
                             {
@@ -336,9 +337,9 @@ namespace VeltaVia.Modules.CheckoutManager
 
                         List<string> webMemberDDList = new List<string>();
                         bool isupdateOrder = false;
-                        if (this.checkoutType == CheckoutType.CheckoutTypeNowPayment)
+                        if (checkoutType == CheckoutType.CheckoutTypeNowPayment)
                         {
-                            if (this.m_OrderDataModel != null)
+                            if (m_OrderDataModel != null)
                             {
                                 isupdateOrder = true;
                                 context.bill_order_data.Add(orderDataResult);
@@ -365,10 +366,10 @@ namespace VeltaVia.Modules.CheckoutManager
                         // Commission records are written through a separate path outside this
                         // context, so a rollback below does not undo them; the catch block deletes
                         // them one by one using the list returned here.
-                        CommissionManger.CommissionManger.Instance.chockoutSaveBillStaffItemCommission(isSaveMemInfo, paymentModelList, this.m_empTimeRulesInfoList, out commissionRecord);
+                        CommissionManger.CommissionManger.Instance.chockoutSaveBillStaffItemCommission(isSaveMemInfo, paymentModelList, m_empTimeRulesInfoList, out commissionRecord);
                         CommonFunction.PrintMethedRunTimeLog("结账步骤记录日志开始：保存提成---结束");
                         ///更新订单结账状态
-                        if (this.checkoutType != CheckoutType.CheckoutTypeNowPayment)
+                        if (checkoutType != CheckoutType.CheckoutTypeNowPayment)
                         {
                             this.UpDateBillsDDStatus(orderDataResult);
                             CommonFunction.PrintMethedRunTimeLog("结账步骤记录日志开始：更新订单状态---结束");
@@ -378,7 +379,7 @@ namespace VeltaVia.Modules.CheckoutManager
                         // A bill saved by saveOrderBills is inserted; a bill that was loaded, or
                         // the new immediate payment order already added above, is attached as
                         // modified so it is not inserted twice.
-                        if (this.m_OrderDataModel == null && !isupdateOrder)
+                        if (m_OrderDataModel == null && !isupdateOrder)
                         {
                             context.bill_order_data.Add(orderDataResult);
                         }
@@ -386,9 +387,9 @@ namespace VeltaVia.Modules.CheckoutManager
                         {
                             // Head count is the sum over all merged bills, but only on a first
                             // checkout; a recheckout keeps the value it has.
-                            if (orderDataResult.i_recheckout == 0 && this.m_billOrderDataList != null && this.m_billOrderDataList.Count > 0)
+                            if (orderDataResult.i_recheckout == 0 && m_billOrderDataList != null && m_billOrderDataList.Count > 0)
                             {
-                                orderDataResult.i_people = this.m_billOrderDataList.Sum(b => b.i_people);
+                                orderDataResult.i_people = m_billOrderDataList.Sum(b => b.i_people);
                             }
 
                             context.bill_order_data.Attach(orderDataResult);
@@ -437,7 +438,7 @@ namespace VeltaVia.Modules.CheckoutManager
                             {
                                 // Each move of a pay order to the new order number is logged, so
                                 // the old to new order link can be traced later.
-                                SystemLogger.InsertLoggerToSystem(ElmeVia.Static.UILogType.OperateError, string.Format("原订单编号:{0}  修改付款方式为新订单编号:{1}", item.v_dd_no, orderDataResult.v_no));
+                                SystemLogger.InsertLoggerToSystem(Constants.OperateError, string.Format("原订单编号:{0}  修改付款方式为新订单编号:{1}", item.v_dd_no, orderDataResult.v_no));
                                 item.v_dd_no = orderDataResult.v_no;
                                 context.zenraren_pay_orders.Attach(item);
                                 context.Entry(item).State = System.Data.Entity.EntityState.Modified;
@@ -492,12 +493,12 @@ namespace VeltaVia.Modules.CheckoutManager
                             if (!MemberManager.MemberManager.IsMemberCheckoutRequest(JsonHelper.ToJson(webMemberByConfirmCheckoutDic), MemberManager.MemberManager.MemberData, orderDataResult.v_no))
                             {
                                 string errorLog = string.Format("检测会员结账操作是否成功，本次结账会员审计，客户端传入值和服务端返回值不匹配，收银员：{0} {1},订单编号：{2},结账会员：{3},编号：{4}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, OrderBillManager.CurrentBillsNo, MemberManager.MemberManager.MemberData.v_name, MemberManager.MemberManager.MemberData.v_no);
-                                SystemLogger.InsertLoggerToSystem(ElmeVia.Static.UILogType.OperateError, errorLog);
+                                SystemLogger.InsertLoggerToSystem(Constants.OperateError, errorLog);
                                 trans.Rollback();
                                 return false;
                             }
                             string successLog = string.Format("检测会员结账操作是否成功，本次结账会员审计，客户端传入值和服务端返回值一致,同时异常订单清除，收银员：{0} {1},订单编号：{2},结账会员：{3},编号：{4}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, OrderBillManager.CurrentBillsNo, MemberManager.MemberManager.MemberData.v_name, MemberManager.MemberManager.MemberData.v_no);
-                            SystemLogger.InsertLoggerToSystem(ElmeVia.Static.UILogType.OperateError, successLog);
+                            SystemLogger.InsertLoggerToSystem(Constants.OperateError, successLog);
                         }
                         #endregion
 
@@ -553,7 +554,7 @@ namespace VeltaVia.Modules.CheckoutManager
                                     }
                                     payWays = payWays.Trim(new char[] { ',' });
 
-                                    SystemLogger.InsertLoggerToSystem(ElmeVia.Static.UILogType.OperateError, "收银员" + PublicVariables.CurrentUser.v_name + " " + PublicVariables.CurrentUser.v_no + "确定结账！" + "订单：" + orderDataResult.v_no + " 收入：" + payWays + " \r\n");
+                                    SystemLogger.InsertLoggerToSystem(Constants.OperateError, "收银员" + PublicVariables.CurrentUser.v_name + " " + PublicVariables.CurrentUser.v_no + "确定结账！" + "订单：" + orderDataResult.v_no + " 收入：" + payWays + " \r\n");
                                 }
                                 else
                                 {
@@ -571,7 +572,7 @@ namespace VeltaVia.Modules.CheckoutManager
                                     decimal theMoneyCount = Math.Round(MoneyCount, 2);
                                     string theMoneyCountStr = theMoneyCount.ToString().Replace(".00", "");
                                     payWays = payWays.Trim(new char[] { ',' });
-                                    SystemLogger.InsertLoggerToSystem(ElmeVia.Static.UILogType.OperateError, "收银员" + PublicVariables.CurrentUser.v_name + " " + PublicVariables.CurrentUser.v_no + "确定结账！" + "订单：" + orderDataResult.v_no + " 收入：" + payWays + " \r\n");
+                                    SystemLogger.InsertLoggerToSystem(Constants.OperateError, "收银员" + PublicVariables.CurrentUser.v_name + " " + PublicVariables.CurrentUser.v_no + "确定结账！" + "订单：" + orderDataResult.v_no + " 收入：" + payWays + " \r\n");
                                     sbCheckRemindVoice.Append("完成结账.");
 
                                     if (sReminderForMemInfo == "1")
@@ -669,7 +670,7 @@ namespace VeltaVia.Modules.CheckoutManager
                                     sbCheckRemindVoice.Append("抹零" + molingstr + "元.");
                                 }
                                 payWays = payWays.Trim(new char[] { ',' });
-                                SystemLogger.InsertLoggerToSystem(ElmeVia.Static.UILogType.OperateError, "收银员" + PublicVariables.CurrentUser.v_name + " " + PublicVariables.CurrentUser.v_no + "确定结账！" + "订单：" + orderDataResult.v_no + " 收入：" + payWays + " \r\n");
+                                SystemLogger.InsertLoggerToSystem(Constants.OperateError, "收银员" + PublicVariables.CurrentUser.v_name + " " + PublicVariables.CurrentUser.v_no + "确定结账！" + "订单：" + orderDataResult.v_no + " 收入：" + payWays + " \r\n");
                             }
                         }
                         catch
@@ -717,7 +718,7 @@ namespace VeltaVia.Modules.CheckoutManager
                                 exceptionString = e.Message.Substring(0, 200);
                             }
                             string exceString = string.Format("结账保存数据到数据库中执行失败：{0}", exceptionString);
-                            SystemLogger.InsertLoggerToSystem(ElmeVia.Static.UILogType.OperateError, exceString);
+                            SystemLogger.InsertLoggerToSystem(Constants.OperateError, exceString);
                         }
                         catch (Exception ex)
                         {
@@ -753,7 +754,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     clubOffMemberList.Add(MemberManager.MemberManager.MemberData);
 
                     ///账本余额
-                    decimal surplusAmount = this.needPay - this.youhuiMoney - this.zhekouMoney - this.zengsongMoney - molingMoney - this.djqYHMoney - this.m_guestRoomYouHuiMoney;
+                    decimal surplusAmount = this.needPay - this.youhuiMoney - this.zhekouMoney - this.zengsongMoney - molingMoney - this.djqYHMoney - m_guestRoomYouHuiMoney;
 
                     bill_order_data orderDataModel = BillsManager.Instance.GetBillOrderDataModel(OrderBillManager.CurrentBillsNo);
                     mem_integral memberIntegralModel = IntegralManager.Instance.GetIntegralModel(OrderBillManager.CurrentBillsNo);
@@ -785,28 +786,28 @@ namespace VeltaVia.Modules.CheckoutManager
             try
             {
                 ///补打签单的情况
-                if (this.checkoutType == CheckoutType.CheckoutTypeClearTable)
+                if (checkoutType == CheckoutType.CheckoutTypeClearTable)
                 {
-                    this.checkoutType = CheckoutType.CheckoutTypeNowPayment;
+                    checkoutType = CheckoutType.CheckoutTypeNowPayment;
                     // More than one tag uses the group print model, with each distinct group
                     // number once; a single tag uses the detailed item print model.
-                    if (this.m_handInfoList != null && this.m_handInfoList.Count > 1)
+                    if (m_handInfoList != null && m_handInfoList.Count > 1)
                     {
                         List<string> zhNoList = new List<string>();
-                        foreach (base_hand_info handInfo in this.m_handInfoList)
+                        foreach (base_hand_info handInfo in m_handInfoList)
                         {
                             if (!zhNoList.Contains(handInfo.v_zuhao_no))
                             {
                                 zhNoList.Add(handInfo.v_zuhao_no);
                             }
                         }
-                        this.masterZhangDanPrintModel = CheckOutPrintManage.GetBillHandCheckPrintModel(orderDataResult, checkOutInfoModel, zhNoList, this.m_handInfoList, this.getCheckOutType(this.checkoutType), default(CheckOutPrintSource), FKPCBatch);
+                        this.m_billCheckPrintModel = CheckOutPrintManage.GetBillHandCheckPrintModel(orderDataResult, checkOutInfoModel, zhNoList, m_handInfoList, GetCheckoutPrintType(checkoutType), default(CheckOutPrintSource), FKPCBatch);
                         CommonFunction.PrintMethedRunTimeLog("结账步骤记录日志开始：清台自动打印签单单据GetBillHandCheckPrintModel---结束");
                     }
                     else
                     {
 
-                        this.masterZhangDanPrintModel = CheckOutPrintManage.GetCheckPrintInfoModel(orderDataResult, orderItemList, paymentModelList, checkOutInfoModel, this.getCheckOutType(this.checkoutType), default(CheckOutPrintSource), FKPCBatch);
+                        this.m_billCheckPrintModel = CheckOutPrintManage.GetCheckPrintInfoModel(orderDataResult, orderItemList, paymentModelList, checkOutInfoModel, GetCheckoutPrintType(checkoutType), default(CheckOutPrintSource), FKPCBatch);
                         CommonFunction.PrintMethedRunTimeLog("结账步骤记录日志开始：清台自动打印签单单据GetCheckPrintInfoModel-结束");
                     }
 
@@ -814,7 +815,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     List<string> zhhNoList = new List<string>();
                     // Here and in the else branch m_handInfoList is enumerated without a null
                     // check, unlike the Count checks around it.
-                    foreach (base_hand_info handInfo in this.m_handInfoList)
+                    foreach (base_hand_info handInfo in m_handInfoList)
                     {
                         if (!zhhNoList.Contains(handInfo.v_zuhao_no))
                         {
@@ -825,17 +826,17 @@ namespace VeltaVia.Modules.CheckoutManager
                             tempDDList.Add(handInfo.v_dd_no);
                         }
                     }
-                    if (this.masterZhangDanPrintModel != null && zhhNoList != null && zhhNoList.Count > 0)
+                    if (this.m_billCheckPrintModel != null && zhhNoList != null && zhhNoList.Count > 0)
                     {
-                        this.masterZhangDanPrintModel.orderDDs = tempDDList;
+                        this.m_billCheckPrintModel.orderDDs = tempDDList;
                     }
 
-                    if (this.m_handInfoList != null && this.m_handInfoList.Count > 1)
+                    if (m_handInfoList != null && m_handInfoList.Count > 1)
                     {
-                        if (this.masterZhangDanPrintModel != null && this.IsPrintBill)
+                        if (this.m_billCheckPrintModel != null && this.IsPrintBill)
                         {
                             Dictionary<string, object> agregateDic = new Dictionary<string, object>();
-                            agregateDic.Add("model", this.masterZhangDanPrintModel);
+                            agregateDic.Add("model", this.m_billCheckPrintModel);
                             // IsUserPrinter is true only for the multi-tag group print.
                             agregateDic.Add("IsUserPrinter", true);
                             agregateDic.Add("isCleanTable", true);
@@ -851,10 +852,10 @@ namespace VeltaVia.Modules.CheckoutManager
                     else
                     {
                         ///不影响流程
-                        if (this.masterZhangDanPrintModel != null && this.IsPrintBill)
+                        if (this.m_billCheckPrintModel != null && this.IsPrintBill)
                         {
                             Dictionary<string, object> agregateDic = new Dictionary<string, object>();
-                            agregateDic.Add("model", this.masterZhangDanPrintModel);
+                            agregateDic.Add("model", this.m_billCheckPrintModel);
                             agregateDic.Add("IsUserPrinter", false);
                             agregateDic.Add("checkOutPrintSources", default(CheckOutPrintSource));
                             agregateDic.Add("isCleanTable", true);
@@ -866,13 +867,13 @@ namespace VeltaVia.Modules.CheckoutManager
                             CommonFunction.PrintMethedRunTimeLog("结账步骤记录日志开始：清台自动打印签单单据PrintBillCheckInfo-结束");
                         }
                     }
-                    this.checkoutType = CheckoutType.CheckoutTypeClearTable;
+                    checkoutType = CheckoutType.CheckoutTypeClearTable;
                 }
                 else
                 {
                     List<string> billOrderDDList = new List<string>();
                     List<string> handInfoList = new List<string>();
-                    foreach (base_hand_info handInfo in this.m_handInfoList)
+                    foreach (base_hand_info handInfo in m_handInfoList)
                     {
                         if (!handInfoList.Contains(handInfo.v_zuhao_no))
                         {
@@ -883,27 +884,27 @@ namespace VeltaVia.Modules.CheckoutManager
                             billOrderDDList.Add(handInfo.v_dd_no);
                         }
                     }
-                    if (this.m_handInfoList != null && this.m_handInfoList.Count > 1)
+                    if (m_handInfoList != null && m_handInfoList.Count > 1)
                     {
-                        this.masterZhangDanPrintModel = CheckOutPrintManage.GetBillHandCheckPrintModel(orderDataResult, checkOutInfoModel, handInfoList, this.m_handInfoList, this.getCheckOutType(this.checkoutType), default(CheckOutPrintSource), FKPCBatch);
+                        this.m_billCheckPrintModel = CheckOutPrintManage.GetBillHandCheckPrintModel(orderDataResult, checkOutInfoModel, handInfoList, m_handInfoList, GetCheckoutPrintType(checkoutType), default(CheckOutPrintSource), FKPCBatch);
                         CommonFunction.PrintMethedRunTimeLog("结账步骤记录日志开始：手动打印签单单据GetBillHandCheckPrintModel-结束");
                     }
                     else
                     {
-                        this.masterZhangDanPrintModel = CheckOutPrintManage.GetCheckPrintInfoModel(orderDataResult, orderItemList, paymentModelList, checkOutInfoModel, this.getCheckOutType(this.checkoutType), default(CheckOutPrintSource), FKPCBatch);
+                        this.m_billCheckPrintModel = CheckOutPrintManage.GetCheckPrintInfoModel(orderDataResult, orderItemList, paymentModelList, checkOutInfoModel, GetCheckoutPrintType(checkoutType), default(CheckOutPrintSource), FKPCBatch);
                         CommonFunction.PrintMethedRunTimeLog("结账步骤记录日志开始：手动打印签单单据GetCheckPrintInfoModel-结束");
                     }
-                    if (this.masterZhangDanPrintModel != null && billOrderDDList != null && billOrderDDList.Count > 0)
+                    if (this.m_billCheckPrintModel != null && billOrderDDList != null && billOrderDDList.Count > 0)
                     {
-                        this.masterZhangDanPrintModel.orderDDs = billOrderDDList;
+                        this.m_billCheckPrintModel.orderDDs = billOrderDDList;
                     }
 
-                    if (this.m_handInfoList != null && this.m_handInfoList.Count > 1)
+                    if (m_handInfoList != null && m_handInfoList.Count > 1)
                     {
-                        if (this.masterZhangDanPrintModel != null && this.IsPrintBill)
+                        if (this.m_billCheckPrintModel != null && this.IsPrintBill)
                         {
                             Dictionary<string, object> agregateDic = new Dictionary<string, object>();
-                            agregateDic.Add("model", this.masterZhangDanPrintModel);
+                            agregateDic.Add("model", this.m_billCheckPrintModel);
                             agregateDic.Add("IsUserPrinter", true);
                             agregateDic.Add("checkOutPrintSources", default(CheckOutPrintSource));
                             agregateDic.Add("isCleanTable", true);
@@ -918,10 +919,10 @@ namespace VeltaVia.Modules.CheckoutManager
                     else
                     {
 
-                        if (this.masterZhangDanPrintModel != null && this.IsPrintBill)
+                        if (this.m_billCheckPrintModel != null && this.IsPrintBill)
                         {
                             Dictionary<string, object> agregateDic = new Dictionary<string, object>();
-                            agregateDic.Add("model", this.masterZhangDanPrintModel);
+                            agregateDic.Add("model", this.m_billCheckPrintModel);
                             agregateDic.Add("IsUserPrinter", false);
                             agregateDic.Add("checkOutPrintSources", default(CheckOutPrintSource));
                             agregateDic.Add("isCleanTable", true);
@@ -938,13 +939,13 @@ namespace VeltaVia.Modules.CheckoutManager
                 try
                 {
                     ///是否自动打开钱箱
-                    if (this.masterZhangDanPrintModel != null && this.masterZhangDanPrintModel.BillPayments != null)
+                    if (this.m_billCheckPrintModel != null && this.m_billCheckPrintModel.BillPayments != null)
                     {
                         // The cash drawer opens only when the setting is "1", a printer name is
                         // set and the printed payments include a type 1 payment; an empty command
                         // is passed when none is configured.
                         string isAutoOpenCashBox = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_cashbox_port_index);
-                        bill_payment cashpay = this.masterZhangDanPrintModel.BillPayments.FirstOrDefault(p => p.i_payment_type == 1);
+                        bill_payment cashpay = this.m_billCheckPrintModel.BillPayments.FirstOrDefault(p => p.i_payment_type == 1);
                         CommonFunction.PrintMethedRunTimeLog("结账步骤记录日志开始：钱箱状态BillPayments-结束");
                         string printName = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_printer_name);
                         if (isAutoOpenCashBox == "1" && cashpay != null && !string.IsNullOrEmpty(printName))
@@ -987,9 +988,9 @@ namespace VeltaVia.Modules.CheckoutManager
             {
                 // For immediate payment, the total of the original order is recalculated after its
                 // items moved to the new order.
-                if (this.checkoutType == CheckoutType.CheckoutTypeNowPayment && this.m_OrderDataModel != null)
+                if (checkoutType == CheckoutType.CheckoutTypeNowPayment && m_OrderDataModel != null)
                 {
-                    ItemsComManager.Instance.calculateBillMoeny(this.m_OrderDataModel.v_no);
+                    ItemsComManager.Instance.calculateBillMoeny(m_OrderDataModel.v_no);
                 }
             }
             catch (Exception ex)
@@ -1001,11 +1002,11 @@ namespace VeltaVia.Modules.CheckoutManager
             {
                 // Time rule reminders are removed for the loaded order or the new saved one, but
                 // never for immediate payment.
-                if (this.m_OrderDataModel != null && this.checkoutType != CheckoutType.CheckoutTypeNowPayment)
+                if (m_OrderDataModel != null && checkoutType != CheckoutType.CheckoutTypeNowPayment)
                 {
-                    PaymentRuleRemindManager.Instance.deleteRemindTable(this.m_OrderDataModel.v_no);
+                    PaymentRuleRemindManager.Instance.deleteRemindTable(m_OrderDataModel.v_no);
                 }
-                else if (orderDataResult != null && this.checkoutType != CheckoutType.CheckoutTypeNowPayment)
+                else if (orderDataResult != null && checkoutType != CheckoutType.CheckoutTypeNowPayment)
                 {
                     PaymentRuleRemindManager.Instance.deleteRemindTable(orderDataResult.v_no);
                 }
@@ -1095,13 +1096,11 @@ namespace VeltaVia.Modules.CheckoutManager
                     ///是不是会员信息
                     if (temp_sReminderForMemInfo == "1" || temp_sReminderForConsuption == "1" || temp_sReminderForFinish == "1")
                     {
-                        PlayAudioTool audioTool = new PlayAudioTool();
-                        audioTool.playCheckOutReminder(sbCheckRemindVoice.ToString());
+                        VeltaVia.Modules.Voice.SpeechManager.Speak(sbCheckRemindVoice.ToString());
                     }
                     else
                     {
-                        PlayAudioTool audioTool = new PlayAudioTool();
-                        audioTool.playCheckOutReminder("完成结账.");
+                        VeltaVia.Modules.Voice.SpeechManager.Speak("完成结账.");
                     }
                     CommonFunction.PrintMethedRunTimeLog("语音播报完成！");
                 }));

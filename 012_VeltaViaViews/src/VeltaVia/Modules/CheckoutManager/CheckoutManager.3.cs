@@ -7,6 +7,7 @@ using System.Printing;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Threading;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using GarviTro.Common;
 using VeltaVia.Modules.PrintHelper;
 using GarviTro.BLL.BillsManagement;
@@ -212,25 +213,25 @@ namespace VeltaVia.Modules.CheckoutManager
         /// </summary>
         /// <param name="e"></param>
         /// <returns></returns>
-        private static CheckOutPrintManager.CheckoutPrintType GetCheckoutPrintType(CheckoutType e)
+        private static ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager.CheckoutPrintType GetCheckoutPrintType(CheckoutType e)
         {
             // Checkout types not listed below fall back to normal printing.
-            CheckOutPrintManager.CheckoutPrintType result = CheckOutPrintManager.CheckoutPrintType.PrintNormal;
+            ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager.CheckoutPrintType result = ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager.CheckoutPrintType.CheckoutTypeNormal;
             switch (e)
             {
                 case CheckoutType.CheckoutTypeNormal:
                     {
-                        result = CheckOutPrintManager.CheckoutPrintType.PrintNormal;
+                        result = ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager.CheckoutPrintType.CheckoutTypeNormal;
                         break;
                     }
                 case CheckoutType.CheckoutTypeClearTable:
                     {
-                        result = CheckOutPrintManager.CheckoutPrintType.PrintClearTable;
+                        result = ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager.CheckoutPrintType.CheckoutTypeClearTable;
                         break;
                     }
                 case CheckoutType.CheckoutTypeNowPayment:
                     {
-                        result = CheckOutPrintManager.CheckoutPrintType.PrintNowPayment;
+                        result = ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager.CheckoutPrintType.CheckoutTypeNowPayment;
                         break;
                     }
             }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Data.Entity.Infrastructure;
 using System.Linq;
 using QuaviNex.Log;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
 using ElmeVia.Modules.CheckoutManager;

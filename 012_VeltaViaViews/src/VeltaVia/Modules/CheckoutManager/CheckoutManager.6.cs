@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Data.Entity;
 using QuaviNex.Common;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.ItemsManager;
 using ElmeVia.Modules.SchedulingManager;
@@ -193,7 +194,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 jsontx.Add("f_money", mrt.f_money.Value.ToString("f2"));
                 jsontx.Add("i_revocation_type", mrt.i_revocation_type);
                 jsontx.Add("v_dd_no", mrt.v_dd_no);
-                jsontx.Add("i_tzx_status", mrt.i_tzx_status);
+                jsontx.Add("i_tzx_status", mrt.i_zenraren_status);
                 if (!mrt.t_pay_time.HasValue)
                 {
                     mrt.t_pay_time = DateTime.Now;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using GarviTro;
 using GarviTro.BLL.MarketingProgramManagement;
 using ElmeVia.Modules.CheckoutManager;

@@ -250,10 +250,10 @@ namespace VeltaVia.Modules.CheckoutManager
 			// Cleared before each run so a message left by an earlier checkout on this shared
 			// instance is not read as the result of this one.
 			m_checkoutMessage = "";
-			CheckoutDelegate cd = new CheckoutDelegate(ExecuteCheckOut);
-			// The caller's thread blocks in EndInvoke until ExecuteCheckOut returns, so this call
+			CheckoutDelegate cd = new CheckoutDelegate(NotRepeatClickAction);
+			// The caller's thread blocks in EndInvoke until NotRepeatClickAction returns, so this call
 			// is synchronous for its caller even though the work runs on a thread-pool thread; any
-			// exception thrown in ExecuteCheckOut is rethrown here.
+			// exception thrown in NotRepeatClickAction is rethrown here.
 			IAsyncResult async = cd.BeginInvoke(clearMethod, spPayment, null, null);
 			bool asyncCode = cd.EndInvoke(async);
 

@@ -47,9 +47,9 @@ namespace VeltaVia.Modules.CheckoutManager
                 var times = MemberProfileManager.Instance.GetTimeRechargeModelListByDdno(OrderBillManager.CurrentBillsNo);
                 if(times!=null &&times.Count>0)
                 {
-                    foreach(var mem_recharge_time_record in times)
+                    foreach(var timeRecord in times)
                     {
-                        var ddlines = MemberProfileManager.Instance.GetModelListRechargeTimeCorrelatePkDetail(mem_recharge_time_record.pk);
+                        var ddlines = MemberProfileManager.Instance.GetModelListRechargeTimeCorrelatePkDetail(timeRecord.pk);
                         MemberProfileManager.Instance.DeleteRechargeTimeDetailForTran(ddlines,trandb);
                     }
 

@@ -148,13 +148,13 @@ namespace VeltaVia.Modules.ClockRowRulesManager
             {
                 item.t_alone_time = m_PrestoreItem.t_place_order_time;
             }
-            result = EmployeeManagement.EmployeeManager.Instance.UpdateEmployeeInfoNoStatus(item);
-            ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.EmpSystemLoggerMessage(item,m_PrestoreItem, StringConstantMsg.OnClockServerItem);
+            result = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.UpdateEmployeeInfoNoStatus(item);
+            ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.EmpSystemLoggerMessage(item,m_PrestoreItem, Constants.OnClockServerItem);
 
             // This requires i_serve_state to have a value; the Value access throws otherwise. When
             // called from placeOrderItemDistribution it is 1 or 3, giving index 0 or 2.
             string clockWay = ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.getClockWayName(item.i_serve_state.Value - 1);
-            string msgDetails = string.Format(StringConstantMsg.OverSpecifyClockType2, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_PrestoreItem.v_bills_no, m_PrestoreItem.v_item_name, item.v_name, item.v_no, clockWay, m_PrestoreItem.v_room_no, m_PrestoreItem.v_sp_no);
+            string msgDetails = string.Format(Constants.OverSpecifyClockType2, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_PrestoreItem.v_bills_no, m_PrestoreItem.v_item_name, item.v_name, item.v_no, clockWay, m_PrestoreItem.v_room_no, m_PrestoreItem.v_sp_no);
             SystemLogger.InsertLoggerToSystem("自动排钟", msgDetails, 0);
             return result;
         }
@@ -171,7 +171,7 @@ namespace VeltaVia.Modules.ClockRowRulesManager
             bool result = HasEnableClockRowRules();
             if (!result)
                 return result;
-            var clockMaster = EmployeeManagement.EmployeeManager.Instance.GetEmployeeInfoModel(staff_pk);
+            var clockMaster = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetEmployeeInfoModel(staff_pk);
             // Only a staff member in serve state 2 is checked; any other state, or no record,
             // returns false.
             if (clockMaster is null || clockMaster.i_serve_state != 2)
@@ -277,7 +277,7 @@ namespace VeltaVia.Modules.ClockRowRulesManager
                 result = "请更新软件服务码，以增加设备个数";
                 return ok;
             }
-            List<base_bzq_info> clockTreasureModelList = BaseDataManagement.ClockTelegraphManager.Instance.GetClockTreasureModelList();
+            List<base_bzq_info> clockTreasureModelList = GarviTro.BLL.BaseDataManagement.ClockTelegraphManager.Instance.GetClockTreasureModelList();
             if (clockTreasureModelList == null || clockTreasureModelList.Count == 0)
             {
                 ok = true;
@@ -364,7 +364,7 @@ namespace VeltaVia.Modules.ClockRowRulesManager
 
             string text2 = "";
 
-            List<base_bzq_info> clockTreasureModelList = BaseDataManagement.ClockTelegraphManager.Instance.GetClockTreasureModelList();
+            List<base_bzq_info> clockTreasureModelList = GarviTro.BLL.BaseDataManagement.ClockTelegraphManager.Instance.GetClockTreasureModelList();
             // With no bound devices, or (below) no staff records, there is nothing to remind.
             if (clockTreasureModelList == null || clockTreasureModelList.Count == 0)
             {
@@ -374,7 +374,7 @@ namespace VeltaVia.Modules.ClockRowRulesManager
 
             #region MyRegion
 
-            var emp_StaffList = EmployeeManagement.EmployeeManager.Instance.GetEmployeeInfoModelList();
+            var emp_StaffList = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetEmployeeInfoModelList();
             if (emp_StaffList == null || !(emp_StaffList.Count > 0))
             {
                 return;
@@ -390,7 +390,7 @@ namespace VeltaVia.Modules.ClockRowRulesManager
 
 
             base_room_Info roomInfoItem = null;
-            List<base_room_Info> baseRoomInfoModelList = BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModelList();
+            List<base_room_Info> baseRoomInfoModelList = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModelList();
             #endregion
 
             foreach (var item in clockTreasureModelList)
@@ -419,12 +419,12 @@ namespace VeltaVia.Modules.ClockRowRulesManager
                         // room's hand tags are checked for order numbers.
                         if (!string.IsNullOrEmpty(roomInfoItem.v_dd_no))
                         {
-                            var billOrderData = BillsManagement.BillsManager.Instance.GetBillOrderDataModel(roomInfoItem.v_dd_no);
+                            var billOrderData = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetBillOrderDataModel(roomInfoItem.v_dd_no);
                             if (billOrderData == null)
                             {
                                 return;//该房间没有项目
                             }
-                            var itemList = BillsManagement.BillsManager.Instance.GetPrestoreItemsDDModel(billOrderData.v_no, false);
+                            var itemList = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetPrestoreItemsDDModel(billOrderData.v_no, false);
                             if (itemList == null || !(itemList.Count > 0))
                             {
                                 return;//该房间没有项目
@@ -502,7 +502,7 @@ namespace VeltaVia.Modules.ClockRowRulesManager
 
                         else
                         {
-                            var handInfoModelList = BaseDataManagement.HandManager.Instance.GetRoomPkHandInfoModelList(roomInfoItem.pk);
+                            var handInfoModelList = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetRoomPkHandInfoModelList(roomInfoItem.pk);
                             if (handInfoModelList == null && !(handInfoModelList.Count > 0))
                             {
                                 return;
@@ -514,7 +514,7 @@ namespace VeltaVia.Modules.ClockRowRulesManager
                                 {
                                     continue;
                                 }
-                                var itemList = BillsManagement.BillsManager.Instance.GetPrestoreItemsDDModel(ks.v_dd_no, false);
+                                var itemList = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetPrestoreItemsDDModel(ks.v_dd_no, false);
                                 if (itemList == null && !(itemList.Count > 0))
                                 {
                                     continue;
@@ -742,10 +742,10 @@ namespace VeltaVia.Modules.ClockRowRulesManager
                                 item.v_no_specify_guest_no = emp_Staff.v_no + ";";
                                 item.v_no_specify_guest_pk = emp_Staff.pk + ";";
                                 item.v_waiter_status = "被轮钟工作中";
-                                BillsManagement.BillsManager.Instance.UpdatePrestoreItem(item);
+                                GarviTro.BLL.BillsManagement.BillsManager.Instance.UpdatePrestoreItem(item);
 
-                                string str = StringConstantMsg.Auto_PaiZhong_YuYue;
-                                string msgDetails1 = string.Format(StringConstantMsg.AutoPaiZhongNot, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, item.v_bills_no, item.v_item_name, emp_Staff.v_name, emp_Staff.v_no, str, item.v_room_no, item.v_sp_no);
+                                string str = Constants.Auto_PaiZhong_YuYue;
+                                string msgDetails1 = string.Format(Constants.AutoPaiZhongNot, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, item.v_bills_no, item.v_item_name, emp_Staff.v_name, emp_Staff.v_no, str, item.v_room_no, item.v_sp_no);
                                 SystemLogger.InsertLoggerToSystem("自动排钟", msgDetails1, 0);
                             }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
 using GarviTro;

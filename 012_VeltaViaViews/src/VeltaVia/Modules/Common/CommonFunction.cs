@@ -126,5 +126,40 @@ namespace VeltaVia.Modules.Common
 
             PublicVariables.LastOperdateTime = DateTime.Now;
         }
+
+        /// <summary>
+        /// 操作结果提示：fail 为错误提示，success 为一般提示
+        /// </summary>
+        public static void ShowPromptWindow(string message, enumPromptWindowType promptType = enumPromptWindowType.success)
+        {
+            if (promptType == enumPromptWindowType.fail)
+            {
+                FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError(message);
+                return;
+            }
+            FenteTia.MessageBoxs.ZenrarenMessageBox.Show(message);
+        }
+
+        /// <summary>错误提示</summary>
+        public static void ErrorShowMessageBox(string message)
+        {
+            FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError(message);
+        }
+
+        /// <summary>警告询问，按“是”返回 true</summary>
+        public static bool WarningMsgBox(string message)
+        {
+            return FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(message);
+        }
+    }
+}
+
+namespace VeltaVia.Modules.Common
+{
+    /// <summary>操作结果提示的类型</summary>
+    public enum enumPromptWindowType
+    {
+        success,
+        fail
     }
 }

@@ -31,34 +31,34 @@ namespace VeltaVia.Modules.Common
 				// Record types without a case below keep the previous count unchanged.
 				switch (recordType)
 				{
-				case EInvRecordsType.EIRT_MANUAL:
+				case EInvRecordsType.InputType:
 					// Quantity adds to the previous count; e.g. stock 10, number 3 gives 13. A
 					// null count stays null.
 					inv_warehouse_num_records.f_cost_num = ((!inv_warehouse_num_records.f_cost_num.HasValue) ? ((decimal?)null) : (inv_warehouse_num_records.f_cost_num + number));
 					inv_warehouse_num_records.v_remark = "手动增加库存,-";
 					break;
-				case EInvRecordsType.EIRT_MANUAL_OUTCOME:
+				case EInvRecordsType.UseType:
 					inv_warehouse_num_records.f_cost_num = ((!inv_warehouse_num_records.f_cost_num.HasValue) ? ((decimal?)null) : (inv_warehouse_num_records.f_cost_num - number));
 					inv_warehouse_num_records.v_remark = "手动减少库存,-";
 					break;
-				case EInvRecordsType.EIRT_MANUAL_PRICE_NO_CHANGE:
+				case EInvRecordsType.ReturnType:
 					// This type and the next subtract the quantity from the count just as outbound
 					// does.
 					inv_warehouse_num_records.f_cost_num = ((!inv_warehouse_num_records.f_cost_num.HasValue) ? ((decimal?)null) : (inv_warehouse_num_records.f_cost_num - number));
 					inv_warehouse_num_records.v_remark = "手动调整成本均值(增加数量不调整均值),-";
 					break;
-				case EInvRecordsType.EIRT_MANUAL_INCREASE_COST_UNIT_PRICE:
+				case EInvRecordsType.DamagedType:
 					inv_warehouse_num_records.f_cost_num = ((!inv_warehouse_num_records.f_cost_num.HasValue) ? ((decimal?)null) : (inv_warehouse_num_records.f_cost_num - number));
 					inv_warehouse_num_records.v_remark = "手动调整成本均值(增加均值不增加数量),-";
 					break;
-				case EInvRecordsType.EIRT_MANUAL_INV_VALUE:
+				case EInvRecordsType.InventoryType:
 					// Setting the initial value replaces the count, and the change is stored as
 					// old minus new; e.g. stock 10 set to 4 records 6.
 					inv_warehouse_num_records.f_cost_num = new decimal?(number);
 					inv_warehouse_num_records.f_change_num = new decimal?(value - number);
 					inv_warehouse_num_records.v_remark = "设置初值，+";
 					break;
-				case EInvRecordsType.EIRT_MANUAL_CHANGE:
+				case EInvRecordsType.TransferType:
 					if (number > decimal.Zero)
 					{
 						inv_warehouse_num_records.f_cost_num = ((!inv_warehouse_num_records.f_cost_num.HasValue) ? ((decimal?)null) : (inv_warehouse_num_records.f_cost_num + number));
@@ -72,7 +72,7 @@ namespace VeltaVia.Modules.Common
 						inv_warehouse_num_records.v_remark = "手动调整数量,数量减少-";
 					}
 					break;
-				case EInvRecordsType.EIRT_MANUAL_COST_UNIT_VALUE:
+				case EInvRecordsType.ReAuditType:
 					inv_warehouse_num_records.f_cost_num = ((!inv_warehouse_num_records.f_cost_num.HasValue) ? ((decimal?)null) : (inv_warehouse_num_records.f_cost_num + number));
 					inv_warehouse_num_records.v_remark = "手动调整成本均价，均价调整,+";
 					break;
@@ -96,28 +96,28 @@ namespace VeltaVia.Modules.Common
 			string text = "";
 			switch (recordType)
 			{
-			case EInvRecordsType.EIRT_MANUAL:
+			case EInvRecordsType.InputType:
 				inv_warehouse_num_records.f_cost_num = new decimal?(number);
 				text = "手动增加库存,-";
 				break;
-			case EInvRecordsType.EIRT_MANUAL_OUTCOME:
+			case EInvRecordsType.UseType:
 				// Outbound and both cost-average adjustments start from a negative count, matching
 				// the subtraction applied when a record exists.
 				inv_warehouse_num_records.f_cost_num = new decimal?(-number);
 				text = "手动减少库存,-";
 				break;
-			case EInvRecordsType.EIRT_MANUAL_PRICE_NO_CHANGE:
+			case EInvRecordsType.ReturnType:
 				inv_warehouse_num_records.f_cost_num = new decimal?(-number);
 				text = "手动调整成本均值(增加数量不调整均值),-";
 				break;
-			case EInvRecordsType.EIRT_MANUAL_INCREASE_COST_UNIT_PRICE:
+			case EInvRecordsType.DamagedType:
 				inv_warehouse_num_records.f_cost_num = new decimal?(-number);
 				text = "手动调整成本均值(增加均值不增加数量),-";
 				break;
-			case EInvRecordsType.EIRT_MANUAL_INV_VALUE:
+			case EInvRecordsType.InventoryType:
 				text = "设置初值，+";
 				break;
-			case EInvRecordsType.EIRT_MANUAL_CHANGE:
+			case EInvRecordsType.TransferType:
 				if (number > decimal.Zero)
 				{
 					text = "手动调整增加数量，数量增加,+";
@@ -127,7 +127,7 @@ namespace VeltaVia.Modules.Common
 					text = "手动调整数量,数量减少-";
 				}
 				break;
-			case EInvRecordsType.EIRT_MANUAL_COST_UNIT_VALUE:
+			case EInvRecordsType.ReAuditType:
 				text = "手动调整成本均价，均价调整,+";
 				break;
 			}

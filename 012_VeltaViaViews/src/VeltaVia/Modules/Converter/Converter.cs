@@ -174,16 +174,16 @@ namespace VeltaVia.Modules.Converter
                 // Unknown i_youhui_type values reach the default branch and leave the text empty.
                 switch ((GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes)mt.i_youhui_type)
                 {
-                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.NoDiscounts:
+                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesNone:
                         str = "无优惠";
                         break;
-                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberPricesDiscounts:
+                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesSpecialOffer:
                         str = "会员价折扣";
                         break;
-                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.FixedDiscounts:
+                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesFixedDiscount:
                         str = "固定折扣";
                         break;
-                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.DiscountPackages:
+                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesPlanDiscount:
                         str = "折扣方案";
                         break;
                     default:
@@ -194,16 +194,16 @@ namespace VeltaVia.Modules.Converter
             {
                 switch ((GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes)mt.i_youhui_type)
                 {
-                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.NoDiscounts:
+                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesNone:
                         str = "无优惠";
                         break;
-                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberPricesDiscounts:
+                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesSpecialOffer:
                         str = "MemberPricesDiscounts";
                         break;
-                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.FixedDiscounts:
+                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesFixedDiscount:
                         str = "FixedDiscounts";
                         break;
-                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.DiscountPackages:
+                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesPlanDiscount:
                         str = "DiscountPackages";
                         break;
                     default:
@@ -216,10 +216,10 @@ namespace VeltaVia.Modules.Converter
                     = (GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes)mt.i_youhui_type;
                 switch (mdt)
                 {
-                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.NoDiscounts:
+                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesNone:
                         str = "";
                         break;
-                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberPricesDiscounts:
+                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesSpecialOffer:
                         // Price type codes 0, 1 and 2 map to member prices 1 to 3. Any other code
                         // leaves the text empty.
                         if (mt.i_hy_price_type == 0)
@@ -235,12 +235,12 @@ namespace VeltaVia.Modules.Converter
                             str = "会员价3";
                         }
                         break;
-                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.FixedDiscounts:
+                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesFixedDiscount:
                         // Concatenates the stored number as it is, with no scaling. For example, 8
                         // becomes "8折" and 8.5 becomes "8.5折".
                         str = mt.i_guding_zhekou + "折";
                         break;
-                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.DiscountPackages:
+                    case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesPlanDiscount:
                         GarviTro.BLL.MarketingProgramManagement.MarketingProgramManager mpm =
                         GarviTro.BLL.MarketingProgramManagement.MarketingProgramManager.Instance;
                         // The cast throws if i_zkfa_pk is null. An unknown package id shows as
@@ -473,16 +473,16 @@ namespace VeltaVia.Modules.Converter
                     // In the other enum forms, a code with no case leaves the text empty.
                     switch (mdt)
                     {
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.NoDiscounts:
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesNone:
                             str = "无优惠";
                             break;
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberPricesDiscounts:
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesSpecialOffer:
                             str = "会员价折扣";
                             break;
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.FixedDiscounts:
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesFixedDiscount:
                             str = "固定折扣";
                             break;
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.DiscountPackages:
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberDiscountsTypes.MemberDiscountsTypesPlanDiscount:
                             str = "折扣方案";
                             break;
                         default:
@@ -494,7 +494,7 @@ namespace VeltaVia.Modules.Converter
                      = (GarviTro.BLL.MemberManagement.MemberProfileManager.MemberIntegralTypes)vInt;
                     switch (mit)
                     {
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberIntegralTypes.None:
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberIntegralTypes.IntegralNone:
                             str = "无累积";
                             break;
                         case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberIntegralTypes.BeforeDiscounts:
@@ -515,10 +515,10 @@ namespace VeltaVia.Modules.Converter
                         case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardMediumTypes.None:
                             str = "无";
                             break;
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardMediumTypes.Magnetic:
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesMagcard:
                             str = "磁卡";
                             break;
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardMediumTypes.IC:
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard:
                             str = "IC卡";
                             break;
                         default:
@@ -530,22 +530,20 @@ namespace VeltaVia.Modules.Converter
                = (GarviTro.BLL.MemberManagement.MemberProfileManager.MemberStatus)vInt;
                     switch (ms)
                     {
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberStatus.Normal:
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberStatus.MemberStatusNormal:
                             str = "正常";
                             break;
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberStatus.IsLost:
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberStatus.MemberStatusLoss:
                             str = "挂失";
                             break;
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberStatus.LogOut:
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberStatus.MemberStatusInvalid:
                             str = "已销户";
                             break;
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberStatus.Black:
-                            str = "黑名单";
-                            break;
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberStatus.Forbid:
+                        // The member states stored here have no blacklist state, so "黑名单" has no case.
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberStatus.MemberStatusStop:
                             str = "已禁用";
                             break;
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberStatus.InActive:
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberStatus.MemberStatusPause:
                             str = "未激活";
                             break;
                         default:
@@ -557,16 +555,16 @@ namespace VeltaVia.Modules.Converter
                = (GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus)vInt;
                     switch (cs)
                     {
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.Normal:
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.MemberCardStatusSendCard:
                             str = "正常";
                             break;
                         case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.IsLost:
                             str = "挂失";
                             break;
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.NoPhysics:
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.MemberCardStatusNoCard:
                             str = "无实体";
                             break;
-                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.Recede:
+                        case GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.MemberCardStatusCancelCard:
                             str = "退卡";
                             break;
                         default:

@@ -137,8 +137,8 @@ namespace VeltaVia.Modules.DeviceInterface
                         {
                             mpDelegateFingerprintCollection(false, mstrRegModeFingerprintBase64);
                         }
-                        LogRecord.Info(TC.get("FingerprintManager.m_log_record_info_register_fail"), //log_record_info_text
-                            TC.get("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
+                        LogRecord.Info(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_register_fail"), //log_record_info_text
+                            VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
                         // Both counters and the test flag are reset after every final result
                         // (success, failure or too many capture failures), so the next enrolment
                         // starts from a clean count.
@@ -146,27 +146,24 @@ namespace VeltaVia.Modules.DeviceInterface
                         mnFingerOneTryCount = 0;
                         m_bTestDevice = false;
                         break;
-                    case FingerReader.RegisteredReturnCode.RegisteredSuccess:    //注册成功
+                    case FingerReader.RegisteredReturnCode.RegisteredOK:    //注册成功
                         if (mpDelegateFingerprintCollection != null)
                         {
                             mpDelegateFingerprintCollection(true, mstrRegModeFingerprintBase64);
                         }
-                        LogRecord.Info(TC.get("FingerprintManager.m_log_record_info_register_success"), //log_record_info_text
-                            TC.get("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
+                        LogRecord.Info(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_register_success"), //log_record_info_text
+                            VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
                         mnFingerTryCount = 1;
                         mnFingerOneTryCount = 0;
                         m_bTestDevice = false;
                         break;
-                    case FingerReader.RegisteredReturnCode.RegisteredWaitFinger:
-                        LogRecord.Info(TC.get("FingerprintManager.m_log_record_info_register_waiting"), //log_record_info_text
-                            TC.get("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
-                        break;
+                    // The reader reports no waiting-for-finger state, so that log line has no case.
                     // Three capture failures in one enrolment end it: the collection delegate gets
                     // false with a null template, and the counters and test flag go back to their
                     // start values.
-                    case FingerReader.RegisteredReturnCode.RegisteredCaptureFail: //本次采集失败，最多尝试3次
-                        LogRecord.Info(TC.get("FingerprintManager.m_log_record_info_register_capture_fail"), //log_record_info_text
-                            TC.get("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
+                    case FingerReader.RegisteredReturnCode.RegisteredDifferentFingers: //本次采集失败，最多尝试3次
+                        LogRecord.Info(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_register_capture_fail"), //log_record_info_text
+                            VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
                         mnFingerOneTryCount++;
                         if (mnFingerOneTryCount >= 3)
                         {
@@ -174,8 +171,8 @@ namespace VeltaVia.Modules.DeviceInterface
                             {
                                 mpDelegateFingerprintCollection(false, null);
                             }
-                            LogRecord.Info(TC.get("FingerprintManager.m_log_record_info_register_fail"), //log_record_info_text
-                                TC.get("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
+                            LogRecord.Info(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_register_fail"), //log_record_info_text
+                                VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
                             mnFingerTryCount = 1;
                             mnFingerOneTryCount = 0;
                             m_bTestDevice = false;
@@ -184,10 +181,10 @@ namespace VeltaVia.Modules.DeviceInterface
                     // mnFingerTryCount is read before it is incremented, so the first "press
                     // again" logs press 1, the next press 2, and so on. It is reset to 1 only when
                     // enrolment ends.
-                    case FingerReader.RegisteredReturnCode.RegisteredPressAgain:  //需再次按压手指
-                        string strFormatText = string.Format(TC.get("FingerprintManager.m_log_record_info_register_press_count"), mnFingerTryCount);
+                    case FingerReader.RegisteredReturnCode.RegisteredRegisterCountNotThreeTimes:  //需再次按压手指
+                        string strFormatText = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_register_press_count"), mnFingerTryCount);
                         LogRecord.Info(strFormatText,
-                            TC.get("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
+                            VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
                         mnFingerTryCount++;
                         break;
                 }
@@ -207,8 +204,8 @@ namespace VeltaVia.Modules.DeviceInterface
             if (!bEnableCard)
             {
                 m_bTestDevice = false;
-                LogRecord.Info(TC.get("FingerprintManager.m_log_record_info_text19"), //log_record_info_text
-                    TC.get("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
+                LogRecord.Info(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_text19"), //log_record_info_text
+                    VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
                 return bRet;
             }
 
@@ -223,8 +220,8 @@ namespace VeltaVia.Modules.DeviceInterface
                     if(mnFingerDeviceOpenCode == FingerprintDeviceOpenCode.DeviceInitLibraryFail)
                     {
                         m_bTestDevice = false;
-                        LogRecord.Info(TC.get("FingerprintManager.m_log_record_info_text33"), //log_record_info_text
-                            TC.get("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
+                        LogRecord.Info(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_text33"), //log_record_info_text
+                            VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
                     }
                     
                     return bRet;
@@ -232,10 +229,10 @@ namespace VeltaVia.Modules.DeviceInterface
             }
 
             //开始注册一个指纹
-            string strFormatText = string.Format(TC.get("FingerprintManager.m_log_record_info_text34_1") //log_record_info_text
+            string strFormatText = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_text34_1") //log_record_info_text
                 , new object[] { });
             LogRecord.Info(strFormatText,
-                TC.get("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
+                VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
             // The old template is cleared before enrolment starts, so a failure callback never
             // carries a template from an earlier member.
             mstrRegModeFingerprintBase64 = null;
@@ -274,7 +271,7 @@ namespace VeltaVia.Modules.DeviceInterface
 
             // The new delegates replace any from a previous call, even when the method then
             // returns early because the setting is off or a thread is already running.
-            string strFormatText = string.Format(TC.get("FingerprintManager.m_log_record_info_text35"), listStrRegBase64.Count, delegateFingerprintVerification);
+            string strFormatText = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_text35"), listStrRegBase64.Count, delegateFingerprintVerification);
             mpDelegateFingerprintVerification = delegateFingerprintVerification;
             mpDelegateFingerprintDeviceOpen = delegateDeviceOpen;
 
@@ -283,8 +280,8 @@ namespace VeltaVia.Modules.DeviceInterface
             if (!bEnableCard)
             {
                 m_bTestDevice = false;
-                LogRecord.Info(TC.get("FingerprintManager.m_log_record_info_text36"), //log_record_info_text
-                    TC.get("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
+                LogRecord.Info(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_text36"), //log_record_info_text
+                    VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_title2"));           //log_record_info_title
                 return bRet;
             }
 
@@ -330,7 +327,7 @@ namespace VeltaVia.Modules.DeviceInterface
             // through mCapturedFingerprintDataOK and the verification delegate, not through this
             // return value.
             bMatchFinger = mFingerReader.IdentifyFingerprint(listStrRegBase64); //识别指纹,阻塞
-            string strFormatText = string.Format(TC.get("FingerprintManager.m_log_record_info_text37"), listStrRegBase64.Count, bMatchFinger);
+            string strFormatText = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FingerprintManager.m_log_record_info_text37"), listStrRegBase64.Count, bMatchFinger);
         }
 
         /// <summary>

@@ -94,5 +94,28 @@ namespace VeltaVia.Modules.Enums
             /// </summary>
             FromGuestRoomMode
         }
+
+        /// <summary>
+        /// 数字的显示单位，说明文字即单位
+        /// </summary>
+        public enum NumberFormat
+        {
+            [System.ComponentModel.Description("万")]
+            WAN
+        }
+
+        /// <summary>
+        /// 取枚举值上 Description 特性的文字；没有时返回枚举名
+        /// </summary>
+        public static class NetEnumHelper
+        {
+            public static string DescriptionAttr(System.Enum value)
+            {
+                System.Reflection.FieldInfo field = value.GetType().GetField(value.ToString());
+                System.ComponentModel.DescriptionAttribute attribute = field == null ? null
+                    : (System.ComponentModel.DescriptionAttribute)System.Attribute.GetCustomAttribute(field, typeof(System.ComponentModel.DescriptionAttribute));
+                return attribute == null ? value.ToString() : attribute.Description;
+            }
+        }
     }
 }

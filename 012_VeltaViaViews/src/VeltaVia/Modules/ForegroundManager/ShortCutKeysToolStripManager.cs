@@ -77,7 +77,7 @@ namespace VeltaVia.Modules.ForegroundManager
                 doc.LoadXml(Properties.Resources.ShortcutKey);
                 XmlNodeList nodes = doc.SelectNodes("ShortcutKey/元素");
                 //查询数据库的出厂快捷键
-                List<base_shortcut_key_set> list_Select = BaseDataManagement.ShortCutKeyManager.Instance.GetShortcutKeySetModelList();
+                List<base_shortcut_key_set> list_Select = GarviTro.BLL.BaseDataManagement.ShortCutKeyManager.Instance.GetShortcutKeySetModelList();
                 foreach (XmlNode item in nodes)
                 {
                     // Every element and child element must have v_Key and Name attributes. A
@@ -112,11 +112,11 @@ namespace VeltaVia.Modules.ForegroundManager
                             // shortcuts are loaded.
                             model.i_operater_pk = PublicVariables.CurrentUser.pk;
                             model.v_operater = PublicVariables.CurrentUser.v_name;
-                            model.v_mac_address = BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(GetSystemInfo.GetMacAddress());
+                            model.v_mac_address = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(GetSystemInfo.GetMacAddress());
                             model.v_kjj = "";
                             model.v_name = customKeySetting.Name;
                             model.v_gnmk_no = strMenuName;
-                            BaseDataManagement.ShortCutKeyManager.Instance.AddShortcutKeySet(model);
+                            GarviTro.BLL.BaseDataManagement.ShortCutKeyManager.Instance.AddShortcutKeySet(model);
                             list_Select.Add(model);
                         }
                         customKeySetting.Data = model;
@@ -423,7 +423,7 @@ namespace VeltaVia.Modules.ForegroundManager
                 shortcut_key_setModel.v_gnmk_no = strToolStripButtonName;
                 shortcut_key_setModel.i_operater_pk = PublicVariables.CurrentUser.pk;
                 shortcut_key_setModel.v_operater = PublicVariables.CurrentUser.v_name;
-                shortcut_key_setModel.v_mac_address = BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(GetSystemInfo.GetMacAddress());
+                shortcut_key_setModel.v_mac_address = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(GetSystemInfo.GetMacAddress());
                 // The key text for a new row comes from
                 // getToolStripShortCutKeysByToolStripButtonName, which returns an empty string.
                 shortcut_key_setModel.v_kjj = getToolStripShortCutKeysByToolStripButtonName(strToolStripButtonName);
@@ -571,7 +571,7 @@ namespace VeltaVia.Modules.ForegroundManager
                         continue;
                     }
                 }
-                BaseDataManagement.ShortCutKeyManager.Instance.AddShortcutKeySet(shortcut_key_setModel);
+                GarviTro.BLL.BaseDataManagement.ShortCutKeyManager.Instance.AddShortcutKeySet(shortcut_key_setModel);
             }
         }
 

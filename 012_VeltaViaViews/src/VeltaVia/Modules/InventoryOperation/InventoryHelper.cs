@@ -220,7 +220,7 @@ namespace VeltaVia.Modules.InventoryOperation
                             catch
                             {
                             }
-                            ToolMinDialog.ShowDialogBox("【" + prestoreItemModel.v_item_name + "】已经售罄,无法开单!");
+                            MessageBoxHelper.ShowDialogBox("【" + prestoreItemModel.v_item_name + "】已经售罄,无法开单!");
                             return result;
                         }
                         else
@@ -249,7 +249,7 @@ namespace VeltaVia.Modules.InventoryOperation
                                 catch
                                 {
                                 }
-                                ToolMinDialog.ShowDialogBox("【" + prestoreItemModel.v_item_name + "】当前剩余库存数量" + remainInv.ToString() + ",已根据现有剩余数量自动调整!");
+                                MessageBoxHelper.ShowDialogBox("【" + prestoreItemModel.v_item_name + "】当前剩余库存数量" + remainInv.ToString() + ",已根据现有剩余数量自动调整!");
                             }
                         }
                     }

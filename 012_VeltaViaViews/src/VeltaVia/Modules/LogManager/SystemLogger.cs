@@ -7,13 +7,46 @@ namespace VeltaVia.Modules.LogManager
     /// </summary>
     public class SystemLogger
     {
+        // 日志业务编号（f_no）：原文本不在本程序的源码中，每个常量存放它自己的名字
+        public const string EDITINFOR = "EDITINFOR";
+        public const string EmpOperate = "EmpOperate";
+        public const string OPERATE_TYPE_ACCESS = "OPERATE_TYPE_ACCESS";
+        public const string S_SYS_UPDATA_BASE_INS_PARSE = "S_SYS_UPDATA_BASE_INS_PARSE";
+        public const string UpdateReservationInfo = "UpdateReservationInfo";
+        public const string ZENRAREN_ERROR_CODE_FACE_VIP = "ZENRAREN_ERROR_CODE_FACE_VIP";
+        public const string moduleStaffBuy = "moduleStaffBuy";
+
+        public static class SystemLoggerMenu
+        {
+            public const string GellocTC = "GellocTC";
+            public const string H5OrderKey = "H5OrderKey";
+            public const string HuiYuanChongZhi = "HuiYuanChongZhi";
+        }
+
+        /// <summary>日志级别</summary>
+        public enum SystemLoggerType
+        {
+            Info,
+            Warn
+        }
+
+        public static class LogEnum
+        {
+            public const string SalesLog = "SalesLog";
+        }
+
+        public static class LoggerType
+        {
+            public const string 排钟管理 = "排钟管理";
+        }
+
         /// <summary>
         /// 插入系统日志
         /// </summary>
         /// <param name="f_no">业务编号</param>
         /// <param name="content">操作内容</param>
         /// <param name="bills_no">订单编号</param>
-        public static void InsertLoggerToSystem(string f_no, string content, int bills_no)
+        public static void InsertLoggerToSystem(string f_no, string content, int bills_no = 0)
         {
             // With no signed-in user the log is attributed to user key 1, so logging before login
             // still works.

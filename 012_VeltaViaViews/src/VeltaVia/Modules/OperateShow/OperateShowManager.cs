@@ -37,7 +37,7 @@ namespace VeltaVia.Modules.OperateShow
             emp_staff_info emp_staff_info = null;
             // The employee-selection rules here apply only to the two VipFootCustomer versions. In
             // other versions emp_staff_info stays null unless the FootTech branch below fills it.
-            if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.VipFootCustomer || PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.VipFootCustomerVIP)
+            if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.VipFootCustomer || PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.VipFootCustomerVIP)
             {
                 string deviceSettingForKey = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_consumption_item_set);
                 // Only "0" asks for an employee. With any other value, or no setting, the current
@@ -78,7 +78,7 @@ namespace VeltaVia.Modules.OperateShow
 			case PublicVariables.RoomHandPattern.HandLobbyPattern:
 				if (HandData == null)
 				{
-					ZenrarenMessageBox.Error("大厅ID异常！", "");
+					MessageBoxHelper.Error("大厅ID异常！", "");
 
 				}
 				else
@@ -89,7 +89,7 @@ namespace VeltaVia.Modules.OperateShow
 					// order may be opened. A null status is allowed through.
 					if (i_status.GetValueOrDefault() == num & i_status != null)
 					{
-						ZenrarenMessageBox.Error("没有开钟的大厅不能开单！", "");
+						MessageBoxHelper.Error("没有开钟的大厅不能开单！", "");
 
 					}
 					else
@@ -100,7 +100,7 @@ namespace VeltaVia.Modules.OperateShow
 				break;
 			case PublicVariables.RoomHandPattern.FootTechHelpPattern:
 				{
-                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.FootTech)
+                    if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.FootTech)
                     {
                         if (PublicVariables.CurrentLoginEmp == null)
                         {
@@ -127,7 +127,7 @@ namespace VeltaVia.Modules.OperateShow
 					{
 						if (HandData == null)
 						{
-							ZenrarenMessageBox.Error("大厅ID异常！", "");
+							MessageBoxHelper.Error("大厅ID异常！", "");
 
 						}
 						else
@@ -136,7 +136,7 @@ namespace VeltaVia.Modules.OperateShow
 							int num = 0;
 							if (i_status.GetValueOrDefault() == num & i_status != null)
 							{
-								ZenrarenMessageBox.Error("没有开钟的大厅不能开单！", "");
+								MessageBoxHelper.Error("没有开钟的大厅不能开单！", "");
 
 							}
 							else
@@ -147,7 +147,7 @@ namespace VeltaVia.Modules.OperateShow
 								string deviceSettingForKey = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_emp_order_accredit);
                                 if (deviceSettingForKey == "1")
 								{
-									bool flag2 = ZenrarenMessageBox.Warning("当前设置消费登记需要授权，是否继续？", "");
+									bool flag2 = MessageBoxHelper.Warning("当前设置消费登记需要授权，是否继续？", "");
 									if (!flag2)
 									{
 										break;
@@ -184,7 +184,7 @@ namespace VeltaVia.Modules.OperateShow
 						string deviceSettingForKey = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_emp_order_accredit);
 						if (deviceSettingForKey == "1")
 						{
-							bool flag4 = ZenrarenMessageBox.Warning("当前设置消费登记需要授权，是否继续？", "");
+							bool flag4 = MessageBoxHelper.Warning("当前设置消费登记需要授权，是否继续？", "");
 							if (!flag4)
 							{
 								break;
@@ -250,9 +250,9 @@ namespace VeltaVia.Modules.OperateShow
                     if (HandData != null)
                     {
                         //检查帐单是否被操作
-                        if (SiteBillManager.NoticeServerBillStatus(HandData.v_dd_no, ZenrarenMemLocalServiceProxy.EBillStatus.BILL_OPERATING) == ZenrarenMemLocalServiceProxy.EBillStatus.BILL_UNKNOW)
+                        if (SiteBillManager.NoticeServerBillStatus(HandData.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.BILL_OPERATING) == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.BILL_UNKNOW)
                         {
-                            ZenrarenMessageBox.Error("该帐单状态异常,不能进行下单操作", "");
+                            MessageBoxHelper.Error("该帐单状态异常,不能进行下单操作", "");
                             return;
                         }
                     }
@@ -463,7 +463,7 @@ namespace VeltaVia.Modules.OperateShow
         bill_order_data billOrderDataModel = BillsManager.Instance.GetBillOrderDataModel(strDdno);
         	if (billOrderDataModel == null)
         	{
-        		ZenrarenMessageBox.Error("订单凭据数据错误！", "");
+        		MessageBoxHelper.Error("订单凭据数据错误！", "");
 
             }
         	else
@@ -485,7 +485,7 @@ namespace VeltaVia.Modules.OperateShow
 			bool result2;
 			if (flag)
 			{
-				ZenrarenMessageBox.Error("订单凭据异常！", "");
+				MessageBoxHelper.Error("订单凭据异常！", "");
 
                 result2 = result;
 			}
@@ -503,7 +503,7 @@ namespace VeltaVia.Modules.OperateShow
 					bool flag3 = i_tg_type.GetValueOrDefault() == num & i_tg_type != null;
 					if (flag3)
 					{
-						ZenrarenMessageBox.Error("通用抵用券不能撤销", "");
+						MessageBoxHelper.Error("通用抵用券不能撤销", "");
 
                         result2 = result;
 						return result2;
@@ -528,7 +528,7 @@ namespace VeltaVia.Modules.OperateShow
 					bool flag5 = !result;
 					if (flag5)
 					{
-						ZenrarenMessageBox.Error(message, "");
+						MessageBoxHelper.Error(message, "");
 
                         result2 = result;
 					}
@@ -626,14 +626,14 @@ namespace VeltaVia.Modules.OperateShow
 					bool flag = handInfoModel != null && handInfoModel.i_status != 0 && handInfoModel.i_status.GetValueOrDefault() != 3;
 					if (flag)
 					{
-						ZenrarenMessageBox.Error("大厅状态异常不是空闲状态(已计时除外)", "");
+						MessageBoxHelper.Error("大厅状态异常不是空闲状态(已计时除外)", "");
 
 						return;
 					}
 					bool flag5 = roomInfoModel != null && roomInfoModel.i_status != 0 && roomInfoModel.i_status.GetValueOrDefault() != 6;
 					if (flag5)
 					{
-						ZenrarenMessageBox.Error("房台在抬钟锁账状态不允许操作！", "");
+						MessageBoxHelper.Error("房台在抬钟锁账状态不允许操作！", "");
 
 						return;
 					}
@@ -647,14 +647,14 @@ namespace VeltaVia.Modules.OperateShow
 					bool flag7 = handInfoModel != null && handInfoModel.i_status != 0 && handInfoModel.i_status.GetValueOrDefault() != 2;
 					if (flag7)
 					{
-						ZenrarenMessageBox.Error("大厅状态异常不是开牌状态！", "");
+						MessageBoxHelper.Error("大厅状态异常不是开牌状态！", "");
 
 						return;
 					}
 					bool flag9 = roomInfoModel != null && roomInfoModel.i_status != 0 && roomInfoModel.i_status.GetValueOrDefault() != 5;
 					if (flag9)
 					{
-						ZenrarenMessageBox.Error("房台状态异常不是预开牌状态！", "");
+						MessageBoxHelper.Error("房台状态异常不是预开牌状态！", "");
 
 						return;
 					}
@@ -676,9 +676,9 @@ namespace VeltaVia.Modules.OperateShow
 			// uses the standard one. Both are given the same data.
 			switch (PublicVariables.CurrentVersion.CurrentSoftVersion)
 			{
-			case VersionManager.SoftVersionType.FootTech:
-			case VersionManager.SoftVersionType.VipFootCustomer:
-			case VersionManager.SoftVersionType.VipFootCustomerVIP:
+			case GarviTro.VersionManager.SoftVersionType.FootTech:
+			case GarviTro.VersionManager.SoftVersionType.VipFootCustomer:
+			case GarviTro.VersionManager.SoftVersionType.VipFootCustomerVIP:
 				{
 					AppointmentManageWindowZY appointmentManageWindowZY = new AppointmentManageWindowZY();
 					appointmentManageWindowZY.Owner = PublicVariables.CurrentWindow;

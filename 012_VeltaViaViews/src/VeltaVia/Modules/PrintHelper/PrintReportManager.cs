@@ -48,7 +48,7 @@ namespace VeltaVia.Modules.PrintHelper
             PrintReportManager.remark = remark;
             PrintReportManager.isLandscape = isLandscape;
 
-            loadingView = new LoadingView(LanguagesHelper.GetUIString(456677));
+            loadingView = new LoadingView(StringTable.Get(456677));
             loadingView.Show();
 
             System.Collections.IList ilist = grid.ItemsSource as System.Collections.IList;
@@ -77,11 +77,11 @@ namespace VeltaVia.Modules.PrintHelper
                         {
                             loadingView.Close();
 
-                            Global.mainWindow.PublicMessageAlert(LanguagesHelper.GetUIString(456705), "");
+                            Global.mainWindow.PublicMessageAlert(StringTable.Get(456705), "");
                         }
                         else
                         {
-                            String currentFolder = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, LanguagesHelper.GetUIString(456727));//保存预览文件文件夹
+                            String currentFolder = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, StringTable.Get(456727));//保存预览文件文件夹
 
                             if (!Directory.Exists(currentFolder))
                                 Directory.CreateDirectory(currentFolder);
@@ -92,9 +92,9 @@ namespace VeltaVia.Modules.PrintHelper
                             String filePath = PrintReportManager.title;
                             if (string.IsNullOrWhiteSpace(filePath))
                             {
-                                filePath = DateTime.Now.ToString(LanguagesHelper.GetUIString(456766));
+                                filePath = DateTime.Now.ToString(StringTable.Get(456766));
                             }
-                            filePath = Path.Combine(currentFolder, filePath + LanguagesHelper.GetUIString(456759));
+                            filePath = Path.Combine(currentFolder, filePath + StringTable.Get(456759));
 
                             // An existing scheme file has one key cleared before it is handed to
                             // the printer.
@@ -108,7 +108,7 @@ namespace VeltaVia.Modules.PrintHelper
                             System.Windows.Forms.PrintDialog printDialog = new System.Windows.Forms.PrintDialog();
 
                             printer.PaperName = printDialog.PrinterSettings.DefaultPageSettings.PaperSize.PaperName;
-                            printer.Border = LanguagesHelper.GetUIString(456769);
+                            printer.Border = StringTable.Get(456769);
                             // Paper size is fixed in millimetres for A4 portrait, while paper name
                             // and kind come from the default printer settings.
                             printer.PaperWidth = 210;
@@ -127,16 +127,16 @@ namespace VeltaVia.Modules.PrintHelper
                                 String sub = "";
                                 if (!string.IsNullOrEmpty(curUserName))
                                 {
-                                    sub = LanguagesHelper.GetUIString(456781) + DateTime.Now.ToString(LanguagesHelper.GetUIString(457848)) + LanguagesHelper.GetUIString(456806) + curUserName;
+                                    sub = StringTable.Get(456781) + DateTime.Now.ToString(StringTable.Get(457848)) + StringTable.Get(456806) + curUserName;
                                 }
                                 else
                                 {
-                                    sub = LanguagesHelper.GetUIString(456781) + DateTime.Now.ToString(LanguagesHelper.GetUIString(457848));
+                                    sub = StringTable.Get(456781) + DateTime.Now.ToString(StringTable.Get(457848));
                                 }
                                 SubTitle = SubTitle + sub;
                                 if (!string.IsNullOrEmpty(PrintReportManager.remark))
                                 {
-                                    SubTitle = SubTitle + LanguagesHelper.GetUIString(456428) + PrintReportManager.remark;
+                                    SubTitle = SubTitle + StringTable.Get(456428) + PrintReportManager.remark;
                                 }
                                 printer.SubTitle = SubTitle;
                             }
@@ -144,18 +144,18 @@ namespace VeltaVia.Modules.PrintHelper
                             {
                                 if (!string.IsNullOrEmpty(curUserName))
                                 {
-                                    printer.SubTitle = LanguagesHelper.GetUIString(456815) + DateTime.Now.ToString(LanguagesHelper.GetUIString(457848)) + LanguagesHelper.GetUIString(456838) + curUserName;
+                                    printer.SubTitle = StringTable.Get(456815) + DateTime.Now.ToString(StringTable.Get(457848)) + StringTable.Get(456838) + curUserName;
                                 }
                                 else
                                 {
-                                    printer.SubTitle = LanguagesHelper.GetUIString(456815) + DateTime.Now.ToString(LanguagesHelper.GetUIString(457848));
+                                    printer.SubTitle = StringTable.Get(456815) + DateTime.Now.ToString(StringTable.Get(457848));
                                 }
                             }
                             printer.Alignment = StringAlignment.Center;
                             printer.AutoFormat = true;
                             printer.AutoResizeRowHeight = true;
                             printer.AutoWrap = true;
-                            printer.SubTitleFont = new Font(LanguagesHelper.GetUIString(456365), 9);
+                            printer.SubTitleFont = new Font(StringTable.Get(456365), 9);
                             printer.ZoomToPaperWidth = true;
                             printer.ColumnSpace = 10;
                             printer.EnableChangeScheme = true;
@@ -281,28 +281,28 @@ namespace VeltaVia.Modules.PrintHelper
                 }
                 else if(gridColumn is DataGridTemplateColumn)
                 {
-                    if (gridColumn.Header.Equals(LanguagesHelper.GetUIString(457939)))
-                        colBindColumnNameList.Add(LanguagesHelper.GetUIString(458308));
-                    else if (gridColumn.Header.Equals(LanguagesHelper.GetUIString(458330)))
+                    if (gridColumn.Header.Equals(StringTable.Get(457939)))
+                        colBindColumnNameList.Add(StringTable.Get(458308));
+                    else if (gridColumn.Header.Equals(StringTable.Get(458330)))
                     {
-                        colBindColumnNameList.Add(LanguagesHelper.GetUIString(458342));
+                        colBindColumnNameList.Add(StringTable.Get(458342));
                     }
-                    else if (gridColumn.Header.Equals(LanguagesHelper.GetUIString(458360)))
+                    else if (gridColumn.Header.Equals(StringTable.Get(458360)))
                     {
-                        colBindColumnNameList.Add(LanguagesHelper.GetUIString(458330));
+                        colBindColumnNameList.Add(StringTable.Get(458330));
                     }
-                    else if (gridColumn.Header.Equals(LanguagesHelper.GetUIString(458368)))
+                    else if (gridColumn.Header.Equals(StringTable.Get(458368)))
                     {
-                        colBindColumnNameList.Add(LanguagesHelper.GetUIString(458382));
+                        colBindColumnNameList.Add(StringTable.Get(458382));
                     }
-                    else if (gridColumn.Header.Equals(LanguagesHelper.GetUIString(458396)))
+                    else if (gridColumn.Header.Equals(StringTable.Get(458396)))
                     {
-                        colBindColumnNameList.Add(LanguagesHelper.GetUIString(458408));
+                        colBindColumnNameList.Add(StringTable.Get(458408));
                     }
                 }
             }
 
-            builder.Append(string.Join(LanguagesHelper.GetUIString(105010), listColunms.ToArray())).Append("\n");
+            builder.Append(string.Join(StringTable.Get(105010), listColunms.ToArray())).Append("\n");
 
             int i = 0;
             foreach (var item in ilist)
@@ -328,10 +328,10 @@ namespace VeltaVia.Modules.PrintHelper
                         {
                             if (j == 0)
                             {
-                                if (cellValue.Contains(LanguagesHelper.GetUIString(458456)) || cellValue.Contains(LanguagesHelper.GetUIString(472220)))
+                                if (cellValue.Contains(StringTable.Get(458456)) || cellValue.Contains(StringTable.Get(472220)))
                                 {
-                                    String colTemp = cellValue.Replace(LanguagesHelper.GetUIString(458456), "");
-                                    colTemp = colTemp.Replace(LanguagesHelper.GetUIString(472220), "");
+                                    String colTemp = cellValue.Replace(StringTable.Get(458456), "");
+                                    colTemp = colTemp.Replace(StringTable.Get(472220), "");
                                     object obj = ReflectionUtil.GetProperty(item, colTemp);
                                     if (obj != null)
                                     {
@@ -359,7 +359,7 @@ namespace VeltaVia.Modules.PrintHelper
                                 // row number, except in the grid with the specific name.
                                 if (string.IsNullOrEmpty(bindValue))
                                 {
-                                    if (grid.Name == LanguagesHelper.GetUIString(458501))
+                                    if (grid.Name == StringTable.Get(458501))
                                     {
                                         bindValue = "";
                                     }
@@ -405,10 +405,10 @@ namespace VeltaVia.Modules.PrintHelper
                                 }
                                 if (tmpTextBlock == null)
                                 {
-                                    if (cellValue.Contains(LanguagesHelper.GetUIString(458456)) || cellValue.Contains(LanguagesHelper.GetUIString(472220)))
+                                    if (cellValue.Contains(StringTable.Get(458456)) || cellValue.Contains(StringTable.Get(472220)))
                                     {
-                                        String colTemp = cellValue.Replace(LanguagesHelper.GetUIString(458456), "");
-                                        colTemp = colTemp.Replace(LanguagesHelper.GetUIString(472220), "");
+                                        String colTemp = cellValue.Replace(StringTable.Get(458456), "");
+                                        colTemp = colTemp.Replace(StringTable.Get(472220), "");
                                         object obj = ReflectionUtil.GetProperty(item, colTemp);
                                         if (obj != null)
                                         {
@@ -450,22 +450,22 @@ namespace VeltaVia.Modules.PrintHelper
                             // kept as text rather than shown as a large number.
                             if (numTemp > int.MaxValue && tempFormatString.Length == 13)
                             {
-                                tempValue = LanguagesHelper.GetUIString(472232) + tempFormatString;
+                                tempValue = StringTable.Get(472232) + tempFormatString;
                             }
 
                             rows.Add(tempValue);
                         }
                         else
                         {
-                            rows.Add(LanguagesHelper.GetUIString(458526));
+                            rows.Add(StringTable.Get(458526));
                         }
-                        dataRow[index] = LanguagesHelper.GetUIString(102940) + bindValue;
+                        dataRow[index] = StringTable.Get(102940) + bindValue;
                     }
                     catch
                     {
                         try
                         {
-                            dataRow[index] = LanguagesHelper.GetUIString(102940) + bindValue;
+                            dataRow[index] = StringTable.Get(102940) + bindValue;
                         }
                         catch
                         {
@@ -512,7 +512,7 @@ namespace VeltaVia.Modules.PrintHelper
         /// <returns></returns>
         static String RemoveZeroString(String s)
         {
-            return string.Format(LanguagesHelper.GetUIString(2012), s.Replace(LanguagesHelper.GetUIString(458535), "").Replace(LanguagesHelper.GetUIString(458541), ""));
+            return string.Format(StringTable.Get(2012), s.Replace(StringTable.Get(458535), "").Replace(StringTable.Get(458541), ""));
         }
 
         private static void InitDGVprint()
@@ -529,7 +529,7 @@ namespace VeltaVia.Modules.PrintHelper
         private static void SetSchemeINI(string iniPath)
         {
             IniFileManager ini = new IniFileManager(iniPath);
-            ini.iniWriteValue(LanguagesHelper.GetUIString(458551), LanguagesHelper.GetUIString(458565), "");
+            ini.iniWriteValue(StringTable.Get(458551), StringTable.Get(458565), "");
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.Common;

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using rx3yOOWEHP65iZQubr8;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using ElmeVia.Modules.CheckoutManager;
 using GarviTro;
 using GarviTro.BLL.MarketingProgramManagement;

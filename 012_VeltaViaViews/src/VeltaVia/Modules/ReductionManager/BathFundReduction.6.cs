@@ -15,7 +15,7 @@ namespace VeltaVia.Modules.ReductionManager
         /// list adds the offsets twice, because nothing here checks for offset lines already
         /// present.
         /// </summary>
-        public static void ReductionServerItemForProgramme(System.Collections.ObjectModel.ObservableCollection<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> sellItemList)
+        public static void ReductionServerItemForProgramme(System.Collections.ObjectModel.ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> sellItemList)
         {
             try
             {
@@ -67,9 +67,9 @@ namespace VeltaVia.Modules.ReductionManager
                                 var planBreakDetailModelList = MarketingProgramManager.Instance.GetPlanBreakDetailModelList(plan_break.pk);
                                 if ((planBreakDetailModelList != null) && (planBreakDetailModelList.Count != 0))
                                 {
-                                    List<ElmeVia.Modules.CheckoutManager.SellProductInfoModel> list7;
+                                    List<VallaNia.Models.Model.SellProductInfoModel> list7;
                                     decimal num3;
-                                    ElmeVia.Modules.CheckoutManager.SellProductInfoModel model2;
+                                    VallaNia.Models.Model.SellProductInfoModel model2;
                                     decimal? nullable2;
                                     decimal num;
                                     // Mode 1 offsets lines that take part in tickets
@@ -140,7 +140,7 @@ namespace VeltaVia.Modules.ReductionManager
                                                             // -80. Room, hand and staff details are copied so
                                                             // that the offset sits with the original on the
                                                             // bill, while commission staff is cleared.
-                                                            var info1 = new ElmeVia.Modules.CheckoutManager.SellProductInfoModel
+                                                            var info1 = new VallaNia.Models.Model.SellProductInfoModel
                                                             {
                                                                 Quantity = -num3,
                                                                 Price = model2.Price,
@@ -257,7 +257,7 @@ namespace VeltaVia.Modules.ReductionManager
                                                     }
                                                     if (flag2)
                                                     {
-                                                        var info3 = new ElmeVia.Modules.CheckoutManager.SellProductInfoModel();
+                                                        var info3 = new VallaNia.Models.Model.SellProductInfoModel();
                                                         // As in mode 1, a zero quantity or zero amount
                                                         // returns from the whole method rather than skipping
                                                         // this group.
@@ -364,7 +364,7 @@ namespace VeltaVia.Modules.ReductionManager
                                                     // HasValue is required.
                                                     if (num7 >= nullable2.GetValueOrDefault() && nullable2.HasValue)
                                                     {
-                                                        var info5 = new ElmeVia.Modules.CheckoutManager.SellProductInfoModel();
+                                                        var info5 = new VallaNia.Models.Model.SellProductInfoModel();
                                                         // Again, a zero quantity or zero amount returns from
                                                         // the whole method.
                                                         if ((model2.Quantity == 0M) || (model2.AfterDiscountPrice == 0M))

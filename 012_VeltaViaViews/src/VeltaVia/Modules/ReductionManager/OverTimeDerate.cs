@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using GarviTro;
 using GarviTro.Common;
 using ElmeVia.Modules.CheckoutManager;
@@ -91,7 +92,7 @@ namespace VeltaVia.Modules.ReductionManager
                             newSellProductInfoModel.Price = temp.Price;
                             newSellProductInfoModel.MrPrice = temp.MrPrice;
                             newSellProductInfoModel.Pk = temp.Pk;
-                            newSellProductInfoModel.Name = StringConstantInfo.strCF + temp.Name;
+                            newSellProductInfoModel.Name = Constants.strCF + temp.Name;
                             newSellProductInfoModel.AfterDiscountPrice = -(temp.AfterDiscountPrice / temp.Quantity);
                             newSellProductInfoModel.Discount = temp.Discount;
                             newSellProductInfoModel.StrDiscount = temp.StrDiscount;
@@ -214,7 +215,7 @@ namespace VeltaVia.Modules.ReductionManager
                         newSellProductInfoModel.Price = temp.Price;
                         newSellProductInfoModel.MrPrice = temp.MrPrice;
                         newSellProductInfoModel.Pk = temp.Pk;
-                        newSellProductInfoModel.Name = StringConstantInfo.strCF + temp.Name;
+                        newSellProductInfoModel.Name = Constants.strCF + temp.Name;
                         newSellProductInfoModel.AfterDiscountPrice = -(temp.AfterDiscountPrice / temp.Quantity);
                         newSellProductInfoModel.Discount = temp.Discount;
                         newSellProductInfoModel.StrDiscount = temp.StrDiscount;
@@ -292,7 +293,7 @@ namespace VeltaVia.Modules.ReductionManager
                 // after-discount price equals its price.
                 newSellProductInfoModel.Price = contractProductRoomPrice - goodsRoomPrice;
                 newSellProductInfoModel.Pk = ServerItemInfo.pk;
-                newSellProductInfoModel.Name = StringConstantInfo.strCF + ServerItemInfo.v_name;
+                newSellProductInfoModel.Name = Constants.strCF + ServerItemInfo.v_name;
                 newSellProductInfoModel.AfterDiscountPrice = newSellProductInfoModel.Price;
                 newSellProductInfoModel.MrPrice = newSellProductInfoModel.MrPrice;
                 newSellProductInfoModel.Discount = 100;
@@ -451,7 +452,7 @@ namespace VeltaVia.Modules.ReductionManager
                             newSellProductInfoModel.Price = sellItem.Price;
                             newSellProductInfoModel.MrPrice = sellItem.MrPrice;
                             newSellProductInfoModel.Pk = sellItem.Pk;
-                            newSellProductInfoModel.Name = StringConstantInfo.strCF + sellItem.Name;
+                            newSellProductInfoModel.Name = Constants.strCF + sellItem.Name;
                             newSellProductInfoModel.AfterDiscountPrice = -(sellItem.AfterDiscountPrice / sellItem.Quantity);
                             newSellProductInfoModel.Discount = sellItem.Discount;
                             newSellProductInfoModel.StrDiscount = sellItem.StrDiscount;
@@ -548,7 +549,7 @@ namespace VeltaVia.Modules.ReductionManager
                             newSellProductInfoModel.Price = sellItem.Price;
                             newSellProductInfoModel.MrPrice = sellItem.MrPrice;
                             newSellProductInfoModel.Pk = sellItem.Pk;
-                            newSellProductInfoModel.Name = StringConstantInfo.strCF + sellItem.Name;
+                            newSellProductInfoModel.Name = Constants.strCF + sellItem.Name;
                             newSellProductInfoModel.AfterDiscountPrice = -(sellItem.AfterDiscountPrice / sellItem.Quantity);
                             newSellProductInfoModel.Discount = sellItem.Discount;
                             newSellProductInfoModel.StrDiscount = sellItem.StrDiscount;
@@ -645,7 +646,7 @@ namespace VeltaVia.Modules.ReductionManager
                             newSellProductInfoModel.Price = sellItem.Price;
                             newSellProductInfoModel.MrPrice = sellItem.MrPrice;
                             newSellProductInfoModel.Pk = sellItem.Pk;
-                            newSellProductInfoModel.Name = StringConstantInfo.strCF + sellItem.Name;
+                            newSellProductInfoModel.Name = Constants.strCF + sellItem.Name;
                             newSellProductInfoModel.AfterDiscountPrice = -(sellItem.AfterDiscountPrice / sellItem.Quantity);
                             newSellProductInfoModel.Discount = sellItem.Discount;
                             newSellProductInfoModel.StrDiscount = sellItem.StrDiscount;
@@ -773,7 +774,7 @@ namespace VeltaVia.Modules.ReductionManager
                             newSellProductInfoModel.Price = temp.Price;
                             newSellProductInfoModel.MrPrice = temp.MrPrice;
                             newSellProductInfoModel.Pk = temp.Pk;
-                            newSellProductInfoModel.Name = StringConstantInfo.strCF + temp.Name;
+                            newSellProductInfoModel.Name = Constants.strCF + temp.Name;
                             newSellProductInfoModel.AfterDiscountPrice = -(temp.AfterDiscountPrice / temp.Quantity);
                             newSellProductInfoModel.Discount = temp.Discount;
                             newSellProductInfoModel.StrDiscount = temp.StrDiscount;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
 using GarviTro;
-using static GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.BaseDataManagement;
 
 
 namespace VeltaVia.Modules.ResourceManager

@@ -28,7 +28,7 @@ namespace VeltaVia.Modules.ServiceManager
             bool iRet = GetMemberStatus(memNo,out lockMsg);
             if (!iRet)
             {
-                ErrorMsgHelper.SetMainMsg(lockMsg, "您好");
+                MessageBoxHelper.SetMainMsg(lockMsg, "您好");
                 return iRet;
             }
             else

@@ -183,7 +183,7 @@ namespace VeltaVia.Modules.SmartCabinetLock
                 LogHelper.WriteInfoLog(typeof(RFTemicDoorLockSDK), "美新通门锁读取卡 P_nLockAP=" + p_nLockAP.ToString() + "   返回的值" + nRes.ToString());
                 if (nRes == 16)
                 {
-                    HotelCommonFunc.LogInDotNet.WriteInfo2File("美新通门锁读时钟卡 返回 16  未知错误 疑似COM口没打开", "Main\\SmartDoorCardLog\\");
+                    QuaviNex.Log.LogHelper.WriteLogToFile("美新通门锁读时钟卡 返回 16  未知错误 疑似COM口没打开", "Main\\SmartDoorCardLog\\");
                 }
             }
             // State is always the last native result, 0 on success; on failure the other fields
@@ -228,7 +228,7 @@ namespace VeltaVia.Modules.SmartCabinetLock
                 LogHelper.WriteInfoLog(typeof(RFTemicDoorLockSDK), "美新通门锁读取卡 P_nLockAP=" + p_nLockAP.ToString() + "   返回的值" + nRes.ToString());
                 if (nRes == 16)
                 {
-                    HotelCommonFunc.LogInDotNet.WriteInfo2File("美新通门锁读时钟卡 返回 16  未知错误 疑似COM口没打开", "Main\\SmartDoorCardLog\\");
+                    QuaviNex.Log.LogHelper.WriteLogToFile("美新通门锁读时钟卡 返回 16  未知错误 疑似COM口没打开", "Main\\SmartDoorCardLog\\");
                 }
             }
             model.State = nRes;
@@ -263,7 +263,7 @@ namespace VeltaVia.Modules.SmartCabinetLock
                 LogHelper.WriteInfoLog(typeof(RFTemicDoorLockSDK), "美新通门锁写卡  LockNO=" + lockNo + "  S1=" + s1 + "  XH=" + xh.ToString() + "SJDW" + sjdw.ToString() + "  sjlength=" + sjlength.ToString() + "  p_nLockAP=" + p_nLockAP.ToString() + " 返回的值" + nRes.ToString());
                 if (nRes == 16)
                 {
-                    HotelCommonFunc.LogInDotNet.WriteInfo2File("美新通门锁读时钟卡 返回 16  未知错误 疑似COM口没打开", "Main\\SmartDoorCardLog\\");
+                    QuaviNex.Log.LogHelper.WriteLogToFile("美新通门锁读时钟卡 返回 16  未知错误 疑似COM口没打开", "Main\\SmartDoorCardLog\\");
                 }
             }
             return res;
@@ -297,7 +297,7 @@ namespace VeltaVia.Modules.SmartCabinetLock
                 LogHelper.WriteInfoLog(typeof(RFTemicDoorLockSDK), "美新通门锁读锁编号 返回的值" + nRes.ToString());
                 if (nRes == 16)
                 {
-                    HotelCommonFunc.LogInDotNet.WriteInfo2File("美新通门锁读时钟卡 返回 16  未知错误 疑似COM口没打开", "Main\\SmartDoorCardLog\\");
+                    QuaviNex.Log.LogHelper.WriteLogToFile("美新通门锁读时钟卡 返回 16  未知错误 疑似COM口没打开", "Main\\SmartDoorCardLog\\");
                 }
             }
 
@@ -344,7 +344,7 @@ namespace VeltaVia.Modules.SmartCabinetLock
                         LogHelper.WriteInfoLog(typeof(RFTemicDoorLockSDK), "美新通门锁清卡 返回的值" + nRes.ToString());
                         if (nRes == 16)
                         {
-                            HotelCommonFunc.LogInDotNet.WriteInfo2File("美新通门锁读时钟卡 返回 16  未知错误 疑似COM口没打开", "Main\\SmartDoorCardLog\\");
+                            QuaviNex.Log.LogHelper.WriteLogToFile("美新通门锁读时钟卡 返回 16  未知错误 疑似COM口没打开", "Main\\SmartDoorCardLog\\");
                         }
                     }
                 }

@@ -482,8 +482,8 @@ namespace VeltaVia.Modules.SmartCabinetLock
             // For these two software versions the lock type is never changed here.
             // CurrentCabinetLockType keeps whatever value it had before, which may be the enum's
             // zero value.
-            if (StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.SSV_ZENRAREN_SMART ||
-                StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion == VersionManager.SoftVersionType.SSV_GD
+            if (StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.SSV_ZENRAREN_SMART ||
+                StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.SSV_GD
                 )
             {
                 return;

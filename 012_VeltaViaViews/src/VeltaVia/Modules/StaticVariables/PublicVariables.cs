@@ -16,7 +16,9 @@ namespace VeltaVia.Modules.StaticVariables
     /// <summary>
     /// 公开变量
     /// </summary>
-    public class PublicVariables
+    // The login state the modules of ElmeVia read (user, shift, operator, version, shop) stands in the
+    // base class, so one login is seen by both assemblies.
+    public class PublicVariables : ElmeVia.Modules.StaticVariables.PublicVariables
     {
         #region 公开变量
 
@@ -26,21 +28,6 @@ namespace VeltaVia.Modules.StaticVariables
         /// 系统工作主机参数（工作主机地址:工作主机端口）
         /// </summary>
         public static string HostPort = "127.0.0.1:5000";
-
-        /// <summary>
-        /// 当前登录系统的用户
-        /// </summary>
-        public static base_user_account CurrentUser = null;
-
-        /// <summary>
-        /// 当前登录操作的班次
-        /// </summary>
-        public static emp_shift CurrentShiftModel = null;
-
-        /// <summary>
-        /// 当前登录系统用户对应的操作员
-        /// </summary>
-        public static sys_oper_dis_control CurrentOperator = null;
 
         /// <summary>
         /// 当前窗体
@@ -169,16 +156,11 @@ namespace VeltaVia.Modules.StaticVariables
         /// 当前客户端的类型
         /// </summary>
         public static QuaviNex.Common.SoftVersion.ClientType CurrentClientType =
-            QuaviNex.Common.SoftVersion.ClientType.Client;
+            QuaviNex.Common.SoftVersion.ClientType.前台管理;
         /// <summary>
         /// 当前客户端程序名称
         /// </summary>
         public static string SoftClientName = "";
-
-        /// <summary>
-        /// 当前版本
-        /// </summary>
-        public static VersionManage CurrentVersion = new VersionManage();
 
         /// <summary>
         /// 当前前台的模式
@@ -238,11 +220,6 @@ namespace VeltaVia.Modules.StaticVariables
         public static bool ShowMaxMainWindow = false;
 
         /// <summary>
-        /// 是否允许更新老板端数据
-        /// </summary>
-        public static bool IsAllowUpdateBossData = false;
-
-        /// <summary>
         /// 停止自动读取IC卡的消息
         /// </summary>
         public static bool StopAutoReadICCard = false;
@@ -273,11 +250,6 @@ namespace VeltaVia.Modules.StaticVariables
         ///当前活动的TouchDevice
         /// </summary>
         public static TouchDevice CurrentTouchDevice = null;
-
-        /// <summary>
-        /// 授权信息
-        /// </summary>
-        public static sys_shop_reg_info CurrentShopData = null;
 
         /// <summary>
         /// 员工模式下当前早或是晚班服务员
@@ -361,6 +333,29 @@ namespace VeltaVia.Modules.StaticVariables
         /// <summary>
         /// 档口记录
         /// </summary>
+        /// <summary>
+        /// 登录时显示加载窗口，提示正在加载前台或后台的数据
+        /// </summary>
+        public static void ShowLoadingWindow(bool isFrontDesk)
+        {
+            IsLoading = true;
+            LoadingWindow.ToolTipStr = isFrontDesk ? "正在加载前台数据..." : "正在加载后台数据...";
+            LoadingWindow.StartLoading();
+        }
+
+        /// <summary>
+        /// 登录结束后关闭加载窗口
+        /// </summary>
+        public static void CloseLoadingWindow()
+        {
+            IsLoading = false;
+            LoadingWindow.Hide();
+        }
+
+        // 日志业务编号（f_no）：原文本不在本程序的源码中，每个常量存放它自己的名字
+        public const string MODEL_MEMBERMANAGEMENT = "MODEL_MEMBERMANAGEMENT";
+        public const string LogType_CoreOperation = "LogType_CoreOperation";
+
         public static bool PrintMethedTimeLength;
         /// <summary>
         /// 档口台账操作临时锁

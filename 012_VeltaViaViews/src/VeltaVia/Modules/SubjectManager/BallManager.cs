@@ -380,11 +380,11 @@ namespace VeltaVia.Modules.SubjectManager
                         // time, else 0.
                         int alonetime = watenEmp.t_alone_time != null ? 1 : 0;
                         EmpMcbManager.AddEmpServeItem(watenEmp, billPreItems[0], alonetime);
-                        SystemLogger.InsertLoggerToSystem(LogType.Log_UpClock, str + "受钟成功");
+                        SystemLogger.InsertLoggerToSystem(Constants.Log_UpClock, str + "受钟成功");
                     }
                     else
                             {
-                        SystemLogger.InsertLoggerToSystem(LogType.Log_UpClock, str + "受钟失败");
+                        SystemLogger.InsertLoggerToSystem(Constants.Log_UpClock, str + "受钟失败");
                     }
 
                     return o;
@@ -444,7 +444,7 @@ namespace VeltaVia.Modules.SubjectManager
                         }
                     }
                 }
-                SystemLogger.InsertLoggerToSystem(LogType.Log_ClockManager, text);
+                SystemLogger.InsertLoggerToSystem(Constants.Log_ClockManager, text);
                 // A ticket is printed only when a linked item was found. Any print or serialise
                 // error is swallowed, so the sign-off stands anyway.
                 if (list != null && list.Count > 0)
@@ -497,7 +497,7 @@ namespace VeltaVia.Modules.SubjectManager
                         if (lockHandWindow.authorization != null)
                         {
                             string text2 = "工号" + lockHandWindow.authorization.v_no + "," + lockHandWindow.authorization.v_name + "被授权下钟--技师" + emp.v_name + "";
-                            SystemLogger.InsertLoggerToSystem(LogType.Log_ClockManager, text2);
+                            SystemLogger.InsertLoggerToSystem(Constants.Log_ClockManager, text2);
                         }
                     }
                     else
@@ -528,7 +528,7 @@ namespace VeltaVia.Modules.SubjectManager
                 // the staff record is reset.
                 PrintManager.NextBellPrint(ticketString);
                 string text = "时间" + PublicVariables.CurrentUser.v_name + "\r\n 助理" + emp.v_name + "\r\n 服务项目：" + prestoreItemModel.v_item_name + "\r\n 房号：" + prestoreItemModel.v_room_no + "\r\n 项目号：" + prestoreItemModel.v_bills_no;
-                SystemLogger.InsertLoggerToSystem(LogType.Log_ClockManager, text);
+                SystemLogger.InsertLoggerToSystem(Constants.Log_ClockManager, text);
                 EmpMcbManager.AddEmpServeItem(emp, prestoreItemModel, 2);
                 // Only a specify-clock service (state 2) ends the specify-clock record in the
                 // rotation rules. i_item_pk must have a value.
@@ -1148,7 +1148,7 @@ namespace VeltaVia.Modules.SubjectManager
                         return false;
                     }
                     string text2 = "时间" + PublicVariables.CurrentUser.v_name + "\r\n 助理" + emp.v_name;
-                    SystemLogger.InsertLoggerToSystem(LogType.Log_ClockManager, text2);
+                    SystemLogger.InsertLoggerToSystem(Constants.Log_ClockManager, text2);
                     bill_prestore_item prestoreItemModel = BillsManager.Instance.GetPrestoreItemModel(emp.v_prestore_item_key);
                     sys_shop_reg_info shopInfoModel = SoftShopManagement.Instance.GetShopInfoModel();
                     if (prestoreItemModel != null)

@@ -11,6 +11,7 @@ using FenteTia.Template;
 using BelleRa;
 using VeltaVia.Views.BackgroundViews.MemberManagement;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
+using VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment;
 using VeltaVia.Views.FrontDeskViews.Checkout;
 using VeltaVia.Views.FrontDeskViews.Checkout.Recheckout;
 using GarviTro.Common;
@@ -73,7 +74,7 @@ namespace VeltaVia.Modules.TzxPayManager
             // Defaults are set before getPaymentType so that m_PaymentType is MT_Native if the
             // configured value matches no known provider.
             delegateTzxPayManager = null;
-            this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_Native;
+            this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_SaoBei;
             m_strLocalMacAddress = "";
             // This reads the database and system settings, so creating the static instance already
             // needs the data layer to be available.
@@ -90,7 +91,7 @@ namespace VeltaVia.Modules.TzxPayManager
             TzxPaymentPlatformParam ptp = getPaymentTypeValue();
             if (ptp == null)
             {
-                HtmlTxte.Window.Tools.WindowWarn("暂无支付参数!", "警告");
+                MessageBoxHelper.WindowWarn("暂无支付参数!", "警告");
                 return null;
             }
                 
@@ -109,7 +110,7 @@ namespace VeltaVia.Modules.TzxPayManager
             TzxPaymentPlatformParam ptp = getPaymentTypeValue();
             if (ptp == null)
             {
-                HtmlTxte.Window.Tools.WindowWarn("暂无支付参数!", "警告");
+                MessageBoxHelper.WindowWarn("暂无支付参数!", "警告");
                 return null;
             }
 
@@ -131,7 +132,7 @@ namespace VeltaVia.Modules.TzxPayManager
             TzxPaymentPlatformParam ptp = getPaymentTypeValue();
             if (ptp == null)
             {
-                HtmlTxte.Window.Tools.WindowWarn("暂无支付参数!", "警告");
+                MessageBoxHelper.WindowWarn("暂无支付参数!", "警告");
                 return null;
             }
 
@@ -158,7 +159,7 @@ namespace VeltaVia.Modules.TzxPayManager
             TzxPaymentPlatformParam ptp = getPaymentTypeValue();
             if (ptp == null)
             {
-                HtmlTxte.Window.Tools.WindowWarn("暂无支付参数!", "警告");
+                MessageBoxHelper.WindowWarn("暂无支付参数!", "警告");
                 return null;
             }
 
@@ -197,7 +198,7 @@ namespace VeltaVia.Modules.TzxPayManager
                 bool isSuccess = true;
                 // If the cashier answers no to the prompt, the whole verification fails before the
                 // entry dialog is shown.
-                if (!(isSuccess = HtmlTxte.Window.Tools.WindowQuestion(str, "确认")))
+                if (!(isSuccess = MessageBoxHelper.WindowQuestion(str, "确认")))
                 {
                     return false;
                 }
@@ -248,7 +249,7 @@ namespace VeltaVia.Modules.TzxPayManager
 
             // An empty setting falls back to MT_Native. A non-numeric value makes int.Parse throw,
             // and since this runs from the constructor, the static initializer fails.
-            int inPaymentType = (int)ZENRARENPaymentPlatformEnum.MT_Native;
+            int inPaymentType = (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_SaoBei;
             string strPaymentType = SystemParameterSettingManager.Instance.xtszGetModelValue(SystemParameterSetting.i_enabled_payment_platform_setting, "");
             if (!string.IsNullOrEmpty(strPaymentType))
                 inPaymentType = int.Parse(strPaymentType);
@@ -256,89 +257,89 @@ namespace VeltaVia.Modules.TzxPayManager
             // default, MT_Native.
             switch (inPaymentType)
             {
-                case (int)ZENRARENPaymentPlatformEnum.MT_SQBPAY:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_SQBPAY;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_MTPAY:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_MTPAY;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_LiMaFu:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_LiMaFu;
                     // Only MT_MTPAY runs a terminal check-in while the type is resolved. The other
                     // providers configure themselves later, in getPaymentTypeValue.
                     initAnHuiNongJinPayParameter();
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_Native:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_Native;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_SaoBei:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_SaoBei;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_QIANFANGPAY:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_QIANFANGPAY;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_AHNJ:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_AHNJ;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_HaoMaQi:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_HaoMaQi;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_HEZHIHADA:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_HEZHIHADA;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_HeZiHaoDa:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_HeZiHaoDa;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_JingDongBank:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_JingDongBank;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_JingDong:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_JingDong;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_QinHuangDaoBank:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_QinHuangDaoBank;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QinHuangDaoBank:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_QinHuangDaoBank;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.KL_YSY_PAY_TYPE:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.KL_YSY_PAY_TYPE;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_LeShua:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_LeShua;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_FuYouBank:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_FuYouBank;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_FuYou:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_FuYou;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_SuiXingFuBank:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_SuiXingFuBank;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFu:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFu;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC_V2:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC_V2;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_XingYiFu:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_XingYiFu;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_YiXinZhiFu:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_YiXinZhiFu;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_YiXinZhiFu:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_YiXinZhiFu;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_LaKaLa:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_LaKaLa;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_LaKaLa:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_LaKaLa;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_KEPAY:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_KEPAY;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_CaiKeDuo:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_CaiKeDuo;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_YISHENGBAOZHIFU;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_YiShengZhiFu:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_YiShengZhiFu;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_KAIDIANBAO:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_KAIDIANBAO;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_KaiDianBao:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_KaiDianBao;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_QUWUMA:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_QUWUMA;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_ZhangYin:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_ZhangYin;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_WANGPUGUANJIA:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_WANGPUGUANJIA;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_WangPuGuanJia:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_WangPuGuanJia;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_YIBAO:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_YIBAO;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_YiBao:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_YiBao;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_DEFAULT_PAY:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_DEFAULT_PAY;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFuDuiJie:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFuDuiJie;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_FUXIAOMAN:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_FUXIAOMAN;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_FuXiaoMan:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_FuXiaoMan;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_SHENGFUTONG:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_SHENGFUTONG;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_ShengFuTong:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_ShengFuTong;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_AISHOUYIN:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_AISHOUYIN;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_AiShouYin:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_AiShouYin;
                     break;
-                case (int)ZENRARENPaymentPlatformEnum.MT_HAIKETONGRONG:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_HAIKETONGRONG;
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_HaiKeTongRong:
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_HaiKeTongRong;
                     break;
                 default:
-                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.MT_Native;
+                    this.m_PaymentType = ZENRARENPaymentPlatformEnum.ZENRARENPay_SaoBei;
                     break;
             }
         }
@@ -373,7 +374,7 @@ namespace VeltaVia.Modules.TzxPayManager
 
             // The row is looked up by MT_MTPAY explicitly rather than by m_PaymentType, so this
             // callback always updates that provider's row.
-            zenraren_pay_other tpo = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)ZENRARENPaymentPlatformEnum.MT_MTPAY);
+            zenraren_pay_other tpo = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_LiMaFu);
             if (tpo != null)
             {
                 // The row is overwritten only when both the serial and the key came back. A
@@ -403,7 +404,7 @@ namespace VeltaVia.Modules.TzxPayManager
             TzxPaymentPlatformParam tppp = null;
             switch (m_PaymentType)
             {
-                case ZENRARENPaymentPlatformEnum.MT_Native:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_SaoBei:
                     // MT_Native takes its settings from the basic setting table, keyed by the site
                     // number that was resolved from this machine's MAC address.
                     zenraren_pay_basic_setting tpbs = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getJCSJModel(m_strLocalMacAddress);
@@ -420,7 +421,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.terminalId = tpbs.v_terminal_id;
                     tppp.platformType = (int)m_PaymentType;
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_SQBPAY:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa:
                     // This is a per-site row lookup. A machine whose MAC maps to a different site
                     // gets null here, even when other sites are configured.
                     zenraren_pay_other tpo = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType, m_strLocalMacAddress);
@@ -437,7 +438,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     // SetQianFangParameter.
                     OnlinePaymentManager.SetQianFangParameter(tpo.v_code, tpo.v_key, tpo.v_merchant_no);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_MTPAY:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LiMaFu:
                     // MT_MTPAY uses one shared row per type, not a per-site row. Its token and
                     // terminal come from the values written back by the check-in callback.
                     tpo = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
@@ -456,7 +457,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     // next fetch.
                     initAnHuiNongJinPayParameter();
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_QIANFANGPAY:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang:
                     // The list lookup is not per-site. Only the first row is used and the rest are
                     // ignored.
                     List<zenraren_pay_other> tpoQfList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
@@ -477,7 +478,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.accessToken = tpoQf.v_terminal_no;
                     tppp.platformType = (int)m_PaymentType;
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_AHNJ:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
                     zenraren_pay_other tpoAHNJ = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType, m_strLocalMacAddress);
                     if (tpoAHNJ == null)
                     {
@@ -493,7 +494,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     // batch_no and session_id into this site's row.
                     OnlinePaymentManager.AnHuiNongJinPayCheckIn(tpoAHNJ.v_merchant_no, tpoAHNJ.v_code, tpoAHNJ.v_key, anhuinongjinPayTerminalInfoData);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HaoMaQi:
                     // MT_PAYCODE_REC reads its merchant number and key from system parameters, not
                     // from the provider table. Both must be non-empty.
                     string m_PayCheckPaymentPlatform = SystemParameterSettingManager.Instance.xtszGetModelValue(SystemParameterSetting.i_enabled_payment_platform_paycode, "");
@@ -514,7 +515,7 @@ namespace VeltaVia.Modules.TzxPayManager
                         tppp.terminalId = tpoWMM.v_udid;
                     }
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_HEZHIHADA:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HeZiHaoDa:
                     List<zenraren_pay_other> tpoHeZihadaList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
                     if (tpoHeZihadaList == null)
                         return tppp;
@@ -533,7 +534,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     // for this provider.
                     OnlinePaymentManager.SetHeZiHaoDaParameter(tpoHeZihada.v_app_id, tpoHeZihada.v_key);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_JingDongBank:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_JingDong:
                     List<zenraren_pay_other> tpoJingDongBankList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
                     if (tpoJingDongBankList == null)
                         return tppp;
@@ -553,7 +554,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     // carries just the merchant number and code.
                     OnlinePaymentManager.SetJingDongParameter(tpoJingDongBank.v_key, tpoJingDongBank.v_terminal_key);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_QinHuangDaoBank:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_QinHuangDaoBank:
                     List<zenraren_pay_other> tpoQinHuangDaoBankList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
                     if (tpoQinHuangDaoBankList == null)
                         return tppp;
@@ -579,7 +580,7 @@ namespace VeltaVia.Modules.TzxPayManager
                         e101 = "本店收银台";
                     OnlinePaymentManager.SetQinHuangDaoBankPayParameter(tpoQinHuangDaoBank.v_app_id, tpoQinHuangDaoBank.v_key, e101);
                     break;
-                case ZENRARENPaymentPlatformEnum.KL_YSY_PAY_TYPE:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LeShua:
                     List<zenraren_pay_other> tpoYsyList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
                     if (tpoYsyList == null)
                         return tppp;
@@ -598,7 +599,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.accessToken = tpoYsy.v_terminal_key;
                     tppp.platformType = (int)m_PaymentType;
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_FuYouBank:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_FuYou:
                     List<zenraren_pay_other> tpoFuYouBankList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
                     if (tpoFuYouBankList == null)
                         return tppp;
@@ -629,7 +630,7 @@ namespace VeltaVia.Modules.TzxPayManager
                         e100 = "本店收银台";
                     OnlinePaymentManager.SetFuYouBankPayParameter(tpoFuYouBank.v_udid, tpoFuYouBank.v_private_key, e100);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_SuiXingFuBank:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFu:
                     List<zenraren_pay_other> tpoSuiXingFuBankList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
                     if (tpoSuiXingFuBankList == null)
                         return tppp;
@@ -654,7 +655,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.platformType = (int)m_PaymentType;
                     OnlinePaymentManager.SetSuiXingFuPayParameter(tpoSuiXingFuBank.v_udid, tpoSuiXingFuBank.v_private_key, tpoSuiXingFuBank.v_public_key);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC_V2:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_XingYiFu:
                     zenraren_pay_other tpo_fx = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType, m_strLocalMacAddress);
                     // This branch uses a per-site row and requires merchant number, code and key.
                     // Any missing one makes the provider count as unconfigured.
@@ -669,7 +670,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.accessToken = tpo_fx.v_key;
                     tppp.platformType = (int)m_PaymentType;
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_YiXinZhiFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiXinZhiFu:
                     zenraren_pay_other tpo_yxzf = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_yxzf == null)
                     {
@@ -690,7 +691,7 @@ namespace VeltaVia.Modules.TzxPayManager
                         shopName1 = "本店收银台";
                     OnlinePaymentManager.SetYiXinZhiFuPayParameter(shopName1);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_LaKaLa:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LaKaLa:
                     zenraren_pay_other tpo_LaKaLa = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_LaKaLa == null)
                     {
@@ -709,7 +710,7 @@ namespace VeltaVia.Modules.TzxPayManager
                         shopName2 = "本店收银台";
                     OnlinePaymentManager.SetLaKaLaPayParameter(shopName2);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_KEPAY:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_CaiKeDuo:
                     zenraren_pay_other tpo_KEPAY = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_KEPAY == null)
                     {
@@ -721,7 +722,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.accessToken = tpo_KEPAY.v_key;
                     tppp.platformType = (int)m_PaymentType;
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiShengZhiFu:
                     zenraren_pay_other tpo_YSBZF = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_YSBZF == null)
                     {
@@ -745,7 +746,7 @@ namespace VeltaVia.Modules.TzxPayManager
                         shopName3 = "本店收银台";
                     OnlinePaymentManager.SetYiShengZhiFuPayParameter(shopName3, tpo_YSBZF.v_udid, tpo_YSBZF.v_public_key, tpo_YSBZF.v_private_key);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_KAIDIANBAO:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_KaiDianBao:
                     zenraren_pay_other tpo_KDB = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_KDB == null)
                     {
@@ -764,7 +765,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.platformType = (int)m_PaymentType;
                     OnlinePaymentManager.SetKaiDianBaoPayParameter(tpo_KDB.v_udid, tpo_KDB.v_public_key, tpo_KDB.v_private_key);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_QUWUMA:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ZhangYin:
                     zenraren_pay_other tpo_QWM = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_QWM == null)
                     {
@@ -781,7 +782,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.accessToken = tpo_QWM.v_public_key;
                     tppp.platformType = (int)m_PaymentType;
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_WANGPUGUANJIA:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_WangPuGuanJia:
                     zenraren_pay_other tpo_WPGJ = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_WPGJ == null)
                     {
@@ -799,7 +800,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.platformType = (int)m_PaymentType;
                     OnlinePaymentManager.SetWangPuGuanJiaPayParameter(tpo_WPGJ.v_udid, tpo_WPGJ.v_public_key, tpo_WPGJ.v_private_key);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_YIBAO:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiBao:
                     zenraren_pay_other tpo_YB = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_YB == null)
                     {
@@ -828,7 +829,7 @@ namespace VeltaVia.Modules.TzxPayManager
                         shopName4 = "本店收银台";
                     OnlinePaymentManager.SetYiBaoPayParameter(shopName4, tpo_YB.v_app_id, tpo_YB.v_public_key, tpo_YB.v_private_key);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_DEFAULT_PAY:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFuDuiJie:
                     zenraren_pay_other tpo_DP = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_DP == null)
                     {
@@ -846,7 +847,7 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.accessToken = tpo_DP.v_terminal_key;
                     tppp.platformType = (int)m_PaymentType;
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_FUXIAOMAN:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_FuXiaoMan:
                     zenraren_pay_other tpo_FXM = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_FXM == null)
                     {
@@ -870,7 +871,7 @@ namespace VeltaVia.Modules.TzxPayManager
                         shopName8 = "本店收银台";
                     OnlinePaymentManager.SetFuXiaoManPayParameter(shopName8, tpo_FXM.v_private_key, tpo_FXM.v_code, tpo_FXM.v_terminal_no);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_SHENGFUTONG:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ShengFuTong:
                     zenraren_pay_other tpo_SFT = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_SFT == null)
                     {
@@ -893,7 +894,7 @@ namespace VeltaVia.Modules.TzxPayManager
                         shopName5 = "本店收银台";
                     OnlinePaymentManager.SetShengFuTongPayParameter(shopName5, tpo_SFT.v_private_key, tpo_SFT.v_public_key);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_AISHOUYIN:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_AiShouYin:
                     zenraren_pay_other tpo_ASY = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_ASY == null)
                     {
@@ -915,7 +916,7 @@ namespace VeltaVia.Modules.TzxPayManager
                         shopName6 = "本店收银台";
                     OnlinePaymentManager.SetAiShouYinPayParameter(shopName6, tpo_ASY.v_private_key);
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_HAIKETONGRONG:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HaiKeTongRong:
                     zenraren_pay_other tpo_HKTR = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)m_PaymentType);
                     if (tpo_HKTR == null)
                     {
@@ -978,9 +979,9 @@ namespace VeltaVia.Modules.TzxPayManager
             // For these two providers the trade and channel numbers come from different result
             // fields. For them, tzx_order_number is the outward trade number, and the platform
             // number is stored as the channel order number.
-            if (m_PaymentType == ZENRARENPaymentPlatformEnum.MT_HEZHIHADA || m_PaymentType == ZENRARENPaymentPlatformEnum.KL_YSY_PAY_TYPE)
+            if (m_PaymentType == ZENRARENPaymentPlatformEnum.ZENRARENPay_HeZiHaoDa || m_PaymentType == ZENRARENPaymentPlatformEnum.ZENRARENPay_LeShua)
             {
-                tpo.v_out_trade_no = tzxIndentParam.barCodePayResultInfo.tzx_order_number;
+                tpo.v_out_trade_no = tzxIndentParam.barCodePayResultInfo.zenraren_order_number;
                 tpo.v_channel_order_no = tzxIndentParam.barCodePayResultInfo.pay_platform_no;
             }
             else
@@ -999,38 +1000,38 @@ namespace VeltaVia.Modules.TzxPayManager
             {
                 // Only MT_Native takes the merchant and terminal from the pay result itself. Every
                 // other provider uses the values the caller passed in.
-                case ZENRARENPaymentPlatformEnum.MT_Native:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_SaoBei:
                     tpo.v_merchant_no = tzxIndentParam.barCodePayResultInfo.merchant_no;
                     tpo.v_terminal_id = tzxIndentParam.barCodePayResultInfo.terminal_id;
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_SQBPAY:
-                case ZENRARENPaymentPlatformEnum.MT_MTPAY:
-                case ZENRARENPaymentPlatformEnum.KL_YSY_PAY_TYPE:
-                case ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC:
-                case ZENRARENPaymentPlatformEnum.MT_QIANFANGPAY:
-                case ZENRARENPaymentPlatformEnum.MT_AHNJ:
-                case ZENRARENPaymentPlatformEnum.MT_HEZHIHADA:
-                case ZENRARENPaymentPlatformEnum.MT_JingDongBank:
-                case ZENRARENPaymentPlatformEnum.MT_QinHuangDaoBank:
-                case ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC_V2:
-                case ZENRARENPaymentPlatformEnum.MT_SuiXingFuBank:
-                case ZENRARENPaymentPlatformEnum.MT_FuYouBank:
-                case ZENRARENPaymentPlatformEnum.MT_YiXinZhiFu:
-                case ZENRARENPaymentPlatformEnum.MT_LaKaLa:
-                case ZENRARENPaymentPlatformEnum.MT_KEPAY:
-                case ZENRARENPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
-                case ZENRARENPaymentPlatformEnum.MT_KAIDIANBAO:
-                case ZENRARENPaymentPlatformEnum.MT_WANGPUGUANJIA:
-                case ZENRARENPaymentPlatformEnum.MT_YIBAO:
-                case ZENRARENPaymentPlatformEnum.MT_DEFAULT_PAY:
-                case ZENRARENPaymentPlatformEnum.MT_FUXIAOMAN:
-                case ZENRARENPaymentPlatformEnum.MT_SHENGFUTONG:
-                case ZENRARENPaymentPlatformEnum.MT_AISHOUYIN:
-                case ZENRARENPaymentPlatformEnum.MT_HAIKETONGRONG:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LiMaFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LeShua:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HaoMaQi:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HeZiHaoDa:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_JingDong:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_QinHuangDaoBank:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_XingYiFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_FuYou:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiXinZhiFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LaKaLa:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_CaiKeDuo:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiShengZhiFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_KaiDianBao:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_WangPuGuanJia:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiBao:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFuDuiJie:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_FuXiaoMan:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ShengFuTong:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_AiShouYin:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HaiKeTongRong:
                     tpo.v_merchant_no = tzxIndentParam.strMerchantNo;
                     tpo.v_terminal_id = tzxIndentParam.strTerminalId;
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_QUWUMA:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ZhangYin:
                     // For MT_QUWUMA the access token is blanked. Its "token" is the public key
                     // returned by getPaymentTypeValue, and it is not stored with the order.
                     tpo.v_access_token = "";
@@ -1072,7 +1073,7 @@ namespace VeltaVia.Modules.TzxPayManager
             bool bo = false;
             // The owner argument is not used. The question is shown through the shared tools
             // helper.
-            bo = HtmlTxte.Window.Tools.WindowQuestion("当前收款是否成功?", "确认");
+            bo = MessageBoxHelper.WindowQuestion("当前收款是否成功?", "确认");
             return bo;
         }
 
@@ -1103,7 +1104,7 @@ namespace VeltaVia.Modules.TzxPayManager
 
             // The lookup is per-site, so the check-in result goes to this machine's MT_AHNJ row
             // only.
-            zenraren_pay_other tpo = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)ZENRARENPaymentPlatformEnum.MT_AHNJ, m_strLocalMacAddress);
+            zenraren_pay_other tpo = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin, m_strLocalMacAddress);
             if (tpo!=null)
             {
                 // Both values must be present. Otherwise the stored batch and session stay as they
@@ -1159,38 +1160,38 @@ namespace VeltaVia.Modules.TzxPayManager
             // "unauthorised engine" warning instead of a settings window.
             switch (paymentStatus)
             {
-                case (int)ZENRARENPaymentPlatformEnum.MT_SQBPAY:
-                case (int)ZENRARENPaymentPlatformEnum.MT_MTPAY:
-                case (int)ZENRARENPaymentPlatformEnum.MT_QIANFANGPAY:
-                case (int)ZENRARENPaymentPlatformEnum.MT_AHNJ:
-                case (int)ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC:
-                case (int)ZENRARENPaymentPlatformEnum.MT_HEZHIHADA:
-                case (int)ZENRARENPaymentPlatformEnum.MT_JingDongBank:
-                case (int)ZENRARENPaymentPlatformEnum.MT_QinHuangDaoBank:
-                case (int)ZENRARENPaymentPlatformEnum.KL_YSY_PAY_TYPE:
-                case (int)ZENRARENPaymentPlatformEnum.MT_FuYouBank:
-                case (int)ZENRARENPaymentPlatformEnum.MT_SuiXingFuBank:
-                case (int)ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC_V2:
-                case (int)ZENRARENPaymentPlatformEnum.MT_DEFAULT_PAY:
-                case (int)ZENRARENPaymentPlatformEnum.MT_YiXinZhiFu:
-                case (int)ZENRARENPaymentPlatformEnum.MT_LaKaLa:
-                case (int)ZENRARENPaymentPlatformEnum.MT_KEPAY:
-                case (int)ZENRARENPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
-                case (int)ZENRARENPaymentPlatformEnum.MT_KAIDIANBAO:
-                case (int)ZENRARENPaymentPlatformEnum.MT_QUWUMA:
-                case (int)ZENRARENPaymentPlatformEnum.MT_WANGPUGUANJIA:
-                case (int)ZENRARENPaymentPlatformEnum.MT_YIBAO:
-                case (int)ZENRARENPaymentPlatformEnum.MT_FUXIAOMAN:
-                case (int)ZENRARENPaymentPlatformEnum.MT_SHENGFUTONG:
-                case (int)ZENRARENPaymentPlatformEnum.MT_AISHOUYIN:
-                case (int)ZENRARENPaymentPlatformEnum.MT_HAIKETONGRONG:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_LiMaFu:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_HaoMaQi:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_HeZiHaoDa:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_JingDong:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QinHuangDaoBank:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_LeShua:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_FuYou:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFu:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_XingYiFu:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFuDuiJie:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_YiXinZhiFu:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_LaKaLa:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_CaiKeDuo:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_YiShengZhiFu:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_KaiDianBao:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_ZhangYin:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_WangPuGuanJia:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_YiBao:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_FuXiaoMan:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_ShengFuTong:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_AiShouYin:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_HaiKeTongRong:
                     OtherPaymentInfoWindow otherPaymentInfoWindow = new OtherPaymentInfoWindow();
                     otherPaymentInfoWindow.Owner = PublicVariables.CurrentWindow;
                     otherPaymentInfoWindow.m_PaymentType = (ZENRARENPaymentPlatformEnum)paymentStatus;
                     otherPaymentInfoWindow.ShowDialog();
                     break;
                 default:
-                    HtmlTxte.Window.Tools.WindowWarn("未授权支付平台引擎!", "警告");
+                    MessageBoxHelper.WindowWarn("未授权支付平台引擎!", "警告");
                     break;
             }
         }
@@ -1207,82 +1208,82 @@ namespace VeltaVia.Modules.TzxPayManager
             // report the singleton's provider.
             switch (Instance.m_PaymentType)
             {
-                case ZENRARENPaymentPlatformEnum.MT_MTPAY:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LiMaFu:
                     payName = "安徽农金支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_Native:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_SaoBei:
                     payName = "联动开发者";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_SQBPAY:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa:
                     payName = "收钱吧支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_JingDongBank:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_JingDong:
                     payName = "TzxBank支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_QinHuangDaoBank:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_QinHuangDaoBank:
                     payName = "秦皇岛支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.KL_YSY_PAY_TYPE:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LeShua:
                     payName = "第三方支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_FuYouBank:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_FuYou:
                     payName = "富友支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_QIANFANGPAY:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang:
                     payName = "钱方支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_AHNJ:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
                     payName = "农金支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HaoMaQi:
                     payName = "联动收款";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_HEZHIHADA:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HeZiHaoDa:
                     payName = "汇付支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_SuiXingFuBank:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFu:
                     payName = "随行付支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_PAYCODE_REC_V2:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_XingYiFu:
                     payName = "联动支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_QUWUMA:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ZhangYin:
                     payName = "去呜嘛聚合码";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_YiXinZhiFu:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiXinZhiFu:
                     payName = "易欣支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_LaKaLa:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_LaKaLa:
                     payName = "拉卡拉支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_KEPAY:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_CaiKeDuo:
                     payName = "联动瓷码通";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_YISHENGBAOZHIFU:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiShengZhiFu:
                     payName = "亿盛宝聚合码";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_KAIDIANBAO:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_KaiDianBao:
                     payName = "开店宝聚合码";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_WANGPUGUANJIA:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_WangPuGuanJia:
                     payName = "网铺管家";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_YIBAO:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_YiBao:
                     payName = "易宝支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_DEFAULT_PAY:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFuDuiJie:
                     payName = "第三方支付";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_FUXIAOMAN:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_FuXiaoMan:
                     payName = "付小满";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_SHENGFUTONG:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_ShengFuTong:
                     payName = "盛付通";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_AISHOUYIN:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_AiShouYin:
                     payName = "爱收银";
                     break;
-                case ZENRARENPaymentPlatformEnum.MT_HAIKETONGRONG:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_HaiKeTongRong:
                     payName = "海科融通";
                     break;
 

@@ -130,12 +130,12 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.ConsumeRule
         {
             if (string.IsNullOrEmpty(TzxTextBoxExName.Text.Trim()))
             {
-                TzxMessageWarning.Instance.ShowInformationMsg("规则名不能为空", "提示");
+                MessageBoxHelper.Instance.ShowInformationMsg("规则名不能为空", "提示");
                 return;
             }
             if (m_ItemModel == null)
             {
-                TzxMessageWarning.Instance.ShowInformationMsg("消费服务不能为空", "提示");
+                MessageBoxHelper.Instance.ShowInformationMsg("消费服务不能为空", "提示");
                 return;
             }
             bool isSuccess = false;
@@ -146,7 +146,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.ConsumeRule
                 isSuccess = RoomInfoManager.Instance.GetBoolConsumeRuleModel(TzxTextBoxExName.Text.Trim());
                 if (isSuccess)
                 {
-                    TzxMessageWarning.Instance.ShowInformationMsg("规则名已存在，请重新输入", "提示");
+                    MessageBoxHelper.Instance.ShowInformationMsg("规则名已存在，请重新输入", "提示");
                     return;
                 }
             }
@@ -191,7 +191,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.ConsumeRule
                 {
                     WebServiceManager.Instance.UpdateRoomRule(temp.v_name);
                 }
-                TzxMessageWarning.Instance.ShowInformationMsg("操作成功", "提示");
+                MessageBoxHelper.Instance.ShowInformationMsg("操作成功", "提示");
                 this.Close();
             }
         }

@@ -106,7 +106,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.ConsumeRule
             nSelectIndex = tzxDataGrid.SelectedIndex;
             if (edit_model == null)
             {
-                MsgBox.ShowError("请选择要修改的项！", "提示");
+                MessageBoxHelper.ShowError("请选择要修改的项！", "提示");
             }
             else
             {
@@ -128,7 +128,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.ConsumeRule
             nSelectIndex = 0;
             if (edit_model == null)
             {
-                MsgBox.ShowError("请选择要删除的项！", "提示");
+                MessageBoxHelper.ShowError("请选择要删除的项！", "提示");
             }
             else
             {
@@ -137,11 +137,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.ConsumeRule
                 bool bUseFlag = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.IsUseConsumRules(edit_model.pk);
                 if (bUseFlag)
                 {
-                    MsgBox.ShowError("商品正在使用中，不能删除！", "提示");
+                    MessageBoxHelper.ShowError("商品正在使用中，不能删除！", "提示");
                 }
                 else
                 {
-                    bool bDel = MsgBox.ShowQuesstion("您确定要删除该商品吗？", "提示");
+                    bool bDel = MessageBoxHelper.ShowQuesstion("您确定要删除该商品吗？", "提示");
                     if (bDel)
                     {
                         
@@ -152,7 +152,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.ConsumeRule
                             // succeeded. It is told by rule name, not by pk.
                             WebServiceManager.Instance.DeleteRoomRule(edit_model.v_name);
 
-                            MsgBox.ShowError("删除成功","提示");
+                            MessageBoxHelper.ShowError("删除成功","提示");
 
                             // The log entry records the operator name and number taken from the
                             // current user, plus the deleted rule's name.
@@ -221,7 +221,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.ConsumeRule
             nSelectIndex = tzxDataGrid.SelectedIndex;
             if (edit_model == null)
             {
-                MsgBox.ShowError("请选择要修改的项！", "提示");
+                MessageBoxHelper.ShowError("请选择要修改的项！", "提示");
             }
             else
             {

@@ -167,19 +167,19 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.GuestRoomRule
         {
             if (string.IsNullOrEmpty(txtRolesName.Text))
             {
-                MessageBoxEx.Show("规则名称不能为空！", "提示");
+                MessageBoxHelper.Show("规则名称不能为空！", "提示");
                 return;
             }
             // Taken together, these two checks require a billing time above zero whether or not
             // the hour-room box is ticked. Only the message differs.
             if (textBoxBillingTime.InputValue <= 0 && checkBoxHourRoom.IsChecked!=true)
             {
-                MessageBoxEx.Show("计费时间不能为空且低于0！", "提示");
+                MessageBoxHelper.Show("计费时间不能为空且低于0！", "提示");
                 return;
             }
             if (checkBoxHourRoom.IsChecked==true && textBoxBillingTime.InputValue <= 0)
             {
-                MessageBoxEx.Show("小时房计费时间不能为空且低于0！", "提示");
+                MessageBoxHelper.Show("小时房计费时间不能为空且低于0！", "提示");
                 return;
             }
             // GuestRoomRuleModel decides the mode. When it is null a new record is built;
@@ -237,10 +237,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.GuestRoomRule
                 bool res = GuestRoomManager.Instance.AddGuestRoomRule(guestRoomRule);
                 if (!res)
                 {
-                    MessageBoxEx.Show("保存房型价格规则失败，信息发生异常！", "提示");
+                    MessageBoxHelper.Show("保存房型价格规则失败，信息发生异常！", "提示");
                     return;
                 }
-                MessageBoxEx.Show("保存房型价格规则成功！", "提示");
+                MessageBoxHelper.Show("保存房型价格规则成功！", "提示");
                 this.Close();
             }
             else//编辑
@@ -287,10 +287,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.GuestRoomRule
                 bool res =GuestRoomManager.Instance.UpdateGuestRoomRule(GuestRoomRuleModel);
                 if (!res)
                 {
-                    MessageBoxEx.Show("编辑房型价格规则失败，信息发生异常！", "提示");
+                    MessageBoxHelper.Show("编辑房型价格规则失败，信息发生异常！", "提示");
                     return;
                 }
-                MessageBoxEx.Show("编辑房型价格规则成功！", "提示");
+                MessageBoxHelper.Show("编辑房型价格规则成功！", "提示");
                 this.Close();
             }
         }
@@ -303,7 +303,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.GuestRoomRule
         {
             // This regenerates the brief code on every keystroke in the name, replacing any
             // hand-typed code.
-            string roomCode = QuaviNex.Common.PinYinLogogramToString.GetSpellCode(this.txtRolesName.InputValue);
+            string roomCode = VeltaVia.Modules.Common.PinYinLogogramToString.GetSpellCode(this.txtRolesName.InputValue);
             textBoxSortCode.Text = roomCode;
         }
 
@@ -396,7 +396,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.GuestRoomRule
         {
             if (textBoxFreeBillingTime.InputValue > 30)
             {
-                MessageBoxEx.Show("免费时长不得大于30分钟！", "提示");
+                MessageBoxHelper.Show("免费时长不得大于30分钟！", "提示");
                 textBoxFreeBillingTime.Text = "";
             }
         }
@@ -419,7 +419,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.GuestRoomRule
         {
             if (txtExceedMinuteFree.InputValue>textBoxExceedMinuteTime.InputValue)
             {
-                MessageBoxEx.Show($"超出分钟免费不得大于超出分钟时间！", "提示");
+                MessageBoxHelper.Show($"超出分钟免费不得大于超出分钟时间！", "提示");
                 txtExceedMinuteFree.Text = "0";
             }
             else
@@ -451,7 +451,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.GuestRoomRule
             if (txtExceedMinuteFree.InputValue >= textBoxExceedMinuteTime.InputValue)
             {
                 string tip = $"超出时长：{this.textBoxExceedMinuteTime.InputValue}分钟，免费时长必须小于超出时长!";
-                MessageBoxEx.Show(tip, "提示");
+                MessageBoxHelper.Show(tip, "提示");
                 txtExceedMinuteFree.Focus();
                 txtExceedMinuteFree.SelectAll();
                 txtExceedMinuteFree.Text = (this.textBoxExceedMinuteTime.InputValue - 1).ToString();

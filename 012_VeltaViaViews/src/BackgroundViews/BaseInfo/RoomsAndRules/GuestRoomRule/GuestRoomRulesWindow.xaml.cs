@@ -15,6 +15,35 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.GuestRoomRule
     /// </summary>
     public partial class GuestRoomRulesWindow : FenteTia.Template.WindowBase
     {
+        /// <summary>
+        /// 提示图标
+        /// </summary>
+        public enum MyMessageBoxIconEnum
+        {
+            Information,
+            Warning,
+            Error
+        }
+
+        /// <summary>
+        /// 按图标显示提示
+        /// </summary>
+        private void MessageBoxShow(string message, MyMessageBoxIconEnum icon)
+        {
+            switch (icon)
+            {
+                case MyMessageBoxIconEnum.Warning:
+                    MessageBoxHelper.ShowWarning(message);
+                    break;
+                case MyMessageBoxIconEnum.Error:
+                    MessageBoxHelper.ShowError(message);
+                    break;
+                default:
+                    MessageBoxHelper.Show(message);
+                    break;
+            }
+        }
+
         #region  客房规则
         private List<guest_room_rule_info> _GuestRoomRuleList = new List<guest_room_rule_info>();
 

@@ -628,7 +628,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             // The first session plus one added session is the minimum that is kept.
             if (this.stackSession.Children.Count <= 2)
             {
-                cus.ShowWarningBox("请保留一个时间段", "提示");
+                MessageBoxHelper.ShowWarningBox("请保留一个时间段", "提示");
             }
             else
             {
@@ -888,7 +888,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             addConsumeSelect();//暂时消费收费
             addService();
 
-            cus.ShowBox("保存成功", "提示");
+            MessageBoxHelper.ShowBox("保存成功", "提示");
 
             // Both branches build the same "modify" text and differ only in which model supplies
             // the name.
@@ -920,7 +920,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
 
                 if (ui != null && string.IsNullOrEmpty(ui.txtSessionMoney.Text))
                 {
-                    cus.ShowBox("时间段扣费[元]不能为空", "提示");
+                    MessageBoxHelper.ShowBox("时间段扣费[元]不能为空", "提示");
                     return true;
                 }
             }
@@ -929,12 +929,12 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             // service fee is on.
             if ((checkBoxService.IsChecked ?? false) && (RBtnFull.IsChecked ?? false) && this.txtFullMY.Text == string.Empty)//判断时根计费底数单选按钮 填写文本框是否为空
             {
-                cus.ShowBox("元不能为空", "提示");
+                MessageBoxHelper.ShowBox("元不能为空", "提示");
                 return true;
             }
             else if ((checkBoxService.IsChecked ?? false) && (RBtnEH.IsChecked ?? false) && this.txtEHY.Text == string.Empty)//判断时根计费免底数单选按钮 填写文本框是否为空
             {
-                cus.ShowBox("元不能为空", "提示");
+                MessageBoxHelper.ShowBox("元不能为空", "提示");
                 return true;
             }
 

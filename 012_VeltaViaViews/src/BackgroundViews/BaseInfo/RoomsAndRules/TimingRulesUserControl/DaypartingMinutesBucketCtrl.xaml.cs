@@ -468,7 +468,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             // Two children means only the first period and one added period remain. Both are kept.
             if (stackSession.Children.Count <= 2)
             {
-                ZenrarenDialogHelper.WARNING("已经是最后一个时段不能再删除");
+                MessageBoxHelper.WARNING("已经是最后一个时段不能再删除");
                 return;
             }
             DaypartingMinutesSessionUserControl timeses = stackSession.Children[stackSession.Children.Count - 1] as DaypartingMinutesSessionUserControl;
@@ -670,7 +670,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             SaveConsumeSelect();
             //保存服务费
             SetService();
-            ZenrarenDialogHelper.INFO("分时段计费规则保存成功！");
+            MessageBoxHelper.INFO("分时段计费规则保存成功！");
             string strLog = "保存了分时段计费规则";
             if (jfgzModel == null)
             {
@@ -699,7 +699,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                     // Every period needs a price. The first one found empty stops the save.
                     if (string.IsNullOrEmpty(ctrl.txtSessionMoney.Text))
                     {
-                        ZenrarenDialogHelper.INFO("请输入计费金额！");
+                        MessageBoxHelper.INFO("请输入计费金额！");
                         return true;
                     }
                 }
@@ -708,12 +708,12 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             // A fee amount is required only for the selected service fee mode.
             if (checkBoxService.IsChecked == true && RBtnFull.IsChecked == true && txtFullMY.Text == string.Empty)
             {
-                ZenrarenDialogHelper.INFO("请输入金额信息！");
+                MessageBoxHelper.INFO("请输入金额信息！");
                 return true;
             }
             if (checkBoxService.IsChecked == true && RBtnEH.IsChecked == true && txtEHY.Text == string.Empty)
             {
-                ZenrarenDialogHelper.INFO("请输入金额信息！");
+                MessageBoxHelper.INFO("请输入金额信息！");
                 return true;
 
             }

@@ -686,7 +686,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             }
             else
             {
-                MsgService.showWarningMessage("当前时段不可删除！");
+                MessageBoxHelper.showWarningMessage("当前时段不可删除！");
             }
         }
         #endregion
@@ -867,7 +867,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             AddServiceModel();
 
             //保存计费规则信息成功
-            MsgService.showInformationMessage("SESL437");
+            MessageBoxHelper.showInformationMessage("SESL437");
             string strJfjfnr = System.String.Empty;
             if (jfgzModel == null)
             {
@@ -896,18 +896,18 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                 userControl = item as DaypartingPacketSessionUserControl;
                 if (userControl != null && string.IsNullOrEmpty(userControl.txtSessionMoney.Text))
                 {
-                    MsgService.showInformationMessage("SESL439");
+                    MessageBoxHelper.showInformationMessage("SESL439");
                     return true;
                 }
             }
             if (checkBoxService.IsChecked == true && RBtnFull.IsChecked == true && txtFullMY.Text == string.Empty)
             {
-                MsgService.showInformationMessage("SESL441");
+                MessageBoxHelper.showInformationMessage("SESL441");
                 return true;
             }
             if (checkBoxService.IsChecked == true && RBtnEH.IsChecked == true && txtEHY.Text == string.Empty)
             {
-                MsgService.showInformationMessage("SESL442");
+                MessageBoxHelper.showInformationMessage("SESL442");
                 return true;
             }
             return false;

@@ -251,7 +251,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             // SetPerHY.
             if (txtPerHY.Text == string.Empty)
             {
-                LayerHelper.PromptLayer.Instance.Show("请输入每小时的收费金额!");
+                MessageBoxHelper.Instance.Show("请输入每小时的收费金额!");
                 return true;
             }
 
@@ -261,7 +261,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                 {
                     if (txtFullMY.Text == string.Empty)
                     {
-                        LayerHelper.PromptLayer.Instance.Show("请输入按时间段封顶服务费金额!");
+                        MessageBoxHelper.Instance.Show("请输入按时间段封顶服务费金额!");
                         return true;
                     }
                 }
@@ -269,7 +269,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                 {
                     if (txtEHY.Text == string.Empty)
                     {
-                        LayerHelper.PromptLayer.Instance.Show("请输入每次跨时时需要收费金额!");
+                        MessageBoxHelper.Instance.Show("请输入每次跨时时需要收费金额!");
                         return true;
                     }
                 }
@@ -292,7 +292,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             SetPerHY(jfgzModel);
             SetService();
             SetConsumeSelect();
-            LayerHelper.PromptLayer.Instance.Show("计费规则基本设置保存成功！");
+            MessageBoxHelper.Instance.Show("计费规则基本设置保存成功！");
             string message = "添加计费规则";
             if (jfgzModel == null)
             {

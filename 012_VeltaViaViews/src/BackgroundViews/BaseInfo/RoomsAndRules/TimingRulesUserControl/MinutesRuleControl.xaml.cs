@@ -217,30 +217,30 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             // Negative base minutes or money are rejected. Zero is accepted.
             if (zenrarenMin.InputValue < 0)
             {
-                WPFMessageBox.Show("基准计费规则最小计费单位不能小于0分钟", "消息");
+                MessageBoxHelper.Show("基准计费规则最小计费单位不能小于0分钟", "消息");
                 return true;
             }
             if (txtMinMoney.InputValue < 0)
             {
-                WPFMessageBox.Show("基准计费不能小于0元", "消息");
+                MessageBoxHelper.Show("基准计费不能小于0元", "消息");
                 return true;
             }
             // Only the fields of the full-minutes overtime mode are checked for emptiness,
             // whichever mode is selected.
             if (zenrarenTextMFmin.Text == string.Empty || zenrarenTextBoxMFMoney.Text == string.Empty || zenrarenTextBoxCCMin.Text == string.Empty || zenrarenTextBoxCCMoney.Text == string.Empty)
             {
-                WPFMessageBox.Show("超出计费规则信息输入不能为空", "消息");
+                MessageBoxHelper.Show("超出计费规则信息输入不能为空", "消息");
                 return true;
             }
             // The service amount is required only for the mode that is both enabled and selected.
             if (checkBoxService.IsChecked.GetValueOrDefault() && RBtnFull.IsChecked.GetValueOrDefault() && txtFullMY.Text == string.Empty)
             {
-                WPFMessageBox.Show("服务规则信息输入不能为空", "消息");
+                MessageBoxHelper.Show("服务规则信息输入不能为空", "消息");
                 return true;
             }
             if (checkBoxService.IsChecked.GetValueOrDefault() && RBtnEH.IsChecked.GetValueOrDefault() && txtEHY.Text == string.Empty)
             {
-                WPFMessageBox.Show("服务规则信息输入不能为空", "消息");
+                MessageBoxHelper.Show("服务规则信息输入不能为空", "消息");
                 return true;
             }
             return false;
@@ -263,7 +263,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             SetService();
             SetConsumeSelect();
 
-            WPFMessageBox.Show("信息已保存！", "消息");
+            MessageBoxHelper.Show("信息已保存！", "消息");
            
             string nr = "";
             if (jfgzModel == null)

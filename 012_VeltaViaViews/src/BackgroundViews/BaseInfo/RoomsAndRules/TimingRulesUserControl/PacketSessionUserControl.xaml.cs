@@ -563,7 +563,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             // two periods exist.
             if (stackSession.Children.Count <= 2)
             {
-                Growl.ShowGrowl(GrowlInfoBar.DefaultTokenName, "最后一条时段无法删除");
+                MessageBoxHelper.ShowGrowl(GrowlInfoBar.DefaultTokenName, "最后一条时段无法删除");
                 return;
             }
             SessionUserControl OneLastItemControl = stackSession.Children[stackSession.Children.Count - 1] as SessionUserControl;
@@ -765,29 +765,29 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                 control = item as SessionUserControl;
                 if (control != null && string.IsNullOrEmpty(control.txtSessionMoney.Text))
                 {
-                    Growl.ShowGrowl(GrowlInfoBar.DefaultTokenName, string.Format("时间段费用不能为空"));
+                    MessageBoxHelper.ShowGrowl(GrowlInfoBar.DefaultTokenName, string.Format("时间段费用不能为空"));
                     return true;
                 }
             }
 
             if (CrossPeriodMinuteButton.IsChecked.GetValueOrDefault() && CrossPeriodMinuteElement.Text == string.Empty)
             {
-                Growl.ShowGrowl(GrowlInfoBar.DefaultTokenName, string.Format("下机"));
+                MessageBoxHelper.ShowGrowl(GrowlInfoBar.DefaultTokenName, string.Format("下机"));
                 return true;
             }
             else if (CrossPeriodIntervalButton.IsChecked.GetValueOrDefault() && IntervalElement.Text == string.Empty)
             {
-                Growl.ShowGrowl(GrowlInfoBar.DefaultTokenName, string.Format("超时计费区间收费"));
+                MessageBoxHelper.ShowGrowl(GrowlInfoBar.DefaultTokenName, string.Format("超时计费区间收费"));
                 return true;
             }
             else if (checkBoxService.IsChecked.GetValueOrDefault() && ServiceFullButton.IsChecked.GetValueOrDefault() && ServiceFullElement.Text == string.Empty)
             {
-                Growl.ShowGrowl(GrowlInfoBar.DefaultTokenName, string.Format("满分钟服务费"));
+                MessageBoxHelper.ShowGrowl(GrowlInfoBar.DefaultTokenName, string.Format("满分钟服务费"));
                 return true;
             }
             else if (checkBoxService.IsChecked.GetValueOrDefault() && ServiceHourButton.IsChecked.GetValueOrDefault() && ServiceHourElement.Text == string.Empty)
             {
-                Growl.ShowGrowl(GrowlInfoBar.DefaultTokenName, string.Format("上机每小时收费"));
+                MessageBoxHelper.ShowGrowl(GrowlInfoBar.DefaultTokenName, string.Format("上机每小时收费"));
                 return true;
             }
             return false;
@@ -826,7 +826,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             AddccModel();
             AddccjfModel();
             AddfwfModel();
-            Growl.ShowGrowl(GrowlInfoBar.DefaultTokenName, string.Format("保存计费规则成功"));
+            MessageBoxHelper.ShowGrowl(GrowlInfoBar.DefaultTokenName, string.Format("保存计费规则成功"));
 
             var str = "计费规则保存或修改";
             if (jfgzModel == null)

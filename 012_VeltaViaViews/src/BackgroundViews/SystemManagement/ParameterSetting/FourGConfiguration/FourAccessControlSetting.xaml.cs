@@ -162,7 +162,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
             bool result = WebServiceManager.Instance.testHardwareFourControlRelay(m_dksbModel, index, list, ref error);
             if (!result)
             {
-                Common.MessageBoxWindowHelper.ShowHint(error);
+                MessageBoxHelper.ShowHint(error);
             }
         }
 
@@ -180,7 +180,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
             bool result = WebServiceManager.Instance.testHardwareFourControlDoor(m_dksbModel, 1,yzjdl, ref error);
             if (!result)
             {
-                Common.MessageBoxWindowHelper.ShowHint(error);
+                MessageBoxHelper.ShowHint(error);
             }
         }
         /// <summary>
@@ -327,7 +327,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
             bool result = WebServiceManager.Instance.testHardwareFourControlPlayVoice(m_dksbModel,text,ref error);
             if (!result)
             {
-                Common.MessageBoxWindowHelper.ShowHint(error);
+                MessageBoxHelper.ShowHint(error);
             }
             else Thread.Sleep(1000);
         }
@@ -369,7 +369,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
             bool result = WebServiceManager.Instance.testHardwareFourControlLed(m_dksbModel, 2,0,"0", ref error);
             if (!result)
             {
-                Common.MessageBoxWindowHelper.ShowHint(error);
+                MessageBoxHelper.ShowHint(error);
             }
         }
 
@@ -398,7 +398,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
             bool result = WebServiceManager.Instance.testHardwareFourControlLed(m_dksbModel, 1, 1,time.ToString(), ref error);
             if (!result)
             {
-                Common.MessageBoxWindowHelper.ShowHint(error);
+                MessageBoxHelper.ShowHint(error);
             }
         }
 
@@ -471,7 +471,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
             bool result = WebServiceManager.Instance.UpdateHardwareFourSaveSetting(m_dksbModel, list, ref error);
             if (!result)
             {
-                Common.MessageBoxWindowHelper.ShowHint(error);
+                MessageBoxHelper.ShowHint(error);
             }
             else this.Close();
         }

@@ -282,11 +282,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
                         PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, item.ControllerSN, item.Name);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("门禁通道机", msg, 0);
 
-                    TzxShowWindow.ShowShortTipsWindow("和门禁通道机通讯，成功。");
+                    MessageBoxHelper.ShowShortTipsWindow("和门禁通道机通讯，成功。");
                 }
                 else
                 {
-                    TzxShowWindow.ShowShortTipsWindow("和门禁通道机通讯，失败！");
+                    MessageBoxHelper.ShowShortTipsWindow("和门禁通道机通讯，失败！");
                 }
             }
         }

@@ -69,7 +69,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.LockV
             }
             if (ret)
             {
-                gc_gdmodule.ShowMessageBox("保存成功!", "提示");
+                MessageBoxHelper.ShowMessageBox("保存成功!", "提示");
             }
         }
 
@@ -195,7 +195,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.LockV
             // Only failure is reported here, unlike the plain save which only reports success.
             if (!ret)
             {
-                gc_gdmodule.ShowMessageBox("保存下一个失败!", "提示");
+                MessageBoxHelper.ShowMessageBox("保存下一个失败!", "提示");
             }
         }   
 

@@ -59,7 +59,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.Sound
             bool bRet = ElmeVia.Common.WinodwsIPUtils.GetIPConnectionState(sIPAddr);
             if (bRet == false)
             {
-                gc_gdmodule.ShowMessageBox("计算机未连接上声电设备控制器,无法进行IP地址设置", "提示");
+                MessageBoxHelper.ShowMessageBox("计算机未连接上声电设备控制器,无法进行IP地址设置", "提示");
                 return;
             }
 
@@ -72,7 +72,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.Sound
             bool ifvalid = CheckBoaderIP(sIPAddress);
             if (!ifvalid)
             {
-                gc_gdmodule.ShowMessageBox("IP地址非法,请确认", "提示");
+                MessageBoxHelper.ShowMessageBox("IP地址非法,请确认", "提示");
                 textBoxIPAddress.Focus();
                 return;
             }
@@ -80,7 +80,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.Sound
             ifvalid = CheckBoaderIP(sYM);
             if (!ifvalid)
             {
-                gc_gdmodule.ShowMessageBox("子网掩码地址非法,请确认", "提示");
+                MessageBoxHelper.ShowMessageBox("子网掩码地址非法,请确认", "提示");
                 textBoxYM.Focus();
                 return;
             }
@@ -88,7 +88,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.Sound
             ifvalid = CheckBoaderIP(sWG);
             if (!ifvalid)
             {
-                gc_gdmodule.ShowMessageBox("网关地址非法,请确认", "提示");
+                MessageBoxHelper.ShowMessageBox("网关地址非法,请确认", "提示");
                 textBoxWG.Focus();
                 return;
             }
@@ -121,7 +121,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.Sound
             // leaves m_sDeviceIpAddress unchanged.
             if (iRet >= 0)
             {
-                gc_gdmodule.ShowMessageBox("设备:" + m_sDeviceNO + "IP地址配置成功", "提示");
+                MessageBoxHelper.ShowMessageBox("设备:" + m_sDeviceNO + "IP地址配置成功", "提示");
                 // Updated only after success so a caller reading this public field after the
                 // window closes sees the address actually applied.
                 m_sDeviceIpAddress = textBoxIPAddress.Text.Trim();  //保存设备IP参数

@@ -29,10 +29,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         {
             #region 加载支付信息       
             // Several rows may exist for this platform; only the first is shown.
-            List<GarviTro.tzx_pay_other> mdl = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)PayPlatformEnum.Aishouyin);
+            List<GarviTro.zenraren_pay_other> mdl = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_AiShouYin);
             if (mdl != null && mdl.Count > 0)
             {
-                GarviTro.tzx_pay_other mdlFst = mdl.FirstOrDefault();
+                GarviTro.zenraren_pay_other mdlFst = mdl.FirstOrDefault();
                 tzxTextBoxExMerchantNo.Text = mdlFst.v_merchant_no;
                 tzxTextBoxExCode.Text = mdlFst.v_app_id;
                 tzxTextBoxExKey.Text = mdlFst.v_private_key;
@@ -55,19 +55,19 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             // 商户号为空
             if (string.IsNullOrEmpty(tzxTextBoxExMerchantNo.Text.Trim()))
             {
-                LogHelper.ShowMessageBox(TMC102, HINT_TITLE);
+                MessageBoxHelper.ShowMessageBox(Constants.TMC102, Constants.HINT_TITLE);
                 return false;
             }
             // 三方平台code为空
             else if (string.IsNullOrEmpty(tzxTextBoxExCode.Text.Trim()))
             {
-                LogHelper.ShowMessageBox(TMC106, HINT_TITLE);
+                MessageBoxHelper.ShowMessageBox(Constants.TMC106, Constants.HINT_TITLE);
                 return false;
             }
             // 交易密钥为空
             else if (string.IsNullOrEmpty(tzxTextBoxExKey.Text.Trim()))
             {
-                LogHelper.ShowMessageBox(TMC107, HINT_TITLE);
+                MessageBoxHelper.ShowMessageBox(Constants.TMC107, Constants.HINT_TITLE);
                 return false;
             }
 
@@ -94,10 +94,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
                 bool isAdd = false;
                 // Saving looks up a single row by platform type, while loading reads a list; both
                 // use the same platform value.
-                GarviTro.tzx_pay_other mdl = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)PayPlatformEnum.Aishouyin);
+                GarviTro.zenraren_pay_other mdl = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_AiShouYin);
                 if (mdl == null)
                 {
-                    mdl = new GarviTro.tzx_pay_other();
+                    mdl = new GarviTro.zenraren_pay_other();
                     isAdd = true;
                 }
 
@@ -107,18 +107,18 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
                 mdl.i_operator_pk = PublicVariables.CurrentUser.pk;
                 mdl.t_create_time = DateTime.Now;
                 mdl.v_operator_name = PublicVariables.CurrentUser.v_name;
-                mdl.i_type = (int)PayPlatformEnum.Aishouyin;
+                mdl.i_type = (int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_AiShouYin;
                 // The caller supplies this value; it is stored as given.
                 mdl.v_mac = m_strLocalMacAddress;
 
                 // 看情况更新和插入
                 if (isAdd)
                 {
-                    GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.AddPayOther(mdl);
+                    GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.AddPayOther(mdl);
                 }
                 else
                 {
-                    GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.UpdatePayOther(mdl);
+                    GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.UpdatePayOther(mdl);
                 }
                 #endregion
                 return true;

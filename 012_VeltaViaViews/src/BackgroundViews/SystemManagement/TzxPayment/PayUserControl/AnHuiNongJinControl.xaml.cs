@@ -33,7 +33,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         /// </summary>
         public void loadPaymentInfo(string strLocalMacAddress, string m_str_i_enabled_payment_platform_paycode)
         {
-            GarviTro.tzx_pay_other otherModel = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel(5, strLocalMacAddress);
+            GarviTro.zenraren_pay_other otherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel(5, strLocalMacAddress);
             if (otherModel != null)
             {
                 tzxTextBoxExMchid.Text = otherModel.v_code;
@@ -57,17 +57,17 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         {
             if (string.IsNullOrEmpty(tzxTextBoxExMerchantNo.Text.Trim()))
             {
-                CalneZa.TzxMessageBox.Show("商户编号必填！", "提示");
+                MessageBoxHelper.Show("商户编号必填！", "提示");
                 return false;
             }
             else if (string.IsNullOrEmpty(tzxTextBoxExKey.Text.Trim()))
             {
-                CalneZa.TzxMessageBox.Show("收款密钥必填！", "提示");
+                MessageBoxHelper.Show("收款密钥必填！", "提示");
                 return false;
             }
             else if (string.IsNullOrEmpty(tzxTextBoxExMchid.Text.Trim()))
             {
-                CalneZa.TzxMessageBox.Show("商户code必填！", "提示");
+                MessageBoxHelper.Show("商户code必填！", "提示");
                 return false;
             }
             else

@@ -29,10 +29,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         {
             // Type 10 settings are read without a machine address, and only the first record of
             // the list is used.
-            var listOtherModel = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel(10);
+            var listOtherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel(10);
             if (listOtherModel != null && listOtherModel.Count > 0)
             {
-                GarviTro.tzx_pay_other otherModel = listOtherModel.FirstOrDefault();
+                GarviTro.zenraren_pay_other otherModel = listOtherModel.FirstOrDefault();
 
                 tzxTextBoxExKey.Text = otherModel.v_key;
                 tzxTextBoxExMerchantNo.Text = otherModel.v_merchant_no;
@@ -57,17 +57,17 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         {
             if (string.IsNullOrEmpty(tzxTextBoxExMerchantNo.Text.Trim()))
             {
-                CalneZa.TzxMessageBox.Show("商户编号必填！", "提示");
+                MessageBoxHelper.Show("商户编号必填！", "提示");
                 return false;
             }
             else if (string.IsNullOrEmpty(tzxTextBoxExKey.Text.Trim()))
             {
-                CalneZa.TzxMessageBox.Show("收款密钥必填！", "提示");
+                MessageBoxHelper.Show("收款密钥必填！", "提示");
                 return false;
             }
             else if (string.IsNullOrEmpty(tzxTextBoxExTerminalkey.Text.Trim()))
             {
-                CalneZa.TzxMessageBox.Show("设备ID必填！", "提示");
+                MessageBoxHelper.Show("设备ID必填！", "提示");
                 return false;
             }
             else
@@ -102,11 +102,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
 
             // Looks up the single type 10 record; when none exists a new one is built and
             // inserted, otherwise the same record is updated in place.
-            GarviTro.tzx_pay_other typeOtherModel = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel(10);
+            GarviTro.zenraren_pay_other typeOtherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel(10);
             bool isAdd = false;
             if (typeOtherModel == null)
             {
-                typeOtherModel = new GarviTro.tzx_pay_other();
+                typeOtherModel = new GarviTro.zenraren_pay_other();
                 isAdd = true;
             }
             typeOtherModel.v_merchant_no = m_merchant_no;
@@ -121,11 +121,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             typeOtherModel.v_mac = m_strLocalMacAddress;
             if (isAdd)
             {
-                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.AddPayOther(typeOtherModel);
+                GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.AddPayOther(typeOtherModel);
             }
             else
             {
-                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.UpdatePayOther(typeOtherModel);
+                GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.UpdatePayOther(typeOtherModel);
             }
             return true;
         }

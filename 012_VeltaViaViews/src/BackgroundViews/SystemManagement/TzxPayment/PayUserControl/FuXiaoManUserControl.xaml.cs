@@ -10,7 +10,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
     {
         #region 成员变量
         public string m_code;
-        public GarviTro.tzx_pay_other otherModel;
+        public GarviTro.zenraren_pay_other otherModel;
         public BelleRa.Model.FuXiaoMan.FXMPluginActive m_fxmPluginActive;
         #endregion
 
@@ -33,7 +33,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         /// </summary>
         public void loadPaymentInfo(string i_enabled_payment_platform_paycode)
         {
-            otherModel = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel(23);
+            otherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel(23);
             if (otherModel != null)
             {
                 tzxTextBoxExCode.Text = otherModel.v_code;
@@ -54,7 +54,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         {
             if (string.IsNullOrEmpty(tzxTextBoxExCode.Text.Trim()))
             {
-                CalneZa.TzxMessageBox.Show("商户唯一key（快捷键）必填！", "提示");
+                MessageBoxHelper.Show("商户唯一key（快捷键）必填！", "提示");
                 return false;
             }
             else
@@ -82,9 +82,9 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         public bool SavePaymentInfoData(string m_strLocalMacAddress)
         {
             //保存数据
-            GarviTro.tzx_pay_other psrcycle = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel(23);
+            GarviTro.zenraren_pay_other psrcycle = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel(23);
             if (psrcycle == null)
-                psrcycle = new GarviTro.tzx_pay_other();
+                psrcycle = new GarviTro.zenraren_pay_other();
             psrcycle.v_code = m_code;
             // Merchant number, app id, secret and provider are overwritten only when activation
             // data is present; without it those columns keep their stored values.
@@ -104,11 +104,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             // has no key yet and is inserted.
             if (psrcycle.pk > 0)
             {
-                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.UpdatePayOther(psrcycle);
+                GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.UpdatePayOther(psrcycle);
             }
             else
             {
-                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.AddPayOther(psrcycle);
+                GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.AddPayOther(psrcycle);
             }
             return true;
         }

@@ -29,10 +29,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         /// </summary>
         public void loadPaymentInfo(string m_str_i_enabled_payment_platform_paycode)
         {
-            var listOtherModel = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel(11);
+            var listOtherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel(11);
             if (listOtherModel != null && listOtherModel.Count > 0)
             {
-                GarviTro.tzx_pay_other otherModel = listOtherModel.FirstOrDefault();
+                GarviTro.zenraren_pay_other otherModel = listOtherModel.FirstOrDefault();
 
                 tzxTextBoxExMerchantNo.Text = otherModel.v_merchant_no;
                 tzxTextBoxExCode.Text = otherModel.v_code;
@@ -57,7 +57,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         {
             if (string.IsNullOrEmpty(tzxTextBoxExMerchantNo.Text.Trim()))
             {
-                CalneZa.TzxMessageBox.Show("商户编号必填！", "提示");
+                MessageBoxHelper.Show("商户编号必填！", "提示");
                 return false;
             }
             else
@@ -86,11 +86,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
                 return result;
             }
 
-            GarviTro.tzx_pay_other typeOtherModel = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel(11);
+            GarviTro.zenraren_pay_other typeOtherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel(11);
             bool isAdd = false;
             if (typeOtherModel == null)
             {
-                typeOtherModel = new GarviTro.tzx_pay_other();
+                typeOtherModel = new GarviTro.zenraren_pay_other();
                 isAdd = true;
             }
             typeOtherModel.v_merchant_no = m_merchant_no;
@@ -102,18 +102,18 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             typeOtherModel.v_mac = m_strLocalMacAddress;
             if (isAdd)
             {
-                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.AddPayOther(typeOtherModel);
+                GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.AddPayOther(typeOtherModel);
             }
             else
             {
-                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.UpdatePayOther(typeOtherModel);
+                GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.UpdatePayOther(typeOtherModel);
             }
 
             // This runs after the add or update, so the merchant number and code are already
             // stored even when false is returned here.
             if (string.IsNullOrEmpty(typeOtherModel.v_app_id) || string.IsNullOrEmpty(typeOtherModel.v_private_key) || string.IsNullOrEmpty(typeOtherModel.v_udid))
             {
-                CalneZa.TzxMessageBox.showMessageBox("富友支付商户入网已取消，原因配置上传销毁文件不完整！", "提示");
+                MessageBoxHelper.showMessageBox("富友支付商户入网已取消，原因配置上传销毁文件不完整！", "提示");
                 return false;
             }
 

@@ -32,12 +32,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         /// <param name="m_str_i_enabled_payment_platform_paycode"></param>
         public void loadPaymentInfo(string m_str_i_enabled_payment_platform_paycode)
         {
-            List<GarviTro.tzx_pay_other> mList = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)ProjectEnumPackage.payOtherType.hkcard);
+            List<GarviTro.zenraren_pay_other> mList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_HaiKeTongRong);
             if (mList != null && mList.Count > 0)
             {
                 // Only the first stored record is shown; any further records of this type are
                 // ignored here.
-                var model = mList.FirstOrDefault() as tzx_pay_other;
+                var model = mList.FirstOrDefault() as zenraren_pay_other;
                 this.tzxTextBoxExMerchantNo.Text = model.v_merchant_no;
                 this.tzxTextBoxExCode.Text = model.v_code;
             }
@@ -58,12 +58,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             // Both fields are trimmed, so input made only of spaces counts as missing.
             if (string.IsNullOrEmpty(this.tzxTextBoxExMerchantNo.Text.Trim()))
             {
-                TzxMessageBox.error("请输入商户号！", null);
+                MessageBoxHelper.error("请输入商户号！", null);
                 return false;
             }
             if (string.IsNullOrEmpty(this.tzxTextBoxExCode.Text.Trim()))
             {
-                TzxMessageBox.error("请输入储蓄卡编码！", null);
+                MessageBoxHelper.error("请输入储蓄卡编码！", null);
                 return false;
             }
             m_merchant_no = this.tzxTextBoxExMerchantNo.Text.Trim();
@@ -97,11 +97,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             }
             // The record is looked up by type only, so one record per type is shared whatever MAC
             // is passed in.
-            GarviTro.tzx_pay_other model = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)ProjectEnumPackage.payOtherType.hkcard);
+            GarviTro.zenraren_pay_other model = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_HaiKeTongRong);
             bool isNewModel = false;
             if (model == null) //如果数据库中没有 那么新建
             {
-                model = new GarviTro.tzx_pay_other();
+                model = new GarviTro.zenraren_pay_other();
                 isNewModel = true;
             }
             model.v_merchant_no = this.tzxTextBoxExMerchantNo.Text.Trim();
@@ -111,22 +111,22 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             // time.
             model.t_create_time = DateTime.Now;
             model.v_operator_name = PublicVariables.CurrentUser.v_name;
-            model.i_type = (int)ProjectEnumPackage.payOtherType.hkcard;
+            model.i_type = (int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_HaiKeTongRong;
             model.v_mac = m_strLocalMacAddress;
             if (isNewModel)
             {
-                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.AddPayOther(model);
+                GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.AddPayOther(model);
             }
             else
             {
-                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.UpdatePayOther(model);
+                GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.UpdatePayOther(model);
             }
             // This check runs after the record is already added or updated, so a false return here
             // does not undo the save. v_app_id and v_private_key are never set by this control, so
             // an existing record must already hold them.
             if (string.IsNullOrEmpty(model.v_app_id) || string.IsNullOrEmpty(model.v_private_key) || string.IsNullOrEmpty(model.v_code))
             {
-                TzxMessageBox.error("缺少Appid、Key或appsecret，无法完成客户端配置，请重新配置！", null);
+                MessageBoxHelper.error("缺少Appid、Key或appsecret，无法完成客户端配置，请重新配置！", null);
                 return false;
             }
             return true;

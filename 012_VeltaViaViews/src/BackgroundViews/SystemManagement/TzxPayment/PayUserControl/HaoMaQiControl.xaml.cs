@@ -29,13 +29,13 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         /// <param name="strLocalMacAddress"></param>
         public void loadPaymentInfo(string strLocalMacAddress)
         {
-            // Appid and KEY come from system parameter settings, not from tzx_pay_other; an empty
+            // Appid and KEY come from system parameter settings, not from zenraren_pay_other; an empty
             // string is the default when unset.
             this.tzxTextBoxExAppid.Text = GarviTro.BLL.SystemManagement.SystemParameterSettingManager.Instance.xtszGetModelValue(ElmeVia.Modules.ParameterSetting.SystemParameterSetting.i_enabled_payment_platform_paycode, "");
             this.tzxTextBoxExKey.Text = GarviTro.BLL.SystemManagement.SystemParameterSettingManager.Instance.xtszGetModelValue(ElmeVia.Modules.ParameterSetting.SystemParameterSetting.v_payment_platform_paykey, "");
             // Unlike the other panels, this record is looked up by type and the local MAC address,
             // so each machine can hold its own openid.
-            tzx_pay_other model = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)ProjectEnumPackage.payOtherType.haomaqi,strLocalMacAddress);
+            zenraren_pay_other model = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_HaoMaQi,strLocalMacAddress);
             if (model != null)
             {
                 this.tzxTextBoxExOpenid.Text = model.v_udid;
@@ -50,12 +50,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         {
             if (string.IsNullOrEmpty(this.tzxTextBoxExAppid.Text.Trim()))
             {
-                TzxMessageBox.error("请输入Appid！", null);
+                MessageBoxHelper.error("请输入Appid！", null);
                 return false;
             }
             if (string.IsNullOrEmpty(this.tzxTextBoxExKey.Text.Trim()))
             {
-                TzxMessageBox.error("请输入KEY！", null);
+                MessageBoxHelper.error("请输入KEY！", null);
                 return false;
             }
             m_appid = this.tzxTextBoxExAppid.Text.Trim();

@@ -34,12 +34,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         /// <param name="m_str_i_enabled_payment_platform_paycode"></param>
         public void loadPaymentInfo(string m_str_i_enabled_payment_platform_paycode)
         {
-            List<GarviTro.tzx_pay_other> mList = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)ProjectEnumPackage.payOtherType.hzhd);
+            List<GarviTro.zenraren_pay_other> mList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_HeZiHaoDa);
             if (mList != null && mList.Count > 0)
             {
                 // Only the first stored record is shown; any further records of this type are
                 // ignored.
-                var model = mList.FirstOrDefault() as tzx_pay_other;
+                var model = mList.FirstOrDefault() as zenraren_pay_other;
           
                 // The merchant payment key box is filled from and validated into v_code / m_code.
                 this.tzxTextBoxExMchid.Text = model.v_code;
@@ -62,12 +62,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             // Fields are trimmed, so whitespace-only input is treated as missing.
             if (string.IsNullOrEmpty(this.tzxTextBoxExMerchantNo.Text.Trim()))
             {
-                TzxMessageBox.error("请输入商户号！", null);
+                MessageBoxHelper.error("请输入商户号！", null);
                 return false;
             }
             if (string.IsNullOrEmpty(this.tzxTextBoxExMchid.Text.Trim()))
             {
-                TzxMessageBox.error("请输入商户支付密钥！", null);
+                MessageBoxHelper.error("请输入商户支付密钥！", null);
                 return false;
             }
             m_merchant_no = this.tzxTextBoxExMerchantNo.Text.Trim();

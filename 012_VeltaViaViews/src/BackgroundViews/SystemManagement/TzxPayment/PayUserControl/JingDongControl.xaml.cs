@@ -35,12 +35,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         /// <param name="m_str_i_enabled_payment_platform_paycode"></param>
         public void loadPaymentInfo(string m_str_i_enabled_payment_platform_paycode)
         {
-            List<GarviTro.tzx_pay_other> mList = GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getOtherModel((int)ProjectEnumPackage.payOtherType.jdchuangtou);
+            List<GarviTro.zenraren_pay_other> mList = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_JingDong);
             if (mList != null && mList.Count > 0)
             {
                 // Only the first stored record is shown; any further records of this type are
                 // ignored.
-                var model = mList.FirstOrDefault() as tzx_pay_other;
+                var model = mList.FirstOrDefault() as zenraren_pay_other;
                 this.tzxTextBoxExMerchantNo.Text = model.v_merchant_no;
                 this.tzxTextBoxExCode.Text = model.v_code;
                 // The public key is stored in v_terminal_key and the K value in v_key; load and
@@ -66,22 +66,22 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             // first missing one is reported.
             if (string.IsNullOrEmpty(this.tzxTextBoxExMerchantNo.Text.Trim()))
             {
-                TzxMessageBox.error("请输入商户号！", null);
+                MessageBoxHelper.error("请输入商户号！", null);
                 return false;
             }
             if (string.IsNullOrEmpty(this.tzxTextBoxExCode.Text.Trim()))
             {
-                TzxMessageBox.error("请输入终端号！", null);
+                MessageBoxHelper.error("请输入终端号！", null);
                 return false;
             }
             if (string.IsNullOrEmpty(this.tzxTextBoxExPublicKey.Text.Trim()))
             {
-                TzxMessageBox.error("请输入公钥！", null);
+                MessageBoxHelper.error("请输入公钥！", null);
                 return false;
             }
             if (string.IsNullOrEmpty(this.tzxTextBoxExPrivateKey.Text.Trim()))
             {
-                TzxMessageBox.error("请输入K值！", null);
+                MessageBoxHelper.error("请输入K值！", null);
                 return false;
             }
             m_merchant_no = this.tzxTextBoxExMerchantNo.Text.Trim();
@@ -115,11 +115,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             }
             // The record is looked up by type only, so one record per type is shared whatever MAC
             // is passed in.
-            GarviTro.tzx_pay_other model =GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.getTypeOtherModel((int)ProjectEnumPackage.payOtherType.jdchuangtou);
+            GarviTro.zenraren_pay_other model =GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_JingDong);
             bool isNewModel = false;
             if (model == null) //如果数据库中没有 那么新建
             {
-                model = new GarviTro.tzx_pay_other();
+                model = new GarviTro.zenraren_pay_other();
                 isNewModel = true;
             }
             model.v_merchant_no = this.m_merchant_no;
@@ -131,17 +131,17 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             // creation time.
             model.t_create_time = DateTime.Now;
             model.v_operator_name = PublicVariables.CurrentUser.v_name;
-            model.i_type = (int)ProjectEnumPackage.payOtherType.jdchuangtou;
+            model.i_type = (int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_JingDong;
             // The MAC is stored for information only; it plays no part in finding the record on
             // the next save.
             model.v_mac = m_strLocalMacAddress;
             if (isNewModel)
             {
-                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.AddPayOther(model);
+                GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.AddPayOther(model);
             }
             else
             {
-                GarviTro.BLL.SystemManagement.TZXPaymentManager.Instance.UpdatePayOther(model);
+                GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.UpdatePayOther(model);
             }
             return true;
         }

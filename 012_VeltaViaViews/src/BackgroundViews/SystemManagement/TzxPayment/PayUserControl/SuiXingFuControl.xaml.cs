@@ -33,12 +33,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         /// <summary>
         /// 加载支付信息
         /// </summary>
-        public void loadPaymentInfo(string m_str_i_enabled_payment_platform_paycode, TZXPaymentPlatformEnum m_PaymentType)
+        public void loadPaymentInfo(string m_str_i_enabled_payment_platform_paycode, ZENRARENPaymentPlatformEnum m_PaymentType)
         {
             // Only the first stored record for this platform type is shown; if none exists, the
             // merchant box is seeded with the caller's paycode and the other boxes stay as they
             // are.
-            var paymentLists = TZXPaymentManager.Instance.getOtherModel((int)m_PaymentType);
+            var paymentLists = ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType);
             if (paymentLists != null && paymentLists.Count > 0)
             {
                 var item = paymentLists.FirstOrDefault();
@@ -61,7 +61,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             // empty.
             if (string.IsNullOrEmpty(tzxTextBoxExMerchantNo.Text.Trim()))
             {
-                WindowExtensions.PMag("机构号不可为空", "提示");
+                MessageBoxHelper.PMag("机构号不可为空", "提示");
                 return false;
             }
             // Values are copied to the fields only after validation passes, so on failure the

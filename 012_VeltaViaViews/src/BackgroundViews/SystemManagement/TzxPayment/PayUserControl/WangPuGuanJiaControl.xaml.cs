@@ -31,7 +31,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         {
             // Type 20 is the record type for this panel; it must match the i_type written in
             // savePaymentInfo or a saved record will not load back.
-            var paymentLists = TZXPaymentManager.Instance.getOtherModel(20);
+            var paymentLists = ZENRARENPaymentManager.Instance.getOtherModel(20);
             if (paymentLists != null && paymentLists.Count > 0)
             {
                 var item = paymentLists.FirstOrDefault();
@@ -54,19 +54,19 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             // message.
             if (string.IsNullOrEmpty(tzxTextBoxExMerchantNo.Text.Trim()))
             {
-                WindowExtensions.PMag("机构号no不可为空", "提示");
+                MessageBoxHelper.PMag("机构号no不可为空", "提示");
                 return false;
             }
             // This box is read and saved as v_code.
             if (string.IsNullOrEmpty(tzxTextBoxExCode.Text.Trim()))
             {
-                WindowExtensions.PMag("机构号不可为空", "提示");
+                MessageBoxHelper.PMag("机构号不可为空", "提示");
                 return false;
             }
 
             if (string.IsNullOrEmpty(tzxTextBoxExAPP.Text.Trim()))
             {
-                WindowExtensions.PMag("应用ID不可为空", "提示");
+                MessageBoxHelper.PMag("应用ID不可为空", "提示");
                 return false;
             }
             m_merchant_no = tzxTextBoxExMerchantNo.Text.Trim();
@@ -93,11 +93,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
                 return judge;
             // At most one record of type 20 is kept: an existing one is updated in place,
             // otherwise a new one is inserted.
-            var model = TZXPaymentManager.Instance.getTypeOtherModel(20);
+            var model = ZENRARENPaymentManager.Instance.getTypeOtherModel(20);
             bool insertFlag = false;
             if (model==null)
             {
-                model = new GarviTro.tzx_pay_other();
+                model = new GarviTro.zenraren_pay_other();
                 insertFlag = true;
             }
             model.v_merchant_no = m_merchant_no;
@@ -112,16 +112,16 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             model.v_mac = m_strLocalMacAddress;
 
             if (insertFlag)//插入记录
-                TZXPaymentManager.Instance.AddPayOther(model);
+                ZENRARENPaymentManager.Instance.AddPayOther(model);
             else//更改记录
-                TZXPaymentManager.Instance.UpdatePayOther(model);
+                ZENRARENPaymentManager.Instance.UpdatePayOther(model);
 
             // v_udid and the two keys are never written by this panel; they are checked after
             // saving, so the operator's input is stored even when the warning appears and false is
             // returned.
             if (string.IsNullOrEmpty(model.v_udid) || string.IsNullOrEmpty(model.v_private_key) || string.IsNullOrEmpty(model.v_public_key))
             {
-                WindowExtensions.PMag("请后台确认支付信息是否完善，联系客服处理", "提示");
+                MessageBoxHelper.PMag("请后台确认支付信息是否完善，联系客服处理", "提示");
                 return false;
             }
             return true;

@@ -27,7 +27,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         {
             // Type 19 must match the i_type written in savePaymentInfo so that a saved record
             // loads back.
-            var paymentLists = TZXPaymentManager.Instance.getOtherModel(19);
+            var paymentLists = ZENRARENPaymentManager.Instance.getOtherModel(19);
             if (paymentLists != null && paymentLists.Count > 0)
             {
                 var item = paymentLists.FirstOrDefault();
@@ -48,7 +48,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             // The merchant number is the only value this panel collects, and it is required.
             if (string.IsNullOrEmpty(tzxTextBoxExMerchantNo.Text.Trim()))
             {
-                WindowExtensions.PMag("机构号不可为空", "提示");
+                MessageBoxHelper.PMag("机构号不可为空", "提示");
                 return false;
             }
             m_merchant_no = tzxTextBoxExMerchantNo.Text.Trim();
@@ -71,11 +71,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
                 return judge;
             // At most one record of type 19 is kept: an existing one is updated, otherwise a new
             // one is inserted.
-            var model = TZXPaymentManager.Instance.getTypeOtherModel(19);
+            var model = ZENRARENPaymentManager.Instance.getTypeOtherModel(19);
             bool insertFlag = false;
             if (model == null)
             {
-                model = new GarviTro.tzx_pay_other();
+                model = new GarviTro.zenraren_pay_other();
                 insertFlag = true;
             }
             model.v_merchant_no = m_merchant_no;
@@ -87,14 +87,14 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             model.v_mac = m_strLocalMacAddress;
 
             if (insertFlag)//插入记录
-                TZXPaymentManager.Instance.AddPayOther(model);
+                ZENRARENPaymentManager.Instance.AddPayOther(model);
             else//更改记录
-                TZXPaymentManager.Instance.UpdatePayOther(model);
+                ZENRARENPaymentManager.Instance.UpdatePayOther(model);
             // v_udid and v_public_key are not set here; the check runs after the save, so input is
             // stored even when false is returned.
             if (string.IsNullOrEmpty(model.v_udid) || string.IsNullOrEmpty(model.v_public_key))
             {
-                WindowExtensions.PMag("请后台确认支付信息是否完善，联系客服处理", "提示");
+                MessageBoxHelper.PMag("请后台确认支付信息是否完善，联系客服处理", "提示");
                 return false;
             }
             return true;

@@ -29,7 +29,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
         {
             // Type 21 must match the i_type written in savePaymentInfo so that a saved record
             // loads back.
-            var paymentLists = TZXPaymentManager.Instance.getOtherModel(21);
+            var paymentLists = ZENRARENPaymentManager.Instance.getOtherModel(21);
             if (paymentLists != null && paymentLists.Count > 0)
             {
                 var item = paymentLists.FirstOrDefault();
@@ -50,7 +50,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             // Only the merchant number is required; the code may be saved empty.
             if (string.IsNullOrEmpty(tzxTextBoxExMerchantNo.Text.Trim()))
             {
-                WindowExtensions.PMag("机构号不可为空", "提示");
+                MessageBoxHelper.PMag("机构号不可为空", "提示");
                 return false;
             }
             m_merchant_no = tzxTextBoxExMerchantNo.Text.Trim();
@@ -74,11 +74,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
                 return judge;
             // At most one record of type 21 is kept: an existing one is updated, otherwise a new
             // one is inserted.
-            var model = TZXPaymentManager.Instance.getTypeOtherModel(21);
+            var model = ZENRARENPaymentManager.Instance.getTypeOtherModel(21);
             bool insertFlag = false;
             if (model == null)
             {
-                model = new GarviTro.tzx_pay_other();
+                model = new GarviTro.zenraren_pay_other();
                 insertFlag = true;
             }
             model.v_merchant_no = m_merchant_no;
@@ -91,14 +91,14 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment.PayUserCont
             model.v_mac = m_strLocalMacAddress;
 
             if (insertFlag)//插入记录
-                TZXPaymentManager.Instance.AddPayOther(model);
+                ZENRARENPaymentManager.Instance.AddPayOther(model);
             else//更改记录
-                TZXPaymentManager.Instance.UpdatePayOther(model);
+                ZENRARENPaymentManager.Instance.UpdatePayOther(model);
             // This panel never writes the private key, app id or public key; the check runs after
             // saving, so the input is kept even when false is returned.
             if (string.IsNullOrEmpty(model.v_private_key) || string.IsNullOrEmpty(model.v_app_id) || string.IsNullOrEmpty(model.v_public_key))
             {
-                WindowExtensions.PMag("请后台确认支付信息是否完善，联系客服处理", "提示");
+                MessageBoxHelper.PMag("请后台确认支付信息是否完善，联系客服处理", "提示");
                 return false;
             }
             return true;

@@ -66,7 +66,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
             // before the check.
             if (string.IsNullOrEmpty(this.zenrarenTextBoxExMerchantNo.Text.Trim()))
             {
-                ZenrarenMessageBoxCustom.Show("门店ID不能为空", "提示");
+                MessageBoxHelper.Show("门店ID不能为空", "提示");
                 return false;
             }
             m_merchant_no = this.zenrarenTextBoxExMerchantNo.Text.Trim();
@@ -124,7 +124,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
             // although the row has already been written.
             if (string.IsNullOrEmpty(otherModel.v_udid) || string.IsNullOrEmpty(otherModel.v_private_key) || string.IsNullOrEmpty(otherModel.v_public_key))
             {
-                ZenrarenMessageBoxCustom.Show("激活失败，请检查门店ID是否正确或未长时间操作", "提示");
+                MessageBoxHelper.Show("激活失败，请检查门店ID是否正确或未长时间操作", "提示");
                 return false;
             }
             return true;

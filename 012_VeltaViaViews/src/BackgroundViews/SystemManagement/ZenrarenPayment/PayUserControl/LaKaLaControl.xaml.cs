@@ -66,12 +66,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
         {
             if (string.IsNullOrEmpty(this.zenrarenTextBoxExMerchantNo.Text.Trim()))
             {
-                ZenrarenMessageBoxCustom.Show("门店ID不能为空", "提示");
+                MessageBoxHelper.Show("门店ID不能为空", "提示");
                 return false;
             }
             if (string.IsNullOrEmpty(this.zenrarenTextBoxExCode.Text.Trim()))
             {
-                ZenrarenMessageBoxCustom.Show("密钥不能为空", "提示");
+                MessageBoxHelper.Show("密钥不能为空", "提示");
                 return false;
             }
 

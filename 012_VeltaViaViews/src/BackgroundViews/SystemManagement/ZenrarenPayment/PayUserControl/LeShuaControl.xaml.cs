@@ -63,7 +63,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
             // still has to be rejected here.
             if (string.IsNullOrEmpty(this.zenrarenTextBoxExMerchantNo.Text.Trim()))
             {
-                ZenrarenMessageBoxCustom.Show("门店ID不能为空", "提示");
+                MessageBoxHelper.Show("门店ID不能为空", "提示");
                 return false;
             }
             m_merchant_no = this.zenrarenTextBoxExMerchantNo.Text.Trim();

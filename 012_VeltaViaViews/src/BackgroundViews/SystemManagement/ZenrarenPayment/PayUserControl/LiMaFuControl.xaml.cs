@@ -72,17 +72,17 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
             // reported, so the user fixes one at a time.
             if (string.IsNullOrEmpty(this.zenrarenTextBoxExMerchantNo.Text.Trim()))
             {
-                ZenrarenMessageBoxCustom.Show("门店编码不能为空", "提示");
+                MessageBoxHelper.Show("门店编码不能为空", "提示");
                 return false;
             }
             if (string.IsNullOrEmpty(this.zenrarenTextBoxExCode.Text.Trim()))
             {
-                ZenrarenMessageBoxCustom.Show("编号不能为空", "提示");
+                MessageBoxHelper.Show("编号不能为空", "提示");
                 return false;
             }
             if (string.IsNullOrEmpty(this.zenrarenTextBoxExKey.Text.Trim()))
             {
-                ZenrarenMessageBoxCustom.Show("Token不能为空", "提示");
+                MessageBoxHelper.Show("Token不能为空", "提示");
                 return false;
             }
             // The fields are copied only after all three checks pass, so a failed check leaves the

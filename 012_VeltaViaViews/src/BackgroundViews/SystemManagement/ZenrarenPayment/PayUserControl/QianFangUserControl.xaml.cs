@@ -50,7 +50,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
         {
             // The record is looked up by provider type and by the MAC address passed in, so each
             // machine loads its own settings.
-            GarviTro.zenraren_pay_other otherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)GarviTro.Enums.Payment.PayEnum.TYPE_QIANFANG, strLocalMacAddress);
+            GarviTro.zenraren_pay_other otherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang, strLocalMacAddress);
             // With no stored record the text boxes keep their current content.
             if (otherModel != null)
             {
@@ -76,14 +76,14 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
 
             if (string.IsNullOrEmpty(zenrarenTextBoxExMerchantNo.Text.Trim()))
             {
-                MessageBoxHelper.ShowErrorMessage(i18nPayment.ui_Tip_01_0222, i18nMessage.msgTipCaption);
+                MessageBoxHelper.ShowErrorMessage(Constants.ui_Tip_01_0222, Constants.msgTipCaption);
 
                 return false;
             }
 
             if (string.IsNullOrEmpty(zenrarenTextBoxExKey.Text.Trim()))
             {
-                MessageBoxHelper.ShowErrorMessage(i18nPayment.ui_Tip_01_0223, i18nMessage.msgTipCaption);
+                MessageBoxHelper.ShowErrorMessage(Constants.ui_Tip_01_0223, Constants.msgTipCaption);
 
                 return false;
             }
@@ -91,7 +91,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
             // Udid is not checked, so an empty Udid still passes and is stored as an empty string.
             if (string.IsNullOrEmpty(zenrarenTextBoxExMchid.Text.Trim()))
             {
-                MessageBoxHelper.ShowErrorMessage(i18nPayment.ui_Tip_01_0224, i18nMessage.msgTipCaption);
+                MessageBoxHelper.ShowErrorMessage(Constants.ui_Tip_01_0224, Constants.msgTipCaption);
 
                 return false;
             }

@@ -57,7 +57,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
         {
             // This overload takes only the type, so the first stored record is used whatever
             // machine saved it.
-            List<GarviTro.zenraren_pay_other> otherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)GarviTro.Enums.Payment.PayEnum.TYPE_QINHUANGDAO_BANK);
+            List<GarviTro.zenraren_pay_other> otherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_QinHuangDaoBank);
 
 
             if (otherModel != null && otherModel.Count > 0)
@@ -100,14 +100,14 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
             // one message is shown per attempt.
             if (string.IsNullOrEmpty(zenrarenTextBoxExMerchantNo.Text.Trim()))
             {
-                MessageBoxHelper.ShowErrorMessage(i18nPayment.ui_Tip_01_0098, i18nMessage.msgTipCaption);
+                MessageBoxHelper.ShowErrorMessage(Constants.ui_Tip_01_0098, Constants.msgTipCaption);
 
                 return false;
             }
 
             if (string.IsNullOrEmpty(zenrarenTextBoxExMchid.Text.Trim()))
             {
-                MessageBoxHelper.ShowErrorMessage(i18nPayment.ui_Tip_01_0255, i18nMessage.msgTipCaption);
+                MessageBoxHelper.ShowErrorMessage(Constants.ui_Tip_01_0255, Constants.msgTipCaption);
 
                 return false;
 
@@ -115,7 +115,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
 
             if (string.IsNullOrEmpty(zenrarenTextBoxExChannelId.Text.Trim()))
             {
-                MessageBoxHelper.ShowErrorMessage(i18nPayment.ui_Tip_01_0277, i18nMessage.msgTipCaption);
+                MessageBoxHelper.ShowErrorMessage(Constants.ui_Tip_01_0277, Constants.msgTipCaption);
 
                 return false;
 
@@ -123,7 +123,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
 
             if (string.IsNullOrEmpty(zenrarenTextBoxExWlkjKey.Text.Trim()))
             {
-                MessageBoxHelper.ShowErrorMessage(i18nPayment.ui_Tip_01_0278, i18nMessage.msgTipCaption);
+                MessageBoxHelper.ShowErrorMessage(Constants.ui_Tip_01_0278, Constants.msgTipCaption);
 
                 return false;
 
@@ -169,7 +169,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
 
             // One record per provider type is reused, so saving from another machine updates it
             // and rewrites v_mac instead of adding a second row.
-            GarviTro.zenraren_pay_other otherModel =  GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)GarviTro.Enums.Payment.PayEnum.TYPE_QINHUANGDAO_BANK);
+            GarviTro.zenraren_pay_other otherModel =  GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_QinHuangDaoBank);
             bool isAdd = false;
             if (otherModel == null)
             {
@@ -187,7 +187,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
             // t_create_time is reset on every update as well as on insert.
             otherModel.t_create_time = DateTime.Now;
             otherModel.v_operator_name = PublicVariables.CurrentUser.v_name;
-            otherModel.i_type = (int)GarviTro.Enums.Payment.PayEnum.TYPE_QINHUANGDAO_BANK;
+            otherModel.i_type = (int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_QinHuangDaoBank;
             otherModel.v_mac = m_strLocalMacAddress;
 
             // isAdd decides between insert and update; an existing record must never go through

@@ -31,7 +31,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
         {
             // Only the first record of this type is read; its merchant number replaces the box
             // text, otherwise the passed pay code is used.
-            List<GarviTro.zenraren_pay_other> otherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)GarviTro.Enums.Payment.PayEnum.TYPE_SHENGFUTONG);
+            List<GarviTro.zenraren_pay_other> otherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_ShengFuTong);
 
 
             if (otherModel != null && otherModel.Count > 0)
@@ -56,7 +56,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
 
             if (string.IsNullOrEmpty(zenrarenTextBoxExMerchantNo.Text.Trim()))
             {
-                MessageBoxHelper.ShowErrorMessage(i18nPayment.ui_Tip_01_0098, i18nMessage.msgTipCaption);
+                MessageBoxHelper.ShowErrorMessage(Constants.ui_Tip_01_0098, Constants.msgTipCaption);
 
                 return false;
             }
@@ -91,7 +91,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
 
             // One record per type is shared by all machines and v_mac is overwritten with the
             // current one on each save.
-            GarviTro.zenraren_pay_other otherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)GarviTro.Enums.Payment.PayEnum.TYPE_SHENGFUTONG);
+            GarviTro.zenraren_pay_other otherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_ShengFuTong);
             bool isAdd = false;
             if (otherModel == null)
             {
@@ -107,7 +107,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
             otherModel.i_operator_pk = PublicVariables.CurrentUser.pk;
             otherModel.t_create_time = DateTime.Now;
             otherModel.v_operator_name = PublicVariables.CurrentUser.v_name;
-            otherModel.i_type = (int)GarviTro.Enums.Payment.PayEnum.TYPE_SHENGFUTONG;
+            otherModel.i_type = (int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_ShengFuTong;
             otherModel.v_mac = m_strLocalMacAddress;
 
             if (isAdd)
@@ -126,7 +126,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
 
                 // A new record always lands here, since nothing in this panel sets v_private_key
                 // or v_public_key.
-                MessageBoxHelper.ShowWarningMessage(i18nPayment.ui_Tip_01_0257, i18nMessage.msgTipCaption);
+                MessageBoxHelper.ShowWarningMessage(Constants.ui_Tip_01_0257, Constants.msgTipCaption);
 
                 return false;
             }

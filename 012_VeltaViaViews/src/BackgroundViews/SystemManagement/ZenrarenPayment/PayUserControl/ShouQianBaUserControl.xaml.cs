@@ -62,7 +62,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
 
             // Terminal number and key are only read from the stored record here; this panel never
             // writes them back.
-            otherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)GarviTro.Enums.Payment.PayEnum.TYPE_SHOUQIANBA);
+            otherModel = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getTypeOtherModel((int)BelleRa.ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa);
             if (otherModel != null)
             {
                 zenrarenTextBoxExCode.Text = otherModel.v_code;
@@ -80,7 +80,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
             // underscore-separated parts.
             string strLocalMacAddress = QuaviNex.Common.GetSystemInfo.GetMacAddress().Replace(@":",@"");
 
-            string strUnixTimestamp = QuaviNex.Common.DateTimeStamp.GetTimeStampForSeconds().ToString();
+            string strUnixTimestamp = QuaviNex.Common.TimeStampHelper.CurrentTimeStamp(null, false).ToString();
 
             // The udid is made again on every load, so the timestamp part differs each time the
             // panel is opened.
@@ -128,7 +128,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
 
             if (string.IsNullOrEmpty(zenrarenTextBoxExCode.Text.Trim()))
             {
-                MessageBoxHelper.ShowErrorMessage(i18nPayment.ui_Tip_01_0097, i18nMessage.msgTipCaption);
+                MessageBoxHelper.ShowErrorMessage(Constants.ui_Tip_01_0097, Constants.msgTipCaption);
 
                 return false;
             }

@@ -60,12 +60,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
             // Whitespace-only input counts as empty because of the Trim before the check.
             if (string.IsNullOrEmpty(zenrarenTextBoxExMerchantNo.Text.Trim()))
             {
-                ElmeVia.MessageCore.ZenrarenMessageBoxWaringOk("商家号不能为空");
+                MessageBoxHelper.ZenrarenMessageBoxWaringOk("商家号不能为空");
                 return false;
             }
             else if (string.IsNullOrEmpty(zenrarenTextBoxExCode.Text.Trim()))
             {
-                ElmeVia.MessageCore.ZenrarenMessageBoxWaringOk("机构代码不能为空");
+                MessageBoxHelper.ZenrarenMessageBoxWaringOk("机构代码不能为空");
                 return false;
             }
 
@@ -129,7 +129,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
             // and must already be on the loaded record.
             if (String.IsNullOrEmpty(otherModel.v_udid) || String.IsNullOrEmpty(otherModel.v_private_key) || String.IsNullOrEmpty(otherModel.v_public_key))
             {
-                ElmeVia.MessageCore.ZenrarenMessageBoxWaringOk("易生支付正考试激活注册流程，待激活成功后，才能进行正式的绑定操作");
+                MessageBoxHelper.ZenrarenMessageBoxWaringOk("易生支付正考试激活注册流程，待激活成功后，才能进行正式的绑定操作");
                 return false;
             }
 

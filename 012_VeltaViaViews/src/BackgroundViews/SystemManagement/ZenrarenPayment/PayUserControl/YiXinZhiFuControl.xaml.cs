@@ -56,11 +56,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
                 zenrarenTextBoxExCode.Text = i_enabled_payment_platform_paycode;
             }
 
-            string m_version_name = Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion.getCurrentSoftVersionTypeName();
+            string m_version_name = GarviTro.VersionManager.IxdeViaVersion.getCurrentSoftVersionTypeName(Modules.StaticVariables.PublicVariables.CurrentVersion.CurrentSoftVersion);
             string m_mac_address = GetSystemInfo.GetMacAddress();
             // The dashes are removed so the MAC is a plain run of hex characters inside the udid.
             m_mac_address = m_mac_address.Replace("-", "");
-            string strime_stamp_seconds = DateTimeStamp.GetTimeStampForSeconds().ToString();
+            string strime_stamp_seconds = QuaviNex.Common.TimeStampHelper.CurrentTimeStamp(null, false).ToString();
             // The udid is rebuilt on every load from the version name, the MAC without dashes and
             // the current Unix seconds, so two loads in different seconds give different values
             // even on the same machine.
@@ -75,7 +75,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
         {
             if (string.IsNullOrEmpty(zenrarenTextBoxExCode.Text.Trim()))
             {
-                ElmeVia.MessageCore.ZenrarenMessageBoxWaringOk("机构类型不能为空");
+                MessageBoxHelper.ZenrarenMessageBoxWaringOk("机构类型不能为空");
                 return false;
             }
             // Only the institution type is taken from the screen; the other fields keep their

@@ -63,17 +63,17 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ZenrarenPayment.PayUse
             // shown per attempt.
             if (string.IsNullOrEmpty(zenrarenTextBoxExMerchantNo.Text.Trim()))
             {
-                ElmeVia.MessageCore.ZenrarenMessageBoxWaringOk("商家号不能为空");
+                MessageBoxHelper.ZenrarenMessageBoxWaringOk("商家号不能为空");
                 return false;
             }
             else if (string.IsNullOrEmpty(zenrarenTextBoxExCode.Text.Trim()))
             {
-                ElmeVia.MessageCore.ZenrarenMessageBoxWaringOk("商家门店号不能为空");
+                MessageBoxHelper.ZenrarenMessageBoxWaringOk("商家门店号不能为空");
                 return false;
             }
             else if (string.IsNullOrEmpty(zenrarenTextBoxExKey.Text.Trim()))
             {
-                ElmeVia.MessageCore.ZenrarenMessageBoxWaringOk("桌号不能为空");
+                MessageBoxHelper.ZenrarenMessageBoxWaringOk("桌号不能为空");
                 return false;
             }
             // Fields are copied only after all three checks pass, so a failed check leaves the
