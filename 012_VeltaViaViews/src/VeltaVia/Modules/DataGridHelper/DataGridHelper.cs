@@ -55,5 +55,20 @@ namespace VeltaVia.Modules.DataGridHelper
 
             return dt;
         }
+
+        /// <summary>
+        /// 取得第 index 行的行容器；未生成时先滚动到该行再取
+        /// </summary>
+        public static DataGridRow GetRow(DataGrid dataGrid, int index)
+        {
+            DataGridRow row = (DataGridRow)dataGrid.ItemContainerGenerator.ContainerFromIndex(index);
+            if (row == null)
+            {
+                dataGrid.UpdateLayout();
+                dataGrid.ScrollIntoView(dataGrid.Items[index]);
+                row = (DataGridRow)dataGrid.ItemContainerGenerator.ContainerFromIndex(index);
+            }
+            return row;
+        }
     }
 }

@@ -9,6 +9,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Threading;
+using VBprinter;
 using System.Drawing.Printing;
 using System.Drawing;
 using System.IO;
@@ -77,7 +78,7 @@ namespace VeltaVia.Modules.PrintHelper
                         {
                             loadingView.Close();
 
-                            Global.mainWindow.PublicMessageAlert(StringTable.Get(456705), "");
+                            MessageBoxHelper.Show(StringTable.Get(456705), "");
                         }
                         else
                         {
@@ -372,7 +373,7 @@ namespace VeltaVia.Modules.PrintHelper
                             else
                             {
                                 //使用DataGridHelper获取，这个比较完美
-                                DataGridRow dataGridRow = DataGridHelper.GetRow(grid, i);
+                                DataGridRow dataGridRow = DataGridHelper.DataGridHelper.GetRow(grid, i);
                                 TextBlock tmpTextBlock = null;
                                 if (dataGridRow != null)
                                 {
