@@ -22,6 +22,7 @@ using CalneZa.UI;
 using FenteTia.Template;
 using static VeltaVia.Modules.CheckoutManager.CheckoutManager;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using WPFMediaKit.DirectShow.Controls;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout
 {

@@ -24,6 +24,7 @@ using VeltaVia.Modules.ZenrarenPayManager;
 using VeltaVia.Views.BackgroundViews.MemberManagement;
 using VeltaVia.Views.FrontDeskViews.Checkout.Recheckout;
 using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
+using LiveCharts;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout
 {

@@ -21,6 +21,7 @@ using System.Windows.Media.Imaging;
 using QuaviNex.Log;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
 using VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets;
+using WPFMediaKit.DirectShow.Controls;
 
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance

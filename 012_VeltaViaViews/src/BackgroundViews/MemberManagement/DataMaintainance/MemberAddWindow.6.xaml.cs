@@ -24,6 +24,7 @@ using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
 using static ElmeVia.Modules.ParameterSetting.MemberManagerParameterSetting;
 using VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels;
+using WPFMediaKit.DirectShow.Controls;
 
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {

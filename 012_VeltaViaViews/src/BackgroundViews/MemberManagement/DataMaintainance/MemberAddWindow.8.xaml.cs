@@ -50,6 +50,7 @@ using System.Speech.Synthesis;
 using VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance;
 using VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge;
 using ElmeVia;
+using WPFMediaKit.DirectShow.Controls;
 namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {
     /// <summary>

@@ -20,6 +20,8 @@ using ElmeVia.Modules.ItemsManager;
 using BelleRa;
 using BribeRo;
 using VeltaVia.Modules.ResourceManager;
+using LiveCharts;
+using LiveCharts.Wpf;
 
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
 {

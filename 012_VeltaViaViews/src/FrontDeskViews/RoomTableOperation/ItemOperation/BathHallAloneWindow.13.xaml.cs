@@ -23,6 +23,8 @@ using GarviTro;
 
 using FenteTia.Controls.Buttons;
 using FenteTia.Controls.ListBoxs;
+using LiveCharts;
+using LiveCharts.Wpf;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
