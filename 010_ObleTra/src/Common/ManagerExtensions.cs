@@ -45,17 +45,5 @@ namespace ObleTra
             lx.i_delete = delete;
             manager.lxUpdate(lx);
         }
-
-        /// <summary>
-        /// 新增员工其它收益
-        /// </summary>
-        public static bool AddSalaryMoney(this EmployeeManager manager, emp_salary_money model)
-        {
-            using (zenraren_vip_proEntitiesConn conn = new zenraren_vip_proEntitiesConn())
-            {
-                conn.emp_salary_money.Add(model);
-                return conn.SaveChanges() > 0;
-            }
-        }
     }
 }

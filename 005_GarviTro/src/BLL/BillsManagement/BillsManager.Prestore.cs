@@ -35,14 +35,7 @@ namespace GarviTro.BLL.BillsManagement
         /// <returns></returns>
         public List<bill_prestore_item> GetXDPrestoreServerItemModelList(DateTime startTime, DateTime endTime)
         {
-            List<bill_prestore_item> modelList = null;
-            using (var db = new zenraren_vip_proEntitiesConn())
-            {
-                modelList = db.bill_prestore_item.Where(item => item.i_item_classify == 0
-                    && item.t_place_order_time >= startTime && item.t_place_order_time <= endTime)
-                    .OrderBy(item => item.pk).ToList();
-            }
-            return modelList;
+            return GetXDPrestoreItemList(0, startTime, endTime);
         }
 
         /// <summary>
@@ -50,14 +43,7 @@ namespace GarviTro.BLL.BillsManagement
         /// </summary>
         public List<bill_prestore_item> GetXDPrestoreGoodsItemModelList(DateTime startTime, DateTime endTime)
         {
-            List<bill_prestore_item> modelList = null;
-            using (var db = new zenraren_vip_proEntitiesConn())
-            {
-                modelList = db.bill_prestore_item.Where(item => item.i_item_classify == 1
-                    && item.t_place_order_time >= startTime && item.t_place_order_time <= endTime)
-                    .OrderBy(item => item.pk).ToList();
-            }
-            return modelList;
+            return GetXDPrestoreItemList(1, startTime, endTime);
         }
 
         /// <summary>
@@ -81,23 +67,28 @@ namespace GarviTro.BLL.BillsManagement
             return modelList;
         }
 
-        public List<bill_prestore_item> GetPrestoreItemModelListByOpStatus(int opStatus)
-        {
-            return GetPrestoreItemModelList(opStatus);
-        }
-
         /// <summary>
         /// 下单时间段内的全部预存流水
         /// </summary>
         public List<bill_prestore_item> GetPrestoreItemModelList(DateTime startTime, DateTime endTime)
         {
-            List<bill_prestore_item> modelList = null;
+            return GetXDPrestoreItemList(null, startTime, endTime);
+        }
+
+        /// <summary>
+        /// 下单时间段内的预存流水，classify 为空时不分商品与服务
+        /// </summary>
+        private List<bill_prestore_item> GetXDPrestoreItemList(int? classify, DateTime startTime, DateTime endTime)
+        {
             using (var db = new zenraren_vip_proEntitiesConn())
             {
-                modelList = db.bill_prestore_item.Where(item => item.t_place_order_time >= startTime && item.t_place_order_time <= endTime)
-                    .OrderBy(item => item.pk).ToList();
+                var query = db.bill_prestore_item.Where(item => item.t_place_order_time >= startTime && item.t_place_order_time <= endTime);
+                if (classify.HasValue)
+                {
+                    query = query.Where(item => item.i_item_classify == classify.Value);
+                }
+                return query.OrderBy(item => item.pk).ToList();
             }
-            return modelList;
         }
 
         /// <summary>
@@ -128,14 +119,6 @@ namespace GarviTro.BLL.BillsManagement
                     .OrderBy(item => item.pk).ToList();
             }
             return modelList;
-        }
-
-        /// <summary>
-        /// 单据（订单号）的全部预存流水
-        /// </summary>
-        public List<bill_prestore_item> GetTicketPrestoreItems(string ddNo)
-        {
-            return GetPrestoreItemsDDModel(ddNo);
         }
 
         /// <summary>

@@ -138,15 +138,6 @@ namespace GarviTro.BLL.MemberManagement
         }
 
         /// <summary>
-        /// 班次内的次卡缴费记录
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public List<mem_recharge_time_record> GetTimeRechargeListByShiftPk(int jbPk)
-        {
-            return GetTimeRechargeModelListByShiftPk(jbPk);
-        }
-
-        /// <summary>
         /// 根据主键获取充值记录
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -54,7 +54,7 @@ namespace ElmeVia.Modules.CheckoutManager
             sale_package_data packageItem = null;
 
             //查询预存单汇总数据            
-            List<bill_prestore_item> preItemList = BillsManager.Instance.GetTicketPrestoreItems(originalNo);
+            List<bill_prestore_item> preItemList = BillsManager.Instance.GetPrestoreItemsDDModel(originalNo);
             // A null result is read as no pre-stored lines, so every line takes the non-prestore
             // branch.
             if (preItemList == null)
@@ -307,7 +307,7 @@ namespace ElmeVia.Modules.CheckoutManager
         {
             bool result = true;
             WebChectoutInfoParam checkoutParam = (WebChectoutInfoParam)param;
-            List<bill_prestore_item> prestrList = BillsManager.Instance.GetTicketPrestoreItems(checkoutParam.originalNo);
+            List<bill_prestore_item> prestrList = BillsManager.Instance.GetPrestoreItemsDDModel(checkoutParam.originalNo);
             if (prestrList == null)
             {
                 prestrList = new List<bill_prestore_item>();

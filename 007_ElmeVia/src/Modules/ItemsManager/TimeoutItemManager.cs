@@ -575,7 +575,7 @@ namespace ElmeVia.Modules.ItemsManager
                 // i_goods_pk.Value requires the hand type to have a goods pk when a cycle is set.
                 var seri = GoodsManagement.Instance.GetServiceItemModel(handCyc.i_goods_pk.Value);
 
-                List<bill_prestore_item> priList = BillsManager.Instance.GetTicketPrestoreItems(handOne.v_dd_no);
+                List<bill_prestore_item> priList = BillsManager.Instance.GetPrestoreItemsDDModel(handOne.v_dd_no);
 
                 List<bill_prestore_item> serList = null;
                 if (priList != null && priList.Count > 0)

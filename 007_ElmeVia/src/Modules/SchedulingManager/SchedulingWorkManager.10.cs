@@ -244,7 +244,7 @@ namespace ElmeVia.Modules.SchedulingManager
             emp_staff_info empInfo = null;
             int minClockCounter = 0;
             int columnClockCounter = 0;
-            List<bill_prestore_item> billItemList = new BillsManager().GetPrestoreItemModelListByOpStatus(1);
+            List<bill_prestore_item> billItemList = new BillsManager().GetPrestoreItemModelList(1);
             base_attendance_staff_server serveInfo = null;
 
             foreach (WordStaffInfo staff in m_trueWorkList)

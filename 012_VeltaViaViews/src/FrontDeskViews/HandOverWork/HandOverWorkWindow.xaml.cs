@@ -241,7 +241,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
             // the shift has no bills.
             _list_rechargeRecord = MemberProfileManager.Instance.GetRechargeModelListByShiftPk(PublicVariables.CurrentShiftModel.pk);
             _list_timeToTime_rechargeRecord = MemberProfileManager.Instance.GetTimeRechargeModelListByShiftPk(PublicVariables.CurrentShiftModel.pk);
-            _list_time_rechargeRecord = MemberProfileManager.Instance.GetTimeRechargeListByShiftPk(PublicVariables.CurrentShiftModel.pk);
+            _list_time_rechargeRecord = MemberProfileManager.Instance.GetTimeRechargeModelListByShiftPk(PublicVariables.CurrentShiftModel.pk);
             _list_mem_handlecard_pay_record = MemberProfileManager.Instance.GetCardPayRecordModelList(PublicVariables.CurrentShiftModel.pk);
 
             _list_bill_data = BillsManager.Instance.GetBillOrderDataModelListByJBPk(PublicVariables.CurrentShiftModel.pk);

@@ -385,7 +385,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
             cardPayList = MemberProfileManager.Instance.GetCardPayRecordModelList(SelectEmpModel.pk);
 
             //计时退款记录集合 查询统计中交班报表显示用
-            timeRecordlist = MemberProfileManager.Instance.GetTimeRechargeListByShiftPk(SelectEmpModel.pk);
+            timeRecordlist = MemberProfileManager.Instance.GetTimeRechargeModelListByShiftPk(SelectEmpModel.pk);
 
             //手牌及手牌类型集合
             List<GarviTro.base_hand_info> handInfoList = HandManager.Instance.GetHandModelList();

@@ -552,7 +552,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
 
             List<mem_consumption> xfl = MemberProfileManager.Instance.getHyxfList(orderList.Select(x => x.v_no).ToList());
             List<mem_handlecard_pay_record> cardPayRecordList = MemberProfileManager.Instance.GetCardPayRecordModelList(myshift.pk);
-            List<mem_recharge_time_record> memChargeTimeRecordList = MemberProfileManager.Instance.GetTimeRechargeListByShiftPk(myshift.pk);
+            List<mem_recharge_time_record> memChargeTimeRecordList = MemberProfileManager.Instance.GetTimeRechargeModelListByShiftPk(myshift.pk);
 
             //获取交班手牌信息
             List<base_hand_info> mpList = HandManager.Instance.GetHandModelList();

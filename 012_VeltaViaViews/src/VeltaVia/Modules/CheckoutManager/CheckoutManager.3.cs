@@ -146,7 +146,7 @@ namespace VeltaVia.Modules.CheckoutManager
             {
                 return;
             }
-            List<bill_prestore_item> billBillPrestoreItems = BillsManager.Instance.GetTicketPrestoreItems(billOrderData.v_no);
+            List<bill_prestore_item> billBillPrestoreItems = BillsManager.Instance.GetPrestoreItemsDDModel(billOrderData.v_no);
             if (billBillPrestoreItems == null || billBillPrestoreItems.Count == 0)
             {
                 return;
