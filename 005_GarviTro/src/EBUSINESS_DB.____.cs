@@ -513,6 +513,9 @@ namespace GarviTro
             }
         }
         
+        public string v_department_type { get; set; }
+        public int? is_valid { get; set; }
+
         public base_department_info()
         {
             #region 初始化默认值

@@ -7,6 +7,14 @@ namespace GarviTro
     /// </summary>
     public class base_cashier_way
     {
+        // 收银方式编码（开台押金的默认收银方式）：现金、支付宝、微信与前台发牌押金所用编码相同；
+        // CXZF 与系统类储值卡没有内置编码，取其名称作编码
+        public const string C_XJ = "NO01";
+        public const string C_ZHIFUBAO = "NO03";
+        public const string C_WEIXIN = "NO05";
+        public const string C_CXZF = "CXZF";
+        public const string C_SLCZK = "SLCZK";
+
         /// <summary>
         /// Parameterless constructor; each field takes its initializer, so a new record starts with
         /// zeros in every numeric field and null in every string and the timestamp.
@@ -296,5 +304,7 @@ namespace GarviTro
         #endregion Model
 
         public int? i_type { get; set; }
+        public string v_sw_no { get; set; }
+        public int? i_cashier_flag { get; set; }
     }
 }

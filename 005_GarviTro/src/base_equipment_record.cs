@@ -121,5 +121,7 @@ namespace GarviTro
             i_jfsc = 0;
             f_original_price = 0;
         }
+        public decimal f_cost_money { get; set; }
+        public decimal f_amount { get; set; }
     }
 }

@@ -111,6 +111,8 @@ namespace GarviTro
 
 
 
+        public bool del { get; set; }
+        public bool b_del { get; set; }
     }
     #endregion base_goods_info
 

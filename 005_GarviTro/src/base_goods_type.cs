@@ -171,5 +171,8 @@ namespace GarviTro
             set { _i_version = value; }
         }
             
+        public int? is_valid { get; set; }
+        public int? i_flag { get; set; }
+        public int? i_level { get; set; }
     }
 }

@@ -420,5 +420,9 @@ namespace GarviTro
 		}
 	    public decimal f_deposit { get; set; }
 	    public int? i_have_turn_orderno { get; set; }
+		public int? i_ishy { get; set; }
+		public int? i_bath_room_plan_status { get; set; }
+		public decimal? consumer_limit { get; set; }
+		public decimal? charge_limit { get; set; }
 	}
 }

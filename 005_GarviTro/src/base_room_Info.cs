@@ -10,6 +10,18 @@ namespace GarviTro
     public class base_room_Info
     {
         /// <summary>
+        /// 房台状态 i_status 的取值（与 TableStatus 同值）：0空闲，1占用，2预搭，3请扫，4预订
+        /// </summary>
+        public enum i_status_state
+        {
+            idle = 0,
+            occupy = 1,
+            beddingroom = 2,
+            repair = 3,
+            reserve = 4
+        }
+
+        /// <summary>
         /// On a non-nullable int, Required never fails, because the value cannot be null. An unset
         /// key is zero, not missing.
         /// </summary>
@@ -221,5 +233,8 @@ namespace GarviTro
         public int? i_state { get; set; }
         public decimal? l_ls_price { get; set; }
         public int? v_type_pk { get; set; }
+        public int? is_trusteeship { get; set; }
+        public string room_guid { get; set; }
+        public string v_hand_key { get; set; }
     }
 }

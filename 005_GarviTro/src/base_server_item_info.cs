@@ -152,5 +152,7 @@ namespace GarviTro
         /// Starts at 0 like the other counters. Nothing in this class increments it.
         /// </summary>
         public Nullable<int> i_version { get; set; }
+        public bool del { get; set; }
+        public bool pause { get; set; }
     }
 }

@@ -43,5 +43,7 @@ namespace GarviTro
         public int? i_hy_fwf { get; set; } = 0;
         public int? i_hy_jsf_kyzs { get; set; } = 0;
         public int? i_hy_fwf_kyzs { get; set; } = 0;
+        public DateTime? i_start_date { get; set; }
+        public DateTime? i_end_date { get; set; }
     }
 }

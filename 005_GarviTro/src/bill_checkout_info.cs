@@ -121,5 +121,8 @@ namespace GarviTro
         public string v_ladder_person_name { get; set; }
         public string v_ladder_person_pk { get; set; }
         public decimal youhuimoney { get; set; }
+        public decimal? v_rh_money { get; set; }
+        public decimal? v_other_money { get; set; }
+        public decimal? v_c_rh_money { get; set; }
     }
 }

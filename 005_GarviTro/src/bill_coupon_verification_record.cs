@@ -439,5 +439,7 @@ namespace GarviTro
         }
         public decimal f_cost_money { get; set; }
         public string v_coupon_pk { get; set; }
+        public string v_order_no { get; set; }
+        public string v_trade_name { get; set; }
     }
 }

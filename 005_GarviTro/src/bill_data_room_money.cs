@@ -279,5 +279,6 @@ namespace GarviTro
             this._f_bj_money = 0;
             this._f_fwf_money = 0;
         }
+        public int? l_room_pk { get; set; }
     }
 }

@@ -384,5 +384,8 @@ namespace GarviTro
         public string v_type { get; set; }
         public int? i_payment_type { get; set; }
         public string v_room_cate_name { get; set; }
+        public string v_operateno { get; set; }
+        public string v_color { get; set; }
+        public int? i_totalorders { get; set; }
     }
 }

@@ -101,5 +101,10 @@ namespace GarviTro
         public int i_emp_id { get; set; }
         public int i_ord_time { get; set; }
         public decimal f_money { get; set; }
+        public int? i_type { get; set; }
+        public decimal f_deduct_time_money { get; set; }
+        public decimal f_xf { get; set; }
+        public string v_time_dot { get; set; }
+        public int? i_time_second { get; set; }
     }
 }

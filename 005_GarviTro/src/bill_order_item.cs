@@ -409,5 +409,16 @@ public class bill_order_item
     public decimal f_return_money { get; set; }
     public string v_goods_type_name { get; set; }
     public string v_return_good_name { get; set; }
+    public int? i_is_fk { get; set; }
+    public decimal? f_chufa_pk { get; set; }
+    public string v_object_guid { get; set; }
+    public string i_consumer_code { get; set; }
+    public string barcode { get; set; }
+    public int? i_is_qt { get; set; }
+    public int? i_use_time { get; set; }
+    public int? v_consume_user { get; set; }
+    public decimal? m_price { get; set; }
+    public string v_cashier_no { get; set; }
+    public string v_buyitemno { get; set; }
 }
 }

@@ -224,5 +224,35 @@ namespace GarviTro
         	this.i_voice_broadcast = 0;
         	this.i_passage_gate_item = 0;
         }
+        public string v_operation_state { get; set; }
+        public decimal? f_pay_money { get; set; }
+        public decimal? f_be_consumed_money { get; set; }
+        public int? i_prestore_type { get; set; }
+        public int? i_emp_staff_pk { get; set; }
+        public int? i_jd { get; set; }
+        public int? i_fopen_status { get; set; }
+        public string v1 { get; set; }
+        public string v_key { get; set; }
+        public string v_list_pk { get; set; }
+        public int? i_trans_type { get; set; }
+        public string v_project_no { get; set; }
+        public string v_deleteoperator { get; set; }
+        public string v_no_clockin { get; set; }
+        public int? i_describe { get; set; }
+        public int? i_active { get; set; }
+        public int? i_item_id { get; set; }
+        public int? i_main_fk { get; set; }
+        public string v_info_no { get; set; }
+        public int? i_promotion_mark { get; set; }
+        public int? i_item_type { get; set; }
+        public string v_id { get; set; }
+        public int? i_item_role { get; set; }
+        public int? i_checkout_adddouble_primarykey { get; set; }
+        public string v_package_no { get; set; }
+        public int? i_item { get; set; }
+        public string i_is_punch { get; set; }
+        public string f_account_state { get; set; }
+        public bool b_top_up { get; set; }
+        public string i_accounting_unit_Key { get; set; }
     }
 }

@@ -10,6 +10,24 @@ namespace GarviTro
     public class emp_commission_record
     {
         /// <summary>
+        /// 报表数据表的列名
+        /// </summary>
+        public enum EnumFields
+        {
+            f_commission_room,
+            f_commission_goods,
+            f_commission_recharge,
+            f_commission_add_clock,
+            f_commission_money,
+            f_goods_money,
+            f_all_consump_price,
+            f_total_commission_money,
+            i_commission_service_num,
+            i_goods_num,
+            i_service_num
+        }
+
+        /// <summary>
         /// Every numeric column starts at zero rather than null, so a record saved without setting
         /// them stores 0. Code that treats null as "not set" will not see that state on new
         /// records. t_create_time and all string fields are left null.
@@ -509,5 +527,47 @@ namespace GarviTro
             get;
             set;
         }
+        public string v_id_type { get; set; }
+        public decimal? v_sell_num { get; set; }
+        public string c_type { get; set; }
+        public string v_server_no { get; set; }
+        public decimal? n_clock_count { get; set; }
+        public decimal n_single_commission { get; set; }
+        public decimal n_double_commission { get; set; }
+        public Guid f_pay_type { get; set; }
+        public int? f_public_staff { get; set; }
+        public decimal? f_donate_money { get; set; }
+        public decimal? commission_total { get; set; }
+        public int? f_emp_pid { get; set; }
+        public int? pk_type { get; set; }
+        public int? c_status { get; set; }
+        public int? i_business_type { get; set; }
+        public decimal? f_all_consump_price { get; set; }
+        public decimal? f_total_commission_money { get; set; }
+        public int? i_commission_service_num { get; set; }
+        public int? refer_pid { get; set; }
+        public decimal? commssionValue { get; set; }
+        public decimal? clearedValue { get; set; }
+        public decimal? notClearValue { get; set; }
+        public int? v_serviceclassify { get; set; }
+        public string s_id { get; set; }
+        public decimal? i_m_business { get; set; }
+        public decimal? f_b_business { get; set; }
+        public decimal? f_commission_percent { get; set; }
+        public decimal? v_calculation_method { get; set; }
+        public decimal? commission_money { get; set; }
+        public decimal? commission_all_money { get; set; }
+        public string v_good_no { get; set; }
+        public int? v_commiss_type { get; set; }
+        public int? v_commiss_sub_type { get; set; }
+        public decimal commiss_qty { get; set; }
+        public decimal? commiss_min_qty { get; set; }
+        public int? i_service_deleted { get; set; }
+        public int? service_commission_type { get; set; }
+        public decimal count { get; set; }
+        public bool b_is_affect { get; set; }
+        public int? j_type { get; set; }
+        public decimal i_quantity { get; set; }
+        public int? i_main_staff { get; set; }
     }
 }

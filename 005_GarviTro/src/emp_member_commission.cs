@@ -267,5 +267,6 @@ namespace GarviTro
 			set{ _i_web_id = value; }
 		}        		
 		#endregion
+        public int? i_member_type { get; set; }
     }
 }

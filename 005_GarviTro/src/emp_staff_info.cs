@@ -10,6 +10,23 @@ namespace GarviTro {
     /// t_datetime_entry and t_alone_time stay null until assigned.
     /// </summary>
     public class emp_staff_info {
+        /// <summary>
+        /// 员工 i_type 的取值：0空闲，1服务中，2迟到/休息
+        /// </summary>
+        public enum GWLX
+        {
+            Late = 2
+        }
+
+        /// <summary>
+        /// 报表数据表的列名
+        /// </summary>
+        public enum EnumFields
+        {
+            v_no,
+            v_name
+        }
+
         private int _pk;
 
         private string _v_no;
@@ -768,5 +785,12 @@ namespace GarviTro {
         public int? i_id { get; set; }
         public string v_card_account { get; set; }
         public string v_item_guid { get; set; }
+        public string v_staff_work { get; set; }
+        public int? i_op_status { get; set; }
+        public int? duty_pid { get; set; }
+        public string emp_id { get; set; }
+        public int? i_turntable_status { get; set; }
+        public int? i_first_wait_mark { get; set; }
+        public int? i_item_pk { get; set; }
     }
 }

@@ -33,6 +33,9 @@ namespace GarviTro
         public string v_mem_card_no { get; set; }
         public int? i_discount_coupon_pk { get; set; }
         public decimal? f_amount { get; set; }
+        public int? i_source { get; set; }
+        public string v_code_num { get; set; }
+        public string v_junmp_id { get; set; }
     }
 
     /// <summary>

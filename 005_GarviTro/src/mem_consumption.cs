@@ -379,5 +379,6 @@ public
 			f_last_sc_money = default(decimal);
 		}
 	    public string v_guest_type { get; set; }
+		public decimal? i_total_count_chusu { get; set; }
 	}
 }

@@ -123,5 +123,6 @@ namespace GarviTro
         public string v_mem_card_no { get; set; }
         public string v_phone { get; set; }
         public string v_search_code { get; set; }
+        public DateTime? d_card_return_time { get; set; }
     }
 }

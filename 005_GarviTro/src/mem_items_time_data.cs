@@ -195,5 +195,6 @@ namespace GarviTro
             this.f_price = 0;
         }
         public string v_no { get; set; }
+        public int? GoodPackageDetailPk { get; set; }
     }
 }

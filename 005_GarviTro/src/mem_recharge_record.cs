@@ -85,5 +85,8 @@ namespace GarviTro
         public decimal f_should_pay { get; set; }
         public int? operator_id { get; set; }
         public string v_recharged_name { get; set; }
+        public decimal? m_cashier_money { get; set; }
+        public decimal? m_account_money { get; set; }
+        public decimal? i_other_account { get; set; }
     }
 }

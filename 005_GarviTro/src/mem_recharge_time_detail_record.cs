@@ -83,5 +83,6 @@ namespace GarviTro
         public int? v_good_pk { get; set; }
         public string v_mem_pk { get; set; }
         public decimal f_realitys { get; set; }
+        public int? i_g_time { get; set; }
     }
 }

@@ -77,5 +77,8 @@ namespace GarviTro
         public decimal f_should_pay { get; set; }
         public int? operator_id { get; set; }
         public string v_recharged_name { get; set; }
+        public decimal? realmoney { get; set; }
+        public decimal? m_other_account { get; set; }
+        public decimal? m_cashier_money { get; set; }
     }
 }

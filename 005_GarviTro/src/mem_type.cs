@@ -323,5 +323,6 @@ namespace GarviTro
         /// 方案适用范围
         /// </summary>
         public Nullable<int> i_fa_syfl { get; set; }
+        public int? i_model_limit { get; set; }
     }
 }

@@ -71,5 +71,7 @@ namespace GarviTro
             this.i_type = 0;
             this.i_platform_type = 0;
         }
+        public string v_typeno { get; set; }
+        public decimal? f_money_remainder { get; set; }
     }
 }

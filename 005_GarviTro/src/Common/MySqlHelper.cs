@@ -304,6 +304,15 @@ namespace GarviTro.Common
             return result;
         }
         /// <summary>
+        /// 重新执行数据库更新脚本
+        /// </summary>
+        /// <param name="isMust"></param>
+        /// <returns></returns>
+        public static bool UpdateDatabase(bool isMust)
+        {
+            return new MySqlHelper().ExecUpdateDBScript(GarviTro.Resource.Resource.MySqlScript, isMust);
+        }
+        /// <summary>
         /// 执行自定义的命令
         /// </summary>
         /// <param name="sql"></param>

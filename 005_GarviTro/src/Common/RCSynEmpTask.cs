@@ -40,6 +40,7 @@ namespace GarviTro.Common
         EmpReceiveItem = 18,
         ServingComplete = 19,
         delete_current = 20,
-        indb_next_work_end_time = 21
+        indb_next_work_end_time = 21,
+        updateempstate = 22
     }
 }

@@ -39,6 +39,8 @@ CREATE TABLE IF NOT EXISTS `base_cashier_way` (
   `i_charge_on_account` int NULL,
   `i_fictitious_collection_flag` int NULL,
   `i_type` int NULL,
+  `v_sw_no` varchar(256) NULL,
+  `i_cashier_flag` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_department_info` (
@@ -53,6 +55,8 @@ CREATE TABLE IF NOT EXISTS `base_department_info` (
   `v_remark` varchar(255) NULL,
   `i_czy_flag` int NULL,
   `i_version` int NULL,
+  `v_department_type` varchar(256) NULL,
+  `is_valid` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_duty_info` (
@@ -116,6 +120,8 @@ CREATE TABLE IF NOT EXISTS `base_goods_info` (
   `i_zdxf` int NULL,
   `i_mem_zsmoney` int NULL,
   `i_version` int NULL,
+  `del` tinyint(1) NOT NULL DEFAULT 0,
+  `b_del` tinyint(1) NOT NULL DEFAULT 0,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_goods_type` (
@@ -132,6 +138,9 @@ CREATE TABLE IF NOT EXISTS `base_goods_type` (
   `i_support_mem_card` int NULL,
   `i_small_items` int NULL,
   `i_version` int NULL,
+  `is_valid` int NULL,
+  `i_flag` int NULL,
+  `i_level` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_goods_unit` (
@@ -211,6 +220,10 @@ CREATE TABLE IF NOT EXISTS `base_hand_info` (
   `i_version` int NULL,
   `f_deposit` decimal(18,2) NOT NULL,
   `i_have_turn_orderno` int NULL,
+  `i_ishy` int NULL,
+  `i_bath_room_plan_status` int NULL,
+  `consumer_limit` decimal(18,2) NULL,
+  `charge_limit` decimal(18,2) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_hand_type` (
@@ -389,6 +402,9 @@ CREATE TABLE IF NOT EXISTS `base_room_Info` (
   `i_state` int NULL,
   `l_ls_price` decimal(18,2) NULL,
   `v_type_pk` int NULL,
+  `is_trusteeship` int NULL,
+  `room_guid` varchar(256) NULL,
+  `v_hand_key` varchar(256) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_room_type` (
@@ -470,6 +486,8 @@ CREATE TABLE IF NOT EXISTS `base_server_item_info` (
   `f_addbell_params` decimal(18,2) NULL,
   `f_addbell_price` decimal(18,2) NULL,
   `i_version` int NULL,
+  `del` tinyint(1) NOT NULL DEFAULT 0,
+  `pause` tinyint(1) NOT NULL DEFAULT 0,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_time_rules` (
@@ -506,6 +524,8 @@ CREATE TABLE IF NOT EXISTS `base_time_rules` (
   `i_hy_fwf` int NULL,
   `i_hy_jsf_kyzs` int NULL,
   `i_hy_fwf_kyzs` int NULL,
+  `i_start_date` datetime NULL,
+  `i_end_date` datetime NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_time_rules_exceed_billing` (
@@ -645,6 +665,9 @@ CREATE TABLE IF NOT EXISTS `bill_checkout_info` (
   `v_ladder_person_name` longtext NULL,
   `v_ladder_person_pk` longtext NULL,
   `youhuimoney` decimal(18,2) NOT NULL,
+  `v_rh_money` decimal(18,2) NULL,
+  `v_other_money` decimal(18,2) NULL,
+  `v_c_rh_money` decimal(18,2) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `bill_data_room_money` (
@@ -663,6 +686,7 @@ CREATE TABLE IF NOT EXISTS `bill_data_room_money` (
   `v_operator_name` varchar(255) NULL,
   `t_kt_time` datetime NULL,
   `v_jfgz_name` varchar(255) NULL,
+  `l_room_pk` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `bill_deposit_no` (
@@ -772,6 +796,9 @@ CREATE TABLE IF NOT EXISTS `bill_order_data` (
   `v_type` longtext NULL,
   `i_payment_type` int NULL,
   `v_room_cate_name` longtext NULL,
+  `v_operateno` varchar(256) NULL,
+  `v_color` varchar(256) NULL,
+  `i_totalorders` int NULL,
   PRIMARY KEY (`v_no`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `bill_order_item` (
@@ -855,6 +882,17 @@ CREATE TABLE IF NOT EXISTS `bill_order_item` (
   `f_return_money` decimal(18,2) NOT NULL,
   `v_goods_type_name` longtext NULL,
   `v_return_good_name` longtext NULL,
+  `i_is_fk` int NULL,
+  `f_chufa_pk` decimal(18,2) NULL,
+  `v_object_guid` varchar(256) NULL,
+  `i_consumer_code` varchar(256) NULL,
+  `barcode` varchar(256) NULL,
+  `i_is_qt` int NULL,
+  `i_use_time` int NULL,
+  `v_consume_user` int NULL,
+  `m_price` decimal(18,2) NULL,
+  `v_cashier_no` varchar(256) NULL,
+  `v_buyitemno` varchar(256) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `bill_payment` (
@@ -993,6 +1031,36 @@ CREATE TABLE IF NOT EXISTS `bill_prestore_item` (
   `i_voice_broadcast` int NULL,
   `i_passage_gate_item` int NULL,
   `v_trade_no` varchar(255) NULL,
+  `v_operation_state` varchar(256) NULL,
+  `f_pay_money` decimal(18,2) NULL,
+  `f_be_consumed_money` decimal(18,2) NULL,
+  `i_prestore_type` int NULL,
+  `i_emp_staff_pk` int NULL,
+  `i_jd` int NULL,
+  `i_fopen_status` int NULL,
+  `v1` varchar(256) NULL,
+  `v_key` varchar(256) NULL,
+  `v_list_pk` varchar(256) NULL,
+  `i_trans_type` int NULL,
+  `v_project_no` varchar(256) NULL,
+  `v_deleteoperator` varchar(256) NULL,
+  `v_no_clockin` varchar(256) NULL,
+  `i_describe` int NULL,
+  `i_active` int NULL,
+  `i_item_id` int NULL,
+  `i_main_fk` int NULL,
+  `v_info_no` varchar(256) NULL,
+  `i_promotion_mark` int NULL,
+  `i_item_type` int NULL,
+  `v_id` varchar(256) NULL,
+  `i_item_role` int NULL,
+  `i_checkout_adddouble_primarykey` int NULL,
+  `v_package_no` varchar(256) NULL,
+  `i_item` int NULL,
+  `i_is_punch` varchar(256) NULL,
+  `f_account_state` varchar(256) NULL,
+  `b_top_up` tinyint(1) NOT NULL DEFAULT 0,
+  `i_accounting_unit_Key` varchar(256) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `business_parameter_setting` (
@@ -1055,6 +1123,48 @@ CREATE TABLE IF NOT EXISTS `emp_commission_record` (
   `i_add_clock_flag` int NULL,
   `v_hand_no` varchar(256) NULL,
   `v_mark` varchar(256) NULL,
+  `v_id_type` varchar(256) NULL,
+  `v_sell_num` decimal(18,2) NULL,
+  `c_type` varchar(256) NULL,
+  `v_server_no` varchar(256) NULL,
+  `n_clock_count` decimal(18,2) NULL,
+  `n_single_commission` decimal(18,2) NOT NULL DEFAULT 0,
+  `n_double_commission` decimal(18,2) NOT NULL DEFAULT 0,
+  `f_pay_type` char(36) NOT NULL DEFAULT '00000000-0000-0000-0000-000000000000',
+  `f_public_staff` int NULL,
+  `f_donate_money` decimal(18,2) NULL,
+  `commission_total` decimal(18,2) NULL,
+  `f_emp_pid` int NULL,
+  `pk_type` int NULL,
+  `c_status` int NULL,
+  `i_business_type` int NULL,
+  `f_all_consump_price` decimal(18,2) NULL,
+  `f_total_commission_money` decimal(18,2) NULL,
+  `i_commission_service_num` int NULL,
+  `refer_pid` int NULL,
+  `commssionValue` decimal(18,2) NULL,
+  `clearedValue` decimal(18,2) NULL,
+  `notClearValue` decimal(18,2) NULL,
+  `v_serviceclassify` int NULL,
+  `s_id` varchar(256) NULL,
+  `i_m_business` decimal(18,2) NULL,
+  `f_b_business` decimal(18,2) NULL,
+  `f_commission_percent` decimal(18,2) NULL,
+  `v_calculation_method` decimal(18,2) NULL,
+  `commission_money` decimal(18,2) NULL,
+  `commission_all_money` decimal(18,2) NULL,
+  `v_good_no` varchar(256) NULL,
+  `v_commiss_type` int NULL,
+  `v_commiss_sub_type` int NULL,
+  `commiss_qty` decimal(18,2) NOT NULL DEFAULT 0,
+  `commiss_min_qty` decimal(18,2) NULL,
+  `i_service_deleted` int NULL,
+  `service_commission_type` int NULL,
+  `count` decimal(18,2) NOT NULL DEFAULT 0,
+  `b_is_affect` tinyint(1) NOT NULL DEFAULT 0,
+  `j_type` int NULL,
+  `i_quantity` decimal(18,2) NOT NULL DEFAULT 0,
+  `i_main_staff` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `emp_goods_push_money` (
@@ -1135,6 +1245,7 @@ CREATE TABLE IF NOT EXISTS `emp_member_commission` (
   `i_type` int NULL,
   `i_version` int NULL,
   `i_web_id` int NULL,
+  `i_member_type` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `emp_performance_commission` (
@@ -1310,6 +1421,13 @@ CREATE TABLE IF NOT EXISTS `emp_staff_info` (
   `i_id` int NULL,
   `v_card_account` longtext NULL,
   `v_item_guid` longtext NULL,
+  `v_staff_work` varchar(256) NULL,
+  `i_op_status` int NULL,
+  `duty_pid` int NULL,
+  `emp_id` varchar(256) NULL,
+  `i_turntable_status` int NULL,
+  `i_first_wait_mark` int NULL,
+  `i_item_pk` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `inv_inventory_check` (
@@ -1587,6 +1705,7 @@ CREATE TABLE IF NOT EXISTS `mem_consumption` (
   `f_last_zs_money` decimal(18,2) NULL,
   `f_last_sc_money` decimal(18,2) NULL,
   `v_guest_type` longtext NULL,
+  `i_total_count_chusu` decimal(18,2) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_data` (
@@ -1660,6 +1779,7 @@ CREATE TABLE IF NOT EXISTS `mem_data` (
   `v_mem_card_no` longtext NULL,
   `v_phone` longtext NULL,
   `v_search_code` longtext NULL,
+  `d_card_return_time` datetime NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_gift_item` (
@@ -1815,6 +1935,7 @@ CREATE TABLE IF NOT EXISTS `mem_items_time_data` (
   `i_type` int NULL,
   `f_price` decimal(18,2) NULL,
   `v_no` longtext NULL,
+  `GoodPackageDetailPk` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_manage_gift` (
@@ -1908,6 +2029,9 @@ CREATE TABLE IF NOT EXISTS `mem_recharge_record` (
   `f_should_pay` decimal(18,2) NOT NULL,
   `operator_id` int NULL,
   `v_recharged_name` longtext NULL,
+  `m_cashier_money` decimal(18,2) NULL,
+  `m_account_money` decimal(18,2) NULL,
+  `i_other_account` decimal(18,2) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_recharge_time_detail_record` (
@@ -1941,6 +2065,7 @@ CREATE TABLE IF NOT EXISTS `mem_recharge_time_detail_record` (
   `v_good_pk` int NULL,
   `v_mem_pk` longtext NULL,
   `f_realitys` decimal(18,2) NOT NULL,
+  `i_g_time` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_recharge_time_record` (
@@ -1970,6 +2095,9 @@ CREATE TABLE IF NOT EXISTS `mem_recharge_time_record` (
   `f_should_pay` decimal(18,2) NOT NULL,
   `operator_id` int NULL,
   `v_recharged_name` longtext NULL,
+  `realmoney` decimal(18,2) NULL,
+  `m_other_account` decimal(18,2) NULL,
+  `m_cashier_money` decimal(18,2) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_signin_record` (
@@ -2073,6 +2201,7 @@ CREATE TABLE IF NOT EXISTS `mem_type` (
   `i_version` int NULL,
   `i_web_upload` int NULL,
   `i_fa_syfl` int NULL,
+  `i_model_limit` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_type_alteration` (
@@ -2373,6 +2502,8 @@ CREATE TABLE IF NOT EXISTS `zenraren_pay_orders` (
   `i_platform_type` int NULL,
   `v_access_token` varchar(255) NULL,
   `v_trade_no` varchar(255) NULL,
+  `v_typeno` varchar(256) NULL,
+  `f_money_remainder` decimal(18,2) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `bill_recheckout_info` (
@@ -3525,6 +3656,11 @@ CREATE TABLE IF NOT EXISTS `bill_order_emp_time_rules` (
   `i_emp_id` int NOT NULL,
   `i_ord_time` int NOT NULL,
   `f_money` decimal(18,2) NOT NULL,
+  `i_type` int NULL,
+  `f_deduct_time_money` decimal(18,2) NOT NULL DEFAULT 0,
+  `f_xf` decimal(18,2) NOT NULL DEFAULT 0,
+  `v_time_dot` varchar(256) NULL,
+  `i_time_second` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_equipment_record` (
@@ -3545,6 +3681,8 @@ CREATE TABLE IF NOT EXISTS `base_equipment_record` (
   `t_end_time` datetime NULL,
   `v_room_name` varchar(256) NULL,
   `f_original_price` decimal(18,2) NULL,
+  `f_cost_money` decimal(18,2) NOT NULL DEFAULT 0,
+  `f_amount` decimal(18,2) NOT NULL DEFAULT 0,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_equipment_rentout` (
@@ -3725,6 +3863,9 @@ CREATE TABLE IF NOT EXISTS `mem_discount_coupon` (
   `v_mem_card_no` varchar(255) NULL,
   `i_discount_coupon_pk` int NULL,
   `f_amount` decimal(18,2) NULL,
+  `i_source` int NULL,
+  `v_code_num` varchar(256) NULL,
+  `v_junmp_id` varchar(256) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_type_discount_coupon` (
@@ -3810,6 +3951,8 @@ CREATE TABLE IF NOT EXISTS `bill_coupon_verification_record` (
   `f_quanmian_money` decimal(18,2) NULL,
   `f_cost_money` decimal(18,2) NOT NULL,
   `v_coupon_pk` longtext NULL,
+  `v_order_no` varchar(256) NULL,
+  `v_trade_name` varchar(256) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_type_discount_coupon_detail` (

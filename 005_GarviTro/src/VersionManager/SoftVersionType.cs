@@ -539,6 +539,7 @@ namespace GarviTro.VersionManager
         预付费 = 620,
         餐饮版 = 621,
         高发版 = 622,
+        APP_SOFT_TYPE_TEST = 623,
         
     }
 }

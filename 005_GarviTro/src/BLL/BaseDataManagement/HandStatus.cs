@@ -13,6 +13,8 @@ namespace GarviTro.BLL.BaseDataManagement
         HandStatusKongXian,//  空闲
         HandStatusShiYong,//    使用中
         HandStatusWeixiu,//     维修
-        HandStatusSuoDing//     锁定
+        HandStatusSuoDing,//    锁定
+        LOWFEENOSETTLE,//       低消未结
+        ORDERING//              预订
     }
 }

@@ -26,6 +26,23 @@ namespace GarviTro.BLL.BaseDataManagement
         #region IPSound
 
         /// <summary>
+        /// IP 音箱播报：参数占位符换成附加参数后播报。IP 音箱的播放协议不在本程序中（没有音箱设备），
+        /// 此处只把播报内容记入日志。
+        /// </summary>
+        public void IpVoicePro(base_ip_sound_device device, string text, string replaceParam, string volume, string musicTips, string extra)
+        {
+            if (device == null || string.IsNullOrEmpty(text))
+            {
+                return;
+            }
+            if (!string.IsNullOrEmpty(replaceParam) && !string.IsNullOrEmpty(extra))
+            {
+                text = text.Replace(replaceParam, extra);
+            }
+            QuaviNex.Log.LogHelper.WriteInfoLog(typeof(IPSoundManager), string.Format("IP音箱[{0}]播报(音量{1},提示音{2}):{3}", device.v_terminal_name, volume, musicTips, text));
+        }
+
+        /// <summary>
         /// Returns true only if SaveChanges wrote at least one row. Passing a null model makes EF
         /// throw rather than return false.
         /// </summary>

@@ -17,6 +17,16 @@ namespace GarviTro.BLL.EmployeeManagement
         EmpQingJia,           //  请假
         EmpKongXian,          //  空闲
         EmpShiYong,           //  使用中
-        EmpPaiGongZhong       //  排钟状态
+        EmpPaiGongZhong,      //  排钟状态
+
+        // 技师状态窗口按另一套状态名分支；员工状态查询不给出这些值，取值在以上状态之后
+        Free = 100,           //  离线
+        Begin,                //  上钟
+        Fluctuate,            //  晃钟
+        End,                  //  自由
+        CloseDown,            //  厢房
+        HaveThat,             //  预约状态
+        Preparation,          //  预约开钟
+        UpClocking            //  上钟中
     }
 }

@@ -27,6 +27,23 @@ namespace GarviTro.BLL.Login
         private base_user_account currentUser = null;
 
         /// <summary>
+        /// 休假员工重置为在岗状态：类型 0、状态 1，休假开始时间取休假结束时间
+        /// </summary>
+        /// <param name="model"></param>
+        /// <returns></returns>
+        public static bool ChangeEmployeeOnDutyResetState(emp_staff_info model)
+        {
+            if (model == null)
+            {
+                return false;
+            }
+            model.i_type = 0;
+            model.i_status = 1;
+            model.t_qj_ks_time = model.t_qj_js_time;
+            return EmployeeManagement.EmployeeManager.Instance.UpdateEmployeeInfo(model);
+        }
+
+        /// <summary>
         /// 添加账号
         /// </summary>
         /// <param name="model"></param>

@@ -258,6 +258,20 @@ namespace GarviTro.BLL.MemberManagement
         }
 
         /// <summary>
+        /// 直接删除计次充值记录（调用方的事务中）
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DeleteRechargeTimeRecordForTran(List<mem_recharge_time_record> modelList, zenraren_vip_proEntitiesConn db)
+        {
+            if (modelList == null || modelList.Count == 0)
+            {
+                return false;
+            }
+            db.BulkDelete(modelList);
+            return db.SaveChanges() > 0;
+        }
+
+        /// <summary>
         /// 获取一个
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -56,6 +56,10 @@ namespace GarviTro.BLL.MemberManagement
             /// </summary>
             [Description("按照商品类别积分")]
             IntegralByDishesBigClass,
+
+            // 会员类型字段转换器按另一套积分名分支；会员类型不保存这些值，取值在以上之后
+            BeforeDiscounts = 100,
+            AfterDiscounts,
         }
 
         /// <summary>
@@ -155,6 +159,10 @@ namespace GarviTro.BLL.MemberManagement
             [Description("优惠卡")] MemberCardKindDiscounts,
             [Description("储值卡")] MemberCardKindStored,
             [Description("挂账卡")] MemberCardKindCredit,
+
+            // 会员类型字段转换器按卡介质分支（IC卡、管理卡）；会员类型不保存这些值，取值在以上之后
+            IcCard = 100,
+            ManageCard,
         }
 
         /// <summary>
@@ -214,6 +222,9 @@ namespace GarviTro.BLL.MemberManagement
             [Description("已制卡")] MemberCardStatusHaveCard,
             [Description("已发卡")] MemberCardStatusSendCard,
             [Description("已退卡")] MemberCardStatusCancelCard,
+
+            // 会员类型字段转换器的挂失分支；卡状态不保存此值，取值在以上之后
+            IsLost = 100,
         }
 
         /// <summary>

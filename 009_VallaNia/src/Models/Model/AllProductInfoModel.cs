@@ -65,5 +65,10 @@ namespace VallaNia.Models.Model
                 OnPropertyChanged("IsChecked");
             }
         }
+
+        /// <summary>
+        /// 售出对象的 guid
+        /// </summary>
+        public string Id { get; set; }
     }
 }

@@ -597,5 +597,40 @@ namespace VallaNia.Models.Model
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { _keyList = value; OnPropertyChanged(nameof(KeyList)); }
         }
+
+        /// <summary>
+        /// 本次结账中新增或修改、需要保存的行
+        /// </summary>
+        public bool isChange { get; set; }
+
+        /// <summary>
+        /// 集体消费行（不扣次数）
+        /// </summary>
+        public bool CurrentCommodityIsCollective { get; set; }
+
+        /// <summary>
+        /// 项目另外推送的积分
+        /// </summary>
+        public decimal PushIntegral { get; set; }
+
+        /// <summary>
+        /// 套餐内行的套餐明细主键
+        /// </summary>
+        public int PackageDetailPk { get; set; }
+
+        /// <summary>
+        /// 洗浴基金减免按此单据键分组
+        /// </summary>
+        public string Symbol { get; set; }
+
+        /// <summary>
+        /// 行合计金额
+        /// </summary>
+        public decimal TotalMoney { get; set; }
+
+        /// <summary>
+        /// 玩法类别（3 且预存项目转台类型 1 为转台的玩法行）
+        /// </summary>
+        public int i_play_class { get; set; }
     }
 }
