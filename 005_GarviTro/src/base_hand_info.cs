@@ -424,5 +424,6 @@ namespace GarviTro
 		public int? i_bath_room_plan_status { get; set; }
 		public decimal? consumer_limit { get; set; }
 		public decimal? charge_limit { get; set; }
+		public string v_room_type { get; set; }
 	}
 }

@@ -141,5 +141,11 @@ namespace GarviTro{
         public int? i_jia_clock_number { get; set; }
 
         #endregion
+        public int? i_state { get; set; }
+        public int? i_class_flag { get; set; }
+        public int? i_call_flag { get; set; }
+        public int? i_real_clock_type { get; set; }
+        public int? i_last_clock_number { get; set; }
+        public DateTime? t_last_clock_time { get; set; }
     }
 }

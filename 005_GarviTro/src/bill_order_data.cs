@@ -387,5 +387,6 @@ namespace GarviTro
         public string v_operateno { get; set; }
         public string v_color { get; set; }
         public int? i_totalorders { get; set; }
+        public int? i_data_source { get; set; }
     }
 }

@@ -254,5 +254,9 @@ namespace GarviTro
         public string f_account_state { get; set; }
         public bool b_top_up { get; set; }
         public string i_accounting_unit_Key { get; set; }
+        public DateTime? t_jj_time { get; set; }
+        public DateTime? t_jz_time { get; set; }
+        public string v_taste { get; set; }
+        public int? is_taocan { get; set; }
     }
 }

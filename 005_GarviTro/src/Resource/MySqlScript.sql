@@ -224,6 +224,7 @@ CREATE TABLE IF NOT EXISTS `base_hand_info` (
   `i_bath_room_plan_status` int NULL,
   `consumer_limit` decimal(18,2) NULL,
   `charge_limit` decimal(18,2) NULL,
+  `v_room_type` varchar(256) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_hand_type` (
@@ -799,6 +800,7 @@ CREATE TABLE IF NOT EXISTS `bill_order_data` (
   `v_operateno` varchar(256) NULL,
   `v_color` varchar(256) NULL,
   `i_totalorders` int NULL,
+  `i_data_source` int NULL,
   PRIMARY KEY (`v_no`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `bill_order_item` (
@@ -1061,6 +1063,10 @@ CREATE TABLE IF NOT EXISTS `bill_prestore_item` (
   `f_account_state` varchar(256) NULL,
   `b_top_up` tinyint(1) NOT NULL DEFAULT 0,
   `i_accounting_unit_Key` varchar(256) NULL,
+  `t_jj_time` datetime NULL,
+  `t_jz_time` datetime NULL,
+  `v_taste` varchar(256) NULL,
+  `is_taocan` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `business_parameter_setting` (
@@ -3078,6 +3084,12 @@ CREATE TABLE IF NOT EXISTS `base_new_server_work` (
   `i_select_clock_number` int NULL,
   `i_call_clock_number` int NULL,
   `i_jia_clock_number` int NULL,
+  `i_state` int NULL,
+  `i_class_flag` int NULL,
+  `i_call_flag` int NULL,
+  `i_real_clock_type` int NULL,
+  `i_last_clock_number` int NULL,
+  `t_last_clock_time` datetime NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_attendance_staff_server` (

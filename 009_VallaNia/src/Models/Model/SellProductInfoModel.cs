@@ -632,5 +632,64 @@ namespace VallaNia.Models.Model
         /// 玩法类别（3 且预存项目转台类型 1 为转台的玩法行）
         /// </summary>
         public int i_play_class { get; set; }
+
+        // 结账窗口读写的行信息
+        public bool IsBuy { get; set; }
+        public bool IsHand { get; set; }
+        public bool IsCheckedCheack { get; set; }
+        public bool IsPaid { get; set; }
+        public bool GiveAItem { get; set; }
+        public bool IsGuestRoom { get; set; }
+        public bool IsCheckOut { get; set; }
+        public bool IsCancel { get; set; }
+        public bool IsCalcHandFee { get; set; }
+        public bool IsZeroItem { get; set; }
+        public bool IsdishBan { get; set; }
+        public bool IsHoldDerate { get; set; }
+        public bool IsHandProduct { get; set; }
+        public bool IsGift { get; set; }
+        public bool IsPica { get; set; }
+        public int SellProductSourceType { get; set; }
+        public int I_list_index { get; set; }
+        public int I_Print_State { get; set; }
+        public int FromType { get; set; }
+        public int SelectedCouponsId { get; set; }
+        public int i_discard { get; set; }
+        public int n_product_kind { get; set; }
+        public int GoodsTypeId { get; set; }
+        public int L_id { get; set; }
+        public byte m_ItemType { get; set; }
+        public string C_IsGiftItem { get; set; }
+        public string TmNo { get; set; }
+        public string OrderCode { get; set; }
+        public string CommodityNo { get; set; }
+        public string Scbj { get; set; }
+        public string TypeNo { get; set; }
+        public string ItemTableName { get; set; }
+        public string v_goodscode { get; set; }
+        public string HandPK { get; set; }
+        public string ProductGuid { get; set; }
+        public string RoomID { get; set; }
+        public string KeyNo { get; set; }
+        public string service_project_category_pk { get; set; }
+        public string VTradeName { get; set; }
+        public string CommodityType { get; set; }
+        public decimal SumLastClacMoney { get; set; }
+        public decimal StockNumber { get; set; }
+        public decimal MarketTotal { get; set; }
+        public decimal ShouldIncomeMoney { get; set; }
+        public decimal ConsumptionMoney { get; set; }
+        public decimal DiscountMoney { get; set; }
+        public decimal ItemNumber { get; set; }
+        public decimal ItemIntegral { get; set; }
+        public decimal Number { get; set; }
+        public decimal UnitPrice { get; set; }
+        public decimal AmountTotal { get; set; }
+        public decimal IntegralTotal { get; set; }
+        public decimal HandFeeTotalMoney { get; set; }
+        public decimal TotalVIPPreferentialMoney { get; set; }
+        public decimal ProductTotalMoney { get; set; }
+        public decimal PerDerate { get; set; }
+        public List<string> PaymentList { get; set; }
     }
 }
