@@ -124,5 +124,7 @@ namespace GarviTro
         public decimal? v_rh_money { get; set; }
         public decimal? v_other_money { get; set; }
         public decimal? v_c_rh_money { get; set; }
+        public string payment_info { get; set; }
+        public decimal? money_amount_deduction { get; set; }
     }
 }

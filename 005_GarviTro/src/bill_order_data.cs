@@ -388,5 +388,6 @@ namespace GarviTro
         public string v_color { get; set; }
         public int? i_totalorders { get; set; }
         public int? i_data_source { get; set; }
+        public decimal? discount_money { get; set; }
     }
 }

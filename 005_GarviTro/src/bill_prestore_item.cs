@@ -258,5 +258,6 @@ namespace GarviTro
         public DateTime? t_jz_time { get; set; }
         public string v_taste { get; set; }
         public int? is_taocan { get; set; }
+        public string v_clock_type { get; set; }
     }
 }

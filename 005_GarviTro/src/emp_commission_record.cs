@@ -449,6 +449,16 @@ namespace GarviTro
         }
 
         /// <summary>
+        /// 员工在服务中的角色（'1'..'6'）
+        /// </summary>
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        public char employee_management_role_type
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
         /// 结算时间
         /// </summary>
         [System.ComponentModel.DataAnnotations.Schema.NotMapped]
@@ -569,5 +579,13 @@ namespace GarviTro
         public int? j_type { get; set; }
         public decimal i_quantity { get; set; }
         public int? i_main_staff { get; set; }
+        public int? f_accounts_type { get; set; }
+        public decimal? commission_entry_cash { get; set; }
+        public decimal? commission_entry_bank { get; set; }
+        public decimal? commission_entry_wechat { get; set; }
+        public decimal? commission_entry_alipay { get; set; }
+        public decimal? commission_entry_pos { get; set; }
+        public decimal? commission_entry_alibabapay { get; set; }
+        public int? f_order_pk { get; set; }
     }
 }

@@ -787,10 +787,10 @@ namespace GarviTro {
         public string v_item_guid { get; set; }
         public string v_staff_work { get; set; }
         public int? i_op_status { get; set; }
-        public int? duty_pid { get; set; }
         public string emp_id { get; set; }
         public int? i_turntable_status { get; set; }
         public int? i_first_wait_mark { get; set; }
         public int? i_item_pk { get; set; }
+        public int? i_fj_service_time { get; set; }
     }
 }

@@ -88,5 +88,7 @@ namespace GarviTro
         public decimal? m_cashier_money { get; set; }
         public decimal? m_account_money { get; set; }
         public decimal? i_other_account { get; set; }
+        public string type_of { get; set; }
+        public string fk_employee { get; set; }
     }
 }

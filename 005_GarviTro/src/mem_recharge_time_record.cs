@@ -80,5 +80,7 @@ namespace GarviTro
         public decimal? realmoney { get; set; }
         public decimal? m_other_account { get; set; }
         public decimal? m_cashier_money { get; set; }
+        public string fk_emp_id { get; set; }
+        public decimal? give_money { get; set; }
     }
 }

@@ -669,6 +669,8 @@ CREATE TABLE IF NOT EXISTS `bill_checkout_info` (
   `v_rh_money` decimal(18,2) NULL,
   `v_other_money` decimal(18,2) NULL,
   `v_c_rh_money` decimal(18,2) NULL,
+  `payment_info` varchar(256) NULL,
+  `money_amount_deduction` decimal(18,2) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `bill_data_room_money` (
@@ -801,6 +803,7 @@ CREATE TABLE IF NOT EXISTS `bill_order_data` (
   `v_color` varchar(256) NULL,
   `i_totalorders` int NULL,
   `i_data_source` int NULL,
+  `discount_money` decimal(18,2) NULL,
   PRIMARY KEY (`v_no`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `bill_order_item` (
@@ -1067,6 +1070,7 @@ CREATE TABLE IF NOT EXISTS `bill_prestore_item` (
   `t_jz_time` datetime NULL,
   `v_taste` varchar(256) NULL,
   `is_taocan` int NULL,
+  `v_clock_type` varchar(256) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `business_parameter_setting` (
@@ -1171,6 +1175,14 @@ CREATE TABLE IF NOT EXISTS `emp_commission_record` (
   `j_type` int NULL,
   `i_quantity` decimal(18,2) NOT NULL DEFAULT 0,
   `i_main_staff` int NULL,
+  `f_accounts_type` int NULL,
+  `commission_entry_cash` decimal(18,2) NULL,
+  `commission_entry_bank` decimal(18,2) NULL,
+  `commission_entry_wechat` decimal(18,2) NULL,
+  `commission_entry_alipay` decimal(18,2) NULL,
+  `commission_entry_pos` decimal(18,2) NULL,
+  `commission_entry_alibabapay` decimal(18,2) NULL,
+  `f_order_pk` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `emp_goods_push_money` (
@@ -1429,11 +1441,11 @@ CREATE TABLE IF NOT EXISTS `emp_staff_info` (
   `v_item_guid` longtext NULL,
   `v_staff_work` varchar(256) NULL,
   `i_op_status` int NULL,
-  `duty_pid` int NULL,
   `emp_id` varchar(256) NULL,
   `i_turntable_status` int NULL,
   `i_first_wait_mark` int NULL,
   `i_item_pk` int NULL,
+  `i_fj_service_time` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `inv_inventory_check` (
@@ -2038,6 +2050,8 @@ CREATE TABLE IF NOT EXISTS `mem_recharge_record` (
   `m_cashier_money` decimal(18,2) NULL,
   `m_account_money` decimal(18,2) NULL,
   `i_other_account` decimal(18,2) NULL,
+  `type_of` varchar(256) NULL,
+  `fk_employee` varchar(256) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_recharge_time_detail_record` (
@@ -2104,6 +2118,8 @@ CREATE TABLE IF NOT EXISTS `mem_recharge_time_record` (
   `realmoney` decimal(18,2) NULL,
   `m_other_account` decimal(18,2) NULL,
   `m_cashier_money` decimal(18,2) NULL,
+  `fk_emp_id` varchar(256) NULL,
+  `give_money` decimal(18,2) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_signin_record` (

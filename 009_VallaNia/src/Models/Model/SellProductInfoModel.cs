@@ -670,10 +670,8 @@ namespace VallaNia.Models.Model
         public string HandPK { get; set; }
         public string ProductGuid { get; set; }
         public string RoomID { get; set; }
-        public string KeyNo { get; set; }
         public string service_project_category_pk { get; set; }
         public string VTradeName { get; set; }
-        public string CommodityType { get; set; }
         public decimal SumLastClacMoney { get; set; }
         public decimal StockNumber { get; set; }
         public decimal MarketTotal { get; set; }
@@ -691,5 +689,34 @@ namespace VallaNia.Models.Model
         public decimal ProductTotalMoney { get; set; }
         public decimal PerDerate { get; set; }
         public List<string> PaymentList { get; set; }
+        public int KeyNo { get; set; }
+        public int CommodityType { get; set; }
+        public bool IsFree { get; set; }
+        public bool IsIntegral { get; set; }
+        public decimal TotalActHandMoney { get; set; }
+        public decimal TotalActPreferentialMoney { get; set; }
+        public decimal TotalHandPassPreferentialMoney { get; set; }
+        public decimal TotalPreferentialMoney { get; set; }
+
+        /// <summary>
+        /// 使用会员价：单价取商品或服务项目的第 mode 档会员价（1-3）；其他商品不变
+        /// </summary>
+        public void SetMemberPrice(int mode)
+        {
+            object info = SelectAllProductInfo == null ? null : SelectAllProductInfo.Productinfo;
+            decimal? price = null;
+            if (info is GarviTro.base_goods_info goods)
+            {
+                price = mode == 1 ? goods.f_mem_price1 : mode == 2 ? goods.f_mem_price2 : goods.f_mem_price3;
+            }
+            else if (info is GarviTro.base_server_item_info server)
+            {
+                price = mode == 1 ? server.f_mem_price1 : mode == 2 ? server.f_mem_price2 : server.f_mem_price3;
+            }
+            if (price.HasValue)
+            {
+                Price = price.Value;
+            }
+        }
     }
 }

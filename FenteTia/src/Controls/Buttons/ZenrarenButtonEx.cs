@@ -55,6 +55,8 @@ namespace FenteTia.Controls.Buttons
 
         public static readonly DependencyProperty SideLengthProperty = DependencyProperty.Register("SideLength", typeof(double), typeof(ZenrarenButtonEx), new PropertyMetadata(0.0));
 
+        public static readonly DependencyProperty CornerRadiusProperty = DependencyProperty.Register("CornerRadius", typeof(CornerRadius), typeof(ZenrarenButtonEx), new PropertyMetadata(default(CornerRadius)));
+
         /// <summary>按钮正文（模板里绑定显示）</summary>
         public object Body
         {
@@ -192,6 +194,13 @@ namespace FenteTia.Controls.Buttons
         {
             get { return (double)GetValue(SideLengthProperty); }
             set { SetValue(SideLengthProperty, value); }
+        }
+
+        /// <summary>按钮圆角</summary>
+        public CornerRadius CornerRadius
+        {
+            get { return (CornerRadius)GetValue(CornerRadiusProperty); }
+            set { SetValue(CornerRadiusProperty, value); }
         }
     }
 }
