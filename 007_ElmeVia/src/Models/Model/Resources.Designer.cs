@@ -18,7 +18,32 @@ namespace ElmeVia.Models.Model
         /// <summary>
         ///   中间考虑支持（卡项抵扣券）
         /// </summary>
-        middleCoupon = 3
+        middleCoupon = 3,
+
+        /// <summary>
+        ///   付款前验券
+        /// </summary>
+        BeforePayment = 4,
+
+        /// <summary>
+        ///   单品计价时验券
+        /// </summary>
+        PricingOfIndividualProducts = 5,
+
+        /// <summary>
+        ///   入场验券
+        /// </summary>
+        Induction = 6,
+
+        /// <summary>
+        ///   前台加券
+        /// </summary>
+        FrontDeskCouponAdd = 7,
+
+        /// <summary>
+        ///   查询超额付款
+        /// </summary>
+        QueryBeyondPayment = 8
     }
 
     /// <summary>
@@ -39,7 +64,42 @@ namespace ElmeVia.Models.Model
         /// <summary>
         ///   卡券类型:按卡券中项目抵扣次数计算
         /// </summary>
-        ciKaCoupon = 3
+        ciKaCoupon = 3,
+
+        /// <summary>
+        ///   全免券
+        /// </summary>
+        QuanMian = 4,
+
+        /// <summary>
+        ///   单品券
+        /// </summary>
+        DanPin = 5,
+
+        /// <summary>
+        ///   开房券
+        /// </summary>
+        OpendRoom = 6,
+
+        /// <summary>
+        ///   不验证来源
+        /// </summary>
+        NotVerifySource = 7,
+
+        /// <summary>
+        ///   手牌码券
+        /// </summary>
+        THandCode = 8,
+
+        /// <summary>
+        ///   按券类型
+        /// </summary>
+        CounponType = 9,
+
+        /// <summary>
+        ///   查询卡内余额
+        /// </summary>
+        QueryCardMoneyTwo = 10
     }
 }
 
@@ -315,7 +375,22 @@ namespace ElmeVia.Modules.HandManagers
         /// <summary>
         ///   手牌
         /// </summary>
-        HandPattern = 1
+        HandPattern = 1,
+
+        /// <summary>
+        ///   消费模式
+        /// </summary>
+        ConsumptionPattern = 2,
+
+        /// <summary>
+        ///   自助大厅模式
+        /// </summary>
+        SelfHelPattern = 3,
+
+        /// <summary>
+        ///   开台模式
+        /// </summary>
+        OpenTable = 4
     }
 }
 
@@ -404,7 +479,37 @@ namespace ElmeVia.Modules.RoomManager
         /// <summary>
         ///   解除报修
         /// </summary>
-        relieveRepairOperation = 3
+        relieveRepairOperation = 3,
+
+        /// <summary>
+        ///   脏房
+        /// </summary>
+        Dirty = 4,
+
+        /// <summary>
+        ///   脏房维修
+        /// </summary>
+        DirtyMaintenance = 5,
+
+        /// <summary>
+        ///   打扫房间
+        /// </summary>
+        SanitationRoom = 6,
+
+        /// <summary>
+        ///   打扫维修
+        /// </summary>
+        SanitationMaintenance = 7,
+
+        /// <summary>
+        ///   结账
+        /// </summary>
+        JZ = 8,
+
+        /// <summary>
+        ///   续住
+        /// </summary>
+        YJ = 9
     }
 }
 
@@ -588,7 +693,47 @@ namespace ElmeVia.Modules.SchedulingManager
         /// <summary>
         ///   修改钟
         /// </summary>
-        modifyStaffClockType = 2
+        modifyStaffClockType = 2,
+
+        /// <summary>
+        ///   下钟
+        /// </summary>
+        closeStaffClockType = 3,
+
+        /// <summary>
+        ///   跳钟
+        /// </summary>
+        aboutStaffClockType = 4,
+
+        /// <summary>
+        ///   点钟
+        /// </summary>
+        Clock = 5,
+
+        /// <summary>
+        ///   排第一
+        /// </summary>
+        First = 6,
+
+        /// <summary>
+        ///   落牌
+        /// </summary>
+        LandingLag = 7,
+
+        /// <summary>
+        ///   轮钟
+        /// </summary>
+        Normal = 8,
+
+        /// <summary>
+        ///   下钟员工
+        /// </summary>
+        dowmStaff = 9,
+
+        /// <summary>
+        ///   订钟
+        /// </summary>
+        订钟 = 10
     }
 }
 

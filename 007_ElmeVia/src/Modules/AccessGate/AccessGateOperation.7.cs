@@ -2,6 +2,7 @@ using System;
 using GarviTro;
 using QuaviNex;
 using IxdaVio;
+using GarviTro.BLL.MemberManagement;
 
 namespace ElmeVia.Modules.AccessGate
 {
@@ -133,7 +134,7 @@ namespace ElmeVia.Modules.AccessGate
             #region 校验会员当天使用次数
             if (lxModel.i_day_counts > 0)
             {
-                mem_time_count = bll_mem_data.Instance.countTodayCardSlot(DataPublicProperty.BussUsingRoom.s_mac, mem_data.getEntityis(zlModel), DateTime.Now); //计算今天使用次数
+                mem_time_count = MemberProfileManager.Instance.getSlotCardCountsOfCurrentDay(zlModel.v_card_no, DateTime.Now); //计算今天使用次数
 
                 // The count does not yet include this swipe, so with i_day_counts 3 the swipe is
                 // refused once 3 are already recorded today.
@@ -149,7 +150,7 @@ namespace ElmeVia.Modules.AccessGate
             // second count call once the swipe is already refused.
             if (consume && lxModel.i_time_counts > 0)
             {
-                mem_use_count = bll_mem_data.Instance.CountAllSlotCard(DataPublicProperty.BussUsingRoom.s_mac, mem_data.getEntityis(zlModel), lxModel.t_start_time.Value, lxModel.t_end_time.Value); //计算有效期内使用次数
+                mem_use_count = MemberProfileManager.Instance.getSlotCardCountsOfDate(zlModel.v_card_no, lxModel.t_start_time.Value, lxModel.t_end_time.Value); //计算有效期内使用次数
 
                 // Counts swipes between the type's start and end dates; both must be set whenever
                 // i_time_counts is positive.
@@ -292,7 +293,7 @@ namespace ElmeVia.Modules.AccessGate
             consume = true;
             #region 限额检测
             // Today's total is always queried here, even when only i_time_counts is set.
-            decimal mem_day_xf_money = bll_mem_data.Instance.countDayCardSlotMoney(DataPublicProperty.BussUsingRoom.s_mac, mem_data.getEntityis(zlModel), DateTime.Now); //计算一天的总金额
+            decimal mem_day_xf_money = MemberProfileManager.Instance.getSlotCardMoneyOfCurrentDay(zlModel.v_card_no, DateTime.Now); //计算一天的总金额
             // The pending payment is added to today's total before comparing. Example: 150 spent
             // plus a payment of 60 exceeds a cap of 200 and is refused, while a payment of 50 is
             // allowed.

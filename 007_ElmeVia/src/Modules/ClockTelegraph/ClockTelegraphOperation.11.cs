@@ -26,6 +26,8 @@ using BribeRo;
 using BribeRo.Model;
 using ElmeVia.Models;
 using ZXing;
+using GarviTro.BLL.BillsManagement;
+using GarviTro.BLL.EmployeeManagement;
 #endregion Using Directives
 
 namespace ElmeVia.Modules.ClockTelegraph
@@ -80,7 +82,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 }
                 // A missing pre-order is logged but still falls through to a true result, so
                 // cancelling with nothing pending counts as success.
-                preOrderModel = ItemsComManager.GetBzStaffPreOrderByCard(empModel);
+                preOrderModel = BillsManager.Instance.GetPrestoreItemModel(empModel.v_prestore_item_key);
                 if (preOrderModel == null)
                 {
                     AddOperationLog("部长报表", "部长取消派单", 0, "当前服务位: " + strDeviceID + "为支付卡限时房管理,员工" + empModel.v_no + "无预订单", "系统管理员");
@@ -94,7 +96,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                     {
                         strLog = "当前服务位: " + strDeviceID + "对应客户的预订单状态为已上钟,派单期间无法取消";
                         ErrorLog(strLog);
-                        AddOperationLog("部长报表", "部长取消派单", preOrderModel == null ? 0 : preOrderModel.i_room_pk, strLog, "系统管理员");
+                        AddOperationLog("部长报表", "部长取消派单", preOrderModel == null ? "" : preOrderModel.v_room_no, strLog, "系统管理员");
                         return flg;
                     }
                     // Statuses 5 and 6 are final states, so there is nothing left to cancel and
@@ -103,7 +105,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                     {
                         strLog = "当前服务位:" + strDeviceID + "对应客户的预订单状态为已结账或已取消,不需取消";
                         ErrorLog(strLog);
-                        AddOperationLog("部长报表", "部长取消派单", preOrderModel == null ? 0 : preOrderModel.i_room_pk, strLog, "系统管理员");
+                        AddOperationLog("部长报表", "部长取消派单", preOrderModel == null ? "" : preOrderModel.v_room_no, strLog, "系统管理员");
                         return flg;
                     }
                     GarviTro.emp_staff_info stModel = null;
@@ -111,22 +113,22 @@ namespace ElmeVia.Modules.ClockTelegraph
                     // types skip straight to the reset.
                     if (empModel.i_type != null)
                     {
-                        if (empModel.i_type == (int)StaffTypeEnum.技师 || empModel.i_type == (int)StaffTypeEnum.钟点房服务)
+                        if (empModel.i_js_flag == 1 || empModel.v_duty_name == "钟点房服务")
                         {
                             // The staff key stored on the order must still resolve, otherwise the
                             // order and the staff record disagree and the cancel is refused.
-                            stModel = ItemsLogic.Instance.GetEmployeeModel(preOrderModel.i_staff_pk);
+                            stModel = EmployeeManager.Instance.GetEmployeeInfoModel(preOrderModel.i_emp_staff_pk ?? 0);
                             if (stModel == null)
                             {
-                                strLog = "在当前服务位:" + strDeviceID + "对应的客户预订单的服务人员pk：" + preOrderModel.i_staff_pk + "不存在";
+                                strLog = "在当前服务位:" + strDeviceID + "对应的客户预订单的服务人员pk：" + preOrderModel.i_emp_staff_pk + "不存在";
                                 ErrorLog(strLog);
                                 AddOperationLog("部长报表", "部长取消派单", 0, strLog, "系统管理员");
                                 return flg;
                             }
-                            if (empModel.i_type == (int)StaffTypeEnum.技师)
+                            if (empModel.i_js_flag == 1)
                             {
                                 //计时不能部分派单修改
-                                if (preOrderModel.t_alone_time == true)
+                                if (empModel.t_alone_time != null)
                                 {
                                     strLog = "技师号：" + empModel.v_no + ",名称：" + empModel.v_name + "当前在" + "计时" + "上钟,应红牌,派单期间无法取消";
                                     ErrorLog(strLog);
@@ -139,10 +141,10 @@ namespace ElmeVia.Modules.ClockTelegraph
                         }
                     }
                     // This repeats the timed check for hourly-room staff outside the null guard; a
-                    // null i_type compares unequal, so it is skipped.
-                    if (empModel.i_type == (int)StaffTypeEnum.钟点房服务)
+                    // null duty name compares unequal, so it is skipped.
+                    if (empModel.v_duty_name == "钟点房服务")
                     {
-                        if (preOrderModel.t_alone_time == true)
+                        if (empModel.t_alone_time != null)
                         {
                             strLog = "钟点房员工号：" + empModel.v_no + ",名称：" + empModel.v_name + "当前在" + "计时" + "上钟,应红牌,派单期间无法取消";
                             ErrorLog(strLog);
@@ -158,17 +160,17 @@ namespace ElmeVia.Modules.ClockTelegraph
                     preOrderModel.t_tc_time = DateTime.Now;
                     preOrderModel.i_status = 1;//取消
                     preOrderModel.i_salesman_pk = 0;
-                    preOrderModel.i_op_pk = null;
+                    preOrderModel.i_operator_pk = null;
                     preOrderModel.f_salesman_money = decimal.Zero;
                     preOrderModel.t_jj_time = null;
                     preOrderModel.t_jz_time = null;
-                    preOrderModel.i_yg_pk = null;
+                    preOrderModel.i_emp_staff_pk = null;
                     // A null total becomes 0 so later arithmetic on the order never sees null.
                     preOrderModel.f_total_money = preOrderModel.f_total_money == null ? 0 : preOrderModel.f_total_money.Value;
-                    preOrderModel.v_memo = "";
+                    preOrderModel.v_mark = "";
                     // Only lines still at status 0 are cancelled; lines already in any other state
                     // keep their status.
-                    List<bill_prestore_item> orderItems = ItemsLogic.Instance.GetBillPrestoreItemListByOrderBH(preOrderModel.v_bill_no);
+                    List<bill_prestore_item> orderItems = BillsManager.Instance.GetPrestoreItemsDDModel(preOrderModel.v_bills_no);
                     foreach (bill_prestore_item item in orderItems)
                     {
                         if (item.i_status == 0)
@@ -176,11 +178,11 @@ namespace ElmeVia.Modules.ClockTelegraph
                             item.i_status = 1;//取消
                             item.t_tc_time = DateTime.Now;
                             item.i_salesman_pk = 0;
-                            ItemsLogic.Instance.MultTableUpdate<bill_prestore_item>(item);
+                            BillsManager.Instance.UpdatePrestoreItem(item);
                         }
                     }
                     // Staff states are updated from the changed order after its lines are written.
-                    ItemsComManager.updateStateEmployees(preOrderModel);
+                    ItemsComManager.updateStateEmployees(new List<emp_staff_info> { empModel }, preOrderModel, null);
                 }
                 flg = true;
             }
@@ -304,7 +306,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                         log += string.Format("技师：{0}/{1}", hModel.v_name, hModel.v_no, hModel.v_dd_no);
                         // Goods go onto the worker's own order, and orderNo returns that worker
                         // order number.
-                        doAddPreItems(GoodsInfos, empModel, roomModel, hModel, ref log, out preItmes);
+                        buyGoodsForBzq(GoodsInfos, empModel, roomModel, hModel, ref log, out preItmes);
                         log += "成功";
                         orderNo = hModel.v_dd_no;
                         flg = true;
@@ -341,7 +343,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                         }
                         log += string.Format("预订单：{0}", roomModel.v_dd_no);
                         // Passing null for the worker puts the goods on the room's order instead.
-                        doAddPreItems(GoodsInfos, empModel, roomModel,null, ref log, out preItmes);
+                        buyGoodsForBzq(GoodsInfos, empModel, roomModel,null, ref log, out preItmes);
                         log += "成功";
                         orderNo = roomModel.v_dd_no;
                         flg = true;
@@ -404,6 +406,48 @@ namespace ElmeVia.Modules.ClockTelegraph
 
             AddEmpBzRecord(staffInfo, timeRuleFilter.RoomInfo, null, 0, null, 0);
             return billNo;
+        }
+
+        /// <summary>
+        /// 是否网上开的预订单：账单来源不是本机
+        /// </summary>
+        private bool IsOnlineOrder(string billNo)
+        {
+            bill_order_data order = BillsManager.Instance.GetBillOrderDataModel(billNo);
+            return order != null && order.i_data_source == (int)DataInfoTypeSource.WebAPPInfo;
+        }
+
+        /// <summary>
+        /// Hidden-string lookup: decodes nothing, returns the key number as text.
+        /// </summary>
+        private static string GetText(int id)
+        {
+            return id.ToString();
+        }
+
+        private TimeRulesManager GetTimeRulesManager()
+        {
+            return TimeRulesManager.Instance;
+        }
+
+        private ClockTelegraphManager GetParameterSettingManager()
+        {
+            return ClockTelegraphManager.Instance;
+        }
+
+        private GarviTro.base_bzq_parameter_setting GetParameterSetting(ClockTelegraphManager manager, string section, string key)
+        {
+            return manager.GetjccsModelByKey(key);
+        }
+
+        private string GetSettingValue(GarviTro.base_bzq_parameter_setting setting)
+        {
+            return setting.v_value;
+        }
+
+        private void SetRoomOrderNo(GarviTro.base_room_Info room, string billNo)
+        {
+            room.v_dd_no = billNo;
         }
     }
 }

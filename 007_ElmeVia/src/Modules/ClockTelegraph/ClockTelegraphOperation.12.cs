@@ -12,6 +12,7 @@ using GarviTro.BLL.FrontSettingManagement;
 using GarviTro;
 
 using ElmeVia.Modules.ItemsManager;
+using ElmeVia.Modules.LogManager;
 
 using BribeRo;
 using BribeRo.Model;
@@ -65,7 +66,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 
                 // The goods type must be one of the types loaded once before the loop; goods whose
                 // type is not in that list are skipped.
-                base_goods_type type = types.FirstOrDefault(p => p.v_no == goodsInfo.v_goods_type_no);
+                base_goods_type type = types.FirstOrDefault(p => p.pk == goodsInfo.i_type_pk);
                 if (type == null)
                 {
                     error += "商品" + goodsInfo.v_no + "类型不存在 \r\n";
@@ -141,9 +142,9 @@ namespace ElmeVia.Modules.ClockTelegraph
 
                 // The order number always mirrors the bill number chosen above.
                 b.v_order_no = b.v_bills_no;
-                // Any non-empty PREPAY_BK value turns voice broadcast off (0). An empty value
-                // turns it on (1).
-                if (!string.IsNullOrEmpty(bSetting.v_value))
+                // Any non-empty PREPAY_BK value turns voice broadcast off (0). An empty or missing
+                // value turns it on (1).
+                if (bSetting != null && !string.IsNullOrEmpty(bSetting.v_value))
                 {
                     b.i_voice_broadcast = 0;
                 }
@@ -229,7 +230,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 result = false;
                
                 string aa = "查询物品异常";
-                Utility.LogManager.Instance.Write("SmartBell", aa, 0);
+                SystemLogger.InsertLoggerToSystem("SmartBell", aa, 0);
             }
             return result;
         }
@@ -259,7 +260,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 emp_staff_info staffInfo = getBzOperation(strBzCardID, ref callBackInfo, true);
                 if (staffInfo == null)
                 {
-                    varReturnR(callBackInfo);
+                    WriteLog(callBackInfo);
                     error = callBackInfo;
                     returnflage = false;
                     return returnflage;
@@ -271,7 +272,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 //处理未找到包厢的异常
                 if (roomInfo == null)
                 {
-                    varReturnR(callBackInfo);
+                    WriteLog(callBackInfo);
                     error = callBackInfo;
                     returnflage = false;
                     return returnflage;
@@ -279,7 +280,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 
                 // When this flag is non-zero, the method returns false without checking out
                 // anything. Only a token card sets an error message.
-                if (nRa74WDb0g != 0)
+                if (BaoZhongQiStringNum != 0)
                 {
                     if (isHnadInfo(strKeRenCardID))
                     {
@@ -301,7 +302,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                     if (handInfo == null)
                     {
                         callBackInfo += "出错，钟牌为空";
-                        varReturnR(callBackInfo);
+                        WriteLog(callBackInfo);
                         error = "钟牌为空";
                         returnflage = result;
                         return returnflage;
@@ -358,11 +359,74 @@ namespace ElmeVia.Modules.ClockTelegraph
 
                 callBackInfo += "查询物品异常";
 
-                varReturnR(callBackInfo);
+                WriteLog(callBackInfo);
                 returnflage = result;
             }
 
             return returnflage;
+        }
+
+        /// <summary>
+        /// 报钟器退钟：零消费手牌的账单结账，手牌恢复空闲
+        /// </summary>
+        private bool checkOutHandInfo(base_hand_info handInfo, string callBackInfo)
+        {
+            closeBillOrder(handInfo.v_dd_no);
+            handInfo.i_status = 0;
+            handInfo.v_dd_no = null;
+            handInfo.f_dd_money = 0;
+            handInfo.i_room_pk = 0;
+            handInfo.v_room_no = null;
+            handInfo.v_room_name = null;
+            handInfo.t_deal_time = null;
+            bool ok = HandManager.Instance.UpdateHand(handInfo);
+            WriteLog(callBackInfo);
+            return ok;
+        }
+
+        /// <summary>
+        /// 报钟器退房：零消费房台的账单结账，房台恢复空闲（需打扫的房台为待清洁）
+        /// </summary>
+        private void checkOutRoomInfo(base_room_Info roomInfo)
+        {
+            closeBillOrder(roomInfo.v_dd_no);
+            roomInfo.f_sp_money = 0;
+            roomInfo.f_room_money = 0;
+            roomInfo.i_jfgz_pk = 0;
+            roomInfo.i_jfgz_pk_wait = 0;
+            roomInfo.v_jfgz_name = null;
+            roomInfo.i_jfsc = 0;
+            roomInfo.i_ztjf = 0;
+            roomInfo.i_ztsc = 0;
+            roomInfo.i_fwf_ztsc = 0;
+            roomInfo.f_dd_money = 0;
+            roomInfo.f_yf_money = 0;
+            roomInfo.i_people = 0;
+            roomInfo.i_zhuanzhang = 0;
+            roomInfo.i_status = roomInfo.i_qingsao == 1 ? 3 : 0;
+            roomInfo.i_op_type = 0;
+            roomInfo.i_op_status = 0;
+            roomInfo.f_fwf_money = 0;
+            roomInfo.i_tzjfsc = 0;
+            roomInfo.f_kt_room_money = 0;
+            roomInfo.f_guest_room_money = 0;
+            roomInfo.v_dd_no = null;
+            RoomInfoManager.Instance.UpdateRoomInfo(roomInfo);
+            if (ItemListDataDalegateMothod != null)
+            {
+                ItemListDataDalegateMothod(0, roomInfo, null, null, null);
+            }
+        }
+
+        private void closeBillOrder(string billNo)
+        {
+            bill_order_data order = BillsManager.Instance.GetBillOrderDataModel(billNo);
+            if (order != null)
+            {
+                order.i_status = 1;
+                order.t_pay_time = DateTime.Now;
+                BillsManager.Instance.UpdateBillOrderData(order);
+            }
         }
     }
 }

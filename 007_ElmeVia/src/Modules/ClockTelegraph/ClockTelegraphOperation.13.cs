@@ -100,9 +100,9 @@ namespace ElmeVia.Modules.ClockTelegraph
 							{
 								GoodsInfo t = enumerator.Current;
 								str2 += string.Format("[钟台退单业务]商品【{0}】退单数据： 退单数量：{1}\n", t.strGoodsName, t.nGoodsCount);
-								// nGoodsID is matched against i_prestore_item_pk, the bill line
+								// nGoodsID is matched against pk, the bill line
 								// key that QueryGoodsInfoList puts into GoodsInfo.nGoodsID.
-								bill_prestore_item = list.FirstOrDefault(p => p.i_prestore_item_pk == t.nGoodsID);
+								bill_prestore_item = list.FirstOrDefault(p => p.pk == t.nGoodsID);
 								bool flag9 = bill_prestore_item != null;
 								if (flag9)
 								{
@@ -350,9 +350,9 @@ namespace ElmeVia.Modules.ClockTelegraph
 						GoodsInfo goodsInfo = null;
 						foreach (bill_prestore_item bill_prestore_item in list)
 						{
-							str2 += string.Format("[钟台查询业务]商品ID:【{0}】商品名称：【{1}】商品数量：【{2}】\n", bill_prestore_item.i_prestore_item_pk, bill_prestore_item.v_item_name, bill_prestore_item.f_amount);
+							str2 += string.Format("[钟台查询业务]商品ID:【{0}】商品名称：【{1}】商品数量：【{2}】\n", bill_prestore_item.pk, bill_prestore_item.v_item_name, bill_prestore_item.f_amount);
 							goodsInfo = new GoodsInfo();
-							goodsInfo.nGoodsID = (uint)bill_prestore_item.i_prestore_item_pk;
+							goodsInfo.nGoodsID = (uint)bill_prestore_item.pk;
 							goodsInfo.strGoodsName = bill_prestore_item.v_item_name;
 							// Convert.ToUInt32 rounds fractional amounts and throws on negative
 							// ones such as a fully reversed line, which the catch turns into a

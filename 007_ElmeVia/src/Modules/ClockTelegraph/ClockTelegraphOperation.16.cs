@@ -15,6 +15,7 @@ using GarviTro;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.SystemManagement;
+using GarviTro.BLL.BaseDataManagement;
 using GarviTro.Common;
 using BelleRa;
 
@@ -188,7 +189,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 
                 // After this point empModel reflects the reset state, but the log text further
                 // down still reads its number and name.
-                EmpMcbManager.resetEmpInfo(ref empModel, RCSynEmpTask.ServeComplate);
+                EmpMcbManager.resetEmpInfo(ref empModel, RCSynEmpTask.ServingComplete);
                
                EmpMcbManager.EmpSystemLoggerMessage(empModel, null, "更换技师并解除当前技师关联数据");
                 EmpMcbManager.eliminateTuiXiangEmployeeTime(prestoreList[0], empModel, prestoreList[0].v_dishes_key);
@@ -256,7 +257,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 
                     if (handInfo != null)
                     {
-                        _Billordermodel = BillsManager.Instance.GetBillOrderDataByPkkey(handInfo.v_bills_key) as bill_order_data;
+                        _Billordermodel = BillsManager.Instance.GetBillOrderDataModel(handInfo.v_dd_no);
                         // Casting assumes the amount is set; a null amount throws and is reported
                         // as a failed request.
                         f_dd_money = (decimal)handInfo.f_dd_money;
@@ -264,19 +265,19 @@ namespace ElmeVia.Modules.ClockTelegraph
                 }
                 else
                 {
-                    _Billordermodel = BillsManager.Instance.GetBillOrderDataByPkkey(roomModel.v_bill_pk) as bill_order_data;
+                    _Billordermodel = BillsManager.Instance.GetBillOrderDataModel(roomModel.v_dd_no);
                     f_dd_money = (decimal)roomModel.f_dd_money;
                 }
                 if (_Billordermodel != null)
                 {
-                    List<bill_prestore_item> prestoreItemList = BillsManager.Instance.GetPrestoreItemsDDModel(_Billordermodel.v_bills_key, false);
+                    List<bill_prestore_item> prestoreItemList = BillsManager.Instance.GetPrestoreItemsDDModel(_Billordermodel.v_no, false);
                     ischeck = true;
                     // Selects between the tab-separated full bill layout and the short text
                     // summary.
-                    if (nRa74WDb0g == 1)
+                    if (BaoZhongQiStringNum == 1)
                     {
                         message = @"
-" + formatBillInfoForPrestoreItem(prestoreItemList, _Billordermodel.v_guest_name, f_dd_money);
+" + formatBillInfoForPrestoreItem(prestoreItemList, _Billordermodel.v_member_name, f_dd_money);
                     }
                     else
                     {
@@ -284,7 +285,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 布草器操作成功!房间号：" + _Billordermodel.v_room_no + "发送指令【账单费用】，客房消费金额：" + f_dd_money.ToString();
                         // At most six newest items that are not overtime items are taken before
                         // skipping, so fewer than five lines may show even when more items exist.
-                        prestoreItemList = prestoreItemList.OrderByDescending(P => P.t_place_order_time).Where(P => P.i_is_overtime_flag != 1).Take(6).ToList();
+                        prestoreItemList = prestoreItemList.OrderByDescending(P => P.t_place_order_time).Where(P => P.i_item_list_type != "7").Take(6).ToList();
                         StringBuilder strBuilder = new StringBuilder();
                         if (prestoreItemList != null && prestoreItemList.Count > 0)
                         {
@@ -303,7 +304,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                                     strBuilder.Append("\r\n......");
                                     break;
                                 }
-                                strBuilder.Append("\r\n消费项目：" + item.checkDepartmentClockRoom() + " 数量：" + item.f_amount.ToString() + " 金额：" + item.f_total_money.ToString());
+                                strBuilder.Append("\r\n消费项目：" + item.v_item_name + " 数量：" + item.f_amount.ToString() + " 金额：" + item.f_total_money.ToString());
                                 count++;
                             }
                             message = message + strBuilder.ToString();
@@ -399,7 +400,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                         //处理房间的状态
                         roomModel.i_status = 0;
                         #region 如果是打扫房间，确定是第二次点该房间的技师
-                        emp_clear_record CleanRecordModel = CleanRecordManager.Instance.GetCleanRecordDataGuestRoomPk(roomModel.pk) as emp_clear_record;
+                        emp_clear_record CleanRecordModel = EmployeeManager.Instance.GetEmpClearRecordModel(roomModel.pk);
                         if (CleanRecordModel != null)
                         {
                             int clearTime = 0;
@@ -424,20 +425,20 @@ namespace ElmeVia.Modules.ClockTelegraph
                             CleanRecordModel.i_clear_time = clearTime;
                             // The operator is the staff logged in at this station, while the staff
                             // fields hold the employee whose card was swiped.
-                            CleanRecordModel.i_operator_pk = ZxdzPrints.getStaffId();
-                            CleanRecordModel.v_operator_no = ZxdzPrints.getStaffNo();
+                            CleanRecordModel.i_operator_pk = PublicVariables.CurrentUser.pk;
+                            CleanRecordModel.v_operator_name = PublicVariables.CurrentUser.v_name;
                             CleanRecordModel.i_type = 1;
                             CleanRecordModel.i_staff_pk = empInfo.pk;
                             CleanRecordModel.v_staff_no = empInfo.v_no;
                             CleanRecordModel.v_staff_name = empInfo.v_name;
-                            CleanRecordManager.Instance.Save(CleanRecordModel);
+                            EmployeeManager.Instance.UpdateEmpClearRecord(CleanRecordModel);
 
                         }
                         #endregion
                         //操作逻辑
-                        RoomStateManager.Instance.UpdateSomeMessage(roomModel);
+                        RoomInfoManager.Instance.UpdateRoomInfo(roomModel);
                         //操作数据库
-                        CleanVariableInitInfoManager.Instance.DeleteTable(roomModel.pk);
+                        ClearRoomCleanVariables(roomModel.pk);
                         //判断是否是灯控房间的操作
                         ElmeVia.Modules.RoomManager.TableInfoManager.IsRoomLightControlDevice(roomModel, false, false);
                     }
@@ -469,7 +470,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 return istag;
             }
             // A null card number throws here.
-            if (strBuZhandNumber.Equals(WorkParamenterSetting.i_buzhanger_card))
+            if (strBuZhandNumber.Equals(WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_buzhanger_card)))
             {
                 istag = true;
             }
@@ -496,6 +497,21 @@ namespace ElmeVia.Modules.ClockTelegraph
             }
             isCheck = true;
             return isCheck;
+        }
+
+        /// <summary>
+        /// 清洁完成：清除房台的清扫标记与清扫时长
+        /// </summary>
+        private void ClearRoomCleanVariables(int roomPk)
+        {
+            base_room_Info room = RoomInfoManager.Instance.GetRoomInfoModel(roomPk);
+            if (room == null)
+            {
+                return;
+            }
+            room.i_qingsao = 0;
+            room.i_qingsao_time = 0;
+            RoomInfoManager.Instance.UpdateRoomInfo(room);
         }
     }
 }

@@ -2,6 +2,10 @@ using System;
 using GarviTro;
 using QuaviNex;
 using ElmeVia.Modules.ItemsManager;
+using GarviTro.BLL.EmployeeManagement;
+using GarviTro.BLL.GoodsManagement;
+using GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.FrontSettingManagement;
 
 namespace ElmeVia.Modules.ClockTelegraph
 {
@@ -11,10 +15,10 @@ namespace ElmeVia.Modules.ClockTelegraph
         public GarviTro.base_server_item_info getServerInfo(string serverNo, ref string message)
         {
             base_server_item_info infos = null;
-            infos = DbDataBaseFunc.GetServerInfo(serverNo);
+            infos = GoodsManagement.Instance.GetServiceItemNoModel(serverNo);
             if (infos != null)
             {
-                message = message + "序号：" + infos.i_pk.ToString() + "钟房定义：" + infos.i_service_device_type.ToString();
+                message = message + "序号：" + infos.pk.ToString() + "钟房定义：" + infos.i_item_in_bells.ToString();
             }
             else
             {
@@ -30,7 +34,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             {
                 if (!string.IsNullOrEmpty(operNo))
                 {
-                    emp = DbDataBaseFunc.GetOperatorInfo(operNo);
+                    emp = EmployeeManager.Instance.GetEmployeeInfoModel(operNo);
                     if (emp == null)
                     {
                         message = message + "用户不存在：" + operNo;
@@ -44,7 +48,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                         {
                             if (isBZ)
                             {
-                                message = message + "not off duty ," + emp.i_job_number + "," + emp.i_name1;
+                                message = message + "not off duty ," + emp.v_no + "," + emp.v_name;
                                 emp = null;
                             }
                             else
@@ -52,7 +56,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                                 intial = emp.i_js_flag;
                                 if (intial == dept) //不是技师
                                 {
-                                    message = message + "not  on duty ," + emp.i_job_number + "," + emp.i_name1;
+                                    message = message + "not  on duty ," + emp.v_no + "," + emp.v_name;
                                     emp = null;
                                 }
                             }
@@ -73,7 +77,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             {
                 // Appends job number and name in that order under the labels shown, matching
                 // getEmployeeInfo.
-                message = message + "姓名：" + emp.i_job_number+",编号：" + emp.i_name1 ;
+                message = message + "姓名：" + emp.v_no+",编号：" + emp.v_name ;
             }
             return emp;
         }
@@ -83,7 +87,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             int dept = 0;
             try
             {
-                    emp = DbDataBaseFunc.GetOperatorInfo(empNo);
+                    emp = EmployeeManager.Instance.GetEmployeeInfoModel(empNo);
                 if (emp == null)
                 {
                     message = message + "员工编号不存在：" + empNo;
@@ -95,7 +99,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                     // an explicit 0 rejects.
                     if (intial == dept && isJiShi) //不是技师
                     {
-                        message = message + "记时员工：" + emp.i_job_number + "," + emp.i_name1 + "不是技师身份！";
+                        message = message + "记时员工：" + emp.v_no + "," + emp.v_name + "不是技师身份！";
                         emp = null;
                     }
                     else if (isKong)
@@ -106,23 +110,23 @@ namespace ElmeVia.Modules.ClockTelegraph
                         TechnicianType et = (TechnicianType)Enum.ToObject(typeof(TechnicianType), type);
                         if ((int)et >= 2 && (int)et <= 4)
                         {
-                            business_parameter_setting sot = DbDataBaseFunc.GetBusinessParameter("TakeMode", "");
+                            business_parameter_setting sot = FrontOfficeParameterSettingManager.Instance.GetParameterModelByKey("TakeMode", "");
                             // For types 2 to 4, a missing TakeMode row or a value of "0" skips the
                             // start check, so the employee is accepted.
-                            if (sot == null || sot.i_value == "0")
+                            if (sot == null || sot.v_value == "0")
                             {
                                 wwi = false;
                             }
                         }
                         if (wwi)
                         {
-                            int nsot = DbDataBaseFunc.IsJSYPStartWith5(emp.i_pk);//4为结算员判断，2为技师判断，5 为拉牌员联牌判断
+                            int nsot = IsJSYPStartWith5(emp.pk);//4为结算员判断，2为技师判断，5 为拉牌员联牌判断
                             bool isIC = ItemsComManager.getWaitforClockFlag(emp);//等钟标志
                             // The employee may start when the lookup returns 5 or the
                             // waiting-for-service flag is set; any other result rejects.
                             if (nsot != 5 && !isIC)
                             {
-                                message = message + "员工：" + emp.i_job_number + "," + emp.i_name1 + "当前不能上钟！";
+                                message = message + "员工：" + emp.v_no + "," + emp.v_name + "当前不能上钟！";
                                 emp = null;
                             }
                         }
@@ -136,7 +140,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             }
             if (emp != null)
             {
-                message = message + "员工编号：" + emp.i_job_number + ",工号：" + emp.i_name1;
+                message = message + "员工编号：" + emp.v_no + ",工号：" + emp.v_name;
             }
             return emp;
         }
@@ -145,10 +149,10 @@ namespace ElmeVia.Modules.ClockTelegraph
             base_room_Info room = null;
             try
             {
-                base_bzq_info bzq = DbDataBaseFunc.GetBZQ(ipAdress);
+                base_bzq_info bzq = ClockTelegraphManager.Instance.GetClockTreasureIpAddressModel(ipAdress);
                 if (bzq != null)
                 {
-                    room = DbDataBaseFunc.GetEntityByKey<base_room_Info>(bzq.i_room_pk.Value);
+                    room = RoomInfoManager.Instance.GetRoomInfoModel(bzq.i_room_pk.Value);
                     if (room == null)
                     {
                         message = message + "报钟器" + ipAdress + "，对应的房间不存在！";
@@ -166,9 +170,22 @@ namespace ElmeVia.Modules.ClockTelegraph
             }
             if (room != null)
             {
-                message = message + "名称：" + room.i_name + ",编号：" + room.i_no;
+                message = message + "名称：" + room.v_name + ",编号：" + room.v_no;
             }
             return room;
+        }
+
+        /// <summary>
+        /// 员工上钟状态：空闲（i_type 0）的员工可以接钟，返回 5；其它返回员工的 i_type（1服务中，2迟到/休息）
+        /// </summary>
+        private int IsJSYPStartWith5(int staffPk)
+        {
+            emp_staff_info staff = EmployeeManager.Instance.GetEmployeeInfoModel(staffPk);
+            if (staff == null)
+            {
+                return 0;
+            }
+            return staff.i_type == 0 ? 5 : (staff.i_type ?? 0);
         }
     }
 

@@ -15,6 +15,8 @@ using Newtonsoft.Json.Linq;
 using IxdaVio;
 using Application = System.Windows.Application;
 using GarviTro;
+using GarviTro.BLL.BaseDataManagement;
+using ElmeVia.Modules.RoomManager;
 using BelleRa;
 using VallaNia;
 namespace ElmeVia.Modules.ClockTelegraph
@@ -49,7 +51,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 emp_staff_info bzOperation = getBzOperation(strBzCardID, ref errorLog, true);
                 if (bzOperation == null)
                 {
-                    writeEventLog(errorLog);
+                    WriteLog(errorLog);
                     return false;
                 }
                 //原房间数据
@@ -62,28 +64,28 @@ namespace ElmeVia.Modules.ClockTelegraph
                     roomInfo = getBzqRoomInfo(strDeviceIPAddress, ref errorLog);
                     if (roomInfo == null)
                     {
-                        writeEventLog(errorLog);
+                        WriteLog(errorLog);
                         return false;
                     }
                 }
                 else
                 {
-                    roomInfo = global.baseRoomInfo.FirstOrDefault(g => g.str_room_desc == roomNo);
+                    roomInfo = RoomInfoManager.Instance.GetRoomInfoModelList().FirstOrDefault(g => g.v_name == roomNo);
                     if (roomInfo == null)
                     {
                         errorLog = errorLog + "  报钟换房，未查询到房间信息，房间号：" + roomNo + "。\r\n";
-                        writeEventLog(errorLog);
+                        WriteLog(errorLog);
                         return false;
                     }
                 }
                 // Status 0 means free; a free room has nothing to move, so the request is refused.
                 if (roomInfo.i_status == 0)
                 {
-                    errorLog = errorLog + string.Format("  报钟换房，原房间{0}（{1}）为空闲状态，不能换房。\r\n", roomInfo.str_room_no, roomInfo.str_room_desc);
-                    writeEventLog(errorLog);
+                    errorLog = errorLog + string.Format("  报钟换房，原房间{0}（{1}）为空闲状态，不能换房。\r\n", roomInfo.v_no, roomInfo.v_name);
+                    WriteLog(errorLog);
                     return false;
                 }
-                errorLog = errorLog + string.Format("  报钟换房，原房间{0}（{1}）。\r\n", roomInfo.str_room_no, roomInfo.str_room_desc);
+                errorLog = errorLog + string.Format("  报钟换房，原房间{0}（{1}）。\r\n", roomInfo.v_no, roomInfo.v_name);
                 //新房间数据
                 base_room_Info roomInfo1 = null;
                 // When no new room number is given, the new room is the one resolved from the
@@ -94,23 +96,23 @@ namespace ElmeVia.Modules.ClockTelegraph
                     roomInfo1 = getBzqRoomInfo(strDeviceIPAddress, ref errorLog);
                     if (roomInfo1 == null)
                     {
-                        writeEventLog(errorLog);
+                        WriteLog(errorLog);
                         return false;
                     }
                 }
                 else
                 {
-                    roomInfo1 = global.baseRoomInfo.FirstOrDefault(g => g.str_room_desc == newRoomNo);
+                    roomInfo1 = RoomInfoManager.Instance.GetRoomInfoModelList().FirstOrDefault(g => g.v_name == newRoomNo);
                     if (roomInfo1 == null)
                     {
                         errorLog = errorLog + "  报钟换房，未查询到房间信息，房间号：" + newRoomNo + "。\r\n";
-                        writeEventLog(errorLog);
+                        WriteLog(errorLog);
                         return false;
                     }
                     if (roomInfo1.i_status != 0)
                     {
-                        errorLog = errorLog + string.Format("  报钟换房，新房间{0}（{1}）不是空闲状态，不能换房。\r\n", roomInfo1.str_room_no, roomInfo1.str_room_desc);
-                        writeEventLog(errorLog);
+                        errorLog = errorLog + string.Format("  报钟换房，新房间{0}（{1}）不是空闲状态，不能换房。\r\n", roomInfo1.v_no, roomInfo1.v_name);
+                        WriteLog(errorLog);
                         return false;
                     }
                 }
@@ -124,26 +126,26 @@ namespace ElmeVia.Modules.ClockTelegraph
                     // changed, and a band bound to any other room leaves the result false.
                     if (isHandInfo != null && isHandInfo.i_status == 1)
                     {
-                        if (isHandInfo.i_room_pk == roomInfo.i_room_pk)
+                        if (isHandInfo.i_room_pk == roomInfo.pk)
                         {
                             // The result is set before the move, so an exception thrown by the
                             // move is caught below and turned back into false.
                             boolRes = true;
-                            changeHandRoom(handLock, isHandInfo, roomInfo1);
+                            ChangeHandRoom(isHandInfo, roomInfo1);
                         }
-                        else if (isHandInfo.i_room_pk == roomInfo1.i_room_pk)
+                        else if (isHandInfo.i_room_pk == roomInfo1.pk)
                         {
-                            errorLog = errorLog + "  报钟换房，手牌：" + isHandInfo.str_hand_no + "已在新房间。\r\n";
+                            errorLog = errorLog + "  报钟换房，手牌：" + isHandInfo.v_no + "已在新房间。\r\n";
                             boolRes = true;
                         }
                         else
                         {
-                            errorLog = errorLog + "  报钟换房，手牌：" + isHandInfo.str_hand_no + "不在原房间。\r\n";
+                            errorLog = errorLog + "  报钟换房，手牌：" + isHandInfo.v_no + "不在原房间。\r\n";
                         }
                     }
                     else if (string.IsNullOrEmpty(errorLog))
                     {
-                        errorLog = errorLog + "  报钟换房，手牌：" + isHandInfo.str_hand_no + "状态异常。\r\n";
+                        errorLog = errorLog + "  报钟换房，手牌：" + isHandInfo.v_no + "状态异常。\r\n";
                     }
                 }
                 else
@@ -154,11 +156,11 @@ namespace ElmeVia.Modules.ClockTelegraph
                     if (roomInfo1.i_status == 0)
                     {
                         boolRes = true;
-                        changeRoomStatus(roomInfo, roomInfo1, null);
+                        ChangeRoomManager.ChangedUsingSelectTable(roomInfo, roomInfo1, null);
                     }
                     else
                     {
-                        errorLog = errorLog + "  报钟换房，新房间：" + roomInfo1.str_room_desc + "不是空闲状态。\r\n";
+                        errorLog = errorLog + "  报钟换房，新房间：" + roomInfo1.v_name + "不是空闲状态。\r\n";
                     }
                 }
             }
@@ -174,7 +176,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 errorLog = errorLog + "  报钟换房成功。\r\n";
             // Failure paths after the room lookups also reach here, so their appended reasons are
             // still logged.
-            writeEventLog(errorLog);
+            WriteLog(errorLog);
 
             return boolRes;
         }

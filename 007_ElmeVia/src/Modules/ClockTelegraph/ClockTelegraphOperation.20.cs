@@ -12,6 +12,8 @@ using System.Windows.Controls;
 using System.Data.Common;
 using System.Data.SqlClient;
 using System.Resources;
+using GarviTro.BLL.BaseDataManagement;
+using QuaviNex.Log;
 
 namespace ElmeVia.Modules.ClockTelegraph
 {
@@ -27,9 +29,9 @@ namespace ElmeVia.Modules.ClockTelegraph
         public string GetDeviceIPAddress(string deviceId)
         {
             string strDeviceIPAddress = "";
-            base_bzq_info bzqInfo = DBHelperBase.GetBzqInfo(deviceId);
+            base_bzq_info bzqInfo = ClockTelegraphManager.Instance.GetClockTreasureModel(deviceId);
             if (bzqInfo != null)
-                strDeviceIPAddress = bzqInfo.c_ip_address;
+                strDeviceIPAddress = bzqInfo.v_ip_address;
             return strDeviceIPAddress;
         }
 
@@ -40,7 +42,7 @@ namespace ElmeVia.Modules.ClockTelegraph
         private void WriteClockTelegraphlog(string e)
         {
             if (string.IsNullOrEmpty(e)) return;
-            ExceptionLogTool.LogHelper.WriteLog(BLTransLanguage.LogType(127), e);
+            LogHelper.WriteErrorLog(BLTransLanguage.LogType(127), e);
 
         }
 
@@ -51,7 +53,7 @@ namespace ElmeVia.Modules.ClockTelegraph
         /// <param name="logMessage"></param>
         public void InertSystemLoggerMessage(string logMessage)
         {
-            ExceptionLogTool.LogHelper.WriteLog(BLTransLanguage.LogType(127), logMessage);
+            LogHelper.WriteErrorLog(BLTransLanguage.LogType(127), logMessage);
         }
 
 
@@ -72,23 +74,23 @@ namespace ElmeVia.Modules.ClockTelegraph
             // The device record is read again here rather than taken from GetDeviceIPAddress, so
             // the IP clearing below acts on the stored record for this id; an unknown id logs and
             // returns false without touching the database.
-            base_bzq_info bzqInfo = DBHelperBase.GetBzqInfo(deviceId);
+            base_bzq_info bzqInfo = ClockTelegraphManager.Instance.GetClockTreasureModel(deviceId);
             if (bzqInfo == null)
             {
                 this.WriteClockTelegraphlog(logMessage + BLTransLanguage.ZxBellRecord(1));
                 return bool_result;
             }
 
-            base_room_Info roomInfo = DBTools.GetRoomInfoByBZQ(BellTcpSocketManage.getDbContext(), Convert.ToInt32(bzqInfo.i_room_pk));
+            base_room_Info roomInfo = RoomInfoManager.Instance.GetRoomInfoModel(Convert.ToInt32(bzqInfo.i_room_pk));
             if (roomInfo == null)
             {
-                if (!string.IsNullOrEmpty(bzqInfo.c_ip_address))
+                if (!string.IsNullOrEmpty(bzqInfo.v_ip_address))
                 {
                     // Clearing the address is only written when one is present, so repeated calls
                     // from an unlinked or idle room cause no further updates. The call itself is
                     // still logged and reported as false.
-                    bzqInfo.c_ip_address = "";
-                    DBHelperBase.UpdateBzqInfoEntity(bzqInfo);
+                    bzqInfo.v_ip_address = "";
+                    ClockTelegraphManager.Instance.UpdateClockTreasure(bzqInfo);
                 }
                 this.WriteClockTelegraphlog(logMessage + BLTransLanguage.ZxBellRecord(2));
                 return bool_result;
@@ -99,10 +101,10 @@ namespace ElmeVia.Modules.ClockTelegraph
             //判断房间是否在用
             if (status != 1)
             {
-                if (!string.IsNullOrEmpty(bzqInfo.c_ip_address))
+                if (!string.IsNullOrEmpty(bzqInfo.v_ip_address))
                 {
-                    bzqInfo.c_ip_address = "";
-                    DBHelperBase.UpdateBzqInfoEntity(bzqInfo);
+                    bzqInfo.v_ip_address = "";
+                    ClockTelegraphManager.Instance.UpdateClockTreasure(bzqInfo);
                 }
                 this.WriteClockTelegraphlog(logMessage + BLTransLanguage.ZxBellRecord(3));
                 return bool_result;
@@ -156,9 +158,9 @@ namespace ElmeVia.Modules.ClockTelegraph
             // on the room.
             roomInfo.t_create_time = DateTime.Now;
             roomInfo.t_call = DateTime.Now;
-            roomInfo.c_call_type = strType;
+            roomInfo.v_fast_server_content = strType;
 
-            bool_result = DBTools.UpdateRoomInfo(BellTcpSocketManage.getDbContext(), roomInfo);
+            bool_result = RoomInfoManager.Instance.UpdateRoomInfo(roomInfo);
 
             // The log suffix depends on the code: 4 for heartbeat, 5 for 9990, 6 for any other
             // call, 0 when the room update fails.
@@ -196,28 +198,28 @@ namespace ElmeVia.Modules.ClockTelegraph
             base_bzq_emp_operation_record record = new base_bzq_emp_operation_record();
 
             //员工信息
-            record.i_bz_pk = BzStaffInfo.GetUserID();
-            record.c_bz_name = BzStaffInfo.c_name;
-            record.deptGuid = BzStaffInfo.BelongDepartmentId;
+            record.i_bz_pk = BzStaffInfo.pk;
+            record.v_bz_name = BzStaffInfo.v_name;
+            record.v_bz_no = BzStaffInfo.v_no;
 
             //房台信息
             if (roomInfo != null)
             {
-                record.i_room_pk = roomInfo.GetRoomID();
-                record.c_room_name = roomInfo.c_room_name;
-                record.i_room_type = roomInfo.i_room_type;
-                record.c_room_num = roomInfo.c_room_num;
+                record.i_room_pk = roomInfo.pk;
+                record.v_room_name = roomInfo.v_name;
+                record.v_dd_no = roomInfo.v_dd_no;
+                record.v_room_no = roomInfo.v_no;
             }
 
             //手牌信息
             if (handInfo != null)
             {
-                record.i_hand_pk = handInfo.GetHandID();
-                record.i_hand_num = handInfo.i_hand_num;
-                record.c_hand_code = handInfo.c_hand_code;
+                record.i_hand_pk = handInfo.pk;
+                record.v_hand_no = handInfo.v_no;
+                record.v_hand_name = handInfo.v_name;
                 // When both a room and a hand tag are given, the room number is taken from the
                 // hand tag, overwriting the one copied from the room.
-                record.c_room_num = handInfo.c_room_num;
+                record.v_room_no = handInfo.v_room_no;
             }
 
             record.i_type = Type;
@@ -225,9 +227,9 @@ namespace ElmeVia.Modules.ClockTelegraph
             if (prestoreItem != null)
             {
                 record.i_goods_pk = prestoreItem.i_item_pk;
-                record.i_am = prestoreItem.i_am;
-                record.i_pm = prestoreItem.i_pm;
-                record.c_goods_name = prestoreItem.c_item_name;
+                record.v_goods_no = prestoreItem.v_item_no;
+                record.v_goods_guid = prestoreItem.v_dishes_key;
+                record.v_goods_name = prestoreItem.v_item_name;
                 record.f_amount = prestoreItem.f_amount;
             }
 
@@ -235,7 +237,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             // itself.
             record.t_create_time = DateTime.Now;
             record.i_dispatching_type = dispatchingTytpe;
-            DBHelperBase.AddSingleEntity(record);
+            ClockTelegraphManager.Instance.AddClockTreasureEmpBzRecord(record);
 
         }
         #endregion

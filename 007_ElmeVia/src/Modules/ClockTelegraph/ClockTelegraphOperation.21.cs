@@ -44,7 +44,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                         }
                         else
                         {
-                            list.Add(roomInfo.AllInfomation());
+                            list.Add(AllInfomation(roomInfo));
                             int? status = roomInfo.i_status;
                             // Each status check also needs HasValue, because GetValueOrDefault
                             // turns null into 0. A null status must fall through to "unknown", not
@@ -84,8 +84,8 @@ namespace ElmeVia.Modules.ClockTelegraph
                         // The log is written here and again at the end, so this case gives two log
                         // entries for the same query.
                         WriteLog(text);
-                        list.Add(bzOperation.s_card_no);
-                        list.Add(bzOperation.s_name);
+                        list.Add(bzOperation.v_job_card);
+                        list.Add(bzOperation.v_name);
                         list.Add("\r\n");
                         list.Add("----------------");
                         list.Add("----------------");
@@ -94,10 +94,10 @@ namespace ElmeVia.Modules.ClockTelegraph
                     }
                     else
                     {
-                        list.Add(bzOperation.s_card_no);
-                        list.Add(bzOperation.s_name);
-                        list.Add("房间：" + bzqRoomInfo.s_room_name);
-                        list.Add(bzqRoomInfo.AllInfomation());
+                        list.Add(bzOperation.v_job_card);
+                        list.Add(bzOperation.v_name);
+                        list.Add("房间：" + bzqRoomInfo.v_name);
+                        list.Add(AllInfomation(bzqRoomInfo));
                         int? i_status = bzqRoomInfo.i_status;
                         if (i_status.GetValueOrDefault() == 0 && i_status.HasValue)
                         {
@@ -138,7 +138,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                             {
                                 num = bzqRoomInfo.f_dd_money.Value;
                             }
-                            List<bill_prestore_item> list2 = (new BillsManager()).GetoomHandPrestoreItemModelList(bzqRoomInfo, false);
+                            List<bill_prestore_item> list2 = (new BillsManager()).GetoomHandPrestoreItemModelList(bzqRoomInfo.pk, false);
                             if (list2 != null)
                             {
                                 // Null items are dropped so the sum below never reads a field of a
@@ -152,7 +152,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                                 {
                                     // Each item adds price times quantity. For example, items (10,
                                     // 3) and (5, 2) add 30 + 10 = 40 to the deposit amount.
-                                    total += m.f_price * m.number;
+                                    total += (m.f_price * m.f_amount).GetValueOrDefault();
                                 });
                                 num += total;
                             }
@@ -178,6 +178,22 @@ namespace ElmeVia.Modules.ClockTelegraph
             // res is always set, even after an exception, so callers can show partial output.
             res = ListToString(list);
             return flag;
+        }
+
+        /// <summary>
+        /// 房间信息（编号、名称）
+        /// </summary>
+        private static string AllInfomation(base_room_Info roomInfo)
+        {
+            return string.Format("{0} {1}", roomInfo.v_no, roomInfo.v_name);
+        }
+
+        /// <summary>
+        /// 报钟器显示行：逐行拼接
+        /// </summary>
+        private static string ListToString(List<string> list)
+        {
+            return string.Join("\r\n", list);
         }
     }
 }

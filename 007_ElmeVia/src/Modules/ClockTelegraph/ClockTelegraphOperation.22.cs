@@ -13,6 +13,7 @@ using QuaviNex.Core;
 using ElmeVia.Modules.RoomManager;
 using System.Windows;
 using GarviTro.BLL.BillsManagement;
+using GarviTro.BLL.BRAVAVEXBellDeviceManagement;
 
 namespace ElmeVia.Modules.ClockTelegraph
 {
@@ -24,13 +25,13 @@ namespace ElmeVia.Modules.ClockTelegraph
         static ClockTelegraphOperation()
         {
             ItemListDataDalegateMothod = null;
-            nRa74WDb0g = 0;
-            CvN7zoCiwn = new ClockTelegraphOperation();
+            BaoZhongQiStringNum = 0;
+            instance = new ClockTelegraphOperation();
         }
 
         public ClockTelegraphOperation()
         {
-            sVP7KeCM0r = new List<base_room_type>();
+            roomTypeInfoList = new List<base_room_type>();
         }
 
         public bool GetFloorInfo(string strDeviceID, string strDeviceIPAddress, out bool roomUseState, out string res)
@@ -39,6 +40,23 @@ namespace ElmeVia.Modules.ClockTelegraph
             roomUseState = true;
             res = "";
             return isSuccess;
+        }
+
+        /// <summary>
+        /// 服务员管理：报钟器所在房台是否在用（开台）及房台信息
+        /// </summary>
+        public bool GetRoomManagerInfo(string strDeviceID, string strDeviceIPAddress, out bool roomUseState, out string res)
+        {
+            res = "";
+            roomUseState = false;
+            base_room_Info roomInfo = getBzqRoomInfo(strDeviceIPAddress, ref res);
+            if (roomInfo == null)
+            {
+                return false;
+            }
+            roomUseState = roomInfo.i_status == 1;
+            res = roomInfo.v_no + " " + roomInfo.v_name;
+            return true;
         }
 
         /// <summary>
@@ -57,7 +75,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             }
             // The message is stored against the room number bound to the device, so a device with
             // no room gets false.
-            base_room_Info roomInfo = getBzqRoomInfo(strDeviceID, out error);
+            base_room_Info roomInfo = getBzqRoomInfo(strDeviceID, ref error);
             if (null == roomInfo)
             {
                 return false;
@@ -130,7 +148,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             }
             // Every type needs a bound room; an unbound device returns false before anything is
             // queued.
-            base_room_Info roomInfo = getBzqRoomInfo(strDeviceID, out error);
+            base_room_Info roomInfo = getBzqRoomInfo(strDeviceID, ref error);
             if (null == roomInfo)
             {
                 return false;
@@ -276,6 +294,45 @@ namespace ElmeVia.Modules.ClockTelegraph
             }
             result = true;
             return result;
+        }
+
+        private static bool StringContains(string text, string value)
+        {
+            return text != null && text.Contains(value);
+        }
+
+        private static bool StringEquals(string left, string right)
+        {
+            return left == right;
+        }
+
+        /// <summary>
+        /// 抱钟器消息写入发送任务表（数据库发送方式）
+        /// </summary>
+        private static void jccsInsertMessageToJXDTask(string strDeviceID, string roomNo, string msgContent)
+        {
+            bzq_send model = new bzq_send();
+            model.sbno = strDeviceID;
+            model.roomno = roomNo;
+            model.sendmessage = msgContent;
+            model.dotime = System.DateTime.Now;
+            model.sendstate = "0";
+            VELVODORBellDeviceManager.Instance.AddBZQSendMsg(model);
+        }
+
+        /// <summary>
+        /// 下传数据写入下传任务表（数据库存储方式）
+        /// </summary>
+        private static void jccsInsertMessageToJXDTask(string strDeviceID, string roomNo, string desc, string msgContent)
+        {
+            bzq_send_data model = new bzq_send_data();
+            model.ip = strDeviceID;
+            model.roomno = roomNo;
+            model.senddesc = desc;
+            model.senddata = msgContent;
+            model.dotime = System.DateTime.Now;
+            model.sendstate = "0";
+            VELVODORBellDeviceManager.Instance.AddBZQDownloadData(model);
         }
     }
 }

@@ -326,7 +326,8 @@ namespace ElmeVia.Modules.ClockTelegraph
 
         internal static bool IsServingClockProject(emp_staff_info employee)
         {
-            return DispatchSequenceManager.judjeEmpServeClockProject(employee);
+            // i_type 1 is the staff member's "serving" state.
+            return employee.i_type == 1;
         }
 
         internal static object GetEmployeeNo(emp_staff_info employee)

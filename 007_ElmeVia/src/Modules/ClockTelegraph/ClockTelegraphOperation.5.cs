@@ -73,7 +73,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 if (staffModel.i_type.Value == 1 && staffModel.t_alone_time == null)
                 {
                     message += "技师卡号类型不正确";
-                    errorMsg = "技师卡号" + staffModel.s_emp_no + "不是工牌号";
+                    errorMsg = "技师卡号" + staffModel.v_no + "不是工牌号";
                     WriteLog(message);
                     return isSucess;
                 }
@@ -92,7 +92,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 #endregion
 
                 //报钟器
-                base_room_info bzqModel = getBzqRoomInfo(strDeviceIPAddress, ref message);
+                base_room_Info bzqModel = getBzqRoomInfo(strDeviceIPAddress, ref message);
                 if (bzqModel == null)
                 {
                     WriteLog(message);
@@ -100,35 +100,35 @@ namespace ElmeVia.Modules.ClockTelegraph
                 }
                 else if (bzqModel.i_status == 3)//包房关闭中
                 {
-                    message = "报钟器ID" + strDeviceID + "包房" + bzqModel.s_room_no + "," + bzqModel.s_room_name + "已经停用";
+                    message = "报钟器ID" + strDeviceID + "包房" + bzqModel.v_no + "," + bzqModel.v_name + "已经停用";
                     WriteLog(message);
-                    errorMsg = "包房" + bzqModel.s_room_no + "," + bzqModel.s_room_name + "已经停用";
+                    errorMsg = "包房" + bzqModel.v_no + "," + bzqModel.v_name + "已经停用";
                     return isSucess;
                 }
                 else if (bzqModel.i_status == 5)
                 {
-                    message = "报钟器ID" + strDeviceID + "包房" + bzqModel.s_room_no + "," + bzqModel.s_room_name + "维修中";
+                    message = "报钟器ID" + strDeviceID + "包房" + bzqModel.v_no + "," + bzqModel.v_name + "维修中";
                     WriteLog(message);
-                    errorMsg = "包房" + bzqModel.s_room_no + "," + bzqModel.s_room_name + "维修中";
+                    errorMsg = "包房" + bzqModel.v_no + "," + bzqModel.v_name + "维修中";
                     return isSucess;
                 }
                 else if (bzqModel.i_status == 6)
                 {
-                    message = "报钟器ID" + strDeviceID + "包房" + bzqModel.s_room_no + "," + bzqModel.s_room_name + "清洁中";
+                    message = "报钟器ID" + strDeviceID + "包房" + bzqModel.v_no + "," + bzqModel.v_name + "清洁中";
                     WriteLog(message);
-                    errorMsg = "包房" + bzqModel.s_room_no + "," + bzqModel.s_room_name + "清洁中";
+                    errorMsg = "包房" + bzqModel.v_no + "," + bzqModel.v_name + "清洁中";
                     return isSucess;
                 }
 
                 #region 技师已有预存单
-                planBillItem = new PrestoreItemManager().GetStaffPrestoreItem(staffModel.s_num);
+                planBillItem = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetPrestoreItemModel(staffModel.v_prestore_item_key);
                 if (planBillItem != null)
                 {
                     string strPreSentEmp = Convert.ToString(WorkParamenterSetting.i_pre_sent_emp);
                     // With the pre-send parameter at 1, a technician who holds a prestore item and
                     // is in a solo clock is refused; otherwise the existing item is pushed to the
                     // screen and the work record is updated before the new clock is added.
-                    if (strPreSentEmp == "1" && ElmeVia.Modules.SchedulingManager.SchedulingManager.HasEmployeeOnlyClock(staffModel))//是否有独钟中
+                    if (strPreSentEmp == "1" && staffModel.t_alone_time != null)//是否有独钟中
                     {
                         message += "技师已有预存单";
                         WriteLog(message);
@@ -146,7 +146,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 }
                 #endregion
 
-                string strNeedHand = WorkParamenterSetting.GetParameterValue("BzqNeedHandCard");
+                string strNeedHand = WorkParamenterSetting.GetSystemParameterSettingForKey("BzqNeedHandCard");
 
                 // The wristband path runs when the card number looks like a wristband or when the
                 // venue requires one; in that case a failed wristband lookup stops the request
@@ -172,11 +172,11 @@ namespace ElmeVia.Modules.ClockTelegraph
                     if (bzqModel.i_status == 0)
                     {
                         List<base_time_rules> timeRulesList = new TimeRulesManager().GetTimeRulesModelList();
-                        base_time_rules timeRulesModel = timeRulesList.FirstOrDefault(item => item.id == bzqModel.i_time_rules_id);
+                        base_time_rules timeRulesModel = timeRulesList.FirstOrDefault(item => item.pk == bzqModel.i_jfgz_pk);
                         // The bill number is created before the open-table permission is checked,
                         // so a refused open still consumes a number.
-                        string strBillNo = TableInfoManager.CreateBillNo();
-                        string strAllowOpen = WorkParamenterSetting.GetParameterValue("BzqAllowOpenTable");
+                        string strBillNo = CreateBillNo();
+                        string strAllowOpen = WorkParamenterSetting.GetSystemParameterSettingForKey("BzqAllowOpenTable");
                         // Only the exact value "0" blocks device opening; a missing or other value
                         // allows it.
                         if (strAllowOpen == "0")
@@ -205,27 +205,27 @@ namespace ElmeVia.Modules.ClockTelegraph
                     {
                         // A bill being settled must not gain new items, so booking stops while it
                         // is locked.
-                        if (IsBillLocked(hand.s_bill_no))
+                        if (IsBillLocked(hand.v_dd_no))
                         {
-                            message = message + "会员手牌" + hand.s_hand_no + "的账单正在结账";
+                            message = message + "会员手牌" + hand.v_no + "的账单正在结账";
                             WriteLog(message);
-                            errorMsg = "会员手牌" + hand.s_hand_no + "的账单正在结账,不能添加钟";
+                            errorMsg = "会员手牌" + hand.v_no + "的账单正在结账,不能添加钟";
                             return false;
                         }
 
                         // The wristband's bill number is read after booking, so the log shows the
                         // bill the item landed on.
                         AddServerPrestoreItem(serverItemModel, staffModel, bzqModel, hand, numTimes, 6, ref message, null, 0, true);
-                        message += "账单号" + hand.s_bill_no;
+                        message += "账单号" + hand.v_dd_no;
                         isSucess = true;
                     }
                     #endregion
                 }
-                else if (!string.IsNullOrEmpty(bzqModel.s_bill_no))
+                else if (!string.IsNullOrEmpty(bzqModel.v_dd_no))
                 {
-                    if (IsBillLocked(bzqModel.s_bill_no))
+                    if (IsBillLocked(bzqModel.v_dd_no))
                     {
-                        message = message + "报钟器ID" + strDeviceID + "对应包房" + bzqModel.s_room_no + "的账单正在结账";
+                        message = message + "报钟器ID" + strDeviceID + "对应包房" + bzqModel.v_no + "的账单正在结账";
                         WriteLog(message);
                         return false;
                     }
@@ -234,7 +234,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                     // block resets it to false.
                     isSucess = true;
                     AddServerPrestoreItem(serverItemModel, staffModel, bzqModel, null, numTimes, 6, ref message, null, 0, true);
-                    message += "账单号" + bzqModel.s_bill_no;
+                    message += "账单号" + bzqModel.v_dd_no;
                 }
                 else if (bzqModel.i_status == 0)
                 {
@@ -244,14 +244,14 @@ namespace ElmeVia.Modules.ClockTelegraph
                     {
                         message += "开台失败";
                         WriteLog(message);
-                        errorMsg = "包房" + bzqModel.s_room_no + "," + bzqModel.s_room_name + "开台失败";
+                        errorMsg = "包房" + bzqModel.v_no + "," + bzqModel.v_name + "开台失败";
                         return isSucess;
                     }
 
                     isSucess = true;
                     AddServerPrestoreItem(serverItemModel, staffModel, bzqModel, null, numTimes, 6, ref message, null, 0, true);
-                    // bzqModel.s_bill_no is expected to hold the bill opened just before.
-                    message += "开台账单号" + bzqModel.s_bill_no;
+                    // bzqModel.v_dd_no is expected to hold the bill opened just before.
+                    message += "开台账单号" + bzqModel.v_dd_no;
                     new RoomInfoManager().UpdateRoomInfo(bzqModel);
                 }
                 else
@@ -273,5 +273,41 @@ namespace ElmeVia.Modules.ClockTelegraph
             return isSucess;
         }
 
+        /// <summary>
+        /// 账单是否正在结账：账单所在房台或手牌的操作类型为结算
+        /// </summary>
+        private bool IsBillLocked(string billNo)
+        {
+            if (string.IsNullOrEmpty(billNo))
+            {
+                return false;
+            }
+            base_room_Info room = RoomInfoManager.Instance.GetRoomInfoModelByddno(billNo);
+            if (room != null && room.i_op_type == 1)
+            {
+                return true;
+            }
+            base_hand_info hand = HandManager.Instance.GetBillNoHandModel(billNo);
+            return hand != null && hand.i_op_type == 1;
+        }
+
+        /// <summary>
+        /// 报钟器为技师开台：按房台计时规则开台，返回新账单号
+        /// </summary>
+        private string OpenTableForStaff(base_room_Info roomInfo, emp_staff_info staffInfo)
+        {
+            base_time_rules timeRule = new TimeRulesManager().GetTimeRulesModelList().FirstOrDefault(item => item.pk == roomInfo.i_jfgz_pk);
+            string billNo = CreateBillNo();
+            StartOpenTableClass openTable = new StartOpenTableClass();
+            openTable.roomInfo = roomInfo;
+            openTable.timeRulesModel = timeRule;
+            openTable.strBillNo = billNo;
+            openTable.yxEmpModel = staffInfo;
+            ElmeVia.Modules.RoomManager.TableInfoManager.StartOpenTable(openTable, DataInfoTypeSource.NativeInfo);
+            roomInfo.v_dd_no = billNo;
+            roomInfo.i_status = 1;
+            AddEmpBzRecord(staffInfo, roomInfo, null, 0, null, 0);
+            return billNo;
+        }
     }
 }

@@ -8,6 +8,11 @@ using ElmeVia.Modules.ItemsManager;
 using ElmeVia.Modules.SchedulingManager;
 using static ElmeVia.Modules.ItemsManager.ItemsComManager;
 using ElmeVia.Modules.ParameterSetting;
+using ElmeVia.Modules.EmployeeManagerMCB;
+using GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.BillsManagement;
+using GarviTro.BLL.EmployeeManagement;
+using GarviTro.BLL.FrontSettingManagement;
 
 namespace ElmeVia.Modules.ClockTelegraph
 {
@@ -41,46 +46,46 @@ namespace ElmeVia.Modules.ClockTelegraph
             //手牌及供座信息
             if (handModel != null)
             {
-                prestoreItem.i_hand_pk = handModel.i_hand_pk;
-                prestoreItem.c_hand_no = handModel.c_hand_no;
-                prestoreItem.i_room_pk = handModel.i_room_pk;
+                prestoreItem.v_bills_no = handModel.v_dd_no;
+                prestoreItem.v_hand_no = handModel.v_no;
+                prestoreItem.v_room_no = handModel.v_room_no;
                 if (roomModel != null)
                 {
-                    prestoreItem.c_room_no = roomModel.c_room_no;
-                    prestoreItem.c_room_name = roomModel.c_room_name;
+                    prestoreItem.v_room_no = roomModel.v_no;
+                    prestoreItem.v_room_name = roomModel.v_name;
                 }
             }
             else if (roomModel != null)
             {
-                prestoreItem.i_room_pk = roomModel.i_room_pk;
-                prestoreItem.c_room_no = roomModel.c_room_no;
-                prestoreItem.c_room_name = roomModel.c_room_name;
+                prestoreItem.v_bills_no = roomModel.v_dd_no;
+                prestoreItem.v_room_no = roomModel.v_no;
+                prestoreItem.v_room_name = roomModel.v_name;
             }
 
             //获取当前订单的服务员
-            bzqParameter = (base_bzq_parameter_setting)new BzqParameterSettingOperation().GetParameterSetting("读取订单营销员", "点钟器参数");
+            bzqParameter = ClockTelegraphManager.Instance.GetjccsModelByKey("读取订单营销员");
             // Reading the order's salesperson only happens when bzqFlag is set; it replaces any
-            // BzEmpModel passed in. c_or_id is read from the item as filled by AddPrestoreItem
-            // above.
-            if (bzqParameter != null && bzqParameter.c_parameter_value == "是" && bzqFlag)
+            // BzEmpModel passed in. The bill number is read from the item as filled from the hand
+            // or room above.
+            if (bzqParameter != null && bzqParameter.v_value == "是" && bzqFlag)
             {
-                orderModel = (bill_order_data)new BillPrestoreItemOperation().GetOrderModel(prestoreItem.c_or_id);
+                orderModel = BillsManager.Instance.GetBillOrderDataModel(prestoreItem.v_bills_no);
                 if (orderModel != null)
                 {
                     // i_yx_pk.Value throws if the order has no salesperson key.
-                    BzEmpModel = (emp_staff_info)new SchedulingManagerClass().GetEmpModel(orderModel.i_yx_pk.Value);
+                    BzEmpModel = EmployeeManager.Instance.GetEmployeeInfoModel(orderModel.i_yx_pk.Value);
                 }
             }
 
             //营销员信息
-            bzqParameter = (base_bzq_parameter_setting)new BzqParameterSettingOperation().GetParameterSetting("营销员提成", "点钟器参数");
+            bzqParameter = ClockTelegraphManager.Instance.GetjccsModelByKey("营销员提成");
             // When bzqFlag is false, a passed-in salesperson is credited regardless of the
             // commission setting.
-            if (BzEmpModel != null && (!bzqFlag || (bzqParameter != null && bzqParameter.c_parameter_value == "是")))
+            if (BzEmpModel != null && (!bzqFlag || (bzqParameter != null && bzqParameter.v_value == "是")))
             {
-                prestoreItem.i_salesman_pk = (int)BzEmpModel.i_emp_pk;
-                prestoreItem.c_salesman_no = BzEmpModel.c_number;
-                prestoreItem.c_salesman_name = BzEmpModel.c_name;
+                prestoreItem.i_salesman_pk = BzEmpModel.pk;
+                prestoreItem.v_salesman_no = BzEmpModel.v_no;
+                prestoreItem.v_salesman_name = BzEmpModel.v_name;
                 prestoreItem.f_salesman_money = serverModel.f_txy_tc_money; //营销提成
             }
 
@@ -93,28 +98,28 @@ namespace ElmeVia.Modules.ClockTelegraph
                 // Marks the item as an item-serve clock when the waiting flag is set and the
                 // on-work count is not 5; such items skip the staff state changes in the 点钟, 选钟
                 // and Call钟 cases and the staff update at the end.
-                if (new SchedulingManagerClass().GetOnWorkerNum((int)empModel.i_emp_pk) != 5 && waitforClockFlag)
+                if (IsJSYPStartWith5(empModel.pk) != 5 && waitforClockFlag)
                 {
                     prestoreItem.i_item_emp_serve = 1;
                 }
 
                 //同一订单连续服务时，累计已服务时长
-                bill_prestore_item lastPrestoreItem = (bill_prestore_item)new BillPrestoreItemOperation().GetLastPrestoreItem(empModel.c_emp_code);
-                if (lastPrestoreItem != null && lastPrestoreItem.c_or_id == prestoreItem.c_or_id)
+                bill_prestore_item lastPrestoreItem = BillsManager.Instance.GetPrestoreItemModel(empModel.v_prestore_item_key);
+                if (lastPrestoreItem != null && lastPrestoreItem.v_bills_no == prestoreItem.v_bills_no)
                 {
                     // A follow-on item on the same order is not treated as a separate item-serve
                     // clock, so staff state below is updated even if the check above set the flag.
                     prestoreItem.i_item_emp_serve = 0;
 
-                    business_parameter_setting businessParameter = (business_parameter_setting)new BusinessParameterSettingOperation().GetParameterSetting("独钟时长累计", null);
-                    if (businessParameter != null && businessParameter.c_parameter_value == "是")
+                    business_parameter_setting businessParameter = FrontOfficeParameterSettingManager.Instance.GetParameterModelByKey("独钟时长累计");
+                    if (businessParameter != null && businessParameter.v_value == "是")
                     {
-                        serveDuration = SchedulingWorkManager.GetServeDuration(empModel);
+                        serveDuration = EmpMcbManager.getEmployeeServeMinuteTime(empModel);
                     }
 
                     // The alone time is cleared whenever the order matches, even when accumulation
                     // is off and serveDuration stays 0.
-                    SchedulingWorkManager.ClearAloneTime(empModel);
+                    empModel.t_alone_time = null;
                 }
                 else
                 {
@@ -128,7 +133,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             if (technicianType != TechnicianType.DISP_TYPE_JIA_ZHONG)
             {
                 // Summary shows base minutes, any carried-over minutes, then the total.
-                message += string.Format("{0}:{1}分钟\r\n", prestoreItem.c_item_name, prestoreItem.i_service_duration);
+                message += string.Format("{0}:{1}分钟\r\n", prestoreItem.v_item_name, prestoreItem.i_service_duration);
                 if (serveDuration > 0)
                 {
                     message += string.Format("服务时长:{0}分钟\r\n", serveDuration);
@@ -149,23 +154,23 @@ namespace ElmeVia.Modules.ClockTelegraph
                             // 3 instead of the rotation fields with state 1.
                             if (empModel.i_overtime_flag == 0)
                             {
-                                prestoreItem.c_pai_emp_pk = ((int)empModel.i_emp_pk).ToString();
-                                prestoreItem.c_pai_emp_no = empModel.c_number;
-                                prestoreItem.c_pai_emp_name = empModel.c_name;
-                                prestoreItem.c_clock_type = "排钟";
+                                prestoreItem.v_no_specify_guest_pk = empModel.pk.ToString();
+                                prestoreItem.v_no_specify_guest_no = empModel.v_no;
+                                prestoreItem.v_no_specify_guest_name = empModel.v_name;
+                                prestoreItem.v_clock_type = "排钟";
                                 empModel.i_serve_state = 1;
                             }
                             else
                             {
-                                prestoreItem.c_overtime_emp_pk = ((int)empModel.i_emp_pk).ToString();
-                                prestoreItem.c_overtime_emp_no = empModel.c_number;
-                                prestoreItem.c_overtime_emp_name = empModel.c_name;
-                                prestoreItem.c_clock_type = "加班钟";
+                                prestoreItem.v_overtime_pk = empModel.pk.ToString();
+                                prestoreItem.v_overtime_no = empModel.v_no;
+                                prestoreItem.v_overtime_name = empModel.v_name;
+                                prestoreItem.v_clock_type = "加班钟";
                                 empModel.i_serve_state = 3;
                             }
 
                             empModel.i_type = 1;
-                            empModel.c_serve_item = prestoreItem.c_item_no;
+                            empModel.v_prestore_item_key = prestoreItem.v_dishes_key;
                             empModel.i_service_time = prestoreItem.i_service_duration;
                         }
                         else
@@ -177,81 +182,81 @@ namespace ElmeVia.Modules.ClockTelegraph
                             prestoreItem.i_item_emp_serve_gender = sex;
 
                             //调用系统缓存中的信息
-                            empModel = SchedulingWorkManager.ServeUpYuPaiJiShi((int)prestoreItem.i_item_pk, prestoreItem.c_or_id, sex);
+                            empModel = SchedulingWorkManager.ServeUpYuPaiJiShi((int)prestoreItem.i_item_pk, prestoreItem.v_bills_no, sex);
                             if (empModel != null)
                             {
-                                prestoreItem.c_pai_emp_name = empModel.c_name + "(预)";
-                                prestoreItem.c_pai_emp_no = empModel.c_number + "(预)";
-                                prestoreItem.c_pai_emp_pk = ((int)empModel.i_emp_pk).ToString() + "(预)";
-                                prestoreItem.c_clock_type = "预排钟";
+                                prestoreItem.v_no_specify_guest_name = empModel.v_name + "(预)";
+                                prestoreItem.v_no_specify_guest_no = empModel.v_no + "(预)";
+                                prestoreItem.v_no_specify_guest_pk = empModel.pk.ToString() + "(预)";
+                                prestoreItem.v_clock_type = "预排钟";
                             }
                         }
                         // Overwrites the "预排钟" label set above, so a pre-assigned technician is
                         // still saved with clock type "排钟"; the "(预)" suffix on the name, number
                         // and key is the only mark left.
-                        prestoreItem.c_clock_type = "排钟";
+                        prestoreItem.v_clock_type = "排钟";
                         break;
                     }
                 case TechnicianType.DISP_TYPE_DIAN_ZHONG:
                     {
                         if (empModel != null)
                         {
-                            prestoreItem.c_dian_emp_pk = ((int)empModel.i_emp_pk).ToString();
-                            prestoreItem.c_dian_emp_no = empModel.c_number;
-                            prestoreItem.c_dian_emp_name = empModel.c_name;
-                            prestoreItem.c_clock_type = "点钟";
+                            prestoreItem.v_specify_guest_pk = empModel.pk.ToString();
+                            prestoreItem.v_specify_guest_no = empModel.v_no;
+                            prestoreItem.v_specify_guest_name = empModel.v_name;
+                            prestoreItem.v_clock_type = "点钟";
 
                             // State is set only when this is not an item-serve clock; each
                             // dispatch type uses its own state code, 点钟 2, 选钟 5, Call钟 4, 加钟 6.
                             if (prestoreItem.i_item_emp_serve == 0)
                             {
                                 empModel.i_type = 1;
-                                empModel.c_serve_item = prestoreItem.c_item_no;
+                                empModel.v_prestore_item_key = prestoreItem.v_dishes_key;
                                 empModel.i_service_time = prestoreItem.i_service_duration;
                                 empModel.i_serve_state = 2;
                             }
                         }
-                        prestoreItem.c_clock_type = "点钟";
+                        prestoreItem.v_clock_type = "点钟";
                         break;
                     }
                 case TechnicianType.DISP_TYPE_XUAN_ZHONG:
                     {
                         if (empModel != null)
                         {
-                            prestoreItem.c_xuan_emp_pk = ((int)empModel.i_emp_pk).ToString();
-                            prestoreItem.c_xuan_emp_no = empModel.c_number;
-                            prestoreItem.c_xuan_emp_name = empModel.c_name;
-                            prestoreItem.c_clock_type = "选钟";
+                            prestoreItem.v_select_clock_pk = empModel.pk.ToString();
+                            prestoreItem.v_select_clock_no = empModel.v_no;
+                            prestoreItem.v_select_clock_name = empModel.v_name;
+                            prestoreItem.v_clock_type = "选钟";
 
                             if (prestoreItem.i_item_emp_serve == 0)
                             {
                                 empModel.i_type = 1;
-                                empModel.c_serve_item = prestoreItem.c_item_no;
+                                empModel.v_prestore_item_key = prestoreItem.v_dishes_key;
                                 empModel.i_service_time = prestoreItem.i_service_duration;
                                 empModel.i_serve_state = 5;
                             }
                         }
-                        prestoreItem.c_clock_type = "选钟";
+                        prestoreItem.v_clock_type = "选钟";
                         break;
                     }
                 case TechnicianType.DISP_TYPE_CALL_ZHONG:
                     {
                         if (empModel != null)
                         {
-                            prestoreItem.c_call_emp_pk = ((int)empModel.i_emp_pk).ToString();
-                            prestoreItem.c_call_emp_no = empModel.c_number;
-                            prestoreItem.c_call_emp_name = empModel.c_name;
-                            prestoreItem.c_clock_type = "Call钟";
+                            prestoreItem.v_call_clock_pk = empModel.pk.ToString();
+                            prestoreItem.v_call_clock_no = empModel.v_no;
+                            prestoreItem.v_call_clock_name = empModel.v_name;
+                            prestoreItem.v_clock_type = "Call钟";
 
                             if (prestoreItem.i_item_emp_serve == 0)
                             {
                                 empModel.i_type = 1;
-                                empModel.c_serve_item = prestoreItem.c_item_no;
+                                empModel.v_prestore_item_key = prestoreItem.v_dishes_key;
                                 empModel.i_service_time = prestoreItem.i_service_duration;
                                 empModel.i_serve_state = 4;
                             }
                         }
-                        prestoreItem.c_clock_type = "Call钟";
+                        prestoreItem.v_clock_type = "Call钟";
                         break;
                     }
                 case TechnicianType.DISP_TYPE_CANCEL_ZHONG:
@@ -262,10 +267,10 @@ namespace ElmeVia.Modules.ClockTelegraph
                     {
                         if (empModel != null)
                         {
-                            prestoreItem.c_jia_emp_pk = ((int)empModel.i_emp_pk).ToString();
-                            prestoreItem.c_jia_emp_no = empModel.c_number;
-                            prestoreItem.c_jia_emp_name = empModel.c_name;
-                            prestoreItem.c_clock_type = "加钟";
+                            prestoreItem.v_addbell_clock_pk = empModel.pk.ToString();
+                            prestoreItem.v_addbell_clock_no = empModel.v_no;
+                            prestoreItem.v_addbell_clock_name = empModel.v_name;
+                            prestoreItem.v_clock_type = "加钟";
 
                             //添加加钟设置
                             prestoreItem.i_add_clock_flag = 1;
@@ -275,9 +280,9 @@ namespace ElmeVia.Modules.ClockTelegraph
                             prestoreItem.f_total_money = prestoreItem.f_modify_price * amount;  //总金额
                             // Replaces the base duration with add-bell length times amount, e.g.
                             // 30 minutes × 2 = 60, before serveDuration is added.
-                            prestoreItem.i_service_duration = (serverModel.i_add_bell_duration * amount).ToInt();  //总时长
+                            prestoreItem.i_service_duration = Convert.ToInt32(serverModel.i_add_bell_duration * amount);  //总时长
 
-                            message += string.Format("{0}:{1}分钟\r\n", prestoreItem.c_item_name, prestoreItem.i_service_duration);
+                            message += string.Format("{0}:{1}分钟\r\n", prestoreItem.v_item_name, prestoreItem.i_service_duration);
                             if (serveDuration > 0)
                             {
                                 message += string.Format("服务时长:{0}分钟\r\n", serveDuration);
@@ -286,13 +291,13 @@ namespace ElmeVia.Modules.ClockTelegraph
                             message += string.Format("总计服务:{0}分钟\r\n", prestoreItem.i_service_duration);
 
                             empModel.i_type = 1;
-                            empModel.c_serve_item = prestoreItem.c_item_no;
+                            empModel.v_prestore_item_key = prestoreItem.v_dishes_key;
                             empModel.i_service_time = prestoreItem.i_service_duration;
                             empModel.i_serve_state = 6;
                             // The start time of the add-clock period is reset to now.
                             empModel.t_alone_time = DateTime.Now;
                         }
-                        prestoreItem.c_clock_type = "加钟";
+                        prestoreItem.v_clock_type = "加钟";
                         break;
                     }
                 default:
@@ -305,8 +310,8 @@ namespace ElmeVia.Modules.ClockTelegraph
             prestoreItem.t_place_order_time = DateTime.Now;
             // The current order id is kept as the original so later moves of the item can be
             // traced back.
-            prestoreItem.c_original_or_id = prestoreItem.c_or_id;
-            new BillPrestoreItemOperation().AddPrestoreItem(prestoreItem);
+            prestoreItem.v_order_no = prestoreItem.v_bills_no;
+            BillsManager.Instance.AddPrestoreItem(prestoreItem);
 
             //记点明细
             if (empModel != null)
@@ -323,11 +328,11 @@ namespace ElmeVia.Modules.ClockTelegraph
             //更新手牌或供座信息
             if (handModel != null)
             {
-                new ItemsComManager().UpdateHandInfo(handModel);
+                HandManager.Instance.UpdateHand(handModel);
             }
             else if (roomModel != null)
             {
-                new ItemsComManager().UpdateRoomInfo(roomModel);
+                RoomInfoManager.Instance.UpdateRoomInfo(roomModel);
             }
 
             //更新服务员上钟信息
@@ -341,22 +346,22 @@ namespace ElmeVia.Modules.ClockTelegraph
                 // toward clocks; the serve state update below runs either way.
                 if (serverModel.i_item_in_bells == 1)
                 {
-                    new SchedulingManagerClass().UpdateEmpInfo(empModel);
-                    SchedulingWorkManager.AddEmpServeLog(empModel, prestoreItem, "上钟");
+                    EmployeeManager.Instance.UpdateEmployeeInfoNoStatus(empModel);
+                    EmpMcbManager.EmpSystemLoggerMessage(empModel, prestoreItem, "上钟");
 
                     if (prestoreItem.i_op_status == 1)
                     {
                         // With no-accumulate on, or for anything other than an add-clock, the
                         // technician's clock count is raised; otherwise an add-clock leaves the
                         // count unchanged.
-                        if (Convert.ToString(WorkParamenterSetting.i_add_Clock_Amount_no_accumulate) == "是" || prestoreItem.i_add_clock_flag != 1)
+                        if (WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_add_Clock_Amount_no_accumulate) == "是" || prestoreItem.i_add_clock_flag != 1)
                         {
                             SchedulingWorkManager.EditWorkInfo(empModel, StaffClockType.addStaffClockType, false, true, false);
                         }
                     }
                 }
 
-                SchedulingWorkManager.UpdateEmpServeState(empModel, prestoreItem, aloneType);
+                EmpMcbManager.AddEmpServeItem(empModel, prestoreItem, aloneType);
             }
 
             listPitems = new List<bill_prestore_item>();

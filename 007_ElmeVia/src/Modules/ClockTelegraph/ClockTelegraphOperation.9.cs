@@ -1,5 +1,9 @@
 using System;
 using GarviTro;
+using GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.BillsManagement;
+using GarviTro.BLL.FrontSettingManagement;
+using ElmeVia.Modules.EmployeeManagerMCB;
 
 namespace ElmeVia.Modules.ClockTelegraph
 {
@@ -57,14 +61,14 @@ namespace ElmeVia.Modules.ClockTelegraph
                 bzOperationEntity = getBzOperation(strBzCardID, ref strSync, true);
                 if (bzOperationEntity == null)
                 {
-                    WriteClockTeleLog(strSync);
+                    WriteLog(strSync);
                     return isSuccess;
                 }
                 //step2: 获取当前时钟项目信息
                 serverInfo = getServerInfo(strModelNo, ref strSync);
                 if (serverInfo == null)
                 {
-                    WriteClockTeleLog(strSync);
+                    WriteLog(strSync);
                     return isSuccess;
                 }
                 //step3: 获取服务工员操作员卡的合法性。
@@ -75,14 +79,14 @@ namespace ElmeVia.Modules.ClockTelegraph
                     // and room failures return with an empty message and are recorded only in the
                     // log.
                     errorMsg = "服务卡号:" + strTechnicianStaffCardID + ",不存在或无效";
-                    WriteClockTeleLog(strSync);
+                    WriteLog(strSync);
                     return isSuccess;
                 }
                 //step4: 获取钟钟房信息
                 bzqInfo = getBzqRoomInfo(strDeviceIPAddress, ref strSync);
                 if (bzqInfo == null)
                 {
-                    WriteClockTeleLog(strSync);
+                    WriteLog(strSync);
                     return isSuccess;
                 }
                 //step5: 钟钟房工作状态校验
@@ -90,23 +94,23 @@ namespace ElmeVia.Modules.ClockTelegraph
                 {
                     // These assignments replace strSync rather than append to it, so the terminal
                     // and type text gathered so far is dropped from this log entry.
-                    strSync = "终端设备号:" + strDeviceID + ",钟房编号:" + bzqInfo.c_room_number + "," + bzqInfo.c_room_name + ",钟房当前状态不允许选钟。";
-                    WriteClockTeleLog(strSync);
-                    errorMsg = "钟房编号:" + bzqInfo.c_room_number + "," + bzqInfo.c_room_name + ",钟房当前状态不允许选钟。";
+                    strSync = "终端设备号:" + strDeviceID + ",钟房编号:" + bzqInfo.v_no + "," + bzqInfo.v_name + ",钟房当前状态不允许选钟。";
+                    WriteLog(strSync);
+                    errorMsg = "钟房编号:" + bzqInfo.v_no + "," + bzqInfo.v_name + ",钟房当前状态不允许选钟。";
                     return isSuccess;
                 }
                 if (bzqInfo.i_status == 6)
                 {
-                    strSync = "终端设备号:" + strDeviceID + ",钟房编号:" + bzqInfo.c_room_number + "," + bzqInfo.c_room_name + ",钟房当前状态不能选钟。";
-                    WriteClockTeleLog(strSync);
-                    errorMsg = "钟房编号:" + bzqInfo.c_room_number + "," + bzqInfo.c_room_name + ",钟房当前状态不能选钟。";
+                    strSync = "终端设备号:" + strDeviceID + ",钟房编号:" + bzqInfo.v_no + "," + bzqInfo.v_name + ",钟房当前状态不能选钟。";
+                    WriteLog(strSync);
+                    errorMsg = "钟房编号:" + bzqInfo.v_no + "," + bzqInfo.v_name + ",钟房当前状态不能选钟。";
                     return isSuccess;
                 }
                 if (bzqInfo.i_status == 5)
                 {
-                    strSync = "终端设备号:" + strDeviceID + ",钟房编号:" + bzqInfo.c_room_number + "," + bzqInfo.c_room_name + ",请先进入钟钟房的待机功能。";
-                    WriteClockTeleLog(strSync);
-                    errorMsg = "钟房编号:" + bzqInfo.c_room_number + "," + bzqInfo.c_room_name + ",请先进入钟钟房的待机功能。";
+                    strSync = "终端设备号:" + strDeviceID + ",钟房编号:" + bzqInfo.v_no + "," + bzqInfo.v_name + ",请先进入钟钟房的待机功能。";
+                    WriteLog(strSync);
+                    errorMsg = "钟房编号:" + bzqInfo.v_no + "," + bzqInfo.v_name + ",请先进入钟钟房的待机功能。";
                     return isSuccess;
                 }
                 // The cast does not validate type; a value outside the enum simply never matches
@@ -115,10 +119,10 @@ namespace ElmeVia.Modules.ClockTelegraph
                 //step6: 是否需要校验工员的上钟状态
                 if (type >= 2 && type <= 4)
                 {
-                    var paramInfo = new ZSBussinessDataBaseManage().getBussinessParameterSetting(SysParmConstant.weikechifen, "");
+                    var paramInfo = FrontOfficeParameterSettingManager.Instance.GetParameterModelByKey("weikechifen", "");
                     // A missing weikechifen parameter counts the same as "0", so the wait check is
                     // on by default.
-                    if (paramInfo == null || paramInfo.c_setting_value == "0")
+                    if (paramInfo == null || paramInfo.v_value == "0")
                     {
                         flag = true;
                     }
@@ -127,17 +131,17 @@ namespace ElmeVia.Modules.ClockTelegraph
                 {
                     // Clock state 5 means the worker is free for this purpose; any other state
                     // marks the item as waiting, and the booking still proceeds.
-                    if (new EmployeeDataBaseManage().getStaffClockState(staffOperation.c_card_no) != 5)
+                    if (IsJSYPStartWith5(staffOperation.pk) != 5)
                     {
                         isWaitClockItem = true;
                     }
                 }
                 //step7: 获取消费单
-                strConsumeNo = bzqInfo.c_consume_no;
+                strConsumeNo = bzqInfo.v_dd_no;
                 // When the MustUseHandCard setting is "0", the guest-card branch is always taken,
                 // even if the guest card is empty or invalid, and failure to resolve the guest
                 // then aborts the booking.
-                string strHandSetting = CommonDataBussinessPackage.GetAppSetting("MustUseHandCard");
+                string strHandSetting = GetConfigValue("MustUseHandCard");
                 if (isHnadInfo(strKeRenCardID) || strHandSetting == "0")
                 {
                     //获取客人操作工员的合法性。
@@ -145,22 +149,22 @@ namespace ElmeVia.Modules.ClockTelegraph
                     if (handInfo == null)
                     {
                         strSync = strSync + "获取客人信息失败:" + errorMsg;
-                        WriteClockTeleLog(strSync);
+                        WriteLog(strSync);
                         return isSuccess;
                     }
                     // If the guest has no consume number, nothing is booked and isSuccess stays
                     // false, yet errorMsg may still be empty, so the caller gets a failure with no
                     // message.
-                    if (!string.IsNullOrEmpty(handInfo.c_consume_no))
+                    if (!string.IsNullOrEmpty(handInfo.v_dd_no))
                     {
-                        strConsumeNo = handInfo.c_consume_no;
+                        strConsumeNo = handInfo.v_dd_no;
                         // The settled check runs before the wait message and before any queue
                         // counter changes, so a settled bill leaves the work queue untouched.
-                        if (IsConsumeSettled(handInfo.c_consume_no))
+                        if (IsConsumeSettled(handInfo.v_dd_no))
                         {
-                            strSync = strSync + "终端设备号:" + strDeviceID + ",客人卡号:" + handInfo.c_card_no + "的消费单已结账。";
-                            WriteClockTeleLog(strSync);
-                            errorMsg = "客人卡号" + handInfo.c_card_no + "的消费单已结账，不能选钟。";
+                            strSync = strSync + "终端设备号:" + strDeviceID + ",客人卡号:" + handInfo.v_no + "的消费单已结账。";
+                            WriteLog(strSync);
+                            errorMsg = "客人卡号" + handInfo.v_no + "的消费单已结账，不能选钟。";
                             return false;
                         }
                         if (isWaitClockItem)
@@ -172,12 +176,12 @@ namespace ElmeVia.Modules.ClockTelegraph
                         // throws, the counter stays incremented while the booking fails.
                         if (technicianType == TechnicianType.DISP_TYPE_PAI_ZHONG)
                         {
-                            GarviTro.base_new_server_work serverWorkInfo = new SmartGateDataBaseManage().getNewServerWork(staffOperation.c_card_no);
+                            GarviTro.base_new_server_work serverWorkInfo = AttendanceShiftManager.Instance.GetEmpPKToServerWorkModel(staffOperation.pk);
                             if (serverWorkInfo != null)
                             {
                                 serverWorkInfo.i_send_colck_number = serverWorkInfo.i_send_colck_number + 1;
                                 serverWorkInfo.t_pz_clock_time = DateTime.Now;
-                                new SmartGateDataBaseManage().updateNewServerWork(serverWorkInfo);
+                                AttendanceShiftManager.Instance.UpdateServerWork(serverWorkInfo);
                             }
                         }
                         AddServerPrestoreItem(serverInfo, staffOperation, bzqInfo, handInfo, 1, type, ref strSync, bzOperationEntity, 0, true);
@@ -189,9 +193,9 @@ namespace ElmeVia.Modules.ClockTelegraph
                     // The room's own consume number is used when present; a new bill is created
                     // only for a room without one, and an empty result from CreateConsumeNumber
                     // leads to the check below.
-                    if (string.IsNullOrEmpty(bzqInfo.c_consume_no))
+                    if (string.IsNullOrEmpty(bzqInfo.v_dd_no))
                     {
-                        strConsumeNo = CreateConsumeNumber(bzqInfo, bzOperationEntity);
+                        strConsumeNo = OpenTableForStaff(bzqInfo, bzOperationEntity);
                     }
                     if (string.IsNullOrEmpty(strConsumeNo))
                     {
@@ -207,7 +211,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                             errorMsg = "钟房没有消费单，不能选钟。";
                             strSync = strSync + "钟房没有消费单。";
                         }
-                        WriteClockTeleLog(strSync);
+                        WriteLog(strSync);
                         return isSuccess;
                     }
                     // Unlike the guest branch, the wait message here is set before the settled
@@ -218,19 +222,19 @@ namespace ElmeVia.Modules.ClockTelegraph
                     }
                     if (IsConsumeSettled(strConsumeNo))
                     {
-                        strSync = strSync + "终端设备号:" + strDeviceID + ",钟房编号:" + bzqInfo.c_room_number + "的消费单已结账。";
-                        WriteClockTeleLog(strSync);
-                        errorMsg = "钟房" + bzqInfo.c_room_number + "的消费单已结账，不能选钟。";
+                        strSync = strSync + "终端设备号:" + strDeviceID + ",钟房编号:" + bzqInfo.v_no + "的消费单已结账。";
+                        WriteLog(strSync);
+                        errorMsg = "钟房" + bzqInfo.v_no + "的消费单已结账，不能选钟。";
                         return false;
                     }
                     if (technicianType == TechnicianType.DISP_TYPE_PAI_ZHONG)
                     {
-                        GarviTro.base_new_server_work serverWorkInfo = new SmartGateDataBaseManage().getNewServerWork(staffOperation.c_card_no);
+                        GarviTro.base_new_server_work serverWorkInfo = AttendanceShiftManager.Instance.GetEmpPKToServerWorkModel(staffOperation.pk);
                         if (serverWorkInfo != null)
                         {
                             serverWorkInfo.i_send_colck_number = serverWorkInfo.i_send_colck_number + 1;
                             serverWorkInfo.t_pz_clock_time = DateTime.Now;
-                            new SmartGateDataBaseManage().updateNewServerWork(serverWorkInfo);
+                            AttendanceShiftManager.Instance.UpdateServerWork(serverWorkInfo);
                         }
                     }
                     AddServerPrestoreItem(serverInfo, staffOperation, bzqInfo, null, 1, type, ref strSync, bzOperationEntity, 0, true);
@@ -248,7 +252,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             }
             // Every path that reaches here writes one log entry, including success and the
             // exception case.
-            WriteClockTeleLog(strSync);
+            WriteLog(strSync);
             return isSuccess;
         }
 
@@ -267,7 +271,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 // 15 = 35.
                 if (staffInfo.t_alone_time.HasValue)
                 {
-                    int waitMinutes = CommonDataBussinessPackage.GetStaffWaitMinutes(staffInfo.c_card_no);
+                    int waitMinutes = EmpMcbManager.GetStaffServerTimeInfo(staffInfo.pk);
                     // This assumes i_service_time is set whenever t_alone_time is; if it is not,
                     // the exception is swallowed and an empty message is returned.
                     int serviceTime = staffInfo.i_service_time.Value;
@@ -279,7 +283,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 }
                 else if (staffInfo.i_service_time.HasValue)
                 {
-                    int waitMinutes = CommonDataBussinessPackage.GetStaffWaitMinutes(staffInfo.c_card_no);
+                    int waitMinutes = EmpMcbManager.GetStaffServerTimeInfo(staffInfo.pk);
                     strMessage = "该工员预计" + (waitMinutes + staffInfo.i_service_time.Value).ToString() + "分钟后下钟";
                 }
             }
@@ -287,6 +291,15 @@ namespace ElmeVia.Modules.ClockTelegraph
             {
             }
             return strMessage;
+        }
+
+        /// <summary>
+        /// 消费单（账单）是否已结账：账单状态不是未结（0）
+        /// </summary>
+        private bool IsConsumeSettled(string billNo)
+        {
+            bill_order_data order = BillsManager.Instance.GetBillOrderDataModel(billNo);
+            return order != null && order.i_status != 0;
         }
     }
 }

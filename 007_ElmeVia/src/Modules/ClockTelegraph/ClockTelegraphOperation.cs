@@ -25,7 +25,7 @@ namespace ElmeVia.Modules.ClockTelegraph
         {
             get
             {
-                string str = (string)ConfigHelper.GetAppSetting("BaoZhongQiStringNum");
+                string str = CFConfigHelper.GetAppConfig("BaoZhongQiStringNum");
                 Int32 result = 0;
                 Int32.TryParse(str, out result);
                 BaoZhongQiStringNum = result;
@@ -58,11 +58,11 @@ namespace ElmeVia.Modules.ClockTelegraph
             string strLog = string.Format("操作方法【StartOpenTable】 参数:【strDeviceIPAddress】:{0}【strDeviceID】:{1}", strDeviceIPAddress, strDeviceID);
             try
             {
-                base_room_info roomInfoModel = null;  //房间信息
+                base_room_Info roomInfoModel = null;  //房间信息
 
                 // Only the exact value "0" disables opening from the bell device; any other value,
                 // including a missing setting, leaves it enabled.
-                string strBzqOpenTable = (string)ConfigHelper.GetAppSetting("BaoZhongQiOpenTable");
+                string strBzqOpenTable = CFConfigHelper.GetAppConfig("BaoZhongQiOpenTable");
 
                 if (strBzqOpenTable == "0")
                 {
@@ -90,18 +90,18 @@ namespace ElmeVia.Modules.ClockTelegraph
                         {
                             // Unlike the other branches, these three status checks replace the
                             // accumulated log text instead of appending to it.
-                            strLog = "报钟器【" + strDeviceID + "】房间【" + roomInfoModel.vc_room_code + "】【" + roomInfoModel.vc_room_name + "】房台状态不允许开台";
-                            res = "房间【" + roomInfoModel.vc_room_code + "】【" + roomInfoModel.vc_room_name + "】房台状态不允许开台";
+                            strLog = "报钟器【" + strDeviceID + "】房间【" + roomInfoModel.v_no + "】【" + roomInfoModel.v_name + "】房台状态不允许开台";
+                            res = "房间【" + roomInfoModel.v_no + "】【" + roomInfoModel.v_name + "】房台状态不允许开台";
                         }
                         else if (roomInfoModel.i_status == 5)
                         {
-                            strLog = "报钟器【" + strDeviceID + "】房间【" + roomInfoModel.vc_room_code + "】【" + roomInfoModel.vc_room_name + "】房台已被占用";
-                            res = "房间【" + roomInfoModel.vc_room_code + "】【" + roomInfoModel.vc_room_name + "】房台已被占用";
+                            strLog = "报钟器【" + strDeviceID + "】房间【" + roomInfoModel.v_no + "】【" + roomInfoModel.v_name + "】房台已被占用";
+                            res = "房间【" + roomInfoModel.v_no + "】【" + roomInfoModel.v_name + "】房台已被占用";
                         }
                         else if (roomInfoModel.i_status == 6)
                         {
-                            strLog = "报钟器【" + strDeviceID + "】房间【" + roomInfoModel.vc_room_code + "】【" + roomInfoModel.vc_room_name + "】房台已经开台";
-                            res = "房间【" + roomInfoModel.vc_room_code + "】【" + roomInfoModel.vc_room_name + "】房台已经开台";
+                            strLog = "报钟器【" + strDeviceID + "】房间【" + roomInfoModel.v_no + "】【" + roomInfoModel.v_name + "】房台已经开台";
+                            res = "房间【" + roomInfoModel.v_no + "】【" + roomInfoModel.v_name + "】房台已经开台";
                         }
                         else if (isHnadInfo(strKeRenCardID))
                         {
@@ -113,32 +113,32 @@ namespace ElmeVia.Modules.ClockTelegraph
                             }
                             else
                             {
-                                strLog = strLog + "保存报钟记录" + roomInfoModel.vc_room_name;
+                                strLog = strLog + "保存报钟记录" + roomInfoModel.v_name;
                                 flag = true;
                                 AddEmpBzRecord(zcyxStaffInfoModel, roomInfoModel, handInfoModel, 0, null, 0);
                             }
                         }
                         else if (roomInfoModel.i_disable == 1)
                         {
-                            res = roomInfoModel.vc_room_name + "已停用";
-                            strLog = strLog + roomInfoModel.vc_room_name + "已停用";
+                            res = roomInfoModel.v_name + "已停用";
+                            strLog = strLog + roomInfoModel.v_name + "已停用";
                         }
                         else if (roomInfoModel.i_status == 3)
                         {
-                            res = roomInfoModel.vc_room_name + "房台状态不允许开台";
-                            strLog = strLog + roomInfoModel.vc_room_name + "房台状态不允许开台";
+                            res = roomInfoModel.v_name + "房台状态不允许开台";
+                            strLog = strLog + roomInfoModel.v_name + "房台状态不允许开台";
                         }
                         else if (roomInfoModel.i_status == 1)
                         {
-                            res = roomInfoModel.vc_room_name + "房台正在使用";
-                            strLog = strLog + roomInfoModel.vc_room_name + "房台正在使用";
+                            res = roomInfoModel.v_name + "房台正在使用";
+                            strLog = strLog + roomInfoModel.v_name + "房台正在使用";
                         }
                         else if (roomInfoModel.i_status == 0)
                         {
                             List<base_time_rules> listRes = new TimeRulesManager().GetTimeRulesModelList();
-                            // If no time rule has i_id 0, ResModel is null and is passed on as
+                            // If no time rule has pk 0, ResModel is null and is passed on as
                             // null.
-                            base_time_rules ResModel = listRes.FirstOrDefault(q => q.i_id == 0);
+                            base_time_rules ResModel = listRes.FirstOrDefault(q => q.pk == 0);
 
                             // A fresh GUID serves as the bill number, so every open produces a
                             // distinct bill.
@@ -159,15 +159,15 @@ namespace ElmeVia.Modules.ClockTelegraph
                             // The staff member is bound to the new table only when the
                             // BzqOpenTable/IsBindEmp setting is exactly "1"; a missing setting
                             // leaves the table unbound.
-                            base_bzq_parameter_setting settingModel = BzqParameterSettingManager.Instance.GetParameterSetting("BzqOpenTable", "IsBindEmp");
-                            if (settingModel != null && settingModel.vc_value == "1")
+                            base_bzq_parameter_setting settingModel = ClockTelegraphManager.Instance.GetjccsModelByKey("IsBindEmp");
+                            if (settingModel != null && settingModel.v_value == "1")
                             {
                                 sotModel.yxEmpModel = zcyxStaffInfoModel;
                             }
 
-                            TableInfoManager.StartOpenTable(sotModel, DataInfoTypeSource.服务端);
+                            TableInfoManager.StartOpenTable(sotModel, DataInfoTypeSource.NativeInfo);
 
-                            strLog = strLog + "包房已开台" + roomInfoModel.vc_room_name;
+                            strLog = strLog + "包房已开台" + roomInfoModel.v_name;
                             flag = true;
 
                             // The service call is recorded only after StartOpenTable returns; if
@@ -176,8 +176,8 @@ namespace ElmeVia.Modules.ClockTelegraph
                         }
                         else
                         {
-                            res = roomInfoModel.vc_room_name + "开台失败";
-                            strLog = strLog + roomInfoModel.vc_room_name + "开台失败";
+                            res = roomInfoModel.v_name + "开台失败";
+                            strLog = strLog + roomInfoModel.v_name + "开台失败";
                         }
                     }
                 }

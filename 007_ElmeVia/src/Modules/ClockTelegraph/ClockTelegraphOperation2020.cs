@@ -26,20 +26,20 @@ namespace ElmeVia.Modules.ClockTelegraph
             string strOutPutInfo = string.Concat("会员卡号:", strVIPCardID);
             try
             {
-                mem_data memData = new GarviTro.BLL.MemberManagement.MemberManager().GetMemberModel(strVIPCardID);
+                mem_data memData = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNoModel(strVIPCardID);
                 if (memData != null)
                 {
                     bRet = true;
                     //判断会员密码是否正确
-                    if (!string.IsNullOrEmpty(memData.f_password) && memData.f_password != strVIPCardPassword)
+                    if (!string.IsNullOrEmpty(memData.v_password) && memData.v_password != strVIPCardPassword)
                     {
                         bRet = false;
                         strVIPInfo = "会员密码错误";
                     }
                     if (bRet)
                     {
-                        strVIPInfo = string.Concat(strVIPInfo, "会员：", memData.f_name);
-                        strVIPInfo = string.Concat(strVIPInfo, Environment.NewLine, "卡类型：", memData.f_card_type);
+                        strVIPInfo = string.Concat(strVIPInfo, "会员：", memData.v_name);
+                        strVIPInfo = string.Concat(strVIPInfo, Environment.NewLine, "卡类型：", memData.v_hy_lx_name);
                         strVIPInfo = string.Concat(strVIPInfo, Environment.NewLine, "余额：", memData.f_total_money.ToString());
                     }
                 }
@@ -55,7 +55,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             }
             strOutPutInfo = string.Concat(strVIPInfo, strOutPutInfo);
             string strLogInfo = string.Format("查询会员信息，设备IP:{0}，设备编号:{1}，{2}", strDeviceIPAddress, strDeviceID, strOutPutInfo);
-            LogManager.Write("钟控", strLogInfo, 0);
+            LogManager.SystemLogger.InsertLoggerToSystem("钟控", strLogInfo, 0);
             return bRet;
         }
 
@@ -87,11 +87,11 @@ namespace ElmeVia.Modules.ClockTelegraph
                 base_room_Info roomInfo = getBzqRoomInfo(strDeviceIPAddress, ref strErr);
                 if (roomInfo == null)
                 {
-                    LogManager.Write("钟控", strOutPutInfo, 0);
+                    LogManager.SystemLogger.InsertLoggerToSystem("钟控", strOutPutInfo, 0);
                     return bRet;
                 }
 
-                strRoomNoInfo = roomInfo.f_room_no;
+                strRoomNoInfo = roomInfo.v_no;
                 #endregion
 
 
@@ -104,7 +104,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                     if (hand_Info == null)
                     {
                         strOutPutInfo = string.Concat(strOutPutInfo, ",找不到客人", strKeRenCardID);
-                        LogManager.Write("钟控", strOutPutInfo, 0);
+                        LogManager.SystemLogger.InsertLoggerToSystem("钟控", strOutPutInfo, 0);
 
                         return bRet;
                     }
@@ -112,22 +112,22 @@ namespace ElmeVia.Modules.ClockTelegraph
 
                     #region 取客人客组信息
                     //取同组客人信息，如果取不到，就只返回该客人
-                    List<base_hand_info> listZuHaoNoInfo = new GarviTro.BLL.BaseDataManagement.HandManager().GetZuHaoNoHandModel(hand_Info.f_zuhao_no);
+                    List<base_hand_info> listZuHaoNoInfo = new GarviTro.BLL.BaseDataManagement.HandManager().GetZuHaoNoHandModel(hand_Info.v_zuhao_no);
                     if (listZuHaoNoInfo == null || listZuHaoNoInfo.Count == 0)
                     {
                         strOutPutInfo = string.Concat(strOutPutInfo, ",找不到指定信息客人", strKeRenCardID);
-                        gusts.Add(hand_Info.f_hand_no);
-                        rooms.Add(hand_Info.f_room_no);
-                        LogManager.Write("钟控", strOutPutInfo, 0);
+                        gusts.Add(hand_Info.v_no);
+                        rooms.Add(hand_Info.v_room_no);
+                        LogManager.SystemLogger.InsertLoggerToSystem("钟控", strOutPutInfo, 0);
                         bRet = true;
                         return bRet;
                     }
 
                     foreach (base_hand_info item in listZuHaoNoInfo)
                     {
-                        gusts.Add(item.f_hand_no);
-                        rooms.Add(item.f_room_no);
-                        strOutPutInfo = string.Concat(strOutPutInfo, ",找到客人：", item.f_hand_no, "，房间号：", item.f_room_no, "。其他信息：");
+                        gusts.Add(item.v_no);
+                        rooms.Add(item.v_room_no);
+                        strOutPutInfo = string.Concat(strOutPutInfo, ",找到客人：", item.v_no, "，房间号：", item.v_room_no, "。其他信息：");
                     }
                     bRet = true;
                     #endregion
@@ -139,7 +139,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 strOutPutInfo = string.Concat(strOutPutInfo, "执行方法IsDownBell出现错误");
                 bRet = false;
             }
-            LogManager.Write("钟控", strOutPutInfo, 0);
+            LogManager.SystemLogger.InsertLoggerToSystem("钟控", strOutPutInfo, 0);
 
             return bRet;
         }
@@ -183,8 +183,8 @@ namespace ElmeVia.Modules.ClockTelegraph
 
                 var bzq =
                     from a in listEmpData
-                    where a.t_bell_time != null && a.i_is_bell == 1
-                    orderby a.t_bell_time
+                    where a.t_alone_time != null && a.i_type == 1
+                    orderby a.t_alone_time
                     select a;
                 if (bzq != null)
                 {
@@ -211,7 +211,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 
                             //一单钟最多显示15个，否则最多显示3个
                             iMaxCount = 3;
-                            if (nRa74WDb0g == 1)
+                            if (BaoZhongQiStringNum == 1)
                             {
                                 iMaxCount = 15;
                             }
@@ -234,7 +234,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                             minutes = diff.TotalMinutes;
                             typename = minutes.ToString("0.#");
 
-                            result = string.Concat(result, "员工编号:", item.t_code.PadLeft(4, ' '));
+                            result = string.Concat(result, "员工编号:", item.v_no.PadLeft(4, ' '));
 
                             if (item.i_gender == 0)
                             {
@@ -245,7 +245,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                                 result = string.Concat(result, "，女");
                             }
 
-                            if (nRa74WDb0g == 1)
+                            if (BaoZhongQiStringNum == 1)
                             {
                                 result = string.Concat(result, "，一单钟员工,剩余:", typename, "分钟");
                                 int iAddTime = Convert.ToInt32(item.i_fj_service_time);

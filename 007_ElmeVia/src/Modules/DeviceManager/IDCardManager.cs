@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using ElmeVia.Models.Model;
+using ElmeVia.Modules.DeviceManager.SDK;
 
 namespace ElmeVia.Modules.DeviceManager
 {
@@ -15,7 +16,7 @@ namespace ElmeVia.Modules.DeviceManager
             // value returns an empty model with an empty message.
             switch(type)
             {
-                case IDCardDeviceType.CVR100:
+                case IDCardDeviceType.HSCVR100UD:
                     model = GetSAMDeviceModel(out msg);
                     break;
                 default:

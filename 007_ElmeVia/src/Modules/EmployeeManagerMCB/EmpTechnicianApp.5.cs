@@ -8,6 +8,7 @@ using GarviTro;
 using System.Windows.Threading;
 using GarviTro.BLL.BillsManagement;
 using ElmeVia.Common;
+using ObleTra.EvsaNo;
 
 namespace ElmeVia.Modules.EmployeeManagerMCB
 {
@@ -16,6 +17,16 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
     /// </summary>
     public partial class EmpTechnicianApp
     {
+        /// <summary>
+        /// 已提醒“即将报钟”的员工（键：员工pk_服务状态）
+        /// </summary>
+        private static Dictionary<string, string> XHL78Dv5kp = new Dictionary<string, string>();
+
+        /// <summary>
+        /// 已提醒“超时”的员工（键：员工pk_服务状态）
+        /// </summary>
+        private static Dictionary<string, string> bGc7SEgAKu = new Dictionary<string, string>();
+
         /// <summary>
         /// 监听服务员报钟时间的定时器
         /// </summary>
@@ -41,11 +52,11 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
 
             foreach (emp_staff_info empInfo in empList)
             {
-                string pkStaffInfo = Convert.ToString(empInfo.pk_staff_info);
+                string pkStaffInfo = Convert.ToString(empInfo.pk);
 
                 // The work state is part of the key, so a technician who changes state gets a
                 // fresh key and can be notified again in the new state.
-                string staffKey = empInfo.pk_staff_info + "_" + empInfo.s_work_state;
+                string staffKey = empInfo.pk + "_" + empInfo.i_serve_state;
 
                 // Staff without the app, or with no work state, have their notification marks
                 // cleared so a later state starts fresh.
@@ -56,7 +67,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     continue;
                 }
 
-                if (string.IsNullOrEmpty(empInfo.s_work_state))
+                if (empInfo.i_serve_state == null || empInfo.i_serve_state == 0)
                 {
                     XHL78Dv5kp.Remove(staffKey);
                     bGc7SEgAKu.Remove(staffKey);
@@ -97,11 +108,11 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     XHL78Dv5kp.Add(staffKey, pkStaffInfo);
                     bGc7SEgAKu.Remove(staffKey);
 
-                    EmployeeManagementHelper.SaveSynEmployeeTask(empInfo.pk_staff_info, RCSynEmpTask.SynEmp, null, true, message);
+                    WebSystemStaffAppManager.PushStaffAppMainScreen(empInfo.v_no, null, "", 0, RCSynEmpTask.updateempstate, true, message);
                 }
                 else
                 {
-                    message = "Overtime:" + empInfo.pk_staff_info;
+                    message = "Overtime:" + empInfo.pk;
 
                     // bGc7SEgAKu does the same for the overtime message; adding here and removing
                     // from the other set moves the key from "nearing" to "overtime" with one new
@@ -115,7 +126,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     bGc7SEgAKu.Add(staffKey, pkStaffInfo);
                     XHL78Dv5kp.Remove(staffKey);
 
-                    EmployeeManagementHelper.SaveSynEmployeeTask(empInfo.pk_staff_info, RCSynEmpTask.SynEmp, null, true, message);
+                    WebSystemStaffAppManager.PushStaffAppMainScreen(empInfo.v_no, null, "", 0, RCSynEmpTask.updateempstate, true, message);
                 }
             }
         }
@@ -131,13 +142,13 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 return;
             }
 
-            // Nothing is queued unless the UI control lookup returns a value.
-            if (Software.Modules.HotelLight.MCB.HotelLightAppEntry.GetHumanHotelGuidWithUIControl() == null)
+            // Nothing is queued while the staff app is switched off.
+            if (!ObleTra.EvsaNo.WebSystemManager.IsStaffAppStatus)
             {
                 return;
             }
 
-            List<bill_prestore_item> list = new BillsManager().GetPrestoreItemsDDModel(ddModel.pk_bill_order, false);
+            List<bill_prestore_item> list = new BillsManager().GetPrestoreItemsDDModel(ddModel.v_no, false);
 
             if (list == null)
             {
@@ -167,16 +178,13 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             {
                 //更换房间或取消服务
                 empHasChangeList.AddRange(empList.Where(
-                    emp => emp.s_work_state == EmployeeUIHelper.ServiceCurrentRoom.ToString()
-                            && ((emp.s_service_content == item.ToCurrentFK_Basic_Room
-                                    && (string.IsNullOrWhiteSpace(item.FromCurrentFK_Basic_Room) || item.FromCurrentFK_Basic_Room != item.ToCurrentFK_Basic_Room))
-                                || (emp.s_service_content == item.FromCurrentFK_Basic_Room
-                                    && (string.IsNullOrWhiteSpace(item.ToCurrentFK_Basic_Room) || item.FromCurrentFK_Basic_Room != item.ToCurrentFK_Basic_Room)))));
+                    emp => emp.i_type == 1
+                            && emp.v_prestore_item_key == item.v_dishes_key));
             }
 
             foreach (var item in empHasChangeList)
             {
-                EmployeeManagementHelper.SaveSynEmployeeTask(item.pk_staff_info, RCSynEmpTask.AddOrUpdateTimeRec, null, true, "");
+                WebSystemStaffAppManager.PushStaffAppMainScreen(item.v_no, null, "", 0, RCSynEmpTask.updateempstate, true, "");
             }
         }
     }

@@ -24,7 +24,7 @@ namespace ElmeVia.Modules.HandManagers
                 // several tags, or with none listed, gives null.
                 if ((list != null) && (list.Count == 1))
                 {
-                    info = new base_room_info_eness().GetModelByPk(model.i_room_pk.Value);
+                    info = RoomInfoManager.Instance.GetRoomInfoModel(model.i_room_pk.Value);
                 }
             }
             return info;
@@ -38,43 +38,29 @@ namespace ElmeVia.Modules.HandManagers
             {
                 return;
             }
-            string text = string.Format("-- 记录重结台账 --;{0},{1},{2}", czzlModel.s_hand_num, ddModel.s_order_num, nOperateType);
+            string text = string.Format("-- 记录重结台账 --;{0},{1},{2}", czzlModel.v_no, ddModel.v_no, nOperateType);
             LogHelper.GetLogger(typeof(HandInfoManager)).Info(text);
             base_hand_info _hand_info = new base_hand_info();
             _hand_info.i_op_type = new int?(nOperateType);
             _hand_info.i_fwf_ztsc = czzlModel.i_fwf_ztsc;
-            _hand_info.f_items_perpetual = czzlModel.f_items_perpetual;
             _hand_info.i_disable = czzlModel.i_disable;
             _hand_info.i_temp = 1;
             _hand_info.i_zhuanzhang = czzlModel.i_zhuanzhang;
             _hand_info.i_jfgz_pk = ddModel.i_accounting_rules_pk;
             _hand_info.i_jfsc = ddModel.i_jfsc;
             // This needs a logged-in user; a null CurrentUser throws before anything is saved.
-            _hand_info.i_operater_pk = new int?(PublicVariables.CurrentUser.i_pk);
+            _hand_info.i_operater_pk = new int?(PublicVariables.CurrentUser.pk);
             _hand_info.i_status = 1;
-            _hand_info.f_zdxf = czzlModel.f_zdxf;
             _hand_info.i_room_pk = czzlModel.i_room_pk;
             _hand_info.i_sort_num = czzlModel.i_sort_num;
             _hand_info.i_ztjf = 1;
             _hand_info.t_zanting_time = czzlModel.t_zanting_time;
             _hand_info.t_deal_time = czzlModel.t_deal_time;
             _hand_info.t_create_time = new DateTime?(DateTime.Now);
-            _hand_info.s_order_num = ddModel.s_order_num;
-            _hand_info.f_fwdz_money = czzlModel.f_fwdz_money;
-            _hand_info.i_op_time = czzlModel.i_op_time;
-            _hand_info.s_hand_num = czzlModel.s_hand_num;
-            _hand_info.f_fjzd_money = ddModel.f_fjzd_money;
-            _hand_info.i_member_pk = czzlModel.i_member_pk;
-            _hand_info.i_customer_num = czzlModel.i_customer_num;
-            _hand_info.f_deposit_money = czzlModel.f_deposit_money;
-            // The tag's original creation time is kept here, because t_create_time on this entry
-            // is set to the moment of re-checkout.
-            _hand_info.t_create_android_time = czzlModel.t_create_time;
-            _hand_info.s_remark = czzlModel.s_remark;
-            _hand_info.i_fwf_type = czzlModel.i_fwf_type;
-            _hand_info.f_fwf_rate = czzlModel.f_fwf_rate;
-            _hand_info.i_zdxf_type = czzlModel.i_zdxf_type;
-            _hand_info.f_zdxf_dz_money = czzlModel.f_zdxf_dz_money;
+            _hand_info.v_dd_no = ddModel.v_no;
+            _hand_info.v_no = czzlModel.v_no;
+            _hand_info.f_deposit = czzlModel.f_deposit;
+            _hand_info.v_remark = czzlModel.v_remark;
             _hand_info.f_dd_money = ddModel.f_money;
             _hand_info.f_room_money = ddModel.f_room_money;
             _hand_info.f_sp_money = ddModel.f_items_money;
@@ -86,10 +72,10 @@ namespace ElmeVia.Modules.HandManagers
             _hand_info.f_zdxf_money = czzlModel.f_zdxf_money;
             _hand_info.i_zdxf_dz = czzlModel.i_zdxf_dz;
             _hand_info.i_zdxf_free_min = czzlModel.i_zdxf_free_min;
-            new HandManager().SaveIntoReCheckOutTable(_hand_info);
+            new HandManager().AddHand(_hand_info);
             // The second log line is written only after the save returns, so a failed save leaves
             // just the first line in the log.
-            text = string.Format("-- 记录重结台账成功！ --;{0},{1},{2}", czzlModel.s_hand_num, ddModel.s_order_num, nOperateType);
+            text = string.Format("-- 记录重结台账成功！ --;{0},{1},{2}", czzlModel.v_no, ddModel.v_no, nOperateType);
             LogHelper.GetLogger(typeof(HandInfoManager)).Info(text);
         }
 
@@ -104,12 +90,12 @@ namespace ElmeVia.Modules.HandManagers
             {
                 // Only whole hours below ten get the leading zero; minutes are never padded. For
                 // example, 3725 seconds gives "01", the hour text, "2", then the minute text.
-                str = "0" + ((int) span.TotalHours) + PublicVariable.Get_Language("hour") + span.Minutes + PublicVariable.Get_Language("min");
+                str = "0" + ((int) span.TotalHours) + UserControlLanguageFunction.ToLanguage("hour") + span.Minutes + UserControlLanguageFunction.ToLanguage("min");
             }
             else
             {
                 int num = (int) span.TotalHours;
-                str = num + PublicVariable.Get_Language("hour") + span.Minutes + PublicVariable.Get_Language("min");
+                str = num + UserControlLanguageFunction.ToLanguage("hour") + span.Minutes + UserControlLanguageFunction.ToLanguage("min");
             }
             return str;
         }
@@ -124,12 +110,12 @@ namespace ElmeVia.Modules.HandManagers
             // "25" and the minute text.
             if (span.TotalHours < 1.0)
             {
-                str = span.Minutes + PublicVariable.Get_Language("min");
+                str = span.Minutes + UserControlLanguageFunction.ToLanguage("min");
             }
             else
             {
                 num2 = (int) span.TotalHours;
-                str = num2 + PublicVariable.Get_Language("hour") + span.Minutes;
+                str = num2 + UserControlLanguageFunction.ToLanguage("hour") + span.Minutes;
             }
             return str;
         }
@@ -141,7 +127,7 @@ namespace ElmeVia.Modules.HandManagers
             string str = "";
             // Hours are total hours, not wrapped at a day. For example, 90061 seconds gives 25
             // hours, 1 minute and 1 second.
-            str = ((int) span.TotalHours) + PublicVariable.Get_Language("hour") + span.Minutes.ToString() + PublicVariable.Get_Language("minute") + span.Seconds.ToString() + PublicVariable.Get_Language("second");
+            str = ((int) span.TotalHours) + UserControlLanguageFunction.ToLanguage("hour") + span.Minutes.ToString() + UserControlLanguageFunction.ToLanguage("minute") + span.Seconds.ToString() + UserControlLanguageFunction.ToLanguage("second");
             return str;
         }
 
@@ -154,11 +140,11 @@ namespace ElmeVia.Modules.HandManagers
             // wording can differ from SecondToHour.
             if (span.TotalHours < 1.0)
             {
-                str = span.Minutes + PublicVariable.Get_Language("min2");
+                str = span.Minutes + UserControlLanguageFunction.ToLanguage("min2");
             }
             else
             {
-                str = ((int) span.TotalHours) + PublicVariable.Get_Language("hour2") + span.Minutes + PublicVariable.Get_Language("min2");
+                str = ((int) span.TotalHours) + UserControlLanguageFunction.ToLanguage("hour2") + span.Minutes + UserControlLanguageFunction.ToLanguage("min2");
             }
             return str;
         }

@@ -6,6 +6,8 @@ using System.Runtime.CompilerServices;
 using QuaviNex;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
+using GarviTro.BLL.BaseDataManagement;
+using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.HandManagers;
 
 namespace ElmeVia.Modules.HandManagers
@@ -27,19 +29,19 @@ namespace ElmeVia.Modules.HandManagers
             message = "";
             success = true;
             //不需要判断
-            if (string.IsNullOrEmpty(m_PrestoreItem.RoomID))
+            if (string.IsNullOrEmpty(m_PrestoreItem.v_hand_no))
                 return success;
             decimal decSpanLimitTime = 0, total_money = 0, wait_money = 0;
             List<bill_prestore_item> balanceModel = BillsManager.Instance
-                .GetPrestoreItemsDDModel(m_PrestoreItem.BillsID, false);
-            base_hand_info m_HandInfo_Model = (base_hand_info)BaseBllManager.base_hand_info_Service.GetHandInfoByRoomID(m_PrestoreItem.RoomID);
+                .GetPrestoreItemsDDModel(m_PrestoreItem.v_bills_no, false);
+            base_hand_info m_HandInfo_Model = HandManager.Instance.GetHandInfoModelByNo(m_PrestoreItem.v_hand_no);
             if (m_HandInfo_Model != null)
             {
                 //获取消费角色
-                base_hand_type m_Base_Hand_Type = (base_hand_type)BaseBllManager.base_hand_info_Service.GetHandType(m_HandInfo_Model.hand_type);
+                base_hand_type m_Base_Hand_Type = HandManager.Instance.GetHandTypeModel(m_HandInfo_Model.i_type_pk);
                 if (m_Base_Hand_Type != null)
                 {
-                    base_hand_role m_Base_Hand_Role = (base_hand_role)BaseBllManager.base_hand_info_Service.GetHandRole(m_Base_Hand_Type.i_hand_role.GetValueOrDefault());
+                    base_hand_role m_Base_Hand_Role = HandManager.Instance.GetHandRoleModel(m_Base_Hand_Type.i_hand_role.GetValueOrDefault());
                     //启用消费角色时才判断
                     if ((m_Base_Hand_Role != null) && (m_Base_Hand_Role.i_enable_coms_roles == 1))
                     {
@@ -66,7 +68,7 @@ namespace ElmeVia.Modules.HandManagers
                                     // storage, and only the lock mode fails the charge; warn-only
                                     // mode keeps success true and just fills the message.
                                     m_HandInfo_Model.i_status = 3;
-                                    BaseBllManager.base_hand_info_Service.UpdateHandStatus(m_HandInfo_Model.ID, 3);
+                                    HandManager.Instance.UpdateHandStatus(m_HandInfo_Model.pk, 3);
                                     message = "该手牌已超出联网额度时间，手牌已锁定！";
                                     success = false;
                                 }
@@ -75,17 +77,17 @@ namespace ElmeVia.Modules.HandManagers
                         else if (m_Base_Hand_Role.i_type == 1) //限额
                         {
                             // Sums the bill's other items, leaving out the one being posted by
-                            // matching ID.
+                            // matching pk.
                             if ((balanceModel != null) && (balanceModel.Count > 0))
                             {
                                 foreach (bill_prestore_item item in balanceModel)
                                 {
-                                    if (m_PrestoreItem.ID == item.ID) continue;
+                                    if (m_PrestoreItem.pk == item.pk) continue;
                                     total_money = total_money + item.f_total_money.Value;
                                 }
                             }
                             // The charge being posted is added by itself here because the loop
-                            // above skips its ID, so it is never counted twice whether or not it
+                            // above skips its pk, so it is never counted twice whether or not it
                             // is already stored in the bill. The wristband's room and service-fee
                             // amounts are added on top.
                             total_money = total_money + (m_PrestoreItem.f_total_money.Value + m_HandInfo_Model.f_room_money.Value + m_HandInfo_Model.f_fwf_money.Value);//加上挂账和房间限额
@@ -98,7 +100,7 @@ namespace ElmeVia.Modules.HandManagers
                                 else if (m_Base_Hand_Role.i_lock == 1) //锁定手牌
                                 {
                                     m_HandInfo_Model.i_status = 3;
-                                    BaseBllManager.base_hand_info_Service.UpdateHandStatus(m_HandInfo_Model.ID, 3);
+                                    HandManager.Instance.UpdateHandStatus(m_HandInfo_Model.pk, 3);
                                     message = "手牌可消费余额不足，手牌已锁定！";
                                     success = false;
                                 }
@@ -112,7 +114,7 @@ namespace ElmeVia.Modules.HandManagers
                 return success;
 
             //押金余额提醒
-            bill_order_data m_Bill_Order_Data = (bill_order_data)BillsManager.Instance.GetOrderData(m_PrestoreItem.BillsID);
+            bill_order_data m_Bill_Order_Data = BillsManager.Instance.GetBillOrderDataModel(m_PrestoreItem.v_bills_no);
             if (m_Bill_Order_Data == null)
                 return success;
             // Reset because the limit-by-amount branch may already have summed into total_money;
@@ -125,7 +127,7 @@ namespace ElmeVia.Modules.HandManagers
                 {
                     foreach (bill_prestore_item item in balanceModel)
                     {
-                        if (m_PrestoreItem.ID == item.ID) continue;
+                        if (m_PrestoreItem.pk == item.pk) continue;
                         total_money = total_money + item.f_total_money.Value;
                     }
                 }
@@ -136,12 +138,12 @@ namespace ElmeVia.Modules.HandManagers
                 // gives 100 left; with a warn amount of 150 the charge fails with a top-up
                 // message.
                 wait_money = m_Bill_Order_Data.f_deposit_money.Value - total_money;//剩余押金
-                string strWarnEnable = (string)GeneralSettingManager.Instance.GetSettingValue("DepositWarnEnable", null);
+                string strWarnEnable = FrontOfficeParameterSetting.GetGeneralSettingForKey("DepositWarnEnable");
                 // Both settings are stored as strings; a value that is not a number makes Convert
                 // throw rather than skip the warning.
                 if (strWarnEnable != null && Convert.ToInt32(strWarnEnable) == 1)
                 {
-                    string strWarnMoney = (string)GeneralSettingManager.Instance.GetSettingValue("DepositWarnMoney", null);
+                    string strWarnMoney = FrontOfficeParameterSetting.GetGeneralSettingForKey("DepositWarnMoney");
                     if (strWarnMoney != null)
                     {
                         decimal warn_money = Convert.ToDecimal(strWarnMoney);

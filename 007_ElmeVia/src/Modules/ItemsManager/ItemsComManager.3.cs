@@ -267,7 +267,7 @@ namespace ElmeVia.Modules.ItemsManager
 						int serveState = (int)m_oldStaffModel.i_serve_state;
 						string clockWayName = EmpMcbManager.getClockWayName(serveState - 1);
 						string logModelValue = string.Format(PromptMessage.ClockEditMsg, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectedItemsData.v_bills_no, SelectedItemsData.v_item_name, m_oldStaffModel.v_name, m_oldStaffModel.v_no, clockWayName, SelectedItemsData.v_room_no, SelectedItemsData.v_sp_no);
-						SystemLogger.InsertLoggerToSystem(LogLevel.LogInformation, logModelValue, 0);
+						SystemLogger.InsertLoggerToSystem("员工钟单修改", logModelValue, 0);
 						// Captured before the key is cleared below, since
 						// eliminateTuiXiangEmployeeTime needs the key the staff had.
 						string itemPk = m_oldStaffModel.v_prestore_item_key;
@@ -317,7 +317,7 @@ namespace ElmeVia.Modules.ItemsManager
 						int serveState = (int)m_selectStaffModel.i_serve_state;
 						string clockWayName = EmpMcbManager.getClockWayName(serveState - 1);
 						string logModelValue = string.Format(PromptMessage.ClockAddEmpMsg, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectedItemsData.v_bills_no, SelectedItemsData.v_item_name, m_selectStaffModel.v_name, m_selectStaffModel.v_no, clockWayName, SelectedItemsData.v_room_no, SelectedItemsData.v_sp_no);
-						SystemLogger.InsertLoggerToSystem(LogLevel.LogInformation, logModelValue, 0);
+						SystemLogger.InsertLoggerToSystem("员工钟单修改", logModelValue, 0);
 						// Reset per added staff, so the flag reflects only the last staff
 						// processed.
 						SelectedItemsData.i_item_emp_serve = 0;

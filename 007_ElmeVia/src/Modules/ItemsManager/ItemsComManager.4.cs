@@ -112,19 +112,19 @@ public partial class ItemsComManager
         }
 
         decimal itemsMoney = 0m;
-        List<GarviTro.bill_prestore_item> prestoreItems = new GarviTro.BLL.BillsManagement.BillsManager().GetPrestoreItemsDDModel(roomModel.pk, false);
+        List<GarviTro.bill_prestore_item> prestoreItems = new GarviTro.BLL.BillsManagement.BillsManager().GetPrestoreItemsDDModel(roomModel.v_dd_no, false);
         if (prestoreItems != null && prestoreItems.Count > 0)
         {
-            // Items whose i_return is 119 or 120 are left out of the total; a null i_return is
-            // included. f_money must have a value on every counted item or Value throws.
+            // Cancelled or returned lines (i_status 1) are left out of the total; a null status is
+            // included. f_total_money must have a value on every counted item or Value throws.
             itemsMoney = (from m in prestoreItems
-            where m.i_return != new int?(119) && m.i_return != new int?(120)
-            select m).Sum((GarviTro.bill_prestore_item m) => m.f_money.Value);
+            where m.i_status != new int?(1)
+            select m).Sum((GarviTro.bill_prestore_item m) => m.f_total_money.Value);
         }
 
         // The room is reloaded from storage so the update below writes current values rather than
         // the caller's copy; the caller's object is not changed.
-        roomModel = (GarviTro.base_room_Info)new GarviTro.BLL.BasicInfomationManagement.RoomManager().GetModel(roomModel.pk);
+        roomModel = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModel(roomModel.pk);
         if (roomModel == null)
         {
             return;
@@ -134,13 +134,13 @@ public partial class ItemsComManager
         // If any of these amounts is null the lifted addition makes the whole total null. Example:
         // items 50, service 10, room 100, others 0 give 160.
         roomModel.f_dd_money = roomModel.f_sp_money + roomModel.f_fwf_money + roomModel.f_room_money + roomModel.f_kt_room_money + roomModel.f_guest_room_money;
-        new GarviTro.BLL.BasicInfomationManagement.RoomManager().Update(roomModel);
+        GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.UpdateRoomInfo(roomModel);
 
         // Only the bill and sync steps are guarded; a failure here is logged while the room update
         // above stays saved.
         try
         {
-            GarviTro.bill_order_data billOrderData = (GarviTro.bill_order_data)new GarviTro.BLL.BillsManagement.BillsManager().GetBillOrderDataModel(roomModel.pk);
+            GarviTro.bill_order_data billOrderData = new GarviTro.BLL.BillsManagement.BillsManager().GetBillOrderDataModel(roomModel.v_dd_no);
             // With no open bill for the room, no sync record is queued.
             if (billOrderData == null)
             {
@@ -149,7 +149,7 @@ public partial class ItemsComManager
 
             billOrderData.f_money = roomModel.f_dd_money;
             billOrderData.f_items_money = roomModel.f_sp_money;
-            new GarviTro.BLL.BillsManagement.BillsManager().Update(billOrderData);
+            new GarviTro.BLL.BillsManagement.BillsManager().UpdateBillOrderData(billOrderData);
 
             GarviTro.web_sjscjl webOrderDataModel = new GarviTro.web_sjscjl();
             webOrderDataModel.i_type = new int?(118);
@@ -157,25 +157,25 @@ public partial class ItemsComManager
             // CurrentUser is read without a null check, so a missing user ends up in the log
             // handler below.
             webOrderDataModel.i_operator_pk = ElmeVia.Modules.StaticVariables.PublicVariables.CurrentUser.i_operator_pk;
-            webOrderDataModel.v_operator = ElmeVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name;
+            webOrderDataModel.v_operator_name = ElmeVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name;
             webOrderDataModel.t_create_time = new DateTime?(DateTime.Now);
             Dictionary<string, object> dictionaryData = new Dictionary<string, object>();
             dictionaryData.Add("room_pk", roomModel.pk);
             dictionaryData.Add("room_no", roomModel.v_no);
             dictionaryData.Add("bill_type", "116");
-            // shift_pk is written only when a shift is open, so consumers of v_data must treat it
+            // shift_pk is written only when a shift is open, so consumers of v_info must treat it
             // as optional.
             if (ElmeVia.Modules.StaticVariables.PublicVariables.CurrentShiftModel != null)
             {
                 dictionaryData.Add("shift_pk", ElmeVia.Modules.StaticVariables.PublicVariables.CurrentShiftModel.pk);
             }
-            webOrderDataModel.v_data = Newtonsoft.Json.JsonConvert.SerializeObject(dictionaryData);
-            new GarviTro.BLL.BillsManagement.BillsManager().AddWebOrderData(webOrderDataModel);
+            webOrderDataModel.v_info = Newtonsoft.Json.JsonConvert.SerializeObject(dictionaryData);
+            GarviTro.BLL.WebUploadRecordManagement.WebUploadRecordManager.Instance.AddWebSjscjl(webOrderDataModel);
         } catch (Exception ex)
         {
             // Errors are only appended to print.txt in the working directory; the caller is never
             // told.
-            VallaNia.PrintHelper.PrintHelper.WriteFile(Path.Combine(Directory.GetCurrentDirectory(), "print.txt"), "统计房间单账单消费--异常：" + ex.ToString());
+            File.AppendAllText(Path.Combine(Directory.GetCurrentDirectory(), "print.txt"), "统计房间单账单消费--异常：" + ex.ToString());
         }
     }
 }

@@ -7,6 +7,8 @@ using System.Windows;
 using GarviTro.BLL;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
+using GarviTro.BLL.BaseDataManagement;
+using ElmeVia.Modules.ParameterSetting;
 namespace ElmeVia.Modules.ItemsManager
 {
     public partial class ItemsComManager
@@ -19,37 +21,36 @@ namespace ElmeVia.Modules.ItemsManager
             handModel.f_room_money = handModel.f_sp_money + handModel.f_fwf_money;
             //总金额=房费+商品金额
             handModel.f_dd_money = handModel.f_room_money + handModel.f_sp_money;
-            // The total must have a value here; a null f_dd_money throws on .Value.
-            BillsManager.Instance.CalculatePrestoreConsume(handModel.i_hand_pk, handModel.f_dd_money.Value);
-            var dataList = BillsManager.Instance.GetPrestoreItemsDDModel(handModel.v_no, false);
+            // The computed amounts are saved before the lines are read.
+            HandManager.Instance.UpdateHand(handModel);
+            var dataList = BillsManager.Instance.GetPrestoreItemsDDModel(handModel.v_dd_no, false);
             if (dataList == null || dataList.Count <= 0)
             {
                 // The record is reloaded here too. The order is updated from stored values, with
                 // item and total amounts forced to 0 for room-linked records.
-                handModel = BillHandManager.Instance.GetHandFormByPK(handModel.pk);
+                handModel = HandManager.Instance.GetHandModel(handModel.pk);
                 if (handModel.i_room_pk != null)
                 {
                     handModel.f_sp_money = 0;
                     handModel.f_dd_money = 0;
                 }
                 //handModel 实时更新账单。储值卡，销账记录，订单数据表，以及所有商品总和，找出来赋值
-                var data = BillOrderManager.Instance.GetOrderModelByDdNo(handModel.v_no);//管理账单表订单数据表，订单结账完成修改相应数据
+                var data = BillsManager.Instance.GetBillOrderDataModel(handModel.v_dd_no);//管理账单表订单数据表，订单结账完成修改相应数据
                 if (data != null)
                 {
                     data.f_items_money = handModel.f_sp_money;
                     data.f_money = handModel.f_dd_money; //所有缴纳账款的时候，包括储值卡，这里面对应的金额，都是实际要缴纳的金额，数据表的实时金额，对应都是需要改变，不然二次开启下单，就会错误。
-                    BillOrderManager.Instance.UpdateEntity(data);
+                    BillsManager.Instance.UpdateBillOrderData(data);
                 }
                 return;
             }
-            // Service fee items match class "98" exactly.
-            var fwf = dataList.Where(p => p.v_consume_class_no != null && p.v_consume_class_no.Equals("98")).Sum(p => p.f_ss_money);//服务费
+            // Bill lines carry no service fee; the fee is the hand's own service fee money.
+            var fwf = handModel.f_fwf_money ?? 0;//服务费
             decimal spMoney = 0;
             if (dataList != null)
             {
-                // Item money takes any item whose comma list of classes contains "8". A class of
-                // "8,98" is counted here and is not counted as a service fee.
-                spMoney = dataList.Where(p => p.v_consume_class_no != null && p.v_consume_class_no.Split(',').Contains("8")).Sum(p => p.f_ss_money);
+                // Item money takes every line that is not cancelled (i_status 1).
+                spMoney = dataList.Where(p => p.i_status != 1).Sum(p => p.f_total_money ?? 0);
             }
             handModel.f_sp_money = spMoney;
             if (handModel.i_room_pk != null)
@@ -62,29 +63,29 @@ namespace ElmeVia.Modules.ItemsManager
             handModel.f_dd_money = handModel.f_room_money + spMoney;
             // The record is reloaded from the store, so the order below is written from stored
             // amounts. The spMoney and fwf values computed above are not what gets saved.
-            handModel = BillHandManager.Instance.GetHandFormByPK(handModel.pk);
+            handModel = HandManager.Instance.GetHandModel(handModel.pk);
 
             //handModel 实时更新账单。储值卡，销账记录，订单数据表，以及所有商品总和，找出来赋值
-            var orderModel = BillOrderManager.Instance.GetOrderModelByDdNo(handModel.v_no);//管理账单表订单数据表，订单结账完成修改相应数据
+            var orderModel = BillsManager.Instance.GetBillOrderDataModel(handModel.v_dd_no);//管理账单表订单数据表，订单结账完成修改相应数据
             if (orderModel != null)
             {
                 orderModel.f_items_money = handModel.f_sp_money;
                 orderModel.f_money = handModel.f_dd_money; //所有缴纳账款的时候，包括储值卡，这里面对应的金额，都是实际要缴纳的金额，数据表的实时金额，对应都是需要改变，不然二次开启下单，就会错误。
-                BillOrderManager.Instance.UpdateEntity(orderModel);
+                BillsManager.Instance.UpdateBillOrderData(orderModel);
             }
         }
 
         //计算账单金额
         public void calculateBillMoeny(string ddno)
         {
-            var billModel = BillsManager.Instance.SelectBillDataModel(ddno);
+            var billModel = BillsManager.Instance.GetBillOrderDataModel(ddno);
             if (billModel == null)
                 return;
             // A bill linked to a hand record is settled by the hand path and returns. Otherwise
             // the room path runs.
             if (billModel.i_hand_pk != null && billModel.i_hand_pk > 0)
             {
-                var handModel = BillHandManager.Instance.GetHandFormByPK(billModel.i_hand_pk.Value);//手持消费计算
+                var handModel = HandManager.Instance.GetHandModel(billModel.i_hand_pk.Value);//手持消费计算
                 calculateHandBillMoeny(handModel);
                 if (handModel != null)
                     return;
@@ -92,7 +93,7 @@ namespace ElmeVia.Modules.ItemsManager
 
             if (billModel.i_room_pk != null && billModel.i_room_pk > 0)
             {
-                var roomModel = BillRoomManager.Instance.GetRoomFormByPK(billModel.i_room_pk.Value);
+                var roomModel = RoomInfoManager.Instance.GetRoomInfoModel(billModel.i_room_pk.Value);
                 calculateRoomBillMoeny(roomModel);
             }
         }
@@ -113,46 +114,46 @@ namespace ElmeVia.Modules.ItemsManager
                 base_bzq_parameter_setting model = null;
                 if (isClock == true)
                 {
-                    model = PublicQueryBaseClassManager.Instance.GetCurrentBzqParamterSettlingModelByWhere(" (SELECT distinct v_bzq_no FROM dbo.base_emp_bzq eb WHERE eb.i_emp_pk = " + empModel.pk + ") v_bzq_no and i_hide = 0");
+                    model = ClockTelegraphManager.Instance.GetjccsModelByKey("v_the_clock");
                 }
                 else
                 {
-                    model = PublicQueryBaseClassManager.Instance.GetCurrentBzqParamterSettlingModelByWhere(" v_no = (SELECT distinct v_bzq_no FROM dbo.base_emp_bzq eb WHERE eb.i_emp_pk = " + empModel.pk + ") and i_hide = 0");
+                    model = ClockTelegraphManager.Instance.GetjccsModelByKey("v_the_clock", empModel.v_no);
 
                 }
                 if (model != null)
                 {
-                    temp = model.v_the_clock;
+                    temp = model.v_value;
                 }
                 else
                 {
-                    Modules.ParameterSetting.Model.param_business_parameter_setting_tuning_up_the_clock_fen_zhong modelAge = (Modules.ParameterSetting.Model.param_business_parameter_setting_tuning_up_the_clock_fen_zhong)ZenrarenGlobalConfig.Cache.CacheDBContext.Instance.GetDbCache(Modules.ParameterSetting.Common.BusinessParamenterSettingCommon.ClassForSavingBusinessParamenterSetting,
-                        Modules.ParameterSetting.WorkParamenterSetting.i_the_clock_tuning_time);
-                    if (modelAge != null)
-                        it_buffer_time = modelAge.i_the_clock_tuning_time;
+                    string modelAge = WorkParamenterSetting.GetSystemParameterSettingForKey(
+                        "i_the_clock_tuning_time");
+                    if (!string.IsNullOrEmpty(modelAge))
+                        it_buffer_time = Convert.ToDouble(modelAge);
                 }
                 // The message shows the shift's call minutes added to the local clock. The checks
                 // below use the time from DateTimeQueryManager instead.
                 message = DateTime.Now.AddMinutes(Convert.ToDouble(temp)).ToString() + "(" + temp + "分钟内" + ")";
 
-                Modules.ParameterSetting.Model.param_business_parameter_setting_clock_early_pianyi model1 = (Modules.ParameterSetting.Model.param_business_parameter_setting_clock_early_pianyi)Modules.ParameterSetting.WorkParamenterSetting.instance.getbussiness(Modules.ParameterSetting.WorkParamenterSetting.i_clock_early);
+                string model1 = WorkParamenterSetting.GetSystemParameterSettingForKey("i_clock_early");
 
-                if (model1 != null)
+                if (!string.IsNullOrEmpty(model1))
                 {
                     if (empModel.t_alone_time != null)
                     {
                         // The therapist is blocked once now passes (free-since time + early
                         // minutes − buffer). For example, free since 14:00 with 30 early minutes
                         // and a 10 minute buffer blocks from 14:20.
-                        DateTime dt = empModel.t_alone_time.Value.AddMinutes(model1.i_early_time);
+                        DateTime dt = empModel.t_alone_time.Value.AddMinutes(Convert.ToDouble(model1));
 
-                        if (DateTimeQueryManager.Instance.GetCurrentDateTimeFormCmd() > dt.AddMinutes(-it_buffer_time))
+                        if (DateTime.Now > dt.AddMinutes(-it_buffer_time))
                         {
                             flag = false;
                         }
                     }
                 }
-                else if (ZenrarenGlobalConfig.ZenrarenServerClientNet.Instance.IsRun)//增加缓冲条件 为兼容老版本的服务器等使用
+                else if (false)//增加缓冲条件 为兼容老版本的服务器等使用 (this program runs no server/client link)
                 {//客户端
 
                     if (empModel.t_alone_time != null)
@@ -160,13 +161,13 @@ namespace ElmeVia.Modules.ItemsManager
                         // Default of 5 call minutes, used when the employee's shift has no visible
                         // setting.
                         int it = 5;
-                        base_bzq_parameter_setting model2 = (base_bzq_parameter_setting)BaseBzqParameterSettingManager.Instance.GetEntityByWhere(" v_no = (SELECT distinct v_bzq_no FROM dbo.base_emp_bzq eb WHERE eb.i_emp_pk = " + empModel.pk + ") and i_hide = 0");
+                        base_bzq_parameter_setting model2 = ClockTelegraphManager.Instance.GetjccsModelByKey("i_the_clock", empModel.v_no);
                         if (model2 != null)
                         {
-                            it = model2.i_the_clock;
+                            it = Convert.ToInt32(model2.v_value);
                         }
                         DateTime dt = empModel.t_alone_time.Value.AddMinutes(it);
-                        if (DateTimeQueryManager.Instance.GetCurrentDateTimeFormCmd() > dt.AddMinutes(-it_buffer_time))
+                        if (DateTime.Now > dt.AddMinutes(-it_buffer_time))
                         {
                             flag = false;
                         }
@@ -174,16 +175,15 @@ namespace ElmeVia.Modules.ItemsManager
                 }
                 else
                 {
-                    Modules.ParameterSetting.Model.param_business_parameter_setting_clock_early_pianyi earlyModel = (Modules.ParameterSetting.Model.param_business_parameter_setting_clock_early_pianyi)ZenrarenGlobalConfig.Cache.CacheDBContext.Instance.GetDbCache(Modules.ParameterSetting.Common.BusinessParamenterSettingCommon.ClassForSavingBusinessParamenterSetting,
-                        Modules.ParameterSetting.WorkParamenterSetting.i_clock_early);
+                    string earlyModel = WorkParamenterSetting.GetSystemParameterSettingForKey("i_clock_early");
 
-                    if (earlyModel != null)
+                    if (!string.IsNullOrEmpty(earlyModel))
                     {
                         if (empModel.t_alone_time != null)
                         {
-                            DateTime dt = empModel.t_alone_time.Value.AddMinutes(earlyModel.i_early_time);
+                            DateTime dt = empModel.t_alone_time.Value.AddMinutes(Convert.ToDouble(earlyModel));
 
-                            if (DateTimeQueryManager.Instance.GetCurrentDateTimeFormCmd() > dt.AddMinutes(-it_buffer_time))
+                            if (DateTime.Now > dt.AddMinutes(-it_buffer_time))
                             {
                                 flag = false;
                             }
@@ -193,23 +193,23 @@ namespace ElmeVia.Modules.ItemsManager
                     else
                     {
                         int it = 5;
-                        base_bzq_parameter_setting model2 = (base_bzq_parameter_setting)BaseBzqParameterSettingManager.Instance.GetEntityByWhere(" v_no = (SELECT distinct v_bzq_no FROM dbo.base_emp_bzq eb WHERE eb.i_emp_pk = " + empModel.pk + ") and i_hide = 0");
+                        base_bzq_parameter_setting model2 = ClockTelegraphManager.Instance.GetjccsModelByKey("i_the_clock", empModel.v_no);
                         if (model2 != null)
                         {
-                            it = model2.i_the_clock;
+                            it = Convert.ToInt32(model2.v_value);
                         }
                         else
                         {
-                            Modules.ParameterSetting.Model.param_business_parameter_setting_tuning_up_the_clock_fen_zhong modelAge = (Modules.ParameterSetting.Model.param_business_parameter_setting_tuning_up_the_clock_fen_zhong)ZenrarenGlobalConfig.Cache.CacheDBContext.Instance.GetDbCache(Modules.ParameterSetting.Common.BusinessParamenterSettingCommon.ClassForSavingBusinessParamenterSetting,
-                        Modules.ParameterSetting.WorkParamenterSetting.i_the_clock_tuning_time);
-                            if (modelAge != null)
-                                it_buffer_time = modelAge.i_the_clock_tuning_time;
+                            string modelAge = WorkParamenterSetting.GetSystemParameterSettingForKey(
+                        "i_the_clock_tuning_time");
+                            if (!string.IsNullOrEmpty(modelAge))
+                                it_buffer_time = Convert.ToDouble(modelAge);
                         }
                         if (empModel.t_alone_time != null)
                         {
                             DateTime dt = empModel.t_alone_time.Value.AddMinutes(it);
 
-                            if (DateTimeQueryManager.Instance.GetCurrentDateTimeFormCmd() > dt.AddMinutes(-it_buffer_time))
+                            if (DateTime.Now > dt.AddMinutes(-it_buffer_time))
                             {
                                 flag = false;
                             }
@@ -218,26 +218,25 @@ namespace ElmeVia.Modules.ItemsManager
 
                 }
 
-                Modules.ParameterSetting.Model.param_business_parameter_setting_coming_to_another_queue_fen_zhong queueModel = (Modules.ParameterSetting.Model.param_business_parameter_setting_coming_to_another_queue_fen_zhong)Modules.ParameterSetting.WorkParamenterSetting.instance.getbussiness(Modules.ParameterSetting.WorkParamenterSetting.i_coming_to_another_queue);
+                string queueModel = WorkParamenterSetting.GetSystemParameterSettingForKey("i_coming_to_another_queue");
 
                 // Only states 2, 4 and 9 get the cut-off check below. State 10 enters this block
                 // but is skipped by the inner test, so it keeps the flag from the buffer checks.
-                if (empModel.i_service_state.Value == 2 || empModel.i_service_state.Value == 4 || empModel.i_service_state.Value == 9 || empModel.i_service_state == 10)
+                if (empModel.i_serve_state.Value == 2 || empModel.i_serve_state.Value == 4 || empModel.i_serve_state.Value == 9 || empModel.i_serve_state == 10)
                 {
-                    if (empModel.i_service_state.Value != 10)
+                    if (empModel.i_serve_state.Value != 10)
                     {
                         int iis = 0;
 
-                        if (queueModel != null)
+                        if (!string.IsNullOrEmpty(queueModel))
                         {
-                            iis = queueModel.i_coming_to_another_queue;
+                            iis = Convert.ToInt32(queueModel);
                         }
                         else
                         {
-                            Modules.ParameterSetting.Model.param_business_parameter_setting_coming_to_another_queue_fen_zhong modelMore = (Modules.ParameterSetting.Model.param_business_parameter_setting_coming_to_another_queue_fen_zhong)ZenrarenGlobalConfig.Cache.CacheDBContext.Instance.GetDbCache(Modules.ParameterSetting.Common.BusinessParamenterSettingCommon.ClassForSavingBusinessParamenterSetting,
-                     Modules.ParameterSetting.WorkParamenterSetting.i_coming_to_another_queue);
-                            if (modelMore != null)
-                                iis = modelMore.i_coming_to_another_queue;
+                            string modelMore = WorkParamenterSetting.GetSystemParameterSettingForKey("i_coming_to_another_queue");
+                            if (!string.IsNullOrEmpty(modelMore))
+                                iis = Convert.ToInt32(modelMore);
 
                         }
                         // The cut-off is free-since time + service minutes + queue minutes. For
@@ -245,7 +244,7 @@ namespace ElmeVia.Modules.ItemsManager
                         // blocks until 15:05. A null time or service length throws, and the catch
                         // returns the flag as it stands.
                         DateTime dtd = empModel.t_alone_time.Value.AddMinutes(empModel.i_service_time.Value + iis);
-                        if (DateTimeQueryManager.Instance.GetCurrentDateTimeFormCmd() < dtd)//优化:切钟内不显示出来点按钮回头---两个时间是否存在区间内
+                        if (DateTime.Now < dtd)//优化:切钟内不显示出来点按钮回头---两个时间是否存在区间内
                         {
                             flag = false;
                         }
@@ -373,8 +372,8 @@ namespace ElmeVia.Modules.ItemsManager
             int iVal = 0;
             // The setting value is parsed as text. Only 1 turns the wait prompt on, and anything
             // unparsable counts as off.
-            int.TryParse(Convert.ToString(Modules.ParameterSetting.WorkParamenterSetting.
-               instance.getbussiness(Modules.ParameterSetting.WorkParamenterSetting.i_waitfor_clock)), out iVal);
+            int.TryParse(Convert.ToString(WorkParamenterSetting.
+               GetSystemParameterSettingForKey(WorkParamenterSetting.i_waitfor_clock)), out iVal);
             if (iVal == 1)
             {
                 flag = true;
@@ -386,13 +385,13 @@ namespace ElmeVia.Modules.ItemsManager
             // Normal service and countermeasure-completed states keep the setting as is.
             if (
                 GarviTro.BLL.BillsManagement.EmpStaffManager.Instance.JudgmentEmpCurrentQueuingState(empMdoel.pk) ==
-             ZenrarenDataSql.BLL.Emp.empStaffManager.QueueConditionOrderType.NormalOperation)//正常上钟的员工
+             GarviTro.BLL.BillsManagement.EmpStaffManager.QueueConditionOrderType.NormalOperation)//正常上钟的员工
             {
                 return flag;
             }
             if (
                 GarviTro.BLL.BillsManagement.EmpStaffManager.Instance.JudgmentEmpCurrentQueuingState(empMdoel.pk) ==
-             ZenrarenDataSql.BLL.Emp.empStaffManager.QueueConditionOrderType.CountermeasureCompleted)
+             GarviTro.BLL.BillsManagement.EmpStaffManager.QueueConditionOrderType.CountermeasureCompleted)
             {
                 return flag;
             }
@@ -400,7 +399,7 @@ namespace ElmeVia.Modules.ItemsManager
             // state is queried again for each test.
             if (
                 GarviTro.BLL.BillsManagement.EmpStaffManager.Instance.JudgmentEmpCurrentQueuingState(empMdoel.pk) !=
-             ZenrarenDataSql.BLL.Emp.empStaffManager.QueueConditionOrderType.ApplicationOrderCompleted)
+             GarviTro.BLL.BillsManagement.EmpStaffManager.QueueConditionOrderType.ApplicationOrderCompleted)
             {
                 flag = false;
             }

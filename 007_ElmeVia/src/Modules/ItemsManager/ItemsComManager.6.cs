@@ -32,7 +32,7 @@ namespace ElmeVia.Modules.ItemsManager
 
                     if (item.i_status == 1 && !item.v_goods_name.Contains("【赠送】"))
                     {
-                        var originItem = ddspList.FirstOrDefault(w => (w.v_room_name == item.v_room_name || w.v_room_no == item.v_room_no || w.v_sp_name == item.v_sp_name || w.v_sp_no == item.v_sp_no) && w.v_hand_no == item.v_hand_no && w.v_goods_no == item.v_goods_no && w.v_goods_spe == item.v_goods_spe && w.t_create_time < item.t_create_time && w.i_ydc == 0);
+                        var originItem = ddspList.FirstOrDefault(w => (w.v_room_name == item.v_room_name || w.v_room_no == item.v_room_no || w.v_sp_name == item.v_sp_name || w.v_sp_no == item.v_sp_no) && w.v_hand_no == item.v_hand_no && w.v_goods_no == item.v_goods_no && w.v_specs == item.v_specs && w.t_create_time < item.t_create_time && w.i_ydc == 0);
                         if (originItem != null)
                         {
                             //此菜是之前点的，修改原记录为赠送菜品
@@ -82,7 +82,7 @@ namespace ElmeVia.Modules.ItemsManager
 
                     //对退菜插入item
                     var itemIndex = ddspList.IndexOf(item);
-                    var itemNew = copyPreOrderItem(item);
+                    var itemNew = VallaNia.Modules.CheckOutPrintManager.CheckOutPrint.ItemsComManager.copyPreOrderItem(item);
                     itemNew.f_amount = -item.f_amount;
                     itemNew.f_total_money = -item.f_total_money;
                     itemNew.pk = 0;   //微软List添加重复数据，解决 
@@ -144,7 +144,7 @@ namespace ElmeVia.Modules.ItemsManager
             t.i_operator_pk = item.i_operator_pk;
             t.i_order_operator_pk = item.i_order_operator_pk;
             t.v_goods_no = item.v_goods_no;
-		    t.v_goods_spe = item.v_goods_spe;
+		    t.v_specs = item.v_specs;
 		    t.v_goods_name = item.v_goods_name;
             // A null name becomes an empty string so the Contains check and the concatenation
             // below do not fail.
@@ -167,13 +167,12 @@ namespace ElmeVia.Modules.ItemsManager
 		    t.t_create_time = item.t_create_time;
 		    t.i_delete = item.i_delete;
 		    t.i_goods_type = item.i_goods_type;
-		    t.v_goods_py = item.v_goods_py;
-		    t.v_goods_wb = item.v_goods_wb;
+		    t.v_pinyin_code = item.v_pinyin_code;
+		    t.v_assistant_code = item.v_assistant_code;
 		    t.i_goods_pk = item.i_goods_pk;
 		    t.i_add_clock_flag = item.i_add_clock_flag; 
-		    t.v_remake = item.v_remake;
+		    t.v_mark = item.v_mark;
 		    t.i_type_pk = item.i_type_pk;
-		    t.f_cost_amount = item.f_cost_amount; 
 		    t.i_return_operator_pk = item.i_return_operator_pk; 
 		    t.t_return_operator_time = item.t_return_operator_time;   
 		    t.i_return_status = item.i_return_status;
@@ -184,16 +183,13 @@ namespace ElmeVia.Modules.ItemsManager
 		    t.t_order_operator_time = item.t_order_operator_time;
 		    t.f_purchase_price = item.f_purchase_price;
 		    t.v_bill_no = item.v_bill_no;
-		    t.i_r_bill_pk = item.i_r_bill_pk;
-		    t.i_sz_pk = item.i_sz_pk;
 		    t.v_room_name = item.v_room_name;
 		    t.v_room_no = item.v_room_no;
 		    t.v_sp_name = item.v_sp_name;
 		    t.v_sp_no = item.v_sp_no;
-		    t.v_group_no = item.v_group_no;
 		    t.v_hand_no = item.v_hand_no;
 		    t.i_status = item.i_status;
-		    t.v_unitname = item.v_unitname; 
+		    t.v_unit_name = item.v_unit_name; 
 		    t.f_zs_amount = item.f_zs_amount;
 		    t.f_dc_amount = item.f_dc_amount;
 		    t.i_item_list_type = item.i_item_list_type;

@@ -34,6 +34,17 @@ namespace ElmeVia.Modules.ParameterSetting
             bool bResult = false;
             return bResult;
         }
+        /// <summary>
+        /// 初始化前台参数。程序里没有前台参数的默认值清单（参数键是隐藏字符串），
+        /// 所以不写默认值，只把数据库里的设备、通用和交接班参数重新读入缓存。
+        /// </summary>
+        public static void InitAllSettingToDatabase()
+        {
+            UpdateDeviceSettingFromDatabase();
+            UpdateGeneralSettingFromDatabase();
+            UpdateCheckForSuccessionSettingFromDatabase();
+        }
+
         #region 设备参数
         /// <summary>
         /// 更新设备参数

@@ -1533,6 +1533,8 @@ namespace ElmeVia.Modules.ParameterSetting
         public static string i_TakeShoes_Print;
         public static string i_MergeTakeShoes_Print;
         public static string i_KeepHand_Print;
+        public static string i_plan_print_hand_noshow_name;
+        public static string i_plan_print_hand_no;
         #endregion
     }
 }

@@ -16,5 +16,23 @@ namespace ElmeVia.Modules.ParameterSetting
         {
             UpdateMemberManagerParameterSettingFromDatabase();
         }
+
+        /// <summary>
+        /// 会员报表是否开放（会员管理面板按这些开关打开对应报表）
+        /// </summary>
+        public static bool Open_Filter_MemberSignReport;
+        public static bool Open_Filter_MemberChargeReport;
+        public static bool Open_Filter_MemberHandleCardReport;
+        public static bool Open_Filter_MemberConsumptionsSummaryReport;
+        public static bool Open_Filter_MemberConsumptionsDetailsReport;
+        public static bool Open_Filter_MemberContinuedOperationReport;
+        public static bool Open_Filter_MemberConsumptionTimes;
+        public static bool Open_Filter_MemberPackageReport;
+        public static bool Open_Filter_MemberBalanceReport;
+        public static bool Open_Filter_MemberCardReCommendReport;
+        public static bool Open_Filter_MemberProtocolSummaryReport;
+        public static bool Open_Filter_MemberProtocolDetailsReport;
+        public static bool Open_Filter_MemberOffsetReport;
+        public static bool Open_Filter_MemberRedChargeReport;
     }
 }

@@ -63,6 +63,10 @@ namespace ElmeVia.Modules.ParameterSetting
         /// 点钟时新增一剔数
         /// </summary>
         public static string i_call_select_clock_add_one_wheel = "i_call_select_clock_add_one_wheel";
+        /// <summary>
+        /// 部长卡号
+        /// </summary>
+        public static string i_buzhanger_card = "i_buzhanger_card";
 
         /// <summary>
         /// 技师一号多钟，按上钟单号编号按轮钟排序（0：不编号;1:创建单号编号）

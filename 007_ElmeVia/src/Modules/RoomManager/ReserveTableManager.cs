@@ -23,6 +23,32 @@ namespace ElmeVia.Modules.RoomManager
     /// </summary>
     public class ReserveTableManager
     {
+        /// <summary>
+        /// 预订中的房间（键：房间编号）：今天有效的预订单，房台列表按它显示预订状态
+        /// </summary>
+        public static Dictionary<string, base_reservation_info> s_reservationKeys = LoadReservationKeys();
+
+        private static Dictionary<string, base_reservation_info> LoadReservationKeys()
+        {
+            Dictionary<string, base_reservation_info> keys = new Dictionary<string, base_reservation_info>();
+            try
+            {
+                List<base_reservation_info> list = ReserveManager.Instance.GetTimeReservationInfoModelList();
+                if (list != null)
+                {
+                    foreach (base_reservation_info item in list.Where(r => !string.IsNullOrEmpty(r.v_room_no)))
+                    {
+                        keys[item.v_room_no] = item;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                QuaviNex.Log.LogHelper.WriteLog(typeof(ReserveTableManager), ex.ToString());
+            }
+            return keys;
+        }
+
 
         /// <summary>
         /// 添加房台开台记录

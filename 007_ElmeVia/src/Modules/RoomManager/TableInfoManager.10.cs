@@ -124,7 +124,7 @@ namespace ElmeVia.Modules.RoomManager
 
             // The room is read again from the database after the flashing, so the status checked
             // below is current rather than the one captured when the task started.
-            item = FrontOfficeBLL.Instance.getRoomInfoByPK(item.fk_infopk);
+            item = RoomInfoManager.Instance.GetRoomInfoModel(item.pk);
             // Statuses 1, 2 and 3 leave the lights as they are; any other status turns the room's
             // lights off.
             if (item.i_status == 1)
@@ -192,7 +192,7 @@ namespace ElmeVia.Modules.RoomManager
             item.t_bkt_kdtime = DateTime.Now;
             item.i_bkt_kdlx = 0;
             item.i_bkt_kdsc = 0;
-            FrontOfficeBLL.Instance.UpdateBaseRoomInfo(item);
+            RoomInfoManager.Instance.UpdateRoomInfo(item);
             #endregion
 
             // The lights are turned off only after the reset has been saved.
@@ -207,10 +207,9 @@ namespace ElmeVia.Modules.RoomManager
             string[] strList = null;
             try
             {
-                string str = GlobalVariables.Instance.getChainDataBaseName();
                 string isShowRoomType = null;
                 string showRoomTypeList = null;
-                isShowRoomType = EnumHelperFunction.getSetting(GlobalVariables.Instance.getLocalDataBaseName(), FrontOfficeParameterSetting.i_select_room_type_show, str);
+                isShowRoomType = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_select_room_type_show);
                 // The room type filter applies only when the setting is exactly 1; null means
                 // every room type is shown. A value that is not a number throws, is swallowed by
                 // the catch, and also gives null.
@@ -218,7 +217,7 @@ namespace ElmeVia.Modules.RoomManager
                 {
                     return strList;
                 }
-                showRoomTypeList = EnumHelperFunction.getSetting(GlobalVariables.Instance.getLocalDataBaseName(), FrontOfficeParameterSetting.v_select_room_type_show, str);
+                showRoomTypeList = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.v_select_room_type_show);
                
                 if (!string.IsNullOrEmpty(showRoomTypeList))
                 {
@@ -292,7 +291,7 @@ namespace ElmeVia.Modules.RoomManager
             foreach (int item in notSelectList)
             {
                 // The list passed in is changed in place and also returned.
-                roomInfoList.RemoveAll(s => s.fk_typepk == item);
+                roomInfoList.RemoveAll(s => s.i_czlx_pk == item);
             }
             return roomInfoList;
         }

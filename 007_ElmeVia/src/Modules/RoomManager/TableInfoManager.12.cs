@@ -60,12 +60,12 @@ namespace ElmeVia.Modules.RoomManager
                 return;
             // The parameter must read as 1 to open a billed session; any other integer only marks
             // the room in use, and a non-numeric value throws.
-            int i_ispower = Convert.ToInt32(FrontOfficeParameterSetting.Instance.GetParameterValue(FrontOfficeParameterSetting.i_enable_hand_open_room, null));
+            int i_ispower = Convert.ToInt32(FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_enable_hand_open_room));
             if (i_ispower == 1)
             {
                 // A fresh bill number is taken only on the billed path; the in-use path creates no
                 // bill.
-                string strBillNo = BillsManager.GetNewBillNo();
+                string strBillNo = Convert.ToString(CheckoutManager.OrderBillManager.createOrderNo());
 
                 StartOpenTableClass x = new StartOpenTableClass();
                 x.roomInfo = roomInfoModel;
@@ -74,7 +74,7 @@ namespace ElmeVia.Modules.RoomManager
                 // The session's billing rule comes from the room's default rule key; a null key
                 // throws here before anything is opened.
                 x.timeRulesModel = TimeRulesManager.Instance.GetTimeRulesModel(roomInfoModel.i_mr_jfgz_pk.Value);
-                StartOpenTable(x, GarviTro.Common.DataInfoTypeSource.本地保存);
+                StartOpenTable(x, GarviTro.Common.DataInfoTypeSource.NativeInfo);
             }
             else
             {
@@ -87,7 +87,7 @@ namespace ElmeVia.Modules.RoomManager
                 // The room is saved before the broadcast and hardware calls, so other screens and
                 // devices see the updated state.
                 RoomInfoManager.Instance.UpdateRoomInfo(roomInfoModel);
-                BroadcastorInfoManager.Instance.RoomStatusChanged(roomInfoModel.pk);
+                BellDeviceMsgManager.BellMessageManager.Instance.SendMainScreenInfo(roomInfoModel.pk);
                 //开灯
                 IsRoomLightControlDevice(roomInfoModel, true, false);
                 DeviceManager.FourHardwareClass.Instance.IsToFourHardware(roomInfoModel, DeviceManager.FourHardwareOperateEnum.OpenTable, 1, 1, 0);

@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
+using ElmeVia.Modules.LogManager;
+using ElmeVia.Modules.WebManager;
 using System.Runtime.CompilerServices;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
@@ -22,34 +26,34 @@ namespace ElmeVia.Modules.RoomManager
 			}
 			// The bill is voided before the temporary-room check, so temporary rooms also get
 			// their bill voided and synced. With no order bill, nothing is voided or synced.
-			bill_order_data e = (bill_order_data)GetOrderBill(GetBillsManager(), GetBillNo(roomInfo));
+			bill_order_data e = BillsManager.Instance.GetBillOrderDataModel(roomInfo.v_dd_no);
 			if (e != null)
 			{
-				SetOrderBillState(e, -1);
-				UpdateOrderBill(GetBillsManager(), e);
-				if (IsSyncEnabled(GetSyncService()))
+				e.i_status = -1;
+				BillsManager.Instance.UpdateBillOrderData(e);
+				if (WebServiceManager.Instance.isAllowUpload())
 				{
 					Dictionary<string, object> s = new Dictionary<string, object>();
-					s.Add((string)GetString(13398), ToText(GetMachineInfo()));
+					s.Add(McbResources.GetString(13398), Environment.MachineName);
 					// The shift entry is added only when a shift is current, so the sync payload
 					// may lack that key.
 					if (PublicVariables.CurrentShiftModel != null)
 					{
-						s.Add((string)GetString(13412), (object)GetShiftId(PublicVariables.CurrentShiftModel));
+						s.Add(McbResources.GetString(13412), PublicVariables.CurrentShiftModel.pk);
 					}
-					s.Add((string)GetString(13424), GetBillNo(roomInfo));
-					s.Add((string)GetString(13436), GetString(9648));
-					s.Add((string)GetString(13452), GetString(9648));
-					s.Add((string)GetString(13504), GetRoomNo(roomInfo));
-					SendSyncData(GetSyncService(), ToSyncPayload(s));
+					s.Add(McbResources.GetString(13424), roomInfo.v_dd_no);
+					s.Add(McbResources.GetString(13436), McbResources.GetString(9648));
+					s.Add(McbResources.GetString(13452), McbResources.GetString(9648));
+					s.Add(McbResources.GetString(13504), roomInfo.v_no);
+					WebServiceManager.Instance.BossUpdateOrderInfo(JsonConvert.SerializeObject(s));
 				}
 			}
 			// Temporary rooms are deleted with their bill data and return early. They skip the
 			// linked-room release, the field resets, the device calls and the log.
 			if (roomInfo.i_temp == 1)
 			{
-				RemoveTemporaryRoom(GetRoomInfoManager(), GetRoomId(roomInfo));
-				ClearBillData(GetBillsManager(), GetBillNo(roomInfo));
+				RoomInfoManager.Instance.DeleteRoomInfo(roomInfo.pk);
+				BillsManager.Instance.DeletePrestoreItem(roomInfo.v_dd_no);
 				return;
 			}
 			// Only op types 3 or 4 with status 1 have linked rooms to release.
@@ -58,13 +62,13 @@ namespace ElmeVia.Modules.RoomManager
 				List<base_room_Info> list = null;
 				// With no linked room number, this room's own number is the group key. Otherwise
 				// the linked number selects the group.
-				if (IsEmptyText(GetLinkedRoomNo(roomInfo)))
+				if (string.IsNullOrEmpty(roomInfo.v_gl_no))
 				{
-					list = ((RoomInfoManager)GetRoomInfoManager()).getCzzlLBListByGLNo((string)GetRoomNo(roomInfo));
+					list = RoomInfoManager.Instance.getCzzlLBListByGLNo(roomInfo.v_no);
 				}
 				else
 				{
-					list = ((RoomInfoManager)GetRoomInfoManager()).getCzzlLBListByGLNo((string)GetLinkedRoomNo(roomInfo));
+					list = RoomInfoManager.Instance.getCzzlLBListByGLNo(roomInfo.v_gl_no);
 				}
 				if (list != null)
 				{
@@ -72,9 +76,7 @@ namespace ElmeVia.Modules.RoomManager
 					{
 						current.i_op_status = 0;
 						current.i_op_type = 0;
-						SetOperateTime(current, null);
-						SetOperateRemark(current, null);
-						UpdateRoom(GetRoomInfoManager(), current);
+						RoomInfoManager.Instance.UpdateRoomInfo(current);
 					}
 				}
 			}
@@ -82,7 +84,7 @@ namespace ElmeVia.Modules.RoomManager
 			roomInfo.f_room_money = 0m;
 			roomInfo.i_jfgz_pk = 0;
 			roomInfo.i_jfgz_pk_wait = 0;
-			SetBillingTime(roomInfo, null);
+			roomInfo.t_zanting_time = null;
 			roomInfo.i_jfsc = 0;
 			roomInfo.i_ztjf = 0;
 			roomInfo.i_ztsc = 0;
@@ -94,38 +96,36 @@ namespace ElmeVia.Modules.RoomManager
 			roomInfo.i_zhuanzhang = 0;
 			roomInfo.i_auto_gbdk = 0;
 			roomInfo.i_status = 0;
-			SetOperateRemark(roomInfo, null);
 			roomInfo.i_op_type = 0;
-			SetOperateTime(roomInfo, null);
 			roomInfo.i_op_status = 0;
 			roomInfo.f_fwf_money = 0m;
 			roomInfo.i_jfgz_pk = 0;
-			SetBillingTime(roomInfo, null);
+			roomInfo.t_zanting_time = null;
 			roomInfo.f_kt_room_money = 0m;
 			roomInfo.i_lamp_status = 0;
-			ResetRoomExtraInfo(roomInfo);
-			ClearBillData(GetBillsManager(), GetBillNo(roomInfo));
-			SetOpenTime(roomInfo, null);
+			roomInfo.v_op_dd_no = null;
+			BillsManager.Instance.DeletePrestoreItem(roomInfo.v_dd_no);
+			roomInfo.t_kaitai_time = null;
 			// The room is saved before the device calls and the change notice, so those see the
 			// cleared state.
-			UpdateRoom(GetRoomInfoManager(), roomInfo);
+			RoomInfoManager.Instance.UpdateRoomInfo(roomInfo);
 			IsRoomLightControlDevice(roomInfo, false, false);
-			((FourHardwareClass)GetFourHardware()).IsToFourHardware(roomInfo, FourHardwareOperateEnum.CloseTable, 1, 1, 0);
-			string o = (string)FormatText(GetString(16016), new object[]
+			FourHardwareClass.Instance.IsToFourHardware(roomInfo, FourHardwareOperateEnum.CloseTable, 1, 1, 0);
+			string o = string.Format(McbResources.GetString(16016), new object[]
 			{
-				GetUserNo(PublicVariables.CurrentUser),
-				GetUserName(PublicVariables.CurrentUser),
-				GetRoomNo(roomInfo),
-				GetRoomName(roomInfo)
+				PublicVariables.CurrentUser.v_no,
+				PublicVariables.CurrentUser.v_name,
+				roomInfo.v_no,
+				roomInfo.v_name
 			});
-			WriteOperationLog(GetString(16096), o, 0);
-			NotifyRoomChanged(GetRoomNotifier(), GetRoomId(roomInfo));
+			SystemLogger.InsertLoggerToSystem(McbResources.GetString(16096), o, 0);
+			BellDeviceMsgManager.BellMessageManager.Instance.SendMainScreenInfo(roomInfo.pk);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void LoadRoomMoneyRecords(object e)
 		{
-			List<bill_data_room_money> list = ((BillsManager)GetBillsManager()).getAllfjfyModelList((string)GetBillNo(e));
+			List<bill_data_room_money> list = BillsManager.Instance.getAllfjfyModelList(((base_room_Info)e).v_dd_no);
 			if (list != null)
 			{
 				foreach (bill_data_room_money current in list)

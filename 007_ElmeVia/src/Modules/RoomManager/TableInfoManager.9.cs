@@ -201,10 +201,10 @@ namespace ElmeVia.Modules.RoomManager
                                 remindModel.i_ip_sound_volume = ipSoundVolume;
                                 remindModel.isTimeTips = isTimeTips;
                                 remindModel.surplusOffset = surplusOffset;
-                                // The host is the first device whose v_ip_address equals the
-                                // room's v_ip_sound_address; a room with an empty address gets no
-                                // host, and realIpRemind then returns without announcing.
-                                remindModel.ipDeviceModel = ipSoundDeviceList.FirstOrDefault(device => !string.IsNullOrEmpty(matchInfo.v_ip_sound_address) && matchInfo.v_ip_sound_address == device.v_ip_address); //ip主机
+                                // The host is the first device bound to this room; a room with
+                                // no device gets no host, and realIpRemind then returns without
+                                // announcing.
+                                remindModel.ipDeviceModel = ipSoundDeviceList.FirstOrDefault(device => device.i_room_pk == matchInfo.pk); //ip主机
                                 remindModel.i_ip_sound_music_tips = musicTipsIndex;
                                 realIpRemind(remindModel, item);
                             }

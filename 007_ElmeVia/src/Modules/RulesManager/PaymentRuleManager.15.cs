@@ -7,12 +7,29 @@ namespace ElmeVia.Modules.RulesManager
     public partial class PaymentRuleManager
     {
         /// <summary>
+        /// 规则模式列表
+        /// </summary>
+        private List<base_time_rules> rulesTimeModelList;
+
+        private static PaymentRuleManager instancePaymentRuleManager = new PaymentRuleManager();
+
+        /// <summary>
+        /// 员工计费规则管理类
+        /// </summary>
+        public static PaymentRuleManager Instance
+        {
+            get { return instancePaymentRuleManager; }
+        }
+
+
+
+        /// <summary>
         /// Starts with an empty time-rule list so later lookups never hit a null list.
         /// </summary>
         public PaymentRuleManager()
         {
             //数据初始化
-            timeRulesList = new List<base_time_rules>();
+            rulesTimeModelList = new List<base_time_rules>();
         }
 
         /// <summary>

@@ -15,23 +15,6 @@ namespace ElmeVia.Modules.RulesManager
     public partial class PaymentRuleManager
     {
         /// <summary>
-        /// 规则模式列表
-        /// </summary>
-        private List<base_time_rules> rulesTimeModelList;
-
-        private static PaymentRuleManager instancePaymentRuleManager;
-
-        /// <summary>
-        /// 员工计费规则管理类
-        /// </summary>
-        public static PaymentRuleManager Instance
-        {
-            get { return instancePaymentRuleManager; }
-        }
-
-
-
-        /// <summary>
         /// 获取一个规则对象
         /// </summary>
         /// <returns></returns>
@@ -42,7 +25,7 @@ namespace ElmeVia.Modules.RulesManager
             if (this.rulesTimeModelList.Count > 0)
             {
                 IEnumerable<base_time_rules> timeRulesIEnumerable = from a in rulesTimeModelList select a;
-                return timeRulesIEnumerable.FirstOrDefault(n => n.ID == rulesId);
+                return timeRulesIEnumerable.FirstOrDefault(n => n.pk == rulesId);
             }
             else
             {
@@ -110,8 +93,8 @@ namespace ElmeVia.Modules.RulesManager
                 {
                     // A failing room is logged with its ID and name and skipped, so one bad room
                     // does not stop the rest from being charged.
-                    String strLog = "跳过循环" + Convert.ToDecimal(item.房间ID) + item.房间名 + ex.ToString();
-                    DevelopReminder.CommonDataLogDG.WriteLog(typeof(PaymentRuleManager), strLog);
+                    String strLog = "跳过循环" + Convert.ToDecimal(item.pk) + item.v_name + ex.ToString();
+                    QuaviNex.Log.LogHelper.WriteLog(typeof(PaymentRuleManager), strLog);
                 }
             }
         }

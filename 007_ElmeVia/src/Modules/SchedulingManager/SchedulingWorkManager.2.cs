@@ -25,9 +25,9 @@ namespace ElmeVia.Modules.SchedulingManager
                 {
                     // The first entry per worker wins, in rotation-number order; later duplicates
                     // for the same worker are dropped.
-                    if (!empDic.ContainsKey(workData.empData.i_pk))
+                    if (!empDic.ContainsKey(workData.empData.pk))
                     {
-                        empDic.Add(workData.empData.i_pk, workData);
+                        empDic.Add(workData.empData.pk, workData);
                         distinctList.Add(workData);
                     }
                     // Pull every entry sharing this rotation number in right after it, so each
@@ -37,11 +37,11 @@ namespace ElmeVia.Modules.SchedulingManager
                     {
                         foreach (var sameData in same)
                         {
-                            if (empDic.ContainsKey(sameData.empData.i_pk))
+                            if (empDic.ContainsKey(sameData.empData.pk))
                             {
                                 continue;
                             }
-                            empDic.Add(sameData.empData.i_pk, sameData);
+                            empDic.Add(sameData.empData.pk, sameData);
                             distinctList.Add(sameData);
                         }
                     }
@@ -100,15 +100,15 @@ namespace ElmeVia.Modules.SchedulingManager
             WordStaffInfo item = null;
             foreach (var workData in m_newServerWork)
             {
-                clockInfoData = m_empModelList.FirstOrDefault(x => x.i_pk == workData.i_emp_pk);
+                clockInfoData = m_empModelList.FirstOrDefault(x => x.pk == workData.i_emp_pk);
                 if (clockInfoData == null)
                 {
                     LogHelper.Instance.WriteDebug(JsonConvert.SerializeObject(workData));
-                    var empInfo = EmpStaffInfoBLL.Instance.GetModel(workData.i_emp_pk.Value);
+                    var empInfo = EmployeeManager.Instance.GetEmployeeInfoModel(workData.i_emp_pk.Value);
                     string msg = "员工工号：";
                     if (empInfo != null)
                     {
-                        msg = msg + empInfo.Code + " 未找到员工" + empInfo.t_name;
+                        msg = msg + empInfo.v_no + " 未找到员工" + empInfo.v_name;
                     }
                     else
                     {
@@ -125,16 +125,16 @@ namespace ElmeVia.Modules.SchedulingManager
                 item = new WordStaffInfo();
                 item.ItemData = workData;
                 item.empData = clockInfoData;
-                if (m_emp_status_dic.ContainsKey(clockInfoData.i_pk))
+                if (m_emp_status_dic.ContainsKey(clockInfoData.pk))
                 {
-                    item.Status = (int)m_emp_status_dic[clockInfoData.i_pk];
+                    item.Status = (int)m_emp_status_dic[clockInfoData.pk];
                 }
                 else
                 {
                     // Workers with no recorded status default to 0.
                     item.Status = 0;
                 }
-                shiftListinfo = m_attendanceShiftList.FirstOrDefault(v => v.i_pk == item.ItemData.i_bc_pk);
+                shiftListinfo = m_attendanceShiftList.FirstOrDefault(v => v.pk == item.ItemData.i_bc_pk);
                 if (shiftListinfo == null)
                 {
                     continue;

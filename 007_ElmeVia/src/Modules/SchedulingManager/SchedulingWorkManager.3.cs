@@ -28,7 +28,7 @@ namespace ElmeVia.Modules.SchedulingManager
                 if (m_empModelList != null)
                 {
                     // Staff with status 3 are excluded; a null list stays null.
-                    m_empModelList = m_empModelList.Where(t => t.c_status != 3).ToList();
+                    m_empModelList = m_empModelList.Where(t => t.i_status != 3).ToList();
                 }
                 m_attendanceShiftList = new AttendanceShiftManager().GetAllCouponsModelList();
                 m_attendanceStaffList = new AttendanceShiftManager().GetAllAttendanceModelList();
@@ -43,7 +43,7 @@ namespace ElmeVia.Modules.SchedulingManager
                     {
                         // Only the first assignment found for the staff member counts, so
                         // duplicate assignments for one staff member leave the later ones ignored.
-                        attendanceShifeUserModel = m_attendanceStaffList.FirstOrDefault(p => p.i_staff_pk == item.i_staff_pk);
+                        attendanceShifeUserModel = m_attendanceStaffList.FirstOrDefault(p => p.i_staff_pk == item.i_emp_pk);
                         if (attendanceShifeUserModel != null)
                         {
                             i_attendancePk = attendanceShifeUserModel.i_attendance_pk;
@@ -54,7 +54,7 @@ namespace ElmeVia.Modules.SchedulingManager
                                 continue;
                             }
                             item.i_bc_pk = attendanceShifeUserModel.i_attendance_pk;
-                            item.c_bc_name = attendanceShifeUserModel.c_bc_name;
+                            item.v_bc_name = attendanceShifeUserModel.v_attendance_name;
                         }else
                         {
                             // A record with no assignment that already has shift 0 is skipped;
@@ -64,9 +64,9 @@ namespace ElmeVia.Modules.SchedulingManager
                                 continue;
                             }
                             item.i_bc_pk = 0;
-                            item.c_bc_name = "";
+                            item.v_bc_name = "";
                         } 
-                        new AttendanceShiftManager().UpdateServerWorkInfoModel(item);
+                        new AttendanceShiftManager().UpdateBcName(item);
                     }
                 }
 

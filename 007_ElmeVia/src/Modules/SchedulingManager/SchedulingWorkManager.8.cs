@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.EmployeeManagement;
+using ElmeVia.Modules.LogManager;
 using System.Linq;
 using GarviTro;
 using ElmeVia.Modules.ParameterSetting;
@@ -23,17 +27,17 @@ namespace ElmeVia.Modules.SchedulingManager
             var localStaffInfo = staffInfo;
             try
             {
-                using (var myEntities = DbFactory.GetNewDbContext())
+                using (var myEntities = new zenraren_vip_proEntitiesConn())
                 {
                     base_new_server_work workItem;
                     // With luoflag set, the item is read from the database context instead of the
                     // in-memory work list. This lets a staff member who is not in the list still
                     // be handled.
                     if (luoflag)
-                        workItem =myEntities.base_new_server_work.FirstOrDefault(e => e.i_staff_id == localStaffInfo.i_id);
+                        workItem =myEntities.base_new_server_work.FirstOrDefault(e => e.i_emp_pk == localStaffInfo.pk);
                     else
                     {
-                        var resultItem= m_trueWorkList.FirstOrDefault(e => e.ItemData.i_staff_id == localStaffInfo.i_id);
+                        var resultItem= m_trueWorkList.FirstOrDefault(e => e.ItemData.i_emp_pk == localStaffInfo.pk);
                         // Without luoflag, a staff member who is absent from the work list makes
                         // the method return before anything is changed or saved.
                         if(resultItem==null)
@@ -74,15 +78,15 @@ namespace ElmeVia.Modules.SchedulingManager
                     string sqlMessage = "";
                     // Looked up again by the work item's staff id, because with luoflag the item
                     // may not be in the list.
-                    var tempWorkItem = m_trueWorkList.FirstOrDefault(e => e.ItemData.i_staff_id == workItem.i_staff_id);//在工作列表中找到这个员工
+                    var tempWorkItem = m_trueWorkList.FirstOrDefault(e => e.ItemData.i_emp_pk == workItem.i_emp_pk);//在工作列表中找到这个员工
                     if (tempWorkItem != null)
                     {
-                        var oldStaffInfo = Db.emp_staff_info.FirstOrDefault(e => e.i_id == tempWorkItem.ItemData.i_staff_id);
+                        var oldStaffInfo = myEntities.emp_staff_info.FirstOrDefault(e => e.pk == tempWorkItem.ItemData.i_emp_pk);
                         // Only a staff member whose serve state is 2 gets the clock time stamped
                         // here. Other states leave it unchanged.
                         if (oldStaffInfo != null && oldStaffInfo.i_serve_state == 2)
                         {
-                            oldStaffInfo.t_pz_clock_time = DateTime.Now;
+                            tempWorkItem.ItemData.t_pz_clock_time = DateTime.Now;
                         }
                     }
 
@@ -245,9 +249,8 @@ namespace ElmeVia.Modules.SchedulingManager
                     // The time is stamped on every path that reaches here, before saving, so it is
                     // written in the same save.
                     workItem.t_pz_clock_time = DateTime.Now;
-                    // The changes are saved through the shared Db context, not the local one
-                    // opened above.
-                    Db.SaveChanges();
+                    // The changes are saved through the context opened above.
+                    myEntities.SaveChanges();
                     // The list is rebuilt only after the save, so the board shows the stored
                     // order.
                     UpTrueWorkList(false);
@@ -258,5 +261,312 @@ namespace ElmeVia.Modules.SchedulingManager
                
             }
         }
+
+        #region 格式化全部技师数据进技师列表producticalWork
+        /// <summary>
+        /// 将技师集合按参数设置中的规则进行排序，并按排序结果重新编排技师钟号，
+        /// 钟号有变化的技师保存到排钟表中
+        /// </summary>
+        /// <param name="flag"></param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void UpTrueWorkList(bool flag = false)
+        {
+            try
+            {
+                int newNumber = 0;
+
+                string accordTake = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_accordance_take_turns_clock_number_sort);
+                if (accordTake == McbResources.GetString(9648))
+                {
+                    // Rotation by send count only: the staff member with the fewest sends moves to
+                    // the front. The stable sort keeps the previous order among equal counts.
+                    m_trueWorkList = m_trueWorkList.OrderBy(m => m.ItemData.i_send_colck_number).ToList();
+                }
+                else if (m_i_clock_identical_sort_mode == 1)
+                {
+                    if (m_i_shif_overlap == 2)
+                    {
+                        // Shift overlap mode 2 hands ordering to the shift-aware sort instead of
+                        // the clock-number keys.
+                        SortTrueWorkListByShift();
+                    }
+                    else
+                    {
+                        // Each OrderBy re-sorts the whole list and LINQ's OrderBy is stable, so
+                        // i_last_clock_number is the primary key, t_last_clock_time breaks its
+                        // ties, and i_send_colck_number breaks the remaining ties. Example: two
+                        // staff with last number 3 fall back to the earlier last clock time.
+                        m_trueWorkList = m_trueWorkList.OrderBy(m => m.ItemData.i_send_colck_number).OrderBy(m => m.ItemData.t_last_clock_time).OrderBy(m => m.ItemData.i_last_clock_number).ToList();
+                    }
+                }
+                else
+                {
+                    // The last OrderBy wins, so t_pz_clock_time is the primary key and
+                    // i_send_colck_number only orders staff with equal clock times.
+                    m_trueWorkList = m_trueWorkList.OrderBy(m => m.ItemData.i_send_colck_number).OrderBy(m => m.ItemData.t_pz_clock_time).ToList();
+                }
+
+                base_new_server_work work = null;
+                foreach (WordStaffInfo tt in m_trueWorkList)
+                {
+                    // Numbers start at 1 and follow the new sorted order. Example: with three
+                    // staff in the list, they get 1, 2 and 3 whatever numbers they held before.
+                    newNumber++;
+
+                    // Statuses come from the dictionary filled by the last status refresh. Staff
+                    // missing from it are treated as free, so someone who was never reported is
+                    // not hidden from the queue.
+                    if (m_emp_status_dic.ContainsKey(tt.empData.pk))
+                    {
+                        tt.Status = (int)m_emp_status_dic[tt.empData.pk];
+                    }
+                    else
+                    {
+                        // 如果员工状态集合中该技师状态不存在
+                        tt.Status = (int)EmpStatus.EmpKongXian;
+                    }
+
+                    // Only staff whose number changed reach the database calls below, which keeps
+                    // renumbering cheap when the order is stable.
+                    if (tt.ItemData.i_now_number == newNumber)
+                    {
+                        continue;
+                    }
+
+                    // 设置技师的编号为当前排序序号
+                    tt.ItemData.i_now_number = newNumber;
+                    work = AttendanceShiftManager.Instance.GetServerWorkModel(tt.ItemData.pk);
+                    // The row is saved when no stored row is found or the stored number is
+                    // non-zero. A stored row already at 0 is left alone unless flag forces the
+                    // save.
+                    if (work == null || work.i_now_number != 0)
+                    {
+                        AttendanceShiftManager.Instance.UpdateNowNumber(tt.ItemData);
+                    }
+
+                    // With flag set, every renumbered row is saved, even one skipped by the check
+                    // above.
+                    if (flag)
+                    {
+                        AttendanceShiftManager.Instance.UpdateNowNumber(tt.ItemData);
+                    }
+                }
+            }
+            catch
+            {
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// 上/下钟得至排钟
+        /// </summary>
+        /// <param name="model">钟模型</param>
+        /// <param name="i_serve_state">0 为暂无人上还服务，1 服务开始，2 服务结束</param>
+        /// <param name="clockType">1 上钟 2 退钟 3 改钟</param>
+        /// <param name="messagePosition"></param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void ClockRulesReturn(base_new_server_work model, int i_serve_state, StaffClockType clockType, ref string messagePosition)
+        {
+            // The incoming state code is mapped to a rotation setting value, so the cases below
+            // switch on that setting (0, 1 or 2) and not on i_serve_state itself.
+            int serveState = getSequenceStaffWorkState(i_serve_state);
+
+            switch (clockType)
+            {
+                case StaffClockType.addStaffClockType:
+
+                    switch (serveState)
+                    {
+                        case 0:
+                            messagePosition += McbResources.GetString(11240);
+                            break;
+                        case 1:
+                            // Setting 1 takes the staff member out of the numbered order by
+                            // marking the position as -1.
+                            model.i_now_number = -1;
+                            messagePosition += McbResources.GetString(11254);
+                            break;
+                        case 2:
+                            // With no rotation list loaded, only the message is added and the
+                            // model's numbers stay unchanged.
+                            if (SchedulingWorkManager.m_trueWorkList == null)
+                            {
+                                messagePosition += McbResources.GetString(11282);
+                                break;
+                            }
+                            // Setting 2 moves the staff member to the end of the rotation, e.g. 5
+                            // entries in the list gives position 6.
+                            model.i_now_number = SchedulingWorkManager.m_trueWorkList.Count() + 1;
+                            messagePosition += McbResources.GetString(11268);
+                            // The turn count rises only under setting 2, and the return and change
+                            // cases below lower it under the same setting.
+                            model.i_turn_number = model.i_turn_number + 1;
+                            break;
+                        default:
+                            break;
+                    }
+                    break;
+                case StaffClockType.tuiStaffClockType:
+
+                    if (serveState == 2)
+                    {
+                        // This undoes the turn counted when the service was started under setting
+                        // 2.
+                        model.i_turn_number = model.i_turn_number - 1;
+                    }
+                    messagePosition += McbResources.GetString(11322);
+                    break;
+                case StaffClockType.modifyStaffClockType:
+
+                    if (serveState == 2)
+                    {
+                        model.i_turn_number = model.i_turn_number - 1;
+                    }
+
+                    if (m_i_clock_way == 1)
+                        messagePosition += McbResources.GetString(11336);
+                    else
+                        messagePosition += McbResources.GetString(11322);
+
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        //排钟功能开启状态
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static int getSequenceStaffWorkState(int i_code)
+        {
+            switch (i_code)
+            {
+                // Codes 1 to 6 each select their own rotation setting, and any other code gives 0,
+                // which adds only a message when a service starts.
+                case 1: { return m_i_wheel_clock_return_rules; }
+                case 2: { return m_i_clock_rules_return_technician; }
+                case 3: { return m_i_jia_clock_return_rules; }
+                case 4: { return m_i_call_return_rules; }
+                case 5: { return m_i_overtime_return_rules; }
+                case 6: { return m_i_oclock_return_rules; }
+                default: { return 0; }
+            }
+        }
+        /// <summary>
+        /// 添加员工账单信息
+        /// </summary>
+        /// <param name="staffInfo"></param>
+        /// <param name="ddno"></param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void AddEmpNoBillNo(emp_staff_info staffInfo, string ddno)
+        {
+            string info = string.Format(McbResources.GetString(11410), staffInfo.pk, staffInfo.v_name, ddno);
+            #region 保存至数据库
+
+            var empInfo = (emp_staff_info)new EmployeeManager().GetEmployeeInfoModel(staffInfo.pk);
+
+            // When the employee is not found the method returns before the log is written.
+            if (empInfo == null)
+                return;
+
+            // Order numbers are kept as one string with a comma after each entry, e.g. "A1,B2,".
+            if (string.IsNullOrEmpty(empInfo.v_no_dd_no))
+            {
+                empInfo.v_no_dd_no = ddno + ",";
+                new EmployeeManager().UpdateEmployeeNODdNO(empInfo.pk, empInfo.v_no_dd_no);
+            }
+            else
+            {
+                var nolist = empInfo.v_no_dd_no.Split(',');
+
+                // A number already held is not appended again, so adding the same order twice
+                // makes no change.
+                if (!nolist.Contains(ddno))
+                {
+                    empInfo.v_no_dd_no = empInfo.v_no_dd_no + ddno + ",";
+                    new EmployeeManager().UpdateEmployeeNODdNO(empInfo.pk, empInfo.v_no_dd_no);
+                }
+            }
+
+            // The caller's object gets the stored list even when nothing was appended.
+            staffInfo.v_no_dd_no = empInfo.v_no_dd_no;
+
+            #endregion
+            SystemLogger.InsertLoggerToSystem("添加员工账单信息", info, 0);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void DelEmpNoBillNo(string ddno)
+        {
+            if (string.IsNullOrEmpty(ddno))
+            {
+                return;
+            }
+
+            // Adding the trailing comma makes the search and the removal match an entry together
+            // with its separator.
+            ddno = ddno + ",";
+            List<emp_staff_info> empinfoList = new EmployeeManager().GetBillNoEmployeeInfoModelList(ddno);
+
+            if (empinfoList == null || empinfoList.Count == 0)
+                return;
+
+            foreach (emp_staff_info item in empinfoList)
+            {
+                item.v_no_dd_no = item.v_no_dd_no.Replace(ddno, "");
+                new EmployeeManager().UpdateEmployeeNODdNO(item.pk, item.v_no_dd_no);
+            }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool getEmpNoBillNo(emp_staff_info staffInfo, string ddno)
+        {
+            // The result is true when the employee does not yet hold this order number, and false
+            // only when the stored list already contains it.
+            bool success = true;
+
+            // An empty number, a missing employee or an empty list all count as not held.
+            if (string.IsNullOrEmpty(ddno))
+                return success;
+
+            var employee = (emp_staff_info)new EmployeeManager().GetEmployeeInfoModel(staffInfo.pk);
+
+            if (employee == null)
+                return success;
+
+            if (string.IsNullOrEmpty(employee.v_no_dd_no))
+                return success;
+
+            var nolist = employee.v_no_dd_no.Split(',');
+
+            if (nolist.Contains(ddno))
+            {
+                success = false;
+            }
+
+            return success;
+        }
+        /// <summary>
+        /// 钟班重叠时按班次排序：先上班的班次在前，同班次按上次上钟的钟号、时间
+        /// </summary>
+        private static void SortTrueWorkListByShift()
+        {
+            m_trueWorkList = m_trueWorkList.OrderBy(m => m.startTime).ThenBy(m => m.ItemData.i_last_clock_number).ThenBy(m => m.ItemData.t_last_clock_time).ToList();
+        }
+    }
+
+    /// <summary>
+    /// 技师实际上钟的钟类型（base_new_server_work.i_real_clock_type）
+    /// </summary>
+    public enum ClockType
+    {
+        /// <summary>假钟</summary>
+        jia = 1,
+        /// <summary>老钟</summary>
+        lao = 2,
+        /// <summary>员工钟</summary>
+        yuan = 3,
+        /// <summary>分配钟</summary>
+        fenpei = 4,
+        /// <summary>团队钟</summary>
+        jiakong = 5
     }
 }

@@ -48,6 +48,11 @@ namespace ElmeVia.Modules.StaticVariables
         public static bool BzqStartSuccessed = true;
 
         /// <summary>
+        /// 报钟器守护程序的文件路径；未设置时不启动守护程序
+        /// </summary>
+        public static string Current_BZQ_Watch_FileName;
+
+        /// <summary>
         /// 正在结账处理的账单列表
         /// </summary>
         public static List<string> CheckingOutOrderList;

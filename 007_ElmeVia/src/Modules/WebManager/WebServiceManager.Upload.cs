@@ -27,5 +27,25 @@ namespace ElmeVia.Modules.WebManager
         {
             return WebSystemManager.Instance.isBossAllowUpload();
         }
+
+        /// <summary>
+        /// 门店绑定或解绑之后（shopNo 为空即未绑定）：重新检查门店的上传授权
+        /// </summary>
+        public void checkWebServiceStatus(string shopNo, string formArgs)
+        {
+            WebSystemManager.Instance.checkOpenWebSystem();
+        }
+
+        /// <summary>
+        /// 同 checkWebServiceStatus，门店已绑定时再启动服务器数据变更检测
+        /// </summary>
+        public void checkWebServiceStatusServiceChange(string shopNo, string formArgs)
+        {
+            checkWebServiceStatus(shopNo, formArgs);
+            if (!string.IsNullOrEmpty(shopNo))
+            {
+                CheckServiceChangeDataManager.StartCheckServiceChangeDataThread(true, formArgs);
+            }
+        }
     }
 }

@@ -1518,7 +1518,7 @@ namespace ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager
             try
             {
                 string dataFilePath = "";
-                string qrData = IServer.MakeAccessGateQrData((string)hy_no, ref dataFilePath);
+                string qrData = QuaviNex.Core.DataServerHelper.IServer.MakeAccessGateQrData((string)hy_no, ref dataFilePath);
 
                 // Returns null when no QR data comes back, so callers must handle a missing image.
                 if (string.IsNullOrEmpty(qrData))
@@ -1555,7 +1555,7 @@ namespace ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager
                 writer.Format = BarcodeFormat.QR_CODE;
                 writer.Options = options;
                 System.Drawing.Bitmap map = writer.Write(qrData); //生成二维码图片
-                BitmapSource s = ImageSourceHelper.BitmapToBitmapImage(map);
+                BitmapSource s = VallaNia.Common.ImageSourceHelper.BitmapToBitmapImage(map);
                 return s;
             }
             catch (Exception ex)

@@ -329,7 +329,7 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
             {
                 GC.Collect();
                 string logPostData = (postData != null && postData.Contains("user_info")) ? "***" : postData;
-                LogHelper.WriteInfoLog(typeof(APIWebHelper), "URL=" + CallType + "\nPost:" + logPostData);
+                LogHelper.WriteInfoLog(typeof(VisionZenithSDK), "URL=" + CallType + "\nPost:" + logPostData);
 
                 byte[] data = null;
                 if (postData != null)
@@ -388,7 +388,7 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
                     if (response == null)
                     {
                         var errorString = "错误信息 :" + new ArgumentNullException("response").Message;
-                        LogHelper.WriteInfoLog(typeof(APIWebHelper), "Post_result:" + errorString);
+                        LogHelper.WriteInfoLog(typeof(VisionZenithSDK), "Post_result:" + errorString);
                         return errorString;
                     }
                     Stream responseStream = response.GetResponseStream();
@@ -421,14 +421,14 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
 
                     writer.Close();
                 }
-                LogHelper.WriteInfoLog(typeof(APIWebHelper), "Post_result:" + result);
+                LogHelper.WriteInfoLog(typeof(VisionZenithSDK), "Post_result:" + result);
                 GC.Collect();
                 return result;
             }
             catch (Exception ex)
             {
                 string errorString = "错误信息 :" + ex.Message;
-                LogHelper.WriteErrorLog(typeof(APIWebHelper), "错误信息 :" + errorString + "\nexception:" + ex.ToString() + "\nerrorInfo:" + ex.Message, ex);
+                LogHelper.WriteErrorLog(typeof(VisionZenithSDK), "错误信息 :" + errorString + "\nexception:" + ex.ToString() + "\nerrorInfo:" + ex.Message, ex);
                 return errorString;
             }
         }
