@@ -70,7 +70,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 SchedulingWorkManager.LoadWorkInfo();
                 #region 初始化界面
                 string v_server_sort_mode = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_clock_identical_sort_mode);
-                if (v_server_sort_mode == ResourcesHelper.LoadContextResourcesKey(57))
+                if (v_server_sort_mode == StringTable.Get(57))
                 {
                     this.ZenrarenButtonExCXPZ.Visibility = Visibility.Hidden;
                 }
@@ -211,12 +211,12 @@ namespace VeltaVia.Views.FrontDeskViews
                             // Each card's show flags are true only when the matching setting
                             // equals resource key 57, the same value that hides ZenrarenButtonExCXPZ
                             // above.
-                            attendanceStaffInfo.IsShowWheelClock = this.ohsez5MbI2 == ResourcesHelper.LoadContextResourcesKey(57);
-                            attendanceStaffInfo.IsShowOClock = this.aoIBEranSd == ResourcesHelper.LoadContextResourcesKey(57);
-                            attendanceStaffInfo.IsShowJiaBan = this.TWBBCaevZh == ResourcesHelper.LoadContextResourcesKey(57);
-                            attendanceStaffInfo.IsShowCallClock = this.bBhBXteqkH == ResourcesHelper.LoadContextResourcesKey(57);
-                            attendanceStaffInfo.IsShowSelectClock = this.n4dBpqssv2 == ResourcesHelper.LoadContextResourcesKey(57);
-                            attendanceStaffInfo.IsShowJiaClock = this.DxiBuHZ7LE == ResourcesHelper.LoadContextResourcesKey(57);
+                            attendanceStaffInfo.IsShowWheelClock = this.ohsez5MbI2 == StringTable.Get(57);
+                            attendanceStaffInfo.IsShowOClock = this.aoIBEranSd == StringTable.Get(57);
+                            attendanceStaffInfo.IsShowJiaBan = this.TWBBCaevZh == StringTable.Get(57);
+                            attendanceStaffInfo.IsShowCallClock = this.bBhBXteqkH == StringTable.Get(57);
+                            attendanceStaffInfo.IsShowSelectClock = this.n4dBpqssv2 == StringTable.Get(57);
+                            attendanceStaffInfo.IsShowJiaClock = this.DxiBuHZ7LE == StringTable.Get(57);
 
 
                             attendanceStaffInfo.StaffModel = staffModel.empData;
@@ -296,12 +296,12 @@ namespace VeltaVia.Views.FrontDeskViews
                         attendanceStaffInfo.JiaClock = "-";
                         attendanceStaffInfo.CallClock = "-";
 
-                        attendanceStaffInfo.IsShowWheelClock = this.ohsez5MbI2 == ResourcesHelper.LoadContextResourcesKey(57);
-                        attendanceStaffInfo.IsShowOClock = this.aoIBEranSd == ResourcesHelper.LoadContextResourcesKey(57);
-                        attendanceStaffInfo.IsShowJiaBan = this.TWBBCaevZh == ResourcesHelper.LoadContextResourcesKey(57);
-                        attendanceStaffInfo.IsShowCallClock = this.bBhBXteqkH == ResourcesHelper.LoadContextResourcesKey(57);
-                        attendanceStaffInfo.IsShowSelectClock = this.n4dBpqssv2 == ResourcesHelper.LoadContextResourcesKey(57);
-                        attendanceStaffInfo.IsShowJiaClock = this.DxiBuHZ7LE == ResourcesHelper.LoadContextResourcesKey(57);
+                        attendanceStaffInfo.IsShowWheelClock = this.ohsez5MbI2 == StringTable.Get(57);
+                        attendanceStaffInfo.IsShowOClock = this.aoIBEranSd == StringTable.Get(57);
+                        attendanceStaffInfo.IsShowJiaBan = this.TWBBCaevZh == StringTable.Get(57);
+                        attendanceStaffInfo.IsShowCallClock = this.bBhBXteqkH == StringTable.Get(57);
+                        attendanceStaffInfo.IsShowSelectClock = this.n4dBpqssv2 == StringTable.Get(57);
+                        attendanceStaffInfo.IsShowJiaClock = this.DxiBuHZ7LE == StringTable.Get(57);
 
 
                         attendanceStaffInfo.StaffModel = empInfo;
@@ -369,7 +369,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 if (DateTime.Now.Ticks >= moveTime.Ticks)
                 {
                     #region 服务时间到
-                    strTime = (GarviTro.ResourcesHelper.LoadContextResourcesKey(1661));
+                    strTime = (StringTable.Get(1661));
                     #endregion
                 }
                 else

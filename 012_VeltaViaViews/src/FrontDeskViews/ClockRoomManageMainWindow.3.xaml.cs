@@ -254,7 +254,7 @@ namespace VeltaVia.Views.FrontDeskViews
 					m_currentStaffRecord.PlayState = 3;
 					return GetEmpSpeakMsg();
 				}
-				string str = BuildSpeakMsg(employeeInfoModel.v_no, prestoreItemModel);
+				string str = CreateBillItemInfo(employeeInfoModel.v_no, prestoreItemModel);
 				return str;
 			}
 			catch

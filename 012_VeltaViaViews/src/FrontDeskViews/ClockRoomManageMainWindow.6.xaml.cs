@@ -86,6 +86,34 @@ namespace VeltaVia.Views.FrontDeskViews
         }
 
         /// <summary>
+        /// 显示或收起操作面板：0 为操作按钮列表（与展开、收起按钮联动），1 为整个操作栏
+        /// </summary>
+        /// <param name="index">面板序号</param>
+        /// <param name="isShow">是否显示</param>
+        private void PanelControlGridShow(int index, bool isShow)
+        {
+            if (index == 0)
+            {
+                btnVisibleNav.Visibility = isShow ? Visibility.Visible : Visibility.Collapsed;
+                gridBtnList.Visibility = isShow ? Visibility.Visible : Visibility.Collapsed;
+                btnCollapseNav.Visibility = isShow ? Visibility.Collapsed : Visibility.Visible;
+            }
+            else if (index == 1)
+            {
+                gridOperation.Visibility = isShow ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
+
+        /// <summary>
+        /// 开始加载员工班牌（派钟的员工加入语音播报）并开启状态的定时刷新
+        /// </summary>
+        private void OnLeaderMessageAndSpeak()
+        {
+            StartLoadData();
+            StartRefreshLoop();
+        }
+
+        /// <summary>
         /// 搜索员工信息
         /// </summary>
         /// <param name="sender"></param>
@@ -205,7 +233,7 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             if (e.Key == Key.Enter)
             {
-                if (!CheckAuthPower(PowerCorrespondingEnum.NONE))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(""))
                 {
                     return;
                 }
@@ -294,7 +322,7 @@ namespace VeltaVia.Views.FrontDeskViews
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // If the permission check fails, closing is cancelled and the window stays open.
-            if (!CheckAuthPower(PowerCorrespondingEnum.NONE))
+            if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(""))
             {
                 e.Cancel = true;
             }

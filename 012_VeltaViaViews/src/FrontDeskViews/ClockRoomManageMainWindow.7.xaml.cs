@@ -296,12 +296,22 @@ namespace VeltaVia.Views.FrontDeskViews
         private void StaffListBox_QueryContinueDrag(object sender, QueryContinueDragEventArgs e)
         {
             //图标保持更新
-            if (m_CurDragCursor != null)
+            if (_adornerLayer != null)
             {
                 // Refreshes the custom drag cursor on each query during the drag, so the image
                 // follows the pointer.
-                m_CurDragCursor.Update();
+                _adornerLayer.Update();
             }
+        }
+
+        /// <summary>
+        /// 松开鼠标结束拖拽
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void StaffListBox_MouseUp(object sender, MouseButtonEventArgs e)
+        {
+            m_isDragging = false;
         }
 
         /// <summary>
@@ -360,7 +370,7 @@ namespace VeltaVia.Views.FrontDeskViews
             if (result == null) return;
             // The swap permission is checked only after a hit test has succeeded. Without the
             // permission the drop returns silently and shows no message.
-            var hasPermission = CommonFunction.BasePermissConfig.HasPermission(BasePermissKey.base_staff_swaptechnician); //交换轮牌号
+            var hasPermission = VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(Constants.base_staff_swaptechnician); //交换轮牌号
             if (!hasPermission) return;
             System.Windows.Controls.ListBoxItem item = VeltaVia.Common.ZenrarenHelpr.FindAncestor<System.Windows.Controls.ListBoxItem>(result.VisualHit);
             System.Windows.Controls.ListBox parentListBox = VeltaVia.Common.ZenrarenHelpr.FindAncestor<System.Windows.Controls.ListBox>(result.VisualHit);
@@ -389,15 +399,15 @@ namespace VeltaVia.Views.FrontDeskViews
                                     // Both technicians must have an entry in the work list with
                                     // status OnTheMachine. If either lookup finds nothing, the
                                     // drop is ignored without saving anything.
-                                    var staff_in = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(o => o.empData.pk_empinfo == _currentEmpStaffModel.StaffModel.pk && o.ItemData.v_status == EnumAttendance.OnTheMachine);
-                                    var staff_int = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(o => o.empData.pk_empinfo == _oldEmpStaffModel.StaffModel.pk && o.ItemData.v_status == EnumAttendance.OnTheMachine);
+                                    var staff_in = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(o => o.empData.pk == _currentEmpStaffModel.StaffModel.pk && o.ItemData.v_status == EnumAttendance.OnTheMachine);
+                                    var staff_int = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(o => o.empData.pk == _oldEmpStaffModel.StaffModel.pk && o.ItemData.v_status == EnumAttendance.OnTheMachine);
 
                                     if (staff_in == null) return;
                                     if (staff_int == null) return;
                                     string message = "";
                                     if (!CanSwapShiftOrder(staff_in, staff_int, out message))
                                     {
-                                        Prompt.ShowDialog(message, "Failed");
+                                        MessageBoxHelper.ShowDialog(message, "Failed");
                                         return;
                                     }
                                     //后端修改编号
@@ -406,7 +416,7 @@ namespace VeltaVia.Views.FrontDeskViews
                                     // swaps, so the dialog is shown and nothing is saved or moved.
                                     if (rule == "1")
                                     {
-                                        Prompt.ShowDialog(ResourceBusinessJudge.ClockNumberMode, "Failed");
+                                        MessageBoxHelper.ShowDialog(Constants.ClockNumberMode, "Failed");
                                         return;
                                     }
                                     // Give the dragged technician a number just past the target's:
@@ -427,7 +437,7 @@ namespace VeltaVia.Views.FrontDeskViews
                                     //上钟顺序重算
                                     SchedulingWorkManager.UpTrueWorkList(false);
                                     string messageLog = string.Format("用户【{0}】账号【{1}】交换技师排班顺序【{2}-{3}】与【{4}-{5}】", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, staff_in.empData.v_no, staff_in.empData.v_name, staff_int.empData.v_no, staff_int.empData.v_name);
-                                    SystemLogger.InsertLoggerToSystem(BasePermissKey.base_staff_swaptechnician, messageLog, 0);
+                                    SystemLogger.InsertLoggerToSystem(Constants.base_staff_swaptechnician, messageLog, 0);
                                     //交换轮牌主机
                                     listBox.Move(source, target);
                                 }
@@ -470,7 +480,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 if (set == "1")
                 {
                     result = false;
-                    message = ResourceBusinessJudge.TechnicianClockingMode;
+                    message = Constants.TechnicianClockingMode;
                 }
             }
             return result;

@@ -399,7 +399,7 @@ namespace VeltaVia.Views.FrontDeskViews
             // the list.
             if (selectOutEmpAll != null)
             {
-                var empStaffModelExist = empStaffModelAllList.FirstOrDefault(m => m.StaffInfo.v_number == selectOutEmpAll.StaffInfo.v_number);
+                var empStaffModelExist = empStaffModelAllList.FirstOrDefault(m => m.StaffInfo.v_no == selectOutEmpAll.StaffInfo.v_no);
                 if (empStaffModelExist != null)
                 {
                     SelectEmpStaffInfoModel = empStaffModelExist;

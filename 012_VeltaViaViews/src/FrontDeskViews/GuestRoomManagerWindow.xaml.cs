@@ -310,5 +310,68 @@ namespace VeltaVia.Views.FrontDeskViews
             ReFreshTables();
         }
         #endregion
+
+        #region 顶部菜单及右键菜单的客房操作
+        /// <summary>
+        /// 顶部菜单交给本窗口处理的项：预约登记（G115）、预约管理（G116）
+        /// </summary>
+        /// <param name="topBtnName">菜单项名</param>
+        private void _RoomTopBarClick(string topBtnName)
+        {
+            switch (topBtnName)
+            {
+                case "ServeBook":
+                    btn_click_event("G115");
+                    break;
+                case "ServeBookManage":
+                    btn_click_event("G116");
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// 客房新开：为选中的客房办理入住
+        /// </summary>
+        private void AddGuestRoom()
+        {
+            RightClick_Checked("guestroom_CheckIn");
+        }
+
+        /// <summary>
+        /// 刷新后重新生成到期、脏房、预订的提醒
+        /// </summary>
+        private void AddPopup()
+        {
+            InitRoomRemind();
+        }
+
+        /// <summary>
+        /// 加载提醒滚动条
+        /// </summary>
+        private void LoadingCommpent()
+        {
+            InitRoomRemind();
+            RunAdd();
+        }
+
+        /// <summary>
+        /// 加载客房类型和区域
+        /// </summary>
+        private void InitGuestRoomManagerWindowSetting()
+        {
+            GetAllRoomTypeList();
+            GetAllRoomAreaList();
+        }
+
+        /// <summary>
+        /// 加载左侧的客房状态列表
+        /// </summary>
+        private void LoadCacheRoomInfoTreeView()
+        {
+            LoadRoomState();
+        }
+        #endregion
     }
 }

@@ -410,7 +410,7 @@ namespace VeltaVia.Views.FrontDeskViews
             //按房客来源
             if (cmbTouristSource.SelectedIndex > 0)
             {
-                List<RoomInforClass> tempRoomInfoClassList = listOld.Where(p => p.RoomInfoModel.i_source == cmbTouristSource.SelectedIndex).ToList();
+                List<RoomInforClass> tempRoomInfoClassList = listOld.Where(p => p.RoomCheckInfo?.i_guest_source_type == cmbTouristSource.SelectedIndex).ToList();
                 listOld = tempRoomInfoClassList;
             }
 
@@ -418,7 +418,7 @@ namespace VeltaVia.Views.FrontDeskViews
             // filter off; any other value is matched against i_sex.
             if (SelectOccupancyType != null && Convert.ToInt32(SelectOccupancyType.No) > -1)
             {
-                var tempRoomInfoClassList = listOld.Where(p=>p.RoomInfoModel.i_sex==Convert.ToInt32(SelectOccupancyType.No)).ToList();
+                var tempRoomInfoClassList = listOld.Where(p=>p.RoomCheckInfo?.i_sex==Convert.ToInt32(SelectOccupancyType.No)).ToList();
                 listOld = tempRoomInfoClassList;
             }
 

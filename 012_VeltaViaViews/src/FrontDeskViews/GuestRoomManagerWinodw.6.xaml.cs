@@ -170,8 +170,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         windows.SelectRoomInfo = SelectRoomInfo;
                         windows.ShowDialog();
                         logStr = string.Format("操作员{0}-{1},客房{2}进入入住操作界面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectRoomInfo.RoomInfoModel.v_no);
-                        SystemLogger.InsertLoggerToSystem(Constants.I004000048, logStr,
-                            (int)SystemLogDefine.OperateActionType.Operator_OpenUI);
+                        SystemLogger.InsertLoggerToSystem(Constants.I004000048, logStr);
                     }
                     else
                     {
@@ -179,8 +178,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         windows.Owner = PublicVariables.CurrentWindow;
                         windows.ShowDialog();
                         logStr = string.Format("操作员{0}-{1}进入快速入住操作界面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                        SystemLogger.InsertLoggerToSystem(Constants.I004000048, logStr,
-                            (int)SystemLogDefine.OperateActionType.Operator_OpenUI);
+                        SystemLogger.InsertLoggerToSystem(Constants.I004000048, logStr);
                     }
                     break;
                 //散客预登记
@@ -189,8 +187,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     window.Owner = PublicVariables.CurrentWindow;
                     window.ShowDialog();
                     logStr = string.Format("操作员{0}-{1}进入预登记操作界面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(Constants.I004000050, logStr,
-                        (int)SystemLogDefine.OperateActionType.Operator_OpenUI);
+                    SystemLogger.InsertLoggerToSystem(Constants.I004000050, logStr);
                     break;
                 //续住客房
                 case "btnContinueCheck":
@@ -219,8 +216,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     checkWindow.roomInfo = SelectRoomInfo;
                     checkWindow.ShowDialog();
                     logStr = string.Format("操作员{0}-{1},客房{2}进入续住操作界面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectRoomInfo.RoomInfoModel.v_no);
-                    SystemLogger.InsertLoggerToSystem(Constants.I004000054, logStr,
-                        (int)SystemLogDefine.OperateActionType.Operator_OpenUI);
+                    SystemLogger.InsertLoggerToSystem(Constants.I004000054, logStr);
                     break;
                 //客房电子卡\钥匙
                 case "btnRoomCardMake":
@@ -262,8 +258,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     doorCardMaking.ShowDialog();
 
                     logStr = string.Format("操作员{0}-{1}进入电子钥匙制作界面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-                    SystemLogger.InsertLoggerToSystem(Constants.I004000012, logStr,
-                        (int)SystemLogDefine.OperateActionType.Operator_OpenUI);
+                    SystemLogger.InsertLoggerToSystem(Constants.I004000012, logStr);
                     break;
                 //客房合住
                 case "btnCombinedLease":
@@ -282,8 +277,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     uux.Owner = PublicVariables.CurrentWindow;
                     uux.ShowDialog();
                     logStr = string.Format("操作员{0}-{1},客房{2}进入客房合住界面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectRoomInfo.RoomInfoModel.v_no);
-                    SystemLogger.InsertLoggerToSystem(Constants.I004000056, logStr,
-                        (int)SystemLogDefine.OperateActionType.Operator_OpenUI);
+                    SystemLogger.InsertLoggerToSystem(Constants.I004000056, logStr);
                     break;
                 //客房换房
                 case "btnChangeRoom":
@@ -302,8 +296,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     xcp.Owner = PublicVariables.CurrentWindow;
                     xcp.ShowDialog();
                     logStr = string.Format("操作员{0}-{1},客房{2}进入客房换房界面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, SelectRoomInfo.RoomInfoModel.v_no);
-                    SystemLogger.InsertLoggerToSystem(Constants.I004000055, logStr,
-                        (int)SystemLogDefine.OperateActionType.Operator_OpenUI);
+                    SystemLogger.InsertLoggerToSystem(Constants.I004000055, logStr);
 
                     break;
                 //客房客情转移

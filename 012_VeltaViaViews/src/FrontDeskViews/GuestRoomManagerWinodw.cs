@@ -50,13 +50,13 @@ namespace VeltaVia.Views.FrontDeskViews
                     roomAllList.AddRange(roomlist);
             }
 
-            // All rooms go to SelectRoom before the floor, area and type filters below run.
+            // All rooms go to SelectRoom before the state, area and type filters below run.
             SelectRoom(roomAllList);
-            // A floor filter applies for any Pk of 0 or more, while area and type filters need a
+            // A room-state filter applies for any Pk of 0 or more, while area and type filters need a
             // pk above 0, so their -1 "all" entries never filter.
             if (SelectGuestRoomStateModel != null && SelectGuestRoomStateModel.Pk >= 0)
             {
-                roomAllList = roomAllList.ToList().Where(m => m.i_floor == SelectGuestRoomStateModel.Pk).ToList();
+                roomAllList = roomAllList.ToList().Where(m => m.i_status == SelectGuestRoomStateModel.Pk).ToList();
             }
             if (SelectRoomAreaModel != null && SelectRoomAreaModel.AreaModel.pk > 0)
             {
@@ -151,13 +151,13 @@ namespace VeltaVia.Views.FrontDeskViews
                     // amount then stays 0 and the arrears fall back to deposit minus total.
                     try
                     {
-                        var model = prestoreItemModel.Where(m => m.v_direct == item.v_dd_no).ToList();
+                        var model = prestoreItemModel.Where(m => m.v_bills_no == item.v_dd_no).ToList();
                         if (model != null)
                         {
                             // Only prestore items whose remark is exactly "已预扣" and whose
-                            // direction matches this room's order number count as withheld.
+                            // bill number matches this room's order number count as withheld.
                             yechaoje =
-                                model.Where(prestore => prestore.v_remark == "已预扣").Sum(prestore => prestore.f_money);
+                                model.Where(prestore => prestore.v_mark == "已预扣").Sum(prestore => prestore.f_total_money.Value);
                         }
                     }
                     catch
@@ -384,8 +384,8 @@ namespace VeltaVia.Views.FrontDeskViews
             {
                 foreach (var GuestRoomStateModel in GuestRoomStateList)
                 {
-                    // A Pk of -1 stands for all floors. Any other Pk is compared with the room's
-                    // floor.
+                    // A Pk of -1 stands for all states. Any other Pk is compared with the room's
+                    // status (i_status).
                     if (GuestRoomStateModel.Pk == -1)
                     {
                         GuestRoomStateModel.RoomNum = allRoomModelList.Count();
@@ -393,7 +393,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     else
                     {
                         GuestRoomStateModel.RoomNum =
-                            allRoomModelList.Where(m => m.RoomInfoModel.i_floor == GuestRoomStateModel.Pk).ToList()
+                            allRoomModelList.Where(m => m.RoomInfoModel.i_status == GuestRoomStateModel.Pk).ToList()
                                 .Count();
                     }
                 }

@@ -688,7 +688,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 {
                     #region 授权
                     // The deal uses the same permission as the F5 shortcut.
-                    if (!SystemAuthManager.CheckShortcutKeyAuth("F5"))
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("F5"))
                     {
                         return;
                     }
@@ -733,7 +733,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     else
                     {
                         #region 授权
-                        if (!SystemAuthManager.CheckShortcutKeyAuth("F5"))
+                        if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("F5"))
                         {
                             return;
                         }
@@ -926,7 +926,7 @@ namespace VeltaVia.Views.FrontDeskViews
             if (!string.IsNullOrEmpty(res))
             {
                 // Every shortcut is checked against the current user's permission before it runs.
-                if (!SystemAuthManager.CheckShortcutKeyAuth(res))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(res))
                 {
                     return;
                 }

@@ -621,7 +621,7 @@ namespace VeltaVia.Views.Login
             try
             {
 
-                CommonHelper._CloseDialog(false);
+                PublicVariables.CloseLoadingWindow();
 
                 var accountData = textBoxAccount.Text;
 
@@ -666,7 +666,7 @@ namespace VeltaVia.Views.Login
                     }
                 }
 
-                if (!EncodingHelper.Check(QuaviNex.Common.Computer.DiskID)) 
+                if (!LicenseHelper.Instance.CheckDiskLicense(this, true)) 
                 {
                     return;
                 }
@@ -737,7 +737,7 @@ namespace VeltaVia.Views.Login
         {
             try
             {
-                CommonHelper.StartCardEngine();
+                VeltaVia.Modules.SmartDoorCardLock.SmartDoorCardLockManagment.InitUSPort();
                 cardEngineIsShowed = true;
             }
             catch

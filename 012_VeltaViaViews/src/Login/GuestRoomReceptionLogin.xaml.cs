@@ -466,7 +466,7 @@ namespace VeltaVia.Views.Login
         {
             try
             {
-                ZenrarenLogin.ThirdPartyLibraryInit();
+                VeltaVia.Bootstrap.StartupHelper.StartOnlineServices();
                 IsZenrarenCloudConection = true;
             }
             catch

@@ -67,3 +67,13 @@ internal static class CaseHelper
         return string.Empty;
     }
 }
+
+// Hidden-string decoder called as a string extension ("...".DesDecryptOrNull()): decodes nothing,
+// the text is returned as it is.
+internal static class DesDecryptExtensions
+{
+    internal static string DesDecryptOrNull(this string text)
+    {
+        return text;
+    }
+}

@@ -231,7 +231,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo
                     {
                         // The hint tells staff where to switch the feature on; no window is opened
                         // and nothing is logged on this path.
-                        new ZenrarenTipsCtrl_KF.CustomMessageBox().MessageShow("提示", "请在【门店参数-管理抽屉参数】功能中开启【闹钟管理】功能", "关闭", "", false).ShowDialog();
+                        MessageBoxHelper.Show("请在【门店参数-管理抽屉参数】功能中开启【闹钟管理】功能", "提示");
                     }
                     break;
 
@@ -242,7 +242,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo
                     // disabled.
                     if (enalbel_passage_gate != "1")
                     {
-                        new ZenrarenTipsCtrl_KF.CustomMessageBox().MessageShow("提示", "请在【门店参数-系统参数】功能中开启【通道闸启用】", "关闭", "", false).ShowDialog();
+                        MessageBoxHelper.Show("请在【门店参数-系统参数】功能中开启【通道闸启用】", "提示");
                         // Returns instead of breaking; the effect is the same here since nothing
                         // follows the switch.
                         return;

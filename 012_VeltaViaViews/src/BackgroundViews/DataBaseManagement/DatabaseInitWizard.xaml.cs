@@ -34,7 +34,7 @@ namespace VeltaVia.Views.BackgroundViews.DataBaseManagement
 		{
 			try
 			{
-				bool isMySqlServiceRunning = MySqlDataBaseHelper.CheckMySqlRunStatus();
+				bool isMySqlServiceRunning = new MySqlHelper().HasVipDataBaseExits();
 				if (isMySqlServiceRunning)
 				{
 					lbState.Content = Application.Current.FindResource("BackConnect_Successfully"); ;
@@ -90,11 +90,11 @@ namespace VeltaVia.Views.BackgroundViews.DataBaseManagement
 		{
 			bool isMySqlServiceRunning = false;
 			//检测MySql服务是否已经安装了
-			isMySqlServiceRunning = MySqlDataBaseHelper.CheckMySqlRunStatus();
+			isMySqlServiceRunning = new MySqlHelper().HasVipDataBaseExits();
 			if (!isMySqlServiceRunning)
 			{
 				VeltaVia.Bootstrap.StartupHelper.StartLocalMySqlService();
-				isMySqlServiceRunning = MySqlDataBaseHelper.CheckMySqlRunStatus();
+				isMySqlServiceRunning = new MySqlHelper().HasVipDataBaseExits();
 			}
 			string isRestored = ConfigManager.Instance.GetSettingValueByKey("IS_RESTORED");
 			int flag = 0;
@@ -104,19 +104,19 @@ namespace VeltaVia.Views.BackgroundViews.DataBaseManagement
 			if (flag == 0 && !isMySqlServiceRunning)
 			{
 				//如果是第一次启动设备则进行数据库的第一次初始化
-				MySqlDataBaseHelper.DeleteMySqlData();
-				MySqlDataBaseHelper.FirstInitMySqlDB();
+				new MySqlHelper().DeleteDataBase();
+				new MySqlHelper().InitMySqlDataBase();
 				VeltaVia.Bootstrap.StartupHelper.StartLocalMySqlService();
-				isMySqlServiceRunning = MySqlDataBaseHelper.CheckMySqlRunStatus();
+				isMySqlServiceRunning = new MySqlHelper().HasVipDataBaseExits();
 				if (isMySqlServiceRunning)
 				{
 					//赋予远程权限
-					MySqlDataBaseHelper.StartMySqlRemote();
+					new MySqlHelper().ResetMySqlPassword();
 				}
 			}
 
 			//每次都要执行赋予远程权限的脚本
-			MySqlDataBaseHelper.StartMySqlRemote();
+			new MySqlHelper().ResetMySqlPassword();
 			return isMySqlServiceRunning;
 		}
 

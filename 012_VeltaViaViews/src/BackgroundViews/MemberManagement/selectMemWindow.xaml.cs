@@ -99,7 +99,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement
             // With no selection, the dialog stays open and DialogResult is left unset.
             if (m_memberModel == null)
             {
-                TpOemStoreClient.Common.Log.LoggerPlus.ErrorWarpper("请选择会员", "未选择会员");
+                MessageBoxHelper.ShowError("请选择会员", "未选择会员");
                 return;
             }
             this.DialogResult = true;

@@ -93,7 +93,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement
                     {
                         // Each report opens only when the operation password check for its key
                         // returns true; a false result leaves no window open.
-                        if (PublicVariables.CommonOperationPasswordCheck("1132"))
+                        if (VeltaVia.Modules.Authority.AuthorityChecker.CheckSpecialAuthority("1132"))
                         {
                             var win = new IntegralCollectReportWindow { Owner = PublicVariables.CurrentWindow };
                             win.ShowDialog();
@@ -103,7 +103,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement
                 //明细表
                 case "BtnIntegralDetailReport":
                     {
-                        if (PublicVariables.CommonOperationPasswordCheck("1104"))
+                        if (VeltaVia.Modules.Authority.AuthorityChecker.CheckSpecialAuthority("1104"))
                         {
                             var win = new IntegralDetailReportWindow { Owner = PublicVariables.CurrentWindow };
                             win.ShowDialog();
@@ -115,7 +115,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement
                     {
                         // This key is a name, not a digit code like the other two reports, so it
                         // must match whatever key the password check expects for this report.
-                        if (PublicVariables.CommonOperationPasswordCheck("PointIntegralStatistical"))
+                        if (VeltaVia.Modules.Authority.AuthorityChecker.CheckSpecialAuthority("PointIntegralStatistical"))
                         {
                             var win = new IntegralExchangeStatReportWindow { Owner = PublicVariables.CurrentWindow };
                             win.ShowDialog();

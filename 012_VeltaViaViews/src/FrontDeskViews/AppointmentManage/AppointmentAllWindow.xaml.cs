@@ -145,7 +145,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
         {
             if (SelectDataModel == null || SelectDataModel.pk == 0)
             {
-                TzxWarningWindow.ShowDialog("请选择预约人信息！");
+                MessageBoxHelper.ShowDialog("请选择预约人信息！");
                 return;
             }
             bool ok = MessageBoxHelper.ShowDialogYesOrNo("是否确认作废该预约信息？", "提示", PublicVariables.MessageWindowSize);
@@ -190,7 +190,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
         {
             if (SelectDataModel == null || SelectDataModel.pk == 0)
             {
-                TzxWarningWindow.ShowDialog("请选择预约人信息！");
+                MessageBoxHelper.ShowDialog("请选择预约人信息！");
                 return;
             }
             bool ok = MessageBoxHelper.ShowDialogYesOrNo("是否确认取消预约？", "提示", PublicVariables.MessageWindowSize);

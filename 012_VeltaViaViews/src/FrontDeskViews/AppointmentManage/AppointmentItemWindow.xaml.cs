@@ -14,6 +14,8 @@ using ElmeVia.Modules.CheckoutManager;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
 
 namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
 {

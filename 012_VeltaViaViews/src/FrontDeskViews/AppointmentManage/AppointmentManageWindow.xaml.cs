@@ -28,6 +28,8 @@ using ElmeVia.Modules.SMSFunction;
 using VeltaVia.Modules.LogManager;
 using ElmeVia.Models.Model;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
 
 namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
 {
@@ -379,7 +381,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                 // the typed text.
                 if (string.IsNullOrEmpty(txtSearch.Text.Trim()))
                 {
-                    bool isScrip = ICCardFunction.ReadInfoFromICCard(isNeedReadDevice: true, isRefreshTime: true);
+                    bool isScrip = ICCardFunction.ReadInfoFromICCard();
                     if (isScrip)
                     {
                         // The card is looked up online first. On failure, the search stops and
@@ -388,7 +390,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                         {
                             return;
                         }
-                        fastConsumptionUCtrl.MemberData = MemberProfileManager.Instance.getZLModelByCardNo(QuaviNex.Device.MwrfCard.vipCardID);
+                        fastConsumptionUCtrl.MemberData = MemberProfileManager.Instance.getZLModelByCardNoModel(QuaviNex.Device.MwrfCard.vipCardID);
                     }
                     else
                     {
@@ -786,7 +788,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                         {
                             //上传预约信息
                             string msg = "";
-                            isSend = WebServiceManager.Instance.webReservationInfo(baseModel, list, ref msg);
+                            isSend = WebServiceManager.Instance.webReservationInfo(baseModel, list, out msg);
                             if (!isSend)
                             {
                                 MessageBoxHelper.Show("添加失败" + msg, "提示");
@@ -1067,5 +1069,13 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// 预约状态（base_reservation_info.i_yd_order_status：0 预约，1 生效，2 入桌）
+    /// </summary>
+    public enum yd_status_Type
+    {
+        提前预约 = 0
     }
 }

@@ -781,7 +781,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
             {
               return;
             }
-            this.fastConsumptionUCtrl.MemberData = MemberProfileManager.Instance.getZLModelByCardNo ( QuaviNex.Device.MwrfCard.vipCardID );
+            this.fastConsumptionUCtrl.MemberData = MemberProfileManager.Instance.getZLModelByCardNoModel ( QuaviNex.Device.MwrfCard.vipCardID );
           }
           else
           {
@@ -1013,7 +1013,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
         SMSFunctionManager.SendSMSNofityForReserve ( this.m_ReservationModel );
         //插入系统日志
         string str = string.Format ( "预约操作，员工姓名:{0}, 员工账号:{1}, 客户姓名:{2}, 电话{3}, 人数:{4}, 预约编号:{5}", PublicVariables.CurrentUser.v_name,PublicVariables.CurrentUser.v_no, this.TextBoxName.Text.Trim (), this.TextBoxPhone.Text, this.TextBoxPeople.Text, this.labelSubscribeMark.Content );
-        SystemLogger.InsertLoggerToSystem ( LogTypeKey.L_Reservation, str, 0 );
+        SystemLogger.InsertLoggerToSystem ( Constants.L_Reservation, str, 0 );
         // When an edit moves the booking to another room, the old room number is removed from the
         // shared list before it is refreshed.
         if ( !string.IsNullOrEmpty ( this.m_roomNo ) && this.RoomInfoDataModel != null && this.m_roomNo != RoomInfoDataModel.v_no )

@@ -55,7 +55,7 @@ namespace VeltaVia.Views.FrontDeskViews.BillingAuthorization
             }
             else
             {
-                var successflag = AuthorityManager.Instance.CheckCZYQX(Power.PresentBill, loginModel.pk);
+                var successflag = AuthorityManager.Instance.CheckCZYQX(Constants.PresentBill, loginModel.pk);
                 if (successflag == false)
                 {
                     FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError(StringTable.Get(185094), StringTable.Get(2122));

@@ -180,7 +180,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting
                     {
                         // The setting is written before the new process starts so that the
                         // relaunched instance reads "2" at startup.
-                        ConfigurationHelper.WriteAppConfig("PalceOneAmountShoesNum", "2");
+                        QuaviNex.Common.CFConfigHelper.UpdateAppConfig("PalceOneAmountShoesNum", "2");
                         var startPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VIPOUT.exe");
                         // The startup arguments of this process are passed on so the new instance
                         // starts the same way; a null or empty value starts it with no arguments.
@@ -209,7 +209,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting
                                 PublicVariables.CurrentReceptionPattern ==
                                 PublicVariables.RoomHandPattern.RooomPattern))
                     {
-                        ConfigurationHelper.WriteAppConfig("PalceOneAmountShoesNum", "2");
+                        QuaviNex.Common.CFConfigHelper.UpdateAppConfig("PalceOneAmountShoesNum", "2");
                         var startPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VIPOUT.exe");
                         if(string.IsNullOrEmpty(PublicVariables.StartExeParams))
                         {
@@ -233,7 +233,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting
                                     || (this.m_InterPattern == 2
                                             && orderPrintSetup.m_i_start_enabled_hand_pattern == 0)))
                     {
-                        ConfigurationHelper.WriteAppConfig("PalceOneAmountShoesNum", "2");
+                        QuaviNex.Common.CFConfigHelper.UpdateAppConfig("PalceOneAmountShoesNum", "2");
                         var startPath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VIPOUT.exe");
                         if(string.IsNullOrEmpty(PublicVariables.StartExeParams))
                         {

@@ -210,7 +210,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             this.currentBillsNo = tzxTraceCode;
             switch (TzxPayManager.Instance.m_PaymentType)
             {
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_Wx:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_Wx:
 
                     // Appending a timestamp to the order number gives each attempt its own trace
                     // code, while the original order number is kept in m_currentBillsNo for
@@ -223,22 +223,22 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     this.currentBillsNo = tzxTraceCode;
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, "", "", tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_Wx, "", "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_Wx, "", "", "", "");
 
                     break;
                 // AliPay sends tzxTraceCode unchanged, which is the order number taken from
                 // currentBillsNo above.
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_AliPay:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_AliPay:
 
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起支付宝支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
                     this.currentBillsNo = tzxTraceCode;
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_AliPay, "", "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_AliPay, "", "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_KL:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_KL:
 
                     tzxTraceCode = this.m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
@@ -261,11 +261,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     this.currentBillsNo = tzxTraceCode;
 
                     BelleRa.OnlinePaymentManager.BarCodePay("", m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_KL, text3, text4, "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_KL, text3, text4, "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_ZLB:
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_ZLB_Other:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB_Other:
 
                     tzxTraceCode = this.m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     // When a shop number is set, it goes in front so trace codes from different
@@ -293,7 +293,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         TzxPayManager.Instance.m_PaymentType, text11, "", deviceNo, "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_AHNJ:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
 
                     if (string.IsNullOrEmpty(m_strMerchantNo) || string.IsNullOrEmpty(m_strTerminalId) || string.IsNullOrEmpty(m_strAccessToken))
                     {
@@ -323,10 +323,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     this.currentBillsNo = tzxTraceCode;
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_AHNJ, text5, text6, "", systemTraceNo);
+                        ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin, text5, text6, "", systemTraceNo);
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_WXYS:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_WXYS:
 
                     tzxTraceCode = this.m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
@@ -340,10 +340,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     // For this channel, the terminal id is passed in the second free-text
                     // position, not as the terminal argument.
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, "", m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_WXYS, "", m_strTerminalId, "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_WXYS, "", m_strTerminalId, "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_ZLB_Wx:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB_Wx:
 
                     tzxTraceCode = this.m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
@@ -360,10 +360,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", "订单号" + this.currentBillsNo + "，支付金额：" + Math.Round(m_payMoney, 2).ToString() + "订单号" + m_currentBillsNo, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, "", tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_ZLB_Wx, "", "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB_Wx, "", "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_ZLB_Ali:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB_Ali:
 
                     tzxTraceCode = this.m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
@@ -387,10 +387,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", "订单号" + this.currentBillsNo + "，支付金额：" + Math.Round(m_payMoney, 2).ToString() + "订单号" + m_currentBillsNo, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, "", tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_ZLB_Ali, "", "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB_Ali, "", "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_ZLB_Union:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB_Union:
 
                     tzxTraceCode = this.m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
@@ -411,10 +411,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", "订单号" + this.currentBillsNo + "，支付金额：" + Math.Round(m_payMoney, 2).ToString() + "订单号" + m_currentBillsNo, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, "", tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_ZLB_Union, "", "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB_Union, "", "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_BBQ_NEW:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_BBQ_NEW:
 
                     tzxTraceCode = this.m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
@@ -426,10 +426,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", "订单号" + this.currentBillsNo + "，支付金额：" + Math.Round(m_payMoney, 2).ToString() + "订单号" + m_currentBillsNo, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_BBQ_NEW, "", "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_BBQ_NEW, "", "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_UOUPAY:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_UOUPAY:
 
                     tzxTraceCode = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
@@ -454,10 +454,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", "订单号" + this.currentBillsNo + "，支付金额：" + Math.Round(m_payMoney, 2).ToString() + "订单号" + m_currentBillsNo, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_UOUPAY, "", "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_UOUPAY, "", "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_ZLB_S:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB_S:
 
                     // This branch keeps tzxTraceCode as set above, which is the order number
                     // itself (or a timestamp when that is null). A retry therefore reuses the same
@@ -476,10 +476,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     this.currentBillsNo = tzxTraceCode;
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_ZLB_S, "", "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB_S, "", "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_GATEWAY:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_GATEWAY:
 
                     tzxTraceCode = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (model != null && model.v_shop_no != null)
@@ -499,10 +499,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", "订单号" + this.currentBillsNo + "，支付金额：" + Math.Round(m_payMoney, 2).ToString() + "订单号" + m_currentBillsNo, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_GATEWAY, "", "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_GATEWAY, "", "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_CMB:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB:
                     tzxTraceCode = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
                     if (model != null && model.v_shop_no != null)
@@ -522,10 +522,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
                     this.currentBillsNo = tzxTraceCode;
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_CMB, "", "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB, "", "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_CMB_WX:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB_WX:
                     tzxTraceCode = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
                     if (model != null && model.v_shop_no != null)
@@ -546,10 +546,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
                     this.currentBillsNo = tzxTraceCode;
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_CMB_WX, "", "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB_WX, "", "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_CMB_NCB:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB_NCB:
                     System.Random random = new System.Random();
                     // The trace code is the first 4 and last 4 characters of the access token, a
                     // 14-digit local time, and a 6-digit random number: 4+4+14+6 = 28 characters.
@@ -567,10 +567,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text19, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_CMB_NCB, "", "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB_NCB, "", "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_CMB_QQ:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB_QQ:
                     tzxTraceCode = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
                     if (model != null && model.v_shop_no != null)
@@ -588,10 +588,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text18, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_CMB_QQ, "", "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB_QQ, "", "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_CMB_CUP:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB_CUP:
                     tzxTraceCode = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
                     if (model != null && model.v_shop_no != null)
@@ -613,10 +613,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text20, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_CMB_CUP, App.m_strPuIp, "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB_CUP, App.m_strPuIp, "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_CMB_PUCMPAY:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB_PUCMPAY:
                     tzxTraceCode = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
                     if (model != null && model.v_shop_no != null)
@@ -637,10 +637,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text21, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_CMB_PUCMPAY, App.m_strPuIp, "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB_PUCMPAY, App.m_strPuIp, "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_UOUPAY_ALI:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_UOUPAY_ALI:
                     tzxTraceCode = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
                     if (model != null && model.v_shop_no != null)
@@ -662,10 +662,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text22, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_UOUPAY_ALI, App.m_strPuIp, "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_UOUPAY_ALI, App.m_strPuIp, "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_UOUPAY_WX:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_UOUPAY_WX:
                     tzxTraceCode = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
                     if (model != null && model.v_shop_no != null)
@@ -686,10 +686,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text23, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_UOUPAY_WX, App.m_strPuIp, "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_UOUPAY_WX, App.m_strPuIp, "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_UOUPAY_UNION:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_UOUPAY_UNION:
                     tzxTraceCode = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
                     if (model != null && model.v_shop_no != null)
@@ -712,10 +712,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text24, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_UOUPAY_UNION, App.m_strPuIp, "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_UOUPAY_UNION, App.m_strPuIp, "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_UOUPAY_QQ:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_UOUPAY_QQ:
                     tzxTraceCode = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
                     if (model != null && model.v_shop_no != null)
@@ -736,10 +736,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text25, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_UOUPAY_QQ, App.m_strPuIp, "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_UOUPAY_QQ, App.m_strPuIp, "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_HFZFB:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_HFZFB:
                     tzxTraceCode = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
                     if (model != null && model.v_shop_no != null)
@@ -760,10 +760,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text26, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_HFZFB, App.m_strPuIp, "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_HFZFB, App.m_strPuIp, "", "", "");
 
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatform_HFZWX:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_HFZWX:
                     tzxTraceCode = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
 
                     if (model != null && model.v_shop_no != null)
@@ -784,7 +784,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text27, 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TZXPaymentPlatformEnum.TZXPaymentPlatform_HFZWX, App.m_strPuIp, "", "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_HFZWX, App.m_strPuIp, "", "", "");
 
                     break;
             }
@@ -838,7 +838,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 {
 
                     // 这里做人工确认！
-                    if (!barCodePayResultInfo.is_pay_success && barCodePayResultInfo.pay_error_code == TZXPaymentErrorCode.TZXPaymentErrorCode_Timeout
+                    if (!barCodePayResultInfo.is_pay_success && barCodePayResultInfo.pay_error_code == ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout
                         && TzxPayManager.Instance.isPaymentTimeoutConfirm())
                     {
                         if (TzxPayManager.Instance.showQuestionToCashier(this))
@@ -941,8 +941,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                             // AliPay and ZLB_S resend the unchanged order number. Every other
                             // channel gets a fresh order number plus timestamp, so a retry is not
                             // sent with a trace code the channel has already seen.
-                            if (TzxPayManager.Instance.m_PaymentType != TZXPaymentPlatformEnum.TZXPaymentPlatform_AliPay &&
-                                !(TzxPayManager.Instance.m_PaymentType == TZXPaymentPlatformEnum.TZXPaymentPlatform_ZLB_S))
+                            if (TzxPayManager.Instance.m_PaymentType != ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_AliPay &&
+                                !(TzxPayManager.Instance.m_PaymentType == ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB_S))
                             {
                                 this.currentBillsNo = m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                             }
@@ -965,8 +965,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
                         // Same rule as on success: only AliPay and ZLB_S keep the previous trace
                         // code for the next attempt.
-                        if (TzxPayManager.Instance.m_PaymentType != TZXPaymentPlatformEnum.TZXPaymentPlatform_AliPay &&
-                            !(TzxPayManager.Instance.m_PaymentType == TZXPaymentPlatformEnum.TZXPaymentPlatform_ZLB_S))
+                        if (TzxPayManager.Instance.m_PaymentType != ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_AliPay &&
+                            !(TzxPayManager.Instance.m_PaymentType == ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB_S))
                         {
                             this.currentBillsNo = m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                         }
@@ -1061,7 +1061,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 tzxIndentParam.tzxPayOpt = 0;
                 // The original order number is stored, not the per-attempt trace code.
                 tzxIndentParam.currentDDNo = m_currentBillsNo;
-                tzxIndentParam.tzxPayType = TZXPayType.TZXPayType_Checkout;
+                tzxIndentParam.tzxPayType = VeltaVia.Modules.ZenrarenPayManager.ZENRARENPayType.ZENRARENPayType_Checkout;
                 tzxIndentParam.strAccessToken = m_strAccessToken;
                 tzxIndentParam.strTerminalId = m_strTerminalId;
                 tzxIndentParam.strMerchantNo = m_strMerchantNo;
@@ -1108,7 +1108,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             int iPayMoney = (int)(m_payMoney * 100);
 
             string result = BelleRa.OnlinePaymentManager.UserScanQRCodeToPay(m_strMerchantNo, m_strTerminalId, m_strAccessToken,
-                QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now), iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatform_AliPay,
+                QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now), iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_AliPay,
                  PayType.PayType_WeChat, null, "", "", "", "");
         }
 

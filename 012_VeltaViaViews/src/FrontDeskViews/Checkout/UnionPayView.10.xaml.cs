@@ -139,8 +139,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
                 if (hand != null && hand.Count > 0)
                 {
-                    string hands = GetHandListNum(hand);
-                    NoticeHelper.ShowNotice("" + hands + "", "");
+                    string hands = ReceWxIdsOne(hand);
+                    MessageBoxHelper.ShowNotice("" + hands + "", "");
                     return;
                 }
             }
@@ -150,13 +150,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             // there is something to match against.
             if (fingerList != null && fingerList.Count > 0)
             {
-                nERC38knsQJ = true;
+                _stateFlagE = true;
 
                 // The device source is cleared before verification starts, so the result callbacks
                 // do not treat it as a request from another view.
                 PublicVariables.FingerprintDeviceFromView = "";
 
-                FingerReaderManager.FingerprintVerification(fingerList, new FingerReaderManager.FingerprintVerificationCompleteDelegate(FingerprintVerificationComplete), new FingerReaderManager.FingerprintDeviceOpenDelegate(FingerprintDeviceOpen));
+                FingerReaderManager.FingerprintVerification(fingerList, new FingerReaderManager.FingerprintVerificationCompleteDelegate(startGetFingerInfo), new FingerReaderManager.FingerprintDeviceOpenDelegate(cusFingerReaderStatusChanged));
             }
 
         }

@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Timer = System.Timers.Timer;
-using PageBase = FenteTia.Template.PageBase;
 using TextBox = System.Windows.Controls.TextBox;
 using System.Windows.Threading;
 
@@ -22,8 +21,6 @@ using QuaviNex.Log;
 
 using ElmeVia.Modules.CheckoutManager;
 
-using Member = GarviTro.Member;
-using TableInfo = GarviTro.TableInfo;
 using SoftVersionType = GarviTro.VersionManager.SoftVersionType;
 using GarviTro;
 using System.Xml.Serialization;

@@ -121,7 +121,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 // payment is made.
                 if (_CashierWayManager.i_disable_flag == 1)
                 {
-                    PromptMessageBox.ShowTipMessageBox(_CashierWayManager.v_payment_way + "不可用，不能执行该操作。", "友情提示");
+                    MessageBoxHelper.ShowTipMessageBox(_CashierWayManager.v_payment_way + "不可用，不能执行该操作。", "友情提示");
                 }
                 else
                 {
@@ -253,7 +253,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 {
                     mem_type memtypeModel = MemberProfileManager.Instance.getLxModel(MemberManager.MemberData.v_hy_lx_no);
                     List<base_cashier_way> cashierWayList = GetCheckoutCashierWays();
-                    UpdateMenTypeInfo(memtypeModel, cashierWayList);
+                    CheckOutNewCalYHFAValue(memtypeModel, cashierWayList);
                 }
             }
             InitAndRefreshCashiers();

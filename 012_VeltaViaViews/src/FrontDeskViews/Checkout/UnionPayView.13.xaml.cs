@@ -110,7 +110,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 string str = string.Format("会员等级优惠与支付方式{0}会有冲突\r\n请问是否继续操作？", e.v_payment_way);
                 // Accepting the prompt reapplies the discount at 100 and then reports the check as
                 // passed; declining returns false so the payment method is not taken.
-                if (str.ShowConfirmWindow())
+                if (MessageBoxHelper.ShowConfirmWindow(str))
                 {
                     //会员等级优惠与支付方式会有冲突，删除会员等级优惠重新赠送
                     List<GarviTro.base_cashier_way> listWay = GetDic("PaymentMode");
@@ -168,7 +168,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 // pass.
                 if ((lxModel != null) && (lxModel.i_balance_no_discount.GetValueOrDefault() == 1) && (totalMoneyShow > MemData.f_total_money))
                 {
-                    bool yesno = "此会员无法进行余额支付".ShowConfirmWindow();
+                    bool yesno = MessageBoxHelper.ShowConfirmWindow("此会员无法进行余额支付");
                     // Either answer resets the balance payment to 100 and clears used amounts;
                     // only accepting also detaches the member from this bill.
                     if (yesno)
@@ -176,7 +176,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         //删除会员在列表的数据
                         MemData = null;
                         VeltaVia.Modules.MemberManager.MemberManager.MemberData = null;
-                        ClearMemberInfo();
+                        MemData_MemInfo_UpdateEvent();
 
                         //修改弹出界面的余额支付数值，并清除已使用的数值
                         ClearPayValueAndUpdatePayMoney(100);
@@ -277,7 +277,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     // non-empty result replaces them.
                     if (memConsumptionBases != null && memConsumptionBases.Count > 0)
                     {
-                        ConsumptionModelList = new ObservableCollection<MemConsumption>(memConsumptionBases);
+                        ConsumptionModelList = new ObservableCollection<MemConsumptionBase>(memConsumptionBases);
                         #region 分类显示到DataGird
                         // Each record lands in exactly one grid by its ConsumType: Consump rows go
                         // to the money grid and Recharge rows to the times grid. Values of any
@@ -287,12 +287,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                             if (v == MemConsumpType.Consump)
                             {
                                 //消费金额
-                                ZenrarenDataGridMoney.ItemsSource = new ObservableCollection<MemConsumption>(ConsumptionModelList.Where(p => p.ConsumType == MemConsumpType.Consump).ToList());
+                                ZenrarenDataGridMoney.ItemsSource = new ObservableCollection<MemConsumptionBase>(ConsumptionModelList.Where(p => p.ConsumType == MemConsumpType.Consump).ToList());
                             }
                             else if (v == MemConsumpType.Recharge)
                             {
                                 //充值金额
-                                ZenrarenDataGridTimes.ItemsSource = new ObservableCollection<MemConsumption>(ConsumptionModelList.Where(p => p.ConsumType == MemConsumpType.Recharge).ToList());
+                                ZenrarenDataGridTimes.ItemsSource = new ObservableCollection<MemConsumptionBase>(ConsumptionModelList.Where(p => p.ConsumType == MemConsumpType.Recharge).ToList());
                             }
                         }
                         #endregion
@@ -329,7 +329,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             //查询优惠券
             if (ElmeVia.Modules.ThirdParty.ThirdPartyCouponVerification.GetThirdPartyCouponStatus() == false) //第三方券核销有开关  true 需要查券 false 不需要查券
             {
-                "会员刷卡时发生错误，请重新刷卡、或检查系统配置中是否支持优惠券！".ShowErrorWindow();
+                MessageBoxHelper.ShowError("会员刷卡时发生错误，请重新刷卡、或检查系统配置中是否支持优惠券！");
                 return;
             }
             GarviTro.base_cashier_way fsModel = ElmeVia.Modules.BaseManager.McbCashierWayManager.getSyfsModel();
@@ -485,7 +485,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             CheckoutView.Loaded += UnionPayView_Loaded;
             CheckoutView.Closing += UnionPayView_Closing;
             CheckoutView.Closed += UnionPayView_Closed;
-            CheckoutView.KeyUp += UnionPayView_KeyUp;
+            CheckoutView.KeyUp += UnionPayView_CashierWayKeyUp;
             CheckoutView.KeyDown += UnionPayView_KeyDown;
             CheckoutView.PreviewKeyDown += UnionPayView_PreviewKeyDown;
 
@@ -548,28 +548,28 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             payMoneyPanel.Children.Add(txbNeedMoney);
 
             DataGrid = new ZenrarenListBoxEx();
-            DataGrid.MouseDoubleClick += DataGrid_MouseDoubleClick;
+            DataGrid.PreviewMouseDown += m_DataGrid_PreviewMouseDown;
 
             //优惠按钮
             btnFreeBill = new ZenrarenButtonEx { Content = "赠送" };
-            btnFreeBill.Click += BtnFreeBill_OnClick;
+            btnFreeBill.Click += _SweepMoney;
             btnDiscount = new ZenrarenButtonEx { Content = "折扣" };
-            btnDiscount.Click += BtnDiscount_OnClick;
+            btnDiscount.Click += _PrintReview;
             ZenrarenButtonExYouHui = new ZenrarenButtonEx { Content = "优惠" };
-            ZenrarenButtonExYouHui.Click += ZenrarenButtonExYouHui_OnClick;
+            ZenrarenButtonExYouHui.Click += fixedDiscountHandler;
             ZenrarenButtonExCoupon = new ZenrarenButtonEx { Content = "优惠券" };
             ZenrarenButtonExCoupon.Click += ZenrarenButtonExCoupon_OnClick;
             ZenrarenButtonExSwipeCard = new ZenrarenButtonEx { Content = "刷卡" };
             ZenrarenButtonExSwipeCard.Click += ZenrarenButtonExSwipeCard_OnClick;
 
             btnDiscountPlan = new ZenrarenButtonEx { Content = "优惠方案" };
-            btnDiscountPlan.Click += BtnDiscountPlan_OnClick;
+            btnDiscountPlan.Click += chooseDiscountPlanHandler;
             btnBillDiscount = new ZenrarenButtonEx { Content = "整单折扣" };
-            btnBillDiscount.Click += BtnBillDiscount_OnClick;
+            btnBillDiscount.Click += billDiscountHandler;
             btnItemDiscount = new ZenrarenButtonEx { Content = "单品折扣" };
-            btnItemDiscount.Click += BtnItemDiscount_OnClick;
+            btnItemDiscount.Click += discountsItemHandler;
             btnPriceScheme = new ZenrarenButtonEx { Content = "价格方案" };
-            btnPriceScheme.Click += BtnPriceScheme_OnClick;
+            btnPriceScheme.Click += priceSchemeHandler;
             StackPanel moreInfoPanel = new StackPanel();
             moreInfoPanel.Children.Add(btnDiscountPlan);
             moreInfoPanel.Children.Add(btnBillDiscount);
@@ -578,9 +578,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             PopupMoreInfo = new Popup { Child = moreInfoPanel, StaysOpen = false, PlacementTarget = btnDiscount };
 
             ZenrarenButtonExICCard = new ZenrarenButtonEx { Content = "IC卡" };
-            ZenrarenButtonExICCard.Click += ZenrarenButtonExICCard_OnClick;
+            ZenrarenButtonExICCard.Click += vipCardHandler;
             ZenrarenButtonExZHIWENCard = new ZenrarenButtonEx { Content = "指纹" };
-            ZenrarenButtonExZHIWENCard.Click += ZenrarenButtonExZHIWENCard_OnClick;
+            ZenrarenButtonExZHIWENCard.Click += ClickFinger;
             StackPanel swipeCardPanel = new StackPanel();
             swipeCardPanel.Children.Add(ZenrarenButtonExICCard);
             swipeCardPanel.Children.Add(ZenrarenButtonExZHIWENCard);
@@ -597,9 +597,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
             //结账按钮
             ZenrarenButtonExXZFCheckout = new ZenrarenButtonEx { Content = "支付结账" };
-            ZenrarenButtonExXZFCheckout.Click += ZenrarenButtonExXZFCheckout_OnClick;
+            ZenrarenButtonExXZFCheckout.Click += ZenrarenButtonEx_XJPay_Click;
             ZenrarenButtonExCheckout = new ZenrarenButtonEx { Content = "结账" };
-            ZenrarenButtonExCheckout.Click += ZenrarenButtonExCheckout_OnClick;
+            ZenrarenButtonExCheckout.Click += ZenrarenButtonEx_AddCheckout_Click;
             ZenrarenButtonExPreprintBill = new ZenrarenButtonEx { Content = "预打" };
             ZenrarenButtonExPreprintBill.Click += ZenrarenButtonExPreprintBill_OnClick;
             ZenrarenButtonExExit = new ZenrarenButtonEx { Content = "退出", IsCancel = true };
@@ -615,8 +615,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             ZenrarenCheckBoxPoint = new ZenrarenCheckBox { Content = "积分" };
             ZenrarenCheckBoxSendSms = new ZenrarenCheckBox { Content = "发送短信" };
             ZenrarenCheckBoxLeaveHand = new ZenrarenCheckBox { Content = "离手" };
-            ZenrarenCheckBoxLeaveHand.Unchecked += ZenrarenCheckBoxLeaveHand_Unchecked;
-            ZenrarenCheckBoxLeaveHand.Checked += ZenrarenCheckBoxLeaveHand_Checked;
+            ZenrarenCheckBoxLeaveHand.Click += ZenrarenCheckBoxLeaveHand_Click;
             StackPanel optionPanel = new StackPanel { Orientation = Orientation.Horizontal };
             optionPanel.Children.Add(ZenrarenCheckBoxPoint);
             optionPanel.Children.Add(ZenrarenCheckBoxSendSms);

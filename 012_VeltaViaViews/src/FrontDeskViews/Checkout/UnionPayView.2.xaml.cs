@@ -49,7 +49,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             catch
             {
             }
-            this.aI8C3FlN7Et = ThirdPartyCouponVerification.GetThirdPartyCouponStatus();
+            this._stateFlagA = ThirdPartyCouponVerification.GetThirdPartyCouponStatus();
             Checkout_ProductListUCtrl.ResetReadSmartLockCompleted();
             DoubleScreenManager.ShowDoubleScreenCheckView();
             // This is queued at background priority, so CheckManager runs only after the rest of
@@ -65,7 +65,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             // Payment ways collected in an earlier checkout are cleared before any payment click
             // handler is wired up.
             CheckoutManager.checkOutPaymentWayList.Clear();
-            OtherPaymentMethodsUCtrl.PaymentClickDelegateMethod = PaymentClick;
+            OtherPaymentMethodsUCtrl.PaymentClickDelegateMethod = UnionPayCashierWayShow;
             string electronicTicket = ConfigManager.Instance.GetSettingValueByKey("Electronic_ticket");
             if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.Standard && electronicTicket != Constants.String_Yes)
             {
@@ -123,7 +123,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     if (Checkout_HandProductListUCtrl != null)
                     {
                         Checkout_HandProductListUCtrl.moreHandDalegate = delegateMoreHandCalTotal;
-                        Checkout_HandProductListUCtrl.delegateChangeCheckoutItem = this.changeCheckoutItem;
+                        Checkout_HandProductListUCtrl.delegateChangeCheckoutItem = this.PaymentCompleted;
                         Checkout_HandProductListUCtrl.txtCommoditySearch.GetFocus();
                         Checkout_HandProductListUCtrl.ResetReadSmartLockCompleted();
                     }
@@ -139,7 +139,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     Checkout_ProductListUCtrl.loeadTimeRuleRecord();
                     Checkout_ProductListUCtrl.loadAutoTaoCan();
                     Checkout_ProductListUCtrl.Visibility = System.Windows.Visibility.Visible;
-                    Checkout_ProductListUCtrl.delegateSelectCheckoutItem = this.selectCheckoutItem;
+                    Checkout_ProductListUCtrl.delegateSelectCheckoutItem = this.PaymentCompleted;
                     Checkout_ProductListUCtrl.tbxFwfMoney.Text = CheckoutManager.fwfMoney.ToString("0.00");
                     Checkout_ProductListUCtrl.tbxRoomMoney.Text = CheckoutManager.roomMoney.ToString("0.00");
                     Checkout_ProductListUCtrl.LoadShowSelect();
@@ -153,7 +153,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         // When a hand tag is being checked out, the room money label shows the
                         // room money plus the hand money.
                         Checkout_ProductListUCtrl.tbxRoomMoney.Text = (CheckoutManager.roomMoney + CheckoutManager.handMoney).ToString("0.00");
-                        Checkout_ProductListUCtrl.delegateSelectCheckoutHnad = selectCheckoutHnad;
+                        Checkout_ProductListUCtrl.delegateSelectCheckoutHnad = SingleCompleted;
                         Checkout_ProductListUCtrl.txtCommoditySearch.GetFocus();
                     }
                     else if (CheckoutManager.m_DataRoomTable != null)
@@ -177,7 +177,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             }
             this.AmountReceivedMoney = decimal.Zero;
             CheckCoupon(_IsCalculation);
-            ShowMenberInfo();
+            MemData_MemInfo_UpdateEvent();
 
             #region  判断实价模式是否自动加折
             GarviTro.sale_discount_package autoZkfaModel = GarviTro.BLL.MarketingProgramManagement.MarketingProgramManager.Instance.getAutoZkfaModel();
@@ -267,14 +267,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 {
                     MemData = null;
                     MemberManager.MemberData = null;
-                    RefreshMemberInfo();
-                    ShowMessageBoxInfo.ShowTimerDialogBox(Constants.String_Mei_You_Xuan_Ze_Hui_Yuan_Can_Jia_Zhe_Ke_Hui_2s_Zi_Dong_Guan_Bi, Constants.String_Tips);
+                    MemData_MemInfo_UpdateEvent();
+                    MessageBoxHelper.ShowTimerDialogBox(Constants.String_Mei_You_Xuan_Ze_Hui_Yuan_Can_Jia_Zhe_Ke_Hui_2s_Zi_Dong_Guan_Bi, Constants.String_Tips);
                 }
                 else
                 {
                     //更新会员优惠信息
                     MemData = MemberManager.MemberData;
-                    RefreshMemberInfo();
+                    MemData_MemInfo_UpdateEvent();
                     GarviTro.mem_type _MemberTypemodel = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getLxModel(MemData.v_hy_lx_no);
                     if (_MemberTypemodel != null)
                     {
@@ -355,11 +355,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 // member at 100, meaning no discount.
                 if (_MemberTypemodel != null && _MemberTypemodel.i_balance_no_discount == 1 && totalRate > MemData.f_total_money)
                 {
-                    if (ShowMessageBoxInfo.ShowConfirmDialogBox(Constants.String_Hui_Yuan_Zhe_Ke_Wei_Ling_Shi_Fou_Guan_Bi_Hui_Yuan_Xin_Xi_Zhi_Xing_Shi_Jia_Zhe_Ke, Constants.String_Tips))
+                    if (MessageBoxHelper.ShowConfirmDialogBox(Constants.String_Hui_Yuan_Zhe_Ke_Wei_Ling_Shi_Fou_Guan_Bi_Hui_Yuan_Xin_Xi_Zhi_Xing_Shi_Jia_Zhe_Ke, Constants.String_Tips))
                     {
                         MemData = null;
                         MemberManager.MemberData = null;
-                        RefreshMemberInfo();
+                        MemData_MemInfo_UpdateEvent();
                         MemberProfileManager_UpdateDiscountByMemberInfo(100);
                         return;
                     }

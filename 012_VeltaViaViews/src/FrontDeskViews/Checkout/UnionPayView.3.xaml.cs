@@ -63,7 +63,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 {
                     decimal sum = info.Money;
                     this.AmountReceivedMoney -= sum;
-                    this.CalTotalRefreshUI();
+                    this.CalculateTotal();
                     needRemoveList.Add(info);
                 }
 
@@ -71,7 +71,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 {
                     decimal sum = info.Money;
                     this.AmountReceivedMoney -= sum;
-                    this.CalTotalRefreshUI();
+                    this.CalculateTotal();
                     needRemoveList.Add(info);
 
                 }
@@ -116,7 +116,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 // early.
                 if (lxtype != null && lxtype.i_balance_no_discount == 1 && hysum > MemData.f_total_money)
                 {
-                    bool result = PageModel.Show(ZenrarenMessageBoxUtil.MsgType.Warn, "会员余额小于不打折余额,确认按原价结算?", MainWindow.mainWindow).GetAwaiter().GetResult();
+                    bool result = MessageBoxHelper.Show("会员余额小于不打折余额,确认按原价结算?", MessageBoxHelper.MsgType.Warn);
                     if (result)
                     {
                         MemData = null;
@@ -414,14 +414,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
             // The first branch cancels a bill still open in this window. The else branch only
             // deletes the server bill.
-            if(!JdPC3kOjiQT)
+            if(!_stateFlagB)
             {
                 bool deleteResult = true;
                 // While an order is being placed, the bill is cleared and deleted without asking.
                 // The bill number comes from the main list and falls back to the hand list.
                 if (Checkout_ProductListUCtrl.PlaceOrderIng || Checkout_HandProductListUCtrl.PlaceOrderIng)
                 {
-                    XWEC3mOpO9N = null;
+                    _pendingState = null;
                     Modules.CheckoutManager.CheckoutManager.Instance().clearBillsInfo();
                     if (!string.IsNullOrEmpty(Checkout_ProductListUCtrl.BillNo))
                     {
@@ -437,7 +437,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 {
                     // Answering no sets e.Cancel, so the window stays open and the bill stays as
                     // it is.
-                    deleteResult = PageModel.Show(ZenrarenMessageBoxUtil.MsgType.Warn, "确认要撤销当前订单么?", this).GetAwaiter().GetResult();
+                    deleteResult = MessageBoxHelper.Show("确认要撤销当前订单么?", MessageBoxHelper.MsgType.Warn);
                     if (!deleteResult)
                     {
                         e.Cancel = true;
@@ -456,7 +456,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                             var verifyCouponList = CheckOutPaymentWayModelDataSource.Where(b => b.IsCanceDiscountCoupon == true).ToList();
                             if (verifyCouponList != null && verifyCouponList.Count > 0)
                             {
-                                var cancelConfirmation = PageModel.Show(ZenrarenMessageBoxUtil.MsgType.Warn, "当前账单存在已经核销完成的优惠券，继续撤销挂搭，是否将优惠券恢复至未核销状态？", MainWindow.mainWindow).GetAwaiter().GetResult();
+                                var cancelConfirmation = MessageBoxHelper.Show("当前账单存在已经核销完成的优惠券，继续撤销挂搭，是否将优惠券恢复至未核销状态？", MessageBoxHelper.MsgType.Warn);
                                 if (!cancelConfirmation)
                                 {
                                     e.Cancel = true;
@@ -467,7 +467,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                                 ReturnCheckoutFormDeleteVerifyCoupon(verifyCouponList);
                             }
                         }
-                        XWEC3mOpO9N = null;
+                        _pendingState = null;
                         Modules.CheckoutManager.CheckoutManager.Instance().clearBillsInfo();
                         OrderBillManager.CurrentBillsNo = Checkout_ProductListUCtrl.BillNo;
                         SiteBillManager.DeleteServerBill();
@@ -558,7 +558,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UnionPayView_Closed(object sender, EventArgs e)
         {
-            if(!YIGC3AHcXZB)
+            if(!_stateFlagC)
             {
                 Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.Clear();
                 Modules.CheckoutManager.CheckoutManager.Instance().youhuiMoney = 0;
@@ -566,7 +566,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 // With the first flag false, member data is cleared in modes 1 and 3, and in mode
                 // 0 when the second flag is set. With the first flag true it is always cleared.
                 if (!(this.m_UnionPayMode != 3 && this.m_UnionPayMode != 1)
-                    || (this.m_UnionPayMode == 0 && this.uwxC3O0MW7C))
+                    || (this.m_UnionPayMode == 0 && this._stateFlagD))
                 {
                     MemberManager.MemberData = null;
                 }
@@ -657,7 +657,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 return;
             }
 
-            SelectCashierWay(cashierWay);
+            UnionPayCashierWayShow(cashierWay);
         }
 
     }

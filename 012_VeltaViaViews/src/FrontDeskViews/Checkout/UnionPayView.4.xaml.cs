@@ -117,7 +117,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     {
                         // The refund is added as a payment line through the overload, flagged as a
                         // deposit, using the amount the refund window returned.
-                        UnionPayCashierWayShow(byCashierWayModelByNo, billDepositDataModel.f_deposit_money.Value, true, 0.0m, null, 1m, true, false, billDepositDataModel);
+                        initPanelPayWay(byCashierWayModelByNo, billDepositDataModel.f_deposit_money.Value, true, 0.0m, null, 1m, true, false, billDepositDataModel);
                         // Once the order's deposit has been fully refunded, every deposit row for
                         // the same order number is dropped from the list, not just the one
                         // clicked.
@@ -147,7 +147,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             decimal money = checkOutPaymentWayModel.Money;
             // If the coupon linked to this row cannot be released, the removal stops here and the
             // row stays.
-            if (!GetPayCouponList(checkOutPaymentWayModel.CouponData))
+            if (!MarketSaveDayilDetail(checkOutPaymentWayModel.CouponData))
             {
                 return;
             }
@@ -243,7 +243,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         }
                     }
                 }
-                X3gC3s5KJQZ = false;
+                _stateFlagF = false;
                 // The balance is recalculated at a rate of 100, and the member is cleared so that
                 // later payments do not use member pricing.
                 RefreshBalance(100.0m);
@@ -287,7 +287,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 }
                 if (handList != null && handList.Count > 0)
                 {
-                    string handNos = GetHandNoString(handList);
+                    string handNos = ReceWxIdsOne(handList);
                     MessageBoxHelper.Error("Hand lock not cleared: " + handNos + ", please clear it first", "Tip");
                     return;
                 }
@@ -304,7 +304,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 }
                 if (cashierWayModel.i_payment_type != 1)
                 {
-                    this.UnionPayCashierWayShow(cashierWayModel, 0.0m, false, 0.0m, null, 1m, false, false, null);
+                    this.initPanelPayWay(cashierWayModel, 0.0m, false, 0.0m, null, 1m, false, false, null);
                     this.UnionPayProcessingPayment(SpecialPayment.SpecialPaymentNormalBills);
                     return;
                 }
@@ -352,7 +352,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     win.PaymentModel = cashierWayModel;
                     win.ShouldIncomeMoney = this.BalanceMoney;
                     win.LastMoney = this.BalanceMoney;
-                    win.delegatePayKindForm = new InputMoneyWindow.PayKindFormDelegate(this.PayWayForm);
+                    win.delegatePayKindForm = new InputMoneyWindow.PayKindFormDelegate(this.CheckoutWithFreeBillsBill);
                     win.Owner = this;
                     win.ShowDialog();
                     this.UnionPayRefresh();
@@ -373,7 +373,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         {
                             return;
                         }
-                        this.MemberPayment(MemberManager.MemberData, null);
+                        this.addMemDataToBasicInfo(MemberManager.MemberData, null);
                     }
                     else
                     {
@@ -390,7 +390,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                             {
                                 return;
                             }
-                            this.SeekMemberPayment(seekMemberWindow.MemberData, cashierWayModel);
+                            this.addMemDataToBasicInfo(seekMemberWindow.MemberData, cashierWayModel);
                         }
                     }
                     this.UnionPayRefresh();
@@ -417,17 +417,17 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     if (cashierWayModel.i_qydjq_dk == 1 && (cashierWayModel.i_dy_coupon == 1 || cashierWayModel.i_mt_coupon == 1))
                     {
                         // This flag must be set or the coupon-verification route is refused.
-                        if (!this.aI8C3FlN7Et)
+                        if (!this._stateFlagA)
                         {
                             MessageBoxHelper.Error("Checkout_NotHaveCoupon", "Tip");
                             return;
                         }
                         
-                        // With a member attached, the card check must pass before any coupon is
-                        // applied.
+                        // With a member attached, the pay way must pass the member-level check
+                        // before any coupon is applied.
                         if (MemberManager.MemberData != null)
                         {
-                            if (!this.ICCardPayment1(cashierWayModel))
+                            if (!this.AddVerifyCheckMode(cashierWayModel))
                             {
                                 return;
                             }
@@ -455,7 +455,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         {
                             win5.SellProductInfoList = Checkout_ProductListUCtrl.SellProductInfoList;
                         }
-                        win5.delegateDaiJinJuanForm = new DJQZXHXPaymentWindow.DaiJinJuanFormDelegate(DaiJinJuanForm);
+                        win5.delegateDaiJinJuanForm = new DJQZXHXPaymentWindow.DaiJinJuanFormDelegate(FendownPaymentMethod);
                         win5.Owner = this;
                         win5.ShowDialog();
                     }
@@ -475,7 +475,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         }
                         if (MemberManager.MemberData != null)
                         {
-                            if (!this.ICCardPayment1(cashierWayModel))
+                            if (!this.AddVerifyCheckMode(cashierWayModel))
                             {
                                 return;
                             }
@@ -492,7 +492,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         {
                             win6.SellProductInfoList = Checkout_ProductListUCtrl.SellProductInfoList;
                         }
-                        win6.delegateDaiJinJuanForm = new DJQPaymentWindow.DaiJinJuanFormDelegate(this.DaiJinJuanForm1);
+                        win6.delegateDaiJinJuanForm = new DJQPaymentWindow.DaiJinJuanFormDelegate(this.CheckoutWithPaymentWay);
                         win6.Owner = this;
                         win6.ShowDialog();
                     }
@@ -508,7 +508,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     win10.PaymentModel = cashierWayModel;
                     win10.ShouldIncomeMoney = this.BalanceMoney;
                     win10.LastMoney = this.BalanceMoney;
-                    win10.delegatePayKindForm = new InputMoneyWindow.PayKindFormDelegate(this.PayWayForm);
+                    win10.delegatePayKindForm = new InputMoneyWindow.PayKindFormDelegate(this.CheckoutWithFreeBillsBill);
                     win10.Owner = this;
                     win10.ShowDialog();
                     this.UnionPayRefresh();
@@ -599,7 +599,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 this.AmountReceivedMoney += num2;
             }
             // The line records the full entered amount together with the change amount.
-            this.UnionPayCashierWayShow(cashierWayModel, num2, false, num, null, 1m, false, false, null);
+            this.initPanelPayWay(cashierWayModel, num2, false, num, null, 1m, false, false, null);
             // A zero balance with recorded payments settles the bill; a zero balance without them
             // returns without refreshing.
             if (this.BalanceMoney == 0.0m)

@@ -46,7 +46,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 return;
             }
 
-            UnionPaymentModelSet(cashierWay, paymentAmount, true, 0, null, amount, false, false, null);
+            initPanelPayWay(cashierWay, paymentAmount, true, 0, null, amount, false, false, null);
 
         }
 
@@ -95,7 +95,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 {
                     AmountReceivedMoney += paymentAmount;
                 }
-                UnionPaymentModelSet(cashierWay, paymentAmount, false, yuE, null, 1, false, false, null);
+                initPanelPayWay(cashierWay, paymentAmount, false, yuE, null, 1, false, false, null);
                 // Checkout starts on its own only when the balance is exactly zero. Any other
                 // balance just refreshes the display and waits for more payments.
                 if (BalanceMoney == 0)
@@ -158,7 +158,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         return;
                     }
 
-                    var m = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+                    var m = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
                     if (m.v_card_no != Modules.MemberManager.MemberManager.MemberData.v_card_no)
                     {
                         MessageBoxHelper.Show("卡号不一致，请检查您刷的卡号是否正确");
@@ -274,7 +274,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 delegateCloseReturn();
             }
             //关闭
-            JdPC3kOjiQT = true;
+            _stateFlagB = true;
             this.Close();
         }
 
@@ -309,7 +309,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                             {
                                 continue;
                             }
-                            UnionPaymentModelSet(cashierWay, deposit.f_deposit_money.Value, true, 0, null, 1, true, false, deposit);
+                            initPanelPayWay(cashierWay, deposit.f_deposit_money.Value, true, 0, null, 1, true, false, deposit);
                         }
                     }
                 }
@@ -366,7 +366,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
             foreach (var item in Modules.CheckoutManager.CheckoutManager.m_billOrderDataList)
             {
-                var couponList = BillsManager.Instance.GetCouponVerificationByDdNoList(item.v_no);
+                var couponList = BillsManager.Instance.GetCouponVerificationByDdNoList(item.v_no, 0);
 
                 if (couponList != null && couponList.Count > 0)
                 {
@@ -587,7 +587,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     }
                     else
                     {
-                        var s = Checkout_ProductListUCtrl.SellProductInfoList.FirstOrDefault(c => c.TradeNo == bill_coupon.v_trade_no);
+                        var s = Checkout_ProductListUCtrl.SellProductInfoList.FirstOrDefault(c => c.VTradeNo == bill_coupon.v_trade_no);
 
                         if (s != null)
                         {

@@ -249,7 +249,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     }
                     // Remembers the bill whose orders will be refunded. The refund window and the
                     // deposit record in the callback both use it.
-                    s9rC3hAb2o5 = temp;
+                    _billOrderData = temp;
                     modeList.AddRange(orderList);
                 }
             }
@@ -285,11 +285,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             }
             // Falls back to the first bill when no bill had refundable orders. This needs
             // m_billOrderDataList to have at least one element.
-            if (s9rC3hAb2o5 == null)
+            if (_billOrderData == null)
             {
-                s9rC3hAb2o5 = CheckoutManager.m_billOrderDataList[0];
+                _billOrderData = CheckoutManager.m_billOrderDataList[0];
             }
-            var form = Modules.TzxPayManager.TzxPayManager.Instance.initTzxReturnPayForm(s9rC3hAb2o5.v_no);
+            var form = Modules.TzxPayManager.TzxPayManager.Instance.initTzxReturnPayForm(_billOrderData.v_no);
             if (form != null)
             {
                 form.ddList = returnList;
@@ -298,7 +298,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 // The refund gets its own bill number from the current time. The refunded bill is
                 // passed separately as returnBillsNo.
                 form.currentBillsNo = ToolsFunction.timeToTimeStamp(DateTime.Now);
-                form.returnBillsNo = s9rC3hAb2o5.v_no;
+                form.returnBillsNo = _billOrderData.v_no;
                 form.delegateTZXReturnPayForm = new TZXReturnPayWindow.TZXReturnPayFormDelegate(zenraRenReturnPayFormDelegate);
                 form.Owner = this;
                 form.ShowDialog();
@@ -311,12 +311,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         /// <param name="retMoney">退款金额</param>
         private void zenraRenReturnPayFormDelegate(decimal retMoney)
         {
-            if (s9rC3hAb2o5 == null)
+            if (_billOrderData == null)
             {
-                s9rC3hAb2o5 = CheckoutManager.m_billOrderDataList[0];
+                _billOrderData = CheckoutManager.m_billOrderDataList[0];
             }
             var boModel = new bill_deposit_data();
-            boModel.v_dd_no = s9rC3hAb2o5.v_no;
+            boModel.v_dd_no = _billOrderData.v_no;
             // The refund is stored as a negative deposit. Adding it at the next step lowers the
             // bill's deposit total by the refunded amount.
             boModel.f_deposit_money = -retMoney;
@@ -333,11 +333,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 boModel.v_shift_name = PublicVariables.CurrentShiftModel.v_jiaoban_name;
             }
             BillsManager.Instance.AddBillDeposit(boModel);
-            s9rC3hAb2o5.f_deposit_money += boModel.f_deposit_money;
+            _billOrderData.f_deposit_money += boModel.f_deposit_money;
 
             // The deposit row is written first and then the bill total. Both must change together,
             // or the bill's deposit total and its deposit rows disagree.
-            BillsManager.Instance.UpdateBillOrderData(s9rC3hAb2o5); //退预付费和付预付用到
+            BillsManager.Instance.UpdateBillOrderData(_billOrderData); //退预付费和付预付用到
             // The callback may come in off the UI thread, so the payment list is updated through
             // the Dispatcher.
             this.Dispatcher.BeginInvoke(new Action(() =>
@@ -358,8 +358,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             {
                 // The device callback arrives off the UI thread. IsICOK is run synchronously on
                 // the Dispatcher because it shows dialogs and changes the payment lists.
-                XWEC3mOpO9N = IsICOK;
-                this.Dispatcher.Invoke(XWEC3mOpO9N, new object[] { b, fingerData, fingerType });
+                _pendingState = IsICOK;
+                this.Dispatcher.Invoke(_pendingState, new object[] { b, fingerData, fingerType });
             }
         }
 
@@ -377,10 +377,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 return;
             }
             PublicVariables.FingerprintDeviceFromView = "天德俊";
-            // When nERC38knsQJ is set, the fingerprint is looked up across members and the member
+            // When _stateFlagE is set, the fingerprint is looked up across members and the member
             // is reloaded by pk after the web lookup. Otherwise the fingerprint must belong to the
             // member already loaded, which needs MemberManager.MemberData to be non-null.
-            if (nERC38knsQJ)
+            if (_stateFlagE)
             {
                 if (fingerData != null && fingerData.Length > 0)
                 {
@@ -494,7 +494,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         {
             // Only HasDeviceOvered counts as a successful open. Every other code is reported as a
             // failure.
-            if (openCode != FingerprintDeviceOpenCode.HasDeviceOvered)
+            if (openCode != FingerprintDeviceOpenCode.DeviceOpenSuccess)
             {
                 MessageBoxHelper.Show("指纹设备初始化失败，请检查！");
             }
@@ -511,13 +511,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             bool ret = false;
             // The flag makes the receipt check run only once. After the package items are bound,
             // later calls return false straight away.
-            if (!X3gC3s5KJQZ)
+            if (!_stateFlagF)
             {
                 var pkgList = GetPackageItemInfoList();
                 if (pkgList != null && pkgList.Count > 0)
                 {
-                    BindPackageItems(pkgList);
-                    X3gC3s5KJQZ = true;
+                    _SellGiveAdd(pkgList);
+                    _stateFlagF = true;
                     // Returns false when the operator confirms, so that member verification and
                     // deduction go on. Declining returns true and stops them.
                     if (MessageBoxHelper.xxQuestionDialog("识别小票成功，确定后开始会员验证和扣款！"))

@@ -33,7 +33,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             List<PackageItemInfo> packageItemList = new List<PackageItemInfo>();
             PackageItemInfo temptime = null;
             PackageItemInfo temptimeOne = null;
-            MemberItemsTimeData itemsTimeDataType2 = null;
+            GarviTro.mem_items_time_data itemsTimeDataType2 = null;
             foreach (SellProductInfoModel item in CommodityManger.CurrentCommodityList)
             {
                 // Only items that are neither returned nor sent back, are derated service items,
@@ -56,7 +56,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         continue;
                     }
                     ///获取计时数据
-                    MemberItemsTimeData itemsTimeDataTypePk = MemberProfileManager.Instance.GetModelItemsTimeData(
+                    GarviTro.mem_items_time_data itemsTimeDataTypePk = MemberProfileManager.Instance.GetModelItemsTimeData(
                    item.Pk,
                                 MemberManager.MemberData.v_no,
                    item.Type

@@ -224,12 +224,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                             // In hand mode, the gift goes under the same hand number. A line whose
                             // hand number is not in the list gets no gift line, though the counts
                             // are still decreased.
-                            if (Checkout_HandProductListUCtrl.SellProductInfoList.FirstOrDefault(x => x.StrHandNo == v.StrHandNo) != null)
+                            if (Checkout_HandProductListUCtrl.SellProductInfoList.FirstOrDefault(x => x.HandData.v_no == v.StrHandNo) != null)
                             {
-                                Checkout_HandProductListUCtrl.SellProductInfoList.FirstOrDefault(x => x.StrHandNo == v.StrHandNo).SellProductInfoModelList.Add(sp);
+                                Checkout_HandProductListUCtrl.SellProductInfoList.FirstOrDefault(x => x.HandData.v_no == v.StrHandNo).SellProductInfoModelList.Add(sp);
                                 if (v.Tickets == 1)
                                 {
-                                    var item = Checkout_HandProductListUCtrl.SellProductInfoList.FirstOrDefault(x => x.StrHandNo == v.StrHandNo).SellProductInfoModelList.FirstOrDefault(x => x.Pk == v.Pk);
+                                    var item = Checkout_HandProductListUCtrl.SellProductInfoList.FirstOrDefault(x => x.HandData.v_no == v.StrHandNo).SellProductInfoModelList.FirstOrDefault(x => x.Pk == v.Pk);
                                     if (item != null)
                                     {
                                         item.IsDerate = false;
@@ -330,16 +330,16 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         }
                         if (_FingerDatas.Count > 0)
                         {
-                            nERC38knsQJ = true;
+                            _stateFlagE = true;
                             PublicVariables.FingerprintDeviceFromView = rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(157806);
 
-                            nERC38knsQJ = false;
+                            _stateFlagE = false;
                             // The member is stored before verification because the result arrives
                             // later through the callback. Returning false stops the caller from
                             // going on at once.
                             MemberManager.MemberData = memData;
-                            FingerReaderManager.FingerprintVerification(_FingerDatas, _FingerprintVerificationComplete, FingerReaderManager_FingerprintDeviceOpenDelegate);
-                            gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.xxMpM8T7clK(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(76454));
+                            FingerReaderManager.FingerprintVerification(_FingerDatas, startGetFingerInfo, cusFingerReaderStatusChanged);
+                            MessageBoxHelper.Show(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(76454));
                             return false;
                             
                         }
@@ -391,7 +391,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             List<VeltaVia.Modules.CheckoutManager.CheckoutManager.CheckOutPaymentWayModel> orderedPaymentList = CheckOutPaymentWayModelDataSource.ToList().Where(x => x.OrderStatus == 1).ToList();
             if (orderedPaymentList != null && orderedPaymentList.Count > 0)
             {
-                gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(157834), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                MessageBoxHelper.ShowError(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(157834), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                 return;
             }
             base_cashier_way cashierWay = null;
@@ -461,39 +461,39 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 // type asks for that.
                 if (totalMoney < needPayMoney && memType.i_balance_no_discount == 1)
                 {
-                    SetDiscountRate(100);
+                    SetProductDiscount(100);
                 }
             }
             else if (memType.i_balance_no_discount == 1 && flag)
             {
                 // A confirmed prompt drops the member from the bill, so no card payment is added.
                 // Otherwise the full total money is used as the balance at full price.
-                bool flag3 = gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.FuupM3jForv(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(157904) + memData.v_name + rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(157918), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                bool flag3 = MessageBoxHelper.ShowConfirm(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(157904) + memData.v_name + rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(157918), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                 if (flag3)
                 {
-                    SetDiscountRate(100);
+                    SetProductDiscount(100);
                     MemData = null;
                     MemberManager.MemberData = null;
-                    RefreshMemberInfo();
+                    MemData_MemInfo_UpdateEvent();
                     return;
                 }
                 decimal? f_total_money = MemberManager.MemberData.f_total_money;
                 balance = f_total_money.Value;
-                SetDiscountRate(100);
+                SetProductDiscount(100);
                 MemData = MemberManager.MemberData;
-                RefreshMemberInfo();
+                MemData_MemInfo_UpdateEvent();
             }
             else
             {
                 MemData = MemberManager.MemberData;
-                RefreshMemberInfo();
+                MemData_MemInfo_UpdateEvent();
                 // A zero balance adds no payment way and leaves the payment view as it is.
                 if (balance == default(decimal))
                 {
                     return;
                 }
             }
-            AddPaymentWay(check_out_way, balance, true, decimal.Zero, memData, decimal.One, false, false, null);
+            initPanelPayWay(check_out_way, balance, true, decimal.Zero, memData, decimal.One, false, false, null);
             // With i_member_checkout_close 1, the bill is submitted at once when the card covered
             // everything and at least one payment way exists.
             if (BalanceMoney == decimal.Zero && m_i_member_checkout_close == 1)
@@ -619,7 +619,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         {
 
             // Nothing is closed unless the amount due, shown in the prompt, is confirmed.
-            if (!gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.FuupM3jForv(String.Format(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(158048), ShouldInMoney.ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(23226))), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122)))
+            if (!MessageBoxHelper.ShowConfirm(String.Format(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(158048), ShouldInMoney.ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(23226))), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122)))
             {
 
                 return;
@@ -644,8 +644,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 {
                     //提示清理夜牌
                     string codeText = string.Empty;
-                    codeText = GetHandNoText(noClearList);
-                    gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(157272) + codeText + rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(158104), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                    codeText = ReceWxIdsOne(noClearList);
+                    MessageBoxHelper.ShowError(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(157272) + codeText + rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(158104), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                     return;
                 }
             }

@@ -98,7 +98,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 DiscountManager.Instance.SetDiscountValue((int)discount, ref Checkout_ProductListUCtrl.sellProductInfos, MemberManager.MemberData, getCheckOutInfo());
                 CommodityManger.CurrentCommodityList = Checkout_ProductListUCtrl.sellProductInfos.ToList();
             }
-            setDiscountRate(discount);
+            SetProductDiscount(discount);
             reCalTotalData();
         }
 
@@ -134,7 +134,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 DiscountManager.Instance.CalDiscountFA(package.pk, ref Checkout_ProductListUCtrl.sellProductInfos, MemberManager.MemberData, (List<base_cashier_way>)null);
                 CommodityManger.CurrentCommodityList = Checkout_ProductListUCtrl.sellProductInfos.ToList();
             }
-            setDiscountRates((decimal)package.i_discount_service_charge.Value, (decimal)package.i_discount_room_charge.Value, (decimal)package.i_room_money_discount, (decimal)package.i_discount_equipment_charge.Value);
+            SetRoomDishMemberDiscoiunt((decimal)package.i_discount_service_charge.Value, (decimal)package.i_discount_room_charge.Value, (decimal)package.i_room_money_discount, (decimal)package.i_discount_equipment_charge.Value);
             reCalTotalData();
         }
 
@@ -169,7 +169,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 DiscountManager.Instance.SetMoreItemDiscountValue(items, ref Checkout_ProductListUCtrl.sellProductInfos, MemberManager.MemberData);
                 CommodityManger.CurrentCommodityList = Checkout_ProductListUCtrl.sellProductInfos.ToList();
             }
-            setDiscountRate(100);
+            SetProductDiscount(100);
             reCalTotalData();
         }
 
@@ -236,7 +236,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 DiscountManager.Instance.SetMorePriceSchemeValue(schemes, ref Checkout_ProductListUCtrl.sellProductInfos, ref paymentMoney);
                 CommodityManger.CurrentCommodityList = Checkout_ProductListUCtrl.sellProductInfos.ToList();
             }
-            setDiscountRate(100);
+            SetProductDiscount(100);
             reCalTotalData();
 
             if (paymentMoney.Count > 0)
@@ -248,7 +248,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     {
                         return;
                     }
-                    addPaymentWay(cashierWay, it.Value, true, 0, null, 1, false, true, null);
+                    initPanelPayWay(cashierWay, it.Value, true, 0, null, 1, false, true, null);
                 }
             }
         }
@@ -343,7 +343,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 }
             }
 
-            showMemberInfo();
+            MemData_MemInfo_UpdateEvent();
             this.isOpenMemberSlotCardPayment = true;
 
             if (m_UnionPayMode == 0)
@@ -393,7 +393,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 return true;
             }
 
-            if (MessageBoxHelper.ShowChoice("<clear-member-payment-confirm>", 5, "<tip-title>") != 0)
+            if (!MessageBoxHelper.ShowChoice("<clear-member-payment-confirm>", "<tip-title>"))
             {
                 return false;
             }
@@ -456,7 +456,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 }
                 if (handList != null && handList.Count > 0)
                 {
-                    string handNumStr = getExistNoCloseLockNumStr(handList);
+                    string handNumStr = ReceWxIdsOne(handList);
                     MessageBoxHelper.ShowError("<no-close-lock-prefix>" + handNumStr + "<no-close-lock-suffix>", "<tip-title>");
                     return;
                 }
@@ -469,7 +469,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 {
                     return;
                 }
-                MemberManager.MemberData = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNo(QuaviNex.Device.MwrfCard.vipCardID);
+                MemberManager.MemberData = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModelByCardNoModel(QuaviNex.Device.MwrfCard.vipCardID);
             }
             else
             {

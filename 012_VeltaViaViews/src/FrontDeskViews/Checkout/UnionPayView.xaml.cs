@@ -33,11 +33,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             set
             {
                 _memData = value;
-                // A null member only clears the property. IxACoiP2LLA is called only when a member
+                // A null member only clears the property. UpdateMemInfo is called only when a member
                 // is present, with that member's v_no.
                 if (_memData != null)
                 {
-                    IxACoiP2LLA(_memData.v_no);
+                    UpdateMemInfo(_memData.v_no);
                 }
                 base.OnPropertyChanged("MemData");
             }
@@ -347,7 +347,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         /// </summary>
         public static bool IsCheckoutOver =false;
 
-        private zYwGtE7XVMrUPqEtcpb _pendingState = null;
+        private FingerprintVerifyResultDelegate _pendingState = null;
 
         public int m_UnionPayMode = 0;
 

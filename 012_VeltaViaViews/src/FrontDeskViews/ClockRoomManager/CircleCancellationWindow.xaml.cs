@@ -11,6 +11,7 @@ using ElmeVia.Modules.EmployeeManagerMCB;
 using VeltaVia.Modules;
 using VeltaVia.Modules.StaticVariables;
 using FenteTia.Controls.TextBoxs;
+using GarviTro.BLL.Login;
 
 namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 {
@@ -47,7 +48,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 // Status 1 means already on duty. Nothing is written and the window stays open.
                 if (empStaffModel.i_status == 1)
                 {
-                    MessageBoxHelper.Information(UserOpLanguageResources.txsbzw_HaveClockOn, UserOpLanguageResources.Hint_DropDialogTitle);
+                    MessageBoxHelper.Information(Constants.txsbzw_HaveClockOn, Constants.Hint_DropDialogTitle);
                     return;
                 }
                 // Status 3 goes to the login reset path instead. This path writes no update, log
@@ -67,15 +68,15 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 if (result)
                 {
                     var systemLoggerMsg = String.Format("[{0}][{1}]将[{2}][{3}]员工重置为在岗状态。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, empStaffModel.v_name, empStaffModel.v_no);
-                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(UserOpLanguageResources.txsbzw_HaveClockOn, systemLoggerMsg, 0);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.txsbzw_HaveClockOn, systemLoggerMsg, 0);
                     // 发布消息队列
-                    EmpMcbManager.EmpSystemLoggerMessage(empStaffModel, null, SmartBellOpType.StaffOnBank);
+                    EmpMcbManager.EmpSystemLoggerMessage(empStaffModel, null, Constants.StaffOnBank);
                     EmpMcbManager.AddAttendanceRecord(empStaffModel, 1, 0, "");
                     this.Close();
                 }
                 else
                 {
-                    MessageBoxHelper.Information(UserOpLanguageResources.Ope_Exceptions, UserOpLanguageResources.Hint_DropDialogTitle);
+                    MessageBoxHelper.Information(Constants.Ope_Exceptions, Constants.Hint_DropDialogTitle);
                 }
             }
             else if (TabControlType.SelectedIndex == 1)
@@ -110,10 +111,10 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                         if (result)
                         {
                             var systemLoggerMsg = String.Format("[{0}][{1}]将[{2}][{3}]员工重置为在岗状态。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, empStaff.v_name, empStaff.v_no);
-                            Modules.LogManager.SystemLogger.InsertLoggerToSystem(UserOpLanguageResources.txsbzw_HaveClockOn, systemLoggerMsg, 0);
+                            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.txsbzw_HaveClockOn, systemLoggerMsg, 0);
 
                             // 发布消息队列
-                            EmpMcbManager.EmpSystemLoggerMessage(empStaff, null, SmartBellOpType.StaffOnBank);
+                            EmpMcbManager.EmpSystemLoggerMessage(empStaff, null, Constants.StaffOnBank);
                             EmpMcbManager.AddAttendanceRecord(empStaff, 1, 0, "");
                         }
                     }
@@ -156,7 +157,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             var empNo = tzxTextBoxExSearch.Text.Trim();
             if (string.IsNullOrEmpty(empNo))
             {
-                MessageBoxHelper.Information(UserOpLanguageResources.Hint_PleachInputFieldInfoCMB);
+                MessageBoxHelper.Information(Constants.Hint_PleachInputFieldInfoCMB);
                 return;
             }
             // Sets the employee that the Save path acts on. This is null when the number is not
@@ -164,7 +165,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             empStaffModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(empNo);
             if (empStaffModel == null)
             {
-                MessageBoxHelper.Information(UserOpLanguageResources.Hint_StaffNotExist);
+                MessageBoxHelper.Information(Constants.Hint_StaffNotExist);
                 return;
             }
         }

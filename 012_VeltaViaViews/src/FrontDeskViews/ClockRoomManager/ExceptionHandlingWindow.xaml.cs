@@ -8,6 +8,7 @@ using FenteTia.Controls.TextBoxs;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules;
+using GarviTro.BLL.Login;
 
 namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 {
@@ -68,7 +69,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 if (result)
                 {
                     // 发布消息队列
-                    EmpMcbManager.EmpSystemLoggerMessage(empStaffModelFree, null, SmartBellOpType.ModifyEmployeeServiceState);
+                    EmpMcbManager.EmpSystemLoggerMessage(empStaffModelFree, null, Constants.ModifyEmployeeServiceState);
                     MessageBoxHelper.Information("成功！");
                 }
                 else
@@ -115,7 +116,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 if (result)
                 {
                     // 发布消息队列
-                    EmpMcbManager.EmpSystemLoggerMessage(empStaffModelUpClock, null, SmartBellOpType.ModifyEmployeeServiceException);
+                    EmpMcbManager.EmpSystemLoggerMessage(empStaffModelUpClock, null, Constants.ModifyEmployeeServiceException);
                     // The employee's number comes before their name here, the reverse of the
                     // on-duty reset log message.
                     string systemLoggerMsgs = String.Format("[{0}][{1}]将[{2}][{3}]员工服务的异常状态清理。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, empStaffModelUpClock.v_no, empStaffModelUpClock.v_name);

@@ -108,7 +108,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
 
                 string v_optionStr = string.Format("操作人：{0}({1})将排班成员{2}({3})的排班号与{4}({5})的排班号互换走牌", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, item.empData.v_no, item.empData.v_name, imIncreaseItem.empData.v_no, imIncreaseItem.empData.v_name);
-                SystemLogger.InsertLoggerToSystem(LogCodeModule.BanBalance.GetHashCode().ToString(), v_optionStr, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.BanBalance, v_optionStr, 0);
 
 
                 this.ShowMsgBox("完成调牌", "提示");

@@ -48,9 +48,9 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             string isRemoveCard = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.v_card_insertion_allowed);
             // When the card-insertion parameter equals this value, the jump is refused and nothing
             // in the rotation changes.
-            if (isRemoveCard == TipsHelper.Tips0005)
+            if (isRemoveCard == Constants.Tips0005)
             {
-                MessageBoxHelper.Show(TipsHelper.Tips0146);
+                MessageBoxHelper.Show(Constants.Tips0146);
             }
             else
             {
@@ -61,7 +61,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
                 if (string.IsNullOrEmpty(this.txtNo.Text.Trim()))
                 {
-                    MessageBoxHelper.Show(TipsHelper.Tips0147);
+                    MessageBoxHelper.Show(Constants.Tips0147);
                     return;
                 }
 
@@ -75,7 +75,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                     t.empData.pk == EmpModel.pk);
                 if (empJumpModel == null) 
                 {
-                    MessageBoxHelper.Show(TipsHelper.Tips0148);
+                    MessageBoxHelper.Show(Constants.Tips0148);
                     return;
                 }
 
@@ -115,7 +115,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 SystemLogger.InsertLoggerToSystem("技师跳钟", logContent, 0);
 
                 //关闭窗体
-                MessageBoxHelper.Show(TipsHelper.Tips0149);
+                MessageBoxHelper.Show(Constants.Tips0149);
                 Close();
             }
           
@@ -130,7 +130,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             // the employee lookup.
             if (searchStr == null)
             {
-                MessageBoxHelper.Show(TipsHelper.Tips0103, TipsHelper.Tips0017);
+                MessageBoxHelper.Show(Constants.Tips0103, Constants.Tips0017);
                 return;
             }
 
@@ -138,7 +138,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             EmpModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(searchStr);
             if (EmpModel == null) 
             {
-                MessageBoxHelper.Show(TipsHelper.Tips0150);
+                MessageBoxHelper.Show(Constants.Tips0150);
                 return; 
             }
             // Focus moves to the position box only when a technician is found, so Enter there

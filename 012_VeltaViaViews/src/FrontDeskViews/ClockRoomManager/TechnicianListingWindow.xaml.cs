@@ -39,7 +39,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
         public TechnicianListingWindow()
             : base(new PasswordWindow("TechnicianClock"))
         {
-            ClearingMemoryStreams.StartUp();
+            GC.Collect();
             InitializeComponent();
         }
 
@@ -80,14 +80,14 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             string strSearch = this.zenrarenTextBoxExSearch.Text.Trim();
             if (strSearch == null)
             {
-                MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInput, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                MessageBoxHelper.ShowMessage(Constants.Message_RemindInput, Constants.Message_RemindTitleText);
                 return;
             }
             // This overwrites any earlier result, so a failed lookup clears the previous employee.
             this.EmpStaffInfoModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(strSearch);
             if (this.EmpStaffInfoModel == null)
             {
-                MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquireEmpTypeNull, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                MessageBoxHelper.ShowMessage(Constants.Message_RemindInquireEmpTypeNull, Constants.Message_RemindTitleText);
 
             }
         }
@@ -115,7 +115,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 // reset the start time and write a duplicate attendance record.
                 if (EmpStaffInfoModel.i_status == (int)ZenrarenAttendCalculation.正在工作)
                 {
-                    MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquireEmpTypeScrollBar, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                    MessageBoxHelper.ShowMessage(Constants.Message_RemindInquireEmpTypeScrollBar, Constants.Message_RemindTitleText);
                     return;
                 }
                 else if (EmpStaffInfoModel.i_status == (int)ZenrarenAttendCalculation.中途下钟)
@@ -149,18 +149,17 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
 
                     //添加日志记录
-                    string strLog = string.Format(ZenrarenVipGlobal.InfoManager.Info_LogEmployeeSetJobTurn,
+                    string strLog = string.Format(Constants.Info_LogEmployeeSetJobTurn,
                                                     PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,
                                                     EmpStaffInfoModel.v_no, EmpStaffInfoModel.v_name);
 
                     //记录操作日志
                     SystemLogger.InsertLoggerToSystem(
-                        ZenrarenVipGlobal.ModuleParameters.ModuleEmployeeManagerTitle,
-                        strLog,
-                        (int)ZenrarenVipGlobal.LogTypesCatalog.UserOperationLoggingType);
+                        Constants.ModuleEmployeeManagerTitle,
+                        strLog);
 
                     // The window closes only after a successful save.
-                    MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquirePitchEmp, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                    MessageBoxHelper.ShowMessage(Constants.Message_RemindInquirePitchEmp, Constants.Message_RemindTitleText);
                    
 
                     this.Close();
@@ -222,15 +221,14 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
 
                             //添加日志记录
-                            string strLog = string.Format(ZenrarenVipGlobal.InfoManager.Info_LogEmployeeSetJobTurn,
+                            string strLog = string.Format(Constants.Info_LogEmployeeSetJobTurn,
                                                             PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,
                                                             StaffCardInfoModel.v_no, StaffCardInfoModel.v_name);
 
                             //记录操作日志
                             SystemLogger.InsertLoggerToSystem(
-                                ZenrarenVipGlobal.ModuleParameters.ModuleEmployeeManagerTitle,
-                                strLog,
-                                (int)ZenrarenVipGlobal.LogTypesCatalog.UserOperationLoggingType);
+                                Constants.ModuleEmployeeManagerTitle,
+                                strLog);
                         }
 
 
@@ -239,7 +237,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 }
                 // Success is reported and the window closes even if the shift had no members or
                 // some saves failed.
-                MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquirePitchEmp, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                MessageBoxHelper.ShowMessage(Constants.Message_RemindInquirePitchEmp, Constants.Message_RemindTitleText);
                 this.Close();
 
             }

@@ -77,13 +77,13 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             string strSearch = this.zenrarenTextBoxExSearch.Text.Trim();
             if (strSearch == null)
             {
-                MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInput, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                MessageBoxHelper.ShowMessage(Constants.Message_RemindInput, Constants.Message_RemindTitleText);
                 return;
             }
             EmpStaffInfoModel = EmployeeManager.Instance.GetNoEmployeeCaedInfoModel(strSearch);
             if (EmpStaffInfoModel == null)
             {
-                MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquireEmpTypeNull, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                MessageBoxHelper.ShowMessage(Constants.Message_RemindInquireEmpTypeNull, Constants.Message_RemindTitleText);
 
             }
         }
@@ -118,7 +118,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 {
                     // An 上钟员工 with a pending v_prestore_item_key is refused, so an item in
                     // progress is not cut off.
-                    MessageBoxHelper.ShowMessage(ZenrarenVipGlobal.MessageRemind.Message_RemindInquireWhetherLesson, ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                    MessageBoxHelper.ShowMessage(Constants.Message_RemindInquireWhetherLesson, Constants.Message_RemindTitleText);
                     return;
 
                 }
@@ -145,15 +145,14 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
 
                     //添加日志记录
-                    string strLog = string.Format(ZenrarenVipGlobal.InfoManager.Info_LogEmployeeLooseService,
+                    string strLog = string.Format(Constants.Info_LogEmployeeLooseService,
                                                     PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,
                                                     EmpStaffInfoModel.v_name, EmpStaffInfoModel.v_no);
 
                     //记录操作日志
                     SystemLogger.InsertLoggerToSystem(
-                        ZenrarenVipGlobal.ModuleParameters.ModuleEmployeeManagerTitle,
-                        strLog,
-                        (int)ZenrarenVipGlobal.LogTypesCatalog.UserOperationLoggingType);
+                        Constants.ModuleEmployeeManagerTitle,
+                        strLog);
                     // The attendance record comes after the operation log here.
                     EmpMcbManager.AddAttendanceRecord(EmpStaffInfoModel, (int)ZenrarenEmploeeTypesCatalog.下钟, 0, "", true);
                     this.Close();
@@ -190,7 +189,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                         {
                             // Each blocked member gets a separate message that names the badge,
                             // and the loop goes on to the next member.
-                            MessageBoxHelper.ShowMessage("工牌号：[" + StaffCardInfoModel.v_no + "]存在正在上课的商品，无法执行下钟operations.", ZenrarenVipGlobal.MessageRemind.Message_RemindTitleText);
+                            MessageBoxHelper.ShowMessage("工牌号：[" + StaffCardInfoModel.v_no + "]存在正在上课的商品，无法执行下钟operations.", Constants.Message_RemindTitleText);
                             continue;
 
                         }
@@ -216,15 +215,14 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                             EmpMcbManager.EmpSystemLoggerMessage(StaffCardInfoModel,null, "技师手动恢复");
 
                             //添加日志记录
-                            string strLog = string.Format(ZenrarenVipGlobal.InfoManager.Info_LogEmployeeLooseService,
+                            string strLog = string.Format(Constants.Info_LogEmployeeLooseService,
                                                             PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,
                                                             StaffCardInfoModel.v_name, StaffCardInfoModel.v_no);
 
                             //记录操作日志
                             SystemLogger.InsertLoggerToSystem(
-                                ZenrarenVipGlobal.ModuleParameters.ModuleEmployeeManagerTitle,
-                                strLog,
-                                (int)ZenrarenVipGlobal.LogTypesCatalog.UserOperationLoggingType);
+                                Constants.ModuleEmployeeManagerTitle,
+                                strLog);
 
                             // The attendance record is written after the operation log, as in the
                             // single path.

@@ -40,6 +40,8 @@ using FenteTia.Controls.DataGrids;
 using VallaNia.Common;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using SystemLogger = VeltaVia.Modules.LogManager.SystemLogger;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
 
 namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 {
@@ -212,8 +214,8 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
             try
             {
                 // 分类
-                var goodsTypeTree = GoodsManagement.Instance.GetTypeModelList((int)StaticVariables.SckType.商品类型).Where(e => e.v_parent_no == "-1").FirstOrDefault();
-                List<base_goods_type> goodsTypeLists = GoodsManagement.Instance.GetTypeModelList((int)StaticVariables.SckType.商品类型);
+                var goodsTypeTree = GoodsManagement.Instance.GetTypeModelList((int)GarviTro.Common.GoodsCategoty.Goods).Where(e => e.v_parent_no == "-1").FirstOrDefault();
+                List<base_goods_type> goodsTypeLists = GoodsManagement.Instance.GetTypeModelList((int)GarviTro.Common.GoodsCategoty.Goods);
                 GoodsTypeTreeLists = new ObservableCollection<TreeViewModel>();
                 if (goodsTypeTree != null)
                 {
@@ -444,7 +446,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                     {
                         return;
                     }
-                    memberQueryUCtrl.MemberData = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+                    memberQueryUCtrl.MemberData = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
                 }
             }
             else
@@ -663,14 +665,14 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                     return;
                 }
 
-                if (MemberManager.MemberData.i_card_type == (int)ECardType.会员插卡)
+                if (MemberManager.MemberData.i_card_type == (int)MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard)
                 {
                     bool isRead = ICCardFunction.ReadInfoFromICCard(true, true);
                     if (!isRead)
                     {
                         return;
                     }
-                    mem_data memberModel = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+                    mem_data memberModel = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
                     // For plug-in cards, the card physically read now has to match the member
                     // loaded earlier. This stops payment against a different card that has been
                     // swapped in.
@@ -787,7 +789,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
             switch (order_Paymentway.i_payment_type)
             {
                 // 普通结账
-                case (int)EPaymentType.现金:
+                case (int)EPaymentType.Cash:
                     CashPaymentWindow xjzfWindow = new CashPaymentWindow();
                     xjzfWindow.ShouldIncomeMoney = consumptionListUCtrl.AfterDiscountTotal;
                     xjzfWindow.checkOutObject = checkOutObject;
@@ -840,7 +842,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                     wechatOrAilPayWindow.checkOutObject = checkOutObject;
                     wechatOrAilPayWindow.ShowDialog();
                     break;
-                case (int)EPaymentType.支付宝:
+                case (int)EPaymentType.Alipay:
                     WechatOrAilPayWindow wechatOrAilPayWindow1 = new WechatOrAilPayWindow();
                     wechatOrAilPayWindow1.ShouldIncomeMoney = consumptionListUCtrl.AfterDiscountTotal;
                     wechatOrAilPayWindow1.StrPayment = "支付宝";

@@ -170,7 +170,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 
         public PayableDelegate payableDelegate;
 
-        public delegate void SetStaffInfoDelegate(List<ElmeVia.Models.Model.StaffCommissionModel> StaffCommissionModelList, int itemPk, int type);
+        public delegate void SetStaffInfoDelegate(List<VallaNia.Models.Model.StaffCommissionModel> StaffCommissionModelList, int itemPk, int type);
 
         public SetStaffInfoDelegate setStaffInfoDelegate = null;
 
@@ -199,7 +199,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
             // second line with the same Pk.
             if (item != null)
             {
-                PubMaster.Mod.MessageBoxShow("该商品在消费项列表中已存在！", "提示");
+                MessageBoxHelper.MessageBoxShow("该商品在消费项列表中已存在！", "提示");
             }
             else
             {
@@ -281,7 +281,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
         /// <summary>
         /// 设置消费信息中的员工分成信息
         /// </summary>
-        public void SetStaffInfoStr(string name,List<ElmeVia.Models.Model.StaffCommissionModel> CommissionStaffList)
+        public void SetStaffInfoStr(string name,List<VallaNia.Models.Model.StaffCommissionModel> CommissionStaffList)
         {
             if (SelectSellProductInfo != null)
             {
@@ -303,11 +303,11 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 
             if (selectItem == null)
             {
-                PubMaster.Mod.NewMessageBoxShow("请选择要操作的行！", "提示");
+                MessageBoxHelper.NewMessageBoxShow("请选择要操作的行！", "提示");
             }
             else
             {
-                if (!PubMaster.Mod.NewMessageBoxShow("确认要移出消费项列表吗？", "提示"))
+                if (!MessageBoxHelper.NewMessageBoxShow("确认要移出消费项列表吗？", "提示"))
                 {
                     return;
                 }
@@ -342,13 +342,13 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 
             if (selectItem == null)
             {
-                PubMaster.Mod.NewMessageBoxShow("请选择要操作的行！", "提示");
+                MessageBoxHelper.NewMessageBoxShow("请选择要操作的行！", "提示");
             }
             else
             {
                 if (selectItem.Status == 0)
                 {
-                    if (!PubMaster.Mod.NewMessageBoxShow("是否赠送选中的余菜项？", "提示"))
+                    if (!MessageBoxHelper.NewMessageBoxShow("是否赠送选中的余菜项？", "提示"))
                     {
                         return;
                     }
@@ -432,7 +432,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                 }
                 else if (selectItem.Status == 2)
                 {
-                    if (!PubMaster.Mod.NewMessageBoxShow("是否取消赠送选中的余菜项？", "提示"))
+                    if (!MessageBoxHelper.NewMessageBoxShow("是否取消赠送选中的余菜项？", "提示"))
                     {
                         return;
                     }
@@ -459,7 +459,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
             }
             if (IsHint)
             {
-                if (!PubMaster.Mod.NewMessageBoxShow("确认要清空消费项列表吗？", "提示"))
+                if (!MessageBoxHelper.NewMessageBoxShow("确认要清空消费项列表吗？", "提示"))
                 {
                     return;
                 }
@@ -602,10 +602,10 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                     DiscountManager.Instance.ClearDiscountInfo(ref sellProductInfoList);
                     break;
                 case 1:
-                    DiscountManager.Instance.CalAllDishesMemberPrice(lxModel, ref sellProductInfoList, MemberManager.MemberData);
+                    DiscountManager.Instance.CalAllDishesMemberPrice(lxModel, ref sellProductInfoList, MemberManager.MemberData, null);
                     break;
                 case 2:
-                    DiscountManager.Instance.SetDiscountValue((decimal)lxModel.i_guding_zhekou, ref sellProductInfoList, MemberManager.MemberData);
+                    DiscountManager.Instance.SetDiscountValue((int)lxModel.i_guding_zhekou, ref sellProductInfoList, MemberManager.MemberData);
                     break;
                 case 3:
                     DiscountManager.Instance.CalDiscountFA((int)lxModel.i_zkfa_pk, ref sellProductInfoList, MemberManager.MemberData);
@@ -646,7 +646,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                     DiscountManager.Instance.CalAllDishesMemberPriceToGood(sellProductInfoModel, lxModel, MemberManager.MemberData);
                     break;
                 case 2:
-                    DiscountManager.Instance.SetDiscountToGood(sellProductInfoModel, (decimal)lxModel.i_guding_zhekou, MemberManager.MemberData);
+                    DiscountManager.Instance.SetDiscountToGood(sellProductInfoModel, (int)lxModel.i_guding_zhekou, MemberManager.MemberData);
                     break;
                 case 3:
                     // If the package or its detail list is missing, the line keeps its current

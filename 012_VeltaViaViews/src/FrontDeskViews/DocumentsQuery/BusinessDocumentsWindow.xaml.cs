@@ -272,12 +272,12 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 // shown as "1 hour 30 min". Seconds below a full minute are dropped.
                 decimal consumptionTime = decimal.Parse((item.i_jfsc * 1.0 / 3600).ToString());
                 int frag = (int)((consumptionTime - (int)consumptionTime) * 60);
-                newModel.JFSCName = (int)consumptionTime + PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_label_hour"] + frag + PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_label_min"];
+                newModel.JFSCName = (int)consumptionTime + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_label_hour") + frag + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_label_min");
                 // Same seconds-to-hours-and-minutes split as above, applied to i_ztjfsc for
                 // ZTSCName.
                 decimal conZTRCJZNameTime = decimal.Parse((item.i_ztjfsc * 1.0 / 3600).ToString());
                 frag = (int)((conZTRCJZNameTime - (int)conZTRCJZNameTime) * 60);
-                newModel.ZTSCName = (int)conZTRCJZNameTime + PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_label_hour"] + frag + PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_label_min"];
+                newModel.ZTSCName = (int)conZTRCJZNameTime + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_label_hour") + frag + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_label_min");
                 // A bill with no checkout record gets an empty one, so CheckoutInfoModel is never
                 // null for the totals code.
                 billCheckout = listModel.FirstOrDefault(e => e.v_bills_no == item.v_no);
@@ -291,17 +291,17 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 if (item.i_hand_pk != null && item.i_hand_pk > 0 && lsModelHands != null)
                 {
                     newModel.StrTypeNo = item.v_hand_no;
-                    newModel.StrTypeName = PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_label_hand"];
+                    newModel.StrTypeName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_label_hand");
                     newModel.StrTableName = item.v_room_name;
                 }
                 else if (item.i_room_pk != null && item.i_room_pk > 0 && rooms != null)
                 {
                     newModel.StrTableName = item.v_room_name;
-                    newModel.StrTypeName = PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_label_room"];
+                    newModel.StrTypeName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_label_room");
                 }
                 else
                 {
-                    newModel.StrTypeName = PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_label_phone_order"];
+                    newModel.StrTypeName = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_label_phone_order");
                 }
                 // Shown discount is the fixed discount plus the coupon discount from the checkout
                 // record.
@@ -349,7 +349,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 // A start after the end is refused before anything is cleared or loaded.
                 if (dtpStartDate.SelectedDateTime > dtpEndDate.SelectedDateTime)
                 {
-                    ZenrarenMessageBox.Show(PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_des_start_time_more_end_time"], PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_button_notice"]);
+                    ZenrarenMessageBox.Show(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_des_start_time_more_end_time"), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_button_notice"));
                     return;
                 }
                 string strGoodName = ZenrarenTextBoxExGoodsName.InputValue;
@@ -362,7 +362,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                     var room = RoomInfoManager.Instance.getCzzlLbModelByNo(ZenrarenTextBoxExRoomNo.InputValue);
                     if (room == null)
                     {
-                        ZenrarenMessageBox.Show(PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_des_not_find_phone_wait_room"], PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_button_notice"]);
+                        ZenrarenMessageBox.Show(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_des_not_find_phone_wait_room"), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_button_notice"));
                         return;
                     }
                     cleanerPK = room.pk;
@@ -407,9 +407,9 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
 
         private void btnYestodayDocuments_Click(object sender, RoutedEventArgs e)
         {
-            string logMessage = string.Format(PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["businessDocuments_log_yesterdayDocuments_click_01"],
+            string logMessage = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("businessDocuments_log_yesterdayDocuments_click_01"),
                 PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem("BusinessDocumentsLog", logMessage, (int)OpernType.OPERN_READ);
+            SystemLogger.InsertLoggerToSystem("BusinessDocumentsLog", logMessage);
             // Yesterday spans 00:00:00 to 23:59:59, then both ends are shifted to business-day
             // bounds before querying.
             dtpStartDate.SelectedDateTime = Convert.ToDateTime(DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd 00:00:00"));
@@ -421,9 +421,9 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
 
         private void btnTodayDocuments_Click(object sender, RoutedEventArgs e)
         {
-            string logMessage = string.Format(PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["businessDocuments_log_todayDocuments_click_01"],
+            string logMessage = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("businessDocuments_log_todayDocuments_click_01"),
                 PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem("BusinessDocumentsLog", logMessage, (int)OpernType.OPERN_READ);
+            SystemLogger.InsertLoggerToSystem("BusinessDocumentsLog", logMessage);
             // Same as Yesterday but for today's date.
             dtpStartDate.SelectedDateTime = Convert.ToDateTime(DateTime.Today.ToString("yyyy-MM-dd 00:00:00"));
             dtpEndDate.SelectedDateTime = Convert.ToDateTime(DateTime.Today.ToString("yyyy-MM-dd 23:59:59"));
@@ -479,7 +479,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                     }
                     else
                     {
-                        dishes = dishes.mergeAddTuiDishes();
+                        dishes = VallaNia.Modules.CheckOutPrintManager.CheckOutPrint.ItemsComManager.mergeAddTuiDishes(dishes);
                         foreach (var item in dishes)
                         {
                             // Commission records with operation type 3 supply the name in the
@@ -507,7 +507,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 BillPaymentLists = BillsManager.Instance.GetBillPaymentModelList(v_no);
 
                 // The unmerged view gets its own mergeAddTuiDishes pass on the uncloned list.
-                dishesListSource = dishesListSource.mergeAddTuiDishes();
+                dishesListSource = VallaNia.Modules.CheckOutPrintManager.CheckOutPrint.ItemsComManager.mergeAddTuiDishes(dishesListSource);
 
                 if (BillOrderitemLists != null)
                 {
@@ -598,12 +598,12 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 // A given (zs) item copies the amount to Given. These writes happen on every row,
                 // including ones later dropped as duplicates.
                 item.f_dc_amount = item.f_amount;
-                if (item.i_status == (int)_bill_order_item_status.zf)
+                if (item.i_status == (int)ElmeVia.Modules.CheckoutManager.CommodityStatus.CommodityStatusTuiCai)
                 {
                     item.f_dc_amount = -item.f_dc_amount;
                     item.f_tc_amount = item.f_amount;
                 }
-                else if (item.i_status == (int)_bill_order_item_status.zs)
+                else if (item.i_status == (int)ElmeVia.Modules.CheckoutManager.CommodityStatus.CommodityStatusZengSong)
                 {
                     item.f_zs_amount = item.f_amount;
                 }
@@ -616,7 +616,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
 
                     // Only the first row of a key carries return operator data. Voided duplicates
                     // contribute nothing to it.
-                    if (item.i_status == (int)_bill_order_item_status.zf)
+                    if (item.i_status == (int)ElmeVia.Modules.CheckoutManager.CommodityStatus.CommodityStatusTuiCai)
                     {
                         orderItem.t_return_operator_time = item.t_return_operator_time;
                         orderItem.i_return_operator_pk = item.i_return_operator_pk;
@@ -634,11 +634,11 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                     {
                         if (staff.i_commission_type == 0)
                         {
-                            orderItem.v_commission_staff_name += staff.v_staff_name + "(" + LanauageManager.GetStringByKey("common_label_sale", "Sale") + PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_button_sure"] + " ";
+                            orderItem.v_commission_staff_name += staff.v_staff_name + "(" + LanauageManager.GetStringByKey("common_label_sale", "Sale") + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_button_sure") + " ";
                         }
                         else if (staff.i_commission_type == 1)
                         {
-                            orderItem.v_commission_staff_name += staff.v_staff_name + "(" + LanauageManager.GetStringByKey("common_label_one_tea", "One tea") + PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_button_sure"] + " ";
+                            orderItem.v_commission_staff_name += staff.v_staff_name + "(" + LanauageManager.GetStringByKey("common_label_one_tea", "One tea") + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_button_sure") + " ";
                         }
                         else if (staff.i_commission_type == 2)
                         {
@@ -676,7 +676,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                     // zero.
                     if (ConsumptionTotal == 0)
                     {
-                        DiscountsTotal = model.CheckoutInfoModel.f_discount_money.Value.ToString("0") + "(" + 0.ToString() + PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_des_discount"];
+                        DiscountsTotal = model.CheckoutInfoModel.f_discount_money.Value.ToString("0") + "(" + 0.ToString() + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_des_discount");
                     }
                     else
                     {
@@ -684,7 +684,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                         // example, 85 / 100 gives 0.85, shown as the discount amount followed by
                         // "(0.85" and the discount label.
                         decimal contotal = Math.Round(AfterDiscountTotal / ConsumptionTotal, 2);
-                        DiscountsTotal = model.CheckoutInfoModel.f_discount_money.Value.ToString("0") + "(" + contotal.ToString() + PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_des_discount"];
+                        DiscountsTotal = model.CheckoutInfoModel.f_discount_money.Value.ToString("0") + "(" + contotal.ToString() + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_des_discount");
                     }
 
                 }
@@ -705,7 +705,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 {
                     // Quantity counts only positive amounts that are not voided. Voided and
                     // negative rows add nothing.
-                    NumberTotal = BillOrderitemLists.Where(e => e.f_amount > 0 && e.i_status != (int)_bill_order_item_status.zf).Sum(e => e.f_amount).Value;
+                    NumberTotal = BillOrderitemLists.Where(e => e.f_amount > 0 && e.i_status != (int)ElmeVia.Modules.CheckoutManager.CommodityStatus.CommodityStatusTuiCai).Sum(e => e.f_amount).Value;
                 }
                 IntegralTotal = 0;
 
@@ -742,9 +742,9 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
         {
             QueryDishes();
             // The search is logged after the query runs, with the range then shown in the pickers.
-            string logMessage = string.Format(PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["businessDocuments_log_search_click_01"],
+            string logMessage = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("businessDocuments_log_search_click_01"),
               PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime);
-            SystemLogger.InsertLoggerToSystem("BusinessDocumentsLog", logMessage, (int)OpernType.OPERN_READ);
+            SystemLogger.InsertLoggerToSystem("BusinessDocumentsLog", logMessage);
         }
 
         //重打印按钮
@@ -756,9 +756,9 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 return;
             }
 
-            string logMessage = string.Format(PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["businessDocuments_log_billsPrint_billsPrintAgain_click_01"],
+            string logMessage = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("businessDocuments_log_billsPrint_billsPrintAgain_click_01"),
                    PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem("BusinessDocumentsLog", logMessage, (int)OpernType.OPERN_READ);
+            SystemLogger.InsertLoggerToSystem("BusinessDocumentsLog", logMessage);
 
             // Bills with a tag print from their distinct v_sp_no values with isAdd true. Other
             // bills print items and payments with isAdd false.
@@ -791,7 +791,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 Dictionary<string, object> dic = new Dictionary<string, object>();
                 dic.Add("BillsInfoPrint", handPrintData);
                 dic.Add("isAdd", true);
-                dic.Add("CheckOutPrintSource", CheckOutPrintManager.CheckOutPrintSource.BusinessDocumentsWindow);
+                dic.Add("CheckOutPrintSource", ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager.CheckOutPrintSource.CheckOutSource_CS);
                 dic.Add("isFromBusinessDocument", true);
                 dic.Add("iSCancellation", 0);
                 dic.Add("isCouponPrinted", true);
@@ -810,7 +810,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 Dictionary<string, object> dic = new Dictionary<string, object>();
                 dic.Add("BillsInfoPrint", BillsInfoPrint);
                 dic.Add("isAdd", false);
-                dic.Add("CheckOutPrintSource", CheckOutPrintManager.CheckOutPrintSource.BusinessDocumentsWindow);
+                dic.Add("CheckOutPrintSource", ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager.CheckOutPrintSource.CheckOutSource_CS);
                 dic.Add("isFromBusinessDocument", true);
                 dic.Add("iSCancellation", 0);
                 dic.Add("isCouponPrinted", true);
@@ -842,14 +842,14 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
         {
             if (SelectBillPayment == null)
             {
-                ZenrarenMessageBox.Show("请选择付款方式！", PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_button_notice"]);
+                ZenrarenMessageBox.Show("请选择付款方式！", VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_button_notice"));
                 return;
             }
 
             // Only payments of type 0, member account or guest room transfer may be replaced.
             if (!(SelectBillPayment.i_type == 0 || SelectBillPayment.i_type == (int)_payMethodType.HuiYuanRuZhang || SelectBillPayment.i_type == (int)_payMethodType.GuestRoomTransfers))
             {
-                ZenrarenMessageBox.Show("该类付款方式不能更换！", PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["common_button_notice"]);
+                ZenrarenMessageBox.Show("该类付款方式不能更换！", VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_button_notice"));
                 return;
             }
 
@@ -868,9 +868,9 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
         private void ZenrarenTextBoxExGoodsName_KeyDown(object sender, KeyEventArgs e)
         {
             // Every key press writes a search log entry. No query is run here.
-            string logMessage = string.Format(PublicVariables.AllLanguageDic_Value[PublicVariables.Current_Language]["businessDocuments_log_search_click_01"],
+            string logMessage = string.Format(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("businessDocuments_log_search_click_01"),
                            PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime);
-            SystemLogger.InsertLoggerToSystem("BusinessDocumentsLog", logMessage, (int)OpernType.OPERN_READ);
+            SystemLogger.InsertLoggerToSystem("BusinessDocumentsLog", logMessage);
         }
 
         private void InitColumnsVisibility()

@@ -47,8 +47,8 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
         public List<bill_order_item> BillOrderitemLists { get { return m_BillOrderitemLists; } set { m_BillOrderitemLists = value; OnPropertyChanged("BillOrderitemLists"); } }
         List<bill_payment> m_BillPaymentLists = new List<bill_payment>();
         public List<bill_payment> BillPaymentLists { get { return m_BillPaymentLists; } set { m_BillPaymentLists = value; OnPropertyChanged("BillPaymentLists"); } }
-        public DateTime startTime = Convert.ToDateTime(DateTime.Today.ToString(AppConst.ConstFormatDate));
-        public DateTime endTime = Convert.ToDateTime(DateTime.Today.ToString(AppConst.ConstFormatTime));
+        public DateTime startTime = Convert.ToDateTime(DateTime.Today.ToString(VeltaVia.Modules.Common.DateTimeFormatHelper.DateFormat2));
+        public DateTime endTime = Convert.ToDateTime(DateTime.Today.ToString(VeltaVia.Modules.Common.DateTimeFormatHelper.MaxDateTime));
         //排除退房之后账单
         List<bill_checkout_info> m_BillCheckoutAllLists = new List<bill_checkout_info>();
         public ConsumerReturnWindow()
@@ -157,8 +157,8 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             // Yesterday's range is built the same way as today's, one day back. It is then snapped
             // to business-day bounds before querying, and the pickers are updated afterwards so
             // they show the range actually searched.
-            DateTime startTime = Convert.ToDateTime(DateTime.Today.AddDays(-1).ToString(AppConst.ConstFormatDate));
-            DateTime endTime = Convert.ToDateTime(DateTime.Today.AddDays(-1).ToString(AppConst.ConstFormatTime));
+            DateTime startTime = Convert.ToDateTime(DateTime.Today.AddDays(-1).ToString(VeltaVia.Modules.Common.DateTimeFormatHelper.DateFormat2));
+            DateTime endTime = Convert.ToDateTime(DateTime.Today.AddDays(-1).ToString(VeltaVia.Modules.Common.DateTimeFormatHelper.MaxDateTime));
             startTime = MarketingTime.GetMarketingTime(startTime, true);
             endTime = MarketingTime.GetMarketingTime(endTime, false);
             funShowBusinessDocumentList(startTime, endTime);
@@ -178,8 +178,8 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
         {
             // Today's range starts as calendar-day bounds and is then converted to business-day
             // bounds by GetMarketingTime (true for the start, false for the end).
-            DateTime startTime = Convert.ToDateTime(DateTime.Today.ToString(AppConst.ConstFormatDate));
-            DateTime endTime = Convert.ToDateTime(DateTime.Today.ToString(AppConst.ConstFormatTime));
+            DateTime startTime = Convert.ToDateTime(DateTime.Today.ToString(VeltaVia.Modules.Common.DateTimeFormatHelper.DateFormat2));
+            DateTime endTime = Convert.ToDateTime(DateTime.Today.ToString(VeltaVia.Modules.Common.DateTimeFormatHelper.MaxDateTime));
             startTime = MarketingTime.GetMarketingTime(startTime, true);
             endTime = MarketingTime.GetMarketingTime(endTime, false);
             funShowBusinessDocumentList(startTime, endTime);
@@ -323,7 +323,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             }
             if (item.OrderDataModel.i_chargeback == 1)
             {
-                ShowMessageBoxInfo("此账单已冲正，不可退菜!");
+                MessageBoxHelper.ShowMessageBoxInfo("此账单已冲正，不可退菜!");
                 return;
             }
             // Member data is looked up only when checkout info exists. Otherwise the return window
@@ -336,7 +336,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             window.m_OrderItemAllList = (from t in BillOrderitemLists where t.i_status != 1 select t).ToList();
             if (window.m_OrderItemAllList == null || window.m_OrderItemAllList.Count == 0)
             {
-                ShowMessageBoxInfo("此账单已没有剩余商品可退,请确认!");
+                MessageBoxHelper.ShowMessageBoxInfo("此账单已没有剩余商品可退,请确认!");
                 return;
             }
             window.m_CurrentBillOrderModel = item;
@@ -365,15 +365,15 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             }
             // Any recorded online pay order for this bill blocks a whole-bill refund here. That
             // path belongs to the paid-order refund button.
-            List<zenraren_pay_orders> payOrders = TZXPaymentManager.Instance.getDDModelList(item.OrderDataModel.v_no);
+            List<zenraren_pay_orders> payOrders = ZENRARENPaymentManager.Instance.getDDModelList(item.OrderDataModel.v_no);
             if (payOrders != null && payOrders.Count > 0)
             {
-                ShowMessageBoxInfo("该订单已操作过退款，暂不支持再退!");
+                MessageBoxHelper.ShowMessageBoxInfo("该订单已操作过退款，暂不支持再退!");
                 return;
             }
             if (item.OrderDataModel.i_chargeback == 1)
             {
-                ShowMessageBoxInfo("此账单已冲正，不可退菜!");
+                MessageBoxHelper.ShowMessageBoxInfo("此账单已冲正，不可退菜!");
                 return;
             }
             // Only items with status 0 and positive net money count as refundable. These are the
@@ -381,7 +381,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             var orderItems = (from t in BillOrderitemLists where t.i_status == 0 && t.f_total_money > 0 select t).ToList();
             if (orderItems == null || orderItems.Count == 0)
             {
-                ShowMessageBoxInfo("此账单已没有剩余商品可退,请确认!");
+                MessageBoxHelper.ShowMessageBoxInfo("此账单已没有剩余商品可退,请确认!");
                 return;
             }
             List<bill_order_item> oriItemList = BillsManager.Instance.GetBillOrderItemModelList(item.OrderDataModel.v_no);
@@ -400,11 +400,11 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             }
             if (isRefund)
             {
-                ShowMessageBoxInfo("订单中已有已退款的商品不允许全单退 !");
+                MessageBoxHelper.ShowMessageBoxInfo("订单中已有已退款的商品不允许全单退 !");
                 return;
             }
 
-            if (PublicVariables.m_tzxMessage.ShowMessageBox("注:这个操作会把账单作废重新创建一个账单,原账单所有相关数据将从系统中消失!!!\r\n\r\n确认要进行全单退款吗?...", "提示", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
+            if (MessageBoxHelper.Show("注:这个操作会把账单作废重新创建一个账单,原账单所有相关数据将从系统中消失!!!\r\n\r\n确认要进行全单退款吗?...", "提示", MessageBoxButton.OKCancel))
             {
                 // fixedReturnBills runs on a separate thread with its own context. UI updates and
                 // the new current bill number are posted back through the Dispatcher, because
@@ -429,7 +429,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                             ((GeneralModelFrontMainWindow)PublicVariables.CurrentWindow).BillNo =
                                 ElmeVia.Modules.CheckoutManager.OrderBillManager.CurrentBillsNo;
                         }
-                        ShowMessageBoxInfo("该账单已退单，所有菜品已退回原来单据!");
+                        MessageBoxHelper.ShowMessageBoxInfo("该账单已退单，所有菜品已退回原来单据!");
                         var returnBillOrderModelLists = from temp in BillOrderModelLists where
                                                         temp.OrderDataModel.i_chargeback == null ||
                                                         temp.OrderDataModel.i_chargeback == 0 select temp;
@@ -475,7 +475,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             var orderItems = (from t in BillOrderitemLists where t.i_status == 0 && t.f_total_money > 0 select t).ToList();
             if (orderItems == null || orderItems.Count == 0)
             {
-                ShowMessageBoxInfo("此账单已没有剩余商品可退,请确认!");
+                MessageBoxHelper.ShowMessageBoxInfo("此账单已没有剩余商品可退,请确认!");
                 return;
             }
             List<bill_order_item> oriItemList = BillsManager.Instance.GetBillOrderItemModelList(item.OrderDataModel.v_no);
@@ -492,12 +492,12 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             }
             if (isRefund)
             {
-                ShowMessageBoxInfo("订单中已有已退款的商品不允许全单退 !");
+                MessageBoxHelper.ShowMessageBoxInfo("订单中已有已退款的商品不允许全单退 !");
                 return;
             }
             if (item.OrderDataModel.i_chargeback == 1)
             {
-                ShowMessageBoxInfo("此账单已冲正，不可退款!");
+                MessageBoxHelper.ShowMessageBoxInfo("此账单已冲正，不可退款!");
                 return;
             }
             if (string.IsNullOrEmpty(item.OrderDataModel.v_no)) return;
@@ -512,10 +512,10 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             // A new bill number for the refund request is derived from the current time stamp.
             string currentBillNo = ToolsFunction.timeToTimeStamp(DateTime.Now);
 
-            var payList = TZXPaymentManager.Instance.getDDModelList(orderNo);
+            var payList = ZENRARENPaymentManager.Instance.getDDModelList(orderNo);
             if (payList == null || payList.Count == 0)
             {
-                ShowMessageBoxInfo("该订单没有付款操作!");
+                MessageBoxHelper.ShowMessageBoxInfo("该订单没有付款操作!");
                 return;
             }
             decimal payMoney = 0;
@@ -569,7 +569,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 OrderBillManager.CurrentBillsNo = OrderBillManager.createOrderNo();
                 if (PublicVariables.CurrentWindow != null && PublicVariables.CurrentWindow is GeneralModelFrontMainWindow)
                     ((GeneralModelFrontMainWindow)PublicVariables.CurrentWindow).BillNo = OrderBillManager.CurrentBillsNo;
-                ShowMessageBoxInfo("该账单已退单，所有菜品已退回原来单据!");
+                MessageBoxHelper.ShowMessageBoxInfo("该账单已退单，所有菜品已退回原来单据!");
                 string remarkInfo = string.Format("操作员：{0}[{1}] 进行了全单退款:{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, item.OrderDataModel.v_no);
                 SystemLogger.InsertLoggerToSystem(Constants.ConstOperationSearch, remarkInfo);
                 // The in-memory row is marked as reversed so the filter below drops it without a

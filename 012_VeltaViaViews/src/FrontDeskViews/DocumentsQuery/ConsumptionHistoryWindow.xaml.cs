@@ -389,9 +389,9 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 {
                     // The web lookup must succeed before the local profile is read. A failed
                     // lookup ends the search with the previous member still held in m_cMemDataAdd.
-                    if (!MemberManager.SelectWebMemberInfo(QuaviNex.Device.MwrfCard.vipCardID, (int)SelectMemberInfoType.MemberCardNumber, true))
+                    if (!MemberManager.SelectWebMemberInfo(QuaviNex.Device.MwrfCard.vipCardID, (int)VeltaVia.Modules.MemberManager.MemberManager.ConditionalSale.cardNo, true))
                         return;
-                    memberQueryUCtrl.MemberData = MemberProfileManager.Instance.getZLModelByCardNo(QuaviNex.Device.MwrfCard.vipCardID);
+                    memberQueryUCtrl.MemberData = MemberProfileManager.Instance.getZLModelByCardNoModel(QuaviNex.Device.MwrfCard.vipCardID);
                 }
             }
             else
@@ -400,13 +400,13 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 // ask the user to pick a member from a list shown over this window.
                 if (radioButtonAccurate.IsChecked.GetValueOrDefault())
                 {
-                    if (!MemberManager.SelectWebMemberInfo(this.txtSearch.Text.Trim(), (int)SelectMemberInfoType.MemberCardNumber, true))
+                    if (!MemberManager.SelectWebMemberInfo(this.txtSearch.Text.Trim(), (int)VeltaVia.Modules.MemberManager.MemberManager.ConditionalSale.cardNo, true))
                         return;
-                    memberQueryUCtrl.MemberData = MemberProfileManager.Instance.getZLModelByKey(this.txtSearch.Text.Trim());
+                    memberQueryUCtrl.MemberData = MemberProfileManager.Instance.getZLModelByCardNoModel(this.txtSearch.Text.Trim());
                 }
                 else
                 {
-                    if (!MemberManager.SelectWebMemberInfo(this.txtSearch.Text.Trim(), (int)SelectMemberInfoType.MemberTelNumber, true))
+                    if (!MemberManager.SelectWebMemberInfo(this.txtSearch.Text.Trim(), (int)VeltaVia.Modules.MemberManager.MemberManager.ConditionalSale.mobile, true))
                         return;
                     memberQueryUCtrl.MemberData = MemberManager.getMemberModelByFuzzyTel(this.txtSearch.Text.Trim(), this, 1);
                 }
@@ -416,7 +416,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             if (memberQueryUCtrl.MemberData != null && memberQueryUCtrl.MemberData.i_repeat != 0)
             {
                 memberQueryUCtrl.MemberData = null;
-                QuaviNex.PubFuns.ToolsHelper.Alert("该会员存在跨馆问题,请使用本地会员卡号刷卡查询或输入现金名搜索!", "提示");
+                MessageBoxHelper.Alert("该会员存在跨馆问题,请使用本地会员卡号刷卡查询或输入现金名搜索!", "提示");
             }
             else if (memberQueryUCtrl.MemberData != null)
             {
@@ -435,7 +435,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 // When the search finds no one, the previous member is forgotten, so the next date
                 // query returns nothing.
                 m_cMemDataAdd = null;
-                QuaviNex.PubFuns.ToolsHelper.Alert("搜索不到会员信息", "提示");
+                MessageBoxHelper.Alert("搜索不到会员信息", "提示");
             }
         }
 
@@ -680,12 +680,12 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
 
                 // A bill is labelled as a queue bill only when that first line has the queue goods
                 // name and goods pk 0. Every other bill gets the empty label.
-                if (temBillOrderitem != null && temBillOrderitem.v_goods_name == Constant.QueueGoodName && temBillOrderitem.i_goods_pk == 0)
+                if (temBillOrderitem != null && temBillOrderitem.v_goods_name == Constants.QueueGoodName && temBillOrderitem.i_goods_pk == 0)
                 {
-                    nameString = Constant.QueueGoodName;
+                    nameString = Constants.QueueGoodName;
                 }
                 else
-                    nameString = Constant.EmptyText;
+                    nameString = Constants.EmptyText;
                 temBillOrderModel = new BillOrderModel();
                 temBillOrderModel.OrderDataModel = itemData;
                 temBillOrderModel.CheckoutInfoModel = temBillCheckoutInfoModelTem;
@@ -698,7 +698,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
         {
             // Only recharge records of type 1 are kept. They are loaded for the whole time range
             // and then narrowed to the chosen member by card number.
-            List<mem_recharge_time_record> listRecordModels = MemberProfileManager.Instance.getTimeMemRecTimeModelList(m_StartDate, m_EndDate).Where(e => e.i_type == 1).ToList();
+            List<mem_recharge_time_record> listRecordModels = MemberProfileManager.Instance.GetTimeRechargeModelList(m_StartDate, m_EndDate).Where(e => e.i_type == 1).ToList();
             if (listRecordModels == null || listRecordModels.Count == 0)
             {
                 return;
@@ -782,19 +782,19 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 // after the start date.
                 if (dtpStartDate.SelectedDateTime > dtpEndDate.SelectedDateTime)
                 {
-                    QuaviNex.PubFuns.ToolsHelper.Alert("结束日期应该大于开始日期!", "提示");
+                    MessageBoxHelper.Alert("结束日期应该大于开始日期!", "提示");
                     return;
                 }
 
                 if (dtpStartTime.SelectedDateTime > dtpEndTime.SelectedDateTime)
                 {
-                    QuaviNex.PubFuns.ToolsHelper.Alert("开始时间应该小于结束日期!", "提示");
+                    MessageBoxHelper.Alert("开始时间应该小于结束日期!", "提示");
                     return;
                 }
                 UpdateDataGrid();
                 if (m_cSaleDataCollectionAll.Count == 0)
                 {
-                    QuaviNex.PubFuns.ToolsHelper.Alert("没有查询到数据!", "提示");
+                    MessageBoxHelper.Alert("没有查询到数据!", "提示");
                     return;
                 }
                 ObservableCollection<BillOrderModel> tqyList = m_cSaleDataCollectionAll;
@@ -834,7 +834,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             BillOrderModel selectItem = dataGridConsumptionList.SelectedItem as BillOrderModel;
             if (selectItem == null)
             {
-                QuaviNex.PubFuns.ToolsHelper.Alert("请选择要打印的会员消费记录!", "提示");
+                MessageBoxHelper.Alert("请选择要打印的会员消费记录!", "提示");
             }
             else
             {
@@ -872,7 +872,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                     Dictionary<string, object> reqData = new Dictionary<string, object>();
                     reqData.Add(JsonFont.Model, billCheckPrintModel);
                     reqData.Add(JsonFont.IsPreview, false);
-                    reqData.Add(JsonFont.PrintViewPreSource, CheckOutPrintManager.CheckOutPrintSource.CheckOutPrintSourceNormal);
+                    reqData.Add(JsonFont.PrintViewPreSource, ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager.CheckOutPrintSource.CheckOutSource_CS);
                     reqData.Add(JsonFont.IsBankCard, true);
                     reqData.Add(JsonFont.PrintCount, 0);
                     reqData.Add(JsonFont.PrintRewriteDD, false);
@@ -899,7 +899,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                     Dictionary<string, object> reqData = new Dictionary<string, object>();
                     reqData.Add(JsonFont.Model, billCheckPrintModel);
                     reqData.Add(JsonFont.IsPreview, false);
-                    reqData.Add(JsonFont.PrintViewPreSource, CheckOutPrintManager.CheckOutPrintSource.CheckOutPrintSourceNormal);
+                    reqData.Add(JsonFont.PrintViewPreSource, ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager.CheckOutPrintSource.CheckOutSource_CS);
                     reqData.Add(JsonFont.IsBankCard, true);
                     reqData.Add(JsonFont.PrintCount, 0);
                     reqData.Add(JsonFont.PrintRewriteDD, false);

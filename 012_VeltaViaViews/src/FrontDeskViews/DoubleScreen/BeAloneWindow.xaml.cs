@@ -25,6 +25,8 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
 
 namespace VeltaVia.Views.FrontDeskViews.DoubleScreen
 {

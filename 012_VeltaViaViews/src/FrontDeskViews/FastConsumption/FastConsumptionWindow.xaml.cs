@@ -24,6 +24,8 @@ using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.ParameterSetting;
 using static VeltaVia.Modules.CheckoutManager.CheckoutManager;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
 
 namespace VeltaVia.Views.FrontDeskViews.FastConsumption
 {
@@ -164,12 +166,12 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
         {
             if (txtConsumeMoney.InputValue <= 0)
             {
-                MessageBoxHelper.Instance.ShowMessage("消费金额必须大于0！", CalneZa.TipType.Warning);
+                MessageBoxHelper.ShowMessage("消费金额必须大于0！", MessageType.Warning);
                 return false;
             }
             else if (txtConsumeMoney.InputValue < txtAfterDiscountMoney.InputValue)
             {
-                MessageBoxHelper.Instance.ShowMessage("优惠后金额必须小于消费金额", CalneZa.TipType.Warning);
+                MessageBoxHelper.ShowMessage("优惠后金额必须小于消费金额", MessageType.Warning);
                 return false;
             }
             else
@@ -222,7 +224,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
         {
             if (!bVerificationSuccess)
             {
-                MessageBoxHelper.Instance.ShowMessage("指纹验证失败，请使用其他结算方式", CalneZa.TipType.Warning);
+                MessageBoxHelper.ShowMessage("指纹验证失败，请使用其他结算方式", MessageType.Warning);
             }
             else
             {
@@ -236,7 +238,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                         strIdentifyFingerprintBase64, MemberManager.MemberData.v_card_no);
                     if (memberModel == null)
                     {
-                        MessageBoxHelper.Instance.ShowMessage("会员卡识别失败，请使用其他结算方式", CalneZa.TipType.Warning);
+                        MessageBoxHelper.ShowMessage("会员卡识别失败，请使用其他结算方式", MessageType.Warning);
                         return;
                     }
                     if (!MemberManager.IsWebMemberInfo(ref memberModel))
@@ -279,12 +281,12 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
         /// <param name="openCode"></param>
         private void FingerprintDeviceOpenCompleteMethod(FingerReaderManager.FingerprintDeviceOpenCode openCode)
         {
-            if (FingerReaderManager.FingerprintDeviceOpenCode.Success != openCode)
+            if (FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess != openCode)
             {
-                MessageBoxHelper.Instance.ShowMessage("指纹识别仪打开失败，验证方式退出使用指纹验证", CalneZa.TipType.Warning);
+                MessageBoxHelper.ShowMessage("指纹识别仪打开失败，验证方式退出使用指纹验证", MessageType.Warning);
                 return;
             }
-            MessageBoxHelper.Instance.ShowMessage("请验证指纹", CalneZa.TipType.Warning);
+            MessageBoxHelper.ShowMessage("请验证指纹", MessageType.Warning);
         }
         #endregion
 
@@ -337,7 +339,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
             //禁用状态不让使用
             if (paymentModel.i_disable_flag == 1)
             {
-                MessageBoxHelper.Instance.ShowMessage(paymentModel.v_payment_way + "已被管理员禁用，不能使用！", CalneZa.TipType.Warning);
+                MessageBoxHelper.ShowMessage(paymentModel.v_payment_way + "已被管理员禁用，不能使用！", MessageType.Warning);
                 return;
             }
             if (MemberManager.MemberData != null)
@@ -358,10 +360,10 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                     {
                         return;
                     }
-                    var member = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+                    var member = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
                     if (member == null || member.v_card_no != MemberManager.MemberData.v_card_no)
                     {
-                        MessageBoxHelper.Instance.ShowMessage("请刷你当前使用的会员卡！", CalneZa.TipType.Warning);
+                        MessageBoxHelper.ShowMessage("请刷你当前使用的会员卡！", MessageType.Warning);
                         return;
                     }
                 }
@@ -384,12 +386,12 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                         }
                         if (MemberManager.MemberData.f_total_money < zsMoney)
                         {
-                            MessageBoxHelper.Instance.ShowMessage("会员账户余额不足，不能使用该支付方式结算", CalneZa.TipType.Warning);
+                            MessageBoxHelper.ShowMessage("会员账户余额不足，不能使用该支付方式结算", MessageType.Warning);
                             return;
                         }
                         else
                         {
-                            MessageBoxHelper.Instance.ShowMessage("已开启会员卡余额和积分同时抵扣开关", CalneZa.TipType.Success);
+                            MessageBoxHelper.ShowMessage("已开启会员卡余额和积分同时抵扣开关", MessageType.Success);
                             return;
                         }
                     }
@@ -398,7 +400,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                         var member = MemberManager.Instance.swipingCardLimitType(islx);
                         if (member == 4)
                         {
-                            MessageBoxHelper.Instance.ShowMessage("卡种禁止使用积分", CalneZa.TipType.Warning);
+                            MessageBoxHelper.ShowMessage("卡种禁止使用积分", MessageType.Warning);
                             return;
                         }
                         //同卡种便携刷卡使用非余额结算
@@ -424,7 +426,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
             checkOutObject.prepareCheckoutDataMethod = ExcutePreFastCheckOut;
             switch (paymentModel.i_payment_type)
             {
-                case (int)PaymentType.CASH:
+                case (int)EnumCashierWayType.CashPayment:
                     {
                         var window = new CashPaymentWindow();
                         window.ShouldIncomeMoney = consumeMoney;
@@ -436,15 +438,15 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                         window.ShowDialog();
                     }
                     break;
-                case (int)PaymentType.MEMBER_SETTLEMENT:
+                case (int)EnumCashierWayType.MemberPayment:
                     if (MemberManager.MemberData == null || fastConsumptionUCtrl.MemberData == null)
                     {
-                        MessageBoxHelper.Instance.ShowMessage("未选择会员，不能使用储值卡结算", CalneZa.TipType.Warning);
+                        MessageBoxHelper.ShowMessage("未选择会员，不能使用储值卡结算", MessageType.Warning);
                         return;
                     }
                     if (MemberManager.MemberData.i_pwd_type != null)
                     {
-                        if (MemberManager.MemberData.i_pwd_type == (int)PWDMethodType.PASSWORD)
+                        if (MemberManager.MemberData.i_pwd_type == (int)MemberProfileManager.EMemberPasswordType.OrdinaryPwd)
                         {
                             if (!string.IsNullOrEmpty(MemberManager.MemberData.v_password))
                             {
@@ -457,12 +459,12 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                                 }
                                 if (CEncoder.Decode(MemberManager.MemberData.v_password) != memberPasswordWin.PassWord && memberPasswordWin.IsConfirm)
                                 {
-                                    MessageBoxHelper.Instance.ShowMessage("支付密码错误！请重试", CalneZa.TipType.Error);
+                                    MessageBoxHelper.ShowMessage("支付密码错误！请重试", MessageType.FAIL);
                                     return;
                                 }
                             }
                         }
-                        else if (MemberManager.MemberData.i_pwd_type == (int)PWDMethodType.FINGERPRINT)
+                        else if (MemberManager.MemberData.i_pwd_type == (int)MemberProfileManager.EMemberPasswordType.FingerPwd)
                         {
                             List<string> fingerprintList = new List<string>();
                             if (!string.IsNullOrEmpty(MemberManager.MemberData.v_zhiwen1))
@@ -480,7 +482,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                             if (fingerprintList != null && fingerprintList.Count > 0)
                             {
                                 FingerReaderManager.FingerprintVerification(fingerprintList, FingerprintVerificationCompleteDelegateMethod, FingerprintOpenDeviceCallBackMethod);
-                                MessageBoxHelper.Instance.ShowMessage("请验证指纹", CalneZa.TipType.Warning);
+                                MessageBoxHelper.ShowMessage("请验证指纹", MessageType.Warning);
                                 break;
                             }
                         }
@@ -495,7 +497,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                     memberPayWindow.MemberData = MemberManager.MemberData;
                     memberPayWindow.ShowDialog();
                     break;
-                case (int)PaymentType.WECHAT_PAY:
+                case (int)EnumCashierWayType.WeXinPay:
                     {
                         var window = new WechatOrAilPayWindow();
                         window.ShouldIncomeMoney = consumeMoney;
@@ -509,7 +511,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                         window.ShowDialog();
                     }
                     break;
-                case (int)PaymentType.ALI_PAY:
+                case (int)EnumCashierWayType.AliPay:
                     {
                         var window = new WechatOrAilPayWindow();
                         window.ShouldIncomeMoney = consumeMoney;
@@ -523,7 +525,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                         window.ShowDialog();
                     }
                     break;
-                case (int)PaymentType.TZX_PAY:
+                case (int)EnumCashierWayType.ZenrarenPay:
                     {
                         analysisTzxPay(checkOutObject);
                     }
@@ -612,7 +614,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
             {
                 if (baseCashierWay.i_disable_flag == 1)
                 {
-                    MessageBoxHelper.Instance.ShowMessage(baseCashierWay.v_payment_way + "已被管理员禁用，不能使用！", CalneZa.TipType.Warning);
+                    MessageBoxHelper.ShowMessage(baseCashierWay.v_payment_way + "已被管理员禁用，不能使用！", MessageType.Warning);
                 }
                 else
                 {
@@ -655,7 +657,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
             if (rbtnGuest.IsChecked == true)
             {
                 //顾客信息禁用
-                MessageBoxHelper.Instance.ShowMessage("您选中的客户为顾客，不允许查找！", CalneZa.TipType.Warning);
+                MessageBoxHelper.ShowMessage("您选中的客户为顾客，不允许查找！", MessageType.Warning);
                 return;
             }
 
@@ -827,7 +829,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                 }
                 if (IsSuccess)
                 {
-                    MessageBoxHelper.Instance.ShowMessage("快捷消费成功", CalneZa.TipType.Success);
+                    MessageBoxHelper.ShowMessage("快捷消费成功", MessageType.Success);
                     IsSuccess = false;
                 }
                 this.Close();
@@ -856,7 +858,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                     {
                         return false;
                     }
-                    fastConsumptionUCtrl.MemberData = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+                    fastConsumptionUCtrl.MemberData = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
                 }
             }
             else

@@ -51,6 +51,8 @@ using ElmeVia.Modules.ParameterSetting;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
 
 namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 {
@@ -266,7 +268,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         /// <param name="e"></param>
         private void SearchTextMemberKey_OnSearch( object sender , SearchEventArgs e )
         {
-            if ( !UserPermissionManager.getInstall().judgeHasPermission( PermissionManager.PermissionKey.Open_Membership_card_info ) )
+            if ( !VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority( "Open_Membership_card_info" ) )
             {
                 return;
             }
@@ -286,7 +288,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         return;
                     }
-                    MemberManager.MemberManager.MemberData = MemberProfileManager.Instance.getZLModelByCardNo( MwrfCard.vipCardID );
+                    MemberManager.MemberManager.MemberData = MemberProfileManager.Instance.getZLModelByCardNoModel( MwrfCard.vipCardID );
                 }
             }
             else
@@ -365,7 +367,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             ProductListUCtrl.ClearRow();
             StaffCommissionUCtrl.RefreshData();
             string content = String.Format( "操作员:{0},操作员编号:{1},执行清除商品列表成功" , PublicVariables.CurrentUser.v_name , PublicVariables.CurrentUser.v_no );
-            SystemLogger.InsertLoggerToSystem( Modules.EnumParamCore.EnumTypeLoggerType.Business , content );
+            SystemLogger.InsertLoggerToSystem( Constants.Business , content );
             DoubleScreenManager.ShowDoubleScreenView();
         }
 
@@ -376,7 +378,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             StaffCommissionUCtrl.RefreshData();
             string content = String.Format( "操作员:{0},操作员编号:{1},执行删除选择商品列表商品成功" , PublicVariables.CurrentUser.v_name , PublicVariables.CurrentUser.v_no );
 
-            SystemLogger.InsertLoggerToSystem( Modules.EnumParamCore.EnumTypeLoggerType.Business , content );
+            SystemLogger.InsertLoggerToSystem( Constants.Business , content );
         }
 
         /// <summary>
@@ -594,7 +596,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         return;
                     }
-                    mem_data model1 = MemberProfileManager.Instance.getZLModelByCardNo( MwrfCard.vipCardID );
+                    mem_data model1 = MemberProfileManager.Instance.getZLModelByCardNoModel( MwrfCard.vipCardID );
                     if ( model1.v_card_no != MemberManager.MemberManager.MemberData.v_card_no )
                     {
                         MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "please_change_emp_card_text" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
@@ -995,7 +997,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // view clears the bill.
             isActivate = true;
             string content = String.Format( "操作员:{0},操作员编号:{1},订单号:{2} 发起银联二维码支付" , PublicVariables.CurrentUser.v_name , PublicVariables.CurrentUser.v_no , BillNo );
-            SystemLogger.InsertLoggerToSystem( Modules.EnumParamCore.EnumTypeLoggerType.Checkout , content );
+            SystemLogger.InsertLoggerToSystem( Constants.Checkout , content );
             CheckoutManager.Instance().remark = MemBerInfoUCtrl.Remark;
             CheckoutManager.orderRemark = MemBerInfoUCtrl.Remark;
             UnionPayView unionPayView = new UnionPayView();
@@ -1094,7 +1096,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             {
                 MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "entryorersbills_hangup_success_text" ) , Modules.ResourceManager.LanauageManager.GetStringByKey( "11" ) );
                 string content = String.Format( "操作员:{0},操作员编号:{1},成功挂单，订单号码:{2},金额:{3}" , PublicVariables.CurrentUser.v_name , PublicVariables.CurrentUser.v_no , BillNo , ProductListUCtrl.ConsumptionTotal );
-                SystemLogger.InsertLoggerToSystem( Modules.EnumParamCore.EnumTypeLoggerType.Business , content );
+                SystemLogger.InsertLoggerToSystem( Constants.Business , content );
                 CommodityManger.CurrentCommodityList = null;
 
                 isActivate = false;
@@ -1205,7 +1207,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         /// <param name="e"></param>
         private void ZenrarenButtonExMemberInfo_Click( object sender , RoutedEventArgs e )
         {
-            if ( !UserPermissionManager.getInstall().judgeHasPermission( PermissionManager.PermissionKey.Open_Membership_card_info ) )
+            if ( !VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority( "Open_Membership_card_info" ) )
             {
                 return;
             }
@@ -1220,7 +1222,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             StaffCommissionUCtrl.RefreshData();
             string content = String.Format( "操作员:{0},操作员编号:{1},执行{2}商品赠送操作" , PublicVariables.CurrentUser.v_name , PublicVariables.CurrentUser.v_no , ProductListUCtrl.DonateTotal );
 
-            SystemLogger.InsertLoggerToSystem( Modules.EnumParamCore.EnumTypeLoggerType.Business , content );
+            SystemLogger.InsertLoggerToSystem( Constants.Business , content );
         }
 
         /// <summary>
@@ -1384,7 +1386,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
         private void DeviceOpenMove( FingerReaderManager.FingerprintDeviceOpenCode openCode )
         {
-            if ( openCode == FingerReaderManager.FingerprintDeviceOpenCode.OpenSucceed )
+            if ( openCode == FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess )
             {
                 MessageBoxHelper.ShowBox( Modules.ResourceManager.LanauageManager.GetStringByKey( "打开指纹设备成功" ) );
             }
@@ -1465,7 +1467,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         /// </summary>
         private void RefreshData()
         {
-            BaseDataCacheManager.ReloadBaseData();
+            BCCallManager.ReloadBaseData();
             StaffCommissionUCtrl.LoadAllempStaffInfo();
         }
 

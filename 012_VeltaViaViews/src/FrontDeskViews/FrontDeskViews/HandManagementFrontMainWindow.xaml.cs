@@ -272,7 +272,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
             // Set after the window has a handle so the base window's refresh button goes to the
             // shared refresh handler.
-            this.RefreshClickEvent = new WindowBase.RefreshClickDelegate(RefreshClickManager.OnRefreshButtonClick);
+            this.RefreshClickEvent = (s, a) => VeltaVia.Modules.BCCallManager.ReloadBaseData();
             ResizeFrontMainWindow();
             DoubleScreenManager.ShowDoubleScreenView();
             if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.FootTechHelpPattern)
@@ -340,7 +340,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             InitTimerDispatcherUpDataHand();
 
             //启动自动下钟
-            EmpManage.VoluntarilyLowerClockManager.Instance.EmpArrivalLowerClockTimer();
+            VeltaVia.Modules.EmpManage.VoluntarilyLowerClockManager.Instance.EmpArrivalLowerClockTimer();
 
             handListUserControl.txtCommoditySearch.GetFocus();
 
@@ -941,7 +941,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
                 case "btnMeteringConsumption":  //手牌 计量消费
                     {
-                        if (!PowerKeysManager.UserHasValidRightToOPeration("btnRecheckout"))
+                        if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("btnRecheckout"))
                         {
                             return;
                         }
@@ -1379,7 +1379,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
                 // Shortcut actions pass through the permission check. The toolbar buttons
                 // themselves call HandToolBarHandle without it here.
-                if (!PowerKeysManager.UserHasValidRightToOPeration(btnTag))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(btnTag))
                 {
                     return;
                 }
@@ -1537,7 +1537,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
                     // Opening reuses the send-out permission key, so users without send-out rights
                     // cannot open by selecting a row either.
-                    if (!PowerKeysManager.UserHasValidRightToOPeration("btnSendOut"))
+                    if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("btnSendOut"))
                     {
                         return;
                     }
@@ -1977,7 +1977,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             {
                 // Enter checks the staff-swipe permission. The button click goes straight to the
                 // swipe without that check.
-                if (!PowerKeysManager.UserHasValidRightToOPeration("btnStaffSwipe"))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("btnStaffSwipe"))
                 {
                     return;
                 }
@@ -2257,7 +2257,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             }
             else
             {
-                OperateShowManager.ShowFastPostingWindow(handListUserControl.SelectProductInfoData.HandData, null, PatternType.HandGroupFast);
+                OperateShowManager.ShowFastPostingWindow(handListUserControl.SelectProductInfoData.HandData, null, PatternType.HandPattern);
             }
         }
         #endregion

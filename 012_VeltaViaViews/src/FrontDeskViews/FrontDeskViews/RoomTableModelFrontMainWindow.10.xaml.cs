@@ -13,6 +13,15 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         /// and charges, then the notice area and reminder timers. Any exception is swallowed, so a
         /// failing step skips every step after it.
         /// </summary>
+        /// <summary>
+        /// 快速服务提醒：在主界面的提醒弹框中显示提醒内容
+        /// </summary>
+        private void OnBzqFastServer(string noticeContent)
+        {
+            popupBzqNotice.Child = new System.Windows.Controls.TextBlock { Text = noticeContent };
+            popupBzqNotice.IsOpen = true;
+        }
+
         private async Task RefreshRoomViewAsync()
         {
             try
@@ -29,7 +38,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 {
                     // The three room loads run only when a room is selected; otherwise the
                     // room-specific panels keep their previous contents.
-                    _SetRoomTableInfo(RoomTableListUCtrls.RoomDataModel.Data);
+                    loadRoomTabelSelectOrderData(RoomTableListUCtrls.RoomDataModel.Data);
                     //加载开房单桌台信息
                     RoomBillsInfoUControls.LoadRoomTabelOrderData(RoomTableListUCtrls.RoomDataModel.Data);
                     //加载消费数据
@@ -39,10 +48,10 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 UpdateTableInfoListUIControl();
                 // The callback is attached only once, so repeated refreshes reuse the same
                 // delegate.
-                if (_NoticeBzqFastServerDelegate == null)
+                if (noticeBzqFastServer == null)
                 {
-                    _NoticeBzqFastServerDelegate = OnBzqFastServer;
-                    notificationRemindUserControl.BzqFastServerDelegate = _NoticeBzqFastServerDelegate;
+                    noticeBzqFastServer = OnBzqFastServer;
+                    notificationRemindUserControl.BzqFastServerDelegate = noticeBzqFastServer;
                 }
                 // Closing the popup on every refresh hides a notice left open from before.
                 popupBzqNotice.IsOpen = false;

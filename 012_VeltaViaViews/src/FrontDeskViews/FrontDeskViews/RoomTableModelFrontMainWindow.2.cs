@@ -13,6 +13,9 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
 
         
         #pragma warning disable 169, 649, 1591
+        // The room and the linked rooms of the checkout in progress; clearBillsUIInfo resets both.
+        private GarviTro.base_room_Info v0EjVwajNZ;
+        private List<GarviTro.base_room_Info> CpljRVFSje;
 
         #pragma warning restore 169, 649, 1591
 
@@ -90,24 +93,24 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
                     // clear-table checkout type.
                     if (rooms.Count > 1 && order.i_leave_order == 1) {
                         string message = string.Format(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(123832), linkedRoom.v_name);
-                        gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu(message, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                        MessageBoxHelper.ShowError(message, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                         return;
                     }
                     orders.Add(order);
                 }
                 var records = GarviTro.BLL.BaseDataManagement.EquipmentRentoutManager.Instance.GetEquipmentRecordModelList(linkedRoom.v_dd_no);
                 if (records != null && records.Count > 0) {
-                    var openRecord = records.FirstOrDefault(r => OHncBwk7PsAaxfBaehY.bT7uulfYtNP.Q2suuQH93K0(r));
+                    var openRecord = records.FirstOrDefault(r => r.i_state == 1);
                     if (openRecord != null) {
                         string message = string.Format(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(123880), linkedRoom.v_name);
-                        gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu(message, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                        MessageBoxHelper.ShowError(message, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                         return;
                     }
                 }
             }
 
             if (ElmeVia.Modules.ThirdParty.ThirdPartyCouponVerification.czzlIsDishesYqjlList(null, rooms)) {
-                gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(123926), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                MessageBoxHelper.ShowError(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(123926), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                 return;
             }
 
@@ -155,7 +158,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
                         } catch {
                             message = rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(124178);
                         }
-                        gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu(message, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                        MessageBoxHelper.ShowError(message, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                     }
                     break;
                 }
@@ -180,7 +183,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
                         } catch {
                             message = rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(124406) + order.v_no + rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(124418);
                         }
-                        gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu(message, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                        MessageBoxHelper.ShowError(message, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                     }
                     break;
                 }
@@ -202,11 +205,11 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
             // example, two linked rooms with charges 100 and 50 give a room total of 150 when both
             // pass.
             decimal roomMoney = rooms
-                .Where(r => OHncBwk7PsAaxfBaehY.bT7uulfYtNP.RgMuuSZngOv(r))
-                .Sum(r => OHncBwk7PsAaxfBaehY.bT7uulfYtNP.SJfuurQmcok(r));
+                .Where(r => r.f_room_money.HasValue)
+                .Sum(r => r.f_room_money.Value);
             decimal serviceMoney = rooms
-                .Where(r => OHncBwk7PsAaxfBaehY.bT7uulfYtNP.GUCuu4ipHod(r))
-                .Sum(r => OHncBwk7PsAaxfBaehY.bT7uulfYtNP.wLUuuTjX0LE(r));
+                .Where(r => r.f_fwf_money.HasValue)
+                .Sum(r => r.f_fwf_money.Value);
 
             // These static values are the hand-off to the payment dialog and must be set before it
             // opens.
@@ -252,7 +255,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
         /// </summary>
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
             string question = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(28218), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(31646));
-            if (!gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.FuupM3jForv(question, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122))) {
+            if (!MessageBoxHelper.ShowConfirm(question, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122))) {
                 e.Cancel = true;
                 return;
             }
@@ -274,13 +277,13 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
             }
             // A shortcut is handled only after the permission check passes, and it is routed by
             // hand or normal pattern.
-            if (!oiovIni4FKDvsssOd6e.df6kPeiA9GVhqmNvr7f.qX3paug8d30(shortcut)) {
+            if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(shortcut)) {
                 return;
             }
             if (App.m_isHandPattern) {
-                KjQjOTEKZG(shortcut);
+                SearchHandRoomStatus(shortcut);
             } else {
-                YgjjuY7O1R(shortcut);
+                SearchRoomStatus(shortcut);
             }
         }
 
@@ -314,17 +317,17 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
                 return;
             }
             // Enter in the input box runs the search action only when the permission check passes.
-            if (!oiovIni4FKDvsssOd6e.df6kPeiA9GVhqmNvr7f.qX3paug8d30(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(21260))) {
+            if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(21260))) {
                 return;
             }
-            lR3jlkITnc(null, null);
+            TzxButtonExStaffNo_Click(null, null);
         }
 
         private void btnToggleNav_Click(object sender, System.Windows.RoutedEventArgs e) {
             // The field holds whether the bill panel is shown. Hiding sets the column to zero
             // width and disables the splitter, and the state is saved to the device settings.
-            if (kP9jJddx6t) {
-                kP9jJddx6t = false;
+            if (_isVisibleNav) {
+                _isVisibleNav = false;
                 SplitterLeftRight.IsEnabled = false;
                 gridBillList.Visibility = System.Windows.Visibility.Collapsed;
                 btnCollapseNav.Visibility = System.Windows.Visibility.Visible;
@@ -334,15 +337,15 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
                 return;
             }
 
-            kP9jJddx6t = true;
+            _isVisibleNav = true;
             SplitterLeftRight.IsEnabled = true;
             gridBillList.Visibility = System.Windows.Visibility.Visible;
             btnCollapseNav.Visibility = System.Windows.Visibility.Collapsed;
             btnVisibleNav.Visibility = System.Windows.Visibility.Visible;
             // The saved width is restored when it is positive. Otherwise the panel opens at 420
             // pixels.
-            if (dmyjqIvbQu > 0) {
-                ColumnWidth.Width = new System.Windows.GridLength(dmyjqIvbQu, System.Windows.GridUnitType.Pixel);
+            if (WindowBJTWidth > 0) {
+                ColumnWidth.Width = new System.Windows.GridLength(WindowBJTWidth, System.Windows.GridUnitType.Pixel);
             } else {
                 ColumnWidth.Width = new System.Windows.GridLength(420d, System.Windows.GridUnitType.Pixel);
             }

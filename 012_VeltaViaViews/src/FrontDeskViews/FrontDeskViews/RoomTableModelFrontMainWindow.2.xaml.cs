@@ -30,19 +30,19 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {
             if (RoomTableListUCtrls.RoomDataModel == null || RoomTableListUCtrls.RoomDataModel.Data == null)
             {
-                HandyControl.Controls.Growl.Info("请选择房间", "info");
+                MessageBoxHelper.ShowGrowl("info", "请选择房间");
                 return;
             }
             // Rentals are allowed only on a room in use (status 1) that is not a walk-in table (op
             // type 1).
             if (RoomTableListUCtrls.RoomDataModel.Data.i_status != 1)
             {
-                HandyControl.Controls.Growl.Info("此房间不是包房状态", "info");
+                MessageBoxHelper.ShowGrowl("info", "此房间不是包房状态");
                 return;
             }
             if (RoomTableListUCtrls.RoomDataModel.Data.i_op_type == 1)
             {
-                HandyControl.Controls.Growl.Info("此房间为散台", "info");
+                MessageBoxHelper.ShowGrowl("info", "此房间为散台");
                 return;
             }
             base_equipment_record base_Equipment_Record = new base_equipment_record();
@@ -67,7 +67,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             bool result = EquipmentRentoutManager.Instance.AddEquipmentRecord(base_Equipment_Record);
             if (!result)
             {
-                HandyControl.Controls.Growl.Error("添加器材租用记录失败", "fail");
+                MessageBoxHelper.ShowGrowl("fail", "添加器材租用记录失败");
                 return;
             }
             string msgContent = string.Format("操作员[{0}/{1}]给账单[{3}] 房间[{4}] 租借[{2}]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, equipmentRentoutInfo.v_equipment_name, RoomTableListUCtrls.RoomDataModel.Data.v_dd_no, RoomTableListUCtrls.RoomDataModel.Data.v_no);
@@ -83,21 +83,21 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {
             if (pendingOrderType == PoolRoomEmpUCtrl.PendingOrderType.PendingOrderBill) {
                 if (RoomTableListUCtrls.RoomDataModel == null || RoomTableListUCtrls.RoomDataModel.Data == null) {
-                    HandyControl.Controls.Growl.Info("请选择房间", "info");
+                    MessageBoxHelper.ShowGrowl("info", "请选择房间");
                     return;
                 }
                 if (RoomTableListUCtrls.RoomDataModel.Data.i_status != 1) {
-                    HandyControl.Controls.Growl.Info("此房间不是包房状态", "info");
+                    MessageBoxHelper.ShowGrowl("info", "此房间不是包房状态");
                     return;
                 }
                 // Rooms with op type 4 already hold a suspended bill, and op type 1 is a walk-in
                 // table. Neither can be suspended.
                 if (RoomTableListUCtrls.RoomDataModel.Data.i_op_type == 4) {
-                    HandyControl.Controls.Growl.Info("此房间已经是挂单账单", "info");
+                    MessageBoxHelper.ShowGrowl("info", "此房间已经是挂单账单");
                     return;
                 }
                 if (RoomTableListUCtrls.RoomDataModel.Data.i_op_type == 1) {
-                    HandyControl.Controls.Growl.Info("此房间是散台", "info");
+                    MessageBoxHelper.ShowGrowl("info", "此房间是散台");
                     return;
                 }
                 // A room with no bill record for its order number is silently ignored.
@@ -160,7 +160,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 // A suspended bill can only be restored to an empty room (status 0), so it never
                 // merges into a bill that is already open.
                 if (roomInfo.i_status != 0) {
-                    HandyControl.Controls.Growl.Error("房间为非空台状态。不能接收挂起的账单", "info");
+                    MessageBoxHelper.ShowGrowl("info", "房间为非空台状态。不能接收挂起的账单");
                     return;
                 }
                 // The room is updated from the snapshot held in RoomData, and the bill is then
@@ -188,7 +188,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 }
                 // Checkout is started without awaiting, so the log entry below is written before
                 // settlement finishes and whether or not it succeeds.
-                ExecuteCheckoutOperationAsync(pendingOrderBillInfo.RoomData, false, false);
+                CheckoutRoom(pendingOrderBillInfo.RoomData, false, false);
                 string msgContent = string.Format("操作员[{0}/{1}]进行挂帐结账操作 账单[{2}] 房间[{3}]",
                         PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, pendingOrderBillInfo.OrderData.v_no, pendingOrderBillInfo.RoomData.v_no);
                 SystemLogger.InsertLoggerToSystem("挂帐结账", msgContent, 0);

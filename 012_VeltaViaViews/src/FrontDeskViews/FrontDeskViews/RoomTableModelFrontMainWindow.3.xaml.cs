@@ -106,10 +106,10 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     if (empInfoModel.StaffInfoModel.i_type == (int)StaffStatusValue.STARTORSTOP_EMP)
                     {
                         // In this branch the staff record's v_sparring_dd_no is matched against
-                        // each timing row's v_order_emp_pk, which finds the row that belongs to
+                        // each timing row's v_dd_no, which finds the row that belongs to
                         // this staff member on the current bill.
                         bill_order_emp_time_rules model =
-                            billDataList.FirstOrDefault(c => c.v_order_emp_pk == empInfoModel.StaffInfoModel.v_sparring_dd_no);
+                            billDataList.FirstOrDefault(c => c.v_dd_no == empInfoModel.StaffInfoModel.v_sparring_dd_no);
 
                         //智能陪练状态下，不让编辑
                         if (i_allow_multiple_tables == "YES")
@@ -151,8 +151,8 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                                     addLadderWindow.ShowDialog();
 
                                     //日志;
-                                    string message = string.Format("值班人：[{0}]，工号：[{1}],员工：[{2}],加入了房子号：[{3}]的计时明细", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, empInfoModel.StaffInfoModel.v_name, RoomTableListUCtrls.RoomDataModel.Data.v_dd_no);
-                                    SystemLogger.InsertLoggerToSystem("更换促销计费员工", message);
+                                    string message1 = string.Format("值班人：[{0}]，工号：[{1}],员工：[{2}],加入了房子号：[{3}]的计时明细", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, empInfoModel.StaffInfoModel.v_name, RoomTableListUCtrls.RoomDataModel.Data.v_dd_no);
+                                    SystemLogger.InsertLoggerToSystem("更换促销计费员工", message1);
 
                                     return;
                                 }
@@ -232,7 +232,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             else if (i == 1)
             {
                 bill_order_emp_time_rules curModel =
-                    billDataList.FirstOrDefault(c => c.v_order_emp_pk == empInfoModel.StaffInfoModel.v_sparring_dd_no);
+                    billDataList.FirstOrDefault(c => c.v_dd_no == empInfoModel.StaffInfoModel.v_sparring_dd_no);
 
                 if (curModel == null) return;
                 // A row that is already stopped keeps its first pause time. Stamping it again
@@ -257,7 +257,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             else if (i == 2)
             {
                 bill_order_emp_time_rules curModel =
-                   billDataList.FirstOrDefault(c => c.v_order_emp_pk == empInfoModel.StaffInfoModel.v_sparring_dd_no);
+                   billDataList.FirstOrDefault(c => c.v_dd_no == empInfoModel.StaffInfoModel.v_sparring_dd_no);
 
                 // If the staff member has no row on this bill, ending still goes on and the staff
                 // status is checked below.
@@ -416,6 +416,52 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             RoomTableListUCtrls.LoadedRoomTableList();
         }
 
+        /// <summary>
+        /// 房台工具栏按钮：按按钮名执行选中房台的操作
+        /// </summary>
+        private void SearchRoomStatus(string toolBtnName)
+        {
+            ElmeVia.Models.Model.ListBoxsModel roomModel = RoomTableListUCtrls.RoomDataModel;
+            switch (toolBtnName)
+            {
+                case "btnOpenTab": OpenTable(roomModel); break;
+                case "btnTurnTab": ChangeTable(roomModel); break;
+                case "btnCombineTab": MergeTablesOperation(roomModel); break;
+                case "btnDisassemblTab": CutTablesOperation(roomModel); break;
+                case "btnCancelTab": CancelOrderOperation(roomModel); break;
+                case "btnAccomplishSweep": StripButtonSweepTable(roomModel); break;
+                case "btnFastPosting": FastPostingMethod(roomModel); break;
+                case "btnRoomConsumption": ShowUsingItemsSelectTable(roomModel); break;
+                case "btnGoodsConsumption": WuPingXiaoFeiMethod(); break;
+                case "btnMemberSearch": MemberInfoMgt(); break;
+                case "btnDocumentsQuery": DocumentQueryMethod(); break;
+                case "btnShift": BanCiJiaoJie(); break;
+                case "btnBusinessParameterSetting": showBusinessParameterSetting(); break;
+                case "btnExit": Btn_Quit_Click(); break;
+                default: UpdateTableInfoListUIControl(); break;
+            }
+        }
+
+        /// <summary>
+        /// 手牌工具栏按钮：按按钮名执行选中房台的操作，空名只刷新
+        /// </summary>
+        private void SearchHandRoomStatus(string toolBtnName)
+        {
+            ElmeVia.Models.Model.ListBoxsModel roomModel = RoomTableListUCtrls.RoomDataModel;
+            switch (toolBtnName)
+            {
+                case "btnOpenTab": OpenTable(roomModel); break;
+                case "btnTurnTab": ChangeTable(roomModel); break;
+                case "btnCombineTab": MergeTablesOperation(roomModel); break;
+                case "btnDisassemblTab": CutTablesOperation(roomModel); break;
+                case "btnCancelTab": CancelOrderOperation(roomModel); break;
+                case "btnPreBill": CheckoutRoomHands(roomModel); break;
+                case "btnReCheckOut": reCheckoutPatternOperationHandler(); break;
+                case "btnDocumentsQuery": DocumentQueryMethod(); break;
+                default: UpdateTableInfoListUIControl(); break;
+            }
+        }
+
         #region 加载统计
         /// <summary>
         /// 加载统计尺寸
@@ -430,26 +476,26 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             {
                 // int.Parse throws if the stored width is not a number. A stored negative value
                 // falls back to 420 below.
-                dmyjqIvbQu = int.Parse(valueStr0);
+                WindowBJTWidth = int.Parse(valueStr0);
             }
-            if (dmyjqIvbQu < 0)
+            if (WindowBJTWidth < 0)
             {
-                dmyjqIvbQu = 420;
+                WindowBJTWidth = 420;
             }
-            ColumnWidth.Width = new GridLength(dmyjqIvbQu, GridUnitType.Pixel);
+            ColumnWidth.Width = new GridLength(WindowBJTWidth, GridUnitType.Pixel);
 
             var key1 = FrontOfficeParameterSetting.i_staff_pattern_panel_body_button_height;
             string valueStr1 = FrontOfficeParameterSettingManager.Instance.GetParameterValueDataByKey(key1, siteno);
             if (!string.IsNullOrEmpty(valueStr1))
             {
-                 Vn0jjLYD3X = int.Parse(valueStr1);
+                 WindowBJTHeight = int.Parse(valueStr1);
                 // The stored height has a floor of 200. If nothing is stored, the current field
                 // value is used as it is.
-                if (Vn0jjLYD3X <= 200)
-                    Vn0jjLYD3X = 200;
+                if (WindowBJTHeight <= 200)
+                    WindowBJTHeight = 200;
             }
 
-            gridStaff.Height = Vn0jjLYD3X;
+            gridStaff.Height = WindowBJTHeight;
 
             var key3 = FrontOfficeParameterSetting.i_staff_img_isclose;
             string valueStr3 = FrontOfficeParameterSettingManager.Instance.GetParameterValueDataByKey(key3, siteno);
@@ -480,23 +526,23 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {
              // A width of zero or less, for example while the panel is collapsed, is saved as 400
              // so that the next load gets a usable width.
-             dmyjqIvbQu = Convert.ToInt32(gridBillList.ActualWidth);
-            if (dmyjqIvbQu <= 0)
+             WindowBJTWidth = Convert.ToInt32(gridBillList.ActualWidth);
+            if (WindowBJTWidth <= 0)
             {
-                dmyjqIvbQu = 400;
+                WindowBJTWidth = 400;
             }
             //保存数据
-            FrontOfficeParameterSetting.SetGeneralSettingForKey(FrontOfficeParameterSetting.i_room_pattern_panel_body_right_width, dmyjqIvbQu.ToString());
+            FrontOfficeParameterSetting.SetGeneralSettingForKey(FrontOfficeParameterSetting.i_room_pattern_panel_body_right_width, WindowBJTWidth.ToString());
         }
         //按钮高度
         private void ResizeDragCompleted(object sender, MouseButtonEventArgs e)
         {
             // The saved height is whatever the row measures after the drag. Unlike loading, no 200
             // floor is applied here.
-            Vn0jjLYD3X = (int)rowDefRoomEmp.ActualHeight;
-            gridStaff.Height = Vn0jjLYD3X;
+            WindowBJTHeight = (int)rowDefRoomEmp.ActualHeight;
+            gridStaff.Height = WindowBJTHeight;
             //保存数据
-            FrontOfficeParameterSetting.SetGeneralSettingForKey(FrontOfficeParameterSetting.i_staff_pattern_panel_body_button_height, Vn0jjLYD3X.ToString());
+            FrontOfficeParameterSetting.SetGeneralSettingForKey(FrontOfficeParameterSetting.i_staff_pattern_panel_body_button_height, WindowBJTHeight.ToString());
         }
 
         private void imgStaffChange(object sender, MouseButtonEventArgs e)
@@ -505,5 +551,51 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         }
 
         #endregion
+    }
+
+    /// <summary>
+    /// 计时规则与计费开关的取值（bill_order_emp_time_rules.i_ztjf：0 自动计时，1 停计；base_time_rules.i_xs_fwf：1 使用；设备参数：1 启用）
+    /// </summary>
+    public enum ParameterSettingValue
+    {
+        ZIDONGJISHOU = 0,
+        TINGJISTOP = 1,
+        IsUseChargeRule = 1,
+        USE_YES = 1
+    }
+
+    /// <summary>
+    /// 员工计时规则状态（bill_order_emp_time_rules.i_ztjf）
+    /// </summary>
+    public enum TimeRuleStatus
+    {
+        Running = 0,
+        Paused = 1
+    }
+
+    /// <summary>
+    /// 房台状态（base_room_Info.i_status）
+    /// </summary>
+    public enum FrontRoomInfoStatusValue
+    {
+        STATUS_USING = 1
+    }
+
+    /// <summary>
+    /// 计时明细状态（bill_order_emp_time_rules.i_state）
+    /// </summary>
+    public enum BillsDataStatus
+    {
+        BillDataFreeStatus = 0,
+        BillDataUserStatus = 1
+    }
+
+    /// <summary>
+    /// 员工计时类型（emp_staff_info.i_type：0 空闲，1 挂在账单计时上）
+    /// </summary>
+    public enum StaffStatusValue
+    {
+        IDLE_EMP = 0,
+        STARTORSTOP_EMP = 1
     }
 }

@@ -72,7 +72,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             if (this.RoomTableListUCtrls.RoomDataModel != null)
             {
                 //显示统计信息
-                showRoomStatistic(this.RoomTableListUCtrls.RoomDataModel.Data);
+                consumptionStatisticalUser.refreshConsumptionStatistical();
             }
         }
 

@@ -53,7 +53,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             {
                 // A reserved room whose guest has not arrived is refused here, checked on
                 // i_op_type rather than i_status, before the order number is looked at.
-                if (e.Data.i_op_type == Convert.ToInt32(RoomStatus.reserveNotArrive))
+                if (e.Data.i_op_type == Convert.ToInt32(GarviTro.BLL.BaseDataManagement.TableStatus.TableStatusYuDing))
                 {
                     MessageBoxHelper.ShowError(Constants.TABLEINFO_IS_COST_ACCOUNT_TIP, Constants.SYSTEM_TIP);
                     return;
@@ -200,7 +200,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // Fast posting is allowed only for rooms reserved and not yet arrived, checked on
             // i_status.
             if (e == null || e.Data == null) MessageBoxHelper.ShowWarning(Constants.TABLEINFO_NOT_SELECTED, Constants.SYSTEM_TIP);
-            else if (e.Data.i_status != Convert.ToInt32(RoomStatus.reserveNotArrive)) MessageBoxHelper.ShowWarning(Constants.TABLEINFO_STATUS_NOT_ALLOWED, Constants.SYSTEM_TIP);
+            else if (e.Data.i_status != Convert.ToInt32(GarviTro.BLL.BaseDataManagement.TableStatus.TableStatusYuDing)) MessageBoxHelper.ShowWarning(Constants.TABLEINFO_STATUS_NOT_ALLOWED, Constants.SYSTEM_TIP);
             else VeltaVia.Modules.OperateShow.OperateShowManager.ShowFastPostingWindow(null, e.Data, default(ElmeVia.Modules.HandManagers.PatternType));
         }
         #region 重新结账
@@ -373,7 +373,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             GarviTro.base_room_Info roomInfo = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModel(e.Data.pk);
             if (roomInfo == null) { return; }
             // Deposits can only be changed on rooms reserved and not yet arrived.
-            if (roomInfo.i_status != Convert.ToInt32(RoomStatus.reserveNotArrive))
+            if (roomInfo.i_status != Convert.ToInt32(GarviTro.BLL.BaseDataManagement.TableStatus.TableStatusYuDing))
             {
                 MessageBoxHelper.ShowWarning(Constants.RESERVE_TIP_NOT, Constants.SYSTEM_TIP);
                 return;

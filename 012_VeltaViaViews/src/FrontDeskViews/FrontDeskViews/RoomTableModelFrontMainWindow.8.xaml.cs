@@ -51,7 +51,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             }
             else if (e == EncryptedStrings.Get(31696) || e == EncryptedStrings.Get(34170))
             {
-                HandleRoomItemCommand(RoomTableListUCtrls.RoomDataModel);
+                ShowUsingItemsSelectTable(RoomTableListUCtrls.RoomDataModel);
             }
             else if (e == EncryptedStrings.Get(65500))
             {
@@ -130,13 +130,13 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 List<GarviTro.base_hand_info> handInfoList = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetRoomPkHandInfoModelList(roomInfo.pk);
                 if (handInfoList != null)
                 {
-                    handInfoList = handInfoList.Where(item => item.i_ishy == 0 && Convert.ToInt32(item.i_is_tz) == 0).ToList();
+                    handInfoList = handInfoList.Where(item => item.i_ishy == 0 && Convert.ToInt32(item.i_zhuanzhang) == 0).ToList();
                 }
                 // With no wristbands left after filtering, the room is checked out as a table
                 // alone.
                 if (handInfoList == null || handInfoList.Count == 0)
                 {
-                    CheckoutTableOffline(e.Data, false, false);
+                    CheckoutRoom(e.Data, false, false);
                 }
                 else
                 {
@@ -171,7 +171,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                                 // is checked out once.
                                 ElmeVia.Modules.HandManagers.HandInfoManager.Instance.guestTransferAccountsHand(handInfo, e.Data, false);
                             }
-                            CheckoutTableOffline(e.Data, false, false);
+                            CheckoutRoom(e.Data, false, false);
                             return;
                         }
                     }
@@ -192,7 +192,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // Tool commands are matched by exact string; a command that matches none does nothing.
             if (e == EncryptedStrings.Get(23384))
             {
-                OpenToolWindow();
+                ShowAppointmentManageWindow();
             }
             else if (e == EncryptedStrings.Get(23406))
             {
@@ -212,7 +212,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             else if (e == EncryptedStrings.Get(23496))
             {
                 // Staff without the permission are turned back with no message.
-                if (!PermissionChecker.HasPermission(EncryptedStrings.Get(23832)))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(EncryptedStrings.Get(23832)))
                 {
                     return;
                 }
@@ -239,7 +239,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             {
                 // The light command checks the permission first, then checks that a room is
                 // selected.
-                if (!PermissionChecker.HasPermission(EncryptedStrings.Get(41712)))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(EncryptedStrings.Get(41712)))
                 {
                     return;
                 }
@@ -322,7 +322,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             {
                 // Power on and off for extensions uses its own permission, separate from the light
                 // command.
-                if (!PermissionChecker.HasPermission(EncryptedStrings.Get(123136)))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(EncryptedStrings.Get(123136)))
                 {
                     return;
                 }
@@ -437,9 +437,9 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 //走这里是预约开台
                 if (MessageBoxHelper.Confirm(EncryptedStrings.Get(123214), EncryptedStrings.Get(2122)))
                 {
-                    if (ReservationOpenTableManager.ReservationsByRoomNo.ContainsKey(room.v_no))
+                    if (ReserveTableManager.s_reservationKeys.ContainsKey(room.v_no))
                     {
-                        GarviTro.base_reservation_info reservation = ReservationOpenTableManager.ReservationsByRoomNo[room.v_no];
+                        GarviTro.base_reservation_info reservation = ReserveTableManager.s_reservationKeys[room.v_no];
                         //进行开台的操作
                         ReservationOpenTableManager.OpenReservationTable(reservation, true);
                     }
@@ -497,6 +497,18 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 // Any status other than 0 or 4 goes to the in-use item selection.
                 ShowUsingItemsSelectTable(room);
             }
+        }
+
+        /// <summary>
+        /// 开台选择完成：加载开台后的房台
+        /// </summary>
+        private void OnRoomTableSelected(GarviTro.base_room_Info roomModel)
+        {
+            if (roomModel == null)
+            {
+                return;
+            }
+            loadRoomTabelSelectOrderData(roomModel);
         }
 
         /// <summary>
@@ -589,7 +601,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             }
             string message = null;
             // The change is refused with the manager's message before the change window is opened.
-            if (!ChangeRoomManager.ChangeTableMessage(e.Data, ref message))
+            if (!ChangeRoomManager.ChangeTableMessage(e.Data, out message))
             {
                 MessageBoxHelper.Show(message, EncryptedStrings.Get(2122));
                 return;

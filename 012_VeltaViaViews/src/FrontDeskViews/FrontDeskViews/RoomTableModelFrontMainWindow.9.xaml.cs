@@ -103,7 +103,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         // The chime is only sent after staff confirm; choosing no changes nothing.
                         if (MessageBoxHelper.ShowQuestion("员工确认出钟?", "提示"))
                         {
-                            HandStaffChimeOutService.chime.chimesForUpOutEmpInfo(staffInfo);
+                            StaffSwipeClockManager.StaffUpClock(staffInfo);
                         }
                     }
                     else
@@ -116,7 +116,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         }
                         if (MessageBoxHelper.ShowQuestion("员工确认下钟?", "提示"))
                         {
-                            HandStaffChimeOutService.chime.chimesForDowOutEmpInfo(staffInfo);
+                            StaffSwipeClockManager.StaffDownClock(staffInfo);
                         }
                     }
                 }
@@ -133,9 +133,9 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     // Hand mode refreshes through the whole room model, while room mode passes
                     // only its data with both flags false.
                     if (!App.m_isHandPattern)  //如果不是手牌模式，则刷新
-                        RefreshTablesAndEmps(RoomTableListUCtrls.RoomDataModel.Data, false, false);
+                        UpdateTableInfoListUIControl();
                     else
-                        MyRefreshRoomTableList(RoomTableListUCtrls.RoomDataModel);
+                        UpdateTableInfoListUIControl();
                     break;
                 //刷新券验证券
                 case "RefreshCheckOutCoupon":
@@ -212,7 +212,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
             // The bill panels are only loaded while room bills are shown, which skips two loads
             // when they are hidden.
-            if (isShowRoomBills)
+            if (_isVisibleNav)
             {
                 RoomBillsInfoUControls.LoadRoomTabelOrderData(roomModel);
                 RoomBillListUCtrls.LoadRoomTabelOrderData(roomModel);
@@ -239,7 +239,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // The deepest open child of the current window is preferred, so a modal dialog stays
             // in front of the window that opened it; with no child the current window itself is
             // used.
-            topWindow = GetTopChildWindow(currentWindow);
+            topWindow = FindTopWindow(currentWindow);
             if (topWindow == null)
             {
                 topWindow = currentWindow;

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
@@ -85,7 +85,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             string strLogDetail = string.Format("{0}的工号{1} 将【包厢:{2},{3}】切桌", PublicVariables.CurrentUser.v_name,
           PublicVariables.CurrentUser.v_no, e.RoomId, e.RoomName);
             // Entry 17 of the logger content list is used as the operation type for a table cut.
-            SystemLogger.InsertLoggerToSystem(GarviTro.DataEnum.LoggerOperationTypeEnum.LoggerContentList[17], strLogDetail);
+            SystemLogger.InsertLoggerToSystem(Constants.包厢操作日志, strLogDetail);
 
             //向服务器发送修改消息
             ElmeVia.Modules.BellDeviceMsgManager.BellMessageManager.Instance.SendMainScreenInfo(e.Data.pk);
@@ -196,7 +196,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
             // Every token action past this point needs the HandNoOperation permission; a denied
             // check returns without refreshing the board.
-            if (!VeltaVia.Modules.PermissionManager.OperatePermission.VerifyPermission("HandNoOperation"))
+            if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("HandNoOperation"))
                 return;
 
             switch (PublicVariables.CurrentReceptionPattern)
@@ -231,7 +231,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     }
                     else
                     {
-                        HandOperationWin(e);
+                        SendOutHandWin(e.Data);
                     }
                     break;
             }

@@ -1,6 +1,7 @@
 #pragma warning disable CS8618
 
 
+using ElmeVia.Modules.RulesManager;
 namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 {
     using GarviTro;
@@ -121,7 +122,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // This callback runs on a thread-pool thread, so the message has to be shown through
             // the UI dispatcher. Background priority lets pending layout and input work finish
             // before it appears.
-            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(ShowRestartFrontMessage));
+            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(ShowWindowToFront));
         }
 
         /// <summary>
@@ -148,7 +149,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {
 
             // The refresh handler is hooked up before the panels and timers below are started.
-            RefreshClickEvent = RefreshWindowInfo;
+            RefreshClickEvent = (s, a) => { VeltaVia.Modules.BCCallManager.ReloadBaseData(); UpdateTableInfoListUIControl(); };
 
             //加载一些静态数据到窗体中
             this.ConfigurePageTileItemDisplay();
@@ -166,15 +167,15 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             this.RoomToolBarUCtrl.loadShortcutKeyText();
 
             // 包厢顶部功能按钮
-            this.RoomTopUCtrl.roomTopBarDalegate = RoomTopBarOperate;
+            this.RoomTopUCtrl.roomTopBarDalegate = OnToolCommand;
 
             //公用功能按钮
-            PoolRoomEmpUC.poolRoomEmpDelegate = TempPoolRoomEmpDelegate;
+            PoolRoomEmpUC.poolRoomEmpDelegate = TimeRuleHanlder;
 
-            PoolRoomEmpUC.appointmentDalegate = TempAppointmentDalegate;
-            PoolRoomEmpUC.poolRoomPendingOrderDelegate = TempPoolRoomPendingOrderDelegate;
+            PoolRoomEmpUC.appointmentDalegate = BindAppointmentRoom;
+            PoolRoomEmpUC.poolRoomPendingOrderDelegate = ExecuteOpenAssetsManagementOperation;
 
-            PoolRoomEmpUC.equipmentRentoutDelegate = TempEquipmentRentoutDelegate;
+            PoolRoomEmpUC.equipmentRentoutDelegate = ExecuteRentoutEquipmentCommand;
 
 
             //选项账单点击事件
@@ -219,10 +220,10 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             RoomTableListUCtrls.delegateOnTableInfoRightClickEvent = TableInfoRightClickEvent;
 
             //加载包厢空闲情况状态
-            RoomInfoUControl.LoadRoomsStatusDataDelegate = GetParticularsData;
+            RoomInfoUControl.LoadRoomsStatusDataDelegate = SearchRoomStatus;
 
             //帮厨助手控件
-            footTechHelpControl.footTechHelpDalegate = footTechHelpDelegate;
+            footTechHelpControl.footTechHelpDalegate = SearchRoomStatus;
 
 
             //加载服务桌牌商品信息
@@ -370,6 +371,77 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         {
         }
 
+        /// <summary>
+        /// 窗体类型
+        /// </summary>
+        public enum ActiveWindowType
+        {
+            MainFormWindow
+        }
+
+        public ActiveWindowType WindowType { get; set; }
+
+        /// <summary>
+        /// 加载房台与员工
+        /// </summary>
+        private void LoadRoomAndEmpInfo()
+        {
+            RoomTableListUCtrls.LoadedRoomTableList();
+            RoomEmployeeListUC.LoadedRoomStaffList();
+        }
+
+        /// <summary>
+        /// 房台左键选中：加载选中房台的账单、灯态与工具栏
+        /// </summary>
+        private void TableInfoLeftClickSelectedEvent(ListBoxsModel roomTableModel, bool uclick)
+        {
+            if (roomTableModel == null || roomTableModel.Data == null)
+            {
+                return;
+            }
+            loadRoomTabelSelectOrderData(roomTableModel.Data);
+        }
+
+        /// <summary>
+        /// 账单列表按钮：验券、结账
+        /// </summary>
+        private void TempDelegateItemBillListControl(string buttonName)
+        {
+            switch (buttonName)
+            {
+                case "Coupon":
+                    AuthenEmployee();
+                    break;
+                case "CheckOut":
+                    if (RoomTableListUCtrls.RoomDataModel != null && RoomTableListUCtrls.RoomDataModel.Data != null)
+                    {
+                        CheckoutRoom(RoomTableListUCtrls.RoomDataModel.Data);
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// 包厢特色项目：打开选中房台的项目
+        /// </summary>
+        private void RoomInfoPopup(ListBoxsModel roomTableModel)
+        {
+            ShowUsingItemsSelectTable(roomTableModel);
+        }
+
+        /// <summary>
+        /// 报修
+        /// </summary>
+        private void RoomRepairClick(ListBoxsModel roomTableModel)
+        {
+            if (roomTableModel == null || roomTableModel.Data == null)
+            {
+                return;
+            }
+            OperateShowManager.ShowRoomOperationWindow(roomTableModel.Data, null, RoomOperationType.repairOperation, false);
+            UpdateTableInfoListUIControl();
+        }
+
 
         #region 5.0 窗体右键菜单
         private void TableInfoRightClickEvent(ListBoxsModel tempModel, TableRightClick operation)
@@ -388,8 +460,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 // switch is reached.
                 if (tempModel.Data.i_status != 1 && operation != TableRightClick.MenuItemRepair)
                 {
-                    Tzx_Common_ErrorMessageWindow statusErrWindow = new Tzx_Common_ErrorMessageWindow();
-                    statusErrWindow.showError("该房台当前状态不能进行此操作!", false, null);
+                    MessageBoxHelper.ShowError("该房台当前状态不能进行此操作!");
                     return;
                 }
             }
@@ -399,13 +470,13 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 case TableRightClick.EliminateTable:
                     {
                         // 撤台
-                        EliminateTableLeftClick(tempModel);
+                        StripButtonSweepTable(tempModel);
                     }
                     break;
                 case TableRightClick.TurnTable:
                     {
                         // 转台
-                        TurnTableLeftClick(tempModel);
+                        ChangeTable(tempModel);
                     }
                     break;
 
@@ -424,7 +495,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                             // The room light device and the four-hardware device are both switched
                             // on, with the same fixed arguments as in the path without the dialog.
                             TableInfoManager.IsRoomLightControlDevice(tempModel.Data, true);
-                            FourHardwareClass.Instance.IsToFourHardware(tempModel.Data, FourHardwareOperateEnum.开启, 1, 1, 0);
+                            FourHardwareClass.Instance.IsToFourHardware(tempModel.Data, FourHardwareOperateEnum.OpenLamp, 1, 1, 0);
 
                             // The lamp fields are reset before they are persisted, so any earlier
                             // lamp type or duration is dropped when the lamp is switched on
@@ -453,7 +524,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         else
                         {
                             TableInfoManager.IsRoomLightControlDevice(tempModel.Data, true);
-                            FourHardwareClass.Instance.IsToFourHardware(tempModel.Data, FourHardwareOperateEnum.开启, 1, 1, 0);
+                            FourHardwareClass.Instance.IsToFourHardware(tempModel.Data, FourHardwareOperateEnum.OpenLamp, 1, 1, 0);
 
                             tempModel.Data.t_bkt_kdtime = DateTime.Now;
                             tempModel.Data.i_bkt_kdlx = 0;
@@ -489,14 +560,14 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 case TableRightClick.FastPosting:
                     {
                         // 快速挂账
-                        QuickPicketingLeftClick(tempModel);
+                        FastPostingMethod(tempModel);
                     }
                     break;
 
 
                 case TableRightClick.PlayingAdvance:
                     {
-                        PlayingAdvanceClick();
+                        ShowUsingItemsSelectTable(tempModel);
                     }
                     break;
 
@@ -507,12 +578,12 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         if (!App.m_isHandPattern)
                         {
                             //轮询模式结账
-                            OpenCheckoutRoom(tempModel.Data, false);
+                            CheckoutRoom(tempModel.Data, false);
                         }
                         else
                         {
                             //手工模式结账
-                            OpenCheckoutHand(tempModel);
+                            CheckoutRoomHands(tempModel);
                         }
 
 
@@ -525,17 +596,15 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         if (tempModel.Data.i_ztjf == 1)
                         {
 
-                            Tzx_Common_ErrorMessageWindow errWindow = new Tzx_Common_ErrorMessageWindow();
-                            errWindow.showError("当前锁台状态为超时锁台,不允许解锁!", false, null);
+                            MessageBoxHelper.ShowError("当前锁台状态为超时锁台,不允许解锁!");
                             break;
                         }
                         //如果有正在解锁中的状态
                         if (tempModel.Data.i_ztsc != null && tempModel.Data.i_ztsc > 0)
                         {
-                            Tzx_Common_MessageWindow messageWindow = new Tzx_Common_MessageWindow();
                             // Anything other than an explicit confirmation, including closing the
                             // prompt, leaves the pending unlock and the window unopened.
-                            if (messageWindow.ShowMessageWindow("该桌台正在解锁,是否取消解锁?") != true)
+                            if (MessageBoxHelper.ShowQuestion("该桌台正在解锁,是否取消解锁?") != true)
                             {
                                 break;
                             }

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -48,6 +48,8 @@ using VeltaVia.Views.FrontDeskViews.MemberPage;
 using VeltaVia.Views.FrontDeskViews.OrderBills;
 using VeltaVia.Views.FrontDeskViews.TouchUserControl;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
 
 namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 {
@@ -510,7 +512,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         return;
                     }
-                    var tempMem = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+                    var tempMem = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
 
                     if (tempMem == null || tempMem.v_card_no != MemberManager.MemberData.v_card_no)
                     {
@@ -1022,7 +1024,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         return;
                     }
-                    MemberManager.MemberData = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+                    MemberManager.MemberData = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
                 }
 
             }
@@ -1321,7 +1323,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         private void ZenrarenMainWindow_OnClosing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Any answer other than OK cancels closing.
-            bool check = MessageBoxHelper.Show(LanauageManager.GetStringByKey("closeCCCAlery", "确定退出CCC客户端吗？"), "提示", MessageBoxButtonEx.OK | MessageBoxButtonEx.Cancel) != MessageBoxButtonEx.OK;
+            bool check = !MessageBoxHelper.Show(LanauageManager.GetStringByKey("closeCCCAlery", "确定退出CCC客户端吗？"), "提示", MessageBoxButton.OKCancel);
             if (check)
             {
                 e.Cancel = true;
@@ -1362,7 +1364,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         private void RefreshWindow()
         {
             //重新获取门店列表及门店信息
-            PermissionManager.GetStoreListAndMain();
+            VeltaVia.Modules.PermissionManager.GetStoreListAndMain();
             this.touchCommodityListControl.staffCommissionUCtrl.LoadAllempStaffInfo();
 
         }

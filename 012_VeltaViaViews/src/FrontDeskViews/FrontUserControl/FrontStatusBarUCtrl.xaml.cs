@@ -162,7 +162,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                 {
                     // Basic-version licences leave LicenseInfo unchanged, so it is never cleared
                     // by this method.
-                    if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLicenseData.SoftVersion != ElmeVia.Modules.StaticVariables.SoftType.BasicVersion)//只有非基本版之外的才显示
+                    if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLicenseData.SoftVersion != QuaviNex.ZenrarenMemLocalServiceProxy.ESoftRegisterState.InvalidVersion)//只有非基本版之外的才显示
                     {
                         this.LicenseInfo = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLicenseData.LicenseInfo;
                     }

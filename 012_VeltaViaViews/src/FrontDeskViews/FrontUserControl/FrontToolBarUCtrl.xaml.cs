@@ -325,7 +325,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                             GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus memberCardStatus =
                                 (GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus)
                                 newSeekmemberWindow.MemberData.i_card_status.Value;
-                            if (memberCardStatus == GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.正常卡)
+                            if (memberCardStatus == GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.MemberCardStatusHaveCard)
                             {
                                 VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance.MemberAddWindow loginWindow = new BackgroundViews.MemberManagement.DataMaintainance.MemberAddWindow(newSeekmemberWindow.MemberData.v_no, VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance.EMemberOperate.SendCard, newSeekmemberWindow.MemberData.v_card_no);
                                 // The owner here is CurrentShowWindow, not the CurrentWindow used
@@ -336,8 +336,8 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                             }
                             else
                             {
-                                MessageBoxHelper.ShowInfo(StaticVariables.LanguageCompmsg.GetLanguageByKey("M00025"),
-                                    StaticVariables.LanguageCompmsg.GetLanguageByKey("G00010"));
+                                MessageBoxHelper.ShowInfo(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("M00025"),
+                                    VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("G00010"));
                                 // Returning here leaves the handler just as break would, after the
                                 // notice has been shown.
                                 return;
@@ -353,8 +353,8 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                     break;
                 case "zenrarenBusinessDetial":
                     //退出
-                    bool isExit = MessageBoxHelper.ShowConfirm(Modules.StaticVariables.LanguageCompmsg.GetLanguageByKey("M00002") + PublicVariables.SoftClientName + Modules.StaticVariables.LanguageCompmsg.GetLanguageByKey("M00103"),
-                        Modules.StaticVariables.LanguageCompmsg.GetLanguageByKey("G00010"));
+                    bool isExit = MessageBoxHelper.ShowConfirm(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("M00002") + PublicVariables.SoftClientName + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("M00103"),
+                        VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("G00010"));
                     if (isExit)
                     {
                         try
@@ -437,8 +437,8 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
         /// </summary>
         private void btnOut_Click(object sender, RoutedEventArgs e)
         {
-            if (MessageBoxHelper.ShowConfirm(Modules.StaticVariables.LanguageCompmsg.GetLanguageByKey("M00002") + PublicVariables.SoftClientName + Modules.StaticVariables.LanguageCompmsg.GetLanguageByKey("M00103"),
-                Modules.StaticVariables.LanguageCompmsg.GetLanguageByKey("G00010")))
+            if (MessageBoxHelper.ShowConfirm(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("M00002") + PublicVariables.SoftClientName + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("M00103"),
+                VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("G00010")))
             {
                 try
                 {

@@ -294,7 +294,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                 return;
 
             // Without permission XT030100 the click does nothing, and neither delegate is called.
-            if (!MQTT_TTS.Common.PublicMethod.CheckPermission("XT030100")) return;
+            if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("XT030100")) return;
 
             // A tag that does not parse as a number leaves no at 0, and that case goes to the
             // UnionPay delegate instead of clickDelegate.

@@ -41,6 +41,8 @@ using CalneZa.UI;
 using VeltaVia.Views.FrontDeskViews.Checkout;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 using VeltaVia.Modules.MemberManager;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
 #endregion
 
 namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
@@ -644,13 +646,13 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
 
             switch (commodityType)
             {
-                case CommodityType.基础服务:
+                case CommodityType.service:
                     #region 基础服务
                     base_server_item_info tempServer = temp.SelectAllProductInfo.Productinfo as base_server_item_info;
                     if (tempServer != null)
                     {
                         temp.Price = tempServer.f_retail_price.Value;
-                        temp.StrType = CommodityType.基础服务.ToString();
+                        temp.StrType = "基础服务";
                         temp.Name = tempServer.v_name;
                         temp.Pk = tempServer.pk;
                         temp.ItemType = tempServer.i_type_pk;
@@ -668,14 +670,14 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                     }
                     #endregion
                     break;
-                case CommodityType.商品:
+                case CommodityType.commodity:
                     #region 商品
 
                     base_goods_info tempGood = temp.SelectAllProductInfo.Productinfo as base_goods_info;
                     if (tempGood != null)
                     {
                         temp.Price = tempGood.f_retail_price.Value;
-                        temp.StrType = CommodityType.商品.ToString();
+                        temp.StrType = "商品";
                         temp.Name = tempGood.v_name;
                         temp.Pk = tempGood.pk;
                         temp.ItemType = tempGood.i_type_pk;
@@ -696,14 +698,14 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
 
                     #endregion
                     break;
-                case CommodityType.套餐:
+                case CommodityType.package:
                     #region 套餐
                     sale_package_data tempPackage = temp.SelectAllProductInfo.Productinfo as sale_package_data;
                     if (tempPackage != null)
                     {
                         temp.IsMemZsMoney = tempPackage.i_zengsong_flag.Value == 1 ? true : false;
                         temp.Price = tempPackage.f_price;
-                        temp.StrType = CommodityType.套餐.ToString();
+                        temp.StrType = "套餐";
                         temp.Name = tempPackage.v_name;
                         temp.Pk = tempPackage.pk;
                         temp.ItemType = -1;
@@ -916,21 +918,21 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                 object temp = null;
                 switch (commodityType)
                 {
-                    case CommodityType.基础服务:
+                    case CommodityType.service:
 
                         base_server_item_info tempServer = item.SelectAllProductInfo.Productinfo as base_server_item_info;
                         {
                             temp = tempServer;
                         }
                         break;
-                    case CommodityType.商品:
+                    case CommodityType.commodity:
 
                         base_goods_info tempGood = item.SelectAllProductInfo.Productinfo as base_goods_info;
                         {
                             temp = tempGood;
                         }
                         break;
-                    case CommodityType.套餐:
+                    case CommodityType.package:
 
                         sale_package_data tempPackage = item.SelectAllProductInfo.Productinfo as sale_package_data;
                         {

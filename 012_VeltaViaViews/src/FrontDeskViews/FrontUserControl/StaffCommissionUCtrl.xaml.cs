@@ -17,6 +17,9 @@ using static ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting;
 using GarviTro;
 using System.Text.RegularExpressions;
 using System.ComponentModel;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
 
 namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
 {

@@ -199,7 +199,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // Only bookings in status 1 can be cancelled.
             if(ReserveDataSelect.GuestRoomCheckingInInfo.i_yd_order_status != 1)//不是预约
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("只有预约才能取消预约",ParameterSetting.MessageTitle);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("只有预约才能取消预约",Constants.MessageTitle);
                 return;
             }
             // Status 4 marks the booking as cancelled. The selected row is changed in place before
@@ -221,7 +221,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // Only bookings in status 1 can be checked in.
             if (ReserveDataSelect.GuestRoomCheckingInInfo.i_yd_order_status != 1)//不是预约
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("只有预约才能签到", ParameterSetting.MessageTitle);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("只有预约才能签到", Constants.MessageTitle);
                 return;
             }
             //获取预约时间内的房间
@@ -278,7 +278,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // already checked in are refused.
             if (ReserveDataSelect.GuestRoomCheckingInInfo.i_yd_order_status != 1&& ReserveDataSelect.GuestRoomCheckingInInfo.i_yd_order_status != 5)//预约过期
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("只有预约和过期才能修改预约", ParameterSetting.MessageTitle);
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("只有预约和过期才能修改预约", Constants.MessageTitle);
                 return;
             }
             GuestRoomReserveWindow guestRoomReserveWindow = new GuestRoomReserveWindow();

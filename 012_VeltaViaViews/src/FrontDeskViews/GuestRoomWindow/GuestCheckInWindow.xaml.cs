@@ -678,7 +678,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 else
                 {
                     string msg = string.Empty;
-                    IDCardModel model = IDCardManager.GetIDCardModel(ref msg);
+                    IDCardModel model = IDCardManager.GetIDCardModel(out msg);
                     if (!string.IsNullOrEmpty(msg))
                     {
                         MessageBoxHelper.ShowMsgWindow(msg);

@@ -215,7 +215,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 		private void tzxButtonScanIdCard_Click(object sender, RoutedEventArgs e)
 		{
 			string text = "";
-			IDCardModel idCardModel = IDCardManager.GetIDCardModel(ref text);
+			IDCardModel idCardModel = IDCardManager.GetIDCardModel(out text);
 			// A non-empty message from the reader means failure; the model is then ignored.
 			bool flag = !string.IsNullOrEmpty(text);
 			if (flag)

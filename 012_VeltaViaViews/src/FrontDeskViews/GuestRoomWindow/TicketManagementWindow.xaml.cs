@@ -119,13 +119,13 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         {
             if (SelectTicketInforModel == null)
             {
-                MessageBoxHelper.Show("请选择要补印的记录", MessageType.warning);
+                MessageBoxHelper.ShowMessage("请选择要补印的记录", MessageType.warning);
                 return;
             }
             // The lines are read before the confirmation so that the reprint carries the current
             // lines of the selected sale.
             List<ticket_record_surface> recordList = TicketInfoManager.Instance.GetTicketRecordList(SelectTicketInforModel.pk);
-            if (MessageBoxHelper.Show("确认补印", MessageType.prompt) == true)
+            if (MessageBoxHelper.ShowMessage("确认补印", MessageType.prompt) == true)
             {
                 Dictionary<string, object> printNode = new Dictionary<string, object>();
                 printNode.Add("TicketInfoModel", SelectTicketInforModel);
@@ -148,14 +148,14 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         {
             if (SelectTicketInforModel == null)
             {
-                MessageBoxHelper.Show("请选择要撤销的记录", MessageType.warning);
+                MessageBoxHelper.ShowMessage("请选择要撤销的记录", MessageType.warning);
                 return;
             }
             // Revoke works on the lines loaded for the current selection, so a sale with no lines
             // cannot be revoked.
             if (TicketRecordList == null || TicketRecordList.Count <= 0)
             {
-                MessageBoxHelper.Show("请选择要撤销的记录", MessageType.warning);
+                MessageBoxHelper.ShowMessage("请选择要撤销的记录", MessageType.warning);
                 return;
             }
 
@@ -164,7 +164,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             List<TicketRecordModelClass> RevokeLists = TicketRecordList.Where(x => x.TicketRecordModel.i_status == 1).ToList();
             if (RevokeLists != null && RevokeLists.Count > 0)
             {
-                MessageBoxHelper.Show("该已消费，不可撤销", MessageType.warning);
+                MessageBoxHelper.ShowMessage("该已消费，不可撤销", MessageType.warning);
                 return;
             }
 
@@ -304,7 +304,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             string goods_name = tzxTextBoxExSearch.Text;
             if (string.IsNullOrEmpty(goods_name))
             {
-                MessageBoxHelper.Show("请输入搜索关键字", MessageType.warning);
+                MessageBoxHelper.ShowMessage("请输入搜索关键字", MessageType.warning);
                 return;
             }
             // The search always filters the last full list loaded from the manager, not the

@@ -197,7 +197,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 return;
             }
             string result = "";
-            IDCardModel idCardModel = IDCardManager.GetIDCardModel(ref result);
+            IDCardModel idCardModel = IDCardManager.GetIDCardModel(out result);
             // A non-empty result is treated as the reader's error text, and the returned model is
             // then ignored.
             if (!string.IsNullOrEmpty(result))

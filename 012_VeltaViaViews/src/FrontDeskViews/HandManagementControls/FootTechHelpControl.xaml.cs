@@ -163,7 +163,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                     break;
                 case "btnSalesQuery":
                     //显示销售查询
-                    var receptionBillsSearch = new ReceptionBillsSearch(ReportTypeEnum.ReportType_TechStatistics);
+                    var receptionBillsSearch = new ReceptionBillsSearch(Constants.ReportType_TechStatistics);
                     receptionBillsSearch.Owner = PublicVariables.CurrentWindow;
                     receptionBillsSearch.tCgzFlag = false;
                     receptionBillsSearch.ShowDialog();

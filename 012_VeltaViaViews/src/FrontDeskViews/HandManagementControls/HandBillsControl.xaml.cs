@@ -345,7 +345,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
         private void hlEditMemInfo_Click(object sender, RoutedEventArgs e)
         {
             // Editing stops silently when the module permission check fails.
-            if (!Modules.ModulePow.ModulePowerManager.GetModulePower("211"))
+            if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("211"))
                 return;
             Window window = Window.GetWindow(this);
             if (window != null)

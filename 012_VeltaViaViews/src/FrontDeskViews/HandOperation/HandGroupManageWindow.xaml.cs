@@ -232,7 +232,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                                 if (PublicVariables.CurrentHallAloneView == null || PublicVariables.CurrentHallAloneView.CurrentViewState == ViewState.VideClosed)
                                     PublicVariables.CurrentHallAloneView = new BathHallAloneWindow();
                                 PublicVariables.CurrentHallAloneView.Owner = PublicVariables.CurrentWindow;
-                                PublicVariables.CurrentHallAloneView.LoadBathHallAloneData(ElmeVia.Modules.HandManagers.PatternType.ConsumptionPattern, this.SelectDataGridModel.HandInfoData, null, m_CurrentEmpModel);
+                                PublicVariables.CurrentHallAloneView.LoadBathHallAloneData(ElmeVia.Modules.HandManagers.PatternType.ConsumptionPattern, this.SelectDataGridModel.HandInfoData, null, m_CurrentEmpModel, null, false, false);
                                 try
                                 {
                                     PublicVariables.CurrentHallAloneView.ShowDialog();

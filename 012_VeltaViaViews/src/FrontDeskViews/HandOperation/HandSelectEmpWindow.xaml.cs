@@ -498,7 +498,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             AttachThreadInput();
 
             int IparentProcessMainWindow = Win32API.GetFocus();
-            Win32API.PostMessage(IparentProcessMainWindow, Win32Constant.WM_KEYDOWN, key, 0);
+            Win32API.PostMessage(IparentProcessMainWindow, Win32API.WM_KEYDOWN, key, 0);
             //释放资源
             ReleaseThreadInputs();
         }

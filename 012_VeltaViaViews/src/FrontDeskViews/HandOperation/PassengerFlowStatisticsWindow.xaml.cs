@@ -90,7 +90,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         {
             if (this.dtpStartDate.SelectedDateTime > this.dtpEndDate.SelectedDateTime)
             {
-                MessageBoxHelper.Show("开始时间不能小于结束日期！", "提示", TzxShowBoxButton.OK, TzxShowBoxIcon.Question);
+                MessageBoxHelper.Show("开始时间不能小于结束日期！", "提示", MessageBoxButton.OK, MessageBoxImage.Question);
                 return;
             }
 
@@ -126,7 +126,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         private void btnExamine_Click(object sender, RoutedEventArgs e)
         {
             //判断权限操作
-            if (!PermissionControlHelp.PermissionControlHelp.CheckedPermissionOrder(MenuPermissionHelper.MenuPermission.手操业务订单确认))
+            if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(Constants.手操业务订单确认))
                 return;
 
             var window = new BeOnTheSceneHandWindow();
@@ -182,7 +182,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     {
                         //已结案的数据
                         var payBillOrderList =
-                              AllBills.Where(a => (a.i_status == (int)BillOrderDataStatusEnum.已结案 || a.i_status == (int)BillOrderDataStatusEnum.已确认 || a.i_status == (int)BillOrderDataStatusEnum.锁定) && a.i_hand_pk == handModel.pk).ToList();
+                              AllBills.Where(a => (a.i_status == (int)ElmeVia.Modules.CheckoutManager.BillsStatus.BillsStatusJieZhang || a.i_status == (int)ElmeVia.Modules.CheckoutManager.BillsStatus.BillsStatusXiaDan || a.i_status == (int)ElmeVia.Modules.CheckoutManager.BillsStatus.BillsStatusGuaDan) && a.i_hand_pk == handModel.pk).ToList();
                         if (payBillOrderList != null && payBillOrderList.Count > 0)
                         {
                             var groupOrderList = payBillOrderList.GroupBy(g => g.v_relevance_no).Select(s => new
@@ -218,7 +218,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         {
                             //一堆符合条件数据
                             var qualifiedDatas = AllTJBills.Where(a => a.i_hand_pk == handModel.pk &&
-                            a.i_status != (int)BillOrderDataStatusEnum.已确认).ToList();
+                            a.i_status != (int)ElmeVia.Modules.CheckoutManager.BillsStatus.BillsStatusXiaDan).ToList();
 
                             if (qualifiedDatas != null && qualifiedDatas.Count > 0)
                             {
@@ -247,7 +247,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         {
                             //一堆符合条件数据
                             var qualifiedDatasyest = AllTJtyBills.Where(a => a.i_hand_pk == handModel.pk &&
-                            a.i_status != (int)BillOrderDataStatusEnum.已确认).ToList();
+                            a.i_status != (int)ElmeVia.Modules.CheckoutManager.BillsStatus.BillsStatusXiaDan).ToList();
 
                             if (qualifiedDatasyest != null && qualifiedDatasyest.Count > 0)
                             {
@@ -318,7 +318,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             //已结案的订单
             if (orderList != null && orderList.Count > 0)
             {
-                var data = orderList.Where(a => a.i_status == (int)BillOrderDataStatusEnum.已结案)
+                var data = orderList.Where(a => a.i_status == (int)ElmeVia.Modules.CheckoutManager.BillsStatus.BillsStatusJieZhang)
                     .GroupBy(g => g.v_relevance_no).Select(s => new
                     {
                         Key = s.Key,
@@ -381,7 +381,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             orderList = BillsManager.Instance.GetKTTimeBillOrderDataModelList(time, time1);
             if (orderList != null && orderList.Count > 0)
             {
-                var tjOrderList = orderList.Where(a => a.i_status != (int)BillOrderDataStatusEnum.已确认).GroupBy(g => g.v_relevance_no).Select(s => new
+                var tjOrderList = orderList.Where(a => a.i_status != (int)ElmeVia.Modules.CheckoutManager.BillsStatus.BillsStatusXiaDan).GroupBy(g => g.v_relevance_no).Select(s => new
                 {
                     Key = s.Key,
                     Value =
@@ -394,7 +394,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 this.txtOpenBillNumber.Text = tjOrderList.Sum(s => s.Value.FIRST).ToString();
                 this.txtOpenBillMoney.Text = tjOrderList.Sum(s => s.Value.SECOND == null ? 0 : s.Value.SECOND.Value).ToString();
 
-                txtYesterdayRetreatBillNumber.Text = orderList.Where(a => a.i_status == (int)BillOrderDataStatusEnum.中途退店).Sum(a => a.i_people.Value).ToString();
+                txtYesterdayRetreatBillNumber.Text = orderList.Where(a => a.i_status == (int)ElmeVia.Modules.CheckoutManager.BillsStatus.BillsStatusTuiDan).Sum(a => a.i_people.Value).ToString();
             }
 
             notyesterday(time);
@@ -407,7 +407,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             var orderList = BillsManager.Instance.GetKTTimeBillOrderDataModelList(yesterday, time);
             if (orderList != null && orderList.Count > 0)
             {
-                var tjOrderList = orderList.Where(a => a.i_status != (int)BillOrderDataStatusEnum.已确认)
+                var tjOrderList = orderList.Where(a => a.i_status != (int)ElmeVia.Modules.CheckoutManager.BillsStatus.BillsStatusXiaDan)
                     .GroupBy(g => g.v_relevance_no).Select(s => new
                     {
                         Key = s.Key,

@@ -177,13 +177,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             if (!result3)
             {
                 MessageBoxHelper.Msg("智能锁清除手牌[" + handInfo.v_no + "]信息失败", "提示");
-                SystemLogger.InsertLoggerToSystem(GarviTro.ZenrarenDBEntityLibrary.CommonData.SystemLogType, "智能锁清除手牌[" + handInfo.v_no + "]信息失败", 0);
+                SystemLogger.InsertLoggerToSystem(Constants.SystemLogType, "智能锁清除手牌[" + handInfo.v_no + "]信息失败", 0);
             }
 
 
             // The log uses the raw text box value and the reason as entered or generated above.
             string log = string.Format("员工[{0}({1})]删除手牌[手牌:{2},原因[{3}]]", new object[] { PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, ZenrarenDecmalTextBoxHandNo.Text, ZenrarenTextBoxEx.Text });
-            SystemLogger.InsertLoggerToSystem(GarviTro.ZenrarenDBEntityLibrary.CommonData.BusinesssLogType, log, 0);
+            SystemLogger.InsertLoggerToSystem(Constants.BusinesssLogType, log, 0);
 
             // The pending items read earlier, including a tolerated pre-order, are deleted only
             // after the hand is released. A failure here does not prevent the window from closing.

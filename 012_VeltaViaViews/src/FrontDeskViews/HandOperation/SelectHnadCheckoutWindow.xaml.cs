@@ -171,7 +171,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // Writes the operator's name, staff number and the bill number to the front-desk
             // system log before payment opens.
             string str = string.Concat(String.Format("收银员 {0} ( 工号:{1} ) 「 批量 」结算开台单: ( {2} ) 。", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no,data.v_no));
-            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(SystemCtrlType.FrontDesk, str);
+            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.FrontDesk, str);
             UnionPayView unionPay = new UnionPayView();
 
             unionPay.Owner = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentWindow;

@@ -321,7 +321,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 // The log records the operator and the order number of the clock tag. It is
                 // written only when the item update succeeded.
                 string contentStr = string.Format("钟牌操作：操作人：{0}，工号：{1}，钟牌编号：{2}。", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, m_handModel.v_dd_no);
-                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(VeltaVia.Modules.Enums.i_business_type.i_hand_operation.ToString(), contentStr, 0);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.i_hand_operation, contentStr, 0);
             }
             // Reloads the staff panel and re-reads the saved item so the window and
             // originalStaffInfo match the database before the next save.

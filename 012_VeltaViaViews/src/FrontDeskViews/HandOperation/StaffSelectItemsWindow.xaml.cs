@@ -514,7 +514,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
             {
 
-                MessageBoxHelper.Show("消费类型为：" + BasicData.PublicConsumTypes.ConsumeType5, "温馨提示");
+                MessageBoxHelper.Show("消费类型为：" + Constants.ConsumeType5, "温馨提示");
 
                 return;
 

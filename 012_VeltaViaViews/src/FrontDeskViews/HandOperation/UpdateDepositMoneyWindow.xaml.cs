@@ -145,12 +145,12 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     {
                         if (roomInforModel == null)
                         {
-                            MessageBoxHelper.ShowErrorMessage(StaticVariables.Prompt.Failure_EmptyRoomInforModel, StaticVariables.MessageBoxTitle.REMIND);
+                            MessageBoxHelper.ShowErrorMessage(Constants.Failure_EmptyRoomInforModel, Constants.REMIND);
                             return;
                         }
                         else
                         {
-                            labHandOrRoom.Content = StaticVariables.DepositLable.RoomNoLable;
+                            labHandOrRoom.Content = Constants.RoomNoLable;
                             txtHandNo.Text = roomInforModel.v_no;
                             txtBillNo.Text = roomInforModel.v_dd_no;
                             currentOrderModel = BillsManager.Instance.GetBillOrderDataModel(roomInforModel.v_dd_no);
@@ -161,12 +161,12 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     {
                         if (handInforModel == null)
                         {
-                            MessageBoxHelper.ShowErrorMessage(StaticVariables.Prompt.Failure_EmptyHandInforModel, StaticVariables.MessageBoxTitle.REMIND);
+                            MessageBoxHelper.ShowErrorMessage(Constants.Failure_EmptyHandInforModel, Constants.REMIND);
                             return;
                         }
                         else
                         {
-                            labHandOrRoom.Content = StaticVariables.DepositLable.HandNoLable;
+                            labHandOrRoom.Content = Constants.HandNoLable;
                             txtHandNo.Text = handInforModel.v_no;
                             txtBillNo.Text = handInforModel.v_dd_no;
                             currentOrderModel = BillsManager.Instance.GetBillOrderDataModel(handInforModel.v_dd_no);
@@ -226,8 +226,8 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         /// </summary>
         private void RadioButtonsCollectDeposit_Checked(object sender, RoutedEventArgs e)
         {
-            labPayType.Content = StaticVariables.DepositLable.CollectPayType;
-            labDepositMoney.Content = StaticVariables.DepositLable.CollectDepositMoney;
+            labPayType.Content = Constants.CollectPayType;
+            labDepositMoney.Content = Constants.CollectDepositMoney;
             // The arguments are not used by the handler, so null is passed for both.
             RadioButtonsChecked(null, null);
         }
@@ -237,8 +237,8 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         /// </summary>
         private void RadioButtonsRetreatDeposit_Checked(object sender, RoutedEventArgs e)
         {
-            labPayType.Content = StaticVariables.DepositLable.ReturnPayType;
-            labDepositMoney.Content = StaticVariables.DepositLable.ReturnDepositMoney;
+            labPayType.Content = Constants.ReturnPayType;
+            labDepositMoney.Content = Constants.ReturnDepositMoney;
             RadioButtonsChecked(null, null);
         }
 
@@ -262,25 +262,25 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             //非空验证
             if (SelectCashierWay == null)
             {
-                MessageBoxHelper.ShowErrorMessage(Prompt.Failure_InputCashierWay, MessageBoxTitle.REMIND);
+                MessageBoxHelper.ShowErrorMessage(Constants.Failure_InputCashierWay, Constants.REMIND);
                 return;
             }
             // An empty amount is accepted only for a refund through the verification-code payment
             // type (15). Every collection, and every refund by another method, needs an amount.
             if (string.IsNullOrEmpty(txtUpdateDepositMoney.Text.Trim()) && (RadioButtonsCollectDeposit.IsChecked.GetValueOrDefault() || SelectCashierWay.i_payment_type.GetValueOrDefault() != VerifyCodePaymentType))
             {
-                MessageBoxHelper.ShowErrorMessage(Prompt.Failure_ValidateDepositMoney, MessageBoxTitle.REMIND);
+                MessageBoxHelper.ShowErrorMessage(Constants.Failure_ValidateDepositMoney, Constants.REMIND);
                 return;
             }
             // A zero amount is rejected for every method except the verification-code type.
             if (txtUpdateDepositMoney.InputValue == 0 && (SelectCashierWay.i_payment_type.GetValueOrDefault() != VerifyCodePaymentType))
             {
-                MessageBoxHelper.ShowErrorMessage(Prompt.Failure_ValidateDepositMoneyNotZero, MessageBoxTitle.REMIND);
+                MessageBoxHelper.ShowErrorMessage(Constants.Failure_ValidateDepositMoneyNotZero, Constants.REMIND);
                 return;
             }
             if (currentOrderModel == null)
             {
-                MessageBoxHelper.ShowErrorMessage(StaticVariables.Prompt.Failure_SaveFailure, StaticVariables.MessageBoxTitle.REMIND);
+                MessageBoxHelper.ShowErrorMessage(Constants.Failure_SaveFailure, Constants.REMIND);
                 return;
             }
             // A refund larger than the order's recorded deposit is refused. The verification-code
@@ -288,7 +288,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             // at the sum of its own deposit records.
             if (RadioButtonsRetreatDeposit.IsChecked.GetValueOrDefault() && txtUpdateDepositMoney.InputValue > currentOrderModel.f_deposit_money && SelectCashierWay.i_payment_type.GetValueOrDefault() != VerifyCodePaymentType)
             {
-                MessageBoxHelper.ShowErrorMessage(StaticVariables.Prompt.Failure_ValidateRefundDepositMoney, StaticVariables.MessageBoxTitle.REMIND);
+                MessageBoxHelper.ShowErrorMessage(Constants.Failure_ValidateRefundDepositMoney, Constants.REMIND);
                 return;
             }
             //选择的是储值方式
@@ -325,7 +325,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     if (txtUpdateDepositMoney.InputValue <= decimal.Zero)
                     {
                         this.IsEnabled = true;
-                        MessageBoxHelper.ShowErrorMessage(StaticVariables.Prompt.Failure_ValidateRefundDepositMoneyZero, StaticVariables.MessageBoxTitle.REMIND);
+                        MessageBoxHelper.ShowErrorMessage(Constants.Failure_ValidateRefundDepositMoneyZero, Constants.REMIND);
                         return;
                     }
                     //验证码支付
@@ -448,18 +448,18 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             var roomNo = "";
             if (roomInforModel != null)
             {
-                roomNo = StaticVariables.DepositLable.RoomNoLable + roomInforModel.v_no;
+                roomNo = Constants.RoomNoLable + roomInforModel.v_no;
             }
             else if (handInforModel != null)
             {
-                roomNo = StaticVariables.DepositLable.HandNoLable + handInforModel.v_no;
+                roomNo = Constants.HandNoLable + handInforModel.v_no;
             }
             // The order is sent to the web service only after the local deposit row and total have
             // been saved.
             WebServiceManager.Instance.UpdateOrderInfo(returnOrderData.v_no);
 
             //日志
-            var loggerMsg = string.Format(StaticVariables.Logger.AddUpdateDeposit,
+            var loggerMsg = string.Format(Constants.AddUpdateDeposit,
                 StaticVariables.PublicVariables.CurrentUser.v_name,
                 StaticVariables.PublicVariables.CurrentUser.v_no,
                 originalDepositMoney,
@@ -467,7 +467,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 returnOrderData.v_no,
                 roomNo
                 );
-            SystemLogger.InsertLoggerToSystem(nameof(OperateLogModel.key.UpdateDepositMoney), loggerMsg, 0);
+            SystemLogger.InsertLoggerToSystem(nameof(Constants.UpdateDepositMoney), loggerMsg, 0);
 
             // IsFlag and DepositData tell the caller that a deposit row was written and give it
             // that row.
@@ -543,13 +543,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             }
 
             //日志
-            var loggerMsg = string.Format(StaticVariables.Logger.AddDeposit,
+            var loggerMsg = string.Format(Constants.AddDeposit,
                 StaticVariables.PublicVariables.CurrentUser.v_name,
                 StaticVariables.PublicVariables.CurrentUser.v_no,
                 originalDepositMoney,
                 txtUpdateDepositMoney.InputValue
                 );
-            SystemLogger.InsertLoggerToSystem(nameof(OperateLogModel.key.UpdateDepositMoney), loggerMsg, 0);
+            SystemLogger.InsertLoggerToSystem(nameof(Constants.UpdateDepositMoney), loggerMsg, 0);
 
             IsFlag = true;
             DepositData = model;
@@ -583,7 +583,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 List<Depositdata> returnData = new List<Depositdata>();
                 if (currentOrderModel == null)
                 {
-                    MessageBoxHelper.ShowErrorMessage(Prompt.Return_Empty, MessageBoxTitle.REMIND);
+                    MessageBoxHelper.ShowErrorMessage(Constants.Return_Empty, Constants.REMIND);
                 }
                 else
                 {

@@ -1541,7 +1541,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
             // The paper switch is logged with the user's name and employee number before the
             // previews are rebuilt.
             string str = $"{PublicVariables.CurrentUser.v_name}（工号:{PublicVariables.CurrentUser.v_no}）点击【58纸切换按钮 】";
-            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.LogType.System.ToString(), str, 0);
+            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.System.ToString(), str, 0);
 
 
             // All seven previews are rebuilt with the new width, so the handover and reprint paths
@@ -1563,7 +1563,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
         private void btn80Print_Checked(object sender, RoutedEventArgs e)
         {
             string str = $"{PublicVariables.CurrentUser.v_name}（工号:{PublicVariables.CurrentUser.v_no}）点击【80纸切换按钮 】";
-            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.LogType.System.ToString(), str, 0);
+            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.System.ToString(), str, 0);
 
             _width = 1;
             ShiftWindow_Print_Loaded(null, null);
@@ -1666,7 +1666,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
 
                     // 交班日志
                     string logInfo = $"{PublicVariables.CurrentUser.v_name}（工号:{PublicVariables.CurrentUser.v_no}）交班成功";
-                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.LogType.System.ToString(), logInfo, 0);
+                    Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.System.ToString(), logInfo, 0);
 
 
                     // 如果启用了老板端，上传交接班数据
@@ -1771,7 +1771,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
 
             // 交班日志
             string logInfo = $"{PublicVariables.CurrentUser.v_name}（工号:{PublicVariables.CurrentUser.v_no}）补打交班账单";
-            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.LogType.System.ToString(), logInfo, 0);
+            Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.System.ToString(), logInfo, 0);
         }
 
         /// <summary>

@@ -193,7 +193,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
             {
                 // In amount mode the unit label shows the configured currency. In percentage mode
                 // it shows "%".
-                this.lbCompany.Content = Base.BaseModel.CompanyMoney;
+                this.lbCompany.Content = Constants.CompanyMoney;
                 this.textboxtimeMoney.Text = "0";
                 this.textboxtimeMoney.Max = maxPrice;
             }
@@ -211,7 +211,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
             var maxPress = 100;
             if (this.cmbfwfType.SelectedIndex == 0)
             {
-                this.lbFWFCompany.Content = Base.BaseModel.CompanyMoney;
+                this.lbFWFCompany.Content = Constants.CompanyMoney;
                 this.textboxFWFMoney.Text = "0";
                 this.textboxFWFMoney.Max = maxPrice;
             }

@@ -129,10 +129,10 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                 {
                     var cardNo = MwrfCard.vipCardID;
                     //调用卡会员查询
-                    if (!MemberManager.SelectWebMemberInfo(cardNo, (int)FindMemberCardTypeEnum.vipSysId, true)) return;
+                    if (!MemberManager.SelectWebMemberInfo(cardNo, (int)VeltaVia.Modules.MemberManager.MemberManager.ConditionalSale.cardNo, true)) return;
 
                     //查询本地会员档案
-                    MemberTransferOutData = MemberProfileManager.Instance.getZLModelByCardNo(cardNo);
+                    MemberTransferOutData = MemberProfileManager.Instance.getZLModelByCardNoModel(cardNo);
                 }
                 else
                     return;
@@ -141,7 +141,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
 
                 // This status check covers only the card-read branch. The typed-search branch does
                 // its own check below.
-                if (MemberTransferOutData != null && MemberTransferOutData.i_card_status != (int)MemberCardStatusEnum.Normal)
+                if (MemberTransferOutData != null && MemberTransferOutData.i_card_status != (int)MemberProfileManager.MemberCardStatus.MemberCardStatusSendCard)
                 {
                     ZenrarenMessageBox.Show("会员状态异常！", "温馨提示");
                     MemberTransferOutData = null;
@@ -166,11 +166,11 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
 
                 // An IC-card member found by typed search is left unselected without any message.
                 // Such members can only be picked by reading the card.
-                if (vipModel != null && vipModel.i_card_type == (int)CardType.ICCard)
+                if (vipModel != null && vipModel.i_card_type == (int)MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard)
                 {
                     MemberTransferOutData = null;
                 }
-                else if (vipModel != null && vipModel.i_card_status != (int)MemberCardStatusEnum.Normal)
+                else if (vipModel != null && vipModel.i_card_status != (int)MemberProfileManager.MemberCardStatus.MemberCardStatusSendCard)
                 {
                     ZenrarenMessageBox.Show("会员状态异常！", "温馨提示");
                     MemberTransferOutData = null;
@@ -236,16 +236,16 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                 {
                     var cardNo = MwrfCard.vipCardID;
                     //调用卡会员查询
-                    if (!MemberManager.SelectWebMemberInfo(cardNo, (int)FindMemberCardTypeEnum.vipSysId, true)) return;
+                    if (!MemberManager.SelectWebMemberInfo(cardNo, (int)VeltaVia.Modules.MemberManager.MemberManager.ConditionalSale.cardNo, true)) return;
 
                     //查询本地会员档案
-                    MemberTransferInData = MemberProfileManager.Instance.getZLModelByCardNo(cardNo);
+                    MemberTransferInData = MemberProfileManager.Instance.getZLModelByCardNoModel(cardNo);
 
                 }
                 else
                     return;
 
-                if (MemberTransferInData != null && MemberTransferInData.i_card_status != (int)MemberCardStatusEnum.Normal)
+                if (MemberTransferInData != null && MemberTransferInData.i_card_status != (int)MemberProfileManager.MemberCardStatus.MemberCardStatusSendCard)
                 {
                     ZenrarenMessageBox.Show("会员状态异常！", "温馨提示");
                     MemberTransferInData = null;
@@ -266,11 +266,11 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                 if (isCancel)
                     return;
 
-                if (vipModel != null && vipModel.i_card_type == (int)CardType.ICCard)
+                if (vipModel != null && vipModel.i_card_type == (int)MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard)
                 {
                     MemberTransferInData = null;
                 }
-                else if (vipModel != null && vipModel.i_card_status != (int)MemberCardStatusEnum.Normal)
+                else if (vipModel != null && vipModel.i_card_status != (int)MemberProfileManager.MemberCardStatus.MemberCardStatusSendCard)
                 {
                     ZenrarenMessageBox.Show("会员状态异常！", "温馨提示");
                     MemberTransferInData = null;
@@ -468,7 +468,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
             // and leaves both the card and the records untouched. The card is written with the
             // balance before this transfer's delta is applied.
             bool isICSelected = true;
-            if (upData.i_card_type == (int)CardType.ICCard)
+            if (upData.i_card_type == (int)MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard)
             {
                 MwrfCard.vipLeaveSumMoney = upData.f_sc_money.Value.ToString("n2");
                 MwrfCard.vipLeaveZengSong = upData.f_zs_money.Value.ToString("n2");
@@ -508,9 +508,9 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                 czjlModel.v_jb_name = PublicVariables.CurrentShiftModel.v_jiaoban_name;
             }
             if (isTransferOut)
-                czjlModel.i_operation_type = (int)MemberOperationEnum.MemberTransferOut;
+                czjlModel.i_operation_type = (int)MemberProfileManager.MemberOperationType.MemberOperationTypeTransferOutMoney;
             else
-                czjlModel.i_operation_type = (int)MemberOperationEnum.MemberTransferIn;
+                czjlModel.i_operation_type = (int)MemberProfileManager.MemberOperationType.MemberOperationTypeTransferInMoney;
 
             czjlModel.f_pay_money = money;
             czjlModel.f_sc_total_money = upData.f_sc_money;
@@ -537,11 +537,11 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
 
             if (isTransferOut)
             {
-                opType = (int)MemberOperationEnum.MemberTransferOut;
+                opType = (int)MemberProfileManager.MemberOperationType.MemberOperationTypeTransferOutMoney;
             }
             else
             {
-                opType = (int)MemberOperationEnum.MemberTransferIn;
+                opType = (int)MemberProfileManager.MemberOperationType.MemberOperationTypeTransferInMoney;
             }
 
             // The operator record is saved in its own context before the member balance and the

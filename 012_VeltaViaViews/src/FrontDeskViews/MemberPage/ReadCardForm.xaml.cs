@@ -60,7 +60,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                     {
                         return;
                     }
-                    m = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+                    m = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
                 }
             }
             else

@@ -99,7 +99,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                 zenrarenButtonSave.IsEnabled = false;
                 if (MemberData == null)
                 {
-                    PublicFunction.PromptDialog("请先选择会员", PublicVariables.CurrentWindow ?? this);
+                    MessageBoxHelper.PromptDialog("请先选择会员", PublicVariables.CurrentWindow ?? this);
                     zenrarenButtonSave.IsEnabled = true;
                     m_bFaceChecked = false;
                     return;
@@ -109,7 +109,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                 // so the caller gets no member.
                 if (m_bVerified == false)
                 {
-                    bool bResult = PublicFunction.QUES("是否确定添加到房间", PublicVariables.CurrentWindow ?? this);
+                    bool bResult = MessageBoxHelper.QUES("是否确定添加到房间", PublicVariables.CurrentWindow ?? this);
                     if (bResult)
                     {
                         m_IsConfirm = false;
@@ -131,7 +131,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                     bool bResult = FaceDeviceManagerment.GetMemeHasFaceData(MemberData.v_card_no);
                     if (bResult == false)
                     {
-                        PublicFunction.PromptDialog("该会员没有人脸数据，请用其他方式验证！", PublicVariables.CurrentWindow ?? this);
+                        MessageBoxHelper.PromptDialog("该会员没有人脸数据，请用其他方式验证！", PublicVariables.CurrentWindow ?? this);
                         MemberData = null;
                     }
                     else
@@ -216,14 +216,14 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                     LoadingMask.Visibility = Visibility.Collapsed;
                     if (bFacePass == false)
                     {
-                        PublicFunction.PromptDialog("人脸核验失败，请更换人脸或其他会员结算方式", PublicVariables.CurrentWindow ?? (Window)this);
+                        MessageBoxHelper.PromptDialog("人脸核验失败，请更换人脸或其他会员结算方式", PublicVariables.CurrentWindow ?? (Window)this);
                         // A failed face check clears the selection, so pressing Confirm again
                         // cannot go through without a new search.
                         MemberData = null;
                     }
                     else
                     {
-                        PublicFunction.PromptDialog("会员核验成功");
+                        MessageBoxHelper.PromptDialog("会员核验成功");
                         if (delegateMemberSelection != null)
                         {
                             delegateMemberSelection(MemberData);
@@ -267,7 +267,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                     {
                         return;
                     }
-                    MemberData = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+                    MemberData = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
                 }
                 else
                 {
@@ -288,7 +288,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                 {
                     if (MemberData?.i_card_type == 1)
                     {
-                        PublicFunction.WarningPromptDialog("所选会员的状态为卡停用状态，请联系管理员！", this);
+                        MessageBoxHelper.WarningPromptDialog("所选会员的状态为卡停用状态，请联系管理员！", this);
                         MemberData = null;
                     }
                 }
@@ -309,7 +309,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                 // i_balance_no_slot_card set when the balance is exactly 0.
                 if (memberType == null || (memberType?.i_balance_no_slot_card == 1 && MemberData.f_total_money == 0))
                 {
-                    PublicFunction.WarningPromptDialog("会员余额不足，不允许进行消费", this);
+                    MessageBoxHelper.WarningPromptDialog("会员余额不足，不允许进行消费", this);
                     MemberData = null;
                     return;
                 }
@@ -348,7 +348,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                         // claimed the shared fingerprint reader.
                         PublicVariables.FingerprintDeviceFromView = "SeekMemberWindow";
                         FingerReaderManager.FingerprintVerification(valuesList, this.FingerprintVerificationComplete, this.FingerprintDeviceOpen);
-                        PublicFunction.ShowWaitWindow("请员工点击指纹登记器");
+                        MessageBoxHelper.ShowWaitWindow("请员工点击指纹登记器");
                         // The member stays loaded but unverified until OnFingerprintVerified
                         // succeeds. Confirming before that takes the room-add path.
                         m_bVerified = false;
@@ -362,7 +362,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                 mem_type memberTypeModel = MemberProfileManager.Instance.getLxModel(MemberData.v_hy_lx_no);
                 if (memberTypeModel == null || (memberTypeModel?.i_balance_no_slot_card == 1 && MemberData.f_total_money == 0))
                 {
-                    PublicFunction.WarningPromptDialog("会员余额不足，不允许进行消费", this);
+                    MessageBoxHelper.WarningPromptDialog("会员余额不足，不允许进行消费", this);
                     MemberData = null;
                 }
                 else
@@ -413,7 +413,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                     // storage.
                     if (MemberData.i_repeat != 0)
                     {
-                        PublicFunction.WarningPromptDialog("该会员卡存在冲突，请联系管理员", this);
+                        MessageBoxHelper.WarningPromptDialog("该会员卡存在冲突，请联系管理员", this);
                         MemberData = null;
                     }
                     else if (bUpdateMemberModel)
@@ -452,7 +452,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
             }
             if (bVerificationSuccess == false)
             {
-                PublicFunction.ShowWaitWindow("指纹验证错误");
+                MessageBoxHelper.ShowWaitWindow("指纹验证错误");
             }
             else
             {
@@ -463,7 +463,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                     mem_data memberDataModel = MemberProfileManager.Instance.getNormalZLModelByFinger(strIdentifyFingerprintBase64, MemberData.v_card_no);
                     if (memberDataModel == null)
                     {
-                        PublicFunction.ShowWaitWindow("该指纹无匹配会员信息");
+                        MessageBoxHelper.ShowWaitWindow("该指纹无匹配会员信息");
                     }
                     else
                     {
@@ -496,11 +496,11 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
         {
             switch (openCode)
             {
-                case FingerReaderManager.FingerprintDeviceOpenCode.FINGERPRINT_DEVICE_OPEN_SUCCESS:
-                    PublicFunction.ShowWaitWindow("指纹登记器打开成功");
+                case FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess:
+                    MessageBoxHelper.ShowWaitWindow("指纹登记器打开成功");
                     break;
                 default:
-                    PublicFunction.ShowWaitWindow("指纹登记器打开失败");
+                    MessageBoxHelper.ShowWaitWindow("指纹登记器打开失败");
                     break;
             }
         }
@@ -650,7 +650,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                 // status is refused.
                 if (memberAddWindow.currentNewAddMeme.i_card_status != 2)
                 {
-                    PublicFunction.WarningPromptDialog("该会员卡不是正常状态，无法打开此会员", this);
+                    MessageBoxHelper.WarningPromptDialog("该会员卡不是正常状态，无法打开此会员", this);
                 }
                 else
                 {
@@ -686,7 +686,7 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
             }
             else
             {
-                PublicFunction.WarningPromptDialog("请先选择会员！", this);
+                MessageBoxHelper.WarningPromptDialog("请先选择会员！", this);
             }
         }
 

@@ -39,6 +39,9 @@ using VeltaVia.Views.FrontDeskViews.FrontUserControl;
 using VeltaVia.Views.FrontDeskViews.MemberPage;
 using ElmeVia.Models.Model;
 using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
+using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
 
 
 namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
@@ -560,7 +563,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
         void OpenDeviceCallCompliete(FingerReaderManager.FingerprintDeviceOpenCode openCode)
         {
             // Only the XYID identify-mode success code counts as connected.
-            if (openCode != FingerReaderManager.FingerprintDeviceOpenCode.SuccessForXYIDIdentifyMode)
+            if (openCode != FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess)
             {
                 MessageBoxHelper.promptMessageInfo("指纹连接失败");
                 return;
@@ -577,7 +580,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
             // read it after that.
             bool bExtraDeduction = false;
             //验证操作权限
-            if (!OperatorPermissionManager.CheckPermission("会员计时"))
+            if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("会员计时"))
             {
                 return;
             }
@@ -627,7 +630,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
             // For fingerprint-password members with at least one stored template, the deduction is
             // handed to the fingerprint callback and this method returns. If no template is
             // stored, it carries on without a fingerprint check.
-            if (m_memberData.i_pwd_type == (int)ElmeVia.Models.Model.PersonalCardPwd.ECardPasswordMode.Fingerprint)//指纹密码，fastid算法生成的指纹密码
+            if (m_memberData.i_pwd_type == (int)MemberProfileManager.EMemberPasswordType.FingerPwd)//指纹密码，fastid算法生成的指纹密码
             {
                 List<string> fingerList = new List<string>();
                 if (!string.IsNullOrEmpty(m_memberData.v_zhiwen1)) fingerList.Add(m_memberData.v_zhiwen1);
@@ -1266,14 +1269,14 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
             // member before the local lookup.
             if (string.IsNullOrEmpty(SearchTextMemberKey.Text.Trim()))
             {
-                bool bSearchSuccess = DeviceInterface.ICCardFunction.ReadInfoFromICCard(true, true);
+                bool bSearchSuccess = VeltaVia.Modules.DeviceInterface.ICCardFunction.ReadInfoFromICCard(true, true);
                 if (bSearchSuccess)
                 {
                     if (!MemberManager.SelectWebMemberInfo(MwrfCard.vipCardID, 1, true))
                     {
                         return;
                     }
-                    m_memberData = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+                    m_memberData = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
                 }
             }
             else

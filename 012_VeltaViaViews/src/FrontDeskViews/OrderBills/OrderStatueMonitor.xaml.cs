@@ -91,7 +91,7 @@ namespace VeltaVia.Views.FrontDeskViews.OrderBills
                 // Each site bill is looked up by its bill number to get the status, hand tag and
                 // room.
                 bill_order_data billData = BillsManager.Instance.GetBillOrderDataModel(model.SiteBillNo);
-                if (billData.i_status == (int)EBillsStatus.RECEIVE)
+                if (billData.i_status == (int)ElmeVia.Modules.CheckoutManager.BillsStatus.BillsStatusJieZhang)
                 {
                     continue;
                 }

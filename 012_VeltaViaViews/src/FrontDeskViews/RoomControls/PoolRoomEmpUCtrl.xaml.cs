@@ -22,6 +22,8 @@ using GarviTro;
 using GarviTro.VersionManager;
 using VeltaVia.Views.BackgroundViews.BaseInfo.EquipmentManager;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomControls
 {
@@ -797,8 +799,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 {
                     // Removing the room number from the shared room dictionary drops its cached
                     // entry, so other views no longer find that reserved table there.
-                    if (PublicVariables.AllRoomInfoDic.ContainsKey(reservationModel.v_room_no))
-                        PublicVariables.AllRoomInfoDic.Remove(reservationModel.v_room_no);
+                    if (ElmeVia.Modules.RoomManager.ReserveTableManager.s_reservationKeys.ContainsKey(reservationModel.v_room_no))
+                        ElmeVia.Modules.RoomManager.ReserveTableManager.s_reservationKeys.Remove(reservationModel.v_room_no);
                 }
             }
             LoadReservationInfos();

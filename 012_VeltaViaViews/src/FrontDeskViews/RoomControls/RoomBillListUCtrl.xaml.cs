@@ -241,13 +241,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 itemModel.ItemName = item.v_item_name;
                 // A prefix flag is added for status 2 or status 1 items, but only once. The
                 // Contains check stops names that already carry the flag from getting it twice.
-                if (item.i_status == 2 && !itemModel.ItemName.Contains(LoginNameSingleTon.Instance.LoginCanTesFlag))
+                if (item.i_status == 2 && !itemModel.ItemName.Contains(Constants.LoginCanTesFlag))
                 {
-                    itemModel.ItemName = LoginNameSingleTon.Instance.LoginCanTesFlag + item.v_item_name;
+                    itemModel.ItemName = Constants.LoginCanTesFlag + item.v_item_name;
                 }
-                if (item.i_status == 1 && !itemModel.ItemName.Contains(LoginNameSingleTon.Instance.LoginGiveFlag))
+                if (item.i_status == 1 && !itemModel.ItemName.Contains(Constants.LoginGiveFlag))
                 {
-                    itemModel.ItemName = LoginNameSingleTon.Instance.LoginGiveFlag + item.v_item_name;
+                    itemModel.ItemName = Constants.LoginGiveFlag + item.v_item_name;
                 }
                 itemModel.HandNo = item.v_hand_no;
                 itemModel.ItemTypeName = item.v_item_type_name;
@@ -525,13 +525,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 itemModel = new PrestoreItemModel();
                 itemModel.ItemName = item.v_item_name;
                 itemModel.HideRoomMoney = hideRoomMoney.ToString();
-                if (item.i_status == 2 && !itemModel.ItemName.Contains(LoginNameSingleTon.Instance.LoginCanTesFlag))
+                if (item.i_status == 2 && !itemModel.ItemName.Contains(Constants.LoginCanTesFlag))
                 {
-                    itemModel.ItemName = LoginNameSingleTon.Instance.LoginCanTesFlag + item.v_item_name;
+                    itemModel.ItemName = Constants.LoginCanTesFlag + item.v_item_name;
                 }
-                if (item.i_status == 1 && !itemModel.ItemName.Contains(LoginNameSingleTon.Instance.LoginGiveFlag))
+                if (item.i_status == 1 && !itemModel.ItemName.Contains(Constants.LoginGiveFlag))
                 {
-                    itemModel.ItemName = LoginNameSingleTon.Instance.LoginGiveFlag + item.v_item_name;
+                    itemModel.ItemName = Constants.LoginGiveFlag + item.v_item_name;
                 }
                 itemModel.ItemModifyPrice = item.f_modify_price.Value;
                 if (item.f_member_price != null && item.f_member_price > 0)

@@ -1282,7 +1282,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             {
                 return;
             }
-            EmpStaffMcbManager.empUpClock(staff_info);
+            EmpMcbManager.empUpClock(staff_info);
             menuPop.IsOpen = false;
         }
 
@@ -1323,7 +1323,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     }
                     if (MessageBoxHelper.ShowQuestion(_strss, "温馨提示"))
                     {
-                        EmpStaffMcbManager.billZN(staff_info);
+                        EmpMcbManager.billZN(staff_info);
                     }
                 }
             }
@@ -1390,7 +1390,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             }
             if (staff_info.i_type == (int)StaffState.运钟中)
             {
-                EmpStaffMcbManager.empPlusClock(staff_info);
+                EmpMcbManager.empPlusClock(staff_info);
             }
             else
             {
@@ -1567,5 +1567,15 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             }
         }
         #endregion
+    }
+
+    /// <summary>
+    /// 员工房显示状态（emp_staff_info.i_type）
+    /// </summary>
+    public enum StaffState
+    {
+        可安排 = 0,
+        运钟中 = 2,
+        中止 = 3
     }
 }

@@ -204,15 +204,15 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             // status counts when rooms have other statuses.
             btnAllRoomCount.Content = string.Format("{0}间", roomList.Count);
 
-            List<base_room_Info> list = roomList.Where(e => e.i_status == (int)base_room_Info.i_status_state.idle).ToList();
+            List<base_room_Info> list = roomList.Where(e => e.i_status == (int)TableStatus.TableStatusKongXian).ToList();
             btnIdleRoomCount.Content = string.Format("{0}间", list.Count);
-            list = roomList.Where(e => e.i_status == (int)base_room_Info.i_status_state.reserve).ToList();
+            list = roomList.Where(e => e.i_status == (int)TableStatus.TableStatusYuDing).ToList();
             btnReserveRoomCount.Content = string.Format("{0}间", list.Count);
-            list = roomList.Where(e => e.i_status == (int)base_room_Info.i_status_state.beddingroom).ToList();
+            list = roomList.Where(e => e.i_status == (int)TableStatus.TableStatusYuDa).ToList();
             btnPlayHitCount.Content = string.Format("{0}间", list.Count);
-            list = roomList.Where(e => e.i_status == (int)base_room_Info.i_status_state.occupy).ToList();
+            list = roomList.Where(e => e.i_status == (int)TableStatus.TableStatusZhanYong).ToList();
             btnOccupyRoomCount.Content = string.Format("{0}间", list.Count);
-            list = roomList.Where(e => e.i_status == (int)base_room_Info.i_status_state.repair).ToList();
+            list = roomList.Where(e => e.i_status == (int)TableStatus.TableStatusWeiXiu).ToList();
             btnQingSaoCount.Content = string.Format("{0}间", list.Count);
         }
 

@@ -994,9 +994,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             if (item.i_status == 4)
             {
                 /// 预定到期
-                if (HashTablesCommon.AllYDRooms.ContainsKey(item.v_no))
+                if (ReserveTableManager.s_reservationKeys.ContainsKey(item.v_no))
                 {
-                    base_reservation_info reservationItem = HashTablesCommon.AllYDRooms[item.v_no];
+                    base_reservation_info reservationItem = ReserveTableManager.s_reservationKeys[item.v_no];
                     if (reservationItem != null)
                     {
                         // Both times are moved onto the same fixed day so only hour and minute are
@@ -1012,7 +1012,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                             {
                                 item.i_status = 0;
                                 RoomInfoManager.Instance.UpdateRoomInfo(item);
-                                HashTablesCommon.AllYDRooms.Remove(item.v_no);
+                                ReserveTableManager.s_reservationKeys.Remove(item.v_no);
                             }
                         }
 
@@ -1020,14 +1020,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                         roomInfo.ConsInfo = reservationItem.v_member_name + "已预订";
                         roomInfo.UseDuration = (reservationItem.t_yd_time.Value.Hour).ToString() + ":" + (reservationItem.t_yd_time.Value.Minute).ToString();
                         // A reservation whose i_yd_order_status is not 1 frees the room at once
-                        // and drops it from AllYDRooms, whatever its time.
+                        // and drops it from s_reservationKeys, whatever its time.
                         if (reservationItem.i_yd_order_status != 1)
                         {
                             /// 新增了一个维度，预订的状态，1生效，0预约
                             SetEmptyRoomInfo(roomInfo, item);
                             item.i_status = 0;
                             RoomInfoManager.Instance.UpdateRoomInfo(item);
-                            HashTablesCommon.AllYDRooms.Remove(item.v_no);
+                            ReserveTableManager.s_reservationKeys.Remove(item.v_no);
                         }
                     }
                     else
@@ -1039,11 +1039,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 }
                 else
                 {
-                    // A status 4 room with no entry in AllYDRooms is shown and treated as empty.
+                    // A status 4 room with no entry in s_reservationKeys is shown and treated as empty.
                     // Because of the check just before, it is saved only when there is no entry.
                     SetEmptyRoomInfo(roomInfo, item);
                     item.i_status = 0;
-                    if (!HashTablesCommon.AllYDRooms.ContainsKey(item.v_no))
+                    if (!ReserveTableManager.s_reservationKeys.ContainsKey(item.v_no))
                     {
                         RoomInfoManager.Instance.UpdateRoomInfo(item);
                     }

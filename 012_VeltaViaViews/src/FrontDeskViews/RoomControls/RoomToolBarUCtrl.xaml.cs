@@ -495,4 +495,25 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
 
 
     }
+
+    /// <summary>
+    /// 房台操作前的选中检查
+    /// </summary>
+    public static class RoomOperationHelper
+    {
+        /// <summary>
+        /// 未选中房台时记录日志并提示，返回false
+        /// </summary>
+        public static bool CheckSelectedRoom(string operationName)
+        {
+            if (RoomTableListUCtrl.m_roomTableModel == null)
+            {
+                string MString = string.Format("操作员[{0}-{1}]切换至{2}页面。", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, operationName);
+                SystemLogger.InsertLoggerToSystem("未选择房态", MString, 0);
+                MessageBoxHelper.ShowMessage("请选择房台！", System.Windows.Forms.Application.ProductName);
+                return false;
+            }
+            return true;
+        }
+    }
 }

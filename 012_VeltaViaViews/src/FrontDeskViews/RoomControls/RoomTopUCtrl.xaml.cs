@@ -109,7 +109,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 // status shows an error and opens nothing. Closing the search without a pick
                 // leaves MemberData null and does nothing. The add window here is owned by
                 // CurrentShowWindow, not CurrentWindow.
-                case "MemTuckComb": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemTuckComb")) return; seek = new SeekMemberWindow(); seek.Owner = PublicVariables.CurrentWindow; seek.m_IsHairpin = true; seek.ShowDialog(); if (seek.MemberData != null) { GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus status = (GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus)seek.MemberData.i_card_status.Value; if (status == GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.Kongbai) { MemberAddWindow addwindow = new MemberAddWindow(seek.MemberData.v_no, EMemberOperate.SendCard, seek.MemberData.v_card_no); addwindow.Owner = PublicVariables.CurrentShowWindow; addwindow.ShowDialog(); } else { ExeclUtils.ShowException("该会员账号不是空白会员账号！", "错误提示！"); return; } } break;
+                case "MemTuckComb": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemTuckComb")) return; seek = new SeekMemberWindow(); seek.Owner = PublicVariables.CurrentWindow; seek.m_IsHairpin = true; seek.ShowDialog(); if (seek.MemberData != null) { GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus status = (GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus)seek.MemberData.i_card_status.Value; if (status == GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.MemberCardStatusHaveCard) { MemberAddWindow addwindow = new MemberAddWindow(seek.MemberData.v_no, EMemberOperate.SendCard, seek.MemberData.v_card_no); addwindow.Owner = PublicVariables.CurrentShowWindow; addwindow.ShowDialog(); } else { MessageBoxHelper.ShowException("该会员账号不是空白会员账号！", "错误提示！"); return; } } break;
                 case "MemAddComb": if (!Modules.Authority.AuthorityChecker.CheckAuthority("MemAddComb")) return; MemberAddWindow memberwindow = new MemberAddWindow(""); memberwindow.Owner = PublicVariables.CurrentWindow; memberwindow.ShowDialog(); break;
                 /************************临时计时开房***********************/
                 case "MitemTimeRoomManager": if (!Modules.Authority.AuthorityChecker.CheckAuthority("ServeImprestManage")) return; TimeManageWindow timeManage = new TimeManageWindow(); timeManage.Owner = PublicVariables.CurrentWindow; timeManage.ShowDialog(); break;
@@ -186,7 +186,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                         return;
                     // The prompt combines the client name with the question. Declining leaves the
                     // session as it is.
-                    yesOrNo = ExeclUtils.DialogBox(PublicVariables.SoftClientName + "软件提醒" + "\r\n" + "你确定要退出登录吗？", "疑问提醒");//退出提示
+                    yesOrNo = MessageBoxHelper.DialogBox(PublicVariables.SoftClientName + "软件提醒" + "\r\n" + "你确定要退出登录吗？", "疑问提醒");//退出提示
                     if (yesOrNo)
                     {
                         // Starts a fresh copy of the client executable before this process exits,
@@ -205,7 +205,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 case "SysQuit":
                     if (!Modules.Authority.AuthorityChecker.CheckAuthority("SysQuit"))
                         return;
-                    yesOrNo = ExeclUtils.DialogBox(PublicVariables.SoftClientName + "软件提醒" + "\r\n" + "你确定要退出系统吗？", "疑问提醒");
+                    yesOrNo = MessageBoxHelper.DialogBox(PublicVariables.SoftClientName + "软件提醒" + "\r\n" + "你确定要退出系统吗？", "疑问提醒");
                     if (yesOrNo)
                     {
                         try
@@ -239,7 +239,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     }
                     else
                     {
-                        ExeclUtils.ShowException("请您先登录到计时宝再授权！", "错误提示！");
+                        MessageBoxHelper.ShowException("请您先登录到计时宝再授权！", "错误提示！");
                         return;
                     }
                     break;
@@ -259,7 +259,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     }
                     else
                     {
-                        ExeclUtils.ShowException("请您先登录到计时宝再授权！", "错误提示！");
+                        MessageBoxHelper.ShowException("请您先登录到计时宝再授权！", "错误提示！");
                         return;
                     }
 

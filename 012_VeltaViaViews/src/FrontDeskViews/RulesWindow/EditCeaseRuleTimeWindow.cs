@@ -165,7 +165,7 @@ namespace VeltaVia.Views.FrontDeskViews.RulesWindow
         {
             ThreadAttachInput(true);
             var pressWindow = VeltaVia.Modules.Common.Win32API.GetFocus();
-            VeltaVia.Modules.Common.Win32API.PostMessage(pressWindow, VeltaVia.Modules.Common.User32KeyboardMessage.WM_KEYDOWN, event_key, 0);
+            VeltaVia.Modules.Common.Win32API.PostMessage(pressWindow, VeltaVia.Modules.Common.Win32API.WM_KEYDOWN, event_key, 0);
 
             ThreadAttachInput(false);
         }

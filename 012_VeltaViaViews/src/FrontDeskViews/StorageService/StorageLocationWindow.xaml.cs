@@ -71,7 +71,7 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
             GarviTro.storage_items_location Storage_location = this.tzxDataGrid.SelectedItem as GarviTro.storage_items_location;
             if (Storage_location == null)
             {
-                MessageBoxHelper.MessageBoxEx.Show("未選中任何數據！", "提示");
+                MessageBoxHelper.Show("未選中任何數據！", "提示");
                 return;
             }
             
@@ -94,12 +94,12 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
 
             if (Storage_location == null)
             {
-                MessageBoxHelper.MessageBoxEx.Show("未選中任何數據！", "提示");
+                MessageBoxHelper.Show("未選中任何數據！", "提示");
                 return;
             }
             // A cancel at the confirmation stops everything, so nothing is logged and nothing is
             // deleted.
-            if (!MessageBoxHelper.MessageBoxEx.Show("確認刪除?", "提示", MessageBoxHelper.MessageBoxExType.OKCancel))
+            if (!MessageBoxHelper.Show("確認刪除?", "提示", MessageBoxButton.OKCancel))
             {
                 return;
             }
@@ -115,7 +115,7 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
             bool bResult = StorageServiceManager.Instance.DeleteItemsLocation(Storage_location.pk);
             if (bResult)
             {
-                MessageBoxHelper.MessageBoxEx.Show("刪除成功!", "提示");
+                MessageBoxHelper.Show("刪除成功!", "提示");
                 InintData();
             }
 

@@ -207,7 +207,7 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
             {
                 string strLog = string.Format("LkKEAd0xM/rgrn18PBT90NIQsgMKHXxtEfobn+kGGjSzbcXd5A7/FejOdHjTpWvDRiIHt4aQT7P7daIO7ScTRD1YSspgyvEKu6GfyvWEYXQcfluWVxyFuxPgBWJHV8J1XnbBs2VXGQ2l4O9Z2JM102OeoqkacVWUla11819Efzs=", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, textBoxClientName.Text, textBoxXCode.Text, textBoxXGoodsName.Text, dateTimeInputDealWith.SelectedDateTime, dateTimeInputLater.SelectedDateTime);
                 SystemLogger.InsertLoggerToSystem("QBdJFlLmbLitgL5MilvfJWipWa0i3r8VxYYVyEmOH56Soi+wmBJ5eFxJp0l3Y6ra", strLog, 0);  //添加日志信息
-                PublicFunction.ShowMessage("AHGBEOHOzAZ6MrvjJi8EjzwhGhtfeqzRUaRPUMphbHXXONncszT2Fw3vo8z4s8nJ/r8TxP6gq9iW7E9fDiz5qgLB5reCFuuZHGVndVNIo9k=", "oLyKoeuHcWw1kca/Lc9zjRxmFGGyci8aVEoXpqSsbCo=");
+                MessageBoxHelper.ShowMessage("AHGBEOHOzAZ6MrvjJi8EjzwhGhtfeqzRUaRPUMphbHXXONncszT2Fw3vo8z4s8nJ/r8TxP6gq9iW7E9fDiz5qgLB5reCFuuZHGVndVNIo9k=", "oLyKoeuHcWw1kca/Lc9zjRxmFGGyci8aVEoXpqSsbCo=");
                 // The caller reads this after the window closes to decide whether to reload its
                 // list.
                 m_IsRefresh = true;

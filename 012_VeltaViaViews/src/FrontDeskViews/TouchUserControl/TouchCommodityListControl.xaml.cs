@@ -14,6 +14,8 @@ using VeltaVia.Modules.DoubleScreenView;
 using ElmeVia.Modules.ParameterSetting;
 using System.Collections.ObjectModel;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
 
 namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
 {
@@ -225,7 +227,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
             CommodityType it = (CommodityType)itemModel.ItemsType;
             switch (it)
             {
-                case CommodityType.Services:
+                case CommodityType.service:
                     GarviTro.base_server_item_info serverItemModel = itemModel.ServeItemData;
                     if (null != serverItemModel)
                     {
@@ -262,7 +264,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         productInfo.SelectAllProductInfo = allProductInfoModel;
                     }
                     break;
-                case CommodityType.Goods:
+                case CommodityType.commodity:
                     GarviTro.base_goods_info goodsInfoModel = itemModel.GoodsInfoData;
                     if (null != goodsInfoModel)
                     {

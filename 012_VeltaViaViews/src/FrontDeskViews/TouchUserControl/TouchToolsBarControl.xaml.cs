@@ -274,7 +274,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                     case "btnExit":
                         // Exit needs confirmation; answering no leaves the application running and
                         // writes no log.
-                        if (MessageBoxHelper.ShowConfirmDialog("确定退出" + PublicVariables.SoftClientName + "吗？", TzxMsg.Error))
+                        if (MessageBoxHelper.ShowConfirmDialog("确定退出" + PublicVariables.SoftClientName + "吗？", Constants.Error))
                         {
                             // The server notification is started asynchronously with no callback,
                             // and any exception it throws is swallowed so that a failing server
@@ -318,7 +318,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                                 // i_card_status is read through .Value, so a member row whose
                                 // status is null throws here.
                                 var memberCardStatus = (MemberCardStatus)windowSoc.MemberData.i_card_status.Value;
-                                if (memberCardStatus == MemberCardStatus.Hairpin)
+                                if (memberCardStatus == MemberCardStatus.MemberCardStatusHaveCard)
                                 {
                                     var memberAddWindow = new MemberAddWindow(windowSoc.MemberData.v_no, EMemberOperate.SendCard, windowSoc.MemberData.v_card_no);
                                     // This dialog is owned by CurrentShowWindow, not by
@@ -331,7 +331,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                                     // A member whose card status is anything other than Hairpin
                                     // cannot be issued a card; the error is shown and the handler
                                     // returns.
-                                    MessageBoxHelper.ShowDialog(SystemFrames.CardSendErrorDesc,TzxMsg.Error);
+                                    MessageBoxHelper.ShowDialog(Constants.CardSendErrorDesc,Constants.Error);
                                     return;
                                 }
                             }

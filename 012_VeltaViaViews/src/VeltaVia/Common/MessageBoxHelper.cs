@@ -1372,7 +1372,185 @@ namespace VeltaVia
 
         public enum MsgType
         {
-            Warn
+            Warn,
+            Hint
+        }
+
+        public static bool ShowMsgAlert(string message)
+        {
+            return ZenrarenMessageBox.ShowWarning(message);
+        }
+
+        public static bool ShowHRMsg(string message, MsgType msgType)
+        {
+            if (msgType == MsgType.Hint)
+            {
+                return ZenrarenMessageBox.Show(message);
+            }
+            return ZenrarenMessageBox.ShowWarning(message);
+        }
+
+        public static bool ShowMessagesWithFallingGif(string message, string caption = "")
+        {
+            return ZenrarenMessageBox.Show(message, caption);
+        }
+
+        public static bool ShowMessboxError(string message, string caption = "")
+        {
+            return ZenrarenMessageBox.ShowError(message, caption);
+        }
+
+        /// <summary>下一个提示框的所有者窗口</summary>
+        public static Window Owner { get; set; }
+
+        public static bool PromptDialog(string message, Window owner = null)
+        {
+            return ZenrarenMessageBox.Show(message);
+        }
+
+        public static bool WarningPromptDialog(string message, Window owner)
+        {
+            return ZenrarenMessageBox.ShowWarning(message);
+        }
+
+        /// <summary>询问，按“是”返回 true</summary>
+        public static bool QUES(string message, Window owner)
+        {
+            return ZenrarenMessageBox.ShowQuestion(message);
+        }
+
+        public static bool ShowWaitWindow(string message)
+        {
+            return ZenrarenMessageBox.Show(message);
+        }
+
+        public static bool NewMessageBoxShow(string message, string caption = "")
+        {
+            return ZenrarenMessageBox.Show(message, caption);
+        }
+
+        /// <summary>询问，按“是”返回 true</summary>
+        public static bool DialogBox(string message, string caption = "")
+        {
+            return ZenrarenMessageBox.ShowQuestion(message, caption);
+        }
+
+        /// <summary>先设置提示文字再显示：TipInfo(x => x.Message = "...").ShowMessageBox(Constants.WARNING)</summary>
+        public static TipInfoBox TipInfo(System.Action<TipInfoBox> setup)
+        {
+            TipInfoBox box = new TipInfoBox();
+            setup?.Invoke(box);
+            return box;
+        }
+
+        public static bool MyShow(string message, string caption, MessageType messageType)
+        {
+            return ShowMessage(message, messageType);
+        }
+
+        /// <summary>询问：按“是”返回 0，其余返回 1</summary>
+        public static int ShowQuestion(string message, int kind, string caption)
+        {
+            return ZenrarenMessageBox.ShowQuestion(message, caption) ? 0 : 1;
+        }
+
+        public static bool ShowDialogYesOrNo(string message, string caption, Size size)
+        {
+            return ZenrarenMessageBox.ShowQuestion(message, caption);
+        }
+
+        public static bool ShowDialog(string message, string caption, Size size)
+        {
+            return ZenrarenMessageBox.Show(message, caption);
+        }
+
+        /// <summary>
+        /// 以设置方式组装的提示
+        /// </summary>
+        public class TipInfoBox
+        {
+            public string Message { get; set; }
+
+            /// <summary>kind 为 Constants.WARNING 时为警告；按钮为 OKCancel/YesNo 时为询问，按确定返回 true</summary>
+            public bool ShowMessageBox(string kind, MessageBoxButton button = MessageBoxButton.OK)
+            {
+                if (button != MessageBoxButton.OK)
+                {
+                    return ZenrarenMessageBox.Show(Message, "", button);
+                }
+                if (kind == Constants.WARNING)
+                {
+                    return ZenrarenMessageBox.ShowWarning(Message);
+                }
+                return ZenrarenMessageBox.Show(Message);
+            }
+        }
+
+        /// <summary>提示；第二个参数为真时提示框自行关闭，这里同样显示提示</summary>
+        public static bool ShowInfo(string message, bool autoClose)
+        {
+            return ZenrarenMessageBox.Show(message);
+        }
+
+        public static bool PrompMessage(string message, string caption = "")
+        {
+            return ZenrarenMessageBox.Show(message, caption);
+        }
+
+        public static bool DeBugMessageBox(string message, string caption = "")
+        {
+            return ZenrarenMessageBox.ShowError(message, caption);
+        }
+
+        /// <summary>询问，按“是”返回 true</summary>
+        public static bool DeBugMessageQuestionBox(string message, string caption = "")
+        {
+            return ZenrarenMessageBox.ShowQuestion(message, caption);
+        }
+
+        /// <summary>按整数文本编号取提示（编号文本不解码）</summary>
+        public static UiMessage GetUiMessageByBaseUiMessageDataId(int id)
+        {
+            return new UiMessage { Text = StringTable.Get(id) };
+        }
+
+        /// <summary>按所有类中的键名取提示，文本为键名本身</summary>
+        public static UiMessage GetUiMessageByUiMessageBaseDataKey(System.Type owner, string key)
+        {
+            return new UiMessage { Text = key };
+        }
+
+        /// <summary>
+        /// 取到的提示：ShowMessage 以询问框显示，按“是”返回 true
+        /// </summary>
+        public class UiMessage
+        {
+            public string Text { get; set; }
+
+            public bool ShowMessage()
+            {
+                return ZenrarenMessageBox.ShowQuestion(Text);
+            }
+        }
+
+        public static bool PopInfoMessage(string message, string caption = "")
+        {
+            return ZenrarenMessageBox.Show(message, caption);
+        }
+
+        public static bool OkOrNO(string message, string caption = "")
+        {
+            return ZenrarenMessageBox.ShowQuestion(message, caption);
+        }
+
+        /// <summary>询问框：按“是/确定”返回 Yes（或 OK），否则返回 No</summary>
+        public static MessageBoxResult Show(string message, string caption, MessageBoxButton button, MessageBoxImage image, MessageBoxResult defaultResult, int option)
+        {
+            if (ZenrarenMessageBox.Show(message, caption, button))
+            {
+                return button == MessageBoxButton.OK || button == MessageBoxButton.OKCancel ? MessageBoxResult.OK : MessageBoxResult.Yes;
+            }
+            return button == MessageBoxButton.OKCancel ? MessageBoxResult.Cancel : MessageBoxResult.No;
         }
 
         public class KeyedMessageBox
@@ -1456,6 +1634,73 @@ namespace VeltaVia
             {
                 return ZenrarenMessageBox.ShowWarning(message, caption);
             }
+        }
+    }
+
+    /// <summary>
+    /// 按所按按钮判断是否确认
+    /// </summary>
+    public static class ConfirmAction
+    {
+        public enum ButtonListFalg
+        {
+            isYesNo,
+            isOkCancel
+        }
+
+        /// <summary>是/否框按“是”、确定/取消框按“确定”时为 true</summary>
+        public static bool isConfirmed(MessageBoxResult result, ButtonListFalg buttons)
+        {
+            return buttons == ButtonListFalg.isYesNo ? result == MessageBoxResult.Yes : result == MessageBoxResult.OK;
+        }
+    }
+
+    /// <summary>
+    /// 以字符串扩展方式调用的提示框
+    /// </summary>
+    public static class MessageBoxExtensions
+    {
+        public static void TipTextBox(this string message, string caption = "")
+        {
+            ZenrarenMessageBox.Show(message, caption);
+        }
+
+        /// <summary>按“确定”返回 true</summary>
+        public static bool MyConfirmMessageBox(this string message, string caption = "")
+        {
+            return ZenrarenMessageBox.ShowQuestion(message, caption);
+        }
+
+        /// <summary>按“取消”返回 false</summary>
+        public static bool AskCancel(this string message, string caption = "")
+        {
+            return ZenrarenMessageBox.ShowQuestion(message, caption);
+        }
+    }
+
+    /// <summary>
+    /// 提示框（Text、Title 后 Show）
+    /// </summary>
+    public class AutoClosingMessageBox
+    {
+        public string Text { get; set; }
+
+        public string Title { get; set; }
+
+        public void Show()
+        {
+            ZenrarenMessageBox.Show(Text, Title);
+        }
+    }
+
+    /// <summary>
+    /// 状态提示
+    /// </summary>
+    public class StatusWindow
+    {
+        public void TransitStatus(string message, int seconds)
+        {
+            ZenrarenMessageBox.Show(message);
         }
     }
 

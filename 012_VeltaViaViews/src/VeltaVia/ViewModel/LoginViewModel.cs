@@ -26,6 +26,13 @@ namespace VeltaVia.ViewModel
                 this.PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
             }
         }
+
+        /// <summary>
+        /// 视图模型构造时先调用的初始化，基类不做事
+        /// </summary>
+        protected virtual void InitViewModel()
+        {
+        }
     }
 
     /// <summary>

@@ -172,7 +172,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                     }
                     MessageBoxHelper.Show(titles + "类型添加成功!", "友情提示");
                     string strContent = string.Format(titles + "类型添加日志<操作员:{0},工号:{1},新" + titles + "类型编号:{2}>操作", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, goodsType.v_name);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLocation.v_location_id, strContent, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.v_location_id, strContent, 0);
 
                     // The dialog stays open after a successful add, so the fields are advanced for
                     // the next entry. For example, a saved number 1005 with sort 3 becomes 1006
@@ -250,7 +250,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                     // The number is read from the box, which is read-only while editing, so it
                     // shows the stored number.
                     string strContent = string.Format(titles + "类型编辑日志<操作员:{0},工号:{1},原" + titles + "类型编号;{2},旧名称;{3},新名称;{4}>操作", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, this.TextBoxNo.Text, oldName, _goodstypeModel.v_name);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLocation.v_location_id, strContent, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.v_location_id, strContent, 0);
                     this.Close();
                 }
             }

@@ -501,7 +501,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
 
             // The export runs on a thread-pool thread through the delegate's BeginInvoke, keeping
             // the UI thread free while the spreadsheet is written.
-            ExportHandler dele = EmployeeExportHelper.Export;
+            ExportHandler dele = VeltaVia.Modules.SubjectManager.BallManager.ExportEmployeeToExcel;
             //开辟一个异步线程进行调用,如果直接调用程序会挂掉
             if (dele != null)
             {

@@ -254,6 +254,40 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             }
         }
         /// <summary>
+        /// Values of the outside options as last loaded or saved (0 or 1), compared with the
+        /// checkboxes before writing so unchanged options are not written again.
+        /// </summary>
+        int requiresCard;
+        int ServiceSecondaryMenu;
+        int GoodSecondaryMenu;
+        int ChoiceClockMode;
+        int MuteOrNot;
+        int MemPwdRequiredQuery;
+        int MemBillPwdRequired;
+        int CancelDispatchCard;
+        int DefaultStandby;
+        int DisplayRoomIdOrTime;
+        int StartCheckout;
+        int StartFreeDrinks;
+        int StartDispatch;
+        int StartTechnicianRebound;
+        int StartTechnicianEvaluation;
+        int StartFastService;
+        int StartTips;
+        int StartBeautyPager;
+        int CancelDispatch;
+        int StartCheckWorkAttendance;
+        int MinisterSalesman_ServiceCom;
+        int MinisterSalesman_GoodCom;
+        int DispatchingStartNumber;
+
+        /// <summary>
+        /// 1 = the bell has a light strip: the light-strip group is shown and its colours are saved.
+        /// The code that set it is not in these sources, so it stays 0 and the group stays hidden.
+        /// </summary>
+        int lightStripEnabled;
+
+        /// <summary>
         /// Cached values for the paging options. Each one is compared before writing and updated
         /// after a write, so clicking again without edits does not write the key a second time.
         /// </summary>

@@ -851,7 +851,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             // Called only after the radio buttons and both commission pairs are set, so the
             // handler sees the loaded state. It passes null for sender and args, so the handler
             // must not rely on either.
-            ZenrarenRadioButton_Checked(null, null);
+            MinisterRadioButton_Click(null, null);
 
             // 电铃类型
             string selectBellTypeValue = ClockTelegraphSetting.GetClockTelegraphManagerSettingForKey(ClockTelegraphSetting.i_select_bell_type);
@@ -909,10 +909,10 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
                 // Pumps the pending Windows Forms messages first, so work already queued runs
                 // before the light-strip load is scheduled.
                 System.Windows.Forms.Application.DoEvents();
-                // Queued at Background priority, so LoadLightStripSettings runs after the window's
+                // Queued at Background priority, so SetParameterLoadData runs after the window's
                 // higher-priority dispatcher work, such as layout and rendering. This method
                 // returns before that load happens.
-                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(LoadLightStripSettings));
+                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(SetParameterLoadData));
             }
             else
             {

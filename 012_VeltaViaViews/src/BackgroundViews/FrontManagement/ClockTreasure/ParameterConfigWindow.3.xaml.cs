@@ -32,7 +32,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
                 // Saved only when it differs from the value held in the window, so pressing save
                 // with no changes writes nothing. The held value is not updated here, so toggling
                 // the box and toggling it back before saving again sends both writes.
-                if (i_Guests_HaveCards_New != iaLpCzL7qxg)
+                if (i_Guests_HaveCards_New != requiresCard)
                 {
                     ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Guests_HaveCards, i_Guests_HaveCards_New.ToString());
                 }
@@ -41,7 +41,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             {
                 int tempGuests_HaveCards = cbxGuestsHaveCards.IsChecked.GetValueOrDefault() ? 1 : 0;
 
-                if (tempGuests_HaveCards != iaLpCzL7qxg)
+                if (tempGuests_HaveCards != requiresCard)
                 {
                     ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Guests_HaveCards, tempGuests_HaveCards.ToString());
                 }
@@ -50,67 +50,67 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             // with the value held in the field, and written under its own key only if it changed.
             // One option can be saved while another is skipped.
             int ServiceSecondaryMenuTemp = cbxServiceSecondaryMenu.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (ServiceSecondaryMenuTemp != XyUpXE6a2tm)
+            if (ServiceSecondaryMenuTemp != ServiceSecondaryMenu)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Service_Secondary_Menu, ServiceSecondaryMenuTemp.ToString());
             }
 
             int GoodSecondaryMenuTemp = cbxGoodSecondaryMenu.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (GoodSecondaryMenuTemp != rhjpXCP9SMv)
+            if (GoodSecondaryMenuTemp != GoodSecondaryMenu)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Good_Secondary_Menu, GoodSecondaryMenuTemp.ToString());
             }
 
             int ChoiceClockModeTemp = cbxChoiceClockMode.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (ChoiceClockModeTemp != M3wpXXJ6EYC)
+            if (ChoiceClockModeTemp != ChoiceClockMode)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Choice_Clock_Mode, ChoiceClockModeTemp.ToString());
             }
 
             int MuteOrNotTemp = cbxMuteOrNot.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (MuteOrNotTemp != ODxpXpsfpjQ)
+            if (MuteOrNotTemp != MuteOrNot)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Mute_Or_Not, MuteOrNotTemp.ToString());
             }
 
             int MemPwdRequiredQueryTemp = cbxMemPwdRequiredQuery.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (MemPwdRequiredQueryTemp != CEmpXuWqpQ9)
+            if (MemPwdRequiredQueryTemp != MemPwdRequiredQuery)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Mem_Pwd_Required_Query, MemPwdRequiredQueryTemp.ToString());
             }
 
             int MemBillPwdRequiredTemp = cbxMemBillPwdRequired.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (MemBillPwdRequiredTemp != YWYpXgE56R9)
+            if (MemBillPwdRequiredTemp != MemBillPwdRequired)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Mem_Bill_Pwd_Required, MemBillPwdRequiredTemp.ToString());
             }
 
             int Cancel_Dispatch_Card_Temp = cbxCancelDispatchCard.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (Cancel_Dispatch_Card_Temp != tOopXY02U7P)
+            if (Cancel_Dispatch_Card_Temp != CancelDispatchCard)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Cancel_Dispatch_Card, Cancel_Dispatch_Card_Temp.ToString());
             }
 
             int Default_Standby_Temp = cbxDefaultStandby.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (Default_Standby_Temp != TFnpXGQAQVB)
+            if (Default_Standby_Temp != DefaultStandby)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Default_Standby, Default_Standby_Temp.ToString());
             }
 
             int Display_RoomId_Or_Time_Temp = cbxDisplayRoomIdOrTime.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (Display_RoomId_Or_Time_Temp != Br7pXHaLuc7)
+            if (Display_RoomId_Or_Time_Temp != DisplayRoomIdOrTime)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Display_RoomId_Or_Time, Display_RoomId_Or_Time_Temp.ToString());
             }
 
             int Start_Checkout_Temp = cbxStartCheckout.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (Start_Checkout_Temp != usqpXo4DXux)
+            if (Start_Checkout_Temp != StartCheckout)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Start_Checkout, Start_Checkout_Temp.ToString());
             }
 
             int Start_Free_Drinks_Temp = cbxStartFreeDrinks.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (Start_Free_Drinks_Temp != A8LpX3ifhWs)
+            if (Start_Free_Drinks_Temp != StartFreeDrinks)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Start_Free_Drinks, Start_Free_Drinks_Temp.ToString());
             }
@@ -120,49 +120,49 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             // paired correctly, because a wrong pairing saves one option whenever a different
             // option changes.
             int Start_Dispatch_Temp = cbxStartDispatch.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (Start_Dispatch_Temp != UxdpXvOn8G3)
+            if (Start_Dispatch_Temp != StartDispatch)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Start_Dispatch, Start_Dispatch_Temp.ToString());
             }
 
             int Start_Technician_Rebound_Temp = cbxStartTechnicianRebound.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (Start_Technician_Rebound_Temp != e1opXei4tk9)
+            if (Start_Technician_Rebound_Temp != StartTechnicianRebound)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Start_Technician_Rebound, Start_Technician_Rebound_Temp.ToString());
             }
 
             int Start_Technician_Evaluation_Temp = cbxStartTechnicianEvaluation.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (Start_Technician_Evaluation_Temp != tZDpXBrlabB)
+            if (Start_Technician_Evaluation_Temp != StartTechnicianEvaluation)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Start_Technician_Evaluation, Start_Technician_Evaluation_Temp.ToString());
             }
 
             int Start_Fast_Service_Temp = cbxStartFastService.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (Start_Fast_Service_Temp != qqSpXKQD2F2)
+            if (Start_Fast_Service_Temp != StartFastService)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Start_Fast_Service, Start_Fast_Service_Temp.ToString());
             }
 
             int Start_Tips_Temp = cbxStartTips.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (Start_Tips_Temp != ln6pX9fjoNa)
+            if (Start_Tips_Temp != StartTips)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Start_Tips, Start_Tips_Temp.ToString());
             }
 
             int Start_Beauty_Pager_Temp = cbxStartBeautyPager.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (Start_Beauty_Pager_Temp != DG5pX5uTJDQ)
+            if (Start_Beauty_Pager_Temp != StartBeautyPager)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Start_Beauty_Pager, Start_Beauty_Pager_Temp.ToString());
             }
 
             int Cancel_Dispatch_Temp = cbxCancelDispatch.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (Cancel_Dispatch_Temp != ghmpXAAETAx)
+            if (Cancel_Dispatch_Temp != CancelDispatch)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Cancel_Dispatch, Cancel_Dispatch_Temp.ToString());
             }
 
             int Start_Check_Work_Attendance_Temp = cbxStartCheckWorkAttendance.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (Start_Check_Work_Attendance_Temp != ClepX8Tbi13)
+            if (Start_Check_Work_Attendance_Temp != StartCheckWorkAttendance)
             {
                 ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Start_Check_Work_Attendance, Start_Check_Work_Attendance_Temp.ToString());
             }
@@ -264,11 +264,11 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             // flag and written back only if it changed, and the field is updated first so a second
             // press with the same value writes nothing.
             int tempDispatching_Start_Number = cbxDispatchingStartNumber.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (tempDispatching_Start_Number != U72pXmlPTqm)
+            if (tempDispatching_Start_Number != DispatchingStartNumber)
             {
-                U72pXmlPTqm = tempDispatching_Start_Number;
+                DispatchingStartNumber = tempDispatching_Start_Number;
 
-                ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Dispatching_Start_Number, U72pXmlPTqm.ToString());
+                ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Dispatching_Start_Number, DispatchingStartNumber.ToString());
             }
             // The text always says success once the dialog has closed. The shown code never checks
             // the outcome of the background task or the dialog.

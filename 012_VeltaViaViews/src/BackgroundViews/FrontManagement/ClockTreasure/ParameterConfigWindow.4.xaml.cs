@@ -80,7 +80,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             }
             // This receives the adjusted string, which may be "100|", or the raw empty or null
             // value when nothing was stored.
-            BellMeetingLedTest(is_open_color_on);
+            SetClearlightColorCheckBox(is_open_color_on);
 
             string is_open_color_off = ClockTelegraphSetting.GetClockTelegraphManagerSettingForKey(ClockTelegraphSetting.s_bell_lightstrip_off_color);
             if (!string.IsNullOrEmpty(is_open_color_off))
@@ -127,7 +127,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
                 cbxOffLightColorGreen.IsChecked = false;
                 cbxOffLightColorBlue.IsChecked = false;
             }
-            LedTest(is_open_color_off);
+            UpdateOffColorDemo(is_open_color_off);
             string is_open_color_clear = ClockTelegraphSetting.GetClockTelegraphManagerSettingForKey(ClockTelegraphSetting.s_bell_lightstrip_clear_color);
             if (!string.IsNullOrEmpty(is_open_color_clear))
             {
@@ -173,7 +173,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
                 cbxClearLightColorGreen.IsChecked = false;
                 cbxClearLightColorBlue.IsChecked = false;
             }
-            ClearLedTest(is_open_color_clear);
+            UpdateClearColorDemo(is_open_color_clear);
 
             string is_open_bell_yinxiang = ClockTelegraphSetting.GetClockTelegraphManagerSettingForKey(ClockTelegraphSetting.i_bell_has_roomcontrol);
             if (is_open_bell_yinxiang == "1")
@@ -267,9 +267,9 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ClockTelegraphSetting.i_bell_has_roomcontrol, settingValue);
 
             // Only the room-control flag is saved for every caller; the light-strip flag and the
-            // three colour strings are written only when s2UpXyIt6S1 equals 1, otherwise this
+            // three colour strings are written only when lightStripEnabled equals 1, otherwise this
             // returns early and the stored light-strip values stay as they were.
-            if (s2UpXyIt6S1 != 1)
+            if (lightStripEnabled != 1)
             {
                 return;
             }

@@ -256,7 +256,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             LabelsTheClockRemind = AddTo<WrapPanel>(jxdPanel);
             zenrarenCheckResidueServeMinuteTheClock = AddTo<ZenrarenDecmalTextBoxEx>(LabelsTheClockRemind);
             btnSave = AddTo<ZenrarenButtonSave>(jxdPanel);
-            btnSave.Click += f2apC1Y5yKc;
+            btnSave.Click += BtnsaveConfiguration_Click;
             btnCancle = AddTo<ZenrarenButtonCancel>(jxdPanel);
             btnCancle.Click += CloseButton;
             tabControlsParams.Items.Add(tabJXDParams);
@@ -272,7 +272,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             cbxMinisterServiceCom = AddTo<ZenrarenCheckBox>(ministerPanel);
             cbxMinisterGoodCom = AddTo<ZenrarenCheckBox>(ministerPanel);
             var ministerSave = AddTo<ZenrarenButtonSave>(ministerPanel);
-            ministerSave.Click += f2apC1Y5yKc;
+            ministerSave.Click += BtnsaveConfiguration_Click;
             var ministerCancel = AddTo<ZenrarenButtonCancel>(ministerPanel);
             ministerCancel.Click += CloseButton;
             tabControlsParams.Items.Add(ministerTab);
@@ -470,7 +470,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
         {
             // The settings are stored first, so the device update and download that follow send
             // the new values.
-            habpCUnMHqx();
+            SaveBellServerParameter();
             // The bell devices' parameters are refreshed before the data download, so the devices
             // receive current values.
             ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.UpdateBellDevicesParames();

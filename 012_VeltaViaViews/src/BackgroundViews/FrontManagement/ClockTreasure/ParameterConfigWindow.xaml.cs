@@ -136,7 +136,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
                 // The reload must run before the form is filled, so the form shows database values
                 // rather than previously cached ones.
                 ClockTelegraphSetting.UpdateClockTelegraphManagerParameterSettingFromDatabase();
-                ClockTelegraphManagerParameterSettingUIInit();
+                LoadClockTelegraphSettings();
 
             }
             catch (Exception ex)

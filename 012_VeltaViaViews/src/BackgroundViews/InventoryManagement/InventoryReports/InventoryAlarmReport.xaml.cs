@@ -156,8 +156,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
         {
             ExportDataHelper.ExportDataGridSaveAs(true, zenrarenDataGrid);
             SystemLogger.InsertLoggerToSystem("库存预警报表：导出表格到excel文件",
-                PublicVariables.CurrentUser.v_name + "在进行导出Excel文件",
-                (int)EventLogType.数据导出);
+                PublicVariables.CurrentUser.v_name + "在进行导出Excel文件");
         }
 
         /// <summary>

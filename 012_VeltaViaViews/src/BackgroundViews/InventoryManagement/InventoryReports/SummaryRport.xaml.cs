@@ -856,7 +856,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
             // does not use ReportsDatas.
             if(ReportsDatas == null || ReportsDatas.Count == 0)
             {
-                x28vnlir6eVgr7lxDbf.nNbpMvBRonK(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(230302), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                MessageBoxHelper.Show(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(230302), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                 return;
             }
             string DateScope = "";
@@ -1036,7 +1036,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
             List<PurchaseStorModelClass> currentList = PurchaseStorDatas.Where(e1 => e1.IsFlag).ToList();
             if (currentList == null || currentList.Count == 0)
             {
-                x28vnlir6eVgr7lxDbf.jBRpMBjumDu(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(347258), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                MessageBoxHelper.ShowError(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(347258), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
             }
             else
             {
@@ -1273,7 +1273,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                 FileStream fileSave = File.OpenWrite(s.FileName);
                 book.Write(fileSave);
                 fileSave.Close();
-                x28vnlir6eVgr7lxDbf.jBRpMBjumDu(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(233920), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                MessageBoxHelper.ShowError(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(233920), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
             }
             catch (Exception ex)
             {

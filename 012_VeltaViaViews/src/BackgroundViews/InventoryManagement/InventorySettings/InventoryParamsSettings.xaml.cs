@@ -64,7 +64,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventorySettings
             if (rtn == true)
             {
                 // 写入系统日志
-                LoggerBizHelper.WriteOperationLog("销售见面参数设置", Constants.SELLPURCHASESYSTEM_INVENTORYPARAMS_MENUID);
+                SystemLogger.InsertLoggerToSystem(Constants.SELLPURCHASESYSTEM_INVENTORYPARAMS_MENUID, "销售见面参数设置");
 
                 // 构建日志
                 string infoContent = String.Format("操作员[{0}]修改了销售进补货配置，操作员工号[{1}]", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);

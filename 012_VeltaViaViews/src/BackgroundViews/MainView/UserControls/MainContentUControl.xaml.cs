@@ -526,7 +526,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
             // statistics type in uc_ControlClick rebuilds the line chart from them without
             // querying again.
             rcList = MemberProfileManager.Instance.getTimeHyczModelList(yearStart, end);
-            timeRcList = MemberProfileManager.Instance.getTimeMemRecTimeModelList(yearStart, end);
+            timeRcList = MemberProfileManager.Instance.GetTimeRechargeModelList(yearStart, end);
             xfList = MemberProfileManager.Instance.getYearTimeHyxfModelList(yearStart, end);
 
             //加载数据

@@ -391,14 +391,14 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
             // Saving with nothing ticked plays the error sound and keeps the window open.
             if (m_SelectItemList.Count == 0)
             {
-                ControlLib.Function.Sound.SoundPlayHelper.Instance.PlayRepeat(Properties.Resources.PackSaleErrorSound, "");
+                new System.Media.SoundPlayer(VeltaVia.Properties.Resources.MsgSound).Play();
                 MessageBoxHelper.ShowError("请选择商品");
                 return;
             }
             // Only ticked entries are checked for a zero quantity.
             if (m_SelectItemList.Where(t => t.IsSelect&&t.i_count==0).ToList().Count > 0)
             {
-                ControlLib.Function.Sound.SoundPlayHelper.Instance.PlayRepeat(Properties.Resources.PackSaleErrorSound, "");
+                new System.Media.SoundPlayer(VeltaVia.Properties.Resources.MsgSound).Play();
                 MessageBoxHelper.ShowError("数量不能为0，请重新设置数量");
                 return;
             }

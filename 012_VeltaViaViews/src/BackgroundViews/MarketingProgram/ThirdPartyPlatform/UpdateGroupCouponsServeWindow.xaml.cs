@@ -21,6 +21,8 @@ using FenteTia.Controls.Loadings;
 using GarviTro.BLL.MarketingProgramManagement;
 using FenteTia.Controls.Labels;
 using ElmeVia.Modules.WebManager;
+using VeltaVia.Modules.Common;
+using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
 
 namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
 {

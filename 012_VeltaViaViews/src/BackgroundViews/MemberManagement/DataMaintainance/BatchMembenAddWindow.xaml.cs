@@ -214,9 +214,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         // The service code is prepended only in same-as-card mode. The card number
                         // itself never carries it, so v_no and v_card_no differ whenever a code is
                         // set.
-                        if (!string.IsNullOrEmpty(WebServiceManager.Instance.getScode()))
+                        if (!string.IsNullOrEmpty(ObleTra.EvsaNo.WebSystemManager.Instance.getScode()))
                         {
-                            v_no = WebServiceManager.Instance.getScode() + v_no;
+                            v_no = ObleTra.EvsaNo.WebSystemManager.Instance.getScode() + v_no;
                         }
                     }
                     else

@@ -148,7 +148,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 if (WebServiceManager.Instance.isAllowUpload())
                 {
                     Dictionary<string, object> dic = new Dictionary<string, object>();
-                    dic.Add("s_code", WebServiceManager.Instance.getScode());
+                    dic.Add("s_code", ObleTra.EvsaNo.WebSystemManager.Instance.getScode());
                     dic.Add("i_operator_pk", PublicVariables.CurrentUser.pk);
                     dic.Add("v_operator_name", PublicVariables.CurrentUser.v_name);
                     // The member type is taken from the first member, so the batch is expected to

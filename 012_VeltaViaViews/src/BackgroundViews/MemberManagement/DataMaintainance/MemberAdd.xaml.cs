@@ -26,6 +26,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
     /// </summary>
     public partial class MemberAddWindow : WindowBase
     {
+        private List<emp_member_commission> CurrentLimitmemberlist = new List<emp_member_commission>();   //会员卡提成规则
+        private string EmpIsAllowMemberCommission = "";      //是否启用会员卡提成
+        private string EmpIsAllowPresent = "";               //是否启用赠送项目
+        private string EmpIsAllowDiscountCoupon = "";        //是否启用赠送优惠券
+        private int isAllowStaffCommission = 0;
+        private string TmpType = "";                         //辅助信息显示方式
+        private string currentMembertype = "";               //当前会员类型编号
+        private mem_data currentMemberModel = null;          //当前会员
+
         private void InitLxComboBox()
         {
             try
@@ -40,10 +49,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     return;
                 }
                 this.comboBoxMemberType.ItemsSource = models;
-                this.comboBoxMemberType.DisplayMemberPath = "v_type_name";
-                this.comboBoxMemberType.SelectedValuePath = "i_id";
+                this.comboBoxMemberType.DisplayMemberPath = "v_name";
+                this.comboBoxMemberType.SelectedValuePath = "v_no";
 
-                // A preset member type wins; otherwise the configured default type name is chosen,
+                // A preset member type wins; otherwise the configured default type (its v_no) is chosen,
                 // falling back to the first entry.
                 if (!string.IsNullOrEmpty(currentMembertype))
                 {
@@ -58,7 +67,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     // only types with i_model_limit 1.
                     if (isallow == 0)
                     {
-                        if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentClientType != QuaviNex.Common.SoftVersion.ClientType.None && currentOperate == EMemberOperate.AddMember)
+                        if (VeltaVia.Modules.StaticVariables.PublicVariables.CurrentClientType != QuaviNex.Common.SoftVersion.ClientType.None && m_eOperate == EMemberOperate.AddMember)
                         {
                             // If the filter leaves no types, the list is empty and selecting index
                             // 0 leaves nothing selected.
@@ -72,7 +81,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     {
                         // The default type is searched for in the possibly filtered list, so a
                         // default that was removed by the filter falls back to index 0.
-                        mem_type type = models.FirstOrDefault(ee => ee.v_type_name == acquiesce_card_type);
+                        mem_type type = models.FirstOrDefault(ee => ee.v_no == acquiesce_card_type);
                         if (type != null)
                         {
                             comboBoxMemberType.SelectedItem = type;
@@ -93,7 +102,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             catch (Exception ex)
             {
                 string strException = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                QuaviNex.Log.LogHelper.WriteErrorLog(typeof(Modules.PublicOperation.WindowsHandler), "系统发生异常" + strException, ex); ;
+                QuaviNex.Log.LogHelper.WriteErrorLog(typeof(MemberAddWindow), "系统发生异常" + strException, ex); ;
             }
         }
 
@@ -106,7 +115,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             catch (Exception ex)
             {
                 string strException = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                QuaviNex.Log.LogHelper.WriteErrorLog(typeof(Modules.PublicOperation.WindowsHandler), "系统发生异常" + strException, ex); ;
+                QuaviNex.Log.LogHelper.WriteErrorLog(typeof(MemberAddWindow), "系统发生异常" + strException, ex); ;
             }
         }
 
@@ -155,15 +164,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 if (EmpIsAllowMemberCommission == bool.TrueString)
                 {
                     panelCommissionInfo.Visibility = Visibility.Visible;
-                    // Only employees with i_is_duty 0 are offered for commission, and the first
+                    // Only employees with i_state_type 0 are offered for commission, and the first
                     // commission row starts with i_base 1.
                     CurrentLimitmemberlist = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetEmpMemberModelList().Where(ee => ee.i_member_type == 1).ToList();
 
-                    List<emp_staff_info> emplist = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetEmployeeInfoModelList().Where(ee => ee.i_is_duty == 0).ToList();
+                    List<emp_staff_info> emplist = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetEmployeeInfoModelList().Where(ee => ee.i_state_type == 0).ToList();
                     this.MemberCommissionsDataSource = this.MemberCommissionsList = new ObservableCollection<GarviTro.emp_staff_info>(emplist);
 
                     this.EmpCommissionRecordList.Clear();
-                    VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.empCommissionModel model = new VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.empCommissionModel();
+                    VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels.empCommissionModel model = new VeltaVia.ViewModels.BackgroundViewModels.EmployeeSetViewModels.empCommissionModel();
                     model.i_base = 1;
                     model.Datalists = new ObservableCollection<emp_staff_info>(emplist);
                     this.EmpCommissionRecordList.Add(model);
@@ -239,7 +248,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // The bottom commission border is kept only when staff commission is enabled and the
             // window is adding a member; otherwise its grid row is removed and the window shrinks
             // by the border's height.
-            if (!(EmpIsAllowMemberCommission == bool.TrueString && currentOperate == EMemberOperate.AddMember))
+            if (!(EmpIsAllowMemberCommission == bool.TrueString && m_eOperate == EMemberOperate.AddMember))
             {
                 // 删除最后一个空包围
                 this.mainGrid.RowDefinitions.RemoveAt(1);
@@ -249,7 +258,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 this.borderBottom.Visibility = Visibility.Collapsed;
 
                 this.Height -= now;
-                SetWidowCenter();
+                SetWindowCenter();
             }
             #endregion
         }
@@ -301,7 +310,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
         /// <summary>
         /// Returns false when validation, the card machine, saving or the commission save fails;
-        /// currentOperate is left as AddMember in every path that changes it.
+        /// m_eOperate is left as AddMember in every path that changes it.
         /// </summary>
         private bool AddNewCard(mem_data currentMemberModel)
         {
@@ -317,9 +326,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             }
             else if (currentMemberModel.i_card_type == 0)
             {
-                if (EMemberOperate.AddMember == currentOperate)
+                if (EMemberOperate.AddMember == m_eOperate)
                 {
-                    int isSendCardMag = VeltaVia.Modules.PublicOperation.SixUtils.Instance.VetifyIsSendMagCard(ElmeVia.Modules.ParameterSetting.MemberManagerParameterSetting.i_enable_magcard_create_auto_send);
+                    int isSendCardMag = GetMemberSettingValue(ElmeVia.Modules.ParameterSetting.MemberManagerParameterSetting.i_enable_magcard_create_auto_send);
                     if (isSendCardMag == 1)
                     {
                         currentMemberModel.i_card_status = 2;
@@ -350,7 +359,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 currentMemberModel.v_card_no = currentMemberModel.v_no;
             }
 
-            if (currentOperate == EMemberOperate.AddMember)
+            if (m_eOperate == EMemberOperate.AddMember)
             {
                 if (EmpIsAllowMemberCommission == bool.TrueString)
                 {
@@ -390,9 +399,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 // When a store code is present, the member number becomes the store code followed
                 // by the card number; for example, a code "S01" and card "1001" give "S01001001"
                 // would be wrong, the result is "S01" + "1001" = "S011001".
-                if (!string.IsNullOrEmpty(ElmeVia.Modules.WebManager.WebServiceManager.Instance.getScode()))
+                if (!string.IsNullOrEmpty(ObleTra.EvsaNo.WebSystemManager.Instance.getScode()))
                 {
-                    currentMemberModel.v_no = ElmeVia.Modules.WebManager.WebServiceManager.Instance.getScode() + currentMemberModel.v_card_no;
+                    currentMemberModel.v_no = ObleTra.EvsaNo.WebSystemManager.Instance.getScode() + currentMemberModel.v_card_no;
                 }
                 else
                 {
@@ -420,27 +429,27 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // and the client type is not None.
             if (isallow == 1 && currentMemberModel.i_card_type == 1 && VeltaVia.Modules.StaticVariables.PublicVariables.CurrentClientType != QuaviNex.Common.SoftVersion.ClientType.None)
             {
-                // currentOperate is switched to MakeCard only for the card-machine issue and is
+                // m_eOperate is switched to MakeCard only for the card-machine issue and is
                 // always set back to AddMember afterward, on failure as well as on success, so the
                 // later checks that test for AddMember still run.
-                currentOperate = EMemberOperate.MakeCard;
+                m_eOperate = EMemberOperate.MakeCard;
                 bool islocalYK = localYKMake(currentMemberModel);
                 if (!islocalYK)
                 {
-                    currentOperate = EMemberOperate.AddMember;
-                    QuaviNex.Log.LogHelper.WriteDebugLog(typeof(Modules.PublicOperation.WindowsHandler), "收卡机发卡出错！");
+                    m_eOperate = EMemberOperate.AddMember;
+                    QuaviNex.Log.LogHelper.WriteDebugLog(typeof(MemberAddWindow), "收卡机发卡出错！");
                     return false;
                 }
 
-                currentOperate = EMemberOperate.AddMember;
+                m_eOperate = EMemberOperate.AddMember;
             }
             #endregion 
 
 
             //获取充值单和销售表
-            GarviTro.mem_handlecard_pay_record payrecord = getCardPayRecord(currentMemberModel);
-            GarviTro.mem_market_staff_record marketstaffre = getMarletStaffRecord(currentMemberModel);
-            GarviTro.mem_auxiliary_information auxiliary = currentMemberModel.assistent(null, null);
+            GarviTro.mem_handlecard_pay_record payrecord = GetKKZPayRecord_1(currentMemberModel);
+            GarviTro.mem_market_staff_record marketstaffre = GetMemMarketStaffRecord(currentMemberModel);
+            GarviTro.mem_auxiliary_information auxiliary = GetMemAuxiliaryInformation(currentMemberModel);
 
             result = true;
             // With upload allowed, the member, auxiliary data, pay record and staff record go to
@@ -473,7 +482,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 }
                 #region 通年卡BOSS系统数据上传
                 ElmeVia.Modules.WebManager.WebServiceManager.Instance.addBossWebMemberInfo(currentMemberModel.v_card_no);
-                if (currentOperate == EMemberOperate.AddMember)
+                if (m_eOperate == EMemberOperate.AddMember)
                 {
                     if (isAllowStaffCommission == 1)
                     {
@@ -503,7 +512,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             }
             else
             {
-                QuaviNex.Log.LogHelper.WriteDebugLog(typeof(Modules.PublicOperation.WindowsHandler), "办理失败，传入数据库出错!");
+                QuaviNex.Log.LogHelper.WriteDebugLog(typeof(MemberAddWindow), "办理失败，传入数据库出错!");
             }
             return result;
         }
@@ -518,7 +527,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         bool AddPayCurrent(decimal money,string currenBillsNo)
         {
             bool payResult = true;
-            Views.BackgroundViews.MemberManagement.MemberCharge.ZENRARENPayFormWindow payFormWindow = VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayForm();
+            Views.BackgroundViews.MemberManagement.MemberCharge.TZXPayFormWindow payFormWindow = VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.initTzxPayForm();
             if (payFormWindow == null)
             {
                 return false;

@@ -33,6 +33,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
     /// </summary>
     public partial class MemberAddWindow : WindowBase
     {
+        private int RBxX2j5KPEY = 0;              //付款类型
+        private string ocrX2iWAU2I = "";          //付款方式名称
+
         #region 新增会员
         /// <summary>
         /// 新增会员
@@ -51,7 +54,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             {
                 RBxX2j5KPEY = 7;
             }
-            else if (this.SelectPaymentWay.CashierWayModel.i_payment_type == (int)WYCashWindow.CashierWay.Cashier_AliPay)
+            else if (this.SelectPaymentWay.CashierWayModel.i_payment_type == (int)EnumCashierWayType.AliPay)
             {
                 RBxX2j5KPEY = 6;
             }
@@ -117,7 +120,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 recordModel.i_jb_pk = shiftModel.pk;
                 recordModel.v_jb_name = shiftModel.v_jiaoban_name;
             }
-            recordModel.i_revocation_type = (int)mem_recharge_record.RevocationType.未撤销;
+            recordModel.i_revocation_type = 0;  //未撤销
             //初始化会员信息并添加会员卡充值记录
             if (!MemberManager.IsUpdateMemberProfileMoney(e, recordModel))
             {
@@ -171,7 +174,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, e.v_name, e.v_no,
             new_totalRecharge, new_zengsong,
             e.f_total_money);
-            SystemLogger.InsertLoggerToSystem(LogConstType.LOGRECORDTYPE, new_logMsg);
+            SystemLogger.InsertLoggerToSystem(Constants.LOGRECORDTYPE, new_logMsg);
             return new_result;
         }
         /// <summary>
@@ -240,7 +243,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 MemberProfileManager.Instance.AddMemRechageDiscountCouponRecord(new_tempModel);
             }
             //会员折扣券总表
-            if (!MemberManager.IsUpdateMemberProfileCoupon(memModel, new_modelList, (int)MemberRecordOperaterType.MemberRecharge))
+            if (!MemberManager.IsUpdateMemberProfileCoupon(memModel, new_modelList, 0))  //MemberRecharge: the recharge windows pass 0
             {
                 //失败则回退更新
                 List<mem_discount_coupon> new_modelList1 = MemberProfileManager.Instance.GetMemDiscountCouponListByMemCardNo(memModel.v_card_no);
@@ -321,7 +324,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 }
 
                 new_record.v_goods_name = "会员充值";
-                new_record.i_commission_kind = (int)EmpCommissionType.MemRecharge;
+                new_record.i_commission_kind = 2;  //会员充值 类型为2
                 new_record.i_commission_rate = (int)item.rate;
                 new_record.i_operation_type = 0;
                 new_record.i_operator_pk = PublicVariables.CurrentUser.pk;
@@ -346,7 +349,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     WebServiceManager.Instance.AddEmpCommissionRecord(new_record.pk);
 
                     var new_logMsg = string.Format("添加员工{0}[{1}]的会员{2}金额为{3}的佣金记录", new_record.v_staff_no, new_record.v_staff_name, new_record.v_mem_no, new_record.f_money);
-                    SystemLogger.InsertLoggerToSystem(LogConstType.LOGHYTZXZ, new_logMsg);
+                    SystemLogger.InsertLoggerToSystem(Constants.LOGHYTZXZ, new_logMsg);
                 }
             }
         }
@@ -423,7 +426,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         mem_auxiliary_information GetMemAuxiliaryInformation(mem_data e)
         {
             // Children details are only built when the flag is "1". Otherwise this returns null.
-            if (e == null || qqwX2qm4P1J != "1")
+            if (e == null || m_assistanceInfoSetting != "1")
             {
                 return null;
             }
@@ -452,7 +455,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             bool res = true;
             // When the flag is not "1", nothing is written and the method reports success.
-            if (qqwX2qm4P1J == "1")
+            if (m_assistanceInfoSetting == "1")
             {
                 res= MemberProfileManager.Instance.AddAuxiliaryInformation(e);
             }
@@ -466,12 +469,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             bool res = true;
             // The flag "2" is treated as a card renewal, and a null record is also skipped. Both
             // cases report success.
-            if (qqwX2qm4P1J == "2" || e==null)//续卡
+            if (m_assistanceInfoSetting == "2" || e==null)//续卡
             {
                 return res;
             }
-            // The lookup uses tvWX2rNXcft's card number, not the card number on e.
-            var auxiliaryInfo = MemberProfileManager.Instance.GetAuxiliaryInformationModel(tvWX2rNXcft.v_card_no);
+            // The lookup uses MemberSelect's card number, not the card number on e.
+            var auxiliaryInfo = MemberProfileManager.Instance.GetAuxiliaryInformationModel(MemberSelect.v_card_no);
             if (auxiliaryInfo == null)
             {//初始不存则新增
                 res = MemberProfileManager.Instance.AddAuxiliaryInformation(e);

@@ -26,15 +26,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
     {
         private void initUI()
         {
-            ( ( TextBox ) tzxTextBoxName ).Text = "";
-            ( ( TextBox ) tzxTextBoxCardNo ).Text = "";
-            ( ( TextBox ) tzxTextBoxAddress ).Text = "";
-            ( ( TextBox ) TzxTextBoxExInCode ).Text = "";
-            ( ( TextBox ) tzxTextBoxZhengjian ).Text = "";
-            ( ( TextBox ) tzxTextBoxMobile ).Text = "";
-            tzxCheckBoxSendSMS.IsChecked = true;
-            ( ( TextBox ) tzxTextBoxTelephone ).Text = "";
-            ( ( TextBox ) tzxTextBoxPwd ).Text = "";
+            ( ( TextBox ) zenrarenTextBoxName ).Text = "";
+            ( ( TextBox ) zenrarenTextBoxCardNo ).Text = "";
+            ( ( TextBox ) zenrarenTextBoxAddress ).Text = "";
+            ( ( TextBox ) ZenrarenTextBoxExInCode ).Text = "";
+            ( ( TextBox ) zenrarenTextBoxZhengjian ).Text = "";
+            ( ( TextBox ) zenrarenTextBoxMobile ).Text = "";
+            zenrarenCheckBoxSendSMS.IsChecked = true;
+            ( ( TextBox ) zenrarenTextBoxTelephone ).Text = "";
+            ( ( TextBox ) zenrarenTextBoxPwd ).Text = "";
             pbCutPhoto.Source = null;
             pbCutPhoto.Visibility = Visibility.Visible;
             setTextBoxEnable(false);
@@ -50,14 +50,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // March next year.
             dateTimePickerValidTime.Text = DateTime.Now.AddYears(1).ToShortDateString();
 
-            tzxCheckBoxQiankuan.IsChecked = false;
-            ( ( TextBox ) tzxTextBoxQiankuan ).Visibility = Visibility.Collapsed;
-            ( ( TextBox ) tzxTextBoxQiankuan ).Text = "";
+            zenrarenCheckBoxQiankuan.IsChecked = false;
+            ( ( TextBox ) zenrarenTextBoxQiankuan ).Visibility = Visibility.Collapsed;
+            ( ( TextBox ) zenrarenTextBoxQiankuan ).Text = "";
 
-            (( TextBox )tzxTextBoxCardNo ).Focus();
-            ( ( TextBox ) tzxTextBoxCardNo ).SelectAll();
+            (( TextBox )zenrarenTextBoxCardNo ).Focus();
+            ( ( TextBox ) zenrarenTextBoxCardNo ).SelectAll();
             
-            tzxCheckBoxSendSMS.IsChecked = true;
+            zenrarenCheckBoxSendSMS.IsChecked = true;
 
             // Only the first fingerprint slot starts enabled; the later ones open as earlier slots
             // are filled.
@@ -68,9 +68,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             pbFingerprint2.Source = null;
             pbFingerprint3.Source = null;
             // Drop any fingerprint templates held from the last member shown.
-            XBhX2y0a1WF = "";
-            OJuX2JpPXUF = "";
-            wvIX2wDvXYb = "";
+            fingerprintTemplate1 = "";
+            fingerprintTemplate2 = "";
+            fingerprintTemplate3 = "";
 
             tbMemberInfo.SelectedIndex = 0;
             StaffDataModel = null;
@@ -96,18 +96,18 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 return;
             }
             
-            tvWX2rNXcft = MemberProfileManager.Instance.getZLModelByCardNoModel( m_iMember_card );
-            if ( tvWX2rNXcft == null )
+            MemberSelect = MemberProfileManager.Instance.getZLModelByCardNoModel( m_iMember_card );
+            if ( MemberSelect == null )
             {
                 return;
             }
 
             // Keep the loaded primary key so that AddMemberInfo writes back to this same record.
-            oaxX2NElJic = tvWX2rNXcft.pk;
+            memberId = MemberSelect.pk;
 
-            ( ( TextBox ) tzxTextBoxCardNo ).IsReadOnly = true;
+            ( ( TextBox ) zenrarenTextBoxCardNo ).IsReadOnly = true;
             // The member type can only be changed while the card status is 0.
-            if ( tvWX2rNXcft.i_card_status == 0 )
+            if ( MemberSelect.i_card_status == 0 )
             {
                 comboBoxMemberType.IsEnabled = true;
             }
@@ -116,43 +116,43 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 comboBoxMemberType.IsEnabled = false;
             }
 
-            ( ( TextBox ) tzxTextBoxName ).Text = tvWX2rNXcft.v_name;
-            ( ( TextBox ) tzxTextBoxCardNo ).Text = tvWX2rNXcft.v_card_no;
-            ( ( ComboBox ) comboBoxMemberType ).SelectedValue = tvWX2rNXcft.v_hy_lx_no;
-            ( ( TextBox ) TzxTextBoxExInCode ).Text = tvWX2rNXcft.v_inlay_no;
-            ( ( TextBox ) tzxTextBoxAddress ).Text = tvWX2rNXcft.v_address;
-            ( ( TextBox ) tzxTextBoxZhengjian ).Text = tvWX2rNXcft.v_id_card;
-            ( ( TextBox ) tzxTextBoxMobile ).Text = tvWX2rNXcft.v_mobile;
-            ( ( TextBox ) tzxTextBoxTelephone ).Text = tvWX2rNXcft.v_telephone;
+            ( ( TextBox ) zenrarenTextBoxName ).Text = MemberSelect.v_name;
+            ( ( TextBox ) zenrarenTextBoxCardNo ).Text = MemberSelect.v_card_no;
+            ( ( ComboBox ) comboBoxMemberType ).SelectedValue = MemberSelect.v_hy_lx_no;
+            ( ( TextBox ) ZenrarenTextBoxExInCode ).Text = MemberSelect.v_inlay_no;
+            ( ( TextBox ) zenrarenTextBoxAddress ).Text = MemberSelect.v_address;
+            ( ( TextBox ) zenrarenTextBoxZhengjian ).Text = MemberSelect.v_id_card;
+            ( ( TextBox ) zenrarenTextBoxMobile ).Text = MemberSelect.v_mobile;
+            ( ( TextBox ) zenrarenTextBoxTelephone ).Text = MemberSelect.v_telephone;
             // The mapping is inverted: the SMS box is checked when i_send_sms is 0.
-            tzxCheckBoxSendSMS.IsChecked = (tvWX2rNXcft.i_send_sms == 0);
+            zenrarenCheckBoxSendSMS.IsChecked = (MemberSelect.i_send_sms == 0);
             string pwd = "";
             // 如果有密码
-            if ( !string.IsNullOrEmpty( tvWX2rNXcft.v_password ) )
+            if ( !string.IsNullOrEmpty( MemberSelect.v_password ) )
             {
-                pwd = CEncoder.Decode( tvWX2rNXcft.v_password );
+                pwd = CEncoder.Decode( MemberSelect.v_password );
             }
-            if ( tvWX2rNXcft.v_photo_data != null )
+            if ( MemberSelect.v_photo_data != null )
             {
-                pbCutPhoto.Source = ImageSourceHelper.ByteArrayToBitmapImage( tvWX2rNXcft.v_photo_data );
+                pbCutPhoto.Source = ImageSourceHelper.ByteArrayToBitmapImage( MemberSelect.v_photo_data );
                 pbCutPhoto.Visibility = Visibility.Visible;
-                IITX24aF6EI = tvWX2rNXcft.v_photo_data;
+                photobytes = MemberSelect.v_photo_data;
             }
             else
             {
                 pbCutPhoto.Source = null;
                 pbCutPhoto.Visibility = Visibility.Collapsed;
-                IITX24aF6EI = null;
+                photobytes = null;
             }
             // Clear the fingerprint slots first so templates from a previously shown member never
             // carry over to this one.
-            XBhX2y0a1WF = "";
-            OJuX2JpPXUF = "";
-            wvIX2wDvXYb = "";
+            fingerprintTemplate1 = "";
+            fingerprintTemplate2 = "";
+            fingerprintTemplate3 = "";
             // 多指纹
-            if ( !string.IsNullOrEmpty( tvWX2rNXcft.v_zhiwen1 ) )
+            if ( !string.IsNullOrEmpty( MemberSelect.v_zhiwen1 ) )
             {
-                XBhX2y0a1WF = tvWX2rNXcft.v_zhiwen1;
+                fingerprintTemplate1 = MemberSelect.v_zhiwen1;
                 // A stored first fingerprint also unlocks the second slot. Slots open in order,
                 // matching the new-member state where only slot 1 is enabled.
                 Fingerprint1.IsEnabled = true;
@@ -161,50 +161,50 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             }
             else
             {
-                XBhX2y0a1WF = "";
+                fingerprintTemplate1 = "";
             }
-            if ( !string.IsNullOrEmpty(tvWX2rNXcft.v_zhiwen2))
+            if ( !string.IsNullOrEmpty(MemberSelect.v_zhiwen2))
             {
-                OJuX2JpPXUF = tvWX2rNXcft.v_zhiwen2;
+                fingerprintTemplate2 = MemberSelect.v_zhiwen2;
                 Fingerprint2.IsEnabled = true;
                 pbHasFingerprint2.Visibility = Visibility.Visible;
             }
             else
             {
-                OJuX2JpPXUF = "";
+                fingerprintTemplate2 = "";
             }
-            if ( !string.IsNullOrEmpty( tvWX2rNXcft.v_zhiwen3 ))
+            if ( !string.IsNullOrEmpty( MemberSelect.v_zhiwen3 ))
             {
-                wvIX2wDvXYb = tvWX2rNXcft.v_zhiwen3;
+                fingerprintTemplate3 = MemberSelect.v_zhiwen3;
                 Fingerprint3.IsEnabled = true;
                 pbHasFingerprint3.Visibility = Visibility.Visible;
             }
             else
             {
-                wvIX2wDvXYb = "";
+                fingerprintTemplate3 = "";
             }
 
-            ( ( TextBox ) tzxTextBoxCardStatus ).Text = MemberProfileManager.Instance.getMemberStatusName((int)tvWX2rNXcft.i_status);
-            ( ( TextBox ) tzxTextBoxPwd ).Text = "" ;
-            ( ( TextBox ) tzxTextBoxPwd ).Text = pwd;
-            ( ( ComboBox ) cbxSex ).SelectedIndex = (int)tvWX2rNXcft.i_sex;
+            ( ( TextBox ) zenrarenTextBoxCardStatus ).Text = MemberProfileManager.Instance.getMemberStatusName((int)MemberSelect.i_status);
+            ( ( TextBox ) zenrarenTextBoxPwd ).Text = "" ;
+            ( ( TextBox ) zenrarenTextBoxPwd ).Text = pwd;
+            ( ( ComboBox ) cbxSex ).SelectedIndex = (int)MemberSelect.i_sex;
 
             // DateTime.Parse uses the current culture and throws FormatException on text it cannot
             // read. An empty value falls back to today.
-            if ( !string.IsNullOrEmpty( tvWX2rNXcft.v_nl_birthday ) )
+            if ( !string.IsNullOrEmpty( MemberSelect.v_nl_birthday ) )
             {
                 tbxLunar.Text
-                    = DateTime.Parse( tvWX2rNXcft.v_nl_birthday ).ToString( "yyyy-MM-dd" );
+                    = DateTime.Parse( MemberSelect.v_nl_birthday ).ToString( "yyyy-MM-dd" );
             }
             else
             {
                 tbxLunar.Text
                     = DateTime.Now.ToString( "yyyy-MM-dd" );
             }
-            if ( !string.IsNullOrEmpty( tvWX2rNXcft.v_yl_birthday ) )
+            if ( !string.IsNullOrEmpty( MemberSelect.v_yl_birthday ) )
             {
                 tbxGregorian.Text
-                    = DateTime.Parse( tvWX2rNXcft.v_yl_birthday ).ToString( "yyyy-MM-dd" );
+                    = DateTime.Parse( MemberSelect.v_yl_birthday ).ToString( "yyyy-MM-dd" );
             }
             else
             {
@@ -213,18 +213,18 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             }
             // The time-limit type is only loaded when validity is enabled; a null type selects
             // index 0.
-            if ( tvWX2rNXcft.i_qyyxq.ConvertObjectToInt() == (int)EFlag.Flag )
+            if ( MemberSelect.i_qyyxq.ConvertObjectToInt() == 1 )
             {
-                (( ComboBox )this.cmbDate ).SelectedIndex = tvWX2rNXcft.i_time_limit_type.HasValue ? ( int)tvWX2rNXcft.i_time_limit_type : 0;
+                (( ComboBox )this.cmbDate ).SelectedIndex = MemberSelect.i_time_limit_type.HasValue ? ( int)MemberSelect.i_time_limit_type : 0;
             }
             // With validity on, the stored expiry is shown read-only. With it off, the picker is
             // hidden and defaults to one year from today.
-            if ( tvWX2rNXcft.i_qyyxq == (int)EFlag.Flag )
+            if ( MemberSelect.i_qyyxq == 1 )
             {
                 cbxUseLimitEnable.IsChecked = true;
-                if ( tvWX2rNXcft.t_youxiao_time != null )
+                if ( MemberSelect.t_youxiao_time != null )
                 {
-                    dateTimePickerValidTime.Text = ( ( DateTime ) tvWX2rNXcft.t_youxiao_time ).ToShortDateString();
+                    dateTimePickerValidTime.Text = ( ( DateTime ) MemberSelect.t_youxiao_time ).ToShortDateString();
                 }
                 dateTimePickerValidTime.Visibility = Visibility.Visible;
                 dateTimePickerValidTime.IsEnabled = false;
@@ -236,7 +236,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 dateTimePickerValidTime.Visibility = Visibility.Collapsed;
                 // Compared by day only: a stored expiry of 1754-01-01 makes the picker show today
                 // instead.
-                if ( ( ( DateTime ) tvWX2rNXcft.t_youxiao_time ).ToString( "yyyy-MM-dd" )
+                if ( ( ( DateTime ) MemberSelect.t_youxiao_time ).ToString( "yyyy-MM-dd" )
                     == Convert.ToDateTime( "1754/1/1 0:00:00" ).ToString( "yyyy-MM-dd" ) )
                 {
                     dateTimePickerValidTime.Text = DateTime.Now.ToShortDateString();
@@ -244,26 +244,26 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 dateTimePickerValidTime.IsEnabled = true;
             }
 
-            tzxCheckBoxQiankuan.IsChecked = tvWX2rNXcft.i_qiankuan == (int)EFlag.Flag;
-            if ( tzxCheckBoxQiankuan.IsChecked.GetValueOrDefault() )
+            zenrarenCheckBoxQiankuan.IsChecked = MemberSelect.i_qiankuan == 1;
+            if ( zenrarenCheckBoxQiankuan.IsChecked.GetValueOrDefault() )
             {
-                ( ( TextBox ) tzxTextBoxQiankuan ).Visibility = Visibility.Visible;
-                ( ( TextBox ) tzxTextBoxQiankuan ).Text = tvWX2rNXcft.f_max_qk_money.ToString();
+                ( ( TextBox ) zenrarenTextBoxQiankuan ).Visibility = Visibility.Visible;
+                ( ( TextBox ) zenrarenTextBoxQiankuan ).Text = MemberSelect.f_max_qk_money.ToString();
             }
             else
             {
-                ( ( TextBox ) tzxTextBoxQiankuan ).Visibility = Visibility.Collapsed;
-                ( ( TextBox ) tzxTextBoxQiankuan ).Text = "" ;
+                ( ( TextBox ) zenrarenTextBoxQiankuan ).Visibility = Visibility.Collapsed;
+                ( ( TextBox ) zenrarenTextBoxQiankuan ).Text = "" ;
             }
 
             (( ComboBox )cmbIntroducer).SelectedIndex = -1;
-            (( ComboBox )cmbIntroducer).SelectedItem = Ry1X2nKVPF5.FirstOrDefault(
-                row => row.pk == tvWX2rNXcft.i_isIntroducer );
-            ckbIntroducer.IsChecked = tvWX2rNXcft.i_Introducer == (int)EFlag.Flag;
+            (( ComboBox )cmbIntroducer).SelectedItem = _IntroducerList.FirstOrDefault(
+                row => row.v_no == MemberSelect.v_Introducer_no );
+            ckbIntroducer.IsChecked = MemberSelect.i_Introducer == 1;
 
             // Both null and 0 select the lunar birthday.
-            if ( tvWX2rNXcft.i_birthday_type == null 
-                || tvWX2rNXcft.i_birthday_type == 0 )
+            if ( MemberSelect.i_birthday_type == null 
+                || MemberSelect.i_birthday_type == 0 )
             {
                 rdbLunar.IsChecked = true;
             }
@@ -272,16 +272,16 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 rdbGregorian.IsChecked = true;
             }
 
-            ( ( TextBox ) textRemark ).Text = tvWX2rNXcft.v_remark;
-            ( ( TextBox ) textCardPayMoney ).Text = ( ( decimal ) tvWX2rNXcft.f_card_pay_money ).ToString("0.00" );
+            ( ( TextBox ) textRemark ).Text = MemberSelect.v_remark;
+            ( ( TextBox ) textCardPayMoney ).Text = ( ( decimal ) MemberSelect.f_card_pay_money ).ToString("0.00" );
             // The card fee and its payment way are fixed once issued and cannot be edited here.
             textCardPayMoney.IsEnabled = false;
             // The earlier payment way is only looked up for a nonzero fee. If no record is found,
             // the combo keeps whatever text it had.
-            if ( tvWX2rNXcft.f_card_pay_money != 0 )
+            if ( MemberSelect.f_card_pay_money != 0 )
             {
                 // 获取之前的办卡交易方式
-                mem_handlecard_pay_record record = MemberProfileManager.Instance.GetMemCardPayRecord( tvWX2rNXcft.v_no );
+                mem_handlecard_pay_record record = MemberProfileManager.Instance.GetMemCardPayRecord( MemberSelect.v_no );
                 if( record != null )
                 {
                     comboBoxPaymentWay.Text = record.v_pay_kind_name;
@@ -298,7 +298,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             setTextBoxEnable(true);
             searchSalesman();
             
-            var models = MemberProfileManager.Instance.GetMarletStaffRecord( tvWX2rNXcft.v_no );
+            var models = MemberProfileManager.Instance.GetMarletStaffRecord( MemberSelect.v_no );
             if ( models != null )
             {
                 (( ComboBox )cbxMarketStaff).SelectedValue = models.i_staff_pk;
@@ -314,12 +314,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             bool bOk = false;
             // For a new member this is whatever key is currently held; when editing, it is the key
             // loaded in initUIByModel.
-            model.pk = oaxX2NElJic;
+            model.pk = memberId;
 
             // 如果类型为金卡,则卡状态为试用状态
-            if( ( model.i_card_type == 2 && !string.IsNullOrEmpty( XBhX2y0a1WF ) )
-                || !string.IsNullOrEmpty( OJuX2JpPXUF )
-                || !string.IsNullOrEmpty( wvIX2wDvXYb ) )
+            if( ( model.i_card_type == 2 && !string.IsNullOrEmpty( fingerprintTemplate1 ) )
+                || !string.IsNullOrEmpty( fingerprintTemplate2 )
+                || !string.IsNullOrEmpty( fingerprintTemplate3 ) )
             {
                 // Cards that hold fingerprint data are saved in the trial status.
                 model.i_card_status = (int)ECardStatus.iTry;
@@ -330,11 +330,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             if ( WebServiceManager.Instance.isAllowUpload())
             {
                 string errMsg = "";
-                mem_auxiliary_information aux = GetAuxiliaryModel( model );
+                mem_auxiliary_information aux = GetMemAuxiliaryInformation( model );
                 bOk = WebServiceManager.Instance.UpdateWebMemberInfo( model, aux, ref errMsg );
                 if ( !bOk )
                 {
-                    ShowErrMsg( errMsg, "提示" );
+                    MessageBoxHelper.ShowErrMsgBox( errMsg, "提示" );
                 }
             }
             else
@@ -346,8 +346,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
             if ( bOk )
             {
-                // The success notice goes through ShowErrMsg as well.
-                ShowErrMsg( "会员保存成功", "提示" );
+                // The success notice goes through ShowErrMsgBox as well.
+                MessageBoxHelper.ShowErrMsgBox( "会员保存成功", "提示" );
             }
             return bOk;
         }
@@ -364,25 +364,25 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             MemberProfileManager.MemberCardMediumTypes cardType = (MemberProfileManager.MemberCardMediumTypes)model.i_card_type.Value;
             // 如果是ic卡需要写卡操作
             if ( cardType == MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard
-                && this.wP6X2c4CPL4 == EMemberOperate.MakeCard )
+                && this.m_eOperate == EMemberOperate.MakeCard )
             {
                 // The card's fields are filled before MakeICCard is called; balances always start
                 // at 0.00.
-                MwrfCard.vipCardID = ( ( TextBox ) this.tzxTextBoxCardNo ).Text.Trim();
+                MwrfCard.vipCardID = ( ( TextBox ) this.zenrarenTextBoxCardNo ).Text.Trim();
                 MwrfCard.vipCardTypeName = ( ( ComboBox ) this.comboBoxMemberType ).Text.ToString();
                 MwrfCard.vipLeaveSumMoney = "0.00";
                 MwrfCard.vipLeaveZengSong = "0.00";
-                MwrfCard.vipUserName = tzxTextBoxName.InputValue.Trim();
+                MwrfCard.vipUserName = zenrarenTextBoxName.InputValue.Trim();
                 // A mobile value of 0 is treated as no phone number.
-                if ( tzxTextBoxMobile.InputValue != 0 )
+                if ( zenrarenTextBoxMobile.InputValue != 0 )
                 {
-                    MwrfCard.vipUserPhone = tzxTextBoxMobile.InputValue.ToString().Trim();
+                    MwrfCard.vipUserPhone = zenrarenTextBoxMobile.InputValue.ToString().Trim();
                 }
                 else
                 {
                     MwrfCard.vipUserPhone = "";
                 }
-                MwrfCard.vipCardKind = this.AcNX22a2cvQ;
+                MwrfCard.vipCardKind = this.CardKindName;
                 MwrfCard.vipUseMoney = "0.00";
 
                 bOk = ICCardFunction.MakeICCard();
@@ -390,26 +390,26 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 {
                     // On a write failure nothing has been recorded yet, so returning here leaves
                     // the member data untouched.
-                    ShowErrMsg( "发卡操作失败,请重新操作", "提示" );
+                    MessageBoxHelper.ShowErrMsgBox( "发卡操作失败,请重新操作", "提示" );
                     return false;
                 }
                 // 发卡成功后的 会员新增  2015-3-30 增加会员表操作
-                HandleMemberCardData( model, MemberProfileManager.MemberOperationType.MemberOperationTypeFabrication );
+                AddMemberOperatorRecord( model, MemberProfileManager.MemberOperationType.MemberOperationTypeFabrication );
                 // 如果设置的是 发卡成功即可用,则此时在 自动 把会员状态设置为 可用状态
                 int m_sssm = Convert.ToInt32( MemberManagerParameterSetting.i_enable_ic_create_auto_send );
                 // If the auto-enable setting is on, the card is also enabled right away in the
                 // trial status. Otherwise its status is set to 1.
-                if ( m_sssm == (int)EFlag.Flag )
+                if ( m_sssm == 1 )
                 {
                     model.i_card_status = (int)ECardStatus.iTry;
-                    HandleMemberCardData( model, MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard );
+                    AddMemberOperatorRecord( model, MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard );
                 }
                 else
                 {
                     model.i_card_status = 1;
                 }
 
-                model.pk = oaxX2NElJic;
+                model.pk = memberId;
 
                 // Read the card back to get its chip serial number.
                 bool bICRead = ICCardFunction.ReadInfoFromICCard( true, true );
@@ -429,12 +429,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     else
                     {
                         string errMsg = string.Format( "当前使用的会员卡已经存在,卡关联的会员号为[{0}],请更换!", is_incode_true.v_card_no );
-                        ShowErrMsg( errMsg, "提示" );
+                        MessageBoxHelper.ShowErrMsgBox( errMsg, "提示" );
                         ICCardFunction.ResetICCardFactorySettings( true );
                         return false;
                     }
                     // The inlay code box is only updated when the serial is not already in use.
-                    this.TzxTextBoxExInCode.Text = iInlayCardNo;
+                    this.ZenrarenTextBoxExInCode.Text = iInlayCardNo;
                 }
             }
             // For any card type other than IC, or an operation other than MakeCard, nothing is

@@ -31,6 +31,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
     /// </summary>
     public partial class MemberAddWindow : WindowBase
     {
+        private System.Collections.ObjectModel.ObservableCollection<mem_data> SearchMemberList = new System.Collections.ObjectModel.ObservableCollection<mem_data>();
+        private int camerSelectIndex = 0;                    //选中的摄像头
+        private byte[] faceCaptureFormat = null;             //人脸照片
+        private int memberId = 0;                            //会员主键
+        private List<emp_staff_info> yingYeStuffList = new List<emp_staff_info>();
+        private bool isAllowFrMakeCard = false;
+        private bool isAllowFrMakeChu = false;
+        private bool isAllowMagCardNo = false;
+
 
         /// <summary>
         /// 工卡发卡 
@@ -44,7 +53,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // i_card_type must have a value here; reading Value on an empty nullable throws before
             // any card work starts.
             var memtype = (MemberProfileManager.MemberCardMediumTypes)(mem_DataModel.i_card_type.Value);
-            if (memtype == MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard && operate == EMemberOperate.MakeCard)
+            if (memtype == MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard && m_eOperate == EMemberOperate.MakeCard)
             {
                 // The static MwrfCard fields are the data MakeICCard writes to the chip, so they
                 // must all be set before that call; balance and gift amounts start at "0" for a
@@ -64,27 +73,27 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 {
                     QuaviNex.Device.MwrfCard.vipUserPhone = "";
                 }
-                QuaviNex.Device.MwrfCard.vipCardKind = ICCardKindType;
+                QuaviNex.Device.MwrfCard.vipCardKind = CardKindName;
                 QuaviNex.Device.MwrfCard.vipUseMoney = "0";
                 isSuccess = ICCardFunction.MakeICCard();
                 if (!isSuccess)
                 {
-                    HintMessageDialog.ExecuteWithHarvey("发卡失败", "读写提示");
+                    MessageBoxHelper.ExecuteWithHarvey("发卡失败", "读写提示");
                     return false;
                 }
                 
                 //开始发会员业务
-                OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeFabrication);
+                AddMemberOperatorRecord(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeFabrication);
                 // A setting of 1 activates the card right after issuing (status 2, message changed
                 // to issued and activated); any other value leaves it issued but inactive (status
                 // 1).
-                chargeTypeResult = ReadFromIniInt(MemberManagerParameterSetting.i_enable_ic_create_auto_send);
+                chargeTypeResult = GetMemberSettingValue(MemberManagerParameterSetting.i_enable_ic_create_auto_send);
 
                 if (chargeTypeResult == 1)
                 {
                     mem_DataModel.i_card_status = 2;
                     message = "发卡并激活";
-                    OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard);
+                    AddMemberOperatorRecord(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard);
                 }
                 else 
                 {
@@ -110,7 +119,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     }
                     else
                     {
-                        HintMessageDialog.ExecuteWithHarvey("该卡已被其他会员使用,请查证后操作", "读卡提示");
+                        MessageBoxHelper.ExecuteWithHarvey("该卡已被其他会员使用,请查证后操作", "读卡提示");
                         ICCardFunction.ResetICCardFactorySettings(true);
                         return false;
                     }
@@ -125,7 +134,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     String errMessage = "";
                     var auxiliary_mem_data = GetAuxiliaryMemdAT(mem_DataModel);
                     isSuccess = WebServiceManager.Instance.UpdateWebMemberInfoCardStatus(mem_DataModel, auxiliary_mem_data, ref errMessage);
-                    if(!isSuccess) { HintMessageDialog.ExecuteWithHarvey(errMessage, "会员过程出错"); }
+                    if(!isSuccess) { MessageBoxHelper.ExecuteWithHarvey(errMessage, "会员过程出错"); }
                 }
                 else
                 {
@@ -138,7 +147,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             else
             {
                 //可以做为非工卡的储蓄卡
-                chargeTypeResult = ReadFromIniInt(MemberManagerParameterSetting.i_enable_magcard_create_auto_send);
+                chargeTypeResult = GetMemberSettingValue(MemberManagerParameterSetting.i_enable_magcard_create_auto_send);
                 // Non-IC cards follow the same status rule but use the magnetic card auto-activate
                 // setting.
                 if (chargeTypeResult == 1)
@@ -159,7 +168,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     String errMessage = "";
                     var auxiliary_mem_data = GetAuxiliaryMemdAT(mem_DataModel);
                     isSuccess = WebServiceManager.Instance.UpdateWebMemberInfoCardStatus(mem_DataModel, auxiliary_mem_data, ref errMessage);
-                    if (!isSuccess) { HintMessageDialog.ExecuteWithHarvey(errMessage, "会员过程出错"); }
+                    if (!isSuccess) { MessageBoxHelper.ExecuteWithHarvey(errMessage, "会员过程出错"); }
                 }
                 else
                 {
@@ -176,13 +185,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             {
                 if (chargeTypeResult == 1)
                 {
-                    OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard);
+                    AddMemberOperatorRecord(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard);
                 }
                 else 
                 {
-                    OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeFabrication);
+                    AddMemberOperatorRecord(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeFabrication);
                 }
-                HintMessageDialog.ExecuteWithHarvey(message, "会员过程提示");
+                MessageBoxHelper.ExecuteWithHarvey(message, "会员过程提示");
             }
             return isSuccess;
         }
@@ -204,7 +213,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 case MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard:
                     // If the operator declines, nothing is written to the card, but activation
                     // still goes ahead.
-                    if (HintMessageDialog.ExecuteWithYesNo("是否写入【" + zenrarenTextBoxName.InputValue.Trim() + "】信息进卡中?", "会员过程提示"))
+                    if (MessageBoxHelper.ExecuteWithYesNo("是否写入【" + zenrarenTextBoxName.InputValue.Trim() + "】信息进卡中?", "会员过程提示"))
                     {
                         // The card must be readable before anything is written; a failed read
                         // stops activation with nothing saved.
@@ -223,7 +232,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         {
                             QuaviNex.Device.MwrfCard.vipUserPhone = "";
                         }
-                        QuaviNex.Device.MwrfCard.vipCardKind = ICCardKindType;
+                        QuaviNex.Device.MwrfCard.vipCardKind = CardKindName;
                         QuaviNex.Device.MwrfCard.vipUseMoney = "0";
                         bool writeResult = ICCardFunction.WriteInfoToICCard();
                         if (!writeResult) { return false; }
@@ -234,7 +243,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     // to tab index 3 so it can be captured.
                     if (string.IsNullOrEmpty(mem_DataModel.v_zhiwen1))
                     {
-                        HintMessageDialog.ExecuteWithHarvey("会员指纹信息不完整,请采集!","提示");
+                        MessageBoxHelper.ExecuteWithHarvey("会员指纹信息不完整,请采集!","提示");
                         this.tbMemberInfo.SelectedIndex = 3;
                         return false;
                     }
@@ -266,7 +275,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 String errMessage = "";
                 var auxiliary_mem_data = GetAuxiliaryMemdAT(mem_DataModel);
                 isSuccess = WebServiceManager.Instance.UpdateWebMemberInfoCardStatus(mem_DataModel, auxiliary_mem_data, ref errMessage);
-                if (!isSuccess) { HintMessageDialog.ExecuteWithHarvey(errMessage, "会员过程出错"); }
+                if (!isSuccess) { MessageBoxHelper.ExecuteWithHarvey(errMessage, "会员过程出错"); }
             }
             else
             {
@@ -287,11 +296,19 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     ElmeVia.Modules.SMSFunction.SMSFunctionManager.SendSMSNofityForSendCard(mem_DataModelList);
                 }
 
-                OperateMemberService(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard);
+                AddMemberOperatorRecord(mem_DataModel, MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard);
 
-                HintMessageDialog.ExecuteWithHarvey("激活会员卡成功", "会员过程提示");
+                MessageBoxHelper.ExecuteWithHarvey("激活会员卡成功", "会员过程提示");
             }
             return isSuccess;
+        }
+
+        /// <summary>
+        /// 会员已存的辅助信息（随会员卡状态一起上传）
+        /// </summary>
+        private mem_auxiliary_information GetAuxiliaryMemdAT(mem_data model)
+        {
+            return MemberProfileManager.Instance.GetAuxiliaryInformationModel(model.v_card_no);
         }
 
         private void btnStartCharge_Click(object sender, RoutedEventArgs e)
@@ -414,9 +431,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             Fingerprint2.IsEnabled = false;
             Fingerprint3.IsEnabled = false;
             // Each of these flags is true only when its setting equals 1.
-            isAllowFrMakeCard =   ReadFromIniInt(MemberManagerParameterSetting.i_enable_ic_card_use_fingerprint_password) == 1 ? true : false;
-            isAllowFrMakeChu  = ReadFromIniInt(MemberManagerParameterSetting.i_enable_magcard_use_fingerprint_password) == 1 ? true : false;
-            isAllowMagCardNo = ReadFromIniInt(MemberManagerParameterSetting.i_enable_magcard_manual_input_num) == 1 ? true : false;
+            isAllowFrMakeCard =   GetMemberSettingValue(MemberManagerParameterSetting.i_enable_ic_card_use_fingerprint_password) == 1 ? true : false;
+            isAllowFrMakeChu  = GetMemberSettingValue(MemberManagerParameterSetting.i_enable_magcard_use_fingerprint_password) == 1 ? true : false;
+            isAllowMagCardNo = GetMemberSettingValue(MemberManagerParameterSetting.i_enable_magcard_manual_input_num) == 1 ? true : false;
 
             IntroducerDataSource = SearchMemberList;
 
@@ -428,9 +445,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // does not use them.
             comboBoxCamera_Drop(null, null);
             this.zenrarenTextBoxCardStatus.Text = "正常";
-            if (memModel!=null)
+            if (MemberSelect!=null)
             {
-                this.dateTimePickerValidTime.Text = memModel.t_youxiao_time.ToString();
+                this.dateTimePickerValidTime.Text = MemberSelect.t_youxiao_time.ToString();
             } 
             List<base_cashier_way> cashierWayList = CashierWayManager.Instance.GetCashierWayMemModelList();	// 支付方式
             foreach (base_cashier_way cashierWay in cashierWayList)
@@ -449,13 +466,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             int maxMoneyInt = 999999;
             if (maxMoney != null)
             {
-                this.textMoney.Max = maxMoney.ConvertStringToDecimal();
-                this.textZengSongMoney.Max = maxMoney.ConvertStringToDecimal();
+                this.textMoney.MaxValue = maxMoney.ConvertStringToDecimal();
+                this.textZengSongMoney.MaxValue = maxMoney.ConvertStringToDecimal();
             }
             else
             {
-                this.textMoney.Max = (decimal)maxMoneyInt;
-                this.textZengSongMoney.Max = (decimal)maxMoneyInt;
+                this.textMoney.MaxValue = (decimal)maxMoneyInt;
+                this.textZengSongMoney.MaxValue = (decimal)maxMoneyInt;
             }
             if (isForntEdit)
             {
@@ -463,7 +480,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 this.zenrarenRoundedButtonUp.Visibility = Visibility.Hidden;
             }
             // Existing members are loaded into the form; a new member starts with empty fields.
-            if (operate !=EMemberOperate.AddMember)
+            if (m_eOperate !=EMemberOperate.AddMember)
             {
                 initUIByModel();
             }
@@ -518,7 +535,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             {
                 return;
             }
-            someFlTips(false);		// 初始化界面
+            SetCardTypeInfo(false);		// 初始化界面
         }
         private void zenrarenCheckBoxQiankuan_Checked(object sender, RoutedEventArgs e)
         {

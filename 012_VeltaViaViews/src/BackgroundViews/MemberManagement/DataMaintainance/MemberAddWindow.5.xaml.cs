@@ -18,6 +18,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
     /// </summary>
     public partial class MemberAddWindow
     {
+        private string CardKindName = "";            //卡类型名称
+        private bool FlagInputCard = false;          //是否已读卡
+
         #region 方法
         /// <summary>
         /// 保存（发卡、编辑、制卡、发卡）
@@ -29,7 +32,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // Returns null when any check fails or the operator declines; each failing check has
             // already shown its own message, so nothing more is shown here.
             mem_data mdl_ = BeforeMemberAddCheck();
-            mem_auxiliary_information auxiliary = GetMemberAuxiliaryInformation(mdl_);
+            mem_auxiliary_information auxiliary = GetMemAuxiliaryInformation(mdl_);
             if (mdl_ != null)
             {
                 bool memberResult;
@@ -37,17 +40,17 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 string logText;
                 // Each operation mode has its own save path and log wording; only the add and edit
                 // paths push the face to devices and reset or keep the inputs.
-                switch (FlagAddMember)
+                switch (m_eOperate)
                 {
                     case EMemberOperate.AddMember://发卡
                         // A failed member insert returns at once, so no auxiliary row is written
                         // for a member that was never saved.
-                        memberResult = AddMemberData(mdl_);
+                        memberResult = MemberManager.AddMemberInfo(mdl_);
                         if (!memberResult)
                         {
                             return;
                         }
-                        auxiliaryResult = AddMemberAuxiliary(auxiliary);
+                        auxiliaryResult = AddMemAuxiliaryInformation(auxiliary);
                         if (!memberResult || !auxiliaryResult)
                         {
                             MessageBoxHelper.Show("会员新增失败！", "信息");
@@ -64,12 +67,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                             InsertMemberLogByClientType(logText);
                             // Clearing the inputs after a successful add leaves the window ready
                             // for the next member without reopening it.
-                            ResetInputControls();
+                            initUI();
                         }
                         break;
                     case EMemberOperate.EditorMember://编辑
-                        memberResult = EditMemberData(mdl_);
-                        auxiliaryResult = EditMemberAuxiliary(auxiliary);
+                        memberResult = MemberManager.AddMemberInfo(mdl_);
+                        auxiliaryResult = SaveMemAuxiliaryInformation(auxiliary);
                         if (!memberResult || !auxiliaryResult)
                         {
                             MessageBoxHelper.Show("会员修改失败！", "信息");
@@ -92,7 +95,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         }
                         else
                         {
-                            memberResult = MakeMemberCard(mdl_);
+                            memberResult = AddChargeForIC(mdl_);
                             if (!memberResult)
                             {
                                 QuaviNex.Log.LogHelper.WriteDebugLog(typeof(MemberAddWindow), "会员制卡失败");
@@ -111,7 +114,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         }
                         else
                         {
-                            memberResult = SendMemberCard(mdl_);
+                            memberResult = AddChargeFeOtherMemCard(mdl_);
                             if (!memberResult)
                             {
                                 QuaviNex.Log.LogHelper.WriteDebugLog(typeof(MemberAddWindow), "会员发卡失败");
@@ -254,8 +257,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             if (isFromMember)
             {
                 // When reading from the member, the type comes from the loaded record rather than
-                // the combo box, so m_mdlMem must be set before this call.
-                memberType = MemberProfileManager.Instance.getLxModel(m_mdlMem.v_hy_lx_no);
+                // the combo box, so MemberSelect must be set before this call.
+                memberType = MemberProfileManager.Instance.getLxModel(MemberSelect.v_hy_lx_no);
             }
             else if (comboBoxMemberType.SelectedValue != null)
             {
@@ -274,7 +277,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 case MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesMagcard:
                     // Magnetic and IC cards skip the password only when their own no-password
                     // setting is on; otherwise the defaults set above stay.
-                    if (m_bMagneticCardNoPwd)
+                    if (isAllowFrMakeChu)
                     {
                         zenrarenTextBoxPwd.IsReadOnly = true;
                         zenrarenTextBoxPwd.PlaceHolder = "无需密码";
@@ -283,7 +286,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     }
                     break;
                 case MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard:
-                    if (m_bICCardNoPwd)
+                    if (isAllowFrMakeCard)
                     {
                         zenrarenTextBoxPwd.IsReadOnly = true;
                         zenrarenTextBoxPwd.PlaceHolder = "无需密码";
@@ -330,16 +333,16 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             mem_data mdl_ = new mem_data();
             // On edit the record is reloaded by card number after the web data sync, so the fields
             // below overwrite the fresh copy rather than the one the window opened with.
-            if (m_mdlMem != null)
+            if (MemberSelect != null)
             {
                 //获取微信数据
                 if (!MemberManager.SelectWebMemberInfo(m_iMember_card, 1, true))
                 {
                     return null;
                 }
-                m_mdlMem = MemberProfileManager.Instance.getZLModelByCardNoModel(m_iMember_card);
-                if (m_mdlMem == null) { return null; }
-                mdl_ = m_mdlMem;
+                MemberSelect = MemberProfileManager.Instance.getZLModelByCardNoModel(m_iMember_card);
+                if (MemberSelect == null) { return null; }
+                mdl_ = MemberSelect;
             }
 
             mdl_.v_name = zenrarenTextBoxName.InputValue.Trim();
@@ -356,7 +359,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 // filled from the next primary key, e.g. next key 125 gives "O125".
                 if (cardType == MemberProfileManager.MemberCardMediumTypes.OneCode)
                 {
-                    if (FlagAddMember == EMemberOperate.AddMember)
+                    if (m_eOperate == EMemberOperate.AddMember)
                     {
                         if (string.IsNullOrEmpty(mdl_.v_card_no))
                         {
@@ -420,7 +423,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // A ticked box stores 0 and an unticked box stores 1.
             mdl_.i_send_sms = zenrarenCheckBoxSendSMS.IsChecked == true ? 0 : 1;//发送短信
             mdl_.v_telephone = zenrarenTextBoxTelephone.InputValue.Trim();//电话
-            mdl_.v_photo_data = m_BitmapImage; //相片
+            mdl_.v_photo_data = photobytes; //相片
             mdl_.v_operator_name = PublicVariables.CurrentUser.v_name;//操作员
             mdl_.i_operator_pk = PublicVariables.CurrentUser.pk;//操作员
             mdl_.i_sex = cbxSex.SelectedIndex;
@@ -461,15 +464,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
             // A new member gets the current time for creation and issue; an edited member keeps
             // the original times.
-            if (m_mdlMem == null)
+            if (MemberSelect == null)
             {
                 mdl_.t_create_time = DateTime.Now; // 记录创建时间
                 mdl_.t_faka_time = DateTime.Now;// 发卡
             }
             else
             {
-                mdl_.t_create_time = m_mdlMem.t_create_time; // 记录创建时间
-                mdl_.t_faka_time = m_mdlMem.t_faka_time;// 发卡
+                mdl_.t_create_time = MemberSelect.t_create_time; // 记录创建时间
+                mdl_.t_faka_time = MemberSelect.t_faka_time;// 发卡
             }
 
             if (cbxUseLimitEnable.IsChecked == true)
@@ -512,19 +515,19 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
             // Fingerprint fields are written only when a new template exists, so an edit without
             // rescanning keeps the stored ones.
-            if (!string.IsNullOrEmpty(PassFirstIndex))
+            if (!string.IsNullOrEmpty(fingerprintTemplate1))
             {
-                mdl_.v_zhiwen1 = PassFirstIndex;
+                mdl_.v_zhiwen1 = fingerprintTemplate1;
             }
 
-            if (!string.IsNullOrEmpty(PassSecondIndex))
+            if (!string.IsNullOrEmpty(fingerprintTemplate2))
             {
-                mdl_.v_zhiwen2 = PassSecondIndex;
+                mdl_.v_zhiwen2 = fingerprintTemplate2;
             }
 
-            if (!string.IsNullOrEmpty(PassThreeIndex))
+            if (!string.IsNullOrEmpty(fingerprintTemplate3))
             {
-                mdl_.v_zhiwen3 = PassThreeIndex;
+                mdl_.v_zhiwen3 = fingerprintTemplate3;
             }
 
 
@@ -564,7 +567,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 var memberA = MemberProfileManager.Instance.getZLModelByCardInlayNo(mdl_.v_inlay_no);
                 // An inlay number already on another member is rejected; the same member keeping
                 // its own number passes.
-                if (memberA != null && (m_mdlMem == null || (memberA.pk != m_mdlMem.pk)))
+                if (memberA != null && (MemberSelect == null || (memberA.pk != MemberSelect.pk)))
                 {
                     MessageBoxHelper.Show("嵌入卡号已存在请更换", "信息");
                     mdl_ = null;
@@ -608,7 +611,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
             // Only a new member is checked for a taken card number; an edit may keep its own
             // number.
-            if (FlagAddMember == EMemberOperate.AddMember)
+            if (m_eOperate == EMemberOperate.AddMember)
             {
                 //判断卡号是否被占用
                 mem_data tmpMdl = MemberProfileManager.Instance.getZLModelByCardNoModel(zenrarenTextBoxCardNo.Text.Trim());
@@ -622,6 +625,53 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             }
             return true;
         }
+        #endregion
+
+        #region 密码类型
+        /// <summary>
+        /// 密码类型：0 无密码，1 密码，2 指纹
+        /// </summary>
+        private int GetPassWordType(MemberProfileManager.MemberCardMediumTypes cardType)
+        {
+            int pwdType = 0;
+            switch (cardType)
+            {
+                case MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesICCard:
+                    if (isAllowFrMakeCard)
+                    {
+                        if (!string.IsNullOrEmpty(fingerprintTemplate1))
+                        {
+                            pwdType = 2;
+                        }
+                    }
+                    else if (!string.IsNullOrEmpty(zenrarenTextBoxPwd.Password.Trim()))
+                    {
+                        pwdType = 1;
+                    }
+                    break;
+                case MemberProfileManager.MemberCardMediumTypes.MemberCardMediumTypesMagcard:
+                    if (isAllowFrMakeChu)
+                    {
+                        if (!string.IsNullOrEmpty(fingerprintTemplate1))
+                        {
+                            pwdType = 2;
+                        }
+                    }
+                    else if (!string.IsNullOrEmpty(zenrarenTextBoxPwd.Password.Trim()))
+                    {
+                        pwdType = 1;
+                    }
+                    break;
+                default:
+                    if (!string.IsNullOrEmpty(zenrarenTextBoxPwd.Password.Trim()))
+                    {
+                        pwdType = 1;
+                    }
+                    break;
+            }
+            return pwdType;
+        }
+
         #endregion
     }
 }

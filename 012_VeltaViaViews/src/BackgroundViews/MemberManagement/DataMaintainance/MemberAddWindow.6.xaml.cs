@@ -33,6 +33,20 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 	/// </summary>
 	public partial class MemberAddWindow : WindowBase
 	{
+		private int commissionMode = 0;
+		private string enableDiscountCoupon = null;
+		private string enableMemberCommission = null;
+		private FingerReaderManager.FingerprintCollectionCompleteDelegate fingerprintCollectionCallback = null;
+		private string fingerprintTemplate1 = "";
+		private string fingerprintTemplate2 = "";
+		private string fingerprintTemplate3 = "";
+		private bool isFingerprintEnabled = false;
+		private DateTime lastCardKeyTime = DateTime.MinValue;
+		private List<emp_member_commission> memberCommissionRules = new List<emp_member_commission>();
+		private string memberTabSetting = "";
+		private int payModeIndex = 0;
+		private string payModeName = "";
+
 		/// <summary>
 		/// 检测当前会员卡号类型
 		/// return:
@@ -55,7 +69,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 			// the reader is enabled and for a password otherwise.
 			if (memberCardMediumTypes2 >= MemberProfileManager.MemberCardMediumTypes.Password)
 			{
-				if (memberCardMediumTypes2 == MemberProfileManager.MemberCardMediumTypes.Password && !string.IsNullOrEmpty(tzxTextBoxPwd.Password.Trim()))
+				if (memberCardMediumTypes2 == MemberProfileManager.MemberCardMediumTypes.Password && !string.IsNullOrEmpty(zenrarenTextBoxPwd.Password.Trim()))
 				{
 					num = 1;
 				}
@@ -69,7 +83,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 					num = 2;
 				}
 			}
-			else if (!string.IsNullOrEmpty(tzxTextBoxPwd.Password.Trim()))
+			else if (!string.IsNullOrEmpty(zenrarenTextBoxPwd.Password.Trim()))
 			{
 				num = 1;
 			}
@@ -94,11 +108,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 				case 0:
 					break;
 				case 2:
-					if (cameraDevice != null)
+					if (VideoCaptureElement.VideoCaptureDevice != null)
 					{
 						break;
 					}
-					btnOpenCamera_Click(null, null);
+					btnStartCharge_Click(null, null);
 					break;
 				}
 			}
@@ -109,11 +123,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 				case 0:
 					break;
 				case 1:
-					if (cameraDevice != null)
+					if (VideoCaptureElement.VideoCaptureDevice != null)
 					{
 						break;
 					}
-					btnOpenCamera_Click(null, null);
+					btnStartCharge_Click(null, null);
 					break;
 				}
 			}
@@ -181,7 +195,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void tzxTextBoxCardNo_PreviewKeyDown(object e, KeyEventArgs i)
 		{
-			if (memberOperate == EMemberOperate.AddMember && tzxTextBoxCardType.InputValue == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(74740) && m_strInlayInputNum == 0)
+			if (m_eOperate == EMemberOperate.AddMember && zenrarenTextBoxCardType.InputValue == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(74740) && m_strInlayInputNum == 0)
 			{
 				DateTime now = DateTime.Now;
 				// Key presses less than 50 ms apart are taken as one card-reader burst. A longer
@@ -189,7 +203,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 				// types the new one.
 				if (now.Subtract(lastCardKeyTime).TotalMilliseconds > 50)
 				{
-					tzxTextBoxCardNo.Text = "";
+					zenrarenTextBoxCardNo.Text = "";
 				}
 				lastCardKeyTime = now;
 			}
@@ -305,7 +319,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 			// rebuilt whenever the amount field loses focus. The gift is computed before the
 			// total, so the total includes it.
 			GiftItemList.Clear();
-			RefreshGiftItems();
+			LoadGiftItemsByRule();
 			SelectDiscountCouponModel = null;
 			LoadDiscountCoupons();
 		}
@@ -440,22 +454,22 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 				// The callback may run off the UI thread, so the template is stored at once but
 				// every control update goes through the Dispatcher. When no image is returned, the
 				// template is not stored and the button stays disabled.
-				BitmapSource bitmapSource = FingerReaderManager.GetCurrentFingerprintsImage();
+				BitmapSource bitmapSource = VeltaVia.Modules.Common.ImageSourceHelper.BitmapToBitmapImage(FingerReaderManager.GetCurrentFingerprintsImage());
 				if (bitmapSource != null)
 				{
 					fingerprintTemplate1 = i;
-					base.Dispatcher.BeginInvoke(new Action(ShowFingerprint1Collected));
+					base.Dispatcher.BeginInvoke(new Action(HandleSuccessfulCapture2));
 					base.Dispatcher.BeginInvoke(new Action(delegate
 					{
 						pbFingerprint1.Source = bitmapSource;
 						pbHasFingerprint1.Visibility = Visibility.Visible;
 					}));
-					base.Dispatcher.BeginInvoke(new Action(EnableFingerprintCapture1));
+					base.Dispatcher.BeginInvoke(new Action(HandleSuccessfulFingerNotRecognized1));
 				}
 			}
 			else
 			{
-				base.Dispatcher.BeginInvoke(new Action(OnFingerprint1Failed));
+				base.Dispatcher.BeginInvoke(new Action(HandleSuccessfulFingerNotLowQuality1));
 			}
 		}
 
@@ -464,22 +478,22 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 		{
 			if (e)
 			{
-				BitmapSource bitmapSource = FingerReaderManager.GetCurrentFingerprintsImage();
+				BitmapSource bitmapSource = VeltaVia.Modules.Common.ImageSourceHelper.BitmapToBitmapImage(FingerReaderManager.GetCurrentFingerprintsImage());
 				if (bitmapSource != null)
 				{
 					fingerprintTemplate2 = i;
-					base.Dispatcher.BeginInvoke(new Action(ShowFingerprint2Collected));
+					base.Dispatcher.BeginInvoke(new Action(HandleFalseFingerCapture2));
 					base.Dispatcher.BeginInvoke(new Action(delegate
 					{
 						pbFingerprint2.Source = bitmapSource;
 						pbHasFingerprint2.Visibility = Visibility.Visible;
 					}));
-					base.Dispatcher.BeginInvoke(new Action(EnableFingerprintCapture2));
+					base.Dispatcher.BeginInvoke(new Action(HandleSuccessfulFingerNotLowQuality2));
 				}
 			}
 			else
 			{
-				base.Dispatcher.BeginInvoke(new Action(OnFingerprint2Failed));
+				base.Dispatcher.BeginInvoke(new Action(HandleLowFingerNotRecognized2));
 			}
 		}
 
@@ -488,7 +502,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 		{
 			if (e)
 			{
-				BitmapSource bitmapSource = FingerReaderManager.GetCurrentFingerprintsImage();
+				BitmapSource bitmapSource = VeltaVia.Modules.Common.ImageSourceHelper.BitmapToBitmapImage(FingerReaderManager.GetCurrentFingerprintsImage());
 				if (bitmapSource != null)
 				{
 					fingerprintTemplate3 = i;
@@ -497,12 +511,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 						pbFingerprint3.Source = bitmapSource;
 						pbHasFingerprint3.Visibility = Visibility.Visible;
 					}));
-					base.Dispatcher.BeginInvoke(new Action(EnableFingerprintCapture3));
+					base.Dispatcher.BeginInvoke(new Action(HandleSuccessfulCapture3));
 				}
 			}
 			else
 			{
-				base.Dispatcher.BeginInvoke(new Action(OnFingerprint3Failed));
+				base.Dispatcher.BeginInvoke(new Action(HandleLowFingerNotRecognized3));
 			}
 		}
 

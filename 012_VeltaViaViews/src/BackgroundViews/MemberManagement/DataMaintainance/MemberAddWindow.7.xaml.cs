@@ -22,6 +22,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {
 	public partial class MemberAddWindow : WindowBase
 	{
+		private string Do6X2RK3V4B = null;                   //充值赠送金额可修改
+		private CashierWayModelBase ehXXcXD09wD = null;      //上次选中的付款方式
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ApplyGiftMoneyEditSetting()
 		{
@@ -70,13 +73,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 				// one way stays checked.
 				if (ehXXcXD09wD != null)
 				{
-                    tempModel = PaymentWayList.FirstOrDefault((item) => item.pk == ehXXcXD09wD.pk);
+                    tempModel = PaymentWayList.FirstOrDefault((item) => item.CashierWayModel.pk == ehXXcXD09wD.CashierWayModel.pk);
 					if (tempModel != null)
 					{
 						tempModel.IsChecked = false;
 					}
 				}
-                tempModel = PaymentWayList.FirstOrDefault((item) => item.pk == SelectPaymentWay.pk);
+                tempModel = PaymentWayList.FirstOrDefault((item) => item.CashierWayModel.pk == SelectPaymentWay.CashierWayModel.pk);
 				if (tempModel != null)
 				{
 					tempModel.IsChecked = true;
@@ -358,7 +361,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ClearPhotoClick(object sender, RoutedEventArgs e)
 		{
-			IITX24aF6EI = null;
+			photobytes = null;
 			pbCutPhoto.Source = null;
 		}
 	}

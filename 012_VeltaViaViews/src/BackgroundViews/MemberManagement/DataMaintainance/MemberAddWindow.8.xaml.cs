@@ -58,6 +58,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
     /// </summary>
     public partial class MemberAddWindow : WindowBase
     {
+        private int? commissionType = null;                  //提成类型
+        private mem_data currentMember = null;               //当前会员
+        private VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets.CashierWayModelBase CashierPointWayMct = null;   //积分付款方式
+
         private bool IsCommissionTypeMatched(GarviTro.emp_member_commission e)
         {
             return e.i_type == commissionType;
@@ -110,12 +114,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         }
         #endregion
 
-        private bool IsCashierPointWay(VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.CashierWayModelBase e)
+        private bool IsCashierPointWay(VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets.CashierWayModelBase e)
         {
             return e.CashierWayModel.pk == CashierPointWayMct.CashierWayModel.pk;
         }
 
-        private bool IsSelectPayWay(VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.CashierWayModelBase e)
+        private bool IsSelectPayWay(VeltaVia.ViewModels.BackgroundViewModels.SellSettingSets.CashierWayModelBase e)
         {
             return e.CashierWayModel.pk == SelectPaymentWay.CashierWayModel.pk;
         }

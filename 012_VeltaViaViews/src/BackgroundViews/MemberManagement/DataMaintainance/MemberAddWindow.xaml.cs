@@ -105,8 +105,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 // result. Null names or member numbers are skipped instead of throwing, and
                 // Contains is case-sensitive.
                 var result = _IntroducerList.Where(item => string.IsNullOrEmpty(searchText)
-                    || (item.name != null && item.name.Contains(searchText))
-                    || (item.member_no != null && item.member_no.Contains(searchText))).ToList();
+                    || (item.v_name != null && item.v_name.Contains(searchText))
+                    || (item.v_no != null && item.v_no.Contains(searchText))).ToList();
 
                 // A new collection is assigned instead of editing the old one, so the bound list
                 // is notified through IntroducerDataSource's property change.
@@ -168,8 +168,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 // Filtering starts from MemberCommissionsList each time, matching by staff name or
                 // emp_no; null fields are skipped.
                 var result = MemberCommissionsList.Where(item => string.IsNullOrEmpty(searchText)
-                    || (item.name != null && item.name.Contains(searchText))
-                    || (item.emp_no != null && item.emp_no.Contains(searchText))).ToList();
+                    || (item.v_name != null && item.v_name.Contains(searchText))
+                    || (item.v_no != null && item.v_no.Contains(searchText))).ToList();
 
                 // With no commission row selected, the filter result is dropped and only the
                 // search text is stored, so a later selection does not pick up this filter until
@@ -302,7 +302,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         /// <summary>
         /// 弹出键盘委托
         /// </summary>
-        public delegate void zenrarenRoundedButtonUpDownDelegate();
+        public delegate void zenrarenRoundedButtonUpDownDelegate(MemberAddWindow form, bool bIsDownTop);
 
         public zenrarenRoundedButtonUpDownDelegate delegateButtonUpDown = null;
 

@@ -1439,11 +1439,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 }
 
                 //网店会员需要检查会员类型编号是否包含会员店编号
-                if (!string.IsNullOrEmpty(WebServiceManager.Instance.getScode()))
+                if (!string.IsNullOrEmpty(ObleTra.EvsaNo.WebSystemManager.Instance.getScode()))
                 {
-                    if (!this.tbNo.Text.Contains(WebServiceManager.Instance.getScode()))
+                    if (!this.tbNo.Text.Contains(ObleTra.EvsaNo.WebSystemManager.Instance.getScode()))
                     {
-                        this.tbNo.Text = WebServiceManager.Instance.getScode() + this.tbNo.Text;
+                        this.tbNo.Text = ObleTra.EvsaNo.WebSystemManager.Instance.getScode() + this.tbNo.Text;
                     }
                 }
 

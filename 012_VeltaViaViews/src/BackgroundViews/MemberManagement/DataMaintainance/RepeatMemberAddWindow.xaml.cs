@@ -1255,9 +1255,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // The member number is the scode prefix followed by the card number. For example, a
             // scode of "S01" and card "1234" give "S011234". With an empty scode, the number is
             // the card number alone.
-            if (!string.IsNullOrEmpty(WebServiceManager.Instance.getScode()))
+            if (!string.IsNullOrEmpty(ObleTra.EvsaNo.WebSystemManager.Instance.getScode()))
             {
-                model.v_no = WebServiceManager.Instance.getScode() + zenrarenTextBoxCardNo.Text.Trim();
+                model.v_no = ObleTra.EvsaNo.WebSystemManager.Instance.getScode() + zenrarenTextBoxCardNo.Text.Trim();
             }
             else
             {
@@ -1278,9 +1278,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     if (operate == EMemberOperate.AddMember)
                     {
                         model.v_card_no = "qt_" + MemberProfileManager.Instance.GetNextMaxMemberPK().ToString();
-                        if (!string.IsNullOrEmpty(WebServiceManager.Instance.getScode()))
+                        if (!string.IsNullOrEmpty(ObleTra.EvsaNo.WebSystemManager.Instance.getScode()))
                         {
-                            model.v_no = WebServiceManager.Instance.getScode() + model.v_card_no;
+                            model.v_no = ObleTra.EvsaNo.WebSystemManager.Instance.getScode() + model.v_card_no;
                         }
                     }
                     else

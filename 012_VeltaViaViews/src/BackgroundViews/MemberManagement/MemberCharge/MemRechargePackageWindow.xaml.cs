@@ -589,7 +589,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
                         #region  记录充值套餐
                         m_memRechargeTimeRecordModel.i_operator_pk = PublicVariables.CurrentUser.pk;
-                        m_memRechargeTimeRecordModel.i_type = (int)EnumMemberManagementOperatorType.套餐充值;
+                        m_memRechargeTimeRecordModel.i_type = 3;  //套餐充值 (3, as MemPackageTimeWindow writes)
                         m_memRechargeTimeRecordModel.v_card_no = _memberModel.v_card_no;
                         m_memRechargeTimeRecordModel.v_hy_lx_name = _memberModel.v_hy_lx_name;
                         m_memRechargeTimeRecordModel.v_hy_lx_no = _memberModel.v_hy_lx_no;
@@ -597,7 +597,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                         m_memRechargeTimeRecordModel.v_hy_no = _memberModel.v_no;
                         m_memRechargeTimeRecordModel.v_operator_name = PublicVariables.CurrentUser.v_name;
                         m_memRechargeTimeRecordModel.v_dd_no = currentBillsNo;
-                        m_memRechargeTimeRecordModel.i_zenraren_status = (int)EnumMemberManagementOperatorStatus.冲正成功;
+                        m_memRechargeTimeRecordModel.i_zenraren_status = 0;  //冲正成功 (0, as MemPackageTimeWindow writes)
                         m_memRechargeTimeRecordModel.f_money =totalMoney;
                         emp_shift m = PublicVariables.CurrentShiftModel;
                         if (m != null)
@@ -701,7 +701,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                             recordModel.v_mark = item.v_mark;
                             recordModel.v_mem_name = _memberModel.v_name;
                             recordModel.v_operator_name = PublicVariables.CurrentUser.v_name;
-                            recordModel.i_type = (int)EnumMemberManagementOperatorType.套餐充值;
+                            recordModel.i_type = 3;  //套餐充值 (3, as MemPackageTimeWindow writes)
                             recordModel.i_delete = 0;
                             recordModel.f_price = item.f_price;
                             recordModel.i_package_pk = packageCourseRecordModel.i_package_pk;
@@ -800,13 +800,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                                 {
                                     //定额
                                     record.f_money = item.fixedMoney;
-                                    record.i_commission_way = (int)MemberManagement.EMemberEmpCommissionWay.定额提成;
+                                    record.i_commission_way = 1;  //定额提成
                                 }
                                 else
                                 {
                                     //比率
                                     record.f_money = item.rateMoney;
-                                    record.i_commission_way = (int)MemberManagement.EMemberEmpCommissionWay.比率提成;
+                                    record.i_commission_way = 0;  //比率提成
                                     if (record.f_money == 0 || record.f_goods_money == 0)
                                     {
                                         record.i_commission_rate = 0;
@@ -822,13 +822,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                                     }
                                 }
 
-                                record.i_good_type = (int)MemberManagement.EMemberCardOrProject.项目;
+                                record.i_good_type = 0;  //项目 (0: service)
                                 record.v_goods_name = "套餐充值";
-                                record.i_commission_kind = (int)MemberManagement.EMemberEmpCommissionKind.充值;
+                                record.i_commission_kind = 2;  //充值 (会员充值 类型为2)
                                 // This runs after both commission branches and replaces any rate
                                 // computed above with the truncated item.rate.
                                 record.i_commission_rate = (int)item.rate;
-                                record.i_operation_type = (int)MemberManagement.EMemberEmpCommissionType.销售;
+                                record.i_operation_type = 1;  //销售
                                 record.i_operator_pk = PublicVariables.CurrentUser.pk;
                                 record.t_create_time = System.DateTime.Now;
                                 record.v_mem_name = _memberModel.v_name;
@@ -842,7 +842,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                                 record.i_staff_pk = item.empMemModel.pk;
                                 record.i_delete = 0;
 
-                                record.i_correlate_type = (int)MemberManagement.EMemberEmpCommissionCorrelateType.充值;
+                                record.i_correlate_type = 3;  //充值 (3: a time/package recharge record)
                                 record.i_correlate_pk = m_memRechargeTimeRecordModel.pk;
 
                                 list.Add(record);

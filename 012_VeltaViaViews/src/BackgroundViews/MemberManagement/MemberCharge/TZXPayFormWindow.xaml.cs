@@ -154,23 +154,23 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             currentBillsNo = strBillNo;
             switch (TzxPayManager.Instance.m_PaymentType)
             {
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_BalaBalaQR:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_BalaBalaQR:
                     //娃哈哈二维码支付 
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "娃哈哈二维码支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogRemark_balabala = string.Format("娃哈哈支付，开单号：{0}，票据号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogRemark_balabala, 0);
 
                     currentBillsNo = strBillNo;
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, "", "", strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_BalaBalaQR);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, "", "", strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_BalaBalaQR);
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_WaterQB:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_WaterQB:
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "国通水清枫支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogRemark_WaterQB = string.Format("国通支付(微信，支付宝)，开单号：{0}，票据号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogRemark_WaterQB, 0);
                     currentBillsNo = strBillNo;
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_WaterQB);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_WaterQB);
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_RaisBoy:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_RaisBoy:
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "睿仕科技支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     // This platform needs a terminal ID and an access token. Without them the
                     // payment is refused and the input re-enabled.
@@ -186,10 +186,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     string LogRemark_RaisBoy1 = string.Format("睿仕支付，开单号：{0}，票据号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogRemark_RaisBoy1, 0);
                     currentBillsNo = strBillNo;
-                    BelleRa.OnlinePaymentManager.BarCodePay("", m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_RaisBoy, LogRemark_RaisBoy, LogRemark_OperName);                    
+                    BelleRa.OnlinePaymentManager.BarCodePay("", m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_RaisBoy, LogRemark_RaisBoy, LogRemark_OperName);                    
                     break;
                 case ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_TTQB_AHZF:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_TTQB_AHZF:
                     // The order number is the bill number plus a timestamp, prefixed with the shop
                     // number when one is known.
                     strBillNo = m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
@@ -210,7 +210,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     currentBillsNo = strBillNo;
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, order_attach, "", strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TzxPayManager.Instance.m_PaymentType, LogRemark_AHNJ, "", LogRemark_BillNo);
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_ZFB_ZM:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_ZFB_ZM:
                     //中免支付宝
                    
                     if (m_strMerchantNo == null || m_strMerchantNo == "" || m_strTerminalId == null || m_strTerminalId == "" || m_strAccessToken == null || m_strAccessToken == "")
@@ -228,16 +228,16 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "中免支付宝支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString()
                        + "， store_id:" + store_id_ZFBZM + "， order_attach: " + seller_id_ZFBZM + ", system_trace: " + systemTrace_ZFBZM);
                     currentBillsNo = strBillNo;
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, out_authcode_ZFBZM, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_ZFB_ZM, store_id_ZFBZM, seller_id_ZFBZM, "", systemTrace_ZFBZM);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, out_authcode_ZFBZM, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_ZFB_ZM, store_id_ZFBZM, seller_id_ZFBZM, "", systemTrace_ZFBZM);
                    
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_KaiPaiWX:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_KaiPaiWX:
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "开拍微信支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("支付系统业务", "微信中免系统支付，票据号:" + strBillNo + " 支付金额:" + Math.Round(m_payMoney, 2).ToString() + " 开单号:" + m_currentBillsNo, 0);
                     currentBillsNo = strBillNo;
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, "", m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_KaiPaiWX, "", m_strTerminalId);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, "", m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_KaiPaiWX, "", m_strTerminalId);
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_KaiPaiBankCard:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_KaiPaiBankCard:
                     strBillNo = m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (shopInfo != null && shopInfo.v_shop_no != null)
                     {
@@ -246,9 +246,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     currentBillsNo = strBillNo;
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "开拍银行卡支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("支付系统业务", "银行卡中免系统支付，票据号:" + currentBillsNo + " 支付金额:" + Math.Round(m_payMoney, 2).ToString() + " 开单号:" + m_currentBillsNo, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, "", strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_KaiPaiBankCard);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, "", strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_KaiPaiBankCard);
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_LvshuaQB:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_LvshuaQB:
                     strBillNo = m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (shopInfo != null && shopInfo.v_shop_no != null)
                     {
@@ -263,9 +263,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     currentBillsNo = strBillNo;
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "绿刷钱包支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("支付系统业务", "绿刷钱包系统支付，票据号:" + currentBillsNo + " 支付金额:" + Math.Round(m_payMoney, 2).ToString() + " 开单号:" + m_currentBillsNo, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, "", strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_LvshuaQB);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, "", strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_LvshuaQB);
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_BesttoneAlipay:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_BesttoneAlipay:
                     if (strBillNo.Length > 32)
                     {
                         strBillNo = strBillNo.Substring(0, 32);
@@ -274,9 +274,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "百思通支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogMark_Besttone1 = string.Format("百思通微信，订单号：{0}，开单号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogMark_Besttone1, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_BesttoneAlipay);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_BesttoneAlipay);
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_BesttoneWX:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_BesttoneWX:
                     strBillNo = m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (shopInfo != null && shopInfo.v_shop_no != null)
                     {
@@ -289,16 +289,16 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     currentBillsNo = strBillNo;
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "百思通支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("支付系统业务", "百思通微信系统支付，票据号:" + currentBillsNo + " 支付金额:" + Math.Round(m_payMoney, 2).ToString() + " 开单号:" + m_currentBillsNo, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, "", strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_BesttoneWX);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, "", strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_BesttoneWX);
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_BesttoneWX_ZM:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_BesttoneWX_ZM:
                     strBillNo = m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     currentBillsNo = strBillNo;
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "百思通中免支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("支付系统业务", "百思通微信系统支付，票据号:" + currentBillsNo + " 支付金额:" + Math.Round(m_payMoney, 2).ToString() + " 开单号:" + m_currentBillsNo, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_BesttoneWX_ZM);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_BesttoneWX_ZM);
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_JXYL:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_JXYL:
                     strBillNo = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (shopInfo != null && shopInfo.v_shop_no != null)
                     {
@@ -315,9 +315,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     currentBillsNo = strBillNo;
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "江西银联支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("支付系统业务", "江西银联系统支付，票据号:" + currentBillsNo + " 支付金额:" + Math.Round(m_payMoney, 2).ToString() + " 开单号:" + m_currentBillsNo, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_JXYL);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_JXYL);
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_JiLiYang:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_JiLiYang:
                     strBillNo = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (shopInfo != null && shopInfo.v_shop_no != null)
                     {
@@ -332,9 +332,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "吉立洋支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogMark_JLY1 = string.Format("吉立洋支付，订单号：{0}，开单号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogMark_JLY1, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_JiLiYang, App.m_strPuIp);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_JiLiYang, App.m_strPuIp);
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_YZPosVipNo:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_YZPosVipNo:
                     strBillNo = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (shopInfo != null && shopInfo.v_shop_no != null)
                     {
@@ -348,9 +348,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "亿众支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogMark_YZYL1 = string.Format("亿众支付，订单号：{0}，开单号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogMark_YZYL1, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_YZPosVipNo, App.m_strPuIp);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_YZPosVipNo, App.m_strPuIp);
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_ChooseGood:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_ChooseGood:
                     strBillNo = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (shopInfo != null && shopInfo.v_shop_no != null)
                     {
@@ -365,9 +365,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "优选好物支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogMark_ChooseGood1 = string.Format("优选好物支付，订单号：{0}，开单号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogMark_ChooseGood1, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_ChooseGood, App.m_strPuIp);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_ChooseGood, App.m_strPuIp);
                     break;
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_ChooseGoods:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_ChooseGoods:
                     strBillNo = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (shopInfo != null && shopInfo.v_shop_no != null)
                     {
@@ -381,10 +381,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "掌付支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogMark_ChooseGoods1 = string.Format("千照支付，订单号：{0}，开单号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogMark_ChooseGoods1, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_ChooseGoods, App.m_strPuIp);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_ChooseGoods, App.m_strPuIp);
                     break;
 
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_PanuPos:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_PanuPos:
                     strBillNo = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (shopInfo != null && shopInfo.v_shop_no != null)
                     {
@@ -399,10 +399,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "波奴支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogMark_PanuPos1 = string.Format("波奴支付，订单号：{0}，开单号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogMark_PanuPos1, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_PanuPos, App.m_strPuIp);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_PanuPos, App.m_strPuIp);
                     break;
 
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_BaiduWX:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_BaiduWX:
                     strBillNo = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (shopInfo != null && shopInfo.v_shop_no != null)
                     {
@@ -416,10 +416,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "百度微信支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogRemark_baiduwx1 = string.Format("百度微信支付，开单号：{0}，票据号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogRemark_baiduwx1, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_BaiduWX, App.m_strPuIp);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_BaiduWX, App.m_strPuIp);
                     break;
 
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_BaiduAlipay:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_BaiduAlipay:
                     strBillNo = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (shopInfo != null && shopInfo.v_shop_no != null)
                     {
@@ -433,10 +433,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "百度支付宝支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogRemark_baiduzfb1 = string.Format("百度支付宝支付，开单号：{0}，票据号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogRemark_baiduzfb1, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_BaiduAlipay, App.m_strPuIp);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_BaiduAlipay, App.m_strPuIp);
                     break;
 
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_TRT:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_TRT:
                     strBillNo = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (shopInfo != null && shopInfo.v_shop_no != null)
                     {
@@ -450,10 +450,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "掌迹支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogRemark_TRT1 = string.Format("掌迹支付，开单号：{0}，票据号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogRemark_TRT1, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_TRT, App.m_strPuIp);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_TRT, App.m_strPuIp);
                     break;
 
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_MSWY_WX:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_MSWY_WX:
                     strBillNo = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (strBillNo.Length > 32)
                     {
@@ -463,10 +463,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "美时微信支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogRemark_MSWYWX1 = string.Format("美时微信支付，开单号：{0}，票据号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogRemark_MSWYWX1, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_MSWY_WX);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_MSWY_WX);
                     break;
 
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_MSWY_Alipay:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_MSWY_Alipay:
                     strBillNo = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (strBillNo.Length > 32)
                     {
@@ -476,10 +476,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "美时支付宝支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogRemark_MSWYZFB1 = string.Format("美时支付宝支付，开单号：{0}，票据号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogRemark_MSWYZFB1, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_MSWY_Alipay);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_MSWY_Alipay);
                     break;
 
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_MSWY_TDUAC:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_MSWY_TDUAC:
                     strBillNo = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (strBillNo.Length > 32)
                     {
@@ -489,10 +489,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "美时云闪付支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogRemark_MSWYYSF1 = string.Format("美时云闪付支付，开单号：{0}，票据号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogRemark_MSWYYSF1, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_MSWY_TDUAC);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_MSWY_TDUAC);
                     break;
 
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_MSWY_JDPayment:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_MSWY_JDPayment:
                     strBillNo = QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     if (shopInfo != null && shopInfo.v_shop_no != null)
                     {
@@ -502,10 +502,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "美时京东钱包支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogRemark_MSWYJDQB1 = string.Format("美时京东钱包支付，开单号：{0}，票据号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogRemark_MSWYJDQB1, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_MSWY_JDPayment);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_MSWY_JDPayment);
                     break;
 
-                case TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_MSWY_DCEPAY:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_MSWY_DCEPAY:
                     Random random = new Random();
                     // The order number is the first and last four characters of the access token,
                     // then the local time to the second, then a six-digit random number. Example:
@@ -517,7 +517,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     LogHelper.WriteInfoLog(typeof(TZXPayFormWindow), "美时数字人民幣支付，商户号:" + m_strMerchantNo + " 终端ID:" + m_strTerminalId + " 校验码:" + MaskAccessToken(m_strAccessToken) + " 订单号:" + strBillNo + " 支付码:" + barCode + " 支付金额:" + payMoneyOfCent.ToString());
                     string LogRemark_MSWYSZRMB1 = string.Format("美时数字人民幣支付，开单号：{0}，票据号：{1}，支付金额：{2}", strBillNo, m_currentBillsNo, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员充值", LogRemark_MSWYSZRMB1, 0);
-                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_MSWY_DCEPAY);
+                    BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, strBillNo, barCode, payMoneyOfCent.ToString(), SafeSendOnlinePayInfoToUI, false, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_MSWY_DCEPAY);
                     break;
                 // Unlisted platforms send nothing. The code box stays disabled and the mask stays
                 // up.
@@ -627,7 +627,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 // timestamp, so the retry does not reuse the rejected one. Two platforms keep the
                 // old number. Example: bill "B01" and a stamp of "1700000000" give
                 // "B011700000000".
-                if (VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.m_PaymentType != TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_WaterQB && VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.m_PaymentType != TZXPaymentPlatformEnum.TZXPaymentPlatformEnum_BesttoneAlipay)
+                if (VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.m_PaymentType != ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_WaterQB && VeltaVia.Modules.TzxPayManager.TzxPayManager.Instance.m_PaymentType != ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_BesttoneAlipay)
                 {
                     currentBillsNo = m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                 }

@@ -194,7 +194,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 // Revocation and StaffName empty.
                 if (item.i_type == 0)//开卡充值
                 {
-                    ms.Revocation = RevocationTypeEnum.Get(3443).Name;
+                    ms.Revocation = StringTable.Get(3443);
                     commissionList = EmployeeManager.Instance.GetEommissionRecordCorrelatePkModelList(item.pk, 2);
                     foreach (var itemll in commissionList)
                     {
@@ -205,7 +205,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 }
                 else if (item.i_type == 3)//充值续费
                 {
-                    ms.Revocation = RevocationTypeEnum.Get(3444).Name;
+                    ms.Revocation = StringTable.Get(3444);
                     commissionList = EmployeeManager.Instance.GetEommissionRecordCorrelatePkModelList(item.pk, 3);
                     foreach (var itemll in commissionList)
                     {

@@ -516,7 +516,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 }
                 item.i_delete = 0;
                 //修改撤销状态
-                item.i_revocation_type = (int)ERevocationType.记录是撤销;
+                item.i_revocation_type = 2;  //记录是撤销 (2: the reversal record, the one the cloud upload sends with v_past_dd_no)
 
                 item.v_dd_no = CommonFunction.getUniquenessIDString();
 
@@ -534,7 +534,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 
                 // The original record is marked as revoked only after the reversal record has been
                 // added, so a failure in between leaves the original revocable again.
-                MemRecord.i_revocation_type = (int)ERevocationType.原记录已经被撤销;
+                MemRecord.i_revocation_type = 1;  //原记录已经被撤销 (1: the original record; 0 is not revoked)
                 GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.hyCzjlUpdate(MemRecord);
 
                 GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.UpdateMemMoney(mumdata);
@@ -798,7 +798,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     item2.v_jb_name = shift.v_jiaoban_name;
                 }
                 item2.i_delete = 0;
-                item2.i_revocation_type = (int)ERevocationType.记录是撤销;
+                item2.i_revocation_type = 2;  //记录是撤销 (2: the reversal record, the one the cloud upload sends with v_past_dd_no)
 
                 int total = 0;
                 List<GarviTro.mem_recharge_time_detail_record> lstRd2 =
@@ -859,7 +859,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 }
 
                 ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdateBossMemberProfileTime(item2.pk);
-                MemItemRecord.i_revocation_type = (int)ERevocationType.原记录已经被撤销;
+                MemItemRecord.i_revocation_type = 1;  //原记录已经被撤销 (1: the original record; 0 is not revoked)
                 GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.UpdateRechargeTimeRecord(MemItemRecord);
 
                 GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.UpdateMemTimes(item);

@@ -162,7 +162,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 // gifts are kept; all other operation types are left out of this report.
                 var alroldrechargerecordlist = MemberProfileManager.Instance.getTimeHyczModelList(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime).Where(e =>
                                           e.i_revocation_type == 0 &&
-                                          (e.i_operation_type == (int)StaticVariables.MemberOperaEnum.Recharge || //充值
+                                          (e.i_operation_type == (int)MemberProfileManager.MemberOperationType.MemberOperationTypePayment || //充值
                                           e.i_operation_type == (int)StaticVariables.MemberOperaEnum.RechargeGift)).ToList();   //充值赠送记录 
                 // Time-package records use the same date range but have no revocation or
                 // operation-type filter.
@@ -213,7 +213,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     Model.CzDateTime = item.t_pay_time.Value;
                     // Any operation type other than Recharge reaching here is a gift, because of
                     // the filter applied when the records were read.
-                    Model.TypeName = item.i_operation_type == (int)StaticVariables.MemberOperaEnum.Recharge ? "充值" : "充值赠送";
+                    Model.TypeName = item.i_operation_type == (int)MemberProfileManager.MemberOperationType.MemberOperationTypePayment ? "充值" : "充值赠送";
                     alr.Add(Model);
 
                 }
@@ -272,7 +272,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             // operator.
             ExportDataHelper.ExportDataGridSaveAs(true, this.tzxDataGridsDetail, this.LoadingMask);
             string LoggStr = string.Format("操作员【{0}】【{1}】   导出会员交易记录", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
-            SystemLogger.InsertLoggerToSystem(StaticVariables.SystemLogTypes.Report, LoggStr, 0);
+            SystemLogger.InsertLoggerToSystem(Constants.Report, LoggStr, 0);
 
         }
         #endregion 导出

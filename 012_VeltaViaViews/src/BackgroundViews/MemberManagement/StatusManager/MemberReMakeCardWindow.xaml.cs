@@ -142,9 +142,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             // When a shop code is configured, it is prefixed to the member number but not to the
             // card number. For example, code "A1" and card "1001" give v_no "A11001" and v_card_no
             // "1001".
-            if (!string.IsNullOrEmpty(ElmeVia.Modules.WebManager.WebServiceManager.Instance.getScode()))
+            if (!string.IsNullOrEmpty(ObleTra.EvsaNo.WebSystemManager.Instance.getScode()))
             {
-                oldMemberCardNo = ElmeVia.Modules.WebManager.WebServiceManager.Instance.getScode() + oldMemberCardNo;
+                oldMemberCardNo = ObleTra.EvsaNo.WebSystemManager.Instance.getScode() + oldMemberCardNo;
             }
             // The status change is gated here. On failure nothing has been written yet, so
             // returning leaves both cards unchanged. Any message is left to the called method.

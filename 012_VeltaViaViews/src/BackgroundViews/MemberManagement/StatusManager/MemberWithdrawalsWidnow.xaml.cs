@@ -408,7 +408,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 {
                     var list = new List<mem_data>();
                     list.Add(m_currentMemberModel);
-                    SMSFunctionManager.SendSMSNofityForSpecialSMS(list, _quKuanMoney, _beforeAccountMoney, SMSType.会员取款);
+                    SMSFunctionManager.SendSMSNofityForSpecialSMS(list, _quKuanMoney, _beforeAccountMoney, SMSType.WithdrawMoneySMS);
                 }
 
                 Close();

@@ -49,7 +49,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 // The employee list is filled by reference from the commission records, and the
                 // record list is passed by reference too. That method may therefore replace either
                 // list before the filters below run.
-                GetEmpNumModel(ref EmpModelList, ref CommissionDataList);
+                GetEmpList(ref EmpModelList, ref CommissionDataList);
                 //判断员工列表不为空
                 if (EmpModelList == null || EmpModelList.Count == 0) return;
                 //判断计数方式
@@ -84,18 +84,18 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 //进行数据表格中的数据计数输出
                 foreach (emp_staff_info emp in EmpModelList)
                 {
-                    // Records whose emp_staff_id is 0 are matched for every employee as well as
+                    // Records whose i_staff_pk is 0 are matched for every employee as well as
                     // the employee's own records. So one such record shows up under each
                     // employee's block and in each employee's total row.
-                    List<emp_commission_record> CommissionModelList = CommissionDataList.Where(x => x.emp_staff_id == 0 || x.emp_staff_id == emp.pk).ToList();
+                    List<emp_commission_record> CommissionModelList = CommissionDataList.Where(x => x.i_staff_pk == 0 || x.i_staff_pk == emp.pk).ToList();
                     //判断支付流水列表为空和记录数为0就返回
                     if (CommissionModelList == null || CommissionModelList.Count == 0) continue;
                     //获取当前商品名称列表
-                    var finishOutOrderServiceItemCountList = CommissionModelList.GroupBy(p => new { p.service_item_type, p.service_item_name, p.service_item_id }).Select(p => new
+                    var finishOutOrderServiceItemCountList = CommissionModelList.GroupBy(p => new { p.i_good_type, p.v_goods_name, p.i_goods_pk }).Select(p => new
                     {
-                        ProductId = p.Key.service_item_id,
-                        i_good_type = p.Key.service_item_type,
-                        v_goods_name = p.Key.service_item_name
+                        ProductId = p.Key.i_goods_pk,
+                        i_good_type = p.Key.i_good_type,
+                        v_goods_name = p.Key.v_goods_name
                     }).ToList();
                     // This accumulates the rounded list-price value of every item row of the
                     // current employee. It is reset per employee and written to that employee's
@@ -108,7 +108,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         // this employee's CommissionModelList. The list-price value and the
                         // per-role figures below therefore cover every record for the item that
                         // passed the category and search filters.
-                        List<emp_commission_record> SumList = CommissionDataList.Where(x => x.service_item_id == currentOutOrderServiceItemCount.ProductId).ToList();
+                        List<emp_commission_record> SumList = CommissionDataList.Where(x => x.i_goods_pk == currentOutOrderServiceItemCount.ProductId).ToList();
 
                         // id records which role filled the item row, 0 to 5, so the switch below
                         // can add sub-rows only for the roles after it. It starts at 0, so when no
@@ -171,9 +171,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         // all roles. If any role sum below is positive, the matching role branch
                         // overwrites them with that role's figures from SumList. They stay only
                         // when no role has a positive commission.
-                        DataGridEmpAttendance.salesmanNumber = CommissionModelList.Where(x => x.service_item_id == currentOutOrderServiceItemCount.ProductId).Sum(x => x.count);
-                        DataGridEmpAttendance.itemTotalMoney = CommissionModelList.Where(x => x.service_item_id == currentOutOrderServiceItemCount.ProductId).Sum(x => x.service_item_total_price);
-                        DataGridEmpAttendance.itemComTotalMoney = CommissionModelList.Where(x => x.service_item_id == currentOutOrderServiceItemCount.ProductId).Sum(x => x.service_item_commission_money);
+                        DataGridEmpAttendance.salesmanNumber = CommissionModelList.Where(x => x.i_goods_pk == currentOutOrderServiceItemCount.ProductId).Sum(x => x.count);
+                        DataGridEmpAttendance.itemTotalMoney = CommissionModelList.Where(x => x.i_goods_pk == currentOutOrderServiceItemCount.ProductId).Sum(x => x.f_goods_total_money) ?? 0;
+                        DataGridEmpAttendance.itemComTotalMoney = CommissionModelList.Where(x => x.i_goods_pk == currentOutOrderServiceItemCount.ProductId).Sum(x => x.f_commission_money) ?? 0;
 
                         DataGridEmpAttendance.ItemName = currentOutOrderServiceItemCount.v_goods_name;
                         decimal ServeItemIntimacy = 0;
@@ -186,12 +186,12 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         // Role types are compared with the char literals '1' to '6', not the ints
                         // 1 to 6. A char converts to its character code, so the stored role value
                         // must equal that code for a record to count here.
-                        ServeItemIntimacy = SumList.Where(x => x.employee_management_role_type == '1').Sum(x => x.service_item_commission_money);
-                        Plu = SumList.Where(x => x.employee_management_role_type == '2').Sum(x => x.service_item_commission_money);
-                        pkt = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.service_item_commission_money);
-                        Nikel = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.service_item_commission_money);
-                        Pewter = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.service_item_commission_money);
-                        Sullenly = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.service_item_commission_money);
+                        ServeItemIntimacy = SumList.Where(x => x.employee_management_role_type == '1').Sum(x => x.f_commission_money) ?? 0;
+                        Plu = SumList.Where(x => x.employee_management_role_type == '2').Sum(x => x.f_commission_money) ?? 0;
+                        pkt = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.f_commission_money) ?? 0;
+                        Nikel = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.f_commission_money) ?? 0;
+                        Pewter = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.f_commission_money) ?? 0;
+                        Sullenly = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.f_commission_money) ?? 0;
                         // The role checks form a fixed priority chain: role 1, then 2, 3, 4, 5, 6.
                         // The first role with a positive commission sum fills the item row itself.
                         // For example, with role 1 at 0 and role 2 at 30, the item row shows role
@@ -203,8 +203,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                             //当前的员工项目计数
                             DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '1').Sum(x => x.count);
-                            DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '1').Sum(x => x.service_item_total_price);
-                            DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '1').Sum(x => x.service_item_commission_money);
+                            DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '1').Sum(x => x.f_goods_total_money) ?? 0;
+                            DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '1').Sum(x => x.f_commission_money) ?? 0;
                             id = 0;
                         }
                         else if (Plu > 0)
@@ -214,8 +214,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                             //当前的员工项目计数
                             DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '2').Sum(x => x.count);
-                            DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '2').Sum(x => x.service_item_total_price);
-                            DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '2').Sum(x => x.service_item_commission_money);
+                            DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '2').Sum(x => x.f_goods_total_money) ?? 0;
+                            DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '2').Sum(x => x.f_commission_money) ?? 0;
                             id = 1;
                         }
                         else if (pkt > 0)
@@ -225,8 +225,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                             //当前的员工项目计数
                             DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.count);
-                            DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.service_item_total_price);
-                            DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.service_item_commission_money);
+                            DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.f_goods_total_money) ?? 0;
+                            DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.f_commission_money) ?? 0;
                             id = 2;
                         }
                         else if (Nikel > 0)
@@ -236,8 +236,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                             //当前的员工项目计数
                             DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.count);
-                            DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.service_item_total_price);
-                            DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.service_item_commission_money);
+                            DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.f_goods_total_money) ?? 0;
+                            DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.f_commission_money) ?? 0;
                             id = 3;
                         }
                         else if (Pewter > 0)
@@ -247,8 +247,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                             //当前的员工项目计数
                             DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.count);
-                            DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.service_item_total_price);
-                            DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.service_item_commission_money);
+                            DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.f_goods_total_money) ?? 0;
+                            DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.f_commission_money) ?? 0;
                             id = 4;
                         }
                         else if (Sullenly > 0)
@@ -258,8 +258,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                             //当前的员工项目计数
                             DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.count);
-                            DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.service_item_total_price);
-                            DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.service_item_commission_money);
+                            DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.f_goods_total_money) ?? 0;
+                            DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.f_commission_money) ?? 0;
                             id = 5;
                         }
 
@@ -283,8 +283,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '2').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '2').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '2').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '2').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '2').Sum(x => x.f_commission_money) ?? 0;
                                 if (Plu > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -295,8 +295,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.f_commission_money) ?? 0;
                                 if (pkt > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -307,8 +307,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.f_commission_money) ?? 0;
                                 if (Nikel > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -319,8 +319,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.f_commission_money) ?? 0;
                                 if (Pewter > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -331,8 +331,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.f_commission_money) ?? 0;
                                 if (Sullenly > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -346,8 +346,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '3').Sum(x => x.f_commission_money) ?? 0;
                                 if (pkt > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -358,8 +358,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.f_commission_money) ?? 0;
                                 if (Nikel > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -370,8 +370,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = CommissionModelList.Where(x => x.employee_management_role_type == '5').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = CommissionModelList.Where(x => x.employee_management_role_type == '5').Sum(x => x.f_commission_money) ?? 0;
                                 if (Pewter > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -382,8 +382,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.f_commission_money) ?? 0;
                                 if (Sullenly > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -397,8 +397,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '4').Sum(x => x.f_commission_money) ?? 0;
                                 if (Nikel > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -409,8 +409,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.f_commission_money) ?? 0;
                                 if (Pewter > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -421,8 +421,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.f_commission_money) ?? 0;
                                 if (Sullenly > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -436,8 +436,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.f_commission_money) ?? 0;
                                 if (Pewter > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -448,8 +448,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.f_commission_money) ?? 0;
                                 if (Sullenly > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -463,8 +463,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.count);
-                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.service_item_total_price);
-                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.service_item_commission_money);
+                                DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.f_goods_total_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '6').Sum(x => x.f_commission_money) ?? 0;
                                 if (Sullenly > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
@@ -479,17 +479,17 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     // the number column.
                     DataGridEmpAttendance.V_no = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("languageParam249340");
                     //计算该员工的消费金额数量
-                    DataGridEmpAttendance.clockNum = CommissionModelList.Where(x => x.service_item_type == '1').Sum(x => x.count);
+                    DataGridEmpAttendance.clockNum = CommissionModelList.Where(x => x.i_good_type == '1').Sum(x => x.count);
 
                     //当前的员工项目计数
-                    DataGridEmpAttendance.salesmanNumber = CommissionModelList.Where(x => x.service_item_type == '1').Sum(x => x.count);
+                    DataGridEmpAttendance.salesmanNumber = CommissionModelList.Where(x => x.i_good_type == '1').Sum(x => x.count);
                     // The total row's amount and commission sum over all of the employee's matched
                     // records, regardless of role or item type.
-                    DataGridEmpAttendance.itemTotalMoney = CommissionModelList.Sum(x => x.service_item_total_price);
+                    DataGridEmpAttendance.itemTotalMoney = CommissionModelList.Sum(x => x.f_goods_total_money) ?? 0;
                     // Each part was already rounded to 2 places when added, so this rounding only
                     // normalises the sum.
                     DataGridEmpAttendance.itemOriginalMoney = Math.Round(OriginalMoneyAggSum, 2);
-                    DataGridEmpAttendance.itemComTotalMoney = CommissionModelList.Sum(x => x.service_item_commission_money);
+                    DataGridEmpAttendance.itemComTotalMoney = CommissionModelList.Sum(x => x.f_commission_money) ?? 0;
 
                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
                 }

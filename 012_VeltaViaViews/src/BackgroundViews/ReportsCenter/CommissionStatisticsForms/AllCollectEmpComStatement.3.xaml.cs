@@ -35,7 +35,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 List<emp_staff_info> empStaffModelList = null;
                 // Passed by reference, so this call may replace both the staff list and the record
                 // list before they are filtered.
-                this.getEmpStaffModelList(ref empStaffModelList, ref empCommissionRecordList);
+                this.GetEmpList(ref empStaffModelList, ref empCommissionRecordList);
                 if (empStaffModelList == null || empStaffModelList.Count == 0)
                 {
                     return;
@@ -74,7 +74,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 {
                     // Records of staff with nothing left after the category and name filters
                     // produce no rows, not even a subtotal.
-                    list = empCommissionRecordList.Where(s => s.i_emp_pk == empStaffModel.pk).ToList();
+                    list = empCommissionRecordList.Where(s => s.i_staff_pk == empStaffModel.pk).ToList();
                     if (list == null || list.Count == 0)
                     {
 
@@ -83,7 +83,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     {
                         //根据规格id进行分组
                         var specIdDataGroups = list
-                            .GroupBy(s => new { s.i_spec_or_service_pk, s.i_good_type, s.v_goods_name }).Select(s => s.Key).ToList();
+                            .GroupBy(s => new { s.i_goods_pk, s.i_good_type, s.v_goods_name }).Select(s => s.Key).ToList();
                         decimal itemOriginalMoney = 0;
                         foreach (var specIdGroup in specIdDataGroups)
                         {
@@ -91,7 +91,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             // name, so two groups that share a key and type but differ in name
                             // each receive the sums of both.
                             var specIdCommissionRecords = list.Where(s =>
-                                s.i_spec_or_service_pk == specIdGroup.i_spec_or_service_pk && s.i_good_type == specIdGroup.i_good_type).ToList();
+                                s.i_goods_pk == specIdGroup.i_goods_pk && s.i_good_type == specIdGroup.i_good_type).ToList();
 
                             dataGridEmpAttendance = new DataGridEmpAttendance();
                             // Only the first item row of each employee carries number, name and
@@ -127,15 +127,15 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 .Sum(s => s.i_quantity);
 
                             // Money totals take in every record in the group, whatever its j_type.
-                            dataGridEmpAttendance.itemTotalMoney = specIdCommissionRecords.Sum(s => s.f_total_price);
-                            dataGridEmpAttendance.itemComTotalMoney = specIdCommissionRecords.Sum(s => s.f_commission_money);
+                            dataGridEmpAttendance.itemTotalMoney = specIdCommissionRecords.Sum(s => s.f_goods_total_money) ?? 0;
+                            dataGridEmpAttendance.itemComTotalMoney = specIdCommissionRecords.Sum(s => s.f_commission_money) ?? 0;
                             dataGridEmpAttendance.empPK = empStaffModel.pk;
 
                             if (specIdGroup.i_good_type == 0)
                             {
                                 dataGridEmpAttendance.itemTypeName = "项目";
                                 //计算原价
-                                base_server_item_info baseServerItemInfo = baseServerItemInfoList.FirstOrDefault(s => s.pk == specIdGroup.i_spec_or_service_pk);
+                                base_server_item_info baseServerItemInfo = baseServerItemInfoList.FirstOrDefault(s => s.pk == specIdGroup.i_goods_pk);
                                 if (baseServerItemInfo != null)
                                 {
                                     decimal itemCount = specIdCommissionRecords.Sum(s => s.i_quantity);
@@ -152,7 +152,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 dataGridEmpAttendance.itemTypeName = "物品";
 
                                 base_goods_info baseServerGoodsInfo = goodsInfoList.FirstOrDefault(s =>
-                                    s.pk == specIdGroup.i_spec_or_service_pk);
+                                    s.pk == specIdGroup.i_goods_pk);
                                 if (baseServerGoodsInfo != null)
                                 {
                                     decimal itemCount = specIdCommissionRecords.Sum(s => s.i_quantity);
@@ -181,11 +181,11 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         dataGridEmpAttendance.addbellNumber = list.Where(s => s.j_type == 5).Sum(s => s.i_quantity);
                         dataGridEmpAttendance.salesmanNumber = list.Where(s => s.j_type == 6).Sum(s => s.i_quantity);
 
-                        dataGridEmpAttendance.itemTotalMoney = list.Sum(s => s.f_total_price);
+                        dataGridEmpAttendance.itemTotalMoney = list.Sum(s => s.f_goods_total_money) ?? 0;
                         // The list-price subtotal only includes items whose catalogue entry was
                         // found; type 2 rows and unmatched keys add nothing.
                         dataGridEmpAttendance.itemOriginalMoney = itemOriginalMoney;
-                        dataGridEmpAttendance.itemComTotalMoney = list.Sum(s => s.f_commission_money);
+                        dataGridEmpAttendance.itemComTotalMoney = list.Sum(s => s.f_commission_money) ?? 0;
 
                         DataGridEmpAttendanceLists.Add(dataGridEmpAttendance);
                     }

@@ -20,7 +20,6 @@ using GarviTro.BLL.EmployeeManagement;
 using VeltaVia.Modules.StaticVariables;
 using VeltaVia.Modules.LogManager;
 
-using Enum = VeltaVia.Modules.EnumKernel;
 
 using FenteTia.Template;
 using VeltaVia.Modules.Common;
@@ -44,10 +43,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
         {
             if (tabEmpType.SelectedIndex == 0) {
                 ExportDataHelper.ExportDataGridSaveAs(true, dataGridStaffCommissionInfoList, LoadingMask);
-                SystemLogger.InsertLoggerToSystem(VeltaVia.Modules.EnumKernel.OperatorModuleEnums.导出数据.ToString(), PublicVariables.CurrentUser.v_name + "将提成汇总列表数据导出", 0);
+                SystemLogger.InsertLoggerToSystem(Constants.导出数据, PublicVariables.CurrentUser.v_name + "将提成汇总列表数据导出", 0);
             } else {
                 ExportDataHelper.ExportDataGridSaveAs(true, dataGridStaffCommissionList, LoadingMask);
-                SystemLogger.InsertLoggerToSystem(VeltaVia.Modules.EnumKernel.OperatorModuleEnums.导出数据.ToString(), PublicVariables.CurrentUser.v_name + "将提成列表数据导出", 0);
+                SystemLogger.InsertLoggerToSystem(Constants.导出数据, PublicVariables.CurrentUser.v_name + "将提成列表数据导出", 0);
             }
         }
 
@@ -216,106 +215,5 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             }
         }
         
-        [System.Diagnostics.DebuggerNonUserCode()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (MdKCfixCwUm) {
-                return;
-            }
-            MdKCfixCwUm = true;
-            System.Uri resourceLocater = new System.Uri("/Views/BackgroundViews/ReportsCenter/CommissionStatisticsForms/AllCollectEmpComStatement." +
-                    "xaml", System.UriKind.Relative);
-            
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCode()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId)
-            {
-            case 1:
-            ((AllCollectEmpComStatement)(target)).Loaded += new System.Windows.RoutedEventHandler(this.WindowHT_Loaded);
-            break;
-            case 2:
-            this.LoadingMask = ((FenteTia.Controls.Loadings.LoadingMask)(target));
-            return;
-            case 3:
-            this.btnExport = ((FenteTia.Controls.Buttons.ZenrarenButtonEx)(target));
-            this.btnExport.Click += new System.Windows.RoutedEventHandler(this.btnExport_Click);
-            break;
-            case 4:
-            this.btnPrint = ((FenteTia.Controls.Buttons.ZenrarenButtonEx)(target));
-            this.btnPrint.Click += new System.Windows.RoutedEventHandler(this.btnPrint_Click);
-            break;
-            case 5:
-            this.btnCancle = ((FenteTia.Controls.Buttons.ZenrarenButtonEx)(target));
-            return;
-            case 6:
-            this.dtpStartDate = ((CalneZa.UI.PUDateTimeSelector)(target));
-            return;
-            case 7:
-            this.dtpEndDate = ((CalneZa.UI.PUDateTimeSelector)(target));
-            return;
-            case 8:
-            this.ComboBoxStaffType = ((FenteTia.Controls.ComboBoxs.ZenrarenSearchComboBoxEx)(target));
-            this.ComboBoxStaffType.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.ComboBoxStaffType_SelectionChanged);
-            break;
-            case 9:
-            this.ComboBoxStaff = ((FenteTia.Controls.ComboBoxs.ZenrarenSearchComboBoxEx)(target));
-            return;
-            case 10:
-            this.ComboBoxItemCategory = ((FenteTia.Controls.ComboBoxs.ZenrarenComboBox)(target));
-            return;
-            case 11:
-            this.TzxTextBoxExGoodsName = ((FenteTia.Controls.TextBoxs.ZenrarenTextBoxEx)(target));
-            this.TzxTextBoxExGoodsName.KeyDown += new System.Windows.Input.KeyEventHandler(this.TzxTextBoxEx_KeyDown);
-            break;
-            case 12:
-            this.BtnSearch = ((FenteTia.Controls.Buttons.ZenrarenButtonEx)(target));
-            this.BtnSearch.Click += new System.Windows.RoutedEventHandler(this.BtnSearch_Click);
-            break;
-            case 13:
-            this.tabEmpType = ((System.Windows.Controls.TabControl)(target));
-            return;
-            case 14:
-            this.EmpClockSummary = ((System.Windows.Controls.TabItem)(target));
-            return;
-            case 15:
-            this.dataGridStaffCommissionInfoList = ((FenteTia.Controls.DataGrids.ZenrarenDataGrid)(target));
-            return;
-            case 16:
-            this.EmpClockDetail = ((System.Windows.Controls.TabItem)(target));
-            return;
-            case 17:
-            this.dataGridStaffCommissionList = ((FenteTia.Controls.DataGrids.ZenrarenDataGrid)(target));
-            return;
-            case 18:
-            this.cciCfyerQPr = ((System.Windows.Controls.DataGridTextColumn)(target));
-            return;
-            case 19:
-            this.rmKCfJDLlu2 = ((System.Windows.Controls.DataGridTextColumn)(target));
-            return;
-            case 20:
-            this.qmNCfwDcnAr = ((System.Windows.Controls.DataGridTextColumn)(target));
-            return;
-            case 21:
-            this.GkDCfVuC18v = ((System.Windows.Controls.DataGridTextColumn)(target));
-            return;
-            case 22:
-            this.NuHCfRScd3E = ((System.Windows.Controls.DataGridTextColumn)(target));
-            return;
-            case 23:
-            this.wHaCfqTIDQN = ((System.Windows.Controls.DataGridTextColumn)(target));
-            return;
-            case 24:
-            this.MfnCfj1viic = ((System.Windows.Controls.DataGridTextColumn)(target));
-            return;
-            default:
-            this.MdKCfixCwUm = true;
-            break;
-            }
-        }
     }
 }

@@ -107,7 +107,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
         #region  初始化界面相关控件
         private void BalanceCurrentSummary_OnLoaded(object sender, RoutedEventArgs e)
         {
-            InitData();
+            InitgeEmpComBoBox();
             this.dtpEndDate.SelectedDateTime = DateTime.Now;
             // Sets the start to the first day of the current month: subtracting (Day - 1) days
             // from today, e.g. on the 17th AddDays(-16) gives the 1st at midnight.
@@ -156,7 +156,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // reported back to this method.
             Task.Factory.StartNew(() =>
             {
-                main_worker_DoWork();
+                InitLoadData();
             });
         }
         #endregion

@@ -271,7 +271,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 // that is not positive as every employee in the list.
                 staffInfoAll.pk = -1;
                 staffInfoAll.v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("AllInformationPlaceHolder");
-                staffInfoAll.v_no = ResourceHelper.GetTzxTranslationValue("TzxEmployeePerformancePage", "FullEmployeeString");
+                staffInfoAll.v_no = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FullEmployeeString");
                 viewEmployeeLists.Add(staffInfoAll);
                 List<emp_staff_info> staffInfoLists = EmployeeManager.Instance.GetEmployeeInfoModelLists(typePk);
                 viewEmployeeLists.AddRange(staffInfoLists);
@@ -523,7 +523,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
         private void btnExport_Click(object sender, RoutedEventArgs e)
         {
             ExportDataHelper.ExportDataGridSaveAs(true, dataGridStaffCommissionList, LoadingMask);
-            SystemLogger.InsertLoggerToSystem(TzxResourceHelper.GetBindingStringValue("TzxBussinessLogOfBack", "EmployeePerformancePage", "ExportEmployeeRoyaltyStatics"), PublicVariables.CurrentUser.v_name + "导出员工提成统计记录", 0);
+            SystemLogger.InsertLoggerToSystem(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ExportEmployeeRoyaltyStatics"), PublicVariables.CurrentUser.v_name + "导出员工提成统计记录", 0);
 
         }
 
@@ -592,7 +592,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 // pk 0 marks the "all duties" entry.
                 dutyInfoAll.pk = 0;
                 dutyInfoAll.v_name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("AllInformationPlaceHolder");
-                dutyInfoAll.v_no = ResourceHelper.GetTzxTranslationValue("TzxEmployeePerformancePage", "FullDutyString");
+                dutyInfoAll.v_no = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("FullDutyString");
                 CmbDutyDataList.Add(dutyInfoAll);
                 // Set while the bound list holds only the "all" entry; the duties added later are
                 // not announced, because the list reference does not change.

@@ -62,7 +62,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     // these pairs: charge group 0 with no attend group type, or charge groups 1 to
                     // 4 with an attend group type of null or 0. Any other combination is left out.
                     staffRecords = commissionRecords.Where(r =>
-                        r.i_staff_no == staff.pk &&
+                        r.i_staff_pk == staff.pk &&
                         (
                             r.v_charge_group == 0 && r.i_attend_group_type == null
                             ||
@@ -105,7 +105,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         // items appear, but it is not reapplied to the quantities and money summed
                         // here.
                         List<emp_commission_record> itemRecords = commissionRecords.Where(r =>
-                            r.i_staff_no == staff.pk &&
+                            r.i_staff_pk == staff.pk &&
                             r.i_good_type == itemKey.i_good_type &&
                             r.i_xm_type == itemKey.i_xm_type &&
                             r.v_goods_name == itemKey.v_goods_name).ToList();
@@ -169,9 +169,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         // and -30 give 100 and -30. These values are set again inside whichever
                         // charge-way branch runs.
                         row.itemTotalMoney =
-                            itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                            itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                         row.itemComTotalMoney =
-                            itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                            itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                         row.ItemName = itemKey.v_goods_name;
 
                         decimal presentClockNum =
@@ -205,9 +205,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                             //------金额
                             row.itemTotalMoney =
-                                itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                             row.itemComTotalMoney =
-                                itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                             primaryWay = 0;
                         }
                         else if (timedNum > 0)
@@ -221,9 +221,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                             //------金额
                             row.itemTotalMoney =
-                                itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                             row.itemComTotalMoney =
-                                itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                             primaryWay = 1;
                         }
                         else if (countedNum > 0)
@@ -234,9 +234,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             row.salesmanNumber =
                                 itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                             row.itemTotalMoney =
-                                itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                             row.itemComTotalMoney =
-                                itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                             primaryWay = 2;
                         }
                         else if (quickRechargeNum > 0)
@@ -247,9 +247,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             row.salesmanNumber =
                                 itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                             row.itemTotalMoney =
-                                itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                             row.itemComTotalMoney =
-                                itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                             primaryWay = 3;
                         }
                         else if (reservationNum > 0)
@@ -260,9 +260,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             row.salesmanNumber =
                                 itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                             row.itemTotalMoney =
-                                itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                             row.itemComTotalMoney =
-                                itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                             primaryWay = 4;
                         }
                         else if (contestNum > 0)
@@ -273,9 +273,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             row.salesmanNumber =
                                 itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                             row.itemTotalMoney =
-                                itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                             row.itemComTotalMoney =
-                                itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                             primaryWay = 5;
                         }
 
@@ -298,9 +298,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 // The row is built in any case but added only when its quantity is
                                 // above zero, so ways that were not used leave no empty rows.
                                 if (timedNum > 0)
@@ -315,9 +315,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 if (countedNum > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(row);
@@ -330,9 +330,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 if (quickRechargeNum > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(row);
@@ -345,9 +345,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 if (reservationNum > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(row);
@@ -360,9 +360,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 if (contestNum > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(row);
@@ -376,9 +376,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 if (countedNum > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(row);
@@ -390,9 +390,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 if (quickRechargeNum > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(row);
@@ -404,9 +404,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 if (reservationNum > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(row);
@@ -418,9 +418,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 if (contestNum > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(row);
@@ -434,9 +434,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 if (quickRechargeNum > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(row);
@@ -448,9 +448,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 if (reservationNum > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(row);
@@ -462,9 +462,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 if (contestNum > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(row);
@@ -478,9 +478,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 if (reservationNum > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(row);
@@ -492,9 +492,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 if (contestNum > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(row);
@@ -508,9 +508,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 row.salesmanNumber =
                                     itemRecords.Where(r => r.i_type == 1).Sum(r => r.f_number);
                                 row.itemTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money > 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money > 0).Sum(r => r.f_money);
                                 row.itemComTotalMoney =
-                                    itemRecords.Where(r => r.f_charge_money < 0).Sum(r => r.f_charge_money);
+                                    itemRecords.Where(r => r.f_money < 0).Sum(r => r.f_money);
                                 if (contestNum > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(row);
@@ -535,11 +535,11 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     // negative together. Example: +100 and -30 give 70 in each, unlike the split
                     // on the detail rows.
                     row.itemTotalMoney =
-                        staffRecords.Sum(r => r.f_charge_money);
+                        staffRecords.Sum(r => r.f_money);
                     row.itemOriginalMoney =
                         originalMoneyTotal;
                     row.itemComTotalMoney =
-                        staffRecords.Sum(r => r.f_charge_money);
+                        staffRecords.Sum(r => r.f_money);
 
                     DataGridEmpAttendanceList.Add(row);
                 }

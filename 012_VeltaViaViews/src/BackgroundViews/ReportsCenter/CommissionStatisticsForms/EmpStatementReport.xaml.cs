@@ -124,7 +124,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 // the result again. The placeholder text counts as an empty keyword, and an empty
                 // keyword matches every entry. Matching ignores case and checks the name, the
                 // number and the phone.
-                List<emp_staff_info> list = this._employeeDataListsAll.Where(p => p.v_name.ToUpper().Contains(str.ToUpper()) || p.v_no.ToUpper().Contains(str.ToUpper()) || p.v_phone.ToUpper().Contains(str.ToUpper())).ToList<emp_staff_info>();
+                List<emp_staff_info> list = this._employeeDataListsAll.Where(p => p.v_name.ToUpper().Contains(str.ToUpper()) || p.v_no.ToUpper().Contains(str.ToUpper()) || p.v_mobile_telephone.ToUpper().Contains(str.ToUpper())).ToList<emp_staff_info>();
                 // The visible list is replaced with a copy, not edited in place. This raises a
                 // property change for the binding and leaves the master list untouched.
                 if (this.EmployeeDataLists != null)
@@ -343,15 +343,15 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // end of the business period, where true gives the start bound and false gives the end
             // bound.
             DateTime today = DateTime.Today;
-            this.dtpEndDate.SelectedDateTime = new DateTime?(DateTime.Now);
-            this.dtpStartDate.SelectedDateTime = new DateTime?(DateTime.Now);
-            this.dtpStartDate.SelectedDateTime = MarketingTime.GetMarketingTime(this.dtpStartDate.SelectedDateTime, true, null);
-            this.dtpEndDate.SelectedDateTime = MarketingTime.GetMarketingTime(this.dtpEndDate.SelectedDateTime, false, null);
-            ((ItemsControl) this.TzxComboBoxType).Items.Add("全部");
-            ((ItemsControl) this.TzxComboBoxType).Items.Add("现金");
-            ((ItemsControl) this.TzxComboBoxStatus).Items.Add("全部");
-            ((ItemsControl) this.TzxComboBoxStatus).Items.Add("已分配");
-            ((ItemsControl) this.TzxComboBoxStatus).Items.Add("未分配");
+            this.dtpEndDate.SelectedDateTime = DateTime.Now;
+            this.dtpStartDate.SelectedDateTime = DateTime.Now;
+            this.dtpStartDate.SelectedDateTime = MarketingTime.GetMarketingTime(this.dtpStartDate.SelectedDateTime, true);
+            this.dtpEndDate.SelectedDateTime = MarketingTime.GetMarketingTime(this.dtpEndDate.SelectedDateTime, false);
+            ((ItemsControl) this.ZenrarenComboBoxType).Items.Add("全部");
+            ((ItemsControl) this.ZenrarenComboBoxType).Items.Add("现金");
+            ((ItemsControl) this.ZenrarenComboBoxStatus).Items.Add("全部");
+            ((ItemsControl) this.ZenrarenComboBoxStatus).Items.Add("已分配");
+            ((ItemsControl) this.ZenrarenComboBoxStatus).Items.Add("未分配");
             // The order matters: departments, which in turn load employees, and goods types must
             // be loaded before the first query, because QueryCommissionDetail reads their
             // selections.
@@ -431,13 +431,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             try
             {
                 List<base_goods_type> goodsTypeModelList = GoodsManagement.Instance.GetGoodsTypeModelList();
-                // Only valid goods types are kept, in descending po_idx order. The "ALL" entry is
+                // Only valid goods types are kept, in descending i_sort_num order. The "ALL" entry is
                 // inserted after sorting so that it is always first.
                 goodsTypeModelList = (from p in goodsTypeModelList
                     where p.is_valid == 1
                     select p).ToList<base_goods_type>();
                 goodsTypeModelList = (from p in goodsTypeModelList
-                    orderby p.po_idx descending
+                    orderby p.i_sort_num descending
                     select p).ToList<base_goods_type>();
                 base_goods_type item = new base_goods_type();
                 // v_parent_no "0" marks the "ALL" entry as a top-level type.
@@ -479,8 +479,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // The type, status and consume-type filters are passed as combo indexes, not text.
             // Index 0 is "全部" in each combo, so the item order added on load must stay in step
             // with the query.
-            int typeIndex = ((Selector) this.TzxComboBoxType).SelectedIndex;
-            int statusIndex = ((Selector) this.TzxComboBoxStatus).SelectedIndex;
+            int typeIndex = ((Selector) this.ZenrarenComboBoxType).SelectedIndex;
+            int statusIndex = ((Selector) this.ZenrarenComboBoxStatus).SelectedIndex;
             // No selection becomes pk 0, and a missing goods type becomes pk 0 with an empty
             // number. The "ALL" employee passes pk -1.
             int empPk = (this.SelectEmployeeData != null) ? this.SelectEmployeeData.pk : 0;
@@ -515,6 +515,63 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 // visible.
                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => this.EndQueryCommissionDetail()));
             }
+        }
+
+        /// <summary>
+        /// 加载提成明细（后台线程）
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LoadCommissionDetail(int typeIndex, int statusIndex, int empPk, int goodsTypePk, string goodsTypeNo, int consumeTypeIndex, DateTime? startTime, DateTime? endTime)
+        {
+            List<emp_commission_record> records = new List<emp_commission_record>();
+            try
+            {
+                // The "全部" employee has pk -1 and no selection 0: both read every employee.
+                records = EmployeeManager.Instance.GetAllDateTimeEommissionRecordModelList(startTime ?? DateTime.Today, endTime ?? DateTime.Now, empPk > 0 ? empPk : 0);
+                // 产品 keeps goods records (i_good_type 1), 服务 keeps service records (i_good_type 0).
+                // The type, status and goods-type selections have no column on the record, so
+                // every record of the range passes them.
+                if (consumeTypeIndex == 1)
+                {
+                    records = records.Where(p => p.i_good_type == 1).ToList();
+                }
+                else if (consumeTypeIndex == 2)
+                {
+                    records = records.Where(p => p.i_good_type == 0).ToList();
+                }
+            }
+            catch (Exception exception)
+            {
+                string msg = (exception.InnerException == null) ? exception.Message : exception.InnerException.Message;
+                LogHelper.WriteErrorLog(MethodBase.GetCurrentMethod().DeclaringType, "加载提成明细error:" + msg, exception);
+            }
+            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
+            {
+                this.CommissionRecordDataLists = new ObservableCollection<emp_commission_record>(records);
+                this.EndQueryCommissionDetail();
+            }));
+        }
+
+        /// <summary>
+        /// 查询结束
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void EndQueryCommissionDetail()
+        {
+            this.LoadMoney();
+            this.IsBusyVisibility = Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// 合计
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LoadMoney()
+        {
+            List<emp_commission_record> records = (this.CommissionRecordDataLists == null) ? new List<emp_commission_record>() : this.CommissionRecordDataLists.ToList();
+            this.labelNumber.Content = records.Count.ToString();
+            this.labelMoney.Content = records.Sum(x => x.f_money ?? 0m).ToString("f2");
+            this.labelTotalMoney.Content = records.Sum(x => x.f_commission_money ?? 0m).ToString("f2");
         }
     }
 }

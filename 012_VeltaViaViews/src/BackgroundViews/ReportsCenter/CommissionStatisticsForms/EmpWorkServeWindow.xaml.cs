@@ -461,7 +461,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // The export works from the grid's columns, so hidden columns and renamed headers
             // follow the version set in ReAlterTitle.
             ExportDataHelper.ExportDataGridSaveAs(true, dataGridStaffCommissionList, null);
-            SystemLogger.InsertLoggerToSystem("导出员工上钟花名册按钮", PublicVariables.CurrentUser.v_name + " 执行导出员工上钟花名册", LogSign.System);
+            SystemLogger.InsertLoggerToSystem("导出员工上钟花名册按钮", PublicVariables.CurrentUser.v_name + " 执行导出员工上钟花名册");
         }
 
         private void btnPrint_Click(object sender, RoutedEventArgs e)

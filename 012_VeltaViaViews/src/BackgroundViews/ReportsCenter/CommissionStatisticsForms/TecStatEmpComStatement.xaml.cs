@@ -498,7 +498,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             }
             // The log entry is written even when the save failed and only the error log was
             // written above.
-            SystemLogger.InsertLoggerToSystem("excel导出", PublicVariables.CurrentUser.v_name + "导出场地账务信息", Enums.ELoggerSystemModelType.进入当前系统);
+            SystemLogger.InsertLoggerToSystem("excel导出", PublicVariables.CurrentUser.v_name + "导出场地账务信息");
         }
 
         #endregion

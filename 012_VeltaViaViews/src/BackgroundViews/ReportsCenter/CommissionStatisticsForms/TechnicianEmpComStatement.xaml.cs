@@ -440,7 +440,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 string errMessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                 LogHelper.WriteErrorLog(typeof(TechnicianEmpComStatement), "导出失败：" + errMessage, ex);
             }
-            SystemLogger.InsertLoggerToSystem(Enums.EnumSystemLogType.导出, PublicVariables.CurrentUser.v_name + "导出技师统计列表", 0);
+            SystemLogger.InsertLoggerToSystem(Constants.导出, PublicVariables.CurrentUser.v_name + "导出技师统计列表", 0);
         }
         /// <summary>
         /// 导出默认版
@@ -563,7 +563,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 string errMessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                 LogHelper.WriteErrorLog(typeof(TechnicianEmpComStatement), "导出失败：" + errMessage, ex);
             }
-            SystemLogger.InsertLoggerToSystem(Enums.EnumSystemLogType.导出, PublicVariables.CurrentUser.v_name + "导出技师统计列表", 0);
+            SystemLogger.InsertLoggerToSystem(Constants.导出, PublicVariables.CurrentUser.v_name + "导出技师统计列表", 0);
         }
         /// <summary>
         /// 在界面线程上刷新查询结果

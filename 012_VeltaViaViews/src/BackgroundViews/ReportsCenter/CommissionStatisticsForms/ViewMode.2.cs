@@ -30,7 +30,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
             var serverList = GoodsManagement.Instance.GetServiceItemModelList();//获取项目服务列表
 
-            var quaryResult = EmployeeManager.Instance.GetAllEmpComServerModelList(start, end).ToList();//调用当前提成库查询接口 返回当前次数
+            var quaryResult = EmployeeManager.Instance.GetAllDateTimeEommissionRecordModelList(start, end, 0).ToList();//调用当前提成库查询接口 返回当前次数
 
             // An empty or null handNo keeps every record; otherwise only that hand number's
             // records are totalled.
@@ -115,7 +115,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 decimal tempFMoney = 0m, totalFMoney = 0m, tempFMoney2 = 0m, totalFMoney2 = 0;
                 foreach (var temp in rlist)
                 {
-                    tempList = quaryResult.Where(o => o.v_emp_no == temp.v_no).ToList();
+                    tempList = quaryResult.Where(o => o.v_staff_no == temp.v_no).ToList();
                     var nRow = this.DataSource.NewRow();
                     nRow["v_no"] = temp.v_no;
                     nRow["1"] = temp.v_name;
@@ -125,10 +125,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     index = 0;
                     for (int i = 2; i < serverList.Count * 3 + 2 - 1; i++)
                     {
-                        tempNum = Convert.ToInt32(tempList.Where(o => o.c_type == (index % 3 + 1).ToString() && o.v_emp_no == temp.v_no && o.v_server_no == serverList[index / 3].v_no).Sum(o => o.n_clock_count));
-                        tempFMoney = tempList.Where(o => o.c_type == (index % 3 + 1).ToString() && o.v_emp_no == temp.v_no && o.v_server_no == serverList[index / 3].v_no).Sum(o => o.n_single_commission);
+                        tempNum = Convert.ToInt32(tempList.Where(o => o.c_type == (index % 3 + 1).ToString() && o.v_staff_no == temp.v_no && o.v_server_no == serverList[index / 3].v_no).Sum(o => o.n_clock_count));
+                        tempFMoney = tempList.Where(o => o.c_type == (index % 3 + 1).ToString() && o.v_staff_no == temp.v_no && o.v_server_no == serverList[index / 3].v_no).Sum(o => o.n_single_commission);
 
-                        tempFMoney2 = tempList.Where(o => o.c_type == (index % 3 + 1).ToString() && o.v_emp_no == temp.v_no && o.v_server_no == serverList[index / 3].v_no).Sum(o => o.n_double_commission);
+                        tempFMoney2 = tempList.Where(o => o.c_type == (index % 3 + 1).ToString() && o.v_staff_no == temp.v_no && o.v_server_no == serverList[index / 3].v_no).Sum(o => o.n_double_commission);
 
                         // nRow[i] writes by column position. It depends on the column order set up
                         // above, not on the column names.

@@ -32,7 +32,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // A null position or a pk of 0 or less means no filter, so every employee appears.
             if (dutyMdoel != null && dutyMdoel.pk > 0)
             {
-                empList = empList.Where(c => c.duty_pid == dutyMdoel.pk).ToList();
+                empList = empList.Where(c => c.i_duty_pk == dutyMdoel.pk).ToList();
             }
 
             //提成记录
@@ -141,7 +141,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     // Commission performance counts only the Recharge and BuyMenber business
                     // types.
                     decimal f_total_commission_money = buyList.Where(c => c.f_emp_pid == emMode.pk && c.pk_type == (int)EmComType.GuestRoomCommission && (c.i_business_type == (int)EmCommissionType.Recharge || c.i_business_type == (int)EmCommissionType.BuyMenber)).
-                                                       Sum(c => c.f_total_commission_money);
+                                                       Sum(c => c.f_total_commission_money) ?? 0;
                     dr[emp_commission_record.EnumFields.f_commission_money.ToString()] = f_total_commission_money.ToString("f2");//提成业绩
 
                     // A missing amount counts as zero, so one null record does not blank out an

@@ -32,24 +32,24 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             var commissionRecord = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetAllDateTimeEommissionRecordModelList(start, end, 0).Where(t => t.v_goods_name != null).ToList();
             // One group per distinct employee number and name pair found in the range; each group
             // becomes three grid columns.
-            var groups = commissionRecord.GroupBy(a => new { a.employeeNo, a.employeeName }).Select(a=>a.Key).ToList();
-            headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 2, HeaderName = GlobalVariables.Hintitems });
+            var groups = commissionRecord.GroupBy(a => new { a.v_staff_no, a.v_staff_name }).Select(a=>a.Key).ToList();
+            headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 2, HeaderName = Constants.Hintitems });
             foreach (var item in groups)
             {
                 // The key came from this list, so a match always exists; the group header shows
                 // the goods name of that pair's first record.
-                var model = commissionRecord.FirstOrDefault(a => a.employeeNo == item.employeeNo && a.employeeName == item.employeeName);
+                var model = commissionRecord.FirstOrDefault(a => a.v_staff_no == item.v_staff_no && a.v_staff_name == item.v_staff_name);
                 headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 3, HeaderName = model.v_goods_name});
             }
-            headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 3, HeaderName = Hintskl });
+            headers0.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 3, HeaderName = Constants.Hintskl });
             //合并结束
             //头部月分类
             //默认列
             DataSource = new DataTable();
             DataSource.Columns.Add("v_no");
             DataSource.Columns.Add("v_name");
-            headers1.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = "v_no", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = Hintguid });
-            headers1.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = "v_name".ToString(), ColmunUnitType = "*", ColmunWidth = 1, HeaderName = Hintemployeeguid });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = "v_no", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = Constants.Hintguid });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = "v_name".ToString(), ColmunUnitType = "*", ColmunWidth = 1, HeaderName = Constants.Hintemployeeguid });
             // With no groups this stays 1, so the total columns start at index 2.
             int lastIndex = 1;
             for (int s = 0; s < groups.Count; s++)
@@ -67,7 +67,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             headers1.Add(new HeaderTemplate() { ColmunIndex = lastIndex++, ColmunSpan = 0, PropertyName = "v_2", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_ClosingaccountAmount", "") });
             headers1.Add(new HeaderTemplate() { ColmunIndex = lastIndex++, ColmunSpan = 0, PropertyName = "v_3", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_PaidinAmount", "") });
             headers1.Add(new HeaderTemplate() { ColmunIndex = lastIndex++, ColmunSpan = 0, PropertyName = "v_4", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = LanauageManager.GetStringByKey("PaySalaryGridMenu_StaffSallaryRemark", "") });
-            headers1.Add(new HeaderTemplate() { ColmunIndex = lastIndex++, ColmunSpan = 0, PropertyName = "rowsum", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = HintSum });
+            headers1.Add(new HeaderTemplate() { ColmunIndex = lastIndex++, ColmunSpan = 0, PropertyName = "rowsum", ColmunUnitType = "*", ColmunWidth = 1, HeaderName = Constants.HintSum });
 
 
             // The totals are added after the group columns so that group data keeps positional
@@ -92,7 +92,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 {
                     // Rows are matched by employee number only; the name is checked again per
                     // group below.
-                    commissionList = commissionRecord.Where(a => a.employeeNo == x.v_no).ToList();
+                    commissionList = commissionRecord.Where(a => a.v_staff_no == x.v_no).ToList();
                     newrow = DataSource.NewRow();
                     newrow["v_no"] = x.v_no;
                     newrow["v_name"] = x.v_name;
@@ -105,9 +105,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         var group = groups[groupIndex];
                         // Convert.ToInt32 rounds fractional sums to the nearest integer, halves to
                         // even, and throws if a sum exceeds the int range.
-                        val1 = Convert.ToInt32(commissionList.Where(a => a.employeeNo == group.employeeNo && a.employeeName == group.employeeName).Sum(a => a.commssionValue));
-                        val2 = Convert.ToInt32(commissionList.Where(a => a.employeeNo == group.employeeNo && a.employeeName == group.employeeName).Sum(a => a.clearedValue));
-                        val3 = Convert.ToInt32(commissionList.Where(a => a.employeeNo == group.employeeNo && a.employeeName == group.employeeName).Sum(a => a.notClearValue));
+                        val1 = Convert.ToInt32(commissionList.Where(a => a.v_staff_no == group.v_staff_no && a.v_staff_name == group.v_staff_name).Sum(a => a.commssionValue));
+                        val2 = Convert.ToInt32(commissionList.Where(a => a.v_staff_no == group.v_staff_no && a.v_staff_name == group.v_staff_name).Sum(a => a.clearedValue));
+                        val3 = Convert.ToInt32(commissionList.Where(a => a.v_staff_no == group.v_staff_no && a.v_staff_name == group.v_staff_name).Sum(a => a.notClearValue));
                         newrow[i] = val1;
                         sum2 += val1;
                         i++;

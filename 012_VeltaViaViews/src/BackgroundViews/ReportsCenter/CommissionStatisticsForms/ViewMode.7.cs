@@ -28,13 +28,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             var Get_GoodTypeModelList = GoodsManagement.Instance.GetGoodTypeModelList(0);
             if (Get_GoodTypeModelList != null && Get_GoodTypeModelList.Count > 0)
             {
-                // Sorting product types by i_b_sort sets the left-to-right order of the product
+                // Sorting product types by i_sort_num sets the left-to-right order of the product
                 // column groups. The grouping at line 42 keeps the order in which each s_id first
                 // appears, and this loop adds records type by type in sorted order.
-                Get_GoodTypeModelList = Get_GoodTypeModelList.OrderBy(w => w.i_b_sort).ToList();
+                Get_GoodTypeModelList = Get_GoodTypeModelList.OrderBy(w => w.i_sort_num).ToList();
                 foreach (var Get_GoodTypeModel in Get_GoodTypeModelList)
                 {
-                    var OccessGoodType = NowEmployeeCommissionData.Where(f1 => f1.s_id == Get_GoodTypeModel.s_id).ToList();
+                    var OccessGoodType = NowEmployeeCommissionData.Where(f1 => f1.s_id == Get_GoodTypeModel.v_no).ToList();
                     if (OccessGoodType != null && OccessGoodType.Count > 0)
                     {
                         OccessGoodDatas.AddRange(OccessGoodType);
@@ -129,7 +129,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 int sum13 = 0;
                 foreach (var Get_EmployeeInfoModel in Get_EmployeeInfoModelList2)
                 {
-                    Classify = NowEmployeeCommissionData.Where(w1 => w1.i_emp_id == Get_EmployeeInfoModel.i_autoid).ToList();
+                    Classify = NowEmployeeCommissionData.Where(w1 => w1.i_staff_pk == Get_EmployeeInfoModel.pk).ToList();
                     dataRow = DataSource.NewRow();
                     dataRow[("colmun0")] = Get_EmployeeInfoModel.v_no;
                     dataRow[("colmun1")] = Get_EmployeeInfoModel.v_name;

@@ -36,10 +36,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             List<emp_staff_info> JSEmployeeInfoModels = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetJSEmployeeInfoModelLists();
 
             List<emp_commission_record> lastvCommissionRecord =
-               GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetAllDateTimeEommissionRecordModelList(DateTimeQutil, EndTimeQueue);
+               GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetAllDateTimeEommissionRecordModelList(DateTimeQutil, EndTimeQueue, 0);
 
             List<emp_commission_record> nowvCommissionRecord =
-                GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetAllDateTimeEommissionRecordModelList(StartTimeNow, EndTimeNow);
+                GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetAllDateTimeEommissionRecordModelList(StartTimeNow, EndTimeNow, 0);
 
 
             // The two lists are filtered differently: this one by commission sub type, the next
@@ -178,7 +178,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 {
                     // The first block of each row totals nowvCommissionRecord, the same list its
                     // column keys came from.
-                    employeeCommListModels = nowvCommissionRecord.Where(d => d.emp_no == staff.v_no).ToList();
+                    employeeCommListModels = nowvCommissionRecord.Where(d => d.v_staff_no == staff.v_no).ToList();
 
                     dr = DataSource.NewRow();
                     dr["Numb"] = staff.v_no;
@@ -218,7 +218,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     j = 0;
                     //继续添加第“本月”相应的列
 
-                    employeeCommListModels = lastvCommissionRecord.Where(d => d.emp_no == staff.v_no
+                    employeeCommListModels = lastvCommissionRecord.Where(d => d.v_staff_no == staff.v_no
                           && d.v_commiss_type == (int)GarviTro.Data.csEnum.EmpCommissionOrigType.台钟点钟服务).ToList();
 
                     for (int i = k; i < 4 + nowGoodsNo.Count + spanTown; i++)

@@ -24,7 +24,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             DateTime endTime)
         {
             //班次记录
-            var shit_recordList = ShiftManager.Instance.GetShiftModelList().Where(shift => shift.dt_end >= startTime && shift.dt_end <= endTime).ToList();
+            var shit_recordList = ShiftManager.Instance.GetShiftModelList().Where(shift => shift.t_end_time >= startTime && shift.t_end_time <= endTime).ToList();
             var checkoutInfoModelList = BillsManager.Instance.GetTimeBillCheckoutInfoModelList(startTime, endTime);
             // Only orders with a non-negative status are counted. The hand order list gets the
             // same filter below.
@@ -32,7 +32,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             var bill_OrderData1 = BillsManager.Instance.GetHandOrderDataModelList(startTime, endTime);
             bill_OrderData1 = bill_OrderData1.Where(orderData => orderData.i_status >= 0).ToList();
             var bill_Payment = BillsManager.Instance.GetTimeBillPaymentModelList(startTime, endTime);
-            var mem_DataList = MemberProfileManager.Instance.getAllZLList().Where(mem => mem.dt_createtime >= startTime && mem.dt_createtime <= endTime).ToList();
+            var mem_DataList = MemberProfileManager.Instance.getAllZLList().Where(mem => mem.t_create_time >= startTime && mem.t_create_time <= endTime).ToList();
             var mem_RechargeRecord = MemberProfileManager.Instance.getTimeHyczModelList(startTime, endTime);
             var mem_Recharge_Time_Record = MemberProfileManager.Instance.GetTimeRechargeModelList(startTime, endTime);
             var bill_OrderItem = BillsManager.Instance.GetTimeBillOrderItemModelList(startTime, endTime, 0);
@@ -43,10 +43,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             var base_CashierWayModelList =
                 CashierWayManager.Instance.GetCashierWayNoStopModelList();
             //会员充值记录分类
-            var mem_RechargeRecordTypeName = mem_RechargeRecord.GroupBy(record => record.v_recharge_card_type)
+            var mem_RechargeRecordTypeName = mem_RechargeRecord.GroupBy(record => record.v_hy_lx_name)
                 .Select(record => new {name = record.Key, recordList = record.ToList()}).ToList();
             //会员充值时长
-            var mem_RechargeRecordTimeTypeName = mem_Recharge_Time_Record.GroupBy(record => record.v_recharge_card_type)
+            var mem_RechargeRecordTimeTypeName = mem_Recharge_Time_Record.GroupBy(record => record.v_hy_lx_name)
                 .Select(record => new {name = record.Key, recordList = record.ToList()}).ToList();
             //会员充值时长详细数据
             var mem_RechargeRecordTimeTypeDetail = MemberProfileManager.Instance.GetModelListRechargeForTimeDetail(startTime, endTime);
@@ -59,7 +59,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
             // The day list is derived from all the fetched record sets. It decides which rows
             // exist, so a day with no records in any of these sets gets no row.
-            var dayList = dayListData(shit_recordList, checkoutInfoModelList, bill_OrderData, bill_Payment, mem_DataList, mem_RechargeRecord, mem_Recharge_Time_Record);
+            var dayList = GetListOfDateTimeForData(shit_recordList, checkoutInfoModelList, bill_OrderData, bill_Payment, mem_DataList, mem_RechargeRecord, mem_Recharge_Time_Record);
 
             List<emp_shift> shiftList = null;
             List<bill_checkout_info> checkoutInfoList = null;
@@ -329,31 +329,31 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     startTime = Convert.ToDateTime(Convert.ToDateTime(day).ToString("yyyy-MM-dd 00:00:00"));
                     endTime = Convert.ToDateTime(Convert.ToDateTime(day).ToString("yyyy-MM-dd 23:59:59"));
 
-                    shiftList = shit_recordList.Where(shift => shift.dt_end >= startTime && shift.dt_end <= endTime)
+                    shiftList = shit_recordList.Where(shift => shift.t_end_time >= startTime && shift.t_end_time <= endTime)
                         .ToList();
                     checkoutInfoList = checkoutInfoModelList.Where(checkout =>
                         checkout.t_create_time >= startTime && checkout.t_create_time <= endTime).ToList();
                     order_dataList = bill_OrderData.Where(orderData =>
-                        orderData.t_create_time >= startTime && orderData.t_create_time <= endTime).ToList();
+                        orderData.t_pay_time >= startTime && orderData.t_pay_time <= endTime).ToList();
                     paymentList = bill_Payment
-                        .Where(payment => payment.t_create_time >= startTime && payment.t_create_time <= endTime).ToList();
-                    mem_listData = mem_DataList.Where(mem => mem.dt_createtime >= startTime && mem.dt_createtime <= endTime)
+                        .Where(payment => payment.t_time >= startTime && payment.t_time <= endTime).ToList();
+                    mem_listData = mem_DataList.Where(mem => mem.t_create_time >= startTime && mem.t_create_time <= endTime)
                         .ToList();
                     rechargeRecordList = mem_RechargeRecord
-                        .Where(memRechargeRecord => memRechargeRecord.t_consume_time >= startTime && memRechargeRecord.t_consume_time <= endTime).ToList();
+                        .Where(memRechargeRecord => memRechargeRecord.t_pay_time >= startTime && memRechargeRecord.t_pay_time <= endTime).ToList();
                     rechargeRecordTimeList = mem_Recharge_Time_Record.Where(record =>
-                            record.dt_insert_time >= startTime && record.dt_insert_time <= endTime)
+                            record.t_pay_time >= startTime && record.t_pay_time <= endTime)
                         .ToList();
                     order_itemsList = bill_OrderItem.Where(record =>
                             record.t_create_time >= startTime && record.t_create_time <= endTime)
                         .ToList();
                     rechargeRecordTimeDetailList = mem_RechargeRecordTimeTypeDetail.Where(record =>
-                        record.t_insert_time >= startTime &&
-                        record.t_insert_time <= endTime).ToList();
+                        record.t_create_time >= startTime &&
+                        record.t_create_time <= endTime).ToList();
                     consumptionList = mem_ConsumptionList.Where(record =>
-                        record.t_consume_time >= startTime && record.t_consume_time <= endTime).ToList();
+                        record.t_create_time >= startTime && record.t_create_time <= endTime).ToList();
                     dataRow["i_id"] = day;
-                    dataRow["v_money"] = checkoutInfoList.Sum(checkoutInfo => checkoutInfo.v_rh_money);
+                    dataRow["v_money"] = checkoutInfoList.Sum(checkoutInfo => checkoutInfo.f_real_income);
                     dataRowTotal["v_money"] = dataRowTotal["v_money"].ToString().ConvertStringToDecimal() + dataRow["v_money"].ToString().ConvertStringToDecimal();
                     dataRow["v_c_other_money"] = checkoutInfoList.Sum(checkoutInfo => checkoutInfo.v_other_money);
                     dataRowTotal["v_c_other_money"] = dataRowTotal["v_c_other_money"].ToString().ConvertStringToDecimal() + dataRow["v_c_other_money"].ToString().ConvertStringToDecimal();
@@ -364,15 +364,15 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     dataRowTotal["v_other_money"] = dataRowTotal["v_other_money"].ToString().ConvertStringToDecimal() + dataRow["v_other_money"].ToString().ConvertStringToDecimal();
                     // Stored value is the cashier money plus the account money of ordinary
                     // recharges, plus the real money paid for time recharges.
-                    dataRow["v_sk_money"] = (rechargeRecordList.Sum(record => record.m_cashier_money) +
+                    dataRow["v_sk_money"] = (rechargeRecordList.Sum(record => record.f_recharge_sum) +
                                              rechargeRecordList.Sum(record => record.m_account_money) +
-                                             rechargeRecordTimeList.Sum(record => record.realmoney));
+                                             rechargeRecordTimeList.Sum(record => record.f_realitys));
                     dataRowTotal["v_sk_money"] = dataRowTotal["v_sk_money"].ToString().ConvertStringToDecimal() + dataRow["v_sk_money"].ToString().ConvertStringToDecimal();
-                    dataRow["sk_time_money"] = rechargeRecordList.Sum(record => record.i_other_account);
+                    dataRow["sk_time_money"] = rechargeRecordList.Sum(record => record.f_give_total);
                     dataRowTotal["sk_time_money"] = dataRowTotal["sk_time_money"].ToString().ConvertStringToDecimal() + dataRow["sk_time_money"].ToString().ConvertStringToDecimal();
                     // Gift amount combines the gift parts of both recharge kinds. For example, 20
                     // from recharges and 5 from time recharges gives 25.
-                    dataRow["v_zs_money"] = rechargeRecordList.Sum(record => record.i_other_account) +
+                    dataRow["v_zs_money"] = rechargeRecordList.Sum(record => record.f_give_total) +
                                             rechargeRecordTimeList.Sum(record => record.m_other_account);
                     dataRowTotal["v_zs_money"] = dataRowTotal["v_zs_money"].ToString().ConvertStringToDecimal() + dataRow["v_zs_money"].ToString().ConvertStringToDecimal();
                     // Member payment total: checkout member amounts plus gift amounts from
@@ -380,10 +380,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     // 1 are then subtracted below. For example, 100 + 20 + 5 with 30 paid through
                     // such channels gives 95.
                     var m_hyzfpay = checkoutInfoList.Sum(checkoutInfo => checkoutInfo.v_c_rh_money) +
-                                    rechargeRecordList.Sum(record => record.i_other_account) +
+                                    rechargeRecordList.Sum(record => record.f_give_total) +
                                     rechargeRecordTimeList.Sum(record => record.m_other_account);
                     var m_hyzfpay1 = checkoutInfoList.Sum(checkoutInfo => checkoutInfo.v_c_rh_money) +
-                                     rechargeRecordList.Sum(record => record.m_cashier_money) +
+                                     rechargeRecordList.Sum(record => record.f_recharge_sum) +
                                      rechargeRecordTimeList.Sum(record => record.m_cashier_money);
                     foreach (var rechargeRecordTypeToDictionary in mem_RechargeRecordTypeName)
                     {
@@ -394,14 +394,14 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         // The groups were built over the whole range, so each group is filtered
                         // again to the current day before summing.
                         var recordList = rechargeRecordTypeToDictionary.recordList.Where(record =>
-                                record.t_consume_time >= startTime && record.t_consume_time <= endTime)
+                                record.t_pay_time >= startTime && record.t_pay_time <= endTime)
                             .ToList();
                         // Time records are matched on the raw card type name, not the rewritten
                         // column key. Their gift amounts are added into the same column as the
                         // ordinary recharges of that type.
                         var timeList = rechargeRecordTimeList.Where(record =>
-                            record.v_recharge_card_type == rechargeRecordTypeToDictionary.name).Sum(record => record.m_other_account);
-                        dataRow[v_recharge_card_type] = recordList.Sum(record => record.i_other_account) + timeList;
+                            record.v_hy_lx_name == rechargeRecordTypeToDictionary.name).Sum(record => record.m_other_account);
+                        dataRow[v_recharge_card_type] = recordList.Sum(record => record.f_give_total) + timeList;
                         dataRowTotal[v_recharge_card_type] = dataRowTotal[v_recharge_card_type].ToString().ConvertStringToDecimal() + dataRow[v_recharge_card_type].ToString().ConvertStringToDecimal();
                     }
 
@@ -411,11 +411,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     //根据支付方式遍历增加
                     foreach (var cashierWay in base_CashierWayModelList)
                     {
-                        // Payments are matched to a channel by exact v_no string equality. A
-                        // payment whose v_cashier_way is null would throw here.
+                        // Payments are matched to a channel by its key (i_cashierway_pk).
                         var temp_cashier = paymentList
                             .Where(payment =>
-                                payment.v_cashier_way.Equals(cashierWay.v_no)).Sum(record => record.d_payment);
+                                payment.i_cashierway_pk == cashierWay.pk).Sum(record => record.f_real_money);
                         // Only channels of payment type 1 reduce the member payment total. Every
                         // channel's amount is still written to its own column.
                         if (cashierWay.i_payment_type == 1)
@@ -446,7 +445,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                             hand_InfoList =
                                 base_HandInfoModelList.Where(
-                                        handInfo => handInfo.i_hand_type.Equals(typeModel.v_no))
+                                        handInfo => handInfo.i_type_pk.Equals(typeModel.pk))
                                     .ToList();
                             if (hand_InfoList != null && hand_InfoList.Count > 0)
                             {

@@ -68,18 +68,18 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             records = records.Where(X => X.v_id_type == ((int)enCommissionType.Salesman).ToString()).ToList();
             // Each distinct goods id and name pair becomes one two-column group. The grouping
             // order here sets the left-to-right column order and the goodsIndex lookup below.
-            var result = (from o in records group o by new { o.i_goods_id, o.v_goods_name } into g
+            var result = (from o in records group o by new { o.i_goods_pk, o.v_goods_name } into g
                           select new {
-                              i_goods_id = g.Key.i_goods_id,
+                              i_goods_pk = g.Key.i_goods_pk,
                               v_goods_name = g.Key.v_goods_name
                           }).ToList();
             //表头初始化
             Headers0.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "人员信息" });
             foreach (var item in result)
             {
-                // Rows are grouped by i_goods_id alone, so two names sharing one id would both
+                // Rows are grouped by i_goods_pk alone, so two names sharing one id would both
                 // receive the combined totals.
-                var sample= records.FirstOrDefault(X => X.i_goods_id == item.i_goods_id && X.v_goods_name == item.v_goods_name);
+                var sample= records.FirstOrDefault(X => X.i_goods_pk == item.i_goods_pk && X.v_goods_name == item.v_goods_name);
                 // A match always exists, because result was grouped from these records. The prefix
                 // is stripped only for the header caption.
                 Headers0.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 2, HeaderName = sample.v_goods_name.Replace("按摩技师提成统计之","") });
@@ -124,7 +124,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 decimal sum = 0;
                 decimal sum1 = 0;
                 foreach (var item in list) {
-                    records1 = records.Where(X => X.i_employee_id == item.i_id).ToList();
+                    records1 = records.Where(X => X.i_staff_pk == item.pk).ToList();
                     dataRow = DataSource.NewRow();
                     dataRow["v_no"] = item.v_no;
                     dataRow["v_name"] = item.v_name;
@@ -138,8 +138,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         // goodsIndex advances once per pass, and i advances twice, so goods k
                         // fills ordinals 2k+2 and 2k+3. This has to match the column order built
                         // in the header loop above.
-                        number = Convert.ToInt32(records1.Where(X => X.i_goods_id == result[goodsIndex].i_goods_id).Sum(X => X.v_sell_num));
-                        sum1 = records1.Where(X => X.i_goods_id == result[goodsIndex].i_goods_id).Sum(X => X.f_money);
+                        number = Convert.ToInt32(records1.Where(X => X.i_goods_pk == result[goodsIndex].i_goods_pk).Sum(X => X.v_sell_num));
+                        sum1 = records1.Where(X => X.i_goods_pk == result[goodsIndex].i_goods_pk).Sum(X => X.f_money ?? 0);
                         dataRow[i] = number;
                         totalNumber += number;
                         i++;

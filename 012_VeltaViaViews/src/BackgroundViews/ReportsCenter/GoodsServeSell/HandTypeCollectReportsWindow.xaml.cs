@@ -316,7 +316,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
             ExportDataHelper.ExportDataGridSaveAs(true, dataGrid, LoadingMask);
 
             SystemLogger.InsertLoggerToSystem("导出文件", "操作人：" + PublicVariables.CurrentUser.v_name
-                + " 导出手模小类统计报表", PerformanceEntity.Skr);
+                + " 导出手模小类统计报表");
         }
 
         private void btnPrint_Click(object sender, RoutedEventArgs e)

@@ -247,7 +247,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					ColmunSpan = 0,
 					PropertyName = "no",
 					ColmunUnitType = "Pixel",
-					ColmunWidth = 1.0,
+					ColmunWidth = 1,
 					HeaderName = "序号"
 				});
 				DataSource.Columns.Add("no");
@@ -257,7 +257,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					ColmunSpan = 0,
 					PropertyName = "userNo",
 					ColmunUnitType = "Pixel",
-					ColmunWidth = 1.0,
+					ColmunWidth = 1,
 					HeaderName = "员工工号"
 				});
 				DataSource.Columns.Add("userNo");
@@ -267,7 +267,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					ColmunSpan = 0,
 					PropertyName = "userName",
 					ColmunUnitType = "Pixel",
-					ColmunWidth = 1.0,
+					ColmunWidth = 1,
 					HeaderName = "员工名称"
 				});
 				DataSource.Columns.Add("userName");
@@ -277,7 +277,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					ColmunSpan = 0,
 					PropertyName = "Date",
 					ColmunUnitType = "Pixel",
-					ColmunWidth = 1.0,
+					ColmunWidth = 1,
 					HeaderName = "营业日期"
 				});
 				DataSource.Columns.Add("Date");
@@ -287,7 +287,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					ColmunSpan = 0,
 					PropertyName = "viewTimes",
 					ColmunUnitType = "Pixel",
-					ColmunWidth = 1.0,
+					ColmunWidth = 1,
 					HeaderName = "开台次数"
 				});
 				DataSource.Columns.Add("viewTimes");
@@ -297,7 +297,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					ColmunSpan = 0,
 					PropertyName = "viewTerm",
 					ColmunUnitType = "Pixel",
-					ColmunWidth = 1.0,
+					ColmunWidth = 1,
 					HeaderName = "翻台率"
 				});
 				DataSource.Columns.Add("viewTerm");
@@ -307,7 +307,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					ColmunSpan = 0,
 					PropertyName = "receivableMoney",
 					ColmunUnitType = "Pixel",
-					ColmunWidth = 1.0,
+					ColmunWidth = 1,
 					HeaderName = "应收金额"
 				});
 				DataSource.Columns.Add("receivableMoney");
@@ -317,7 +317,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					ColmunSpan = 0,
 					PropertyName = "cyMoney",
 					ColmunUnitType = "Pixel",
-					ColmunWidth = 1.0,
+					ColmunWidth = 1,
 					HeaderName = "抽佣金额"
 				});
 				DataSource.Columns.Add("cyMoney");
@@ -327,7 +327,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					ColmunSpan = 0,
 					PropertyName = "maliMoney",
 					ColmunUnitType = "Pixel",
-					ColmunWidth = 1.0,
+					ColmunWidth = 1,
 					HeaderName = "实收金额"
 				});
 				DataSource.Columns.Add("maliMoney");
@@ -337,7 +337,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					ColmunSpan = 0,
 					PropertyName = "zkMoney",
 					ColmunUnitType = "Pixel",
-					ColmunWidth = 1.0,
+					ColmunWidth = 1,
 					HeaderName = "折扣金额"
 				});
 				DataSource.Columns.Add("zkMoney");
@@ -347,7 +347,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					ColmunSpan = 0,
 					PropertyName = "yhMoney",
 					ColmunUnitType = "Pixel",
-					ColmunWidth = 1.0,
+					ColmunWidth = 1,
 					HeaderName = "优惠金额"
 				});
 				DataSource.Columns.Add("yhMoney");
@@ -357,7 +357,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					ColmunSpan = 0,
 					PropertyName = "jmfjMoney",
 					ColmunUnitType = "Pixel",
-					ColmunWidth = 1.0,
+					ColmunWidth = 1,
 					HeaderName = "减免分记"
 				});
 				DataSource.Columns.Add("jmfjMoney");
@@ -405,7 +405,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 						ColmunSpan = 0,
 						PropertyName = text.ToString(),
 						ColmunUnitType = "Pixel",
-						ColmunWidth = 1.0,
+						ColmunWidth = 1,
 						HeaderName = payKind.name
 					});
 					DataSource.Columns.Add(text.ToString());

@@ -781,7 +781,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             // An empty grid is reported with a message and is not printed.
             if (this.SellMarginDataLists == null || this.SellMarginDataLists.Count == 0)
             {
-                MessageBoxHelper.Instance.VipShow(VipPrintHelper.MessageString, VipPrintHelper.SellMarginIsZero);
+                MessageBoxHelper.Instance.VipShow(Constants.MessageString, Constants.SellMarginIsZero);
                 return;
             }
             string strbuilder = "起始时间：" + this.dtpStartDate.SelectedDateTime.ToString("yyyy-MM-dd hh:mm:ss") + "  结束时间:"+this.dtpEndDate.SelectedDateTime.ToString("yyyy-MM-dd hh:mm:ss");

@@ -44,104 +44,104 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                 List<mem_recharge_time_record> memRechargeTimeRecordLists = null;
                 //企业根据日、月、年统计类型查询不同的参数
                 string sectionTypeValue =
-                    TzxComboBoxStatistics.SelectedItem == null ? "日" : TzxComboBoxStatistics.SelectedItem.ToString();
+                    ZenrarenComboBoxStatistics.SelectedItem == null ? "日" : ZenrarenComboBoxStatistics.SelectedItem.ToString();
                 //重新定义数据源
                 DataSource = new DataTable();
                 //设置报表头部
-                HeaderList = new List<HeaderTemplate>();
+                lstHeaders = new List<HeaderTemplate>();
                 // The index is pre-incremented for every header after the first, so ColmunIndex
                 // follows the order in which columns are added to DataSource, starting at 0.
                 int colunmIndex = 0;
-                HeaderList.Clear();
+                lstHeaders.Clear();
                 // Each header's PropertyName must equal the DataSource column name added right
                 // after it, since the grid binds by that name.
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "headTitle",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "时间"
                 });
                 DataSource.Columns.Add("headTitle");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "midAccountCount",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "开档数量"
                 });
                 DataSource.Columns.Add("midAccountCount");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "billCount",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "消费次数"
                 });
                 DataSource.Columns.Add("billCount");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "billConsumeAmount_Avg",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "平均单笔消费"
                 });
                 DataSource.Columns.Add("billConsumeAmount_Avg");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "billConsumeAmount_SUm",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "订单总额"
                 });
                 DataSource.Columns.Add("billConsumeAmount_SUm");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "payment_money",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "实收金额"
                 });
                 DataSource.Columns.Add("payment_money");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "change_money",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "赠送金额"
                 });
                 DataSource.Columns.Add("change_money");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "qingling_money",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "抹零金额"
                 });
                 DataSource.Columns.Add("qingling_money");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "checkOut_deduction_amount",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "包厢费"
                 });
                 DataSource.Columns.Add("checkOut_deduction_amount");
@@ -153,26 +153,26 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                 {
                     case SoftVersionType.酒店版:
                     case SoftVersionType.KTV版:
-                        HeaderList.Add(new HeaderTemplate()
+                        lstHeaders.Add(new HeaderTemplate()
                         {
                             ColmunIndex = ++colunmIndex,
                             ColmunSpan = 0,
                             PropertyName = "cz_money",
                             ColmunUnitType = "auto",
-                            ColmunWidth = 1D,
+                            ColmunWidth = 1,
                             HeaderName = "包厢费占比"
                         });
                         DataSource.Columns.Add("cz_money");
                         break;
 
                     case SoftVersionType.企业版:
-                        HeaderList.Add(new HeaderTemplate()
+                        lstHeaders.Add(new HeaderTemplate()
                         {
                             ColmunIndex = ++colunmIndex,
                             ColmunSpan = 0,
                             PropertyName = "cz_money",
                             ColmunUnitType = "auto",
-                            ColmunWidth = 1D,
+                            ColmunWidth = 1,
                             HeaderName = "包厢费占比"
                         });
                         DataSource.Columns.Add("cz_money");
@@ -180,117 +180,117 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     case SoftVersionType.足疗版:
                         break;
                     case SoftVersionType.零售版:
-                        HeaderList.Add(new HeaderTemplate()
+                        lstHeaders.Add(new HeaderTemplate()
                         {
                             ColmunIndex = ++colunmIndex,
                             ColmunSpan = 0,
                             PropertyName = "cz_money",
                             ColmunUnitType = "auto",
-                            ColmunWidth = 1D,
+                            ColmunWidth = 1,
                             HeaderName = "包厢费占比"
                         });
                         DataSource.Columns.Add("cz_money");
-                        HeaderList.Add(new HeaderTemplate()
+                        lstHeaders.Add(new HeaderTemplate()
                         {
                             ColmunIndex = ++colunmIndex,
                             ColmunSpan = 0,
                             PropertyName = "overcounter_money",
                             ColmunUnitType = "auto",
-                            ColmunWidth = 1D,
+                            ColmunWidth = 1,
                             HeaderName = "收银金额"
                         });
                         DataSource.Columns.Add("overcounter_money");
                         break;
                     case SoftVersionType.连锁版:
-                        HeaderList.Add(new HeaderTemplate()
+                        lstHeaders.Add(new HeaderTemplate()
                         {
                             ColmunIndex = ++colunmIndex,
                             ColmunSpan = 0,
                             PropertyName = "cz_money",
                             ColmunUnitType = "auto",
-                            ColmunWidth = 1D,
+                            ColmunWidth = 1,
                             HeaderName = "包厢费占比"
                         });
                         DataSource.Columns.Add("cz_money");
                         break;
                 }
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "total_money",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "合计"
                 });
                 DataSource.Columns.Add("total_money");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "checkout_money",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "结账金额"
                 });
                 DataSource.Columns.Add("checkout_money");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "total_bill_count",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "订单数"
                 });
                 DataSource.Columns.Add("total_bill_count");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "recharge_money",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "会员充值金额"
                 });
                 DataSource.Columns.Add("recharge_money");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "total_bill_amount",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "实收"
                 });
                 DataSource.Columns.Add("total_bill_amount");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "users_Amounts",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "会员赠送金额"
                 });
                 DataSource.Columns.Add("users_Amounts");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "users_Amount",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "会员余额"
                 });
                 DataSource.Columns.Add("users_Amount");
-                HeaderList.Add(new HeaderTemplate()
+                lstHeaders.Add(new HeaderTemplate()
                 {
                     ColmunIndex = ++colunmIndex,
                     ColmunSpan = 0,
                     PropertyName = "users_revenue_charge",
                     ColmunUnitType = "auto",
-                    ColmunWidth = 1D,
+                    ColmunWidth = 1,
                     HeaderName = "会员退款金额"
                 });
                 DataSource.Columns.Add("users_revenue_charge");
@@ -299,10 +299,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                 // no payment of that kind. parentID comes from the first record of each group and
                 // plays no part in the column name.
                 List<TreeNodeModel<string>> midAccountCashierWayList =
-                    billPaymentData.Where(s => s.fk_cashier_way != null)
-                        .GroupBy(s => s.fk_cashier_way)
+                    BillPayments.Where(s => s.v_cashierway_name != null)
+                        .GroupBy(s => s.v_cashierway_name)
                         .Select(s => new
-                            TreeNodeModel<string>() { parentID = s.FirstOrDefault().fk_employee, name = s.FirstOrDefault().fk_cashier_way }).ToList();
+                            TreeNodeModel<string>() { parentID = s.FirstOrDefault().v_operator_id, name = s.FirstOrDefault().v_cashierway_name }).ToList();
                 foreach (TreeNodeModel<string> o in midAccountCashierWayList)
                 {
                     // Dashes become underscores and double quotes are removed so the
@@ -313,27 +313,27 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     //这儿处理一下，因为支付方式里可能有‘-’字符（水单扫码-生成二维码），‘-’在SQL查询的时候，
                     //会判断为关系表达式，所以分析的时候会不一样
                     filedName = filedName.Replace(@"""", "");
-                    HeaderList.Add(new HeaderTemplate()
+                    lstHeaders.Add(new HeaderTemplate()
                     {
                         ColmunIndex = ++colunmIndex,
                         ColmunSpan = 0,
                         PropertyName = ("PayMidAccount" + filedName).ToString(),
                         ColmunUnitType = "auto",
-                        ColmunWidth = 1D,
+                        ColmunWidth = 1,
                         HeaderName = o.name
                     });
                     DataSource.Columns.Add(("PayMidAccount" + filedName).ToString());
                 }
                 List<TreeNodeModel<string>> memRechargeCashierWayList =
-                    rechargeRecordData.Where(s => s.type != null)
-                        .GroupBy(s => s.type).Select(s => new
-                            TreeNodeModel<string>() { parentID = s.FirstOrDefault().fk_employee, name = s.FirstOrDefault().type }).ToList();
+                    MemRechargeRecords.Where(s => s.v_pay_kind_name != null)
+                        .GroupBy(s => s.v_pay_kind_name).Select(s => new
+                            TreeNodeModel<string>() { parentID = s.FirstOrDefault().fk_employee, name = s.FirstOrDefault().v_pay_kind_name }).ToList();
                 // Recharge types come from both the plain and the timed recharge records, so a
                 // type used by only one of them still gets a column.
                 memRechargeCashierWayList.AddRange(
-                      rechargeTimeRecordData.Where(s => s.type != null)
-                    .GroupBy(s => s.type).Select(s => new
-                        TreeNodeModel<string>() { parentID = s.FirstOrDefault().fk_emp_id, name = s.FirstOrDefault().type }).ToList());
+                      MemRechargeTimeRecords.Where(s => s.v_pay_kind_name != null)
+                    .GroupBy(s => s.v_pay_kind_name).Select(s => new
+                        TreeNodeModel<string>() { parentID = s.FirstOrDefault().fk_emp_id, name = s.FirstOrDefault().v_pay_kind_name }).ToList());
                 // Regroups by name so a type present in both sources yields one column. Without
                 // this, DataSource.Columns.Add would be called twice with the same name. The first
                 // entry's parentID is kept.
@@ -350,13 +350,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     // the one used when the row cells are filled.
                     string filedName = o.name.Replace('-', '_');
                     filedName = filedName.Replace(@"""", "");
-                    HeaderList.Add(new HeaderTemplate()
+                    lstHeaders.Add(new HeaderTemplate()
                     {
                         ColmunIndex = ++colunmIndex,
                         ColmunSpan = 0,
                         PropertyName = ("PaymemRechargeAccount" + filedName).ToString(),
                         ColmunUnitType = "auto",
-                        ColmunWidth = 1D,
+                        ColmunWidth = 1,
                         HeaderName = o.name + "充值"
                     });
                     DataSource.Columns.Add(("PaymemRechargeAccount" + filedName).ToString());
@@ -394,49 +394,49 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     }
                     //查询班次的数据
                     empShiftLists =
-                        empShiftData.
+                        ShiftInfoList.
                             Where(ci =>
-                                ci.start_time >= startTime &&
-                                ci.start_time <= endTime).
+                                ci.t_start_time >= startTime &&
+                                ci.t_start_time <= endTime).
                             ToList();
                     //查询结账的数据
-                    checkoutInfoLists = checkoutInfoData.
+                    checkoutInfoLists = BillCheckoutInfos.
                         Where(ci =>
-                            ci.checkout_time >= startTime &&
-                            ci.checkout_time <= endTime)
+                            ci.t_create_time >= startTime &&
+                            ci.t_create_time <= endTime)
                         .ToList();
                     //查询订单的数据
-                    billOrderDataLists = orderData.
+                    billOrderDataLists = BillOrderDatas.
                         Where(ci =>
-                            ci.add_time >= startTime &&
-                            ci.add_time <= endTime).ToList();
+                            ci.t_pay_time >= startTime &&
+                            ci.t_pay_time <= endTime).ToList();
                     //订单付款数据
-                    billPaymentLists = billPaymentData
-                        .Where(ci => ci.add_time >= startTime && ci.add_time <= endTime)
+                    billPaymentLists = BillPayments
+                        .Where(ci => ci.t_time >= startTime && ci.t_time <= endTime)
                         .ToList();
                     //查询会员信息
-                    memDataLists = memberData
-                        .Where(ci => ci.reg_time >= startTime && ci.reg_time <= endTime)
+                    memDataLists = MemDatas
+                        .Where(ci => ci.t_create_time >= startTime && ci.t_create_time <= endTime)
                         .ToList();
                     //会员充值记录
-                    memRechargeRecordAddLists = rechargeRecordData
-                        .Where(ci => ci.recharge_time >= startTime && ci.recharge_time <= endTime && ci.type_of == "充")
+                    memRechargeRecordAddLists = MemRechargeRecords
+                        .Where(ci => ci.t_pay_time >= startTime && ci.t_pay_time <= endTime && ci.type_of == "充")
                         .ToList();
                     //会员退款记录
-                    memRechargeRecordBackLists = rechargeRecordData
-                        .Where(ci => ci.recharge_time >= startTime && ci.recharge_time <= endTime && ci.type_of == "退")
+                    memRechargeRecordBackLists = MemRechargeRecords
+                        .Where(ci => ci.t_pay_time >= startTime && ci.t_pay_time <= endTime && ci.type_of == "退")
                         .ToList();
                     //会员计时充值记录
-                    memRechargeTimeRecordLists = rechargeTimeRecordData
-                        .Where(ci => ci.add_time >= startTime && ci.add_time <= endTime).ToList();
+                    memRechargeTimeRecordLists = MemRechargeTimeRecords
+                        .Where(ci => ci.t_pay_time >= startTime && ci.t_pay_time <= endTime).ToList();
                     //会员充值记录按支付方式分组
                     List<KeyValueModel<string, List<mem_recharge_record>>> rechargeRecordGroups = memRechargeRecordAddLists
-                        .GroupBy(s => s.type)
+                        .GroupBy(s => s.v_pay_kind_name)
                         .Select(s => new KeyValueModel<string, List<mem_recharge_record>>() { Key = s.Key, Value = s.ToList() })
                         .ToList();
                     //会员计时充值记录按支付方式分组
                     List<KeyValueModel<string, List<mem_recharge_time_record>>> rechargeTimeRecordGroups = memRechargeTimeRecordLists
-                        .GroupBy(s => s.type)
+                        .GroupBy(s => s.v_pay_kind_name)
                         .Select(s => new KeyValueModel<string, List<mem_recharge_time_record>>() { Key = s.Key, Value = s.ToList() })
                         .ToList();
                     row["headTitle"] = item; //时间
@@ -446,20 +446,20 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     // instead of dividing by zero. Otherwise it is rounded to two places, so 100
                     // spread over 3 bills gives 33.33.
                     row["billConsumeAmount_Avg"] = checkoutInfoLists.Count != 0
-                        ? Math.Round(checkoutInfoLists.Sum(b => b.amount_sum) / checkoutInfoLists.Count, 2)
+                        ? Math.Round(checkoutInfoLists.Sum(b => b.f_should_income) / checkoutInfoLists.Count, 2)
                         : 0.0M;//平均消费
 
-                    row["billConsumeAmount_SUm"] = checkoutInfoLists.Sum(b => b.amount_sum);//消费总额
+                    row["billConsumeAmount_SUm"] = checkoutInfoLists.Sum(b => b.f_should_income);//消费总额
                     // Only checkouts that have payment_info count toward takings. checkout_money
                     // below sums every checkout, so the two can differ.
                     row["payment_money"] = checkoutInfoLists.Where(b => b.payment_info != null).
-                        Sum(b => b.checkout_moneys);//收银额
+                        Sum(b => b.f_real_income);//收银额
                     row["change_money"] = checkoutInfoLists.
-                        Sum(b => b.change_money);//赠送额
+                        Sum(b => b.f_zengsong_money);//赠送额
                     row["qingling_money"] = checkoutInfoLists.
-                        Sum(b => b.ling_money);//抹零额
+                        Sum(b => b.f_moling_money);//抹零额
                     row["checkOut_deduction_amount"] = checkoutInfoLists.
-                        Sum(b => b.pxf_money);//包厢费
+                        Sum(b => b.f_checkout_room_money);//包厢费
                     // Only the version branches that added cz_money or overcounter_money when the
                     // columns were built may write to them. Writing a column that was not added
                     // throws.
@@ -468,13 +468,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                         case SoftVersionType.酒店版:
                         case SoftVersionType.KTV版:
                             row["cz_money"] = billOrderDataLists.
-                        Sum(b => b.pxf_money) + checkoutInfoLists.
-                        Sum(b => b.pxf_money);//包厢费占比
+                        Sum(b => b.f_room_money) + checkoutInfoLists.
+                        Sum(b => b.f_checkout_room_money);//包厢费占比
                             break;
                         case SoftVersionType.企业版:
                             row["cz_money"] = billOrderDataLists.
                         Sum(b => b.discount_money) + checkoutInfoLists.
-                        Sum(b => b.pxf_money);//包厢费占比
+                        Sum(b => b.f_checkout_room_money);//包厢费占比
                             break;
                         case SoftVersionType.零售版:
                             row["overcounter_money"] = checkoutInfoLists.
@@ -483,7 +483,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                         case SoftVersionType.连锁版:
                             row["cz_money"] = billOrderDataLists.
                         Sum(b => b.discount_money) + checkoutInfoLists.
-                        Sum(b => b.pxf_money);//包厢费占比
+                        Sum(b => b.f_checkout_room_money);//包厢费占比
                             break;
                         case SoftVersionType.足疗版:
                             break;
@@ -491,29 +491,29 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     row["total_money"] =
                         checkoutInfoLists.Sum(b => b.money_amount_deduction);//订单总额
                     row["checkout_money"] =
-                        checkoutInfoLists.Sum(b => b.checkout_moneys);//结账金额
+                        checkoutInfoLists.Sum(b => b.f_real_income);//结账金额
                     // Despite its header, this column holds the number of members registered in
                     // the period.
                     row["total_bill_count"] = memDataLists.Count;//会员总数
                     row["recharge_money"] = memRechargeRecordAddLists.
-                        Sum(b => b.money_amount_sum);//会员充值金额
+                        Sum(b => b.f_recharge_total);//会员充值金额
                     // Top-up and refund payment amounts are added together as stored. Any sign
                     // difference must come from the stored values themselves.
                     row["total_bill_amount"] = memRechargeRecordAddLists.
-                        Sum(b => b.recharge_payment_amount) +
-                                               memRechargeRecordBackLists.Sum(b => b.recharge_payment_amount);//会员充值总额（包括现金\支付宝等方式）
+                        Sum(b => b.f_recharge_sum) +
+                                               memRechargeRecordBackLists.Sum(b => b.f_recharge_sum);//会员充值总额（包括现金\支付宝等方式）
                     // Sums the current balances of the members registered in this period, not of
                     // all members.
-                    row["users_Amount"] = memDataLists.Sum(b => b.real_amount_sum);//会员余额
+                    row["users_Amount"] = memDataLists.Sum(b => b.n_blance);//会员余额
                     row["users_Amounts"] = memRechargeTimeRecordLists.Sum(b => b.give_money);//会员赠送金额
-                    row["users_revenue_charge"] = memRechargeRecordBackLists.Sum(b => b.money_amount_sum);//会员退款金额
+                    row["users_revenue_charge"] = memRechargeRecordBackLists.Sum(b => b.f_recharge_total);//会员退款金额
                     foreach (TreeNodeModel<string> m in midAccountCashierWayList)
                     {
                         string filedName = m.name.Replace('-', '_');
                         filedName = filedName.Replace(@"""", "");
                         // A method with no payments in this period sums to 0, so the cell holds 0
                         // rather than staying empty.
-                        decimal payment = billPaymentLists.Where(t => t.fk_cashier_way == m.name).Sum(t => t.payment_money);
+                        decimal payment = billPaymentLists.Where(t => t.v_cashierway_name == m.name).Sum(t => t.f_real_money ?? 0m);
                         row["PayMidAccount" + filedName] = payment;
                     }
                     foreach (TreeNodeModel<string> m in memRechargeCashierWayList)
@@ -524,11 +524,11 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                         // FirstOrDefault returns null when this period has no record of the type.
                         // payment then stays 0, and the cell is still written.
                         var recordAdd = rechargeRecordGroups.FirstOrDefault(g => g.Key == m.name);
-                        if (recordAdd != null) payment += recordAdd.Value.Sum(b => b.money_amount_sum);
+                        if (recordAdd != null) payment += recordAdd.Value.Sum(b => b.f_recharge_total);
                         var recordTime = rechargeTimeRecordGroups.FirstOrDefault(g => g.Key == m.name);
                         // Timed recharges are added under the same type name, so one column
                         // carries both kinds of recharge.
-                        if (recordTime != null) payment += recordTime.Value.Sum(b => b.money_amount_sum);
+                        if (recordTime != null) payment += recordTime.Value.Sum(b => b.f_should_pay);
                         row[("PaymemRechargeAccount" + filedName).ToString()] = payment;
                     }
                     // The row is added only after every cell is set. The totals below read only

@@ -59,7 +59,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 
             // Only the "默认", "年" and "月" items fill the list; any other selected item falls to the
             // default branch and returns an empty list, so the report has no time points.
-            switch (TzxComboBoxStatistics.SelectedItem == null ? "默认" : TzxComboBoxStatistics.SelectedItem.ToString())
+            switch (ZenrarenComboBoxStatistics.SelectedItem == null ? "默认" : ZenrarenComboBoxStatistics.SelectedItem.ToString())
             {
                 case "默认":
                     // Shift times, bill create times, sign-up create times and recharge pay times

@@ -98,8 +98,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             // The business-day adjustment must run after the calendar bounds are set, because it
             // takes them as input. true adjusts the start boundary and false adjusts the end, so a
             // period can cross midnight.
-            dtpStartDate.SelectedDateTime = MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime, true);
-            dtpEndDate.SelectedDateTime = MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime, false);
+            dtpStartDate.SelectedDateTime = ElmeVia.Modules.MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime, true);
+            dtpEndDate.SelectedDateTime = ElmeVia.Modules.MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime, false);
 
             // The search runs once on open, so the default period's figures show without a click.
             BtnSearch_Click(null, null);
@@ -171,8 +171,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 
             // This reapplies the business-day adjustment to whichever bounds the switch produced.
             // For a label no case handles, it re-adjusts the values the pickers already hold.
-            dtpStartDate.SelectedDateTime = MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime, true);
-            dtpEndDate.SelectedDateTime = MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime, false);
+            dtpStartDate.SelectedDateTime = ElmeVia.Modules.MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime, true);
+            dtpEndDate.SelectedDateTime = ElmeVia.Modules.MarketingTimeHelper.MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime, false);
         }
         #endregion
 
@@ -218,6 +218,49 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             #endregion
         }
         #endregion
+
+        /// <summary>
+        /// 获取统计时间段：读取开始、结束时间内的班次、结账、订单、付款、会员、充值和计时充值数据，
+        /// 返回有数据的日期（按月统计时为月份）
+        /// </summary>
+        private List<string> GetStatisticsMethod()
+        {
+            DateTime startTime = this.dtpStartDate.SelectedDateTime;
+            DateTime endTime = this.dtpEndDate.SelectedDateTime;
+            ShiftInfoList = GarviTro.BLL.EmployeeManagement.ShiftManager.Instance.GetShiftModelList().Where(p => p.t_start_time >= startTime && p.t_start_time <= endTime).ToList();
+            BillCheckoutInfos = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetTimeBillCheckoutInfoModelList(startTime, endTime);
+            BillOrderDatas = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetTimeBillOrderDataModelList(startTime, endTime);
+            BillPayments = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetTimeBillPaymentModelList(startTime, endTime);
+            MemDatas = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getAllZLList().Where(p => p.t_create_time >= startTime && p.t_create_time <= endTime).ToList();
+            MemRechargeRecords = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getTimeHyczModelList(startTime, endTime);
+            MemRechargeTimeRecords = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetTimeRechargeModelList(startTime, endTime);
+            // "月" gives one label per month ("yyyy-MM"), every other choice one per day.
+            string format = (ZenrarenComboBoxStatistics.SelectedItem != null && ZenrarenComboBoxStatistics.SelectedItem.ToString() == "月") ? "yyyy-MM" : "yyyy-MM-dd";
+            List<DateTime> times = new List<DateTime>();
+            times.AddRange(ShiftInfoList.Select(p => p.t_start_time));
+            times.AddRange(BillCheckoutInfos.Where(p => p.t_create_time.HasValue).Select(p => p.t_create_time.Value));
+            times.AddRange(BillOrderDatas.Select(p => p.t_pay_time));
+            times.AddRange(BillPayments.Select(p => p.t_time));
+            times.AddRange(MemDatas.Where(p => p.t_create_time.HasValue).Select(p => p.t_create_time.Value));
+            times.AddRange(MemRechargeRecords.Where(p => p.t_pay_time.HasValue).Select(p => p.t_pay_time.Value));
+            times.AddRange(MemRechargeTimeRecords.Where(p => p.t_pay_time.HasValue).Select(p => p.t_pay_time.Value));
+            return times.Select(t => t.ToString(format)).Distinct().OrderBy(t => t).ToList();
+        }
+
+        /// <summary>
+        /// 统计数据：在界面线程上生成数据表并显示
+        /// </summary>
+        private void GetTotalCalculationRecords()
+        {
+            // LoadData reads the pickers, so the table is built on the UI dispatcher.
+            Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
+            {
+                LoadData();
+                loadDataDataGrid();
+                IsBusyVisibility = Visibility.Collapsed;
+                viewMode.IsBusyVisibility = Visibility.Collapsed;
+            }));
+        }
         /// <summary>
         /// 加载列标题
         /// </summary>
@@ -259,9 +302,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
         {
             // Existing columns are cleared so rebuilding the grid does not duplicate headers.
             dg.Columns.Clear();
-            // Columns appear in SortID order. OrderBy is stable, so headers with equal SortID keep
+            // Columns appear in ColmunIndex order. OrderBy is stable, so headers with equal ColmunIndex keep
             // their list order.
-            headers = headers.OrderBy(x => x.SortID).ToList();
+            headers = headers.OrderBy(x => x.ColmunIndex).ToList();
             foreach (var header in headers)
             {
                 DataGridTextColumn dgStateColumn = new DataGridTextColumn();

@@ -384,7 +384,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                         {
                             if (item.i_pay_status == 0)
                             {
-                                itemList.Add(ItemsComManager.getPrestoreItemTransitionOrderItem(item));//进行转换成订单详情再对数据进行统计
+                                itemList.Add(VallaNia.Modules.CheckOutPrintManager.CheckOutPrint.ItemsComManager.getPrestoreItemTransitionOrderItem(item));//进行转换成订单详情再对数据进行统计
                             }
                         }
                     }
@@ -407,7 +407,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                         {
                             if (item.i_pay_status == 0)
                             {
-                                itemList.Add(ItemsComManager.getPrestoreItemTransitionOrderItem(item));//进行转换成订单详情再对数据进行统计
+                                itemList.Add(VallaNia.Modules.CheckOutPrintManager.CheckOutPrint.ItemsComManager.getPrestoreItemTransitionOrderItem(item));//进行转换成订单详情再对数据进行统计
                             }
                         }
                     }

@@ -70,19 +70,19 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
         /// </summary>
         private void GetDatasByParam()
         {
-            TYYC0e078Tw.Clear();
-            dkaC0B3TxGw.Clear();
+            allDataGridItemWater.Clear();
+            ItemSalesTable.Clear();
             // Also cleared on the UI thread, queued behind any updates already posted.
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
             {
-                dkaC0B3TxGw.Clear();
+                ItemSalesTable.Clear();
             }));
 
-            var beginTime = tebC03Xk01R.StartTime;
-            var endTime = tebC03Xk01R.EndTime;
-            var orderNo = tebC03Xk01R.OrderNo;
-            var remark = tebC03Xk01R.Remark;
-            var handNo = tebC03Xk01R.handNo;
+            var beginTime = _receptionSearch.StartTime;
+            var endTime = _receptionSearch.EndTime;
+            var orderNo = _receptionSearch.OrderNo;
+            var remark = _receptionSearch.Remark;
+            var handNo = _receptionSearch.handNo;
 
             if (beginTime > endTime)
             {
@@ -97,14 +97,14 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
 
             if (!string.IsNullOrEmpty(remark))
             {
-                orderData = orderData.Where(s => s.v_remark != null && s.v_remark.Contains(remark)).ToList();
+                orderData = orderData.Where(s => s.v_mark != null && s.v_mark.Contains(remark)).ToList();
             }
 
             if (!string.IsNullOrEmpty(handNo))
             {
                 // The operator text matches either the operate number or the user name; the &&
                 // binds tighter than ||, so each null check guards only its own Contains.
-                orderData = orderData.Where(s => s.v_operateno != null && s.v_operateno.Contains(handNo) || s.v_username != null && s.v_username.Contains(handNo)).ToList();
+                orderData = orderData.Where(s => s.v_operateno != null && s.v_operateno.Contains(handNo) || s.v_operator_name != null && s.v_operator_name.Contains(handNo)).ToList();
             }
 
             // Selector value -2 is the extra entry appended in InitPaymentWayInfo; it keeps only
@@ -153,17 +153,17 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     }
                     else if ((orderDataItem.i_status == 2 || orderDataItem.i_status == 3))
                     {
-                        List<bill_order_item> orderConsumeList= orderItemList.Where(s => s.v_no == orderDataItem.v_no).ToList();
+                        List<bill_order_item> orderConsumeList= orderItemList.Where(s => s.v_bill_no == orderDataItem.v_no).ToList();
                         // The operator filter narrows only the consumed items of settled orders;
                         // open orders pass through unfiltered.
-                        if(tebC03Xk01R.OperateUser!=null && tebC03Xk01R.OperateUser.pk>0)
+                        if(_receptionSearch.OperateUser!=null && _receptionSearch.OperateUser.pk>0)
                         {
-                            orderConsumeList = orderConsumeList.Where(s => s.v_consume_user == tebC03Xk01R.OperateUser.pk).ToList();
+                            orderConsumeList = orderConsumeList.Where(s => s.v_consume_user == _receptionSearch.OperateUser.pk).ToList();
                         }
 
-                        List<emp_commission_record> commissionRecord = commissionList.Where(s => s.v_no == orderDataItem.v_no).ToList();
-                        bill_checkout_info checkOutData = checkOutList.FirstOrDefault(s => s.v_no == orderDataItem.v_no);
-                        List<bill_payment> checkOutPayment = paymentList.Where(s => s.v_no == orderDataItem.v_no).ToList();
+                        List<emp_commission_record> commissionRecord = commissionList.Where(s => s.v_dd_no == orderDataItem.v_no).ToList();
+                        bill_checkout_info checkOutData = checkOutList.FirstOrDefault(s => s.v_bills_no == orderDataItem.v_no);
+                        List<bill_payment> checkOutPayment = paymentList.Where(s => s.v_bill_no == orderDataItem.v_no).ToList();
                         checkOut(orderDataItem, orderConsumeList, commissionRecord, checkOutData, checkOutPayment, true);
                     }
                 }
@@ -182,13 +182,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                 // way.
                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                 {
-                    this.dgMain.ItemsSource = TYYC0e078Tw.OrderByDescending(s => s.v_time).ToList();
+                    this.TzxDataGrid.ItemsSource = allDataGridItemWater.OrderByDescending(s => s.t_order_operator_time).ToList();
                     this.textInterval.Text = "正在查询" + countFlag + "/" + orderData.Count;
                 }));
             }
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
             {
-                this.dgMain.ItemsSource = TYYC0e078Tw.OrderByDescending(s => s.v_time).ToList();
+                this.TzxDataGrid.ItemsSource = allDataGridItemWater.OrderByDescending(s => s.t_order_operator_time).ToList();
                 this.textInterval.Text = "查询完成";
             }));
         }

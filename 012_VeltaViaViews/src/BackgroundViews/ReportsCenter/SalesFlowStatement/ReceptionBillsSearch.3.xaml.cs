@@ -31,17 +31,17 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
     public partial class ReceptionBillsSearch : WindowBase
     {
         /// <summary>
-        /// Turns one checked-out order into sales-flow rows added to billItemWaters, and adds its
-        /// items to the per-item totals in itemsalesmodels. It returns without adding anything when
+        /// Turns one checked-out order into sales-flow rows added to allDataGridItemWater, and adds its
+        /// items to the per-item totals in ItemSalesTable. It returns without adding anything when
         /// the screen filters leave no items or no payments.
         /// </summary>
         public void checkOut(bill_order_data orderData, List<bill_order_item> orderItems, List<emp_commission_record> comrecords, bill_checkout_info checkout, List<bill_payment> payments, bool isOpenTime = true)
         {
             //获取条件
-            DateTime startTime = expRetailDate.StartTime; DateTime endTime = expRetailDate.EndTime;
+            DateTime startTime = _receptionSearch.StartTime; DateTime endTime = _receptionSearch.EndTime;
 
             bill_checkout_info info = checkout;
-            int SellType = expSellType.SellType;
+            int SellType = _receptionSearch.SellType;
             //所有原始选项
             List<bill_order_item> orderItemsInfo = orderItems.ToList();
             // When isOpenTime is false, only time-based items are kept: those with a use time, or
@@ -54,7 +54,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             orderItemsInfo = getOrderSortbyTime(orderItemsInfo);
             List<bill_payment> paymentItemsInfo = payments;
 
-            var PayMent = expPayment.PayMent;
+            var PayMent = _receptionSearch.PayMent;
             // A payment choice with pk 0 or null means "all methods". Otherwise only that method's
             // payments stay, so the payment column and the early exit below reflect the filter.
             if (PayMent != null && PayMent.pk > 0)
@@ -62,7 +62,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                 paymentItemsInfo = paymentItemsInfo.Where(p => p.pk == PayMent.pk).ToList();
             }
 
-            var OperateUser = expOperateUser.OperateUser;
+            var OperateUser = _receptionSearch.OperateUser;
             if (OperateUser != null && OperateUser.pk > 0)
             {
                 // An operator matches by consumer code or by display name, so either field alone
@@ -76,15 +76,15 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                 return;
             }
             //条形码
-            string ItemBarcode = expItemBarcode.ItemBarcode;
+            string ItemBarcode = _receptionSearch.ItemBarcode;
             //菜品名称
-            string ItemName = expItemName.ItemName;
+            string ItemName = _receptionSearch.ItemName;
             //下单编号
-            string PlaceOrderNo = expPlaceOrderNo.PlaceOrderNo;
+            string PlaceOrderNo = _receptionSearch.PlaceOrderNo;
             //下单单号
-            string handNo = expAcceptInWorkNo.HandOrderNo;
+            string handNo = _receptionSearch.HandOrderNo;
             //原菜品备注
-            string oldMark = expItemOldMark.Remark;
+            string oldMark = _receptionSearch.Remark;
             string MemberNo = "";
             if (!string.IsNullOrEmpty(MemberNo) && info.v_member_no != MemberNo)
             {
@@ -130,7 +130,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             }
 
             string CommissionStaffNo = "";
-            emp_staff_info commissionStaff = expCommissionStaff.EmpleeData;
+            emp_staff_info commissionStaff = _receptionSearch.EmpleeData;
             if (commissionStaff != null && commissionStaff.pk > 0)
             {
                 CommissionStaffNo = commissionStaff.v_no;
@@ -191,14 +191,14 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     vifiltersalesman = orderEmpTimeRuleInfos.Where(o => o.v_order_no == orderItem.v_order_no).ToList();
                 }
                 // Bill-level money, payment and duration columns are filled only when
-                // billItemWaters has no row yet for this item's order number. Every other row
+                // allDataGridItemWater has no row yet for this item's order number. Every other row
                 // keeps v_bill_no empty, so each order's totals show once.
-                DataGridItemWater itemInfo = billItemWaters.FirstOrDefault(o => o.v_order_no == orderItem.v_order_no);
+                DataGridItemWater itemInfo = allDataGridItemWater.FirstOrDefault(o => o.v_order_no == orderItem.v_order_no);
                 if (itemInfo == null)
                 {
                     item.v_bill_no = orderData.v_no;
                     item.v_operator_name = orderData.v_operator_name;
-                    item.MarketType = expSellType.SellTypeText;
+                    item.MarketType = _receptionSearch.SellTypeText;
                     item.PeopleNumber = orderData.i_people.ToString();
                     item.YouHuiMoney = checkout.f_concessions_money.Value.ToString("0.00");
                     item.SsMoney = checkout.f_actual_income_money.Value.ToString("0.00");
@@ -224,13 +224,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     item.FwMoney = orderData.f_fwf_money.Value.ToString("0.00");
                     // Only time rules of type 2 are summed into the two commission-money columns.
                     // With no matches, both sums are 0.00.
-                    var tempemps = empTimeRules.Where(e => e.v_order_no == orderData.v_no && e.i_type == 2).ToList();
+                    var tempemps = empTimeRules.Where(e => e.v_dd_no == orderData.v_no && e.i_type == 2).ToList();
                     if (tempemps != null)
                     {
-                        item.ZjMoney = tempemps.Sum(e => e.f_yj_yuan).ToString("0.00");
-                        item.ZjxfMoney = tempemps.Sum(e => e.f_zj).ToString("0.00");
+                        item.ZjMoney = tempemps.Sum(e => e.f_deduct_time_money).ToString("0.00");
+                        item.ZjxfMoney = tempemps.Sum(e => e.f_xf).ToString("0.00");
                     }
-                    var tempequips = equipInfos.Where(e => e.v_order_no == orderData.v_no).ToList();
+                    var tempequips = equipInfos.Where(e => e.v_dd_no == orderData.v_no).ToList();
                     if (tempequips != null)
                     {
                         item.QcczMoney = tempequips.Sum(e => e.f_cost_money).ToString("0.00");
@@ -397,14 +397,14 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                         item.Remark = "";
                     }
 
-                    billItemWaters.Add(item);
+                    allDataGridItemWater.Add(item);
                 }
 
                 //统计分析表
                 int orderType = orderItem.i_status == 2 ? 0 : orderItem.i_status.Value;
                 // Totals are keyed by goods number, goods type and folded status, so the same
                 // goods under different statuses get separate lines.
-                ItemSalesModel itemsalesmodel = this.itemsalesmodels.FirstOrDefault(o => o.GoodNo == orderItem.v_goods_no && o.Type == orderItem.i_goods_type && o.Status == orderType);
+                ItemSalesModel itemsalesmodel = this.ItemSalesTable.FirstOrDefault(o => o.GoodNo == orderItem.v_goods_no && o.Type == orderItem.i_goods_type && o.Status == orderType);
                 // Only status-0 items and status-1 items with a quantity of zero or less are added
                 // to the totals.
                 if (orderType == 0 || (orderType == 1 && orderItem.f_amount <= 0))
@@ -449,7 +449,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                         // 12.50 × 2 = 25.00. The received amount is the item's total money.
                         model.YsMoney = (decimal)orderItem.f_price * (decimal)orderItem.f_amount;
                         model.SsMoney = (decimal)item.f_total_money;
-                        itemsalesmodels.Add(model);
+                        ItemSalesTable.Add(model);
                     }
                     else
                     {
@@ -466,6 +466,14 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// 菜品按时间正序
+        /// </summary>
+        private List<bill_order_item> getOrderSortbyTime(List<bill_order_item> orderItems)
+        {
+            return orderItems.OrderBy(o => o.t_create_time).ToList();
         }
     }
 }

@@ -23,23 +23,23 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
     public partial class ReceptionBillsSearch : WindowBase
     {
         /// <summary>
-        /// Adds the rows of one unpaid bill to ItemsWaterData and folds its items into
-        /// ItemsSaleData. Each filter returns early when it leaves nothing, so a bill with no
+        /// Adds the rows of one unpaid bill to allDataGridItemWater and folds its items into
+        /// ItemSalesTable. Each filter returns early when it leaves nothing, so a bill with no
         /// matching items adds no rows at all. isOpenTime false keeps only items that carry a
         /// clock-in number.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void noCheckOut(bill_order_data orderData, bool isOpenTime = true)
         {
-            string goodsNo = searchCondition.ItemBarcode;//商品号
+            string goodsNo = _receptionSearch.ItemBarcode;//商品号
             // A bill on this path has no payment yet, so any search that names a payment method
             // matches none of its items.
-            if (searchCondition.PayMent != null && searchCondition.PayMent.pk > 0) return;
+            if (_receptionSearch.PayMent != null && _receptionSearch.PayMent.pk > 0) return;
             string userNo = "";
-            string goodsName = searchCondition.ItemName;//商品名称
-            string orde_no = searchCondition.PlaceOrderNo;//点单单号
-            string hand_no = searchCondition.HandOrderNo;//交班单号
-            string remark = searchCondition.Remark;//备注
+            string goodsName = _receptionSearch.ItemName;//商品名称
+            string orde_no = _receptionSearch.PlaceOrderNo;//点单单号
+            string hand_no = _receptionSearch.HandOrderNo;//交班单号
+            string remark = _receptionSearch.Remark;//备注
             // userNo is always empty here, so this member check never runs.
             if (!string.IsNullOrEmpty(userNo))
             {
@@ -58,7 +58,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                 ddModel = ddModel.Where(item => item.v_deleteoperator == "" && item.v_no_clockin == "").ToList();
             }
 
-            ddModel = mergeTuiPioneer(ddModel);
+            ddModel = VallaNia.Modules.CheckOutPrintManager.CheckOutPrint.ItemsComManager.mergeAdvanceAddTuiDishes(ddModel);
 
             if (ddModel == null || ddModel.Count == 0)
             {
@@ -71,10 +71,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
 
             // SellType 2 keeps items with zero or negative quantity; every other positive type
             // keeps positive quantities. SellType 0 leaves the list as it is.
-            if (searchCondition.SellType > 0)
+            if (_receptionSearch.SellType > 0)
             {
-                var sellType = searchCondition.SellType;
-                if (searchCondition.SellType == 2)
+                var sellType = _receptionSearch.SellType;
+                if (_receptionSearch.SellType == 2)
                 {
                     ddModel = ddModel.Where(item => item.f_amount <= 0).ToList();
                 }
@@ -91,13 +91,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                 ddModel = ddModel.Where(item => item.v_no_clockin != "").ToList();
             }
 
-            basic_user_info opertor_mankb08100201 = searchCondition.OperateUser;
+            base_user_account opertor_mankb08100201 = _receptionSearch.OperateUser;
             if (opertor_mankb08100201 != null && opertor_mankb08100201.pk > 0)
             {
                 // The operator filter compares against the delete-operator field. Only items with
                 // an empty delete operator survive the first filter, so a selected operator with a
                 // non-empty user number removes every item.
-                ddModel = ddModel.Where(item => item.v_deleteoperator == opertor_mankb08100201.v_user_no).ToList();
+                ddModel = ddModel.Where(item => item.v_deleteoperator == opertor_mankb08100201.v_no).ToList();
             }
 
             // Name match ignores case by upper-casing both sides. The userNo comparison is true
@@ -142,16 +142,16 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             }
 
             //开台单号
-            string orderNo = searchCondition.OrderNo;
+            string orderNo = _receptionSearch.OrderNo;
             if (!string.IsNullOrEmpty(orderNo))
             {
                 // Unlike the filters above, an empty result here does not return. The loop then
                 // simply adds nothing.
-                ddModel = ddModel.Where(item => item.v_bill_no == orderNo).ToList();
+                ddModel = ddModel.Where(item => item.v_bills_no == orderNo).ToList();
             }
 
             string staffNo = "";
-            var currentStaff = searchCondition.EmpleeData;                                                    //员工档案
+            var currentStaff = _receptionSearch.EmpleeData;                                                    //员工档案
             if (currentStaff != null && currentStaff.pk > 0)
             {
                 staffNo = currentStaff.v_no;
@@ -169,19 +169,19 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             // Merging runs after all filters, so it only combines items that passed them. SellType
             // 32 merges the same way as 0. SellType 2 filters for zero or negative quantity a
             // second time, which changes nothing.
-            if (searchCondition.SellType == 0)
+            if (_receptionSearch.SellType == 0)
             {
                 ddModel = ElmeVia.Modules.ItemsManager.ItemsComManager.mergeAddTuiDishes(ddModel);//合并
             }
-            else if (searchCondition.SellType == 1)
+            else if (_receptionSearch.SellType == 1)
             {
                 ddModel = ElmeVia.Modules.ItemsManager.ItemsComManager.mergeSellAddDishes(ddModel, item_xaciModel_ini);//合并
             }
-            else if (searchCondition.SellType == 2)
+            else if (_receptionSearch.SellType == 2)
             {
                 ddModel = ddModel.Where(item => item.f_amount <= 0).ToList();
             }
-            else if (searchCondition.SellType == 32)
+            else if (_receptionSearch.SellType == 32)
             {
                 ddModel = ElmeVia.Modules.ItemsManager.ItemsComManager.mergeAddTuiDishes(ddModel);//合并
             }
@@ -208,11 +208,11 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             //数据赋值
             foreach (var item_manile08012601 in ddModel)
             {
-                // With a staff member chosen, an item is skipped when IsExistStaff finds it is not
+                // With a staff member chosen, an item is skipped when IsEmployeeInPrestoreItem finds it is not
                 // linked to that staff number.
                 if (!string.IsNullOrEmpty(staffNo))
                 {
-                    bool flag = IsExistStaff(item_manile08012601, staffNo);
+                    bool flag = IsEmployeeInPrestoreItem(item_manile08012601, staffNo);
                     if (!flag) continue;
                 }
 
@@ -221,12 +221,12 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
 
                 // Bill-level totals go only on the first row for this bill. Later rows keep an
                 // empty v_bill_no, and their remark is cleared below.
-                var existItem = ItemsWaterData.FirstOrDefault(item => item.v_bill_no == orderData.v_no);
+                var existItem = allDataGridItemWater.FirstOrDefault(item => item.v_bill_no == orderData.v_no);
                 if (existItem == null)
                 {
                     dataItem.v_bill_no = orderData.v_no;
                     dataItem.v_operator_name = orderData.v_operator_name;
-                    dataItem.MarketType = searchCondition.SellTypeText;                                       //销售类型
+                    dataItem.MarketType = _receptionSearch.SellTypeText;                                       //销售类型
                     dataItem.PeopleNumber = orderData.i_people.ToString();                                //开房数
                     // The nullable money and time fields are read with .Value and throw if null.
                     // "#,##0.##" turns 1234.5 into "1,234.5" and 1200 into "1,200".
@@ -234,7 +234,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     dataItem.JsMoney = orderData.f_room_money.Value.ToString("#,##0.##");                //计时金额
                     dataItem.FwMoney = orderData.f_fwf_money.Value.ToString("#,##0.##");                 //服务费
 
-                    var rule_mankb08011102 = orderEmpTimeRule_List.Where(item => item.v_bill_no == orderData.v_no);
+                    var rule_mankb08011102 = orderEmpTimeRule_List.Where(item => item.v_dd_no == orderData.v_no);
                     // Where never returns null, so this check always passes. With no matching
                     // rules the sums come out as "0".
                     if (rule_mankb08011102 != null)
@@ -243,7 +243,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                         dataItem.ZjxfMoney = rule_mankb08011102.Sum(item => item.f_xf).ToString("#,##0.##");
                     }
 
-                    var re_mank0815128 = record_List.Where(item => item.v_bill_no == orderData.v_no);
+                    var re_mank0815128 = record_List.Where(item => item.v_dd_no == orderData.v_no);
                     if (re_mank0815128 != null)
                     {
                         dataItem.QcczMoney = re_mank0815128.Sum(item => item.f_amount).ToString("#,##0.##");
@@ -357,14 +357,14 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
 
                     // The remark filter only decides whether the row is added. The item is still
                     // counted in the sales summary below either way.
-                    ItemsWaterData.Add(dataItem);
+                    allDataGridItemWater.Add(dataItem);
                 }
 
                 // Status 2 counts as 0, so status 2 and status 0 items share one summary entry per
                 // product number. A null i_status throws here unless it is 2.
                 int status = item_manile08012601.i_status == 2 ? 0 : item_manile08012601.i_status.Value;
 
-                var goodModel = ItemsSaleData.FirstOrDefault(item => item.GoodNo == item_manile08012601.v_item_no && item.Status == status);
+                var goodModel = ItemSalesTable.FirstOrDefault(item => item.GoodNo == item_manile08012601.v_item_no && item.Status == status);
                 // && binds tighter than ||, so this reads status 0, or status 1 with zero or
                 // negative quantity. Any other status is not summarised.
                 if (status == 0 || status == 1 && item_manile08012601.f_amount <= 0)
@@ -415,7 +415,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                         // through ConvertStringToDecimal.
                         model_liu.YmMoney = dataItem.YouHuiMoney.ConvertStringToDecimal();
                         model_liu.SsMoney = dataItem.f_total_money;
-                        ItemsSaleData.Add(model_liu);
+                        ItemSalesTable.Add(model_liu);
                     }
                     else
                     {

@@ -71,7 +71,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
         {
             IsBusyVisibility = Visibility.Visible;
             GetReceptionModel();
-            // The query runs on a worker thread; receptionModel is filled from the controls first
+            // The query runs on a worker thread; _receptionSearch is filled from the controls first
             // because the worker cannot read WPF controls directly.
             Task.Factory.StartNew(QueryBills);
         }
@@ -168,7 +168,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
         private void TzxComboBoxType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Search type 0 and the others use different captions for the start date label.
-            if (TzxComboBoxType.SelectedIndex == 0)
+            if (ZenrarenComboBoxType.SelectedIndex == 0)
             {
                 labelStartDate.Content = rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(232786);
             }
@@ -181,8 +181,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void QueryBills()
         {
-            queryItemList.Clear();
-            paySettingList.Clear();
+            allDataGridItemWater.Clear();
+            ItemSalesTable.Clear();
             // Grid clearing is queued to the UI thread at background priority, while the worker
             // keeps going, so the clear and the later rebind are ordered only by the dispatcher
             // queue.
@@ -193,11 +193,11 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                 TzxDataItemSales.ItemsSource = null;
                 TzxDataItemSales.Items.Clear();
             });
-            DateTime StartTime = receptionModel.StartTime;
-            DateTime EndTime = receptionModel.EndTime;
-            string v_no = receptionModel.OrderNo;
-            string remark = receptionModel.Remark;
-            string handNo = receptionModel.handNo;
+            DateTime StartTime = _receptionSearch.StartTime;
+            DateTime EndTime = _receptionSearch.EndTime;
+            string v_no = _receptionSearch.OrderNo;
+            string remark = _receptionSearch.Remark;
+            string handNo = _receptionSearch.handNo;
             // A start later than the end returns quietly, leaving the grids empty with no message
             // and the busy indicator set by the caller untouched here.
             if (StartTime > EndTime)
@@ -215,18 +215,18 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             if (!string.IsNullOrEmpty(remark))
             {
                 list = (from row in list
-                        where row.v_note == remark || (row.bi_pay != null && row.bi_pay.v_remark == remark)
+                        where row.v_mark == remark || (row.bi_pay != null && row.bi_pay.v_remark == remark)
                         select row).ToList();
             }
 
             if (!string.IsNullOrEmpty(handNo))
             {
                 list = (from row in list
-                        where row.v_waiter_no == handNo
+                        where row.v_operateno == handNo
                         select row).ToList();
             }
 
-            base_cashier_way payMent = receptionModel.PayMent;
+            base_cashier_way payMent = _receptionSearch.PayMent;
             // A payment entry with pk -2 narrows the bills to status 3 only; if none remain, the
             // query stops before any detail lookups.
             if (payMent.pk == -2)
@@ -274,20 +274,20 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     if (item.i_status == 2 || item.i_status == 3)
                     {
                         #region 已结账
-                        List<bill_order_item> theOrderItem = modellist.Where((bill_order_item p) => p.v_dd_s == item.v_no).ToList();
-                        var count = receptionModel.OperateUser;
+                        List<bill_order_item> theOrderItem = modellist.Where((bill_order_item p) => p.v_bill_no == item.v_no).ToList();
+                        var count = _receptionSearch.OperateUser;
                         // The operator filter applies only when a user with pk above zero is
                         // chosen, and it narrows the bill's items, not the bills themselves.
                         if (count != null && count.pk > 0)
                         {
-                            theOrderItem = theOrderItem.Where(row => row.v_operator_id == count.v_no).ToList();
+                            theOrderItem = theOrderItem.Where(row => row.i_consumer_code == count.v_no).ToList();
                         }
 
-                        List<emp_commission_record> list7 = withDDSList.Where((emp_commission_record p) => p.v_dd_s == item.v_no).ToList();
+                        List<emp_commission_record> list7 = withDDSList.Where((emp_commission_record p) => p.v_dd_no == item.v_no).ToList();
                         // Only the first checkout record for a bill is used; it may be null when
                         // none exists.
-                        bill_checkout_info theCheckoutInfo = theCheckOut.FirstOrDefault((bill_checkout_info p) => p.v_sr_dd == item.v_no);
-                        List<bill_payment> thePaymentslist = modelList.Where(p => p.v_no == item.v_no).ToList();
+                        bill_checkout_info theCheckoutInfo = theCheckOut.FirstOrDefault((bill_checkout_info p) => p.v_bills_no == item.v_no);
+                        List<bill_payment> thePaymentslist = modelList.Where(p => p.v_bill_no == item.v_no).ToList();
                         checkOut(item, theOrderItem, list7, theCheckoutInfo, thePaymentslist, false);
                         #endregion
                     }
@@ -312,27 +312,27 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetReceptionModel()
         {
-            receptionModel.SearchType = TzxComboBoxType.SelectedIndex;
-            receptionModel.StartTime = dtpStartDate.SelectedDateTime;
-            receptionModel.EndTime = dtpEndDate.SelectedDateTime;
+            _receptionSearch.SearchType = ZenrarenComboBoxType.SelectedIndex;
+            _receptionSearch.StartTime = dtpStartDate.SelectedDateTime;
+            _receptionSearch.EndTime = dtpEndDate.SelectedDateTime;
             // InputValue is converted with ToString, so a null value here would throw before the
             // query starts.
-            receptionModel.OrderNo = TzxTextBoxExBillNo.InputValue.ToString();
-            receptionModel.Remark = TzxTextBoxExRemark.InputValue.ToString();
-            receptionModel.ItemType = SelectItemTypeData;
-            receptionModel.SellType = TzxComboBoxSellWay.SelectedIndex;
-            receptionModel.SellTypeText = TzxComboBoxSellWay.Text;
-            receptionModel.PayMent = SelectCashierWayData;
-            receptionModel.OperateUser = SelectUserData;
-            receptionModel.HandOrderNo = TzxTextBoxExHandNo.InputValue;
-            receptionModel.PlaceOrderNo = TzxTextBoxExOrderNo.InputValue;
-            receptionModel.ItemName = TzxTextBoxExGoodsName.InputValue;
-            receptionModel.ItemBarcode = TzxTextBoxExBarCode.InputValue;
+            _receptionSearch.OrderNo = ZenrarenTextBoxExBillNo.InputValue.ToString();
+            _receptionSearch.Remark = TzxTextBoxExRemark.InputValue.ToString();
+            _receptionSearch.ItemType = SelectItemTypeData;
+            _receptionSearch.SellType = ZenrarenComboBoxSellWay.SelectedIndex;
+            _receptionSearch.SellTypeText = ZenrarenComboBoxSellWay.Text;
+            _receptionSearch.PayMent = SelectCashierWayData;
+            _receptionSearch.OperateUser = SelectUserData;
+            _receptionSearch.HandOrderNo = TzxTextBoxExHandNo.InputValue;
+            _receptionSearch.PlaceOrderNo = TzxTextBoxExOrderNo.InputValue;
+            _receptionSearch.ItemName = TzxTextBoxExGoodsName.InputValue;
+            _receptionSearch.ItemBarcode = TzxTextBoxExBarCode.InputValue;
             // When no business type is selected, a fixed default text is stored instead of null.
-            string itemStyle = (TzxComboBoxBusinessType.SelectedItem == null) ? rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(32072) : TzxComboBoxBusinessType.SelectedItem.ToString();
-            receptionModel.ItemStyle = itemStyle;
-            receptionModel.EmpleeData = SelectStaffData;
-            receptionModel.handNo = TzxTextBoxExHand.Text;
+            string itemStyle = (ZenrarenComboBoxBusinessType.SelectedItem == null) ? rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(32072) : ZenrarenComboBoxBusinessType.SelectedItem.ToString();
+            _receptionSearch.ItemStyle = itemStyle;
+            _receptionSearch.EmpleeData = SelectStaffData;
+            _receptionSearch.handNo = TzxTextBoxExHand.Text;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -345,7 +345,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             // is copied so later queries do not change what is printed.
             if (win.isFlag)
             {
-                PrintReportForItemSales(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime, PublicVariables.CurrentUser.v_name, win.printName, win.printType, new List<ItemSalesModel>(ItemSalesList));
+                PrintSaleReport(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime, PublicVariables.CurrentUser.v_name, win.printName, win.printType, new List<ItemSalesModel>(ItemSalesList));
             }
         }
     }

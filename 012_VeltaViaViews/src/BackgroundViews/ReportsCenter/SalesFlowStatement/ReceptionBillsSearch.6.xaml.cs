@@ -20,7 +20,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
         #region SearchBtn
         private void SearchData()
         {
-            if (tebC03Xk01R.SearchType == 1)
+            if (_receptionSearch.SearchType == 1)
             {
                 TdXClRPfiXS();
             }
@@ -39,9 +39,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
         {
             IsBusyVisibility = Visibility.Collapsed;
         }
+        private static string nY1C0hn6r9T;
         static ReceptionBillsSearch()
         {
-            IHywtxW45nb6YmTyNZn.O0jCvaWA6rV9kmwEpJm.AFCsFwKzf1TQQ();
+            RuntimeSupport.RuntimeInitializer.Initialize();
             nY1C0hn6r9T = "";
         }
         #endregion
@@ -55,7 +56,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
         {
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Action) delegate
             {
-                SaleReport(startTime, endTime, time_phase, printerName, ItemSalesData, 1, printType);
+                SaleReportNew(startTime, endTime, time_phase, printerName, ItemSalesData, 1, (EPrintType)printType);
             });
         }
         private void SaleReportNew(DateTime startTime, DateTime endTime, string time_phase, string printerName, List<ItemSalesModel> ItemSalesData, int printType, EPrintType printFormat)
@@ -141,19 +142,19 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                 TextBlock textBlock4 = fixedPage.FindName(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(233188)) as TextBlock; //数量总计
                 if (textBlock4 != null)
                 {
-                    // The quantity total adds two separate per-item counts, item_count and
-                    // item_number. An item that has both contributes both to the total.
-                    textBlock4.Text = (ItemSalesData.Sum((ItemSalesModel d) => d.item_count) + ItemSalesData.Sum((ItemSalesModel d) => d.item_number)).ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(23226));
+                    // The quantity total adds two separate per-item counts, YjAmount and
+                    // WjAmount. An item that has both contributes both to the total.
+                    textBlock4.Text = (ItemSalesData.Sum((ItemSalesModel d) => d.YjAmount) + ItemSalesData.Sum((ItemSalesModel d) => d.WjAmount)).ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(23226));
                 }
                 TextBlock textBlock5 = fixedPage.FindName(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(233230)) as TextBlock; //金额总计
                 if (textBlock5 != null)
                 {
-                    textBlock5.Text = ItemSalesData.Sum((ItemSalesModel d) => d.item_amount).ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(23226));
+                    textBlock5.Text = ItemSalesData.Sum((ItemSalesModel d) => d.YsMoney).ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(23226));
                 }
                 TextBlock textBlock6 = fixedPage.FindName(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(233264)) as TextBlock; //优惠总计
                 if (textBlock6 != null)
                 {
-                    textBlock6.Text = ItemSalesData.Sum((ItemSalesModel d) => d.money_sum).ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(23226));
+                    textBlock6.Text = ItemSalesData.Sum((ItemSalesModel d) => d.YmMoney).ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(23226));
                 }
                 // A FixedPage can only enter a FixedDocument through a PageContent, added here
                 // with IAddChild. If the layout fails to load, no page is added and the document
@@ -231,8 +232,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             // Both ends are passed through the marketing-time rule last, so every quick choice is
             // adjusted the same way. The start is treated as the opening boundary and the end as
             // the closing boundary.
-            dtpStartDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime, isFirstTime: true);
-            dtpEndDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime, isFirstTime: false);
+            dtpStartDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime, isStart: true);
+            dtpEndDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime, isStart: false);
         }
         #endregion
     }

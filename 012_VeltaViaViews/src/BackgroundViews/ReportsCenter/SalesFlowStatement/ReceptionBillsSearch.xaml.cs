@@ -13,6 +13,7 @@ using GarviTro.VersionManager;
 using VeltaVia.Modules.StaticVariables;
 using ElmeVia.Modules.MarketingTimeHelper;
 using System.Runtime.CompilerServices;
+using OperatorManager = GarviTro.BLL.SystemManagement.OperatorManager;
 namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
 {
     /// <summary>
@@ -274,7 +275,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             // The search runs before InitControlVisibility, so the first result set is fetched
             // while all total labels are still in their XAML state and the six total labels are
             // collapsed only afterwards.
-            btnSearch_Click(null, null);
+            BtnQuery_Click(null, null);
             InitControlVisibility();            
             // The type combo is filled after the first search, so that search runs with no type
             // item selected.
@@ -293,8 +294,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             dtpStartDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpStartDate.SelectedDateTime,true);
             dtpEndDate.SelectedDateTime = MarketingTime.GetMarketingTime(dtpEndDate.SelectedDateTime,false);
             LoadUserAccountDataList();
-            LoadCashierWayDatalists();
-            LoadSellWayDataLists();
+            InitPaymentWayInfo();
+            InitSellWayInfo();
             loadItemAndBusinessTypeCombox();
             LoadStaffInfoList();
         }

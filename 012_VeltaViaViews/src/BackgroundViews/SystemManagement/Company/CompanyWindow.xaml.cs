@@ -108,7 +108,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Company
                 string strLogDesc = string.Format("操作人:{0} 工号:{1} 更改公司信息:公司名称:{2} 法定代表人:{3}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, gsInfo.v_company, gsInfo.v_company_principal);
                 // The log entry is written after the success message closes and before the window
                 // closes; a failed save writes no log.
-                SystemLogger.InsertLoggerToSystem("修改公司信息", strLogDesc, GarviTro.OperateLog.System.LoggerSystemType.Edit);
+                SystemLogger.InsertLoggerToSystem("修改公司信息", strLogDesc);
 
                 this.Close();
             }

@@ -409,7 +409,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
                 {
                     //同步后台修改数据
                     WebServiceManager.Instance.InitDataSync(DataBaseClearManager.Instance.GetTableList(parentTable));
-                    bool sqlConfigResult = MySqlDataBaseHelper.UpdateDatabase(true);
+                    bool sqlConfigResult = MySqlHelper.UpdateDatabase(true);
                     if (!sqlConfigResult)
                     {
                         string op = string.Format("用户:{0}({1}) ,重新配置数据库失败!", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);

@@ -406,7 +406,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 foreach (var item in enumValue)
                 {
                     int v = (int)item;
-                    if (v == (int)LightControlDeviceManufacturers.OTHER)
+                    if (v == (int)LightControlDeviceManufacturers.None)
                     {
                         continue;
                     }
@@ -461,12 +461,12 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 if (enableLampControl == 1)
                 {
                     sendText = string.Format("Windows管理 {0},{1}执行设置受控灯控设备开关为启用。", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(LogTypeEnum.MainSiteOnly.GetDescription(), sendText, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.MainSiteOnly, sendText, 0);
                 }
                 else
                 {
                     sendText = string.Format("Windows管理 {0},{1}执行设置受控灯控设备开关为关闭。", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(LogTypeEnum.MainSiteOnly.GetDescription(), sendText, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.MainSiteOnly, sendText, 0);
                 }
                 ElmeVia.Modules.WebManager.WebServiceManager.Instance.AddSysParamsHardware(DeviceParamenterSetting.i_enable_lamp_control);
             }
@@ -1776,7 +1776,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                         MessageBoxHelper.ShowPopWindow(retMsg);
                         return;
                     }
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(LogTypeEnum.MainSiteOnly.GetDescription(), paramtext, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.MainSiteOnly, paramtext, 0);
                 }
                 else
                 {

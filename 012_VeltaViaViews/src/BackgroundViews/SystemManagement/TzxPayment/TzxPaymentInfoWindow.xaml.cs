@@ -41,7 +41,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             if (PublicVariables.CurrentLicenseData.SoftRegInfo != null)
             {
                 // 免密支付中查询出的数据
-                string codeTemp = GarviTro.BLL.SystemManagement.SystemParameterSettingManager.Instance.xtszGetModelValue(ElmeVia.Modules.ParameterSetting.SystemParameterSetting.i_enabled_payment_platform_paycode, SytemConstant.CONST_COMPANY_ID.ToString());
+                string codeTemp = GarviTro.BLL.SystemManagement.SystemParameterSettingManager.Instance.xtszGetModelValue(ElmeVia.Modules.ParameterSetting.SystemParameterSetting.i_enabled_payment_platform_paycode, "");
 
                 if (codeTemp != null)
                 {
@@ -76,7 +76,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 // changes to validation or the save paths must be made in both.
                 int count = 0;
                 // 免密支付中查询出的数据
-                string payment_platform_setting = GarviTro.BLL.SystemManagement.SystemParameterSettingManager.Instance.xtszGetModelValue(ElmeVia.Modules.ParameterSetting.SystemParameterSetting.i_enabled_payment_platform_setting, SytemConstant.CONST_COMPANY_ID.ToString());
+                string payment_platform_setting = GarviTro.BLL.SystemManagement.SystemParameterSettingManager.Instance.xtszGetModelValue(ElmeVia.Modules.ParameterSetting.SystemParameterSetting.i_enabled_payment_platform_setting, "");
                 if (!string.IsNullOrEmpty(payment_platform_setting))
                 {
                     // int.Parse throws FormatException if the stored setting is not numeric; an

@@ -33,18 +33,18 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.GuestRoomSeting
             InitPrinterComboBox(); //加载本机安装打印机列表
 
             cmbCheckInPrintPageCount.Items.Clear();
-            cmbCheckInPrintPageCount.Items.Add("<" + shs_69t.Language.StrRes.A3 + ">");
-            cmbCheckInPrintPageCount.Items.Add("<" + shs_69t.Language.StrRes.A4 + ">");
-            cmbCheckInPrintPageCount.Items.Add("<" + shs_69t.Language.StrRes.B3 + ">");
-            cmbCheckInPrintPageCount.Items.Add("<" + shs_69t.Language.StrRes.B4 + ">");
-            cmbCheckInPrintPageCount.Items.Add("<" + shs_69t.Language.StrRes.B5 + ">");
+            cmbCheckInPrintPageCount.Items.Add("<" + Constants.A3 + ">");
+            cmbCheckInPrintPageCount.Items.Add("<" + Constants.A4 + ">");
+            cmbCheckInPrintPageCount.Items.Add("<" + Constants.B3 + ">");
+            cmbCheckInPrintPageCount.Items.Add("<" + Constants.B4 + ">");
+            cmbCheckInPrintPageCount.Items.Add("<" + Constants.B5 + ">");
             cmbCheckInPrintPageCount.SelectedIndex = 0;
 
-            cmbCheckInFormat.Items.Add("<" + shs_69t.Language.StrRes.A3 + ">");
-            cmbCheckInFormat.Items.Add("<" + shs_69t.Language.StrRes.A4 + ">");
-            cmbCheckInFormat.Items.Add("<" + shs_69t.Language.StrRes.B3 + ">");
-            cmbCheckInFormat.Items.Add("<" + shs_69t.Language.StrRes.B4 + ">");
-            cmbCheckInFormat.SelectedItem = "<" + shs_69t.Language.StrRes.A3 + ">";
+            cmbCheckInFormat.Items.Add("<" + Constants.A3 + ">");
+            cmbCheckInFormat.Items.Add("<" + Constants.A4 + ">");
+            cmbCheckInFormat.Items.Add("<" + Constants.B3 + ">");
+            cmbCheckInFormat.Items.Add("<" + Constants.B4 + ">");
+            cmbCheckInFormat.SelectedItem = "<" + Constants.A3 + ">";
             
         }
 
@@ -74,7 +74,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.GuestRoomSeting
             {
                 // A failure to list printers is reported but does not stop the dialog; the printer
                 // list then stays empty.
-                MessageBoxHelper.ShowError(shs_69t.Language.StrRes.A25, shs_69t.Language.StrRes.A24);
+                MessageBoxHelper.ShowError(Constants.A25, Constants.A24);
             }
         }
         /// <summary>

@@ -328,7 +328,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             // An empty value means no node was checked. A hint is shown and the window stays open,
             // so an empty selection is never saved.
             if (string.IsNullOrEmpty(strValue)) {
-                MessageBoxHelper.ShowHRMsg("至少需要选择一个", MsgType.Hint);
+                MessageBoxHelper.ShowHRMsg("至少需要选择一个", MessageBoxHelper.MsgType.Hint);
             } else {
                 // Each mode writes its own device key. Only the hand-tag and goods-type changes
                 // are also written to the system log with the current user's name and number.

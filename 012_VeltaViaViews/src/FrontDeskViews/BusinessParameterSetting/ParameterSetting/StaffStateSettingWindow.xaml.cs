@@ -541,8 +541,8 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             // Settings are written before the log entry and before the window closes. An exception
             // while saving therefore skips both.
             this.SaveDateToDB();
-            string message = string.Format(VeltaVia.Resources.Language.LangResource.OperatorUserInfo, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
-            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(VeltaVia.Resources.Language.LangResource.OperateRecord, message, 0);
+            string message = string.Format(Constants.OperatorUserInfo, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
+            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.OperateRecord, message, 0);
             this.Close();
         }
 
@@ -946,7 +946,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                                                     case GarviTro.BLL.EmployeeManagement.EmpStatus.Fluctuate:
                                                         car.work_status = "晃钟";
                                                         break;
-                                                    case GarviTro.BLL.EmployeeManagement.EmpStatus.Play:
+                                                    case GarviTro.BLL.EmployeeManagement.EmpStatus.EmpXiuXi:
                                                         car.work_status = "休息";
                                                         break;
                                                     case GarviTro.BLL.EmployeeManagement.EmpStatus.End:
@@ -975,7 +975,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                                                     case GarviTro.BLL.EmployeeManagement.EmpStatus.Free:
                                                         car.work_status = "离线";
                                                         break;
-                                                    case GarviTro.BLL.EmployeeManagement.EmpStatus.Play:
+                                                    case GarviTro.BLL.EmployeeManagement.EmpStatus.EmpXiuXi:
                                                         car.work_status = "休息";
                                                         break;
                                                     case GarviTro.BLL.EmployeeManagement.EmpStatus.End:

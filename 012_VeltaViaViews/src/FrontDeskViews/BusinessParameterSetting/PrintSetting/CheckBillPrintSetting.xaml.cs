@@ -60,7 +60,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
             {
                 // Two logs on success: a work log entry, then a system log entry naming the
                 // current employee by name and number.
-                VeltaVia.Modules.LogManager.WorkLogger.InsertLoggerToBase("前台设置", "保存");
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("前台设置", "保存");
                 // Reads PublicVariables.CurrentUser directly, so a user must be logged in when
                 // this window is saved.
                 string log_msg = string.Format("员工【{0}】编号【{1}】在操作【保存结账单】", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);

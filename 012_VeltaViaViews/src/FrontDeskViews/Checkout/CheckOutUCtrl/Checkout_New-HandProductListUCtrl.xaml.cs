@@ -65,7 +65,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             SaveNewHandInfo();
             // The box is cleared and the keyboard closed on every search, whatever the save did.
             txtCommoditySearch.Text = "";
-            txtCommoditySearch.OpenKeyBoard = false;
+            txtCommoditySearch.IsKeyboardCapacityEnabled = false;
         }
         /// <summary>
         /// 添加智能锁钥匙存取卡
@@ -91,7 +91,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 // is no card to look up.
                 if (string.IsNullOrEmpty(strLockPackage))
                 {
-                    ZenrarenMessageBox.Show("没有选择可用的智能柜或钥匙柜，请确认后操作！", MessageBoxHelper.MessageType.Warming);
+                    MessageBoxHelper.ShowMessage("没有选择可用的智能柜或钥匙柜，请确认后操作！", MessageType.Warming);
                     return;
                 }
 
@@ -105,19 +105,19 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     var model = BillsManager.Instance.GetBillOrderDataModel(handModel.v_dd_no);
                     if (model?.i_leave_order == 1)
                     {
-                        ZenrarenMessageBox.Show("订单已经离店，该钥匙卡不能用于钥匙存取！", MessageBoxHelper.MessageType.Warming);
+                        MessageBoxHelper.ShowMessage("订单已经离店，该钥匙卡不能用于钥匙存取！", MessageType.Warming);
                         return;
                     }
 
                     if (ThirdPartyCouponVerification.IsDishesYqjlList(handModel.v_dd_no))
                     {
-                        ZenrarenMessageBox.Show("涉及优麒麟的钥匙卡不能用于钥匙存取！", MessageBoxHelper.MessageType.Warming);
+                        MessageBoxHelper.ShowMessage("涉及优麒麟的钥匙卡不能用于钥匙存取！", MessageType.Warming);
                         return;
                     }
 
                     if (handModel.i_status != 1)
                     {
-                        ZenrarenMessageBox.Show("钥匙卡已过期，请换一张钥匙卡！", MessageBoxHelper.MessageType.Warming);
+                        MessageBoxHelper.ShowMessage("钥匙卡已过期，请换一张钥匙卡！", MessageType.Warming);
                         return;
                     }
 
@@ -143,7 +143,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     }
                     else
                     {
-                        ZenrarenMessageBox.Show("对不起，系统中已存在该钥匙卡！", MessageBoxHelper.MessageType.Warming);
+                        MessageBoxHelper.ShowMessage("对不起，系统中已存在该钥匙卡！", MessageType.Warming);
                     }
 
                     // The view is refreshed both after a successful add and after a duplicate
@@ -179,19 +179,19 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     var model = BillsManager.Instance.GetBillOrderDataModel(handModel.v_dd_no);
                     if (model?.i_leave_order == 1)
                     {
-                        ZenrarenMessageBox.Show("订单已经离店，该钥匙卡不能用于钥匙存取！", MessageBoxHelper.MessageType.Warming);
+                        MessageBoxHelper.ShowMessage("订单已经离店，该钥匙卡不能用于钥匙存取！", MessageType.Warming);
                         return;
                     }
                     if (ThirdPartyCouponVerification.IsDishesYqjlList(handModel.v_dd_no))
                     {
-                        ZenrarenMessageBox.Show("涉及优麒麟的钥匙卡不能用于钥匙存取！", MessageBoxHelper.MessageType.Warming);
+                        MessageBoxHelper.ShowMessage("涉及优麒麟的钥匙卡不能用于钥匙存取！", MessageType.Warming);
                         return;
                     }
                     // Unlike SaveNewHandInfo, an invalid card does not return here, so the search
                     // box is still cleared below.
                     if (handModel.i_status != 1)
                     {
-                        ZenrarenMessageBox.Show("钥匙卡已过期，请换一张钥匙卡！", MessageBoxHelper.MessageType.Warming);
+                        MessageBoxHelper.ShowMessage("钥匙卡已过期，请换一张钥匙卡！", MessageType.Warming);
                     }
                     else
                     {
@@ -210,7 +210,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         }
                         else
                         {
-                            ZenrarenMessageBox.Show("对不起，系统中已存在该钥匙卡！", MessageBoxHelper.MessageType.Warming);
+                            MessageBoxHelper.ShowMessage("对不起，系统中已存在该钥匙卡！", MessageType.Warming);
                         }
 
                         RefreshView();

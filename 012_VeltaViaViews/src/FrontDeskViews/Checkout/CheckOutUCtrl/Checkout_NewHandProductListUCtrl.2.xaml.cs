@@ -281,7 +281,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             CalTimeMoneyTotalData();
             LoadedDataList();
             
-            labHnadNo.Content = GetTitleHandNo();
+            labHnadNo.Content = loadHandData();
         }
         #endregion
 
@@ -332,7 +332,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 
             delgateWnd.m_SellProductInfoList = l_collection;
 
-            delgateWnd.delegateSelectCheckout = OnSelectCheckoutPackage;
+            delgateWnd.delegateSelectCheckout = RefrushListHandModelList;
 
             // The dialog is modal, so loadDataControl resumes only after OnSelectCheckoutPackage
             // has had its chance to run and the window closes.

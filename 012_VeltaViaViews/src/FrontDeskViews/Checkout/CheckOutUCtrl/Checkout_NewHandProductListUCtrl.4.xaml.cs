@@ -145,7 +145,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 
             if (SellProductInfoList == null || SellProductInfoList.Count == 0)
             {
-                ShowNoticeMessage.Instance.ShowNotice(NotificantionType.Error, "请添加房间");
+                MessageBoxHelper.ShowError("请添加房间");
                 Window window = Window.GetWindow(this);
                 if (window != null)
                 {
@@ -160,7 +160,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             // order.
             if (m_billDatalist.Count == 0)
             {
-                ShowNoticeMessage.Instance.ShowNotice(NotificantionType.Error, "请选择订单");
+                MessageBoxHelper.ShowError("请选择订单");
                 Window window = Window.GetWindow(this);
                 if (window != null)
                 {
@@ -182,11 +182,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             string reducedType = GetDeviceSettingForKey(i_room_money_reduced_type);
             if (reducedType == "reduced_type_1")
             {
-                RoomMoneyReducedByFirstType();
+                CheckStartReducedRoomMoney();
             }
             else if (reducedType == "reduced_type_2")
             {
-                RoomMoneyReducedBySecondType();
+                CheckPlanBreakRoomMoney();
             }
         }
 
@@ -272,7 +272,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             CalTimeMoneyTotalData();
             RefreshSelectHandList();
             LoadedDataList();
-            labHnadNo.Content = GetHandNo();
+            labHnadNo.Content = loadHandData();
             if (moreHandDalegate != null)
             {
                 moreHandDalegate("更多手牌");

@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using QuaviNex.Log;
-using ElmeVia.Models.BusinessConstModel; // For CaseHelper.CNC
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.ThirdParty;
@@ -26,14 +25,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
     {
         private void MoreHandEvent(ElmeVia.Models.Model.ListHandModel handModel)
         {
-            RZeC5qriBZj(handModel);
+            ReNewReductionBathFunForCouponToMoney(handModel);
             if (ooICADGEjKe == 0)
             {
-                OstC5w5xial(handModel);
+                ReductionBathItemForConsMonry(handModel);
             }
             else if (ooICADGEjKe == 1)
             {
-                gVYC5VnO3Fd(handModel);
+                ReductionBathItemForConsItem(handModel);
             }
             else if (ooICADGEjKe == 2)
             {
@@ -72,9 +71,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             }
             // Overtime derating runs after the room-fee reduction chosen above.
             if (HAOCAdPWfM2 == 0)
-                opLC5iOeWw6(handModel);
+                HandOverTimeDerate(handModel);
             else if (HAOCAdPWfM2 == 1)
-                aSpC5trEHUC(handModel);
+                HandOverTimeFromMoneyDerate(handModel);
             else if (HAOCAdPWfM2 == 2)
                 VeltaVia.Modules.ReductionManager.OverTimeDerate.HandOverTimeDprogrammeDerate(handModel.SellProductInfoModelList);
             // The service-fee reduction runs last, on this hand's products, after the room and
@@ -85,8 +84,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         //执行重新优惠计算
         private void RecalculationReduction()
         {
-            JCAC5RkmRmc();
-            ppjC5fk4O6C();
+            ReductionBatnItemForConsMonryToMoney();
+            HandOverTimeCheckMoneyDerate();
             //多手牌时服务费优惠
             if (F5fCAQgMHSP == 1 && K3jCA6vh4t1)
                 VeltaVia.Modules.ReductionManager.BathFundReduction.ReductionServerItemForProgramme(new ObservableCollection<SellProductInfoModel>(m_SellProductInfoModelList));
@@ -100,8 +99,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         //优惠功能初始化
         private void ReductionFunctionInit()
         {
-            lp4C5JqdgP3();
-            mqoC5jonBbd();
+            baseManagementInitBathFunPar();
+            baseManagementInitOverTimePar();
             string derateServer = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_derate_server);
             // F5fCAQgMHSP is read from device settings here; MoreHandEvent and
             // RecalculationReduction use its value 1 to apply the service-fee reduction.
@@ -138,7 +137,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 // A type entry that fails to parse stays 0, so commodities of type 0 are counted
                 // for it.
                 int.TryParse(typeText, out commodityType);
-                totalMoney += ElmeVia.Modules.CheckoutManager.CommodityManger.CurrentCommodityList.Where(p => p.CommodityType == commodityType).Sum(p => p.totalMoney);
+                totalMoney += ElmeVia.Modules.CheckoutManager.CommodityManger.CurrentCommodityList.Where(p => p.CommodityType == commodityType).Sum(p => p.TotalMoney);
             }
             // Room fee and service fee always count toward the threshold, whatever types are
             // listed. For example, types "1,2" totalling 80 plus room 100 and service 20 give 200,
@@ -198,7 +197,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         {
                             continue;
                         }
-                        var detail = detailList.FirstOrDefault(t => t.v_sp_no == product.CommodityNo);
+                        var detail = detailList.FirstOrDefault(t => t.v_no == product.CommodityNo);
                         if (detail == null)
                         {
                             continue;
@@ -222,7 +221,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         {
                             continue;
                         }
-                        var product = ElmeVia.Modules.CheckoutManager.CommodityManger.CurrentCommodityList.FirstOrDefault(p => p.CommodityNo == detail.v_sp_no);
+                        var product = ElmeVia.Modules.CheckoutManager.CommodityManger.CurrentCommodityList.FirstOrDefault(p => p.CommodityNo == detail.v_no);
                         if (product == null)
                         {
                             allMatched = false;
@@ -240,7 +239,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     int matchCount = 0;
                     foreach (GarviTro.sale_plan_breaks_detail detail in detailList)
                     {
-                        var product = ElmeVia.Modules.CheckoutManager.CommodityManger.CurrentCommodityList.FirstOrDefault(p => p.CommodityNo == detail.v_sp_no);
+                        var product = ElmeVia.Modules.CheckoutManager.CommodityManger.CurrentCommodityList.FirstOrDefault(p => p.CommodityNo == detail.v_no);
                         if (product != null)
                         {
                             matchCount++;
@@ -277,7 +276,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 var selHandId = SmartCabinetLockManagment.GetCabinetLockUniqueCode();
                 if (string.IsNullOrEmpty(selHandId))
                 {
-                    gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu("当前没有检测到开锁的手牌", CaseHelper.CNC(2122));
+                    MessageBoxHelper.ShowError("当前没有检测到开锁的手牌", CaseHelper.CNC(2122));
                     return;
                 }
                 GarviTro.base_hand_info selectModel = HandManager.Instance.GetLockHandModel(selHandId);
@@ -290,18 +289,18 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     // or whose status is not 1 cannot be added; each check stops with a message.
                     if (bodm != null && bodm.i_leave_order == 1)
                     {
-                        gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu("当前手牌含有订单离店无法从手牌墙添加", CaseHelper.CNC(2122));
+                        MessageBoxHelper.ShowError("当前手牌含有订单离店无法从手牌墙添加", CaseHelper.CNC(2122));
                         return;
                     }
                     if (ThirdPartyCouponVerification.IsDishesYqjlList(selectModel.v_dd_no))
                     {
-                        gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu("手牌对应有第三方订单无法添加", CaseHelper.CNC(2122));
+                        MessageBoxHelper.ShowError("手牌对应有第三方订单无法添加", CaseHelper.CNC(2122));
                         return;
                     }
 
                     if (selectModel.i_status != 1)
                     { 
-                        gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu("手牌状态已修改无法添加，请检查该手牌是否已结算", CaseHelper.CNC(2122));
+                        MessageBoxHelper.ShowError("手牌状态已修改无法添加，请检查该手牌是否已结算", CaseHelper.CNC(2122));
                         return;
                     } 
                     // Hands are matched by v_hand_id, so reading the same lock twice adds the hand
@@ -313,13 +312,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         // The hand is added to both the local list and the shared CheckoutManager
                         // list, so the two stay in step before the view is reloaded.
                         VeltaVia.Modules.CheckoutManager.CheckoutManager.m_handInfoList.Add(selectModel);
-                        ADAC5bZP93l();
+                        ResetReductionState();
                         loadDataControl();
                         moreHandDalegate?.Invoke(CaseHelper.CNC(169070)); 
                     }
                     else
                     {
-                        gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.jBRpMBjumDu("手牌已添加请重新确定", CaseHelper.CNC(2122)); 
+                        MessageBoxHelper.ShowError("手牌已添加请重新确定", CaseHelper.CNC(2122)); 
                     }
                     // Lock info is cleared whether the hand was added or was a duplicate.
                     ClearSmartLockHandInfo();
@@ -328,7 +327,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 {
                     // When no hand matches the unlock code, only a debug log is written and
                     // nothing is shown to the user.
-                    LogHelper.WriteDebugLog(typeof(MachineSmartDoorUCtrl), CaseHelper.CNC(169262) + selHandId);
+                    LogHelper.WriteDebugLog(GetType(), CaseHelper.CNC(169262) + selHandId);
                 }
             }
             catch (Exception ex)
@@ -337,7 +336,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 // The inner exception message is preferred, since it usually carries the real
                 // cause.
                 var error = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                LogHelper.WriteErrorLog(typeof(MachineSmartDoorUCtrl), caption1 + error, ex);  
+                LogHelper.WriteErrorLog(GetType(), caption1 + error, ex);  
             }
 
         } 
@@ -378,21 +377,21 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             /// <param name="e"></param>
         private void txtCommoditySearch_KeyDown(object sender, KeyEventArgs e)
         {
-            if (V2GCAMJniJa)
+            if (_isEnableReadCard)
             {
                 DateTime time = DateTime.Now;
                 // Keystrokes more than 50 ms apart are taken as hand typing rather than a scanner
                 // burst, so the partial text is cleared. For example, a key at 120 ms after the
                 // previous one wipes the box and starts a new code; a scanner sending keys 10 ms
                 // apart keeps appending.
-                var timeSpan = time.Subtract(mf3CAaMEk14);
+                var timeSpan = time.Subtract(_lastScanEnergyTime);
                 if (timeSpan.TotalMilliseconds > 50)
                 {
                     txtCommoditySearch.Text = "";
                 }
                 // The timestamp is updated on every key, so each key is timed against the one just
                 // before it, not against the first key of the code.
-                mf3CAaMEk14 = time;
+                _lastScanEnergyTime = time;
             }
         }
         private void LoadShortCutKeys()

@@ -264,7 +264,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ReloadData()
         {
-            LoadData();
+            loadDataControl();
         }
     }
 }

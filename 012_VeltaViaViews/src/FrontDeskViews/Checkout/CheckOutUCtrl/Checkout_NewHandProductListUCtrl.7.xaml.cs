@@ -1,7 +1,12 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows.Controls;
-using System.Windows.Markup;
+using System.Windows;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Media;
+using FenteTia.Controls.ListBoxs;
+using FenteTia.Controls.TextBoxs;
 using System.ComponentModel;
 using GarviTro;
 using ElmeVia.Modules.CheckoutManager;
@@ -10,10 +15,142 @@ using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 {
-	public partial class Checkout_NewHandProductListUCtrl : UserControl, INotifyPropertyChanged, IComponentConnector, IStyleConnector
+	public partial class Checkout_NewHandProductListUCtrl : UserControl, INotifyPropertyChanged
 	{
+		#region 界面控件
+		/// <summary>
+		/// The control has no markup: its controls are created in code by InitializeComponent
+		/// below, and every field stays null until that runs.
+		/// </summary>
+		internal ZenrarenListBoxEx listBoxsGoods;
+		internal TzxSearchTextBoxKeyBoard txtCommoditySearch;
+		internal Button BtnReadCard;
+		internal Button BtnDiscounts;
+		internal Label labHnadNo;
+		internal TextBlock tbxRoomNo;
+		internal Label labRoomMoney;
+		internal Label labfwfMoney;
+
+		public void InitializeComponent()
+		{
+			Loaded += UserControlHand_Loaded;
+			IsVisibleChanged += UserControl_IsVisibleChanged;
+
+			var root = new DockPanel();
+
+			var headPanel = new WrapPanel();
+			headPanel.Children.Add(labHnadNo = new Label());
+			headPanel.Children.Add(tbxRoomNo = new TextBlock());
+			headPanel.Children.Add(labRoomMoney = new Label());
+			headPanel.Children.Add(labfwfMoney = new Label());
+			DockPanel.SetDock(headPanel, Dock.Top);
+			root.Children.Add(headPanel);
+
+			var toolPanel = new WrapPanel();
+			txtCommoditySearch = new TzxSearchTextBoxKeyBoard();
+			txtCommoditySearch.OnSearch += TxtCommoditySearch_OnSearch;
+			txtCommoditySearch.KeyDown += txtCommoditySearch_KeyDown;
+			toolPanel.Children.Add(txtCommoditySearch);
+			BtnReadCard = new Button { Content = "读卡" };
+			BtnReadCard.Click += BtnReadCard_Click;
+			toolPanel.Children.Add(BtnReadCard);
+			var btnMore = new Button { Content = "更多" };
+			btnMore.Click += BtnMore_Click;
+			toolPanel.Children.Add(btnMore);
+			var btnTypeChecked = new Button { Content = "全选" };
+			btnTypeChecked.Click += BtnTypeChecked_Click;
+			toolPanel.Children.Add(btnTypeChecked);
+			var btnSkipDeduct = new Button { Content = "跳过扣减" };
+			btnSkipDeduct.Click += BtnSkipDeduct_Click;
+			toolPanel.Children.Add(btnSkipDeduct);
+			toolPanel.Children.Add(BtnDiscounts = new Button { Content = "优惠" });
+			var btnRoomTableConsumption = new Button { Content = "消费" };
+			btnRoomTableConsumption.Click += BtnRoomTableConsumption_Click;
+			toolPanel.Children.Add(btnRoomTableConsumption);
+			var btnReceipt = new Button { Content = "备注" };
+			btnReceipt.Click += BtnReceiptHandlerForLSCKH_Click;
+			toolPanel.Children.Add(btnReceipt);
+			DockPanel.SetDock(toolPanel, Dock.Bottom);
+			root.Children.Add(toolPanel);
+
+			listBoxsGoods = new ZenrarenListBoxEx();
+			listBoxsGoods.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("SellProductInfoList"));
+			root.Children.Add(listBoxsGoods);
+
+			Content = root;
+		}
+
+		/// <summary>
+		/// Scrolls the first ScrollViewer inside the element by the wheel delta, so the list
+		/// scrolls wherever the pointer is over it.
+		/// </summary>
+		private void ScrollUseMouseWheel(FrameworkElement fElement, MouseWheelEventArgs e)
+		{
+			ScrollViewer scrollViewer = FindScrollViewer(fElement);
+			if (scrollViewer == null)
+			{
+				return;
+			}
+			scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset - e.Delta);
+			e.Handled = true;
+		}
+
+		private static ScrollViewer FindScrollViewer(DependencyObject element)
+		{
+			if (element is ScrollViewer viewer)
+			{
+				return viewer;
+			}
+			for (int i = 0; i < VisualTreeHelper.GetChildrenCount(element); i++)
+			{
+				ScrollViewer child = FindScrollViewer(VisualTreeHelper.GetChild(element, i));
+				if (child != null)
+				{
+					return child;
+				}
+			}
+			return null;
+		}
+		#endregion
+
+		#region 优惠参数
+		/// <summary>
+		/// 买赠/超时优惠的参数，由 baseManagementInitBathFunPar 与 baseManagementInitOverTimePar 从前台设置读入。
+		/// </summary>
+		private int BQKCAkWXONI;          // i_start_reduced_Tickets_item
+		private int AinCAsldTOh;          // i_FullReductionMoney
+		private decimal SbWCAhIbScj;      // i_free_entry_consumption_money
+		private int slnCAFRieb8;          // i_free_entry_way
+		private int ooICADGEjKe;          // i_free_entry_way_type
+		private int kISCAnZidsk;          // i_start_reduced_Over_Time_item
+		private decimal x9vCAPveNbZ;      // i_free_entry_consumption_Over_Time_money
+		private int zW4CAUjlwqd;          // i_free_entry_Over_Time_way
+		private int HAOCAdPWfM2;          // i_free_entry_Over_Time_way_type
+		private int H3rCA7qD5HY;          // i_overnight_fee_item
+		private int F5fCAQgMHSP;          // i_derate_server
+		/// <summary>
+		/// Set by ResetReductionState and cleared after one RecalculationReduction: the buy-gift
+		/// (pOfCAIKJwUK) and overtime (UX1CA1iOjJu) passes run only while they are true.
+		/// </summary>
+		private bool pOfCAIKJwUK;
+		private bool UX1CA1iOjJu;
+		private bool K3jCA6vh4t1;
+		private bool pNSCALPkgAM;
+		/// <summary>
+		/// 服务器时间：登录时本机时钟已与服务器对时，故取数据库当前时间。
+		/// </summary>
+		private DateTime m_dateTimeServer
+		{
+			get { return VeltaVia.Common.GlobalConstant.DATABASE_NOW_TIME; }
+		}
+		#endregion
+
 		private sealed partial class Sif2oAgfVfO7jRlMNF6
 		{
+			public bill_prestore_item Ri9uk4HOe1T;
+
+			public SellProductInfoModel HIcukTNMAmg;
+
 			/// <summary>
 			/// Each predicate reads a captured field on every call, so changes to that field affect
 			/// later matches.

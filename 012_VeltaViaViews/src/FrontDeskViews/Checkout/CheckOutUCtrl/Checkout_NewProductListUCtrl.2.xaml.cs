@@ -193,8 +193,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             if(isFist)
             {
             //数据重载后重新算一遍优惠
-            tokCAVSyinQ();
-            L37CAw6JIIZ();
+            InitParameter();
+            CalculateReduction();
             isFist = false;
             }
            
@@ -225,12 +225,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 
             // Goods types are loaded once and kept for later calls. Service and goods lists are
             // still read again on every call.
-            if (KhAC8fWdPUV == null)
+            if (_goodTypeList == null)
             {
-                KhAC8fWdPUV = GoodsManagement.Instance.GetGoodsTypeModelList();
+                _goodTypeList = GoodsManagement.Instance.GetGoodsTypeModelList();
             }
 
-            if (KhAC8fWdPUV != null)
+            if (_goodTypeList != null)
             {
                 List<base_server_item_info> serverList = GoodsManagement.Instance.GetServiceItemModelList();
                 List<base_goods_info> goodsList = GoodsManagement.Instance.GetGoodsModelList();
@@ -240,7 +240,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     // classified.
                     if (string.IsNullOrEmpty(item.PayRemark))
                     {
-                        var goodsType = KhAC8fWdPUV.Where(w => w.pk == item.GoodsTypeId).FirstOrDefault();
+                        var goodsType = _goodTypeList.Where(w => w.pk == item.GoodsTypeId).FirstOrDefault();
                         // When the goods type has i_support_mem_card equal to 0, that remark wins
                         // over the per-item checks below.
                         if (goodsType != null && goodsType.i_support_mem_card == 0)
@@ -252,7 +252,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                             // i_item_classify 0 is looked up among service items and 1 among
                             // goods. In both cases i_mem_zsmoney equal to 1 allows the gifted
                             // member balance, and a missing record counts as not allowed.
-                            var serverModel = serverList.FirstOrDefault(w => item.PrestoreItem.n_server_id == w.pk);
+                            var serverModel = serverList.FirstOrDefault(w => item.PrestoreItem.i_item_pk == w.pk);
                             if (serverModel != null && serverModel.i_mem_zsmoney == 1)
                             {
                                 item.PayRemark = "商品分类支持会员赠送金额的扣除";
@@ -264,7 +264,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         }
                         else if (item.PrestoreItem != null && item.PrestoreItem.i_item_classify == 1)
                         {
-                            var goodsModel = goodsList.FirstOrDefault(w => item.PrestoreItem.n_goods_info_id == w.pk);
+                            var goodsModel = goodsList.FirstOrDefault(w => item.PrestoreItem.i_item_pk == w.pk);
                             if (goodsModel != null && goodsModel.i_mem_zsmoney == 1)
                             {
                                 item.PayRemark = "商品分类支持会员赠送金额的扣除";
@@ -287,7 +287,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             ucCommoditySearchClick();
             // The box is cleared after every search, whether or not it found a wristband.
             txtCommoditySearch.Text = "";
-            txtCommoditySearch.OpenKeyBoard = false;
+            txtCommoditySearch.IsKeyboardCapacityEnabled = false;
         }
 
         /// <summary>

@@ -98,11 +98,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 
             if (On4C8rKgMbD == 0)
             {
-                ReductionBathFundByConsumption();
+                FullDiscount();
             }
             else if (On4C8rKgMbD == 1)
             {
-                ReductionBathFundByMoney();
+                FullDiscount1();
             }
             else if (On4C8rKgMbD == 2)
             {
@@ -195,7 +195,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         {
             // The reduction settings are loaded before the device settings. Both must be loaded
             // before CalculateReduction reads their fields.
-            InitReductionParameter();
+            GetAvailableDiscounts();
             GetStartDeviceParameter();
 
             string derate_server = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_derate_server);
@@ -207,7 +207,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         /// </summary>
         private void ADDOtherProoduct()
         {
-            var q = SellProductInfoList.Where(s1 => s1.SelectAllProductInfo == false);
+            var q = SellProductInfoList.Where(s1 => s1.SelectAllProductInfo.IsChecked == false);
             if (q == null)
             {
                 return;
@@ -316,7 +316,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             {
                 // The .Value reads throw InvalidOperationException if the hand's rule, room money
                 // or service money is null.
-                GetJrThisMethodCalData(timeList, CheckoutManager.m_DataHandInfo.i_jfgz_pk.Value, CheckoutManager.m_DataHandInfo.f_room_money.Value, CheckoutManager.m_DataHandInfo.f_fwf_money.Value, ref discountMoney, ref discountCalMoneyFarBolck, ref discountJM, ref discountCalMoney, ref kt_Discount_calMoney, ref discount);
+                JifenGuizheCaculateMoney(timeList, CheckoutManager.m_DataHandInfo.i_jfgz_pk.Value, CheckoutManager.m_DataHandInfo.f_room_money.Value, CheckoutManager.m_DataHandInfo.f_fwf_money.Value, ref discountMoney, ref discountCalMoneyFarBolck, ref discountJM, ref discountCalMoney, ref kt_Discount_calMoney, ref discount);
                 var hanlist = HandManager.Instance.GetRoomPkHandInfoModelList(CheckoutManager.m_DataHandInfo.i_room_pk.Value);
                 // The room's own charges are added only when exactly one hand is in the room. With
                 // several hands, the room is not charged through any single hand.
@@ -325,7 +325,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     var roomInfoModel = RoomInfoManager.Instance.GetRoomInfoModel(CheckoutManager.m_DataHandInfo.i_room_pk.Value);
                     if (roomInfoModel!=null)
                     {
-                        GetJrThisMethodCalData(timeList, roomInfoModel.i_jfgz_pk.Value, roomInfoModel.f_room_money.Value, roomInfoModel.f_fwf_money.Value, ref discountMoney, ref discountCalMoneyFarBolck, ref discountJM, ref discountCalMoney, ref kt_Discount_calMoney, ref discount);
+                        JifenGuizheCaculateMoney(timeList, roomInfoModel.i_jfgz_pk.Value, roomInfoModel.f_room_money.Value, roomInfoModel.f_fwf_money.Value, ref discountMoney, ref discountCalMoneyFarBolck, ref discountJM, ref discountCalMoney, ref kt_Discount_calMoney, ref discount);
 
                         // In this hand path the guest-room amount is assigned, not added, because
                         // only one room is involved.
@@ -370,19 +370,19 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 {
                     // Member time rules and equipment amounts are computed once for the whole room
                     // list, before the per-room loop.
-                    HygtMethodCalculated(timeList, ref discountMoney, ref discountJM, ref kt_Discount_calMoney);
+                    EmpJiulFenCaculateMoney(timeList, ref discountMoney, ref discountJM, ref kt_Discount_calMoney);
                 }
                 if(EquipmentInfoList !=null&& EquipmentInfoList.Count>0)
                 {
                     // CalEquipmentMoney also adds to discountJM through its ref parameter.
-                    CheckoutManager.qcfMoney = CalEquipmentMoney(ref discountJM);
+                    CheckoutManager.qcfMoney = EquipmentZheKouCaclate(ref discountJM);
                 }
                 foreach (var roomInfoModel in CheckoutManager.m_roomInfoList)
                 {
                     // The discount is reset for each room so each room is compared against its own
                     // free amount. The other ref totals keep accumulating across rooms.
                     discount = 0;
-                    GetJrThisMethodCalData(timeList, roomInfoModel.i_jfgz_pk.Value, roomInfoModel.f_room_money.Value, roomInfoModel.f_fwf_money.Value, ref discountMoney, ref discountCalMoneyFarBolck, ref discountJM, ref discountCalMoney, ref kt_Discount_calMoney, ref discount);
+                    JifenGuizheCaculateMoney(timeList, roomInfoModel.i_jfgz_pk.Value, roomInfoModel.f_room_money.Value, roomInfoModel.f_fwf_money.Value, ref discountMoney, ref discountCalMoneyFarBolck, ref discountJM, ref discountCalMoney, ref kt_Discount_calMoney, ref discount);
                     guestRoomMoney += roomInfoModel.f_guest_room_money.Value;
                     if (roomInfoModel.f_kt_room_money >0 )
                     {
@@ -395,8 +395,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         {
                             // Member overtime reductions for this room raise its discount and can
                             // push it past the free amount.
-                            var vipRecord = EmpTimeRuleModelList.Where(pp => pp.RoomPK == roomInfoModel.PK).ToList();
-                            discount += this.ReductionVipTimeOvertime(timeList, vipRecord);
+                            var vipRecord = EmpTimeRuleModelList.Where(pp => pp.RoomPK == roomInfoModel.pk).ToList();
+                            discount += this.JiFenGuiZhuCaculateMoney(timeList, vipRecord);
                         }
                         
 

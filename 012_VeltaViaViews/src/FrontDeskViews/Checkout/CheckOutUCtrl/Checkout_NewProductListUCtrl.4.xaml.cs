@@ -203,7 +203,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 // m_peiLianYouHuiMoney.
                 money = timemodel.EmpTimeModel.f_room_money.Value + timemodel.EmpTimeModel.f_fwf_money.Value + timemodel.EmpTimeModel.f_tipping_money.Value;
                 CheckoutManager.m_peiLianYingShouMoney += money;
-                tRule = timeRuleList.FirstOrDefault(w => w.pk == timemodel.EmpTimeModel.i_jfgz);
+                tRule = timeRuleList.FirstOrDefault(w => w.pk == timemodel.EmpTimeModel.i_jfgz_pk);
                 if (tRule == null)
                 {
                     continue;
@@ -327,7 +327,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             decimal money = 0;
             foreach (EmpTimeRuleModel timemodel in EmpTimeRuleModelList)
             {
-                tRule = timeRuleList.FirstOrDefault(w => w.pk == timemodel.EmpTimeModel.i_jfgz);
+                tRule = timeRuleList.FirstOrDefault(w => w.pk == timemodel.EmpTimeModel.i_jfgz_pk);
                 if (tRule != null && tRule.i_xs_zdxf == 1)
                 {
                     if (tRule.i_jfgz_discount == 1)
@@ -451,7 +451,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     {
                         if (proModel.PrestoreItem == null)
                             continue;
-                        sale_plan_breaks_detail dModel = detailList.FirstOrDefault(w => w.no == proModel.pk);
+                        sale_plan_breaks_detail dModel = detailList.FirstOrDefault(w => w.i_good_pk == proModel.Pk);
                         if (dModel == null)
                             continue;
                         {
@@ -472,7 +472,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     {
                         if (isFix == false)
                             break;
-                        SellProductInfoModel proModel = SellProductInfoList.FirstOrDefault(w => w.pk == dModel.no);
+                        SellProductInfoModel proModel = SellProductInfoList.FirstOrDefault(w => w.Pk == dModel.i_good_pk);
                         if (proModel == null)
                         {
                             isFix = false;
@@ -490,7 +490,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     int sl = 0;
                     foreach (sale_plan_breaks_detail dModel in detailList)
                     {
-                        SellProductInfoModel proModel = SellProductInfoList.FirstOrDefault(w => w.pk == dModel.no);
+                        SellProductInfoModel proModel = SellProductInfoList.FirstOrDefault(w => w.Pk == dModel.i_good_pk);
                         if (proModel != null)
                         {
                             sl++;
@@ -538,7 +538,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 if (lockHandInfo != null && (lockHandInfo.pk != CheckoutManager.m_DataHandInfo.pk))
                 {
                     bill_order_data orderdataModel = BillsManager.Instance.GetBillOrderDataModel(lockHandInfo.v_dd_no);
-                    if(orderdataModel!=null&&orderdataModel.i_leave_order==(int)GarviTro.Model.Enums.OrderMarkEnum.LeaveOrder)
+                    if(orderdataModel!=null&&orderdataModel.i_leave_order==1)
                     {
                         MessageBoxHelper.Show("此账单是挂账账单,不能在本台操作！", "提示！");
                         return;

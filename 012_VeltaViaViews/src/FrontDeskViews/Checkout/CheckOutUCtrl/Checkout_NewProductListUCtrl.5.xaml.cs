@@ -317,5 +317,50 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 PrintManager.PrintBillAdvance(JsonHelper.ToJson(dic));
             }
         }
+    
+        #region 反选的筛选与同步
+        // LoadReverseCheckItem passes these as method groups; each reads the selected row.
+
+        /// <summary>
+        /// 找房租：选中项所依附的母单（其 Guid 即选中项的 RelevanceGuid）。
+        /// </summary>
+        private bool Cm9C88uqSck(SellProductInfoModel e)
+        {
+            return e.Guid == SelectSellProductInfo.RelevanceGuid;
+        }
+
+        //底层商品：同一 Guid 的行
+        private bool XOQC8mhqx6p(SellProductInfoModel e)
+        {
+            return e.Guid == SelectSellProductInfo.Guid;
+        }
+
+        private void fZWC8OA05u6(SellProductInfoModel e)
+        {
+            e.IsChecked = SelectSellProductInfo.IsChecked;
+        }
+
+        //正常商品：依附于选中项的行
+        private bool A6dC8kM4uBt(SellProductInfoModel e)
+        {
+            return e.RelevanceGuid == SelectSellProductInfo.Guid;
+        }
+
+        private void sxfC8sECi2p(SellProductInfoModel e)
+        {
+            e.IsChecked = SelectSellProductInfo.IsChecked;
+        }
+
+        //商品菜品：同一母单下的行及母单本身
+        private bool FHIC8hBjcdf(SellProductInfoModel e)
+        {
+            return e.RelevanceGuid == SelectSellProductInfo.RelevanceGuid || e.Guid == SelectSellProductInfo.RelevanceGuid;
+        }
+
+        private void JssC8F1NvNP(SellProductInfoModel e)
+        {
+            e.IsChecked = SelectSellProductInfo.IsChecked;
+        }
+        #endregion
     }
 }

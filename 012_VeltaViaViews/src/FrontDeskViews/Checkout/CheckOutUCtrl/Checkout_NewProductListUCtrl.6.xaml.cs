@@ -70,7 +70,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         {
 
                             string logOprationContent = string.Format("员工：{0}({1}),通过结账界面删除商品({2}).", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, model.PrestoreItem.v_bills_no);
-                            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(GarviTro.Logger.LogTypeEnum.volunter, logOprationContent);
+                            VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.volunter, logOprationContent);
                         }
                         catch
                         {
@@ -249,7 +249,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                                 item = new EmpTimeRuleModel();
                                 // A staff member who is missing or whose op status is not 0 leaves
                                 // StaffModel null.
-                                item.StaffModel = staffList.FirstOrDefault(x => x.pk == temp.i_ygbh && x.i_op_status == 0);
+                                item.StaffModel = staffList.FirstOrDefault(x => x.pk == temp.i_emp_pk && x.i_op_status == 0);
                                 item.EmpTimeModel = temp;
                                 // i_jfsc is in seconds here; 5400 gives 1时30分, and leftover
                                 // seconds are dropped.

@@ -61,7 +61,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     // else changes.
                     if (String.IsNullOrEmpty(hand_smart_lock_number))
                     {
-                        HandyControl.Controls.MessageBox.Show(Constants.ucheckoutlanguages_var_39022, Constants.SystemNotification);
+                        MessageBoxHelper.Show(Constants.ucheckoutlanguages_var_39022, Constants.SystemNotification);
                         return;
                     }
                     base_hand_info hModel = HandManager.Instance.GetLockHandModel(hand_smart_lock_number);
@@ -75,7 +75,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         // the card's v_dd_no.
                         if (orderModel != null && orderModel.i_leave_order == 1)
                         {
-                            HandyControl.Controls.MessageBox.Show(Constants.ucheckoutlanguages_var_39024, Constants.SystemNotification);
+                            MessageBoxHelper.Show(Constants.ucheckoutlanguages_var_39024, Constants.SystemNotification);
                             return;
                         }
 
@@ -85,7 +85,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         if (checkTicket)
                         {
                             //当前火牌在进行优惠劵使用
-                            HandyControl.Controls.MessageBox.Show(Constants.ZenrarenDB_var_75736, Constants.SystemNotification);
+                            MessageBoxHelper.Show(Constants.ZenrarenDB_var_75736, Constants.SystemNotification);
                             return;
                         }
 
@@ -94,7 +94,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         // refused with a message.
                         if (hModel.i_status != 1)
                         {
-                            HandyControl.Controls.MessageBox.Show("您当前使用的智能柜火牌，火牌关联的门店未开台状态不允许进行操作！", Constants.SystemNotification);
+                            MessageBoxHelper.Show("您当前使用的智能柜火牌，火牌关联的门店未开台状态不允许进行操作！", Constants.SystemNotification);
                             return;
                         }
                         if (delegateSelectCheckoutHnad != null)
@@ -119,7 +119,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         // The card already matches the current bill, so only the cabinet is
                         // cleared and a notice is shown.
                         ClearSmartLockCabinet();
-                        HandyControl.Controls.MessageBox.Show("智能柜火牌提示", Constants.SystemNotification);
+                        MessageBoxHelper.Show("智能柜火牌提示", Constants.SystemNotification);
                     }
                 }
             }
@@ -174,17 +174,17 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             // The 50 ms gap is measured from the previous key press. For example, keys at 0 ms and
             // 30 ms keep the text, but a key at 120 ms clears it first, so a new scan does not
             // append to old text.
-            if (oRlC8iXZmsY)
+            if (_isHandInput)
             {
                 DateTime now = DateTime.Now;
-                TimeSpan ts = now.Subtract(vvtC8tM6udU);
+                TimeSpan ts = now.Subtract(_dtBillNochange);
                 if (ts.TotalMilliseconds > 50)
                 {
                     txtCommoditySearch.Text = "";
                 }
                 // The time is updated on every key press, so the gap always counts from the last
                 // key, not from the first key of a scan.
-                vvtC8tM6udU = now;
+                _dtBillNochange = now;
             }
         }
 
@@ -237,13 +237,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             {
                 if (SelectOrderEmpTimeRules == null)
                 {
-                    HandyControl.Controls.MessageBox.Prompt(Constants.Prompt_NoData_Please_SingleData, Constants.SystemNotification);
+                    MessageBoxHelper.ShowPrompt(Constants.Prompt_NoData_Please_SingleData, Constants.SystemNotification);
                     return;
                 }
                 // Only records with i_state 1 can be edited; other states are refused as finished.
                 if (SelectOrderEmpTimeRules.EmpTimeModel.i_state != 1)
                 {
-                    HandyControl.Controls.MessageBox.Prompt(Constants.Prompt_Service_Completed, Constants.SystemNotification);
+                    MessageBoxHelper.ShowPrompt(Constants.Prompt_Service_Completed, Constants.SystemNotification);
                     return;
                 }
                 OrderEmpTimeRuleModel model = new OrderEmpTimeRuleModel();
@@ -295,7 +295,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             {
                 if (SelectTimeRuleInfoModel == null)
                 {
-                    HandyControl.Controls.MessageBox.Prompt(Constants.Prompt_NoData_Please_SingleData, Constants.SystemNotification);
+                    MessageBoxHelper.ShowPrompt(Constants.Prompt_NoData_Please_SingleData, Constants.SystemNotification);
                     return;
                 }
                 UpdateTimeMoneyWindow w = new UpdateTimeMoneyWindow();
@@ -342,7 +342,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         {
             if (SelectOrderEmpTimeRules == null)
             {
-                HandyControl.Controls.MessageBox.Prompt(Constants.Prompt_NoData_Please_SingleData, Constants.SystemNotification);
+                MessageBoxHelper.ShowPrompt(Constants.Prompt_NoData_Please_SingleData, Constants.SystemNotification);
                 return;
             }
 
@@ -415,17 +415,17 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         {
             if (SelectTimeRuleInfoModel == null)
             {
-                HandyControl.Controls.MessageBox.Show(Constants.Prompt_NoData_Please_SingleData, Constants.SystemNotification);
+                MessageBoxHelper.Show(Constants.Prompt_NoData_Please_SingleData, Constants.SystemNotification);
                 return;
             }
 
 
-            if (HandyControl.Controls.MessageBox.Show(Constants.EdgeMatching_sure_delete, Constants.SystemNotification, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
+            if (MessageBoxHelper.Show(Constants.EdgeMatching_sure_delete, Constants.SystemNotification, MessageBoxButton.OKCancel))
             {
                 // The database row is deleted before the screen values are adjusted, so the record
                 // is gone even if nothing on screen matches.
                 BillsManager.Instance.DeleteBillRoomMoney(SelectTimeRuleInfoModel.DataModel.pk);
-                HandyControl.Controls.MessageBox.Show(Constants.Prompt_del_successful, Constants.SystemNotification);
+                MessageBoxHelper.Show(Constants.Prompt_del_successful, Constants.SystemNotification);
                 var list = new List<TimeRuleInfoModel>(TimeRuleInfoModelList);
                 var findModel = list.FirstOrDefault(w => w.DataModel.pk == SelectTimeRuleInfoModel.DataModel.pk);
 

@@ -2,6 +2,9 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using FenteTia.Controls.DataGrids;
+using FenteTia.Controls.TextBoxs;
 using QuaviNex;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.RoomManager;
@@ -34,6 +37,149 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         /// </summary>
         /// <param name="sellProductInfoModel"></param>
         public delegate void StaffCommissionDelegate(SellProductInfoModel sellProductInfoModel);
+
+        #region 界面控件
+        /// <summary>
+        /// The control has no markup: its controls are created in code by InitializeComponent
+        /// below, and every field stays null until that runs.
+        /// </summary>
+        internal Label labRoomNo;
+        internal Label tbxRoomNo;
+        internal Label lbHand;
+        internal Label labRoomMoney;
+        internal TextBlock tbxRoomMoney;
+        internal TextBlock tbxFwfMoney;
+        internal TextBlock txtTotalMoney;
+        internal TzxSearchTextBoxKeyBoard txtCommoditySearch;
+        internal Button BtnReadCard;
+        internal Button BtnDiscounts;
+        internal TabControl tabContor;
+        internal TabItem EquipmentLease;
+        internal ZenrarenDataGrid DataGrid;
+        /// <summary>
+        /// 部分结账：全选/反选（由 i_show_part_checkout 控制显示）。
+        /// </summary>
+        internal StackPanel sPYC8bMsr82;
+        internal StackPanel StackPanelSparring;
+        internal TextBlock TextBlockPeople;
+        internal TextBlock TextBlockTimeMoney;
+        internal TextBlock TextBlockEquipmentMoney;
+        internal Grid GridBtn;
+        internal Button zenrarenButtonUpdateTimeMoney;
+        internal Button zenrarenButtonUpdateSmallFee;
+        internal Button zenrarenButtonDeleteTimeRecord;
+
+        public void InitializeComponent()
+        {
+            base.Loaded += Checkout_NewProductListUCtrl_Loaded;
+
+            var root = new DockPanel();
+
+            var headPanel = new WrapPanel();
+            headPanel.Children.Add(labRoomNo = new Label());
+            headPanel.Children.Add(tbxRoomNo = new Label());
+            headPanel.Children.Add(lbHand = new Label());
+            headPanel.Children.Add(labRoomMoney = new Label());
+            headPanel.Children.Add(tbxRoomMoney = new TextBlock());
+            headPanel.Children.Add(tbxFwfMoney = new TextBlock());
+            txtCommoditySearch = new TzxSearchTextBoxKeyBoard();
+            txtCommoditySearch.OnSearch += UcCommoditySearch_SearchClick;
+            txtCommoditySearch.KeyDown += ComfirmKeybordScan;
+            headPanel.Children.Add(txtCommoditySearch);
+            BtnReadCard = new Button { Content = "读卡" };
+            BtnReadCard.Click += BtnReadCard_Click;
+            headPanel.Children.Add(BtnReadCard);
+            headPanel.Children.Add(BtnDiscounts = new Button { Content = "优惠" });
+            DockPanel.SetDock(headPanel, Dock.Top);
+            root.Children.Add(headPanel);
+
+            var footPanel = new WrapPanel();
+            sPYC8bMsr82 = new StackPanel { Orientation = Orientation.Horizontal };
+            var btnAllCheck = new Button { Content = "全选" };
+            btnAllCheck.Click += LoadAllCheckItem;
+            sPYC8bMsr82.Children.Add(btnAllCheck);
+            var btnReverseCheck = new Button { Content = "反选" };
+            btnReverseCheck.Click += LoadReverseCheckItem;
+            sPYC8bMsr82.Children.Add(btnReverseCheck);
+            footPanel.Children.Add(sPYC8bMsr82);
+            var btnDeleteOrder = new Button { Content = "删除" };
+            btnDeleteOrder.Click += BtnDeleteOrder_Click;
+            footPanel.Children.Add(btnDeleteOrder);
+            var btnPrint = new Button { Content = "打印" };
+            btnPrint.Click += PrintList;
+            footPanel.Children.Add(btnPrint);
+            var btnBillOutput = new Button { Content = "导出" };
+            btnBillOutput.Click += btn_billOutput_Click;
+            footPanel.Children.Add(btnBillOutput);
+            var btnOrderRemark = new Button { Content = "备注" };
+            btnOrderRemark.Click += BtnOrderRemark_Click;
+            footPanel.Children.Add(btnOrderRemark);
+            footPanel.Children.Add(txtTotalMoney = new TextBlock());
+            DockPanel.SetDock(footPanel, Dock.Bottom);
+            root.Children.Add(footPanel);
+
+            StackPanelSparring = new StackPanel { Orientation = Orientation.Horizontal, Visibility = Visibility.Collapsed };
+            StackPanelSparring.Children.Add(TextBlockPeople = new TextBlock());
+            StackPanelSparring.Children.Add(TextBlockTimeMoney = new TextBlock());
+            StackPanelSparring.Children.Add(TextBlockEquipmentMoney = new TextBlock());
+            DockPanel.SetDock(StackPanelSparring, Dock.Bottom);
+            root.Children.Add(StackPanelSparring);
+
+            GridBtn = new Grid { Visibility = Visibility.Collapsed };
+            var timeButtons = new StackPanel { Orientation = Orientation.Horizontal };
+            zenrarenButtonUpdateTimeMoney = new Button { Content = "修改计时金额" };
+            zenrarenButtonUpdateTimeMoney.Click += zenrarenButtonUpdateTimeMoney_Click;
+            timeButtons.Children.Add(zenrarenButtonUpdateTimeMoney);
+            zenrarenButtonUpdateSmallFee = new Button { Content = "修改小费" };
+            zenrarenButtonUpdateSmallFee.Click += zenrarenButtonUpdateSmallFee_Click;
+            timeButtons.Children.Add(zenrarenButtonUpdateSmallFee);
+            zenrarenButtonDeleteTimeRecord = new Button { Content = "删除计时" };
+            zenrarenButtonDeleteTimeRecord.Click += zenrarenButtonDeleteTimeRecord_Click;
+            timeButtons.Children.Add(zenrarenButtonDeleteTimeRecord);
+            GridBtn.Children.Add(timeButtons);
+            DockPanel.SetDock(GridBtn, Dock.Bottom);
+            root.Children.Add(GridBtn);
+
+            // 页签顺序：0 陪练计时，1 设备租赁，2 消费明细（见 Checkout_NewProductListUCtrl_Loaded 之后的选页）。
+            tabContor = new TabControl();
+            var timeRuleGrid = new ZenrarenDataGrid();
+            timeRuleGrid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("EmpTimeRuleModelList"));
+            tabContor.Items.Add(new TabItem { Header = "陪练计时", Content = timeRuleGrid });
+            var equipmentGrid = new ZenrarenDataGrid();
+            equipmentGrid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("EquipmentInfoList"));
+            tabContor.Items.Add(EquipmentLease = new TabItem { Header = "设备租赁", Content = equipmentGrid });
+            DataGrid = new ZenrarenDataGrid();
+            DataGrid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("SellProductInfoList"));
+            tabContor.Items.Add(new TabItem { Header = "消费明细", Content = DataGrid });
+            tabContor.SelectionChanged += tabContor_SelectionChanged;
+            root.Children.Add(tabContor);
+
+            Content = root;
+        }
+        #endregion
+
+        #region 优惠参数
+        // 买赠参数（GetAvailableDiscounts 读入）
+        private int WSgC8N5ZKf7;          // i_start_reduced_Tickets_item
+        private int pjtC82kskGR;          // i_FullReductionMoney
+        private decimal wj8C8cFAgls;      // i_free_entry_consumption_money
+        private int P6MC8SsjoX4;          // i_free_entry_way
+        private int On4C8rKgMbD;          // i_free_entry_way_type
+        // 超时减免参数（GetStartDeviceParameter 读入）
+        private int MmZC8TDvAAd;          // i_start_reduced_Over_Time_item
+        private decimal ab3C8xMNTK7;      // i_free_entry_consumption_Over_Time_money
+        private int im0C8lrmA1x;          // i_free_entry_Over_Time_way
+        private int esPC80LvKRx;          // i_free_entry_Over_Time_way_type
+        private int JJYC8J8GqGM;          // i_overnight_fee_item
+        private int yjBC8wtN1Nc;          // i_derate_server
+        /// <summary>
+        /// The buy-gift (RgnC84SShUy) and overtime (cAaC8ZB5WTg, kKLC8yyG2tA) reductions run only
+        /// while set; CalculateReduction clears them after one pass.
+        /// </summary>
+        private bool RgnC84SShUy;
+        private bool cAaC8ZB5WTg;
+        private bool kKLC8yyG2tA;
+        #endregion
     }
 
     /// <summary>

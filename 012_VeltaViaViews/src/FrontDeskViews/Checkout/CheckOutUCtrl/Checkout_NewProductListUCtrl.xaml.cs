@@ -281,7 +281,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             }
             //得到议价收银系统参数
             string cashierPriceMessage = SystemParameterSetting.GetSystemParameterSettingForKey(SystemParameterSetting.NOTICECONSFZCASHIERPRICE);
-            if (cashierPriceMessage == StaticData.TURE)
+            if (cashierPriceMessage == StringFlagLegend.IS_TRUE)
             {
                 CashierInterferenceShow = Visibility.Visible;
                 //应收 样式改变
@@ -293,7 +293,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             }
             //是否录入手牌
             string isRhiString = ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_read_hand_ins);
-            if (isRhiString == StaticData.TURE)
+            if (isRhiString == StringFlagLegend.IS_TRUE)
             {
                 _isHandInput = true;
             }
@@ -325,7 +325,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     {
                         siteInfo = "已被服务器其他站点 修改";
                     }
-                    QuaviNex.WPFcommon.WPFMessageBox.Show(siteInfo, "确认");
+                    MessageBoxHelper.Show(siteInfo, "确认");
                     var window1 = Window.GetWindow(this);
                     if (window1 != null) window1.Close();
                     return;
@@ -334,7 +334,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             if (serverBillStatus == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.修改)
             {
                 PlaceOrderIng = true;
-                QuaviNex.WPFcommon.WPFMessageBox.Show("单据已被其他站点删除", "确认");
+                MessageBoxHelper.Show("单据已被其他站点删除", "确认");
                 var window1 = Window.GetWindow(this);
                 if (window1 != null) window1.Close();
             }
@@ -399,7 +399,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             }
             NewCheckOutPackageWindow window = new NewCheckOutPackageWindow();
             window.m_SellProductInfoList = _list;
-            window.delegateSelectCheckout = new NewCheckOutPackageWindow.selectCheckoutDelegate(receiveSelectCheckout);
+            window.delegateSelectCheckout = new NewCheckOutPackageWindow.selectCheckoutDelegate(GetListHand);
             window.ShowDialog();
         }
         #endregion

@@ -182,7 +182,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             _currentPayWay = cashierWayModel;
             if (cashierWayModel.i_payment_type == (int)PaymentInstrumentType.BdPayment) //百度码牌单独处理
             {
-                List<zenraren_pay_orders> ddOrders = TZXPaymentManager.Instance.getDDModelList(m_CurrentBillOrderModel.OrderDataModel.v_no);
+                List<zenraren_pay_orders> ddOrders = ZENRARENPaymentManager.Instance.getDDModelList(m_CurrentBillOrderModel.OrderDataModel.v_no);
                 if (ddOrders == null || ddOrders.Count == 0)
                 {
                     MessageBoxHelper.ShowMessageBoxWindow("当前单未找到渠道付款信息,只可用现金退款！", "提示"); 
@@ -302,7 +302,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             //如果要退的是整单，退单 
             if (oldOrderItems == null || oldOrderItems.Count == 0)
             {
-                m_CurrentBillOrderModel.OrderDataModel.i_status = (int)StatusType.Return;
+                m_CurrentBillOrderModel.OrderDataModel.i_status = (int)BillsStatus.BillsStatusTuiDan;
                 m_CurrentBillOrderModel.OrderDataModel.i_chargeback = 1;//标记为已退单
                 BillsManager.Instance.UpdateBillOrderData(m_CurrentBillOrderModel.OrderDataModel);
                 m_CurrentBillOrderModel.CheckoutInfoModel.i_status = 1;
@@ -484,7 +484,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             dic.Add("isNeedCutter", false);
             // The receipt goes out as an order copy, with no cutter, no cash drawer and a print
             // count of 0.
-            dic.Add("printSource", CheckOutPrintManager.CheckOutPrintSource.OrderPrintCopy);//订单重印
+            dic.Add("printSource", ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager.CheckOutPrintSource.OrderPrintCopy);//订单重印
             dic.Add("returnMemType", false);
             dic.Add("printCount", 0);
             dic.Add("isOpenCashDrawer", false);
@@ -506,7 +506,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             orderData.f_money = -txtMoney.Text.Trim().ConvertStringToDecimal();
             orderData.i_delete = 0;
             orderData.i_chargeback = 1;
-            orderData.i_status = (int)StatusType.Return;
+            orderData.i_status = (int)BillsStatus.BillsStatusTuiDan;
             orderData.i_type = 0;
             orderData.i_wm_type = 0;
             orderData.t_start_time = DateTime.Now;

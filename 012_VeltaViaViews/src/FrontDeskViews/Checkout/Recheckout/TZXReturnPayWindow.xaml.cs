@@ -483,7 +483,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             switch (ddModel.i_platform_type)
             {
                 //代收付技术
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformDsfJs:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformDsfJs:
                     payType = "代商付技术";
                     //退款
                     OnlinePaymentManager.SetQianFangParameter(ddModel.v_terminal_id, ddModel.v_access_token, ddModel.v_merchant_no);
@@ -495,18 +495,18 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                                                    returm.ToString(),
                                                    currentBillsNo,
                                                    SafeSendOnlinePayInfoToUI,
-                                                   TZXPaymentPlatformEnum.TZXPaymentPlatformDsfJs);
+                                                   ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformDsfJs);
                     break;
                 //天阙支付
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformKTSkmWV:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformKTSkmWV:
                     // payType is left empty here, so the operation log below shows no payment type
                     // for this platform.
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
-                                                    currentBillsNo, returm.ToString(), ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformKTSkmWV);
+                                                    currentBillsNo, returm.ToString(), ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformKTSkmWV);
                     break;
                 //瑞隆支付
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformHeNaV2:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformHeNaV2:
                     payType = "瑞隆支付";
                     string systemTraceNo = this.ddModel.v_out_trade_no.ToString();
                     string reqMemo = string.Format("{0}：{1}", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name,
@@ -514,10 +514,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     //退款
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     m_strMerchantNo, m_strTerminalId, m_strAccessToken,
-                                                    currentBillsNo, returm.ToString(), ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformHeNaV2, systemTraceNo, reqMemo);
+                                                    currentBillsNo, returm.ToString(), ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformHeNaV2, systemTraceNo, reqMemo);
                     break;
                 //安徽农信
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformAHNJ:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
                     payType = "安徽农信";
                     string systemTraceNoOfAHNJ = this.ddModel.v_out_trade_no.ToString();
                     string operCodeOfAHNJ = string.Format("{0}{1}", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name,
@@ -530,57 +530,57 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
                                                     ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI,
-                                                    TZXPaymentPlatformEnum.TZXPaymentPlatformAHNJ, systemTraceNoOfAHNJ, operCodeOfAHNJ, oriSystemTraceNoOfAHNJ);
+                                                    ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin, systemTraceNoOfAHNJ, operCodeOfAHNJ, oriSystemTraceNoOfAHNJ);
                     break;
 
 
                 #region 加埋多枢
                 //加拿多枢
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformJNDS:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformJNDS:
                     payType = "加拿多枢";
                     //退款
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformJNDS,
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformJNDS,
                                                     ddModel.v_out_trade_no, ddModel.v_terminal_id, "");
                     break;
                 #endregion
                 #region 天阙二维码
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformSkm:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformSkm:
                     payType = "天阙二维码";
                     //退款
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformSkm);
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformSkm);
                     break;
                 #endregion
                 #region 大顺科技
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformDS:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformDS:
                     payType = "大顺科技";
                     //退款
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformDS,
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformDS,
                                                     currentBillsNo);
                     break;
                 #endregion
                 #region 锐立
                 //锐立
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformRuiLi:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformRuiLi:
                     payType = "锐立";
                     //退款
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformRuiLi);
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformRuiLi);
                     break;
                 #endregion
                 #region 新光速
                 //新光速
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformGdsnx:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformGdsnx:
                     payType = "新光速";
                     // Cuts the request number to the provider's length limit. This changes the
                     // field itself, so later logging and the saved record also use the shortened
@@ -593,12 +593,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformGdsnx, currentBillsNo, "", "");
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformGdsnx, currentBillsNo, "", "");
                     break;
                 #endregion
                 #region 新大陆
                 //新大陆
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlataXDL:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlataXDL:
                     payType = "新大陆";
                     if (currentBillsNo.Length > 32)
                     {
@@ -608,23 +608,23 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlataXDL);
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlataXDL);
                     break;
                 #endregion
                 #region 中云
                 //中云
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformHengXiangZY:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformHengXiangZY:
                     payType = "中云";
                     //退款
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformHengXiangZY);
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformHengXiangZY);
                     break;
                 #endregion
                 #region 旭电
                 //旭电
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformXDCJ:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformXDCJ:
                     payType = "旭电";
                     if (currentBillsNo.Length > 32)
                     {
@@ -634,12 +634,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformXDCJ);
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformXDCJ);
                     break;
                 #endregion
                 #region 新方圆
                 //新方圆
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformXFY:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformXFY:
                     payType = "新方圆";
                     if (currentBillsNo.Length > 32)
                     {
@@ -649,12 +649,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     m_strMerchantNo, m_strTerminalId, m_strAccessToken,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformXFY);
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformXFY);
                     break;
                 #endregion
                 #region 随行付
                 //随行付
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformSXF:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFu:
                     payType = "随行付";
                     System.Random ran = new System.Random();
                     // Builds a new request number from the first four and last four characters of
@@ -669,13 +669,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformSXF,
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPay_SuiXingFu,
                                                     dateTime);
 
                     break;
 
                 //银联电商
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformYLDS:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformYLDS:
                     payType = "银联电商";
                     if (currentBillsNo.Length > 64)
                     {
@@ -684,11 +684,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformYLDS);
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformYLDS);
                     break;
 
                 //亿正微信支付
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformYZ:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformYZ:
                     payType = "亿正微信支付";
                     if (currentBillsNo.Length > 40)
                     {
@@ -699,10 +699,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, m_strAccessToken,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformYZ);
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformYZ);
                     break;
                 //亿正支付宝支付
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformYZ_ZFB:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformYZ_ZFB:
                     payType = "亿正支付宝支付";
                     if (currentBillsNo.Length > 40)
                     {
@@ -711,11 +711,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformYZ_ZFB,
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformYZ_ZFB,
                                                     ddModel.v_channel_order_no);
                     break;
                 //数钱吧扫码支付
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformSQB:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa:
                     payType = "数钱吧扫码支付";
                     if (currentBillsNo.Length > 64)
                     {
@@ -724,9 +724,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformSQB, "", "", "");
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa, "", "", "");
                     break;
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformTYWeChatAndAlipay:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformTYWeChatAndAlipay:
                     payType = "台云";
                     if (currentBillsNo.Length > 64)
                     {
@@ -735,10 +735,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformTYWeChatAndAlipay,"", "", "");
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformTYWeChatAndAlipay,"", "", "");
                     break;
                 //优收付支付
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformYSF:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformYSF:
                     payType = "优收付支付";
                     if (currentBillsNo.Length > 30)
                     {
@@ -747,11 +747,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformYSF);
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformYSF);
                     break;
 
                 //迪勤微信支付
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformDQ:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformDQ:
                     payType = "迪勤微信支付";
                     if (currentBillsNo.Length > 64)
                     {
@@ -760,10 +760,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformDQ, "", "", "");
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformDQ, "", "", "");
                     break;
                 //迪勤支付宝支付
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformDQZFB:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformDQZFB:
                     payType = "迪勤支付宝支付";
                     if (currentBillsNo.Length > 64)
                     {
@@ -772,20 +772,20 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformDQZFB, "", "", "");
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformDQZFB, "", "", "");
                     break;
                 //桐付
-                case (int)TZXPaymentPlatformEnum.TzxPaymentChainPosAliTongFoo:
-                case (int)TZXPaymentPlatformEnum.TzxPaymentZhongxingWechat:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentChainPosAliTongFoo:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentZhongxingWechat:
                     payType = "桐付或众信";
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
                                                     ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI,
-                                                    (TZXPaymentPlatformEnum)ddModel.i_platform_type.Value, currentBillsNo, "", "");
+                                                    (ZENRARENPaymentPlatformEnum)ddModel.i_platform_type.Value, currentBillsNo, "", "");
                     break;
                 //semaxaltec 支付宝
-                case (int)TZXPaymentPlatformEnum.TZXPaymentSemaxaltecZFB:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentSemaxaltecZFB:
                     payType = "semaxaltec 支付宝";
                     if (currentBillsNo.Length > 32)
                     {
@@ -794,11 +794,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentSemaxaltecZFB, currentBillsNo, "", "");
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentSemaxaltecZFB, currentBillsNo, "", "");
                     break;
 
                 //宁远支付 天阙二维码
-                case (int)TZXPaymentPlatformEnum.TZXPaymentPlatformNY:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformNY:
                     payType = "宁远支付";
                     if (currentBillsNo.Length > 32)
                     {
@@ -807,7 +807,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                     OnlinePaymentManager.PayRefund((PayType)ddModel.i_pay_type,
                                                     ddModel.v_merchant_no, ddModel.v_terminal_id, ddModel.v_access_token,
                                                     currentBillsNo, returm.ToString(),
-                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, TZXPaymentPlatformEnum.TZXPaymentPlatformNY);
+                                                    ddModel.v_out_trade_no, SafeSendOnlinePayInfoToUI, ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformNY);
                     break;
                 #endregion
                 // Platforms without a case of their own use the shortest overload, with no
@@ -1006,7 +1006,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                 // Uses the request number as it stands after any shortening or regeneration in
                 // tzxButtonSave_Click.
                 tzxIndentParam.currentDDNo = this.currentBillsNo;
-                tzxIndentParam.tzxPayType = TZXPayType.TZXPayType_Checkout;
+                tzxIndentParam.tzxPayType = VeltaVia.Modules.ZenrarenPayManager.ZENRARENPayType.ZENRARENPayType_Checkout;
                 tzxIndentParam.returnDDNo = this.returnBillsNo;
                 tzxIndentParam.strAccessToken = this.m_strAccessToken;
                 tzxIndentParam.strTerminalId = this.m_strTerminalId;

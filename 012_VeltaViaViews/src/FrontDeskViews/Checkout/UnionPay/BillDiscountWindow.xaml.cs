@@ -49,14 +49,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // Zero or negative percentages are refused before the staff limit is looked at.
             if (this.InputMoney <= 0)
             {
-                MessageBoxHelper.DialogResult(this, "折扣值应大于零！", "提示");
+                MessageBoxHelper.DialogResult("折扣值应大于零！", "提示");
                 return;
             }
 
             // The super employee number skips the staff limit check entirely.
             if (PublicVariables.CurrentUser.v_no != Constants.SupperEmpno && (decimal)PublicVariables.CurrentOperator.i_zk_money > this.InputMoney)
             {
-                MessageBoxHelper.DialogResult(this, "员工整单折扣额度为：" + PublicVariables.CurrentOperator.i_zk_money.ToString() + "%", "提示");
+                MessageBoxHelper.DialogResult("员工整单折扣额度为：" + PublicVariables.CurrentOperator.i_zk_money.ToString() + "%", "提示");
                 // The box is emptied and refocused so the cashier types a new value rather than
                 // editing the refused one.
                 this.textMoney.Text = "";

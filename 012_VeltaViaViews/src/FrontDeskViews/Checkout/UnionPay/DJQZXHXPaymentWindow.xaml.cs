@@ -206,7 +206,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 				this.djqMoney = DiscountManager.Instance.getDJQMoney(this.syfsModel, this.SellProductInfoList) + CheckoutManager.m_yhjYouHuiTimeMoney + CheckoutManager.roomKtMoney;
 				// Room money counts only in the guest-room version, and only while its manager
 				// window exists. In other versions roomMoney is ignored even if it is set.
-				if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.GuestRoom && App.m_GuestRoomManagerWinodw != null)
+				if (PublicVariables.CurrentVersion.CurrentSoftVersion == GarviTro.VersionManager.SoftVersionType.SoftVersionGuestRoom && App.m_GuestRoomManagerWinodw != null)
 				{
 					this.djqMoney += this.roomMoney;
 				}

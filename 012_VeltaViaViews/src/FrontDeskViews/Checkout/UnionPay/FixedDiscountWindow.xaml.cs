@@ -137,11 +137,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             {
                 // Checked before the operator limit, so an amount over the amount due is rejected
                 // with this message even for the administrator.
-                Tip.ShowOnce("折扣额不能大于应收金额！", Ordinary.WARNING);
+                MessageBoxHelper.ShowWarn("折扣额不能大于应收金额！");
             }
             else if (PublicVariables.CurrentUser.v_no != "administrator" && PublicVariables.CurrentOperator.f_free_money.Value < this.InputMoney)
             {
-                Tip.ShowOnce("抹零额不能超过授权额度" + PublicVariables.CurrentOperator.f_free_money.ToString() + "！", Ordinary.WARNING);
+                MessageBoxHelper.ShowWarn("抹零额不能超过授权额度" + PublicVariables.CurrentOperator.f_free_money.ToString() + "！");
                 // Only this branch clears and refocuses the input; after the amount-due warning
                 // the entered text stays in place.
                 textMoney.Text = "";

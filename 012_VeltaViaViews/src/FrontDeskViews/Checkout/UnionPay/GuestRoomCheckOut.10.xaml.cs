@@ -187,7 +187,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         private void noopenBillInfo()
         {
             // When this switch is zero, unopened sub-bills are not moved.
-            if (TGkCBNnbgv3 == 0)
+            if (autoTransferGuestRoom == 0)
                 return;
 
             List<base_hand_info> handInfoIfGusetRoom = new List<base_hand_info>();
@@ -265,7 +265,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             foreach (bill_order_data billOrderData in CheckoutManager.m_billOrderDataList)
             {
                 List<bill_coupon_verification_record> couponVerificationRecordList =
-                    BillsManager.Instance.GetCouponVerificationByDdNoList(billOrderData.v_no);
+                    BillsManager.Instance.GetCouponVerificationByDdNoList(billOrderData.v_no, 0);
                 if (couponVerificationRecordList == null || couponVerificationRecordList.Count <= 0) continue;
                 foreach (bill_coupon_verification_record couponInfo in couponVerificationRecordList)
                 {
@@ -389,7 +389,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 // and the message is shown.
                 if (!WebServiceManager.Instance.UpdateThirdPartyCouponRecord(couponInfo.v_trade_no, couponInfo.v_no, couponInfo.v_remark, ref msg))
                 {
-                    ZENRARENWinFormMessageBox.Show(msg);
+                    MessageBoxHelper.Show(msg);
                     return false;
                 }
                 // Mark the coupon as revoked locally and zero the amount actually deducted, then

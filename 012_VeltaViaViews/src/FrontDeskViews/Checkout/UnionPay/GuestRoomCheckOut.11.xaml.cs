@@ -64,9 +64,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 		/// </summary>
 		public void InitializeComponent()
 		{
-			Loaded += A8KCvlEH1V7;
-			Closed += WmRCBXYhFs2;
-			Closing += IUyCBos4yUA;
+			Loaded += Window_Loaded;
+			Closed += _freeFingerprint;
+			Closing += Window_Closing;
 
 			var root = new StackPanel();
 
@@ -84,10 +84,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			root.Children.Add(guestInfoPanel);
 
 			var selectAllCheckBox = new FrameworkElementFactory(typeof(CheckBox));
-			selectAllCheckBox.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(O4xCvysCVBb));
+			selectAllCheckBox.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(CheckedStateChangeCommodit));
 			var itemCheckBox = new FrameworkElementFactory(typeof(CheckBox));
 			itemCheckBox.SetBinding(ToggleButton.IsCheckedProperty, new Binding("IsChecked"));
-			itemCheckBox.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(OwnCvJ2DRsj));
+			itemCheckBox.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(CheckedStateChange));
 
 			DataGrid = new ZenrarenDataGrid();
 			DataGrid.Columns.Add(new DataGridTemplateColumn
@@ -100,11 +100,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
 			var itemTypePanel = new StackPanel { Orientation = Orientation.Horizontal };
 			itemTypePanel.Children.Add(AllItems = new ZenrarenRadioButton());
-			AllItems.Checked += F3ICvVKkGjC;
+			AllItems.Checked += ClickAllItems;
 			itemTypePanel.Children.Add(ServiceItems = new ZenrarenRadioButton());
-			ServiceItems.Checked += IKeCvRWdomj;
+			ServiceItems.Checked += ClickBathItems;
 			itemTypePanel.Children.Add(CommodityItems = new ZenrarenRadioButton());
-			CommodityItems.Checked += SnTCvqlhc18;
+			CommodityItems.Checked += ClickGoodsItems;
 			itemTypePanel.Children.Add(PackageItems = new ZenrarenRadioButton());
 			PackageItems.Checked += hEJCvj4Auae;
 			itemTypePanel.Children.Add(zenrarenButtonSave = new ZenrarenButtonSave());
@@ -125,7 +125,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			root.Children.Add(totalPanel);
 
 			WayDataGrid = new ZenrarenListBoxEx();
-			WayDataGrid.MouseDoubleClick += OqKCexiARAd;
+			WayDataGrid.MouseDoubleClick += DataGrid_MouseDoubleClick;
 			root.Children.Add(WayDataGrid);
 
 			root.Children.Add(OtherPaymentMethodsUCtrl = new OtherPaymentMethodsUCtrl());
@@ -138,21 +138,21 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			secondActionButton.Click += DVrCvbwILVH;
 			DiscountPanel.Children.Add(secondActionButton);
 			DiscountPanel.Children.Add(btnFreeBill = new ZenrarenButtonEx());
-			btnFreeBill.Click += S7DCvWxEJwa;
+			btnFreeBill.Click += ClickFreeSingle;
 			DiscountPanel.Children.Add(btnDiscount = new ZenrarenButtonEx());
 			btnDiscount.Click += O18CvzR3ktf;
 
 			var moreInfoPanel = new StackPanel();
 			moreInfoPanel.Children.Add(btnDiscountPlan = new ZenrarenButtonEx());
-			btnDiscountPlan.Click += hYTCeEC8R6X;
+			btnDiscountPlan.Click += DiscountPlanClick;
 			moreInfoPanel.Children.Add(btnBillDiscount = new ZenrarenButtonEx());
-			btnBillDiscount.Click += hDMCeX1PrNE;
+			btnBillDiscount.Click += BillDiscountClick;
 			moreInfoPanel.Children.Add(btnItemDiscount = new ZenrarenButtonEx());
-			btnItemDiscount.Click += opGCeuyThJX;
+			btnItemDiscount.Click += ProjectDiscountClick;
 			moreInfoPanel.Children.Add(btnModifyRoomMoney = new ZenrarenButtonEx());
-			btnModifyRoomMoney.Click += heGCeJxfg4Q;
+			btnModifyRoomMoney.Click += btnJMMoney_Click;
 			moreInfoPanel.Children.Add(ZenrarenButtonExYouHui = new ZenrarenButtonEx());
-			ZenrarenButtonExYouHui.Click += NsVCeGZrHcO;
+			ZenrarenButtonExYouHui.Click += PromotionClick;
 			PopupMoreInfo = new Popup { Child = moreInfoPanel };
 			DiscountPanel.Children.Add(PopupMoreInfo);
 			root.Children.Add(DiscountPanel);

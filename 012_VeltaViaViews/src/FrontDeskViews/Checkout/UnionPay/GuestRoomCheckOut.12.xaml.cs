@@ -20,5 +20,41 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         private delegate void FingerprintVerifyDelegate(bool bVerificationSuccess, string strIdentifyFingerprintBase64, int nIdentifyScore);
 
         private delegate void FingerprintDeviceOpenDelegate(FingerprintDeviceOpenCode openCode);
+
+        /// <summary>
+        /// 房间合并结账：置位后以合并后的房间列表为准（allCheckboxConfig）。
+        /// </summary>
+        private bool g3ECBLa2obr;
+        /// <summary>
+        /// 关闭时由父窗口刷新网格，且不清除已付数据。
+        /// </summary>
+        private bool fs5CBQTWy3G;
+        /// <summary>
+        /// 套餐小票识别只做一次。
+        /// </summary>
+        private bool GZwCBMG3ZdW;
+        /// <summary>
+        /// 会员指纹验证进行中。
+        /// </summary>
+        private bool l8DCB2KgWJX;
+        private FingerprintVerifyDelegate kLUCBcAQg2X;
+
+        // 买赠/减免/促销参数，由前台设置读入（见 GuestRoomCheckOut.8）。
+        private int yZqCBScp0io;
+        private int zHKCBrAVqR4;
+        private decimal U9eCB4Y8iJD;
+        private int sjZCBTOmmQZ;
+        private int F87CBxCNMIR;
+        private int g3MCBVv6L2s;
+        private int GDWCB02ytZS;
+        private decimal DfdCBZeLgM8;
+        private int fVYCByxIJoo;
+        private int OdFCBJcUUHS;
+        private int fYlCBRvJrlR;
+        /// <summary>
+        /// 买赠与减免各自只在置位时执行。
+        /// </summary>
+        private bool OqHCBlVBDuA;
+        private bool clcCBwrn4F7;
     }
 }

@@ -273,7 +273,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     return;
                 }
 
-                MemberManager.MemberManager.MemberData = MemberProfileManager.Instance.getZLModelByCardNo(QuaviNex.Device.MwrfCard.vipCardID);
+                MemberManager.MemberManager.MemberData = MemberProfileManager.Instance.getZLModelByCardNoModel(QuaviNex.Device.MwrfCard.vipCardID);
             }
             else
             {
@@ -327,7 +327,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 // are registered.
                 l8DCB2KgWJX = true;
                 PublicVariables.FingerprintDeviceFromView = "GuestRoomCheckOut";
-                FingerReaderManager.FingerprintVerification(memberFingerList, FingerprintVerificationCompleteHandle, FingerprintDeviceOpenHandle);
+                FingerReaderManager.FingerprintVerification(memberFingerList, FingerprintVerification, FingerprintDeviceOpen);
             }
             else
             {
@@ -395,7 +395,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
            
             // The plan's service and room charge rates are read with .Value, which throws if
             // either one is null.
-            CalDiscountRequest((decimal)selectDiscountPlanModel.i_discount_service_charge.Value, (decimal)selectDiscountPlanModel.i_discount_room_charge.Value);
+            CalCheckOutTotal((decimal)selectDiscountPlanModel.i_discount_service_charge.Value, (decimal)selectDiscountPlanModel.i_discount_room_charge.Value);
             CalPromotionRequest();
         }
 
@@ -430,7 +430,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             }
             
 
-            CalDiscountRequest(discountValue, discountValue);
+            CalCheckOutTotal(discountValue, discountValue);
             CalPromotionRequest();
         }
 
@@ -466,7 +466,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
             // 100 is passed for both rates because per-item discounts are already stored on the
             // items themselves.
-            CalDiscountRequest(100, 100);
+            CalCheckOutTotal(100, 100);
             CalPromotionRequest();
         }
 

@@ -39,7 +39,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             decimal fwfMoneyTotal = 0;
             decimal jrjfMoney = 0;
             decimal bjrjfMoney = 0;
-            var list = GetRooms();
+            var list = getCurrentBaseRoomInfoModelList();
             if (list != null && list.Count > 0)
             {
                 foreach (var item in list)
@@ -148,10 +148,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             txtTotalMoney.Text = SellProductInfoList.Sum(m => m.MarketTotal).ToString("0");
 
             //订金小计
-            m_CheckoutMoneyInfo.DepositMoney = CheckoutManager.m_billOrderDataList.Sum(m => m.f_order_money);
+            m_CheckoutMoneyInfo.DepositMoney = CheckoutManager.m_billOrderDataList.Sum(m => m.f_deposit_money.GetValueOrDefault());
 
             //已收约定金
-            m_CheckoutMoneyInfo.CheckOutReceivedMoney = CheckoutManager.m_billOrderDataList.Sum(m => m.f_already_money);
+            m_CheckoutMoneyInfo.CheckOutReceivedMoney = CheckoutManager.m_billOrderDataList.Sum(m => m.f_payed_money.GetValueOrDefault());
 
             IsCheckedAllItem = false;
             // Where never returns null, so the null check below has no effect; an empty result

@@ -98,7 +98,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 {
                     // Each room in the checkout list is matched to its grid row by room code. The
                     // code below uses the row without a null check, so every room must have a row.
-                    isSelect = VyHCBPn7lye.FirstOrDefault(t => t.RoomInfoModel.i_room_code == room.i_room_code);
+                    isSelect = _roomInfoList.FirstOrDefault(t => t.RoomInfoModel.pk == room.pk);
                     CheckoutManager.roomMoney += (decimal)room.f_room_money;
                     CheckoutManager.fwfMoney += (decimal)room.f_fwf_money;
                     decimal RoomMoney = default(decimal);
@@ -258,7 +258,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 case 1:
                     if (MemberManager.MemberData != null)
                     {
-                        getMemDataSucess(MemberManager.MemberData);
+                        HandlePayment(MemberManager.MemberData);
                     }
                     else
                     {
@@ -307,7 +307,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                             }
                             else
                             {
-                                getMemDataSucess(MemberManager.MemberData);
+                                HandlePayment(MemberManager.MemberData);
                             }
                         }
                     }
@@ -339,7 +339,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     if (e.i_qydjq_dk == 1 && (e.i_dy_coupon == 1 || e.i_mt_coupon == 1))
                     {
                         //代金券
-                        if (!AlrCB6GSUEU)
+                        if (!isThirdPartyCouponStatus)
                         {
                             MessageBoxHelper.showDialog("请选择订单或者关联订单");
                             break;
@@ -366,7 +366,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         if(CheckOutPaymentWayModelDataSource !=null)
                         {
                             // A voucher method already on the bill cannot be added a second time.
-                            var payWayModel2 = CheckOutPaymentWayModelDataSource.FirstOrDefault(p => p.CheckOutPaymentWayInfoModelTmp.v_no == e.v_no);
+                            var payWayModel2 = CheckOutPaymentWayModelDataSource.FirstOrDefault(p => p.baseCashierWay.v_no == e.v_no);
                             if (payWayModel2 != null)
                             {
                                 MessageBoxHelper.showDialog("已经存在该支付方式！");
@@ -496,7 +496,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             }
             // With a member payment already on the bill, overpayment is not treated as change, so
             // the whole entered amount is counted and the 100 limit does not apply.
-            if (CheckoutManager.checkOutPaymentWayList.FirstOrDefault(t => t.CheckOutPaymentWayInfoModelTmp.i_payment_type == 1) != null)
+            if (CheckoutManager.checkOutPaymentWayList.FirstOrDefault(t => t.baseCashierWay.i_payment_type == 1) != null)
             {
                 //会员支付模式不计算
                 decChange = 0;

@@ -57,7 +57,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     {
                         return;
                     }
-                    var memData = MemberProfileManager.Instance.getZLModelByCardNo(MwrfCard.vipCardID);
+                    var memData = MemberProfileManager.Instance.getZLModelByCardNoModel(MwrfCard.vipCardID);
                     if (memData.v_card_no != MemberManager.MemberData.v_card_no)
                     {
                         MessageBoxHelper.ShowErrorTip("当卡与折扣方式中选取的卡号不匹配");
@@ -325,7 +325,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             {
                 // The cashier way flagged as default wins. Failing that, the "zhuanzhang" way is
                 // used.
-                cashierWay = cashierWayList.FirstOrDefault(q => q.i_default_flag == 1);
+                cashierWay = cashierWayList.FirstOrDefault(q => q.i_default_pay == 1);
             }
             if (cashierWay == null)
             {
@@ -398,7 +398,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         MessageBoxHelper.ShowErrorTip("当前是没有实际支付的付款，支付退款款项会无效哦");
                         return;
                     }
-                    gpWCBapbtvh = billOrderData;
+                    _saveBillOrderData = billOrderData;
                     ddModelList.AddRange(ddItemList);
                 }
             }
@@ -435,12 +435,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
             }
             // If no bill had typed pay orders, the refund is tied to the first bill order.
-            if (gpWCBapbtvh == null)
+            if (_saveBillOrderData == null)
             {
-                gpWCBapbtvh = VeltaVia.Modules.CheckoutManager.CheckoutManager.m_billOrderDataList[0];
+                _saveBillOrderData = VeltaVia.Modules.CheckoutManager.CheckoutManager.m_billOrderDataList[0];
             }
             //手动单号 
-            TZXReturnPayWindow window = Modules.TzxPayManager.TzxPayManager.Instance.initTzxReturnPayForm(gpWCBapbtvh.v_no);
+            TZXReturnPayWindow window = Modules.TzxPayManager.TzxPayManager.Instance.initTzxReturnPayForm(_saveBillOrderData.v_no);
             if (window != null)
             {
                 window.ddList = ddItemList;
@@ -449,7 +449,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 // The refund gets a new bill number built from the current time. The refunded
                 // order's number goes in returnBillsNo.
                 window.currentBillsNo = ToolsFunction.timeToTimeStamp(DateTime.Now);
-                window.returnBillsNo = gpWCBapbtvh.v_no;
+                window.returnBillsNo = _saveBillOrderData.v_no;
                 window.delegateTZXReturnPayForm = new TZXReturnPayWindow.TZXReturnPayFormDelegate(this.OnRefundCompleted);
                 window.ShowDialog();
             }
@@ -457,10 +457,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
         private void OnRefundCompleted(decimal e)
         {
-            if (gpWCBapbtvh == null)
-                gpWCBapbtvh = VeltaVia.Modules.CheckoutManager.CheckoutManager.m_billOrderDataList[0];
+            if (_saveBillOrderData == null)
+                _saveBillOrderData = VeltaVia.Modules.CheckoutManager.CheckoutManager.m_billOrderDataList[0];
             bill_deposit_data pModel = new bill_deposit_data();
-            pModel.v_dd_no = gpWCBapbtvh.v_no;
+            pModel.v_dd_no = _saveBillOrderData.v_no;
             // The refund is stored as a negative deposit of payment type 15, so adding it below
             // lowers the order's deposit by the refunded amount.
             pModel.f_deposit_money = -e;
@@ -480,8 +480,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             BillsManager.Instance.AddBillDeposit(pModel);
             // The order's running deposit total is updated by hand next to the new deposit row, so
             // the two stay in step.
-            gpWCBapbtvh.f_deposit_money = gpWCBapbtvh.f_deposit_money + pModel.f_deposit_money;
-            BillsManager.Instance.UpdateBillOrderData(gpWCBapbtvh);
+            _saveBillOrderData.f_deposit_money = _saveBillOrderData.f_deposit_money + pModel.f_deposit_money;
+            BillsManager.Instance.UpdateBillOrderData(_saveBillOrderData);
             // The payment list is changed on the UI thread because this callback comes from the
             // refund dialog.
             this.Dispatcher.BeginInvoke(new Action(() =>

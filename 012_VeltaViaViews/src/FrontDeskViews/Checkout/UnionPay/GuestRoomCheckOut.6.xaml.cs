@@ -54,7 +54,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 return;
             }
 
-            if (!ValidateCardForPaymentway(memberModel))
+            if (!memberPasswordManager(memberModel))
             {
                 return;
             }
@@ -444,7 +444,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         // is found, nothing is added, but the count below is still decremented.
                         if (g3ECBLa2obr)
                         {
-                            var roomInfo = RoomInfoList.FirstOrDefault(p => p.Room.v_name == info.StrRoom_name);
+                            var roomInfo = RoomInfoList.FirstOrDefault(p => p.RoomInfoModel.v_name == info.StrRoomName);
 
                             if (roomInfo != null)
                             {
@@ -507,7 +507,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             }
             // Totals are recalculated even when the dialog is cancelled, so the displayed total
             // always matches the current line lists.
-            TotalMoneyCalculation();
+            countCheckOutTotalMoney();
         }
     }
 }

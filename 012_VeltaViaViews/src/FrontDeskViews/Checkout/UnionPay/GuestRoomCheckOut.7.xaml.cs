@@ -122,13 +122,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             var checkOutPaymentWayList = CheckOutPaymentWayModelDataSource.ToList().Where(p => p.IsCashPledge == false).ToList();
             if (checkOutPaymentWayList != null && checkOutPaymentWayList.Count > 0)
             {
-                MessageBoxHelper.GetUiMessageByUiMessageBaseDataKey(GetType(), CConst.KeyMeiBaoCunFeiYongJiCheng).ShowMessage();
+                MessageBoxHelper.GetUiMessageByUiMessageBaseDataKey(GetType(), Constants.KeyMeiBaoCunFeiYongJiCheng).ShowMessage();
 
             }
             else
             {
                 //获取会员结账方式
-                var EntityCashierWay = CashierWayManager.Instance.GetCashierWayModelByNo(CConst.CashierWay_MEMBER);
+                var EntityCashierWay = CashierWayManager.Instance.GetCashierWayModelByNo(Constants.CashierWay_MEMBER);
                 //执行会员结账方式处理
                 MemberCheckoutUseWayMethodOperations(EntityCashierWay, e);
             }
@@ -234,7 +234,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         if (newMember == null || newMember.f_total_money == userBalance)
                         {
                             //会员消费扣款数量少于应还款金额,可用金额不变
-                            var resultSetting = MessageBoxHelper.GetUiMessageByUiMessageBaseDataKey(GetType(), CConst.KeyMembershipBalanceWillOutOfDebt).ShowMessage();
+                            var resultSetting = MessageBoxHelper.GetUiMessageByUiMessageBaseDataKey(GetType(), Constants.KeyMembershipBalanceWillOutOfDebt).ShowMessage();
                             if (resultSetting)
                             {//取消
                                 //会员结账信息删除 
@@ -319,7 +319,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     break;
                 case 2:
                     //固定折扣
-                    DiscountManager.Instance.SetDiscountValue((double)memberType.i_guding_zhekou, ref orderItemCollection, MemberManager.MemberData, EntityCashierWayList);
+                    DiscountManager.Instance.SetDiscountValue((int)memberType.i_guding_zhekou, ref orderItemCollection, MemberManager.MemberData, EntityCashierWayList);
 
                     //通过房客获取点的菜单则同时
                     if (g3ECBLa2obr)
@@ -329,11 +329,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                             //将所有的数据赋予其中
                             orderItemCollection = item.SellProductInfoModelList;
                             //重置会员菜单折扣
-                            DiscountManager.Instance.SetDiscountValue((double)memberType.i_guding_zhekou, ref orderItemCollection, MemberManager.MemberData, EntityCashierWayList);
+                            DiscountManager.Instance.SetDiscountValue((int)memberType.i_guding_zhekou, ref orderItemCollection, MemberManager.MemberData, EntityCashierWayList);
                         }
                     }
 
-                    AllSetDiscont((decimal)memberType.i_guding_zhekou, (decimal)memberType.i_guding_zhekou);
+                    CalCheckOutTotal((decimal)memberType.i_guding_zhekou, (decimal)memberType.i_guding_zhekou);
                     break;
                 case 3:
                     //折扣方案
@@ -393,7 +393,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         {
             if (PublicVariables.FingerprintDeviceFromView == this.GetType().ToString())
             {
-                kLUCBcAQg2X = new FingerprintVerificationCallback(Checker);
+                kLUCBcAQg2X = new FingerprintVerifyDelegate(Checker);
                 this.Dispatcher.Invoke(kLUCBcAQg2X, new object[] { isValid, fingerprintCode, pk });
             }
         }
@@ -485,7 +485,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void FingerprintDeviceOpen(FingerReaderManager.FingerprintDeviceOpenCode FingerprintDeviceState)
         {
-            Dispatcher.Invoke(new DelegateHandleDeviceOpenState(DeviceOpenStateChange), new object[] { FingerprintDeviceState });
+            Dispatcher.Invoke(new FingerprintDeviceOpenDelegate(DeviceOpenStateChange), new object[] { FingerprintDeviceState });
         }
 
         /// <summary>
@@ -497,10 +497,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         {
             switch ((int)fingerprintRederState)
             {
-                case (int)FingerReaderManager.FingerprintDeviceOpenCode.Success:
+                case (int)FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenSuccess:
                     MessageBoxHelper.GetUiMessageByBaseUiMessageDataId(1308).ShowMessage();
                     break;
-                case (int)FingerReaderManager.FingerprintDeviceOpenCode.Fail:
+                case (int)FingerReaderManager.FingerprintDeviceOpenCode.DeviceOpenFail:
                 default:
                     MessageBoxHelper.GetUiMessageByBaseUiMessageDataId(1309).ShowMessage();
                     break;
@@ -514,12 +514,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             if (rightItem == null) return;
             if (rightItem.IsCashPledge == true)
             {
-                MessageBoxHelper.GetUiMessageByUiMessageBaseDataKey(GetType(), CConst.KeyDelectType).ShowMessage();
+                MessageBoxHelper.GetUiMessageByUiMessageBaseDataKey(GetType(), Constants.KeyDelectType).ShowMessage();
                 return;
             }
-            var result = MessageBoxHelper.GetUiMessageByUiMessageBaseDataKey(GetType(), CConst.KeyIsDeleteMethodOfPayment).ShowMessage();
+            var result = MessageBoxHelper.GetUiMessageByUiMessageBaseDataKey(GetType(), Constants.KeyIsDeleteMethodOfPayment).ShowMessage();
             if (!result) return;
-            if(!CoponMethodStateMachin(rightItem.CouponData))
+            if(!deletSuperCoupons(rightItem.CouponData))
             {
                 return;
             }

@@ -51,11 +51,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // reduction.
             if (F87CBxCNMIR == 0)
             {
-                ReductionBathItem();
+                InPutMemberShipReductiondRoomMoneyItem();
             }
             else if (F87CBxCNMIR == 1)
             {
-                ReductionBathMoney();
+                InPutMemberShipReductiondRoomMoneyItemForCons();
             }
             else if (F87CBxCNMIR == 2)
             {
@@ -87,11 +87,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // reduces by item, 1 by money, and 2 uses the plan.
             if (OdFCBJcUUHS == 0)
             {
-                ReductionOverTimeItem();
+                InPutReductiondOverRoomMoneyItem();
             }
             else if (OdFCBJcUUHS == 1)
             {
-                ReductionOverTimeMoney();
+                InPutReductiondOverRoomMoneyItemForCons();
             }
             else if (OdFCBJcUUHS == 2)
             {
@@ -211,7 +211,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     // The total restarts for each room, so the threshold is checked per room and
                     // never across the whole bill.
                     consMoney = 0;
-                    roomInforClass = VyHCBPn7lye.FirstOrDefault(p => p.RoomInfo == roomInfo);
+                    roomInforClass = _roomInfoList.FirstOrDefault(p => p.RoomInfoModel == roomInfo);
                     if (roomInforClass == null)
                     {
                         continue;
@@ -294,7 +294,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     RoomInforClass roomInforClass = null;
                     foreach (base_room_Info roomInfo in CheckoutManager.m_roomInfoList)
                     {
-                        roomInforClass = VyHCBPn7lye.FirstOrDefault(p => p.RoomInfo == roomInfo);
+                        roomInforClass = _roomInfoList.FirstOrDefault(p => p.RoomInfoModel == roomInfo);
                         if (roomInforClass == null)
                         {
                             continue;
@@ -339,7 +339,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     {
                         continue;
                     }
-                    sale_plan_breaks_detail breaksDetail = programmeDetailList.FirstOrDefault(p => p.i_item_pk == sellProductInfoModel.PrestoreItem.i_item_pk);
+                    sale_plan_breaks_detail breaksDetail = programmeDetailList.FirstOrDefault(p => p.i_good_pk == sellProductInfoModel.PrestoreItem.i_item_pk);
                     if (breaksDetail == null)
                     {
                         continue;
@@ -359,7 +359,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     {
                         continue;
                     }
-                    SellProductInfoModel sellProductInfoModel = pSellProductInfoModel.FirstOrDefault(p => p.PrestoreItem != null && p.PrestoreItem.i_item_pk == breaksDetail.i_item_pk);
+                    SellProductInfoModel sellProductInfoModel = pSellProductInfoModel.FirstOrDefault(p => p.PrestoreItem != null && p.PrestoreItem.i_item_pk == breaksDetail.i_good_pk);
                     if (sellProductInfoModel == null)
                     {
                         isAllHave = false;
@@ -376,7 +376,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 int fitCount = 0;
                 foreach (sale_plan_breaks_detail breaksDetail in programmeDetailList)
                 {
-                    SellProductInfoModel sellProductInfoModel = pSellProductInfoModel.FirstOrDefault(p => p.PrestoreItem != null && p.PrestoreItem.i_item_pk == breaksDetail.i_item_pk);
+                    SellProductInfoModel sellProductInfoModel = pSellProductInfoModel.FirstOrDefault(p => p.PrestoreItem != null && p.PrestoreItem.i_item_pk == breaksDetail.i_good_pk);
                     if (sellProductInfoModel == null)
                     {
                         continue;
@@ -449,7 +449,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 mem_type memType = MemberProfileManager.Instance.getLxModel(MemData.v_hy_lx_no);
                 if (memType != null && memType.i_youhui_type > 0)
                 {
-                    ObservableCollection<SellProductInfoModel> sellProductInfoModels = GetAllSellProductInfo();
+                    ObservableCollection<SellProductInfoModel> sellProductInfoModels = getCurrentSellProductList();
                     // The rate of 100 is passed first to reset discounts across all consumption.
                     // Then, when g3ECBLa2obr is set, each room's own list is reset too, before the
                     // per-payment discount is applied.
@@ -484,7 +484,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 {
                     List<base_cashier_way> baseCashierWays = new List<base_cashier_way>();
                     baseCashierWays.Add(baseCashierWay);
-                    List<SellProductInfoModel> sellProductInfoModels = new List<SellProductInfoModel>(GetAllSellProductInfo());
+                    List<SellProductInfoModel> sellProductInfoModels = new List<SellProductInfoModel>(getCurrentSellProductList());
                     // The member discount is checked only for this payment method. Without a
                     // member, or when the member type has no discount, the result stays true.
                     isSetCustomDiscountSuccess = ElmeVia.Modules.DiscountManager.DiscountManager.Instance.IsCouPonDiscountValue(sellProductInfoModels, MemberManager.MemberData, baseCashierWays);
@@ -496,7 +496,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             if (!isSetCustomDiscountSuccess && memType != null)
             {
                 string cashierWayType = string.Format("{0}消费", baseCashierWay.v_payment_way);
-                MessageBoxResult msgResult = MessageBoxHelper.Show(cashierWayType);
+                MessageBoxResult msgResult = MessageBoxHelper.ShowTipMessageBox(cashierWayType, MessageBoxButton.YesNo);
                 if (ConfirmAction.isConfirmed(msgResult, ConfirmAction.ButtonListFalg.isYesNo))
                 {
                     List<base_cashier_way> baseCashierWays = getCheckOutPaymentWay();
@@ -509,7 +509,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         baseCashierWays = new List<base_cashier_way>();
                         baseCashierWays.Add(baseCashierWay);
                     }
-                    ObservableCollection<SellProductInfoModel> sellProductInfoModels = GetAllSellProductInfo();
+                    ObservableCollection<SellProductInfoModel> sellProductInfoModels = getCurrentSellProductList();
                     DiscountManager.Instance.SetDiscountValue(100, ref sellProductInfoModels, MemberManager.MemberData);
                     if (g3ECBLa2obr)
                     {
@@ -550,7 +550,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 return true;
             }
             // A nonzero reply from the prompt cancels the change and returns false.
-            if (MessageTipManager.ShowMessage("", 5, "") != 0)
+            if (!MessageBoxHelper.ShowChoice("", ""))
             {
                 return false;
             }
@@ -587,7 +587,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         private void printConsPackageRecord()
         {
             List<bill_prestore_item> packagePrestoreItemList = 
-                PackageDataManager.getPackageDetailModel(GetAllSellProductInfo());
+                PackageDataManager.getPackageDetailModel(getCurrentSellProductList());
             // The window is skipped when there are no package items, either before or after
             // merging.
             if (packagePrestoreItemList == null || packagePrestoreItemList.Count == 0)
@@ -620,7 +620,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             listHandModelCollection.Add(listHandModel);
             NewCheckOutPackageWindow packageRecordInfo = new NewCheckOutPackageWindow();
             packageRecordInfo.m_SellProductInfoList = listHandModelCollection;
-            packageRecordInfo.delegateSelectCheckout = delegateSelectCheckout;
+            packageRecordInfo.delegateSelectCheckout = findVIPCardInfo;
             // The dialog is modal, so this method returns only after the user closes the
             // confirmation.
             packageRecordInfo.ShowDialog();

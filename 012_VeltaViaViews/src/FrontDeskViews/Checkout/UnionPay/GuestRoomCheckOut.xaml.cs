@@ -223,7 +223,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             #region 初始化房间信息
             // Parameters are loaded first so that the room, item and payment setup below can use
             // them.
-            InitParameters();
+            InitJMMoneyParamet();
             // Guest details are filled only when check-in data exists; if it is missing those
             // fields stay empty but rooms, items and payment methods still load.
             if (roomDataModel.RoomCheckInfo != null)
@@ -249,7 +249,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             }
             // The other-payment control is wired last, after the payment methods it works with
             // have been loaded.
-            OtherPaymentMethodsUCtrl.PaymentClickDelegateMethod = OtherPaymentClick;
+            OtherPaymentMethodsUCtrl.PaymentClickDelegateMethod = quickPaymentWay;
         }
 
         #region 初始化
@@ -266,7 +266,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 // Items are matched to a room by room number, while the room entry below is
                 // matched by order number; if two entries share a room number they both get the
                 // same items.
-                var data = CommodityList.Where(v => v.RoomID == item.v_room_no).ToList();
+                var data = CommodityList.Where(v => v.RoomID == item.v_no).ToList();
 
                 // A room is shown only if it is in RoomInforClassList and its bill order can be
                 // loaded; any other room is left out of the list.

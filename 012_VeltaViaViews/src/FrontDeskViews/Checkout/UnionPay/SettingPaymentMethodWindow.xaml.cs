@@ -54,7 +54,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         /// </summary>
         public SettingPaymentMethodWindow()
         {
-            AudioHelper.Instance.StopAudio();
+            VeltaVia.Modules.Voice.SpeechManager.Stop();
             cashierWay = null;
             InitializeComponent();
         }

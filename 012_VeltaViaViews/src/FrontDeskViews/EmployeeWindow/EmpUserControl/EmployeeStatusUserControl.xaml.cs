@@ -10,6 +10,7 @@ using GarviTro.BLL.BillsManagement;
 using GarviTro;
 using GarviTro.Common;
 using GarviTro.BLL.EmployeeManagement;
+using GarviTro.VersionManager;
 using VeltaVia.Modules.StaticVariables;
 using ElmeVia.Modules.SchedulingManager;
 using QuaviNex.Log;
@@ -599,7 +600,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
                                     lockHand.ShowDialog();
                                     if (lockHand.IsFlag == false)
                                     {
-                                        StaticClass.ShowMsgAlert(tipInfo);
+                                        MessageBoxHelper.ShowMsgAlert(tipInfo);
                                         return;
                                     }
                                     if (lockHand.authorization != null)
@@ -616,7 +617,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
                             }
                             else
                             {
-                                StaticClass.ShowMsgAlert(tipInfo);
+                                MessageBoxHelper.ShowMsgAlert(tipInfo);
                                 return;
                             }
                         }
@@ -784,7 +785,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
                 }
                 else
                 {
-                    StaticClass.ShowMsgAlert("当前员工无预存项目无法显示预约服务");
+                    MessageBoxHelper.ShowMsgAlert("当前员工无预存项目无法显示预约服务");
                     return;
                 }
             }

@@ -19,6 +19,8 @@ using VeltaVia.Modules;
 using VeltaVia.Modules.CommissionManger;
 using VeltaVia.Modules.StaticVariables;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -34,20 +36,20 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private List<SellProductInfoModel> LaodSelectProductModels()
         {
             //item_list_type=1 关联预存VIP卡项目:1)赠送预存，2)常规预存,3)常规预存消费不减余额不加余额
-            var itemModels = GetPrestoreItemsModel(1, true);
+            var itemModels = GetPrestoreItemData(1, true);
             // With no items the method returns null after showing an error, so callers must check
             // for null, not only for an empty list.
             if (itemModels == null || itemModels.Count == 0)
             {
-                MessageBoxHelper.ShowMessageBoxError(TzxLanguageCls.TextData.StringData(TzxLanguageParmers.parmers.Datano), TzxLanguageCls.TextData.StringData(TzxLanguageParmers.parmers.Datano_Message));
+                MessageBoxHelper.ShowMessageBoxError(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Constants.Datano), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Constants.Datano_Message));
                 return null;
             }
             var goodsTypeModels = GoodsManagement.Instance.GetGoodsTypeModelList();
             base_goods_type goodsTypeModel = null;
             // This list is appended to on every call and is never cleared here. Calling this
             // method twice would duplicate the placeholder and every staff entry.
-            aeBhCg0ap3.Add(new emp_staff_info { v_no = "无" });
-            aeBhCg0ap3.AddRange(EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0));
+            _staffInfoList.Add(new emp_staff_info { v_no = "无" });
+            _staffInfoList.AddRange(EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0));
             List<SellProductInfoModel> productModels = new List<SellProductInfoModel>();
             SellProductInfoModel productModel = null;
             foreach (var itemModel in itemModels)
@@ -68,11 +70,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 productModel.SalesmanMoney = itemModel.f_salesman_money.Value;
                 if (itemModel.i_status == 2)
                 {
-                    productModel.Name = TzxLanguageCls.TextData.StringData(TzxLanguageParmers.parmers.YouHui) + itemModel.v_item_name;
+                    productModel.Name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Constants.YouHui) + itemModel.v_item_name;
                 }
                 else if (itemModel.i_status == 1)
                 {
-                    productModel.Name = TzxLanguageCls.TextData.StringData(TzxLanguageParmers.parmers.TiDan) + itemModel.v_item_name;
+                    productModel.Name = VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Constants.TiDan) + itemModel.v_item_name;
                 }
                 // Price starts as the modified price and is overridden only by a positive member
                 // price. SelectAllProductInfo.Price always keeps the modified price.
@@ -94,7 +96,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 {
                     // A catalogue miss leaves Productinfo null. Services match on v_item_no and
                     // goods match on v_no.
-                    productModel.SelectAllProductInfo.Productinfo = CommodityManger.AllServerModels.Where(x => x.v_item_no == itemModel.v_item_no).FirstOrDefault();
+                    productModel.SelectAllProductInfo.Productinfo = CommodityManger.AllServerModels.Where(x => x.v_no == itemModel.v_item_no).FirstOrDefault();
                 }
                 else if (productModel.SelectAllProductInfo.type == 1)
                 {
@@ -102,7 +104,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 productModel.Type = itemModel.i_item_classify.Value;
                 // Type 2 is shown as package, 0 as service, and anything else as goods.
-                productModel.StrType = productModel.Type == 2 ? TzxLanguageCls.TextData.StringData(TzxLanguageParmers.parmers.TaoCan) : productModel.Type == 0 ? TzxLanguageCls.TextData.StringData(TzxLanguageParmers.parmers.XuQu) : TzxLanguageCls.TextData.StringData(TzxLanguageParmers.parmers.ShangPin);
+                productModel.StrType = productModel.Type == 2 ? VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Constants.TaoCan) : productModel.Type == 0 ? VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Constants.XuQu) : VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Constants.ShangPin);
                 productModel.Guid = itemModel.v_dishes_key;
                 productModel.Quantity = itemModel.f_amount.Value;
                 productModel.AfterDiscountPrice = itemModel.f_total_money.Value;
@@ -118,7 +120,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 // ItemType stays at its default when the item's type pk is not in the goods type
                 // list.
-                goodsTypeModel = goodsTypeModels.FirstOrDefault(x => x.pk == itemModel.i_item_type_pk);
+                goodsTypeModel = goodsTypeModels.FirstOrDefault(x => x.v_no == itemModel.v_item_type_no);
                 if (goodsTypeModel != null)
                 {
                     productModel.ItemType = goodsTypeModel.pk;
@@ -240,7 +242,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             StaffCommissionModel staffCommissionModel = new StaffCommissionModel();
             // The list is copied for each commission line, so each line gets its own selection
             // source. It includes the "无" placeholder, which has pk 0 by default.
-            staffCommissionModel.AllEmpStaffInfo = new ObservableCollection<emp_staff_info>(aeBhCg0ap3);
+            staffCommissionModel.AllEmpStaffInfo = new ObservableCollection<emp_staff_info>(_staffInfoList);
             staffCommissionModel.CommissionState = commisisonState;
             if (commisisonState == 1)
             {
@@ -262,7 +264,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             #region if计算计提
             if (i_item_classify == 0)
             {
-                var serverItemModel = CommodityManger.AllServerModels.FirstOrDefault(x => x.v_item_no == itemInfoModel.v_item_no);
+                var serverItemModel = CommodityManger.AllServerModels.FirstOrDefault(x => x.v_no == itemInfoModel.v_item_no);
                 CommissionManger.Instance.calMemberIntegral(staffCommissionModel.SelectStaffInfo, serverItemModel, i_item_classify, commisisonState, ref commissionType, ref commisstionValue);
             }
             else
@@ -294,21 +296,21 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private void LoadRoomInfo()
         {
             //DDdata.v_gl_no(为空表示理疗房，不为空表示洋浴房)
-            if (!string.IsNullOrEmpty(eU7sbVxMgH.v_gl_no))
+            if (!string.IsNullOrEmpty(_roomInfo.v_gl_no))
             {
                 // If the room has a v_gl_no, the group is looked up by it. Otherwise the room's
                 // own v_no is used as the group key. The group may include the current room.
-                wHOhEGi3J4 = RoomInfoManager.Instance.getCzzlLBListByGLNo(eU7sbVxMgH.v_gl_no);
+                _roomInfoList = RoomInfoManager.Instance.getCzzlLBListByGLNo(_roomInfo.v_gl_no);
             }
             else
             {
                 //理疗房 这是个婶儿model 他的no目前是 gl_no
-                wHOhEGi3J4 = RoomInfoManager.Instance.getCzzlLBListByGLNo(eU7sbVxMgH.v_no);
+                _roomInfoList = RoomInfoManager.Instance.getCzzlLBListByGLNo(_roomInfo.v_no);
             }
-            if (wHOhEGi3J4 != null && wHOhEGi3J4.Count > 0)
+            if (_roomInfoList != null && _roomInfoList.Count > 0)
             {
                 string strNo = "";
-                foreach (var item in wHOhEGi3J4)
+                foreach (var item in _roomInfoList)
                 {
                     // This builds a comma list of room numbers, for example "101,102,103". The
                     // label is left unchanged when the group is empty.
@@ -419,14 +421,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // Only linked rooms are written. The current room is skipped because its items are
             // saved elsewhere.
-            if (wHOhEGi3J4 != null && wHOhEGi3J4.Count > 0)
+            if (_roomInfoList != null && _roomInfoList.Count > 0)
             {
                 bill_order_data orderDataModel = null;
                 List<bill_prestore_item> allPrestoreItemModels = null;
-                foreach (var roomItemInfo in wHOhEGi3J4)
+                foreach (var roomItemInfo in _roomInfoList)
                 {
                     //主房子过滤
-                    if (roomItemInfo.pk == eU7sbVxMgH.pk)
+                    if (roomItemInfo.pk == _roomInfo.pk)
                     {
                         continue;
                     }
@@ -489,7 +491,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         }
                         if (ProductInfoModel != null)
                         {
-                            PlaceOrder(null);
+                            _GideOrder_Click(null, null);
                         }
                     }
                 }
@@ -507,7 +509,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         }
                         if (ProductInfoModel != null)
                         {
-                            PlaceOrder(null);
+                            _GideOrder_Click(null, null);
                         }
                     }
                 }
@@ -524,7 +526,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     ProductInfoModel = wrap.DataContext as AllProductInfoModel;
                     if (ProductInfoModel != null)
                     {
-                        PlaceOrder(null);
+                        _GideOrder_Click(null, null);
                     }
                 }
             }
@@ -577,7 +579,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // A stored value that is not an integer makes int.Parse throw. A null value keeps
                 // the current field value.
-                lg4hGD32n8 = int.Parse(tpyeStr);
+                IsDetermineActive = int.Parse(tpyeStr);
             }
             var roleStr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_show_item_role);
             if (roleStr != null)
@@ -588,7 +590,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (!string.IsNullOrEmpty(NbZhHOBJMO))
             {
                 // The field keeps its previous value when the setting is null or empty.
-                lfNh3CcLyj = NbZhHOBJMO.Split(',');
+                GoodsTypeList = NbZhHOBJMO.Split(',');
             }
         }
     }

@@ -18,6 +18,7 @@ using VeltaVia.Modules.ForegroundManager;
 using System.Windows.Media.Effects;
 using ElmeVia.Modules.ParameterSetting;
 using VeltaVia.Modules.StaticVariables;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -62,14 +63,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (string.IsNullOrWhiteSpace(_command)) return;
             switch (_command)
             {
-                case KeyBoardOperateTag.OrderInformationSettingsAdd: _changeItemCount(true); break;
-                case KeyBoardOperateTag.OrderInformationSettingsDec: _changeItemCount(false); break;
-                case KeyBoardOperateTag.OrderInformationSettingsDelete: _deleteItem(); break;
-                case KeyBoardOperateTag.OrderInformationSettingsUpdate: _updateItem(); break;
-                case KeyBoardOperateTag.OrderInformationSettingsGive: _giveItem(); break;
-                case KeyBoardOperateTag.OrderInformationSettingsReturn: _returnItem(); break;
-                case KeyBoardOperateTag.OrderInformationSettingsChangeRoom: _changeRoomItem(); break;
-                case KeyBoardOperateTag.OrderInformationSettingsReplace: _replaceItem(); break;
+                case KeyBoardOperateTag.OrderInformationSettingsAdd: AddOrReduceItemAmount(true); break;
+                case KeyBoardOperateTag.OrderInformationSettingsDec: AddOrReduceItemAmount(false); break;
+                case KeyBoardOperateTag.OrderInformationSettingsDelete: RemovePackage(); break;
+                case KeyBoardOperateTag.OrderInformationSettingsUpdate: EditItem(); break;
+                case KeyBoardOperateTag.OrderInformationSettingsGive: GideItem_MouseDoubleClick(); break;
+                case KeyBoardOperateTag.OrderInformationSettingsReturn: GideItem_MouseDoubleClickL(); break;
+                case KeyBoardOperateTag.OrderInformationSettingsChangeRoom: btnTransferItemMethod(); break;
+                case KeyBoardOperateTag.OrderInformationSettingsReplace: AddNextBellPeopple(false); break;
                 case KeyBoardOperateTag.OrderInformationSettingsExecute: _executeItemOperation(); break;
                 // The operate and clear commands reuse the click handlers and pass null sender and
                 // args, so those handlers must not depend on either argument.
@@ -129,47 +130,47 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 return;
             }
             // The new sub-category is flagged as selected and the previous one, held in
-            // AO3h81CVel, is cleared, so one tile stays highlighted.
+            // _lastSelectGoodType, is cleared, so one tile stays highlighted.
             SelectGoodType.IsSelect = true;
-            if (AO3h81CVel != null)
-            { AO3h81CVel.IsSelect = false; }
-            AO3h81CVel = SelectGoodType;
+            if (_lastSelectGoodType != null)
+            { _lastSelectGoodType.IsSelect = false; }
+            _lastSelectGoodType = SelectGoodType;
 
             //绑定集合数据
-            if (T6osNmZAmu != null)
-            { T6osNmZAmu = T6osNmZAmu.OrderBy(a => a.SortNo).ToList(); }
+            if (_allProductInfoList != null)
+            { _allProductInfoList = _allProductInfoList.OrderBy(a => a.ShotNum).ToList(); }
             // GoodType -1 is the "all" entry. It gathers products only for the types in
             // GoodTypeList, which is the current page of sub-categories, and skips the -1 entry
-            // itself. It then sorts the combined list by SortNo.
+            // itself. It then sorts the combined list by ShotNum.
             if (SelectGoodType.GoodType == -1)//查找全部
             {
                 List<AllProductInfoModel> _ProductList = new List<AllProductInfoModel>();
                 foreach (var item in this.GoodTypeList)
                 {
                     if (item.GoodType != -1)
-                        _ProductList.AddRange(T6osNmZAmu.Where(a => a.GoodsType == item.GoodType).ToList());
+                        _ProductList.AddRange(_allProductInfoList.Where(a => a.Type == item.GoodType).ToList());
                 }
                 if (_ProductList != null)
                 {
-                    _ProductList = _ProductList.OrderBy(a => a.SortNo).ToList();
+                    _ProductList = _ProductList.OrderBy(a => a.ShotNum).ToList();
                 }
                 this.AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(_ProductList);
             }
             else if (SelectGoodType.GoodType == 2)//查套行
             {
-                List<AllProductInfoModel> _ProductList = T6osNmZAmu.Where(a => a.GoodsType == 2).ToList();
+                List<AllProductInfoModel> _ProductList = _allProductInfoList.Where(a => a.Type == 2).ToList();
                 if (_ProductList != null)
                 {
-                    _ProductList = _ProductList.OrderBy(a => a.SortNo).ToList();
+                    _ProductList = _ProductList.OrderBy(a => a.ShotNum).ToList();
                 }
                 AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(_ProductList);
             }
             else //查其他
             {
-                List<AllProductInfoModel> _ProductList = this.T6osNmZAmu.Where(a => a.GoodsType == SelectGoodType.GoodType).ToList();
+                List<AllProductInfoModel> _ProductList = this._allProductInfoList.Where(a => a.Type == SelectGoodType.GoodType).ToList();
                 if (_ProductList != null)
                 {
-                    _ProductList = _ProductList.OrderBy(a => a.SortNo).ToList();
+                    _ProductList = _ProductList.OrderBy(a => a.ShotNum).ToList();
                 }
                 AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(_ProductList);
             }
@@ -184,14 +185,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// <param name="e"></param>
         private void BtnTurnLeft_Click(object sender, RoutedEventArgs e)
         {
-            // WrahmYF0HU is a 1-based page number for the sub-category bar. Page 1 is the lower
-            // bound, and NHBhOhvMtn, the page count set in UpdateXListGoodType, is the upper
+            // _currentPage is a 1-based page number for the sub-category bar. Page 1 is the lower
+            // bound, and _totalPages, the page count set in UpdateXListGoodType, is the upper
             // bound.
-            if (this.WrahmYF0HU <= 1)
+            if (this._currentPage <= 1)
             {
                 return;
             }
-            this.WrahmYF0HU -= 1;
+            this._currentPage -= 1;
             UpdateXListGoodType();
         }
         /// <summary>
@@ -201,11 +202,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// <param name="e"></param>
         private void BtnTurnRight_Click(object sender, RoutedEventArgs e)
         {
-            if (this.WrahmYF0HU >= NHBhOhvMtn)
+            if (this._currentPage >= _totalPages)
             {
                 return;
             }
-            this.WrahmYF0HU += 1;
+            this._currentPage += 1;
             UpdateXListGoodType();
         }
         /// <summary>
@@ -213,9 +214,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// </summary>
         private void UpdateXListGoodType()
         {
-            if (this.xcJsQX8esv == null || this.xcJsQX8esv.Count == 0)
+            if (this._allGoodTypeItems == null || this._allGoodTypeItems.Count == 0)
             {
-                this.WrahmYF0HU = 0;
+                this._currentPage = 0;
             }
             double ListBoxsActualWidth = this.listBoxsTabItem.ActualWidth;
             // Each sub-category slot is taken as 112 units wide, and one slot is left free.
@@ -224,14 +225,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             int ItemSum = (int)Math.Floor(ItemOne) - 1;
             // Take then Skip selects the page's slice. With 7 per page, page 2 takes the first 14
             // and skips 7, giving items 8 to 14.
-            this.GoodTypeList = new List<GoodTypeItem>(this.xcJsQX8esv.Take(ItemSum * this.WrahmYF0HU).Skip(ItemSum * (this.WrahmYF0HU - 1)));
+            this.GoodTypeList = new List<GoodTypeItem>(this._allGoodTypeItems.Take(ItemSum * this._currentPage).Skip(ItemSum * (this._currentPage - 1)));
 
             // The page count is rounded up, so 15 sub-categories at 7 per page give 3 pages. It is
             // computed after the slice, so the slice uses the page number as it already stands.
-            if (this.xcJsQX8esv.Count % ItemSum == 0)
-                this.NHBhOhvMtn = this.xcJsQX8esv.Count / ItemSum;
+            if (this._allGoodTypeItems.Count % ItemSum == 0)
+                this._totalPages = this._allGoodTypeItems.Count / ItemSum;
             else
-                this.NHBhOhvMtn = this.xcJsQX8esv.Count / ItemSum + 1;
+                this._totalPages = this._allGoodTypeItems.Count / ItemSum + 1;
             // After paging, the first sub-category on the page becomes the selection in both the
             // ListBox and SelectGoodType.
             if (GoodTypeList != null && GoodTypeList.Count > 0)
@@ -259,18 +260,18 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         }
         private void _BackGroundDoInput()
         {
-            // DaEhhSDBtx stops a second waiting task from starting while one is already running,
+            // _isBusy stops a second waiting task from starting while one is already running,
             // so further key presses only refresh the timestamp.
-            if (DaEhhSDBtx) return;//正在收单，继续忙别的
-            DaEhhSDBtx = true;
-            Task.Factory.StartNew(_waitInputFinished);
+            if (_isBusy) return;//正在收单，继续忙别的
+            _isBusy = true;
+            Task.Factory.StartNew(PerformSearchIfCompleted);
         }//监听输入状态
 
         private void _mainDoInputMethod()
         {
             // Input handling is marshalled back to the UI thread at Background priority, so it
             // runs after pending input and rendering work.
-            base.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(_dispatcherDoInput));
+            base.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(DoSearch));
         }
 
         private void ZENRAREN_OnClosing(object sender, EventArgs e)
@@ -313,36 +314,36 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // Scaling only grows above a 1366-wide screen. At 1920 the factor is about 1.405,
                 // which gives a font of about 18.3 and bars of about 63.2. At 1366 or less,
-                // KRvs707nOb keeps its existing value.
+                // _zoom keeps its existing value.
                 if ((SystemParameters.PrimaryScreenWidth > 1366))
                 {
-                    this.KRvs707nOb = (SystemParameters.PrimaryScreenWidth / 1366);
+                    this._zoom = (SystemParameters.PrimaryScreenWidth / 1366);
                 }
-                double _newSubClasFontSize = this.KRvs707nOb * 13;
+                double _newSubClasFontSize = this._zoom * 13;
                 // Cached values are compared first, so bound properties are only set when the
                 // scaled size actually changes.
                 if (this.HeXsy0iTqc != _newSubClasFontSize)
                 {
-                    this.HeXsy0iTqc = this.KRvs707nOb * 13;
-                    this.SubClasFontSize = this.KRvs707nOb * 13;
+                    this.HeXsy0iTqc = this._zoom * 13;
+                    this.SubClasFontSize = this._zoom * 13;
                 }
-                _newSubClasFontSize = this.KRvs707nOb * 45;
+                _newSubClasFontSize = this._zoom * 45;
                 if (this.bK3slf3HXR != _newSubClasFontSize)
                 {
-                    this.bK3slf3HXR = this.KRvs707nOb * 45;
-                    this.SubClassBarHeight = this.KRvs707nOb * 45;
+                    this.bK3slf3HXR = this._zoom * 45;
+                    this.SubClassBarHeight = this._zoom * 45;
                 }
 
-                _newSubClasFontSize = this.KRvs707nOb * 45;
+                _newSubClasFontSize = this._zoom * 45;
                 if (this.WyYs0GZdLu != _newSubClasFontSize)
                 {
-                    this.WyYs0GZdLu = this.KRvs707nOb * 45;
-                    this.SubSelectedClassBarHeight = this.KRvs707nOb * 45;
+                    this.WyYs0GZdLu = this._zoom * 45;
+                    this.SubSelectedClassBarHeight = this._zoom * 45;
                     // The selected-bar inner size is the selected bar height less 10. With factor
                     // 1 that is 35.
                     this.SubSelectedClassBar = this.SubSelectedClassBarHeight - (10);
                 }
-                // Tile sizes depend on KRvs707nOb, so they are recalculated after the factor is
+                // Tile sizes depend on _zoom, so they are recalculated after the factor is
                 // updated.
                 _initMerchandiseResolutionForAdjust();
             }
@@ -370,7 +371,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             else
             {
-                _placeOrder(null);
+                _GideOrder_Click(null, null);
             }
         }
 
@@ -422,7 +423,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 string _newSubClasFontSize = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_item_show_width);
                 if (string.IsNullOrEmpty(_newSubClasFontSize))
                 {
-                    _itemWidth = 120 * this.KRvs707nOb;
+                    _itemWidth = 120 * this._zoom;
                 }
                 else
                 {
@@ -447,7 +448,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // variable, but the value is the height.
                 if (string.IsNullOrEmpty(_itemHeight))
                 {
-                    _itemWidth = 70 * this.KRvs707nOb;
+                    _itemWidth = 70 * this._zoom;
                 }
                 else
                 {

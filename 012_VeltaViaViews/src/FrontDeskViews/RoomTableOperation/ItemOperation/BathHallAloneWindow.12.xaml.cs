@@ -18,6 +18,7 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using VeltaVia.Modules.OperateShow;
 using VeltaVia.Modules.StaticVariables;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
@@ -119,7 +120,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // returns so the touch check below is skipped.
             if (e.LeftButton == MouseButtonState.Pressed && e.ClickCount >= 2 && sender is WrapPanel)
             {
-                ModifyConsumedItem();
+                EditItem();
 
                 return;
             }
@@ -187,21 +188,21 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 return;
 
             // The new category is flagged before the previous one is cleared. If the same tile is
-            // touched twice, CurrentSelect is the same object, so it ends up unselected.
+            // touched twice, _lastSelectGoodType is the same object, so it ends up unselected.
             SelectGoodType.IsSelect = true;
 
-            if (CurrentSelect != null)
+            if (_lastSelectGoodType != null)
             {
-                CurrentSelect.IsSelect = false;
+                _lastSelectGoodType.IsSelect = false;
             }
 
-            CurrentSelect = SelectGoodType;
+            _lastSelectGoodType = SelectGoodType;
 
 
 
             // Category -1 stands for "all". It merges every other category's goods, then sorts the
-            // merged list by SortNum, so goods are no longer grouped by category. For example,
-            // categories {1, 2} with SortNums {5, 1} and {3} give 1, 3, 5.
+            // merged list by ShotNum, so goods are no longer grouped by category. For example,
+            // categories {1, 2} with ShotNums {5, 1} and {3} give 1, 3, 5.
             if (SelectGoodType.GoodType == -1)
             {
                 List<AllProductInfoModel> list = new List<AllProductInfoModel>();
@@ -212,12 +213,12 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     if (item.GoodType == -1)
                         continue;
 
-                    list.AddRange(GoodAllList.Where(p => p.GoodType == item.GoodType).ToList());
+                    list.AddRange(_allProductInfoList.Where(p => p.Type == item.GoodType).ToList());
                 }
 
                 if (list != null)
                 {
-                    list = list.OrderBy(p => p.SortNum).ToList();
+                    list = list.OrderBy(p => p.ShotNum).ToList();
                 }
 
                 AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(list);
@@ -225,22 +226,22 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             else if (SelectGoodType.GoodType == 2)
             {
-                var ps = GoodAllList.Where(p => p.GoodType == 2).ToList();
+                var ps = _allProductInfoList.Where(p => p.Type == 2).ToList();
 
                 if (ps != null)
                 {
-                    ps = ps.OrderBy(p => p.SortNum).ToList();
+                    ps = ps.OrderBy(p => p.ShotNum).ToList();
                 }
 
                 AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(ps);
             }
             else
             {
-                var u = GoodAllList.Where(p => p.GoodType == SelectGoodType.GoodType).ToList();
+                var u = _allProductInfoList.Where(p => p.Type == SelectGoodType.GoodType).ToList();
 
                 if (u != null)
                 {
-                    u = u.OrderBy(p => p.SortNum).ToList();
+                    u = u.OrderBy(p => p.ShotNum).ToList();
                 }
 
                 AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(u);
@@ -268,26 +269,26 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     continue;
 
                 // The match key depends on i_tg_type: 1 matches by category, 2 by item number, 3
-                // by item name. Each takes the first match in GoodAllList.
+                // by item name. Each takes the first match in _allProductInfoList.
                 switch (z.i_tg_type)
                 {
                     // Any other i_tg_type leaves ProductInfoModel unchanged from the previous
                     // coupon or earlier selection, and that value is still passed on.
                     case 1:
                         //类别
-                        ProductInfoModel = GoodAllList.FirstOrDefault(e => e.GoodType == z.i_ss_no);
+                        ProductInfoModel = _allProductInfoList.FirstOrDefault(e => e.TypeNo == z.v_gl_no);
                         break;
                     case 2:
-                        ProductInfoModel = GoodAllList.FirstOrDefault(e => e.GoodNo == z.v_ss_no);
+                        ProductInfoModel = _allProductInfoList.FirstOrDefault(e => e.No == z.v_gl_no);
                         break;
                     case 3:
-                        ProductInfoModel = GoodAllList.FirstOrDefault(e => e.GoodName == z.v_ss_name);
+                        ProductInfoModel = _allProductInfoList.FirstOrDefault(e => e.Name == z.v_gl_name);
                         break;
                 }
 
                 // ProductInfoModel can be null here when nothing matched, and the coupon is still
-                // passed to AddGoodsByCoupon.
-                AddGoodsByCoupon(z);
+                // passed to AddGoodsInList.
+                AddGoodsInList(z);
             }
         }
     }

@@ -25,6 +25,7 @@ using FenteTia.Controls.Buttons;
 using FenteTia.Controls.ListBoxs;
 using LiveCharts;
 using LiveCharts.Wpf;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -51,13 +52,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 else
                 {
                     DoSearch();
-                    // DaEhhSDBtx is cleared only after DoSearch returns, so it stays set for the
+                    // _isBusy is cleared only after DoSearch returns, so it stays set for the
                     // whole wait and search.
-                    DaEhhSDBtx = false;
+                    _isBusy = false;
                     break;      // ← 做完必须退出
                 }
             }
-            DaEhhSDBtx = false;
+            _isBusy = false;
         }
         private void DoSearch()
         {
@@ -65,7 +66,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             string keyword = txtSearch.Text.Trim().ToUpper();
             // Skips the work when the trimmed, upper-cased text equals the last keyword searched,
             // e.g. "abc " after "ABC".
-            if (Um7hsDwWac == keyword)
+            if (_lastSearchText == keyword)
             {
                 return;
             }
@@ -75,13 +76,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (!string.IsNullOrEmpty(keyword))
             {
                 // The keyword is upper-cased but the fields are not, and Contains is
-                // case-sensitive. A null Name, PYM or Barcode throws here.
-                tempAllProductInfoModelLists = (T6osNmZAmu.Where(t => t.Name.Contains(keyword) || t.PYM.Contains(keyword) || t.Barcode.Contains(keyword))).ToList();
+                // case-sensitive. A null Name, ShortCode or BarCodes throws here.
+                tempAllProductInfoModelLists = (_allProductInfoList.Where(t => t.Name.Contains(keyword) || t.ShortCode.Contains(keyword) || t.BarCodes.Contains(keyword))).ToList();
             }
             else if (string.IsNullOrEmpty(keyword))
             {
-                // An empty keyword shows the full T6osNmZAmu list, still sorted below.
-                tempAllProductInfoModelLists = T6osNmZAmu;
+                // An empty keyword shows the full _allProductInfoList list, still sorted below.
+                tempAllProductInfoModelLists = _allProductInfoList;
             }
             if (tempAllProductInfoModelLists != null)
             {
@@ -93,7 +94,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             listBoxsGoods.SelectedIndex = 0;
             txtSearch.GetFocus();
             // Stored last, so a search that throws earlier is not remembered and can run again.
-            Um7hsDwWac = keyword;
+            _lastSearchText = keyword;
         }
     }
 }

@@ -52,7 +52,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void InitLoadData()
         {
-            this.InitWindowSetting();
+            this.__init_UI();
             DateTime begin = DateTime.Now;
             try
             {
@@ -84,7 +84,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // Only this list is cleared; GoodTypeList is appended to without clearing, so
                 // calling this method twice leaves duplicate entries there.
-                xcJsQX8esv.Clear();
+                _allGoodTypeItems.Clear();
                 GoodTypeItem goodTypeItem = new GoodTypeItem();
                 goodTypeItem.GoodName = "全部产品";
                 // The "all products" entry uses type -1 and starts selected, so the list always
@@ -92,7 +92,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 goodTypeItem.GoodType = -1;
                 goodTypeItem.IsSelect = true;
                 this.GoodTypeList.Add(goodTypeItem);
-                this.xcJsQX8esv.Add(goodTypeItem);
+                this._allGoodTypeItems.Add(goodTypeItem);
 
                 #region MyRegion  数据库操作
 
@@ -117,13 +117,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
                         // When this mode is 1 and a list of allowed keys exists, categories whose
                         // pk is not in it are skipped. A null list means no restriction.
-                        if (lg4hGD32n8 == 1)
+                        if (IsDetermineActive == 1)
                         {
-                            if (lfNh3CcLyj != null)
+                            if (GoodsTypeList != null)
                             {
                                 // Contains compares against pk as text, so the allowed list must
                                 // hold keys in their ToString form.
-                                if (!lfNh3CcLyj.Contains(goodsType.pk.ToString()))
+                                if (!GoodsTypeList.Contains(goodsType.pk.ToString()))
                                 {
                                     continue;
                                 }
@@ -144,7 +144,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         }
                         typeItem.IsSelect = false;
                         this.GoodTypeList.Add(typeItem);
-                        this.xcJsQX8esv.Add(typeItem);
+                        this._allGoodTypeItems.Add(typeItem);
                     }
                 }
                 if (allItemTypes != null)
@@ -152,11 +152,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     allItemTypes = allItemTypes.OrderBy(type => type.i_sort_num);
                     foreach (base_goods_type goodsType in allItemTypes)
                     {
-                        if (lg4hGD32n8 == 1)
+                        if (IsDetermineActive == 1)
                         {
-                            if (lfNh3CcLyj != null)
+                            if (GoodsTypeList != null)
                             {
-                                if (!lfNh3CcLyj.Contains(goodsType.pk.ToString()))
+                                if (!GoodsTypeList.Contains(goodsType.pk.ToString()))
                                 {
                                     continue;
                                 }
@@ -177,7 +177,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         }
                         typeItem.IsSelect = false;
                         this.GoodTypeList.Add(typeItem);
-                        this.xcJsQX8esv.Add(typeItem);
+                        this._allGoodTypeItems.Add(typeItem);
                     }
                 }
                 // The voucher entry, type 2, always comes last. In restricted mode it is shown
@@ -187,33 +187,33 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 item.GoodType = 2;
                 item.GoodName = "券";
                 item.IsSelect = false;
-                if (lg4hGD32n8 == 1)
+                if (IsDetermineActive == 1)
                 {
-                    if (lfNh3CcLyj != null)
+                    if (GoodsTypeList != null)
                     {
-                        if (lfNh3CcLyj.Contains("券"))
+                        if (GoodsTypeList.Contains("券"))
                         {
                             this.GoodTypeList.Add(item);
-                            this.xcJsQX8esv.Add(item);
+                            this._allGoodTypeItems.Add(item);
                         }
                     }
                 }
                 else
                 {
                     this.GoodTypeList.Add(item);
-                    this.xcJsQX8esv.Add(item);
+                    this._allGoodTypeItems.Add(item);
                 }
                 #endregion
                 // This flag is set before IsSelectGoodType runs, so that method sees the list as
                 // already loaded.
-                this.WrahmYF0HU = 1;
+                this._currentPage = 1;
                 this.IsSelectGoodType();
                 if (GoodTypeList != null)
                 {
                     // GoodTypeList is never null by this point, because it was already added to
                     // above. FirstOrDefault picks the "all products" entry when nothing came
                     // before it.
-                    this.AO3h81CVel = GoodTypeList.FirstOrDefault();//第一个商品类型
+                    this._lastSelectGoodType = GoodTypeList.FirstOrDefault();//第一个商品类型
                 }
             }
             catch (Exception ex)
@@ -262,34 +262,34 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             this.btnChangeRoom.Visibility = Visibility.Collapsed;
             // Only a tag with status 1 is loaded. Any other tag is dropped, and focus goes to the
             // hand number box so staff can type one.
-            if (qD8heCun7B != null && qD8heCun7B.i_status == 1)
+            if (_handInfo != null && _handInfo.i_status == 1)
             {
-                base_hand_type handtype = HandManager.Instance.GetHandTypeModel(qD8heCun7B.i_type_pk);
+                base_hand_type handtype = HandManager.Instance.GetHandTypeModel(_handInfo.i_type_pk);
                 // Tags whose type has this consumption flag set to 1 may only be charged in their
                 // own hall. They are rejected, and the tag is cleared so later checks treat it as
                 // absent.
                 if (handtype != null && handtype.i_xf_flag == 1)
                 {
                     MessageBoxHelper.ShowWarnMsg("该消费牌为会议室手牌或会议包厢手牌，车厘子，取牌器，耳塞，只能本厅消费", "WindowOperationLightInfo");
-                    qD8heCun7B = null;
+                    _handInfo = null;
                 }
                 else
                 {
 
-                    this.TextBoxHandNo.Text = qD8heCun7B.v_no;
-                    this.lbHandNo.Content = qD8heCun7B.v_no;
+                    this.TextBoxHandNo.Text = _handInfo.v_no;
+                    this.lbHandNo.Content = _handInfo.v_no;
 
-                    bill_order_data billData = BillsManager.Instance.GetBillOrderDataModel(qD8heCun7B.v_dd_no);
+                    bill_order_data billData = BillsManager.Instance.GetBillOrderDataModel(_handInfo.v_dd_no);
                     // The member is loaded only when the bill has a positive member key, so a null
                     // or zero key leaves no member on the window.
                     if (billData != null && billData.i_member_pk != null && billData.i_member_pk > 0)
                     {
-                        this.w50h5R5Ei6 = MemberProfileManager.Instance.getZLModel((int)billData.i_member_pk);
+                        this._memData = MemberProfileManager.Instance.getZLModel((int)billData.i_member_pk);
                     }
                     // Reports the bill as open to the server and uses the status it returns. A
                     // bill the server already treats as closed ends the window instead of being
                     // shown.
-                    QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus billStatus = SiteBillManager.NoticeServerBillStatus(qD8heCun7B.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.NoneBill);
+                    QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus billStatus = SiteBillManager.NoticeServerBillStatus(_handInfo.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.NoneBill);
                     if (billStatus == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.Closed)
                     {
                         MessageBoxHelper.ShowInfoMsg("该账单已经结账,请选择其他账单！", "WindowOperationLightInfo");
@@ -297,13 +297,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     }
                     else
                     {
-                        ShowBillList(qD8heCun7B.v_dd_no);
+                        ShowBillList(_handInfo.v_dd_no);
                     }
                 }
             }
             else
             {
-                qD8heCun7B = null;
+                _handInfo = null;
                 this.TextBoxHandNo.Focusable = true;
                 TextBoxHandNo.GetFocus();
                 TextBoxHandNo.Select();
@@ -344,22 +344,22 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             string handNo = this.TextBoxHandNo.Text.Trim();
             // Clearing the member first means a failed or rejected search never keeps the previous
             // tag's member.
-            this.w50h5R5Ei6 = null;
+            this._memData = null;
             // A lookup failure shows the message the search returned. Each rejection below also
             // clears the tag and all four labels, so no stale bill stays on screen.
-            if (!HandInfoManager.searchHandInfo(handNo, ref qD8heCun7B, ref backMsg))
+            if (!HandInfoManager.searchHandInfo(handNo, ref _handInfo, ref backMsg))
             {
                 MessageBoxHelper.ShowInfoMsg(backMsg, "WindowOperationLightInfo");
-                qD8heCun7B = null;
+                _handInfo = null;
                 lbHandNo.Content = "";
                 labelBillsNo.Content = "";
                 labelRoomNo.Text = "";
                 labelSalesman.Content = "";
             }
-            else if (qD8heCun7B == null || qD8heCun7B.i_status != 1)
+            else if (_handInfo == null || _handInfo.i_status != 1)
             {
                 MessageBoxHelper.ShowWarnMsg("请输入正确的账单号", "WindowOperationLightInfo");
-                qD8heCun7B = null;
+                _handInfo = null;
                 lbHandNo.Content = "";
                 labelBillsNo.Content = "";
                 labelRoomNo.Text = "";
@@ -367,11 +367,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             else
             {
-                base_hand_type handtype = HandManager.Instance.GetHandTypeModel(qD8heCun7B.i_type_pk);
+                base_hand_type handtype = HandManager.Instance.GetHandTypeModel(_handInfo.i_type_pk);
                 if (handtype != null && handtype.i_xf_flag == 1)
                 {
                     MessageBoxHelper.ShowWarnMsg("该消费牌为会议室手牌或会议包厢手牌，车厘子，取牌器，耳塞，只能本厅消费", "WindowOperationLightInfo");
-                    qD8heCun7B = null;
+                    _handInfo = null;
                     lbHandNo.Content = "";
                     labelBillsNo.Content = "";
                     labelRoomNo.Text = "";
@@ -379,19 +379,19 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 else
                 {
-                    this.lbHandNo.Content = qD8heCun7B.v_no;
-                    labelBillsNo.Content = qD8heCun7B.v_dd_no;
-                    labelRoomNo.Text = qD8heCun7B.v_room_no;
+                    this.lbHandNo.Content = _handInfo.v_no;
+                    labelBillsNo.Content = _handInfo.v_dd_no;
+                    labelRoomNo.Text = _handInfo.v_room_no;
 
-                    bill_order_data billData = BillsManager.Instance.GetBillOrderDataModel(qD8heCun7B.v_dd_no);
+                    bill_order_data billData = BillsManager.Instance.GetBillOrderDataModel(_handInfo.v_dd_no);
                     if (billData != null && billData.i_member_pk != null && billData.i_member_pk > 0)
                     {
                         // The salesperson is shown only for member bills. For a non-member bill,
                         // the label keeps whatever it showed before.
                         labelSalesman.Content = billData.v_yx_name;
-                        this.w50h5R5Ei6 = MemberProfileManager.Instance.getZLModel((int)billData.i_member_pk);
+                        this._memData = MemberProfileManager.Instance.getZLModel((int)billData.i_member_pk);
                     }
-                    QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus billStatus = SiteBillManager.NoticeServerBillStatus(qD8heCun7B.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.NoneBill);
+                    QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus billStatus = SiteBillManager.NoticeServerBillStatus(_handInfo.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.NoneBill);
                     if (billStatus == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.Closed)
                     {
                         MessageBoxHelper.ShowInfoMsg("该账单已经结账,请选择其他账单！", "WindowOperationLightInfo");
@@ -399,7 +399,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     }
                     else
                     {
-                        this.ShowBillList(qD8heCun7B.v_dd_no);
+                        this.ShowBillList(_handInfo.v_dd_no);
                     }
                 }
             }
@@ -426,7 +426,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             topWrapPanelRoom.Visibility = Visibility.Visible;
             // This window needs an open bill. Without a bill number, it warns the user and closes
             // before any label is filled.
-            if (eU7sbVxMgH == null || string.IsNullOrEmpty(eU7sbVxMgH.v_dd_no))
+            if (_roomInfo == null || string.IsNullOrEmpty(_roomInfo.v_dd_no))
             {
                 MessageBoxHelper.ShowWarnMsg("您的操作过于超前，过多操作请先确认数据是否正确！", "WindowOperationLightInfo");
                 this.Close();
@@ -435,7 +435,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             else
             {
 
-                bill_order_data billData = BillsManager.Instance.GetBillOrderDataModel	(eU7sbVxMgH.v_dd_no);
+                bill_order_data billData = BillsManager.Instance.GetBillOrderDataModel	(_roomInfo.v_dd_no);
                 if (billData == null)
                 {
                     MessageBoxHelper.ShowWarnMsg("账单数据未查找到，请重试", "WindowOperationLightInfo");
@@ -444,7 +444,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 else
                 {
-                    QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus billStatus = SiteBillManager.NoticeServerBillStatus(eU7sbVxMgH.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.NoneBill);
+                    QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus billStatus = SiteBillManager.NoticeServerBillStatus(_roomInfo.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.NoneBill);
                     // Unlike the other paths, there is no return here, so the labels below are
                     // still filled even after Close has been called.
                     if (billStatus == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.Closed)
@@ -452,14 +452,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         MessageBoxHelper.ShowInfoMsg("该账单已经结账,请选择其他账单！", "WindowOperationLightInfo");
                         this.Close();
                     }
-                    lbRoomNo.Text = eU7sbVxMgH.v_no;
+                    lbRoomNo.Text = _roomInfo.v_no;
                     this.LbRoomTableNo = lbRoomNo.Text;
-                    this.lbRoomName.Content = eU7sbVxMgH.v_name;
-                    this.lbBillsNo.Content = eU7sbVxMgH.v_dd_no;
+                    this.lbRoomName.Content = _roomInfo.v_name;
+                    this.lbBillsNo.Content = _roomInfo.v_dd_no;
                     // The "hh" format gives a 12-hour clock without an AM/PM marker, so 14:05
                     // displays as 02:05. The round trip through ToString and Convert depends on
                     // the current culture's date format.
-                    this.lbOpenRoom.Content = Convert.ToDateTime(eU7sbVxMgH.t_kaitai_time.ToString()).ToString("yyyy-MM-dd hh:mm:ss"); ;
+                    this.lbOpenRoom.Content = Convert.ToDateTime(_roomInfo.t_kaitai_time.ToString()).ToString("yyyy-MM-dd hh:mm:ss"); ;
                     this.lbHand.Content = billData.v_hand_no;
                     this.lbSalesman.Content = billData.v_yx_name;
 
@@ -468,7 +468,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     if (billData.i_member_pk > 0)
                     {
                         this.lbMember.Content = string.Format("{0}·卡号 {1}", billData.v_member_name, billData.v_member_card);
-                        this.w50h5R5Ei6 = MemberProfileManager.Instance.getZLModel((int)billData.i_member_pk);
+                        this._memData = MemberProfileManager.Instance.getZLModel((int)billData.i_member_pk);
                     }
                 }
             }
@@ -485,7 +485,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // status.
             topWrapPanelHand.Visibility = Visibility.Collapsed;
             topWrapPanelRoom.Visibility = Visibility.Visible;
-            if (qD8heCun7B == null || string.IsNullOrEmpty(qD8heCun7B.v_dd_no))
+            if (_handInfo == null || string.IsNullOrEmpty(_handInfo.v_dd_no))
             {
                 MessageBoxHelper.ShowWarnMsg("您的操作过于超前，过多操作请先确认数据是否正确！", "WindowOperationLightInfo");
                 this.Close();
@@ -493,7 +493,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             else
             {
-                bill_order_data billData = BillsManager.Instance.GetBillOrderDataModel(qD8heCun7B.v_dd_no);
+                bill_order_data billData = BillsManager.Instance.GetBillOrderDataModel(_handInfo.v_dd_no);
                 if (billData == null)
                 {
                     MessageBoxHelper.ShowWarnMsg("账单数据未查找到，请重试", "WindowOperationLightInfo");
@@ -502,18 +502,18 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 else
                 {
-                    lbRoomNo.Text = qD8heCun7B.v_room_no;
+                    lbRoomNo.Text = _handInfo.v_room_no;
                     this.LbRoomTableNo = lbRoomNo.Text;
-                    this.lbRoomName.Content = qD8heCun7B.v_room_name;
-                    this.lbBillsNo.Content = qD8heCun7B.v_dd_no;
-                    this.lbOpenRoom.Content = Convert.ToDateTime(qD8heCun7B.t_deal_time.ToString()).ToString("yyyy-MM-dd hh:mm:ss"); ;
+                    this.lbRoomName.Content = _handInfo.v_room_name;
+                    this.lbBillsNo.Content = _handInfo.v_dd_no;
+                    this.lbOpenRoom.Content = Convert.ToDateTime(_handInfo.t_deal_time.ToString()).ToString("yyyy-MM-dd hh:mm:ss"); ;
                     this.lbHand.Content = billData.v_hand_no;
                     this.lbSalesman.Content = billData.v_yx_name;
 
                     if (billData.i_member_pk > 0)
                     {
                         this.lbMember.Content = string.Format("{0}·卡号 {1}", billData.v_member_name, billData.v_member_card);
-                        this.w50h5R5Ei6 = MemberProfileManager.Instance.getZLModel((int)billData.i_member_pk);
+                        this._memData = MemberProfileManager.Instance.getZLModel((int)billData.i_member_pk);
                     }
                 }
             }
@@ -529,12 +529,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             bool judge = true;
             // Only the hand pattern needs a loaded tag. Every other pattern always passes this
             // check.
-            switch (Dj1hvJGxKH)
+            switch (_patternType)
             {
-                case ElmeVia.Modules.HandManagers.PatternType.NoPattern:
-                    break;
                 case ElmeVia.Modules.HandManagers.PatternType.HandPattern:
-                    if (qD8heCun7B == null)
+                    if (_handInfo == null)
                     {
                         MessageBoxHelper.ShowInfoMsg("请输入正确的账单号", "WindowOperationLightInfo");
                         judge = false;

@@ -34,33 +34,33 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // the result null, and a null result skips the salesman filter below.
             switch (this._patternType)
             {
-                case PatternType.single:
+                case PatternType.RoomPattern:
                     if (!isGetPrestoreQty)
                     {
-                        result = BillsManager.Instance.GetPrestoreItemsDDModel(_roomModel.v_dd_no, false).ToList();
+                        result = BillsManager.Instance.GetPrestoreItemsDDModel(_roomInfo.v_dd_no, false).ToList();
                     }
                     else
                     {
                         // With isGetPrestoreQty set, rows must match the requested i_describe, and
                         // rows with i_status -2 or -3 are left out. Without it, every row of the
                         // order is returned whatever its describe value.
-                        result = BillsManager.Instance.GetPrestoreItemsDDModel(_roomModel.v_dd_no, false).Where(x => x.i_describe == describe
+                        result = BillsManager.Instance.GetPrestoreItemsDDModel(_roomInfo.v_dd_no, false).Where(x => x.i_describe == describe
                                     && x.i_status != -2 //非赠送
                                     && x.i_status != -3 //非赠送
                                     ).ToList();
                     }
                     break;
 
-                case PatternType.hand:
-                    if (_handModel != null)
+                case PatternType.HandPattern:
+                    if (_handInfo != null)
                     {
                         if (!isGetPrestoreQty)
                         {
-                            result = BillsManager.Instance.GetPrestoreItemsDDModel(_handModel.v_dd_no, false);
+                            result = BillsManager.Instance.GetPrestoreItemsDDModel(_handInfo.v_dd_no, false);
                         }
                         else
                         {
-                            result = BillsManager.Instance.GetPrestoreItemsDDModel(_handModel.v_dd_no, false).Where(x => x.i_describe == describe
+                            result = BillsManager.Instance.GetPrestoreItemsDDModel(_handInfo.v_dd_no, false).Where(x => x.i_describe == describe
                                 && x.i_status != -2 //非赠送
                                 && x.i_status != -3 //非赠送
                                 ).ToList();
@@ -77,9 +77,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 if (describe == 0 && PublicVariables.CurrentUser != null)
                 {
                     // Only the time-limited query (describe 0) is narrowed to rows whose
-                    // wpb_salesman is the current user. The one-time rows (describe 1) are
+                    // i_operator_pk is the current user. The one-time rows (describe 1) are
                     // returned for every salesman. If no user is logged in, nothing is narrowed.
-                    result = result.Where(x => x.wpb_salesman == PublicVariables.CurrentUser.pk).ToList();
+                    result = result.Where(x => x.i_operator_pk == PublicVariables.CurrentUser.pk).ToList();
                 }
             }
             return result;
@@ -92,14 +92,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             bill_order_data result = null;
             switch (this._patternType)
             {
-                case PatternType.single:
-                    result = BillsManager.Instance.GetBillOrderDataModel(_roomModel.v_dd_no);
+                case PatternType.RoomPattern:
+                    result = BillsManager.Instance.GetBillOrderDataModel(_roomInfo.v_dd_no);
                     break;
 
-                case PatternType.hand:
-                    if (_handModel != null)
+                case PatternType.HandPattern:
+                    if (_handInfo != null)
                     {
-                        result = BillsManager.Instance.GetBillOrderDataModel(_handModel.v_dd_no);
+                        result = BillsManager.Instance.GetBillOrderDataModel(_handInfo.v_dd_no);
                     }
                     break;
 
@@ -117,14 +117,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             string result = "";
             switch (this._patternType)
             {
-                case PatternType.single:
-                    result = _roomModel.v_dd_no;
+                case PatternType.RoomPattern:
+                    result = _roomInfo.v_dd_no;
                     break;
 
-                case PatternType.hand:
-                    if (_handModel != null)
+                case PatternType.HandPattern:
+                    if (_handInfo != null)
                     {
-                        result = _handModel.v_dd_no;
+                        result = _handInfo.v_dd_no;
                     }
                     break;
 
@@ -155,7 +155,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 //多客点单完成后，根据所选客人筛选可以查看的非指定客人点的信息;
                 //只有当单间时显示包含指定客人的数据，包区时显示所有数据
-                if (_empStaffInfo != null && _isHandRoom == 1 && _empStaffInfo.i_bz_flag == 0)
+                if (_staffInfo != null && _isHandRoom == 1 && _staffInfo.i_bz_flag == 0)
                 {
                     OneTimeConsumptionMode = SearchCustomerItem(OneTimeConsumptionMode);
                 }
@@ -298,7 +298,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     PrestoreItemList.Add(prestoreItemModel);
                 }
                 LogHelper.WriteInfoLog(this.GetType(), "LoadBathHallAloneWindowMethod. For to end,list.count=" + PrestoreItemList.Count);
-                CountItemInfo();
+                UpdateCountAndTotal();
                 //填充数据
                 if (sellProductModelListDelegate != null)
                 {
@@ -352,7 +352,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         {
                             // The IDs are split on commas and compared whole, so a staff pk of 12
                             // matches only the entry "12" and never "112" or "123".
-                            if (item == this._empStaffInfo.pk.ToString())
+                            if (item == this._staffInfo.pk.ToString())
                             {
                                 //包含指定点钟人的PkId加入到Pk集合;
                                 isHaveFlag = true;
@@ -367,7 +367,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
                         foreach (var item in arr)
                         {
-                            if (item == this._empStaffInfo.pk.ToString())
+                            if (item == this._staffInfo.pk.ToString())
                             {
                                 //包含指定点钟人的PkId加入到Pk集合;
                                 isHaveFlag = true;
@@ -382,7 +382,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
                         foreach (var item in arr)
                         {
-                            if (item == this._empStaffInfo.pk.ToString())
+                            if (item == this._staffInfo.pk.ToString())
                             {
                                 //包含指定点钟人的PkId加入到Pk集合;
                                 isHaveFlag = true;
@@ -397,7 +397,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
                         foreach (var item in arr)
                         {
-                            if (item == this._empStaffInfo.pk.ToString())
+                            if (item == this._staffInfo.pk.ToString())
                             {
                                 //包含指定点钟人的PkId加入到Pk集合;
                                 isHaveFlag = true;
@@ -412,7 +412,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
                         foreach (var item in arr)
                         {
-                            if (item == this._empStaffInfo.pk.ToString())
+                            if (item == this._staffInfo.pk.ToString())
                             {
                                 //包含指定点钟人的PkId加入到Pk集合;
                                 isHaveFlag = true;
@@ -427,7 +427,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
                         foreach (var item in arr)
                         {
-                            if (item == this._empStaffInfo.pk.ToString())
+                            if (item == this._staffInfo.pk.ToString())
                             {
                                 //包含指定点钟人的PkId加入到Pk集合;
                                 isHaveFlag = true;
@@ -501,16 +501,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     fatherTreeModel.ItemType = 0;
                     fatherTreeModel.TreeMode = firstGoodsType;
                     fatherTreeModel.ChildList = new ObservableCollection<TreeViewModel>();
-                    // For an area with a hand (_isHasHand 1) and an authorised list, the whole
+                    // For an area with a hand (IsDetermineActive 1) and an authorised list, the whole
                     // category tree is left out when the root category's pk is not in that list.
-                    // If _arr is null, nothing is filtered.
-                    if (this._isHasHand == 1)
+                    // If GoodsTypeList is null, nothing is filtered.
+                    if (this.IsDetermineActive == 1)
                     {
                         //包区
-                        if (this._arr != null)
+                        if (this.GoodsTypeList != null)
                         {
                             //包含包区授权商品
-                            if (!this._arr.Contains(firstGoodsType.pk.ToString()))
+                            if (!this.GoodsTypeList.Contains(firstGoodsType.pk.ToString()))
                             {
                                 return;
                             }
@@ -532,15 +532,15 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private void LoadChildList(base_goods_type firstGoodsType, List<base_goods_type> secondGoodsType, TreeViewModel fatherTreeModel)
         {
             //后面的是种类
-            List<base_goods_type> secondGoodsTypeNew = secondGoodsType.Where(o => o.v_parents == firstGoodsType.pk.ToString()).ToList();
+            List<base_goods_type> secondGoodsTypeNew = secondGoodsType.Where(o => o.v_parent_no == firstGoodsType.v_no).ToList();
             foreach (var name in secondGoodsTypeNew)
             {
-                if (this._isHasHand == 1)
+                if (this.IsDetermineActive == 1)
                 {
-                    if (this._arr != null)
+                    if (this.GoodsTypeList != null)
                     {
                         //包含包区授权商品
-                        if (!this._arr.Contains(name.pk.ToString()))
+                        if (!this.GoodsTypeList.Contains(name.pk.ToString()))
                         {
                             continue;
                         }

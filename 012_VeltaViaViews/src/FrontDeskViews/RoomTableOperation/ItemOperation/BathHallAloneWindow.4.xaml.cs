@@ -31,6 +31,7 @@ using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Models.Model;
 using VeltaVia.Views.FrontDeskViews.DoubleScreen;
 using SoftVersionType = GarviTro.VersionManager.SoftVersionType;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -154,12 +155,12 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // runs on whatever list is already shown.
             if (!string.IsNullOrEmpty(inputData))
             {
-                var sourceList = AllProductInfoModelLists.Where(t => t.Name.Contains(inputData) ||
+                var sourceList = _allProductInfoList.Where(t => t.Name.Contains(inputData) ||
                                                                 t.ShortCode.Contains(inputDataUp) ||
                                                                 t.BarCodes.Contains(inputDataUp)).ToList();
                 if (sourceList != null)
                 {
-                    sourceList = sourceList.OrderBy(t => t.TogetherSortNo).ToList();
+                    sourceList = sourceList.OrderBy(t => t.ShotNum).ToList();
                 }
                 AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(sourceList);
             }
@@ -235,7 +236,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 goodsInfo = ProductInfoModel.Productinfo as base_goods_info;
                 isPrestoreItem.i_item_pk = goodsInfo.pk;
                 isPrestoreItem.v_danwei_name = goodsInfo.v_unit_name;
-                isPrestoreItem.i_item_list_type = 1;
+                isPrestoreItem.i_item_list_type = "1";
                 // Reads the technician commission from the cached goods list and not from the
                 // chosen item. This throws if the goods pk is missing from the cache.
                 if (is_server_staff == "1" || default_commission_personnel == "1")
@@ -243,11 +244,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     base_goods_info goodsInfo1 = CommodityManger.AllGoodsModels.FirstOrDefault(x => x.pk == goodsInfo.pk);
                     isPrestoreItem.f_salesman_money = goodsInfo1.f_txy_tc_money;
                 }
-                if (i_default_commission_staff == "1" && staff_Info != null)
+                if (i_default_commission_staff == "1" && _staffInfo != null)
                 {
-                    isPrestoreItem.v_no_specify_guest_pk = staff_Info.pk.ToString();
-                    isPrestoreItem.v_no_specify_guest_no = staff_Info.v_no.ToString();
-                    isPrestoreItem.v_no_specify_guest_name = staff_Info.v_name.ToString();
+                    isPrestoreItem.v_no_specify_guest_pk = _staffInfo.pk.ToString();
+                    isPrestoreItem.v_no_specify_guest_no = _staffInfo.v_no.ToString();
+                    isPrestoreItem.v_no_specify_guest_name = _staffInfo.v_name.ToString();
                 }
 
 
@@ -263,7 +264,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 isPrestoreItem.i_kq_dstx = serverModel.i_kq_dstx;
                 isPrestoreItem.i_kq_yybb = serverModel.i_kq_yybb;
                 isPrestoreItem.i_dstx_time = serverModel.i_dstx_time;
-                isPrestoreItem.i_item_list_type = 1; //快钩列表类型
+                isPrestoreItem.i_item_list_type = "1"; //快钩列表类型
 
                 // goodsInfo is only set in the goods branch, so this condition is never true for
                 // service items.
@@ -280,7 +281,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 isPrestoreItem.i_item_pk = saleData.pk;
                 // List type 2 marks a package line. The salesman steps below that test for list
                 // type 1 skip packages.
-                isPrestoreItem.i_item_list_type = 2;
+                isPrestoreItem.i_item_list_type = "2";
             }
 
             isPrestoreItem.v_item_no = ProductInfoModel.No;
@@ -313,30 +314,30 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // A new GUID per line gives each bill line its own key, even when the same item is
             // added twice.
             isPrestoreItem.v_dishes_key = Guid.NewGuid().ToString(); //模糊查询key
-            switch (OpenFrom)
+            switch (_patternType)
             {
                 //开台界面
-                case PatternType.OpenTableType:
-                    isPrestoreItem.v_bills_no = BillRooomInfo.v_dd_no;
-                    isPrestoreItem.v_room_no = BillRooomInfo.v_no;
-                    isPrestoreItem.v_room_name = BillRooomInfo.v_name;
+                case PatternType.RoomPattern:
+                    isPrestoreItem.v_bills_no = _roomInfo.v_dd_no;
+                    isPrestoreItem.v_room_no = _roomInfo.v_no;
+                    isPrestoreItem.v_room_name = _roomInfo.v_name;
                     // The staff member is set as salesman only when flagged as a technician
                     // (i_txy_flag == 1).
-                    if (default_commission_personnel == "1" && staff_Info != null)//该设置用于 消费页面是否显示所属员工列
+                    if (default_commission_personnel == "1" && _staffInfo != null)//该设置用于 消费页面是否显示所属员工列
                     {
-                        if (staff_Info.i_txy_flag.GetValueOrDefault() == 1) //是否为技师
+                        if (_staffInfo.i_txy_flag.GetValueOrDefault() == 1) //是否为技师
                         {
-                            isPrestoreItem.i_salesman_pk = staff_Info.pk;
-                            isPrestoreItem.v_salesman_name = staff_Info.v_name;
-                            isPrestoreItem.v_salesman_no = staff_Info.v_no;
+                            isPrestoreItem.i_salesman_pk = _staffInfo.pk;
+                            isPrestoreItem.v_salesman_name = _staffInfo.v_name;
+                            isPrestoreItem.v_salesman_no = _staffInfo.v_no;
                         }
                     }
 
                     //追加提成人
-                    if (is_server_staff == "1" && isPrestoreItem.i_item_list_type == 1)
+                    if (is_server_staff == "1" && isPrestoreItem.i_item_list_type == "1")
                     {
                         //1、查询单据中的营销
-                        var billOrderData = BillsManager.Instance.GetBillOrderDataModel(BillRooomInfo.v_dd_no);
+                        var billOrderData = BillsManager.Instance.GetBillOrderDataModel(_roomInfo.v_dd_no);
                         if (billOrderData != null)
                         {
                             //营销
@@ -352,28 +353,28 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                     break;
                 //手牌界面
-                case PatternType.HandType:
-                    isPrestoreItem.v_bills_no = hand_info.v_dd_no;
-                    isPrestoreItem.v_room_no = hand_info.v_room_no;
-                    isPrestoreItem.v_room_name = hand_info.v_room_name;
-                    isPrestoreItem.v_sp_no = hand_info.v_no;
-                    isPrestoreItem.v_sp_name = hand_info.v_name;
+                case PatternType.HandPattern:
+                    isPrestoreItem.v_bills_no = _handInfo.v_dd_no;
+                    isPrestoreItem.v_room_no = _handInfo.v_room_no;
+                    isPrestoreItem.v_room_name = _handInfo.v_room_name;
+                    isPrestoreItem.v_sp_no = _handInfo.v_no;
+                    isPrestoreItem.v_sp_name = _handInfo.v_name;
 
 
                     //自动追加提成人
-                    if (default_commission_personnel == "1" && staff_Info != null)
+                    if (default_commission_personnel == "1" && _staffInfo != null)
                     {
-                        if (staff_Info.i_txy_flag.GetValueOrDefault() == 1)
+                        if (_staffInfo.i_txy_flag.GetValueOrDefault() == 1)
                         {
-                            isPrestoreItem.i_salesman_pk = staff_Info.pk;
-                            isPrestoreItem.v_salesman_name = staff_Info.v_name;
-                            isPrestoreItem.v_salesman_no = staff_Info.v_no;
+                            isPrestoreItem.i_salesman_pk = _staffInfo.pk;
+                            isPrestoreItem.v_salesman_name = _staffInfo.v_name;
+                            isPrestoreItem.v_salesman_no = _staffInfo.v_no;
                         }
                     }
-                    if (is_server_staff == "1" && isPrestoreItem.i_item_list_type == 1)
+                    if (is_server_staff == "1" && isPrestoreItem.i_item_list_type == "1")
                     {
                         //1、查询单据中的营销
-                        var billOrderData = BillsManager.Instance.GetBillOrderDataModel(hand_info.v_dd_no);
+                        var billOrderData = BillsManager.Instance.GetBillOrderDataModel(_handInfo.v_dd_no);
                         if (billOrderData != null)
                         {
                             //营销
@@ -392,7 +393,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     break;
             }
 
-            // The order number always equals the bill number. It stays null if OpenFrom matches
+            // The order number always equals the bill number. It stays null if _patternType matches
             // neither case.
             isPrestoreItem.v_order_no = isPrestoreItem.v_bills_no;
             bool IsAddBeAloneWindowEx = false;

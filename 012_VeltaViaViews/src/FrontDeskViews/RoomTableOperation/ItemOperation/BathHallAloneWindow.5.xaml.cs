@@ -57,7 +57,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             {
                                 m_IsAdd = true,
                                 m_PrestoreItem = prestoreItemModel,//选择的商品
-                                m_CurrentMember = m_member_model,//当前的会员
+                                m_CurrentMember = _memData,//当前的会员
                                 editItemDataDalegate = new ServerUpdateWindow.EditItemDataDalegate(Update_List_Lisbox_Item),
                                 bMultipleSelected = this.bMultipleSelected
                             };
@@ -69,7 +69,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             {
                                 m_IsAdd = true,
                                 m_PrestoreItem = prestoreItemModel,////选择的商品
-                                m_CurrentMember = m_member_model,//当前的会员
+                                m_CurrentMember = _memData,//当前的会员
                                 editItemDataDalegate =
                                     new ConsumerSeverUpdateWindows.EditItemDataDalegate(
                                         Update_List_Lisbox_Item),
@@ -88,7 +88,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         {
                             if (PublicVariables.CurrentLoginEmp == null)
                             {
-                                if (this.m_selectJISHI != null)
+                                if (this._staffInfo != null)
                                 {
                                     //选中服务员之后的下单方式
                                     HallAloneSeverUpdateWindow addServerWindow = new HallAloneSeverUpdateWindow()
@@ -96,10 +96,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                         m_IsAdd = true,
                                         isSelectStaff = true,
                                         m_PrestoreItem = prestoreItemModel,//选择的商品
-                                        m_CurrentMember = m_member_model,//当前的会员
+                                        m_CurrentMember = _memData,//当前的会员
                                         editItemDataDalegate = new HallAloneSeverUpdateWindow.EditItemDataDalegate(this.Update_List_Lisbox_Item),
                                         bMultipleSelected = this.bMultipleSelected,
-                                        m_selectJISHI=this.m_selectJISHI,
+                                        m_selectJISHI=this._staffInfo,
                                     };
                                     addServerWindow.ShowDialog();
                                 }
@@ -111,7 +111,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                         {
                                             m_IsAdd = true,
                                             m_PrestoreItem = prestoreItemModel,//选择的商品
-                                            m_CurrentMember = m_member_model,//当前的会员
+                                            m_CurrentMember = _memData,//当前的会员
                                             editItemDataDalegate = new ServerUpdateWindow.EditItemDataDalegate(Update_List_Lisbox_Item),
                                             bMultipleSelected = this.bMultipleSelected
                                         };
@@ -123,7 +123,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                         {
                                             m_IsAdd = true,
                                             m_PrestoreItem = prestoreItemModel,////选择的商品
-                                            m_CurrentMember = m_member_model,//当前的会员
+                                            m_CurrentMember = _memData,//当前的会员
                                             editItemDataDalegate =
                                                 new ConsumerSeverUpdateWindows.EditItemDataDalegate(
                                                     Update_List_Lisbox_Item),
@@ -143,7 +143,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 {
                                     m_IsAdd = true,
                                     m_PrestoreItem = prestoreItemModel,//选择的商品
-                                    m_CurrentMember = m_member_model,//当前的会员
+                                    m_CurrentMember = _memData,//当前的会员
                                     editItemDataDalegate = new HallAloneSeverUpdateWindow.EditItemDataDalegate(this.Update_List_Lisbox_Item),
                                     m_selectJISHI = PublicVariables.CurrentLoginEmp,
                                 };
@@ -159,7 +159,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 {
                                     m_IsAdd = true,
                                     m_PrestoreItem = prestoreItemModel,//选择的商品
-                                    m_CurrentMember = m_member_model,//当前的会员
+                                    m_CurrentMember = _memData,//当前的会员
                                     editItemDataDalegate = new ServerUpdateWindow.EditItemDataDalegate(Update_List_Lisbox_Item),
                                     bMultipleSelected = this.bMultipleSelected
                                 };
@@ -171,7 +171,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 {
                                     m_IsAdd = true,
                                     m_PrestoreItem = prestoreItemModel,////选择的商品
-                                    m_CurrentMember = m_member_model,//当前的会员
+                                    m_CurrentMember = _memData,//当前的会员
                                     editItemDataDalegate =
                                         new ConsumerSeverUpdateWindows.EditItemDataDalegate(
                                             Update_List_Lisbox_Item),
@@ -188,7 +188,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         {
                             m_IsAdd = true,
                             m_PrestoreItem = prestoreItemModel,//选择的商品
-                            m_CurrentMember = m_member_model,//当前的会员
+                            m_CurrentMember = _memData,//当前的会员
                             editItemDataDalegate = new ConsumerSeverUpdateWindow.EditItemDataDalegate(this.Update_List_Lisbox_Item),
                             bMultipleSelected = this.bMultipleSelected
                         };
@@ -202,7 +202,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 ConsumerGoodsUpdateWindow addGoodsWindow = new ConsumerGoodsUpdateWindow
                 {
                     m_PrestoreItem = prestoreItemModel, //商品资料信息
-                    m_CurrentMember = m_member_model, //当前的会员
+                    m_CurrentMember = _memData, //当前的会员
                     editItemDataDalegate = new ConsumerGoodsUpdateWindow.EditItemDataDalegate(this.Update_List_Lisbox_Item)
                 };
                 addGoodsWindow.ShowDialog();
@@ -213,8 +213,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 ConsumerPackageUpdateWindow packageWindow = new ConsumerPackageUpdateWindow
                 {
                     m_PrestoreItem = prestoreItemModel,
-                    m_CurrentMember = m_member_model,
-                    m_CurrentSelectEmpModel=this.m_selectJISHI,
+                    m_CurrentMember = _memData,
+                    m_CurrentSelectEmpModel=this._staffInfo,
                     editItemDataDalegate = new ConsumerPackageUpdateWindow.EditItemDataDalegate(this.Update_List_Lisbox_Item)
                 };
                 packageWindow.ShowDialog();
@@ -243,55 +243,55 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // Setting "0" makes the selected technician the default commission person, but only if
             // their i_txy_flag is 1. The commission money is not set here; for goods it is filled
             // in below.
-            if (autoJiShi == "0" && m_selectJISHI != null)
+            if (autoJiShi == "0" && _staffInfo != null)
             {
-                if (m_selectJISHI.i_txy_flag == 1)
+                if (_staffInfo.i_txy_flag == 1)
                 {
-                    prestoreItemModel.i_salesman_pk = m_selectJISHI.pk;
-                    prestoreItemModel.v_salesman_name = m_selectJISHI.v_name;
-                    prestoreItemModel.v_salesman_no = m_selectJISHI.v_no;
+                    prestoreItemModel.i_salesman_pk = _staffInfo.pk;
+                    prestoreItemModel.v_salesman_name = _staffInfo.v_name;
+                    prestoreItemModel.v_salesman_no = _staffInfo.v_no;
                 }
             }
             prestoreItemModel.f_item_integral = 0;
             prestoreItemModel.i_discount = 100;
             // A service item with a selected technician records that technician as the
             // non-specified server with the "点钟" status. It also writes a system log entry.
-            if (prestoreItemModel.i_item_classify == 0 && m_selectJISHI != null)//服务项目
+            if (prestoreItemModel.i_item_classify == 0 && _staffInfo != null)//服务项目
             {
-                prestoreItemModel.v_no_specify_guest_pk = m_selectJISHI.pk.ToString();
-                prestoreItemModel.v_no_specify_guest_no = m_selectJISHI.v_no;
-                prestoreItemModel.v_no_specify_guest_name = m_selectJISHI.v_name;
+                prestoreItemModel.v_no_specify_guest_pk = _staffInfo.pk.ToString();
+                prestoreItemModel.v_no_specify_guest_no = _staffInfo.v_no;
+                prestoreItemModel.v_no_specify_guest_name = _staffInfo.v_name;
                 //提成计算
                 prestoreItemModel.v_waiter_status = "点钟";
-                var str = string.Format("操作员工号:{0} 操作员工姓名:{1} 订单号:{2} 商品名称:{3}, 服务员工号:{4}  服务员工姓名:{5}   订单类别:{6} 订单房间或桌台:{7} 订单SP:{8}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, prestoreItemModel.v_bills_no, prestoreItemModel.v_item_name, m_selectJISHI.v_name, m_selectJISHI.v_no, "点钟", prestoreItemModel.v_room_no, prestoreItemModel.v_sp_no);
+                var str = string.Format("操作员工号:{0} 操作员工姓名:{1} 订单号:{2} 商品名称:{3}, 服务员工号:{4}  服务员工姓名:{5}   订单类别:{6} 订单房间或桌台:{7} 订单SP:{8}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, prestoreItemModel.v_bills_no, prestoreItemModel.v_item_name, _staffInfo.v_name, _staffInfo.v_no, "点钟", prestoreItemModel.v_room_no, prestoreItemModel.v_sp_no);
                 Modules.LogManager.SystemLogger.InsertLoggerToSystem("服务项目点钟操作", str, 0);
             }//商品选择提成人提成金额
-            else if (prestoreItemModel.i_item_classify == 1 && m_selectJISHI != null && m_selectJISHI.i_txy_flag == 1)//商品
+            else if (prestoreItemModel.i_item_classify == 1 && _staffInfo != null && _staffInfo.i_txy_flag == 1)//商品
             {
                 var baseGoods = CommodityManger.AllGoodsModels.FirstOrDefault(e => e.v_no == prestoreItemModel.v_item_no);//基础商品数据
                 if (baseGoods != null && baseGoods.f_txy_tc_money > 0)
                 {
                     //获取的数据是用户的
-                    if (m_selectJISHI.i_txy_flag == 1)
+                    if (_staffInfo.i_txy_flag == 1)
                     {
-                        prestoreItemModel.i_salesman_pk = m_selectJISHI.pk;
-                        prestoreItemModel.v_salesman_name = m_selectJISHI.v_name;
-                        prestoreItemModel.v_salesman_no = m_selectJISHI.v_no;
+                        prestoreItemModel.i_salesman_pk = _staffInfo.pk;
+                        prestoreItemModel.v_salesman_name = _staffInfo.v_name;
+                        prestoreItemModel.v_salesman_no = _staffInfo.v_no;
                         prestoreItemModel.f_salesman_money = baseGoods.f_txy_tc_money;
                     }
 
                 }
             }
-            if (m_member_model != null)
+            if (_memData != null)
             {
                 // The discount runs after the salesman and default discount fields are set, and
                 // its returned model replaces the local one. The balance, stock and save steps all
                 // use the discounted prices.
-                prestoreItemModel = DiscountManager.Instance.SetMemberDiscount(m_member_model, prestoreItemModel);
+                prestoreItemModel = DiscountManager.Instance.SetMemberDiscount(_memData, prestoreItemModel);
             }
             string warningStr = "";
             // A failed hand-tag check shows the warning and stops, so nothing is saved.
-            if (!HandInfoManager.Instance.judgeHnadConsumption(prestoreItemModel, ref warningStr))
+            if (!HandInfoManager.Instance.judgeHnadConsumption(prestoreItemModel, out warningStr))
             {
                 MessageBoxHelper.MyShow(warningStr, "提示", MessageType.Warning);
                 return;
@@ -300,7 +300,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             // The balance check comes after the discount, so it sees the member price. A failure
             // returns without saving.
-            if (!MemberManager.JudgeMemberMoney(m_member_model, prestoreItemModel))
+            if (!MemberManager.JudgeMemberMoney(_memData, prestoreItemModel))
             {
                 return;
             }
@@ -331,7 +331,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // The service clock starts only for a service item that has a technician selected and
             // whose base service has i_item_in_bells set to 1. Goods, packages and services with
             // no technician skip this block and go straight to the list.
-            if (prestoreItemModel != null && prestoreItemModel.i_item_classify == 0 && m_selectJISHI != null && serverModel != null && serverModel.i_item_in_bells == 1) //下钟
+            if (prestoreItemModel != null && prestoreItemModel.i_item_classify == 0 && _staffInfo != null && serverModel != null && serverModel.i_item_in_bells == 1) //下钟
             {
                 // sumTimes stays 0 unless accumulation is enabled, so the later additions leave
                 // the duration unchanged. For example, with a 60-minute item and 30 minutes
@@ -340,28 +340,28 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 var addClock = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_enable_add_clock_accumulate_time); //是否允许点钟累加时间
                 if (addClock == "0")
                 {
-                    sumTimes = EmpMcbManager.getEmployeeServeMinuteTime(m_selectJISHI);
+                    sumTimes = EmpMcbManager.getEmployeeServeMinuteTime(_staffInfo);
                 }
                 // i_type 1 marks this update as an added clock; 2 is used for ending a clock.
                 // v_prestore_item_key ties the technician to the row just saved, so it has to be
                 // set after the reload.
-                m_selectJISHI.i_type = 1; //1添加 2下钟
-                m_selectJISHI.v_prestore_item_key = prestoreItemModel.v_dishes_key; //下钟的pk
-                m_selectJISHI.i_service_time = prestoreItemModel.i_service_duration; //下钟的服务时间
+                _staffInfo.i_type = 1; //1添加 2下钟
+                _staffInfo.v_prestore_item_key = prestoreItemModel.v_dishes_key; //下钟的pk
+                _staffInfo.i_service_time = prestoreItemModel.i_service_duration; //下钟的服务时间
                 // Only in self-service massage mode does the technician's state become 1, so the
                 // timing starts now. The accumulated minutes are also written back to the saved
                 // item, which is why it is updated a second time.
                 if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.FootTechHelpPattern)//自助按摩
                 {
-                    m_selectJISHI.i_serve_state = 1;
-                    m_selectJISHI.i_service_time = m_selectJISHI.i_service_time + sumTimes;//员工已服务的时间
+                    _staffInfo.i_serve_state = 1;
+                    _staffInfo.i_service_time = _staffInfo.i_service_time + sumTimes;//员工已服务的时间
                     prestoreItemModel.i_service_duration = prestoreItemModel.i_service_duration + sumTimes; //商品的服务时间
                     BillsManager.Instance.UpdatePrestoreItem(prestoreItemModel);//修改商品的服务时间
                 }
                 // Runs in every mode that reaches this block. The clock fields set above are saved
                 // even when the serve state was not changed.
-                EmployeeManager.Instance.UpdateEmployeeInfoNoStatus(m_selectJISHI); //修改服务员的状态，如果是自助按摩消费服务员直接开始计时
-                EmpMcbManager.EmpSystemLoggerMessage(m_selectJISHI, prestoreItemModel, "点钟"); //记录下点钟的日志
+                EmployeeManager.Instance.UpdateEmployeeInfoNoStatus(_staffInfo); //修改服务员的状态，如果是自助按摩消费服务员直接开始计时
+                EmpMcbManager.EmpSystemLoggerMessage(_staffInfo, prestoreItemModel, "点钟"); //记录下点钟的日志
             }
             Update_List_Lisbox_Item(prestoreItemModel, true);
             //从上到下选中 

@@ -47,7 +47,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             // Every button is gated here, so when consumption cannot continue for this room, hand
             // and room type, no button action runs at all.
-            if (!Modules.CheckoutManager.CheckoutManager.judgeConsumptionContinue(m_roomTableModel, m_handInfo, m_roomType))
+            if (!Modules.CheckoutManager.CheckoutManager.judgeConsumptionContinue(_roomInfo, _handInfo, _patternType))
             {
                 return;
             }
@@ -91,6 +91,52 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
      
 
         /// <summary>
+        /// 底部操作按钮点击事件（增菜、减菜、删菜、修改、赠送、退菜、换台、调换、上钟），与快捷键执行同一操作
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void OperationButton_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            ImageButton imageButton = sender as ImageButton;
+            if (imageButton == null)
+            {
+                return;
+            }
+            switch (imageButton.Name)
+            {
+                case "btnAdd":
+                    AddOrReduceItemAmount(true);
+                    break;
+                case "btnDec":
+                    AddOrReduceItemAmount(false);
+                    break;
+                case "btnDel":
+                    RemovePackage();
+                    break;
+                case "btnUpdate":
+                    EditItem();
+                    break;
+                case "btnGive":
+                    GideItem_MouseDoubleClick();
+                    break;
+                case "btnReturn":
+                    GideItem_MouseDoubleClickL();
+                    break;
+                case "btnChangeRoom":
+                    btnTransferItemMethod();
+                    break;
+                case "btnReplace":
+                    AddNextBellPeopple(false);
+                    break;
+                case "btnUpClick":
+                    _executeItemOperation();
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        /// <summary>
         /// 安排人员
         /// </summary>
         private void btnChanggeServerMethod()
@@ -111,8 +157,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             staffSelectItemsWindow.ShowDialog();
             if (staffSelectItemsWindow.flag)
             {
-                Refresh();
-                GetPrestoreList();
+                RefreshBillMoney();
+                GetPrestoreItemList();
             }
         }
 
@@ -134,7 +180,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             var operationWindow = new Views.FrontDeskViews.RoomTableOperation.TableOperation.TransferItemOperationWindow();
             operationWindow.Owner = PublicVariables.CurrentWindow;
-            operationWindow.m_roomTableModel = this.m_roomTableModel;
+            operationWindow.m_roomTableModel = this._roomInfo;
             operationWindow.m_PrestoreItem = this.PrestoreItemSelect.BillPrestoreItem;
             operationWindow.ShowDialog();
             if (operationWindow.m_IsTransferItem)
@@ -146,14 +192,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 {
                     // Arithmetic on a null nullable gives null, so f_dd_money is set to 0 first.
                     // Otherwise the subtraction would leave it null instead of negative.
-                    if (m_roomTableModel.f_dd_money == null)
+                    if (_roomInfo.f_dd_money == null)
                     {
-                        m_roomTableModel.f_dd_money = 0;
+                        _roomInfo.f_dd_money = 0;
 
                     }
-                    m_roomTableModel.f_sp_money = m_roomTableModel.f_sp_money - PrestoreItemSelect.BillPrestoreItem.f_total_money;
-                    m_roomTableModel.f_dd_money = m_roomTableModel.f_dd_money - PrestoreItemSelect.BillPrestoreItem.f_total_money;
-                    RoomInfoManager.Instance.UpdateRoomInfo(m_roomTableModel);
+                    _roomInfo.f_sp_money = _roomInfo.f_sp_money - PrestoreItemSelect.BillPrestoreItem.f_total_money;
+                    _roomInfo.f_dd_money = _roomInfo.f_dd_money - PrestoreItemSelect.BillPrestoreItem.f_total_money;
+                    RoomInfoManager.Instance.UpdateRoomInfo(_roomInfo);
                 }
                 // The item is deleted from this room only after the transfer window reports that
                 // the transfer took place. Cancelling leaves both the item and the totals
@@ -175,7 +221,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             // This runs whether or not the transfer happened, so the window always shows current
             // room data.
-            Refresh();
+            RefreshBillMoney();
         }
 
         /// <summary>
@@ -190,7 +236,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             // With no staff member bound to the window, one must be picked first. Closing that
             // picker with a false result cancels the whole clock-off.
-            if (m_staffInfo == null)
+            if (_staffInfo == null)
             {
                 EmployeeStatusUpdateWindow employeeStatusUpdateWindow = new EmployeeStatusUpdateWindow();
                 employeeStatusUpdateWindow.staffInfoModel = null;
@@ -200,23 +246,23 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 {
                     return;
                 }
-                m_staffInfo = employeeStatusUpdateWindow.staffInfoModel;
+                _staffInfo = employeeStatusUpdateWindow.staffInfoModel;
 
             }
             int oldState = 0;
             emp_staff_info emp_ = null;
             // The staff record is reloaded by pk, so the item key and times checked below come
             // from the database rather than from the copy held by the window.
-            m_staffInfo = EmployeeManager.Instance.GetEmployeeInfoModel(m_staffInfo.pk);
+            _staffInfo = EmployeeManager.Instance.GetEmployeeInfoModel(_staffInfo.pk);
 
-            if (string.IsNullOrEmpty(m_staffInfo.v_prestore_item_key))
+            if (string.IsNullOrEmpty(_staffInfo.v_prestore_item_key))
             {
                 MessageBoxHelper.ShowWarningMsg("当前员工，信息项不存在！", "温馨提示");
                 return;
             }
             // The staff member's current item key must equal the selected item's key. This stops
             // clocking off someone whose item has changed since the screen was drawn.
-            if (PrestoreItemSelect.BillPrestoreItem.v_dishes_key != m_staffInfo.v_prestore_item_key)
+            if (PrestoreItemSelect.BillPrestoreItem.v_dishes_key != _staffInfo.v_prestore_item_key)
             {
                 MessageBoxHelper.ShowLoseMsg("界面刷新错误，该员工下信息项不存在！", "温馨提示");
                 return;
@@ -225,9 +271,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // Only staff with i_type 1 go on to clock off. For any other type the method ends
                 // without a message.
-                if (m_staffInfo.i_type == 1)
+                if (_staffInfo.i_type == 1)
                 {
-                    emp_ = EmployeeManager.Instance.GetEmployeeInfoModel(m_staffInfo.pk);
+                    emp_ = EmployeeManager.Instance.GetEmployeeInfoModel(_staffInfo.pk);
                     if (emp_ == null)
                     {
                         return;
@@ -240,7 +286,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         return;
                     }
                     string ttt = "该操作会完成该项目并划钟，确认是否安钟";
-                    if (FrontAppSoftVersion.APP_SOFT_TYPE_TEST == PublicVariables.CurrentVersion.CurrentSoftVersion)
+                    if (SoftVersionType.APP_SOFT_TYPE_TEST == PublicVariables.CurrentVersion.CurrentSoftVersion)
                     {
                         ttt = "该操作会完成该项目并划钟，确认是否安钟(功能提示:请先确实该项目时长正确再点击安钟，以免产生顺序或提成错误！)";
                     }

@@ -70,8 +70,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 ServerUpdateWindow serveWin = new ServerUpdateWindow();
                                 serveWin.m_IsAdd = false;
                                 serveWin.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
-                                serveWin.m_CurrentMember = m_CurrentMember;
-                                serveWin.editItemDataDalegate = new ServerUpdateWindow.EditItemDataDalegate(editItemDataDelegateHandle);
+                                serveWin.m_CurrentMember = _memData;
+                                serveWin.editItemDataDalegate = new ServerUpdateWindow.EditItemDataDalegate(Update_List_Lisbox_Item);
                                 serveWin.ShowDialog();
                             }
                             else
@@ -79,8 +79,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 ConsumerSeverUpdateWindows consumeSever = new ConsumerSeverUpdateWindows();
                                 consumeSever.m_IsAdd = false;
                                 consumeSever.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
-                                consumeSever.m_CurrentMember = m_CurrentMember;
-                                consumeSever.editItemDataDalegate = new ConsumerSeverUpdateWindows.EditItemDataDalegate(editItemDataDelegateHandle);
+                                consumeSever.m_CurrentMember = _memData;
+                                consumeSever.editItemDataDalegate = new ConsumerSeverUpdateWindows.EditItemDataDalegate(Update_List_Lisbox_Item);
                                 consumeSever.ShowDialog();
                             }
 
@@ -97,7 +97,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 {
                                     // 先选择技师，并设置技师
                                     HandSelectEmpWindow empWin = new HandSelectEmpWindow();
-                                    empWin.m_crEmpInfo = m_crEmpInfo;
+                                    empWin.m_crEmpInfo = _staffInfo;
                                     empWin.ShowDialog();
 
                                     // 如果点的是叉
@@ -109,8 +109,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                     HallAloneSeverUpdateWindow serveWin = new HallAloneSeverUpdateWindow();
                                     serveWin.m_IsAdd = false;
                                     serveWin.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
-                                    serveWin.m_CurrentMember = m_CurrentMember;
-                                    serveWin.editItemDataDalegate = new HallAloneSeverUpdateWindow.EditItemDataDalegate(editItemDataDelegateHandle);
+                                    serveWin.m_CurrentMember = _memData;
+                                    serveWin.editItemDataDalegate = new HallAloneSeverUpdateWindow.EditItemDataDalegate(Update_List_Lisbox_Item);
                                     serveWin.m_selectJISHI = empWin.m_empInfo;  // 设置技师为当前技师
                                     serveWin.ShowDialog();
                                 }
@@ -119,8 +119,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                     HallAloneSeverUpdateWindow serveWin = new HallAloneSeverUpdateWindow();
                                     serveWin.m_IsAdd = false;
                                     serveWin.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
-                                    serveWin.m_CurrentMember = m_CurrentMember;
-                                    serveWin.editItemDataDalegate = new HallAloneSeverUpdateWindow.EditItemDataDalegate(editItemDataDelegateHandle);
+                                    serveWin.m_CurrentMember = _memData;
+                                    serveWin.editItemDataDalegate = new HallAloneSeverUpdateWindow.EditItemDataDalegate(Update_List_Lisbox_Item);
                                     serveWin.m_selectJISHI = PublicVariables.CurrentLoginEmp;  // 设置技师为当前技师
                                     serveWin.ShowDialog();
                                 }
@@ -132,8 +132,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                     ServerUpdateWindow serveWin = new ServerUpdateWindow();
                                     serveWin.m_IsAdd = false;
                                     serveWin.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
-                                    serveWin.m_CurrentMember = m_CurrentMember;
-                                    serveWin.editItemDataDalegate = new ServerUpdateWindow.EditItemDataDalegate(editItemDataDelegateHandle);
+                                    serveWin.m_CurrentMember = _memData;
+                                    serveWin.editItemDataDalegate = new ServerUpdateWindow.EditItemDataDalegate(Update_List_Lisbox_Item);
                                     serveWin.ShowDialog();
                                 }
                                 else
@@ -141,8 +141,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                     ConsumerSeverUpdateWindows consumeSever = new ConsumerSeverUpdateWindows();
                                     consumeSever.m_IsAdd = false;
                                     consumeSever.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
-                                    consumeSever.m_CurrentMember = m_CurrentMember;
-                                    consumeSever.editItemDataDalegate = new ConsumerSeverUpdateWindows.EditItemDataDalegate(editItemDataDelegateHandle);
+                                    consumeSever.m_CurrentMember = _memData;
+                                    consumeSever.editItemDataDalegate = new ConsumerSeverUpdateWindows.EditItemDataDalegate(Update_List_Lisbox_Item);
                                     consumeSever.ShowDialog();
                                 }
                             }
@@ -154,8 +154,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             ConsumerSeverUpdateWindow consumeWin = new ConsumerSeverUpdateWindow();
                             consumeWin.m_IsAdd = false;
                             consumeWin.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
-                            consumeWin.m_CurrentMember = m_CurrentMember;
-                            consumeWin.editItemDataDalegate = new ConsumerSeverUpdateWindow.EditItemDataDalegate(editItemDataDelegateHandle);
+                            consumeWin.m_CurrentMember = _memData;
+                            consumeWin.editItemDataDalegate = new ConsumerSeverUpdateWindow.EditItemDataDalegate(Update_List_Lisbox_Item);
                             consumeWin.ShowDialog();
 
                             break;
@@ -166,9 +166,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 case 1:
                     ConsumerGoodsUpdateWindow consumeGoods = new ConsumerGoodsUpdateWindow();
                     consumeGoods.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
-                    consumeGoods.m_CurrentMember = m_CurrentMember;
+                    consumeGoods.m_CurrentMember = _memData;
                     consumeGoods.isEditMode = true;
-                    consumeGoods.editItemDataDalegate = new ConsumerGoodsUpdateWindow.EditItemDataDalegate(editItemDataDelegateHandle);
+                    consumeGoods.editItemDataDalegate = new ConsumerGoodsUpdateWindow.EditItemDataDalegate(Update_List_Lisbox_Item);
                     // 设置父容器
                     consumeGoods.Owner = this;
                     consumeGoods.ShowDialog();
@@ -190,15 +190,15 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                     // The package's sub-items are the rows whose v_dishes_key is the package's pk.
                     // They are handed to the editor so it can adjust them together.
-                    var getT = PrestoreItemList.Where(x => x.BillPrestoreItem.v_dishes_key == PrestoreItemSelect.BillPrestoreItem.pk).ToList();
+                    var getT = PrestoreItemList.Where(x => x.BillPrestoreItem.v_dishes_key == PrestoreItemSelect.BillPrestoreItem.pk.ToString()).ToList();
 
                     ConsumerPackageUpdateWindow consumePackage = new ConsumerPackageUpdateWindow();
                     consumePackage.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
-                    consumePackage.m_CurrentMember = m_CurrentMember;
+                    consumePackage.m_CurrentMember = _memData;
                     consumePackage.isUpate = true;
                     consumePackage.SelectPrestoreItemList = getT;
-                    consumePackage.m_CurrentSelectEmpModel = m_crEmpInfo;
-                    consumePackage.editItemDataDalegate = new ConsumerPackageUpdateWindow.EditItemDataDalegate(editItemDataDelegateHandle);
+                    consumePackage.m_CurrentSelectEmpModel = _staffInfo;
+                    consumePackage.editItemDataDalegate = new ConsumerPackageUpdateWindow.EditItemDataDalegate(Update_List_Lisbox_Item);
                     consumePackage.ShowDialog();
 
                     break;
@@ -212,7 +212,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
 
             BathHallAloneWindow_IndexChanged();
-            RefreshBottomList();
+            GetPrestoreItemList();
         }
 
         /// <summary>
@@ -240,7 +240,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 return;
             }
 
-            if (MessageBoxHelper.TipInfo(x => x.Message = "请核实是否删除项目").ShowMessageBox(Constants.INFORMATION, MsAlertBoxButton.OKCancel) == false)
+            if (MessageBoxHelper.TipInfo(x => x.Message = "请核实是否删除项目").ShowMessageBox(Constants.INFORMATION, MessageBoxButton.OKCancel) == false)
             {
                 return;
             }
@@ -249,7 +249,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             EmpMcbManager.deleteServeItem(PrestoreItemSelect.BillPrestoreItem.v_dishes_key);
 
             // 获取搭配的技师
-            List<emp_staff_info> selectEmpList = EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0).Where(x => x.v_dishes_key == PrestoreItemSelect.BillPrestoreItem.pk).ToList();
+            List<emp_staff_info> selectEmpList = EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0).Where(x => x.v_prestore_item_key == PrestoreItemSelect.BillPrestoreItem.v_dishes_key).ToList();
 
             // 不为空，则撤销上
             if (selectEmpList != null && selectEmpList.Count > 0)
@@ -267,21 +267,21 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             else
             {
                 // 如果是 方底房并且预存不为空  选中会员 并且判断是否是加钟项目
-                if (Modules.StaticVariables.PublicVariables.CurrentReceptionPattern == Modules.StaticVariables.PublicVariables.RoomHandPattern.FootTechHelpPattern && m_crEmpInfo != null && PrestoreItemSelect.BillPrestoreItem.i_item_classify == 0)
+                if (Modules.StaticVariables.PublicVariables.CurrentReceptionPattern == Modules.StaticVariables.PublicVariables.RoomHandPattern.FootTechHelpPattern && _staffInfo != null && PrestoreItemSelect.BillPrestoreItem.i_item_classify == 0)
                 {
                     // 判断是否开启方底房加钟
                     string CurrentValue = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_enable_add_clock_accumulate_time);
                     if (CurrentValue == "1")
                     {
-                        EmpMcbManager.eliminateTuiXiangEmployeeTime(PrestoreItemSelect.BillPrestoreItem, m_crEmpInfo, m_crEmpInfo.v_prestore_item_key);
+                        EmpMcbManager.eliminateTuiXiangEmployeeTime(PrestoreItemSelect.BillPrestoreItem, _staffInfo, _staffInfo.v_prestore_item_key);
                         // 更新右侧技师显示
-                        if (PrestoreItemSelect.BillPrestoreItem.v_dishes_key != m_crEmpInfo.v_prestore_item_key)
+                        if (PrestoreItemSelect.BillPrestoreItem.v_dishes_key != _staffInfo.v_prestore_item_key)
                         {
-                            var targetModel = PrestoreItemList.FirstOrDefault(f => f.BillPrestoreItem.pk == m_crEmpInfo.v_prestore_item_key);
+                            var targetModel = PrestoreItemList.FirstOrDefault(f => f.BillPrestoreItem.v_dishes_key == _staffInfo.v_prestore_item_key);
                             if (targetModel != null)
                             {
-                                targetModel.BillPrestoreItem.i_service_duration = m_crEmpInfo.i_service_time;
-                                targetModel.ServicesDuration = m_crEmpInfo.i_service_time.Value + "分钟";
+                                targetModel.BillPrestoreItem.i_service_duration = _staffInfo.i_service_time;
+                                targetModel.ServicesDuration = _staffInfo.i_service_time.Value + "分钟";
                             }
                         }
                     }
@@ -297,7 +297,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // Children are read from the in-memory list, not the database, so only rows loaded
                 // in this window are removed with the parent.
-                var childrenItems = PrestoreItemList.Where(f => f.BillPrestoreItem.v_dishes_key == PrestoreItemSelect.BillPrestoreItem.pk).ToList();
+                var childrenItems = PrestoreItemList.Where(f => f.BillPrestoreItem.v_dishes_key == PrestoreItemSelect.BillPrestoreItem.pk.ToString()).ToList();
                 if (childrenItems != null && childrenItems.Count > 0)
                 {
                     foreach (var childrenItem in childrenItems)
@@ -320,7 +320,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
 
             // 刷新
-            RefreshBottomList();
+            GetPrestoreItemList();
         }
 
         /// <summary>
@@ -440,11 +440,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             var updatePrestoreItem = PrestoreItemSelect.BillPrestoreItem;
 
             // 判断是否存在会员 存在会员的话 进行 单项目计算 如果存在当前服务 则获取当前服务折扣
-            if (m_CurrentMember != null)
+            if (_memData != null)
             {
                 // The member discount is worked out on the raised amount, so the balance check
                 // below sees the discounted total for the new quantity, not the old one.
-                updatePrestoreItem = DiscountManager.Instance.SetMemberDiscount(m_CurrentMember, updatePrestoreItem);
+                updatePrestoreItem = DiscountManager.Instance.SetMemberDiscount(_memData, updatePrestoreItem);
             }
 
             // 判断余额是否足够
@@ -452,7 +452,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // The balance is checked only when the quantity goes up. Lowering the quantity
                 // never costs the member more, so it goes straight to the update.
-                if (MemberManager.JudgeMemberMoney(m_CurrentMember, updatePrestoreItem) == false)
+                if (MemberManager.JudgeMemberMoney(_memData, updatePrestoreItem) == false)
                 {
                     // The amount and total were raised in memory before the balance check, so both
                     // are rolled back here; the saved row is never touched on this path. Example:
@@ -475,7 +475,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // Children are linked by v_dishes_key holding the parent's pk. Each child
                     // moves by the same single step as the parent, so the bundle keeps its ratio.
                     // Example: parent 2 → 3 and a child at 2 → 3.
-                    var selectList = PrestoreItemList.Where(w => w.BillPrestoreItem.v_dishes_key == updatePrestoreItem.pk).ToList();
+                    var selectList = PrestoreItemList.Where(w => w.BillPrestoreItem.v_dishes_key == updatePrestoreItem.pk.ToString()).ToList();
 
                     if (selectList != null && selectList.Count > 0)
                     {
@@ -507,7 +507,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
 
             // 刷新最下面的两栏
-            RefreshBottomList();
+            GetPrestoreItemList();
         }
     }
 }

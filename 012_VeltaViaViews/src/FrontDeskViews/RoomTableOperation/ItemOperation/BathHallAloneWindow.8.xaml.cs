@@ -208,14 +208,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
             }
             // The refund handler is chosen by the back-clock hint parameter; both handlers receive
-            // the same count, item and w50h5R5Ei6.
+            // the same count, item and _memData.
             if (strValue == PubDropUpClockStr.CallbackWatchStatus)
             {
-                ItemsComNewManager.Instance.tuiPrestoreItem(count, this.PrestoreItemSelect.BillPrestoreItem, w50h5R5Ei6);
+                ItemsComNewManager.Instance.tuiPrestoreItem(count, this.PrestoreItemSelect.BillPrestoreItem, _memData);
             }
             else
             {
-                ItemsComManager.Instance.tuiPrestoreItem(count, this.PrestoreItemSelect.BillPrestoreItem, w50h5R5Ei6);
+                ItemsComManager.Instance.tuiPrestoreItem(count, this.PrestoreItemSelect.BillPrestoreItem, _memData);
             }
             if (PrestoreItemSelect.BillPrestoreItem.i_op_status != (int)Item_Operation_status.None)
             {
@@ -245,14 +245,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // The order is stopped when judgeConsumptionContinue says the room, hand or bill may
             // not take more consumption.
-            if (!VeltaVia.Modules.CheckoutManager.CheckoutManager.judgeConsumptionContinue(eU7sbVxMgH, qD8heCun7B, Dj1hvJGxKH))
+            if (!VeltaVia.Modules.CheckoutManager.CheckoutManager.judgeConsumptionContinue(_roomInfo, _handInfo, _patternType))
             {
                 return;
             }
             bcisWIcuTX = true;
             // Each returned row still carries its own i_op_status; only the PlaceOrder rows are
             // printed as tickets and written by batchUpdateBillItemInfo.
-            List<bill_prestore_item> bill_List = qOBkocmrsd(0, false);
+            List<bill_prestore_item> bill_List = GetPrestoreItemData(0, false);
             if (bill_List == null || bill_List.Count == 0)
             {
                 MessageBoxHelper.ShowMessageOK("没有找到需要报钟下单的商品", "提示");
@@ -283,25 +283,25 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 //小电单打印
                 Dictionary<string, object> printInfo = new Dictionary<string, object>();
-                printInfo.Add(PubPrintKey.BillsNo, N7Bkvagq4q());
+                printInfo.Add(PubPrintKey.BillsNo, GetDDPK());
 
                 printInfo.Add(PubPrintKey.ItemsList, bill_List);
-                PrintManager.BeAlonePrint(Common.JsonHelper.ToJson(printInfo));
+                PrintManager.BeAlonePrint(QuaviNex.Common.JsonHelper.ToJson(printInfo));
 
-                PrintManager.GoodTypePrint(Common.JsonHelper.ToJson(printInfo));
+                PrintManager.GoodTypePrint(QuaviNex.Common.JsonHelper.ToJson(printInfo));
 
                 Dictionary<string, object> dropTipsInfo = new Dictionary<string, object>();
-                dropTipsInfo.Add(PubPrintKey.RoomNo, N7Bkvagq4q());
+                dropTipsInfo.Add(PubPrintKey.RoomNo, GetDDPK());
                 dropTipsInfo.Add(PubPrintKey.ItemsList, orderItemList);
                 dropTipsInfo.Add(PubPrintKey.ReprintTypeName, false);
                 dropTipsInfo.Add(PubPrintKey.OpenNewWindow, true);
 
-                PrintManager.FrontUpClockPrint(Common.JsonHelper.ToJson(dropTipsInfo));
+                PrintManager.FrontUpClockPrint(QuaviNex.Common.JsonHelper.ToJson(dropTipsInfo));
 
             }
             batchUpdateBillItemInfo(bill_List);
             string strLogsContext = string.Format("{0}-{1}商品项大厅独自报钟下单，当前单号{2}。"
-             , PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, N7Bkvagq4q());
+             , PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, GetDDPK());
             SystemLogger.InsertLoggerToSystem(Constants.FrontOperation, strLogsContext, 0);
 
             // The list is cleared after batchUpdateBillItemInfo has read it to sync the local
@@ -311,9 +311,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             //如果公共包房界面进行重置界面
             if (LlOhK6s3ge)
             {
-                // qD8heCun7B is cleared only on the LlOhK6s3ge path, so the hand-bill
+                // _handInfo is cleared only on the LlOhK6s3ge path, so the hand-bill
                 // recalculation below runs only when that branch was not taken.
-                qD8heCun7B = null;
+                _handInfo = null;
                 lbHandNo.Content = "";
                 labelBillsNo.Content = "";
                 labelRoomNo.Text = "";
@@ -327,19 +327,19 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             try
             {
                 //是足浴 查找点钟表单 进行更新金额
-                if (qD8heCun7B != null)
+                if (_handInfo != null)
                 {
-                    ItemsComManager.Instance.calculateHandBillMoeny(qD8heCun7B);
+                    ItemsComManager.Instance.calculateHandBillMoeny(_handInfo);
                 }
-                else if (eU7sbVxMgH != null)
+                else if (_roomInfo != null)
                 {
-                    ItemsComManager.Instance.calculateRoomBillMoeny(eU7sbVxMgH);
+                    ItemsComManager.Instance.calculateRoomBillMoeny(_roomInfo);
                 }
-                // If both eU7sbVxMgH and qD8heCun7B are null, this line throws; the empty catch
+                // If both _roomInfo and _handInfo are null, this line throws; the empty catch
                 // below then swallows it, so the log entry and the flag in o8hhXtm0rA are skipped
                 // while the window still closes.
-                string billsNo = eU7sbVxMgH == null ? qD8heCun7B.v_dd_no : eU7sbVxMgH.v_dd_no;
-                string roomShowNo = eU7sbVxMgH == null ? "号牌：" + qD8heCun7B.v_no : "房间号：" + eU7sbVxMgH.v_no + " 房间名：" + eU7sbVxMgH.v_name + " ";
+                string billsNo = _roomInfo == null ? _handInfo.v_dd_no : _roomInfo.v_dd_no;
+                string roomShowNo = _roomInfo == null ? "号牌：" + _handInfo.v_no : "房间号：" + _roomInfo.v_no + " 房间名：" + _roomInfo.v_name + " ";
                 string strLogsContextGuaZhang = "单号:" + billsNo + roomShowNo + " 报钟增送商品";
                 SystemLogger.InsertLoggerToSystem(Constants.ConsumptionInfo, strLogsContextGuaZhang, 0);
                 o8hhXtm0rA = true;
@@ -408,7 +408,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 // Staff are matched by emp_id equal to the item's v_info_no; rows without an
                 // emp_id are skipped so that empty values never match.
-                List<emp_staff_info> m_Selfempinfo = EmployeeManager.Instance.GetEmployeeInfoModelLists(0).Where(t => t.emp_id.hasValue() && t.emp_id == m_PrestoreItem.v_info_no).ToList();
+                List<emp_staff_info> m_Selfempinfo = EmployeeManager.Instance.GetEmployeeInfoModelLists(0).Where(t => !string.IsNullOrEmpty(t.emp_id) && t.emp_id == m_PrestoreItem.v_info_no).ToList();
                 if (m_Selfempinfo != null && m_Selfempinfo.Count > 0)
                 {
                     foreach (var item in m_Selfempinfo)
@@ -420,7 +420,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         {
                             item.t_alone_time = m_PrestoreItem.t_place_order_time;
                             EmployeeManager.Instance.UpdateEmployeeInfoNoStatus(item);
-                            EmpMcbManager.EmpSystemLoggerMessage(Pt5hBNT6FP, m_PrestoreItem, "报钟-");
+                            EmpMcbManager.EmpSystemLoggerMessage(_staffInfo, m_PrestoreItem, "报钟-");
                         }
                         SchedulingWorkManager.EditWorkInfo(item, StaffClockType.员工报钟, false, true, false);
                         int operationType = IsComRecord ? 1 : 0;
@@ -430,9 +430,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 else
                 {
                     // This branch runs only when no staff member was matched, and only in the
-                    // foot-tech-help pattern when Pt5hBNT6FP is set and the item needs a staff
+                    // foot-tech-help pattern when _staffInfo is set and the item needs a staff
                     // member.
-                    if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.FootTechHelpPattern && Pt5hBNT6FP != null && m_PrestoreItem.i_item_emp_serve == (int)Is_action.有效)
+                    if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.FootTechHelpPattern && _staffInfo != null && m_PrestoreItem.i_item_emp_serve == (int)Is_action.有效)
                     {
                         //接牌操作
                         List<emp_staff_info> m_SelfEmps = ItemsComManager.tuiPrestoreEmployee(m_PrestoreItem);

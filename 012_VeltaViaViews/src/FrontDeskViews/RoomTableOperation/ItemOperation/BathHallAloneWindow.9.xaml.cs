@@ -49,7 +49,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // Unsaved entries for the bill are checked first. The path taken depends on them and
             // on two flags, and only the current operator's own entries are deleted below.
-            List<bill_prestore_item> prestoreItems = GetPrestoreItems(0, true);
+            List<bill_prestore_item> prestoreItems = GetPrestoreItemData(0, true);
             if (prestoreItems != null && prestoreItems.Count > 0)
             {
                 if (!bcisWIcuTX)
@@ -131,15 +131,15 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             // A room takes priority over a guest tag when choosing which main-screen info to send.
             // A tag with no room key sends nothing.
-            if (eU7sbVxMgH != null)
+            if (_roomInfo != null)
             {
-                ElmeVia.Modules.BellDeviceMsgManager.BellMessageManager.Instance.SendMainScreenInfo(eU7sbVxMgH.pk);
+                ElmeVia.Modules.BellDeviceMsgManager.BellMessageManager.Instance.SendMainScreenInfo(_roomInfo.pk);
             }
             else
             {
-                if (qD8heCun7B != null && qD8heCun7B.i_room_pk.HasValue)
+                if (_handInfo != null && _handInfo.i_room_pk.HasValue)
                 {
-                    ElmeVia.Modules.BellDeviceMsgManager.BellMessageManager.Instance.SendMainScreenInfo(qD8heCun7B.i_room_pk.Value);
+                    ElmeVia.Modules.BellDeviceMsgManager.BellMessageManager.Instance.SendMainScreenInfo(_handInfo.i_room_pk.Value);
                 }
             }
             SiteBillManager.DeleteServerBill();
@@ -150,8 +150,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // If both the room and the tag are null, this line throws. The catch then leaves
                 // the logged flag false, so Window_Closed tries to write the entry again.
-                string billNo = eU7sbVxMgH == null ? qD8heCun7B.v_dd_no : eU7sbVxMgH.v_dd_no;
-                string target = eU7sbVxMgH == null ? Z7YIb4lB("KCJLN") + qD8heCun7B.v_no : Z7YIb4lB("KBO56") + eU7sbVxMgH.v_no + Z7YIb4lB("L1S2M") + eU7sbVxMgH.v_name + Z7YIb4lB("QBD4A");
+                string billNo = _roomInfo == null ? _handInfo.v_dd_no : _roomInfo.v_dd_no;
+                string target = _roomInfo == null ? Z7YIb4lB("KCJLN") + _handInfo.v_no : Z7YIb4lB("KBO56") + _roomInfo.v_no + Z7YIb4lB("L1S2M") + _roomInfo.v_name + Z7YIb4lB("QBD4A");
                 string logMessage = Z7YIb4lB("QQJ6D") + billNo + target + Z7YIb4lB("BBIQ0");
                 SystemLogger.InsertLoggerToSystem(Z7YIb4lB("VZ3EW"), logMessage, 0);
                 // The flag is set only after the log call succeeds. It stops Window_Closed from
@@ -188,8 +188,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     SiteBillManager.DeleteServerBill();
                     try
                     {
-                        string billNo = eU7sbVxMgH == null ? qD8heCun7B.v_dd_no : eU7sbVxMgH.v_dd_no;
-                        string target = eU7sbVxMgH == null ? Z7YIb4lB("KCJLN") + qD8heCun7B.v_no : Z7YIb4lB("KBO56") + eU7sbVxMgH.v_no + Z7YIb4lB("L1S2M") + eU7sbVxMgH.v_name + Z7YIb4lB("QBD4A");
+                        string billNo = _roomInfo == null ? _handInfo.v_dd_no : _roomInfo.v_dd_no;
+                        string target = _roomInfo == null ? Z7YIb4lB("KCJLN") + _handInfo.v_no : Z7YIb4lB("KBO56") + _roomInfo.v_no + Z7YIb4lB("L1S2M") + _roomInfo.v_name + Z7YIb4lB("QBD4A");
                         string logMessage = Z7YIb4lB("QQJ6D") + billNo + target + Z7YIb4lB("BBIQ0");
                         SystemLogger.InsertLoggerToSystem(Z7YIb4lB("VZ3EW"), logMessage, 0);
                         o8hhXtm0rA = true;
@@ -212,7 +212,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private void UpdateConsumptionMoney()
         {
             //1、查找当前单据
-            bill_order_data orderData = GetCurrentBillOrder();
+            bill_order_data orderData = GetBillOrderDataPK();
             if (orderData == null)
             {
                 // No current bill means nothing can be recalculated, and the stored totals are
@@ -226,8 +226,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             prestoreItems = (GarviTro.BLL.BillsManagement.BillsManager.Instance.GetPrestoreItemsDDModel(orderData.v_no, false)).ToList();
             if (prestoreItems != null)
             {
-                // Only rows with a positive f_bc_num count toward the item total.
-                prestoreItems = prestoreItems.Where(o => o.f_bc_num > 0).ToList();
+                // Only rows with a positive f_amount count toward the item total.
+                prestoreItems = prestoreItems.Where(o => o.f_amount > 0).ToList();
             }
 
             // When no positive rows are left, the method returns early and the stored totals keep
@@ -238,33 +238,33 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
 
             // f_money.Value throws if any counted row has a null money value.
-            decimal itemsMoney = prestoreItems.Where(o => o.f_bc_num > 0).Sum(o => o.f_money.Value);
-            switch (Dj1hvJGxKH)
+            decimal itemsMoney = prestoreItems.Where(o => o.f_amount > 0).Sum(o => o.f_total_money.Value);
+            switch (_patternType)
             {
-                case PatternType.Room:
+                case PatternType.RoomPattern:
                     {
                         //1、更新单据明细
-                        eU7sbVxMgH = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModel(eU7sbVxMgH.pk);
-                        if (eU7sbVxMgH != null)
+                        _roomInfo = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModel(_roomInfo.pk);
+                        if (_roomInfo != null)
                         {
 
-                            eU7sbVxMgH.f_sp_money = itemsMoney;
+                            _roomInfo.f_sp_money = itemsMoney;
                             // Room total example: items 120 + service fee 10 + room 50 + kt 0 +
                             // guest room 20 = 200. The amount from getStrringMoney is then added
                             // on top.
-                            eU7sbVxMgH.f_dd_money = eU7sbVxMgH.f_sp_money + eU7sbVxMgH.f_fwf_money + eU7sbVxMgH.f_room_money + eU7sbVxMgH.f_kt_room_money + eU7sbVxMgH.f_guest_room_money;
-                            decimal extraMoney = ElmeVia.Modules.RoomManager.TableInfoManager.getStrringMoney(eU7sbVxMgH);
-                            eU7sbVxMgH.f_dd_money = eU7sbVxMgH.f_dd_money + extraMoney;
-                            GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.UpdateRoomInfo(eU7sbVxMgH);
+                            _roomInfo.f_dd_money = _roomInfo.f_sp_money + _roomInfo.f_fwf_money + _roomInfo.f_room_money + _roomInfo.f_kt_room_money + _roomInfo.f_guest_room_money;
+                            decimal extraMoney = ElmeVia.Modules.RoomManager.TableInfoManager.getStrringMoney(_roomInfo);
+                            _roomInfo.f_dd_money = _roomInfo.f_dd_money + extraMoney;
+                            GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.UpdateRoomInfo(_roomInfo);
 
                             //2、同步到单据信息
-                            orderData.f_guest_room_money = eU7sbVxMgH.f_guest_room_money;
-                            orderData.f_items_money = eU7sbVxMgH.f_sp_money;
-                            orderData.f_room_money = eU7sbVxMgH.f_room_money;
-                            orderData.f_fwf_money = eU7sbVxMgH.f_fwf_money;
+                            orderData.f_guest_room_money = _roomInfo.f_guest_room_money;
+                            orderData.f_items_money = _roomInfo.f_sp_money;
+                            orderData.f_room_money = _roomInfo.f_room_money;
+                            orderData.f_fwf_money = _roomInfo.f_fwf_money;
                             // The order total copies the room's total, so it includes the extra
                             // amount added above.
-                            orderData.f_money = eU7sbVxMgH.f_dd_money;
+                            orderData.f_money = _roomInfo.f_dd_money;
                             // Status 1 is written on every recalculation, whatever the order's
                             // status was before.
                             orderData.i_status = 1;
@@ -281,7 +281,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 { "MID", GarviTro.BLL.BossManagerment.BossManager.Instance.getMessageID()},
                                 {"ZBPk",VeltaVia.Modules.StaticVariables.PublicVariables.CurrentShiftModel==null?0:VeltaVia.Modules.StaticVariables.PublicVariables.CurrentShiftModel.pk },
                                 {"DdNo",orderData.v_no },
-                                {"ItemNo",eU7sbVxMgH.v_no },
+                                {"ItemNo",_roomInfo.v_no },
                                 {"ZMType","MainTank" },
                             {"ZDType","MainTank" },
                                 }));
@@ -290,22 +290,22 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         }
                         break;
                     }
-                case PatternType.Hand:
+                case PatternType.HandPattern:
                     {
                         //1、更新单据明细
-                        qD8heCun7B = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandModel(qD8heCun7B.pk);
-                        if (qD8heCun7B != null)
+                        _handInfo = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandModel(_handInfo.pk);
+                        if (_handInfo != null)
                         {
-                            qD8heCun7B.f_sp_money = itemsMoney;
+                            _handInfo.f_sp_money = itemsMoney;
                             // A guest tag's total has no kt or guest room money and no
                             // getStrringMoney amount. Example: 120 + 10 + 50 = 180.
-                            qD8heCun7B.f_dd_money = qD8heCun7B.f_sp_money + qD8heCun7B.f_fwf_money + qD8heCun7B.f_room_money;
-                            GarviTro.BLL.BaseDataManagement.HandManager.Instance.UpdateHand(qD8heCun7B);
+                            _handInfo.f_dd_money = _handInfo.f_sp_money + _handInfo.f_fwf_money + _handInfo.f_room_money;
+                            GarviTro.BLL.BaseDataManagement.HandManager.Instance.UpdateHand(_handInfo);
 
                             //2、同步到单据信息
                             orderData.f_items_money = itemsMoney;
-                            orderData.f_room_money = qD8heCun7B.f_room_money;
-                            orderData.f_fwf_money = qD8heCun7B.f_fwf_money;
+                            orderData.f_room_money = _handInfo.f_room_money;
+                            orderData.f_fwf_money = _handInfo.f_fwf_money;
                             // The order total is rebuilt from the order's own fields, not copied
                             // from the tag.
                             orderData.f_money = orderData.f_items_money + orderData.f_room_money + orderData.f_fwf_money;
@@ -343,7 +343,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private List<bill_prestore_item> GetCurrentUserPrestoreItems()
         {
             List<bill_prestore_item> result = new List<bill_prestore_item>();
-            List<bill_prestore_item> prestoreItems = GetPrestoreItems(0, true);
+            List<bill_prestore_item> prestoreItems = GetPrestoreItemData(0, true);
 
             // This throws if no user is logged in, even when there are no entries.
             var userId = PublicVariables.CurrentUser.pk;
@@ -355,7 +355,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             // Entries entered by other operators are never returned, so closing only discards this
             // operator's entries.
-            var userItems = prestoreItems.Where(o => o.i_user_id == userId).ToList();
+            var userItems = prestoreItems.Where(o => o.i_operator_pk == userId).ToList();
 
             foreach (var item in userItems)
             {
@@ -483,9 +483,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             else
             {
                 // Every other key is passed to the toolbar shortcut handler, and its result is
-                // forwarded to shortKeyEvent.
-                bool handled = ShortCutKeysToolStripManager.DealAllToolStripButtonKeysEvent(e);
-                shortKeyEvent(handled);
+                // forwarded to the window's shortcut handler.
+                string handled = ShortCutKeysToolStripManager.DealAllToolStripButtonKeysEvent(e);
+                __receiveAndHandlePluginKeyOperation(handled);
             }
         }
     }

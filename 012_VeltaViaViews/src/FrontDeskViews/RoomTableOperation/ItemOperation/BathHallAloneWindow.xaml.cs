@@ -23,6 +23,7 @@ using VeltaVia.Modules;
 using VeltaVia.Modules.LogManager;
 using System.Management.Instrumentation;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 
 #endregion
@@ -136,7 +137,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
         /// <summary>
         /// The layout sizes start from defaults of a 45-pixel bar, a 120×70 item tile and a 130×80
-        /// child tile; InitializeItemLayout runs in the constructor and may replace them.
+        /// child tile; _initRoomTableResolutionForAdjust runs in the constructor and may replace them.
         /// </summary>
         public double SubClassBarHeight
         {
@@ -232,7 +233,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 LoadingMask.Visibility = System.Windows.Visibility.Visible;
                 LoadingMask.TextBlockShowText.Text = "正在同步商品信息 ... ";
             }
-            InitializeItemLayout();
+            _initRoomTableResolutionForAdjust();
         }
 
         /// <summary>
@@ -325,7 +326,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // Categories and goods load on two independent pool tasks that may finish in either
             // order. This method returns before either one completes, so code that runs right
             // after it must not assume the lists are filled.
-            Task.Factory.StartNew(GetGoodsTypeItems);
+            Task.Factory.StartNew(GetGoodType);
             Task.Factory.StartNew(LoadGoodsDataSource);
 
             // The focus call is made here as well as in Loaded, because when the window is reused
@@ -361,6 +362,113 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // include the two background loads, which are still running at this point.
             _loadElapsedMilliseconds = (DateTime.Now - _loadStartTime).TotalMilliseconds;
             LogHelper.WriteInfoLog(GetType(), "BathHallAloneWindow LOAD,时长为 = " + _loadElapsedMilliseconds.ToString());
+        }
+
+        /// <summary>
+        /// 加载商品数据：按商品类别授权参数取全部项目、商品和套餐，显示后关闭加载遮罩（在后台任务中执行）
+        /// </summary>
+        private void LoadGoodsDataSource()
+        {
+            getParamter();
+            CommodityManger.loadAllProductInfoList(IsDetermineActive, NbZhHOBJMO, false);
+            _allProductInfoList = new List<AllProductInfoModel>(CommodityManger.AllProductInfoList);
+            this.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(_allProductInfoList);
+                if (LoadingMask != null)
+                {
+                    LoadingMask.Visibility = System.Windows.Visibility.Collapsed;
+                }
+            }));
+        }
+
+        /// <summary>
+        /// 清除上一位客人已选的商品
+        /// </summary>
+        private void RemoveTempLoadedProductinfoList()
+        {
+            SellProductInfoList.Clear();
+        }
+
+        /// <summary>
+        /// 鼠标按下预处理：触控笔按下位置与事件位置不同视为滑动，标记已处理，不当作点击
+        /// </summary>
+        private void Window_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (e.StylusDevice != null)
+            {
+                Point mouseDown = e.StylusDevice.GetPosition(this);
+                Point mouseUp = e.GetPosition(this);
+                if (mouseDown.X != mouseUp.X || mouseDown.Y != mouseUp.Y)
+                {
+                    e.Handled = true;
+                }
+            }
+        }
+
+        /// <summary>
+        /// 通知主界面刷新当前房台（手牌模式没有房台，不发送）
+        /// </summary>
+        private void SendMainScreenMessage()
+        {
+            if (_roomInfo != null)
+            {
+                ElmeVia.Modules.BellDeviceMsgManager.BellMessageManager.Instance.SendMainScreenInfo(_roomInfo.pk);
+            }
+        }
+
+        /// <summary>
+        /// 隐藏字符串的取值：本程序不解码，原样返回键
+        /// </summary>
+        private static string Z7YIb4lB(string key)
+        {
+            return key;
+        }
+
+        /// <summary>
+        /// 商品类型加载后（后台线程）在界面线程上显示第一页小类并选中第一个
+        /// </summary>
+        private void IsSelectGoodType()
+        {
+            this.Dispatcher.Invoke(new Action(UpdateXListGoodType));
+        }
+
+        /// <summary>
+        /// 隐藏加载遮罩
+        /// </summary>
+        private void HideWaitWindow()
+        {
+            if (LoadingMask != null)
+            {
+                LoadingMask.Visibility = System.Windows.Visibility.Collapsed;
+            }
+        }
+
+        /// <summary>
+        /// 验牌前清除上一张手牌的消费列表
+        /// </summary>
+        private void BeforeHandSearch()
+        {
+            _handInfo = null;
+            PrestoreItemList.Clear();
+            UpdateCountAndTotal();
+        }
+
+        /// <summary>
+        /// 显示手牌账单的消费列表（账单号取自当前手牌）
+        /// </summary>
+        private void ShowBillList(string billNo)
+        {
+            GetPrestoreItemList();
+            UpdateCountAndTotal();
+        }
+
+        /// <summary>
+        /// 窗体激活时焦点回到商品搜索框
+        /// </summary>
+        private void Window_Activated(object sender, EventArgs e)
+        {
+            this.txtSearch.GetFocus();
         }
 
         private List<base_room_Info> _roomInfoList = null;
@@ -408,9 +516,77 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
       
         #region Property    [公用方法]
 
+        /// <summary>
+        /// 上次按分辨率算出的小类字号、小类栏高、选中小类栏高（与新值相同时不再改绑定属性）
+        /// </summary>
+        private double HeXsy0iTqc;
+        private double bK3slf3HXR;
+        private double WyYs0GZdLu;
+        /// <summary>
+        /// 搜索框最后一次输入的时间（输入停止两秒后才执行搜索）
+        /// </summary>
+        private DateTime GShhk9dEwc;
+        /// <summary>
+        /// 关闭时已写过退出日志（Window_Closed 不再补记）
+        /// </summary>
+        private bool o8hhXtm0rA = false;
+        /// <summary>
+        /// 公共包房界面：结账或关闭后重置界面
+        /// </summary>
+        private bool LlOhK6s3ge = false;
+        /// <summary>
+        /// 本次已下单（关闭时不再询问未下单项目）
+        /// </summary>
+        private bool bcisWIcuTX = false;
+        /// <summary>
+        /// 商品类别授权开关（参数 i_select_Items_type_show，1 为只显示授权的类别）与授权的类别主键（参数 v_select_Items_type_show）
+        /// </summary>
+        private int IsDetermineActive = 0;
+        private string[] GoodsTypeList = null;
+        private string NbZhHOBJMO = null;
+        /// <summary>
+        /// 项目显示角色（参数 i_show_item_role）
+        /// </summary>
+        private int Ym5ho1dI0N = 0;
+        /// <summary>
+        /// 1 为包区（显示全部客人的数据），其他为单间
+        /// </summary>
+        private int _isHandRoom = 0;
+        /// <summary>
+        /// 开台是否带服务员（参数 i_open_table_is_server_staff）
+        /// </summary>
+        private string is_server_staff = null;
+        /// <summary>
+        /// 搜索后已选中第一项，回车直接加入
+        /// </summary>
+        private bool IsSelectAddProductInfoModelList = false;
+        private static int firstClickTime;
+        private static DateTime lastLoadTime;
+        private static string SearchBoxTextContent;
+        private static bool IsSelectMemberMini;
+
         private bool isGlobalSearch = false;
         private bool _isRefreshing = false;
         public bool bMultipleSelected = false;
         #endregion
+
+        /// <summary>
+        /// 上菜：把选中的商品或项目加到账单（与商品列表点选同一操作）
+        /// </summary>
+        private void BtnAddGood_Click(object sender, RoutedEventArgs e)
+        {
+            AddGoodsInList(null);
+        }
+
+        /// <summary>
+        /// 重新读取当前会员（消费后余额与消费金额已变）
+        /// </summary>
+        private void GetVipConsumeSpendMoney()
+        {
+            if (_memData != null)
+            {
+                _memData = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModel(_memData.pk);
+            }
+        }
     }
 }

@@ -293,13 +293,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             string handConsumptionOpMessage =null;
             // The hand-card spending limit is checked before the member balance, and either one
             // failing stops the save with the line already changed in memory but not stored.
-            if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem,ref handConsumptionOpMessage))
+            if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem,out handConsumptionOpMessage))
             {
-                DelegateCollections.ShowMessagesWithFallingGif(handConsumptionOpMessage, "提示");
+                MessageBoxHelper.ShowMessagesWithFallingGif(handConsumptionOpMessage, "提示");
                 return;
             }
             // The message filled in by the hand-card check is shown even when the check passes.
-            DelegateCollections.ShowMessagesWithFallingGif(handConsumptionOpMessage, "提示");
+            MessageBoxHelper.ShowMessagesWithFallingGif(handConsumptionOpMessage, "提示");
 
             if (VeltaVia.Modules.MemberManager.MemberManager.JudgeMemberMoney(m_CurrentMember, m_PrestoreItem) == false)
             {
@@ -396,7 +396,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                             m_PrestoreItem.v_salesman_name,
                                             m_PrestoreItem.f_modify_price
                                             );
-                SystemLogger.InsertLoggerToSystem(Constants.FrontDesk.FDPreprintOperation, desc);
+                SystemLogger.InsertLoggerToSystem(Constants.FDPreprintOperation, desc);
 
             }
         }
@@ -458,7 +458,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // salesman as it was.
                 if (selectModel == null)
                 {
-                    DelegateCollections.ShowMessagesWithFallingGif("该员工不存在或者不在营业中", "提示");
+                    MessageBoxHelper.ShowMessagesWithFallingGif("该员工不存在或者不在营业中", "提示");
                     return;
                 }
             }
@@ -488,7 +488,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     }
                     else
                     {
-                        DelegateCollections.ShowMessagesWithFallingGif("该员工不存在或者不在营业中", "提示");
+                        MessageBoxHelper.ShowMessagesWithFallingGif("该员工不存在或者不在营业中", "提示");
                         Keyboard.Focus(TzxEditStaffNo);
                     }
                 }
@@ -537,7 +537,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 var selectModel = TiChengEmpModelList.FirstOrDefault((e1) => { return e1.v_no == number || e1.v_name == number || e1.v_job_card == number; });
                 if (selectModel == null)
                 {
-                    DelegateCollections.ShowMessagesWithFallingGif("该员工不存在或者不在营业中", "提示");
+                    MessageBoxHelper.ShowMessagesWithFallingGif("该员工不存在或者不在营业中", "提示");
                     // On the technician box an unknown entry clears the technician, unlike the
                     // salesman box, which keeps its choice.
                     this.TiChengSelectEmpModel = null;
@@ -578,7 +578,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     }
                     else
                     {
-                        DelegateCollections.ShowMessagesWithFallingGif("该员工不存在或者不在营业中", "提示");
+                        MessageBoxHelper.ShowMessagesWithFallingGif("该员工不存在或者不在营业中", "提示");
                         Keyboard.Focus(TzxTiChengEditStaffNo);
                     }
                     e.Handled = true;

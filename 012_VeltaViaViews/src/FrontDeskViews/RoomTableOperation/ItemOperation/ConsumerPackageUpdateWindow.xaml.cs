@@ -30,6 +30,7 @@ using ElmeVia.Models;
 using GarviTro;
 using System.Data;
 using GarviTro.BLL.EmployeeManagement;
+using VeltaVia.Modules.ConstantParamenter;
 
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
@@ -276,7 +277,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             m_PrestoreItem_Item_New.v_operator_name =
                         VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name;
            
-            m_PrestoreItem_Item_New.i_item_list_type = (int)ConsumerPackageType.套包明细.GetHashCode();
+            m_PrestoreItem_Item_New.i_item_list_type = ((int)ConsumerPackageType.套包明细).ToString();
 
             // A new GUID gives each detail row its own key. Staff state and later lookups refer to
             // the row through this key.
@@ -425,7 +426,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             else
             {
-                MessageBoxHelper.Show("不可增加重复的项目！", MessageType: MessageType.Warning);
+                MessageBoxHelper.ShowMessage("不可增加重复的项目！", MessageType.Warning);
                 return;
             }
             #region 总金额统计
@@ -457,7 +458,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem.i_item_classify != 0)
             {
                 
-                MessageBoxHelper.Show("请选择服务项目进行操作！", MessageType: MessageType.Warning);
+                MessageBoxHelper.ShowMessage("请选择服务项目进行操作！", MessageType.Warning);
                 return;
             }
 
@@ -485,7 +486,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (string.IsNullOrEmpty(PrestoreItemSelect.ItemWaiterNo) ||
                 string.IsNullOrEmpty(PrestoreItemSelect.ItemWaiter))
             {
-                MessageBoxHelper.Show("该项目暂无技师可指定！", MessageType: MessageType.Warning);
+                MessageBoxHelper.ShowMessage("该项目暂无技师可指定！", MessageType.Warning);
                 return;
             }
             SelecttTechnicianWindow selecttTechnicianWindow = new SelecttTechnicianWindow();
@@ -555,7 +556,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem.i_item_classify != 0)
             {
                
-                MessageBoxHelper.Show("请选择服务项目进行操作！", MessageType: MessageType.Warning);
+                MessageBoxHelper.ShowMessage("请选择服务项目进行操作！", MessageType.Warning);
                 return;
             }
             #region 判断是否强制选择技师
@@ -643,7 +644,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (PrestoreItemList == null || PrestoreItemList.Count == 0)
             {
               
-                MessageBoxHelper.Show("您未对当前商品进行操作！", MessageType: MessageType.Warning);
+                MessageBoxHelper.ShowMessage("您未对当前商品进行操作！", MessageType.Warning);
                 return;
             }
 
@@ -659,7 +660,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 if (item == null)
                 {
                     
-                    MessageBoxHelper.Show("默认项目列表缺少项目，不能进行下单操作！", MessageType: MessageType.Warning);
+                    MessageBoxHelper.ShowMessage("默认项目列表缺少项目，不能进行下单操作！", MessageType.Warning);
                     return;
                 }
             }
@@ -816,7 +817,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 itemCI.f_total_money = 0;
                 itemCI.v_danwei_name = item.BillPrestoreItem.v_danwei_name;
                 itemCI.f_modify_price = item.BillPrestoreItem.f_modify_price;
-                itemCI.i_item_list_type = (int)ConsumerPackageType.套包明细.GetHashCode();
+                itemCI.i_item_list_type = ((int)ConsumerPackageType.套包明细).ToString();
                 itemCI.i_chuda = item.BillPrestoreItem.i_chuda;
                 // Operation and pay status are copied from the package row, not from the item, so
                 // every detail row stays in the same state as its bill.
@@ -1023,7 +1024,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     #endregion
                     // One log entry is written per newly inserted row. Updated rows write no log
                     // here.
-                    SystemLogger.InsertLoggerToSystem((int)SoftModules.前台管理模块,
+                    SystemLogger.InsertLoggerToSystem(Constants.前台管理模块,
                    conText, 0);
 
                 }
@@ -1061,14 +1062,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 if ((item == null) || (item.i_checkout_modif_price_flag == 0))
                 {
                     
-                    MessageBoxHelper.Show("您的权限暂无法对套包进行价格修改！", MessageType: MessageType.Warning);
+                    MessageBoxHelper.ShowMessage("您的权限暂无法对套包进行价格修改！", MessageType.Warning);
                     return;
                 }
                 //验证是否为兑换券支持条件
                 if (!string.IsNullOrEmpty(m_PrestoreItem.v_trade_no))
                 {
                     
-                    MessageBoxHelper.Show("当前套包为兑换券支付不支持价格更改功能！", MessageType: MessageType.Warning);
+                    MessageBoxHelper.ShowMessage("当前套包为兑换券支付不支持价格更改功能！", MessageType.Warning);
                     return;
                 }
                 PriceChangePackageWindow m_Partner = new PriceChangePackageWindow();

@@ -222,7 +222,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             // Resolves the three technician text boxes into m_ItemEmployee; when it returns false
             // the save stops before any field is written to the item.
-            bool m_IsRequire = JudgeManager.JudgeConsumptionServingMan(m_PrestoreItem, v_no_specify_guest_no, v_specify_guest_no, v_overtime_no, v_arranging_classes_no, v_serve_type_no, v_other_no, out m_ItemEmployee);
+            bool m_IsRequire = VeltaVia.Modules.SubjectManager.BallManager.AcceptTask(m_PrestoreItem, v_no_specify_guest_no, v_specify_guest_no, v_overtime_no, v_arranging_classes_no, v_serve_type_no, v_other_no, out m_ItemEmployee);
 
             if (!m_IsRequire)
             {
@@ -290,7 +290,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             string str = "";
             // On both outcomes the message in str is shown; on success the flow goes on to the
             // member balance check.
-            if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, ref str))
+            if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, out str))
             {
                 MessageBoxHelper.ShowOkMessageBox(str, "提示");
                 return;

@@ -304,7 +304,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             // Fills mListNewConsumerEmployees from the six shift fields. On false, nothing on the
             // item has been changed yet, so returning leaves it as loaded.
-            if (!AddBillConsumeWindow.GetEmployeeNo(m_PrestoreItem, NameDone, NameAppoint, NameSelect, NameCall, NameChoose, NameAdd, out  mListNewConsumerEmployees))
+            if (!VeltaVia.Modules.SubjectManager.BallManager.AcceptTask(m_PrestoreItem, NameDone, NameAppoint, NameSelect, NameCall, NameChoose, NameAdd, out  mListNewConsumerEmployees))
             {
                 return;
             }
@@ -366,7 +366,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 			string _message = "";
 			// The hand card check can veto the save, and _message then holds the reason shown to
 			// the user.
-			if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, ref _message))
+			if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, out _message))
 			{
 				MessageBoxHelper.ShowMessage(_message, "提示");
 				return;

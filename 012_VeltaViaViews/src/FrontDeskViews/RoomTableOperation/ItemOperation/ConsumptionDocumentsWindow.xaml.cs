@@ -295,7 +295,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // checked separately below.
             if (BillItemModelList.Count == 0)
             {
-                StaticVariables.ShowMessboxError("请先选择消费信息！", "操作提示");
+                MessageBoxHelper.ShowMessboxError("请先选择消费信息！", "操作提示");
             }
             else
             {
@@ -308,7 +308,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 if (OpGetAllPrestoreItem.Count == 0)
                 {
-                    StaticVariables.ShowMessboxError("您没有选择任何消费信息，无法进行打印", "操作提示");
+                    MessageBoxHelper.ShowMessboxError("您没有选择任何消费信息，无法进行打印", "操作提示");
                 }
                 else
                 {

@@ -19,6 +19,7 @@ using GarviTro;
 using GarviTro.Common;
 using ElmeVia.Modules.HandManagers;
 using VeltaVia.Modules.StaticVariables;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -458,13 +459,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     //房态单
                     switch(m_PatternType)
                     {
-                        case PatternType.RoomModel:
+                        case PatternType.RoomPattern:
                             //单号
                             base_Prestore_Item.v_bills_no = RoomDataModel.v_dd_no;
                             base_Prestore_Item.v_room_no = RoomDataModel.v_no;
                             base_Prestore_Item.v_room_name = RoomDataModel.v_name;
                             break;
-                        case PatternType.HandModel:
+                        case PatternType.HandPattern:
                             base_Prestore_Item.v_bills_no = HandDataModel.v_dd_no;
                             base_Prestore_Item.v_room_no = HandDataModel.v_room_no;
                             base_Prestore_Item.v_room_name = HandDataModel.v_room_name;
@@ -537,7 +538,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     decimal money = base_Prestore_Item.f_amount * base_Prestore_Item.f_modify_price ?? 0m;
                     switch(m_PatternType)
                     {
-                        case PatternType.RoomModel:
+                        case PatternType.RoomPattern:
                             if(RoomDataModel != null)
                             {
                                 RoomDataModel.f_sp_money += money;
@@ -573,7 +574,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 }
                             }
                             break;
-                        case PatternType.HandModel://手牌
+                        case PatternType.HandPattern://手牌
                             if(HandDataModel != null)
                             {
                                 HandDataModel.f_sp_money += money;

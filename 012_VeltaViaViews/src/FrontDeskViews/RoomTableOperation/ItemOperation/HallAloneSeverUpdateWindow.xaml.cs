@@ -317,7 +317,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // Exactly one of the six staff strings carries the chosen staff number, picked by
             // ClockType; the other five stay empty. If this check fails, nothing on the item has
             // been changed yet, so returning here leaves the record as loaded.
-            bool isContinueExeq = EmployeeItemsManager.judgeEmployeeItemsSet(m_PrestoreItem, JuliString, WdsString, KqslyString, tcclyString, qdklyString, ddlyString, out GetEmpKqlist);
+            bool isContinueExeq = VeltaVia.Modules.SubjectManager.BallManager.AcceptTask(m_PrestoreItem, JuliString, WdsString, KqslyString, tcclyString, qdklyString, ddlyString, out GetEmpKqlist);
             if (!isContinueExeq) return;
             m_PrestoreItem.v_hand_no = this.TzxTextBoxExHndworkNo.Text.Trim();
             m_PrestoreItem.f_amount = Convert.ToDecimal(this.TzxDecmalTextBoxExAmount.InputValue);
@@ -365,7 +365,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             //判断物品是多少手，是否满足消费数量
             string names = "";
             //获取手牌类型
-            if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, ref names))
+            if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, out names))
             {
                 MessageBoxHelper.ShowPsDialog(names, "系统提示");
             }

@@ -35,14 +35,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // A missing model or bill number closes the window before any database lookup.
             if (m_CurrentRoomModel == null || string.IsNullOrEmpty(m_CurrentRoomModel.v_dd_no))
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：请传入正确的账单参数！", GetString("C_HandleString"));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：请传入正确的账单参数！", VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("C_HandleString"));
                 Close();
                 return;
             }
             bill_order_data currBillOrderModel = BillsManager.Instance.GetBillOrderDataModel(m_CurrentRoomModel.v_dd_no);//单据信息
             if (currBillOrderModel == null)
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：没有找到账单信息，请添加预存！", GetString("C_HandleString"));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：没有找到账单信息，请添加预存！", VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("C_HandleString"));
                 Close();
                 return;
             }
@@ -67,10 +67,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             EBillStatus newStatus = SiteBillManager.NoticeServerBillStatus(m_CurrentRoomModel.v_dd_no, EBillStatus.预存成功);
             if (newStatus == EBillStatus.单据冻结)
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：单据已经冻结,不能操作！", GetString("C_HandleString"));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：单据已经冻结,不能操作！", VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("C_HandleString"));
                 Close();
             }
-            AddPrestoreItemList(m_CurrentRoomModel.v_dd_no);//加载商品预消费（添加预存列表）
+            AddPrestoreItemList();//加载商品预消费（添加预存列表）
         }
 
         /// <summary>  
@@ -81,14 +81,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             topWrapPanelHand.Visibility = Visibility.Collapsed;
             if (m_CurrentHnadModel == null || string.IsNullOrEmpty(m_CurrentHnadModel.v_dd_no))
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：请传入正确的账单参数！", GetString("C_HandleString"));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：请传入正确的账单参数！", VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("C_HandleString"));
                 Close();
                 return;
             }
             bill_order_data currBillOrderModel = BillsManager.Instance.GetBillOrderDataModel(m_CurrentHnadModel.v_dd_no);//单据信息  
             if (currBillOrderModel == null)
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：没有找到账单信息，请添加预存！", GetString("C_HandleString"));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：没有找到账单信息，请添加预存！", VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("C_HandleString"));
                 Close();
                 return;
             }
@@ -109,7 +109,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             EBillStatus newStatus = SiteBillManager.NoticeServerBillStatus(m_CurrentHnadModel.v_dd_no, EBillStatus.预存成功);
             if (newStatus == EBillStatus.单据冻结)
             {
-                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：单据已经冻结,不能操作！", GetString("C_HandleString"));
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：单据已经冻结,不能操作！", VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("C_HandleString"));
                 Close();
             }
         }
@@ -123,14 +123,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             bool result = true;
             switch (m_PatternType)
             {
-                case PatternType.ShowRoomModel:
+                case PatternType.RoomPattern:
                     break;
-                case PatternType.ShowHandModel:
+                case PatternType.HandPattern:
                     // Only the hand mode needs a model up front. The room mode passes without
                     // checks.
                     if (m_CurrentHnadModel == null)
                     {
-                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：请传入对象数据", GetString("C_HandleString"));
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("系统提醒：请传入对象数据", VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("C_HandleString"));
                         return false;
                     }
                     break;
@@ -149,7 +149,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             List<bill_prestore_item> billPrestoreItems = null;//预存列表
             switch (m_PatternType)
             {
-                case PatternType.ShowRoomModel:
+                case PatternType.RoomPattern:
                     // With isChangeBill true, the default, rows whose v_bill_dd_no equals the
                     // current bill number are dropped. Only rows carried over from other bills
                     // remain. Pass false to get every row returned for the bill.
@@ -159,7 +159,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         billPrestoreItems = BillsManager.Instance.GetPrestoreItemsDDModel(m_CurrentRoomModel.v_dd_no, false).Where(_m =>
                                                         !_m.v_bills_no.Equals(m_CurrentRoomModel.v_dd_no)).ToList();
                     break;
-                case PatternType.ShowHandModel:
+                case PatternType.HandPattern:
                     if (m_CurrentHnadModel != null)
                     {
                         if (!isChangeBill)
@@ -177,7 +177,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (billPrestoreItems != null && noteType == 0 && PublicVariables.CurrentUser != null)//上钟牌按人员区分
             {
                 long lngUserId = PublicVariables.CurrentUser.pk;
-                billPrestoreItems = billPrestoreItems.Where(_m => _m.i_noticeuser_pk == lngUserId).ToList();
+                billPrestoreItems = billPrestoreItems.Where(_m => _m.i_operator_pk == lngUserId).ToList();
             }
             return billPrestoreItems;
         }
@@ -190,10 +190,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             bill_order_data billOrderData = null;
             switch (m_PatternType)
             {
-                case PatternType.ShowRoomModel:
+                case PatternType.RoomPattern:
                     billOrderData = BillsManager.Instance.GetBillOrderDataModel(m_CurrentRoomModel.v_dd_no);//单据信息  
                     break;
-                case PatternType.ShowHandModel:
+                case PatternType.HandPattern:
                     if (m_CurrentHnadModel != null)
                     {
                         billOrderData = BillsManager.Instance.GetBillOrderDataModel(m_CurrentHnadModel.v_dd_no);//单据信息  
@@ -217,10 +217,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             string ddNo = "";
             switch (m_PatternType)
             {
-                case PatternType.ShowRoomModel:
+                case PatternType.RoomPattern:
                     ddNo = m_CurrentRoomModel.v_dd_no;
                     break;
-                case PatternType.ShowHandModel:
+                case PatternType.HandPattern:
                     if (m_CurrentHnadModel != null)
                     {
                         ddNo = m_CurrentHnadModel.v_dd_no;
@@ -357,7 +357,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // rows.
                     if (item.i_item_classify == 0 && item.i_item_pk != null)
                     {
-                        var iServerModel = CommodityManger.AllServerModels.FirstOrDefault(model => model.i_gd_pk == item.i_item_pk);
+                        var iServerModel = CommodityManger.AllServerModels.FirstOrDefault(model => model.pk == item.i_item_pk);
                         if (iServerModel != null && iServerModel.i_duration != null && iServerModel.i_duration > 0)
                         {
                             prestoreItemModel.ServicesDuration = item.i_service_duration.Value + "分钟";
@@ -382,14 +382,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     }
                     prestoreItemModel.BillPrestoreItem = item;
                     this.PrestoreItemList.Add(prestoreItemModel);
-                    if (!string.IsNullOrEmpty(quBn3I5cfp))
+                    if (!string.IsNullOrEmpty(_lastSelectedItemId))
                     {
                         // The preset selection is made only once, from the first row whose pk
                         // equals the parsed value. long.Parse throws on a non-numeric string, and
                         // the catch below handles it.
                         if (PrestoreItemSelect == null)
                         {
-                            PrestoreItemSelect = this.PrestoreItemList.FirstOrDefault(_m => _m.BillPrestoreItem.pk == long.Parse(quBn3I5cfp.ToString()));
+                            PrestoreItemSelect = this.PrestoreItemList.FirstOrDefault(_m => _m.BillPrestoreItem.pk == long.Parse(_lastSelectedItemId.ToString()));
                         }
                     }
                 }
@@ -454,8 +454,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             try
             {
                 // 1，商品主类型  
-                base_goods_type zl = CommodityManger.AllItemTypes.Where(item => item.i_parent_pk <= 0
-                       && item.i_gt_type == (int)CommodityTypeEnum.Goods).FirstOrDefault();
+                base_goods_type zl = CommodityManger.AllItemTypes.Where(item => string.IsNullOrEmpty(item.v_parent_no)
+                       && item.i_type == (int)CommodityType.commodity).FirstOrDefault();
                 List<base_goods_type> goodsTypeModelsZiList = CommodityManger.AllItemTypes.OrderBy(_m => _m.i_sort_num).ToList();
                 if (zl != null)
                 {
@@ -468,17 +468,17 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     goodsTreeZl.ChildList = new ObservableCollection<TreeViewModel>();
                     // In this mode, a root pk that is not in the list leaves the goods branch out
                     // of the tree entirely.
-                    if (EMHnBthVNW == 1)
+                    if (_StyleCode == 1)
                     {
-                        if (yq7n9Yyc6I != null)
+                        if (_rightCodes != null)
                         {
-                            if (!yq7n9Yyc6I.Contains(zl.pk.ToString()))
+                            if (!_rightCodes.Contains(zl.pk.ToString()))
                             {
                                 return;
                             }
                         }
                     }
-                    LoadTreeGoodsTypesChildList(zl, goodsTypeModelsZiList, goodsTreeZl);
+                    bingGoodsTypeChildTree(zl, goodsTypeModelsZiList, goodsTreeZl);
                     GoodsTypeTreeLists.Add(goodsTreeZl);
                     //选中第一个商品  
                     GoodsTypeTreeLists.FirstOrDefault().IsSelected = true;

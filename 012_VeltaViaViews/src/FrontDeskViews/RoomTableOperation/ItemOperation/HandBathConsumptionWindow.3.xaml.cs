@@ -30,6 +30,7 @@ using VeltaVia.Modules.ClockRowRulesManager;
 using ElmeVia.Models.Model;
 using GarviTro.BLL;
 using FenteTia.Controls.Buttons;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -65,14 +66,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                     child.ChildList = new ObservableCollection<TreeViewModel>();
 
-                    // When EMHnBthVNW is 1 and yq7n9Yyc6I is set, only categories whose pk string
+                    // When _StyleCode is 1 and _rightCodes is set, only categories whose pk string
                     // is in that list are shown. If the root itself is not listed, the method
                     // returns before anything is added, and the tree stays empty.
-                    if (EMHnBthVNW == 1)
+                    if (_StyleCode == 1)
                     {
-                        if (yq7n9Yyc6I != null)
+                        if (_rightCodes != null)
                         {
-                            if (!yq7n9Yyc6I.Contains(mainProducts.pk.ToString()))
+                            if (!_rightCodes.Contains(mainProducts.pk.ToString()))
                             {
                                 return;
                             }
@@ -111,16 +112,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // Children are matched by i_parent_pk. A child skipped by the filter below also hides
             // its whole subtree, because the recursion never reaches it.
-            var childrenList = trueChindList.Where(r => r.i_parent_pk == item.pk).ToList();
+            var childrenList = trueChindList.Where(r => r.v_parent_no == item.v_no).ToList();
             foreach (var child in childrenList)
             {
                 // This is the same visibility rule as for the root, so a listed grandchild under
                 // an unlisted parent is still hidden.
-                if (EMHnBthVNW == 1)
+                if (_StyleCode == 1)
                 {
-                    if (yq7n9Yyc6I != null)
+                    if (_rightCodes != null)
                     {
-                        if (!yq7n9Yyc6I.Contains(child.pk.ToString()))
+                        if (!_rightCodes.Contains(child.pk.ToString()))
                         {
                             continue;
                         }
@@ -152,16 +153,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private void bingGooodsTypeTree(base_goods_type item, List<base_goods_type> trueChindList, TreeViewModel childTree)
         {
             //查找对应的二级分类下的儿子（二级）
-            var childrenList = trueChindList.Where(r => r.i_parent_pk == item.pk).ToList();
+            var childrenList = trueChindList.Where(r => r.v_parent_no == item.v_no).ToList();
             foreach (var child in childrenList)
             {
 
 
-                if (EMHnBthVNW == 1)
+                if (_StyleCode == 1)
                 {
-                    if (yq7n9Yyc6I != null)
+                    if (_rightCodes != null)
                     {
-                        if (!yq7n9Yyc6I.Contains(child.pk.ToString()))
+                        if (!_rightCodes.Contains(child.pk.ToString()))
                         {
                              continue;
                         }
@@ -207,11 +208,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 #region 套餐
 
-                var allList = h4OIVNxm5r.Where(r => r.Type == 3).ToList();
+                var allList = _mixProductInfoModelList.Where(r => r.Type == 3).ToList();
 
                 if (allList != null)
                 {
-                    allList = allList.OrderBy(r => r.Sort).ToList();
+                    allList = allList.OrderBy(r => r.ShotNum).ToList();
                 }
 
                 object obj = new object();
@@ -253,11 +254,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                 // Goods are matched on TypeNo against the collected numbers. A duplicate number in
                 // the tree only repeats a Contains hit and never duplicates goods.
-                var allList = h4OIVNxm5r.Where(r => lis_no.Contains(r.TypeNo)).ToList();
+                var allList = _mixProductInfoModelList.Where(r => lis_no.Contains(r.TypeNo)).ToList();
 
                 if (allList != null)
                 {
-                    allList = allList.OrderBy(r => r.Sort).ToList();
+                    allList = allList.OrderBy(r => r.ShotNum).ToList();
                 }
 
                 object obj = new object();
@@ -318,11 +319,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // The code match is exact, while name, short code and barcode are substring
                 // matches. For example, "12" finds barcode "6912345" but not code "123".
-                var allList = h4OIVNxm5r.Where(w => w.Name.Contains(key) || w.No == key || (w.ShortCode != null && w.ShortCode.ToUpper().Contains(warnbbb)) || (w.BarCodes != null && w.BarCodes.Contains(key))).ToList();
+                var allList = _mixProductInfoModelList.Where(w => w.Name.Contains(key) || w.No == key || (w.ShortCode != null && w.ShortCode.ToUpper().Contains(warnbbb)) || (w.BarCodes != null && w.BarCodes.Contains(key))).ToList();
 
                 if (allList != null)
                 {
-                    allList = allList.OrderBy(r => r.Sort).ToList();
+                    allList = allList.OrderBy(r => r.ShotNum).ToList();
                 }
                 // An empty or blank key leaves the previous result list untouched, so clearing the
                 // box does not restore the full list.
@@ -389,7 +390,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 itemsModel.v_danwei_name = trueModel.v_unit_name;
 
 
-                itemsModel.i_item_list_type = (int)PackageItemTypeEnum.正常商品;
+                itemsModel.i_item_list_type = ((int)PackageItemTypeEnum.正常商品).ToString();
 
 
                 // The commission amount comes from the cached goods list, looked up by the same
@@ -431,7 +432,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 itemsModel.i_dstx_time = serverModel.i_dstx_time;
 
 
-                itemsModel.i_item_list_type = (int)PackageItemTypeEnum.正常商品;
+                itemsModel.i_item_list_type = ((int)PackageItemTypeEnum.正常商品).ToString();
 
                 if ((UuGneRFsji == "1" || isYj == "1") && trueModel != null)
                 {
@@ -450,7 +451,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                 // Packages get no unit, duration or commission data. Only the pk and the list type
                 // mark them.
-                itemsModel.i_item_list_type = (int)PackageItemTypeEnum.套外套餐;
+                itemsModel.i_item_list_type = ((int)PackageItemTypeEnum.套外套餐).ToString();
             }
 
             itemsModel.i_discount = 100;
@@ -507,7 +508,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             switch (m_PatternType)
             {
-                case PatternType.PatternRoom://房台开单
+                case PatternType.RoomPattern://房台开单
                     // Room mode takes the bill number from the current room, so m_CurrentRoomModel
                     // must be set in this pattern.
                     itemsModel.v_bills_no = m_CurrentRoomModel.v_dd_no;
@@ -530,7 +531,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // When the open-table setting is on, the order's own salesperson overwrites
                     // the current employee set just above. This applies only to normal goods, not
                     // to packages.
-                    if (UuGneRFsji == "1" && itemsModel.i_item_list_type == (int)PackageItemTypeEnum.正常商品)
+                    if (UuGneRFsji == "1" && itemsModel.i_item_list_type == ((int)PackageItemTypeEnum.正常商品).ToString())
                     {
                         bill_order_data orderinfo = BillsManager.Instance.GetBillOrderDataModel(m_CurrentRoomModel.v_dd_no);
 
@@ -553,7 +554,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
 
                     break;
-                case PatternType.PatternBatch://手牌开单
+                case PatternType.HandPattern://手牌开单
 
                     // Wristband mode takes the bill, room and wristband numbers from the current
                     // wristband order.
@@ -577,7 +578,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         itemsModel.v_salesman_no = m_CurrentEmpModel.v_no;
                     }
 
-                    if (UuGneRFsji == "1" && itemsModel.i_item_list_type == (int)PackageItemTypeEnum.正常商品)
+                    if (UuGneRFsji == "1" && itemsModel.i_item_list_type == ((int)PackageItemTypeEnum.正常商品).ToString())
                     {
                         bill_order_data orderinfo = BillsManager.Instance.GetBillOrderDataModel(m_CurrentHnadModel.v_dd_no);
 
@@ -656,7 +657,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private void Panel_KeyDown(object sender, KeyEventArgs e)
         {
             // Each key press records the time of the last input before the close timer is started.
-            Guyn5njU0k = DateTime.Now;
+            _lastKeyInputTime = DateTime.Now;
 
             CloseTimeBack();
 
@@ -666,14 +667,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
         private void CloseTimeBack()
         {
-            // Aecn8XcgUZ makes the close task start only once, however many keys are pressed. It
+            // _isKeyScanning makes the close task start only once, however many keys are pressed. It
             // is never reset here.
-            if (Aecn8XcgUZ == true)
+            if (_isKeyScanning == true)
             {
                 return;
             }
 
-            Aecn8XcgUZ = true;
+            _isKeyScanning = true;
 
             // CloseWindow runs on a pool thread, so it must post Close back to the UI dispatcher
             // instead of calling it directly.

@@ -19,7 +19,6 @@ using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.MemberManagement;
 using GarviTro.BLL.ParamsSettingManagment;
-using VeltaVia.App.AppReceptionSystem;
 using VeltaVia.Modules;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.InventoryOperation;
@@ -219,7 +218,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 prestoreItemModel.v_waiter_status = "已点钟";
                 string log = string.Format("员工{0}（{1})为手牌 {2}服务 {3} 指定 {4}（{5}） 状态为：{6}房号{7}序号：{8}"
                 , PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, prestoreItemModel.v_bills_no, prestoreItemModel.v_item_name, m_CurrentEmpModel.v_name, m_CurrentEmpModel.v_no, "已点钟", prestoreItemModel.v_room_no, prestoreItemModel.v_sp_no);
-                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.SystemModule.HandManager, log);
+                VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.HandManager, log);
             }
 
 
@@ -254,13 +253,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             string errorMsg = "";
             // errorMsg is shown on both outcomes. On success it can carry a notice as well as an
             // error.
-            if (!HandInfoManager.Instance.judgeHnadConsumption(prestoreItemModel, ref errorMsg))//生成预存项信息
+            if (!HandInfoManager.Instance.judgeHnadConsumption(prestoreItemModel, out errorMsg))//生成预存项信息
             {
-                MessageDisplay.DisPlayMessage(errorMsg);
+                MessageBoxHelper.DisPlayMessage(errorMsg);
             }
             else
             {
-                MessageDisplay.DisPlayMessage(errorMsg);
+                MessageBoxHelper.DisPlayMessage(errorMsg);
                 //判断会员余额是否足够
                 if (!VeltaVia.Modules.MemberManager.MemberManager.JudgeMemberMoney(m_CurrentMemberModel, prestoreItemModel))
                 {
@@ -323,7 +322,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                 // The list is reloaded from storage after the add, so the last entry is selected
                 // only after the refresh.
-                RefreshPreItemList();//刷新预存项信息
+                AddPrestoreItemList();//刷新预存项信息
 
 
 

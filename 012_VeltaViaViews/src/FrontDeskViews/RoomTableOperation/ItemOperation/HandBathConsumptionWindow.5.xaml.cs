@@ -20,7 +20,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                Common_Tool_Class.widget_ErrorMessageControl.PrompMessage("请选择一项", "提示");
+                MessageBoxHelper.PrompMessage("请选择一项", "提示");
                 return;
             }
             string info = "";
@@ -28,7 +28,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // shown when it may not.
             if (!ItemsComManager.IsChangeRoomItem(PrestoreItemSelect.BillPrestoreItem,ref info))
             {
-                Common_Tool_Class.widget_ErrorMessageControl.PrompMessage(info, "提示");
+                MessageBoxHelper.PrompMessage(info, "提示");
                 return;
             }
             var transferItemOperationWindow = new TransferItemOperationWindow();
@@ -78,14 +78,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                Common_Tool_Class.widget_ErrorMessageControl.PrompMessage("请选择一项", "提示");
+                MessageBoxHelper.PrompMessage("请选择一项", "提示");
                 return;
             }
             string info = "";
             // IsModifyItemRow fills info with the reason an item cannot be edited.
             if (!ItemsComManager.IsModifyItemRow(PrestoreItemSelect.BillPrestoreItem,ref info))
             {
-                Common_Tool_Class.widget_ErrorMessageControl.PrompMessage(info, "提示");
+                MessageBoxHelper.PrompMessage(info, "提示");
                 return;
             }
 
@@ -106,7 +106,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             serverUpdateWindowUpdate.m_IsAdd = false;
                             serverUpdateWindowUpdate.m_PrestoreItem = this.PrestoreItemSelect.BillPrestoreItem;
                             serverUpdateWindowUpdate.m_CurrentMember = m_CurrentMemberModel;
-                            serverUpdateWindowUpdate.editItemDataDalegate = EditItemData;
+                            serverUpdateWindowUpdate.editItemDataDalegate = AddItemInfo;
                             serverUpdateWindowUpdate.ShowDialog();
                         }
                         else
@@ -115,7 +115,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             serverUpdateWindowUpdate.m_IsAdd = false;
                             serverUpdateWindowUpdate.m_PrestoreItem = this.PrestoreItemSelect.BillPrestoreItem;
                             serverUpdateWindowUpdate.m_CurrentMember = m_CurrentMemberModel;
-                            serverUpdateWindowUpdate.editItemDataDalegate = EditItemData;
+                            serverUpdateWindowUpdate.editItemDataDalegate = AddItemInfo;
                             serverUpdateWindowUpdate.ShowDialog();
                         }
                         break;
@@ -136,7 +136,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 hallAloneSeverUpdateWindow.isSelectStaff = true;
                                 hallAloneSeverUpdateWindow.m_PrestoreItem = this.PrestoreItemSelect.BillPrestoreItem;
                                 hallAloneSeverUpdateWindow.m_CurrentMember = m_CurrentMemberModel;
-                                hallAloneSeverUpdateWindow.editItemDataDalegate = EditItemData;
+                                hallAloneSeverUpdateWindow.editItemDataDalegate = AddItemInfo;
                                 hallAloneSeverUpdateWindow.m_selectJISHI = handSelectEmpWindow.m_empInfo;
                                 hallAloneSeverUpdateWindow.ShowDialog();
                             }
@@ -146,7 +146,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 hallAloneSeverUpdateWindow.m_IsAdd = false;
                                 hallAloneSeverUpdateWindow.m_PrestoreItem = this.PrestoreItemSelect.BillPrestoreItem;
                                 hallAloneSeverUpdateWindow.m_CurrentMember = m_CurrentMemberModel;
-                                hallAloneSeverUpdateWindow.editItemDataDalegate = EditItemData;
+                                hallAloneSeverUpdateWindow.editItemDataDalegate = AddItemInfo;
                                 hallAloneSeverUpdateWindow.m_selectJISHI = Modules.StaticVariables.PublicVariables.CurrentLoginEmp;
                                 hallAloneSeverUpdateWindow.ShowDialog();
                             }
@@ -159,7 +159,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 serverUpdateWindowUpdate.m_IsAdd = false;
                                 serverUpdateWindowUpdate.m_PrestoreItem = this.PrestoreItemSelect.BillPrestoreItem;
                                 serverUpdateWindowUpdate.m_CurrentMember = m_CurrentMemberModel;
-                                serverUpdateWindowUpdate.editItemDataDalegate = EditItemData;
+                                serverUpdateWindowUpdate.editItemDataDalegate = AddItemInfo;
                                 serverUpdateWindowUpdate.ShowDialog();
                             }
                             else
@@ -168,19 +168,19 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 serverUpdateWindowUpdate.m_IsAdd = false;
                                 serverUpdateWindowUpdate.m_PrestoreItem = this.PrestoreItemSelect.BillPrestoreItem;
                                 serverUpdateWindowUpdate.m_CurrentMember = m_CurrentMemberModel;
-                                serverUpdateWindowUpdate.editItemDataDalegate = EditItemData;
+                                serverUpdateWindowUpdate.editItemDataDalegate = AddItemInfo;
                                 serverUpdateWindowUpdate.ShowDialog();
                             }
                         }
                         break;
-                    default:
+                    default: {
                         ConsumerSeverUpdateWindow serverUpdateWindowUpdate = new ConsumerSeverUpdateWindow();
                         serverUpdateWindowUpdate.m_IsAdd = false;
                         serverUpdateWindowUpdate.m_PrestoreItem = this.PrestoreItemSelect.BillPrestoreItem;
                         serverUpdateWindowUpdate.m_CurrentMember = m_CurrentMemberModel;
-                        serverUpdateWindowUpdate.editItemDataDalegate = EditItemData;
+                        serverUpdateWindowUpdate.editItemDataDalegate = AddItemInfo;
                         serverUpdateWindowUpdate.ShowDialog();
-                        break;
+                        break; }
                 }
 
             }
@@ -190,7 +190,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 serverUpdateWindowUpdate.m_PrestoreItem = this.PrestoreItemSelect.BillPrestoreItem;
                 serverUpdateWindowUpdate.m_CurrentMember = m_CurrentMemberModel;
                 serverUpdateWindowUpdate.isEditMode = true;
-                serverUpdateWindowUpdate.editItemDataDalegate = EditItemData;
+                serverUpdateWindowUpdate.editItemDataDalegate = AddItemInfo;
                 serverUpdateWindowUpdate.Owner = this;
                 serverUpdateWindowUpdate.ShowDialog();
             }
@@ -201,7 +201,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 var packageModel = GarviTro.BLL.MarketingProgramManagement.MarketingProgramManager.Instance.GetPackageDataModel(PrestoreItemSelect.BillPrestoreItem.i_item_pk.Value);
                 if (packageModel == null || packageModel.i_checkout_modif_price_flag == 0)
                 {
-                    Common_Tool_Class.widget_ErrorMessageControl.DeBugMessageBox("该项目不允许修改!", "提示");
+                    MessageBoxHelper.DeBugMessageBox("该项目不允许修改!", "提示");
                     return;
                 }
                 // Only service and service-technician rows are passed, as the rows the package
@@ -213,7 +213,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 serverUpdateWindowUpdate.isUpate = true;
                 serverUpdateWindowUpdate.SelectPrestoreItemList = selectPrestoreItemList;
                 serverUpdateWindowUpdate.m_CurrentSelectEmpModel = m_CurrentEmpModel;
-                serverUpdateWindowUpdate.editItemDataDalegate = EditItemData;
+                serverUpdateWindowUpdate.editItemDataDalegate = AddItemInfo;
                 serverUpdateWindowUpdate.ShowDialog();
             }
 
@@ -235,25 +235,25 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                Common_Tool_Class.widget_ErrorMessageControl.PrompMessage("请选择一项", "提示");
+                MessageBoxHelper.PrompMessage("请选择一项", "提示");
                 return;
             }
             // Completed items cannot be deleted here; they affect room totals and are handled only
             // through a room transfer.
             if (PrestoreItemSelect.BillPrestoreItem.i_op_status == 1)
             {
-                Common_Tool_Class.widget_ErrorMessageControl.PrompMessage("该项目已完成，不可删除!", "提示");
+                MessageBoxHelper.PrompMessage("该项目已完成，不可删除!", "提示");
                 return;
             }
             // Temporary items are kept out of front-desk deletion.
             if (PrestoreItemSelect.BillPrestoreItem.i_item_list_type == ItemListTypeConts.TemporaryItem)
             {
-                Common_Tool_Class.widget_ErrorMessageControl.PrompMessage("该项目属临时项目，不可删除!", "提示");
+                MessageBoxHelper.PrompMessage("该项目属临时项目，不可删除!", "提示");
                 return;
             }
 
             // Nothing is changed until the user confirms.
-            if (!Common_Tool_Class.widget_ErrorMessageControl.DeBugMessageQuestionBox("是否确认要删除选中的项目?", "提示"))
+            if (!MessageBoxHelper.DeBugMessageQuestionBox("是否确认要删除选中的项目?", "提示"))
             {
                 return;
             }

@@ -100,8 +100,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (e)
             {
                 var itemNo = PrestoreItemSelect.BillPrestoreItem.i_item_pk.Value;
-                mem_basic_parameter handBath = BaseParamManager.Instance.GetBaseParameterModel(BaseSetValue.CHECKOUT_INVENTORY_MANAGE);
-                base_goods_info itemmodel = ElmeVia.Modules.CheckoutManager.CommodityManger.AllGoodsModels.FirstOrDefault(i => i.i_goods_pk == itemNo);
+                mem_basic_parameter handBath = BaseParamManager.Instance.GetBaseParameterModel(ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.i_enable_settle_check_stock);
+                base_goods_info itemmodel = ElmeVia.Modules.CheckoutManager.CommodityManger.AllGoodsModels.FirstOrDefault(i => i.pk == itemNo);
                 if (handBath != null && handBath.v_value == "1" && PrestoreItemSelect.BillPrestoreItem != null)
                 {
                     if (itemmodel != null && itemmodel.i_manage_inv == 1 && PrestoreItemSelect.BillPrestoreItem.i_item_classify == 1 && PrestoreItemSelect.BillPrestoreItem.v_item_no == itemmodel.v_no)

@@ -36,7 +36,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // unfinished new items even when the staff member then declines the prompt at line 57.
             lG9nYLpgOV = true;
             // 获取新增商品
-            List<bill_prestore_item> newItemList = VdaDZvT771(0, false);
+            List<bill_prestore_item> newItemList = AllPrestoreItemModels(0, false);
             if (newItemList == null || newItemList.Count == 0)
             {
                 MessageBoxHelper.ShowPromptMessage("没有需要新下的商品！");
@@ -78,7 +78,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     if (TcGoodPrestoreList != null && TcGoodPrestoreList.Count > 0)
                     {
                         Dictionary<string, object> print = new Dictionary<string, object>();
-                        print.Add("srcWindow", aqaDJd9M37());
+                        print.Add("srcWindow", DDNo());
                         // The ticket and category prints get the full new-item list, while the
                         // clock-up print at line 83 gets only the filtered list.
                         print.Add("prestorelist", newItemList);
@@ -86,7 +86,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         ElmeVia.Modules.PrintManagerHelper.PrintManager.GoodTypePrint(QuaviNex.Common.JsonHelper.ToJson(print));
 
                         Dictionary<string, object> param = new Dictionary<string, object>();
-                        param.Add("bill_no", aqaDJd9M37());
+                        param.Add("bill_no", DDNo());
                         param.Add("newprestorelist", TcGoodPrestoreList);
                         param.Add("is_forcechangeclock", false);
                         param.Add("printaddserveitem", true);
@@ -95,7 +95,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                     ComboxSettingSave(newItemList);
                 string logContent = string.Format("营业员【{0}】工牌号【{1}】操作加钟，搓澡单号【{2}】", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name,
-                   VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, aqaDJd9M37());
+                   VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, DDNo());
                 VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("[手工房-搓澡-加钟-结账下单]", logContent);
                 Close();
                 VeltaVia.Modules.DoubleScreenView.DoubleScreenManager.ShowDoubleScreenView();
@@ -286,7 +286,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// </summary>
         private void ModifyBillOrderDataIsImportMoneyAndRoomInfoGuestImportMoney()
         {
-            bill_order_data bodModel = uEGDycRYO2();
+            bill_order_data bodModel = CurrBillOrderModel();
             if (bodModel == null)
             {
                 MessageBoxHelper.ShowPromptMessage("未找到当前最新账单！");
@@ -303,10 +303,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 return;
             }
-            decimal itemMoney = billPrestoreItems.Where(x => AchievementMoneyMark(x, 0)).Sum(x => x.f_total_money);
+            decimal itemMoney = billPrestoreItems.Where(x => AchievementMoneyMark(x, 0)).Sum(x => x.f_total_money.Value);
             switch (m_PatternType)
             {
-                case ElmeVia.Modules.HandManagers.PatternType.Room:
+                case ElmeVia.Modules.HandManagers.PatternType.RoomPattern:
                     // The room is reloaded before its totals are written, so the update builds on
                     // the stored values rather than on the copy this window holds.
                     m_CurrentRoomModel = RoomInfoManager.Instance.GetRoomInfoModel(m_CurrentRoomModel.pk);
@@ -345,7 +345,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         }
                     }
                     break;
-                case ElmeVia.Modules.HandManagers.PatternType.Hand:
+                case ElmeVia.Modules.HandManagers.PatternType.HandPattern:
                     m_CurrentHnadModel = HandManager.Instance.GetHandModel(m_CurrentHnadModel.pk);
                     if (m_CurrentHnadModel != null)
                     {
@@ -439,11 +439,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private List<bill_prestore_item> WillPlaceOrderItemlist()
         {
             List<bill_prestore_item> GuestGoodPrestorelist = new List<bill_prestore_item>();
-            List<GarviTro.bill_prestore_item> prestorelist = VdaDZvT771(0, true);
+            List<GarviTro.bill_prestore_item> prestorelist = AllPrestoreItemModels(0, true);
             var currentUserPk = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.pk;
             // Only waiting items whose v_user_name equals the current user's pk, as text, are
             // counted. Items entered by other users never block closing.
-            List<bill_prestore_item> dynamicList = prestorelist.Where(x => x.v_user_name == currentUserPk.ToString()).ToList();
+            List<bill_prestore_item> dynamicList = prestorelist.Where(x => x.i_operator_pk == currentUserPk).ToList();
             foreach (var item in dynamicList)
             {
                 GuestGoodPrestorelist.Add(item);

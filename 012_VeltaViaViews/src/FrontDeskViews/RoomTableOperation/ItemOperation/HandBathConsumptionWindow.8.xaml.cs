@@ -39,9 +39,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
     {
         static HandBathConsumptionWindow()
         {
-            Guyn5njU0k = DateTime.Now;
-            NURnAg4GIR = "";
-            Aecn8XcgUZ = false;
+            _lastKeyInputTime = DateTime.Now;
+            _keyInputBuffer = "";
+            _isKeyScanning = false;
         }
 
         /// <summary>
@@ -91,14 +91,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // string would also throw.
             if (showType != null)
             {
-                EMHnBthVNW = int.Parse(showType);
+                _StyleCode = int.Parse(showType);
             }
 
-            jA5nKSr2Bk = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.v_select_Items_type_show);
-            if (!string.IsNullOrEmpty(jA5nKSr2Bk))
+            _DDBH = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.v_select_Items_type_show);
+            if (!string.IsNullOrEmpty(_DDBH))
             {
                 // Comma-separated list; left unchanged when the setting is empty.
-                yq7n9Yyc6I = jA5nKSr2Bk.Split(',');
+                _rightCodes = _DDBH.Split(',');
             }
         }
 
@@ -132,26 +132,26 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 switch (shortcutKey)
                 {           //快捷键               
                     case "宾客加座By快捷键":
-                        AddItemCount(true);
+                        RecruitMember(true);
                         break;
                     case "宾客减座By快捷键":
-                        AddItemCount(false);
+                        RecruitMember(false);
                         break;
                     case "宾客删除By快捷键":
-                        DeleteItem();
+                        btn_DeleteItem_Click();
                         break;
                     case "宾客赠送By快捷键":
-                        GiveItem();
+                        WholeDesk();
                         break;
                     case "宾客退菜By快捷键":
-                        ReturnItem();
+                        ItemReturn();
                         break;
                     case "宾客调席By快捷键":
-                        ChangeRoom();
+                        btn_ChangeRoom_Click();
                         break;
                     case "宾客下单By快捷键":
                         // Passing null sender and args means the click handler must not use them.
-                        btnPlaceOrder_Click(null, null);
+                        btnCheckout_Click(null, null);
                         break;
                     case "宾客打印By快捷键":
                         BindCustomer();
@@ -301,13 +301,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             // FirstOrDefault may yield null; with an unknown tg_type
                             // ProductInfoModel keeps its previous value, and addMenuItem is still
                             // called in both cases.
-                            ProductInfoModel = h4OIVNxm5r.FirstOrDefault(x => x.i_prepayment_id == 1 && x.v_prepayment_code == billCouponModel.v_tg_code);
+                            ProductInfoModel = _mixProductInfoModelList.FirstOrDefault(x => x.i_prepayment_id == 1 && x.v_prepayment_code == billCouponModel.v_coupon_no);
                             break;
                         case 2:
-                            ProductInfoModel = h4OIVNxm5r.FirstOrDefault(x => x.i_prepayment_id == 2 && x.v_prepayment_code == billCouponModel.v_tg_code);
+                            ProductInfoModel = _mixProductInfoModelList.FirstOrDefault(x => x.i_prepayment_id == 2 && x.v_prepayment_code == billCouponModel.v_coupon_no);
                             break;
                         case 3:
-                            ProductInfoModel = h4OIVNxm5r.FirstOrDefault(x => x.i_prepayment_id == 3 && x.v_prepayment_code == billCouponModel.v_tg_code);
+                            ProductInfoModel = _mixProductInfoModelList.FirstOrDefault(x => x.i_prepayment_id == 3 && x.v_prepayment_code == billCouponModel.v_coupon_no);
                             break;
                     }
 
@@ -373,7 +373,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // Scrolls only when there are selected items; the grid's first visual child must be a
             // Decorator holding a ScrollViewer, otherwise nothing happens.
-            if (this.WyNIte2nhc.Count > 0)
+            if (this.PrestoreItemList.Count > 0)
             {
                 //滚动到下方
                 Decorator decorator = VisualTreeHelper.GetChild(dataGridSelectItemList, 0) as Decorator;
@@ -394,7 +394,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 return false;
             }
             // Matches purely on the dish key, so rows sharing a key all count as equal.
-            if (m.BillPrestoreItem.v_dishes_key == this.quBn3I5cfp)
+            if (m.BillPrestoreItem.v_dishes_key == this._lastSelectedItemId)
             {
                 return true;
             }
@@ -413,7 +413,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // Loops until two seconds have passed since the last recorded scroll time, polling
                 // every 500 ms; this blocks its thread, so it must not run on the UI thread.
-                if (Guyn5njU0k.AddSeconds(2) >= DateTime.Now)
+                if (_lastKeyInputTime.AddSeconds(2) >= DateTime.Now)
                 {
                     System.Threading.Thread.Sleep(500);
                 }
@@ -422,11 +422,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     ScrollStopped();
                     // The busy flag is cleared on every exit so a later scroll can start a new
                     // wait.
-                    Aecn8XcgUZ = false;
+                    _isKeyScanning = false;
                     break;
                 }
             }
-            Aecn8XcgUZ = false;
+            _isKeyScanning = false;
         }
 
         /// <summary>

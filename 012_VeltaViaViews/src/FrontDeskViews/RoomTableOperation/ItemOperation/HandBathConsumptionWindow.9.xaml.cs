@@ -10,6 +10,7 @@ using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Models.Model;
 using System.Collections.ObjectModel;
 using FenteTia.Template;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -20,14 +21,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
     {
         #region 事件
         /// <summary>
-        /// Rebuilds the shown list from h4OIVNxm5r for the current search text, then selects the
+        /// Rebuilds the shown list from _mixProductInfoModelList for the current search text, then selects the
         /// first match and refocuses the search box.
         /// </summary>
         private void SearchGoods()
         {
-            // NURnAg4GIR holds the last normalized text, so retyping the same text after trimming
+            // _keyInputBuffer holds the last normalized text, so retyping the same text after trimming
             // and upper-casing does no new filtering.
-            if (NURnAg4GIR == txtSearch.Text.Trim().ToUpper())
+            if (_keyInputBuffer == txtSearch.Text.Trim().ToUpper())
             { }
             else
             {
@@ -38,11 +39,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // Matching is a case-sensitive substring test on the upper-cased text, so No,
                     // ShortCode and BarCodes only match where they hold the same upper-case
                     // characters.
-                    tempList = h4OIVNxm5r.Where(x => x.No.Contains(searchText) || x.ShortCode.Contains(searchText) || x.BarCodes.Contains(searchText)).ToList();
+                    tempList = _mixProductInfoModelList.Where(x => x.No.Contains(searchText) || x.ShortCode.Contains(searchText) || x.BarCodes.Contains(searchText)).ToList();
                 }
                 else if (String.IsNullOrEmpty(txtSearch.Text.Trim().ToUpper()))
                 {
-                    tempList = h4OIVNxm5r;
+                    tempList = _mixProductInfoModelList;
                 }
                 if(tempList!=null)
                 {
@@ -53,7 +54,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 txtSearch.GetFocus();
                 // Store the text only after the list is rebuilt, so the next call compares against
                 // what is shown.
-                NURnAg4GIR = txtSearch.Text.Trim().ToUpper();
+                _keyInputBuffer = txtSearch.Text.Trim().ToUpper();
             }
         }
         #endregion

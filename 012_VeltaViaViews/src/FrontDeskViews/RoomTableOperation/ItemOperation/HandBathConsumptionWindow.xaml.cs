@@ -24,11 +24,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
     {
         #region 属性
 
-        private ObservableCollection<ElmeVia.Modules.CheckoutManager.AllProductInfoModel> _allProductInfoModelList = new ObservableCollection<ElmeVia.Modules.CheckoutManager.AllProductInfoModel>();
+        private ObservableCollection<VallaNia.Models.Model.AllProductInfoModel> _allProductInfoModelList = new ObservableCollection<VallaNia.Models.Model.AllProductInfoModel>();
         /// <summary>
         /// 所有商品的数据集合
         /// </summary>
-        public ObservableCollection<ElmeVia.Modules.CheckoutManager.AllProductInfoModel> AllProductInfoModelList
+        public ObservableCollection<VallaNia.Models.Model.AllProductInfoModel> AllProductInfoModelList
         {
             get
             {
@@ -42,9 +42,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
         }
 
-        private List<ElmeVia.Modules.CheckoutManager.AllProductInfoModel> _mixProductInfoModelList = new List<ElmeVia.Modules.CheckoutManager.AllProductInfoModel>();
+        private List<VallaNia.Models.Model.AllProductInfoModel> _mixProductInfoModelList = new List<VallaNia.Models.Model.AllProductInfoModel>();
 
-        private List<ElmeVia.Modules.CheckoutManager.AllProductInfoModel> _searchProductInfoModelList = new List<ElmeVia.Modules.CheckoutManager.AllProductInfoModel>();
+        private List<VallaNia.Models.Model.AllProductInfoModel> _searchProductInfoModelList = new List<VallaNia.Models.Model.AllProductInfoModel>();
 
         private ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> _sellProductInfoList = new ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>();
 		/// <summary>
@@ -150,8 +150,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// <summary>
         /// 当前点的菜的信息
         /// </summary>
-        private ElmeVia.Modules.CheckoutManager.AllProductInfoModel _productInfoModel = null;
-        public ElmeVia.Modules.CheckoutManager.AllProductInfoModel ProductInfoModel
+        private VallaNia.Models.Model.AllProductInfoModel _productInfoModel = null;
+        public VallaNia.Models.Model.AllProductInfoModel ProductInfoModel
         {
             get
             {
@@ -344,7 +344,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// <summary> 
         /// 消费模式
         /// </summary>
-        public ElmeVia.Modules.HandManagers.PatternType m_PatternType = ElmeVia.Modules.HandManagers.PatternType.TablePattern;
+        public ElmeVia.Modules.HandManagers.PatternType m_PatternType = ElmeVia.Modules.HandManagers.PatternType.RoomPattern;
 
         /// <summary>
         /// 上一次点击的商品列表序号
@@ -397,6 +397,26 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// 当前会员信息
         /// </summary>
         public mem_data m_CurrentMemberModel = null;
+        /// <summary>
+        /// 开台是否带服务员（参数 i_open_table_is_server_staff）
+        /// </summary>
+        private string UuGneRFsji = null;
+        /// <summary>
+        /// 上一次触摸的时间戳（两次间隔小于 500 毫秒算双击）
+        /// </summary>
+        private int ryRnv9h9Gw = 0;
+        /// <summary>
+        /// 已从本窗口进入结账（关闭时不再提示未结账的新商品）
+        /// </summary>
+        private bool lG9nYLpgOV = false;
+        /// <summary>
+        /// 加载后已自动选中一个商品类别
+        /// </summary>
+        private bool gWMnGXKXeF = false;
+        /// <summary>
+        /// 技师列表（第一项为“##”空技师）
+        /// </summary>
+        private List<emp_staff_info> JgPnovKASx = new List<emp_staff_info>();
 
         private static DateTime _lastKeyInputTime;
 
@@ -408,11 +428,54 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         #region 界面事件
 
         /// <summary>
+        /// 套餐修改后通知订阅者刷新套餐数据
+        /// </summary>
+        public event Action UpdatePackageDataSourceHandler;
+
+        /// <summary>
         /// 消费界面构造函数
         /// </summary>
         public HandBathConsumptionWindow()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// 底部操作按钮点击事件（增菜、减菜、删菜、修改、赠送、退菜、换台），按按钮名称执行对应操作
+        /// </summary>
+        private void OperationButton_Click(object sender, RoutedEventArgs e)
+        {
+            FrameworkElement button = sender as FrameworkElement;
+            if (button == null)
+            {
+                return;
+            }
+            switch (button.Name)
+            {
+                case "btnAdd":
+                    RecruitMember(true);
+                    break;
+                case "btnDec":
+                    RecruitMember(false);
+                    break;
+                case "btnDel":
+                    btn_DeleteItem_Click();
+                    break;
+                case "btnUpdate":
+                    btn_UpdateItem_Click();
+                    break;
+                case "btnGive":
+                    WholeDesk();
+                    break;
+                case "btnReturn":
+                    ItemReturn();
+                    break;
+                case "btnChangeRoom":
+                    btn_ChangeRoom_Click();
+                    break;
+                default:
+                    break;
+            }
         }
 
         public void LoadHandBathView(ElmeVia.Modules.HandManagers.PatternType patternType, GarviTro.base_hand_info handInfo, GarviTro.base_room_Info roomModel, GarviTro.emp_staff_info empModle)
@@ -439,16 +502,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             // Build the category tree and set control state before the pattern branch, because the
             // table and hand loaders below work on those controls.
-            loadGoodsTypeTreeView();
+            LoadGoodsType();
             initControlState();
 
 			// Only the table and hand patterns load page data here; any other pattern value skips
 			// straight to loading products.
 			switch (this.m_PatternType)
             {
-                case ElmeVia.Modules.HandManagers.PatternType.TablePattern:
+                case ElmeVia.Modules.HandManagers.PatternType.RoomPattern:
                     {
-                        loadTablePageData();
+                        InitRoomView();
 						// The search box is made focusable before focus is set; focusing a control
 						// that is not focusable has no effect.
 						this.txtSearch.Focusable = true;
@@ -463,21 +526,21 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     }
             }
 
-            // Load the product list before sorting and binding; the sort by ItemOrder below
+            // Load the product list before sorting and binding; the sort by ShotNum below
             // replaces the shared list, so every later reader of AllProductInfoList sees the
             // sorted order.
             ElmeVia.Modules.CheckoutManager.CommodityManger.loadAllProductInfoList(this._StyleCode, this._DDBH, false);
             ElmeVia.Modules.CheckoutManager.CommodityManger.AllProductInfoList =
-                ElmeVia.Modules.CheckoutManager.CommodityManger.AllProductInfoList.OrderBy(item => item.ItemOrder).ToList();
+                ElmeVia.Modules.CheckoutManager.CommodityManger.AllProductInfoList.OrderBy(item => item.ShotNum).ToList();
 
 			// Build a fresh ObservableCollection from the sorted list instead of clearing the old
 			// one, so the setter raises change notification and bindings pick up the new instance.
-			AllProductInfoModelList= AllProductInfoModelList = new ObservableCollection<ElmeVia.Modules.CheckoutManager.AllProductInfoModel>(ElmeVia.Modules.CheckoutManager.CommodityManger.AllProductInfoList);
+			AllProductInfoModelList= AllProductInfoModelList = new ObservableCollection<VallaNia.Models.Model.AllProductInfoModel>(ElmeVia.Modules.CheckoutManager.CommodityManger.AllProductInfoList);
             // Keep a separate plain copy of the full product list; it is not bound, so later
             // filtering of the bound list does not lose the complete set.
             _mixProductInfoModelList = ElmeVia.Modules.CheckoutManager.CommodityManger.AllProductInfoList.ToList();
 
-            this.loadVisibillity();
+            this.loadShowParameter();
             getManualLabor();
             this.loadTakeOutRightShop();
         }
@@ -491,7 +554,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // other hand pattern it is hidden, and room changing is always hidden in hand mode.
             if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.HandLobbyPattern || PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.FootTechHelpPattern)
             {
-                loadRoomInfo();
+                LoadRoomInfo();
             }
             else
             {
@@ -661,5 +724,35 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 			getManualLabor();
 		}
         #endregion
+
+        /// <summary>
+        /// 设置界面组件的初始状态：读取点单显示参数（类别显示方式与授权类别），按钮显示快捷键
+        /// </summary>
+        private void initControlState()
+        {
+            loadParameter();
+            SetRightsButtonEx();
+        }
+
+        /// <summary>
+        /// 清空消费界面：消费列表、手牌号、会员与合计
+        /// </summary>
+        private void clearConsumptionInfo()
+        {
+            this.PrestoreItemList.Clear();
+            ((ContentControl)this.lbHandNo).Content = "";
+            ((ContentControl)this.lbMember).Content = "";
+            this.m_CurrentMemberModel = null;
+            GetCountAndTotalMoney();
+        }
+
+        /// <summary>
+        /// 刷新预存模块列表：通知列表并更新数量与金额
+        /// </summary>
+        private void RefreshPrestoreModel()
+        {
+            this.OnPropertyChanged(StringTable.Get(45068));
+            GetCountAndTotalMoney();
+        }
     }
 }

@@ -118,7 +118,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 RoomInfoModel.t_kaitai_time = RoomInfoModel.t_zanting_time;
                 RoomInfoModel.i_ztjf = (int)EnumStatus.RoomPauseTimerStatus.Yes;
                 RoomInfoManager.Instance.UpdateRoomTimesRuleZtjf(RoomInfoModel.pk, RoomInfoModel.i_ztjf.Value, RoomInfoModel.t_zanting_time.Value, RoomInfoModel.t_kaitai_time.Value, 0, 0);
-                FourHardwareClass.Instance.KtLEDFourHardware(RoomInfoModel);
+                FourHardwareClass.Instance.KtLEDFourHardware(RoomInfoModel, null);
                 Dictionary<string, object> dicTable = new Dictionary<string, object>();
                 dicTable.Add("cOrderNo", RoomInfoModel.v_dd_no);
                 dicTable.Add("sTableNo", RoomInfoModel.v_no);

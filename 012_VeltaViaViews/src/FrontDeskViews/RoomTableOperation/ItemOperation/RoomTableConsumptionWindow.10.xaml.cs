@@ -18,6 +18,7 @@ using VeltaVia.Modules;
 using VeltaVia.Modules.LogManager;
 using VeltaVia.Modules.ServiceManager;
 using VeltaVia.Modules.StaticVariables;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -237,24 +238,24 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 				switch (record.i_tg_type)
 				{
 					case 1:
-						ProductInfoModel = m_AllProductInfoList.FirstOrDefault( (AllProductInfoModel m) => m.v_dishes_id == record.v_item_id );
+						ProductInfoModel = listAllProductInfoAll.FirstOrDefault( (AllProductInfoModel m) => m.TypeNo == record.v_gl_no );
 						break;
 					case 2:
-						ProductInfoModel = m_AllProductInfoList.FirstOrDefault( (AllProductInfoModel m) => m.v_dishes_no == record.v_item_id );
+						ProductInfoModel = listAllProductInfoAll.FirstOrDefault( (AllProductInfoModel m) => m.No == record.v_gl_no );
 						break;
 					case 3:
-						ProductInfoModel = m_AllProductInfoList.FirstOrDefault( (AllProductInfoModel m) => m.v_dishes_name == record.v_item_id );
+						ProductInfoModel = listAllProductInfoAll.FirstOrDefault( (AllProductInfoModel m) => m.Name == record.v_gl_no );
 						break;
 				}
 
-				添加验券商品( record );
+				TzxAddServerGridButton_OnMouseDowen( record );
 			}
 		}
 
 		private void 加载营业页面()
 		{
 			CommodityManger.loadAllProductInfoList( m_ProductLoadType, m_ProductLoadParam, false );
-			商品加载完成();
+			Window_Loaded();
 		}
 
 		private bool 是当前手牌( base_hand_info handInfo )
@@ -281,19 +282,19 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 		private void 加载商品分类菜单()
 		{
 			加载所有商品();
-			生成树状菜单();
+			InitSonGoodsTree();
 			// Load type 1 adds the extra category menu only when the language codes contain "en".
 			// Every other load type always adds it.
 			if( m_ProductLoadType == 1 )
 			{
 				if( m_LanguageCodes != null && m_LanguageCodes.Contains( "en" ) )
 				{
-					加载附加分类菜单();
+					InitAllGoodsTree();
 				}
 			}
 			else
 			{
-				加载附加分类菜单();
+				InitAllGoodsTree();
 			}
 			// The first category is selected only when the tree is non-empty.
 			if( m_GoodsTypeTreeList != null && m_GoodsTypeTreeList.Count > 0 )

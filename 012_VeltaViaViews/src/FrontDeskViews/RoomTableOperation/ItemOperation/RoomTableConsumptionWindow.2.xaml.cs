@@ -22,6 +22,7 @@ using VeltaVia.Modules.ServiceManager;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.BaseDataManagement;
 using VeltaVia.Modules.SmartCabinetLock;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -33,7 +34,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // When the display type and saved type list match the last load, the cached
                 // products are filtered locally instead of being read again.
-                if (m_iLastShowType == MDtdVSx2Mo && oTldiA93cU == su0dRDRuAi)
+                if (m_iLastShowType == m_ProductLoadType && oTldiA93cU == m_ProductLoadParam)
                 {
                     //点击菜单已读取
                     if (GoodsTypeTreeLists != null && GoodsTypeTreeLists.Count > 0)
@@ -45,14 +46,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         var firstType = GoodsTypeTreeLists.FirstOrDefault();
                         var typeNos = new List<string>();
                         // Products are limited to the first type and all its child types, then
-                        // ordered by i_sort; with no types, firstType is null and the list comes
+                        // ordered by ShotNum; with no types, firstType is null and the list comes
                         // out empty.
-                        typeNos = GetChildTypeNos(firstType, typeNos);
-                        var goodList = ClTdDDSZpN.Where(
-                            ip => firstType != null && typeNos.Contains(ip.v_type_no)).ToList();
+                        typeNos = GetSelectTypeGoodsNo(firstType, typeNos);
+                        var goodList = listAllProductInfoAll.Where(
+                            ip => firstType != null && typeNos.Contains(ip.TypeNo)).ToList();
                         if (goodList != null)
                         {
-                            goodList = goodList.OrderBy(g1 => g1.i_sort).ToList();
+                            goodList = goodList.OrderBy(g1 => g1.ShotNum).ToList();
                         }
                         AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(goodList);
                         ProductInfoModel = AllProductInfoModelList.FirstOrDefault();
@@ -60,9 +61,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     return;
                 }
                 //如果是切换开牌页面重新加载
-                m_iLastShowType = MDtdVSx2Mo;
-                oTldiA93cU = su0dRDRuAi;
-                Task.Factory.StartNew(readProductData);
+                m_iLastShowType = m_ProductLoadType;
+                oTldiA93cU = m_ProductLoadParam;
+                Task.Factory.StartNew(加载营业页面);
                 txtSearch.GetFocus();
             }
             catch
@@ -77,25 +78,25 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             var type = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_select_Items_type_show);
             if (type != null)
             {
-                MDtdVSx2Mo = int.Parse(type);
+                m_ProductLoadType = int.Parse(type);
             }
-            su0dRDRuAi = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.v_select_Items_type_show);
-            if (!string.IsNullOrEmpty(su0dRDRuAi))
+            m_ProductLoadParam = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.v_select_Items_type_show);
+            if (!string.IsNullOrEmpty(m_ProductLoadParam))
             {
                 // The saved type list is comma separated; when it is empty the previous split
                 // array is kept.
-                kDXdq8EHG6 = su0dRDRuAi.Split(',');
+                kspidids = m_ProductLoadParam.Split(',');
             }
         }
         public void windowLoaded()
         {
-            // The handler is cleared before it is assigned so that only this window's EditItemData
+            // The handler is cleared before it is assigned so that only this window's AddPrestoreItemInfo
             // stays attached.
             ItemsComManager.Instance.ItemDataDalegateMothod = null;
-            ItemsComManager.Instance.ItemDataDalegateMothod = this.EditItemData;
+            ItemsComManager.Instance.ItemDataDalegateMothod = this.AddPrestoreItemInfo;
             txtSearch.GetFocus();
 
-            switch (o1OdTBUVYa)
+            switch (patternType)
             {
                 case PatternType.HandPattern://(手牌)
                     initHandInfo();
@@ -103,7 +104,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     this.txtSearch.GetFocus();
                     this.txtSearch.Select();
                     break;
-                case PatternType.RoominfoPattern://（房态）
+                case PatternType.RoomPattern://（房态）
                     loadRoomTableModel();
                     break;
                 default:
@@ -119,19 +120,19 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             string zuHaoStr = "";
             // In room mode only a key with i_status 1 is loaded; otherwise the key and member are
             // cleared and focus moves to the key box for manual entry.
-            if (tPSdlmT4Kc != null && tPSdlmT4Kc.i_status == 1)
+            if (base_hand_info_model != null && base_hand_info_model.i_status == 1)
             {
-                var _handType = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandTypeModel((int)tPSdlmT4Kc.i_type_pk);
+                var _handType = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandTypeModel((int)base_hand_info_model.i_type_pk);
                 if (_handType != null && _handType.i_xf_flag == 1)
                 {
                     FenteTia.MessageBoxs.ZenrarenMessageBox.Show("该档位不能开消费，请重选！", "提示");
-                    tPSdlmT4Kc = null;
-                    TCkdxUYOl1 = null;
+                    base_hand_info_model = null;
+                    Other_MemberInfo = null;
                     return;
                 }
-                this.TextBoxHandNo.Text = tPSdlmT4Kc.v_no;
-                this.lbHandNo.Content = tPSdlmT4Kc.v_no;
-                var handInfoList = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetZuHaoNoHandModel(tPSdlmT4Kc.v_zuhao_no);
+                this.TextBoxHandNo.Text = base_hand_info_model.v_no;
+                this.lbHandNo.Content = base_hand_info_model.v_no;
+                var handInfoList = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetZuHaoNoHandModel(base_hand_info_model.v_zuhao_no);
                 if (handInfoList != null && handInfoList.Count > 0)
                 {
                     if (handInfoList.Count <= 4)
@@ -153,31 +154,31 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     }
 
                 }
-                var _BillsOrder = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetBillOrderDataModel(tPSdlmT4Kc.v_dd_no);
+                var _BillsOrder = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetBillOrderDataModel(base_hand_info_model.v_dd_no);
                 if (_BillsOrder != null)
                 {
-                    this.waodwhbc8p = _BillsOrder;
+                    this.currentBillOrder = _BillsOrder;
                     this.TextBoxMark.Text = _BillsOrder.v_mark;
                 }
                 if (_BillsOrder != null && _BillsOrder.i_member_pk != null && _BillsOrder.i_member_pk > 0)
                 {
-                    TCkdxUYOl1 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModel((int)_BillsOrder.i_member_pk);
+                    Other_MemberInfo = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModel((int)_BillsOrder.i_member_pk);
                 }
 
                 // If the bill is already settled the window is closed, but the product data is
                 // still loaded afterwards in this method.
-                var code = SiteBillManager.NoticeServerBillStatus(tPSdlmT4Kc.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.sync);
-                if (code == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.checkout)
+                var code = SiteBillManager.NoticeServerBillStatus(base_hand_info_model.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.sync);
+                if (code == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.FinishTodCheckout)
                 {
                     MessageBoxHelper.ShowMessageBoxInfo("此牌已经结算不可继续开单！", "提示");
                     this.Close();
                 }
-                initProductInfoData(tPSdlmT4Kc.v_dd_no);
+                initProductInfoData(base_hand_info_model.v_dd_no);
             }
             else
             {
-                TCkdxUYOl1 = null;
-                tPSdlmT4Kc = null;
+                Other_MemberInfo = null;
+                base_hand_info_model = null;
                 TextBoxHandNo.Focusable = true;
                 TextBoxHandNo.GetFocus();
                 TextBoxHandNo.Select();
@@ -230,16 +231,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // In combined room/key reception opened in key mode, the typed text must first match a
             // key in the cached list; otherwise the product data is reloaded for a fresh lookup.
-            if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && o1OdTBUVYa == PatternType.HandPattern)
+            if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && patternType == PatternType.HandPattern)
             {
-                if (this.z0HdhS7CKF == null)
+                if (this.m_HandModelsList == null)
                 {
                     return;
                 }
                 // A key matches on its number or its bill number, and only with i_status 0; the
                 // Trim is applied to both comparisons so surrounding spaces in the box do not
                 // block a match.
-                var target_handInfo = z0HdhS7CKF.FirstOrDefault(h => (bool)((h.v_no == TextBoxHandNo.Text.Trim() || h.v_dd_no == TextBoxHandNo.Text.Trim()) && h.i_status == 0));
+                var target_handInfo = m_HandModelsList.FirstOrDefault(h => (bool)((h.v_no == TextBoxHandNo.Text.Trim() || h.v_dd_no == TextBoxHandNo.Text.Trim()) && h.i_status == 0));
                 if (target_handInfo == null)
                 {
                     FenteTia.MessageBoxs.ZenrarenMessageBox.Show("没有相关的手牌或者手牌不可用！", "提示");
@@ -253,7 +254,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             string zuHaoStr = "";
             string searchStr = TextBoxHandNo.Text.Trim();
             string log = "";
-            TCkdxUYOl1 = null;
+            Other_MemberInfo = null;
             bool b = false;
             // A passed-in key, such as one found in the smart cabinet, takes priority over the
             // typed text and counts as found without a server lookup.
@@ -262,9 +263,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // Switching from a different, currently selected key to an in-use one discards the
                 // cached opening bill of the old key, unless checkout is collapsed, so an unused
                 // bill is not left behind.
-                if (tPSdlmT4Kc != null && tPSdlmT4Kc.v_no != model.v_no && model.i_status == 1)
+                if (base_hand_info_model != null && base_hand_info_model.v_no != model.v_no && model.i_status == 1)
                 {
-                    if (!string.IsNullOrEmpty(tPSdlmT4Kc.v_dd_no))
+                    if (!string.IsNullOrEmpty(base_hand_info_model.v_dd_no))
                     {
                         if (!collapsedCheckOut)
                         {
@@ -274,8 +275,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             {
                                 // The log prefers the room's bill number and name when a room is
                                 // selected, and falls back to the key otherwise.
-                                string _dd_No = m_CurrentRoomModel != null ? m_CurrentRoomModel.v_dd_no : tPSdlmT4Kc.v_dd_no;
-                                string v_no = m_CurrentRoomModel != null ? "所选房间：" + m_CurrentRoomModel.v_no + "," + m_CurrentRoomModel.v_name : "所选手牌：" + tPSdlmT4Kc.v_no;
+                                string _dd_No = m_CurrentRoomModel != null ? m_CurrentRoomModel.v_dd_no : base_hand_info_model.v_dd_no;
+                                string v_no = m_CurrentRoomModel != null ? "所选房间：" + m_CurrentRoomModel.v_no + "," + m_CurrentRoomModel.v_name : "所选手牌：" + base_hand_info_model.v_no;
                                 string logstr = "手牌单号：" + _dd_No + v_no + "点击取消按钮时删除缓存的开台单据";
                                 SystemLogger.InsertLoggerToSystem("房间开台", logstr, 0);
                             }
@@ -286,16 +287,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         }
                     }
                 }
-                tPSdlmT4Kc = model;
+                base_hand_info_model = model;
                 b = true;
             }
             else
             {
                 // With no passed-in key, any previously selected key with a bill has its cached
                 // opening bill discarded before the new lookup replaces it by ref.
-                if (tPSdlmT4Kc != null)
+                if (base_hand_info_model != null)
                 {
-                    if (!string.IsNullOrEmpty(tPSdlmT4Kc.v_dd_no))
+                    if (!string.IsNullOrEmpty(base_hand_info_model.v_dd_no))
                     {
                         if (!collapsedCheckOut)
                         {
@@ -303,8 +304,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             //判断决定确定的前置条件：如果当前的手牌没有消费的，以后确定其他手牌需要删除没有使用的开台单据
                             try
                             {
-                                string _dd_No = m_CurrentRoomModel != null ? m_CurrentRoomModel.v_dd_no : tPSdlmT4Kc.v_dd_no;
-                                string v_no = m_CurrentRoomModel != null ? "所选房间：" + m_CurrentRoomModel.v_no + "," + m_CurrentRoomModel.v_name : "所选手牌：" + tPSdlmT4Kc.v_no;
+                                string _dd_No = m_CurrentRoomModel != null ? m_CurrentRoomModel.v_dd_no : base_hand_info_model.v_dd_no;
+                                string v_no = m_CurrentRoomModel != null ? "所选房间：" + m_CurrentRoomModel.v_no + "," + m_CurrentRoomModel.v_name : "所选手牌：" + base_hand_info_model.v_no;
                                 string logstr = "手牌单号：" + _dd_No + v_no + "点击取消按钮时删除缓存的开台单据";
                                 SystemLogger.InsertLoggerToSystem("房间开台", logstr, 0);
                             }
@@ -315,22 +316,22 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         }
                     }
                 }
-                b = HandInfoManager.searchHandInfo(searchStr, ref tPSdlmT4Kc, ref log);
+                b = HandInfoManager.searchHandInfo(searchStr, ref base_hand_info_model, ref log);
             }
             // A failed lookup shows the reason returned in log and clears the key, the linked keys
             // and the remark, so no stale key stays on screen.
             if (b == false)
             {
                 MessageBoxHelper.ShowMessageBoxInfo(log,"提示");
-                tPSdlmT4Kc = null;
+                base_hand_info_model = null;
                 lbHandNo.Content = "";
                 this.lbGroupHandNo.Content = zuHaoStr;
                 this.TextBoxMark.Text = "";
             }
-            else if (tPSdlmT4Kc == null || tPSdlmT4Kc.i_status != 1)
+            else if (base_hand_info_model == null || base_hand_info_model.i_status != 1)
             {
                 FenteTia.MessageBoxs.ZenrarenMessageBox.Show("该手牌不可用", "提示");
-                tPSdlmT4Kc = null;
+                base_hand_info_model = null;
                 lbHandNo.Content = "";
                 this.lbGroupHandNo.Content = zuHaoStr;
                 this.TextBoxMark.Text = "";
@@ -339,32 +340,32 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // The server is asked for the bill status first; a bill already settled closes the
                 // window, because no further purchases may be added to it.
-                var code = SiteBillManager.NoticeServerBillStatus(tPSdlmT4Kc.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.sync);
-                if (code == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.checkout)
+                var code = SiteBillManager.NoticeServerBillStatus(base_hand_info_model.v_dd_no, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.sync);
+                if (code == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.FinishTodCheckout)
                 {
                     MessageBoxHelper.ShowMessageBoxInfo("此牌已经结算不可继续开单！", "提示");
                     this.Close();
                 }
                 else
                 {
-                    string runlogInfo = "手牌单号：" + tPSdlmT4Kc.v_dd_no + " 手牌号和档位号:" + tPSdlmT4Kc.v_no + " 成功与单号对应";
+                    string runlogInfo = "手牌单号：" + base_hand_info_model.v_dd_no + " 手牌号和档位号:" + base_hand_info_model.v_no + " 成功与单号对应";
                     SystemLogger.InsertLoggerToSystem("房间消费", runlogInfo, 0);
                 }
                 // A key type whose i_xf_flag is 1 cannot take purchases, so the key is cleared and
                 // the user must choose another.
-                var _HandTypeModel = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandTypeModel((int)tPSdlmT4Kc.i_type_pk);
+                var _HandTypeModel = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandTypeModel((int)base_hand_info_model.i_type_pk);
                 if (_HandTypeModel!=null&&_HandTypeModel.i_xf_flag == 1)
                 {
                     FenteTia.MessageBoxs.ZenrarenMessageBox.Show("该档位不能开消费，请重选！", "提示");
-                    tPSdlmT4Kc = null;
+                    base_hand_info_model = null;
                     this.lbHandNo.Content = "";
                     this.lbGroupHandNo.Content = zuHaoStr;
                     this.TextBoxMark.Text = "";
                 }
                 else
                 {
-                    this.lbHandNo.Content = tPSdlmT4Kc.v_no;
-                    var handInfoList = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetZuHaoNoHandModel(tPSdlmT4Kc.v_zuhao_no);
+                    this.lbHandNo.Content = base_hand_info_model.v_no;
+                    var handInfoList = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetZuHaoNoHandModel(base_hand_info_model.v_zuhao_no);
                     if (handInfoList != null && handInfoList.Count > 0)
                     {
                         // At most four linked keys are shown; with seven keys in the group, the
@@ -389,23 +390,23 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         }
 
                     }
-                    var _BillsOrder = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetBillOrderDataModel(tPSdlmT4Kc.v_dd_no);
+                    var _BillsOrder = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetBillOrderDataModel(base_hand_info_model.v_dd_no);
                     if (_BillsOrder != null)
                     {
-                        this.waodwhbc8p = _BillsOrder;
+                        this.currentBillOrder = _BillsOrder;
                         this.TextBoxMark.Text = _BillsOrder.v_mark;
                     }
                     //加载会员
                     if (_BillsOrder != null && _BillsOrder.i_member_pk != null && _BillsOrder.i_member_pk > 0)
                     {
-                        TCkdxUYOl1 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModel((int)_BillsOrder.i_member_pk);
+                        Other_MemberInfo = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModel((int)_BillsOrder.i_member_pk);
                     }
                 }
             }
             // The key cache is kept non-null so later lookups in key mode do not return early.
-            if (z0HdhS7CKF == null)
+            if (m_HandModelsList == null)
             {
-                z0HdhS7CKF = new List<base_hand_info>();
+                m_HandModelsList = new List<base_hand_info>();
             }
             RefreshCurrentTimeRadioButton();
         }

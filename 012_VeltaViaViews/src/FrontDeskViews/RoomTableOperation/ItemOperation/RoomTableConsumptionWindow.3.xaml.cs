@@ -148,23 +148,23 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // makes two separate lines.
             prestoreItemModel.v_dishes_key = Guid.NewGuid().ToString();
             prestoreItemModel.i_discount = 100;
-            switch (o1OdTBUVYa)
+            switch (patternType)
             {
                 case PatternType.None:
-                    // In room-hand mode the bill comes from tPSdlmT4Kc and adding stops with a
+                    // In room-hand mode the bill comes from base_hand_info_model and adding stops with a
                     // message when it is null; the other mode uses the current room.
                     if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern)
                     {
-                        if (tPSdlmT4Kc == null)
+                        if (base_hand_info_model == null)
                         {
-                            MessageBoxHelper.Time_Show(default_string._hd_500032, default_string.DingDanDiang);
+                            MessageBoxHelper.Time_Show(Constants._hd_500032, Constants.DingDanDiang);
                             return;
                         }
-                        prestoreItemModel.v_bills_no = tPSdlmT4Kc.v_dd_no;
-                        prestoreItemModel.v_room_no = tPSdlmT4Kc.v_room_no;
-                        prestoreItemModel.v_room_name = tPSdlmT4Kc.v_room_name;
-                        prestoreItemModel.v_sp_no = tPSdlmT4Kc.v_no;
-                        prestoreItemModel.v_sp_name = tPSdlmT4Kc.v_name;
+                        prestoreItemModel.v_bills_no = base_hand_info_model.v_dd_no;
+                        prestoreItemModel.v_room_no = base_hand_info_model.v_room_no;
+                        prestoreItemModel.v_room_name = base_hand_info_model.v_room_name;
+                        prestoreItemModel.v_sp_no = base_hand_info_model.v_no;
+                        prestoreItemModel.v_sp_name = base_hand_info_model.v_name;
                         // Default personnel first becomes the salesman; when commission selection
                         // is on and the bill has a reception employee, that employee overwrites
                         // it.
@@ -179,7 +179,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         if (PWBdjoQFyF == "是" && prestoreItemModel.i_item_list_type == "3")
                         {
 
-                            var bingSever = BillsManager.Instance.GetBillOrderDataModel(tPSdlmT4Kc.v_dd_no); ;
+                            var bingSever = BillsManager.Instance.GetBillOrderDataModel(base_hand_info_model.v_dd_no); ;
                             if (bingSever != null)
                             {
                                 // i_yx_pk.Value throws when the bill record has no reception
@@ -227,14 +227,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         }
                     }
                     break;
-                // Bill pattern reads tPSdlmT4Kc without the null check used in the room-hand
+                // Bill pattern reads base_hand_info_model without the null check used in the room-hand
                 // branch.
                 case PatternType.BillPatternType:
-                    prestoreItemModel.v_bills_no = tPSdlmT4Kc.v_dd_no;
-                    prestoreItemModel.v_room_no = tPSdlmT4Kc.v_room_no;
-                    prestoreItemModel.v_room_name = tPSdlmT4Kc.v_room_name;
-                    prestoreItemModel.v_sp_no = tPSdlmT4Kc.v_no;
-                    prestoreItemModel.v_sp_name = tPSdlmT4Kc.v_name;
+                    prestoreItemModel.v_bills_no = base_hand_info_model.v_dd_no;
+                    prestoreItemModel.v_room_no = base_hand_info_model.v_room_no;
+                    prestoreItemModel.v_room_name = base_hand_info_model.v_room_name;
+                    prestoreItemModel.v_sp_no = base_hand_info_model.v_no;
+                    prestoreItemModel.v_sp_name = base_hand_info_model.v_name;
                     if (defaultPercomer == "是" && m_CurrentEmpModel != null)
                     {
                         prestoreItemModel.i_salesman_pk = m_CurrentEmpModel.pk;
@@ -244,7 +244,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     if (PWBdjoQFyF == "是" && prestoreItemModel.i_item_list_type == "3")
                     {
 
-                        var bingSever = BillsManager.Instance.GetBillOrderDataModel(tPSdlmT4Kc.v_dd_no);
+                        var bingSever = BillsManager.Instance.GetBillOrderDataModel(base_hand_info_model.v_dd_no);
                         if (bingSever != null)
                         {
                             var empModel = EmployeeManager.Instance.GetEmployeeInfoModel(bingSever.i_yx_pk.Value);
@@ -319,7 +319,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 AddItemInfo(prestoreItemModel, serverModel);
                 //设置当前房间使用时间
                 SetRooomUsedtime();
-                this.CalMoneyMethod();
+                this.RefreshConsumptionMoney();
             }
             else
             {
@@ -397,7 +397,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 || (goodsOrServerModel.f_current_unused_count.GetValueOrDefault() <= 0
                                 && goodsOrServerModel.i_item_classify.GetValueOrDefault() == 1))
                                 {
-                                    MessageBoxHelper.Show(default_string._hd_600370, default_string.TiShi, MessageBoxButton.OK, MessageBoxImage.Warning);
+                                    MessageBoxHelper.Show(Constants._hd_600370, Constants.TiShi, MessageBoxButton.OK, MessageBoxImage.Warning);
                                     return; //没有库存
                                 }
                             }
@@ -408,14 +408,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             {
                                 //商品的库存为0 不让下单
 
-                                MessageBoxHelper.Show(default_string.MSG_31, default_string.TiShi);
+                                MessageBoxHelper.Show(Constants.MSG_31, Constants.TiShi);
                                 return;
                             }
                             //如果配置上了商品最低库存；  需要弹出警告框
                             if(goodsOrServerModel.f_store_num.GetValueOrDefault() <= (decimal)MinInventory &&
                                 goodsOrServerModel.i_item_classify.GetValueOrDefault() == 0)
                             {
-                                bool Isttest = MessageBoxHelper.Show(default_string.MSG_12, default_string.TiShi);
+                                bool Isttest = MessageBoxHelper.Show(Constants.MSG_12, Constants.TiShi);
                                 if (!Isttest)
                                 {
                                     // Declining the prompt leaves InventoryFlag false, so the
@@ -473,7 +473,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                     if (defaultPercomer == "是")
                                     {
                                         string keyDeviceConfigTypeName = FrontOfficeParameterSetting.i_guests_of_the_order;
-                                        string inputDeviceConfigPar = ConfigOperate.GetDeviceSettingForKey(keyDeviceConfigTypeName);
+                                        string inputDeviceConfigPar = FrontOfficeParameterSetting.GetDeviceSettingForKey(keyDeviceConfigTypeName);
                                         // Existing arranged-clock entries are reset to the current
                                         // employee only when the order-guest setting is the
                                         // on-open value.
@@ -528,8 +528,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             TECustomerWindow.m_CurrentEmpModelBingingHashTable[prestoreItemModel.v_item_name] = new OpenWindowEmpSelectBingingModel { i_item_pk = Convert.ToInt32(prestoreItemModel.i_item_list_type) };
                             // The bill is reloaded before totals are recalculated so the new item
                             // is counted.
-                            this.BillAutoLoadExecution();
-                            this.CalMoneyMethod();
+                            this.TemplateBillProduct();
+                            this.RefreshConsumptionMoney();
 
                         }
                     }
@@ -575,8 +575,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             ServerUpdateWindow dialog = new ServerUpdateWindow();
                             dialog.m_IsAdd = true;
                             dialog.m_PrestoreItem = prestoreItemModel;
-                            dialog.m_CurrentMember = TCkdxUYOl1;
-                            dialog.editItemDataDalegate = new ServerUpdateWindow.EditItemDataDalegate(EditItemDataMethod);
+                            dialog.m_CurrentMember = Other_MemberInfo;
+                            dialog.editItemDataDalegate = new ServerUpdateWindow.EditItemDataDalegate(AddPrestoreItemInfo);
                             dialog.ShowDialog();
                               }
                             else
@@ -585,8 +585,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 ConsumerSeverUpdateWindows dialog = new ConsumerSeverUpdateWindows();
                                 dialog.m_IsAdd = true;
                                 dialog.m_PrestoreItem = prestoreItemModel;
-                                dialog.m_CurrentMember = TCkdxUYOl1;
-                                dialog.editItemDataDalegate = new ConsumerSeverUpdateWindows.EditItemDataDalegate(EditItemDataMethod);
+                                dialog.m_CurrentMember = Other_MemberInfo;
+                                dialog.editItemDataDalegate = new ConsumerSeverUpdateWindows.EditItemDataDalegate(AddPrestoreItemInfo);
                                 dialog.ShowDialog();
                             }
                             break;
@@ -594,8 +594,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             ConsumerSeverUpdateWindow dialog1 = new ConsumerSeverUpdateWindow();
                             dialog1.m_IsAdd = true;
                             dialog1.m_PrestoreItem = prestoreItemModel;
-                            dialog1.m_CurrentMember = TCkdxUYOl1;
-                            dialog1.editItemDataDalegate = new ConsumerSeverUpdateWindow.EditItemDataDalegate(EditItemDataMethod);
+                            dialog1.m_CurrentMember = Other_MemberInfo;
+                            dialog1.editItemDataDalegate = new ConsumerSeverUpdateWindow.EditItemDataDalegate(AddPrestoreItemInfo);
                             dialog1.ShowDialog();
                             break;
 
@@ -605,20 +605,20 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 {
                 ConsumerGoodsUpdateWindow dialog = new ConsumerGoodsUpdateWindow();
                 dialog.m_PrestoreItem = prestoreItemModel;
-                dialog.m_CurrentMember = TCkdxUYOl1;
-                dialog.editItemDataDalegate = new ConsumerGoodsUpdateWindow.EditItemDataDalegate(EditItemDataMethod);
+                dialog.m_CurrentMember = Other_MemberInfo;
+                dialog.editItemDataDalegate = new ConsumerGoodsUpdateWindow.EditItemDataDalegate(AddPrestoreItemInfo);
                     dialog.ShowDialog();
                 }
                 else if (prestoreItemModel.i_item_classify == 2)
                 {
                     ConsumerPackageUpdateWindow dialog = new ConsumerPackageUpdateWindow();
                     dialog.m_PrestoreItem = prestoreItemModel;
-                    dialog.m_CurrentMember = TCkdxUYOl1;
+                    dialog.m_CurrentMember = Other_MemberInfo;
                     // isUpate false marks the package dialog as adding a new line, with the
                     // current employee preselected.
                     dialog.isUpate = false;
                     dialog.m_CurrentSelectEmpModel = m_CurrentEmpModel;
-                    dialog.editItemDataDalegate = new ConsumerPackageUpdateWindow.EditItemDataDalegate(EditItemDataMethod);
+                    dialog.editItemDataDalegate = new ConsumerPackageUpdateWindow.EditItemDataDalegate(AddPrestoreItemInfo);
                     dialog.ShowDialog();
                 }
 

@@ -91,11 +91,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
             }
 
-            if (TCkdxUYOl1 != null)
+            if (Other_MemberInfo != null)
             {
                 var tempEditPrestorItem =
                     ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetMemberDiscount(
-                        TCkdxUYOl1, prestoreItemModel);
+                        Other_MemberInfo, prestoreItemModel);
                 // From here on, the discounted item returned by the discount manager replaces the
                 // original reference, so every later check uses the discounted values.
                 prestoreItemModel = tempEditPrestorItem;
@@ -106,7 +106,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             string message = "";
             // The hand-tag check runs before the balance and stock checks. If it fails, its
             // message is shown and nothing is saved.
-            var isHandConsum = HandInfoManager.Instance.judgeHnadConsumption(prestoreItemModel, ref message);
+            var isHandConsum = HandInfoManager.Instance.judgeHnadConsumption(prestoreItemModel, out message);
             if (!isHandConsum)
             {
                 MessageBoxHelper.Show(message, MessageBoxHelper.PXMessageType.Warning);
@@ -114,14 +114,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             MessageBoxHelper.Show(message, MessageBoxHelper.PXMessageType.Warning);
             //判断会员余额
-            if (!MemberManager.JudgeMemberMoney(TCkdxUYOl1, prestoreItemModel))
+            if (!MemberManager.JudgeMemberMoney(Other_MemberInfo, prestoreItemModel))
             {
                 return;
             }
 
             var item1 = prestoreItemModel.i_item_pk.Value;
             var mem_Parameter = BaseParamManager.Instance.GetBaseParameterModel("i_enable_inventory_sub_time");
-            var goodsInfo = CommodityManger.AllGoodsModels.FirstOrDefault(it => it.i_pk == item1);
+            var goodsInfo = CommodityManger.AllGoodsModels.FirstOrDefault(it => it.pk == item1);
 
 
 
@@ -183,8 +183,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // A true flag means the row is appended as a new list entry. After the refresh, the
             // last entry becomes the selection.
             AddPrestoreItemInfo(prestoreItemModel, true);
-            RoomItemInfoCrr();
-            RoomConsumeItemsUpdate();
+            RefreshConsumptionMoney();
+            TemplateBillProduct();
             if (PrestoreItemList != null && PrestoreItemList.Count > 0)
             {
                 PrestoreItemSelect = PrestoreItemList.LastOrDefault();
@@ -317,7 +317,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (temPrestoreItem.i_item_classify == 0 && temPrestoreItem.i_item_pk != null)
             {
                 var serveritemServer =
-                   CommodityManger.AllServerModels.FirstOrDefault(it => it.i_pk == temPrestoreItem.i_item_pk);
+                   CommodityManger.AllServerModels.FirstOrDefault(it => it.pk == temPrestoreItem.i_item_pk);
                 if (serveritemServer != null && serveritemServer.i_duration != null &&
                     serveritemServer.i_duration > 0)
                 {
@@ -355,7 +355,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (ba == null) return;
             // Every button first checks whether the room can keep consuming, so none of the
             // actions below run on a room that fails this check.
-            if (!VeltaVia.Modules.CheckoutManager.CheckoutManager.judgeConsumptionContinue(m_CurrentRoomModel, tPSdlmT4Kc, o1OdTBUVYa))
+            if (!VeltaVia.Modules.CheckoutManager.CheckoutManager.judgeConsumptionContinue(m_CurrentRoomModel, base_hand_info_model, patternType))
             {
                 return;
             }
@@ -414,7 +414,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     bool iscacel = handleBoundItem(PrestoreItemSelect.BillPrestoreItem);
                     if (iscacel)
                     {
-                        RoomItemInfoCrr();
+                        RefreshConsumptionMoney();
                     }
                     else
                     {
@@ -429,7 +429,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             ItemsComManager.updateStateEmployees(emplist, PrestoreItemSelect.BillPrestoreItem, techlist, PrestoreItemSelect.BillPrestoreItem.i_item_emp_serve.Value);
                             PrestoreItemSelect.BillPrestoreItem.i_item_emp_serve = 1;
                             BillsManager.Instance.UpdatePrestoreItem(PrestoreItemSelect.BillPrestoreItem);
-                            RoomItemInfoCrr();
+                            RefreshConsumptionMoney();
                         }
                         else
                         {
@@ -465,8 +465,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // The lists are refreshed only when the staff selection window reports success.
             if (win.flag)
             {
-                RoomConsumeItemsUpdate();
-                RoomItemInfoCrr();
+                TemplateBillProduct();
+                RefreshConsumptionMoney();
             }
         }
     }

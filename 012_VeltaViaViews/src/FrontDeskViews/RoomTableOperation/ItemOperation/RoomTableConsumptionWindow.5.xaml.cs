@@ -53,8 +53,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             win.Owner = PublicVariables.CurrentWindow 
                 ;
             win.m_roomTableModel = this.m_CurrentRoomModel;
-            win.m_PatternType = this.o1OdTBUVYa;
-            win.m_handTableModel = this.tPSdlmT4Kc;
+            win.m_PatternType = this.patternType;
+            win.m_handTableModel = this.base_hand_info_model;
             win.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
             win.ShowDialog();
             
@@ -62,10 +62,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // order info is refreshed either way.
             if (win.m_IsTransferItem)
             {
-                CalcRoomItemInfos();
-                RefreshBills();
+                RefreshConsumptionMoney();
+                TemplateBillProduct();
             }
-            RefreshCurrentOrderInfo();
+            RefreshCountAndTotal();
         }
 
         /// <summary>
@@ -103,8 +103,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             ServerUpdateWindow adwin1 = new ServerUpdateWindow();
                             adwin1.m_IsAdd = false;
                             adwin1.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
-                            adwin1.m_CurrentMember = this.TCkdxUYOl1;
-                            adwin1.editItemDataDalegate = new ServerUpdateWindow.EditItemDataDalegate(LoadPrestoreItemList);
+                            adwin1.m_CurrentMember = this.Other_MemberInfo;
+                            adwin1.editItemDataDalegate = new ServerUpdateWindow.EditItemDataDalegate(AddPrestoreItemInfo);
                             adwin1.ShowDialog();
                         }
                         else
@@ -112,8 +112,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             ConsumerSeverUpdateWindows adwin1 = new ConsumerSeverUpdateWindows();
                             adwin1.m_IsAdd = false;
                             adwin1.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
-                            adwin1.m_CurrentMember = this.TCkdxUYOl1;
-                            adwin1.editItemDataDalegate = new ConsumerSeverUpdateWindows.EditItemDataDalegate(LoadPrestoreItemList);
+                            adwin1.m_CurrentMember = this.Other_MemberInfo;
+                            adwin1.editItemDataDalegate = new ConsumerSeverUpdateWindows.EditItemDataDalegate(AddPrestoreItemInfo);
                             adwin1.ShowDialog();
                         }
                         break;
@@ -121,8 +121,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         ConsumerSeverUpdateWindow adwin = new ConsumerSeverUpdateWindow();
                         adwin.m_IsAdd = false;
                         adwin.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
-                        adwin.m_CurrentMember = this.TCkdxUYOl1;
-                        adwin.editItemDataDalegate = new ConsumerSeverUpdateWindow.EditItemDataDalegate(LoadPrestoreItemList);
+                        adwin.m_CurrentMember = this.Other_MemberInfo;
+                        adwin.editItemDataDalegate = new ConsumerSeverUpdateWindow.EditItemDataDalegate(AddPrestoreItemInfo);
                         adwin.ShowDialog();
                         break;
                 }
@@ -132,9 +132,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 ConsumerGoodsUpdateWindow adwin = new ConsumerGoodsUpdateWindow();
                 adwin.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
-                adwin.m_CurrentMember = this.TCkdxUYOl1;
+                adwin.m_CurrentMember = this.Other_MemberInfo;
                 adwin.isEditMode = true;
-                adwin.editItemDataDalegate = new ConsumerGoodsUpdateWindow.EditItemDataDalegate(LoadPrestoreItemList);
+                adwin.editItemDataDalegate = new ConsumerGoodsUpdateWindow.EditItemDataDalegate(AddPrestoreItemInfo);
                 adwin.Owner = this;
                 adwin.ShowDialog();
             }
@@ -152,24 +152,24 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 // The same grouping as in delete: package rows sold together share operation time
                 // and accounting unit, and the edit window gets all of them.
-                var newPrestoreItemList = PrestoreItemList.Where(p => p.BillPrestoreItem.i_item_classify == 2 && p.BillPrestoreItem.s_op_time == PrestoreItemSelect.BillPrestoreItem.s_op_time && p.BillPrestoreItem.i_accounting_unit_Key == PrestoreItemSelect.BillPrestoreItem.i_accounting_unit_Key).ToList();
+                var newPrestoreItemList = PrestoreItemList.Where(p => p.BillPrestoreItem.i_item_classify == 2 && p.BillPrestoreItem.t_place_order_time == PrestoreItemSelect.BillPrestoreItem.t_place_order_time && p.BillPrestoreItem.i_accounting_unit_Key == PrestoreItemSelect.BillPrestoreItem.i_accounting_unit_Key).ToList();
                 ConsumerPackageUpdateWindow adwin = new ConsumerPackageUpdateWindow();
                 adwin.m_PrestoreItem = PrestoreItemSelect.BillPrestoreItem;
-                adwin.m_CurrentMember = this.TCkdxUYOl1;
+                adwin.m_CurrentMember = this.Other_MemberInfo;
                 adwin.isUpate = true;
                 adwin.SelectPrestoreItemList = newPrestoreItemList;
                 adwin.m_CurrentSelectEmpModel = m_CurrentEmpModel;
-                adwin.editItemDataDalegate = new ConsumerPackageUpdateWindow.EditItemDataDalegate(LoadPrestoreItemList);
+                adwin.editItemDataDalegate = new ConsumerPackageUpdateWindow.EditItemDataDalegate(AddPrestoreItemInfo);
                 adwin.ShowDialog();
             }
             // A row that the edit dialog left in delete status is skipped in the room item
             // recalculation, but the bills and the order are still refreshed.
             if (PrestoreItemSelect.BillPrestoreItem.i_op_status != (int)PrestoreItemOpStatus.Delete)
             {
-                CalcRoomItemInfos();
+                RefreshConsumptionMoney();
             }
-            RefreshBills();
-            RefreshCurrentOrderInfo();
+            TemplateBillProduct();
+            RefreshCountAndTotal();
         }
 
         /// <summary>
@@ -207,7 +207,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                
                  // Technicians whose current prestore key is this row carry its clock time. Each
                  // one has that time reversed, is reset to serving-complete and gets a log entry.
-                 var empList = EmployeeManager.Instance.GetJSEmployeeInfoModelLists((int)EmployeeType.Technician).Where(p =>  p.v_prestore_item_key == PrestoreItemSelect.BillPrestoreItem.v_dishes_key ).ToList();
+                 var empList = EmployeeManager.Instance.GetJSEmployeeInfoModelLists().Where(p =>  p.v_prestore_item_key == PrestoreItemSelect.BillPrestoreItem.v_dishes_key ).ToList();
                  if (empList != null && empList.Count > 0)
                  {
                      foreach (var emp in empList)
@@ -264,7 +264,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                   // Rows of the same package sale share classify Package, operation time and
                   // accounting unit. They are deleted together so that no part of a package stays
                   // on the bill.
-                  var newPrestoreItemList = PrestoreItemList.Where(p => p.BillPrestoreItem.i_item_classify == (int)PrestoreItemClassify.Package && p.BillPrestoreItem.s_op_time == PrestoreItemSelect.BillPrestoreItem.s_op_time && p.BillPrestoreItem.i_accounting_unit_Key == PrestoreItemSelect.BillPrestoreItem.i_accounting_unit_Key).ToList();
+                  var newPrestoreItemList = PrestoreItemList.Where(p => p.BillPrestoreItem.i_item_classify == (int)PrestoreItemClassify.Package && p.BillPrestoreItem.t_place_order_time == PrestoreItemSelect.BillPrestoreItem.t_place_order_time && p.BillPrestoreItem.i_accounting_unit_Key == PrestoreItemSelect.BillPrestoreItem.i_accounting_unit_Key).ToList();
                   if (newPrestoreItemList != null && newPrestoreItemList.Count > 0)
                   {
                       foreach (var item in newPrestoreItemList)
@@ -288,7 +288,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
               }
                
             
-            RefreshCurrentOrderInfo();
+            RefreshCountAndTotal();
         }
 
         /// <summary>
@@ -352,7 +352,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // record manages inventory, the row is classify 1 and its item number matches the
                 // goods record. If CalItemInventory refuses, the method returns before the amount
                 // is touched.
-                if (memBasicParamModel?.v_value == VeltaVia.Modules.StaticVariables.EnumDevice.开启 && PrestoreItemSelect.BillPrestoreItem != null && itemMode?.i_manage_inv == 1 && PrestoreItemSelect.BillPrestoreItem.i_item_classify == 1 && PrestoreItemSelect.BillPrestoreItem.v_item_no == itemMode.v_no)
+                if (memBasicParamModel?.v_value == VeltaVia.Modules.StaticVariables.StringFlagLegend.IS_TRUE && PrestoreItemSelect.BillPrestoreItem != null && itemMode?.i_manage_inv == 1 && PrestoreItemSelect.BillPrestoreItem.i_item_classify == 1 && PrestoreItemSelect.BillPrestoreItem.v_item_no == itemMode.v_no)
                 {
                     var flag = InventoryHelper.CalItemInventory(PrestoreItemSelect.BillPrestoreItem, 0);
                     if (!flag)
@@ -384,18 +384,18 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             PrestoreItemSelect.BillPrestoreItem.f_total_money = PrestoreItemSelect.BillPrestoreItem.f_amount * PrestoreItemSelect.ItemModifyPrice;
 
             bill_prestore_item currentBill = PrestoreItemSelect.BillPrestoreItem;
-            if (TCkdxUYOl1 != null)
+            if (Other_MemberInfo != null)
             {
                 // For a member, the row to save and check is the one SetMemberDiscount returns;
                 // without a member the raw row is used.
-                currentBill = DiscountManager.Instance.SetMemberDiscount(TCkdxUYOl1, currentBill);
+                currentBill = DiscountManager.Instance.SetMemberDiscount(Other_MemberInfo, currentBill);
             }
            
             if (isAdd)
             {
                 // Balance is checked only when the quantity goes up, and it uses the discounted
                 // row from SetMemberDiscount.
-                if (!MemberManager.JudgeMemberMoney(TCkdxUYOl1, currentBill))
+                if (!MemberManager.JudgeMemberMoney(Other_MemberInfo, currentBill))
                 {
                     // The balance check failed, so undo the in-memory increase and recompute the
                     // total the same way as before. Nothing has been saved yet, because
@@ -439,7 +439,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 PrestoreItemSelect.ItemAmount = PrestoreItemSelect.BillPrestoreItem.f_amount.Value;
                 PrestoreItemSelect.ItemTotalPrice = PrestoreItemSelect.BillPrestoreItem.f_total_money.Value;
             }
-            RefreshCurrentOrderInfo();
+            RefreshCountAndTotal();
         }
         #endregion
     }

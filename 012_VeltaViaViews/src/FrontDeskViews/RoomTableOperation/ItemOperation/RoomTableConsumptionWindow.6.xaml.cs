@@ -42,11 +42,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             string message = "";
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.nNbpMvBRonK(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(47776), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                MessageBoxHelper.Show(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(47776), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
             }
             else if (!ItemsComManager.IsGiveItemMessage(PrestoreItemSelect.BillPrestoreItem, ref message, false))
             {
-                gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.nNbpMvBRonK(message, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                MessageBoxHelper.Show(message, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
             }
             else
             {
@@ -77,7 +77,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         void GiveSelectedItem()
         {
             int singleAmount = 1;
-            if (!gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.FuupM3jForv(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48672), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122)))
+            if (!MessageBoxHelper.Confirm(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48672), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122)))
             {
                 return;
             }
@@ -114,7 +114,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         void CancelGiveSelectedItem()
         {
             bool updated = false;
-            if (!gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.FuupM3jForv(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48690), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122)))
+            if (!MessageBoxHelper.Confirm(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48690), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122)))
             {
                 return;
             }
@@ -169,18 +169,18 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             int singleAmount = 1;
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
-                gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.nNbpMvBRonK(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(47776), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                MessageBoxHelper.Show(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(47776), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
             }
             else
             {
                 string message = "";
                 if (!ItemsComManager.IsRefundPrestoreItemMessage(PrestoreItemSelect.BillPrestoreItem, ref message, false))
                 {
-                    gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.nNbpMvBRonK(message, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                    MessageBoxHelper.Show(message, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                 }
                 else
                 {
-                    if (!gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.FuupM3jForv(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48722), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122)))
+                    if (!MessageBoxHelper.Confirm(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48722), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122)))
                     {
                         return;
                     }
@@ -189,7 +189,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // nothing is refunded.
                     if (!string.IsNullOrEmpty(PrestoreItemSelect.BillPrestoreItem.v_trade_no))
                     {
-                        if (!gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.FuupM3jForv(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48736), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122)))
+                        if (!MessageBoxHelper.Confirm(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48736), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122)))
                         {
                             return;
                         }
@@ -206,7 +206,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         // was handled, so the refund stops here instead of working on a null row.
                         if (PrestoreItemSelect.BillPrestoreItem == null)
                         {
-                            gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.nNbpMvBRonK(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48778), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                            MessageBoxHelper.Show(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48778), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                             return;
                         }
 
@@ -243,11 +243,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // refund; both receive the same amount, row and callback.
                     if (backClockHint == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(3684))
                     {
-                        ItemsComNewManager.Instance.tuiPrestoreItem(refundAmount, PrestoreItemSelect.BillPrestoreItem, TCkdxUYOl1);
+                        ItemsComNewManager.Instance.tuiPrestoreItem(refundAmount, PrestoreItemSelect.BillPrestoreItem, Other_MemberInfo);
                     }
                     else
                     {
-                        ItemsComManager.Instance.tuiPrestoreItem(refundAmount, PrestoreItemSelect.BillPrestoreItem, TCkdxUYOl1);
+                        ItemsComManager.Instance.tuiPrestoreItem(refundAmount, PrestoreItemSelect.BillPrestoreItem, Other_MemberInfo);
                     }
                     // A non-zero op status on the row triggers the extra step below; rows with
                     // status 0 skip it.
@@ -300,7 +300,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 decimal totalCount = 0;
                 // An empty or missing list writes the same placeholder text to both labels and
                 // stops before the loop.
-                if (p6Rd1ewqKc == null || p6Rd1ewqKc.Count == 0)
+                if (PrestoreItemList == null || PrestoreItemList.Count == 0)
                 {
                     labelTotalMoney.Content = rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(23226);
                     labelCount.Content = rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(23226);
@@ -335,17 +335,17 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // The consumption check runs before anything else; if it fails, nothing has been
             // flagged, printed or saved.
-            if (!CheckoutManager.judgeConsumptionContinue(m_CurrentRoomModel, tPSdlmT4Kc, o1OdTBUVYa))
+            if (!CheckoutManager.judgeConsumptionContinue(m_CurrentRoomModel, base_hand_info_model, patternType))
             {
                 return;
             }
 
             GfYdraSNHd = true;
-            List<bill_prestore_item> consumeItems = fjHUXo4XZN(0, false);
+            List<bill_prestore_item> consumeItems = GetPrestoreItems(0, false);
             // Nothing to submit: the window stays open so the staff member can add items.
             if (consumeItems == null || consumeItems.Count == UInt16.MinValue)
             {
-                gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.nNbpMvBRonK(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48794), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                MessageBoxHelper.Show(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48794), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                 return;
             }
 
@@ -357,7 +357,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             bool distributed = ClockRowRulesManagment.placeOrderItemDistribution(consumeItems, out staffInfos, out distributionMessage);
             if (distributed)
             {
-                distributed = gElc2miY3aN3O9TG7cF.x28vnlir6eVgr7lxDbf.FuupM3jForv(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48814) + distributionMessage + rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48830), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
+                distributed = MessageBoxHelper.Confirm(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48814) + distributionMessage + rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48830), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                 if (!distributed)
                 {
                     ClockRowRulesManagment.resetPlaceOrderItem(staffInfos, consumeItems);
@@ -371,16 +371,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // In hand-tag input mode, flagged items are grouped by bill number and one set of
                 // tickets is printed per bill. Every clock ticket still receives the full flagged
                 // list, not only that bill's items.
-                if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && o1OdTBUVYa == PatternType.inputDecide)
+                if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && patternType == PatternType.inputDecide)
                 {
-                    List<AbOqF1OdQHRuEdfDM8D.yIe4fFOvZtEM4XyyhEh<string, List<bill_prestore_item>>> billGroups = orderList.GroupBy(bill => bill.v_bills_no).Select(group => new AbOqF1OdQHRuEdfDM8D.yIe4fFOvZtEM4XyyhEh<string, List<bill_prestore_item>>(group.Key, group.ToList())).ToList();
+                    var billGroups = orderList.GroupBy(bill => bill.v_bills_no).Select(group => new { ddno = group.Key, items = group.ToList() }).ToList();
                     if (billGroups != null && billGroups.Count() > 0)
                     {
                         foreach (var anoGroups in billGroups)
                         {
                             Dictionary<string, object> printData = new Dictionary<string, object>();
                             printData.Add(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48864), anoGroups.ddno);
-                            printData.Add(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48876), anoGroups.eOLCZYhF6Y());
+                            printData.Add(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48876), anoGroups.items);
                             PrintManager.BeAlonePrint(JsonHelper.ToJson(printData));
                             //分类打印小票
                             PrintManager.GoodTypePrint(JsonHelper.ToJson(printData));
@@ -398,7 +398,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 {
                     // In other modes, one bill number covers the whole submission, and the order
                     // ticket lists every consumed item, not only the flagged ones.
-                    string billNo = mCwUutjLyZ();
+                    string billNo = GetDDNo();
                     Dictionary<string, object> printData = new Dictionary<string, object>();
                     printData.Add(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48864), billNo);
                     printData.Add(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(48876), consumeItems);
@@ -425,11 +425,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // Bill recalculation follows the same mode split: every tag in the list in
                 // hand-tag input mode, otherwise the current tag, or the room when there is no
                 // tag. Failures are swallowed so the window always closes.
-                if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && o1OdTBUVYa == PatternType.inputDecide)
+                if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && patternType == PatternType.inputDecide)
                 {
-                    if (z0HdhS7CKF != null && z0HdhS7CKF.Count > UInt16.MinValue)
+                    if (m_HandModelsList != null && m_HandModelsList.Count > UInt16.MinValue)
                     {
-                        foreach (base_hand_info item in z0HdhS7CKF)
+                        foreach (base_hand_info item in m_HandModelsList)
                         {
                             ItemsComManager.Instance.calculateHandBillMoeny(item);
                         }
@@ -438,9 +438,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 else
                 {
                     //计算当前手牌费用
-                    if (tPSdlmT4Kc != null)
+                    if (base_hand_info_model != null)
                     {
-                        ItemsComManager.Instance.calculateHandBillMoeny(tPSdlmT4Kc);
+                        ItemsComManager.Instance.calculateHandBillMoeny(base_hand_info_model);
                     }
                     else
                     {

@@ -162,14 +162,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
 
                 // One system log entry is written per confirmed item, after its staff handling.
-                string empLogMessage = String.Format(LogMessageModel.MSG96, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, beModel.v_bills_no, beModel.v_item_name, beModel.f_amount, beModel.v_salesman_name, beModel.f_total_money);
+                string empLogMessage = String.Format(Constants.MSG96, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, beModel.v_bills_no, beModel.v_item_name, beModel.f_amount, beModel.v_salesman_name, beModel.f_total_money);
                SystemLogger.InsertLoggerToSystem(Constants.MSG39, empLogMessage, 0);
             }
 
             //判断当前前台销售的模式是房务合一模式还是联系模式  UpDataCuurentItems  PQUpDataCuurentItems 
-            if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && o1OdTBUVYa == PatternType.RoomModel)
+            if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && patternType == PatternType.RoomPattern)
             {
-                foreach (var handModel in z0HdhS7CKF)
+                foreach (var handModel in m_HandModelsList)
                 {
                     UpDataCuurentItems(handModel);
                 }
@@ -222,7 +222,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             bill_order_data orderModel = BillsManager.Instance.GetBillOrderDataModel(model.v_dd_no);
             if (orderModel == null)
             {
-                GrowlHelper.Info(LanguageManager.HandleResourceValue("TipError"), LanguageManager.HandleResourceValue("SysteamnUseError"));
+                MessageBoxHelper.Info(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("TipError"), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("SysteamnUseError"));
                 return;
             }
             List<bill_prestore_item> billPrestoreItems = BillsManager.Instance.GetPrestoreItemsDDModel(orderModel.v_no, false).ToList();
@@ -241,7 +241,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             // Top-up items are left out. For example, items of 30 and 20 plus a top-up of 50 give
             // a total of 50.
-            decimal totalMoney = billPrestoreItems.Where(t => t.b_top_up == false).Sum(t => t.f_consume_money);
+            decimal totalMoney = billPrestoreItems.Where(t => t.b_top_up == false).Sum(t => t.f_total_money.Value);
 
             //设置账单明细的金额
             //赋值餐饮的消费金额
@@ -277,10 +277,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             //2017/2/16 默认状态逻辑存在问题，麻烦钟永远不会走该方法。所以消费项目的算法直接取账单消费项目的总和。
             //2017/2/6  需求调整，计费算法计算后，计时套餐的金额和消费项目的金额分开计算。(算账单项目总和，不算模式总和)
-            bill_order_data orderModel = W8PUpOqUyO();
+            bill_order_data orderModel = GetBillOrderData();
             if (orderModel == null)
             {
-                GrowlHelper.Info(LanguageManager.HandleResourceValue("TipError"), LanguageManager.HandleResourceValue("SysteamnUseError"));
+                MessageBoxHelper.Info(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("TipError"), VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("SysteamnUseError"));
                 return;
             }
             List<bill_prestore_item> billPrestoreItems = BillsManager.Instance.GetPrestoreItemsDDModel(orderModel.v_no, false).ToList();
@@ -294,9 +294,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 return;
             }
 
-            decimal totalMoney = billPrestoreItems.Where(t => t.b_top_up == false).Sum(t => t.f_consume_money);
+            decimal totalMoney = billPrestoreItems.Where(t => t.b_top_up == false).Sum(t => t.f_total_money.Value);
 
-            if (o1OdTBUVYa == PatternType.RoomModel)
+            if (patternType == PatternType.RoomPattern)
             {//房间的计算
                 // The room is reloaded by pk, so the totals use its stored fees. If it is no
                 // longer found, nothing is saved.
@@ -335,22 +335,22 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     WebServiceManager.Instance.BossUpdateOrderInfo(QuaviNex.Common.JsonHelper.ToJson(dic1));
                 }
             }
-            else if (o1OdTBUVYa == PatternType.HandModel)
+            else if (patternType == PatternType.HandPattern)
             {
                 //手牌的计算
-                tPSdlmT4Kc = HandManager.Instance.GetHandModel(tPSdlmT4Kc.pk);
-                if (tPSdlmT4Kc == null)
+                base_hand_info_model = HandManager.Instance.GetHandModel(base_hand_info_model.pk);
+                if (base_hand_info_model == null)
                 {
                     return;
                 }
                 //改为房号派工记录的金额
-                tPSdlmT4Kc.f_sp_money = totalMoney;
-                tPSdlmT4Kc.f_dd_money = tPSdlmT4Kc.f_sp_money + tPSdlmT4Kc.f_fwf_money + tPSdlmT4Kc.f_room_money;
-                HandManager.Instance.UpdateHand(tPSdlmT4Kc);
+                base_hand_info_model.f_sp_money = totalMoney;
+                base_hand_info_model.f_dd_money = base_hand_info_model.f_sp_money + base_hand_info_model.f_fwf_money + base_hand_info_model.f_room_money;
+                HandManager.Instance.UpdateHand(base_hand_info_model);
                 //计算订单的金额
                 orderModel.f_items_money = totalMoney;
-                orderModel.f_room_money = tPSdlmT4Kc.f_room_money;
-                orderModel.f_fwf_money = tPSdlmT4Kc.f_fwf_money;
+                orderModel.f_room_money = base_hand_info_model.f_room_money;
+                orderModel.f_fwf_money = base_hand_info_model.f_fwf_money;
                 orderModel.f_money = orderModel.f_items_money + orderModel.f_room_money + orderModel.f_fwf_money;
                 //因为房费算法需要根据 房费状态判断该订单是否进行计算操作，现修改账单状态为消费项目   2017/2/2
                 orderModel.i_status = 1;
@@ -381,9 +381,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // This uses the same dispatch as the end of InitTrendSheet, so totals are recalculated
             // the same way whether items were just confirmed or only changed.
-            if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && o1OdTBUVYa == PatternType.RoomModel)
+            if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && patternType == PatternType.RoomPattern)
             {
-                foreach (var handModel in z0HdhS7CKF)
+                foreach (var handModel in m_HandModelsList)
                 {
                     UpDataCuurentItems(handModel);
                 }

@@ -69,16 +69,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
 
             // The main screen is told which room changed, taken from the room model if one is
-            // loaded, otherwise from tPSdlmT4Kc's room key; with neither, no notice is sent.
+            // loaded, otherwise from base_hand_info_model's room key; with neither, no notice is sent.
             if (m_CurrentRoomModel != null)
             {
                 BellMessageManager.Instance.SendMainScreenInfo(this.m_CurrentRoomModel.pk);
             }
             else
             {
-                if (tPSdlmT4Kc != null && tPSdlmT4Kc.i_room_pk != null)
+                if (base_hand_info_model != null && base_hand_info_model.i_room_pk != null)
                 {
-                    BellMessageManager.Instance.SendMainScreenInfo(tPSdlmT4Kc.i_room_pk.Value);
+                    BellMessageManager.Instance.SendMainScreenInfo(base_hand_info_model.i_room_pk.Value);
                 }
             }
 
@@ -115,16 +115,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         System.Collections.Generic.List<GarviTro.bill_prestore_item> GetUnCheckoutBill()
         {
             List<bill_prestore_item> current = new List<bill_prestore_item>();
-            // Items from GetBillConsumptionItem(0, true) are filtered by the waiter key against
+            // Items from GetPrestoreItems(0, true) are filtered by the waiter key against
             // the current user, e.g. 5 items of which 2 have this user's key give a list of 2.
-            List<bill_prestore_item> list = GetBillConsumptionItem(0, true);
+            List<bill_prestore_item> list = GetPrestoreItems(0, true);
 
             //过滤登录人员与下单人不一致的商品
-            string currentUserPk = PublicVariables.CurrentUser.pk;
+            int currentUserPk = PublicVariables.CurrentUser.pk;
             // An empty list is returned, never null, so callers can test Count alone.
             if (list == null || list.Count == 0)
                 return current;
-            var allPretoreItems = list.Where(item => item.i_waiter_pk == currentUserPk).ToList();
+            var allPretoreItems = list.Where(item => item.i_operator_pk == currentUserPk).ToList();
             foreach (var item in allPretoreItems)
             {
                 current.Add(item);
@@ -267,7 +267,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
 
             // Any other key is passed to the toolbar shortcut handler.
-            HandleShortCutKeyResult(ShortCutKeysToolStripManager.DealAllToolStripButtonKeysEvent(i));
+            ExecuteShortcutKey(ShortCutKeysToolStripManager.DealAllToolStripButtonKeysEvent(i));
 
         }
         /// <summary>
@@ -276,7 +276,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private List<SellProductInfoModel> GetSellProductClick()
         {
             //加载已经保存的商品
-            List<bill_prestore_item> preitemUnGroupList = GetBillConsumptionItem(1, true);
+            List<bill_prestore_item> preitemUnGroupList = GetPrestoreItems(1, true);
             List<SellProductInfoModel> productInfoModelist = new List<SellProductInfoModel>();
             productInfoModelist = CheckoutManager.loadCheckOutItem(preitemUnGroupList);
             return productInfoModelist;
@@ -292,7 +292,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             PublicVariables.LastOperdateTime = DateTime.Now; 
             // If the pre-check fails nothing is changed and the window stays open.
-            bool isJudgeCon = CheckoutManager.judgeConsumptionContinue(m_CurrentRoomModel, tPSdlmT4Kc, this.o1OdTBUVYa);
+            bool isJudgeCon = CheckoutManager.judgeConsumptionContinue(m_CurrentRoomModel, base_hand_info_model, this.patternType);
             if (isJudgeCon == false)
             {
                 return;
@@ -303,16 +303,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // In room-hand mode with an open table no bill record is loaded; elsewhere a missing
             // bill record stops the order.
             if (PublicVariables.CurrentReceptionPattern != PublicVariables.RoomHandPattern.RooomHandPattern ||
-                o1OdTBUVYa != PatternType.OpenTable)
+                patternType != PatternType.OpenTable)
             {
-                billOrderDataModel = getRoomTableBillsInfo();
+                billOrderDataModel = GetBillOrderData();
                 if (billOrderDataModel == null)
                 {
                     return;
                 }
             }
 
-            var list = GetBillConsumptionItem(0, false);
+            var list = GetPrestoreItems(0, false);
 
             CommonFunction.PrintMethedRunTimeLog("RoomTableCoonsumptionWindow-ClickConsumption-12.2");
             //字符串后缀
@@ -346,7 +346,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 if (printPreviewItemList != null && printPreviewItemList.Count > 0)
                 {
                     //如果在房台模式下 则立即打印
-                    if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && o1OdTBUVYa == PatternType.OpenTable)
+                    if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && patternType == PatternType.OpenTable)
                     {
 
                         //找出台号相同的
@@ -378,7 +378,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         // Outside room-hand mode the whole list, including set-meal items, is
                         // printed under this window's current bill number.
                         Dictionary<string, object> paradic = new Dictionary<string, object>();
-                        paradic.Add("ddNo", roomTableCurrentBillsNo);
+                        paradic.Add("ddNo", v_dd_no);
                         paradic.Add("prestoreItemList", list);
                         PrintManager.BeAlonePrint(QuaviNex.Common.JsonHelper.ToJson(paradic));
                         //款项打印
@@ -392,20 +392,20 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
 
             // The current member data is set before either checkout path opens.
-            MemberManager.MemberData = TCkdxUYOl1;
+            MemberManager.MemberData = Other_MemberInfo;
                        
-            switch (o1OdTBUVYa)
+            switch (patternType)
             {
                 //结账状态
                 case PatternType.OpenTable:
                     {
                         //该代码为房台模式下订单分批一起结算方法，（消费详情表中登记的检斤项合计价格将在此时一并结算）
-                        if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && o1OdTBUVYa == PatternType.OpenTable && z0HdhS7CKF != null && z0HdhS7CKF.Count > 0)
+                        if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern && patternType == PatternType.OpenTable && m_HandModelsList != null && m_HandModelsList.Count > 0)
                         {
-                            // In room-hand mode with grouped bills in z0HdhS7CKF, all of them are
+                            // In room-hand mode with grouped bills in m_HandModelsList, all of them are
                             // settled together and the window closes; the single-room checkout
                             // below is skipped.
-                            CheckoutManager.ManyHandsCheckOutTable(z0HdhS7CKF, true, false);
+                            CheckoutManager.ManyHandsCheckOutTable(m_HandModelsList, true, false);
                             this.Close();
                             return;
                         }
@@ -428,7 +428,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         {
                             // Any rental still waiting on its voucher blocks checkout, and nothing
                             // is closed.
-                            var ExEquRecordModel = equRecoList.FirstOrDefault(p => p.i_equrecord_state == (int)EquipmentCheckoutStatus.凭券未核销);
+                            var ExEquRecordModel = equRecoList.FirstOrDefault(p => p.i_state == (int)EquipmentCheckoutStatus.凭券未核销);
 
                             if(ExEquRecordModel!=null)
                             {
@@ -437,7 +437,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             }
                             // Rental money is added to the bill total, e.g. a bill of 200 with
                             // rentals of 30 and 20 gives 250; each rent amount must have a value.
-                            totalMoney += equRecoList.Sum(p => p.f_rent_money.Value);
+                            totalMoney += equRecoList.Sum(p => p.f_price.Value);
                         }
                         // Checkout stops only when there are no sellable items and the total is
                         // zero or less; a positive total with no items still goes on.
@@ -472,7 +472,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
 
 
-                            MemberManager.MemberData = TCkdxUYOl1;
+                            MemberManager.MemberData = Other_MemberInfo;
 
                             // The checkout manager's shared fields are filled with this single
                             // room and bill before the checkout screen reads them.
@@ -570,15 +570,15 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 //挂账状态
                 case PatternType.UnionPay:
                     {
-                        // Hanging a bill needs tPSdlmT4Kc; without it the window just closes.
+                        // Hanging a bill needs base_hand_info_model; without it the window just closes.
                         this.Close();
-                        if (tPSdlmT4Kc != null)
+                        if (base_hand_info_model != null)
                         {
                             CommonFunction.PrintMethedRunTimeLog("RoomTableCoonsumptionWindow-ClickConsumption-12.14.21");
                             // The checkout manager gets this window's clear method so it can reset
                             // the window when the hang completes.
                             CheckoutManager.delegateClearMethod = new CheckoutManager.DelegateUnionPayViewClearMethod(clearBillsConsumptionUIInfo);
-                            CheckoutManager.StripButtonCheckOutTable(tPSdlmT4Kc, false, true);
+                            CheckoutManager.StripButtonCheckOutTable(base_hand_info_model, false, true);
                             //绑会员卡的后台结算（无论主客）
                             billOrderDataModel = BillsManager.Instance.GetBillOrderDataModel(billOrderDataModel.v_no);
 
@@ -658,21 +658,21 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (!string.IsNullOrEmpty(m_CurrentRoomModel.v_gl_no))
             {
 
-                jfld0FqACb = RoomInfoManager.Instance.getCzzlLBListByGLNo(this.m_CurrentRoomModel.v_gl_no);
+                roomLists = RoomInfoManager.Instance.getCzzlLBListByGLNo(this.m_CurrentRoomModel.v_gl_no);
 
             }
             else
             {
 
-                jfld0FqACb = RoomInfoManager.Instance.getCzzlLBListByGLNo(this.m_CurrentRoomModel.v_no);
+                roomLists = RoomInfoManager.Instance.getCzzlLBListByGLNo(this.m_CurrentRoomModel.v_no);
 
             }
-            if (jfld0FqACb != null && jfld0FqACb.Count > 0)
+            if (roomLists != null && roomLists.Count > 0)
             {
                 // The linked room numbers are joined with commas, e.g. rooms A1 and A2 show
                 // "A1,A2"; with no linked rooms the label is left unchanged.
                 string str = "";
-                foreach (var room in jfld0FqACb)
+                foreach (var room in roomLists)
                 {
                     if (!string.IsNullOrEmpty(str))
                     {

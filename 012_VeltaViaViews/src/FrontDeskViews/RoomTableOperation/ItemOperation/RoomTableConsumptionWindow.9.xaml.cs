@@ -28,6 +28,7 @@ using VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation;
 using VeltaVia.Views.FrontDeskViews.RoomTableOperation;
 using ElmeVia.Modules.CheckoutManager;
 using EBillStatus = QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -117,11 +118,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
         private void SyncLinkedRooms(List<bill_prestore_item> e)
         {
-            if (jfld0FqACb != null && jfld0FqACb.Count > 0)
+            if (roomLists != null && roomLists.Count > 0)
             {
                 bill_order_data l = null;
                 List<bill_prestore_item> o = null;
-                foreach (base_room_Info model in jfld0FqACb)
+                foreach (base_room_Info model in roomLists)
                 {
                     // The current room is skipped because its own items are already saved; copying
                     // into it would double them.
@@ -185,7 +186,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
                         if (ProductInfoModel != null)
                         {
-                            AddProductItem(null);
+                            TzxAddServerGridButton_OnMouseDowen(null);
                         } //if
                     } //if
                 }
@@ -204,7 +205,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 if (ProductInfoModel != null)
                 {
-                    AddProductItem(null);
+                    TzxAddServerGridButton_OnMouseDowen(null);
                 } //if
             } //if
         }
@@ -219,7 +220,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     ProductInfoModel = l.DataContext as AllProductInfoModel;
                     if (ProductInfoModel != null)
                     {
-                        AddProductItem(null);
+                        TzxAddServerGridButton_OnMouseDowen(null);
                     } //if
                 }
             } //if
@@ -253,23 +254,23 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // Each shortcut action runs only if this check on the action code passes; a failed
                 // check ends the key press with no effect.
-                if (!oiovIni4FKDvsssOd6e.df6kPeiA9GVhqmNvr7f.qX3paug8d30(i))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(i))
                 {
                     return;
                 }
-                ChangeItemQuantity(true);
+                UpdateNumorReduceNum(true);
             }
             else if (i == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(49538))
             {
-                if (!oiovIni4FKDvsssOd6e.df6kPeiA9GVhqmNvr7f.qX3paug8d30(i))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(i))
                 {
                     return;
                 }
-                ChangeItemQuantity(false);
+                UpdateNumorReduceNum(false);
             }
             else if (i == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(49554))
             {
-                if (!oiovIni4FKDvsssOd6e.df6kPeiA9GVhqmNvr7f.qX3paug8d30(i))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(i))
                 {
                     return;
                 }
@@ -277,7 +278,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             else if (i == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(49570))
             {
-                if (!oiovIni4FKDvsssOd6e.df6kPeiA9GVhqmNvr7f.qX3paug8d30(i))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(i))
                 {
                     return;
                 }
@@ -285,53 +286,53 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             else if (i == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(49586))
             {
-                if (!oiovIni4FKDvsssOd6e.df6kPeiA9GVhqmNvr7f.qX3paug8d30(i))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(i))
                 {
                     return;
                 }
-                GiveItem();
+                GiveOrCancelGiveSelectedItem();
             }
             else if (i == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(49602))
             {
-                if (!oiovIni4FKDvsssOd6e.df6kPeiA9GVhqmNvr7f.qX3paug8d30(i))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(i))
                 {
                     return;
                 }
-                ReturnItem();
+                RefundSelectedItem();
             }
             else if (i == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(49618))
             {
-                if (!oiovIni4FKDvsssOd6e.df6kPeiA9GVhqmNvr7f.qX3paug8d30(i))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(i))
                 {
                     return;
                 }
-                ChangeRoom();
+                TransferItem();
             }
             else if (i == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(49634))
             {
-                if (!oiovIni4FKDvsssOd6e.df6kPeiA9GVhqmNvr7f.qX3paug8d30(i))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(i))
                 {
                     return;
                 }
-                ReplaceItem();
+                replacedEmp();
             }
             else if (i == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(49236))
             {
-                if (!oiovIni4FKDvsssOd6e.df6kPeiA9GVhqmNvr7f.qX3paug8d30(i))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(i))
                 {
                     return;
                 }
-                btnPlaceOrder_Click(null, null);
+                SubmitButton_Click(null, null);
             }
             else if (i == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(58594))
             {
                 // Checkout is checked against a fixed code instead of the shortcut's own code,
                 // unlike the other actions.
-                if (!oiovIni4FKDvsssOd6e.df6kPeiA9GVhqmNvr7f.qX3paug8d30(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(27136)))
+                if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(27136)))
                 {
                     return;
                 }
-                btnCheckOut_Click(null, null);
+                ClickConsumption(null, null);
             }
         }
 
@@ -370,7 +371,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
         private void CheckBillStatus(object e, EventArgs i)
         {
-            bill_order_data l = getBillOrder();
+            bill_order_data l = GetBillOrderData();
             if (l != null)
             {
                 // The bill is reloaded from storage so the status check uses the saved state
@@ -396,12 +397,12 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // A key arriving while a scan is already in progress waits for that scan to finish
             // before the new input is timed from now.
-            if (vYYdtXSZuA)
+            if (isOperating)
             {
                 WaitForScanInputEnd();
             }
-            vYYdtXSZuA = true;
-            ylDdblvnv1 = DateTime.Now;
+            isOperating = true;
+            lastOperateTime = DateTime.Now;
             CheckScanInput();
         }
 
@@ -420,13 +421,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 btnUpdateMark.Content = rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(58618);
                 TextBoxMark.IsEnabled = false;
-                if (tPSdlmT4Kc != null)
+                if (base_hand_info_model != null)
                 {
                     // The remark is saved to the local bill first and then pushed to the server by
                     // bill number.
-                    waodwhbc8p.v_mark = TextBoxMark.Text;
-                    BillsManager.Instance.UpdateBillOrderData(waodwhbc8p);
-                    WebServiceManager.Instance.UpdateOrderInfo(waodwhbc8p.v_no);
+                    currentBillOrder.v_mark = TextBoxMark.Text;
+                    BillsManager.Instance.UpdateBillOrderData(currentBillOrder);
+                    WebServiceManager.Instance.UpdateOrderInfo(currentBillOrder.v_no);
                 } //if
                 return;
             } //if

@@ -13,6 +13,7 @@ using GarviTro.BLL.GoodsManagement;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.CheckoutManager;
 using FenteTia.Controls.Loadings;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -27,15 +28,15 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private void Window_Loaded()
         {
             //获取所有的商品
-            ClTdDDSZpN = CommodityManger.AllProductInfoList.ToList();
+            listAllProductInfoAll = CommodityManger.AllProductInfoList.ToList();
             // The master list is sorted once by display order; each filtered view sorts again so
             // its order does not depend on this.
-            ClTdDDSZpN = ClTdDDSZpN.OrderBy(c => c.V_RowIndex).ToList(); 
+            listAllProductInfoAll = listAllProductInfoAll.OrderBy(c => c.ShotNum).ToList(); 
 
-            xjpdUpaEt8 = new ObservableCollection<TreeViewModel>();
+            m_GoodsTypeTreeList = new ObservableCollection<TreeViewModel>();
             // The tree is built through the dispatcher queue, after Loaded returns, so the window
             // can show before the tree is filled.
-            Application.Current.Dispatcher.BeginInvoke(new Action(LoadGoodsTree), new object[0]);
+            Application.Current.Dispatcher.BeginInvoke(new Action(加载商品分类菜单), new object[0]);
         }        
 
         /// <summary>
@@ -58,7 +59,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             model2.ItemType = 2;
             viewModel.ChildList = new ObservableCollection<TreeViewModel>();
             viewModel.ChildList.Add(model2);
-            xjpdUpaEt8.Add(viewModel);
+            m_GoodsTypeTreeList.Add(viewModel);
         }
 
         /// <summary>
@@ -70,9 +71,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 #region MyRegion
                 //基础菜品第一层
-                base_goods_type goodType = ElmeVia.Modules.CheckoutManager.CommodityManger.AllItemTypes.Where(s => s.int_level == 1).FirstOrDefault();
+                base_goods_type goodType = ElmeVia.Modules.CheckoutManager.CommodityManger.AllItemTypes.Where(s => s.i_level == 1).FirstOrDefault();
                 //第2层
-                List<base_goods_type> goodsTypeList = ElmeVia.Modules.CheckoutManager.CommodityManger.AllItemTypes.Where(c => c.int_level != 1).OrderBy(c => c.int_level).ToList();
+                List<base_goods_type> goodsTypeList = ElmeVia.Modules.CheckoutManager.CommodityManger.AllItemTypes.Where(c => c.i_level != 1).OrderBy(c => c.i_level).ToList();
                 if (goodType != null)
                 {
                     TreeViewModel viewModel = new TreeViewModel();
@@ -87,17 +88,17 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     //查找商品分类
                     SetSonGoodsType(goodType, goodsTypeList, viewModel);
 
-                    // With the MDtdVSx2Mo == 1 filter active, a root whose children were all
+                    // With the m_ProductLoadType == 1 filter active, a root whose children were all
                     // filtered out is left out of the tree entirely, so no empty category is
                     // shown.
-                    if (this.MDtdVSx2Mo == 1 && this.kDXdq8EHG6 != null)
+                    if (this.m_ProductLoadType == 1 && this.kspidids != null)
                     {
                         if (viewModel.ChildList == null || viewModel.ChildList.Count() == 0)
                         {
                             return;
                         }
                     }
-                    xjpdUpaEt8.Add(viewModel);
+                    m_GoodsTypeTreeList.Add(viewModel);
                 }
                 #endregion
 
@@ -117,17 +118,17 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// <param name="viewModel"></param>
         private void SetSonGoodsType(base_goods_type goodType, List<base_goods_type> goodsTypeList, TreeViewModel viewModel)
         {
-            var data_list = goodsTypeList.Where(p => p.pk_parent == goodType.pk).ToList();
+            var data_list = goodsTypeList.Where(p => p.v_parent_no == goodType.v_no).ToList();
             foreach (base_goods_type goods_list_Model in data_list)
             {
-                if (this.MDtdVSx2Mo == 1)
+                if (this.m_ProductLoadType == 1)
                 {
-                    if (this.kDXdq8EHG6 != null)
+                    if (this.kspidids != null)
                     {
-                        // Only child types whose pk, as a string, is in kDXdq8EHG6 are kept; a
+                        // Only child types whose pk, as a string, is in kspidids are kept; a
                         // skipped type also drops its whole subtree, because the recursion below
                         // is never reached for it.
-                        if (!this.kDXdq8EHG6.Contains(goods_list_Model.pk.ToString()))
+                        if (!this.kspidids.Contains(goods_list_Model.pk.ToString()))
                         {
                             continue;
                         }
@@ -154,7 +155,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // Here the full type list, level 1 included, is fetched a second time through
                 // GoodsManagement, not through the CommodityManger cache used by InitSonGoodsTree.
-                base_goods_type goodType = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetGoodsTypeModelList().FirstOrDefault(c => c.int_level == 1);
+                base_goods_type goodType = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetGoodsTypeModelList().FirstOrDefault(c => c.i_level == 1);
                 //第2层
                 List<base_goods_type> goodsTypeList = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetGoodsTypeModelList();
                 if (goodType != null)
@@ -168,14 +169,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     viewModel.ChildList = new ObservableCollection<TreeViewModel>();
                     //查找商品分类
                     SetItemType(goodType, goodsTypeList, viewModel);
-                    if (this.MDtdVSx2Mo == 1 && this.kDXdq8EHG6 != null)
+                    if (this.m_ProductLoadType == 1 && this.kspidids != null)
                     {
                         if (viewModel.ChildList == null || viewModel.ChildList.Count() == 0)
                         {
                             return;
                         }
                     }
-                    xjpdUpaEt8.Add(viewModel);
+                    m_GoodsTypeTreeList.Add(viewModel);
                 }
             }
             catch (Exception ex)
@@ -192,14 +193,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// <param name="viewModel"></param>
         private void SetItemType(base_goods_type goodType, List<base_goods_type> goodsTypeList, TreeViewModel viewModel)
         {
-            var data_list = goodsTypeList.Where(p => p.pk_parent == goodType.pk).ToList();
+            var data_list = goodsTypeList.Where(p => p.v_parent_no == goodType.v_no).ToList();
             foreach (base_goods_type goodsInfoModel in data_list)
             {
-                if (this.MDtdVSx2Mo == 1)
+                if (this.m_ProductLoadType == 1)
                 {
-                    if (this.kDXdq8EHG6 != null)
+                    if (this.kspidids != null)
                     {
-                        if (!this.kDXdq8EHG6.Contains(goodsInfoModel.pk.ToString()))
+                        if (!this.kspidids.Contains(goodsInfoModel.pk.ToString()))
                         {
                             continue;
                         }
@@ -216,7 +217,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // Each recursive call receives only the direct children of this node, so the next
                 // level looks for grandchildren in a list that holds none; below the second level
                 // this branch adds nothing.
-                List<base_goods_type> flist = goodsTypeList.Where(p => p.pk_parent == goodsInfoModel.pk).ToList();
+                List<base_goods_type> flist = goodsTypeList.Where(p => p.v_parent_no == goodsInfoModel.v_no).ToList();
                 SetItemType(goodsInfoModel, flist, newViewModel);
             }
         }
@@ -250,10 +251,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 if (treeViewModel.ItemType == 2)
                 {
                     //其他商品
-                    List<AllProductInfoModel> listAllProduceInfoModel = ClTdDDSZpN.Where(c => c.V_GoodsHead == treeViewModel.Name).ToList();
+                    List<AllProductInfoModel> listAllProduceInfoModel = listAllProductInfoAll.Where(c => c.TypeName == treeViewModel.Name).ToList();
                     if (listAllProduceInfoModel != null)
                     {
-                        listAllProduceInfoModel = listAllProduceInfoModel.OrderBy(c => c.V_RowIndex).ToList();
+                        listAllProduceInfoModel = listAllProduceInfoModel.OrderBy(c => c.ShotNum).ToList();
                     }
                     this.AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(listAllProduceInfoModel);
                 }
@@ -263,10 +264,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // The selected type and every descendant number are collected, so choosing a
                     // parent shows the products of its whole subtree.
                     selectGoodsTypeNo = GetSelectTypeGoodsNo(treeViewModel, selectGoodsTypeNo);
-                    List<AllProductInfoModel> listAllProduceInfoModel = ClTdDDSZpN.Where(c => selectGoodsTypeNo.Contains(c.V_GoodsType)).ToList();
+                    List<AllProductInfoModel> listAllProduceInfoModel = listAllProductInfoAll.Where(c => selectGoodsTypeNo.Contains(c.TypeNo)).ToList();
                     if (listAllProduceInfoModel != null)
                     {
-                        listAllProduceInfoModel = listAllProduceInfoModel.OrderBy(c => c.V_RowIndex).ToList();
+                        listAllProduceInfoModel = listAllProduceInfoModel.OrderBy(c => c.ShotNum).ToList();
                     }
                     this.AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(listAllProduceInfoModel);
                 }
@@ -317,10 +318,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // head text against the input as typed, and the code by exact equality. For
                 // example, input "ab" matches a short code "AB12" and code "ab" exactly, but not a
                 // code "AB".
-                List<AllProductInfoModel> listAllProduceInfoModel = ClTdDDSZpN.Where(c => c.V_GoodsName.Contains(searchStringName) || c.V_GoodsHead.Contains(searchString) || c.V_GoodsHelp.ToUpper().Contains(searchStringName) || c.V_GoodsNo == searchString).ToList();
+                List<AllProductInfoModel> listAllProduceInfoModel = listAllProductInfoAll.Where(c => c.Name.Contains(searchStringName) || c.TypeName.Contains(searchString) || c.ShortCode.ToUpper().Contains(searchStringName) || c.No == searchString).ToList();
                 if (listAllProduceInfoModel != null)
                 {
-                    listAllProduceInfoModel = listAllProduceInfoModel.OrderBy(c => c.V_RowIndex).ToList();
+                    listAllProduceInfoModel = listAllProduceInfoModel.OrderBy(c => c.ShotNum).ToList();
                 }
                 this.AllProductInfoModelList = new ObservableCollection<AllProductInfoModel>(listAllProduceInfoModel);
             }
@@ -329,7 +330,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (this.AllProductInfoModelList != null && this.AllProductInfoModelList.Count > 0)
             {
                 listBoxsGoods.SelectedIndex = 0;
-                zPpd4yGe42 = true;
+                btnSearchSelect = true;
             }
             txtSearch.Select();
         }
@@ -352,10 +353,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 ProductInfoModel = this.AllProductInfoModelList.FirstOrDefault();
                 // The flag is set only by a search that found items and is cleared after one use,
                 // so a second Enter without a new search does not add the item again.
-                if (zPpd4yGe42 == true)
+                if (btnSearchSelect == true)
                 {
                     listItem_MouseDoubleClick(null, null);
-                    zPpd4yGe42 = false;
+                    btnSearchSelect = false;
                 }
             }
         }
@@ -368,9 +369,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             if (this.ProductInfoModel != null)
             {
-                // Adding goes through button_Click with a null argument, so that handler must
+                // Adding goes through TzxAddServerGridButton_OnMouseDowen with a null argument, so that handler must
                 // accept a null sender.
-                this.button_Click(null);
+                this.TzxAddServerGridButton_OnMouseDowen(null);
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -20,6 +21,7 @@ using System.Windows.Threading;
 using FenteTia.Controls.TextBoxs;
 using FenteTia.Controls.Loadings;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -405,6 +407,47 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // themselves. The Loaded event does it instead.
             isLoadedXaml = true;//加载完成之后程序才可以正常加载
         }
+
+        /// <summary>
+        /// 底部操作按钮点击事件（增菜、减菜、删菜、修改、赠送、退菜、换台、调换），与快捷键执行同一操作
+        /// </summary>
+        private void OperationButton_Click(object sender, RoutedEventArgs e)
+        {
+            FrameworkElement button = sender as FrameworkElement;
+            if (button == null)
+            {
+                return;
+            }
+            switch (button.Name)
+            {
+                case "btnAdd":
+                    UpdateNumorReduceNum(true);
+                    break;
+                case "btnDec":
+                    UpdateNumorReduceNum(false);
+                    break;
+                case "btnDel":
+                    DeleteItem();
+                    break;
+                case "btnUpdate":
+                    UpdateItem();
+                    break;
+                case "btnGive":
+                    GiveOrCancelGiveSelectedItem();
+                    break;
+                case "btnReturn":
+                    RefundSelectedItem();
+                    break;
+                case "btnChangeRoom":
+                    TransferItem();
+                    break;
+                case "btnReplace":
+                    replacedEmp();
+                    break;
+                default:
+                    break;
+            }
+        }
         /// <summary>
         /// 当前窗台的信息
         /// </summary>
@@ -543,6 +586,78 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// </summary>
         private string v_dd_no = "";
         /// <summary>
+        /// 账单关联的房台（没有当前房台时用它的房号、名称和账单号）
+        /// </summary>
+        private base_room_Info m_OrderRoomRelationInfo = null;
+        /// <summary>
+        /// 商品显示方式（参数，1 为按授权类别显示）与授权类别，和上次加载商品时的类别参数
+        /// </summary>
+        private int m_ProductLoadType = 0;
+        private string m_ProductLoadParam = null;
+        private string oTldiA93cU = null;
+        /// <summary>
+        /// 商品类别树
+        /// </summary>
+        private ObservableCollection<TreeViewModel> m_GoodsTypeTreeList = null;
+
+        /// <summary>
+        /// 窗体初始加载：读取商品显示类型参数，设置快捷键按钮标题
+        /// </summary>
+        private void windowLoad()
+        {
+            readSetting();
+            LoadShortcutKeyCaptions();
+        }
+
+        /// <summary>
+        /// 加载所有商品（按显示顺序），并重建分类树
+        /// </summary>
+        private void 加载所有商品()
+        {
+            listAllProductInfoAll = CommodityManger.AllProductInfoList.OrderBy(c => c.ShotNum).ToList();
+            m_GoodsTypeTreeList = new ObservableCollection<TreeViewModel>();
+        }
+        /// <summary>
+        /// 账单的全部手牌与当前选中的手牌
+        /// </summary>
+        private List<base_hand_info> m_HandModelsList = null;
+        private base_hand_info m_HandSelectModel = null;
+        /// <summary>
+        /// 最后一次输入的时间与延时任务是否在运行（所有窗口共用）
+        /// </summary>
+        private static DateTime m_LastInputTime;
+        private static bool m_IsDelayTaskRunning = false;
+        /// <summary>
+        /// 已下单，关闭时不再询问
+        /// </summary>
+        private bool GfYdraSNHd = false;
+        /// <summary>
+        /// 上一次触摸的时间戳（两次间隔小于 500 毫秒算双击）
+        /// </summary>
+        private int ntkdJWZ9cS = 0;
+        /// <summary>
+        /// 选中项目的菜品键
+        /// </summary>
+        private string m_SelectedDishesKey = null;
+        /// <summary>
+        /// 关闭时不删除服务器账单、不写日志
+        /// </summary>
+        private bool m_SkipClosedHandling = false;
+        /// <summary>
+        /// 当前语言代码
+        /// </summary>
+        private string m_LanguageCodes = null;
+        /// <summary>
+        /// 默认提成人参数（"是" 为开启）
+        /// </summary>
+        private string PWBdjoQFyF = null;
+        /// <summary>
+        /// 刷新后重新选中的项目：账单号、项目名称、技师号
+        /// </summary>
+        private string ddBH = null;
+        private string dddBH = null;
+        private string dddMC = null;
+        /// <summary>
         /// 查询的时候那个菜名
         /// </summary>
         string selectDish = "";
@@ -643,7 +758,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // The token flag is reset on each load so permission display starts from false.
             isShowToken = false;
-            LoadGoodsProductList();//加载菜单
+            showItemsByType();//加载菜单
             DoubleScreenManager.ShowDoubleScreenAloneView();
             // This hides checkout when the batch caller asked for it. The other overloads set the
             // flag to false before calling.
@@ -666,7 +781,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // The device setting replaces the default "public_Order_Productlist", even when the
             // setting comes back empty.
             PublicStr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_open_table_is_server_staff);
-            LoadItemDisplaySetting();
+            设置显示状态();
             LoadFoodIngredients();
 
         }
@@ -715,6 +830,176 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // themselves on later loads.
                 isLoadedXaml = false;
             }
+        }
+
+        /// <summary>
+        /// 无权限的操作按钮置为不可用（按钮的功能编码，当前操作员没有该权限时）
+        /// </summary>
+        private void load_no_permissions()
+        {
+            int userPk = GarviTro.BLL.Login.LoginManager.Instance.getLoginerUserPK();
+            foreach (var button in new[] { btnAdd, btnDec, btnDel, btnUpdate, btnGive, btnReturn, btnChangeRoom, btnReplace, btnPlaceOrder })
+            {
+                button.IsEnabled = string.IsNullOrEmpty(button.FunctionCode) || GarviTro.BLL.SystemManagement.AuthorityManager.Instance.CheckCZYQX(button.FunctionCode, userPk);
+            }
+        }
+
+        /// <summary>
+        /// 手牌模式：显示手牌信息栏，载入传入的手牌
+        /// </summary>
+        private void initHandInfo()
+        {
+            topWrapPanelRoom.Visibility = Visibility.Collapsed;
+            topWrapPanelHand.Visibility = Visibility.Visible;
+            if (base_hand_info_model != null)
+            {
+                this.TextBoxHandNo.Text = base_hand_info_model.v_no;
+                searchHandInfo(base_hand_info_model);
+            }
+            else
+            {
+                initProductInfoData();
+            }
+        }
+
+        /// <summary>
+        /// 载入单据的消费明细；没有单号时清空明细
+        /// </summary>
+        private void initProductInfoData(string ddNo = null)
+        {
+            PrestoreItemList.Clear();
+            if (!string.IsNullOrEmpty(ddNo))
+            {
+                var items = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetPrestoreItemsDDModel(ddNo, false);
+                if (items != null)
+                {
+                    foreach (var item in items.Where(s => s.i_status != 3))
+                    {
+                        PrestoreItemList.Add(new PrestoreItemModel() { BillPrestoreItem = item, ItemName = item.v_item_name, ItemNo = item.v_item_no, ItemModifyPrice = item.f_modify_price ?? 0, ItemAmount = item.f_amount ?? 0, ItemTotalPrice = item.f_total_money ?? 0 });
+                    }
+                }
+            }
+            UpPagePrestoreItem();
+        }
+
+        /// <summary>
+        /// 刷新消费明细页面：通知明细列表并重算数量与金额
+        /// </summary>
+        private void UpPagePrestoreItem()
+        {
+            this.OnPropertyChanged(string.Intern("PrestoreItemList"));
+            RefreshCountAndTotal();
+        }
+
+        /// <summary>
+        /// 刷新手牌信息栏：当前选中的手牌与账单的全部手牌（最多显示 4 个）
+        /// </summary>
+        private void UpDataHand()
+        {
+            topWrapPanelRoom.Visibility = Visibility.Collapsed;
+            topWrapPanelHand.Visibility = Visibility.Visible;
+            this.lbHandNo.Content = m_HandSelectModel == null ? "" : m_HandSelectModel.v_no;
+            string zuHaoStr = "";
+            if (m_HandModelsList != null && m_HandModelsList.Count > 0)
+            {
+                zuHaoStr = string.Join(",", m_HandModelsList.Take(4).Select(h => h.v_no));
+                if (m_HandModelsList.Count > 4)
+                {
+                    zuHaoStr += ",...";
+                }
+            }
+            this.lbGroupHandNo.Content = zuHaoStr;
+        }
+
+        /// <summary>
+        /// 设置当前房间使用时间：房台还没有开台时间时，以现在为开台时间
+        /// </summary>
+        private void SetRooomUsedtime()
+        {
+            if (m_CurrentRoomModel != null && m_CurrentRoomModel.t_kaitai_time == null)
+            {
+                m_CurrentRoomModel.t_kaitai_time = DateTime.Now;
+                GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.UpdateRoomInfo(m_CurrentRoomModel);
+            }
+        }
+
+        /// <summary>
+        /// 通知服务器本终端正在操作此账单；账单已在别处操作时关闭窗口
+        /// </summary>
+        private void NoticeServerBillLock(string ddNo)
+        {
+            var billStatus = VeltaVia.Modules.ServiceManager.SiteBillManager.NoticeServerBillStatus(ddNo, QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.StillBilling);
+            if (billStatus == QuaviNex.ZenrarenMemLocalServiceProxy.EBillStatus.Successful)
+            {
+                MessageBoxHelper.Show("账单正在其他地方操作!", "提示");
+                this.Close();
+            }
+        }
+
+        /// <summary>
+        /// 结账后窗口仍打开时，重新载入消费明细继续点单
+        /// </summary>
+        public void RestoreConsumptionWindow()
+        {
+            TemplateBillProduct();
+            RefreshCountAndTotal();
+            this.txtSearch.Focus();
+        }
+
+        /// <summary>
+        /// 关闭后刷新主界面的房台状态（在后台线程调用，交给主界面的线程执行）
+        /// </summary>
+        private void RefreshRoomTableStatus()
+        {
+            try
+            {
+                var mainWindow = PublicVariables.MainView as VeltaVia.Views.FrontDeskViews.FrontDeskViews.RoomTableModelFrontMainWindow;
+                if (mainWindow != null)
+                {
+                    mainWindow.Dispatcher.Invoke(new Action(mainWindow.UpdateTableInfoListUIControl));
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// 扫码输入中再次按键：等到上一次输入结束（500 毫秒无输入）
+        /// </summary>
+        private void WaitForScanInputEnd()
+        {
+            while (isOperating && lastOperateTime.AddMilliseconds(500) > DateTime.Now)
+            {
+                System.Threading.Thread.Sleep(50);
+            }
+            isOperating = false;
+        }
+
+        /// <summary>
+        /// 扫码输入结束（500 毫秒无输入）后按输入的内容查询商品
+        /// </summary>
+        private void CheckScanInput()
+        {
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                while (lastOperateTime.AddMilliseconds(500) > DateTime.Now)
+                {
+                    System.Threading.Thread.Sleep(50);
+                }
+                if (!isOperating)
+                {
+                    return;
+                }
+                isOperating = false;
+                this.Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (!string.IsNullOrEmpty(txtSearch.Text.Trim()))
+                    {
+                        txtSearch_OnSearch(txtSearch, null);
+                    }
+                }));
+            });
         }
     }
 }

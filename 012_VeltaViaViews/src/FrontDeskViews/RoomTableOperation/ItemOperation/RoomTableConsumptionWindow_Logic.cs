@@ -86,7 +86,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // Without a bill number there is nothing to load or lock, so the window closes.
                 if (m_CurrentRoomModel == null || string.IsNullOrEmpty(m_CurrentRoomModel.v_dd_no))
                 {
-                    MessageBoxHelper.MessageBox.Show("请先建立账单!", "提示");
+                    MessageBoxHelper.Show("请先建立账单!", "提示");
                     this.Close();
                     return;
                 }
@@ -94,7 +94,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 var dBillOrderModel = BillsManager.Instance.GetBillOrderDataModel(m_CurrentRoomModel.v_dd_no);
                 if (dBillOrderModel == null)
                 {
-                    MessageBoxHelper.MessageBox.Show("账单单据不存在，!", "提示");
+                    MessageBoxHelper.Show("账单单据不存在，!", "提示");
                     this.Close();
                     return;
                 }
@@ -113,12 +113,12 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 if (dBillOrderModel.i_member_pk != null && dBillOrderModel.i_member_pk > 0)
                 {
                     lbMember.Content = string.Format("会员卡：{0}-{1}", dBillOrderModel.v_member_name, dBillOrderModel.v_member_card);
-                    this.m_MemberProfileModel = MemberProfileManager.Instance.getZLModel(dBillOrderModel.i_member_pk.Value);
+                    this.Other_MemberInfo = MemberProfileManager.Instance.getZLModel(dBillOrderModel.i_member_pk.Value);
                 }
                 else
                 {
                     lbMember.Content = "";
-                    this.m_MemberProfileModel = null;
+                    this.Other_MemberInfo = null;
                 }
 
                 //预防在还未打开房台消费窗口的过程中其他功能已经自动解锁账单
@@ -126,7 +126,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 //如果账单在其他地方已经结账则执行以下方法
                 if (tempStatus == EBillStatus.FinishTodCheckout)
                 {
-                    MessageBoxHelper.MessageBox.Show("账单结账，不能消费!", "提示");
+                    MessageBoxHelper.Show("账单结账，不能消费!", "提示");
                     this.Close();
                     return;
                 }
@@ -148,7 +148,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         public bool JudgeOperation()
         {
             bool re = true;
-            switch (handMode)
+            switch (patternType)
             {
                 case PatternType.RoomTableFillOpration:
                     break;
@@ -158,7 +158,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         // passes.
                         if (m_HandSelectModel == null)
                         {
-                            MessageBoxHelper.MessageBox.Show("请选择手牌，再点击刷卡操作喔", "提示");
+                            MessageBoxHelper.Show("请选择手牌，再点击刷卡操作喔", "提示");
                             re = false;
                         }
                     }
@@ -177,7 +177,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private List<bill_prestore_item> GetPrestoreItems(int type = 0, bool isOrder = true)
         {
             List<bill_prestore_item> prestoreItem = null;
-            switch (handMode)
+            switch (patternType)
             {
                 case PatternType.RoomTableFillOpration:
                     if (m_CurrentRoomModel != null)
@@ -254,7 +254,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (prestoreItem != null && type == 0 && PublicVariables.CurrentUser != null)
             {
                 //获取员工自己的预消费单记录
-                prestoreItem = prestoreItem.Where(s => s.i_op_no == PublicVariables.CurrentUser.pk).ToList();
+                prestoreItem = prestoreItem.Where(s => s.i_operator_pk == PublicVariables.CurrentUser.pk).ToList();
             }
 
             // The caller never gets null back; an empty list is returned in place of null.
@@ -271,7 +271,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private bill_order_data GetBillOrderData()
         {
             bill_order_data billOrderModel = null;
-            switch (handMode)
+            switch (patternType)
             {
                 case PatternType.RoomTableFillOpration:
                     // In fill mode the room's bill is used even when the reception pattern is
@@ -296,7 +296,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // Returns an empty string when in hand mode with no hand selected.
             string ddno = "";
-            switch (handMode)
+            switch (patternType)
             {
                 case PatternType.RoomTableFillOpration:
                     ddno = m_CurrentRoomModel.v_dd_no;

@@ -127,10 +127,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // This assumes f_modify_price and f_salesman_money below always hold a value;
                 // .Value throws if either is null. A positive member price takes priority over the
                 // modified price for display.
-                ZenrarenTextBoxExPrice.Text = m_PrestoreItem.f_modify_price.Value.ToString(UIHelper._AmountFormat);
+                ZenrarenTextBoxExPrice.Text = m_PrestoreItem.f_modify_price.Value.ToString(Constants.money);
                 if ((m_PrestoreItem.f_member_price ?? 0) > 0)
                 {
-                    ZenrarenTextBoxExPrice.Text = m_PrestoreItem.f_member_price.Value.ToString(UIHelper._AmountFormat);
+                    ZenrarenTextBoxExPrice.Text = m_PrestoreItem.f_member_price.Value.ToString(Constants.money);
                 }
 
                 ZenrarenComboBoxStaffNo.Text = m_PrestoreItem.v_salesman_no;
@@ -140,7 +140,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     emp_staff_info model = EmployeeManager.Instance.GetEmployeeInfoModel(m_PrestoreItem.i_salesman_pk.Value);
                     this.SelectStaffData = model;
                 }
-                ZenrarenTextBoxRoyaltyMoney.Text = m_PrestoreItem.f_salesman_money.Value.ToString(UIHelper._AmountFormat);
+                ZenrarenTextBoxRoyaltyMoney.Text = m_PrestoreItem.f_salesman_money.Value.ToString(Constants.money);
                 //服务员单选控制
                 if (!string.IsNullOrEmpty(m_PrestoreItem.v_no_specify_guest_no))
                 {
@@ -313,7 +313,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             string strError = "";
             // A false result stops the save with its message. A true result may still carry a
             // warning, which is shown without stopping.
-            if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, ref strError))
+            if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, out strError))
             {
 
                 MessageBoxHelper.ShowMessage(strError, "提示");
@@ -436,7 +436,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     }
                 }
 
-                if (!ConsumeSettingManager.MemberConsumeSettingSave(m_PrestoreItem, i_item_emp_serve_clock, v_specify_guest_no, v_overtime_no, v_call_clock_no, v_select_clock_no, v_addbell_clock_no, out staffss))
+                if (!VeltaVia.Modules.SubjectManager.BallManager.AcceptTask(m_PrestoreItem, i_item_emp_serve_clock, v_specify_guest_no, v_overtime_no, v_call_clock_no, v_select_clock_no, v_addbell_clock_no, out staffss))
                 {
                     return;
                 }
@@ -551,7 +551,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             //此方法获得是否有可以耗费的手牌及手牌操作
 
             string strError = "";
-            if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, ref strError))
+            if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, out strError))
             {
 
                 MessageBoxHelper.ShowMessage(strError, "提示");
@@ -613,7 +613,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
 
 
-            if (!ConsumeSettingManager.MemberConsumeSettingSave(m_PrestoreItem, v_no_specify_guest_no, v_specify_guest_no, v_overtime_no, v_call_clock_no, v_select_clock_no, v_addbell_clock_no, out staffss))
+            if (!VeltaVia.Modules.SubjectManager.BallManager.AcceptTask(m_PrestoreItem, v_no_specify_guest_no, v_specify_guest_no, v_overtime_no, v_call_clock_no, v_select_clock_no, v_addbell_clock_no, out staffss))
             {
                 return;
             }

@@ -24,6 +24,8 @@ using ElmeVia.Modules.DiscountManager;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using ElmeVia.Modules.ParameterSetting;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 
 namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 {
@@ -36,7 +38,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private void CancelClearCallClockNoItems()
         {
             List<string> StaffNos = new List<string>();
-            List<bill_prestore_item> list = GetCurrentPrestoreItems();
+            List<bill_prestore_item> list = AllPrestoreItemModels();
             // With no items in the room, nothing is logged, no staff is reset and nothing is
             // deleted.
             if (list == null || list.Count == 0) return;
@@ -112,7 +114,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // Keys other than Escape are mapped to toolbar actions. Escape closes the window
                 // without going through that mapping.
-                DealToolStripButtonEvent(ShortCutKeysToolStripManager.DealAllToolStripButtonKeysEvent(e));
+                setkeydata(ShortCutKeysToolStripManager.DealAllToolStripButtonKeysEvent(e));
             }
         }
 
@@ -148,7 +150,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         if (this.ProductInfoModel != null)
                         {
                             //添加商家至已提交明细
-                            this.AddItemDataToDataGrid(null);
+                            this.AddOrEditOperatoCommData_Click();
                         }
                     }
                 }
@@ -165,7 +167,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     if (this.ProductInfoModel != null)
                     {
                         //添加商家至已提交明细
-                        this.AddItemDataToDataGrid(null);
+                        this.AddOrEditOperatoCommData_Click();
                     }
                 }
             }
@@ -188,7 +190,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             // can tell which touch device started the action.
                             PublicVariables.CurrentTouchDevice = e.TouchDevice;
                             //添加商家至已提交明细
-                            this.AddItemDataToDataGrid(null);
+                            this.AddOrEditOperatoCommData_Click();
                         }
                     }
                 }
@@ -201,10 +203,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // An empty result shows a message and returns null instead of an empty list. Callers
             // must handle null.
-            List<bill_prestore_item> list = GetprestoreItem(1, true);
+            List<bill_prestore_item> list = AllPrestoreItemModels(1, true);
             if (list == null || list.Count == 0)
             {
-                SWHCLProcedureHelper.SimpleSWHCLMessageWindow("当前房间没有任何手牌消费！", "手牌消费提示");
+                MessageBoxHelper.Show("当前房间没有任何手牌消费！", "手牌消费提示");
                 return null;
             }
 
@@ -301,7 +303,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     model.CommissionStaffList = StaffCommissionModelList(item);
                 }
 
-                m_ItemTypeModel = allitemtypes.FirstOrDefault(c => c.pk == item.i_item_list_type);
+                m_ItemTypeModel = allitemtypes.FirstOrDefault(c => c.v_no == item.v_item_type_no);
                 if (m_ItemTypeModel != null)
                 {
                     model.ItemType = m_ItemTypeModel.pk;
@@ -481,18 +483,18 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // serves as the group key. Either way the current room is also in the result.
             if (!string.IsNullOrEmpty(m_CurrentRoomModel.v_gl_no))
             {
-                k6FnHBovyf = RoomInfoManager.Instance.getCzzlLBListByGLNo(m_CurrentRoomModel.v_gl_no);//兼容多房间项目
+                listTableOrRoomModel = RoomInfoManager.Instance.getCzzlLBListByGLNo(m_CurrentRoomModel.v_gl_no);//兼容多房间项目
             }
             else
             {
-                k6FnHBovyf = RoomInfoManager.Instance.getCzzlLBListByGLNo(m_CurrentRoomModel.v_no);//兼容多房间项目
+                listTableOrRoomModel = RoomInfoManager.Instance.getCzzlLBListByGLNo(m_CurrentRoomModel.v_no);//兼容多房间项目
             }
 
             //获取多房间号
-            if (k6FnHBovyf != null && k6FnHBovyf.Count > 0)
+            if (listTableOrRoomModel != null && listTableOrRoomModel.Count > 0)
             {
                 string RoomNoInfo = "";
-                foreach (var item in k6FnHBovyf)
+                foreach (var item in listTableOrRoomModel)
                 {
                     if (!string.IsNullOrEmpty(RoomNoInfo))
                     {
@@ -594,11 +596,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         //单房分账
         private void BPFZ(List<bill_prestore_item> lists)
         {
-            if (k6FnHBovyf != null && k6FnHBovyf.Count > 0)
+            if (listTableOrRoomModel != null && listTableOrRoomModel.Count > 0)
             {
                 bill_order_data ddmodel = null;
                 List<bill_prestore_item> listnewitems = null;
-                foreach (var item in k6FnHBovyf)
+                foreach (var item in listTableOrRoomModel)
                 {
                     // The current room is skipped so its own items are not copied back onto its
                     // bill.

@@ -83,7 +83,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             // The device is switched on before the record is saved, so a failure in
             // UpdateCzzlBktKdkz leaves the light on with no saved limit.
             TableInfoManager.IsRoomLightControlDevice(roomModel, true, false);
-            FourHardwareClass.Instance.IsToFourHardware(roomModel, FourHardwareOperateEnum.OpenKaiDengXianZhi, 1, 1,0);
+            FourHardwareClass.Instance.IsToFourHardware(roomModel, FourHardwareOperateEnum.OpenLamp, 1, 1,0);
 
             roomModel.t_bkt_kdtime = DateTime.Now;
             roomModel.i_bkt_kdlx = pc_exec_type;//0为定时,1 为当前

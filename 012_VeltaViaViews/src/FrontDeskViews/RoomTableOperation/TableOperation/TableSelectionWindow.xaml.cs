@@ -498,7 +498,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             catch (Exception ex)
             {
                 string message = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                Log.LogHelper.WriteErrorLog(this.GetType(), "开房时，加载 开台员工出错：" + message, ex);
+                QuaviNex.Log.LogHelper.WriteErrorLog(this.GetType(), "开房时，加载 开台员工出错：" + message, ex);
             }
         }
 
@@ -551,7 +551,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             catch (Exception ex)
             {
                 string message = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
-                Log.LogHelper.WriteErrorLog(this.GetType(), "开房时，加载规则出错：" + message, ex);
+                QuaviNex.Log.LogHelper.WriteErrorLog(this.GetType(), "开房时，加载规则出错：" + message, ex);
             }
         }
         #endregion
@@ -629,7 +629,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             int czkz_tzjfsc = textBoxTzjf.Text.ConvertStringToInt();
             int czkz_gbdk = cbxCloseLight.IsChecked.GetValueOrDefault() ? 1 : 0;
             IsBusyVisibility = Visibility.Visible;
-            MethodParameterClass.StartOpenTableClass openTableParameter = new MethodParameterClass.StartOpenTableClass();
+            ElmeVia.Models.Model.MethodParameterClass.StartOpenTableClass openTableParameter = new ElmeVia.Models.Model.MethodParameterClass.StartOpenTableClass();
             openTableParameter.roomInfo = m_roomModel;
             openTableParameter.yxEmpModel = StaffDataModel;
             openTableParameter.member = m_memData;

@@ -92,7 +92,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
         /// </summary>
         private List<base_hand_info> m_handModelList = new List<base_hand_info>();
 
-        public PatternType m_PatternType = PatternType.OpenTable;
+        public PatternType m_PatternType = PatternType.RoomPattern;
 
         public bill_prestore_item m_PrestoreItem = null;
 
@@ -117,10 +117,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
         {
             switch (m_PatternType)
             {
-                case PatternType.OpenTable:
+                case PatternType.RoomPattern:
                     InitRoomList();
                     break;
-                case PatternType.HandInfo:
+                case PatternType.HandPattern:
                     InitHandList();
                     break;
             }
@@ -218,10 +218,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             }
             switch (m_PatternType)
             {
-                case PatternType.OpenTable:
+                case PatternType.RoomPattern:
                     turnRoomItem();
                     break;
-                case PatternType.HandInfo:
+                case PatternType.HandPattern:
                     turnHandItem();
                     break;
             }
@@ -277,10 +277,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             // The transfer text ends with a comma so that further entries can follow it.
             switch (m_PatternType)
             {
-                case PatternType.OpenTable:
+                case PatternType.RoomPattern:
                     m_PrestoreItem.v_zc_info = m_roomTableModel.v_name + "(" + m_roomTableModel.v_no + ")" + "转入" + m_selectRoomTableModel.v_name + "(" + m_selectRoomTableModel.v_no + "),";
                     break;
-                case PatternType.HandInfo:
+                case PatternType.HandPattern:
                     m_PrestoreItem.v_zc_info = m_handTableModel.v_name + "(" + m_handTableModel.v_no + ")" + "转入" + m_selectHandTableModel.v_name + "(" + m_selectHandTableModel.v_no + "),";
                     break;
             }
@@ -357,15 +357,15 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             bool result = false;
             switch (m_PatternType)
             {
-                case PatternType.OpenTable:
+                case PatternType.RoomPattern:
                     if (string.IsNullOrEmpty(content))
                     {
-                        MessageBoxHelper.Show("转台失败，餐座编号不允许为空", TzxMessageButton.OK);
+                        MessageBoxHelper.Show("转台失败，餐座编号不允许为空", MessageBoxButton.OK);
                         return result;
                     }
                     if (m_roomModelList.FirstOrDefault(o => o.v_no == content) == null)
                     {
-                        MessageBoxHelper.Show("转台失败,无此餐台或此餐台已开台或已被禁用，请修改后重试", TzxMessageButton.OK);
+                        MessageBoxHelper.Show("转台失败,无此餐台或此餐台已开台或已被禁用，请修改后重试", MessageBoxButton.OK);
                         return result;
                     }
                     // The list check above only confirms the number; the full record is fetched
@@ -373,27 +373,27 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                     m_selectRoomTableModel = RoomInfoManager.Instance.getCzzlLbModelByNo(content);
                     if (m_selectRoomTableModel == null)
                     {
-                        MessageBoxHelper.Show("转台失败,无此餐台或此餐台已开台或已被禁用，请修改后重试", TzxMessageButton.OK);
+                        MessageBoxHelper.Show("转台失败,无此餐台或此餐台已开台或已被禁用，请修改后重试", MessageBoxButton.OK);
                         return result;
                     }
                     break;
-                case PatternType.HandInfo:
+                case PatternType.HandPattern:
                     if (string.IsNullOrEmpty(content))
                     {
-                        MessageBoxHelper.Show("转菜失败，技师工号不允许为空", TzxMessageButton.OK);
+                        MessageBoxHelper.Show("转菜失败，技师工号不允许为空", MessageBoxButton.OK);
                         return result;
                     }
                     // A technician can be entered either by v_hand_isn or by v_no, but the lookup
                     // that follows uses only the entered text through GetNoHandModel.
                     if (m_handModelList.FirstOrDefault(o => o.v_hand_isn == content || o.v_no == content) == null)
                     {
-                        MessageBoxHelper.Show("转菜失败,无此技师或此技师不可用，请修改后重试", TzxMessageButton.OK);
+                        MessageBoxHelper.Show("转菜失败,无此技师或此技师不可用，请修改后重试", MessageBoxButton.OK);
                         return result;
                     }
                     m_selectHandTableModel = HandManager.Instance.GetNoHandModel(content);
                     if (m_selectHandTableModel == null)
                     {
-                        MessageBoxHelper.Show("转菜失败,无此技师或此技师不可用，请修改后重试", TzxMessageButton.OK);
+                        MessageBoxHelper.Show("转菜失败,无此技师或此技师不可用，请修改后重试", MessageBoxButton.OK);
                         return result;
                     }
                     break;
@@ -475,7 +475,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                 string msg = "";
                 string oldbillno = m_roomTableModel.v_dd_no;
                 msg = string.Format("操作员：（{0}）工号：（{1}）从餐座（{2}）工号：（{3}）转菜{4}至餐座 ({5}) （工号{6}）", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_roomTableModel.v_name, m_roomTableModel.v_no, m_PrestoreItem.v_item_name, m_selectRoomTableModel.v_name, m_selectRoomTableModel.v_no);
-                MessageBoxHelper.Show(msg, TzxMessageButton.OK);
+                MessageBoxHelper.Show(msg, MessageBoxButton.OK);
                 // m_selectRoomTableModel is not reloaded after opening a table, so in that case
                 // the logged new bill number may not be the one just created.
                 msg = msg + "，原账单号：（" + oldbillno + "）转台后账单号：（" + m_selectRoomTableModel.v_dd_no;
@@ -503,9 +503,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             if (m_selectHandTableModel.i_status == 0)
             {
                 string msg = "";
-                HandInfoManager.SendHandDataModel(m_selectHandTableModel, ref msg);
+                HandInfoManager.SendHandDataModel(m_selectHandTableModel, out msg);
 
-                MessageBoxHelper.Show(msg, TzxMessageButton.OK);
+                MessageBoxHelper.Show(msg, MessageBoxButton.OK);
                 if (msg == "操作成功!")
                 {
                     m_selectHandTableModel = HandManager.Instance.GetHandModel(m_selectHandTableModel.pk);
@@ -531,7 +531,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                 string msg = "";
                 string oldbillno = m_handTableModel.v_dd_no;
                 msg = string.Format("操作员：（{0}）工号：（{1}）从技师（{2}）工号：（{3}）转菜" + m_PrestoreItem.v_item_name + "至技师 (" + m_selectHandTableModel.v_name + ") （工号" + m_selectHandTableModel.v_no + "）", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_handTableModel.v_name, m_handTableModel.v_no);
-                MessageBoxHelper.Show(msg, TzxMessageButton.OK);
+                MessageBoxHelper.Show(msg, MessageBoxButton.OK);
                 msg = msg + "，原账单号：（" + oldbillno + "）转台后账单号：（" + m_selectHandTableModel.v_dd_no + "）";
                 SystemLogger.InsertLoggerToSystem("转菜操作", msg, 0);
 

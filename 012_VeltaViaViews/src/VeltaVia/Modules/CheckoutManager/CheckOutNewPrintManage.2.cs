@@ -544,7 +544,7 @@ namespace VeltaVia.Modules.CheckoutManager
             {
                 model1.BillRemainTimesInfoList = new List<BillRemainTimesInfoModel>();
                 // Remaining counts are listed only for member items of goods type 2.
-                var tdList = MemberProfileManager.Instance.GetMemModelListItemsTimeData(checkInfo.v_member_no).Where(m => m.i_goods_type == 2).ToList();
+                var tdList = MemberProfileManager.Instance.GetMemModelListItemsTimeData(checkInfo.v_member_no).Where(m => m.i_type == 2).ToList();
                 foreach (var time in tdList)
                 {
                     BillRemainTimesInfoModel ri = new BillRemainTimesInfoModel();
@@ -616,7 +616,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     foreach (var time in billOrderEmpTimeRuleList)
                     {
                         BillLadderPlayer pm = new BillLadderPlayer();
-                        var emp = empList.FirstOrDefault(m => m.v_no == time.v_staff_no);
+                        var emp = empList.FirstOrDefault(m => m.pk == time.i_emp_pk);
                         if (emp == null)
                         {
                             continue;
@@ -659,7 +659,7 @@ namespace VeltaVia.Modules.CheckoutManager
             List<base_equipment_record> r_recordList = EquipmentRentoutManager.Instance.GetEquipmentRecordModelList(order_data.v_no);
             if (r_recordList != null && r_recordList.Count > 0)
             {
-                model1.QCTotalMoeny = r_recordList.Sum(m => (decimal)m.f_total_amount);
+                model1.QCTotalMoeny = r_recordList.Sum(m => (decimal)m.f_price);
             }
             #endregion
 

@@ -162,7 +162,7 @@ namespace VeltaVia.Modules.CheckoutManager
                         {
                             // Commission records are matched on the goods key only, so two lines
                             // of the same goods in one bill share the same staff list.
-                            var deptItem = empbillItemList.Where(p => p.i_sp_pk == item.i_goods_pk).ToList();
+                            var deptItem = empbillItemList.Where(p => p.i_goods_pk == item.i_goods_pk).ToList();
                             // Staff text is built only when the item names a commission staff
                             // member; Where never returns null, so the first test always holds.
                             if (deptItem != null && !string.IsNullOrEmpty(item.v_commission_staff_name))
@@ -591,7 +591,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 List<bill_order_emp_time_rules> empTimeList = BillOrderEmpTimeRuleManager.Instance.GetBillOrderEmpTimeRuleList(order_data.v_no);
                 if (empTimeList != null && empTimeList.Count > 0)
                 {
-                    printModel.PLTotalMoney = empTimeList.Sum(p => p.i_t_money.Value);
+                    printModel.PLTotalMoney = empTimeList.Sum(p => p.f_checkout_money.Value);
                 }
             }
             else//结账账单
@@ -614,7 +614,7 @@ namespace VeltaVia.Modules.CheckoutManager
             List<base_equipment_record> equipList = EquipmentRentoutManager.Instance.GetEquipmentRecordModelList(order_data.v_no);
             if (equipList != null && equipList.Count > 0)
             {
-                printModel.QCTotalMoeny = equipList.Sum(p => p.f_total_money.Value);
+                printModel.QCTotalMoeny = equipList.Sum(p => p.f_price.Value);
             }
             printModel.ServerTotalMoney = order_data.f_fwf_money.Value;//服务费总金额 
             printModel.XiaoFeiTotalMoney = order_data.f_items_money.Value;//消费总金额

@@ -317,7 +317,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 if (quickDishes != null && quickDishes.Count > 0)
                 {
                     //退菜去掉 进行按照点菜分类
-                    var dishOrders = quickDishes.GroupBy(s => s.i_commission_staff_pk).Select(n => n.FirstOrDefault()).ToList();
+                    var dishOrders = quickDishes.GroupBy(s => s.v_commission_staff_pk).Select(n => n.FirstOrDefault()).ToList();
 
                     //定义支付方式
                     if (dishOrders != null && dishOrders.Count > 0)
@@ -325,7 +325,7 @@ namespace VeltaVia.Modules.CheckoutManager
                         foreach (var dishOrder in dishOrders)
                         {
                             //单独某个快餐点菜的退菜
-                            var dishOrders1 = quickDishes.Where(s => s.i_commission_staff_pk == dishOrder.i_commission_staff_pk).ToList();
+                            var dishOrders1 = quickDishes.Where(s => s.v_commission_staff_pk == dishOrder.v_commission_staff_pk).ToList();
 
                             if (dishOrder.v_goods_name.Contains("[退]"))
                             {
@@ -538,14 +538,14 @@ namespace VeltaVia.Modules.CheckoutManager
             var listEquip = EquipmentRentoutManager.Instance.GetEquipmentRecordModelList(order_data.v_no);
             if (listEquip != null && listEquip.Count > 0)
             {
-                info.QCTotalMoeny = listEquip.Sum(s => s.f_sale_money);
+                info.QCTotalMoeny = listEquip.Sum(s => s.f_price.Value);
             }
             string remark = order_data.v_mark;
             // Text after the room-change log separator is dropped, so only the remark typed before
             // any room change is printed.
-            if (!string.IsNullOrEmpty(remark) && remark.Contains(Constants.Constants.CHANGEROOM_LOG_SPLIT))
+            if (!string.IsNullOrEmpty(remark) && remark.Contains(Constants.CHANGEROOM_LOG_SPLIT))
             {
-                remark = remark.Substring(0, remark.IndexOf(Constants.Constants.CHANGEROOM_LOG_SPLIT));
+                remark = remark.Substring(0, remark.IndexOf(Constants.CHANGEROOM_LOG_SPLIT));
             }
             info.Remark = remark;
             info.RoomName = order_data.v_room_name;
@@ -581,7 +581,7 @@ namespace VeltaVia.Modules.CheckoutManager
             // Completed orders that are not pay-now use the checkout record's settlement figures.
             // Split-batch or pay-now prints use the batch order data instead. In any other case
             // the settlement fields keep their defaults.
-            if (null != info.BillOrder && info.BillOrder.i_status == (int)OrderStatus.OrderCompleted && !info.CheckoutTypeNowPayment)
+            if (null != info.BillOrder && info.BillOrder.i_status == (int)ElmeVia.Modules.CheckoutManager.BillsStatus.BillsStatusJieZhang && !info.CheckoutTypeNowPayment)
             {
                 //四合一收银数据
                 info.ShiShouTotalMoney = checkInfo.f_actual_income_money.Value;
@@ -596,7 +596,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 // A left-open order only uses batch figures when a batch number above zero was
                 // given and batch data was loaded. That data is only loaded in the pay-now path
                 // above.
-                if ((info.BillOrder.i_leave_order == (int)IsLeaveOrder.leave_order && batch > 0 && info.BillOrderDataInfo != null) || info.CheckoutTypeNowPayment)
+                if ((info.BillOrder.i_leave_order == 1 && batch > 0 && info.BillOrderDataInfo != null) || info.CheckoutTypeNowPayment)
                 {
                     info.ShiShouTotalMoney = info.BillOrderDataInfo.f_actual_income_money.Value;
                     info.XiaoFeiTotalMoney = info.TotalMoney;

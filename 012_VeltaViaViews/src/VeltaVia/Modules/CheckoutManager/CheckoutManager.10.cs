@@ -173,6 +173,19 @@ namespace VeltaVia.Modules.CheckoutManager
         }
 
         /// <summary>
+        /// 结账后“是否注销房卡”开关的取值（1 为结账时注销房卡、关灯）
+        /// </summary>
+        private int QcrpLn8gpMb;
+
+        /// <summary>
+        /// 写结账的系统日志
+        /// </summary>
+        private void SendCheckoutSystemLog(string msgContent)
+        {
+            SystemLogger.InsertLoggerToSystem(EncryptedStrings.Get(33584), msgContent);
+        }
+
+        /// <summary>
         /// 房台结账 信息处理 或 多台结账信息处理。
         /// 还台操作
         /// </summary>
@@ -306,7 +319,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     if (timeRuleList != null && timeRuleList.Count > 0)
                     {
                         List<string> billNos = new List<string>();
-                        List<bill_order_data> orderModelList = BillsManager.Instance.GetBillCurrentDataModelList(ref billNos);
+                        List<bill_order_data> orderModelList = BillsManager.Instance.GetBillCurrentDataModelList(out billNos);
                         List<bill_order_emp_time_rules> currTimeRuleList = BillOrderEmpTimeRuleManager.Instance.GetNoCheckBillOrderEmpStopStatusTimeRules(billNos);
                         foreach (bill_order_emp_time_rules ruleOfEmp in timeRuleList)
                         {

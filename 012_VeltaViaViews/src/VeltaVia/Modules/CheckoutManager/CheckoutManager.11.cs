@@ -40,8 +40,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 // log entry is already written before the box is shown.
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    LTGlobalCommonAPI.Instance.ShowCustomMessageBox(
-                                    MessageBoxMode.LeaveOrEnterHotel, "离店提示", "操作成功，有客房未结账消费" + Environment.NewLine + "已保存到日志！", MessageBoxButton.OK, MyMessageBoxImage.Warning);
+                    MessageBoxHelper.ShowWarning("操作成功，有客房未结账消费" + Environment.NewLine + "已保存到日志！", "离店提示");
                 }));
 
             }
@@ -56,8 +55,7 @@ namespace VeltaVia.Modules.CheckoutManager
 
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    LTGlobalCommonAPI.Instance.ShowCustomMessageBox(
-                                    MessageBoxMode.LeaveOrEnterHotel, "离店提示", "操作成功，有手牌未结账消费" + Environment.NewLine + "已保存到日志！", MessageBoxButton.OK, MyMessageBoxImage.Warning);
+                    MessageBoxHelper.ShowWarning("操作成功，有手牌未结账消费" + Environment.NewLine + "已保存到日志！", "离店提示");
                 }));
             }
         }

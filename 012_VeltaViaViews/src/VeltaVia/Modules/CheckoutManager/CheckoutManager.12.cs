@@ -75,7 +75,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 // change in the database.
                 if (MemberManager.MemberManager.IsUpdateWebMemberInfo(zlModel, false) == false)
                 {
-                    LogManager.SystemLogger.InsertLoggerToSystem(LogModule.Checkout, "会员:" + zlModel.v_name + "[" + zlModel.v_card_no + "],单据(" + ddNo, 0);
+                    LogManager.SystemLogger.InsertLoggerToSystem(Constants.Checkout, "会员:" + zlModel.v_name + "[" + zlModel.v_card_no + "],单据(" + ddNo, 0);
                     return false;
                 }
 
@@ -100,7 +100,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 saveMemberReturnConsumeInfo(zlModel, qkMoney, zsMoney, 0, memReturnMoeny, db);
 
                 //添加会员操作记录
-                MemberManager.MemberManager.Instance.addMemberOperatorRecord(zlModel, MemberProfileManager.MemberOperationType.Rollback, db, memReturnMoeny, "", memReturnMoeny, 0m, memReturnMoeny, 0m);
+                MemberManager.MemberManager.Instance.addMemberOperatorRecord(zlModel, MemberProfileManager.MemberOperationType.MemberOperationTypeFJZPayment, db, memReturnMoeny, "", memReturnMoeny, 0m, memReturnMoeny, 0m);
 
                 //更新总店会员信息
                 WebServiceManager.Instance.UpdateBossWebMemberInfo(zlModel.v_card_no);
@@ -318,10 +318,67 @@ namespace VeltaVia.Modules.CheckoutManager
             Dictionary<string, object> param = new Dictionary<string, object>();
             param.Add("BillCheckPrintModel", reprintModel);
             param.Add("isNeedUploadPrintInfo", false);
-            param.Add("PrintSource", CheckOutPrintManager.CheckOutPrintSource.CheckOut);
+            param.Add("PrintSource", ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager.CheckOutPrintSource.CheckOutSource_CS);
             param.Add("isNeedSummary", true);
             param.Add("i_type", 0);
             PrintManager.PrintBillCheckInfo(JsonHelper.ToJson(param));
+        }
+
+        /// <summary>
+        /// 反结账消费明细：原单的每条明细以负数量、负金额记到反结账单上
+        /// </summary>
+        /// <param name="billsNo">原单据号</param>
+        /// <param name="returnBillsNo">反结账单据号</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void returnBillOrderItems(string billsNo, string returnBillsNo)
+        {
+            List<bill_order_item> itemList = BillsManager.Instance.GetBillOrderItemModelList(billsNo);
+            if (itemList == null || itemList.Count == 0)
+            {
+                return;
+            }
+            foreach (bill_order_item item in itemList)
+            {
+                bill_order_item newItem = GarviTro.Common.CloneExtends.DeepCloneObject(item);
+                newItem.pk = 0;
+                newItem.v_bill_no = returnBillsNo;
+                newItem.t_create_time = DateTime.Now;
+                newItem.i_operator_pk = PublicVariables.CurrentUser.pk;
+                newItem.v_operator_name = PublicVariables.CurrentUser.v_name;
+                newItem.f_amount = -item.f_amount;
+                newItem.f_total_money = -item.f_total_money;
+                newItem.f_fact_total = -item.f_fact_total;
+                BillsManager.Instance.AddBillOrderItem(newItem);
+            }
+        }
+
+        /// <summary>
+        /// 反结账付款记录：原单的每条付款以负金额记到反结账单上
+        /// </summary>
+        /// <param name="billsNo">原单据号</param>
+        /// <param name="returnBillsNo">反结账单据号</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void returnBillPayments(string billsNo, string returnBillsNo)
+        {
+            List<bill_payment> paymentList = BillsManager.Instance.GetBillPaymentModelList(billsNo);
+            if (paymentList == null || paymentList.Count == 0)
+            {
+                return;
+            }
+            foreach (bill_payment payment in paymentList)
+            {
+                bill_payment newPayment = GarviTro.Common.CloneExtends.DeepCloneObject(payment);
+                newPayment.pk = 0;
+                newPayment.v_bill_no = returnBillsNo;
+                newPayment.t_time = DateTime.Now;
+                newPayment.i_operator_pk = PublicVariables.CurrentUser.pk;
+                newPayment.v_operator_name = PublicVariables.CurrentUser.v_name;
+                newPayment.i_return_checkout = 1;
+                newPayment.f_should_income_money = -payment.f_should_income_money;
+                newPayment.f_realized_income_money = -payment.f_realized_income_money;
+                newPayment.f_amount = -payment.f_amount;
+                BillsManager.Instance.AddBillPayment(newPayment);
+            }
         }
 
         /// <summary>

@@ -253,7 +253,7 @@ namespace VeltaVia.Modules.CheckoutManager
 
             MemberManager.MemberManager.Instance.addMemberOperatorRecord(
                 member,
-                MemberProfileManager.MemberOperationType.ReverseCheckout,
+                MemberProfileManager.MemberOperationType.MemberOperationTypeFJZPayment,
                 conn,
                 consumption.f_total_money.Value,
                 "",

@@ -328,8 +328,8 @@ namespace VeltaVia.Modules.CheckoutManager
                 && (roomInfo.i_op_type == (int)FrontOfficeCommon.RoomType.Table_OpenTime
                 || roomInfo.i_op_type == (int)FrontOfficeCommon.RoomType.Table_Countdown))
             {
-                MultipleTableModeSelectWindow dialog = new MultipleTableModeSelectWindow();
-                dialog.m_eMultipleTableMode = MultipleTableModeSelectWindow.MultipleTableMode.MultipleTableMode_CheckOut;
+                VeltaVia.Views.FrontDeskViews.RoomTableOperation.MultipleTableModeSelectWindow dialog = new VeltaVia.Views.FrontDeskViews.RoomTableOperation.MultipleTableModeSelectWindow();
+                dialog.m_eMultipleTableMode = VeltaVia.Views.FrontDeskViews.RoomTableOperation.MultipleTableModeSelectWindow.MultipleTableMode.MultipleTableMode_CheckOut;
                 dialog.m_modeCurrentUseRoom = roomInfo;
                 dialog.ShowDialog();
                 if (dialog.m_CancelTable) return;
@@ -410,7 +410,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     // window is not opened.
                     if (ElmeVia.Modules.ThirdParty.ThirdPartyCouponVerification.IsDishesYqjlList(item.v_dd_no))
                     {
-                        VeltaVia.Modules.StaticModuleManager.StaticModuleAssemble.ShowNoHaveAuthorityMessage("手牌【" + item.v_no + "】已操作验证券结账，不可结账", "阻止");
+                        MessageBoxHelper.ShowWarning("手牌【" + item.v_no + "】已操作验证券结账，不可结账", "阻止");
                         return;
                     }
                 } 
@@ -435,7 +435,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 dialog.Owner = PublicVariables.CurrentWindow;
                 dialog.Checkout_HandProductListUCtrl.BillNo = m_handInfoList[0].v_dd_no;
                 dialog.Checkout_HandProductListUCtrl.m_handInfoList = m_handInfoList;
-                dialog.m_UnionPayMode = VeltaVia.Views.FrontDeskViews.Checkout.UnionPayModeType.UnionPayMode_ManyHands;
+                dialog.m_UnionPayMode = 3;
                 dialog.clearMethod = new Action(unionPayViewClearMethod);
                 dialog.ShowDialog();
             }

@@ -42,7 +42,7 @@ namespace VeltaVia.Modules.CheckoutManager
             bool isGetEffectiveCard = ThirdPartyCouponVerification.IsDishesYqjlList(handInfoModel.v_dd_no);
             if (isGetEffectiveCard == true)
             {
-                MessageBoxHelper.ShowMessage(BaseWords.KeNeng1, "提示");
+                MessageBoxHelper.ShowMessage(Constants.KeNeng1, "提示");
                 return;
             }
 
@@ -79,7 +79,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     handGroupManageView.m_isPortionCheckout = isPortionCheckout;
                     handGroupManageView.m_handInfoList = ListHandInfo;
                     handGroupManageView.ShowHandComsBtn = false;
-                    handGroupManageView.delegateUnionPayViewClearMethod = new HandGroupManageWindow.DelegateUnionPayViewClearMethod(UnionPayView_delegateClearMethod);
+                    handGroupManageView.delegateUnionPayViewClearMethod = new HandGroupManageWindow.DelegateUnionPayViewClearMethod(unionPayViewClearMethod);
                     handGroupManageView.ShowDialog();
                     CommonFunction.PrintMethedRunTimeLog("结账界面——手牌套票跳出整套结账窗体");
                     return;
@@ -215,7 +215,7 @@ namespace VeltaVia.Modules.CheckoutManager
 
             // The log records the operator, the tag's bill number and the bill amount before the
             // payment window opens.
-            string strlog = String.Format(BaseWords.KeNeng72, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, handInfoModel.v_dd_no, orderModel.f_money);
+            string strlog = String.Format(Constants.KeNeng72, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, handInfoModel.v_dd_no, orderModel.f_money);
 
             SystemLogger.InsertLoggerToSystem("结账界面", strlog, 0);
 
@@ -228,7 +228,7 @@ namespace VeltaVia.Modules.CheckoutManager
             unionPayView.m_UnionPayMode = 1;
             
             //注册结账界面清除结账状态的方法
-            unionPayView.clearMethod = new Action(UnionPayView_delegateClearMethod);
+            unionPayView.clearMethod = new Action(unionPayViewClearMethod);
 
             unionPayView.ShowDialog();
         }
@@ -269,13 +269,13 @@ namespace VeltaVia.Modules.CheckoutManager
             {
 
                 //合并超时模块
-                List<bill_prestore_item> showOverItemList = (List<bill_prestore_item>)prestoreItemModelList.Where(p=>p.i_commodity_pk==0).ToList();
-                List<bill_prestore_item> clockOverItemList = (List<bill_prestore_item>)prestoreItemModelList.Where(p => p.i_commodity_pk == -1).ToList();
+                List<bill_prestore_item> showOverItemList = (List<bill_prestore_item>)prestoreItemModelList.Where(p=>p.i_item_pk==0).ToList();
+                List<bill_prestore_item> clockOverItemList = (List<bill_prestore_item>)prestoreItemModelList.Where(p => p.i_item_pk == -1).ToList();
 
                 //将表演备注合并
                 billPrestoreItemModelList.AddRange(clockOverItemList);
 
-                List<bill_prestore_item> showItemList = (List<bill_prestore_item>)prestoreItemModelList.Where(p => p.i_commodity_pk == -3).ToList(); ;
+                List<bill_prestore_item> showItemList = (List<bill_prestore_item>)prestoreItemModelList.Where(p => p.i_item_pk == -3).ToList(); ;
                 if (showItemList != null && showItemList.Count > 0)
                 {
                     // The first line of the group is reused as the merged line. Its amount, total
@@ -290,7 +290,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 }
 
                 //篮球超时合并
-                List<bill_prestore_item> clockTimeOverItemList = (List<bill_prestore_item>)prestoreItemModelList.Where(p => p.i_commodity_pk == -2).ToList();
+                List<bill_prestore_item> clockTimeOverItemList = (List<bill_prestore_item>)prestoreItemModelList.Where(p => p.i_item_pk == -2).ToList();
                 if (clockTimeOverItemList != null && clockTimeOverItemList.Count > 0)
                 {
                     // The same first-line reuse applies here: the group's sums replace the first
@@ -306,7 +306,7 @@ namespace VeltaVia.Modules.CheckoutManager
 
 
                 //查找店消类型
-                List<bill_prestore_item> otherOverItemList = (List<bill_prestore_item>)prestoreItemModelList.Where(p => p.i_commodity_pk == -4).ToList(); ;
+                List<bill_prestore_item> otherOverItemList = (List<bill_prestore_item>)prestoreItemModelList.Where(p => p.i_item_pk == -4).ToList(); ;
                 if (otherOverItemList != null && otherOverItemList.Count > 0)
                 {
                     // The same first-line reuse applies here, for key -4.

@@ -6,6 +6,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
+using AllProductInfoModel = VallaNia.Models.Model.AllProductInfoModel;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules;
 using ElmeVia.Modules.CheckoutManager;
@@ -119,7 +121,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 {
                     case 0://服务项目
                         var serviceModel =
-                            allServiceItemInfoModel.FirstOrDefault(p => s.i_item_pk == p.i_item_pk);
+                            allServiceItemInfoModel.FirstOrDefault(p => s.i_item_pk == p.pk);
                         if (serviceModel != null)
                         {
                             qModel.IsJoinTickets = (int)serviceModel.i_derate_tickets_flag;
@@ -142,7 +144,7 @@ namespace VeltaVia.Modules.CheckoutManager
                         }
                         break;
                     case 1://卖品
-                        var goodsModel = allGoodsModel.FirstOrDefault(p => s.i_item_pk == p.i_item_pk);
+                        var goodsModel = allGoodsModel.FirstOrDefault(p => s.i_item_pk == p.pk);
                         if (goodsModel != null)
                         {
                             qModel.IsJoinTickets = (int)goodsModel.i_derate_tickets_flag;
@@ -275,7 +277,7 @@ namespace VeltaVia.Modules.CheckoutManager
 
                 //设置项目类型
                 goodTypeModelSelect =
-                    allGoodsTypeModel.FirstOrDefault(m => s.v_dishes_type == m.pk);
+                    allGoodsTypeModel.FirstOrDefault(m => s.v_item_type_no == m.v_no);
                 if (goodTypeModelSelect != null)
                 {
                     qModel.ItemType = goodTypeModelSelect.pk;
@@ -322,7 +324,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     // normal rule.
                     if (itemModel.i_item_list_type == "7")
                     {
-                        model = GetFreebieStaffCommissionModel(itemModel, int.Parse(noSpecifyGuestPks[i].Trim()),
+                        model = GetSelectEmployeeType(itemModel, int.Parse(noSpecifyGuestPks[i].Trim()),
                             0, m_StaffModelLists);
                     }
                     else
@@ -350,7 +352,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     }
                     if (itemModel.i_item_list_type == "7")
                     {
-                        model = GetFreebieStaffCommissionModel(itemModel, int.Parse(specifyGuestPks[i].Trim()),
+                        model = GetSelectEmployeeType(itemModel, int.Parse(specifyGuestPks[i].Trim()),
      1, m_StaffModelLists);
                     }
                     else
@@ -376,7 +378,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     }
                     if (itemModel.i_item_list_type == "7")
                     {
-                        model = GetFreebieStaffCommissionModel(itemModel, int.Parse(overtimePks[i].Trim()),
+                        model = GetSelectEmployeeType(itemModel, int.Parse(overtimePks[i].Trim()),
                             2, m_StaffModelLists);
                     }
                     else
@@ -402,7 +404,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     }
                     if (itemModel.i_item_list_type == "7")
                     {
-                        model = GetFreebieStaffCommissionModel(itemModel, int.Parse(callClockPks[i].Trim()),
+                        model = GetSelectEmployeeType(itemModel, int.Parse(callClockPks[i].Trim()),
                             3, m_StaffModelLists);
                     }
                     else
@@ -428,7 +430,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     }
                     if (itemModel.i_item_list_type == "7")
                     {
-                        model = GetFreebieStaffCommissionModel(itemModel, int.Parse(selectClockPks[i].Trim()),
+                        model = GetSelectEmployeeType(itemModel, int.Parse(selectClockPks[i].Trim()),
                             4, m_StaffModelLists);
                     }
                     else
@@ -455,7 +457,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     }
                     if (itemModel.i_item_list_type == "7")
                     {
-                        model = GetFreebieStaffCommissionModel(itemModel, int.Parse(addbellClockPks[i].Trim()),
+                        model = GetSelectEmployeeType(itemModel, int.Parse(addbellClockPks[i].Trim()),
                             5, m_StaffModelLists);
                     }
                     else

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
+using StaffCommissionModel = VallaNia.Models.Model.StaffCommissionModel;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Models.Model;
 using GarviTro;
@@ -61,8 +62,8 @@ namespace VeltaVia.Modules.CheckoutManager
           //计算贴纸的提成选择规则
           if (itemModel != null && m_packageDetail != null)
           {
-              // A detail row must match both the package pk and this item's pk.
-              sale_package_detail package = m_packageDetail.FirstOrDefault(x => x.i_sales_package_pk == itemModel.i_item_pk && x.i_sales_item_pk == item.i_item_pk);
+              // A detail row must match both the package number and this item's pk.
+              sale_package_detail package = m_packageDetail.FirstOrDefault(x => x.v_package_no == itemModel.v_item_no && x.i_good_pk == item.i_item_pk);
               if (package != null)
               {
                   // Each commission state picks its own fixed amount from the package row. For
@@ -315,7 +316,7 @@ namespace VeltaVia.Modules.CheckoutManager
             bool Flag = false;
             switch (m_PatternType)
             {
-                case PatternType.Room://续钟前检测-房间模式（UOP）
+                case PatternType.RoomPattern://续钟前检测-房间模式（UOP）
                     // In combined room and wristband mode, the room check is skipped and the bill
                     // can always be extended.
                     if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern)
@@ -366,7 +367,7 @@ namespace VeltaVia.Modules.CheckoutManager
                         return Flag;
                     }
                     break;
-                case PatternType.Hand://续钟前检测-手牌模式
+                case PatternType.HandPattern://续钟前检测-手牌模式
                     if (HandInfo == null)
                     {
                         return Flag;//验证手牌实时信息
@@ -428,7 +429,7 @@ namespace VeltaVia.Modules.CheckoutManager
             List<bill_prestore_item> prestoreItemlist =
                  GarviTro.BLL.BillsManagement.BillsManager.Instance
                      .GetPrestoreItemsDDModel(DDNO, false)
-                     .Where(x => x.i_item_classify == (int)ePosType.TimeMent).ToList();
+                     .Where(x => x.i_item_classify == (int)ElmeVia.Modules.CheckoutManager.CommodityType.service).ToList();
 
             if (prestoreItemlist!=null&&prestoreItemlist.Count>0)
             {
@@ -475,7 +476,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     {
                         // Each matched staff member is reset for every sync task and then logged
                         // with the reason "结账到期".
-                        EmpMcbManager.resetEmpInfos(emp, RCSynEmpTask.ALL);
+                        EmpMcbManager.resetEmpInfos(emp, RCSynEmpTask.All);
                         EmpMcbManager.EmpSystemLoggerMessage(emp, null, "结账到期");
                     }
                 }

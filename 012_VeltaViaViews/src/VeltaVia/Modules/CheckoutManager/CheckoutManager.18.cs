@@ -41,14 +41,14 @@ namespace VeltaVia.Modules.CheckoutManager
                 {
                     // A room found as a customer with assigned staff (flag 2) takes priority over
                     // the same room found in the retreat queue (flag 1).
-                    var tmp = DispatchSequenceManager.AllClockDataLists.FirstOrDefault(u => u.Customer != null && u.Customer.pk == Data.pk);
+                    var tmp = DispatchSequenceManager.AllClockDataLists.FirstOrDefault(u => u.Room != null && u.Room.pk == Data.pk);
                     if (tmp != null && tmp.StaffData != null)
                     {
                         flag = 2;
                     }
                     else
                     {
-                        tmp = DispatchSequenceManager.AllClockDataLists.FirstOrDefault(u => u.RetreatRoom != null && u.RetreatRoom.pk == Data.pk);
+                        tmp = DispatchSequenceManager.AllClockDataLists.FirstOrDefault(u => u.YpRoom != null && u.YpRoom.pk == Data.pk);
                         if (tmp != null && tmp.StaffData != null)
                         {
                             flag = 1;
@@ -60,7 +60,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 {
                     // Any match in the wait-for-clock list forces flag 2, overriding a flag 1 set
                     // above.
-                    var tmp = DispatchSequenceManager.WaitForClockProjectList.FirstOrDefault(u => u.DataRoomInfo != null && u.DataRoomInfo.pk == Data.pk);
+                    var tmp = DispatchSequenceManager.WaitForClockProjectList.FirstOrDefault(u => u.RoomModel != null && u.RoomModel.pk == Data.pk);
                     if (tmp != null)
                     {
                         flag = 2;
@@ -184,7 +184,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     {
                         foreach (var record in qrecords)
                         {
-                            var EquipmentItem = equipmentlsit.FirstOrDefault(u => record.v_equipment_code == u.v_code);
+                            var EquipmentItem = equipmentlsit.FirstOrDefault(u => record.i_equipment_pk == u.pk);
                             if (EquipmentItem != null && EquipmentItem.i_discount == 1)
                             {
                                 // This overwrites the record's f_price in memory as well as adding

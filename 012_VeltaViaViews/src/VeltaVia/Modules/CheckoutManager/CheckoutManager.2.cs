@@ -286,7 +286,7 @@ namespace VeltaVia.Modules.CheckoutManager
                                 foreach (mem_discount_coupon coupons in goodTimesCouponsList)
                                 {
                                     Dictionary<string, object> tempDic3 = new Dictionary<string, object>();
-                                    base_cashier_way cashierWay = cashierWayList.FirstOrDefault(p => p.v_no == coupons.v_coupon_no);
+                                    base_cashier_way cashierWay = cashierWayList.FirstOrDefault(p => p.pk == coupons.i_discount_coupon_pk);
                                     if (cashierWay == null)
                                     {
                                         continue;
@@ -945,7 +945,7 @@ namespace VeltaVia.Modules.CheckoutManager
                         // set and the printed payments include a type 1 payment; an empty command
                         // is passed when none is configured.
                         string isAutoOpenCashBox = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_cashbox_port_index);
-                        bill_payment cashpay = this.m_billCheckPrintModel.BillPayments.FirstOrDefault(p => p.i_payment_type == 1);
+                        bill_payment cashpay = this.m_billCheckPrintModel.BillPayments.FirstOrDefault(p => p.i_type == 1);
                         CommonFunction.PrintMethedRunTimeLog("结账步骤记录日志开始：钱箱状态BillPayments-结束");
                         string printName = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_printer_name);
                         if (isAutoOpenCashBox == "1" && cashpay != null && !string.IsNullOrEmpty(printName))

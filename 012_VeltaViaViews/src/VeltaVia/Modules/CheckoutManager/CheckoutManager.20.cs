@@ -35,6 +35,10 @@ namespace VeltaVia.Modules.CheckoutManager
                 IsMember = false;
             }
 
+            private bill_deposit_data orhYOdPlAYe;
+
+            private bill_coupon_verification_record OwUYO1mkKk4;
+
             /// <summary>
             /// 定金数据
             /// </summary>

@@ -166,7 +166,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 {
                     continue;
                 }
-                currentEmpStaffInfoDataList = empStaffInfoDataList.Where(p => p.v_number == billBillPrestoreItem.v_emp_no).ToList();
+                currentEmpStaffInfoDataList = empStaffInfoDataList.Where(p => p.v_prestore_item_key == billBillPrestoreItem.v_dishes_key).ToList();
                 if (currentEmpStaffInfoDataList == null || currentEmpStaffInfoDataList.Count == 0)
                 {
                     continue;
@@ -202,7 +202,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     // The work info is edited after the bell data is serialised, so the bell
                     // carries the serve state from before the reset.
                     SchedulingWorkManager.EditWorkInfo(emp_StaffInfo, StaffClockType.ClockGeneral, true, true, false);
-                    EmpMcbManager.resetEmpInfos(emp_StaffInfo, RCSynEmpTask.ClearBillUpDateAsGuilin);
+                    EmpMcbManager.resetEmpInfos(emp_StaffInfo, RCSynEmpTask.ResetEmployee);
                     EmpMcbManager.EmpSystemLoggerMessage(emp_StaffInfo, null, "订台批量结账");
                 }
             }
@@ -282,152 +282,6 @@ namespace VeltaVia.Modules.CheckoutManager
         }
 
 
-        private void PrintPosOrder(bill_order_data billOrderData, List<base_hand_info> billHandInfos, base_hand_info noHandInfo, base_hand_type_parameter handTypeModel)
-        {
-            if (billHandInfos != null && billHandInfos.Count > 0)
-            {
-                // The list is copied so the deferred print job does not see later changes the
-                // caller makes to its own list.
-                billHandInfos = new List<base_hand_info>(billHandInfos);
-            }
-            if (noHandInfo != null)
-            {
-                // The no-hand record is reloaded by its number, so the print uses the stored model
-                // rather than the caller's instance.
-                noHandInfo = HandManager.Instance.GetNoHandModel(noHandInfo.v_no);
-            }
-            // Printing runs later at Background priority, so this method returns before the order
-            // is printed or saved.
-            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
-            { ElmeVia.Modules.PrintManagerHelper.PrintManager.PrintAndSaveOrder(false, false, handTypeModel, billOrderData, billHandInfos, noHandInfo, false, PosOrderType.PosOrderPrint); }));
-        }
-
-        /// <summary>
-        /// 打印或保存外卖单
-        /// </summary>
-        /// <param name="billOrderData">账单数据</param>
-        /// <param name="billHandInfos">菜品数据</param>
-        /// <param name="noHandInfo">无手牌数据</param>
-        private void PrintWeShopOrder(bill_order_data billOrderData, List<base_hand_info> billHandInfos, base_hand_info noHandInfo)
-        {
-            if (billHandInfos != null && billHandInfos.Count > 0)
-            {
-                billHandInfos = new List<base_hand_info>(billHandInfos);
-            }
-            if (noHandInfo != null)
-            {
-                noHandInfo = HandManager.Instance.GetNoHandModel(noHandInfo.v_no);
-            }
-            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
-            { ElmeVia.Modules.PrintManagerHelper.PrintManager.PrintAndSaveOrder(false, false, billOrderData, billHandInfos, noHandInfo, false, PosOrderType.WeShopOrderPrint); }));
-        }
-
-        private void PrintTicketToStoredPrinter(bill_order_data billOrderData, List<base_hand_info> billHandInfos, base_hand_info noHandInfo,
-                    string printerName, int printCount, TicketPaperType ticketType)
-        {
-            x2XpLMilTxh = printerName;
-            FixedDocument fixedDocument = new FixedDocument();
-            DocumentViewer docViewer = new DocumentViewer();
-            PrintDialog pd = new PrintDialog();
-
-            if (ticketType == TicketPaperType.ticketType58)
-            {
-                // 219.21 is 58 mm at 96 device-independent units per inch (58 / 25.4 × 96); the
-                // page size, viewer width and media size must all agree or the ticket is clipped
-                // or scaled.
-                fixedDocument.DocumentPaginator.PageSize = new Size(219.21259842519686, 5000);
-                docViewer.Width = 219.21259842519686;
-                docViewer.Height = 5000;
-                pd.PrintTicket.PageMediaSize = new System.Printing.PageMediaSize(219.21259842519686, 5000);
-            }
-            else
-            {
-                // 302.36 is 80 mm at 96 units per inch (80 / 25.4 × 96). Any ticket type other
-                // than 58 mm takes this width.
-                fixedDocument.DocumentPaginator.PageSize = new Size(302.3622047244095, 5000);
-                docViewer.Width = 302.3622047244095;
-                docViewer.Height = 5000;
-                pd.PrintTicket.PageMediaSize = new System.Printing.PageMediaSize(302.3622047244095, 5000);
-            }
-
-            FillTicketDocument(ref fixedDocument, ticketType, billOrderData, billHandInfos, noHandInfo);
-            docViewer.Document = fixedDocument;
-
-            for (int i = 0; i < printCount; i++)
-            {
-                // One dispatcher job is queued per copy, so a printCount of 0 or less prints
-                // nothing. All copies share the same PrintDialog and paginator.
-                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new showDelegate(PrintOnStoredPrinter), pd, docViewer.Document.DocumentPaginator, null);
-            }
-        }
-
-        private void PrintTicketToPrinter(bill_order_data billOrderData, List<base_hand_info> billHandInfos, base_hand_info noHandInfo,
-                                    string printerName, int printCount, TicketPaperType ticketType)
-        {
-            x2XpLMilTxh = printerName;
-            FixedDocument fixedDocument = new FixedDocument();
-            DocumentViewer docViewer = new DocumentViewer();
-            PrintDialog pd = new PrintDialog();
-
-            if (ticketType == TicketPaperType.ticketType58)
-            {
-                fixedDocument.DocumentPaginator.PageSize = new Size(219.21259842519686, 5000);
-                docViewer.Width = 219.21259842519686;
-                docViewer.Height = 5000;
-                pd.PrintTicket.PageMediaSize = new System.Printing.PageMediaSize(219.21259842519686, 5000);
-            }
-            else
-            {
-                fixedDocument.DocumentPaginator.PageSize = new Size(302.3622047244095, 5000);
-                docViewer.Width = 302.3622047244095;
-                docViewer.Height = 5000;
-                pd.PrintTicket.PageMediaSize = new System.Printing.PageMediaSize(302.3622047244095, 5000);
-            }
-
-            FillTicketDocument(ref fixedDocument, ticketType, billOrderData, billHandInfos, noHandInfo);
-            docViewer.Document = fixedDocument;
-
-            for (int i = 0; i < printCount; i++)
-            {
-                // Each copy resolves its queue by printerName when it runs; a missing queue skips
-                // that copy without an error.
-                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new showDelegate(PrintOnPrinter), pd, docViewer.Document.DocumentPaginator, printerName);
-            }
-        }
-
-        void PrintOnStoredPrinter(PrintDialog pd, DocumentPaginator docp, string printerName)
-        {
-            // The queue is looked up from x2XpLMilTxh at the time this runs, not from printerName,
-            // so the field's value when the job executes decides the printer. If no queue is
-            // found, nothing prints and no error is raised.
-            PrintQueue printQueue = VeltaVia.Modules.PrintHelper.PrintHelper.GetPrintQueue(x2XpLMilTxh);
-
-            if (printQueue != null)
-            {
-                pd.PrintQueue = printQueue;
-                // Printing is queued once more on the dispatcher, so it happens after the queue
-                // has been assigned and after this callback returns.
-                Application.Current.Dispatcher.BeginInvoke(new Action(()
-                    =>
-                    {
-                        pd.PrintDocument(docp, null);//接单打印
-                    }));
-            }
-        }
-
-        void PrintOnPrinter(PrintDialog pd, DocumentPaginator docp, string printerName)
-        {
-            PrintQueue printQueue = VeltaVia.Modules.PrintHelper.PrintHelper.GetPrintQueue(printerName);
-            if (printQueue != null)
-            {
-                pd.PrintQueue = printQueue;
-                Application.Current.Dispatcher.BeginInvoke(new Action(()
-                    =>
-                    {
-                        pd.PrintDocument(docp, null);//接单打印
-                    }));
-            }
-        }
         #endregion
 
     }

@@ -62,7 +62,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     // Fills in the properties shared by all types before the type-specific helpers
                     // run. For the service, goods and package types, the helpers that follow may
                     // overwrite these values.
-                    AddProductFivaProperty(ref productitemnew, itemmodl);
+                    FillOrderItemFromSellProduct(ref productitemnew, itemmodl);
 
                     #region 预存更新  
                     //如果存在预存 更新预存表中的批次 
@@ -106,7 +106,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     // cases adds no line but still reaches the status update below.
                     switch ((ElmeVia.Modules.CheckoutManager.CommodityType) itemmodl.SelectAllProductInfo.Type) //商品分类
                     {
-                        case ElmeVia.Modules.CheckoutManager.CommodityType.Custom:
+                        case ElmeVia.Modules.CheckoutManager.CommodityType.fastConsumption:
                             SellProductInfoModel tempmodle = itemmodl;
                             if (tempmodle != null)
                             {
@@ -153,11 +153,11 @@ namespace VeltaVia.Modules.CheckoutManager
                             }
                             productitems.Add(productitemnew);
                             break;
-                        case ElmeVia.Modules.CheckoutManager.CommodityType.Service: //服务项目
+                        case ElmeVia.Modules.CheckoutManager.CommodityType.service: //服务项目
                             var serveritem = itemmodl.SelectAllProductInfo.Productinfo as base_server_item_info;  /// 注意！！！！！这是有类型的模型对象
                             if (serveritem != null)
                             {
-                                productitemnew = AddServerItemInfo(productitemnew, serveritem);
+                                productitemnew = FillServiceItemInfo(productitemnew, serveritem);
 
                                 // When Status is 0, the name shown on the current item takes the
                                 // place of the name held in Productinfo.
@@ -194,11 +194,11 @@ namespace VeltaVia.Modules.CheckoutManager
                             }
                             productitems.Add(productitemnew);
                             break;
-                        case ElmeVia.Modules.CheckoutManager.CommodityType.Goods: //商品
+                        case ElmeVia.Modules.CheckoutManager.CommodityType.commodity: //商品
                             var goodsitem = itemmodl.SelectAllProductInfo.Productinfo as base_goods_info;   /// 注意！！！！！这是有类型的模型对象
                             if (goodsitem != null)
                             {
-                                productitemnew = AddBaseGoodsItemInfo(productitemnew, goodsitem);
+                                productitemnew = FillGoodsInfo(productitemnew, goodsitem);
 
                                 if (itemmodl.Status == 0)
                                 {
@@ -233,11 +233,11 @@ namespace VeltaVia.Modules.CheckoutManager
                             }
                             productitems.Add(productitemnew);
                             break;
-                        case ElmeVia.Modules.CheckoutManager.CommodityType.SalesPackageGood: //套餐商品
+                        case ElmeVia.Modules.CheckoutManager.CommodityType.package: //套餐商品
                             var salepackage = itemmodl.SelectAllProductInfo.Productinfo as sale_package_data;   /// 注意！！！！！这是有类型的模型对象
                             if (salepackage != null)
                             {
-                                productitemnew = AddSalePackage(productitemnew, salepackage);
+                                productitemnew = FillPackageInfo(productitemnew, salepackage);
                                 // A package line always takes the item's own name when the package
                                 // data is present.
                                 productitemnew.v_goods_name = itemmodl.Name; ///自定义套餐名称
@@ -277,7 +277,7 @@ namespace VeltaVia.Modules.CheckoutManager
                                 //启用套餐服务时长 
                                 productitemnew.i_order_operator_name = itemmodl.v_place_name;
                                 productitemnew.i_order_operator_pk = itemmodl.i_place_pk;
-                                StartSalePackServerItem(productitemnew, salepackage, productitems);
+                                AddPackageDetailItems(productitemnew, salepackage, productitems);
                             }
                             break;
                     }
@@ -310,6 +310,22 @@ namespace VeltaVia.Modules.CheckoutManager
             // threw during processing.
             return productitems;
         }      
+
+        /// <summary>
+        /// 结账后把预存项目对应的员工服务记录改为已下钟
+        /// </summary>
+        private void UpdateHandGuidStatus(bill_prestore_item prestoreItem)
+        {
+            ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.modifyBelongClockEmpServeItem(prestoreItem.v_dishes_key);
+        }
+
+        /// <summary>
+        /// 结账后把该 guid 的员工服务记录改为已下钟
+        /// </summary>
+        private void UpdateHandGuidStatus(string guid)
+        {
+            ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.modifyBelongClockEmpServeItem(guid);
+        }
 
     }
 }

@@ -76,7 +76,7 @@ namespace VeltaVia.Modules.CheckoutManager
                         // the member's first row with i_type 1.
                         if (item.ccsumstatic == 1)
                         {
-                            mint = mem_items_time_list.FirstOrDefault(x => x.v_good_no == item.GoodsNo);
+                            mint = mem_items_time_list.FirstOrDefault(x => x.v_good_no == item.SelectAllProductInfo.No);
                         }
                         else
                         {
@@ -244,8 +244,8 @@ namespace VeltaVia.Modules.CheckoutManager
                     {
                         uompLPOTibx = uompLPOTibx.Substring(0, 250);
                     }
-                    // yye_xj_fs receives the negative sum, for example -3.
-                    VeltaVia.Modules.MemberManager.MemberManager.Instance.addMemberOperatorRecord(VeltaVia.Modules.MemberManager.MemberManager.MemberData, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.会员消费, doDB: db, v_mark: uompLPOTibx, yye_xj_fs: shuliang);
+                    // czTime receives the negative sum, for example -3.
+                    VeltaVia.Modules.MemberManager.MemberManager.Instance.addMemberOperatorRecord(VeltaVia.Modules.MemberManager.MemberManager.MemberData, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.MemberOperationTypeConsume, doDB: db, v_mark: uompLPOTibx, czTime: shuliang);
                 }
                 foreach (var item in item_time_list)
                 {
@@ -283,6 +283,14 @@ namespace VeltaVia.Modules.CheckoutManager
             item.f_purchase_price = 0;
             item.f_gross_profit = CommodityList.Price;
             return item;
+        }
+
+        /// <summary>
+        /// 把介绍文字写入日志文件
+        /// </summary>
+        private Task NoForucLogg(string jieshao)
+        {
+            return Task.Run(() => QuaviNex.Log.LogHelper.WriteInfoLog(GetType(), jieshao));
         }
 
         /// <summary>

@@ -80,7 +80,7 @@ namespace VeltaVia.Modules.CheckoutManager
             //佣金员工
             if (product.CommissionStaffList != null && product.CommissionStaffList.Count > 0)
             {
-                foreach (StaffCommissionModel staffCommissionModel in product.CommissionStaffList)
+                foreach (VallaNia.Models.Model.StaffCommissionModel staffCommissionModel in product.CommissionStaffList)
                 {
                     // A null entry or an entry with no selected staff ends the whole method here,
                     // not just this entry. Staff already appended stay on the item, and the
@@ -102,6 +102,24 @@ namespace VeltaVia.Modules.CheckoutManager
             orderItem.v_relevance_key = product.RelevanceGuid;
 
             orderItem.f_price = product.MrPrice;
+        }
+
+        /// <summary>
+        /// 自定义（快消）商品行：没有商品档案，名称、编号和类别取自销售行本身，无成本
+        /// </summary>
+        private GarviTro.bill_order_item AddCustomItemProperty(bill_order_item orderItem, SellProductInfoModel product)
+        {
+            orderItem.v_bill_no = OrderBillManager.CurrentBillsNo;
+            orderItem.v_goods_name = product.Name;
+            orderItem.i_goods_pk = product.Pk;
+            orderItem.i_type_pk = product.ItemType;
+            orderItem.v_type_name = product.StrType;
+            orderItem.t_create_time = DateTime.Now;
+            orderItem.i_operator_pk = StaticVariables.PublicVariables.CurrentUser.pk;
+            orderItem.v_operator_name = StaticVariables.PublicVariables.CurrentUser.v_name;
+            orderItem.f_purchase_price = 0;
+            orderItem.f_gross_profit = orderItem.f_total_money;
+            return orderItem;
         }
 
         /// <summary>
@@ -224,7 +242,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     // Only a service that is neither deleted nor paused is used. If none matches,
                     // the line is still added but keeps the default goods type, pinyin code,
                     // member price and cost.
-                    tempServeInfo = serverModelList.FirstOrDefault(x => x.pk == item.i_goods_server_pk && x.del == false && x.pause == false);
+                    tempServeInfo = serverModelList.FirstOrDefault(x => x.pk == item.i_good_pk && x.del == false && x.pause == false);
                     if (tempServeInfo != null)
                     {
                         tempBillOrderItem.i_goods_type = 2;
@@ -239,7 +257,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 {
                     // Only goods with both deletion flags false are used. If none match, the line
                     // is still added without goods type, member price or cost.
-                    tempGoodInfo = goodsModelList.FirstOrDefault(x => x.pk == item.i_goods_server_pk && x.del == false && x.b_del == false);
+                    tempGoodInfo = goodsModelList.FirstOrDefault(x => x.pk == item.i_good_pk && x.del == false && x.b_del == false);
                     if (tempGoodInfo != null)
                     {
                         tempBillOrderItem.i_goods_type = 2;

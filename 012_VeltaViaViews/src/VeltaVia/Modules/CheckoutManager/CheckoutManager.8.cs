@@ -79,7 +79,7 @@ namespace VeltaVia.Modules.CheckoutManager
 
                     switch (item.baseCashierWay.i_payment_type)
                     {
-                        case (int)PaymentWayTypeEnum.MemberCard: //会员付款
+                        case (int)PaymentWay.PaymentType.PaymentType_MembershipCard: //会员付款
                             paymentModel.v_member_card_no = MemberManager.MemberManager.MemberData.v_card_no;//卡号
                             paymentModel.v_member_name = MemberManager.MemberManager.MemberData.v_name;//姓名
                             paymentModel.v_member_no = MemberManager.MemberManager.MemberData.v_no;
@@ -95,7 +95,7 @@ namespace VeltaVia.Modules.CheckoutManager
                             MemberManager.MemberManager.Instance.onlyMemberIntegral = false;//没有消费
                             MemberManager.MemberManager.Instance.IsMemberCheckout = true;//是会员操作
                             break;
-                        case (int)PaymentWayTypeEnum.Coupon:
+                        case (int)PaymentWay.PaymentType.PaymentType_Vouchers:
                             //优惠券
                             #region 优惠券付款方式
                             paymentModel.f_djq_dikou_money = item.Money;

@@ -221,7 +221,7 @@ namespace VeltaVia.Modules.CheckoutManager
 						strMsg = strMsg.Substring(0, 250);
 					}
 					MemberManager.MemberManager.Instance.addMemberOperatorRecord(MemberManager.MemberManager.MemberData,
-						MemberProfileManager.MemberOperationType.Operation_ComsumeItemTimes, trandb, 0, strMsg, 0, 0, 0, totalTimes);
+						MemberProfileManager.MemberOperationType.MemberOperationTypeKCTime, trandb, 0, strMsg, 0, 0, 0, totalTimes);
 				}
 				// 批量更新
 				foreach (var item in datas)

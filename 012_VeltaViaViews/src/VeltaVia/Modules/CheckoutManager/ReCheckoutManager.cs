@@ -594,7 +594,7 @@ namespace VeltaVia.Modules.CheckoutManager
                         MemberProfileManager.Instance.DeleteRechargeTimeDetail(rdLists);
                     }
                 }
-                MemberProfileManager.Instance.DeleteRechargeTimeRecord(rtDetailLists);
+                rtDetailLists.ForEach(r => MemberProfileManager.Instance.DeleteRechargeTimeRecord(r.pk));
             }
 
             var orderItem = BillsManager.Instance.GetBillOrderItemModelList(e.v_no);
@@ -618,7 +618,7 @@ namespace VeltaVia.Modules.CheckoutManager
 
             // The member is refreshed from the central server first. If that fails, false stops
             // the whole reversal.
-            if (!MemberManager.SelectWebMemberInfo(hyCard_No, 1, true))
+            if (!MemberManager.MemberManager.SelectWebMemberInfo(hyCard_No, 1, true))
             {
                 return false;
             }
@@ -773,7 +773,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 webMem.i_total_time = webMem.i_total_time + totaldays;
                 // If the central update is refused, false stops the reversal. Nothing local has
                 // been written at this point.
-                if (!MemberManager.IsUpdateMemberProfileTime(webMem, memRrModel, nmReRecordDetail, totaldays, ""))
+                if (!MemberManager.MemberManager.IsUpdateMemberProfileTime(webMem, memRrModel, nmReRecordDetail, totaldays, ""))
                 {
                     string mesg = string.Format("操作员：{0}工号:{1}，时间缺解单操作！单号：{2}.会员编号:{3},会员卡号:{4}", PublicVariables.CurrentUser.v_name,
                        PublicVariables.CurrentUser.v_no, memRrModel.v_dd_no, webMem.v_name, webMem.v_no);
@@ -816,7 +816,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 }
                 using (var ctx = new zenraren_vip_proEntitiesConn())
                 {
-                    MemberManager.Instance.addMemberOperatorRecord(webMem, MemberProfileManager.MemberOperationType.TIME_RECHARGE_CHECK, ctx, 0, logMesg, 0, 0, 0, totaldays);
+                    MemberManager.MemberManager.Instance.addMemberOperatorRecord(webMem, MemberProfileManager.MemberOperationType.MemberOperationTypeFCCTime, ctx, 0, logMesg, 0, 0, 0, totaldays);
                     ctx.SaveChanges();
                 }
             }
@@ -1032,7 +1032,7 @@ namespace VeltaVia.Modules.CheckoutManager
             }
             if (memCouponModelList != null && memCouponModelList.Count > 0)
             {
-                if (!MemberManager.IsUpdateMemberProfileCoupon(switchMemData, memCouponModelList, 0))
+                if (!MemberManager.MemberManager.IsUpdateMemberProfileCoupon(switchMemData, memCouponModelList, 0))
                 {
                     var dbData = MemberProfileManager.Instance.GetMemDiscountCouponListByMemCardNo(switchMemData.v_card_no);
                     if (dbData != null && dbData.Count > 0)
@@ -1060,7 +1060,7 @@ namespace VeltaVia.Modules.CheckoutManager
             decimal memSubDeposit = 0, memSubMoney = 0;
 
             //从中心获取最新会员信息
-            if (!MemberManager.SelectWebMemberInfo(cardNo, 1, true))
+            if (!MemberManager.MemberManager.SelectWebMemberInfo(cardNo, 1, true))
             {
                 LogManager.SystemLogger.InsertLoggerToSystem("会员结账", "从中心查询失败:" + cardNo + "\r\n不允许结算当前单号:" + ddNO, 0);
                 return;
@@ -1099,7 +1099,7 @@ namespace VeltaVia.Modules.CheckoutManager
             memCardMo.f_total_jifen = memCardMo.f_total_jifen - memConsumptionmodel.f_jifen;
             // If the central sync fails, the method returns before any local write, so the local
             // and central balances stay the same.
-            if (!MemberManager.IsUpdateWebMemberInfo(memCardMo, false))
+            if (!MemberManager.MemberManager.IsUpdateWebMemberInfo(memCardMo, false))
             {
                 LogManager.SystemLogger.InsertLoggerToSystem("会员结账", "会员名称" + memCardMo.v_name + "卡号:" + memCardMo.v_card_no + "的最新信息无法同步到中心\r\n单号:" + ddNO, 0);
                 return;
@@ -1115,7 +1115,7 @@ namespace VeltaVia.Modules.CheckoutManager
 
             using (var ctx = new zenraren_vip_proEntitiesConn())
             {
-                MemberManager.Instance.addMemberOperatorRecord(memCardMo, MemberProfileManager.MemberOperationType.WEB_MEMBER_CHECK_OUT, ctx, memConsumptionmodel.f_total_money.Value, memCardMo.v_remark, memConsumptionmodel.f_sc_money.Value, memConsumptionmodel.f_zs_money.Value, memConsumptionmodel.f_total_money.Value, 0);
+                MemberManager.MemberManager.Instance.addMemberOperatorRecord(memCardMo, MemberProfileManager.MemberOperationType.MemberOperationTypeFJZPayment, ctx, memConsumptionmodel.f_total_money.Value, memCardMo.v_remark, memConsumptionmodel.f_sc_money.Value, memConsumptionmodel.f_zs_money.Value, memConsumptionmodel.f_total_money.Value, 0);
                 ctx.SaveChanges();
             }
 
@@ -1124,7 +1124,7 @@ namespace VeltaVia.Modules.CheckoutManager
             {
                 List<mem_data> memLists = new List<mem_data>();
                 memLists.Add(memCardMo);
-                SMSFunctionManager.SendSMSNofityForSpecialSMS(memLists, memSubDeposit, memSubMoney, SMSType.RECHECKOUT);
+                SMSFunctionManager.SendSMSNofityForSpecialSMS(memLists, memSubDeposit, memSubMoney, SMSType.ReverseCheckoutSMS);
             }
 
         }

@@ -655,7 +655,7 @@ namespace VeltaVia.Modules.ClockRowRulesManager
                         continue;
                     }
                     //非项目指定
-                    baseServerItemInfo = GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(item.i_item_pk.Value);
+                    baseServerItemInfo = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(item.i_item_pk.Value);
                     if (baseServerItemInfo is null || baseServerItemInfo.i_select_emp == 0)
                     {
                         continue;

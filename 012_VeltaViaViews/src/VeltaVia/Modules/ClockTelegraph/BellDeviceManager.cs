@@ -26,7 +26,7 @@ namespace VeltaVia.Modules.ClockTelegraph
             // Every device handler turns the business call's bool into the reply code: 0 on
             // success, 238 otherwise. The state text filled into strState is not passed back to
             // the device.
-            return ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.StartOpenTable(e.bellDeviceInfo.strDeviceID, e.bellDeviceInfo.strDeviceIPAddress, e.strBzCardID, e.strKeRenCardID, ref strState) ? 0 : 238;
+            return ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.StartOpenTable(e.bellDeviceInfo.strDeviceID, e.bellDeviceInfo.strDeviceIPAddress, e.strBzCardID, e.strKeRenCardID, out strState) ? 0 : 238;
         }
         /// <summary>
         /// 更改项目
@@ -45,9 +45,9 @@ namespace VeltaVia.Modules.ClockTelegraph
             bool done = false;
             emp_staff_info staff = null;
             GarviTro.base_room_Info room = null;
-            // The technician lookup fills staff and room through ref from the device and the
+            // The technician lookup fills staff and room through out from the device and the
             // technician card.
-            var preItems = ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.getEmpPrestoreItemList(e.bellDeviceInfo.strDeviceID, e.bellDeviceInfo.strDeviceIPAddress, e.strTechnicianStaffCardID, ref staff, ref room);
+            var preItems = ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.getEmpPrestoreItemList(e.bellDeviceInfo.strDeviceID, e.bellDeviceInfo.strDeviceIPAddress, e.strTechnicianStaffCardID, out staff, out room);
             if (preItems != null && preItems.Count > 0)
             {
 
@@ -83,7 +83,7 @@ namespace VeltaVia.Modules.ClockTelegraph
                     // All three selection modes share one call. The enum's integer value is passed
                     // as the dispatch type, so renumbering TZXDispatchingTechnicianTypeEnum
                     // changes what the business layer receives.
-                    isHaque = ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.AddDISPTYPEXUANZHONG(info.bellDeviceInfo.strDeviceID, info.bellDeviceInfo.strDeviceIPAddress, info.strBzCardID, info.strTechnicianStaffCardID, info.strKeRenCardID, info.strModelNo, (int)e, ref msg, ref resultCallBack);
+                    isHaque = ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.AddDISPTYPEXUANZHONG(info.bellDeviceInfo.strDeviceID, info.bellDeviceInfo.strDeviceIPAddress, info.strBzCardID, info.strTechnicianStaffCardID, info.strKeRenCardID, info.strModelNo, (int)e, out msg, out resultCallBack);
                     break;
                 case BribeRo.ZENRARENDispatchingTechnicianTypeEnum.NotDispatchingTechnician:
                     int strcomfirmstate;
@@ -121,7 +121,7 @@ namespace VeltaVia.Modules.ClockTelegraph
             List<GarviTro.bill_prestore_item> items = new List<GarviTro.bill_prestore_item>();
             // The order number and item list filled in by AddGoodsItem stay local. Only the bool
             // and msg reach the device.
-            return ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.AddGoodsItem(e.bellDeviceInfo.strDeviceID, e.bellDeviceInfo.strDeviceIPAddress, e.strBzCardID, e.strKeRenCardID, e.GoodsInfos, ref orderNo, ref items, ref msg) ? 0 : 238;
+            return ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.AddGoodsItem(e.bellDeviceInfo.strDeviceID, e.bellDeviceInfo.strDeviceIPAddress, e.strBzCardID, e.strKeRenCardID, e.GoodsInfos, out orderNo, out items, out msg) ? 0 : 238;
         }
         /// <summary>
         /// 钟操作（上钟、加钟、下钟）
@@ -136,7 +136,7 @@ namespace VeltaVia.Modules.ClockTelegraph
 
             switch (e)
             {
-                case BribeRo.ZENRARENClockTypeEnum.UpClock:
+                case BribeRo.ZENRARENClockTypeEnum.CLOCK_TYPE_SHANG_ZHONG:
                     // An empty model number means a plain start through RiseClock. A given model
                     // number starts that service item, together with the operation clock type.
                     if (string.IsNullOrEmpty(bribeRo.strModelNo))
@@ -148,12 +148,12 @@ namespace VeltaVia.Modules.ClockTelegraph
                         item = ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.AddServerItemBellClock(bribeRo.bellDeviceInfo.strDeviceID, bribeRo.bellDeviceInfo.strDeviceIPAddress, bribeRo.strTechnicianStaffCardID, bribeRo.strGuestCardID, bribeRo.strModelNo, out msg, bribeRo.strOperationClockType);
                     }
                     break;
-                case BribeRo.ZENRARENClockTypeEnum.AddClock:
+                case BribeRo.ZENRARENClockTypeEnum.CLOCK_TYPE_JIA_ZHONG:
                     // The requested number of extra clocks is passed on as the device sent it, as
                     // a string.
                     item = ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.AddClockServerItem(bribeRo.bellDeviceInfo.strDeviceID, bribeRo.bellDeviceInfo.strDeviceIPAddress, bribeRo.strTechnicianStaffCardID, bribeRo.strGuestCardID, bribeRo.strModelNo, bribeRo.strAddClockTimes, out msg);
                     break;
-                case BribeRo.ZENRARENClockTypeEnum.DownClock:
+                case BribeRo.ZENRARENClockTypeEnum.CLOCK_TYPE_XIA_ZHONG:
                     string back = "";
                     // The third out value is dropped here. OnDownClock performs the same call but
                     // hands that value back as deviceid.

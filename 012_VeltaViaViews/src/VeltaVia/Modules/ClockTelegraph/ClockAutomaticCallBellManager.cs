@@ -76,10 +76,10 @@ namespace VeltaVia.Modules.ClockTelegraph
             string clockStartCallBellSwitch = ClockTelegraphSetting.GetClockTelegraphManagerSettingForKey(ClockTelegraphSetting.i_start_clock_treasure_function);
             // Nothing runs unless the clock-treasure function is switched on; any other value, or
             // a null one, stops the tick.
-            if (clockStartCallBellSwitch != null && clockStartCallBellSwitch == ParameterValues.used)
+            if (clockStartCallBellSwitch != null && clockStartCallBellSwitch == StringFlagLegend.IS_TRUE)
             {
                 string setting = ClockTelegraphSetting.GetClockTelegraphManagerSettingForKey(ClockTelegraphSetting.b_open_new_clock_set_function);
-                if (setting == ParameterValues.used)
+                if (setting == StringFlagLegend.IS_TRUE)
                 {
                     deviceType = BellDeviceType.TriPro;
                     // The TriPro branch returns here, so only the Square device type ever reaches
@@ -103,7 +103,7 @@ namespace VeltaVia.Modules.ClockTelegraph
             string strCallBell = ClockTelegraphSetting.GetClockTelegraphManagerSettingForKey(ClockTelegraphSetting.v_clock_treasure_settings);
             // Only the exact not-used value stops here; any other value, null included, goes on to
             // the scan.
-            if (strCallBell == ParameterValues.not_used)
+            if (strCallBell == StringFlagLegend.IS_FALSE)
             {
                 return;
             }
@@ -183,7 +183,7 @@ namespace VeltaVia.Modules.ClockTelegraph
                                         if (deviceType == BellDeviceType.TriPro)
                                         {
                                             strMsg = string.Format(@"{0}资源快到时间了。请带客人到{1}.", employee.v_no,
-                                                                           preChooseItem.v_dishes_key + preChooseItem.v_attr_value + employee.v_no);
+                                                                           preChooseItem.v_dishes_key + preChooseItem.v_specs + employee.v_no);
                                         }
                                         else
                                         {
@@ -205,7 +205,7 @@ namespace VeltaVia.Modules.ClockTelegraph
                                         if (deviceType == BellDeviceType.TriPro)
                                         {
                                             strMsg = string.Format(@"{0}资源还剩{1}分钟了。请带客人到{2}.", employee.v_no, lastTime,
-                                                                           preChooseItem.v_dishes_key + preChooseItem.v_attr_value + employee.v_no);
+                                                                           preChooseItem.v_dishes_key + preChooseItem.v_specs + employee.v_no);
                                         }
                                         else
                                         {
@@ -378,11 +378,11 @@ namespace VeltaVia.Modules.ClockTelegraph
             base_attendance_shift_user attendanceShiftUser = null;
             base_server_work_user serverWorkUser = null;
             // The default is replaced at once by the stored setting, so it never applies.
-            string v_row_clock_type = ParameterValues.not_used;
+            string v_row_clock_type = StringFlagLegend.IS_FALSE;
 
             v_row_clock_type = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.v_row_clock_type);
             //数据库中查看是否用班次
-            if (v_row_clock_type == ParameterValues.used)
+            if (v_row_clock_type == StringFlagLegend.IS_TRUE)
             {
                 var existShift = AttendanceShiftManager.Instance.GetAllCouponsModelList();
                 //如果没有使用班次则有权限
@@ -401,9 +401,9 @@ namespace VeltaVia.Modules.ClockTelegraph
                     }
                 }
             }
-            else if (v_row_clock_type == ParameterValues.not_used)
+            else if (v_row_clock_type == StringFlagLegend.IS_FALSE)
             {
-                var existWork = RulesManager.Instance.GetReservationInfoModelList();
+                var existWork = GarviTro.BLL.ServerRulesManagment.RulesManager.Instance.GetReservationInfoModelList();
                 //如果没有使用岗位则有权限
                 if (existWork == null || existWork.Count == 0)
                 {
@@ -412,7 +412,7 @@ namespace VeltaVia.Modules.ClockTelegraph
                 else
                 {
                     //根据员工pk获取岗位
-                    serverWorkUser = RulesManager.Instance.GetUserReservationInfoToStaffModel(empPk);
+                    serverWorkUser = GarviTro.BLL.ServerRulesManagment.RulesManager.Instance.GetUserReservationInfoToStaffModel(empPk);
                     //有该岗位则有权限，否则无权限
                     if (serverWorkUser != null)
                     {

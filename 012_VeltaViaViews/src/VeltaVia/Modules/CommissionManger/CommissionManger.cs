@@ -472,12 +472,12 @@ namespace VeltaVia.Modules.CommissionManger
                                     try
                                     {
                                         string log = string.Format("操作人" + productItem.Name + "服务无提成，操作员工:{0}, 操作员工编号:{1}, 操作单据编号:{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, CurrentBillNo);
-                                        LogManager.SystemLogger.InsertLoggerToSystem(StaticVariables.PublicVariables.CurrentWarehouse.V_jgid, log, 0);
+                                        LogManager.SystemLogger.InsertLoggerToSystem(Constants.V_jgid, log, 0);
                                     }
                                     catch
                                     {
                                         string log = "单据编号:" + CurrentBillNo + "\r\n 操作人" + productItem.Name + "服务无提成\r\n" + "";
-                                        LogManager.SystemLogger.InsertLoggerToSystem(StaticVariables.PublicVariables.CurrentWarehouse.V_jgid, log, 0);
+                                        LogManager.SystemLogger.InsertLoggerToSystem(Constants.V_jgid, log, 0);
                                     }
                                 }
                                 else
@@ -595,7 +595,7 @@ namespace VeltaVia.Modules.CommissionManger
                             else
                             {
                                 string logStr = string.Format("单据号:" + mst + "\r\n 操作人" + productItem.Name + "服务无提成，操作员工:{0}, 操作员工编号:{1}, 操作单据编号:{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, CurrentBillNo);
-                                LogManager.SystemLogger.InsertLoggerToSystem(StaticVariables.PublicVariables.CurrentWarehouse.V_jgid, logStr, 0);
+                                LogManager.SystemLogger.InsertLoggerToSystem(Constants.V_jgid, logStr, 0);
                             }
                             #endregion
 
@@ -609,7 +609,7 @@ namespace VeltaVia.Modules.CommissionManger
                                     if (!productItem.HasSalespersonMoney)
                                     {
                                         string log = string.Format("操作人" + productItem.Name + "营销无提成，操作员工:{0}, 操作员工编号:{1}, 操作单据编号:{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, CurrentBillNo);
-                                        LogManager.SystemLogger.InsertLoggerToSystem(StaticVariables.PublicVariables.CurrentWarehouse.V_jgid, log, 0);
+                                        LogManager.SystemLogger.InsertLoggerToSystem(Constants.V_jgid, log, 0);
                                     }
                                     else
                                     {
@@ -672,7 +672,7 @@ namespace VeltaVia.Modules.CommissionManger
                             else
                             {
                                 string logStr = string.Format("单据号:" + mst + "\r\n 操作人" + productItem.Name + "营销无法享受提成\r\n 操作员工:{0}, 操作员工编号:{1}, 操作单据编号:{2}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, CurrentBillNo);
-                                LogManager.SystemLogger.InsertLoggerToSystem(StaticVariables.PublicVariables.CurrentWarehouse.V_jgid, logStr, 0);
+                                LogManager.SystemLogger.InsertLoggerToSystem(Constants.V_jgid, logStr, 0);
                             }
                             #endregion
                         }
@@ -1005,6 +1005,15 @@ namespace VeltaVia.Modules.CommissionManger
             }
             return commissionModel;
         }
+
+        /// <summary>
+        /// 结账商品行上的提成员工（VallaNia 的模型）按比例计算服务提成
+        /// </summary>
+        public void calculateServeRatioMoney(emp_commission_record commissionModel, int i_good_pk, decimal Price, VallaNia.Models.Model.StaffCommissionModel comModel, decimal amount)
+        {
+            calculateServeRatioMoney(commissionModel, i_good_pk, Price, new StaffCommissionModel { Ratio = comModel.Ratio, SelectStaffInfo = comModel.SelectStaffInfo }, amount);
+        }
+
         /// <summary>
         /// 计算项目成本金额
         /// </summary>
@@ -1183,7 +1192,7 @@ namespace VeltaVia.Modules.CommissionManger
             {
                 return false;
             }
-            foreach (StaffCommissionModel staff in item.CommissionStaffList)
+            foreach (VallaNia.Models.Model.StaffCommissionModel staff in item.CommissionStaffList)
             {
                 // Staff whose commission was edited by hand (IsModification) keep their values and
                 // are skipped.
@@ -1231,7 +1240,7 @@ namespace VeltaVia.Modules.CommissionManger
             {
                 return false;
             }
-            foreach (StaffCommissionModel staff in item.CommissionStaffList)
+            foreach (VallaNia.Models.Model.StaffCommissionModel staff in item.CommissionStaffList)
             {
                 if (staff.SelectStaffInfo == null || staff.IsModification == true)
                 {

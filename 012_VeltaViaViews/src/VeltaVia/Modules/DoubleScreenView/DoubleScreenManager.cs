@@ -145,7 +145,7 @@ namespace VeltaVia.Modules.DoubleScreenView
                     //赋予全局变量
                     mainScreeWindow.isShowToHomeScreen = IsOpenNoDoubleScreen;
                     // A ShowSettingType of 1 means images only; any other value shows text.
-                    mainScreeWindow.playTypes = (ShowSettingType == 1) ? MainScreeWindow.PlayTypes.PlayImg : MainScreeWindow.PlayTypes.PlayText;
+                    mainScreeWindow.playTypes = (ShowSettingType == 1) ? MainScreeWindow.PlayTypes.PlayImg : MainScreeWindow.PlayTypes.PlayVideo;
 
                     //展示
                     mainScreeWindow.Show();
@@ -155,7 +155,7 @@ namespace VeltaVia.Modules.DoubleScreenView
                 {
                     //赋予全局变量
                     m_mainScreeWindow.isShowToHomeScreen = IsOpenNoDoubleScreen;
-                    m_mainScreeWindow.playTypes = (ShowSettingType == 1) ? MainScreeWindow.PlayTypes.PlayImg : MainScreeWindow.PlayTypes.PlayText;
+                    m_mainScreeWindow.playTypes = (ShowSettingType == 1) ? MainScreeWindow.PlayTypes.PlayImg : MainScreeWindow.PlayTypes.PlayVideo;
 
                     //刷新
                     m_mainScreeWindow.loeadViewInfo();
@@ -232,7 +232,7 @@ namespace VeltaVia.Modules.DoubleScreenView
                     }
                     else
                     {
-                        beAloneWindow.playTypes = (ShowSettingType == 1) ? MainScreeWindow.PlayTypes.PlayImg : MainScreeWindow.PlayTypes.PlayText;
+                        beAloneWindow.playTypes = (ShowSettingType == 1) ? MainScreeWindow.PlayTypes.PlayImg : MainScreeWindow.PlayTypes.PlayVideo;
                     }
 
                     //展示
@@ -251,7 +251,7 @@ namespace VeltaVia.Modules.DoubleScreenView
                     }
                     else
                     {
-                        m_beAloneWindow.playTypes = (ShowSettingType == 1) ? MainScreeWindow.PlayTypes.PlayImg : MainScreeWindow.PlayTypes.PlayText;
+                        m_beAloneWindow.playTypes = (ShowSettingType == 1) ? MainScreeWindow.PlayTypes.PlayImg : MainScreeWindow.PlayTypes.PlayVideo;
                     }
 
                     //刷新

@@ -192,7 +192,7 @@ namespace VeltaVia.Modules.EmpManage
 
                 #region 记录日志
                 EmpMcbManager.EmpSystemLoggerMessage(newStaff, null, "【系统自动】：降钟");
-                EmpMcbManager.AddEmpTask(newStaff.v_no, RCSynEmpTask.Update, null);
+                EmpMcbManager.AddEmpTask(newStaff.v_no, RCSynEmpTask.ResetEmployee, null);
 
                 #endregion
 

@@ -800,6 +800,15 @@ namespace VeltaVia.Modules.ForegroundManager
         }
 
         /// <summary>
+        /// 结账界面快捷键对应的工具按钮能否执行：该按钮在结账工具栏上绑定了快捷键时为 true
+        /// </summary>
+        /// <param name="buttonKey">按钮编码</param>
+        public static bool PressToolStripButtonKey(string buttonKey)
+        {
+            return !String.IsNullOrEmpty(buttonKey) && billKeyDic.ContainsKey(buttonKey) && !String.IsNullOrEmpty(billKeyDic[buttonKey]);
+        }
+
+        /// <summary>
         /// 判断当前自定义的快捷键和系统被占用的快捷键是否冲突
         /// </summary>
         /// <param name="key">属性</param>

@@ -3,6 +3,15 @@ using System;
 namespace VeltaVia.Modules.LogManager
 {
     /// <summary>
+    /// 按操作写入系统日志时内容的种类
+    /// </summary>
+    public enum SystemLogEnumType
+    {
+        AddRoomTypeInfo,
+        UpdateRoomTypeInfo
+    }
+
+    /// <summary>
     /// 系统日志记录类
     /// </summary>
     public class SystemLogger
@@ -38,6 +47,22 @@ namespace VeltaVia.Modules.LogManager
         public static class LoggerType
         {
             public const string 排钟管理 = "排钟管理";
+        }
+
+        /// <summary>
+        /// 日志内容的格式：{0} 操作员名称，{1} 工号，{2} 名称，{3} 编号
+        /// </summary>
+        public static string ParseLogMessage(SystemLogEnumType logType)
+        {
+            switch (logType)
+            {
+                case SystemLogEnumType.AddRoomTypeInfo:
+                    return "房间类型添加日志<操作员:{0},工号:{1},房间类型名称:{2},编号:{3}>操作";
+                case SystemLogEnumType.UpdateRoomTypeInfo:
+                    return "房间类型修改日志<操作员:{0},工号:{1},房间类型名称:{2},编号:{3}>操作";
+                default:
+                    return "<操作员:{0},工号:{1},名称:{2},编号:{3}>";
+            }
         }
 
         /// <summary>

@@ -94,7 +94,7 @@ namespace VeltaVia.Modules.OperateShow
 					}
 					else
 					{
-                        OperateShowManager.showHandBathConsumptionWindow(HandData, null, emp_staff_info, PatternType.Hand, OperateShowManager.lineUpFlag);
+                        OperateShowManager.showHandBathConsumptionWindow(HandData, null, emp_staff_info, PatternType.HandPattern, OperateShowManager.lineUpFlag);
 					}
 				}
 				break;
@@ -175,7 +175,7 @@ namespace VeltaVia.Modules.OperateShow
                                         SystemLogger.InsertLoggerToSystem("收银操作", content, 0);
                                     }
                                 }
-                                OperateShowManager.showHandBathConsumptionWindow(HandData, roomData, emp_staff_info, PatternType.Hand, false);
+                                OperateShowManager.showHandBathConsumptionWindow(HandData, roomData, emp_staff_info, PatternType.HandPattern, false);
 							}
 						}
 					}
@@ -212,7 +212,7 @@ namespace VeltaVia.Modules.OperateShow
                                 SystemLogger.InsertLoggerToSystem("收银操作", content2, 0);
 							}
 						}
-						OperateShowManager.showHandBathConsumptionWindow(HandData, roomData, emp_staff_info, PatternType.Room, false);
+						OperateShowManager.showHandBathConsumptionWindow(HandData, roomData, emp_staff_info, PatternType.RoomPattern, false);
 					}
 				}
 				break;
@@ -222,17 +222,17 @@ namespace VeltaVia.Modules.OperateShow
 				// Hand.
 				if (HandData != null && roomData == null)
 				{
-	                OperateShowManager.showRoomTableConsumptionWindow(HandData, roomData, emp_staff_info, PatternType.Hand, false, null);
+	                OperateShowManager.showRoomTableConsumptionWindow(HandData, roomData, emp_staff_info, PatternType.HandPattern, false, null);
 				}
 				else
 				{
 					if (HandData == null && roomData != null)
 					{
-	                    OperateShowManager.showRoomTableConsumptionWindow(HandData, roomData, emp_staff_info, PatternType.Room, false, null);
+	                    OperateShowManager.showRoomTableConsumptionWindow(HandData, roomData, emp_staff_info, PatternType.RoomPattern, false, null);
 					}
 					else
 					{
-	                    OperateShowManager.showRoomTableConsumptionWindow(HandData, roomData, emp_staff_info, PatternType.Hand, false, null);
+	                    OperateShowManager.showRoomTableConsumptionWindow(HandData, roomData, emp_staff_info, PatternType.HandPattern, false, null);
 					}
 				}
 				break;
@@ -586,9 +586,9 @@ namespace VeltaVia.Modules.OperateShow
 			ElmeVia.Modules.HandManagers.PatternType patternType2 = patternType;
 			// Hand needs a lobby record and Room needs a room record; any other pattern opens the
 			// window with whatever records were passed.
-			if (patternType2 != ElmeVia.Modules.HandManagers.PatternType.Hand)
+			if (patternType2 != ElmeVia.Modules.HandManagers.PatternType.HandPattern)
 			{
-				if (patternType2 == ElmeVia.Modules.HandManagers.PatternType.Room)
+				if (patternType2 == ElmeVia.Modules.HandManagers.PatternType.RoomPattern)
 				{
 					bool flag = roomInfoModel == null;
 					if (flag)

@@ -220,10 +220,10 @@ namespace VeltaVia.Modules.PrintHelper
         {
             // The page templates are relative resource URIs looked up through the lexicon: one for
             // the 58 mm layout and another for 80 mm.
-            Uri url = new Uri(LexiconLib.Current.GetWord(LexiconLib.pak_sys_17), UriKind.Relative); ;
+            Uri url = new Uri(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("pak_sys_17"), UriKind.Relative); ;
             if (_pageType == PageType.Page300)
             {
-                url = new Uri(LexiconLib.Current.GetWord(LexiconLib.pak_sys_18), UriKind.Relative); ;
+                url = new Uri(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("pak_sys_18"), UriKind.Relative); ;
             }
             // If the template does not load as a FixedPage, the document is left with no pages.
             FixedPage page = Application.LoadComponent(url) as FixedPage;

@@ -77,7 +77,7 @@ namespace VeltaVia.Modules.ReductionManager
 
                     if (handOperate != null && handOperate.Count() > 0)
                     {
-                        var result = new { handNo = handOperate.Select(c => c.v_hand_no).Distinct().ToList() };
+                        var result = new { handNo = handOperate.Select(c => c.v_out_hand_no).Distinct().ToList() };
                         if (result.handNo != null && result.handNo.Count > 0)
                         {
                             for (int j = 0; j < result.handNo.Count; j++)
@@ -89,7 +89,7 @@ namespace VeltaVia.Modules.ReductionManager
                                 {
                                     continue;
                                 }
-                                base_hand_operate hand = handOperate.FirstOrDefault(c => c.v_hand_no == result.handNo[j]);
+                                base_hand_operate hand = handOperate.FirstOrDefault(c => c.v_out_hand_no == result.handNo[j]);
                                 if (hand != null)
                                 {
                                     // The reloaded wristband takes the out bill number from its
@@ -116,7 +116,7 @@ namespace VeltaVia.Modules.ReductionManager
             {
                 // Settled wristbands are grouped by wristband type because the threshold belongs
                 // to the type, not to a single wristband.
-                var listHandType = SourceData.GroupBy(c => c.v_hand_type).Select(c => new { handType = c.Key, listAll = c.ToList() }).ToList();
+                var listHandType = SourceData.GroupBy(c => c.i_type_pk).Select(c => new { handType = c.Key, listAll = c.ToList() }).ToList();
                 if (listHandType == null || listHandType.Count == 0)
                 {
                     // An empty grouping here ends the whole method, so the open-wristband pass
@@ -128,7 +128,7 @@ namespace VeltaVia.Modules.ReductionManager
                 foreach (var itemhandtype in listHandType)
                 {
                     //取出手牌中的金额
-                    base_hand_type_jm handtypejm = handTypejm.FirstOrDefault(c => c.v_handtype_id == itemhandtype.handType);
+                    base_hand_type_jm handtypejm = handTypejm.FirstOrDefault(c => c.i_hand_type_pk == itemhandtype.handType);
 
 
                     // Wristband types without a threshold entry get no reduction.
@@ -142,10 +142,10 @@ namespace VeltaVia.Modules.ReductionManager
                     {
 
                         //效果；一张手牌对应对多个订单
-                        totalMoney += itemhandtype.listAll.Sum(c => c.consumer_limit) + itemhandtype.listAll.Sum(c => c.charge_limit);
+                        totalMoney += itemhandtype.listAll.Sum(c => c.consumer_limit.GetValueOrDefault()) + itemhandtype.listAll.Sum(c => c.charge_limit.GetValueOrDefault());
                         //hand_type_jm 取手上金额
 
-                        var consGroup = sellItemList.Where(c => c.PrestoreItem.v_hand_no == item.v_hand_no)
+                        var consGroup = sellItemList.Where(c => c.PrestoreItem.v_hand_no == item.v_no)
                                                 .ToList();
                         if (consGroup == null || consGroup.Count == 0)
                         {
@@ -170,13 +170,13 @@ namespace VeltaVia.Modules.ReductionManager
                         foreach (var itemhand in itemhandtype.listAll)
                         {
                             //消费和不计入金额
-                            var consGroupali = sellItemList.Where(c => c.PrestoreItem.v_hand_no == itemhand.v_hand_no).ToList();
+                            var consGroupali = sellItemList.Where(c => c.PrestoreItem.v_hand_no == itemhand.v_no).ToList();
                             if (consGroupali == null || consGroupali.Count == 0)
                             {
                                 continue;
                             }
                             // Only items still marked IsDerate are reduction candidates.
-                            var consGroup = sellItemList.Where(c => c.PrestoreItem.v_hand_no == itemhand.v_hand_no && c.IsDerate).ToList();
+                            var consGroup = sellItemList.Where(c => c.PrestoreItem.v_hand_no == itemhand.v_no && c.IsDerate).ToList();
 
                             if (consGroup == null || consGroup.Count == 0)
                             {
@@ -276,7 +276,7 @@ namespace VeltaVia.Modules.ReductionManager
                                 if (isHand)
                                 {
                                     //添加到手牌下
-                                    var list = SellProductInfoList.FirstOrDefault(c => c.base_hand_info.v_hand_no == itemhand.v_hand_no);
+                                    var list = SellProductInfoList.FirstOrDefault(c => c.HandData.v_no == itemhand.v_no);
                                     if (list != null)
                                     {
                                         list.SellProductInfoModelList.Add(model);
@@ -309,7 +309,7 @@ namespace VeltaVia.Modules.ReductionManager
             {
                 // This is the same pass as above, run for open wristbands found through their
                 // operation records.
-                var listHandType = NewList.GroupBy(c => c.v_hand_type).Select(c => new { handType = c.Key, listAll = c.ToList() }).ToList();
+                var listHandType = NewList.GroupBy(c => c.i_type_pk).Select(c => new { handType = c.Key, listAll = c.ToList() }).ToList();
                 if (listHandType == null || listHandType.Count == 0)
                 {
                     // An empty grouping here also returns, though nothing follows it.
@@ -320,7 +320,7 @@ namespace VeltaVia.Modules.ReductionManager
                 foreach (var itemhandtype in listHandType)
                 {
                     //取出手牌中的金额
-                    base_hand_type_jm handtypejm = handTypejm.FirstOrDefault(c => c.v_handtype_id == itemhandtype.handType);
+                    base_hand_type_jm handtypejm = handTypejm.FirstOrDefault(c => c.i_hand_type_pk == itemhandtype.handType);
 
                     // Wristband types without a threshold entry get no reduction.
                     if (handtypejm == null)
@@ -333,10 +333,10 @@ namespace VeltaVia.Modules.ReductionManager
                     {
 
                         //效果；一张手牌对应对多个订单
-                        totalMoney += itemhandtype.listAll.Sum(c => c.consumer_limit) + itemhandtype.listAll.Sum(c => c.charge_limit);
+                        totalMoney += itemhandtype.listAll.Sum(c => c.consumer_limit.GetValueOrDefault()) + itemhandtype.listAll.Sum(c => c.charge_limit.GetValueOrDefault());
                         //hand_type_jm 取手上金额
 
-                        var consGroup = sellItemList.Where(c => c.PrestoreItem.v_hand_no == item.v_hand_no)
+                        var consGroup = sellItemList.Where(c => c.PrestoreItem.v_hand_no == item.v_no)
                                                 .ToList();
                         if (consGroup == null || consGroup.Count == 0)
                         {
@@ -359,13 +359,13 @@ namespace VeltaVia.Modules.ReductionManager
                         foreach (var itemhand in itemhandtype.listAll)
                         {
                             //消费和不计入金额
-                            var consGroupali = sellItemList.Where(c => c.PrestoreItem.v_hand_no == itemhand.v_hand_no).ToList();
+                            var consGroupali = sellItemList.Where(c => c.PrestoreItem.v_hand_no == itemhand.v_no).ToList();
                             if (consGroupali == null || consGroupali.Count == 0)
                             {
                                 continue;
                             }
 
-                            var consGroup = sellItemList.Where(c => c.PrestoreItem.v_hand_no == itemhand.v_hand_no && c.IsDerate).ToList();
+                            var consGroup = sellItemList.Where(c => c.PrestoreItem.v_hand_no == itemhand.v_no && c.IsDerate).ToList();
                             if (consGroup == null || consGroup.Count == 0)
                             {
                                 continue;
@@ -453,7 +453,7 @@ namespace VeltaVia.Modules.ReductionManager
                                 if (isHand)
                                 {
                                     //添加到手牌下
-                                    var list = SellProductInfoList.FirstOrDefault(c => c.base_hand_info.v_hand_no == itemhand.v_hand_no);
+                                    var list = SellProductInfoList.FirstOrDefault(c => c.HandData.v_no == itemhand.v_no);
                                     if (list != null)
                                     {
                                         list.SellProductInfoModelList.Add(model);

@@ -129,7 +129,7 @@ namespace VeltaVia.Modules.ReductionManager
 								}
 								// In per-item mode, only an item number listed in the plan details
 								// earns a reduction.
-								sale_plan_breaks_detail sale_plan_breaks_detail = planBreakDetailModelList.FirstOrDefault((sale_plan_breaks_detail d) => sploItem.PrestoreItem.v_item_no == d.v_item_no);
+								sale_plan_breaks_detail sale_plan_breaks_detail = planBreakDetailModelList.FirstOrDefault((sale_plan_breaks_detail d) => sploItem.PrestoreItem.v_item_no == d.v_no);
 								bool flag15 = sale_plan_breaks_detail == null;
 								if (flag15)
 								{
@@ -267,7 +267,7 @@ namespace VeltaVia.Modules.ReductionManager
 								// The search covers only this group's lines, which all share one
 								// item number. So this succeeds only when every detail row names
 								// that same item.
-								SellProductInfoModel sellProductInfoModel3 = group2.Items.FirstOrDefault((SellProductInfoModel d) => d.PrestoreItem.v_item_no == sale_plan_breaks_detail2.v_item_no);
+								SellProductInfoModel sellProductInfoModel3 = group2.Items.FirstOrDefault((SellProductInfoModel d) => d.PrestoreItem.v_item_no == sale_plan_breaks_detail2.v_no);
 								bool flag25 = sellProductInfoModel3 == null || sellProductInfoModel3.PrestoreItem == null;
 								if (flag25)
 								{
@@ -371,7 +371,7 @@ namespace VeltaVia.Modules.ReductionManager
 							int num9 = 0;
 							foreach (sale_plan_breaks_detail sale_plan_breaks_detail3 in planBreakDetailModelList)
 							{
-								SellProductInfoModel sellProductInfoModel5 = group3.Items.FirstOrDefault((SellProductInfoModel d) => d.PrestoreItem.v_item_no == sale_plan_breaks_detail3.v_item_no);
+								SellProductInfoModel sellProductInfoModel5 = group3.Items.FirstOrDefault((SellProductInfoModel d) => d.PrestoreItem.v_item_no == sale_plan_breaks_detail3.v_no);
 								bool flag33 = sellProductInfoModel5 != null;
 								if (flag33)
 								{

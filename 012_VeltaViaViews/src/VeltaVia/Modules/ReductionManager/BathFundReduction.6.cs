@@ -121,9 +121,9 @@ namespace VeltaVia.Modules.ReductionManager
                                                         {
                                                             break;
                                                         }
-                                                        // Mode 1 matches details on para_goods_pk against
-                                                        // the line's Pk. Mode 3 matches on goods_pk instead.
-                                                        var detailByPk = planBreakDetailModelList.FirstOrDefault(it => it.para_goods_pk == model.Pk);
+                                                        // Mode 1 matches details on i_good_pk against
+                                                        // the line's Pk. Mode 3 matches on i_good_pk too.
+                                                        var detailByPk = planBreakDetailModelList.FirstOrDefault(it => it.i_good_pk == model.Pk);
                                                         if ((detailByPk != null) && (model.IsJoinTickets != 0))
                                                         {
                                                             // A zero quantity would divide by zero below, and a
@@ -247,7 +247,7 @@ namespace VeltaVia.Modules.ReductionManager
                                                             {
                                                                 break;
                                                             }
-                                                            var model4 = list6.FirstOrDefault(it => it.Pk == info.para_goods_pk);
+                                                            var model4 = list6.FirstOrDefault(it => it.Pk == info.i_good_pk);
                                                             if ((model4 != null) && (model4.PrestoreItem != null))
                                                             {
                                                                 continue;
@@ -317,7 +317,7 @@ namespace VeltaVia.Modules.ReductionManager
                                         continue;
                                     }
                                     // Mode 3 counts how many details match a line in the group by
-                                    // goods_pk, and offsets once that count reaches the
+                                    // i_good_pk, and offsets once that count reaches the
                                     // promotion's f_amount.
                                     if (plan_break.i_break_mode == 3)
                                     {
@@ -351,7 +351,7 @@ namespace VeltaVia.Modules.ReductionManager
                                                             // A line that matches several details is counted
                                                             // once for each, and the prestore item is not
                                                             // required here, unlike in mode 2.
-                                                            var model4 = list6.FirstOrDefault(it => it.Pk == info.goods_pk);
+                                                            var model4 = list6.FirstOrDefault(it => it.Pk == info.i_good_pk);
                                                             if (model4 != null)
                                                             {
                                                                 num6++;

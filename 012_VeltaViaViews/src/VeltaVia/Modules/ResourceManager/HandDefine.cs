@@ -29,15 +29,15 @@ namespace VeltaVia.Modules.ResourceManager
 			// found or its colour string is empty.
 			switch (eTableStatus)
 			{   //关门状态
-				case HandStatus.CLOSEDOOR:
+				case HandStatus.HandStatusSuoDing:
                     handbackcolor = "#FFFB2D3A";
                     break;
                 //空闲状态
-                case HandStatus.FREE:
+                case HandStatus.HandStatusKongXian:
                     // The first match wins if the list holds duplicates for the same type and
                     // status. If the list has not been filled, every lookup misses and the
                     // fallback is used.
-                    var des = AllHandTypeColours.FirstOrDefault(e => e.i_hand_type_pk == handType && e.i_status == (int)HandStatus.FREE);
+                    var des = AllHandTypeColours.FirstOrDefault(e => e.i_hand_type_pk == handType && e.i_status == (int)HandStatus.HandStatusKongXian);
                     if (des != null && !string.IsNullOrEmpty(des.v_colour))
                     {
                         handbackcolor = des.v_colour;
@@ -62,8 +62,8 @@ namespace VeltaVia.Modules.ResourceManager
                     }
                     break;
                 //客满状态
-                case HandStatus.MANSTATUS:
-                    var manhandColor = AllHandTypeColours.FirstOrDefault(e => e.i_hand_type_pk == handType && e.i_status == (int)HandStatus.MANSTATUS);
+                case HandStatus.HandStatusShiYong:
+                    var manhandColor = AllHandTypeColours.FirstOrDefault(e => e.i_hand_type_pk == handType && e.i_status == (int)HandStatus.HandStatusShiYong);
                     if (manhandColor != null && !string.IsNullOrEmpty(manhandColor.v_colour))
                     {
                         handbackcolor = manhandColor.v_colour;

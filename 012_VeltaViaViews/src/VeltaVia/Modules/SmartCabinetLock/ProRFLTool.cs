@@ -137,6 +137,15 @@ namespace VeltaVia.Modules.SmartCabinetLock
 
 
         ///<summary>
+        ///注销卡：按酒店标识擦除发卡器上的门卡
+        ///</summary>
+        public static bool ScrapLockCard(int dlsCoID, StringBuilder cardHexStr)
+        {
+            return CardErase(1, dlsCoID, cardHexStr) == 0;
+        }
+
+
+        ///<summary>
         ///打开 usb
         ///</summary>
         public static bool openDevice()

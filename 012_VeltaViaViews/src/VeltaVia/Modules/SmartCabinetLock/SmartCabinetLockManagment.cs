@@ -16,6 +16,11 @@ namespace VeltaVia.Modules.SmartCabinetLock
         public static CabinetLockType CurrentCabinetLockType;
 
         /// <summary>
+        /// 鸿达门禁读卡器读到的鞋柜卡内容（鞋柜唯一编码）
+        /// </summary>
+        public static string HongDaAccessCardText;
+
+        /// <summary>
         /// 获取智能储物柜唯一标识字符串(例如IC卡唯一标识卡号)
         /// </summary>
         /// <returns></returns>

@@ -32,7 +32,11 @@ namespace VeltaVia.Modules.SmartCabinetLock
         /// 17 onward. They stay clear of 100 only while fewer than 84 are added.
         /// </summary>
         [Description("帝派有线锁")] DiPaiUDPLock = 100,
-        [Description("Custom")] CustomLock = 1000
+        [Description("Custom")] CustomLock = 1000,
+        /// <summary>
+        /// 未选择柜锁厂家
+        /// </summary>
+        [Description("无")] Null = -1
     };
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interop;
@@ -202,7 +203,19 @@ namespace VeltaVia.Modules.StaticVariables
             /// <summary>
             /// 桑拿排钟模式
             /// </summary>
-            BathCenterLineUp
+            BathCenterLineUp,
+            /// <summary>
+            /// 钟点模式
+            /// </summary>
+            HourPattern,
+            /// <summary>
+            /// 改写模式
+            /// </summary>
+            RewriteMode,
+            /// <summary>
+            /// 标准模式
+            /// </summary>
+            StandardMode
         }
 
         /// <summary>
@@ -361,5 +374,78 @@ namespace VeltaVia.Modules.StaticVariables
         /// 档口台账操作临时锁
         /// </summary>
         public static bool BillSiteOperateLock;
+
+        /// <summary>
+        /// 以实例方式调用的成员（菜单可见性）
+        /// </summary>
+        public static PublicVariables Instance { get; } = new PublicVariables();
+
+        /// <summary>
+        /// 当前登录的操作员是否拥有该菜单的权限（菜单编码记在操作员权限中）；没有权限时菜单不可用，不提示
+        /// </summary>
+        public bool FindMenuVisibility(string menuKey)
+        {
+            return GarviTro.BLL.SystemManagement.AuthorityManager.Instance.CheckCZYQX(menuKey, GarviTro.BLL.Login.LoginManager.Instance.getLoginerUserPK());
+        }
+
+        /// <summary>选择框里“全部”一项的文字</summary>
+        public const string StrAll = Language.strAll;
+        /// <summary>“全部”一项的编号</summary>
+        public const int ZEROInt = 0;
+        /// <summary>名称与金额之间的分隔符</summary>
+        public const string StrAcionCode = ":";
+        /// <summary>列表项之间的分隔符</summary>
+        public const string StrCommaCode = ",";
+        /// <summary>提示框标题</summary>
+        public const string XMessageBoxTitle = "提示";
+
+        /// <summary>提示框的大小</summary>
+        public static System.Windows.Size MessageWindowSize = new System.Windows.Size(420, 260);
+        public static System.Windows.Size TipWindowSize = new System.Windows.Size(360, 220);
+        /// <summary>设备设置中“是”的取值</summary>
+        public const string const_strBoolTrue = StringFlagLegend.IS_TRUE;
+        /// <summary>绑定“无人”时的空文字</summary>
+        public const string constEmptyBindingStr = "";
+
+        /// <summary>
+        /// 已预约房间的房号
+        /// </summary>
+        public static System.Collections.Generic.List<string> pkList = new System.Collections.Generic.List<string>();
+
+        /// <summary>
+        /// 预约保存后按预约记录重新取已预约房间的房号
+        /// </summary>
+        public static void pkListIsLock(object state)
+        {
+            var reservations = GarviTro.BLL.ReserveManagement.ReserveManager.Instance.GetReservationInfoModelList();
+            lock (pkList)
+            {
+                pkList.Clear();
+                if (reservations != null)
+                {
+                    pkList.AddRange(reservations.Where(r => !string.IsNullOrEmpty(r.v_room_no)).Select(r => r.v_room_no).Distinct());
+                }
+            }
+        }
+
+        /// <summary>
+        /// 操作日志的文字：原文本不在本程序的源码中，每个常量存放它自己的名字
+        /// </summary>
+        public static class OperationDescription
+        {
+            public const string DeleteExpenseProject = "DeleteExpenseProject";
+            public const string DeleteExpenseProjectTitle = "DeleteExpenseProjectTitle";
+        }
+
+        /// <summary>
+        /// 程序内的固定取值
+        /// </summary>
+        public static class CurrentConst
+        {
+            /// <summary>
+            /// 支付终端的设备标识：{0} 软件版本名称，{1} 不带横线的 MAC 地址，{2} 当前 Unix 秒
+            /// </summary>
+            public const string DEFAULT_UDID_YS_YX = "{0}-{1}-{2}";
+        }
     }
 }

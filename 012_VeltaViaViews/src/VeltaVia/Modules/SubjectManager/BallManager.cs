@@ -704,7 +704,7 @@ namespace VeltaVia.Modules.SubjectManager
                     }
                     // Specify numbers are checked only against the no-specify list, which is
                     // passed in both array positions.
-                    if (!ValidateClockArrangement(text2, TechnicianType.OverTime, noSpecifyArray, noSpecifyArray))
+                    if (!ValidateClockArrangement(text2, TechnicianType.DISP_TYPE_DIAN_ZHONG, noSpecifyArray, noSpecifyArray))
                     {
                         return false;
                     }
@@ -807,7 +807,7 @@ namespace VeltaVia.Modules.SubjectManager
                     }
                     // Call numbers are checked against the no-specify and specify lists, using
                     // exact untrimmed string matches.
-                    if (!ValidateClockArrangement(text4, TechnicianType.CallClock, noSpecifyArray, specifyArray))
+                    if (!ValidateClockArrangement(text4, TechnicianType.DISP_TYPE_CALL_ZHONG, noSpecifyArray, specifyArray))
                     {
                         return false;
                     }
@@ -860,7 +860,7 @@ namespace VeltaVia.Modules.SubjectManager
                         }
                     }
                     // Select numbers are checked against the no-specify, specify and call lists.
-                    if (!ValidateClockArrangement(text5, TechnicianType.SelectClock, noSpecifyArray, specifyArray, callArray))
+                    if (!ValidateClockArrangement(text5, TechnicianType.DISP_TYPE_XUAN_ZHONG, noSpecifyArray, specifyArray, callArray))
                     {
                         return false;
                     }
@@ -913,7 +913,7 @@ namespace VeltaVia.Modules.SubjectManager
                         }
                     }
                     // Add-bell numbers are checked against all four earlier slots except overtime.
-                    if (!ValidateClockArrangement(text6, TechnicianType.AddBell, noSpecifyArray, specifyArray, callArray, selectArray))
+                    if (!ValidateClockArrangement(text6, TechnicianType.DISP_TYPE_JIA_ZHONG, noSpecifyArray, specifyArray, callArray, selectArray))
                     {
                         return false;
                     }
@@ -1213,31 +1213,31 @@ namespace VeltaVia.Modules.SubjectManager
             // overtime, call, select, add-bell. Matching is exact and case-sensitive.
             if (guest != null && guest.Length != 0 && guest.Contains(data))
             {
-                message = GetRepeatDescription(type, TechnicianType.Guest);
+                message = GetRepeatDescription(type, TechnicianType.DISP_TYPE_PAI_ZHONG);
                 MessageBoxHelper.ShowWarning(message, "警告");
                 return result;
             }
             if (overtime != null && overtime.Length != 0 && overtime.Contains(data))
             {
-                message = GetRepeatDescription(type, TechnicianType.OverTime);
+                message = GetRepeatDescription(type, TechnicianType.DISP_TYPE_DIAN_ZHONG);
                 MessageBoxHelper.ShowWarning(message, "警告");
                 return result;
             }
             if (call != null && call.Length != 0 && call.Contains(data))
             {
-                message = GetRepeatDescription(type, TechnicianType.CallClock);
+                message = GetRepeatDescription(type, TechnicianType.DISP_TYPE_CALL_ZHONG);
                 MessageBoxHelper.ShowWarning(message, "警告");
                 return result;
             }
             if (select != null && select.Length != 0 && select.Contains(data))
             {
-                message = GetRepeatDescription(type, TechnicianType.SelectClock);
+                message = GetRepeatDescription(type, TechnicianType.DISP_TYPE_XUAN_ZHONG);
                 MessageBoxHelper.ShowWarning(message, "警告");
                 return result;
             }
             if (addBell != null && addBell.Length != 0 && addBell.Contains(data))
             {
-                message = GetRepeatDescription(type, TechnicianType.AddBell);
+                message = GetRepeatDescription(type, TechnicianType.DISP_TYPE_JIA_ZHONG);
                 MessageBoxHelper.ShowWarning(message, "警告");
                 return result;
             }
@@ -1257,37 +1257,37 @@ namespace VeltaVia.Modules.SubjectManager
             string l = "";
             switch (lastEmpPrePosis)
             {
-                case TechnicianType.Guest:
+                case TechnicianType.DISP_TYPE_PAI_ZHONG:
                     l += LanauageManager.GetStringByKey("T_C_00038", "技师钟提示") + "和";
                     break;
-                case TechnicianType.OverTime:
+                case TechnicianType.DISP_TYPE_DIAN_ZHONG:
                     l += LanauageManager.GetStringByKey("T_C_00034", "助教钟提示") + "和";
                     break;
-                case TechnicianType.SelectClock:
+                case TechnicianType.DISP_TYPE_XUAN_ZHONG:
                     l += "召钟和";
                     break;
-                case TechnicianType.CallClock:
+                case TechnicianType.DISP_TYPE_CALL_ZHONG:
                     l += "叫钟和";
                     break;
-                case TechnicianType.AddBell:
+                case TechnicianType.DISP_TYPE_JIA_ZHONG:
                     l += "助教钟";
                     break;
             }
             switch (presentOperateTemp)
             {
-                case TechnicianType.Guest:
+                case TechnicianType.DISP_TYPE_PAI_ZHONG:
                     l = l + LanauageManager.GetStringByKey("T_C_00038", "技师钟提示") + "重复";
                     break;
-                case TechnicianType.OverTime:
+                case TechnicianType.DISP_TYPE_DIAN_ZHONG:
                     l = l + LanauageManager.GetStringByKey("T_C_00034", "助教钟提示") + "重复";
                     break;
-                case TechnicianType.SelectClock:
+                case TechnicianType.DISP_TYPE_XUAN_ZHONG:
                     l += "召钟重复";
                     break;
-                case TechnicianType.CallClock:
+                case TechnicianType.DISP_TYPE_CALL_ZHONG:
                     l += "叫钟重复";
                     break;
-                case TechnicianType.AddBell:
+                case TechnicianType.DISP_TYPE_JIA_ZHONG:
                     l += "助教钟重复";
                     break;
             }

@@ -29,6 +29,17 @@ namespace VeltaVia.Modules.Voice
 
 
         /// <summary>
+        /// 停止仍在朗读的语音
+        /// </summary>
+        public static void Stop()
+        {
+            if (speechSynthesizer != null)
+            {
+                speechSynthesizer.SpeakAsyncCancelAll();
+            }
+        }
+
+        /// <summary>
         /// 异步朗读文字，失败时播放提示音
         /// </summary>
         /// <param name="strContent"></param>
