@@ -236,5 +236,7 @@ namespace GarviTro
         public int? is_trusteeship { get; set; }
         public string room_guid { get; set; }
         public string v_hand_key { get; set; }
+        public string v_kaitai_admin { get; set; }
+        public string v_card_no { get; set; }
     }
 }

@@ -389,5 +389,6 @@ namespace GarviTro
         public int? i_totalorders { get; set; }
         public int? i_data_source { get; set; }
         public decimal? discount_money { get; set; }
+        public string v_member_phone { get; set; }
     }
 }

@@ -259,5 +259,6 @@ namespace GarviTro
         public string v_taste { get; set; }
         public int? is_taocan { get; set; }
         public string v_clock_type { get; set; }
+        public string v_op_flag { get; set; } = "";
     }
 }

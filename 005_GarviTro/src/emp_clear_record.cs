@@ -123,5 +123,7 @@ namespace GarviTro
             _i_type = 0;
             _i_operator_pk = 0;
         }
+        public string v_remark { get; set; }
+        public string v_memo { get; set; }
     }
 }

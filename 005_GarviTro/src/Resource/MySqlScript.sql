@@ -39,7 +39,7 @@ CREATE TABLE IF NOT EXISTS `base_cashier_way` (
   `i_charge_on_account` int NULL,
   `i_fictitious_collection_flag` int NULL,
   `i_type` int NULL,
-  `v_sw_no` varchar(256) NULL,
+  `v_sw_no` longtext NULL,
   `i_cashier_flag` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
@@ -55,7 +55,7 @@ CREATE TABLE IF NOT EXISTS `base_department_info` (
   `v_remark` varchar(255) NULL,
   `i_czy_flag` int NULL,
   `i_version` int NULL,
-  `v_department_type` varchar(256) NULL,
+  `v_department_type` longtext NULL,
   `is_valid` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
@@ -224,7 +224,7 @@ CREATE TABLE IF NOT EXISTS `base_hand_info` (
   `i_bath_room_plan_status` int NULL,
   `consumer_limit` decimal(18,2) NULL,
   `charge_limit` decimal(18,2) NULL,
-  `v_room_type` varchar(256) NULL,
+  `v_room_type` longtext NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_hand_type` (
@@ -404,8 +404,10 @@ CREATE TABLE IF NOT EXISTS `base_room_Info` (
   `l_ls_price` decimal(18,2) NULL,
   `v_type_pk` int NULL,
   `is_trusteeship` int NULL,
-  `room_guid` varchar(256) NULL,
-  `v_hand_key` varchar(256) NULL,
+  `room_guid` longtext NULL,
+  `v_hand_key` longtext NULL,
+  `v_kaitai_admin` longtext NULL,
+  `v_card_no` longtext NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_room_type` (
@@ -669,7 +671,7 @@ CREATE TABLE IF NOT EXISTS `bill_checkout_info` (
   `v_rh_money` decimal(18,2) NULL,
   `v_other_money` decimal(18,2) NULL,
   `v_c_rh_money` decimal(18,2) NULL,
-  `payment_info` varchar(256) NULL,
+  `payment_info` longtext NULL,
   `money_amount_deduction` decimal(18,2) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
@@ -799,11 +801,12 @@ CREATE TABLE IF NOT EXISTS `bill_order_data` (
   `v_type` longtext NULL,
   `i_payment_type` int NULL,
   `v_room_cate_name` longtext NULL,
-  `v_operateno` varchar(256) NULL,
-  `v_color` varchar(256) NULL,
+  `v_operateno` longtext NULL,
+  `v_color` longtext NULL,
   `i_totalorders` int NULL,
   `i_data_source` int NULL,
   `discount_money` decimal(18,2) NULL,
+  `v_member_phone` longtext NULL,
   PRIMARY KEY (`v_no`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `bill_order_item` (
@@ -889,15 +892,15 @@ CREATE TABLE IF NOT EXISTS `bill_order_item` (
   `v_return_good_name` longtext NULL,
   `i_is_fk` int NULL,
   `f_chufa_pk` decimal(18,2) NULL,
-  `v_object_guid` varchar(256) NULL,
-  `i_consumer_code` varchar(256) NULL,
-  `barcode` varchar(256) NULL,
+  `v_object_guid` longtext NULL,
+  `i_consumer_code` longtext NULL,
+  `barcode` longtext NULL,
   `i_is_qt` int NULL,
   `i_use_time` int NULL,
   `v_consume_user` int NULL,
   `m_price` decimal(18,2) NULL,
-  `v_cashier_no` varchar(256) NULL,
-  `v_buyitemno` varchar(256) NULL,
+  `v_cashier_no` longtext NULL,
+  `v_buyitemno` longtext NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `bill_payment` (
@@ -1036,41 +1039,42 @@ CREATE TABLE IF NOT EXISTS `bill_prestore_item` (
   `i_voice_broadcast` int NULL,
   `i_passage_gate_item` int NULL,
   `v_trade_no` varchar(255) NULL,
-  `v_operation_state` varchar(256) NULL,
+  `v_operation_state` longtext NULL,
   `f_pay_money` decimal(18,2) NULL,
   `f_be_consumed_money` decimal(18,2) NULL,
   `i_prestore_type` int NULL,
   `i_emp_staff_pk` int NULL,
   `i_jd` int NULL,
   `i_fopen_status` int NULL,
-  `v1` varchar(256) NULL,
-  `v_key` varchar(256) NULL,
-  `v_list_pk` varchar(256) NULL,
+  `v1` longtext NULL,
+  `v_key` longtext NULL,
+  `v_list_pk` longtext NULL,
   `i_trans_type` int NULL,
-  `v_project_no` varchar(256) NULL,
-  `v_deleteoperator` varchar(256) NULL,
-  `v_no_clockin` varchar(256) NULL,
+  `v_project_no` longtext NULL,
+  `v_deleteoperator` longtext NULL,
+  `v_no_clockin` longtext NULL,
   `i_describe` int NULL,
   `i_active` int NULL,
   `i_item_id` int NULL,
   `i_main_fk` int NULL,
-  `v_info_no` varchar(256) NULL,
+  `v_info_no` longtext NULL,
   `i_promotion_mark` int NULL,
   `i_item_type` int NULL,
-  `v_id` varchar(256) NULL,
+  `v_id` longtext NULL,
   `i_item_role` int NULL,
   `i_checkout_adddouble_primarykey` int NULL,
-  `v_package_no` varchar(256) NULL,
+  `v_package_no` longtext NULL,
   `i_item` int NULL,
-  `i_is_punch` varchar(256) NULL,
-  `f_account_state` varchar(256) NULL,
+  `i_is_punch` longtext NULL,
+  `f_account_state` longtext NULL,
   `b_top_up` tinyint(1) NOT NULL DEFAULT 0,
-  `i_accounting_unit_Key` varchar(256) NULL,
+  `i_accounting_unit_Key` longtext NULL,
   `t_jj_time` datetime NULL,
   `t_jz_time` datetime NULL,
-  `v_taste` varchar(256) NULL,
+  `v_taste` longtext NULL,
   `is_taocan` int NULL,
-  `v_clock_type` varchar(256) NULL,
+  `v_clock_type` longtext NULL,
+  `v_op_flag` longtext NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `business_parameter_setting` (
@@ -1084,7 +1088,7 @@ CREATE TABLE IF NOT EXISTS `business_parameter_setting` (
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `emp_basic_parameter` (
   `pk` int NOT NULL AUTO_INCREMENT,
-  `v_key` varchar(256) NULL,
+  `v_key` longtext NULL,
   `v_value` varchar(256) NULL,
   `t_create_time` datetime NULL,
   `v_mac` varchar(256) NULL,
@@ -1133,10 +1137,10 @@ CREATE TABLE IF NOT EXISTS `emp_commission_record` (
   `i_add_clock_flag` int NULL,
   `v_hand_no` varchar(256) NULL,
   `v_mark` varchar(256) NULL,
-  `v_id_type` varchar(256) NULL,
+  `v_id_type` longtext NULL,
   `v_sell_num` decimal(18,2) NULL,
-  `c_type` varchar(256) NULL,
-  `v_server_no` varchar(256) NULL,
+  `c_type` longtext NULL,
+  `v_server_no` longtext NULL,
   `n_clock_count` decimal(18,2) NULL,
   `n_single_commission` decimal(18,2) NOT NULL DEFAULT 0,
   `n_double_commission` decimal(18,2) NOT NULL DEFAULT 0,
@@ -1156,14 +1160,14 @@ CREATE TABLE IF NOT EXISTS `emp_commission_record` (
   `clearedValue` decimal(18,2) NULL,
   `notClearValue` decimal(18,2) NULL,
   `v_serviceclassify` int NULL,
-  `s_id` varchar(256) NULL,
+  `s_id` longtext NULL,
   `i_m_business` decimal(18,2) NULL,
   `f_b_business` decimal(18,2) NULL,
   `f_commission_percent` decimal(18,2) NULL,
   `v_calculation_method` decimal(18,2) NULL,
   `commission_money` decimal(18,2) NULL,
   `commission_all_money` decimal(18,2) NULL,
-  `v_good_no` varchar(256) NULL,
+  `v_good_no` longtext NULL,
   `v_commiss_type` int NULL,
   `v_commiss_sub_type` int NULL,
   `commiss_qty` decimal(18,2) NOT NULL DEFAULT 0,
@@ -1439,9 +1443,9 @@ CREATE TABLE IF NOT EXISTS `emp_staff_info` (
   `i_id` int NULL,
   `v_card_account` longtext NULL,
   `v_item_guid` longtext NULL,
-  `v_staff_work` varchar(256) NULL,
+  `v_staff_work` longtext NULL,
   `i_op_status` int NULL,
-  `emp_id` varchar(256) NULL,
+  `emp_id` longtext NULL,
   `i_turntable_status` int NULL,
   `i_first_wait_mark` int NULL,
   `i_item_pk` int NULL,
@@ -1675,7 +1679,7 @@ CREATE TABLE IF NOT EXISTS `mem_auxiliary_information` (
   `v_hy_name` varchar(256) NULL,
   `v_hy_lx_no` varchar(256) NULL,
   `v_hy_lx_name` varchar(256) NULL,
-  `v_card_no` varchar(256) NULL,
+  `v_card_no` longtext NULL,
   `i_children1_sex` int NULL,
   `t_children1_birthday_gl` datetime NULL,
   `t_children1_birthday_nl` datetime NULL,
@@ -1687,7 +1691,7 @@ CREATE TABLE IF NOT EXISTS `mem_auxiliary_information` (
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_basic_parameter` (
   `pk` int NOT NULL AUTO_INCREMENT,
-  `v_key` varchar(256) NULL,
+  `v_key` longtext NULL,
   `v_value` varchar(256) NULL,
   `t_create_time` datetime NULL,
   `v_mac` varchar(256) NULL,
@@ -1710,7 +1714,7 @@ CREATE TABLE IF NOT EXISTS `mem_consumption` (
   `v_dd_no` varchar(256) NULL,
   `i_delete` int NULL,
   `f_jifen` decimal(18,2) NULL,
-  `v_card_no` varchar(256) NULL,
+  `v_card_no` longtext NULL,
   `v_mobile` varchar(256) NULL,
   `f_last_total_money` decimal(18,2) NULL,
   `f_sum_jifen` decimal(18,2) NULL,
@@ -1729,7 +1733,7 @@ CREATE TABLE IF NOT EXISTS `mem_consumption` (
 CREATE TABLE IF NOT EXISTS `mem_data` (
   `pk` int NOT NULL AUTO_INCREMENT,
   `v_no` varchar(256) NULL,
-  `v_card_no` varchar(256) NULL,
+  `v_card_no` longtext NULL,
   `v_hy_lx_no` varchar(256) NULL,
   `v_name` varchar(256) NULL,
   `v_id_card` varchar(256) NULL,
@@ -1770,7 +1774,7 @@ CREATE TABLE IF NOT EXISTS `mem_data` (
   `v_Introducer_no` varchar(256) NULL,
   `v_Introducer_name` varchar(255) NULL,
   `i_Introducer` int NULL,
-  `v_remark` varchar(256) NULL,
+  `v_remark` longtext NULL,
   `i_time_limit_type` int NULL,
   `f_card_pay_money` decimal(18,2) NULL,
   `i_send_sms` int NULL,
@@ -1873,7 +1877,7 @@ CREATE TABLE IF NOT EXISTS `mem_handlecard_pay_record` (
   `v_hy_lx_no` varchar(256) NULL,
   `v_hy_lx_name` varchar(256) NULL,
   `v_pay_kind_name` varchar(256) NULL,
-  `v_card_no` varchar(256) NULL,
+  `v_card_no` longtext NULL,
   `i_jb_pk` int NULL,
   `v_jb_name` varchar(256) NULL,
   `f_realitys` decimal(18,2) NULL,
@@ -1893,7 +1897,7 @@ CREATE TABLE IF NOT EXISTS `mem_integral` (
   `t_create_time` datetime NULL,
   `v_operator_name` varchar(256) NULL,
   `v_hy_name` varchar(256) NULL,
-  `v_card_no` varchar(256) NULL,
+  `v_card_no` longtext NULL,
   `f_xf_money` decimal(18,2) NULL,
   `v_hy_lx_no` varchar(256) NULL,
   `v_hy_lx_name` varchar(256) NULL,
@@ -1940,7 +1944,7 @@ CREATE TABLE IF NOT EXISTS `mem_items_time_data` (
   `v_hy_no` varchar(256) NULL,
   `i_total_time` int NULL,
   `i_good_pk` int NULL,
-  `v_good_no` varchar(256) NULL,
+  `v_good_no` longtext NULL,
   `v_good_name` varchar(256) NULL,
   `i_operator_pk` int NULL,
   `i_delete` int NULL,
@@ -1948,7 +1952,7 @@ CREATE TABLE IF NOT EXISTS `mem_items_time_data` (
   `v_hy_name` varchar(256) NULL,
   `v_hy_lx_no` varchar(256) NULL,
   `v_hy_lx_name` varchar(256) NULL,
-  `v_card_no` varchar(256) NULL,
+  `v_card_no` longtext NULL,
   `t_create_time` datetime NULL,
   `i_type` int NULL,
   `f_price` decimal(18,2) NULL,
@@ -2002,7 +2006,7 @@ CREATE TABLE IF NOT EXISTS `mem_recharge_package_record` (
   `i_delete` int NULL,
   `v_operator_name` varchar(256) NULL,
   `v_mem_name` varchar(256) NULL,
-  `v_card_no` varchar(256) NULL,
+  `v_card_no` longtext NULL,
   `i_package_time` int NULL,
   `t_create_time` datetime NULL,
   `i_correlate_pk` int NULL,
@@ -2031,7 +2035,7 @@ CREATE TABLE IF NOT EXISTS `mem_recharge_record` (
   `v_hy_lx_no` varchar(256) NULL,
   `v_hy_lx_name` varchar(256) NULL,
   `v_pay_kind_name` varchar(256) NULL,
-  `v_card_no` varchar(256) NULL,
+  `v_card_no` longtext NULL,
   `i_jb_pk` int NULL,
   `v_jb_name` varchar(256) NULL,
   `i_type` int NULL,
@@ -2050,8 +2054,8 @@ CREATE TABLE IF NOT EXISTS `mem_recharge_record` (
   `m_cashier_money` decimal(18,2) NULL,
   `m_account_money` decimal(18,2) NULL,
   `i_other_account` decimal(18,2) NULL,
-  `type_of` varchar(256) NULL,
-  `fk_employee` varchar(256) NULL,
+  `type_of` longtext NULL,
+  `fk_employee` longtext NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_recharge_time_detail_record` (
@@ -2065,7 +2069,7 @@ CREATE TABLE IF NOT EXISTS `mem_recharge_time_detail_record` (
   `i_delete` int NULL,
   `v_operator_name` varchar(256) NULL,
   `v_mem_name` varchar(256) NULL,
-  `v_card_no` varchar(256) NULL,
+  `v_card_no` longtext NULL,
   `i_good_time` int NULL,
   `v_good_type_name` varchar(4000) NULL,
   `t_create_time` datetime NULL,
@@ -2102,7 +2106,7 @@ CREATE TABLE IF NOT EXISTS `mem_recharge_time_record` (
   `v_hy_lx_no` varchar(256) NULL,
   `v_hy_lx_name` varchar(256) NULL,
   `v_pay_kind_name` varchar(256) NULL,
-  `v_card_no` varchar(256) NULL,
+  `v_card_no` longtext NULL,
   `i_type` int NULL,
   `i_jb_pk` int NULL,
   `v_jb_name` varchar(256) NULL,
@@ -2118,7 +2122,7 @@ CREATE TABLE IF NOT EXISTS `mem_recharge_time_record` (
   `realmoney` decimal(18,2) NULL,
   `m_other_account` decimal(18,2) NULL,
   `m_cashier_money` decimal(18,2) NULL,
-  `fk_emp_id` varchar(256) NULL,
+  `fk_emp_id` longtext NULL,
   `give_money` decimal(18,2) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
@@ -2132,7 +2136,7 @@ CREATE TABLE IF NOT EXISTS `mem_signin_record` (
   `v_hy_name` varchar(256) NULL,
   `v_hy_lx_no` varchar(256) NULL,
   `v_hy_lx_name` varchar(256) NULL,
-  `v_card_no` varchar(256) NULL,
+  `v_card_no` longtext NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_sms_common_text` (
@@ -2342,9 +2346,9 @@ CREATE TABLE IF NOT EXISTS `sale_package_data` (
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `sale_package_detail` (
   `pk` int NOT NULL AUTO_INCREMENT,
-  `v_package_no` varchar(256) NULL,
+  `v_package_no` longtext NULL,
   `i_good_pk` int NULL,
-  `v_good_no` varchar(256) NULL,
+  `v_good_no` longtext NULL,
   `v_good_name` varchar(256) NULL,
   `i_operator_pk` int NULL,
   `v_operator_name` varchar(256) NULL,
@@ -2373,7 +2377,7 @@ CREATE TABLE IF NOT EXISTS `sys_back_func_code` (
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `sys_basic_parameter` (
   `pk` int NOT NULL AUTO_INCREMENT,
-  `v_key` varchar(256) NULL,
+  `v_key` longtext NULL,
   `v_value` varchar(256) NULL,
   `t_create_time` datetime NULL,
   `v_mac` varchar(256) NULL,
@@ -2524,7 +2528,7 @@ CREATE TABLE IF NOT EXISTS `zenraren_pay_orders` (
   `i_platform_type` int NULL,
   `v_access_token` varchar(255) NULL,
   `v_trade_no` varchar(255) NULL,
-  `v_typeno` varchar(256) NULL,
+  `v_typeno` longtext NULL,
   `f_money_remainder` decimal(18,2) NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
@@ -2730,7 +2734,7 @@ CREATE TABLE IF NOT EXISTS `mem_protocol_bill` (
   `v_operate` varchar(256) NULL,
   `i_delete` int NULL,
   `v_ddno` varchar(256) NULL,
-  `v_remark` varchar(256) NULL,
+  `v_remark` longtext NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_protocol_bill_settle` (
@@ -2744,7 +2748,7 @@ CREATE TABLE IF NOT EXISTS `mem_protocol_bill_settle` (
   `f_settlemoney` decimal(18,2) NULL,
   `t_create` datetime NULL,
   `i_delete` int NULL,
-  `v_remark` varchar(256) NULL,
+  `v_remark` longtext NULL,
   `v_settle_uname` varchar(256) NULL,
   `i_f_pk` int NULL,
   `v_fname` varchar(256) NULL,
@@ -2776,7 +2780,7 @@ CREATE TABLE IF NOT EXISTS `mem_protocol_info` (
   `v_address` varchar(256) NULL,
   `v_telphone` varchar(256) NULL,
   `v_fax` varchar(256) NULL,
-  `v_remark` varchar(256) NULL,
+  `v_remark` longtext NULL,
   `t_create` datetime NULL,
   `i_sale_pk` int NULL,
   `v_salename` varchar(256) NULL,
@@ -2802,7 +2806,7 @@ CREATE TABLE IF NOT EXISTS `mem_protocol_prepaid` (
   `i_operate` varchar(256) NULL,
   `i_delete` int NULL,
   `v_pay_uname` varchar(256) NULL,
-  `v_remark` varchar(256) NULL,
+  `v_remark` longtext NULL,
   `v_payno` varchar(256) NULL,
   `i_paytype` int NULL,
   `v_paytype` varchar(256) NULL,
@@ -3032,7 +3036,7 @@ CREATE TABLE IF NOT EXISTS `base_room_consume_rule` (
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `base_basic_device_parameter` (
   `pk` int NOT NULL AUTO_INCREMENT,
-  `v_key` varchar(256) NULL,
+  `v_key` longtext NULL,
   `v_value` varchar(256) NULL,
   `t_create_time` datetime NULL,
   `v_mac` varchar(256) NULL,
@@ -3158,7 +3162,7 @@ CREATE TABLE IF NOT EXISTS `boss_data_update_records` (
   `v_hy_name` varchar(256) NULL,
   `v_hy_lx_name` varchar(256) NULL,
   `v_hy_lx_no` varchar(256) NULL,
-  `v_card_no` varchar(256) NULL,
+  `v_card_no` longtext NULL,
   `v_phone` varchar(256) NULL,
   `f_total_scmoney` decimal(18,2) NULL,
   `f_total_zsmoney` decimal(18,2) NULL,
@@ -3191,7 +3195,7 @@ CREATE TABLE IF NOT EXISTS `base_bzq_emp_operation_record` (
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `guest_room_basic_parameter` (
   `pk` int NOT NULL AUTO_INCREMENT,
-  `v_key` varchar(256) NULL,
+  `v_key` longtext NULL,
   `v_value` varchar(256) NULL,
   `t_create_time` datetime NULL,
   `v_mac` varchar(256) NULL,
@@ -3636,7 +3640,7 @@ CREATE TABLE IF NOT EXISTS `base_mdz_info` (
   `pk` int NOT NULL AUTO_INCREMENT,
   `i_operator_pk` int NULL,
   `t_create_time` datetime NULL,
-  `v_id` varchar(256) NULL,
+  `v_id` longtext NULL,
   `v_ip_address` varchar(256) NULL,
   `v_operator` varchar(256) NULL,
   `i_port` int NULL,
@@ -3687,7 +3691,7 @@ CREATE TABLE IF NOT EXISTS `bill_order_emp_time_rules` (
   `i_type` int NULL,
   `f_deduct_time_money` decimal(18,2) NOT NULL DEFAULT 0,
   `f_xf` decimal(18,2) NOT NULL DEFAULT 0,
-  `v_time_dot` varchar(256) NULL,
+  `v_time_dot` longtext NULL,
   `i_time_second` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
@@ -3771,6 +3775,8 @@ CREATE TABLE IF NOT EXISTS `emp_clear_record` (
   `i_type` int NULL,
   `i_operator_pk` int NULL,
   `v_operator_name` varchar(255) NULL,
+  `v_remark` longtext NULL,
+  `v_memo` longtext NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `web_sjscjl` (
@@ -3892,8 +3898,8 @@ CREATE TABLE IF NOT EXISTS `mem_discount_coupon` (
   `i_discount_coupon_pk` int NULL,
   `f_amount` decimal(18,2) NULL,
   `i_source` int NULL,
-  `v_code_num` varchar(256) NULL,
-  `v_junmp_id` varchar(256) NULL,
+  `v_code_num` longtext NULL,
+  `v_junmp_id` longtext NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_type_discount_coupon` (
@@ -3948,7 +3954,7 @@ CREATE TABLE IF NOT EXISTS `bill_web_order` (
   `i_status` int NOT NULL,
   `t_pulling_time` datetime NOT NULL,
   `t_create_time` datetime NOT NULL,
-  `v_remark` varchar(256) NULL,
+  `v_remark` longtext NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `bill_coupon_verification_record` (
@@ -3979,8 +3985,8 @@ CREATE TABLE IF NOT EXISTS `bill_coupon_verification_record` (
   `f_quanmian_money` decimal(18,2) NULL,
   `f_cost_money` decimal(18,2) NOT NULL,
   `v_coupon_pk` longtext NULL,
-  `v_order_no` varchar(256) NULL,
-  `v_trade_name` varchar(256) NULL,
+  `v_order_no` longtext NULL,
+  `v_trade_name` longtext NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `mem_type_discount_coupon_detail` (

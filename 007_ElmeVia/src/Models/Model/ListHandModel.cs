@@ -249,6 +249,15 @@ namespace ElmeVia.Models.Model
             get { return status; }
             set { status = value; OnPropertyChanged("Status"); }
         }
+        private string guid;
+        /// <summary>
+        /// 关联消费明细的唯一标识
+        /// </summary>
+        public string Guid
+        {
+            get { return guid; }
+            set { guid = value; OnPropertyChanged("Guid"); }
+        }
         /// <summary>
         /// 客房消费物品
         /// </summary>

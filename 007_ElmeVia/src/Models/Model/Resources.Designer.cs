@@ -152,7 +152,12 @@ namespace ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager
         /// <summary>
         ///   手机端
         /// </summary>
-        CheckOutSource_APP = 1
+        CheckOutSource_APP = 1,
+
+        /// <summary>
+        ///   补打小票
+        /// </summary>
+        OrderPrintCopy = 2
     }
 
     /// <summary>
@@ -251,7 +256,12 @@ namespace ElmeVia.Modules.CheckoutManager
         /// <summary>
         ///   套餐
         /// </summary>
-        package = 2
+        package = 2,
+
+        /// <summary>
+        ///   规格商品
+        /// </summary>
+        SpecificationType = 3
     }
 }
 
@@ -278,7 +288,32 @@ namespace ElmeVia.Modules.DeviceManager
     {
         None_Device = -1,
         FXT_Device = 0,
-        JXD_Device = 1
+        JXD_Device = 1,
+        Undefind = 2,
+        /// <summary>
+        ///   三合一
+        /// </summary>
+        TriPro = 3,
+        /// <summary>
+        ///   方正
+        /// </summary>
+        Square = 4,
+        /// <summary>
+        ///   钟宝
+        /// </summary>
+        ClockTreasure = 5,
+        /// <summary>
+        ///   各类呼叫器
+        /// </summary>
+        VariousBell = 6,
+        /// <summary>
+        ///   支持休息提醒
+        /// </summary>
+        Rest = 7,
+        /// <summary>
+        ///   不支持休息提醒
+        /// </summary>
+        NoRest = 8
     }
 
     public enum FourHardwareOperateEnum
@@ -326,7 +361,12 @@ namespace ElmeVia.Modules.DeviceManager
         /// <summary>
         ///   LED底部倒计时显示
         /// </summary>
-        LEDBotViewShow = 9
+        LEDBotViewShow = 9,
+
+        /// <summary>
+        ///   一体机命令
+        /// </summary>
+        一体机命令 = 10
     }
 }
 
@@ -390,7 +430,37 @@ namespace ElmeVia.Modules.HandManagers
         /// <summary>
         ///   开台模式
         /// </summary>
-        OpenTable = 4
+        OpenTable = 4,
+
+        /// <summary>
+        ///   账单查看模式
+        /// </summary>
+        BillPatternType = 5,
+
+        /// <summary>
+        ///   结账模式
+        /// </summary>
+        Check = 6,
+
+        /// <summary>
+        ///   联合支付模式
+        /// </summary>
+        UnionPay = 7,
+
+        /// <summary>
+        ///   录入判断模式
+        /// </summary>
+        inputDecide = 8,
+
+        /// <summary>
+        ///   房台操作模式
+        /// </summary>
+        RoomTableOpration = 9,
+
+        /// <summary>
+        ///   房台补录操作模式
+        /// </summary>
+        RoomTableFillOpration = 10
     }
 }
 
@@ -509,7 +579,37 @@ namespace ElmeVia.Modules.RoomManager
         /// <summary>
         ///   续住
         /// </summary>
-        YJ = 9
+        YJ = 9,
+
+        /// <summary>
+        ///   预订
+        /// </summary>
+        BookingOperation = 10,
+
+        /// <summary>
+        ///   转房
+        /// </summary>
+        RoomChange = 11,
+
+        /// <summary>
+        ///   换房
+        /// </summary>
+        ChangeRoom = RoomChange,
+
+        /// <summary>
+        ///   开房
+        /// </summary>
+        OpeningOperation = 12,
+
+        /// <summary>
+        ///   预订开房
+        /// </summary>
+        ReserveOpen = 13,
+
+        /// <summary>
+        ///   轮班交班
+        /// </summary>
+        轮班交班 = 14
     }
 }
 
@@ -733,7 +833,62 @@ namespace ElmeVia.Modules.SchedulingManager
         /// <summary>
         ///   订钟
         /// </summary>
-        订钟 = 10
+        订钟 = 10,
+
+        /// <summary>
+        ///   预排技师上钟
+        /// </summary>
+        plsUpClock = 11,
+
+        /// <summary>
+        ///   预排技师下钟
+        /// </summary>
+        plsDownClock = 12,
+
+        /// <summary>
+        ///   保留轮牌
+        /// </summary>
+        waterScheduling = 13,
+
+        /// <summary>
+        ///   退回轮牌
+        /// </summary>
+        drawBackScheduling = 14,
+
+        /// <summary>
+        ///   无（只清除班次加钟时间）
+        /// </summary>
+        None = 15,
+
+        /// <summary>
+        ///   结账普通下钟
+        /// </summary>
+        ClockGeneral = 16,
+
+        /// <summary>
+        ///   停钟（有薪）
+        /// </summary>
+        停有薪 = 17,
+
+        /// <summary>
+        ///   上钟中
+        /// </summary>
+        uClocking = 18,
+
+        /// <summary>
+        ///   员工报钟
+        /// </summary>
+        员工报钟 = 19,
+
+        /// <summary>
+        ///   计数
+        /// </summary>
+        计数 = 20,
+
+        /// <summary>
+        ///   手工
+        /// </summary>
+        HandWork = 21
     }
 }
 

@@ -115,5 +115,25 @@ namespace ElmeVia.Models.Model
                 roomModel = value; OnPropertyChanged("RoomModel");
             }
         }
+        //派钟方式（轮钟顺序 / 等待点钟）
+        private ElmeVia.Modules.EmployeeManagerMCB.DispatchClockType currentClockType;
+        public ElmeVia.Modules.EmployeeManagerMCB.DispatchClockType CurrentClockType
+        {
+            get { return currentClockType; }
+            set
+            {
+                currentClockType = value; OnPropertyChanged("CurrentClockType");
+            }
+        }
+        //项目服务性别（0 男，1 女，2 不限）
+        private int itemGender;
+        public int ItemGender
+        {
+            get { return itemGender; }
+            set
+            {
+                itemGender = value; OnPropertyChanged("ItemGender");
+            }
+        }
     }
 }

@@ -12,6 +12,11 @@ namespace ElmeVia.Modules.BaseManager
     public class McbCashierWayManager
     {
         /// <summary>
+        /// 分键卡收费方式编号（base_cashier_way.v_no）
+        /// </summary>
+        public static string FJCardZfwayNo = "FJK";
+
+        /// <summary>
         /// 获取系统数识模型
         /// </summary>
         /// <returns></returns>

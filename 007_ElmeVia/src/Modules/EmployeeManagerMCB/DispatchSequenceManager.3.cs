@@ -9,6 +9,7 @@ using QuaviNex.Core;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
+using GarviTro.Common;
 using ElmeVia.Common;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.SchedulingManager;
@@ -102,7 +103,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                                         // positive, otherwise its item time. For example, items
                                         // (30, 0 → 45) sum to 75 before the worker's own remaining
                                         // time is added.
-                                        m_roomtypeCount = GroupbyEmpCompany.Sum(o2 => o2.i_storedvalue_time > 0 ? o2.i_storedvalue_time : o2.i_item_time);
+                                        m_roomtypeCount = GroupbyEmpCompany.Sum(o2 => o2.i_service_duration ?? 0);
                                         if (item.empData.t_alone_time == null)
                                         {
                                             m_roomtypeCount = m_roomtypeCount + item.empData.i_service_time.Value;
@@ -147,7 +148,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             // partly rebuilt.
             try
             {
-                List<emp_staff_info> empList = ((EmployeeManager)GetEmployeeManagerObject()).GetKongXianModelList();
+                List<emp_staff_info> empList = EmployeeManager.Instance.GetKongXianModelList();
                 // When there are no idle staff or no waiting orders, the method returns before
                 // clearing, so the old m_empWorkList is kept.
                 if (empList == null || empList.Count == 0 || m_waitForClockProjectList == null || m_waitForClockProjectList.Count == 0)
@@ -202,7 +203,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             {
                 if (empinfo != null)
                 {
-                    DataServerHelper.IServer.upDataEmpInfo(empinfo.i_staff_pk);
+                    DataServerHelper.IServer.upDataEmpInfo(empinfo.pk);
                 }
                 return;
             }
@@ -230,17 +231,17 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     KfK7sKCtOS = true;
                     loadEmpList();
                 }
-                loadWaitForClockProjectList();
+                loeadWaitForClockProject();
                 // The waiting-order list is reloaded on every pass. With no waiting orders,
                 // nothing is dispatched.
                 if (m_empWorkList == null || m_waitForClockProjectList.Count == 0)
                 { 
                     return;
                 }
-                int firstWaitClock = QuaviNex.Utils.TypeConverter.ObjToInt(ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.i_first_wait_clock);
+                int firstWaitClock = ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.i_first_wait_clock).ConvertStringToInt();
                 // Re-read from the local ini file on every pass, so a change to that setting takes
                 // effect without a restart.
-                i_place_an_order_no_upper_bell = QuaviNex.FileIO.CommonIniFile.ReadString("LocalParameter", "Z125", null);//甩牌是否上钟
+                i_place_an_order_no_upper_bell = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_place_an_order_no_upper_bell);//甩牌是否上钟
                 List<WaitForClockProject> lockWaitForClockProjectList = null;
                 if (m_storeItem != null)
                 {
@@ -272,14 +273,14 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     if (item.empData.i_error_state == 1) continue;
                     // When a worker is named, only that worker is dispatched. Everyone else is
                     // passed over.
-                    if (m_storeItem != null && item.empData.i_staff_pk != m_storeItem.i_staff_pk)
+                    if (m_storeItem != null && item.empData.pk != m_storeItem.pk)
                     {
                         continue;
                     }
                     // A fresh snapshot is taken per worker, so WorkFlag sees the orders as they
                     // stand before this worker's turn.
                     lockWaitForClockProjectList = System.Linq.Enumerable.ToList(m_waitForClockProjectList);
-                    int status = SchedulingWorkManager.getEmpinfoStatus(GetEmployeeManagerObject(), item.empData.i_staff_pk);
+                    int status = SchedulingWorkManager.getEmpinfoStatus(EmployeeManager.Instance, item.empData.pk);
                     // Only status 5 is dispatched here, unlike the candidate search, which also
                     // accepts statuses 6 and 7.
                     if (status != 5) continue;
@@ -292,17 +293,17 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     }
                     else
                     {
-                        WorkFlag2(item);
-                        if (!string.IsNullOrEmpty(item.empData.vc_bill_no) && item.WorkFlag == 1)
+                        noWorkFlag(item);
+                        if (!string.IsNullOrEmpty(item.empData.v_prestore_item_key) && item.WorkFlag == 1)
                         {
                             WorkFlag(item, lockWaitForClockProjectList, m_storeItem);
                         }
                     }
                     // Once the named worker has received a bill, its number is copied back to the
                     // caller's object and the pass stops.
-                    if (string.IsNullOrEmpty(item.empData.vc_bill_no) || m_storeItem == null) continue;
-                    if (item.empData.i_staff_pk != m_storeItem.i_staff_pk) continue;
-                    m_storeItem.vc_bill_no = item.empData.vc_bill_no;
+                    if (string.IsNullOrEmpty(item.empData.v_prestore_item_key) || m_storeItem == null) continue;
+                    if (item.empData.pk != m_storeItem.pk) continue;
+                    m_storeItem.v_prestore_item_key = item.empData.v_prestore_item_key;
                     break;
                 }
             }
@@ -323,13 +324,13 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             try
             {
                 loadEmpList();
-                loadWaitForClockProjectList();
+                loeadWaitForClockProject();
                 if (m_empWorkList == null || m_waitForClockProjectList.Count == 0)
                 {
                     return;
                 }
-                int firstWaitClock = QuaviNex.Utils.TypeConverter.ObjToInt(ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.i_first_wait_clock);
-                i_place_an_order_no_upper_bell = QuaviNex.FileIO.CommonIniFile.ReadString("LocalParameter", "Z125", null);//甩牌是否上钟
+                int firstWaitClock = ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.i_first_wait_clock).ConvertStringToInt();
+                i_place_an_order_no_upper_bell = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_place_an_order_no_upper_bell);//甩牌是否上钟
                 List<WaitForClockProject> lockWaitForClockProjectList = null;
                 WordStaffInfo m_item = m_empWorkList.FirstOrDefault(o => o.empData == m_storeItem);
                 if (m_item == null)
@@ -350,12 +351,12 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 }
                 DispatchSequenceManager.isPZFlag = true;
                 lockWaitForClockProjectList = System.Linq.Enumerable.ToList(m_waitForClockProjectList);
-                int status = SchedulingWorkManager.getEmpinfoStatus(GetEmployeeManagerObject(), m_storeItem.i_staff_pk);
+                int status = SchedulingWorkManager.getEmpinfoStatus(EmployeeManager.Instance, m_storeItem.pk);
                 if (status != 5)
                 {
-                    if (status == 7 && !string.IsNullOrEmpty(m_item.empData.vc_bill_no) && m_item.empData.i_staff_pk == m_storeItem.i_staff_pk)
+                    if (status == 7 && !string.IsNullOrEmpty(m_item.empData.v_prestore_item_key) && m_item.empData.pk == m_storeItem.pk)
                     {
-                        m_storeItem.vc_bill_no = m_item.empData.vc_bill_no;
+                        m_storeItem.v_prestore_item_key = m_item.empData.v_prestore_item_key;
                     }
                     // When the named worker is not in status 5, this blocks the calling thread for
                     // 2 seconds while the dispatch lock is held, then dispatches anyway.
@@ -367,8 +368,8 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 }
                 else
                 {
-                    WorkFlag2(m_item);
-                    if (!string.IsNullOrEmpty(m_item.empData.vc_bill_no) && m_item.WorkFlag == 1)
+                    noWorkFlag(m_item);
+                    if (!string.IsNullOrEmpty(m_item.empData.v_prestore_item_key) && m_item.WorkFlag == 1)
                     {
                         WorkFlag(m_item, lockWaitForClockProjectList, m_storeItem);
                     }

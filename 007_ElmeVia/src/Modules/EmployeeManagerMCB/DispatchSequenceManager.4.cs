@@ -122,11 +122,11 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 // ItemGender 1 orders.
                 if (empWorkInfo.empData.i_gender == 0)
                 {
-                    waitForClockProject = projectList.FirstOrDefault(x => x.CurrentClockType == ClockType.autoClock && x.ItemGender == 0);
+                    waitForClockProject = projectList.FirstOrDefault(x => x.CurrentClockType == DispatchClockType.autoClock && x.ItemGender == 0);
                 }
                 else
                 {
-                    waitForClockProject = projectList.FirstOrDefault(x => x.CurrentClockType == ClockType.autoClock && x.ItemGender == 1);
+                    waitForClockProject = projectList.FirstOrDefault(x => x.CurrentClockType == DispatchClockType.autoClock && x.ItemGender == 1);
                 }
 
                 //单项没有找到可派项目退出
@@ -190,7 +190,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     if (base_Attendance == null)
                     {
                         // The search uses the full waiting list, not projectList.
-                        var waitModel = m_waitForClockProjectList.FirstOrDefault(x => x.CurrentClockType == ClockType.waitClock);
+                        var waitModel = m_waitForClockProjectList.FirstOrDefault(x => x.CurrentClockType == DispatchClockType.waitClock);
 
                         if (waitModel == null)
                         {
@@ -221,7 +221,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     if (forEmpWorkInfo == null)
                     {
                         /*跳过该项目继续找*/
-                        var waitModel = m_waitForClockProjectList.FirstOrDefault(x => x.CurrentClockType == ClockType.waitClock);
+                        var waitModel = m_waitForClockProjectList.FirstOrDefault(x => x.CurrentClockType == DispatchClockType.waitClock);
 
                         // Same fallback as above: try the next auto order unless a waiting-clock
                         // order is pending.
@@ -353,7 +353,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                                 empWorkInfo.empData.v_no, waitForClockProject.ItemModel.v_room_name, waitForClockProject.ItemModel.v_room_no, waitForClockProject.ItemModel.v_bills_no, waitForClockProject.ItemModel.v_item_name,
                                 waitForClockProject.ItemModel.v_item_no, waitForClockProject.ItemModel.v_sp_name, waitForClockProject.ItemModel.v_sp_no);
 
-                            SystemLogger.InsertLoggerToSystem(SystemLogger.LoggerType.sm_clockWork.GetHashCode().ToString(), message, 0);
+                            SystemLogger.InsertLoggerToSystem("排钟", message, 0);
 
         #region   通知房间显示状态
                             BellDeviceMsgManagement.SendMainScreenInfo(waitForClockProject.ItemModel.v_room_no);
@@ -456,7 +456,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                         BellDeviceMsgManagement.SendMainScreenInfo(waitForClockProject.ItemModel.v_room_no);
         #endregion
 
-                        SystemLogger.InsertLoggerToSystem(SystemLogger.LoggerType.sm_clockWork.GetHashCode().ToString(), message, 0);
+                        SystemLogger.InsertLoggerToSystem("排钟", message, 0);
                     }
 
                 }
@@ -478,7 +478,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             try
             {
                 // This looks only at waiting-clock orders, whatever order led here.
-                WaitForClockProject waitForClockProject = m_waitForClockProjectList.FirstOrDefault(x => x.CurrentClockType == ClockType.waitClock);
+                WaitForClockProject waitForClockProject = m_waitForClockProjectList.FirstOrDefault(x => x.CurrentClockType == DispatchClockType.waitClock);
 
                 if (waitForClockProject == null)
                 {
@@ -570,7 +570,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 empWorkInfo.empData.v_no, waitForClockProject.ItemModel.v_room_name, waitForClockProject.ItemModel.v_room_no, waitForClockProject.ItemModel.v_bills_no, waitForClockProject.ItemModel.v_item_name,
                 waitForClockProject.ItemModel.v_item_no, waitForClockProject.ItemModel.v_sp_name, waitForClockProject.ItemModel.v_sp_no);
 
-            SystemLogger.InsertLoggerToSystem(SystemLogger.LoggerType.sm_clockWork.GetHashCode().ToString(), message, 0);
+            SystemLogger.InsertLoggerToSystem("排钟", message, 0);
 
    #region   通知房间显示状态
             BellDeviceMsgManagement.SendMainScreenInfo(waitForClockProject.ItemModel.v_room_no);

@@ -28,118 +28,6 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
     public partial class DispatchSequenceManager
     { 
         /// <summary>
-        /// 项目性别助理类型
-        /// </summary>
-        /// <param name="i_item_emp_serve_gender"></param>
-        /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public static int getItemServeGender(int i_item_emp_serve_gender)
-        {
-            // Maps an item's serve-gender code to another code: 0 becomes 2, 1 becomes 0, 2
-            // becomes 1, and any other value, including 3, becomes 0.
-            switch (i_item_emp_serve_gender)
-            {
-                case 0:
-                    return 2;
-                case 1:
-                    return 0;
-                case 2:
-                    return 1;
-                default:
-                    return 0;
-            }
-        }
-        /// <summary>
-        /// 员工负责的项目
-        /// </summary>
-        /// <param name="empData"></param>
-        /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool judjeEmpServeClockProject(emp_staff_info empData)
-        { 
-          base_attendance_staff_server m_serve = null;
-          WaitForClockProject tempModel;
-          // An employee with i_error_state 1 is never matched to a waiting item.
-          if (empData.i_error_state == 1)
-          {
-              return false;
-          }
-          // Works on a copy so the removals made while searching never change
-          // m_waitForClockProjectList.
-          List<WaitForClockProject> WaitForClocklist = new List<WaitForClockProject>(m_waitForClockProjectList);
-          tempModel = null;
-          if (empData.i_gender == 0)
-          {
-              // A gender-0 employee matches items whose serve gender is 0, 3 or unset; any other
-              // employee matches only items whose serve gender equals i_gender. The first match in
-              // list order wins.
-              tempModel = WaitForClocklist.FirstOrDefault(m => (m.EmpStaffModels == null || m.EmpStaffModels.Exists(k => k.pk == empData.pk)) && (m.ItemModel.i_item_emp_serve_gender == 0 || m.ItemModel.i_item_emp_serve_gender == null || m.ItemModel.i_item_emp_serve_gender == 3));
-          }
-          else
-          {
-              tempModel = WaitForClocklist.FirstOrDefault(m => (m.EmpStaffModels == null || m.EmpStaffModels.Exists(k => k.pk == empData.pk)) && m.ItemModel.i_item_emp_serve_gender == (int)empData.i_gender);
-          }
-          if (tempModel == null)
-          {
-              return false;
-          }
-          // An item with a named staff list has already passed the pk check, so it is accepted
-          // without asking for the employee's qualification.
-          if (tempModel.EmpStaffModels != null)
-          {
-              return true;
-          }
-          //验证是否是目标项目
-          m_serve = AttendanceShiftManager.Instance.GetStaffServerList(empData.pk, (int)tempModel.ItemModel.i_item_pk);
-          if (m_serve != null)
-          {
-              return true;
-          }
-          // The item is dropped only from the local copy, and the search repeats on the remaining
-          // items; each call removes one item, so the recursion ends when the list is empty.
-          WaitForClocklist.Remove(tempModel);
-          return UpdataEmpServeClock(empData, WaitForClocklist);
-        }
-        /// <summary>
-        /// 更新点钟添加新的项目
-        /// </summary>
-        /// <param name="empData"></param>
-        /// <param name="WaitForClocklist"></param>
-        /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-      public static bool UpdataEmpServeClock(emp_staff_info empData, List<WaitForClockProject> WaitForClocklist)
-      {
-          WaitForClockProject tempModel = null;
-
-
-          if (empData.i_gender == 0)
-          {
-              tempModel = WaitForClocklist.FirstOrDefault(m => (m.EmpStaffModels == null || m.EmpStaffModels.Exists(k => k.pk == empData.pk)) && (m.ItemModel.i_item_emp_serve_gender == 0 || m.ItemModel.i_item_emp_serve_gender == null || m.ItemModel.i_item_emp_serve_gender == 3));
-          }
-          else
-          {
-              tempModel = WaitForClocklist.FirstOrDefault(m => (m.EmpStaffModels == null || m.EmpStaffModels.Exists(k => k.pk == empData.pk)) && m.ItemModel.i_item_emp_serve_gender == (int)empData.i_gender);
-          }
-          if (tempModel==null)
-          {
-             return false;
-          }
-          // An item open to any employee (EmpStaffModels null) is taken only if the employee has a
-          // service record for that item; otherwise it is skipped and the rest are searched.
-          if (tempModel.EmpStaffModels==null)
-          {
-              base_attendance_staff_server m_serve = AttendanceShiftManager.Instance.GetStaffServerList(empData.pk, (int)tempModel.ItemModel.i_item_pk);
-              if (m_serve == null)
-              {
-                // Removes the item from the caller's list itself, not from a copy, so the caller
-                // sees the list shrink.
-                WaitForClocklist.Remove(tempModel);
-                return UpdataEmpServeClock(empData, WaitForClocklist);
-              }
-          }
-          return true;
-      }
-        /// <summary>
         /// 加载员工
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -273,11 +161,11 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             // employee is given a room only for an item they can take.
             if (empData.i_gender == 0)
             {
-                clockProject = tempList.FirstOrDefault(m => (m.EmpStaffModels == null || m.EmpStaffModels.Exists(k => k.pk == empData.pk)) && (m.ItemModel.i_item_emp_serve_gender == 0 || m.ItemModel.i_item_emp_serve_gender == null || m.ItemModel.i_item_emp_serve_gender == 3));
+                clockProject = tempList.FirstOrDefault(m => (m.EmpStaffModels == null || m.EmpStaffModels.pk == empData.pk) && (m.ItemModel.i_item_emp_serve_gender == 0 || m.ItemModel.i_item_emp_serve_gender == null || m.ItemModel.i_item_emp_serve_gender == 3));
             }
             else
             {
-                clockProject = tempList.FirstOrDefault(m => (m.EmpStaffModels == null || m.EmpStaffModels.Exists(k => k.pk == empData.pk)) && m.ItemModel.i_item_emp_serve_gender == (int)empData.i_gender);
+                clockProject = tempList.FirstOrDefault(m => (m.EmpStaffModels == null || m.EmpStaffModels.pk == empData.pk) && m.ItemModel.i_item_emp_serve_gender == (int)empData.i_gender);
             }
             if (clockProject == null)
             {

@@ -6,6 +6,17 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
 {
     public partial class DispatchSequenceManager
     {
+        // 派钟员工队列是否已建立（首次派钟时建立）
+        private static bool KfK7sKCtOS;
+        // 派钟锁：派钟与队列读写共用
+        private static object M1L7WIa2cX;
+        private static bool ALI77BHOoS;
+        // 预派员工使用的待钟项目副本
+        private static List<WaitForClockProject> wOC7ogRV9O;
+        // 预派员工加载是否已启动
+        private static bool cE67IoZejm;
+        private static bool rK47lgscCF;
+
         /// <summary>
         /// Runs once before the first use of any static member, so every list, the lock object and
         /// the flags exist before any static method touches them.

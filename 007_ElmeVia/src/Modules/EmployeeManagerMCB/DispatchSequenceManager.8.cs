@@ -22,5 +22,17 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             // captured context instead of being returned to the caller.
             await RefreshDispatchSequenceAsync();
         }
+
+        /// <summary>
+        /// 重刷一次排钟序列：待钟项目列表，再员工上钟列表（同 RefreshClockProjectOrderList 的一轮）
+        /// </summary>
+        private static System.Threading.Tasks.Task RefreshDispatchSequenceAsync()
+        {
+            return System.Threading.Tasks.Task.Run(() =>
+            {
+                loeadWaitForClockProject();
+                loadEmpList();
+            });
+        }
     }
 }

@@ -216,7 +216,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
         }
         public static void CallBell()
         {
-            string enable = AppSetConfig.GetConfigValue("teck_call_pole_enable");
+            string enable = QuaviNex.Common.CFConfigHelper.GetAppConfig("teck_call_pole_enable");
             // Convert.ToInt32 treats a null setting as 0, which disables the check. A non-numeric
             // setting throws.
             if (Convert.ToInt32(enable) == 0)
@@ -224,7 +224,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 return;
             }
             int tech_order_room_later_down = 0;
-            string token = AppSetConfig.GetConfigValue("teck_call_pole_token");
+            string token = QuaviNex.Common.CFConfigHelper.GetAppConfig("teck_call_pole_token");
             if (!string.IsNullOrEmpty(token))
             {
                 // An unparsable value leaves the warning window at 0.
@@ -238,7 +238,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 {
                     continue;
                 }
-                if (string.IsNullOrEmpty(item.s_card_no))
+                if (string.IsNullOrEmpty(item.v_job_card))
                 {
                     continue;
                 }
@@ -257,13 +257,13 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     {
                         continue;
                     }
-                    interval = string.Format("技师{0}还剩余拨钟时间【{1}】分钟", item.s_jobNumber, time);
+                    interval = string.Format("技师{0}还剩余拨钟时间【{1}】分钟", item.v_no, time);
                 }
                 else
                 {
-                    interval = string.Format("技师{0}却已超出拨钟时间", item.s_jobNumber);
+                    interval = string.Format("技师{0}却已超出拨钟时间", item.v_no);
                 }
-                AddLog(item.s_jobNumber, RCSynEmpTask.AloneCallTimer, null, true, interval);
+                EmpMcbManager.AddEmpTask(item.v_no, RCSynEmpTask.AloneCallTimer, null, true, interval);
             }
         }
         /// <summary>

@@ -19,6 +19,8 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
     // 技师应用
     public partial class EmpTechnicianApp
     {
+        public static DispatcherTimer m_CallBellTimer;      /*呼叫计时器*/
+
         /// <summary>
         /// Runs once before first use of the class: the two lookup dictionaries start empty and the
         /// call-bell timer unset.
@@ -41,12 +43,12 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
 
             List<base_time_rules> timeRulesModelList = new TimeRulesManager().GetTimeRulesModelList();
 
-            // Room's timing rule is matched by code; with no match timeRulesModel stays null and
+            // Room's timing rule is matched by its pk; with no match timeRulesModel stays null and
             // the room still opens.
-            var timeRulesModel = timeRulesModelList.FirstOrDefault(v => v.v_RuleCode == roomInfo.v_time_setting_code);
+            var timeRulesModel = timeRulesModelList.FirstOrDefault(v => v.pk == roomInfo.i_jfgz_pk);
             // A new bill number is made for every open, so repeated calls for one room give
             // different bills.
-            string strBillNo = CreateBillNo();
+            string strBillNo = System.Convert.ToString(CheckoutManager.OrderBillManager.createOrderNo());
             //技师进入直接开房
             StartOpenTableClass objStartOpenTableClass = new StartOpenTableClass();
             objStartOpenTableClass.strBillNo = strBillNo;
@@ -62,7 +64,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
         public static void AddEmpApp(GarviTro.bill_prestore_item billItem)
         {
             // 查询所有技师
-            List<emp_staff_info> listEmp = EmployeeManager.Instance.GetEmployeeInfoModelsListByGuid(billItem.json_emp_id);
+            List<emp_staff_info> listEmp = EmployeeManager.Instance.GetEmployeeInfoModelsListByGuid(billItem.v_dishes_key);
             // No technicians found (null or empty) means nothing is queued and the item is left as
             // is.
             if(listEmp == null)
@@ -77,7 +79,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             foreach(emp_staff_info item in listEmp)
             {
                 // 添加开始上钟任务
-                EmpMcbManager.AddEmpTask(item.v_no, RCSynEmpTask.StartClock, billItem);
+                EmpMcbManager.AddEmpTask(item.v_no, RCSynEmpTask.UpClock, billItem);
             }
         }
     }

@@ -278,7 +278,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
         /// </summary>
         internal static void InsertSystemLog(object content, object operatorText, int bills_no)
         {
-            SystemLogger.InsertLoggerToSystem((string)content, (string)operatorText, bills_no);
+            ElmeVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem((string)content, (string)operatorText, bills_no);
         }
 
         internal static object GetEmployeeInfoByNo(object manager, object staffNo)

@@ -20,8 +20,6 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
 {
     public partial class EmpTechnicianApp
     {
-        public static DispatcherTimer m_CallBellTimer;      /*呼叫计时器*/
-
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void InitTechnicianApp()
         {

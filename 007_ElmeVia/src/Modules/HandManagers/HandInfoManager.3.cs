@@ -2,6 +2,10 @@ using System;
 using ElmeVia.Models.Model;
 using ElmeVia.Modules.StaticVariables;
 using GarviTro;
+using GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.BillsManagement;
+using GarviTro.BLL.GoodsManagement;
+using GarviTro.BLL.MarketingProgramManagement;
 using QuaviNex.Log;
 
 namespace ElmeVia.Modules.HandManagers
@@ -20,17 +24,17 @@ namespace ElmeVia.Modules.HandManagers
         /// <param name="message">错误信息</param>
         /// <param name="handGropuNo">房卡组号</param>
         /// <param name="staffInfo">操作员信息</param>
-        public static void SendHandDataModel(base_hand_info handModel,out string message, string handGropuNo = "",emp_staff_info staffInfo=null)
+        public static void SendHandDataModel(base_hand_info handModel,ref string message, string handGropuNo = "",emp_staff_info staffInfo=null)
         {
             if (string.IsNullOrEmpty(handGropuNo))
             {
                 // No group number was given, so a fresh one is taken from the hand manager. The
                 // card and the send call below both use it.
-                handGropuNo = BaseConstantManager.GetHandInfoManager().GetHandGroupNo();
+                handGropuNo = HandManager.Instance.GetHandGroup();
             }
 
             //数据库操作实体类
-            base_hand_type handGoodsTypeInfo = BaseConstantManager.GetHandInfoManager().GetHandTypeModel(handModel.i_hand_type_pk);
+            base_hand_type handGoodsTypeInfo = HandManager.Instance.GetHandTypeModel(handModel.i_type_pk);
 
             //添加dategride集合
             ZenrarenDataGridModel useHand = new ZenrarenDataGridModel();
@@ -38,66 +42,64 @@ namespace ElmeVia.Modules.HandManagers
             if (handGoodsTypeInfo != null)
             {
                 //获取房卡价格
-                useHand.f_goods_amount = handGoodsTypeInfo.f_goods_amount ?? 1;
+                useHand.ServerItemAmount = handGoodsTypeInfo.f_goods_amount ?? 1;
 
                 if (handGoodsTypeInfo.i_item_type == 0)
                 {
                     // i_goods_pk must hold a value for types 0, 1 and 2; .Value throws when it is
                     // null. Types other than 0, 1 and 2 link no item.
-                    useHand.goodsInfo = BaseConstantManager.GetGoodsInfoManager().GetGoodsInfo(handGoodsTypeInfo.i_goods_pk.Value);
-                    if (useHand.goodsInfo != null)
+                    useHand.ServerItem = GoodsManagement.Instance.GetServiceItemModel(handGoodsTypeInfo.i_goods_pk.Value);
+                    if (useHand.ServerItem != null)
                     {
                         // A log line is written only when the linked item is found. A missing item
                         // is not an error, and the card is still sent.
-                        string goodsMsg = string.Format("操作工号:[{0}],操作人:[{1}],房卡流水号:[{2}],押金:[{3}],个人信息:[{4}]", PublicVariables.CurrentUser.i_pk, PublicVariables.CurrentUser.c_emp_fnm, handModel.i_tk_pk, useHand.goodsInfo.f_deposit_money, useHand.t_person_info);
-                        LogHelper.WriteLog("SendHandDataModel", goodsMsg, 0);
+                        string itemMsg = string.Format("操作工号:[{0}],操作人:[{1}],房卡流水号:[{2}],押金:[{3}],个人信息:[{4}]", PublicVariables.CurrentUser.pk, PublicVariables.CurrentUser.v_name, handModel.v_no, useHand.YajinMoney, useHand.MemData);
+                        LogHelper.WriteInfoLog("SendHandDataModel", itemMsg, 0);
                     }
                 }
                 else if (handGoodsTypeInfo.i_item_type == 1)
                 {
-                    useHand.packageInfo = BaseConstantManager.GetGoodsInfoManager().GetPackageInfo(handGoodsTypeInfo.i_goods_pk.Value);
-                    if (useHand.packageInfo != null)
+                    useHand.GoodsItem = GoodsManagement.Instance.GetGoodsModel(handGoodsTypeInfo.i_goods_pk.Value);
+                    if (useHand.GoodsItem != null)
                     {
-                        string packageMsg = string.Format("操作工号:[{0}],操作人:[{1}],房卡流水号:[{2}],押金:[{3}],个人信息:[{4}]", PublicVariables.CurrentUser.i_pk, PublicVariables.CurrentUser.c_emp_fnm, handModel.i_tk_pk, useHand.packageInfo.f_deposit_money, useHand.t_person_info);
-                        LogHelper.WriteLog("SendHandDataModel", packageMsg, 0);
+                        string goodsMsg = string.Format("操作工号:[{0}],操作人:[{1}],房卡流水号:[{2}],押金:[{3}],个人信息:[{4}]", PublicVariables.CurrentUser.pk, PublicVariables.CurrentUser.v_name, handModel.v_no, useHand.YajinMoney, useHand.MemData);
+                        LogHelper.WriteInfoLog("SendHandDataModel", goodsMsg, 0);
                     }
                 }
                 else if (handGoodsTypeInfo.i_item_type == 2)
                 {
-                    useHand.ticketInfo = BaseConstantManager.GetTicketInfoManager().GetTicketInfo(handGoodsTypeInfo.i_goods_pk.Value);
-                    if (useHand.ticketInfo != null)
+                    useHand.PackageItem = MarketingProgramManager.Instance.GetPackageDataModel(handGoodsTypeInfo.i_goods_pk.Value);
+                    if (useHand.PackageItem != null)
                     {
-                        string ticketMsg = string.Format("操作工号:[{0}],操作人:[{1}],房卡流水号:[{2}],押金:[{3}],个人信息:[{4}]", PublicVariables.CurrentUser.i_pk, PublicVariables.CurrentUser.c_emp_fnm, handModel.i_tk_pk, useHand.ticketInfo.f_deposit_money, useHand.t_person_info);
-                        LogHelper.WriteLog("SendHandDataModel", ticketMsg, 0);
+                        string packageMsg = string.Format("操作工号:[{0}],操作人:[{1}],房卡流水号:[{2}],押金:[{3}],个人信息:[{4}]", PublicVariables.CurrentUser.pk, PublicVariables.CurrentUser.v_name, handModel.v_no, useHand.YajinMoney, useHand.MemData);
+                        LogHelper.WriteInfoLog("SendHandDataModel", packageMsg, 0);
                     }
                 }
             }
 
-            useHand.handInfo = handModel;
-            // Deposit, personal info and payment are cleared on every send, whatever the card type
-            // or linked item.
-            useHand.f_deposit_money = 0;
-            useHand.t_person_info = null;
-            useHand.f_pay_amount = 0;
-            useHand.i_operator_pk = PublicVariables.CurrentUser.i_pk;
+            useHand.HandInfoData = handModel;
+            // Deposit, payment way and commission are cleared on every send, whatever the card
+            // type or linked item.
+            useHand.YajinMoney = 0;
+            useHand.CashierWay = null;
+            useHand.BillCommissionMoney = 0;
 
-            // Staff number and name are filled only when a staff member is passed; the operator is
+            // The opening staff is filled only when a staff member is passed; the operator is
             // always the logged-in user.
             if (staffInfo != null)
             {
-                useHand.c_staff_no = staffInfo.c_emp_no;
-                useHand.c_staff_name = staffInfo.c_emp_nm;
+                useHand.KtEmpModel = staffInfo;
+                useHand.OpenBillingStaffName = staffInfo.v_name;
             }
 
             #region 调用发送房卡数据方法
 
-            string defaultCardNo = BaseConstantManager.GetDefaultCardNo();
+            // HandInfoData is the caller's own handModel object, so the caller's card now carries
+            // the group number too, including one generated above.
+            useHand.HandInfoData.v_zuhao_no = handGropuNo;
 
-            // handInfo is the caller's own handModel object, so the caller's card now carries the
-            // group number too, including one generated above.
-            useHand.handInfo.c_workstation_id = handGropuNo;
-
-            SendOutHand(useHand, handGropuNo, out message, defaultCardNo);
+            // No bill number is passed, so SendOutHand takes a new one.
+            SendOutHand(useHand, handGropuNo, ref message, null);
 
             #endregion
 
@@ -119,10 +121,10 @@ namespace ElmeVia.Modules.HandManagers
         /// <param name="selectHandInfo">转出方房卡对象</param>
         /// <param name="message">返回验证信息</param>
         /// <returns></returns>
-        public static bool IsTransferAccountsHand(string useID, string selectID, ref base_hand_info useHandInfo, ref base_hand_info selectHandInfo, out string message)
+        public static bool IsTransferAccountsHand(string useID, string selectID, ref base_hand_info useHandInfo, ref base_hand_info selectHandInfo, ref string message)
         {
             //获取转入方房卡对话的信息
-            useHandInfo = BaseConstantManager.GetHandInfoManager().GetHandInfo(useID);
+            useHandInfo = HandManager.Instance.GetHandInfoModelByNo(useID);
             //验证信息的基本消息
             message = "";
 
@@ -130,21 +132,21 @@ namespace ElmeVia.Modules.HandManagers
 
             // The incoming card is checked before the outgoing card is even loaded. If it fails,
             // selectHandInfo keeps whatever the caller passed in.
-            if (!IsUseTransferAccountsHand(useHandInfo, out message))
+            if (!IsUseTransferAccountsHand(useHandInfo, ref message))
             {
                 return false;
             }
 
-            selectHandInfo = BaseConstantManager.GetHandInfoManager().GetHandInfo(selectID);
+            selectHandInfo = HandManager.Instance.GetHandInfoModelByNo(selectID);
 
-            if (!IsSelectTransferAccountsHand(selectHandInfo, out message))
+            if (!IsSelectTransferAccountsHand(selectHandInfo, ref message))
             {
                 return false;
             }
 
             // Both IDs can resolve to the same card record, so moving charges onto the very card
             // they come from is refused here.
-            if (useHandInfo.i_tk_pk == selectHandInfo.i_tk_pk)
+            if (useHandInfo.pk == selectHandInfo.pk)
             {
                 message = "转入方房卡流水号不能与转出方相同";
                 return false;
@@ -152,7 +154,7 @@ namespace ElmeVia.Modules.HandManagers
 
             // Unless the setting opts out, both cards must share one group number, so charges
             // cannot move between groups.
-            if (IsTransferBillOneGroup() && useHandInfo.c_workstation_id != selectHandInfo.c_workstation_id)
+            if (IsTransferBillOneGroup() && useHandInfo.v_zuhao_no != selectHandInfo.v_zuhao_no)
             {
                 message = "转入方房卡与转出方房卡的组号不同";
                 return false;
@@ -187,7 +189,7 @@ namespace ElmeVia.Modules.HandManagers
         /// </summary>
         /// <param name="handInfoModel"></param>
         /// <returns></returns>
-        public static bool IsUseTransferAccountsHand(base_hand_info handInfoModel, out string message)
+        public static bool IsUseTransferAccountsHand(base_hand_info handInfoModel, ref string message)
         {
             //相关错误案信息的内容
             message = "";
@@ -202,18 +204,17 @@ namespace ElmeVia.Modules.HandManagers
             // Only status 1 is accepted for the incoming card.
             if (handInfoModel.i_status != 1)
             {
-                message = string.Format("请选择[卡状态-正常且为已操作]状态的房卡.y", handInfoModel.i_tk_pk);
+                message = string.Format("请选择[卡状态-正常且为已操作]状态的房卡.y", handInfoModel.v_no);
                 
                 return false;
             }
             
-            // A card's bill order is looked up by its group number, so cards that share a group
-            // share one bill.
-            bill_order_data billOrderInfo1 = BaseConstantManager.GetBillOrderManager().GetBillOrderByGroupNo(handInfoModel.c_workstation_id);
+            // A card's bill order is looked up by the bill number the card carries.
+            bill_order_data billOrderInfo1 = BillsManager.Instance.GetBillOrderDataModel(handInfoModel.v_dd_no);
 
             if (billOrderInfo1 == null)
             {
-                message = string.Format("房卡:[{0}]流水账为空", handInfoModel.i_tk_pk);
+                message = string.Format("房卡:[{0}]流水账为空", handInfoModel.v_no);
                 return false;
             }
 
@@ -224,14 +225,14 @@ namespace ElmeVia.Modules.HandManagers
             // The comparison is against 0, so only a negative collected deposit is refused.
             if (billOrderInfo1.f_deposit_money < f_deposit_money)
             {
-                message = string.Format("房卡:[{0}]所收押金不足请重新选择", handInfoModel.i_tk_pk);
+                message = string.Format("房卡:[{0}]所收押金不足请重新选择", handInfoModel.v_no);
                 return false;
             }
 
             // The bill must carry a voucher number before charges can be moved onto it.
-            if (string.IsNullOrEmpty(billOrderInfo1.h_vch_no))
+            if (string.IsNullOrEmpty(billOrderInfo1.v_no))
             {
-                message = string.Format("房卡:[{0}]流水账单号为空", handInfoModel.i_tk_pk);
+                message = string.Format("房卡:[{0}]流水账单号为空", handInfoModel.v_no);
                 return false;
             }
 
@@ -245,7 +246,7 @@ namespace ElmeVia.Modules.HandManagers
         /// <param name="handInfo"></param>
         /// <param name="message"></param>
         /// <returns></returns>
-        private static bool IsSelectTransferAccountsHand(object handInfo, out string message)
+        private static bool IsSelectTransferAccountsHand(object handInfo, ref string message)
         {
             // A value that is not a base_hand_info is treated the same as null.
             base_hand_info selectHandInfo = handInfo as base_hand_info;
@@ -265,7 +266,7 @@ namespace ElmeVia.Modules.HandManagers
             }
             // The outgoing card only needs a bill order to exist. Its deposit and voucher number
             // are not checked, unlike the incoming card.
-            bill_order_data billOrderInfo1 = BaseConstantManager.GetBillOrderManager().GetBillOrderByGroupNo(selectHandInfo.c_workstation_id);
+            bill_order_data billOrderInfo1 = BillsManager.Instance.GetBillOrderDataModel(selectHandInfo.v_dd_no);
 
             if (billOrderInfo1 == null)
             {

@@ -3,6 +3,9 @@
 using System;
 using System.Windows;
 using GarviTro;
+using GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.BillsManagement;
+using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.StaticVariables;
 
 #endregion 添加所需外部引用
@@ -16,7 +19,7 @@ namespace ElmeVia.Modules.HandManagers
     {
         /// <summary>
         /// Writes a transfer record linking the tag's current order to the target room. It does
-        /// nothing if either argument is null or if no order matches handInfo.s_bill_guid.
+        /// nothing if either argument is null or if no order matches handInfo.v_dd_no.
         /// </summary>
         private void addTransferRecord(base_hand_info handInfo, base_room_Info roomInfo)
         {
@@ -28,36 +31,36 @@ namespace ElmeVia.Modules.HandManagers
             {
                 return;
             }
-            bill_order_data ddModel = (bill_order_data)DbHelperSQL.Instance.FindByGuid(handInfo.s_bill_guid);
+            bill_order_data ddModel = BillsManager.Instance.GetBillOrderDataModel(handInfo.v_dd_no);
             if (ddModel == null)
             {
                 return;
             }
 
             bill_order_transfer_record transferModel = new bill_order_transfer_record();
-            transferModel.i_xiadan_pk = ddModel.i_guid;
+            transferModel.v_no = ddModel.v_no;
             transferModel.i_status = 0;
             transferModel.i_type = 1;
-            transferModel.i_room_pk = roomInfo.i_guid;
-            transferModel.s_hand_mac = handInfo.s_mac;
-            transferModel.s_hand_no = handInfo.s_hand_no;
+            transferModel.v_main_no = roomInfo.v_dd_no;
+            transferModel.v_main_model_no = roomInfo.v_no;
+            transferModel.v_main_model_name = roomInfo.v_name;
+            transferModel.v_model_name = handInfo.v_name;
+            transferModel.v_model_no = handInfo.v_no;
             transferModel.f_fwf_money = handInfo.f_fwf_money;
             transferModel.f_sp_money = handInfo.f_sp_money;
-            transferModel.i_operater_pk = PublicVariables.CurrentUser.i_id;
-            transferModel.s_operater_name = PublicVariables.CurrentUser.s_name;
+            transferModel.i_operater_pk = PublicVariables.CurrentUser.pk;
+            transferModel.v_operator_name = PublicVariables.CurrentUser.v_name;
             // The order time is taken from the order's opening time, so both time fields hold the
             // same value.
-            transferModel.t_xiadan_time = ddModel.t_kaidan_time;
+            transferModel.t_xiadan_time = ddModel.t_start_time;
             transferModel.t_create_time = DateTime.Now;
-            transferModel.t_kaidan_time = ddModel.t_kaidan_time;
-            transferModel.i_jfgz_pk = roomInfo.i_jfgz_pk;
-            transferModel.i_jfsc = roomInfo.i_jfsc;
+            transferModel.t_kaidan_time = ddModel.t_start_time;
             transferModel.f_yuding_money = ddModel.f_reserve_money;
             transferModel.f_yajin_money = ddModel.f_deposit_money;
             transferModel.f_dd_money = handInfo.f_dd_money;
             transferModel.f_yf_money = ddModel.f_payed_money;
             transferModel.f_room_money = handInfo.f_room_money;
-            DbHelperSQL.Instance.Insert<bill_order_transfer_record>(transferModel);
+            BillsManager.Instance.AddBillTransferRecord(transferModel);
         }
 
         /// <summary>
@@ -71,7 +74,7 @@ namespace ElmeVia.Modules.HandManagers
             {
                 return;
             }
-            // The emptying path sets status 0 and clears s_bill_guid, so the tag is left with no
+            // The emptying path sets status 0 and clears v_dd_no, so the tag is left with no
             // order at all.
             if (!uleave)
             {
@@ -91,25 +94,22 @@ namespace ElmeVia.Modules.HandManagers
             handInfo.i_ztsc = 0;
             handInfo.t_deal_time = DateTime.Now;
             handInfo.t_zanting_time = DateTime.Now;
-            handInfo.s_member_card = "";
-            handInfo.s_member_name = "";
-            handInfo.s_member_phone = "";
             handInfo.i_guest_room_pk = 0;
             handInfo.i_zhuanzhang = 0;
 
             bill_order_data ddModel = new bill_order_data();
 
-            ddModel.t_create_time = DateTime.Now;
-            // The opening, return and order times all reuse the single create timestamp, so they
+            ddModel.t_open_room_time = DateTime.Now;
+            // The start, return and pay times all reuse the single opening timestamp, so they
             // match exactly.
-            ddModel.t_kaidan_time = ddModel.t_create_time;
-            ddModel.t_return_back_time = ddModel.t_create_time;
-            ddModel.t_xiadan_time = ddModel.t_create_time;
-            // A new GUID string becomes the order key. Line 137 copies it onto the tag so later
-            // lookups by s_bill_guid find this order.
-            ddModel.i_guid = Guid.NewGuid().ToString();
+            ddModel.t_start_time = ddModel.t_open_room_time;
+            ddModel.t_return_back_time = ddModel.t_open_room_time;
+            ddModel.t_pay_time = ddModel.t_open_room_time;
+            // A new bill number becomes the order key. It is copied onto the tag below so later
+            // lookups by v_dd_no find this order.
+            ddModel.v_no = OrderBillManager.createOrderNo();
+            ddModel.v_relevance_no = ddModel.v_no;
             ddModel.i_status = 0;
-            ddModel.s_guest_name = handInfo.s_guest_name;
             if (handInfo.i_guest_room_pk > 0)
             {
                 ddModel.i_room_pk = handInfo.i_guest_room_pk;
@@ -119,18 +119,16 @@ namespace ElmeVia.Modules.HandManagers
                 ddModel.i_room_pk = handInfo.i_room_pk;
             }
             ddModel.i_people = 1;
-            ddModel.s_phone = handInfo.s_phone;
             ddModel.i_yx_pk = 0;
-            ddModel.i_mj_pk = "";
-            ddModel.s_operator_name = PublicVariables.CurrentUser.s_name;
-            ddModel.i_operator_pk = PublicVariables.CurrentUser.i_id;
+            ddModel.v_operator_name = PublicVariables.CurrentUser.v_name;
+            ddModel.i_operator_pk = PublicVariables.CurrentUser.pk;
             ddModel.i_kt_type = 0;
-            ddModel.s_operator_code = PublicVariables.CurrentUser.s_code;
-            ddModel.s_lzz_name = PublicVariables.CurrentUser.s_name;
+            ddModel.v_kt_no = PublicVariables.CurrentUser.v_no;
+            ddModel.v_kt_name = PublicVariables.CurrentUser.v_name;
             if (PublicVariables.CurrentShiftModel != null)
             {
-                ddModel.i_shift_pk = PublicVariables.CurrentShiftModel.i_shift_pk;
-                ddModel.s_shift_name = PublicVariables.CurrentShiftModel.s_shift_name;
+                ddModel.i_shift_pk = PublicVariables.CurrentShiftModel.pk;
+                ddModel.v_shift_name = PublicVariables.CurrentShiftModel.v_jiaoban_name;
             }
             ddModel.i_wm_type = 0;
             // The order starts with zero money, zero paid, zero deposit and one person, so it is
@@ -139,22 +137,21 @@ namespace ElmeVia.Modules.HandManagers
             ddModel.f_money = 0;
             ddModel.f_payed_money = 0;
             ddModel.i_jfsc = 0;
-            ddModel.s_hand_no = handInfo.s_hand_no;
-            ddModel.i_hand_pk = handInfo.i_hand_pk;
-            ddModel.s_hand_mac = handInfo.s_mac;
+            ddModel.v_hand_no = handInfo.v_no;
+            ddModel.i_hand_pk = handInfo.pk;
+            ddModel.v_hand_name = handInfo.v_name;
             ddModel.i_accounting_rules_pk = handInfo.i_jfgz_pk;
-            ddModel.s_card_no = handInfo.s_card_no;
             ddModel.f_deposit_money = 0;
             ddModel.i_deposit_payment_type = 0;
-            // The order is inserted before the tag is updated. The tag must never reference a GUID
-            // that has no row.
-            DbHelperSQL.Instance.Insert<bill_order_data>(ddModel);
+            // The order is inserted before the tag is updated. The tag must never reference a bill
+            // number that has no row.
+            BillsManager.Instance.AddBillOrderData(ddModel);
 
-            handInfo.s_bill_guid = ddModel.i_guid;
+            handInfo.v_dd_no = ddModel.v_no;
             // Status 1 marks the tag as in use. emptyHandInfo is what sets it back to 0.
             handInfo.i_status = 1;
-            handInfo.s_remark = "";
-            HandInfoDataService.Instance.UpdateHand(handInfo);
+            handInfo.v_remark = "";
+            HandManager.Instance.UpdateHand(handInfo);
         }
 
         /// <summary>
@@ -172,22 +169,21 @@ namespace ElmeVia.Modules.HandManagers
             }
             bill_data_room_money roomModel = new bill_data_room_money();
 
-            roomModel.i_bill_pk = ddModel.i_guid;
+            roomModel.v_dd_no = ddModel.v_no;
             // Reading .Value throws InvalidOperationException if the tag has no charging rule or
             // duration set. Callers must ensure both are filled.
             roomModel.i_jfgz_pk = handInfo.i_jfgz_pk.Value;
-            roomModel.i_dd_status = "[unreadable text]";
             roomModel.i_jfsc = handInfo.i_jfsc.Value;
             roomModel.f_bj_money = ddModel.f_room_money;
-            roomModel.i_operater_pk = PublicVariables.CurrentUser.i_id;
-            roomModel.s_operater_name = PublicVariables.CurrentUser.s_name;
-            roomModel.s_hand_mac = handInfo.s_mac;
-            roomModel.s_hand_no = handInfo.s_hand_no;
-            roomModel.s_card_no = handInfo.s_card_no;
+            roomModel.v_jfgz_name = handInfo.v_jfgz_name;
+            roomModel.i_operator_pk = PublicVariables.CurrentUser.pk;
+            roomModel.v_operator_name = PublicVariables.CurrentUser.v_name;
+            roomModel.v_czzl_name = handInfo.v_name;
+            roomModel.v_czzl_no = handInfo.v_no;
             roomModel.t_create_time = DateTime.Now;
             roomModel.t_kt_time = handInfo.t_deal_time;
             roomModel.f_fwf_money = ddModel.f_fwf_money;
-            DbHelperSQL.Instance.Insert<bill_data_room_money>(roomModel);
+            BillsManager.Instance.AddBillRoomMoney(roomModel);
         }
 
         /// <summary>
@@ -195,14 +191,14 @@ namespace ElmeVia.Modules.HandManagers
         /// false with an empty message. Because the model is passed by ref, a failed lookup
         /// overwrites it with null.
         /// </summary>
-        public static bool searchHandInfo(string search, ref base_hand_info HnadModel, out string message)
+        public static bool searchHandInfo(string search, ref base_hand_info HnadModel, ref string message)
         {
             message = "";
             if (string.IsNullOrEmpty(search))
             {
                 return false;
             }
-            HnadModel = (base_hand_info)HandInfoDataService.Instance.FindHand(search);
+            HnadModel = HandManager.Instance.GetHandInfoModelByNo(search);
             if (HnadModel == null)
             {
                 message = "[unreadable text]";
@@ -238,19 +234,16 @@ namespace ElmeVia.Modules.HandManagers
             model.i_takeshoe = 0;
             model.t_deal_time = DateTime.Now;
             model.t_zanting_time = DateTime.Now;
-            model.s_bill_guid = "";
-            model.s_member_card = "";
-            model.s_member_name = "";
-            model.s_member_phone = "";
+            model.v_dd_no = "";
             model.i_guest_room_pk = 0;
             model.i_zhuanzhang = 0;
-            model.s_remark = "";
-            HandInfoDataService.Instance.UpdateHand(model);
+            model.v_remark = "";
+            HandManager.Instance.UpdateHand(model);
             // The reset is saved first. After that, temporary tags are deleted outright by
-            // i_hand_pk, so they do not persist once emptied.
+            // pk, so they do not persist once emptied.
             if (model.i_temp == 1)
             {
-                HandInfoDataService.Instance.DeleteTempHand(model.i_hand_pk);
+                HandManager.Instance.DeleteHand(model.pk);
             }
         }
     }

@@ -29,7 +29,7 @@ namespace ElmeVia.Modules.HandManagers
             if (handModel != null)
             {
                 HandManager handManager = HandManager.Instance;
-                List<base_hand_info> handList = handManager.GetRoomPkHandInfoModelList(handModel.PK.ToInt());
+                List<base_hand_info> handList = handManager.GetRoomPkHandInfoModelList(handModel.pk);
 
                 // The old room is closed only when this tag is its last one and the room owes
                 // nothing. Otherwise the room stays open for the tags that remain.
@@ -40,8 +40,8 @@ namespace ElmeVia.Modules.HandManagers
                     RoomInfoManager.Instance.UpdateRoomInfo(handModel);
 
                     // With no bill number only the new room is refreshed. Rooms where i_temp is 1
-                    // are closed through the room manager, and the others have their devices,
-                    // lights and hardware switched off one by one.
+                    // are temporary and are deleted, and the others have their lights and
+                    // hardware switched off one by one.
                     if (string.IsNullOrEmpty(handModel.v_dd_no))
                     {
                         TableInfoManager.RefreshRoomInfo(roomInfo);
@@ -49,11 +49,10 @@ namespace ElmeVia.Modules.HandManagers
                     //集中式房间判断
                     else if (handModel.i_temp == 1)
                     {
-                        RoomInfoManager.Instance.CloseRoom(handModel.PK.ToInt());
+                        RoomInfoManager.Instance.DeleteRoomInfo(handModel.pk);
                     }
                     else
                     {
-                        RoomDeviceManager.Instance.CloseRoomDevice(handModel.PK.ToInt());
                         TableInfoManager.IsRoomLightControlDevice(handModel, false, false);
                         FourHardwareClass.Instance.IsToFourHardware(handModel, FourHardwareOperateEnum.CloseTable, 1, 1, 0);
                     }
@@ -65,7 +64,7 @@ namespace ElmeVia.Modules.HandManagers
             {
                 // A null room detaches the tag, storing room key 0 and empty strings, so the
                 // values saved and copied onto the bill are never null.
-                handInfo.i_room_pk = roomInfo.PK.ToInt();
+                handInfo.i_room_pk = roomInfo.pk;
                 handInfo.v_room_no = roomInfo.v_no;
                 handInfo.v_room_name = roomInfo.v_name;
             }
@@ -77,14 +76,14 @@ namespace ElmeVia.Modules.HandManagers
             }
             // The saved values come from handInfo after they are set above, so the tag record and
             // its bill show the same room.
-            HandManager.Instance.changeRoom(handInfo.PK.ToInt(), handInfo.i_room_pk.Value, handInfo.v_room_no, handInfo.v_room_name);
+            HandManager.Instance.UpdateHand(handInfo);
 
             bill_order_data roomDdOrderData = BillsManager.Instance.GetBillOrderDataModel(handInfo.v_dd_no);
             if (roomDdOrderData != null)
             {
                 roomDdOrderData.i_room_pk = handInfo.i_room_pk;
-                roomDdOrderData.v_join_room_name = handInfo.v_room_name;
-                roomDdOrderData.v_join_room_no = handInfo.v_room_no;
+                roomDdOrderData.v_room_name = handInfo.v_room_name;
+                roomDdOrderData.v_room_no = handInfo.v_room_no;
 
                 BillsManager.Instance.UpdateBillOrderData(roomDdOrderData);
             }
@@ -104,7 +103,7 @@ namespace ElmeVia.Modules.HandManagers
             try
             {
                 Dictionary<string, object> dicTemp = new Dictionary<string, object>();
-                dicTemp.Add("key", handInfo.PK.ToInt());
+                dicTemp.Add("key", handInfo.pk);
                 dicTemp.Add("type", "");
                 web_sjscjl webSJSCJLTemp = new web_sjscjl();
                 webSJSCJLTemp.i_status = 0;
@@ -155,8 +154,8 @@ namespace ElmeVia.Modules.HandManagers
                 }
 
                 // The room link is cleared only after the bill check passes.
-                handModel.v_room = "";
-                HandManager.Instance.UpdateHandInfo(handModel);
+                handModel.v_room_no = "";
+                HandManager.Instance.UpdateHand(handModel);
                 return true;
             }
             else
@@ -220,7 +219,7 @@ namespace ElmeVia.Modules.HandManagers
 
                 GarviTro.BLL.BillsManagement.BillsManager.Instance.UpdatePrestoreItem(prestore);
             }
-            ModifyHandTransferAccountRecord(useHnadModel, roomModel);
+            addTransferRecord(useHnadModel, roomModel);
             //更改手牌台账状态
             bill_order_data useHandOrderDataModel = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetBillOrderDataModel(useHnadModel.v_dd_no);
             // The tag's bill is set to status 6 after its items are moved and before the upload

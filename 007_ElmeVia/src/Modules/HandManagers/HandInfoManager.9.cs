@@ -16,7 +16,7 @@ namespace ElmeVia.Modules.HandManagers
         /// <param name="handInfoModel">手牌信息实体</param>
         /// <param name="meessage">信息提示</param>
         /// <returns>ture:可正常操作,false:不可操作</returns>
-        public static bool IsHandClearBillMessage(GarviTro.base_hand_info handInfoModel, out string meessage)
+        public static bool IsHandClearBillMessage(GarviTro.base_hand_info handInfoModel, ref string meessage)
         {
             bool result = false;
 
@@ -39,9 +39,9 @@ namespace ElmeVia.Modules.HandManagers
 
             var billProduct = GarviTro.BLL.BillsManagement.BillsManager.Instance;
 
-            GarviTro.bill_order_data billOrderDataModel = ((GarviTro.BLL.BillsManagement.BillsManager)billProduct).GetBillInfoByDdNo(handInfoModel.i_dd_no);
+            GarviTro.bill_order_data billOrderDataModel = ((GarviTro.BLL.BillsManagement.BillsManager)billProduct).GetBillOrderDataModel(handInfoModel.v_dd_no);
 
-            // With no bill for the card's i_dd_no the deposit and prestore checks are skipped and
+            // With no bill for the card's v_dd_no the deposit and prestore checks are skipped and
             // only the coupon check applies.
             if (billOrderDataModel != null)
             {
@@ -66,7 +66,7 @@ namespace ElmeVia.Modules.HandManagers
 
             //检测单据券验证状态
             List<GarviTro.bill_coupon_verification_record> bill_Coupons
-              = ((GarviTro.BLL.BillsManagement.BillsManager)billProduct).GetCouponVerificationByDdNoList(handInfoModel.i_dd_no, 0);
+              = ((GarviTro.BLL.BillsManagement.BillsManager)billProduct).GetCouponVerificationByDdNoList(handInfoModel.v_dd_no, 0);
 
             // Any coupon verification record on the bill blocks clearing; a null or empty list
             // lets it proceed.
@@ -89,22 +89,19 @@ namespace ElmeVia.Modules.HandManagers
         public static void ClearHandBillOperate(
             ref GarviTro.base_hand_info handInfoModel)
         {
-            // The placeholders and arguments are offset by one: ddNo is filled from i_pk, gl_no
-            // from i_gl_no, money from i_dd_no and the last slot from f_dd_money, so the logged
-            // labels do not match their values.
             string operateMsg = string.Format("{0},单据清理,ddNo:{1},gl_no:{2} money:{3:f2},清理历史手牌信息:{4}",
-                ElmeVia.Modules.StaticVariables.PublicVariables.CurrentUser.VipName
-                , handInfoModel.i_pk
-                , handInfoModel.i_gl_no
-                , handInfoModel.i_dd_no
-                , handInfoModel.f_dd_money);
+                ElmeVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name
+                , handInfoModel.v_dd_no
+                , handInfoModel.v_zuhao_no
+                , handInfoModel.f_dd_money
+                , handInfoModel.pk);
 
-            WriteOperateLog("HandInfoManager_ClearHandBillOperate", operateMsg, 0);
+            ElmeVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("HandInfoManager_ClearHandBillOperate", operateMsg, 0);
 
             var billProduct = GarviTro.BLL.BillsManagement.BillsManager.Instance;
 
             //退预存项目的提成人员
-            var prestoreItems = ((GarviTro.BLL.BillsManagement.BillsManager)billProduct).GetPrestoreItemsDDModel(handInfoModel.i_dd_no, false);
+            var prestoreItems = ((GarviTro.BLL.BillsManagement.BillsManager)billProduct).GetPrestoreItemsDDModel(handInfoModel.v_dd_no, false);
             // Staff commissions are reversed before the bill's prestore items are deleted further
             // down, because each item is still needed here to find its staff; i_item_emp_serve
             // must have a value or .Value throws.
@@ -120,10 +117,10 @@ namespace ElmeVia.Modules.HandManagers
 
             //获得账单信息
             GarviTro.bill_order_data billOrderDataModel =
-                ((GarviTro.BLL.BillsManagement.BillsManager)billProduct).GetBillInfoByDdNo(handInfoModel.i_dd_no);
+                ((GarviTro.BLL.BillsManagement.BillsManager)billProduct).GetBillOrderDataModel(handInfoModel.v_dd_no);
 
             // Stock sales are adjusted by -1 to reverse them, and goods/item details are cleared
-            // only when a bill exists for the card's i_dd_no; prestore items are deleted even when
+            // only when a bill exists for the card's v_dd_no; prestore items are deleted even when
             // no bill is found.
             if (billOrderDataModel != null)
             {
@@ -134,25 +131,25 @@ namespace ElmeVia.Modules.HandManagers
                 ((GarviTro.BLL.BillsManagement.BillsManager)billProduct).ClearBillGcoItemOrderDetail(billOrderDataModel);
             }
 
-            ((GarviTro.BLL.BillsManagement.BillsManager)billProduct).DeleteBillAllPrestoreItems(handInfoModel.i_dd_no);
+            ((GarviTro.BLL.BillsManagement.BillsManager)billProduct).DeletePrestoreItem(handInfoModel.v_dd_no);
 
             //清理房间开台手牌资料
-            GarviTro.base_room_Info roomModel = (GarviTro.base_room_Info)GarviTro.BLL.BaseDataManagement.RoomManager.Instance.GetRoomModel(handInfoModel);
+            GarviTro.base_room_Info roomModel = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModel(System.Convert.ToInt32(handInfoModel.i_room_pk));
             if (roomModel == null)
                 return;
 
-            // Only a room whose i_hand_no is exactly the empty string is cleared; a room still
-            // holding any card number, or a null i_hand_no, returns here and leaves shared rooms,
+            // Only a room whose v_hand_key is exactly the empty string is cleared; a room still
+            // holding any card key, or a null v_hand_key, returns here and leaves shared rooms,
             // room card data and history untouched.
-            if (roomModel.i_hand_no != "")
+            if (roomModel.v_hand_key != "")
                 return;
 
             //清理手牌房间占用信息
             if (roomModel.i_op_status == 1)
             {
-                // With i_op_status 1 every room sharing this room's i_gl_no is released: status
+                // With i_op_status 1 every room sharing this room's v_gl_no is released: status
                 // back to 0 and group number nulled, each saved one by one.
-                List<GarviTro.base_room_Info> list_room = ((GarviTro.BLL.BaseDataManagement.RoomInfoManager)GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance).getCzzlLBListByGLNo(roomModel.i_gl_no);
+                List<GarviTro.base_room_Info> list_room = ((GarviTro.BLL.BaseDataManagement.RoomInfoManager)GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance).getCzzlLBListByGLNo(roomModel.v_gl_no);
 
                 if (list_room != null && list_room.Count > 0)
                 {
@@ -161,20 +158,20 @@ namespace ElmeVia.Modules.HandManagers
                         //恢复共用房间的状态,占用中的房间恢复为可点击状态
                         roomItem.i_op_status = 0;
 
-                        roomItem.i_gl_no = null;
+                        roomItem.v_gl_no = null;
 
                         //修改共用房间的使用状态
-                        ((GarviTro.BLL.BaseDataManagement.RoomInfoManager)GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance).UpDateRmUseZT(roomItem);
+                        ((GarviTro.BLL.BaseDataManagement.RoomInfoManager)GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance).UpdateRoomInfo(roomItem);
                     }
                 }
             }
 
             // Room card data and the history card row are cleared after the shared rooms are
-            // released, since the release above reads roomModel.i_gl_no.
-            GarviTro.BLL.BaseDataManagement.RoomManager.ClearRoomHandInfo(roomModel);
+            // released, since the release above reads roomModel.v_gl_no.
+            GarviTro.BLL.BaseDataManagement.RoomInfoManager.ClearRoomHandInfo(roomModel);
 
             //清理历史手牌表
-            ((GarviTro.BLL.BaseDataManagement.HandManager)GarviTro.BLL.BaseDataManagement.HandManager.Instance).ClearHistoryHandInfo(roomModel.i_pk);
+            ((GarviTro.BLL.BaseDataManagement.HandManager)GarviTro.BLL.BaseDataManagement.HandManager.Instance).ClearHistoryHandInfo(roomModel.pk);
         }
 
         /// <summary>
@@ -191,7 +188,7 @@ namespace ElmeVia.Modules.HandManagers
             string strNowHandNo,
             ref GarviTro.base_hand_info oldhandInfoModel,
             ref GarviTro.base_hand_info nowHandInfoModel,
-            out string message)
+            ref string message)
         {
             bool result = false;
             message = "";
@@ -199,7 +196,7 @@ namespace ElmeVia.Modules.HandManagers
             // The source card must exist with i_status 1, and the target must exist, have i_status
             // 0 and not be disabled (i_disable 1); both ref models are replaced by fresh lookups
             // even when a check fails.
-            oldhandInfoModel = (GarviTro.base_hand_info)GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandModel(strHandNo);
+            oldhandInfoModel = (GarviTro.base_hand_info)GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandInfoModelByNo(strHandNo);
 
             if (oldhandInfoModel == null)
             {
@@ -213,7 +210,7 @@ namespace ElmeVia.Modules.HandManagers
                 return result;
             }
 
-            nowHandInfoModel = (GarviTro.base_hand_info)GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandModel(strNowHandNo);
+            nowHandInfoModel = (GarviTro.base_hand_info)GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandInfoModelByNo(strNowHandNo);
 
             if (nowHandInfoModel == null)
             {
@@ -263,13 +260,10 @@ namespace ElmeVia.Modules.HandManagers
             newHandInfoModel.i_jfsc = oldHandInfoModel.i_jfsc;
             newHandInfoModel.i_fwf_ztsc = oldHandInfoModel.i_fwf_ztsc;
 
-            // i_dd_no and i_gl_no move with the bill, so later lookups by bill number or group
+            // v_dd_no and v_zuhao_no move with the bill, so later lookups by bill number or group
             // find the target card.
-            newHandInfoModel.i_dd_no = oldHandInfoModel.i_dd_no;
-            newHandInfoModel.i_vip_pk = oldHandInfoModel.i_vip_pk;
-            newHandInfoModel.i_sex = oldHandInfoModel.i_sex;
-            newHandInfoModel.t_open_time = oldHandInfoModel.t_open_time;
-            newHandInfoModel.i_gl_no = oldHandInfoModel.i_gl_no;
+            newHandInfoModel.v_dd_no = oldHandInfoModel.v_dd_no;
+            newHandInfoModel.v_zuhao_no = oldHandInfoModel.v_zuhao_no;
         }
 
         /// <summary>
@@ -302,7 +296,7 @@ namespace ElmeVia.Modules.HandManagers
                 return false;
             }
 
-            billOrderDataModel = ((GarviTro.BLL.BillsManagement.BillsManager)GarviTro.BLL.BillsManagement.BillsManager.Instance).GetBillInfoByDdNo(handInfoModel.i_dd_no);
+            billOrderDataModel = ((GarviTro.BLL.BillsManagement.BillsManager)GarviTro.BLL.BillsManagement.BillsManager.Instance).GetBillOrderDataModel(handInfoModel.v_dd_no);
 
             if (billOrderDataModel != null)
             {
@@ -315,10 +309,10 @@ namespace ElmeVia.Modules.HandManagers
                 }
             }
 
-            // A card cannot be grouped with or removed from its own group: equal i_gl_no and
-            // target number are refused, and a null i_gl_no with a null target also counts as
+            // A card cannot be grouped with or removed from its own group: equal v_zuhao_no and
+            // target number are refused, and a null v_zuhao_no with a null target also counts as
             // equal.
-            if (handInfoModel.i_gl_no == handGroupNo)
+            if (handInfoModel.v_zuhao_no == handGroupNo)
             {
                 message = "不能组/脱离自已";
                 return false;

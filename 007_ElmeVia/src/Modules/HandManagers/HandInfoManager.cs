@@ -5,9 +5,9 @@ namespace ElmeVia.Modules.HandManagers
     public partial class HandInfoManager
     {
         /// <summary>
-        /// Never assigned here, so Instance returns null.
+        /// The one shared instance that Instance hands out.
         /// </summary>
-        private static HandInfoManager InstanceManager = null;
+        private static HandInfoManager InstanceManager = new HandInfoManager();
 
 
         public static HandInfoManager Instance

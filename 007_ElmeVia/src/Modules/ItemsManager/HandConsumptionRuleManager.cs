@@ -76,7 +76,7 @@ namespace ElmeVia.Modules.ItemsManager
                 // Number of whole charge periods elapsed after the exceed threshold; a partial
                 // period is not charged.
                 var exceedCount = GarviTro.Common.DataExtensions.ConvertObjectToInt(Math.Floor(roleTotalMinute / handRole.i_consumption_roles_minute.Value));
-                var prestoreItemsList = BillsManager.Instance.GetRolesPrestoreItems(handInfo.v_dd_no);
+                var prestoreItemsList = BillsManager.Instance.GetPrestoreItemsDDModelForOberTimeItem(handInfo.v_dd_no);
                 if (prestoreItemsList != null && prestoreItemsList.Count > 0)
                 {
                     // Charges already on the bill count toward the due total, so each tick only
@@ -92,7 +92,7 @@ namespace ElmeVia.Modules.ItemsManager
                     // The bill's items are re-read on every pass so the total includes the charge
                     // created in the previous iteration; the cap test below depends on this fresh
                     // sum.
-                    prestoreItemsList = BillsManager.Instance.GetRolesPrestoreItems(handInfo.v_dd_no);
+                    prestoreItemsList = BillsManager.Instance.GetPrestoreItemsDDModelForOberTimeItem(handInfo.v_dd_no);
                     //计算金额
                     if (prestoreItemsList != null && prestoreItemsList.Count > 0)
                     {

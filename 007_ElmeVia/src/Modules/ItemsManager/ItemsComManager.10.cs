@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using GarviTro;
+using GarviTro.Common;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.StaticVariables;
 
@@ -21,29 +22,28 @@ namespace ElmeVia.Modules.ItemsManager
             // Built before any field is overwritten so the log keeps the original service key and
             // room.
             string logMessage = string.Format("{0}({1}) 单号:{2} 房间:{3} 原项目:{4} 新项目:{5}({6})",
-                StaticVariables.PublicVariables.CurrentUser.s_staff_name,
-                StaticVariables.PublicVariables.CurrentUser.s_staff_code,
-                m_prestoreItem.s_bill_code,
-                m_prestoreItem.s_room_name,
-                m_prestoreItem.i_servers_pk,
-                SelectedItemsData.s_servers_name,
-                SelectedItemsData.i_servers_pk);
+                StaticVariables.PublicVariables.CurrentUser.v_name,
+                StaticVariables.PublicVariables.CurrentUser.v_no,
+                m_prestoreItem.v_bills_no,
+                m_prestoreItem.v_room_name,
+                m_prestoreItem.i_item_pk,
+                SelectedItemsData.v_name,
+                SelectedItemsData.pk);
             // Read once and reused below for the staff timer, so both places follow the same
             // setting.
-            string accumulateItemTime = (string)ZenrarenParameterManager.GetParameter(FrontOfficeParameterSetting.i_enable_accumulate_item_time);
+            string accumulateItemTime = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_enable_accumulate_item_time);
             if (accumulateItemTime == "1")
             {
                 // With the setting on, swapping the service restarts the order time of the line.
-                m_prestoreItem.t_place_order_time = DateBaseClass.GetDataTime();
+                m_prestoreItem.t_place_order_time = DateTime.Now;
             }
             decimal totalMoney = m_prestoreItem.f_total_money.Value;
             m_prestoreItem.i_item_classify = 0;
-            m_prestoreItem.i_item_pk = SelectedItemsData.i_item_pk;
             if (m_prestoreItem.i_item_classify == 0)
             {
-                // The old service is looked up by i_servers_pk, so this must run before that key
-                // is replaced with the new one further down.
-                base_server_item_info oldServerItem = (base_server_item_info)ZenrarenCacheManager.Instance.Get(m_prestoreItem.i_servers_pk);
+                // The old service is looked up by i_item_pk, so this must run before that key is
+                // replaced with the new one further down.
+                base_server_item_info oldServerItem = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(m_prestoreItem.i_item_pk.Value);
                 if (oldServerItem != null)
                 {
                     if (m_prestoreItem.i_add_clock_flag == 0)
@@ -66,7 +66,7 @@ namespace ElmeVia.Modules.ItemsManager
                     // scratch as new duration times amount. Value throws if either field is null.
                     m_prestoreItem.i_service_duration = Convert.ToInt32(SelectedItemsData.i_duration.Value) * Convert.ToInt32(m_prestoreItem.f_amount.Value);
                 }
-                base_server_item_info result = (base_server_item_info)ZenrarenCacheManager.Instance.Get(SelectedItemsData.i_servers_pk);
+                base_server_item_info result = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(SelectedItemsData.pk);
                 if (result != null)
                 {
                     // The salesman commission comes from the cached new item. If that item is not
@@ -81,14 +81,14 @@ namespace ElmeVia.Modules.ItemsManager
             m_prestoreItem.i_kq_dstx = SelectedItemsData.i_kq_dstx;
             m_prestoreItem.i_kq_yybb = SelectedItemsData.i_kq_yybb;
             m_prestoreItem.i_dstx_time = SelectedItemsData.i_dstx_time;
-            m_prestoreItem.i_servers_pk = SelectedItemsData.i_servers_pk;
-            m_prestoreItem.s_servers_name = SelectedItemsData.s_servers_name;
-            m_prestoreItem.s_servers_code = SelectedItemsData.s_servers_code;
-            m_prestoreItem.s_unit = SelectedItemsData.s_unit;
-            m_prestoreItem.i_operator_pk = BaseFunction.OperaterPK(StaticVariables.PublicVariables.CurrentUser);
-            m_prestoreItem.s_operator_name = StaticVariables.PublicVariables.CurrentUser.s_staff_name;
-            m_prestoreItem.s_item_type = SelectedItemsData.s_item_type;
-            m_prestoreItem.s_pinyin = SelectedItemsData.s_pinyin;
+            m_prestoreItem.i_item_pk = SelectedItemsData.pk;
+            m_prestoreItem.v_item_name = SelectedItemsData.v_name;
+            m_prestoreItem.v_item_no = SelectedItemsData.v_no;
+            m_prestoreItem.v_danwei_name = SelectedItemsData.v_unit_name;
+            m_prestoreItem.i_operator_pk = StaticVariables.PublicVariables.CurrentUser.pk;
+            m_prestoreItem.v_operator_name = StaticVariables.PublicVariables.CurrentUser.v_name;
+            m_prestoreItem.v_item_type_no = SelectedItemsData.v_type_no;
+            m_prestoreItem.v_pinyin_code = SelectedItemsData.v_short_code;
             m_prestoreItem.f_price = SelectedItemsData.f_retail_price;
             m_prestoreItem.f_modify_price = SelectedItemsData.f_retail_price;
             // The total is amount times the modified price, e.g. 2 * 150 = 300. Discount and
@@ -98,44 +98,45 @@ namespace ElmeVia.Modules.ItemsManager
             m_prestoreItem.i_discount = 100;
             if (m_CurrentMember != null)
             {
-                // FirstSet returns the line, and its result replaces the local reference, so the
-                // member adjustments are what the later steps see.
-                m_prestoreItem = new BaseFunction().FirstSet(m_CurrentMember, m_prestoreItem);
+                // SetMemberDiscount returns the line, and its result replaces the local reference,
+                // so the member adjustments are what the later steps see.
+                m_prestoreItem = ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetMemberDiscount(m_CurrentMember, m_prestoreItem);
             }
-            //判断是否为预约服务
-            BillItemsManager billItemsManager = new BillItemsManager();
+            //保存更换后的项目
+            GarviTro.BLL.BillsManagement.BillsManager billItemsManager = GarviTro.BLL.BillsManagement.BillsManager.Instance;
             // The line's fields are already changed at this point, whatever the result. Only a
-            // true result refreshes the room, updates staff, sends notices and writes the log, and
+            // true save refreshes the bill, updates staff, sends notices and writes the log, and
             // the result is returned.
-            bool Isok = billItemsManager.IsBespoken(m_prestoreItem);
+            bool Isok = billItemsManager.UpdatePrestoreItem(m_prestoreItem);
             if (Isok)
             {
-                ZenrarenRoomManager.Instance.RefreshBill(m_prestoreItem.s_bill_code);
+                Instance.calculateBillMoeny(m_prestoreItem.v_bills_no);
                 if (m_staffModel != null)
                 {
                     // The staff timer restarts only if it was already running.
                     if (accumulateItemTime == "1" && m_staffModel.t_alone_time != null)
                     {
-                        m_staffModel.t_alone_time = DateBaseClass.GetDataTime();
+                        m_staffModel.t_alone_time = DateTime.Now;
                     }
                     // Must follow the duration recalculation, since the staff service time copies
                     // the new value.
                     m_staffModel.i_service_time = m_prestoreItem.i_service_duration;
-                    ZenrarenStaffManager.Instance.UpdateStaff(m_staffModel);
-                    ZenrarenBellNotice.SendStaffMessage(m_staffModel, m_prestoreItem, "更换项目");
-                    // Passes 1 when the staff has an alone timer set, otherwise 0.
-                    ZenrarenBellNotice.SendServiceTime(m_staffModel, m_prestoreItem, m_staffModel.t_alone_time != null ? 1 : 0);
-                    logMessage += string.Format(" 技师:{0}({1})", m_staffModel.s_staff_code, m_staffModel.s_staff_name);
+                    GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.UpdateEmployeeInfo(m_staffModel);
+                    // The staff's app gets the item-change task; the clock-sheet log records the new
+                    // service time.
+                    ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.AddEmpTask(m_staffModel.v_no, RCSynEmpTask.XMU, m_prestoreItem);
+                    ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.EmpSystemLoggerMessage(m_staffModel, m_prestoreItem, "更换项目");
+                    logMessage += string.Format(" 技师:{0}({1})", m_staffModel.v_no, m_staffModel.v_name);
                 }
-                if (!string.IsNullOrEmpty(m_prestoreItem.s_salesman_name))
+                if (!string.IsNullOrEmpty(m_prestoreItem.v_salesman_name))
                 {
-                    logMessage += string.Format(" 销售:{0}({1})", m_prestoreItem.s_salesman_code, m_prestoreItem.s_salesman_name);
+                    logMessage += string.Format(" 销售:{0}({1})", m_prestoreItem.v_salesman_no, m_prestoreItem.v_salesman_name);
                 }
-                if (!string.IsNullOrEmpty(m_prestoreItem.s_customer_name))
+                if (!string.IsNullOrEmpty(m_prestoreItem.v_specify_guest_name))
                 {
-                    logMessage += string.Format(" 客人:{0}({1})", m_prestoreItem.s_customer_code, m_prestoreItem.s_customer_name);
+                    logMessage += string.Format(" 客人:{0}({1})", m_prestoreItem.v_specify_guest_no, m_prestoreItem.v_specify_guest_name);
                 }
-                ZenrarenLogManager.WriteLog("更换项目", logMessage, 0);
+                ElmeVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("更换项目", logMessage, 0);
             }
             return Isok;
         }
@@ -168,12 +169,12 @@ namespace ElmeVia.Modules.ItemsManager
                 message = "当前" + PublicVariables.COMMODITY_NAME + "已经部分付款不容许更换房间!";
                 return false;
             }
-            if (prestoreItemModel.s_bill_status == "5")
+            if (prestoreItemModel.v_operation_state == "5")
             {
                 message = "当前单对应的" + PublicVariables.COMMODITY_NAME + "已经结账,不允许修改";
                 return false;
             }
-            if (!string.IsNullOrEmpty(prestoreItemModel.s_settle_code))
+            if (!string.IsNullOrEmpty(prestoreItemModel.v_trade_no))
             {
                 message = "当前" + PublicVariables.COMMODITY_NAME + "已经生成结账单不容许更换房间!";
                 return false;

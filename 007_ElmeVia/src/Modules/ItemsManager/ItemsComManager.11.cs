@@ -36,8 +36,8 @@ namespace ElmeVia.Modules.ItemsManager
 
             // Capture the old table and hand numbers before they are overwritten. The remark
             // appended later must name where the item came from.
-            string tempOldTableNum = m_PrestoreItem.f_op_table_num;
-            string tempOldHandNum = m_PrestoreItem.f_op_hand_num;
+            string tempOldTableNum = m_PrestoreItem.v_room_no;
+            string tempOldHandNum = m_PrestoreItem.v_sp_no;
 
             bool result = false;
 
@@ -51,21 +51,21 @@ namespace ElmeVia.Modules.ItemsManager
                 m_PrestoreItem.t_place_order_time = DateTime.Now;
             }
 
-            // Only the first move records the origin bill. Later moves keep it, so f_old_bill_num
+            // Only the first move records the origin bill. Later moves keep it, so v_zz_dd_no
             // always points at the bill the item started on.
-            if (String.IsNullOrEmpty(m_PrestoreItem.f_old_bill_num))
+            if (String.IsNullOrEmpty(m_PrestoreItem.v_zz_dd_no))
             {
-                m_PrestoreItem.f_old_bill_num = m_PrestoreItem.f_bill_num;
+                m_PrestoreItem.v_zz_dd_no = m_PrestoreItem.v_bills_no;
             }
             // Keep the bill being left so its totals can be recalculated after the item is removed
             // from it.
-            string tempOldBillNo = m_PrestoreItem.f_bill_num;
-            m_PrestoreItem.f_bill_num = billNo;
+            string tempOldBillNo = m_PrestoreItem.v_bills_no;
+            m_PrestoreItem.v_bills_no = billNo;
 
             // Add the prefix only once, so repeated moves do not stack it onto the flag.
-            if (!m_PrestoreItem.f_op_flag.StartsWith(StringTable.Get(RES.ResZiXunYeWuLib_Lan97)))
+            if (!m_PrestoreItem.v_op_flag.StartsWith(StringTable.Get(RES.ResZiXunYeWuLib_Lan97)))
             {
-                m_PrestoreItem.f_op_flag = StringTable.Get(RES.ResZiXunYeWuLib_Lan97) + m_PrestoreItem.f_op_flag;
+                m_PrestoreItem.v_op_flag = StringTable.Get(RES.ResZiXunYeWuLib_Lan97) + m_PrestoreItem.v_op_flag;
             }
 
             //房间信息
@@ -73,13 +73,13 @@ namespace ElmeVia.Modules.ItemsManager
             {
                 // The text is built from the current table before it is replaced, so it reads old
                 // location, then new location.
-                m_PrestoreItem.f_change_desc = String.Concat(new string[] {
-                    m_PrestoreItem.f_op_table, StringTable.Get(RES.ResZiXunYeWuLib_Lan16),
-                    m_PrestoreItem.f_op_table_num, StringTable.Get(RES.ResZiXunYeWuLib_Lan17),
-                    roomInfoModel.f_room_name, StringTable.Get(RES.ResZiXunYeWuLib_Lan16),
-                    roomInfoModel.f_room_num, StringTable.Get(RES.ResZiXunYeWuLib_Lan18) });
-                m_PrestoreItem.f_op_table = roomInfoModel.f_room_name;
-                m_PrestoreItem.f_op_table_num = roomInfoModel.f_room_num;
+                m_PrestoreItem.v_zc_info = String.Concat(new string[] {
+                    m_PrestoreItem.v_room_name, StringTable.Get(RES.ResZiXunYeWuLib_Lan16),
+                    m_PrestoreItem.v_room_no, StringTable.Get(RES.ResZiXunYeWuLib_Lan17),
+                    roomInfoModel.v_name, StringTable.Get(RES.ResZiXunYeWuLib_Lan16),
+                    roomInfoModel.v_no, StringTable.Get(RES.ResZiXunYeWuLib_Lan18) });
+                m_PrestoreItem.v_room_name = roomInfoModel.v_name;
+                m_PrestoreItem.v_room_no = roomInfoModel.v_no;
             }
 
             //手牌信息
@@ -87,15 +87,15 @@ namespace ElmeVia.Modules.ItemsManager
             {
                 // This runs after the room block. When both a room and a hand are passed, the
                 // hand's text and the hand's room replace what the room block set.
-                m_PrestoreItem.f_change_desc = String.Concat(new string[] {
-                    m_PrestoreItem.f_op_hand, StringTable.Get(RES.ResZiXunYeWuLib_Lan16),
-                    m_PrestoreItem.f_op_hand_num, StringTable.Get(RES.ResZiXunYeWuLib_Lan17),
-                    handInfoModel.f_hand_name, StringTable.Get(RES.ResZiXunYeWuLib_Lan16),
-                    handInfoModel.f_hand_num, StringTable.Get(RES.ResZiXunYeWuLib_Lan18) });
-                m_PrestoreItem.f_op_hand_num = handInfoModel.f_hand_num;
-                m_PrestoreItem.f_op_hand = handInfoModel.f_hand_name;
-                m_PrestoreItem.f_op_table = handInfoModel.f_room_name;
-                m_PrestoreItem.f_op_table_num = handInfoModel.f_room_num;
+                m_PrestoreItem.v_zc_info = String.Concat(new string[] {
+                    m_PrestoreItem.v_sp_name, StringTable.Get(RES.ResZiXunYeWuLib_Lan16),
+                    m_PrestoreItem.v_sp_no, StringTable.Get(RES.ResZiXunYeWuLib_Lan17),
+                    handInfoModel.v_name, StringTable.Get(RES.ResZiXunYeWuLib_Lan16),
+                    handInfoModel.v_no, StringTable.Get(RES.ResZiXunYeWuLib_Lan18) });
+                m_PrestoreItem.v_sp_no = handInfoModel.v_no;
+                m_PrestoreItem.v_sp_name = handInfoModel.v_name;
+                m_PrestoreItem.v_room_name = handInfoModel.v_room_name;
+                m_PrestoreItem.v_room_no = handInfoModel.v_room_no;
             }
 
             //如果不为空
@@ -103,19 +103,19 @@ namespace ElmeVia.Modules.ItemsManager
             {
                 // The returned model replaces the local reference. Everything below, including the
                 // save, uses that instance.
-                m_PrestoreItem = ItemsComManager.updatePrestoreItemByMemInfo(m_PrestoreItem, memModel);
+                m_PrestoreItem = ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetMemberDiscount(memModel, m_PrestoreItem);
             }
 
             // Choose the remark by whether a hand number is set after the move. The remark is
             // appended rather than replaced, so it grows by one entry per move.
-            if (String.IsNullOrEmpty(m_PrestoreItem.f_op_hand_num))
+            if (String.IsNullOrEmpty(m_PrestoreItem.v_sp_no))
             {
-                m_PrestoreItem.f_remark = m_PrestoreItem.f_remark
+                m_PrestoreItem.v_mark = m_PrestoreItem.v_mark
                     + String.Format(StringTable.Get(RES.ResZiXunYeWuLib_Lan12), tempOldTableNum);
             }
             else
             {
-                m_PrestoreItem.f_remark = m_PrestoreItem.f_remark
+                m_PrestoreItem.v_mark = m_PrestoreItem.v_mark
                     + String.Format(StringTable.Get(RES.ResZiXunYeWuLib_Lan99), tempOldHandNum);
             }
 
@@ -128,38 +128,38 @@ namespace ElmeVia.Modules.ItemsManager
             {
                 //更新套餐子项目
                 List<bill_prestore_item> prestoreItemModels
-                    = new BillsManager().GetPrestoreItemsTaoCanModel(m_PrestoreItem.f_prestore_num);
+                    = new BillsManager().GetPrestoreItemsTaoCanModel(m_PrestoreItem.v_dishes_key);
 
                 foreach (var xiaoxiangItem in prestoreItemModels)
                 {
                     // Read each child's own old location first. Its remark names the child's
                     // previous table or hand, not the parent's.
-                    string tempChildTableNum = xiaoxiangItem.f_op_table_num;
-                    string tempChildHandNum = xiaoxiangItem.f_op_hand_num;
+                    string tempChildTableNum = xiaoxiangItem.v_room_no;
+                    string tempChildHandNum = xiaoxiangItem.v_sp_no;
 
                     xiaoxiangItem.i_chuda_type = m_PrestoreItem.i_chuda_type;
                     xiaoxiangItem.i_op_status = 1;
                     xiaoxiangItem.i_pay_status = 0;
                     xiaoxiangItem.t_create_time = m_PrestoreItem.t_create_time;
                     xiaoxiangItem.t_place_order_time = m_PrestoreItem.t_place_order_time;
-                    xiaoxiangItem.f_bill_num = m_PrestoreItem.f_bill_num;
-                    xiaoxiangItem.f_old_bill_num = m_PrestoreItem.f_old_bill_num;
-                    xiaoxiangItem.f_op_table = m_PrestoreItem.f_op_table;
-                    xiaoxiangItem.f_op_table_num = m_PrestoreItem.f_op_table_num;
-                    xiaoxiangItem.f_op_hand_num = m_PrestoreItem.f_op_hand_num;
-                    xiaoxiangItem.f_op_hand = m_PrestoreItem.f_op_hand;
-                    xiaoxiangItem.f_change_desc = m_PrestoreItem.f_change_desc;
+                    xiaoxiangItem.v_bills_no = m_PrestoreItem.v_bills_no;
+                    xiaoxiangItem.v_zz_dd_no = m_PrestoreItem.v_zz_dd_no;
+                    xiaoxiangItem.v_room_name = m_PrestoreItem.v_room_name;
+                    xiaoxiangItem.v_room_no = m_PrestoreItem.v_room_no;
+                    xiaoxiangItem.v_sp_no = m_PrestoreItem.v_sp_no;
+                    xiaoxiangItem.v_sp_name = m_PrestoreItem.v_sp_name;
+                    xiaoxiangItem.v_zc_info = m_PrestoreItem.v_zc_info;
 
                     // Branch on the parent's hand number, not the child's, so the parent and its
                     // children always get the same kind of remark.
-                    if (String.IsNullOrEmpty(m_PrestoreItem.f_op_hand_num))
+                    if (String.IsNullOrEmpty(m_PrestoreItem.v_sp_no))
                     {
-                        xiaoxiangItem.f_remark = xiaoxiangItem.f_remark
+                        xiaoxiangItem.v_mark = xiaoxiangItem.v_mark
                             + String.Format(StringTable.Get(RES.ResZiXunYeWuLib_Lan12), tempChildTableNum);
                     }
                     else
                     {
-                        xiaoxiangItem.f_remark = xiaoxiangItem.f_remark
+                        xiaoxiangItem.v_mark = xiaoxiangItem.v_mark
                             + String.Format(StringTable.Get(RES.ResZiXunYeWuLib_Lan99), tempChildHandNum);
                     }
 
@@ -173,8 +173,8 @@ namespace ElmeVia.Modules.ItemsManager
             ItemsComManager.SyncPrestoreItem(m_PrestoreItem);
             // Recalculate both bills, since one gains the item and the other loses it. When the
             // target is the same bill, it is simply recalculated twice.
-            new BillsComManager().RecalcBillMoney(billNo);
-            new BillsComManager().RecalcBillMoney(tempOldBillNo);
+            Instance.calculateBillMoeny(billNo);
+            Instance.calculateBillMoeny(tempOldBillNo);
             return result;
         }
 
@@ -211,7 +211,7 @@ namespace ElmeVia.Modules.ItemsManager
                 }
 
                 // This is a literal text match on the source bill number, not a resource string.
-                if (prestoreItemModel.f_source_bill_num.Contains("销售"))
+                if (prestoreItemModel.v_bills_no.Contains("销售"))
                 {
                     message = StringTable.Get(RES.ResZiXunYeWuLib_Lan4);
                     return false;
@@ -258,8 +258,8 @@ namespace ElmeVia.Modules.ItemsManager
             }
             // Items whose source bill matches either marker are treated as non-timed and cannot
             // change staff.
-            if (prestoreItemModel.f_source_bill_num.Contains(StringTable.Get(RES.ResZiXunYeWuLib_Lan53))
-                || prestoreItemModel.f_source_bill_num.Contains("销售"))
+            if (prestoreItemModel.v_bills_no.Contains(StringTable.Get(RES.ResZiXunYeWuLib_Lan53))
+                || prestoreItemModel.v_bills_no.Contains("销售"))
             {
                 message = "非计时类项目,不能更换员工";
                 return false;
@@ -271,10 +271,10 @@ namespace ElmeVia.Modules.ItemsManager
                 return true;
             }
 
-            // The item's operator is looked up among employees by matching i_op_emp against
-            // f_emp_num.
+            // The item's technician is looked up among employees by matching the item's
+            // non-specified staff number against the employee number.
             var jsEmpModelList = new EmployeeManager()
-                 .GetJSEmployeeInfoModelLists(0).Where(p => p.f_emp_num == prestoreItemModel.i_op_emp).ToList();
+                 .GetJSEmployeeInfoModelLists(0).Where(p => p.v_no == prestoreItemModel.v_no_specify_guest_no).ToList();
             // Exactly one match is required. Several matches and no match are rejected with
             // different messages.
             if (jsEmpModelList != null && jsEmpModelList.Count == 1)
@@ -298,6 +298,14 @@ namespace ElmeVia.Modules.ItemsManager
         }
 
 
+        /// <summary>
+        /// 同步预存项目：项目的变更按账单号转给商户 APP
+        /// </summary>
+        public static void SyncPrestoreItem(bill_prestore_item prestoreItem)
+        {
+            ElmeVia.Modules.WebManager.WebAppServiceManager.Instance.SyncMerchantAppUpdateItem(prestoreItem.v_bills_no);
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool IsServerModelInBells(bill_prestore_item prestoreItem)
         {
@@ -318,7 +326,7 @@ namespace ElmeVia.Modules.ItemsManager
             int tempItemPkId = prestoreItem.i_item_pk.Value;
 
 
-            base_server_item_info server_item_info_model = CacheDataFunction.Instance.GetItemServerInfo(tempItemPkId);
+            base_server_item_info server_item_info_model = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(tempItemPkId);
             if (server_item_info_model == null)
             {
                 return false;

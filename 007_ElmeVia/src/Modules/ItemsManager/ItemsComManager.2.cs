@@ -50,7 +50,7 @@ namespace ElmeVia.Modules.ItemsManager
             }
             // Each call replaces this shared list; it collects the rows to print and is the return
             // value, so a second refund before the caller reads the result overwrites it.
-            copW2TM0Fr = new List<bill_prestore_item>();
+            _operationItems = new List<bill_prestore_item>();
             //部分退
             if (prestoreItem.f_amount > Amount)
             {
@@ -123,7 +123,7 @@ namespace ElmeVia.Modules.ItemsManager
                 m_BillPrestoreItem.i_item_list_type = prestoreItem.i_item_list_type;
                 BillsManager.Instance.AddPrestoreItem(m_BillPrestoreItem);
 
-                copW2TM0Fr.Add(m_BillPrestoreItem);
+                _operationItems.Add(m_BillPrestoreItem);
                 // A logging failure must not undo a refund that is already saved, so every
                 // exception is swallowed.
                 try
@@ -191,13 +191,13 @@ namespace ElmeVia.Modules.ItemsManager
                             pModel.v_tcry_name = PublicVariables.CurrentUser.v_name;
                             BillsManager.Instance.AddPrestoreItem(pModel);
 
-                            copW2TM0Fr.Add(pModel);
+                            _operationItems.Add(pModel);
                         }
                     }
                 }
                 // Printing runs after all database writes. Print errors are caught inside
                 // tuiPrestoreItemPrint, so they cannot abort the refund.
-                tuiPrestoreItemPrint(copW2TM0Fr);
+                tuiPrestoreItemPrint(_operationItems);
             }
             else
             {
@@ -237,7 +237,7 @@ namespace ElmeVia.Modules.ItemsManager
                 prestoreItem.v_waiter_status = "";
 
                 bool b = BillsManager.Instance.UpdatePrestoreItem(prestoreItem);
-                copW2TM0Fr.Add(prestoreItem);
+                _operationItems.Add(prestoreItem);
 
                 //退套餐
                 if (prestoreItem.i_item_list_type == StaticValues.PrestoreItemType.TaoCan)
@@ -282,7 +282,7 @@ namespace ElmeVia.Modules.ItemsManager
                             pModel.v_tcry_name = PublicVariables.CurrentUser.v_name;
 
                             BillsManager.Instance.UpdatePrestoreItem(pModel);
-                            copW2TM0Fr.Add(pModel);
+                            _operationItems.Add(pModel);
 
                             // i_item_emp_serve is read with .Value, so a component with no value
                             // here throws after its row has already been updated.
@@ -313,12 +313,12 @@ namespace ElmeVia.Modules.ItemsManager
                     updateStateEmployees(empStaffInfoList, prestoreItem, null, prestoreItem.i_item_emp_serve.Value);
                 }
 
-                tuiPrestoreItemPrint(copW2TM0Fr);
+                tuiPrestoreItemPrint(_operationItems);
             }
 			// The bill total is recalculated on every path except a null item, so the refund rows
 			// just written are included.
 			Instance.calculateBillMoeny(prestoreItem.v_bills_no);
-            return copW2TM0Fr;
+            return _operationItems;
         }
 
         //退项目打印

@@ -117,6 +117,63 @@ namespace ElmeVia.Modules.ItemsManager
 
 
 		/// <summary>
+		/// 指定项目的服务员工：把输入的员工编号（逗号分隔）写入项目的六组员工字段（非指定、指定、
+		/// 加班、叫钟、点钟、加钟），返回这些员工，i_serve_state 与 tuiPrestoreEmployee 相同（1 到 6）；
+		/// 有编号找不到员工时提示并返回 false，项目不变
+		/// </summary>
+		public static bool ItemsPrestoreEmployees(bill_prestore_item SelectedItemsData, string noSpecifyGuestNos, string specifyGuestNos, string overTimeNos, string callClockNos, string selectClockNos, string addBellClockNos, out List<emp_staff_info> newStaffList)
+		{
+			newStaffList = new List<emp_staff_info>();
+			if (SelectedItemsData == null)
+				return false;
+			string[] inputs = new string[] { noSpecifyGuestNos, specifyGuestNos, overTimeNos, callClockNos, selectClockNos, addBellClockNos };
+			string[] pks = new string[6];
+			string[] nos = new string[6];
+			string[] names = new string[6];
+			for (int i = 0; i < inputs.Length; i++)
+			{
+				List<emp_staff_info> group = new List<emp_staff_info>();
+				foreach (string empNo in (inputs[i] ?? "").Split(','))
+				{
+					if (empNo.Trim() == "")
+						continue;
+					emp_staff_info empStaffInfo = EmployeeManager.Instance.GetNoEmployeeInfoModel(empNo.Trim());
+					if (empStaffInfo == null)
+					{
+						System.Windows.MessageBox.Show("员工编号" + empNo.Trim() + "不存在！", "提示");
+						newStaffList = new List<emp_staff_info>();
+						return false;
+					}
+					empStaffInfo.i_serve_state = i + 1;
+					group.Add(empStaffInfo);
+				}
+				newStaffList.AddRange(group);
+				pks[i] = string.Join(",", group.Select(e => e.pk.ToString()));
+				nos[i] = string.Join(",", group.Select(e => e.v_no));
+				names[i] = string.Join(",", group.Select(e => e.v_name));
+			}
+			SelectedItemsData.v_no_specify_guest_pk = pks[0];
+			SelectedItemsData.v_no_specify_guest_no = nos[0];
+			SelectedItemsData.v_no_specify_guest_name = names[0];
+			SelectedItemsData.v_specify_guest_pk = pks[1];
+			SelectedItemsData.v_specify_guest_no = nos[1];
+			SelectedItemsData.v_specify_guest_name = names[1];
+			SelectedItemsData.v_overtime_pk = pks[2];
+			SelectedItemsData.v_overtime_no = nos[2];
+			SelectedItemsData.v_overtime_name = names[2];
+			SelectedItemsData.v_call_clock_pk = pks[3];
+			SelectedItemsData.v_call_clock_no = nos[3];
+			SelectedItemsData.v_call_clock_name = names[3];
+			SelectedItemsData.v_select_clock_pk = pks[4];
+			SelectedItemsData.v_select_clock_no = nos[4];
+			SelectedItemsData.v_select_clock_name = names[4];
+			SelectedItemsData.v_addbell_clock_pk = pks[5];
+			SelectedItemsData.v_addbell_clock_no = nos[5];
+			SelectedItemsData.v_addbell_clock_name = names[5];
+			return true;
+		}
+
+		/// <summary>
 		/// Same mapping as tuiPrestoreEmployee, but resolves numbers against an already loaded list
 		/// instead of querying. The matched objects are mutated in place, so their i_serve_state in
 		/// empStaffInfoList is overwritten; a number listed under two fields keeps the later state

@@ -14,8 +14,8 @@ namespace ElmeVia.Modules.ItemsManager
         /// </summary>
         public static GarviTro.bill_prestore_item copyPreOrderItem(GarviTro.bill_prestore_item item)
         {
-            // Copies every listed field except pk, so the copy has no key of its own. i_pk is
-            // still shared with the source. A null item throws on the first read.
+            // Copies every listed field except pk, so the copy has no key of its own. A null item
+            // throws on the first read.
             GarviTro.bill_prestore_item _ddspItem = null;
             _ddspItem = new GarviTro.bill_prestore_item();
             _ddspItem.f_amount = item.f_amount;
@@ -23,24 +23,14 @@ namespace ElmeVia.Modules.ItemsManager
             _ddspItem.i_item_emp_serve = item.i_item_emp_serve;
             _ddspItem.i_item_emp_serve_gender = item.i_item_emp_serve_gender;
             _ddspItem.i_jfjz = item.i_jfjz;
-            _ddspItem.i_pk = item.i_pk;
-            _ddspItem.i_bill_pk = item.i_bill_pk;
-            _ddspItem.i_bus_type = item.i_bus_type;
-            _ddspItem.i_bus_pk = item.i_bus_pk;
-            _ddspItem.i_sp_freecost_type = item.i_sp_freecost_type;
+            _ddspItem.v_bills_no = item.v_bills_no;
             _ddspItem.v_sp_name = item.v_sp_name;
-            _ddspItem.v_sp_code = item.v_sp_code;
-            _ddspItem.i_room_pk = item.i_room_pk;
+            _ddspItem.v_sp_no = item.v_sp_no;
             _ddspItem.v_room_name = item.v_room_name;
             _ddspItem.v_room_no = item.v_room_no;
             _ddspItem.v_hand_no = item.v_hand_no;
-            _ddspItem.v_gbss_no = item.v_gbss_no;
-            _ddspItem.i_yhfa_pk = item.i_yhfa_pk;
             _ddspItem.i_salesman_pk = item.i_salesman_pk;
             _ddspItem.f_salesman_money = item.f_salesman_money;
-            _ddspItem.i_yd_pk = item.i_yd_pk;
-            _ddspItem.i_tc_pk = item.i_tc_pk;
-            _ddspItem.f_tc_amount = item.f_tc_amount;
             _ddspItem.t_tc_time = item.t_tc_time;
             _ddspItem.t_dc_time = item.t_dc_time;
             _ddspItem.i_dstx_time = item.i_dstx_time;
@@ -72,9 +62,7 @@ namespace ElmeVia.Modules.ItemsManager
             _ddspItem.f_total_money = item.f_total_money;
             _ddspItem.i_discount = item.i_discount;
             _ddspItem.i_sort_num = item.i_sort_num;
-            _ddspItem.f_item_discount = item.f_item_discount;
             _ddspItem.i_ydc = item.i_ydc;
-            _ddspItem.i_yb_operator_pk = item.i_yb_operator_pk;
             _ddspItem.i_operator_pk = item.i_operator_pk;
             return _ddspItem;
         }
@@ -89,12 +77,12 @@ namespace ElmeVia.Modules.ItemsManager
                 return ddspList;
             // Filter into a separate list before looping, because the loop inserts into ddspList
             // and enumerating a list while it changes would throw.
-            var allLists = new List<GarviTro.bill_prestore_item>(ddspList.Where(t => t.i_yhfa_pk == 5).ToList());
+            var allLists = new List<GarviTro.bill_prestore_item>(ddspList.Where(t => t.i_status == 1).ToList());
             GarviTro.bill_prestore_item _ddspItem = null;
             foreach (var ddspItem in allLists)
             {
                 // Only lines with a room name, room number, item name or hand number get a negated
-                // copy. Other lines with i_yhfa_pk of 5 are left alone.
+                // copy. Other returned lines (i_status 1) are left alone.
                 if (!string.IsNullOrEmpty(ddspItem.v_room_name)
                     || !string.IsNullOrEmpty(ddspItem.v_room_no)
                     || !string.IsNullOrEmpty(ddspItem.v_sp_name)
@@ -129,7 +117,7 @@ namespace ElmeVia.Modules.ItemsManager
                 return ddspList;
             // allLists is filtered rather than ddspList, so allLists must not be null when
             // ddspList has items. Copies are still inserted into ddspList.
-            var lstLists = allLists.Where(t => t.i_yhfa_pk == 5).ToList();
+            var lstLists = allLists.Where(t => t.i_status == 1).ToList();
             GarviTro.bill_prestore_item _ddspItem = null;
             foreach (var ddspItem in lstLists)
             {

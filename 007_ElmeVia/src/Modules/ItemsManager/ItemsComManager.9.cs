@@ -28,38 +28,37 @@ namespace ElmeVia.Modules.ItemsManager
             newItem.f_total_money = item.f_total_money;
             newItem.f_modify_price = item.f_modify_price;
             newItem.f_integral = item.f_item_integral;
-            newItem.s_remark = item.s_remark;
+            newItem.v_mark = item.v_mark;
             newItem.t_return_operator_time = DateTime.Now;
-            newItem.s_return_operator_name = PublicVariables.CurrentUser.s_name;
-            newItem.i_return_operator_pk = PublicVariables.CurrentUser.i_id;
-            newItem.s_server_name = item.s_server_name;
-            // The main server name copies the single server name, not the combined list built
-            // below.
-            newItem.s_main_server_name = item.s_server_name;
-            newItem.s_card_no = item.s_card_no;
-            newItem.s_member_name = item.s_member_name;
+            newItem.v_return_operator_name = PublicVariables.CurrentUser.v_name;
+            newItem.i_return_operator_pk = PublicVariables.CurrentUser.pk;
+            newItem.v_sp_name = item.v_sp_name;
+            // The server number goes with the server name; the staff lists are built below.
+            newItem.v_sp_no = item.v_sp_no;
+            newItem.v_hand_no = item.v_hand_no;
+            newItem.v_room_name = item.v_room_name;
             newItem.i_order_item_type = 0;
             newItem.f_order_operator_money = item.f_salesman_money;
             newItem.i_ydc = item.i_ydc;
             newItem.t_order_operator_time = item.t_place_order_time;
-            // Adding null to a string gives the other text, so server keys "3" and assist keys "5"
-            // give "3,5,". An empty assist list gives "3,,".
-            newItem.s_server_pks = newItem.s_server_pks + item.s_server_pks + "," + item.s_assist_server_pks + ",";
-            newItem.s_server_names = newItem.s_server_names + item.s_server_names + "," + item.s_assist_server_names + ",";
-            // Convert.ToInt32 turns a null list type into 0 and throws FormatException for text
-            // that is not a number.
-            newItem.i_item_list_type = Convert.ToInt32(item.s_item_list_type);
-            newItem.s_unit = item.s_unit;
+            // Adding null to a string gives the other text, so non-specified keys "3" and specified
+            // keys "5" give "3,5,". An empty specified list gives "3,,".
+            newItem.v_commission_staff_pk = newItem.v_commission_staff_pk + item.v_no_specify_guest_pk + "," + item.v_specify_guest_pk + ",";
+            newItem.v_commission_staff_name = newItem.v_commission_staff_name + item.v_no_specify_guest_name + "," + item.v_specify_guest_name + ",";
+            // The list type is text on the prestore line ("普通", "之一" ... besides numbers); text
+            // that is not a number gives 0 on the order line.
+            newItem.i_item_list_type = GarviTro.Common.DataExtensions.ConvertStringToInt(item.i_item_list_type);
+            newItem.v_unit_name = item.v_danwei_name;
             newItem.f_price = item.f_price;
-            newItem.s_spec = item.s_spec;
-            newItem.s_image = item.s_image;
+            newItem.v_specs = item.v_specs;
+            newItem.v_type_name = item.v_item_type_name;
             newItem.i_goods_type = item.i_item_classify;
             newItem.t_create_time = item.t_create_time;
             // These operator fields are overwritten with the current user at the end of the
             // method. The prestore operator survives only in the order operator fields set next.
             newItem.i_operator_pk = item.i_operator_pk;
-            newItem.s_operator_name = item.s_operator_name;
-            newItem.s_order_operator_name = item.s_operator_name;
+            newItem.v_operator_name = item.v_operator_name;
+            newItem.i_order_operator_name = item.v_operator_name;
             newItem.i_order_operator_pk = item.i_operator_pk;
             // Goods type 0 is looked up as a server item, 1 as goods and 2 as a package. Any other
             // value, or a failed lookup, leaves the type, name and code unset. Packages never set
@@ -67,41 +66,41 @@ namespace ElmeVia.Modules.ItemsManager
             if (newItem.i_goods_type == 0)
             {
                 // Value throws when the item has no item key.
-                GarviTro.base_server_item_info obj = GarviTro.ServerItemInfo.IBLL.IServerItemInfo.Desc(item.i_item_pk.Value);
+                GarviTro.base_server_item_info obj = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(item.i_item_pk.Value);
                 if (obj != null)
                 {
                     newItem.i_type_pk = obj.i_type_pk;
-                    newItem.s_goods_name = obj.s_name;
-                    newItem.s_goods_code = obj.s_code;
+                    newItem.v_goods_name = obj.v_name;
+                    newItem.v_goods_no = obj.v_no;
                 }
             }
             else if (newItem.i_goods_type == 1)
             {
-                GarviTro.base_goods_info goods = GarviTro.GoodsInfo.IBLL.IGoodsInfo.Desc(item.i_item_pk.Value);
+                GarviTro.base_goods_info goods = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetGoodsModel(item.i_item_pk.Value);
                 if (goods != null)
                 {
                     newItem.i_type_pk = goods.i_type_pk;
-                    newItem.s_goods_name = goods.s_name;
-                    newItem.s_goods_code = goods.s_code;
+                    newItem.v_goods_name = goods.v_name;
+                    newItem.v_goods_no = goods.v_no;
                 }
             }
             else if (newItem.i_goods_type == 2)
             {
-                GarviTro.sale_package_data package = GarviTro.Package.IBLL.IPackage.Desc(item.i_item_pk.Value);
+                GarviTro.sale_package_data package = GarviTro.BLL.MarketingProgramManagement.MarketingProgramManager.Instance.GetPackageDataModel(item.i_item_pk.Value);
                 if (package != null)
                 {
-                    newItem.s_goods_name = package.s_name;
-                    newItem.s_goods_code = package.s_code;
+                    newItem.v_goods_name = package.v_name;
+                    newItem.v_goods_no = package.v_no;
                 }
             }
-            newItem.s_goods_no = item.s_item_no;
-            newItem.s_bill_code = item.s_bill_code;
-            newItem.s_prestore_code = item.s_prestore_code;
+            newItem.v_guid = item.v_dishes_key;
+            newItem.v_bill_no = item.v_bills_no;
+            newItem.v_relevance_key = item.v_relevance_key;
             newItem.i_goods_pk = item.i_item_pk;
             // This must stay after the copy above, because the creator of the order line is the
             // current user, not the prestore operator.
-            newItem.i_operator_pk = PublicVariables.CurrentUser.i_id;
-            newItem.s_operator_name = PublicVariables.CurrentUser.s_name;
+            newItem.i_operator_pk = PublicVariables.CurrentUser.pk;
+            newItem.v_operator_name = PublicVariables.CurrentUser.v_name;
             return newItem;
         }
 
@@ -141,13 +140,13 @@ namespace ElmeVia.Modules.ItemsManager
                 return false;
             }
 
-            if (prestoreItemModel.s_item_list_type == "2")
+            if (prestoreItemModel.i_item_list_type == "2")
             {
                 message = "该项目类型无法进行变更。";
                 return false;
             }
 
-            if (!string.IsNullOrEmpty(prestoreItemModel.s_bill_code))
+            if (!string.IsNullOrEmpty(prestoreItemModel.v_trade_no))
             {
                 message = "项目已被使用，无法进行变更。";
                 return false;
@@ -165,9 +164,9 @@ namespace ElmeVia.Modules.ItemsManager
 
             // A package item must still exist and be marked as a gift to be changed. A missing
             // package refuses the change, and a null item key throws here.
-            if (prestoreItemModel.s_item_list_type == "1")
+            if (prestoreItemModel.i_item_classify == 2)
             {
-                GarviTro.sale_package_data sale = GarviTro.Package.IBLL.IPackage.Desc(prestoreItemModel.i_item_pk.Value);
+                GarviTro.sale_package_data sale = GarviTro.BLL.MarketingProgramManagement.MarketingProgramManager.Instance.GetPackageDataModel(prestoreItemModel.i_item_pk.Value);
                 if (sale != null)
                 {
                     if (sale.i_zengsong_flag == 0)
@@ -225,21 +224,21 @@ namespace ElmeVia.Modules.ItemsManager
                 return false;
             }
 
-            if (prestoreItemModel.s_item_list_type == "2")
+            if (prestoreItemModel.i_item_list_type == "2")
             {
                 message = "该项目类型无法进行变更。";
                 return false;
             }
 
-            // List type "2" and package type "1" are both refused here, so only other list types
-            // reach the later checks.
-            if (prestoreItemModel.s_item_list_type == "1")
+            // List type "2" and package lines (classify 2) are both refused here, so only other
+            // lines reach the later checks.
+            if (prestoreItemModel.i_item_classify == 2)
             {
                 message = "套餐项目无法更换服务师。";
                 return false;
             }
 
-            if (!string.IsNullOrEmpty(prestoreItemModel.s_bill_code))
+            if (!string.IsNullOrEmpty(prestoreItemModel.v_trade_no))
             {
                 message = "项目已被使用，无法进行变更。";
                 return false;

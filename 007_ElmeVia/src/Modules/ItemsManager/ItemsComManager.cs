@@ -36,23 +36,23 @@ namespace ElmeVia.Modules.ItemsManager
                 prestoreItem.f_total_money = prestoreItem.f_amount * prestoreItem.f_modify_price;
 
                 BillsManager billMgr = new BillsManager();
-                if (billMgr.EditBillPrestore(prestoreItem))
+                if (billMgr.UpdatePrestoreItem(prestoreItem))
                 {
                     // The log text is only written to the log. It is not run against the database.
-                    string log = string.Format("DELETE FROM bill_prestore_item WHERE  t_tr_place='{0}' and i_operator_pk='{1}' and i_prestore_item_pk='{2}' and s_code<>'{3}'", new object[] { ElmeVia.Modules.StaticVariables.PublicVariables.CurrentUser.i_place_pk, ElmeVia.Modules.StaticVariables.PublicVariables.CurrentUser.i_operator_pk, prestoreItem.i_prestore_item_pk, prestoreItem.s_code, Amount });
-                    QuaviNex.IOCHelper.TzxWriteLog("LOG_TITLE", log, 0);
+                    string log = string.Format("DELETE FROM bill_prestore_item WHERE  t_tr_place='{0}' and i_operator_pk='{1}' and i_prestore_item_pk='{2}' and s_code<>'{3}'", new object[] { ElmeVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_shop_no, ElmeVia.Modules.StaticVariables.PublicVariables.CurrentUser.i_operator_pk, prestoreItem.pk, prestoreItem.v_dishes_key, Amount });
+                    QuaviNex.Log.LogHelper.WriteLog("LOG_TITLE", log, 0);
 
                     // The returned record is passed to the gift records for the linked lines, so
                     // they point back to this gift.
                     string giftRecord = AddGiftRecord(prestoreItem, Amount, null);
 
-                    if (prestoreItem.s_promotion_info == "双童")
+                    if (prestoreItem.i_item_classify == 2)
                     {
-                        // Package lines are tagged with this promotion value in AddPrestoreItem,
-                        // so only package lines reach this branch. Each linked line in the room
+                        // Package lines get i_item_classify 2 in AddPrestoreItem, so only
+                        // package lines reach this branch. Each line linked to the package
                         // has the same gifted quantity taken off and gets its own gift record,
                         // chained to the main line's record.
-                        List<bill_prestore_item> prestoreItemsColl = new BillsManager().GetPrestoreItemsTaoCanModel(prestoreItem.s_room_pk);
+                        List<bill_prestore_item> prestoreItemsColl = new BillsManager().GetPrestoreItemsTaoCanModel(prestoreItem.v_dishes_key);
                         if (prestoreItemsColl != null)
                         {
                             if (prestoreItemsColl.Count() > 0)
@@ -60,7 +60,7 @@ namespace ElmeVia.Modules.ItemsManager
                                 foreach (bill_prestore_item item in prestoreItemsColl)
                                 {
                                     item.f_amount -= Amount;
-                                    new BillsManager().EditBillPrestore(item);
+                                    new BillsManager().UpdatePrestoreItem(item);
 
                                     AddGiftRecord(item, Amount, giftRecord);
                                 }
@@ -79,18 +79,18 @@ namespace ElmeVia.Modules.ItemsManager
                 prestoreItem.f_total_money = 0;
 
                 BillsManager billMgr = new BillsManager();
-                billMgr.EditBillPrestore(prestoreItem);
+                billMgr.UpdatePrestoreItem(prestoreItem);
 
-                string log = string.Format("DELETE FROM bill_prestore_item WHERE  t_tr_place='{0}' and i_operator_pk='{1}' and i_prestore_item_pk='{2}' and s_code<>'{3}'", new object[] { ElmeVia.Modules.StaticVariables.PublicVariables.CurrentUser.i_place_pk, ElmeVia.Modules.StaticVariables.PublicVariables.CurrentUser.i_operator_pk, prestoreItem.i_prestore_item_pk, prestoreItem.s_code, prestoreItem.f_amount });
-                QuaviNex.IOCHelper.TzxWriteLog("LOG_TITLE", log, 0);
+                string log = string.Format("DELETE FROM bill_prestore_item WHERE  t_tr_place='{0}' and i_operator_pk='{1}' and i_prestore_item_pk='{2}' and s_code<>'{3}'", new object[] { ElmeVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_shop_no, ElmeVia.Modules.StaticVariables.PublicVariables.CurrentUser.i_operator_pk, prestoreItem.pk, prestoreItem.v_dishes_key, prestoreItem.f_amount });
+                QuaviNex.Log.LogHelper.WriteLog("LOG_TITLE", log, 0);
 
                 LoadItemData(prestoreItem, false);
 
-                // Voiding a package line also voids every linked line in the room. Their totals
+                // Voiding a package line also voids every line linked to it. Their totals
                 // and amounts are left as they are.
-                if (prestoreItem.s_promotion_info == "双童")
+                if (prestoreItem.i_item_classify == 2)
                 {
-                    List<bill_prestore_item> prestoreItemsColl = new BillsManager().GetPrestoreItemsTaoCanModel(prestoreItem.s_room_pk);
+                    List<bill_prestore_item> prestoreItemsColl = new BillsManager().GetPrestoreItemsTaoCanModel(prestoreItem.v_dishes_key);
                     if (prestoreItemsColl != null)
                     {
                         if (prestoreItemsColl.Count() > 0)
@@ -99,7 +99,7 @@ namespace ElmeVia.Modules.ItemsManager
                             {
                                 item.i_status = 2;
 
-                                new BillsManager().EditBillPrestore(item);
+                                new BillsManager().UpdatePrestoreItem(item);
 
                                 LoadItemData(item, false);
                             }
@@ -110,7 +110,32 @@ namespace ElmeVia.Modules.ItemsManager
 
             // This runs for both branches, including when the save in the reducing branch returns
             // false.
-            DBComManager.Instance.RefreshPrestoreItem(prestoreItem.i_prestore_item_pk);
+            Instance.calculateBillMoeny(prestoreItem.v_bills_no);
+        }
+
+        /// <summary>
+        /// 赠送记录：赠送的数量作为一行赠送状态（i_status 2，金额 0）的预存项目记入账单，
+        /// relevanceKey 不为空时关联到主项目的赠送记录；返回这行的 v_dishes_key
+        /// </summary>
+        private string AddGiftRecord(bill_prestore_item prestoreItem, decimal Amount, string relevanceKey)
+        {
+            bill_prestore_item giftItem = GarviTro.Common.CloneExtends.DeepCloneObject(prestoreItem);
+            giftItem.pk = 0;
+            giftItem.f_amount = Amount;
+            giftItem.f_total_money = 0;
+            giftItem.i_status = 2;
+            giftItem.t_create_time = DateTime.Now;
+            giftItem.v_dishes_key = Guid.NewGuid().ToString();
+            if (relevanceKey != null)
+            {
+                giftItem.v_relevance_key = relevanceKey;
+            }
+            if (!BillsManager.Instance.AddPrestoreItem(giftItem))
+            {
+                return null;
+            }
+            LoadItemData(giftItem, true);
+            return giftItem.v_dishes_key;
         }
     }
 

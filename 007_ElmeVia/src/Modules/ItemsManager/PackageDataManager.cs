@@ -8,6 +8,7 @@ using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.Common;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.ParameterSetting;
+using VallaNia.Models.Model;
 
 #endregion
 

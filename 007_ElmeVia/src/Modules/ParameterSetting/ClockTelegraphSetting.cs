@@ -269,6 +269,34 @@ namespace ElmeVia.Modules.ParameterSetting
         /// </summary>
         public static string i_clock_Automatic_Alarm = "Bellclock_Automatic_Alarm";
         /// <summary>
+        /// 钟宝呼叫钟设置（"0" 不使用）
+        /// </summary>
+        public static string v_clock_treasure_settings = "Bellclock_treasure_settings";
+        /// <summary>
+        /// 钟宝呼叫钟点范围（分钟）
+        /// </summary>
+        public static string i_clock_treasure_range = "Bellclock_treasure_range";
+        /// <summary>
+        /// 启用新三合一钟设置
+        /// </summary>
+        public static string b_open_new_clock_set_function = "Bellopen_new_clock_set_function";
+        /// <summary>
+        /// 钟宝设备类型（钟宝/各类呼叫器）
+        /// </summary>
+        public static string i_clock_type_clock_treasure = "Bellclock_type_clock_treasure";
+        /// <summary>
+        /// 钟宝催铃提前时间（分钟）
+        /// </summary>
+        public static string i_alarm_time_cuiling = "Bellalarm_time_cuiling";
+        /// <summary>
+        /// 是否支持休息提醒
+        /// </summary>
+        public static string i_is_supp_rest_alert = "Bellis_supp_rest_alert";
+        /// <summary>
+        /// 默认服务倒计时（秒）
+        /// </summary>
+        public static string v_default_service_countdown = "Belldefault_service_countdown";
+        /// <summary>
         /// 使用语音呼叫钟
         /// </summary>
         public static string v_clock_call_bell = "BellEnable_Speech_Clock_Call_Bell";
@@ -1210,6 +1238,76 @@ namespace ElmeVia.Modules.ParameterSetting
                 model.t_create_time = DateTime.Now;
                 // The port number starts at "1" rather than "0".
                 model.v_value = "1";
+                manager.Addjccs(model);
+            }
+
+            if (!manager.jccsIsExistDataByKey(v_clock_treasure_settings, mac))
+            {
+                model = new base_bzq_parameter_setting();
+                model.v_key = v_clock_treasure_settings;
+                model.v_mac = mac;
+                model.t_create_time = DateTime.Now;
+                model.v_value = "1";
+                manager.Addjccs(model);
+            }
+
+            if (!manager.jccsIsExistDataByKey(i_clock_treasure_range, mac))
+            {
+                model = new base_bzq_parameter_setting();
+                model.v_key = i_clock_treasure_range;
+                model.v_mac = mac;
+                model.t_create_time = DateTime.Now;
+                model.v_value = "0";
+                manager.Addjccs(model);
+            }
+
+            if (!manager.jccsIsExistDataByKey(b_open_new_clock_set_function, mac))
+            {
+                model = new base_bzq_parameter_setting();
+                model.v_key = b_open_new_clock_set_function;
+                model.v_mac = mac;
+                model.t_create_time = DateTime.Now;
+                model.v_value = "0";
+                manager.Addjccs(model);
+            }
+
+            if (!manager.jccsIsExistDataByKey(i_clock_type_clock_treasure, mac))
+            {
+                model = new base_bzq_parameter_setting();
+                model.v_key = i_clock_type_clock_treasure;
+                model.v_mac = mac;
+                model.t_create_time = DateTime.Now;
+                model.v_value = "0";
+                manager.Addjccs(model);
+            }
+
+            if (!manager.jccsIsExistDataByKey(i_alarm_time_cuiling, mac))
+            {
+                model = new base_bzq_parameter_setting();
+                model.v_key = i_alarm_time_cuiling;
+                model.v_mac = mac;
+                model.t_create_time = DateTime.Now;
+                model.v_value = "0";
+                manager.Addjccs(model);
+            }
+
+            if (!manager.jccsIsExistDataByKey(i_is_supp_rest_alert, mac))
+            {
+                model = new base_bzq_parameter_setting();
+                model.v_key = i_is_supp_rest_alert;
+                model.v_mac = mac;
+                model.t_create_time = DateTime.Now;
+                model.v_value = "0";
+                manager.Addjccs(model);
+            }
+
+            if (!manager.jccsIsExistDataByKey(v_default_service_countdown, mac))
+            {
+                model = new base_bzq_parameter_setting();
+                model.v_key = v_default_service_countdown;
+                model.v_mac = mac;
+                model.t_create_time = DateTime.Now;
+                model.v_value = "0";
                 manager.Addjccs(model);
             }
 

@@ -33,6 +33,17 @@ namespace ElmeVia.Modules.ParameterSetting
         public static string i_automatic_receipt_printing = "8f862a18f5a49ccb0170d0f208fca184";
 
         /// <summary>
+        /// 议价收银提示
+        /// <para>1为收银时提示议价（改变应收样式）</para>
+        /// </summary>
+        public static string NOTICECONSFZCASHIERPRICE = "NOTICECONSFZCASHIERPRICE";
+
+        /// <summary>
+        /// 收银显示红包（代金券）明细金额
+        /// </summary>
+        public static string i_cashier_show_red_pack_detail = "i_cashier_show_red_pack_detail";
+
+        /// <summary>
         /// 默认打印机
         /// </summary>
         public static string v_default_printer = "c4ca4238a0b923820dcc509a6f75849b";

@@ -11,6 +11,7 @@ using VallaNia;
 using System.Data;
 using System.Windows;
 using VallaNia.Modules;
+using ElmeVia.Modules.DeviceManager;
 
 namespace ElmeVia.Modules.RoomManager
 {
@@ -34,9 +35,7 @@ namespace ElmeVia.Modules.RoomManager
             {
                 // Matches only orders with status 1 whose room key and table key both equal this
                 // table's i_pk; when several match, the one placed most recently is edited.
-                model = DataControlCodeSon.DataBaseControl.EntityFunctioncontext.bill_order_data
-                            .Where(k => k.t_delete_time == null && k.i_status == 1 && k.i_room_pk == roomInfoModel.i_pk && k.i_table_pk == roomInfoModel.i_pk)
-                            .OrderByDescending(k => k.t_placeorder_time).FirstOrDefault();
+                model = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetBillOrderDataModel(roomInfoModel.v_dd_no);
                 if (model == null)
                 {
                     message = "未找到桌台订单信息！";
@@ -50,18 +49,18 @@ namespace ElmeVia.Modules.RoomManager
                     return state;
                 }
 
-                model.s_remark = mark;
+                model.v_mark = mark;
                 model.i_people = people;
                 model.f_oper_money = operMoney;
 
-                if (timeRulesModel != null && timeRulesModel.i_pk > 0)
+                if (timeRulesModel != null && timeRulesModel.pk > 0)
                 {
-                    model.i_accounting_rules_pk = timeRulesModel.i_pk;
-                    model.s_accounting_rules_name = timeRulesModel.s_name;
+                    model.i_accounting_rules_pk = timeRulesModel.pk;
+                    model.v_accounting_rules_name = timeRulesModel.v_name;
                 }
 
                 base_room_Info model1;
-                model1 = DataControlCodeSon.DataBaseControl.ExistedDatabaseContext.base_room_Info.Where(k => k.t_delete_time == null && k.i_pk == roomInfoModel.i_pk).FirstOrDefault();
+                model1 = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModel(roomInfoModel.pk);
                 if (model1 != null)
                 {
                     int? jfgzPk;
@@ -73,7 +72,7 @@ namespace ElmeVia.Modules.RoomManager
                         // The table's billing rule is copied from the order, so a rule picked
                         // above also replaces the table's rule before the table is saved.
                         model1.i_jfgz_pk = model.i_accounting_rules_pk;
-                        model1.s_jfgz_name = model.s_accounting_rules_name;
+                        model1.v_jfgz_name = model.v_accounting_rules_name;
                     }
 
                     model1.i_tzjf = roomInfoModel.i_tzjf;
@@ -91,45 +90,45 @@ namespace ElmeVia.Modules.RoomManager
                     }
                     // The table is saved before the staff and member fields of the order are set,
                     // so ChangeOrderInfoModel sees the order without those changes.
-                    DataControlCodeSon.DataBaseControl.SetInfo(TablesName.tableInfo, model1);
+                    GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.UpdateRoomInfo(model1);
                     ChangeOrderInfoModel(model1, model, false);
                 }
 
                 // A staff key of -1, like a null staff, clears the staff fields on the order to 0
                 // and an empty name.
-                if (staffInfoModel != null && staffInfoModel.i_pk != -1)
+                if (staffInfoModel != null && staffInfoModel.pk != -1)
                 {
-                    model.i_yx_pk = staffInfoModel.i_pk;
-                    model.s_yx_name = staffInfoModel.s_name;
+                    model.i_yx_pk = staffInfoModel.pk;
+                    model.v_yx_name = staffInfoModel.v_name;
                 }
                 else
                 {
                     model.i_yx_pk = 0;
-                    model.s_yx_name = "";
+                    model.v_yx_name = "";
                 }
 
                 // A null member unlinks the member: the key becomes 0 and the card, name and phone
                 // become empty strings.
                 if (memDataModel != null)
                 {
-                    model.i_member_pk = memDataModel.i_pk;
-                    model.s_member_card = memDataModel.s_card_num;
-                    model.s_member_name = memDataModel.s_name;
-                    model.s_member_phone = memDataModel.s_phone;
+                    model.i_member_pk = memDataModel.pk;
+                    model.v_member_card = memDataModel.v_card_no;
+                    model.v_member_name = memDataModel.v_name;
+                    model.v_member_phone = memDataModel.v_mobile;
                 }
                 else
                 {
                     model.i_member_pk = 0;
-                    model.s_member_card = "";
-                    model.s_member_name = "";
-                    model.s_member_phone = "";
+                    model.v_member_card = "";
+                    model.v_member_name = "";
+                    model.v_member_phone = "";
                 }
 
-                state = DataControlCodeSon.DataBaseControl.SetInfo(TablesName.orderInfo, model);
+                state = GarviTro.BLL.BillsManagement.BillsManager.Instance.UpdateBillOrderData(model);
                 if (state)
                 {
                     // The device is told about the change only after the order row is saved.
-                    SerialPortDevice.SendOrderChanged(model.s_order_num);
+                    SerialPortDevice.SendOrderChanged(model.v_no);
                     return true;
                 }
                 message = "保存订单信息失败！";
@@ -139,6 +138,26 @@ namespace ElmeVia.Modules.RoomManager
                 message = "请选择桌台！";
             }
             return state;
+        }
+
+        /// <summary>
+        /// 按桌台资料更新订单上的桌台信息（房台、计费规则）；isSave 为 true 时立即保存订单
+        /// </summary>
+        private static void ChangeOrderInfoModel(base_room_Info roomInfo, bill_order_data orderModel, bool isSave)
+        {
+            if (roomInfo == null || orderModel == null)
+            {
+                return;
+            }
+            orderModel.i_room_pk = roomInfo.pk;
+            orderModel.v_room_no = roomInfo.v_no;
+            orderModel.v_room_name = roomInfo.v_name;
+            orderModel.i_accounting_rules_pk = roomInfo.i_jfgz_pk;
+            orderModel.v_accounting_rules_name = roomInfo.v_jfgz_name;
+            if (isSave)
+            {
+                GarviTro.BLL.BillsManagement.BillsManager.Instance.UpdateBillOrderData(orderModel);
+            }
         }
 
         /// <summary>
@@ -188,12 +207,12 @@ namespace ElmeVia.Modules.RoomManager
             roomInfoModel.i_status = 0;
             // The status is set to 0 and saved before the clear record is written. If logging
             // fails, the table is still freed.
-            DataControlCodeSon.DataBaseControl.SetInfo(TablesName.tableInfo, roomInfoModel);
+            GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.UpdateRoomInfo(roomInfoModel);
 
             // Looks up a clear record whose room and table keys both equal this table's i_pk. If
             // none exists, no record is written, but the serializer below still runs and receives
             // null.
-            emp_clear_record emp_Clear_RecordsInfo_Model = DataControlCodeSon.DataBaseControl.ExistedDatabaseContext.emp_clear_record.Where(k => k.t_delete_time == null && k.i_room_pk == roomInfoModel.i_pk && k.i_table_pk == roomInfoModel.i_pk).FirstOrDefault();
+            emp_clear_record emp_Clear_RecordsInfo_Model = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetEmpClearRecordModel(roomInfoModel.pk);
 
             if (emp_Clear_RecordsInfo_Model != null)
             {
@@ -205,7 +224,7 @@ namespace ElmeVia.Modules.RoomManager
                     DateTime? createDateTime = emp_Clear_RecordsInfo_Model.t_create_time;
                     if (createDateTime == null)
                     {
-                        emp_Clear_RecordsInfo_Model.t_create_time = PublicClass.GetSystemNowDateTime();
+                        emp_Clear_RecordsInfo_Model.t_create_time = DateTime.Now;
                     }
                     // On the first clear, the check time is stamped and the interval stays 0. On
                     // later clears, the interval is the seconds since the stored check time, for
@@ -214,11 +233,11 @@ namespace ElmeVia.Modules.RoomManager
                     DateTime? recentClearTime = emp_Clear_RecordsInfo_Model.t_check_time;
                     if (recentClearTime == null)
                     {
-                        emp_Clear_RecordsInfo_Model.t_check_time = PublicClass.GetSystemNowDateTime();
+                        emp_Clear_RecordsInfo_Model.t_check_time = DateTime.Now;
                     }
                     else
                     {
-                        TimeSpan timeSpan = PublicClass.GetSystemNowDateTime() - recentClearTime.Value;
+                        TimeSpan timeSpan = DateTime.Now - recentClearTime.Value;
                         m_Interval = (int)timeSpan.TotalSeconds;
                     }
                 }
@@ -229,10 +248,10 @@ namespace ElmeVia.Modules.RoomManager
                 emp_Clear_RecordsInfo_Model.i_clear_time = m_Interval;
                 // The operator comes from the current logged-in user, so
                 // PublicVariables.CurrentUser must be set before this runs.
-                emp_Clear_RecordsInfo_Model.i_operator_pk = PublicVariables.CurrentUser.i_pk;
-                emp_Clear_RecordsInfo_Model.s_operator_name = PublicVariables.CurrentUser.s_name;
-                emp_Clear_RecordsInfo_Model.s_remark = "清台";
-                DataControlCodeSon.DataBaseControl.SetInfo(TablesName.DeskStatusRecord, emp_Clear_RecordsInfo_Model);
+                emp_Clear_RecordsInfo_Model.i_operator_pk = PublicVariables.CurrentUser.pk;
+                emp_Clear_RecordsInfo_Model.v_operator_name = PublicVariables.CurrentUser.v_name;
+                emp_Clear_RecordsInfo_Model.v_remark = "清台";
+                GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.UpdateEmpClearRecord(emp_Clear_RecordsInfo_Model);
             }
 
             if (SerialPortDevice.IsSmartRoomOpen())
@@ -240,14 +259,14 @@ namespace ElmeVia.Modules.RoomManager
                 SerialPortDevice.SendClearRecord(JsonConvert.SerializeObject(emp_Clear_RecordsInfo_Model));
             }
 
-            string tip = $"操作员：{PublicVariables.CurrentUser.s_name},账号：{PublicVariables.CurrentUser.s_account},房间:{roomInfoModel.s_rname},桌台：{roomInfoModel.s_rnum}。清台！";
-            WriteLogFile.Write_Log("清台", tip, 0);
+            string tip = $"操作员：{PublicVariables.CurrentUser.v_name},账号：{PublicVariables.CurrentUser.v_no},房间:{roomInfoModel.v_name},桌台：{roomInfoModel.v_no}。清台！";
+            ElmeVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("清台", tip, 0);
 
             IsRoomLightControlDevice(roomInfoModel, false, false);
 
             // Blocks the calling thread for one second before the room status is refreshed.
             Thread.Sleep(1000);
-            DataControlCodeSon.RoomStatusControl.RefreshRoomStatus(roomInfoModel.i_pk);
+            BellDeviceMsgManager.BellMessageManager.Instance.SendMainScreenInfo(roomInfoModel.pk);
         }
 
         /// <summary>
@@ -326,25 +345,25 @@ namespace ElmeVia.Modules.RoomManager
             {
                 case RoomOperationType.unlockTOperation:
                     roomInfoModel.i_status = 0;
-                    tip = $"操作员：{PublicVariables.CurrentUser.s_name}账号：{PublicVariables.CurrentUser.s_account}桌台：{roomInfoModel.s_rname}解锁桌台操作";
-                    WriteLogFile.Write_Log("桌台锁定", tip, 0);
+                    tip = $"操作员：{PublicVariables.CurrentUser.v_name}账号：{PublicVariables.CurrentUser.v_no}桌台：{roomInfoModel.v_name}解锁桌台操作";
+                    ElmeVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("桌台锁定", tip, 0);
                     break;
                 case RoomOperationType.lockTOperation:
                     roomInfoModel.i_status = 6;
-                    roomInfoModel.s_remark = mark;
-                    tip = $"操作员：{PublicVariables.CurrentUser.s_name}账号：{PublicVariables.CurrentUser.s_account}桌台：{roomInfoModel.s_rname}锁定桌台操作";
-                    WriteLogFile.Write_Log("桌台锁定", tip, 0);
+                    roomInfoModel.v_remark = mark;
+                    tip = $"操作员：{PublicVariables.CurrentUser.v_name}账号：{PublicVariables.CurrentUser.v_no}桌台：{roomInfoModel.v_name}锁定桌台操作";
+                    ElmeVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("桌台锁定", tip, 0);
                     break;
                 case RoomOperationType.repairOperation:
                     roomInfoModel.i_status = 5;
-                    roomInfoModel.s_remark = mark;
-                    tip = $"操作员：{PublicVariables.CurrentUser.s_name}账号：{PublicVariables.CurrentUser.s_account}桌台：{roomInfoModel.s_rname}维修中桌台操作";
-                    WriteLogFile.Write_Log("桌台维修", tip, 0);
+                    roomInfoModel.v_remark = mark;
+                    tip = $"操作员：{PublicVariables.CurrentUser.v_name}账号：{PublicVariables.CurrentUser.v_no}桌台：{roomInfoModel.v_name}维修中桌台操作";
+                    ElmeVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("桌台维修", tip, 0);
                     break;
                 case RoomOperationType.relieveRepairOperation:
                     roomInfoModel.i_status = 0;
-                    tip = $"操作员：{PublicVariables.CurrentUser.s_name}账号：{PublicVariables.CurrentUser.s_account}桌台：{roomInfoModel.s_rname}解除维修桌台操作";
-                    WriteLogFile.Write_Log("桌台维修", tip, 0);
+                    tip = $"操作员：{PublicVariables.CurrentUser.v_name}账号：{PublicVariables.CurrentUser.v_no}桌台：{roomInfoModel.v_name}解除维修桌台操作";
+                    ElmeVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("桌台维修", tip, 0);
                     break;
                 // An unknown operation changes nothing and writes no log, but the table is still
                 // saved below.
@@ -354,7 +373,7 @@ namespace ElmeVia.Modules.RoomManager
 
             // Returns the result of the save. The log lines above are written even when this save
             // fails.
-            state = DataControlCodeSon.DataBaseControl.SetInfo(TablesName.tableInfo, roomInfoModel);
+            state = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.UpdateRoomInfo(roomInfoModel);
             return state;
         }
     }

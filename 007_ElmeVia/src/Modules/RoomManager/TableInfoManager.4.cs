@@ -32,21 +32,21 @@ namespace ElmeVia.Modules.RoomManager
                 return;
             }
 
-            message = string.Format("房间{0}开始拆台", roomInfo.s_room_code);
-            LogManager.GetLogger(typeof(TableInfoManager)).Info(message);
+            message = string.Format("房间{0}开始拆台", roomInfo.v_no);
+            QuaviNex.Log.LogHelper.WriteLog(typeof(TableInfoManager), message);
 
             // Status 1 splits every room in the group: the lookup key is the group number, or this
             // room's own code when it has none, and each member is reset and saved one at a time.
             if (roomInfo.i_op_status == 1)
             {
                 List<base_room_Info> roomlist = null;
-                if (string.IsNullOrEmpty(roomInfo.s_gl_no))
+                if (string.IsNullOrEmpty(roomInfo.v_gl_no))
                 {
-                    roomlist = new GarviTro.BLL.BaseDataManagement.RoomInfoManager().getCzzlLBListByGLNo(roomInfo.s_room_code);
+                    roomlist = new GarviTro.BLL.BaseDataManagement.RoomInfoManager().getCzzlLBListByGLNo(roomInfo.v_no);
                 }
                 else
                 {
-                    roomlist = new GarviTro.BLL.BaseDataManagement.RoomInfoManager().getCzzlLBListByGLNo(roomInfo.s_gl_no);
+                    roomlist = new GarviTro.BLL.BaseDataManagement.RoomInfoManager().getCzzlLBListByGLNo(roomInfo.v_gl_no);
                 }
 
                 // A null or empty group result leaves nothing reset, yet completion is still
@@ -55,7 +55,7 @@ namespace ElmeVia.Modules.RoomManager
                 {
                     foreach (base_room_Info walk in roomlist)
                     {
-                        walk.s_gl_no = null;
+                        walk.v_gl_no = null;
                         walk.i_op_status = 0;
                         walk.i_op_type = 0;
                         new GarviTro.BLL.BaseDataManagement.RoomInfoManager().UpdateRoomInfo(walk);
@@ -64,19 +64,19 @@ namespace ElmeVia.Modules.RoomManager
             }
             else if (roomInfo.i_op_status == 2)
             {
-                roomInfo.s_gl_no = null;
+                roomInfo.v_gl_no = null;
                 roomInfo.i_op_status = 0;
                 roomInfo.i_op_type = 0;
                 new GarviTro.BLL.BaseDataManagement.RoomInfoManager().UpdateRoomInfo(roomInfo);
             }
 
-            message = string.Format("房间{0}拆台完成", roomInfo.s_room_code);
-            LogManager.GetLogger(typeof(TableInfoManager)).Info(message);
+            message = string.Format("房间{0}拆台完成", roomInfo.v_no);
+            QuaviNex.Log.LogHelper.WriteLog(typeof(TableInfoManager), message);
 
             // Placeholders are used out of order: {3} is the room name and {2} the room code, so
             // the text reads name[code].
-            orderLog = string.Format("{0}({1}) ====> 房间{3}[{2}]拆台！", PublicVariables.CurrentUser.UserCode, PublicVariables.CurrentUser.UserName, roomInfo.s_room_code, roomInfo.s_room_name);
-            ServiceOrderDataLogManager.WriteSysLog("拆台", orderLog, 0);
+            orderLog = string.Format("{0}({1}) ====> 房间{3}[{2}]拆台！", PublicVariables.CurrentUser.v_no, PublicVariables.CurrentUser.v_name, roomInfo.v_no, roomInfo.v_name);
+            ElmeVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("拆台", orderLog, 0);
         }
 
         #endregion
@@ -105,14 +105,14 @@ namespace ElmeVia.Modules.RoomManager
                 return false;
             }
 
-            List<base_hand_info> handList = new HandManager().GetRoomPkHandInfoModelList(roomInfoModel.n_room_id);
+            List<base_hand_info> handList = new HandManager().GetRoomPkHandInfoModelList(roomInfoModel.pk);
             if (handList != null && handList.Count > 0)
             {
                 message = "房间存在未结账手牌,不允许退台！";
                 return false;
             }
 
-            bill_order_data order = new BillsManager().GetOrderItemModel_order(roomInfoModel.n_order_id);
+            bill_order_data order = BillsManager.Instance.GetBillOrderDataModel(roomInfoModel.v_dd_no);
             // With no order there is nothing left to block on, so cancellation is allowed once the
             // hand tag check has passed.
             if (order == null)
@@ -122,7 +122,7 @@ namespace ElmeVia.Modules.RoomManager
 
             // Timer rules and coupons are fetched here but only tested after the money checks, so
             // an order with fees reports the fee message even when timers or coupons also exist.
-            List<bill_order_emp_time_rules> botimeList = new BillOrderEmpTimeRuleManager().GetBillOrderEmpTimeRuleList(roomInfoModel.n_order_id);
+            List<bill_order_emp_time_rules> botimeList = new BillOrderEmpTimeRuleManager().GetBillOrderEmpTimeRuleList(roomInfoModel.v_dd_no);
 
             // Null amounts count as 0 through GetValueOrDefault, so only a positive amount blocks;
             // a negative one passes.
@@ -139,9 +139,9 @@ namespace ElmeVia.Modules.RoomManager
                 return false;
             }
 
-            List<bill_coupon_verification_record> couponList = new BillsManager().GetCouponVerificationByDdNoList(roomInfoModel.n_order_id, 0);
+            List<bill_coupon_verification_record> couponList = new BillsManager().GetCouponVerificationByDdNoList(roomInfoModel.v_dd_no, 0);
 
-            List<bill_prestore_item> prestoreList = new BillsManager().GetPrestoreItemsDDModel(order.s_order_no, false);
+            List<bill_prestore_item> prestoreList = new BillsManager().GetPrestoreItemsDDModel(order.v_no, false);
             if (prestoreList != null && prestoreList.Count > 0)
             {
                 message = "存在预打的菜单,不允许退台！";

@@ -3,6 +3,9 @@ using GarviTro;
 using ElmeVia.Modules.StaticVariables;
 using ElmeVia.Modules.DeviceManager;
 using QuaviNex.Log;
+using GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.BillsManagement;
+using GarviTro.BLL.EmployeeManagement;
 
 namespace ElmeVia.Modules.RoomManager
 {
@@ -25,8 +28,8 @@ namespace ElmeVia.Modules.RoomManager
             //清扫记录
             emp_clear_record clearModel = new emp_clear_record();
             clearModel.i_room_pk = roomInfo.pk;
-            clearModel.v_room_name = roomInfo.v_room_name;
-            clearModel.v_room_no = roomInfo.v_room_no;
+            clearModel.v_room_name = roomInfo.v_name;
+            clearModel.v_room_no = roomInfo.v_no;
             if (CurrentUser != null)
             {
                 clearModel.i_operator_pk = (int)CurrentUser.pk;
@@ -42,10 +45,10 @@ namespace ElmeVia.Modules.RoomManager
 
             // The lookup needs the room's order number, which is still set at this point and only
             // cleared further down.
-            bill_order_data orderModel = DbOrderManager.Instance.GetOrderByDdNo(roomInfo.v_dd_no);
+            bill_order_data orderModel = BillsManager.Instance.GetBillOrderDataModel(roomInfo.v_dd_no);
             if (orderModel != null)
             {
-                clearModel.t_check_time = orderModel.t_jiezhang_time;
+                clearModel.t_check_time = orderModel.t_pay_time;
                 clearModel.t_clear_time = clearModel.t_check_time;
             }
 
@@ -65,7 +68,7 @@ namespace ElmeVia.Modules.RoomManager
                 clearModel.i_clear_time = (int)clearSeconds;
             }
 
-            DbClearRecordManager.Instance.AddClearRecord(clearModel);
+            EmployeeManager.Instance.AddEmpClearRecord(clearModel);
             if (SocketService.SocketClient.Instance.IsConnected)
             {
                 // The record's pk is read only after AddClearRecord has run, so the message
@@ -90,7 +93,7 @@ namespace ElmeVia.Modules.RoomManager
             roomInfo.i_status = 0;
             roomInfo.v_card_no = null;
             roomInfo.i_op_type = 0;
-            roomInfo.v_memo = null;
+            roomInfo.v_remark = null;
             roomInfo.i_op_status = 0;
             roomInfo.f_fwf_money = 0;
             roomInfo.i_tzjfsc = 0;
@@ -106,7 +109,7 @@ namespace ElmeVia.Modules.RoomManager
             roomInfo.f_guest_room_money = 0;
             // The order is looked up and cleared by v_dd_no here, so this must run before v_dd_no
             // is nulled on the next line.
-            DbOrderManager.Instance.ClearOrderRoom(roomInfo.v_dd_no);
+            BillsManager.Instance.DeletePrestoreItem(roomInfo.v_dd_no);
             roomInfo.v_dd_no = null;
 
             // Temporary rooms are removed outright, so they skip the light and hardware calls and
@@ -114,7 +117,7 @@ namespace ElmeVia.Modules.RoomManager
             if (roomInfo.i_temp == 1)
             {
                 //临时房直接删除
-                DbRoomManager.DeleteRoom(DatabaseOperate.DbZxInit.InitDb(), roomInfo.pk);
+                RoomInfoManager.Instance.DeleteRoomInfo(roomInfo.pk);
             }
             else
             {
@@ -122,11 +125,11 @@ namespace ElmeVia.Modules.RoomManager
                 {
                     IsRoomLightControlDevice(roomInfo, false, false);
                 }
-                DbRoomManager.UpdateRoom(DatabaseOperate.DbZxInit.InitDb(), roomInfo);
-                FourHardwareClass.GetInstance().IsToFourHardware(roomInfo, FourHardwareOperateEnum.CloseTable, 1, 1, 0);
+                RoomInfoManager.Instance.UpdateRoomInfo(roomInfo);
+                FourHardwareClass.Instance.IsToFourHardware(roomInfo, FourHardwareOperateEnum.CloseTable, 1, 1, 0);
             }
 
-            RefreshTableInfoService.Instance.UpDateRoomInfo(roomInfo.pk);
+            BellDeviceMsgManager.BellMessageManager.Instance.SendMainScreenInfo(roomInfo.pk);
         }
 
 
@@ -141,8 +144,8 @@ namespace ElmeVia.Modules.RoomManager
                 return;
             }
 
-            string sGive = string.Format("创建包房：{0}，订单：{1}，操作类型：{2}", czzlModel.v_room_name, ddModel.v_dd_no, nOperateType);
-            LogHelper.GetLogger(typeof(TableInfoManager)).Info(sGive);
+            string sGive = string.Format("创建包房：{0}，订单：{1}，操作类型：{2}", czzlModel.v_name, ddModel.v_no, nOperateType);
+            LogHelper.WriteLog(typeof(TableInfoManager), sGive);
 
             #region 创建包房
             base_room_Info reModel = new base_room_Info();
@@ -166,15 +169,15 @@ namespace ElmeVia.Modules.RoomManager
             reModel.i_ztjf = 1;
             reModel.t_create_time = DateTime.Now;
             // The opening time comes from the order's creation time, not from now.
-            reModel.t_kaitai_time = ddModel.t_create_time;
+            reModel.t_kaitai_time = ddModel.t_open_room_time;
             reModel.t_zanting_time = DateTime.Now;
-            reModel.v_dd_no = ddModel.v_dd_no;
-            reModel.v_room_no = czzlModel.v_room_no;
-            reModel.v_room_name = czzlModel.v_room_name;
-            reModel.v_memo = null;
+            reModel.v_dd_no = ddModel.v_no;
+            reModel.v_no = czzlModel.v_no;
+            reModel.v_name = czzlModel.v_name;
+            reModel.v_remark = null;
             reModel.f_dd_money = ddModel.f_money;
             reModel.f_yf_money = ddModel.f_payed_money;
-            reModel.v_kaitai_admin = ddModel.v_kaitai_admin;
+            reModel.v_kaitai_admin = ddModel.v_operator_name;
             reModel.i_jfgz_pk = ddModel.i_accounting_rules_pk;
             reModel.i_jfsc = ddModel.i_jfsc;
             reModel.f_room_money = ddModel.f_room_money;
@@ -184,7 +187,7 @@ namespace ElmeVia.Modules.RoomManager
             // example 80 plus 20 gives 100.
             reModel.f_kt_room_money = ddModel.f_kt_room_money + ddModel.f_jm_kt_room_money;
 
-            bill_checkout_info cofModel = DbOrderManager.Instance.reBillCheckoutMasterInfoModel(ddModel.v_dd_no);
+            bill_checkout_info cofModel = BillsManager.Instance.GetBillCheckoutInfoModel(ddModel.v_no);
             if (cofModel != null)
             {
                 // Adding to ddModel itself means the adjusted guest room money is also written
@@ -193,16 +196,16 @@ namespace ElmeVia.Modules.RoomManager
             }
             reModel.f_guest_room_money = ddModel.f_guest_room_money;
 
-            DbRoomManager.CreateRoom(DatabaseOperate.DbZxInit.InitDb(), reModel);
+            RoomInfoManager.Instance.AddRoomInfo(reModel);
             #endregion
 
             // The room's pk is read after CreateRoom, so the order is linked to the newly created
             // room.
             ddModel.i_room_pk = reModel.pk;
-            DbOrderManager.Instance.UpdateOrder(ddModel);
+            BillsManager.Instance.UpdateBillOrderData(ddModel);
 
-            sGive = string.Format("包房已创建：{0}，订单：{1}，操作类型：{2}", czzlModel.v_room_name, ddModel.v_dd_no, nOperateType);
-            LogHelper.GetLogger(typeof(TableInfoManager)).Info(sGive);
+            sGive = string.Format("包房已创建：{0}，订单：{1}，操作类型：{2}", czzlModel.v_name, ddModel.v_no, nOperateType);
+            LogHelper.WriteLog(typeof(TableInfoManager), sGive);
         }
     }
 }

@@ -471,5 +471,30 @@ namespace ElmeVia.Modules.RoomManager
             // iterating over it.
             return IpSoundRemindRoomInfoDic.Values.ToList();
         }
+
+        /// <summary>
+        /// 刷新房台：把房台当前状态发到钟宝主屏（与撤台后的刷新相同）
+        /// </summary>
+        public static void RefreshRoomInfo(base_room_Info roomInfo)
+        {
+            if (roomInfo == null)
+            {
+                return;
+            }
+            BellDeviceMsgManager.BellMessageManager.Instance.SendMainScreenInfo(roomInfo.pk);
+        }
+
+        /// <summary>
+        /// 记录换房日志：账单现在所在的房台
+        /// </summary>
+        public static void AddChangeRoomLog(bill_order_data orderModel)
+        {
+            if (orderModel == null)
+            {
+                return;
+            }
+            string content = string.Format("账单{0}换房至{1}[{2}]", orderModel.v_no, orderModel.v_room_name, orderModel.v_room_no);
+            ElmeVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("换房", content, 0);
+        }
     }
 }

@@ -40,6 +40,27 @@ namespace ElmeVia.Modules.RulesManager
         /// </summary>
         public bool autoMaticAddRulesTime = false;
 
+        #region 判断是否为自动设置里面的计费规则
+        private void CheckAutoMaticAddRules()
+        {
+            // The flag blocks a nested or repeated call while setup is running. It is cleared
+            // again whether setup finishes or throws, so a later call can run it again.
+            if (!autoMaticAddRulesTime)
+            {
+                autoMaticAddRulesTime = true;
+                try
+                {
+                    AutoMaticAddRules();
+                }
+                catch
+                {
+                    autoMaticAddRulesTime = false;
+                }
+                autoMaticAddRulesTime = false;
+            }
+        }
+        #endregion
+
 
 
 

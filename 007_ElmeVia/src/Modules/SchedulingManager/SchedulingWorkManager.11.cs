@@ -26,29 +26,6 @@ namespace ElmeVia.Modules.SchedulingManager
     /// </summary>
     public partial class SchedulingWorkManager
     {
-        #region 员工业绩
-        /// <summary>
-        /// 抽成商品
-        /// 含有权重项目
-        /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static List<bill_prestore_item> getBillPrestoreItemContainEmp(List<bill_prestore_item> prestoreItemList, emp_staff_info empData)
-        {
-            List<bill_prestore_item> prestoreItemResultList = null;
-            // A null list or a null staff member returns null, not an empty list, so callers must
-            // check for null before counting or iterating.
-            if ((prestoreItemList == null) || (empData == null))
-            {
-                return prestoreItemResultList;
-            }
-            // Each record is kept only if MatchEmpBillNo accepts this staff member against the
-            // record's v_operater. The input order is preserved, and an empty input list gives an
-            // empty list rather than null.
-            prestoreItemResultList = prestoreItemList.Where(model => MatchEmpBillNo(empData, model.v_operater)).ToList<bill_prestore_item>();
-            return prestoreItemResultList;
-        }
-        #endregion
-
         #region 参数与数据访问
         /// <summary>
         /// 从数据库读取系统参数
@@ -127,14 +104,6 @@ namespace ElmeVia.Modules.SchedulingManager
             UpTrueWorkModel();
         }
 
-        /// <summary>
-        /// The staff argument must be an emp_staff_info or null, and the bill number a string or
-        /// null. The match rule itself belongs to getEmpNoBillNo.
-        /// </summary>
-        internal static bool MatchEmpBillNo(object staff, object billNo)
-        {
-            return getEmpNoBillNo((emp_staff_info)staff, (string)billNo);
-        }
         #endregion
 
         #region 员工

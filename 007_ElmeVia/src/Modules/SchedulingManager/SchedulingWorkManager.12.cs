@@ -14,7 +14,7 @@ namespace ElmeVia.Modules.SchedulingManager
             try
             {
                 // Runs synchronously before the await, so its exceptions are caught here too.
-                RefreshSchedulingWork();
+                LoadAutoSortWorkData();
                 await Task.Delay(1);
             }
             catch

@@ -36,8 +36,8 @@ namespace ElmeVia.Modules.SchedulingManager
                     // Upload each employee's entry before the staff are added and the queue is
                     // sorted.
                     LoadWorkElseData();//这里上传员工信息到服务器
-                    AddAllStaffInfoToWork();
-                    GetSortDataToWorkList();
+                    GetWorkListData();
+                    SortWordNumberData();
                     // Brief yield after the queue rebuild; errors from any step fall into the
                     // empty catch.
                     await Task.Delay(1);

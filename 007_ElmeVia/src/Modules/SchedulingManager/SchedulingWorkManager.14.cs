@@ -7,6 +7,10 @@ using System.Printing;
 using System.IO.Ports;
 using GarviTro;
 using System.Windows;
+using GarviTro.BLL.BillsManagement;
+using GarviTro.BLL.BaseDataManagement;
+using System.Linq;
+using ElmeVia.Modules.ParameterSetting;
 
 namespace ElmeVia.Modules.SchedulingManager
 {
@@ -15,6 +19,211 @@ namespace ElmeVia.Modules.SchedulingManager
     /// </summary>
     public partial class SchedulingWorkManager
     {
+        /// <summary>
+        /// 读取开房提钟参数
+        /// </summary>
+        /// <returns></returns>
+        public static bool loadOpenClockRoomParament()
+        {
+            int i_show = Convert.ToInt32(WorkParamenterSetting.GetSystemParameterSettingForKey("qzgzpskqfs"));
+            int i_row_clock_type = Convert.ToInt32(WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.v_row_clock_type));
+
+            // Returns true only when the clock type is 1 and the system parameter is 1.
+            if (i_row_clock_type != 1)
+            {
+                return false;
+            }
+            if (i_show == 1)
+            {
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// 运牌计数方式：0-不派 1-按待服务分钟数 2-按待服务项目数（与 DispatchSequenceManager.getMinOrderBillEmpInfo 一样按分钟）
+        /// </summary>
+        private static int pHBP5BShQy = 1;
+
+        /// <summary>
+        /// 运牌逻辑时间
+        /// </summary>
+        /// <param name="i_server_pk">手牌编号</param>
+        /// <param name="ddno">客户编号</param>
+        /// <param name="strJiShiType">计时方式 0-不判断性别,1-男按摩师，2-女按摩师</param>
+        /// <returns></returns>
+        public static emp_staff_info ServeUpYuPaiJiShi(int i_server_pk, string ddno, int strJiShiType = 0)
+        {
+            if (m_trueWorkList == null)
+                return null;
+            if (i_server_pk == 0)
+            {
+                return null;
+            }
+            // A zero counting mode means no staff is picked.
+            if (pHBP5BShQy == 0)
+            {
+                return null;
+            }
+            emp_staff_info empInfo = null;
+            int minClockCounter = 0;
+            int columnClockCounter = 0;
+            List<bill_prestore_item> billItemList = new BillsManager().GetPrestoreItemModelList(1);
+            base_attendance_staff_server serveInfo = null;
+
+            foreach (WordStaffInfo staff in m_trueWorkList)
+            {
+                // Only statuses 5, 6 and 7 are considered; every other status is passed over.
+                if (staff.Status != 5 && staff.Status != 6 && staff.Status != 7)
+                {
+                    continue;
+                }
+                if (staff.WorkFlag == 0)
+                {
+                    continue;
+                }
+                // i_gender plus 1 is compared with the requested type, so 1 matches i_gender 0 and
+                // 2 matches i_gender 1; 0 skips the check.
+                if (strJiShiType != 0 && strJiShiType != staff.empData.i_gender + 1)
+                {
+                    continue;
+                }
+                if (!getEmpNoBillNo(staff.empData, ddno))
+                {
+                    continue;
+                }
+
+                // Staff with no shift service record for this hand tag are not offered.
+                serveInfo = AttendanceShiftManager.Instance.GetStaffServerList(staff.ItemData.i_emp_pk.Value, i_server_pk);
+                if (serveInfo == null)
+                {
+                    continue;
+                }
+
+                List<bill_prestore_item> billItemModelList = getBillPrestoreItemContainEmp(billItemList, staff.empData);
+                if (billItemModelList != null && billItemModelList.Count() != 0)
+                {
+                    if (pHBP5BShQy == 1)
+                    {
+                        // Mode 1 measures pending minutes: the summed service times of the staff's
+                        // open prestore items plus what is left of the current service.
+                        columnClockCounter = billItemModelList.Sum(b => Convert.ToInt32(b.i_service_duration));
+                        if (staff.empData.t_alone_time != null)
+                        {
+                            // Remaining minutes are the service start plus its length minus now;
+                            // an overrun gives a negative value and adds nothing. Example: started
+                            // 30 minutes ago on a 90 minute item adds 60.
+                            TimeSpan span = staff.empData.t_alone_time.Value.AddMinutes(staff.empData.i_service_time.Value) - DateTime.Now;
+                            int remainTime = (int)span.TotalMinutes;
+                            if (remainTime > 0)
+                            {
+                                columnClockCounter += remainTime;
+                            }
+                        }
+                        else
+                        {
+                            columnClockCounter += staff.empData.i_service_time.Value;
+                        }
+                    }
+                    else if (pHBP5BShQy == 2)
+                    {
+                        // Mode 2 counts open prestore items instead of minutes, and the current
+                        // service is not added.
+                        columnClockCounter = billItemModelList.Count();
+                    }
+                }
+                else
+                {
+                    // With no open items, mode 1 still counts the current service, while mode 2
+                    // leaves the count at 0.
+                    columnClockCounter = 0;
+                    if (pHBP5BShQy == 1)
+                    {
+                        if (staff.empData.t_alone_time != null)
+                        {
+                            TimeSpan span = staff.empData.t_alone_time.Value.AddMinutes(staff.empData.i_service_time.Value) - DateTime.Now;
+                            int remainTime = (int)span.TotalMinutes;
+                            if (remainTime > 0)
+                            {
+                                columnClockCounter += remainTime;
+                            }
+                        }
+                        else
+                        {
+                            columnClockCounter += staff.empData.i_service_time.Value;
+                        }
+                    }
+                }
+
+                // The first eligible staff is always taken, since minClockCounter starts at 0;
+                // after that only a strictly smaller count replaces it, so on ties the earlier
+                // entry in m_trueWorkList wins.
+                if (empInfo == null || columnClockCounter < minClockCounter)
+                {
+                    empInfo = staff.empData;
+                    minClockCounter = columnClockCounter;
+                }
+            }
+            return empInfo;
+        }
+
+        #region 员工业绩
+        /// <summary>
+        /// 抽成商品
+        /// 含有权重项目
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static List<bill_prestore_item> getBillPrestoreItemContainEmp(List<bill_prestore_item> prestoreItemList, emp_staff_info empData)
+        {
+            List<bill_prestore_item> prestoreItemResultList = null;
+            // A null list or a null staff member returns null, not an empty list, so callers must
+            // check for null before counting or iterating.
+            if ((prestoreItemList == null) || (empData == null))
+            {
+                return prestoreItemResultList;
+            }
+            // Each record is kept only if MatchEmpBillNo accepts this staff member against the
+            // record's bill number. The input order is preserved, and an empty input list gives an
+            // empty list rather than null.
+            prestoreItemResultList = prestoreItemList.Where(model => MatchEmpBillNo(empData, model.v_bills_no)).ToList<bill_prestore_item>();
+            return prestoreItemResultList;
+        }
+        #endregion
+
+        /// <summary>
+        /// The staff argument must be an emp_staff_info or null, and the bill number a string or
+        /// null. The match rule itself belongs to getEmpNoBillNo.
+        /// </summary>
+        internal static bool MatchEmpBillNo(object staff, object billNo)
+        {
+            return getEmpNoBillNo((emp_staff_info)staff, (string)billNo);
+        }
+
+        /// <summary>
+        /// 队列外员工的排序号：工作列表最大排序号加一（列表为空时为 1）
+        /// </summary>
+        public static int getEmpWorkListMaxSort(List<WordStaffInfo> workList)
+        {
+            if (workList == null || workList.Count == 0)
+            {
+                return 1;
+            }
+            return workList.Max(x => x.sort) + 1;
+        }
+
+        /// <summary>
+        /// 员工当前排钟状态（EmpStatus 值）；状态集合中没有的员工按空闲计，与 UpTrueWorkList 相同
+        /// </summary>
+        public static int getEmpinfoStatus(object employeeManager, int staffPk)
+        {
+            Dictionary<int, EmpStatus> statusDic = ((EmployeeManager)employeeManager).GetEmployeeModelStatus();
+            if (statusDic != null && statusDic.ContainsKey(staffPk))
+            {
+                return (int)statusDic[staffPk];
+            }
+            return (int)EmpStatus.EmpKongXian;
+        }
+
         #region 技师排钟相关参数
 
         public static int m_i_row_clock_type = 0; // 排钟类型 0 :系统默认 1：自定义列
@@ -119,5 +328,15 @@ namespace ElmeVia.Modules.SchedulingManager
         /// 开始时间（精确到时分秒）
         /// </summary>
         public TimeSpan startTime = DateTime.Now.TimeOfDay;
+
+        /// <summary>
+        /// Status 的排钟状态值（取自员工状态 EmpStatus）：空闲、使用中、排钟中
+        /// </summary>
+        public enum i_work_ststus
+        {
+            IDLE = EmpStatus.EmpKongXian,
+            Waiting = EmpStatus.EmpShiYong,
+            WAITTECH = EmpStatus.EmpPaiGongZhong
+        }
     }
 }

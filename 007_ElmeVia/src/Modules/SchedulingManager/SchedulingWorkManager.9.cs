@@ -7,6 +7,8 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.Common;
+using GarviTro.BLL.BillsManagement;
+using GarviTro.BLL.GoodsManagement;
 
 namespace ElmeVia.Modules.SchedulingManager
 {
@@ -66,13 +68,13 @@ namespace ElmeVia.Modules.SchedulingManager
                 return false;
             // The value is read as a prestore item key, and the chain goes prestore item, service
             // item, goods type, with any missing link giving false.
-            bill_prestore_item prestore = (bill_prestore_item)McbDataAccess.GetEntityModel(typeof(bill_prestore_item), Convert.ToInt32(obj));
+            bill_prestore_item prestore = BillsManager.Instance.GetPrestoreItemModel(Convert.ToInt32(obj));
             if (prestore == null)
                 return false;
-            base_server_item_info itemInfo = (base_server_item_info)McbDataAccess.GetEntityModel(typeof(base_server_item_info), (int)prestore.i_item_pk);
+            base_server_item_info itemInfo = new GoodsManagement().GetServiceItemModel((int)prestore.i_item_pk);
             if (itemInfo == null)
                 return false;
-            base_goods_type goodsType = (base_goods_type)McbDataAccess.GetEntityModel(typeof(base_goods_type), (int)itemInfo.i_type_pk);
+            base_goods_type goodsType = new GoodsManagement().GetGoodsTypeModel((int)itemInfo.i_type_pk);
             if (goodsType == null)
                 return false;
             // Only i_small_items equal to 1 counts as a service item.
@@ -101,8 +103,8 @@ namespace ElmeVia.Modules.SchedulingManager
                 // it returns false only when an exception is thrown.
                 if (emp_model != null && !string.IsNullOrEmpty(Convert.ToString(emp_model)))
                 {
-                    ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.resetEmpInfo(ref emp_model, RCSynEmpTask.UpdateFormData);
-                    McbDataAccess.ModifyEntityModel(emp_model, null, GetString(11352));
+                    ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.resetEmpInfo(ref emp_model, RCSynEmpTask.ResetEmployee);
+                    new EmployeeManager().UpdateEmployeeInfo(emp_model);
                 }
                 success = true;
                 #endregion
@@ -149,7 +151,7 @@ namespace ElmeVia.Modules.SchedulingManager
                     // the lookup, so the count for 0 is always 0.
                     if (i_server_pk != -1)
                     {
-                        staffWork = (base_attendance_staff_server)new AttendanceShiftManager().GetAttendanceServerWorkModel((int)model.ItemData.i_emp_pk, i_server_pk);
+                        staffWork = AttendanceShiftManager.Instance.GetStaffServerList((int)model.ItemData.i_emp_pk, i_server_pk);
 
                         if (staffWork == null)
                             continue;
@@ -160,9 +162,9 @@ namespace ElmeVia.Modules.SchedulingManager
 
                     // The work state is read fresh for each employee and also stored on the
                     // rotation entry.
-                    model.Status = new EmployeeManager().GetEmployeeWorkType((int)model.ItemData.i_emp_pk);
+                    model.Status = getEmpinfoStatus(EmployeeManager.Instance, (int)model.ItemData.i_emp_pk);
 
-                    if (model.Status != (int)WorkState.WokerOccuState)
+                    if (model.Status != (int)EmpStatus.EmpShiYong)
                         continue;
 
                     empCount++;

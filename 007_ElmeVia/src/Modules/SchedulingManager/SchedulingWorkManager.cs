@@ -9,6 +9,7 @@ using QuaviNex;
 using QuaviNex.ZenrarenMemLocalServiceProxy;
 using GarviTro;
 using GarviTro.BLL.EmployeeManagement;
+using GarviTro.BLL.BaseDataManagement;
 using ElmeVia.Common;
 using ElmeVia.Modules.ParameterSetting;
 using BelleRa;
@@ -32,7 +33,7 @@ namespace ElmeVia.Modules.SchedulingManager
         public static void InitParameter()
         {
             /// 插钟标志：1-可插
-            string insertCard = (string)WorkParamenterSetting.v_card_insertion_allowed.GetCacheValue();
+            string insertCard = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.v_card_insertion_allowed);
             // Every setting follows the same rule: a null, empty or blank value means the default,
             // and anything else must parse as an integer or Convert.ToInt32 throws.
             if (insertCard == null || insertCard.Trim().Equals(string.Empty))
@@ -40,83 +41,83 @@ namespace ElmeVia.Modules.SchedulingManager
             else
                 m_i_insert_card_allow = Convert.ToInt32(insertCard);
 
-            string v_shif_overlap = (string)WorkParamenterSetting.v_shif_overlap.GetCacheValue();
+            string v_shif_overlap = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.v_shif_overlap);
             if (v_shif_overlap == null || v_shif_overlap.Trim().Equals(string.Empty))
                 m_i_shif_overlap = 0;
             else
                 m_i_shif_overlap = Convert.ToInt32(v_shif_overlap);
 
-            // This value is read from the setting store rather than the parameter cache used by
+            // This value is read from the device settings rather than the parameter cache used by
             // the others.
-            string autoSortState = (string)ReadSettingValue(GetSettingStore(), GetResourceString(9588), null);
+            string autoSortState = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_staff_autosort_staff_state);
             if (autoSortState == null || autoSortState.Trim().Equals(string.Empty))
                 m_i_staff_autosort_staff_state = 0;
             else
                 m_i_staff_autosort_staff_state = Convert.ToInt32(autoSortState);
 
-            string smallnoclick = (string)WorkParamenterSetting.i_small_items_no_click.GetCacheValue();
+            string smallnoclick = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_small_items_no_click);
             if (smallnoclick == null || smallnoclick.Trim().Equals(string.Empty))
                 m_i_small_items_no_click = 0;
             else
                 m_i_small_items_no_click = Convert.ToInt32(smallnoclick);
 
-            string clockWay = (string)WorkParamenterSetting.i_clock_return_way.GetCacheValue();
+            string clockWay = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_clock_return_way);
             if (clockWay == null || clockWay.Trim().Equals(string.Empty))
                 m_i_clock_way = 0;
             else
                 m_i_clock_way = Convert.ToInt32(clockWay);
 
-            string selectclockreturnrules = (string)WorkParamenterSetting.i_select_clock_return_rules.GetCacheValue();
+            string selectclockreturnrules = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_select_clock_return_rules);
             if (selectclockreturnrules == null || selectclockreturnrules.Trim().Equals(string.Empty))
                 m_i_select_clock_return_rules = 0;
             else
                 m_i_select_clock_return_rules = Convert.ToInt32(selectclockreturnrules);
 
-            string wheelclockrules = (string)WorkParamenterSetting.i_wheel_clock_return_rules.GetCacheValue();
+            string wheelclockrules = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_wheel_clock_return_rules);
 
             if (wheelclockrules == null || wheelclockrules.Trim().Equals(string.Empty))
                 m_i_wheel_clock_return_rules = 0;
             else
                 m_i_wheel_clock_return_rules = Convert.ToInt32(wheelclockrules);
 
-            string jiaclockreturnrules = (string)WorkParamenterSetting.i_jia_clock_return_rules.GetCacheValue();
+            string jiaclockreturnrules = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_jia_clock_return_rules);
             if (jiaclockreturnrules == null || jiaclockreturnrules.Trim().Equals(string.Empty))
                 m_i_jia_clock_return_rules = 0;
             else
                 m_i_jia_clock_return_rules = Convert.ToInt32(jiaclockreturnrules);
 
-            string oclockreturnrules = (string)WorkParamenterSetting.i_oclock_return_rules.GetCacheValue();
+            string oclockreturnrules = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_oclock_return_rules);
             if (oclockreturnrules == null || oclockreturnrules.Trim().Equals(string.Empty))
                 m_i_oclock_return_rules = 0;
             else
                 m_i_oclock_return_rules = Convert.ToInt32(oclockreturnrules);
 
-            string overtime_return_rules = (string)WorkParamenterSetting.i_overtime_return_rules.GetCacheValue();
+            string overtime_return_rules = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_overtime_return_rules);
             if (overtime_return_rules == null || overtime_return_rules.Trim().Equals(string.Empty))
                 m_i_overtime_return_rules = 0;
             else
                 m_i_overtime_return_rules = Convert.ToInt32(overtime_return_rules);
 
-            string call_return_rules = (string)WorkParamenterSetting.i_call_return_rules.GetCacheValue();
+            string call_return_rules = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_call_return_rules);
             if (call_return_rules == null || call_return_rules.Trim().Equals(string.Empty))
                 m_i_call_return_rules = 0;
             else
                 m_i_call_return_rules = Convert.ToInt32(call_return_rules);
 
-            string call_select_clock_add_one_wheel = (string)WorkParamenterSetting.i_call_select_clock_add_one_wheel.GetCacheValue();
+            string call_select_clock_add_one_wheel = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_call_select_clock_add_one_wheel);
             if (call_select_clock_add_one_wheel == null || call_select_clock_add_one_wheel.Trim().Equals(string.Empty))
                 m_i_call_select_clock_add_one_wheel = 0;
             else
                 m_i_call_select_clock_add_one_wheel = Convert.ToInt32(call_select_clock_add_one_wheel);
 
-            string rulesreturntechnician = (string)WorkParamenterSetting.i_clock_rules_return_technician.GetCacheValue();
+            string rulesreturntechnician = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_clock_rules_return_technician);
             if (rulesreturntechnician == null || rulesreturntechnician.Trim().Equals(string.Empty))
                 m_i_clock_rules_return_technician = 0;
             else
                 m_i_clock_rules_return_technician = Convert.ToInt32(rulesreturntechnician);
 
             // The default here is 2, not 0 like the other rules.
-            string clock_rules_change_technician = (string)WorkParamenterSetting.i_clock_rules_change_technician.GetCacheValue();
+            string clock_rules_change_technician = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_clock_rules_change_technician);
             if (clock_rules_change_technician == null || clock_rules_change_technician.Trim().Equals(string.Empty))
                 m_i_clock_rules_change_technician = 2;
             else
@@ -124,33 +125,33 @@ namespace ElmeVia.Modules.SchedulingManager
 
             // Row clock mode and type keep their field defaults of 4 and 0 when the setting is
             // blank, rather than being reset.
-            string row_clock_mode = (string)WorkParamenterSetting.v_row_clock_mode.GetCacheValue();
+            string row_clock_mode = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.v_row_clock_mode);
             if (!(row_clock_mode == null || row_clock_mode.Trim().Equals(string.Empty)))
             {
                 m_i_row_clock_mode = Convert.ToInt32(row_clock_mode);
             }
 
-            string row_clock_type = (string)WorkParamenterSetting.v_row_clock_type.GetCacheValue();
+            string row_clock_type = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.v_row_clock_type);
             if (!(row_clock_type == null || row_clock_type.Trim().Equals(string.Empty)))
             {
                 m_i_row_clock_type = Convert.ToInt32(row_clock_type);
             }
 
 
-            string i_clock_identical_sort_mode = (string)WorkParamenterSetting.i_clock_identical_sort_mode.GetCacheValue();
+            string i_clock_identical_sort_mode = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_clock_identical_sort_mode);
             if (i_clock_identical_sort_mode == null || i_clock_identical_sort_mode.Trim().Equals(string.Empty))
                 m_i_clock_identical_sort_mode = 0;
             else
                 m_i_clock_identical_sort_mode = Convert.ToInt32(i_clock_identical_sort_mode);
 
 
-            string i_click_number_type = (string)WorkParamenterSetting.i_click_number_type.GetCacheValue();
+            string i_click_number_type = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_click_number_type);
             if (i_click_number_type == null || i_click_number_type.Trim().Equals(string.Empty))
                 m_i_click_number_type = 0;
             else
                 m_i_click_number_type = Convert.ToInt32(i_click_number_type);
 
-            string i_pre_sent_emp_setting = (string)WorkParamenterSetting.i_pre_sent_emp_setting.GetCacheValue();
+            string i_pre_sent_emp_setting = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_pre_sent_emp_setting);
             if (i_pre_sent_emp_setting == null || i_pre_sent_emp_setting.Trim().Equals(string.Empty))
                 m_i_pre_sent_emp_setting = 0;
             else
@@ -179,13 +180,14 @@ namespace ElmeVia.Modules.SchedulingManager
         {
             using (System.Threading.CancellationTokenSource cts = new System.Threading.CancellationTokenSource())
             {
-                using (SchedulingDataLogicPublicClass upState = new SchedulingDataLogicPublicClass())
                 {
                     // The status update and the LED event run on a separate task. WaitAll blocks
-                    // until it finishes, so upState is not disposed while still in use.
+                    // until it finishes.
                     System.Threading.Tasks.Task t1=System.Threading.Tasks.Task.Factory.StartNew(() => {
 
-                        upState.UpEmpStatus(true);
+                        // Reload the settings, staff, shifts, work rows and statuses and rebuild
+                        // the work lists (LoadAutoSortWorkData finishes its work before its only await).
+                        LoadAutoSortWorkData();
 
                         // 如果不绑定钟号  则不需要温柱
                         if (ZenrarenSaveLoadXmlFileData.workData.m_i_bind_work_number == 0)
@@ -213,7 +215,7 @@ namespace ElmeVia.Modules.SchedulingManager
         }
         catch (Exception ex)
         {
-            ZenrarenWriteLogToFile.WriteGeneralLogToDefault(typeof(SchedulingWorkManager), ex);
+            QuaviNex.Log.LogHelper.WriteErrorLog(typeof(SchedulingWorkManager), ex.Message, ex);
         }
     }
 
@@ -263,13 +265,13 @@ namespace ElmeVia.Modules.SchedulingManager
                     {
                         // A fresh status from the dictionary overrides the cached one. Staff
                         // missing from it keep their previous status.
-                        if (m_emp_status_dic.ContainsKey(GetEmpPk(work.empData)))
+                        if (m_emp_status_dic.ContainsKey(work.empData.pk))
                         {
-                            work.Status = (int)m_emp_status_dic[GetEmpPk(work.empData)];
+                            work.Status = (int)m_emp_status_dic[work.empData.pk];
                         }
                     }
 
-                    if (work.Status != (int)EmpStatus.WORK_AVALIABLE)   // 如果员工状态不可用（空闲）则不安排技师任务
+                    if (work.Status != (int)EmpStatus.EmpKongXian)   // 如果员工状态不可用（空闲）则不安排技师任务
                     {
                         continue;
                     }
@@ -290,7 +292,7 @@ namespace ElmeVia.Modules.SchedulingManager
                     // a matching staff-service record.
                     if (i_server_pk != -1)
                     {
-                        abstractwork = (base_attendance_staff_server)GetStaffServer(GetSchedulingDataContext(), work.ItemData.i_emp_pk.Value, i_server_pk);
+                        abstractwork = AttendanceShiftManager.Instance.GetStaffServerList(work.ItemData.i_emp_pk.Value, i_server_pk);
                         if (abstractwork == null)
                         {
                             continue;
@@ -302,22 +304,22 @@ namespace ElmeVia.Modules.SchedulingManager
                         }
                     }
 
-                    if (!IsEmpMatchOrder(work.empData, ddno))
+                    if (!getEmpNoBillNo(work.empData, ddno))
                     {
                         continue;
                     }
 
                     empWorkData = new QuaviNex.ZenrarenMemLocalServiceProxy.ServerStaffWorkModel();
-                    empWorkData.OnAddEmpWorkInfo(GetEmpPk(work.empData));
-                    SetStaffNumber(empWorkData, GetStaffNumber(work.empData));
-                    SetStaffName(empWorkData, GetStaffName(work.empData));
+                    empWorkData.staff_pk = work.empData.pk;
+                    empWorkData.staff_no = work.empData.v_no;
+                    empWorkData.staff_name = work.empData.v_name;
 
                     // Marking the pick bumps the send count and the dispatch time, and both feed
                     // the next sort. Status 6 and i_type 1 are set in memory so a second call
                     // before the next refresh does not pick the same person again.
                     work.ItemData.i_send_colck_number = work.ItemData.i_send_colck_number + 1;
                     work.ItemData.t_pz_clock_time = DateTime.Now;
-                    UpdateServerWorkState(GetSchedulingDataContext(), work.ItemData);
+                    AttendanceShiftManager.Instance.UpdateSendColckNumber(work.ItemData);
                     work.Status = 6;
                     work.empData.i_type = 1;
                 }

@@ -53,6 +53,11 @@ namespace ElmeVia.Modules.StaticVariables
         public static string Current_BZQ_Watch_FileName;
 
         /// <summary>
+        /// 提示中对账单明细的称呼
+        /// </summary>
+        public static string COMMODITY_NAME = "项目";
+
+        /// <summary>
         /// 正在结账处理的账单列表
         /// </summary>
         public static List<string> CheckingOutOrderList;

@@ -697,6 +697,7 @@ namespace VallaNia.Models.Model
         public decimal TotalActPreferentialMoney { get; set; }
         public decimal TotalHandPassPreferentialMoney { get; set; }
         public decimal TotalPreferentialMoney { get; set; }
+        public decimal MarketPriceDiscount { get; set; }
 
         /// <summary>
         /// 使用会员价：单价取商品或服务项目的第 mode 档会员价（1-3）；其他商品不变

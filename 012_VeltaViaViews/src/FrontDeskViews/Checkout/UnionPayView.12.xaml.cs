@@ -125,7 +125,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 }
                 else
                 {
-                    XZFCheckout(_CashierWayManager);
+                    UnionPayCashierWayShow(_CashierWayManager);
                 }
             }
         }
@@ -385,7 +385,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     break;
                 case "pvzf":
                     if (!ShortCutKeysToolStripManager.PressToolStripButtonKey(result)) return;
-                    ZenrarenButtonExCheckout_Click(null, null);
+                    ZenrarenButtonEx_AddCheckout_Click(null, null);
                     break;
                 case "jszd":
                     if (!ShortCutKeysToolStripManager.PressToolStripButtonKey(result)) return;
@@ -489,7 +489,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 cashierWay = window.cashierWay;
             }
 
-            XZFCheckout(cashierWay);
+            UnionPayCashierWayShow(cashierWay);
         }
         /// <summary>
         /// 支付
@@ -500,7 +500,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         {
             base_cashier_way cashierWay = ZenrarenButtonExXZFCheckout.Tag as base_cashier_way;
             // The method comes only from the Tag and is passed on even when it is null.
-            XZFCheckout(cashierWay);
+            UnionPayCashierWayShow(cashierWay);
         }
         /// <summary>
         /// 处理键盘事件

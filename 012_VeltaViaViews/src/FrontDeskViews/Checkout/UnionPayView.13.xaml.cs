@@ -601,7 +601,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             ZenrarenButtonExCheckout = new ZenrarenButtonEx { Content = "结账" };
             ZenrarenButtonExCheckout.Click += ZenrarenButtonEx_AddCheckout_Click;
             ZenrarenButtonExPreprintBill = new ZenrarenButtonEx { Content = "预打" };
-            ZenrarenButtonExPreprintBill.Click += ZenrarenButtonExPreprintBill_OnClick;
+            ZenrarenButtonExPreprintBill.Click += P_ProductListUCtrl_BackFormCollectionInfo_ReadMeberEvent;
             ZenrarenButtonExExit = new ZenrarenButtonEx { Content = "退出", IsCancel = true };
             pretypingAndexit = new StackPanel { Orientation = Orientation.Horizontal };
             pretypingAndexit.Children.Add(ZenrarenButtonExPreprintBill);

@@ -299,13 +299,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             {
                 if (CheckoutManager.checkOutPaymentWayList != null && CheckoutManager.checkOutPaymentWayList.Count > 0)
                 {
-                    this.UnionPayProcessingPayment(SpecialPayment.SpecialPaymentNormalBills);
+                    this.CheckoutWithCheckOutMethod(SpecialPayment.SpecialPaymentNormalBills);
                     return;
                 }
                 if (cashierWayModel.i_payment_type != 1)
                 {
                     this.initPanelPayWay(cashierWayModel, 0.0m, false, 0.0m, null, 1m, false, false, null);
-                    this.UnionPayProcessingPayment(SpecialPayment.SpecialPaymentNormalBills);
+                    this.CheckoutWithCheckOutMethod(SpecialPayment.SpecialPaymentNormalBills);
                     return;
                 }
             }
@@ -409,7 +409,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 }
 
                 case 4:
-                    PointConsumptionPayment(SpecialPayment.SpecialPaymentFreeBills, cashierWayModel);
+                    SpecialPaymentMethodHandle(SpecialPayment.SpecialPaymentFreeBills, cashierWayModel);
                     break;
                 case 6:
                     // The coupon-verification window is used only when coupon deduction is enabled
@@ -606,7 +606,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             {
                 if (CheckoutManager.checkOutPaymentWayList != null && CheckoutManager.checkOutPaymentWayList.Count > 0)
                 {
-                    this.UnionPayProcessingPayment(SpecialPayment.SpecialPaymentNormalBills);
+                    this.CheckoutWithCheckOutMethod(SpecialPayment.SpecialPaymentNormalBills);
                 }
                 return;
             }

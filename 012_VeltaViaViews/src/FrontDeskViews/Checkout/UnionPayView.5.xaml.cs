@@ -112,12 +112,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
 
         /// <summary>
-        /// Member card verification must pass before the special payment handling runs. If it
-        /// fails, nothing is sent to the checkout manager.
+        /// The balance must be settled (free and run bills excepted) before the special payment
+        /// handling runs. If it is not, nothing is sent to the checkout manager.
         /// </summary>
         private void CheckoutWithCheckOutMethod(SpecialPayment method)
         {
-            if (LoginEmployeeMemberInfo(method))
+            if (checkBalanceMoney(method))
             {
                 SpecialPaymentMethodHandle(method);
             }
@@ -552,7 +552,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
                         // In mode 3 the order is matched by order number and the item by trade
                         // name. In other modes the item is matched directly by trade number.
-                        var ss = Checkout_HandProductListUCtrl.SellProductInfoList.FirstOrDefault(c => c.v_no == bill_coupon.v_order_no);
+                        var ss = Checkout_HandProductListUCtrl.SellProductInfoList.FirstOrDefault(c => c.HandData.v_dd_no == bill_coupon.v_order_no);
 
                         if (ss == null)
                         {

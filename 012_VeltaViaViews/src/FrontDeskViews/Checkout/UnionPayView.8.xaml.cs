@@ -500,7 +500,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             {
                 if (VeltaVia.Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList != null && VeltaVia.Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.Count > 0)
                 {
-                    SubmitCheckout(VeltaVia.Modules.CheckoutManager.SpecialPayment.SpecialPaymentNormalBills);
+                    CheckoutWithCheckOutMethod(VeltaVia.Modules.CheckoutManager.SpecialPayment.SpecialPaymentNormalBills);
                 }
             }
             RefreshPaymentInfo();
@@ -658,7 +658,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             CheckOutPaymentWayModelDataSource.Clear();
             VeltaVia.Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.Clear();
             {
-                CheckOut(VeltaVia.Modules.CheckoutManager.SpecialPayment.SpecialPaymentFreeBills, null);
+                SpecialPaymentMethodHandle(VeltaVia.Modules.CheckoutManager.SpecialPayment.SpecialPaymentFreeBills, null);
 
             }
         }

@@ -435,5 +435,61 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         }
 
         private bool _stateFlagG = false;
+
+        /// <summary>
+        /// 重新计算结余金额（应收 - 已收）
+        /// </summary>
+        private void calBalanceMoney()
+        {
+            BalanceMoney = ShouldInMoney - AmountReceivedMoney;
+        }
+
+        /// <summary>
+        /// 结账可用的收银方式（未停用）
+        /// </summary>
+        private List<base_cashier_way> GetCheckoutCashierWays()
+        {
+            return GarviTro.BLL.BaseDataManagement.CashierWayManager.Instance.GetCashierWayNoStopModelList();
+        }
+
+        /// <summary>
+        /// 当前帐单参与优惠券结算的支付方式列表（已添加的支付方式）
+        /// </summary>
+        private List<base_cashier_way> getCheckOutInfo()
+        {
+            List<base_cashier_way> couponList = new List<base_cashier_way>();
+            foreach (CheckOutPaymentWayModel item in CheckOutPaymentWayModelDataSource)
+            {
+                if (item.baseCashierWay != null)
+                {
+                    couponList.Add(item.baseCashierWay);
+                }
+            }
+            return couponList;
+        }
+
+        /// <summary>
+        /// 免单：剩余结余全部记账（不找零）
+        /// </summary>
+        private void FreeBillsPaymentSet(base_cashier_way cashierWay)
+        {
+            CheckOutPaymentWayModel model = new CheckOutPaymentWayModel();
+            model.Money = BalanceMoney;
+            model.ChangeMoney = 0;
+            if (cashierWay == null)
+            {
+                model.PaymentWayNo = "";
+                model.PaymentWayName = "记账结算";
+                model.baseCashierWay = null;
+            }
+            else
+            {
+                model.PaymentWayNo = cashierWay.v_no;
+                model.PaymentWayName = cashierWay.v_payment_way;
+                model.baseCashierWay = cashierWay;
+            }
+            CheckoutManager.checkOutPaymentWayList.Add(model);
+            CheckOutPaymentWayModelDataSource.Add(model);
+        }
     }
 }

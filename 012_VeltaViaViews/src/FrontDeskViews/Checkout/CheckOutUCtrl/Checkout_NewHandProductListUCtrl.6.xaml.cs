@@ -171,19 +171,19 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                             {
                                 // In merge mode the clicked item is reversed only if it carries
                                 // the flag itself; the reloaded copy is not used here.
-                                ItemsComManager.Instance.tuiPrestoreItem((decimal)s.f_amount, s);
+                                ItemsComManager.Instance.tuiPrestoreItem((decimal)s.f_amount, s, null);
                             }
                         }
                     }
                 }
                 else
                 {
-                    ItemsComManager.Instance.tuiPrestoreItem((decimal)item.f_amount, itemswitch);
+                    ItemsComManager.Instance.tuiPrestoreItem((decimal)item.f_amount, itemswitch, null);
                 }
             }
             else
             {
-                ItemsComManager.Instance.tuiPrestoreItem((decimal)item.f_amount, itemswitch);
+                ItemsComManager.Instance.tuiPrestoreItem((decimal)item.f_amount, itemswitch, null);
             }
 
 

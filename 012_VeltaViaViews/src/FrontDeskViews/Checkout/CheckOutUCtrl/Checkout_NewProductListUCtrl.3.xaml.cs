@@ -275,11 +275,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             // leaves the totals as getRommMoney set them.
             if (roomMoney=="1")
             {
-                RoomCheckout();
+                CaculateRoomJmke();
             }
             else if(roomMoney=="2")
             {
-                RoomCheckoutMoney();
+                CaculateRoomPointsReduce();
             }
         }
 

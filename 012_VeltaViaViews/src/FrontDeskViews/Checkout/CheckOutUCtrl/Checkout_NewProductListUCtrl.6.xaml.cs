@@ -133,12 +133,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                             }
                             else
                             {
-                                ElmeVia.Modules.ItemsManager.ItemsComManager.Instance.tuiPrestoreItem(model.PrestoreItem.f_amount.Value, itemModel);
+                                ElmeVia.Modules.ItemsManager.ItemsComManager.Instance.tuiPrestoreItem(model.PrestoreItem.f_amount.Value, itemModel, null);
                             }
                         }
                         else
                         {
-                            ElmeVia.Modules.ItemsManager.ItemsComManager.Instance.tuiPrestoreItem(model.PrestoreItem.f_amount.Value, itemModel);
+                            ElmeVia.Modules.ItemsManager.ItemsComManager.Instance.tuiPrestoreItem(model.PrestoreItem.f_amount.Value, itemModel, null);
                         }
                         // The bill total is recalculated for whichever context is set, with hand
                         // info taking priority over room table, so that the totals match the

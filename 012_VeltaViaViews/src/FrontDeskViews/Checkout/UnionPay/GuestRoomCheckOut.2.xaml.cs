@@ -294,7 +294,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
                 IsMemberRoomFlag = true;
 
-                SetViewDataSouceByMemberSelect(typeModel, GetDiscountPk());
+                SetViewDataSouceByMemberSelect(typeModel, getCheckOutPaymentWay());
                 checkPointMoney();
                 // m_i_member_auto_deduction_fee equal to 0 means promotions are applied. Any other
                 // value opens the member checkout window instead.
@@ -349,7 +349,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             m_CheckoutMoneyInfo.AmountReceivedMoney = (Decimal)0;
             CheckOutPaymentWayModelDataSource.Clear();
             CheckoutManager.checkOutPaymentWayList.Clear();
-            setCheckOutPaymentWay(SpecialPayment.SpecialPaymentFreeBills, null);
+            MemberCheckoutCommon(SpecialPayment.SpecialPaymentFreeBills, null);
         }
 
         #endregion
@@ -379,17 +379,17 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
         private void setDiscountPlan(sale_discount_package selectDiscountPlanModel)
         {
-            ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> orgBillList = setCurrentLoginBill();
+            ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> orgBillList = getCurrentSellProductList();
             // The discount plan is applied to the current bill. When g3ECBLa2obr is set it is also
             // applied to every room's list. Each list is passed by ref, so it may be replaced.
-            ElmeVia.Modules.DiscountManager.DiscountManager.Instance.CalDiscountFA(selectDiscountPlanModel.pk, ref orgBillList, MemberManager.MemberManager.MemberData, GetDiscountPk());
+            ElmeVia.Modules.DiscountManager.DiscountManager.Instance.CalDiscountFA(selectDiscountPlanModel.pk, ref orgBillList, MemberManager.MemberManager.MemberData, getCheckOutPaymentWay());
             
             if (g3ECBLa2obr == true)
             {
                 foreach (RoomInforClass roomInfo in RoomInfoList)
                 {
                     orgBillList = roomInfo.SellProductInfoModelList;
-                    ElmeVia.Modules.DiscountManager.DiscountManager.Instance.CalDiscountFA(selectDiscountPlanModel.pk, ref orgBillList, MemberManager.MemberManager.MemberData, GetDiscountPk());
+                    ElmeVia.Modules.DiscountManager.DiscountManager.Instance.CalDiscountFA(selectDiscountPlanModel.pk, ref orgBillList, MemberManager.MemberManager.MemberData, getCheckOutPaymentWay());
                 }
             }
            
@@ -415,17 +415,17 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
         private void setBillDiscount(decimal discountValue)
         {
-            ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> orgBillList = setCurrentLoginBill();
+            ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> orgBillList = getCurrentSellProductList();
             // The value is truncated to an int before the manager applies it. For example, 85.7
             // becomes 85. The untruncated decimal is still passed to CalDiscountRequest.
-            ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetDiscountValue((int)discountValue, ref orgBillList, MemberManager.MemberManager.MemberData, GetDiscountPk());
+            ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetDiscountValue((int)discountValue, ref orgBillList, MemberManager.MemberManager.MemberData, getCheckOutPaymentWay());
 
             if (g3ECBLa2obr == true)
             {
                 foreach (RoomInforClass roomInfo in RoomInfoList)
                 {
                     orgBillList = roomInfo.SellProductInfoModelList;
-                    ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetDiscountValue((int)discountValue, ref orgBillList, MemberManager.MemberManager.MemberData, GetDiscountPk());
+                    ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetDiscountValue((int)discountValue, ref orgBillList, MemberManager.MemberManager.MemberData, getCheckOutPaymentWay());
                 }
             }
             
@@ -452,7 +452,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             if (selectItem == null || selectItem.Count == 0)
                 return;
 
-            ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> orgBillList = setCurrentLoginBill();
+            ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> orgBillList = getCurrentSellProductList();
             ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetMoreItemDiscountValue(selectItem, ref orgBillList, MemberManager.MemberManager.MemberData);
 
             if (g3ECBLa2obr == true)

@@ -214,7 +214,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 }
                 else if (e.i_payment_type != 1)
                 {
-                    AddOrUpdateCheckOutPaymentWayModel(e, 0, false, 0, null, 1, false);
+                    CheckOutPayment(e, 0, false, 0, null, 1, false);
                     //结账执行逻辑
                     tryRechkoutComplete(SpecialPayment.SpecialPaymentNormalBills);
                     return;
@@ -330,7 +330,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     break;
                 case 4://免单
                     {
-                        rechkoutComplete(SpecialPayment.SpecialPaymentFreeBills, e);
+                        MemberCheckoutCommon(SpecialPayment.SpecialPaymentFreeBills, e);
                         break;
                     }
                 case 6:
@@ -390,7 +390,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     }
                     break;
                 case 15:
-                    OtherPaymentWay();
+                    OpenPayWindow();
                     break;
                 default:
                     //支持输入金额收款
@@ -448,7 +448,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 {
                     m_CheckoutMoneyInfo.AmountReceivedMoney += yinshouinfo;
                  }
-                AddOrUpdateCheckOutPaymentWayModel(e, yinshouinfo, false, decChange, null, 1, false);
+                CheckOutPayment(e, yinshouinfo, false, decChange, null, 1, false);
                 // A zero balance right after this payment completes checkout. Otherwise the
                 // display is refreshed.
                 if (m_CheckoutMoneyInfo.BalanceMoney == 0.0M)
@@ -473,7 +473,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
            {
               return;
            }
-           AddOrUpdateCheckOutPaymentWayModel(payment, shouldMoneyInfo, true, 0, null, totalMoney);
+           CheckOutPayment(payment, shouldMoneyInfo, true, 0, null, totalMoney);
         }
 
         /// <summary>
@@ -516,7 +516,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 {
                     m_CheckoutMoneyInfo.AmountReceivedMoney += yinshouinfo;                  
                 }
-                AddOrUpdateCheckOutPaymentWayModel(e, yinshouinfo, false, decChange, null, 1, false);
+                CheckOutPayment(e, yinshouinfo, false, decChange, null, 1, false);
 
                 if (m_CheckoutMoneyInfo.BalanceMoney == 0.0M)
                 {
@@ -534,9 +534,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         private void tryRechkoutComplete(SpecialPayment e)
         {
             // Checkout completes only after checkRechkoutComplete accepts the current state.
-            if (checkRechkoutComplete(e))
+            if (IsBillSettled(e))
             {
-                rechkoutComplete(e);
+                MemberCheckoutCommon(e);
             }
         }
 

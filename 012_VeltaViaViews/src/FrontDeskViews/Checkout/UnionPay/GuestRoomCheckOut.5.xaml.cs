@@ -295,7 +295,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             {
                 if (CheckoutManager.checkOutPaymentWayList != null && CheckoutManager.checkOutPaymentWayList.Count > 0)
                 {
-                    AnLCemwEffV(SpecialPayment.SpecialPaymentNormalBills);
+                    tryRechkoutComplete(SpecialPayment.SpecialPaymentNormalBills);
                     return;
                 }
             }
@@ -312,7 +312,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 // bill.
                 if (isReturnBills)
                 {
-                    AnLCemwEffV(SpecialPayment.SpecialPaymentReturnBills);
+                    tryRechkoutComplete(SpecialPayment.SpecialPaymentReturnBills);
                 }
             }
         }

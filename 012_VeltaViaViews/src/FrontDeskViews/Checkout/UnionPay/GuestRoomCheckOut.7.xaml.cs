@@ -276,13 +276,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
             }
 
-            this.CheckOutMemberBalancePaymentWay(memberCheckout, moneyTotal, true, 0, memberInfo, 1, false);
+            this.CheckOutPayment(memberCheckout, moneyTotal, true, 0, memberInfo, 1, false);
 
             if (m_CheckoutMoneyInfo.BalanceMoney == 0)
             {
                 if (CheckoutManager.checkOutPaymentWayList != null && CheckoutManager.checkOutPaymentWayList.Count > 0)
                 {
-                    Btn_ok_Click(SpecialPayment.SpecialPaymentNormalBills);
+                    tryRechkoutComplete(SpecialPayment.SpecialPaymentNormalBills);
                 }
             }
 
@@ -297,7 +297,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         private void ResetMemberDiscount(GarviTro.mem_type memberType, List<base_cashier_way> EntityCashierWayList)
         {
             SetAllDishesOriginalPrice();
-            ObservableCollection<SellProductInfoModel> orderItemCollection = SellProductInfoModelAvailable();
+            ObservableCollection<SellProductInfoModel> orderItemCollection = getCurrentSellProductList();
             switch (memberType.i_youhui_type)
             {
                 case 1:
@@ -368,7 +368,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         private void IsMember()
         {
             //更改菜单提成
-            ObservableCollection<SellProductInfoModel> orderItemCollection = SellProductInfoModelAvailable();
+            ObservableCollection<SellProductInfoModel> orderItemCollection = getCurrentSellProductList();
             CommissionManger.Instance.ModeifyDdStaffCommission(orderItemCollection);
 
             //通过房客获取点的菜单则同时

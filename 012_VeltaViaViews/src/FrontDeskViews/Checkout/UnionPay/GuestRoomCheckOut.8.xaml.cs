@@ -175,7 +175,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // a missing setting keeps the current value.
             if (payItemValue != null)
             {
-                if (payItemValue == EnumClass.TrueFalse.False)
+                if (payItemValue == Constants.String_No)
                     m_i_member_auto_deduction_fee = 0;
             }
 

@@ -410,6 +410,78 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             CalJMTotal();
             InitDiscountPanel();
         }
+
+        /// <summary>
+        /// 团购/代金券核销回调：按券记一条支付方式（无找零），同一交易号不重复记
+        /// </summary>
+        private void DaiJinJuanCallBackOhter(decimal payMoney, base_cashier_way cashierWay, bill_coupon_verification_record bill_coupon)
+        {
+            if (payMoney < 0 || cashierWay == null || bill_coupon == null)
+            {
+                return;
+            }
+            if (CheckOutPaymentWayModelDataSource != null && CheckOutPaymentWayModelDataSource.Count > 0)
+            {
+                var listModel = CheckOutPaymentWayModelDataSource.FirstOrDefault(e => { return e.CouponData != null && e.CouponData.v_trade_no == bill_coupon.v_trade_no; });
+                if (listModel != null)
+                {
+                    return;
+                }
+            }
+
+            cashierWay.i_qydjq_dk = 1;
+            cashierWay.f_djq_money = bill_coupon.f_ss_money;
+            cashierWay.f_shishou_momey = bill_coupon.f_dk_money;
+
+            CheckOutPaymentWayModel model = new CheckOutPaymentWayModel();
+            model.PaymentWayName = cashierWay.v_payment_way;
+            model.Amount = 1;
+            model.PaymentWayNo = cashierWay.v_no;
+            model.baseCashierWay = cashierWay;
+            model.IsCashPledge = false;
+            model.IsZdzf = false;
+            model.ZsMoney = 0;
+            model.ScMoney = 0;
+            model.MemZsMoney = memZsMoney;
+            model.CouponData = bill_coupon;
+            model.Money = payMoney;
+            model.ChangeMoney = 0M;
+            VeltaVia.Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.Add(model);
+            CheckOutPaymentWayModelDataSource.Add(model);
+            m_CheckoutMoneyInfo.AmountReceivedMoney += payMoney;
+        }
+
+        /// <summary>
+        /// 房间的全部商品设为选中
+        /// </summary>
+        private void _GetAllItemsTrue(RoomInforClass roomInfo)
+        {
+            if (roomInfo == null || roomInfo.SellProductInfoModelList == null)
+            {
+                return;
+            }
+            foreach (SellProductInfoModel item in roomInfo.SellProductInfoModelList)
+            {
+                item.IsChecked = true;
+            }
+        }
+
+        /// <summary>
+        /// 所有菜品恢复原价（按 100 折重置当前账单，合并结账时每个房间的账单也重置）
+        /// </summary>
+        private void SetAllDishesOriginalPrice()
+        {
+            ObservableCollection<SellProductInfoModel> sellProductInfoModels = getCurrentSellProductList();
+            ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetDiscountValue(100, ref sellProductInfoModels, VeltaVia.Modules.MemberManager.MemberManager.MemberData);
+            if (g3ECBLa2obr)
+            {
+                foreach (RoomInforClass roomInforClass in RoomInfoList)
+                {
+                    sellProductInfoModels = roomInforClass.SellProductInfoModelList;
+                    ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetDiscountValue(100, ref sellProductInfoModels, VeltaVia.Modules.MemberManager.MemberManager.MemberData);
+                }
+            }
+        }
         #endregion
     }
 }
