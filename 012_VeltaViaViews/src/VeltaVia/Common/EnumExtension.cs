@@ -1,6 +1,4 @@
 using System;
-using System.ComponentModel;
-using System.Reflection;
 
 namespace VeltaVia
 {
@@ -14,9 +12,7 @@ namespace VeltaVia
         /// </summary>
         public static string GetEnumDescription(this Enum value)
         {
-            FieldInfo field = value.GetType().GetField(value.ToString());
-            DescriptionAttribute attribute = field == null ? null : field.GetCustomAttribute<DescriptionAttribute>();
-            return attribute == null ? value.ToString() : attribute.Description;
+            return Modules.Enums.EnumsHelper.NetEnumHelper.DescriptionAttr(value);
         }
     }
 }
