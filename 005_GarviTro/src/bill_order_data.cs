@@ -390,5 +390,10 @@ namespace GarviTro
         public int? i_data_source { get; set; }
         public decimal? discount_money { get; set; }
         public string v_member_phone { get; set; }
+        /// <summary>
+        /// 单据的付款记录（不存于本表）
+        /// </summary>
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        public bill_payment bi_pay { get; set; }
     }
 }

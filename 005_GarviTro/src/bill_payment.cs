@@ -330,5 +330,6 @@ namespace GarviTro
 	    public string v_order_id { get; set; }
 	    public decimal payOrgmount { get; set; }
 	    public string v_person_name { get; set; }
+		public string v_remark { get; set; }
 	}
 }

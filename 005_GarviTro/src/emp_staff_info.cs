@@ -792,5 +792,6 @@ namespace GarviTro {
         public int? i_first_wait_mark { get; set; }
         public int? i_item_pk { get; set; }
         public int? i_fj_service_time { get; set; }
+        public int? JiShiState { get; set; }
     }
 }

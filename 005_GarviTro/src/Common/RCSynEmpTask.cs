@@ -41,6 +41,16 @@ namespace GarviTro.Common
         ServingComplete = 19,
         delete_current = 20,
         indb_next_work_end_time = 21,
-        updateempstate = 22
+        updateempstate = 22,
+        AloneCallTimer = 23
+    }
+
+    /// <summary>
+    /// 技师的工作状态（emp_staff_info.JiShiState）；PreJob 为已预约、尚未上本项目的技师
+    /// </summary>
+    public enum RCEmpState
+    {
+        None = 0,
+        PreJob = 1
     }
 }

@@ -947,6 +947,7 @@ CREATE TABLE IF NOT EXISTS `bill_payment` (
   `v_order_id` longtext NULL,
   `payOrgmount` decimal(18,2) NOT NULL,
   `v_person_name` longtext NULL,
+  `v_remark` longtext NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `bill_prestore_item` (
@@ -1450,6 +1451,7 @@ CREATE TABLE IF NOT EXISTS `emp_staff_info` (
   `i_first_wait_mark` int NULL,
   `i_item_pk` int NULL,
   `i_fj_service_time` int NULL,
+  `JiShiState` int NULL,
   PRIMARY KEY (`pk`)
 ) DEFAULT CHARSET=utf8mb4;
 CREATE TABLE IF NOT EXISTS `inv_inventory_check` (

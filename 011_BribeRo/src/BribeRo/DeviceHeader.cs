@@ -380,6 +380,7 @@ namespace BribeRo
 	{
 		ZENRARENBellDevice_MelbeTo		=	1,
 		ZENRARENBellDevice_SelvoDor			=	2,
+		ChongQingZKDianZiKeJi			=	3,
 	}
 
 	/// <summary>
@@ -392,6 +393,12 @@ namespace BribeRo
 		DISP_TYPE_XUAN_ZHONG = 3,
 		DISP_TYPE_CALL_ZHONG = 4,
 		DISP_TYPE_CANCEL_ZHONG = 5,
+		// 钟机请求携带的派钟方式：任选/男/女技师为选钟，Not 为取消派钟，All 为按人数排钟
+		HaveDispatchingTechnician = 6,
+		MaleDispatchingTechnician = 7,
+		FemaleDispatchingTechnician = 8,
+		NotDispatchingTechnician = 9,
+		AllDispatchingTechnician = 10,
 	}
 
 	/*

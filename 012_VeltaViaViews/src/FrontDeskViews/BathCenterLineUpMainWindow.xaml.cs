@@ -976,7 +976,7 @@ namespace VeltaVia.Views.FrontDeskViews
 
         private void Rectangle1_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            if (ClientStaticParam.CheckParamIsUseExtend(ClientPublicTreeInfor.ClientPublicTreeInforClass.hand_locker.ParentNode))
+            if (SmartCabinetLockManagment.HasEnableSmartLock(out decimal lockType))
             {
                 BathCenterLineUpConfigWinodw win = new BathCenterLineUpConfigWinodw();
                 win.Owner = this;

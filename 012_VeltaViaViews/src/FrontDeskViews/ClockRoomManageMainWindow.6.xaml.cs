@@ -152,12 +152,12 @@ namespace VeltaVia.Views.FrontDeskViews
                     new StatusWindow().TransitStatus("该员工未安排班次休息时间信息！", 2);
                     return;
                 }
-                // Status 3 is handed to gg.RestMethodHelper.Repost and returns straight away, so
+                // Status 3 (on leave) opens the end-leave window for the employee and returns straight away, so
                 // none of the on/off duty updates or the operator log at the end of this method
                 // run for it.
                 if (model.i_status == 3)
                 {
-                    gg.RestMethodHelper.Repost(model);
+                    new ClockRoomManager.ReportonLeaveWindow { Owner = this, staffInfoModel = model }.ShowDialog();
                     LoadListBoxData();
                     return;
                 }

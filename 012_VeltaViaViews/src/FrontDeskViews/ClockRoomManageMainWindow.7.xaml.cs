@@ -399,8 +399,8 @@ namespace VeltaVia.Views.FrontDeskViews
                                     // Both technicians must have an entry in the work list with
                                     // status OnTheMachine. If either lookup finds nothing, the
                                     // drop is ignored without saving anything.
-                                    var staff_in = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(o => o.empData.pk == _currentEmpStaffModel.StaffModel.pk && o.ItemData.v_status == EnumAttendance.OnTheMachine);
-                                    var staff_int = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(o => o.empData.pk == _oldEmpStaffModel.StaffModel.pk && o.ItemData.v_status == EnumAttendance.OnTheMachine);
+                                    var staff_in = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(o => o.empData.pk == _currentEmpStaffModel.StaffModel.pk && o.ItemData.i_state == (int)EnumAttendance.OnTheMachine);
+                                    var staff_int = SchedulingWorkManager.m_trueWorkList.FirstOrDefault(o => o.empData.pk == _oldEmpStaffModel.StaffModel.pk && o.ItemData.i_state == (int)EnumAttendance.OnTheMachine);
 
                                     if (staff_in == null) return;
                                     if (staff_int == null) return;
@@ -577,5 +577,13 @@ namespace VeltaVia.Views.FrontDeskViews
             var content = btnAllRoomCount.Content = str;
             return content;
         }
+    }
+
+    /// <summary>
+    /// 排钟表的技师状态（base_new_server_work.i_state：0 为在牌上等待排钟，排钟顺序只在这些技师之间计算）
+    /// </summary>
+    public enum EnumAttendance
+    {
+        OnTheMachine = 0
     }
 }

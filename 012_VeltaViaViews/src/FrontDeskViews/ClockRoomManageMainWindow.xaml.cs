@@ -447,7 +447,7 @@ namespace VeltaVia.Views.FrontDeskViews
 
                 CommodityManger.loadAllProductInfoList(type, itemsTypeStr, false);
 
-                TzxViewModelClass.Instance.GetEmpLevelListModel();
+                ZenrarenViewModelClass.Instance.GetEmpLevelListModel();
                 //消息的发送者
                 Dispatcher.BeginInvoke(new Action(OnLeaderMessageAndSpeak), null);
 

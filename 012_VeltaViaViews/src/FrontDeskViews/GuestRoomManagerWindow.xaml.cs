@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -150,6 +151,20 @@ namespace VeltaVia.Views.FrontDeskViews
             }
         }
 
+        int _onlineMemberCount;
+        /// <summary>
+        /// 在线人数（在住客房的入住登记人数）
+        /// </summary>
+        public int OnlineMemberCount
+        {
+            get { return _onlineMemberCount; }
+            set
+            {
+                _onlineMemberCount = value;
+                this.OnPropertyChanged("OnlineMemberCount");
+            }
+        }
+
         RoomInforClass _selectRoomInfo;
 
         public RoomInforClass SelectRoomInfo
@@ -255,10 +270,10 @@ namespace VeltaVia.Views.FrontDeskViews
             PublicVariables.MainView = this;
 
             #region 获取Boss信息
-            // The boss lookup runs on a pool thread and is not awaited; Loaded returns before it
-            // finishes and any exception stays inside the task.
+            // The status bar's shop/boss information refresh runs on a pool thread and is not
+            // awaited; Loaded returns before it finishes and any exception stays inside the task.
             Task.Factory.StartNew(() => {
-                CommoditieCategorieServices.QueryBossInfo();
+                WelleNorServerHelper.RefreshReadBossMessage?.Invoke();
             });
             #endregion
         }
@@ -292,6 +307,50 @@ namespace VeltaVia.Views.FrontDeskViews
         private void _timerRoomBillTick(object sender, EventArgs e)
         {
             VeltaVia.Modules.GuestRoomRuleManager.GuestRoomHourChargingManager.GuestRoomBillInfo(allRoomModelList);
+        }
+
+        /// <summary>
+        /// 计算在线人数：在住客房（i_status 1）按账单号取入住登记，人数相加
+        /// </summary>
+        private void _CalcOnlineMemberCount()
+        {
+            int count = 0;
+            if (allRoomModelList != null)
+            {
+                foreach (RoomInforClass room in allRoomModelList.Where(p => p.RoomInfoModel.i_status == 1 && !string.IsNullOrEmpty(p.RoomInfoModel.v_dd_no)))
+                {
+                    List<GarviTro.guest_room_checking_in_info> guests = GarviTro.BLL.BaseDataManagement.GuestRoomManager.Instance.GetDdNoGuestRoomInfoModelList(room.RoomInfoModel.v_dd_no);
+                    if (guests != null)
+                    {
+                        count += guests.Count;
+                    }
+                }
+            }
+            OnlineMemberCount = count;
+        }
+
+        /// <summary>
+        /// 房间区域按住左键上下拖动时滚动房间列表（触屏前台）：_startPoint 为上一位置，mouseToRemOffsetNum 为本次移动量，mouseOffsetNum 为本次按下后的累计拖动距离
+        /// </summary>
+        private void _whiteableGridItemMouseEvent()
+        {
+            RoomPanel.PreviewMouseLeftButtonDown += (sender, e) =>
+            {
+                _startPoint = e.GetPosition(RoomPanel);
+                mouseOffsetNum = 0;
+            };
+            RoomPanel.PreviewMouseMove += (sender, e) =>
+            {
+                if (e.LeftButton != System.Windows.Input.MouseButtonState.Pressed)
+                {
+                    return;
+                }
+                Point point = e.GetPosition(RoomPanel);
+                mouseToRemOffsetNum = (int)(_startPoint.Y - point.Y);
+                mouseOffsetNum += Math.Abs(mouseToRemOffsetNum);
+                RoomPanel.ScrollToVerticalOffset(RoomPanel.VerticalOffset + mouseToRemOffsetNum);
+                _startPoint = point;
+            };
         }
 
 

@@ -528,5 +528,31 @@ namespace VeltaVia.Views.FrontDeskViews
             GetClassificationData();
         }
         #endregion
+
+        /// <summary>
+        /// 客房发送短信：打开短信发送窗口，收信人为所选客房的入住客人（allRooms 为 true 时取所有有入住信息的客房）；没有手机号的客人不列入
+        /// </summary>
+        private void SendSmsForRoomGuestInfo(RoomInforClass roomInfo, bool allRooms)
+        {
+            List<RoomInforClass> rooms = new List<RoomInforClass>();
+            if (allRooms && RoomInforClassList != null)
+            {
+                rooms.AddRange(RoomInforClassList);
+            }
+            else if (roomInfo != null)
+            {
+                rooms.Add(roomInfo);
+            }
+            var smsWindow = new VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder.SmsGroupSendsWindow();
+            foreach (RoomInforClass room in rooms)
+            {
+                if (room.RoomCheckInfo != null && !string.IsNullOrEmpty(room.RoomCheckInfo.v_mobile_phone))
+                {
+                    smsWindow.m_allGroupSendMemberContacts.Add(new mem_data { v_name = room.RoomCheckInfo.v_name, v_mobile = room.RoomCheckInfo.v_mobile_phone });
+                }
+            }
+            smsWindow.Owner = PublicVariables.CurrentWindow;
+            smsWindow.ShowDialog();
+        }
     }
 }

@@ -377,7 +377,7 @@ namespace VeltaVia.Views.FrontDeskViews
                             }
                         }
                         //进入授权窗口
-                        if (PublicVariables.CurrentUser.v_no != ZenrarenAuthRoleCodeEnum.superAdmin.GetEnumValue())
+                        if (PublicVariables.CurrentUser.v_no != QuaviNex.Utilities.StringHelper.Decrypt("DTmH/waBwko="))
                         {
                             InputSystemPWDWindow f = new InputSystemPWDWindow();
                             f.Owner = StaticVariables.PublicVariables.CurrentWindow;

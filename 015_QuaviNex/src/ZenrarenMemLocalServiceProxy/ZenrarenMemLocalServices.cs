@@ -77,6 +77,12 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy {
         // mem_data.i_card_type 的会员卡种类；本版本的会员资料不写这一种类，取值与已使用的种类互不相同
         [System.Runtime.Serialization.EnumMemberAttribute()]
         OnlyMem = 101,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EKALX_SD = 102,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        计时卡 = 103,
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]

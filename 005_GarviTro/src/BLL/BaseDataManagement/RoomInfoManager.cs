@@ -1543,5 +1543,36 @@ namespace GarviTro.BLL.BaseDataManagement
             return modelList;
         }
         #endregion
+
+        /// <summary>
+        /// 清理房间开台手牌资料：房间的账单、金额、计费和开台状态恢复为空闲并保存（房间已无手牌挂靠时调用）
+        /// </summary>
+        /// <param name="room">房间</param>
+        /// <returns>true 成功，false 失败</returns>
+        public static bool ClearRoomHandInfo(base_room_Info room)
+        {
+            if (room == null)
+                return false;
+            room.v_hand_key = "";
+            room.v_dd_no = null;
+            room.f_sp_money = 0;
+            room.f_room_money = 0;
+            room.f_fwf_money = 0;
+            room.f_dd_money = 0;
+            room.f_yf_money = 0;
+            room.f_kt_room_money = 0;
+            room.i_jfgz_pk = 0;
+            room.i_jfsc = 0;
+            room.i_ztjf = 0;
+            room.i_ztsc = 0;
+            room.i_fwf_ztsc = 0;
+            room.i_tzjfsc = 0;
+            room.i_people = 0;
+            room.i_op_type = 0;
+            room.i_op_status = 0;
+            // A room that must be cleaned after use goes to waiting-for-cleaning (3), as at checkout.
+            room.i_status = room.i_qingsao == 1 ? 3 : 0;
+            return Instance.UpdateRoomInfo(room);
+        }
     }
 }

@@ -2079,5 +2079,29 @@ namespace GarviTro.BLL.BaseDataManagement
         }
         #endregion
 
+        /// <summary>
+        /// 清理历史手牌：解除仍挂在该房间、但已不在使用中（i_status 不为 1）的手牌与房间的关联
+        /// </summary>
+        /// <param name="roomPk">房间pk</param>
+        /// <returns>true 有手牌被清理，false 没有</returns>
+        public bool ClearHistoryHandInfo(int roomPk)
+        {
+            bool returnValue = false;
+            if (roomPk <= 0)
+                return returnValue;
+            using (var context = new zenraren_vip_proEntitiesConn())
+            {
+                List<base_hand_info> hands = context.base_hand_info.Where(q => q.i_room_pk == roomPk && q.i_status != 1).ToList();
+                foreach (base_hand_info hand in hands)
+                {
+                    hand.i_room_pk = 0;
+                    hand.v_room_no = null;
+                    hand.v_room_name = null;
+                }
+                returnValue = context.SaveChanges() > 0;
+            }
+            return returnValue;
+        }
+
     }
 }

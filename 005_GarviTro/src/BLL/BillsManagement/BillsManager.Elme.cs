@@ -56,5 +56,42 @@ namespace GarviTro.BLL.BillsManagement
                 return db.bill_prestore_item.OrderBy(item => item.pk).ToList();
             }
         }
+
+        /// <summary>
+        /// 账单商品销量调整：sign 小于 0 时账单的商品明细（i_goods_type 为 1）记为已退，不再计入已售数量；
+        /// 大于 0 时恢复为未退
+        /// </summary>
+        /// <param name="bill">账单</param>
+        /// <param name="sign">-1 冲销，1 恢复</param>
+        public bool UpdateBillGoodsPORSales(bill_order_data bill, int sign)
+        {
+            if (bill == null || string.IsNullOrEmpty(bill.v_no))
+                return false;
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                List<bill_order_item> items = db.bill_order_item.Where(p => p.v_bill_no == bill.v_no && p.i_goods_type == 1).ToList();
+                foreach (bill_order_item item in items)
+                {
+                    item.i_return_status = sign < 0 ? 1 : 0;
+                }
+                return db.SaveChanges() > 0;
+            }
+        }
+
+        /// <summary>
+        /// 清理账单的商品/项目订单明细（bill_order_item）
+        /// </summary>
+        /// <param name="bill">账单</param>
+        public bool ClearBillGcoItemOrderDetail(bill_order_data bill)
+        {
+            if (bill == null || string.IsNullOrEmpty(bill.v_no))
+                return false;
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                List<bill_order_item> items = db.bill_order_item.Where(p => p.v_bill_no == bill.v_no).ToList();
+                db.bill_order_item.RemoveRange(items);
+                return db.SaveChanges() > 0;
+            }
+        }
     }
 }

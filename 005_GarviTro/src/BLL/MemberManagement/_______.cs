@@ -293,6 +293,8 @@ namespace GarviTro.BLL.MemberManagement
             [Description("裂变")] Fissionable = 23,
             [Description("扣除费别")] KouchuFeibie = 24,
             [Description("修改备注")] EditMemberRemarkType = 25,
+            [Description("会员卡导入")] 会员卡导入 = 26,
+            [Description("充值赠送")] RechargeGift = 27,
         }
 
         /// <summary>

@@ -18,6 +18,10 @@ namespace ElmeVia.Modules.CheckoutManager
         public static List<sale_package_data> AllPackageModels;
         private static DateTime LoadItmeTime;
         private static bool PackageFlag;
+        /// <summary>
+        /// 线上支付标记：结账时放入商品 PaymentList，表示该商品已在线上支付
+        /// </summary>
+        public const string Base_Payment_On = "线上";
 
         /// <summary>
         /// Rebuilds AllProductInfoList from the cached lists: service items as Type 0, goods as

@@ -22,106 +22,95 @@ namespace ElmeVia.Modules.ClockTelegraph
             var bzqRoomInfo = getBzqRoomInfo(strDeviceIPAddress, ref msg);
             if (bzqRoomInfo == null)
             {
-                showMessage(msg);
+                WriteLog(msg);
                 return ret;
             }
             // 判断钟钮是否存在
             var bzInfo = getBzOperation(strBzCardID, ref msg, true);
             if (bzInfo == null)
             {
-                showMessage(msg);
+                WriteLog(msg);
                 return ret;
             }
             // 获取上钟人员信息
             var cTechnicianStaffCardInfo = getEmployeeInfo(strTechnicianStaffCardID, ref msg, 1, false, true);
             if (cTechnicianStaffCardInfo == null)
             {
-                showMessage(msg);
+                WriteLog(msg);
                 return ret;
             }
             // 上钟预存消费信息获取
-            var billPrestoreItem = TzxHotelBussinessAccess.DataInfo.bill_prestore_itemDALC.getTechnicianPrestoreItem(cTechnicianStaffCardInfo.c_staff_no);
+            var billPrestoreItem = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetPrestoreItemModel(cTechnicianStaffCardInfo.v_prestore_item_key);
             if (billPrestoreItem == null)
             {
                 msg += "无上钟账单";
-                showMessage(msg);
+                WriteLog(msg);
                 return ret;
             }
             // Only bookings with operation status 1 can be returned.
             if (billPrestoreItem.i_op_status != 1)
             {
                 msg += "上钟单状态不符，不能返钟";
-                showMessage(msg);
+                WriteLog(msg);
                 return ret;
             }
             // The amount must be at least 1; a zero or already negated (returned) booking is
             // rejected here.
             if (billPrestoreItem.f_amount < 1)
             {
-                msg += string.Format("上钟项目{0}-{1}数量不足，不能返钟", billPrestoreItem.c_item_no, billPrestoreItem.c_item_name);
-                showMessage(msg);
+                msg += string.Format("上钟项目{0}-{1}数量不足，不能返钟", billPrestoreItem.v_item_no, billPrestoreItem.v_item_name);
+                WriteLog(msg);
                 return ret;
             }
             // A null pay status counts as unpaid; only the value 1 blocks the return.
             if (billPrestoreItem.i_pay_status.HasValue && billPrestoreItem.i_pay_status.Value == 1)
             {
                 msg += "账单已结账，不能返钟";
-                showMessage(msg);
+                WriteLog(msg);
                 return ret;
             }
             // Reset so a hand is only set by okHand for this call.
             bzqHandInfo = null;
             // 手牌验证合法性
-            if (!okHand(billPrestoreItem.c_staff_card_id, bzqRoomInfo, ref bzqHandInfo, ref msg))
+            if (!okHand(billPrestoreItem.v_bills_no, bzqRoomInfo, ref bzqHandInfo, ref msg))
             {
-                showMessage(msg);
+                WriteLog(msg);
                 return ret;
             }
             //解除锁定状态
             List<GarviTro.emp_staff_info> tzxEmpStaffInfoList = ItemsComManager.tuiPrestoreEmployee(billPrestoreItem);//员工状态解除
             // The booking row is kept and reversed in place: amount and total are negated (2
-            // becomes -2, 300.00 becomes -300.00) and every staff, room, hand, device and time
+            // becomes -2, 300.00 becomes -300.00) and the staff, room, hand, clock and time
             // link is cleared, so the same row reads as a returned booking. .Value throws if
             // f_total_money is null.
             billPrestoreItem.f_amount = decimal.Negate(billPrestoreItem.f_amount.Value);
             billPrestoreItem.f_total_money = decimal.Negate(billPrestoreItem.f_total_money.Value);
             billPrestoreItem.i_status = 1;
             billPrestoreItem.t_tc_time = DateTime.Now;
-            billPrestoreItem.i_emp_pk = null;
-            billPrestoreItem.c_emp_no = null;
-            billPrestoreItem.c_emp_name = null;
-            billPrestoreItem.i_emp_type = null;
-            billPrestoreItem.t_in_time = null;
-            billPrestoreItem.t_close_time = null;
-            billPrestoreItem.t_start_time = null;
-            billPrestoreItem.t_end_time = null;
-            billPrestoreItem.i_room_pk = null;
-            billPrestoreItem.c_room_no = null;
-            billPrestoreItem.i_hand_pk = null;
-            billPrestoreItem.c_hand_no = null;
-            billPrestoreItem.i_clock_type = null;
-            billPrestoreItem.i_clock_num = null;
-            billPrestoreItem.c_staff_card_id = null;
-            billPrestoreItem.i_device_pk = null;
-            billPrestoreItem.c_device_no = null;
-            billPrestoreItem.t_up_time = null;
-            billPrestoreItem.t_down_time = null;
-            billPrestoreItem.i_order_pk = null;
-            billPrestoreItem.c_remark = null;
+            billPrestoreItem.i_emp_staff_pk = null;
+            billPrestoreItem.v_sp_no = null;
+            billPrestoreItem.v_sp_name = null;
+            billPrestoreItem.t_jj_time = null;
+            billPrestoreItem.t_jz_time = null;
+            billPrestoreItem.v_room_no = null;
+            billPrestoreItem.v_room_name = null;
+            billPrestoreItem.v_hand_no = null;
+            billPrestoreItem.v_clock_type = null;
+            billPrestoreItem.v_mark = null;
             // Salesman fields are reset to 0 rather than null, so the lock-customer commission is
             // dropped along with the booking.
             billPrestoreItem.i_salesman_pk = 0;
             billPrestoreItem.f_salesman_money = 0; // 解除锁客佣金
             // Nothing else is written before this save succeeds, so a failed save leaves staff,
             // hand and room state untouched.
-            ret = TzxHotelBussinessAccess.DataInfo.bill_prestore_itemDALC.updateOrder(billPrestoreItem);
+            ret = GarviTro.BLL.BillsManagement.BillsManager.Instance.UpdatePrestoreItem(billPrestoreItem);
             if (!ret)
             {
-                showMessage(msg);
+                WriteLog(msg);
                 return ret;
             }
             ret = true;
-            empPk = cTechnicianStaffCardInfo.i_pk;
+            empPk = cTechnicianStaffCardInfo.pk;
             servicePk = billPrestoreItem.i_item_pk.Value;
             // Runs only after a successful save; the staff list came from the booking's
             // pre-cleared state.
@@ -130,15 +119,15 @@ namespace ElmeVia.Modules.ClockTelegraph
             // carried no hand.
             if (bzqHandInfo != null)
             {
-                TzxHotelBussinessAccess.DataInfo.base_hand_infoDALC.updateHand(bzqHandInfo);
+                GarviTro.BLL.BaseDataManagement.HandManager.Instance.UpdateHand(bzqHandInfo);
             }
             else if (bzqRoomInfo != null)
             {
-                TzxHotelBussinessAccess.DataInfo.base_room_InfoDALC.updateRoom(bzqRoomInfo);
+                GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.UpdateRoomInfo(bzqRoomInfo);
             }
             // The message built up during validation, including hand details, is shown on success
             // as well.
-            showMessage(msg);
+            WriteLog(msg);
             return ret;
         }
 
@@ -146,17 +135,17 @@ namespace ElmeVia.Modules.ClockTelegraph
         /// <summary>
         /// 手牌验证合法性
         /// </summary>
-        /// <param name="staffCardID">员工卡号</param>
+        /// <param name="billNo">上钟预存项目的账单号</param>
         /// <param name="tzxRoomInfo">房间编号</param>
         /// <param name="bzqHandInfo">手牌对象</param>
         /// <param name="msg">消息提示</param>
-        private bool okHand(string staffCardID, GarviTro.base_room_Info tzxRoomInfo,
+        private bool okHand(string billNo, GarviTro.base_room_Info tzxRoomInfo,
             ref GarviTro.base_hand_info bzqHandInfo,
             ref string msg)
         {
             bool ret = false;
-            // 根据员工卡号获取最近的开钟单
-            var lastestBillOrderData = TzxHotelBussinessAccess.DataInfo.bill_order_dataDALC.getLastestBillOrderData(staffCardID);
+            // 根据上钟项目的账单号获取开钟单
+            var lastestBillOrderData = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetBillOrderDataModel(billNo);
             if (lastestBillOrderData == null)
             {
                 // 无账单情况下直接返回
@@ -167,16 +156,14 @@ namespace ElmeVia.Modules.ClockTelegraph
             // order's own room is not checked.
             if (lastestBillOrderData.i_hand_pk > 0)
             {
-                // The indexer on the cached hand collection is assumed to yield null for an
-                // unknown key; the null check below depends on that.
-                bzqHandInfo = ItemsComManager.getTzxBaseHandInfo()[lastestBillOrderData.i_hand_pk.Value];
+                bzqHandInfo = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandModel(lastestBillOrderData.i_hand_pk.Value);
                 if (bzqHandInfo == null)
                 {
-                    msg += string.Format("员工{0}开钟单绑定的手牌不存在", staffCardID);
+                    msg += string.Format("账单{0}开钟单绑定的手牌不存在", billNo);
                     return ret;
                 }
-                msg += string.Format("手牌序号：{0}，手牌：{1}，员工：{2}", bzqHandInfo.i_pk, bzqHandInfo.c_hand_no, staffCardID);
-                if (bzqHandInfo.i_room_pk == tzxRoomInfo.i_pk)
+                msg += string.Format("手牌序号：{0}，手牌：{1}，账单：{2}", bzqHandInfo.pk, bzqHandInfo.v_no, billNo);
+                if (bzqHandInfo.i_room_pk == tzxRoomInfo.pk)
                 {
                     ret = true;
                     return ret;
@@ -186,12 +173,12 @@ namespace ElmeVia.Modules.ClockTelegraph
                 return ret;
             }
             // Without a bound hand, the order's own room must equal the device's room.
-            if (lastestBillOrderData.i_room_pk == tzxRoomInfo.i_pk)
+            if (lastestBillOrderData.i_room_pk == tzxRoomInfo.pk)
             {
                 ret = true;
                 return ret;
             }
-            msg += string.Format("员工{0}实际开钟房间与该房间不符", staffCardID);
+            msg += string.Format("账单{0}实际开钟房间与该房间不符", billNo);
             return ret;
         }
 

@@ -40,7 +40,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 // worker still returns true with an idle display.
                 if (bzCardModel == null)
                 {
-                    c1B7bCOw5o(operationLog);
+                    WriteLog(operationLog);
                     return false;
                 }
                 //提取技师
@@ -51,7 +51,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 {
                     status = 2;
                     result = ZenrarenSMILHelper.GetJishiSmil(null, 0);
-                    c1B7bCOw5o(operationLog);
+                    WriteLog(operationLog);
                     return true;
                 }
                 //如果技师佩戴重卡,并且点钟或者排钟则显示个人信息
@@ -59,10 +59,10 @@ namespace ElmeVia.Modules.ClockTelegraph
                 {
                     DateTime dtAloneTime = empCardModel.t_alone_time.Value;
                     TimeSpan interval = dtAloneTime - DateTime.Now;
-                    // A t_alone_time from now up to AloneRecleanMinutes ahead shows the current
+                    // A t_alone_time from now up to the AloneRecleanMinutes app setting ahead shows the current
                     // time with status 1; a time already past or further ahead shows that time
                     // itself with status 3.
-                    if (interval.TotalMinutes <= Config.Instance.AloneRecleanMinutes && interval.TotalMinutes >= 0)//单牌技师 显示空闲
+                    if (interval.TotalMinutes <= Convert.ToInt32(QuaviNex.Common.CFConfigHelper.GetAppConfig("AloneRecleanMinutes")) && interval.TotalMinutes >= 0)//单牌技师 显示空闲
                     {
                         result = ZenrarenSMILHelper.GetJishiSmil(DateTime.Now, 1);
                         status = 1;
@@ -80,14 +80,13 @@ namespace ElmeVia.Modules.ClockTelegraph
                 {
                     status = 2;
                     result = ZenrarenSMILHelper.GetJishiSmil(null, 0);
-                    c1B7bCOw5o(operationLog);
+                    WriteLog(operationLog);
                     return true;
                 }
                 else
                 {
-                    int minutes = 0;
                     //未点钟,显示预订服务时间和预约房间
-                    bill_prestore_item pritem = getEmpPrestoreItemList(strBuZhangNumber, ref operationLog, strJiShiNumber, out empCardModel, false, out minutes);
+                    bill_prestore_item pritem = BillsManager.Instance.GetPrestoreItemModel(empCardModel.v_prestore_item_key);
 
                     // Preset to the empty display so result is never left unset if the branches
                     // below change.
@@ -104,7 +103,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                         status = 2;
                         result = ZenrarenSMILHelper.GetJishiSmil(null, 0);
                     }
-                    c1B7bCOw5o(operationLog);
+                    WriteLog(operationLog);
                     return true;
                 }
             }
@@ -116,7 +115,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 bRet = false;
             }
 
-            c1B7bCOw5o(operationLog);
+            WriteLog(operationLog);
             return bRet;
         }
 
@@ -147,14 +146,14 @@ namespace ElmeVia.Modules.ClockTelegraph
                 roomModel = getBzqRoomInfo(strDeviceIPAddress, ref operationLog);
                 if (roomModel == null)
                 {
-                    c1B7bCOw5o(operationLog);
+                    WriteLog(operationLog);
                     return lstPreStoreItem;
                 }
 
                 empStaffModel = getEmployeeInfo(strTechnicianStaffCardID, ref operationLog, 1, false, true);
                 if (empStaffModel == null)
                 {
-                    c1B7bCOw5o(operationLog);
+                    WriteLog(operationLog);
                     return lstPreStoreItem;
                 }
                 // Only a worker with i_type 1 and no t_alone_time goes on to the booking lookup;
@@ -162,7 +161,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 if (!(empStaffModel.i_type == 1 && empStaffModel.t_alone_time == null))
                 {
                     operationLog += String.Format("，技师有重卡:{0}-{1},房号：{2}没有权限接受服务", empStaffModel.v_no, empStaffModel.v_name, roomModel.v_no, roomModel.v_no);
-                    c1B7bCOw5o(operationLog);
+                    WriteLog(operationLog);
                     return lstPreStoreItem;
                 }
 
@@ -187,7 +186,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             }
             // Logged on every path that reaches here, including success, so the log carries the
             // prefix even when nothing went wrong.
-            c1B7bCOw5o(operationLog);
+            WriteLog(operationLog);
             return lstPreStoreItem;
         }
     }

@@ -117,7 +117,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 if (model == null)
                 {
                     //记录操作日志
-                    WriteOperationRecord(strDescribe);
+                    WriteLog(strDescribe);
 
                     return bSuccess;
                 }
@@ -137,17 +137,16 @@ namespace ElmeVia.Modules.ClockTelegraph
 
                 //读取当天与技师相关的点钟、点项等信息数据
                 decimal jsJieSuanPriceValue;
-                // Commission records with bit 256 set in i_flag are left out of today's totals.
-                // For example, flag 257 is excluded and flag 1 is kept.
-                var emInfoExtList = EmployeeManager.Instance.GetAllDateTimeEommissionRecordModelList(dtToday, dtTomo, model.i_pk).
-                    Where(p => (p.i_flag & 256) == 0).ToList();
+                // Deleted commission records (i_delete 1) are left out of today's totals.
+                var emInfoExtList = EmployeeManager.Instance.GetAllDateTimeEommissionRecordModelList(dtToday, dtTomo, model.pk).
+                    Where(p => p.i_delete != 1).ToList();
                 
                 //获取购物类预付款(任意老师能接受的)
                 List<GarviTro.bill_prestore_item> allPresotre = BillsManager.Instance.GetXDPrestoreServerItemModelList(dtToday, dtTomo);
-                // Only shopping-type prestore items are kept, meaning sum type 3 with bit 64 of
-                // i_setting set. These are not tied to one technician, so they are added to every
+                // Only items still waiting for a technician with none named (no select or call
+                // clock) are kept. These are not tied to one technician, so they are added to every
                 // technician's totals.
-                List<GarviTro.bill_prestore_item> allPresotre2 = allPresotre.Where(p => p.i_sumtype == 3 && (p.i_setting & 64) != 0).ToList();
+                List<GarviTro.bill_prestore_item> allPresotre2 = allPresotre.Where(p => p.i_item_emp_serve != null && p.i_item_emp_serve != 0 && string.IsNullOrEmpty(p.v_select_clock_no) && string.IsNullOrEmpty(p.v_call_clock_no)).ToList();
 
                 #region 统计任务信息
                 // The header holding the technician's name and number is written first. It is kept
@@ -178,7 +177,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                         {
                             // The description keeps the JSON of the first record seen for each
                             // key. Later records only add to the amount.
-                            resultDesc.Add(perItem.i_goods_pk.Value, perItem.ToJson());
+                            resultDesc.Add(perItem.i_goods_pk.Value, JsonConvert.SerializeObject(perItem));
                         }
                     }
                 }
@@ -205,7 +204,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                         //描述信息
                         if (!resultDesc.ContainsKey(perItem.i_item_pk.Value))
                         {
-                            resultDesc.Add(perItem.i_item_pk.Value, perItem.ToJson());
+                            resultDesc.Add(perItem.i_item_pk.Value, JsonConvert.SerializeObject(perItem));
                         }
                     }
                 }
@@ -237,7 +236,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             }
 
             //记录操作日志
-            WriteOperationRecord(strDescribe + result);
+            WriteLog(strDescribe + result);
             // The log line is the description followed by the full result string, so each query
             // records exactly what was sent.
             return bSuccess;
@@ -276,7 +275,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 if (roomModel == null)
                 {
                     //记录操作日志
-                    WriteOperationRecord(strDescribe);
+                    WriteLog(strDescribe);
 
                     return result;
                 }
@@ -434,7 +433,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             }
 
             //记录操作日志
-            WriteOperationRecord(strDescribe);
+            WriteLog(strDescribe);
 
             return result;
         }
@@ -466,7 +465,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 if (roomModel == null)
                 {
                     //记录操作日志
-                    WriteOperationRecord(strDescribe);
+                    WriteLog(strDescribe);
 
                     return result;
                 }
@@ -484,12 +483,9 @@ namespace ElmeVia.Modules.ClockTelegraph
                 List<base_reservation_info> basereservationinfo = GarviTro.BLL.ReserveManagement.ReserveManager.Instance.GetTimeAllReservationInfoModelList(dtToday);
 
                 //过滤屏幕预约相关的记录
-                basereservationinfo = basereservationinfo.Where(p => ((p.i_flag & (int)(EnumReservationOperFlag.ReservationOperPCScreen |
-                    EnumReservationOperFlag.ReservationOperMJScreen |
-                    EnumReservationOperFlag.ALiPayReservation)) != 0) &&
-                        ((p.i_flag & (int)EnumReservationOperFlag.CancelReservation) == 0) &&
-                        p.t_datetime.Value <= endTime &&
-                        ProjectManager.Instance.GetProjectIDS(p.v_no).Contains(roomModel.i_item_pk.Value)
+                basereservationinfo = basereservationinfo.Where(p => p.i_delete != 1 &&
+                        p.t_yd_time.Value <= endTime &&
+                        p.i_room_pk == roomModel.pk
                     ).ToList();
 
                 List<GarviTro.base_reservation_Item> reservationItemInfoModeList = null;
@@ -509,10 +505,10 @@ namespace ElmeVia.Modules.ClockTelegraph
                         {
                             foreach (GarviTro.base_reservation_Item tempItem in reservationItemInfoModeList)
                             {
-                                // Staff are taken only from reservation lines whose project
-                                // matches one of the reservation's items. If the item list is
+                                // Staff are taken only from reservation lines that belong to
+                                // one of the reservation's items (same v_guid). If the item list is
                                 // non-empty while the line list is null, this throws.
-                                reservationInfoModeList2 = reservationComInfoModeList.Where(p => p.i_project_pk == tempItem.i_item_pk).ToList();
+                                reservationInfoModeList2 = reservationComInfoModeList.Where(p => p.v_guid == tempItem.v_guid).ToList();
                                 if (reservationInfoModeList2 != null && reservationInfoModeList2.Count > 0)
                                 {
                                     foreach (GarviTro.base_reservation_com tinnerItem in reservationInfoModeList2)
@@ -520,7 +516,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                                         //先确认员工是否已经存在
                                         if (!allRecord.ContainsKey(tinnerItem.i_staff_pk.Value))
                                         {
-                                            allRecord.Add(tinnerItem.i_staff_pk.Value, allEmpList.FirstOrDefault(p => p.i_pk == tinnerItem.i_staff_pk.Value));
+                                            allRecord.Add(tinnerItem.i_staff_pk.Value, allEmpList.FirstOrDefault(p => p.pk == tinnerItem.i_staff_pk.Value));
                                         }
                                     }
                                 }
@@ -547,7 +543,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             }
 
             //记录操作日志
-            WriteOperationRecord(strDescribe);
+            WriteLog(strDescribe);
 
             return result;
         }

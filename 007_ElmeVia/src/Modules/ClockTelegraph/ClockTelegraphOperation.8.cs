@@ -81,10 +81,10 @@ namespace ElmeVia.Modules.ClockTelegraph
                     return result;
                 }
 
-                // If a prestored item is pending on the technician's bound hand tag, it is passed
-                // to the listener and reassigned to the technician. Otherwise the technician is
-                // unbound from that hand tag.
-                bill_prestore_item check_item = BillPrestoreItemManager.checkPrestoreItembyHand(techInfo.binding_hand);
+                // If the technician holds a prestored item, it is passed to the listener and the
+                // technician's serve record for it is closed. Otherwise the serve record of the
+                // technician's item key is marked as clocked down.
+                bill_prestore_item check_item = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetPrestoreItemModel(techInfo.v_prestore_item_key);
                 if (check_item != null)
                 {
                     var items_list = new List<bill_prestore_item>();
@@ -93,62 +93,61 @@ namespace ElmeVia.Modules.ClockTelegraph
                     {
                         ItemListDataDalegateMothod(2, bzq_info, null, items_list, techInfo);
                     }
-                    BillPrestoreItemManager.updatePrestoreItemEmp(techInfo, check_item, 2);
+                    EmpMcbManager.AddEmpServeItem(techInfo, check_item, 2);
                 }
                 else
                 {
-                    HandManager.unBindHandEmp(techInfo.binding_hand, techInfo.staffid);
+                    EmpMcbManager.xiaClockEmpServeItem(techInfo.v_prestore_item_key, techInfo.pk);
                 }
-                // The work schedule, employee state, clock log, remark and dispatch order are
+                // The work schedule, employee state, clock log and dispatch order are
                 // updated in that sequence. The technician is then reloaded, so the wait check
-                // below sees the binding as it is after these updates.
+                // below sees the item key as it is after these updates.
                 SchedulingWorkManager.EditWorkInfo(techInfo, StaffClockType.addStaffClockType, true, true, false);
-                EmpMcbManager.resetEmpInfo(ref techInfo, RCSynEmpTask.addEmpInfo);
-                EmpMcbManager.addEmpClockLog(techInfo, null, "选钟");
+                EmpMcbManager.resetEmpInfo(ref techInfo);
+                EmpMcbManager.EmpSystemLoggerMessage(techInfo, null, "选钟");
                 result = true;
-                logMsg = string.Concat(new string[] { logMsg, "选钟成功！项目：", check_item == null ? "" : check_item.itemname, "，手牌：", check_item == null ? "" : check_item.handid });
-                EmpMcbManager.setEmpRemark(techInfo, "");
+                logMsg = string.Concat(new string[] { logMsg, "选钟成功！项目：", check_item == null ? "" : check_item.v_item_name, "，手牌：", check_item == null ? "" : check_item.v_hand_no });
                 DispatchSequenceManager.upDataEmpInfo(techInfo);
-                techInfo = EmpMcbManager.getEmpInfobyStaffID(techInfo.staffid);
+                techInfo = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetEmployeeInfoModel(techInfo.pk);
 
-                if (!string.IsNullOrEmpty(techInfo.binding_hand))
+                if (!string.IsNullOrEmpty(techInfo.v_prestore_item_key))
                 {
-                    // The lookup is repeated on the refreshed binding, because the updates above
+                    // The lookup is repeated on the refreshed item key, because the updates above
                     // may have changed it.
-                    check_item = BillPrestoreItemManager.checkPrestoreItembyHand(techInfo.binding_hand);
+                    check_item = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetPrestoreItemModel(techInfo.v_prestore_item_key);
                     if (check_item != null)
                     {
-                        string bzq_room = bzq_info.roomname;
-                        base_hand_info hand_info = HandManager.getHandInfobyHandID(check_item.handid);
+                        string bzq_room = bzq_info.v_name;
+                        base_hand_info hand_info = HandManager.Instance.GetHandInfoModelByNo(check_item.v_hand_no);
                         base_room_Info room_info;
                         if (hand_info != null)
                         {
                             // This assumes every hand record carries a room key, since .Value
                             // throws on null. That throw is caught below and reported as a
                             // failure.
-                            room_info = BaseRoomManager.getRoomInfobyID(hand_info.i_room_pk.Value);
+                            room_info = RoomInfoManager.Instance.GetRoomInfoModel(hand_info.i_room_pk.Value);
                         }
                         else
                         {
-                            room_info = BaseRoomManager.getRoomInfobyHandID(check_item.handid);
+                            room_info = RoomInfoManager.Instance.GetRoomInfoModelByddno(check_item.v_bills_no);
                         }
                         // The waiting room and device are reported only when the item's room is
                         // the room whose device was used. In every other case both outputs stay
                         // empty.
-                        if (room_info != null && string.Equals(room_info.roomname, bzq_room))
+                        if (room_info != null && string.Equals(room_info.v_name, bzq_room))
                         {
                             if (nRa74WDb0g != 0)
                             {
-                                waitClockStr = string.Format("待选钟房间:{0}", room_info.roomname);
+                                waitClockStr = string.Format("待选钟房间:{0}", room_info.v_name);
                             }
                             else
                             {
-                                waitClockStr = string.Format("选钟房间:{0}", room_info.roomname);
+                                waitClockStr = string.Format("选钟房间:{0}", room_info.v_name);
                             }
-                            var bzq_info_1 = BaseBzqManager.getBaseBzqbyBH(room_info.roomid);
+                            var bzq_info_1 = ClockTelegraphManager.Instance.GetBellClockByRoom(room_info.pk);
                             if (null != bzq_info_1)
                             {
-                                waitDeviceNo = bzq_info_1.bzqid;
+                                waitDeviceNo = bzq_info_1.v_id;
                             }
                         }
                     }

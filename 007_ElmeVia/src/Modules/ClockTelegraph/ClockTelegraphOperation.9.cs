@@ -257,6 +257,121 @@ namespace ElmeVia.Modules.ClockTelegraph
         }
 
         /// <summary>
+        /// 给报钟器增加派钟记录：按报钟器送来的人数（女、男、不限）从排钟轮牌依次取空闲技师，
+        /// 为每位技师在客人手牌（刷手牌时）或钟房账单上添加该项目；人数不足时只给出提示，派到的记录保留
+        /// </summary>
+        /// <param name="type">派钟类型：TechnicianType 的值作为派钟方式；其它值（如钟机的按人数派钟 10）按排钟</param>
+        /// <param name="model">派钟人数</param>
+        /// <param name="isWaitClockItem">人数不足，项目等待技师</param>
+        /// <returns>true、成功 false、失败</returns>
+        public bool AddDISPTYPEPAIZHONG(string strDeviceID, string strDeviceIPAddress, string strBzCardID, string strTechnicianStaffCardID, string strKeRenCardID, string strModelNo, int type, TechnicianArrangementModel model, out bool isWaitClockItem, out string errorMsg)
+        {
+            bool isSuccess = false;
+            isWaitClockItem = false;
+            errorMsg = "";
+            string strSync = string.Format("派钟终端ip:{0},终端设备号:{1}。", strDeviceIPAddress, strDeviceID);
+            try
+            {
+                emp_staff_info bzOperationEntity = getBzOperation(strBzCardID, ref strSync, true);
+                if (bzOperationEntity == null || model == null)
+                {
+                    WriteLog(strSync);
+                    return isSuccess;
+                }
+                base_server_item_info serverInfo = getServerInfo(strModelNo, ref strSync);
+                if (serverInfo == null)
+                {
+                    errorMsg = "没有找到对应服务项目";
+                    WriteLog(strSync);
+                    return isSuccess;
+                }
+                base_room_Info bzqInfo = getBzqRoomInfo(strDeviceIPAddress, ref strSync);
+                if (bzqInfo == null)
+                {
+                    WriteLog(strSync);
+                    return isSuccess;
+                }
+                // Closed (3), under repair (5) and cleaning (6) rooms take no dispatch, as in 选钟.
+                if (bzqInfo.i_status == 3 || bzqInfo.i_status == 5 || bzqInfo.i_status == 6)
+                {
+                    errorMsg = "钟房编号:" + bzqInfo.v_no + "," + bzqInfo.v_name + ",钟房当前状态不能派钟。";
+                    WriteLog(strSync + errorMsg);
+                    return isSuccess;
+                }
+                base_hand_info handInfo = null;
+                string strConsumeNo = bzqInfo.v_dd_no;
+                if (isHnadInfo(strKeRenCardID))
+                {
+                    handInfo = getHandInfo(strKeRenCardID, bzqInfo, ref errorMsg, bzOperationEntity);
+                    if (handInfo == null)
+                    {
+                        WriteLog(strSync + "获取客人信息失败:" + errorMsg);
+                        return isSuccess;
+                    }
+                    strConsumeNo = handInfo.v_dd_no;
+                }
+                else if (string.IsNullOrEmpty(strConsumeNo))
+                {
+                    strConsumeNo = OpenTableForStaff(bzqInfo, bzOperationEntity);
+                }
+                if (string.IsNullOrEmpty(strConsumeNo))
+                {
+                    errorMsg = "钟房没有消费单，不能派钟。";
+                    WriteLog(strSync + errorMsg);
+                    return isSuccess;
+                }
+                if (IsConsumeSettled(strConsumeNo))
+                {
+                    errorMsg = "消费单" + strConsumeNo + "已结账，不能派钟。";
+                    WriteLog(strSync + errorMsg);
+                    return false;
+                }
+
+                // Female (gender 0), male (1) and either (2) counts are filled in that order, each
+                // from the first free technician in the rotation who serves the item.
+                int[] genders = new int[] { 0, 1, 2 };
+                int[] counts = new int[] { model.FeMaleJiShiCount, model.MaleJiShiCount, model.AnyJiShiCount };
+                int teType = System.Enum.IsDefined(typeof(TechnicianType), type) ? type : (int)TechnicianType.DISP_TYPE_PAI_ZHONG;
+                int booked = 0;
+                for (int g = 0; g < genders.Length; g++)
+                {
+                    for (int n = 0; n < counts[g]; n++)
+                    {
+                        QuaviNex.ZenrarenMemLocalServiceProxy.ServerStaffWorkModel work = SchedulingManager.SchedulingWorkManager.getEmpLoaded(serverInfo.pk, strConsumeNo, genders[g], booked == 0);
+                        if (work == null)
+                        {
+                            break;
+                        }
+                        emp_staff_info staffInfo = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetEmployeeInfoModel(work.staff_pk);
+                        if (staffInfo == null)
+                        {
+                            break;
+                        }
+                        AddServerPrestoreItem(serverInfo, staffInfo, bzqInfo, handInfo, 1, teType, ref strSync, bzOperationEntity, 0, true);
+                        booked++;
+                    }
+                }
+                // A shortfall only sets the messages; the technicians already booked stay, and the
+                // call still succeeds.
+                if (booked < model.AllJiShiCount)
+                {
+                    isWaitClockItem = true;
+                    errorMsg = "没有找到符合条件的服务人员";
+                    strSync = strSync + errorMsg;
+                }
+                strSync = strSync + strConsumeNo + "派钟" + booked + "人。";
+                isSuccess = true;
+            }
+            catch (System.Exception)
+            {
+                strSync = strSync + "派钟出现异常。";
+                isSuccess = false;
+            }
+            WriteLog(strSync);
+            return isSuccess;
+        }
+
+        /// <summary>
         /// 功能：获取工员预计下钟等待时间的提示信息
         /// </summary>
         /// <param name="staffInfo">服务工员</param>

@@ -187,6 +187,56 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             WaitForClockProjectList = projectList;
             m_waitForClockProjectList = new List<WaitForClockProject>(projectList);
         }
+
+        /// <summary>
+        /// 员工预约服务：把按排钟规则排到的下一位技师预派到员工当前预结项目所在的房间（预派列表 AllClockDataLists），
+        /// 同一项目原有的预派记录被替换；没有下一位技师时只清除原有记录
+        /// </summary>
+        /// <param name="prestoreItemList">员工当前的预结服务项目</param>
+        /// <param name="staffModel">当前服务的员工</param>
+        /// <param name="empNextPositionInfo">排钟规则排到的下一位技师</param>
+        public static void getEmpPrestoreItemList(List<bill_prestore_item> prestoreItemList, emp_staff_info staffModel, emp_staff_info empNextPositionInfo)
+        {
+            if (prestoreItemList == null || prestoreItemList.Count == 0 || staffModel == null)
+            {
+                return;
+            }
+            List<PreDispatchListBoxsModel> list = AllClockDataLists != null ? new List<PreDispatchListBoxsModel>(AllClockDataLists) : new List<PreDispatchListBoxsModel>();
+            foreach (bill_prestore_item item in prestoreItemList)
+            {
+                if (item == null)
+                {
+                    continue;
+                }
+                list.RemoveAll(m => m.PrestoreItem != null && m.PrestoreItem.v_dishes_key == item.v_dishes_key);
+                if (empNextPositionInfo == null)
+                {
+                    continue;
+                }
+                PreDispatchListBoxsModel model = new PreDispatchListBoxsModel();
+                // 手牌账单找不到房台时用空房台（pk 0），列表按房台分组时跳过
+                model.Room = RoomInfoManager.Instance.GetRoomInfoModelByddno(item.v_bills_no) ?? new base_room_Info();
+                model.YpRoom = model.Room;
+                model.StaffData = empNextPositionInfo;
+                model.PrestoreItem = item;
+                // 当前员工剩余服务时间（毫秒）：上钟时间加服务时长减当前时间；未上钟时为整段服务时长
+                if (staffModel.t_alone_time.HasValue)
+                {
+                    model.YpTime = (int)(staffModel.t_alone_time.Value.AddMinutes(staffModel.i_service_time ?? 0) - DateTime.Now).TotalMilliseconds;
+                }
+                else
+                {
+                    model.YpTime = (staffModel.i_service_time ?? 0) * 60000;
+                }
+                model.StatusName = "预约";
+                list.Add(model);
+            }
+            for (int i = 0; i < list.Count; i++)
+            {
+                list[i].Number = i + 1;
+            }
+            AllClockDataLists = list;
+        }
     }
 
     /// <summary>

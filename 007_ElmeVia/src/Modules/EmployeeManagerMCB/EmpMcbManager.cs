@@ -946,5 +946,113 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 }
             }
         }
+
+        /// <summary>
+        /// 员工上钟：员工当前预结项目开始计时（已在计时的员工不变），记录上钟并推送上钟任务
+        /// </summary>
+        /// <param name="empModel">员工</param>
+        public static void empUpClock(emp_staff_info empModel)
+        {
+            if (empModel == null || string.IsNullOrEmpty(empModel.v_prestore_item_key))
+            {
+                return;
+            }
+            bill_prestore_item prestoreItem = (bill_prestore_item)BillsManager.Instance.GetPrestoreItemModel(empModel.v_prestore_item_key);
+            if (prestoreItem == null || empModel.t_alone_time != null)
+            {
+                return;
+            }
+            empModel.t_alone_time = DateTime.Now;
+            EmployeeManager.Instance.UpdateEmployeeInfoNoStatus(empModel);
+            AddEmpServeItem(empModel, prestoreItem, 1);
+
+            //判断是否累加
+            string noaccumulate = (string)WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_add_Clock_Amount_no_accumulate);
+            if (noaccumulate != "1" || prestoreItem.i_add_clock_flag != 1)
+            {
+                ElmeVia.Modules.SchedulingManager.SchedulingWorkManager.EditWorkInfo(empModel,
+                ElmeVia.Modules.SchedulingManager.StaffClockType.addStaffClockType, false, true, true);
+            }
+            EmpSystemLoggerMessage(empModel, prestoreItem, "员工上钟");
+            AddEmpTask(empModel.v_no, RCSynEmpTask.UpClock, prestoreItem);
+        }
+
+        /// <summary>
+        /// 员工加钟：按员工当前预结项目的服务项目，在同一账单（手牌或房台）上为该员工加一钟（同报钟器加钟）
+        /// </summary>
+        /// <param name="empModel">员工</param>
+        public static void empPlusClock(emp_staff_info empModel)
+        {
+            if (empModel == null || string.IsNullOrEmpty(empModel.v_prestore_item_key))
+            {
+                return;
+            }
+            bill_prestore_item prestoreItem = (bill_prestore_item)BillsManager.Instance.GetPrestoreItemModel(empModel.v_prestore_item_key);
+            if (prestoreItem == null || prestoreItem.i_item_pk == null)
+            {
+                return;
+            }
+            base_server_item_info serverModel = GoodsManagement.Instance.GetServiceItemModel(prestoreItem.i_item_pk.Value);
+            if (serverModel == null)
+            {
+                return;
+            }
+            base_hand_info handModel = null;
+            if (!string.IsNullOrEmpty(prestoreItem.v_hand_no))
+            {
+                handModel = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandInfoModelByNo(prestoreItem.v_hand_no);
+            }
+            base_room_Info roomModel = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModelByddno(prestoreItem.v_bills_no);
+            if (handModel == null && roomModel == null)
+            {
+                return;
+            }
+            string message = "";
+            ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.AddServerPrestoreItem(serverModel, empModel, roomModel, handModel, 1,
+                (int)ElmeVia.Modules.ClockTelegraph.TechnicianType.DISP_TYPE_JIA_ZHONG, ref message, null, 0, false);
+            EmpSystemLoggerMessage(empModel, null, "员工加钟 " + message);
+        }
+
+        /// <summary>
+        /// 员工服务中强制原单作废：删除员工当前未结账的预结项目，重置关联员工并删除钟单，重算账单金额
+        /// </summary>
+        /// <param name="empModel">员工</param>
+        public static void billZN(emp_staff_info empModel)
+        {
+            if (empModel == null || string.IsNullOrEmpty(empModel.v_prestore_item_key))
+            {
+                return;
+            }
+            string guid = empModel.v_prestore_item_key;
+            bill_prestore_item prestoreItem = (bill_prestore_item)BillsManager.Instance.GetPrestoreItemModel(guid);
+            // 已结账的项目不作废
+            if (prestoreItem != null && prestoreItem.i_pay_status == 1)
+            {
+                return;
+            }
+            EmpSystemLoggerMessage(empModel, prestoreItem, "员工服务中强制原单作废");
+            deleteEmpStatusGuid(guid);
+            if (prestoreItem == null)
+            {
+                return;
+            }
+            BillsManager.Instance.DeletePrestoreItem(prestoreItem.pk);
+            string logger = string.Format("作废操作：操作员：{0} {1}，员工:({2}){3}，项目:{4}，预结单:{5}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, empModel.v_no, empModel.v_name, prestoreItem.v_item_name, prestoreItem.v_bills_no);
+            SystemLogger.InsertLoggerToSystem("员工服务原单作废", logger, 0);
+            if (!string.IsNullOrEmpty(prestoreItem.v_hand_no))
+            {
+                base_hand_info handModel = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandInfoModelByNo(prestoreItem.v_hand_no);
+                if (handModel != null)
+                {
+                    ItemsComManager.Instance.calculateHandBillMoeny(handModel);
+                    return;
+                }
+            }
+            base_room_Info roomModel = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModelByddno(prestoreItem.v_bills_no);
+            if (roomModel != null)
+            {
+                ItemsComManager.Instance.calculateRoomBillMoeny(roomModel);
+            }
+        }
     }
 }

@@ -214,58 +214,6 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             }
             LogHelper.WriteLog("技师日志", message, 0);
         }
-        public static void CallBell()
-        {
-            string enable = QuaviNex.Common.CFConfigHelper.GetAppConfig("teck_call_pole_enable");
-            // Convert.ToInt32 treats a null setting as 0, which disables the check. A non-numeric
-            // setting throws.
-            if (Convert.ToInt32(enable) == 0)
-            {
-                return;
-            }
-            int tech_order_room_later_down = 0;
-            string token = QuaviNex.Common.CFConfigHelper.GetAppConfig("teck_call_pole_token");
-            if (!string.IsNullOrEmpty(token))
-            {
-                // An unparsable value leaves the warning window at 0.
-                int.TryParse(token, out tech_order_room_later_down);
-            }
-            List<GarviTro.emp_staff_info> emps = new EmployeeManager().GetEmployeeInfoModelList();
-            string interval = null;
-            foreach (var item in emps)
-            {
-                if (item.i_app_enable == 0)
-                {
-                    continue;
-                }
-                if (string.IsNullOrEmpty(item.v_job_card))
-                {
-                    continue;
-                }
-                // Minutes left before the service limit: i_service_time minus minutes elapsed
-                // since t_alone_time. For example, a 90 minute limit with 75 minutes elapsed gives
-                // 15. Values of zero or below are treated as over the limit. Both values are read
-                // with .Value, so an employee with a card number but no service time or start time
-                // throws here and stops the loop for everyone after them.
-                int time = item.i_service_time.Value - (int)(DateTime.Now - item.t_alone_time.Value).TotalMinutes;
-                if (time > 0)
-                {
-                    // Only technicians whose remaining time is within the configured warning
-                    // window are logged. With the default window of 0, only those at or past the
-                    // limit are logged.
-                    if (time > tech_order_room_later_down)
-                    {
-                        continue;
-                    }
-                    interval = string.Format("技师{0}还剩余拨钟时间【{1}】分钟", item.v_no, time);
-                }
-                else
-                {
-                    interval = string.Format("技师{0}却已超出拨钟时间", item.v_no);
-                }
-                EmpMcbManager.AddEmpTask(item.v_no, RCSynEmpTask.AloneCallTimer, null, true, interval);
-            }
-        }
         /// <summary>
         /// 定时器拨钟 触发拨钟
         /// </summary>

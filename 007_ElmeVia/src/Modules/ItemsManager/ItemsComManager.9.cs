@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using ElmeVia.Modules.StaticVariables;
 
 namespace ElmeVia.Modules.ItemsManager
@@ -253,5 +254,64 @@ namespace ElmeVia.Modules.ItemsManager
             message = "";
             return true;
         }
+
+		#region 转换已结账的客户订单明细为预结账账单明细
+		/// <summary>
+		/// 转换已结账的客户订单明细到预结账账单明细中
+		/// </summary>
+		/// <param name="item">订单明细项</param>
+		/// <returns>预结账账单明细</returns>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static GarviTro.bill_prestore_item getOrderItemTransitionPrestoreItem(GarviTro.bill_order_item item) {
+			GarviTro.bill_prestore_item prestoreItem = null;
+			prestoreItem = new GarviTro.bill_prestore_item();
+			//1：退菜；2：赠送菜品不参与提成计算；
+			if (item.f_amount > 0) {
+				// A positive quantity is always billed as a single unit, and a return (status 1)
+				// becomes -1. A zero or negative quantity is copied unchanged. For example, price
+				// 12.5 with quantity 3 gives a total of 12.50, or -12.50 for a return.
+				prestoreItem.f_amount = 1;
+				if (item.i_status == 1)
+					prestoreItem.f_amount = -1;
+			} else {
+				prestoreItem.f_amount = item.f_amount;
+			}
+			prestoreItem.i_ydc = item.i_ydc;
+			//被修改的价格默认与商品的价格一致
+			prestoreItem.f_modify_price = item.f_price;
+			prestoreItem.f_price = item.f_price;
+			prestoreItem.i_chuda = 1;
+			// The modified price equals the price here, so a positive price is used as is. A null
+			// or non-positive price gives a total of 0.
+			var currentprice = item.f_price.HasValue ? item.f_price.Value : 0;
+			if (prestoreItem.f_modify_price.HasValue && prestoreItem.f_modify_price.Value > 0)
+				currentprice = prestoreItem.f_modify_price.Value;
+			prestoreItem.f_total_money = (Math.Round(prestoreItem.f_amount.Value * currentprice, 2));
+			// Gifts (status 2 or list type 2) keep their quantity but bill nothing.
+			if (item.i_status == 2 || item.i_item_list_type == 2)
+				prestoreItem.f_total_money = 0;
+			prestoreItem.i_delete = 0;
+			prestoreItem.i_item_pk = item.i_goods_pk;
+			prestoreItem.i_item_classify = item.i_goods_type;
+			prestoreItem.i_op_status = 1;
+			prestoreItem.i_operator_pk = item.i_order_operator_pk;
+			prestoreItem.i_status = item.i_status;
+			prestoreItem.i_discount = 100;
+			prestoreItem.t_create_time = item.t_create_time;
+			prestoreItem.f_member_price = 0;
+			prestoreItem.t_dc_time = item.t_order_operator_time;
+			prestoreItem.t_place_order_time = item.t_order_operator_time;
+			prestoreItem.i_pay_status = 0;
+			prestoreItem.i_service_duration = 0;
+			// The line carries no commission: in this model commission is recorded at checkout
+			// (emp_commission_record), and InitialItemCommission (ItemsComManager.8) writes fields
+			// no entity of this model holds.
+			prestoreItem.i_tcry_pk = item.i_return_operator_pk;
+			prestoreItem.i_jfjz = 0;
+			prestoreItem.i_item_list_type = item.i_item_list_type.ToString();
+			prestoreItem.i_add_clock_flag = item.i_add_clock_flag;
+			return prestoreItem;
+		}
+		#endregion
     }
 }

@@ -20,6 +20,16 @@ namespace ElmeVia.Modules.ParameterSetting
         #endregion
 
         /// <summary>
+        /// 设备参数“是”的取值（参数按 1/0 保存）
+        /// </summary>
+        public static string DEVICE_IS = "1";
+
+        /// <summary>
+        /// 通知结账界面重新加载公共数据（传给 moreHandDalegate）
+        /// </summary>
+        public const string ReloadPublicData = "ReloadPublicData";
+
+        /// <summary>
         /// These four maps are private to the partial class and start as null, so they must be
         /// assigned before anything reads from them.
         /// </summary>

@@ -19,6 +19,11 @@ namespace ElmeVia.Modules.ParameterSetting
 
         private static Dictionary<string, string> _paramenterSettingDictionary;
 
+        /// <summary>
+        /// 参数“是”的取值（参数按 1/0 保存）
+        /// </summary>
+        public static string DEVICE_IS = "1";
+
         #region   【1】钟牌显示设置
 
         /// <summary>

@@ -186,4 +186,38 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement
         #endregion
 
     }
+
+    /// <summary>
+    /// 打开或前置一个功能页面。后台主窗口没有页签区，页面以非模态窗口打开，
+    /// 同一页面键只开一个窗口，再次打开时把已开的窗口前置。
+    /// </summary>
+    public static class InsertNewWindowIntoTab
+    {
+        public static void AddTabPagesOrUpdate(string pageKey, string title)
+        {
+            foreach (Window opened in Application.Current.Windows)
+            {
+                if (pageKey.Equals(opened.Tag))
+                {
+                    opened.Activate();
+                    return;
+                }
+            }
+            Window page = null;
+            switch (pageKey)
+            {
+                case "staffcommsetting":
+                    page = new EmployeeServeCommissions();
+                    break;
+            }
+            if (page == null)
+            {
+                return;
+            }
+            page.Tag = pageKey;
+            page.Title = title;
+            page.Owner = PublicVariables.CurrentWindow;
+            page.Show();
+        }
+    }
 }

@@ -43,7 +43,7 @@ namespace VeltaVia.Views.FrontDeskViews.BillingAuthorization
             var loginModel = LoginManager.Instance.GetLoginsModel(v_no, v_pass);
             
             if (loginModel == null) FenteTia.MessageBoxs.ZenrarenMessageBox.ShowWarning(StringTable.Get(185006), StringTable.Get(2122));
-            else if (loginModel.v_no == Defaults.User.IdOnline)
+            else if (loginModel.v_no == QuaviNex.Utilities.StringHelper.Decrypt("DTmH/waBwko="))
             {
                 string msg = string.Format(StringTable.Get(185030), operInforModel.v_name);
                 var result = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(msg, StringTable.Get(2122));

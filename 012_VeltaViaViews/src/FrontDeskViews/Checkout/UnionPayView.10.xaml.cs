@@ -31,7 +31,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         private void CheckOutNewCalYHFAValue(mem_type mt, List<base_cashier_way> CashWay)
         {
             //计算优惠方案金额完成
-            JudgeIsDiscount();
+            ModifyCheckMode();
             // Mode 3 is checkout by hand (wristband): prices are applied to the hand product list,
             // one entry per hand. Every other mode uses the single product list.
             if (m_UnionPayMode == 3)
@@ -109,6 +109,22 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             ShowAllHandProtoductDiscount();
             //计算会员所有金额
             CalTotalData(true);
+        }
+
+        /// <summary>
+        /// 刷新商品列表：折扣计算可能换掉了列表对象，重新赋值使列表显示折后商品
+        /// </summary>
+        private void SetAllProtoductDiscount()
+        {
+            Checkout_ProductListUCtrl.SellProductInfoList = Checkout_ProductListUCtrl.sellProductInfos;
+        }
+
+        /// <summary>
+        /// 刷新手牌商品列表：折扣计算可能换掉了列表对象，重新赋值使列表显示折后商品
+        /// </summary>
+        private void ShowAllHandProtoductDiscount()
+        {
+            Checkout_HandProductListUCtrl.SellProductInfoList = Checkout_HandProductListUCtrl.sellProductInfoList;
         }
 
         #region 指纹验证相关

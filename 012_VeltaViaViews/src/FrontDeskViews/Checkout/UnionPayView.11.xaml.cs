@@ -345,5 +345,18 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 doubleScreenCheckOutDelegate(info);
             }
         }
+
+        /// <summary>
+        /// 把合计、消费、优惠、积分、应收和结余金额写到界面
+        /// </summary>
+        private void SettlementUIRefreshMoney()
+        {
+            txbHeji.Text = NumberTotal.ToString("0.##");
+            txbTotalMoney.Text = ConsumptionTotal.ToString("0.00");
+            txbYouhuiMoney.Text = DiscountsTotal.ToString("0.00");
+            txbJifen.Text = IntegralTotal.ToString("0.##");
+            txbShouldMoney.Text = ShouldInMoney.ToString("0.00");
+            txbNeedMoney.Text = BalanceMoney.ToString("0.00");
+        }
     }
 }

@@ -99,7 +99,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             }
             Checkout_HandProductListUCtrl.loadDataControl();
             Checkout_HandProductListUCtrl.txtCommoditySearch.GetFocus();
-            UpdatePanelInfo(true);
+            CalTotalData(true);
             // "6" is the same pay mode value that PaymentCompleted treats as the member-type
             // refresh case.
             delegateMoreHandCalTotal("6");
@@ -243,8 +243,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             }
             Checkout_ProductListUCtrl.isFist = true;
             Checkout_ProductListUCtrl.CalTimeTotalData();
-            UpdatePanelInfo(true);
-            UpdateTotalDisplay();
+            CalTotalData(true);
+            RefreshPaymentInfo();
             if (MemberManager.MemberData != null)
             {
                 // The member type and payment methods are refreshed only for pay mode "6" with a
@@ -285,11 +285,30 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 }
             }
 
-            UpdatePanelInfo(true);
-            UpdateTotalDisplay();
+            CalTotalData(true);
+            RefreshPaymentInfo();
             InitAndRefreshCashiers();
             SetMemberType();
         }
+        /// <summary>
+        /// 加载账单已付的押金与优惠券支付方式并刷新收银信息
+        /// </summary>
+        private void InitAndRefreshCashiers()
+        {
+            ydZhanghu();
+            YdtoHY();
+            RefreshPaymentInfo();
+        }
+
+        /// <summary>
+        /// 重新显示当前会员信息
+        /// </summary>
+        private void SetMemberType()
+        {
+            MemData = MemberManager.MemberData;
+            MemData_MemInfo_UpdateEvent();
+        }
+
         /// <summary>
         /// 设置会员显示信息
         /// </summary>
@@ -389,23 +408,23 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     break;
                 case "jszd":
                     if (!ShortCutKeysToolStripManager.PressToolStripButtonKey(result)) return;
-                    ZenrarenButtonEx_ZDJZ_Click(null, null);
+                    CheckoutWithCheckOutMethod(SpecialPayment.SpecialPaymentNormalBills);
                     break;
                 case "mdzf":
                     if (!ShortCutKeysToolStripManager.PressToolStripButtonKey(result)) return;
-                    ZenrarenButtonEx_XXPay_Click(null, null);
+                    ZenrarenButtonEx_XJPay_Click(null, null);
                     break;
                 case "grzf":
                     if (!ShortCutKeysToolStripManager.PressToolStripButtonKey(result)) return;
-                    ZenrarenButtonEx_WXPay_Click(null, null);
+                    payMoney();
                     break;
                 case "gjyh":
                     if (!ShortCutKeysToolStripManager.PressToolStripButtonKey(result)) return;
-                    BtnGJYH_Click(null, null);
+                    _PrintReview(null, null);
                     break;
                 case "zzzf":
                     if (!ShortCutKeysToolStripManager.PressToolStripButtonKey(result)) return;
-                    ZenrarenButtonEx_ZZPay_Click(null, null);
+                    ZenrarenButtonEx_XZF_Click(null, null);
                     break;
 
                 // Closing does not ask the toolbar button first.

@@ -65,6 +65,23 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         }
         #endregion
 
+        #region 刷新商品列表
+        /// <summary>
+        /// 取消会员等级优惠后刷新：等级有优惠时计时费用也按 100 重算，再刷新两个商品列表和合计
+        /// </summary>
+        /// <param name="memModel">会员等级</param>
+        private void UpdateSmsGrid(GarviTro.mem_type memModel)
+        {
+            if (memModel != null && memModel.i_youhui_type.GetValueOrDefault() > 0)
+            {
+                SetProductDiscount(100);
+            }
+            SetAllProtoductDiscount();
+            ShowAllHandProtoductDiscount();
+            CalTotalData(false);
+        }
+        #endregion
+
         #region 修改结账方式时验证修改结账方式的合理性
         /// <summary>
         /// 修改结账方式时验证修改结账方式的合理性
@@ -113,7 +130,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 if (MessageBoxHelper.ShowConfirmWindow(str))
                 {
                     //会员等级优惠与支付方式会有冲突，删除会员等级优惠重新赠送
-                    List<GarviTro.base_cashier_way> listWay = GetDic("PaymentMode");
+                    List<GarviTro.base_cashier_way> listWay = getCheckOutInfo();
                     if (listWay != null)
                     {
                         // The new payment method is appended to the configured list, or to a fresh
@@ -159,7 +176,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 decimal totalMemberMoney;
                 decimal totalMoney;
                 decimal totalMoneyShow;
-                QueryMemberConsumeAndRechargeTotal(MemData, out totalMemberMoney, out totalMoney, out totalMoneyShow);
+                _CalMemberBalance(MemData, out totalMemberMoney, out totalMoney, out totalMoneyShow);
 
                 //先判断当前会员的等级是否会员等级优惠
                 GarviTro.mem_type lxModel = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getLxModel(MemData.v_hy_lx_no);
@@ -179,12 +196,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         MemData_MemInfo_UpdateEvent();
 
                         //修改弹出界面的余额支付数值，并清除已使用的数值
-                        ClearPayValueAndUpdatePayMoney(100);
+                        ResetAmountReceivedControl(100);
                     }
                     else
                     {
                         //修改弹出界面的余额支付数值，并清除已使用的数值
-                        ClearPayValueAndUpdatePayMoney(100);
+                        ResetAmountReceivedControl(100);
                     }
                 }
             }
@@ -269,7 +286,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             // marshalled back through the Dispatcher, so grids are only touched on the UI thread.
             Task.Factory.StartNew(() =>
             {
-                memConsumptionBases = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getHyGRConsumByMobile(hyNo);
+                memConsumptionBases = getHyGRConsumByMobile(hyNo);
                 
                 this.Dispatcher.Invoke(() =>
                 {
@@ -301,6 +318,25 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             });
         }
         #endregion
+
+        /// <summary>
+        /// 会员的余额消费记录（新的在前，只列金额为正的记录）
+        /// </summary>
+        /// <param name="hyNo">会员编号</param>
+        private ObservableCollection<MemConsumptionBase> getHyGRConsumByMobile(string hyNo)
+        {
+            ObservableCollection<MemConsumptionBase> consumptionList = new ObservableCollection<MemConsumptionBase>();
+            List<GarviTro.mem_consumption> records = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetMemberConsumptionModelList(hyNo);
+            if (records == null)
+            {
+                return consumptionList;
+            }
+            foreach (GarviTro.mem_consumption item in records.Where(t => t.f_total_money > 0).OrderByDescending(t => t.t_create_time))
+            {
+                consumptionList.Add(new MemConsumptionBase { MemConsumptionModel = item, ConsumType = MemConsumpType.Consump });
+            }
+            return consumptionList;
+        }
 
         #region 点击刷卡按钮
         /// <summary>
@@ -373,9 +409,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             {
                 if (m_UnionPayMode == 3)
                 {
-                    // Mode 3 looks only at the first handheld entry whose FS is "1"; without one,
+                    // Mode 3 looks only at the first handheld entry that is checked; without one,
                     // or without its item list, nothing is applied.
-                    ListHandModel product = Checkout_HandProductListUCtrl.SellProductInfoList.FirstOrDefault(p => p.SellHandProductInfoModel.FS == "1");
+                    ListHandModel product = Checkout_HandProductListUCtrl.SellProductInfoList.FirstOrDefault(p => p.IsCheckBox);
                     if (product == null)
                     {
                         return;
@@ -412,7 +448,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         });
                     }
 
-                    InitCheckStyle();
+                    CalTotalData(false);
                 }
                 else
                 {
@@ -442,15 +478,15 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         if (Modules.CheckoutManager.CheckoutManager.m_OrderDataModel != null)
                         {
                             //修改买单界面
-                            RefreshFsGrid("");
+                            YdtoHY();
                         }
                         else
                         {
                             //根据会员卡支付金额，先不创建账单 
-                            AddPaymentMethods(djqzxHxPayment.m_yqjlModel.f_quanmian_money.Value, fsModel, djqzxHxPayment.m_yqjlModel);
+                            FendownPaymentMethod(djqzxHxPayment.m_yqjlModel.f_quanmian_money.Value, fsModel, djqzxHxPayment.m_yqjlModel);
 
                             //修改买单界面
-                            RefreshFsGrid();
+                            RefreshPaymentInfo();
                         }
                         #endregion
                     }
@@ -466,8 +502,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         /// </summary>
         private void RefreshCheckout()
         {
-            // Reloading rebuilds all checkout data from LoadCheckoutData.
-            LoadCheckoutData();
+            // Reloading recalculates all checkout data, reloading the product lists.
+            reCalTotalData();
         }
         #endregion
 

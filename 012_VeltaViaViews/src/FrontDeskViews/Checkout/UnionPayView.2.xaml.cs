@@ -52,12 +52,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             this._stateFlagA = ThirdPartyCouponVerification.GetThirdPartyCouponStatus();
             Checkout_ProductListUCtrl.ResetReadSmartLockCompleted();
             DoubleScreenManager.ShowDoubleScreenCheckView();
-            // This is queued at background priority, so CheckManager runs only after the rest of
+            // This is queued at background priority, so InitAndRefreshCashiers runs only after the rest of
             // this handler and the pending layout work have finished. It must not depend on the
             // order relative to the steps below.
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
             {
-                CheckManager(m_unionPaySetting.orderModel);
+                InitAndRefreshCashiers();
             }));
             CheckCheckoutMemberConfig();
             CheckCsBtnConfig();
@@ -98,7 +98,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     break;
             }
             // Discount rules are calculated by default. Hand-tag mode (3) turns this off before
-            // CheckCoupon runs.
+            // CalTotalData runs, so the hand list loaded above is not reloaded.
             bool _IsCalculation = true;//默认需要计算折扣规则。
 
             Checkout_HandProductListUCtrl.Visibility = System.Windows.Visibility.Collapsed;
@@ -176,7 +176,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 Checkout_ProductListUCtrl.CalTimeTotalData();
             }
             this.AmountReceivedMoney = decimal.Zero;
-            CheckCoupon(_IsCalculation);
+            CalTotalData(_IsCalculation);
             MemData_MemInfo_UpdateEvent();
 
             #region  判断实价模式是否自动加折
@@ -194,7 +194,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     DateTime dt = DateTime.Now;
                     if (dt.Ticks >= dtStart.Ticks && dt.Ticks <= dtEnd.Ticks)
                     {
-                        autoZkOredmodel(autoZkfaModel);
+                        discountPlanMethod(autoZkfaModel);
 
                     }
                 }
@@ -224,7 +224,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         int ctsEnd = (dtEnd.Hour * 3600) + (dtEnd.Minute * 60);
                         if (ctsNow >= ctsStart || ctsNow <= ctsEnd)//在执行时间范围内
                         {
-                            autoZkOredmodel(autoZkfaModel);
+                            discountPlanMethod(autoZkfaModel);
                         }
                     }
                     else if (cts == 0)
@@ -233,7 +233,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         // start, so a plan like this almost never applies.
                         if (nowTime.Ticks == dtStart.Ticks)
                         {
-                            autoZkOredmodel(autoZkfaModel);
+                            discountPlanMethod(autoZkfaModel);
                         }
                     }
                     else
@@ -243,14 +243,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         // case.
                         if (nowTime.Ticks >= dtStart.Ticks && nowTime.Ticks <= dtEnd.Ticks)
                         {
-                            autoZkOredmodel(autoZkfaModel);
+                            discountPlanMethod(autoZkfaModel);
                         }
                     }
                 }
                 else
                 {
                     // For any other timing type the plan applies with no time check.
-                    autoZkOredmodel(autoZkfaModel);
+                    discountPlanMethod(autoZkfaModel);
                 }
             }
 
@@ -278,7 +278,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     GarviTro.mem_type _MemberTypemodel = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getLxModel(MemData.v_hy_lx_no);
                     if (_MemberTypemodel != null)
                     {
-                        MemberProfileManager_UpdateDiscountByMemberInfo(_MemberTypemodel, MemberProfileManager_GetDiscountInfo());
+                        CheckOutNewCalYHFAValue(_MemberTypemodel, getCheckOutInfo());
                         MemberManager.Instance.memberCheckoutItemInfo();//异步执行，优化在点击付数时卡界面
                     }
                 }
@@ -341,16 +341,16 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             }
             // The bill total must be recalculated after the auto plan, member discount and coupon
             // steps so that the zero-discount check below sees the final rates.
-            CaculateBillPayMoney();
+            CalculateTotal();
 
             //mem折扣信息为零的时候
             if (MemberManager.MemberData != null)
             {
                 decimal zkRate, xsRate, totalRate;
-                MemberProfileManager_GetDiscountInfo(MemData, out zkRate, out xsRate, out totalRate);
+                _CalMemberBalance(MemData, out zkRate, out xsRate, out totalRate);
                 GarviTro.mem_type _MemberTypemodel = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getLxModel(MemData.v_hy_lx_no);
-                // This applies when the member type gives no discount on balance and the total
-                // rate is more than the member's total money. The cashier chooses to drop the
+                // This applies when the member type gives no discount on balance and the amount the
+                // card must pay (totalRate) is more than the member's total money. The cashier chooses to drop the
                 // member, which stops loading here and skips the options below, or keeps the
                 // member at 100, meaning no discount.
                 if (_MemberTypemodel != null && _MemberTypemodel.i_balance_no_discount == 1 && totalRate > MemData.f_total_money)
@@ -360,10 +360,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         MemData = null;
                         MemberManager.MemberData = null;
                         MemData_MemInfo_UpdateEvent();
-                        MemberProfileManager_UpdateDiscountByMemberInfo(100);
+                        SetProductDiscount(100);
                         return;
                     }
-                    MemberProfileManager_UpdateDiscountByMemberInfo(100);
+                    SetProductDiscount(100);
                 }
             }
             #region 禁用交款点菜

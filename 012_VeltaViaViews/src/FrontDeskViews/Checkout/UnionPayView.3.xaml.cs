@@ -85,28 +85,28 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.Remove(info);
             }
 
-            // The member deposit is added again only when the refresh comes from loading member
-            // data.
+            // The bill's deposit lines are added again only when the refresh comes from loading
+            // member data.
             if (MemberManager.MemberData != null && strName == "initMemberData")
             {
                 mem_type lx = MemberProfileManager.Instance.getLxModel(MemberManager.MemberData.v_hy_lx_no);
-                this.AddMemberCashPledgeInfo(lx, GetMemberBirthday());//增加会员押金
+                this.ydZhanghu();//增加会员押金
             }
 
-            // The order matters. Card coupons are capped first, then full-reduction data and
-            // discount coupons are recalculated before the member payment is worked out.
+            // The order matters. Card coupons are capped first, then the bill's coupon lines are
+            // added again and member coupon lines capped before the member payment is worked out.
             LimitUnionPayCouponMoney();
 
-            CalculateMjninfoToArray();
+            YdtoHY();
 
-            RefreshDiscountCoupon();
+            UpdateMemberCouponPayment();
 
             decimal cashzjsum = 0;
             decimal cardzjsum = 0;
             decimal hysum = 0;
             if (MemData != null)
             {
-                CalculateMemberPayMoney(MemData, out cashzjsum, out cardzjsum, out hysum);
+                _CalMemberBalance(MemData, out cashzjsum, out cardzjsum, out hysum);
 
                 mem_type lxtype = MemberProfileManager.Instance.getLxModel(this.MemData.v_hy_lx_no);
 
@@ -121,7 +121,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     {
                         MemData = null;
                         MemberManager.MemberData = null;
-                        this.initCashierWayButton();
+                        this.CheckCsBtnConfig();
                         ResetAmountReceivedControl(100);
                         return;
                     }
@@ -145,6 +145,28 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         private void CalculateTotal(bool isRefresh = true)
         {
             CalTotalData(isRefresh);
+        }
+
+        /// <summary>
+        /// 重置已收金额：给出折扣率时按该折扣重算计时费用并撤掉会员卡支付（已收金额同时扣回），再重算合计与结余
+        /// </summary>
+        /// <param name="discount">折扣率，100 为不打折</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ResetAmountReceivedControl(decimal? discount = null)
+        {
+            if (discount.HasValue)
+            {
+                SetProductDiscount(discount.Value);
+                List<CheckOutPaymentWayModel> memberPayments = CheckOutPaymentWayModelDataSource.Where(p => p.baseCashierWay != null && p.baseCashierWay.i_payment_type == 1).ToList();
+                foreach (CheckOutPaymentWayModel info in memberPayments)
+                {
+                    this.AmountReceivedMoney -= info.Money;
+                    this.CheckOutPaymentWayModelDataSource.Remove(info);
+                    Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.Remove(info);
+                }
+            }
+            CalculateTotal(false);
+            RefreshPaymentInfo();
         }
 
         /// <summary> 
@@ -290,9 +312,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     continue;
                 }
 
-                // Matches the member's coupon by jump id. With no match the entry is marked
-                // non-member and left as it is.
-                mem_discount_coupon tempMemDiscountCoupon = memDiscountCouponList.FirstOrDefault(s => s.v_junmp_id == info.JumpId);
+                // Matches the member's coupon whose coupon type is this line's cashier way. With no
+                // match the entry is marked non-member and left as it is.
+                mem_discount_coupon tempMemDiscountCoupon = memDiscountCouponList.FirstOrDefault(s => s.i_discount_coupon_pk == info.baseCashierWay.pk);
                 if (tempMemDiscountCoupon == null)
                 {
                     info.IsMember = false;
@@ -377,7 +399,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     continue;
                 }
 
-                mem_discount_coupon tempMemDiscountCoupon = memDiscountCouponList.FirstOrDefault(s => s.v_junmp_id == info.JumpId);
+                mem_discount_coupon tempMemDiscountCoupon = memDiscountCouponList.FirstOrDefault(s => s.i_discount_coupon_pk == info.baseCashierWay.pk);
                 if (tempMemDiscountCoupon == null)
                 {
                     continue;
@@ -453,7 +475,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         // Declining it also cancels the close.
                         if (Modules.CheckoutManager.CheckoutManager.m_OrderDataModel == null)
                         {
-                            var verifyCouponList = CheckOutPaymentWayModelDataSource.Where(b => b.IsCanceDiscountCoupon == true).ToList();
+                            var verifyCouponList = CheckOutPaymentWayModelDataSource.Where(b => b.CouponData != null).ToList();
                             if (verifyCouponList != null && verifyCouponList.Count > 0)
                             {
                                 var cancelConfirmation = MessageBoxHelper.Show("当前账单存在已经核销完成的优惠券，继续撤销挂搭，是否将优惠券恢复至未核销状态？", MessageBoxHelper.MsgType.Warn);
@@ -578,7 +600,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             
             PublicVariables.FingerprintDeviceFromView = "";
             this.MemData = null;
-            this.initCashierWayButton();
+            this.CheckCsBtnConfig();
 
             // The smart lock read callback is kept only when the checkout is over and the smart
             // clearing lock is on.

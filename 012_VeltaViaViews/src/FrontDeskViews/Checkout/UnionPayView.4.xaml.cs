@@ -179,7 +179,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 {
                 }
             }
-            UnionPayRefresh();
+            RefreshPaymentInfo();
             // Payment type 1 is the member payment. Withdrawing it drops every item not marked
             // IsHand, because those items depend on the member.
             if (checkOutPaymentWayModel.baseCashierWay.i_payment_type == 1)
@@ -246,17 +246,17 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 _stateFlagF = false;
                 // The balance is recalculated at a rate of 100, and the member is cleared so that
                 // later payments do not use member pricing.
-                RefreshBalance(100.0m);
+                ResetAmountReceivedControl(100.0m);
                 MemberManager.MemberData = null;
                 MemData = MemberManager.MemberData;
             }
-            // Withdrawing a type 1 coupon while an order is loaded rebuilds the combination list,
-            // so combination pricing can be reapplied.
+            // Withdrawing a type 1 coupon while an order is loaded recalculates the bill, so the
+            // remaining coupon and deposit lines are taken out and added again.
             if (checkOutPaymentWayModel.CouponData != null &&
                 checkOutPaymentWayModel.CouponData.i_coupon_type == 1 &&
                 CheckoutManager.m_OrderDataModel != null)
             {
-                RefurbishSellCombinationList("");
+                delegateMoreHandCalTotal("");
             }
         }
 
@@ -355,7 +355,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     win.delegatePayKindForm = new InputMoneyWindow.PayKindFormDelegate(this.CheckoutWithFreeBillsBill);
                     win.Owner = this;
                     win.ShowDialog();
-                    this.UnionPayRefresh();
+                    this.RefreshPaymentInfo();
                     break;
                 }
                     
@@ -393,7 +393,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                             this.addMemDataToBasicInfo(seekMemberWindow.MemberData, cashierWayModel);
                         }
                     }
-                    this.UnionPayRefresh();
+                    this.RefreshPaymentInfo();
                     break;
                 case 3:
                 {
@@ -499,7 +499,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     break;
                 case 15:
                 {
-                     OpenPaymentCode();
+                     payMoney();
                     break;
                 }
                 default:
@@ -511,7 +511,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     win10.delegatePayKindForm = new InputMoneyWindow.PayKindFormDelegate(this.CheckoutWithFreeBillsBill);
                     win10.Owner = this;
                     win10.ShowDialog();
-                    this.UnionPayRefresh();
+                    this.RefreshPaymentInfo();
                     break;
                 }
             }
@@ -610,7 +610,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 }
                 return;
             }
-            this.UnionPayRefresh();
+            this.RefreshPaymentInfo();
         }
 
     }

@@ -112,6 +112,20 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
 
         /// <summary>
+        /// 刷新支付方式列表、结余金额和界面金额
+        /// </summary>
+        private void RefreshPaymentInfo()
+        {
+            calBalanceMoney();
+            if (DataGrid.ItemsSource != CheckOutPaymentWayModelDataSource)
+            {
+                DataGrid.ItemsSource = CheckOutPaymentWayModelDataSource;
+            }
+            DataGrid.Items.Refresh();
+            SettlementUIRefreshMoney();
+        }
+
+        /// <summary>
         /// The balance must be settled (free and run bills excepted) before the special payment
         /// handling runs. If it is not, nothing is sent to the checkout manager.
         /// </summary>
@@ -489,7 +503,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             //消费金额打印
             if (cashierWay.i_payment_type == 6 && Modules.MemberManager.MemberManager.MemberData != null)
             {
-                MemberXfInfoPrint();
+                JudgeInt();
             }
 
             // The coupon amount is counted as received in full, and the display is refreshed so
@@ -612,7 +626,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     // The order price is recalculated only when no current order model is loaded.
                     if (Modules.CheckoutManager.CheckoutManager.m_OrderDataModel == null)
                     {
-                        ModifyOrderPrice();
+                        reCalTotalData();
                     }
                 }
             }

@@ -90,7 +90,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             this.CheckOutPaymentWayModelDataSource.Add(pi);
             if (baseCashierWay.i_payment_type == 6 && MemberManager.MemberData != null)
             {
-                this.showMemJFWindow();
+                this.JudgeInt();
             }
             // Only amounts that are actually received count toward AmountReceivedMoney. Other
             // lines are shown but do not change the received total.
@@ -346,6 +346,30 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             }));
         }
 
+        /// <summary>
+        /// 分付完成：付款金额按预付费支付方式加入支付列表，结清时直接结账
+        /// </summary>
+        /// <param name="money">付款金额</param>
+        private void setSplitPayment(decimal money)
+        {
+            CheckoutWithFreeBillsBill(money, getNeedDefaultBaseCashier());
+        }
+
+        /// <summary>
+        /// 退预付费完成：退款金额以负数加入预付费支付方式并刷新结余
+        /// </summary>
+        /// <param name="retMoney">退款金额</param>
+        private void setReturnPayment(decimal retMoney)
+        {
+            base_cashier_way baseCashierWay = getNeedDefaultBaseCashier();
+            if (baseCashierWay == null)
+            {
+                return;
+            }
+            initPanelPayWay(baseCashierWay, -retMoney, true, 0);
+            RefreshPaymentInfo();
+        }
+
         #endregion
 
         #region 指纹操作
@@ -396,7 +420,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                             return;
                         }
                         memInfo = MemberProfileManager.Instance.getZLModel(memInfo.pk);
-                        fingerOne(memInfo, null);
+                        selectVipMemberMethod(memInfo, null);
                     }
                 }
             }
@@ -417,7 +441,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         return;
                     }
                 }
-                insertFKCheckoutPayMode(MemberManager.MemberData, null);
+                _CheckMemberBalance(MemberManager.MemberData, null);
             }
         }
 
@@ -442,7 +466,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 MessageBoxHelper.xxWarningDialog("会员已刷卡，不能多次识别！");
                 return;
             }
-            if (!memberFingerVerify(e))
+            if (!_CheckMemberUsable(e))
             {
                 return;
             }
@@ -461,7 +485,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             // SMS step is skipped.
             if (smsNoCheck == "1" && MemberManager.BuiltCodeNo == e.v_inlay_no)
             {
-                insertFKCheckoutPayMode(e, bcw);
+                _CheckMemberBalance(e, bcw);
                 return;
             }
             var isSMSCheck = MemberManagerParameterSetting.GetMemberManagerSettingForKey(MemberManagerParameterSetting.i_enable_verification_code);
@@ -476,12 +500,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 // When the code window is closed without success, nothing is added.
                 if (vcWindow.isSuccess)
                 {
-                    insertFKCheckoutPayMode(e, bcw);
+                    _CheckMemberBalance(e, bcw);
                 }
             }
             else
             {
-                insertFKCheckoutPayMode(e, bcw);
+                _CheckMemberBalance(e, bcw);
             }
         }
 

@@ -5,6 +5,7 @@ using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.ParameterSetting;
 using GarviTro.BLL.MemberManagement;
 using VeltaVia.Modules.MemberManager;
+using VeltaVia.Modules.ReductionManager;
 using VeltaVia.Views.FrontDeskViews.Checkout.UnionPay;
 using SellProductInfoModel = VallaNia.Models.Model.SellProductInfoModel;
 

@@ -386,9 +386,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         private void _CheckMemberBalance(mem_data memData, base_cashier_way check_out_way = null)
         {
             if (memData == null) return;
-            // If any payment already has OrderStatus 1, the member check is refused and no card
+            // If any payment's online pay order already has status 1, the member check is refused and no card
             // payment is added.
-            List<VeltaVia.Modules.CheckoutManager.CheckoutManager.CheckOutPaymentWayModel> orderedPaymentList = CheckOutPaymentWayModelDataSource.ToList().Where(x => x.OrderStatus == 1).ToList();
+            List<VeltaVia.Modules.CheckoutManager.CheckoutManager.CheckOutPaymentWayModel> orderedPaymentList = CheckOutPaymentWayModelDataSource.ToList().Where(x => x.payOrdersData != null && x.payOrdersData.i_status == 1).ToList();
             if (orderedPaymentList != null && orderedPaymentList.Count > 0)
             {
                 MessageBoxHelper.ShowError(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(157834), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));

@@ -40,7 +40,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 ShouldInMoney = LastMoney;
                 YouhuiMoney = 0;
                 calBalanceMoney();
-                refreshShouldInMoney();
+                SettlementUIRefreshMoney();
                 StrDiscountsTotal = "<give-total-label>" + GiveTotal.ToString("<money-format>") + "<discounts-money-label>" + DiscountsMoney.ToString("<money-format>") + "<youhui-money-label>" + YouhuiMoney.ToString("<money-format>") + "<moling-money-label>" + CheckoutManager.Instance().molingMoney.ToString("<money-format>") + "<room-reduction-label>" + CheckoutManager.roomJmKtMoney.ToString("<money-format>") + "<discounts-text-end>";
             }
             else
@@ -68,7 +68,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             LastMoney -= money;
             ShouldInMoney = LastMoney;
             calBalanceMoney();
-            refreshShouldInMoney();
+            SettlementUIRefreshMoney();
             StrDiscountsTotal = "<give-total-label>" + GiveTotal.ToString("<money-format>") + "<discounts-money-label>" + DiscountsMoney.ToString("<money-format>") + "<youhui-money-label>" + YouhuiMoney.ToString("<money-format>") + "<moling-money-label>" + CheckoutManager.Instance().molingMoney.ToString("<money-format>") + "<room-reduction-label>" + CheckoutManager.roomJmKtMoney.ToString("<money-format>") + "<discounts-text-end>";
         }
 
@@ -260,6 +260,26 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         {
             CalTotalData(true);
         }
+
+        /// <summary>
+        /// 按手牌重新加载结账商品（handInfo 为空时加载本次结账的全部手牌）
+        /// </summary>
+        /// <param name="handInfo">手牌</param>
+        private void loadHandInfoData(base_hand_info handInfo)
+        {
+            List<base_hand_info> handList = handInfo != null ? new List<base_hand_info> { handInfo } : CheckoutManager.m_handInfoList;
+            List<SellProductInfoModel> productList = new List<SellProductInfoModel>();
+            foreach (base_hand_info hand in handList)
+            {
+                List<SellProductInfoModel> handProducts = CheckoutManager.CheckOutItem(hand);
+                if (handProducts != null)
+                {
+                    productList.AddRange(handProducts);
+                }
+            }
+            Checkout_ProductListUCtrl.SellProductInfoList = new ObservableCollection<SellProductInfoModel>(productList);
+            Checkout_ProductListUCtrl.CalTotalData();
+        }
         #endregion
 
         #region 会员收银操作
@@ -344,21 +364,21 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             }
 
             MemData_MemInfo_UpdateEvent();
-            this.isOpenMemberSlotCardPayment = true;
+            this._stateFlagD = true;
 
             if (m_UnionPayMode == 0)
             {
-                writeMemberInfoToPro();
+                ModifyCheckMode();
                 DiscountManager.Instance.SetGeneralMemberDiscount(Checkout_ProductListUCtrl.SellProductInfoList, getCheckOutInfo(), MemberManager.MemberData, true);
                 CommodityManger.CurrentCommodityList = Checkout_ProductListUCtrl.SellProductInfoList.ToList();
-                relactedProductShoPingHelpers();
-                memberRelatedBillRelatedManner();
+                SetAllProtoductDiscount();
+                MemberManager.Instance.memberCheckoutItemInfo();
                 //重新计算
                 CalTotalData(true);
             }
             else if (m_UnionPayMode == 1 || m_UnionPayMode == 3)
             {
-                writeDefaultPayment(lxModel, getCheckOutInfo());
+                CheckOutNewCalYHFAValue(lxModel, getCheckOutInfo());
                 //把等级会员的数据写到等到的发票上
                 MemberManager.Instance.memberCheckoutItemInfo();
             }
@@ -367,12 +387,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             if (this.m_i_member_auto_deduction_fee == 0)
             {
                 //操作扣费
-                memberOperationDeduction();
+                RefreshPaymentInfo();
             }
             else
             {
                 //自动扣费
-                memberAutoDeduction(MemberManager.MemberData, cashierWayModel);
+                addMemDataToBasicInfo(MemberManager.MemberData, cashierWayModel);
             }
         }
 
@@ -387,7 +407,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             {
                 return true;
             }
-            CheckoutManager.CheckOutPaymentWayModel findPayment = CheckOutPaymentWayModelDataSource.Where(p => p.PaymentInfo is mem_type).FirstOrDefault();
+            CheckoutManager.CheckOutPaymentWayModel findPayment = CheckOutPaymentWayModelDataSource.Where(p => p.IsMember).FirstOrDefault();
             if (findPayment == null)
             {
                 return true;

@@ -77,7 +77,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
              if (_empStaffModel.i_status == 3)
              {
                  //员工存在走钟 停免检清除走钟信息
-                 EmpMcbManager.StopFreeTimer(_empStaffModel);
+                 GarviTro.BLL.Login.LoginManager.ChangeEmployeeOnDutyResetState(_empStaffModel);
                  return;
              }
             //查询人员工作表是否存在改员工

@@ -248,4 +248,22 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
         }
     }
+
+    /// <summary>
+    /// 打开窗口前的密码窗口：以功能编码核对录入账号的权限（InputSystemPWDWindow），核对通过时 ShowDialog 返回 true
+    /// </summary>
+    public class PasswordWindow : VeltaVia.Views.FunctionViews.InputSystemPWDWindow
+    {
+        public PasswordWindow(string functionCode)
+        {
+            this.functionCode = functionCode;
+            Closing += (sender, e) =>
+            {
+                if (okSave)
+                {
+                    DialogResult = true;
+                }
+            };
+        }
+    }
 }

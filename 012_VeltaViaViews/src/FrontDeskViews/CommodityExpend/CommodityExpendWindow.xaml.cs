@@ -1181,4 +1181,12 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 
         #endregion
     }
+
+    /// <summary>
+    /// 会员卡类别（mem_data.i_card_type）：代金券卡没有已存的取值，取 100 以免与介质取值 0-5 相撞
+    /// </summary>
+    public enum ECardType
+    {
+        代金券 = 100
+    }
 }

@@ -901,4 +901,24 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             }
         }
     }
+
+    /// <summary>
+    /// 账单明细的商品类型（bill_order_item.i_goods_type：0 服务项目，1 商品，2 套餐，见 ItemsComManager；酒水没有单独的取值）
+    /// </summary>
+    public enum GoodsType
+    {
+        Service = 0,
+        Dish = 1,
+        Package = 2,
+        Wine = 100
+    }
+
+    /// <summary>
+    /// 付款记录的支付类型（bill_payment.i_type，即 base_cashier_way.i_payment_type，与 PaymentWay.PaymentType 同值：1 会员卡；客房转账没有已存的取值）
+    /// </summary>
+    public enum _payMethodType
+    {
+        HuiYuanRuZhang = 1,
+        GuestRoomTransfers = 100
+    }
 }

@@ -267,7 +267,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                     }
                     string LogStrtemp5 = string.Format("技师{0}单独上钟", SelectClockModel.StaffModel.v_no + "-" + SelectClockModel.PrestoreModel.v_room_no + "-" + SelectClockModel.PrestoreModel.v_bills_no);
                     SystemLogger.InsertLoggerToSystem("技师单独上钟", LogStrtemp5, 0);
-                    ClockUpClass.ClockEmpInfo(SelectClockModel.StaffModel);
+                    ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.empUpClock(SelectClockModel.StaffModel);
                     break;
                 case "btnBellFall"://落钟
                     if (SelectClockModel == null || SelectClockModel.StaffModel == null)

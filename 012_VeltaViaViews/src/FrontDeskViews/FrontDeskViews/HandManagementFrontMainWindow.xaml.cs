@@ -2050,7 +2050,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     }
                     if (MessageBoxHelper.ShowQuestion("是否为该员工上钟？", "提示"))
                     {
-                        StaffSwipeClockManager.StaffUpClock(staff);
+                        ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.empUpClock(staff);
                     }
                 }
                 else
@@ -2063,7 +2063,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     }
                     if (MessageBoxHelper.ShowQuestion("是否为该员工下钟？", "提示"))
                     {
-                        StaffSwipeClockManager.StaffDownClock(staff);
+                        VeltaVia.Modules.SubjectManager.BallManager.ConfirmDownClock(staff);
                     }
                 }
             }

@@ -162,7 +162,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         {
                             if (model == null)
                             {
-                                string msg = "" + empInfoModel.StaffInfoModel.v_name + TitleSetting.getStaffLogContent("39");
+                                string msg = "" + empInfoModel.StaffInfoModel.v_name + StringTable.Get(39);
                                 MessageBox.Show(msg, "提示");
                                 return;
                             }
@@ -367,8 +367,9 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
             //异常修复
             Console.WriteLine("发送异常修复数据到服务器");
-            // This runs each time the layout is configured, whatever the mode.
-            SalesManager.Instance.FixupData();
+            // This runs each time the layout is configured, whatever the mode: upload records that
+            // failed (status 2) are set back to 0 so they are sent to the server again.
+            GarviTro.BLL.WebUploadRecordManagement.WebUploadRecordManager.Instance.UpdateWebSjscjlSql();
 
             if (App.m_isHandPattern)
             {
@@ -597,5 +598,13 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
     {
         IDLE_EMP = 0,
         STARTORSTOP_EMP = 1
+    }
+
+    /// <summary>
+    /// 房台操作类型（base_room_Info.i_op_type：0 无，1 结算中）；整台计时没有已存的取值，取 100
+    /// </summary>
+    public enum FrontTablesOpType
+    {
+        TIMECHARGE = 100
     }
 }

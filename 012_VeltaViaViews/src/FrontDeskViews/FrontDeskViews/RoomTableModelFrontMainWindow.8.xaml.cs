@@ -59,12 +59,12 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 // consumption records branch, which shows a message.
                 if (RoomTableListUCtrls.RoomDataModel != null && RoomTableListUCtrls.RoomDataModel.Data != null)
                 {
-                    HandleSelectedRoomCommand(RoomTableListUCtrls.RoomDataModel);
+                    OpenTableCheckout(RoomTableListUCtrls.RoomDataModel);
                 }
             }
             else if (e == EncryptedStrings.Get(32826) || e == EncryptedStrings.Get(25328) || e == EncryptedStrings.Get(118392))
             {
-                HandleGeneralCommand();
+                MemberPaymentMgt();
             }
             else if (e == EncryptedStrings.Get(30578) || e == EncryptedStrings.Get(30594))
             {
@@ -423,7 +423,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             // The room is read again from the database so the checks use its current status, not
             // the cached list item.
             GarviTro.base_room_Info room = GarviTro.BLL.BaseDataManagement.RoomInfoManager.Instance.GetRoomInfoModel(e.Data.pk);
-            if (!TableInfoManager.IsStartOpenTable(room, ref message))
+            if (!TableInfoManager.IsStartOpenTable(room, out message))
             {
                 MessageBoxHelper.Show(message, EncryptedStrings.Get(2122));
                 return;

@@ -103,7 +103,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         // The chime is only sent after staff confirm; choosing no changes nothing.
                         if (MessageBoxHelper.ShowQuestion("员工确认出钟?", "提示"))
                         {
-                            StaffSwipeClockManager.StaffUpClock(staffInfo);
+                            ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.empUpClock(staffInfo);
                         }
                     }
                     else
@@ -116,7 +116,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                         }
                         if (MessageBoxHelper.ShowQuestion("员工确认下钟?", "提示"))
                         {
-                            StaffSwipeClockManager.StaffDownClock(staffInfo);
+                            VeltaVia.Modules.SubjectManager.BallManager.ConfirmDownClock(staffInfo);
                         }
                     }
                 }

@@ -246,7 +246,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             this.LoadEmpData();
 
             //轮询
-            DispatchSequenceManager.LoadYPStaff();
+            DispatchSequenceManager.RefreshClockProjectOrderList();
 
             // 加载商品语音播报
             ItemVoiceBroadcastManager.ItemVoiceBroadcastTimer();

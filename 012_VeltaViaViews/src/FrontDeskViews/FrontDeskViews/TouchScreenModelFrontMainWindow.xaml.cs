@@ -1003,8 +1003,9 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
         private void SearchTextMemberKey_OnSearch(object sender, SearchEventArgs e)
         {
-            // The search is refused unless this check passes.
-            if (!Log.LogParserHelperClass.callMethodIsSuccessful("验证码检索方法"))
+            // The search is refused unless the operator holds the member-card permission (the same
+            // check the general-mode window makes).
+            if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority("Open_Membership_card_info"))
             {
                 return;
             }

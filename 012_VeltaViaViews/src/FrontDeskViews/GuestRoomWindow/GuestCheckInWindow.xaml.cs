@@ -2030,4 +2030,15 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         private GuestTreeViewModel preTreeModel;
 
     }
+
+    /// <summary>
+    /// 国家/地区代码：国家列表（GuestRoomClass.getCulturesList）的 Code 为地区名称，中国大陆取其本地名称
+    /// </summary>
+    public static class PublicCodeHelper
+    {
+        public static string CApiSpecialRegionCodeChinaMainland
+        {
+            get { return new System.Globalization.RegionInfo("CN").NativeName; }
+        }
+    }
 }

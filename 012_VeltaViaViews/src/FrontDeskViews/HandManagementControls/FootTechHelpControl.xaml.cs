@@ -227,7 +227,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
 
                     // After adding a clock, the screen is locked only when the device setting for
                     // add-clock locking is on.
-                    PublicOperation.EmpAddClock();
+                    VeltaVia.Modules.SubjectManager.BallManager.AddTemporaryBoardForLoginEmp();
                     var addClockLockScreen = FrontOfficeParameterSetting.GetDeviceSettingForKey(
                         FrontOfficeParameterSetting.i_add_clock_lock_screen);
                     if (addClockLockScreen == Constants.YES) {
@@ -291,9 +291,9 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                             return;
                         }
                         // The clock checks and the confirmation apply only to staff of type
-                        // ptstaff. Other types skip straight to ending the service with the
+                        // 普通员工 (i_type 0). Other types skip straight to ending the service with the
                         // session record as it is.
-                        if (hand.i_type.GetValueOrDefault() == (int)storeStaffType.ptstaff) {
+                        if (hand.i_type.GetValueOrDefault() == (int)VeltaVia.Views.FrontDeskViews.ClockRoomManager.ZenrarenEmploeeTypesCatalog.普通员工) {
                             // The session copy may be stale, so the employee is reloaded by
                             // primary key. If the record is gone, the handler stops silently.
                             hand = EmployeeManager.Instance.GetEmployeeInfoModel(hand.pk);
@@ -533,5 +533,21 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
         public delegate void FootTechHelpDalegate(String toolBtnName);
 
         #endregion
+    }
+
+    /// <summary>
+    /// 钟单状态（EmpMcbManager.AddEmpServeItem 的 status：2 为下钟，与 BathHallAloneWindow 下钟时同一取值）
+    /// </summary>
+    public enum EmpServeItemClock
+    {
+        TechClockForConsume = 2
+    }
+
+    /// <summary>
+    /// 员工服务状态（emp_staff_info.i_serve_state：2 为点钟，下钟时按此结束点钟规则，同 BathHallAloneWindow）
+    /// </summary>
+    public enum EmpServeState
+    {
+        hsServing = 2
     }
 }

@@ -449,7 +449,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             }
             else
             {
-                LogHelper.WriteInfoLog(typeof(VeltaVia.Views.FrontDeskViews.RoomOperation.ReadRoomTableCardWindow), "没有读取到智能柜锁对应手牌信息，锁号" + strCode + "。");
+                LogHelper.WriteInfoLog(typeof(HandGroupManageWindow), "没有读取到智能柜锁对应手牌信息，锁号" + strCode + "。");
             }
         }
 
@@ -618,7 +618,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             string itemNo = ("2006xMU7YFUbW1m2POwNbKC6iA==".DesDecryptOrNull());
 
             string errMsg = "";
-            if (!BelleRa.Modules.VerificationManager.VerificationClassManager.ValidateItemRangeGiveManual(itemNo, "增送商品", out errMsg))
+            if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(itemNo))
             {
                 if (!string.IsNullOrEmpty(errMsg))
                 {
@@ -674,7 +674,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
 
             string errMsg = "";
-            if (!BelleRa.Modules.VerificationManager.VerificationClassManager.ValidateItemRangeGiveManual(itemNo, "增送商品", out errMsg))
+            if (!VeltaVia.Modules.Authority.AuthorityChecker.CheckAuthority(itemNo))
             {
                 if (!string.IsNullOrEmpty(errMsg))
                 {

@@ -245,7 +245,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     MessageBoxHelper.ShowError("该卡不是技师卡 ,请重试", "错误");
                     return;
                 }
-                ElmeVia.Views.ItinerantNumber.SlelctEmployeeAddCickWindow.confirmationEmployee(employee);
+                VeltaVia.Modules.SubjectManager.BallManager.AddTemporaryBoard(employee);
             }
             else if (m_eHandType == HandType.ClockDownAuthorization)
             {

@@ -2025,4 +2025,11 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         }
         #endregion
     }
+
+    /// <summary>
+    /// 收银方式编号（base_cashier_way.v_no 为数字编号）：按押金参数的取值转换后取其文字与 v_no 比较，故不列成员
+    /// </summary>
+    public enum ECashierWayCode
+    {
+    }
 }

@@ -696,7 +696,7 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
                 }
                 else
                 {
-                    OperateShowManager.HandConsumptionBooked();
+                    OperateShowManager.HandConsumptionBooked(null);
                 }
             }
             this.Close();
@@ -1706,5 +1706,14 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
             SendOutHand = 0,
             MergeHandSplit = 1,
         }
+    }
+
+    /// <summary>
+    /// 手牌状态（base_hand_info.i_status）：合单拆分时拒收的两种状态，取 SendOutHandView 同一检查的 3 与 2
+    /// </summary>
+    public enum hand_info_status
+    {
+        WholeRoomUse = 2,
+        GuestRoomNoUse = 3
     }
 }

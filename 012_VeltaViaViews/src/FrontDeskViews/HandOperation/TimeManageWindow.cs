@@ -494,4 +494,12 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         }
 
     }
+
+    /// <summary>
+    /// 上传记录类型（web_sjscjl.i_type）：重置房台计时显示没有已存的取值，取 200 以免与已用的 116-119 相撞
+    /// </summary>
+    public enum ZOperationalType
+    {
+        TC_RESETUITIME = 200
+    }
 }

@@ -439,7 +439,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 //报警退钱须删除报警信息
                 if (roomInforModel.i_czkz_type.GetValueOrDefault() == 2 && returnOrderData.f_deposit_money > returnOrderData.f_money)
                 {
-                    TableInfoManager.deleteRemindTable(returnOrderData.v_no);
+                    ElmeVia.Modules.RulesManager.PaymentRuleRemindManager.Instance.deleteRemindTable(returnOrderData.v_no);
                     TableInfoManager.deleteRemindTableFromList(returnOrderData.v_no);
                 }
             }

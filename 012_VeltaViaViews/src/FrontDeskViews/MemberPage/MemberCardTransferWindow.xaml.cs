@@ -609,4 +609,15 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
 
 
     }
+
+    /// <summary>
+    /// 会员充值记录的付款方式（mem_recharge_record.i_pay_kind，多取 base_cashier_way.i_payment_type 0-18）：余额转存没有已存的取值，取 100
+    /// </summary>
+    public static class ZhenshiOrder
+    {
+        public enum EPayMode
+        {
+            DuikaZhuanzhang = 100
+        }
+    }
 }

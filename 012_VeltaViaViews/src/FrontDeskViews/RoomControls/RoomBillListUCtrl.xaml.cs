@@ -342,7 +342,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                                 }
                             }
                             string servestateStr = EmployeeManager.Instance.getEmpServevStatus(empitem.i_serve_state.Value);
-                            servestateStr = RequestClock_UC.convert(servestateStr);
+                            servestateStr = VeltaVia.Modules.SubjectManager.BallManager.ConvertClockType(servestateStr);
 
                             // For classify 1 items only the last staff name is kept, without
                             // status. The column is blanked for them further down, but the name

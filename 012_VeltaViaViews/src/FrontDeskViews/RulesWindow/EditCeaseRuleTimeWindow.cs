@@ -84,7 +84,7 @@ namespace VeltaVia.Views.FrontDeskViews.RulesWindow
                 saveFlag = true;
                 RoomInfoManager.Instance.UpdateRoomTimesRuleInfo(roomInfo.pk, roomInfo.i_tzjfsc.Value);
                 RoomInfoManager.Instance.UpdateRoomAutoGbdk(roomInfo.pk, roomInfo.i_auto_gbdk.Value);
-                TableInfoManager.deleteRemindTable(roomInfo.v_dd_no);
+                ElmeVia.Modules.RulesManager.PaymentRuleRemindManager.Instance.deleteRemindTable(roomInfo.v_dd_no);
                 TableInfoManager.deleteRemindTableFromList(roomInfo.v_dd_no);
 
                 // The upload is only queued here, as a record with status 0 and way 1 (automatic).
@@ -187,5 +187,13 @@ namespace VeltaVia.Views.FrontDeskViews.RulesWindow
             // keys type.
             PressKey(8);
         }
+    }
+
+    /// <summary>
+    /// 上传记录类型（web_sjscjl.i_type）：停计时数据上传没有已存的取值，取 201 以免与已用的 116-119 相撞
+    /// </summary>
+    public enum WebUploadOpt
+    {
+        Uploadcyjssj = 201
     }
 }

@@ -21,6 +21,14 @@ namespace VeltaVia
         public const string ArrangeClock = "ArrangeClock";
         public const string Authorization_Down_Clock = "Authorization_Down_Clock";
         public const string AutoComputerSign = "AutoComputerSign";
+        public const string openTableTime = "openTableTime";
+        public const string ACC_SELF_HELP_KEY = "ACC_SELF_HELP_KEY";
+        public const string XianJin = "XianJin";
+        public const string SuiPiaoNo = "SuiPiaoNo";
+        public const string YinLianNo = "YinLianNo";
+        public const string LinquPayNo = "LinquPayNo";
+        public const string XiaofeikaNo = "XiaofeikaNo";
+        public const string payment_channel_preferential = "payment_channel_preferential";
         public const string AutoTypeClock = "AutoTypeClock";
         public const string BILL_INFO_TITLE = "BILL_INFO_TITLE";
         public const string BWCheckOut = "BWCheckOut";
@@ -483,5 +491,14 @@ namespace VeltaVia
         {
             public const string INFO = "INFO";
         }
+    }
+
+    /// <summary>
+    /// 结账商品列表的类型标记（SellProductInfoModel.StrType，由 CheckoutManager.loadCheckOutItem 写入）
+    /// </summary>
+    public static class GlobalClassHelper
+    {
+        /// <summary>服务（房间）消费行</summary>
+        public const string ConsTypeRoom = "【服】";
     }
 }

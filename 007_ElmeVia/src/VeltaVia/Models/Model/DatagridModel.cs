@@ -29,7 +29,7 @@ namespace VeltaVia.Models.Model
 
 		private int itemType;
 
-		private List<StaffCommissionModel> staffModelCommissionList;
+		private List<VallaNia.Models.Model.StaffCommissionModel> staffModelCommissionList;
 
 		private string guid;
 
@@ -144,7 +144,7 @@ namespace VeltaVia.Models.Model
 		/// Replacing the list raises a notification, but adding to or removing from the existing
 		/// list does not, so the grid will not see those changes.
 		/// </summary>
-		public List<StaffCommissionModel> StaffModelCommissionList
+		public List<VallaNia.Models.Model.StaffCommissionModel> StaffModelCommissionList
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get

@@ -402,6 +402,31 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
         }
 
 
+        /// <summary>
+        /// 推送房间信息：把房间数据（数据类别 4）下发到当前房间设备
+        /// </summary>
+        private void SetSynchronousRoomInfo()
+        {
+            QuaviNex.Core.DataServerHelper.IServer.DownloadData(4, roomArray);
+        }
+
+        /// <summary>
+        /// 推送商品信息：把项目数据（数据类别 0，含标记同步报钟器的服务与商品）下发到当前房间设备
+        /// </summary>
+        private void SetSynchronousGoodsInfo()
+        {
+            QuaviNex.Core.DataServerHelper.IServer.DownloadData(0, roomArray);
+        }
+
+        /// <summary>
+        /// 执行房间转化：先下发房间，再保存并下发钟表参数，进度由 SynchronizationProgressBarWindow 轮询
+        /// </summary>
+        private void HttpStartConvert()
+        {
+            SetSynchronousRoomInfo();
+            DownloadBellParams();
+        }
+
         private void btnSubmit_Click(object sender, RoutedEventArgs e)
         {
             #region             

@@ -900,7 +900,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             }
             // Runs after both bell checkboxes are set, because the bell options it shows or hides
             // depend on their state.
-            RefreshBellOptions();
+            LoadServerAddressValues();
 
             // The light-strip group is filled only when lightStripEnabled is exactly 1. Any other
             // value hides the whole group.

@@ -454,7 +454,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void InvokeParameterAction()
         {
-            yvipCQcusSq();
+            SaveServerAddressValues();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -80,7 +80,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
         #region 初始化
         public SupplierMain()
         {
-            BPMManager.BPMInstance.SetViewEvent();
+            RuntimeSupport.RuntimeInitializer.Initialize();
             this.InitializeComponent();
         }
         #endregion

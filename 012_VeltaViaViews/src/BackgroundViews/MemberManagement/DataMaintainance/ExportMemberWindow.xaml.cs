@@ -299,10 +299,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             int index = 0;
             // Timed-card types are imported with the 挂失 status; every other type is imported as
             // 有效.
-            int mem_card_status = (int)VeltaVia.Entities.MemberManagement.MemberManager.MemberCardStatus.有效;
-            if (model.i_card_type == (int)MCBussDbManager.MemberCardType.计时卡)
+            int mem_card_status = (int)MemberProfileManager.MemberCardStatus.MemberCardStatusSendCard;
+            if (model.i_card_type == (int)QuaviNex.ZenrarenMemLocalServiceProxy.EMemCardType.计时卡)
             {
-                mem_card_status = (int)VeltaVia.Entities.MemberManagement.MemberManager.MemberCardStatus.挂失;
+                mem_card_status = (int)MemberProfileManager.MemberCardStatus.IsLost;
             }
 
             new System.Threading.Thread(new ThreadStart(() =>
@@ -717,8 +717,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                                 recordJL.v_hy_lx_no = data.v_hy_lx_no;
                                 recordJL.v_hy_name = data.v_name;
                                 recordJL.v_card_no = data.v_card_no;
-                                recordJL.i_operation_type = (int)MCBussDbManager.MemberOperationType.会员卡导入;
-                                recordJL.i_pay_kind = (int)MCBussDbManager.PaymentKind.免单;
+                                recordJL.i_operation_type = (int)MemberProfileManager.MemberOperationType.会员卡导入;
+                                recordJL.i_pay_kind = (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_FreeCharge;
                                 recordJL.v_pay_kind_name = "会员卡导入";
                                 recordJL.i_hy_cp_pc = data.i_hy_cp_pc;
                                 // The order number is the member number, which equals the
@@ -736,7 +736,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                                 operationHyCZ.v_hy_no = data.v_no;
                                 operationHyCZ.f_money = data.f_total_money;
                                 operationHyCZ.v_operator_name = PublicVariables.CurrentUser.v_name;
-                                operationHyCZ.i_operation_type = (int)VeltaVia.Entities.MemberManagement.MemberManager.DataManageOperationType.新建;
+                                operationHyCZ.i_operation_type = 0; // 0: 注册会员 (MemberProfileManager.getMemberOperationTypeName)
                                 operationHyCZ.i_operator_pk = PublicVariables.CurrentUser.pk;
                                 operationHyCZ.v_mark = "会员卡新增充值" + operationHyCZ.f_money.ToString();
                                 operationHyCZ.t_create_time = DateTime.Now;

@@ -332,13 +332,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     if (isSendCardMag == 1)
                     {
                         currentMemberModel.i_card_status = 2;
-                        AddCommissionAndPresentModel(currentMemberModel, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.Fissionable);
-                        AddCommissionAndPresentModel(currentMemberModel, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.KouchuFeibie);
+                        AddMemberOperatorRecord(currentMemberModel, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.Fissionable);
+                        AddMemberOperatorRecord(currentMemberModel, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.KouchuFeibie);
                     }
                     else
                     {
                         currentMemberModel.i_card_status = 1; //没卡状态
-                        AddCommissionAndPresentModel(currentMemberModel, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.Fissionable);
+                        AddMemberOperatorRecord(currentMemberModel, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.Fissionable);
                     }
                 }
                 else
@@ -433,7 +433,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 // always set back to AddMember afterward, on failure as well as on success, so the
                 // later checks that test for AddMember still run.
                 m_eOperate = EMemberOperate.MakeCard;
-                bool islocalYK = localYKMake(currentMemberModel);
+                bool islocalYK = MakeMemberCardInfo(currentMemberModel);
                 if (!islocalYK)
                 {
                     m_eOperate = EMemberOperate.AddMember;
@@ -515,6 +515,24 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 QuaviNex.Log.LogHelper.WriteDebugLog(typeof(MemberAddWindow), "办理失败，传入数据库出错!");
             }
             return result;
+        }
+
+        /// <summary>
+        /// 重置界面：清空输入（同新增成功后的 initUI），卡号与开卡金额按参数设为只读
+        /// </summary>
+        private void resetControl(bool isReadOnly)
+        {
+            initUI();
+            setTextBoxEnable(isReadOnly);
+        }
+
+        /// <summary>
+        /// 保存开卡员工提成：按提成列表为新会员写提成记录（无充值记录，关联 pk 为 0）
+        /// </summary>
+        private bool AddMemberCommission(mem_data e)
+        {
+            DoComissionForRecharge(e, 0, VeltaVia.Modules.Common.CommonFunction.getUniquenessIDString());
+            return true;
         }
 
         #endregion

@@ -50,7 +50,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 return false;
             }
             //类型
-            if (this.SelectPaymentWay.CashierWayModel.v_no == TzxPaymentConstant.payment_channel_preferential)
+            if (this.SelectPaymentWay.CashierWayModel.v_no == Constants.payment_channel_preferential)
             {
                 RBxX2j5KPEY = 7;
             }
@@ -78,7 +78,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             //线上充值会员
             if (new_kind == 6 && new_totalRecharge > 0)
             {
-                bool new_IsSuccess = DoOnlineRecharge(new_totalRecharge, new_deal_order_no);
+                bool new_IsSuccess = AddPayCurrent(new_totalRecharge, new_deal_order_no);
                 if (!new_IsSuccess)
                 {
                     return false;
@@ -107,11 +107,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             recordModel.v_hy_lx_no = e.v_hy_lx_no;
             recordModel.v_hy_name = e.v_name;
             recordModel.v_card_no = e.v_card_no;
-            recordModel.i_operation_type = (int)MemberRecordOperaterType.MemberOpenCard;
+            recordModel.i_operation_type = (int)MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard;
             recordModel.i_pay_kind = new_kind;
             recordModel.v_pay_kind_name = new_kindString;
             recordModel.i_hy_cp_pc = e.i_hy_cp_pc;
-            recordModel.i_type = (int)hylx.Mem_Record_Recharge;
+            recordModel.i_type = 0; // 充值记录（mem_recharge_record 的默认类别，会员充值窗口同样写 0）
             recordModel.v_dd_no = new_deal_order_no;
 
             emp_shift shiftModel = PublicVariables.CurrentShiftModel;
@@ -338,7 +338,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 new_record.v_staff_no = item.empMemModel.v_no;
                 new_record.i_staff_pk = item.empMemModel.pk;
                 new_record.v_dd_no = orderNo;
-                new_record.i_correlate_type = (int)SaleCommissionCorrelationModuleType.MemberRecharge;
+                new_record.i_correlate_type = 1; // 1: 关联会员充值记录（MemberChargeWindow 同样写 1）
                 new_record.i_correlate_pk = recordPk;
                 bool saveResult = EmployeeManager.Instance.AddEommissionRecord(new_record);
 
@@ -352,6 +352,19 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     SystemLogger.InsertLoggerToSystem(Constants.LOGHYTZXZ, new_logMsg);
                 }
             }
+        }
+
+        /// <summary>
+        /// 发卡记录：把本次开卡的办卡支付记录写入数据库；没有办卡金额时不写，返回 false
+        /// </summary>
+        bool DoFkjlBase(mem_data e, int recordPk)
+        {
+            mem_handlecard_pay_record payRecord = GetKKZPayRecord_1(e);
+            if (payRecord == null)
+            {
+                return false;
+            }
+            return MemberProfileManager.Instance.AddCardPayRecord(payRecord);
         }
 
         /// <summary>

@@ -306,6 +306,25 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         }
 
         /// <summary>
+        /// 卡号和开卡金额是否只读：新增时可输入，修改已有会员时只读
+        /// </summary>
+        private void setTextBoxEnable(bool isReadOnly)
+        {
+            zenrarenTextBoxCardNo.IsReadOnly = isReadOnly;
+            textMoney.IsReadOnly = isReadOnly;
+            textZengSongMoney.IsReadOnly = isReadOnly;
+        }
+
+        /// <summary>
+        /// 重新读取营销员列表（首项为“--”），供按会员的营销记录选中营销员
+        /// </summary>
+        private void searchSalesman()
+        {
+            yingYeStuffList = new List<emp_staff_info>();
+            StaffDataShow();
+        }
+
+        /// <summary>
         /// 增加会员
         /// </summary>
         /// <returns></returns>
@@ -322,7 +341,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 || !string.IsNullOrEmpty( fingerprintTemplate3 ) )
             {
                 // Cards that hold fingerprint data are saved in the trial status.
-                model.i_card_status = (int)ECardStatus.iTry;
+                model.i_card_status = (int)MemberProfileManager.MemberCardStatus.MemberCardStatusSendCard;
             }
 
             // When upload is allowed, the save goes only to the web service, together with the
@@ -401,7 +420,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 // trial status. Otherwise its status is set to 1.
                 if ( m_sssm == 1 )
                 {
-                    model.i_card_status = (int)ECardStatus.iTry;
+                    model.i_card_status = (int)MemberProfileManager.MemberCardStatus.MemberCardStatusSendCard;
                     AddMemberOperatorRecord( model, MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard );
                 }
                 else

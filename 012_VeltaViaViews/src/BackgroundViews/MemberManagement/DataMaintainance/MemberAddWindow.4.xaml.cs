@@ -424,8 +424,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // Parameter settings are reloaded from the database first, because every setting read
             // below depends on them.
             MemberManagerParameterSetting.UpdateMemberManagerParameterSettingFromDatabase();
-            initMilkBuyOften();
-            initEmXingBo();
+            InitLxComboBox();
+            initZenrarenReader();
             // 指纹相关
             Fingerprint1.IsEnabled = true;
             Fingerprint2.IsEnabled = false;
@@ -437,9 +437,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
             IntroducerDataSource = SearchMemberList;
 
-            pvShoppingItem();
-            pbFingerprint();
-            pbTags();
+            InitFormSetting();
+            InitMebUserBaseInfo();
+            ApplyGiftMoneyEditSetting();
             
             // Builds the camera list on load; passing null arguments is fine because the handler
             // does not use them.

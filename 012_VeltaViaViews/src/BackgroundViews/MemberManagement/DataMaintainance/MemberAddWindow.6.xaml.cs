@@ -143,10 +143,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 			}
 			decimal money = textMoney.InputValue;
 			emp_member_commission emp_member_commission2 = null;
-			// The rule is looked up by comparing v_emp_no or v_staff_type with the top-up amount
-			// as text, so a match needs a rule key spelled exactly like the amount, for example
-			// "500.00" and not "500". When commissionMode is 0 the key checked is v_staff_type.
-			emp_member_commission2 = ((commissionMode != 0) ? memberCommissionRules.FirstOrDefault((emp_member_commission OBX) => OBX.v_emp_no == money.ToString()) : memberCommissionRules.FirstOrDefault((emp_member_commission OBX) => OBX.v_staff_type == money.ToString()));
+			// The rule is looked up by comparing the rule's staff/position number v_staff_no with
+			// the top-up amount as text, so a match needs a rule key spelled exactly like the
+			// amount, for example "500.00" and not "500".
+			emp_member_commission2 = ((commissionMode != 0) ? memberCommissionRules.FirstOrDefault((emp_member_commission OBX) => OBX.v_staff_no == money.ToString()) : memberCommissionRules.FirstOrDefault((emp_member_commission OBX) => OBX.v_staff_no == money.ToString()));
 			if (emp_member_commission2 == null)
 			{
 				SelectEmpCommissionModel.rateMoney = decimal.Zero;
@@ -290,10 +290,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 					continue;
 				}
 				emp_member_commission emp_member_commission2 = null;
-				// In this handler the two keys are swapped against
-				// CommissionEmployee_SelectionChanged: here a commissionMode of 0 checks v_emp_no,
-				// so the same row can get a different rule depending on which event recomputes it.
-				emp_member_commission2 = ((commissionMode != 0) ? memberCommissionRules.FirstOrDefault((emp_member_commission OBX) => OBX.v_staff_type == money.ToString()) : memberCommissionRules.FirstOrDefault((emp_member_commission OBX) => OBX.v_emp_no == money.ToString()));
+				// Same lookup as CommissionEmployee_SelectionChanged: v_staff_no against the amount
+				// as text, whatever commissionMode holds.
+				emp_member_commission2 = ((commissionMode != 0) ? memberCommissionRules.FirstOrDefault((emp_member_commission OBX) => OBX.v_staff_no == money.ToString()) : memberCommissionRules.FirstOrDefault((emp_member_commission OBX) => OBX.v_staff_no == money.ToString()));
 				if (emp_member_commission2 == null)
 				{
 					EmpCommissionRecord.rateMoney = decimal.Zero;

@@ -787,7 +787,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             if (WebServiceManager.Instance.isAllowUpload() && m_list != null && m_list.Count > 0
                 && this.m_selectMemType.v_no != "ALL")
             {
-                if (!MemberManager.SelectWebMemberInfo(m_selectMemType.v_no, (int)WeChatDataSyncMode.所有会员信息, true))
+                if (!MemberManager.SelectWebMemberInfo(m_selectMemType.v_no, (int)MemberManager.ConditionalSale.allMemberInfo, true))
                     return false;
                 queryCardByCardStatus(m_selectMemType.v_no);
             }

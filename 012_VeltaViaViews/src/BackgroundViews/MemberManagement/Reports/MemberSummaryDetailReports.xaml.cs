@@ -163,7 +163,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 var alroldrechargerecordlist = MemberProfileManager.Instance.getTimeHyczModelList(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime).Where(e =>
                                           e.i_revocation_type == 0 &&
                                           (e.i_operation_type == (int)MemberProfileManager.MemberOperationType.MemberOperationTypePayment || //充值
-                                          e.i_operation_type == (int)StaticVariables.MemberOperaEnum.RechargeGift)).ToList();   //充值赠送记录 
+                                          e.i_operation_type == (int)MemberProfileManager.MemberOperationType.RechargeGift)).ToList();   //充值赠送记录 
                 // Time-package records use the same date range but have no revocation or
                 // operation-type filter.
                 var alrTimerecord = MemberProfileManager.Instance.GetTimeRechargeModelList(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime);//充时间记录

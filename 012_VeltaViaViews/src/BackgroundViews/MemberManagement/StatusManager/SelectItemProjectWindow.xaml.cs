@@ -51,7 +51,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
         /// Defaults to cash and is only changed by rdb_Checked; it is written into each log entry
         /// as the remark.
         /// </summary>
-        private string _cashierWayNo = PayModeList.XianJin;
+        private string _cashierWayNo = Constants.XianJin;
         
         private List<emp_member_commission> deleteData = new List<emp_member_commission>();
 
@@ -238,9 +238,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             // kind, name and time from this field after the dialog closes.
             this.m_memRechargeTimeRecordModel = new mem_recharge_time_record();
             this.m_memRechargeTimeRecordModel.f_pay_money = this.textMoney.InputValue;
-            // The payment method whose v_no equals PayModeList.LinquPayNo is stored with kind 7
+            // The payment method whose v_no equals Constants.LinquPayNo is stored with kind 7
             // regardless of its i_payment_type; every other method keeps its own payment type.
-            this.m_memRechargeTimeRecordModel.i_pay_kind = this.SelectPaymentWay.CashierWayModel.v_no == PayModeList.LinquPayNo ? 7 : this.SelectPaymentWay.CashierWayModel.i_payment_type;
+            this.m_memRechargeTimeRecordModel.i_pay_kind = this.SelectPaymentWay.CashierWayModel.v_no == Constants.LinquPayNo ? 7 : this.SelectPaymentWay.CashierWayModel.i_payment_type;
             this.m_memRechargeTimeRecordModel.v_pay_kind_name = this.SelectPaymentWay.CashierWayModel.v_payment_way;
             this.m_memRechargeTimeRecordModel.t_pay_time = DateTime.Now;
             // One log entry is written per chosen item, each with the negated amount; e.g. an
@@ -265,23 +265,23 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             {
                 case "rdbXianJin":
                     _cashierWayType = 0;
-                    _cashierWayNo = PayModeList.XianJin;
+                    _cashierWayNo = Constants.XianJin;
                     break;
                 case "rdbSuipiao":
                     _cashierWayType = 2;
-                    _cashierWayNo = PayModeList.SuiPiaoNo;
+                    _cashierWayNo = Constants.SuiPiaoNo;
                     break;
                 case "rdbYinLian":
                     _cashierWayType = 3;
-                    _cashierWayNo = PayModeList.YinLianNo;
+                    _cashierWayNo = Constants.YinLianNo;
                     break;
                 case "rdbLinqu":
                     _cashierWayType = 1;
-                    _cashierWayNo = PayModeList.LinquPayNo;
+                    _cashierWayNo = Constants.LinquPayNo;
                     break;
                 case "rdbXiaofeika":
                     _cashierWayType = 6;
-                    _cashierWayNo = PayModeList.XiaofeikaNo;
+                    _cashierWayNo = Constants.XiaofeikaNo;
                     break;
                 default:
                     break;

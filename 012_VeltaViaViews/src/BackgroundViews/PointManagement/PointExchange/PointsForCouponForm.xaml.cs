@@ -183,7 +183,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             // this window.
             if (bIsHaveMemAccout) return;   //是否查到会员信息
             // Cards of type EKALX_SD are treated as not found by this search.
-            if (null != memberModel && (memberModel.i_card_type == (int)e_kaleixing.EKALX_SD))
+            if (null != memberModel && (memberModel.i_card_type == (int)QuaviNex.ZenrarenMemLocalServiceProxy.EMemCardType.EKALX_SD))
             {
                 memberModel = null;    //查询时去掉闪店卡
             }

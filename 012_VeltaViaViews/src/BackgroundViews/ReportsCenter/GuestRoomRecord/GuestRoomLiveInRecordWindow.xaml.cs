@@ -190,4 +190,15 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GuestRoomRecord
             SystemLogger.InsertLoggerToSystem("导出在住情况数据", StaticVariables.PublicVariables.CurrentUser.v_name + "导出了数据（在住情况）", 0);
         }
     }
+
+    /// <summary>
+    /// 客房订单状态（bill_order_data.i_status）：开单写 0（GuestRoomInfoManager），1 为预定开房（bill_order_data 的状态表）；
+    /// 预结账本版本不写入，取值在已用编号之外
+    /// </summary>
+    public enum EnumOldGuestRoomOrderDataState
+    {
+        OD_ZhengChang = 0,
+        OD_RuZhu = 1,
+        OD_YuJiJieZhang = 100,
+    }
 }

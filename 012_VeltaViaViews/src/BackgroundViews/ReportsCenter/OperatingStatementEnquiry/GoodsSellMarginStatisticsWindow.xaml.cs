@@ -361,4 +361,16 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             PrintReportManager.PrintDataTableForA4(TzxDataGrid, title, description, "", false, true);
         }
     }
+
+    /// <summary>
+    /// 消费明细的项目类别（bill_order_item.i_goods_type）：0 服务项目、1 商品（见 CheckoutManager）；
+    /// 菜品与临时项目本版本不写入，取值在已用编号之外
+    /// </summary>
+    public enum BillItemMode
+    {
+        Base = 0,
+        Goods = 1,
+        Plat = 100,
+        Temporary = 101,
+    }
 }

@@ -22,11 +22,11 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
         {
             if (_receptionSearch.SearchType == 1)
             {
-                TdXClRPfiXS();
+                GetDatasByParam();
             }
             else
             {
-                wjgC0Cqro6G();
+                QueryBills();
             }
             // HideBusy is queued at Background priority, so the busy indicator is cleared only
             // after higher-priority work already queued by the search has run.

@@ -221,7 +221,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             {
                 case SoftVersionType.Version_kt:
                     //开台时间
-                    string kopenTableTime = ConfigManager.Instance.GetSettingValueByKey(ConfigManager.openTableTime);
+                    string kopenTableTime = ConfigManager.Instance.GetSettingValueByKey(Constants.openTableTime);
                     // Only the exact value "1" keeps the open-table-time box visible. Empty, null
                     // or any other value hides it through one of the two branches below.
                     if (string.IsNullOrEmpty(kopenTableTime))

@@ -456,7 +456,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             // Environment.Exit(0) ends it without the normal window close path.
             if (PublicVariables.CurrentReceptionPattern != PublicVariables.RoomHandPattern.SelfHelPattern && isSelfHelp)
             {
-                ShareSetting.SaveCurretUserPreference(ShareSetting.ACC_SELF_HELP_KEY, "Y");
+                VeltaVia.Modules.Common.ConfigManager.Instance.SetSettingValue(Constants.ACC_SELF_HELP_KEY, "Y");
                 var path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VeltaVia.exe");
                 if (string.IsNullOrEmpty(PublicVariables.StartExeParams))
                 {
@@ -1954,7 +1954,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             catch (Exception)
             {
                 // The message text itself is stored as a preference key with the value "Y".
-                ShareSetting.SaveCurretUserPreference("该系统没有安装打印机,请联系管理员安装打印机", "Y");
+                VeltaVia.Modules.Common.ConfigManager.Instance.SetSettingValue("该系统没有安装打印机,请联系管理员安装打印机", "Y");
             }
         }
 

@@ -39,22 +39,21 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             {
                 return;
             }
-            // A button's Tag holds the product Pk; it is compared as a string.
-            SelectProductInfoData = SellProductInfoList.FirstOrDefault(j => j.Pk == btn.Tag.ToStringExtend());
+            // A button's Tag holds the hand tile's RoomId; it is compared as a string.
+            SelectProductInfoData = SellProductInfoList.FirstOrDefault(j => j.RoomId == btn.Tag.ToString());
             if (SelectProductInfoData == null)
             {
                 return;
             }
 
-            // Clicking toggles the product between selected and not selected; any status other
-            // than click becomes click.
-            if (SelectProductInfoData.Status == (int)EnumItemStatus.click)
+            // Clicking toggles the hand between selected and not selected.
+            if (SelectProductInfoData.IsCheckBox)
             {
-                SelectProductInfoData.Status = (int)EnumItemStatus.noClick;
+                SelectProductInfoData.IsCheckBox = false;
             }
             else
             {
-                SelectProductInfoData.Status = (int)EnumItemStatus.click;
+                SelectProductInfoData.IsCheckBox = true;
             }
 
         }

@@ -233,7 +233,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     // gdRoomNumber builds up service fees from both hands and rooms and is later
                     // stored as CheckoutManager.fwfMoney.
                     gdRoomNumber += item.HandData.f_fwf_money.Value;
-                    TimeMemberCardUseHandle(rlist, item.HandData.i_jfgz_pk.Value, item.RoomJfMoney, item.fwfJfMoney, ref jfguizejf, ref jfVguizejf, ref itemNotsupportVipZsMemPreferentialMoney, ref cbuMemberMoney, ref memberYhMoney);
+                    CalTimeMoneyTotalData(rlist, item.HandData.i_jfgz_pk.Value, item.RoomJfMoney, item.fwfJfMoney, ref jfguizejf, ref jfVguizejf, ref itemNotsupportVipZsMemPreferentialMoney, ref cbuMemberMoney, ref memberYhMoney);
 
                     // HandData.i_room_pk.Value throws when the hand has no room, so every checked
                     // hand here is expected to be bound to a room.
@@ -272,7 +272,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                                     // or not the rule grants a discount.
                                     tmpRoomMoney = m_roomInfo.f_room_money.Value * (m_roomZheKouValue * 0.01M);
                                     tmpfwfMoney = m_roomInfo.f_fwf_money.Value * (m_serveZheKouValue * 0.01M);
-                                    TimeMemberCardUseHandle(rlist, m_roomInfo.i_jfgz_pk.Value, tmpRoomMoney, tmpfwfMoney, ref jfguizejf, ref jfVguizejf, ref itemNotsupportVipZsMemPreferentialMoney, ref cbuMemberMoney, ref memberYhMoney);
+                                    CalTimeMoneyTotalData(rlist, m_roomInfo.i_jfgz_pk.Value, tmpRoomMoney, tmpfwfMoney, ref jfguizejf, ref jfVguizejf, ref itemNotsupportVipZsMemPreferentialMoney, ref cbuMemberMoney, ref memberYhMoney);
                                 }
 
                                 totalRoomMoney += m_roomInfo.f_room_money.Value;           //房费

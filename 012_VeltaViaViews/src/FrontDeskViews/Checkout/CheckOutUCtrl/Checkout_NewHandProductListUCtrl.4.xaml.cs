@@ -218,7 +218,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     var order_data = BillsManager.Instance.GetBillOrderDataModel(item.HandData.v_dd_no);
                     // A hand whose order is missing, hung up or finished is queued for removal and
                     // skips the selection steps.
-                    if (order_data != null && order_data.i_status != (int)BillStatusEnum.Hangup && order_data.i_status != (int)BillStatusEnum.Over)
+                    if (order_data != null && order_data.i_status != (int)BillsStatus.BillsStatusGuaDan && order_data.i_status != (int)BillsStatus.BillsStatusJieZhang)
                     {
                         m_billDatalist.Add(order_data);
                     }

@@ -42,7 +42,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 
             // The password check comes before the Tag cast, so a wrong tag still costs the
             // operator a password prompt.
-            if (false == AuthorityManager.CheckOnePassword(MemberAuthorityCategory.CancelItem))
+            if (false == VeltaVia.Modules.Authority.AuthorityChecker.CheckSpecialAuthority(Constants.消费退单))
             {
                 return;
             }

@@ -275,6 +275,154 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 			public base_hand_info Hand;
 		}
 
+		/// <summary>
+		/// 初始化扫描枪查询：计时从现在开始，读卡状态就绪，并记下是否启用了智能锁
+		/// </summary>
+		private void InitScanSearchConfig()
+		{
+			decimal lockValue = 0;
+			_lastScanEnergyTime = DateTime.Now;
+			_lastClickTimes = 0;
+			_isReadState = true;
+			hasEnableSmartLock = VeltaVia.Modules.SmartCabinetLock.SmartCabinetLockManagment.HasEnableSmartLock(out lockValue);
+		}
 
+		/// <summary>
+		/// 数据加载完成后把手牌列表滚回第一项
+		/// </summary>
+		private void OnLoadDataBegin()
+		{
+			if (listBoxsGoods.Items.Count > 0)
+			{
+				listBoxsGoods.ScrollIntoView(listBoxsGoods.Items[0]);
+			}
+		}
+
+		/// <summary>
+		/// 重新计算每个有账单的手牌的消费金额，使读出的手牌金额是最新的
+		/// </summary>
+		private void CheckHandConsumptionExistenceData()
+		{
+			foreach (base_hand_info hand in m_handInfoList)
+			{
+				if (!string.IsNullOrEmpty(hand.v_dd_no))
+				{
+					ElmeVia.Modules.ItemsManager.ItemsComManager.Instance.calculateHandBillMoeny(hand);
+				}
+			}
+		}
+
+		/// <summary>
+		/// 结账单号取所选的第一张账单
+		/// </summary>
+		private void CreateBill()
+		{
+			BillNo = m_billDatalist[0].v_no;
+		}
+
+		/// <summary>
+		/// 手牌的消费列表为空时补一个空列表，使其可以并入结账商品
+		/// </summary>
+		private void WindowFoodAdd(ListHandModel item)
+		{
+			if (item.SellProductInfoModelList == null)
+			{
+				item.SellProductInfoModelList = new System.Collections.ObjectModel.ObservableCollection<SellProductInfoModel>();
+			}
+		}
+
+		/// <summary>
+		/// 刷新手牌列表的显示
+		/// </summary>
+		private void RefreshSelectHandList()
+		{
+			listBoxsGoods.Items.Refresh();
+		}
+
+		/// <summary>
+		/// 加入手牌后刷新手牌号与列表显示
+		/// </summary>
+		private void RefreshView()
+		{
+			labHnadNo.Content = loadHandData();
+			listBoxsGoods.Items.Refresh();
+		}
+
+		/// <summary>
+		/// 重新加载前打开买赠与超时减免的计算，加载后重算一遍
+		/// </summary>
+		private void MassiveAction()
+		{
+			pOfCAIKJwUK = true;
+			UX1CA1iOjJu = true;
+		}
+
+		/// <summary>
+		/// 手动选择手牌（未启用智能锁时读卡）：选中的手牌号按查询框加入
+		/// </summary>
+		private void JyrC50sGETV(object sender, RoutedEventArgs e)
+		{
+			VeltaVia.Views.FrontDeskViews.HandOperation.HandSelectInput handSelectInput = new VeltaVia.Views.FrontDeskViews.HandOperation.HandSelectInput(VeltaVia.Views.FrontDeskViews.HandOperation.HandInputOperate.SelectHand);
+			handSelectInput.Owner = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentWindow;
+			handSelectInput.ShowDialog();
+			if (handSelectInput.handInfo == null)
+			{
+				return;
+			}
+			txtCommoditySearch.Text = handSelectInput.handInfo.v_no;
+			AddHandInfo();
+		}
+	}
+
+	/// <summary>
+	/// 预存项目列表类型（bill_prestore_item.i_item_list_type）
+	/// </summary>
+	public static class EnumItemListType
+	{
+		/// <summary>商品</summary>
+		public const string Commodity = "0";
+		/// <summary>房费</summary>
+		public const string YC_Room = "4";
+		/// <summary>超时（加钟）项目，BillsManager.GetPrestoreItemsDDModelForOberTimeItem 按此取数</summary>
+		public const string YC_OverTime = "7";
+	}
+
+	/// <summary>
+	/// 结账商品行的状态（SellProductInfoModel.Status：0 正常，1 退单，2 赠送）
+	/// </summary>
+	public static class PrestoreStatus
+	{
+		/// <summary>已试结账</summary>
+		public const int TrialCheckout = 3;
+	}
+
+	/// <summary>
+	/// 消账处理用到的标记
+	/// </summary>
+	public static class HandlerSetting
+	{
+		/// <summary>组合中项目名称前的标记</summary>
+		public const string PublicTag_For_Item_In_Combins = "【组合】";
+		/// <summary>房间超时项目在 v1 中的标记</summary>
+		public const string PublicTag_For_Flag_Of_RoomOverTime = "RoomOverTime";
+	}
+
+	/// <summary>
+	/// 结账商品行的列表类型（SellProductInfoModel.I_item_list_type）；无存量取值，从 100 起
+	/// </summary>
+	public enum ListCommodityTypeEnum
+	{
+		commodity = 100,
+		addservice = 101,
+		pack = 102,
+		point = 103
+	}
+
+	/// <summary>
+	/// 商品种类（SellProductInfoModel.n_product_kind）；无存量取值，从 100 起
+	/// </summary>
+	public enum ProductKind
+	{
+		Vod = 100
 	}
 }

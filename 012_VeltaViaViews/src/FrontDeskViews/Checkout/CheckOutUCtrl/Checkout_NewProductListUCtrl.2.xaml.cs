@@ -75,7 +75,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         // sits after the item it belongs to and is never listed twice.
                         prestoreItemList.Remove(prestore);
                         //赠送
-                        prestore.i_item_list_type = (int)ItemListType.Give;
+                        prestore.i_item_list_type = VeltaVia.Modules.StaticVariables.General.i_item_list_7;
                         prestore.f_total_money = 0;
                         //和商品匹配起来
                         prestore.v_relevance_key = sellinfo.PrestoreItem.v_dishes_key;

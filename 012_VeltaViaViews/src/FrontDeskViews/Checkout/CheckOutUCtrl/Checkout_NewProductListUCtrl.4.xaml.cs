@@ -549,9 +549,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         MessageBoxHelper.Show("第三方优惠券、云签到码是菜品自带的券，请在对应的餐台上进行结账!", "提示！");
                         return;
                     }
-                    // Only bills whose hand status is Out are opened here; any other status sends
+                    // Only bills whose hand is in use are opened here; any other status sends
                     // the guest to the front desk.
-                    if (lockHandInfo.i_status != (int)HandStatusEnum.Out)
+                    if (lockHandInfo.i_status != (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusShiYong)
                     {
                         MessageBoxHelper.Show("应付金额已经超过规定的存放金额，请去前台关柜交款!", "提示！");
                         return;

@@ -175,14 +175,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             {
                 Window win = Window.GetWindow(this);
                 // The room table is checked first, so when both contexts are set the window opens
-                // in OneRoom mode.
+                // for the room.
                 if (CheckoutManager.m_DataRoomTable != null)
                 {
-                    VeltaVia.Modules.OperateShow.OperateShowManager.showRoomTableConsumptionWindow(null, CheckoutManager.m_DataRoomTable, null, ElmeVia.Modules.HandManagers.PatternType.OneRoom, true, win);
+                    VeltaVia.Modules.OperateShow.OperateShowManager.showRoomTableConsumptionWindow(null, CheckoutManager.m_DataRoomTable, null, ElmeVia.Modules.HandManagers.PatternType.Check, true, win);
                 }
                 else if (CheckoutManager.m_DataHandInfo != null)
                 {
-                    VeltaVia.Modules.OperateShow.OperateShowManager.showRoomTableConsumptionWindow(CheckoutManager.m_DataHandInfo, null, null, ElmeVia.Modules.HandManagers.PatternType.OneHand, true, win);
+                    VeltaVia.Modules.OperateShow.OperateShowManager.showRoomTableConsumptionWindow(CheckoutManager.m_DataHandInfo, null, null, ElmeVia.Modules.HandManagers.PatternType.Check, true, win);
                 }
                 // The window may have changed items, so the list is always rebuilt when this
                 // branch ends.
@@ -395,7 +395,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         /// <param name="e"></param>
         public void BtnReadCard_Click(object sender, RoutedEventArgs e)
         {
-            OpenNFCWindow();
+            ReadHandMsg();
         }
     }
 }

@@ -467,5 +467,94 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 }
             }
         }
+
+        /// <summary>
+        /// 打开手牌号查询（快速签到）：显示查询框并打开屏幕键盘
+        /// </summary>
+        private void ButtonOpenSerachClick(object sender, RoutedEventArgs e)
+        {
+            txtCommoditySearch.Visibility = Visibility.Visible;
+            txtCommoditySearch.Text = "";
+            txtCommoditySearch.IsKeyboardCapacityEnabled = true;
+            txtCommoditySearch.Focus();
+        }
+
+        /// <summary>
+        /// 关闭手牌号查询的屏幕键盘
+        /// </summary>
+        private void ClosePopup()
+        {
+            txtCommoditySearch.IsKeyboardCapacityEnabled = false;
+        }
+
+        /// <summary>
+        /// 手动选择手牌：选中的手牌号按查询框的查询处理（同样的账单状态检查）
+        /// </summary>
+        private void BtnHandMove_Click(object sender, RoutedEventArgs e)
+        {
+            VeltaVia.Views.FrontDeskViews.HandOperation.HandSelectInput handSelectInput = new VeltaVia.Views.FrontDeskViews.HandOperation.HandSelectInput(VeltaVia.Views.FrontDeskViews.HandOperation.HandInputOperate.SelectHand);
+            handSelectInput.Owner = PublicVariables.CurrentWindow;
+            handSelectInput.ShowDialog();
+            if (handSelectInput.handInfo == null)
+            {
+                return;
+            }
+            txtCommoditySearch.Text = handSelectInput.handInfo.v_no;
+            ucCommoditySearchClick();
+            txtCommoditySearch.Text = "";
+        }
+
+        /// <summary>
+        /// 刷新当前手牌：重新读取手牌记录并显示手牌号
+        /// </summary>
+        public void RefreshHandInfo()
+        {
+            if (CheckoutManager.m_DataHandInfo == null)
+            {
+                return;
+            }
+            base_hand_info handInfo = HandManager.Instance.GetNoHandModel(CheckoutManager.m_DataHandInfo.v_no);
+            if (handInfo != null)
+            {
+                CheckoutManager.m_DataHandInfo = handInfo;
+            }
+            lbHand.Content = CheckoutManager.m_DataHandInfo.v_no;
+        }
+
+        /// <summary>
+        /// 读取商品所属的商品分类（会员卡扣款说明按商品分类判断）
+        /// </summary>
+        private void getGoodFamilyInfos()
+        {
+            List<base_goods_info> goodsList = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetGoodsModelList();
+            if (goodsList == null)
+            {
+                return;
+            }
+            foreach (var item in SellProductInfoList)
+            {
+                // Only goods (classify 1) belong to a goods type; services keep 0.
+                if (item.PrestoreItem == null || item.PrestoreItem.i_item_classify != 1)
+                {
+                    continue;
+                }
+                base_goods_info goods = goodsList.FirstOrDefault(w => w.pk == item.PrestoreItem.i_item_pk);
+                if (goods != null)
+                {
+                    item.GoodsTypeId = goods.i_type_pk;
+                }
+            }
+        }
+
+        /// <summary>
+        /// 手牌结账时显示手牌工具（手牌号、查询框、读卡）
+        /// </summary>
+        private void checkIfShowEmployeeToolStyle()
+        {
+            this.lbHand.Visibility = Visibility.Visible;
+            this.lbHand.Content = CheckoutManager.m_DataHandInfo.v_no;
+            this.txtCommoditySearch.Visibility = Visibility.Visible;
+            this.BtnReadCard.Visibility = Visibility.Visible;
+        }
     }
 }

@@ -373,4 +373,31 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             }
         }
     }
+
+    /// <summary>
+    /// 促销减免方案的类型（sale_plan_breaks.i_break_type，GetPlanBreakTakeEffectList 的第一个参数）
+    /// </summary>
+    public enum PlanBreakTypeEnum
+    {
+        /// <summary>满指定商品减免开台费（房费）</summary>
+        MnzdspJmkt = 3
+    }
+
+    /// <summary>
+    /// 促销减免方案适用的会员类型（sale_plan_breaks.i_mem_type_pk）：0 为普通（不限会员类型）
+    /// </summary>
+    public enum PlanVipLxEnum
+    {
+        PtVipMember = 0
+    }
+
+    /// <summary>
+    /// 满指定商品减免的判定方式（sale_plan_breaks.i_break_mode）：1 任意一项，2 全部必备，3 至少 f_amount 项
+    /// </summary>
+    public enum EquipmentChangeBreakDetailModeEnum
+    {
+        Rand = 1,
+        Fix = 2,
+        Par = 3
+    }
 }

@@ -334,4 +334,22 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         public OtherPaymentMethodsUCtrl_Two.paymentClickDelegate PaymentClickDelegateMethod;
     }
 
+    /// <summary>
+    /// 收银方式的固定编号（base_cashier_way.v_no）
+    /// </summary>
+    public class platPayWay
+    {
+        /// <summary>
+        /// 微信 8、支付宝 16 与 OtherPaymentMethodsUCtrl 的固定按钮同值；其余编号在别处都没有取值，从 100 起
+        /// </summary>
+        public enum ChashierPaywayEnum
+        {
+            Wx = 8,
+            AliPay = 16,
+            LeiQian = 100,
+            MealCoupon = 101,
+            CommonCoupon = 102,
+            YinHangKa = 103
+        }
+    }
 }

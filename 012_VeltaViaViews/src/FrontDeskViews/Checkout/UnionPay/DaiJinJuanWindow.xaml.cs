@@ -134,7 +134,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             tzxTextBoxAmount.Focus();
             tzxTextBoxAmount.SelectAll();
             //出纳干涉
-            string sign = SystemParameterSettingManager.Instance.xtszGetModelValue(SystemParameterSettingConstSettings.CashierShowRedPackDetail, SystemParameterSettingConstCategory.System);
+            string sign = SystemParameterSettingManager.Instance.xtszGetModelValue(ElmeVia.Modules.ParameterSetting.SystemParameterSetting.i_cashier_show_red_pack_detail, "");
             // The two amount labels appear only when the setting equals this exact text. Any other
             // value keeps them collapsed.
             if (sign == "启用")

@@ -199,7 +199,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     continue;
                 handInfoIfGusetRoom =
                     handInfoIfGusetRoom.Where(o =>
-                        o.i_hand_status == DotNetLanguageSspport.GetEnumIntValue(HandStatuTypeEnum.UNOPEN)).ToList();
+                        o.i_status == (int)GarviTro.BLL.BaseDataManagement.HandStatus.HandStatusShiYong).ToList();
                 if (handInfoIfGusetRoom == null || handInfoIfGusetRoom.Count == 0)
                     continue;
                 foreach (base_hand_info item in handInfoIfGusetRoom)
@@ -354,7 +354,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // Member details are rebuilt only for member-card payment ways that have a member
             // loaded.
             if (cashierItem.i_payment_type.GetValueOrDefault() ==
-                (int)PaymentTypeEnum.会员卡 &&
+                (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_MembershipCard &&
                 MemberManager.MemberData != null)
             {
                 BuildMemberInfo();
@@ -448,15 +448,41 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             loadComboBoxDataList();
             // The payment text is reset, and the member, coupons and earlier payments are cleared,
             // before the totals are computed again.
-            setPaymentText(100m);
+            setBillDiscount(100m);
             MemData = null;
             MemberManager.MemberData = null;
-            btnYHQ_Click();
+            RestJMMemberDisCountCoupon();
             deletePayPaymentWayList();
             m_CheckoutMoneyInfo.YouhuiMoney = decimal.Zero;
             m_isGuestRoomMoney = false;
             CalJMTotal();
-            CalShishouMoney();
+            SetQuickPayment();
+        }
+
+        /// <summary>
+        /// 会员卡收款后刷新会员信息和积分
+        /// </summary>
+        private void BuildMemberInfo()
+        {
+            MemData = MemberManager.MemberData;
+            MemberManager.Instance.memberCheckoutItemInfo();
+            CalMemIntegralPoint();
+        }
+
+        /// <summary>
+        /// 刷新待收金额显示
+        /// </summary>
+        private void refreshBalanceMoney()
+        {
+            txbNeedMoney.Text = m_CheckoutMoneyInfo.BalanceMoney.ToString("0.00");
+        }
+
+        /// <summary>
+        /// 刷新房间下拉列表
+        /// </summary>
+        private void loadComboBoxDataList()
+        {
+            klJCBqoV15D.Items.Refresh();
         }
     }
 }

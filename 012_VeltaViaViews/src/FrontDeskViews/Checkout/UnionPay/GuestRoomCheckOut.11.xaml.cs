@@ -12,6 +12,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 {
 	public partial class GuestRoomCheckOut : FenteTia.Template.WindowBase
 	{
+		/// <summary>
+		/// 房间下拉：列出 RoomInfoList，选中项与 SelectRoomInfo 双向绑定，切换房间时重建账单。
+		/// </summary>
+		internal ComboBox klJCBqoV15D;
 		internal TextBlock txtGuestName;
 		internal TextBlock txtGuestTelephone;
 		internal TextBlock txtRoomNo;
@@ -83,6 +87,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			guestInfoPanel.Children.Add(txtEndTime = new TextBlock());
 			root.Children.Add(guestInfoPanel);
 
+			klJCBqoV15D = new ComboBox { DisplayMemberPath = "RoomInfoModel.v_name" };
+			klJCBqoV15D.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("RoomInfoList") { Source = this });
+			klJCBqoV15D.SetBinding(Selector.SelectedItemProperty, new Binding("SelectRoomInfo") { Source = this, Mode = BindingMode.TwoWay });
+			klJCBqoV15D.SelectionChanged += CmbRoomNoSelectionChanged;
+			root.Children.Add(klJCBqoV15D);
+
 			var selectAllCheckBox = new FrameworkElementFactory(typeof(CheckBox));
 			selectAllCheckBox.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(CheckedStateChangeCommodit));
 			var itemCheckBox = new FrameworkElementFactory(typeof(CheckBox));
@@ -108,9 +118,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			itemTypePanel.Children.Add(PackageItems = new ZenrarenRadioButton());
 			PackageItems.Checked += hEJCvj4Auae;
 			itemTypePanel.Children.Add(zenrarenButtonSave = new ZenrarenButtonSave());
-			zenrarenButtonSave.Click += eaUCvioUg1K;
+			zenrarenButtonSave.Click += BtnHandTransferInClick;
 			itemTypePanel.Children.Add(zenrarenButtonSave1 = new ZenrarenButtonSave());
-			zenrarenButtonSave1.Click += tRkCvtZq9hZ;
+			zenrarenButtonSave1.Click += BtnRoomWashInClick;
 			root.Children.Add(itemTypePanel);
 
 			DataGrid2 = new ZenrarenDataGrid();
@@ -132,15 +142,15 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
 			DiscountPanel = new WrapPanel();
 			var firstActionButton = new ZenrarenButtonEx();
-			firstActionButton.Click += wmsCvfeTZLV;
+			firstActionButton.Click += ClickMemberName;
 			DiscountPanel.Children.Add(firstActionButton);
 			var secondActionButton = new ZenrarenButtonEx();
-			secondActionButton.Click += DVrCvbwILVH;
+			secondActionButton.Click += ClickMemberFingerpint;
 			DiscountPanel.Children.Add(secondActionButton);
 			DiscountPanel.Children.Add(btnFreeBill = new ZenrarenButtonEx());
 			btnFreeBill.Click += ClickFreeSingle;
 			DiscountPanel.Children.Add(btnDiscount = new ZenrarenButtonEx());
-			btnDiscount.Click += O18CvzR3ktf;
+			btnDiscount.Click += ClickBillZero;
 
 			var moreInfoPanel = new StackPanel();
 			moreInfoPanel.Children.Add(btnDiscountPlan = new ZenrarenButtonEx());
@@ -158,6 +168,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			root.Children.Add(DiscountPanel);
 
 			Content = root;
+		}
+
+		/// <summary>
+		/// 商品列表选中行即当前商品
+		/// </summary>
+		private void IInCvwf6TUE(object sender, SelectionChangedEventArgs e)
+		{
+			SelectSellProductInfo = DataGrid.SelectedItem as VallaNia.Models.Model.SellProductInfoModel;
 		}
 	}
 }

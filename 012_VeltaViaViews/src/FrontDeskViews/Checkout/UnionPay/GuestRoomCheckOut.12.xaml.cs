@@ -56,5 +56,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         /// </summary>
         private bool OqHCBlVBDuA;
         private bool clcCBwrn4F7;
+
+        /// <summary>
+        /// 结账商品行的来源类型（SellProductInfoModel.m_ItemType）：0 普通点单，1 团购；只有这两类可用代金券抵扣
+        /// </summary>
+        private enum SellItemType : byte
+        {
+            Common = 0,
+            Group = 1
+        }
     }
 }

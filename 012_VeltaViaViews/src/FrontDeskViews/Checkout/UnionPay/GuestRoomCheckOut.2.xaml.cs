@@ -93,7 +93,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 // because the discount calls further down read MemberManager.MemberData.
                 this.MemData = null;
                 MemberManager.MemberManager.MemberData = null;
-                checkPointMoney();
+                CalMemIntegralPoint();
                 deletePayPaymentWayList();
                 // Any rounding amount is dropped and the totals are recalculated only after the
                 // payment list has been emptied, so old payments never count against the new room.
@@ -189,7 +189,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
                         if (g3ECBLa2obr)
                         {
-                            _setRepeatConsumePlan();
+                            allCheckboxConfig();
                         }
                         // Calling the room selection handler again redisplays the room with the
                         // new items added. When g3ECBLa2obr is set, the repeat-consume plan is
@@ -228,7 +228,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
                     if (g3ECBLa2obr)
                     {
-                        _setRepeatConsumePlan();
+                        allCheckboxConfig();
                     }
                     else
                     {
@@ -294,14 +294,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
                 IsMemberRoomFlag = true;
 
-                SetViewDataSouceByMemberSelect(typeModel, getCheckOutPaymentWay());
-                checkPointMoney();
+                ResetMemberDiscount(typeModel, getCheckOutPaymentWay());
+                CalMemIntegralPoint();
                 // m_i_member_auto_deduction_fee equal to 0 means promotions are applied. Any other
                 // value opens the member checkout window instead.
                 if (m_i_member_auto_deduction_fee == 0)
-                    SelectPromotionToPay();
+                    CalPromotionRequest();
                 else
-                    CheckOutMemberWindonw(MemberManager.MemberManager.MemberData);
+                    HandlePayment(MemberManager.MemberManager.MemberData);
             }
             else
             {
@@ -309,7 +309,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 // shown are refreshed.
                 MemberManager.MemberManager.MemberData = null;
                 MemData = null;
-                checkPointMoney();
+                CalMemIntegralPoint();
             }
 
         }
@@ -534,5 +534,49 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             RefreshPaymentWayList();
         }
         #endregion
+
+        /// <summary>
+        /// 套餐项目
+        /// </summary>
+        private void hEJCvj4Auae(object sender, RoutedEventArgs e)
+        {
+            if (SelectRoomInfo == null)
+                return;
+
+            List<VallaNia.Models.Model.SellProductInfoModel> newBillList = SelectRoomInfo.SellProductInfoModelList.Where(t => t.I_item_list_type == 2).ToList();
+            SellProductInfoList = new ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>(newBillList);
+            deletePayPaymentWayList();
+            CalJMTotal();
+            SetQuickPayment();
+        }
+
+        /// <summary>
+        /// 重新计算结账金额并刷新应收
+        /// </summary>
+        private void SetQuickPayment()
+        {
+            CalCheckoutMoney();
+            UpdateAmountReceivableText();
+        }
+
+        /// <summary>
+        /// 应收变化后刷新支付列表
+        /// </summary>
+        private void RefreshPaymentWayList()
+        {
+            UpdateAmountReceivableText();
+            WayDataGrid.Items.Refresh();
+        }
+
+        /// <summary>
+        /// 标出结账支付方式中仍可用（收银方式未停用）的，折扣按可用的支付方式计算
+        /// </summary>
+        private void PaymentWayCanUseProcessing()
+        {
+            foreach (CheckoutManager.CheckOutPaymentWayModel payWay in CheckOutPaymentWayModelDataSource)
+            {
+                payWay.CheckWay = (payWay.baseCashierWay != null && payWay.baseCashierWay.i_disable_flag != 1) ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
     }
 }

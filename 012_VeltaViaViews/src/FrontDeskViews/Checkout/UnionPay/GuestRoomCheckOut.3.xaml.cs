@@ -427,5 +427,29 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         }
         #endregion
 
+        /// <summary>
+        /// 当前结账商品中的客房消费行
+        /// </summary>
+        private List<SellProductInfoModel> GetRoomItems()
+        {
+            return getCurrentSellProductList().Where(m => m.IsGuestRoom).ToList();
+        }
+
+        /// <summary>
+        /// 按结账房间重算房费、服务费、开台费和客房房费（含会员房价优惠）
+        /// </summary>
+        private void UpdateHandMoney()
+        {
+            countCheckOutTotalMoney();
+        }
+
+        /// <summary>
+        /// 抹零金额清零，由本次计算重新得出
+        /// </summary>
+        private void CalMolingMoney()
+        {
+            CheckoutManager.Instance().molingMoney = 0;
+            m_CheckoutMoneyInfo.MolingMoney = 0;
+        }
     }
 }

@@ -293,17 +293,17 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                             MemData = MemberManager.MemberData;
                             IsMemberRoomFlag = true;
                             //添加折扣
-                            addDisConut(mem_types,UnionNotice());
+                            ResetMemberDiscount(mem_types, getCheckOutPaymentWay());
                             //计算费用    查询出该会员的消费
                             MemberManager.Instance.memberCheckoutItemInfo();
-                            countMemberFee();
+                            CalculationFk();
                             //刷新DataGird
                             refreshDataGird();
                             // When automatic deduction is off, only the room side is recalculated.
                             // Otherwise the member payment runs immediately.
                             if (m_i_member_auto_deduction_fee == 0)
                             {
-                                CancleRoom();
+                                CalPromotionRequest();
                             }
                             else
                             {
@@ -346,7 +346,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         }
                         if (MemberManager.MemberData != null)
                         {
-                            if (!isSuppourtPayPayWay(e))
+                            if (!SetPaymentWayDiscount(e))
                             {
                                 break;
                             }
@@ -375,7 +375,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         }
                         if (MemberManager.MemberData != null)
                         {
-                            if (!isSuppourtPayPayWay(e))
+                            if (!SetPaymentWayDiscount(e))
                             {
                                 break;
                             }
@@ -540,5 +540,40 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             }
         }
 
+        /// <summary>
+        /// 收款后刷新找零和待收
+        /// </summary>
+        private void countMoneyChannge()
+        {
+            m_CheckoutMoneyInfo.ChangeMoeny = CheckOutPaymentWayModelDataSource.Sum(p => p.ChangeMoney);
+            refreshBalanceMoney();
+        }
+
+        /// <summary>
+        /// 会员要有会员类型，且会员收银方式可用
+        /// </summary>
+        private bool detectMemberAndWayName(mem_type memType)
+        {
+            if (memType == null)
+            {
+                MessageBoxHelper.showDialog(@"该会员没有会员类型,请更换支付方式");
+                return false;
+            }
+            base_cashier_way memberWay = CashierWayManager.Instance.GetCashierWayModelByNo(Constants.CashierWay_MEMBER);
+            if (memberWay == null || memberWay.i_disable_flag == 1)
+            {
+                MessageBoxHelper.showDialog(@"会员收银方式不可用,请更换支付方式");
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 刷新商品列表
+        /// </summary>
+        private void refreshDataGird()
+        {
+            DataGrid.Items.Refresh();
+        }
     }
 }

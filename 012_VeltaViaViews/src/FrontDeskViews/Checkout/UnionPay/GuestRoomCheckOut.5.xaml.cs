@@ -222,7 +222,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             this.CheckOutPaymentWayModelDataSource.Add(payWayModel);
             if (baseCashierWay.i_payment_type.GetValueOrDefault() == 6 && MemberManager.MemberData != null)
             {
-                tjvCBuBHvGK();
+                SetPaymentWayDiscount();
             }
             if (_isShow)
             {
@@ -364,7 +364,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             {
                 // An amount under 0.01 is booked to the default cashier way. Anything larger goes
                 // to the bank cashier way.
-                base_cashier_way cashierWay = e < 0.01m ? getDefaultCashierWayModel() : QuaviNex.Device.PrintClientControlBase.getBankCashierWayModel();
+                base_cashier_way cashierWay = e < 0.01m ? getDefaultCashierWayModel() : getBankCashierWayModel();
                 LocalPayment(cashierWay, e);
             }));
         }
@@ -490,6 +490,56 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 runBillsPayWay = CashierWayManager.Instance.GetCashierWayModelByNo("zhuanzhang");
                 LocalPayment(runBillsPayWay, e);
             }));
+        }
+
+        /// <summary>
+        /// 跑单/退款记账的收银方式
+        /// </summary>
+        private base_cashier_way runBillsPayWay = null;
+
+        /// <summary>
+        /// 收银窗口收到的款项记为一条支付方式，收齐即结账
+        /// </summary>
+        void LocalPayment(base_cashier_way cashierWay, decimal money)
+        {
+            if (cashierWay == null)
+            {
+                return;
+            }
+            CheckOutPayment(cashierWay, money, true, 0);
+            if (this.m_CheckoutMoneyInfo.BalanceMoney == 0)
+            {
+                tryRechkoutComplete(SpecialPayment.SpecialPaymentNormalBills);
+                return;
+            }
+            countMoneyChannge();
+        }
+
+        /// <summary>
+        /// 退款后清除找零
+        /// </summary>
+        void ClearRetmoney()
+        {
+            this.m_CheckoutMoneyInfo.ChangeMoeny = 0;
+            refreshBalanceMoney();
+        }
+
+        /// <summary>
+        /// 收银窗口（聚合支付）收款所记的收银方式：支付类型 15，没有时用默认收银方式
+        /// </summary>
+        base_cashier_way getBankCashierWayModel()
+        {
+            base_cashier_way cashierWay = null;
+            var cashierWayList = CashierWayManager.Instance.GetCashierWayModelList();
+            if (cashierWayList != null && cashierWayList.Count > 0)
+            {
+                cashierWay = cashierWayList.FirstOrDefault(q => q.i_payment_type == (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_ZENRAREN);
+            }
+            if (cashierWay == null)
+            {
+                cashierWay = getDefaultCashierWayModel();
+            }
+            return cashierWay;
         }
     }
 }

@@ -75,7 +75,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // SMS verification.
             if (codetatus == "0" && MemberManager.BuiltCodeNo == memberModel.v_inlay_no)
             {
-                AddPackage(memberModel);
+                CalFromSelectWebUseGuestRoomCheckOut(memberModel);
                 return;
             }
 
@@ -94,12 +94,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 verificationCodeWindow.ShowDialog();
                 if (verificationCodeWindow.isSuccess)
                 {
-                    AddPackage(memberModel);
+                    CalFromSelectWebUseGuestRoomCheckOut(memberModel);
                 }
             }
             else
             {
-                AddPackage(memberModel);
+                CalFromSelectWebUseGuestRoomCheckOut(memberModel);
             }          
             
         }

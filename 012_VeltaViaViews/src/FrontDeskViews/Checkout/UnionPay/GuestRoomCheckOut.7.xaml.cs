@@ -48,10 +48,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 switch (e.i_pwd_type)
                 {
                     //卡密码
-                    case (int)IPwd_Type.CardPWD:
+                    case (int)MemberProfileManager.EMemberPasswordType.OrdinaryPwd:
                         break;
                     //会员卡指纹录入
-                    case (int)IPwd_Type.FingerPWD:
+                    case (int)MemberProfileManager.EMemberPasswordType.FingerPwd:
                         List<string> fingers = new List<string>();
                         if (!string.IsNullOrEmpty(e.v_zhiwen1))
                         {
@@ -88,7 +88,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         private bool memberPasswordManager(mem_data e)
         {
             //没有密码不弹出输入框
-            if (e == null || e.i_pwd_type != (int)IPwd_Type.CardPWD || string.IsNullOrEmpty(e.v_password))
+            if (e == null || e.i_pwd_type != (int)MemberProfileManager.EMemberPasswordType.OrdinaryPwd || string.IsNullOrEmpty(e.v_password))
             {
                 return true;
             }
@@ -241,13 +241,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
                                 MemData = null;
                                 MemberManager.MemberData = null;
-                                this.AddHangedPaymentWay(100);
+                                this.setBillDiscount(100);
                                 return;
                             }
                             else
                             {
                                 //显示应还款额度
-                                this.AddHangedPaymentWay(100);
+                                this.setBillDiscount(100);
                                 MemData = MemberManager.MemberData;
                                 break;
                             }
@@ -360,7 +360,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             //通过总金额重中计算应收金额
             UpdateAmountReceivableText();
             //重新计算赠送菜式
-            moreHandCalTotal();
+            SetQuickPayment();
         }
 
         //处理是否是会员
@@ -460,11 +460,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
                         if (m_i_member_auto_deduction_fee == 0)
                         {
-                            myListbox1.SelectedIndex = 0;
+                            WayDataGrid.SelectedIndex = 0;
                         }
                         else
                         {
-                            OnSelectionMethodByMemberType(memData);
+                            HandlePayment(memData);
                         }
 
                     }
@@ -568,9 +568,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             }
             else
             {
-                FillMemberDispose();
+                memberChuZhiJine();
                 //结账方式改变时重新计算是否折扣到账
-                HandleDiscountShouJiEtc();
+                SetPaymentWayDiscount();
             }
         }
 
@@ -585,7 +585,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             Dictionary<int, decimal> Hierarchy = new Dictionary<int, decimal>();
             foreach (CheckOutPaymentWayModel item in CheckoutManager.checkOutPaymentWayList)
             {
-                if (item.baseCashierWay.i_payment_type == (int)CashierWayType.CouponST)
+                if (item.baseCashierWay.i_payment_type == (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_Vouchers)
                 {
                     if (Hierarchy.ContainsKey(item.baseCashierWay.pk))
                     {
@@ -633,7 +633,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             ObservableCollection<CheckOutPaymentWayModel> updateData = new ObservableCollection<CheckOutPaymentWayModel>();
             foreach (CheckOutPaymentWayModel item in CheckOutPaymentWayModelDataSource)
             {
-                if (item.baseCashierWay.i_payment_type == (int)CashierWayType.CouponST && item.baseCashierWay.pk == baseCashierWay.pk)
+                if (item.baseCashierWay.i_payment_type == (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_Vouchers && item.baseCashierWay.pk == baseCashierWay.pk)
                 {
 
                     if (item.Money > money)
@@ -661,6 +661,46 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
             }
             DataGrid.Items.Refresh();
+        }
+
+        /// <summary>
+        /// 通过总金额重新计算应收并刷新显示
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdateAmountReceivableText()
+        {
+            m_CheckoutMoneyInfo.ShouldInMoney = m_CheckoutMoneyInfo.LastMoney;
+            txbShouldMoney.Text = m_CheckoutMoneyInfo.ShouldInMoney.ToString("0.00");
+            refreshBalanceMoney();
+        }
+
+        /// <summary>
+        /// 已有非押金的收款时不能改为会员结账
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool checkORCConvertToMemberFlag(GarviTro.mem_type memberType)
+        {
+            var checkOutPaymentWayList = CheckOutPaymentWayModelDataSource.ToList().Where(p => p.IsCashPledge == false).ToList();
+            if (checkOutPaymentWayList.Count > 0)
+            {
+                MessageBoxHelper.GetUiMessageByUiMessageBaseDataKey(GetType(), Constants.KeyMeiBaoCunFeiYongJiCheng).ShowMessage();
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 会员类型限制刷卡时段，当前不在时段内时不能用于客房结账
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool checkMemberRoomType(GarviTro.mem_type memberType)
+        {
+            if (MemberManager.Instance.swipingCardLimitType(memberType) == 4)
+            {
+                MessageBoxHelper.ShowErrorTip("该会员类型当前时段不能使用");
+                return false;
+            }
+            return true;
         }
     }
 }

@@ -39,7 +39,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
             foreach (var p in CheckOutPaymentWayModelDataSource)
             {
-                if (p.baseCashierWay.i_payment_type != EnumClass.PaymentWayType.会员优惠券)//不是会员优惠券
+                if (p.baseCashierWay.i_payment_type != (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_Vouchers)//不是会员优惠券
                     continue;
 
                 // Only coupons with a known amount and i_source 0 are matched, by code number
@@ -115,7 +115,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
             foreach (var p in CheckOutPaymentWayModelDataSource)
             {
-                if (p.baseCashierWay.i_payment_type != EnumClass.PaymentWayType.会员优惠券)//不是会员优惠券
+                if (p.baseCashierWay.i_payment_type != (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_Vouchers)//不是会员优惠券
                     continue;
 
                 var mem_coupon = list.FirstOrDefault(r => r.f_amount != null && r.i_source == 0 && r.v_code_num == p.baseCashierWay.v_sw_no);
@@ -487,6 +487,32 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             f_room_money_consumption_money = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_room_money_consumption_money).ConvertStringToDecimal();
             v_reduction_room_money_type_show = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.v_reduction_room_money_type_show);
 
+        }
+
+        /// <summary>
+        /// 房费变化后重算房费和应收
+        /// </summary>
+        private void CalculationFk()
+        {
+            countCheckOutTotalMoney();
+            SetQuickPayment();
+        }
+
+        /// <summary>
+        /// 减免前的房费合计：房费、服务费、手牌费和陪练费作为满减的底数
+        /// </summary>
+        private void CalJMRoomMoneyTotal()
+        {
+            countCheckOutTotalMoney();
+            CheckoutManager.m_elseAllMoney = CheckoutManager.roomMoney + CheckoutManager.fwfMoney + CheckoutManager.handMoney + CheckoutManager.m_peiLianYingShouMoney;
+        }
+
+        /// <summary>
+        /// 执行各类减免
+        /// </summary>
+        private void CalJMMoneyTotal()
+        {
+            ReductionConsumption();
         }
     }
 }

@@ -434,7 +434,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         {
             // Only payment methods whose CheckWay is Visible count as currently selected.
             List<base_cashier_way> baseCashierWays = 
-                CheckOutPaymentWayModelDataSource.Where(p => p.CheckWay == Visibility.Visible).Select(p => p.BaseCashierWay).ToList();
+                CheckOutPaymentWayModelDataSource.Where(p => p.CheckWay == Visibility.Visible).Select(p => p.baseCashierWay).ToList();
             return baseCashierWays;
         }
 
@@ -624,6 +624,25 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // The dialog is modal, so this method returns only after the user closes the
             // confirmation.
             packageRecordInfo.ShowDialog();
+        }
+
+        /// <summary>
+        /// 按会员类型和所选支付方式重新计算商品折扣（合并结账时每个房间的商品也一并计算）
+        /// </summary>
+        /// <param name="memType">会员类型</param>
+        /// <param name="baseCashierWays">参与计算的支付方式</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetCheckPaymentSellDiscount(mem_type memType, List<base_cashier_way> baseCashierWays)
+        {
+            ObservableCollection<SellProductInfoModel> sellProductInfoModels = getCurrentSellProductList();
+            DiscountManager.Instance.memberDiscount(memType, MemberManager.MemberData, sellProductInfoModels, baseCashierWays);
+            if (g3ECBLa2obr)
+            {
+                foreach (RoomInforClass roomInforClass in RoomInfoList)
+                {
+                    DiscountManager.Instance.memberDiscount(memType, MemberManager.MemberData, roomInforClass.SellProductInfoModelList, baseCashierWays);
+                }
+            }
         }
     }
 }

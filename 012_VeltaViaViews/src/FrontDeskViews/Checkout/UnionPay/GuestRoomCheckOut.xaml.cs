@@ -483,5 +483,49 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             }
         }
         #endregion
+
+        /// <summary>
+        /// 初始化房间商品：未签单的手牌单转入所属房间，各房间商品全部选中
+        /// </summary>
+        private void InitRoom_LV()
+        {
+            noopenBillInfo();
+            foreach (RoomInforClass roomInfo in RoomInfoList)
+            {
+                _GetAllItemsTrue(roomInfo);
+            }
+            loadComboBoxDataList();
+        }
+
+        /// <summary>
+        /// 初始化支付方式：清空已收款项，支付列表显示本窗口的结账支付方式
+        /// </summary>
+        private void InitPaymentWay()
+        {
+            deletePayPaymentWayList();
+            WayDataGrid.ItemsSource = CheckOutPaymentWayModelDataSource;
+        }
+
+        /// <summary>
+        /// 重置优惠：抹零清除；有会员时按会员类型重算折扣，否则恢复原价，再重算应收
+        /// </summary>
+        private void InitDiscountPanel()
+        {
+            PopupMoreInfo.IsOpen = false;
+            m_CheckoutMoneyInfo.YouhuiMoney = decimal.Zero;
+            GarviTro.mem_type memType = null;
+            if (MemData != null)
+            {
+                memType = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getLxModel(MemData.v_hy_lx_no);
+            }
+            if (memType != null)
+            {
+                ResetMemberDiscount(memType, getCheckOutPaymentWay());
+            }
+            else
+            {
+                setBillDiscount(100);
+            }
+        }
     }
 }

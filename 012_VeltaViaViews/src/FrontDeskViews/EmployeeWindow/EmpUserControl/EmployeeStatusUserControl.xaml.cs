@@ -729,7 +729,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
             {
                 emp_staff_info empInfo = win.staffInfoModel;
                 //改变房钟员工状态
-                DispatchSequenceManager.UpEmpInfo(empInfo);
+                DispatchSequenceManager.upDataEmpInfo(empInfo);
                 LoadedRoomStaffList();
             }
         }
@@ -744,7 +744,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
             {
                 return;
             }
-            DispatchSequenceManager.addClick(SelectStaffData.StaffModel);
+            EmpMcbManager.empPlusClock(SelectStaffData.StaffModel);
             LoadedRoomStaffList();
         }
 

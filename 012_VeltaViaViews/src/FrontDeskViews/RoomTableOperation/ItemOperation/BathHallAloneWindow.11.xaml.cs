@@ -71,10 +71,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 case KeyBoardOperateTag.OrderInformationSettingsReturn: GideItem_MouseDoubleClickL(); break;
                 case KeyBoardOperateTag.OrderInformationSettingsChangeRoom: btnTransferItemMethod(); break;
                 case KeyBoardOperateTag.OrderInformationSettingsReplace: AddNextBellPeopple(false); break;
-                case KeyBoardOperateTag.OrderInformationSettingsExecute: _executeItemOperation(); break;
+                case KeyBoardOperateTag.OrderInformationSettingsExecute: _GideOrder_Click(null, null); break;
                 // The operate and clear commands reuse the click handlers and pass null sender and
                 // args, so those handlers must not depend on either argument.
-                case KeyBoardOperateTag.OrderInformationSettingsOperate: BtnOperate_Click(null, null); break;
+                case KeyBoardOperateTag.OrderInformationSettingsOperate: BtnPlaceOrder_Click(null, null); break;
                 /*清空订单*/ case KeyBoardOperateTag.OrderInformationSettingsClear: btnDel_Click(null, null); break;
                 default: break;
             }
@@ -505,5 +505,17 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
         }
         #endregion
+        /// <summary>
+        /// 清空订单：确认后删除本操作员的登单并刷新列表
+        /// </summary>
+        private void btnDel_Click(object sender, RoutedEventArgs e)
+        {
+            if (!MessageBoxHelper.ShowDialog("确定要清空订单吗?", "提示"))
+            {
+                return;
+            }
+            DeleteCurrentUserPrestoreItems();
+            GetPrestoreItemList();
+        }
     }
 }

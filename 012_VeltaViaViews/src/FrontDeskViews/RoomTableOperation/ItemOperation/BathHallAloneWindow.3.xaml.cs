@@ -561,5 +561,38 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 LoadChildList(name, secondGoodsType, childTreeModel);
             }
         }
+        /// <summary>
+        /// 加载包区授权类别节点：只显示授权类别时（参数 i_select_Items_type_show 为 1），列出授权的类别
+        /// </summary>
+        private void LoadBaoQuAction()
+        {
+            if (this.IsDetermineActive != 1 || this.GoodsTypeList == null)
+            {
+                return;
+            }
+            List<base_goods_type> baoQuGoodsTypes = CommodityManger.AllItemTypes.Where(x => this.GoodsTypeList.Contains(x.pk.ToString())).OrderBy(x => x.i_sort_num).ToList();
+            if (baoQuGoodsTypes.Count == 0)
+            {
+                return;
+            }
+            TreeViewModel baoQuTreeModel = new TreeViewModel();
+            baoQuTreeModel.Name = "包区商品";
+            baoQuTreeModel.No = "--";
+            baoQuTreeModel.Pk = -1;
+            baoQuTreeModel.ItemType = 0;
+            baoQuTreeModel.ChildList = new ObservableCollection<TreeViewModel>();
+            foreach (var goodsType in baoQuGoodsTypes)
+            {
+                TreeViewModel childTreeModel = new TreeViewModel();
+                childTreeModel.Name = goodsType.v_name;
+                childTreeModel.No = goodsType.v_no;
+                childTreeModel.Pk = goodsType.pk;
+                childTreeModel.ItemType = 0;
+                childTreeModel.TreeMode = goodsType;
+                childTreeModel.ChildList = new ObservableCollection<TreeViewModel>();
+                baoQuTreeModel.ChildList.Add(childTreeModel);
+            }
+            GoodsTypeTreeLists.Add(baoQuTreeModel);
+        }
     }
 }

@@ -365,7 +365,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             Update_List_Lisbox_Item(prestoreItemModel, true);
             //从上到下选中 
-            addGoods();
+            UpdateCountAndTotal();
 
 
 

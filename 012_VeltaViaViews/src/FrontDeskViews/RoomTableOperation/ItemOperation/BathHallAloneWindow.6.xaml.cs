@@ -78,7 +78,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     btnShopPrintMethod();
                     break;
                 case "btnItemOther":
-                    btnItemOtherMethod();
+                    EditItem();
                     break;
                 case "btnFinishClock":
                     btnFinishClockMethod();
@@ -129,7 +129,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     AddNextBellPeopple(false);
                     break;
                 case "btnUpClick":
-                    _executeItemOperation();
+                    _GideOrder_Click(null, null);
                     break;
                 default:
                     break;
@@ -147,7 +147,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 return;
             }
             string strPrompt = "";
-            if (!ItemsComManager.IsReplaceServer(PrestoreItemSelect.BillPrestoreItem, ref strPrompt))
+            if (!ItemsComManager.IsReplaceServer(PrestoreItemSelect.BillPrestoreItem, out strPrompt))
             {
                 MessageBoxHelper.ShowLoseMsg(strPrompt, "温馨提示");
                 return;
@@ -173,7 +173,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 return;
             }
             string strPrompt = "";
-            if (!ItemsComManager.IsChangeRoomItem(PrestoreItemSelect.BillPrestoreItem, ref strPrompt))
+            if (!ItemsComManager.IsChangeRoomItem(PrestoreItemSelect.BillPrestoreItem, out strPrompt))
             {
                 MessageBoxHelper.ShowLoseMsg(strPrompt, "温馨提示");
                 return;
@@ -452,6 +452,84 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
             }
 
+        }
+
+        /// <summary>
+        /// 下一位（true）：选择接着服务的员工，作为本界面的当前员工；调换（false）：重新安排选中项目的人员
+        /// </summary>
+        /// <param name="isNextBell"></param>
+        private void AddNextBellPeopple(bool isNextBell)
+        {
+            if (!isNextBell)
+            {
+                btnChanggeServerMethod();
+                return;
+            }
+            EmployeeStatusUpdateWindow employeeStatusUpdateWindow = new EmployeeStatusUpdateWindow();
+            employeeStatusUpdateWindow.staffInfoModel = null;
+            employeeStatusUpdateWindow.isNextbell = true;
+            employeeStatusUpdateWindow.ShowDialog();
+            if (employeeStatusUpdateWindow.DialogResult != true || employeeStatusUpdateWindow.staffInfoModel == null)
+            {
+                return;
+            }
+            _staffInfo = employeeStatusUpdateWindow.staffInfoModel;
+            empInfoPop.IsOpen = true;
+            txtEmpInfo.Text = "营业员：" + _staffInfo.v_no + "-" + _staffInfo.v_name + "  ";
+        }
+
+        /// <summary>
+        /// 下一位客人：清空当前手牌、会员与消费列表，回到手牌输入
+        /// </summary>
+        private void btnNextMethod()
+        {
+            BeforeHandSearch();
+            _memData = null;
+            ClearBillInfo();
+            TextBoxHandNo.GetFocus();
+        }
+
+        /// <summary>
+        /// 项目备注：修改选中项目的备注（v_mark）并保存
+        /// </summary>
+        private void btnRemarkMethod()
+        {
+            if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
+            {
+                MessageBoxHelper.ShowLoseMsg("请选择修改信息项目", "温馨提示");
+                return;
+            }
+            var remarkWindow = new VeltaVia.Views.FrontDeskViews.Checkout.UnionPay.OrederRemarkWindow();
+            remarkWindow.Owner = PublicVariables.CurrentWindow;
+            remarkWindow.RemarkType = VeltaVia.Views.FrontDeskViews.Checkout.UnionPay.OrederRemarkWindow.OrderRemarkType.TimeRemake;
+            remarkWindow.Remark = PrestoreItemSelect.BillPrestoreItem.v_mark;
+            remarkWindow.ShowDialog();
+            if (!remarkWindow.IsSaveRemake)
+            {
+                return;
+            }
+            PrestoreItemSelect.BillPrestoreItem.v_mark = remarkWindow.Remark;
+            if (BillsManager.Instance.UpdatePrestoreItem(PrestoreItemSelect.BillPrestoreItem))
+            {
+                PrestoreItemSelect.ItemRemark = remarkWindow.Remark;
+            }
+        }
+
+        /// <summary>
+        /// 打印当前单据的消费项目（出品单）
+        /// </summary>
+        private void btnShopPrintMethod()
+        {
+            List<bill_prestore_item> bill_List = GetPrestoreItemData(0, false);
+            if (bill_List == null || bill_List.Count == 0)
+            {
+                MessageBoxHelper.ShowMessageOK("没有找到需要打印的商品", "提示");
+                return;
+            }
+            Dictionary<string, object> printInfo = new Dictionary<string, object>();
+            printInfo.Add(PubPrintKey.BillsNo, GetDDPK());
+            printInfo.Add(PubPrintKey.ItemsList, bill_List);
+            PrintManager.BeAlonePrint(QuaviNex.Common.JsonHelper.ToJson(printInfo));
         }
     }
 }

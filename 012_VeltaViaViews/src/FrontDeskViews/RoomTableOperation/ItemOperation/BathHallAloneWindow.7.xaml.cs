@@ -44,7 +44,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             var msg = "";            // 判断该项目是否可以修改
             // IsModifyItemRow fills msg with the reason for refusal, and that text is shown as it
             // is.
-            if (!ItemsComManager.IsModifyItemRow(PrestoreItemSelect.BillPrestoreItem, ref msg))
+            if (!ItemsComManager.IsModifyItemRow(PrestoreItemSelect.BillPrestoreItem, out msg))
             {
                 MessageBoxHelper.TipInfo(x => x.Message = msg).ShowMessageBox(Constants.WARNING);
 

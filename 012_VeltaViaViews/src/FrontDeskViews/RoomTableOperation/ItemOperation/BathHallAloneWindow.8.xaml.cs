@@ -54,7 +54,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
 
             string strOut = "";
-            if (!ItemsComManager.IsGiveItemMessage(PrestoreItemSelect.BillPrestoreItem, ref strOut, false))
+            if (!ItemsComManager.IsGiveItemMessage(PrestoreItemSelect.BillPrestoreItem, out strOut, false))
             {
                 MessageBoxHelper.ShowMessageOK(strOut, "提示");
                 return;
@@ -71,10 +71,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             if (PrestoreItemSelect.BillPrestoreItem.i_op_status != (int)Item_Operation_status.None)
             {
-                RpokTL1IGE();
+                RefreshBillMoney();
             }
             UpdateCountAndTotal();
-            y7Wke2ZTVj();
+            GetPrestoreItemList();
         }
 
         private void GiveItem()
@@ -158,7 +158,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
 
             string strOut = "";
-            if (!ItemsComManager.IsRefundPrestoreItemMessage(PrestoreItemSelect.BillPrestoreItem, ref strOut, false))
+            if (!ItemsComManager.IsRefundPrestoreItemMessage(PrestoreItemSelect.BillPrestoreItem, out strOut, false))
             {
                 MessageBoxHelper.ShowMessageOK(strOut, "提示");
                 return;
@@ -219,15 +219,15 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             if (PrestoreItemSelect.BillPrestoreItem.i_op_status != (int)Item_Operation_status.None)
             {
-                RpokTL1IGE();
+                RefreshBillMoney();
             }
             UpdateCountAndTotal();
-            y7Wke2ZTVj();
+            GetPrestoreItemList();
         }
 
         private void _GideSave_Click(object sender, MouseButtonEventArgs e)
         {
-            NACk7vhZ7k();
+            _GideOrder_Click(sender, e);
         }
 
         /// <summary>
@@ -455,7 +455,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                 SystemLogger.InsertLoggerToSystem(Constants.FrontItemsInfo, strLogsContext, 0);
             }
-            SKKk4Xcneb();
+            SendMainScreenMessage();
         }
     }
 }

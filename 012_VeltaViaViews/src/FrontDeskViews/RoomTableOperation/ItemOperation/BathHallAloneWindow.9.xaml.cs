@@ -455,7 +455,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
                         // Staff are reset before the entries are deleted, while the entries still
                         // record which staff were assigned.
-                        ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.resetEmpInfos(employee, RCSynEmpTask.Service技师操作);
+                        ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.resetEmpInfos(employee, RCSynEmpTask.delete_current);
                         ElmeVia.Modules.EmployeeManagerMCB.EmpMcbManager.EmpSystemLoggerMessage(employee, null, Z7YIb4lB("OZ9DV"));
                     }
                 }

@@ -588,5 +588,106 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 _memData = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModel(_memData.pk);
             }
         }
+        #region 界面参数与状态
+
+        /// <summary>
+        /// 快捷键命令（ShortCutKeysToolStripManager.responseShortcutKey 返回的功能编码，每个编码为自身名称）
+        /// </summary>
+        private static class KeyBoardOperateTag
+        {
+            public const string OrderInformationSettingsAdd = "OrderInformationSettingsAdd";
+            public const string OrderInformationSettingsDec = "OrderInformationSettingsDec";
+            public const string OrderInformationSettingsDelete = "OrderInformationSettingsDelete";
+            public const string OrderInformationSettingsUpdate = "OrderInformationSettingsUpdate";
+            public const string OrderInformationSettingsGive = "OrderInformationSettingsGive";
+            public const string OrderInformationSettingsReturn = "OrderInformationSettingsReturn";
+            public const string OrderInformationSettingsChangeRoom = "OrderInformationSettingsChangeRoom";
+            public const string OrderInformationSettingsReplace = "OrderInformationSettingsReplace";
+            public const string OrderInformationSettingsExecute = "OrderInformationSettingsExecute";
+            public const string OrderInformationSettingsOperate = "OrderInformationSettingsOperate";
+            public const string OrderInformationSettingsClear = "OrderInformationSettingsClear";
+        }
+
+        /// <summary>
+        /// 附加产品的列表类型（bill_prestore_item.i_item_list_type）：主产品与其附加子产品（子产品的 i_main_fk 为主产品的 i_item_id）
+        /// </summary>
+        private static class BillPrestoreItem_ListType
+        {
+            public const string 放置下面附加 = "放置下面附加";
+            public const string 附加子产品 = "附加子产品";
+        }
+
+        /// <summary>
+        /// 钟单操作（EmpMcbManager.AddEmpServeItem 的状态：1 为上钟）
+        /// </summary>
+        private enum emp_serve_item_operation_type
+        {
+            接牌报钟 = 1
+        }
+
+        /// <summary>
+        /// 当前操作模式：自助（公共包房）界面下单后重置界面
+        /// </summary>
+        private void SetCurrentOperationPattern()
+        {
+            LlOhK6s3ge = _isSelf;
+        }
+
+        /// <summary>
+        /// 读取系统参数：商品类别授权与项目显示角色
+        /// </summary>
+        private void EachSystemStatus()
+        {
+            getParamter();
+        }
+
+        /// <summary>
+        /// 判断工号：未带员工进入时，员工（非管理员）登录以登录员工作为本界面的营业员
+        /// </summary>
+        private void JudgeJobNumber()
+        {
+            if (_staffInfo == null && !VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLoginMinister && VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLoginEmp != null)
+            {
+                _staffInfo = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentLoginEmp;
+            }
+            empInfoPop.IsOpen = _staffInfo != null;
+            txtEmpInfo.Text = _staffInfo == null ? "" : "营业员：" + _staffInfo.v_no + "-" + _staffInfo.v_name + "  ";
+        }
+
+        /// <summary>
+        /// 读取开台服务员参数（i_open_table_is_server_staff）
+        /// </summary>
+        private void SetSystemServiceTaxInfo()
+        {
+            is_server_staff = ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.GetDeviceSettingForKey(ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.i_open_table_is_server_staff);
+        }
+
+        /// <summary>
+        /// 小类栏翻页按钮：多于一页时显示
+        /// </summary>
+        private void SetBarGoodTypeVisible()
+        {
+            Visibility visibility = _totalPages > 1 ? Visibility.Visible : Visibility.Collapsed;
+            btnTurnLeft.Visibility = visibility;
+            btnTurnRight.Visibility = visibility;
+        }
+
+        /// <summary>
+        /// 记下选中项目的序号
+        /// </summary>
+        private void BathHallAloneWindow_IndexChanged()
+        {
+            _currentIndex = PrestoreItemList.IndexOf(PrestoreItemSelect);
+        }
+
+        /// <summary>
+        /// 下单时是否开始技师计时（参数 i_check_noAutomatic_theClock“未启用时钟前允许技师计时”为 1）
+        /// </summary>
+        private bool HGSsodRrsg()
+        {
+            return ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.GetDeviceSettingForKey(ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.i_check_noAutomatic_theClock) == "1";
+        }
+
+        #endregion
     }
 }

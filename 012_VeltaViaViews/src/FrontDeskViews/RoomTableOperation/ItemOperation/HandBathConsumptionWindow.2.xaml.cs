@@ -486,5 +486,32 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             catch (Exception ex) { throw ex; }
         }
+        /// <summary>  
+        /// 加载服务类型列表  
+        /// </summary>  
+        void LoadTreeServerItemTypes()
+        {
+            // 服务主类型（与商品主类型同样受授权类别限制）
+            base_goods_type fw = CommodityManger.AllItemTypes.Where(item => string.IsNullOrEmpty(item.v_parent_no)
+                   && item.i_type == (int)CommodityType.service).FirstOrDefault();
+            if (fw == null)
+            {
+                return;
+            }
+            if (_StyleCode == 1 && _rightCodes != null && !_rightCodes.Contains(fw.pk.ToString()))
+            {
+                return;
+            }
+            List<base_goods_type> serverTypeModelsZiList = CommodityManger.AllItemTypes.OrderBy(_m => _m.i_sort_num).ToList();
+            TreeViewModel serverTreeFw = new TreeViewModel(); //服务主类型  
+            serverTreeFw.Name = fw.v_name;
+            serverTreeFw.No = fw.v_no;
+            serverTreeFw.Pk = fw.pk;
+            serverTreeFw.ItemType = 1;
+            serverTreeFw.TreeMode = fw;
+            serverTreeFw.ChildList = new ObservableCollection<TreeViewModel>();
+            bingGooodsTypeTree(fw, serverTypeModelsZiList, serverTreeFw);
+            GoodsTypeTreeLists.Add(serverTreeFw);
+        }
     }   
 }

@@ -495,7 +495,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             switch (s)
             {
                 case "InvitationClockTimeButton":
-                    OfferingServices();
+                    btnCheckout_Click(null, null);
                     break;
                 case "InvitationClockAmountButton":
                     AutomaticAssign(true);
@@ -504,16 +504,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     AutomaticAssign(false);
                     break;
                 case "GiftGoodsButton":
-                    ShoppingMall();
+                    WholeDesk();
                     break;
                 case "ChangeClockButton":
                     loadthree();
                     break;
                 case "UpdateAllClockTimeButton":
-                    loadfive();
+                    AddPrestoreItemList();
                     break;
                 case "UpdateSpecificClockTimeButton":
-                    loadsix();
+                    btn_UpdateItem_Click();
                     break;
             }
         }

@@ -26,7 +26,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             string info = "";
             // IsChangeRoomItem decides whether this item may move and fills info with the reason
             // shown when it may not.
-            if (!ItemsComManager.IsChangeRoomItem(PrestoreItemSelect.BillPrestoreItem,ref info))
+            if (!ItemsComManager.IsChangeRoomItem(PrestoreItemSelect.BillPrestoreItem, out info))
             {
                 MessageBoxHelper.PrompMessage(info, "提示");
                 return;
@@ -59,18 +59,18 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 bool isSuccess = GarviTro.BLL.BillsManagement.BillsManager.Instance.DeletePrestoreItem(PrestoreItemSelect.BillPrestoreItem.pk);
                 if (isSuccess)
                 {
-                    // Technician and equipment status is refreshed only when the item had started,
-                    // since a not-started item (i_op_status 0) holds no technician.
+                    // The bill and room totals are recalculated only when the item had been
+                    // ordered, since a not-ordered item (i_op_status 0) is not in those totals.
                     if (PrestoreItemSelect.BillPrestoreItem.i_op_status != 0)
                     {
-                        StaffEquipmentStatus();
+                        ModifyBillOrderDataIsImportMoneyAndRoomInfoGuestImportMoney();
                     }
                     PrestoreItemList.Remove(PrestoreItemSelect);
                 }
             }
 
             // Runs on every path after the checks, whether or not the transfer happened.
-            ReSetYYQSoundBytes();
+            RefreshPrestoreModel();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -83,7 +83,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             string info = "";
             // IsModifyItemRow fills info with the reason an item cannot be edited.
-            if (!ItemsComManager.IsModifyItemRow(PrestoreItemSelect.BillPrestoreItem,ref info))
+            if (!ItemsComManager.IsModifyItemRow(PrestoreItemSelect.BillPrestoreItem, out info))
             {
                 MessageBoxHelper.PrompMessage(info, "提示");
                 return;
@@ -204,9 +204,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     MessageBoxHelper.DeBugMessageBox("该项目不允许修改!", "提示");
                     return;
                 }
-                // Only service and service-technician rows are passed, as the rows the package
-                // editor can work with.
-                var selectPrestoreItemList = PrestoreItemList.Where((s) => s.BillItemCustomType == Common.Tool.BillItemCustomType.ServiceItem || s.BillItemCustomType == Common.Tool.BillItemCustomType.ServiceTechItem).ToList();
+                // The rows of the selected package are passed: package rows sold together share
+                // the order time and the accounting unit.
+                var selectPrestoreItemList = PrestoreItemList.Where((s) => s.BillPrestoreItem.i_item_classify == 2 && s.BillPrestoreItem.t_place_order_time == PrestoreItemSelect.BillPrestoreItem.t_place_order_time && s.BillPrestoreItem.i_accounting_unit_Key == PrestoreItemSelect.BillPrestoreItem.i_accounting_unit_Key).ToList();
                 ConsumerPackageUpdateWindow serverUpdateWindowUpdate = new ConsumerPackageUpdateWindow();
                 serverUpdateWindowUpdate.m_PrestoreItem = this.PrestoreItemSelect.BillPrestoreItem;
                 serverUpdateWindowUpdate.m_CurrentMember = m_CurrentMemberModel;
@@ -217,16 +217,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 serverUpdateWindowUpdate.ShowDialog();
             }
 
-            // Runs whether or not an editor window made changes, so status is refreshed after
-            // every edit attempt on a started item.
+            // Runs whether or not an editor window made changes, so the totals are recalculated
+            // after every edit attempt on an ordered item.
             if (PrestoreItemSelect.BillPrestoreItem.i_op_status != 0)
             {
-                StaffEquipmentStatus();
+                ModifyBillOrderDataIsImportMoneyAndRoomInfoGuestImportMoney();
             }
             // Subscribers get the package refresh after every edit, even when no package was
             // touched.
             UpdatePackageDataSourceHandler?.Invoke();
-            ReSetYYQSoundBytes();
+            RefreshPrestoreModel();
         }
 
 
@@ -263,7 +263,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // Technicians still bound to this item by v_prestore_item_key, other than those in
             // PreJob state, have their time released, are reset with no pending sync task, and get
             // a log entry.
-            var empInfoList = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetJSEmployeeInfoModelLists().Where((s) => s.JiShiState != RCEmpState.PreJob && s.v_prestore_item_key == PrestoreItemSelect.BillPrestoreItem.v_dishes_key).ToList();
+            var empInfoList = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetJSEmployeeInfoModelLists().Where((s) => s.JiShiState != (int)GarviTro.Common.RCEmpState.PreJob && s.v_prestore_item_key == PrestoreItemSelect.BillPrestoreItem.v_dishes_key).ToList();
             if (empInfoList!=null&&empInfoList.Count>0)
             {
                 foreach (var empInfo in empInfoList)
@@ -329,7 +329,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     PrestoreItemList.Remove(PrestoreItemSelect);
                 }
             }
-            ReSetYYQSoundBytes();
+            RefreshPrestoreModel();
         }
 
     }

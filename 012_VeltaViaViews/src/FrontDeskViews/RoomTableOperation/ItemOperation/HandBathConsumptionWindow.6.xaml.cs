@@ -194,13 +194,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 ItemDrugsGive();
             }
-            // A non-zero op status on the line triggers the state refresh after the change.
+            // A non-zero op status on the line triggers the recalculation of the bill totals.
             if (PrestoreItemSelect.BillPrestoreItem.i_op_status != 0)
             {
-                ChangeState();
+                ModifyBillOrderDataIsImportMoneyAndRoomInfoGuestImportMoney();
             }
             GetCountAndTotalMoney();
-            ComboBoxChange();
+            AddPrestoreItemList();
         }
 
         /// <summary>
@@ -357,10 +357,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             if (PrestoreItemSelect.BillPrestoreItem.i_op_status != 0)
             {
-                ChangeState();
+                ModifyBillOrderDataIsImportMoneyAndRoomInfoGuestImportMoney();
             }
             GetCountAndTotalMoney();
-            ComboBoxChange();
+            AddPrestoreItemList();
         }
         /// <summary>
         /// 点击单元格时处理

@@ -403,7 +403,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 ElmeVia.Modules.BellDeviceMsgManager.BellMessageManager.Instance.SendMainScreenInfo((int)m_CurrentHnadModel.i_room_pk);
             }
-            FCcIFCVsk1();
+            delegateClearBillsUIInfo?.Invoke();
             VeltaVia.Modules.ServiceManager.SiteBillManager.DeleteServerBill();
             VeltaVia.Modules.DoubleScreenView.DoubleScreenManager.ShowDoubleScreenView();
         }

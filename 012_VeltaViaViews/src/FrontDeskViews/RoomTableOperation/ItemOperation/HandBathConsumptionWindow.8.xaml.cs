@@ -154,7 +154,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         btnCheckout_Click(null, null);
                         break;
                     case "宾客打印By快捷键":
-                        BindCustomer();
+                        btn_UpdateItem_Click();
                         break;
                 }
             }
@@ -291,28 +291,28 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             foreach (var billCouponModel in billcouponModelList)
             {
-                // Only dish coupons add items; tg_type 1 to 3 selects the matching prepayment id
-                // by code.
+                // Only dish coupons add items; tg_type 1 matches the category, 2 the item number
+                // and 3 the item name.
                 if (billCouponModel.i_coupon_type == 1) //菜品券
                 {
                     switch (billCouponModel.i_tg_type)
                     {
                         case 1:
                             // FirstOrDefault may yield null; with an unknown tg_type
-                            // ProductInfoModel keeps its previous value, and addMenuItem is still
-                            // called in both cases.
-                            ProductInfoModel = _mixProductInfoModelList.FirstOrDefault(x => x.i_prepayment_id == 1 && x.v_prepayment_code == billCouponModel.v_coupon_no);
+                            // ProductInfoModel keeps its previous value, and the item is still added
+                            // in both cases.
+                            ProductInfoModel = _mixProductInfoModelList.FirstOrDefault(x => x.TypeNo == billCouponModel.v_gl_no);
                             break;
                         case 2:
-                            ProductInfoModel = _mixProductInfoModelList.FirstOrDefault(x => x.i_prepayment_id == 2 && x.v_prepayment_code == billCouponModel.v_coupon_no);
+                            ProductInfoModel = _mixProductInfoModelList.FirstOrDefault(x => x.No == billCouponModel.v_gl_no);
                             break;
                         case 3:
-                            ProductInfoModel = _mixProductInfoModelList.FirstOrDefault(x => x.i_prepayment_id == 3 && x.v_prepayment_code == billCouponModel.v_coupon_no);
+                            ProductInfoModel = _mixProductInfoModelList.FirstOrDefault(x => x.Name == billCouponModel.v_gl_name);
                             break;
                     }
 
                     //添加点菜
-                    addMenuItem(billCouponModel);
+                    AddOrEditOperatoCommData_Click(billCouponModel);
                 }
             }
         }
@@ -340,7 +340,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             //通过间隔时间500毫秒判定为是Double点击事件
             if (e.Timestamp - ryRnv9h9Gw < 500)
             {
-                BindCustomer();
+                btn_UpdateItem_Click();
                 ryRnv9h9Gw = 0;
                 return;
             }

@@ -754,5 +754,149 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             this.OnPropertyChanged(StringTable.Get(45068));
             GetCountAndTotalMoney();
         }
+        #region 参数键与列表类型
+
+        /// <summary>
+        /// 会员参数（mem_basic_parameter）的键，每个键为自身名称
+        /// </summary>
+        private static class ParamsKeys
+        {
+            /// <summary>
+            /// 房台手牌会员商品配送下单（为“是”时添加会员商品前检查库存）
+            /// </summary>
+            public const string ROOM_HAND_MEMBER_DISTRIBUTION_ORDER = "ROOM_HAND_MEMBER_DISTRIBUTION_ORDER";
+
+            public static string GetParamKeyString(string key)
+            {
+                return key;
+            }
+        }
+
+        /// <summary>
+        /// 消费项目的列表类型（bill_prestore_item.i_item_list_type），每个取值为自身名称
+        /// </summary>
+        private static class ItemListTypeConts
+        {
+            public const string TemporaryItem = "TemporaryItem";
+        }
+
+        #endregion
+
+        /// <summary>
+        /// 读取手工房技师列表
+        /// </summary>
+        private void getManualLabor()
+        {
+            empModel = GarviTro.BLL.EmployeeManagement.EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0);
+        }
+
+        /// <summary>
+        /// 右侧商品按左侧选中的类别重新筛选（类别树选中第一项时商品还未加载）
+        /// </summary>
+        private void loadTakeOutRightShop()
+        {
+            if (this.treeGoodsType.SelectedItem != null)
+            {
+                treeGoodsType_SelectedItemChanged(this.treeGoodsType, null);
+            }
+        }
+
+        /// <summary>
+        /// 手牌账单：显示账单号并加载该账单的消费列表
+        /// </summary>
+        /// <param name="ddNo">账单号</param>
+        private void initActivityInfo(string ddNo)
+        {
+            ((ContentControl)this.lbBillsNo).Content = ddNo;
+            AddPrestoreItemList();
+        }
+
+        /// <summary>
+        /// 单元格点击：以表格的选中行作为选中项目
+        /// </summary>
+        private void CellClicked()
+        {
+            ElmeVia.Models.Model.PrestoreItemModel item = this.dataGridSelectItemList.SelectedItem as ElmeVia.Models.Model.PrestoreItemModel;
+            if (item != null)
+            {
+                PrestoreItemSelect = item;
+            }
+        }
+
+        /// <summary>
+        /// 滑动停止后（后台线程）在界面线程上把消费列表滚到底部
+        /// </summary>
+        private void ScrollStopped()
+        {
+            this.Dispatcher.BeginInvoke(new Action(ResetScrollValue));
+        }
+
+        /// <summary>
+        /// 下单时是否开始技师计时（参数 i_check_noAutomatic_theClock“未启用时钟前允许技师计时”为 1）
+        /// </summary>
+        private bool FD6I6dSCOd()
+        {
+            return ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.GetDeviceSettingForKey(ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.i_check_noAutomatic_theClock) == "1";
+        }
+
+        /// <summary>
+        /// 自动排钟：按排钟规则为未下单的项目分配技师（true 为全部项目，false 为选中项目）；确认后刷新列表，否则撤销分配
+        /// </summary>
+        /// <param name="isAllItems"></param>
+        private void AutomaticAssign(bool isAllItems)
+        {
+            List<bill_prestore_item> itemList = new List<bill_prestore_item>();
+            if (isAllItems)
+            {
+                itemList = PrestoreItemList.Where(x => x.BillPrestoreItem != null).Select(x => x.BillPrestoreItem).ToList();
+            }
+            else if (PrestoreItemSelect != null && PrestoreItemSelect.BillPrestoreItem != null)
+            {
+                itemList.Add(PrestoreItemSelect.BillPrestoreItem);
+            }
+            if (itemList.Count == 0)
+            {
+                MessageBoxHelper.PrompMessage("请选择一项", "提示");
+                return;
+            }
+            List<VeltaVia.Modules.ClockRowRulesManager.ServerWordStaffInfo> serverEmps = null;
+            string strShowMessage = "";
+            if (!VeltaVia.Modules.ClockRowRulesManager.ClockRowRulesManagment.placeOrderItemDistribution(itemList, out serverEmps, out strShowMessage))
+            {
+                return;
+            }
+            if (!MessageBoxHelper.DeBugMessageQuestionBox("确定要进行排钟操作吗?" + strShowMessage, "提示"))
+            {
+                VeltaVia.Modules.ClockRowRulesManager.ClockRowRulesManagment.resetPlaceOrderItem(serverEmps, itemList);
+                return;
+            }
+            AddPrestoreItemList();
+        }
+
+        /// <summary>
+        /// 换钟：在人员安排窗口重新安排选中项目的技师，完成后重算账单并刷新列表
+        /// </summary>
+        private void loadthree()
+        {
+            if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
+            {
+                MessageBoxHelper.PrompMessage("请选择一项", "提示");
+                return;
+            }
+            string message = "";
+            if (!ElmeVia.Modules.ItemsManager.ItemsComManager.IsReplaceServer(PrestoreItemSelect.BillPrestoreItem, out message))
+            {
+                MessageBoxHelper.PrompMessage(message, "提示");
+                return;
+            }
+            VeltaVia.Views.FrontDeskViews.HandOperation.StaffSelectItemsWindow staffSelectItemsWindow = new VeltaVia.Views.FrontDeskViews.HandOperation.StaffSelectItemsWindow();
+            staffSelectItemsWindow.m_prestoreItem = PrestoreItemSelect.BillPrestoreItem;
+            staffSelectItemsWindow.ShowDialog();
+            if (staffSelectItemsWindow.flag)
+            {
+                ModifyBillOrderDataIsImportMoneyAndRoomInfoGuestImportMoney();
+                AddPrestoreItemList();
+            }
+        }
     }
 }

@@ -186,4 +186,39 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         public const string ReprintTypeName = "isReprint";
         public const string OpenNewWindow = "isOrderPrint";
     }
+    /// <summary>
+    /// 消费项目的删项状态（bill_prestore_item.i_op_status；0、1 已是未下单、已下单，删项取 100 起，不与已存的取值相撞）
+    /// </summary>
+    public enum PrestoreItemOpStatus
+    {
+        Delete = 100
+    }
+
+    /// <summary>
+    /// 服务项目的开单状态（bill_prestore_item.i_status；0、1、2、3、-2 已有用处，开单未生成消费与技师上钟取 100 起）
+    /// </summary>
+    public enum ProductStatus
+    {
+        SerItemAndUnUsered = 100,
+        SerItemAndForTheService = 101
+    }
+
+    /// <summary>
+    /// 消费项目的列表类型（bill_prestore_item.i_item_list_type；1、2、3 已有用处，自控品取 100）
+    /// </summary>
+    public enum PrestoreItemTable
+    {
+        Cpntrol_Sum = 100
+    }
+
+    /// <summary>
+    /// 系统默认的取值
+    /// </summary>
+    public static class SystemDefaultConstant
+    {
+        /// <summary>
+        /// 返单项目的列表类型（i_item_list_type，与 PrestoreItemTable 同样取 100 起，不与已存的取值相撞）
+        /// </summary>
+        public const string DefaultGiveBackItemListTypeCode = "101";
+    }
 }

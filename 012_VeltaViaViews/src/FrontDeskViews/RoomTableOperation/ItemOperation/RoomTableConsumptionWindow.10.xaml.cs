@@ -145,6 +145,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 		}
 
 		/// <summary>
+		/// 输入停止后执行：在界面线程上按输入的内容查询商品
+		/// </summary>
+		private void 执行延迟操作()
+		{
+			base.Dispatcher.BeginInvoke( new Action( () => txtSearch_OnSearch( txtSearch, null ) ) );
+		}
+
+		/// <summary>
 		/// 关闭之后赋空RoomTableConsumptionWindow
 		/// </summary>
 		private void 关闭之后方法( object sender, EventArgs e )

@@ -410,5 +410,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             RefreshCurrentTimeRadioButton();
         }
+
+        /// <summary>
+        /// 刷新开台时间的显示：房台取开台时间，没有房台时取手牌的开牌时间
+        /// </summary>
+        private void RefreshCurrentTimeRadioButton()
+        {
+            DateTime? openTime = m_CurrentRoomModel != null ? m_CurrentRoomModel.t_kaitai_time : (base_hand_info_model != null ? base_hand_info_model.t_create_time : null);
+            lbOpenRoom.Content = openTime == null ? "" : openTime.Value.ToString("yyyy-MM-dd HH:mm:ss");
+        }
     }
 }

@@ -150,7 +150,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             prestoreItemModel.i_discount = 100;
             switch (patternType)
             {
-                case PatternType.None:
+                default:
                     // In room-hand mode the bill comes from base_hand_info_model and adding stops with a
                     // message when it is null; the other mode uses the current room.
                     if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.RooomHandPattern)
@@ -364,7 +364,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // EndGetGoodsInventory must be called inside the dispatched delegate with the
                     // same IAsyncResult; a failure there reaches the catch block and is rethrown
                     // on the UI thread.
-                    BackGoodsOrServerInventory completedGoodInventory = QuaviNex.Core.DataServerHelper.IServer.EndGetGoodsInventory(e);
+                    BackGoodsOrServerInventory completedGoodInventory = BackGoodsOrServerInventory.FromStocks(QuaviNex.Core.DataServerHelper.IServer.EndGetGoodsInventory(e), prestoreItemModel);
             if (completedGoodInventory != null)
             {
                 if (completedGoodInventory.ExecutionStatus)
@@ -490,16 +490,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                     // chooser.
                                     if (prestoreItemModel.i_item_classify == 0)
                                         {
-                                            EmployeeOpenWindow(prestoreItemModel);
+                                            AddItemInfo(prestoreItemModel, serverModel);
                                        
                                         
                                     }
                                     else if (prestoreItemModel.i_item_classify == 2)
                                     {
-                                       PackageOpenWindow(prestoreItemModel);
+                                       AddItemInfo(prestoreItemModel, serverModel);
                                     }else if(prestoreItemModel.i_item_list_type == "3")
                                     {
-                                        EmployeeChooseWindow(serverModel, prestoreItemModel);
+                                        AddItemInfo(prestoreItemModel, serverModel);
                                     }
 
 
@@ -523,7 +523,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                             }
                             //上钟并存储安排钟;
-                            AddPaikeInfo(null, prestoreItemModel, 0);
+                            AddEmpTechnicianItemInfo(prestoreItemModel);
                             //三个表的合并表中加载数据;
                             TECustomerWindow.m_CurrentEmpModelBingingHashTable[prestoreItemModel.v_item_name] = new OpenWindowEmpSelectBingingModel { i_item_pk = Convert.ToInt32(prestoreItemModel.i_item_list_type) };
                             // The bill is reloaded before totals are recalculated so the new item
@@ -551,6 +551,20 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         #endregion
 
         #endregion
+
+        /// <summary>
+        /// 开单时排钟：本单未下单的服务项目改由该员工服务（写入不指定员工并保存）
+        /// </summary>
+        private void ResetPaikeItemInfo(int empPk, string empNo, string empName)
+        {
+            foreach (var item in PrestoreItemList.Where(p => p.BillPrestoreItem != null && p.BillPrestoreItem.i_item_classify == 0 && p.BillPrestoreItem.i_op_status == 0))
+            {
+                item.BillPrestoreItem.v_no_specify_guest_pk = empPk.ToString();
+                item.BillPrestoreItem.v_no_specify_guest_no = empNo;
+                item.BillPrestoreItem.v_no_specify_guest_name = empName;
+                BillsManager.Instance.UpdatePrestoreItem(item.BillPrestoreItem);
+            }
+        }
 
         /// <summary>
         /// Opens the edit dialog for the item's classify: 0 opens a service dialog chosen by

@@ -362,19 +362,19 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             switch (ba.Name)
             {
                 case "btn_AddConsumItem":
-                    ConsumerGoods();
+                    TzxAddServerGridButton_OnMouseDowen();
                     break;
                 case "btn_doSales":
-                    doSalePayment(true);
+                    ClickConsumption(null, null);
                     break;
                 case "btn_BacktoReturn":
-                    doSalePayment(false);
+                    RefundSelectedItem();
                     break;
                 case "btn_AddChangeServers":
-                    addChangeServers();
+                    UpdateItem();
                     break;
                 case "btn_ChangeServerClock":
-                    changItemInfo();
+                    UpdateItem();
                     break;
                 case "btn_CounterClockItem":
                     counterClockItem();
@@ -386,10 +386,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     replacedEmp();
                     break;
                 case "btn_ChangeServer":
-                    changeServer();
+                    replacedEmp();
                     break;
                 case "btn_DiscardItem":
-                    DisgardWillDo();
+                    DeleteItem();
                     break;
                 case "btn_Refresh":
                     RefreshItem();
@@ -402,7 +402,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     }
 
                     string message = "";
-                    if (!ItemsComManager.IsItemChangeEmployee(PrestoreItemSelect.BillPrestoreItem, ref message, false))
+                    if (!ItemsComManager.IsItemChangeEmployee(PrestoreItemSelect.BillPrestoreItem, out message, false))
                     {
                         MessageBoxHelper.Show(message, MessageBoxHelper.PXMessageType.Warning);
                         return;
@@ -423,7 +423,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         {
                             var emplist = ItemsComManager.tuiPrestoreEmployee(PrestoreItemSelect.BillPrestoreItem);
                             List<emp_staff_info> techlist = new List<emp_staff_info>();
-                            var isJujdeEmp = handleBoundItem(PrestoreItemSelect.BillPrestoreItem, "", "", "", "", "", "", out techlist);
+                            var isJujdeEmp = ItemsComManager.ItemsPrestoreEmployees(PrestoreItemSelect.BillPrestoreItem, "", "", "", "", "", "", out techlist);
                             // The item's previous serve value is passed to the employee-state
                             // update before the item is reset to 1 and saved.
                             ItemsComManager.updateStateEmployees(emplist, PrestoreItemSelect.BillPrestoreItem, techlist, PrestoreItemSelect.BillPrestoreItem.i_item_emp_serve.Value);
@@ -433,7 +433,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         }
                         else
                         {
-                            changItemInfo();
+                            UpdateItem();
                         }
 
                     }
@@ -453,7 +453,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
 
             string message = "";
-            if (!ItemsComManager.IsReplaceServer(PrestoreItemSelect.BillPrestoreItem, ref message))
+            if (!ItemsComManager.IsReplaceServer(PrestoreItemSelect.BillPrestoreItem, out message))
             {
                 MessageBoxHelper.Show(message, MessageBoxHelper.PXMessageType.Warning);
                 return;
@@ -468,6 +468,88 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 TemplateBillProduct();
                 RefreshConsumptionMoney();
             }
+        }
+
+        /// <summary>
+        /// 报钟：选中项目上钟的员工下钟，员工恢复为服务完成状态
+        /// </summary>
+        void counterClockItem()
+        {
+            if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
+            {
+                MessageBoxHelper.Show("目前没有项目可操作", MessageBoxHelper.PXMessageType.Warning);
+                return;
+            }
+            var empList = EmployeeManager.Instance.GetJSEmployeeInfoModelLists().Where(p => p.v_prestore_item_key == PrestoreItemSelect.BillPrestoreItem.v_dishes_key).ToList();
+            if (empList.Count == 0)
+            {
+                MessageBoxHelper.Show("该项目没有上钟的员工", MessageBoxHelper.PXMessageType.Warning);
+                return;
+            }
+            foreach (var emp in empList)
+            {
+                EmpMcbManager.xiaClockEmpServeItem(PrestoreItemSelect.BillPrestoreItem.v_dishes_key, emp.pk);
+                EmpMcbManager.resetEmpInfos(emp, GarviTro.Common.RCSynEmpTask.ServingComplete);
+                EmpMcbManager.EmpSystemLoggerMessage(emp, PrestoreItemSelect.BillPrestoreItem, "下钟");
+            }
+            RefreshConsumptionMoney();
+            TemplateBillProduct();
+        }
+
+        /// <summary>
+        /// 取消技师：解绑选中项目的服务员工
+        /// </summary>
+        void cancelTechnician()
+        {
+            if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
+            {
+                MessageBoxHelper.Show("目前没有项目可操作", MessageBoxHelper.PXMessageType.Warning);
+                return;
+            }
+            string message = "";
+            if (!ItemsComManager.IsItemChangeEmployee(PrestoreItemSelect.BillPrestoreItem, out message, false))
+            {
+                MessageBoxHelper.Show(message, MessageBoxHelper.PXMessageType.Warning);
+                return;
+            }
+            if (handleBoundItem(PrestoreItemSelect.BillPrestoreItem))
+            {
+                RefreshConsumptionMoney();
+                TemplateBillProduct();
+            }
+        }
+
+        /// <summary>
+        /// 直接解绑项目的服务员工（待钟参数开启或项目没有员工时不解绑，返回 false 由调用方处理）
+        /// </summary>
+        bool handleBoundItem(bill_prestore_item prestoreItem)
+        {
+            if (ItemsComManager.getWaitforClockFlag())
+            {
+                return false;
+            }
+            var emplist = ItemsComManager.tuiPrestoreEmployee(prestoreItem);
+            if (emplist == null || emplist.Count == 0)
+            {
+                return false;
+            }
+            List<emp_staff_info> techlist;
+            if (!ItemsComManager.ItemsPrestoreEmployees(prestoreItem, "", "", "", "", "", "", out techlist))
+            {
+                return false;
+            }
+            ItemsComManager.updateStateEmployees(emplist, prestoreItem, techlist, prestoreItem.i_item_emp_serve.GetValueOrDefault());
+            prestoreItem.i_item_emp_serve = 1;
+            return BillsManager.Instance.UpdatePrestoreItem(prestoreItem);
+        }
+
+        /// <summary>
+        /// 刷新：重新载入消费明细并更新数量合计
+        /// </summary>
+        void RefreshItem()
+        {
+            TemplateBillProduct();
+            RefreshCountAndTotal();
         }
     }
 }

@@ -44,7 +44,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             var msg = "";
             // IsChangeRoomItem fills msg with the reason when the row may not be moved.
-            if (!ItemsComManager.IsChangeRoomItem(PrestoreItemSelect.BillPrestoreItem, ref msg))
+            if (!ItemsComManager.IsChangeRoomItem(PrestoreItemSelect.BillPrestoreItem, out msg))
             {
                 MessageBoxHelper.MessageBoxShowError(msg, Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;
@@ -80,7 +80,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 return;
             }
             var msg = "";
-            if (!ItemsComManager.IsModifyItemRow(PrestoreItemSelect.BillPrestoreItem, ref msg))
+            if (!ItemsComManager.IsModifyItemRow(PrestoreItemSelect.BillPrestoreItem, out msg))
             {
                 MessageBoxHelper.MessageBoxShowError(msg, Modules.ResourceManager.LanauageManager.GetStringByKey("TRANSFERITEMS", "Transferitems"));
                 return;

@@ -44,7 +44,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 MessageBoxHelper.Show(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(47776), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
             }
-            else if (!ItemsComManager.IsGiveItemMessage(PrestoreItemSelect.BillPrestoreItem, ref message, false))
+            else if (!ItemsComManager.IsGiveItemMessage(PrestoreItemSelect.BillPrestoreItem, out message, false))
             {
                 MessageBoxHelper.Show(message, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
             }
@@ -63,11 +63,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // status that step left.
                 if (PrestoreItemSelect.BillPrestoreItem.i_op_status != 0)
                 {
-                    fgQUcen3b2();
+                    RefreshConsumptionMoney();
                 }
                 //更新数量合计
                 RefreshCountAndTotal();
-                TBTUgkRdDL();
+                TemplateBillProduct();
             }
         }
         /// <summary>
@@ -136,7 +136,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // checked.
                 if (PrestoreItemSelect.BillPrestoreItem.i_item_list_type == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(3684))
                 {
-                    List<PrestoreItemModel> relatedItems = PrestoreItemList.Where(o6Gd9lPhoy).ToList();
+                    List<PrestoreItemModel> relatedItems = PrestoreItemList.Where(是关联预存项目).ToList();
                     if (relatedItems != null && relatedItems.Count > UInt16.MinValue)
                     {
                         foreach (PrestoreItemModel itemM in relatedItems)
@@ -174,7 +174,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             else
             {
                 string message = "";
-                if (!ItemsComManager.IsRefundPrestoreItemMessage(PrestoreItemSelect.BillPrestoreItem, ref message, false))
+                if (!ItemsComManager.IsRefundPrestoreItemMessage(PrestoreItemSelect.BillPrestoreItem, out message, false))
                 {
                     MessageBoxHelper.Show(message, rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
                 }
@@ -253,12 +253,12 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // status 0 skip it.
                     if (PrestoreItemSelect.BillPrestoreItem.i_op_status != 0)
                     {
-                        fgQUcen3b2();
+                        RefreshConsumptionMoney();
                     }
 
                     //更新数量合计
                     RefreshCountAndTotal();
-                    TBTUgkRdDL();
+                    TemplateBillProduct();
                 }
 
             }
@@ -284,6 +284,20 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 sCuUI86QBg();
             }
+        }
+
+        /// <summary>
+        /// 记下点中的消费项目的菜品键（按下时选中行还没改变，等选中改变后再记）
+        /// </summary>
+        void sCuUI86QBg()
+        {
+            base.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Input, new Action(() =>
+            {
+                if (PrestoreItemSelect != null && PrestoreItemSelect.BillPrestoreItem != null)
+                {
+                    m_SelectedDishesKey = PrestoreItemSelect.BillPrestoreItem.v_dishes_key;
+                }
+            }));
         }
 
         #endregion
@@ -416,7 +430,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             // The items are processed and the customer display is refreshed before the bills are
             // recalculated, so the recalculation sees the submitted items.
-            hhVU6RIV5s(consumeItems);
+            InitTrendSheet(consumeItems);
 
             DoubleScreenManager.ShowDoubleScreenView();
 

@@ -649,6 +649,22 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         }
 
         /// <summary>
+        /// 标记项目已出单打印（i_chuda 为 1）并保存
+        /// </summary>
+        private void MarkProductIsPrint(List<bill_prestore_item> itemList)
+        {
+            if (itemList == null)
+            {
+                return;
+            }
+            foreach (bill_prestore_item item in itemList)
+            {
+                item.i_chuda = 1;
+                BillsManager.Instance.UpdatePrestoreItem(item);
+            }
+        }
+
+        /// <summary>
         /// 关联主单据
         /// </summary>
         private void isLinkSingle()

@@ -410,7 +410,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // Background priority lets the window render and respond before the extra data is
             // loaded.
-            base.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(LoadBackgroundData));
+            base.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(loadBaseData));
         }
 
         private void btnUpdateMark_Click(object e, RoutedEventArgs i)

@@ -912,6 +912,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         }
 
         /// <summary>
+        /// 载入点单用的商品、服务与套餐基础资料（五分钟内已载入的不再重读）
+        /// </summary>
+        private void LoadFoodIngredients()
+        {
+            CommodityManger.LoadItemsInfo(false, false);
+        }
+
+        /// <summary>
         /// 设置当前房间使用时间：房台还没有开台时间时，以现在为开台时间
         /// </summary>
         private void SetRooomUsedtime()

@@ -503,7 +503,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             if (m_selectHandTableModel.i_status == 0)
             {
                 string msg = "";
-                HandInfoManager.SendHandDataModel(m_selectHandTableModel, out msg);
+                HandInfoManager.SendHandDataModel(m_selectHandTableModel, ref msg);
 
                 MessageBoxHelper.Show(msg, MessageBoxButton.OK);
                 if (msg == "操作成功!")

@@ -545,4 +545,82 @@ namespace VeltaVia.Modules.CheckoutManager
             }));
         }
     }
+
+    /// <summary>
+    /// 客房主界面的刷新入口：结账清台后 CheckoutManager 在界面线程上调用，打开着的客房界面把各自的刷新挂在对应的事件上
+    /// （没有挂接的界面由其定时刷新更新）。
+    /// </summary>
+    public class GuestRoomViewModel
+    {
+        private static readonly GuestRoomViewModel instance = new GuestRoomViewModel();
+
+        public static GuestRoomViewModel Instance
+        {
+            get { return instance; }
+        }
+
+        /// <summary>刷新房间中的员工（技师）列表</summary>
+        public event Action EmpRoomListRefresh;
+        /// <summary>按关键字重新查询客房列表（空串为全部）</summary>
+        public event Action<string> GuestRoomSearch;
+        /// <summary>刷新当前房台的状态统计</summary>
+        public event Action DeskStatisticsRefresh;
+        /// <summary>刷新房间设施</summary>
+        public event Action FacilitiesRefresh;
+
+        public void RefreshEmpRoomList()
+        {
+            EmpRoomListRefresh?.Invoke();
+        }
+
+        public void SearchGuestRoom(string keyword)
+        {
+            GuestRoomSearch?.Invoke(keyword);
+        }
+
+        public void RefreshCurrentDeskStatistics()
+        {
+            DeskStatisticsRefresh?.Invoke();
+        }
+
+        public void RefreshFacilities()
+        {
+            FacilitiesRefresh?.Invoke();
+        }
+    }
+
+    /// <summary>
+    /// 外部设备界面的刷新入口：结账释放鞋柜后刷新鞋柜显示（打开着的鞋柜界面挂接）
+    /// </summary>
+    public static class OutSideDeviceViewModel
+    {
+        /// <summary>刷新基础鞋柜列表</summary>
+        public static event Action BasicShoeCabinetRefresh;
+
+        public static void RefreshBasicShoeCabinet()
+        {
+            BasicShoeCabinetRefresh?.Invoke();
+        }
+    }
+
+    /// <summary>
+    /// 门锁（房卡取电）操作界面的刷新入口：结账注销房卡后，打开着的门锁操作界面把清台的房间从列表中更新
+    /// </summary>
+    public class currentLockOperationHandler
+    {
+        private static readonly currentLockOperationHandler instance = new currentLockOperationHandler();
+
+        public static currentLockOperationHandler Instance
+        {
+            get { return instance; }
+        }
+
+        /// <summary>清台房间的刷新处理</summary>
+        public event Action<base_room_Info> ClearRoomRefresh;
+
+        public void RefreshUIListForClearRoom(base_room_Info roomModel)
+        {
+            ClearRoomRefresh?.Invoke(roomModel);
+        }
+    }
 }

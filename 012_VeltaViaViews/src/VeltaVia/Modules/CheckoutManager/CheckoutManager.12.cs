@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Collections.Generic;
@@ -349,6 +350,70 @@ namespace VeltaVia.Modules.CheckoutManager
                 newItem.f_total_money = -item.f_total_money;
                 newItem.f_fact_total = -item.f_fact_total;
                 BillsManager.Instance.AddBillOrderItem(newItem);
+            }
+        }
+
+        /// <summary>
+        /// 反结账会员扣次记录：原单结账时扣除的会员次数加回会员的次数项目，并在反结账单上记一条次数相反的扣次记录
+        /// </summary>
+        /// <param name="orderModel">原单</param>
+        /// <param name="returnBillsNo">反结账单据号</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void saveMemberTypeCheckDataForReturn(bill_order_data orderModel, string returnBillsNo, zenraren_vip_proEntitiesConn db)
+        {
+            List<mem_recharge_time_record> recordList = MemberProfileManager.Instance.GetTimeRechargeModelListByDdno(orderModel.v_no);
+            if (recordList == null || recordList.Count == 0)
+            {
+                return;
+            }
+            foreach (mem_recharge_time_record record in recordList)
+            {
+                List<mem_recharge_time_detail_record> detailList = MemberProfileManager.Instance.GetModelListRechargeTimeCorrelatePkDetail(record.pk);
+                mem_recharge_time_record newRecord = GarviTro.Common.CloneExtends.DeepCloneObject(record);
+                newRecord.pk = 0;
+                newRecord.v_dd_no = returnBillsNo;
+                newRecord.t_pay_time = DateTime.Now;
+                newRecord.i_operator_pk = PublicVariables.CurrentUser.pk;
+                newRecord.v_operator_name = PublicVariables.CurrentUser.v_name;
+                db.mem_recharge_time_record.Add(newRecord);
+                db.SaveChanges();
+                if (detailList == null || detailList.Count == 0)
+                {
+                    continue;
+                }
+                List<mem_items_time_data> itemsTimeList = MemberProfileManager.Instance.GetMemModelListItemsTimeData(record.v_hy_no);
+                int backTimes = 0;
+                foreach (mem_recharge_time_detail_record detail in detailList)
+                {
+                    // Deducted counts are stored as negative i_good_time, so subtracting them adds
+                    // the counts back.
+                    int goodTime = detail.i_good_time.GetValueOrDefault();
+                    backTimes -= goodTime;
+                    mem_items_time_data itemTime = itemsTimeList == null ? null : itemsTimeList.FirstOrDefault(x => x.v_good_no == detail.v_good_no && x.i_type == detail.i_type);
+                    if (itemTime != null)
+                    {
+                        itemTime.i_total_time = itemTime.i_total_time.GetValueOrDefault() - goodTime;
+                        db.mem_items_time_data.Attach(itemTime);
+                        db.Entry(itemTime).State = System.Data.Entity.EntityState.Modified;
+                    }
+                    mem_recharge_time_detail_record newDetail = GarviTro.Common.CloneExtends.DeepCloneObject(detail);
+                    newDetail.pk = 0;
+                    newDetail.i_correlate_pk = newRecord.pk;
+                    newDetail.i_good_time = -goodTime;
+                    newDetail.i_now_total_time = itemTime == null ? detail.i_now_total_time : itemTime.i_total_time;
+                    newDetail.t_create_time = DateTime.Now;
+                    newDetail.i_operator_pk = PublicVariables.CurrentUser.pk;
+                    newDetail.v_operator_name = PublicVariables.CurrentUser.v_name;
+                    db.mem_recharge_time_detail_record.Add(newDetail);
+                    db.SaveChanges();
+                }
+                mem_data member = db.mem_data.FirstOrDefault(x => x.v_no == record.v_hy_no);
+                if (member != null)
+                {
+                    member.i_total_time = member.i_total_time.GetValueOrDefault() + backTimes;
+                    db.Entry(member).Property(x => x.i_total_time).IsModified = true;
+                    db.SaveChanges();
+                }
             }
         }
 

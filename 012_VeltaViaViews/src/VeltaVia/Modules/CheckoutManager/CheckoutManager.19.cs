@@ -43,6 +43,16 @@ namespace VeltaVia.Modules.CheckoutManager
             public string PaymentWayName { get; set; }
 
             /// <summary>
+            /// 是否为选用的收银方式（不可用的收银方式置为 Collapsed）
+            /// </summary>
+            public System.Windows.Visibility CheckWay { get; set; } = System.Windows.Visibility.Visible;
+
+            /// <summary>
+            /// 是否为客账支付（不能与会员支付同用）
+            /// </summary>
+            public bool IsPayOr { get; set; }
+
+            /// <summary>
             /// 收银方式ID
             /// </summary>
             public string PaymentWayNo { get; set; }

@@ -31,4 +31,28 @@ namespace VeltaVia.Modules.CheckoutManager
         Report_58 = 0,    ///类型58
         Report_80 = 1     ///类型80
     }
+
+    /// <summary>
+    /// 前台房台的多台状态与计费类型（与 GuestRoomManagerWinodw 结账时的判断同值）
+    /// </summary>
+    public static class FrontOfficeCommon
+    {
+        /// <summary>
+        /// base_room_Info.i_op_status：0 空闲，1 使用中（多台中的主台）
+        /// </summary>
+        public enum RoomStatus
+        {
+            Idle = 0,
+            InUse = 1
+        }
+
+        /// <summary>
+        /// base_room_Info.i_op_type：3 计时台，4 倒计时台
+        /// </summary>
+        public enum RoomType
+        {
+            Table_OpenTime = 3,
+            Table_Countdown = 4
+        }
+    }
 }

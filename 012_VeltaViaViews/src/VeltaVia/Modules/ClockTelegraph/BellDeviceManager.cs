@@ -258,10 +258,9 @@ namespace VeltaVia.Modules.ClockTelegraph
         }
         private static int OnQueryGoods(BribeRo.DelegateModel.BellDeviceInfo e, out List<BribeRo.Model.GoodsInfo> listGoods)
         {
-            // The goods list is scoped to the hall in PublicVariables.CurrentHall, not to the
-            // calling device. CurrentHall must therefore be set before the first goods query
-            // arrives.
-            return ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.QueryGoodsInfoList(e.strDeviceID, e.strDeviceIPAddress, PublicVariables.CurrentHall.v_number, out listGoods) ? 0 : 238;
+            // The request carries no guest card, so no hand card is passed: QueryGoodsInfoList then
+            // lists the goods of the bill of the room the bell device is installed in.
+            return ElmeVia.Modules.ClockTelegraph.ClockTelegraphOperation.Instance.QueryGoodsInfoList(e.strDeviceID, e.strDeviceIPAddress, string.Empty, out listGoods) ? 0 : 238;
         }
         private static int OnQueryComingSoonDownBell(BribeRo.DelegateModel.TechnicianStatusResult info, out string resultMessage)
         {

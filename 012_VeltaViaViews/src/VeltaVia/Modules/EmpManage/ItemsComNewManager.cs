@@ -585,7 +585,7 @@ Item名称:{3}
                                 string isAddClockAmountNoAccumulate = ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.WorkParamenterSetting.i_add_Clock_Amount_no_accumulate);
                                 if (isAddClockAmountNoAccumulate != "1" || SelectedItemsData.i_add_clock_flag != 1)
                                 {
-                                    ElmeVia.Modules.SchedulingManager.SchedulingWorkManager.EditWorkInfo(item, ElmeVia.Modules.SchedulingManager.StaffClockType.none, false, true); //员工班次清除加钟时间
+                                    ElmeVia.Modules.SchedulingManager.SchedulingWorkManager.EditWorkInfo(item, ElmeVia.Modules.SchedulingManager.StaffClockType.None, false, true); //员工班次清除加钟时间
                                 }
                             }
                         }

@@ -158,7 +158,7 @@ namespace VeltaVia.Modules.EmpManage
                         if (staff.t_alone_time == null)
                         {
                             staff.t_alone_time = DateTime.Now;
-                            SchedulingWorkManager.EditWorkInfo(staff);
+                            SchedulingWorkManager.EditWorkInfo(staff, StaffClockType.plsDownClock);
                         }
                     }
 

@@ -48,6 +48,8 @@ namespace VeltaVia.Modules.MemberManager
         {
             mobile = 0,
             cardNo = 1,
+            /// <summary>关键字为会员类型编号：向云端取该类型的全部会员</summary>
+            allMemberInfo = 2,
         }
 
         #region 会员状态 checkMemberUseStatus

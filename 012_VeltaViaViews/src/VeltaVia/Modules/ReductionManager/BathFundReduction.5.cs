@@ -15,6 +15,15 @@ namespace VeltaVia.Modules.ReductionManager
 {
     public partial class BathFundReduction
     {
+        /// <summary>
+        /// 当前项目：按项目计的减免只计项目编号（bill_prestore_item.v_project_no）与当前项目相同的消费行。
+        /// 本程序不分项目，当前项目编号为空，与没有写项目编号的消费行相同，所以全部计入。
+        /// </summary>
+        private static class ProjectInfo
+        {
+            public static string v_project_no = null;
+        }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public static void ReductionBathItemForProgramme(ObservableCollection<SellProductInfoModel> sellItemList)
 		{

@@ -447,5 +447,23 @@ namespace VeltaVia.Modules.StaticVariables
             /// </summary>
             public const string DEFAULT_UDID_YS_YX = "{0}-{1}-{2}";
         }
+
+        /// <summary>
+        /// 收银方式的支付类型（base_cashier_way.i_payment_type）：星支付收取的押金
+        /// </summary>
+        public enum TzxPayType
+        {
+            TpayDeposit = ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_ZENRAREN
+        }
+
+        /// <summary>
+        /// 并入服务项目的套餐明细行的列表类型文字（bill_prestore_item.i_item_list_type，与 PackageDataManager 写入的“之一”相同）
+        /// </summary>
+        public const string itemTypeZTJLChinese = "之一";
+
+        /// <summary>
+        /// 点单后的异步加载项目是否可以执行（加载过程中不再重复执行）
+        /// </summary>
+        public static bool isexecution = true;
     }
 }

@@ -349,9 +349,9 @@ namespace VeltaVia.Modules.SubjectManager
                 if (preItem.i_op_status == 1)
                 {
                     //下单方
-                    SchedulingWorkManager.EditWorkInfo(orderEmp, StaffClockType.plsUpClock, isNextBell: false, autoInsertLog: true, isShowTimeClockValue: false);
+                    SchedulingWorkManager.EditWorkInfo(orderEmp, StaffClockType.plsUpClock, false, true, false);
                     //接待方  受钟方
-                    SchedulingWorkManager.EditWorkInfo(watenEmp, StaffClockType.plsDownClock, isNextBell: false, autoInsertLog: true, isShowTimeClockValue: false);
+                    SchedulingWorkManager.EditWorkInfo(watenEmp, StaffClockType.plsDownClock, false, true, false);
                 }
 
                 // Every item is saved, including items where no slot matched.
@@ -431,7 +431,7 @@ namespace VeltaVia.Modules.SubjectManager
                     // "1" and the item is an add-clock item (i_add_clock_flag 1).
                     if (systemParameterSettingForKey != "1" || prestoreItemModel.i_add_clock_flag != 1)
                     {
-                        SchedulingWorkManager.EditWorkInfo(emp, StaffClockType.plsDownClock, isNextBell: false, autoInsertLog: true, isShowTimeClockValue: true);
+                        SchedulingWorkManager.EditWorkInfo(emp, StaffClockType.plsDownClock, false, true, true);
                     }
                     // The room screen is refreshed only when the item has a room number that
                     // resolves to a room.
@@ -546,7 +546,7 @@ namespace VeltaVia.Modules.SubjectManager
                     if (!emp.t_alone_time.HasValue)
                     {
                         emp.t_alone_time = DateTime.Now;
-                        SchedulingWorkManager.EditWorkInfo(emp, StaffClockType.plsDownClock, isNextBell: false, autoInsertLog: true, isShowTimeClockValue: false);
+                        SchedulingWorkManager.EditWorkInfo(emp, StaffClockType.plsDownClock, false, true, false);
                     }
                 }
                 base_room_Info czzlLbModelByNo = RoomInfoManager.Instance.getCzzlLbModelByNo(prestoreItemModel.v_room_no);
@@ -561,13 +561,13 @@ namespace VeltaVia.Modules.SubjectManager
                 // that no open entry is left behind.
                 EmpMcbManager.xiaClockEmpServeItem(emp.v_prestore_item_key, emp.pk);
             }
-            // This always runs, with isNextBell true, whether or not the item was found.
-            SchedulingWorkManager.EditWorkInfo(emp, StaffClockType.plsDownClock, isNextBell: true, autoInsertLog: true, isShowTimeClockValue: false);
+            // This always runs, with the first flag (luoflag) true, whether or not the item was found.
+            SchedulingWorkManager.EditWorkInfo(emp, StaffClockType.plsDownClock, true, true, false);
             resetEmp = emp;
             EmpMcbManager.resetEmpInfo(ref resetEmp);
             EmpMcbManager.EmpSystemLoggerMessage(resetEmp, null, "下钟确认任务--重置助教");
             // Queues a sync task keyed by staff number after the reset.
-            EmpMcbManager.AddEmpTask(resetEmp.v_no, RCSynEmpTask.serviceAccountsInfoSvr);
+            EmpMcbManager.AddEmpTask(resetEmp.v_no, RCSynEmpTask.ResetEmployee, null);
             DispatchSequenceManager.upDataEmpInfo(resetEmp);
             // Reloads the record after the reset. If the stored record still carries an item key,
             // that item's room screen is refreshed too.
@@ -1434,7 +1434,7 @@ namespace VeltaVia.Modules.SubjectManager
                 ExcelDataExportHelper excelDataExportHelper = new ExcelDataExportHelper(filePath);
                 // Returns whatever the export helper reports. The helper is disposed only if the
                 // export returns without throwing.
-                result = excelDataExportHelper.DataTableToExcelEmployee(dataTable, "[员工档案]", isWatermark: true);
+                result = excelDataExportHelper.DataTableToExcelEmployee(dataTable, "[员工档案]", true);
                 excelDataExportHelper.Dispose();
                 excelDataExportHelper = null;
             }
