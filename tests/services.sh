@@ -29,3 +29,4 @@ rabbitmqctl -q list_vhosts 2>/dev/null | grep -qx data_exchange || {
   rabbitmqctl -q set_permissions -p data_exchange admin '.*' '.*' '.*'
 } >/dev/null 2>&1
 pgrep -f 'stubs/CloudApi/bin/Debug/CloudApi.exe' >/dev/null || { dotnet build stubs/CloudApi/CloudApi.csproj -nologo -v q -clp:ErrorsOnly >/dev/null && (mono stubs/CloudApi/bin/Debug/CloudApi.exe 127.0.0.1 18731 >/dev/null 2>&1 &); }
+pgrep -f 'stubs/SmsGateway/bin/Debug/SmsGateway.exe' >/dev/null || { dotnet build stubs/SmsGateway/SmsGateway.csproj -nologo -v q -clp:ErrorsOnly >/dev/null && (mono stubs/SmsGateway/bin/Debug/SmsGateway.exe 127.0.0.1 18741 >/dev/null 2>&1 &); }

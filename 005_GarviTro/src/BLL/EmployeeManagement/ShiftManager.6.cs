@@ -261,11 +261,11 @@ namespace GarviTro.BLL.EmployeeManagement
                 paymentModel.f_amount = payList.Count;
                 // Paid, receivable and change totals are plain sums over the group, e.g. paid 100
                 // and 50 with change 0 and 10 gives paid 150 and change 10.
-                paymentModel.f_shishou_money = payList.Sum(p => p.f_cashier_money);
+                paymentModel.f_shishou_money = payList.Sum(p => p.f_realized_income_money);
 
-				paymentModel.f_yingshou_money = payList.Sum(p => p.f_pay_money);
+				paymentModel.f_yingshou_money = payList.Sum(p => p.f_should_income_money);
 
-				paymentModel.f_zhaoling_money = payList.Sum(p => p.f_change);
+				paymentModel.f_zhaoling_money = payList.Sum(p => p.f_change_money);
                 paymentModel.v_juan_name = payList.FirstOrDefault().v_ticket_name;
                 paymentModel.v_juan_no = payList.FirstOrDefault().v_ticket_no;
                 paymentModel.v_shouyin_name = payList.FirstOrDefault().v_cashierway_name;

@@ -129,9 +129,8 @@ namespace GarviTro.BLL.InventoryManagement
         }
 
         /// <summary>
-        /// Picks the most recently added record for a goods item, matched on goods_pk when
-        /// i_warehouse is 1 and on copy_goods_pk for any other value. Returns null when nothing
-        /// matches.
+        /// Picks the most recently added record of a goods item in a warehouse (the i_warehouse
+        /// and i_goods the records are written with). Returns null when nothing matches.
         /// </summary>
         public inv_warehouse_num_records GetInvRecordsModel(int i_warehouse, int goods_pk)
         {
@@ -144,14 +143,7 @@ namespace GarviTro.BLL.InventoryManagement
                 List<inv_warehouse_num_records> list = (from x in conn.inv_warehouse_num_records
                     orderby x.pk descending
                     select x).ToList<inv_warehouse_num_records>();
-                if (i_warehouse == 1)
-                {
-                    entity = list.Where<inv_warehouse_num_records>(x => x.goods_pk == goods_pk).FirstOrDefault<inv_warehouse_num_records>();
-                }
-                else
-                {
-                    entity = list.Where<inv_warehouse_num_records>(x => x.copy_goods_pk == goods_pk).FirstOrDefault<inv_warehouse_num_records>();
-                }
+                entity = list.Where<inv_warehouse_num_records>(x => x.i_warehouse == i_warehouse && x.i_goods == goods_pk).FirstOrDefault<inv_warehouse_num_records>();
                 if (entity == null)
                 {
                     return null;

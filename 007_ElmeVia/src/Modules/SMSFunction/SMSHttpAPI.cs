@@ -103,6 +103,7 @@ namespace ElmeVia.Modules.SMSFunction
             LogHelper.WriteDebugLog(typeof(SMSHttpAPI), string.Format("请求:{0}?{1}，返回:{2}", url, maskPassword(strSendContent, encodedPwd), result));
             if (result == null || result == "网络连接的时候异常")
             {
+                respondResult.errcode = Send_Sms_Code.Send_Sms_Code_Other_Error;
                 return respondResult;
             }
             string[] arrObj = result.Split('/');
@@ -204,6 +205,7 @@ namespace ElmeVia.Modules.SMSFunction
             LogHelper.WriteDebugLog(typeof(SMSHttpAPI), string.Format("请求:{0}?{1}，返回:{2}", url, maskPassword(strSendContent, encodedPwd), result));
             if (result == null || result == "网络连接的时候异常")
             {
+                respondResult.errcode = Send_Sms_Code.Send_Sms_Code_Other_Error;
                 return respondResult;
             }
 

@@ -133,6 +133,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         /// </summary>
         private void setBalanceMoney()
         {
+            RefreshPaymentInfo();
         }
 
         /// <summary>

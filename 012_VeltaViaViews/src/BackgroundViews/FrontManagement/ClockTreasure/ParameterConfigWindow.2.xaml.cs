@@ -34,6 +34,9 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (guests_haveCardsValue != null)
             {
                 int guests_HaveCards = int.Parse(guests_haveCardsValue);
+                // The stored value is kept in the field the save compares against, so only changed
+                // options are written back.
+                requiresCard = guests_HaveCards;
                 if (guests_HaveCards == 0)
                 {
                     // One stored value drives both hand-card checkboxes, so they always load in
@@ -54,6 +57,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (serviceSecondaryMenuValue != null)
             {
                 int service_Secondary_Menu = int.Parse(serviceSecondaryMenuValue);
+                ServiceSecondaryMenu = service_Secondary_Menu;
                 if (service_Secondary_Menu == 0)
                 {
                     cbxServiceSecondaryMenu.IsChecked = false;
@@ -69,6 +73,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (goodSecondaryMenuValue != null)
             {
                 int good_Secondary_Menu = int.Parse(goodSecondaryMenuValue);
+                GoodSecondaryMenu = good_Secondary_Menu;
                 if (good_Secondary_Menu == 0)
                 {
                     cbxGoodSecondaryMenu.IsChecked = false;
@@ -84,6 +89,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (choiceClockModeValue != null)
             {
                 int choice_Clock_Mode = int.Parse(choiceClockModeValue);
+                ChoiceClockMode = choice_Clock_Mode;
                 if (choice_Clock_Mode == 0)
                 {
                     cbxChoiceClockMode.IsChecked = false;
@@ -99,6 +105,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (muteOrNotValue != null)
             {
                 int mute_Or_Not = int.Parse(muteOrNotValue);
+                MuteOrNot = mute_Or_Not;
                 if (mute_Or_Not == 0)
                 {
                     cbxMuteOrNot.IsChecked = false;
@@ -114,6 +121,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (memPwdRequrected != null)
             {
                 int memPwdRequrectedQuery = int.Parse(memPwdRequrected);
+                MemPwdRequiredQuery = memPwdRequrectedQuery;
                 if (memPwdRequrectedQuery == 0)
                 {
                     cbxMemPwdRequiredQuery.IsChecked = false;
@@ -130,6 +138,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (memPwdRequrected1 != null)
             {
                 int memBillPwdRequired = int.Parse(memPwdRequrected1);
+                MemBillPwdRequired = memBillPwdRequired;
                 if (memBillPwdRequired == 0)
                 {
                     cbxMemBillPwdRequired.IsChecked = false;
@@ -146,6 +155,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (cancelDispatchCardValue != null)
             {
                 int cancelDispatchCard = int.Parse(cancelDispatchCardValue);
+                CancelDispatchCard = cancelDispatchCard;
                 if (cancelDispatchCard == 0)
                 {
                     cbxCancelDispatchCard.IsChecked = false;
@@ -162,6 +172,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (defaultStandbyValue != null)
             {
                 int defaultStandby = int.Parse(defaultStandbyValue);
+                DefaultStandby = defaultStandby;
                 if (defaultStandby == 0)
                 {
                     cbxDefaultStandby.IsChecked = false;
@@ -177,6 +188,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (displayRoomIdOrTimeValue != null)
             {
                 int displayRoomIdOrTime = int.Parse(displayRoomIdOrTimeValue);
+                DisplayRoomIdOrTime = displayRoomIdOrTime;
                 if (displayRoomIdOrTime == 0)
                 {
                     cbxDisplayRoomIdOrTime.IsChecked = false;
@@ -192,6 +204,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (startCheckoutValue != null)
             {
                 int startCheckout = int.Parse(startCheckoutValue);
+                StartCheckout = startCheckout;
                 if (startCheckout == 0)
                 {
                     cbxStartCheckout.IsChecked = false;
@@ -208,6 +221,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (startFreeDrinksValue != null)
             {
                 int startFreeDrinks = int.Parse(startFreeDrinksValue);
+                StartFreeDrinks = startFreeDrinks;
                 if (startFreeDrinks == 0)
                 {
                     cbxStartFreeDrinks.IsChecked = false;
@@ -223,6 +237,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (startDispatchValue != null)
             {
                 int startDispatch = int.Parse(startDispatchValue);
+                StartDispatch = startDispatch;
                 if (startDispatch == 0)
                 {
                     cbxStartDispatch.IsChecked = false;
@@ -238,6 +253,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (startTechnicianReboundValue != null)
             {
                 int startTechnicianRebound = int.Parse(startTechnicianReboundValue);
+                StartTechnicianRebound = startTechnicianRebound;
                 if (startTechnicianRebound == 0)
                 {
                     cbxStartTechnicianRebound.IsChecked = false;
@@ -253,6 +269,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (startTechnicianEvaluationValue != null)
             {
                 int startTechnicianEvaluation = int.Parse(startTechnicianEvaluationValue);
+                StartTechnicianEvaluation = startTechnicianEvaluation;
                 if (startTechnicianEvaluation == 0)
                 {
                     cbxStartTechnicianEvaluation.IsChecked = false;
@@ -268,6 +285,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (startFastServiceValue != null)
             {
                 int startFastService = int.Parse(startFastServiceValue);
+                StartFastService = startFastService;
                 if (startFastService == 0)
                 {
                     cbxStartFastService.IsChecked = false;
@@ -283,6 +301,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (startTipsValue != null)
             {
                 int startTips = int.Parse(startTipsValue);
+                StartTips = startTips;
                 if (startTips == 0)
                 {
                     cbxStartTips.IsChecked = false;
@@ -298,6 +317,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (startBeautyPagerValue != null)
             {
                 int startBeautyPager = int.Parse(startBeautyPagerValue);
+                StartBeautyPager = startBeautyPager;
                 if (startBeautyPager == 0)
                 {
                     cbxStartBeautyPager.IsChecked = false;
@@ -313,6 +333,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (cancelDispatchValue != null)
             {
                 int cancelDispatch = int.Parse(cancelDispatchValue);
+                CancelDispatch = cancelDispatch;
                 if (cancelDispatch == 0)
                 {
                     cbxCancelDispatch.IsChecked = false;
@@ -327,6 +348,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (startCheckWorkAttendanceValue != null)
             {
                 int startCheckWorkAttendance = int.Parse(startCheckWorkAttendanceValue);
+                StartCheckWorkAttendance = startCheckWorkAttendance;
                 if (startCheckWorkAttendance == 0)
                 {
                     cbxStartCheckWorkAttendance.IsChecked = false;
@@ -740,6 +762,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (JXDServerArrivalValue != null)
             {
                 int JXDServerArrivalTimeTheClock = int.Parse(JXDServerArrivalValue);
+                enabledServeArrivalTimeTheClock = JXDServerArrivalTimeTheClock;
                 if (JXDServerArrivalTimeTheClock == 0)
                 {
                     zenrarenCheckEnabledServeArrivalTimeTheClock.IsChecked = false;
@@ -765,6 +788,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (dispatchingStartNumberValue != null)
             {
                 int dispatchingStartNumber = int.Parse(dispatchingStartNumberValue);
+                DispatchingStartNumber = dispatchingStartNumber;
                 if (dispatchingStartNumber == 0)
                 {
                     cbxDispatchingStartNumber.IsChecked = false;
@@ -783,6 +807,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (ministerSalesmanSelectionValue != null)
             {
                 int ministerSelectionValue = int.Parse(ministerSalesmanSelectionValue);
+                ministerSalesmanComType = ministerSelectionValue;
                 if (ministerSelectionValue == 0)
                 {
                     ZenrarenRadioButtonMinisterSalesman.IsChecked = true;
@@ -799,6 +824,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (ministerSalesmanIsServiceComValue != null)
             {
                 int ministerSalesmanIsServiceCom = int.Parse(ministerSalesmanIsServiceComValue);
+                MinisterSalesman_ServiceCom = ministerSalesmanIsServiceCom;
                 if (ministerSalesmanIsServiceCom == 0)
                 {
                     // A 0 clears both boxes of the pair, whichever commission type is active.
@@ -827,6 +853,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             if (ministerSalesmanIsGoodComValue != null)
             {
                 int ministerSalesmanIsGoodCom = int.Parse(ministerSalesmanIsGoodComValue);
+                MinisterSalesman_GoodCom = ministerSalesmanIsGoodCom;
                 if (ministerSalesmanIsGoodCom == 0)
                 {
                     // A 0 clears both goods boxes, whichever commission type is active.

@@ -272,7 +272,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             cbxMinisterServiceCom = AddTo<ZenrarenCheckBox>(ministerPanel);
             cbxMinisterGoodCom = AddTo<ZenrarenCheckBox>(ministerPanel);
             var ministerSave = AddTo<ZenrarenButtonSave>(ministerPanel);
-            ministerSave.Click += BtnsaveConfiguration_Click;
+            ministerSave.Click += SetPaging_Click;
             var ministerCancel = AddTo<ZenrarenButtonCancel>(ministerPanel);
             ministerCancel.Click += CloseButton;
             tabControlsParams.Items.Add(ministerTab);

@@ -299,15 +299,20 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 		}
 
 		/// <summary>
-		/// 重新计算每个有账单的手牌的消费金额，使读出的手牌金额是最新的
+		/// 核对结账手牌：按主键重新读取每个手牌，已不存在的手牌从结账列表去掉，其余换成最新的记录
 		/// </summary>
 		private void CheckHandConsumptionExistenceData()
 		{
-			foreach (base_hand_info hand in m_handInfoList)
+			for (int i = m_handInfoList.Count - 1; i >= 0; i--)
 			{
-				if (!string.IsNullOrEmpty(hand.v_dd_no))
+				base_hand_info hand = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandModel(m_handInfoList[i].pk);
+				if (hand == null)
 				{
-					ElmeVia.Modules.ItemsManager.ItemsComManager.Instance.calculateHandBillMoeny(hand);
+					m_handInfoList.RemoveAt(i);
+				}
+				else
+				{
+					m_handInfoList[i] = hand;
 				}
 			}
 		}

@@ -443,6 +443,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             }
 
             SellProductInfoList = new ObservableCollection<SellProductInfoModel>(_sellInfoModelList);
+            OqHCBlVBDuA = true;
+            clcCBwrn4F7 = true;
             CommodityManger.CurrentCommodityList =
                 SellProductInfoList.Where(o => !o.IsGuestRoom).ToList();
             loadComboBoxDataList();

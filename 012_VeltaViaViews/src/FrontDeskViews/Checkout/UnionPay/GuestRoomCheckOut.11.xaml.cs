@@ -150,7 +150,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			DiscountPanel.Children.Add(btnFreeBill = new ZenrarenButtonEx());
 			btnFreeBill.Click += ClickFreeSingle;
 			DiscountPanel.Children.Add(btnDiscount = new ZenrarenButtonEx());
-			btnDiscount.Click += ClickBillZero;
+			btnDiscount.Click += PromotionClick;
 
 			var moreInfoPanel = new StackPanel();
 			moreInfoPanel.Children.Add(btnDiscountPlan = new ZenrarenButtonEx());
@@ -162,7 +162,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			moreInfoPanel.Children.Add(btnModifyRoomMoney = new ZenrarenButtonEx());
 			btnModifyRoomMoney.Click += btnJMMoney_Click;
 			moreInfoPanel.Children.Add(ZenrarenButtonExYouHui = new ZenrarenButtonEx());
-			ZenrarenButtonExYouHui.Click += PromotionClick;
+			ZenrarenButtonExYouHui.Click += ClickBillZero;
 			PopupMoreInfo = new Popup { Child = moreInfoPanel };
 			DiscountPanel.Children.Add(PopupMoreInfo);
 			root.Children.Add(DiscountPanel);

@@ -52,7 +52,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         private int OdFCBJcUUHS;
         private int fYlCBRvJrlR;
         /// <summary>
-        /// 买赠与减免各自只在置位时执行。
+        /// 买赠与减免各自只在置位时执行：换房或合并重建商品列表时置位，执行一次减免后清除。
         /// </summary>
         private bool OqHCBlVBDuA;
         private bool clcCBwrn4F7;

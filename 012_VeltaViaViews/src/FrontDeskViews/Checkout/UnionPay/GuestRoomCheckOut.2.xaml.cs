@@ -71,6 +71,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 setBillDiscount(100);
                 _GetAllItemsTrue(SelectRoomInfo);
                 SellProductInfoList = new ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>(SelectRoomInfo.SellProductInfoModelList);
+                OqHCBlVBDuA = true;
+                clcCBwrn4F7 = true;
 
                 this.AllItems.IsChecked = true;
 

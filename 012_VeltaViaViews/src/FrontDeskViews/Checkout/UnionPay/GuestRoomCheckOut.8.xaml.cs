@@ -508,11 +508,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         }
 
         /// <summary>
-        /// 执行各类减免
+        /// 执行各类减免：换房或合并重建商品列表后只执行一次
         /// </summary>
         private void CalJMMoneyTotal()
         {
             ReductionConsumption();
+            OqHCBlVBDuA = false;
+            clcCBwrn4F7 = false;
         }
     }
 }

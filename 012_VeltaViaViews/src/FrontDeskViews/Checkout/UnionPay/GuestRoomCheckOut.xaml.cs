@@ -266,7 +266,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 // Items are matched to a room by room number, while the room entry below is
                 // matched by order number; if two entries share a room number they both get the
                 // same items.
-                var data = CommodityList.Where(v => v.RoomID == item.v_no).ToList();
+                var data = CommodityList.Where(v => v.StrRoomNo == item.v_no).ToList();
 
                 // A room is shown only if it is in RoomInforClassList and its bill order can be
                 // loaded; any other room is left out of the list.

@@ -626,11 +626,20 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         }
 
         /// <summary>
-        /// 当前操作模式：自助（公共包房）界面下单后重置界面
+        /// 按当前模式绑定界面：房台模式显示房台账单，其他模式验牌并显示手牌账单；自助（公共包房）界面下单后重置界面
         /// </summary>
         private void SetCurrentOperationPattern()
         {
             LlOhK6s3ge = _isSelf;
+            if (_patternType == PatternType.RoomPattern && _roomInfo != null)
+            {
+                BindControlData();
+                GetPrestoreItemList();
+            }
+            else
+            {
+                HandleOpen();
+            }
         }
 
         /// <summary>

@@ -70,7 +70,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 prestoreItemModel.i_item_list_type = "3";
                 // Commission money is taken from the cached goods list by pk; this expects the
                 // item to be present in AllGoodsModels.
-                if (PWBdjoQFyF == "是" || defaultPercomer == "是")
+                if (PublicStr == "是" || defaultPercomer == "是")
                 {
                     var goodModel =     CommodityManger.AllGoodsModels.FirstOrDefault(m => m.pk == prestoreItemModel.i_item_pk);
                     prestoreItemModel.f_salesman_money = goodModel.f_txy_tc_money;
@@ -97,7 +97,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 prestoreItemModel.i_item_list_type = "3";
                 // Services take their commission money from the cached service list in the same
                 // way as goods.
-                if (PWBdjoQFyF == "是" || defaultPercomer == "是")
+                if (PublicStr == "是" || defaultPercomer == "是")
                 {
                     var serverModels = CommodityManger.AllServerModels.FirstOrDefault(m => m.pk == prestoreItemModel.i_item_pk);
                     prestoreItemModel.f_salesman_money = serverModels.f_txy_tc_money;
@@ -176,7 +176,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         }
                      
 
-                        if (PWBdjoQFyF == "是" && prestoreItemModel.i_item_list_type == "3")
+                        if (PublicStr == "是" && prestoreItemModel.i_item_list_type == "3")
                         {
 
                             var bingSever = BillsManager.Instance.GetBillOrderDataModel(base_hand_info_model.v_dd_no); ;
@@ -209,7 +209,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             prestoreItemModel.v_salesman_no = m_CurrentEmpModel.v_no;
                         }
                         //开启选择提成人员时操作
-                        if (PWBdjoQFyF == "是" && prestoreItemModel.i_item_list_type == "3")
+                        if (PublicStr == "是" && prestoreItemModel.i_item_list_type == "3")
                         {
                             var bingSever = BillsManager.Instance.GetBillOrderDataModel(m_CurrentRoomModel.v_dd_no);
                             if (bingSever != null)
@@ -241,7 +241,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         prestoreItemModel.v_salesman_name = m_CurrentEmpModel.v_name;
                         prestoreItemModel.v_salesman_no = m_CurrentEmpModel.v_no;
                     }
-                    if (PWBdjoQFyF == "是" && prestoreItemModel.i_item_list_type == "3")
+                    if (PublicStr == "是" && prestoreItemModel.i_item_list_type == "3")
                     {
 
                         var bingSever = BillsManager.Instance.GetBillOrderDataModel(base_hand_info_model.v_dd_no);
@@ -388,7 +388,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             // With commission-staff selection on and a service item, classify 0 is
                             // blocked at zero stock and classify 1 at zero unused count, before
                             // the general check below.
-                            if (PWBdjoQFyF == "是" && serverModel != null)
+                            if (PublicStr == "是" && serverModel != null)
                             {
                                 //如果存在连台，order表库存为0时，就不让加单。
 

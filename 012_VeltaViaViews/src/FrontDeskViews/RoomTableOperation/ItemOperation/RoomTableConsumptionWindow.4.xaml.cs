@@ -41,7 +41,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // discount step, so those fields start from a known base each time an item is added.
             prestoreItemModel.f_member_price = 0;
             //设置项目默认的销售
-            if (PWBdjoQFyF != "Y")
+            if (PublicStr != "Y")
             {
                 prestoreItemModel.i_salesman_pk = 0;
                 prestoreItemModel.v_salesman_no = null;

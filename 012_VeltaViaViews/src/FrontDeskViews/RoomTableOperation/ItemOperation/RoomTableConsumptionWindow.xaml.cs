@@ -648,10 +648,6 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// </summary>
         private string m_LanguageCodes = null;
         /// <summary>
-        /// 默认提成人参数（"是" 为开启）
-        /// </summary>
-        private string PWBdjoQFyF = null;
-        /// <summary>
         /// 刷新后重新选中的项目：账单号、项目名称、技师号
         /// </summary>
         private string ddBH = null;

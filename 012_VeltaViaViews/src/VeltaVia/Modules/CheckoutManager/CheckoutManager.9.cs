@@ -89,8 +89,8 @@ namespace VeltaVia.Modules.CheckoutManager
                 {
                     // On mixed payment only credit-sale and account-transfer lines count as
                     // credit. For example, 60 cash plus 40 credit-sale stores 40.
-                    jfzdModel.f_free_bill_money = billPayment.Where(e => e.i_type == (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_OnCredit || e.i_type == (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_QianDan).Sum(e => e.f_pay_money);
-                    billCheckoutInfo.f_free_bill_money += billPayment.Where(e => e.i_type == (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_OnCredit || e.i_type == (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_QianDan).Sum(e => e.f_pay_money);
+                    jfzdModel.f_free_bill_money = billPayment.Where(e => e.i_type == (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_OnCredit || e.i_type == (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_QianDan).Sum(e => e.f_should_income_money);
+                    billCheckoutInfo.f_free_bill_money += billPayment.Where(e => e.i_type == (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_OnCredit || e.i_type == (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_QianDan).Sum(e => e.f_should_income_money);
                 }
                 else//使用赊单支付
                 {
@@ -134,7 +134,7 @@ namespace VeltaVia.Modules.CheckoutManager
             {
                 // Account-transfer lines are left out of actual income, so money moved from an
                 // account is not counted as received again.
-                jfzdModel.f_actual_income_money = billPayment.Where(e => e.i_type != (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_QianDan).Sum(e => e.f_pay_money);
+                jfzdModel.f_actual_income_money = billPayment.Where(e => e.i_type != (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_QianDan).Sum(e => e.f_should_income_money);
             }
             else
             {

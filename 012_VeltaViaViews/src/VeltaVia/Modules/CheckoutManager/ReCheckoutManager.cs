@@ -991,13 +991,13 @@ namespace VeltaVia.Modules.CheckoutManager
                 recheckPayModel = null;
                 // Payments made from a member balance are refunded per payment row, using that
                 // row's card and member number.
-                if (m.v_zhifu_type == "hyzf" && !string.IsNullOrEmpty(m.v_member_no))
+                if (m.v_zhifu_type == ElmeVia.Modules.EnumDefinition.PaymentWay.StrPaymentType_MembershipCard && !string.IsNullOrEmpty(m.v_member_no))
                 {
                     //退还会员余额操作
                     MemberDeductionSub(m.v_bill_no, m.v_member_card_no, m.v_member_no, false);
                 }
 
-                if (m.v_zhifu_type == "zkzf" && !string.IsNullOrEmpty(m.v_member_card_no))
+                if (m.v_zhifu_type == ElmeVia.Modules.EnumDefinition.PaymentWay.StrPaymentType_Vouchers && !string.IsNullOrEmpty(m.v_member_card_no))
                 {
                     var discountInfoData = MemberProfileManager.Instance.GetMemDiscountCouponModel(m.i_cashierway_pk.Value, m.v_member_card_no);
                     if (discountInfoData != null)

@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ElmeVia.Modules.MarketingTimeHelper;
+using GarviTro;
+using GarviTro.BLL.BillsManagement;
+using Zenraren.Tests.Database;
+using Xunit;
+using Marketing = ElmeVia.Modules.StaticVariables.PublicVariables;
+
+namespace Zenraren.Tests.VeltaVia
+{
+    /// <summary>
+    /// Business reports. The daily business statistics (DailyBusinessStatisticsWindow.LoadData_)
+    /// turn the picked date into the business day through 007 MarketingTime, read that day's
+    /// checkouts from BillsManager, keep those strictly inside it and total them for the labels.
+    /// The reports' Excel export (ExportDataHelper → ExcelDataExportHelper.DataTableToExcel) picks
+    /// its workbook by the file's extension, which is a hidden string here, so it writes no file.
+    /// </summary>
+    public class ReportJobTests : IDisposable
+    {
+        private readonly string _start = Marketing.CurrentMarketingTimeStart;
+        private readonly string _end = Marketing.CurrentMarketingTimeEnd;
+
+        public ReportJobTests()
+        {
+            TestDatabase.EnsureCreated();
+        }
+
+        public void Dispose()
+        {
+            Marketing.CurrentMarketingTimeStart = _start;
+            Marketing.CurrentMarketingTimeEnd = _end;
+        }
+
+        private static void Checkout(DateTime time, decimal receivable, decimal income, decimal change, decimal concessions)
+        {
+            Assert.True(BillsManager.Instance.AddBillCheckoutInfo(new bill_checkout_info { v_bills_no = "RB" + Guid.NewGuid().ToString("N").Substring(0, 8), t_create_time = time,
+                f_receivable_money = receivable, f_actual_income_money = income, f_change_money = change, f_concessions_money = concessions }));
+        }
+
+        [Fact]
+        public void DailyBusinessReportTotalsTheCheckoutsOfTheBusinessDay()
+        {
+            // SysParameterSettingWindow publishes the stored marketing hours.
+            Marketing.CurrentMarketingTimeStart = "08:00";
+            Marketing.CurrentMarketingTimeEnd = "23:00";
+            DateTime day = new DateTime(2021, 6, 15);
+            Checkout(day.AddHours(9.5), 120m, 100m, 0m, 20m);
+            Checkout(day.AddHours(14), 80m, 80m, 20m, 0m);
+            Checkout(day.AddHours(22.5), 200m, 180m, 0m, 20m);
+            Checkout(day.AddHours(7.5), 50m, 50m, 0m, 0m);
+            Checkout(day.AddHours(23), 60m, 60m, 0m, 0m);
+            Checkout(day.AddHours(23.5), 70m, 70m, 0m, 0m);
+
+            // LoadData_(dtpDate.SelectedDateTime, the same date at midnight).
+            DateTime sTime = MarketingTime.GetMarketingTime(day, true);
+            DateTime eTime = MarketingTime.GetMarketingTime(Convert.ToDateTime(day.ToString("yyyy-MM-dd")), false);
+            List<bill_checkout_info> bills = BillsManager.Instance.GetTimeBillCheckoutInfoModelList(sTime, eTime)
+                .Where(x => x.t_create_time > sTime && x.t_create_time < eTime).OrderBy(x => x.t_create_time).ToList();
+
+            Assert.Equal(new DateTime(2021, 6, 15, 8, 0, 0), sTime);
+            Assert.Equal(new DateTime(2021, 6, 15, 23, 0, 0), eTime);
+            Assert.Equal(3, bills.Count);
+            Assert.Equal("400.00", bills.Sum(x => x.f_receivable_money).Value.ToString("f2"));
+            Assert.Equal("20.00", bills.Sum(x => x.f_change_money).Value.ToString("f2"));
+            Assert.Equal("360.00", bills.Sum(x => x.f_actual_income_money).Value.ToString("f2"));
+            Assert.Equal("40.00", bills.Sum(x => x.f_concessions_money).Value.ToString("f2"));
+        }
+    }
+}
