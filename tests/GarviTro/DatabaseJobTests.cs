@@ -81,12 +81,14 @@ namespace Zenraren.Tests.GarviTro
             var shift = ShiftManager.Instance.saveJiaoBanData("00:11:22:33:44:55", user);
             Assert.Equal(shift.pk, ShiftManager.Instance.saveJiaoBanData("00:11:22:33:44:55", user).pk);
 
-            var payments = new List<bill_payment> { new bill_payment { i_cashierway_pk = 1, v_cashierway_name = "现金", f_cashier_money = 100, f_pay_money = 100, f_change = 0 } };
+            var payments = new List<bill_payment> { new bill_payment { i_cashierway_pk = 1, v_cashierway_name = "现金", f_realized_income_money = 100, f_should_income_money = 100, f_change_money = 0 } };
             Assert.True(ShiftManager.Instance.finishedJBOperation(shift, new ShiftDataModel { f_shishou_money = 100, i_consumption_count = 1 }, payments));
 
             Assert.Null(ShiftManager.Instance.getJBModel(0, "0007"));
             Assert.Equal(100m, ShiftManager.Instance.getJBModel(1, "0007").f_shishou_money);
-            Assert.Equal("现金", Assert.Single(ShiftManager.Instance.GetShiftPaymentModelList(shift.pk)).v_shouyin_name);
+            var handedOver = Assert.Single(ShiftManager.Instance.GetShiftPaymentModelList(shift.pk));
+            Assert.Equal("现金", handedOver.v_shouyin_name);
+            Assert.Equal(100m, handedOver.f_shishou_money);
         }
 
         private static inv_purchase_stor Purchase(string no, inv_warehouse_info house)

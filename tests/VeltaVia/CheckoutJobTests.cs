@@ -33,7 +33,7 @@ namespace Zenraren.Tests.VeltaVia
         {
             TestDatabase.EnsureCreated();
             StaticUser.CurrentUser = new base_user_account { pk = 1, v_no = "001", v_name = "收银员" };
-            StaticUser.CurrentShiftModel = new emp_shift { pk = 1, v_jiaoban_name = "早班" };
+            StaticUser.CurrentShiftModel = new emp_shift { pk = 9001, v_jiaoban_name = "早班" };
         }
 
         private static string NewNo(string prefix)
