@@ -26,6 +26,9 @@ namespace Zenraren.Tests.Database
                 Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
                 EfConstantHelper.InitConfigByVersion();
                 EfConstantHelper.SetServerHost("127.0.0.1");
+                // The terminal's site number, as the connection settings save it; without one every
+                // lookup of this machine's site registers a new site.
+                EfConstantHelper.SetClientSiteNum("1");
                 EfConstantHelper.ResetConnection();
 
                 var helper = new MySqlHelper();

@@ -11,9 +11,6 @@ namespace Zenraren.Tests.ElmeVia
         public WorkParameterTests()
         {
             TestDatabase.EnsureCreated();
-            // The terminal's site number, as the connection settings save it; without one every
-            // lookup of this machine's site registers a new site.
-            global::GarviTro.Common.EfConstantHelper.SetClientSiteNum("1");
         }
 
         [Fact]
