@@ -18,6 +18,14 @@ namespace ObleTra.API.APPManager
         /// <param name="jlModel">记录信息</param>
         public static void AppGiftItem(web_sjscjl jlModel)
         {
+            PostRecord(jlModel, "gift_item", typeof(APIAppGiftItem), "赠送项目失败");
+        }
+
+        /// <summary>
+        /// 把记录内容发到APP接口 /api/app/{apiName}，失败时按 failText 记日志（转账户也用它）
+        /// </summary>
+        internal static void PostRecord(web_sjscjl jlModel, string apiName, System.Type logType, string failText)
+        {
             if (jlModel == null || string.IsNullOrEmpty(jlModel.v_info))
             {
                 return;
@@ -27,11 +35,11 @@ namespace ObleTra.API.APPManager
             reqInfo.jsonParam = jlModel.v_info;
             Dictionary<string, object> reqJsonDic = JsonHelper.FromJson<Dictionary<string, object>>(jlModel.v_info);
             string userId = WebSystemManager.getDicValue(reqJsonDic, "userId");
-            string strUrl = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/api/app/gift_item?code=" + WebSystemManager.Instance.getScode() + "&userId=" + userId;
+            string strUrl = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/api/app/" + apiName + "?code=" + WebSystemManager.Instance.getScode() + "&userId=" + userId;
 
-            LogHelper.WriteDebugLog(typeof(APIAppGiftItem), "请求地址:" + strUrl + ",请求信息:" + reqInfo.jsonParam);
+            LogHelper.WriteDebugLog(logType, "请求地址:" + strUrl + ",请求信息:" + reqInfo.jsonParam);
             string strResult = HttpRequestManager.HttpPostRequest(reqInfo, strUrl);
-            LogHelper.WriteDebugLog(typeof(APIAppGiftItem), "请求地址:" + strUrl + ",返回信息:" + strResult);
+            LogHelper.WriteDebugLog(logType, "请求地址:" + strUrl + ",返回信息:" + strResult);
 
             Dictionary<string, object> resultDic = JsonHelper.FromJson<Dictionary<string, object>>(strResult);
             if (resultDic == null || resultDic.Count == 0)
@@ -43,7 +51,7 @@ namespace ObleTra.API.APPManager
             {
                 return;
             }
-            LogHelper.WriteDebugLog(typeof(APIAppGiftItem), "赠送项目失败,状态:" + strStatus + ",信息:" + WebSystemManager.getDicValue(resultDic, "message"));
+            LogHelper.WriteDebugLog(logType, failText + ",状态:" + strStatus + ",信息:" + WebSystemManager.getDicValue(resultDic, "message"));
         }
     }
 }

@@ -1,9 +1,4 @@
-using System.Collections.Generic;
 using GarviTro;
-using ObleTra.Common;
-using ObleTra.EvsaNo;
-using QuaviNex.Common;
-using QuaviNex.Log;
 
 namespace ObleTra.API.APPManager
 {
@@ -18,32 +13,7 @@ namespace ObleTra.API.APPManager
         /// <param name="jlModel">记录信息</param>
         public static void AppTransferMoneyHand(web_sjscjl jlModel)
         {
-            if (jlModel == null || string.IsNullOrEmpty(jlModel.v_info))
-            {
-                return;
-            }
-            HttpRequestParam reqInfo = new HttpRequestParam();
-            reqInfo.jlModel = jlModel;
-            reqInfo.jsonParam = jlModel.v_info;
-            Dictionary<string, object> reqJsonDic = JsonHelper.FromJson<Dictionary<string, object>>(jlModel.v_info);
-            string userId = WebSystemManager.getDicValue(reqJsonDic, "userId");
-            string strUrl = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/api/app/transfer_money_hand?code=" + WebSystemManager.Instance.getScode() + "&userId=" + userId;
-
-            LogHelper.WriteDebugLog(typeof(APIAppTransferMoneyHand), "请求地址:" + strUrl + ",请求信息:" + reqInfo.jsonParam);
-            string strResult = HttpRequestManager.HttpPostRequest(reqInfo, strUrl);
-            LogHelper.WriteDebugLog(typeof(APIAppTransferMoneyHand), "请求地址:" + strUrl + ",返回信息:" + strResult);
-
-            Dictionary<string, object> resultDic = JsonHelper.FromJson<Dictionary<string, object>>(strResult);
-            if (resultDic == null || resultDic.Count == 0)
-            {
-                return;
-            }
-            string strStatus = WebSystemManager.getDicValue(resultDic, "status");
-            if (strStatus == "1001")
-            {
-                return;
-            }
-            LogHelper.WriteDebugLog(typeof(APIAppTransferMoneyHand), "转账户失败,状态:" + strStatus + ",信息:" + WebSystemManager.getDicValue(resultDic, "message"));
+            APIAppGiftItem.PostRecord(jlModel, "transfer_money_hand", typeof(APIAppTransferMoneyHand), "转账户失败");
         }
     }
 }
