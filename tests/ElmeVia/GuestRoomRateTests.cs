@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
 using ElmeVia.Modules.GuestRoomMcb;
 using ElmeVia.Modules.ParameterSetting;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
+using QuaviNex.Common;
 using Zenraren.Tests.Database;
 using Xunit;
 
@@ -14,6 +16,17 @@ namespace Zenraren.Tests.ElmeVia
         {
             TestDatabase.EnsureCreated();
             GuestRoomParameterSetting.InitAllSystemParameterSettingToDatabase();
+            // The seeding marks its rows with a hidden terminal name (empty here), while the
+            // settings are read and written under this terminal's site number: the rows are filed
+            // under that number once, as a terminal's own rows are.
+            string site = ClientSiteManager.Instance.getSiteNoByMac(GetSystemInfo.GetMacAddress());
+            var filed = GuestRoomManager.Instance.GetjccsModelList(site).Select(p => p.v_key).ToList();
+            foreach (guest_room_basic_parameter row in GuestRoomManager.Instance.GetjccsModelList("").Where(p => p.v_mac == "" && !filed.Contains(p.v_key)))
+            {
+                row.v_mac = site;
+                Assert.True(GuestRoomManager.Instance.Updatejccs(row));
+            }
+            GuestRoomParameterSetting.UpdateSystemParameterSettingFromDatabase();
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.SystemManagement;
 using Zenraren.Tests.Database;
+using static Zenraren.Tests.Database.TestDatabase;
 using Xunit;
 
 namespace Zenraren.Tests.VeltaVia
@@ -19,11 +20,6 @@ namespace Zenraren.Tests.VeltaVia
         public BackOfficeJobTests()
         {
             TestDatabase.EnsureCreated();
-        }
-
-        private static string NewNo(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
         [Fact]

@@ -13,6 +13,7 @@ using VallaNia.Models.Model;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.MemberManager;
 using Zenraren.Tests.Database;
+using static Zenraren.Tests.Database.TestDatabase;
 using Xunit;
 using StaticUser = ElmeVia.Modules.StaticVariables.PublicVariables;
 
@@ -36,12 +37,7 @@ namespace Zenraren.Tests.VeltaVia
             StaticUser.CurrentShiftModel = new emp_shift { pk = 9001, v_jiaoban_name = "早班" };
         }
 
-        private static string NewNo(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
-        private static object Step(CheckoutManager checkout, string name, object[] args)
+        internal static object Step(CheckoutManager checkout, string name, object[] args)
         {
             return typeof(CheckoutManager).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(checkout, args);
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using ElmeVia.Modules.CheckoutManager;
 using ElmeVia.Modules.ParameterSetting;
 using ElmeVia.Modules.RoomManager;
@@ -13,6 +12,7 @@ using GarviTro.BLL.EmployeeManagement;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.MemberManager;
 using Zenraren.Tests.Database;
+using static Zenraren.Tests.VeltaVia.CheckoutJobTests;
 using Xunit;
 using StaticUser = ElmeVia.Modules.StaticVariables.PublicVariables;
 
@@ -32,11 +32,6 @@ namespace Zenraren.Tests.VeltaVia
             TestDatabase.EnsureCreated();
             StaticUser.CurrentUser = new base_user_account { pk = 1, v_no = "001", v_name = "收银员" };
             StaticUser.CurrentShiftModel = new emp_shift { pk = 9001, v_jiaoban_name = "早班" };
-        }
-
-        private static object Step(CheckoutManager checkout, string name, object[] args)
-        {
-            return typeof(CheckoutManager).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(checkout, args);
         }
 
         /// <summary>The bill_payment row savePayment makes for one payment line of the window.</summary>

@@ -10,6 +10,7 @@ using GarviTro.BLL.PointManagement;
 using VallaNia.Models.Model;
 using VeltaVia.Modules.MemberManager;
 using Zenraren.Tests.Database;
+using static Zenraren.Tests.Database.TestDatabase;
 using Xunit;
 
 namespace Zenraren.Tests.VeltaVia
@@ -25,11 +26,6 @@ namespace Zenraren.Tests.VeltaVia
         public MemberAndCommissionJobTests()
         {
             TestDatabase.EnsureCreated();
-        }
-
-        private static string NewNo(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
         private static mem_data AddMember(string no)

@@ -4,6 +4,7 @@ using GarviTro;
 using GarviTro.BLL.MemberManagement;
 using VeltaVia.Modules.MemberManager;
 using Zenraren.Tests.Database;
+using static Zenraren.Tests.Database.TestDatabase;
 using Xunit;
 
 namespace Zenraren.Tests.VeltaVia
@@ -19,11 +20,6 @@ namespace Zenraren.Tests.VeltaVia
         public MemberRechargeJobTests()
         {
             TestDatabase.EnsureCreated();
-        }
-
-        private static string NewNo(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
         private static mem_data AddMember(string no, string typeNo, int totalTime)
