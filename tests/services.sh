@@ -18,11 +18,10 @@ if ! mysqladmin -h127.0.0.1 -P6307 -uroot -p'<db-password>' ping >/dev/null 2>&1
   for i in $(seq 60); do mysqladmin --socket=/run/mysqld/zenraren.sock -uroot ping >/dev/null 2>&1 && break; sleep 0.5; done
   mysql --socket=/run/mysqld/zenraren.sock -uroot -e "ALTER USER 'root'@'localhost' IDENTIFIED BY '<db-password>'; FLUSH PRIVILEGES;" 2>/dev/null || true
 fi
-# RabbitMQ with the MQ user, password and virtual host BaseWebManager names.
-if ! rabbitmqctl -q status >/dev/null 2>&1; then
-  rabbitmq-server -detached >/dev/null 2>&1
-  rabbitmqctl -q await_startup >/dev/null 2>&1
-fi
+# RabbitMQ with the MQ user, password and virtual host BaseWebManager names. A broker that answers
+# status may still be starting (the package install starts one), so wait for its application either way.
+rabbitmqctl -q status >/dev/null 2>&1 || pgrep -f 'beam.*rabbit' >/dev/null || rabbitmq-server -detached >/dev/null 2>&1
+for i in $(seq 60); do rabbitmqctl -q await_startup >/dev/null 2>&1 && break; sleep 1; done
 rabbitmqctl -q list_vhosts 2>/dev/null | grep -qx data_exchange || {
   rabbitmqctl -q add_vhost data_exchange
   rabbitmqctl -q add_user admin 'YOUR_MQ_PASSWORD'
