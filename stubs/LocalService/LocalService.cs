@@ -43,6 +43,8 @@ namespace LocalService
         public LocalServiceStandIn(int port, string folder, string clientVersion)
         {
             m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/DataService/");
+            // The real host matches the path in any case; the updater lowercases its -url argument.
+            m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/dataservice/");
             m_service = new DataService(folder, clientVersion);
             foreach (MethodInfo method in typeof(ILocalService).GetMethods())
             {

@@ -46,9 +46,11 @@ namespace Zenraren.Tests.EvlaVan
 			new FastZip().CreateZip(Path.Combine(serverFolder, "5.0.10.1.zip"), source, true, null);
 			File.WriteAllText(Path.Combine(appPath, "version.ini"), "[Info]\r\nver=5.0.9.3\r\nverid=12\r\n");
 
-			// checkServer: verid 12 talks to the local service.
+			// checkServer: verid 12 talks to the local service at the -url argument VeltaVia's App
+			// hands over, read as the updater's App reads it (lowercased, split at "::").
 			var clientVersionModel = VersionHelper.GetClientVersionModel();
-			Assert.True(DataServerHelper.ConnectServer("http://127.0.0.1:18064/DataService"));
+			string svrUrl = "-url::http://127.0.0.1:18064/DataService".ToLower().Split(new[] { "::" }, StringSplitOptions.RemoveEmptyEntries)[1];
+			Assert.True(DataServerHelper.ConnectServer(svrUrl));
 			string svrVersion = DataServerHelper.ILocalServer.GetSvrClientVersion();
 			Assert.Equal("5.0.10.1", svrVersion);
 			Assert.NotEqual(clientVersionModel.ver, svrVersion);

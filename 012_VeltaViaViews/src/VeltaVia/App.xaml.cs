@@ -834,7 +834,7 @@ namespace VeltaVia
             {
                 ProcessStartInfo info = new ProcessStartInfo();
                 info.FileName = "updater.exe";
-                string arg = "-url::http://" + hostPort + "/ -updatetype::1 -from::ixdevia";
+                string arg = "-url::http://" + hostPort + "/DataService -updatetype::1 -from::ixdevia";
                 info.Arguments = arg;
                 
                 Process.Start(info);
