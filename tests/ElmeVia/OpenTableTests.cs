@@ -59,5 +59,20 @@ namespace Zenraren.Tests.ElmeVia
             Assert.Equal(rule.pk, opened.i_jfgz_pk_wait);
             Assert.Null(BillsManager.Instance.GetBillOrderDataModel("KT-K02").v_accounting_rules_name);
         }
+
+        [Fact]
+        public void CancelledTableIsFreeAndNoLongerNamesItsVoidedBill()
+        {
+            var room = new base_room_Info { v_no = "K03", v_name = "台K03", i_status = 0, i_delete = 0, i_disable = 0, t_create_time = DateTime.Now };
+            Assert.True(RoomInfoManager.Instance.AddRoomInfo(room));
+            TableInfoManager.StartOpenTable(new StartOpenTableClass { roomInfo = RoomInfoManager.Instance.getCzzlLbModelByNo("K03"), strBillNo = "KT-K03" });
+
+            TableInfoManager.CancelUsingSelectTable(RoomInfoManager.Instance.GetRoomInfoModel(room.pk));
+
+            Assert.Equal(-1, BillsManager.Instance.GetBillOrderDataModel("KT-K03").i_status);
+            base_room_Info freed = RoomInfoManager.Instance.GetRoomInfoModel(room.pk);
+            Assert.Equal(0, freed.i_status);
+            Assert.Null(freed.v_dd_no);
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using ElmeVia.Modules.HandManagers;
+using ElmeVia.Modules.ItemsManager;
 using ElmeVia.Modules.StaticVariables;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
@@ -15,7 +16,8 @@ namespace Zenraren.Tests.VeltaVia
     /// <summary>
     /// Front-desk hand-card, guest-room and clock jobs, through the module calls those screens make
     /// (HandSelectInput's grouping and HandBillsControl's group lookup, GuestCheckInWindow's save,
-    /// ClockUpControlWindow's clock start, FootTechHelpControl's clock end).
+    /// ClockUpControlWindow's clock start, FootTechHelpControl's clock end, HandBathConsumptionWindow's
+    /// item return).
     /// </summary>
     public class FrontDeskHandAndRoomJobTests
     {
@@ -52,6 +54,25 @@ namespace Zenraren.Tests.VeltaVia
             string message;
             Assert.False(HandInfoManager.IsGroupHandCardMessage(new base_hand_info { v_no = "F" + tag, i_status = 0 }, "G" + tag, out message));
             Assert.False(HandInfoManager.IsGroupHandCardMessage(new base_hand_info { v_no = "M" + tag, i_status = 1, v_dd_no = "SPM" + tag, v_zuhao_no = "G" + tag }, "G" + tag, out message));
+        }
+
+        [Fact]
+        public void ItemReturnedInFullIsNotAcceptedForASecondReturn()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            var item = new bill_prestore_item { v_bills_no = "SP" + tag, v_hand_no = "H" + tag, v_dishes_key = Guid.NewGuid().ToString(), v_item_name = "茶水", f_amount = 2,
+                f_modify_price = 10m, f_total_money = 20m, i_item_classify = 1, i_item_emp_serve = 0, i_status = 0, i_op_status = 0, i_pay_status = 0, i_ydc = 0, t_create_time = DateTime.Now };
+            Assert.True(BillsManager.Instance.AddPrestoreItem(item));
+
+            // The window checks the line, then returns the whole quantity. The line is written before
+            // the return's print step, which names FrontOfficeParameterSetting and cannot load under Mono.
+            string message;
+            Assert.True(ItemsComManager.IsRefundPrestoreItemMessage(item, out message), message);
+            try { ItemsComManager.Instance.tuiPrestoreItem(2, item, null); } catch (BadImageFormatException) { }
+
+            bill_prestore_item returned = Assert.Single(BillsManager.Instance.GetPrestoreItemsDDModel("SP" + tag));
+            Assert.Equal(1, returned.i_status);
+            Assert.False(ItemsComManager.IsRefundPrestoreItemMessage(returned, out message));
         }
 
         [Fact]

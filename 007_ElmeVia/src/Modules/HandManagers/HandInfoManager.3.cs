@@ -173,13 +173,13 @@ namespace ElmeVia.Modules.HandManagers
         private static bool IsTransferBillOneGroup()
         {
             //获取分按转账的设置信息
-            string isTransferBillOneGroup = Convert.ToString(ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.i_transfer_bill_one_group);
+            string isTransferBillOneGroup = ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.GetDeviceSettingForKey(ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.i_transfer_bill_one_group);
 
-            // A null or empty setting counts as on. Only the value "2" turns off the same-group
-            // rule; any other value leaves it on.
+            // A null or empty setting counts as on. Only the value "0" (unchecked in the settings
+            // window) turns off the same-group rule; any other value leaves it on.
             if (string.IsNullOrEmpty(isTransferBillOneGroup)) return true;
 
-            if (isTransferBillOneGroup.Equals("2")) return false;
+            if (isTransferBillOneGroup.Equals("0")) return false;
 
             return true;
         }

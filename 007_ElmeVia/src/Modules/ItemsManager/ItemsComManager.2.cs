@@ -405,9 +405,9 @@ namespace ElmeVia.Modules.ItemsManager
                 return false;
             }
 
-            // A row already in status 2 cannot be refunded again. This is checked before any
-            // message is set, so the rejection is silent.
-            if (prestoreItemModel.i_status == 2)
+            // A row already returned (status 1, as the refund writes it) cannot be refunded again.
+            // This is checked before any message is set, so the rejection is silent.
+            if (prestoreItemModel.i_status == 1)
             {
                 return false;
             }

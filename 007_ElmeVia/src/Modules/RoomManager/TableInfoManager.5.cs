@@ -105,6 +105,7 @@ namespace ElmeVia.Modules.RoomManager
 			roomInfo.i_lamp_status = 0;
 			roomInfo.v_op_dd_no = null;
 			BillsManager.Instance.DeletePrestoreItem(roomInfo.v_dd_no);
+			roomInfo.v_dd_no = null;
 			roomInfo.t_kaitai_time = null;
 			// The room is saved before the device calls and the change notice, so those see the
 			// cleared state.

@@ -161,6 +161,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 {
                     bill.i_room_pk = SelectRoomInfo.RoomModel.pk;
                     bill.i_room_type_pk = SelectRoomInfo.RoomModel.i_czlx_pk;
+                    bill.v_room_no = SelectRoomInfo.RoomModel.v_no;
                     bill.v_room_name = SelectRoomInfo.RoomModel.v_name;
                     bill.f_guest_room_money = SelectRoomInfo.RoomModel.f_guest_room_money;
                     bill.f_money = SelectRoomInfo.RoomModel.f_dd_money;

@@ -105,6 +105,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 {
                     prestoreItem.v_sp_no = m_newHandInfo.v_no;
                     prestoreItem.v_sp_name = m_newHandInfo.v_name;
+                    prestoreItem.v_hand_no = m_newHandInfo.v_no;
                     BillsManager.Instance.UpdatePrestoreItem(prestoreItem);
                 }
             }

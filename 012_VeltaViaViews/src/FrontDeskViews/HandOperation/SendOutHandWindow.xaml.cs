@@ -436,6 +436,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     if (string.IsNullOrEmpty(TextBoxHandNo.Text.Trim()))
                     {
                         MessageBoxHelper.Show("请输入手牌号", "提示");
+                        return;
                     }
                     if (!CheckCheckoutInfo())
                     {

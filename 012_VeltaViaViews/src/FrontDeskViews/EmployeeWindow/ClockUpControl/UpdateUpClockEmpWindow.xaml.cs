@@ -411,7 +411,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
             // technician's record is added.
             EmpMcbManager.deleteEmpServeItem(newprestoreItemModel.v_dishes_key, StaffModel.pk);       //删除
             var serve_state = SelectEmpModel.StaffModel.t_alone_time == null ? 0 : 1;       //commCount 0 表示未上下钟，1表示上下钟
-            EmpMcbManager.AddEmpServeItem(SelectEmpModel.StaffModel, newprestoreItemModel, 1);        //添加
+            EmpMcbManager.AddEmpServeItem(SelectEmpModel.StaffModel, newprestoreItemModel, serve_state);        //添加
 
             var roomInfo1 = RoomInfoManager.Instance.getCzzlLbModelByNo(newprestoreItemModel.v_room_no);
             if (roomInfo1 != null)

@@ -112,7 +112,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 MessageBoxHelper.Show(message, MessageBoxHelper.PXMessageType.Warning);
                 return;
             }
-            MessageBoxHelper.Show(message, MessageBoxHelper.PXMessageType.Warning);
+            if (!string.IsNullOrEmpty(message))
+                MessageBoxHelper.Show(message, MessageBoxHelper.PXMessageType.Warning);
             //判断会员余额
             if (!MemberManager.JudgeMemberMoney(Other_MemberInfo, prestoreItemModel))
             {

@@ -209,13 +209,13 @@ namespace VeltaVia.Modules.CheckoutManager
                         default:
                             if (item.baseCashierWay.i_gzlx > 0) //挂账
                             {
-                                if (item.baseCashierWay.i_gzlx == 1)
+                                if (item.baseCashierWay.i_gzlx == 2)//挂账到个人
                                 {
-                                    // Company charging dereferences i_gs_pk.Value, so a charge way
-                                    // without a company key throws here. The same holds for the
-                                    // personal branch below.
+                                    // Personal charging dereferences i_gs_pk.Value, so a charge way
+                                    // without a member key throws here. The same holds for the
+                                    // company branch below.
                                     ProtocolAccountManager.Instance.AddXYDD(ddno.v_no, item.baseCashierWay.i_gs_pk.Value,
-                                        SettleEnum.UnitSettle, item.Money, item.baseCashierWay.v_gs_lxr, item.baseCashierWay.v_gz_mark);
+                                        SettleEnum.MemberSettle, item.Money, item.baseCashierWay.v_gs_lxr, item.baseCashierWay.v_gz_mark);
                                     var zlModel = MemberProfileManager.Instance.getZLModel(item.baseCashierWay.i_gs_pk.Value);
                                     if (zlModel != null)
                                     {
@@ -241,10 +241,10 @@ namespace VeltaVia.Modules.CheckoutManager
                                         }
                                     }
                                 }
-                                else if (item.baseCashierWay.i_gzlx == 2)//挂账到个人
+                                else if (item.baseCashierWay.i_gzlx == 1)
                                 {
                                     ProtocolAccountManager.Instance.AddXYDD(ddno.v_no, item.baseCashierWay.i_gs_pk.Value,
-                                        SettleEnum.MemberSettle, item.Money, item.baseCashierWay.v_gs_lxr, item.baseCashierWay.v_gz_mark);
+                                        SettleEnum.UnitSettle, item.Money, item.baseCashierWay.v_gs_lxr, item.baseCashierWay.v_gz_mark);
                                 }
                             }
                             break;
