@@ -1,12 +1,19 @@
 using System;
+using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using BelleRa;
 using BelleRa.DelegateModel;
+using ElmeVia.Modules.ParameterSetting;
+using GarviTro;
+using GarviTro.BLL.SystemManagement;
 using Newtonsoft.Json.Linq;
+using VeltaVia.Modules.TzxPayManager;
 using Xunit;
+using Zenraren.Tests.Database;
 
 namespace Zenraren.Tests.BelleRa
 {
@@ -55,21 +62,21 @@ namespace Zenraren.Tests.BelleRa
             return result();
         }
 
-        private static BarCodePayResult BarCodePay(string trace, string payCode, string amount)
+        private static BarCodePayResult BarCodePay(string trace, string payCode, string amount, string merchantNo = MerchantNo, string terminalId = "", string storeNum = "")
         {
             BarCodePayResult received = null;
             ManualResetEvent done = new ManualResetEvent(false);
-            OnlinePaymentManager.BarCodePay(MerchantNo, "", "", trace, payCode, amount,
+            OnlinePaymentManager.BarCodePay(merchantNo, terminalId, "", trace, payCode, amount,
                 r => { received = r; done.Set(); }, false,
-                ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang, "", "", "", "");
+                ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang, "", "", storeNum, "");
             return Wait(done, () => received);
         }
 
-        private static BarCodePayResult PayRefund(string platformNo, string amount, string refundNo)
+        private static BarCodePayResult PayRefund(string platformNo, string amount, string refundNo, string merchantNo = MerchantNo)
         {
             BarCodePayResult received = null;
             ManualResetEvent done = new ManualResetEvent(false);
-            OnlinePaymentManager.PayRefund(PayType.PayType_WeChat, MerchantNo, "", "", platformNo, amount, refundNo,
+            OnlinePaymentManager.PayRefund(PayType.PayType_WeChat, merchantNo, "", "", platformNo, amount, refundNo,
                 r => { received = r; done.Set(); }, ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang);
             return Wait(done, () => received);
         }
@@ -151,6 +158,55 @@ namespace Zenraren.Tests.BelleRa
             Assert.False(refund.is_pay_success);
             Assert.Equal("FAIL", refund.result_code);
             Assert.Equal("阿拉丁返回提示信息：原交易不存在或未支付；", refund.return_msg);
+        }
+
+        [Fact]
+        public void CheckoutPayWindow_SavedQianFangMerchant_PaysAndRefundsSignedWithItsKey()
+        {
+            // The back office's QianFang merchant row and the platform setting getPaymentType reads.
+            TestDatabase.EnsureCreated();
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                var setting = db.sys_basic_parameter.FirstOrDefault(r => r.v_key == SystemParameterSetting.i_enabled_payment_platform_setting && r.v_mac == "ALL");
+                if (setting == null)
+                    db.sys_basic_parameter.Add(setting = new sys_basic_parameter { v_key = SystemParameterSetting.i_enabled_payment_platform_setting, v_mac = "ALL" });
+                setting.v_value = ((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang).ToString();
+                var row = db.zenraren_pay_other.FirstOrDefault(r => r.i_type == (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang);
+                if (row == null)
+                    db.zenraren_pay_other.Add(row = new zenraren_pay_other { i_type = (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang, v_mac = "1", t_create_time = DateTime.Now });
+                row.v_code = "OP-CODE-SAVED";
+                row.v_key = "qf-saved-key";
+                row.v_merchant_no = "M20086";
+                db.SaveChanges();
+            }
+
+            // initTzxPayWindow: the platform, then its parameters (the step that hands 016 the code and key).
+            TzxPayManager manager = TzxPayManager.Instance;
+            manager.getPaymentType();
+            Assert.Equal(ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang, manager.m_PaymentType);
+            var ptp = (TzxPaymentPlatformParam)typeof(TzxPayManager).GetMethod("getPaymentTypeValue", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(manager, null);
+            Assert.Equal("M20086", ptp.merchantNo);
+
+            // saveBtn_Click's QianFang case: merchant, access token as terminal, terminal id as store;
+            // a scan the gateway has not seen paid is refused, one marked paid is paid.
+            string unpaid = NewTrace(), trace = NewTrace();
+            Assert.False(BarCodePay(unpaid, "134567890123456789", "1800", ptp.merchantNo, ptp.accessToken, ptp.terminalId).is_pay_success);
+            GatewayGet("/__test/paid?out_trade_no=" + trace);
+            BarCodePayResult paid = BarCodePay(trace, "134567890123456789", "1800", ptp.merchantNo, ptp.accessToken, ptp.terminalId);
+            Assert.True(paid.is_pay_success);
+            Assert.Equal(ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang, paid.pay_platform_type);
+            JObject request = JObject.Parse(GatewayGet("/__test/request?out_trade_no=" + trace));
+            Assert.Equal("OP-CODE-SAVED", (string)request["authorization"]);
+            Assert.Equal(Md5Upper((string)request["body"] + "qf-saved-key"), (string)request["signature"]);
+
+            // TZXReturnPayWindow's QianFang case: the saved order (platform number as v_out_trade_no)
+            // is refunded through the order's platform.
+            string refundNo = NewTrace();
+            OnlinePaymentManager.SetQianFangParameter(ptp.terminalId, ptp.accessToken, ptp.merchantNo);
+            Assert.True(PayRefund(paid.pay_platform_no, "1800", refundNo, ptp.merchantNo).is_pay_success);
+            request = JObject.Parse(GatewayGet("/__test/request?out_trade_no=" + refundNo));
+            Assert.Equal("/txrefund/200", (string)request["path"]);
+            Assert.Equal(Md5Upper((string)request["body"] + "qf-saved-key"), (string)request["signature"]);
         }
     }
 }

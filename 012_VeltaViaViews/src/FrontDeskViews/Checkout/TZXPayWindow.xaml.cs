@@ -266,6 +266,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     break;
                 case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB:
                 case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB_Other:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang:
 
                     tzxTraceCode = this.m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);
                     // When a shop number is set, it goes in front so trace codes from different

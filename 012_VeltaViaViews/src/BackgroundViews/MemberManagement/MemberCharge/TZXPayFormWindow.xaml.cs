@@ -190,6 +190,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     break;
                 case ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
                 case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformEnum_TTQB_AHZF:
+                case ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang:
                     // The order number is the bill number plus a timestamp, prefixed with the shop
                     // number when one is known.
                     strBillNo = m_currentBillsNo + QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now);

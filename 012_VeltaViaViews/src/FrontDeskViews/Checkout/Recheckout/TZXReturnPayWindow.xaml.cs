@@ -484,6 +484,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             {
                 //代收付技术
                 case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformDsfJs:
+                case (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang:
                     payType = "代商付技术";
                     //退款
                     OnlinePaymentManager.SetQianFangParameter(ddModel.v_terminal_id, ddModel.v_access_token, ddModel.v_merchant_no);
@@ -495,7 +496,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
                                                    returm.ToString(),
                                                    currentBillsNo,
                                                    SafeSendOnlinePayInfoToUI,
-                                                   ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformDsfJs);
+                                                   (ZENRARENPaymentPlatformEnum)ddModel.i_platform_type.Value);
                     break;
                 //天阙支付
                 case (int)ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatformKTSkmWV:

@@ -434,9 +434,6 @@ namespace VeltaVia.Modules.TzxPayManager
                     tppp.merchantNo = tpo.v_merchant_no;
                     tppp.terminalId = tpo.v_code;
                     tppp.platformType = (int)m_PaymentType;
-                    // This branch passes its code, key and merchant number to
-                    // SetQianFangParameter.
-                    OnlinePaymentManager.SetQianFangParameter(tpo.v_code, tpo.v_key, tpo.v_merchant_no);
                     break;
                 case ZENRARENPaymentPlatformEnum.ZENRARENPay_LiMaFu:
                     // MT_MTPAY uses one shared row per type, not a per-site row. Its token and
@@ -477,6 +474,9 @@ namespace VeltaVia.Modules.TzxPayManager
                     // code is carried in terminalId.
                     tppp.accessToken = tpoQf.v_terminal_no;
                     tppp.platformType = (int)m_PaymentType;
+                    // The code, key and merchant number go to OnlinePaymentManager, which signs
+                    // every QianFang request with them.
+                    OnlinePaymentManager.SetQianFangParameter(tpoQf.v_code, tpoQf.v_key, tpoQf.v_merchant_no);
                     break;
                 case ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
                     zenraren_pay_other tpoAHNJ = GarviTro.BLL.SystemManagement.ZENRARENPaymentManager.Instance.getOtherModel((int)m_PaymentType, m_strLocalMacAddress);
