@@ -163,14 +163,13 @@ namespace Zenraren.Tests.BelleRa
         [Fact]
         public void CheckoutPayWindow_SavedQianFangMerchant_PaysAndRefundsSignedWithItsKey()
         {
-            // The back office's QianFang merchant row and the platform setting getPaymentType reads.
+            // The start seeds the shared platform setting; OtherPaymentWindow saves QianFang into it
+            // and saves the merchant row.
             TestDatabase.EnsureCreated();
+            SystemParameterSetting.InitAllSystemParameterSettingToDatabase();
+            Assert.True(SystemParameterSetting.SetSystemParameterSettingForKey(SystemParameterSetting.i_enabled_payment_platform_setting, ((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang).ToString()));
             using (var db = new zenraren_vip_proEntitiesConn())
             {
-                var setting = db.sys_basic_parameter.FirstOrDefault(r => r.v_key == SystemParameterSetting.i_enabled_payment_platform_setting && r.v_mac == "ALL");
-                if (setting == null)
-                    db.sys_basic_parameter.Add(setting = new sys_basic_parameter { v_key = SystemParameterSetting.i_enabled_payment_platform_setting, v_mac = "ALL" });
-                setting.v_value = ((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang).ToString();
                 var row = db.zenraren_pay_other.FirstOrDefault(r => r.i_type == (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang);
                 if (row == null)
                     db.zenraren_pay_other.Add(row = new zenraren_pay_other { i_type = (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang, v_mac = "1", t_create_time = DateTime.Now });

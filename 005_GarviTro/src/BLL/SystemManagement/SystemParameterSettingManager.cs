@@ -201,9 +201,9 @@ namespace GarviTro.BLL.SystemManagement
             List<sys_basic_parameter> list = null;
             using (zenraren_vip_proEntitiesConn entity = new zenraren_vip_proEntitiesConn())
             {
-                // The result mixes the machine's own rows with the shared "ALL" rows, so the same
-                // key can appear twice. Callers must choose which one wins.
-                list = entity.sys_basic_parameter.Where(r => r.v_mac == strMacAddress || r.v_mac=="ALL").ToList();
+                // The result mixes the machine's own rows with the shared rows ("ALL", or empty as
+                // the start seeds them), so the same key can appear twice. Callers choose which wins.
+                list = entity.sys_basic_parameter.Where(r => r.v_mac == strMacAddress || r.v_mac=="ALL" || r.v_mac == "").ToList();
             }
 
             return list;
@@ -278,7 +278,7 @@ namespace GarviTro.BLL.SystemManagement
         public string xtszGetModelValue(string strKey,string strMacAddress="ALL")
         {
             // Null or empty is mapped to "ALL" here, which the optional default alone does not
-            // cover.
+            // cover. "ALL" also finds the shared rows the start seeds with an empty v_mac.
             if (string.IsNullOrEmpty(strMacAddress))
             {
                 strMacAddress = "ALL";  //默认全部所有管理局
@@ -289,7 +289,7 @@ namespace GarviTro.BLL.SystemManagement
             {
                 // No fallback to "ALL" happens when the given machine has no row, so the result is
                 // null. When several rows share key and machine, the first returned is used.
-                List<sys_basic_parameter> list =  entity.sys_basic_parameter.Where(r => r.v_key == strKey && r.v_mac==strMacAddress).ToList();
+                List<sys_basic_parameter> list =  entity.sys_basic_parameter.Where(r => r.v_key == strKey && (r.v_mac==strMacAddress || strMacAddress == "ALL" && r.v_mac == "")).ToList();
                 if (list!=null && list.Count>0)
                 {
                     result = list[0].v_value;

@@ -251,8 +251,7 @@ namespace ElmeVia.Modules.ParameterSetting
             //获取当前客户端的站点编号
             string strSiteNo = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
 
-            // Only rows for this client's site are searched, so a key stored with an empty site,
-            // as the global defaults are, is never updated here.
+            // Rows for this client's site and the shared rows are searched.
             List<GarviTro.sys_basic_parameter> jccsListModel = GarviTro.BLL.SystemManagement.SystemParameterSettingManager.Instance.jccsGetModelList(strSiteNo);
             if (jccsListModel != null && jccsListModel.Count > 0)
             {
