@@ -74,6 +74,5 @@ namespace GarviTro
         /// 创建时间
         /// </summary>
         public DateTime? t_createtime { get; set; }
-        public int pk_id { get; set; }
     }
 }

@@ -101,10 +101,6 @@ namespace GarviTro
             this.i_checkout_type = 0;
             this.i_operator_staff_pk = 0;
         }
-        public decimal discountmoney { get; set; }
-        public decimal f_coupon { get; set; }
-        public decimal f_decoration_fee { get; set; }
-        public decimal f_discount { get; set; }
         public decimal f_dixiao_money { get; set; }
         public decimal f_jiaomianling_kt_money { get; set; }
         public decimal f_ladder_money { get; set; }
@@ -115,12 +111,8 @@ namespace GarviTro
         public decimal f_zengsong_money { get; set; }
         public decimal f_zhekou_money { get; set; }
         public int? i_ladder_person_type { get; set; }
-        public int? k_operator { get; set; }
-        public decimal l_discountmoney { get; set; }
-        public decimal l_nodiscountmoney { get; set; }
         public string v_ladder_person_name { get; set; }
         public string v_ladder_person_pk { get; set; }
-        public decimal youhuimoney { get; set; }
         public decimal? v_rh_money { get; set; }
         public decimal? v_other_money { get; set; }
         public decimal? v_c_rh_money { get; set; }

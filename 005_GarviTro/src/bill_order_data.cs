@@ -367,7 +367,6 @@ namespace GarviTro
             this.i_kt_type = 0;
         }
         public decimal f_amount { get; set; }
-        public decimal f_decoration_fee { get; set; }
         public decimal f_house_money { get; set; }
         public decimal f_jiaomianling_money { get; set; }
         public decimal f_room_jiaomianling_money { get; set; }
@@ -377,7 +376,6 @@ namespace GarviTro
         public int? i_person { get; set; }
         public int i_roon_time { get; set; }
         public int? i_state { get; set; }
-        public int? operator_id { get; set; }
         public string v_dish_person_name { get; set; }
         public string v_dish_person_pk { get; set; }
         public string v_room_cate { get; set; }

@@ -323,12 +323,10 @@ namespace GarviTro
 	    public decimal? f_pay_money { get; set; }
 	    public decimal? f_real_money { get; set; }
 	    public int? i_hb_fz_flag { get; set; }
-	    public string payname { get; set; }
 	    public string v_cashier_way_name { get; set; }
 	    public int? v_cashierway_pk { get; set; }
 	    public string v_operator_id { get; set; }
 	    public string v_order_id { get; set; }
-	    public decimal payOrgmount { get; set; }
 	    public string v_person_name { get; set; }
 		public string v_remark { get; set; }
 	}

@@ -78,12 +78,10 @@ namespace GarviTro
         [StringLength(256, ErrorMessage = "{0}长度不能超过256")]
         public string v_dd_no { get; set; }
         public Nullable<int> i_zenraren_status { get; set; }
-        public decimal f_block_card_money { get; set; }
         public decimal f_give_total { get; set; }
         public decimal f_recharge_sum { get; set; }
         public decimal f_recharge_total { get; set; }
         public decimal f_should_pay { get; set; }
-        public int? operator_id { get; set; }
         public string v_recharged_name { get; set; }
         public decimal? m_cashier_money { get; set; }
         public decimal? m_account_money { get; set; }

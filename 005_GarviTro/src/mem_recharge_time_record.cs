@@ -75,7 +75,6 @@ namespace GarviTro
         }
         public decimal f_realitys { get; set; }
         public decimal f_should_pay { get; set; }
-        public int? operator_id { get; set; }
         public string v_recharged_name { get; set; }
         public decimal? realmoney { get; set; }
         public decimal? m_other_account { get; set; }

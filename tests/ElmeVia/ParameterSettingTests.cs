@@ -23,5 +23,17 @@ namespace Zenraren.Tests.ElmeVia
 
             Assert.Equal("1", MemberManagerParameterSetting.GetMemberManagerSettingForKey("mm_hide_member_number"));
         }
+
+        [Fact]
+        public void EmployeeSettingsSeededAtStartAreFoundAndSaved()
+        {
+            // Loading seeds the employee parameters; the commission screens read and save them.
+            EmployeeParameterSetting.InitAllStaffManagerSettingToDatabase();
+            Assert.Equal("15", EmployeeParameterSetting.GetStaffManagerSettingForKey(EmployeeParameterSetting.v_enabled_emp_reduce_item_minute_time));
+
+            Assert.True(EmployeeParameterSetting.SetStaffManagerSettingForKey(EmployeeParameterSetting.v_show_shortcut_Line, "0"));
+            EmployeeParameterSetting.UpdateStaffManagerParameterSettingFromDatabase();
+            Assert.Equal("0", EmployeeParameterSetting.GetStaffManagerSettingForKey(EmployeeParameterSetting.v_show_shortcut_Line));
+        }
     }
 }

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using ElmeVia.Modules.ParameterSetting;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.SystemManagement;
 using Zenraren.Tests.Database;
 using static Zenraren.Tests.Database.TestDatabase;
@@ -111,6 +113,30 @@ namespace Zenraren.Tests.VeltaVia
 
             Assert.Equal("0", SystemParameterSettingManager.Instance.jccsGetModel(key).v_value);
             Assert.Equal("0", SystemParameterSetting.GetSystemParameterSettingForKey(key));
+        }
+
+        [Fact]
+        public void GoodsSearchMatchesTheNameAlone()
+        {
+            // CommodityProject searches the picked type with GetGoodsModelList(type number, key).
+            var type = new base_goods_type { v_no = NewNo("GT"), v_name = "茶饮", i_type = 1 };
+            Assert.True(GoodsManagement.Instance.AddGoodsType(type));
+            Assert.True(GoodsManagement.Instance.AddGoods(new base_goods_info { v_no = NewNo("G"), v_name = "菊花茶", v_short_code = "JHC", i_type_pk = type.pk }));
+
+            Assert.Equal(new[] { "菊花茶" }, GoodsManagement.Instance.GetGoodsModelList(type.v_no, "菊花").Select(g => g.v_name).ToArray());
+        }
+
+        [Fact]
+        public void InitialisingTablesHandsBackTheClearedOnes()
+        {
+            // SystemInitializeWindow passes a null list by ref and syncs the tables it gets back.
+            string table = NewNo("init_");
+            using (var db = new zenraren_vip_proEntitiesConn())
+                db.Database.ExecuteSqlCommand("CREATE TABLE `" + table + "` (pk int)");
+            List<string> cleared = null;
+
+            Assert.True(SystemDataManager.Instance.InitDataBaseFormTable(new List<string> { table, "no_such_table" }, ref cleared));
+            Assert.Equal(new[] { table }, cleared);
         }
 
         private static bill_order_data Bill(string no, DateTime paid)

@@ -67,5 +67,23 @@ namespace Zenraren.Tests.VeltaVia
             Assert.Equal("360.00", bills.Sum(x => x.f_actual_income_money).Value.ToString("f2"));
             Assert.Equal("40.00", bills.Sum(x => x.f_concessions_money).Value.ToString("f2"));
         }
+
+        [Fact]
+        public void CashierDailyReportTotalsTheCashiersCheckoutsAndPayments()
+        {
+            // CashierDailyListWindow.initData: GetCashierDaily(start, end, the picked cashier's pk).
+            DateTime day = new DateTime(2021, 7, 20);
+            int cashier = new Random().Next(100000, 900000);
+            Assert.True(BillsManager.Instance.AddBillCheckoutInfo(new bill_checkout_info { v_bills_no = TestDatabase.NewNo("CD"), t_create_time = day.AddHours(10),
+                i_operator_pk = cashier, f_receivable_money = 120m, f_actual_income_money = 100m, f_fixed_discount = 20m }));
+            Assert.True(BillsManager.Instance.AddBillCheckoutInfo(new bill_checkout_info { v_bills_no = TestDatabase.NewNo("CD"), t_create_time = day.AddHours(11),
+                i_operator_pk = cashier + 1, f_receivable_money = 50m, f_actual_income_money = 50m }));
+            Assert.True(BillsManager.Instance.AddBillPayment(new bill_payment { v_bill_no = TestDatabase.NewNo("CD"), t_time = day.AddHours(10),
+                i_operator_pk = cashier, v_cashierway_name = "现金付款", f_should_income_money = 100m }));
+
+            CashierDailyModel row = Assert.Single(BillsManager.Instance.GetCashierDaily(day, day.AddHours(23), cashier));
+            Assert.Equal(1m, row.OrderCount);
+            Assert.Equal(new[] { 120m, 100m, 20m, 100m }, new[] { row.YSMoney, row.OrderAveragePrice, row.YHMoney, row.PaymentModel.XJMoney });
+        }
     }
 }

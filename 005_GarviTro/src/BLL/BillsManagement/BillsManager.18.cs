@@ -62,20 +62,19 @@ namespace GarviTro.BLL.BillsManagement
                 {
                     // The operator filter runs in memory on the lists already loaded, so every row
                     // in the date range is fetched first.
-                    getBillCheckoutInfo = getBillCheckoutInfo.Where(w => w.k_operator == operatorPk).ToList();
-                    // This is null when no account has this pk_id. The per-day UserNo and UserName
+                    getBillCheckoutInfo = getBillCheckoutInfo.Where(w => w.i_operator_pk == operatorPk).ToList();
+                    // This is null when no account has this pk. The per-day UserNo and UserName
                     // are then left unset.
-                    userModel = LoginManager.Instance.GetAccountModelList().FirstOrDefault(f => f.pk_id == operatorPk);
+                    userModel = LoginManager.Instance.GetAccountModelList().FirstOrDefault(f => f.pk == operatorPk);
 
-                    // Paid orders are matched on operator_id here, while checkouts above use
-                    // k_operator.
-                    getBillOrderDataList = getBillOrderDataList.Where(w => w.operator_id == operatorPk).ToList();
-                    // Member top-up records are matched on operator_id as well.
-                    getMemRechargeRecord = getMemRechargeRecord.Where(w => w.operator_id == operatorPk).ToList();
+                    // Paid orders are matched on i_operator_pk too.
+                    getBillOrderDataList = getBillOrderDataList.Where(w => w.i_operator_pk == operatorPk).ToList();
+                    // Member top-up records are matched on i_operator_pk as well.
+                    getMemRechargeRecord = getMemRechargeRecord.Where(w => w.i_operator_pk == operatorPk).ToList();
                     // Both recharge sources are narrowed by operator before the per-day slicing.
                     // The cash, WeChat, Alipay, card and mini-program sums, and MemSCMoney, all
                     // draw on these slices.
-                    getMemRechargeTimeRecord = getMemRechargeTimeRecord.Where(w => w.operator_id == operatorPk).ToList();
+                    getMemRechargeTimeRecord = getMemRechargeTimeRecord.Where(w => w.i_operator_pk == operatorPk).ToList();
                 }
 
                 // These hold the current day's slice of the recharge lists and are reassigned on
@@ -85,7 +84,7 @@ namespace GarviTro.BLL.BillsManagement
                 List<mem_recharge_time_record> getMemRechargeTimeRecord1 = null;
                 
                 // Payment rows are loaded for the whole range once. Each method total then slices
-                // them by day and matches on payname.
+                // them by day and matches on v_cashierway_name.
                 var getBillPayment = zenraren_vip_proEntities.bill_payment
                     .Where(w => w.t_time > startTime && w.t_time < endTime)
                     .ToList();
@@ -124,10 +123,10 @@ namespace GarviTro.BLL.BillsManagement
                     // 账单平均消费
                     if (cashierDailyModel.OrderCount > 0)
                     {
-                        // Average spend is the day's l_discountmoney total divided by bill count.
+                        // Average spend is the day's f_actual_income_money total divided by bill count.
                         // Three bills totalling 300 give 100. It is computed only when the count
                         // is above zero, so there is no division by zero.
-                        cashierDailyModel.OrderAveragePrice = getBillCheckoutInfo.Where(w => w.t_create_time > dayStart && w.t_create_time < dayEnd).Sum(s => s.l_discountmoney) / cashierDailyModel.OrderCount;
+                        cashierDailyModel.OrderAveragePrice = getBillCheckoutInfo.Where(w => w.t_create_time > dayStart && w.t_create_time < dayEnd).Sum(s => s.f_actual_income_money ?? 0) / cashierDailyModel.OrderCount;
                     }
                     else
                     {
@@ -136,18 +135,18 @@ namespace GarviTro.BLL.BillsManagement
                             continue;
                     }
                     // 应收
-                    cashierDailyModel.YSMoney = getBillCheckoutInfo.Where(w => w.t_create_time > dayStart && w.t_create_time < dayEnd).Sum(s => s.l_nodiscountmoney);
+                    cashierDailyModel.YSMoney = getBillCheckoutInfo.Where(w => w.t_create_time > dayStart && w.t_create_time < dayEnd).Sum(s => s.f_receivable_money ?? 0);
                     // 优惠金额
-                    cashierDailyModel.YHMoney = getBillCheckoutInfo.Where(w => w.t_create_time > dayStart && w.t_create_time < dayEnd).Sum(s => s.youhuimoney);
+                    cashierDailyModel.YHMoney = getBillCheckoutInfo.Where(w => w.t_create_time > dayStart && w.t_create_time < dayEnd).Sum(s => s.f_fixed_discount ?? 0);
                     // 折扣
-                    cashierDailyModel.ZKMoney = getBillCheckoutInfo.Where(w => w.t_create_time > dayStart && w.t_create_time < dayEnd).Sum(s => s.discountmoney);
+                    cashierDailyModel.ZKMoney = getBillCheckoutInfo.Where(w => w.t_create_time > dayStart && w.t_create_time < dayEnd).Sum(s => s.f_discount_money ?? 0);
                     // 抹零
-                    cashierDailyModel.MLMoney = getBillCheckoutInfo.Where(w => w.t_create_time > dayStart && w.t_create_time < dayEnd).Sum(s => s.f_discount);
+                    cashierDailyModel.MLMoney = getBillCheckoutInfo.Where(w => w.t_create_time > dayStart && w.t_create_time < dayEnd).Sum(s => s.f_moling_money ?? 0);
                     // 赠送券
-                    cashierDailyModel.FKMoney = getBillCheckoutInfo.Where(w => w.t_create_time > dayStart && w.t_create_time < dayEnd).Sum(s => s.f_coupon);
+                    cashierDailyModel.FKMoney = getBillCheckoutInfo.Where(w => w.t_create_time > dayStart && w.t_create_time < dayEnd).Sum(s => s.f_yhq_discount_money ?? 0);
                     // 减免费用
-                    cashierDailyModel.JmFjMoney = getBillOrderDataList.Where(w => w.t_pay_time > dayStart && w.t_pay_time < dayEnd).Sum(s => s.f_decoration_fee) +
-                                                  getBillCheckoutInfo.Where(w => w.t_create_time > dayStart && w.t_create_time < dayEnd).Sum(s => s.f_decoration_fee);
+                    cashierDailyModel.JmFjMoney = getBillOrderDataList.Where(w => w.t_pay_time > dayStart && w.t_pay_time < dayEnd).Sum(s => s.f_jm_kt_room_money ?? 0) +
+                                                  getBillCheckoutInfo.Where(w => w.t_create_time > dayStart && w.t_create_time < dayEnd).Sum(s => s.f_guest_room_yh_money ?? 0);
 
                     // PaymentModel is created only for days that pass the skip check, so every
                     // added row has one.
@@ -156,45 +155,45 @@ namespace GarviTro.BLL.BillsManagement
                     // 现金
                     // 结账中市内消费应收 + 充值未开单（充值）+ 充值开单（续充）
                     // 计时开柜开单即时消费时 付款方式为不可修改现金付款
-                    cashierDailyModel.PaymentModel.XJMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.payname == "现金付款").Sum(s => s.payOrgmount) +
+                    cashierDailyModel.PaymentModel.XJMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "现金付款").Sum(s => s.f_should_income_money ?? 0) +
                                                                 getMemRechargeTimeRecord1.Where(w=> w.i_type== 0).Sum(s => s.f_pay_money ?? 0) +
                                                              memRechargeRecords1.Where(w => w.i_operation_type == 4 ||
                                                              w.i_operation_type == 6 ||
                                                              w.i_operation_type == 9 ||
                                                              w.i_operation_type == 10)
-                                                             .Sum(s => s.f_block_card_money);
+                                                             .Sum(s => s.f_pay_money ?? 0);
                     // 微信
                     // 计时开柜开单即时消费时 付款方式为不可修改微信付款
-                    cashierDailyModel.PaymentModel.WXMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.payname == "微信付款").Sum(s => s.payOrgmount) +
+                    cashierDailyModel.PaymentModel.WXMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "微信付款").Sum(s => s.f_should_income_money ?? 0) +
                                                                 getMemRechargeTimeRecord1.Where(w => w.i_type == 2).Sum(s => s.f_pay_money ?? 0) +
                                                              memRechargeRecords1.Where(w => w.i_operation_type == 5 ||
                                                              w.i_operation_type == 8)
-                                                             .Sum(s => s.f_block_card_money);
+                                                             .Sum(s => s.f_pay_money ?? 0);
 
                     // 支付宝
                     // 计时开单开柜即时消费时 付款方式为不可修改支付宝付款
-                    cashierDailyModel.PaymentModel.ZFBMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.payname == "支付宝付款").Sum(s => s.payOrgmount) +
+                    cashierDailyModel.PaymentModel.ZFBMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "支付宝付款").Sum(s => s.f_should_income_money ?? 0) +
                                                                 getMemRechargeTimeRecord1.Where(w=> w.i_type ==3).Sum(s=>s.f_pay_money ?? 0) +
                                                                 memRechargeRecords1.Where(w => w.i_operation_type == 6 ||
                                                                 w.i_operation_type ==10)
-                                                                .Sum(s => s.f_block_card_money);
+                                                                .Sum(s => s.f_pay_money ?? 0);
                     // 银联
-                    cashierDailyModel.PaymentModel.YHKMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.payname == "银联付款").Sum(s => s.payOrgmount)+
+                    cashierDailyModel.PaymentModel.YHKMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "银联付款").Sum(s => s.f_should_income_money ?? 0)+
                                                          getMemRechargeTimeRecord1.Where(w => w.i_type == 4).Sum(s => s.f_pay_money ?? 0) +
                                                          memRechargeRecords1.Where(w => w.i_operation_type == 9)
-                                                         .Sum(s => s.f_block_card_money);
+                                                         .Sum(s => s.f_pay_money ?? 0);
                     // 会员卡
-                    cashierDailyModel.PaymentModel.HYKMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.payname == "会员付款").Sum(s => s.payOrgmount);
+                    cashierDailyModel.PaymentModel.HYKMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "会员付款").Sum(s => s.f_should_income_money ?? 0);
 
                     // 小程序支付
                     // 计时开单小程序预支付 开柜不可用小程序支付
-                    cashierDailyModel.PaymentModel.XZFMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.payname == "小程序支付").Sum(s => s.payOrgmount) +
+                    cashierDailyModel.PaymentModel.XZFMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "小程序支付").Sum(s => s.f_should_income_money ?? 0) +
                                                              getMemRechargeTimeRecord1.Where(w=> w.i_type ==5).Sum(s=>s.f_pay_money ?? 0) +
                                                              memRechargeRecords1.Where(w => w.i_operation_type == 7)
-                                                             .Sum(s => s.f_block_card_money);
+                                                             .Sum(s => s.f_pay_money ?? 0);
 
                     // 优惠劵
-                    cashierDailyModel.PaymentModel.YHJMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.payname == "优惠劵").Sum(s => s.payOrgmount);
+                    cashierDailyModel.PaymentModel.YHJMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "优惠劵").Sum(s => s.f_should_income_money ?? 0);
 
                     // 会员名充值额 计时消费和会员充值金额
                     cashierDailyModel.MemSCMoney = getMemRechargeTimeRecord1.Sum(s => s.f_pay_money ?? 0) + memRechargeRecords1.Sum(s=> s.f_benci_money ?? 0);

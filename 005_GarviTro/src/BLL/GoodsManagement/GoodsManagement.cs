@@ -360,7 +360,7 @@ namespace GarviTro.BLL.GoodsManagement
                 int[] typeArray = types.ToArray();
                 if (!string.IsNullOrEmpty(searchTxt))
                 {
-                    list = dbentity.base_goods_info.Where(t => typeArray.Contains(t.i_type_pk) && t.v_name.Contains(searchTxt) && t.v_short_code.Contains(searchTxt) && t.v_no.Contains(searchTxt)).ToList();
+                    list = dbentity.base_goods_info.Where(t => typeArray.Contains(t.i_type_pk) && (t.v_name.Contains(searchTxt) || t.v_short_code.Contains(searchTxt) || t.v_no.Contains(searchTxt))).ToList();
                 }
                 else
                 {

@@ -11,6 +11,7 @@ namespace GarviTro.BLL.SystemManagement
         /// </summary>
         public bool InitDataBaseFormTable(List<string> tableNames, ref List<string> clearedTables)
         {
+            if (clearedTables == null) clearedTables = new List<string>();
             using (zenraren_vip_proEntitiesConn ent = new zenraren_vip_proEntitiesConn())
             {
                 foreach (string tableName in tableNames)

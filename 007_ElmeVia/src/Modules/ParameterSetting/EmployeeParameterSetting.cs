@@ -134,7 +134,7 @@ namespace ElmeVia.Modules.ParameterSetting
             // of the parameter rows exactly, as lookups compare them as strings.
             tzxModel_staffInfo.v_key = i_staff_commission_differentiate_divide_card;//主键
             tzxModel_staffInfo.v_value = "1";//参数值  
-            tzxModel_staffInfo.v_mac = "AABBCC---11";
+            tzxModel_staffInfo.v_mac = "";
             if (employeeManager.jccsIsExistDataByKey(i_staff_commission_differentiate_divide_card) == false)
             {
                 added = employeeManager.Addjccs(tzxModel_staffInfo);
@@ -142,7 +142,7 @@ namespace ElmeVia.Modules.ParameterSetting
             GarviTro.emp_basic_parameter tzxModel_staffInfo2 = new GarviTro.emp_basic_parameter();
             tzxModel_staffInfo2.v_key = i_staff_commission_cost_differentiate_divide_card;//主键
             tzxModel_staffInfo2.v_value = "1";//参数值  
-            tzxModel_staffInfo2.v_mac = "AABBCC---11";
+            tzxModel_staffInfo2.v_mac = "";
             if (employeeManager.jccsIsExistDataByKey(i_staff_commission_cost_differentiate_divide_card) == false)
             {
                 added = employeeManager.Addjccs(tzxModel_staffInfo2);
@@ -150,7 +150,7 @@ namespace ElmeVia.Modules.ParameterSetting
             GarviTro.emp_basic_parameter tzxModel_staffInfo3 = new GarviTro.emp_basic_parameter();
             tzxModel_staffInfo3.v_key = i_salary_project_distinguish_product_sales;//主键
             tzxModel_staffInfo3.v_value = "1";//参数值  
-            tzxModel_staffInfo3.v_mac = "AABBCC---11";
+            tzxModel_staffInfo3.v_mac = "";
             if (employeeManager.jccsIsExistDataByKey(i_salary_project_distinguish_product_sales) == false)
             {
                 added = employeeManager.Addjccs(tzxModel_staffInfo3);
@@ -160,7 +160,7 @@ namespace ElmeVia.Modules.ParameterSetting
             // For this parameter "1" means keep and "2" means modify; "0" is not one of its listed
             // values.
             tzxModel_staffInfo4.v_value = "1";//参数值
-            tzxModel_staffInfo4.v_mac = "AABBCC---11";
+            tzxModel_staffInfo4.v_mac = "";
             if (employeeManager.jccsIsExistDataByKey(i_staff_handle_card_prepaid_phone_set_change_performance) == false)
             {
                 added = employeeManager.Addjccs(tzxModel_staffInfo4);
@@ -170,7 +170,7 @@ namespace ElmeVia.Modules.ParameterSetting
             // This flag is inverted compared with the others: "1" means commission settings are
             // not enabled and "0" means they are, so the default here leaves them off.
             tzxModel_staffInfo5.v_value = "1";//参数值  1-不启用 0-启用  
-            tzxModel_staffInfo5.v_mac = "AABBCC---11";
+            tzxModel_staffInfo5.v_mac = "";
             if (employeeManager.jccsIsExistDataByKey(i_enabled_commission) == false)
             {
                 added = employeeManager.Addjccs(tzxModel_staffInfo5);
@@ -180,7 +180,7 @@ namespace ElmeVia.Modules.ParameterSetting
             // Unlike its neighbours, this parameter defaults to "0", which means no supervisor or
             // hourly-worker commission setting.
             tzxModel_staffInfo6.v_value = "0";//参数值  
-            tzxModel_staffInfo6.v_mac = "AABBCC---11";
+            tzxModel_staffInfo6.v_mac = "";
             if (employeeManager.jccsIsExistDataByKey(i_enabled_staff_or_Duty_commission) == false)
             {
                 added = employeeManager.Addjccs(tzxModel_staffInfo6);
@@ -190,7 +190,7 @@ namespace ElmeVia.Modules.ParameterSetting
             // Valid values are "0", "1" and "2"; "2" selects the masseur rule instead of
             // supervisor and hourly worker.
             tzxModel_staffInfo7.v_value = "1";//参数值  
-            tzxModel_staffInfo7.v_mac = "AABBCC---11";
+            tzxModel_staffInfo7.v_mac = "";
             if (employeeManager.jccsIsExistDataByKey(i_enabled_member_staff_or_Duty_commission) == false)
             {
                 added = employeeManager.Addjccs(tzxModel_staffInfo7);
@@ -198,7 +198,7 @@ namespace ElmeVia.Modules.ParameterSetting
             GarviTro.emp_basic_parameter tzxModel_staffInfo8 = new GarviTro.emp_basic_parameter();
             tzxModel_staffInfo8.v_key = i_enabled_performance_staff_or_Duty_commission;//主键
             tzxModel_staffInfo8.v_value = "1";//参数值  
-            tzxModel_staffInfo8.v_mac = "AABBCC---11";
+            tzxModel_staffInfo8.v_mac = "";
             if (employeeManager.jccsIsExistDataByKey(i_enabled_performance_staff_or_Duty_commission) == false)
             {
                 added = employeeManager.Addjccs(tzxModel_staffInfo8);
@@ -207,7 +207,7 @@ namespace ElmeVia.Modules.ParameterSetting
             GarviTro.emp_basic_parameter tzxModel_staffInfo9 = new GarviTro.emp_basic_parameter();
             tzxModel_staffInfo9.v_key = i_enabled_emp_reduce_item_minute; //员工减项按分钟提提成是否启用
             tzxModel_staffInfo9.v_value = "1";//参数值  
-            tzxModel_staffInfo9.v_mac = "AABBCC---11";
+            tzxModel_staffInfo9.v_mac = "";
             if (employeeManager.jccsIsExistDataByKey(i_enabled_emp_reduce_item_minute) == false)
             {
                 added = employeeManager.Addjccs(tzxModel_staffInfo9);
@@ -218,7 +218,7 @@ namespace ElmeVia.Modules.ParameterSetting
             // Stored as text like every other value; readers must parse it into minutes, for
             // example "15" for fifteen minutes.
             tzxModel_staffInfo10.v_value = "15";//参数值   
-            tzxModel_staffInfo10.v_mac = "AABBCC---11";
+            tzxModel_staffInfo10.v_mac = "";
             if (employeeManager.jccsIsExistDataByKey(v_enabled_emp_reduce_item_minute_time) == false)
             {
                 added = employeeManager.Addjccs(tzxModel_staffInfo10);
@@ -229,7 +229,7 @@ namespace ElmeVia.Modules.ParameterSetting
             // This value is the deduction percentage, so "1" here is read as 1 percent rather than
             // as an on/off flag.
             tzxModel_staffInfo11.v_value = "1";//参数值   
-            tzxModel_staffInfo11.v_mac = "AABBCC---11";
+            tzxModel_staffInfo11.v_mac = "";
 
             if (employeeManager.jccsIsExistDataByKey(i_enabled_emp_reduce_item_minute_value) == false)
             {
@@ -239,7 +239,7 @@ namespace ElmeVia.Modules.ParameterSetting
             GarviTro.emp_basic_parameter tzxModel_staffInfo12 = new GarviTro.emp_basic_parameter();
             tzxModel_staffInfo12.v_key = v_show_shortcut_Line;//是否显示开钟开台管理快捷班次
             tzxModel_staffInfo12.v_value = "1";//参数值  
-            tzxModel_staffInfo12.v_mac = "AABBCC---11";
+            tzxModel_staffInfo12.v_mac = "";
             if (employeeManager.jccsIsExistDataByKey(v_show_shortcut_Line) == false)
             {
                 added = employeeManager.Addjccs(tzxModel_staffInfo12);

@@ -46,8 +46,8 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement
             var btnName = tmpbtn.Name;
 
             // Dispatch is keyed on the button's x:Name, so a name in the XAML and its case label
-            // must match exactly. Any name without a case here, such as OperatorBtn, falls through
-            // to the default branch and shows the "window not found" message.
+            // must match exactly. Any name without a case here falls through to the default
+            // branch and shows the "window not found" message.
             switch (btnName)
             {
                 case "CompanyInfoBtn":
@@ -102,7 +102,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement
                         wnd.ShowDialog();
                         break;
                     }
-                case "OperatingBtn1":
+                case "OperatorBtn":
                     {
                         var wnd = new OperatingWindow();
                         wnd.Owner = PublicVariables.CurrentWindow;

@@ -228,7 +228,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RosterRoles
         /// <param name="e"></param>
         void btnRefresh_Click(object sender, RoutedEventArgs e)
         {
-
+            GetRoleInformation();
         }
 
         /// <summary>

@@ -195,11 +195,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
                     {
                         foreach (var server in serverList)
                         {
-                            if (server.v_type_name == m_editModel.v_name)
+                            if (server.v_unit_name == m_editModel.v_name)
                             {
                                 continue;
                             }
-                            server.v_type_name = m_editModel.v_name;
+                            server.v_unit_name = m_editModel.v_name;
 
                             GoodsManagement.Instance.UpdateServiceItem(server);
                             WebServiceManager.Instance.UpdateServiceInfo(server.v_no);
@@ -215,11 +215,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
                     {
                         foreach (var goods in goodsList)
                         {
-                            if (goods.v_type_name == m_editModel.v_name)
+                            if (goods.v_unit_name == m_editModel.v_name)
                             {
                                 continue;
                             }
-                            goods.v_type_name = m_editModel.v_name;
+                            goods.v_unit_name = m_editModel.v_name;
                             GoodsManagement.Instance.UpdateGoods(goods);
                             WebServiceManager.Instance.UpdateGoodInfo(goods.v_no);
                         }
