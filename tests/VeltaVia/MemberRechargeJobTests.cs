@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
+using ObleTra.EvsaNo;
 using VeltaVia.Modules.MemberManager;
 using Zenraren.Tests.Database;
 using static Zenraren.Tests.Database.TestDatabase;
@@ -10,8 +11,9 @@ using Xunit;
 namespace Zenraren.Tests.VeltaVia
 {
     /// <summary>
-    /// Member recharge with the card type's gift rule (MemberChargeNewWindow: GetYuE, then
-    /// ChongZhi) and one use taken from a time package at checkout
+    /// A card registered the way MemberAddWindow registers one (AddNewCard) and then issued is
+    /// recharged with the card type's gift rule (MemberChargeNewWindow: GetYuE, then ChongZhi),
+    /// and one use taken from a time package at checkout
     /// (CheckoutTranscationHelper.orderBillsDeductionTimesForTran), through the module calls
     /// those screens make after reading the user and shift from PublicVariables.
     /// </summary>
@@ -30,21 +32,58 @@ namespace Zenraren.Tests.VeltaVia
             return MemberProfileManager.Instance.getZLModelByCardNoModel(no);
         }
 
+        private static void AddOperation(mem_data member, MemberProfileManager.MemberOperationType type)
+        {
+            using (var conn = new zenraren_vip_proEntitiesConn())
+            {
+                MemberManager.Instance.addMemberOperatorRecord(member, type, conn, 0m, "", 0m, 0m, 0m, 0m);
+                conn.SaveChanges();
+            }
+        }
+
+        private static mem_data RegisterCard(string cardNo, string typeNo)
+        {
+            // MemberAddWindow.BtnAdd_Click, AddMember: AddNewCard. A magnetic card is status 0 and,
+            // with automatic issue not set (its setting key is hidden here), card status 1 with a
+            // make record (written before the number, so it carries the card only); the member
+            // number is the shop code and the card number; zero balances; the member, then the
+            // card fee's pay record.
+            var member = new mem_data { v_card_no = cardNo, v_name = "赵六", v_hy_lx_no = typeNo, v_hy_lx_name = "金卡", i_card_type = 0, f_card_pay_money = 20m };
+            member.i_status = 0;
+            member.i_card_status = 1;
+            AddOperation(member, MemberProfileManager.MemberOperationType.Fissionable);
+            member.v_no = WebSystemManager.Instance.getScode() + member.v_card_no;
+            member.f_total_money = 0; member.f_current_qk_money = 0; member.f_total_jifen = 0; member.f_zs_money = 0; member.f_sc_money = 0; member.i_total_time = 0;
+            Assert.True(MemberProfileManager.Instance.zlAdd(member));
+            Assert.True(MemberProfileManager.Instance.AddCardPayRecord(new mem_handlecard_pay_record { f_pay_money = 20m, v_card_no = cardNo, v_hy_no = member.v_no,
+                v_hy_name = member.v_name, v_hy_lx_no = typeNo, i_pay_kind = 0, v_pay_kind_name = "现金", t_pay_time = DateTime.Now }));
+
+            // SendCard (AddChargeFeOtherMemCard) issues the made card: card status 2.
+            mem_data made = MemberProfileManager.Instance.getZLModelByCardNoModel(cardNo);
+            Assert.Equal(member.v_no, made.v_no);
+            Assert.Equal(1, made.i_card_status);
+            made.i_card_status = 2;
+            Assert.True(MemberProfileManager.Instance.UpdateMemInfo(made));
+            AddOperation(made, MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard);
+            return MemberProfileManager.Instance.getZLModelByCardNoModel(cardNo);
+        }
+
         [Fact]
-        public void RechargeTakesTheGiftFromTheCardTypeRule()
+        public void RegisteredCardIsRechargedWithTheGiftOfItsTypeRule()
         {
             string type = NewNo("LX"), other = NewNo("LX"), no = NewNo("C");
             Assert.True(MemberProfileManager.Instance.lxCzzsgzAdd(new mem_given_rules { v_hy_lx_no = other, f_start_money = 500, f_end_money = 999, f_send_money = 200 }));
             Assert.True(MemberProfileManager.Instance.lxCzzsgzAdd(new mem_given_rules { v_hy_lx_no = type, f_start_money = 100, f_end_money = 499, f_send_money = 20 }));
             Assert.True(MemberProfileManager.Instance.lxCzzsgzAdd(new mem_given_rules { v_hy_lx_no = type, f_start_money = 500, f_end_money = 999, f_send_money = 80 }));
-            mem_data member = AddMember(no, type, 0);
+            mem_data member = RegisterCard(no, type);
+            Assert.Equal(20m, MemberProfileManager.Instance.GetMemCardPayRecord(member.v_no).f_pay_money);
             decimal paid = 500m;
 
             // GetYuE, fixed mode: the rule for the member's type and the paid amount gives its send money.
             mem_given_rules rule = MemberProfileManager.Instance.getLxCzzsgzModel(member.v_hy_lx_no, paid);
             decimal gift = rule.f_send_money.Value;
 
-            // ChongZhi: balances, the record, the cloud sync, the stored money, the record and the operation.
+            // ChongZhi (card status 2 only): balances, the record, the cloud sync, the stored money, the record and the operation.
             decimal deltaValue = paid + gift - member.f_current_qk_money.Value;
             member.f_sc_money = member.f_sc_money + (paid - member.f_current_qk_money.Value);
             member.f_zs_money = member.f_zs_money + gift;
@@ -64,15 +103,15 @@ namespace Zenraren.Tests.VeltaVia
             }
 
             mem_data stored = MemberProfileManager.Instance.getZLModel(member.pk);
-            Assert.Equal(600m, stored.f_sc_money);
+            Assert.Equal(500m, stored.f_sc_money);
             Assert.Equal(80m, stored.f_zs_money);
-            Assert.Equal(680m, stored.f_total_money);
-            mem_recharge_record saved = MemberProfileManager.Instance.getLastChongZhiModelForMember(no);
+            Assert.Equal(580m, stored.f_total_money);
+            mem_recharge_record saved = MemberProfileManager.Instance.getLastChongZhiModelForMember(member.v_no);
             Assert.Equal(80m, saved.f_donate_money);
             Assert.Equal(580m, saved.f_benci_money);
             using (var db = new zenraren_vip_proEntitiesConn())
             {
-                Assert.Equal(80m, db.mem_manage_operation.Single(o => o.v_hy_no == no).f_cz_zc_money);
+                Assert.Equal(80m, db.mem_manage_operation.Single(o => o.v_hy_no == member.v_no && o.i_operation_type == (int)MemberProfileManager.MemberOperationType.MemberOperationTypePayment).f_cz_zc_money);
             }
         }
 

@@ -45,7 +45,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     case EMemberOperate.AddMember://发卡
                         // A failed member insert returns at once, so no auxiliary row is written
                         // for a member that was never saved.
-                        memberResult = MemberManager.AddMemberInfo(mdl_);
+                        memberResult = AddNewCard(mdl_);
                         if (!memberResult)
                         {
                             return;
