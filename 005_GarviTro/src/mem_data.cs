@@ -111,13 +111,11 @@ namespace GarviTro
         public int? b_introducer { get; set; }
         public DateTime? d_card_date { get; set; }
         public DateTime? d_first_date { get; set; }
-        public int? i_activation_status { get; set; }
         public decimal? n_blance { get; set; }
         public decimal? n_imprest { get; set; }
         public decimal? n_imprest_jiangli { get; set; }
         public decimal? n_jifen { get; set; }
         public decimal? n_pl_salary { get; set; }
-        public string type_no { get; set; }
         public string v_card_no_txt { get; set; }
         public string v_ic { get; set; }
         public string v_mem_card_no { get; set; }

@@ -30,7 +30,7 @@ namespace Zenraren.Tests.VeltaVia
 
         private static mem_data AddMember(string no)
         {
-            var member = new mem_data { v_no = no, v_card_no = no, v_name = "王五", i_status = 0, i_card_type = 0, i_card_status = 2,
+            var member = new mem_data { v_no = no, v_card_no = no, v_name = "王五", v_hy_lx_no = "LX" + no, i_status = 0, i_card_type = 0, i_card_status = 2,
                 f_total_money = 0, f_current_qk_money = 0, f_total_jifen = 0, f_zs_money = 0, f_sc_money = 0, i_total_time = 0 };
             Assert.True(MemberProfileManager.Instance.zlAdd(member));
             return MemberProfileManager.Instance.getZLModelByNo(no);
@@ -59,6 +59,13 @@ namespace Zenraren.Tests.VeltaVia
             // The card lookups of the front desk find only members in status 0.
             Assert.Null(MemberProfileManager.Instance.getZLModelByCardNoModel(no));
             Assert.Equal(3, MemberProfileManager.Instance.getZLModel(member.pk).i_status);
+            // DataMaintainanceWindow.initMemberInfoTable and the SMS contact picker: the lists by
+            // type and the keyword searches with the stopped status selected find it.
+            Assert.Equal(member.pk, Assert.Single(MemberProfileManager.Instance.getZLModelListByLxNo(member.v_hy_lx_no, 3)).pk);
+            Assert.Equal(member.pk, Assert.Single(MemberProfileManager.Instance.getMemberListByMemberTypeNo(member.v_hy_lx_no)).pk);
+            Assert.Equal(member.pk, Assert.Single(MemberProfileManager.Instance.getZLModelListByKey(no, 3)).pk);
+            Assert.Equal(member.pk, Assert.Single(MemberProfileManager.Instance.getZLModelListByKeyAndTypeNo(no, 3, member.v_hy_lx_no)).pk);
+            Assert.Contains(MemberProfileManager.Instance.getZLModelByFuzzyMobile(no, 3), m => m.pk == member.pk);
 
             ChangeStatus(member, 0, MemberProfileManager.MemberOperationType.MemberOperationTypeNormal);
             Assert.Equal(member.pk, MemberProfileManager.Instance.getZLModelByCardNoModel(no).pk);

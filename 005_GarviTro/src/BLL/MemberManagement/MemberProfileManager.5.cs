@@ -134,16 +134,16 @@ namespace GarviTro.BLL.MemberManagement {
             return _list;
         }
         /// <summary>
-        /// 根据联系电话查找
+        /// 根据会员类型编号查找
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<mem_data> getZLModelListByLxNo(string lxNo, int status) {
             List<mem_data> _list = getAllZLList();
             if (_list != null) {
                 if (status > -1) {
-                    _list = _list.Where(s => s.v_phone == lxNo && s.i_status == status).ToList();
+                    _list = _list.Where(s => s.v_hy_lx_no == lxNo && s.i_status == status).ToList();
                 } else {
-                    _list = _list.Where(s => s.v_phone == lxNo).ToList();
+                    _list = _list.Where(s => s.v_hy_lx_no == lxNo).ToList();
                 }
             }
             return _list;

@@ -55,10 +55,10 @@ namespace GarviTro.BLL.MemberManagement
             {
                 // cardNum is computed but unused in this overload, so matching is purely textual.
                 long cardNum = keyName.ConvertStringTolong();
-                // A negative status means any activation status.
+                // A negative status means any status.
                 if (status > -1)
                 {
-                    dataModel = dataModel.Where(p => p.i_activation_status == status && (p.v_card_no == keyName || p.v_search_code == keyName || p.v_mobile == keyName || p.v_card_no_txt == keyName || p.v_ic == keyName)).ToList();
+                    dataModel = dataModel.Where(p => p.i_status == status && (p.v_card_no == keyName || p.v_search_code == keyName || p.v_mobile == keyName || p.v_card_no_txt == keyName || p.v_ic == keyName)).ToList();
                 }
                 else
                 {
@@ -79,11 +79,11 @@ namespace GarviTro.BLL.MemberManagement
                 long cardNum = keyName.ConvertStringTolong();
                 if (status > -1)
                 {
-                    dataModel = dataModel.Where(p => p.i_activation_status == status && (p.type_no == type_no) && (p.v_card_no == keyName || p.v_search_code == keyName || p.v_mobile == keyName || p.v_card_no_txt == keyName || p.v_ic == keyName)).ToList();
+                    dataModel = dataModel.Where(p => p.i_status == status && (p.v_hy_lx_no == type_no) && (p.v_card_no == keyName || p.v_search_code == keyName || p.v_mobile == keyName || p.v_card_no_txt == keyName || p.v_ic == keyName)).ToList();
                 }
                 else
                 {
-                    dataModel = dataModel.Where(p => (p.type_no == type_no) && (p.v_card_no == keyName || p.v_search_code == keyName || p.v_mobile == keyName || p.v_card_no_txt == keyName || p.v_ic == keyName)).ToList();
+                    dataModel = dataModel.Where(p => (p.v_hy_lx_no == type_no) && (p.v_card_no == keyName || p.v_search_code == keyName || p.v_mobile == keyName || p.v_card_no_txt == keyName || p.v_ic == keyName)).ToList();
                 }
             }
             return dataModel;
@@ -174,7 +174,7 @@ namespace GarviTro.BLL.MemberManagement
             List<mem_data> dataModel = getAllZLList();
             if (dataModel != null)
             {
-                dataModel = dataModel.Where(p => p.type_no == type_no).ToList();
+                dataModel = dataModel.Where(p => p.v_hy_lx_no == type_no).ToList();
             }
             return dataModel;
         }
@@ -307,8 +307,8 @@ namespace GarviTro.BLL.MemberManagement
                 {
                     // When a status is given, a non-zero numeric key is matched only against pk,
                     // and the text fields are never searched. A non-numeric key returns every
-                    // member with that activation status.
-                    dataModel = dataModel.Where(p => p.i_activation_status == status).ToList();
+                    // member with that status.
+                    dataModel = dataModel.Where(p => p.i_status == status).ToList();
                     if (cardNum != 0)
                     {
                         if (dataModel == null)

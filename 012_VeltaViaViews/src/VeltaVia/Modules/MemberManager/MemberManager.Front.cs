@@ -57,7 +57,7 @@ namespace VeltaVia.Modules.MemberManager
         }
 
         /// <summary>
-        /// 按手机号模糊查找会员（status 为会员激活状态，-1 不限）。只找到一条时返回它。
+        /// 按手机号模糊查找会员（status 为会员状态，-1 不限）。只找到一条时返回它。
         /// </summary>
         public static mem_data getMemberModelByFuzzyTel(string tel, Window owner, int status)
         {
