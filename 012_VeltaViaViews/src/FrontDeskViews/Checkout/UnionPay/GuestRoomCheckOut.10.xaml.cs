@@ -327,6 +327,27 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 // coupon pass again never adds the same coupon twice.
                 if (modelPayWay != null) return;
             }
+            AddCouponPaymentWay(fdMoney, cashierItem, couponInfo);
+            // Member details are rebuilt only for member-card payment ways that have a member
+            // loaded.
+            if (cashierItem.i_payment_type.GetValueOrDefault() ==
+                (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_MembershipCard &&
+                MemberManager.MemberData != null)
+            {
+                BuildMemberInfo();
+            }
+            //计算应收
+            m_CheckoutMoneyInfo.AmountReceivedMoney = m_CheckoutMoneyInfo.AmountReceivedMoney + fdMoney;
+            // The balance is recomputed only after the received money has been raised, so the next
+            // coupon in the loop sees the reduced balance.
+            refreshBalanceMoney();
+        }
+
+        /// <summary>
+        /// 记一条券支付方式（无找零），同时加入结账列表和界面列表
+        /// </summary>
+        private void AddCouponPaymentWay(decimal fdMoney, base_cashier_way cashierItem, bill_coupon_verification_record couponInfo)
+        {
             //更新使用金额
 
             cashierItem.i_qydjq_dk = 1;
@@ -351,19 +372,6 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // stay in step with each other.
             CheckoutManager.checkOutPaymentWayList.Add(paymentWayModel);
             CheckOutPaymentWayModelDataSource.Add(paymentWayModel);
-            // Member details are rebuilt only for member-card payment ways that have a member
-            // loaded.
-            if (cashierItem.i_payment_type.GetValueOrDefault() ==
-                (int)ElmeVia.Modules.EnumDefinition.PaymentWay.PaymentType.PaymentType_MembershipCard &&
-                MemberManager.MemberData != null)
-            {
-                BuildMemberInfo();
-            }
-            //计算应收
-            m_CheckoutMoneyInfo.AmountReceivedMoney = m_CheckoutMoneyInfo.AmountReceivedMoney + fdMoney;
-            // The balance is recomputed only after the received money has been raised, so the next
-            // coupon in the loop sees the reduced balance.
-            refreshBalanceMoney();
         }
 
         /// <summary>

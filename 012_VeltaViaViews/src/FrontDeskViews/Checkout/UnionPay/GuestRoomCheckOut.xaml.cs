@@ -429,25 +429,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 }
             }
 
-            cashierWay.i_qydjq_dk = 1;
-            cashierWay.f_djq_money = bill_coupon.f_ss_money;
-            cashierWay.f_shishou_momey = bill_coupon.f_dk_money;
-
-            CheckOutPaymentWayModel model = new CheckOutPaymentWayModel();
-            model.PaymentWayName = cashierWay.v_payment_way;
-            model.Amount = 1;
-            model.PaymentWayNo = cashierWay.v_no;
-            model.baseCashierWay = cashierWay;
-            model.IsCashPledge = false;
-            model.IsZdzf = false;
-            model.ZsMoney = 0;
-            model.ScMoney = 0;
-            model.MemZsMoney = memZsMoney;
-            model.CouponData = bill_coupon;
-            model.Money = payMoney;
-            model.ChangeMoney = 0M;
-            VeltaVia.Modules.CheckoutManager.CheckoutManager.checkOutPaymentWayList.Add(model);
-            CheckOutPaymentWayModelDataSource.Add(model);
+            AddCouponPaymentWay(payMoney, cashierWay, bill_coupon);
             m_CheckoutMoneyInfo.AmountReceivedMoney += payMoney;
         }
 
