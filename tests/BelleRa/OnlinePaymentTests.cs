@@ -9,7 +9,6 @@ using BelleRa;
 using BelleRa.DelegateModel;
 using ElmeVia.Modules.ParameterSetting;
 using GarviTro;
-using GarviTro.BLL.SystemManagement;
 using Newtonsoft.Json.Linq;
 using VeltaVia.Modules.TzxPayManager;
 using Xunit;

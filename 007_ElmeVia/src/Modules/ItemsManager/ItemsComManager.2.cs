@@ -427,7 +427,7 @@ namespace ElmeVia.Modules.ItemsManager
             #endregion
 
             #region 退优惠券，只有i_pay_status=100可退
-            // When refunding a coupon, only pay status 100 passes. Like the status 2 check, this
+            // When refunding a coupon, only pay status 100 passes. Like the status 1 check, this
             // rejects without a message.
             if (isCoupon)
             {
