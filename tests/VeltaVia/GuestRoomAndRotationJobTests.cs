@@ -121,10 +121,8 @@ namespace Zenraren.Tests.VeltaVia
         public void TechnicianClockedDownGoesBehindTheCardPutUpAndTheNextOneLeads()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 5);
-            // The clock settings as a set-up shop holds them (with none stored, WorkParamenterSetting's
-            // lookup and reload call each other without end).
-            if (!AttendanceShiftManager.Instance.jccsIsExistDataByKey(WorkParamenterSetting.v_row_clock_type))
-                Assert.True(AttendanceShiftManager.Instance.jccsAdd(new base_work_parameter { v_key = WorkParamenterSetting.v_row_clock_type, v_value = "1", v_mac = "1", t_create_time = DateTime.Now }));
+            // The clock settings the start seeds.
+            WorkParamenterSetting.InitAllSystemParameterSettingToDatabase();
             WordStaffInfo a = Card("A" + tag, DateTime.Now.AddMinutes(-30));
             WordStaffInfo b = Card("B" + tag, DateTime.Now.AddMinutes(-20));
             SchedulingWorkManager.m_trueWorkList = new List<WordStaffInfo> { a, b };

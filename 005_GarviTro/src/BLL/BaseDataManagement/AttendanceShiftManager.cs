@@ -456,7 +456,7 @@ namespace GarviTro.BLL.BaseDataManagement
             using (zenraren_vip_proEntitiesConn sqlZenrarenVip = new zenraren_vip_proEntitiesConn())
             {
                 // Key and machine address must both match exactly; a row stored under the shared
-                // "1" address is not returned by this overload.
+                // "00-00-00-00-00-00" address is not returned by this overload.
                 model = sqlZenrarenVip.base_work_parameter.FirstOrDefault(x => x.v_key == key && x.v_mac == mac);
             }
             if (model != null)
@@ -470,10 +470,10 @@ namespace GarviTro.BLL.BaseDataManagement
             List<base_work_parameter> modelList = null;
             using (zenraren_vip_proEntitiesConn sqlZenrarenVip = new zenraren_vip_proEntitiesConn())
             {
-                // Rows whose v_mac is "1" are returned for every machine alongside the rows for
-                // the given address, so the result mixes shared and machine-specific settings; a
-                // key may appear twice, once under each.
-                modelList = sqlZenrarenVip.base_work_parameter.Where(x => x.v_mac == strMacAddress || x.v_mac == "1").ToList();
+                // Rows whose v_mac is "00-00-00-00-00-00" (the shared rows the start seeds) are
+                // returned for every machine alongside the rows for the given address, so the result
+                // mixes shared and machine-specific settings; a key may appear twice, once under each.
+                modelList = sqlZenrarenVip.base_work_parameter.Where(x => x.v_mac == strMacAddress || x.v_mac == "00-00-00-00-00-00").ToList();
             }
             return modelList;
         }
@@ -486,9 +486,9 @@ namespace GarviTro.BLL.BaseDataManagement
             List<base_work_parameter> itemList = null;
             using (zenraren_vip_proEntitiesConn sqlZenrarenVip = new zenraren_vip_proEntitiesConn())
             {
-                // Only rows stored under the shared v_mac value "1" count here; a key that exists
-                // solely for a specific machine address makes this return false.
-                itemList = sqlZenrarenVip.base_work_parameter.Where(x => x.v_key == strKey && x.v_mac.ToUpper() == "1").ToList();
+                // Only rows stored under the shared v_mac value "00-00-00-00-00-00" count here; a key
+                // that exists solely for a specific machine address makes this return false.
+                itemList = sqlZenrarenVip.base_work_parameter.Where(x => x.v_key == strKey && x.v_mac.ToUpper() == "00-00-00-00-00-00").ToList();
             }
             if (itemList == null || itemList.Count == 0)
                 return false;

@@ -454,8 +454,8 @@ namespace ElmeVia.Modules.ParameterSetting
         public static bool SetSystemParameterSettingForKey(string strKey, string strValue)
         {
             bool bTag = false;
-            // Only rows belonging to this terminal's site number are searched. A key that exists
-            // only as a shared row is not found here and the method returns false.
+            // Rows belonging to this terminal's site number and the shared rows are searched; a
+            // key held under both is updated in whichever row comes first.
             var list = AttendanceShiftManager.Instance.jccsGetModelList(ClientSiteManager.Instance.getSiteNoByMac(GetSystemInfo.GetMacAddress()));
             if (list != null && list.Count > 0)
             {
