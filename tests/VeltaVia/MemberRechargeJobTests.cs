@@ -116,6 +116,35 @@ namespace Zenraren.Tests.VeltaVia
         }
 
         [Fact]
+        public void CardRegisteredWithAnOpeningAmountHoldsItWithOneRechargeRecord()
+        {
+            string no = NewNo("C");
+            mem_data member = RegisterCard(no, NewNo("LX"));
+            decimal opening = 300m;
+
+            // DoSaveAddMember, after AddNewCard saved the card with zero balances: the opening amount
+            // onto the card, the recharge record as a card issue, the stored money and the record.
+            member.f_sc_money = member.f_sc_money + opening;
+            member.f_zs_money = member.f_zs_money + 0m;
+            member.f_total_money = member.f_total_money + opening;
+            var record = new mem_recharge_record { v_hy_no = member.v_no, t_pay_time = DateTime.Now, f_benci_money = opening, f_donate_money = 0m, f_pay_money = opening,
+                f_sc_total_money = member.f_sc_money, f_zs_total_money = member.f_zs_money, f_total_money = member.f_total_money, v_hy_lx_name = member.v_hy_lx_name,
+                v_hy_lx_no = member.v_hy_lx_no, v_hy_name = member.v_name, v_card_no = member.v_card_no, i_pay_kind = 1, v_pay_kind_name = "现金", i_type = 0,
+                i_operation_type = (int)MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard, v_dd_no = NewNo("D"), i_revocation_type = 0 };
+            Assert.True(MemberManager.IsUpdateMemberProfileMoney(member, record));
+            Assert.True(MemberProfileManager.Instance.UpdateMemMoney(member));
+            Assert.True(MemberProfileManager.Instance.hyCzjlAdd(record));
+
+            Assert.Equal(opening, MemberProfileManager.Instance.getZLModel(member.pk).f_sc_money);
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                mem_recharge_record saved = db.mem_recharge_record.Single(r => r.v_hy_no == member.v_no);
+                Assert.Equal(opening, saved.f_pay_money);
+                Assert.Equal((int)MemberProfileManager.MemberOperationType.MemberOperationTypeSendCard, saved.i_operation_type);
+            }
+        }
+
+        [Fact]
         public void CheckoutTakesOneUseFromTheTimePackage()
         {
             string no = NewNo("T"), billNo = NewNo("B");

@@ -409,8 +409,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 }
             }
 
-            // The new member always starts with zero balances, points and visit count; any opening
-            // top-up is recorded through the pay record, not these totals.
+            // The new member always starts with zero balances, points and visit count; the opening
+            // top-up is added afterwards by DoSaveAddMember with its recharge record.
             currentMemberModel.f_total_money = 0;
             currentMemberModel.f_current_qk_money = 0;
             currentMemberModel.f_total_jifen = 0;
@@ -527,11 +527,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         }
 
         /// <summary>
-        /// 保存开卡员工提成：按提成列表为新会员写提成记录（无充值记录，关联 pk 为 0）
+        /// 开卡员工提成：提成记录由随后的 DoSaveAddMember 按提成列表写入并关联开卡充值记录，这里不再重复写
         /// </summary>
         private bool AddMemberCommission(mem_data e)
         {
-            DoComissionForRecharge(e, 0, VeltaVia.Modules.Common.CommonFunction.getUniquenessIDString());
             return true;
         }
 

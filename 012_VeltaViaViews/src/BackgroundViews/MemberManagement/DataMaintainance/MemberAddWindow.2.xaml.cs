@@ -133,6 +133,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
             //充值记录
             MemberProfileManager.Instance.hyCzjlAdd(recordModel);
+            //赠送项目
+            this.GiveGiftItemsTime(e, recordModel.pk);
             // This runs after the recharge record has been added, because it reads recordModel.pk,
             // which must already hold the stored key.
             WebServiceManager.Instance.UpdateBossMemberProfileMoney(recordModel.pk);
@@ -355,16 +357,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         }
 
         /// <summary>
-        /// 发卡记录：把本次开卡的办卡支付记录写入数据库；没有办卡金额时不写，返回 false
+        /// 发卡记录：办卡支付记录已由 AddNewCard 随会员写入，这里只查它是否存在；没有办卡金额时不存在，返回 false
         /// </summary>
         bool DoFkjlBase(mem_data e, int recordPk)
         {
-            mem_handlecard_pay_record payRecord = GetKKZPayRecord_1(e);
-            if (payRecord == null)
-            {
-                return false;
-            }
-            return MemberProfileManager.Instance.AddCardPayRecord(payRecord);
+            return MemberProfileManager.Instance.GetMemCardPayRecord(e.v_no) != null;
         }
 
         /// <summary>

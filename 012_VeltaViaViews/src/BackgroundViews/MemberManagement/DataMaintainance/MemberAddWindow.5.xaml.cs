@@ -50,6 +50,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         {
                             return;
                         }
+                        // The opening amount goes onto the saved card as its issue recharge.
+                        memberResult = DoSaveAddMember(mdl_);
                         auxiliaryResult = AddMemAuxiliaryInformation(auxiliary);
                         if (!memberResult || !auxiliaryResult)
                         {
