@@ -357,11 +357,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         }
 
         /// <summary>
-        /// 发卡记录：办卡支付记录已由 AddNewCard 随会员写入，这里只查它是否存在；没有办卡金额时不存在，返回 false
+        /// 发卡记录：办卡支付记录已由 AddNewCard 随会员写入（GetKKZPayRecord_1）；没有办卡金额时没有该记录，返回 false
         /// </summary>
         bool DoFkjlBase(mem_data e, int recordPk)
         {
-            return MemberProfileManager.Instance.GetMemCardPayRecord(e.v_no) != null;
+            return textCardPayMoney.InputValue > 0;
         }
 
         /// <summary>
