@@ -92,7 +92,7 @@ namespace EvlaVan.UserControls
             {
                 //当角度为360度的时候执行闭合弧度语句，不设置如下操作将显示
                 //start与end重叠而显示为一个点，而不是一个圆圈
-                this.myCycleProcessBar1.Data = Geometry.Parse(this.myCycleProcessBar1.Data.ToString() + " z");
+                this.myCycleProcessBar1.Data = Geometry.Parse(this.myCycleProcessBar1.Data.ToString(System.Globalization.CultureInfo.InvariantCulture) + " z");
             }
         }
 

@@ -46,12 +46,12 @@ namespace CalneZa.UI
                     // Pointer base spans height/2 ± 4. With a height of 40 it runs from y 16 to y
                     // 24.
                     if (angleleft_zero)
-                        data = string.Concat(
+                        data = ConcatInvariant(
                             LookupSegment(6058), _height / 2, LookupSegment(6068), _height / 2 + 4,
                             LookupSegment(6078), _height, LookupSegment(6084), _width,
                             LookupSegment(6090), _height / 2 - 4, LookupSegment(6112));
                     else
-                        data = string.Concat(
+                        data = ConcatInvariant(
                             LookupSegment(6058), _height / 2, LookupSegment(6068), _height / 2 + 4,
                             LookupSegment(6078), _height - _border_radius.BottomLeft, LookupSegment(6118), _border_radius.BottomLeft,
                             LookupSegment(6024), _border_radius.BottomLeft, LookupSegment(6124), 5 + _border_radius.BottomLeft,
@@ -70,13 +70,13 @@ namespace CalneZa.UI
                 case AnglePositions.Right:
                     angleright_zero = _border_radius == new CornerRadius(0);
                     if (angleright_zero)
-                        data = string.Concat(
+                        data = ConcatInvariant(
                             LookupSegment(6182), _width, LookupSegment(6024), _height / 2,
                             LookupSegment(6188), _width - 5, LookupSegment(6024), _height / 2 - 4,
                             LookupSegment(6194), _height, LookupSegment(6152), _width - 5,
                             LookupSegment(6078), _height / 2 + 4, LookupSegment(6112));
                     else
-                        data = string.Concat(
+                        data = ConcatInvariant(
                             LookupSegment(6182), _width, LookupSegment(6024), _height / 2,
                             LookupSegment(6188), _width - 5, LookupSegment(6024), _height / 2 - 4,
                             LookupSegment(6078), _border_radius.TopRight, LookupSegment(6118), _border_radius.TopRight,
@@ -96,11 +96,11 @@ namespace CalneZa.UI
                 case AnglePositions.BottomLeft:
                     anglebottomleft_zero = _border_radius == new CornerRadius(0);
                     if (anglebottomleft_zero)
-                        data = string.Concat(
+                        data = ConcatInvariant(
                             LookupSegment(6058), _height, LookupSegment(6142), _height - 5,
                             LookupSegment(6152), _width, LookupSegment(6160));
                     else
-                        data = string.Concat(
+                        data = ConcatInvariant(
                             LookupSegment(6058), _height, LookupSegment(6142), _height - 5,
                             LookupSegment(6084), _width - _border_radius.BottomRight, LookupSegment(6118), _border_radius.BottomRight,
                             LookupSegment(6024), _border_radius.BottomRight, LookupSegment(6124), _width,
@@ -116,12 +116,12 @@ namespace CalneZa.UI
                 case AnglePositions.BottomRight:
                     anglebottomright_zero = _border_radius == new CornerRadius(0);
                     if (anglebottomright_zero)
-                        data = string.Concat(
+                        data = ConcatInvariant(
                             LookupSegment(6182), _width, LookupSegment(6024), _height,
                             LookupSegment(6216), _height - 4, LookupSegment(6084), _width - 5,
                             LookupSegment(6112));
                     else
-                        data = string.Concat(
+                        data = ConcatInvariant(
                             LookupSegment(6182), _width, LookupSegment(6024), _height,
                             LookupSegment(6078), _border_radius.TopRight, LookupSegment(6118), _border_radius.TopRight,
                             LookupSegment(6024), _border_radius.TopRight, LookupSegment(6124), _width - _border_radius.TopRight,
@@ -139,13 +139,13 @@ namespace CalneZa.UI
                 case AnglePositions.BottomCenter:
                     anglebottomcenter_zero = _border_radius == new CornerRadius(0);
                     if (anglebottomcenter_zero)
-                        data = string.Concat(
+                        data = ConcatInvariant(
                             LookupSegment(6182), _width / 2, LookupSegment(6024), _height,
                             LookupSegment(6188), _width / 2 + 5, LookupSegment(6024), _height - 4,
                             LookupSegment(6084), _width, LookupSegment(6194), _height - 4,
                             LookupSegment(6084), _width / 2 - 5, LookupSegment(6112));
                     else
-                        data = string.Concat(
+                        data = ConcatInvariant(
                             LookupSegment(6182), _width / 2, LookupSegment(6024), _height,
                             LookupSegment(6188), _width / 2 + 5, LookupSegment(6024), _height - 4,
                             LookupSegment(6084), _width - _border_radius.BottomRight, LookupSegment(6118), _border_radius.BottomRight,
@@ -187,6 +187,11 @@ namespace CalneZa.UI
         internal static object LookupSegment(int id)
         {
             return ObjectResolver.LiteralTable.F8q0W30TCw(id);
+        }
+
+        private static string ConcatInvariant(params object[] parts)
+        {
+            return string.Concat(parts.Select(p => System.Convert.ToString(p, CultureInfo.InvariantCulture)));
         }
     }
 }

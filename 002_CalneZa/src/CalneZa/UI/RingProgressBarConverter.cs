@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
@@ -30,15 +32,15 @@ namespace CalneZa.UI
             }
             else if (bf < 0.5)
             {
-                bk = string.Concat(new object[] { LookupToken(6016), (object)(bc / 2d), LookupToken(6024), (object)(be / 2d), LookupToken(6030), (object)((bc - be) / 2d), LookupToken(6024), (object)((bc - be) / 2d), LookupToken(6040), (object)bi, LookupToken(6024), (object)bj });
+                bk = ConcatInvariant(new object[] { LookupToken(6016), (object)(bc / 2d), LookupToken(6024), (object)(be / 2d), LookupToken(6030), (object)((bc - be) / 2d), LookupToken(6024), (object)((bc - be) / 2d), LookupToken(6040), (object)bi, LookupToken(6024), (object)bj });
             }
             else if (bf == 0.5)
             {
-                bk = string.Concat(new object[] { LookupToken(6016), (object)(bc / 2d), LookupToken(6024), (object)(be / 2d), LookupToken(6030), (object)((bc - be) / 2d), LookupToken(6024), (object)((bc - be) / 2d), LookupToken(6040), (object)(bc / 2d), LookupToken(6024), (object)(bd - be / 2d) });
+                bk = ConcatInvariant(new object[] { LookupToken(6016), (object)(bc / 2d), LookupToken(6024), (object)(be / 2d), LookupToken(6030), (object)((bc - be) / 2d), LookupToken(6024), (object)((bc - be) / 2d), LookupToken(6040), (object)(bc / 2d), LookupToken(6024), (object)(bd - be / 2d) });
             }
             else
             {
-                bk = string.Concat(new object[] { LookupToken(6016), (object)(bc / 2d), LookupToken(6024), (object)(be / 2d), LookupToken(6030), (object)((bc - be) / 2d), LookupToken(6024), (object)((bc - be) / 2d), LookupToken(6040), (object)(bc / 2d), LookupToken(6024), (object)(bd - be / 2d), LookupToken(6030), (object)((bc - be) / 2d), LookupToken(6024), (object)((bc - be) / 2d), LookupToken(6040), (object)bi, LookupToken(6024), (object)bj });
+                bk = ConcatInvariant(new object[] { LookupToken(6016), (object)(bc / 2d), LookupToken(6024), (object)(be / 2d), LookupToken(6030), (object)((bc - be) / 2d), LookupToken(6024), (object)((bc - be) / 2d), LookupToken(6040), (object)(bc / 2d), LookupToken(6024), (object)(bd - be / 2d), LookupToken(6030), (object)((bc - be) / 2d), LookupToken(6024), (object)((bc - be) / 2d), LookupToken(6040), (object)bi, LookupToken(6024), (object)bj });
             }
 
             return Geometry.Parse(bk);
@@ -53,6 +55,13 @@ namespace CalneZa.UI
         internal static object LookupToken(int e)
         {
             return ObjectResolver.LiteralTable.Resolve(e);
+        }
+
+        // Path markup is parsed with invariant rules, so numbers must not take the current
+        // culture's decimal comma.
+        private static string ConcatInvariant(object[] parts)
+        {
+            return string.Concat(parts.Select(p => System.Convert.ToString(p, CultureInfo.InvariantCulture)));
         }
 
     }
