@@ -105,7 +105,15 @@ namespace CalneZa.UI
         /// TotalIndex
         /// </summary>
         public static readonly DependencyProperty TotalIndexProperty = DependencyProperty.Register(
-            "TotalIndex", typeof(int), typeof(PUIndicator), new PropertyMetadata(1));
+            "TotalIndex", typeof(int), typeof(PUIndicator), new PropertyMetadata(1, (s, e) =>
+            {
+                PUIndicator temp = s as PUIndicator;
+                if (temp.IsLoaded)
+                {
+                    temp.SetCover();
+                    temp.Slidind();
+                }
+            }));
 
         /// <summary>
         /// 当前滑片的位置
@@ -272,6 +280,8 @@ namespace CalneZa.UI
             // size 20 gives step 26 and marker 12, so the inset is 4 and Index 3 lands at 2 * 26 +
             // 4 = 56.
             double location2 = (Index - 1) * (int)(location * 1.3) + (location - (int)(location * 0.6)) / 2;
+            if (!animation || AnimationDuration == 0)
+                EllIndicator.BeginAnimation(MarginProperty, null);
             if (isHor)
             {
                 // AnimationDuration is in milliseconds. Zero, or a call without animation, places
