@@ -54,6 +54,11 @@ namespace CalneZa.UI
 				if (IsRunning)
 					Start();
 			};
+			Unloaded += (o, e) =>
+			{
+				if (IsRunning)
+					Clear();
+			};
 		}
 		#endregion
 		#region ::方法::
