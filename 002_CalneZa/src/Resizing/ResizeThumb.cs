@@ -112,7 +112,7 @@ namespace Resizing
             {
                 if (width != 0)
                 {
-                    if (!LimitInParent || width + top < parent.ActualHeight)
+                    if (!LimitInParent || parent == null || width + top < parent.ActualHeight)
                     {
                         ResizeWidth(el, width, left);
                         ResizeHeight(el, width, top);
@@ -120,7 +120,7 @@ namespace Resizing
                 }
                 else if (height != 0)
                 {
-                    if (!LimitInParent || height + left <= parent.ActualWidth)
+                    if (!LimitInParent || parent == null || height + left <= parent.ActualWidth)
                     {
                         ResizeWidth(el, height, left);
                         ResizeHeight(el, height, top);
