@@ -54,14 +54,14 @@ namespace ScrollForwardHorizontal
 				return;
 			}
 
-			bool canScroll = viewer.HorizontalOffset <= viewer.ActualWidth - 20;
+			bool canScroll = viewer.HorizontalOffset <= viewer.ScrollableWidth - 20;
 			if ( canScroll )
 			{
 				viewer.ScrollToHorizontalOffset( viewer.HorizontalOffset + 20 );
 			}
 			else
 			{
-				viewer.ScrollToHorizontalOffset( viewer.ActualWidth );
+				viewer.ScrollToHorizontalOffset( viewer.ScrollableWidth );
 			}
 		} //Execute
 	} //ScrollForwardHorizontalCommand
