@@ -54,14 +54,14 @@ namespace ScrollForwardVertical
 				return;
 			}
 
-			bool canScroll = viewer.VerticalOffset <= viewer.ActualHeight - 20;
+			bool canScroll = viewer.VerticalOffset <= viewer.ScrollableHeight - 20;
 			if ( canScroll )
 			{
 				viewer.ScrollToVerticalOffset( viewer.VerticalOffset + 20 );
 			}
 			else
 			{
-				viewer.ScrollToVerticalOffset( viewer.ActualHeight );
+				viewer.ScrollToVerticalOffset( viewer.ScrollableHeight );
 			}
 		} //Execute
 	} //ScrollForwardVerticalCommand
