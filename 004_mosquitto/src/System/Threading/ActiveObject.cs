@@ -19,6 +19,7 @@ namespace System.Threading
 
         private readonly string _name = string.Empty;
         private Tasks.Task _task;
+        private Tasks.TaskCompletionSource<bool> _done;
         private Tasks.TaskFactory _factory;
 
         public ActiveObject(string name)
@@ -63,7 +64,7 @@ namespace System.Threading
             // A null task is the stop marker: the worker takes it, runs nothing and schedules no
             // further step.
             Enqueue((Tasks.Task) null);
-            _task.Wait();
+            _done.Task.Wait();
         }
 
         #endregion
@@ -71,6 +72,9 @@ namespace System.Threading
         private void TaskAction()
         {
             Debug.WriteLine(string.Format("{0} AO started", _name));
+
+            var done = new Tasks.TaskCompletionSource<bool>();
+            _done = done;
 
             Action<Tasks.Task> recursive = null;
             recursive = acedent =>
@@ -84,6 +88,10 @@ namespace System.Threading
                         task.RunSynchronously();
                         // Reschedules this step so it takes the next task.
                         acedent.ContinueWith(recursive);
+                    }
+                    else
+                    {
+                        done.TrySetResult(true);
                     }
                 }
             };
