@@ -29,7 +29,7 @@ namespace mosquitto.net
             Clean = DefaultClean;
 
             //init from uri
-            Port = uri.Port;
+            Port = uri.Port == -1 ? DefaultPort : uri.Port;
             Host = uri.Host;
             // Drops the leading '/', so path "/a/b" gives topic "a/b".
             Topic = uri.LocalPath.Substring(1);
