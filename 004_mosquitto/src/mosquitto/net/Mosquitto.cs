@@ -52,9 +52,6 @@ namespace mosquitto.net
             DisconnectCallback = new DisconnectCallback(OnDisconnectCallback);
             ConnectCallback = new ConnectCallback(OnConnectCallback);
             LogCallback = new LogCallback(OnLogCallback);
-
-            // Runs once per process, before any instance calls mosquitto_new.
-            libmosquitto.mosquitto_lib_init();
         }
 
         /// <summary>
@@ -108,8 +105,12 @@ namespace mosquitto.net
 
         public Mosquitto(string id, bool clean)
         {
-            // Counted so that the last instance to be disposed runs the library cleanup.
-            _libraryRefCounter++;
+            // Counted so that the last instance to be disposed runs the library cleanup, and the
+            // first live instance runs the library init before calling mosquitto_new.
+            if (_libraryRefCounter++ == 0)
+            {
+                libmosquitto.mosquitto_lib_init();
+            }
 
             // A Normal handle roots this instance and gives it a stable pointer. The library hands
             // that pointer back as the cookie in every callback. The handle is freed only in
@@ -634,7 +635,10 @@ namespace mosquitto.net
                     // The token and task are disposed only on the Dispose path, never from the
                     // finalizer.
                     _token.Dispose();
-                    _task.Dispose();
+                    if (_task.IsCompleted)
+                    {
+                        _task.Dispose();
+                    }
                 }
 
                 _this.Free();
