@@ -248,8 +248,17 @@ namespace mosquitto.net
         //
         // Return:   ReturnCode, on success returns MOSQ_ERR_SUCCESS.
         [DllImport("libmosquitto.dll", EntryPoint = "mosquitto_publish", ExactSpelling = true, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
-        public static extern Int32 mosquitto_publish([In] IntPtr mosq, [In] ref UInt16 mid, 
+        private static extern Int32 mosquitto_publish_native([In] IntPtr mosq, [In] ref Int32 mid, 
             [In] String topic, [In] UInt32 payloadlen, [In] Byte[] payload, [In] Int32 qos, [In, MarshalAs(UnmanagedType.I1)]bool retain);
+
+        public static Int32 mosquitto_publish([In] IntPtr mosq, [In] ref UInt16 mid, 
+            [In] String topic, [In] UInt32 payloadlen, [In] Byte[] payload, [In] Int32 qos, [In, MarshalAs(UnmanagedType.I1)]bool retain)
+        {
+            Int32 nativeMid = mid;
+            Int32 rc = mosquitto_publish_native(mosq, ref nativeMid, topic, payloadlen, payload, qos, retain);
+            mid = unchecked((UInt16)nativeMid);
+            return rc;
+        }
 
         /// <summary>
         /// The delegate passed here is kept by native code, so the caller must hold a reference to
