@@ -90,7 +90,9 @@ namespace GarviTro.BLL.BaseDataManagement
                     }
                     else
                     {
-                        if(webAddress.Contains("http://")==false)
+                        // An address that already has a scheme (http, https) is kept as stored;
+                        // the MQ connection takes host and port out of either form.
+                        if(webAddress.Contains("://")==false)
                         {
                             webAddress = "http://" + webAddress;
                         }
