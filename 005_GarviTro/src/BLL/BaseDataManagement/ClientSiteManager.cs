@@ -210,17 +210,16 @@ namespace GarviTro.BLL.BaseDataManagement
             {
                 using (var efbll = new zenraren_vip_proEntitiesConn())
                 {
-                    // The configured site number has to parse as an integer, or the lookup returns
-                    // null before touching the table. Because of this, an unconfigured or
-                    // non-numeric setting makes every MAC look unknown to callers.
+                    // When the configured site number does not parse as an integer, the row found
+                    // for the MAC is returned as it is, with no insert or overwrite.
                     string siteNo = EfConstantHelper.GetClientSiteNum();
                     //与WCF通讯的站点强制修改为配置的站点
                     int number = 0;
+                    result = efbll.base_client_site_info.FirstOrDefault(t => t.v_mac == v_mac);
                     if (!int.TryParse(siteNo, out number))
                     {
-                        return null;
+                        return result;
                     }
-                    result = efbll.base_client_site_info.FirstOrDefault(t => t.v_mac == v_mac);
 
                     if (result == null)
                     {
@@ -278,8 +277,8 @@ namespace GarviTro.BLL.BaseDataManagement
             try
             {
                 base_client_site_info siteModel = GetSiteInfoModelByMac(macAddress);
-                // A null result means the configured site number was missing or not numeric, or
-                // the lookup failed. In that case a number is issued from the table's maximum.
+                // A null result means no row exists for this MAC, or the lookup failed. In that
+                // case a number is issued from the table's maximum.
                 if (siteModel == null)
                 {
                     //不存在则新增
@@ -613,9 +612,8 @@ namespace GarviTro.BLL.BaseDataManagement
 
                 // A site row is added only when none exists for this MAC. An existing row keeps
                 // its own v_no, which can then differ from the number written into the settings
-                // tables. This call can also rewrite an existing row's v_no to the configured site
-                // number.
-                if (GetSiteInfoModelByMac(v_mac) == null)
+                // tables. The check only reads the table and changes no row.
+                if (!SiteInfoExistsByMac(v_mac))
                 {
                     //不存在时新增
                     base_client_site_info addModel = new base_client_site_info();
@@ -658,7 +656,7 @@ namespace GarviTro.BLL.BaseDataManagement
 
                 no += 1;
 
-                if (GetSiteInfoModelByMac(v_mac) == null)
+                if (!SiteInfoExistsByMac(v_mac))
                 {
                     //不存在时新增
                     base_client_site_info addModel = new base_client_site_info();
@@ -684,6 +682,21 @@ namespace GarviTro.BLL.BaseDataManagement
 
         }
 
+
+        private bool SiteInfoExistsByMac(string v_mac)
+        {
+            try
+            {
+                using (var efbll = new zenraren_vip_proEntitiesConn())
+                {
+                    return efbll.base_client_site_info.Any(t => t.v_mac == v_mac);
+                }
+            }
+            catch (Exception e)
+            {
+                return false;
+            }
+        }
 
         /// <summary>
         /// 站点管理页面 - 修改站点名称
