@@ -214,7 +214,6 @@ namespace GarviTro.BLL.BaseDataManagement
                 using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn())
                 {
                     string _sql = " UPDATE base_department_info set " + Name + "  where pk= " + pk;
-                    _MysqlHelper.ExecuteSql(_sql);
                     return _MysqlHelper.ExecuteSql(_sql);
                 }
             }
