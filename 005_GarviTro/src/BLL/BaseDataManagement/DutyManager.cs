@@ -169,7 +169,6 @@ namespace GarviTro.BLL.BaseDataManagement
                 // concatenates as an empty string, so it writes ''.
                 string safeName = dutyName == null ? null : global::MySql.Data.MySqlClient.MySqlHelper.EscapeString(dutyName);
                 string sql = "update dbname set pk = '" + safeName + "' where pk = " + dutyPk.ToString();
-                mysql.ExecuteSql(sql);
                 int ret = mysql.ExecuteSql(sql);
                 return ret;
             }
