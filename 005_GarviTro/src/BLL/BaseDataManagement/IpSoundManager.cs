@@ -276,9 +276,10 @@ namespace GarviTro.BLL.BaseDataManagement
                     if (listModel.Count > 0)
                     {
                         edm.BulkDelete(listModel);
+                        result = true;
 
                     }
-                    result = (edm.SaveChanges() > 0);
+                    result = (edm.SaveChanges() > 0) || result;
                 }
             }
             catch
