@@ -5,6 +5,7 @@ using System.Text;
 using GarviTro.Common;
 using MySql.Data.MySqlClient;
 using System.Data;
+using System.Globalization;
 
 namespace GarviTro.BLL.BaseDataManagement
 {
@@ -336,23 +337,33 @@ namespace GarviTro.BLL.BaseDataManagement
         /// <returns>所有的最大编码</returns>
         public string GetRoomInfoMaxNo()
         {
-            // "0001" is returned only when the room table is empty.
+            // "0001" is returned when the room table is empty.
             string strNo = "0001";
-            base_room_Info model = null;
+            List<base_room_Info> models = null;
             using (zenraren_vip_proEntitiesConn newConn = new zenraren_vip_proEntitiesConn())
             {
-                model = (from p in newConn.base_room_Info
-                         orderby p.pk descending
-                         select p).ToList().FirstOrDefault();
-                if (model == null)
+                models = (from p in newConn.base_room_Info
+                          orderby p.pk descending
+                          select p).ToList();
+                if (models.Count == 0)
                 {
                     return strNo;
                 }
             }
-            // Like the area code, this is one past the v_no of the highest-pk room, not the
-            // highest code. A numeric string drops its leading zeros, so "0001" is followed by
-            // "2", and Convert.ToInt32 throws on a non-numeric code.
-            strNo = (Convert.ToInt32(model.v_no) + 1).ToString();
+            // The next code is one past the highest numeric code, padded with leading zeros to
+            // that code's length, so it is free; non-numeric codes are skipped.
+            int maxNo = 0;
+            int width = strNo.Length;
+            foreach (base_room_Info item in models)
+            {
+                int itemNo;
+                if (item.v_no != null && int.TryParse(item.v_no, NumberStyles.None, CultureInfo.InvariantCulture, out itemNo) && itemNo >= maxNo)
+                {
+                    maxNo = itemNo;
+                    width = item.v_no.Length;
+                }
+            }
+            strNo = (maxNo + 1).ToString().PadLeft(width, '0');
             return strNo;
         }
         /// <summary>
@@ -1132,23 +1143,28 @@ namespace GarviTro.BLL.BaseDataManagement
         {
             // An empty type table returns "0", not "1".
             string strNo = "0";
-            base_room_type model = null;
+            List<base_room_type> models = null;
             using (zenraren_vip_proEntitiesConn newConn = new zenraren_vip_proEntitiesConn())
             {
-                // Sorting is by v_no as text, so "9" comes after "10" and the next code can repeat
-                // one already in use. When v_no is not numeric, TryParse leaves 0 and the result
-                // is "1".
-                model = (from p in newConn.base_room_type
-                         orderby p.v_no descending
-                         select p).ToList().FirstOrDefault();
-                if (model == null)
+                // The highest code is found by numeric value, not text order. Codes that are not
+                // numeric are skipped; when none is numeric the result is "1".
+                models = (from p in newConn.base_room_type
+                          select p).ToList();
+                if (models.Count == 0)
                 {
                     return strNo;
                 }
 
             }
             int intNo = 0;
-            int.TryParse(model.v_no, out intNo);
+            foreach (base_room_type item in models)
+            {
+                int itemNo;
+                if (int.TryParse(item.v_no, out itemNo) && itemNo > intNo)
+                {
+                    intNo = itemNo;
+                }
+            }
             strNo = (intNo + 1).ToString();
             return strNo;
         }
