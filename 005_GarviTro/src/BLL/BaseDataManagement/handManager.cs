@@ -832,10 +832,11 @@ namespace GarviTro.BLL.BaseDataManagement
                 var rnd = new Random();
                 time =   rnd.Next(1, 100);
             }
-            // The group number is the Unix time in milliseconds plus the suffix taken above. For
-            // example, 1700000000000 ms with a suffix of 25 gives "1700000000025". Two terminals
-            // with different last address octets get different numbers for the same millisecond.
-            groupNo = getCurrentTimeStamp(DateTime.Now, true)+time;
+            // The group number is the Unix time in milliseconds followed by the suffix taken above
+            // as three digits. For example, 1700000000000 ms with a suffix of 25 gives
+            // "1700000000000025". Two terminals with different last address octets get different
+            // numbers for the same millisecond.
+            groupNo = getCurrentTimeStamp(DateTime.Now, true) * 1000 + time;
             // The 50 ms pause keeps a second call on the same machine from landing on the same
             // millisecond. Without it, two groups made back to back could receive the same number.
             System.Threading.Thread.Sleep(50);
