@@ -150,10 +150,9 @@ namespace GarviTro.BLL.BillsManagement
             List<bill_payment> _Model = new List<bill_payment>();
             using (zenraren_vip_proEntitiesConn _VipConn = new zenraren_vip_proEntitiesConn())
             {
-                var maxDate = DateTime.Now.AddDays(-30);
-                // The window is the 30 days before the current local time, not the startTime and
-                // endTime arguments. Rows with no time are left out.
-                var dataList = _VipConn.bill_payment.Where(tmp => tmp.t_time != null && tmp.t_time > maxDate).ToList();
+                // The window runs from startTime to endTime, both ends inclusive. Rows with no time
+                // are left out.
+                var dataList = _VipConn.bill_payment.Where(tmp => tmp.t_time != null && tmp.t_time >= startTime && tmp.t_time <= endTime).ToList();
                 decimal allPrice = 0;
                 // The total is only summed when there are at least five rows. That is enough,
                 // because with fewer rows there are fewer than five groups and the fifth slice is
@@ -178,7 +177,7 @@ namespace GarviTro.BLL.BillsManagement
                     _item.v_cashierway_name = item.v_cashierway_name;
                     if (index == 4)
                     {
-                        // The fifth slice is the 30-day total minus the first four slices, so it
+                        // The fifth slice is the period total minus the first four slices, so it
                         // covers the fifth method and every smaller one. For example, with a total
                         // of 1000 and top four of 400, 200, 100 and 50, the fifth slice is 250.
                         _item.f_realized_income_money =(( decimal)allPrice) - other;

@@ -824,7 +824,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
                 DateTime endtime = DateTime.Now;
                 // Covers a rolling 30 days ending now, not the calendar month.
                 DateTime begintime = DateTime.Now.AddDays(-30);
-                var paymentList = BillsManager.Instance.GetTimeBillPaymentPieData(endtime, begintime);
+                var paymentList = BillsManager.Instance.GetTimeBillPaymentPieData(begintime, endtime);
 
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(
                 DispatcherPriority.Background, new System.Action(() =>
