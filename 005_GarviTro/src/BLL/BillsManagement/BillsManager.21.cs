@@ -156,13 +156,13 @@ namespace GarviTro.BLL.BillsManagement
                     // earlier than firstData, so this span is zero or positive.
                     day = (int) (lastData.t_pay_time - firstData.t_pay_time).TotalDays;
                 }
-                sys_log sysFirstData = conn.sys_log.OrderBy<sys_log, DateTime?>(p => p.t_opera_date).FirstOrDefault<sys_log>();
-                sys_log sysLastData = conn.sys_log.OrderByDescending<sys_log, DateTime?>(p => p.t_opera_date).FirstOrDefault<sys_log>();
+                sys_log sysFirstData = conn.sys_log.Where<sys_log>(p => p.t_opera_date != null).OrderBy<sys_log, DateTime?>(p => p.t_opera_date).FirstOrDefault<sys_log>();
+                sys_log sysLastData = conn.sys_log.Where<sys_log>(p => p.t_opera_date != null).OrderByDescending<sys_log, DateTime?>(p => p.t_opera_date).FirstOrDefault<sys_log>();
                 int sysDay = 0;
                 if ((sysFirstData != null) && (sysLastData != null))
                 {
-                    // The log span uses .Value on t_opera_date, so a null date on either end row
-                    // throws here. The larger of the two spans wins, e.g. orders 36 days and logs
+                    // Rows without t_opera_date are skipped above, so .Value is safe on both end
+                    // rows. The larger of the two spans wins, e.g. orders 36 days and logs
                     // 40 days gives 40.
                     sysDay = (int) (sysLastData.t_opera_date.Value - sysFirstData.t_opera_date.Value).TotalDays;
                 }
