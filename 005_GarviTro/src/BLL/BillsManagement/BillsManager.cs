@@ -103,11 +103,9 @@ namespace GarviTro.BLL.BillsManagement
                 modelLst = db.bill_prestore_item.Where(item => item.v_bills_no == billNo).ToList();
                 if (modelLst != null)
                 {
-                    bill_prestore_item model = modelLst.FirstOrDefault();
-                    if (model!=null)
+                    foreach (bill_prestore_item model in modelLst)
                     {
-                        // Only the staff record linked to the first item of the bill is released;
-                        // staff records linked to the other items keep their type and key.
+                        // The staff record linked to each item of the bill is released.
                         emp_staff_info staffModel=db.emp_staff_info.FirstOrDefault(item=>item.v_prestore_item_key==model.v_dishes_key);
                         if (staffModel!=null)
                         {
