@@ -501,6 +501,27 @@ namespace GarviTro.BLL.BusinessManager
                 {
                     foreach (var model in lst)
                     {
+                        if (model.f_pk.HasValue)
+                        {
+                            if (model.i_gztype == 0)
+                            {
+                                mem_protocol_info infoValue = this.GetDWModel(model.f_pk.Value);
+                                if (infoValue != null)
+                                {
+                                    infoValue.f_qk_money = infoValue.f_qk_money - model.f_xy_money;
+                                    this.UpdateDW(infoValue);
+                                }
+                            }
+                            else
+                            {
+                                var memValue = MemberProfileManager.Instance.getZLModel(model.f_pk.Value);
+                                if (memValue != null)
+                                {
+                                    memValue.f_current_qk_money = memValue.f_current_qk_money - model.f_xy_money;
+                                    MemberProfileManager.Instance.UpdateMemMoney(memValue);
+                                }
+                            }
+                        }
                         db.mem_protocol_bill.Remove(model);
                     }
                     db.SaveChanges();
@@ -707,14 +728,14 @@ namespace GarviTro.BLL.BusinessManager
 
 
         /// <summary>
-        /// Does the same job in one SQL subquery. It does not filter on i_gztype, so the f_pk
-        /// values of agreement-account bills are also matched against member pks.
+        /// Does the same job in one SQL subquery, keeping only bills of type 1 so that only
+        /// member pks are matched.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public  List<mem_data> GetMemberListForHasGuaZhang()
         {
             StringBuilder sbWhere = new StringBuilder();
-            sbWhere.Append(" pk in (select  f_pk from mem_protocol_bill where i_status = 0) ");
+            sbWhere.Append(" pk in (select  f_pk from mem_protocol_bill where i_status = 0 and i_gztype = 1) ");
 
             return MemberProfileManager.Instance.getZLList(sbWhere.ToString());
         }
