@@ -26,7 +26,8 @@ namespace GarviTro.BLL.EmployeeManagement
             using (var db = new zenraren_vip_proEntitiesConn())
             {
                 var query = db.emp_serve_item;
-                list = query.Where(model => model.v_guid == guid && model.t_create_time > date && model.t_create_time < date).ToList();
+                // date is the start of the range: records made after it are returned.
+                list = query.Where(model => model.v_guid == guid && model.t_create_time > date).ToList();
             }
             return list;
         }
