@@ -49,10 +49,11 @@ namespace GarviTro.BLL.EmployeeManagement
                     }
                     else
                     {
-                        // One update statement is appended per model, with no separator between
-                        // them, so the whole batch is sent as a single command text.
+                        // One update statement is appended per model, separated by semicolons,
+                        // so the whole batch is sent as a single command text.
                         foreach (var model in list)
                         {
+                            if (myInsertSQL.Length > 0) myInsertSQL.Append(";");
                             // Each condition pairs the placeholder test with the pk, so only this
                             // model's row is touched even though the conditions are joined with
                             // "or".
@@ -109,12 +110,12 @@ namespace GarviTro.BLL.EmployeeManagement
                                 {
                                     // A date equal to the literal '1970-01-01 08:00:00' is treated
                                     // as unset, just like null.
-                                    myInsertSQL.Append(@"update emp_sales_commission set d_ConsumeDate = getdate() where d_ConsumeDate is null or d_ConsumeDate = '1970-01-01 08:00:00'");
+                                    myInsertSQL.Append(@"update emp_sales_commission set d_ConsumeDate = now() where d_ConsumeDate is null or d_ConsumeDate = '1970-01-01 08:00:00'");
                                 }
                                 break;
                             case 1:
                                 {
-                                    myInsertSQL.Append(@"update emp_sales_commission set d_CommissionDate = getdate() where d_CommissionDate is null or d_CommissionDate = '1970-01-01 08:00:00'");
+                                    myInsertSQL.Append(@"update emp_sales_commission set d_CommissionDate = now() where d_CommissionDate is null or d_CommissionDate = '1970-01-01 08:00:00'");
                                 }
                                 break;
                             case 2:
@@ -142,11 +143,12 @@ namespace GarviTro.BLL.EmployeeManagement
                     {
                         foreach (var model in list)
                         {
+                            if (myInsertSQL.Length > 0) myInsertSQL.Append(";");
                             switch (type)
                             {
                                 case 0:
                                     {
-                                        myInsertSQL.Append(@"update emp_sales_commission set d_ConsumeDate = getdate()");
+                                        myInsertSQL.Append(@"update emp_sales_commission set d_ConsumeDate = now()");
                                         // The model's pk is used as the pk of
                                         // emp_sales_commission, so the rows selected are the ones
                                         // whose pk equals the staff row's pk.
@@ -155,7 +157,7 @@ namespace GarviTro.BLL.EmployeeManagement
                                     break;
                                 case 1:
                                     {
-                                        myInsertSQL.Append(@"update emp_sales_commission set d_CommissionDate = getdate()");
+                                        myInsertSQL.Append(@"update emp_sales_commission set d_CommissionDate = now()");
                                         myInsertSQL.Append(" where pk = " + model.pk.ToString() + " and (d_CommissionDate is null or d_CommissionDate = '1970-01-01 08:00:00')");
                                     }
                                     break;
@@ -175,9 +177,8 @@ namespace GarviTro.BLL.EmployeeManagement
                                     {
                                         myInsertSQL.Append(@"update emp_sales_commission set dec_commission_rt = 0.00");
                                         // Unlike the whole-table branch, this filter also requires
-                                        // i_execution_wb to be null and does not test
-                                        // dec_commission_rt.
-                                        myInsertSQL.Append(" where pk = " + model.pk.ToString() + " and i_execution_wb is null and date_format(d_ConsumeDate,'%Y-%m-%d %H:%i:%s') ='" + start.ToString("yyyy-MM-dd HH:mm:ss") + @"' and date_format(d_CommissionDate,'%Y-%m-%d %H:%i:%s') ='" + end.ToString("yyyy-MM-dd HH:mm:ss") + @"' ");
+                                        // i_execution_wb to be null.
+                                        myInsertSQL.Append(" where pk = " + model.pk.ToString() + " and i_execution_wb is null and dec_commission_rt is null and date_format(d_ConsumeDate,'%Y-%m-%d %H:%i:%s') ='" + start.ToString("yyyy-MM-dd HH:mm:ss") + @"' and date_format(d_CommissionDate,'%Y-%m-%d %H:%i:%s') ='" + end.ToString("yyyy-MM-dd HH:mm:ss") + @"' ");
                                     }
                                     break;
                             }
