@@ -91,6 +91,19 @@ namespace Zenraren.Tests.GarviTro
             Assert.Equal(100m, handedOver.f_shishou_money);
         }
 
+        [Fact]
+        public void SparringOrderClearedAtCheckoutIsSaved()
+        {
+            string no = TestDatabase.NewNo("E");
+            Assert.True(EmployeeManager.Instance.AddEmployeeInfo(new emp_staff_info { v_no = no, v_name = "陪练", i_type = 2, v_sparring_dd_no = "KT-P01" }));
+            emp_staff_info staff = EmployeeManager.Instance.GetEmployeeInfoVNoModel(no);
+
+            Assert.True(EmployeeManager.Instance.UpdateEmployeeSprringDdNO(staff.pk, "", 0));
+            staff = EmployeeManager.Instance.GetEmployeeInfoModel(staff.pk);
+            Assert.Equal(0, staff.i_type);
+            Assert.Equal("", staff.v_sparring_dd_no);
+        }
+
         private static inv_purchase_stor Purchase(string no, inv_warehouse_info house)
         {
             return new inv_purchase_stor { v_no = no, i_settleaccounts = 0, t_make = DateTime.Now, i_operator_pk = 1, v_operator = "管理员", i_state = 0,

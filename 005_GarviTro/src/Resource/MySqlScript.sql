@@ -1419,6 +1419,7 @@ CREATE TABLE IF NOT EXISTS `emp_staff_info` (
   `v_kx_jfgz_pk` varchar(256) NULL,
   `v_kx_jfgz_name` varchar(1024) NULL,
   `v_sparring_dd_no` varchar(1024) NULL,
+  `d_sparring_date` datetime NULL,
   `i_tc_type` int NULL,
   `f_tc_money` decimal(18,2) NULL,
   `i_tc_bl` int NULL,

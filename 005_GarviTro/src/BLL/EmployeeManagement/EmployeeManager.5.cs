@@ -158,9 +158,8 @@ namespace GarviTro.BLL.EmployeeManagement
             var iResult = false;
             using (zenraren_vip_proEntitiesConn zenraren = new zenraren_vip_proEntitiesConn())
             {
-                // getdate() is a call inside the SQL text sent to MySQL. The row is matched only
-                // by pk; false means no row was changed.
-                var sqlCmd = @"UPDATE emp_staff_info SET i_type=@i_type,v_sparring_dd_no=@v_sparring_dd_no,d_sparring_date=getdate()  WHERE pk=@v_pk";
+                // The row is matched only by pk; false means no row was changed.
+                var sqlCmd = @"UPDATE emp_staff_info SET i_type=@i_type,v_sparring_dd_no=@v_sparring_dd_no,d_sparring_date=now()  WHERE pk=@v_pk";
                 var iRow = zenraren.Database.ExecuteSqlCommand(sqlCmd,
                     new MySqlParameter("@i_type", i_type)
                     , new MySqlParameter("@v_sparring_dd_no", v_sparring_dd_no)
