@@ -92,6 +92,18 @@ namespace Zenraren.Tests.GarviTro
         }
 
         [Fact]
+        public void EmployeeVersionFromTheCloudIsSaved()
+        {
+            string no = TestDatabase.NewNo("E");
+            Assert.True(EmployeeManager.Instance.AddEmployeeInfo(new emp_staff_info { v_no = no, v_name = "技师", i_type = 0, i_status = 0 }));
+            emp_staff_info staff = EmployeeManager.Instance.GetEmployeeInfoVNoModel(no);
+            staff.i_version = 12;
+
+            Assert.True(EmployeeManager.Instance.UpdateWebEmployeeInfo(staff));
+            Assert.Equal(12, EmployeeManager.Instance.GetEmployeeInfoModel(staff.pk).i_version);
+        }
+
+        [Fact]
         public void SparringOrderClearedAtCheckoutIsSaved()
         {
             string no = TestDatabase.NewNo("E");

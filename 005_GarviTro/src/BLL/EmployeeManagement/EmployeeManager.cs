@@ -109,16 +109,14 @@ namespace GarviTro.BLL.EmployeeManagement
             using (zenraren_vip_proEntitiesConn zenrarenDalContext = new zenraren_vip_proEntitiesConn())
             {
 
-                // Raw SQL touches only rows with fjzx_pk = 1 and the given pk. The result is true
-                // only when at least one row changed.
+                // Raw SQL touches only the row with the given pk. The result is true only when
+                // at least one row changed.
                 String sql = @"UPDATE emp_staff_info SET  v_no=@v_no,v_name=@v_name,i_gender=@i_gender,i_type=@i_type,i_status=@i_status,i_state_type=@i_state_type,
                                                          t_datetime_birth=@t_datetime_birth,v_mobile_telephone=@v_mobile_telephone,v_id_number=@v_id_number,v_job_card=@v_job_card,
                                                          v_dwell_address=@v_dwell_address,t_datetime_entry=@t_datetime_entry,i_department_pk=@i_department_pk,v_department_name=@v_department_name,
-                                                         i_duty_pk=@i_duty_pk,v_duty_name=@v_duty_name,f_base_pay=@f_base_pay,t_datetime_create_first=@t_datetime_create_first,v_version=@v_version,
-                                                         t_datetime_create_last=@t_datetime_create_last,i_version=@i_version,v_version_md5_account=@v_version_md5_account,v_comment=@v_comment,
-                                                         v_system_flag=@v_system_flag,v_erp_passwd=@v_erp_passwd,v_erp_token=@v_erp_token,v_app_version=@v_app_version,i_bz_flag=@i_bz_flag,
-                                                         i_js_flag=@i_js_flag,i_txy_flag=@i_txy_flag,v_other_pk=@v_other_pk,v_item_guid=@v_item_guid,i_sort_number=@i_sort_number,
-                                                         i_app_enable=@i_app_enable WHERE fjzx_pk=1 AND pk=@pk";
+                                                         i_duty_pk=@i_duty_pk,v_duty_name=@v_duty_name,f_base_pay=@f_base_pay,i_version=@i_version,i_bz_flag=@i_bz_flag,
+                                                         i_js_flag=@i_js_flag,i_txy_flag=@i_txy_flag,v_item_guid=@v_item_guid,i_sort_number=@i_sort_number,
+                                                         i_app_enable=@i_app_enable WHERE pk=@pk";
                 var mysqlParameter = new[]{
                         new  MySqlParameter("@v_no",model.v_no),
                         new  MySqlParameter("@v_name",model.v_name),
@@ -141,6 +139,9 @@ namespace GarviTro.BLL.EmployeeManagement
                         new  MySqlParameter("@i_txy_flag",model.i_txy_flag),
                         new  MySqlParameter("@i_sort_number",model.i_sort_number),
                         new  MySqlParameter("@i_app_enable",model.i_app_enable),
+                        new  MySqlParameter("@i_type",model.i_type),
+                        new  MySqlParameter("@i_status",model.i_status),
+                        new  MySqlParameter("@v_item_guid",model.v_item_guid),
                         new  MySqlParameter("@pk",model.pk)
                 };
                 // ExecuteSqlCommand returns the number of affected rows, and the result follows
@@ -166,8 +167,6 @@ namespace GarviTro.BLL.EmployeeManagement
             bool result = false;
             using (zenraren_vip_proEntitiesConn zenrarenDalContext = new zenraren_vip_proEntitiesConn())
             {
-                // Unlike the web update, this statement has no fjzx_pk filter, so it matches on pk
-                // alone.
                 String sql = "UPDATE emp_staff_info SET v_job_card =@v_job_card WHERE pk= @pk";
                 if (zenrarenDalContext.Database.ExecuteSqlCommand(sql, new[] { new MySqlParameter("@v_job_card", v_job_isn), new MySqlParameter("@pk", staff_pk) }) > 0)
                 {
