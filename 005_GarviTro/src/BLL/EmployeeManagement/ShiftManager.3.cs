@@ -125,10 +125,9 @@ namespace GarviTro.BLL.EmployeeManagement
                         ShiftItemModel TimeType = model.memRechangeWayList.FirstOrDefault(m => m.v_name == memRechargelist[0].v_pay_kind_name);
                         if (TimeType != null)
                         {
-                            // An existing row grows by f_should_pay, while a new row below starts
-                            // from f_realitys. When the two amounts differ, the result depends on
-                            // whether a member recharge used the same method name.
-                            TimeType.f_money += memRechargelist.Sum(m => m.f_should_pay);
+                            // An existing row grows by f_realitys, the same amount a new row below
+                            // starts from.
+                            TimeType.f_money += memRechargelist.Sum(m => m.f_realitys);
                             TimeType.i_time += memRechargelist.Count;
                         }
                         else
@@ -1079,9 +1078,8 @@ namespace GarviTro.BLL.EmployeeManagement
                 {
                     ShiftItemModel modelItem = new ShiftItemModel();
                     modelItem.f_money = item.Sum(m => m.f_money);
-                    // The count here is the number of merged rows, not the sum of their i_time.
-                    // Cash from recharges and bills gives 2 whatever the use counts were.
-                    modelItem.i_time = item.ToList().Count;
+                    // The count here is the sum of the merged rows' i_time.
+                    modelItem.i_time = item.Sum(m => m.i_time);
                     modelItem.v_name = item.Key;
                     PayTotal.Add(modelItem);
                 }
@@ -1432,8 +1430,8 @@ namespace GarviTro.BLL.EmployeeManagement
             if (roomTypeList != null && roomTypeList.Count > 0)
             {
                 // This reuses shiftUnkList and narrows it to rooms that are also in use.
-                // roomInfoList may be null here if the room lookup returned nothing.
-                shiftUnkList = roomInfoList.Where(m => m.i_state == (int)Enums.RoomSetState.CHECKOUT && m.i_room_state == (int)Enums.RoomStateSet.YONGFANGZHONG).ToList();
+                // shiftUnkList is empty if the room lookup returned nothing.
+                shiftUnkList = shiftUnkList.Where(m => m.i_state == (int)Enums.RoomSetState.CHECKOUT && m.i_room_state == (int)Enums.RoomStateSet.YONGFANGZHONG).ToList();
                 foreach (var item in roomTypeList)
                 {
                     List<base_room_Info> List1 = shiftUnkList.Where(m => m.v_type_pk == item.pk).ToList();
