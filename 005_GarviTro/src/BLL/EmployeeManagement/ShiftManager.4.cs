@@ -29,8 +29,9 @@ namespace GarviTro.BLL.EmployeeManagement
                 return null;
             }
             // Only orders in state 1 whose v_type matches one of three codes go on to the room
-            // totals. This reassigns orderModelList, so the high/low-table filter further down
-            // runs on this already filtered list, not on the caller's input.
+            // totals. The caller's input is kept in allOrderList, so the high/low-table filter
+            // further down runs on the caller's input, not on this filtered list.
+            List<bill_order_data> allOrderList = orderModelList;
             orderModelList = orderModelList.Where(t => ((t.v_type == vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(52084)) || (t.v_type == vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(52090)) || (t.v_type == vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(40590))) && t.i_state == 1).ToList();
             // Each group takes its display name from its first order and keeps every order in that
             // group.
@@ -107,9 +108,8 @@ namespace GarviTro.BLL.EmployeeManagement
 
             #region 高低台服务费统计
 
-            // This filters the list narrowed at the room-usage step, so an order only counts here
-            // if its v_type passes both filters.
-            orderModelList = orderModelList.Where(t => t.v_type == vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(52101)).ToList();
+            // This filters the caller's input, not the list narrowed at the room-usage step.
+            orderModelList = allOrderList.Where(t => t.v_type == vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(52101)).ToList();
 
             roomModelList = orderModelList.GroupBy(p => p.v_room_cate).Select(t => new RoomModelInfo
             {
