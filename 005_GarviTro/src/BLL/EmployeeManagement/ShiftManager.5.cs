@@ -236,7 +236,8 @@ namespace GarviTro.BLL.EmployeeManagement
 										f_price = relevanceItem.f_price.Value,
 										v_info = relevanceItem.v_goods_no,
 										payType = relevanceItem.i_item_list_type.Value,
-										v_key = relevanceItem.v_relevance_key
+										v_key = relevanceItem.v_relevance_key,
+										v_relevance = item.v_guid
 									};
 									packageGoodModel.ServiceGoodList.Add(relevanceItemModel);
 								}
@@ -318,7 +319,8 @@ namespace GarviTro.BLL.EmployeeManagement
 										f_price = relevanceItem.f_price.Value,
 										v_info = relevanceItem.v_goods_no,
 										payType = relevanceItem.i_item_list_type.Value,
-										v_key = relevanceItem.v_relevance_key
+										v_key = relevanceItem.v_relevance_key,
+										v_relevance = item.v_guid
 									};
 									packageGoodModel.ServiceGoodList.Add(newRelevanceModel);
 								}
