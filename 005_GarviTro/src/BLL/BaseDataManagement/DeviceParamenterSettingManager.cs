@@ -67,10 +67,11 @@ namespace GarviTro.BLL.BaseDataManagement
                 {
                     lockReader.ToList();
                     // BulkDelete runs its own delete statement rather than tracking changes, so
-                    // the SaveChanges after it has nothing left to save and can return 0 even when
-                    // rows were removed.
+                    // the SaveChanges after it has nothing left to save; the rows are gone once it
+                    // returns.
                     dbc.BulkDelete(lockReader);
-                    resultValue = dbc.SaveChanges() > 0;
+                    dbc.SaveChanges();
+                    resultValue = true;
                 }
 
 

@@ -63,7 +63,8 @@ namespace GarviTro.BLL.FrontSettingManagement
                     // BulkDelete comes from Z.EntityFramework.Extensions and removes the rows as a
                     // batch rather than through per-entity Remove calls.
                     entity.BulkDelete(lstSettings);
-                    result = entity.SaveChanges() > 0;
+                    entity.SaveChanges();
+                    result = true;
                 }
             }
             return result;
@@ -145,7 +146,7 @@ namespace GarviTro.BLL.FrontSettingManagement
                     {
                         entity.BulkDelete(list);
                     }
-                    result = entity.SaveChanges() > 0;
+                    result = entity.SaveChanges() > 0 || list.Count > 0;
                 }
             }
             catch
@@ -269,11 +270,11 @@ namespace GarviTro.BLL.FrontSettingManagement
                 using (zenraren_vip_proEntitiesConn entity = new zenraren_vip_proEntitiesConn())
                 {
                     business_parameter_setting model = null;
-                    // An empty address matches the first row with this key, whatever its v_mac, so
-                    // it may pick up a terminal-specific row.
+                    // An empty address matches only the shared row for this key, never a
+                    // terminal-specific row.
                     if (string.IsNullOrEmpty(macAddr))
                     {
-                        model = entity.business_parameter_setting.FirstOrDefault(d => d.v_key == key);
+                        model = entity.business_parameter_setting.FirstOrDefault(d => d.v_key == key && (d.v_mac == "" || d.v_mac == null));
                     }
                     else
                     {
@@ -292,7 +293,7 @@ namespace GarviTro.BLL.FrontSettingManagement
                     {
                         model.v_value = value;
                         // v_mac is overwritten with the supplied address. When the address is
-                        // empty, a matched terminal row becomes a shared row.
+                        // empty, the matched row is already a shared row.
                         model.v_mac = macAddr;
                         // t_create_time is reset on every write, so it records the last set time,
                         // not creation.
