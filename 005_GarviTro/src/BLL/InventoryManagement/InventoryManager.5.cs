@@ -25,7 +25,7 @@ namespace GarviTro.BLL.InventoryManagement
                     // the join when several headers share its v_stor_no.
                     var dbres = (from ips in conn.inv_purchase_stor_item
                                  join ip in conn.inv_purchase_stor on ips.v_stor_no equals ip.v_no
-                                 where ip.t_make >= dtStart && ips.t_create_time <= dtEnd && ip.i_warehouse_pk == warehouse && ip.i_state == 1
+                                 where ips.t_create_time >= dtStart && ips.t_create_time <= dtEnd && ip.i_warehouse_pk == warehouse && ip.i_state == 1
                                  select ips).Distinct();
                     if (dbres!=null)
                     {
