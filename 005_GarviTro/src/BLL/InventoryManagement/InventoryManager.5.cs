@@ -200,6 +200,7 @@ namespace GarviTro.BLL.InventoryManagement
 
                         conn.inv_inventory_check.Remove(dbModel);
 
+                        conn.SaveChanges();
                         tran.Commit();
                         res = true;
                     }
@@ -208,7 +209,6 @@ namespace GarviTro.BLL.InventoryManagement
                         tran.Rollback();
                     }
                 }
-                res = conn.SaveChanges() > 0;
             }
 
             return res;

@@ -222,6 +222,7 @@ namespace GarviTro.BLL.InventoryManagement
                             }
                         }
                         conn.inv_transfer.Remove(model);
+                        conn.SaveChanges();
                         trans.Commit();
                         flag = true;
                     }
@@ -230,7 +231,6 @@ namespace GarviTro.BLL.InventoryManagement
                         trans.Rollback();
                     }
                 }
-                flag = conn.SaveChanges() > 0;
             }
             return flag;
         }
