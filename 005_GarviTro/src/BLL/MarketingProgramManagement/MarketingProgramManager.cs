@@ -422,10 +422,11 @@ namespace GarviTro.BLL.MarketingProgramManagement
 
                         entities.BulkDelete<sale_discount_package_detail>(dpdList);
 
-                        // No change is tracked here, so SaveChanges returns 0 and the method
-                        // reports false even when the bulk delete removed rows.
-                        success = entities.SaveChanges() > 0;
+                        // No change is tracked here, so the result of SaveChanges is not used.
+                        // The method reports true when detail rows were found and deleted.
+                        entities.SaveChanges();
                         dbt.Commit();
+                        success = dpdList.Count > 0;
 
                     }
                     catch (Exception ex)
@@ -1499,9 +1500,9 @@ namespace GarviTro.BLL.MarketingProgramManagement
         public string GetPlanBreakMaxNo()
         {
             // This is the default plan number. It is returned when the table is empty or when the
-            // highest stored number does not parse as an Int32 or parses to 0.
+            // highest stored number does not parse as an Int64 or parses to 0.
             string strRes = "20130716001";
-            int rowCount;
+            long rowCount;
             using (zenraren_vip_proEntitiesConn entities = new zenraren_vip_proEntitiesConn())
             {
 
@@ -1517,9 +1518,9 @@ namespace GarviTro.BLL.MarketingProgramManagement
             }
 
             rowCount = 0;
-            // Only a value that parses as an Int32 and is not 0 is incremented. For example,
+            // Only a value that parses as an Int64 and is not 0 is incremented. For example,
             // "1005" becomes "1006". Any other value falls back to the default.
-            Int32.TryParse(strRes, out rowCount);
+            Int64.TryParse(strRes, out rowCount);
             if (rowCount == 0)
             {
                 strRes = "20130716001";
