@@ -80,10 +80,12 @@ namespace GarviTro.BLL.MemberManagement
             DataSet ds;
             using (zenraren_vip_proEntitiesConn dbs = new zenraren_vip_proEntitiesConn())
             {
-                dbs.mem_recharge_record.SqlQuery(strSql2, parameters.ToArray());
+                ds = new DataSet();
+                MySqlDataAdapter adapter = new MySqlDataAdapter(strSql, (MySqlConnection)dbs.Database.Connection);
+                adapter.SelectCommand.Parameters.AddRange(parameters.ToArray());
+                adapter.Fill(ds);
             }
 
-            ds = null;
             float f_fact_total = 0; //实缴金额
             float f_buhue_total = 0; //补缴总金额
             float f_today_total_total = 0; //今日充值额总金额
