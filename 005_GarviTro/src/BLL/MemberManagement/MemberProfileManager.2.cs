@@ -25,19 +25,19 @@ namespace GarviTro.BLL.MemberManagement
             //惠友卡/小票/来源
             using (new zenraren_vip_proEntitiesConn())
             {
-                // Each column is rewritten by its own unfiltered UPDATE over every mem_data row;
-                // REPLACE is a substring match, so any occurrence of newNo inside a longer code is
-                // rewritten too, not only whole-value matches.
+                // Each column is rewritten by its own UPDATE; REPLACE is a substring match, so any
+                // occurrence of newNo inside a longer code is rewritten too, not only whole-value
+                // matches. The mobile and ID card columns are changed only on a whole-value match.
                 string sql = "update mem_data set v_hyk_no=replace(v_hyk_no,'" + safeNewNo + "','" + safeOldNo + "') ";
                 mySql.ExecuteSql(sql);
 
                 sql = "update mem_data set v_xp_no=replace(v_xp_no,'" + safeNewNo + "','" + safeOldNo + "') ";
                 mySql.ExecuteSql(sql);
 
-                sql = "update mem_data set v_mobile_1=replace(v_mobile_1,'" + safeNewNo + "','" + safeOldNo + "') ";
+                sql = "update mem_data set v_mobile_1='" + safeOldNo + "' where v_mobile_1='" + safeNewNo + "'";
                 mySql.ExecuteSql(sql);
 
-                sql = "update mem_data set v_mobile_2=replace(v_mobile_2,'" + safeNewNo + "','" + safeOldNo + "') ";
+                sql = "update mem_data set v_mobile_2='" + safeOldNo + "' where v_mobile_2='" + safeNewNo + "'";
                 mySql.ExecuteSql(sql);
 
                 sql = "update mem_data set v_lxbg_no=replace(v_lxbg_no,'" + safeNewNo + "','" + safeOldNo + "') ";
@@ -54,7 +54,7 @@ namespace GarviTro.BLL.MemberManagement
                 sql = "update mem_data set v_attr_no=replace(v_attr_no,'" + safeNewNo + "','" + safeOldNo + "') ";
                 mySql.ExecuteSql(sql);
 
-                sql = "update mem_data set v_id_card=replace(v_id_card,'" + safeNewNo + "','" + safeOldNo + "') ";
+                sql = "update mem_data set v_id_card='" + safeOldNo + "' where v_id_card='" + safeNewNo + "'";
                 mySql.ExecuteSql(sql);
 
                 // Only the row count of this last UPDATE is returned, so the result says nothing
