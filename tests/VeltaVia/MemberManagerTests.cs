@@ -91,5 +91,26 @@ namespace Zenraren.Tests.VeltaVia
                 t_create_time = DateTime.Now, f_total_money = 10, f_xiaofei_money = 10, i_consume_type = 0, i_delete = 0 }));
             Assert.False(MemberManager.Instance.detectMemberSlotCardPayment(member, type));
         }
+
+        [Fact]
+        public void MemberListFillsAMissingMemberNumberAndKeepsTheBalance()
+        {
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                db.mem_data.Add(new mem_data { v_card_no = "T2003", v_name = "王五", i_status = 0, i_card_type = 2, n_blance = 50m, n_jifen = 7m, v_search_code = "ww" });
+                db.SaveChanges();
+            }
+
+            MemberProfileManager.Instance.getAllZLZhiWenList();
+
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                mem_data stored = db.mem_data.Single(m => m.v_card_no == "T2003");
+                Assert.Equal("T2003", stored.v_no);
+                Assert.Equal(50m, stored.n_blance);
+                Assert.Equal(7m, stored.n_jifen);
+                Assert.Equal("ww", stored.v_search_code);
+            }
+        }
     }
 }

@@ -208,15 +208,17 @@ namespace GarviTro.BLL.MemberManagement
                         {
                             var fixNullResult = resultList.Where(m => m.v_no == null).ToList();
 
-                            if (fixNullResult != null && resultList.Count == 0)
+                            if (fixNullResult != null && fixNullResult.Count > 0)
                             {
                                 foreach (var m in fixNullResult)
                                 {
                                     if (string.IsNullOrEmpty(m.v_no))
                                     {
-                                        m.v_no = m.v_card_no;
+                                        // The copy holds only the columns read above, so only
+                                        // v_no is written; the row's other columns stay as stored.
                                         dbc.mem_data.Attach(m);
-                                        dbc.Entry(m).State = System.Data.Entity.EntityState.Modified;
+                                        m.v_no = m.v_card_no;
+                                        dbc.Entry(m).Property(p => p.v_no).IsModified = true;
                                         dbc.SaveChanges();
                                     }
                                 }
@@ -228,9 +230,10 @@ namespace GarviTro.BLL.MemberManagement
                 }
             }
 
-            // Returns detached mem_data objects. The only change from the stored values is that
-            // some matched rows have null card, name, chip, phone, mobile or ID fields set to
-            // empty text. Those changes are not written back to the database.
+            // Returns detached mem_data objects. Rows whose member number was null get it from
+            // the card number, and only that column is saved. Apart from that, some matched rows
+            // have null card, name, chip, phone, mobile or ID fields set to empty text. Those
+            // changes are not written back to the database.
             return resultList;
         }
 
