@@ -32,10 +32,10 @@ namespace GarviTro.BLL.MemberManagement
                 else
                 {
                     // Substring matching narrows candidates in the database before the numeric
-                    // comparison below picks the row whose card or inlay number equals the parsed
-                    // value.
+                    // comparison below picks the row whose member number equals the text or whose
+                    // card or inlay number equals the parsed value.
                     IQueryable<mem_data> list = db.mem_data.Where(p => (p.v_no == vNo || p.v_card_no.Contains(vNo) == true || p.v_inlay_no.Contains(vNo) == true) && p.i_status == 0);
-                    model = list.FirstOrDefault(p => DataExtensions.ConvertObjectToInt(p.v_card_no) == cardNum || (DataExtensions.ConvertObjectToInt(p.v_inlay_no) == cardNum && p.i_status == 0));
+                    model = list.AsEnumerable().FirstOrDefault(p => p.v_no == vNo || DataExtensions.ConvertObjectToInt(p.v_card_no) == cardNum || (DataExtensions.ConvertObjectToInt(p.v_inlay_no) == cardNum && p.i_status == 0));
                 }
             }
             return model;
@@ -79,7 +79,6 @@ namespace GarviTro.BLL.MemberManagement
                 sql = string.Format("", newCardNo, oldCardNo);
                 helper.ExecuteSql(sql);
                 sql = string.Format("", newNo, oldNo);
-                helper.ExecuteSql(sql);
                 return helper.ExecuteSql(sql);
             }
         }
@@ -106,6 +105,10 @@ namespace GarviTro.BLL.MemberManagement
         /// </summary>
         public mem_data getZLModelByFinger(string finger)
         {
+            if (string.IsNullOrEmpty(finger))
+            {
+                return null;
+            }
             mem_data model = null;
             using (zenraren_vip_proEntitiesConn db = new zenraren_vip_proEntitiesConn())
             {
