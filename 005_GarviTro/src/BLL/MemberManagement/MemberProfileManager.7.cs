@@ -323,13 +323,14 @@ namespace GarviTro.BLL.MemberManagement
                 }
                 else
                 {
-                    // A numeric key narrows members twice. First the pk text must start with the
-                    // key, or contain it when i_enable_fuzzy_search_member is 2. Then one of the
-                    // card, card text, mobile, search code or IC fields must match the same way.
+                    // A numeric key keeps a member when the pk text starts with the key, or
+                    // contains it when i_enable_fuzzy_search_member is 2, or when one of the
+                    // card, card text, mobile, search code or IC fields matches the same way.
                     // Key "123" with pk 1234 and mobile "12399" is kept.
                     if (cardNum != 0)
                     {
                         string cardNumStr = cardNum.ToString();
+                        List<mem_data> allData = dataModel;
                         if (i_enable_fuzzy_search_member == 2)
                         {
                             dataModel = dataModel.Where(p => p.pk.ToString().Contains(cardNumStr)).ToList();
@@ -346,11 +347,11 @@ namespace GarviTro.BLL.MemberManagement
                         {
                             if (i_enable_fuzzy_search_member == 2)
                             {
-                                dataModel = dataModel.Where(p => (p.v_card_no ?? "").Contains(keyName) || (p.v_card_no_txt ?? "").Contains(keyName) || (p.v_mobile ?? "").Contains(keyName) || (p.v_search_code ?? "").Contains(keyName) || (p.v_ic ?? "").Contains(keyName)).ToList();
+                                dataModel = allData.Where(p => p.pk.ToString().Contains(cardNumStr) || (p.v_card_no ?? "").Contains(keyName) || (p.v_card_no_txt ?? "").Contains(keyName) || (p.v_mobile ?? "").Contains(keyName) || (p.v_search_code ?? "").Contains(keyName) || (p.v_ic ?? "").Contains(keyName)).ToList();
                             }
                             else
                             {
-                                dataModel = dataModel.Where(p => (p.v_card_no ?? "").StartsWith(keyName) || (p.v_card_no_txt ?? "").StartsWith(keyName) || (p.v_mobile ?? "").StartsWith(keyName) || (p.v_search_code ?? "").StartsWith(keyName) || (p.v_ic ?? "").StartsWith(keyName)).ToList();
+                                dataModel = allData.Where(p => p.pk.ToString().StartsWith(cardNumStr) || (p.v_card_no ?? "").StartsWith(keyName) || (p.v_card_no_txt ?? "").StartsWith(keyName) || (p.v_mobile ?? "").StartsWith(keyName) || (p.v_search_code ?? "").StartsWith(keyName) || (p.v_ic ?? "").StartsWith(keyName)).ToList();
                             }
                         }
                     }
