@@ -206,6 +206,7 @@ namespace GarviTro.BLL.MemberManagement
                 }
                 catch (Exception ec)
                 {
+                    using (var tran = dbconn.Database.BeginTransaction())
                     try
                     {
                         string strSql = string.Format(@" update mem_sms_log set pk = pk-100000 ");
@@ -215,10 +216,11 @@ namespace GarviTro.BLL.MemberManagement
                         int n = dbconn.mem_sms_log.Max(s => s.pk) + 1;  //先算最大值，然后+1
                         int m = dbconn.mem_sms_log.Max(s => s.pk) + 100;
 
-                        strSql = @" update mem_sms_log set pk = t." + m.ToString() + @" + t1.rownum where  t.pk = pk+ 100000  and t1.pk = pk+ 100000 ";
+                        strSql = @" update mem_sms_log set pk = pk + 100000 ";
                         dbconn.Database.ExecuteSqlCommand(strSql);
 
                         bRes = (dbconn.SaveChanges() > 0);
+                        tran.Commit();
                         LogHelper.WriteDebugLog(typeof(SmsGroupSendManager), "smsRzjlAdd1:strSql:" + m.ToString() + "test:" + n.ToString());
                     }
                     catch (Exception ep)
@@ -287,9 +289,10 @@ namespace GarviTro.BLL.MemberManagement
             {
                 string strSql = "" ;
                 List<object> listParam = new List<object>();
-                // The dates are formatted with the current culture's DateTime text and compared as
-                // strings by the server.
-                strSql += string.Format(" and d_add_time >= '{0}' and d_add_time <= '{1}' ", startDate, endDate);
+                // The dates are passed as parameters and compared as DateTime values by the server.
+                strSql += " and d_add_time >= @startDate and d_add_time <= @endDate ";
+                listParam.Add(new MySqlParameter("@startDate", startDate));
+                listParam.Add(new MySqlParameter("@endDate", endDate));
                 if (strKeywords != null && strKeywords.Length > 0)
                 {
                     // Partial phone match, so a fragment of a number finds every log that contains
