@@ -399,10 +399,9 @@ namespace GarviTro.BLL.SystemManagement
 
                 if (authorityList.Count > 0)
                 {
-                    // BulkDelete writes straight to the database instead of queuing in the
-                    // context. The SaveChanges that follows has nothing pending, so the returned
-                    // flag does not reflect these deletions.
-                    pConn.BulkDelete(authorityList);
+                    // The rows are queued in the context, so the SaveChanges that follows
+                    // reports these deletions in the returned flag.
+                    pConn.sys_oper_auth.RemoveRange(authorityList);
                 }
 
                 result = pConn.SaveChanges() > 0;
@@ -426,7 +425,7 @@ namespace GarviTro.BLL.SystemManagement
 
                 if (authorityList.Count > 0)
                 {
-                    pConn.BulkDelete(authorityList);
+                    pConn.sys_oper_auth.RemoveRange(authorityList);
                 }
 
                 result = pConn.SaveChanges() > 0;
