@@ -545,47 +545,62 @@ namespace GarviTro.BLL.SystemManagement
             // Counter rule, worked through: a stored "5" with today's date is saved as "6" and
             // returned as "3207716". If the stored date is an earlier day, the counter restarts at
             // 1 and the date moves to now. If no row exists, one is created holding "1".
-            int index = 1;
-            //优先从配置表中获取序列号（更容易实现递增效果），如果没有值再自动生成一个
-            sys_basic_parameter model = SystemParameterSettingManager.Instance.jccsKeyGetModelList("sys_trace_no").FirstOrDefault();
-            if (model == null)
+            // Every terminal reads and writes the same stored counter, so a named server lock,
+            // held on this context's open connection, keeps other terminals and threads out until
+            // the next number is stored.
+            using (zenraren_vip_proEntitiesConn lockDb = new zenraren_vip_proEntitiesConn())
             {
-                // A new row starts at "1" and index is already 1, so the first call returns the
-                // same value it stores.
-                model = new sys_basic_parameter();
-                model.v_key = "sys_trace_no";
-                model.v_value = "1";
-                model.v_mac = "0000000000000";
-                SystemParameterSettingManager.Instance.jccsAdd(model);
-            }
-            else if (model != null && !string.IsNullOrEmpty(model.v_value))
-            {
-                // Formatting to yyyy-MM-dd and parsing back drops the time of day, so the
-                // comparison below is by calendar day only.
-                DateTime t = DateTime.Parse(model.t_create_time.Value.ToString("yyyy-MM-dd"));
-                DateTime n = DateTime.Parse((DateTime.Now).ToString("yyyy-MM-dd"));
-                //日期不同，需要重置序号
-                if (DateTime.Compare(t, n) != 0)
+                lockDb.Database.Connection.Open();
+                lockDb.Database.SqlQuery<long?>("SELECT GET_LOCK('sys_trace_no', 10)").FirstOrDefault();
+                try
                 {
-                    // On a new day only the date is moved forward; index stays 1 and is written
-                    // back as the first number of that day.
-                    model.t_create_time = DateTime.Now;
+                    int index = 1;
+                    //优先从配置表中获取序列号（更容易实现递增效果），如果没有值再自动生成一个
+                    sys_basic_parameter model = SystemParameterSettingManager.Instance.jccsKeyGetModelList("sys_trace_no").FirstOrDefault();
+                    if (model == null)
+                    {
+                        // A new row starts at "1" and index is already 1, so the first call
+                        // returns the same value it stores.
+                        model = new sys_basic_parameter();
+                        model.v_key = "sys_trace_no";
+                        model.v_value = "1";
+                        model.v_mac = "0000000000000";
+                        SystemParameterSettingManager.Instance.jccsAdd(model);
+                    }
+                    else if (model != null && !string.IsNullOrEmpty(model.v_value))
+                    {
+                        // Formatting to yyyy-MM-dd and parsing back drops the time of day, so the
+                        // comparison below is by calendar day only.
+                        DateTime t = DateTime.Parse(model.t_create_time.Value.ToString("yyyy-MM-dd"));
+                        DateTime n = DateTime.Parse((DateTime.Now).ToString("yyyy-MM-dd"));
+                        //日期不同，需要重置序号
+                        if (DateTime.Compare(t, n) != 0)
+                        {
+                            // On a new day only the date is moved forward; index stays 1 and is
+                            // written back as the first number of that day.
+                            model.t_create_time = DateTime.Now;
+                        }
+                        else
+                        {
+                            // Same day: the stored value is the last number issued, so the next
+                            // one is one higher.
+                            index = int.Parse(model.v_value);
+                            index++;
+                        }
+                        // The value is written back on both branches, so the next call on the
+                        // same day continues from here.
+                        model.v_value = index.ToString();
+                        SystemParameterSettingManager.Instance.jccsUpdate(model);
+                    }
+                    // The number is appended with no padding, so the length of the result
+                    // grows with the counter: 9 gives "3207719" and 10 gives "32077110".
+                    return string.Format("320771{0}", index);
                 }
-                else
+                finally
                 {
-                    // Same day: the stored value is the last number issued, so the next one is one
-                    // higher.
-                    index = int.Parse(model.v_value);
-                    index++;
+                    lockDb.Database.SqlQuery<long?>("SELECT RELEASE_LOCK('sys_trace_no')").FirstOrDefault();
                 }
-                // The value is written back on both branches, so the next call on the same day
-                // continues from here.
-                model.v_value = index.ToString();
-                SystemParameterSettingManager.Instance.jccsUpdate(model);
             }
-            // The number is appended with no padding, so the length of the result grows with the
-            // counter: 9 gives "3207719" and 10 gives "32077110".
-            return string.Format("320771{0}", index);
         }
         #endregion
     }
