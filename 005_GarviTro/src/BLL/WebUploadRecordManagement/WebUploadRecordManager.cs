@@ -37,9 +37,8 @@ namespace GarviTro.BLL.WebUploadRecordManagement
             int LastPK = GetLastNoOperatePK(model.i_type.Value, model.v_info);
             if (LastPK == 0)
             {
-                // The insert result is not assigned, so a new row still returns false. Only the
-                // update path can return true.
-                AddWebData(model);
+                // A new row returns the insert result.
+                returnBool = AddWebData(model);
             }
             else
             {
@@ -138,9 +137,13 @@ namespace GarviTro.BLL.WebUploadRecordManagement
                 string v_str = GarviTro.BLL.FrontSettingManagement.FrontOfficeParameterSettingManager.Instance.GetParameterValueByKey("websjscjl_delete_time", "本地信息表保存时间");
                 if(!string.IsNullOrEmpty(v_str))
                 {
-                    // A value that cannot be parsed sets time to 0 and is then raised to 1. For
-                    // example, "abc" keeps 1 day of rows, not 30.
-                    double.TryParse(v_str, out time);
+                    // A value that cannot be parsed keeps the 30-day default. A value of 0 is
+                    // raised to 1.
+                    double parsed;
+                    if (double.TryParse(v_str, out parsed))
+                    {
+                        time = parsed;
+                    }
                     if(time == 0)
                     {
                         time = 1;
