@@ -34,7 +34,8 @@ namespace GarviTro.Common
 					{
 						// Any exception here, such as from a read-only property, leaves this
 						// method. DeepCloneList logs the same error and carries on instead.
-						propertyInfo.SetValue(t1, Convert.ChangeType(propertyInfo.GetValue(t, null), propertyInfo.PropertyType), null);
+						object value = propertyInfo.GetValue(t, null);
+						propertyInfo.SetValue(t1, propertyInfo.PropertyType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, propertyInfo.PropertyType), null);
 					}
 				}
 				else
@@ -83,7 +84,8 @@ namespace GarviTro.Common
                             }
                             else if (propertyInfo.GetValue(t, null) != null)
                             {
-                                propertyInfo.SetValue(t1, Convert.ChangeType(propertyInfo.GetValue(t, null), propertyInfo.PropertyType), null);
+                                object value = propertyInfo.GetValue(t, null);
+                                propertyInfo.SetValue(t1, propertyInfo.PropertyType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, propertyInfo.PropertyType), null);
                             }
                         }
                         catch (Exception exception2)
