@@ -162,7 +162,7 @@ namespace GarviTro.Common
 			// "1:30:00". Leftover seconds are dropped and the minute is not padded, so 3660 gives
 			// "1:1:00".
 			decimal time = decimal.Parse((second * 1.0 / 3600).ToString());
-			int minute = (int)((time - (int)time) * 60);
+			int minute = (second % 3600) / 60;
 
 			return ((int)time).ToString() + ":" + minute + ":00";
 		}
@@ -177,7 +177,7 @@ namespace GarviTro.Common
 		public static String SecondChangeHourMinuteString(int second)
 		{
 			decimal time = decimal.Parse((second * 1.0 / 3600).ToString());
-			int minute = (int)((time - (int)time) * 60);
+			int minute = (second % 3600) / 60;
 			String houreStr = ((int)time).ToString();
 
 			// Only hours 0–9 are padded to two digits, so values sort as text. For example, 7200
@@ -185,6 +185,10 @@ namespace GarviTro.Common
 			if ((int)time < 10 && (int)time >= 0)
 			{
 				houreStr = ((int)time).ToString("00");
+			}
+			if (second < 0 && (int)time == 0)
+			{
+				houreStr = "-" + houreStr;
 			}
 
 			// A negative input gives a negative minute fraction. The sign is dropped here and kept

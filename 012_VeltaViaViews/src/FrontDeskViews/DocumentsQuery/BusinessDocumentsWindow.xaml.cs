@@ -268,15 +268,15 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 newModel = new BillOrderModel();
                 newModel.OrderDataModel = item;
                 // i_jfsc is in seconds and is turned into hours and minutes. For example, 5400 s
-                // gives 1.5 h, so the whole part is 1 and the fraction gives (1.5 - 1) * 60 = 30,
+                // gives 1.5 h, so the whole part is 1 and the seconds past the hour give 30,
                 // shown as "1 hour 30 min". Seconds below a full minute are dropped.
                 decimal consumptionTime = decimal.Parse((item.i_jfsc * 1.0 / 3600).ToString());
-                int frag = (int)((consumptionTime - (int)consumptionTime) * 60);
+                int frag = (int)(item.i_jfsc % 3600 / 60);
                 newModel.JFSCName = (int)consumptionTime + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_label_hour") + frag + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_label_min");
                 // Same seconds-to-hours-and-minutes split as above, applied to i_ztjfsc for
                 // ZTSCName.
                 decimal conZTRCJZNameTime = decimal.Parse((item.i_ztjfsc * 1.0 / 3600).ToString());
-                frag = (int)((conZTRCJZNameTime - (int)conZTRCJZNameTime) * 60);
+                frag = (int)(item.i_ztjfsc % 3600 / 60);
                 newModel.ZTSCName = (int)conZTRCJZNameTime + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_label_hour") + frag + VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("common_label_min");
                 // A bill with no checkout record gets an empty one, so CheckoutInfoModel is never
                 // null for the totals code.

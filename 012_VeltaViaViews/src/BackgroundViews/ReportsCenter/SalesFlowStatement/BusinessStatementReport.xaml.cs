@@ -620,7 +620,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             // seconds are dropped. Example: 5400 seconds gives 1.5 hours, which displays as
             // "1时30分"; 3599 seconds displays as "0时59分".
             decimal hours = decimal.Parse((seconds * 1.0 / 3600).ToString());
-            int minutes = (int)((hours - (int)hours) * 60);//分钟
+            int minutes = seconds % 3600 / 60;//分钟
             return ((int)hours).ToString() + "时" + minutes.ToString() + "分";
 
         }
