@@ -23,6 +23,11 @@ namespace GarviTro.Common
 
         public MySqlHelper()
         {
+            GarviTro.VersionManager.VersionManage versionMag = new VersionManage();
+            if (!string.IsNullOrEmpty(versionMag.CurrentDBName))
+            {
+                DatabaseConfig.STR_DB_NAME = versionMag.CurrentDBName;
+            }
 #if (USE_SSL)
             connStr = "server=" + DatabaseConfig.STR_DB_HOST + ";port=" + DatabaseConfig.STR_DB_PORT.ToString() + ";user id=root;password=" + DatabaseConfig.STR_DB_PWD + ";SslMode=None";
             dbConnStr = "server=" + DatabaseConfig.STR_DB_HOST + ";port=" + DatabaseConfig.STR_DB_PORT.ToString() + ";user id=root;password=" + DatabaseConfig.STR_ROOT_PWD+ "; database="+DatabaseConfig.STR_DB_NAME+ ";SslMode=None";
@@ -32,11 +37,6 @@ namespace GarviTro.Common
             dbConnStr = "server=" + DatabaseConfig.STR_DB_HOST + ";port=" + DatabaseConfig.STR_DB_PORT.ToString() + ";user id=root;password=" + DatabaseConfig.STR_ROOT_PWD + "; database=" + DatabaseConfig.STR_DB_NAME + ";";
             connResetStr = "server=" + DatabaseConfig.STR_DB_HOST + ";port=" + DatabaseConfig.STR_DB_PORT.ToString() + ";user id=root;password=" + DatabaseConfig.STR_DB_PWD + ";";
 #endif
-            GarviTro.VersionManager.VersionManage versionMag = new VersionManage();
-            if (!string.IsNullOrEmpty(versionMag.CurrentDBName))
-            {
-                DatabaseConfig.STR_DB_NAME = versionMag.CurrentDBName;
-            }
             ZenrarenDatabaseVersion = 222;
         }
         /// <summary>
@@ -142,7 +142,7 @@ namespace GarviTro.Common
                     Conn.Open();
                     DbCommand cmd = new MySqlCommand(sql, Conn);
                     cmd.CommandTimeout = 200;
-                    result = cmd.ExecuteNonQuery() > 130;
+                    result = Convert.ToInt32(cmd.ExecuteScalar()) > 130;
                 }
                 catch
                 {
@@ -203,7 +203,7 @@ namespace GarviTro.Common
             {
                 strConn = connResetStr;
             }
-            using(MySqlConnection Conn = new MySqlConnection(dbConnStr))
+            using(MySqlConnection Conn = new MySqlConnection(strConn))
             {
                 try
                 {
@@ -534,7 +534,7 @@ namespace GarviTro.Common
             StringBuilder JsonString = new StringBuilder();
             if (table.Rows.Count > 0)
             {
-                JsonString.Append("{ ");
+                JsonString.Append("[ ");
                 for (int i = 0; i < table.Rows.Count; i++)
                 {
                     JsonString.Append(" {");
@@ -558,7 +558,7 @@ namespace GarviTro.Common
                         JsonString.Append("}, ");
                     }
                 }
-                JsonString.Append("]}");
+                JsonString.Append("]");
             }
             return JsonString.ToString();
         }
