@@ -233,16 +233,24 @@ namespace JalvaRex.API.UpdateTableStatus
 
             try
             {
-                JObject jsonResult = (JObject)JsonConvert.DeserializeObject(resultJson);
+                object parsedResult = JsonConvert.DeserializeObject(resultJson);
 
-                if (jsonResult == null)
+                // A saved snapshot is a bare array of room entries.
+                roomInfoStatuslist = parsedResult as JArray;
+
+                JObject jsonResult = parsedResult as JObject;
+
+                if (roomInfoStatuslist == null && jsonResult == null)
                 {
                     return;
                 }
 
-                // Expects an object with a "data" array; a parse failure or wrong shape leaves the
-                // list null and the method returns.
-                roomInfoStatuslist = (JArray)jsonResult["data"];
+                // Otherwise expects an object with a "data" array; a parse failure or wrong shape
+                // leaves the list null and the method returns.
+                if (roomInfoStatuslist == null)
+                {
+                    roomInfoStatuslist = (JArray)jsonResult["data"];
+                }
             }
             catch (Exception e)
             {
@@ -261,9 +269,9 @@ namespace JalvaRex.API.UpdateTableStatus
 
             foreach (JToken jtokenRoomInfo in roomInfoStatuslist)
             {
-                // Throws if an entry lacks "v_no"; the exception is not caught here and ends the
-                // whole method.
-                GarviTro.base_room_Info lastRoomInfo = LastRoomList.FirstOrDefault(o => o.v_no == jtokenRoomInfo["v_no"].ToString());
+                // Throws if an entry lacks both "v_no" and "czzlNo"; the exception is not caught
+                // here and ends the whole method.
+                GarviTro.base_room_Info lastRoomInfo = LastRoomList.FirstOrDefault(o => o.v_no == (jtokenRoomInfo["v_no"] ?? jtokenRoomInfo["czzlNo"]).ToString());
                 if (lastRoomInfo != null)
                 {
                     decimal ddmoney = GarviTro.Common.DataExtensions.ConvertStringToDecimal(jtokenRoomInfo["ddMoney"].ToString());
