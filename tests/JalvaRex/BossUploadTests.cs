@@ -3,12 +3,14 @@ using System.Linq;
 using System.Net;
 using System.Reflection;
 using GarviTro;
+using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.MemberManagement;
 using JalvaRex;
 using JalvaRex.API.Checkout;
 using JalvaRex.API.Common;
 using JalvaRex.API.UploadMember;
+using JalvaRex.API.UploadTable;
 using Newtonsoft.Json.Linq;
 using Zenraren.Tests.Database;
 using Xunit;
@@ -99,6 +101,27 @@ namespace Zenraren.Tests.JalvaRex
             Assert.Equal("388.00", (string)bills["bills"]["ysMoney"]);
             Assert.Equal("380.00", (string)bills["pays"][0]["ssMoney"]);
             Assert.Null(EntityBossManager.Instance.GetBossRecordModel(record.pk));
+        }
+
+        [Fact]
+        public void UpdatedTableIsUploadedWithItsAreaAndTypeNames()
+        {
+            var area = new base_room_area { v_no = "QY" + DateTime.Now.Ticks, v_name = "二楼", t_create_time = DateTime.Now };
+            Assert.True(RoomInfoManager.Instance.AddRoomArea(area));
+            var type = new base_room_type { v_no = "LX" + DateTime.Now.Ticks, v_name = "豪华包间", i_food_prices = 1, t_create_time = DateTime.Now };
+            Assert.True(RoomInfoManager.Instance.AddRoomType(type));
+            // An update-table record names the area in v_card_no and the type in v_hy_lx_no.
+            var record = new boss_data_update_records { i_type = (int)BossEnum.UploadDataTypeEnum.UploadDataTypeEnum_UpdateTable, i_status = 0, v_dd_no = "A08", v_hy_name = "A08", v_card_no = area.pk.ToString(), v_hy_lx_no = type.pk.ToString(), t_create_time = DateTime.Now };
+            Assert.True(EntityBossManager.Instance.AddBossRecord(record));
+
+            // uploadAllUpdateTableData builds and sends the message this way once isAllowUpload has passed.
+            var param = new HttpRequestParam { jlModel = record, uploadDataType = 10, msgId = BossManager.Instance.getMsgId(record.v_msg_id) };
+            param.jsonParam = (string)typeof(APIUploadUpdateTable).GetMethod("updateTableInfo", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { record, param.msgId });
+            typeof(APIUploadUpdateTable).GetMethod("sendUploadTableDataByThread", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { param });
+
+            var table = JObject.Parse((string)Received("updateTable").Single()["body"])["tableInfo"];
+            Assert.Equal("二楼", (string)table["czqyName"]);
+            Assert.Equal("豪华包间", (string)table["czlxName"]);
         }
     }
 }

@@ -102,10 +102,10 @@ namespace JalvaRex.API.UploadTable
                 // czqyName keeps whatever UpdateTableParam set when no area is found.
                 tableInfoParam.czqyName = areaModel.v_name;
             }
-            RoomInfoManager.Instance.GetRoomTypeModel(System.Convert.ToInt32(((boss_data_update_records)jlModel).v_hy_lx_no));
-            if (areaModel != null)
+            var typeModel = RoomInfoManager.Instance.GetRoomTypeModel(System.Convert.ToInt32(((boss_data_update_records)jlModel).v_hy_lx_no));
+            if (typeModel != null)
             {
-                tableInfoParam.czlxName = areaModel.v_name;
+                tableInfoParam.czlxName = typeModel.v_name;
             }
             tableInfoParam.numPeople = ((boss_data_update_records)jlModel).v_phone;
             // The update path always sends "0".
