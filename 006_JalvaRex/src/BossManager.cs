@@ -392,8 +392,8 @@ namespace JalvaRex
             }
 
             // The response is lowercased before the check, so "Success" and "SUCCESS" match too;
-            // an empty response also gives false.
-            if (resultData.ToLower().Contains("success"))
+            // a reply without it gives false.
+            if (!resultData.ToLower().Contains("success"))
             {
                 return result;
             }
