@@ -79,14 +79,13 @@ namespace JalvaRex
                     Thread t = new Thread(new ParameterizedThreadStart(postMemberDataHttpRequest));
                     t.Start(model);
 
-                    // Page threads are started and not joined. The 30 second pause is the only
-                    // spacing between requests, and the last page may still be in flight when the
-                    // record is deleted below.
+                    // The 30 second pause spaces the requests, and each page thread is joined
+                    // before the flag is checked for the next page or the record is deleted below.
                     Thread.Sleep(30000);
+                    t.Join();
                 }
 
-                // This reads whatever the most recent completed reply wrote, which need not be the
-                // last page's reply.
+                // This reads the last page's reply, as a failed page ends the loop.
                 if (_isAllowUpload)
                 {
                     int recordPk = ((boss_data_update_records)o).pk;

@@ -18,8 +18,8 @@ namespace BossUploadService
     {
         /// <summary>
         /// This flag is static, so it is shared by every call and every worker thread. It starts
-        /// true, and only SendUploadRequest writes it, which it does after each batch is sent. A
-        /// value left by an earlier call carries over into the next call.
+        /// true, UploadBossRecords sets it back to true at the start of each call, and
+        /// SendUploadRequest writes it after each batch is sent.
         /// </summary>
         private static bool lastUploadSucceeded = true;
 
@@ -45,11 +45,11 @@ namespace BossUploadService
             //常规数量为 1000
             if ((num % 1000) != 0) sendGroup = num / 1000 + 1;
             else sendGroup = num / 1000;
+            lastUploadSucceeded = true;
             for (int index = 0; index < sendGroup; index++)
             {
-                // The flag holds the result of the most recent send that has finished. Because of
-                // the 30-second sleep below, this is normally the previous batch, but only if that
-                // request returned within the sleep.
+                // The flag holds the result of the previous batch of this call, because each
+                // batch thread is joined below before the next one starts.
                 if (!lastUploadSucceeded) break;
                 var handlerPram = new MemdataModel();
                 handlerPram.jlModel = (boss_data_update_records)obj;
@@ -57,15 +57,16 @@ namespace BossUploadService
                 handlerPram.memDataList = memDatas.Take(1000 * (index + 1)).Skip(1000 * index).ToList<mem_data>();
                 //设置任务的排序字段
                 handlerPram.sortNum = -sendGroup + index;
-                // Each batch is posted on its own thread. This method does not wait for that
-                // thread and only sleeps before checking the shared flag.
+                // Each batch is posted on its own thread. This method sleeps and then waits for
+                // that thread before checking the shared flag.
                 Thread thread = new Thread(HandleMemdataThread);
                 thread.Start(handlerPram);
                 //进行延时
                 Thread.Sleep(30000);
+                thread.Join();
             }
-            // After the loop, the flag reflects the last send to finish before this point. The
-            // sync record is removed only when that send reported success.
+            // After the loop, the flag holds the last batch's result, as a failed batch ends the
+            // loop. The sync record is removed only when that send reported success.
             if (lastUploadSucceeded)
             {
                 int jlPK = ((boss_data_update_records)obj).pk;
