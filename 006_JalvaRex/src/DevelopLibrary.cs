@@ -57,11 +57,12 @@ namespace JalvaRex
                     pageCount = count / UploadMemberPageSum;
                 }
 
+                _isAllowUpload = true;
                 for (int i = 0; i < pageCount; i++)
                 {
                     // _isAllowUpload is written by each reply thread, so a failed reply on an
-                    // earlier page stops the later pages. It is static and only changes on a
-                    // reply, so its value carries over into the next call.
+                    // earlier page stops the later pages. It is static and is set back to true
+                    // at the start of each call.
                     if (!_isAllowUpload) break;
 
                     MemdataModel model = new MemdataModel();
@@ -261,10 +262,10 @@ namespace JalvaRex
             m.cardNo = (o as mem_data).v_card_no;
             m.cardStatus = (o as mem_data).i_card_status.ToString();
             m.cardType = (o as mem_data).i_card_type.ToString();
-            // .Value throws if the member has no create time. The same applies to fkTime and
-            // yxTime, and such an exception ends only this page's thread.
-            m.createTime = ToolsFunction.timeToTimeStamp((o as mem_data).t_create_time.Value);
-            m.fkTime = ToolsFunction.timeToTimeStamp((o as mem_data).t_faka_time.Value);
+            // A member without a create, issue or expiry time is sent with that field empty, as
+            // AddMember does.
+            m.createTime = (o as mem_data).t_create_time == null ? "" : ToolsFunction.timeToTimeStamp((o as mem_data).t_create_time.Value);
+            m.fkTime = (o as mem_data).t_faka_time == null ? "" : ToolsFunction.timeToTimeStamp((o as mem_data).t_faka_time.Value);
             m.idCard = (o as mem_data).v_id_card;
             m.inlayNo = (o as mem_data).v_inlay_no;
             m.jifen = (o as mem_data).f_total_jifen.ToString();
@@ -289,7 +290,7 @@ namespace JalvaRex
                 m.telephone = (o as mem_data).v_telephone;
             }
             m.sex = (o as mem_data).i_sex.ToString();
-            m.yxTime = ToolsFunction.timeToTimeStamp((o as mem_data).t_youxiao_time.Value);
+            m.yxTime = (o as mem_data).t_youxiao_time == null ? "" : ToolsFunction.timeToTimeStamp((o as mem_data).t_youxiao_time.Value);
             m.zsMoney = (o as mem_data).f_zs_money.ToString();
             m.totalMoney = (o as mem_data).f_total_money.ToString();
             m.status = (o as mem_data).i_status.ToString();

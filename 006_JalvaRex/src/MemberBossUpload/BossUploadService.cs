@@ -313,12 +313,11 @@ namespace MemberBossUpload
             result.totalMoney = (o as mem_data).f_total_money.ToString();
             result.zsMoney = (o as mem_data).f_zs_money.ToString();
             result.jifen = (o as mem_data).f_total_jifen.ToString();
-            // t_youxiao_time, t_faka_time and t_create_time must all have values, or .Value throws
-            // InvalidOperationException.
-            result.yxTime = QuaviNex.Common.ToolsFunction.timeToTimeStamp((o as mem_data).t_youxiao_time.Value);
-            result.fkTime = QuaviNex.Common.ToolsFunction.timeToTimeStamp((o as mem_data).t_faka_time.Value);
+            // A missing t_youxiao_time, t_faka_time or t_create_time is sent as an empty string.
+            result.yxTime = (o as mem_data).t_youxiao_time == null ? "" : QuaviNex.Common.ToolsFunction.timeToTimeStamp((o as mem_data).t_youxiao_time.Value);
+            result.fkTime = (o as mem_data).t_faka_time == null ? "" : QuaviNex.Common.ToolsFunction.timeToTimeStamp((o as mem_data).t_faka_time.Value);
             result.sex = (o as mem_data).i_sex.ToString();
-            result.createTime = QuaviNex.Common.ToolsFunction.timeToTimeStamp((o as mem_data).t_create_time.Value);
+            result.createTime = (o as mem_data).t_create_time == null ? "" : QuaviNex.Common.ToolsFunction.timeToTimeStamp((o as mem_data).t_create_time.Value);
             result.status = (o as mem_data).i_status.ToString();
             result.qiankuan = (o as mem_data).i_qiankuan.ToString();
             result.maxQKMoney = (o as mem_data).f_max_qk_money.ToString();

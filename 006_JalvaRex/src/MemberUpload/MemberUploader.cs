@@ -179,9 +179,9 @@ namespace MemberUpload
             s.cardNo = ((mem_data)o).v_card_no;
             s.cardStatus = ((mem_data)o).i_card_status.ToString();
             s.cardType = ((mem_data)o).i_card_type.ToString();
-            // The time fields use .Value, so a missing create, issue or expiry time throws here.
-            s.createTime = ToolsFunction.timeToTimeStamp((((mem_data)o).t_create_time).Value);
-            s.fkTime = ToolsFunction.timeToTimeStamp((((mem_data)o).t_faka_time).Value);
+            // A missing create, issue or expiry time is sent as an empty string.
+            s.createTime = ((mem_data)o).t_create_time == null ? "" : ToolsFunction.timeToTimeStamp((((mem_data)o).t_create_time).Value);
+            s.fkTime = ((mem_data)o).t_faka_time == null ? "" : ToolsFunction.timeToTimeStamp((((mem_data)o).t_faka_time).Value);
             s.idCard = ((mem_data)o).v_id_card;
             s.inlayNo = ((mem_data)o).v_inlay_no;
             s.jifen = ((mem_data)o).f_total_jifen.ToString();
@@ -203,7 +203,7 @@ namespace MemberUpload
             if (s.telephone == null || s.telephone == "")
                 s.telephone = ((mem_data)o).v_mobile;
             s.totalMoney = ((mem_data)o).f_total_money.ToString();
-            s.yxTime = ToolsFunction.timeToTimeStamp((((mem_data)o).t_youxiao_time).Value);
+            s.yxTime = ((mem_data)o).t_youxiao_time == null ? "" : ToolsFunction.timeToTimeStamp((((mem_data)o).t_youxiao_time).Value);
             s.zsMoney = ((mem_data)o).f_zs_money.ToString();
             return s;
         }
