@@ -22,7 +22,7 @@ namespace MemberBossUpload
         /// <summary>
         /// 上一次上传是否成功，失败则停止后续分页上传
         /// </summary>
-        static bool isUploadSuccess = true;
+        static volatile bool isUploadSuccess = true;
 
         /// <summary>
         /// 开始上传会员信息
@@ -44,6 +44,7 @@ namespace MemberBossUpload
             }
 
             LogHelper.WriteDebugLog(typeof(BossUploadService), "开始上传会员数据");
+            isUploadSuccess = true;
 
             int queueCount;
             List<mem_data> memDataList = MemberProfileManager.Instance.getAllZLList();
@@ -56,6 +57,7 @@ namespace MemberBossUpload
             {
                 queueCount = (memDataList.Count / 1000) + 1;
             }
+            List<Thread> uploadThreads = new List<Thread>();
             //循环队列数
             for (int i = 0; i < queueCount; i++)
             {
@@ -78,8 +80,14 @@ namespace MemberBossUpload
                 Thread th = new Thread(new ParameterizedThreadStart(doUploadMemberEvent));
                 //把会员上传参数，队列信息传递过去
                 th.Start(model);
+                uploadThreads.Add(th);
                 // Batches start 30 seconds apart, each on its own thread.
                 Thread.Sleep(30000);
+            }
+
+            foreach (Thread uploadThread in uploadThreads)
+            {
+                uploadThread.Join();
             }
 
             // After a failed reply the change record is kept and not deleted.
@@ -197,7 +205,7 @@ namespace MemberBossUpload
             }
 
             // This result decides whether UploadMemberPages starts the next batch.
-            isUploadSuccess = isRequestSuccess;
+            isUploadSuccess = isUploadSuccess && isRequestSuccess;
             BossManager.fixedUploadBossDataResponse(apiParam, isRequestSuccess);
             LogHelper.WriteDebugLog(typeof(BossUploadService), "请求结束");
         }
