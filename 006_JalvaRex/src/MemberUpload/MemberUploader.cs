@@ -21,11 +21,13 @@ namespace MemberUpload
         public static void StartMemberUpload(object o)
         {
             List<mem_data> s = null; int t = 0; int u = 1; int v = 0; int w = 0; MemdataModel x = null; int y = 0;
+            List<Thread> z = new List<Thread>();
             if (o == null)
                 return;
             if (!BossManager.Instance.isAllowUpload())
                 return;
             LogHelper.WriteDebugLog(typeof(MemberUploader), "开始上传会员资料");
+            lastUploadSucceeded = true;
             s = MemberProfileManager.Instance.getAllZLList();
             t = 0;
             u = s.Count;
@@ -38,7 +40,7 @@ namespace MemberUpload
             v = 0;
             for (w = 0; w < t; w++)
             {
-                // The flag holds the result of the latest post that has finished. A failure seen
+                // The flag turns false once any post in this run has failed. A failure seen
                 // here stops any further batches from being launched.
                 if (!lastUploadSucceeded)
                     break;
@@ -52,10 +54,13 @@ namespace MemberUpload
                 x.sortNum = (-t + w);
                 // Each batch posts on its own thread. The 30-second pause is the only thing that
                 // lets a post finish before the flag is checked again.
-                new Thread(new ParameterizedThreadStart(UploadProfileDataHandler)).Start(x);
+                z.Add(new Thread(new ParameterizedThreadStart(UploadProfileDataHandler)));
+                z[z.Count - 1].Start(x);
                 v++;
                 Thread.Sleep(30000);
             }
+            foreach (Thread th in z)
+                th.Join();
             if (!lastUploadSucceeded)
             {
                 LogHelper.WriteDebugLog(typeof(MemberUploader), "会员资料上传失败，已停止上传");
@@ -122,8 +127,9 @@ namespace MemberUpload
                         v = true;
                 }
             }
-            // Each post overwrites the flag, so a later success clears an earlier failure.
-            lastUploadSucceeded = v;
+            // A failed post clears the flag, and a later success does not set it again.
+            if (!v)
+                lastUploadSucceeded = false;
             BossManager.fixedUploadBossDataResponse(s, v);
             LogHelper.WriteDebugLog(typeof(MemberUploader), "会员资料上传请求结束");
         }
