@@ -14,7 +14,7 @@ namespace ElmeVia.Models.Model.GuestRoomMcb
     /// start at their defaults until set: DateTime members at DateTime.MinValue, and decimal and
     /// int members at 0.
     /// </summary>
-    public class CheckGuestInfoClass
+    public class CheckGuestInfoClass : INotifyPropertyChanged
     {
         private string guestName; //住客姓名
 
