@@ -136,7 +136,7 @@ namespace ElmeVia.Modules.AudioDevicesManager
         ///   深圳市捷信达软件有限公司
         /// </summary>
         [System.ComponentModel.Description("深圳市捷信达软件有限公司")]
-        JXDVoiceElectric = 0
+        JXDVoiceElectric = 1
     }
 }
 
