@@ -63,7 +63,7 @@ namespace ElmeVia.Models.Model
             set
             {
                 _YxNo = value;
-                OnPropertyChanged("YxNo");
+                OnPropertyChanged("Yxpk");
             }
         }
 
