@@ -80,7 +80,7 @@ namespace ElmeVia.Modules.APPManager
             if (Convert.ToInt32(dataInfo.clockType) > 0)
             {
                 List<emp_staff_info> empList = ItemsComManager.tuiPrestoreEmployee(prestoreItem);
-                List<emp_staff_info> changeTempEmpList = empList;
+                List<emp_staff_info> changeTempEmpList = new List<emp_staff_info>(empList);
                 List<emp_staff_info> clockEmpList = empList.Where(x => x.i_serve_state == clockType).ToList();
                 bool isChanged = false;
                 foreach (emp_staff_info newEmp in newEmpList)
