@@ -167,10 +167,9 @@ namespace ElmeVia.Modules.APPManager
                         serverItemInfo = BaseGoodsInfoManager.Instance.GetBaseServerItemInfo(item.goodNo);
                         if (serverItemInfo == null)
                         {
-                            // An unknown service number ends the whole method. The header and any
-                            // items already written stay stored, and the final update and the
-                            // queue clearing are not reached.
-                            return;
+                            // An unknown service number is skipped and writes no row. The other
+                            // items, the final update and the queue clearing still run.
+                            continue;
                         }
                     }
                     else if (item.type == "1")
@@ -178,9 +177,9 @@ namespace ElmeVia.Modules.APPManager
                         goodsInfo = BaseGoodsInfoManager.Instance.GetBaseGoodsInfo(item.goodNo);
                         if (goodsInfo == null)
                         {
-                            // An unknown goods number ends the method in the same way as an
+                            // An unknown goods number is skipped in the same way as an
                             // unknown service number.
-                            return;
+                            continue;
                         }
                     }
                     else
@@ -358,10 +357,10 @@ namespace ElmeVia.Modules.APPManager
         {
             List<Models.Model.APPManagerParameter.ReservationModelClass> resultList = new List<Models.Model.APPManagerParameter.ReservationModelClass>();
 
-            // With an empty list the method returns before reading the queue or raising any event.
-            if (resultList == null || resultList.Count == 0) return;
+            resultList = Log.YInstance.SelectMQWebReservation();
 
-            Log.YInstance.SelectMQWebReservation();
+            // With an empty queue the method returns without raising any event.
+            if (resultList == null || resultList.Count == 0) return;
 
             foreach (var item in resultList)
             {
