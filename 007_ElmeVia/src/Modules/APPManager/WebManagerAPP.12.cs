@@ -661,6 +661,10 @@ namespace ElmeVia.Modules.APPManager
         public string ItemsSkippingDish(ItemChangeModelClass itemChange)
         {
             base_reservation_info reservationModel = ReserveManager.Instance.GetReservationInfoModelByBillSn(itemChange.v_dd_no);
+            if (null == reservationModel)
+            {
+                return "没有找到计数的菜品";
+            }
 
             double count = Convert.ToDouble(itemChange.v_count);
 
@@ -1135,7 +1139,11 @@ namespace ElmeVia.Modules.APPManager
                        MemberProfileManager.Instance.getZLModelByCardNo(zlModel.v_hykh);
 
             // The operator's employee id is carried in v_remark1 onto the stored member before
-            // charging. A card number with no stored member makes db_zlModel null at this point.
+            // charging. A card number with no stored member returns a failure result.
+            if (null == db_zlModel)
+            {
+                return new ReturnResult { message = "没有找到该会员卡" };
+            }
             db_zlModel.v_remark1 = zlModel.v_remark1;
             ChargeManager.Instance.ChargeVip(db_zlModel, money, description, true, userModel);
             return new
@@ -1183,8 +1191,8 @@ namespace ElmeVia.Modules.APPManager
             }
 
             consumptionProcess(reservationList, BaseFunc.getZF_DD(), db_zlModel);
-            // Success is not signalled: tag stays false and message stays empty even after the
-            // consumption is processed.
+            // Success is signalled by setting tag to true after the consumption is processed.
+            result.tag = true;
             return result;
         }
 
