@@ -89,7 +89,8 @@ namespace ElmeVia.Modules.APPManager
 
             if (!string.IsNullOrWhiteSpace((e as OpenTableModelClass).rule))
             {
-                var timeRulesModel = ZenrarenReservation.GetDbContext().base_time_rules.Where(x => x.iTimeRulesPK.Equals((e as OpenTableModelClass).rule)).FirstOrDefault();
+                int ruleId;
+                var timeRulesModel = int.TryParse((e as OpenTableModelClass).rule, out ruleId) ? ZenrarenReservation.GetDbContext().base_time_rules.Where(x => x.iTimeRulesPK == ruleId).FirstOrDefault() : null;
                 if (timeRulesModel != null)
                 {
                     ktModel.timeRulesModel = timeRulesModel;
@@ -140,7 +141,8 @@ namespace ElmeVia.Modules.APPManager
 
             if (!string.IsNullOrWhiteSpace((e as UpdateTableModelClass).rule))
             {
-                timeRulesModel = ZenrarenReservation.GetDbContext().base_time_rules.Where(x => x.iTimeRulesPK.Equals((e as UpdateTableModelClass).rule)).FirstOrDefault();
+                int ruleId;
+                timeRulesModel = int.TryParse((e as UpdateTableModelClass).rule, out ruleId) ? ZenrarenReservation.GetDbContext().base_time_rules.Where(x => x.iTimeRulesPK == ruleId).FirstOrDefault() : null;
             }
 
             if (TableInfoManager.EditTableOrderInfo(
@@ -203,7 +205,8 @@ namespace ElmeVia.Modules.APPManager
 
             if (!string.IsNullOrWhiteSpace((e as ChangeRoomModelClass).rule))
             {
-                tableTime = ZenrarenReservation.GetDbContext().base_time_rules.Where(x => x.iTimeRulesPK.Equals((e as ChangeRoomModelClass).rule)).FirstOrDefault();
+                int ruleId;
+                tableTime = int.TryParse((e as ChangeRoomModelClass).rule, out ruleId) ? ZenrarenReservation.GetDbContext().base_time_rules.Where(x => x.iTimeRulesPK == ruleId).FirstOrDefault() : null;
             }
 
             if (tableTime != null && tableTime.iTimeRulesPK > 0)
