@@ -46,6 +46,7 @@ namespace ElmeVia.Modules.APPManager
             string handno = "";
             string groupno = "";
             List<string> handnoList = new List<string>();
+            string newgroupno = handManager.GetNewGroupNo();
             foreach (var item in handList)
             {
                 // The old group number must be read before the next line overwrites it. With
@@ -54,9 +55,9 @@ namespace ElmeVia.Modules.APPManager
                 groupno = item.v_group_no;
                 handno += item.v_hand_name + "(" + item.v_hand_no + "),";
                 handnoList.Add(item.v_hand_no);
-                // GetNewGroupNo is called once per hand, so each merged hand is saved with
-                // whatever that call returns.
-                item.v_group_no = handManager.GetNewGroupNo();
+                // GetNewGroupNo is called once before the loop, so every merged hand is saved with
+                // the same group number.
+                item.v_group_no = newgroupno;
                 handManager.Modify(item);
             }
             handno = handno.TrimEnd(',');//去除多余的"，"
