@@ -47,9 +47,9 @@ namespace ElmeVia.Modules.APPManager
                     bill_order_data order = SqlLite3_Connection.GetEntityItemByKey_Br_bill_order_data(PublicVariables.DBCon_org, item.bill_no);
 
                     mem_data kh = null;
-                    // With no order, kh stays null and the swap is still written, only without a
-                    // member.
-                    if (order != null)
+                    // With no order or no member on it, kh stays null and the swap is still
+                    // written, only without a member.
+                    if (order != null && order.i_member_pk.HasValue)
                     {
                         kh = SqlLite3_Connection.GetEntityItemByKey_Br_mem_data(PublicVariables.DBCon_org, (int)order.i_member_pk);
                     }
@@ -138,7 +138,7 @@ namespace ElmeVia.Modules.APPManager
                         kh = SqlLite3_Connection.GetEntityItemByKey_Br_mem_data(PublicVariables.DBCon_org, (int)order.i_member_pk);
                     }
 
-                    // When ChangeRoomItem returns false, no reply is sent and nothing is logged.
+                    // When ChangeRoomItem returns false, a fail reply is sent and nothing is logged.
                     if (ItemsComManager.ChangeRoomItem(item, order.bill_no, roominfo, handinfo, kh))
                     {
                         msg = "换台成功";
@@ -148,6 +148,11 @@ namespace ElmeVia.Modules.APPManager
                         dict.Add("itemKey", item.item_key);
                         client.NotifyWebAppWithMessage(dict.ToJson());
                         LogManager.WriteLog("换台", content, 0);
+                    }
+                    else
+                    {
+                        dict = GetReturnDictJson(((ItemTransferOrderModelClass)e).bizNo, InfoStatusType.fail, msg);
+                        client.NotifyWebAppWithMessage(dict.ToJson());
                     }
                 }
                 else
