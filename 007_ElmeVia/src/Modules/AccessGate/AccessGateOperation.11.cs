@@ -349,6 +349,7 @@ namespace ElmeVia.Modules.AccessGate
 
                     checkoutmodel.n_bill_yingchou = 0;
                     checkoutmodel.n_payment_amount = goodItemInfo.n_price;
+                    checkoutmodel.n_member_amount = goodItemInfo.n_price;
                     checkoutmodel.n_pre_payment_amount = 0;
                     checkoutmodel.v_prepaymenthandmem = "";
 
