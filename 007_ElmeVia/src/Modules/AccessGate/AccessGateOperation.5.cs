@@ -63,10 +63,9 @@ namespace ElmeVia.Modules.AccessGate
                         jifen = limitMemberIntegral(jifen, integralRuleModel, zlModel);
                         if (lxModel.i_jfqz == intKind)
                         {
-                            // Formatting with "#" rounds to a whole number, so 12.5 becomes 13.
-                            // Zero formats as an empty string, and Convert.ToDecimal cannot parse
-                            // that.
-                            jifen = Convert.ToDecimal(jifen.ToString("#"));
+                            // Formatting with "0" rounds to a whole number, so 12.5 becomes 13.
+                            // Zero formats as "0", which Convert.ToDecimal parses.
+                            jifen = Convert.ToDecimal(jifen.ToString("0"));
                         }
                     }
                 }
@@ -136,9 +135,9 @@ namespace ElmeVia.Modules.AccessGate
             modelMemberInfo.f_total_money = modelMemberInfo.f_total_money + integralModel.f_exchange_money;
             modelMemberInfo.f_zs_money = modelMemberInfo.f_zs_money + integralModel.f_exchange_money;
 
-            // f_value holds the converted points as a positive amount and is added to the point
-            // total, not taken away.
-            modelMemberInfo.f_total_jifen = (modelMemberInfo.f_total_jifen + integralModel.f_value);
+            // f_value holds the converted points as a positive amount and is taken away from the
+            // point total.
+            modelMemberInfo.f_total_jifen = (modelMemberInfo.f_total_jifen - integralModel.f_value);
             result = "";
 
             // If the service call fails, no local record is written, but the member's money and

@@ -430,9 +430,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         tmpProduct = djqzxHxPayment.sellProductInfoModel;
                         tmpProduct.IsChecked = true;
                         tmpProduct.Integral = ElmeVia.Modules.MemberManager.IntegralManager.Instance.calMemberIntegral(Modules.MemberManager.MemberManager.MemberData, tmpProduct.SelectAllProductInfo.Productinfo, tmpProduct.SelectAllProductInfo.Type, tmpProduct.AfterDiscountPrice);
-                        // The integral is formatted with "########" and parsed back, dropping the
-                        // fraction: 12.6 becomes 13 and 12.4 becomes 12.
-                        tmpProduct.Integral = Convert.ToDecimal(tmpProduct.Integral.ToString("########"));
+                        // The integral is formatted with "0" and parsed back, rounding the
+                        // fraction: 12.6 becomes 13 and 12.4 becomes 12. Zero stays "0".
+                        tmpProduct.Integral = Convert.ToDecimal(tmpProduct.Integral.ToString("0"));
                         // A discount of 100 marks the item as undiscounted once the coupon has
                         // been applied.
                         tmpProduct.Discount = 100;
@@ -458,7 +458,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         tmpProduct = djqzxHxPayment.sellProductInfoModel;
                         tmpProduct.IsChecked = true;
                         tmpProduct.Integral = ElmeVia.Modules.MemberManager.IntegralManager.Instance.calMemberIntegral(Modules.MemberManager.MemberManager.MemberData, tmpProduct.SelectAllProductInfo.Productinfo, tmpProduct.SelectAllProductInfo.Type, tmpProduct.AfterDiscountPrice);
-                        tmpProduct.Integral = Convert.ToDecimal(tmpProduct.Integral.ToString("########"));
+                        tmpProduct.Integral = Convert.ToDecimal(tmpProduct.Integral.ToString("0"));
                         tmpProduct.Discount = 100;
 
                         //使用会员价

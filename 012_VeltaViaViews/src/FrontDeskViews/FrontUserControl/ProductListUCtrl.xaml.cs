@@ -943,9 +943,8 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
 
 
                 item.Integral = IntegralManager.Instance.calMemberIntegral(data, temp, type, item.AfterDiscountPrice);
-                // Points are rounded to a whole number through the "#" format; note that 0 formats
-                // as an empty string.
-                item.Integral = Convert.ToDecimal(item.Integral.ToString("#"));
+                // Points are rounded to a whole number through the "0" format; 0 formats as "0".
+                item.Integral = Convert.ToDecimal(item.Integral.ToString("0"));
                 DiscountManager.Instance.calculateItemsToCanIntegral(item);
 
             }
