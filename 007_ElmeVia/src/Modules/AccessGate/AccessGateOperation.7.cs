@@ -297,7 +297,7 @@ namespace ElmeVia.Modules.AccessGate
             // The pending payment is added to today's total before comparing. Example: 150 spent
             // plus a payment of 60 exceeds a cap of 200 and is refused, while a payment of 50 is
             // allowed.
-            if ((mem_day_xf_money + payMoney) > lxModel.f_day_money)
+            if (lxModel.f_day_money > 0 && (mem_day_xf_money + payMoney) > lxModel.f_day_money)
             {
                 consume = false;
             }
