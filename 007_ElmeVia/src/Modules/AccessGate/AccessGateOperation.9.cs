@@ -242,8 +242,8 @@ namespace ElmeVia.Modules.AccessGate
                             db.Entry(consumptionModel).State = System.Data.Entity.EntityState.Modified;
                         }
                         // The commit comes before the upload and the operation record, so a
-                        // failure after this point still leaves the deduction stored; the later
-                        // Rollback call can then throw inside the catch.
+                        // failure after this point still leaves the deduction stored; the catch
+                        // then skips the Rollback call.
                         int result = db.SaveChanges();
                         dcTransaction.Commit();
                         if (result > 0)
@@ -282,7 +282,7 @@ namespace ElmeVia.Modules.AccessGate
                     }
                     catch (Exception ex)
                     {
-                        dcTransaction.Rollback();
+                        if (!flag) dcTransaction.Rollback();
 
                     }
                 }
