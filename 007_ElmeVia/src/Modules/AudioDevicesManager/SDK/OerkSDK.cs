@@ -79,10 +79,13 @@ namespace ElmeVia.Modules.AudioDevicesManager.SDK
                         if (arg.Length != 9) continue;
                         string key = arg[0];
                         bool value = arg[2] == DecryptString(99912);
-                        if (result.ContainsKey(key))
-                            result[key] = value;
-                        else
-                            result.Add(key, value);
+                        lock (result)
+                        {
+                            if (result.ContainsKey(key))
+                                result[key] = value;
+                            else
+                                result.Add(key, value);
+                        }
                     }
                 }
                 catch
@@ -113,15 +116,18 @@ namespace ElmeVia.Modules.AudioDevicesManager.SDK
             // The shared result map is emptied before sending, so after the wait it holds only
             // replies that arrived during this call. A reply from a concurrent call can still land
             // in it.
-            result.Clear();
+            lock (result) result.Clear();
             bool g = false;
             SendTxtData(hostIp, stringBuilder);
             // A fixed 500 ms wait is the only reply window. A device that answers later reads as
             // false, the same as a device that is off.
             Thread.Sleep(500);
-            if (result.ContainsKey(deviceName))
+            lock (result)
             {
-                g = result[deviceName];
+                if (result.ContainsKey(deviceName))
+                {
+                    g = result[deviceName];
+                }
             }
             return g;
 
@@ -134,7 +140,7 @@ namespace ElmeVia.Modules.AudioDevicesManager.SDK
         /// <returns></returns>
         public static Dictionary<string, bool> GetAllDeviceState(string hostIp,List<string> statusString)
         {
-            result.Clear();
+            lock (result) result.Clear();
             var states = new Dictionary<string, bool>();
             foreach (var item in statusString)
             {
@@ -143,13 +149,16 @@ namespace ElmeVia.Modules.AudioDevicesManager.SDK
             // One 500 ms wait covers all commands sent above, so the total wait does not grow with
             // the number of commands.
             Thread.Sleep(500);
-            if (result != null && result.Count > 0)
+            lock (result)
             {
-                foreach (var item in result)
-                    if (states.ContainsKey(item.Key))
-                        states.Add(item.Key, item.Value);
-                    else
-                        states[item.Key] = item.Value;
+                if (result != null && result.Count > 0)
+                {
+                    foreach (var item in result)
+                        if (states.ContainsKey(item.Key))
+                            states.Add(item.Key, item.Value);
+                        else
+                            states[item.Key] = item.Value;
+                }
             }
             return states;
         }
