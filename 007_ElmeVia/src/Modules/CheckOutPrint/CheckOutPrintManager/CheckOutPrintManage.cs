@@ -620,7 +620,7 @@ namespace ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager
 
             // 消费账单
             billCheckPrintModel.BillOrder = order_data;
-            if (checkoutType == CheckoutPrintType.CheckoutTypeNowPayment)
+            if (checkoutType == CheckoutPrintType.CheckoutTypeNowPayment && billPayments.Count > 0)
             {
                 // Pay-now totals come from the order-data row keyed by the first payment's bill
                 // number and batch.
@@ -1418,7 +1418,7 @@ namespace ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager
                             // 时间
                             billLadderPlayer.ladderPlayerTimer = "上钟:" + builder.t_kaitai_time.Value.ToString()+",下钟:"+builder.t_zanting_time.ToString();
                             billLadderPlayer.startTime = "上钟:" + builder.t_kaitai_time.Value.ToString("yyyy-MM-dd HH:mm:ss");
-                            billLadderPlayer.endTime = "下钟:" + builder.t_zanting_time.Value.ToString("yyyy-MM-dd HH:mm:ss");
+                            billLadderPlayer.endTime = "下钟:" + builder.t_zanting_time?.ToString("yyyy-MM-dd HH:mm:ss");
 
                             // 金额
                             billLadderPlayer.ladderPlayerMoney = "金额:" + builder.f_checkout_money.Value.ToString();
