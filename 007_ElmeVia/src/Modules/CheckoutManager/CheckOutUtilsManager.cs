@@ -421,12 +421,12 @@ namespace ElmeVia.Modules.CheckoutManager
             {
                 // A line can fill a detail only if it has no trade number, status 0, list type
                 // "普通" or null, the same classify and item pk, an amount of exactly 1, and i_ydc
-                // other than 2. Lines with a quantity of 2 or more are never split to fill a
+                // other than 2 or 3. Lines with a quantity of 2 or more are never split to fill a
                 // package.
                 tempPrestoreItem = prestoreItemList.FirstOrDefault(n => string.IsNullOrEmpty(n.v_trade_no) && n.i_status == 0
                     && (n.i_item_list_type == "普通" || n.i_item_list_type == null)
                     && n.i_item_classify == packed.i_type && n.f_amount == 1
-                    && n.i_item_pk == packed.i_good_pk && n.i_ydc != 2);
+                    && n.i_item_pk == packed.i_good_pk && n.i_ydc != 2 && n.i_ydc != 3);
                 if (tempPrestoreItem != null)
                 {
                     haveCount++;
@@ -472,9 +472,8 @@ namespace ElmeVia.Modules.CheckoutManager
 
             foreach (var packed in packageDetailList)
             {
-                // This filter also skips i_ydc == 3, which the counting pass above allows. A line
-                // counted there can therefore go unclaimed here, leaving the package with fewer
-                // members than haveCount.
+                // This filter matches the counting pass above, so every line counted there can be
+                // claimed here.
                 tempPrestoreItem = prestoreItemList.FirstOrDefault(n => string.IsNullOrEmpty(n.v_trade_no) && n.i_status == 0
                     && (n.i_item_list_type == "普通" || n.i_item_list_type == null)
                     && n.i_item_classify == packed.i_type && n.f_amount == 1
