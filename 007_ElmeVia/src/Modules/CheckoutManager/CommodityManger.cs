@@ -143,7 +143,7 @@ namespace ElmeVia.Modules.CheckoutManager
                             }
                         }
                         m2.BarCodes = item.v_barcode;
-                        m2.Price = item.f_retail_price.Value;
+                        m2.Price = item.f_retail_price.GetValueOrDefault();
                         m2.TypeName = item.v_type_name;
                         m2.Unit = item.v_unit_name;
                         AllProductInfoList.Add(m2);
