@@ -28,7 +28,7 @@ namespace ElmeVia.Modules.CheckoutManager
             foreach (var opd in p.orderPayDetail)
             {
 
-                if (opd.shouyinName != "免单")
+                if (opd.shouyinName == "免单")
                 {
                     continue;
                 }
