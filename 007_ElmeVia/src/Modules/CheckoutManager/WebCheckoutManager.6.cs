@@ -248,7 +248,7 @@ namespace ElmeVia.Modules.CheckoutManager
                     }
                 }
             }
-            catch { };
+            catch { throw; };
             return commissionRecordList;
         }
 
