@@ -114,6 +114,7 @@ namespace ElmeVia.Modules.CheckoutManager
             try
             {
                 DbContextTransaction transaction = dbContext.Database.BeginTransaction();
+                bool committed = false;
                 try
                 {
                     // The web order is attached and marked Modified instead of being loaded, so
@@ -262,9 +263,9 @@ namespace ElmeVia.Modules.CheckoutManager
                     // step leaves no partial checkout.
                     dbContext.SaveChanges();
                     transaction.Commit();
-                    // Runs after the commit and outside the transaction. If it fails, the outer
-                    // catch calls Rollback on a transaction that has already committed, and
-                    // printing and the upload are skipped.
+                    committed = true;
+                    // Runs after the commit and outside the transaction. If it fails, the catch
+                    // logs the error without a rollback, and printing and the upload are skipped.
                     affordableTimeRecoveryHandle(roomInfo, billOrder, userAccount);
 
                     printModel = CheckOutPrintManage.GetCheckPrintInfoModel(billOrder, orderItems, payments, checkoutInfo, CheckoutPrintType.CheckoutTypeNormal, CheckOutPrintSource.CheckOutSource_APP, audioRecordNumber);
@@ -288,7 +289,10 @@ namespace ElmeVia.Modules.CheckoutManager
                 catch (Exception ex)
                 {
                     LogHelper.WriteErrorLog(typeof(WebCheckoutManager), "网络订单结算异常：" + ex.Message, ex);
-                    transaction.Rollback();
+                    if (!committed)
+                    {
+                        transaction.Rollback();
+                    }
                 }
                 finally
                 {
