@@ -257,10 +257,15 @@ namespace ElmeVia.Modules.ClockTelegraph
                             nClockerKRQuantity = 0;
 
                             // Staff are pulled from the AI queue. Each one whose gender differs
-                            // from the supervisor is booked and the pull repeats. The first one of
-                            // the same gender stops the loop and is not booked here.
+                            // from the supervisor is booked and the pull repeats while staff are
+                            // still required. The first one of the same gender stops the loop and
+                            // is not booked here.
                             do
                             {
+                                if (nClockerQuantity <= 0)
+                                {
+                                    break;
+                                }
                                 if ((strStaffID = SchedulingWorkManager.getEmpLoaded(pItemDesc.i_server_id, strBzCardID, (int)SchedulingWorkModel.AI, mixOperationMode)) == null || strStaffID.Trim().Count() == 0)
                                 {
                                     break;
@@ -291,6 +296,10 @@ namespace ElmeVia.Modules.ClockTelegraph
                                 // raises nClockerKRQuantity.
                                 do
                                 {
+                                    if (nClockerQuantity <= 0)
+                                    {
+                                        break;
+                                    }
                                     if ((strStaffID = SchedulingWorkManager.getEmpLoaded(pItemDesc.i_server_id, strBzCardID, (int)SchedulingWorkModel.AO, mixOperationMode)) == null || strStaffID.Trim().Count() == 0)
                                     {
                                         break;
