@@ -106,25 +106,24 @@ namespace ElmeVia.Modules.ClockTelegraph
                     b.i_operator_pk = o.pk;
                     b.v_operator_name = o.v_name;
                 }
-                // The operator fields above are filled from the caller's staff record, before o
-                // may be replaced below.
+                // The operator fields above are filled from the caller's staff record.
                 b.i_op_status = 1;
                 b.t_place_order_time = DateTime.Now;
 
                 // Both device settings are read again for every item, so a change to a setting
                 // during the loop affects the remaining items.
                 base_bzq_parameter_setting jccsModel = ClockTelegraphManager.Instance.GetjccsModelByKey("CPYX", "BZQ");
+                emp_staff_info salesman = o;
 
-                // With CPYX set to "1", o becomes the employee recorded on the order. That
-                // employee, not the caller's staff, is then used as the salesman below. It also
-                // stays in o for the following items when their order is not found.
+                // With CPYX set to "1", the salesman becomes the employee recorded on the order.
+                // That employee, not the caller's staff, is then used as the salesman below.
                 if (jccsModel != null && jccsModel.v_value == "1")
                 {
                     bill_order_data orderModel = BillsManager.Instance.GetBillOrderDataModel(b.v_bills_no);
 
-                    if (orderModel != null)
+                    if (orderModel != null && orderModel.i_yx_pk.HasValue)
                     {
-                        o = EmployeeManager.Instance.GetEmployeeInfoModel(orderModel.i_yx_pk.Value);
+                        salesman = EmployeeManager.Instance.GetEmployeeInfoModel(orderModel.i_yx_pk.Value);
                     }
                 }
 
@@ -132,11 +131,11 @@ namespace ElmeVia.Modules.ClockTelegraph
 
                 // Salesman commission is filled only when CPTC is "1" and an employee is known.
                 // The amount is the per-goods value f_txy_tc_money, not multiplied by the count.
-                if (jccsModel != null && jccsModel.v_value == "1" && o != null)
+                if (jccsModel != null && jccsModel.v_value == "1" && salesman != null)
                 {
-                    b.i_salesman_pk = o.pk;
-                    b.v_salesman_no = o.v_no;
-                    b.v_salesman_name = o.v_name;
+                    b.i_salesman_pk = salesman.pk;
+                    b.v_salesman_no = salesman.v_no;
+                    b.v_salesman_name = salesman.v_name;
                     b.f_salesman_money = goodsInfo.f_txy_tc_money;
                 }
 
