@@ -198,10 +198,9 @@ namespace ElmeVia.Modules.ClockTelegraph
 											bill_prestore_item2.f_amount = new decimal?((decimal)(-(decimal)t.nGoodsCount));
 											bill_prestore_item2.f_total_money = bill_prestore_item2.f_amount * bill_prestore_item2.f_modify_price;
 											bill_prestore_item2.f_item_integral = default(decimal);
-											// bill_prestore_item2 is newly created and i_status is
-											// only set to 1 further down, so this check reads the
-											// still unset value.
-											bool flag15 = bill_prestore_item2.i_status == 2;
+											// The negative line follows the original line's
+											// i_status, so a zero-total line stays zero here too.
+											bool flag15 = bill_prestore_item.i_status == 2;
 											if (flag15)
 											{
 												bill_prestore_item2.f_total_money = default(decimal);
@@ -238,7 +237,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 								bool flag16 = bill_prestore_item == null;
 								if (flag16)
 								{
-									str2 += string.Format("[钟台退单业务]账单消费项为null,退单数量：{0}\n", new object[0]);
+									str2 += string.Format("[钟台退单业务]账单消费项为null,退单数量：{0}\n", t.nGoodsCount);
 								}
 								else
 								{
@@ -350,13 +349,16 @@ namespace ElmeVia.Modules.ClockTelegraph
 						GoodsInfo goodsInfo = null;
 						foreach (bill_prestore_item bill_prestore_item in list)
 						{
+							if (bill_prestore_item.f_amount < 0m)
+							{
+								continue;
+							}
 							str2 += string.Format("[钟台查询业务]商品ID:【{0}】商品名称：【{1}】商品数量：【{2}】\n", bill_prestore_item.pk, bill_prestore_item.v_item_name, bill_prestore_item.f_amount);
 							goodsInfo = new GoodsInfo();
 							goodsInfo.nGoodsID = (uint)bill_prestore_item.pk;
 							goodsInfo.strGoodsName = bill_prestore_item.v_item_name;
-							// Convert.ToUInt32 rounds fractional amounts and throws on negative
-							// ones such as a fully reversed line, which the catch turns into a
-							// false result.
+							// Convert.ToUInt32 rounds fractional amounts; negative lines such as
+							// a fully reversed line are skipped above.
 							goodsInfo.nGoodsCount = Convert.ToUInt32(bill_prestore_item.f_amount.Value);
 							goodsInfos.Add(goodsInfo);
 						}
