@@ -631,14 +631,12 @@ namespace ElmeVia.Modules.ClockTelegraph
                         }
                         else if (c_hf_type == "[钟点房续时]")
                         {
-                            // i_click_prize_time is treated as minutes and converted to hours,
-                            // then rounded. For example, 90 becomes 1.5, which Convert.ToInt32
-                            // rounds to 2. A value below 30 rounds to 0, and the charge then
-                            // divides by zero.
-                            int colockRate = Convert.ToInt32((double)ruleModel.i_click_prize_time / 60.0);
+                            // i_click_prize_time is the block length in minutes, kept in minutes
+                            // so it matches delayTime.
+                            int colockRate = Convert.ToInt32((double)ruleModel.i_click_prize_time);
                             int delayTime = wGoodsName.TONumber(2);
                             // The charge is delayTime × f_renew_money ÷ colockRate, cut to an
-                            // integer. For example, 30 minutes × 20 ÷ 1 gives 600.
+                            // integer. For example, 30 minutes × 20 ÷ 60 gives 10.
                             c_hf_type_content = c_hf_type_content + "钟点房于" + DateTime.Now.ToString("t") + ",续时" + delayTime + "分钟,收费" + (int)((double)delayTime * (double)room_info.f_renew_money / (double)colockRate) + "元";
                         }
                         else if (c_hf_type == "[房型]")
@@ -651,7 +649,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                         }
                         else if (c_hf_type == "[钟点房续时时间_汉语]")
                         {
-                            int colockRate2 = Convert.ToInt32((double)ruleModel.i_click_prize_time / 60.0);
+                            int colockRate2 = Convert.ToInt32((double)ruleModel.i_click_prize_time);
                             int delayTime2 = wGoodsName.TONumber(2);
                             // For 服务, fixed checkout-reminder text is written. Every other type
                             // gets the extension text with the numbers in Chinese.
@@ -683,8 +681,8 @@ namespace ElmeVia.Modules.ClockTelegraph
                         continue;
                     }
 
-                    // The index moves to the character just past the token's "]".
-                    num = wContent.substringEx(i, wContent.Length - i).IndexOf("]") + i + 1;
+                    // The index moves to the token's closing "]", or stays on "[" if there is none.
+                    num = Math.Max(wContent.substringEx(i, wContent.Length - i).IndexOf("]") + i, i);
                 }
             }
 
