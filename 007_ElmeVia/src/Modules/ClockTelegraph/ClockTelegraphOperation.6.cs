@@ -70,9 +70,9 @@ namespace ElmeVia.Modules.ClockTelegraph
             if (bzqParameter != null && bzqParameter.v_value == "是" && bzqFlag)
             {
                 orderModel = BillsManager.Instance.GetBillOrderDataModel(prestoreItem.v_bills_no);
-                if (orderModel != null)
+                if (orderModel != null && orderModel.i_yx_pk.HasValue)
                 {
-                    // i_yx_pk.Value throws if the order has no salesperson key.
+                    // Skipped when the order has no salesperson key.
                     BzEmpModel = EmployeeManager.Instance.GetEmployeeInfoModel(orderModel.i_yx_pk.Value);
                 }
             }

@@ -338,7 +338,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
                         //1、查询单据中的营销
                         var billOrderData = BillsManager.Instance.GetBillOrderDataModel(_roomInfo.v_dd_no);
-                        if (billOrderData != null)
+                        if (billOrderData != null && billOrderData.i_yx_pk.HasValue)
                         {
                             //营销
                             var yxIno = EmployeeManager.Instance.GetEmployeeInfoModel((int)billOrderData.i_yx_pk);
@@ -375,7 +375,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
                         //1、查询单据中的营销
                         var billOrderData = BillsManager.Instance.GetBillOrderDataModel(_handInfo.v_dd_no);
-                        if (billOrderData != null)
+                        if (billOrderData != null && billOrderData.i_yx_pk.HasValue)
                         {
                             //营销
                             var yxIno = EmployeeManager.Instance.GetEmployeeInfoModel((int)billOrderData.i_yx_pk);

@@ -535,10 +535,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
                         bill_order_data orderinfo = BillsManager.Instance.GetBillOrderDataModel(m_CurrentRoomModel.v_dd_no);
 
-                        if (orderinfo != null)
+                        if (orderinfo != null && orderinfo.i_yx_pk.HasValue)
                         {
-                            // The order's i_yx_pk is read with .Value, so this path expects the
-                            // order to carry a salesperson pk.
+                            // An order without a salesperson pk keeps the current employee.
                             emp_staff_info empModel = EmployeeManager.Instance.GetEmployeeInfoModel(orderinfo.i_yx_pk.Value);
 
                             if (empModel != null)
@@ -582,7 +581,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
                         bill_order_data orderinfo = BillsManager.Instance.GetBillOrderDataModel(m_CurrentHnadModel.v_dd_no);
 
-                        if (orderinfo != null)
+                        if (orderinfo != null && orderinfo.i_yx_pk.HasValue)
                         {
                             emp_staff_info empModel = EmployeeManager.Instance.GetEmployeeInfoModel(orderinfo.i_yx_pk.Value);
 

@@ -180,10 +180,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         {
 
                             var bingSever = BillsManager.Instance.GetBillOrderDataModel(base_hand_info_model.v_dd_no); ;
-                            if (bingSever != null)
+                            if (bingSever != null && bingSever.i_yx_pk.HasValue)
                             {
-                                // i_yx_pk.Value throws when the bill record has no reception
-                                // employee set.
+                                // A bill record with no reception employee set leaves the
+                                // salesman as it is.
                                 var empModel = EmployeeManager.Instance.GetEmployeeInfoModel(bingSever.i_yx_pk.Value);
                                 if (empModel != null)
                                 {
@@ -212,7 +212,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         if (PublicStr == "是" && prestoreItemModel.i_item_list_type == "3")
                         {
                             var bingSever = BillsManager.Instance.GetBillOrderDataModel(m_CurrentRoomModel.v_dd_no);
-                            if (bingSever != null)
+                            if (bingSever != null && bingSever.i_yx_pk.HasValue)
                             {
                                 var empModel = EmployeeManager.Instance.GetEmployeeInfoModel(bingSever.i_yx_pk.Value);
                                 if (empModel != null)
@@ -245,7 +245,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     {
 
                         var bingSever = BillsManager.Instance.GetBillOrderDataModel(base_hand_info_model.v_dd_no);
-                        if (bingSever != null)
+                        if (bingSever != null && bingSever.i_yx_pk.HasValue)
                         {
                             var empModel = EmployeeManager.Instance.GetEmployeeInfoModel(bingSever.i_yx_pk.Value);
                             if (empModel != null)
