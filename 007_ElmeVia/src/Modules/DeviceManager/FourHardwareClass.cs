@@ -92,6 +92,7 @@ namespace ElmeVia.Modules.DeviceManager
                 // The worker is created lazily, and only when the fourGControl parameter equals 1;
                 // otherwise no thread exists and queued commands are never sent.
                 this.FourHardwareThread = new Thread(new ParameterizedThreadStart(startFourHardwareThread));
+                this.FourHardwareThread.IsBackground = true;
                 this.FourHardwareThread.Start();
             }
             else if (this.FourHardwareThread.ThreadState == ThreadState.Stopped)
@@ -100,6 +101,7 @@ namespace ElmeVia.Modules.DeviceManager
                 this.FourHardwareThread = new Thread(new ParameterizedThreadStart(startFourHardwareThread));
                 // A Stopped thread cannot be restarted, so a new Thread object replaces it; a
                 // thread that is still running is left alone.
+                this.FourHardwareThread.IsBackground = true;
                 this.FourHardwareThread.Start();
             }
         }
@@ -117,7 +119,13 @@ namespace ElmeVia.Modules.DeviceManager
             while (true)
             {
                 /// 确认集合是否存在数据
-                if (FourParamList.Count > 0)
+                FourHardwarePaeam m_Param = null;
+                lock (this.FourParamList)
+                {
+                    if (FourParamList.Count > 0)
+                        m_Param = FourParamList[0];
+                }
+                if (m_Param != null)
                 {
                     // Only the head of the queue is handled per pass, at most one command per
                     // second, and every path that reaches the web service removes that head
@@ -125,7 +133,7 @@ namespace ElmeVia.Modules.DeviceManager
                     try
                     {
                         /// 查询当前房间是否绑定了四合一设备
-                        var m_FourModel = (base_four_lamp_association)BaseDeviceInfoManager.Instance.GetDksbModelByCzzlNo(FourParamList[0].czzlLbModel.v_no);
+                        var m_FourModel = (base_four_lamp_association)BaseDeviceInfoManager.Instance.GetDksbModelByCzzlNo(m_Param.czzlLbModel.v_no);
 
                         /// 如果对应的四合一设备不存在，则重新开开始
                         if (m_FourModel == null)
@@ -133,7 +141,7 @@ namespace ElmeVia.Modules.DeviceManager
                             // With no bound unit the command is dropped unsent; if the lookup
                             // itself throws, the outer catch keeps the item and it is retried on
                             // the next pass.
-                            this.FourParamList.RemoveAt(0);
+                            lock (this.FourParamList) this.FourParamList.RemoveAt(0);
                         }
                         else
                         {
@@ -144,29 +152,29 @@ namespace ElmeVia.Modules.DeviceManager
                             {
                                 var reCode = "";
                                 // FourParamList is a plain List shared with IsToFourHardware on
-                                // caller threads, so adds and RemoveAt(0) here are not
-                                // synchronized against each other.
-                                var b_result = WebServiceManager.Instance.formalHardwareFourControl(FourParamList[0].czzlLbModel.v_no, (int)FourParamList[0].OperateEnum,
-                                    FourParamList[0].ledControlType, FourParamList[0].showType, FourParamList[0].showTime, ref reCode);
+                                // caller threads, so adds and RemoveAt(0) here are
+                                // synchronized by locking the list.
+                                var b_result = WebServiceManager.Instance.formalHardwareFourControl(m_Param.czzlLbModel.v_no, (int)m_Param.OperateEnum,
+                                    m_Param.ledControlType, m_Param.showType, m_Param.showTime, ref reCode);
                                 /// 存储当前的操作状态
                                 if (b_result)
                                 {
                                     // Only lamp on/off results are stored on the room; LED display
                                     // commands change no persisted state.
-                                    if (FourParamList[0].OperateEnum == FourHardwareOperateEnum.OpenLamp || FourParamList[0].OperateEnum == FourHardwareOperateEnum.CloseLamp)
+                                    if (m_Param.OperateEnum == FourHardwareOperateEnum.OpenLamp || m_Param.OperateEnum == FourHardwareOperateEnum.CloseLamp)
                                     {
                                         // The lamp state is written only after the web service
                                         // reports success, so a failed call leaves the previous
                                         // value.
-                                        FourParamList[0].czzlLbModel.i_lamp_status = FourParamList[0].OperateEnum == FourHardwareOperateEnum.OpenLamp ? 1 : 0;
+                                        m_Param.czzlLbModel.i_lamp_status = m_Param.OperateEnum == FourHardwareOperateEnum.OpenLamp ? 1 : 0;
                                         /// 更新界面数据
-                                        RoomInfoManager.Instance.UpdateCzzlBktKdkz(FourParamList[0].czzlLbModel);
+                                        RoomInfoManager.Instance.UpdateCzzlBktKdkz(m_Param.czzlLbModel);
                                     }
                                 }
                                 else
                                 {
                                     /// 记录操作失败
-                                    var message = string.Format("73010-001-{0}-{1}", reCode, FourParamList[0].czzlLbModel.v_no);
+                                    var message = string.Format("73010-001-{0}-{1}", reCode, m_Param.czzlLbModel.v_no);
                                     // The failure message joins the returned code and the room
                                     // number, for example code "E2" on room "A01" gives
                                     // "73010-001-E2-A01".
@@ -180,7 +188,7 @@ namespace ElmeVia.Modules.DeviceManager
                             }
 
                             /// 从存储命令中将该项移除
-                            this.FourParamList.RemoveAt(0);
+                            lock (this.FourParamList) this.FourParamList.RemoveAt(0);
                         }
                     }
                     catch (Exception e)
@@ -236,7 +244,7 @@ namespace ElmeVia.Modules.DeviceManager
             hardwarePaeam.showTime = showTime;  /// 显示时长，单位s秒
 
             /// 放在集合等待操作
-            this.FourParamList.Add(hardwarePaeam);
+            lock (this.FourParamList) this.FourParamList.Add(hardwarePaeam);
         }
 
         #endregion
