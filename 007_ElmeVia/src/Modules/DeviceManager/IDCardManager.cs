@@ -58,6 +58,7 @@ namespace ElmeVia.Modules.DeviceManager
             if (status != 1)
             {
                 msg = "端口：" + error + ",验证失败";
+                CVRSDK.CVR_CloseComm();
                 return null;
             }
             // Content is read only after CVR_Authenticate succeeds; the Get* field readers below
@@ -66,10 +67,11 @@ namespace ElmeVia.Modules.DeviceManager
             if (ret != 1)
             {
                 msg = "端口：" + error + ",读取内容失败";
+                CVRSDK.CVR_CloseComm();
                 return null;
             }
-            // CVR_CloseComm is reached only on success; the early returns above leave the port as
-            // CVR_InitComm left it.
+            // CVR_CloseComm is called on every path once a port has been opened, including the
+            // early returns above.
             model = ReadIDCardModel();
             CVRSDK.CVR_CloseComm();
             return model;
@@ -183,7 +185,9 @@ namespace ElmeVia.Modules.DeviceManager
                     }
                     // Image.FromStream throws if the bytes are not a valid image; the catch below
                     // then turns that into a null result.
-                    System.Drawing.Image img = System.Drawing.Image.FromStream(ms);
+                    System.Drawing.Image img;
+                    using (System.Drawing.Image src = System.Drawing.Image.FromStream(ms))
+                        img = new System.Drawing.Bitmap(src);
                     sfzInfo.PhotoSnapshot = img;
                     // The whole 40960-byte buffer is stored here, not only the strLen bytes that
                     // make up the photo.
