@@ -1005,6 +1005,10 @@ namespace ElmeVia.Modules.DiscountManager
             }
             foreach (var item in sellProductInfoList)
             {
+                if (item.SelectAllProductInfo == null)
+                {
+                    continue;
+                }
                 // 商品类型
                 var commodityType = item.SelectAllProductInfo.Type;
                 var goodsType = (CommodityType)commodityType;
