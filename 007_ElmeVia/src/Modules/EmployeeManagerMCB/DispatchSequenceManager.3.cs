@@ -230,6 +230,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 {
                     KfK7sKCtOS = true;
                     loadEmpList();
+                    KfK7sKCtOS = m_empWorkList != null && m_empWorkList.Count > 0;
                 }
                 loeadWaitForClockProject();
                 // The waiting-order list is reloaded on every pass. With no waiting orders,
