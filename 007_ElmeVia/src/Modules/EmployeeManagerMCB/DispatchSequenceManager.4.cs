@@ -311,7 +311,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
 
                         // The tag is "id" plus the called staff pk. This reads EmpStaffModels,
                         // which on this path may be null or have pk 0.
-                        EmpMcbManager.EmpSystemLoggerMessage(model, waitForClockProject.ItemModel, "id" + waitForClockProject.EmpStaffModels.pk);
+                        EmpMcbManager.EmpSystemLoggerMessage(model, waitForClockProject.ItemModel, "id" + (waitForClockProject.EmpStaffModels != null ? waitForClockProject.EmpStaffModels.pk.ToString() : ""));
 
                         EmpMcbManager.AddEmpServeItem(model, waitForClockProject.ItemModel, i_place_an_order_no_upper_bell.ConvertStringToInt());
 
@@ -361,9 +361,9 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                         }
                         else
                         {
-                            // The retry passes m_waitForClockProjectList itself, so later removals
-                            // act on that one list twice.
-                            WorkFlag(empWorkInfo, m_waitForClockProjectList, empModelInfo);
+                            // The retry passes a copy of m_waitForClockProjectList, so skipped
+                            // orders stay in the waiting list.
+                            WorkFlag(empWorkInfo, m_waitForClockProjectList.ToList(), empModelInfo);
                         }
                     }
                     else
@@ -423,7 +423,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                         }
                             
 
-                        EmpMcbManager.EmpSystemLoggerMessage(empWorkInfo.empData, waitForClockProject.ItemModel, "id" + waitForClockProject.EmpStaffModels.pk);
+                        EmpMcbManager.EmpSystemLoggerMessage(empWorkInfo.empData, waitForClockProject.ItemModel, "id" + (waitForClockProject.EmpStaffModels != null ? waitForClockProject.EmpStaffModels.pk.ToString() : ""));
 
                         EmpMcbManager.AddEmpServeItem(empWorkInfo.empData, waitForClockProject.ItemModel, i_place_an_order_no_upper_bell.ConvertStringToInt());
                         //更新项目
