@@ -898,7 +898,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
 
                 //判断是否累加
                 string noaccumulate = (string)WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_add_Clock_Amount_no_accumulate);
-                if (noaccumulate != "1" || prestoreItem.i_add_clock_flag != 1)
+                if (noaccumulate != "1" || prestoreItem == null || prestoreItem.i_add_clock_flag != 1)
                 {
                     ElmeVia.Modules.SchedulingManager.SchedulingWorkManager.EditWorkInfo(empModel,
                     ElmeVia.Modules.SchedulingManager.StaffClockType.addStaffClockType, false, true, true);
