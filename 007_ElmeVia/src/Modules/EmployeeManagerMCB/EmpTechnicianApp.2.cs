@@ -210,6 +210,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             // The item is added with the parsed count, and details are appended to rzMsg before it
             // is written.
             new ClockTelegraphOperation().AddServerPrestoreItem(curServer, empInfo, curRoom, curHand, itemCount, 6, ref rzMsg, otherEmp, 0, false);
+            isOk = true;
             RzWriter.write(rzMsg);
             return isOk;
         }
