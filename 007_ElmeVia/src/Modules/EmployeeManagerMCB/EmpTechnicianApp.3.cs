@@ -93,9 +93,11 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             prestore.s_pre_operator_name = null;
             prestore.i_salesman_pk = 0;
             prestore.f_salesman_money = 0;//清空钟钟费
-            ZenrarenOtherDaoModule.DaoPrestoreInfo.addTechnicianBill(prestore);
-            ZenrarenOtherDaoModule.DaoBillInfo.refreshBillInfo(prestore.s_prestore_pk);
-            result = true;
+            result = ZenrarenOtherDaoModule.DaoPrestoreInfo.addTechnicianBill(prestore);
+            if (result)
+            {
+                ZenrarenOtherDaoModule.DaoBillInfo.refreshBillInfo(prestore.s_prestore_pk);
+            }
             QuaviNex.LogErrorClass.writeLog(items);
             return result;
         }
