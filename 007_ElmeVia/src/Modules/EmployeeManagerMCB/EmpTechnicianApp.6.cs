@@ -144,7 +144,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                         continue;
                     }
                     // The type lookup uses the item's type number. A miss leaves goodstype null,
-                    // and it is dereferenced further down.
+                    // and the line's type fields are then left empty.
                     goodstype = goodTypelist.FirstOrDefault(t => t.v_goods_type_no == item.itemTypeNo);
                     billPrestoreItem.i_item_pk = goodinfo.i_goods_pk;
                     billPrestoreItem.v_item_name = goodinfo.v_goods_name;
@@ -193,7 +193,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     }
                     billPrestoreItem.i_item_pk = setmeal.i_package_pk;
                     // Package lines take only the pk and the package label. Their goodstype stays
-                    // null, and it is dereferenced further down.
+                    // null, so the line's type fields are left empty.
                     billPrestoreItem.v_item_type = GetString(1842);
                 }
                 // A line that belongs to a package (tcNo set) overrides the type label set by its
@@ -207,8 +207,11 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 // The salesman money is set here from the item and set again below when the
                 // salesman is found, so the value is the same either way.
                 billPrestoreItem.f_salesman_money = Convert.ToDecimal(item.salesmanMoney);
-                billPrestoreItem.i_item_type_pk = goodstype.i_goods_type_pk;
-                billPrestoreItem.v_item_type_name = goodstype.v_goods_type_name;
+                if (goodstype != null)
+                {
+                    billPrestoreItem.i_item_type_pk = goodstype.i_goods_type_pk;
+                    billPrestoreItem.v_item_type_name = goodstype.v_goods_type_name;
+                }
                 billPrestoreItem.f_price = Convert.ToDecimal(item.price);
                 // The modified price starts equal to the list price. Any discount is carried
                 // separately in i_discount.
@@ -267,7 +270,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     // Automatic assignment reads serverinfo, which is set only on the service
                     // branch. For a goods or package item of this clock type, serverinfo is still
                     // null at this point.
-                    ServerStaffWorkModel clockInfo = SchedulingWorkManager.getEmpLoaded(serverinfo.i_server_item_pk, billPrestoreItem.v_order_no, Convert.ToInt32(item.lzRule), isCallAdd);
+                    ServerStaffWorkModel clockInfo = serverinfo != null ? SchedulingWorkManager.getEmpLoaded(serverinfo.i_server_item_pk, billPrestoreItem.v_order_no, Convert.ToInt32(item.lzRule), isCallAdd) : null;
                     if (clockInfo != null)
                     {
                         List<emp_staff_info> listClockEmpInfo = new List<emp_staff_info>();
@@ -287,7 +290,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                         billPrestoreItem.v_clock_type = GetString(72772);
                         ItemsComManager.updateStateEmployees(null, billPrestoreItem, listClockEmpInfo, 1);
                     }
-                    else if (ItemsComManager.getWaitforClockFlag(null))
+                    else if (serverinfo != null && ItemsComManager.getWaitforClockFlag(null))
                     {
                         billPrestoreItem.i_item_emp_serve = 1;
                         // lzRule maps to a serve gender: 0 gives 1, 1 gives 2, and anything else
