@@ -60,6 +60,11 @@ namespace ElmeVia.Modules.FaceDeviceManager
         static bool _linkError = false;
 
         /// <summary>
+        /// 重连进行中标记
+        /// </summary>
+        static int _reconnecting = 0;
+
+        /// <summary>
         /// 启动人脸识别客户端
         /// </summary>
         public static void FaceWSClient()
@@ -119,14 +124,14 @@ namespace ElmeVia.Modules.FaceDeviceManager
             {
                 _linkError = false;
                 System.Console.WriteLine("与管理软件通讯连接被中断");
-                ReConnectFace(socket);
+                System.Threading.ThreadPool.QueueUserWorkItem(ReConnectFace, socket);
             };
 
             socket.OnError += (sender, e) =>
             {
                 _linkError = false;
                 System.Console.WriteLine("与管理软件通讯连接异常:" + e.Message);
-                ReConnectFace(socket);
+                System.Threading.ThreadPool.QueueUserWorkItem(ReConnectFace, socket);
             };
 
             socket.Connect();
@@ -150,11 +155,26 @@ namespace ElmeVia.Modules.FaceDeviceManager
                 return;
             }
 
-            // Waits five seconds before each reconnect attempt, so a server that is down is
-            // retried at that pace rather than in a tight loop.
-            System.Threading.Thread.Sleep(5000);
-            socket.Connect();
-            // The flag is set after Connect returns, whatever its outcome.
+            if (System.Threading.Interlocked.Exchange(ref _reconnecting, 1) == 1)
+            {
+                return;
+            }
+
+            try
+            {
+                // Waits five seconds before each reconnect attempt, so a server that is down is
+                // retried at that pace rather than in a tight loop.
+                while (!socket.IsAlive)
+                {
+                    System.Threading.Thread.Sleep(5000);
+                    socket.Connect();
+                }
+            }
+            finally
+            {
+                System.Threading.Interlocked.Exchange(ref _reconnecting, 0);
+            }
+            // The flag is set once the link is alive again.
             _linkError = true;
         }
 
