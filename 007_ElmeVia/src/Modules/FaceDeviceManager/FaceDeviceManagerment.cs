@@ -130,9 +130,12 @@ namespace ElmeVia.Modules.FaceDeviceManager
                             faceData.img_data = Convert.ToBase64String(item.v_photo_data);
                         }
 
-                        // Both dates are read with .Value, so a member with a null t_create_time
-                        // or t_youxiao_time throws here and aborts the whole batch, including
-                        // devices not yet reached.
+                        // A member with a null t_create_time or t_youxiao_time is not sent to
+                        // this device; the rest of the batch and the other devices continue.
+                        if (!item.t_create_time.HasValue || !item.t_youxiao_time.HasValue)
+                        {
+                            continue;
+                        }
                         faceData.s_time = item.t_create_time.Value.StringDateTimeToDateTime();
                         faceData.e_time = item.t_youxiao_time.Value.StringDateTimeToDateTime();
                         bool state = AddFace(model, faceData);
