@@ -108,6 +108,10 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
                         {
                             //清空cookie
                             cookieStr = "";
+                            if (isInit)
+                            {
+                                return false;
+                            }
                             continue;
                         }
                     }
@@ -183,6 +187,10 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
                         {
                             //清空cookie
                             cookieStr = "";
+                            if (isInit)
+                            {
+                                return result;
+                            }
                             continue;
                         }
                     }
@@ -244,6 +252,10 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
                             //清空cookie
                             cookieStr = "";
                             result = false;
+                            if (isInit)
+                            {
+                                return result;
+                            }
                             continue;
                         }
                     }
@@ -304,6 +316,10 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
                         {
                             //清空cookie
                             cookieStr = "";
+                            if (isInit)
+                            {
+                                return result;
+                            }
                             continue;
                         }
                     }
@@ -341,7 +357,7 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
 
                 if (!string.IsNullOrEmpty(cookieStr))
                 {
-                    request.Headers[HttpRequestHeader.Cookie] = "Cookie:" + cookieStr;
+                    request.Headers[HttpRequestHeader.Cookie] = "WEB_SESSIONID=" + cookieStr;
                 }
                 request.Method = "POST";
 
@@ -490,6 +506,10 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
                         {
                             //清空cookie
                             cookieStr = "";
+                            if (isInit)
+                            {
+                                return result;
+                            }
                             continue;
                         }
                     }
@@ -564,6 +584,10 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
                         {
                             //清空cookie
                             cookieStr = "";
+                            if (isInit)
+                            {
+                                return result;
+                            }
                             continue;
                         }
                     }
@@ -671,6 +695,10 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
                                 {
                                     //清空cookie
                                     cookieStr = "";
+                                    if (isInit)
+                                    {
+                                        return result;
+                                    }
                                     continue;
                                 }
                             }
@@ -715,6 +743,10 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
                             {
                                 //清空cookie
                                 cookieStr = "";
+                                if (isInit)
+                                {
+                                    return result;
+                                }
                                 continue;
                             }
                         }
@@ -746,6 +778,10 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
                             {
                                 //清空cookie
                                 cookieStr = "";
+                                if (isInit)
+                                {
+                                    return result;
+                                }
                                 continue;
                             }
                         }
@@ -776,6 +812,10 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
                             {
                                 //清空cookie
                                 cookieStr = "";
+                                if (isInit)
+                                {
+                                    return result;
+                                }
                                 continue;
                             }
                         }
@@ -806,6 +846,10 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
                             {
                                 //清空cookie
                                 cookieStr = "";
+                                if (isInit)
+                                {
+                                    return result;
+                                }
                                 continue;
                             }
                         }
@@ -836,6 +880,10 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
                             {
                                 //清空cookie
                                 cookieStr = "";
+                                if (isInit)
+                                {
+                                    return result;
+                                }
                                 continue;
                             }
                         }
@@ -866,6 +914,10 @@ namespace ElmeVia.Modules.FaceDeviceManager.SDK
                             {
                                 //清空cookie
                                 cookieStr = "";
+                                if (isInit)
+                                {
+                                    return result;
+                                }
                                 continue;
                             }
                         }
