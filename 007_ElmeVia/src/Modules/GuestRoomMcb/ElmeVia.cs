@@ -30,10 +30,10 @@ namespace ElmeVia.Modules.GuestRoomMcb
             string defaultCheckOutTime = GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.t_default_check_out_time);
 
             // Value throws if t_end_time is null, so an active check-in must carry an end time.
-            // Only the day of the month is compared, so an end time of 5 March matches any 5th,
-            // such as 5 April.
+            // The whole calendar date is compared, so an end time of 5 March matches only 5 March
+            // of that year.
             DateTime endTime = checkInInfo.t_end_time.Value;
-            if (endTime.Day != DateTime.Now.Day)
+            if (endTime.Date != DateTime.Now.Date)
             {
                 return;
             }
