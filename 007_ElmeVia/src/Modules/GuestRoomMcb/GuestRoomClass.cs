@@ -38,11 +38,11 @@ namespace ElmeVia.Modules.GuestRoomMcb
         public static void loadGetCultures()
         {
             m_DicCultures = CultureInfo.GetCultures(CultureTypes.SpecificCultures)
-                .Select(ci => new RegionInfo(ci.LCID))
+                .Select(ci => new RegionInfo(ci.Name))
                 .SelectMany(ri => new[] 
                 { 
-                    new { Name = ri.DisplayName, Code = ri.Name }, 
-                    new { Name = ri.NativeName, Code = ri.Name }
+                    new { Name = ri.DisplayName, Code = ri.TwoLetterISORegionName }, 
+                    new { Name = ri.NativeName, Code = ri.TwoLetterISORegionName }
                 })
                 .Distinct()
                 .ToDictionary(ri => ri.Name, ri => ri.Code, StringComparer.InvariantCultureIgnoreCase);
