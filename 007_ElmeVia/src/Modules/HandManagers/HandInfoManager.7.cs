@@ -131,9 +131,9 @@ namespace ElmeVia.Modules.HandManagers
                         total_money = total_money + item.f_total_money.Value;
                     }
                 }
-                // Uses m_HandInfo_Model without a null check, so a bill whose room has no
-                // wristband record but has a deposit throws here.
-                total_money = total_money + (m_PrestoreItem.f_total_money.Value + m_HandInfo_Model.f_room_money.Value + m_HandInfo_Model.f_fwf_money.Value);
+                // Room and service-fee amounts are added only when the room has a
+                // wristband record.
+                total_money = total_money + m_PrestoreItem.f_total_money.Value + (m_HandInfo_Model != null ? m_HandInfo_Model.f_room_money.Value + m_HandInfo_Model.f_fwf_money.Value : 0);
                 // Example: deposit 500, other items 320, this charge 80, room and service fee 0
                 // gives 100 left; with a warn amount of 150 the charge fails with a top-up
                 // message.
