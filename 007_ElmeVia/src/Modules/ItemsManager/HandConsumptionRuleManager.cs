@@ -31,11 +31,15 @@ namespace ElmeVia.Modules.ItemsManager
             }
         }
 
+        private static Task m_handTask;
+
         private static void HandConsumptionRule(object sender, EventArgs e)
         {
             // The work runs on a pool task so database calls do not block the dispatcher thread; a
-            // tick can start while the previous run is still going.
+            // tick is skipped while the previous run is still going.
+            if (m_handTask != null && !m_handTask.IsCompleted) { return; }
             var task = new Task(HandConsumptionRuleTheard);
+            m_handTask = task;
             task.Start();
         }
 
@@ -131,8 +135,8 @@ namespace ElmeVia.Modules.ItemsManager
             decimal newTotalAmount = item.f_retail_price.Value + totalAmount;
             // The last charge is cut so the bill lands exactly on the cap. Example: cap 100,
             // existing total 90, price 30 gives a charge of 10 instead of 30.
-            if (handRole.f_consumption_capping_money.Value > 0 &&
-                newTotalAmount > handRole.f_consumption_capping_money.Value)
+            if (handRole.f_consumption_capping_money > 0 &&
+                newTotalAmount > handRole.f_consumption_capping_money)
             {
                 //总金额 大于 封顶 则自动截至计费项
                 price = handRole.f_consumption_capping_money.Value - totalAmount;
