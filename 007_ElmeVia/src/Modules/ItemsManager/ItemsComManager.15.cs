@@ -18,7 +18,7 @@ using ElmeVia.Modules.PrintManagerHelper;
 namespace ElmeVia.Modules.ItemsManager
 {
     //商品项
-    public class ItemsComManager
+    public partial class ItemsComManager
     {
 		/// <summary>
 		/// Private constructor: instances are obtained only through Instance.
