@@ -92,9 +92,9 @@ namespace ElmeVia.Modules.ItemsManager
 
             var packageDetailComboCount = packageDetailModelList.Where(w => w.i_default == 1).ToList().Count;
 
-            // Value throws InvalidOperationException when the amount is null, even for packages
-            // whose combo flag is not 1 and which then overwrite it with the detail count.
-            var packageComboAmount = ((sale_package_data)rowModel).i_enabled_item_auto_combination_combo_amount.Value;
+            // A missing amount counts as zero; packages whose combo flag is not 1 then overwrite
+            // it with the detail count.
+            var packageComboAmount = ((sale_package_data)rowModel).i_enabled_item_auto_combination_combo_amount.GetValueOrDefault();
 
             // With the flag on, the amount must lie between the required-detail count and the
             // total detail count. For example, 5 details with 2 required accept an amount of 2 to
@@ -122,13 +122,13 @@ namespace ElmeVia.Modules.ItemsManager
             foreach(var row in packageDetailModelList)
             {
                 // Only unsettled, active, ordered (or untyped) single-quantity lines that are not
-                // in the i_ydc state 2 count toward a match. Each detail line looks for one such
+                // in the i_ydc state 2 or 3 count toward a match. Each detail line looks for one such
                 // dish.
                 itemModel = itemModelList.FirstOrDefault(w => (w.v_trade_no == null || w.v_trade_no == "") &&
                     w.i_status == 0 &&
                     (w.i_item_list_type == StatusManager.BillsItemType.Order.ToString() || w.i_item_list_type == null) &&
                     w.i_item_classify == row.i_type && w.f_amount == 1 && w.i_item_pk == row.i_good_pk &&
-                    w.i_ydc != 2);
+                    w.i_ydc != 2 && w.i_ydc != 3);
 
                 if(itemModel != null)
                 {
@@ -176,8 +176,8 @@ namespace ElmeVia.Modules.ItemsManager
             //添加关联数据
             foreach(var row in packageDetailModelList)
             {
-                // This filter also excludes i_ydc state 3, which the validation pass allowed. The
-                // count here can therefore come out lower than the one that was validated.
+                // This filter also excludes i_ydc state 3, as the validation pass does, so the
+                // same dishes that were validated are found here.
                 itemModel = itemModelList.FirstOrDefault(w => (w.v_trade_no == null || w.v_trade_no == "") &&
                     w.i_status == 0 &&
                     (w.i_item_list_type == StatusManager.BillsItemType.Order.ToString() || w.i_item_list_type == null) &&
@@ -591,7 +591,7 @@ namespace ElmeVia.Modules.ItemsManager
 
             int packageDetailModelListCount = packageDetailModelList.Count,
                 packageDetailComboCount = packageDetailModelList.Where(w => w.i_default == 1).ToList().Count,
-                packageComboAmount = spdModel.i_enabled_item_auto_combination_combo_amount.Value;
+                packageComboAmount = spdModel.i_enabled_item_auto_combination_combo_amount.GetValueOrDefault();
 
             if(spdModel.i_enabled_item_auto_combination_combo_flag == 1)
             {
