@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using ElmeVia.Modules.HandManagers;
@@ -8,6 +9,7 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
+using GarviTro.BLL.GoodsManagement;
 using Zenraren.Tests.Database;
 using Xunit;
 
@@ -133,6 +135,32 @@ namespace Zenraren.Tests.VeltaVia
             Assert.Null(freed.v_prestore_item_key);
             Assert.Null(freed.t_alone_time);
             Assert.Equal(0, freed.i_type);
+        }
+
+        [Fact]
+        public void TicketCycleDueAtHandCheckoutIsChargedOnTheHandsCurrentTotals()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            var ticket = new base_server_item_info { v_no = "MP" + tag, v_name = "门票", i_type_pk = 1, f_retail_price = 20m };
+            Assert.True(GoodsManagement.Instance.AddServiceItem(ticket));
+            var type = new base_hand_type { v_no = "ZQ" + tag, v_name = "周期" + tag, i_tickets_server_cycle = 1, i_goods_pk = ticket.pk };
+            Assert.True(HandManager.Instance.AddHandType(type));
+            Assert.True(HandManager.Instance.AddHand(new base_hand_info { v_no = "T" + tag, v_name = "T" + tag, i_status = 1, i_op_type = 0, i_disable = 0, i_type_pk = type.pk,
+                v_dd_no = "SP" + tag, t_deal_time = DateTime.Now.AddMinutes(-70), f_sp_money = 20m, f_dd_money = 20m }));
+            // The first cycle was charged when the hand was opened.
+            Assert.True(BillsManager.Instance.AddPrestoreItem(new bill_prestore_item { v_bills_no = "SP" + tag, v_dishes_key = Guid.NewGuid().ToString(), i_item_pk = ticket.pk,
+                v_item_name = "门票", f_amount = 1, f_total_money = 20m, i_item_classify = 0, i_status = 0, i_pay_status = 0, i_ydc = 1, t_create_time = DateTime.Now }));
+            base_hand_info hand = HandManager.Instance.GetNoHandModel("T" + tag);
+            // A drink of 15 goes on the hand after the checkout screen loaded it.
+            Assert.True(HandManager.Instance.UpdateHandItemMoney(hand.pk, 35m, 35m));
+
+            // CheckoutManager.CheckOutItem first charges the ticket cycles due on the hand it checks out.
+            TimeoutItemManager.TicketsCycleAddGood(new List<base_hand_info> { hand }, true);
+
+            Assert.Equal(2, BillsManager.Instance.GetPrestoreItemsDDModel("SP" + tag).Count(i => i.i_ydc == 1));
+            base_hand_info charged = HandManager.Instance.GetHandModel(hand.pk);
+            Assert.Equal(55m, charged.f_sp_money);
+            Assert.Equal(55m, charged.f_dd_money);
         }
     }
 }

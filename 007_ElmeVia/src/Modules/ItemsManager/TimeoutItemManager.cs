@@ -107,8 +107,8 @@ namespace ElmeVia.Modules.ItemsManager
                             tempStart = (int)handRolesModel.i_over_time / 60.0;
                         }
 
-                        // A deal time later than now produces no charge.
-                        if (handOne.t_deal_time > DateTime.Now)
+                        // A missing deal time, or one later than now, produces no charge.
+                        if (handOne.t_deal_time == null || handOne.t_deal_time > DateTime.Now)
                         {
                             continue;
                         }
@@ -475,11 +475,11 @@ namespace ElmeVia.Modules.ItemsManager
             temPreOne.i_kq_dstx = null;
             temPreOne.i_kq_yybb = null;
 
-            // Raises the hand's running totals in memory by the item price before the bill-number
-            // check below.
-            handOne.f_sp_money = handOne.f_sp_money + temPreOne.f_price;
-            handOne.f_dd_money = handOne.f_dd_money + temPreOne.f_price;
+            // Raises the hand's running totals, taken from a fresh read, by the item price before
+            // the bill-number check below.
             var handAcc = HandManager.Instance.GetHandModel(handOne.pk);
+            handOne.f_sp_money = handAcc.f_sp_money + temPreOne.f_price;
+            handOne.f_dd_money = handAcc.f_dd_money + temPreOne.f_price;
             // Re-reads the hand so that a bill number which changed since the pass began is
             // detected. In that case the item is not persisted and 0 is returned.
             if (handOne.v_dd_no != handAcc.v_dd_no)
@@ -534,7 +534,7 @@ namespace ElmeVia.Modules.ItemsManager
 
             foreach (var handOne in hotDataList)
             {
-                if (handCheckList != null && handCheckList.Count > 0)
+                if (!isCheck && handCheckList != null && handCheckList.Count > 0)
                 {
                     var hl = handCheckList.FirstOrDefault(e => e.pk == handOne.pk);
                     if (hl != null)
@@ -775,9 +775,9 @@ namespace ElmeVia.Modules.ItemsManager
             pr.i_kq_dstx = null;
             pr.i_kq_yybb = null;
 
-            handOne.f_sp_money = handOne.f_sp_money + pr.f_price;
-            handOne.f_dd_money = handOne.f_dd_money + pr.f_price;
             var handAcc = HandManager.Instance.GetHandModel(handOne.pk);
+            handOne.f_sp_money = handAcc.f_sp_money + pr.f_price;
+            handOne.f_dd_money = handAcc.f_dd_money + pr.f_price;
             // Skips persisting when the bill number changed after the pass started, logging both
             // numbers.
             if (handOne.v_dd_no != handAcc.v_dd_no)
