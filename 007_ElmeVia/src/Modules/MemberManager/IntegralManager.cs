@@ -314,7 +314,7 @@ namespace ElmeVia.Modules.MemberManager
             int? useIntegral = package.i_enable_integral;
             // Fixed package points take precedence over the tier's earning kind. They are returned
             // without the price rule.
-            if (useIntegral.Value == 1)
+            if (useIntegral.GetValueOrDefault() == 1)
             {
                 return package.f_integral_number;
             }
@@ -364,21 +364,24 @@ namespace ElmeVia.Modules.MemberManager
             // stack; the largest wins. Example: birthday month ×2 and weekday ×3 gives ×3.
             // Multipliers of 1 or less never change the points.
             i = 1;
-            // With neither birthday string set, today's date stands in, so the birthday-month rule
-            // matches in every month. The v_yl_birthday value takes priority over v_nl_birthday. A
-            // string that DateTime.Parse rejects throws here.
+            // With neither birthday string set, the birthday rules do not apply. The v_yl_birthday
+            // value takes priority over v_nl_birthday. A string that DateTime.Parse rejects throws
+            // here.
             DateTime birthDay = DateTime.Today;
+            bool hasBirthday = false;
             if (!string.IsNullOrEmpty(zlModel.v_yl_birthday))
             {
                 birthDay = DateTime.Parse(zlModel.v_yl_birthday);
+                hasBirthday = true;
             }
             else if (!string.IsNullOrEmpty(zlModel.v_nl_birthday))
             {
                 birthDay = DateTime.Parse(zlModel.v_nl_birthday);
+                hasBirthday = true;
             }
 
             //生日
-            if (jfgzModel.i_birthday_day == 1 && birthDay.ToString("") == DateTime.Now.ToString(""))
+            if (hasBirthday && jfgzModel.i_birthday_day == 1 && birthDay.ToString("") == DateTime.Now.ToString(""))
             {
                 if (jfgzModel.i_birthday_day_jf > i)
                 {
@@ -387,7 +390,7 @@ namespace ElmeVia.Modules.MemberManager
             }
 
             //本月生日
-            if (jfgzModel.i_birthday_month == 1 && birthDay.Month == DateTime.Now.Month)
+            if (hasBirthday && jfgzModel.i_birthday_month == 1 && birthDay.Month == DateTime.Now.Month)
             {
                 if (jfgzModel.i_birthday_month_jf > i)
                 {
