@@ -23,8 +23,8 @@ namespace ElmeVia.Modules.Modules
         /// </summary>
         public static void InitFaceDeviceWebsocketServer()
         {
-            // Any failure, such as a port already in use, is swallowed and leaves _server unset or
-            // unstarted, so the send methods below would then fail on a null _server.
+            // Any failure, such as a port already in use, is logged and leaves _server unset, so the
+            // send methods below then send nothing.
             try
             {
                 string url = GetFaceWSPort();
@@ -34,9 +34,10 @@ namespace ElmeVia.Modules.Modules
                 Console.WriteLine("WebSocket server started on ws://127.0.0.1:"+url+"/FaceSvr");
                 LogHelper.WriteDebugLog(typeof(FaceRecognitionWebSocket), "WebSocket server started on ws://127.0.0.1:" + url+ "/FaceSvr" );
             }
-            catch
+            catch (Exception ex)
             {
-
+                LogHelper.WriteDebugLog(typeof(FaceRecognitionWebSocket), "WebSocket server start failed: " + ex);
+                _server = null;
             }
             
         }
@@ -47,7 +48,7 @@ namespace ElmeVia.Modules.Modules
         /// <param name="message"></param>
         public static void SendMessageToClient(string clientId,string message)
         {
-            var host = _server.WebSocketServices["/FaceSvr"];
+            var host = _server?.WebSocketServices["/FaceSvr"];
             if (host != null && host.Sessions != null)
             {
                 host.Sessions.SendTo(message, clientId);
@@ -61,7 +62,7 @@ namespace ElmeVia.Modules.Modules
         {
             // Sends one copy to every session key in CurrentWSClientMap; the map must hold session
             // IDs of this service.
-            var host = _server.WebSocketServices["/FaceSvr"];
+            var host = _server?.WebSocketServices["/FaceSvr"];
             if (host != null && host.Sessions != null)
             {
                 foreach (var client in PublicVariables.CurrentWSClientMap)
