@@ -185,7 +185,7 @@ namespace ElmeVia.Modules.OutsideDevice
             try
             {
                 // Open throws if the port is missing or busy. That lands in the catch, which
-                // returns 1 and never closes the port. An exception after Open also skips Close.
+                // disposes the port and returns 1. An exception after Open is handled the same way.
                 serialPort.Open();
                 // The vendor is taken from the static setting, not the instance property, so the
                 // DeviceManufacturers set on this instance does not pick the branch.
@@ -250,6 +250,7 @@ namespace ElmeVia.Modules.OutsideDevice
             {
                 string s = string.Format("SendLightControlAndGetResultByPort操作指令:{0},异常:{1}", commandCode, ex.Message);
                 QuaviNex.Log.LogHelper.WriteErrorLog(typeof(LightControlDeviceManager), s, ex);
+                serialPort.Dispose();
                 return 0x01;
             }
             return 0x00;
