@@ -374,7 +374,7 @@ namespace ElmeVia.Modules.ParameterSetting
                             dicSystemParameters.Add(strKey,strValue);
                         }
                     }
-                    result = true;
+                    result = updated;
                     return result;
                 }
             }
