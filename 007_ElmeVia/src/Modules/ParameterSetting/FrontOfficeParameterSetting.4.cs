@@ -199,6 +199,10 @@ namespace ElmeVia.Modules.ParameterSetting
                 // save leaves the old value in memory.
                 if (bResult == true)
                 {
+                    if (m_parameterDictionary1 == null)
+                    {
+                        m_parameterDictionary1 = new Dictionary<string, string>();
+                    }
                     if (m_parameterDictionary1.ContainsKey(strKey) == false)
                     {
                         m_parameterDictionary1.Add(strKey, strValue);
@@ -304,6 +308,10 @@ namespace ElmeVia.Modules.ParameterSetting
             // With no rows for this address the method returns false and saves nothing.
             if (lstBPS != null && lstBPS.Count > 0)
             {
+                if (m_parameterDictionary2 == null)
+                {
+                    m_parameterDictionary2 = new Dictionary<string, string>();
+                }
                 business_parameter_setting bpsCurrent = lstBPS.Where(n => n.v_key == strKey).FirstOrDefault();
                 if (bpsCurrent != null)
                 {

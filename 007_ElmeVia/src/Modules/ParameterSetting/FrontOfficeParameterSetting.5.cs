@@ -42,6 +42,10 @@ namespace ElmeVia.Modules.ParameterSetting
                 {
                     // The in-memory cache is changed only when the database update succeeds, so it
                     // never holds a value the store rejected.
+                    if (m_parameterDictionary3 == null)
+                    {
+                        m_parameterDictionary3 = new Dictionary<string, string>();
+                    }
                     if (!m_parameterDictionary3.ContainsKey(strKey))
                     {
                         m_parameterDictionary3.Add(strKey, strValue);

@@ -686,6 +686,10 @@ namespace ElmeVia.Modules.ParameterSetting
                 // The cache entry is overwritten or added, so the next
                 // GetSystemParameterSettingForKey call returns strValue without going back to the
                 // database.
+                if (m_SystemParameterDic == null)
+                {
+                    m_SystemParameterDic = new Dictionary<string, string>();
+                }
                 if (m_SystemParameterDic.ContainsKey(strKey))
                 {
                     m_SystemParameterDic[strKey] = strValue;

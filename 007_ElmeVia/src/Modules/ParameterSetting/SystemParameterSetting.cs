@@ -269,8 +269,11 @@ namespace ElmeVia.Modules.ParameterSetting
                         // failed save leaves the old cached value in place.
                         if (GarviTro.BLL.SystemManagement.SystemParameterSettingManager.Instance.jccsUpdate(dt))
                         {
-                            // The dictionary must already be built by an earlier load, since this
-                            // line dereferences it without a null check.
+                            // The dictionary is created here when no earlier load built it.
+                            if (dicSystemParameter == null)
+                            {
+                                dicSystemParameter = new Dictionary<string, string>();
+                            }
                             if (!dicSystemParameter.ContainsKey(strKey))
                             {
                                 dicSystemParameter.Add(strKey, strValue);
