@@ -562,7 +562,7 @@ namespace ElmeVia.Modules.ParameterSetting
                 // This reads through the cache that was just rebuilt, so the row-clock type
                 // reflects the database state loaded above. It must run after the rebuild; run
                 // earlier, it would compare against stale values.
-                string strRoomName = (string)GetSystemParameterSettingForKey(v_row_clock_type);
+                string strRoomName = (_paramenterSettingDictionary != null && _paramenterSettingDictionary.ContainsKey(v_row_clock_type)) ? _paramenterSettingDictionary[v_row_clock_type] : null;
                 #region   【2】排钟显示方式为轮钟时，同步前台参数
 
                 // Only "0" (display by rotation clock) triggers the sync; "1", null or any other
