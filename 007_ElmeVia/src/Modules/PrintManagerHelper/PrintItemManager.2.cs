@@ -331,34 +331,31 @@ namespace ElmeVia.Modules.PrintManagerHelper
             billsReceiptModel.BillServerOrderItems = billServerOrderItems;
             billsReceiptModel.BillPackageOrderItems = billPackageOrderItems;
 
-            // Each group total sums quantity times price over items with a negative quantity only.
-            // Both values are converted to long before they are multiplied, so a price of 12.5
-            // with a quantity of -2 is summed as -24, and rounding to two places cannot bring the
-            // fraction back.
+            // Each group total sums quantity times price over all items in the group, computed as
+            // decimal and rounded to two places.
             decimal total = 0;
-            billGoodsOrderItems.Where(x => x.PrestoreItem.i_num < 0).ToList().ForEach(i => total += (decimal)((long)i.PrestoreItem.i_num * (long)i.PrestoreItem.n_price));
+            billGoodsOrderItems.ForEach(i => total += (decimal)i.PrestoreItem.i_num * (decimal)i.PrestoreItem.n_price);
             billsReceiptModel.GoodsMoney = Math.Round(total, 2);
 
             total = 0;
-            billServerOrderItems.Where(x => x.PrestoreItem.i_num < 0).ToList().ForEach(i => total += (decimal)((long)i.PrestoreItem.i_num * (long)i.PrestoreItem.n_price));
+            billServerOrderItems.ForEach(i => total += (decimal)i.PrestoreItem.i_num * (decimal)i.PrestoreItem.n_price);
             billsReceiptModel.ServerMoney = Math.Round(total, 2);
 
             total = 0;
-            billPackageOrderItems.Where(x => x.PrestoreItem.i_num < 0).ToList().ForEach(i => total += (decimal)((long)i.PrestoreItem.i_num * (long)i.PrestoreItem.n_price));
+            billPackageOrderItems.ForEach(i => total += (decimal)i.PrestoreItem.i_num * (decimal)i.PrestoreItem.n_price);
             billsReceiptModel.PackageMoney = Math.Round(total, 2);
 
-            // The number fields use the same formula as the money fields above, so each pair holds
-            // equal values.
+            // The number fields sum the item quantities of each group.
             decimal num = 0;
-            billGoodsOrderItems.Where(x => x.PrestoreItem.i_num < 0).ToList().ForEach(i => num += (decimal)((long)i.PrestoreItem.i_num * (long)i.PrestoreItem.n_price));
+            billGoodsOrderItems.ForEach(i => num += (decimal)i.PrestoreItem.i_num);
             billsReceiptModel.GoodsNumber = num;
 
             num = 0;
-            billServerOrderItems.Where(x => x.PrestoreItem.i_num < 0).ToList().ForEach(i => num += (decimal)((long)i.PrestoreItem.i_num * (long)i.PrestoreItem.n_price));
+            billServerOrderItems.ForEach(i => num += (decimal)i.PrestoreItem.i_num);
             billsReceiptModel.ServerNumber = num;
 
             num = 0;
-            billPackageOrderItems.Where(x => x.PrestoreItem.i_num < 0).ToList().ForEach(i => num += (decimal)((long)i.PrestoreItem.i_num * (long)i.PrestoreItem.n_price));
+            billPackageOrderItems.ForEach(i => num += (decimal)i.PrestoreItem.i_num);
             billsReceiptModel.PackageNumber = num;
 
             // The first company record is taken when one exists. Shop registration details then
