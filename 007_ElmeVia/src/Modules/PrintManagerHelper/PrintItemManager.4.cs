@@ -698,7 +698,7 @@ namespace ElmeVia.Modules.PrintManagerHelper
             #region 经理名称
 
             //买单
-            if (((mem_consumption)receiptModel.MemConsumption).f_cashout_is_confirm == true)
+            if (receiptModel.MemConsumption != null && ((mem_consumption)receiptModel.MemConsumption).f_cashout_is_confirm == true)
             {
                 // 经理名
                 if (GarviTro.PublicFunction.PublicFunction.CurrentUser != null)
@@ -774,7 +774,7 @@ namespace ElmeVia.Modules.PrintManagerHelper
             }
 
 
-            decimal? depositMoney = ((mem_consumption)receiptModel.MemConsumption).f_deposit_total_money;
+            decimal? depositMoney = receiptModel.MemConsumption == null ? null : ((mem_consumption)receiptModel.MemConsumption).f_deposit_total_money;
             var tbRemainingDepositMoney = ffp.FindName("tbRemainingDepositMoney") as TextBlock;
             // A null deposit total prints as 0.
             tbRemainingDepositMoney.Text = (depositMoney == null) ? "0" : depositMoney.ToString();
