@@ -44,10 +44,10 @@ namespace ElmeVia.Modules.PrintManagerHelper
                 return;
             }
 
-            // Value throws if the order has no room or no hand key, so both keys must be set even
-            // though only one of the records has to exist.
-            base_room_Info room = RoomInfoManager.Instance.GetRoomInfoModel(order.i_room_pk.Value);
-            base_hand_info hand = HandManager.Instance.GetHandModel(order.i_hand_pk.Value);
+            // A missing room or hand key leaves that record null, and only one of the records has
+            // to exist.
+            base_room_Info room = order.i_room_pk.HasValue ? RoomInfoManager.Instance.GetRoomInfoModel(order.i_room_pk.Value) : null;
+            base_hand_info hand = order.i_hand_pk.HasValue ? HandManager.Instance.GetHandModel(order.i_hand_pk.Value) : null;
             if (room == null && hand == null)
             {
                 return;
@@ -135,8 +135,8 @@ namespace ElmeVia.Modules.PrintManagerHelper
 
             // This follows the same room and hand rules as GoodTypePrint, so a return is routed to
             // the same printers as the sale.
-            base_room_Info room = RoomInfoManager.Instance.GetRoomInfoModel(order.i_room_pk.Value);
-            base_hand_info hand = HandManager.Instance.GetHandModel(order.i_hand_pk.Value);
+            base_room_Info room = order.i_room_pk.HasValue ? RoomInfoManager.Instance.GetRoomInfoModel(order.i_room_pk.Value) : null;
+            base_hand_info hand = order.i_hand_pk.HasValue ? HandManager.Instance.GetHandModel(order.i_hand_pk.Value) : null;
             if (room == null && hand == null)
             {
                 return;
