@@ -72,22 +72,23 @@ namespace ElmeVia.Modules.PrintManagerHelper
 					for (int i = 0; i < lists.Length; i++)
 					{
                         // An item that matches more than one entry, or the same entry listed
-                        // twice, is added once per match, so it can appear twice on a receipt.
+                        // twice, is added only once.
                         foreach (var item in listItems)
                         {
                             if (lists[i] == "-1")
                             {
                                 // The continue skips only the type-number check against "-1"
-                                // itself; the item can still be added again when a later entry
-                                // matches its type number.
+                                // itself; a later entry that matches its type number does not
+                                // add it again.
                                 if (item.i_item_list_type == "1" || item.i_item_list_type == "1814")
                                 {
-                                    tempList.Add(item);
+                                    if (!tempList.Contains(item))
+                                        tempList.Add(item);
                                     continue;
                                 }
                             }
 
-                            if (item.v_item_type_no == lists[i])
+                            if (item.v_item_type_no == lists[i] && !tempList.Contains(item))
                             {
                                 tempList.Add(item);
                             }
