@@ -24,10 +24,11 @@ namespace ElmeVia.Modules.PrintManagerHelper
         private static BillsReceiptModel GetPrintModelByItemsList(List<bill_prestore_item> itemsList)
         {
 
-            // Reads the first item before the null and empty checks below, so an empty list makes
-            // FirstOrDefault return null and this line throws instead of returning null. The
+            // A null or empty list yields no receipt, which the caller sees as null. The
             // receipt takes its bill number from the first item, so every item is expected to
             // belong to the same bill.
+            if (itemsList == null || itemsList.Count == 0)
+                return null;
             string curr_v_bills_no = itemsList.FirstOrDefault().v_bills_no;
             // Stores the current bill number in a static field, so it outlives this call and is
             // overwritten by each receipt that is built.
