@@ -49,6 +49,25 @@ namespace Zenraren.Tests.ElmeVia
         }
 
         [Fact]
+        public void PausedTableMovedWithItsTimeKeepsItsPauseTime()
+        {
+            base_room_Info from = AddRoom("C04");
+            base_room_Info to = AddRoom("C05");
+            TableInfoManager.StartOpenTable(new StartOpenTableClass { roomInfo = from, strBillNo = "KT-C04" });
+            // Opened half an hour ago and paused (ReturnRuleTimeWindow) ten minutes ago.
+            DateTime openedAt = DateTime.Today.AddHours(DateTime.Now.Hour).AddMinutes(DateTime.Now.Minute).AddMinutes(-30);
+            DateTime pausedAt = openedAt.AddMinutes(20);
+            Assert.True(RoomInfoManager.Instance.UpdateRoomTimesRuleZtjf(from.pk, 1, pausedAt, openedAt, 0, 0));
+            from = RoomInfoManager.Instance.GetRoomInfoModel(from.pk);
+
+            ChangeRoomManager.ChangedUsingSelectTable(from, to, new ChangeTableParam { b_roomTime = false });
+
+            base_room_Info target = RoomInfoManager.Instance.GetRoomInfoModel(to.pk);
+            Assert.Equal(openedAt, target.t_kaitai_time);
+            Assert.Equal(pausedAt, target.t_zanting_time);
+        }
+
+        [Fact]
         public void FreeTableCannotBeChanged()
         {
             base_room_Info room = AddRoom("C03");

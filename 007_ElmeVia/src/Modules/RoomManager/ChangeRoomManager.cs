@@ -153,8 +153,8 @@ namespace ElmeVia.Modules.RoomManager
 			if (changeTableParam != null)
 			{
 				// When room time is restarted, both start and pause times become now and all
-				// counters reset. Otherwise the pause time is set to the source start time, not
-				// its pause time.
+				// counters reset. Otherwise the start time, pause time and counters are carried
+				// over from the source.
 				if (changeTableParam.b_roomTime)
 				{
 					selectRoomInfo.t_kaitai_time = DateTime.Now;
@@ -167,7 +167,7 @@ namespace ElmeVia.Modules.RoomManager
 				else
 				{
 					selectRoomInfo.t_kaitai_time = roomInfo.t_kaitai_time;
-					selectRoomInfo.t_zanting_time = roomInfo.t_kaitai_time;
+					selectRoomInfo.t_zanting_time = roomInfo.t_zanting_time;
 					selectRoomInfo.i_jfsc = roomInfo.i_jfsc;
 					selectRoomInfo.i_ztsc = roomInfo.i_ztsc;
 					selectRoomInfo.i_fwf_ztsc = roomInfo.i_fwf_ztsc;
@@ -191,11 +191,6 @@ namespace ElmeVia.Modules.RoomManager
 			selectRoomInfo.f_dd_money = roomInfo.f_sp_money + roomInfo.f_room_money + roomInfo.f_fwf_money;
 			selectRoomInfo.f_yf_money = roomInfo.f_yf_money;
 			selectRoomInfo.i_zhuanzhang = roomInfo.i_zhuanzhang;
-			// This overwrites the value set just above in both branches, so the target always ends
-			// up with the source's linked order number even when the temp or op-type branch
-			// cleared it. The source field has already been nulled in the else branch, so there
-			// the target gets null.
-			selectRoomInfo.v_op_dd_no = roomInfo.v_op_dd_no;
 			selectRoomInfo.i_auto_gbdk = roomInfo.i_auto_gbdk;
 			roomInfo.i_auto_gbdk = 0;
 			roomInfo.v_dd_no = null;
