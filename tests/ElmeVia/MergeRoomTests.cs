@@ -44,6 +44,25 @@ namespace Zenraren.Tests.ElmeVia
         }
 
         [Fact]
+        public void MergingMoreTablesWithItsOwnChildKeepsTheParent()
+        {
+            base_room_Info main = OpenRoom("M04");
+            base_room_Info child = OpenRoom("M05");
+            MergeRoomManager.MergeUsingSelectTable(main, new List<base_room_Info> { child });
+            base_room_Info third = OpenRoom("M06");
+
+            MergeRoomManager.MergeUsingSelectTable(RoomInfoManager.Instance.GetRoomInfoModel(main.pk),
+                new List<base_room_Info> { RoomInfoManager.Instance.GetRoomInfoModel(child.pk), third });
+
+            base_room_Info parent = RoomInfoManager.Instance.GetRoomInfoModel(main.pk);
+            Assert.Equal(1, parent.i_op_status);
+            Assert.True(string.IsNullOrEmpty(parent.v_gl_no));
+            base_room_Info joined = RoomInfoManager.Instance.GetRoomInfoModel(third.pk);
+            Assert.Equal(2, joined.i_op_status);
+            Assert.Equal("M04", joined.v_gl_no);
+        }
+
+        [Fact]
         public void MemberOrderIsNotMerged()
         {
             base_room_Info room = OpenRoom("M03", 7);

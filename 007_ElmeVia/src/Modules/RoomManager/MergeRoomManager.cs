@@ -134,7 +134,7 @@ namespace ElmeVia.Modules.RoomManager
                         break;
                 }
             }
-            else
+            else if (parentRoomNo != roomInfo.v_no)
             {
                 // Joins roomInfo to the existing parent as a child, even if roomInfo was itself a
                 // parent.
