@@ -196,9 +196,8 @@ namespace ElmeVia.Modules.RoomManager
                 czpwItemModel.t_dc_time = DateTime.Now;
                 czpwItemModel.v_bills_no = (string)ddNo;
                 czpwItemModel.t_place_order_time = DateTime.Now;
-                // Every staff record on the reservation is appended to every item, without
-                // matching on the item's guid, so each item carries the full staff list.
-                foreach (var com in comModelList)
+                // Only the staff records whose guid matches the item's guid are appended to it.
+                foreach (var com in comModelList.Where(t => t.v_guid == item.v_guid))
                 {
                     var staffModel = empModelList
                         .FirstOrDefault(t => t.pk == com.i_staff_pk);
@@ -209,15 +208,14 @@ namespace ElmeVia.Modules.RoomManager
                     {
                         czpwItemModel.v_no_specify_guest_name = czpwItemModel.v_no_specify_guest_name + com.v_staff_name + "|";
                         czpwItemModel.v_no_specify_guest_pk = czpwItemModel.v_no_specify_guest_pk + com.i_staff_pk.ToString() + "|";
-                        // staffModel is dereferenced without a null check, so a staff pk missing
-                        // from the employee list throws here.
-                        czpwItemModel.v_no_specify_guest_no = czpwItemModel.v_no_specify_guest_no + staffModel.v_no + "|";
+                        // A staff pk missing from the employee list contributes an empty number.
+                        czpwItemModel.v_no_specify_guest_no = czpwItemModel.v_no_specify_guest_no + (staffModel != null ? staffModel.v_no : "") + "|";
                     }
                     else
                     {
                         czpwItemModel.v_specify_guest_name = czpwItemModel.v_specify_guest_name + com.v_staff_name + "|";
                         czpwItemModel.v_specify_guest_pk = czpwItemModel.v_specify_guest_pk + com.i_staff_pk.ToString() + "|";
-                        czpwItemModel.v_specify_guest_no = czpwItemModel.v_specify_guest_no + staffModel.v_no + "|";
+                        czpwItemModel.v_specify_guest_no = czpwItemModel.v_specify_guest_no + (staffModel != null ? staffModel.v_no : "") + "|";
                     }
                 }
                 // The room is looked up again for every item with the same bill number, and the

@@ -696,21 +696,22 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ReserveManager
 
                 // Staff names, pks and numbers are joined as strings with "|" after each entry,
                 // for example "Li|Wang|". Staff of type 0 go to the non-specified fields and other
-                // types to the specified fields.
-                foreach (var bSE in baseSEList)
+                // types to the specified fields. Only the staff whose guid matches the item's guid
+                // are appended to it; a staff pk missing from the employee list adds an empty number.
+                foreach (var bSE in baseSEList.Where(e => e.v_guid == item.v_guid))
                 {
                     guestModel = items_salesman.FirstOrDefault(e => e.pk == bSE.i_staff_pk);
                     if (bSE.i_type == 0)
                     {
                         prestoreItem.v_no_specify_guest_name += (bSE.v_staff_name + "|");
                         prestoreItem.v_no_specify_guest_pk += (bSE.i_staff_pk.ToString() + "|");
-                        prestoreItem.v_no_specify_guest_no += (guestModel.v_no + "|");
+                        prestoreItem.v_no_specify_guest_no += ((guestModel != null ? guestModel.v_no : "") + "|");
                     }
                     else
                     {
                         prestoreItem.v_specify_guest_name += (bSE.v_staff_name + "|");
                         prestoreItem.v_specify_guest_pk += (bSE.i_staff_pk.ToString() + "|");
-                        prestoreItem.v_specify_guest_no += (guestModel.v_no + "|");
+                        prestoreItem.v_specify_guest_no += ((guestModel != null ? guestModel.v_no : "") + "|");
                     }
                 }
                 //转台时跟着修改
