@@ -168,6 +168,7 @@ namespace ElmeVia.Modules.RoomManager
             if (sd != null)
             {
                 m.i_ip_sound_music_set = sd.i_ip_sound_music_set.IntOrDefault();
+                m.i_ip_sound_volume = Convert.ToString(sd.i_ip_sound_volume);
 
                 // Setting 0 uses the built-in clip, and setting 1 uses the user's own clip. Any
                 // other value leaves the clip null, so only the spoken text is played.
