@@ -251,11 +251,11 @@ namespace ElmeVia.Modules.RoomManager
                         {
                             return;
                         }
-                        if (currentOrder.f_deposit_money == 0m)
+                        if (!currentOrder.f_deposit_money.HasValue || currentOrder.f_deposit_money == 0m)
                         {
                             return;
                         }
-                        // A null deposit passes the zero check above and makes .Value throw here.
+                        // A null or zero deposit returns at the check above, so .Value is set here.
                         jfs = currentOrder.f_deposit_money.Value;
                         if (czzlModel.i_remind > 0)
                         {
