@@ -162,6 +162,11 @@ namespace ElmeVia.Modules.RoomManager
                 }
                 else
                 {
+                    // A room added above during this call already holds its summed amount.
+                    if (ReferenceEquals(tempRoom, x))
+                    {
+                        continue;
+                    }
                     List<base_hand_info> handInfoModelLists = HandManager.Instance.GetRoomPkHandInfoModelList(x.pk);
                     if (handInfoModelLists != null && handInfoModelLists.Count > 0)
                     {
