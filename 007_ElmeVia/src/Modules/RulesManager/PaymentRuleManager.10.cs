@@ -31,6 +31,10 @@ namespace ElmeVia.Modules.RulesManager
                 s = s - 24;
             }
             decimal? hours = s - e.i_start;
+            if (hours < 0)
+            {
+                hours = hours + 24;
+            }
             // The hours past the session start become whole minutes, with any fraction cut off.
             // 1.5 hours gives 90.
             int minutes = (int)(hours * 60).Value;
