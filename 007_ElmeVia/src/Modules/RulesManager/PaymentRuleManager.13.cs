@@ -113,10 +113,10 @@ namespace ElmeVia.Modules.RulesManager
                     if(fee != null)
                     {
                         decimal chargeHours = 0;
-                        // The day check compares only the Day fields. When it differs by one or
+                        // The day check compares the calendar dates. When it differs by one or
                         // more, the current time is moved into the next day, so 01:30 becomes
                         // 25.5.
-                        if(DateTime.Now.Day - room.t_kaitai_time.Value.Day >= 1)
+                        if((DateTime.Now.Date - room.t_kaitai_time.Value.Date).Days >= 1)
                         {
                             // A fee window stored with an end below 24 is shifted by 24 hours as
                             // well, so both ends fall on the same next-day scale as nowHour. This
