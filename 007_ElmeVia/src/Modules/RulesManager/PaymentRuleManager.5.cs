@@ -57,15 +57,15 @@ namespace ElmeVia.Modules.RulesManager
                 {
                     periods = hours / Convert.ToDecimal(rules.i_bd_xs.Value);
                 }
-                // Convert.ToInt32 on a decimal rounds to the nearest whole number, with halves
-                // going to the even one, so whole periods are rounded rather than cut off. For
+                // decimal.ToInt32 drops the fractional part, so whole periods are cut off
+                // rather than rounded. For
                 // example, 4.5 hours on a 2-hour base at 10 gives periods 2.25, two periods and
                 // money 20.
-                money = Convert.ToDecimal(Convert.ToInt32(periods)) * rules.f_bd_xs_money.Value;
+                money = Convert.ToDecimal(decimal.ToInt32(periods)) * rules.f_bd_xs_money.Value;
 
                 // The remainder is the part of a period left after those whole periods. In the
                 // example, 0.25 of 2 hours times 60 gives 30 overflow minutes.
-                decimal remainder = periods - Convert.ToDecimal(Convert.ToInt32(periods));
+                decimal remainder = periods - Convert.ToDecimal(decimal.ToInt32(periods));
                 overMinutes = Convert.ToInt32(remainder * Convert.ToDecimal(rules.i_bd_xs.Value) * 60m);
 
                 // 剩余时长达到进位时长按一个周期收费
@@ -128,10 +128,10 @@ namespace ElmeVia.Modules.RulesManager
                 }
                 else if (billingType == 1)
                 {
-                    money = Convert.ToDecimal(Convert.ToInt32(hours)) * item.f_cc_mxs_money.Value;
-                    // These are the minutes past the rounded whole hours. The per-minute window
+                    money = Convert.ToDecimal(decimal.ToInt32(hours)) * item.f_cc_mxs_money.Value;
+                    // These are the minutes past the truncated whole hours. The per-minute window
                     // only counts minutes strictly above its start and at or below its end.
-                    int minutes = Convert.ToInt32((hours - Convert.ToDecimal(Convert.ToInt32(hours))) * 60m);
+                    int minutes = Convert.ToInt32((hours - Convert.ToDecimal(decimal.ToInt32(hours))) * 60m);
 
                     if (minutes > item.i_ccfz_start && minutes <= item.i_ccfz_end)
                     {
@@ -209,8 +209,8 @@ namespace ElmeVia.Modules.RulesManager
                     {
                         // 按小时及分钟时段收费
                         decimal hours = Convert.ToDecimal(string.Format("", minutes * 1d / 60d));
-                        money = Convert.ToDecimal(Convert.ToInt32(hours)) * firstRule.f_cc_mxs_money.Value;
-                        minutes = Convert.ToInt32((hours - Convert.ToDecimal(Convert.ToInt32(hours))) * 60m);
+                        money = Convert.ToDecimal(decimal.ToInt32(hours)) * firstRule.f_cc_mxs_money.Value;
+                        minutes = Convert.ToInt32((hours - Convert.ToDecimal(decimal.ToInt32(hours))) * 60m);
 
                         if (minutes > firstRule.i_ccfz_start && minutes <= firstRule.i_ccfz_end)
                         {
