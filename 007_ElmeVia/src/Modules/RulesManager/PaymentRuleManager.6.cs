@@ -87,7 +87,7 @@ namespace ElmeVia.Modules.RulesManager
                     }
                     continue;
                 }
-                if (session.i_start < n1 && session.i_end >= n1)
+                if (session.i_start <= n1 && session.i_end >= n1)
                 {
                     x += session.f_xsd_money.Value;
                 }
