@@ -101,7 +101,7 @@ namespace ElmeVia.Modules.RulesManager
             {
                 // Stays of an hour or less bill only minutes, priced by the session that contains
                 // the start hour.
-                restMinutes = (int)(ranges / 60);
+                restMinutes = (int)(ranges / 60 - (model.i_fz_mfz > 0 ? model.i_fz_mfz.Value : 0));
                 foreach (base_time_rules_session item in sessions)
                 {
                     if (item.i_start <= startHour && startHour <= item.i_end)
@@ -117,7 +117,7 @@ namespace ElmeVia.Modules.RulesManager
                 {
                     // This session opens after billing starts, so its full span is charged unless
                     // the stay ends inside it.
-                    if (item.i_start > startHour)
+                    if (item.i_start >= startHour)
                     {
                         if (endHour > startHour)
                         {
