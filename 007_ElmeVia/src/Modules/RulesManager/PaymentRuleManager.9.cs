@@ -100,7 +100,7 @@ namespace ElmeVia.Modules.RulesManager
             decimal day = totalHours / 24;
             if (day > 1)
             {
-                totalMoney += CalculateFullDayMoney(periodList) * Convert.ToInt32(day);
+                totalMoney += CalculateFullDayMoney(periodList) * Convert.ToInt32(Math.Floor(day));
             }
 
             System.TimeSpan enterTimeSpan1 = new System.TimeSpan(DateTime.Now.Ticks);
@@ -197,6 +197,10 @@ namespace ElmeVia.Modules.RulesManager
             decimal totalMoney = 0.0m;
             foreach (var item in baseRulesSessions)
             {
+                if (item.i_fzd <= 0)
+                {
+                    continue;
+                }
                 totalMoney += Convert.ToDecimal(item.i_end.Value - item.i_start.Value) * 60 / item.i_fzd.Value * item.f_fzd_money.Value;
             }
             return totalMoney;
