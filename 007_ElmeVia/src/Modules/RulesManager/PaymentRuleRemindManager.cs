@@ -200,7 +200,16 @@ namespace ElmeVia.Modules.RulesManager
                 if (rule == null)
                     continue;
 
-                calRemindTime(rule, null, hand, true);
+                try
+                {
+                    calRemindTime(rule, null, hand, true);
+                }
+                catch (Exception ex)
+                {
+                    string sError = string.Format("挂单信息 {0}-价格信息--{1}",
+                        hand.v_dd_no, ex.ToString());
+                    LogHelper.WriteInfoLog(typeof(PaymentRuleRemindManager), sError);
+                }
                 // Waits 50 ms between pending orders so a long list does not hold the UI thread in
                 // one go.
                 await delayRemind();
@@ -246,8 +255,8 @@ namespace ElmeVia.Modules.RulesManager
             if (isHand)
             {
                 // Integer division truncates to whole minutes, so 119 seconds count as 1 minute.
-                // These .Value reads throw when either field is null; for rooms the caller's catch
-                // logs it, for pending orders nothing catches it.
+                // These .Value reads throw when either field is null; for rooms and pending orders
+                // the caller's catch logs it.
                 leftTime = (hand.i_ztsc.Value + hand.i_jfsc.Value) / 60;
                 ddNo = hand.v_dd_no;
             }
