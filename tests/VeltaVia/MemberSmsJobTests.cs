@@ -87,5 +87,25 @@ namespace Zenraren.Tests.VeltaVia
             Assert.Equal(new[] { "尊敬的张三先生，本周足疗八折。【足道】" }, Received(members[0].v_mobile));
             Assert.Equal(new[] { "尊敬的李四女士，本周足疗八折。【足道】" }, Received(members[1].v_mobile));
         }
+
+        [Fact]
+        public void NoticeSentWhileAnotherIsGoingOutStillReachesTheGateway()
+        {
+            var random = new Random(Guid.NewGuid().GetHashCode());
+            string first = "139" + random.Next(10000000, 99999999), second = "139" + random.Next(10000000, 99999999);
+
+            // Two notices sent right after each other: the second arrives while the first is still
+            // being sent.
+            Assert.True(SMSFunctionManager.SendSMSInfo("zenraren-shop", "secret", new SendSMSContactsObject { m_listStrMobile = new List<string> { first } },
+                "本周足疗八折。【足道】", "周末活动", (ok, batch, answer) => { }));
+            Assert.True(SMSFunctionManager.SendSMSInfo("zenraren-shop", "secret", new SendSMSContactsObject { m_listStrMobile = new List<string> { second } },
+                "周末茶水免费。【足道】", "周末活动", (ok, batch, answer) => { }));
+
+            DateTime until = DateTime.Now.AddSeconds(60);
+            while (DateTime.Now < until && (Received(first).Count == 0 || Received(second).Count == 0))
+                Thread.Sleep(200);
+            Assert.Equal(new[] { "本周足疗八折。【足道】" }, Received(first));
+            Assert.Equal(new[] { "周末茶水免费。【足道】" }, Received(second));
+        }
     }
 }

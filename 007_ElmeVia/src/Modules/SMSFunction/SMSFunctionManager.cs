@@ -32,8 +32,8 @@ namespace ElmeVia.Modules.SMSFunction
         public static QuerySMSUserInfoResultDelegate delegateQuerySMSUserInfoResult = null;
 
         /// <summary>
-        /// At most one send thread runs at a time. A request that arrives while it is alive is
-        /// dropped (see StartSendSMSThread).
+        /// At most one send thread runs at a time. A request that arrives while it is alive waits
+        /// for it to finish before sending (see StartSendSMSThread).
         /// </summary>
         private static Thread threadSendSMSInfo = null;
         private static Thread threadQuerySMSBalance = null;
@@ -745,9 +745,8 @@ namespace ElmeVia.Modules.SMSFunction
         }
 
         /// <summary>
-        /// Starts the worker thread unless one is still alive. In that case the new object is
-        /// neither started nor queued, yet true is returned, so a second notification sent during a
-        /// long send is silently lost.
+        /// Starts the worker thread. If one is still alive, the new thread first waits for it to
+        /// finish, so sends run one after another.
         /// </summary>
         private static bool StartSendSMSThread(object e)
         {
@@ -757,6 +756,9 @@ namespace ElmeVia.Modules.SMSFunction
             if (threadSendSMSInfo != null && threadSendSMSInfo.IsAlive)
             {
                 //线程正在运行
+                Thread previousThread = threadSendSMSInfo;
+                threadSendSMSInfo = new Thread(() => { previousThread.Join(); GetSendSMSInfo(e); });
+                threadSendSMSInfo.Start();
                 bResult = true;
             }
             else
@@ -884,9 +886,16 @@ namespace ElmeVia.Modules.SMSFunction
                 // while the sent text gets the UTF-8 hex form from ToHexString.
                 string logContent = msgContent.Replace("[时间]", System.DateTime.Now.ToString("yyyy-MM-dd HH:mm"));
                 msgContent = msgContent.Replace("[时间]", ToHexString(System.DateTime.Now.ToString("yyyy-MM-dd HH:mm")));
-                // Each SendSMSAndSaveLog call logs rows for the whole member list, not only for
-                // this member (see SaveSendSMSInfoToDB).
-                smsHttpAPIRespondResult = SendSMSAndSaveLog(false, objectSendSMSInfo, memData.v_mobile, msgContent, logContent);
+                // Each SendSMSAndSaveLog call logs a row for this member only.
+                SendSMSInfoObject memberSendSMSInfo = new SendSMSInfoObject();
+                memberSendSMSInfo.m_strAccount = objectSendSMSInfo.m_strAccount;
+                memberSendSMSInfo.m_strPassword = objectSendSMSInfo.m_strPassword;
+                memberSendSMSInfo.m_strMsgContent = objectSendSMSInfo.m_strMsgContent;
+                memberSendSMSInfo.m_strMsgTitle = objectSendSMSInfo.m_strMsgTitle;
+                memberSendSMSInfo.m_timeCreateDateTime = objectSendSMSInfo.m_timeCreateDateTime;
+                memberSendSMSInfo.m_groupSendMemberContacts = new SendSMSContactsObject();
+                memberSendSMSInfo.m_groupSendMemberContacts.m_allMemberContacts = new List<mem_data> { memData };
+                smsHttpAPIRespondResult = SendSMSAndSaveLog(false, memberSendSMSInfo, memData.v_mobile, msgContent, logContent);
             }
             // Reports once at the end, always with success true, carrying only the last member's
             // result. If every member was skipped, that result is the default value.
