@@ -150,10 +150,10 @@ namespace ElmeVia.Modules.SchedulingManager
                 {
                     E1IPrJxeUJ = E1IPrJxeUJ.AddDays(-1);
                 }
-                // If today's end time has already passed, the whole window moves back one day, so
+                // If the start time is still to come, the whole window moves back one day, so
                 // the counted window is the latest one that has started rather than one still to
-                // come. Example: at 10:00 a 08:00 end becomes yesterday's shift.
-                if (IpOPC45Ke1 < DateTime.Now)
+                // come. Example: at 08:00 a 09:00 start becomes yesterday's shift.
+                if (E1IPrJxeUJ > DateTime.Now)
                 {
                     IpOPC45Ke1 = IpOPC45Ke1.AddDays(-1);
                     E1IPrJxeUJ = E1IPrJxeUJ.AddDays(-1);
