@@ -51,7 +51,7 @@ namespace ElmeVia.Modules.SchedulingManager
                 // positions first.
                 for (var i = 0; i < turnList.Count - 1; i++)
                 {
-                    for (var j = turnList.Count - 1 - i; j > 0; j--)
+                    for (var j = turnList.Count - 1; j > i; j--)
                     {
                         // Swap only when the earlier entry starts later and also has a higher
                         // rotation number, or the same rotation number and a higher fixed number;
