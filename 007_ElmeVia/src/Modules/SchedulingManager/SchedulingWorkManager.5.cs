@@ -92,9 +92,12 @@ namespace ElmeVia.Modules.SchedulingManager
                     #endregion
                     break;
             }
-            // Re-sorts by i_fixed_number. Because the sort is stable, ties keep the order chosen
-            // above, and the loop at the end follows this order.
-            m_listEmp = m_listEmp.OrderBy(o => o.empData.i_fixed_number).ToList();
+            // Sorts by i_fixed_number only when no mode above chose an order, and the loop at
+            // the end follows this order.
+            if (m_i_row_clock_mode < 0 || m_i_row_clock_mode > 6)
+            {
+                m_listEmp = m_listEmp.OrderBy(o => o.empData.i_fixed_number).ToList();
+            }
             // Only staff with outstanding UnOnClockAmount are logged and renumbered below.
             List<WordStaffInfo> resultList = m_listEmp.Where(o => o.UnOnClockAmount > 0).ToList();
 
