@@ -122,8 +122,9 @@ namespace ElmeVia.Modules.SchedulingManager
                 item.i_bye_clock_number = 0;
                 item.i_send_colck_number = 0;
                 item.i_turn_number = 0;
-                // From this point item.t_create_time holds the current time, so the list lookups
-                // further down compare against that time, not the original one.
+                // From this point item.t_create_time holds the current time, so the original one is
+                // kept for the list lookups further down.
+                var originalCreateTime = item.t_create_time;
                 item.t_create_time = DateTime.Now;
                 // The shift value is kept in i_original_number before i_now_number is cleared. The
                 // summary tip below reads it from there.
@@ -143,12 +144,12 @@ namespace ElmeVia.Modules.SchedulingManager
 
                 if (m_workList != null && m_workList.Count > 0)
                 {
-                    var existWordModel = m_workList.FirstOrDefault(p => p.i_emp_pk == item.i_emp_pk && p.t_create_time == item.t_create_time);
+                    var existWordModel = m_workList.FirstOrDefault(p => p.i_emp_pk == item.i_emp_pk && p.t_create_time == originalCreateTime);
                     if (existWordModel != null)
                     {
                         m_workList.Remove(existWordModel);
 
-                        var existTrueModel = m_trueWorkList.FirstOrDefault(p => p.i_emp_pk == item.i_emp_pk && p.t_create_time == item.t_create_time);
+                        var existTrueModel = m_trueWorkList.FirstOrDefault(p => p.i_emp_pk == item.i_emp_pk && p.t_create_time == originalCreateTime);
                         if (existTrueModel != null)
                         {
                             m_trueWorkList.Remove(existTrueModel);
