@@ -151,9 +151,10 @@ namespace ElmeVia.Modules.SchedulingManager
             if (item == null)
             {
                 o = o + "找不到考勤机配置或考勤机已禁用";
+                return flag;
             }
             o = o + "非签到时间段";
-            // Once past the start time the result is true whether or not a shift is found; o only
+            // Once past the start time the result is true when a shift is found; o only
             // collects the message text.
             return true;
         }
