@@ -76,17 +76,18 @@ namespace ElmeVia.Modules.WebManager
             // effect because the loop reads the static fields on each pass.
             if (m_threadCheckServiceChangeData != null && m_threadCheckServiceChangeData.IsAlive)
             {
+                m_isRequestStopCheckServiceChangeDataThread = false;
                 return;
             }
 
             LogHelper.WriteDebugLog(typeof(CheckServiceChangeDataManager), "增加线程：" + "Mac=" + m_localCompterMacAddress + "---" + m_isLocalService.ToString());
 
+            // The stop flag is cleared before Start, so a stop request left from an earlier stop
+            // does not end the new thread before its first poll.
+            m_isRequestStopCheckServiceChangeDataThread = false;
             m_threadCheckServiceChangeData = new Thread(CheckServiceChangeDataManagerAsync);
             m_threadCheckServiceChangeData.IsBackground = true;
             m_threadCheckServiceChangeData.Start();
-            // The stop flag is cleared after Start, so the new thread can briefly see a stop
-            // request left from an earlier stop and exit before its first poll.
-            m_isRequestStopCheckServiceChangeDataThread = false;
 
             LogHelper.WriteDebugLog(typeof(CheckServiceChangeDataManager), "数据变更检测线程已启动");
         }
@@ -103,7 +104,7 @@ namespace ElmeVia.Modules.WebManager
         /// <summary>
         /// 设备参数设置更新服务
         /// </summary>
-        private static async void CheckServiceChangeDataManagerAsync()
+        private static void CheckServiceChangeDataManagerAsync()
         {
             while (!m_isRequestStopCheckServiceChangeDataThread)
             {
@@ -151,7 +152,7 @@ namespace ElmeVia.Modules.WebManager
                 // The delay runs after every pass, including failed ones, so the service or queue
                 // is polled at most once every ten seconds; a stop request takes effect only after
                 // the current wait ends.
-                await Task.Delay(10000);
+                Thread.Sleep(10000);
             }
         }
 
