@@ -75,11 +75,12 @@ namespace JalneLio.Controller
             }
             catch (Exception ex)
             {
+                consumer = null;
                 QuaviNex.Log.LogHelper.WriteDebugLog(this.GetType(), "queue "+ queueName + " 失败信息：" + ex.Message);
             }
 
-            // If BasicConsume throws, a consumer object is still returned even though it is not
-            // registered on the queue.
+            // If BasicConsume throws, null is returned, since the consumer is not registered on
+            // the queue.
             return consumer;
         }
 
