@@ -66,11 +66,11 @@ namespace JalneLio
         public bool CreateQueue(string ccode,string scode, TZXMQEnum zenrarenMQEnum)
         {
             bool bFlag = false;
-            // The number is parsed and re-printed, so "007" is stored as "7"; a non-numeric code
-            // throws here before any connection work. The stored value is what the reconnect loop
-            // passes back in, while the exchange and queue names in this call use the raw scode
-            // argument.
-            m_scode = long.Parse(scode).ToString();
+            // The number is parsed only as a check, so a non-numeric code throws here before any
+            // connection work. The raw code is stored and is what the reconnect loop passes back
+            // in, matching the exchange and queue names built from the scode argument.
+            long.Parse(scode);
+            m_scode = scode;
             m_ccode = ccode;
             if (mqMsgCallBack == null)
             {
@@ -348,15 +348,20 @@ namespace JalneLio
                 // Recorded again here so that every reconnect attempt, not only a shutdown,
                 // restarts the 60-second window in SendMessage.
                 dt = DateTime.Now;
+                if (string.IsNullOrEmpty(m_scode))
+                {
+                    return;
+                }
                 // Everything is torn down first so that CreateQueue sees a null connection and
                 // channels and builds fresh ones instead of reusing dead objects.
                 DestroyMQiModel();
 
                 ManualResetEventSlim mreTimeOut = new ManualResetEventSlim(false);
 
-                // Retries every 3 seconds until one full pass finishes without an exception, then
-                // Set ends the loop. The calling thread is held for the whole time, including the
-                // connection's shutdown event thread when the loop starts from there.
+                // Retries every 3 seconds until one full pass finishes without an exception and
+                // with every queue created, then Set ends the loop. The calling thread is held for
+                // the whole time, including the connection's shutdown event thread when the loop
+                // starts from there.
                 while (!mreTimeOut.Wait(3000))
                 {
                     try
@@ -364,28 +369,32 @@ namespace JalneLio
                         // Only message kinds with a registered handler get their queue and
                         // consumer rebuilt; a handler registered after this point is not picked up
                         // until the next reconnect.
+                        bool bAllOk = true;
                         if (delegateMQMsgBASE != null)
                         {
                             WriteMsg("mqSendHeartbeat createChannel BASE");
-                            CreateQueue(m_ccode, m_scode, TZXMQEnum.TZXMQ_BASE);
+                            bAllOk &= CreateQueue(m_ccode, m_scode, TZXMQEnum.TZXMQ_BASE);
                         }
                         if (delegateMQMsgMEM != null)
                         {
                             WriteMsg("mqSendHeartbeat createChannel MEM");
-                            CreateQueue(m_ccode, m_scode, TZXMQEnum.TZXMQ_MEM);
+                            bAllOk &= CreateQueue(m_ccode, m_scode, TZXMQEnum.TZXMQ_MEM);
                         }
                         if (delegateMQMsgAPP != null)
                         {
                             WriteMsg("mqSendHeartbeat createChannel APP");
-                            CreateQueue(m_ccode, m_scode, TZXMQEnum.TZXMQ_APP);
+                            bAllOk &= CreateQueue(m_ccode, m_scode, TZXMQEnum.TZXMQ_APP);
                         }
                         if (delegateMQMsgORDER != null)
                         {
                             WriteMsg("mqSendHeartbeat createChannel ORDER");
-                            CreateQueue(m_ccode, m_scode, TZXMQEnum.TZXMQ_ORDER);
+                            bAllOk &= CreateQueue(m_ccode, m_scode, TZXMQEnum.TZXMQ_ORDER);
                         }
 
-                        mreTimeOut.Set();
+                        if (bAllOk)
+                        {
+                            mreTimeOut.Set();
+                        }
                     }
                     catch(Exception ex)
                     {
