@@ -137,7 +137,8 @@ namespace JalneLio
             string stmp = "";
 
             //初始化门店号
-            m_scode = long.Parse(scode).ToString();
+            long.Parse(scode);
+            m_scode = scode;
 
             //初始化商户号
             m_ccode = ccode;
@@ -372,34 +373,38 @@ namespace JalneLio
 
                 ManualResetEventSlim _shutdownEvent = new ManualResetEventSlim(false);
                 // Waits grow by 5 s per attempt (5 s, 10 s, 15 s, ...); the loop ends only after
-                // one pass completes without an exception, so it retries until the broker is
-                // reachable again.
+                // one pass completes without an exception and with every queue created, so it
+                // retries until the broker is reachable again.
                 for (int i = 1; !_shutdownEvent.Wait(i * 5000); i++)
                 {
                     try
                     {
                         // Only functions with a registered handler are recreated, so a handler
                         // must be assigned before the connection drops for its queue to come back.
+                        bool allCreated = true;
                         if (delegateMQMsgBAP != null)
                         {
                             LogHelper.WriteDebugLog(GetType(), "重新创建BAP消息队列！");
-                            CreateQueue(m_ccode, m_scode, TZXMQEnum.TZXMQ_BAP);
+                            allCreated &= CreateQueue(m_ccode, m_scode, TZXMQEnum.TZXMQ_BAP);
                         }
 
                         if (delegateMQMsgMEM != null)
                         {
                             LogHelper.WriteDebugLog(GetType(), "重新创建MEM消息队列！");
-                            CreateQueue(m_ccode, m_scode, TZXMQEnum.TZXMQ_MEM);
+                            allCreated &= CreateQueue(m_ccode, m_scode, TZXMQEnum.TZXMQ_MEM);
                         }
 
                         if (delegateMQMsgSCO != null)
                         {
                             LogHelper.WriteDebugLog(GetType(), "重新创建SCO消息队列！");
-                            CreateQueue(m_ccode, m_scode, TZXMQEnum.TZXMQ_SCO);
+                            allCreated &= CreateQueue(m_ccode, m_scode, TZXMQEnum.TZXMQ_SCO);
                         }
 
                         //跳出循环
-                        _shutdownEvent.Set();
+                        if (allCreated)
+                        {
+                            _shutdownEvent.Set();
+                        }
                     }
                     catch (Exception ex)
                     {
