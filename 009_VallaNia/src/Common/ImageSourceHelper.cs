@@ -4,6 +4,7 @@ using System.Windows;
 using System.IO;
 using System.Windows.Interop;
 using System.Drawing;
+using System.Runtime.InteropServices;
 
 namespace VallaNia.Common
 {
@@ -25,15 +26,20 @@ namespace VallaNia.Common
                     // copy of the pixels.
                     using (var b = new System.Drawing.Bitmap(imgPath))
                     {
+                        IntPtr hBitmap = b.GetHbitmap();
                         try
 
                         {
-                            bitmapImage = (BitmapSource)System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(b.GetHbitmap(),
+                            bitmapImage = (BitmapSource)System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
                                 IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
                         }
                         catch
                         {
                             bitmapImage = null;
+                        }
+                        finally
+                        {
+                            DeleteObject(hBitmap);
                         }
                     }
                 }
@@ -52,15 +58,26 @@ namespace VallaNia.Common
         /// </summary>
         public static BitmapSource BitmapToBitmapImage(System.Drawing.Bitmap bitmap)
         {
+            IntPtr hBitmap = IntPtr.Zero;
             try
             {
-                return (BitmapSource)System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(),
+                hBitmap = bitmap.GetHbitmap();
+                return (BitmapSource)System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
                                                IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
             }
             catch
             {
                 return null;
             }
+            finally
+            {
+                if (hBitmap != IntPtr.Zero)
+                    DeleteObject(hBitmap);
+            }
         }
+
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
     }
 }

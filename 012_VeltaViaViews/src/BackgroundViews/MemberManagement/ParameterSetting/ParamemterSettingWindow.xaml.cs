@@ -2114,8 +2114,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
             Bitmap bmpImage = VeltaVia.Modules.DeviceInterface.FingerReaderManager.GetCurrentFingerprintsImage();
             if (bCollectionSuccess && bmpImage != null)
             {
-                // The GDI bitmap handle from GetHbitmap is converted to a WPF image source.
-                BitmapSource source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bmpImage.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                // The helper converts through a GDI bitmap handle and deletes the handle afterwards.
+                BitmapSource source = VeltaVia.Modules.Common.ImageSourceHelper.BitmapToBitmapImage(bmpImage);
                 this.pictureBoxFingerprintReaderImage.Source = source;
             }
             // Cleared on both success and failure so the reader leaves test mode.

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media;
@@ -113,14 +114,21 @@ namespace VeltaVia.Modules.Common
 		public static BitmapSource BitmapToBitmapImage(System.Drawing.Bitmap bitmap)
 		{
 			BitmapSource result;
+			IntPtr hBitmap = IntPtr.Zero;
 			try
 			{
 				// Any failure, including a null bitmap, yields null rather than an exception.
-				result = Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+				hBitmap = bitmap.GetHbitmap();
+				result = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
 			}
 			catch
 			{
 				result = null;
+			}
+			finally
+			{
+				if (hBitmap != IntPtr.Zero)
+					DeleteObject(hBitmap);
 			}
 			return result;
 		}
@@ -138,13 +146,18 @@ namespace VeltaVia.Modules.Common
 				// The file is opened inside using so it is released once the HBITMAP copy exists.
 				using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(imgPath))
 				{
+					IntPtr hBitmap = bitmap.GetHbitmap();
 					try
 					{
-						result = Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+						result = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
 					}
 					catch
 					{
 						result = null;
+					}
+					finally
+					{
+						DeleteObject(hBitmap);
 					}
 				}
 			}
@@ -236,5 +249,9 @@ namespace VeltaVia.Modules.Common
 			}
 			return bitmapImage;
 		}
+
+		[DllImport("gdi32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		private static extern bool DeleteObject(IntPtr hObject);
 	}
 }
