@@ -85,10 +85,9 @@ namespace VallaNia.Modules.BackItemPrintManager.GoodTypeReturnPrint
             {
                 return;
             }
-            // The i_room_pk and i_hand_pk .Value calls throw if either key is null, before the
-            // null checks below are reached.
-            base_room_Info roomModle = RoomInfoManager.Instance.GetRoomInfoModel(pOrderModle.i_room_pk.Value);
-            base_hand_info handModle = HandManager.Instance.GetHandModel(pOrderModle.i_hand_pk.Value);
+            // A missing room or hand key leaves that record null for the checks below.
+            base_room_Info roomModle = pOrderModle.i_room_pk.HasValue ? RoomInfoManager.Instance.GetRoomInfoModel(pOrderModle.i_room_pk.Value) : null;
+            base_hand_info handModle = pOrderModle.i_hand_pk.HasValue ? HandManager.Instance.GetHandModel(pOrderModle.i_hand_pk.Value) : null;
             if (roomModle == null && handModle == null)
             {
                 return;
@@ -204,8 +203,8 @@ namespace VallaNia.Modules.BackItemPrintManager.GoodTypeReturnPrint
             #region 显示参数勾选的消费项列表打印数据
             string dayYaoFangShowItemTypeNos = PublicInfoManager.GetParamSettingValue(CodeNumberString._730, _JccsMacToVlaue);//显示参数勾选的消费项列表打印数据
             // The filter by selected type numbers applies only when the type list is non-empty and
-            // the show-all flag is on; otherwise every prestore item goes on.
-            if (!string.IsNullOrEmpty(dayYaoFangShowItemTypeNos) && dayYaoFangShowAllItem)
+            // the show-all flag is off; otherwise every prestore item goes on.
+            if (!string.IsNullOrEmpty(dayYaoFangShowItemTypeNos) && !dayYaoFangShowAllItem)
             {
                 string[] dayYaoFangShowItemTypeNoArr = dayYaoFangShowItemTypeNos.Split(',');//以，做为分隔符对数组进行切割
                 //查询满足勾选条件的小票记录
@@ -522,26 +521,26 @@ namespace VallaNia.Modules.BackItemPrintManager.GoodTypeReturnPrint
 
                     #region 计算需要打印的数据内容
                     goodsTotalMoney = new { totalMoney = 0m, };
-                    // The sums keep only items whose i_status is not 1, but the loop above already
-                    // dropped those, so with the current filtering these totals come out 0.
+                    // The sums keep only items whose i_status is 1, the returned items kept by the
+                    // loop above.
                     // Anonymous types are immutable, so each step builds a new instance to carry
                     // the running total.
-                    goodsOrderItems.Where(o => (((o.PrestoreItem.i_status) != (1)))).ToList().ForEach(o => goodsTotalMoney = new { totalMoney = goodsTotalMoney.totalMoney + o.PrestoreItem.f_total_money.Value, });
+                    goodsOrderItems.Where(o => (((o.PrestoreItem.i_status) == (1)))).ToList().ForEach(o => goodsTotalMoney = new { totalMoney = goodsTotalMoney.totalMoney + o.PrestoreItem.f_total_money.Value, });
                     slipCodeModel.GoodsMoney = goodsTotalMoney.totalMoney;
                     goodsTotalMoney = new { totalMoney = 0m, };
 
                     serverTotalMoney = new { totalMoney = 0m, };
-                    serverOrderItems.Where(o => (((o.PrestoreItem.i_status) != (1)))).ToList().ForEach(o => serverTotalMoney = new { totalMoney = serverTotalMoney.totalMoney + o.PrestoreItem.f_total_money.Value, });
+                    serverOrderItems.Where(o => (((o.PrestoreItem.i_status) == (1)))).ToList().ForEach(o => serverTotalMoney = new { totalMoney = serverTotalMoney.totalMoney + o.PrestoreItem.f_total_money.Value, });
                     slipCodeModel.ServerMoney = serverTotalMoney.totalMoney;
                     serverTotalMoney = new { totalMoney = 0m, };
 
                     goodsTotalAmount = new { totalAmount = 0m, };
-                    goodsOrderItems.Where(o => (((o.PrestoreItem.i_status) != (1)))).ToList().ForEach(o => goodsTotalAmount = new { totalAmount = goodsTotalAmount.totalAmount + o.PrestoreItem.f_amount.Value, });
+                    goodsOrderItems.Where(o => (((o.PrestoreItem.i_status) == (1)))).ToList().ForEach(o => goodsTotalAmount = new { totalAmount = goodsTotalAmount.totalAmount + o.PrestoreItem.f_amount.Value, });
                     slipCodeModel.GoodsNumber = goodsTotalAmount.totalAmount;
                     goodsTotalAmount = new { totalAmount = 0m, };
 
                     serverTotalAmount = new { totalAmount = 0m, };
-                    serverOrderItems.Where(o => (((o.PrestoreItem.i_status) != (1)))).ToList().ForEach(o => serverTotalAmount = new { totalAmount = serverTotalAmount.totalAmount + o.PrestoreItem.f_amount.Value, });
+                    serverOrderItems.Where(o => (((o.PrestoreItem.i_status) == (1)))).ToList().ForEach(o => serverTotalAmount = new { totalAmount = serverTotalAmount.totalAmount + o.PrestoreItem.f_amount.Value, });
                     slipCodeModel.ServerNumber = serverTotalAmount.totalAmount;
                     serverTotalAmount = new { totalAmount = 0m, };
 
