@@ -238,7 +238,7 @@ namespace VallaNia.Modules.BeAlonePrintManager.BeAlonePrint
                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal,
                                                                     new Action<object, object[]>(PrintCall),
                                                                     pd,
-                                                                    new object[1] { _DocViewer.Document.DocumentPaginator });
+                                                                    (object)new object[1] { _DocViewer.Document.DocumentPaginator });
             }
         }
     }
