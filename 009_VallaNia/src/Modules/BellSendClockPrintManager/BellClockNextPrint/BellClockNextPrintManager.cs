@@ -42,18 +42,17 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellClockNextPrint
         /// <param name="prestoreModel">预存信息 </param>
         public void ClockNextPrint(base_room_Info roomModel,emp_staff_info empModel,bill_prestore_item prestoreModel)
         {
-            // JJNumber is static and is set here, before the print is queued, but it is read later
-            // on the dispatcher in CreateFixedDocument. If two calls arrive before the first print
-            // runs, both slips show the serve state of the later call. i_serve_state must have a
-            // value, or reading .Value throws.
-            JJNumber = empModel.i_serve_state.Value;
+            // JJNumber is static and is read later on the dispatcher in CreateFixedDocument, so the
+            // value is taken here and set just before this call's print task runs. i_serve_state
+            // must have a value, or reading .Value throws.
+            int serveState = empModel.i_serve_state.Value;
             // Printing is queued on the UI dispatcher because FixedPage, DocumentViewer and
             // PrintDialog are WPF objects that must be created and used on the UI thread. The
             // caller returns at once, without waiting for the print.
             Application.Current.Dispatcher.BeginInvoke(
                 
              DispatcherPriority.Normal,
-                new Action(() => ClockPrintTask(roomModel, empModel, prestoreModel))
+                new Action(() => { JJNumber = serveState; ClockPrintTask(roomModel, empModel, prestoreModel); })
                                          );
 
         }
@@ -99,8 +98,8 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellClockNextPrint
         private static void PrintFixedDocument(object printerName, int printCount, EPrintType ePrintType, object empObj, object prestoreObj)
         {
             // m_printerString is static and is shared by CreateFixedDocument, for the page margin,
-            // and by PrintDocument, for the queue. A later call that changes it before the queued
-            // prints run sends the earlier copies to the new printer.
+            // and by PrintDocument, for the queue. Each queued copy sets it again to this call's
+            // printer just before PrintDocument runs.
             m_printerString = (String)printerName;
             FixedDocument fd = new FixedDocument();
             DocumentViewer dv = new DocumentViewer();
@@ -144,7 +143,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellClockNextPrint
             for (int i = 0; i < printCount; i++)
             {
                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal,
-                    new del(PrintDocument), pdlg, dv.Document.DocumentPaginator);
+                    new Action(() => { m_printerString = (String)printerName; PrintDocument(pdlg, dv.Document.DocumentPaginator); }));
             }
         }
 
