@@ -30,8 +30,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellGoodsPrint {
 
         /// <summary>
         /// Shared by every queued copy: PrintToQueue reads this when the callback runs, not when it
-        /// is queued. A later call can change it before earlier copies print, and those copies then
-        /// go to the newer printer.
+        /// is queued. Each queued copy sets it to its own printer just before PrintToQueue runs.
         /// </summary>
         private static string currentprinter = "";
         /// <summary>
@@ -114,14 +113,19 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellGoodsPrint {
             for (int i = 0; i < printCount; i++)
             {
                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal,
-                    new PrintQueueCallBack(PrintToQueue), pdlg, viewer.Document.DocumentPaginator);
+                    new Action(delegate ()
+                    {
+                        currentprinter = printerName;
+                        PrintToQueue(pdlg, viewer.Document.DocumentPaginator);
+                    }));
             }
         }
 
         private static void PrintToQueue(PrintDialog pdlg1, DocumentPaginator paginator)
         {
             DocumentPaginator paginator1 = paginator;
-            PrintQueue queue = PublicInfoManager.GetPrintQueue(currentprinter);
+            string printerName = currentprinter;
+            PrintQueue queue = PublicInfoManager.GetPrintQueue(printerName);
             // If the named printer has no queue, this copy is skipped without logging.
             if (queue != null)
             {
@@ -134,7 +138,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellGoodsPrint {
                 {
                     try
                     {
-                        pdlg1.PrintDocument(paginator1, currentprinter);//打印给打印对象  
+                        pdlg1.PrintDocument(paginator1, printerName);//打印给打印对象  
                     }
                     catch (System.Reflection.TargetInvocationException tex)
                     {
