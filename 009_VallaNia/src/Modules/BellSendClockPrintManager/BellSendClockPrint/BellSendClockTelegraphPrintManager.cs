@@ -75,9 +75,8 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellSendClockPrint
 
         private static void PrintSend(object p, int count, EPrintType type, List<bill_prestore_item> prestoreItemModelList, object p_2)
         {
-            // The printer name is kept in a static field and read later by the queued PrintToQueue
-            // calls and by the margin lookup, so a second slip started before those run will send
-            // earlier copies to the newer printer.
+            // The printer name is kept in a static field and read by the margin lookup; the queue
+            // is resolved below and set on this slip's dialog before its copies are posted.
             DefaultPrintQueueStr = p as string;
             FixedDocument doc = new FixedDocument();
             DocumentViewer documentViewer = new DocumentViewer();
@@ -104,6 +103,12 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellSendClockPrint
             // Pages are added after the viewer is given the document; the viewer and the paginator
             // passed below share the same FixedDocument, so the filled page is what gets printed.
             GetPrintFixedDocument(ref doc, type, prestoreItemModelList, p_2);
+            PrintQueue printQueue = GetPrintQueue(DefaultPrintQueueStr);
+            if (printQueue == null)
+            {
+                return;
+            }
+            pdlg.PrintQueue = printQueue;
             // Each copy is a separate dispatcher post reusing the same dialog and paginator; a
             // count of 3 gives three print jobs, not one job with three copies.
             for (int i = 0; i < count; i++)
@@ -118,10 +123,9 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellSendClockPrint
 
         private static void PrintToQueue(PrintDialog pdlg, DocumentPaginator paginator)
         {
-            // The queue is resolved when the posted call runs, not when PrintSend ran, so it uses
-            // whatever printer name is current at that moment; a null queue drops that copy
-            // silently.
-            PrintQueue printQueue = GetPrintQueue(DefaultPrintQueueStr);
+            // The queue was resolved when PrintSend ran and set on this slip's dialog, so later
+            // slips do not change where these copies go.
+            PrintQueue printQueue = pdlg.PrintQueue;
             if (printQueue != null)
             {
                 pdlg.PrintQueue = printQueue;
