@@ -153,8 +153,9 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellUpClockPrint
                     {
                         // One print call is queued per copy, so printAmount 3 queues three jobs of
                         // the same paginator. They run after this method returns, and each one
-                        // reads the static PrintName when it runs, not when it was queued.
-                        Application.Current.Dispatcher.BeginInvoke(new FuncCall(DoPrint), pdlg, viewerShow.Document.DocumentPaginator);
+                        // sets the static PrintName back to this call's printer before DoPrint.
+                        DocumentPaginator paginator = viewerShow.Document.DocumentPaginator;
+                        Application.Current.Dispatcher.BeginInvoke((Action)(() => { PrintName = printerName; DoPrint(pdlg, paginator); }));
                     }
                 }
 
