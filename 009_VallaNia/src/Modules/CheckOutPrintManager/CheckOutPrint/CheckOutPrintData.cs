@@ -517,9 +517,9 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     billMemInfoModel.MemName = consume_back.v_hy_name + "-" + memCardNo + "号";
                     billMemInfoModel.MemPoint = consume_back.f_jifen == null ? "0" : consume_back.f_jifen.ToString();
                     billMemInfoModel.MemTotalPoint = consume_back.f_sum_jifen == null ? "0" : consume_back.f_sum_jifen.ToString();
-                    // Both nullable casts need values present. The total-money line below instead
-                    // falls back to zero when the previous total is null.
-                    billMemInfoModel.MemLastMoney = (decimal)consume_back.f_last_total_money + (decimal)consume_back.f_total_money;
+                    // The current total cast needs a value present. The previous total falls back
+                    // to zero when null, as on the total-money line below.
+                    billMemInfoModel.MemLastMoney = (consume_back.f_last_total_money == null ? decimal.Zero : (decimal)consume_back.f_last_total_money) + (decimal)consume_back.f_total_money;
                     mem_type type = MemberProfileManager.Instance.getLxModel(consume_back.v_hy_lx_no);
                     if (type != null && type.i_youhui_type == 2)
                     {
@@ -546,10 +546,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             //设置账单打印模型的订单信息
             billCheckPrintModel.BillOrder = order_data;
 
-            if (checkoutType == EnumManager.CheckoutPrintType.CheckoutTypeNowPayment)//预结增加预结时间等参数
+            if (checkoutType == EnumManager.CheckoutPrintType.CheckoutTypeNowPayment && billPayments.Count > 0)//预结增加预结时间等参数
             {
-                // The pre-settlement path reads the first payment's bill number and batch. This
-                // needs at least one payment row.
+                // The pre-settlement path reads the first payment's bill number and batch; it is
+                // skipped when the trim above left no payment row.
                 bill_order_data_jfzd data_jfzd = BillsManager.Instance.getOrderDataItemModel(billPayments[0].v_bill_no, (int)billPayments[0].i_fkpc);
                 billCheckPrintModel.BillOrderDataInfo = data_jfzd;
                 billCheckPrintModel.CheckoutTypeNowPayment = true;
@@ -1246,7 +1246,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     billMemInfoModel.MemName = consume_back.v_hy_name + "-" + memCardNo + "号";
                     billMemInfoModel.MemPoint = consume_back.f_jifen == null ? "0" : consume_back.f_jifen.ToString();
                     billMemInfoModel.MemTotalPoint = consume_back.f_sum_jifen == null ? "0" : consume_back.f_sum_jifen.ToString();
-                    billMemInfoModel.MemLastMoney = (decimal)consume_back.f_last_total_money + (decimal)consume_back.f_total_money;
+                    billMemInfoModel.MemLastMoney = (consume_back.f_last_total_money == null ? decimal.Zero : (decimal)consume_back.f_last_total_money) + (decimal)consume_back.f_total_money;
                     mem_type type = MemberProfileManager.Instance.getLxModel(consume_back.v_hy_lx_no);
                     if (type != null && type.i_youhui_type == 2)
                     {
@@ -1268,10 +1268,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
 
             }
 
-            if (checkoutType == EnumManager.CheckoutPrintType.CheckoutTypeNowPayment)//预结增加预结时间等参数
+            if (checkoutType == EnumManager.CheckoutPrintType.CheckoutTypeNowPayment && billPayments.Count > 0)//预结增加预结时间等参数
             {
-                // The pre-settlement path reads the first payment's bill number and batch. This
-                // needs at least one payment row.
+                // The pre-settlement path reads the first payment's bill number and batch; it is
+                // skipped when the trim above left no payment row.
                 bill_order_data_jfzd data_jfzd = BillsManager.Instance.getOrderDataItemModel(billPayments[0].v_bill_no, (int)billPayments[0].i_fkpc);
                 billCheckPrintModel.BillOrderDataInfo = data_jfzd;
                 billCheckPrintModel.CheckoutTypeNowPayment = true;
@@ -1401,7 +1401,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                         ladderPlayer.ladderPlayerInfo = staffInfo.v_name + "" + staffInfo.v_no + "" + minutes.ToString() + "";
                         ladderPlayer.ladderPlayerTimer = "" + timeRule.t_kaitai_time.Value.ToString() + "" + timeRule.t_zanting_time.ToString();
                         ladderPlayer.startTime = "" + timeRule.t_kaitai_time.Value.ToString(SystemPrameter.DateFormatFull);
-                        ladderPlayer.endTime = "" + timeRule.t_zanting_time.Value.ToString(SystemPrameter.DateFormatFull);
+                        ladderPlayer.endTime = "" + timeRule.t_zanting_time?.ToString(SystemPrameter.DateFormatFull);
                         ladderPlayer.ladderPlayerMoney = "" + timeRule.f_checkout_money.Value.ToString();
                         billCheckPrintModel.BillLadderPlayerList.Add(ladderPlayer);
                     }

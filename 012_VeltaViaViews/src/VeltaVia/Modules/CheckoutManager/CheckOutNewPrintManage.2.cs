@@ -443,9 +443,9 @@ namespace VeltaVia.Modules.CheckoutManager
 
                     model.MemTotalPoint = members.f_sum_jifen != null ? members.f_sum_jifen.ToString() : "0";
 
-                    // The balance adds the previous total and this consumption total; both are
-                    // cast without a null check.
-                    model.MemLastMoney = (decimal)members.f_last_total_money + (decimal)members.f_total_money;
+                    // The balance adds the previous total and this consumption total; a missing
+                    // previous total counts as 0, as on the total-money line below.
+                    model.MemLastMoney = (members.f_last_total_money == null ? 0m : (decimal)members.f_last_total_money) + (decimal)members.f_total_money;
 
                     mem_type lxModel = MemberProfileManager.Instance.getLxModel(members.v_hy_lx_no);
                     if (lxModel != null && lxModel.i_youhui_type == 2)

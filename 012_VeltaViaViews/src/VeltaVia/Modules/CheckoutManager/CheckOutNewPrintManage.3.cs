@@ -501,7 +501,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     memInfoModel.MemPoint = memModel.f_jifen != null ? memModel.f_jifen.ToString() : " ";
                     memInfoModel.MemTotalPoint = memModel.f_sum_jifen != null ? memModel.f_sum_jifen.ToString() : " ";
                     // The balance shown is the prior total plus this consumption's total money.
-                    memInfoModel.MemLastMoney = memModel.f_last_total_money.Value + memModel.f_total_money.Value;
+                    memInfoModel.MemLastMoney = (memModel.f_last_total_money != null ? memModel.f_last_total_money.Value : 0) + memModel.f_total_money.Value;
                     mem_type memLevelModel = MemberProfileManager.Instance.getLxModel(memModel.v_hy_lx_no);
                     // Only level type 2 shows its fixed discount value followed by the discount
                     // word; every other level prints the same fixed label.

@@ -399,8 +399,8 @@ namespace VeltaVia.Modules.CheckoutManager
                     memInfoModel.MemPoint = memConsumption.f_jifen == null ? "-" : memConsumption.f_jifen.ToString();
                     memInfoModel.MemTotalPoint = memConsumption.f_sum_jifen == null ? "-" : memConsumption.f_sum_jifen.ToString();
                     // The remaining balance shown adds the balance before this consumption to this
-                    // consumption's amount. Both values must be present or .Value throws.
-                    memInfoModel.MemLastMoney = memConsumption.f_last_total_money.Value + memConsumption.f_total_money.Value;
+                    // consumption's amount; a missing previous balance counts as 0.
+                    memInfoModel.MemLastMoney = (memConsumption.f_last_total_money == null ? 0 : memConsumption.f_last_total_money.Value) + memConsumption.f_total_money.Value;
                     var mtype = MemberProfileManager.Instance.getLxModel(memConsumption.v_hy_lx_no);
                     if (null != mtype)
                     {
