@@ -313,7 +313,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     {
                         OQ8KAsNVk00y6xKFQYb(lb_line4, y0Wgi8NkvhSFecrYUqc(u));
                         TextBlock lb_line4_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(19674)) as TextBlock;
-                        if (lb_line4_title != null)
+                        if (lb_line4_title != null && mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)) > 0)
                             db7KTSNJD9e73X8u9Y4(lb_line4_title, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                     }
                 }
@@ -414,7 +414,8 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 }
                 // The creation time comes from the checkout record and uses the same format key as
                 // the print time below.
-                OQ8KAsNVk00y6xKFQYb(lb_create_time, ((bill_checkout_info)gL2KQImMqhLrIY6stUy(u)).t_create_time.Value.ToString((string)u4MslRmZwVf1ZxQkqsr(1718)));
+                if (gL2KQImMqhLrIY6stUy(u) != null)
+                    OQ8KAsNVk00y6xKFQYb(lb_create_time, ((bill_checkout_info)gL2KQImMqhLrIY6stUy(u)).t_create_time.Value.ToString((string)u4MslRmZwVf1ZxQkqsr(1718)));
             }
 
             TextBlock lb_print_time = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(1700)) as TextBlock;
