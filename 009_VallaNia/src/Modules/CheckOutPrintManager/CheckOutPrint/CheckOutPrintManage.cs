@@ -142,6 +142,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 dc = new DocumentViewer();
             }
             dialog = new System.Windows.Controls.PrintDialog();
+            // A configured printer that cannot be found leaves the default queue in place.
+            PrintQueue queue = VallaNia.Common.PublicInfoManager.GetPrintQueue(printerName);
+            if (queue != null)
+                dialog.PrintQueue = queue;
 
             if (ePrintType == EnumManager.EPrintType.Report_58)
             {
