@@ -350,10 +350,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             foreach (var pa in pack)
             {
                 // A loose line must be status 0, have no list type, have quantity exactly 1, match
-                // the detail's type and pk, and not have i_ydc 2. Lines with a larger quantity are
-                // never merged.
+                // the detail's type and pk, and not have i_ydc 2 or 3. Lines with a larger quantity
+                // are never merged.
                 mayBill = itemList.FirstOrDefault(o => o.i_status == 0 && (o.i_item_list_type == "" || o.i_item_list_type == null)
-                    && o.i_item_classify == pa.i_type && o.f_amount == 1 && o.i_item_pk == pa.i_good_pk && o.i_ydc != 2);
+                    && o.i_item_classify == pa.i_type && o.f_amount == 1 && o.i_item_pk == pa.i_good_pk && o.i_ydc != 2 && o.i_ydc != 3);
                 if (mayBill == null)
                 {
                     //菜品在订单中查询不存在，但是在组合选项中却是默认的，则组合组合不可用。
