@@ -60,10 +60,9 @@ namespace VallaNia.Modules.GoodTypePrintManager.GoodTypePrint
             var billOrderData = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetBillOrderDataModel(ddno);
             if (billOrderData == null)
                 return;
-            // Both keys are read with .Value, so a bill without a room or a hand key throws here
-            // instead of returning.
-            var roomInfo = RoomInfoManager.Instance.GetRoomInfoModel(billOrderData.i_room_pk.Value);
-            var handsInfo = HandManager.Instance.GetHandModel(billOrderData.i_hand_pk.Value);
+            // A missing room or hand key leaves that lookup null, so the other one is used.
+            var roomInfo = billOrderData.i_room_pk.HasValue ? RoomInfoManager.Instance.GetRoomInfoModel(billOrderData.i_room_pk.Value) : null;
+            var handsInfo = billOrderData.i_hand_pk.HasValue ? HandManager.Instance.GetHandModel(billOrderData.i_hand_pk.Value) : null;
             if (roomInfo == null && handsInfo == null)
                 return;
             base_room_area roomArea = null;
