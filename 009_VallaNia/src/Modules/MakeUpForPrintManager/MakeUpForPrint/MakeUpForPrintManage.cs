@@ -298,7 +298,8 @@ namespace VallaNia.Modules.MakeUpForPrintManager.MakeUpForPrint
                     bool bL7 = PublicInfoManager.GetParamSetting("ShopAddress", "1");
                     if (string.IsNullOrEmpty(complanyInfo.v_shop_address) || !bL7)
                     {
-                        wr.Visibility = Visibility.Collapsed;
+                        if (wt != null)
+                            wt.Visibility = Visibility.Collapsed;
                     }
                     else
                     {
@@ -311,7 +312,8 @@ namespace VallaNia.Modules.MakeUpForPrintManager.MakeUpForPrint
                     bool bL8 = PublicInfoManager.GetParamSetting("ShopSetTel", "1");
                     if (string.IsNullOrEmpty(complanyInfo.v_shop_telphone) || !bL8)
                     {
-                        wt.Visibility = Visibility.Collapsed;
+                        if (wr != null)
+                            wr.Visibility = Visibility.Collapsed;
                     }
                     else
                     {
