@@ -170,7 +170,7 @@ namespace VallaNia.Modules.BathCenterLineUpPrintManager.BathCenterLineUpPrintMan
             TextBlock tblTime = fixPage.FindName("txtPrintTime") as TextBlock;
             if (tblTime != null)
             {
-                tblTime.Text = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss");
+                tblTime.Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             }
             TextBlock tblTotalNo = fixPage.FindName("txtTotalNo") as TextBlock;
             if (tblTotalNo != null)

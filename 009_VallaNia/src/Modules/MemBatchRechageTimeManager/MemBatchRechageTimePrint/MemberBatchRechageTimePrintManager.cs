@@ -213,7 +213,7 @@ namespace VallaNia.Modules.MemBatchRechageTimeManager.MemBatchRechageTimePrint
             //日期
             myTextBlock = p.FindName("PrintDate") as TextBlock;
             if (myTextBlock != null)
-            {myTextBlock.Text = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss");}
+            {myTextBlock.Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");}
 
             // 充值数量
             myTextBlock = p.FindName("ChargeAmount") as TextBlock;

@@ -305,7 +305,7 @@ namespace VallaNia.Modules.MeteringConsumptionPrintManager.MeteringConsumptionPr
             TextBlock T08 = pagi.FindName("T08") as TextBlock;
             if (T08 != null)
             {
-                T08.Text = System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss");
+                T08.Text = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             }
             #endregion
             #region T07 备注
