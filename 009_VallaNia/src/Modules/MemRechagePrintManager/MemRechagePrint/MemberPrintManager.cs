@@ -398,7 +398,7 @@ namespace VallaNia.Modules.MemRechagePrintManager.MemRechagePrint
 
             //设置会员总次数
             TextBlock mem_birthday = page.FindName("mem_birthday") as TextBlock;
-            if (mem_birthday != null)
+            if (mem_birthday != null && currentMemberModel != null)
             {
                 mem_birthday.Text = ((mem_data)currentMemberModel).i_total_time.ToString();
             }
