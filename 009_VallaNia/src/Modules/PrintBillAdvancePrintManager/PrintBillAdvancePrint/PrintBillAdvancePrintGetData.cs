@@ -670,10 +670,9 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                     }
                 }
             }
-            // The returned list is discarded here, but with merging on, the first row of each
-            // status group is still rewritten in place; the other rows of that group stay in
-            // prestoreItems, so the summed row and its parts are both passed on.
-            mergeAdvanceItems(prestoreItems);
+            // With merging on, the first row of each status group is rewritten in place and the
+            // merged list replaces prestoreItems, so only the summed row is passed on.
+            prestoreItems = mergeAdvanceItems(prestoreItems);
             prestoreItems = ItemsComManager.mergeAdvanceAddTuiDishes(prestoreItems);
             List<SellProductInfoModel> AllDatas = CheckOutUtilsManager.loadCheckOutItem(prestoreItems, memModel, IsCheckOut);
             if (IsCheckOut)
