@@ -315,38 +315,46 @@ namespace GarviTro.BLL.BusinessManager
                 model = db.mem_protocol_bill.FirstOrDefault(p => p.pk == pk);
                 if (model != null)
                 {
-                    // Type 0 bills belong to an agreement account and all others to a member,
-                    // mirroring how AddXYDD sets i_gztype.
-                    if (model.i_gztype == 0)
-                    {
-                        mem_protocol_info value = this.GetDWModel(model.f_pk.Value);
-                        if (value != null)
-                        {
-                            // For example, a debt of 250 minus a 50 bill gives 200. Nothing stops
-                            // the result from going below zero if the bill was already settled
-                            // elsewhere.
-                            value.f_qk_money = value.f_qk_money - model.f_xy_money;
-
-                            // UpdateDW saves through its own context, so the debt change is
-                            // committed even if removing the bill below fails.
-                            this.UpdateDW(value);
-                        }
-                    }
-                    else
-                    {
-                        var value = MemberProfileManager.Instance.getZLModel(model.f_pk.Value);
-                        if (value != null)
-                        {
-                            value.f_current_qk_money = value.f_current_qk_money - model.f_xy_money;
-                            MemberProfileManager.Instance.UpdateMemMoney(value);
-                        }
-                    }
+                    GiveBackBillDebt(model);
 
                     db.mem_protocol_bill.Remove(model);
                     flag = db.SaveChanges() > 0;
                 }
             }
             return flag;
+        }
+
+        /// <summary>
+        /// Takes the bill's f_xy_money off its owner's debt. A bill with a null f_pk throws when
+        /// .Value is read.
+        /// </summary>
+        private void GiveBackBillDebt(mem_protocol_bill model)
+        {
+            // Type 0 bills belong to an agreement account and all others to a member, mirroring
+            // how AddXYDD sets i_gztype.
+            if (model.i_gztype == 0)
+            {
+                mem_protocol_info value = this.GetDWModel(model.f_pk.Value);
+                if (value != null)
+                {
+                    // For example, a debt of 250 minus a 50 bill gives 200. Nothing stops the
+                    // result from going below zero if the bill was already settled elsewhere.
+                    value.f_qk_money = value.f_qk_money - model.f_xy_money;
+
+                    // UpdateDW saves through its own context, so the debt change is committed
+                    // even if removing the bill afterwards fails.
+                    this.UpdateDW(value);
+                }
+            }
+            else
+            {
+                var value = MemberProfileManager.Instance.getZLModel(model.f_pk.Value);
+                if (value != null)
+                {
+                    value.f_current_qk_money = value.f_current_qk_money - model.f_xy_money;
+                    MemberProfileManager.Instance.UpdateMemMoney(value);
+                }
+            }
         }
 
         /// <summary>
@@ -503,24 +511,7 @@ namespace GarviTro.BLL.BusinessManager
                     {
                         if (model.f_pk.HasValue)
                         {
-                            if (model.i_gztype == 0)
-                            {
-                                mem_protocol_info infoValue = this.GetDWModel(model.f_pk.Value);
-                                if (infoValue != null)
-                                {
-                                    infoValue.f_qk_money = infoValue.f_qk_money - model.f_xy_money;
-                                    this.UpdateDW(infoValue);
-                                }
-                            }
-                            else
-                            {
-                                var memValue = MemberProfileManager.Instance.getZLModel(model.f_pk.Value);
-                                if (memValue != null)
-                                {
-                                    memValue.f_current_qk_money = memValue.f_current_qk_money - model.f_xy_money;
-                                    MemberProfileManager.Instance.UpdateMemMoney(memValue);
-                                }
-                            }
+                            GiveBackBillDebt(model);
                         }
                         db.mem_protocol_bill.Remove(model);
                     }
