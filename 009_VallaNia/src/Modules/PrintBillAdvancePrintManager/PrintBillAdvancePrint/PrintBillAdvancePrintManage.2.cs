@@ -307,12 +307,12 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
         WrapPanel springPanel = FindElement(page, GetString(5058)) as WrapPanel;
         if (springText != null && springPanel != null)
         {
-          if (IsPrintOptionEnabled(GetString(5080), GetString(1080)))
+          if (IsPrintOptionEnabled(GetString(5080), GetString(1080)) && GetCheckoutInfo(data) != null)
           {
-            // Both spring values are read with .Value, so the checkout info and both nullable
-            // amounts must be set, or this throws.
-            decimal springMoney = ((bill_checkout_info)GetCheckoutInfo(data)).f_sprring_money.Value;
-            decimal springDiscount = ((bill_checkout_info)GetCheckoutInfo(data)).f_sprring_yh_money.Value;
+            // Spring amounts are shown only when checkout info exists; an unset amount counts as
+            // zero.
+            decimal springMoney = ((bill_checkout_info)GetCheckoutInfo(data)).f_sprring_money.GetValueOrDefault();
+            decimal springDiscount = ((bill_checkout_info)GetCheckoutInfo(data)).f_sprring_yh_money.GetValueOrDefault();
             SetText(springText, CalculateSpringAmount(springMoney, springDiscount).ToString((string)GetString(894)));
           }
           else
