@@ -31,6 +31,8 @@ namespace ObleTra.API
         public static DateTime startDate = DateTime.Now.AddDays(-1);
 
         public static Thread m_updateDataVersionThread;
+
+        private static bool m_lastUpdateSucceeded;
         /// <summary>
         /// Refreshes the codes used in the request URLs, then starts the sync worker unless one is
         /// already running. A call made while the previous worker is still alive does nothing more.
@@ -366,6 +368,10 @@ namespace ObleTra.API
             // Runs synchronously on this worker, so the records are applied before the version
             // below is saved.
             getWebUpdateDataThreadMethod(param);
+            if (!m_lastUpdateSucceeded)
+            {
+                return;
+            }
 
             // Marks a full sync as done, which starts a new six-hour window for the shortcut
             // above.
@@ -594,6 +600,7 @@ namespace ObleTra.API
         /// </summary>
         public static void getWebUpdateDataThreadMethod(string jsonParam)
         {
+            m_lastUpdateSucceeded = false;
             ObleTra.Common.HttpRequestParam httpRequestParam = new ObleTra.Common.HttpRequestParam();
             httpRequestParam.jlModel = WebSystemManager.Instance.GetWebSjscj(5, "", 0);
             httpRequestParam.jsonParam = jsonParam;
@@ -622,6 +629,7 @@ namespace ObleTra.API
             {
                 string jsonDataStr = WebSystemManager.getDicValue(jsonResultDic, ResultKeyBase.RESULT_KEY_DATA);
                 parseUpdateDataResult(jsonDataStr);
+                m_lastUpdateSucceeded = true;
 
                 // Uploads run after the new records are stored, so they run with the updated local
                 // data.
