@@ -71,7 +71,7 @@ namespace ObleTra.API.APPManager
             dic.Add(WebSystemManager.ID_KEY_NAME, WebSystemManager.getDicValue(dicParam, WebSystemManager.ID_KEY_NAME));
             Dictionary<string, object> dicData = new Dictionary<string, object>();
             dicData.Add(WebSystemManager.HAND_KEY_NAME, handModel.v_no);
-            dicData.Add(WebSystemManager.BILL_NO_KEY_NAME, handModel.v_dd_no);
+            dicData.Add(WebSystemManager.BILL_NO_KEY_NAME, billNo);
             dicData.Add(WebSystemManager.EXCHANGE_NO_KEY_NAME, exchangeValue);
             dic.Add(WebSystemManager.DATA_KEY_NAME, dicData);
             return JsonHelper.ToJson(dic);
