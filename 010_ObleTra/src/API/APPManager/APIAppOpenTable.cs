@@ -154,12 +154,13 @@ namespace ObleTra.API.APPManager
                 }
             }
 
-            dic.Add("f_deposit_amount", billOrderData.f_deposit_money.Value.ToString("000000.00"));
+            dic.Add("f_deposit_amount", billOrderData.f_deposit_money.GetValueOrDefault().ToString("000000.00"));
             dic.Add("v_deposit_cashier_way_no", billOrderData.i_deposit_payment_type);
 
-            // The deposit payment type is read with .Value, so a bill with no deposit type throws.
+            // The deposit payment type is looked up only when the bill has one.
             // The way code and name are sent only when the type resolves.
-            depositPayType = (base_cashier_way)CashierWayManager.Instance.GetCashierWayModel(billOrderData.i_deposit_payment_type.Value);
+            if (billOrderData.i_deposit_payment_type.HasValue)
+                depositPayType = (base_cashier_way)CashierWayManager.Instance.GetCashierWayModel(billOrderData.i_deposit_payment_type.Value);
             if (depositPayType != null)
             {
                 dic.Add("v_deposit_cashier_way_code", depositPayType.v_no);
