@@ -80,7 +80,7 @@ namespace ObleTra.API.BaseDataRule
             //操作人的id,用于以后核查。
             dic.Add("i_operator_pk", ((HttpRequestParam)o).jlModel.i_operator_pk);
             //“delete”数据删除的操作方式。类似“insert”;“update”等。
-            dic.Add("v_operate_type", ((HttpRequestParam)o).jlModel.v_operator_name);
+            dic.Add("v_operate_type", "delete");
             //验签参数scode 
             dic.Add("scode", WebSystemManager.Instance.getScode());
             //唯一id作为删除的条件
