@@ -177,9 +177,8 @@ namespace ObleTra.API.BatchUploadManager
             _DicBase.Add("i_charging_type", ((GarviTro.mem_type)o).i_zs_type);
             if (!((GarviTro.mem_type)o).f_zs_rate.HasValue)
             {
-                // A null rate or amount sends the literal text "#0.00" rather than a formatted
-                // number such as "0.00", because the format pattern itself is added as the value.
-                _DicBase.Add("v_charging_rate", "#0.00");
+                // A null rate or amount sends a formatted zero, "0.00".
+                _DicBase.Add("v_charging_rate", 0m.ToString("#0.00"));
             }
             else
             {
@@ -187,7 +186,7 @@ namespace ObleTra.API.BatchUploadManager
             }
             if (!((GarviTro.mem_type)o).f_zs_money.HasValue)
             {
-                _DicBase.Add("v_charging_money", "#0.00");
+                _DicBase.Add("v_charging_money", 0m.ToString("#0.00"));
             }
             else
             {
