@@ -10,6 +10,7 @@ using GarviTro.BLL.WebUploadRecordManagement;
 using GarviTro.Common;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using ObleTra.API.BatchUploadManager;
 using ObleTra.API.BossUploadManager;
 using ObleTra.API.MemberManager.MemberData;
 using ObleTra.Common;
@@ -128,6 +129,17 @@ namespace Zenraren.Tests.ObleTra
             Assert.Null(MemberProfileManager.Instance.getZLModelByNo("M7002"));
             web_sjscjl record = WebUploadRecordManager.Instance.GetWebSjscjlList(2).Single(r => r.v_info == "K7002");
             Assert.Equal("refused by the stand-in cloud", record.v_return);
+        }
+
+        [Fact]
+        public void OtherSalaryIsPackagedWithItsAmount()
+        {
+            web_sjscjl record = new web_sjscjl { i_operator_pk = 1, v_operator_name = "收银员" };
+            emp_salary_money salary = new emp_salary_money { pk = 1, i_staff_pk = 1, f_else_money = 120.5m, t_create_time = new DateTime(2026, 12, 1) };
+
+            Dictionary<string, object> packaged = APIBatchUploadData.getDictionaryEmpOtherSalaryModel(record, new emp_staff_info { v_no = "E7001" }, salary);
+
+            Assert.Equal("120.50", packaged["money_else"]);
         }
     }
 }

@@ -104,7 +104,7 @@ namespace ObleTra.API.BatchUploadManager
             jsonDataDictionary.Add("department_name", departmentModel.v_name);
             jsonDataDictionary.Add("duty_no", dutyModel.v_no);
             jsonDataDictionary.Add("duty_name", dutyModel.v_name);
-            jsonDataDictionary.Add("base_pay", empInfo.f_base_pay.Value.ToString("yyyy-MM-dd HH:mm:ss"));
+            jsonDataDictionary.Add("base_pay", empInfo.f_base_pay.Value.ToString("0.00"));
             jsonDataDictionary.Add("txy_flag", empInfo.i_txy_flag);
             jsonDataDictionary.Add("js_flag", empInfo.i_js_flag);
             jsonDataDictionary.Add("bz_flag", empInfo.i_bz_flag);
@@ -145,7 +145,7 @@ namespace ObleTra.API.BatchUploadManager
             // be null.
             jsonDataDictionary.Add("year", item.t_create_time.Value.Year);
             jsonDataDictionary.Add("month", item.t_create_time.Value.Month);
-            jsonDataDictionary.Add("money_else", item.f_else_money.Value.ToString("yyyy-MM-dd HH:mm:ss"));
+            jsonDataDictionary.Add("money_else", item.f_else_money.Value.ToString("0.00"));
             jsonDataDictionary.Add("uuid", item.pk);
             return jsonDataDictionary;
         }
