@@ -109,7 +109,7 @@ namespace ObleTra.API.BatchUploadManager
                 // Details belong to a package when their v_package_no equals the package v_no. A
                 // package with no matches gets an empty detail list.
                 List<sale_package_detail> detailLs = sale_package_detail_list.Where(x => x.v_package_no == item.v_no).ToList();
-                content.Add(BuildDiscountContent(record, item, goodsTypes, itemTypes, detailLs));
+                content.Add(BuildPackageContent(record, item, goodsTypes, itemTypes, detailLs));
             }
             // The result is a Dictionary array returned as Array, one entry per package in input
             // order.
