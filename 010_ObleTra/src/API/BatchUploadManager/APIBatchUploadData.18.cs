@@ -119,10 +119,10 @@ namespace ObleTra.API.BatchUploadManager {
 
             //消费券格式
             List<sale_coupons_astrict> lsCouponsAstrict = MarketingProgramManager.Instance.GetCouponsAstrictModelList();
-            // When no coupon limit rows exist at all, the whole result is empty. This holds even
-            // for cashier ways whose i_djq_type is 0, which would not need any rows.
+            // When no coupon limit rows exist at all, an empty list is used, so every cashier way
+            // is still uploaded, including those whose i_djq_type is 0, which need no rows.
             if (lsCouponsAstrict == null || lsCouponsAstrict.Count == 0) {
-                return dList.ToArray();
+                lsCouponsAstrict = new List<sale_coupons_astrict>();
             }
 
             //遍历结账方式主表信息
