@@ -57,9 +57,9 @@ namespace ObleTra.API.BatchUploadManager
                 var m = list.FirstOrDefault(it => it.i_web_id == item.webId.ConvertStringToInt());
                 if (m == null)
                 {
-                    // Finding no local record for an entry stops the whole batch here, so later
-                    // entries in the list keep their old versions.
-                    return;
+                    // Finding no local record for an entry skips that entry, and later entries in
+                    // the list are still written.
+                    continue;
                 }
                 m.i_version = item.version.ConvertStringToInt();
                 m.i_web_id = item.webId.ConvertStringToInt();
