@@ -105,7 +105,7 @@ namespace ObleTra.API.BatchUploadManager
 
                     dic.Add("department_code", base64Encode(departModel.v_no));
                     dic.Add("identity_card", base64Encode(oper.v_id_card));
-                    dic.Add("birthday", convertDate(oper.t_birthday.Value));
+                    dic.Add("birthday", oper.t_birthday.HasValue ? (object)convertDate(oper.t_birthday.Value) : "");
 
                     if (discountModel != null)
                     {
