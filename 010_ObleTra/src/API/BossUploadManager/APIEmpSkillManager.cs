@@ -301,10 +301,11 @@ namespace ObleTra.API.BossUploadManager
                 // only a stored fingerprint that is also empty.
                 if (md5Value == empSkillResult.projectList)
                 {
+                    empList.Add(empSkillResult);
                     continue;
                 }
 
-                // Only entries whose fingerprint differs from the stored one are loaded into
+                // Entries whose fingerprint differs from the stored one are also loaded into
                 // empList, and each one gets an upload record.
                 empList.Add(empSkillResult);
                 web_sjscjl webSjscjl = new web_sjscjl();
