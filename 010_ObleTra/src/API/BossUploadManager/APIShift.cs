@@ -175,7 +175,7 @@ namespace ObleTra.API.BossUploadManager
             // The argument must be an HttpRequestParam; any other type makes this line throw.
             string jsonParam = (o as HttpRequestParam).jsonParam;
 
-            string url = string.Concat(WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL, WebSystemManager.ZENRAREN_HTTP_API_ADDRESS, "Api/Bpc/faPi/faPi");
+            string url = string.Concat(WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL, WebSystemManager.ZENRAREN_HTTP_API_ADDRESS.TrimEnd('/'), "/Api/Bpc/faPi/faPi");
             QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APIShift), "url=" + url + ", json=" + jsonParam);
 
             string responseData = HttpRequestManager.HttpPostRequest(o as HttpRequestParam, url);
