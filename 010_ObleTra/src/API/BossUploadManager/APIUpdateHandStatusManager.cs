@@ -244,6 +244,10 @@ namespace ObleTra.API.BossUploadManager
                 List<Dictionary<string, string>> list = new List<Dictionary<string, string>>();
                 foreach (var hand in handList)
                 {
+                    if (!hand.f_dd_money.HasValue)
+                    {
+                        continue;
+                    }
                     Dictionary<string, string> dic = new Dictionary<string, string>();
                     dic.Add("pk", hand.pk.ToString());
                     dic.Add("v_dd_money", hand.f_dd_money.Value.ToString("0.00"));
@@ -291,7 +295,7 @@ namespace ObleTra.API.BossUploadManager
                 // Cached entries whose pk no longer matches a current hand are dropped. They are
                 // not carried into handDicList and queue nothing.
                 var hand = handList.FirstOrDefault(m => m.pk.ToString() == item["pk"].ToString());
-                if (hand == null)
+                if (hand == null || !hand.f_dd_money.HasValue)
                 {
                     continue;
                 }
