@@ -380,7 +380,7 @@ namespace ObleTra.API.BossUploadManager
                 GarviTro.bill_prestore_item packageItem = list.FirstOrDefault(j => j.v_dishes_key == item.v_relevance_key && j.i_item_classify == 2);
                 if (packageItem != null)
                 {
-                    GarviTro.sale_package_data p = MarketingProgramManager.Instance.GetPackageDataModel(item.i_item_pk.Value);
+                    GarviTro.sale_package_data p = MarketingProgramManager.Instance.GetPackageDataModel(packageItem.i_item_pk.Value);
                     if (p != null)
                     {
                         dicItem.Add("package_no", p.v_no.ToString());
