@@ -97,11 +97,10 @@ namespace ObleTra.API.BossUploadManager
             dict_msg.Add("i_item_serve_time", serverItem.i_item_serve_time);
             dict_msg.Add("i_status", serverItem.i_status);
             dict_msg.Add("i_clock_way", serverItem.i_clock_way);
-            // .Value throws if any of the three times is null, so a service item missing one of
-            // them stops the upload with an exception rather than sending or deleting.
-            dict_msg.Add("t_pg_time", HttpRequestManager.DateTimeToLongTimeStamp(serverItem.t_pg_time.Value));
-            dict_msg.Add("t_sz_time", HttpRequestManager.DateTimeToLongTimeStamp(serverItem.t_sz_time.Value));
-            dict_msg.Add("t_xz_time", HttpRequestManager.DateTimeToLongTimeStamp(serverItem.t_xz_time.Value));
+            // Any of the three times that is not set is sent as an empty string.
+            dict_msg.Add("t_pg_time", serverItem.t_pg_time.HasValue ? HttpRequestManager.DateTimeToLongTimeStamp(serverItem.t_pg_time.Value) : "");
+            dict_msg.Add("t_sz_time", serverItem.t_sz_time.HasValue ? HttpRequestManager.DateTimeToLongTimeStamp(serverItem.t_sz_time.Value) : "");
+            dict_msg.Add("t_xz_time", serverItem.t_xz_time.HasValue ? HttpRequestManager.DateTimeToLongTimeStamp(serverItem.t_xz_time.Value) : "");
             dict_msg.Add("v_item_type",serverItem.i_item_type);
             // The service details go nested under "clockItem", while the top level carries the
             // clocking operator and the two venue codes.
