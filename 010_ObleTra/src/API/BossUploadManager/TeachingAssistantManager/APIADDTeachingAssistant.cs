@@ -125,9 +125,8 @@ namespace ObleTra.API.BossUploadManager.TeachingAssistantManager
             bodyParam.Add("i_jfsc", model.i_jfsc);//计费时长 
             bodyParam.Add("i_ztjf", model.i_ztjf);//暂停计费 
             bodyParam.Add("i_ztsc", model.i_ztsc);//暂停时长 
-            // A null pause time throws on this cast, so a record with no pause time set fails here
-            // rather than being packed.
-            bodyParam.Add("t_zanting_time", HttpRequestManager.DateTimeToLongTimeStamp((DateTime)model.t_zanting_time));//暂停时间 
+            // A record with no pause time set is packed without the pause time key.
+            if (model.t_zanting_time.HasValue) bodyParam.Add("t_zanting_time", HttpRequestManager.DateTimeToLongTimeStamp(model.t_zanting_time.Value));//暂停时间 
             bodyParam.Add("i_fwf_ztsc", model.i_fwf_ztsc);//服务费暂停时长 
             bodyParam.Add("t_kaitai_time", HttpRequestManager.DateTimeToLongTimeStamp((DateTime)model.t_kaitai_time));//开台时间 
  
