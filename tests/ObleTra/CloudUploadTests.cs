@@ -12,6 +12,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ObleTra.API.BatchUploadManager;
 using ObleTra.API.BossUploadManager;
+using ObleTra.API.CheckoutManager;
 using ObleTra.API.MemberManager.MemberData;
 using ObleTra.Common;
 using ObleTra.EvsaNo;
@@ -140,6 +141,25 @@ namespace Zenraren.Tests.ObleTra
             Dictionary<string, object> packaged = APIBatchUploadData.getDictionaryEmpOtherSalaryModel(record, new emp_staff_info { v_no = "E7001" }, salary);
 
             Assert.Equal("120.50", packaged["money_else"]);
+        }
+
+        [Fact]
+        public void BillWithoutShiftIsStillSentToHeadOffice()
+        {
+            string billNo = TestDatabase.NewNo("D");
+            Assert.True(BillsManager.Instance.AddBillOrderData(new bill_order_data
+            {
+                v_no = billNo, i_status = 2, i_people = 1, i_shift_pk = null, f_items_money = 100m,
+                t_start_time = DateTime.Now, t_open_room_time = DateTime.Now, t_pay_time = DateTime.Now
+            }));
+            // 007's WebServiceManager queues a bill for head office this way.
+            web_sjscjl record = WebSystemManager.Instance.GetWebSjscj((int)RCSynEnum.RCSynUploadEnum.RCSynUploadEnum_UpdateWebOrderInfo, billNo);
+
+            APIUpdateWebOrderInfo.UpdateWebOrderInfo(record);
+
+            JObject sent = Received("Supplier/UpdateSupplierInfo");
+            Assert.Equal(billNo, (string)sent["DBLSH"]);
+            Assert.Equal("SHIFT_UNKONWN", (string)sent["ACCOUNT"]);
         }
     }
 }

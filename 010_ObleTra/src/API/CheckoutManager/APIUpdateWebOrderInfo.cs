@@ -77,9 +77,8 @@ namespace ObleTra.API.CheckoutManager
 			{
 				return null;
 			}
-			// i_shift_pk is read through .Value, so a bill without a shift throws here instead of
-			// being sent.
-			emp_shift empShiftModel = ShiftManager.Instance.GetShiftModelJBPk(billOrderModel.i_shift_pk.Value);
+			// A bill without a shift has no shift model and is sent with the placeholder account.
+			emp_shift empShiftModel = billOrderModel.i_shift_pk.HasValue ? ShiftManager.Instance.GetShiftModelJBPk(billOrderModel.i_shift_pk.Value) : null;
 			req.Add("SHOPNO", WebSystemManager.Instance.getScode());
 			req.Add("DBLSH", billOrderModel.v_no);
 			req.Add("C_SHIFT", billOrderModel.i_shift_pk);
