@@ -163,11 +163,10 @@ namespace ObleTra.API.EmpInfoManager
                 //*? item
                 jsonMap.Add((string)"v_item_no", bytes.v_item_no);
 
-                // Value is read without a null check, so a row whose rate or amount is null throws
-                // here and the whole upload fails; each is sent as a string with two decimals,
-                // e.g. 3.5 becomes "3.50".
-                jsonMap.Add((string)"f_fzdktc_rato", bytes.f_fzdktc_rato.Value.ToString("#0.00"));
-                jsonMap.Add((string)"f_fzdktc_money", bytes.f_fzdktc_money.Value.ToString("#0.00"));
+                // A rate or amount that is not set is sent as null; otherwise each is sent as a
+                // string with two decimals, e.g. 3.5 becomes "3.50".
+                jsonMap.Add((string)"f_fzdktc_rato", bytes.f_fzdktc_rato?.ToString("#0.00"));
+                jsonMap.Add((string)"f_fzdktc_money", bytes.f_fzdktc_money?.ToString("#0.00"));
                 
                 jsonMap.Add((string)"i_fzdktc_type", bytes.i_fzdktc_type);
 
