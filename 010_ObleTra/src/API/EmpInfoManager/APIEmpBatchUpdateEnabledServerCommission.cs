@@ -63,12 +63,13 @@ namespace ObleTra.API.EmpInfoManager
 
                 string code = WebSystemManager.getDicValue(retDic, "code");
 
-                // Only a "500" code has its message treated as commission data in JSON form and
-                // applied locally; any other code is only logged.
-                if (code == "500")
+                // Any code other than "500" has its message, when there is one, treated as
+                // commission data in JSON form and applied locally; a "500" code is only logged.
+                if (code != "500")
                 {
                     String message = WebSystemManager.getDicValue(retDic, "message");
-                    parseResponseData(message, httpRequestParam);
+                    if (!string.IsNullOrEmpty(message))
+                        parseResponseData(message, httpRequestParam);
                     return;
                 }
 
