@@ -88,8 +88,8 @@ namespace ObleTra.API.EmpInfoManager.APIEmpAchievementCom
             var p = EmployeeManager.Instance.GetPerformanceCommissionModel(DataExtensions.ConvertStringToInt(hrp.jlModel.v_info));
             if (p == null) return res;
             // The web id read here is carried through retCode and appended to the URL token in
-            // saveApiInvokeResult. Value throws if i_web_id is null.
-            s = p.i_web_id.Value;
+            // saveApiInvokeResult; a row with no web id yet sends 0, as a new row does.
+            s = p.i_web_id.GetValueOrDefault();
             string no = "";
             // Type 0 means the staff key points to an employee. Any other type reads the number
             // from a duty record instead.

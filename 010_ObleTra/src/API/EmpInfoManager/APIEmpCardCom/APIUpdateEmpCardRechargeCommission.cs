@@ -114,9 +114,8 @@ namespace ObleTra.API.EmpInfoManager.APIEmpCardCom
                 return jStr;
 
             // The stored web id goes out as the "version" query value in the upload URL; a
-            // commission row with no web id throws here, since the nullable value is read without
-            // a check.
-            jlWebId = commissionModel.i_web_id.Value;
+            // commission row with no web id yet sends 0, as a new row does.
+            jlWebId = commissionModel.i_web_id.GetValueOrDefault();
 
             string no = "";
 
