@@ -13,6 +13,7 @@ using Newtonsoft.Json.Linq;
 using ObleTra.API.BatchUploadManager;
 using ObleTra.API.BossUploadManager;
 using ObleTra.API.CheckoutManager;
+using ObleTra.API.EmpInfoManager.APIEmpComMoney;
 using ObleTra.API.MemberManager.MemberData;
 using ObleTra.Common;
 using ObleTra.EvsaNo;
@@ -160,6 +161,17 @@ namespace Zenraren.Tests.ObleTra
             JObject sent = Received("Supplier/UpdateSupplierInfo");
             Assert.Equal(billNo, (string)sent["DBLSH"]);
             Assert.Equal("SHIFT_UNKONWN", (string)sent["ACCOUNT"]);
+        }
+
+        [Fact]
+        public void CommissionRecordDeleteNamesTheRecord()
+        {
+            // 007's WebServiceManager queues the delete with the record's pk as v_info.
+            web_sjscjl record = WebSystemManager.Instance.GetWebSjscj((int)RCSynEnum.RCSynUploadEnum.RCSynUploadEnum_DeleteEmpCommissionRecord, "7001");
+
+            APIDeleteEmpCommissionRecord.UploadDataInfoWeb(record);
+
+            Received("/" + WebSystemManager.Instance.getScode() + "/7001");
         }
     }
 }

@@ -41,7 +41,7 @@ namespace ObleTra.API.EmpInfoManager.APIEmpComMoney
 
             string vHostAddress = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL +
                         WebSystemManager.ZENRAREN_HTTP_API_ADDRESS +
-                        string.Format("/{0}/", WebSystemManager.Instance.getScode(), param);
+                        string.Format("/{0}/{1}", WebSystemManager.Instance.getScode(), param);
 
             QuaviNex.Log.LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, "【删除计件记录】地址：" + vHostAddress + "\n参数：" + vJson);
 
