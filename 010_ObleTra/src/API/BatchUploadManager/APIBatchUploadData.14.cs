@@ -92,13 +92,12 @@ namespace ObleTra.API.BatchUploadManager
             jsonDataDictionary.Add("no", empInfo.v_no);
             jsonDataDictionary.Add("gender", empInfo.i_gender);
             jsonDataDictionary.Add("state_type", empInfo.i_state_type);
-            // Birth and entry dates must be set; a null value makes .Value throw and stops the
-            // whole package.
-            jsonDataDictionary.Add("datetime_birth", ObleTra.Common.HttpRequestManager.DateTimeToLongTimeStamp(empInfo.t_datetime_birth.Value));
+            // A birth or entry date that is not set is sent as null.
+            jsonDataDictionary.Add("datetime_birth", empInfo.t_datetime_birth.HasValue ? (object)ObleTra.Common.HttpRequestManager.DateTimeToLongTimeStamp(empInfo.t_datetime_birth.Value) : null);
             jsonDataDictionary.Add("mobile_telephone", empInfo.v_mobile_telephone);
             jsonDataDictionary.Add("job_card", empInfo.v_job_card);
             jsonDataDictionary.Add("dwell_address", empInfo.v_dwell_address);
-            jsonDataDictionary.Add("datetime_entry", ObleTra.Common.HttpRequestManager.DateTimeToLongTimeStamp(empInfo.t_datetime_entry.Value));
+            jsonDataDictionary.Add("datetime_entry", empInfo.t_datetime_entry.HasValue ? (object)ObleTra.Common.HttpRequestManager.DateTimeToLongTimeStamp(empInfo.t_datetime_entry.Value) : null);
             jsonDataDictionary.Add("id_number", empInfo.v_id_number);
             jsonDataDictionary.Add("department_no", departmentModel.v_no);
             jsonDataDictionary.Add("department_name", departmentModel.v_name);

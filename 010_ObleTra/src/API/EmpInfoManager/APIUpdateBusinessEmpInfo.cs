@@ -166,13 +166,13 @@ namespace ObleTra.API.EmpInfoManager
             dic.Add("v_no", emp_staff.v_no);
             dic.Add("i_gender", emp_staff.i_gender);
             dic.Add("i_state_type", emp_staff.i_state_type);
-            // Birth and entry dates are not defaulted like the later times, so a null value here
-            // throws at .Value and stops the whole upload.
-            dic.Add("t_datetime_birth", HttpRequestManager.DateTimeToLongTimeStamp(emp_staff.t_datetime_birth.Value));
+            // Birth and entry dates are not defaulted like the later times; a missing value is
+            // sent as null.
+            dic.Add("t_datetime_birth", emp_staff.t_datetime_birth.HasValue ? (object)HttpRequestManager.DateTimeToLongTimeStamp(emp_staff.t_datetime_birth.Value) : null);
             dic.Add("v_mobile_telephone", emp_staff.v_mobile_telephone);
             dic.Add("v_job_card", emp_staff.v_job_card);
             dic.Add("v_dwell_address", emp_staff.v_dwell_address);
-            dic.Add("t_datetime_entry", HttpRequestManager.DateTimeToLongTimeStamp(emp_staff.t_datetime_entry.Value));
+            dic.Add("t_datetime_entry", emp_staff.t_datetime_entry.HasValue ? (object)HttpRequestManager.DateTimeToLongTimeStamp(emp_staff.t_datetime_entry.Value) : null);
             dic.Add("v_id_number", emp_staff.v_id_number);
 
             // When the department lookup fails only the stored name is sent and v_department_pk is
