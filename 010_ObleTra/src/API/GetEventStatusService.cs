@@ -146,18 +146,17 @@ namespace ObleTra.API
                 ///请求成功
                 if (code == "1")
                 {
-                    // On code "1" the server's message is returned, but the return value stays
-                    // false.
+                    // On code "1" the server's message is returned and the call returns true.
                     message = resultDic["message"].ToString();
-                    break;
+                    return true;
                 }
 
                 message = "未知返回类型" + resultDic.ToString() + "";
                 break;
             } while (LogicValueRelatedManager.IsDebugToExc());
 
-            // This method always returns false; callers must judge success from message and
-            // result.
+            // Any reply other than code "1" returns false; callers must judge the reason from
+            // message and result.
             RecvResult = false;
             return RecvResult;
         }
