@@ -89,7 +89,7 @@ namespace ObleTra.API.HandInfoManager
 
             dics.Add("v_scode", WebSystemManager.Instance.getScode());
             dics.Add("v_hand_no", item.v_no);
-            dics.Add("v_zdxf", item.v_name);
+            dics.Add("v_hand_name", item.v_name);
             dics.Add("v_hand_type", hand_type.v_no);
             dics.Add("v_room_area_no", room_area.v_no);
             dics.Add("v_hand_isn", item.v_hand_isn);
