@@ -101,10 +101,10 @@ namespace ObleTra.API.HandRuleManager
                 return null;
             }
 
-            // .Value throws if the role has no service item key; the consumption key below behaves
-            // the same way. serverInfo is reused for both lookups, so each result is read before
-            // the next call.
-            serverInfo = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(currentHandRole.i_server_pk.Value);
+            // A role without a service item key leaves serverInfo null; the consumption key below
+            // behaves the same way. serverInfo is reused for both lookups, so each result is read
+            // before the next call.
+            serverInfo = currentHandRole.i_server_pk.HasValue ? GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(currentHandRole.i_server_pk.Value) : null;
 
             // 查到了对应的服务项目信息
             if (serverInfo != null)
@@ -112,7 +112,7 @@ namespace ObleTra.API.HandRuleManager
                 serverNo = serverInfo.v_no;
             }
 
-            serverInfo = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(currentHandRole.i_consumption_server_pk.Value);
+            serverInfo = currentHandRole.i_consumption_server_pk.HasValue ? GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(currentHandRole.i_consumption_server_pk.Value) : null;
 
             // 查到了对应的算钟服务项目信息
             if (serverInfo != null)
