@@ -70,17 +70,16 @@ namespace ObleTra.API.HandRuleManager
                 return null;
             }
 
-            // The .Value read throws if i_server_pk is null; the role's service item key must be
-            // set before any check runs.
-            serviceModel = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(roleModel.i_server_pk.Value);
+            // A role without a service item key leaves serviceModel null and serverNo empty.
+            serviceModel = roleModel.i_server_pk.HasValue ? GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(roleModel.i_server_pk.Value) : null;
             if (serviceModel != null)
             {
                 serverNo = serviceModel.v_no;
             }
 
-            // Same rule for i_consumption_server_pk. Reusing serviceModel means a missing
+            // Same lookup for i_consumption_server_pk, skipped when it is null. Reusing serviceModel means a missing
             // consumption item leaves v empty rather than keeping the first item's code.
-            serviceModel = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(roleModel.i_consumption_server_pk.Value);
+            serviceModel = roleModel.i_consumption_server_pk.HasValue ? GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(roleModel.i_consumption_server_pk.Value) : null;
             if (serviceModel != null)
             {
                 v = serviceModel.v_no;
