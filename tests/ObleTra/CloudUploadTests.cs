@@ -119,6 +119,18 @@ namespace Zenraren.Tests.ObleTra
         }
 
         [Fact]
+        public void MemberAlreadyStoredIsUploadedAndKeepsTheCloudVersion()
+        {
+            Assert.True(MemberProfileManager.Instance.zlAdd(NewMember("M7003", "K7003")));
+            mem_data member = MemberProfileManager.Instance.getZLModelByNo("M7003");
+            string message = "";
+
+            Assert.True(APIAddMemberProfile.AddUpdateMemProfileData(member, ref message, null, null, null), message);
+
+            Assert.Equal(1, MemberProfileManager.Instance.getZLModelByNo("M7003").i_version);
+        }
+
+        [Fact]
         public void MemberTheCloudRefusesIsNotStoredAndItsRecordKeepsTheReason()
         {
             new WebClient().DownloadString("http://" + Cloud + "/__stub/fail?path=addzl.do&code=9");

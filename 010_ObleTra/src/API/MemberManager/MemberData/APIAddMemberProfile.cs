@@ -95,13 +95,15 @@ namespace ObleTra.API.MemberManager.MemberData
                     // version before the row is saved.
                     zlModel.i_version = DataExtensions.ConvertStringToInt(versionData.version);
 
-                    // Only a record with no local key is saved after a successful upload; a record
-                    // that already exists keeps the new i_version in memory only, because no
-                    // update is issued on this path. The re-push method below updates existing
-                    // rows instead.
+                    // A record with no local key is inserted after a successful upload; a record
+                    // that already exists is updated with the new i_version.
                     if (zlModel.pk <= 0)
                     {
                         ret = MemberProfileManager.Instance.zlAdd(zlModel);
+                    }
+                    else
+                    {
+                        ret = MemberProfileManager.Instance.zlUpdate(zlModel);
                     }
 
                 }
@@ -312,15 +314,14 @@ namespace ObleTra.API.MemberManager.MemberData
 
             dicSubsidiaryData.Add("name1", auxiliaryInformationModel.v_children1_name);
             dicSubsidiaryData.Add("sex1", auxiliaryInformationModel.i_children1_sex);
-            // Both children's birthdays are read with .Value, so a subsidiary record with any null
-            // birthday throws while the request is being built.
-            dicSubsidiaryData.Add("birthday1_ang", HttpRequestManager.DateTimeToLongTimeStamp(auxiliaryInformationModel.t_children1_birthday_gl.Value));
-            dicSubsidiaryData.Add("birthday1_ch", HttpRequestManager.DateTimeToLongTimeStamp(auxiliaryInformationModel.t_children1_birthday_nl.Value));
+            // A missing child birthday is sent as null.
+            dicSubsidiaryData.Add("birthday1_ang", auxiliaryInformationModel.t_children1_birthday_gl.HasValue ? (object)HttpRequestManager.DateTimeToLongTimeStamp(auxiliaryInformationModel.t_children1_birthday_gl.Value) : null);
+            dicSubsidiaryData.Add("birthday1_ch", auxiliaryInformationModel.t_children1_birthday_nl.HasValue ? (object)HttpRequestManager.DateTimeToLongTimeStamp(auxiliaryInformationModel.t_children1_birthday_nl.Value) : null);
 
             dicSubsidiaryData.Add("name2", auxiliaryInformationModel.v_children2_name);
             dicSubsidiaryData.Add("sex2", auxiliaryInformationModel.i_children2_sex);
-            dicSubsidiaryData.Add("birthday2_ang", HttpRequestManager.DateTimeToLongTimeStamp(auxiliaryInformationModel.t_children2_birthday_gl.Value));
-            dicSubsidiaryData.Add("birthday2_ch", HttpRequestManager.DateTimeToLongTimeStamp(auxiliaryInformationModel.t_children2_birthday_nl.Value));
+            dicSubsidiaryData.Add("birthday2_ang", auxiliaryInformationModel.t_children2_birthday_gl.HasValue ? (object)HttpRequestManager.DateTimeToLongTimeStamp(auxiliaryInformationModel.t_children2_birthday_gl.Value) : null);
+            dicSubsidiaryData.Add("birthday2_ch", auxiliaryInformationModel.t_children2_birthday_nl.HasValue ? (object)HttpRequestManager.DateTimeToLongTimeStamp(auxiliaryInformationModel.t_children2_birthday_nl.Value) : null);
 
             return dicSubsidiaryData;
         }
@@ -414,9 +415,9 @@ namespace ObleTra.API.MemberManager.MemberData
                 return;
             }
 
-            // The method returns early when isAllowUpload() is true and continues to the upload
-            // only when it is false, so the flag is read here in the opposite sense to its name.
-            if (WebSystemManager.Instance.isAllowUpload())
+            // The method returns early when isAllowUpload() is false and continues to the upload
+            // only when it is true.
+            if (!WebSystemManager.Instance.isAllowUpload())
             {
                 return;
             }

@@ -256,15 +256,15 @@ namespace ObleTra.API.MemberManager.MemberData
 
             dic.Add("child_name1", auxiliaryInformationModel.v_children1_name);//孩子1姓名	child_name1	子记录备用1	string	20	″″
             dic.Add("child_sex1", auxiliaryInformationModel.i_children1_sex);//孩子1性别	child_sex1	性别	int	1	0
-            // Birthdays use .Value, so a record that exists but lacks any child birthday throws
-            // here.
+            // The first child's birthdays use .Value, so a record that exists but lacks them throws
+            // here; missing second-child birthdays are sent as null.
             dic.Add("child_birthday_gl1", auxiliaryInformationModel.t_children1_birthday_gl.Value.DateTimeToLongTimeStamp());//孩子1生日公历	child_birthday_gl1	公历生日	int	11	0
             dic.Add("child_birthday_nl1", auxiliaryInformationModel.t_children1_birthday_nl.Value.DateTimeToLongTimeStamp());//孩子1生日农历	child_birthday_nl1	农历生日	int	11	0
 
             dic.Add("child_name2", auxiliaryInformationModel.v_children2_name);//孩子2姓名	child_name2	子记录备用1	string	20	″″
             dic.Add("child_sex2", auxiliaryInformationModel.i_children2_sex);//孩子2性别	child_sex2	性别	int	1	0
-            dic.Add("child_birthday_gl2", auxiliaryInformationModel.t_children2_birthday_gl.Value.DateTimeToLongTimeStamp());//孩子2生日公历	child_birthday_gl2	公历生日	int	11	0
-            dic.Add("child_birthday_nl2", auxiliaryInformationModel.t_children2_birthday_nl.Value.DateTimeToLongTimeStamp());//孩子2生日农历	child_birthday_nl2	农历生日	int	11	0
+            dic.Add("child_birthday_gl2", auxiliaryInformationModel.t_children2_birthday_gl.HasValue ? (object)auxiliaryInformationModel.t_children2_birthday_gl.Value.DateTimeToLongTimeStamp() : null);//孩子2生日公历	child_birthday_gl2	公历生日	int	11	0
+            dic.Add("child_birthday_nl2", auxiliaryInformationModel.t_children2_birthday_nl.HasValue ? (object)auxiliaryInformationModel.t_children2_birthday_nl.Value.DateTimeToLongTimeStamp() : null);//孩子2生日农历	child_birthday_nl2	农历生日	int	11	0
             
 
             return dic;
