@@ -106,7 +106,7 @@ namespace ObleTra.API.MemberManager.MemberData
                 return;
             }
 
-            if (ObleTra.EvsaNo.WebSystemManager.Instance.isAllowUpload())
+            if (!ObleTra.EvsaNo.WebSystemManager.Instance.isAllowUpload())
             {
                 return;
             }

@@ -145,7 +145,7 @@ namespace ObleTra.API.MemberManager.MemberData
             {
                 return;
             }
-            if (WebSystemManager.Instance.isAllowUpload())
+            if (!WebSystemManager.Instance.isAllowUpload())
             {
                 return;
             }

@@ -278,9 +278,9 @@ namespace ObleTra.API.MemberManager.MemberData
                 return;
             }
 
-            // Returns early when isAllowUpload() is true, so the profile is only sent from here
-            // when that check is false.
-            if (WebSystemManager.Instance.isAllowUpload())
+            // Returns early when isAllowUpload() is false, so the profile is only sent from here
+            // when uploads are allowed.
+            if (!WebSystemManager.Instance.isAllowUpload())
             {
                 return;
             }
