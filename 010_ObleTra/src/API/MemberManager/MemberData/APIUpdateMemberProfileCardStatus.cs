@@ -161,14 +161,14 @@ namespace ObleTra.API.MemberManager.MemberData
             }
             dic["child1name"] = auxiliaryInformationModel.v_children1_name;
             dic["child1gender"] = auxiliaryInformationModel.i_children1_sex;
-            // Once an auxiliary record exists, all four child birthdays must be set, since .Value
-            // throws on a missing date even when no second child is recorded.
+            // Once an auxiliary record exists, both first-child birthdays must be set, since .Value
+            // throws on a missing date; missing second-child dates are sent as null.
             dic["child1birthdayr"] = HttpRequestManager.DateTimeToLongTimeStamp(auxiliaryInformationModel.t_children1_birthday_gl.Value);
             dic["child1lunbirthday"] = HttpRequestManager.DateTimeToLongTimeStamp(auxiliaryInformationModel.t_children1_birthday_nl.Value);
             dic["child2name"] = auxiliaryInformationModel.v_children2_name;
             dic["child2gender"] = auxiliaryInformationModel.i_children2_sex;
-            dic["child2birthdayr"] = HttpRequestManager.DateTimeToLongTimeStamp(auxiliaryInformationModel.t_children2_birthday_gl.Value);
-            dic["child2lunbirthday"] = HttpRequestManager.DateTimeToLongTimeStamp(auxiliaryInformationModel.t_children2_birthday_nl.Value);
+            dic["child2birthdayr"] = auxiliaryInformationModel.t_children2_birthday_gl.HasValue ? (object)HttpRequestManager.DateTimeToLongTimeStamp(auxiliaryInformationModel.t_children2_birthday_gl.Value) : null;
+            dic["child2lunbirthday"] = auxiliaryInformationModel.t_children2_birthday_nl.HasValue ? (object)HttpRequestManager.DateTimeToLongTimeStamp(auxiliaryInformationModel.t_children2_birthday_nl.Value) : null;
             return dic;
         }
     }
