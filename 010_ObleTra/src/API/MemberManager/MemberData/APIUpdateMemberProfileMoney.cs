@@ -229,9 +229,9 @@ namespace ObleTra.API.MemberManager.MemberData
                 return;
             }
 
-            // When isAllowUpload returns true the method returns without uploading; the entry
+            // When isAllowUpload returns false the method returns without uploading; the entry
             // stays queued.
-            if (ObleTra.EvsaNo.WebSystemManager.Instance.isAllowUpload())
+            if (!ObleTra.EvsaNo.WebSystemManager.Instance.isAllowUpload())
             {
                 return;
             }
