@@ -116,9 +116,9 @@ namespace ObleTra.API.MemberManager.MemberType
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static Dictionary<string, object> BuildMemberTypeInfo(object o)
     {
-            // Every .Value in this method assumes the nullable column is set. A null discount
-            // package pk, money, rate or time makes .Value throw before anything is sent.
-            sale_discount_package faLBmodel = MarketingProgramManager.Instance.getFaLBModel(((mem_type)o).i_zkfa_pk.Value);
+            // Every other .Value in this method assumes the nullable column is set. A null money,
+            // rate or time makes .Value throw before anything is sent.
+            sale_discount_package faLBmodel = ((mem_type)o).i_zkfa_pk.HasValue ? MarketingProgramManager.Instance.getFaLBModel(((mem_type)o).i_zkfa_pk.Value) : (sale_discount_package)null;
             Dictionary<string, object> dictionary = new Dictionary<string, object>
             {
                 {
