@@ -107,7 +107,7 @@ namespace ObleTra.API.OperManager
             dic.Add("v_duty", modelOperator.v_duty);
             dic.Add("v_phone", modelOperator.v_phone);
             dic.Add("i_sex", modelOperator.i_sex);
-            dic.Add("v_birthday", HttpRequestManager.DateTimeToLongTimeStamp(modelOperator.t_birthday.Value));
+            dic.Add("v_birthday", modelOperator.t_birthday.HasValue ? HttpRequestManager.DateTimeToLongTimeStamp(modelOperator.t_birthday.Value) : string.Empty);
             dic.Add("v_id_card", modelOperator.v_id_card);
             dic.Add("v_address", modelOperator.v_address);
             dic.Add("v_email", modelOperator.v_email);
