@@ -75,16 +75,16 @@ namespace ObleTra.API.BatchUploadManager
                     if (bgt == null)
                         continue;
                     pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(37148), bgt.v_no);
-                    // Each f_ value is nullable and is read through .Value. A null price or split
-                    // amount on a matched detail throws InvalidOperationException and stops the
-                    // whole record.
+                    // Each f_ value is nullable. A null price on a matched detail throws
+                    // InvalidOperationException and stops the whole record; an unset split amount
+                    // is sent as zero.
                     pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(49846), i.f_price.Value.ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));
-                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50492), i.f_fzdk_tc.Value.ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));
-                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50508), i.f_zdk_tc.Value.ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));
-                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50522), i.f_jb_tc.Value.ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));
-                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50534), i.f_call_tc.Value.ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));
-                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50550), i.f_select_tc.Value.ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));
-                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50570), i.f_addBell_tc.Value.ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));
+                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50492), i.f_fzdk_tc.GetValueOrDefault().ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));
+                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50508), i.f_zdk_tc.GetValueOrDefault().ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));
+                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50522), i.f_jb_tc.GetValueOrDefault().ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));
+                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50534), i.f_call_tc.GetValueOrDefault().ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));
+                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50550), i.f_select_tc.GetValueOrDefault().ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));
+                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50570), i.f_addBell_tc.GetValueOrDefault().ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));
                     pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50592), i.i_default);
                     packdetails.Add(pc);
                 }

@@ -109,15 +109,15 @@ namespace ObleTra.API.PackageManager
                     }
                     dic.Add("good_type_no", goodsNoInfo.v_no);
 
-                    // These amounts are nullable; .Value throws if any one is null, which aborts
-                    // the whole upload for this package.
+                    // These amounts are nullable; .Value throws if the price is null, which aborts
+                    // the whole upload for this package; an unset surcharge is sent as 0.00.
                     dic.Add("price", item.f_price.Value.ToString("#0.00"));
-                    dic.Add("fzdk_tc", item.f_fzdk_tc.Value.ToString("#0.00"));
-                    dic.Add("zdk_tc", item.f_zdk_tc.Value.ToString("#0.00"));
-                    dic.Add("jb_tc", item.f_jb_tc.Value.ToString("#0.00"));
-                    dic.Add("call_tc", item.f_call_tc.Value.ToString("#0.00"));
-                    dic.Add("select_tc", item.f_select_tc.Value.ToString("#0.00"));
-                    dic.Add("addBell_tc", item.f_addBell_tc.Value.ToString("#0.00"));
+                    dic.Add("fzdk_tc", item.f_fzdk_tc.GetValueOrDefault().ToString("#0.00"));
+                    dic.Add("zdk_tc", item.f_zdk_tc.GetValueOrDefault().ToString("#0.00"));
+                    dic.Add("jb_tc", item.f_jb_tc.GetValueOrDefault().ToString("#0.00"));
+                    dic.Add("call_tc", item.f_call_tc.GetValueOrDefault().ToString("#0.00"));
+                    dic.Add("select_tc", item.f_select_tc.GetValueOrDefault().ToString("#0.00"));
+                    dic.Add("addBell_tc", item.f_addBell_tc.GetValueOrDefault().ToString("#0.00"));
                     dic.Add("default", item.i_default);
 
                     zhdpDetailDic.Add(dic);

@@ -164,16 +164,16 @@ namespace ObleTra.API.PackageManager
                         continue;
                     }
                     paramChild.Add("good_type", goodsType.v_no);
-                    // The nullable amounts are read with .Value, so a detail row that has a goods
-                    // type but a null price or surcharge field throws here and aborts the whole
-                    // upload.
+                    // The nullable price is read with .Value, so a detail row that has a goods
+                    // type but a null price throws here and aborts the whole upload; an unset
+                    // surcharge is sent as 0.00.
                     paramChild.Add("price", item.f_price.Value.ToString("0.00"));
-                    paramChild.Add("fzdk", item.f_fzdk_tc.Value.ToString("0.00"));
-                    paramChild.Add("zdk", item.f_zdk_tc.Value.ToString("0.00"));
-                    paramChild.Add("jb", item.f_jb_tc.Value.ToString("0.00"));
-                    paramChild.Add("call", item.f_call_tc.Value.ToString("0.00"));
-                    paramChild.Add("select", item.f_select_tc.Value.ToString("0.00"));
-                    paramChild.Add("addBell", item.f_addBell_tc.Value.ToString("0.00"));
+                    paramChild.Add("fzdk", item.f_fzdk_tc.GetValueOrDefault().ToString("0.00"));
+                    paramChild.Add("zdk", item.f_zdk_tc.GetValueOrDefault().ToString("0.00"));
+                    paramChild.Add("jb", item.f_jb_tc.GetValueOrDefault().ToString("0.00"));
+                    paramChild.Add("call", item.f_call_tc.GetValueOrDefault().ToString("0.00"));
+                    paramChild.Add("select", item.f_select_tc.GetValueOrDefault().ToString("0.00"));
+                    paramChild.Add("addBell", item.f_addBell_tc.GetValueOrDefault().ToString("0.00"));
                     paramChild.Add("default", item.i_default);
                     paramChildArray.Add(paramChild);
                 };
