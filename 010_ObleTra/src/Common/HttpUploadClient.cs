@@ -40,7 +40,7 @@ namespace ObleTra.Common
                     // The Content-Type header uses the boundary without those extra two.
                     string boundary = "--" + DateTime.Now.Ticks.ToString("x"); // 分隔符
                     string beginBoundary = string.Format("--{0}\r\n", boundary);
-                    string endBoundary = string.Format("--{0}--\r\n", boundary);
+                    string endBoundary = string.Format("\r\n--{0}--\r\n", boundary);
 
                     byte[] beginBoundaryBytes = parameter.Encoding.GetBytes(beginBoundary);
                     byte[] endBoundaryBytes = parameter.Encoding.GetBytes(endBoundary);
