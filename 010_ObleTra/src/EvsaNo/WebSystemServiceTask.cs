@@ -34,8 +34,8 @@ namespace ObleTra.EvsaNo
         private static bool webSystemDataFisrtFlg = false;
         /// <summary>
         /// Maps a change record's pk to the number of extra times that record has been seen
-        /// pending. Access in the polling loop goes through lock on this dictionary. It is emptied
-        /// every 200 polling rounds.
+        /// pending. Access in the polling loop goes through lock on this dictionary. Every 200
+        /// polling rounds, counters of records not seen pending in those rounds are dropped.
         /// </summary>
         private static Dictionary<int, int> webUploadRecordDicList = new Dictionary<int, int>();
 
@@ -132,19 +132,19 @@ namespace ObleTra.EvsaNo
             // pass has something to compare against.
             ObleTra.API.BossUploadManager.APIUpdateTableStatusManager.InitLastRoomList();
 
-            // Pushes room status about every 5 seconds, forever. The Sleep sits inside the try, so
-            // if UpdateRoomInfo throws, the wait is skipped and the next pass starts right after
-            // GC.Collect.
+            // Pushes room status about every 5 seconds, forever. The Sleep sits after the try, so
+            // the wait also runs when UpdateRoomInfo throws.
             while (true)
             {
                 try
                 {
                     ObleTra.API.BossUploadManager.APIUpdateTableStatusManager.UpdateRoomInfo();
-                    Thread.Sleep(5000);
                 }
                 catch
                 {
                 }
+
+                Thread.Sleep(5000);
 
                 // A full collection runs after every pass, whether or not the pass threw.
                 GC.Collect();
@@ -159,18 +159,19 @@ namespace ObleTra.EvsaNo
             // The previous hand-tag list is loaded once, before the loop, for later comparison.
             ObleTra.API.BossUploadManager.APIUpdateHandStatusManager.InitLastHandList();
 
-            // Same pattern as the room loop. The 5-second Sleep is skipped when UpdateHandInfo
-            // throws, so a failing call repeats with no wait.
+            // Same pattern as the room loop: the 5-second Sleep also runs when UpdateHandInfo
+            // throws.
             while (true)
             {
                 try
                 {
                     ObleTra.API.BossUploadManager.APIUpdateHandStatusManager.UpdateHandInfo();
-                    Thread.Sleep(5000);
                 }
                 catch
                 {
                 }
+
+                Thread.Sleep(5000);
 
                 GC.Collect();
             }
@@ -289,6 +290,7 @@ namespace ObleTra.EvsaNo
             // it. clearCount counts polling rounds. Each round takes at least 10 seconds plus 50
             // ms per record.
             int clearCount = 0;
+            HashSet<int> seenPkList = new HashSet<int>();
 
             while (true)
             {
@@ -354,6 +356,7 @@ namespace ObleTra.EvsaNo
                                 // 201.
                                 lock (webUploadRecordDicList)
                                 {
+                                    seenPkList.Add(web_sjscjl.pk);
                                     if (!webUploadRecordDicList.ContainsKey(web_sjscjl.pk))
                                     {
                                         webUploadRecordDicList.Add(web_sjscjl.pk, 0);
@@ -1262,8 +1265,8 @@ namespace ObleTra.EvsaNo
                 await Task.Delay(10000);
 
                 // Counts rounds, not records. After 200 rounds, roughly 2000 seconds or more,
-                // every retry counter is dropped. Each pending record then starts over from 0 on
-                // its next sighting.
+                // retry counters of records not seen pending in those rounds are dropped. Records
+                // still pending keep their counts.
                 clearCount++;
 
                 try
@@ -1272,7 +1275,14 @@ namespace ObleTra.EvsaNo
                     {
                         // This clear runs without taking the dictionary lock that the counting
                         // steps use.
-                        webUploadRecordDicList.Clear();
+                        foreach (int pk in new List<int>(webUploadRecordDicList.Keys))
+                        {
+                            if (!seenPkList.Contains(pk))
+                            {
+                                webUploadRecordDicList.Remove(pk);
+                            }
+                        }
+                        seenPkList.Clear();
                         clearCount = 0;
                     }
                 }
