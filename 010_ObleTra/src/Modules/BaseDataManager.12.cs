@@ -53,9 +53,9 @@ namespace ObleTra.Modules
             List<string> lstAdd = lstVersion.Select(e => e.v_coupon_name).Except(vehInfos.Select(e => e.v_coupon_name)).ToList();
             //获取删除数据
             List<string> lstDel = vehInfos.Select(e => e.v_coupon_name).Except(lstVersion.Select(e => e.v_coupon_name)).ToList();
-            // Only entries that are still on the server's list are kept, so UpdateLog can delete
-            // versioned coupons among them but never touches the ones dropped here.
-            vehInfos = vehInfos.Where(e => !lstDel.Contains(e.v_coupon_name)).ToList();
+            // Only entries that are no longer on the server's list are kept, so UpdateLog can delete
+            // versioned coupons among them but never touches the ones still listed.
+            vehInfos = vehInfos.Where(e => lstDel.Contains(e.v_coupon_name)).ToList();
             infos.AddRange(lstUpdate);
             infos.AddRange(lstAdd);
             UpdateLog(vehInfos);
