@@ -186,11 +186,11 @@ namespace ObleTra.Modules
         /// <returns></returns>
         public static bool UpdatePerformanceCommission(EmpAchievementCommissionParam performanceCommissionParam)
         {
-            // Only the rule's bounds, symbols, amounts and state flag are copied. Key, name, dates
-            // and v_performance_ID stay at their defaults, so the manager has to find the row by
-            // other means.
+            // Only the key and the rule's bounds, symbols, amounts and state flag are copied. Name,
+            // dates and v_performance_ID stay at their defaults.
             emp_performance_commission param = new emp_performance_commission
             {
+                pk = Convert.ToInt32(performanceCommissionParam.paramKey),
                 v_commision_percent_symbol_one = performanceCommissionParam.symbolOne,
                 n_commision_percent_start = performanceCommissionParam.percentStart,
                 v_commision_percent_symbol_two = performanceCommissionParam.symbolTwo,
