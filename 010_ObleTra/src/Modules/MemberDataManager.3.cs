@@ -259,11 +259,9 @@ namespace ObleTra.Modules
                         {
                             string message = $"当前会员卡类型:{mem_typeModel.v_name}({mem_typeModel.v_no})与服务器上不存在且发行门店为当前门店,已被删除";
                             SystemLogger.InsertLoggerToSystem(Constant.UpdateData, message, 0);
-                            // Passes the card type's pk, not the member's, so each matching member
-                            // triggers the same call with the same argument. For a type that is
-                            // new in this run, pk has not been assigned yet because the save comes
-                            // after this method.
-                            MemberProfileManager.Instance.zlDelete(mem_typeModel.pk);
+                            // Passes each matching member's own pk, so every such member record
+                            // is removed.
+                            MemberProfileManager.Instance.zlDelete(item.pk);
                         }
                     }
                 }
