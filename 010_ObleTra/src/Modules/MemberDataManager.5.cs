@@ -389,8 +389,9 @@ private static void saveMemberCoupons(object member, object profile)
 
         mem_data data = (mem_data)member;
         // Amounts are summed as integers, while f_amount is parsed as a decimal. Coupons of "3"
-        // and "5" give a total of 8. An amount like "2.5" makes int.Parse throw.
-        data.i_total_coupon_amount = data.i_total_coupon_amount + int.Parse(tem.amount);
+        // and "5" give a total of 8. An amount like "2.5" loses its fraction before it is added, as
+        // the member windows' own coupon totals do.
+        data.i_total_coupon_amount = data.i_total_coupon_amount + (int)zl.f_amount;
 
 
 
