@@ -101,18 +101,18 @@ namespace BribeRo
 		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 30, ArraySubType = UnmanagedType.U4)]
 		public UInt32[] Male_JiShi_Counts;
 		/// <summary>
-		/// The U4 subtype is four bytes, matching a float, so the 30 values occupy 120 bytes.
+		/// The R4 subtype is four bytes, matching a float, so the 30 values occupy 120 bytes.
 		/// </summary>
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 30, ArraySubType = UnmanagedType.U4)]
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 30, ArraySubType = UnmanagedType.R4)]
 		public float[] JiaZhong_Counts;
 		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 30, ArraySubType = UnmanagedType.U4)]
 		public UInt32[] JiShi_Types;
 
 		/// <summary>
-		/// Elements are Int64 while the subtype says U4; marshalling keeps the 8-byte element type,
-		/// so this block spans 240 bytes.
+		/// Elements are Int64 and the subtype is I8, so each card ID keeps its 8 bytes and this
+		/// block spans 240 bytes.
 		/// </summary>
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 30, ArraySubType = UnmanagedType.U4)]
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 30, ArraySubType = UnmanagedType.I8)]
 		public Int64[] Card_IDs;
 		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20, ArraySubType = UnmanagedType.U4)]
 		public UInt32[] MoShi_IDs;
@@ -130,7 +130,7 @@ namespace BribeRo
 		/// Reserved padding; the array still needs exactly 3 elements when the struct is
 		/// marshalled.
 		/// </summary>
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 3, ArraySubType = UnmanagedType.U4)]
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 3, ArraySubType = UnmanagedType.U1)]
 		public Byte[] Rev;//保留
 		/// <summary>
 		/// RoomNumber and AreaNumber are raw 4-byte buffers, not strings; pad shorter values to 4.
@@ -155,9 +155,9 @@ namespace BribeRo
 		/// <summary>
 		/// One entry per service main menu, up to 10, which fits ServiceMainCount.
 		/// </summary>
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 10, ArraySubType = UnmanagedType.U4)]
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 10, ArraySubType = UnmanagedType.U1)]
 		public Byte[] ServiceSubCount;//服务子类型名称数量列表
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 10, ArraySubType = UnmanagedType.U4)]
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 10, ArraySubType = UnmanagedType.U1)]
 		public Byte[] ShangPinSubCount;//商品子类型名称数量列表
 		public Byte FreeShangPinCount;//免费商品数量
 		public Byte JiShiTypeCount; //技师类型数量
@@ -174,7 +174,7 @@ namespace BribeRo
 		/// <summary>
 		/// Trailing reserved bytes that keep the total size; allocate 7 even when unused.
 		/// </summary>
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 7, ArraySubType = UnmanagedType.U4)]
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 7, ArraySubType = UnmanagedType.U1)]
 		public Byte[] Revlast;
 	}
 
@@ -201,7 +201,7 @@ namespace BribeRo
 		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20, ArraySubType = UnmanagedType.U4)]
 		public UInt32[] ShangPin_Count;
 
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20, ArraySubType = UnmanagedType.LPTStr)]
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20, ArraySubType = UnmanagedType.Struct)]
 		public ShangPin_Name_Struct[] ShangPin_Name_Array;
 	}
 
@@ -221,11 +221,11 @@ namespace BribeRo
 	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
 	public struct T_COMMAND_PARAM_KE_REN
 	{
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20, ArraySubType = UnmanagedType.LPStr)]
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20, ArraySubType = UnmanagedType.Struct)]
 		public T_COMMAND_PARAM_KE_REN_ShouPai_Number_Struct[] ShouPai_Number_Array;
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20, ArraySubType = UnmanagedType.LPStr)]
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20, ArraySubType = UnmanagedType.Struct)]
 		public T_COMMAND_PARAM_KE_REN_Room_Number_Struct[] Room_Number_Array;
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20, ArraySubType = UnmanagedType.LPStr)]
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20, ArraySubType = UnmanagedType.Struct)]
 		public T_COMMAND_PARAM_KE_REN_Bed_Number_Struct[] Bed_Number_Array;
 	}
 
