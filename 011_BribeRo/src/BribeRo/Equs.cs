@@ -170,13 +170,10 @@ namespace BribeRo
         /// <returns></returns>
         public bool Start()
         {
-            if (m_equ_list == null)
+            if (m_equ_list == null || CountEqus(m_equ_list) < 1)
             {
-                if (CountEqus(m_equ_list) > 1)
-                {
-                    NotifyUI(Config_Command_Type.IF8Info, return_Type.DataWrong, (string)LookupText(130));
-                    return false;
-                }
+                NotifyUI(Config_Command_Type.IF8Info, return_Type.DataWrong, (string)LookupText(130));
+                return false;
             }
             if (m_task_list.bIF8DLFreeShangPin)
             {
@@ -233,10 +230,10 @@ namespace BribeRo
                     NotifyUI(Config_Command_Type.IF8DLMoShiSub, return_Type.DataWrong, (string)LookupText(292));
                     return false;
                 }
-                // Only the first main group's sub groups are checked here.
-                if (CountItems(m_cfg.IF8DlMoshis) > 1)
+                // Every main group's sub groups are checked here.
+                if (CountItems(m_cfg.IF8DlMoshis) > 0)
                 {
-                    if (m_cfg.IF8DlMoshis[0].SubGroups == null)
+                    if (m_cfg.IF8DlMoshis.Any(g => g.SubGroups == null))
                     {
                         NotifyUI(Config_Command_Type.IF8DLMoShiSub, return_Type.DataWrong, (string)LookupText(292));
                         return false;
@@ -258,9 +255,9 @@ namespace BribeRo
                     NotifyUI(Config_Command_Type.IF8DLShangPinSub, return_Type.DataWrong, (string)LookupText(340));
                     return false;
                 }
-                if (CountItems(m_cfg.IF8DlShangPins) > 1)
+                if (CountItems(m_cfg.IF8DlShangPins) > 0)
                 {
-                    if (m_cfg.IF8DlShangPins[0].SubGroups == null)
+                    if (m_cfg.IF8DlShangPins.Any(g => g.SubGroups == null))
                     {
                         NotifyUI(Config_Command_Type.IF8DLShangPinSub, return_Type.DataWrong, (string)LookupText(340));
                         return false;
@@ -327,6 +324,7 @@ namespace BribeRo
             int iCt;
             List<Equipment> lt;
             bool lk;
+            bool bFinished = false;
 
             strGorup = (string)LookupText(446);
             m_i_group_index = 0;
@@ -967,6 +965,7 @@ namespace BribeRo
                                 {
                                     strInfo = string.Format((string)LookupText(2634), strGorup, GetEquNo(q));
                                     NotifyUI(Config_Command_Type.IF8DLRoomName, return_Type.Timeout, strInfo);
+                                    m_b_sending = false;
                                     strInfo = string.Format((string)LookupText(818), strGorup, GetEquName(q));
                                     NotifyUI(Config_Command_Type.IF8DLRoomName, return_Type.Info, strInfo);
                                 }
@@ -981,12 +980,17 @@ namespace BribeRo
                     strInfo = string.Format((string)LookupText(2680), strGorup, GetEquName(q));
                     NotifyUI(Config_Command_Type.IF8Info, return_Type.Info, strInfo);
                 }
+                bFinished = true;
             }
             finally
             {
                 if (lk)
                 {
                     ExitMonitor(lt);
+                }
+                if (!bFinished)
+                {
+                    m_thread = null;
                 }
             }
 
