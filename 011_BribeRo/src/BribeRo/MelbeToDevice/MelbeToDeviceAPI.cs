@@ -99,6 +99,7 @@ namespace BribeRo.MelbeToDevice
             }
             else
             {
+                DeviceEventHub.IsEnabled = false;
                 DeviceEventHub.EmptyLabel = "查询失败";
                 // On failure the reply body is the ANSI text of the failure label instead of table
                 // data, and its length is counted from the same label so pointer and length
@@ -108,7 +109,7 @@ namespace BribeRo.MelbeToDevice
             }
 
             // The result flag sent to the device is DeviceEventHub.IsEnabled, which this method
-            // sets only on success; the failure branch leaves it as it was before the call.
+            // sets to true on success and to false on failure.
             SmartBellNative.ReplyRoomStateMessage(dstIPAddress, MelbeTo_Port,
                                         0x00000000, nDeviceID,
                                         DeviceEventHub.IsEnabled, gbkZhuoTaiParmPointor, DeviceEventHub.PendingCount);
@@ -160,14 +161,15 @@ namespace BribeRo.MelbeToDevice
                     j++;
                 }
                 DeviceEventHub.EmptyLabel = "查询成功";
-                // On success BufferPointer carries the success text only for the voice
-                // announcement; NativeHandle and PendingCount are not set here, so the reply uses
-                // whatever values the shared hub already holds.
-                DeviceEventHub.BufferPointer = Marshal.StringToCoTaskMemAnsi((string)DeviceEventHub.EmptyLabel);
+                // On success the same ANSI copy of the success text is shared by the reply body
+                // and the voice message.
+                DeviceEventHub.BufferPointer = DeviceEventHub.NativeHandle = Marshal.StringToCoTaskMemAnsi((string)DeviceEventHub.EmptyLabel);
+                DeviceEventHub.PendingCount = StructMarshaler.CountEncodedBytes(DeviceEventHub.EmptyLabel);
                 DeviceEventHub.IsEnabled = true;
             }
             else
             {
+                DeviceEventHub.IsEnabled = false;
                 DeviceEventHub.EmptyLabel = "查询失败";
                 // On failure the same ANSI copy of the failure text is shared by the reply body
                 // and the voice message.
@@ -216,6 +218,7 @@ namespace BribeRo.MelbeToDevice
             }
             else
             {
+                DeviceEventHub.IsEnabled = false;
                 DeviceEventHub.StatusText = DeviceEventHub.EmptyLabel = "查询失败";
             }
 
@@ -279,6 +282,7 @@ namespace BribeRo.MelbeToDevice
             }
             else
             {
+                DeviceEventHub.IsEnabled = false;
                 DeviceEventHub.EmptyLabel = "查询失败";
             }
             // StatusText copies EmptyLabel so the displayed and spoken texts are identical for
@@ -330,6 +334,7 @@ namespace BribeRo.MelbeToDevice
             }
             else
             {
+                DeviceEventHub.IsEnabled = false;
                 DeviceEventHub.EmptyLabel = "发送失败";
                 DeviceEventHub.StatusText = DeviceEventHub.EmptyLabel;
             }
@@ -499,9 +504,12 @@ namespace BribeRo.MelbeToDevice
                 }
                 DeviceEventHub.EmptyLabel = "查询成功";
                 DeviceEventHub.IsEnabled = true;
+                DeviceEventHub.NativeHandle = Marshal.StringToCoTaskMemAnsi((string)DeviceEventHub.EmptyLabel);
+                DeviceEventHub.PendingCount = StructMarshaler.CountEncodedBytes(DeviceEventHub.EmptyLabel);
             }
             else
             {
+                DeviceEventHub.IsEnabled = false;
                 string strTextContent = "查询失败";
                 DeviceEventHub.EmptyLabel = strTextContent;
                 DeviceEventHub.StatusText = strTextContent;
@@ -510,8 +518,7 @@ namespace BribeRo.MelbeToDevice
             }
             // On success StatusText follows EmptyLabel, so the spoken text matches the reply text.
             DeviceEventHub.StatusText = DeviceEventHub.EmptyLabel;
-            // On success NativeHandle and PendingCount are not refreshed here and carry the values
-            // left in the shared hub by an earlier reply.
+            // NativeHandle and PendingCount describe the reply text set in either branch above.
             SmartBellNative.ReplyCheckKeRenGroupMessage(dstIPAddress, MelbeTo_Port,
                                                       0x00000000, nDeviceID,
                                                       DeviceEventHub.IsEnabled, ref stGuestParam, DeviceEventHub.NativeHandle, DeviceEventHub.PendingCount);
