@@ -620,6 +620,7 @@ namespace BribeRo
                         SelvoDorBellManager.Instance.UpdateInfoToJXDBellDevice(equs);
                         break;
                 }
+                result = true;
             }
             catch (Exception)
             {
@@ -679,7 +680,7 @@ namespace BribeRo
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool UpdateBellDeviceState(string deviceIpAddress, int deviceId)
         {
-            bool result = true;
+            bool result = false;
             switch (m_BellDeviceManufacturer)
             {
                 case ZENRARENBellDeviceManufacturerEnum.ZENRARENBellDevice_MelbeTo:
@@ -694,7 +695,7 @@ namespace BribeRo
                     if (onlineDevicesDic.ContainsKey(deviceIpAddress))
                     {
                         DateTime prevHbTime = onlineDevicesDic[deviceIpAddress];
-                        if (prevHbTime.AddSeconds(180000) > DateTime.Now)
+                        if (prevHbTime.AddMilliseconds(180000) > DateTime.Now)
                         {
                             result = true;
                         }
