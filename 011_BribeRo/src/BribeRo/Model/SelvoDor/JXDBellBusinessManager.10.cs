@@ -40,9 +40,9 @@ namespace BribeRo.Model.SelvoDor
         }
         public async void Decode1527(string deviceNo, int type, string msgContent)
         {
-            // The cut starts at the last ':' and keeps it, so "A:B:12" gives ":12". If no ':' is
-            // present, LastIndexOf returns -1 and Substring throws.
-            string msg = msgContent.Substring(msgContent.LastIndexOf(":"));
+            // The cut starts after the last ':', so "A:B:12" gives "12". If no ':' is
+            // present, the whole content is used.
+            string msg = msgContent.Substring(msgContent.LastIndexOf(":") + 1);
             await SendTypedMessageAsync(deviceNo, type, msg);
         }
         /// <summary>
