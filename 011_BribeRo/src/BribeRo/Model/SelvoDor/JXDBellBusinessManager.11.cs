@@ -11,8 +11,8 @@ namespace BribeRo.Model.SelvoDor
     {
         /// <summary>
         /// Runs as fire-and-forget async void, so the caller cannot await it or observe its
-        /// exceptions. Every failure ends in the catch below, and the download flags stay as they
-        /// were at that moment.
+        /// exceptions. Every failure ends in the catch below, which clears the download-in-progress
+        /// flag.
         /// </summary>
         async void ThreadTask_BellSetConfig()
         {
@@ -128,9 +128,9 @@ namespace BribeRo.Model.SelvoDor
                     {
                         if (!this.IsReady)
                         {
-                            // Returns outright, so no end report is sent, pending request handling
-                            // is not restarted, and IsDownloadIngData stays true.
-                            return;
+                            // Leaves the controller loop, so the end report, the restart and the
+                            // flag reset below still run.
+                            break;
                         }
                         if (this.SendBellCommand(equ.m_nEquName, this.BellConfig, equ))
                         {
@@ -152,12 +152,12 @@ namespace BribeRo.Model.SelvoDor
                     if (this.TaskQueue.bIF8DLMoShiSub)
                     {
                         this.RetryCount = 0;
-                        // An empty schedule list also returns outright, with the same effect as
-                        // the not-ready return above. This happens even after earlier controllers
-                        // have been processed.
+                        // An empty schedule list also leaves the controller loop, with the same
+                        // effect as the not-ready exit above. This happens even after earlier
+                        // controllers have been processed.
                         if (this.DeviceConfig.IF8DlMoshis.Count < 1)
                         {
-                            return;
+                            break;
                         }
                         // RetryCount is reset to 0 and then set to 1 for each step, so the
                         // reported attempt number is always 1.
@@ -320,6 +320,8 @@ namespace BribeRo.Model.SelvoDor
             }
             catch
             {
+                this.WorkerThread = null;
+                PublicVariables.IsDownloadIngData = false;
             }
         }
     }
