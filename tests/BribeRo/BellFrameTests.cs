@@ -117,5 +117,25 @@ namespace Zenraren.Tests.BribeRo
             device.Arrive(frame);
             Assert.Equal(1, calls);
         }
+
+        [Fact]
+        public void BookingQueryWithElevenTechniciansIsAnsweredAndStored()
+        {
+            int calls = 0;
+            MiriRix.SetBellDeviceQueryReservationTechDelegate((TechnicianStatusResult query, out List<TechnicianInfoResult> techs) =>
+            {
+                calls++;
+                techs = new List<TechnicianInfoResult>();
+                for (uint number = 1; number <= 11; number++)
+                {
+                    techs.Add(new TechnicianInfoResult { uintJiShiNumber = number, ISex = 1 });
+                }
+                return 0;
+            });
+            string frame = "192.168.1.24-0503-6013-cmd=querybook;bz=8004;kr=5003";
+            device.Arrive(frame);
+            device.Arrive(frame);
+            Assert.Equal(1, calls);
+        }
     }
 }

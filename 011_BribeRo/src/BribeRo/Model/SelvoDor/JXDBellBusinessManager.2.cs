@@ -1064,15 +1064,15 @@ namespace BribeRo.Model.SelvoDor
                                     obj_4.strJiShiNumber = technicianCardID;
                                     List<TechnicianInfoResult> techs;
                                     iRet = MiriRix.bellDeviceQueryReservationTechDelegate(obj_4, out techs);
-                                    // Room for ten technicians. An eleventh result would index
-                                    // past the arrays and throw into the outer catch. Sex 1 stays
-                                    // 1 and any other value is stored as 2.
+                                    // One slot per returned technician. Sex 1 stays 1 and any
+                                    // other value is stored as 2.
                                     T_COMMAND_PARAM_JI_SHI p = default(T_COMMAND_PARAM_JI_SHI);
                                     if (iRet == 0 && techs != null && techs.Count > 0)
                                     {
-                                        p.JiShi_Number = new uint[10];
-                                        p.JiShi_Sex = new uint[10];
+                                        p.JiShi_Number = new uint[techs.Count];
+                                        p.JiShi_Sex = new uint[techs.Count];
                                         int techIndex = 0;
+                                        screenText = "";
                                         foreach (var item in techs)
                                         {
                                             p.JiShi_Number[techIndex] = item.uintJiShiNumber;
@@ -1084,12 +1084,20 @@ namespace BribeRo.Model.SelvoDor
                                             {
                                                 p.JiShi_Sex[techIndex] = 2u;
                                             }
+                                            screenText = screenText + BellDeviceConstant.BELL_STR_TECH_NUMBER_PREFIX + p.JiShi_Number[techIndex].ToString() + BellDeviceConstant.BELL_STR_TECH_NUMBER_SUFFIX;
+                                            if (p.JiShi_Sex[techIndex] == 1u)
+                                            {
+                                                screenText = screenText + BellDeviceConstant.BELL_STR_TECH_SEX_OTHER;
+                                            }
+                                            else
+                                            {
+                                                screenText = screenText + BellDeviceConstant.BELL_STR_TECH_SEX_ZERO;
+                                            }
                                             ++techIndex;
                                         }
-                                        // A successful booking query shows an empty screen text,
-                                        // which the check after the switch replaces with the
-                                        // generic success text.
-                                        screenText = "";
+                                        // A successful booking query lists each booked
+                                        // technician's number and sex on the screen.
+                                        screenText = HandleEncoding(screenText);
                                         soundText = BellDeviceConstant.BELL_STR_VALUE_QUERY_SUCCESS;
                                         updateMainScreen = true;
                                         break;
