@@ -12,6 +12,8 @@ namespace BribeRo.Model.SelvoDor
 {
     public partial class JXDBellBusinessManager
     {
+        private readonly object wifiControlSync = new object();
+
         /// <summary>
         ///6字节协议呼叫
         /// </summary>
@@ -222,67 +224,70 @@ namespace BribeRo.Model.SelvoDor
                 //1.传输卡号信息
                 var hadNum = deviceNo;
 
-                jxd_ax_ole_bzq.SetLedNo(hadNum, 0);
+                lock (wifiControlSync)
+                {
+                    jxd_ax_ole_bzq.SetLedNo(hadNum, 0);
 
-                //2.呼叫类型设为0
-                jxd_ax_ole_bzq.SetCallType(1, 0, 1);
-                // All four channels have their call type reset to 0 first and are then set to
-                // roomUseState, so no channel keeps its earlier state.
-                jxd_ax_ole_bzq.SetCallType(1, 0, 2);
-                jxd_ax_ole_bzq.SetCallType(1, 0, 3);
-                jxd_ax_ole_bzq.SetCallType(1, 0, 4);
+                    //2.呼叫类型设为0
+                    jxd_ax_ole_bzq.SetCallType(1, 0, 1);
+                    // All four channels have their call type reset to 0 first and are then set to
+                    // roomUseState, so no channel keeps its earlier state.
+                    jxd_ax_ole_bzq.SetCallType(1, 0, 2);
+                    jxd_ax_ole_bzq.SetCallType(1, 0, 3);
+                    jxd_ax_ole_bzq.SetCallType(1, 0, 4);
 
-                // 设置呼叫器状态值 3.空房  4.请稍后 9.呼叫 10.即将到达
-                jxd_ax_ole_bzq.SetCallType(roomUseState, 1, 1);
-                jxd_ax_ole_bzq.SetCallType(roomUseState, 1, 2);
-                jxd_ax_ole_bzq.SetCallType(roomUseState, 1, 3);
-                jxd_ax_ole_bzq.SetCallType(roomUseState, 1, 4);
-                //按键对应灯长亮以及闪烁
-                jxd_ax_ole_bzq.SetLightType(int.Parse(roomUseState.ToString()), 1, 1, 1, 4);
-                // roomUseState is already an int, so int.Parse(roomUseState.ToString()) gives back
-                // the same value.
-                jxd_ax_ole_bzq.SetLightType(int.Parse(roomUseState.ToString()), 1, 2, 1, 4);
-                jxd_ax_ole_bzq.SetLightType(int.Parse(roomUseState.ToString()), 1, 3, 1, 4);
-                jxd_ax_ole_bzq.SetLightType(int.Parse(roomUseState.ToString()), 1, 4, 1, 4);
-                int flash = 0;
-                // Only states 3, 4, 9 and 10 map to a flash value, giving 0, 1, 2 and 3 in that
-                // order; any other state keeps flash at 0, which lights the same as an empty room.
-                if (int.Parse(roomUseState.ToString()) == 3)
-                {
-                    //3.空房 4.请稍后 9.呼叫 10.即将到达
-                    flash = 0;
-                }
-                else if (int.Parse(roomUseState.ToString()) == 4)
-                {
-                    //3.空房 4.请稍后 9.呼叫 10.即将到达
-                    flash = 1;
-                }
-                else if (int.Parse(roomUseState.ToString()) == 9)
-                {
-                    //3.空房 4.请稍后 9.呼叫 10.即将到达
-                    flash = 2;
-                }
-                else if (int.Parse(roomUseState.ToString()) == 10)
-                {
-                    //3.空房 4.请稍后 9.呼叫 10.即将到达
-                    flash = 3;
-                }
-                // The same flash value is written to all four channels, so every indicator light
-                // on the device shows one state.
-                jxd_ax_ole_bzq.SetLightValue(flash, 3, 1, 1);
-                jxd_ax_ole_bzq.SetLightValue(flash, 3, 1, 2);
-                jxd_ax_ole_bzq.SetLightValue(flash, 3, 1, 3);
-                jxd_ax_ole_bzq.SetLightValue(flash, 3, 1, 4);
+                    // 设置呼叫器状态值 3.空房  4.请稍后 9.呼叫 10.即将到达
+                    jxd_ax_ole_bzq.SetCallType(roomUseState, 1, 1);
+                    jxd_ax_ole_bzq.SetCallType(roomUseState, 1, 2);
+                    jxd_ax_ole_bzq.SetCallType(roomUseState, 1, 3);
+                    jxd_ax_ole_bzq.SetCallType(roomUseState, 1, 4);
+                    //按键对应灯长亮以及闪烁
+                    jxd_ax_ole_bzq.SetLightType(int.Parse(roomUseState.ToString()), 1, 1, 1, 4);
+                    // roomUseState is already an int, so int.Parse(roomUseState.ToString()) gives back
+                    // the same value.
+                    jxd_ax_ole_bzq.SetLightType(int.Parse(roomUseState.ToString()), 1, 2, 1, 4);
+                    jxd_ax_ole_bzq.SetLightType(int.Parse(roomUseState.ToString()), 1, 3, 1, 4);
+                    jxd_ax_ole_bzq.SetLightType(int.Parse(roomUseState.ToString()), 1, 4, 1, 4);
+                    int flash = 0;
+                    // Only states 3, 4, 9 and 10 map to a flash value, giving 0, 1, 2 and 3 in that
+                    // order; any other state keeps flash at 0, which lights the same as an empty room.
+                    if (int.Parse(roomUseState.ToString()) == 3)
+                    {
+                        //3.空房 4.请稍后 9.呼叫 10.即将到达
+                        flash = 0;
+                    }
+                    else if (int.Parse(roomUseState.ToString()) == 4)
+                    {
+                        //3.空房 4.请稍后 9.呼叫 10.即将到达
+                        flash = 1;
+                    }
+                    else if (int.Parse(roomUseState.ToString()) == 9)
+                    {
+                        //3.空房 4.请稍后 9.呼叫 10.即将到达
+                        flash = 2;
+                    }
+                    else if (int.Parse(roomUseState.ToString()) == 10)
+                    {
+                        //3.空房 4.请稍后 9.呼叫 10.即将到达
+                        flash = 3;
+                    }
+                    // The same flash value is written to all four channels, so every indicator light
+                    // on the device shows one state.
+                    jxd_ax_ole_bzq.SetLightValue(flash, 3, 1, 1);
+                    jxd_ax_ole_bzq.SetLightValue(flash, 3, 1, 2);
+                    jxd_ax_ole_bzq.SetLightValue(flash, 3, 1, 3);
+                    jxd_ax_ole_bzq.SetLightValue(flash, 3, 1, 4);
 
-                //5.协议号段 1A协议
-                jxd_ax_ole_bzq.SetDeviceType(1);
-                jxd_ax_ole_bzq.SetMsgMode(1);
-                //发送命令
-                jxd_ax_ole_bzq.SendMsgASC(15, hadNum);
-                // The log line is written after command 15 has been sent but before command 18.
-                LogHelper.WriteLog(deviceNo + "取消呼叫指令");
-                //删除呼叫器ID号
-                jxd_ax_ole_bzq.SendMsgASC(18, hadNum);
+                    //5.协议号段 1A协议
+                    jxd_ax_ole_bzq.SetDeviceType(1);
+                    jxd_ax_ole_bzq.SetMsgMode(1);
+                    //发送命令
+                    jxd_ax_ole_bzq.SendMsgASC(15, hadNum);
+                    // The log line is written after command 15 has been sent but before command 18.
+                    LogHelper.WriteLog(deviceNo + "取消呼叫指令");
+                    //删除呼叫器ID号
+                    jxd_ax_ole_bzq.SendMsgASC(18, hadNum);
+                }
             }
         }
 
@@ -318,13 +323,16 @@ namespace BribeRo.Model.SelvoDor
                 // Unlike the callers above, this uses the shared wifiControl, so it needs
                 // SetMainScreenOCX to have been called; until then wifiControl is null and the
                 // call fails, and the failure is only logged.
-                wifiControl.SetLedNo(hadNum, 0);
-                //1为房台
-                wifiControl.SetDeviceType(1);
-                //发送命令
-                wifiControl.SendMsgASC(7, "");
-                //删除呼叫器ID号
-                wifiControl.SendMsgASC(17, hadNum);
+                lock (wifiControlSync)
+                {
+                    wifiControl.SetLedNo(hadNum, 0);
+                    //1为房台
+                    wifiControl.SetDeviceType(1);
+                    //发送命令
+                    wifiControl.SendMsgASC(7, "");
+                    //删除呼叫器ID号
+                    wifiControl.SendMsgASC(17, hadNum);
+                }
             }
             else
             {
@@ -374,12 +382,15 @@ namespace BribeRo.Model.SelvoDor
                 //1.传输卡号信息
                 var hadNum = deviceNo;
 
-                wifiControl.SetLedNo(hadNum, 0);
-                //发送音字前先删除呼叫ID号
-                wifiControl.SendMsgASC(17, hadNum);
-                // Command 17 is sent before 10 so the caller ID is removed before the reset takes
-                // effect.
-                wifiControl.SendMsgASC(10, hadNum);
+                lock (wifiControlSync)
+                {
+                    wifiControl.SetLedNo(hadNum, 0);
+                    //发送音字前先删除呼叫ID号
+                    wifiControl.SendMsgASC(17, hadNum);
+                    // Command 17 is sent before 10 so the caller ID is removed before the reset takes
+                    // effect.
+                    wifiControl.SendMsgASC(10, hadNum);
+                }
 
                 LogHelper.WriteLog("重置音字幕发送命令");
             }
@@ -395,14 +406,17 @@ namespace BribeRo.Model.SelvoDor
             {
                 //1.传输卡号信息
                 var hadNum = deviceNo;
-                wifiControl.SetLedNo(hadNum, 0);
+                lock (wifiControlSync)
+                {
+                    wifiControl.SetLedNo(hadNum, 0);
 
-                wifiControl.SetMsgMode(1);
-                // type goes straight to SetDeviceType, so the caller chooses which kind of device
-                // reads command 28.
-                wifiControl.SetDeviceType(type);
-                //发送命令
-                wifiControl.SendMsgASC(28, msgContent);
+                    wifiControl.SetMsgMode(1);
+                    // type goes straight to SetDeviceType, so the caller chooses which kind of device
+                    // reads command 28.
+                    wifiControl.SetDeviceType(type);
+                    //发送命令
+                    wifiControl.SendMsgASC(28, msgContent);
+                }
 
                 LogHelper.WriteLog("发送音字幕发送命令");
             }
