@@ -23,7 +23,7 @@ namespace BribeRo.Model.SelvoDor
             BellConfig = (IF8Config)GetIF8Config(equs);
             try
             {
-                if (Equipments == null && Equipments.Count > 1)
+                if (Equipments == null)
                 {
                     ReportResult(Config_Command_Type.IF8Info, return_Type.DataWrong, "参数错误，未获取 if8 Telnet协议 printheartpact 数据包参数.");
                     return ret;
@@ -134,7 +134,7 @@ namespace BribeRo.Model.SelvoDor
             }
             catch (Exception ex)
             {
-                return true;
+                return ret;
             }
             return true;
         }
