@@ -98,11 +98,11 @@ namespace BribeRo.Model.SelvoDor
                     {
                         string strRoomData = strHead + PublicVariables.BellRoomController;
                         iLen = Encoding.Default.GetByteCount(strRoomData);
-                        nResult = UpdateDeviceData(wifiControl, 10, strRoomData, iLen);
+                        int nRoomResult = UpdateDeviceData(wifiControl, 10, strRoomData, iLen);
                         Console.WriteLine(ObjectFactory.StringTable.NjHTpf4qSg(11328) + strRoomData);
-                        // In WiFi mode with version 1, success is forced to 1 after both uploads,
-                        // so a failed channel 0 or channel 10 upload is still logged as sent.
-                        nResult = 1;
+                        // In WiFi mode with version 1, both uploads must report 1 for the send to
+                        // count as successful.
+                        if (nRoomResult != 1) nResult = nRoomResult;
                     }
                 }
                 if (nResult == 1)
