@@ -41,8 +41,8 @@ namespace BribeRo.Model.SelvoDor
             {
                 string str1 = "ZQ_AP01" + devicePort + "=" + deviceNo + "-";
                 string str2 = "";
-                // With a sound message whose sound code comes back empty, nothing is built and an
-                // empty string is sent.
+                // With a sound message whose sound code comes back empty, the text is sent
+                // without a sound code.
                 if (!string.IsNullOrEmpty(soundMsg))
                 {
                     string str3 = SoundDictionaryHelper.GetSoundChar(soundMsg);
@@ -59,6 +59,8 @@ namespace BribeRo.Model.SelvoDor
                         else
                             str2 = str1 + reultMsg + str3;
                     }
+                    else
+                        str2 = str1 + reultMsg;
                 }
                 else
                     str2 = str1 + reultMsg;
