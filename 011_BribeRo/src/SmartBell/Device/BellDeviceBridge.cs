@@ -280,7 +280,7 @@ namespace SmartBell.Device
 
         internal static void RaiseStatus(PGEventHandler handler, int id, int port, int equPort, string message)
         {
-            handler.Invoke(id, port, equPort, message);
+            handler?.Invoke(id, port, equPort, message);
         }
 
         /// <summary>
@@ -288,7 +288,7 @@ namespace SmartBell.Device
         /// </summary>
         internal static void RaiseInfo(InfoEventHandler handler, object message, object from)
         {
-            handler.Invoke((string)message, (string)from);
+            handler?.Invoke((string)message, (string)from);
         }
 
         /// <summary>
