@@ -645,7 +645,7 @@ namespace SmartBellCommands
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void RaiseProgress(object handler, int id, int port, int equport, object message)
         {
-            ((MelbeToDevice.PGEventHandler)handler).Invoke(id, port, equport, (string)message);
+            ((MelbeToDevice.PGEventHandler)handler)?.Invoke(id, port, equport, (string)message);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -672,7 +672,7 @@ namespace SmartBellCommands
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void RaiseInfo(object handler, object message, object status)
         {
-            ((MelbeToDevice.InfoEventHandler)handler).Invoke((string)message, (string)status);
+            ((MelbeToDevice.InfoEventHandler)handler)?.Invoke((string)message, (string)status);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -520,10 +520,8 @@ namespace SmartBell.Commands
                     }
             }
 
-            // Both listener calls invoke the stored delegate directly with no null check, so they
-            // rely on at least one handler having been added through AddInfoHandler and
-            // AddPgHandler before the native layer calls in. With no listener attached, the call
-            // throws, and nothing after this point runs.
+            // Both listener calls go through a null check, so with no handler added through
+            // AddInfoHandler or AddPgHandler nothing is raised and the reply is still sent.
             RaiseInfoEvent(infoHandler, CommandText, StatusText);
             // The length is measured before the pointer is made, but both are taken from the same
             // StatusText, so they describe the same string. When StatusText is empty, as it is for
@@ -578,7 +576,7 @@ namespace SmartBell.Commands
         internal static void RaisePgEvent(object handler, int id, int port,
             int equport, object text)
         {
-            ((MelbeToDevice.PGEventHandler)handler).Invoke(id, port, equport, (string)text);
+            ((MelbeToDevice.PGEventHandler)handler)?.Invoke(id, port, equport, (string)text);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -602,7 +600,7 @@ namespace SmartBell.Commands
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void RaiseInfoEvent(object handler, object command, object status)
         {
-            ((MelbeToDevice.InfoEventHandler)handler).Invoke((string)command, (string)status);
+            ((MelbeToDevice.InfoEventHandler)handler)?.Invoke((string)command, (string)status);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
