@@ -573,7 +573,9 @@ namespace SmartBellCommands
             // and the native string describe the same reply. An empty status gives a length-0
             // reply.
             int statusLength = GetTextLength(CommandDispatcher.statusMessage);
-            SmartBellInterop.SmartBellNative.SendTextMessage(deviceId, port, StringToNativeAnsi(CommandDispatcher.statusMessage), statusLength);
+            IntPtr statusPtr = StringToNativeAnsi(CommandDispatcher.statusMessage);
+            SmartBellInterop.SmartBellNative.SendTextMessage(deviceId, port, statusPtr, statusLength);
+            Marshal.FreeCoTaskMem(statusPtr);
             return CommandDispatcher.succeeded;
         }
 

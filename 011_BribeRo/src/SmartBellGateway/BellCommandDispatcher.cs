@@ -93,8 +93,8 @@ namespace SmartBellGateway
         }
 
         /// <summary>
-        /// Removing the last PG handler leaves pgEvent null, and then the next ProcessBellCommand
-        /// call throws.
+        /// Removing the last PG handler leaves pgEvent null, and then ProcessBellCommand raises no
+        /// PG event.
         /// </summary>
         public static void RemovePgListener(object handler)
         {
@@ -145,9 +145,9 @@ namespace SmartBellGateway
             string strShangZhongName = Convert.ToString(TrgParam.ShangZhong_Type);
             string strJiaZhongTime = Convert.ToString(TrgParam.JiaZhong_Count);
 
-            // Listeners are called directly, not through a null check, so at least one PG listener
-            // must be registered before the first frame arrives, or this line throws.
-            pgEvent.Invoke(port, id, 0, null);
+            // Listeners are called through a null check, so a frame that arrives with no PG
+            // listener registered raises no PG event.
+            pgEvent?.Invoke(port, id, 0, null);
 
             // The command type comes from the equport argument, not from the frame contents.
             Command_Type MyCmdType = (Command_Type)equport;
@@ -476,16 +476,24 @@ namespace SmartBellGateway
             }
 
             // The log and reply are raised to listeners before the reply is sent to the terminal.
-            // As with pgEvent, an info listener must already be attached.
-            infoEvent.Invoke((string)FormattedLog, (string)LastMessage);
+            // As with pgEvent, nothing is raised when no info listener is attached.
+            infoEvent?.Invoke((string)FormattedLog, (string)LastMessage);
 
             // The byte count is taken from the same text that is then marshalled as ANSI, so it
             // needs to agree with the ANSI encoding of LastMessage for the terminal to receive the
             // whole reply.
             int message_size = StructMarshalling.StructMarshaler.CountEncodedBytes(LastMessage);
 
-            // The unmanaged copy made by StringToCoTaskMemAnsi is not released in this method.
-            SmartBellInterop.SmartBellNative.SendTextMessage(id, port, Marshal.StringToCoTaskMemAnsi((string)LastMessage), message_size);
+            // The unmanaged copy made by StringToCoTaskMemAnsi is released once it has been sent.
+            IntPtr messagePtr = Marshal.StringToCoTaskMemAnsi((string)LastMessage);
+            try
+            {
+                SmartBellInterop.SmartBellNative.SendTextMessage(id, port, messagePtr, message_size);
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(messagePtr);
+            }
 
             return Succeeded;
         }

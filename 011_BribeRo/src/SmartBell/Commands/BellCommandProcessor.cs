@@ -528,10 +528,12 @@ namespace SmartBell.Commands
             // unknown command types, this is the length of an empty text.
             int statusLength = GetByteCount(StatusText);
             // The status text is copied into a fresh ANSI buffer from the COM task allocator, and
-            // only the pointer goes to the native layer. Nothing in this method frees that buffer.
+            // only the pointer goes to the native layer. The buffer is freed once it has been sent.
             // The length comes from GetByteCount rather than string.Length, so it is a byte count,
             // not a character count.
-            SmartBellInterop.SmartBellNative.SendTextMessage(port, deviceId, StringToAnsiPointer(StatusText), statusLength);
+            IntPtr statusPtr = StringToAnsiPointer(StatusText);
+            SmartBellInterop.SmartBellNative.SendTextMessage(port, deviceId, statusPtr, statusLength);
+            Marshal.FreeCoTaskMem(statusPtr);
             // Every recognised command sets HasError to true, so true comes back for any handled
             // type and false only for the default branch. Callers therefore see this value as
             // "command was handled," whatever the field's name suggests.

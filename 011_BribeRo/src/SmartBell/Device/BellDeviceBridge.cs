@@ -272,7 +272,9 @@ namespace SmartBell.Device
             // notice, goes only to subscribers. The length is taken from the same string that is
             // marshalled on the next line.
             int length = StructMarshalling.StructMarshaler.CountEncodedBytes(LastMessage);
-            SmartBellInterop.SmartBellNative.SendTextMessage(id, port, Marshal.StringToCoTaskMemAnsi((string)LastMessage), length);
+            IntPtr messagePtr = Marshal.StringToCoTaskMemAnsi((string)LastMessage);
+            SmartBellInterop.SmartBellNative.SendTextMessage(id, port, messagePtr, length);
+            Marshal.FreeCoTaskMem(messagePtr);
             // Every case in both switches sets this to true, so it reports whether the command
             // type was recognized.
             return HasFailed;
