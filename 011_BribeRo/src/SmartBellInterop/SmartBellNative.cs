@@ -7,8 +7,8 @@ namespace SmartBellInterop
     /// <summary>
     /// Static P/Invoke surface over iSmartBellSDK.dll. The IF6 calls address a device by COM port
     /// and equipment ID. The IF8 calls address it by address string, port and equipment ID. Several
-    /// IF8 replies are declared twice on one entry point: one form passes only the struct by ref,
-    /// the other adds a trailing message buffer whose length defaults to 0. CharSet.Auto marshals
+    /// IF8 replies have two forms on one entry point: one passes only the struct by ref and sends
+    /// an empty buffer, the other adds a trailing message buffer whose length defaults to 0. CharSet.Auto marshals
     /// string arguments as UTF-16 on Windows NT. Each bool return is marshaled as a 4-byte Win32
     /// BOOL. Init and UnInit set no calling convention, so they use the platform default rather
     /// than Cdecl like the rest.
@@ -45,7 +45,7 @@ namespace SmartBellInterop
 
         // IF6 345 以及之前版本 发送文字消息Unicode 返回函数调用结果
         [DllImport("iSmartBellSDK.dll", EntryPoint = "IF_SendTextMessageUnicode", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
-        public static extern bool SendTextMessageUnicode(int nComPort, int nEquID, char pMsg, int nLen);
+        public static extern bool SendTextMessageUnicode(int nComPort, int nEquID, IntPtr pMsg, int nLen);
 
         // IF6 345 以及之前版本 发送语音消息 返回函数调用结果
         [DllImport("iSmartBellSDK.dll", EntryPoint = "IF_SendSoundMessage", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
@@ -125,9 +125,11 @@ namespace SmartBellInterop
                 Boolean MsgIsOk,Int32 nTYPE,Int32 nFreeTime,IntPtr pMsg,Int32 nLen=0);
 
         // IF8  以及之后版本 应答核对预约计时消息 返回函数调用结果
-        [DllImport("iSmartBellSDK.dll", EntryPoint = "IF_ReplyCheckBookJiShiMessage", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
-        public static extern bool ReplyCheckBookJiShiMessage(String lpszEquAddress, UInt32 nEquPort, UInt32 nRevPort, Int32 nEquID,
-         Boolean MsgIsOk, ref T_COMMAND_PARAM_JI_SHI m_stParam_Ji_Shi);
+        public static bool ReplyCheckBookJiShiMessage(String lpszEquAddress, UInt32 nEquPort, UInt32 nRevPort, Int32 nEquID,
+         Boolean MsgIsOk, ref T_COMMAND_PARAM_JI_SHI m_stParam_Ji_Shi)
+        {
+            return ReplyCheckBookJiShiMessage(lpszEquAddress, nEquPort, nRevPort, nEquID, MsgIsOk, ref m_stParam_Ji_Shi, IntPtr.Zero, 0);
+        }
 
         // IF8  以及之后版本 应答核对预约计时消息 返回函数调用结果
         [DllImport("iSmartBellSDK.dll", EntryPoint = "IF_ReplyCheckBookJiShiMessage", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
@@ -136,9 +138,11 @@ namespace SmartBellInterop
 
 
         // IF8  以及之后版本 应答核对预约商品消息 返回函数调用结果
-        [DllImport("iSmartBellSDK.dll", EntryPoint = "IF_ReplyCheckOrderShangPinMessage", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
-        public static extern bool ReplyCheckOrderShangPinMessage(String lpszEquAddress, UInt32 nEquPort, UInt32 nRevPort, Int32 nEquID,
-         Boolean MsgIsOk, ref T_COMMAND_PARAM_SHANG_PIN m_stOrderSP);
+        public static bool ReplyCheckOrderShangPinMessage(String lpszEquAddress, UInt32 nEquPort, UInt32 nRevPort, Int32 nEquID,
+         Boolean MsgIsOk, ref T_COMMAND_PARAM_SHANG_PIN m_stOrderSP)
+        {
+            return ReplyCheckOrderShangPinMessage(lpszEquAddress, nEquPort, nRevPort, nEquID, MsgIsOk, ref m_stOrderSP, IntPtr.Zero, 0);
+        }
 
         // IF8  以及之后版本 应答核对预约商品消息 返回函数调用结果
         [DllImport("iSmartBellSDK.dll", EntryPoint = "IF_ReplyCheckOrderShangPinMessage", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
@@ -147,9 +151,11 @@ namespace SmartBellInterop
 
 
         // IF8  以及之后版本 应答核对客人团号消息 返回函数调用结果
-        [DllImport("iSmartBellSDK.dll", EntryPoint = "IF_ReplyCheckKeRenGroupMessage", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
-        public static extern bool ReplyCheckKeRenGroupMessage(String lpszEquAddress, UInt32 nEquPort, UInt32 nRevPort, Int32 nEquID,
-         Boolean MsgIsOk, ref T_COMMAND_PARAM_KE_REN m_stKeRen);
+        public static bool ReplyCheckKeRenGroupMessage(String lpszEquAddress, UInt32 nEquPort, UInt32 nRevPort, Int32 nEquID,
+         Boolean MsgIsOk, ref T_COMMAND_PARAM_KE_REN m_stKeRen)
+        {
+            return ReplyCheckKeRenGroupMessage(lpszEquAddress, nEquPort, nRevPort, nEquID, MsgIsOk, ref m_stKeRen, IntPtr.Zero, 0);
+        }
 
         // IF8  以及之后版本 应答核对客人团号消息 返回函数调用结果
         [DllImport("iSmartBellSDK.dll", EntryPoint = "IF_ReplyCheckKeRenGroupMessage", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
