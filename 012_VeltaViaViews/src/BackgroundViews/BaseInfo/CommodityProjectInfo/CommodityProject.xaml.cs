@@ -303,13 +303,13 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                            new Action(() =>
                            {
                                // The search text is read here, so a reload after add, edit or
-                               // delete keeps the current filter applied at the database query.
+                               // delete reapplies the current filter to the loaded rows.
                                string key = zenrarenTextBoxExSearch.Text.Trim();
 
                                // The second OrderBy replaces the first as the primary key, so rows
                                // are sorted by i_pxxh and the numeric v_no only breaks ties among
                                // equal i_pxxh values (it is a stable sort, not ThenBy).
-                               listData = GoodsManagement.Instance.GetGoodsModelList(v_no, key).OrderBy(x => x.v_no.ConvertStringToInt())
+                               listData = GoodsManagement.Instance.GetGoodsModelList(v_no, "").OrderBy(x => x.v_no.ConvertStringToInt())
                                .OrderBy(x => x.i_pxxh).ToList();
                                if (listData != null)
                                {
@@ -335,10 +335,9 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                                            one.v_type_name = baseType.v_name;
                                            GoodsManagement.Instance.UpdateGoods(one);
                                        }
-                                       // i_unit_pk.Value throws when the product has no unit; that
-                                       // exception escapes the Dispatcher callback rather than
-                                       // reaching the catch below.
-                                       base_goods_unit unitModel = GoodsManagement.Instance.GetGoodsUnitModel(one.i_unit_pk.Value);
+                                       // A product with no unit is skipped like one whose unit
+                                       // record is missing.
+                                       base_goods_unit unitModel = one.i_unit_pk.HasValue ? GoodsManagement.Instance.GetGoodsUnitModel(one.i_unit_pk.Value) : null;
                                        if (unitModel == null)
                                        {
                                            continue;
@@ -356,6 +355,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                                    }
                                }
                                GoodsDataLists = listData;
+                               if (key != "")
+                               {
+                                   ZenrarenTextBoxExSearch_OnSearch(zenrarenTextBoxExSearch, null);
+                               }
                                IsBusyVisibility = Visibility.Collapsed;
                            }));
                 }
@@ -486,12 +489,12 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
         {
 
             // This filters the rows already loaded, not the database; with nothing loaded the
-            // search does nothing. Contains is case-sensitive and throws if any of the four fields
+            // search does nothing. Contains is case-sensitive and throws if the name or number
             // is null on a row.
             if (listData == null || listData.Count == 0)
                 return;
             string searchStr = zenrarenTextBoxExSearch.Text;
-            var newArray = listData.Where(x => x.v_name.Contains(searchStr) || x.v_short_code.Contains(searchStr) || x.v_no.Contains(searchStr) || x.v_barcode.Contains(searchStr));
+            var newArray = listData.Where(x => x.v_name.Contains(searchStr) || (x.v_short_code != null && x.v_short_code.Contains(searchStr)) || x.v_no.Contains(searchStr) || (x.v_barcode != null && x.v_barcode.Contains(searchStr)));
             GoodsDataLists = new List<base_goods_info>(newArray);
 
         }
@@ -591,11 +594,12 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
 
             try
             {
-                // OpenWrite does not truncate, so writing over a larger existing file leaves its
-                // trailing bytes after the new workbook. The stream is not closed if Write throws.
-                FileStream sw = System.IO.File.OpenWrite(saveFileDialog.FileName);
-                workBook.Write(sw);
-                sw.Close();
+                // Create truncates an existing file, and the stream is closed even if Write throws.
+                using (FileStream sw = System.IO.File.Create(saveFileDialog.FileName))
+                {
+                    workBook.Write(sw);
+                    sw.Close();
+                }
                 MessageBoxHelper.ShowMessageWindow("导出成功！", "提示");
             }
             catch

@@ -242,11 +242,12 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 //目录创建完成后写入Excel文件
                 try
                 {
-                    // OpenWrite does not truncate an existing file. Writing a shorter workbook
-                    // over a longer file can leave old trailing bytes.
-                    FileStream fileStream = File.OpenWrite(saveFileDialog.FileName);
-                    workbook.Write(fileStream);
-                    fileStream.Close();
+                    // Create truncates an existing file, and the stream is closed even if Write
+                    // throws.
+                    using (FileStream fileStream = File.Create(saveFileDialog.FileName))
+                    {
+                        workbook.Write(fileStream);
+                    }
                     MessageBoxHelper.Instance.Show("商品信息模板导出成功", "高级权限", 0);
                 }
                 catch (Exception ex)

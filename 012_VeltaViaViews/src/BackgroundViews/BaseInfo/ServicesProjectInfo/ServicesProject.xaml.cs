@@ -484,8 +484,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
             // loaded it does nothing.
             if (serverDataLists == null || serverDataLists.Count == 0) return;
             string keywords = zenrarenTextBoxExSearch.Text;
-            // Contains is case-sensitive and throws if any of these fields is null on an item.
-            var list = serverDataLists.Where(c => c.v_name.Contains(keywords) || c.v_short_code.Contains(keywords) || c.v_no.Contains(keywords) || c.v_barcode.Contains(keywords));
+            // Contains is case-sensitive and throws if the name or number is null on an item.
+            var list = serverDataLists.Where(c => c.v_name.Contains(keywords) || (c.v_short_code != null && c.v_short_code.Contains(keywords)) || c.v_no.Contains(keywords) || (c.v_barcode != null && c.v_barcode.Contains(keywords)));
             // A new list is assigned so the binding sees a changed property and redraws.
             ServerDataLists = new List<base_server_item_info>(list);
         }
