@@ -136,6 +136,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
 
 
 
+                        try
+                        {
                         // Clearing the shared collection also empties m_CommodityDataLists when
                         // both point to the same instance, so rows of the old category never mix
                         // in.
@@ -163,10 +165,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
 
 
 
-                        // On no goods the grid stays empty and m_CommodityDataLists keeps its last
-                        // value, so search then filters the previous category.
+                        // On no goods the grid stays empty and m_CommodityDataLists points at the
+                        // empty list, so search finds nothing to filter.
                         if (goodsInfoLists == null || goodsInfoLists.Count == 0)
                         {
+                            m_CommodityDataLists = CommodityDataLists;
                             this.IsBusyVisibility = Visibility.Collapsed;
 
                             return;
@@ -203,6 +206,13 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                         m_CommodityDataLists = CommodityDataLists;
 
                         this.IsBusyVisibility = Visibility.Collapsed;
+                        }
+                        catch (Exception ex)
+                        {
+                            this.IsBusyVisibility = Visibility.Collapsed;
+                            string exMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                            LogHelper.WriteErrorLog(this.GetType(), "加载商品数据发生错误，错误信息：" + exMsg, ex);
+                        }
                     }));
 
                 }
