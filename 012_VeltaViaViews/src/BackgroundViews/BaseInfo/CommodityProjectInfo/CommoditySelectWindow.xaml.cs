@@ -103,7 +103,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 {
                     base.Dispatcher.BeginInvoke((Action)delegate
                     {
+                        try
+                        {
                         CommodityDataLists.Clear();
+                        mItemInfoList.Clear();
 
 
                         List<base_goods_info> gslist = null;
@@ -149,13 +152,19 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                             temp.GoodsModel = item;
                            
                             CommodityDataLists.Add(temp);
-                            // mItemInfoList is never cleared here, so each category change appends
-                            // to it and search can return rows from categories viewed earlier,
-                            // including duplicates of the same goods.
+                            // mItemInfoList is refilled on each category change and holds the rows
+                            // of the current category for search.
                             mItemInfoList.Add(temp);
                         }
 
                         IsBusyVisibility = Visibility.Collapsed;
+                        }
+                        catch (Exception ex)
+                        {
+                            IsBusyVisibility = Visibility.Collapsed;
+                            string errMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                            LogHelper.WriteErrorLog(this.GetType(), "加载商品管理失败" + errMsg, ex);
+                        }
                     });
                 }
                 catch (Exception ex)
@@ -293,9 +302,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
 
         private void btnConfirm_Click(object sender, RoutedEventArgs e)
         {
-            // The preselected list is emptied before the early return, so later row building in
-            // this window treats no goods as preselected.
-            readOlySItmesList.Clear();
+            // The preselected list is emptied only when the window closes.
             if (CommodityDataLists == null || CommodityDataLists.Count == 0)  return;
 
             foreach (var item in CommodityDataLists)
@@ -324,6 +331,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                     return;
                 }
             }
+            readOlySItmesList.Clear();
             this.Close();
         }
 
@@ -334,13 +342,13 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             string serchParameter = zenrarenTextBoxExSearch.Text;
 
             
-            // Search filters the accumulated list rather than the current grid, so it can span
-            // every category loaded so far.
+            // Search filters the loaded category list rather than the current grid, so an earlier
+            // search does not narrow the next one.
             var tempList = mItemInfoList.ToList();
             CommodityDataLists.Clear();
             // Matching is a case-sensitive substring test on name, short code, number and barcode;
             // an empty search text matches every row with non-null fields.
-            IEnumerable<DataGridSelectModel> allDataExamples = tempList.Where(e => e.GoodsModel.v_name.Contains(serchParameter) || e.GoodsModel.v_short_code.Contains(serchParameter) || e.GoodsModel.v_no.Contains(serchParameter) || e.GoodsModel.v_barcode.Contains(serchParameter));
+            IEnumerable<DataGridSelectModel> allDataExamples = tempList.Where(e => e.GoodsModel.v_name.Contains(serchParameter) || (e.GoodsModel.v_short_code ?? "").Contains(serchParameter) || e.GoodsModel.v_no.Contains(serchParameter) || (e.GoodsModel.v_barcode ?? "").Contains(serchParameter));
             // The grid collection is replaced rather than refilled, so the property setter
             // notifies the binding.
             CommodityDataLists = new ObservableCollection<DataGridSelectModel>(allDataExamples);
