@@ -360,7 +360,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                     }
                     TypeName = _goodstypeModel.v_name;
                     // An edit is expected to carry a support flag. Reading .Value on a null flag
-                    // throws, and the catch below only logs the failure.
+                    // throws, and the catch below logs the failure and closes the window.
                     IsSupportMemCard = _goodstypeModel.i_support_mem_card.Value == 1 ? true : false;
                     int noInt = 0;
                     // A stored number that does not parse shows as 0.
@@ -387,6 +387,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 // database cause.
                 string message = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                 QuaviNex.Log.LogHelper.WriteErrorLog(typeof(EditGoodsType), "窗体加载失败" + message, ex);
+                this.Close();
             }
         }
 
