@@ -230,7 +230,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 workbook = new HSSFWorkbook();//创建Excel对象
                 ISheet sheet = workbook.CreateSheet("Sheet1");//创建Excel的Sheet
                 //表头 9 个列
-                string[] headers = { "商品名称", "条码", "类别", "单位", "成本价", "零售价", "会员价A", "会员价B", "会员价C" };
+                string[] headers = { "商品名称", "类别", "条码", "单位", "成本价", "零售价", "会员价A", "会员价B", "会员价C" };
                 //创建表头
                 IRow headerRow = sheet.CreateRow(0);//表格的标题行
                 for (int columnIndex = 0; columnIndex < headers.Length; columnIndex++)
@@ -298,7 +298,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                     {
                         base_goods_unit newUnit = new base_goods_unit();
                         // The unit number is derived from the highest existing v_no, which is
-                        // compared as a string, not numerically.
+                        // compared by its numeric value.
                         newUnit.v_no = CreateUnitNo(originGoodsUnit);
                         newUnit.v_name = item.v_unit_name;
                         var tag = GoodsManagement.Instance.AddGoodsUnit(newUnit);
@@ -330,7 +330,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                         newType.v_remark = "";//备注
                         // Sorting descending puts the largest i_sort_num first. If that value is
                         // null, numbering restarts at 1; otherwise it is the largest plus one.
-                        if (originGoodsType.OrderByDescending(o => o.i_sort_num).FirstOrDefault().i_sort_num == null)
+                        if (originGoodsType.Count == 0 || originGoodsType.OrderByDescending(o => o.i_sort_num).FirstOrDefault().i_sort_num == null)
                         {
                             newType.i_sort_num = 1;//排序号;
                         }
@@ -412,9 +412,9 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
         private string CreateUnitNo(List<base_goods_unit> originGoodsUnit)
         {
             string unitNo = "";
-            // OrderByDescending on a string orders by text. For example, "9" ranks above "10", so
-            // "9" is taken as the highest.
-            var entity = originGoodsUnit.OrderByDescending(c => c.v_no).FirstOrDefault();
+            // Numbers are ordered by their numeric value first, then by text. For example, "10"
+            // ranks above "9", so "10" is taken as the highest.
+            var entity = originGoodsUnit.OrderByDescending(c => ParseNo(c.v_no)).ThenByDescending(c => c.v_no).FirstOrDefault();
             if (entity == null)
             {
                 // With no existing units, the first generated number is "0".
@@ -445,9 +445,9 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
         private string CreateTypeNo(List<base_goods_type> originGoodsType)
         {
             string typeNo = "";
-            // Category numbers follow the same rules as unit numbers: text ordering, "0" when the
+            // Category numbers follow the same rules as unit numbers: numeric ordering, "0" when the
             // list is empty, and +1 or an appended "1" otherwise.
-            var entity = originGoodsType.OrderByDescending(c => c.v_no).FirstOrDefault();
+            var entity = originGoodsType.OrderByDescending(c => ParseNo(c.v_no)).ThenByDescending(c => c.v_no).FirstOrDefault();
             if (entity == null)
             {
                 typeNo = "0";
@@ -466,6 +466,12 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 }
             }
             return typeNo;
+        }
+
+        private static int ParseNo(string no)
+        {
+            int value;
+            return int.TryParse(no, out value) ? value : int.MinValue;
         }
 
         /// <summary>
