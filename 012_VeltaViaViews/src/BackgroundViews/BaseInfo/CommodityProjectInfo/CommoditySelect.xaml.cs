@@ -218,9 +218,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 }
                 catch (Exception ex)
                 {
-                    // Writes the field directly, so no change notice is raised and the loading
-                    // mask stays shown.
-                    this._IsBusyVisibility = Visibility.Collapsed;
+                    this.IsBusyVisibility = Visibility.Collapsed;
                     string exMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                     LogHelper.WriteErrorLog(this.GetType(), "加载商品数据发生错误，错误信息：" + exMsg, ex);
                 }

@@ -169,9 +169,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 }
                 catch (Exception ex)
                 {
-                    // This sets the backing field, so no change notification is raised and the
-                    // bound loading mask keeps its current visibility.
-                    isBusyVisibility = Visibility.Collapsed;
+                    IsBusyVisibility = Visibility.Collapsed;
                     string errMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                     LogHelper.WriteErrorLog(this.GetType(), "加载商品管理失败" + errMsg, ex);
                 }

@@ -387,7 +387,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
             }
             catch (Exception ex)
             {
-                this._isBusyVisibility = Visibility.Collapsed;
+                this.IsBusyVisibility = Visibility.Collapsed;
                 // The inner exception's message is preferred because it usually carries the
                 // database error text.
                 string excetpion = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
