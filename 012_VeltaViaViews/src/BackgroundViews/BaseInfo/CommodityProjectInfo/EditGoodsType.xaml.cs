@@ -193,7 +193,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 _goodstypeModel.i_support_mem_card = IsSupportMemCard == true ? 1 : 0;
                 _goodstypeModel.i_small_items = (checkBoxSmallItems.IsChecked == true ? 1 : 0);
                 _goodstypeModel.v_name = TypeName.Trim();
-                _goodstypeModel.v_no = TypeNo.ToString();
+                _goodstypeModel.v_no = _goodstypeModel.v_no ?? TypeNo.ToString();
                 _goodstypeModel.v_operater = "";
                 _goodstypeModel.v_remark = "";
 

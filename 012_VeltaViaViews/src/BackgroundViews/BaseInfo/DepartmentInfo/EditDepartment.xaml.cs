@@ -215,7 +215,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
                 m_editModel.i_sort_num = TypeSortNume;
                 var oldname = m_editModel.v_name;
                 m_editModel.v_name = TypeName.Trim();
-                m_editModel.v_no = TypeNo.ToString();
+                m_editModel.v_no = m_editModel.v_no ?? TypeNo.ToString();
                 m_editModel.v_operater = PublicVariables.CurrentUser.v_name;
                 m_editModel.i_operater_pk = PublicVariables.CurrentUser.pk;
                 m_editModel.v_remark = "";

@@ -97,8 +97,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
 
                     this.TypeName = m_editModel.v_name;
                     int no = 0;
-                    // A stored number that is not an integer shows as 0, and that 0 is written
-                    // back on save.
+                    // A stored number that is not an integer shows as 0; the stored number
+                    // itself is kept on save.
                     int.TryParse(m_editModel.v_no, out  no);
                     this.TypeNo = no;
 
@@ -224,7 +224,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
                 // The old name is kept for the audit text and to detect a rename.
                 string OldDutyName = m_editModel.v_name;
                 m_editModel.v_name = TypeName.Trim();
-                m_editModel.v_no = TypeNo.ToString();
+                m_editModel.v_no = m_editModel.v_no ?? TypeNo.ToString();
                 m_editModel.v_operater = PublicVariables.CurrentUser.v_name;
                 m_editModel.i_operater_pk = PublicVariables.CurrentUser.pk;
 
