@@ -712,6 +712,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.GuestRoom
         /// <param name="e"></param>
         private void PortSetting(object sender, RoutedEventArgs e)
         {
+            if (this.TzxComboBoxDoorLockType.SelectedValue == null)
+            {
+                return;
+            }
             var n_i_door_reader_comport = this.TzxComboComPort.SelectedIndex;
             var n_i_door_lock_type = 0;
             // The lock type is read from the combo's current value so the test uses the vendor
@@ -973,9 +977,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.GuestRoom
             }
             //选中适配的COM口
             m_i_door_reader_comport = DataExtensions.ConvertStringToInt(GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.i_door_reader_comport));
-            // A stored 0 does not select anything, so after this list is filled no entry is
-            // selected for it.
-            if (m_i_door_reader_comport != 0)
+            // A stored 0 selects the first entry, COM1, after this list is filled.
+            if (m_i_door_reader_comport >= 0)
             {
                 this.TzxComboComPort.SelectedIndex = m_i_door_reader_comport;
             }
@@ -997,7 +1000,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.GuestRoom
 
             //选中适配的COM口
             m_i_door_reader_comport = DataExtensions.ConvertStringToInt(GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.i_door_reader_comport));
-            if (m_i_door_reader_comport != 0)
+            if (m_i_door_reader_comport >= 0)
             {
                 this.TzxComboComPort.SelectedIndex = m_i_door_reader_comport;
             }
