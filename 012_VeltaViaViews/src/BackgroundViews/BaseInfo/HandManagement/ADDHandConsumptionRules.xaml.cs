@@ -202,9 +202,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 // order in the XAML must not change.
                 model.i_type = comHourOrTimeType.SelectedIndex;
                 model.v_remark = txtRolesRemark.Text.Trim();
-                // Convert.ToDecimal throws on blank or non-numeric text. Loaded seeds "0" in add
+                // Blank or non-numeric text is stored as 0. Loaded seeds "0" in add
                 // mode so the field starts out numeric.
-                model.f_amount = Convert.ToDecimal(txtRolesCount.Text);
+                decimal amount;
+                model.f_amount = decimal.TryParse(txtRolesCount.Text, out amount) ? amount : 0;
                 model.i_lock = cbHandStart.IsChecked.GetValueOrDefault() ? 1 : 0;
                 model.i_enable_coms_roles = cbEnableRoles.IsChecked.GetValueOrDefault() ? 1 : 0;
                 model.i_enable_overtime_roles = cbEnableOutTimeRoles.IsChecked.GetValueOrDefault() ? 1 : 0;
@@ -279,7 +280,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 model.v_name = txtRolesName.Text.Trim();
                 model.i_type = comHourOrTimeType.SelectedIndex;
                 model.v_remark = txtRolesRemark.Text.Trim();
-                model.f_amount = Convert.ToDecimal(txtRolesCount.Text);
+                decimal amount;
+                model.f_amount = decimal.TryParse(txtRolesCount.Text, out amount) ? amount : 0;
                 model.i_lock = cbHandStart.IsChecked.GetValueOrDefault() ? 1 : 0;
                 model.i_enable_coms_roles = cbEnableRoles.IsChecked.GetValueOrDefault() ? 1 : 0;
                 model.i_enable_overtime_roles = cbEnableOutTimeRoles.IsChecked.GetValueOrDefault() ? 1 : 0;
@@ -399,8 +401,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                     TextBoxOverHour.Text = HandRolesModel.i_over_time.Value.ToString();
                     cbAssociatedRoomFailure.IsChecked = HandRolesModel.i_associated_room_failure == 1 ? true : false;
 
-                    // A key of 0 means no overtime item is linked.
-                    if (HandRolesModel.i_server_pk == 0)
+                    // A missing key or 0 means no overtime item is linked.
+                    if (HandRolesModel.i_server_pk.GetValueOrDefault() == 0)
                     {
                         TextBoxOpenBillItem.Text = "";
                     }
@@ -427,9 +429,9 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                     txtConsumptionExceedMinute.Text = HandRolesModel.i_consumption_exceed_minute.Value.ToString();
                     txtConsumptionRolesMinute.Text = HandRolesModel.i_consumption_roles_minute.Value.ToString();
                     txtConsumptionCappingMoney.Text = HandRolesModel.f_consumption_capping_money.Value.ToString("F2");
-                    // A key of 0 means no delayed-consumption item is linked. The cached model is
+                    // A missing key or 0 means no delayed-consumption item is linked. The cached model is
                     // cleared so that a save cannot store an old key.
-                    if (HandRolesModel.i_consumption_server_pk == 0)
+                    if (HandRolesModel.i_consumption_server_pk.GetValueOrDefault() == 0)
                     {
                         TextBoxConsumptionServerName.Text = "";
                         consumptionServerModel = null;
