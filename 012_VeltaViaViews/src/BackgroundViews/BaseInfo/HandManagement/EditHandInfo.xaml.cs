@@ -205,24 +205,23 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
 
             TextBoxMark.Text = m_editModel.v_remark;
 
-            // Every nullable column read with .Value on this path must already hold a value. A
-            // null throws InvalidOperationException, which Window_Loaded catches and logs, leaving
-            // the rest of the form unfilled.
-            textboxMfjMoney.Text = m_editModel.f_mfj_money.Value.ToString("0.00");
+            // Every nullable column on this path falls back to its default value when it is null,
+            // so the rest of the form is still filled.
+            textboxMfjMoney.Text = m_editModel.f_mfj_money.GetValueOrDefault().ToString("0.00");
 
-            txtSortNo.Text = m_editModel.i_sort_num.Value.ToString();
+            txtSortNo.Text = m_editModel.i_sort_num.GetValueOrDefault().ToString();
 
             // The stored i_zdxf value is used directly as a list index. 0 maps to "否" and 1 to
             // "保底低消", so the order of the Items.Add calls in Window_Loaded must not change.
             // Setting the index here also fires comboxDiXiaoType_SelectionChanged, which shows or
             // hides the panel.
-            comboxDiXiaoType.SelectedIndex = m_editModel.i_zdxf.Value;
+            comboxDiXiaoType.SelectedIndex = m_editModel.i_zdxf.GetValueOrDefault();
 
-            textboxDiXiaoMoney.Text = m_editModel.f_zdxf_money.Value.ToString("0.00");
+            textboxDiXiaoMoney.Text = m_editModel.f_zdxf_money.GetValueOrDefault().ToString("0.00");
 
-            textboxDiXiaoMinute.Text = m_editModel.i_zdxf_free_min.Value.ToString();
+            textboxDiXiaoMinute.Text = m_editModel.i_zdxf_free_min.GetValueOrDefault().ToString();
 
-            ZenrarenCheckBoxDiXiaoZheKou.IsChecked = m_editModel.i_zdxf_dz.Value == 1 ? true : false;
+            ZenrarenCheckBoxDiXiaoZheKou.IsChecked = m_editModel.i_zdxf_dz.GetValueOrDefault() == 1 ? true : false;
         }
 
         /// <summary>
