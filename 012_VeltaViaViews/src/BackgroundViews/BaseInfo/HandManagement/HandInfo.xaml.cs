@@ -340,7 +340,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             // number or name, and by TypeID when it is above 0.
             string search = tzxTextBoxExSearch.Text.Trim();
             mHandInfoModelList = GarviTro.BLL.BaseDataManagement.HandManager.Instance.GetHandModelList();
-            if (mHandInfoModelList == null && !(mHandInfoModelList.Count > 0))
+            if (mHandInfoModelList == null || !(mHandInfoModelList.Count > 0))
             {
                 return;
             }
