@@ -222,11 +222,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             //防止出现11:02这种的格式问题 如果有起始呢只能0002
             if (strPre.Length > 0)
             {
-                strLen = "{0}{1:" + strLen + "d}" + "";
+                strLen = "{0}{1:" + strLen + "}" + "";
             }
             else
             {
-                strLen = "{0:" + strLen + "d}" + "";
+                strLen = "{0:" + strLen + "}" + "";
             }
             // Exclusion patterns are comma-separated, and each one is matched as a substring of
             // the generated number.
