@@ -69,8 +69,8 @@ namespace ElmeVia.Modules.HandManagers
                 BD.base_hand_type ht = HandManager.Instance.GetHandTypeModel(hand.i_type_pk);
                 if (ht != null)
                 {
-                    // ht.i_hand_role.Value throws if the tag type has no role set.
-                    BD.base_hand_role hr = HandManager.Instance.GetHandRoleModel(ht.i_hand_role.Value);
+                    // A tag type with no role set finds no role, so no limit applies.
+                    BD.base_hand_role hr = HandManager.Instance.GetHandRoleModel(ht.i_hand_role.GetValueOrDefault());
                     if (hr != null && hr.i_enable_coms_roles == 1 && hr.i_type == 1)
                     {
                         // The limit compares retail price times amount, for example 88 × 2 = 176

@@ -180,7 +180,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 return;
             }
             //查询档位角色是否存在
-            base_hand_role handRole = HandManager.Instance.GetHandRoleModel(handtype.i_hand_role.Value);
+            base_hand_role handRole = handtype.i_hand_role.HasValue ? HandManager.Instance.GetHandRoleModel(handtype.i_hand_role.Value) : null;
             if (handRole != null)
             {
                 MessageBoxHelper.ShowInformationMessageBox("该大类的档位角色对象已经添加用户关联，请先删除关联后再做操作", "提示");
