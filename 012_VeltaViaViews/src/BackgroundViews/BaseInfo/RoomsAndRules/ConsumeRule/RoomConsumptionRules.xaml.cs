@@ -183,9 +183,9 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.ConsumeRule
                 // so InitGroupBox must run first on every selection change or text from earlier
                 // rows would pile up.
                 txtRolueName.Text += edit_model.v_name;
-                txtTypeName.Text += edit_model.t_kf_time.Value.ToString("q");
-                txtRolueTime.Text += edit_model.t_time_bt.Value.ToString("q");
-                txtRolueMoney.Text += edit_model.t_time_zt.Value.ToString("q");
+                txtTypeName.Text += edit_model.t_kf_time.Value.ToString();
+                txtRolueTime.Text += edit_model.t_time_bt.Value.ToString();
+                txtRolueMoney.Text += edit_model.t_time_zt.Value.ToString();
                 txtIsLock.Text += edit_model.i_kx_time.ToString() + "";
                 txtRemark.Text = txtRemark.Text??"";
 
