@@ -198,6 +198,9 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                     if (cmbGoodsSaleType.Items.Count > 0) cmbGoodsSaleType.SelectedIndex = 0;
                     if (cmbDefaultTimingRules.Items.Count > 0) cmbDefaultTimingRules.SelectedIndex = 0;
                     txtOtherTimingRules.Text = "";
+                    m_TimeRulesPkList.Clear();
+                    timerulelist_Name.Clear();
+                    timerulelist_SelectList.Clear();
                 }
                 else
                 {
@@ -298,7 +301,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             var temp = cmbDefaultTimingRules.SelectedItem as base_time_rules;
             // A default billing rule and a private-room rule cannot both be set. The check is on
             // pk > 0, so the blank placeholders never trigger it.
-            if (DataExtensions.ConvertStringToInt(cmbDefaultTimingRules.SelectedValue.ToString()) > 0
+            if (DataExtensions.ConvertStringToInt(Convert.ToString(cmbDefaultTimingRules.SelectedValue)) > 0
                 && DataExtensions.ConvertStringToInt(TzxComboBoxGuestRoomRules.SelectedValue.ToString()) > 0)
             {
                 MessageBoxHelper.ShowWarningMessage(Constants.RoomTypeTimingRulesCannotUserTogether);
@@ -395,7 +398,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             model.v_name = txtName.Text.Trim();
             // Stored as the 1-based price tier: combo index 0 is saved as 1, index 2 as 3.
             model.i_food_prices = cmbGoodsSaleType.SelectedIndex + 1;
-            model.i_mr_jfgz_pk = DataExtensions.ConvertStringToInt(cmbDefaultTimingRules.SelectedValue.ToString());
+            model.i_mr_jfgz_pk = DataExtensions.ConvertStringToInt(Convert.ToString(cmbDefaultTimingRules.SelectedValue));
             // With no default rule, the optional rules are cleared as well, because they are only
             // kept alongside a default.
             if (string.IsNullOrEmpty(cmbDefaultTimingRules.Text))
