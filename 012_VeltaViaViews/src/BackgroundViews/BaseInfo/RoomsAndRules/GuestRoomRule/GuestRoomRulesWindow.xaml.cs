@@ -54,10 +54,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.GuestRoomRule
         }
 
         /// <summary>
-        /// Starts as an empty, non-null instance. With nothing selected yet, Modify and Delete pass
-        /// the null check and act on this blank object rather than warning.
+        /// Starts as null. With nothing selected yet, Modify and Delete show a warning instead of
+        /// acting.
         /// </summary>
-        private guest_room_rule_info _GuestRoomRuleModel = new guest_room_rule_info();
+        private guest_room_rule_info _GuestRoomRuleModel = null;
 
         public guest_room_rule_info GuestRoomRuleModel
         {
