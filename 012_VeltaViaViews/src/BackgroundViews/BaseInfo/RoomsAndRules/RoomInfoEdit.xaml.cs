@@ -171,10 +171,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
                     txtTimeRule.Text = m_RoomInfo.v_mr_jfgz_name;
                     txtEquipmentNo.Text = m_RoomInfo.v_lamp_facility_no;
                     txtSwitchNo.Text = m_RoomInfo.v_lamp_switch_no;
-                    // These money fields are nullable, and .Value throws on a null; the catch
-                    // below then logs the error and leaves the remaining fields unfilled.
-                    txtRoomMoney.Text = m_RoomInfo.f_mr_kt_room_money.Value.ToString("0.00");
-                    textboxMfjMoney.Text = m_RoomInfo.f_mfj_money.Value.ToString("0.00");
+                    // These money fields are nullable; a null is shown as zero so the remaining
+                    // fields are still filled.
+                    txtRoomMoney.Text = m_RoomInfo.f_mr_kt_room_money.GetValueOrDefault().ToString("0.00");
+                    textboxMfjMoney.Text = m_RoomInfo.f_mfj_money.GetValueOrDefault().ToString("0.00");
                     cbUseSdtx.IsChecked = m_RoomInfo.i_zc_ftsdts == 1;//私定图像控件
 
                 }
