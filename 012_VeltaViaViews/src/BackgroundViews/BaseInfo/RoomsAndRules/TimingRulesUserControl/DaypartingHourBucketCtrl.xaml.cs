@@ -454,9 +454,9 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                         // earlier end removes them.
                         if (m_TimeDictionary[cmb.SelectedItem.ToString()] > m_TimeDictionary[cmb.Text])
                         {
-                            for (int i = uiS.cmbEndSession.Items.Count; i < times.Count - 1; i++)
+                            for (int i = uiS.cmbEndSession.Items.Count; i < times.Count; i++)
                             {
-                                uiS.cmbEndSession.Items.Add(times[i]);
+                                uiS.cmbEndSession.Items.Add(times[i - 1]);
                             }
                         }
                         else
@@ -993,9 +993,9 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                 //向数据库添加 时根计费开始小时
                 model.i_fwf_start = Convert.ToInt32(System.Text.RegularExpressions.Regex.Replace(this.cmbHStart.Text, ":00", ""));
                 //向数据库添加 时根计费结束小时
-                if (this.cmbHEnd.Text.Length > 3)
+                if (this.cmbHEnd.Text.StartsWith("次日"))
                 {
-                    model.i_fwf_end = Convert.ToInt32(System.Text.RegularExpressions.Regex.Replace(this.cmbHEnd.Text, ":00", "")) + 24;
+                    model.i_fwf_end = Convert.ToInt32(System.Text.RegularExpressions.Regex.Replace(this.cmbHEnd.Text, ":00", "").Replace("次日", "")) + 24;
 
                 }
                 else

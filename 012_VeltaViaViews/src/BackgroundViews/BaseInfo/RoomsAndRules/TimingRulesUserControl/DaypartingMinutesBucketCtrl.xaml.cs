@@ -775,10 +775,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                 fwfctrl.i_jfgz_pk = jfgzModelPK;
                 fwfctrl.i_jfgz_type = 3;
                 fwfctrl.i_fsdjf_type = 2;
-                // The hour is the text with ":00" removed. Text longer than three characters gets
-                // 24 added for the end hour.
+                // The hour is the text with ":00" removed. A next-day end, shown with a leading
+                // "0" such as "02:00", gets 24 added.
                 fwfctrl.i_fwf_start = Convert.ToInt32(Regex.Replace(cmbHStart.Text, @":00", ""));
-                if (cmbHEnd.Text.Length > 3)
+                if (cmbHEnd.Text.StartsWith("0"))
                 {
                     fwfctrl.i_fwf_end = Convert.ToInt32(Regex.Replace(cmbHEnd.Text, @":00", "")) + 24;
                 }
