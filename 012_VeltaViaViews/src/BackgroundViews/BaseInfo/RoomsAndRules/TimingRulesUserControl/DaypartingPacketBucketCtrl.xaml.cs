@@ -985,7 +985,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                 // longer form is stored 24 hours later. Example: 次日2时 becomes 26.
                 if (cmbHEnd.Text.Length > 3)
                 {
-                    fwfModel.i_fwf_end = Convert.ToInt32(Regex.Replace(cmbHEnd.Text, @"时", "")) + 24;
+                    fwfModel.i_fwf_end = Convert.ToInt32(Regex.Replace(cmbHEnd.Text, @"次日|时", "")) + 24;
                 }
                 else
                 {
