@@ -114,7 +114,12 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                 cmbByM.SelectedIndex = 29;
                 cmbFullM.SelectedIndex = 14;
                 cmbFreeM.SelectedIndex = 14;
-                cmbNoFreeM.SelectedIndex = 14;
+                cmbNoFreeM.Items.Clear();
+                for (int i = Convert.ToInt32(cmbFreeM.SelectedItem) + 1; i <= 60; i++)
+                {
+                    cmbNoFreeM.Items.Add(i);
+                }
+                cmbNoFreeM.SelectedIndex = 0;
                 cmbNoFreeByM.SelectedIndex = 29;
                 // This is set last so that the guarded SelectionChanged and TextChanged handlers
                 // ignore the programmatic selections made above.
