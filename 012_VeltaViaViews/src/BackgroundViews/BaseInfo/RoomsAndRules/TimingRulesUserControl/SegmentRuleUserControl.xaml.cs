@@ -350,6 +350,16 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                 MessageBoxHelper.PromptBox("请输入付费金额！", "提示");
                 return true;
             }
+            if (RBtnConsumeArea.IsChecked == true && txtAreaY.Text == string.Empty)
+            {
+                MessageBoxHelper.PromptBox("请输入超出计费金额！", "提示");
+                return true;
+            }
+            if (radioButtonBZHour.IsChecked != true && zenrarenTextBoxBZHourMoney.Text == string.Empty)
+            {
+                MessageBoxHelper.PromptBox("请输入按场计费金额！", "提示");
+                return true;
+            }
             return false;
         }
         /// <summary>
