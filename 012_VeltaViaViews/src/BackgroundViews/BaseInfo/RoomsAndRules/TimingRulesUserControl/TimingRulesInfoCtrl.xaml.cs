@@ -283,10 +283,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
 
             //获取超出规则
             List<base_time_rules_exceed_billing> exceedList = TimeRulesManager.Instance.getCcjfModelList(e);
-            // With no overtime entries, the method returns before writing, so txtBkBeyond keeps
-            // the text from the previous rule.
+            // With no overtime entries, txtBkBeyond is emptied and the method returns.
             if (exceedList == null || exceedList.Count == 0)
             {
+                txtBkBeyond.Text = "";
                 return;
             }
             string strAll = "";
@@ -409,8 +409,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                     {
                         strAll = string.Format("{0}分钟/{1}元分组计费,超出", exceedList[0].i_cc_fzn, exceedList[0].f_cc_fzn_mfz_money);
                         // string.Format ignores arguments that have no placeholder, so only
-                        // i_cc_fzn and i_cc_mfz appear here.
-                        str1 = string.Format("每{0}分钟/{1}元计费", exceedList[0].i_cc_fzn, exceedList[0].i_cc_mfz, exceedList[0].f_cc_mfz_money);
+                        // i_cc_mfz and f_cc_mfz_money appear here.
+                        str1 = string.Format("每{1}分钟/{2}元计费", exceedList[0].i_cc_fzn, exceedList[0].i_cc_mfz, exceedList[0].f_cc_mfz_money);
 
                     }
                     else
@@ -449,10 +449,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
             else
             {
                 List<base_time_rules_fee> feeList = TimeRulesManager.Instance.getFwfModelList(e);
-                // With no fee entries, the method returns before writing, so txtBkService keeps
-                // the text from the previous rule.
+                // With no fee entries, txtBkService is emptied and the method returns.
                 if (feeList.Count == 0)
                 {
+                    txtBkService.Text = "";
                     return;
                 }
 
@@ -460,9 +460,9 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                 // and any other value selects the three-part form.
                 if (feeList[0].i_fwf_lx == 0)
                 {
-                    // Three placeholders take the start, the formatted end and i_fwf_mmfz. The
-                    // fourth argument is not used by the format.
-                    strSerAll = string.Format("前{0}分钟/{1}{2}元文明费", feeList[0].i_fwf_start, FormatString(feeList[0].i_fwf_end.Value), feeList[0].i_fwf_mmfz, feeList[0].f_fwf_mmfz_money);
+                    // Three placeholders take the start, the formatted end and f_fwf_mmfz_money. The
+                    // third argument is not used by the format.
+                    strSerAll = string.Format("前{0}分钟/{1}{3}元文明费", feeList[0].i_fwf_start, FormatString(feeList[0].i_fwf_end.Value), feeList[0].i_fwf_mmfz, feeList[0].f_fwf_mmfz_money);
                 }
                 else
                 {
