@@ -355,9 +355,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
         private string GetUnitNewNo(System.Collections.Generic.List<GarviTro.base_goods_unit> list)
         {
             string newNo = "";
-            // Ordering is by string, so "9" sorts above "10"; a numeric last number gives last +
+            // Ordering is by numeric value, so "10" ranks above "9"; a numeric last number gives last +
             // 1, any other has the digit "1" appended. Example: "U7" gives "U71".
-            base_goods_unit lastUnit = list.OrderByDescending(x => x.v_no).FirstOrDefault();
+            base_goods_unit lastUnit = list.OrderByDescending(x => DataExtensions.ConvertStringToInt(x.v_no))
+                .ThenByDescending(x => x.v_no).FirstOrDefault();
             if (lastUnit == null)
             {
                 newNo = "";
@@ -382,7 +383,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
         {
             string newNo = "";
             // Same rule as GetUnitNewNo, applied to categories.
-            base_goods_type lastType = list.OrderByDescending(x => x.v_no).FirstOrDefault();
+            base_goods_type lastType = list.OrderByDescending(x => DataExtensions.ConvertStringToInt(x.v_no))
+                .ThenByDescending(x => x.v_no).FirstOrDefault();
             if (lastType == null)
             {
                 newNo = "";
@@ -405,7 +407,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
         private string GetProjectNewNo()
         {
             string lastNo = "";
-            // Ordered by numeric value, unlike unit and category numbers, so "10" ranks above "9".
+            // Ordered by numeric value, like unit and category numbers, so "10" ranks above "9".
             base_server_item_info lastItem = GoodsManagement.Instance.GetServiceItemModelList()
                 .OrderByDescending(x => DataExtensions.ConvertStringToInt(x.v_no))
                 .FirstOrDefault();
