@@ -99,11 +99,11 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
             {
                 try
                 {
-                    Dispatcher.BeginInvoke(new Action(() =>
+                    Dispatcher.Invoke(new Action(() =>
                     {
-                        // The outer task only posts this delegate, so the query and the list
-                        // filling run on the UI thread. The loading mask was set visible before
-                        // the post and is hidden on both the empty path and the filled path.
+                        // The outer task waits for this delegate, so the query and the list
+                        // filling run on the UI thread and their errors reach the catch below. The
+                        // loading mask was set visible before the call and is hidden on every path.
                         CommodityDataLists.Clear();
                         #region
                         List<base_server_item_info> serverItemDatas = null;
@@ -118,6 +118,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
 
                         if (serverItemDatas == null || serverItemDatas.Count == 0)
                         {
+                            this.m_CommodityDataLists = null;
                             IsBusyVisibility = Visibility.Collapsed;
                             return;
                         }
@@ -151,7 +152,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                 }
                 catch (Exception ex)
                 {
-                    _isBusyVisibility = Visibility.Collapsed;
+                    IsBusyVisibility = Visibility.Collapsed;
                     string sMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                     LogHelper.WriteErrorLog(this.GetType(), "初始化角色数据出现异常。" + sMsg, ex);
                     return;
@@ -171,7 +172,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
             {
                 try
                 {
-                    Dispatcher.BeginInvoke(new Action(() =>
+                    Dispatcher.Invoke(new Action(() =>
                     {
                         CommodityDataLists.Clear();
                         #region
@@ -187,6 +188,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
 
                         if (goodData == null || goodData.Count == 0)
                         {
+                            this.m_CommodityDataLists = null;
                             IsBusyVisibility = Visibility.Collapsed;
                             return;
                         }
@@ -215,7 +217,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                 }
                 catch (Exception ex)
                 {
-                    _isBusyVisibility = Visibility.Collapsed;
+                    IsBusyVisibility = Visibility.Collapsed;
                     string sMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                     LogHelper.WriteErrorLog(this.GetType(), "初始化角色数据出现异常。" + sMsg, ex);
                     return;
@@ -234,7 +236,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
             {
                 try
                 {
-                    Dispatcher.BeginInvoke(new Action(() =>
+                    Dispatcher.Invoke(new Action(() =>
                     {
                         
                         CommodityDataLists.Clear();
@@ -243,6 +245,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                         List<sale_package_data> bag_datas = GarviTro.BLL.MarketingProgramManagement.MarketingProgramManager.Instance.GetPackageDataModelList(0);
                         if (bag_datas == null || bag_datas.Count == 0)
                         {
+                            this.m_CommodityDataLists = null;
                             IsBusyVisibility = Visibility.Collapsed;
                             return;
                         }
@@ -270,7 +273,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
                 }
                 catch (Exception ex)
                 {
-                    _isBusyVisibility = Visibility.Collapsed;
+                    IsBusyVisibility = Visibility.Collapsed;
                     string sMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                     LogHelper.WriteErrorLog(this.GetType(), "初始化角色数据出现异常。" + sMsg, ex);
                     return;
@@ -499,8 +502,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.ServicesProjectInfo
             // item of the selected category rather than narrowing the previous result. A match on
             // any one of name, short code, number or barcode keeps the item.
             var currentGoodsInfo = this.m_CommodityDataLists.Where(E => E.v_name.Contains(this.zenrarenTextBoxExSearch.Text)
-            || E.v_short_code.Contains(this.zenrarenTextBoxExSearch.Text) || E.v_no.Contains(this.zenrarenTextBoxExSearch.Text)
-            || E.v_barcode.Contains(this.zenrarenTextBoxExSearch.Text));
+            || (E.v_short_code ?? string.Empty).Contains(this.zenrarenTextBoxExSearch.Text) || E.v_no.Contains(this.zenrarenTextBoxExSearch.Text)
+            || (E.v_barcode ?? string.Empty).Contains(this.zenrarenTextBoxExSearch.Text));
 
             // A new collection is bound here, so m_CommodityDataLists keeps pointing at the
             // unfiltered list. Clearing and refilling this collection instead would overwrite the
