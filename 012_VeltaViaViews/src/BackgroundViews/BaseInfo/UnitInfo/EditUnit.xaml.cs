@@ -79,8 +79,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
                     TextBoxNo.IsReadOnly=true;
                     TypeName=m_editModel.v_name;
                      int n=0;
-                     // A stored v_no that is not an integer shows as 0, and line 206 then saves
-                     // "0" back over it.
+                     // A stored v_no that is not an integer shows as 0; the stored number itself
+                     // is kept on save.
                      int.TryParse(m_editModel.v_no,out n);
                      TypeNo=n;
 
@@ -118,9 +118,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
 
         private void tzxButtonSave_Click(object sender, RoutedEventArgs e)
         {
-             // TypeName starts as "" rather than null, so Trim is only reached on a string; an
-             // entry of spaces alone counts as empty.
-             if(string.IsNullOrEmpty(TypeName.Trim()))
+             // A null name or an entry of spaces alone counts as empty.
+             if(string.IsNullOrWhiteSpace(TypeName))
              {
                  MessageBoxHelper.ShowMessage("请输入商品单位名称","提示");
                  return;
@@ -176,7 +175,6 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
                 string oldName = m_editModel.v_name;
                 m_editModel.v_name = TypeName.Trim();
                 m_editModel.v_remark = TypeMark;
-                m_editModel.v_no = TypeNo.ToString();
 
                 m_editModel.v_operater = "";
 
