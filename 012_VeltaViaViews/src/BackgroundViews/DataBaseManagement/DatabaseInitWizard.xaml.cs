@@ -184,6 +184,8 @@ namespace VeltaVia.Views.BackgroundViews.DataBaseManagement
 				{
 					// Runs on the UI thread through the dispatcher, so the window stays
 					// unresponsive while the service is started or rebuilt.
+					try
+					{
 					bool isDbRunning = checkDbIsInstallIfNotInitDb();
 					if (!isDbRunning)
 					{
@@ -222,6 +224,15 @@ namespace VeltaVia.Views.BackgroundViews.DataBaseManagement
 							lbInfo.Foreground = lbState.Foreground = Brushes.Red;
 						}
 
+					}
+					}
+					catch (Exception ex)
+					{
+						string err = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+						LogHelper.WriteErrorLog(GetType(), Application.Current.FindResource("Msg_IkongdceMessage").ToString() + err, ex);
+						loading.Visibility = Visibility.Hidden;
+						lbState.Content = Application.Current.FindResource("Msg_DBInitFailed");
+						lbInfo.Foreground = lbState.Foreground = Brushes.Red;
 					}
 				}));
 		}
