@@ -208,6 +208,16 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                 {
                     foreach (base_attendance_shift_user shiftUser in models)
                     {
+                        if (shiftUser.i_staff_pk.HasValue)
+                        {
+                            base_new_server_work serverWork = AttendanceShiftManager.Instance.GetEmpPKToServerWorkModel(shiftUser.i_staff_pk.Value);
+                            if (serverWork != null && serverWork.i_bc_pk == attendance.AttendanceShiftModel.pk)
+                            {
+                                serverWork.i_bc_pk = 0;
+                                serverWork.v_bc_name = "";
+                                AttendanceShiftManager.Instance.UpdateBcName(serverWork);
+                            }
+                        }
                         AttendanceShiftManager.Instance.DeleteAttendanceShiftUser(shiftUser.pk);
                     }
                 }
