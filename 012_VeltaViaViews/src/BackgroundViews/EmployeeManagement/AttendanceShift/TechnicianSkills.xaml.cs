@@ -168,6 +168,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
             }
             catch (Exception ex)
             {
+                IsBusyVisibility = Visibility.Collapsed;
                 string error_msg = ((ex.InnerException == null) ? ex.Message : ex.InnerException.Message);
                 LogHelper.WriteErrorLog(this.GetType(), "错误信息: " + error_msg, ex);
             }
@@ -467,7 +468,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                 // The workbook is built entirely in memory above, so only the file write and the
                 // audit log run inside the try. Failures are logged but no message is shown to the
                 // user.
-                FileStream fs = File.OpenWrite(pSaveFileDialog.FileName);
+                FileStream fs = File.Create(pSaveFileDialog.FileName);
                 wb.Write(fs);
                 fs.Close();
                 // The audit entry is written only after the file write succeeds.
@@ -609,7 +610,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                 return;
             }
             // Clicking an item toggles it. A checked item has its stored assignment deleted, and
-            // an unchecked item gets a new one added. The check mark and colour change even when
+            // an unchecked item gets one added unless it is already stored. The check mark and colour change even when
             // no technician is selected, but nothing is saved then.
             if (SelectServerModel.IsChecked)
             {
@@ -634,7 +635,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.AttendanceShift
                 SelectServerModel.IsChecked = true;
                 SelectServerModel.SelectColor = "#b877b4";
 
-                if (SelecedStaffData != null && SelecedStaffData.EmpstaffModel != null)
+                if (SelecedStaffData != null && SelecedStaffData.EmpstaffModel != null && AttendanceShiftManager.Instance.GetStaffServerList(SelecedStaffData.EmpstaffModel.pk, SelectServerModel.ServerItemModel.pk) == null)
                 {
                     base_attendance_staff_server server = new base_attendance_staff_server();
                     server.i_staff_pk = SelecedStaffData.EmpstaffModel.pk;

@@ -1326,9 +1326,8 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             try
             {
-                // OpenWrite overwrites from the start without truncating, and the stream is closed
-                // only when Write succeeds.
-                FileStream fs = File.OpenWrite(saveFileDialog.FileName);
+                // The stream is closed only when Write succeeds.
+                FileStream fs = File.Create(saveFileDialog.FileName);
                 workbook.Write(fs);
                 fs.Close();
 

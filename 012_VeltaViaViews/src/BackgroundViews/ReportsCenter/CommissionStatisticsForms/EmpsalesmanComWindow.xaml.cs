@@ -267,7 +267,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 //进行open文件操作  
                 try
                 {
-                    FileStream fileStream = File.OpenWrite(dialog.FileName);
+                    FileStream fileStream = File.Create(dialog.FileName);
                     book.Write(fileStream);
                     fileStream.Close();
                     MessageBoxHelper.ShowDialog(Constants.ExportTheExcelSuccessfully, Constants.Description);

@@ -485,7 +485,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             try
             {
                 //创建文件  
-                var file1 = System.IO.File.OpenWrite(sfd.FileName);
+                var file1 = System.IO.File.Create(sfd.FileName);
                 book.Write(file1);
                 file1.Close();
                 MessageBoxHelper.Show("保存成功！", "提示");

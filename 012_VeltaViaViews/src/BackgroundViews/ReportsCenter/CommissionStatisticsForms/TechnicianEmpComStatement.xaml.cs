@@ -428,7 +428,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             //保存到文件
             try
             {
-                using (var fs = System.IO.File.OpenWrite(saveFileDialog.FileName))
+                using (var fs = System.IO.File.Create(saveFileDialog.FileName))
                 {
                     book.Write(fs);
                     fs.Close();
@@ -551,7 +551,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             //保存到文件
             try
             {
-                using (var fs = System.IO.File.OpenWrite(saveFileDialog.FileName))
+                using (var fs = System.IO.File.Create(saveFileDialog.FileName))
                 {
                     book.Write(fs);
                     fs.Close();
