@@ -245,6 +245,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CardRechargeCommissi
                     // schedules it, so the mask is shown first.
                     Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                     {
+                        try
+                        {
                         if (TabIndex == 0)
                         {
                             MemberCardPushMoneyDataLists = EmployeeManager.Instance.
@@ -257,6 +259,13 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CardRechargeCommissi
                         }
                         // The mask is hidden only after the new list is assigned.
                         this.IsBusyVisibility = Visibility.Collapsed;
+                        }
+                        catch (Exception innerEx)
+                        {
+                            this.IsBusyVisibility = Visibility.Collapsed;
+                            string innerMesg = innerEx.InnerException != null ? innerEx.InnerException.Message : innerEx.Message;
+                            LogHelper.WriteErrorLog(typeof(MemberPushMoneySet), "售卡充值员工或班次提成查询失败：" + innerMesg, innerEx);
+                        }
                     }));
                 }
                 catch (Exception ex)
