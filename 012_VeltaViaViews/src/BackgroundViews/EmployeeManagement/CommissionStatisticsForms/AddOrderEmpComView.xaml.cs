@@ -189,7 +189,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
 
                         // Names are stored with a trailing comma. Removing a replaced record
                         // depends on this "name," format.
-                        m_itemModel.v_commission_staff_pk += SelectEmployeeData.v_name + ",";
+                        m_itemModel.v_commission_staff_pk += SelectEmployeeData.pk + ",";
                         m_itemModel.v_commission_staff_name += SelectEmployeeData.v_name + ",";
                     }
 
@@ -270,7 +270,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
                     emp_commission_record recordresult = EmployeeManager.Instance.GetEommissionRecordModel(m_itemModel.v_bill_no, m_itemModel.v_guid).Where(p => p.i_operation_type == 3).FirstOrDefault();
                     if (recordresult != null)
                     {
-                        if (m_modifyRecord.pk != recordresult.pk)
+                        if (m_modifyRecord == null || m_modifyRecord.pk != recordresult.pk)
                         {
                             MessageBoxHelper.Information("该商品已经有提成记录", "garmedor");
                             return;
