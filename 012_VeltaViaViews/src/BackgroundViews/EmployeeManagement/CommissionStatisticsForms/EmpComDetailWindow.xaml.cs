@@ -455,7 +455,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.CommissionStatistics
 
                     if (item.i_commission_way == 0)
                     {
-                        if (item.f_goods_total_money != 0)
+                        if (item.f_money != null && item.f_goods_total_money != null && item.f_goods_total_money != 0)
                         {
                             // The rate is recomputed from the stored amounts as a whole percent.
                             // For example, 30 / 200 * 100 gives 15. Convert.ToInt32 rounds
