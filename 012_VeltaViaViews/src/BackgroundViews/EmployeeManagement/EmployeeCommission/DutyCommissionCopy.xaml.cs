@@ -221,8 +221,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
         /// <summary>
         /// Sends the copy to the online service, but only when uploads are allowed. The target list
-        /// is the position numbers of the checked rows currently shown, excluding the source
-        /// position.
+        /// is the position numbers of every position in deployIds, shown or filtered out, excluding
+        /// the source position.
         /// </summary>
         private void EnableUI()
         {
@@ -232,9 +232,9 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             }
 
             List<string> ids = new List<string>();
-            foreach (DataGridSelectModel dutyData in DutyDataLists)
+            foreach (DataGridSelectModel dutyData in gta)
             {
-                if (!dutyData.IsChecked)
+                if (!deployIds.Contains(dutyData.DutyModel.pk))
                 {
                     continue;
                 }
@@ -562,6 +562,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             {
                 using (System.Data.Entity.DbContextTransaction transaction = CurrentDataContext.Database.BeginTransaction())
                 {
+                    bool committed = false;
                     try
                     {
                         // Bulk operations work on plain entities and do not need change tracking,
@@ -611,6 +612,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                         // flush here. It only runs before the commit.
                         CurrentDataContext.SaveChanges();
                         transaction.Commit();
+                        committed = true;
                         string s = "";
                         // The log lists the checked rows of the list currently shown, joined by
                         // full-width commas with the trailing comma trimmed. For example, rows A
@@ -635,9 +637,15 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                         string title2 = string.Format("用户：{0}，ID：{1}，{2} 应用成功", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,title);
                         SystemLogger.InsertLoggerToSystem("提成设置", title2, 0);
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        transaction.Rollback();
+                        string info = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                        LogHelper.WriteErrorLog(typeof(DutyCommissionCopy), "复制提成失败，详情：" + info, ex);
+                        if (!committed)
+                        {
+                            transaction.Rollback();
+                            MessageBoxHelper.ShowTipWindow("复制提成失败：" + info, "提示");
+                        }
                     }
                     IsBusyVisibility = Visibility.Collapsed;
                     this.Close();
