@@ -44,6 +44,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                     Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background,
                            new System.Action(() =>
                            {
+                               try
+                               {
                                StaffInfoDataList.Clear();
                                // Gender filter: 0 shows everyone, 1 shows only i_gender 0, 2 shows
                                // only i_gender 1. Any other value adds nobody.
@@ -73,8 +75,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                                        if (sex != null)
                                        {
                                            // int.Parse throws on a non-numeric setting. That
-                                           // exception escapes the dispatcher delegate instead of
-                                           // reaching the outer catch.
+                                           // exception is caught and logged at the end of the
+                                           // dispatcher delegate.
                                            count = int.Parse(sex);
                                        }
                                    }
@@ -265,6 +267,13 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                                // filter from it later.
                                m_staffInfoList = StaffInfoDataList;
                                IsBusyVisibility = Visibility.Collapsed;
+                               }
+                               catch (Exception innerEx)
+                               {
+                                   IsBusyVisibility = Visibility.Collapsed;
+                                   string innerMessage = innerEx.InnerException == null ? innerEx.Message : innerEx.InnerException.Message;
+                                   LogHelper.WriteErrorLog(typeof(EmployeeCommissionCopy), "数据加载出错" + innerMessage, innerEx);
+                               }
                            }));
                 }
                 catch (Exception ex)
@@ -325,9 +334,10 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                            catch (Exception ex)
                            {
                                IsBusyVisibility = Visibility.Collapsed;
-                               // Rethrowing inside the dispatcher delegate skips the search box
-                               // focus, and the outer catch never sees it.
-                               throw ex;
+                               // Errors inside the dispatcher delegate are logged here, because
+                               // the outer catch never sees them.
+                               string innerMessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                               LogHelper.WriteErrorLog(typeof(EmployeeCommissionCopy), "数据加载出错" + innerMessage, ex);
 
                            }
                            zenrarenTextBoxExSearch.Select();
