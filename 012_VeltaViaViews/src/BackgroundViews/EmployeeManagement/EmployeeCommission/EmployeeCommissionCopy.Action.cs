@@ -299,6 +299,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             {
                 using (DbContextTransaction tran = db.Database.BeginTransaction())
                 {
+                    bool committed = false;
                     try
                     {
                         // Change detection is off. The bulk operations write directly and do not
@@ -338,6 +339,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                         // together.
                         db.SaveChanges();
                         tran.Commit();
+                        committed = true;
 
                         // The log lists the checked rows in the current view, which may differ
                         // from m_SelectStaffList when the list is filtered.
@@ -354,14 +356,18 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                         staffs = staffs.TrimEnd('，');
                         string content = string.Format("{0}({1})将员工【{2}{3}】的提成复制给：{4}", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, m_model.v_no, m_model.v_name, staffs);
                         VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("员工提成复制", content, 0);
-                        // The upload runs after the commit. If it throws, the catch rolls back a
-                        // transaction that has already committed.
+                        // The upload runs after the commit. If it throws, the catch reports the
+                        // error without rolling back the committed transaction.
                         UploadCommissionCopy();
                         MessageBoxHelper.ShowDialog(commissionName + "复制成功", "系统提示");
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        tran.Rollback();
+                        if (!committed)
+                        {
+                            tran.Rollback();
+                        }
+                        MessageBoxHelper.ShowDialog("提成复制失败：" + ex.Message, "系统提示");
                     }
                     IsBusyVisibility = Visibility.Collapsed;
                     this.Close();
@@ -377,11 +383,14 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             if (!WebServiceManager.Instance.isAllowUpload())
                 return;
             List<string> staffNos = new List<string>();
-            foreach (DataGridSelectModel item in StaffInfoDataList)
+            // Every staff member that was saved is sent, including those hidden by the current
+            // filter or department.
+            foreach (int staffPk in m_SelectStaffList)
             {
-                if (item.IsChecked && item.StaffModel.pk != m_model.pk)
+                emp_staff_info staff = staffPk == m_model.pk ? null : EmployeeManager.Instance.GetEmployeeInfoModel(staffPk);
+                if (staff != null)
                 {
-                    staffNos.Add(item.StaffModel.v_no);
+                    staffNos.Add(staff.v_no);
                 }
             }
             Dictionary<string, object> dic = new Dictionary<string, object>();
