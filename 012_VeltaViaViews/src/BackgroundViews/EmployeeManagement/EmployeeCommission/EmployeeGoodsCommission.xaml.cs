@@ -205,6 +205,11 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
         /// 商品基础数据
         /// </summary>
         public List<GarviTro.base_goods_info> ServeDataLists;
+
+        /// <summary>
+        /// 商品加载序号
+        /// </summary>
+        private int m_loadVersion;
         #endregion
 
         #region 构造函数
@@ -346,6 +351,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 .EmployeeManager.Instance.deleteGoodsItemPushMoneyListsByItemType();
             string searchStr = zenrarenTextBoxExSearch.Text.Trim();
             int m_type = TabControlType.SelectedIndex;
+            int loadVersion = ++m_loadVersion;
             IsBusyVisibility = Visibility.Visible;
             // Goods and their commission rows load off the UI thread. The collection, IsCheckAll
             // and the overlay are only touched inside the dispatcher callback.
@@ -355,7 +361,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 {
                     // This is the only filter by category. The search text below narrows the
                     // result further but never widens it.
-                    ServeDataLists = GarviTro.BLL.GoodsManagement
+                    var goodsLists = GarviTro.BLL.GoodsManagement
                         .GoodsManagement.Instance.GetGoodsModelList(CmbServeData.v_no, "");
                     if (!string.IsNullOrEmpty(searchStr))
                     {
@@ -363,14 +369,16 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                         // with a case-sensitive Contains. A short code stored with lower-case
                         // letters will not match, and a goods row with a null short code throws
                         // here.
-                        ServeDataLists = ServeDataLists.Where(x => x.v_short_code.Contains(searchStr.ToUpper())).ToList();
+                        goodsLists = goodsLists.Where(x => x.v_short_code.Contains(searchStr.ToUpper())).ToList();
                     }
                     // m_type is captured before the task starts, so a tab switched during the load
                     // does not change which owner the rows are built for. SelectEmployeeData and
                     // SelectDutyData are still read live inside CreateNewItemLists.
-                    var itemLists = CreateNewItemLists(ServeDataLists, m_type); //提成数据
+                    var itemLists = CreateNewItemLists(goodsLists, m_type); //提成数据
                     Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
                     {
+                        if (loadVersion != m_loadVersion) return;
+                        ServeDataLists = goodsLists;
                         // A null goods list hides the overlay and leaves the previous rows on
                         // screen.
                         if (ServeDataLists == null)
@@ -405,6 +413,10 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 {
                     string strErr = Ex.InnerException == null ? Ex.Message : Ex.InnerException.Message;
                     QuaviNex.Log.LogHelper.WriteErrorLog(this.GetType(), "员工商品提成设置，初始化商品出现异常：" + strErr, Ex);
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        if (loadVersion == m_loadVersion) IsBusyVisibility = Visibility.Collapsed;
+                    }));
                 }
             });
         }
@@ -674,6 +686,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                     {
                         using (var transaction = helper.Database.BeginTransaction())
                         {
+                            bool failed = false;
                             try
                             {
                                 helper.Configuration.LazyLoadingEnabled = false;
@@ -694,12 +707,15 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                                 }
                                 transaction.Commit();
                             }
-                            catch
+                            catch (Exception Ex)
                             {
-                                // Errors are swallowed after the rollback. The grid still shows
-                                // the new enabled flags even though the database kept the old
-                                // ones.
+                                // Errors are logged and shown after the rollback, and the rows are
+                                // reloaded from the database below.
                                 transaction.Rollback();
+                                failed = true;
+                                string strErr = Ex.InnerException == null ? Ex.Message : Ex.InnerException.Message;
+                                QuaviNex.Log.LogHelper.WriteErrorLog(this.GetType(), "员工商品提成设置，批量更新出现异常：" + strErr, Ex);
+                                MessageBoxHelper.Show("批量更新失败：" + strErr, "提示");
                             }
                             // addItemLists is reused as a scratch buffer. The new collection has
                             // the same row objects and order, and exists so the grid rebinds.
@@ -707,6 +723,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                             addItemLists.AddRange(EmployeeItemDataLists);
                             EmployeeItemDataLists = new ObservableCollection<GarviTro.emp_goods_push_money>(addItemLists);
                             IsBusyVisibility = Visibility.Collapsed;
+                            if (failed) InitServeItem();
                         }
                     }
                 }));

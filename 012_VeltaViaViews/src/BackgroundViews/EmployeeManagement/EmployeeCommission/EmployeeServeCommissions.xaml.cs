@@ -1104,6 +1104,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                     {
                         using (var transaction = db.Database.BeginTransaction())
                         {
+                            bool failed = false;
                             try
                             {
                                 // Proxy creation, change detection and validation are turned off
@@ -1119,13 +1120,17 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                                 transaction.Commit();
 
                                 // The online batch sync only runs after a successful commit. On
-                                // failure the transaction is rolled back, nothing is sent, and the
-                                // in-memory rows keep the new i_enabled values.
+                                // failure the transaction is rolled back, nothing is sent, the
+                                // error is shown and the rows are reloaded.
                                 UpdateAllCommissions();
                             }
-                            catch
+                            catch (Exception ex)
                             {
                                 transaction.Rollback();
+                                failed = true;
+                                string exceptionMessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                                QuaviNex.Log.LogHelper.WriteErrorLog(GetType(), "ERROR-GLOBAL：" + exceptionMessage, ex);
+                                MessageBoxHelper.Show("批量更新失败：" + exceptionMessage, "提示");
                             }
 
                             // The grid list is rebuilt into a new collection, which raises
@@ -1135,6 +1140,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                             addModel.AddRange(EmployeeItemDataLists);
                             EmployeeItemDataLists = new ObservableCollection<emp_goods_push_money>(addModel);
                             IsBusyVisibility = Visibility.Collapsed;
+                            if (failed) LoadServeData();
                         }
                     }
                 }));

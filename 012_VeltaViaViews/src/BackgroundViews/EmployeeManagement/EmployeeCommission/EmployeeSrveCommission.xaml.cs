@@ -832,7 +832,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
         /// <summary>
         /// Bulk-writes the rows that already exist (pk &gt; 0) in a single transaction. New rows
         /// have already been inserted one by one by the caller. If anything fails, the transaction
-        /// is rolled back and the exception is not rethrown.
+        /// is rolled back, the error is logged and shown, and the rows are reloaded.
         /// </summary>
         private void BatchOperationCommissionItemDataLists(
             List<emp_goods_push_money> empGoodsPushMonyInfoLists,
@@ -843,6 +843,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             {
                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                 {
+                    bool failed = false;
                     using (var db = new zenraren_vip_proEntitiesConn())
                     {
                         using (var ts = db.Database.BeginTransaction())
@@ -870,9 +871,13 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                                 UploadEnabledServerCommission();
 
                             }
-                            catch
+                            catch (Exception ex)
                             {
                                 ts.Rollback();
+                                failed = true;
+                                var messageStr = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                                LogHelper.WriteErrorLog(GetType(), "BatchOperationCommissionItemDataLists：" + messageStr, ex);
+                                MessageBoxHelper.Show("批量更新失败：" + messageStr, "提示");
                             }
                         }
                     }
@@ -884,6 +889,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                     this.EmployeeItemDataLists =
                         new ObservableCollection<emp_goods_push_money>(empGoodsPushMonyInfoLists);
                     IsBusyVisibility = Visibility.Collapsed;
+                    if (failed) LoadCommissionServeDataList();
                 }));
             });
         }
