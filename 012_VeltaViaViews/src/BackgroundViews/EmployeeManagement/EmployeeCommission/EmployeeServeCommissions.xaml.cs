@@ -398,7 +398,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
         {
             ServeDataLists = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServerItemModelList(CmbServeData.v_no);
 
-            if (!string.IsNullOrEmpty(zenrarenTextBoxExSearch.Text.Trim()))
+            if (ServeDataLists != null && !string.IsNullOrEmpty(zenrarenTextBoxExSearch.Text.Trim()))
             {
                 // The entered text is upper-cased, but the short code is not, so matching relies
                 // on short codes being stored in upper case. Contains is ordinal and
@@ -668,6 +668,9 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             // A row being inserted has no stored original, so nothing is logged for it.
             if (original == null || update == null)
                 return;
+
+            // 日志中的对象按当前页签取员工或部门
+            var SelectEmployeeData = TabControlType.SelectedIndex == 0 ? new { this.SelectEmployeeData.v_no, this.SelectEmployeeData.v_name } : new { this.SelectDutyData.v_no, this.SelectDutyData.v_name };
 
             #region 展示卡
             // Each field pair gets its own log line. For a type, 1 is written as "rato" and any
