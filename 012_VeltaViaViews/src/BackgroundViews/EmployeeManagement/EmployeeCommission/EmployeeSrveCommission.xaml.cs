@@ -429,10 +429,10 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
             {
                 ServeDataLists = GoodsManagement.Instance.GetServerItemModelList(CmbServeData.v_no);
-                if (!string.IsNullOrEmpty(tzxTextBoxExSearch.Text.Trim()))
+                if (ServeDataLists != null && !string.IsNullOrEmpty(tzxTextBoxExSearch.Text.Trim()))
                 {
                     ServeDataLists = ServeDataLists
-                        .Where(c => c.v_short_code.Contains(tzxTextBoxExSearch.Text.ToUpper()))
+                        .Where(c => c.v_short_code != null && c.v_short_code.Contains(tzxTextBoxExSearch.Text.ToUpper()))
                         .ToList();
                 }
 
@@ -824,7 +824,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
         private void LogCommissionChange(string format, string label, object oldValue, object newValue)
         {
             var message = string.Format(format, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no,
-                SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name,
+                SelectEmployeeData == null ? null : SelectEmployeeData.v_no,
+                SelectEmployeeData == null ? null : SelectEmployeeData.v_name, SelectServeData.v_item_name,
                 label, oldValue, label, newValue);
             SystemLogger.InsertLoggerToSystem("", message, 0);
         }
