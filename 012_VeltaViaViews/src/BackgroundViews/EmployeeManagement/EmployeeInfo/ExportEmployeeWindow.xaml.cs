@@ -192,6 +192,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                             List<DataRow> rows = GetCurrentMembers(out isOk);
                             if (rows == null || rows.Count == 0)
                             {
+                                this.dt = null;
+                                validRows = null;
                                 IsBusyVisibility = Visibility.Collapsed;
                                 return;
                             }
@@ -584,7 +586,14 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
                         {
                             //事务-回滚
                             transaction.Rollback();
-                            IsBusyVisibility = Visibility.Collapsed;
+                            string WriteMsg = EX.InnerException == null ? EX.Message : EX.InnerException.Message;
+                            LogHelper.WriteErrorLog(this.GetType(), "导入员工档案数据出现错误" + WriteMsg, EX);
+                            this.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                FenteTia.MessageBoxs.ZenrarenMessageBox.Show("员工档案导入失败！", "提示");
+                                IsBusyVisibility = Visibility.Collapsed;
+                                this.IsEnabled = true;
+                            }));
                         }
                     }
                 }
@@ -602,9 +611,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             int curr_sort_num = 0;
             if (valueary != null && valueary.Count > 0)
             {
-                // v_no is sorted as a string, not as a number. With "999" and "1000", "999" sorts
-                // first, so the result is 1000. A v_no that does not parse counts as 0, giving 1.
-                base_department_info model = valueary.OrderByDescending(e => e.v_no).FirstOrDefault();
+                // v_no is sorted as a number. A v_no that does not parse counts as 0.
+                base_department_info model = valueary.OrderByDescending(e => { int n; int.TryParse(e.v_no, out n); return n; }).FirstOrDefault();
                 int i_codeNumber = 0;
                 int.TryParse(model.v_no, out i_codeNumber);
                 curr_sort_num = i_codeNumber + 1;
@@ -622,8 +630,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             int curr_sort_num = 0;
             if (valueary != null && valueary.Count > 0)
             {
-                // Same string ordering and parse rules as ImportDepartment.
-                base_duty_info model = valueary.OrderByDescending(e => e.v_no).FirstOrDefault();
+                // Same numeric ordering and parse rules as ImportDepartment.
+                base_duty_info model = valueary.OrderByDescending(e => { int n; int.TryParse(e.v_no, out n); return n; }).FirstOrDefault();
                 int i_codeNumber = 0;
                 int.TryParse(model.v_no, out i_codeNumber);
                 curr_sort_num = i_codeNumber + 1;
