@@ -114,8 +114,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeParameter
         /// 设置基础参数内容
         /// </summary>
         private void LoadBasicParameter() {
-            // Each int.Parse throws on a non-numeric value. The catch below then stops loading, so
-            // every key after the bad one keeps its default on screen and its field stays 0.
+            // A key whose value is not a number is skipped like a missing key, so it keeps its
+            // default on screen and its field stays 0, and the keys after it still load.
             try
             {
                 //计算员工提成
@@ -125,7 +125,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeParameter
                     ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.GetStaffManagerSettingForKey(ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.i_staff_commission_differentiate_divide_card);
                 // A null value means the key is not stored. The check box and field then keep
                 // their defaults.
-                if (i_staff_commission_differentiate_divide_card != null)
+                if (i_staff_commission_differentiate_divide_card != null && int.TryParse(i_staff_commission_differentiate_divide_card, out m_i_staff_commission_differentiate_divide_card))
                 {
                     //数据格式为 true = "1"  false = "0"
                     m_i_staff_commission_differentiate_divide_card = int.Parse(i_staff_commission_differentiate_divide_card);
@@ -148,7 +148,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeParameter
                 string i_staff_commission_cost_differentiate_divide_card = ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.
                     GetStaffManagerSettingForKey(ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.i_staff_commission_cost_differentiate_divide_card);
                 // Uses the same null and 0/1 rule as the package-split key above.
-                if (i_staff_commission_cost_differentiate_divide_card != null)
+                if (i_staff_commission_cost_differentiate_divide_card != null && int.TryParse(i_staff_commission_cost_differentiate_divide_card, out m_i_staff_commission_cost_differentiate_divide_card))
                 {
                     //数据格式为 true = "1"  false = "0"
                     m_i_staff_commission_cost_differentiate_divide_card = int.Parse(i_staff_commission_cost_differentiate_divide_card);
@@ -169,7 +169,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeParameter
                 string i_salary_project_distinguish_product_sales = ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.
                     GetStaffManagerSettingForKey(ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.i_salary_project_distinguish_product_sales);
                 // Uses the same null and 0/1 rule as the package-split key above.
-                if (i_salary_project_distinguish_product_sales != null)
+                if (i_salary_project_distinguish_product_sales != null && int.TryParse(i_salary_project_distinguish_product_sales, out m_i_salary_project_distinguish_product_sales))
                 {
                     //数据格式为 true = "1"  false = "0"
                     m_i_salary_project_distinguish_product_sales = int.Parse(i_salary_project_distinguish_product_sales);
@@ -190,7 +190,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeParameter
                     ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.
                     GetStaffManagerSettingForKey(ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.i_staff_handle_card_prepaid_phone_set_change_performance);
                 // Uses the same null and 0/1 rule as the package-split key above.
-                if (i_staff_handle_card_prepaid_phone_set_change_performance != null)
+                if (i_staff_handle_card_prepaid_phone_set_change_performance != null && int.TryParse(i_staff_handle_card_prepaid_phone_set_change_performance, out m_i_staff_handle_card_prepaid_phone_set_change_performance))
                 {
                     //数据格式为 true = "1"  false = "0"
                     m_i_staff_handle_card_prepaid_phone_set_change_performance = int.Parse(i_staff_handle_card_prepaid_phone_set_change_performance);
@@ -209,7 +209,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeParameter
                 //员工服务类型是否记入员工绩效(员工提成绩效相关)
                 string i_enabled_staff_or_Duty_commission = ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.
                     GetStaffManagerSettingForKey(ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.i_enabled_staff_or_Duty_commission);
-                if (i_enabled_staff_or_Duty_commission != null)
+                if (i_enabled_staff_or_Duty_commission != null && int.TryParse(i_enabled_staff_or_Duty_commission, out m_i_enabled_staff_or_Duty_commission))
                 {
                     // The stored number becomes the combo index without a range check. Example:
                     // "1" selects the second item, "岗位提成-不关联员工".
@@ -221,9 +221,9 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeParameter
                 #region 岗位提成绩效相关
                 //员工是否记入员工提成绩效(岗位提成绩效相关)
                 string i_enabled_member_staff_or_Duty_commission = ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.GetStaffManagerSettingForKey(ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.i_enabled_member_staff_or_Duty_commission);
-                // This key also skips an empty string. The other keys check only for null, so an
-                // empty value there reaches int.Parse and throws.
-                if (!string.IsNullOrEmpty(i_enabled_member_staff_or_Duty_commission))
+                // This key also skips an empty string. The other keys skip an empty value through
+                // int.TryParse.
+                if (!string.IsNullOrEmpty(i_enabled_member_staff_or_Duty_commission) && int.TryParse(i_enabled_member_staff_or_Duty_commission, out m_i_enabled_member_staff_or_Duty_commission))
                 {
                     m_i_enabled_member_staff_or_Duty_commission= int.Parse(i_enabled_member_staff_or_Duty_commission);
                     // The member list has two items, so valid stored values are 0 or 1.
@@ -234,7 +234,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeParameter
                 #region 员工服务业绩计提成
                 //员工服务业绩是否计提成
                 string i_enabled_performance_staff_or_Duty_commission = ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.GetStaffManagerSettingForKey(ElmeVia.Modules.ParameterSetting.EmployeeParameterSetting.i_enabled_performance_staff_or_Duty_commission);
-                if (i_enabled_performance_staff_or_Duty_commission != null)
+                if (i_enabled_performance_staff_or_Duty_commission != null && int.TryParse(i_enabled_performance_staff_or_Duty_commission, out m_i_enabled_performance_staff_or_Duty_commission))
                 {
                     // The performance list has two items, so valid stored values are 0 or 1.
                     m_i_enabled_performance_staff_or_Duty_commission = int.Parse(i_enabled_performance_staff_or_Duty_commission);
