@@ -245,7 +245,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeSalary
                             // Month-by-month filtering is done in memory over the commission
                             // records fetched once for the whole range. t_create_time is read with
                             // .Value, so a record with no create time throws here, and the
-                            // surrounding catch then skips the rest of this employee silently.
+                            // surrounding catch then logs it and skips the rest of this employee.
                             var lists = allDateTime.Where(x => x.t_create_time.Value.Year == dateTimeFirst.Year
                             && x.t_create_time.Value.Month == dateTimeFirst.Month).ToList();
 
@@ -386,9 +386,10 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeSalary
 
 
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    string s = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                    QuaviNex.Log.LogHelper.WriteErrorLog(this.GetType(), "计算员工工资发生错误: " + s, ex);
                 }
             }
 
@@ -526,9 +527,9 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeSalary
                 EBlp.Add(entittyMe);
                 var lists = EmployeeManager.Instance.GetEmployeeInfoModelLists(typePk);
                 EBlp.AddRange(lists);
-                // EmployeeDataLists is made to share the same list instance as EBlp. A later
+                // EmployeeDataLists is given a new copy of EBlp. A later
                 // search replaces it with a filtered copy.
-                EmployeeDataLists = EBlp;
+                EmployeeDataLists = new List<emp_staff_info>(EBlp);
                 ComboBoxAssign.SelectedIndex = 0;
             }
             catch (Exception ex)
@@ -618,8 +619,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeSalary
 
         /// <summary>
         /// This walks back from the end date one month at a time while the date is still after the
-        /// start date. Only dates that exactly equal the start date are included. Example: a start
-        /// of 03-15 and an end of 05-10 give 05-10 and 04-10, and 03-10 is dropped. If the start
+        /// start date. A date before the start date is included when it falls in the start month. Example: a start
+        /// of 03-15 and an end of 05-10 give 05-10, 04-10 and 03-10. If the start
         /// date is after the end date, the list is empty.
         /// </summary>
         private List<string> GetMonthBetweenDates()
@@ -645,6 +646,10 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeSalary
                 }
                 else
                 {
+                    if (lstTime.Count > 0 && dateTimeTemp.Year == startDatePicker.SelectedDateTime.Year && dateTimeTemp.Month == startDatePicker.SelectedDateTime.Month)
+                    {
+                        lstTime.Add(dateTimeTemp.ToString("yyyy-MM-dd"));
+                    }
                     isTrue = false;
                 }
             }
