@@ -158,7 +158,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
                             // 0 is stored, while loading expects the count to be index + 1.
                             int.TryParse(cmbPrintPageCount.SelectedValue.ToString(), out printCount);
                             RoomAreaItemaModel.RoomAreaParameter.i_printer_amount = printCount;
-                            RoomAreaItemaModel.RoomAreaParameter.v_printer_name = cmbNextBellPrint.SelectedValue.ToString();
+                            RoomAreaItemaModel.RoomAreaParameter.v_printer_name = cmbNextBellPrint.SelectedValue != null ? cmbNextBellPrint.SelectedValue.ToString() : RoomAreaItemaModel.RoomAreaParameter.v_printer_name;
                             RoomAreaItemaModel.RoomAreaParameter.i_printer_type = cbNextBellPrintBill.IsChecked.GetValueOrDefault() == true ? 1 : 0;
                             RoomAreaItemaModel.RoomAreaParameter.i_printer_selsect_page = cmbCasherBill.SelectedIndex;
                             RoomAreaItemaModel.RoomAreaParameter.v_mac = macAddress;
@@ -179,7 +179,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
                             int printCount = 0;
                             int.TryParse(cmbPrintPageCount.SelectedValue.ToString(), out printCount);
                             roomAreaPrint.i_printer_amount = printCount;
-                            roomAreaPrint.v_printer_name = cmbNextBellPrint.SelectedValue.ToString();
+                            roomAreaPrint.v_printer_name = Convert.ToString(cmbNextBellPrint.SelectedValue);
                             roomAreaPrint.i_printer_type = cbNextBellPrintBill.IsChecked.GetValueOrDefault() == true ? 1 : 0;
                             roomAreaPrint.i_printer_selsect_page = cmbCasherBill.SelectedIndex;
                             roomAreaPrint.v_mac = macAddress;
@@ -206,7 +206,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
                             int printCount = 0;
                             int.TryParse(cmbPrintPageCount.SelectedValue.ToString(), out printCount);
                             GoodTypeModel.GoodTypePrintModel.i_print_num = printCount;
-                            GoodTypeModel.GoodTypePrintModel.v_print_name = cmbNextBellPrint.SelectedValue.ToString();
+                            GoodTypeModel.GoodTypePrintModel.v_print_name = cmbNextBellPrint.SelectedValue != null ? cmbNextBellPrint.SelectedValue.ToString() : GoodTypeModel.GoodTypePrintModel.v_print_name;
                             GoodTypeModel.GoodTypePrintModel.i_is_print = cbNextBellPrintBill.IsChecked.GetValueOrDefault() == true ? 1 : 0;
                             GoodTypeModel.GoodTypePrintModel.i_print_type = cmbCasherBill.SelectedIndex;
                             GoodTypeModel.GoodTypePrintModel.v_mac_address = macAddress;
@@ -225,7 +225,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
                             // Needs SelectAreaInfoModel, which only this path reads; it is
                             // dereferenced without a null check.
                             goodPrint.i_room_area_pk = SelectAreaInfoModel.RoomArea.pk;
-                            goodPrint.v_print_name = cmbNextBellPrint.SelectedValue.ToString();
+                            goodPrint.v_print_name = Convert.ToString(cmbNextBellPrint.SelectedValue);
                             goodPrint.i_is_print = cbNextBellPrintBill.IsChecked.GetValueOrDefault() == true ? 1 : 0;
                             goodPrint.i_print_type = cmbCasherBill.SelectedIndex;
                             goodPrint.v_mac_address = macAddress;

@@ -121,7 +121,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
                 // leaves pageCount at 0.
                 int.TryParse(this.cmbPrintPageCount.SelectedValue.ToString(), out pageCount);
                 this.RoomAreaItemaModel.RoomAreaParameter.i_printer_amount = (int)pageCount;
-                this.RoomAreaItemaModel.RoomAreaParameter.v_printer_name = this.cmbPrinterName.SelectedValue.ToString();
+                this.RoomAreaItemaModel.RoomAreaParameter.v_printer_name = Convert.ToString(this.cmbPrinterName.SelectedValue);
                 // Same 0/1 encoding that the list window turns into its print-mode text.
                 this.RoomAreaItemaModel.RoomAreaParameter.i_printer_type = this.cbPrintMode.IsChecked.GetValueOrDefault() ? 1 : 0;//0：直接铅印；1：客户端打印
                 this.RoomAreaItemaModel.RoomAreaParameter.i_printer_selsect_page = this.cmbCasherBill.SelectedIndex;
@@ -141,7 +141,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
                 int pageCount = 0;
                 int.TryParse(this.cmbPrintPageCount.SelectedValue.ToString(), out pageCount);
                 parameter.i_printer_amount = (int)pageCount;
-                parameter.v_printer_name = this.cmbPrinterName.SelectedValue.ToString();
+                parameter.v_printer_name = Convert.ToString(this.cmbPrinterName.SelectedValue);
                 parameter.i_printer_type = this.cbPrintMode.IsChecked.GetValueOrDefault() ? 1 : 0;//0：直接铅印；1：客户端打印
                 parameter.i_printer_selsect_page = this.cmbCasherBill.SelectedIndex;
                 parameter.v_mac = siteno;
