@@ -102,6 +102,11 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
             bool isSave = false;
+            if (this.cmbNextBellPrint.SelectedValue == null)
+            {
+                MessageBoxHelper.ShowDialog("请选择打印机！", "提示");
+                return;
+            }
             string mac = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
 
             // An existing row is updated in place; otherwise a new one is added for this area and
@@ -112,7 +117,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockPrint
                 // "3页" trims to "3"; if parsing fails, printPage stays 0.
                 int.TryParse(this.cmbPrintPageCount.SelectedValue.ToString().TrimEnd('页'), out printPage);
                 this.RoomAreaItemaModel.RoomAreaParameter.i_printer_amount = printPage;
-                // SelectedValue is null when no printer is chosen, so ToString throws here.
+                // SelectedValue was checked for null at the start of this method.
                 this.RoomAreaItemaModel.RoomAreaParameter.v_printer_name = this.cmbNextBellPrint.SelectedValue.ToString();
                 this.RoomAreaItemaModel.RoomAreaParameter.i_printer_type = this.cbNextBellPrintBill.IsChecked == true ? 1 : 0;
                 this.RoomAreaItemaModel.RoomAreaParameter.i_printer_selsect_page = this.cmbCasherBill.SelectedIndex;
