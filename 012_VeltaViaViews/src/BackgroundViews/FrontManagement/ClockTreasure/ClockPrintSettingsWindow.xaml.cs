@@ -444,7 +444,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             }
 
             //获取买单边距
-            string leftMargin = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.f_app_checkout_bills_margin_left);
+            string leftMargin = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.f_checkout_bills_margin_left);
             if (!string.IsNullOrEmpty(leftMargin))
             {
                 txtMarginLeft.Text = leftMargin;
@@ -930,13 +930,16 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
         /// <param name="e"></param>
         private void btnImagePath_Click(object sender, RoutedEventArgs e)
         {
-            // The Windows Forms dialog is used from WPF. Whatever FileName holds after ShowDialog
-            // is copied into the textbox and logged, and it is only saved when Save is clicked.
+            // The Windows Forms dialog is used from WPF. A chosen file name is copied into the
+            // textbox and logged, and it is only saved when Save is clicked; Cancel changes nothing.
             System.Windows.Forms.OpenFileDialog openFile = new System.Windows.Forms.OpenFileDialog();
             openFile.Multiselect = false;
             openFile.Title = "请选择账单二维码图";
             openFile.Filter = "选择图片|*.bmp;*.gif;*.png;*.jpg;*.jpeg";
-            openFile.ShowDialog();
+            if (openFile.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            {
+                return;
+            }
             txtORCodeImagePath.Text = openFile.FileName;
 
             string logstring = string.Format("操作员 {0}（{1}）的账户，修改客户账单二维码为：{2}", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, openFile.FileName);
