@@ -209,7 +209,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
 
 
             //显示剩余时间--手牌背景色/文字颜色
-            SetOutsideParamConfigBackHexColorValue(cbxDisplayRoomIdOrTime.IsChecked.Value, ClockTelegraphSetting.i_Display_RoomId_Or_Time);
+            ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ClockTelegraphSetting.i_Display_RoomId_Or_Time, id_DisplayRoomIdOrTime.ToString());
 
 
             //再次确认区域颜色
