@@ -1148,7 +1148,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
 
             //双击事件
 
-            if ((e.Timestamp - _LastTime) < 300)
+            if (unchecked((uint)(e.Timestamp - _LastTime)) < 300)
             {
                 AddSelsedSellGoodsItems();
             }

@@ -1012,7 +1012,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
             }
             // Two touches on the same hand within 300 ms of the touch timestamp count as a double
             // tap and open the hand. Resetting the timestamp stops a third tap from firing again.
-            if (e.Timestamp - _lastTouchTimestamp < 300)
+            if (unchecked((uint)(e.Timestamp - _lastTouchTimestamp)) < 300)
             {
                 if (SelectProductInfoData.HandData.pk == _lastTouchHandPk && delegateSelectedEvent != null)
                 {

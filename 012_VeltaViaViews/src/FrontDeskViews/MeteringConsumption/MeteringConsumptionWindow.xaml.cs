@@ -1203,7 +1203,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
 
             // Two touches less than 300 ms apart count as a double tap and add the item. Example:
             // taps at 1000 and 1250 add it. Taps at 1000 and 1400 only record 1400.
-            if (e.Timestamp - lastTouchTime < 300)
+            if (unchecked((uint)(e.Timestamp - lastTouchTime)) < 300)
             {
                 memberConsumptionTime();
             }

@@ -1670,7 +1670,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 return;
             }
             /// 判断是否为双击事件
-            if (e.Timestamp - lastTouchTimestamp < 300)
+            if (unchecked((uint)(e.Timestamp - lastTouchTimestamp)) < 300)
             {
                 /// 同一个才进行触发，避免两次点了一下
                 if (RoomDataModel.Data.pk == lastClickRoomPk)

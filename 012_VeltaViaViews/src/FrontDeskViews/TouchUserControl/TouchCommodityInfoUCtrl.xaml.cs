@@ -696,7 +696,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
             // A second touch within 300 ms of the recorded one passes the item to the host. The
             // first touch only selects it and stores its timestamp. The stamp is updated only when
             // the gap is 300 ms or more.
-            if ((e.Timestamp - _lastTouchDownTimestamp) < 300)
+            if (unchecked((uint)(e.Timestamp - _lastTouchDownTimestamp)) < 300)
             {
                 if (SelectProductInfoData != null)
                 {

@@ -428,7 +428,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             // A second tap within 300 ms of the last recorded tap on the same room counts as a
             // double tap. For example, taps at 1000 and 1250 count; taps at 1000 and 1350 do not.
             // Time is compared with the touch event's Timestamp.
-            if (e.Timestamp - refreshTime < 300)
+            if (unchecked((uint)(e.Timestamp - refreshTime)) < 300)
             {
                 // A quick tap on a different room neither picks anything nor replaces the recorded
                 // tap.

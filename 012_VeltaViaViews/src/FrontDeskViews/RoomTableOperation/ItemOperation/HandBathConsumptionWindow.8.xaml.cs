@@ -338,7 +338,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 return;
             }
             //通过间隔时间500毫秒判定为是Double点击事件
-            if (e.Timestamp - ryRnv9h9Gw < 500)
+            if (unchecked((uint)(e.Timestamp - ryRnv9h9Gw)) < 500)
             {
                 btn_UpdateItem_Click();
                 ryRnv9h9Gw = 0;

@@ -453,7 +453,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // time to 0 makes the next tap start a fresh pair instead of chaining into another
             // double tap.
             int num = i.Timestamp - ntkdJWZ9cS;
-            if (num < 500)
+            if (unchecked((uint)num) < 500)
             {
                 UpdateItem();
                 ntkdJWZ9cS = 0;
