@@ -106,6 +106,8 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             // dispatcher at Background priority, keeping the window responsive.
             Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
             {
+                try
+                {
                 var request = QuaviNex.Core.DataServerHelper.IServer.EndGetBellDrviceDataDownloadRes(ar);
 
                 if (request != null)
@@ -173,6 +175,14 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
                     txtLog.CaretIndex = txtLog.Text.Length;
                     txtLog.ScrollToEnd();
                 }
+                }
+                catch (Exception)
+                {
+                    tbProcessValue.Text = "拉取设备信息失败";
+                    txtLog.Text = "拉取设备信息失败，请重试~";
+                    btnSave.IsEnabled = true;
+                    bl = false;
+                }
             }));
         }
 
@@ -185,11 +195,11 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             {
                 // Polling stops only when bl turns false: on a completed download with non-empty
                 // content, after too many zero-progress replies, or when an exception occurs.
+                logNullCount = 0;
                 while (bl == true)
                 {
                     AsyncCallback callback = new AsyncCallback(AnalyseCallbackClientEvent);
                     QuaviNex.Core.DataServerHelper.IServer.BeginGetBellDrviceDataDownloadRes(callback, null);
-                    logNullCount = 0;
 
                     // Polls the service once every 3 seconds until bl turns false.
                     await Task.Delay(3000);
@@ -207,6 +217,12 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
             this.Close();
+        }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            bl = false;
+            base.OnClosed(e);
         }
 
         private void btnSubmit_Click(object sender, RoutedEventArgs e)
