@@ -109,8 +109,8 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
             // The address is optional; it is only checked for format when something was entered.
             if (!string.IsNullOrEmpty(textboxAddress.Text.Trim()))
             {
-                string addressPattern = @"((?:(?:25[0-5]|2[0-4]\d|[01]?\d?\d)\.){3}(?:25[0-5]|2[0-4]\d|[01]?\d?\d))";
-                if (!System.Text.RegularExpressions.Regex.IsMatch(textboxAddress.Text, addressPattern))
+                string addressPattern = @"^((?:(?:25[0-5]|2[0-4]\d|[01]?\d?\d)\.){3}(?:25[0-5]|2[0-4]\d|[01]?\d?\d))$";
+                if (!System.Text.RegularExpressions.Regex.IsMatch(textboxAddress.Text.Trim(), addressPattern))
                 {
                     MessageBoxHelper.ShowDialog("请输入正确IP地址", "提示");
                     return;
