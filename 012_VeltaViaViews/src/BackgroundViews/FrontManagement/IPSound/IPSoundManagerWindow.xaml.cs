@@ -67,8 +67,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
             Task.Factory.StartNew(new System.Action(() => System.Windows.Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new System.Action(() => Init()))));
 
             // The timer starts right away, so the first recheck runs about 60 s after load. The
-            // timer is a local that is never stopped, and it keeps ticking after the window
-            // closes.
+            // timer is a local that is stopped when the window closes.
             InitRefushStatus();
         }
 
@@ -82,6 +81,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
             // The interval is 60 × 1000 ms, which is one minute between online-state rechecks.
             timer.Interval = System.TimeSpan.FromMilliseconds(60 * 1000);
             timer.Tick += new System.EventHandler(TimerTick);
+            this.Closed += (s, args) => { timer.Stop(); timer.Tick -= TimerTick; };
             timer.Start();
         }
 
@@ -160,9 +160,8 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
                 {
                     ipSoundModel = new IPSoundModel();
                     ipSoundModel.IpSoundDeviceModel = item;
-                    // The .Value here throws if i_flag is null, unlike the GetValueOrDefault used
-                    // in the online checks.
-                    ipSoundModel.FlagStatus = item.i_flag.Value==1?"启用":"禁用";
+                    // A missing i_flag reads as 0 here, the same as in the online checks.
+                    ipSoundModel.FlagStatus = item.i_flag.GetValueOrDefault()==1?"启用":"禁用";
                     // Every row starts as online until the thread started below replaces the value
                     // with the real state.
                     ipSoundModel.Status = "在线";
