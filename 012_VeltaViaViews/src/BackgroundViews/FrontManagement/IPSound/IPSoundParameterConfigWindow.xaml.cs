@@ -33,6 +33,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
         private string v_content = "";
 
         private Thread playerThread = null;
+        private List<Thread> deviceThreads = new List<Thread>();
 
         public IPSoundParameterConfigWindow()
         {
@@ -211,10 +212,11 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
             List<base_ip_sound_device> modelList = IPSoundManager.Instance.GetIPSoundStatuesModelList();
             foreach (var item in modelList)
             {
-                // One thread per device, none stored; playerThread ends as soon as they are
-                // started, so btnAllStop's Join does not wait for them. They stop only through
+                // One thread per device, kept in deviceThreads; playerThread ends as soon as they
+                // are started, so btnAllStop joins them separately. They stop only through
                 // isPressed.
                 Thread thread = new Thread(() => { PlaySound(item); });
+                deviceThreads.Add(thread);
                 thread.Start();
             }
         }
@@ -231,6 +233,11 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.IPSound
                 // Returns almost at once, because this thread only started the per-device threads.
                 playerThread.Join();
             }
+            foreach (Thread thread in deviceThreads)
+            {
+                thread.Join();
+            }
+            deviceThreads.Clear();
         }
         #endregion
 
