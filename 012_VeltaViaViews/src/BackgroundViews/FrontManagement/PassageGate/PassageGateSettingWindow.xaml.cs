@@ -312,7 +312,9 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate
                     // Every row shares the same list instance as its combo box source.
                     model.ServerList = CleanItems;
 
-                    base_mdz_device_info_mem infomodel = AccessGateManager.Instance.GetMdzInfoDeviceMemTypeSetInfo(item.pk, SelectPassageGateModel.MdzDeviceInfo.pk);
+                    MdzDevicInfoMem typeRow = MdzDevicInfoMemList.FirstOrDefault(m => m.MemTypeModel != null && m.MemTypeModel.pk == item.pk);
+
+                    base_mdz_device_info_mem infomodel = typeRow != null ? typeRow.MdzInfoModel : AccessGateManager.Instance.GetMdzInfoDeviceMemTypeSetInfo(item.pk, SelectPassageGateModel.MdzDeviceInfo.pk);
 
                     if (infomodel != null)
                     {
@@ -662,8 +664,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate
             }
 
             // Same insert-or-update choice as the member type grid, but for the duration grid's
-            // selected row. Both grids can hold separate objects for the same member type and
-            // device.
+            // selected row. Both grids share one object for the same member type and device.
             base_mdz_device_info_mem mm = AccessGateManager.Instance.GetMdzInfoDeviceMemTypeSetModel(SelectPassageGateInfoTimeModel.MdzInfoModel.pk);
 
             if (mm != null)
@@ -735,7 +736,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate
         /// <param name="e"></param>
         private void searchComboBoxEx_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (SelectPassageGateInfoTimeModel == null)
+            if (SelectPassageGateInfoTimeModel == null || SelectPassageGateInfoTimeModel.ServerModel == null)
             {
                 return;
             }
@@ -746,8 +747,8 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.PassageGate
 
             if (infoMem != null)
             {
-                // When the combo box selection is cleared, ServerModel can be null, and this
-                // dereference then throws. It only runs after a selected row exists.
+                // When the combo box selection is cleared, ServerModel is null and the handler
+                // returns above. It only runs after a selected row exists.
                 SelectPassageGateInfoTimeModel.MdzInfoModel.i_server_item_pk = SelectPassageGateInfoTimeModel.ServerModel.pk;
 
                 SelectPassageGateInfoTimeModel.MdzInfoModel.v_server_item_name = SelectPassageGateInfoTimeModel.ServerModel.v_name;
