@@ -41,12 +41,13 @@ namespace VeltaVia.Views.BackgroundViews.GuestRoomControls
             {
                 return;
             }
+            this.wpModulePanel.Children.Clear();
             foreach (ModuleControl mcl in ModuleControls)
             {
                 CardPannelControl cpc = new CardPannelControl();
                 cpc.ModuleClickEvent = this.ModuleClickedEvent;
                 cpc.ModuleModel = mcl;
-                // Cards are not cleared first, so loading again appends a duplicate set.
+                // Cards are cleared first, so loading again rebuilds a single set.
                 this.wpModulePanel.Children.Add(cpc);
             }
 
