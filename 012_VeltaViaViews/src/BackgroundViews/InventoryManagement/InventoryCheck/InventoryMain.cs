@@ -254,7 +254,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
                 }
                 // The filter goes only into the selected row's drop-down source. AllGoodsList
                 // itself stays complete.
-                var _findBaseGoodsList = AllGoodsList.Where(e => e.v_name.Contains(serchString) || e.v_barcode.Contains(serchString) || e.v_short_code.Contains(serchString)  || e.v_no.Contains(serchString)).ToList();
+                var _findBaseGoodsList = AllGoodsList.Where(e => e.v_name.Contains(serchString) || (e.v_barcode != null && e.v_barcode.Contains(serchString)) || (e.v_short_code != null && e.v_short_code.Contains(serchString))  || e.v_no.Contains(serchString)).ToList();
 
                 if (SelectInvertoryItem != null)
                 {

@@ -242,18 +242,17 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                 num = 0.00m
             };
 
-            // The records argument is not read; matching always runs over the full
-            // _benInvRecordsList, which is not limited to the end date.
+            // Matching runs over the records argument, which the caller limits to the end date.
             List<inv_warehouse_num_records> temp = new List<inv_warehouse_num_records>();
             if (wareHouseId == 0)
             {
                 // A warehouse id of 0 means all warehouses, so records are matched on type and
                 // goods only.
-                temp = _benInvRecordsList.Where(s => s.i_type == sum.type && s.i_goods == sum.goods).ToList();
+                temp = records.Where(s => s.i_type == sum.type && s.i_goods == sum.goods).ToList();
             }
             else
             {
-                temp = _benInvRecordsList.Where(s => s.i_warehouse == wareHouseId && s.i_type == sum.type && s.i_goods == sum.goods).ToList();
+                temp = records.Where(s => s.i_warehouse == wareHouseId && s.i_type == sum.type && s.i_goods == sum.goods).ToList();
             }
 
             // Where never returns null, so this branch is never taken; an empty match gives 0
@@ -339,13 +338,13 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 
                 string strGoodsSearch = btnSearch.Text;
 
-                // Contains throws on a null name, barcode or short code, so one such product
-                // aborts the whole refresh through the catch.
+                // Contains throws on a null name, so one such product aborts the whole refresh
+                // through the catch.
                 var goodsList =
                     _benGoodsInfoList.Where(
                         s =>
-                            s.v_name.Contains(strGoodsSearch) || (s.v_barcode.Contains(strGoodsSearch))
-                            || s.v_short_code.Contains(strGoodsSearch));
+                            s.v_name.Contains(strGoodsSearch) || (s.v_barcode != null && s.v_barcode.Contains(strGoodsSearch))
+                            || (s.v_short_code != null && s.v_short_code.Contains(strGoodsSearch)));
 
                 if (GoodTypeModel != null)
                 {
@@ -488,8 +487,9 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                     reportModel.InputMoney = reportModel.InputNumber * reportModel.InputPrice;
 
                     reportModel.SysPrice = g.f_purchase_price != null ? g.f_purchase_price.Value : 0;
-                    // SysMoney is computed before the subtraction below, so it prices the stock
-                    // before cost is taken off.
+                    // e.g. a latest stock of 20 with 3 in the dictionary shows 17.
+                    reportModel.SysNumber = reportModel.SysNumber - cost;
+                    // SysMoney is computed after the subtraction, so it prices the shown stock.
                     reportModel.SysMoney = reportModel.SysNumber * reportModel.SysPrice;
 
                     reportModel.ReturnPrice = g.f_purchase_price != null ? g.f_purchase_price.Value : 0;
@@ -498,8 +498,6 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                     reportModel.UserPrice = g.f_purchase_price != null ? g.f_purchase_price.Value : 0;
                     reportModel.UserMoney = reportModel.UserNumber * reportModel.UserPrice;
 
-                    // e.g. a latest stock of 20 with 3 in the dictionary shows 17.
-                    reportModel.SysNumber = reportModel.SysNumber - cost;
                     // Giveaway price and amount are only ever set to zero here, never priced.
                     if (reportModel.GiveNumber == 0)
                     {

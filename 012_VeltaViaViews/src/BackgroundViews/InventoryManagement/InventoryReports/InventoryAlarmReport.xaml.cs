@@ -319,7 +319,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 
                 string filterStr = btnTextSearch.Text;
                 IEnumerable<base_goods_info> goodsModels =
-                    GoodsDatas.Where(a => a.v_name.Contains(filterStr) || a.v_barcode.Contains(filterStr) || a.v_short_code.Contains(filterStr));
+                    GoodsDatas.Where(a => a.v_name.Contains(filterStr) || (a.v_barcode != null && a.v_barcode.Contains(filterStr)) || (a.v_short_code != null && a.v_short_code.Contains(filterStr)));
                 if (GoodTypeModel != null && GoodTypeModel.v_no != "0")
                 {
                     goodsModels = goodsModels.Where(goods => goods.i_type_pk == GoodTypeModel.pk).ToList();

@@ -157,7 +157,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                                       var searchText = btnTextSearch.Text;
                                       // An empty search text matches every product, because
                                       // Contains with an empty string is always true.
-                                      var searchiList = _goodsList.Where(e => e.v_name.Contains(searchText) || e.v_barcode.Contains(searchText) || e.v_short_code.Contains(searchText));
+                                      var searchiList = _goodsList.Where(e => e.v_name.Contains(searchText) || (e.v_barcode != null && e.v_barcode.Contains(searchText)) || (e.v_short_code != null && e.v_short_code.Contains(searchText)));
 
                                       // The "所有类别" entry means no category filter is applied.
                                       if (GoodTypeModel != null && GoodTypeModel.v_no != "所有类别")

@@ -301,7 +301,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                 // is always true.
                 string goodName = this.btnTextSearch.Text;
                 //商品信息
-                var goodsList = DBGoodsModelList.Where(e => e.v_name.Contains(goodName) || e.v_barcode.Contains(goodName) || e.v_short_code.Contains(goodName));
+                var goodsList = DBGoodsModelList.Where(e => e.v_name.Contains(goodName) || (e.v_barcode != null && e.v_barcode.Contains(goodName)) || (e.v_short_code != null && e.v_short_code.Contains(goodName)));
                 //仓库信息
                 int warehouse = 0;
                 // A warehouse whose v_parent_no is "0" is treated as the all-warehouses entry and

@@ -378,8 +378,8 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                     // Contains with an empty string is always true.
                     string _searchKey = btnTextSearch.Text;
                     var goodsList = _goodsList.Where(e =>
-                    e.v_name.Contains(_searchKey) || e.v_barcode.Contains(_searchKey) ||
-                    e.v_short_code.Contains(_searchKey)
+                    e.v_name.Contains(_searchKey) || (e.v_barcode != null && e.v_barcode.Contains(_searchKey)) ||
+                    (e.v_short_code != null && e.v_short_code.Contains(_searchKey))
                     );
                     // The same category rule as the detail lines applies: the fixed v_no compared
                     // here means no category filter.
