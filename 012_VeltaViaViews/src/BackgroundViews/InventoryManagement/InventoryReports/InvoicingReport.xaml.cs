@@ -248,8 +248,8 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 			// back to the dispatcher, because it reads controls and replaces bound collections.
 			Task.Factory.StartNew(delegate()
 			{
-				// The net-change dictionary is built once, on load, for today from midnight to
-				// 23:59:59, not for the picked dates. Later searches reuse it.
+				// The net-change dictionary is first built on load, for today from midnight to
+				// 23:59:59. Each refresh rebuilds it for the picked dates.
 				this.GoodsNumDic = InventoryHelper.GetTotalGoodsDicData(startTime, endTime);
 				this.RefreshInvoicingReport();
 			});
@@ -604,9 +604,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 				where e.t_mark >= start && e.t_mark <= endTime
 				select e).ToList<inv_warehouse_num_records>();
 				InventoryHelper.SetGoodsDicData(start, endTime);
+				this.GoodsNumDic = InventoryHelper.GetTotalGoodsDicData(start, endTime);
 				string text = this.btnTextSearch.Text;
 				IEnumerable<base_goods_info> enumerable = from e in this.GoodsDatas
-				where e.v_name.Contains(text) || e.v_barcode.Contains(text) || e.v_short_code.Contains(text)
+				where e.v_name.Contains(text) || (e.v_barcode ?? "").Contains(text) || (e.v_short_code ?? "").Contains(text)
 				select e;
 				// A type whose v_no is "0" means all types, so no type filter is applied.
 				if (this.GoodTypeModel != null && this.GoodTypeModel.v_no != "0")
