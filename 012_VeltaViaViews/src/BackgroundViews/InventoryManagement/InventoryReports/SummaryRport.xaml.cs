@@ -516,10 +516,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                             {
                                 // For a single warehouse, the newest record matching both
                                 // warehouse and goods is used as stock on hand.
-                                var recordModel = _invRecordsList.OrderByDescending(e =>
+                                var recordModel = _invRecordsList.Where(e =>
                                              e.i_warehouse == warehouseId &&
                                              e.i_goods == good_id
-                                    ).FirstOrDefault();
+                                    ).OrderByDescending(t => t.pk).FirstOrDefault();
                                 if (recordModel != null)
                                 {
                                     if (recordModel.f_cost_num != null)
@@ -1148,15 +1148,22 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                 }
             }
 
-            // The receipt cells are read from the receipt grid's data turned into a table, indexed
-            // by the same i as sList.
+            // The receipt cells are read from the receipt grid's data turned into a table, at the
+            // row where each receipt of sList sits among the grid's items.
             DataTable parenDt = (DataGridToDataTable(zenrarenDataGrid));
+            IList parentItems = zenrarenDataGrid.ItemsSource as IList;
+            // One centered style is shared by all receipt cells, so merged cells show their value
+            // in the middle of the span.
+            ICellStyle cellStyle = book.CreateCellStyle();
+            cellStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            cellStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
             int currentRowIndex = 1;
             int RowIndex = 1;
             int preCurrentRowCount = 0;
             for (int i = 0; i < sList.Count; i++)
             {
                 sheetRow = st.CreateRow(currentRowIndex);
+                int parentGridRow = parentItems.IndexOf(sList[i]);
 
                 // A receipt spans as many sheet rows as it has lines, and at least one. Its first
                 // 9 cells are merged down that span. For example, a first receipt with 3 lines
@@ -1178,14 +1185,9 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                         st.AddMergedRegion(new CellRangeAddress(fromfirstRow, tofirstRow, p, p));
                     }
 
-                    // A new centered style is created for every receipt cell, so merged cells show
-                    // their value in the middle of the span.
-                    ICellStyle cellStyle = book.CreateCellStyle();
-                    cellStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
-                    cellStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
                     st.SetColumnWidth(p, 20 * 128);
                     fullCell = sheetRow.CreateCell(p);
-                    fullCell.SetCellValue(parenDt.Rows[i][p].ToString());
+                    fullCell.SetCellValue(parenDt.Rows[parentGridRow][p].ToString());
                     fullCell.CellStyle = cellStyle;
                 }
                 RowIndex = tofirstRow + 1;
@@ -1270,7 +1272,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
             // there is one, and no success message is shown.
             try
             {
-                FileStream fileSave = File.OpenWrite(s.FileName);
+                FileStream fileSave = File.Create(s.FileName);
                 book.Write(fileSave);
                 fileSave.Close();
                 MessageBoxHelper.ShowError(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(233920), rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(2122));
