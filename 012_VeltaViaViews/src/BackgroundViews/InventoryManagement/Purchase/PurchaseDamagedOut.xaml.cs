@@ -120,7 +120,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 }
                 // An empty term is contained in every string, so the placeholder or a cleared box
                 // lists all goods. A match on name, barcode, short code or number is enough.
-                var searchResultDatas = GoodsInfoLists.Where(e => e.v_name.Contains(searchContent) || e.v_barcode.Contains(searchContent) || e.v_short_code.Contains(searchContent) || e.v_no.Contains(searchContent)).ToList();
+                var searchResultDatas = GoodsInfoLists.Where(e => e.v_name.Contains(searchContent) || (e.v_barcode != null && e.v_barcode.Contains(searchContent)) || (e.v_short_code != null && e.v_short_code.Contains(searchContent)) || e.v_no.Contains(searchContent)).ToList();
                 // Only the selected row's dropdown gets the filtered list. If no row is selected,
                 // the text is stored but nothing is filtered.
                 if (SelectInputModel != null)
@@ -1407,6 +1407,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             bool iSuccessfull = false;
             // State, auditor and audit time are set on the object before the update, and they stay
             // set even if the update fails.
+            var previousState = m_Select_Order.i_state;
             m_Select_Order.i_state = stateCode;
             m_Select_Order.i_auditor = PublicVariables.CurrentUser.pk;
             m_Select_Order.v_auditor = PublicVariables.CurrentUser.v_name;
@@ -1451,13 +1452,13 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                     //刷新订单列表
                     tzxDataGrid.Items.Refresh();
                 }
-                // State 1 posts stock in. State 0 after a re-audit reverses it. State 2 (revoke)
-                // changes no stock.
+                // State 1 posts stock in. State 0 after a re-audit reverses it when the document
+                // was audited. State 2 (revoke) changes no stock.
                 if (stateCode == 1)
                 {
                     InventoryInfoUpdate(m_Select_Order, false); //库存更新
                 }
-                else if (stateCode == 0)
+                else if (stateCode == 0 && previousState == 1)
                 {
                     InventoryInfoUpdate(m_Select_Order, true); //反审核-进库跟出库刚好相反
                 }
@@ -1945,7 +1946,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             }
 
             // Re-audit applies to audited or revoked documents. It returns them to state 0, and
-            // for both states the posted quantities are reversed.
+            // for an audited one the posted quantities are reversed.
             if (SelectPurchaseStorModel.i_state == 0)
             {
                 MessageBoxHelper.TzxMessage("当前选中订单不可以撤消操作", "提示");
@@ -2130,20 +2131,19 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             if (SelectSupplierItemPreview == null)
             {
                 List<inv_supplier_info> sData = GoodsManagement.Instance.GetSupplierInfoList();
-                SupplierDatas = new ObservableCollection<inv_supplier_info>(sData);
+                SupplierDatasPreview = new ObservableCollection<inv_supplier_info>(sData);
                 inv_supplier_info allSupplier = new inv_supplier_info();
                 allSupplier.pk = 0;
                 allSupplier.v_name = "全部";
-                if (SupplierDatas != null && SupplierDatas.Count > 0)
+                if (SupplierDatasPreview != null && SupplierDatasPreview.Count > 0)
                 {
-                    SelectSupplierItem = SupplierDatas.FirstOrDefault();
-                    SupplierDatas.Insert(0, allSupplier);
+                    SupplierDatasPreview.Insert(0, allSupplier);
                 }
                 else
                 {
-                    SupplierDatas.Add(allSupplier);
+                    SupplierDatasPreview.Add(allSupplier);
                 }
-                SelectSupplierItemPreview = SupplierDatas.FirstOrDefault();
+                SelectSupplierItemPreview = SupplierDatasPreview.FirstOrDefault();
             }
 
             if (SelectAccount == null)

@@ -122,7 +122,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 }
                 // A search equal to the placeholder text counts as empty, and an empty filter
                 // matches all goods.
-                var ss1 = GoodsInfoLists.Where(e => e.v_name.Contains(ss) || e.v_barcode.Contains(ss) || e.v_short_code.Contains(ss) || e.v_no.Contains(ss)).ToList();
+                var ss1 = GoodsInfoLists.Where(e => e.v_name.Contains(ss) || (e.v_barcode != null && e.v_barcode.Contains(ss)) || (e.v_short_code != null && e.v_short_code.Contains(ss)) || e.v_no.Contains(ss)).ToList();
                 if (SelectInputModel != null)
                     SelectInputModel.GoodsInfoDataSource = new ObservableCollection<base_goods_info>(ss1);
                 OnPropertyChanged("SearchString");
@@ -934,8 +934,8 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 MessageBoxHelper.Instance.ShowWarningMessage("请选择要操作的数据！");
                 return;
             }
-            // Reverting resets the receipt to unconfirmed and reverses stock; reverting a voided
-            // one also posts a reversal although void booked none.
+            // Reverting resets the receipt to unconfirmed; stock is reversed only for a confirmed
+            // one, since void booked none.
             if (this.SelectPurchaseStorModel.i_state == 0)
             {
                 MessageBoxHelper.Instance.ShowWarningMessage("该订单未确认，无需撤销！");
@@ -1554,6 +1554,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             bool isBool = false;
             // The auditor name and time are overwritten on every state change, including a revert
             // to 0 and a void.
+            var previousState = mode.i_state;
             mode.i_state = state;
             mode.i_auditor = PublicVariables.CurrentUser.pk;
             mode.v_auditor = PublicVariables.CurrentUser.v_name;
@@ -1596,14 +1597,14 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 {
                     tzxDataGrid.Items.Refresh();
                 }
-                // State 1 books stock in and state 0 reverses it; state 2 (void) only changes the
-                // header and books nothing.
+                // State 1 books stock in and state 0 reverses it when the receipt was confirmed;
+                // state 2 (void) only changes the header and books nothing.
                 if (state == 1)
                 {
                     //添加库存和流水账
                     RecordRecord(mode, false);
                 }
-                else if (state == 0)
+                else if (state == 0 && previousState == 1)
                 {
                     //去除库存和流水账
                     RecordRecord(mode, true);
@@ -1794,19 +1795,18 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                     inv_supplier_info ml = new inv_supplier_info();
                     ml.pk = 0;
                     ml.v_name = "全部";
-                    // The entry tab's supplier list is replaced too, so it now also holds the 全部
-                    // entry.
-                    SupplierDatas = new ObservableCollection<inv_supplier_info>(its);
-                    if (SupplierDatas != null && SupplierDatas.Count > 0)
+                    // The list tab has its own supplier list, so the entry tab's list and
+                    // selection are left as they are.
+                    SupplierDatasPreview = new ObservableCollection<inv_supplier_info>(its);
+                    if (SupplierDatasPreview != null && SupplierDatasPreview.Count > 0)
                     {
-                        this.SelectSupplierItem = SupplierDatas.FirstOrDefault();
-                        SupplierDatas.Insert(0, ml);
+                        SupplierDatasPreview.Insert(0, ml);
                     }
                     else
                     {
-                        SupplierDatas.Add(ml);
+                        SupplierDatasPreview.Add(ml);
                     }
-                    this.SelectSupplierItemPreview = SupplierDatas.FirstOrDefault();
+                    this.SelectSupplierItemPreview = SupplierDatasPreview.FirstOrDefault();
                 }
                 if (SelectAccount == null)
                 {

@@ -57,8 +57,8 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 {
                     searchStr = _searchString;
                 }
-                // Each searched field must be non-null, because Contains is called on all four.
-                var searchDaTalist = GoodsInfoLists.Where(e => e.v_name.Contains(searchStr) || e.v_barcode.Contains(searchStr) || e.v_short_code.Contains(searchStr) || e.v_no.Contains(searchStr)).ToList();
+                // Name and number must be non-null; a missing barcode or short code simply does not match.
+                var searchDaTalist = GoodsInfoLists.Where(e => e.v_name.Contains(searchStr) || (e.v_barcode != null && e.v_barcode.Contains(searchStr)) || (e.v_short_code != null && e.v_short_code.Contains(searchStr)) || e.v_no.Contains(searchStr)).ToList();
                 if (SelectInputModel != null)
                 {
                     SelectInputModel.GoodsInfoDataSource = new ObservableCollection<base_goods_info>(searchDaTalist);
@@ -1199,6 +1199,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 return false;
             bool result = false;
             //订单状态 1审核 0未审核 2作废
+            var previousState = storModel.i_state;
             storModel.i_state = currentState;
             storModel.i_auditor = PublicVariables.CurrentUser.pk;
             storModel.v_auditor = PublicVariables.CurrentUser.v_name;
@@ -1236,13 +1237,13 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                     this.zenrarenDataGrid.Items.Refresh();
                 }
                 // Stock moves only after the state update succeeded; state 1 adds stock and state
-                // 0 takes it back out, while state 2 (void) posts no stock change.
+                // 0 takes it back out when the document was approved, while state 2 (void) posts no stock change.
                 if (currentState == 1)
                 {
                     //记录库存 订单类型：订单进货
                     this.RecordInventoryByStorNum(storModel);
                 }
-                else if (currentState == 0)
+                else if (currentState == 0 && previousState == 1)
                 {
                     //原来为1的订单 需要进行扣减
                     this.RecordInventoryByStorNum(storModel, true);
@@ -1510,8 +1511,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 MessageBoxHelper.Instance.ShowMessage("请选择一个入库单据", "系统提示");
                 return;
             }
-            // Reopening applies only to approved or void documents; reopening a void one also
-            // subtracts stock even though voiding added none.
+            // Reopening applies only to approved or void documents.
             if (this.SelectPurchaseStorModel.i_state == 0)
             {
                 MessageBoxHelper.Instance.ShowMessage("当前订单已审核", "系统提示");
@@ -1720,19 +1720,19 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                             {
                                 //供应商列表
                                 var supplierlist = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetSupplierInfoList();
-                                this.SupplierDatas = new ObservableCollection<inv_supplier_info>(supplierlist);
+                                this.SupplierDatasPreview = new ObservableCollection<inv_supplier_info>(supplierlist);
                                 //添加选项
                                 var allitem = new inv_supplier_info { pk = 0, v_name = "全部" };
-                                if (SupplierDatas != null && SupplierDatas.Count > 0)
+                                if (SupplierDatasPreview != null && SupplierDatasPreview.Count > 0)
                                 {
-                                    SelectSupplierItem = SupplierDatas.FirstOrDefault();
-                                    SupplierDatas.Insert(0, allitem);
+                                    SelectSupplierItemPreview = SupplierDatasPreview.FirstOrDefault();
+                                    SupplierDatasPreview.Insert(0, allitem);
                                 }
                                 else
                                 {
-                                    SupplierDatas.Add(allitem);
+                                    SupplierDatasPreview.Add(allitem);
                                 }
-                                this.SelectSupplierItemPreview = this.SupplierDatas.FirstOrDefault();
+                                this.SelectSupplierItemPreview = this.SupplierDatasPreview.FirstOrDefault();
                             }
                             if (this.SelectAccount == null)
                             {

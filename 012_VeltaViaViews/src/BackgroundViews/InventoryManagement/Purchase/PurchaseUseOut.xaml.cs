@@ -105,8 +105,8 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 // Matches against name, barcode, short code or code. Contains is case-sensitive.
                 var goodsInfoModels = GoodsInfoLists.Where(
                             e => e.v_name.Contains(searchInfo) ||
-                                e.v_barcode.Contains(searchInfo) ||
-                                e.v_short_code.Contains(searchInfo) ||
+                                (e.v_barcode != null && e.v_barcode.Contains(searchInfo)) ||
+                                (e.v_short_code != null && e.v_short_code.Contains(searchInfo)) ||
                                 e.v_no.Contains(searchInfo)).ToList();
 
                 // Search results go only to the selected row's own goods source; the other rows
@@ -2293,6 +2293,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             bool _suc = false;
 
             //新状态
+            var previousState = model.i_state;
             model.i_state = state;
             // Auditor and time are recorded for every state change, including the reverse to 0.
             model.i_auditor = PublicVariables.CurrentUser.pk;
@@ -2340,16 +2341,16 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                     zenrarenDataGrid.Items.Refresh();
                 }
 
-                // Only state 1 (audit) and state 0 (reverse audit) touch stock. Audit posts the
-                // base quantities as positive and reverse audit posts them negated. State 2
-                // changes the document status but posts no stock movement.
+                // Only state 1 (audit) and state 0 (reverse audit of an audited document) touch
+                // stock. Audit posts the base quantities as positive and reverse audit posts them
+                // negated. State 2 changes the document status but posts no stock movement.
                 if (state == 1)
                 {
                     //审核成功后修改库存 以及记录库存变化记录
 
                     InventoryRecordsList(model, false);
                 }
-                else if (state == 0)
+                else if (state == 0 && previousState == 1)
                 {
                     //反审核后修改库存 以及记录库存变化记录
 
@@ -2550,28 +2551,25 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 {
                     List<inv_supplier_info> _list_info = GoodsManagement.Instance.GetSupplierInfoList();
 
-                    SupplierDatas = new ObservableCollection<inv_supplier_info>(_list_info);
+                    SupplierDatasPreview = new ObservableCollection<inv_supplier_info>(_list_info);
 
                     inv_supplier_info _model = new inv_supplier_info();
 
                     _model.pk = 0;
                     _model.v_name = "全部";
 
-                    if (SupplierDatas != null && SupplierDatas.Count > 0)
+                    if (SupplierDatasPreview != null && SupplierDatasPreview.Count > 0)
                     {
-                        SelectSupplierItem = SupplierDatas.FirstOrDefault();
-
-                        // The "all" entry is inserted after the first real supplier has been taken
-                        // as the entry-tab default, so the entry tab never defaults to the pk 0
-                        // entry.
-                        SupplierDatas.Insert(0, _model);
+                        // The "all" entry goes only into the list tab's own supplier list, so the
+                        // entry tab's list and selection are left as they are.
+                        SupplierDatasPreview.Insert(0, _model);
                     }
                     else
                     {
-                        SupplierDatas.Add(_model);
+                        SupplierDatasPreview.Add(_model);
                     }
 
-                    SelectSupplierItemPreview = SupplierDatas.FirstOrDefault();
+                    SelectSupplierItemPreview = SupplierDatasPreview.FirstOrDefault();
                 }
 
                 if (SelectAccount == null)

@@ -103,7 +103,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 }
                 // Matching is on name, barcode, short code or code. The placeholder text counts as
                 // an empty search, and an empty string matches every goods item.
-                var temlist = GoodsInfoLists.Where(e => e.v_name.Contains(checkString) || e.v_barcode.Contains(checkString) || e.v_short_code.Contains(checkString) || e.v_no.Contains(checkString)).ToList();
+                var temlist = GoodsInfoLists.Where(e => e.v_name.Contains(checkString) || (e.v_barcode != null && e.v_barcode.Contains(checkString)) || (e.v_short_code != null && e.v_short_code.Contains(checkString)) || e.v_no.Contains(checkString)).ToList();
                 if (SelectInputModel != null)
                 {
                     // Only the selected row's goods list is filtered. Other rows keep their full
