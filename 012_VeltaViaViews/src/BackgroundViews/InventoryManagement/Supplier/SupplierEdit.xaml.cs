@@ -271,8 +271,8 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
         }
 
         /// <summary>
-        /// The suggestion is one more than the number of the supplier whose v_no sorts highest as a
-        /// string. For example, "0099" gives "100". If that v_no is not an integer, TryParse leaves
+        /// The suggestion is one more than the number of the supplier whose v_no has the highest
+        /// integer value. For example, "0099" gives "100". If that v_no is not an integer, TryParse leaves
         /// 0 and the suggestion is "1".
         /// </summary>
         private void LoadNextSupplierNo()
@@ -286,11 +286,18 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
             else
             {
                 int num = 0;
-                string v_no = supplierInfoModelList.OrderByDescending((inv_supplier_info e) => e.v_no).FirstOrDefault().v_no;
+                string v_no = supplierInfoModelList.OrderByDescending((inv_supplier_info e) => ParseSupplierNo(e.v_no)).FirstOrDefault().v_no;
                 int.TryParse(v_no, out num);
                 text = (num + 1).ToString();
             }
             this.txbNo.Text = text;
+        }
+
+        private static int ParseSupplierNo(string v_no)
+        {
+            int n = 0;
+            int.TryParse(v_no, out n);
+            return n;
         }
 
         /// <summary>
