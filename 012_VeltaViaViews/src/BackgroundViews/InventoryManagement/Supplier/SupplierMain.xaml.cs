@@ -263,7 +263,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
             {
                 try
                 {
-                    this.Dispatcher.BeginInvoke(new Action(() =>
+                    this.Dispatcher.Invoke(new Action(() =>
                     {
                         List<inv_supplier_info> supplierModels = InventoryManager.Instance.GetSupplierInfoModelList();
                         // The whole collection is replaced rather than edited in place, so the
