@@ -99,7 +99,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Warehouse
                     // Runs on a worker task. It replaces the whole list so the grid rebinds
                     // through the property change. Records whose v_no is "11111111" are never
                     // listed.
-                    WarehouseDataLists = InventoryManager.Instance.GetWarehouseAllModelList().Where(e => e.v_no != "11111111").ToList();
+                    WarehouseDataLists = InventoryManager.Instance.GetWarehouseAllModelList().Where(e => e.v_no != "11111111" && e.v_parent_no == parentNo).ToList();
                     // The mask is hidden on success and on failure, so a failed load never leaves
                     // the window covered.
                     IsBusyVisibility = Visibility.Collapsed;
