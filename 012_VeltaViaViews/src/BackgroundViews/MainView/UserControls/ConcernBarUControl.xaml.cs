@@ -60,9 +60,9 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
             int day_memInfo_count = 0;
             if (mem_datas != null)
             {
-                // The whole stored date, including the year, is compared with today's date. Only
-                // birthdays stored with today's exact date match.
-                var DayServiceReminds = mem_datas.Where(e => (!string.IsNullOrEmpty(e.v_yl_birthday)) && Convert.ToDateTime(e.v_yl_birthday).ToString("yyyy-MM-dd") == todate).ToList();
+                // Only the month and day of the stored date are compared with today's, so a
+                // birthday matches every year.
+                var DayServiceReminds = mem_datas.Where(e => (!string.IsNullOrEmpty(e.v_yl_birthday)) && Convert.ToDateTime(e.v_yl_birthday).ToString("MM-dd") == DateTime.Now.ToString("MM-dd")).ToList();
                 if (DayServiceReminds != null)
                 {
                     day_memInfo_count = DayServiceReminds.Count;
@@ -80,7 +80,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
                 int.TryParse(expire_date, out expiredReminderDays);
             }
             List<mem_data> memdata_list = new List<mem_data>();
-            var mem_datas2 = mem_datas.Where(e => e.i_qyyxq == 1).ToList();
+            var mem_datas2 = mem_datas != null ? mem_datas.Where(e => e.i_qyyxq == 1).ToList() : new List<mem_data>();
             if (mem_datas2 != null && mem_datas2.Count > 0)
             {
                 mem_datas2 = mem_datas2.Where(e => e.i_delete != 1 && e.i_web_shop == 0 && e.i_repeat == 0).ToList();
@@ -244,8 +244,8 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
                     DMM_window.m_IsMemBrithdayRemind = true;
                     DMM_window.ShowDialog();
 
-                    var CurrentTime = DateTime.Now.ToString("yyyy-MM-dd");
-                    var todayBirthday = mem_datas.Where(e => (!string.IsNullOrEmpty(e.v_yl_birthday)) && Convert.ToDateTime(e.v_yl_birthday).ToString("yyyy-MM-dd") == CurrentTime).ToList();
+                    var CurrentTime = DateTime.Now.ToString("MM-dd");
+                    var todayBirthday = mem_datas.Where(e => (!string.IsNullOrEmpty(e.v_yl_birthday)) && Convert.ToDateTime(e.v_yl_birthday).ToString("MM-dd") == CurrentTime).ToList();
                     msgCount = todayBirthday.Count();
                     break;
 

@@ -606,12 +606,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 //根据会员生日时间获取会员生日提醒
                 if (m_IsMemBrithdayRemind)
                 {
-                    string strTime = DateTime.Now.ToString("yyyy-MM-dd");
-                    // The birthday filter compares the full date string, year included, against
-                    // today, so only a stored birthday equal to today's date matches. A value that
-                    // Convert.ToDateTime cannot parse throws on this background thread.
+                    string strTime = DateTime.Now.ToString("MM-dd");
+                    // The birthday filter compares only the month and day against today's, so a
+                    // birthday matches every year. A value that Convert.ToDateTime cannot parse
+                    // throws on this background thread.
                     allMemberList = allMemberList.Where(e => string.IsNullOrEmpty(e.v_yl_birthday) == false
-                        && Convert.ToDateTime(e.v_yl_birthday).ToString("yyyy-MM-dd") == strTime).ToList<mem_data>();
+                        && Convert.ToDateTime(e.v_yl_birthday).ToString("MM-dd") == strTime).ToList<mem_data>();
                 }
                 //根据会员卡有效期提醒
                 if (m_IsMemValidityRemind)
