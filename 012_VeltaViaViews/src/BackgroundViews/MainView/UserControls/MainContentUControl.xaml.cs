@@ -329,7 +329,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
         private void LoadSamplePieItemCharts()
         {
             pointLabel = chartPoint =>
-                 string.Format("{0} ({1:P})", chartPoint.Y, (int)(chartPoint.Participation * 100));
+                 string.Format("{0} ({1:P})", chartPoint.Y, chartPoint.Participation);
 
             _pieItemSeriesCollection = new SeriesCollection { };
             PieSeries QyrsPS = new PieSeries
@@ -393,7 +393,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
         private void LoadGoodsPieItemCharts()
         {
             pointLabel = chartPoint =>
-                 string.Format("{0} ({1:P})", chartPoint.Y, (int)(chartPoint.Participation * 100));
+                 string.Format("{0} ({1:P})", chartPoint.Y, chartPoint.Participation);
 
             _pieItemSeriesCollection = new SeriesCollection { };
             // Goods sums from the bills manager; each goods name becomes one slice.
@@ -514,7 +514,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
             //今日结束时间
             DateTime dayEnd = start.AddDays(1);
             //本周开始时间
-            DateTime weekStart = start.AddDays(-(int)start.DayOfWeek + 1);
+            DateTime weekStart = start.AddDays(-(((int)start.DayOfWeek + 6) % 7));
             //本月开始时间
             DateTime monthStart = start.AddDays(-start.Day + 1);
             //本年开始时间
@@ -577,9 +577,9 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
             {
                 NewCardCountDatas.Clear();
                 LastCardCountDatas.Clear();
-                // TitleDatas is shared with the histogram. Both axes hold the same list instance,
-                // so refilling it changes the labels of both charts.
-                TitleDatas.Clear();
+                // TitleDatas is shared with the histogram. A new instance is filled here, so the
+                // list the axes already hold is not changed while it is refilled.
+                TitleDatas = new List<string>();
                 DateTime Newdatetime = DateTime.Now;
                 LastdayName = "LineDiagramLastMonth";
                 NowdayName = "LineDiagramThisMonth";
@@ -636,8 +636,8 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
                                 //续费 f_pay_money
                                 var cz = Convert.ToDecimal(rcList.Where(e => e.t_pay_time.Value >= time1 && e.t_pay_time.Value <= time1.AddDays(1)).Sum(e => e.f_pay_money.Value).ToString()) +
                                 Convert.ToDecimal(timeRcList.Where(e => e.t_pay_time.Value >= time1 && e.t_pay_time.Value <= time1.AddDays(1) && e.f_pay_money != null).Sum(e => e.f_pay_money.Value).ToString());
-                                LastCardCountDatas.Add(cz);
-                                NewCardCountDatas.Add(val1);
+                                LastCardCountDatas.Add(val1);
+                                NewCardCountDatas.Add(cz);
                             }
                             break;
                         // Consumption amount uses f_xiaofei_money, while the summary cards use
@@ -685,10 +685,10 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
         {
             try
             {
-                NewCardCountDatas1.Clear();
-                LastCardCountDatas1.Clear();
-                // Clears the same TitleDatas list the line chart axis is bound to.
-                TitleDatas.Clear();
+                List<decimal> newDatas = new List<decimal>();
+                List<decimal> lastDatas = new List<decimal>();
+                // Fills new lists here; they replace the fields on the UI thread.
+                List<string> titles = new List<string>();
                 DateTime Newdatetime = DateTime.Now;
                 LastdayName = "LineDiagramLastMonth";
                 NowdayName = "LineDiagramThisMonth";
@@ -726,16 +726,22 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
 
                     // The same inclusive window as the line chart, so midnight records count in
                     // two adjacent days here as well.
-                    LastCardCountDatas1.Add(consumptionDataList.Where(e => e.t_create_time >= time && e.t_create_time <= time.AddDays(1)).Sum(e => e.f_actual_income_money.Value));
-                    NewCardCountDatas1.Add(consumptionDataList.Where(e => e.t_create_time >= start2 && e.t_create_time <= start2.AddDays(1)).Sum(e => e.f_actual_income_money.Value));
-                    TitleDatas.Add(now.Month.ToString() + fangshi + now.Day.ToString());
+                    lastDatas.Add(consumptionDataList.Where(e => e.t_create_time >= time && e.t_create_time <= time.AddDays(1)).Sum(e => e.f_actual_income_money.Value));
+                    newDatas.Add(consumptionDataList.Where(e => e.t_create_time >= start2 && e.t_create_time <= start2.AddDays(1)).Sum(e => e.f_actual_income_money.Value));
+                    titles.Add(now.Month.ToString() + fangshi + now.Day.ToString());
 
                     now = now.AddDays(1);
                 }
 
                 //回调主线程更新
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(
-                DispatcherPriority.Background, new System.Action(UpdateHistogramCharts));
+                DispatcherPriority.Background, new System.Action(() =>
+                {
+                    NewCardCountDatas1 = newDatas;
+                    LastCardCountDatas1 = lastDatas;
+                    TitleDatas = titles;
+                    UpdateHistogramCharts();
+                }));
             }
             catch
             {
@@ -761,7 +767,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
                 DispatcherPriority.Background, new System.Action(() =>
                 {
                     pointLabel = chartPoint =>
-                         string.Format("{0} ({1:P})", chartPoint.Y, (int)(chartPoint.Participation * 100));
+                         string.Format("{0} ({1:P})", chartPoint.Y, chartPoint.Participation);
                     _pieItemSeriesCollection = new SeriesCollection { };
                     int i = 1;
                     foreach (var data in goodsList)
@@ -830,7 +836,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
                 DispatcherPriority.Background, new System.Action(() =>
                 {
                     pointLabel = chartPoint =>
-                         string.Format("{0} ({1:P})", chartPoint.Y, (int)(chartPoint.Participation * 100));
+                         string.Format("{0} ({1:P})", chartPoint.Y, chartPoint.Participation);
                     _pieRevenueSeriesCollection = new SeriesCollection { };
                     int i = 1;
                     foreach (var data in paymentList)
