@@ -186,10 +186,10 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
         private void MainStatisticsUControl_Loaded(object sender, RoutedEventArgs e)
         {
             lbTitle.Content = TitleTip;
-            lbDayData.Content = DayData;
-            lbWeekData.Content = WeekData;
-            lbMonthData.Content = MonthData;
-            lbYearData.Content = YearData;
+            DayData = DayData;
+            WeekData = WeekData;
+            MonthData = MonthData;
+            YearData = YearData;
             imgIcon.Source = this.Icon;
         }
 
