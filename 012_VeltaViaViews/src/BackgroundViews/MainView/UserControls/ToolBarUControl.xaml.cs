@@ -50,8 +50,8 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
         private void ToolBarUControl_Loaded(object sender, RoutedEventArgs e)
         {
 
-            // Exceptions thrown inside the dispatched delegate below happen later on the
-            // dispatcher, so this catch only covers the synchronous setup above it.
+            // Exceptions thrown inside the background task below happen later on another
+            // thread, so this catch only covers the synchronous setup above it.
             try
             {
                 //初始化窗口控件的宽度
@@ -66,10 +66,8 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
 
                 Task.Factory.StartNew(() =>
                 {
-                    // The delegate is marshalled back to the UI thread at Background priority. The
-                    // version lookups therefore run on the UI thread, but only after
-                    // higher-priority work such as layout and rendering has finished.
-                    Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background,
+                    // The version lookups run on this background thread. UpdateBtnShow marshals
+                    // the button change back to the UI thread.
                     new Action(delegate()
                     {
 
@@ -90,8 +88,9 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
                         {
                             bool flag = VersionHelper.CompareVersion(VersionOnline, VersionLocal);
                             if (!flag) return;
+                            UpdateBtnShow();
                         }
-                    }));
+                    })();
                 });
             }
             catch (Exception ex)
