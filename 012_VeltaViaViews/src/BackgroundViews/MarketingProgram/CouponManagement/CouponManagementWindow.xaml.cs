@@ -463,11 +463,12 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
                 {
                     // Reads the database and fills both lists on the UI thread; the Task only
                     // schedules this work, so the load still blocks the dispatcher while it runs.
-                    // The busy overlay is hidden only here, so if the read throws inside this
-                    // delegate the overlay stays visible, because the surrounding catch never sees
-                    // that exception.
+                    // The busy overlay is hidden here, and also by the catch inside this delegate
+                    // if the read throws.
                     Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
                     {
+                        try
+                        {
                         var astrictList = MarketingProgramManager.Instance.GetCouponsAstrictModelList(cashierPK);
                         List<sale_coupons_astrict> sale_cpxls = astrictList.Where(p => p.i_category == 0).ToList();
                         foreach (var item in sale_cpxls)
@@ -480,6 +481,13 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
                         	SelectedCpzlData.Add(ConversionModel(item));   
                         }
                         IsBusyVisibility = Visibility.Collapsed;
+                        }
+                        catch (Exception exp)
+                        {
+                            IsBusyVisibility = Visibility.Collapsed;
+                            string errorInfo = (exp.InnerException == null) ? exp.Message : exp.InnerException.Message;
+                            QuaviNex.Log.LogHelper.WriteErrorLog(typeof(CouponManagementWindow), "加载菜谱类型出错：" + errorInfo, exp);
+                        }
                     }));
                 }
                 catch (Exception exp)
@@ -534,9 +542,8 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
             // difference afterwards.
             isItemSelectStatusChange = false;
             cbxteIntegralConvert.IsChecked = (selectCashier.i_mem_integral_exchange ?? 0) == 1;
-            // Calls .Value directly, so this throws when f_integral_exchange is null on the
-            // selected coupon.
-            tbxIntegralConvertRatio.Text = selectCashier.f_integral_exchange.Value.ToString();
+            // Shows an empty box when f_integral_exchange is null on the selected coupon.
+            tbxIntegralConvertRatio.Text = selectCashier.f_integral_exchange?.ToString() ?? string.Empty;
             switch (selectCashier.i_djq_type)
             {
                 case 0:
