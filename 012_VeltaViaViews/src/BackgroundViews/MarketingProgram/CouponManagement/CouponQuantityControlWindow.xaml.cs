@@ -103,9 +103,10 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
 
         private void SaveEvent(object sender, RoutedEventArgs e)
         {
-            // Comparison of nullable dates is false when either is empty, so missing dates pass
-            // this check.
-            if (DateStartTime.SelectedDate > DateEndTime.SelectedDate)
+            // Comparison of nullable dates is false when either is empty, so missing dates are
+            // checked explicitly here.
+            if (DateStartTime.SelectedDate == null || DateEndTime.SelectedDate == null || ReleaseTime.SelectedDate == null
+                || DateStartTime.SelectedDate > DateEndTime.SelectedDate)
             {
                 MessageBoxHelper.Show(Constants.StartEndTime, Constants.Information);
                 return;
