@@ -365,8 +365,8 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
             // short code is matched against the upper-cased text. An empty search text matches
             // every entry.
             var fliterList = (from item in lists.ToList()
-                              where item.v_name.Contains(textSearch.Text) || item.v_no.Contains(textSearch.Text) ||
-                                  item.v_short_code.Contains(textSearch.Text.ToUpper())
+                              where (item.v_name != null && item.v_name.Contains(textSearch.Text)) || item.v_no.Contains(textSearch.Text) ||
+                                  (item.v_short_code != null && item.v_short_code.Contains(textSearch.Text.ToUpper()))
                               select item).ToList();
             ServerDataLists = new ObservableCollection<GoodItemInfo>(fliterList);
         }

@@ -329,7 +329,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
         {
 
             // The search text is upper-cased only when it is compared with the short code.
-            var list = m_ServerDataLists.Where(t => t.v_name.Contains(textSearch.Text) || t.v_no.Contains(textSearch.Text) || t.v_short_code.Contains(textSearch.Text.ToUpper())).ToList();
+            var list = m_ServerDataLists.Where(t => (t.v_name != null && t.v_name.Contains(textSearch.Text)) || t.v_no.Contains(textSearch.Text) || (t.v_short_code != null && t.v_short_code.Contains(textSearch.Text.ToUpper()))).ToList();
             ServerDataLists = new ObservableCollection<GoodItemInfo>(list);
         }
         /// <summary>
