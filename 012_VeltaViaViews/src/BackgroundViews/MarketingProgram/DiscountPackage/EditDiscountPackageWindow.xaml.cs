@@ -158,7 +158,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
                     // Setting SelectedIndex also fires cmbTime_SelectionChanged, which is already
                     // subscribed above, so the explicit visibility branches below repeat what the
                     // handler does. If i_aging_type is null, .Value throws. The outer catch then
-                    // only logs it, and the detail discounts below are never loaded.
+                    // logs it, alerts and closes the window, and the detail discounts below are never loaded.
                     this.cmbTime.SelectedIndex = m_saleDiscountPackage.i_aging_type.Value;
                     if (m_saleDiscountPackage.i_aging_type.Value == 0)
                     {
@@ -256,6 +256,13 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.DiscountPackage
                 // database error text.
                 string message = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                 LogHelper.WriteErrorLog(this.GetType(), "数据库查询异常：" + message, ex);
+                // An edit window that failed to load must not be saved, since saving would
+                // replace the stored details with the defaults.
+                if (IsEdit)
+                {
+                    MessageBoxHelper.Alert("套餐方案数据加载失败！", "提示");
+                    this.Close();
+                }
             }
 
         }
