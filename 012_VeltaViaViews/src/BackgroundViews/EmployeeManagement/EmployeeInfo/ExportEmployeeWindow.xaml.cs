@@ -612,7 +612,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             if (valueary != null && valueary.Count > 0)
             {
                 // v_no is sorted as a number. A v_no that does not parse counts as 0.
-                base_department_info model = valueary.OrderByDescending(e => { int n; int.TryParse(e.v_no, out n); return n; }).FirstOrDefault();
+                base_department_info model = valueary.OrderByDescending(e => DataExtensions.ConvertStringToInt(e.v_no)).FirstOrDefault();
                 int i_codeNumber = 0;
                 int.TryParse(model.v_no, out i_codeNumber);
                 curr_sort_num = i_codeNumber + 1;
@@ -631,7 +631,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             if (valueary != null && valueary.Count > 0)
             {
                 // Same numeric ordering and parse rules as ImportDepartment.
-                base_duty_info model = valueary.OrderByDescending(e => { int n; int.TryParse(e.v_no, out n); return n; }).FirstOrDefault();
+                base_duty_info model = valueary.OrderByDescending(e => DataExtensions.ConvertStringToInt(e.v_no)).FirstOrDefault();
                 int i_codeNumber = 0;
                 int.TryParse(model.v_no, out i_codeNumber);
                 curr_sort_num = i_codeNumber + 1;

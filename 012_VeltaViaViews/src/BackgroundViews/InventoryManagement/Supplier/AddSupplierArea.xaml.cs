@@ -91,7 +91,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
             else
             {
                 int tmpNo = 0;
-                var typeNo = list.OrderByDescending(p => { int n; int.TryParse(p.v_no, out n); return n; }).FirstOrDefault().v_no;
+                var typeNo = list.OrderByDescending(p => GarviTro.Common.DataExtensions.ConvertStringToInt(p.v_no)).FirstOrDefault().v_no;
                 // If v_no does not parse, tmpNo stays 0 and the suggestion is 1; "1005" gives
                 // 1006.
                 int.TryParse(typeNo, out tmpNo);

@@ -286,18 +286,11 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
             else
             {
                 int num = 0;
-                string v_no = supplierInfoModelList.OrderByDescending((inv_supplier_info e) => ParseSupplierNo(e.v_no)).FirstOrDefault().v_no;
+                string v_no = supplierInfoModelList.OrderByDescending((inv_supplier_info e) => GarviTro.Common.DataExtensions.ConvertStringToInt(e.v_no)).FirstOrDefault().v_no;
                 int.TryParse(v_no, out num);
                 text = (num + 1).ToString();
             }
             this.txbNo.Text = text;
-        }
-
-        private static int ParseSupplierNo(string v_no)
-        {
-            int n = 0;
-            int.TryParse(v_no, out n);
-            return n;
         }
 
         /// <summary>
