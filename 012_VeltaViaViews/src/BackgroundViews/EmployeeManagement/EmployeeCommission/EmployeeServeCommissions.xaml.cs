@@ -670,7 +670,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 return;
 
             // 日志中的对象按当前页签取员工或部门
-            var SelectEmployeeData = TabControlType.SelectedIndex == 0 ? new { this.SelectEmployeeData.v_no, this.SelectEmployeeData.v_name } : new { this.SelectDutyData.v_no, this.SelectDutyData.v_name };
+            var logTarget = TabControlType.SelectedIndex == 0 ? new { this.SelectEmployeeData.v_no, this.SelectEmployeeData.v_name } : new { this.SelectDutyData.v_no, this.SelectDutyData.v_name };
 
             #region 展示卡
             // Each field pair gets its own log line. For a type, 1 is written as "rato" and any
@@ -680,19 +680,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 string oldResource = original.i_zdktc_type == 1 ? "rato" : "money";
                 string newResource = update.i_zdktc_type == 1 ? "rato" : "money";
 
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), oldResource, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), newResource);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), oldResource, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), newResource);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_zdktc_rato != update.f_zdktc_rato)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), original.f_zdktc_rato, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), update.f_zdktc_rato);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), original.f_zdktc_rato, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), update.f_zdktc_rato);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_zdktc_money != update.f_zdktc_money)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), original.f_zdktc_money, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), update.f_zdktc_money);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), original.f_zdktc_money, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), update.f_zdktc_money);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
@@ -704,19 +704,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 string oldResource = original.i_fzdktc_type == 1 ? "rato" : "money";
                 string newResource = update.i_fzdktc_type == 1 ? "rato" : "money";
 
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), oldResource, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), newResource);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), oldResource, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), newResource);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_fzdktc_rato != update.f_fzdktc_rato)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), original.f_fzdktc_rato, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), update.f_fzdktc_rato);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), original.f_fzdktc_rato, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), update.f_fzdktc_rato);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_fzdktc_money != update.f_fzdktc_money)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), original.f_fzdktc_money, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), update.f_fzdktc_money);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), original.f_fzdktc_money, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), update.f_fzdktc_money);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
@@ -728,19 +728,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 string oldResource = original.i_jbtc_type == 1 ? "rato" : "money";
                 string newResource = update.i_jbtc_type == 1 ? "rato" : "money";
 
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "次", oldResource, "次", newResource);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "次", oldResource, "次", newResource);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_jbtc_rato != update.f_jbtc_rato)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "次", original.f_jbtc_rato, "次", update.f_jbtc_rato);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "次", original.f_jbtc_rato, "次", update.f_jbtc_rato);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_jbtc_money != update.f_jbtc_money)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "次", original.f_jbtc_money, "次", update.f_jbtc_money);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "次", original.f_jbtc_money, "次", update.f_jbtc_money);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
@@ -752,19 +752,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 string oldResource = original.i_call_type == 1 ? "rato" : "money";
                 string newResource = update.i_call_type == 1 ? "rato" : "money";
 
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "呼叫", oldResource, "呼叫", newResource);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "呼叫", oldResource, "呼叫", newResource);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_call_rato != update.f_call_rato)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "呼叫", original.f_call_rato, "呼叫", update.f_call_rato);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "呼叫", original.f_call_rato, "呼叫", update.f_call_rato);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_call_money != update.f_call_money)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "呼叫", original.f_call_money, "呼叫", update.f_call_money);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "呼叫", original.f_call_money, "呼叫", update.f_call_money);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
@@ -776,19 +776,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 string oldResource = original.i_select_type == 1 ? "rato" : "money";
                 string newResource = update.i_select_type == 1 ? "rato" : "money";
 
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "点钟", oldResource, "点钟", newResource);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "点钟", oldResource, "点钟", newResource);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_select_rato != update.f_select_rato)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "点钟", original.f_select_rato, "点钟", update.f_select_rato);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "点钟", original.f_select_rato, "点钟", update.f_select_rato);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_select_money != update.f_select_money)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "点钟", original.f_select_money, "点钟", update.f_select_money);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "点钟", original.f_select_money, "点钟", update.f_select_money);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
@@ -800,19 +800,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 string oldResource = original.i_addbell_type == 1 ? "rato" : "money";
                 string newResource = update.i_addbell_type == 1 ? "rato" : "money";
 
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "加钟", oldResource, "加钟", newResource);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成分配参数由{7}变为{8}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "加钟", oldResource, "加钟", newResource);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_addbell_rato != update.f_addbell_rato)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "加钟", original.f_addbell_rato, "加钟", update.f_addbell_rato);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成比例由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "加钟", original.f_addbell_rato, "加钟", update.f_addbell_rato);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_addbell_money != update.f_addbell_money)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "加钟", original.f_addbell_money, "加钟", update.f_addbell_money);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} {5} 提成为 {6} 【原提成金额由{7}%变为{8}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "加钟", original.f_addbell_money, "加钟", update.f_addbell_money);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
@@ -826,19 +826,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 string oldResource = original.i_hk_zdktc_type == 1 ? "rato" : "money";
                 string newResource = update.i_hk_zdktc_type == 1 ? "rato" : "money";
 
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), oldResource, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), newResource);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), oldResource, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), newResource);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_zdktc_rato != update.f_hk_zdktc_rato)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), original.f_hk_zdktc_rato, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), update.f_hk_zdktc_rato);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), original.f_hk_zdktc_rato, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), update.f_hk_zdktc_rato);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_zdktc_money != update.f_hk_zdktc_money)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), original.f_hk_zdktc_money, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), update.f_hk_zdktc_money);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), original.f_hk_zdktc_money, ResourceManager.LanauageManager.GetStringByKey("showcard", "展示卡"), update.f_hk_zdktc_money);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
@@ -850,19 +850,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 string oldResource = original.i_hk_fzdktc_type == 1 ? "rato" : "money";
                 string newResource = update.i_hk_fzdktc_type == 1 ? "rato" : "money";
 
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), oldResource, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), newResource);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), oldResource, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), newResource);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_fzdktc_rato != update.f_hk_fzdktc_rato)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), original.f_hk_fzdktc_rato, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), update.f_hk_fzdktc_rato);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), original.f_hk_fzdktc_rato, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), update.f_hk_fzdktc_rato);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_fzdktc_money != update.f_hk_fzdktc_money)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), original.f_hk_fzdktc_money, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), update.f_hk_fzdktc_money);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), original.f_hk_fzdktc_money, ResourceManager.LanauageManager.GetStringByKey("itemside", "项目方"), update.f_hk_fzdktc_money);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
@@ -874,19 +874,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 string oldResource = original.i_hk_jbtc_type == 1 ? "rato" : "money";
                 string newResource = update.i_hk_jbtc_type == 1 ? "rato" : "money";
 
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "次", oldResource, "次", newResource);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "次", oldResource, "次", newResource);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_jbtc_rato != update.f_hk_jbtc_rato)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "次", original.f_hk_jbtc_rato, "次", update.f_hk_jbtc_rato);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "次", original.f_hk_jbtc_rato, "次", update.f_hk_jbtc_rato);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_jbtc_money != update.f_hk_jbtc_money)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "次", original.f_hk_jbtc_money, "次", update.f_hk_jbtc_money);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "次", original.f_hk_jbtc_money, "次", update.f_hk_jbtc_money);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
@@ -898,19 +898,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 string oldResource = original.i_hk_call_type == 1 ? "rato" : "money";
                 string newResource = update.i_hk_call_type == 1 ? "rato" : "money";
 
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "呼叫", oldResource, "呼叫", newResource);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "呼叫", oldResource, "呼叫", newResource);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_call_rato != update.f_hk_call_rato)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "呼叫", original.f_hk_call_rato, "呼叫", update.f_hk_call_rato);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "呼叫", original.f_hk_call_rato, "呼叫", update.f_hk_call_rato);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_call_money != update.f_hk_call_money)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "呼叫", original.f_hk_call_money, "呼叫", update.f_hk_call_money);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "呼叫", original.f_hk_call_money, "呼叫", update.f_hk_call_money);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
@@ -922,19 +922,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 string oldResource = original.i_hk_select_type == 1 ? "rato" : "money";
                 string newResource = update.i_hk_select_type == 1 ? "rato" : "money";
 
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "点钟", oldResource, "点钟", newResource);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "点钟", oldResource, "点钟", newResource);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_select_rato != update.f_hk_select_rato)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "点钟", original.f_hk_select_rato, "点钟", update.f_hk_select_rato);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "点钟", original.f_hk_select_rato, "点钟", update.f_hk_select_rato);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_select_money != update.f_hk_select_money)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "点钟", original.f_hk_select_money, "点钟", update.f_hk_select_money);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "点钟", original.f_hk_select_money, "点钟", update.f_hk_select_money);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
@@ -946,19 +946,19 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 string oldResource = original.i_hk_addbell_type == 1 ? "rato" : "money";
                 string newResource = update.i_hk_addbell_type == 1 ? "rato" : "money";
 
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "加钟", oldResource, "加钟", newResource);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成分配参数由{6}变为{7}】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "加钟", oldResource, "加钟", newResource);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_addbell_rato != update.f_hk_addbell_rato)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "加钟", original.f_hk_addbell_rato, "加钟", update.f_hk_addbell_rato);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成比例由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "加钟", original.f_hk_addbell_rato, "加钟", update.f_hk_addbell_rato);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
             if (original.f_hk_addbell_money != update.f_hk_addbell_money)
             {
-                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, SelectEmployeeData.v_no, SelectEmployeeData.v_name, SelectServeData.v_item_name, "加钟", original.f_hk_addbell_money, "加钟", update.f_hk_addbell_money);
+                var log = string.Format("{0}({1}) 修改员工 {2} {3} 服务 {4} 【原{5}成本提成金额由{6}%变为{7}%】", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no, logTarget.v_no, logTarget.v_name, SelectServeData.v_item_name, "加钟", original.f_hk_addbell_money, "加钟", update.f_hk_addbell_money);
 
                 SystemLogger.InsertLoggerToSystem(Constants.UPDATE, log);
             }
