@@ -68,29 +68,25 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
                 {
                     // The version lookups run on this background thread. UpdateBtnShow marshals
                     // the button change back to the UI thread.
-                    new Action(delegate()
+                    VersionOnline = GetVersionOnline();
+
+                    VersionLocal = VersionLocalGet();
+
+                    string verignore = GetVersionIginore();
+
+                    // If the online version matches the version the user chose to ignore,
+                    // nothing else is checked. The non-empty test keeps an empty ignore value
+                    // from matching a failed lookup.
+                    if (verignore == VersionOnline && !string.IsNullOrEmpty(VersionOnline))
                     {
 
-                        VersionOnline = GetVersionOnline();
-
-                        VersionLocal = VersionLocalGet();
-
-                        string verignore = GetVersionIginore();
-
-                        // If the online version matches the version the user chose to ignore,
-                        // nothing else is checked. The non-empty test keeps an empty ignore value
-                        // from matching a failed lookup.
-                        if (verignore == VersionOnline && !string.IsNullOrEmpty(VersionOnline))
-                        {
-
-                        }
-                        else if (VersionOnline.ToLower() != VersionLocal.ToLower() && !string.IsNullOrEmpty(VersionOnline))
-                        {
-                            bool flag = VersionHelper.CompareVersion(VersionOnline, VersionLocal);
-                            if (!flag) return;
-                            UpdateBtnShow();
-                        }
-                    })();
+                    }
+                    else if (VersionOnline.ToLower() != VersionLocal.ToLower() && !string.IsNullOrEmpty(VersionOnline))
+                    {
+                        bool flag = VersionHelper.CompareVersion(VersionOnline, VersionLocal);
+                        if (!flag) return;
+                        UpdateBtnShow();
+                    }
                 });
             }
             catch (Exception ex)
