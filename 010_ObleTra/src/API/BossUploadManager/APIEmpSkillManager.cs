@@ -297,17 +297,16 @@ namespace ObleTra.API.BossUploadManager
                 {
                     md5Value = ParamsSignUtil.MD5ToString(JsonHelper.ToJson(serverIds));
                 }
+                // Every entry is loaded into empList; only those whose fingerprint differs from the
+                // stored one get an upload record.
+                empList.Add(empSkillResult);
                 // An employee with no assigned services keeps md5Value empty here, so it matches
                 // only a stored fingerprint that is also empty.
                 if (md5Value == empSkillResult.projectList)
                 {
-                    empList.Add(empSkillResult);
                     continue;
                 }
 
-                // Entries whose fingerprint differs from the stored one are also loaded into
-                // empList, and each one gets an upload record.
-                empList.Add(empSkillResult);
                 web_sjscjl webSjscjl = new web_sjscjl();
                 webSjscjl.i_status = 0;
                 webSjscjl.v_info = emp.v_no;
