@@ -117,55 +117,6 @@ namespace ObleTra.API.BatchUploadManager
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static Dictionary<string, object> BuildDiscountContent(object record, object package, List<base_goods_type> goodsTypes, List<base_goods_type> itemTypes, List<sale_package_detail> details)
-        {
-            // Builds a shorter record than the set-meal one, with no extra member prices and no
-            // checkout flags. Each detail carries only its price and default flag, with no split
-            // amounts.
-            Dictionary<string, object> content = new Dictionary<string, object>();
-            content.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(23768), WebSystemManager.Instance.getCcode());//集团编码
-            content.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14870), WebSystemManager.Instance.getScode());//店编码
-            content.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(7358), (record as web_sjscjl).i_operator_pk);//操作人用户主键
-            content.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(7386), (record as web_sjscjl).v_operator_name);//操作员姓名
-            content.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(6828), (package as sale_package_data).v_no);//编码
-            content.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(6836), (package as sale_package_data).v_name);//名称
-            content.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(49822), (package as sale_package_data).v_shortcodes);//套餐编码
-            content.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(49846), (package as sale_package_data).f_price.ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));//零售价格
-            content.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(49860), (package as sale_package_data).f_mem_price.ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));//会员价格
-            content.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(49880), (package as sale_package_data).f_cost_price.ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));//成本价格
-            content.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(49902), (package as sale_package_data).f_integral_number.ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));//积分
-            content.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(49934), (package as sale_package_data).i_enable_integral);//启用积分
-            List<Dictionary<string, object>> packdetails = new List<Dictionary<string, object>>();
-            if (details != null && details.Count > 0)
-                foreach (var i in details)
-                {
-                    Dictionary<string, object> pc = new Dictionary<string, object>();
-                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50414), i.v_good_no);
-                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50430), i.v_good_name);
-                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50450), i.i_count);
-                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50464), i.v_good_type_name);
-                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14918), i.i_type);
-                    base_goods_type bgt = null;
-                    // The category lookup and skip rule are the same as for set meals. A detail
-                    // whose category is not found is omitted.
-                    if (i.i_type == 1)
-                        bgt = itemTypes.FirstOrDefault(x => x.pk == i.i_good_type_pk);
-                    else
-                        bgt = goodsTypes.FirstOrDefault(x => x.pk == i.i_good_type_pk);
-                    if (bgt == null)
-                        continue;
-                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(37148), bgt.v_no);
-                    // f_price is read through .Value, so a null price on a matched detail throws.
-                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(49846), i.f_price.Value.ToString(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(14946)));
-                    pc.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50592), i.i_default);
-                    packdetails.Add(pc);
-                }
-            // The item list is sent under its own key, and it is present even when empty.
-            content.Add(bv6GyId7Syhk7ND0iT7.wGFf53dnMfMjoJP4oM9.tPUHD9NtKT(50870), packdetails);
-            return content;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static Array BuildDiscountArray(object record, List<sale_discount_package> packages, List<base_goods_type> goodsTypes, List<base_goods_type> itemTypes)
         {
             // One entry is added per discount package in input order. A package with no details
