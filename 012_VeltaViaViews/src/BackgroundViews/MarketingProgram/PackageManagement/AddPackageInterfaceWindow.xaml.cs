@@ -209,13 +209,12 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
 
                 MarketingProgramManager.Instance.UpdatePackageData(m_packageDataModel);
                 m_isUpdate = true;
-                // In edit mode, if the stored package has no detail rows, the method returns here.
-                // No details are re-added, nothing is synced online, no message appears and the
-                // window stays open, although the header update above is already saved.
+                // In edit mode, the stored detail rows are replaced by the grid rows, also when the
+                // stored package has no detail rows yet.
                 List<sale_package_detail> detailList = MarketingProgramManager.Instance.GetPackageDetailModelListByPackageNo(m_packageDataModel.v_no);
-                if (detailList == null || detailList.Count == 0)
+                if (detailList == null)
                 {
-                    return;
+                    detailList = new List<sale_package_detail>();
                 }
                 //先删除
                 foreach (sale_package_detail modelItem in detailList)
@@ -517,7 +516,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
                         model.v_no = item.v_good_no;
                         model.v_name = item.v_good_name;
                         model.v_type_name = item.v_good_type_name;
-                        model.f_retail_price = item.f_price;
+                        model.f_retail_price = item.i_count > 0 ? item.f_price / item.i_count : item.f_price;
                         model.type = item.i_type.Value;
                         model.i_count = 1;
                         model.zdktc = item.f_zdk_tc.Value;
