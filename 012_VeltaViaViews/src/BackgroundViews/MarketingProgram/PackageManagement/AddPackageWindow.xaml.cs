@@ -364,9 +364,9 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
                 }
                 else
                 {
-                    // Sorting is by string, so "999" comes before "1000"; the next number is only
-                    // correct while all numbers have the same length.
-                    var packageDataModel = MarketingProgramManager.Instance.GetPackageDataModelList().OrderByDescending(c => c.v_no).FirstOrDefault();
+                    // Sorting is by length and then by string, so "1000" comes after "999" and the
+                    // next number follows the largest one.
+                    var packageDataModel = MarketingProgramManager.Instance.GetPackageDataModelList().OrderByDescending(c => c.v_no == null ? 0 : c.v_no.Length).ThenByDescending(c => c.v_no).FirstOrDefault();
                     if (packageDataModel == null)
                     {
                         // With no bundles yet, numbering starts at 1001.
