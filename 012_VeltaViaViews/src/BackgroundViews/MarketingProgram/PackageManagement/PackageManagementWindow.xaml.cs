@@ -290,11 +290,16 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
                 // 在线程池里工作
                 Task.Factory.StartNew(() =>
                 {
+                    try
+                    {
                     // 获取选中套餐的明细
                     List<sale_package_detail> listPackageDetialData = MarketingProgramManager.Instance.GetPackageDetailModelListByPackageNo(packageData.v_no);
                     // A null detail list returns from the task without touching the detail grid.
                     if (listPackageDetialData == null)  //是否为空判断
+                    {
+                        Application.Current.Dispatcher.BeginInvoke(new Action(delegate { IsBusyVisibility = Visibility.Collapsed; }));
                         return;
+                    }
                     List<GoodItemInfo> listGoodItems = new List<GoodItemInfo>();    //商户商品消息
                     foreach (var detail in listPackageDetialData)   //根据套餐明细添加商品信息
                     {
@@ -316,6 +321,16 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
                         dataGridPackageItem.ItemsSource = listGoodItems;
                         IsBusyVisibility = Visibility.Collapsed;
                     }));
+                    }
+                    catch (Exception ex)
+                    {
+                        LogHelper.WriteErrorLog(this.GetType(), "加载套餐明细异常原因如下：" + ex.Message, ex);
+                        Application.Current.Dispatcher.BeginInvoke(new Action(delegate
+                        {
+                            dataGridPackageItem.ItemsSource = null;
+                            IsBusyVisibility = Visibility.Collapsed;
+                        }));
+                    }
                 });
             }
         }
