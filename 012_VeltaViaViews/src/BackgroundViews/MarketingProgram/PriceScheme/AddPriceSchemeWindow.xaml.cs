@@ -88,7 +88,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme
 
                 // If the stored payment type is no longer in the list, the first way chosen above
                 // stays selected.
-                var SelectWay = WayList.FirstOrDefault(x => x.pk == SelectPriceSchemeModel.ItemPriceScheme.i_pay_type.Value);
+                var SelectWay = WayList.FirstOrDefault(x => x.pk == SelectPriceSchemeModel.ItemPriceScheme.i_pay_type);
                 if (SelectWay != null)
                 {
                     SelectWayType = SelectWay;

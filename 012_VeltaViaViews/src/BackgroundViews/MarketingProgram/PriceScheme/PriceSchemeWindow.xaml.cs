@@ -75,9 +75,8 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme
                     // shows as disabled.
                     priceSchemeModel.IsTakeEffect = scheme.i_enable == 1 ? "启用" : "禁用";
                     priceSchemeModel.IsAutomaticPayment = scheme.i_pay_auto_mode == 1 ? "是" : "否";
-                    // i_pay_type.Value throws if a scheme has no payment type, which stops the
-                    // load part way through the list.
-                    base_cashier_way cashierWay = CashierWayManager.Instance.GetCashierWayModel(scheme.i_pay_type.Value);
+                    // A scheme with no payment type has no cashier way to look up.
+                    base_cashier_way cashierWay = scheme.i_pay_type.HasValue ? CashierWayManager.Instance.GetCashierWayModel(scheme.i_pay_type.Value) : null;
                     // When no cashier way matches, PayType stays null and the column is left
                     // blank.
                     if (cashierWay != null)
