@@ -81,6 +81,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme
         private void btnAffirm_Click(object sender, RoutedEventArgs e)
         {
             List<base_item_price_scheme> listpriceScheme = new List<base_item_price_scheme>();
+            List<PriceSchemeModel> listChecked = new List<PriceSchemeModel>();
             foreach (PriceSchemeModel modelPriceScheme in this.PriceSchememList)
             {
                 if (!modelPriceScheme.IsSelect) continue;
@@ -94,11 +95,14 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PriceScheme
                     MessageBoxHelper.ShowErrMsgBox("最大支付金额超出充值折扣大小!");
                     return;
                 }
-                // This writes the entered amount into the shared entity, so rows checked earlier
-                // already have f_amount changed even if a later row aborts. For example, a scheme
-                // with f_amount 100 and PayNum 30 now carries 30.
-                modelPriceScheme.ItemPriceScheme.f_amount = modelPriceScheme.PayNum;
-                listpriceScheme.Add(modelPriceScheme.ItemPriceScheme);
+                listChecked.Add(modelPriceScheme);
+            }
+            // Once every ticked row has passed, the entered amount is written into the shared
+            // entity. For example, a scheme with f_amount 100 and PayNum 30 now carries 30.
+            foreach (PriceSchemeModel modelChecked in listChecked)
+            {
+                modelChecked.ItemPriceScheme.f_amount = modelChecked.PayNum;
+                listpriceScheme.Add(modelChecked.ItemPriceScheme);
             }
             if (listpriceScheme != null && listpriceScheme.Count > 0 && delegatPriceScheme != null)
             {
