@@ -173,6 +173,11 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ReductionPlan
                 // carries the database error.
                 string error = ee.InnerException == null ? ee.Message : ee.InnerException.Message;
                 LogHelper.WriteErrorLog(this.GetType(), "初始化会员折扣界面失败：" + error, ee);
+                if (m_salePlanBreaks != null)
+                {
+                    MessageBoxHelper.ShowMessageBox("加载方案失败：" + error, "提示");
+                    this.Close();
+                }
             }
 
         }
