@@ -188,9 +188,12 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
                 bool success = ThirdPartyPlatformManager.Instance.DeleteCouponsInfo(SelectedCouponInfoModel.CouponModel.pk);
                 if (success)
                 {
-                    // i_web_id is read with .Value, so a coupon whose i_web_id is null throws here
-                    // after its local row is already gone.
-                    WebServiceManager.Instance.DeleteCouponRelation(SelectedCouponInfoModel.CouponModel.i_web_id.Value);
+                    // A coupon whose i_web_id is null was never linked online, so there is no
+                    // online link to remove.
+                    if (SelectedCouponInfoModel.CouponModel.i_web_id.HasValue)
+                    {
+                        WebServiceManager.Instance.DeleteCouponRelation(SelectedCouponInfoModel.CouponModel.i_web_id.Value);
+                    }
                     MessageBoxHelper.MsgboxQuestion("删除成功", "提示");
                     RefreshData();
                 }
