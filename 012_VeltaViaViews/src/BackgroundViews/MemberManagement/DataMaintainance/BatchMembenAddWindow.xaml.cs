@@ -148,7 +148,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             CodeLength = Convert.ToInt32(this.tbCarkIdCodeLength.InputValue.ToString());
             // The largest number that fits in the card-number width, built from nines. For
             // example, a length of 4 gives 9999, so an end number of 10000 is rejected.
-            maxValue = Convert.ToInt32("".PadLeft(CodeLength, '9'));
+            maxValue = CodeLength >= 10 ? int.MaxValue : Convert.ToInt32("".PadLeft(CodeLength, '9'));
             if (int_EndCardNo > maxValue)
             {
                 FenteTia.MessageBoxs.ZenrarenMessageBox.Show("结束卡号超出实体卡号码长度!", "提示");
@@ -423,6 +423,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             IsBusyVisibility = System.Windows.Visibility.Visible;
             Action process = new Action(() =>
             {
+                try
+                {
                 using (var entity = new zenraren_vip_proEntitiesConn())
                 {
                     using (var tran = entity.Database.BeginTransaction())
@@ -468,6 +470,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                             responseMessage = ex.Message;
                         }
                     }
+                }
+                }
+                catch (Exception ex)
+                {
+                    isReturn = 1;
+                    responseMessage = ex.Message;
                 }
                 // The work runs off the UI thread, so the overlay, message box and grid are
                 // updated through the Dispatcher.
