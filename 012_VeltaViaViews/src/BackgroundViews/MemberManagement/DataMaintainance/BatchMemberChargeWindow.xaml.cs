@@ -92,7 +92,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             }
             // The cap is parsed from the setting read just above. If that setting was null, the
             // field keeps its previous value from an earlier save.
-            decimal d = decimal.Parse(this.m_MemberChongZhiMaxMoney);
+            decimal d = this.m_MemberChongZhiMaxMoney == null ? decimal.MaxValue : decimal.Parse(this.m_MemberChongZhiMaxMoney);
             // The cap applies only while the cash box is enabled. When it is exceeded, the box is
             // reset to the cap value, which leaves the derived totals unchanged until the box
             // loses focus again.
@@ -116,7 +116,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 // The balance-payment window is asked to cover the cash portion for the whole
                 // batch. With a cash amount of 100 per member and 5 members, payMoney is 500. If
                 // it is cancelled or fails, nothing is saved.
-                if (!PaymentEntryFunc_2(this.tzxTextBoxExMemberYuEr.InputValue * Convert.ToInt32(this.tzxTextBoxExMemberCode.Text)))
+                if (!PaymentEntryFunc_2(this.tzxDecimalTextBoxMemberShiShou.InputValue * Convert.ToInt32(this.tzxTextBoxExMemberCode.Text)))
                 {
                     return;
                 }
