@@ -238,6 +238,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             int goods_amount = 1;
             int rate = 100;
             bool flag = false;
+            bool allSaved = true;
             string uniqueValue = Modules.Common.CommonFunction.getUniquenessIDString();
             //该支付方式需要弹出支付窗口，支付金额为充值金额*人数
             if (m_memRechargeTimeRecordModel.i_pay_kind == 15)
@@ -256,8 +257,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             foreach (mem_data item in m_memlists)
             {
                 mem_recharge_time_record recharge_time_record = new mem_recharge_time_record();
-                // The flag is reset for each member. Only a successful SaveChanges sets it, so the
-                // value returned reflects the last member handled.
+                // The flag is reset for each member. Only a successful SaveChanges sets it, and the
+                // value returned is true only when every member was saved.
                 flag = false;
                 using (var dbContext = new zenraren_vip_proEntitiesConn())
                 {
@@ -266,9 +267,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 
                         try
                         {
-                            // Each member gets a fresh document number. That number ties the
-                            // member's header record to its commission rows.
-                            uniqueValue = Modules.Common.CommonFunction.getUniquenessIDString();
+                            // Each member after the first gets a fresh document number; the first
+                            // keeps the payment bill number. That number ties the member's header
+                            // record to its commission rows.
+                            if (item != m_memlists[0])
+                            {
+                                uniqueValue = Modules.Common.CommonFunction.getUniquenessIDString();
+                            }
                             recharge_time_record.f_pay_money = m_memRechargeTimeRecordModel.f_pay_money;
                             recharge_time_record.i_pay_kind = m_memRechargeTimeRecordModel.i_pay_kind;
                             recharge_time_record.v_pay_kind_name = m_memRechargeTimeRecordModel.v_pay_kind_name;
@@ -570,9 +575,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     //如果boss数据保存失败，则需要将前段的数据清空掉
                     MemberProfileManager.Instance.DeleteRechargeTimeRecord(recharge_time_record.pk);
                 }
+                allSaved = allSaved && flag;
             }
 
-            return flag;
+            return flag && allSaved;
         }
 
         /// <summary>
