@@ -364,12 +364,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 if (EmpIsAllowMemberCommission == bool.TrueString)
                 {
                     string maxMoney = ElmeVia.Modules.ParameterSetting.MemberManagerParameterSetting.GetMemberManagerSettingForKey(ElmeVia.Modules.ParameterSetting.MemberManagerParameterSetting.s_chongzhi_max_momey);
-                    // The maximum top-up setting must parse as a decimal; a missing or malformed
-                    // value throws here.
-                    decimal dmaxMoney=decimal.Parse(maxMoney);
+                    // The maximum top-up setting is applied only when it parses as a decimal; a
+                    // missing or malformed value skips the maximum check.
+                    decimal dmaxMoney;
+                    bool hasMaxMoney = decimal.TryParse(maxMoney, out dmaxMoney);
                     // An amount above the maximum is replaced by the maximum and the save stops so
                     // the operator can confirm the new value.
-                    if (dmaxMoney < (decimal)textMoney.InputValue)
+                    if (hasMaxMoney && dmaxMoney < (decimal)textMoney.InputValue)
                     {
                         string msg = string.Format("充值金额不能大于{0}",dmaxMoney);
                         MessageBoxHelper.ShowSingleWindow(msg, "系统提示");
