@@ -251,7 +251,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 List<mem_discount_coupon> new_modelList1 = MemberProfileManager.Instance.GetMemDiscountCouponListByMemCardNo(memModel.v_card_no);
                 if (new_modelList1 != null && new_modelList1.Count > 0)
                 {
-                    foreach (var item in new_modelList1)
+                    foreach (var item in new_modelList)
                     {
                         var new_model = new_modelList1.FirstOrDefault(t => t.i_discount_coupon_pk == item.i_discount_coupon_pk);
                         if (new_model == null)
