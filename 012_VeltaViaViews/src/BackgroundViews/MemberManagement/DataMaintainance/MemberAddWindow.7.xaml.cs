@@ -189,9 +189,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 			{
 				using (var tran = entity.Database.BeginTransaction())
 				{
+					mem_recharge_time_record model = new mem_recharge_time_record();
+					bool committed = false;
 					try
 					{
-						mem_recharge_time_record model = new mem_recharge_time_record();
 						model.i_operator_pk = PublicVariables.CurrentUser.pk;
 						model.i_type = 0;
 						model.t_pay_time = DateTime.Now;
@@ -306,18 +307,27 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 						}
 						entity.SaveChanges();
 						tran.Commit();
+						committed = true;
 						// The head-office sync is only sent after the commit and only when time
-						// was added. A failure inside it is still caught below, and Rollback is
-						// then called on a transaction that has already committed.
+						// was added. A failure inside it is still caught below, but no rollback
+						// is attempted on the committed transaction.
 						if (total_time > 0)
 						{
 							isTrue = true;
 							WebServiceManager.Instance.UpdateBossMemberProfileTime(model.pk);
 						}
 					}
-					catch
+					catch (Exception ex)
 					{
-						tran.Rollback();
+						if (!committed)
+						{
+							tran.Rollback();
+							if (model.pk > 0)
+							{
+								MemberProfileManager.Instance.DeleteRechargeTimeRecord(model.pk);
+							}
+							MessageBoxHelper.Show(ex.Message, MessageBoxButton.OK);
+						}
 					}
 				}
 			}

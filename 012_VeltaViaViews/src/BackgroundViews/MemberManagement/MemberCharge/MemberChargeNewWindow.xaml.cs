@@ -1337,10 +1337,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             {
                 using (var transaction = conn.Database.BeginTransaction())
                 {
+                    //保存总记录
+                    GarviTro.mem_recharge_time_record rechargeTimeRecord = new GarviTro.mem_recharge_time_record();
+                    bool isSuccess = false;
                     try
                     {
-                        //保存总记录
-                        GarviTro.mem_recharge_time_record rechargeTimeRecord = new GarviTro.mem_recharge_time_record();
                         rechargeTimeRecord.i_operator_pk = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.pk;
                         rechargeTimeRecord.v_operator_name = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name;
                         //0-充值
@@ -1488,7 +1489,6 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
                         conn.SaveChanges();
                         transaction.Commit();
-                        bool isSuccess = false;
                         // Returns true only when some time was actually added. A list of skipped
                         // gifts therefore returns false even after a commit.
                         if (totalTime > 0)
@@ -1502,9 +1502,20 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
                         return isSuccess;
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        // isSuccess is set only after the commit, so a failing head-office sync
+                        // leaves the saved gifts alone.
+                        if (isSuccess)
+                        {
+                            return true;
+                        }
                         transaction.Rollback();
+                        if (rechargeTimeRecord.pk > 0)
+                        {
+                            GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.DeleteRechargeTimeRecord(rechargeTimeRecord.pk);
+                        }
+                        MessageBoxHelper.Show(ex.Message);
                     }
                 }
             }

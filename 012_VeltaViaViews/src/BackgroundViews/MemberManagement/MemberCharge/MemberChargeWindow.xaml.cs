@@ -1117,9 +1117,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 				// transaction on conn1. The header record is saved through a separate call.
 				using (var transaction = conn1.Database.BeginTransaction())
 				{
+					mem_recharge_time_record rechargeTimeModel = new mem_recharge_time_record();
 					try
 					{
-						mem_recharge_time_record rechargeTimeModel = new mem_recharge_time_record();
 						rechargeTimeModel.i_operator_pk = PublicVariables.CurrentUser.pk;
 						rechargeTimeModel.v_operator_name = PublicVariables.CurrentUser.v_name;
 						rechargeTimeModel.i_type = 0;
@@ -1249,9 +1249,19 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 							WebServiceManager.Instance.UpdateBossMemberProfileTime(rechargeTimeModel.pk);
 						}
 					}
-					catch
+					catch (Exception ex)
 					{
-						transaction.Rollback();
+						// isSuccess is set only after the commit, so a failing head-office sync
+						// leaves the saved gifts alone.
+						if (!isSuccess)
+						{
+							transaction.Rollback();
+							if (rechargeTimeModel.pk > 0)
+							{
+								MemberProfileManager.Instance.DeleteRechargeTimeRecord(rechargeTimeModel.pk);
+							}
+							MessageBoxHelper.ErrorMessageAjust(ex.Message, "提示");
+						}
 					}
 				}
 			}
