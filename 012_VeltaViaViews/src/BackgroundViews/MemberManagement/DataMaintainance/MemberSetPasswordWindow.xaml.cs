@@ -136,7 +136,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     string descLog = string.Format("{2}(编号：{3})的密码修改为密码保密，由操作人{0}(工号：{1})操作", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name,
          VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, model.v_name, model.v_no);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("保存会员信息至本地", descLog);
-                    this.Close();
+                    return;
                 }
             }
             else
