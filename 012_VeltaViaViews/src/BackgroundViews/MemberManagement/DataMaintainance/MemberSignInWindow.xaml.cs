@@ -505,11 +505,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             //调用Web接口修改积分状态
             if (!MemberManager.IsMemSignIn(model.v_card_no))
             {
+                model.f_total_jifen -= mData.i_integral;
                 return;
             }
 
             if (!MemberManager.IsUpdateMemberIntegral(model,intR))
             {
+                model.f_total_jifen -= mData.i_integral;
                 return;
             }
 
