@@ -2199,11 +2199,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             si.ShowDialog();
             if (si.isFlag == false)
             {
+                GivenDiscountCouponList.Remove(model);
                 return;
             }
 
             if (si.m_SelectItemList == null || si.m_SelectItemList.Count == 0)
             {
+                GivenDiscountCouponList.Remove(model);
                 return;
             }
 
