@@ -132,22 +132,26 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             IsBusyVisibility = System.Windows.Visibility.Visible;
             // The queries and the total corrections run on a thread-pool thread through the
             // delegate's BeginInvoke, so the window stays responsive while the overlay shows. Only
-            // locals captured above and memberData are touched here; the controls are read
+            // locals captured above are touched here; the controls are read
             // beforehand because WPF controls must be accessed on the UI thread.
+            int version = ++this.queryVersion;
             Action asyncAction = () =>
             {
+                try
+                {
+                List<mem_data> memberData = null;
                 if (string.IsNullOrEmpty(keyWord))
                 {
                     // "A" and an empty type number both mean all member types, and the status-only
                     // query is used for them.
                     if (typeNo == "A" || string.IsNullOrEmpty(typeNo))
                     {
-                        this.memberData = MemberProfileManager.Instance.getZLListByStatus(i_status);
+                        memberData = MemberProfileManager.Instance.getZLListByStatus(i_status);
                     }
                     else
                     {
                         //按照类型查询
-                        this.memberData = MemberProfileManager.Instance.getZLModelListByLxNo(
+                        memberData = MemberProfileManager.Instance.getZLModelListByLxNo(
                             typeNo, i_status);
                     }
 
@@ -158,23 +162,23 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 {
                     if (typeNo == "A" || string.IsNullOrEmpty(typeNo))
                     {
-                        this.memberData = MemberProfileManager.Instance.getZLModelListByKey(
+                        memberData = MemberProfileManager.Instance.getZLModelListByKey(
                                                         keyWord, i_status);
                     }
                     else
                     {
-                        this.memberData = MemberProfileManager.Instance.getZLModelListByKeyAndTypeNo(keyWord, i_status, typeNo);
+                        memberData = MemberProfileManager.Instance.getZLModelListByKeyAndTypeNo(keyWord, i_status, typeNo);
                     }
 
                 }
 
                 //为了处理数据结转时数据不对的，查询的时候 处理下
                 //查询--重复数据 数据
-                if (this.memberData != null && this.memberData.Count > 0)
+                if (memberData != null && memberData.Count > 0)
                 {
                     // Keeps only records with i_web_shop == 0 and i_repeat == 1, so the grid lists
                     // duplicates only; the backend queries return every match for the filter.
-                    this.memberData = this.memberData.Where(m => (m.i_web_shop == 0 && m.i_repeat == 1)).ToList();
+                    memberData = memberData.Where(m => (m.i_web_shop == 0 && m.i_repeat == 1)).ToList();
                 }
 
 
@@ -187,7 +191,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 // Every listed record is checked against the current item-time, coupon and
                 // member-type data, and any stored total that differs is written back. Loading the
                 // window therefore also changes the database.
-                foreach (var item in this.memberData)
+                foreach (var item in memberData ?? new List<mem_data>())
                 {
                     //处理数据的
                     var itemsList = itemList.Where(i => i.v_hy_no == item.v_no).ToList();
@@ -239,10 +243,23 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 // back through the Dispatcher.
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
+                    if (version != this.queryVersion)
+                        return;
+                    this.memberData = memberData;
                     this.DataGridMemInfo.AutoGenerateColumns = false;
                     this.DataGridMemInfo.ItemsSource = this.memberData;
                     IsBusyVisibility = System.Windows.Visibility.Collapsed;
                 }));
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.WriteErrorLog(this.GetType(), "数据加载失败:" + ex.Message, ex);
+                    this.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        if (version == this.queryVersion)
+                            IsBusyVisibility = System.Windows.Visibility.Collapsed;
+                    }));
+                }
             };
 
             asyncAction.BeginInvoke(null, null);
@@ -256,6 +273,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         /// 请求数据
         /// </summary>
         private List<mem_data> memberData = null;
+        /// <summary>
+        /// 查询序号
+        /// </summary>
+        private int queryVersion = 0;
         /// <summary>
         /// 类型编码
         /// </summary>
