@@ -94,28 +94,29 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
         public List<GoodTypeInfo> m_SelectItemList;
 
         /// <summary>
-        /// Handles both Checked and Unchecked. It acts on the grid's current row, SelectModel, not
-        /// on the sender's row, so a tick only counts once that row is selected.
+        /// Handles both Checked and Unchecked. It acts on the row that owns the sender, falling
+        /// back to the grid's current row, SelectModel.
         /// </summary>
         private void checkbox_Checked(object sender, RoutedEventArgs e)
         {
             FenteTia.Controls.CheckBoxs.ZenrarenCheckBox checkBox = sender as FenteTia.Controls.CheckBoxs.ZenrarenCheckBox;
             if (checkBox == null) return;
-            if (SelectModel == null)
+            GoodTypeInfo row = checkBox.DataContext as GoodTypeInfo ?? SelectModel;
+            if (row == null)
                 return;
             // Add skips duplicates by reference, so re-ticking the same row never lists it twice.
-            if (SelectModel.IsSelect)
+            if (row.IsSelect)
             {
-                if (!m_SelectItemList.Contains(SelectModel))
+                if (!m_SelectItemList.Contains(row))
                 {
-                    m_SelectItemList.Add(SelectModel);
+                    m_SelectItemList.Add(row);
                 }
             }
             else
             {
                 // Removal matches by number and type instead of by reference; if nothing matches,
                 // Remove receives null and the list is unchanged.
-                GoodTypeInfo selectGoodTypeInfo= m_SelectItemList.Where(y => y.v_no == SelectModel.v_no && y.i_type == SelectModel.i_type).FirstOrDefault();
+                GoodTypeInfo selectGoodTypeInfo= m_SelectItemList.Where(y => y.v_no == row.v_no && y.i_type == row.i_type).FirstOrDefault();
                 m_SelectItemList.Remove(selectGoodTypeInfo);
             }
         }

@@ -309,19 +309,20 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
             {
                 return;
             }
-            // The state is read from the grid's current row (SelectModel), not from the check box
-            // itself.
-            if (SelectModel == null)
+            // The state is read from the row that owns the check box, falling back to the grid's
+            // current row (SelectModel).
+            GoodItemInfo row = checkBox.DataContext as GoodItemInfo ?? SelectModel;
+            if (row == null)
             {
                 return;
             }
-            if (SelectModel.IsSelect)
+            if (row.IsSelect)
             {
-                // The reference check stops the same row object from being added twice when
-                // Checked is raised again.
-                if (m_SelectItemList.Contains(SelectModel) == false)
+                // Matching by v_no and type stops the same entry from being added twice when
+                // Checked is raised again, also for a re-ticked row shown as a new object.
+                if (m_SelectItemList.Any(e1 => e1.v_no == row.v_no && e1.type == row.type) == false)
                 {
-                    m_SelectItemList.Add(SelectModel);
+                    m_SelectItemList.Add(row);
                 }
             }
             else
@@ -329,7 +330,7 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.CouponManagement
                 // This handler serves both Checked and Unchecked, so IsSelect decides add or
                 // remove. The match uses v_no and type because the stored object may come from an
                 // earlier load of the category. If nothing matches, Remove(null) changes nothing.
-                var model = m_SelectItemList.FirstOrDefault(e1 => e1.v_no == SelectModel.v_no && e1.type == SelectModel.type);
+                var model = m_SelectItemList.FirstOrDefault(e1 => e1.v_no == row.v_no && e1.type == row.type);
                 m_SelectItemList.Remove(model);
             }
 

@@ -362,22 +362,24 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.PackageManagement
         {
             var checkbox = sender as FenteTia.Controls.CheckBoxs.ZenrarenCheckBox;
             if (checkbox == null) return;
-            if (SelectModel == null)
+            var row = checkbox.DataContext as GoodItemInfo ?? SelectModel;
+            if (row == null)
                 return;
 
             if (checkbox.IsChecked == true)
             {
-                // This relies on the grid's two-way SelectedItem binding having made the clicked
-                // row SelectModel. Clearing it afterwards stops the next check event from acting
-                // on a stale row.
-                if (!m_SelectItemList.Contains(SelectModel))
-                    m_SelectItemList.Add(SelectModel);
+                // This works on the row that owns the check box, falling back to SelectModel.
+                // A re-ticked row shown again is a new object, so it is matched by v_no and type.
+                // Clearing SelectModel afterwards stops the next check event from acting on a
+                // stale row.
+                if (!m_SelectItemList.Any(t => t.v_no == row.v_no && t.type == row.type))
+                    m_SelectItemList.Add(row);
             }
             else
             {
                 // Removal matches by v_no and type. The rebuilt row may be a different object from
                 // the one stored when it was ticked.
-                var model = m_SelectItemList.Where(t => t.v_no == SelectModel.v_no && t.type == SelectModel.type).FirstOrDefault();
+                var model = m_SelectItemList.Where(t => t.v_no == row.v_no && t.type == row.type).FirstOrDefault();
                 m_SelectItemList.Remove(model);
             }
 

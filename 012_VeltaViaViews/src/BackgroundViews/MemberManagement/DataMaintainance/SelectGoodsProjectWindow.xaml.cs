@@ -370,21 +370,23 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             {
                 return;
             }
-            // Nothing is recorded when no row is selected.
-            if (SelectModel == null)
+            GoodItemInfo rowModel = check.DataContext as GoodItemInfo ?? SelectModel;
+            // Nothing is recorded when no row is found.
+            if (rowModel == null)
                 return;
             if (check.IsChecked == true)
             {
-                // The handler works on SelectModel, the grid's selected row, not on the row that
-                // owns the checkbox.
-                if (!m_SelectItemList.Contains(SelectModel))
-                    m_SelectItemList.Add(SelectModel);
+                // The handler works on the row that owns the checkbox, falling back to the
+                // grid's selected row. A re-ticked row shown again is a new object, so it is
+                // matched by number and kind, as on untick.
+                if (!m_SelectItemList.Any(c => c.v_no == rowModel.v_no && c.type == rowModel.type))
+                    m_SelectItemList.Add(rowModel);
             }
             else
             {
                 // Unticking removes the first entry with the same number and kind, not the same
                 // object, so an entry added while a different row was selected can still be found.
-                GoodItemInfo m_info = m_SelectItemList.FirstOrDefault(c => c.v_no == SelectModel.v_no && c.type == SelectModel.type);
+                GoodItemInfo m_info = m_SelectItemList.FirstOrDefault(c => c.v_no == rowModel.v_no && c.type == rowModel.type);
                 m_SelectItemList.Remove(m_info);
             }
         }
