@@ -134,6 +134,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             m_SelectItemInfo.Clear(); // 绑定集合
             tzxDataGrid.ItemsSource = null; // 清空数据和绑定
             m_memRechargeTimeRecordModel = null; // 充值记录记录体
+            BillsEmpComms.Clear(); // 员工提成
             tzxButtonExSearch.Visibility = System.Windows.Visibility.Hidden; // 隐藏查找按钮
         }
 
@@ -527,6 +528,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 }
             }
             Decimal allRate = new Decimal(0, 0, 0, false, 2);
+            var originalTotalTime = currentMemModel.i_total_time;
             using (zenraren_vip_proEntitiesConn dbconn = new zenraren_vip_proEntitiesConn())
             {
                 using (DbContextTransaction tran = dbconn.Database.BeginTransaction())
@@ -773,6 +775,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                         if (!MemberManager.IsUpdateMemberProfileTime(currentMemModel, m_memRechargeTimeRecordModel, allDetailList, totalCount, ""))
                         {
                             MemberProfileManager.Instance.DeleteRechargeTimeRecord(m_memRechargeTimeRecordModel.pk);
+                            currentMemModel.i_total_time = originalTotalTime;
                             return false;
                         }
                         remark = remark + " 合计：" + currentMemModel.i_total_time.ToString() + "次";
@@ -877,9 +880,17 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                             WebServiceManager.Instance.UpdateBossMemberProfileTime(m_memRechargeTimeRecordModel.pk);
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        tran.Rollback();
+                        string inner = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                        LogHelper.WriteErrorLog(typeof(MemPackageTimeWindow), "计次套餐充值保存出错：" + inner, ex);
+                        // IsAddSuccess is set only after the commit, so a failing web call
+                        // leaves the saved top-up alone.
+                        if (!IsAddSuccess)
+                        {
+                            currentMemModel.i_total_time = originalTotalTime;
+                            tran.Rollback();
+                        }
                     }
                 }
             }
