@@ -167,6 +167,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             m_SelectItemInfo.Clear();
             tzxDataGrid.ItemsSource = null;
             m_memRechargeTimeRecordModel = null;
+            EmpCommissionRecordList = new ObservableCollection<empCommissionModel>();
+            m_SelectedPackageDetail = new Dictionary<string, List<sale_package_detail>>();
             tzxButtonExSearch.Visibility = System.Windows.Visibility.Collapsed;
         }
 
@@ -578,6 +580,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             {
                 using (var tran = db.Database.BeginTransaction())
                 {
+                    bool isCommitted = false;
                     try
                     {
                         #region 充值时间记录更新
@@ -858,6 +861,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                         //提交充值时间套餐数据
                         int i = db.SaveChanges();
                         tran.Commit();
+                        isCommitted = true;
 
                         if (i > 0)
                         {
@@ -867,9 +871,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                             WebServiceManager.Instance.UpdateBossMemberProfileTime(m_memRechargeTimeRecordModel.pk);
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        tran.Rollback();
+                        string msg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                        LogHelper.WriteErrorLog(typeof(MemRechargePackageWindow), "[Message:]" + msg, ex);
+                        if (!isCommitted)
+                            tran.Rollback();
                     }
                 }
             }

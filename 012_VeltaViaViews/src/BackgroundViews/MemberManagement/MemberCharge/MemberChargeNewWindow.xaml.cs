@@ -1504,6 +1504,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     }
                     catch (Exception ex)
                     {
+                        string innerMessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                        QuaviNex.Log.LogHelper.WriteErrorLog(this.GetType(), "赠送次数保存错误：" + innerMessage, ex);
                         // isSuccess is set only after the commit, so a failing head-office sync
                         // leaves the saved gifts alone.
                         if (isSuccess)

@@ -1251,6 +1251,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 					}
 					catch (Exception ex)
 					{
+						string msg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+						LogHelper.WriteErrorLog(typeof(MemberChargeWindow), "赠送次数保存错误：" + msg, ex);
 						// isSuccess is set only after the commit, so a failing head-office sync
 						// leaves the saved gifts alone.
 						if (!isSuccess)

@@ -825,11 +825,17 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                         }
 
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        // Any exception rolls back and leaves result false. The caller then
-                        // reports failure and deletes the stored header record.
-                        dbContextTransaction.Rollback();
+                        // An exception is logged. Before the commit it rolls back and leaves
+                        // result false; the caller then reports failure and deletes the stored
+                        // header record.
+                        string msg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                        LogHelper.WriteErrorLog(this.GetType(), "会员充次保存错误：" + msg, ex);
+                        if (!result)
+                        {
+                            dbContextTransaction.Rollback();
+                        }
                     }
                 }
             }
