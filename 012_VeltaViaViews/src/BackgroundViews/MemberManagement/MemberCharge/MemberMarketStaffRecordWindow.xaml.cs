@@ -190,9 +190,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString("yyyy-MM-dd") + " 23:59:59");
                     break;
                 case 4:
-                    // Parsing the year string alone, e.g. "2024", yields 1 January of that year at
-                    // midnight.
-                    dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.ToString("yyyy"));
+                    // The start is 1 January of the current year at midnight.
+                    dtpStartDate.SelectedDateTime = new DateTime(DateTime.Now.Year, 1, 1);
                     dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString("yyyy-MM-dd") + " 23:59:59");
                     break;
             }
