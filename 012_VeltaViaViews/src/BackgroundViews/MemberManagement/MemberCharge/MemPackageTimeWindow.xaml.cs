@@ -135,7 +135,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             tzxDataGrid.ItemsSource = null; // 清空数据和绑定
             m_memRechargeTimeRecordModel = null; // 充值记录记录体
             BillsEmpComms.Clear(); // 员工提成
-            tzxButtonExSearch.Visibility = System.Windows.Visibility.Hidden; // 隐藏查找按钮
+            tzxButtonExSearch.Visibility = tzxRadioButtonCiTiaoCard.IsChecked == true ? System.Windows.Visibility.Visible : System.Windows.Visibility.Hidden; // 刷卡方式以外隐藏查找按钮
         }
 
         /// <summary>

@@ -169,7 +169,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             m_memRechargeTimeRecordModel = null;
             EmpCommissionRecordList = new ObservableCollection<empCommissionModel>();
             m_SelectedPackageDetail = new Dictionary<string, List<sale_package_detail>>();
-            tzxButtonExSearch.Visibility = System.Windows.Visibility.Collapsed;
+            tzxButtonExSearch.Visibility = tzxRadioButtonCiTiaoCard.IsChecked == true ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
         }
 
         /// <summary>
@@ -920,8 +920,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         {
             readMemberRechargeWaySetting();
             // This runs after the setting is read, because checking a radio button there also
-            // clears the window. That leaves the search button hidden until a mode handler shows
-            // it.
+            // clears the window. The search button stays shown in data-card mode.
             ClearWindowsData();
         }
 

@@ -125,9 +125,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
                 string enable_magcard_manual_input_num = MemberManagerParameterSetting.GetMemberManagerSettingForKey(
                     MemberManagerParameterSetting.i_enable_magcard_manual_input_num);
-                // When manual input is enabled, IsSearch becomes false. That turns on the
+                // When manual input is disabled ("0"), IsSearch becomes false. That turns on the
                 // key-timing check in the search box.
-                if (enable_magcard_manual_input_num != null && enable_magcard_manual_input_num == "1")
+                if (enable_magcard_manual_input_num != null && enable_magcard_manual_input_num == "0")
                 {
                     IsSearch = false;
                 }
@@ -158,7 +158,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             this.m_SelectItemInfo.Clear();
             zenrarenDataGrid.ItemsSource = null;
             m_memRechargeTimeRecordModel = null;
-            zenrarenButtonExSearch.Visibility = Visibility.Hidden;
+            EmpCommissionRecordList = new ObservableCollection<empCommissionModel>();
+            zenrarenButtonExSearch.Visibility = zenrarenRadioButtonCiTiaoCard.IsChecked == true ? Visibility.Visible : Visibility.Hidden;
         }
         #endregion
 

@@ -116,8 +116,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             InitParameterSetting();
-            // The form is cleared after the settings are applied, so the search button ends up
-            // collapsed even though the magnetic-card radio button showed it.
+            // The form is cleared after the settings are applied; the search button stays shown
+            // in magnetic-card mode.
             ClearForm();
         }
         /// <summary>
@@ -142,9 +142,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             zenrarenDataGrid.ItemsSource = null;
             //充值成功数据
             m_memRechargeTimeRecordModel = null;
-            // ClearForm always collapses the search button. Callers that need it visible set it
-            // again afterwards, as ChangedControlVisibility does.
-            zenrarenButtonExSearch.Visibility = Visibility.Collapsed;
+            // ClearForm shows the search button only in magnetic-card mode. ChangedControlVisibility
+            // sets the buttons again afterwards.
+            zenrarenButtonExSearch.Visibility = zenrarenRadioButtonCiTiaoCard.IsChecked == true ? Visibility.Visible : Visibility.Collapsed;
 
         }
         /// <summary>
