@@ -367,9 +367,9 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                     {
                         // The search text is upper-cased and then matched against the short code
                         // with a case-sensitive Contains. A short code stored with lower-case
-                        // letters will not match, and a goods row with a null short code throws
-                        // here.
-                        goodsLists = goodsLists.Where(x => x.v_short_code.Contains(searchStr.ToUpper())).ToList();
+                        // letters will not match, and a goods row with a null short code does not
+                        // match.
+                        goodsLists = goodsLists.Where(x => x.v_short_code != null && x.v_short_code.Contains(searchStr.ToUpper())).ToList();
                     }
                     // m_type is captured before the task starts, so a tab switched during the load
                     // does not change which owner the rows are built for. SelectEmployeeData and

@@ -402,8 +402,8 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
             {
                 // The entered text is upper-cased, but the short code is not, so matching relies
                 // on short codes being stored in upper case. Contains is ordinal and
-                // case-sensitive.
-                ServeDataLists = ServeDataLists.Where(m => m.v_short_code.Contains(zenrarenTextBoxExSearch.Text.ToUpper())).ToList();
+                // case-sensitive. An item with no short code does not match.
+                ServeDataLists = ServeDataLists.Where(m => m.v_short_code != null && m.v_short_code.Contains(zenrarenTextBoxExSearch.Text.ToUpper())).ToList();
             }
 
             // After this check the list is non-null, so LoadServeParam can enumerate it. An empty

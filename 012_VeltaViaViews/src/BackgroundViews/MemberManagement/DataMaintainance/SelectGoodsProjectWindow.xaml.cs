@@ -343,7 +343,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             // is matched against the upper-cased text, while name and number use the text as
             // typed.
             List<GoodItemInfo> searchList = new List<GoodItemInfo>(_DataLists);
-            ServerDataLists =  new ObservableCollection<GoodItemInfo>(searchList.Where(c => c.v_name.Contains(textSearch.Text) || c.v_no.Contains(textSearch.Text) || c.v_short_code.Contains(textSearch.Text.ToUpper())).ToList());
+            ServerDataLists =  new ObservableCollection<GoodItemInfo>(searchList.Where(c => c.v_name.Contains(textSearch.Text) || c.v_no.Contains(textSearch.Text) || (c.v_short_code != null && c.v_short_code.Contains(textSearch.Text.ToUpper()))).ToList());
         }
 
         /// <summary>

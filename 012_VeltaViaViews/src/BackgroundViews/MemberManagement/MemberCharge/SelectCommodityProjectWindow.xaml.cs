@@ -102,7 +102,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 try
                 {
                     // Only the service category whose parent is the root marker becomes the tree
-                    // root; if none is found the tree stays empty and the mask is never hidden.
+                    // root; if none is found the tree stays empty.
                     var itemDataList = GoodsManagement.Instance.GetGoodsTypeModelList().Where(s => s.v_parent_no == "ROOT_PARENT_NO" && s.i_type == 0).FirstOrDefault();
                     var goodsTypeList = GoodsManagement.Instance.GetGoodsTypeModelList().Where(s => s.i_type == 0).ToList();
 
@@ -123,8 +123,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                         // Selecting the root fires the selection-changed handler, which loads the
                         // root category's items straight away.
                         GoodsTypeTreeLists.FirstOrDefault().IsSelected = true;
-                        IsBusyVisibility = Visibility.Collapsed;
                     }
+                    IsBusyVisibility = Visibility.Collapsed;
                 }
                 catch (Exception ex)
                 {
@@ -201,7 +201,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     //初始化选择数量
                     foreach (var itemInfor in ItemDataLists)
                     {
-                        foreach (var selectItemInfor in m_SelectItemList)
+                        foreach (var selectItemInfor in m_SelectItemList.ToList())
                         {
                             if (selectItemInfor == null || itemInfor == null)
                             {
@@ -211,6 +211,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                             {
                                 itemInfor.i_count = selectItemInfor.i_count;
                                 itemInfor.IsSelect = true;
+                                m_SelectItemList[m_SelectItemList.IndexOf(selectItemInfor)] = itemInfor;
                             }
                         }
                     }
@@ -235,16 +236,16 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             var ckSelectTmp = sender as ZenrarenCheckBox;
             if (ckSelectTmp == null) return;
 
-            // The handler acts on the grid's current row, so ticking a box in a row that is not
-            // yet selected updates whatever SelectModel currently holds.
-            if (SelectModel == null) return; 
+            // The handler acts on the row that owns the checkbox, not the grid's current row.
+            var rowModel = ckSelectTmp.DataContext as ItemInformation;
+            if (rowModel == null) return; 
             if (ckSelectTmp.IsChecked == true)
             {
-                // Contains compares by reference, so a previously chosen item that reloads as a
-                // new row can be added a second time alongside the old entry.
-                if (!m_SelectItemList.Contains(SelectModel))
+                // Contains compares by reference; a category load puts each reloaded row in place
+                // of its earlier entry, so the stored object is the row shown.
+                if (!m_SelectItemList.Contains(rowModel))
                 {
-                    m_SelectItemList.Add(SelectModel);
+                    m_SelectItemList.Add(rowModel);
                 }
             }
             else
@@ -252,7 +253,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 // Matching is by number and type rather than by reference, because rows are
                 // rebuilt on every category load, so the object the user unticks may not be the
                 // one stored in the list.
-                var selectModel = m_SelectItemList.FirstOrDefault(s => s.v_no == SelectModel.v_no && s.type == SelectModel.type);
+                var selectModel = m_SelectItemList.FirstOrDefault(s => s.v_no == rowModel.v_no && s.type == rowModel.type);
                 m_SelectItemList.Remove(selectModel);
             }
         }
@@ -275,9 +276,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         private void textSearch_OnSearch(object sender, SearchEventArgs e)
         {
             // The short-code test upper-cases the search text but compares case-sensitively, while
-            // name and number are matched as typed. A row whose name, number or short code is null
-            // throws here.
-            var dataSource = _itemDataListTmps.Where(s => s.v_name.Contains(textSearch.Text) || s.v_no.Contains(textSearch.Text) || s.v_short_code.Contains(textSearch.Text.ToUpper())).ToList();
+            // name and number are matched as typed. A row whose name or number is null throws here.
+            var dataSource = _itemDataListTmps.Where(s => s.v_name.Contains(textSearch.Text) || s.v_no.Contains(textSearch.Text) || (s.v_short_code != null && s.v_short_code.Contains(textSearch.Text.ToUpper()))).ToList();
             // Setting the property with a new collection raises a change notice so the grid
             // rebinds; ticked state and quantities survive because the rows are the same objects.
             ItemDataLists = new ObservableCollection<ItemInformation>(dataSource);

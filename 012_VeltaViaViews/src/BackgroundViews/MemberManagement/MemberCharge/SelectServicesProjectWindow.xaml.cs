@@ -712,8 +712,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         private void textSearch_OnSearch(object sender, FenteTia.Controls.TextBoxs.SearchEventArgs e)
         {
             // The short code is matched against the upper-cased text, while name and number use
-            // the text as typed. A null v_name, v_no or v_short_code throws here.
-            var list = loadData.Where(p => { return p.v_name.Contains(textSearch.Text) || p.v_no.Contains(textSearch.Text) || p.v_short_code.Contains(textSearch.Text.ToUpper()); }).ToList();
+            // the text as typed. A null v_name or v_no throws here.
+            var list = loadData.Where(p => { return p.v_name.Contains(textSearch.Text) || p.v_no.Contains(textSearch.Text) || (p.v_short_code != null && p.v_short_code.Contains(textSearch.Text.ToUpper())); }).ToList();
             ServerDataLists = new ObservableCollection<GoodItemInfo>(list);
         }
 

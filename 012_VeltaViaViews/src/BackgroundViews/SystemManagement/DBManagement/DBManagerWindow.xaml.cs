@@ -1009,7 +1009,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
                 string v_goods = txtSearch.Text.Trim();
                 //获取查询内容框的查询
                 lsIDs.Clear();
-                List<base_goods_info> lsGoods = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetGoodsModelList().Where(e => (e.v_barcode.Contains(v_goods) || e.v_no.Contains(v_goods) || e.v_name.Contains(v_goods) || e.v_short_code.Contains(v_goods))).ToList();
+                List<base_goods_info> lsGoods = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetGoodsModelList().Where(e => ((e.v_barcode != null && e.v_barcode.Contains(v_goods)) || e.v_no.Contains(v_goods) || e.v_name.Contains(v_goods) || (e.v_short_code != null && e.v_short_code.Contains(v_goods)))).ToList();
 
                 //获取到进销存明细数据表
                 lsInvRecords = GarviTro.BLL.InventoryManagement.InventoryManager.Instance.GetInvRecordsModelList();
