@@ -486,14 +486,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 return;
             }
             // A checked package with a count of 0 is rejected before the selection is rebuilt.
-            if (PackageDataLists.ToList<PackageItemInfo>().Where(p => p.IsSelect && p.i_recharge_count == 0).ToList<PackageItemInfo>().Count > 0)
+            if (packageDataList.ToList<PackageItemInfo>().Where(p => p.IsSelect && p.i_recharge_count == 0).ToList<PackageItemInfo>().Count > 0)
             {
                 MessageBoxHelper.Show("请输入包项目次数");
                 return;
             }
-            // The selection is rebuilt from the checked rows, not from the list kept by the
-            // checkbox handler, so it always matches the grid at confirm time.
-            this.m_SelectItemInfo = PackageDataLists.ToList<PackageItemInfo>().Where<PackageItemInfo>(p => p.IsSelect).ToList<PackageItemInfo>();
+            // The selection is rebuilt from the checked rows of the unfiltered list, not from the
+            // list kept by the checkbox handler, so it always matches the checked state at confirm time.
+            this.m_SelectItemInfo = packageDataList.ToList<PackageItemInfo>().Where<PackageItemInfo>(p => p.IsSelect).ToList<PackageItemInfo>();
             if (this.m_SelectItemInfo.Count == 0)
             {
                 MessageBoxHelper.Show("必须选择包项目");
@@ -664,18 +664,17 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 emp_member_commission model = null;
                 if (this.m_i_enabled_member_staff_or_Duty_commission == 0)
                 {
-                    // The staff key comes from SelectEmpCommissionModel rather than the row being
-                    // looped over, so every row gets the rule of the selected row's staff. A null
-                    // selection throws here.
+                    // The staff key comes from the row being looped over, so each row gets the
+                    // rule of its own staff.
                     model = memberComs.FirstOrDefault<emp_member_commission>(
                        c => (c.f_start_money <= money && c.f_end_money >= money)
-                       && c.i_staff_pk == this.SelectEmpCommissionModel.empMemModel.pk);
+                       && c.i_staff_pk == empModel.empMemModel.pk);
                 }
                 else
                 {
                     model = memberComs.FirstOrDefault<emp_member_commission>(
                         c => (c.f_start_money <= money && c.f_end_money >= money)
-                        && c.i_staff_pk == this.SelectEmpCommissionModel.empMemModel.i_duty_pk);
+                        && c.i_staff_pk == empModel.empMemModel.i_duty_pk);
                 }
                 if (model == null)
                 {
