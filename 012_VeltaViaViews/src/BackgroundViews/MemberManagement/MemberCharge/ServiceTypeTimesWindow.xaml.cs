@@ -139,6 +139,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
             model = null;
             m_SelectItemInfo.Clear();
+            EmpCommissionRecordList = new ObservableCollection<empCommissionModel>();
             zenrarenDataGrid.ItemsSource = null;
             //充值成功数据
             m_memRechargeTimeRecordModel = null;
@@ -304,7 +305,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 return;
             }
 
-            string info = string.Format("验证成功：{0}，base64:{1},分数：{2}", bVerificationSuccess, strIdentifyFingerprintBase64, nIdentifyScore);
+            string info = string.Format("验证成功：{0}，分数：{1}", bVerificationSuccess, nIdentifyScore);
             LogHelper.WriteDebugLog(this.GetType(), info);
             if (bVerificationSuccess)
             {
@@ -845,9 +846,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                             WebServiceManager.Instance.UpdateBossMemberProfileTime(m_memRechargeTimeRecordModel.pk);
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        bill.Rollback(); //回滚事物
+                        LogHelper.WriteErrorLog(this.GetType(), "服务卡充次保存错误：" + ex.Message, ex);
+                        if (!res)
+                        {
+                            bill.Rollback(); //回滚事物
+                        }
                     }
                 }
             }
