@@ -150,10 +150,18 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
         }
         void upadateRecordAndZenrarenMemberMoney(decimal returnMoney, mem_recharge_record SelectRecordModel,string orderID)
         {
-            // Marks the chosen top-up as refunded and saves it before the balance update and its
-            // check.
+            // The stored balances are read again into the caller's member object, so the refund
+            // starts from current figures and the caller's copy stays in step.
+            var latestMemberModel = MemberProfileManager.Instance.getZLModelByNo(m_memberModel.v_no);
+            if (latestMemberModel != null)
+            {
+                m_memberModel.f_sc_money = latestMemberModel.f_sc_money;
+                m_memberModel.f_zs_money = latestMemberModel.f_zs_money;
+                m_memberModel.f_current_qk_money = latestMemberModel.f_current_qk_money;
+            }
+            // The chosen top-up goes to the balance check (and the online update) marked as
+            // refunded; it is saved only once the check passes.
             SelectRecordModel.i_zenraren_status = 1;//改为已退款状态
-            MemberProfileManager.Instance.hyCzjlUpdate(SelectRecordModel);//把记录改了
 
             SystemLogger.InsertLoggerToSystem("会员",
             "卡号：" + m_memberModel.v_no + "会员退款,退款金额：" + returnMoney.ToString() + "元", 0);
@@ -193,17 +201,17 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             czjlModel.i_operation_type = 6;
             czjlModel.v_dd_no =orderID;//订单号
             czjlModel.i_hy_cp_pc = m_memberModel.i_hy_cp_pc;//是不是储值卡
-            // The shift fields go on the selected record only when a shift is open, before it is
-            // passed to the balance check.
+            // The shift fields go on the new refund record only when a shift is open.
             if (PublicVariables.CurrentShiftModel != null)
             {
-                SelectRecordModel.i_jb_pk = PublicVariables.CurrentShiftModel.pk;//班次的pk
-                SelectRecordModel.v_jb_name = PublicVariables.CurrentShiftModel.v_jiaoban_name;//班次的名字
+                czjlModel.i_jb_pk = PublicVariables.CurrentShiftModel.pk;//班次的pk
+                czjlModel.v_jb_name = PublicVariables.CurrentShiftModel.v_jiaoban_name;//班次的名字
             }
             // Balances, the new refund record, the head-office sync, the operation log, the card
             // write and the receipt all depend on this check.
             if (MemberManager.IsUpdateMemberProfileMoney(m_memberModel, SelectRecordModel, null, null))
             {
+                MemberProfileManager.Instance.hyCzjlUpdate(SelectRecordModel);//把记录改了
                 MemberProfileManager.Instance.UpdateMemMoney(m_memberModel);
                 MemberProfileManager.Instance.hyCzjlAdd(czjlModel);
 
