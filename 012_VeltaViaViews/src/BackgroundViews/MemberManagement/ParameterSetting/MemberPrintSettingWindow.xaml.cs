@@ -119,7 +119,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
             // match eType.
             comboBoxVoucher.Items.Clear();
             ticketType = eType;
-            if (ticketType == TicketType.MemberSettle)
+            if (ticketType == TicketType.MemberCharge || ticketType == TicketType.MemberSettle)
             {
                 this.comboBoxVoucher.Items.Add("小票");
                 this.comboBoxVoucher.Items.Add("A4纸");
