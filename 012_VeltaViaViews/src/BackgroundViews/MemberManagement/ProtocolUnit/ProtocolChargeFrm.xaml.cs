@@ -124,14 +124,18 @@ using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
             prepaidModel.i_operate_pk       = PublicVariables.CurrentUser.pk;
             prepaidModel.i_operate          = PublicVariables.CurrentUser.v_name;
             prepaidModel.f_yf_money         = this.tzxDecimalTextBoxPayMoney.InputValue;
-            // Both totals come from the balance held in selectProInfo when the form was opened,
-            // not from the database. For example, 500 + 200 gives 700.
+            // Both totals come from the balance held in selectProInfo, which is kept in step after
+            // each deposit, not from the database. For example, 500 + 200 gives 700.
             prepaidModel.f_totalmoney       = this.selectProInfo.f_account_money + this.tzxDecimalTextBoxPayMoney.InputValue;//协议单位账户余额+收款金额；
             prepaidModel.f_lastmoney        = this.selectProInfo.f_account_money + this.tzxDecimalTextBoxPayMoney.InputValue;//账户余额+收款金额；
             prepaidModel.i_paytype          = (int)this.comboBoxPaymentWay.SelectedValue;
             prepaidModel.v_paytype          = this.comboBoxPaymentWay.Text.ToString();
             prepaidModel.i_tickettype       = 1;
             bool isOk                       = ProtocolAccountManager.Instance.AddYCK(prepaidModel);
+            if (!isOk)
+            {
+                return;
+            }
 
             //变更协议单位账户金额
             mem_protocol_info info = ProtocolAccountManager.Instance.GetDWModel(this.selectProInfo.pk);
@@ -139,13 +143,13 @@ using CommonFunction = VeltaVia.Modules.Common.CommonFunction;
             {
                 info.f_account_money += prepaidModel.f_yf_money;
                 ProtocolAccountManager.Instance.UpdateDW(info);
+                this.selectProInfo.f_account_money = info.f_account_money;
             }
             
             string str = "预付款存入：协议单位：" + prepaidModel.v_xyname + "；金额：" + prepaidModel.f_yf_money + "元。";
             SystemLogger.InsertLoggerToSystem("预付款存入：", str, 0);
 
-            // Only the success message depends on isOk. The balance update and the log entry above
-            // run whatever AddYCK returned.
+            // The balance update and the log entry above run only when AddYCK succeeded.
             if (isOk)
             {
                 MessageBoxHelper.Show("预付款存入");        
