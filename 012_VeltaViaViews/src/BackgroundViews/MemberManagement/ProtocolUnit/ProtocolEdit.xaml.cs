@@ -68,10 +68,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
                         txtLimitAmount.IsEnabled = true;
 
                     }
-                    // This sets SelectedIndex from the salesperson pk, overriding the
-                    // SelectedValue set in LoadEmpNames; it only matches when the pk equals the
-                    // row's position in the active-employee list.
-                    cbxUserInfo.SelectedIndex = _currentProtocolUnitInfo.i_sale_pk.Value;
+                    // The salesperson is selected by pk value, matching the selection made in
+                    // LoadEmpNames.
+                    cbxUserInfo.SelectedValue = _currentProtocolUnitInfo.i_sale_pk;
                     txtLimitAmount.Text = _currentProtocolUnitInfo.f_gz_xe.ToString();
 
                     zenrarenCheckEnableValidity.IsChecked = _currentProtocolUnitInfo.i_enabletime == 1;
@@ -185,9 +184,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
             if (zenrarenCheckEnableValidity.IsChecked.GetValueOrDefault())
             {
                 model.i_enabletime = 1;
-                // An expiry at or before now is only accepted as closing the entry: confirming
+                // An expiry at or before now, or an empty one, is only accepted as closing the entry: confirming
                 // sets status 3, declining returns null and btnCreate_Click stops without saving.
-                if (dateTimePickerValidTime.SelectedDate.Value <= DateTime.Now)
+                if (dateTimePickerValidTime.SelectedDate.GetValueOrDefault() <= DateTime.Now)
                 {
                     var result = MessageBoxHelper.Show("您设置的过期时间小于当前时间，是否要关闭此协议单位？");
                     if (!result)
