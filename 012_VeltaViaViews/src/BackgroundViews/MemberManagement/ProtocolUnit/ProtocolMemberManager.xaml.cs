@@ -243,11 +243,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
                         }
                         else
                         {
-                            // A member whose name, number, phone, mobile, ID or card number is
-                            // null makes Contains throw here; the catch below only logs it, so the
-                            // grid stays empty.
-                            var s = this._memList.Where(e => e.i_status == condi && (e.v_name.Contains(filter) || e.v_no.Contains(filter) ||
-                                                                                     e.v_telephone.Contains(filter) || e.v_mobile.Contains(filter) || e.v_id_card.Contains(filter) || e.v_card_no.Contains(filter)))
+                            // A null name, number, phone, mobile, ID or card number is treated as
+                            // empty text.
+                            var s = this._memList.Where(e => e.i_status == condi && ((e.v_name ?? "").Contains(filter) || (e.v_no ?? "").Contains(filter) ||
+                                                                                     (e.v_telephone ?? "").Contains(filter) || (e.v_mobile ?? "").Contains(filter) || (e.v_id_card ?? "").Contains(filter) || (e.v_card_no ?? "").Contains(filter)))
                                 .ToList();
                             this.Searchdatalist = new ObservableCollection<mem_data>(s);
                         }
@@ -257,8 +256,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
                     else
                     {
                         //直接给所有的赋值
-                        var s = this._memList.Where(e => e.v_name.Contains(filter) || e.v_no.Contains(filter) ||
-                                                         e.v_telephone.Contains(filter) || e.v_mobile.Contains(filter) || e.v_id_card.Contains(filter) || e.v_card_no.Contains(filter))
+                        var s = this._memList.Where(e => (e.v_name ?? "").Contains(filter) || (e.v_no ?? "").Contains(filter) ||
+                                                         (e.v_telephone ?? "").Contains(filter) || (e.v_mobile ?? "").Contains(filter) || (e.v_id_card ?? "").Contains(filter) || (e.v_card_no ?? "").Contains(filter))
                             .ToList();
                         this.Searchdatalist = new ObservableCollection<mem_data>(s);
 
