@@ -186,7 +186,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ProtocolUnit
                             SettlePaymentForAccount();
                         }
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        string msg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                        LogHelper.WriteErrorLog(typeof(SettlementFrm), "tzxButtonAdd_Click: " + msg, ex);
+                        MessageBoxHelper.Show("结算失败：" + msg, "提示:");
+                    }
 
                     // This reloads from the refreshed m_memProtocolInfo or _MemberInfo, so the
                     // balance, debt and bill rows show the post-settlement state.
