@@ -149,10 +149,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 {
                     // Both range bounds are exclusive, so a card created at exactly the start or
                     // end time is left out. An empty key matches every row, because Contains("")
-                    // is true. A null card number, member number or name throws here, and the
-                    // catch block then shows an empty report.
+                    // is true. A null card number, member number or name is treated as empty
+                    // text.
                     MemModelList = memModelListQuery.Where(m => m.t_create_time > start && m.t_create_time < end &&
-                        (m.v_card_no.Contains(key) || m.v_no.Contains(key) || m.v_name.Contains(key))).ToList();
+                        ((m.v_card_no ?? "").Contains(key) || (m.v_no ?? "").Contains(key) || (m.v_name ?? "").Contains(key))).ToList();
 
                     List<MemHandleCardPayRecord> list = new List<MemHandleCardPayRecord>();
                     foreach (var mem in MemModelList)
