@@ -127,6 +127,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 // grid-bound collection must only be touched on the UI thread.
                 Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(delegate
                 {
+                    MemModelDataLists.Clear();
                     if (dataLists != null && dataLists.Count > 0)
                     {
                         DataModelList(dataLists, srear, end);
