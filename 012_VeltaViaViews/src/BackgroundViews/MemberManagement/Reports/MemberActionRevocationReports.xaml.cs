@@ -652,8 +652,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 
                 #endregion
             }
-            catch
+            catch (Exception exce)
             {
+                MessageBoxHelper.Show("会员消费撤销异常，请检查会员账目！", "提示");
+
+                string msg = exce.InnerException == null ? exce.Message : exce.InnerException.Message;
+                LogHelper.WriteErrorLog(this.GetType(), "会员消费撤销异常：" + msg, exce);
             }
         }
 
