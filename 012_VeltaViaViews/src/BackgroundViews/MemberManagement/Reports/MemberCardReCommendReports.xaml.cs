@@ -66,9 +66,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports {
                 List<mem_data> memList = MemberProfileManager.Instance.getMemberListByCreateDate(sTime, eTime);//获取会员记录
                 if(!string.IsNullOrEmpty(txtSearch))
                 {
-                    // Contains is case-sensitive and throws on a null field; such an exception is
-                    // caught and logged below, leaving the grid cleared.
-                    memList = memList.Where(e => e.v_Introducer_no.Contains(txtSearch) || e.v_Introducer_name.Contains(txtSearch) || e.v_card_no.Contains(txtSearch) || e.v_no.Contains(txtSearch) || e.v_name.Contains(txtSearch)).ToList();
+                    // Contains is case-sensitive; a null field counts as no match.
+                    memList = memList.Where(e => (e.v_Introducer_no ?? "").Contains(txtSearch) || (e.v_Introducer_name ?? "").Contains(txtSearch) || (e.v_card_no ?? "").Contains(txtSearch) || (e.v_no ?? "").Contains(txtSearch) || (e.v_name ?? "").Contains(txtSearch)).ToList();
                 }
                 this.IsBusyVisibility = Visibility.Visible;
                 // The worker task only queues the binding back onto the UI thread at Background
@@ -93,6 +92,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports {
         /// </summary>
         /// <param name="models"></param>
         private void BindMemberClick(List<GarviTro.mem_data> models) {
+            this.TotalRechargeAmount.Content = 0m;
+            this.TotalAmountGifts.Content = 0m;
             // An empty result returns before the loop, so the busy mask is still collapsed by the
             // caller's dispatcher action.
             if (models == null || models.Count == 0) {
@@ -150,8 +151,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports {
                 this.MemModelDataLists.Add(model);
             }
 
-            // With no rows the total labels are not reset and keep the figures of the previous
-            // search.
+            // With no rows the total labels keep the zero set at the start of this method.
             if(this.MemModelDataLists!=null && this.MemModelDataLists.Count>0)
             {
                 // Totals are summed by parsing the "0"-formatted strings, so they add the rounded
