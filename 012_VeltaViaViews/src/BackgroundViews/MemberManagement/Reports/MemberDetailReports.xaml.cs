@@ -314,7 +314,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     LogHelper.WriteInfoLog(typeof(MemberDetailReports), "background start...\n------------------------------------------------");
                     try
                     {
-                        consumptionItems = BillsManager.Instance.GetMemberConsumptionRecord(start_date, end_date, mem_no);
+                        consumptionItems = BillsManager.Instance.GetMemberConsumptionRecord(start_date, end_date, mem_no) ?? new List<MemberConsumptionModel>();
 
                         // This tab matches the type by display name (MemTypeName against v_name),
                         // unlike the first tab, which uses the type number.
