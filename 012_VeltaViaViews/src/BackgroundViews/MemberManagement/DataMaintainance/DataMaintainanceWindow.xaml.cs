@@ -881,8 +881,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         private void btnLocateMember_Click(object sender, RoutedEventArgs e)
         {
             string strKeyWord = tbMemberKeyWord.Text.Trim();
-            List<mem_data> models = allMemberList.Where(item => item.v_no.Contains(strKeyWord) || item.v_name.Contains(strKeyWord)
-                || item.v_mobile.Contains(strKeyWord) || item.v_telephone.Contains(strKeyWord) || item.v_id_card.Contains(strKeyWord)).ToList<mem_data>();
+            List<mem_data> models = allMemberList.Where(item => (item.v_no ?? "").Contains(strKeyWord) || (item.v_name ?? "").Contains(strKeyWord)
+                || (item.v_mobile ?? "").Contains(strKeyWord) || (item.v_telephone ?? "").Contains(strKeyWord) || (item.v_id_card ?? "").Contains(strKeyWord)).ToList<mem_data>();
             if (models == null || models.Count == 0)
             {
                 return;

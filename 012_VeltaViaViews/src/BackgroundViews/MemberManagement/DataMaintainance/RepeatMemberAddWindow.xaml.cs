@@ -82,15 +82,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 searchString = value;
                 string tempsearch = "";
                 // The placeholder text counts as an empty search, which matches every introducer.
-                // A null name or number field throws inside Contains.
+                // A null name or number field is treated as empty.
                 if (IntroducerSearchString != placeHolderString)
                 {
                     tempsearch = searchString;
                 }
                 // The search runs over the full introducer list loaded once when the window is
                 // created, so introducers added later are not shown.
-                var temp = allIntroducerList.Where(m => m.v_name.Contains(tempsearch)
-                             || m.v_no.Contains(tempsearch) || m.v_card_no.Contains(tempsearch) || m.v_telephone.Contains(tempsearch) || m.v_mobile.Contains(tempsearch)).ToList();
+                var temp = allIntroducerList.Where(m => (m.v_name ?? "").Contains(tempsearch)
+                             || (m.v_no ?? "").Contains(tempsearch) || (m.v_card_no ?? "").Contains(tempsearch) || (m.v_telephone ?? "").Contains(tempsearch) || (m.v_mobile ?? "").Contains(tempsearch)).ToList();
                 IntroducerDataSource = new ObservableCollection<mem_data>(temp);
                 OnPropertyChanged("IntroducerSearchString");
             }

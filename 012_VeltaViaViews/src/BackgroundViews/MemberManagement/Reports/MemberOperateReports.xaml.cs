@@ -124,9 +124,16 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background,
                 new Action(() =>
                 {
-                    loadmMemberInfo();
-                    // This line is skipped if loadmMemberInfo throws, which leaves the loading
-                    // mask visible.
+                    try
+                    {
+                        loadmMemberInfo();
+                    }
+                    catch (Exception exLoad)
+                    {
+                        string strLoadErr = exLoad.InnerException == null ? exLoad.Message : exLoad.InnerException.Message;
+                        LogHelper.WriteErrorLog(typeof(MemberOperateReports), "查询会员操作记录" + strLoadErr, exLoad);
+                    }
+                    // The loading mask is hidden whether or not loadmMemberInfo succeeds.
                     IsBusyVisibility = Visibility.Collapsed;
                 }));
 
@@ -152,8 +159,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 memDataList = m_memDataList;
                 if (!string.IsNullOrEmpty(strSearch))
                 {
-                    // Contains throws if any member has a null card number, member number or name.
-                    memDataList = memDataList.Where(it => it.v_card_no.Contains(strSearch) || it.v_no.Contains(strSearch) || it.v_name.Contains(strSearch)).ToList();
+                    // Members with a null card number, member number or name do not match on that field.
+                    memDataList = memDataList.Where(it => (it.v_card_no != null && it.v_card_no.Contains(strSearch)) || (it.v_no != null && it.v_no.Contains(strSearch)) || (it.v_name != null && it.v_name.Contains(strSearch))).ToList();
                 }
 
             }

@@ -198,8 +198,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             // one below their position: index 2 "挂失" filters on i_status 1.
             int searchStatus = cmbCardStatus.SelectedIndex - 1;
             string cardType = cmbCardType.SelectedValue.ToString();
-            MemModelList = loadMemberSource.Where(e => e.MemberModel.v_card_no.Contains(SearchStr) 
-                || e.MemberModel.v_no.Contains(SearchStr) || e.MemberModel.v_name.Contains(SearchStr)).ToList();
+            MemModelList = loadMemberSource.Where(e => (e.MemberModel.v_card_no ?? "").Contains(SearchStr) 
+                || (e.MemberModel.v_no ?? "").Contains(SearchStr) || (e.MemberModel.v_name ?? "").Contains(SearchStr)).ToList();
             // "0" is the placeholder "全部" entry. Any other value is matched against the member's
             // v_hy_lx_no.
             if (cardType != "0")

@@ -141,7 +141,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 if (!string.IsNullOrEmpty(_keyword))
                 {
                     //根据文本框中输入文字筛选符合的会员号、卡号、名称
-                    memList = memList.Where(e => e.v_card_no.Contains(_keyword) || e.v_no.Contains(_keyword) || e.v_name.Contains(_keyword)).ToList();
+                    memList = memList.Where(e => (e.v_card_no ?? "").Contains(_keyword) || (e.v_no ?? "").Contains(_keyword) || (e.v_name ?? "").Contains(_keyword)).ToList();
                 }
             }
             else

@@ -220,7 +220,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     // Matching uses plain Contains, so it is case sensitive. An empty search
                     // string matches every member, which is how the load-time query lists
                     // everyone.
-                    MemModelList = MemberList.Where(r => r.MemberModel.v_card_no.Contains(v_search) || r.MemberModel.v_no.Contains(v_search) || r.MemberModel.v_name.Contains(v_search)).ToList();
+                    MemModelList = MemberList.Where(r => (r.MemberModel.v_card_no ?? "").Contains(v_search) || (r.MemberModel.v_no ?? "").Contains(v_search) || (r.MemberModel.v_name ?? "").Contains(v_search)).ToList();
                     if (i_status >= 0)
                     {
                         MemModelList = MemModelList.Where(r => r.MemberModel.i_status == i_status).ToList();

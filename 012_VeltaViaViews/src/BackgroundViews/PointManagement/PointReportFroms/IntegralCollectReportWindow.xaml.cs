@@ -107,7 +107,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointReportFroms
             }
             // An empty search text matches every row, because Contains("") is always true.
             string search = this.txtSearch.Text.Trim();
-            var tempMDataLists = mDataLists.Where(m => m.v_name.Contains(search) || m.v_no.Contains(search) || m.v_card_no.Contains(search));
+            var tempMDataLists = mDataLists.Where(m => (m.v_name ?? "").Contains(search) || (m.v_no ?? "").Contains(search) || (m.v_card_no ?? "").Contains(search));
             // A new list is assigned so the setter raises the change notice.
             MemberDataLists = new List<mem_data>(tempMDataLists);
             if (MemberDataLists != null && MemberDataLists.Count > 0) TotalPoints.Content = MemberDataLists.Sum(m => m.f_total_jifen);
