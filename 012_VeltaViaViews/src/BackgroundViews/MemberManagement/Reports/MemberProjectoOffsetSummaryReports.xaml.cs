@@ -200,22 +200,22 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                             MemTimeDataList = MemTimeDataList.Where(p => p.TypeName == "赠送酒水").ToList();
                         }
                         // An empty or null filter text means no filter. Matching uses
-                        // string.Contains, which is case-sensitive. A row with a null goods name
-                        // or number would throw here and be handled by the catch below.
+                        // string.Contains, which is case-sensitive. A null goods name or number
+                        // is treated as empty and does not match.
                         if (!string.IsNullOrEmpty(txtType))
                         {
-                            MemTimeDataList = MemTimeDataList.Where(p => p.MemItemTimeModel.v_good_name.Contains(txtType) || p.MemItemTimeModel.v_good_no.Contains(txtType)).ToList();
+                            MemTimeDataList = MemTimeDataList.Where(p => (p.MemItemTimeModel.v_good_name ?? "").Contains(txtType) || (p.MemItemTimeModel.v_good_no ?? "").Contains(txtType)).ToList();
                         }
 
                         if (!string.IsNullOrEmpty(txtMemsearch))
                         {
-                            MemTimeDataList = MemTimeDataList.Where(p => p.MemItemTimeModel.v_card_no.Contains(txtMemsearch) || p.MemItemTimeModel.v_hy_no.Contains(txtMemsearch) || p.MemItemTimeModel.v_mem_name.Contains(txtMemsearch)).ToList();
+                            MemTimeDataList = MemTimeDataList.Where(p => (p.MemItemTimeModel.v_card_no ?? "").Contains(txtMemsearch) || (p.MemItemTimeModel.v_hy_no ?? "").Contains(txtMemsearch) || (p.MemItemTimeModel.v_mem_name ?? "").Contains(txtMemsearch)).ToList();
                         }
                         if (!string.IsNullOrEmpty(ddno))
                         {
                             // Ddno is null only when the matched recharge record has no order
                             // number. Rows without a match were already dropped.
-                            MemTimeDataList = MemTimeDataList.Where(p => p.Ddno.Contains(ddno)).ToList();
+                            MemTimeDataList = MemTimeDataList.Where(p => (p.Ddno ?? "").Contains(ddno)).ToList();
                         }
 
                         Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
