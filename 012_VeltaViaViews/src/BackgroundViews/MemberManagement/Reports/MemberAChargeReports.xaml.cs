@@ -116,7 +116,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             {
                 // Substring match on member type number, member name or card number. For example,
                 // "12" matches card "A0123".
-                dataLists = dataLists.Where(s => s.v_hy_lx_no.Contains(name) || s.v_hy_name.Contains(name) || s.v_card_no.Contains(name)).ToList();
+                dataLists = dataLists.Where(s => (s.v_hy_lx_no ?? "").Contains(name) || (s.v_hy_name ?? "").Contains(name) || (s.v_card_no ?? "").Contains(name)).ToList();
             }
 
             IsBusyVisibility = System.Windows.Visibility.Visible;

@@ -145,11 +145,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     if (!string.IsNullOrEmpty(search))
                     {
                         // The search matches on the member type number, the name or the card
-                        // number. Rows with a null value in any of these fields would throw inside
-                        // Contains.
-                        lstMrr = lstMrr.Where(e => e.v_hy_lx_no.Contains(search) || e.v_hy_name.Contains(search) || e.v_card_no.Contains(search)).ToList();
-                        lstMrr2 = lstMrr2.Where(e => e.v_hy_lx_no.Contains(search) || e.v_hy_name.Contains(search) || e.v_card_no.Contains(search)).ToList();
-                        lstMrr3 = lstMrr3.Where(e => e.v_hy_lx_no.Contains(search) || e.v_hy_name.Contains(search) || e.v_card_no.Contains(search)).ToList();
+                        // number; a null value in any of these fields is treated as empty.
+                        lstMrr = lstMrr.Where(e => (e.v_hy_lx_no ?? "").Contains(search) || (e.v_hy_name ?? "").Contains(search) || (e.v_card_no ?? "").Contains(search)).ToList();
+                        lstMrr2 = lstMrr2.Where(e => (e.v_hy_lx_no ?? "").Contains(search) || (e.v_hy_name ?? "").Contains(search) || (e.v_card_no ?? "").Contains(search)).ToList();
+                        lstMrr3 = lstMrr3.Where(e => (e.v_hy_lx_no ?? "").Contains(search) || (e.v_hy_name ?? "").Contains(search) || (e.v_card_no ?? "").Contains(search)).ToList();
                     }
 
 

@@ -122,7 +122,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     // The text filter matches the member type number, name or card number by
                     // ordinal substring, so it is case-sensitive. An empty search keeps every
                     // record.
-                    Lists = Lists.Where(p => p.v_hy_lx_no.Contains(strWhere) || p.v_hy_name.Contains(strWhere) || p.v_card_no.Contains(strWhere)).ToList();
+                    Lists = Lists.Where(p => (p.v_hy_lx_no ?? "").Contains(strWhere) || (p.v_hy_name ?? "").Contains(strWhere) || (p.v_card_no ?? "").Contains(strWhere)).ToList();
                 }
 
                 #endregion

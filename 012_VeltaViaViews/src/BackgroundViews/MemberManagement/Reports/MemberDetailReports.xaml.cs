@@ -216,9 +216,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     try
                     {
                         // An empty mem_no matches every row, since Contains("") is true for any
-                        // string; a null v_card_no, v_hy_no or v_hy_name would throw here and end
-                        // in the catch below, leaving the grid cleared.
-                        var mem_consumptions = list_mem_consumption.Where(e => e.v_card_no.Contains(mem_no) || e.v_hy_no.Contains(mem_no) || e.v_hy_name.Contains(mem_no)).ToList();
+                        // string; a null v_card_no, v_hy_no or v_hy_name is treated as empty.
+                        var mem_consumptions = list_mem_consumption.Where(e => (e.v_card_no ?? "").Contains(mem_no) || (e.v_hy_no ?? "").Contains(mem_no) || (e.v_hy_name ?? "").Contains(mem_no)).ToList();
                         // pk 0 is the "all" entry added in InitMemType, so only a real type
                         // narrows the rows; this tab matches on the type number.
                         if (null != selectedMemType && selectedMemType.pk > 0)

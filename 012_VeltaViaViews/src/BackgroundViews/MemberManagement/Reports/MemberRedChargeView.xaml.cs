@@ -111,7 +111,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     // Both range ends are exclusive, so a record paid exactly at the start or end
                     // time is left out. Only operation type 8 is kept. Setting the list here
                     // raises the change notification off the UI thread.
-                    RechargeModelList = list.Where(x => x.t_pay_time > dtpStartDate && x.t_pay_time < dtpEndDate && (x.v_card_no.Contains(strVal) || x.v_hy_no.Contains(strVal) || x.v_hy_name.Contains(strVal)) && x.i_operation_type == 8).ToList();
+                    RechargeModelList = list.Where(x => x.t_pay_time > dtpStartDate && x.t_pay_time < dtpEndDate && ((x.v_card_no ?? "").Contains(strVal) || (x.v_hy_no ?? "").Contains(strVal) || (x.v_hy_name ?? "").Contains(strVal)) && x.i_operation_type == 8).ToList();
 
 
                     // The labels belong to the UI thread, so the counts and sums are posted

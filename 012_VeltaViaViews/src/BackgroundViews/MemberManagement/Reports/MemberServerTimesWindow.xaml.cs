@@ -95,7 +95,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 				models = MemberProfileManager.Instance.GetTimeRechargeModelList(startTime, endTime).Where(p => p.i_type == 4 && p.i_revocation_type == 0).ToList();
 				if (!string.IsNullOrEmpty(contant))
 				{
-					models = models.Where(p => p.v_hy_lx_no.Contains(contant) || p.v_hy_name.Contains(contant) || p.v_card_no.Contains(contant)).ToList();
+					models = models.Where(p => (p.v_hy_lx_no ?? "").Contains(contant) || (p.v_hy_name ?? "").Contains(contant) || (p.v_card_no ?? "").Contains(contant)).ToList();
 				}
 				// The mask is hidden only inside the dispatched action. An exception thrown
 				// earlier leaves the mask collapsed and the list empty.
