@@ -140,6 +140,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                            (System.Windows.Threading.DispatcherPriority.Background, new Action(
                                () =>
                                {
+                                   try
+                                   {
                                    //从数据库得到数据
                                    if (Lists != null && Lists.Count > 0)
                                    {
@@ -148,8 +150,16 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 
                                    //排序
                                    MemModelDataLists = new ObservableCollection<DataGridMemberRevocationSetting>(MemModelDataLists.OrderByDescending(p => p.DateTime));
-
-                                   IsBusyVisibility = Visibility.Collapsed;
+                                   }
+                                   catch (Exception ex)
+                                   {
+                                       string errorMessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                                       LogHelper.WriteErrorLog(this.GetType(), " 方法名：SelectDataGrid,异常信息：" + errorMessage, ex);
+                                   }
+                                   finally
+                                   {
+                                       IsBusyVisibility = Visibility.Collapsed;
+                                   }
                                }));
 
                        }

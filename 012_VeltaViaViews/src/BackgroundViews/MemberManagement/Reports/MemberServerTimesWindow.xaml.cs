@@ -108,6 +108,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 					Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background,
 								 new Action(() =>
 								 {
+									 try
+									 {
 									 //处理UI控件线程
 									 if (models != null && models.Count > 0)
 									 {
@@ -117,7 +119,16 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 									 // grid rebinds. The totals row has a default DateTime, so
 									 // this descending sort always keeps it last.
 									 MemModelDataLists = new ObservableCollection<DataGridMemberRevocationSetting>(MemModelDataLists.OrderByDescending(p => p.DateTime));//按时间降序
-									 IsBusyVisibility = Visibility.Collapsed;
+									 }
+									 catch (Exception ex)
+									 {
+										 string innerMsg = (ex.InnerException == null ? ex.Message : ex.InnerException.Message);
+										 LogHelper.WriteErrorLog(this.GetType(), "会员撤销销售报表界面加载出错：" + innerMsg, ex);
+									 }
+									 finally
+									 {
+										 IsBusyVisibility = Visibility.Collapsed;
+									 }
 								 }));
 				});
 			}
