@@ -189,10 +189,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     // is left out. The filter runs over the list loaded once in Loaded, so a
                     // search never sees records added after the window opened. An empty condition
                     // matches every record, because Contains("") is true. Matching is
-                    // case-sensitive, and a record whose card number, member number or name is
-                    // null throws inside the filter.
+                    // case-sensitive, and a null card number, member number or name is treated
+                    // as empty.
                     this.SignINModelList = this._signInModelList
-                        .Where(p => p.t_create_time > startTime && p.t_create_time < endTime && (p.v_card_no.Contains(conditional) || p.v_hy_no.Contains(conditional) || p.v_hy_name.Contains(conditional))).ToList();
+                        .Where(p => p.t_create_time > startTime && p.t_create_time < endTime && ((p.v_card_no ?? "").Contains(conditional) || (p.v_hy_no ?? "").Contains(conditional) || (p.v_hy_name ?? "").Contains(conditional))).ToList();
                     // The list is filtered on a worker thread, but labels and the busy mask belong
                     // to the UI thread, so they are set through the dispatcher.
                     Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, (Action)(() =>
@@ -207,10 +207,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 }
                 catch (Exception ex)
                 {
-                    // If filtering throws, the error is only logged. The dispatcher block never
-                    // runs, so the loading mask stays visible.
+                    // If filtering throws, the error is logged and the loading mask is
+                    // collapsed through the dispatcher.
                     string innerMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                     LogHelper.WriteErrorLog(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType, "根据条件获取会员消费记录：" + innerMsg, ex);
+                    Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                    {
+                        this.IsBusyVisibility = Visibility.Collapsed;
+                    }));
                 }
             });
         }
