@@ -166,7 +166,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background,
                        new Action(() =>
                        {
-                           loadmMemberInfo();
+                           try
+                           {
+                               loadmMemberInfo();
+                           }
+                           catch (Exception ex)
+                           {
+                               string str = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                               LogHelper.WriteErrorLog(GetType(), "装载数据源出错：" + str, ex);
+                           }
                            IsBusyVisibility = System.Windows.Visibility.Collapsed;
                        }
                         ));
@@ -176,7 +184,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     string str = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                     LogHelper.WriteErrorLog(GetType(), "新开线程装载数据源出错：" + str, ex);
                     // This only catches failures in posting the work. An exception inside
-                    // loadmMemberInfo is not caught here, so the mask would stay visible.
+                    // loadmMemberInfo is caught in the posted action.
                     IsBusyVisibility = System.Windows.Visibility.Collapsed;
                 }
             };
@@ -300,7 +308,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                         item.ChongZhiMoney = (decimal)hyczlist.Where(e => e.i_revocation_type == 0 && e.i_operation_type == 9).Sum(e => e.f_benci_money.Value);
                         //赠送金额
                         item.CongHongTime = hyczlist.Where(e => e.i_revocation_type == 0 && e.i_operation_type == 8).Count();
-                        item.CongHongMoney = (decimal)hyczlist.Where(e => e.i_revocation_type == 0 && e.i_operation_type == 8).Count();
+                        item.CongHongMoney = (decimal)hyczlist.Where(e => e.i_revocation_type == 0 && e.i_operation_type == 8).Sum(e => e.f_benci_money.Value);
                     }
                     else
                     {
