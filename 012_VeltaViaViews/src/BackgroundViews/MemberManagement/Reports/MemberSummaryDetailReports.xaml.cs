@@ -353,7 +353,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
         }
         private void InvokeUpdateUII()
         {
-            loadmMemberInfo();
+            try
+            {
+                loadmMemberInfo();
+            }
+            catch (Exception ex)
+            {
+                string msg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                LogHelper.WriteErrorLog(this.GetType(), "BindingPeripheralDevice，异步更新UI异常：" + msg, ex);
+            }
             IsBusyVisibility = Visibility.Collapsed;
         }
         #endregion
