@@ -215,8 +215,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     this.MemModelList = fillterMemModel.Where(e =>
                     {
                         // An empty tempstr matches every row, because string.Contains("") is true.
-                        // Both bounds are inclusive.
-                        return e.t_create_time >= startDate && e.t_create_time <= endDate && (e.v_card_no.Contains(tempstr) || e.v_no.Contains(tempstr) || e.v_name.Contains(tempstr));
+                        // Both bounds are inclusive. A null card number, member number or name is
+                        // treated as empty.
+                        return e.t_create_time >= startDate && e.t_create_time <= endDate && ((e.v_card_no ?? "").Contains(tempstr) || (e.v_no ?? "").Contains(tempstr) || (e.v_name ?? "").Contains(tempstr));
                     }).ToList();
 
                     //  卡状态筛选
@@ -266,6 +267,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     // message.
                     string innerMessage = ex.InnerException!=null ? ex.InnerException.Message : ex.Message;
                     LogHelper.WriteErrorLog(typeof(MemberSurplesReports), "会员余额一览表错误信息" + innerMessage, ex);
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        this.timeTotal.Content = 0;
+                        this.IsBusyVisibility = Visibility.Collapsed;
+                    }));
                 }
             });
         }
