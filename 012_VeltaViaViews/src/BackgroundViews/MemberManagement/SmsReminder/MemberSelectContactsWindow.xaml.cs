@@ -54,6 +54,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
         /// Status Property
         /// </summary>
         private string m_Str_lx_no;
+        private int m_SearchVersion;
 
         /// <summary>
         /// Holds the members picked so far across searches; filled and emptied by the checkbox
@@ -152,6 +153,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
             // thread, so the background query never reads controls.
             string keyWord = tbMemberKeyWord.Text.Trim();
             string type_no = m_Str_lx_no;
+            int version = ++m_SearchVersion;
             Action action = delegate
             {
                 List<GarviTro.mem_data> memModelList = null;
@@ -186,6 +188,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
                 // the DataGrid must happen on the UI thread.
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
+                    if (version != m_SearchVersion) return;
                     MemberSelectModel selectModel = null;
                     foreach (var item in memModelList)
                     {
@@ -206,18 +209,35 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
                         selectModel.MemModel = item;
                         this.MemberList.Add(selectModel);
                     }
-                    // The loading overlay is hidden only here, after rows are added; if the query
-                    // throws, this never runs and the overlay stays visible.
+                    // The loading overlay is hidden here after rows are added; if the query
+                    // throws, the completion callback hides it instead.
                     IsBusyVisibility = System.Windows.Visibility.Collapsed;
                 }));
             };
             IsBusyVisibility = System.Windows.Visibility.Visible;
             // The grid is emptied before the query starts, so rows from an earlier search never
-            // mix with the new result. Two searches started close together can both append to it.
+            // mix with the new result. Results of an earlier search that finish late are dropped.
             MemberList.Clear();
             // Runs the query on a thread-pool thread through the delegate's BeginInvoke; the
             // result list is built back on the UI thread because MemberList is bound to the grid.
-            action.BeginInvoke(null, null);
+            action.BeginInvoke(ar =>
+            {
+                try
+                {
+                    action.EndInvoke(ar);
+                }
+                catch (Exception ex)
+                {
+                    string errorMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                    QuaviNex.Log.LogHelper.WriteErrorLog(this.GetType(), "查询会员失败，" + errorMsg, ex);
+                    this.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        if (version != m_SearchVersion) return;
+                        IsBusyVisibility = System.Windows.Visibility.Collapsed;
+                        MessageBox.Show("查询会员失败，" + errorMsg);
+                    }));
+                }
+            }, null);
 
         }
         /// <summary>
