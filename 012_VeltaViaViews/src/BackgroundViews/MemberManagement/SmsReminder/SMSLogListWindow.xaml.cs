@@ -83,6 +83,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
                 {
                     this.AllSmsLogModel.Clear();
                 }
+                this._selectSmsLogModelList.Clear();
                 // Maps the combo position to the query's status filter: index 0 ("全部") gives -1,
                 // index 1 ("待发送") gives 0, index 2 ("已发送") gives 1. Any other index keeps -1.
                 int status = -1;
@@ -170,10 +171,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
             }
             else
             {
-                // The row is found through the grid's SelectedItem, not the checkbox's own data,
-                // so this only acts when the clicked row is the selected one. When SelectedItem is
-                // null, the change is ignored here.
-                SMSLogSelectModel smsLogSelect = this.DataGridMemInfo.SelectedItem as SMSLogSelectModel;
+                // The row is found through the checkbox's own data, so this acts on the clicked
+                // row whether or not it is selected. When that data is not a row, the change is
+                // ignored here.
+                SMSLogSelectModel smsLogSelect = tcb.DataContext as SMSLogSelectModel;
                 if (smsLogSelect == null)
                 {
                     return;
@@ -216,7 +217,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
                     foreach (SMSLogSelectModel item in AllSmsLogModel)
                     {
                         item.IsChecked = true;
-                        _selectSmsLogModelList.Add(item.SmsLogModel);
+                        if (!_selectSmsLogModelList.Contains(item.SmsLogModel))
+                        {
+                            _selectSmsLogModelList.Add(item.SmsLogModel);
+                        }
                     }
                 }
                 else
