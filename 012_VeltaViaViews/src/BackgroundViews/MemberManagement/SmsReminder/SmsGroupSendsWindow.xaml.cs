@@ -271,7 +271,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
 
 
             // The mask stays visible and the dock disabled until the result callback turns them
-            // back on. This blocks a second send while one is running.
+            // back on, or until the send call fails at once. This blocks a second send while one
+            // is running.
             circularProgressLoading.Visibility = Visibility.Visible;
             MainDock.IsEnabled = false;
 
@@ -294,7 +295,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
             string sendSMSContent = tzxTextBoxExSendSMSContent.Text.Trim() + tzxTextBoxMessageSignatures.Text;
             string sendTitle = tzxTextBoxExSendSMSTitle.Text.Trim();
             //执行发送短信方法
-            SMSFunctionManager.SendSMSInfo(stringJxtSmsAccount, stringJxtSmsPassword, sendSmsContactsObject, sendSMSContent, sendTitle, this.SendSMSContactsResult);
+            bool sendIsSuccess = SMSFunctionManager.SendSMSInfo(stringJxtSmsAccount, stringJxtSmsPassword, sendSmsContactsObject, sendSMSContent, sendTitle, this.SendSMSContactsResult);
+            //发送失败
+            if (!sendIsSuccess)
+            {
+                circularProgressLoading.Visibility = Visibility.Hidden;
+                MainDock.IsEnabled = true;
+            }
         }
 
         /// <summary>
