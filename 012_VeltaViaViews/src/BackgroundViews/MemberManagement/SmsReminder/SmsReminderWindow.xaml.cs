@@ -425,10 +425,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
             }
             String deductionTimesSmsContent = tzxTextBoxExDeductionTimesSMSContent.Text;
             // Before comparing and saving, every run of four asterisks in the deduction text is
-            // replaced with "**日期****时间**". The stored value can therefore differ from what the
-            // box shows. The comparison below runs against the replaced text, not the raw box
-            // text.
-            if (deductionTimesSmsContent.Contains("****"))
+            // replaced with "**日期****时间**", unless the text already holds that pair. The stored
+            // value can therefore differ from what the box shows. The comparison below runs
+            // against the replaced text, not the raw box text.
+            if (deductionTimesSmsContent.Contains("****") && !deductionTimesSmsContent.Contains("**日期****时间**"))
             {
                 // String.Replace acts on every occurrence, scanning left to right without overlap.
                 // The text this produces is itself written back into v_deduction_time_content.
