@@ -148,8 +148,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
             SmsTemplateList.Clear();
             // Several rows share the same Name. Selection works on the item object, so duplicate
             // names don't matter.
-            SmsTemplateList.Add(new SmsTemplateItem { Name = "会员卡反结账短信", Content = "您{D}的${C}消费已取消，取消后会员卡余额为${B}。" });
-            SmsTemplateList.Add(new SmsTemplateItem { Name = "会员卡反结账短信", Content = "您${D}的<C>消费已取消。" });
+            SmsTemplateList.Add(new SmsTemplateItem { Name = "会员卡反结账短信", Content = "您${D}的${C}消费已取消，取消后会员卡余额为${B}。" });
+            SmsTemplateList.Add(new SmsTemplateItem { Name = "会员卡反结账短信", Content = "您${D}的${C}消费已取消。" });
            
         }
 
@@ -230,7 +230,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder
         private void BindSendCardSMS()
         {
             SmsTemplateList.Clear();
-            SmsTemplateList.Add(new SmsTemplateItem { Name = "会员开卡短信", Content = "尊敬的${C}消费者，很荣幸您成为我们${M}的新会员[${K}]，本次卡内赠送优惠余额在{Z}元，当前时间为${D}，期待您的光临与选购，谢谢。【${S}店】" });
+            SmsTemplateList.Add(new SmsTemplateItem { Name = "会员开卡短信", Content = "尊敬的${C}消费者，很荣幸您成为我们${M}的新会员[${K}]，本次卡内赠送优惠余额在${Z}元，当前时间为${D}，期待您的光临与选购，谢谢。【${S}店】" });
         }
 
         /// <summary>
