@@ -443,7 +443,7 @@ namespace QuaviNex.Device
 
         public void VerifyFingerprint(string strFingerprintBase64)
         {
-            LogHelper.WriteDebugLog(typeof (FingerReader), "IdentifyFingerprint(strFingerprintBase64 = "+strFingerprintBase64+")");
+            LogHelper.WriteDebugLog(typeof (FingerReader), "IdentifyFingerprint(strFingerprintBase64.Length = "+(strFingerprintBase64 == null ? 0 : strFingerprintBase64.Length)+")");
             if (strFingerprintBase64 == null || strFingerprintBase64.Length==0)
             {
                 return;

@@ -370,7 +370,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                 {
                     return;
                 }
-                String des = string.Format("指纹验证情况 {0} 数据 {1} 得分{2}", bVerificationSuccess, strIdentifyFingerprintBase64, nIdentifyScore); 
+                String des = string.Format("指纹验证情况 {0} 得分{1}", bVerificationSuccess, nIdentifyScore); 
                 LogHelper.WriteDebugLog(this.GetType(), des);
 
                 if (bVerificationSuccess)

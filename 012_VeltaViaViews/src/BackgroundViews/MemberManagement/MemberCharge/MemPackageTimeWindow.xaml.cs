@@ -276,7 +276,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                 return;
             }
             /* 指纹验证完成事件 */
-            String InfoString = String.Format("会员充值操作：指纹验证完成事件，验证结果={0}，提取指纹的Base64字符串={1}，验证时指纹的相似度={2}", bVerificationSuccess, strIdentifyFingerprintBase64, nIdentifyScore);
+            String InfoString = String.Format("会员充值操作：指纹验证完成事件，验证结果={0}，验证时指纹的相似度={1}", bVerificationSuccess, nIdentifyScore);
             LogHelper.WriteDebugLog(typeof(MemPackageTimeWindow), InfoString);
             if (bVerificationSuccess)
             {

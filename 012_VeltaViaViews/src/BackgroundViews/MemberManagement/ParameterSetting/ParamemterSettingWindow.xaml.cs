@@ -2108,7 +2108,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
         delegate void FpCollectionDelegate(bool bCollectionSuccess, string strCollectionBase64);
         void doTestCollecherCallback(bool bCollectionSuccess, string strCollectionBase64)
         {
-            string str = string.Format("tzxButtonFingerprintDeviceTest_Click,指纹采集完成回调,bCollectionSuccess={0},strBmpFileName={1}", bCollectionSuccess, strCollectionBase64);
+            string str = string.Format("tzxButtonFingerprintDeviceTest_Click,指纹采集完成回调,bCollectionSuccess={0}", bCollectionSuccess);
             LogHelper.WriteDebugLog(this.GetType(), str);
             this.pictureBoxFingerprintReaderImage.Source = null;
             Bitmap bmpImage = VeltaVia.Modules.DeviceInterface.FingerReaderManager.GetCurrentFingerprintsImage();

@@ -342,8 +342,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             //输入方式为刷卡消费则不执行搜索会员逻辑
             if (zenrarenRadioButtonZhiwenCard.IsChecked == false)
                 return;
-            // The log line includes the identified fingerprint data and the match score.
-            string str = string.Format("ReadFinger=>指纹验证完成回调函数bVerificationSuccess={0},strIdentifyFingerprintBase64={1},nIdentifyScore={2}", bVerificationSuccess, strIdentifyFingerprintBase64, nIdentifyScore);
+            // The log line includes the verification result and the match score.
+            string str = string.Format("ReadFinger=>指纹验证完成回调函数bVerificationSuccess={0},nIdentifyScore={1}", bVerificationSuccess, nIdentifyScore);
             LogHelper.WriteDebugLog(this.GetType(), str);
             if (bVerificationSuccess == true)
             {
@@ -586,7 +586,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
             m_memData = MemberProfileManager.Instance.getZLModelByCardNoModel(m_memData.v_card_no);
 
             //会员退款为负数
-            m_memRechargeTimeRecordModel.f_pay_money = -m_memRechargeTimeRecordModel.f_pay_money;
+            m_memRechargeTimeRecordModel.f_pay_money = m_memRechargeTimeRecordModel.f_pay_money.HasValue ? -Math.Abs(m_memRechargeTimeRecordModel.f_pay_money.Value) : (decimal?)null;
 
             if (m_memRechargeTimeRecordModel.i_pay_kind == 6)
             {

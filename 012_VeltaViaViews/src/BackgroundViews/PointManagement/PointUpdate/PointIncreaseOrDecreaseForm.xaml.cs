@@ -244,7 +244,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
         {
             // The fingerprint callback can arrive off the UI thread, so the work is marshalled
             // onto the Dispatcher before any control is touched. The lambda uses the outer
-            // parameters, and its own parameters appear only in the log text.
+            // parameters, not its own.
             this.Dispatcher.Invoke(new FingerReaderManager.FingerprintVerificationCompleteDelegate((bVerify, strFpBase64, nVerifyScore) =>
             {
                 // If the user has left fingerprint mode while verification was still running, a
@@ -253,7 +253,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
                 {
                     return;
                 }
-                string strText = string.Format("比对成功：{0} ，比对出指纹值：{1}， 比对指纹得分值：{2}", bVerificationSuccess, strFpBase64, nIdentifyScore);
+                string strText = string.Format("比对成功：{0} ， 比对指纹得分值：{1}", bVerificationSuccess, nIdentifyScore);
                 LogHelper.WriteDebugLog(typeof(PointIncreaseOrDecreaseForm), strText);
                 if (bVerificationSuccess)
                 {
