@@ -355,7 +355,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                 // If this check fails, the method returns with nothing saved locally and the
                 // window left open.
                 if (!MemberManager.IsUpdateMemberProfileMoney(m_currentMemberModel, m_czjl_model))
+                {
+                    // A type-1 card gets its earlier balance written back.
+                    if (m_currentMemberModel.i_card_type == 1)
+                    {
+                        MwrfCard.vipLeaveSumMoney = _beforeAccountMoney.ToString("#0.00");
+                        ICCardFunction.WriteInfoToICCard();
+                    }
                     return;
+                }
 
                 MemberProfileManager.Instance.zlUpdate(m_currentMemberModel);
                 MemberProfileManager.Instance.hyCzjlAdd(m_czjl_model);
