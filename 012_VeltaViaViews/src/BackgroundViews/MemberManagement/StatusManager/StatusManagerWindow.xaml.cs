@@ -494,7 +494,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.StatusManager
                     // refunded.
                     if (preservationSetting == 0 && memberType.f_card_money > 0m)
                     {
-                        refundMoney = refundMoney - memberType.f_card_money.Value;
+                        refundMoney = Math.Max(refundMoney - memberType.f_card_money.Value, 0m);
                         message = string.Format("会员:{0}\n总余额:{1}\n实充余额:{2}\n赠送余额:{3}\n卡费:{4}\n退款金额:{5}\n确定退款吗?", member.v_name, member.f_total_money, member.f_sc_money, member.f_zs_money, memberType.f_card_money, refundMoney);
                     }
                     if (MessageBoxHelper.ShowConfirm(message, "提示"))
