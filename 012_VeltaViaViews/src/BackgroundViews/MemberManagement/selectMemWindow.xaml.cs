@@ -77,7 +77,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement
                         // empty list, nothing is selected.
                         DataGridMemInfo.SelectedIndex = 0;
                     }));
-                });
+                }).ContinueWith(t =>
+                {
+                    QuaviNex.Log.LogHelper.WriteErrorLog(typeof(selectMemWindow), "加载会员计时数据出错：" + t.Exception.GetBaseException().Message, t.Exception);
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusyVisibility = Visibility.Collapsed;
+                        DataGridMemInfo.ItemsSource = m_memberList;
+                    }));
+                }, TaskContinuationOptions.OnlyOnFaulted);
             }
             catch
             {
