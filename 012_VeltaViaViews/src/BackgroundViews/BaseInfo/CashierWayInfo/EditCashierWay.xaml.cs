@@ -158,7 +158,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CashierWayInfo
             {
                 // Both the number and the sort order are taken from the current highest value.
                 // With an empty list, the number starts at 10 and the sort order at 1.
-                var modelData = carshierList.OrderByDescending(carshier => carshier.v_no).FirstOrDefault();
+                var modelData = carshierList.OrderByDescending(carshier => GarviTro.Common.DataExtensions.ConvertStringToInt(carshier.v_no)).FirstOrDefault();
                 int no = 0;
                 // If the number does not parse, it counts as 0, so the proposed number becomes
                 // "1".

@@ -282,7 +282,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
             {
                 // The number is proposed from the last entry after sorting descending by v_no. If
                 // that number does not parse, noValue stays 0 and the proposal becomes 1.
-                var tempGoodsType = list.OrderByDescending(p => p.v_no).FirstOrDefault();
+                var tempGoodsType = list.OrderByDescending(p => GarviTro.Common.DataExtensions.ConvertStringToInt(p.v_no)).FirstOrDefault();
                 int noValue = 0;
                 int.TryParse(tempGoodsType.v_no, out noValue);
                 TypeNo = noValue + 1;

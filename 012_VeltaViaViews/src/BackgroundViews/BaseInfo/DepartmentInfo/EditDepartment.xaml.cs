@@ -123,7 +123,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DepartmentInfo
             {
                 // Picks the record with the highest v_no. If that v_no is not numeric, TryParse
                 // leaves 0, so the suggested number becomes 1.
-                base_department_info departmentModel = dt.OrderByDescending(item => item.v_no).FirstOrDefault();
+                base_department_info departmentModel = dt.OrderByDescending(item => item.v_no.ConvertStringToInt()).FirstOrDefault();
                 int typeNo = 0;
                 int.TryParse(departmentModel.v_no, out typeNo);
                 this.TypeNo = typeNo + 1;

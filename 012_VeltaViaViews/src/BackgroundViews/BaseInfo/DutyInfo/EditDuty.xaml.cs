@@ -130,10 +130,9 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.DutyInfo
             var listType = DutyManager.Instance.GetDutyInfoModelList();
             if (listType != null && listType.Count > 0)
             {
-                // Ordering is by the number string, not its integer value, so "999" sorts above
-                // "1000". That gives 1000 as the next number even when 1000 already exists; the
-                // duplicate check on save covers this case.
-                var temp = listType.OrderByDescending(e => e.v_no).FirstOrDefault();
+                // Ordering is by the integer value of the number, so "1000" sorts above "999"
+                // and the next number is 1001.
+                var temp = listType.OrderByDescending(e => e.v_no.ConvertStringToInt()).FirstOrDefault();
                 int no = 0;
                 int.TryParse(temp.v_no, out no);
                 TypeNo = no + 1;

@@ -475,10 +475,9 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
             var models = HandManager.Instance.GetHandRolesList();
             if (models != null && models.Count > 0)
             {
-                // v_no is a string, so this descending order compares text character by character
-                // rather than by numeric value. With numbers of equal length such as "1000" and
-                // "1001", the next number is 1002.
-                var model = models.OrderByDescending(n => n.v_no).FirstOrDefault();
+                // The descending order is by the numeric value of v_no, so "1000" sorts above
+                // "999"; with "1000" and "1001" the next number is 1002.
+                var model = models.OrderByDescending(n => n.v_no.ConvertStringToInt()).FirstOrDefault();
                 int value = 0;
                 // A number that does not parse leaves value at 0, so the next number becomes 1.
                 int.TryParse(model.v_no, out value);

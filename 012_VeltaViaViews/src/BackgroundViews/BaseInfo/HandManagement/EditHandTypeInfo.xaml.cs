@@ -229,10 +229,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.HandManagement
                 List<base_hand_type> list = HandManager.Instance.GetHandTypeModelList();
                 if (list != null)
                 {
-                    // Sorting is on the string v_no, so "9" ranks above "10"; the next number is
-                    // taken from the lexically largest entry. If that entry is not numeric,
+                    // Sorting is on the numeric value of v_no, so "10" ranks above "9"; the next
+                    // number is taken from the largest entry. If that entry is not numeric,
                     // TryParse leaves NO at 0 and the suggestion becomes "1".
-                    base_hand_type model = list.OrderByDescending(e => e.v_no).FirstOrDefault();
+                    base_hand_type model = list.OrderByDescending(e => e.v_no.ConvertStringToInt()).FirstOrDefault();
                     if (model != null)
                     {
                         int NO;

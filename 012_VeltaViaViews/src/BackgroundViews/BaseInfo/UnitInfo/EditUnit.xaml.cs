@@ -101,9 +101,9 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.UnitInfo
             var unitList=GoodsManagement.Instance.GetGoodsUnitModelList();
             if(unitList!=null&&unitList.Count>0)
             {
-                // v_no is a string, so the descending order is by text, not by number: "999" sorts
-                // above "1000", and the next number comes from whichever code sorts last as text.
-                base_goods_unit u=unitList.OrderByDescending(o=>o.v_no).FirstOrDefault();
+                // The descending order is by the number's integer value, so "1000" sorts above
+                // "999" and the next number is 1001.
+                base_goods_unit u=unitList.OrderByDescending(o=>o.v_no.ConvertStringToInt()).FirstOrDefault();
                 int n=0;
                 // A v_no that is not an integer parses to 0, so the suggested number becomes 1.
                 int.TryParse(u.v_no,out n);

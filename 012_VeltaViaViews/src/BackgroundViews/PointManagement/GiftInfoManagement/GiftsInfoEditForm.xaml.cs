@@ -66,9 +66,9 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.GiftInfoManagement
             var tempList = IntegralManager.Instance.GetIntegralGiftsModelList();
             if (tempList != null && tempList.Count > 0)
             {
-                    // Ordering is on the string v_no, so "9" sorts above "10" and the next number
-                    // comes out as 10, not 11.
-                    var data = tempList.OrderByDescending(e => e.v_no).FirstOrDefault();
+                    // Ordering is on the numeric value of v_no, so "10" sorts above "9" and the next
+                    // number comes out as 11.
+                    var data = tempList.OrderByDescending(e => { int n; return int.TryParse(e.v_no, out n) ? n : 0; }).FirstOrDefault();
                     int tempNo = 0;
                     // A non-numeric highest number leaves tempNo at 0, so the suggested number
                     // becomes 1.

@@ -177,7 +177,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
                 if (dList != null && dList.Count > 0)
                 {
                     //获取最大值
-                    base_department_info maxModel = dList.OrderByDescending(e => e.v_no).FirstOrDefault();
+                    base_department_info maxModel = dList.OrderByDescending(e => GarviTro.Common.DataExtensions.ConvertStringToInt(e.v_no)).FirstOrDefault();
                     int _max = 0;
                     // If the top v_no does not parse, _max stays 0 and the proposed number becomes
                     // 1.

@@ -135,9 +135,9 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
                 if (departmentLists != null && departmentLists.Count > 0)
                 {
                     // Picks the department with the largest v_no so the new default store gets the
-                    // next number. The order is by string, so "9" sorts above "10"; if the top
+                    // next number. The order is by number, so "10" sorts above "9"; if the top
                     // v_no is not numeric, TryParse leaves 0 and the new number is 1.
-                    departmentInfo = departmentLists.OrderByDescending(e => e.v_no).FirstOrDefault();
+                    departmentInfo = departmentLists.OrderByDescending(e => GarviTro.Common.DataExtensions.ConvertStringToInt(e.v_no)).FirstOrDefault();
                     int.TryParse(departmentInfo.v_no, out departmentNo);
                     departmentNo += 1;
                     // Only departments with i_czy_flag == 1 count as store departments. When none
