@@ -544,7 +544,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
         private void zenrarenTextBoxExSearch_KeyDown(object sender, KeyEventArgs e)
         {
             //磁条卡输入
-            if (m_bAutoReadCardNoFromTextBox)
+            if (!m_bAutoReadCardNoFromTextBox)
             {
                 return;
             }

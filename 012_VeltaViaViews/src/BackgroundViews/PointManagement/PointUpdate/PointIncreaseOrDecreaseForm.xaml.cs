@@ -70,12 +70,13 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
             tzxRadioButtonCiTiaoCard.IsChecked = true;//刷卡
             EnableModifyStatus();
 
-            // When this setting is "1", m_IsKeyIn becomes false and the search box accepts only
-            // fast card-reader input. A null or any other value leaves manual typing enabled.
+            // When this setting is "0" (manual input not allowed), m_IsKeyIn becomes false and
+            // the search box accepts only fast card-reader input. A null or any other value
+            // leaves manual typing enabled.
             string sCheckKeyInParameter = MemberManagerParameterSetting.GetMemberManagerSettingForKey(MemberManagerParameterSetting.i_enable_magcard_manual_input_num);
             if (sCheckKeyInParameter != null)
             {
-                if (sCheckKeyInParameter == "1")
+                if (sCheckKeyInParameter == "0")
                 {
                     m_IsKeyIn = false;
                 }
@@ -481,7 +482,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
         private void search_txt_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             // When m_IsKeyIn is true, manual typing is allowed and no timing check is made. It is
-            // false only when the magcard manual-input setting is "1".
+            // false only when the magcard manual-input setting is "0".
             if (m_IsKeyIn==true) return;
             DateTime nowTime = DateTime.Now;
             TimeSpan timeSpan = nowTime.Subtract(m_lastTime);
