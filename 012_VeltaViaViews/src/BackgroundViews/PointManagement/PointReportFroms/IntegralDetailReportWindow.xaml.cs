@@ -253,7 +253,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointReportFroms
                 || item.IntegralModels.v_card_no.Contains(text));
 
                 this.MemberIntegralDataLists = new ObservableCollection<DataGridIntegralReport>(temp);
-                if (MemberIntegralDataLists != null && MemberIntegralDataLists.Count > 0)
+                if (MemberIntegralDataLists != null)
                 {
                     // The label belongs to the UI thread, so the total is written through its
                     // dispatcher.
