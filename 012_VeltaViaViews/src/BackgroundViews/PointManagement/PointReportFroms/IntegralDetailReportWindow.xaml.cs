@@ -248,9 +248,9 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointReportFroms
                 // An empty search text matches every row, since Contains("") is true. This filter
                 // is case-sensitive.
                 var temp= MemIntegralDataLists.Where(item => 
-                item.IntegralModels.v_hy_name.Contains( text) ||
-                item.IntegralModels.v_hy_no.Contains(text)
-                || item.IntegralModels.v_card_no.Contains(text));
+                (item.IntegralModels.v_hy_name ?? string.Empty).Contains( text) ||
+                (item.IntegralModels.v_hy_no ?? string.Empty).Contains(text)
+                || (item.IntegralModels.v_card_no ?? string.Empty).Contains(text));
 
                 this.MemberIntegralDataLists = new ObservableCollection<DataGridIntegralReport>(temp);
                 if (MemberIntegralDataLists != null)

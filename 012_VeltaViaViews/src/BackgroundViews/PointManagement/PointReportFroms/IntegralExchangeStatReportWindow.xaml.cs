@@ -315,15 +315,15 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointReportFroms
 
                 //会员姓名、编号或卡号
                 var list = lstOperations.Where(
-                            m => m.IntegralModels.v_hy_name.Contains(condition) ||
-                                m.IntegralModels.v_hy_no.Contains(condition) ||
-                                m.IntegralModels.v_card_no.Contains(condition));
+                            m => (m.IntegralModels.v_hy_name ?? string.Empty).Contains(condition) ||
+                                (m.IntegralModels.v_hy_no ?? string.Empty).Contains(condition) ||
+                                (m.IntegralModels.v_card_no ?? string.Empty).Contains(condition));
 
                 this.MemberIntegralDataLists = new ObservableCollection<DataGridIntegralReport>(list);
 
-                // The totals are only rewritten when at least one row matches. A search with no
-                // hits leaves the labels showing the previous sums.
-                if (this.MemberIntegralDataLists != null && this.MemberIntegralDataLists.Count > 0)
+                // The totals are rewritten after every search. A search with no hits shows the
+                // sums of an empty list.
+                if (this.MemberIntegralDataLists != null)
                 {
                     // Labels belong to the UI thread, so their content is set through their
                     // dispatcher. Invoke waits until each total has been written.
