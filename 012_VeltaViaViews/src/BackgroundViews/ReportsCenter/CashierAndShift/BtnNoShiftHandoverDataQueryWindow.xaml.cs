@@ -221,6 +221,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
             //加载打印机设置
 
             loadPrintSetting();
+            LoadShiftBill(null, null);
         }
 
         private void loadPrintSetting()
