@@ -118,6 +118,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background,
             (System.Threading.ThreadStart)(() =>
             {
+                try
+                {
                 this.loadDataGrids(start, end, userPk, operType);
                 // YSMoney is summed into the receivable total, YHMoney into the received total and
                 // ZKMoney into the discount total. The label names do not match these meanings.
@@ -126,6 +128,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                 this.lbSSTotalMoney.Content = CashierDailyModelList.Sum(r => r.YHMoney).ToString("f2");
                 this.lbYHTotalMoney.Content = CashierDailyModelList.Sum(r => r.ZKMoney).ToString("f2");
                 IsBusyVisibility = System.Windows.Visibility.Collapsed;
+                }
+                catch (Exception ex)
+                {
+                    string strMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                    QuaviNex.Log.LogHelper.WriteErrorLog(this.GetType(), "加载报表出错：" + strMsg, ex);
+                    IsBusyVisibility = System.Windows.Visibility.Collapsed;
+                }
             }));
                 }
                 catch (Exception ex)
