@@ -173,6 +173,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                     // Background priority, which lets the busy mask render first.
                     Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                     {
+                      try
+                      {
                         loadDataGrids(start, end, userPk, payWayPK, operType);
                         // The count and total are taken after loadDataGrids returns, so they cover
                         // both bill payments and member records. Refund-type member rows were
@@ -181,6 +183,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                         lbOperationCount.Content = CashierDailyModelList.Count().ToString();
                         lbFKTotalMoney.Content = CashierDailyModelList.Sum(m => m.YSMoney).ToString("0.00");
                         IsBusyVisibility = Visibility.Collapsed;
+                      }
+                      catch (Exception ex)
+                      {
+                          string msg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                          LogHelper.WriteErrorLog(typeof(CashierSummaryWindow), "加载收银汇总数据出错:" + msg, ex);
+                          IsBusyVisibility = Visibility.Collapsed;
+                      }
                     }));
                 }
                 catch (Exception ex)
