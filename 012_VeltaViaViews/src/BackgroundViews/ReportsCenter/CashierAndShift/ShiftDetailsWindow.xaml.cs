@@ -103,6 +103,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
         /// btnMakeUpjb_Click.
         /// </summary>
         private emp_shift _currentShiftModelTemp = null;
+        private int _orderLoadVersion = 0;
 
         public Visibility IsBusyVisibility
         {
@@ -430,6 +431,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
         {
             IsBusyVisibility = Visibility.Visible;
             _currentShiftModelTemp = model;
+            int loadVersion = ++_orderLoadVersion;
             // Cleared up front on the UI thread so rows from the previous shift never mix with the
             // new ones.
             OrderDataModelList.Clear();
@@ -448,6 +450,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                 {
                     // This query runs on the UI thread inside the dispatcher callback, so the
                     // window waits on it.
+                    if (loadVersion != _orderLoadVersion) return;
                     List<bill_checkout_info> billCheckoutInfos = BillsManager.Instance.GetBillCheckoutDDS(orderNoList);
                     foreach (var order in orderDataList)
                     {
