@@ -296,23 +296,23 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                 TextBlock billtitlelog = page.FindName("billtitlelog") as TextBlock;
                 if (billtitlelog != null)
                     billtitlelog.Text = billtitlelog.Text + VeltaVia.Modules.StaticVariables.Language.strShiftPrint;
+                var selectedShift = dataGridShiftUser.SelectedItem as emp_shift;
                 TextBlock empname = page.FindName("empname") as TextBlock;
                 if (empname != null)
-                    empname.Text = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name;
+                    empname.Text = selectedShift.v_jiaoban_name;
                 TextBlock starttime = page.FindName("comeInTime") as TextBlock;
-                // The header takes the cashier and start time from the session's current user and
-                // current shift, not from the selected shift row. Only the returned-goods figures
-                // come from the selected shift.
+                // The header takes the cashier, start time and handed-over money from the
+                // selected shift row.
                 if (starttime != null)
-                    starttime.Text = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentShiftModel.t_start_time.ToString("yyyy-MM-dd HH:mm:ss");
+                    starttime.Text = selectedShift.t_start_time.ToString("yyyy-MM-dd HH:mm:ss");
                 TextBlock actualtime = page.FindName("actualtime") as TextBlock;
                 if (actualtime != null)
                     actualtime.Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 TextBlock deliveryMoney = page.FindName("deliveryMoney") as TextBlock;
                 // f_shishou_money is nullable. When it has no value, the template's own text is
                 // kept.
-                if (deliveryMoney != null && VeltaVia.Modules.StaticVariables.PublicVariables.CurrentShiftModel.f_shishou_money!=null)
-                    deliveryMoney.Text = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentShiftModel.f_shishou_money.Value.ToString();
+                if (deliveryMoney != null && selectedShift.f_shishou_money!=null)
+                    deliveryMoney.Text = selectedShift.f_shishou_money.Value.ToString();
 
                 
                 TextBlock orderCode = page.FindName("orderCode") as TextBlock;
