@@ -84,7 +84,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                     // Bounds are strict: with a shift of 09:00 to 17:00, a card created at 10:00
                     // counts as joined this shift, but one created at exactly 09:00 or 17:00 falls
                     // under the other row.
-                    if (members.t_create_time > ShiftModel.t_start_time && members.t_create_time < ShiftModel.t_end_time)
+                    if (members != null && members.t_create_time > ShiftModel.t_start_time && members.t_create_time < ShiftModel.t_end_time)
                     {
                         dtm.Amount += item.Item2.Count();
                         // Each record's nullable amounts are read through Value, so one record
