@@ -254,11 +254,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
             IsBusyVisibility = Visibility.Visible;
             Task.Factory.StartNew(() =>
             {
-                // This fetch sits outside the try. An exception from it ends the task without
-                // logging and without clearing the busy mask.
-                _shiftModels = ShiftManager.Instance.GetShiftModelList(startTime, endTime);
                 try
                 {
+                    _shiftModels = ShiftManager.Instance.GetShiftModelList(startTime, endTime);
                     // Both bounds are exclusive. A shift whose t_time equals startTime or endTime
                     // exactly is dropped even if the query returned it.
                     ShiftModelList = _shiftModels.Where(x => x.t_time > startTime && x.t_time < endTime).ToList();
@@ -288,6 +286,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                     // there is one.
                     string error = e.InnerException == null ? e.Message : e.InnerException.Message;
                     LogHelper.WriteErrorLog(typeof(ShiftDetailsWindow), "Error:读取数据时发生错误" + error, e);
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusyVisibility = Visibility.Collapsed;
+                    }));
                 }
             });
         }

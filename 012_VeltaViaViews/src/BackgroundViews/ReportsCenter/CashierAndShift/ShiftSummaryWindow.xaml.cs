@@ -286,6 +286,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                     //改变UI显示
                     Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
                     {
+                        this.OnPropertyChanged("ShiftSummaryModelList");
 
                         // When the result is null or empty, the total labels keep whatever the
                         // previous query wrote.
@@ -318,6 +319,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                     // along.
                     string message = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                     LogHelper.WriteErrorLog(this.GetType(), "获取信息出错：" + message, ex);
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusyVisibility = Visibility.Collapsed;
+                    }));
                 }
             });
         }
