@@ -190,7 +190,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             }
             string fileExt = System.IO.Path.GetExtension(saveFileDialog.FileName);
 
-            NPOI.SS.UserModel.IWorkbook xssFWorkbook = new NPOI.HSSF.UserModel.HSSFWorkbook();
+            NPOI.SS.UserModel.IWorkbook xssFWorkbook = string.Equals(fileExt, ".xlsx", StringComparison.OrdinalIgnoreCase) ? (NPOI.SS.UserModel.IWorkbook)new NPOI.XSSF.UserModel.XSSFWorkbook() : new NPOI.HSSF.UserModel.HSSFWorkbook();
             NPOI.SS.UserModel.ISheet sheet1 = xssFWorkbook.CreateSheet("Sheet1");
 
             {
@@ -321,7 +321,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             }
             string fileExt = System.IO.Path.GetExtension(saveFileDialog.FileName);
 
-            NPOI.SS.UserModel.IWorkbook xssFWorkbook = new NPOI.HSSF.UserModel.HSSFWorkbook();
+            NPOI.SS.UserModel.IWorkbook xssFWorkbook = string.Equals(fileExt, ".xlsx", StringComparison.OrdinalIgnoreCase) ? (NPOI.SS.UserModel.IWorkbook)new NPOI.XSSF.UserModel.XSSFWorkbook() : new NPOI.HSSF.UserModel.HSSFWorkbook();
             NPOI.SS.UserModel.ISheet sheet1 = xssFWorkbook.CreateSheet("Sheet1");
 
             {
@@ -352,9 +352,12 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     }
                     else if(j >= num1 - 9) 
                     {
-                        NPOI.SS.Util.CellRangeAddress region = new NPOI.SS.Util.CellRangeAddress(0, 0, bk, num1 - 1);
-                        sheet1.AddMergedRegion(region);
-                        cell2.SetCellValue(Mode.Headers0[t].HeaderName);
+                        if (j == bk)
+                        {
+                            NPOI.SS.Util.CellRangeAddress region = new NPOI.SS.Util.CellRangeAddress(0, 0, bk, num1 - 1);
+                            sheet1.AddMergedRegion(region);
+                            cell2.SetCellValue(Mode.Headers0[t].HeaderName);
+                        }
                     }
                     else
                     {

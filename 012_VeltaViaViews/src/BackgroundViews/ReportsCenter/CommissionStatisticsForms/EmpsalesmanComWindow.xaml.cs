@@ -188,8 +188,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     return;
                 }
                 string extension = Path.GetExtension(dialog.FileName);
-                // HSSFWorkbook always writes the .xls binary format, whatever extension is chosen.
-                IWorkbook book = new HSSFWorkbook();
+                // An .xlsx name gets an xlsx workbook; any other name the .xls binary format.
+                IWorkbook book = string.Equals(extension, ".xlsx", StringComparison.OrdinalIgnoreCase) ? (IWorkbook)new NPOI.XSSF.UserModel.XSSFWorkbook() : new HSSFWorkbook();
                 //添加一个sheet  
                 ISheet sheet1 = book.CreateSheet("转账信息列表");
                 // The export follows the row-1 headers. Each data row is read by column position,
