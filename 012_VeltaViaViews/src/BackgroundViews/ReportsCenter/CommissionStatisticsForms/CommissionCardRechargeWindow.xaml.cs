@@ -389,7 +389,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             if (rechargeInfoModelList != null)
             {
                 // Records with a zero commission amount are left out of the list and the total.
-                rechargeInfoModelList = rechargeInfoModelList.Where(e1 => e1.f_money != 0).ToList();
+                rechargeInfoModelList = rechargeInfoModelList.Where(e1 => e1.f_money.GetValueOrDefault() != 0).ToList();
             }
 
             //判断卡的类型
