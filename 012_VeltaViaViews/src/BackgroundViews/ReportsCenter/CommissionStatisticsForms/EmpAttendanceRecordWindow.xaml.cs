@@ -161,6 +161,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         DataGridEmpAttendanceLists.Add(da);
                         da = null;
                     }
+                    DataGridEmpAttendanceLists = new List<DataGridEmpAttendance>(DataGridEmpAttendanceLists);
                 }
             }
             catch (Exception ex)
