@@ -194,7 +194,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             }
             // The list is copied into a new instance so the grid binding sees a changed reference
             // and refreshes.
-            EmpClearRecordList = new List<GarviTro.emp_clear_record>(list);
+            EmpClearRecordList = new List<GarviTro.emp_clear_record>(list ?? new List<GarviTro.emp_clear_record>());
         }
         /// <summary>
         /// 导出数据
