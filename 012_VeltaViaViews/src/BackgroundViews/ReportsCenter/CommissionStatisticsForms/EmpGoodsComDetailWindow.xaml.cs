@@ -292,8 +292,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             // The order must match the consume filter indexes in QueryData: 0 all, 1 member, 2
             // walk-in.
             this.TzxComboBoxConsumeType.Items.Add("全部");
-            this.TzxComboBoxConsumeType.Items.Add("抢钟");
-            this.TzxComboBoxConsumeType.Items.Add("点钟");
+            this.TzxComboBoxConsumeType.Items.Add("会员");
+            this.TzxComboBoxConsumeType.Items.Add("散客");
             this.TzxComboBoxConsumeType.SelectedIndex = 0;
         }
 
@@ -399,7 +399,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     //消费类型过滤
                     switch (TzxComboBoxConsumeTypeIndex)
                     {
-                        case 1: //点钟 过滤
+                        case 1: //会员 过滤
                             TheList = TheList.Where(p => p.i_mem_pk > 0).ToList();
                             break;
                         case 2://散客过滤，没有会员编号
@@ -443,7 +443,16 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         TbCommissionStatistics();
                         IsBusyVisibility = Visibility.Collapsed;
                     }));
-                });
+                }).ContinueWith(t =>
+                {
+                    var taskEx = t.Exception.GetBaseException();
+                    string taskExceptionMessage = taskEx.InnerException == null ? taskEx.Message : taskEx.InnerException.Message;
+                    LogHelper.WriteErrorLog(GetType(), "提成查询时候发生异常信息：" + taskExceptionMessage, taskEx);
+                    Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
+                    {
+                        IsBusyVisibility = Visibility.Collapsed;
+                    }));
+                }, TaskContinuationOptions.OnlyOnFaulted);
             }
             catch (Exception ex)
             {
