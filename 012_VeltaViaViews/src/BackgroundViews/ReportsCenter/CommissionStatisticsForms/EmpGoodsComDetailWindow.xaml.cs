@@ -253,7 +253,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 }
                 gmlist.AddRange(EmployeeDataList);
                 //查询所以可用员工，并且显示到下拉列表
-                this.EmployeeDataLists = gmlist;
+                this.EmployeeDataLists = new List<emp_staff_info>(gmlist);
                 this.ComboBoxStaff.SelectedIndex = 0;
             }
             catch (Exception ex)

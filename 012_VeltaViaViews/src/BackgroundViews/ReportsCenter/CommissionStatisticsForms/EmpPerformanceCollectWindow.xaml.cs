@@ -276,7 +276,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 List<emp_staff_info> staffInfoLists = EmployeeManager.Instance.GetEmployeeInfoModelLists(typePk);
                 viewEmployeeLists.AddRange(staffInfoLists);
                 //数据绑定
-                EmployeeDataLists = viewEmployeeLists;
+                EmployeeDataLists = new List<emp_staff_info>(viewEmployeeLists);
                 // Selecting the first item picks the "all" entry, so the search always has a
                 // selection after the list is reloaded.
                 ComboBoxAssign.SelectedIndex = 0;//默认选中第一个
@@ -424,9 +424,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             }
             else//按职务提成
             {
-                // Throws if the selected employee has no duty; the "all" entry built in
-                // LoadeStaffInfoList never sets i_duty_pk.
-                staffPerformanceCommissionLists = EmployeeManager.Instance.GetPerformanceCommissionModelByTypeLists(SelectEmployeeData.i_duty_pk.Value, PerformanceCommissionType);
+                // The "all" entry built in LoadeStaffInfoList never sets i_duty_pk, so -1 is
+                // passed for it, as in the employee mode.
+                staffPerformanceCommissionLists = EmployeeManager.Instance.GetPerformanceCommissionModelByTypeLists(SelectEmployeeData.i_duty_pk ?? -1, PerformanceCommissionType);
             }
             if (staffPerformanceCommissionLists == null || staffPerformanceCommissionLists.Count == 0)
             {
@@ -489,7 +489,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         }
                         else
                         {
-                            dataGridPaySetting.FrontPerformanceCommission = (individualCommission.f_end_money.Value - individualCommission.f_start_money.Value) * individualCommission.f_tc_rate.Value / 100;
+                            dataGridPaySetting.FrontPerformanceCommission = (individualCommission.f_end_money.Value - individualCommission.f_start_money.GetValueOrDefault()) * individualCommission.f_tc_rate.Value / 100;
                         }
                     }
                     else//不在则直接计算
@@ -503,8 +503,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         {
                             // Inside the tier the percentage is on the part above the lower bound.
                             // Example: tier 10000 to 20000 at 5%, sales 14000, gives (14000 -
-                            // 10000) * 5 / 100 = 200. Value throws if the bound or rate is null.
-                            dataGridPaySetting.FrontPerformanceCommission = (dataGridPaySetting.TotalMoney - individualCommission.f_start_money.Value) * individualCommission.f_tc_rate.Value / 100;
+                            // 10000) * 5 / 100 = 200. A missing lower bound counts as zero; Value
+                            // throws if the rate is null.
+                            dataGridPaySetting.FrontPerformanceCommission = (dataGridPaySetting.TotalMoney - individualCommission.f_start_money.GetValueOrDefault()) * individualCommission.f_tc_rate.Value / 100;
                         }
                     }
                     // One row is added per matching tier, so an employee spanning several tiers
@@ -572,9 +573,15 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
         {
             if(CmbDutyData != null)
             {
-                // Passes the duty pk as the typePk argument of LoadeStaffInfoList. The "all" duty
-                // entry has pk 0, which gives the same list as on load.
-                LoadeStaffInfoList(CmbDutyData.pk);
+                // Loads the same list as on load, then keeps only employees of the selected duty.
+                // The "all" duty entry has pk 0, which keeps the whole list.
+                LoadeStaffInfoList(0);
+                if (CmbDutyData.pk > 0)
+                {
+                    viewEmployeeLists.RemoveAll(s => s.pk > 0 && s.i_duty_pk != CmbDutyData.pk);
+                    EmployeeDataLists = new List<emp_staff_info>(viewEmployeeLists);
+                    ComboBoxAssign.SelectedIndex = 0;
+                }
             }
         }
 
