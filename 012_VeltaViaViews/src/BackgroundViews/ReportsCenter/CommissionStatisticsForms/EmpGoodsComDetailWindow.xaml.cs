@@ -517,10 +517,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
         /// </summary>
         private void TbCommissionStatistics()
         {
-            // The sums read .Value, so any row whose goods amount or money is null throws here.
-            // Both totals are shown rounded to whole numbers.
-            this.labelNumber.Content = this.CommissionRecordDataLists.Sum(p => p.f_goods_amount.Value).ToString("0");
-            this.labelMoney.Content = this.CommissionRecordDataLists.Sum(p => p.f_money.Value).ToString("0");
+            // A null goods amount or money counts as zero. Both totals are shown rounded to
+            // whole numbers.
+            this.labelNumber.Content = this.CommissionRecordDataLists.Sum(p => p.f_goods_amount.GetValueOrDefault()).ToString("0");
+            this.labelMoney.Content = this.CommissionRecordDataLists.Sum(p => p.f_money.GetValueOrDefault()).ToString("0");
         }
 
         private void btnQuery_Click(object sender, RoutedEventArgs e)

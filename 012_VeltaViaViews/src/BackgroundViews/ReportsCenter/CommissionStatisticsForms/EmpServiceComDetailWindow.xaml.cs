@@ -344,12 +344,12 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
         private void DoStatistic()
         {
-            // Each total calls .Value on a nullable field, so a record with a null amount throws
-            // here. An empty list sums to 0, shown as "0.000".
-            this.labelNumber.Content = (CommissionRecordDataList.Sum(a => a.EmpCommissionRecordModel.f_goods_amount.Value)).ToString("F3");
-            this.labelMoney.Content = (CommissionRecordDataList.Sum(a => a.EmpCommissionRecordModel.f_money.Value)).ToString("F3");
-            this.labelItemTotalMoney.Content = (CommissionRecordDataList.Sum(a => a.EmpCommissionRecordModel.f_goods_money.Value)).ToString("F3");
-            this.labelXfTotalMoney.Content = (CommissionRecordDataList.Sum(a => a.EmpCommissionRecordModel.f_goods_total_money.Value)).ToString("F3");
+            // Each total counts a null amount field as zero. An empty list sums to 0, shown as
+            // "0.000".
+            this.labelNumber.Content = (CommissionRecordDataList.Sum(a => a.EmpCommissionRecordModel.f_goods_amount.GetValueOrDefault())).ToString("F3");
+            this.labelMoney.Content = (CommissionRecordDataList.Sum(a => a.EmpCommissionRecordModel.f_money.GetValueOrDefault())).ToString("F3");
+            this.labelItemTotalMoney.Content = (CommissionRecordDataList.Sum(a => a.EmpCommissionRecordModel.f_goods_money.GetValueOrDefault())).ToString("F3");
+            this.labelXfTotalMoney.Content = (CommissionRecordDataList.Sum(a => a.EmpCommissionRecordModel.f_goods_total_money.GetValueOrDefault())).ToString("F3");
 
         }
 
