@@ -100,11 +100,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     decimal originalMoneyTotal = default(decimal);
                     foreach (var itemKey in itemKeys)
                     {
-                        // Item rows are drawn from the full commissionRecords list and matched on
-                        // staff and item key only. The charge-group filter above decides which
-                        // items appear, but it is not reapplied to the quantities and money summed
-                        // here.
-                        List<emp_commission_record> itemRecords = commissionRecords.Where(r =>
+                        // Item rows are drawn from the filtered staffRecords list and matched on
+                        // staff and item key. The charge-group filter above therefore applies to
+                        // the quantities and money summed here as well.
+                        List<emp_commission_record> itemRecords = staffRecords.Where(r =>
                             r.i_staff_pk == staff.pk &&
                             r.i_good_type == itemKey.i_good_type &&
                             r.i_xm_type == itemKey.i_xm_type &&
