@@ -276,9 +276,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         decimal commissionOfMoney = 0;
                         if (isAchievement)
                         {
-                            // f_salesman_money.Value throws when it is null, and this path is
+                            // A missing f_salesman_money counts as zero, and this path is
                             // taken for every order that has a salesman pk.
-                            commissionOfMoney = billData.f_salesman_money.Value;
+                            commissionOfMoney = billData.f_salesman_money.GetValueOrDefault();
                         }
                         else
                             //积分计算
