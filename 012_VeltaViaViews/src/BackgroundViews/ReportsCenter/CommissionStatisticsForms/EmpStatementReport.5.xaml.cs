@@ -71,9 +71,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         {
                             item.v_commission = item.f_commission_money.ToString();
                         }
-                        // "hh" is the 12-hour clock with no AM/PM marker, so 14:05:09 shows as
-                        // 02:05:09. Value throws if t_create_time is null.
-                        item.t_checkout = item.t_create_time.Value.ToString("hh:mm:ss");
+                        // "HH" is the 24-hour clock, so 14:05:09 shows as
+                        // 14:05:09. Value throws if t_create_time is null.
+                        item.t_checkout = item.t_create_time.Value.ToString("HH:mm:ss");
                         if (item.t_commission_operate == null)
                         {
                             // Records with no commission time fall back to their creation time, so
