@@ -382,13 +382,18 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 staffSettingModel.TotalMoney = staffSettingModel.StaffModel.f_base_pay.Value + staffSettingModel.MemDoCardCommission + staffSettingModel.MemRechargeCommission + staffSettingModel.ServeItemCommission + staffSettingModel.GoodsItemCommission + staffSettingModel.ComboItemCommission + staffSettingModel.FrontPerformanceCommission + staffSettingModel.MemRechargePerformanceCommission + staffSettingModel.ElseMoney + staffSettingModel.RecommendItemCommission + staffSettingModel.OpenRoomCommission + staffSettingModel.OpenBillCommission;
                 DataLists.Add(staffSettingModel);
             }
-            // The footer totals change only when rows exist. With an empty result they keep their
-            // previous values.
+            // The footer totals are summed from the rows. With an empty result they are reset
+            // to zero.
             if (DataLists != null && DataLists.Count > 0)
             {
 
                 this.labelsTotalWages.Content = DataLists.Sum(e => e.StaffModel.f_base_pay);
                 this.labelsTotalAmount.Content = DataLists.Sum(e => e.TotalMoney);
+            }
+            else
+            {
+                this.labelsTotalWages.Content = 0m;
+                this.labelsTotalAmount.Content = 0m;
             }
             this.IsBusyVisibility = Visibility.Collapsed;
         }
