@@ -185,7 +185,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             EmpOperationList = EmpOperationList.Where(e => e.t_create_time >= dtpStartDate.SelectedDateTime && e.t_create_time <= dtpEndDate.SelectedDateTime).ToList();
             // The constructor sets a fresh emp_staff_info here so this read is not null before a
             // selection exists.
-            if (SelectEmployeeData.pk != -1)
+            if (SelectEmployeeData != null && SelectEmployeeData.pk != -1)
             {
                 EmpOperationList = EmpOperationList.Where(e => e.i_bz_pk == SelectEmployeeData.pk).ToList();
             }
