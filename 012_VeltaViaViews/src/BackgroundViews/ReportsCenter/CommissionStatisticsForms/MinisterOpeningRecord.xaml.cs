@@ -194,7 +194,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             EmpOperationList = EmpOperationList.Where(c => c.t_create_time >= dtpStartDate.SelectedDateTime && c.t_create_time <= dtpEndDate.SelectedDateTime).ToList();
             // A pk of -1 marks the placeholder entry added in InitMinisterEmployee, so choosing it
             // leaves the list unfiltered by manager.
-            if (SelectEmployeeData.pk != -1)
+            if (SelectEmployeeData != null && SelectEmployeeData.pk != -1)
             {
                 EmpOperationList = EmpOperationList.Where(c => c.i_bz_pk == SelectEmployeeData.pk).ToList();
             }
