@@ -221,9 +221,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 model.Phone = item.v_yd_mobile;                 //电话
                 model.ReservationItemName = item.v_yd_item_name;   //预定项目
                 model.ReservationName = item.v_yd_name;         //预定人名称
-                // Uses .Value, so a row with a null t_yd_time throws here and stops the rest of
-                // the list from loading.
-                model.ReservationTime = item.t_yd_time.Value;   //预定时间
+                // A row with a null t_yd_time is read as the default DateTime value.
+                model.ReservationTime = item.t_yd_time.GetValueOrDefault();   //预定时间
                 model.RoomName = item.v_room_name;              //房台名称
                 model.RoomNo = item.v_room_no;                  //房台编号
                 model.StaffName = item.v_salesman_name;         //业务部门员工姓名
