@@ -210,10 +210,12 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         var cell = row.CreateCell(j);
                         if (j < 2)
                         {
-                            // This region is added once for j = 0 and again for j = 1, so the same
-                            // 0-1 merge is registered twice.
+                            // The 0-1 merge is registered only once, for j = 0.
                             CellRangeAddress cellRange = new CellRangeAddress(0, 0, 0, 1);
-                            sheet.AddMergedRegion(cellRange);
+                            if (j == 0)
+                            {
+                                sheet.AddMergedRegion(cellRange);
+                            }
                             cell.SetCellValue(_viewMode.Headers0[0].HeaderName);
                         }
                         else if ((j + 1) % 3 == 0)
