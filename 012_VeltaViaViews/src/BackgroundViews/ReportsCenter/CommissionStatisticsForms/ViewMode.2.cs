@@ -52,7 +52,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             this.headers1.Add(new HeaderTemplate() { ColmunIndex = 0, ColmunSpan = 0, PropertyName = "v_no", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "工号" });
             this.headers1.Add(new HeaderTemplate() { ColmunIndex = 1, ColmunSpan = 0, PropertyName = "1", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "姓名" });
             var index = 0;
-            var colmunIndex = 0;
+            var colmunIndex = 2;
             //添加  钟 钟 钟
             //单项目多列
             // Colmun Index 为 0 1 为工号和姓名，
@@ -86,11 +86,11 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                 DataSource.Columns.Add(i.ToString());
 
-                colmunIndex = i;
+                colmunIndex = i + 1;
                 index++;
             }
-            // colmunIndex holds the last per-item index from the loop. If serverList is empty the
-            // loop never runs and it stays 0.
+            // colmunIndex holds the index after the last per-item column from the loop. If serverList
+            // is empty the loop never runs and it stays 2.
             this.headers1.Add(new HeaderTemplate() { ColmunIndex = colmunIndex++, ColmunSpan = 0, PropertyName = "total_mark", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "钟数" });
             this.headers1.Add(new HeaderTemplate() { ColmunIndex = colmunIndex++, ColmunSpan = 0, PropertyName = "total_simple", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "单牌" });
             this.headers1.Add(new HeaderTemplate() { ColmunIndex = colmunIndex++, ColmunSpan = 0, PropertyName = "total_double", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "双牌" });
