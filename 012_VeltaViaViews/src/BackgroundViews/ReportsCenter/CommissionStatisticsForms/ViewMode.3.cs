@@ -254,7 +254,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 							var modelm = hyczs.FirstOrDefault(x => x.pk_billcode == czitem.pk_serial);
 							if (modelm != null)
 							{
-								cztotalmoney += modelm.f_donate_money.Value;
+								cztotalmoney += modelm.f_donate_money ?? 0;
 							}
 						}
 					}
