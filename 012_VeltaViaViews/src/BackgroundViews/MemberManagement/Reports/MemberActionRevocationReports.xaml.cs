@@ -218,7 +218,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 model.DateTime = item.t_pay_time.Value;
                 model.CardNo = item.v_card_no;
                 model.CzMoney = item.f_pay_money.Value.ToString("0.00");
-                model.ZsMoney = item.f_donate_money.Value.ToString("0.00");
+                model.ZsMoney = item.f_donate_money.GetValueOrDefault().ToString("0.00");
                 model.Revocation = "消费";
                 model.MemRecord = item;
                 model.OperationName = item.v_operator_name;
@@ -480,7 +480,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 // The reversal amount is the paid part plus the donated part; for example 100.00
                 // paid and 20.00 donated gives 120.00 taken off the total balance. Both parts must
                 // have a value here, or .Value throws.
-                decimal totalMoney = MemRecord.f_donate_money.Value + MemRecord.f_pay_money.Value;
+                decimal totalMoney = MemRecord.f_donate_money.GetValueOrDefault() + MemRecord.f_pay_money.Value;
 
                 //会员充值记录
                 mumdata.f_sc_money -= MemRecord.f_pay_money;
@@ -541,7 +541,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 {
                     VeltaVia.Modules.MemberManager.MemberManager.Instance.
                         addMemberOperatorRecord(mumdata, GarviTro.BLL.MemberManagement.MemberProfileManager.MemberOperationType.MemberOperationTypeFJZPayment,
-                            db, item.f_benci_money.Value, item.v_mark, item.f_pay_money.Value, item.f_donate_money.Value, item.f_benci_money.Value, 0);
+                            db, item.f_benci_money.Value, item.v_mark, item.f_pay_money.Value, item.f_donate_money.GetValueOrDefault(), item.f_benci_money.Value, 0);
 
                     db.SaveChanges();
                 }

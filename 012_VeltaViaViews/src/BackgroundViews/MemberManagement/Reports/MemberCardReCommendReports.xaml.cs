@@ -141,7 +141,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports {
                 czRecord = this.xfList.FirstOrDefault(e => e.v_hy_no == item.v_no && e.i_revocation_type==0 && (e.i_type==1 || (e.t_pay_time.Value.AddSeconds(pubSeconds) > pubNowTime && e.t_pay_time.Value <= pubNowTime)));
                 if(czRecord!=null)
                 {
-                    model.ZsMoney = czRecord.f_donate_money.Value.ToString("0");
+                    model.ZsMoney = czRecord.f_donate_money.GetValueOrDefault().ToString("0");
                     model.CzMoney = czRecord.f_pay_money.Value.ToString("0");
                 }
                 else{

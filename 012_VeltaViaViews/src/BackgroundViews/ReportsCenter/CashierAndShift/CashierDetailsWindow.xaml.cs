@@ -243,19 +243,19 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                                     // 100, pay 100 and donate 20 is shown as -100, -100 and -20.
                                     if (rr.f_benci_money.Value > 0) rr.f_benci_money = -rr.f_benci_money.Value;
                                     if (rr.f_pay_money.Value > 0) rr.f_pay_money = -rr.f_pay_money.Value;
-                                    if (rr.f_donate_money.Value > 0) rr.f_donate_money = -rr.f_donate_money.Value;
+                                    if (rr.f_donate_money > 0) rr.f_donate_money = -rr.f_donate_money.Value;
                                     break;
                                 case (int)GarviTro.Common.EMemOperType.MEM_OPER_JF:
                                     cardorder = "会员积分卡[" + rr.v_card_no;
                                     if (rr.f_benci_money.Value > 0) rr.f_benci_money = -rr.f_benci_money.Value;
                                     if (rr.f_pay_money.Value > 0) rr.f_pay_money = -rr.f_pay_money.Value;
-                                    if (rr.f_donate_money.Value > 0) rr.f_donate_money = -rr.f_donate_money.Value;
+                                    if (rr.f_donate_money > 0) rr.f_donate_money = -rr.f_donate_money.Value;
                                     break;
                                 case (int)GarviTro.Common.EMemOperType.MEM_OPER_ZH:
                                     cardorder = "会员账户[" + rr.v_card_no;
                                     if (rr.f_benci_money.Value > 0) rr.f_benci_money = -rr.f_benci_money.Value;
                                     if (rr.f_pay_money.Value > 0) rr.f_pay_money = -rr.f_pay_money.Value;
-                                    if (rr.f_donate_money.Value > 0) rr.f_donate_money = -rr.f_donate_money.Value;
+                                    if (rr.f_donate_money > 0) rr.f_donate_money = -rr.f_donate_money.Value;
                                     break;
                                 case (int)GarviTro.Common.EMemOperType.MEM_OPER_CB:
                                     cardorder = "会员包时卡[" + rr.v_card_no;
@@ -273,7 +273,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                             cashierDailyModel.UserName = cardorder;
                             cashierDailyModel.YSMoney = rr.f_benci_money.Value;
                             cashierDailyModel.YHMoney = rr.f_pay_money.Value;
-                            cashierDailyModel.ZKMoney = rr.f_donate_money.Value;
+                            cashierDailyModel.ZKMoney = rr.f_donate_money.GetValueOrDefault();
                             cashierDailyModel.Date = rr.t_pay_time.Value;
                             CashierDailyModelList.Add(cashierDailyModel);
                         }

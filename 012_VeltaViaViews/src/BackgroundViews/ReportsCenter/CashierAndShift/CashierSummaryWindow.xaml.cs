@@ -374,7 +374,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                                 item.f_pay_money = -item.f_pay_money.Value;
                             }
 
-                            if (item.f_donate_money.Value > 0)
+                            if (item.f_donate_money > 0)
                             {
                                 item.f_donate_money = -item.f_donate_money.Value;
                             }

@@ -90,14 +90,14 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                         // Each record's nullable amounts are read through Value, so one record
                         // with a null amount throws and ends in the catch below.
                         dtm.MemCzMoney += item.Item2.Sum(q => q.f_benci_money.Value);
-                        dtm.MemZsMoney += item.Item2.Sum(q => q.f_donate_money.Value);
+                        dtm.MemZsMoney += item.Item2.Sum(q => q.f_donate_money.GetValueOrDefault());
                         dtm.MemScMoney += item.Item2.Sum(q => q.f_pay_money.Value);
                     }
                     else
                     {
                         dtm2.Amount += item.Item2.Count();
                         dtm2.MemCzMoney += item.Item2.Sum(q => q.f_benci_money.Value);
-                        dtm2.MemZsMoney += item.Item2.Sum(q => q.f_donate_money.Value);
+                        dtm2.MemZsMoney += item.Item2.Sum(q => q.f_donate_money.GetValueOrDefault());
                         dtm2.MemScMoney += item.Item2.Sum(q => q.f_pay_money.Value);
                     }
                 }

@@ -191,9 +191,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                             if (tempPayInfo != null)
                             {
-                                // Value throws InvalidOperationException when the matched recharge
-                                // has a null gift amount.
-                                donate_money += tempPayInfo.f_donate_money.Value;
+                                // A null gift amount on the matched recharge counts as zero.
+                                donate_money += tempPayInfo.f_donate_money.GetValueOrDefault();
                             }
                         }
                     }

@@ -168,7 +168,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             mem_recharge_record reChargeModel = mems.FirstOrDefault(c => c.pk == rc.refer_pid);
                             if (reChargeModel != null)
                             {
-                                donateTotalMoney += (decimal)reChargeModel.f_donate_money;
+                                donateTotalMoney += reChargeModel.f_donate_money.GetValueOrDefault();
                             }
                         }
                     }

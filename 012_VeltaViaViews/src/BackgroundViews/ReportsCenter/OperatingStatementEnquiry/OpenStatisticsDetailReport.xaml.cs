@@ -371,7 +371,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                         // 退卡数 is the negated sum of the records with operation type -1. For
                         // example, pay amounts 100 and 50 show as -150.00.
                         this.SellMarginDataLists[6].Specs = (0 - huiKaTuiKa_lists.Sum(b => b.f_pay_money.Value)).ToString("f2");
-                        this.SellMarginDataLists[6].Assistantcode = (0 - huiKaTuiKa_lists.Sum(b => b.f_donate_money.Value)).ToString("f2");
+                        this.SellMarginDataLists[6].Assistantcode = (0 - huiKaTuiKa_lists.Sum(b => b.f_donate_money.GetValueOrDefault())).ToString("f2");
                         this.SellMarginDataLists[6].UnitName = (0 - huiKaTuiKa_lists.Sum(b => b.f_benci_money.Value)).ToString("f2");
                     }
                 }
@@ -615,7 +615,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 
             BusinessStatisticsDetailReport BS = new BusinessStatisticsDetailReport();
             BS.hyczShiChongMoney = this.hycz_lists.Where(a => a.i_operation_type == 9).Sum(a => a.f_pay_money.Value);
-            BS.hyczZengSongMoney = this.hycz_lists.Where(a => a.i_operation_type == 9).Sum(a => a.f_donate_money.Value);
+            BS.hyczZengSongMoney = this.hycz_lists.Where(a => a.i_operation_type == 9).Sum(a => a.f_donate_money.GetValueOrDefault());
             BS.hyczTatolMoney = this.hycz_lists.Where(a => a.i_operation_type == 9).Sum(a => a.f_benci_money.Value);
             BS.hyChongCiMoney = huiyuanchongshianjin_lists.Where(a => a.i_type != 1).Sum(a => a.f_pay_money.Value);
             // With no protocol records, 还款 stays at its default value.
@@ -628,7 +628,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             BS.hyQuKuanMoney = 0 - this.hycz_lists.Where(a => a.i_operation_type == 5 || a.i_operation_type == 6).Sum(a => a.f_benci_money.Value);
 
             BS.hychShiShouMoney = 0 - this.hycz_lists.Where(a => a.i_operation_type == 8).Sum(a => a.f_pay_money.Value);
-            BS.hychZengSongMoney = 0 - this.hycz_lists.Where(a => a.i_operation_type == 8).Sum(a => a.f_donate_money.Value);
+            BS.hychZengSongMoney = 0 - this.hycz_lists.Where(a => a.i_operation_type == 8).Sum(a => a.f_donate_money.GetValueOrDefault());
             BS.hychTatolMoney = 0 - this.hycz_lists.Where(a => a.i_operation_type == 8).Sum(a => a.f_benci_money.Value);
             decimal huiKaTk = 0;
             if (zhifuSumList_pays != null)
