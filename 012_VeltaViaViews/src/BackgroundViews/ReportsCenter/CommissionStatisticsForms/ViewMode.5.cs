@@ -130,13 +130,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         Convert.ToInt32(buyList.Where(c => c.f_emp_pid == emMode.pk && c.pk_type == (int)EmComType.GuestRoomCommission && c.i_business_type == (int)EmCommissionType.Room).Sum(c => c.f_commission_money));//包厢提成
 
                     dr[emp_commission_record.EnumFields.f_commission_goods.ToString()] =
-                        Convert.ToInt32(buyList.Where(c => c.f_emp_pid == emMode.pk && c.pk_type == (int)EmComType.GuestRoomCommission && c.i_business_type == (int)EmCommissionType.Commodity).Sum(c => c.f_goods_money));//商品提成
+                        Convert.ToInt32(buyList.Where(c => c.f_emp_pid == emMode.pk && c.pk_type == (int)EmComType.GuestRoomCommission && c.i_business_type == (int)EmCommissionType.Commodity).Sum(c => c.f_commission_money));//商品提成
 
                     dr[emp_commission_record.EnumFields.f_commission_recharge.ToString()] =
-                        Convert.ToInt32(buyList.Where(c => c.f_emp_pid == emMode.pk && c.pk_type == (int)EmComType.GuestRoomCommission && c.i_business_type == (int)EmCommissionType.Recharge).Sum(c => c.f_goods_money));//充值提成
+                        Convert.ToInt32(buyList.Where(c => c.f_emp_pid == emMode.pk && c.pk_type == (int)EmComType.GuestRoomCommission && c.i_business_type == (int)EmCommissionType.Recharge).Sum(c => c.f_commission_money));//充值提成
 
                     dr[emp_commission_record.EnumFields.f_commission_add_clock.ToString()] =
-                        Convert.ToInt32(buyList.Where(c => c.f_emp_pid == emMode.pk && c.pk_type == (int)EmComType.GuestRoomCommission && c.i_business_type == (int)EmCommissionType.ExtendDurationItems).Sum(c => c.f_goods_money));//加钟提成
+                        Convert.ToInt32(buyList.Where(c => c.f_emp_pid == emMode.pk && c.pk_type == (int)EmComType.GuestRoomCommission && c.i_business_type == (int)EmCommissionType.ExtendDurationItems).Sum(c => c.f_commission_money));//加钟提成
 
                     // Commission performance counts only the Recharge and BuyMenber business
                     // types.
