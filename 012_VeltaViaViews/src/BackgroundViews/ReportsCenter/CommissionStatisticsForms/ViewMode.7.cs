@@ -67,7 +67,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             headers1.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 0, PropertyName = "colmun0", ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "工号" });
             headers1.Add(new HeaderTemplate { ColmunIndex = 1, ColmunSpan = 0, PropertyName = "colmun1".ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "姓名" });
             int GoodIndex = 0;
-            var i2 = 1;
+            var i2 = 2;
             // Each pass adds six columns and moves the index forward by six, five steps inside the
             // body plus the loop's own step. The DataTable column names are the index as text, for
             // example "2" to "19" for three product types. PropertyName must equal the column name
@@ -91,7 +91,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 Index2++;
                 headers1.Add(new HeaderTemplate { ColmunIndex = Index2, ColmunSpan = 0, PropertyName = (Index2).ToString(), ColmunUnitType = "Text", ColmunWidth = 1, HeaderName = "总金额" });
                 DataSource.Columns.Add((Index2).ToString());
-                i2 = Index2;
+                i2 = Index2 + 1;
                 GoodIndex++;
             }
             // The overall columns use fixed names rather than numbers, so they cannot collide with
