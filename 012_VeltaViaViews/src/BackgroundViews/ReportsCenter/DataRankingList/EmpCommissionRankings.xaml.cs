@@ -108,6 +108,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList {
                 } catch (System.Exception exp) {
                     string errorMessage = (exp.InnerException == null) ? exp.Message : exp.InnerException.Message;
                     QuaviNex.Log.LogHelper.WriteErrorLog(typeof(EmpCommissionRankings), "员工提成排行榜:" + errorMessage, exp);
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => {
+                        this.IsBusyVisibility = System.Windows.Visibility.Collapsed;
+                        FenteTia.MessageBoxs.ZenrarenMessageBox.Show("员工提成排行榜:" + errorMessage, "提示");
+                    }));
                 }
             });
         }
