@@ -115,8 +115,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList
                         lbOperationCount.Content = GoodsConsumptionModelList.Count().ToString();
                         lbTotalAmount.Content = GoodsConsumptionModelList.Sum(e => e.GoodsConsumerAmount).ToString("N2");
                         lbTotalMoney.Content = GoodsConsumptionModelList.Sum(e => e.GoodsConsumerMoney).ToString("N2");
-                        // The busy overlay is hidden only on success; if the query throws, the
-                        // catch below logs the error but leaves the overlay visible.
+                        // The busy overlay is hidden here on success; if the query throws, the
+                        // catch below logs the error, hides the overlay and informs the user.
                         IsBusyVisibility = Visibility.Collapsed;
                     }));
                 }
@@ -126,6 +126,11 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList
                     // underlying database error rather than a wrapper message.
                     string errorMsg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                     LogHelper.WriteErrorLog(GetType(), "商品消费排名加载异常：" + errorMsg, ex);
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(delegate
+                    {
+                        IsBusyVisibility = Visibility.Collapsed;
+                        MessageBoxHelper.ShowInformationMessageBox("商品消费排名加载异常：" + errorMsg, "提示");
+                    }));
                 }
             });
         }
