@@ -101,11 +101,16 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList
                 }
                 catch (Exception ex)
                 {
-                    // When the query throws, only the log is written: the busy mask is never
-                    // collapsed here, so the window stays covered until another load succeeds.
+                    // When the query throws, the error is logged, the busy mask is collapsed and
+                    // the user is told that loading failed.
                     string innerExceptionMesssage = (ex.InnerException == null) ? ex.Message : ex.InnerException.Message;
 
                     LogHelper.WriteErrorLog(typeof(MemberConsumerRankings), "获取会员信息出现错误_30_:" + innerExceptionMesssage, ex);
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        IsBusyVisibility = Visibility.Collapsed;
+                        MessageBoxHelper.ShowMessageDialog("获取会员消费记录出现错误", this.Title);
+                    }));
                 }
 
             });
