@@ -54,7 +54,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList
         }
 
         /// <summary>
-        /// The mask starts out visible and is hidden only after a successful load completes.
+        /// The mask starts out visible and is hidden once a load completes or fails.
         /// </summary>
         private Visibility _isBusyVisibility = Visibility.Visible;
 
@@ -140,12 +140,15 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList
 
                 catch (Exception ex)
                 {
-                    // If the load throws, only the error is logged. The dispatcher block is never
-                    // reached, so IsBusyVisibility stays Visible and the loading mask keeps
-                    // covering the window.
+                    // If the load throws, the error is logged and the loading mask is hidden
+                    // through the dispatcher so the window stays usable.
                     string msg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                     QuaviNex.Log.LogHelper.WriteErrorLog(this.GetType(),
                         "商品销售排行数据加载发生异常-->" + msg, ex);
+                    Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Action)(() =>
+                    {
+                        IsBusyVisibility = Visibility.Collapsed;
+                    }));
                 }
             });
         }
