@@ -429,10 +429,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
             List<base_goods_type> listItemTypes = GoodsManagement.Instance.GetTypeModelList(0);
             // The first type whose parent is "00" is placed as the group heading. All other types
             // of that group follow it, with their names prefixed by dashes to look indented. If no
-            // such type exists, a null entry is added. The dashes change v_name on the loaded
+            // such type exists, no heading is added. The dashes change v_name on the loaded
             // objects themselves.
             base_goods_type hand = listItemTypes.Where(e => e.v_parent_no == "00").FirstOrDefault();
-            m_goodsTypeLists.Add(hand);
+            if (hand != null) m_goodsTypeLists.Add(hand);
             listItemTypes.Remove(hand);
             foreach (base_goods_type item in listItemTypes)
             {
@@ -444,7 +444,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
             // first.
             listItemTypes = GoodsManagement.Instance.GetTypeModelList(1);
             base_goods_type other = listItemTypes.Where(e => e.v_parent_no == "00").FirstOrDefault();
-            m_goodsTypeLists.Add(other);
+            if (other != null) m_goodsTypeLists.Add(other);
             listItemTypes.Remove(other);
             foreach (base_goods_type item in listItemTypes)
             {
@@ -808,7 +808,6 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
                     }
                     else
                     {
-                        item2.v_order_no = "";
                         dgSetting.BillData.v_no = "";
                         dgSetting.BillData.v_room_no = "";
                         dgSetting.BillItems = item2;
@@ -816,6 +815,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
                         dgSetting.BillData.t_return_back_time = null;
                         dgSetting.Fkime = null;
                         bill_order_data orderdata = OrderLists.Where(e => e.v_no == item2.v_order_no).FirstOrDefault();
+                        item2.v_order_no = "";
                         if (orderdata != null)
                         {
                             dgSetting.BillData.v_hand_no = orderdata.v_hand_no; dgSetting.BillData.v_room_name = item.v_room_name;
