@@ -448,10 +448,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
                 
                 if (yxy > 0)
                 {
-                    // With a cashier selected, orders whose checkout pk is still null throw here
-                    // on .Value; the exception is caught and logged below and the grid stays
-                    // cleared.
-                    orderDataLists = orderDataLists.Where(e => e.i_checkout_pk.Value == yxy).ToList();
+                    // With a cashier selected, orders whose checkout pk is still null are left out.
+                    orderDataLists = orderDataLists.Where(e => e.i_checkout_pk == yxy).ToList();
                 }
 
                 decimal currentPayMoney = new decimal();

@@ -702,7 +702,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
             {
                 // Each filter narrows the list left by the previous one, so all filters that are
                 // given must match together.
-                orderDatas = orderDatas.Where(e => e.i_checkout_pk.Value == SelectUserAccountData.pk).ToList();
+                orderDatas = orderDatas.Where(e => e.i_checkout_pk == SelectUserAccountData.pk).ToList();
             }
             string billNo = textBillsNo.Text.Trim();
             if (!string.IsNullOrEmpty(billNo))
