@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using FenteTia.Controls.ComboBoxs;
 using FenteTia.Template;
@@ -420,9 +421,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
 
                 if (SelectHandData != null && SelectHandData.pk > 0)
                 {
-                    // Matches by substring on the pk text, so selecting pk 1 also matches a
-                    // v_hand_pk that contains "11" or "21".
-                    timeBills = timeBills.Where(e => e.v_hand_pk != null && e.v_hand_pk.Contains(SelectHandData.pk.ToString())).ToList();
+                    // Splits v_hand_pk on non-digit characters and compares each whole pk with
+                    // the selected one, so selecting pk 1 does not match "11" or "21".
+                    timeBills = timeBills.Where(e => e.v_hand_pk != null && Regex.Split(e.v_hand_pk, @"\D+").Contains(SelectHandData.pk.ToString())).ToList();
                 }
                 if(SelectYXYData != null && SelectYXYData.pk > 0)
                 {
@@ -506,14 +507,19 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
                 }
 
 
-                // The totals are only written when there are rows. On an empty result the labels
-                // keep the previous query's values.
+                // The totals are summed when there are rows. On an empty result the labels are
+                // reset to zero.
                 if (RoomStatusDataLists != null && RoomStatusDataLists.Count > 0)
                 {
                     // Sums item quantity and item received amount over every row, including rows
                     // whose BillData is null.
                     labelsTotalQuantity.Content = RoomStatusDataLists.Sum(e => e.BillItems.f_amount);
                     labelsTotalAmount.Content = RoomStatusDataLists.Sum(e => e.BillItems.f_total_money);
+                }
+                else
+                {
+                    labelsTotalQuantity.Content = 0;
+                    labelsTotalAmount.Content = 0;
                 }
 
             }
