@@ -763,8 +763,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GoodsServeSell
                 }
                 tsetting.RoomMoney = item.f_room_money.Value;
                 tsetting.FWFMoney = item.f_fwf_money.Value;
-                tsetting.SSRoomMoney = billInfoInfo.f_checkout_room_money.Value;
-                tsetting.SSFWFMoney = billInfoInfo.f_checkout_fwf_money.Value;
+                tsetting.SSRoomMoney = billInfoInfo != null ? billInfoInfo.f_checkout_room_money.Value : 0;
+                tsetting.SSFWFMoney = billInfoInfo != null ? billInfoInfo.f_checkout_fwf_money.Value : 0;
                 if (tmpBillInfos != null)
                 {
                     // A second lookup finds the first checkout row for this bill with a positive
