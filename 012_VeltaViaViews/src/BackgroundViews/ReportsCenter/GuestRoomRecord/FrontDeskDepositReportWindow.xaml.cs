@@ -149,7 +149,11 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GuestRoomRecord
                 if (!string.IsNullOrEmpty(ZenrarenTextBoxExCertificateNo.Text))
                 { 
 
-                        bill_depositList = bill_depositList.Where(e => e.v_dd_no == ZenrarenTextBoxExCertificateNo.Text).ToList();
+                        if (bill_depositList.Any(e => e.v_dd_no == ZenrarenTextBoxExCertificateNo.Text))
+                        {
+                            bill_depositList = bill_depositList.Where(e => e.v_dd_no == ZenrarenTextBoxExCertificateNo.Text).ToList();
+                            name = null;
+                        }
                 }
                 List<bill_deposit_data> bill_depositList_temp = null;
                 List<guest_room_checking_in_info> guestRoomInfoModelLists = GuestRoomManager.Instance.GetGuestRoomInfoModelLists(beginTime, endTime);
