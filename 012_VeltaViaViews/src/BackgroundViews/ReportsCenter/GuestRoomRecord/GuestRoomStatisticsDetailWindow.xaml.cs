@@ -91,8 +91,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.GuestRoomRecord
         /// </summary>
         public void loadDataGrid()
         {
-            // This clears the list the grid currently holds before the new one replaces it.
-            CheckInfoList.Clear();
+            // This assigns an empty list first, so the grid shows no rows if the load ends early.
+            CheckInfoList = new List<RoomCheckInfoModelClass>();
 
             var checkInfoList1 = new List<RoomCheckInfoModelClass>();
 
