@@ -722,7 +722,7 @@ namespace ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager
             List<base_equipment_record> equipmentRecordModelList = EquipmentRentoutManager.Instance.GetEquipmentRecordModelList(order_data.v_no);
             if (equipmentRecordModelList != null && equipmentRecordModelList.Count > 0)
             {
-                billCheckPrintModel.QCTotalMoeny = equipmentRecordModelList.Sum(m => m.f_price.Value);
+                billCheckPrintModel.QCTotalMoeny = equipmentRecordModelList.Sum(m => m.f_price.GetValueOrDefault());
             }
 
             // 备注信息
@@ -1455,7 +1455,7 @@ namespace ElmeVia.Modules.CheckOutPrint.CheckOutPrintManager
             List<base_equipment_record> equipmentRecordModelList = EquipmentRentoutManager.Instance.GetEquipmentRecordModelList(order_data.v_no);
             if (equipmentRecordModelList!=null && equipmentRecordModelList.Count>0)
             {
-                checkInfoModel.QCTotalMoeny = equipmentRecordModelList.Sum(m => m.f_price.Value);
+                checkInfoModel.QCTotalMoeny = equipmentRecordModelList.Sum(m => m.f_price.GetValueOrDefault());
             }
 
             // 服务账单总金额  

@@ -558,7 +558,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             List<base_equipment_record> equipmentModels = GarviTro.BLL.BaseDataManagement.EquipmentRentoutManager.Instance.GetEquipmentRecordModelList(Model.v_no);
             if (equipmentModels != null && equipmentModels.Count > 0)
             {
-                resultModel.QCTotalMoeny = equipmentModels.Sum(o => o.f_price.Value);
+                resultModel.QCTotalMoeny = equipmentModels.Sum(o => o.f_price.GetValueOrDefault());
             }
             string billRemark = Model.v_mark;
             // Cuts off everything from the remark-edit marker onward, so only the text before the
@@ -972,7 +972,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             List<base_equipment_record> equipmentModels = EquipmentRentoutManager.Instance.GetEquipmentRecordModelList(Model.v_no);
             if (equipmentModels != null && equipmentModels.Count > 0)
             {
-                resultModel.QCTotalMoeny = equipmentModels.Sum(o => o.f_price.Value);
+                resultModel.QCTotalMoeny = equipmentModels.Sum(o => o.f_price.GetValueOrDefault());
             }
             List<bill_order_emp_time_rules> empTimeRules = BillOrderEmpTimeRuleManager.Instance.GetBillOrderEmpTimeRuleList(Model.v_no);
             if (empTimeRules != null && empTimeRules.Count > 0)

@@ -120,7 +120,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
                 {
                     labTotalNum.Content = EquipmentRecordsList.Count();
                     // The sum is shown with two decimals, so 12.5 + 3 gives "15.50".
-                    labTotalMoney.Content = EquipmentRecordsList.Sum(e => e.f_price.Value).ToString("0.00") ;
+                    labTotalMoney.Content = EquipmentRecordsList.Sum(e => e.f_price.GetValueOrDefault()).ToString("0.00") ;
 
                 }
                 else

@@ -521,7 +521,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                 // Equipment records are matched to each bill by v_dd_no. Original price minus
                 // charged price becomes the rental difference.
                 FoodMoneytype += base_equipment_records.Where(e => e.v_dd_no == item.v_no).Sum(e => e.f_original_price.Value);
-                BeverageMoneytype += base_equipment_records.Where(e => e.v_dd_no == item.v_no).Sum(e => e.f_price.Value);
+                BeverageMoneytype += base_equipment_records.Where(e => e.v_dd_no == item.v_no).Sum(e => e.f_price.GetValueOrDefault());
                 GrossProfitMargintype += bill_checkout_info.f_moling_money.Value + bill_checkout_info.f_fixed_discount.Value;
             }
 
