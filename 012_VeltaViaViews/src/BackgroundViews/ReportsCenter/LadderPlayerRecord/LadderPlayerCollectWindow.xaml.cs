@@ -151,10 +151,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
             //显示加载遮罩
             IsBusyVisibility = Visibility.Visible;
 
-            // The list is cleared in place and only replaced when rows are found. If the query
-            // returns nothing, the grid keeps the cleared instance and the labels fall through to
-            // the zero branch.
-            EmpTimeRuleList.Clear();
+            // The list is replaced with an empty one first, and replaced again when rows are found.
+            // If the query returns nothing, the grid shows the empty list and the labels fall
+            // through to the zero branch.
+            EmpTimeRuleList = new List<EmpTimeRule>();
 
             //获取开始时间 和 结束时间
             DateTime startDate = dtpStartDate.SelectedDateTime;
@@ -176,8 +176,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
             List<bill_order_data> billOrderList = listTemp.Where(e => e.i_status == (int)ElmeVia.Modules.CheckoutManager.BillsStatus.BillsStatusJieZhang).ToList(); //只需要完成状态的订单
 
             // Maps each staff pk to the orders that person worked on. If one order has several
-            // time-rule rows for the same staff pk, that order is added once per row, so its
-            // amount counts more than once in that person's total.
+            // time-rule rows for the same staff pk, that order is still added only once.
             Dictionary<int, List<bill_order_data>> empbillOrderDataDic = new Dictionary<int, List<bill_order_data>>();
             if (billOrderList != null)
             {
@@ -200,7 +199,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
                             else
                             {
                                 tempList = empbillOrderDataDic[orl.i_emp_pk.Value];
-                                tempList.Add(item);
+                                if (!tempList.Contains(item)) tempList.Add(item);
                                 empbillOrderDataDic[orl.i_emp_pk.Value]=tempList;
                             }
                         }
