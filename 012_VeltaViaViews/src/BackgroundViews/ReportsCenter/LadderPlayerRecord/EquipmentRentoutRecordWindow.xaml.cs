@@ -76,7 +76,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
         /// </summary>
         private void QueryEquipmentRentoutRecord()
         {
-            EquipmentRecordsList.Clear();
+            EquipmentRecordsList = new List<base_equipment_record>();
             string assetNo = ((System.Windows.Controls.TextBox)textQuery).Text;
             // 获得所有订单记录信息
             List<base_equipment_record> tempEquipRecordsList = new List<base_equipment_record>();

@@ -10,8 +10,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
     public partial class LadderPlayerDetailWindow : FenteTia.Template.WindowBase
     {
         /// <summary>
-        /// Holds the rows bound to the grid. LoadData clears it in place and replaces it only when
-        /// completed orders exist, so the grid may show cleared data without a change notice.
+        /// Holds the rows bound to the grid. LoadData first replaces it with an empty list and again
+        /// when completed orders exist, so each change raises a notice.
         /// </summary>
         private List<EmpLadderPlayerClass> empPlayerList;
         private List<GarviTro.emp_staff_info> staffInfoList;
@@ -161,7 +161,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
         /// </summary>
         private void LoadData()
         {
-            EmpPlayerList.Clear();
+            EmpPlayerList = new List<EmpLadderPlayerClass>();
             DateTime StartTime = dtpStartDate.SelectedDateTime;
             DateTime EndTime = dtpEndDate.SelectedDateTime;
             // An inverted range only shows a warning. The grid was already cleared above, but the
@@ -209,7 +209,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
                         }
                     }
                     // This assignment raises the change notice. When no completed orders exist,
-                    // the cleared list stays bound instead.
+                    // the empty list assigned at the top stays bound instead.
                     EmpPlayerList = dataList;
                 }
 

@@ -180,7 +180,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
         private void SearchCommission()
         {
            
-            LadderTcDetailInfosList.Clear();
+            LadderTcDetailInfosList = new List<LadderTcDetailInfo>();
 
             // The snapping is repeated on every search, so times the user picked by hand are also
             // widened to business-day bounds before querying. The pickers show the snapped values

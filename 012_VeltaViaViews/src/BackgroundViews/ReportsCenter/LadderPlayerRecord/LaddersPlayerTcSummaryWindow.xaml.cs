@@ -133,10 +133,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
 
         private void conditionSearch()
         {
-            // This clears the current list in place before validation. If the start time is later
-            // than the end time, the early return leaves the grid bound to an empty but unchanged
-            // list instance.
-            LadderPlayerList.Clear();
+            // This replaces the list with an empty one before validation, so if the start time is
+            // later than the end time the early return leaves the grid showing no rows.
+            LadderPlayerList = new List<LadderPlayerCommission>();
             var startTime = this.dtpStartDate.SelectedDateTime;
             var endTime = this.dtpEndDate.SelectedDateTime;
             if (startTime>endTime)
