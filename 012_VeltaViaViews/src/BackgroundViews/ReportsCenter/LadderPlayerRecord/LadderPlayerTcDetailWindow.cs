@@ -209,10 +209,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.LadderPlayerRecord
             foreach (var item in commissionList)
             {
                 detailModel = new LadderTcDetailInfo();
-                // The staff row is looked up in the currently shown, possibly search-filtered
-                // list. An employee filtered out of the combo box therefore shows with blank
-                // number and name.
-                detailModel.staffModel=  StaffInfoList.FirstOrDefault(e => e.pk == item.i_staff_pk);
+                // The staff row is looked up in the full staff list, not the search-filtered one,
+                // so an employee filtered out of the combo box still shows number and name.
+                detailModel.staffModel=  _allStaffInfoList.FirstOrDefault(e => e.pk == item.i_staff_pk);
                 detailModel.orderData = orderDataList.FirstOrDefault(e => e.v_no == item.v_dd_no);
                 detailModel.commissionModel = item;
 
