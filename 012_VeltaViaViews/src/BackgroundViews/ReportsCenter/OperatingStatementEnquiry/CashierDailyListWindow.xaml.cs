@@ -144,6 +144,11 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 				{
 					string text = ((ex.InnerException == null) ? ex.Message : ex.InnerException.Message);
 					LogHelper.WriteErrorLog(typeof(CashierDailyListWindow), "CashierDailyListWindow初始化数据错误：" + text, ex);
+					Application.Current.Dispatcher.BeginInvoke((Action)delegate
+					{
+						IsBusyVisibility = Visibility.Collapsed;
+						MessageBoxHelper.ShowMessageBoxInfo("查询数据失败：" + text, "提示");
+					});
 				}
 			});
 		}
@@ -554,6 +559,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					lbYHTotalMoney.Content = dataRow["cyMoney"];
 					lbZKTotalMoney.Content = dataRow["maliMoney"];
 					lbJmFjTotalMoney.Content = dataRow["yhMoney"];
+					DataSource.Rows.Add(dataRow);
 				}
 				else
 				{
