@@ -225,7 +225,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     // DayOfWeek counts Sunday as 0, so the week starts on Sunday. On a Wednesday
                     // (3), the start moves back 3 days.
                     dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays(0 - Convert.ToInt16(DateTime.Now.DayOfWeek)).ToString("yyyy-MM-dd"));
-                    dtpEndDate.SelectedDateTime = DateTime.Parse((DateTime.Now.AddDays(0 - Convert.ToInt16(DateTime.Now.DayOfWeek))).ToString("yyyy-MM-dd") + " 23:59");
+                    dtpEndDate.SelectedDateTime = DateTime.Parse((DateTime.Today).ToString("yyyy-MM-dd") + " 23:59");
                     break;
                 case "上周统计":
                     // Last week runs from Sunday minus 7 days to Saturday (6 - day - 7). On a
@@ -240,8 +240,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     dtpEndDate.SelectedDateTime = DateTime.Parse((DateTime.Today).ToString("yyyy-MM-dd") + " 23:59");
                     break;
                 case "上月统计":
-                    dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-1"));
-                    dtpEndDate.SelectedDateTime = DateTime.Parse((DateTime.Today).ToString("yyyy-MM-dd") + " 23:59");
+                    dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddMonths(-1).ToString("yyyy-MM-1"));
+                    dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Parse(DateTime.Now.ToString("yyyy-MM-1")).AddDays(-1).ToString("yyyy-MM-dd") + " 23:59");
                     break;
                 default:
                     break;
