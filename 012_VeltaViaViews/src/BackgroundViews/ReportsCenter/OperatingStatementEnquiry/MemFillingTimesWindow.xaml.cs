@@ -114,13 +114,23 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                         RechargeTimeList =
                             MemberProfileManager.Instance.GetModelListRechargeTimeDetailList(
                                 startTime, endTime, 1, keyWord);
-                        // Unlike the load path, results here are shown and summed with their
-                        // stored sign. When the query returns null or an empty list, the total
-                        // label keeps the value from the previous query.
+                        // As in the load path, the stored sign is flipped so results are shown and
+                        // summed as positive amounts. When the query returns null or an empty list,
+                        // the total label is reset to zero.
                         if (RechargeTimeList != null && RechargeTimeList.Count > 0)
                         {
+                            foreach (var r in RechargeTimeList)
+                            {
+                                r.i_good_time = -r.i_good_time;
+                            }
+
+                            RechargeTimeList = RechargeTimeList;
                             TotalConsumptionTimes.Content =
                                 RechargeTimeList.Sum(r => r.i_good_time);
+                        }
+                        else
+                        {
+                            TotalConsumptionTimes.Content = 0;
                         }
                     }));
                 SystemLogger.InsertLoggerToSystem("报表统计",
@@ -175,10 +185,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                 case "上月":
                     dtpStartDate.SelectedDateTime =
                         DateTime.Parse(DateTime.Now.AddMonths(-1).ToString("yyyy-MM") + "-01");
-                    // This end date is today, not the last day of the previous month, so the range
-                    // runs from the first of last month up to now.
+                    // This end date is the last second of the previous month, so the range covers
+                    // only last month.
                     dtpEndDate.SelectedDateTime =
-                        DateTime.Parse(DateTime.Today.ToString("yyyy-MM-dd") + " 23:59:59");
+                        DateTime.Parse(DateTime.Now.ToString("yyyy-MM") + "-01").AddSeconds(-1);
                     break;
             }
 
