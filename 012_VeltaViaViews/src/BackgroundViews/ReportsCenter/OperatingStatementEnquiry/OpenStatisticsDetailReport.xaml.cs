@@ -234,16 +234,16 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     this.dtpEndDate.SelectedDateTime = DateTime.Parse(System.DateTime.Now.AddDays(-2).ToString("yyyy-MM-dd") + " 23:59:59");
                     break;
                 case "本周":
-                    // The week starts on Monday. For example, on a Wednesday (3) the offset is 1 -
-                    // 3 = -2.
-                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(System.DateTime.Now.AddDays(1 - Convert.ToInt32(System.DateTime.Now.DayOfWeek.ToString("d"))).ToString("yyyy-MM-dd"));
+                    // The week starts on Monday. For example, on a Wednesday (3) the offset is -2,
+                    // and on a Sunday (0) it is -6.
+                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(System.DateTime.Now.AddDays(0 - (Convert.ToInt32(System.DateTime.Now.DayOfWeek.ToString("d")) + 6) % 7).ToString("yyyy-MM-dd"));
                     this.dtpEndDate.SelectedDateTime = DateTime.Parse(System.DateTime.Today.ToString("yyyy-MM-dd") + " 23:59:59");
                     break;
                 case "上周":
                     // Last week runs from the Monday seven days before this week's Monday to the
                     // Sunday just before it.
-                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(System.DateTime.Now.AddDays(Convert.ToDouble(1 - Convert.ToInt16(System.DateTime.Now.DayOfWeek)) - 7).ToString("yyyy-MM-dd"));
-                    this.dtpEndDate.SelectedDateTime = DateTime.Parse(System.DateTime.Now.AddDays(Convert.ToDouble(0 - Convert.ToInt16(System.DateTime.Now.DayOfWeek))).ToString("yyyy-MM-dd") + " 23:59:59");
+                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(System.DateTime.Now.AddDays(Convert.ToDouble(0 - (Convert.ToInt16(System.DateTime.Now.DayOfWeek) + 6) % 7) - 7).ToString("yyyy-MM-dd"));
+                    this.dtpEndDate.SelectedDateTime = DateTime.Parse(System.DateTime.Now.AddDays(Convert.ToDouble(0 - (Convert.ToInt16(System.DateTime.Now.DayOfWeek) + 6) % 7) - 1).ToString("yyyy-MM-dd") + " 23:59:59");
                     break;
                 case "本月":
                     this.dtpStartDate.SelectedDateTime = DateTime.Parse(System.DateTime.Now.ToString("yyyy-MM") + "-01");
