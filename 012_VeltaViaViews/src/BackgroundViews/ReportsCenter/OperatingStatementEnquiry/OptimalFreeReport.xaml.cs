@@ -133,7 +133,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
             {
                 IsBusyVisibility = Visibility.Visible;
                 // The work runs on a pool thread. Exceptions thrown inside the task are not caught
-                // by the surrounding try, so an error in there leaves the loading mask showing.
+                // by the surrounding try; a continuation logs them and hides the loading mask.
                 Task.Factory.StartNew(delegate
                 {
                     List<OptimalFreeReportModel> optimalFreeReportModels = new List<OptimalFreeReportModel>();
@@ -252,8 +252,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                             // appended, they are included in these sums too.
                             labelsTotalAmount.Content = optimalFreeReportModels.Sum(a => a.Amount).ToString("#0.00");
                             labelsJmAmount.Content = optimalFreeReportModels.Sum(a => a.JMAmount).ToString("#0.00");
-                            labelsYouMianMoney.Content = optimalFreeReportModels.Sum(a => a.GrossProfitMargin).ToString("#0.00");
-                            labelsXiaoShouMoney.Content = optimalFreeReportModels.Sum(a => a.Totalmoney).ToString("#0.00");
+                            labelsYouMianMoney.Content = optimalFreeReportModels.Where(a => a.StrName != "合计").Sum(a => a.GrossProfitMargin).ToString("#0.00");
+                            labelsXiaoShouMoney.Content = optimalFreeReportModels.Where(a => a.StrName != "合计").Sum(a => a.Totalmoney).ToString("#0.00");
                         }
                         else
                         {
@@ -268,7 +268,15 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 
                     }));
 
-                });
+                }).ContinueWith(t =>
+                {
+                    Exception ex = t.Exception.InnerException ?? t.Exception;
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(delegate
+                    {
+                        IsBusyVisibility = Visibility.Collapsed;
+                    }));
+                    LogHelper.WriteErrorLog(this.GetType(), "获取最优收益明细报表" + ex.Message, ex);
+                }, TaskContinuationOptions.OnlyOnFaulted);
 
             }
             catch (Exception exc)
@@ -380,7 +388,15 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 
                     }));
 
-                });
+                }).ContinueWith(t =>
+                {
+                    Exception ex = t.Exception.InnerException ?? t.Exception;
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(delegate
+                    {
+                        IsBusyVisibility = Visibility.Collapsed;
+                    }));
+                    LogHelper.WriteErrorLog(this.GetType(), "获取最优收益明细报表" + ex.Message, ex);
+                }, TaskContinuationOptions.OnlyOnFaulted);
 
             }
             catch (Exception exc)
