@@ -361,6 +361,12 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     });
                     DataSource.Columns.Add(("PaymemRechargeAccount" + filedName).ToString());
                 }
+                // Every column except headTitle holds numbers, so the sums below can read them as double.
+                // A cell no version branch fills (cz_money in 零售版) defaults to 0.
+                foreach (DataColumn c in DataSource.Columns)
+                {
+                    if (c.ColumnName != "headTitle") { c.DataType = typeof(double); c.DefaultValue = 0d; }
+                }
                 // Each label in labelList becomes one row, and each row's time window is rebuilt
                 // from that label.
                 DataRow row = null;
@@ -550,14 +556,14 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     TotalAmount.Content = (DataSource.AsEnumerable().Select(d => d.Field<double>("total_money")).Sum()).ToString("F2");
 
                     TotalAmountDeduction.Text =
-                        (DataSource.AsEnumerable().Select(d => d.Field<double>("cz_money")).Sum() -
+                        ((DataSource.Columns.Contains("cz_money") ? DataSource.AsEnumerable().Select(d => d.Field<double>("cz_money")).Sum() : 0) -
                          totalRealMoney).ToString("F2");
                     TotalMoney.Content = totalRealMoney.ToString("F2");
                     // The sum is formatted to two decimals and parsed back, so the stored decimal
                     // carries the same rounding as the other F2 figures on screen.
                     m_mianDanMoney =
                         decimal.Parse(
-                            DataSource.AsEnumerable().Select(d => d.Field<double>("overcounter_money")).Sum().ToString("F2"));
+                            (DataSource.Columns.Contains("overcounter_money") ? DataSource.AsEnumerable().Select(d => d.Field<double>("overcounter_money")).Sum() : 0).ToString("F2"));
                 }
 
                 //添加合计
@@ -587,6 +593,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     switch (PublicVariables.CurrentVersion.CurrentSoftVersion)
                     {
                         case SoftVersionType.酒店版:
+                        case SoftVersionType.KTV版:
                             result = DataSource.AsEnumerable().Select(d => d.Field<double>("cz_money")).Sum();
                             row["cz_money"] = result;
                             break;
@@ -619,17 +626,21 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     row["users_Amounts"] = result;
                     result = DataSource.AsEnumerable().Select(d => d.Field<double>("users_Amount")).Sum();
                     row["users_Amount"] = result;
-                    // cashierWayList comes from the active (not stopped) cashier ways and is used
-                    // only here, for the totals row.
-                    foreach (base_cashier_way m in cashierWayList)
+                    result = DataSource.AsEnumerable().Select(d => d.Field<double>("users_revenue_charge")).Sum();
+                    row["users_revenue_charge"] = result;
+                    // The cashier-way and recharge totals use the same column lists and name
+                    // transform as the period rows.
+                    foreach (TreeNodeModel<string> m in midAccountCashierWayList)
                     {
-                        result = DataSource.AsEnumerable().Select(d => d.Field<double>("PayMidAccount" + m.v_no + m.v_payment_way)).Sum();
-                        row[m.v_no + m.v_payment_way] = result;
+                        string filedName = m.name.Replace('-', '_').Replace(@"""", "");
+                        result = DataSource.AsEnumerable().Select(d => d.Field<double>("PayMidAccount" + filedName)).Sum();
+                        row["PayMidAccount" + filedName] = result;
                     }
-                    foreach (base_cashier_way m in cashierWayList)
+                    foreach (TreeNodeModel<string> m in memRechargeCashierWayList)
                     {
-                        result = DataSource.AsEnumerable().Select(d => d.Field<double>("PaymemRechargeAccount" + m.pk + m.v_payment_way)).Sum();
-                        row[(m.pk.ToString() + @"""""" + m.v_payment_way).ToString()] = result;
+                        string filedName = m.name.Replace('-', '_').Replace(@"""", "");
+                        result = DataSource.AsEnumerable().Select(d => d.Field<double>("PaymemRechargeAccount" + filedName)).Sum();
+                        row[("PaymemRechargeAccount" + filedName).ToString()] = result;
                     }
                     DataSource.Rows.Add(row);
                 }
