@@ -145,25 +145,25 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     break;
                 case "本周":
                     // DayOfWeek formatted with "d" is 0 for Sunday through 6 for Saturday. For a
-                    // Wednesday (3), the offset is -3 + 1 = -2, which gives Monday of the same
-                    // week at midnight.
-                    dtpStartDate.SelectedDateTime = DateTime.Parse((DateTime.Now.AddDays(Convert.ToInt32(System.DateTime.Now.DayOfWeek.ToString("d")) * -1 + 1)).ToString("yyyy-MM-dd"));
+                    // Wednesday (3), the offset is -((3 + 6) % 7) = -2, and for a Sunday it is -6,
+                    // which gives Monday of the same week at midnight.
+                    dtpStartDate.SelectedDateTime = DateTime.Parse((DateTime.Now.AddDays(-((Convert.ToInt32(System.DateTime.Now.DayOfWeek.ToString("d")) + 6) % 7))).ToString("yyyy-MM-dd"));
                     dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString("yyyy-MM-dd") + " 23:59:59" + ".999");
                     break;
                 case "上周":
                     // For a Wednesday (3), the start offset is 1 - 3 - 7 = -9, which is Monday of
                     // the previous week. The end offset below is 0 - 3 = -3, which is the Sunday
                     // just before this week.
-                    dtpStartDate.SelectedDateTime = DateTime.Parse((DateTime.Now.AddDays(Convert.ToDouble(1 - Convert.ToInt16(System.DateTime.Now.DayOfWeek)) - 7)).ToString("yyyy-MM-dd"));
-                    dtpEndDate.SelectedDateTime = DateTime.Parse((DateTime.Now.AddDays(Convert.ToDouble(0 - Convert.ToInt16(System.DateTime.Now.DayOfWeek)))).ToString("yyyy-MM-dd 23:59:59.999"));
+                    dtpStartDate.SelectedDateTime = DateTime.Parse((DateTime.Now.AddDays(Convert.ToDouble(1 - ((Convert.ToInt16(System.DateTime.Now.DayOfWeek) + 6) % 7 + 1)) - 7)).ToString("yyyy-MM-dd"));
+                    dtpEndDate.SelectedDateTime = DateTime.Parse((DateTime.Now.AddDays(Convert.ToDouble(0 - ((Convert.ToInt16(System.DateTime.Now.DayOfWeek) + 6) % 7 + 1)))).ToString("yyyy-MM-dd 23:59:59.999"));
                     break;
                 case "本月":
                     dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01"));
                     dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString("yyyy-MM-dd") + " 23:59:59" + ".999");
                     break;
                 case "上月":
-                    dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.ToString("yyyy-01-01"));
-                    dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString("yyyy-MM-dd") + " 23:59:59" + ".999");
+                    dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddMonths(-1).ToString("yyyy-MM-01"));
+                    dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01")).AddDays(-1).ToString("yyyy-MM-dd") + " 23:59:59" + ".999");
                     break;
                 default:
                     break;
