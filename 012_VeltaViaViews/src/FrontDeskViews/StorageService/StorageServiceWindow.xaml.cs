@@ -498,8 +498,8 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
                     dateTimeInputEndDate.SelectedDate = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd 23:59:59"));
                     break;
                 case "上月":
-                    dateTimeInputStartDate.SelectedDate = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01 00:00:00"));
-                    dateTimeInputEndDate.SelectedDate = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd 23:59:59"));
+                    dateTimeInputStartDate.SelectedDate = DateTime.Parse(DateTime.Now.AddMonths(-1).ToString("yyyy-MM-01 00:00:00"));
+                    dateTimeInputEndDate.SelectedDate = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01 00:00:00")).AddSeconds(-1);
                     break;
                 default:
                     break;

@@ -361,8 +361,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 
                     break;
                 case "前月":
-                    dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM") + "-01 00:00:00");
-                    dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString("yyyy-MM-dd") + " 23:59:59");
+                    dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddMonths(-1).ToString("yyyy-MM") + "-01 00:00:00");
+                    dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01")).AddSeconds(-1);
 
                     break;
             }
