@@ -247,9 +247,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 
                 labelMemJFBalance.Content = jf_balance.ToString("f2");
 
-                // The balance total is recharge plus package top-ups plus points plus the negated
-                // spending. For example, 100 + 50 + 0 − 30 gives 120.00.
-                labelMemTotalBalance.Content = (CZ_Balance + CC_Balance + jf_balance + cz_balance).ToString("f2");
+                // The balance total is recharge (points already included) plus package top-ups plus
+                // the negated spending. For example, 100 + 50 − 30 gives 120.00.
+                labelMemTotalBalance.Content = (CZ_Balance + CC_Balance + cz_balance).ToString("f2");
 
                 // The cash, card, WeChat and Alipay totals add the opening, recharge and package
                 // columns. Stored-value payment is kept out of them and totalled separately on the
