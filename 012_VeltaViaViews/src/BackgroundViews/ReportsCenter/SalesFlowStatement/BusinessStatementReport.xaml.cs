@@ -274,17 +274,17 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     this.dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays(-2).ToString("yyyy-MM-dd 23:59:59"));
                     break;
                 case "本周内":
-                    // DayOfWeek counts from Sunday = 0, so 1 - day steps back to Monday. Example:
-                    // Wednesday (3) gives AddDays(-2), which is Monday.
-                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays((double)(1 - Convert.ToInt32(DateTime.Now.DayOfWeek.ToString("d")))).ToString("yyyy-MM-dd"));
+                    // DayOfWeek counts from Sunday = 0, so (day + 6) % 7 is the number of days since
+                    // Monday. Example: Wednesday (3) gives AddDays(-2), which is Monday.
+                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays((double)(0 - (Convert.ToInt32(DateTime.Now.DayOfWeek.ToString("d")) + 6) % 7)).ToString("yyyy-MM-dd"));
                     this.dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString("yyyy-MM-dd") + " 23:59:59");
                     break;
                 case "上周内":
                     // Last week starts at this week's Monday minus 7. Example: Wednesday (3) gives
-                    // 1 - 3 - 7 = -9 days.
-                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays(Convert.ToDouble((1 - Convert.ToInt16(DateTime.Now.DayOfWeek)) - 7)).ToString("yyyy-MM-dd"));
+                    // -2 - 7 = -9 days.
+                    this.dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays(Convert.ToDouble(0 - (Convert.ToInt16(DateTime.Now.DayOfWeek) + 6) % 7 - 7)).ToString("yyyy-MM-dd"));
                     //根据Enum取出的int值默认是从0开始的，所以这个值为本周已经过去的天数
-                    this.dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays(Convert.ToDouble(0 - Convert.ToInt16(DateTime.Now.DayOfWeek))).ToString("yyyy-MM-dd 23:59:59"));
+                    this.dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays(Convert.ToDouble(0 - (Convert.ToInt16(DateTime.Now.DayOfWeek) + 6) % 7 - 1)).ToString("yyyy-MM-dd 23:59:59"));
                     break;
                 case "本月内":
                     this.dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-01"));
@@ -605,8 +605,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     this.lbFwFMoney.Content = "0.00";
                 }
             }
-            catch
+            catch (Exception exception)
             {
+                string exceptionOutInfo = exception.InnerException == null ? exception.Message : exception.InnerException.Message;
+                LogHelper.WriteErrorLog(this.GetType(), "调用显示数据过程出错:" + exceptionOutInfo, exception);
             }
         }
         #endregion
