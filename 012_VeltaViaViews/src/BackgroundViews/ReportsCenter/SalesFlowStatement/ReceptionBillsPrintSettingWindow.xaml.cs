@@ -47,7 +47,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             // Callers read isFlag after the dialog closes; it stays false when the window is
             // closed any other way.
             isFlag = true;
-            printName = cmbPrinterName.SelectedItem.ToString();
+            printName = cmbPrinterName.SelectedItem?.ToString() ?? "";
             // printType is the index in comboBoxVoucher: 0 for 预结算, 1 for 结算, so the default of 1
             // matches the preselected 结算.
             printType = comboBoxVoucher.SelectedIndex;
