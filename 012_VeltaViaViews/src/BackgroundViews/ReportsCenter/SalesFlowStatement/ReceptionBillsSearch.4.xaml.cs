@@ -52,10 +52,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             List<bill_prestore_item> ddModel = BillsManager.Instance.GetPrestoreItemsDDModel(orderData.v_no, false);
             if (ddModel != null)
             {
-                // Only items with an empty delete operator and an empty clock-in number pass, and
-                // an empty string does not match null. A null result from the manager stays null
-                // for the merge and the empty check below.
-                ddModel = ddModel.Where(item => item.v_deleteoperator == "" && item.v_no_clockin == "").ToList();
+                // Only items with an empty delete operator pass, and with isOpenTime true only those
+                // with an empty clock-in number; an empty string does not match null. A null result
+                // from the manager stays null for the merge and the empty check below.
+                ddModel = ddModel.Where(item => item.v_deleteoperator == "" && (!isOpenTime || item.v_no_clockin == "")).ToList();
             }
 
             ddModel = VallaNia.Modules.CheckOutPrintManager.CheckOutPrint.ItemsComManager.mergeAdvanceAddTuiDishes(ddModel);
@@ -87,7 +87,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             if (!isOpenTime)
             {
                 // This keeps only items whose clock-in number is not empty. The filter at the top
-                // has already dropped those, so with isOpenTime false the list ends up empty.
+                // lets those through when isOpenTime is false.
                 ddModel = ddModel.Where(item => item.v_no_clockin != "").ToList();
             }
 
