@@ -207,17 +207,17 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             else if (text == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(38346))
             {
                 // DayOfWeek counts Sunday as 0. For example, on Wednesday (3) the offset is 1 - 3
-                // = -2, which gives Monday. On Sunday the offset is +1, so the start lands on the
-                // next day's date.
-                dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays((double)(1 - Convert.ToInt32(DateTime.Now.DayOfWeek.ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(230296))))).ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(6764)));
+                // = -2, which gives Monday. Sunday is counted as day 7, so the offset is -6 and
+                // the start is the Monday before it.
+                dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays((double)(1 - ((Convert.ToInt32(DateTime.Now.DayOfWeek.ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(230296))) + 6) % 7 + 1))).ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(6764)));
                 dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Today.ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(6764)) + rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(91054));
             }
             else if (text == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(38354))
             {
                 // Last week runs from Monday (offset 1 - day - 7) to Sunday (offset 0 - day). For
                 // example, on Wednesday (3) that is -9 days to -3 days.
-                dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays(Convert.ToDouble(1 - Convert.ToInt16((object)DateTime.Now.DayOfWeek)) - 7.0).ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(6764)));
-                dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays(Convert.ToDouble(0 - Convert.ToInt16((object)DateTime.Now.DayOfWeek))).ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(38420)));
+                dtpStartDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays(Convert.ToDouble(1 - ((Convert.ToInt16((object)DateTime.Now.DayOfWeek) + 6) % 7 + 1)) - 7.0).ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(6764)));
+                dtpEndDate.SelectedDateTime = DateTime.Parse(DateTime.Now.AddDays(Convert.ToDouble(0 - ((Convert.ToInt16((object)DateTime.Now.DayOfWeek) + 6) % 7 + 1))).ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(38420)));
             }
             else if (text == rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(38362))
             {
