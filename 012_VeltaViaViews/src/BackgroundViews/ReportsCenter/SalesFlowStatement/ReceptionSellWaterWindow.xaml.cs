@@ -771,6 +771,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             // The mask is shown and the filter values are copied on the UI thread before the
             // worker starts. The worker then reads only the copied model, not the controls, except
             // for the sale-staff selection.
+            if (IsBusyVisibility == Visibility.Visible) { return; }
             IsBusyVisibility = Visibility.Visible;
             GetReceptionModel();
             Task.Factory.StartNew(LoadDataTask);
@@ -781,10 +782,17 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
         /// </summary>
         private void LoadDataTask()
         {
-            LoadData();
-            // The hide is queued at background priority after LoadData's own queued updates, so
-            // the mask stays until the grid and totals are filled.
-            Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(HideBusy));
+            try
+            {
+                LoadData();
+            }
+            finally
+            {
+                // The hide is queued at background priority after LoadData's own queued updates, so
+                // the mask stays until the grid and totals are filled. It is queued even when
+                // LoadData throws, so the search can be run again.
+                Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(HideBusy));
+            }
         }
 
         private void HideBusy()
@@ -1000,8 +1008,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     }
                     sheet.SetColumnWidth(j, 2560);
                     ICell celluse = row.CreateCell(j);
-                    // Every table value starts with a double quote added by DataGridToDataTable,
-                    // so the exported cells carry a leading quote.
+                    // Table values are the cell texts as read by DataGridToDataTable.
                     celluse.SetCellValue(dt.Rows[q][j].ToString());
 
                     j++;
@@ -1256,7 +1263,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                             cells.Add("\"\"");
                         }
 
-                        dr[j] = "\"" + strValue;
+                        dr[j] = strValue;
 
 
 
