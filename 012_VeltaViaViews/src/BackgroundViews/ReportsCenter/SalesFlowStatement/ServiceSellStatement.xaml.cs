@@ -585,15 +585,15 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     // DayOfWeek counts from Sunday = 0. On a Wednesday (3) this steps back 2 days
                     // to Monday.
                     this.dtpStartDate.SelectedDateTime = DateTime.Parse
-                        (DateTime.Now.AddDays(1 - Convert.ToInt32(DateTime.Now.DayOfWeek.ToString("d"))).ToString("yyyy-MM-dd"));
+                        (DateTime.Now.AddDays(-((Convert.ToInt32(DateTime.Now.DayOfWeek.ToString("d")) + 6) % 7)).ToString("yyyy-MM-dd"));
                     this.dtpEndDate.SelectedDateTime = DateTime.Parse
                         (DateTime.Today.ToString("yyyy-MM-dd") + " 23:59:59");
                     break;
                 case "上周":
                     this.dtpStartDate.SelectedDateTime = DateTime.Parse
-                        (DateTime.Now.AddDays(Convert.ToInt16(1 - (int)DateTime.Now.DayOfWeek) - 7).ToString("yyyy-MM-dd"));
+                        (DateTime.Now.AddDays(-(((int)DateTime.Now.DayOfWeek + 6) % 7) - 7).ToString("yyyy-MM-dd"));
                     this.dtpEndDate.SelectedDateTime = DateTime.Parse
-                        (DateTime.Now.AddDays(0 - (int)DateTime.Now.DayOfWeek).ToString("yyyy-MM-dd 23:59:59"));
+                        (DateTime.Now.AddDays(-(((int)DateTime.Now.DayOfWeek + 6) % 7) - 1).ToString("yyyy-MM-dd 23:59:59"));
                     break;
                 case "本月":
                     this.dtpStartDate.SelectedDateTime = DateTime.Parse
@@ -603,9 +603,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     break;
                 case "上月":
                     this.dtpStartDate.SelectedDateTime = DateTime.Parse
-                        (DateTime.Now.ToString("yyyy-MM-dd"));
+                        (DateTime.Now.AddMonths(-1).ToString("yyyy-MM-01"));
                     this.dtpEndDate.SelectedDateTime = DateTime.Parse
-                        (DateTime.Today.ToString("yyyy-MM-dd") + " 23:59:59");
+                        (DateTime.Today.AddDays(-DateTime.Today.Day).ToString("yyyy-MM-dd") + " 23:59:59");
                     break;
            
                 default:
