@@ -331,14 +331,13 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
                 tempIsLoaded = false;
                 var temp_loginoperatorAuth = new List<sys_oper_auth>();
                 // Each loaded right is copied into a local list; the two-character prefix taken
-                // below is computed but not used, and a code shorter than 2 characters would throw
-                // here and end in the catch block.
+                // below is computed but not used; a code shorter than 2 characters is taken whole.
                 var operatorAuth = AuthorityManager.Instance.GetCzyQXList(pk);
                 if (operatorAuth != null && operatorAuth.Count > 0)
                 {
                     foreach (var item in operatorAuth)
                     {
-                        var number = item.v_qx_no.Substring(0, 2);
+                        var number = item.v_qx_no.Length >= 2 ? item.v_qx_no.Substring(0, 2) : item.v_qx_no;
                         temp_loginoperatorAuth.Add(item);
                     }
                 }
@@ -878,6 +877,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
             var functionNos = new List<string>();
             foreach (var item in OperAuthInfoList)
             {
+                functionNos.Add(item.FuncCode.v_no);
                 if (item.ChildFuncCodeList == null)
                 {
                     continue;

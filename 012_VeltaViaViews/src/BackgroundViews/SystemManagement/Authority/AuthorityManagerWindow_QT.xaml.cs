@@ -251,7 +251,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority {
                 {
                     foreach (var item in myList)
                     {
-                        string firstStr = item.v_qx_no.Substring(0, 2);
+                        string firstStr = item.v_qx_no.Length >= 2 ? item.v_qx_no.Substring(0, 2) : item.v_qx_no;
                         operautList.Add(item);
                     }
                 }

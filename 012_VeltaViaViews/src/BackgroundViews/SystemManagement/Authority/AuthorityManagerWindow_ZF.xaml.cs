@@ -232,7 +232,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
                 {
                     foreach (GarviTro.sys_oper_auth item in QxModelList)
                     {
-                        qxno_parent = item.v_qx_no.Substring(0, 2);
+                        qxno_parent = item.v_qx_no.Length >= 2 ? item.v_qx_no.Substring(0, 2) : item.v_qx_no;
                         QxModel.Add(item);
                     }
                 }

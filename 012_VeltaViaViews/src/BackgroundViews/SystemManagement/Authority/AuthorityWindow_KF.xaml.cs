@@ -240,7 +240,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
                 {
                     foreach (sys_oper_auth item in list)
                     {
-                        string temp = item.v_qx_no.Substring(0, 2);
+                        string temp = item.v_qx_no.Length >= 2 ? item.v_qx_no.Substring(0, 2) : item.v_qx_no;
                         resultList.Add(item);
                     }
                 }
