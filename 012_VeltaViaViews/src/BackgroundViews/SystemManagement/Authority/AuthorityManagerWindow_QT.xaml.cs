@@ -687,6 +687,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority {
             // ticked ones are then written again below, so unticked children do not survive the
             // save.
             AuthorityManager.Instance.DeleteAuthorityByFunctionNo(m_OperatorPk,myContains);
+            tmpOperaterAuthInfo = AuthorityManager.Instance.GetCzyQXList(m_OperatorPk) ?? new List<sys_oper_auth>();
             // Comparing with != false counts partly ticked (null) modules as granted. Any fully or
             // partly granted module means the operator needs the root marker row.
             var firstCheckFunc = m_AllOperAuthInfoList.FirstOrDefault(e => e.IsChecked != false);
@@ -1136,9 +1137,9 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority {
             }
             else
             {
-                // Filtering works on a deep copy so that building reduced child lists does not
-                // change the master module list.
-                var queryResult = CloneExtends.DeepCloneList(m_AllOperAuthInfoList);
+                // Filtering builds new module entries whose reduced child lists share the master
+                // child items, so the master module list is not changed and ticks reach it.
+                var queryResult = m_AllOperAuthInfoList;
                 var afterQueryModelList = QueryModelList(searchResult, queryResult.ToList());
                 this.OperAuthInfoList = new ObservableCollection<OperAuthInfo>(afterQueryModelList);
             }
