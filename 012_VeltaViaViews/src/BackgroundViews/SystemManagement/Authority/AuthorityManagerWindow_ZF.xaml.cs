@@ -749,6 +749,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
 
             //删除所有的前台菜单权限
             BLL.SystemManagement.AuthorityManager.Instance.DeleteAuthorityByFunctionNo(mOperatorPk, DelFrontCodeList);
+            currOperAuthList = BLL.SystemManagement.AuthorityManager.Instance.GetCzyQXList(mOperatorPk) ?? new List<GarviTro.sys_oper_auth>();
 
             var firstItem = this.OperAuthInfoList.FirstOrDefault(Items => Items.IsChecked == null || Items.IsChecked == true);
             if (firstItem == null)
