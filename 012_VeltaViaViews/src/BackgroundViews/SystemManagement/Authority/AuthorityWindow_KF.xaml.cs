@@ -674,6 +674,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Authority
             // The loop below then re-adds only the ticked ones, so functions unticked in the panel
             // disappear from storage.
             GarviTro.BLL.SystemManagement.AuthorityManager.Instance.DeleteAuthorityByFunctionNo(_i_operator_pk, listNo);
+            list = GarviTro.BLL.SystemManagement.AuthorityManager.Instance.GetCzyQXList(_i_operator_pk) ?? new List<sys_oper_auth>();
 
             // A menu counts as granted when it is fully or partly ticked (true or null). The RF00
             // row is written only in that case.
