@@ -427,6 +427,14 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
                         //写入系统日志
                         SystemLogger.InsertLoggerToSystem("删除-会员", strLogMsg);
                     }
+                    else
+                    {
+                        Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
+                        {
+                            LoadingMask.Visibility = Visibility.Collapsed;
+                            MessageBoxHelper.Warning("清理失败");
+                        }));
+                    }
                 }
                 catch (Exception)
                 {
@@ -670,11 +678,14 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.DBManagement
 
                 dbPath += dbBasePath;
                 HardDiskInfo hardDiskInfo = listHardDiskInfo.FirstOrDefault(a => (a.HardDiskName != null && a.HardDiskName.ToUpper() == dbdrive));
-                decimal useRate = (decimal)(hardDiskInfo.HardDiskTotalSpace - hardDiskInfo.HardDiskFreeSpace) / hardDiskInfo.HardDiskTotalSpace;
+                if (hardDiskInfo != null)
+                {
+                    decimal useRate = (decimal)(hardDiskInfo.HardDiskTotalSpace - hardDiskInfo.HardDiskFreeSpace) / hardDiskInfo.HardDiskTotalSpace;
 
-                progressBar.Maximum = hardDiskInfo.HardDiskTotalSpace;
-                progressBar.Value = hardDiskInfo.HardDiskTotalSpace - hardDiskInfo.HardDiskFreeSpace;
-                labelDBProgress.Content = (Math.Round(useRate, 2) * 100).ToString() + "%";
+                    progressBar.Maximum = hardDiskInfo.HardDiskTotalSpace;
+                    progressBar.Value = hardDiskInfo.HardDiskTotalSpace - hardDiskInfo.HardDiskFreeSpace;
+                    labelDBProgress.Content = (Math.Round(useRate, 2) * 100).ToString() + "%";
+                }
 
             }
             else
