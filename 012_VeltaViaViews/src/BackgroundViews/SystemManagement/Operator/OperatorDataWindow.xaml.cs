@@ -295,19 +295,27 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
                 // list property changes to the UI thread for bindings.
                 Task.Factory.StartNew(() =>
                 {
-                    OperInfoDataLists = OperatorManager.Instance.GetOperatorModelList();
-                    // m_CurrentDepartmentPK is read when the task runs, so a quick change of tree
-                    // selection can filter by the newer department. Zero means no filter: all
-                    // staff are shown.
-                    if (m_CurrentDepartmentPK != 0)
+                    try
                     {
-                        OperInfoDataLists = OperInfoDataLists.Where(e => e.i_xzbm_pk == m_CurrentDepartmentPK).ToList();
+                        OperInfoDataLists = OperatorManager.Instance.GetOperatorModelList();
+                        // m_CurrentDepartmentPK is read when the task runs, so a quick change of tree
+                        // selection can filter by the newer department. Zero means no filter: all
+                        // staff are shown.
+                        if (m_CurrentDepartmentPK != 0)
+                        {
+                            OperInfoDataLists = OperInfoDataLists.Where(e => e.i_xzbm_pk == m_CurrentDepartmentPK).ToList();
+                        }
                     }
-
-                    // The mask is hidden only on the success path. If the query throws inside the
-                    // task, the exception is not seen by the outer catch and the mask stays
-                    // visible.
-                    IsBusyVisibility = Visibility.Collapsed;
+                    catch (Exception taskEx)
+                    {
+                        string taskExStr = taskEx.InnerException == null ? taskEx.Message : taskEx.InnerException.Message;
+                        LogHelper.WriteErrorLog(typeof(OperatorDataWindow), "绑定员工列表出错：" + taskExStr, taskEx);
+                    }
+                    finally
+                    {
+                        // The mask is hidden whether or not the query succeeds.
+                        IsBusyVisibility = Visibility.Collapsed;
+                    }
                 });
 
             }
