@@ -160,6 +160,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 case GarviTro.VersionManager.SoftVersionType.VTechVersion:
                     {
                         this.TabItemBZQ.Visibility = Visibility.Hidden;
+                        this.tabControlParameterSetting.SelectedIndex = 1;
                         break;
                     }
                 case GarviTro.VersionManager.SoftVersionType.NewCenturyVersion:
@@ -177,6 +178,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                         // T57YA hides both the bezel-alarm and the cabinet tabs, which leaves only
                         // the Wifi lock tab usable.
                         this.tabLock.Visibility = Visibility.Hidden;
+                        this.tabControlParameterSetting.SelectedIndex = 2;
 
                         break;
                     }
@@ -745,6 +747,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 if (_type == CabinetLockType.WestonLock)
                 {
                     // The Weston SDK needs its port set before the lock is talked to.
+                    if (this.TzxComboComPort.SelectedValue == null)
+                    {
+                        MessageBoxHelper.ShowMessage("请选择串口", PublicVariables.CurrentVersion.CurrentSoftTitle);
+                        return;
+                    }
                     VeltaVia.Modules.SmartCabinetLock.SDK.WestonLockSDK.SetLockPort(this.TzxComboComPort.SelectedValue.ToString());
                 }
 
@@ -784,6 +791,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 /// 欧深特特殊处理
                 if (_type == CabinetLockType.WestonLock)
                 {
+                    if (this.TzxComboComPort.SelectedValue == null)
+                    {
+                        MessageBoxHelper.ShowMessage("请选择串口", PublicVariables.CurrentVersion.CurrentSoftTitle);
+                        return;
+                    }
                     VeltaVia.Modules.SmartCabinetLock.SDK.WestonLockSDK.SetLockPort(this.TzxComboComPort.SelectedValue.ToString());
                 }
 
@@ -823,6 +835,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 /// 欧深特特殊处理
                 if (_type == CabinetLockType.WestonLock)
                 {
+                    if (this.TzxComboComPort.SelectedValue == null)
+                    {
+                        MessageBoxHelper.ShowMessage("请选择串口", PublicVariables.CurrentVersion.CurrentSoftTitle);
+                        return;
+                    }
                     VeltaVia.Modules.SmartCabinetLock.SDK.WestonLockSDK.SetLockPort(this.TzxComboComPort.SelectedValue.ToString());
                 }
 
@@ -860,6 +877,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 /// 欧深特特殊处理
                 if (_type == CabinetLockType.WestonLock)
                 {
+                    if (this.TzxComboComPort.SelectedValue == null)
+                    {
+                        MessageBoxHelper.ShowMessage("请选择串口", PublicVariables.CurrentVersion.CurrentSoftTitle);
+                        return;
+                    }
                     VeltaVia.Modules.SmartCabinetLock.SDK.WestonLockSDK.SetLockPort(this.TzxComboComPort.SelectedValue.ToString());
                 }
 
@@ -935,8 +957,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 }
 
                 // currentShoeLockType follows the combo's selected row, not the stored number, so
-                // the stored value must match an id in the loaded list.
-                this.currentShoeLockType = (ShoeLockType)this.cmbShoeLockManufacturer.SelectedValue;
+                // the stored value changes it only when it matches an id in the loaded list.
+                if (this.cmbShoeLockManufacturer.SelectedValue != null)
+                {
+                    this.currentShoeLockType = (ShoeLockType)this.cmbShoeLockManufacturer.SelectedValue;
+                }
             }else{
                 this.gbOnlineLock.Visibility = Visibility.Hidden;
             }
@@ -1077,6 +1102,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             else
             {
                 this.gbOnlineLock.Visibility = Visibility.Hidden;
+            }
+
+            if (this.cmbShoeLockManufacturer.SelectedValue == null)
+            {
+                return;
             }
 
             this.currentShoeLockType = (ShoeLockType)this.cmbShoeLockManufacturer.SelectedValue;
