@@ -506,16 +506,16 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
 
                 WebServiceManager.Instance.AddSysParamsHardware(DeviceParamenterSetting.v_equipment_port);
             }
-            // The index is compared with the cached field. That field was loaded from the stored
-            // value, so the two agree only when the stored number and the list position coincide.
-            int i_passage_gate_manufacturer = cmbPassageGateManufacturer.SelectedIndex;
+            // The selected model type is compared with the cached field, which was loaded from
+            // the stored value.
+            int i_passage_gate_manufacturer = Convert.ToString(cmbPassageGateManufacturer.SelectedValue).ConvertStringToInt();
             if (i_passage_gate_manufacturer != this.m_i_passage_gate_manufacturer)
             {
                 this.m_i_passage_gate_manufacturer = i_passage_gate_manufacturer;
                 DeviceParamenterSetting.SetSystemParameterSettingForKey(DeviceParamenterSetting.i_passage_gate_manufacturer, i_passage_gate_manufacturer.ToString());
 
                 WebServiceManager.Instance.AddSysParamsHardware(DeviceParamenterSetting.i_passage_gate_manufacturer);
-                // The name key is synced together with the index, so the online copy gets both
+                // The name key is synced together with the type, so the online copy gets both
                 // whenever the model changes.
                 WebServiceManager.Instance.AddSysParamsHardware(DeviceParamenterSetting.s_passage_gate_name);
             }
@@ -680,7 +680,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             #region 保存型号及参数
             //保存其他
 
-            int i_vending_machine_manufacturer = cmbVendingMachineManufacturer.SelectedIndex;
+            int i_vending_machine_manufacturer = Convert.ToString(cmbVendingMachineManufacturer.SelectedValue).ConvertStringToInt();
             // While vending is enabled, this block runs on every save even when the model is
             // unchanged, so the vending service is started again each time.
             if (i_vending_machine_manufacturer != this.m_i_vending_machine_manufacturer || enable_vending_machine == 1)
@@ -690,11 +690,11 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
 
                 WebServiceManager.Instance.AddSysParamsHardware(DeviceParamenterSetting.i_vending_machine_manufacturer);
 
-                // StartVendingMachineService also runs when the model index changes with vending
+                // StartVendingMachineService also runs when the model type changes with vending
                 // disabled.
                 DataServerHelper.IServer.StartVendingMachineService();
             }
-            // The name is written after the index, on every save, and is not synced online.
+            // The name is written after the type, on every save, and is not synced online.
             string s_vending_machine_manufacturer_name = this.cmbVendingMachineManufacturer.Text.ToString();
             DeviceParamenterSetting.SetSystemParameterSettingForKey(DeviceParamenterSetting.s_vending_machine_manufacturer_name, s_vending_machine_manufacturer_name);
 
@@ -848,8 +848,8 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
 
             #region 保存型号型号 
             //人脸设备型号
-            int i_vending_face_device = cmbFaceDeviceManufacturer.SelectedIndex;
-            // The write is skipped only when the index equals the cached value and is not 1. The
+            int i_vending_face_device = Convert.ToString(cmbFaceDeviceManufacturer.SelectedValue).ConvertStringToInt();
+            // The write is skipped only when the type equals the cached value and is not 1. The
             // model key is not synced online.
             if (i_vending_face_device != this.m_i_vending_face_device || i_vending_face_device == 1)
             {
