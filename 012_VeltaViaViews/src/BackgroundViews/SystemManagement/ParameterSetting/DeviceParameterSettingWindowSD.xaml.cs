@@ -591,6 +591,16 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             // The SelectedValue cast to the enum requires the bound value to be a boxed int of
             // that enum. The model enum is taken from the combo index.
             var mfr = ((LightControlDeviceManufacturers)this.TzxComboBoxLampControlManufacturer.SelectedValue);
+            if (this.TzxComboBoxLampComPort.SelectedValue == null)
+            {
+                MessageBoxHelper.ShowPopWindow("请选择串口!");
+                return;
+            }
+            if (this.TzxComboBoxLampStopBits.SelectedValue == null)
+            {
+                MessageBoxHelper.ShowPopWindow("请选择停止位!");
+                return;
+            }
             string com = this.TzxComboBoxLampComPort.SelectedValue.ToString();
             int baudRate = this.TzxComboBoxLampBaudRate.SelectedValue.ConvertObjectToInt();
             string stopBit = this.TzxComboBoxLampStopBits.SelectedValue.ToString();
@@ -1799,11 +1809,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             int lampControl = TzxCheckBoxFourLampControl.IsChecked == true ? 1 : 0;
             if (lampControl != this.fourGControl)
             {
-                this.fourGControl = lampControl;
                 List<DeviceGetSettingParam> paramList = new List<DeviceGetSettingParam>();
                 var item = new DeviceGetSettingParam();
                 item.paramKey = "6006";
-                item.paramValue = fourGControl.ToString();
+                item.paramValue = lampControl.ToString();
                 paramList.Add(item);
                 string retMsg = "";
                 keep = WebServiceManager.Instance.UpdateHardwareFourSaveSetting(null, paramList, ref retMsg);
@@ -1812,6 +1821,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                     MessageBoxHelper.ShowPopWindow(retMsg);
                     return keep;
                 }
+                this.fourGControl = lampControl;
                 DeviceParamenterSetting.SetSystemParameterSettingForKey(DeviceParamenterSetting.fourGControl, lampControl.ToString());
             }
             return keep;
