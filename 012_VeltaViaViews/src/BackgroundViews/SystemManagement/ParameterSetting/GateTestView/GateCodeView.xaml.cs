@@ -48,6 +48,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
             isReplace = false;
             mode = 0;
             lastPK = 0;
+            CreatDateTime = DateTime.Now;
             InitializeComponent();
         }
         /// <summary>
@@ -270,9 +271,8 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
             //最后一条操作记录
             string type = "1265";//操作类型编码
             string strday = "D0";//操作内容
-            // CreatDateTime is never set in the shown code before the first tick, so the first
-            // poll runs from DateTime's default value and can pick up the newest matching row from
-            // any time.
+            // CreatDateTime starts at the time the dialog is created, so the first poll only
+            // picks up matching rows written after that.
             List<sys_log> logList = LoggerAndDataBackupManager.Instance.GetZtrzModel(CreatDateTime, type, strday);
             if (logList != null)
             {
