@@ -410,10 +410,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         {
                             case 0:
                             case 1:
-                                // This runs for both j=0 and j=1, so the same merged region is
-                                // added twice; the same happens for the other merged pairs.
+                                // This runs for both j=0 and j=1; the merged region is added only
+                                // at the first column of the pair, as for the other merged pairs.
                                 var cellRegion1 = new CellRangeAddress(0, 0, 0, 1);
-                                sheet1.AddMergedRegion(cellRegion1);
+                                if (j == 0) sheet1.AddMergedRegion(cellRegion1);
                                 cell.SetCellValue(mTopVipController.Headers0[0].HeaderName);
                                 break;
                             case 2:
@@ -422,7 +422,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             case 3:
                             case 4:
                                 var cellRegion2 = new CellRangeAddress(0, 0, 3, 4);
-                                sheet1.AddMergedRegion(cellRegion2);
+                                if (j == 3) sheet1.AddMergedRegion(cellRegion2);
                                 cell.SetCellValue(mTopVipController.Headers0[2].HeaderName);
                                 break;
                             case 5:
@@ -431,7 +431,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             case 6:
                             case 7:
                                 var cellRegion3 = new CellRangeAddress(0, 0, 6, 7);
-                                sheet1.AddMergedRegion(cellRegion3);
+                                if (j == 6) sheet1.AddMergedRegion(cellRegion3);
                                 cell.SetCellValue(mTopVipController.Headers0[4].HeaderName);
                                 break;
                         }
