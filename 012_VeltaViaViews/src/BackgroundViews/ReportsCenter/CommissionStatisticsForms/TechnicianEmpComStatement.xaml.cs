@@ -359,7 +359,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             case 1:
                                 //合并表头单元格
                                 NPOI.SS.Util.CellRangeAddress region = new NPOI.SS.Util.CellRangeAddress(0, 0, 0, 1);
-                                sheet.AddMergedRegion(region);
+                                if (j == 0) sheet.AddMergedRegion(region);
                                 cell.SetCellValue(viewMode.Headers0[0].HeaderName);
                                 break;
                             case 2:
@@ -371,7 +371,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             case 8:
                                 //合并表头单元格
                                 NPOI.SS.Util.CellRangeAddress region1 = new NPOI.SS.Util.CellRangeAddress(0, 0, 2, 8);
-                                sheet.AddMergedRegion(region1);
+                                if (j == 2) sheet.AddMergedRegion(region1);
                                 cell.SetCellValue(viewMode.Headers0[1].HeaderName);
                                 break;
                             case 9:
@@ -380,7 +380,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             case 12:
                                 //合并表头单元格
                                 NPOI.SS.Util.CellRangeAddress region2 = new NPOI.SS.Util.CellRangeAddress(0, 0, 9, 12);
-                                sheet.AddMergedRegion(region2);
+                                if (j == 9) sheet.AddMergedRegion(region2);
                                 cell.SetCellValue(viewMode.Headers0[2].HeaderName);
                                 break;
                             // Every column index from 13 upward falls here and takes the fourth
@@ -388,7 +388,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             default:
                                 //合并表头单元格
                                 NPOI.SS.Util.CellRangeAddress region3 = new NPOI.SS.Util.CellRangeAddress(0, 0, 13, 17);
-                                sheet.AddMergedRegion(region3);
+                                if (j == 13) sheet.AddMergedRegion(region3);
                                 cell.SetCellValue(viewMode.Headers0[3].HeaderName);
                                 break;
                         }
@@ -487,7 +487,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             case 1:
                                 //合并表头单元格
                                 NPOI.SS.Util.CellRangeAddress region = new NPOI.SS.Util.CellRangeAddress(0, 0, 0, 1);
-                                sheet.AddMergedRegion(region);
+                                if (j == 0) sheet.AddMergedRegion(region);
                                 cell.SetCellValue(viewMode.Headers0[0].HeaderName);
                                 break;
                             case 2:
@@ -495,7 +495,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             case 4:
                                 //合并表头单元格
                                 NPOI.SS.Util.CellRangeAddress region1 = new NPOI.SS.Util.CellRangeAddress(0, 0, 2, 4);
-                                sheet.AddMergedRegion(region1);
+                                if (j == 2) sheet.AddMergedRegion(region1);
                                 cell.SetCellValue(viewMode.Headers0[1].HeaderName);
                                 break;
                             case 5:
@@ -504,7 +504,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             case 8:
                                 //合并表头单元格
                                 NPOI.SS.Util.CellRangeAddress region2 = new NPOI.SS.Util.CellRangeAddress(0, 0, 5, 8);
-                                sheet.AddMergedRegion(region2);
+                                if (j == 5) sheet.AddMergedRegion(region2);
                                 cell.SetCellValue(viewMode.Headers0[2].HeaderName);
                                 break;
                             case 9:
@@ -514,7 +514,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             case 13:
                                 //合并表头单元格
                                 NPOI.SS.Util.CellRangeAddress region3 = new NPOI.SS.Util.CellRangeAddress(0, 0, 9, 13);
-                                sheet.AddMergedRegion(region3);
+                                if (j == 9) sheet.AddMergedRegion(region3);
                                 cell.SetCellValue(viewMode.Headers0[3].HeaderName);
                                 break;
                         }
