@@ -478,8 +478,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 }
 
                 // The reversal amount is the paid part plus the donated part; for example 100.00
-                // paid and 20.00 donated gives 120.00 taken off the total balance. Both parts must
-                // have a value here, or .Value throws.
+                // paid and 20.00 donated gives 120.00 taken off the total balance. The paid part
+                // must have a value here, or .Value throws; a missing donated part counts as 0.
                 decimal totalMoney = MemRecord.f_donate_money.GetValueOrDefault() + MemRecord.f_pay_money.Value;
 
                 //会员充值记录

@@ -87,8 +87,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CashierAndShift
                     if (members != null && members.t_create_time > ShiftModel.t_start_time && members.t_create_time < ShiftModel.t_end_time)
                     {
                         dtm.Amount += item.Item2.Count();
-                        // Each record's nullable amounts are read through Value, so one record
-                        // with a null amount throws and ends in the catch below.
+                        // The top-up and paid amounts are read through Value, so a record with either
+                        // one null throws and ends in the catch below; a missing gift amount counts as 0.
                         dtm.MemCzMoney += item.Item2.Sum(q => q.f_benci_money.Value);
                         dtm.MemZsMoney += item.Item2.Sum(q => q.f_donate_money.GetValueOrDefault());
                         dtm.MemScMoney += item.Item2.Sum(q => q.f_pay_money.Value);
