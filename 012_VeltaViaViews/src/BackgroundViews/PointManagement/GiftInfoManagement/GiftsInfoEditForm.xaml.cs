@@ -68,7 +68,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.GiftInfoManagement
             {
                     // Ordering is on the numeric value of v_no, so "10" sorts above "9" and the next
                     // number comes out as 11.
-                    var data = tempList.OrderByDescending(e => { int n; return int.TryParse(e.v_no, out n) ? n : 0; }).FirstOrDefault();
+                    var data = tempList.OrderByDescending(e => GarviTro.Common.DataExtensions.ConvertStringToInt(e.v_no)).FirstOrDefault();
                     int tempNo = 0;
                     // A non-numeric highest number leaves tempNo at 0, so the suggested number
                     // becomes 1.
