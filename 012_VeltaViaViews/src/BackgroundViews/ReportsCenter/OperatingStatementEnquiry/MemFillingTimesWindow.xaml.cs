@@ -56,20 +56,28 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                     dtpEndDate.SelectedDateTime, 1, "");
             if (RechargeTimeList != null && RechargeTimeList.Count > 0)
             {
-                foreach (var r in RechargeTimeList)
-                {
-                    // Records come back with recharged time stored as a negative value; the sign
-                    // is flipped so the grid and the total show positive amounts. Example: -120
-                    // becomes 120.
-                    r.i_good_time = -r.i_good_time;
-                }
-
-                // Items were changed in place, so the setter is re-run with the same list to raise
-                // RechargeTimeList change notification for the grid binding.
-                RechargeTimeList = RechargeTimeList;
-                TotalConsumptionTimes.Content =
-                    RechargeTimeList.Sum(r => r.i_good_time);
+                ShowRechargeTimesPositive();
             }
+        }
+
+        /// <summary>
+        /// Flips the sign of the loaded records and shows their total.
+        /// </summary>
+        private void ShowRechargeTimesPositive()
+        {
+            foreach (var r in RechargeTimeList)
+            {
+                // Records come back with recharged time stored as a negative value; the sign
+                // is flipped so the grid and the total show positive amounts. Example: -120
+                // becomes 120.
+                r.i_good_time = -r.i_good_time;
+            }
+
+            // Items were changed in place, so the setter is re-run with the same list to raise
+            // RechargeTimeList change notification for the grid binding.
+            RechargeTimeList = RechargeTimeList;
+            TotalConsumptionTimes.Content =
+                RechargeTimeList.Sum(r => r.i_good_time);
         }
 
         /// <summary>
@@ -119,14 +127,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
                         // the total label is reset to zero.
                         if (RechargeTimeList != null && RechargeTimeList.Count > 0)
                         {
-                            foreach (var r in RechargeTimeList)
-                            {
-                                r.i_good_time = -r.i_good_time;
-                            }
-
-                            RechargeTimeList = RechargeTimeList;
-                            TotalConsumptionTimes.Content =
-                                RechargeTimeList.Sum(r => r.i_good_time);
+                            ShowRechargeTimesPositive();
                         }
                         else
                         {
