@@ -730,6 +730,21 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
 
         #region 基本信息
 
+        /// <summary>
+        /// Hands the chosen serial port to the Weston SDK. With no port chosen, the user is asked
+        /// for one and false is returned.
+        /// </summary>
+        private bool SetWestonLockPort()
+        {
+            if (this.TzxComboComPort.SelectedValue == null)
+            {
+                MessageBoxHelper.ShowMessage("请选择串口", PublicVariables.CurrentVersion.CurrentSoftTitle);
+                return false;
+            }
+            VeltaVia.Modules.SmartCabinetLock.SDK.WestonLockSDK.SetLockPort(this.TzxComboComPort.SelectedValue.ToString());
+            return true;
+        }
+
         private void btnReadLock_Click(object sender, RoutedEventArgs e)
         {
             if (cmbLockCabinetManufacturer.SelectedValue != null &&
@@ -747,12 +762,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 if (_type == CabinetLockType.WestonLock)
                 {
                     // The Weston SDK needs its port set before the lock is talked to.
-                    if (this.TzxComboComPort.SelectedValue == null)
+                    if (!SetWestonLockPort())
                     {
-                        MessageBoxHelper.ShowMessage("请选择串口", PublicVariables.CurrentVersion.CurrentSoftTitle);
                         return;
                     }
-                    VeltaVia.Modules.SmartCabinetLock.SDK.WestonLockSDK.SetLockPort(this.TzxComboComPort.SelectedValue.ToString());
                 }
 
                 SmartCabinetLockManagment.SetCurrentLockType();
@@ -791,12 +804,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 /// 欧深特特殊处理
                 if (_type == CabinetLockType.WestonLock)
                 {
-                    if (this.TzxComboComPort.SelectedValue == null)
+                    if (!SetWestonLockPort())
                     {
-                        MessageBoxHelper.ShowMessage("请选择串口", PublicVariables.CurrentVersion.CurrentSoftTitle);
                         return;
                     }
-                    VeltaVia.Modules.SmartCabinetLock.SDK.WestonLockSDK.SetLockPort(this.TzxComboComPort.SelectedValue.ToString());
                 }
 
                 // The unlock time is passed as the decimal's string form.
@@ -835,12 +846,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 /// 欧深特特殊处理
                 if (_type == CabinetLockType.WestonLock)
                 {
-                    if (this.TzxComboComPort.SelectedValue == null)
+                    if (!SetWestonLockPort())
                     {
-                        MessageBoxHelper.ShowMessage("请选择串口", PublicVariables.CurrentVersion.CurrentSoftTitle);
                         return;
                     }
-                    VeltaVia.Modules.SmartCabinetLock.SDK.WestonLockSDK.SetLockPort(this.TzxComboComPort.SelectedValue.ToString());
                 }
 
                 string _lockInnerCode = VeltaVia.Modules.SmartCabinetLock.SmartCabinetLockManagment.ClearCabinetLockCode();
@@ -877,12 +886,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 /// 欧深特特殊处理
                 if (_type == CabinetLockType.WestonLock)
                 {
-                    if (this.TzxComboComPort.SelectedValue == null)
+                    if (!SetWestonLockPort())
                     {
-                        MessageBoxHelper.ShowMessage("请选择串口", PublicVariables.CurrentVersion.CurrentSoftTitle);
                         return;
                     }
-                    VeltaVia.Modules.SmartCabinetLock.SDK.WestonLockSDK.SetLockPort(this.TzxComboComPort.SelectedValue.ToString());
                 }
 
                 // The card text is read from SmartCabinetLockManagment's static property, not from
