@@ -90,8 +90,8 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
                     TextRange textRange1 = new TextRange(txbLog.Document.ContentEnd, txbLog.Document.ContentEnd);
                     if (textRange1 != null) textRange1.Text = "与前置机建立连接，失败。" + Environment.NewLine;
                     txbLog.ScrollToEnd();
-                    // On failure LoadGateItems is skipped; the tick retries the connection but
-                    // never loads the gate list.
+                    // On failure LoadGateItems is skipped; the tick retries the connection and
+                    // loads the gate list once it succeeds.
                     return;
                 }
             }
@@ -116,6 +116,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.GateT
                     if (textRange1 != null) textRange1.Text = "与前置机建立连接，成功。" + Environment.NewLine;
                     txbLog.ScrollToEnd();
                     isLoaded = true;
+                    LoadGateItems();
                 }
                 else
                 {
