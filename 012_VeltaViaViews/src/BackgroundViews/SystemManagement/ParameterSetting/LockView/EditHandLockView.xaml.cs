@@ -88,15 +88,14 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.LockV
                 tnHandShoeControlNo.Text = current_lock_model.v_shoe_ctrl;
             }
 
-            // Both box-number fields show v_hand_no rather than the stored shoe and locker box
-            // numbers.
-            tbHandShowNo.Text = current_lock_model.v_hand_no;
+            // Both box-number fields show the stored shoe and locker box numbers.
+            tbHandShowNo.Text = current_lock_model.v_shoe_box_no;
             if (!string.IsNullOrEmpty(current_lock_model.v_lockers_ctrl))
             {
                 tnHandBoxControlNo.Text = current_lock_model.v_lockers_ctrl;
             }
 
-            tnHandBoxNo.Text = current_lock_model.v_hand_no;
+            tnHandBoxNo.Text = current_lock_model.v_lockers_box_no;
             tnHandCardNo.Text = current_lock_model.v_shoe_card_no; ;
         }
 
@@ -150,29 +149,8 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.LockV
             int count = m_model_list.Count;
             string sCurrentNo = current_model.v_no;
             int index = m_model_list.FindIndex(m => m.v_no == sCurrentNo);
-            // Moves first and saves after, so the values written are those just bound for the next
-            // wristband (plus any carried-over control numbers); edits made to the current one
-            // before clicking are overwritten by the binding and not saved.
-            if (index != -1 && index < count - 1)
-            {
-                index++;
-                current_model = m_model_list[index];
-                if (current_model != null)
-                {
-                    string sNextNo = current_model.v_no;
-                    current_lock_model = m_lock_model_list.FirstOrDefault(m1 => m1.v_hand_no == sNextNo);
-                    if (current_lock_model == null)
-                    {
-                        current_lock_model = new base_hand_lock_info();
-                        current_lock_model.v_hand_no = current_model.v_no;
-                        current_lock_model.v_lockers_box_no = current_model.v_no;
-                        current_lock_model.v_shoe_card_no = current_model.v_cabinet_lock_isn;
-                        current_lock_model.v_shoe_box_no = current_model.v_no;
-                    }
-                    BindingShowHoldModel();
-                }
-            }
-            // On the last entry no move happens and the current record is saved as shown.
+            // Saves the current record as shown first, then moves to the next wristband; on the
+            // last entry no move happens.
             if (current_lock_model != null)
             {
                 current_lock_model.v_shoe_ctrl = tnHandShoeControlNo.Text.Trim();
@@ -190,6 +168,25 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.LockV
                 else
                 {
                     ret = HandManager.Instance.UpdateHandLockInfo(current_lock_model);
+                }
+            }
+            if (index != -1 && index < count - 1)
+            {
+                index++;
+                current_model = m_model_list[index];
+                if (current_model != null)
+                {
+                    string sNextNo = current_model.v_no;
+                    current_lock_model = m_lock_model_list.FirstOrDefault(m1 => m1.v_hand_no == sNextNo);
+                    if (current_lock_model == null)
+                    {
+                        current_lock_model = new base_hand_lock_info();
+                        current_lock_model.v_hand_no = current_model.v_no;
+                        current_lock_model.v_lockers_box_no = current_model.v_no;
+                        current_lock_model.v_shoe_card_no = current_model.v_cabinet_lock_isn;
+                        current_lock_model.v_shoe_box_no = current_model.v_no;
+                    }
+                    BindingShowHoldModel();
                 }
             }
             // Only failure is reported here, unlike the plain save which only reports success.
