@@ -201,7 +201,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.LockV
                         this.Dispatcher.BeginInvoke(new Action(delegate
                         {
                             (this.tzxTextBoxCardNo as System.Windows.Controls.TextBox).Text = excelfile;
-                            if (dt == null || dt.Rows.Count == 0)
+                            if (dt == null || dt.Rows.Count == 0 || !new[] { "台牌号", "手牌RFID", "鞋柜控制器", "鞋柜门号", "储物柜控制器", "储物柜门号" }.All(c => dt.Columns.Contains(c)))
                             {
                                 FenteTia.MessageBoxs.ZenrarenMessageBox.Show("数据导入失败,请重新导入!", "提示");
                                 this.IsBusyVisibility = Visibility.Collapsed;
@@ -212,8 +212,8 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.LockV
                                 foreach (DataRow dataRow in dt.Rows)
                                 {
                                     HandLockInfo model = new HandLockInfo();
-                                    // A missing column throws here on the UI thread, outside the
-                                    // worker's catch.
+                                    // Every column read here was checked for above, before the
+                                    // loop starts.
                                     model.HandNo = dataRow["台牌号"].ToString();
                                     model.HandRFID = dataRow["手牌RFID"].ToString();
                                     model.ShoeCrtlNo = dataRow["鞋柜控制器"].ToString();
