@@ -67,8 +67,8 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SysLog
             syslogModule.Text = s_sysLogType.v_function_name.ToString();
             syslogComputer.Text = s_sysLogType.v_opera_computer.ToString();
             // i_operator_pk is nullable and .Value throws when it is null; an operator missing
-            // from dicUserAll shows an empty name.
-            if (PublicVariables.dicUserAll.ContainsKey(s_sysLogType.i_operator_pk.Value))
+            // from dicUserAll, or no operator at all, shows an empty name.
+            if (s_sysLogType.i_operator_pk.HasValue && PublicVariables.dicUserAll.ContainsKey(s_sysLogType.i_operator_pk.Value))
             {
                 syslogPer.Text = PublicVariables.dicUserAll[(int)s_sysLogType.i_operator_pk.Value].v_name;
             }
