@@ -98,9 +98,20 @@ namespace VeltaVia.Views.FrontDeskViews.AlarmStatusInquire
             {
                 // Each tick starts a new thread so the blocking device checks do not freeze the
                 // UI. If a check takes longer than the interval, runs can overlap.
-                Thread td = new Thread(new ThreadStart(CheckClockStatus));
+                Thread td = new Thread(() =>
+                {
+                    try
+                    {
+                        CheckClockStatus();
+                    }
+                    catch (Exception ex)
+                    {
+                        LogHelper.WriteInfoLog(typeof(AlarmStatusInquireWindow), "GetTaskTzxClock:" + ex.Message);
+                    }
+                });
                 td.Start();
             };
+            this.Closed += delegate { timer.Stop(); };
             timer.Start();
         }
 
@@ -178,7 +189,7 @@ namespace VeltaVia.Views.FrontDeskViews.AlarmStatusInquire
                 {
                     // The room is looked up once per device. If no room is found, the card shows
                     // no room number but is still listed.
-                    base_room_Info roomModel = RoomInfoManager.Instance.GetRoomInfoModel(item.i_room_pk.Value);
+                    base_room_Info roomModel = item.i_room_pk.HasValue ? RoomInfoManager.Instance.GetRoomInfoModel(item.i_room_pk.Value) : null;
                     _bzqModel = new AlarmStatusInquireModel();
                     _bzqModel.ID = string.Format("ID：{0}", item.v_id);
                     _bzqModel .alarmModel = item ;
@@ -191,6 +202,7 @@ namespace VeltaVia.Views.FrontDeskViews.AlarmStatusInquire
                     _bzqModel.IpAddress = "出门方向:" + item.v_ip_address;
                     ItemSouce.Add(_bzqModel);
                 }
+                listBoxAlarmStatus.Items.Refresh();
             }
 
             //检查警钟状态 
