@@ -614,6 +614,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                 }
             }
             bool sFlag = false;
+            bool isAdd = this.m_ReservationModel == null;
             if (this.m_ReservationModel == null)
             {
                 sFlag = addReservationModel();                //确定 添加预约数据
@@ -626,7 +627,10 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
             {
                 MessageBoxHelper.Show("保存失败，请重新操作", "提示");
                 // After a failed save the dialog stays open with its fields kept.
-                this.m_ReservationModel = null;
+                if (isAdd)
+                {
+                    this.m_ReservationModel = null;
+                }
                 return;
             }
             this.DialogResult = true;
@@ -872,6 +876,10 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
                             m_ReservationModel.i_member_pk = this.fastConsumptionUCtrl.MemberData.pk;
                             m_ReservationModel.v_member_name = this.fastConsumptionUCtrl.MemberData.v_name;
                             m_ReservationModel.i_type = 1;
+                        }
+                        else
+                        {
+                            m_ReservationModel.i_member_pk = 0;
                         }
                         if (SelectRoomAreaModel != null && SelectRoomAreaModel.pk > 0)
                         {

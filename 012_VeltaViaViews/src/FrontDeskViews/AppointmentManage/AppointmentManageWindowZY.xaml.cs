@@ -989,6 +989,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
 
 
       bool isTrue = false;
+      bool isAdd = this.m_ReservationModel == null;
       if ( this.m_ReservationModel == null )
       {
         isTrue = this.addReservationModel ();
@@ -1000,7 +1001,10 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
       if ( !isTrue )
       {
         MessageBoxHelper.ShowError ( "预约办理失败!", "提示:" );
-        this.m_ReservationModel = null;
+        if ( isAdd )
+        {
+          this.m_ReservationModel = null;
+        }
       }
       else
       {
@@ -1181,8 +1185,7 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
             this.m_ReservationModel.v_operator_name = PublicVariables.CurrentUser.v_name;
             this.m_ReservationModel.i_yd_order_status = 1;
             // The type is reset to 0 here and set back to 1 only when a member is selected, so
-            // switching to guest clears the member flag. The member pk and name themselves are not
-            // cleared.
+            // switching to guest clears the member flag, pk and name.
             this.m_ReservationModel.i_type = 0;
             this.m_ReservationModel.v_yd_item_name = "";
             if ( this.SelectServeItemModel != null && this.SelectServeItemModel.pk > 0 )
@@ -1214,6 +1217,11 @@ namespace VeltaVia.Views.FrontDeskViews.AppointmentManage
               this.m_ReservationModel.i_member_pk = this.fastConsumptionUCtrl.MemberData.pk;
               this.m_ReservationModel.v_member_name = this.fastConsumptionUCtrl.MemberData.v_name;
               this.m_ReservationModel.i_type = 1;
+            }
+            else
+            {
+              this.m_ReservationModel.i_member_pk = 0;
+              this.m_ReservationModel.v_member_name = "散客";
             }
 
             if ( this.SelectRoomAreaModel != null && this.SelectRoomAreaModel.pk > 0 )
