@@ -147,11 +147,12 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
 
             //定时刷新数据
             DispatcherTimer MyAsyncTimer = new DispatcherTimer();
-            // This timer is kept only as a local, so nothing can stop it from this class. It keeps
-            // ticking for as long as the dispatcher holds it.
+            // This timer is kept only as a local; it and the session clock are stopped when the
+            // window closes.
             MyAsyncTimer.Interval = TimeSpan.FromMilliseconds(5000);
             MyAsyncTimer.Tick += MyAsyncTimer_Tick;
             MyAsyncTimer.Start();
+            this.Closed += (s, args) => { MyAsyncTimer.Stop(); this.timer?.Stop(); };
         }
 
         /// <summary>
@@ -274,9 +275,9 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
 
                 List<base_hand_info> hand_infoModelList = new List<base_hand_info>();
                 List<base_hand_type> hand_typeModelList = HandManager.Instance.GetHandTypeModelList();
-                // Tags are gathered per listed staff key only when the branch value is the string
-                // "2" and a key list was read. Otherwise every tag is loaded.
-                if (BathCenterLineGroupValue == "2" && staffPKArray != null && staffPKArray.Length > 0)
+                // Tags are gathered per listed staff key only when a key list was read for the
+                // branch value. Otherwise every tag is loaded.
+                if (staffPKArray != null && staffPKArray.Length > 0)
                 {
                     for (int i = 0; i < staffPKArray.Length; i++)
                     {
@@ -589,6 +590,10 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
             }
 
             // Requires a signed-in staff member. The call records who took the tag.
+            if (PublicVariables.CurrentLoginEmp == null)
+            {
+                return;
+            }
             firstModel.i_staff_pk = PublicVariables.CurrentLoginEmp.pk;
             firstModel.v_staff_no = PublicVariables.CurrentLoginEmp.v_no;
             firstModel.v_staff_name = PublicVariables.CurrentLoginEmp.v_name;
@@ -784,7 +789,7 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
                             //确认当前钟头是否完成
                             bool CheckHandNo = MessageBoxHelper.Question(
                                 $"钟头[{SelectModel.v_hand_no}]本次是否完成，点击呼叫下一位吗？");
-                            if (!CheckHandNo)
+                            if (!CheckHandNo || PublicVariables.CurrentLoginEmp == null)
                             {
                                 return;
                             }
@@ -797,9 +802,12 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
                                 //要呼叫的钟头
                                 var CallModel = BathCenterLinesList.FirstOrDefault(o => o.i_staff_pk == 0 && o.i_state == 0);
                                 // When no waiting, unassigned entry remains, the deleted entry
-                                // still counts as SelectModel until a refresh or another action.
+                                // is cleared and the queue is reloaded.
                                 if (CallModel == null)
                                 {
+                                    SelectModel = null;
+                                    Common();
+                                    UpdateDateTime();
                                     return;
                                 }
                                 if (CallModel.i_state != 0)
