@@ -241,14 +241,16 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
                     reCheckCallAndRevocation + "");
             }
             // 保存手牌打印大小
-            int newHandWidth = int.Parse(TzxDecmalTextBoxExWidth.Text.Trim());
+            int newHandWidth;
+            if (!int.TryParse(TzxDecmalTextBoxExWidth.Text.Trim(), out newHandWidth)) newHandWidth = handWidth;
             if (newHandWidth != handWidth)
             {
                 handWidth = newHandWidth;
                 FrontOfficeParameterSetting.SetDeviceSettingForKey(FrontOfficeParameterSetting.i_hand_line_up_width, newHandWidth + "");
             }
             // 保存手牌打印大小
-            int newHandHeight = int.Parse(TzxDecmalTextBoxExHeight.Text.Trim());
+            int newHandHeight;
+            if (!int.TryParse(TzxDecmalTextBoxExHeight.Text.Trim(), out newHandHeight)) newHandHeight = handHeight;
             if (newHandHeight != handHeight)
             {
                 handHeight =  newHandHeight;
@@ -301,11 +303,16 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
         /// <param name="e"></param>
         private void ButtonSize_Click(object sender, RoutedEventArgs e)
         {
-            BorderBut.Width = Convert.ToDouble(TzxDecmalTextBoxExWidth.Text);
-            BorderBut.Height = Convert.ToDouble(TzxDecmalTextBoxExHeight.Text);
+            double newWidth, newHeight;
+            if (!double.TryParse(TzxDecmalTextBoxExWidth.Text, out newWidth) || !double.TryParse(TzxDecmalTextBoxExHeight.Text, out newHeight))
+            {
+                return;
+            }
+            BorderBut.Width = newWidth;
+            BorderBut.Height = newHeight;
             // This repeats the load-time rule: the radius is half the entered height, so 36 gives
             // 18.
-            BorderBut.CornerRadius = new CornerRadius(int.Parse(TzxDecmalTextBoxExHeight.Text) / 2);
+            BorderBut.CornerRadius = new CornerRadius((int)newHeight / 2);
         }
         /// <summary>
         /// 恢复默认尺寸
