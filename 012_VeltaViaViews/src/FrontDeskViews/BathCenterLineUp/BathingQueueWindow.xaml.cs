@@ -89,12 +89,13 @@ namespace VeltaVia.Views.FrontDeskViews.BathCenterLineUp
             this.Load_StaffListfunc();
             //加载排队钟列表
             this.LoadBathCenterListfunc();
-            // The timer is a local variable and is never stopped, so both lists reload every five
-            // seconds on the UI thread for as long as the window is open.
+            // The timer is a local variable and is stopped when the window closes, so both lists
+            // reload every five seconds on the UI thread for as long as the window is open.
             DispatcherTimer ScreenRefreshtimer = new DispatcherTimer();  //定时刷新屏幕
             ScreenRefreshtimer.Interval = TimeSpan.FromMilliseconds(5000);  //五秒刷新一次
             ScreenRefreshtimer.Tick += ScreenRefreshtimer_Tick;
             ScreenRefreshtimer.Start();
+            this.Closed += (s, args) => ScreenRefreshtimer.Stop();
 
         }
 
