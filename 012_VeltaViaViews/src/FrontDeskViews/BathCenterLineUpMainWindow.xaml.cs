@@ -444,6 +444,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 storyboard.BeginTime = TimeSpan.FromMilliseconds(_BeginTime);
                 _BeginTime += EllipseInterval;
                 storyboard.Completed += rectangle_KeyFrame;
+                storyboard.Completed += (s, args) => MainGrid.Children.Remove(ellipse);
                 storyboard.Begin();
             }
         }
@@ -560,8 +561,9 @@ namespace VeltaVia.Views.FrontDeskViews
                 if (speechSynthesizer.State != SynthesizerState.Speaking)
                 {
                     speechSynthesizer.SpeakAsync(content);
-                    playCount++;
+                    playCount = 1;
                     lastSpeakContent = content;
+                    lastSpeakText = content;
                     currentSpeakKey = handNo;
                 }
             }
@@ -587,9 +589,9 @@ namespace VeltaVia.Views.FrontDeskViews
         /// <param name="e"></param>
         private void SpeechSynthesizer_SpeakCompleted(object sender, SpeakCompletedEventArgs e)
         {
-            // playCount counts plays of the same text; once it passes TotalNum, the current hand's
+            // playCount counts plays of the same text; once it reaches TotalNum, the current hand's
             // text is dropped and nothing more is spoken until the next SpeakHandNo.
-            if (playCount <= TotalNum)
+            if (playCount < TotalNum)
             {
                 if (speechSynthesizer == null)
                 {
