@@ -109,12 +109,12 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.GuestRoomSeting
                     SetGeneralSettingForKey(ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.v_check_in_Name, printerName);
             }
 
-            // The selected item is parsed as a number, so int.Parse throws unless the item text is
-            // numeric; the stored setting is compared as an integer, not as text.
+            // The selected item is parsed as a number, and only numeric item text is written; the
+            // stored setting is compared as an integer, not as text.
             string checkinPreCount = this.cmbCheckInPrintPageCount.SelectedItem == null ? "3482" : this.cmbCheckInPrintPageCount.SelectedItem.ToString();
-            int icheckinprecount = int.Parse(checkinPreCount);
+            int icheckinprecount;
             
-            if(this.preprintPageCount != icheckinprecount)
+            if(int.TryParse(checkinPreCount, out icheckinprecount) && this.preprintPageCount != icheckinprecount)
             {
                 ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.
                     SetGeneralSettingForKey(ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.i_checkin_printpage_count, icheckinprecount.ToString());
