@@ -185,13 +185,14 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 // First open on this workstation. A row is built from the control defaults and
                 // inserted at once, so every later handler can rely on selectModel.pk.
                 base_double_screen_setting model = new base_double_screen_setting();
+                this.selectModel = model;
                 // IsChecked is bool?; the cast assumes the check box is never in the indeterminate
                 // state.
                 model.i_open_double_screen = (bool)this.zenrarenCheckBoxOpenDoubleScreen.IsChecked ? 1 : 0;
                 model.i_no_cut_advertising_time = (int)this.cbNoCutAdvertisingTime.SelectedItem;
                 model.i_show_type = 0;
                 // Checking image mode here fires RadioButtonImg_Checked, which reads
-                // selectModel.pk while selectModel is still null at this point.
+                // selectModel.pk of the row that is not yet inserted at this point.
                 this.radioButtonShowTypeImg.IsChecked = true;
                 if ((bool)this.radioButtonAdvertising.IsChecked)
                 {
