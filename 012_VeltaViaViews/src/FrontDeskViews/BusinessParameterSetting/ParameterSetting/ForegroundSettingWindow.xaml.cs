@@ -225,7 +225,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         {
             // Every step writes to the settings store as it goes. An exception in any step stops
             // the remaining steps and keeps the window open, but values already written stay
-            // written. Nothing is shown to the operator.
+            // written. The error message is shown to the operator.
             try
             {
                 // SaveParameter ends by setting its result to true, so whenever it returns
@@ -249,8 +249,9 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 // without throwing.
                 this.Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBoxHelper.Instance.ShowMessageBox(ex.Message, "系统提示");
             }
         }
 
@@ -1210,16 +1211,16 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                     return;
                 }
             }
-            // The phone is written only when the mode itself changes. Editing only the number
-            // while SMS mode stays selected is not saved.
+            // The mode is written when it changes. The phone is written whenever SMS mode is
+            // selected, so editing only the number is saved too.
             if (m_ReCheckoutVerifyMode != iVerifyMode)
             {
                 m_ReCheckoutVerifyMode = iVerifyMode;
                 FrontOfficeParameterSetting.SetDeviceSettingForKey(FrontOfficeParameterSetting.i_recheckout_xzf_verify_mode, iVerifyMode.ToString());
-                if (iVerifyMode == 1 && !string.IsNullOrEmpty(xzfVerifySmsPhone))
-                {
-                    FrontOfficeParameterSetting.SetDeviceSettingForKey(FrontOfficeParameterSetting.i_recheckout_xzf_verify_sms_phone, xzfVerifySmsPhone.ToString());
-                }
+            }
+            if (iVerifyMode == 1 && !string.IsNullOrEmpty(xzfVerifySmsPhone))
+            {
+                FrontOfficeParameterSetting.SetDeviceSettingForKey(FrontOfficeParameterSetting.i_recheckout_xzf_verify_sms_phone, xzfVerifySmsPhone.ToString());
             }
         }
 
@@ -1715,21 +1716,21 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             if (m_CallTimes != iZenrarenComboBoxCallTimes)
             {
                 m_CallTimes = iZenrarenComboBoxCallTimes;
-                FrontOfficeParameterSetting.SetGeneralSettingForKey(FrontOfficeParameterSetting.i_bath_center_call_times, iZenrarenComboBoxCallTimes.ToString());
+                FrontOfficeParameterSetting.SetDeviceSettingForKey(FrontOfficeParameterSetting.i_bath_center_call_times, iZenrarenComboBoxCallTimes.ToString());
             }
             //设置超时自动停止
             int iCheckAutoStop = ZenrarenCheckBoxOutmodedAutoStop.IsChecked == true ? 1 : 0;
             if (m_OutmodedAutoStop != iCheckAutoStop)
             {
                 m_OutmodedAutoStop = iCheckAutoStop;
-                FrontOfficeParameterSetting.SetGeneralSettingForKey(FrontOfficeParameterSetting.i_bath_center_outmoded_auto_stop, iCheckAutoStop.ToString());
+                FrontOfficeParameterSetting.SetDeviceSettingForKey(FrontOfficeParameterSetting.i_bath_center_outmoded_auto_stop, iCheckAutoStop.ToString());
             }
             //设置超时时间
             string iCheckOutmodedTime = zenrarenCheckOutmodedTime.Text;
             if (iCheckOutmodedTime != m_OutmodedTime)
             {
                 m_OutmodedTime = iCheckOutmodedTime;
-                FrontOfficeParameterSetting.SetGeneralSettingForKey(FrontOfficeParameterSetting.i_bath_center_outmoded_time, iCheckOutmodedTime.ToString());
+                FrontOfficeParameterSetting.SetDeviceSettingForKey(FrontOfficeParameterSetting.i_bath_center_outmoded_time, iCheckOutmodedTime.ToString());
             }
         }
 
