@@ -780,9 +780,11 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
 
             }
 
-            // int.Parse takes the raw box text. A decimal or empty entry such as "150.5" or ""
-            // throws here, before the settings that follow are saved.
-            int iWidthOption = int.Parse(this.TzxDecmalTextBoxExWidth.Text.Trim());
+            // The raw box text is parsed as an integer. A decimal or empty entry such as "150.5"
+            // or "" keeps the stored value.
+            int iWidthOption;
+            if (!int.TryParse(this.TzxDecmalTextBoxExWidth.Text.Trim(), out iWidthOption))
+                iWidthOption = m_i_table_standard_width;
 
             if (iWidthOption != m_i_table_standard_width)
             {
@@ -791,7 +793,9 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 IsDataChanage = true;
             }
 
-            int iHeightOption = int.Parse(this.TzxDecmalTextBoxExHeight.Text.Trim());
+            int iHeightOption;
+            if (!int.TryParse(this.TzxDecmalTextBoxExHeight.Text.Trim(), out iHeightOption))
+                iHeightOption = m_i_table_standard_height;
 
             if (iHeightOption != m_i_table_standard_height)
             {
@@ -1181,8 +1185,10 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 IsDataChanage = true;
             }
 
-            // As with the room table size, the raw text must be an integer or int.Parse throws.
-            int iTempHandWidth = int.Parse(this.TzxDecmalTextBoxExHandWidth.Text.Trim());
+            // As with the room table size, raw text that is not an integer keeps the stored value.
+            int iTempHandWidth;
+            if (!int.TryParse(this.TzxDecmalTextBoxExHandWidth.Text.Trim(), out iTempHandWidth))
+                iTempHandWidth = m_I_handStandardWidth;
             if (iTempHandWidth != m_I_handStandardWidth)
             {
                 m_I_handStandardWidth = iTempHandWidth;
@@ -1190,7 +1196,9 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 IsDataChanage = true;
             }
 
-            int iTempHandHeight = int.Parse(this.TzxDecmalTextBoxExHandHeight.Text.Trim());
+            int iTempHandHeight;
+            if (!int.TryParse(this.TzxDecmalTextBoxExHandHeight.Text.Trim(), out iTempHandHeight))
+                iTempHandHeight = m_I_handStandardHeight;
             if (iTempHandHeight != m_I_handStandardHeight)
             {
                 m_I_handStandardHeight = iTempHandHeight;
@@ -1198,7 +1206,9 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 IsDataChanage = true;
             }
 
-            int iTempHandRadius = int.Parse(this.TzxDecmalTextBoxExHandCornerRadius.Text.Trim());
+            int iTempHandRadius;
+            if (!int.TryParse(this.TzxDecmalTextBoxExHandCornerRadius.Text.Trim(), out iTempHandRadius))
+                iTempHandRadius = m_i_hand_radius;
             if (iTempHandRadius != m_i_hand_radius)
             {
                 m_i_hand_radius = iTempHandRadius;
