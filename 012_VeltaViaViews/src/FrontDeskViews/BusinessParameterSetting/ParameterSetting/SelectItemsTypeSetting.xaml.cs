@@ -95,6 +95,8 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 value = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.v_order_print_tui_item_type_show);
             if (m_showType == showType.ItemTypeVoice)
                 value = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.v_item_type_voice);
+            if (m_showType == showType.HandType)
+                value = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.v_select_hand_type_show);
             // A null or empty setting leaves strSelectList null, and the load methods then check
             // every node, so a device with nothing saved starts with everything selected.
             if (!string.IsNullOrEmpty(value)) {
@@ -134,7 +136,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             };
             if (strSelectList == null) {
                 model.IsChecked = true;
-            } else if (strSelectList.Contains("220101_1")) {
+            } else if (strSelectList.Contains("220101_1") || strSelectList.Contains("-1")) {
                 model.IsChecked = true;
             } else if ((m_showType == showType.OrderPrint || m_showType == showType.TuiOrderPrint || m_showType == showType.ItemTypeVoice) && strSelectList.Contains("handtype")) {
                 model.IsChecked = true;
@@ -224,6 +226,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 // to the TreeView and has to be created and filled on the UI thread. The
                 // background task only queues this work.
                 Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => {
+                    try {
                     GoodsTypeTreeLists = new ObservableCollection<TreeViewModel>();
                     // In voice mode only the category tree is shown. In other modes the top-level
                     // order is goods types, then categories, then the hand-tag node, and saving
@@ -236,6 +239,12 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                         LoadHandTypeTree();
                     }
                     IsBusyVisibility = Visibility.Collapsed;
+                    }
+                    catch (Exception exc) {
+                        IsBusyVisibility = Visibility.Collapsed;
+                        var errMsg = exc.InnerException == null ? exc.Message : exc.InnerException.Message;
+                        LogHelper.WriteErrorLog(GetType(), "设置加载树发生异常：" + errMsg, exc);
+                    }
                 }));
             }
             catch (Exception ex) {
