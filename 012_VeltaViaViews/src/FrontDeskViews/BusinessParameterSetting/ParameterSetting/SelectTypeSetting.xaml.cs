@@ -299,10 +299,10 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
 
         private void TzxButtonEx_Click(object sender, RoutedEventArgs e)
         {
-            // The row button acts on the grid's SelectedItem, which may not be the row whose
-            // button was clicked; with nothing selected nothing opens.
-            if (this.tzxDataGrid == null || this.tzxDataGrid.SelectedItem == null) return;
-            var vm = (DataSelectModel)this.tzxDataGrid.SelectedItem;
+            // The row button acts on the row whose button was clicked, taken from its data context.
+            var element = sender as FrameworkElement;
+            if (element == null) return;
+            var vm = element.DataContext as DataSelectModel;
             if (vm == null) return;
             // The PK is looked up as a wristband type, so this is meaningful only when not in
             // room-type mode, where the column is hidden.
