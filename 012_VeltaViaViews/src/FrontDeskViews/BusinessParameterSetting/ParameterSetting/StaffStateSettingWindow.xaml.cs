@@ -621,9 +621,10 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.SetDeviceSettingForKey(ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.i_staff_gender_whole_or_boy_girl, _staffradiobg.ToString());
                 b = true;
             }
-            // int.Parse throws on an empty or decimal entry such as "110.5". The text box accepts
-            // decimals.
-            int i_staff_area_size_width = int.Parse(this.TzxDecmalTextBoxExWidth.Text.Trim());
+            // A decimal entry such as "110.5" is cut to a whole number. The text box accepts
+            // decimals. An empty or unreadable entry keeps the stored width.
+            decimal d_staff_area_size_width;
+            int i_staff_area_size_width = decimal.TryParse(this.TzxDecmalTextBoxExWidth.Text.Trim(), out d_staff_area_size_width) ? (int)d_staff_area_size_width : this._i_staff_area_size_width;
             if (i_staff_area_size_width != this._i_staff_area_size_width)//保存到数据里面
             {
                 this._i_staff_area_size_width = i_staff_area_size_width;
@@ -745,7 +746,8 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 b = true;
             }
 
-            int i_staff_area_size_height = int.Parse(this.TzxDecmalTextBoxExHeight.Text.Trim());
+            decimal d_staff_area_size_height;
+            int i_staff_area_size_height = decimal.TryParse(this.TzxDecmalTextBoxExHeight.Text.Trim(), out d_staff_area_size_height) ? (int)d_staff_area_size_height : this._i_staff_area_size_height;
             if (i_staff_area_size_height != this._i_staff_area_size_height)//保存到数据里面
             {
                 this._i_staff_area_size_height = i_staff_area_size_height;
@@ -895,7 +897,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 var serverWork = QuaviNex.Core.DataServerHelper.IServer.EndGetCurrentUserWork(result);
-                lock (serverWork)
+                lock ((object)serverWork ?? this)
                 {
                     // An empty or missing result leaves the old list in place and only shows the
                     // "no data" popup.
@@ -1000,7 +1002,8 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                                 // The queue list replaces the model's list. The model also keeps
                                 // the order returned by the service.
                                 work.ServerStaffWorkModel = new List<QuaviNex.ZenrarenMemLocalServiceProxy.ServerStaffWorkModel>();
-                                work.ServerStaffWorkModel = item.Value.ToList();
+                                if (item.Value != null)
+                                    work.ServerStaffWorkModel = item.Value.ToList();
                                 this.WorkServerModelDataSource.Add(work);
                             }
 
