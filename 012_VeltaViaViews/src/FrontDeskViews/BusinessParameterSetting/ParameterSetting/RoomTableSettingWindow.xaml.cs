@@ -860,8 +860,11 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         /// <param name="e">事件数据</param>
         private void btn_Size_Click(object sender, RoutedEventArgs e)
         {
-            this.BorderBut.Width = Convert.ToDouble(this.TzxDecmalTextBoxExWidth.Text);
-            this.BorderBut.Height = Convert.ToDouble(this.TzxDecmalTextBoxExHeight.Text);
+            double width, height;
+            if (!double.TryParse(this.TzxDecmalTextBoxExWidth.Text, out width) || !double.TryParse(this.TzxDecmalTextBoxExHeight.Text, out height))
+                return;
+            this.BorderBut.Width = width;
+            this.BorderBut.Height = height;
         }
 
         /// <summary>

@@ -513,8 +513,11 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         {
             // This only resizes the preview. Saving reads the text boxes again, whether or not
             // this button was pressed.
-            this.BorderBut.Width = System.Convert.ToDouble(this.TzxDecmalTextBoxExWidth.Text);
-            this.BorderBut.Height = System.Convert.ToDouble(this.TzxDecmalTextBoxExHeight.Text);
+            double width, height;
+            if (!double.TryParse(this.TzxDecmalTextBoxExWidth.Text, out width) || !double.TryParse(this.TzxDecmalTextBoxExHeight.Text, out height))
+                return;
+            this.BorderBut.Width = width;
+            this.BorderBut.Height = height;
         }
         /// <summary>
         /// 恢复默认里面的恢复元素的按钮

@@ -131,8 +131,11 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
          }
          void ButtonSize_Click(object sender, RoutedEventArgs e)
          {
-             BorderBut.Width = Convert.ToDouble(ZenrarenDecmalTextBoxExWidth.Text);
-             BorderBut.Height = Convert.ToDouble(ZenrarenDecmalTextBoxExHeight.Text);
+             double width, height;
+             if (!double.TryParse(ZenrarenDecmalTextBoxExWidth.Text, out width) || !double.TryParse(ZenrarenDecmalTextBoxExHeight.Text, out height))
+                 return;
+             BorderBut.Width = width;
+             BorderBut.Height = height;
              
          }
 
