@@ -240,9 +240,13 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
         }
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            // With no selection the count falls back to "3". The item text must parse as an
-            // integer, because int.Parse throws on anything else.
-            int Nextpagetype = int.Parse(cmbPrintPageCount.SelectedItem == null ? "3" : cmbPrintPageCount.SelectedItem.ToString());
+            // With no selection the count falls back to "3". Item text that is not an integer
+            // keeps the loaded count, or "3" when none was loaded.
+            int Nextpagetype;
+            if (!int.TryParse(cmbPrintPageCount.SelectedItem == null ? "3" : cmbPrintPageCount.SelectedItem.ToString(), out Nextpagetype))
+            {
+                Nextpagetype = NextBellPrintCount != -1 ? NextBellPrintCount : 3;
+            }
             // Every setting is compared with the value read at load, and only changed ones are
             // written, so untouched keys are left alone.
             if (NextBellPrintCount != Nextpagetype)
