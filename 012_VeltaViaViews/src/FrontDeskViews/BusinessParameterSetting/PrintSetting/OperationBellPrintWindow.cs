@@ -208,7 +208,12 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
             // The -1 starting values mean a key that was never stored is always written.
             if (this.cmbUpClockPrintPageCount.SelectedItem != null)
             {
-                int tempValue = int.Parse(this.cmbUpClockPrintPageCount.SelectedItem.ToString());
+                int tempValue;
+                if (!int.TryParse(this.cmbUpClockPrintPageCount.SelectedItem.ToString(), out tempValue))
+                {
+                    // The first entry is a text label for a single page; its count follows its position.
+                    tempValue = this.cmbUpClockPrintPageCount.SelectedIndex + 1;
+                }
                 if (DownPrintNum != tempValue)
                 {
                     FrontOfficeParameterSetting.SetGeneralSettingForKey(FrontOfficeParameterSetting.i_Up_clock_print_count, tempValue.ToString());
