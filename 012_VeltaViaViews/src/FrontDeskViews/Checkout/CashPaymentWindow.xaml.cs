@@ -102,8 +102,16 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 new Action(() =>
                 {
                     // Passes the cash received and the change last computed by _TextChanged.
-                    bool isFinished = this.checkOutObject.prepareCheckoutDataMethod(checkOutObject.ClearMethod, checkOutObject.CommodityList,
+                    bool isFinished = false;
+                    try
+                    {
+                        isFinished = this.checkOutObject.prepareCheckoutDataMethod(checkOutObject.ClearMethod, checkOutObject.CommodityList,
                                                                                           checkOutObject.PaymentModel, crurrentInputMoney, ChangeMoeny, 0, 0, checkOutObject.remake, 0);
+                    }
+                    catch (Exception)
+                    {
+                        isFinished = false;
+                    }
 
                     // Returns to the UI thread to update the tooltip, timer and pay control.
                     Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(
