@@ -126,7 +126,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     if (entity == null)
                     {
                         m_handInfoList.Add(handModel);
-                        CheckoutManager.m_handInfoList.Add(entity);
+                        CheckoutManager.m_handInfoList.Add(handModel);
 
                         // The reduction flags are reset and the derived lines are stripped before
                         // the list is reloaded, so the discount passes start again from the new
@@ -198,7 +198,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         if (entity == null)
                         {
                             m_handInfoList.Add(handModel);
-                            CheckoutManager.m_handInfoList.Add(entity);
+                            CheckoutManager.m_handInfoList.Add(handModel);
 
                             ResetReductionState();
                             loadDataControl();
