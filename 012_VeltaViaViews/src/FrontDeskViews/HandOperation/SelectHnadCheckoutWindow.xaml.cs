@@ -113,7 +113,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     m_sp_money += each.HandData.f_sp_money.Value;
                     m_room_money += each.HandData.f_room_money.Value;
                     m_fwf_money += each.HandData.f_fwf_money.Value;
-                    if (CheckoutManager.m_roomHnadCountDictionary.ContainsKey(each.HandData.i_room_pk.Value))
+                    if (each.HandData.i_room_pk.HasValue && CheckoutManager.m_roomHnadCountDictionary.ContainsKey(each.HandData.i_room_pk.Value))
                     {
                         nHandCountByRoom = this.m_SelectHandInfoList.Where(e => e.i_room_pk == each.HandData.i_room_pk).ToList().Count;
                         // Room charges are added only once per room. The count of already-selected

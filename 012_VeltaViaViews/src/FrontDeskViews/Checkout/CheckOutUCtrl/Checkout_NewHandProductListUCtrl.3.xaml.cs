@@ -235,9 +235,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     gdRoomNumber += item.HandData.f_fwf_money.Value;
                     CalTimeMoneyTotalData(rlist, item.HandData.i_jfgz_pk.Value, item.RoomJfMoney, item.fwfJfMoney, ref jfguizejf, ref jfVguizejf, ref itemNotsupportVipZsMemPreferentialMoney, ref cbuMemberMoney, ref memberYhMoney);
 
-                    // HandData.i_room_pk.Value throws when the hand has no room, so every checked
-                    // hand here is expected to be bound to a room.
-                    if (CheckoutManager.m_roomHnadCountDictionary.ContainsKey(item.HandData.i_room_pk.Value))
+                    // A checked hand that is not bound to a room skips the room charges below.
+                    if (item.HandData.i_room_pk.HasValue && CheckoutManager.m_roomHnadCountDictionary.ContainsKey(item.HandData.i_room_pk.Value))
                     {
                         // Counts the selected hands already processed for this room;
                         // m_SelectHandInfoList is cleared at the start so the count starts from
