@@ -245,7 +245,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         // over the per-item checks below.
                         if (goodsType != null && goodsType.i_support_mem_card == 0)
                         {
-                            item.PayRemark = "商品分类支持会员卡金额的扣除";
+                            item.PayRemark = "商品分类不支持会员卡金额的扣除";
                         }
                         else if (item.PrestoreItem != null && item.PrestoreItem.i_item_classify == 0)
                         {
