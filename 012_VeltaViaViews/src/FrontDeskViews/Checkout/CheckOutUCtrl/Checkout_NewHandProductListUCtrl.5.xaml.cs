@@ -36,12 +36,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             }
             else if (ooICADGEjKe == 2)
             {
-                // Modes 2 and 3 run only while the reduction flag is set and BQKCAkWXONI is not 0;
-                // otherwise the method returns here, and the overtime and service-fee steps below
-                // are skipped for this hand.
-                if (BQKCAkWXONI == 0 || !pOfCAIKJwUK)
-                    return;
-                VeltaVia.Modules.ReductionManager.BathFundReduction.ReductionBathItemForProgramme(handModel.SellProductInfoModelList);
+                // Modes 2 and 3 run only while the reduction flag is set and BQKCAkWXONI is not 0.
+                // Mode 2 then only skips its own reduction; mode 3 returns here, and the overtime
+                // and service-fee steps below are skipped for this hand.
+                if (BQKCAkWXONI != 0 && pOfCAIKJwUK)
+                    VeltaVia.Modules.ReductionManager.BathFundReduction.ReductionBathItemForProgramme(handModel.SellProductInfoModelList);
             }
             else if (ooICADGEjKe == 3)
             {

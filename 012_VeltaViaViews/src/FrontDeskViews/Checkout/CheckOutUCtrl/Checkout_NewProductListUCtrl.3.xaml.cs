@@ -106,13 +106,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             }
             else if (On4C8rKgMbD == 2)
             {
-                // In mode 2, when the bath-fund reduction is off, this returns from the whole
-                // method. The overtime and server reductions below do not run, and the flags are
-                // not reset.
-                if (WSgC8N5ZKf7 == 0 || !RgnC84SShUy)
-                    return;
-
-                BathFundReduction.ReductionBathItemForProgramme(SellProductInfoList);
+                // In mode 2, when the bath-fund reduction is off, only the bath-item reduction is
+                // skipped.
+                if (WSgC8N5ZKf7 != 0 && RgnC84SShUy)
+                    BathFundReduction.ReductionBathItemForProgramme(SellProductInfoList);
 
             }
             else if(On4C8rKgMbD==3)
@@ -181,8 +178,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             }
 
             RgnC84SShUy = false;
-            // These flags are cleared only on this path. The early returns in modes 2 and overtime
-            // mode 2 leave them set and also skip the later reductions.
+            // These flags are cleared only on this path. The early return in overtime mode 2
+            // leaves them set and also skips the later reductions.
             cAaC8ZB5WTg = false;
             kKLC8yyG2tA = false;
         }
