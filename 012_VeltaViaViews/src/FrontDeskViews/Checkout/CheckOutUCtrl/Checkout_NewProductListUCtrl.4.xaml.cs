@@ -53,12 +53,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 return;
             }
 
-            // A rule number that is set but not found in the list returns without adding to the
-            // checkout totals, unlike the empty-list case above, so these fees are left out of
-            // checkoutRoomMoney and checkoutFwfMoney.
+            // A rule number that is set but not found in the list adds the full fees to the
+            // checkout totals, like the empty-list case above, and then returns.
             base_time_rules tRule = timeRuleList.FirstOrDefault(w => w.pk == i_jfgz);
             if (tRule == null)
             {
+                CheckoutManager.checkoutFwfMoney += serve;
+                CheckoutManager.checkoutRoomMoney += room;
                 return;
             }
             //积分规则按扣点统计
