@@ -171,7 +171,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 }
 
                 //把线上标记上去
-                (SellProductInfoList.Where(x => x.PaymentList != null)).ToList().ForEach(x => x.PaymentList.Add(CommodityManger.Base_Payment_On));
+                (SellProductInfoList.Where(x => x.PaymentList != null && !x.PaymentList.Contains(CommodityManger.Base_Payment_On))).ToList().ForEach(x => x.PaymentList.Add(CommodityManger.Base_Payment_On));
 
                 RgnC84SShUy = true;
             }
