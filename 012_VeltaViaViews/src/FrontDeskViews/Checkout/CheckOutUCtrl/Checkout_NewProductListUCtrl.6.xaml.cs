@@ -372,7 +372,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 timeRule.TimeOperation = "删除";
                 // The remainder is the room total minus the sum of the listed rows; for example a
                 // service fee of 100 with 60 listed leaves 40.
-                timeRule.TotalMoney = roomInfo.f_fwf_money.Value - fwgMoney;
+                timeRule.TotalMoney = (roomInfo.f_fwf_money.Value - fwgMoney) + (roomInfo.f_room_money.Value - bjMoney);
                 timeRule.DataModel.f_bj_money = roomInfo.f_room_money.Value - bjMoney;
                 timeRule.DataModel.f_fwf_money = roomInfo.f_fwf_money.Value - fwgMoney;
                 int a = roomInfo.i_jfsc.Value;
