@@ -252,6 +252,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 var eventArg = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
                 eventArg.RoutedEvent = UIElement.MouseWheelEvent;
                 eventArg.Source = fElement;
+                var parent = fElement.Parent as UIElement;
+                if (parent != null) parent.RaiseEvent(eventArg);
             };
         }
         #endregion
