@@ -79,14 +79,22 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             this.IsBusyVisibility = Visibility.Visible;
             // The worker only queues the rebuild back onto the UI thread at Background priority,
             // so the mask can render first; exceptions thrown inside the queued action are not
-            // caught by this try.
+            // caught by this try, so the action catches and logs them itself.
             Task.Factory.StartNew(() =>
             {
                 try
                 {
                     Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                     {
-                        this.initAllData();
+                        try
+                        {
+                            this.initAllData();
+                        }
+                        catch (Exception ex)
+                        {
+                            string message = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                            LogHelper.WriteErrorLog(GetType(), "initData异常: " + message, ex);
+                        }
                         this.IsBusyVisibility = Visibility.Collapsed;
                     }));
                 }
@@ -267,7 +275,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         ListHandModel model = null;
                         // With a single bill the bill number is not checked; otherwise the bill
                         // whose RoomId equals the item's v_bills_no is used, and a missing match
-                        // gives null and throws in initSellProductInfo.
+                        // gives null; the exception initSellProductInfo then throws is logged below.
                         if (this.m_SellProductInfoList != null && this.m_SellProductInfoList.Count == 1)
                         {
                             model = this.m_SellProductInfoList[0];
@@ -278,7 +286,15 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         }
                         // This runs inside the Checked event of a row in the list being rebuilt,
                         // which is why it is queued rather than run directly.
-                        this.initSellProductInfo(model);
+                        try
+                        {
+                            this.initSellProductInfo(model);
+                        }
+                        catch (Exception ex)
+                        {
+                            string message = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                            LogHelper.WriteErrorLog(GetType(), "处理单选框选中事件异常: " + message, ex);
+                        }
                         this.IsBusyVisibility = Visibility.Collapsed;
                     }));
                 }
