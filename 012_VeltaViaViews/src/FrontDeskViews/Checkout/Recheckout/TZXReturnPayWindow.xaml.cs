@@ -447,7 +447,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             // overwritten at 496 when less money remains than the row shows.
             int returm = (int)(GarviTro.Common.DataExtensions.ConvertStringToDecimal(this.SelecdModel.PayMoney) * 100);
 
-            thisActualPayMoney = 0;
+            if (!isContinueRefund) thisActualPayMoney = 0;
             // Splits the payment between this row and the running remainder m_payMoney. For
             // example, with 150.00 left and a row of 100.00, the first branch sends 10000 fen and
             // leaves 50.00. If the next row is 80.00 with 50.00 left, the else branch sends 5000
