@@ -255,7 +255,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             {
                 // The window is enforced on both ends. Outside it, nothing is returned to the
                 // caller.
-                if (couponQuantityControl.t_start_date > DateTime.Now || Convert.ToDateTime(couponQuantityControl.t_end_date.ToString("9999-01-01")) < DateTime.Now)
+                if (couponQuantityControl.t_start_date > DateTime.Now || couponQuantityControl.t_end_date.Date.AddDays(1) <= DateTime.Now)
                 {
                     MessageBoxHelper.KMsgxQuery("当前支付方式有效期【" + couponQuantityControl.t_start_date.ToString("yyyy-MM-dd") + "】到【" + couponQuantityControl.t_end_date.ToString("yyyy-MM-dd") + "】");
                     return;
