@@ -296,6 +296,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // This is the reverse of Discount_TextChanged. For example, 30.00 / 37.50 × 100 = 80.
             // It runs on lost focus, not on each keystroke, so the two handlers do not keep
             // retriggering each other while typing.
+            if (this.SelectSellProductInfo.Price == 0)
+            {
+                return;
+            }
+
             this.SelectSellProductInfo.Discount = this.SelectSellProductInfo.AfterDiscountPrice / this.SelectSellProductInfo.Price * 100;
         }
     }
