@@ -216,15 +216,15 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     strLog.Append("用户：" + PublicVariables.CurrentUser.v_name + "  工号：" +
                                   PublicVariables.CurrentUser.v_no + Environment.NewLine);
                     strLog.Append("单笔单号：" + item.v_no + "  ");
-                    // f_dd_money is read with .Value, so a null amount on the sub-bill or the room
-                    // throws here.
-                    strLog.Append("金额：" + item.f_dd_money.Value.ToString() + "  单笔订单号：" +
+                    // f_dd_money is read with GetValueOrDefault, so a null amount on the sub-bill or
+                    // the room is logged as zero.
+                    strLog.Append("金额：" + item.f_dd_money.GetValueOrDefault().ToString() + "  单笔订单号：" +
                                   item.v_dd_no + Environment.NewLine);
                     strLog.Append("房台单号：" + infoClass.RoomInfoModel.v_no + "  ");
                     strLog.Append("金额：" +
-                                  infoClass.RoomInfoModel.f_dd_money.Value.ToString() + "  房台订单号:" +
+                                  infoClass.RoomInfoModel.f_dd_money.GetValueOrDefault().ToString() + "  房台订单号:" +
                                   infoClass.RoomInfoModel.v_dd_no + "  总单量：" +
-                                  (infoClass.RoomInfoModel.f_dd_money.Value + item.f_dd_money.Value).ToString());
+                                  (infoClass.RoomInfoModel.f_dd_money.GetValueOrDefault() + item.f_dd_money.GetValueOrDefault()).ToString());
                     // The sub-bill is moved onto this room's bill; the items it returns are shown
                     // under the room.
                     billPrestoreIfList =
@@ -438,8 +438,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         new ObservableCollection<SellProductInfoModel>(
                             _roomInfo.SellProductInfoModelList.Where(o => !o.IsGuestRoom).ToList());
                 }
-                _sellInfoModelList.AddRange(
-                    new List<SellProductInfoModel>(_roomInfo.SellProductInfoModelList));
+                if (_roomInfo.SellProductInfoModelList != null)
+                    _sellInfoModelList.AddRange(
+                        new List<SellProductInfoModel>(_roomInfo.SellProductInfoModelList));
                 CheckoutManager.m_roomInfoList.Add(_roomInfo.RoomInfoModel);
                 CheckoutManager.m_billOrderDataList.Add(_roomInfo.OrderData);
                 // The first room's bill becomes the current bill for the merged checkout.
