@@ -300,6 +300,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 }
             }
             var defaultCashierWay = getDefaultCashierWayModel();
+            if (defaultCashierWay == null)
+            {
+                return;
+            }
 
             if (defaultCashierWay.i_disable_flag == 1)
             {
