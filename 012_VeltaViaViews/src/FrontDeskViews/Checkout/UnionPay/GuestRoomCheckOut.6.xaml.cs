@@ -361,6 +361,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 {
                     if ((info.Status != 1 && info.Status != 2 && info.IsDerate) && info.i_item_list_type != 2)
                     {
+                        if (info.Tickets == 2 || info.AfterDiscountPrice == 0 || (int)info.Quantity < 0)
+                        {
+                            continue;
+                        }
                         bool isPackage = false;
                         mem_items_time_data ModelGoodTimeData = null;
                         // A package keyed by the item's own Pk is tried first. The item-type
