@@ -280,8 +280,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             {
                 return;
             }
-            // Every matching plan is applied on its own. The same room can be reduced once for
-            // each plan it meets, so the room fee can be subtracted more than once.
+            // Every matching plan is checked on its own, but a room's fee is moved at most once
+            // even when it meets several plans.
+            HashSet<RoomInforClass> reducedRooms = new HashSet<RoomInforClass>();
             foreach (sale_plan_breaks programme in programmeList)
             {
                 List<sale_plan_breaks_detail> programmeDetailList = MarketingProgramManager.Instance.GetPlanBreakDetailModelList(programme.pk);
@@ -299,8 +300,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         {
                             continue;
                         }
-                        if (IsReductionRoomMoney(programme, programmeDetailList, roomInforClass.SellProductInfoModelList))
+                        if (!reducedRooms.Contains(roomInforClass) && IsReductionRoomMoney(programme, programmeDetailList, roomInforClass.SellProductInfoModelList))
                         {
+                            reducedRooms.Add(roomInforClass);
                             //整理 房费假金额
                             CheckoutManager.roomJmKtMoney += roomInforClass.RoomKtMoney;
                             CheckoutManager.roomKtMoney -= roomInforClass.RoomKtMoney;
