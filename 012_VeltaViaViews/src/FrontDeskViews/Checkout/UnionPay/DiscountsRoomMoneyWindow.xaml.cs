@@ -55,8 +55,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             foreach (RoomInforClass item in m_RoomInforClassList)
             {
                 item.ShowRoommoneyDiscount = 100.0M;
-                // A null f_guest_room_money throws here.
-                item.ShowRoomMoney = item.RoomInfoModel.f_guest_room_money.Value;
+                // A null f_guest_room_money is shown as 0.
+                item.ShowRoomMoney = item.RoomInfoModel.f_guest_room_money.GetValueOrDefault();
             }
             // The rows are the caller's own objects, so edits made here change them before Confirm
             // and also after Cancel.
@@ -77,7 +77,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             }
             // Amount → percent, e.g. 150 out of an original 200 gives 75. A zero original forces 0
             // to avoid dividing by zero.
-            if (SelectRoomInforClass.RoomInfoModel.f_guest_room_money.Value != 0)
+            if (SelectRoomInforClass.RoomInfoModel.f_guest_room_money.GetValueOrDefault() != 0)
             {
                 SelectRoomInforClass.ShowRoommoneyDiscount = SelectRoomInforClass.ShowRoomMoney / SelectRoomInforClass.RoomInfoModel.f_guest_room_money.Value * 100.0M;
             
@@ -100,7 +100,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             }
             // Percent → amount, e.g. 200 × 80 / 100 = 160. This runs on every keystroke because
             // the binding updates on PropertyChanged.
-            SelectRoomInforClass.ShowRoomMoney = SelectRoomInforClass.RoomInfoModel.f_guest_room_money.Value * SelectRoomInforClass.ShowRoommoneyDiscount;
+            SelectRoomInforClass.ShowRoomMoney = SelectRoomInforClass.RoomInfoModel.f_guest_room_money.GetValueOrDefault() * SelectRoomInforClass.ShowRoommoneyDiscount;
             if (SelectRoomInforClass.ShowRoomMoney != 0)
             {
                 SelectRoomInforClass.ShowRoomMoney = SelectRoomInforClass.ShowRoomMoney / 100.0M;

@@ -275,9 +275,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 {
                     roomSeModel.SellProductInfoModelList = new ObservableCollection<SellProductInfoModel>(data);
 
-                    // f_guest_room_money is read with .Value, so a room with no stored room money
-                    // throws here and stops the load.
-                    roomSeModel.ShowRoomMoney = item.f_guest_room_money.Value;
+                    // A room with no stored room money is shown with the default value instead of
+                    // stopping the load.
+                    roomSeModel.ShowRoomMoney = item.f_guest_room_money.GetValueOrDefault();
                     var orderData = BillsManager.Instance.GetBillOrderDataModel(roomSeModel.RoomInfoModel.v_dd_no);
                     if (orderData != null)
                     {
