@@ -90,19 +90,18 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             if (m_lxModel.i_zs_type == 1)
             {
                 groupBoxPayInfo.Header = $"在低于{m_lxModel.f_zs_money.Value.ToString("0.00")}时赠送";
-                // This branch compares against the order total m_xfMoney, while the other branches
-                // split m_memberConsumeMoney.
+                // This branch splits m_memberConsumeMoney, like the other branches.
                 if (m_memberModel.f_zs_money < m_lxModel.f_zs_money)
                 {
-                    if (m_xfMoney <= m_memberModel.f_zs_money)
+                    if (m_memberConsumeMoney <= m_memberModel.f_zs_money)
                     {
-                        this.TextBoxConsumeGiveMoeny.Text = this.m_xfMoney.ToString("0.00");
+                        this.TextBoxConsumeGiveMoeny.Text = this.m_memberConsumeMoney.ToString("0.00");
                         this.TextBoxConsumeShiChongMoney.Text = "0.00";
                     }
                     else
                     {
                         this.TextBoxConsumeGiveMoeny.Text = m_memberModel.f_zs_money.Value.ToString("0.00");
-                        this.TextBoxConsumeShiChongMoney.Text = (this.m_xfMoney - m_memberModel.f_zs_money.Value).ToString("0.00");
+                        this.TextBoxConsumeShiChongMoney.Text = (this.m_memberConsumeMoney - m_memberModel.f_zs_money.Value).ToString("0.00");
                     }
                 }
                 else
