@@ -218,19 +218,19 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             }
 
             // Recomputed after both branches, so the DiscountsTotal set in the hand-card branch is
-            // overwritten and GiveTotal is not subtracted here; gifts stay inside DiscountsTotal
-            // because gifted lines are outside ConsumptionTotal yet never counted in
-            // AfterDiscountTotal either.
+            // overwritten and GiveTotal is not subtracted here; gifts stay outside DiscountsTotal
+            // because gifted lines are left out of both ConsumptionTotal and
+            // AfterDiscountTotal.
             DiscountsTotal = ConsumptionTotal - AfterDiscountTotal + YouhuiMoney;
             // LastMoney reduces to AfterDiscountTotal minus YouhuiMoney; e.g. ConsumptionTotal
             // 200, AfterDiscountTotal 180, YouhuiMoney 10 gives DiscountsTotal 30 and LastMoney
             // 170.
             LastMoney = ConsumptionTotal - DiscountsTotal;
             ShouldInMoney = LastMoney;
-            // The discount-rate share is what remains of DiscountsTotal after the gift, custom
+            // The discount-rate share is what remains of DiscountsTotal after the custom
             // discount, rounding and waived room time are taken out; e.g. DiscountsTotal 50,
-            // YouhuiMoney 10, GiveTotal 15, molingMoney 2, roomJmKtMoney 3 gives 20.
-            DiscountsMoney = DiscountsTotal - YouhuiMoney - GiveTotal
+            // YouhuiMoney 10, molingMoney 2, roomJmKtMoney 3 gives 35.
+            DiscountsMoney = DiscountsTotal - YouhuiMoney
                              - CheckoutManager.Instance().molingMoney - CheckoutManager.roomJmKtMoney;// 去掉舍零 --2017-02-28
 
             // Must stay after LastMoney and ShouldInMoney are set so the second screen shows the

@@ -206,7 +206,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             m_CheckoutMoneyInfo.ShouldInMoney = m_CheckoutMoneyInfo.LastMoney;
 
             ////折扣额
-            m_CheckoutMoneyInfo.DiscountsMoney = m_CheckoutMoneyInfo.DiscountsTotal - m_CheckoutMoneyInfo.YouhuiMoney - m_CheckoutMoneyInfo.GiveTotal - CheckoutManager.Instance().molingMoney - CheckoutManager.roomJmKtMoney - CheckoutManager.m_guestRoomYouHuiMoney;
+            m_CheckoutMoneyInfo.DiscountsMoney = m_CheckoutMoneyInfo.DiscountsTotal - m_CheckoutMoneyInfo.YouhuiMoney - CheckoutManager.Instance().molingMoney - CheckoutManager.roomJmKtMoney - CheckoutManager.m_guestRoomYouHuiMoney;
 
             // Points are worked out last because they depend on LastMoney from the steps above.
             CalMemIntegralPoint();
