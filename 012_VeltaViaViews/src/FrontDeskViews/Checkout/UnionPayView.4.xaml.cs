@@ -41,9 +41,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         /// <param name="e"></param>
         private void m_DataGrid_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
-            // The row is taken from SelectedItem during PreviewMouseDown, so it is the row
-            // selected before this click; if nothing is selected yet, the click does nothing.
-            if (!(DataGrid.SelectedItem is CheckoutManager.CheckOutPaymentWayModel checkOutPaymentWayModel))
+            // The row is taken from the element under the mouse, because during PreviewMouseDown
+            // SelectedItem still holds the row selected before this click.
+            ListBoxItem clickedRow =
+                ItemsControl.ContainerFromElement(DataGrid, e.OriginalSource as DependencyObject) as ListBoxItem;
+            if (clickedRow == null || !(clickedRow.DataContext is CheckoutManager.CheckOutPaymentWayModel checkOutPaymentWayModel))
                 return;
             // Deposit rows go through the refund flow without a delete confirmation, and every
             // other row must be confirmed by the cashier first.
@@ -104,6 +106,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     }
                     // Both branches above either return or set billDepositDataModel, except when
                     // the hand lookup returns null, in which case it is still null here.
+                    if (billDepositDataModel == null)
+                    {
+                        return;
+                    }
                     string v_cashier_way_no = billDepositDataModel.v_cashier_way_no;
                     base_cashier_way byCashierWayModelByNo =
                         CashierWayManager.Instance.GetCashierWayModelByNo(v_cashier_way_no);
