@@ -338,10 +338,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 if (listItem.DepositData != null)
                 {
                     // Every item comes from this same list, so this lookup always finds it and the
-                    // loop body never gets past this point.
+                    // loop body goes on to the deposit check.
                     var temp = ActivePaymentList.FirstOrDefault(t => { return t == listItem; });
 
-                    if (temp != null)
+                    if (temp == null)
                     {
                         continue;
                     }
