@@ -188,7 +188,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             RefreshPaymentInfo();
             // Payment type 1 is the member payment. Withdrawing it drops every item not marked
             // IsHand, because those items depend on the member.
-            if (checkOutPaymentWayModel.baseCashierWay.i_payment_type == 1)
+            if (checkOutPaymentWayModel.baseCashierWay != null && checkOutPaymentWayModel.baseCashierWay.i_payment_type == 1)
             {
                 // Mode 3 keeps items per wristband key, so each key's list is cleaned separately;
                 // the other modes use the single product list.

@@ -222,13 +222,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         /// </summary>
         private void returnPay()
         {
-            var currentPayWay = CheckoutManager.checkOutPaymentWayList.FirstOrDefault(t => t.baseCashierWay.i_payment_type == 18);
+            var currentPayWay = CheckoutManager.checkOutPaymentWayList.FirstOrDefault(t => t.baseCashierWay != null && t.baseCashierWay.i_payment_type == 18);
             if (currentPayWay == null)
             {
                 MessageBoxHelper.xxWarningDialog("没有操作退预付费金额！");
                 return;
             }
-            var payWayList = CheckoutManager.checkOutPaymentWayList.Where(t => t.baseCashierWay.i_payment_type == 18).ToList();
+            var payWayList = CheckoutManager.checkOutPaymentWayList.Where(t => t.baseCashierWay != null && t.baseCashierWay.i_payment_type == 18).ToList();
             if (payWayList == null)
             {
                 MessageBoxHelper.xxWarningDialog("没有操作退预付费金额！");
