@@ -263,9 +263,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                             }
                             else
                             {
-                                // Package counts are decreased only for Type 0. Other non-service
-                                // types are not decreased here.
-                                if (v.Type == 0)
+                                // Package counts are decreased for every non-service type.
+                                if (v.Type != 1)
                                 {
                                     temDic1Package[v.Pk] = temDic1Package[v.Pk] - giveNumber;
                                 }
