@@ -89,8 +89,16 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
         {
             // A wallet payment is taken as exactly the amount due, so the amount due is passed as
             // the amount received and the change is 0.
-            bool isFinished = this.checkOutObject.prepareCheckoutDataMethod(checkOutObject.ClearMethod, checkOutObject.CommodityList,
+            bool isFinished = false;
+            try
+            {
+                isFinished = this.checkOutObject.prepareCheckoutDataMethod(checkOutObject.ClearMethod, checkOutObject.CommodityList,
                                                                                         checkOutObject.PaymentModel, this.ShouldIncomeMoney, 0, 0, 0,checkOutObject.remake, 0);
+            }
+            catch (Exception)
+            {
+                isFinished = false;
+            }
 
             // Back on the UI thread, because the tooltip, timer and button belong to the window.
             Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(
