@@ -337,7 +337,7 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             // The handled flag stops the wheel event from being raised again by nested lists that
             // share this handler.
-            if (e.Handled) return;
+            if (e.Handled || sender == listBox) return;
             e.Handled = true;
             // The wheel event is raised again on the logical parent, so scrolling over an inner
             // list scrolls the outer list instead of being taken by the inner one.
