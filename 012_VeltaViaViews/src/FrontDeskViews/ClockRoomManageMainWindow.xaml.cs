@@ -388,9 +388,9 @@ namespace VeltaVia.Views.FrontDeskViews
             // Each call to this method advances the page, so repeated reloads rotate through the
             // staff ten at a time rather than holding one page.
             currentPageIndex++;
-            // A page of exactly ten is not treated as the last, so when the total is a multiple of
-            // ten the next reload yields an empty page before the index falls back to 1.
-            if (UpEmpStaffInfoList == null || UpEmpStaffInfoList.Count < 10)
+            // The index falls back to 1 after a short page or once every staff member has been
+            // shown, so a total that is a multiple of ten never yields an empty page.
+            if (UpEmpStaffInfoList == null || UpEmpStaffInfoList.Count < 10 || (currentPageIndex - 1) * 10 >= empStaffModelAllList.Count)
             {
                 currentPageIndex = 1;
             }
