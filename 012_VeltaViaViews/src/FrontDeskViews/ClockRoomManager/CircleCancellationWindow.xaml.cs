@@ -81,6 +81,10 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             }
             else if (TabControlType.SelectedIndex == 1)
             {
+                if (ComboBoxsAttendanceItems.SelectedValue == null)
+                {
+                    return;
+                }
                 // The shift's i_pk comes from SelectedValuePath on the combo box.
                 List<base_attendance_shift_user> listshiftuser = AttendanceShiftManager.Instance.GetAllAttendancePKtoUserModelList((int)ComboBoxsAttendanceItems.SelectedValue);
                 if (listshiftuser != null && listshiftuser.Count > 0)
