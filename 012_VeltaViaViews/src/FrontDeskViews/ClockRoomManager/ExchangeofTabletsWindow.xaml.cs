@@ -116,9 +116,9 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
 
             }
-            catch
+            catch (Exception ex)
             {
-
+                this.ShowMsgBox(ex.Message, "提示");
 
             }
 
