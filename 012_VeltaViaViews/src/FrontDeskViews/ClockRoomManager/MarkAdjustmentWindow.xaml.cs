@@ -859,6 +859,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                         // DoDragDrop blocks until the drop or cancel, so the adorner is removed
                         // only after the drag ends.
                         DragDrop.DoDragDrop(ListBoxs, dataObject, DragDropEffects.Copy);
+                        IsMouseDown = false;
 
                         if (adornerLayer != null)
                         {
@@ -1184,6 +1185,10 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
                 string content = string.Format(Constants.f_window_mark_room_on_duty_adjustment_log_10, PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
                 SystemLogger.InsertLoggerToSystem(Constants.F_WINDOW_MARK_ROOM_ON_DUTY_ADJUSTMENT, content);
+            }
+            if (updateRoomStateDispatcherTimer != null)
+            {
+                updateRoomStateDispatcherTimer.Stop();
             }
             // The window is hidden on every close path that is not cancelled.
             Hide();
