@@ -97,6 +97,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
             if (string.IsNullOrEmpty(value))
             {
                 "请输入员工工牌号！".TipTextBox("提示");
+                mySelectedStaffModel = null;
                 return;
             }
 
@@ -142,21 +143,21 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                     }
                 }
 
-                // The default of 15 matches the first preset, index 0.
-                int intMiuRest = 15;
+                // The default of 30 matches the first preset, index 0.
+                int intMiuRest = 30;
 
                 // The switch goes by position, so the order of items added in WindowBase_Loaded
                 // must stay in step with these cases.
                 switch (cmbLengthOfRestItem.SelectedIndex)
                 {
                     case 0:
-                        intMiuRest = 15;
-                        break;
-                    case 1:
                         intMiuRest = 30;
                         break;
-                    case 2:
+                    case 1:
                         intMiuRest = 60;
+                        break;
+                    case 2:
+                        intMiuRest = 120;
                         break;
                     case 3:
 
@@ -250,13 +251,13 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                 switch (cmbLengthOfRest.SelectedIndex)
                 {
                     case 0:
-                        intMiuRest = 15;
-                        break;
-                    case 1:
                         intMiuRest = 30;
                         break;
-                    case 2:
+                    case 1:
                         intMiuRest = 60;
+                        break;
+                    case 2:
+                        intMiuRest = 120;
                         break;
                     case 3:
 
@@ -287,7 +288,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
                 // SelectedValue is the shift's i_pk, set through SelectedValuePath in the XAML.
                 // The cast needs a shift to be selected.
-                var empInfoList = AttendanceShiftManager.Instance.GetAllAttendancePKtoUserModelList((int)ComboBoxsAttendanceItems.SelectedValue);
+                var empInfoList = ComboBoxsAttendanceItems.SelectedValue == null ? null : AttendanceShiftManager.Instance.GetAllAttendancePKtoUserModelList((int)ComboBoxsAttendanceItems.SelectedValue);
                 if (empInfoList != null && empInfoList.Count > 0)
                 {
 
