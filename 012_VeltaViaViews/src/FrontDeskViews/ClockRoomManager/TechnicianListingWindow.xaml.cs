@@ -171,6 +171,10 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
 
                 // The cast needs a selected shift; SelectedValue is the shift's i_pk through
                 // SelectedValuePath.
+                if (this.ComboBoxsAttendanceItems.SelectedValue == null)
+                {
+                    return;
+                }
                 List<GarviTro.base_attendance_shift_user> staffUserList = AttendanceShiftManager.Instance.GetAllAttendancePKtoUserModelList((int)this.ComboBoxsAttendanceItems.SelectedValue);
 
                 if (staffUserList != null && staffUserList.Count > 0)
