@@ -186,7 +186,7 @@ namespace VeltaVia.Views.FrontDeskViews.ClockRoomManager
                         if (StaffCardInfoModel.i_status == (int)ZenrarenAttendCalculation.中途下钟)
                         {
                             EmployeeManipulation.HandleMidwayOffClock(StaffCardInfoModel);
-                            return;
+                            continue;
                         }
                         else if (!string.IsNullOrEmpty(StaffCardInfoModel.v_prestore_item_key)
                             && StaffCardInfoModel.i_type == (int)ZenrarenEmploeeTypesCatalog.上钟员工)
