@@ -363,6 +363,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                         selectItem.Status = 2;
                         selectItem.Name = "(赠)" + selectItem.Name;
                         selectItem.AfterDiscountPrice = 0.00M;
+                        selectItem.Integral = 0;
 
 
                         #region 写入日志
@@ -753,15 +754,15 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                 }
                 else if (txt.Text.EndsWith("."))
                 {
-                    // A trailing dot gets "-" appended, so the text does not parse as a finished
-                    // number and the quantity is not committed while the decimals are being typed.
+                    // A trailing dot gets "-" appended and the handler returns; the "-" is trimmed
+                    // again before the text is parsed.
                     txt.Text = txt.Text + "-";
                     e.Handled = false;
 
                     txt.SelectionStart = cursorIndex;
                     return;
                 }
-                decimal.TryParse(txt.Text, out num);
+                decimal.TryParse(txt.Text.TrimEnd('-'), out num);
                 // Zero, and text that fails to parse, leaves the quantity unchanged. A line's
                 // quantity therefore can't be set to 0 from here.
                 if (num != 0)
@@ -862,7 +863,7 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
                     txt.SelectionStart = cursorIndex;
                     return;
                 }
-                decimal.TryParse(txt.Text, out num);
+                decimal.TryParse(txt.Text.TrimEnd('-'), out num);
 
                 // A price of 0 is ignored, the same as a failed parse. Giving an item away is done
                 // through the gift status instead.
