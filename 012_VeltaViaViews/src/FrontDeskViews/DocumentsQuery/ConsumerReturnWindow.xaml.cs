@@ -430,6 +430,8 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                                 ElmeVia.Modules.CheckoutManager.OrderBillManager.CurrentBillsNo;
                         }
                         MessageBoxHelper.ShowMessageBoxInfo("该账单已退单，所有菜品已退回原来单据!");
+                        foreach (var row in BillOrderModelLists.Where(t => t.OrderDataModel.v_no == billOrder.v_no))
+                            row.OrderDataModel.i_chargeback = 1;
                         var returnBillOrderModelLists = from temp in BillOrderModelLists where
                                                         temp.OrderDataModel.i_chargeback == null ||
                                                         temp.OrderDataModel.i_chargeback == 0 select temp;
