@@ -567,16 +567,15 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             BillOrderModel selectItem = dataGridConsumptionList.SelectedItem as BillOrderModel;
             if (selectItem != null)
             {
-                // These totals come from the selected row's checkout record and order header,
-                // using .Value on each. Each field must therefore hold a value for the selected
-                // row.
-                ConsumptionTotal = selectItem.CheckoutInfoModel.f_receivable_money.Value;
-                AfterDiscountTotal = selectItem.CheckoutInfoModel.f_actual_income_money.Value;
-                DiscountsTotal = selectItem.CheckoutInfoModel.f_discount_money.Value;
-                DonateTotal = selectItem.CheckoutInfoModel.f_give_money.Value;
-                PreferentialTotal = selectItem.CheckoutInfoModel.f_fixed_discount.Value;
-                RoomMoney = selectItem.OrderDataModel.f_room_money.Value;
-                ServiceMoney = selectItem.OrderDataModel.f_fwf_money.Value;
+                // These totals come from the selected row's checkout record and order header.
+                // A field that holds no value counts as zero.
+                ConsumptionTotal = selectItem.CheckoutInfoModel.f_receivable_money.GetValueOrDefault();
+                AfterDiscountTotal = selectItem.CheckoutInfoModel.f_actual_income_money.GetValueOrDefault();
+                DiscountsTotal = selectItem.CheckoutInfoModel.f_discount_money.GetValueOrDefault();
+                DonateTotal = selectItem.CheckoutInfoModel.f_give_money.GetValueOrDefault();
+                PreferentialTotal = selectItem.CheckoutInfoModel.f_fixed_discount.GetValueOrDefault();
+                RoomMoney = selectItem.OrderDataModel.f_room_money.GetValueOrDefault();
+                ServiceMoney = selectItem.OrderDataModel.f_fwf_money.GetValueOrDefault();
                 // The quantity total counts both f_amount and f_tc_amount on each line. For
                 // example, lines of 2+1 and 3+0 give 6.
                 NumberTotal = BillOrderitemLists.Sum(e => e.f_amount + e.f_tc_amount).Value;
@@ -615,7 +614,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             // Only the date of dtpStartDate and only the time of dtpStartTime go into the start of
             // the query range. Whatever time dtpStartDate carries, or date dtpStartTime carries,
             // is ignored.
-            string strLoginStartTime = string.Format("{0} {1}", dtpStartDate.SelectedDateTime.ToString("yyyy-MM-dd"), dtpStartTime.SelectedDateTime.ToString("HH:mm:ss:fff"));
+            string strLoginStartTime = string.Format("{0} {1}", dtpStartDate.SelectedDateTime.ToString("yyyy-MM-dd"), dtpStartTime.SelectedDateTime.ToString("HH:mm:ss.fff"));
             m_StartDate = Convert.ToDateTime(strLoginStartTime);
 
             // The end time is given ".999" so that rows stamped within the final selected second
