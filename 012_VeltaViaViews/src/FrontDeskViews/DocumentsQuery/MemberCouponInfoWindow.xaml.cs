@@ -64,7 +64,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
         /// </summary>
         private void winMemberInfo_Loaded(object sender, RoutedEventArgs e)
         {
-            List<mem_discount_coupon> memDiscountCouponList = null;
+            List<mem_discount_coupon> memDiscountCouponList = new List<mem_discount_coupon>();
             if (MemberManager.MemberData != null)
             {
                 memDiscountCouponList = MemberProfileManager.Instance.GetMemDiscountCouponListByMemCardNo(MemberManager.MemberData.v_card_no);
