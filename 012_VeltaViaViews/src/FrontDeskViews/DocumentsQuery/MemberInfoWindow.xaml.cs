@@ -68,6 +68,11 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
         /// </summary>
         private List<Views.BackgroundViews.MemberManagement.SmsReminder.MemberSelectModel> _allMemberDataList = new List<Views.BackgroundViews.MemberManagement.SmsReminder.MemberSelectModel>();
 
+        /// <summary>
+        /// 加载完成后是否重新查询
+        /// </summary>
+        private bool _searchAfterLoad = false;
+
         public MemberInfoWindow()
         {
             InitializeComponent();
@@ -137,6 +142,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 try
                 {
                     //获取所有会员信息
+                    List<Views.BackgroundViews.MemberManagement.SmsReminder.MemberSelectModel> loadedList = new List<Views.BackgroundViews.MemberManagement.SmsReminder.MemberSelectModel>();
                     List<GarviTro.mem_data> memDataList = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getAllZLList();
                     List<GarviTro.mem_consumption> memConModelList = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetGroupMemberConsumptionModelList();
                     GarviTro.mem_consumption memConModel = null;
@@ -214,11 +220,12 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                                 model.MemModel.i_total_coupon_amount = totalCouponAmount;
                             }
                         }
-                        _allMemberDataList.Add(model);
+                        loadedList.Add(model);
                     }
                     //调用主线程加载属性
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background,
                         new Action(()=> {
+                            this._allMemberDataList = loadedList;
                             if (this._allMemberDataList != null)
                             {
                                 // The grid gets a copy, so later filtering replaces MemberDataList
@@ -232,6 +239,11 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                             // The loading mask is hidden only after the list has been assigned, so
                             // the grid is never shown half-filled.
                             IsBusyVisibility = Visibility.Collapsed;
+                            if (_searchAfterLoad)
+                            {
+                                _searchAfterLoad = false;
+                                SearchTextMemberKey_OnSearch(null, null);
+                            }
                         }));               
                 }
                 catch (Exception ex)
@@ -418,7 +430,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             // appear.
             GetDataList();
             //重新查询
-            SearchTextMemberKey_OnSearch(null,null);
+            _searchAfterLoad = true;
         }
 
         /// <summary>
