@@ -107,9 +107,9 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
             {
                 case "现金":
                     {
-                        // This lookup takes the first way of the type without checking
-                        // i_disable_flag.
-                        var val1 = list.FirstOrDefault(p => p.i_payment_type == 0);
+                        // This lookup takes the first enabled way of the type
+                        // (i_disable_flag 0).
+                        var val1 = list.FirstOrDefault(p => p.i_payment_type == 0 && p.i_disable_flag == 0);
                         if (val1 == null)
                         {
                             // Returns without a message and without saving; the fields set in
@@ -124,7 +124,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                     break;
                 case "信用卡":
                     {
-                        var val2 = list.FirstOrDefault(p => p.i_payment_type == 13);
+                        var val2 = list.FirstOrDefault(p => p.i_payment_type == 13 && p.i_disable_flag == 0);
                         if (val2 == null)
                         {
                             return;
@@ -137,7 +137,7 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                     break;
                 case "支付宝/微信":
                     {
-                        var val3 = list.FirstOrDefault(p => p.i_payment_type == 14);
+                        var val3 = list.FirstOrDefault(p => p.i_payment_type == 14 && p.i_disable_flag == 0);
                         if (val3 == null)
                         {
                             return;
