@@ -120,6 +120,11 @@ namespace VeltaVia.Views.FrontDeskViews.DoubleScreen
                 return;
             }
 
+            if (sloganNumber >= glDoubleScreensSloganList.Count)
+            {
+                sloganNumber = 0;
+            }
+
             labSloganInfo.Content = glDoubleScreensSloganList[sloganNumber].v_name;            
 
             // The label starts just past the right edge of the canvas, so each slogan scrolls in
@@ -229,21 +234,31 @@ namespace VeltaVia.Views.FrontDeskViews.DoubleScreen
             }
 
             //显示单号
+            if (prestoreitemmodels.Count == 0)
+            {
+                return;
+            }
             txtddno.Text = prestoreitemmodels[0].BillPrestoreItem.v_bills_no;
 
             bill_order_data bill_order = BillsManager.Instance.GetBillOrderDataModel(prestoreitemmodels[0].BillPrestoreItem.v_bills_no);
 
-            //显示备注
-            txtRemark.Text = bill_order.v_mark;
+            if (bill_order != null)
+            {
+                //显示备注
+                txtRemark.Text = bill_order.v_mark;
+            }
 
             //显示总商品个数
             txtTotalNum.Text = prestoreitemmodels.Count().ToString();
 
             //显示总商品价格
-            txtTotalMoney.Text = bill_order.f_money.Value.ToString("F2");
+            if (bill_order != null && bill_order.f_money.HasValue)
+            {
+                txtTotalMoney.Text = bill_order.f_money.Value.ToString("F2");
 
-            //显示消费金额
-            txtConsumptionMoney.Text = bill_order.f_money.Value.ToString("F2");
+                //显示消费金额
+                txtConsumptionMoney.Text = bill_order.f_money.Value.ToString("F2");
+            }
         }
         private void DispalyTotalOrConsumptionMoney(ObservableCollection<SellProductInfoModel> productinfomodels)
         {
@@ -365,9 +380,9 @@ namespace VeltaVia.Views.FrontDeskViews.DoubleScreen
         /// </summary>
         private void playVideo()
         {
-            // videoNumber can equal Count after the last video, so it is wrapped back to 0 before
-            // it is used as an index.
-            if (videoNumber == glDoubleScreensVideoList.Count)
+            // videoNumber can reach Count after the last video, or pass it when the list was
+            // reloaded shorter, so it is wrapped back to 0 before it is used as an index.
+            if (videoNumber >= glDoubleScreensVideoList.Count)
             {
                 videoNumber = 0;
             }
@@ -451,7 +466,7 @@ namespace VeltaVia.Views.FrontDeskViews.DoubleScreen
         {
             // imgNumber is increased after each picture is shown, so it is reset here when it
             // reaches the end and the pictures rotate in a loop.
-            if (imgNumber == glDoubleScreensImgList.Count)
+            if (imgNumber >= glDoubleScreensImgList.Count)
             {
                 imgNumber = 0;
             }
