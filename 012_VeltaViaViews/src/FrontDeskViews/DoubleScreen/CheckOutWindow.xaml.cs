@@ -144,14 +144,16 @@ namespace VeltaVia.Views.FrontDeskViews.DoubleScreen
                 labEndTime.Content = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
 
-                // .Value throws if the bill has no accounting rule key; the same holds for
-                // i_ztjfsc and i_jfsc below.
-                base_time_rules rule = TimeRulesManager.Instance.GetTimeRulesModel(currentBillOrderData.i_accounting_rules_pk.Value);
+                // No rule is looked up when the bill has no accounting rule key; missing
+                // i_ztjfsc and i_jfsc values below are shown as empty.
+                base_time_rules rule = currentBillOrderData.i_accounting_rules_pk.HasValue
+                    ? TimeRulesManager.Instance.GetTimeRulesModel(currentBillOrderData.i_accounting_rules_pk.Value)
+                    : null;
 
                 txtMarke.Text = currentBillOrderData.v_mark;
                 labRuleName.Content = currentBillOrderData.v_accounting_rules_name;
-                labZTSC.Content = GetTimeString(currentBillOrderData.i_ztjfsc.Value);
-                labJFSC.Content = GetTimeString(currentBillOrderData.i_jfsc.Value);
+                labZTSC.Content = GetTimeString(currentBillOrderData.i_ztjfsc.GetValueOrDefault());
+                labJFSC.Content = GetTimeString(currentBillOrderData.i_jfsc.GetValueOrDefault());
 
                 if (rule != null && rule.i_xs_fwf == 1)
                 {
