@@ -228,6 +228,11 @@ namespace VeltaVia.Views.FrontDeskViews.EmpTechnician
                 MessageBoxHelper.ShowWarning("请选择加钟项目!", "提示");
                 return;
             }
+            if (m_prestoreModel == null)
+            {
+                MessageBoxHelper.ShowWarning("未获取到服务人员的在钟项目信息!", "提示");
+                return;
+            }
 
             int allAddClickDutyTime = 0;
             if (m_ItemModel.i_item_in_bells == 1)
