@@ -148,8 +148,9 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                         infoModel.StateColor = "Blue";
                         // Serving end time is the start time plus the service minutes. For a start
                         // at 10:00 with 60 minutes at 10:45, result1 is 15 minutes. A null start
-                        // time or service time throws here, and the catch below drops this whole
-                        // refresh, leaving the previous list on screen.
+                        // time or service time skips the time calculation for this row.
+                        if (var.t_alone_time.HasValue && var.i_service_time.HasValue)
+                        {
                         var endTime = (var.t_alone_time.Value).AddMinutes(var.i_service_time.Value).Ticks;
                         var result1 = new TimeSpan(endTime - System.DateTime.Now.Ticks);
                         var leftMins = ClockRoomManageMainWindow.remainingServeiceTime(var.t_alone_time.Value, var.i_service_time.Value);
@@ -164,6 +165,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                         {
                             infoModel.State = "钟到";
                         }
+                        }
                         
                         bill_prestore_item item = BillsManager.Instance.GetPrestoreItemModel(var.v_prestore_item_key);
                         if (item != null)
@@ -173,7 +175,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                     }
                     else if (EmployeeManager.Instance.GetEmployeeCaedInfoModelStatus(var.pk) == 7)
                     {
-                        infoModel.ServerTimes = var.i_service_time.Value;
+                        infoModel.ServerTimes = var.i_service_time.GetValueOrDefault();
                         infoModel.StateColor = "Gray";
                         infoModel.State = "已预约";
                     }
@@ -183,8 +185,8 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
                     if (serverwork!=null)
 	                {
                         infoModel.AttendanceName = serverwork.v_bc_name;
-                        infoModel.OClock = "包钟：" + serverwork.i_oclock_number.Value.ToString();
-                        infoModel.WheelClock = "点钟：" + serverwork.i_clock_number.Value.ToString();
+                        infoModel.OClock = "包钟：" + serverwork.i_oclock_number.GetValueOrDefault().ToString();
+                        infoModel.WheelClock = "点钟：" + serverwork.i_clock_number.GetValueOrDefault().ToString();
 	                }
                     list.Add(infoModel);
                 }
@@ -328,16 +330,28 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow
             }
             else if (i == 2)
             {
-                // -1 is lower than every positive sort number, so the item orders ahead of the
-                // current first. The other numbers are not shifted here.
-                this.SelectWaitForClock.ItemModel.i_sort_num =-1;
+                // Items ahead of the selected one shift back by one, and the selected item takes
+                // number 1, keeping the 1..Count sequence.
+                var oldNum = this.SelectWaitForClock.ItemModel.i_sort_num;
+                foreach (var model in this.WaitForClockProjectList.Where(e => e.ItemModel.i_sort_num < oldNum).ToList())
+                {
+                    model.ItemModel.i_sort_num = model.ItemModel.i_sort_num + 1;
+                    BillsManager.Instance.UpdatePrestoreItem(model.ItemModel);
+                }
+                this.SelectWaitForClock.ItemModel.i_sort_num =1;
                 BillsManager.Instance.UpdatePrestoreItem(this.SelectWaitForClock.ItemModel);
             }
             else if (i == 3)
             {
-                // Count+1 is higher than every number in a 1..Count sequence, so the item orders
-                // after the current last.
-                this.SelectWaitForClock.ItemModel.i_sort_num = this.WaitForClockProjectList.Count+1;
+                // Items after the selected one move up by one, and the selected item takes
+                // number Count, keeping the 1..Count sequence.
+                var oldNum = this.SelectWaitForClock.ItemModel.i_sort_num;
+                foreach (var model in this.WaitForClockProjectList.Where(e => e.ItemModel.i_sort_num > oldNum).ToList())
+                {
+                    model.ItemModel.i_sort_num = model.ItemModel.i_sort_num - 1;
+                    BillsManager.Instance.UpdatePrestoreItem(model.ItemModel);
+                }
+                this.SelectWaitForClock.ItemModel.i_sort_num = this.WaitForClockProjectList.Count;
                 BillsManager.Instance.UpdatePrestoreItem(this.SelectWaitForClock.ItemModel);
             }
             // Reload from the manager so the list shows the order as saved rather than the edited
