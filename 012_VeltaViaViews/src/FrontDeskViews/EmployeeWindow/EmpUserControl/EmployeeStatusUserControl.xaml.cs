@@ -581,9 +581,9 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
                     bDownStr = "技师完工";
                 }
                 emp_staff_info empInfo = win.staffInfoModel;
-                // In the HealthSix version bDownStr no longer contains this text, so the whole
-                // clock-down sequence is skipped.
-                if (bDownStr.IndexOf("下钟") > -1)
+                // In the HealthSix version bDownStr holds the other label, which is accepted
+                // here as well.
+                if (bDownStr.IndexOf("下钟") > -1 || bDownStr == "技师完工")
                 {
                     string tipInfo = "";
                     if (!authorization)
