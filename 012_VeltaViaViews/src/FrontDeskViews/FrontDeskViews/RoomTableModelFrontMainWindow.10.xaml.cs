@@ -1,7 +1,9 @@
+using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using FenteTia.Template;
+using QuaviNex.Log;
 using VeltaVia.Views.FrontDeskViews.RoomControls;
 
 namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
@@ -10,7 +12,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
     {
         /// <summary>
         /// Refreshes the staff, statistics and room panels, then the selected room's state, orders
-        /// and charges, then the notice area and reminder timers. Any exception is swallowed, so a
+        /// and charges, then the notice area and reminder timers. Any exception is logged, and a
         /// failing step skips every step after it.
         /// </summary>
         /// <summary>
@@ -58,9 +60,9 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
                 notificationRemindUserControl.UpDataRemindTime();
             }
-            catch
+            catch (Exception ex)
             {
-
+                LogHelper.WriteErrorLog(GetType(), "刷新房台界面出现异常:" + ex.Message, ex);
             }
 
         }
