@@ -195,9 +195,9 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             }
 
             // Runs after every branch, including restore, transfer and checkout, so the
-            // pending-order panel and room list always refresh. It dereferences
-            // RoomDataModel.Data, which only the suspend branch checks for null.
-            PoolRoomEmpUC.loeadPendingOrderInfo(RoomTableListUCtrls.RoomDataModel.Data);
+            // pending-order panel and room list always refresh. With no room selected it passes
+            // null, which the panel accepts (the "全部" view ignores the room).
+            PoolRoomEmpUC.loeadPendingOrderInfo(RoomTableListUCtrls.RoomDataModel == null ? null : RoomTableListUCtrls.RoomDataModel.Data);
             UpdateTableInfoListUIControl();
         }
     }
