@@ -195,7 +195,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
         /// </summary>
         private void RePrintYinJian()
         {
-            if (RoomTableListUCtrls.RoomDataModel.Data != null && RoomTableListUCtrls.RoomDataModel.Data.v_dd_no != null)
+            if (RoomTableListUCtrls.RoomDataModel != null && RoomTableListUCtrls.RoomDataModel.Data != null && RoomTableListUCtrls.RoomDataModel.Data.v_dd_no != null)
             {
                 List<string> handInfoConntList = new List<string>();
                 List<string> allDiscontHandToday = new List<string>();
@@ -254,7 +254,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 				string strLoggerContent = string.Format("操作人:{0}({1}),房间号:{2}", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, RoomTableListUCtrls.RoomDataModel.Data.v_dd_no);
                 VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("重打印印鉴", strLoggerContent);
             }
-            else if (RoomTableListUCtrls.RoomDataModel.Data != null && RoomTableListUCtrls.RoomDataModel.Data.v_dd_no == null)
+            else if (RoomTableListUCtrls.RoomDataModel != null && RoomTableListUCtrls.RoomDataModel.Data != null && RoomTableListUCtrls.RoomDataModel.Data.v_dd_no == null)
             {
                 // The room has no order number, so a slip is printed only when hand records exist.
                 // Otherwise the method returns without printing, refreshing or logging.
