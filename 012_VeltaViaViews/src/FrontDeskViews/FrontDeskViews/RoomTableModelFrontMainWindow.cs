@@ -215,6 +215,10 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
                 default:
 
+                    // SendOutHandWin reads roomInfo.i_status without a null check, so a null
+                    // e.Data stops here.
+                    if (e.Data == null)
+                        return;
                     // With App.m_isHandPattern set, the same status 5 rule applies as in the
                     // foot-tech pattern; otherwise the token window handles the choice.
                     if (App.m_isHandPattern)
@@ -225,8 +229,6 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                             return;
                         }
 
-                        // e.Data may be null here, because only e is checked above; SendOutHandWin
-                        // reads roomInfo.i_status without a null check.
                         SendOutHandWin(e.Data);
                     }
                     else
