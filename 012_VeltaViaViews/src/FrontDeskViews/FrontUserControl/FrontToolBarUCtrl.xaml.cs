@@ -319,12 +319,12 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                     {
                         if (newSeekmemberWindow.m_IsConfirm)
                         {
-                            // Value on the nullable i_card_status throws InvalidOperationException
-                            // when the member has no card status. The raw number is cast to
+                            // A member with no card status is treated as not normal and gets the
+                            // notice. The raw number is cast to
                             // MemberCardStatus, and only 正常卡 continues to the send-card window.
-                            GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus memberCardStatus =
-                                (GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus)
-                                newSeekmemberWindow.MemberData.i_card_status.Value;
+                            GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus? memberCardStatus =
+                                (GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus?)
+                                newSeekmemberWindow.MemberData.i_card_status;
                             if (memberCardStatus == GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.MemberCardStatusHaveCard)
                             {
                                 VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance.MemberAddWindow loginWindow = new BackgroundViews.MemberManagement.DataMaintainance.MemberAddWindow(newSeekmemberWindow.MemberData.v_no, VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance.EMemberOperate.SendCard, newSeekmemberWindow.MemberData.v_card_no);

@@ -264,7 +264,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                         {
                             if (seekMember.m_IsConfirm)
                             {
-                                var memberStatus = (GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus)seekMember.MemberData.i_card_status;
+                                var memberStatus = (GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus?)seekMember.MemberData.i_card_status;
                                 // Only a made but not yet issued card goes on to card issuing; any other status
                                 // shows an alert and returns from the handler.
                                 if (memberStatus == GarviTro.BLL.MemberManagement.MemberProfileManager.MemberCardStatus.MemberCardStatusHaveCard)

@@ -315,9 +315,9 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                         {
                             if (windowSoc.m_IsConfirm)
                             {
-                                // i_card_status is read through .Value, so a member row whose
-                                // status is null throws here.
-                                var memberCardStatus = (MemberCardStatus)windowSoc.MemberData.i_card_status.Value;
+                                // A member row whose status is null is treated as not made and
+                                // gets the error below.
+                                var memberCardStatus = (MemberCardStatus?)windowSoc.MemberData.i_card_status;
                                 if (memberCardStatus == MemberCardStatus.MemberCardStatusHaveCard)
                                 {
                                     var memberAddWindow = new MemberAddWindow(windowSoc.MemberData.v_no, EMemberOperate.SendCard, windowSoc.MemberData.v_card_no);
