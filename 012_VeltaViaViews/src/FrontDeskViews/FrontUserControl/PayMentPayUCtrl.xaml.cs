@@ -86,11 +86,12 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
         }
 
         /// <summary>
-        /// Each call adds cards to the current collection, so calling this again after Loaded
-        /// appends the enabled methods a second time before the blank card.
+        /// Each call clears the current collection first, so calling this again after Loaded
+        /// rebuilds the cards instead of appending them a second time.
         /// </summary>
         public void loadPayList()
         {
+            PayStyleLists.Clear();
             // Only methods not marked as stopped are fetched, ordered by i_sort_number. Each
             // method below is looked up by its v_no code; a code absent from the list gets no
             // card.
