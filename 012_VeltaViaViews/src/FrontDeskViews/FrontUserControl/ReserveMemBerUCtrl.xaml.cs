@@ -81,6 +81,13 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
             // the index walks the original order while the visible order shifts.
             _paList = TextList.ToList();
 
+            if (_dispatcherTimer != null)
+            {
+                _dispatcherTimer.Stop();
+                _dispatcherTimer.Tick -= rollData;
+                _dispatcherTimer = null;
+            }
+
             // With no reservations no timer is made, and the mouse handlers then do nothing
             // because _dispatcherTimer stays null.
             if (TextList != null && TextList.Count > 0)
