@@ -61,7 +61,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
             set
             {
                 this._SearchString = value;
-                string queryString = "";
+                string queryString = value;
                 var source = m_emp_staff_infoList;
                 if (string.IsNullOrEmpty(queryString))
                 {
