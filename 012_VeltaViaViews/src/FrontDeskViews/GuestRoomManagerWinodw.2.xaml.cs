@@ -437,9 +437,9 @@ namespace VeltaVia.Views.FrontDeskViews
                     catch (Exception ex)
                     {
                         SystemLogger.InsertLoggerToSystem("门锁", "清卡异常：" + ex.ToString(), 0);
-                        // The error is logged and then rethrown, so the "清台" log entry below is
-                        // not written, although the room has already been cleared.
-                        throw;
+                        // The error is logged and shown, and the "清台" log entry below is still
+                        // written, since the room has already been cleared.
+                        MessageBoxHelper.showDialog("清卡异常：" + ex.Message, "提示");
                     }
                 }
             }
