@@ -176,7 +176,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 }
                 // The free-time waiver applies only to rooms whose check-in record has i_in_type
                 // 1. Rooms without a rule, or with a free time of 0, keep their charge.
-                if (Rc.RoomCheckInfo!=null&& Rc.RoomCheckInfo.i_in_type==1)
+                if (!misCheck && Rc.RoomCheckInfo!=null&& Rc.RoomCheckInfo.i_in_type==1)
                 {
 
                     guest_room_rule_info ruleModel = GuestRoomManager.Instance.GetGuestRoomRuleModel(Rc.RoomTypeInfo.i_guest_room_rule_pk.Value);
@@ -339,7 +339,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     // A room appears once its end time minus the reminder minutes has been
                     // reached. With an end time of 12:00 and a reminder of 30, it shows from 11:30
                     // onward.
-                    if (room.RoomInfoModel.i_status == 1 && room.RoomCheckInfo != null && room.RoomCheckInfo.t_end_time.Value.AddMinutes(-remind) <= DateTime.Now)
+                    if (room.RoomInfoModel.i_status == 1 && room.RoomCheckInfo != null && room.RoomCheckInfo.t_end_time != null && room.RoomCheckInfo.t_end_time.Value.AddMinutes(-remind) <= DateTime.Now)
                     {
                         //到期提醒
                         Label label = new Label();
