@@ -641,16 +641,18 @@ namespace VeltaVia.Views.FrontDeskViews
 
                             // Repeats until the consumption window is shown without throwing. If
                             // ShowDialog throws, the shared window is dropped and a fresh one is
-                            // built and loaded on the next pass. If every attempt throws, this
-                            // loop does not end.
+                            // built and loaded on the next pass. If a freshly built window also
+                            // throws, the loop ends.
                             while (true)
                             {
+                                bool freshWindow = false;
                                 // One consumption window is shared through PublicVariables and
                                 // reused across double-clicks. A new one is built only when none
                                 // exists or the old one reports VideClosed.
                                 if (PublicVariables.RoomTableConsView == null||PublicVariables.RoomTableConsView.CurrentViewState== RoomTableOperation.ItemOperation.ViewState.VideClosed)
                                 {
                                     PublicVariables.RoomTableConsView = new RoomTableOperation.ItemOperation.RoomTableConsumptionWindow();
+                                    freshWindow = true;
                                 }
                                 // The window is reloaded on every pass. A window rebuilt after a
                                 // failed ShowDialog therefore gets the same room, operator and
@@ -665,6 +667,10 @@ namespace VeltaVia.Views.FrontDeskViews
                                 catch (Exception)
                                 {
                                     PublicVariables.RoomTableConsView = null;
+                                    if (freshWindow)
+                                    {
+                                        break;
+                                    }
                                     continue;
                                 }
                                 break;

@@ -380,10 +380,12 @@ namespace VeltaVia.Views.FrontDeskViews
                 }
                 // Retries until the consumption dialog opens. A shared window that throws from
                 // ShowDialog, for example because it was already closed, is dropped and rebuilt on
-                // the next pass. The loop ends only after a ShowDialog call returns normally, so a
-                // window whose constructor or load keeps throwing is never retried here.
+                // the next pass. The loop ends after a ShowDialog call returns normally, or after a
+                // freshly built window also throws from it, so a window whose constructor or load
+                // keeps throwing is never retried here.
                 while (true)
                 {
+                    bool freshWindow = false;
                     // Reuses one consumption window held in PublicVariables across taps, and
                     // builds a new one only when none exists yet or the old one reports itself
                     // closed. Any other caller that reads RoomTableConsView sees the window
@@ -392,6 +394,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         || PublicVariables.RoomTableConsView.CurrentViewState == ViewState.VideClosed)
                     {
                         PublicVariables.RoomTableConsView = new RoomTableConsumptionWindow();
+                        freshWindow = true;
                     }
                     // The full room list is passed along with the selected room, so the
                     // consumption window can see every room, not just the tapped one.
@@ -408,6 +411,10 @@ namespace VeltaVia.Views.FrontDeskViews
                         // Clearing the shared reference makes the next pass build a fresh window
                         // and load it again, rather than reusing the one that failed.
                         PublicVariables.RoomTableConsView = null;
+                        if (freshWindow)
+                        {
+                            break;
+                        }
                         continue;
                     }
                     break;

@@ -181,13 +181,17 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 default:
                     // If ShowDialog throws, for example on a cached window that can no longer be
                     // shown, the cached instance is dropped and a new one is created on the next
-                    // pass. A normal return leaves the loop.
+                    // pass. A normal return, or a freshly created window that throws too, leaves the loop.
                     while (true)
                     {
+                        bool freshWindow = false;
                         // One consumption window is reused across the app and recreated only when
                         // missing or closed.
                         if (PublicVariables.RoomTableConsView == null || PublicVariables.RoomTableConsView.CurrentViewState == ViewState.VideClosed)
+                        {
                             PublicVariables.RoomTableConsView = new RoomTableConsumptionWindow();
+                            freshWindow = true;
+                        }
                         PublicVariables.RoomTableConsView.Owner = this;
                         
                         PublicVariables.RoomTableConsView.LoadConsumptionWindow(ElmeVia.Modules.HandManagers.PatternType.ConsumptionPattern, null, SelectDataGridModel.HandInfoData, m_CurrentEmpModel, true);
@@ -198,6 +202,10 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         catch (Exception)
                         {
                             PublicVariables.RoomTableConsView = null;
+                            if (freshWindow)
+                            {
+                                break;
+                            }
                             continue;
                         }
                        

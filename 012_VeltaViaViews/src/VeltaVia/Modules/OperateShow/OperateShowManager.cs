@@ -259,9 +259,10 @@ namespace VeltaVia.Modules.OperateShow
 
                     // The loop rebuilds the window when ShowDialog throws, for example on a window
                     // that was closed and cannot be shown again: the shared instance is cleared
-                    // and a fresh one is loaded and shown.
+                    // and a fresh one is loaded and shown, unless a freshly built one throws too.
                     while (true)
                     {
+                        bool freshWindow = false;
                         // One RoomTableConsumptionWindow is kept in PublicVariables and reused; a
                         // new one is built only when none exists or the previous one reports
                         // VideClosed.
@@ -269,6 +270,7 @@ namespace VeltaVia.Modules.OperateShow
                         {
                             PublicVariables.RoomTableConsView = new RoomTableConsumptionWindow();
                             PublicVariables.RoomTableConsView.Owner = PublicVariables.CurrentWindow;
+                            freshWindow = true;
                         }
                         //加载数据
                         PublicVariables.RoomTableConsView.LoadConsumptionWindow(m_PatternType, roomData, HandData, m_CurrentEmpModel, collapsedCheckOut);
@@ -292,8 +294,12 @@ namespace VeltaVia.Modules.OperateShow
                         catch
                         {
                             // Clearing the shared reference makes the next pass create a new
-                            // window. If ShowDialog keeps throwing, this loop never ends.
+                            // window; a freshly built window that throws ends the loop.
                             PublicVariables.RoomTableConsView = null;
+                            if (freshWindow)
+                            {
+                                break;
+                            }
                             continue;
                         }
                     }
