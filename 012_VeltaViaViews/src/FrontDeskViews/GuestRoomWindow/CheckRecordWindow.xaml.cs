@@ -65,18 +65,16 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 }
                 else if (selectIndex == 3)//本周记录
                 {
-                    // The cutoff is now minus the weekday number, at the current time of day,
-                    // compared with a strict greater-than. DayOfWeek counts Sunday as 0, so on a
-                    // Wednesday at 15:00 (value 3) the cutoff is Sunday at 15:00, and on a Sunday
-                    // the cutoff is the present moment.
-                    checkInfo = checkInfo.Where(x => x.v_id_no == ZenrarenTextBoxExCertificateNo.Text && x.t_create_time.Value > DateTime.Now.AddDays(-Convert.ToInt32(DateTime.Now.DayOfWeek))).ToList();
+                    // The cutoff is midnight today minus the weekday number, compared with
+                    // greater-or-equal. DayOfWeek counts Sunday as 0, so on a Wednesday (value 3)
+                    // the cutoff is Sunday at 00:00, and on a Sunday it is 00:00 today.
+                    checkInfo = checkInfo.Where(x => x.v_id_no == ZenrarenTextBoxExCertificateNo.Text && x.t_create_time.Value >= DateTime.Now.Date.AddDays(-Convert.ToInt32(DateTime.Now.DayOfWeek))).ToList();
                 }
                 else if (selectIndex == 4)//本月记录
                 {
-                    // The cutoff goes back by the day of the month, at the current time of day. On
-                    // the 10th at 09:00 this is 09:00 on the last day of the previous month, and
-                    // only later records count.
-                    checkInfo = checkInfo.Where(x => x.v_id_no == ZenrarenTextBoxExCertificateNo.Text && x.t_create_time.Value > DateTime.Now.AddDays(-Convert.ToInt32(DateTime.Now.Day))).ToList();
+                    // The cutoff is 00:00 on the 1st of the current month, and records from then
+                    // onward count.
+                    checkInfo = checkInfo.Where(x => x.v_id_no == ZenrarenTextBoxExCertificateNo.Text && x.t_create_time.Value >= DateTime.Now.Date.AddDays(1 - Convert.ToInt32(DateTime.Now.Day))).ToList();
                 }
                 else if (selectIndex == 5)//本年记录
                 {
