@@ -296,7 +296,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 }
                 else
                 {
-                    if (string.IsNullOrEmpty(textBoxMoney.Text.Trim()) || textBoxMoney.InputValue == 0)
+                    if (string.IsNullOrEmpty(textBoxMoney.Text.Trim()) || textBoxMoney.InputValue <= 0)
                     {
                         MessageBoxHelper.Show("退押金金额不能为:0或空！", "操作提示");
                         return;
