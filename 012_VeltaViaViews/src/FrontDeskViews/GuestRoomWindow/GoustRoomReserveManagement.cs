@@ -137,8 +137,8 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             }
             else
             {
-                // Any exception while building rows stops the loop silently, so the grid keeps
-                // only the rows added before the failure.
+                // Any exception while building rows stops the loop and is shown to the user, so the
+                // grid keeps only the rows added before the failure.
                 try
                 {
                     List<bill_deposit_data> dataList = null;
@@ -182,9 +182,9 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                         ReserveDataList.Add(temp);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    FenteTia.MessageBoxs.ZenrarenMessageBox.Show(ex.Message, Constants.MessageTitle);
                 }
 
             }
