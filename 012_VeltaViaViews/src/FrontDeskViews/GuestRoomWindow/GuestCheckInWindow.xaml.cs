@@ -570,7 +570,9 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                         string logText = "";
                         if (exGuestModel.GuestRoomInfoClassModel != null)
                         {
+                            exGuestModel.GuestRoomInfoClassModel.Discount = Convert.ToInt32(window.i_zhekou);
                             loadGuestRoomInfoModel(exGuestModel.GuestRoomInfoClassModel);
+                            calculateFinanceInfo(exGuestModel);
                             logText = exGuestModel.GuestRoomInfoClassModel.BillNo;
                         }
                         string log = string.Format("操作员【{0}】【{1}】将客户从【{2}】更换到【{3}】的房内，房单编号为【{4}】", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, guestModel.No, exGuestModel.No, logText);
@@ -694,15 +696,15 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                             // ID type 0 is a mainland ID card and 1 is the other card type,
                             // matching the certificate combo index.
                             checkInfo.i_id_type = 0;
-                            var countryModel = this.CountryClassList.FirstOrDefault(p => p.Code == PublicCodeHelper.CApiSpecialRegionCodeChinaMainland);
-                            checkInfo.v_state_name = countryModel.CountryName;
+                            var countryModel = this.QuoteList.FirstOrDefault(p => p.Code == PublicCodeHelper.CApiSpecialRegionCodeChinaMainland);
+                            checkInfo.v_state_name = countryModel != null ? countryModel.CountryName : null;
                         }
                         else
                         {
                             checkInfo.v_name = model.CnName;
                             checkInfo.i_id_type = 1;
-                            var countryModel = this.CountryClassList.FirstOrDefault(p => p.Code == model.PeopleNationCode);
-                            checkInfo.v_state_name = countryModel.CountryName;
+                            var countryModel = this.QuoteList.FirstOrDefault(p => p.Code == model.PeopleNationCode);
+                            checkInfo.v_state_name = countryModel != null ? countryModel.CountryName : null;
                         }
                         // Index 0 is "男" and 1 is "女", matching the order of the sex combo box.
                         checkInfo.i_sex = model.Sex == "男" ? 0 : 1;
@@ -829,10 +831,13 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                             hotelInfo.v_gl_no = RoomInfoTreeLists.FirstOrDefault().No;
                         }
 
-                        // isSuccess is overwritten for each room, so the print and close step
-                        // below depends on the last room processed. A failed room is still added
-                        // to roomInfoList.
+                        // A failed room stops the loop and is not added to roomInfoList, so the
+                        // print and close step below runs only when every room succeeded.
                         isSuccess = generateBill(hotelInfo, treeItem, fromCheckIn);
+                        if (!isSuccess)
+                        {
+                            break;
+                        }
                         roomInfoList.Add(hotelInfo);
 
                         if (isSuccess)
@@ -999,8 +1004,9 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                     PrintManager.MakeUpForPrint(JsonHelper.ToJson(modelDic)); 
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBoxHelper.ShowMsgWindow("操作失败：" + ex.Message);
                 return false;
             }
 
@@ -1051,6 +1057,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 if (treeItem.DepositData.DepositModel.pk > 0)
                 {
                     deplist.AddRange(m_depositList);
+                    orderData.f_deposit_money = m_depositList.Sum(p => p.f_deposit_money.Value);
                 }
                 else
                 {
@@ -1483,7 +1490,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             this.textBoxRegistrationTime.Text = model.RegistrationTime.ToString();
             this.textBoxRemarks.Text = model.Remarks;
             this.textBoxRemainingAmount.Text = model.RemainingAmount.ToString();
-            this.textBoxBalance.Text = (textBoxRemainingAmount.InputValue - textBoxReserveCollectMoney.InputValue).ToString();
+            this.textBoxBalance.Text = (textBoxReserveCollectMoney.InputValue - textBoxRemainingAmount.InputValue).ToString();
         }
 
         private void loadOccupancyTypeData(int roomPk)
