@@ -565,7 +565,10 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
       // 0 when no deposit was taken, but the amount check keeps this from running in that case.
       // The printed slip and any online payment are not undone here.
       if (!addState && TzxDecmalTextBoxExCashPledge.InputValue > 0)
+      {
         BillsManager.Instance.DeleteBillDeposit(depositId);
+        m_reserveInfo.f_dd_money = m_reserveInfo.f_dd_money - TzxDecmalTextBoxExCashPledge.InputValue;
+      }
     }
 
     /// <summary>
