@@ -44,7 +44,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 		private List<base_room_Info> RoomDataList;
 		/// <summary>
 		/// Filtered views of SourceRoomDataList and SourceHandInfoList. SearchString replaces them
-		/// only while they are non-null; the combo box stays bound to the source lists.
+		/// only while they are non-null, and the combo box then shows the filtered list.
 		/// </summary>
 		private List<base_hand_info> HandInfoList;
 		//占位文字
@@ -84,6 +84,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 					if (RoomDataList != null)
 					{
 						RoomDataList = new List<base_room_Info>(roomDataList);
+						ComboBoxAssign.ItemsSource = RoomDataList;
 					}
 				}
 				else
@@ -92,6 +93,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 					if (HandInfoList != null)
 					{
 						HandInfoList = new List<base_hand_info>(roomDataList);
+						ComboBoxAssign.ItemsSource = HandInfoList;
 					}
 				}
 				OnPropertyChanged("SearchString");
