@@ -179,12 +179,12 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
         private void tzxButtonSave1_Click(object sender, RoutedEventArgs e)
         {
             this.checkingInInfo.v_dd_no = this.textBoxInvoiceNumber.Text;                                  //订单编号
-            this.checkingInInfo.i_room_pk = this.roomInfo.RoomCheckInfo.i_room_pk;                         //房间编号
-            this.checkingInInfo.v_id_no = this.roomInfo.RoomCheckInfo.v_id_no;                             //身份证号
+            this.checkingInInfo.i_room_pk = (this.roomInfo.RoomCheckInfo ?? this.checkingInInfo).i_room_pk;                         //房间编号
+            this.checkingInInfo.v_id_no = (this.roomInfo.RoomCheckInfo ?? this.checkingInInfo).v_id_no;                             //身份证号
             this.checkingInInfo.v_name = this.textBoxName.Text;                                            //姓名
             this.checkingInInfo.f_dd_money = this.textBoxAccountsReceivable.Text.ConvertStringToDecimal(); //消费金额
             // The open time stays at the original check-in rather than the moment of renewal.
-            this.checkingInInfo.t_create_time = this.roomInfo.RoomCheckInfo.t_create_time;                 //开台时间为原入住时间
+            this.checkingInInfo.t_create_time = (this.roomInfo.RoomCheckInfo ?? this.checkingInInfo).t_create_time;                 //开台时间为原入住时间
 
             DepositWindow depositView = new DepositWindow();
             depositView.Owner = this;
