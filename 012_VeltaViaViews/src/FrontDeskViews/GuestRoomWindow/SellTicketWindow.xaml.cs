@@ -184,6 +184,11 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 MessageBoxHelper.ShowErrorMessageBox("请输入客户联系方式", @"提示");
                 return;
             }
+            if (m_currentSelectGoods != null)
+            {
+                this.textBoxTotalMoney.Text = (this.textBoxQuantity.InputValue * this.textBoxMoney.InputValue).ToString();
+                ShowTicketDataGridList();
+            }
             // The list is filled only after a service item has been chosen, so an empty list means
             // no item was selected.
             if (TicketRecordSurfaceList.Count <= 0)
@@ -273,6 +278,10 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                     // 添加卡券记录
                     TicketInfoManager.Instance.AddTicketRecord(item);
                 }
+            }
+            else
+            {
+                return false;
             }
             // 是否打印卡券
             if (zenrarenCheckBoxPrintVoucher.IsChecked.GetValueOrDefault())
