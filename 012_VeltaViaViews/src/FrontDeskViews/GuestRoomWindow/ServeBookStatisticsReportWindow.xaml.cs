@@ -73,7 +73,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             set
             {
                 _isBusyVisibility = value;
-                OnPropertyChanged("IsHitTestVisible");
+                OnPropertyChanged("IsBusyVisibility");
             }
         }
         public ServeBookStatisticsReportWindow()
@@ -246,7 +246,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                         MinWidth = 120,
                         Width = DataGridLength.Auto,
                         IsReadOnly = true,
-                        CellTemplate = GetCellTemplate("{" + binding+ ".v_room_reserve_usetime_name" + "}","{" + binding + ".v_name"+ "}", "{" + binding + ".Status}")
+                        CellTemplate = GetCellTemplate("{" + binding+ ".Name" + "}","{" + binding + ".Info"+ "}", "{" + binding + ".Status}")
                     };
                     zenrarenDataGridDetails.Columns.Add(columnTemplate);
                 }
@@ -271,7 +271,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                     dict["房间类型"] = type.v_name;
                     dict["所属区域"] = area.v_name;
                     var roomReserveData =
-                        reserveGuestRoomInfoModelLists.Where(e => e.v_room_no.Contains(roomInfo.v_no)).ToList();
+                        reserveGuestRoomInfoModelLists.Where(e => e.v_room_no != null && e.v_room_no.Split(',').Contains(roomInfo.v_no)).ToList();
                     if (roomReserveData == null)
                         roomReserveData = new List<guest_room_checking_in_info>();
                     for (var i = 0; i < listTime.Count; i++)
