@@ -311,7 +311,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             // current search result. A second search therefore starts again from every sale, and
             // Refresh restores the full list. The keyword is matched as a substring of either the
             // guest name or the phone number.
-            this.TicketInforList = emptyTicketInfoList.Where(x => x.v_name.Contains(goods_name) || x.v_telephone.Contains(goods_name)).ToList();
+            this.TicketInforList = emptyTicketInfoList.Where(x => (x.v_name != null && x.v_name.Contains(goods_name)) || (x.v_telephone != null && x.v_telephone.Contains(goods_name))).ToList();
             if (TicketInforList != null && TicketInforList.Count > 0)
             {
                 SelectTicketInforModel = TicketInforList.FirstOrDefault();
