@@ -241,7 +241,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                 SelectRoomInfo.RoomInfoModel.i_op_type = 4;
 
             }
-            bool IsSave = false;
+            bool IsSave = true;
             foreach (RoomCheckInforClass item in mRoomCheckInforClassList_Ck)
             {
 
@@ -260,9 +260,9 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                     item.RoomInfoModel.v_gl_no = SelectRoomInfo.RoomInfoModel.v_gl_no;
                 }
 
-                IsSave = RoomInfoManager.Instance.UpdateRoomInfo(item.RoomInfoModel);
+                IsSave &= RoomInfoManager.Instance.UpdateRoomInfo(item.RoomInfoModel);
             }
-            IsSave = RoomInfoManager.Instance.UpdateRoomInfo(this.SelectRoomInfo.RoomInfoModel);
+            IsSave &= RoomInfoManager.Instance.UpdateRoomInfo(this.SelectRoomInfo.RoomInfoModel);
 
             if (IsSave)
             {
