@@ -1649,7 +1649,10 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             this.cmbCasherBill.SelectedIndex = model.i_sex.Value;
             this.cmbDocumentType.SelectedIndex = model.i_id_type.Value;
             this.textBoxCertificateNo.Text = model.v_id_no;
-            this.dtpBirthday.SelectedDateTime = model.t_birth_time.Value;
+            if (model.t_birth_time.HasValue)
+            {
+                this.dtpBirthday.SelectedDateTime = model.t_birth_time.Value;
+            }
             if (model.v_state_name != null)
             {
                 var countryModel = CountryClassList.FirstOrDefault(p => p.CountryName == model.v_state_name);

@@ -130,7 +130,10 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
             cmbCasherBill.SelectedIndex = (int)SelectRoomInfoModel.RoomCheckInfo.i_sex;
             cmbDocumentType.SelectedIndex = (int)SelectRoomInfoModel.RoomCheckInfo.i_id_type;
             textBoxCertificateNo.Text = SelectRoomInfoModel.RoomCheckInfo.v_id_no;
-            dtpBirthday.SelectedDateTime = SelectRoomInfoModel.RoomCheckInfo.t_birth_time.Value;
+            if (SelectRoomInfoModel.RoomCheckInfo.t_birth_time.HasValue)
+            {
+                dtpBirthday.SelectedDateTime = SelectRoomInfoModel.RoomCheckInfo.t_birth_time.Value;
+            }
             if (SelectRoomInfoModel.RoomCheckInfo.v_state_name != null)
             {
                 // The country is matched by display name. If no name matches, the selection stays
