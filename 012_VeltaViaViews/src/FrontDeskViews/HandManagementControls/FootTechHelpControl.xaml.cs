@@ -312,8 +312,8 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                                 msgSmartWatch = Constants.SMS_SMARTWATCH_MSG_PHOUR;
                             }
 
-                            // If the user declines the confirmation, the rule check is skipped but
-                            // the clock-down still runs below.
+                            // If the user declines the confirmation, the handler stops without
+                            // ending the service.
                             if (MessageBoxHelper.ShowConfirmDialog(msgSmartWatch, Constants.DialogConfirmMsg)) {
 
                                 #region - 钟房数超过最大钟房数 提高下钟权限 -
@@ -366,6 +366,8 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls {
                                 }
 
                                 #endregion
+                            } else {
+                                return;
                             }
                         }
                     }
