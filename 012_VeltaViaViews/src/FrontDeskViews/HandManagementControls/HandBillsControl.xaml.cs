@@ -39,6 +39,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
         }
         //会员数据
         private mem_data _MemberData = null;
+        private int _memberLoadVersion = 0;
         public mem_data MemberData
         {
 
@@ -240,6 +241,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                     else
                     {
                         this.txbMemRemark.Text = "";
+                        ClearMemberInfo();
                     }
                 }
                 else
@@ -266,6 +268,19 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
             labYJMoney.Content = "";
             txbRemarks.Text = "";
             labKFMoney.Content = "";
+            ClearMemberInfo();
+        }
+
+        private void ClearMemberInfo()
+        {
+            _memberLoadVersion++;
+            MemberData = null;
+            ConsumptionModelList = new ObservableCollection<MemConsumptionBase>();
+            RechargeTimeList = new List<mem_recharge_time_detail_record>();
+            tbMemMoney.Visibility = Visibility.Collapsed;
+            TzxDataGridMoney.Visibility = Visibility.Collapsed;
+            tbMemTimes.Visibility = Visibility.Collapsed;
+            TzxDataGridTimes.Visibility = Visibility.Collapsed;
         }
         #endregion
 
@@ -323,7 +338,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
         private void hlMemTimesCons_Click(object sender, RoutedEventArgs e)
         {
             // The member-time window opens only when the member has a positive time total.
-            if (_MemberData.i_total_time <= 0)
+            if (_MemberData == null || _MemberData.i_total_time <= 0)
                 return;
             Window window = Window.GetWindow(this);
             if (window != null)
@@ -351,6 +366,8 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
             if (window != null)
             {
 
+                if (MemberData == null)
+                    return;
                 string vNo = MemberData.v_no;
                 string v_card_no = MemberData.v_card_no;
                 // The edit window opens for the member of the bill currently shown, identified by
@@ -376,9 +393,11 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
             // is then handed to the UI thread whole through the property setter, which raises the
             // change for the grid.
             ObservableCollection<MemConsumptionBase> memCons = new ObservableCollection<MemConsumptionBase>();
+            int loadVersion = ++_memberLoadVersion;
+            string cardNo = MemberData.v_card_no;
             Task.Factory.StartNew(() =>
             {
-                List<mem_recharge_time_detail_record> timesRecords = MemberProfileManager.Instance.GetModelListDetailList(1, MemberData.v_card_no);
+                List<mem_recharge_time_detail_record> timesRecords = MemberProfileManager.Instance.GetModelListDetailList(1, cardNo);
                 // Both record lists are fetched on a background thread so the query does not block
                 // the front desk. Every change to controls goes back through the dispatcher.
                 var consumptions = MemberProfileManager.Instance.GetMemberConsumptionModelList(mem_no);
@@ -407,6 +426,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                     {
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
+                            if (loadVersion != _memberLoadVersion) return;
                             tbMemMoney.Visibility = System.Windows.Visibility.Visible;
                             TzxDataGridMoney.Visibility = System.Windows.Visibility.Visible;
                             this.ConsumptionModelList = memCons;
@@ -420,6 +440,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                     // the time tab become the selected one.
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
+                        if (loadVersion != _memberLoadVersion) return;
                         tbMemMoney.Visibility = System.Windows.Visibility.Collapsed;
                         TzxDataGridMoney.Visibility = System.Windows.Visibility.Collapsed;
                     }));
@@ -428,6 +449,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                 {
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
+                        if (loadVersion != _memberLoadVersion) return;
                         tbMemTimes.Visibility = System.Windows.Visibility.Visible;
                         TzxDataGridTimes.Visibility = System.Windows.Visibility.Visible;
                         this.RechargeTimeList = timesRecords;
@@ -445,6 +467,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
                     // With no time records the time tab and grid are hidden.
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
+                        if (loadVersion != _memberLoadVersion) return;
                         tbMemTimes.Visibility = System.Windows.Visibility.Collapsed;
                         TzxDataGridTimes.Visibility = System.Windows.Visibility.Collapsed;
                     }));
