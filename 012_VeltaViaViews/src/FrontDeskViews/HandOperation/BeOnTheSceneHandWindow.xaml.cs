@@ -60,8 +60,8 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             List<GarviTro.base_hand_info> handInfos = HandManager.Instance.GetHandStatusList();
             if( handInfos == null || handInfos.Count == 0)
             {
-                // When no tags are returned the previous list is kept, so a refresh that finds
-                // none leaves old rows shown.
+                // When no tags are returned the list is emptied so no old rows stay shown.
+                HandInfoList = new List<HandInfoModelClass>();
                 return ;
             }
             List<HandInfoModelClass> list = new List<HandInfoModelClass>();
