@@ -64,9 +64,9 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 {
                     // Builds the card value from the current hour plus the smart-lock hours, read
                     // as one decimal. For example, 2024-05-01 14:00 with usedHours 3 gives
-                    // 2024050114 + 3 = 2024050117, so hours are added to the yyyyMMddHH digits,
-                    // not to a date.
-                    decimal v_rent_hours = decimal.Parse(DateTime.Now.ToString("yyyyMMddHH")) + usedHours;
+                    // 2024050117; hours are added to the date, so late swaps roll into the next
+                    // day.
+                    decimal v_rent_hours = decimal.Parse(DateTime.Now.AddHours((double)usedHours).ToString("yyyyMMddHH"));
                     cardIsn = v_rent_hours.ToString();
                     lockCode = SmartCabinetLockManagment.WriteCabinetLockCode(cardIsn);
                 }
