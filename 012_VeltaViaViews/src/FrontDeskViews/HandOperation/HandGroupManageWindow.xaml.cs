@@ -273,8 +273,8 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
         /// <summary>
         /// This rebuilds only the item panel, from the current m_handInfoList and without
-        /// re-reading bills. Unlike LoadDataList, it applies no bill-status filter, does not tag
-        /// items with StrHandNo, and resets every panel to expanded (status "1").
+        /// re-reading bills. Unlike LoadDataList, it applies no bill-status filter, and it resets
+        /// every panel to expanded (status "1").
         /// </summary>
         public void loadSellProductInfoList()
         {
@@ -292,6 +292,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 // i_jfsc is passed to SecondToHour as seconds, truncated to int.
                 lastHandModel.UseDuration = ElmeVia.Modules.HandManagers.HandInfoManager.Instance.SecondToHour((int)handInfo.i_jfsc);
                 lastHandModel.SellProductInfoModelList = new ObservableCollection<SellProductInfoModel>(selgProductInfolist);
+                lastHandModel.SellProductInfoModelList.ToList().ForEach(p => p.StrHandNo = handInfo.v_no);
                 SellProductInfoList.Add(lastHandModel);
             }
         }
@@ -662,8 +663,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 // total is recalculated before the panel is rebuilt so the lists show the new
                 // amounts.
                 ItemsComManager.Instance.zengSongItemInfo(this.m_SellProductInfoModel.PrestoreItem.f_amount.Value, this.m_SellProductInfoModel.PrestoreItem);
-                // The hand is found by the StrHandNo tag set in LoadDataList, so items from a
-                // panel built by loadSellProductInfoList carry no tag for this lookup.
+                // The hand is found by the StrHandNo tag set when the panel is built.
                 base_hand_info handInfo = this.m_handInfoList.FirstOrDefault(p => p.v_no == this.m_SellProductInfoModel.StrHandNo);
                 ItemsComManager.Instance.calculateHandBillMoeny(handInfo);
                 this.loadSellProductInfoList();
@@ -906,9 +906,9 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             decimal decChangeTime;
             bool result = SmartCabinetLockManagment.HasEnableSmartLock(out decChangeTime);
             base_hand_info m_HandInfo = null;
-            // With a smart lock enabled, the typed hand number is looked up. Without one, the
+            // Without a smart lock enabled, the typed hand number is looked up. With one, the
             // cabinet lock is read and its code is resolved to a hand.
-            if (result)
+            if (!result)
             {
                 string m_CardNo = this.ZenrarenTextBoxExHandNo.InputValue.ToString();
 
@@ -1060,6 +1060,11 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     // dialog instead.
                     if (tipValue == "2")
                     {
+                        if (PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.HandLobbyPattern)
+                        {
+                            SendOutHandClear(m_HandInfo);
+                            return;
+                        }
                         //智能柜环境下手牌的取出要先判断柜门密码
                         decimal decChangeTime;
                         bool result = SmartCabinetLockManagment.HasEnableSmartLock(out decChangeTime);
