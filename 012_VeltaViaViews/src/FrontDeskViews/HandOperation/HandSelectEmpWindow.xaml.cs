@@ -479,7 +479,8 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
         /// <param name="e"></param>
         private void buttonClear_Click(object sender, RoutedEventArgs e)
         {
-            FindEmpForEmpNo();
+            this.TzxTextBoxExEmpNo.Text = "";
+            this.TzxTextBoxExEmpName.Text = "";
         }
 
         #endregion
