@@ -586,7 +586,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandManagementControls
         {
             // This only applies in shoe bar mode, to an idle hand whose list model is also idle.
             // It covers the case where shoes have not been taken yet after checkout.
-            if (handInfo.i_status == 0 && model.HandData.i_status == 0 && PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.ShoeBarMode)
+            if (handInfo.i_status == 0 && model.HandData.i_status == 0 && handInfo.t_deal_time.HasValue && PublicVariables.CurrentReceptionPattern == PublicVariables.RoomHandPattern.ShoeBarMode)
             {
                 string takeShoeTime = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_checkout_takeshoe_time);
                 int takeShoeMinutes = DataExtensions.ConvertObjectToInt(takeShoeTime);

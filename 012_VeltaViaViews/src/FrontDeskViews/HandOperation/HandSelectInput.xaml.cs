@@ -237,14 +237,13 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                     break;
                 case HandInputOperate.TakeShoe://换鞋退房
                    
-                    // Shoe change is accepted only when the band is back at status 0 and
-                    // i_takeshoe is 0, so each issue of a band allows one shoe change at most.
-                    if (hand.i_status == 0&&hand.i_takeshoe==0)
+                    // Shoe change is accepted only when the band is back at status 0, carries a
+                    // deal time and i_takeshoe is 0, so each issue of a band allows one shoe change at most.
+                    if (hand.i_status == 0&&hand.i_takeshoe==0&&hand.t_deal_time.HasValue)
                     {
                         string takeshoetime = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_checkout_takeshoe_time);
                        int take_time= takeshoetime.ConvertObjectToInt();
-                       // Minutes since t_deal_time. This throws if t_deal_time has no value, so a
-                       // band that reaches here with status 0 must carry a deal time.
+                       // Minutes since t_deal_time, which the check above ensures has a value.
                        int amineted = (int)(DateTime.Now - hand.t_deal_time.Value).TotalMinutes;
                        // Remaining minutes. With a setting of 30 and a deal 20 minutes ago, 30 -
                        // 20 = 10 > 0 and the change is allowed; at 30 minutes or later it is
