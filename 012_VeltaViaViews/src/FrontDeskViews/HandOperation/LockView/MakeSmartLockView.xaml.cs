@@ -51,9 +51,8 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation.LockView
         /// </summary>
         public static DispatcherTimer timerDispatcher;
         /// <summary>
-        /// Time code written to the lock on bind. It starts empty and is set only after the first
-        /// TakeOperLockAction call in Window_Loaded, so a card already present at load is handled
-        /// with the earlier value.
+        /// Time code written to the lock on bind. It starts empty and is set in Window_Loaded
+        /// before a card already present at load is handled.
         /// </summary>
         public static string m_dLockTimeCode = "";
         #endregion ========================================
@@ -109,6 +108,11 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation.LockView
                     this.Close(); GC.Collect();
                 }
 
+                // Today's date plus charge days, written as a numeric yyyyMMdd value.
+                decimal currenttimecode = decimal.Parse(DateTime.Now.ToString("yyyyMMdd"));
+                decimal timecode = decimal.Parse(DateTime.Now.AddDays((double)charge).ToString("yyyyMMdd"));              //退押日期
+                m_dLockTimeCode = timecode.ToString();
+
                 string uniqueCode = SmartCabinetLockManagment.GetCabinetLockUniqueCode();
                 //如果有获取到相关信息
                 if (!string.IsNullOrEmpty(uniqueCode))
@@ -119,11 +123,6 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation.LockView
                 }
 
                 ResetReadSmartLockCompleted();
-                // Numeric yyyyMMdd plus charge. For example, 20240130 + 5 = 20240135, which is not
-                // a valid date, because the sum never rolls over into the next month.
-                decimal currenttimecode = decimal.Parse(DateTime.Now.ToString("yyyyMMdd"));
-                decimal timecode = currenttimecode + charge;              //退押日期
-                m_dLockTimeCode = timecode.ToString();
                 if (isBindSmartLock)
                 {
                     this.Title = "绑定智能锁";
