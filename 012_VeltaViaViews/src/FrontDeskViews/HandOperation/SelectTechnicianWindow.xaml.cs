@@ -157,10 +157,10 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
             labRoomNo.Content = m_handModel.v_room_no;
             labHandNo.Content = m_handModel.v_no;
-            //加载商品类型
-            InitGoodsItemType();
             //加载商品
             LoadingHandItems();
+            //加载商品类型
+            InitGoodsItemType();
             //员工信息
             LoadStaffInfo();
 
@@ -252,6 +252,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
 
             }
+            StaffInfoDataLists = new List<ElmeVia.Models.Model.ListBoxsModel>(StaffInfoDataLists);
 
 
         }
@@ -376,11 +377,11 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
             TzxTextBoxExCallClock.Text = SelectedItemsData.v_call_clock_no;
             TzxTextBoxExSelectClock.Text = SelectedItemsData.v_select_clock_no;
             TzxTextBoxExAddBellClock.Text = SelectedItemsData.v_addbell_clock_no;
-            i_item_emp_serve = SelectedItemsData.i_item_emp_serve.Value;
+            i_item_emp_serve = SelectedItemsData.i_item_emp_serve ?? 0;
             setEmployeeInfo();
             // The flag is copied into i_item_emp_serve before it is cleared here, so the save
-            // passes the flag as it was loaded, not the cleared 0. Line 348 throws if
-            // i_item_emp_serve is null on the item.
+            // passes the flag as it was loaded, not the cleared 0. A null flag on the item is
+            // copied as 0.
             SelectedItemsData.i_item_emp_serve = 0;
 
         }
