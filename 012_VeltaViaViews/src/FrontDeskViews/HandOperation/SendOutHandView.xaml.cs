@@ -182,9 +182,8 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 TextBoxYJMoney.Text = m_i_open_start_deposit_money.ToString();
                 string strCashierWay = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_deposit_money_cashier_way);
                 m_i_deposit_money_cashier_way = strCashierWay.ConvertStringToInt();
-                // The deposit payment setting is used as a list index here.
-                // onLoadSelectCashierWayData had already matched it to a payment method by code.
-                TzxComboBoxCashierWay.SelectedIndex = m_i_deposit_money_cashier_way;
+                // onLoadSelectCashierWayData has already matched the setting to a payment method by code.
+                TzxComboBoxCashierWay.SelectedItem = SelectCashierWay;
             }
 
             //根据情况处理信息
@@ -648,7 +647,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         parameters.Add("handInfoModel", handInfo);
                         parameters.Add("depositMoney", item.YajinMoney);
                         parameters.Add("shopInfoModel", shopInfo);
-                        parameters.Add("paymentWayXZPK", item.CashierWay.pk);
+                        parameters.Add("paymentWayXZPK", item.CashierWay?.pk);
                         PrintManager.SendHandDepositPrint(QuaviNex.Common.JsonHelper.ToJson(parameters));
                     }
                 }
@@ -1978,7 +1977,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                             parameters.Add("handInfoModel", handInfo);
                             parameters.Add("depositMoney", SelectDataGridModel.YajinMoney);
                             parameters.Add("shopInfoModel", shopInfo);
-                            parameters.Add("paymentWayXZPK", SelectDataGridModel.CashierWay.pk);
+                            parameters.Add("paymentWayXZPK", SelectDataGridModel.CashierWay?.pk);
                             PrintManager.OpenTableDepositPrint(QuaviNex.Common.JsonHelper.ToJson(parameters));
                         }
                     }

@@ -227,9 +227,8 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         i_deposit_money_cashier_way), out cashierWayIndex))
                 {
                     m_i_deposit_money_cashier_way = cashierWayIndex;//押金支付方式 0:现金
-                    // This runs after GetCashierWays and sets the combo by list position using the
-                    // same setting value, overriding the v_no match made there.
-                    TzxComboBoxCashierWay.SelectedIndex = m_i_deposit_money_cashier_way;
+                    // GetCashierWays has already matched the setting to a payment method by v_no.
+                    TzxComboBoxCashierWay.SelectedItem = SelectCashierWay;
                 }
             }
             #endregion
@@ -673,10 +672,7 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
                             data.Add("handmodel", HandInfoModel);
                             data.Add("m_Money", item.YajinMoney);
                             data.Add("shopInfo", shopInfoModel);
-                            // CashierWay is read without a null check. A positive deposit is
-                            // expected to come with a payment method selected when the row was
-                            // added.
-                            data.Add("cashierway", item.CashierWay.pk);
+                            data.Add("cashierway", item.CashierWay?.pk);
                             ElmeVia.Modules.PrintManagerHelper.PrintManager.OpenTableDepositPrint(
                                 QuaviNex.Common.JsonHelper.ToJson(data));
                         }
@@ -1649,7 +1645,7 @@ item.CashierWay != null && item.CashierWay.i_payment_type == (int)PublicVariable
                         data.Add("handmodel", HandInfoModel);
                         data.Add("m_Money", SelectDataGridModel.YajinMoney);
                         data.Add("shopInfo", shopInfoModel);
-                        data.Add("cashierway", SelectDataGridModel.CashierWay.pk);
+                        data.Add("cashierway", SelectDataGridModel.CashierWay?.pk);
                         ElmeVia.Modules.PrintManagerHelper.PrintManager.SendHandDepositPrint(
                             QuaviNex.Common.JsonHelper.ToJson(data));
                     }
