@@ -358,11 +358,11 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
 
                 {
 
-                    // i_member_pk is read with .Value, so an order with no member throws here.
-                    m_CurrentMember = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModel(m_orderData.i_member_pk.Value);
+                    // i_member_pk is optional; an order with no member leaves m_CurrentMember null.
+                    m_CurrentMember = m_orderData.i_member_pk.HasValue ? GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getZLModel(m_orderData.i_member_pk.Value) : null;
 
                     // A positive hand pk shows the hand's room and hand number; otherwise only the
-                    // room is shown, taken from i_room_pk, which is likewise read with .Value.
+                    // room is shown, taken from i_room_pk, which is read with .Value.
                     if (m_orderData.i_hand_pk > 0)
 
                     {

@@ -317,7 +317,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
 
                 textBoxRemark.Text = orderData.v_mark;
 
-                m_memData = MemberProfileManager.Instance.getZLModel(orderData.i_member_pk.Value);
+                m_memData = orderData.i_member_pk.HasValue ? MemberProfileManager.Instance.getZLModel(orderData.i_member_pk.Value) : null;
                 if (m_memData != null)
                     textBoxMember.Text = orderData.v_member_no;
 
