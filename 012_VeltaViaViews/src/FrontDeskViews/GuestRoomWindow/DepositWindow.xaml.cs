@@ -265,11 +265,15 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
                         MessageBoxHelper.Show("退押金金额不能大于剩余订金金额！", "操作提示");
                         return;
                     }
-                    // If initTzxReturnPayForm gives null, no dialog is shown and returnMoney stays
-                    // 0, so the refund falls back to the amount typed in the money box.
+                    // If initTzxReturnPayForm gives null, no refund is recorded and the dialog stays
+                    // open.
                     if (SelectCashierWay != null && SelectCashierWay.i_payment_type == 15)
                     {
                         TZXReturnPayWindow payWindStatus = Modules.TzxPayManager.TzxPayManager.Instance.initTzxReturnPayForm(m_orderDataInfo.v_no);
+                        if (payWindStatus == null)
+                        {
+                            return;
+                        }
 
                         if (payWindStatus != null)
                         {

@@ -189,7 +189,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 txtHandDeposit.Text = originalDepositMoney.ToString("0.00");
             }
             //退押金
-            if (IsCheckRefundDeposit)
+            if (IsCheckRefundDeposit && currentOrderModel != null)
             {
                 // For a refund, the method that holds the largest summed deposit is preselected.
                 // If no loaded method matches its number, nothing is selected and saving asks for
@@ -343,6 +343,11 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                         }
                     }
                     TZXReturnPayWindow f_ReturnPayWindow = TzxPayManager.Instance.initTzxReturnPayForm(currentOrderModel.v_no);
+                    if (f_ReturnPayWindow == null)
+                    {
+                        this.IsEnabled = true;
+                        return;
+                    }
                     if (f_ReturnPayWindow != null)
                     {
                         // The refund gets a new serial number taken from the current time. The
