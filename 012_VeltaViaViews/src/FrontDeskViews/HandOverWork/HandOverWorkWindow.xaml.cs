@@ -250,6 +250,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
             // preview scroll hook is never installed.
             if (_list_bill_data == null || _list_bill_data.Count == 0)
             {
+                if (_billsType != -1) RebuildPreviews();
                 return;
             }
 
@@ -266,6 +267,19 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
             UseTheScrollViewerScrolling(dvShiftWaivePaymentPrint);
             UseTheScrollViewerScrolling(dvLadderPlayerPrint);
             UseTheScrollViewerScrolling(dvShiftRechageTimePrint);
+
+            if (_billsType != -1) RebuildPreviews();
+        }
+
+        private void RebuildPreviews()
+        {
+            ShiftWindow_Print_Loaded(null, null);
+            ShiftWindow_ConsumeStatistics_Loaded(null, null);
+            ShiftWindow_RefundStatistics_Loaded(null, null);
+            ShiftWindow_RoomMoney_Loaded(null, null);
+            ShiftWindow_WaivePaymentInfo_Loaded(null, null);
+            ShiftWindow_LadderPlayerInfo_Loaded(null, null);
+            ShiftWindow_RechageTimeInfo_Loaded(null, null);
         }
 
         public void UseTheScrollViewerScrolling(FrameworkElement fElement)
@@ -1186,7 +1200,7 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
             ShiftReturnRoomMoneyInfoModel v = ShiftManager.Instance.GetShiftRoomMoneyInfo(_list_bill_data);
 
             // When no data is returned, the preview keeps its previous document. The handover
-            // print then prints whatever was shown before, or throws if nothing was ever set.
+            // print then prints whatever was shown before, or skips it if nothing was ever set.
             if (v == null)
             {
                 return;
@@ -1636,25 +1650,25 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
                     }
 
                     // 减免房费
-                    if (jmktRoomMoney == "1")
+                    if (jmktRoomMoney == "1" && dvRoomMoneyPrint.Document != null)
                     {
                         PrintDialogSetting(pdlg, dvRoomMoneyPrint.Document.DocumentPaginator);
                     }
 
 
-                    if (Shift_waive_payment == "1")
+                    if (Shift_waive_payment == "1" && dvShiftWaivePaymentPrint.Document != null)
                     {
                         PrintDialogSetting(pdlg, dvShiftWaivePaymentPrint.Document.DocumentPaginator);
                     }
 
 
-                    if (Shift_ladder_player == "1")
+                    if (Shift_ladder_player == "1" && dvLadderPlayerPrint.Document != null)
                     {
                         PrintDialogSetting(pdlg, dvLadderPlayerPrint.Document.DocumentPaginator);
                     }
 
 
-                    if (Shift_rechage_time == "1")
+                    if (Shift_rechage_time == "1" && dvShiftRechageTimePrint.Document != null)
                     {
                         PrintDialogSetting(pdlg, dvShiftRechageTimePrint.Document.DocumentPaginator);
                     }
