@@ -65,6 +65,7 @@ namespace VeltaVia.Views.FrontDeskViews.Handwindow
             if (!string.IsNullOrEmpty(tlock))
             {
                 ResolveCabinetUniqueCode(tlock);
+                if (timerSecond == null) { return; }
             }
 
             ResetReadSmartLockCompleted();
@@ -159,6 +160,11 @@ namespace VeltaVia.Views.FrontDeskViews.Handwindow
         /// </summary>
         private void windowClearView_Closed(object sender, EventArgs e)
         {
+            if (timerSecond != null)
+            {
+                timerSecond.Stop();
+                timerSecond = null;
+            }
             PublicVariables.IsSmartCleringLock = false;
             PublicDelegate.ReadSmartLockCompletedEvent = null;
         }

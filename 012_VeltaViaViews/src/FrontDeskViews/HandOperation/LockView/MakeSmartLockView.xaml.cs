@@ -120,6 +120,8 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation.LockView
                     // A card already on the reader at load is handled at once, before the swipe
                     // callback is registered.
                     TakeOperLockAction(uniqueCode, m_dLockTimeCode);
+                    // The last pending hand closes the window; no handler is attached then.
+                    if (wanToOperHands.Count == 0) { return; }
                 }
 
                 ResetReadSmartLockCompleted();
