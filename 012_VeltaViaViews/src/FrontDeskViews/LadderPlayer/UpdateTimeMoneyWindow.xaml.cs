@@ -109,6 +109,10 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
         {
             if (UpdateType==UpdateTimeMoneyWindowType.UpdateTimeMoney)
             {
+                if (SelectTimeMoneyModel == null)
+                {
+                    return;
+                }
                 decimal newMoney = 0;
                 if (this.cmbUpdateType.SelectedIndex == 0)
                 {
