@@ -114,8 +114,9 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
             {
                 return;
             }
+            SelectTimeMoneyModel.OrderEmpTimeModel.f_checkout_money = SelectTimeMoneyModel.OrderEmpTimeModel.f_checkout_money - SelectTimeMoneyModel.OrderEmpTimeModel.f_tipping_money;
             SelectTimeMoneyModel.OrderEmpTimeModel.f_tipping_money=this.TextBoxsMoney.InputValue;
-            // The checkout total is increased by the new tip, not rebuilt from its parts.
+            // The old tip is taken out of the checkout total and the new tip added, not rebuilt from its parts.
             SelectTimeMoneyModel.OrderEmpTimeModel.f_checkout_money = SelectTimeMoneyModel.OrderEmpTimeModel.f_checkout_money + SelectTimeMoneyModel.OrderEmpTimeModel.f_tipping_money;
             BillOrderEmpTimeRuleManager.Instance.UpdateBillOrderEmpTimeRule(SelectTimeMoneyModel.OrderEmpTimeModel);
             FenteTia.MessageBoxs.ZenrarenMessageBox.Show("修改小费成功");
