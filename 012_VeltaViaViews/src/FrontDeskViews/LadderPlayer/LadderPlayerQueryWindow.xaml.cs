@@ -49,6 +49,7 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
                 return;
             }
             EmpTimeRuleModel model = null;
+            var loadedList = new List<EmpTimeRuleModel>();
             // One row is built per timed assignment of this staff member, all sharing the same
             // staff record.
             foreach (var item in empTimeModel.modelList)
@@ -76,8 +77,10 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
                 {
                     model.RoomModel = room;
                 }
-                this.EmpTimeRuleModel.Add(model);
+                loadedList.Add(model);
             }
+            // The rows are assigned through the property, so the grid is told to read them.
+            this.EmpTimeRuleModel = loadedList;
         }
     }
     /// <summary>

@@ -54,9 +54,9 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
         /// <param name="e"></param>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            // The list is changed in place and no property-change notice is raised, so the grid
-            // shows only what it reads from this same list object.
-            EmpTimeRuleList.Clear();
+            // The rows are gathered in a new list and assigned through the property at the end,
+            // so the grid is told to read the new list.
+            var loadedList = new List<EmpTimeRule>();
             var timeStart = System.Convert.ToDateTime(PublicVariables.CurrentMarketingTimeStart);
             var timeEnd = System.Convert.ToDateTime(PublicVariables.CurrentMarketingTimeEnd);
             var listOneRule = new List<bill_order_emp_time_rules>();
@@ -95,11 +95,12 @@ namespace VeltaVia.Views.FrontDeskViews.LadderPlayer
                         if (empModel != null)
                         {
                             ruleModel.empModel = empModel;
-                            EmpTimeRuleList.Add(ruleModel);
+                            loadedList.Add(ruleModel);
                         }
                     }
                 }
             }
+            EmpTimeRuleList = loadedList;
         }
 
         private void tzxDataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
