@@ -219,10 +219,14 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                 if (CurrentMemData != null)
                 {
                     // The expiry date is written only when expiry is enabled and a date exists;
-                    // otherwise textValidTime keeps whatever text it had.
+                    // otherwise textValidTime is cleared.
                     if (CurrentMemData.i_qyyxq == 1 && CurrentMemData.t_youxiao_time != null)
                     {
                         textValidTime.Text = (CurrentMemData.t_youxiao_time.Value.ToShortDateString());
+                    }
+                    else
+                    {
+                        textValidTime.Text = "";
                     }
                 }
                 // Rows are collected off the UI thread into a separate collection and handed over
