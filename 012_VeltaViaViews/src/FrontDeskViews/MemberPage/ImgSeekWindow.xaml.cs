@@ -79,7 +79,8 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
 
         private void gridRoot_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            this.DragMove();
+            if (e.ChangedButton == MouseButton.Left && e.ButtonState == MouseButtonState.Pressed)
+                this.DragMove();
         }
 
         private void Window_Deactivated(object sender, EventArgs e)
