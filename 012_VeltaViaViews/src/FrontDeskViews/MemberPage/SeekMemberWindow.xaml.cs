@@ -602,9 +602,9 @@ namespace VeltaVia.Views.FrontDeskViews.MemberPage
                     }
                     m_lastFaceRecordNo = recordNo;
                     var memberCardNo = jsonObject["memberCardNo"].ToString();
-                    // The record number becomes the search key, and the search runs exactly as if
+                    // The member card number becomes the search key, and the search runs exactly as if
                     // staff had typed it.
-                    SearchTextMemberKey.Text = recordNo;
+                    SearchTextMemberKey.Text = memberCardNo;
                     SearchTextMemberKey_OnSearch(null, null);
                 }
                 catch
