@@ -243,6 +243,10 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
                 // database error there.
                 string errorMessage = (ex.InnerException == null) ? ex.Message : ex.InnerException.Message;
                 LogHelper.WriteErrorLog(MethodBase.GetCurrentMethod().DeclaringType, "您的操作有误" + errorMessage, ex);
+                memMeteringlists.Clear();
+                ItemsDataLists = memMeteringlists;
+                DataLists.Clear();
+                zenrarenDataGrid.Items.Refresh();
             }
         }
 
@@ -292,7 +296,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
                 // Points are worked out per single unit. Changing the quantity later does not
                 // change Integral.
                 model.Integral = IntegralManager.Instance.calMemberIntegral(m_memberData, serverModel, ItemsDataModels.i_type.Value, model.Price);
-                model.ItemType = serverModel.i_type_pk;
+                model.ItemType = serverModel != null ? serverModel.i_type_pk : 0;
             }
             else if (ItemsDataModels.i_type == 1)
             {
@@ -306,7 +310,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
                     model.Price = 0;
                 }
                 model.Integral = IntegralManager.Instance.calMemberIntegral(m_memberData, goods, ItemsDataModels.i_type.Value, model.Price);
-                model.ItemType = goods.i_type_pk;
+                model.ItemType = goods != null ? goods.i_type_pk : 0;
             }
             else if (ItemsDataModels.i_type == 2)
             {
@@ -1298,11 +1302,20 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
             {
                 string hyNo = m_memberData.v_no;
                 string cardNo = m_memberData.v_card_no;
-                // Fails when another operation holds this member. The search then stops and keeps
-                // m_memberData as found, without loading its items.
+                // Fails when another operation holds this member. The search then stops and the
+                // screen is cleared without loading its items.
                 bool lockStatus = MemberLockManager.Instance.GetMemberStatus(hyNo, cardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.MemberOperation);
                 if (!lockStatus)
                 {                    
+                    m_memberData = null;
+                    memberQueryUCtrl.MemberData = null;
+                    memMeteringlists.Clear();
+                    if (ItemsDataLists != null)
+                    {
+                        ItemsDataLists.Clear();
+                    }
+                    DataLists.Clear();
+                    zenrarenDataGrid.Items.Refresh();
                     return;
                 }
             }
