@@ -375,9 +375,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             string labelText = "";
             bool isWarnSoound = true;
             #region 计费类型，并且设置了时间提醒
-            // Type 1 is a time limit. notifyJfsc is the number of minutes past the limit, e.g.
-            // i_jfsc 7500 s gives 125 min, and with i_tzjfsc 120 that is 5 minutes over; at or
-            // under the limit it stays 0.
+            // Type 1 is a time limit. The reminder is queued i_remind minutes before the limit
+            // (TableInfoManager.findStopTableBilling), so notifyJfsc is the minutes still left, e.g.
+            // i_jfsc 6900 s gives 115 min, and with i_tzjfsc 120 that is 5 minutes left; past the
+            // limit it is 0.
             if (tableModel.i_czkz_type.GetValueOrDefault() == 1)
             {
                 base_room_Info tableInfoModel = RoomInfoManager.Instance.GetRoomInfoModel(tableModel.pk);
@@ -429,11 +430,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             labelDdno.Content = tableModel.v_dd_no;
             NotificationRemind.IsOpen = true;
             //连续播放两次。
-            System.Threading.Tasks.Task.Factory.StartNew(()=> 
-            {
-                PayVoice(labelText);
-                PayVoice(labelText);
-            });
+            PayVoice(labelText);
+            PayVoice(labelText);
         }
 
         #endregion
