@@ -649,8 +649,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 {
                     equipmentRentoutInfo = new EquipmentRentoutInfo();
                     equipmentRentoutInfo.EquipmentRecordModel = equipmentInfo;
-                    // i_state 0 shows as still rented, and any other value shows as returned.
-                    if (equipmentInfo.i_state == 0)
+                    // i_state 0 is an ended rental and shows as returned; any other value (a new
+                    // rental is stored with 1) shows as still rented.
+                    if (equipmentInfo.i_state != 0)
                     {
                         equipmentRentoutInfo.StrStaues = "租赁中";
                     }
@@ -1033,7 +1034,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 MessageBoxHelper.Show("请选择您要操作的设备!", "提示");
                 return;
             }
-            // Ending a rental sets i_state to 0, which is the same value the list shows as "租赁中".
+            // Ending a rental sets i_state to 0, which the list shows as "已归还".
             // The end time and operator come from the current user and the current time.
             EquipmentRentoutInfo.EquipmentRecordModel.i_state = 0;
             EquipmentRentoutInfo.EquipmentRecordModel.t_end_time = DateTime.Now;
