@@ -813,7 +813,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             // The clock queue is grouped by room pk, and pk 0 is skipped. The first queued entry
             // for each room stands for that room. Its Number is set to how many items are waiting
             // for a clock on the same bill number.
-            var result = ElmeVia.Modules.EmployeeManagerMCB.DispatchSequenceManager.AllClockDataLists.GroupBy(s => new { s.Room.pk })
+            var result = ElmeVia.Modules.EmployeeManagerMCB.DispatchSequenceManager.AllClockDataLists.Where(s => s.Room != null).GroupBy(s => new { s.Room.pk })
            .Select(g => new { g.Key.pk }).ToList();
             FirstOutRommDataLists.Clear();
 
