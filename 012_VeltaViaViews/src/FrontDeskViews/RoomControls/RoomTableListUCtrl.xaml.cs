@@ -1431,7 +1431,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 }
                 DateTime nowTime = DateTime.Now;
                 //房间上钟到现在的天数
-                int bg = nowTime.DayOfYear - e.t_kaitai_time.Value.DayOfYear;
+                int bg = (nowTime.Date - e.t_kaitai_time.Value.Date).Days;
                 /// 如果小于开房时间则恒等于，否则等于+1
                 if (e.t_kaitai_time.Value.TimeOfDay < roomConsumeRuleModel.t_kf_time.Value.TimeOfDay)
                 {
