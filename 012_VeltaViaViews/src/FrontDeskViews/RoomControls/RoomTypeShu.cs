@@ -58,8 +58,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             get { return roomDataList; }
             set
             {
-                // The backing list is static, so every instance shares one collection; assigning
-                // here replaces it for all instances, but only this instance raises the change
+                // Each instance keeps its own backing list; assigning here replaces it for this
+                // instance only, and this instance raises the change
                 // event.
                 roomDataList = value;
                 this.OnPropertyChanged("RoomDataList");
@@ -82,7 +82,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
         /// <summary>
         /// 显示房间数据
         /// </summary>
-        private static ObservableCollection<ListBoxsModel> roomDataList = new ObservableCollection<ListBoxsModel>();
+        private ObservableCollection<ListBoxsModel> roomDataList = new ObservableCollection<ListBoxsModel>();
         /// <summary>
         /// 当前触屏的房间号
         /// </summary>
