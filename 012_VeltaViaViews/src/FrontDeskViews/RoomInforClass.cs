@@ -75,7 +75,7 @@ namespace VeltaVia.Views.FrontDeskViews
         public int RoomInTypeState
         {
             get { return roomInTypeState; }
-            set { roomInTypeState = value; OnPropertyChanged(nameof(RoomState)); }
+            set { roomInTypeState = value; OnPropertyChanged(nameof(RoomInTypeState)); }
         }
 
         private string roomColor;
