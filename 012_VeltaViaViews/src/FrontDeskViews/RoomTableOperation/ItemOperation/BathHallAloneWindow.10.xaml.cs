@@ -362,11 +362,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 prestoreItemModel.i_op_status = itemModel.i_op_status;
                 prestoreItemModel.i_pay_status = itemModel.i_pay_status;
                 prestoreItemModel.i_service_duration = itemModel.i_service_duration;
-                // These three statements assign the source item's fields to themselves. They copy
-                // nothing to prestoreItemModel.
-                itemModel.i_kq_dstx = itemModel.i_kq_dstx;//是否搓堂 1 正常 0 搓堂
-                itemModel.i_kq_yybb = itemModel.i_kq_yybb;//是否打表 1 正常 0 表未打
-                itemModel.i_dstx_time = itemModel.i_dstx_time;
+                // These three statements copy the source item's flags and time to
+                // prestoreItemModel.
+                prestoreItemModel.i_kq_dstx = itemModel.i_kq_dstx;//是否搓堂 1 正常 0 搓堂
+                prestoreItemModel.i_kq_yybb = itemModel.i_kq_yybb;//是否打表 1 正常 0 表未打
+                prestoreItemModel.i_dstx_time = itemModel.i_dstx_time;
                 prestoreItemModel.i_status = itemModel.i_status;
                 prestoreItemModel.i_ydc = itemModel.i_ydc;
                 prestoreItemModel.t_create_time = itemModel.t_create_time;
