@@ -96,10 +96,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                 #region MyRegion  数据库操作
 
-                // Both sequences come from the same AllItemTypes source, so every enabled category
-                // is listed twice: once as type 0 and once as type 1.
-                IEnumerable<base_goods_type> allDrinkTypes = CommodityManger.AllItemTypes;
-                IEnumerable<base_goods_type> allItemTypes = CommodityManger.AllItemTypes;
+                // AllItemTypes holds both kinds: categories with i_type 0 are listed as type 0 and
+                // those with i_type 1 as type 1, as TouchCommodityInfoUCtrl does.
+                IEnumerable<base_goods_type> allDrinkTypes = CommodityManger.AllItemTypes.Where(type => type.i_type == 0);
+                IEnumerable<base_goods_type> allItemTypes = CommodityManger.AllItemTypes.Where(type => type.i_type == 1);
 
                 // Keeps only categories whose flag equals YNTYPE.Y's hash code, which is the
                 // enum's underlying integer value.
