@@ -67,6 +67,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 DataServerHelper.IServer.BeginLoginServer(PublicVariables.CurrentClientStation, null, null);
                             }
                             catch { }
+                            SiteBillManager.DeleteServerBill();
                             // Environment.Exit ends the process here, so nothing after it in this
                             // handler runs. The closing log entry, the display restore and the
                             // cleanup below are skipped on this path.
@@ -230,11 +231,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 prestoreItems = prestoreItems.Where(o => o.f_amount > 0).ToList();
             }
 
-            // When no positive rows are left, the method returns early and the stored totals keep
-            // their previous values. They are not reset to zero.
-            if (prestoreItems == null || prestoreItems.Count == 0)
+            // When no positive rows are left, the item total is recalculated as zero.
+            if (prestoreItems == null)
             {
-                return;
+                prestoreItems = new List<bill_prestore_item>();
             }
 
             // f_money.Value throws if any counted row has a null money value.
