@@ -296,7 +296,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 MessageBoxHelper.MyShow(warningStr, "提示", MessageType.Warning);
                 return;
             }
-            MessageBoxHelper.MyShow(warningStr, "提示", MessageType.Warning);
+            if (!string.IsNullOrEmpty(warningStr))
+                MessageBoxHelper.MyShow(warningStr, "提示", MessageType.Warning);
 
             // The balance check comes after the discount, so it sees the member price. A failure
             // returns without saving.

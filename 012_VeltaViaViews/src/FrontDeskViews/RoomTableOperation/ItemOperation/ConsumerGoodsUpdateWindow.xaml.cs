@@ -298,8 +298,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 MessageBoxHelper.ShowMessagesWithFallingGif(handConsumptionOpMessage, "提示");
                 return;
             }
-            // The message filled in by the hand-card check is shown even when the check passes.
-            MessageBoxHelper.ShowMessagesWithFallingGif(handConsumptionOpMessage, "提示");
+            // A warning filled in by the hand-card check is shown even when the check passes.
+            if (!string.IsNullOrEmpty(handConsumptionOpMessage))
+                MessageBoxHelper.ShowMessagesWithFallingGif(handConsumptionOpMessage, "提示");
 
             if (VeltaVia.Modules.MemberManager.MemberManager.JudgeMemberMoney(m_CurrentMember, m_PrestoreItem) == false)
             {

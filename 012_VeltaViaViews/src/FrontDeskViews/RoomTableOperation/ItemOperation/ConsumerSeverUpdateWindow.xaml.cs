@@ -288,8 +288,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
 
             string str = "";
-            // On both outcomes the message in str is shown; on success the flow goes on to the
-            // member balance check.
+            // A failure shows the message in str; on success a warning in str is shown, and the
+            // flow goes on to the member balance check.
             if (!HandInfoManager.Instance.judgeHnadConsumption(m_PrestoreItem, out str))
             {
                 MessageBoxHelper.ShowOkMessageBox(str, "提示");
@@ -297,7 +297,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             else
             {
-                MessageBoxHelper.ShowOkMessageBox(str, "提示");
+                if (!string.IsNullOrEmpty(str))
+                    MessageBoxHelper.ShowOkMessageBox(str, "提示");
                 bool result = MemberManager.JudgeMemberMoney(m_CurrentMember, m_PrestoreItem);               //会员余额不足是否可以购买
 
                 if (!result)

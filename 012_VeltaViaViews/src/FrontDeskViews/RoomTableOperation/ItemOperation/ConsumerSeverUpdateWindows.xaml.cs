@@ -371,7 +371,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 				MessageBoxHelper.ShowMessage(_message, "提示");
 				return;
 			}
-            MessageBoxHelper.ShowMessage(_message, "提示");
+            if (!string.IsNullOrEmpty(_message))
+            {
+                MessageBoxHelper.ShowMessage(_message, "提示");
+            }
             // The member balance check also runs when m_CurrentMember is null, and its result
             // alone decides whether to stop.
             if (!MemberManager.JudgeMemberMoney(m_CurrentMember, m_PrestoreItem))

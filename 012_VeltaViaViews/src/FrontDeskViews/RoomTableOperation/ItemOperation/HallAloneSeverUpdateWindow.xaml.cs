@@ -371,7 +371,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             else
             {
-                MessageBoxHelper.ShowPsDialog(names, "系统提示");
+                if (!string.IsNullOrEmpty(names))
+                    MessageBoxHelper.ShowPsDialog(names, "系统提示");
                 //多工种会员卡金额消费判断
                 if (!MemberManager.JudgeMemberMoney(this.m_CurrentMember, m_PrestoreItem))
                 {

@@ -251,15 +251,17 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             //判断手牌消费信息
             string errorMsg = "";
-            // errorMsg is shown on both outcomes. On success it can carry a notice as well as an
-            // error.
+            // errorMsg is shown on failure, and on success only when it carries a notice.
             if (!HandInfoManager.Instance.judgeHnadConsumption(prestoreItemModel, out errorMsg))//生成预存项信息
             {
                 MessageBoxHelper.DisPlayMessage(errorMsg);
             }
             else
             {
-                MessageBoxHelper.DisPlayMessage(errorMsg);
+                if (!string.IsNullOrEmpty(errorMsg))
+                {
+                    MessageBoxHelper.DisPlayMessage(errorMsg);
+                }
                 //判断会员余额是否足够
                 if (!VeltaVia.Modules.MemberManager.MemberManager.JudgeMemberMoney(m_CurrentMemberModel, prestoreItemModel))
                 {
