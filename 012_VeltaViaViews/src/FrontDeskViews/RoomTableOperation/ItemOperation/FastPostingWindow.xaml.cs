@@ -484,7 +484,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             base_Prestore_Item.v_no_specify_guest_pk = mm.EmpModel.pk + ",";
                             base_Prestore_Item.v_no_specify_guest_no = mm.EmpModel.v_no + ",";
                             base_Prestore_Item.v_no_specify_guest_name = mm.EmpModel.v_name + ",";
-                            base_Prestore_Item.v_waiter_status = "临走";
+                            base_Prestore_Item.v_waiter_status = "轮钟";
                         }
                         else if(mm.IsCheckDZ)
                         {
@@ -783,8 +783,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 tempbaseServerItemInfo = (checkBox.Tag as AllProductInfoModel).Productinfo as GarviTro.base_server_item_info;
                 if (tempbaseServerItemInfo == null)
                     return;
-                // Looks up the entry by service pk. The cast yields null for non-service entries.
-                SelectAllProductInfoModel tempAllProductInfoModel = tempAllProductInfoList.FirstOrDefault(m => (m.ServerModel.Productinfo as GarviTro.base_server_item_info).pk == tempbaseServerItemInfo.pk);
+                // Looks up the entry by service pk. Non-service entries are skipped.
+                SelectAllProductInfoModel tempAllProductInfoModel = tempAllProductInfoList.FirstOrDefault(m => m.ServerModel.Productinfo is GarviTro.base_server_item_info && (m.ServerModel.Productinfo as GarviTro.base_server_item_info).pk == tempbaseServerItemInfo.pk);
                 groupBoxServer.Visibility = Visibility.Visible;
                 groupBoxServer.Header = tempbaseServerItemInfo.v_name;
                 SelectProductInfoModel = tempAllProductInfoModel;
