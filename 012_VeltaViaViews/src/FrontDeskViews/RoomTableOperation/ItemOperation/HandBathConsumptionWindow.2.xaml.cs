@@ -251,9 +251,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                 // The list from AllPrestoreItemModels(1) skips the per-user filter, while the
                 // default call keeps only items whose i_noticeuser_pk matches the current user.
-                // The merged list therefore holds every matching item plus this user's items
-                // again.
-                billPrestoreItems.AddRange(AllPrestoreItemModels());
+                // Only items whose pk is not already in the list are added, so each item appears
+                // once.
+                billPrestoreItems.AddRange(AllPrestoreItemModels().Where(_m => !billPrestoreItems.Any(_x => _x.pk == _m.pk)).ToList());
                 if (billPrestoreItems == null || billPrestoreItems.Count == 0)
                 {
                     return;
