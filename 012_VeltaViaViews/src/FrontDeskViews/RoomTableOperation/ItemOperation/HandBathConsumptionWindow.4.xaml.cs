@@ -227,7 +227,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             if (prestoreItemModel.i_item_classify == 1 && m_CurrentEmpModel != null && m_CurrentEmpModel.i_txy_flag == 1)
             {
                 //获取提成的商品信息
-                base_goods_info goodsInfo = CommodityManger.AllGoodsModels.FirstOrDefault(t => t.pk == m_CurrentEmpModel.i_item_pk);
+                base_goods_info goodsInfo = CommodityManger.AllGoodsModels.FirstOrDefault(t => t.pk == prestoreItemModel.i_item_pk);
 
                 // Commission is set only when that goods record has a positive f_txy_tc_money. A
                 // null or zero amount leaves the salesman fields as they were set above.
