@@ -67,6 +67,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             // e true raises the amount by one, false lowers it; each change is logged as a special
             // operation under the current user.
+            bool bStepped = e || PrestoreItemSelect.BillPrestoreItem.f_amount > intAmount;
             if (e)
             {
                 PrestoreItemSelect.BillPrestoreItem.f_amount = PrestoreItemSelect.BillPrestoreItem.f_amount + intAmount;
@@ -110,10 +111,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         // the goods record manages stock, the bill line is classified 1 and its
                         // item number matches the goods record.
                         bool bRet = VeltaVia.Modules.InventoryOperation.InventoryHelper.CalItemInventory(PrestoreItemSelect.BillPrestoreItem, 0);
-                        // Returning here leaves the raised amount and total in memory without
-                        // saving and without undoing them.
+                        // On failure the raised amount and total are undone before returning.
                         if (!bRet)
+                        {
+                            PrestoreItemSelect.BillPrestoreItem.f_amount = PrestoreItemSelect.BillPrestoreItem.f_amount - intAmount;
+                            PrestoreItemSelect.BillPrestoreItem.f_total_money = PrestoreItemSelect.BillPrestoreItem.f_amount * PrestoreItemSelect.ItemModifyPrice;
                             return;
+                        }
                 
                     }
                 }
@@ -148,7 +152,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                                 item.BillPrestoreItem.f_amount = item.BillPrestoreItem.f_amount + intAmount;
                                 item.ItemAmount = item.ItemAmount + 1;
                             }
-                            else
+                            else if (bStepped)
                             {
                                 item.BillPrestoreItem.f_amount = item.BillPrestoreItem.f_amount - intAmount;
                                 item.ItemAmount = item.ItemAmount - 1;
