@@ -490,7 +490,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             }
             //前台选择物料时显示分类开关
             string selectItemsTypeShow = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_select_Items_type_show);
-            if (selectItemsTypeShow != null)
+            if (!string.IsNullOrEmpty(selectItemsTypeShow))
             {
                 m_SelectItemsType_Show = int.Parse(selectItemsTypeShow);
                 ZenrarenCheckBoxSelectTypeShow.IsChecked = (m_SelectItemsType_Show == 1) ? true : false;

@@ -575,10 +575,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         void getParamter()
         {
             var tpyeStr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_select_Items_type_show);
-            if (tpyeStr != null)
+            if (!string.IsNullOrEmpty(tpyeStr))
             {
-                // A stored value that is not an integer makes int.Parse throw. A null value keeps
-                // the current field value.
+                // A stored value that is not an integer makes int.Parse throw. A null or empty value
+                // keeps the current field value.
                 IsDetermineActive = int.Parse(tpyeStr);
             }
             var roleStr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_show_item_role);

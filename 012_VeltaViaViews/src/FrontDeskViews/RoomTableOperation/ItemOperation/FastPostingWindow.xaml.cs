@@ -144,9 +144,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private void GetFastPostingParameter()
         {
             string valueType = ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.GetDeviceSettingForKey(ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.i_select_Items_type_show);
-            if (valueType != null)
+            if (!string.IsNullOrEmpty(valueType))
             {
-                // Int32.Parse throws a FormatException on a non-numeric setting; a null setting
+                // Int32.Parse throws a FormatException on a non-numeric setting; a null or empty setting
                 // keeps type at 0, which shows every category.
                 type = Int32.Parse(valueType);
             }

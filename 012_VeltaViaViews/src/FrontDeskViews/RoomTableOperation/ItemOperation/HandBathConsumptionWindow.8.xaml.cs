@@ -87,9 +87,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private void loadParameter()
         {
             string showType = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_select_Items_type_show);
-            // int.Parse throws on a non-numeric value; only null is skipped here, so an empty
-            // string would also throw.
-            if (showType != null)
+            // int.Parse throws on a non-numeric value; null and empty values are skipped here.
+            if (!string.IsNullOrEmpty(showType))
             {
                 _StyleCode = int.Parse(showType);
             }

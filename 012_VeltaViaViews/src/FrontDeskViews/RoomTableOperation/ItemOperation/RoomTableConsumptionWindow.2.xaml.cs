@@ -73,10 +73,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         //获取开台展示项目保存的设置
         private void readSetting()
         {
-            // A missing display-type setting leaves the current value unchanged; a value that is
-            // not a number makes int.Parse throw.
+            // A missing or empty display-type setting leaves the current value unchanged; a value
+            // that is not a number makes int.Parse throw.
             var type = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_select_Items_type_show);
-            if (type != null)
+            if (!string.IsNullOrEmpty(type))
             {
                 m_ProductLoadType = int.Parse(type);
             }
