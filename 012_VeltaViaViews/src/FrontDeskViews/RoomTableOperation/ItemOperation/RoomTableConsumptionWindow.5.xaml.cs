@@ -265,7 +265,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                   // accounting unit. They are deleted together so that no part of a package stays
                   // on the bill.
                   var newPrestoreItemList = PrestoreItemList.Where(p => p.BillPrestoreItem.i_item_classify == (int)PrestoreItemClassify.Package && p.BillPrestoreItem.t_place_order_time == PrestoreItemSelect.BillPrestoreItem.t_place_order_time && p.BillPrestoreItem.i_accounting_unit_Key == PrestoreItemSelect.BillPrestoreItem.i_accounting_unit_Key).ToList();
-                  if (newPrestoreItemList != null && newPrestoreItemList.Count > 0)
+                  if (PrestoreItemSelect.BillPrestoreItem.i_item_classify == (int)PrestoreItemClassify.Package && newPrestoreItemList != null && newPrestoreItemList.Count > 0)
                   {
                       foreach (var item in newPrestoreItemList)
                       {
@@ -299,6 +299,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // Each add or reduce moves the quantity by exactly this step.
             int Num = 1;
+            bool isReduced = false;
             if (PrestoreItemSelect == null || PrestoreItemSelect.BillPrestoreItem == null)
             {
                 // 请选择一个项目！
@@ -373,6 +374,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // and saved below.
                 if (PrestoreItemSelect.BillPrestoreItem.f_amount > Num)
                 {
+                    isReduced = true;
                     PrestoreItemSelect.BillPrestoreItem.f_amount = PrestoreItemSelect.BillPrestoreItem.f_amount - Num;
                     //用户：{0}，工号：{1}。在消费界面减少数量 .项目名称:{2}.
                     var okInfo = string.Format(Modules.ResourceManager.LanauageManager.GetStringByKey("OperatorReduce", "用户：{0}，工号：{1}。在消费界面减少数量 .项目名称:{2}."), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, PrestoreItemSelect.BillPrestoreItem.v_item_name);
@@ -412,7 +414,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 // Rows whose i_item points to this row's pk follow its quantity one for one,
                 // matching the step of 1. They are saved separately, and only after the parent
                 // saved.
-                if (currentBill.i_item_list_type == "1")
+                if (currentBill.i_item_list_type == "1" && (isAdd || isReduced))
                 {
                     var toPal = PrestoreItemList.Where(p => p.BillPrestoreItem.i_item == currentBill.pk).ToList();
                     if (toPal != null && toPal.Count > 0)
