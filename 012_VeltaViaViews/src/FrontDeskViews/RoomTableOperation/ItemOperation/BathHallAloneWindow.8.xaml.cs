@@ -136,7 +136,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             if (item.BillPrestoreItem.i_status.GetValueOrDefault() == (int)Item_SaleStatus.Som)
                             {
                                 item.BillPrestoreItem.i_status = (int)Item_SaleStatus.Normal;
-                                item.ItemName = item.BillPrestoreItem.v_item_name.Replace("增送", "");
+                                item.ItemName = item.BillPrestoreItem.v_item_name = item.BillPrestoreItem.v_item_name.Replace("增送", "");
                                 BillsManager.Instance.UpdatePrestoreItem(item.BillPrestoreItem);
                             }
                         }

@@ -271,7 +271,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             if (item.BillPrestoreItem.i_status == 2)
                             {
                                 item.BillPrestoreItem.i_status = 0;
-                                item.ItemName = item.BillPrestoreItem.v_item_name.Replace("@", "");
+                                item.ItemName = item.BillPrestoreItem.v_item_name = item.BillPrestoreItem.v_item_name.Replace("@", "");
                                 //后台添加项目
                                 BillsManager.Instance.UpdatePrestoreItem(item.BillPrestoreItem);
                             }

@@ -144,7 +144,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             if (itemM.BillPrestoreItem.i_status == 2)
                             {
                                 itemM.BillPrestoreItem.i_status = 0;
-                                itemM.ItemName = itemM.BillPrestoreItem.v_item_name.Replace(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(47038), "");
+                                itemM.ItemName = itemM.BillPrestoreItem.v_item_name = itemM.BillPrestoreItem.v_item_name.Replace(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(47038), "");
                                 BillsManager.Instance.UpdatePrestoreItem(itemM.BillPrestoreItem);
                             }
                         }
@@ -334,7 +334,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         totalCount += item.ItemAmount;
                     }
                 }
-                labelTotalMoney.Content = PrestoreItemList.Where(t => true).Sum(q => q.ItemAmount).ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(23226));
+                labelTotalMoney.Content = PrestoreItemList.Where(t => true).Sum(q => q.ItemTotalPrice).ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(23226));
                 labelCount.Content = totalCount.ToString(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(23226));
             }
             catch { }
