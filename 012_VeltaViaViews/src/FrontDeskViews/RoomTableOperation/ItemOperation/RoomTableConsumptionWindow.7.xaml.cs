@@ -50,7 +50,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             // Items with an amount of zero or less are dropped. If none are left, the method
             // returns before any item, employee or bill total is touched.
-            billPrestoreItemList = billPrestoreItemList.Where(t => t.f_amount > 0).ToList();
+            billPrestoreItemList = billPrestoreItemList == null ? null : billPrestoreItemList.Where(t => t.f_amount > 0).ToList();
             if (billPrestoreItemList == null || billPrestoreItemList.Count == 0)
             {
                 return;
