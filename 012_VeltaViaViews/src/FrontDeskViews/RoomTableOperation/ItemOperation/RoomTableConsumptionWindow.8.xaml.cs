@@ -580,7 +580,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             CheckoutManager.delegateClearMethod = new CheckoutManager.DelegateUnionPayViewClearMethod(clearBillsConsumptionUIInfo);
                             CheckoutManager.StripButtonCheckOutTable(base_hand_info_model, false, true);
                             //绑会员卡的后台结算（无论主客）
-                            billOrderDataModel = BillsManager.Instance.GetBillOrderDataModel(billOrderDataModel.v_no);
+                            string hangBillNo = billOrderDataModel.v_no;
+                            billOrderDataModel = BillsManager.Instance.GetBillOrderDataModel(hangBillNo);
 
                             // A status other than 0 or 1 is taken as finished and the window
                             // closes; Close is wrapped because the window may already be closed.
@@ -597,7 +598,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             }
                             else
                             {
-                                EBillStatus billStatus = SiteBillManager.NoticeServerBillStatus(billOrderDataModel.v_no, EBillStatus.FrontDeskOperation);
+                                EBillStatus billStatus = SiteBillManager.NoticeServerBillStatus(hangBillNo, EBillStatus.FrontDeskOperation);
                                 if (billStatus == EBillStatus.CheckouOver)
                                 {
                                     try
