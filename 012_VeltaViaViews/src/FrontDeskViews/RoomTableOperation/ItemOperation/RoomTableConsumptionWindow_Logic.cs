@@ -328,16 +328,22 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 if (unfinishedItems != null)
                 {
                     // Both lists are drawn from the same open bills and filtered only by status,
-                    // so the current operator's own items can appear in both and be listed twice;
-                    // this must stay an append, because the display order is all room items first
-                    // and then the operator's own.
+                    // so the operator's own items are taken out of the first list before the
+                    // append; the display order is all other room items first and then the
+                    // operator's own.
+                    newOrderItems.RemoveAll(s => PublicVariables.CurrentUser == null || s.i_operator_pk == PublicVariables.CurrentUser.pk);
                     newOrderItems.AddRange(unfinishedItems);
                 }
 
-                // An empty result still refreshes the second screen. It returns before LoadingMask
-                // is collapsed, so the mask stays as it is in that case.
+                // An empty result still refreshes the page and the second screen, and collapses
+                // LoadingMask before it returns.
                 if (newOrderItems == null || newOrderItems.Count == 0)
                 {
+                    UpPagePrestoreItem();
+                    if (LoadingMask != null)
+                    {
+                        LoadingMask.Visibility = Visibility.Collapsed;
+                    }
                     DoubleScreenManager.ShowDoubleScreenView();
                     return;
                 }
