@@ -120,15 +120,15 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 roomInfo.RoomInfoModel = item;
                 roomInfo.RoomTypeName = base_Room_Type.v_name;
                 roomInfo.RoomAreaName = base_Room_Area.v_name;
-                // This reads .Value with no check, so a room with a null head count throws here.
+                // A room with a null head count shows zero.
                 // The order-level count below overrides it when an order exists.
-                roomInfo.People = item.i_number_people.Value;
+                roomInfo.People = item.i_number_people.GetValueOrDefault();
                 // Each row makes its own bill lookup by the room's order number, so 50 rooms mean
                 // 50 lookups.
                 GarviTro.bill_order_data bill_Order_Data = GarviTro.BLL.BillsManagement.BillsManager.Instance.GetBillOrderDataModel(item.v_dd_no);
                 if (bill_Order_Data != null)
                 {
-                    roomInfo.People = bill_Order_Data.i_people.Value;
+                    roomInfo.People = bill_Order_Data.i_people ?? roomInfo.People;
                 }
                 roomInfoModelClasses.Add(roomInfo);
             }
