@@ -53,8 +53,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 _SelectStaffData = value;
                 // This is set before the change notification, so the number box already agrees
-                // when the combo box rebinds. A null value throws here.
-                ZenrarenEditStaffNo.Text = _SelectStaffData.v_no;
+                // when the combo box rebinds. A null value clears the number box.
+                ZenrarenEditStaffNo.Text = _SelectStaffData != null ? _SelectStaffData.v_no : string.Empty;
                 base.OnPropertyChanged("SelectStaffData");
             }
         }
