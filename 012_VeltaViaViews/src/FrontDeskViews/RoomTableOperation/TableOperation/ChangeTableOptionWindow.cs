@@ -82,10 +82,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
         {
             ChangeTableParam param = new ChangeTableParam();
 
-            // decimal.Parse throws if the box is empty or holds text that is not a number; the
-            // amounts may have been edited by hand after loading.
-            param.roomMoney = decimal.Parse(txtRoomMoney.Text);
-            param.serviceMoney = decimal.Parse(txtServiceMoney.Text);
+            // Save shows a notice and stays open if a box is empty or holds text that is not a
+            // number; the amounts may have been edited by hand after loading.
+            decimal roomMoney, serviceMoney;
+            if (!decimal.TryParse(txtRoomMoney.Text, out roomMoney) || !decimal.TryParse(txtServiceMoney.Text, out serviceMoney))
+            {
+                MessageBoxHelper.ShowMessage("请输入正确的金额", "提示");
+                return;
+            }
+            param.roomMoney = roomMoney;
+            param.serviceMoney = serviceMoney;
             // True means the current timing carries over, and false means it restarts.
             param.b_roomTime = radioButtonCurrentTime.IsChecked.Value;
 
