@@ -171,14 +171,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             // A room that has a billing rule, or has already built up room or service charges,
             // goes through the option dialog. The chosen rule is applied only after the dialog
             // returns a parameter. Closing it without one leaves both rooms unchanged.
-            if (SelectTimeRulesData.pk > 0 && m_roomTableModel.i_jfgz_pk > 0
+            if (SelectTimeRulesData != null && SelectTimeRulesData.pk > 0 && m_roomTableModel.i_jfgz_pk > 0
                 || m_roomTableModel.f_room_money > 0
                 || m_roomTableModel.f_fwf_money > 0)
             {
                 var changeTableOption = new ChangeTableOptionWindow();
                 changeTableOption.m_roomTableModel = m_roomTableModel;
                 changeTableOption.m_selectRoomTableModel = m_selectRoomTableModel;
-                changeTableOption.m_TimeRulesName = SelectTimeRulesData.v_name;
+                changeTableOption.m_TimeRulesName = SelectTimeRulesData == null ? null : SelectTimeRulesData.v_name;
                 changeTableOption.ShowDialog();
 
                 var param = changeTableOption.m_ChangeTableParam;
@@ -187,8 +187,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                     return;
                 }
 
-                m_selectRoomTableModel.i_jfgz_pk = SelectTimeRulesData.pk;
-                m_selectRoomTableModel.v_jfgz_name = SelectTimeRulesData.v_name;
+                if (SelectTimeRulesData != null)
+                {
+                    m_selectRoomTableModel.i_jfgz_pk = SelectTimeRulesData.pk;
+                    m_selectRoomTableModel.v_jfgz_name = SelectTimeRulesData.v_name;
+                }
 
                 //如果有结算单，修改结算单
                 ChangeRoomManager.ChangedUsingSelectTable(m_roomTableModel, m_selectRoomTableModel, param);
@@ -197,7 +200,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             {
                 // With no charges to carry over, a rule with pk 0 or lower is not written to the
                 // target. The target then keeps whatever rule it already had.
-                if (SelectTimeRulesData.pk > 0)
+                if (SelectTimeRulesData != null && SelectTimeRulesData.pk > 0)
                 {
                     m_selectRoomTableModel.i_jfgz_pk = SelectTimeRulesData.pk;
                     m_selectRoomTableModel.v_jfgz_name = SelectTimeRulesData.v_name;
