@@ -64,9 +64,15 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                     return;
                 }
 
-                // int.Parse throws on text that is not a whole number, such as "5.5" or a value
-                // too large for an int.
-                time_lenth_val = int.Parse(textBoxLampDuration.Text);
+                // Text that is not a whole number, such as "5.5" or a value too large for an int,
+                // is rejected.
+                int parsedDuration;
+                if (!int.TryParse(textBoxLampDuration.Text, out parsedDuration))
+                {
+                    MessageBoxHelper.ShowMessage("开灯时长必须为整数！", "提示");
+                    return;
+                }
+                time_lenth_val = parsedDuration;
 
                 // Zero is rejected, but a negative value passes this check.
                 if (time_lenth_val == 0)
