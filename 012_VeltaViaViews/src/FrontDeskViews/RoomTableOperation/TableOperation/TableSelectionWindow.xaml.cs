@@ -667,12 +667,16 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             {
                 WindowBaseOpenTable.Visibility = Visibility.Collapsed;
                 // Retries until the consumption window shows: a closed or missing instance is
-                // replaced, and if ShowDialog throws, the shared instance is dropped and a new one
-                // is made on the next pass.
+                // replaced, and if ShowDialog throws on a reused instance, the shared instance is
+                // dropped and a new one is made on the next pass; a new instance that throws is logged.
                 while (true)
                 {
+                    bool isNewView = false;
                     if (PublicVariables.RoomTableConsView == null || PublicVariables.RoomTableConsView.CurrentViewState == ItemOperation.ViewState.VideClosed)
+                    {
                         PublicVariables.RoomTableConsView = new ItemOperation.RoomTableConsumptionWindow();
+                        isNewView = true;
+                    }
 
                     PublicVariables.RoomTableConsView.Owner = this;
                     // clearBillsUIInfo is handed over as the callback that resets the table if
@@ -682,10 +686,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
                     {
                         PublicVariables.RoomTableConsView.ShowDialog();
                     }
-                    catch
+                    catch (Exception ex)
                     {
                         PublicVariables.RoomTableConsView = null;
-                        continue;
+                        if (!isNewView)
+                            continue;
+                        string errMessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
+                        QuaviNex.Log.LogHelper.WriteErrorLog(this.GetType(), "开台后打开消费窗口出错：" + errMessage, ex);
                     }
                     break;
                 }
