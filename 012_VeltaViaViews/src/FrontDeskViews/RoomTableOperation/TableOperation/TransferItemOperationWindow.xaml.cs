@@ -448,8 +448,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.TableOperation
             // table's default time rule before the item is moved onto that bill.
             if (m_selectRoomTableModel.i_status == 0)
             {
+                // A table with no default time rule set cannot be opened here.
+                if (m_selectRoomTableModel.i_mr_jfgz_pk == null)
+                {
+                    MessageBoxHelper.Show("转菜失败,此餐台未设置默认计费规则，请修改后重试", MessageBoxButton.OK);
+                    return;
+                }
                 string bill_no = OrderBillManager.createOrderNo();
-                // The cast throws if the table has no default time rule set.
                 base_time_rules timerulemodel = TimeRulesManager.Instance.GetTimeRulesModel((int)m_selectRoomTableModel.i_mr_jfgz_pk);
                 StartOpenTableClass openTableModel = new StartOpenTableClass();
                 openTableModel.roomInfo = m_selectRoomTableModel;
