@@ -547,7 +547,7 @@ namespace VeltaVia.Views.FrontDeskViews
                             {
                                 // Failures of the server call on exit are swallowed, so the app
                                 // still exits even when the server cannot be reached.
-                                DataServerHelper.IServer.BeginLoginServer(StaticVariables.PublicVariables.CurrentClientStation, null, null);
+                                DataServerHelper.IServer.BeginLogoutServer(StaticVariables.PublicVariables.CurrentClientStation, null, null);
                             }
                             catch (Exception)
                             {
@@ -591,7 +591,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         {
                             try
                             {
-                                DataServerHelper.IServer.BeginLoginServer(StaticVariables.PublicVariables.CurrentClientStation, null, null);
+                                DataServerHelper.IServer.BeginLogoutServer(StaticVariables.PublicVariables.CurrentClientStation, null, null);
                             }
                             catch (Exception)
                             {

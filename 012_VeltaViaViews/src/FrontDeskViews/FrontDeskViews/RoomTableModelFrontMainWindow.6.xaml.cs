@@ -298,7 +298,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                 // does not stop the program from exiting.
                 try
                 {
-                    QuaviNex.Core.DataServerHelper.IServer.BeginLoginServer(Modules.StaticVariables.PublicVariables.CurrentClientStation, null, null);
+                    QuaviNex.Core.DataServerHelper.IServer.BeginLogoutServer(Modules.StaticVariables.PublicVariables.CurrentClientStation, null, null);
                 }
                 catch
                 { }

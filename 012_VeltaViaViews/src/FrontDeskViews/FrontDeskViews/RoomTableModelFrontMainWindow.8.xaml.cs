@@ -88,7 +88,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
                     {
                         // Any failure of this server call is swallowed so the exit still goes
                         // ahead.
-                        DataServerHelper.IServer.BeginLoginServer(PublicVariables.CurrentClientStation, null, null);
+                        DataServerHelper.IServer.BeginLogoutServer(PublicVariables.CurrentClientStation, null, null);
                     }
                     catch
                     {

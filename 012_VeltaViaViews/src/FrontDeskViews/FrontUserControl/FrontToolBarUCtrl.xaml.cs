@@ -363,7 +363,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                             // the catch swallows any error. Exit therefore goes ahead even when
                             // the server cannot be reached, and nothing waits for the call to
                             // finish.
-                            QuaviNex.Core.DataServerHelper.IServer.BeginLoginServer(Modules.StaticVariables.PublicVariables.CurrentClientStation, null, null);
+                            QuaviNex.Core.DataServerHelper.IServer.BeginLogoutServer(Modules.StaticVariables.PublicVariables.CurrentClientStation, null, null);
                         }
                         catch
                         {
@@ -444,7 +444,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                 {
                     // The server call starts before the log entry and its errors are ignored, so
                     // the exit log is still written when the server is down.
-                    QuaviNex.Core.DataServerHelper.IServer.BeginLoginServer(Modules.StaticVariables.PublicVariables.CurrentClientStation, null, null);
+                    QuaviNex.Core.DataServerHelper.IServer.BeginLogoutServer(Modules.StaticVariables.PublicVariables.CurrentClientStation, null, null);
                 }
                 catch
                 {

@@ -477,7 +477,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 try
                 {
                     // 退出服务器
-                    DataServerHelper.IServer.BeginLoginServer(PublicVariables.CurrentClientStation, null, null);
+                    DataServerHelper.IServer.BeginLogoutServer(PublicVariables.CurrentClientStation, null, null);
                 }
                 catch { }
                 // 记录日志。

@@ -212,7 +212,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                         {
                             // Any exception from this begin call is swallowed so that quitting
                             // never fails on it. The log write and the exit below still run.
-                            IServer.BeginLoginServer(PublicVariables.CurrentClientStation, null, null);
+                            IServer.BeginLogoutServer(PublicVariables.CurrentClientStation, null, null);
                         }
                         catch { }
                         string logMessage2 = string.Format("{0}于{1}操作退出系统", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);

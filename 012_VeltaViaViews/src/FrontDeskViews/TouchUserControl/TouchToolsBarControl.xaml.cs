@@ -281,7 +281,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
                             // cannot block exit.
                             try
                             {
-                                IServer.BeginLoginServer(PublicVariables.CurrentClientStation, null, null);
+                                IServer.BeginLogoutServer(PublicVariables.CurrentClientStation, null, null);
                             }
                             catch { }
                             // The logout entry also records the local time of leaving, unlike the

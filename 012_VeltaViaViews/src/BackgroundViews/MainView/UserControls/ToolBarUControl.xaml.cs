@@ -241,7 +241,7 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
                 {
                     // A failure to notify the server is swallowed on purpose, so the exit is never
                     // blocked.
-                    DataServerHelper.IServer.BeginLoginServer(PublicVariables.CurrentClientStation, null, null);
+                    DataServerHelper.IServer.BeginLogoutServer(PublicVariables.CurrentClientStation, null, null);
 
                 }
                 catch

@@ -64,7 +64,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                             {
                                 // A failure to notify the server is swallowed so it can never stop
                                 // the exit.
-                                DataServerHelper.IServer.BeginLoginServer(PublicVariables.CurrentClientStation, null, null);
+                                DataServerHelper.IServer.BeginLogoutServer(PublicVariables.CurrentClientStation, null, null);
                             }
                             catch { }
                             SiteBillManager.DeleteServerBill();
@@ -111,7 +111,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         {
                             // This path also drops the server bill before exiting, because Exit
                             // skips the shared cleanup further down.
-                            DataServerHelper.IServer.BeginLoginServer(PublicVariables.CurrentClientStation, null, null);
+                            DataServerHelper.IServer.BeginLogoutServer(PublicVariables.CurrentClientStation, null, null);
                         }
                         catch { }
                         SiteBillManager.DeleteServerBill();
