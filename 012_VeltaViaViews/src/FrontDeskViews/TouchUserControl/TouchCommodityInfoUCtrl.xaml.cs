@@ -384,7 +384,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
             // a 600-wide bar gives 7.14, which floors to 7, and one slot is held back, so 6 tabs
             // show per page.
             var classCountValue = tabBarWidth / 84;
-            int classCount = (int)Math.Floor(classCountValue) - 1;
+            int classCount = Math.Max(1, (int)Math.Floor(classCountValue) - 1);
             // Take then Skip selects one page of tabs. For example, with 6 tabs per page on page
             // 2, Take(12).Skip(6) gives tabs 7 to 12. The last page simply holds fewer tabs.
             GoodTypeList = new List<GoodTypeItem>(ListClassInfo
@@ -678,7 +678,7 @@ namespace VeltaVia.Views.FrontDeskViews.TouchUserControl
             var countY = (int)(scollH / (itemsWrapPanelHeight + 10));
             // The page size follows the visible grid, so every resize recounts the pages and
             // redraws the current page.
-            PageViewCountItems = countX * countY;
+            PageViewCountItems = Math.Max(1, countX * countY);
             ReLoadedRollerLine();
         }
 
