@@ -117,9 +117,9 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
             if (this.RoomAreaItemaModel.RoomAreaParameter != null)
             {
                 int pageCount = 0;
-                // The entries are size labels such as "3.6*8.4(58*76)", not integers, so TryParse
-                // leaves pageCount at 0.
-                int.TryParse(this.cmbPrintPageCount.SelectedValue.ToString(), out pageCount);
+                // The entries are size labels such as "3.6*8.4(58*76)", not integers, so the stored
+                // value is the selected position plus one, matching what Loaded expects.
+                pageCount = this.cmbPrintPageCount.SelectedIndex + 1;
                 this.RoomAreaItemaModel.RoomAreaParameter.i_printer_amount = (int)pageCount;
                 this.RoomAreaItemaModel.RoomAreaParameter.v_printer_name = Convert.ToString(this.cmbPrinterName.SelectedValue);
                 // Same 0/1 encoding that the list window turns into its print-mode text.
@@ -139,7 +139,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.PrintSetting
                 parameter.i_hand_type_pk = this.RoomAreaItemaModel.RoomArea.pk;
                 parameter.v_hand_type_name = this.RoomAreaItemaModel.RoomArea.v_name;
                 int pageCount = 0;
-                int.TryParse(this.cmbPrintPageCount.SelectedValue.ToString(), out pageCount);
+                pageCount = this.cmbPrintPageCount.SelectedIndex + 1;
                 parameter.i_printer_amount = (int)pageCount;
                 parameter.v_printer_name = Convert.ToString(this.cmbPrinterName.SelectedValue);
                 parameter.i_printer_type = this.cbPrintMode.IsChecked.GetValueOrDefault() ? 1 : 0;//0：直接铅印；1：客户端打印
