@@ -273,10 +273,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             if (MemData != null)
             {
                 // The validity date is shown only when the member's validity flag is 1 and a date
-                // is present; otherwise the text block keeps whatever it held before.
+                // is present; otherwise the text block is cleared.
                 if (MemData.i_qyyxq.GetValueOrDefault() == 1 && MemData.t_youxiao_time != null)
                 {
                     textValidTime.Text = MemData.t_youxiao_time.Value.ToShortDateString();
+                }
+                else
+                {
+                    textValidTime.Text = "";
                 }
             }
 
@@ -290,8 +294,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                 
                 this.Dispatcher.Invoke(() =>
                 {
-                    // A null or empty result leaves both grids' item sources as they were; only a
-                    // non-empty result replaces them.
+                    // A null or empty result clears both grids' item sources; a non-empty result
+                    // replaces them.
                     if (memConsumptionBases != null && memConsumptionBases.Count > 0)
                     {
                         ConsumptionModelList = new ObservableCollection<MemConsumptionBase>(memConsumptionBases);
@@ -313,6 +317,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                             }
                         }
                         #endregion
+                    }
+                    else
+                    {
+                        ZenrarenDataGridMoney.ItemsSource = null;
+                        ZenrarenDataGridTimes.ItemsSource = null;
                     }
                 });
             });
