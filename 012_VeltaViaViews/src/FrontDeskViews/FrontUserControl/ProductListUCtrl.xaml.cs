@@ -461,6 +461,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                         // leaves 3 paid and adds a line of 2 free.
                         decimal normalQuantity = temp.Quantity - donateQuantity;
                         temp.Quantity = normalQuantity;
+                        SetPriceAndDiscount(temp, temp.SelectAllProductInfo.Productinfo);
                         SellProductInfoModel nextTemp = temp.DeepCloneObject();
                         nextTemp.Quantity = donateQuantity;
                         nextTemp.Status = 2;
@@ -536,7 +537,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
 
             // Rows are matched by Guid, not by reference, so the row removed is the one sharing
             // the selection's Guid.
-            var model = SellProductInfoList.Where(a => a.Guid == this.SelectSellProductInfo.Guid).FirstOrDefault();
+            var model = this.SelectSellProductInfo == null ? null : SellProductInfoList.Where(a => a.Guid == this.SelectSellProductInfo.Guid).FirstOrDefault();
             if (model != null)
             {
                 SellProductInfoList.Remove(model);
@@ -1078,10 +1079,15 @@ namespace VeltaVia.Views.FrontDeskViews.FrontUserControl
                     }
                 }
                 decimal quantity = 0m;
-                // Empty text or a bare "1" rewrites the box from the model rather than parsing,
-                // then selects all so the next keystroke replaces it.
+                // Empty text or a bare "1" (which first sets the quantity to 1) rewrites the box
+                // from the model rather than parsing, then selects all so the next keystroke
+                // replaces it.
                 if (String.IsNullOrEmpty(txt.Text) || txt.Text == "1")
                 {
+                    if (txt.Text == "1")
+                    {
+                        SelectSellProductInfo.Quantity = 1;
+                    }
                     if (SelectSellProductInfo.Quantity >= 0)
                     {
                         txt.Text = SelectSellProductInfo.Quantity.ToString();
