@@ -552,6 +552,11 @@ namespace VeltaVia.Views.FrontDeskViews.StorageService
             // The combo order (未取, 已取, 已处理, 全部) gives the index passed as the state filter, from 0
             // to 3.
             int cat = comboBoxExState.SelectedIndex;
+            if (dateTimeInputStartDate.SelectedDate == null || dateTimeInputEndDate.SelectedDate == null)
+            {
+                MessageBoxHelper.ShowWarningMessage("请选择正确的日期区间");
+                return;
+            }
             DateTime startdt = dateTimeInputStartDate.SelectedDate.Value;
             // The end date is widened to 23:59:59 so the whole last day of the range is included.
             // The start keeps midnight.
