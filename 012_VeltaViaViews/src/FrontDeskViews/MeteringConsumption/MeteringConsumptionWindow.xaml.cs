@@ -1307,15 +1307,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
                 bool lockStatus = MemberLockManager.Instance.GetMemberStatus(hyNo, cardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.MemberOperation);
                 if (!lockStatus)
                 {                    
-                    m_memberData = null;
-                    memberQueryUCtrl.MemberData = null;
-                    memMeteringlists.Clear();
-                    if (ItemsDataLists != null)
-                    {
-                        ItemsDataLists.Clear();
-                    }
-                    DataLists.Clear();
-                    zenrarenDataGrid.Items.Refresh();
+                    ClearMemberScreen();
                     return;
                 }
             }
@@ -1345,17 +1337,25 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
             }
             else
             {
-                m_memberData = null;
-                memberQueryUCtrl.MemberData = null;
-                memMeteringlists.Clear();
-                if (ItemsDataLists != null)
-                {
-                    ItemsDataLists.Clear();
-                }
-                DataLists.Clear();
-                zenrarenDataGrid.Items.Refresh();
+                ClearMemberScreen();
             }
 
+        }
+
+        /// <summary>
+        /// Drops the current member and clears the items and picked rows shown for them.
+        /// </summary>
+        private void ClearMemberScreen()
+        {
+            m_memberData = null;
+            memberQueryUCtrl.MemberData = null;
+            memMeteringlists.Clear();
+            if (ItemsDataLists != null)
+            {
+                ItemsDataLists.Clear();
+            }
+            DataLists.Clear();
+            zenrarenDataGrid.Items.Refresh();
         }
 
         /// <summary>
