@@ -65,6 +65,11 @@ namespace VeltaVia.Views.Login
 
         private int CurrentEditBoxType = 1;
 
+        /// <summary>
+        /// 密码框是否为记住的密码自动填充
+        /// </summary>
+        private bool IsSavedPwdFilled = false;
+
         #endregion
 
         #region 构造方法
@@ -75,6 +80,7 @@ namespace VeltaVia.Views.Login
         public BathCenterLineUpLogin()
         {
             InitializeComponent();
+            textBoxPwd.TextChanged += (s, a) => IsSavedPwdFilled = false;
             if (SingleInstance.LoginProgramStarted != null)
             {
                 ThreadPool.RegisterWaitForSingleObject(SingleInstance.LoginProgramStarted, WaitForRegisterWindow, null, -1, false);
@@ -335,7 +341,7 @@ namespace VeltaVia.Views.Login
                 string account = textBoxAccount.Text;
                 string defaultPwd = EfConstantHelper.GetXYPDLoginInfoPwd();
                 string pwd = MD5Helper.MD5ToString(textBoxPwd.Password);
-                if (defaultPwd.Equals(textBoxPwd.Password.Trim()))
+                if (IsSavedPwdFilled && defaultPwd.Equals(textBoxPwd.Password.Trim()))
                 {
                     pwd = defaultPwd;
                 }
@@ -609,6 +615,7 @@ namespace VeltaVia.Views.Login
                 string pwd = EfConstantHelper.GetXYPDLoginInfoPwd();
                 this.textBoxAccount.Text = account;
                 this.textBoxPwd.Text = pwd;
+                IsSavedPwdFilled = true;
             }
             if (automaticLoead == "1")
             {
@@ -617,6 +624,7 @@ namespace VeltaVia.Views.Login
                 string pwd = EfConstantHelper.GetXYPDLoginInfoPwd();
                 this.textBoxAccount.Text = account;
                 this.textBoxPwd.Text = pwd;
+                IsSavedPwdFilled = true;
                 this.tzxCheckAutomaticLoead.IsChecked = true;
                 this.buttonLogin.RaiseEvent(new RoutedEventArgs(ButtonBase.ClickEvent));
             }

@@ -38,6 +38,8 @@ namespace VeltaVia.Views.Login
 
         private long iRemainTryCount = 0;
 
+        private bool isSavedPwdFilled = false;
+
         /// <summary>
         /// 提示标识
         /// </summary>
@@ -72,6 +74,7 @@ namespace VeltaVia.Views.Login
         public ClockRoomLogin()
         {
             InitializeComponent();
+            textBoxPwd.TextChanged += (s, a) => isSavedPwdFilled = false;
 
             InitBgImage();
 
@@ -383,7 +386,7 @@ namespace VeltaVia.Views.Login
                 acc = textBoxAccount.Text;
                 string loginPwdTemp = GarviTro.Common.EfConstantHelper.GetLoginInfoPwd();
                 pwd = Modules.Common.MD5Helper.MD5ToString(textBoxPwd.Password);
-                if (loginPwdTemp.Equals(textBoxPwd.Password.Trim()))//本身是md5
+                if (isSavedPwdFilled && loginPwdTemp.Equals(textBoxPwd.Password.Trim()))//本身是md5
                 {
                     pwd = loginPwdTemp;
                 }
@@ -777,6 +780,7 @@ namespace VeltaVia.Views.Login
                 tzxCheckRemberPwd.IsChecked = true;
                 textBoxAccount.Text = GarviTro.Common.EfConstantHelper.GetLoginInfoAccount();
                 textBoxPwd.Text = GarviTro.Common.EfConstantHelper.GetLoginInfoPwd();
+                isSavedPwdFilled = true;
             }
             if (automaticLogin == "1")
             {

@@ -103,6 +103,10 @@ namespace VeltaVia.Views.Login
         /// </summary>
         long autoConnectionDataServerCountKeep = 0;
         /// <summary>
+        /// 密码框是否为记住的密码自动填充
+        /// </summary>
+        bool isSavedPwdFilled = false;
+        /// <summary>
         /// 可用连接总控字符串
         /// </summary>
         public string ToolTipStr = "";
@@ -118,6 +122,7 @@ namespace VeltaVia.Views.Login
         public LoginBathLobbyAlone()
         {
             InitializeComponent();
+            this.textBoxPwd.TextChanged += (s, a) => this.isSavedPwdFilled = false;
             this.DataContext = this;
 
             if (VeltaVia.Modules.Common.SingleInstance.LoginProgramStarted != null)
@@ -529,6 +534,7 @@ namespace VeltaVia.Views.Login
 
                 this.textBoxAccount.Text = account;
                 this.textBoxPwd.Text = pwd;
+                this.isSavedPwdFilled = true;
             }
 
             if (automaticPwd == ZenrarenSourceUri.Status.CommonValue.TrueValueStr)
@@ -915,7 +921,7 @@ namespace VeltaVia.Views.Login
                 string dtldPwd = GarviTro.Common.EfConstantHelper.GetDtldLoginInfoPwd();
 
                 pwd = MD5Helper.MD5ToString(this.textBoxPwd.Password);
-                if (dtldPwd.Equals(this.textBoxPwd.Password.Trim()))
+                if (this.isSavedPwdFilled && dtldPwd.Equals(this.textBoxPwd.Password.Trim()))
                 {
                     pwd = dtldPwd;
                 }
