@@ -145,10 +145,11 @@ namespace VeltaVia.Views.Login
                 if (tryCount > 20)
                 {
                     var result = MessageBoxHelper.ShowQuestion("正在尝试修复底层驱动程序，过程可能需要几分钟，是否继续修复?", Constants.SYSTEM_SERVICE_MODEL_CODE);
-                    if (result)
+                    if (!result)
                     {
                         Environment.Exit(0);
                     }
+                    tryCount = 0;
                 }
 
                 await Task.Delay(1000);

@@ -507,10 +507,11 @@ namespace VeltaVia.Views.Login
                     bool flag = false;
                     flag = MessageBoxHelper.ConfirmBoxQuestion("服务器无法连接, 确认是否继续？");
 
-                    if (flag)
+                    if (!flag)
                     {
                         System.Environment.Exit(0);
                     }
+                    this.autoConnectionDataServerCountKeep = 0;
                 }
 
                 await Task.Delay(1000);
