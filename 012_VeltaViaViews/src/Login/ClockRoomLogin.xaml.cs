@@ -1002,7 +1002,7 @@ namespace VeltaVia.Views.Login
         {
             //只允许输入数字
             Regex regex = new Regex("[^0-9]+");
-            e.Handled = !regex.IsMatch(e.Text);
+            e.Handled = regex.IsMatch(e.Text);
         }
         #endregion
     }

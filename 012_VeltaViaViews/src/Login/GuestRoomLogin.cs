@@ -286,7 +286,7 @@ namespace VeltaVia.Views.Login
         {
 
             Regex regex = new Regex("[^a-zA-Z0-9]+");
-            e.Handled = !regex.IsMatch(e.Text);
+            e.Handled = regex.IsMatch(e.Text);
         }
         #endregion
         #region account event
