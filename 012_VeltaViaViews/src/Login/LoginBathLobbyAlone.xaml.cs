@@ -841,7 +841,7 @@ namespace VeltaVia.Views.Login
         {
             try
             {
-                QuaviNex.Core.DataServerHelper.IServer.BeginLoginServer(PublicVariables.CurrentClientStation, null, null);
+                QuaviNex.Core.DataServerHelper.IServer.BeginLogoutServer(PublicVariables.CurrentClientStation, null, null);
             }
             catch
             {
