@@ -217,13 +217,19 @@ namespace VeltaVia.Views.Login
                     }
 
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    LogHelper.WriteErrorLog(typeof(LoginSettings), "保存站点信息异常", ex);
+                    Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
+                    {
+                        LoadingMask.Visibility = Visibility.Hidden;
+                        MessageBoxHelper.ShowError("保存站点信息失败。", "提示");
+                    }));
+                    return;
                 }
-                // This is reached after success, after the "not connected" branch and after any
-                // swallowed exception, so the window closes in all those cases. Only the early
-                // returns above leave it open so the user can correct input.
+                // This is reached after success and after the "not connected" branch, so the
+                // window closes in both cases. Only the early returns above and a thrown save
+                // error leave it open so the user can correct input.
                 Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
                 {
                     LoadingMask.Visibility = Visibility.Hidden;
