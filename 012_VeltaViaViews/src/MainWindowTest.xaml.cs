@@ -753,8 +753,11 @@ namespace VeltaVia.Views
                         {
                             if (tableInfo.Selected)
                             {
-                                tableList.Checkeds = false;
-                                isInitAllTableChenkBox = true;
+                                if (tableList.Checkeds == true)
+                                {
+                                    isInitAllTableChenkBox = true;
+                                    tableList.Checkeds = false;
+                                }
                                 break;
                             }
                         }
@@ -774,8 +777,11 @@ namespace VeltaVia.Views
                         {
                             if (tableInfo.Selected)
                             {
-                                tableList.Checkeds = true;
-                                isInitTableCategory = false;
+                                if (tableList.Checkeds != true)
+                                {
+                                    isInitTableCategory = false;
+                                    tableList.Checkeds = true;
+                                }
                                 break;
                             }
                         }
