@@ -181,7 +181,7 @@ namespace VeltaVia
         private void CheckBugTimeRegister()
         {
             DateTime time = DateTime.Now;
-            string time1 = time.ToString();
+            string time1 = time.ToShortDateString();
             string time2 = time.ToString("yyyy-MM-dd");
             if (!time2.Equals(time1))
             {
@@ -386,7 +386,7 @@ namespace VeltaVia
         /// </summary>
         public void ChangeSkin(string skinDictionaryUri)
         {
-            Task skinChange = Task.Factory.StartNew(delegate
+            Task skinChange = Dispatcher.InvokeAsync(delegate
             {
                 try
                 {
@@ -402,7 +402,7 @@ namespace VeltaVia
                 {
                     LogHelper.WriteWarningLog(typeof(App), "更换皮肤异常:" + ex.ToString(), ex);
                 }
-            });
+            }).Task;
         }
         #endregion
 
@@ -577,9 +577,9 @@ namespace VeltaVia
         private bool IsDotNethigher(string version)
         {
             bool isTrue = false;
-            using (RegistryKey key = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, "").OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full\" + version))
+            using (RegistryKey key = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, "").OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full\"))
             {
-                if (key != null)
+                if (key != null && key.GetValue("Release") != null)
                 {
                     isTrue = true;
                 }
@@ -625,7 +625,10 @@ namespace VeltaVia
                     }
                 }
             }
-            return string.Compare(maxVersion, version) > 0;
+            using (RegistryKey fullKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, "").OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full\"))
+            {
+                return fullKey != null && Convert.ToInt32(fullKey.GetValue("Release", 0)) >= Convert.ToInt32(version);
+            }
         }
         #endregion
 
