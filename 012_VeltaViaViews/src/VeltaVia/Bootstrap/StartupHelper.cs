@@ -399,7 +399,7 @@ namespace VeltaVia.Bootstrap
 								// of the second top-level node. If that shape is absent, or the
 								// program it names is missing, the service program is started
 								// directly instead of the scheduled task.
-								if (xmlDocument != null && xmlDocument.ChildNodes.Count > 2 && xmlDocument.ChildNodes[1].LastChild != null)
+								if (xmlDocument != null && xmlDocument.ChildNodes.Count > 1 && xmlDocument.ChildNodes[1].LastChild != null)
 								{
 									string str = xmlDocument.ChildNodes[1].LastChild.InnerText.Replace(QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(234248), "");
 									if (File.Exists(str))
