@@ -81,6 +81,9 @@ namespace VeltaVia.Models.DataGrids.Themes
             // column positions.
             List<DataGridCellsPanel> managers = WPFVisualTreeHelper.FindVisualChild<DataGridCellsPanel>(dataGridColumnHeadersPresenter);
             var manager = managers.FirstOrDefault();
+            grid.Children.Clear();
+            grid.ColumnDefinitions.Clear();
+            _dictionary.Clear();
             if (manager != null)
             {
                 foreach (var item in manager.Children)
@@ -88,6 +91,7 @@ namespace VeltaVia.Models.DataGrids.Themes
                     var itemm = item as DataGridColumnHeader;
                     // The handler keeps each span column as wide as its header after the user or
                     // layout resizes it.
+                    itemm.SizeChanged -= ItemSizeChanged;
                     itemm.SizeChanged += ItemSizeChanged;
                     ColumnDefinition definition = new ColumnDefinition();
                     definition.Width = new GridLength(itemm.ActualWidth, GridUnitType.Pixel);
