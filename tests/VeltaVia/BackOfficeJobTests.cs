@@ -6,6 +6,7 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.SystemManagement;
+using VeltaVia.Modules.AudioDevice;
 using Zenraren.Tests.Database;
 using static Zenraren.Tests.Database.TestDatabase;
 using Xunit;
@@ -113,6 +114,18 @@ namespace Zenraren.Tests.VeltaVia
 
             Assert.Equal("0", SystemParameterSettingManager.Instance.jccsGetModel(key).v_value);
             Assert.Equal("0", SystemParameterSetting.GetSystemParameterSettingForKey(key));
+        }
+
+        [Fact]
+        public void IPSoundManagementOpensOnlyWhenTheDeviceSettingEnablesIt()
+        {
+            // FrontManagementUCtrl opens the IP speaker window only when HasEnabelAudioDevice is
+            // true; the device parameter window saves the switch as i_enable_ip_sound.
+            Assert.True(DeviceParamenterSetting.SetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_ip_sound, "0"));
+            Assert.False(AudioDeviceManager.HasEnabelAudioDevice());
+
+            Assert.True(DeviceParamenterSetting.SetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_ip_sound, "1"));
+            Assert.True(AudioDeviceManager.HasEnabelAudioDevice());
         }
 
         [Fact]

@@ -12,12 +12,11 @@ namespace VeltaVia.Modules.AudioDevice
     public class AudioDeviceManager
     {
         /// <summary>
-        /// Always returns true: the result starts true and the parameter check only sets it to true
-        /// again, so the setting value never changes the outcome.
+        /// Returns true only when the audio device enable parameter is set to "1".
         /// </summary>
         public static bool HasEnabelAudioDevice()
         {
-            var result = true;
+            var result = false;
             string isEnable = DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_ip_sound);
             if (isEnable == "1")
             {
