@@ -27,6 +27,7 @@ namespace VeltaVia.Modules.CheckoutManager
             model.v_operator_name = PublicVariables.CurrentUser.v_name;
             model.i_status = 1;
             model.v_room_name = orderData.v_room_name;
+            model.v_room_no = orderData.v_room_no;
             // The room number is looked up only when the source order lacks one but has a nonzero
             // room key; a failed lookup leaves both numbers null.
             if (orderData.v_room_no == null && orderData.i_room_pk!=null && orderData.i_room_pk.Value!=0)
