@@ -55,6 +55,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     return null;
                 }
                 #endregion
+                payMentList = BillsManager.Instance.GetBillPaymentModelList(order_data.v_no);
             }
             else
             {
