@@ -104,14 +104,14 @@ namespace Zenraren.Tests.VeltaVia
             MemberManager.MemberData = null;
         }
 
-        /// <summary>A stored-value member with the given balance.</summary>
-        private static mem_data NewMember(decimal balance)
+        /// <summary>A stored-value member with the given balance, bonus money and card type's reserved amount.</summary>
+        private static mem_data NewMember(decimal balance, decimal bonus = 0m, decimal cardMoney = 0m)
         {
-            var type = new mem_type { v_no = NewNo("LX"), v_name = "储值卡", f_card_money = 0 };
+            var type = new mem_type { v_no = NewNo("LX"), v_name = "储值卡", f_card_money = cardMoney };
             Assert.True(MemberProfileManager.Instance.lxAdd(type));
             string no = NewNo("M");
             Assert.True(MemberProfileManager.Instance.zlAdd(new mem_data { v_no = no, v_card_no = no, v_name = "赵六", v_hy_lx_no = type.v_no, v_hy_lx_name = type.v_name,
-                i_status = 0, i_card_status = 2, f_total_money = balance, f_sc_money = balance, f_zs_money = 0m, f_current_qk_money = 0m, f_total_jifen = 0m, i_total_time = 0 }));
+                i_status = 0, i_card_status = 2, f_total_money = balance + bonus, f_sc_money = balance, f_zs_money = bonus, f_current_qk_money = 0m, f_total_jifen = 0m, i_total_time = 0 }));
             return MemberProfileManager.Instance.getZLModelByNo(no);
         }
 
@@ -137,6 +137,23 @@ namespace Zenraren.Tests.VeltaVia
             mem_consumption consumption = MemberProfileManager.Instance.getHyxfModel(order.v_no);
             Assert.Equal(40m, consumption.f_sc_money);
             Assert.Equal(60m, MemberProfileManager.Instance.getZLModelByNo(no).f_sc_money);
+        }
+
+        [Fact]
+        public void CardPaymentOfAMemberWithLessStoredMoneyThanTheReserveLeavesTheStoredBalanceAsItWas()
+        {
+            bill_order_data order = OpenTable(NewNo("J"));
+            // No stored money, 50 of bonus money, and a card type that reserves 100 of stored money.
+            mem_data member = NewMember(0m, 50m, 100m);
+            CommodityManger.CurrentCommodityList = Goods(30m);
+
+            CheckOut(order, new List<bill_payment> { Payment(order.v_no, 1, 30m, member) }, member, 30m);
+
+            // The bonus money pays; the reserve holds back only stored money the member has.
+            mem_data after = MemberProfileManager.Instance.getZLModelByNo(member.v_no);
+            Assert.Equal(0m, after.f_sc_money);
+            Assert.Equal(20m, after.f_zs_money);
+            Assert.Equal(20m, after.f_total_money);
         }
 
         /// <summary>The bill_order_item row orderBillsProduct makes for one goods line.</summary>

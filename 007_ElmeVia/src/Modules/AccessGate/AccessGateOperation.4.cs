@@ -147,8 +147,8 @@ namespace ElmeVia.Modules.AccessGate
             {
                 // With CardMoneyMode 0 and a nonzero total, the deposit is taken out of the
                 // spendable cash; for example cash 100 and deposit 20 leave 80 to spend.
-                cashBalance -= mt.f_card_money.Value;
-                cardMoney = mt.f_card_money.Value;
+                cardMoney = Math.Max(0m, Math.Min(mt.f_card_money.Value, cashBalance));
+                cashBalance -= cardMoney;
             }
 
             // Explicit amounts take priority over the configured order; consumeMoney is then only

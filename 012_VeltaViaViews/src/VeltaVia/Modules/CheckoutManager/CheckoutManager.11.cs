@@ -137,8 +137,8 @@ namespace VeltaVia.Modules.CheckoutManager
                         if (keybjbskybj == 0)
                         {
                             //优先弄清楚保留余额
-                            memberTotalReduceMoney -= (decimal)memLx_Model.f_card_money;
-                            cardMoney = (decimal)memLx_Model.f_card_money;
+                            cardMoney = Math.Max(0m, Math.Min((decimal)memLx_Model.f_card_money, memberTotalReduceMoney));
+                            memberTotalReduceMoney -= cardMoney;
                         }
                     }
 
