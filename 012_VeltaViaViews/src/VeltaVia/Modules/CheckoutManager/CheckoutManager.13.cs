@@ -75,6 +75,7 @@ namespace VeltaVia.Modules.CheckoutManager
                             conn.bill_coupon_verification_record.Attach(record);
                             conn.Entry(record).State = EntityState.Modified;
                             conn.SaveChanges();
+                            conn.Entry(record).State = EntityState.Detached;
                         }
                     }
                     catch
@@ -124,6 +125,7 @@ namespace VeltaVia.Modules.CheckoutManager
                         conn.bill_coupon_verification_record.Attach(verification);
                         conn.Entry(verification).State = EntityState.Modified;
                         conn.SaveChanges();
+                        conn.Entry(verification).State = EntityState.Detached;
                     }
                 }
 
