@@ -272,6 +272,8 @@ namespace VeltaVia.Modules.CheckoutManager
                 List<bill_prestore_item> showOverItemList = (List<bill_prestore_item>)prestoreItemModelList.Where(p=>p.i_item_pk==0).ToList();
                 List<bill_prestore_item> clockOverItemList = (List<bill_prestore_item>)prestoreItemModelList.Where(p => p.i_item_pk == -1).ToList();
 
+                billPrestoreItemModelList.AddRange(prestoreItemModelList.Where(p => p.i_item_pk != -1 && p.i_item_pk != -2 && p.i_item_pk != -3 && p.i_item_pk != -4));
+
                 //将表演备注合并
                 billPrestoreItemModelList.AddRange(clockOverItemList);
 
