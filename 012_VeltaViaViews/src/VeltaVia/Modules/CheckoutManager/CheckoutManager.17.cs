@@ -122,7 +122,8 @@ namespace VeltaVia.Modules.CheckoutManager
                       // transaction.
                       session.bill_order_item.AddRange(GetOrderBilItems(session));
                       //底单与导购员钟点佣金绑定状态
-                      session.base_reservation_com.AddRange(base_reservation_com_List);
+                      if (base_reservation_com_List != null)
+                          session.base_reservation_com.AddRange(base_reservation_com_List);
                       session.SaveChanges();
                       trans.Commit();
                   }
