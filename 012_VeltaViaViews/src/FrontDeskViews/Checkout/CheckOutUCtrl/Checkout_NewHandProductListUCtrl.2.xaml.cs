@@ -151,8 +151,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 }
 
                 // Wristbands renewing a private room must be settled through the room first.
-                // i_guest_room_pk is cast, so a null key throws, and guestRoomInfo is dereferenced
-                // without a null check.
+                // IsGuestRoomCorrelationHand is true only when i_guest_room_pk is set and its room
+                // is found, so the cast and guestRoomInfo are used without checks.
                 if (CheckoutManager.IsGuestRoomCorrelationHand(item))
                 {
                     var guestRoomInfo = RoomInfoManager.Instance.GetRoomInfoModel((int)item.i_guest_room_pk);

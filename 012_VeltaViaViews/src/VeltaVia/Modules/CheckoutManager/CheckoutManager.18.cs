@@ -330,7 +330,11 @@ namespace VeltaVia.Modules.CheckoutManager
             {
                 return false;
             }
-            // i_guest_room_pk must have a value, or .Value throws before the room lookup.
+            // Without a linked guest room there is nothing to look up.
+            if (!handInfoModel.i_guest_room_pk.HasValue)
+            {
+                return false;
+            }
             base_room_Info roomInfoModel = RoomInfoManager.Instance.GetRoomInfoModel(handInfoModel.i_guest_room_pk.Value);
 
             if (roomInfoModel == null)

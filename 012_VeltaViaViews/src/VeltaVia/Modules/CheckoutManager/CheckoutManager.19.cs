@@ -143,8 +143,11 @@ namespace VeltaVia.Modules.CheckoutManager
                 return false;
             }
             List<base_room_Info> roomInfoList = new List<base_room_Info>();
-            // This uses i_guest_room_pk.Value directly, so the wristband must already be tied to a
-            // room before this method is called.
+            // Without a linked guest room there is nothing to look up.
+            if (!handInfoModel.i_guest_room_pk.HasValue)
+            {
+                return false;
+            }
             base_room_Info roomInfoModel = RoomInfoManager.Instance.GetRoomInfoModel(handInfoModel.i_guest_room_pk.Value);
             if (roomInfoModel == null)
             {
