@@ -175,8 +175,8 @@ namespace VeltaVia.Views.FrontDeskViews
                     continue;
                 }
                 // The free-time waiver applies only to rooms whose check-in record has i_in_type
-                // 1. Rooms without a rule, or with a free time of 0, keep their charge.
-                if (!misCheck && Rc.RoomCheckInfo!=null&& Rc.RoomCheckInfo.i_in_type==1)
+                // 1. Rooms without a type or rule, or with a free time of 0, keep their charge.
+                if (!misCheck && Rc.RoomCheckInfo!=null&& Rc.RoomCheckInfo.i_in_type==1 && Rc.RoomTypeInfo != null)
                 {
 
                     guest_room_rule_info ruleModel = GuestRoomManager.Instance.GetGuestRoomRuleModel(Rc.RoomTypeInfo.i_guest_room_rule_pk.Value);

@@ -205,7 +205,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 roomInferModel.HandInfoNo = "";//手牌编码
 
                 // The room type may be null, and the price is still worked out with it. The
-                // hourly-rule lookup below reads RoomTypeInfo, which stays unset when no type is
+                // hourly-rule lookup below reads RoomTypeInfo and is skipped when no type is
                 // found.
                 base_room_type roomTypeModel = RoomInfoManager.Instance.GetRoomTypeModel(item.i_czlx_pk.Value);
                 if (roomTypeModel != null)
@@ -306,7 +306,7 @@ namespace VeltaVia.Modules.CheckoutManager
 
                 RoomInforClassList.Add(roomInferModel);
 
-                if (roomInferModel.RoomCheckInfo != null && roomInferModel.RoomCheckInfo.i_in_type == 1)
+                if (roomInferModel.RoomCheckInfo != null && roomInferModel.RoomCheckInfo.i_in_type == 1 && roomInferModel.RoomTypeInfo != null)
                 {
                     //获取钟点房规则
                     guest_room_rule_info timeMealModel = GuestRoomManager.Instance.GetGuestRoomRuleModel(roomInferModel.RoomTypeInfo.i_guest_room_rule_pk.Value);
