@@ -84,8 +84,8 @@ namespace VeltaVia.Modules.CheckoutManager
                                 db.bill_prestore_item.Attach(itemmodl.PrestoreItem);
                                 db.Entry(itemmodl.PrestoreItem).State = System.Data.Entity.EntityState.Modified;
                                 // Each prestore row is saved on its own with SaveChanges. A failed
-                                // save is caught right here, so the order line is still built with
-                                // the batch values already set on it.
+                                // save is passed on to the item's outer catch, which logs it and
+                                // leaves this order line out.
                                 db.SaveChanges();
                             }
                             else
@@ -96,6 +96,7 @@ namespace VeltaVia.Modules.CheckoutManager
                         }
                         catch (Exception )
                         {
+                            throw;
                         }
                     }
 
