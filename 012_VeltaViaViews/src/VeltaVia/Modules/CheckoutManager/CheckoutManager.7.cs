@@ -82,12 +82,11 @@ namespace VeltaVia.Modules.CheckoutManager
             {
                 foreach (VallaNia.Models.Model.StaffCommissionModel staffCommissionModel in product.CommissionStaffList)
                 {
-                    // A null entry or an entry with no selected staff ends the whole method here,
-                    // not just this entry. Staff already appended stay on the item, and the
-                    // relevance key, list type and f_price assignments below are skipped.
+                    // A null entry or an entry with no selected staff is skipped, and the
+                    // remaining entries are still appended.
                     if (staffCommissionModel == null || staffCommissionModel.SelectStaffInfo == null)
                     {
-                        return;
+                        continue;
                     }
 
                     // Each staff member's number and name is appended with a trailing comma, so
