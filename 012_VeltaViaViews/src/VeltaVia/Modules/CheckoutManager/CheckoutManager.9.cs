@@ -112,7 +112,8 @@ namespace VeltaVia.Modules.CheckoutManager
             jfzdModel.t_create_time = DateTime.Now;
             jfzdModel.t_tuidan_time = DateTime.Now;
             //据信息记录状态
-            jfzdModel.i_status = 0;
+            if (spPayment != SpecialPayment.SpecialPaymentFreeBills)
+                jfzdModel.i_status = 0;
             jfzdModel.f_room_yh_money = f_room_zhekou_money;//包房打折金额
             // Copies the bill number again from the checkout record, which was set from the same
             // current bill number just above.
