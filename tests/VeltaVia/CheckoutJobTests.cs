@@ -196,6 +196,32 @@ namespace Zenraren.Tests.VeltaVia
         }
 
         [Fact]
+        public void ReversedCheckoutOfAWristbandBillWithoutARoomReopensTheBillOnTheWristband()
+        {
+            string handNo = NewNo("W");
+            Assert.True(HandManager.Instance.AddHand(new base_hand_info { v_no = handNo, v_name = handNo, i_status = 0, i_op_type = 0, i_disable = 0 }));
+            base_hand_info hand = HandManager.Instance.GetNoHandModel(handNo);
+            string billNo = NewNo("SP");
+            Assert.True(BillsManager.Instance.AddBillOrderData(new bill_order_data { v_no = billNo, i_status = 1, i_room_pk = null, i_hand_pk = hand.pk, v_hand_no = handNo, v_hand_name = handNo,
+                f_money = 40m, t_start_time = DateTime.Now, t_open_room_time = DateTime.Now, t_pay_time = DateTime.Now, t_return_back_time = DateTime.Now, i_operator_pk = 1 }));
+            bill_order_data order = BillsManager.Instance.GetBillOrderDataModel(billNo);
+            CommodityManger.CurrentCommodityList = Goods(40m);
+            Assert.True(BillsManager.Instance.AddBillOrderItem(Line(billNo, 40m)));
+            CheckOut(order, new List<bill_payment> { Payment(billNo, 0, 40m) }, null, 0m);
+
+            // HandManagementFrontMainWindow's reverse checkout of the wristband's bill.
+            Assert.True(ReCheckoutManager.Instance.fixedReCheckoutOperation(billNo, false));
+
+            bill_order_data reopened = BillsManager.Instance.GetBillOrderDataModel(billNo);
+            Assert.Equal(0, reopened.i_status);
+            Assert.Equal(1, reopened.i_recheckout);
+            Assert.Null(BillsManager.Instance.GetBillCheckoutInfoModel(billNo));
+            base_hand_info band = HandManager.Instance.GetHandModel(hand.pk);
+            Assert.Equal(1, band.i_status);
+            Assert.Equal(billNo, band.v_dd_no);
+        }
+
+        [Fact]
         public void HungBillIsRecalledAndLeavesTheList()
         {
             // HangBillOperation's header and lines (its orderBillsProduct step cannot run under Mono).

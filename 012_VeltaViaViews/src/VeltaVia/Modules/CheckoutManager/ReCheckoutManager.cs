@@ -57,8 +57,8 @@ namespace VeltaVia.Modules.CheckoutManager
         public Boolean fixedReCheckoutOperation(string ddNo, Boolean IsRoom)
         {
             var orderModel = BillsManager.Instance.GetBillOrderDataModel(ddNo);
-            // A bill with no room key is rejected outright, even when it is a wristband bill.
-            if (orderModel == null || orderModel.i_room_pk == null)
+            // A bill with no room key is rejected unless it is a wristband bill.
+            if (orderModel == null || (orderModel.i_room_pk == null && !(orderModel.i_hand_pk > 0)))
                 return false;
             //查询账单信息
             var checoutModel = BillsManager.Instance.GetBillCheckoutInfoModel(ddNo);
@@ -86,6 +86,10 @@ namespace VeltaVia.Modules.CheckoutManager
             }
             //清除解结账信息
             fixedReCheckoutInfo(ddNo);
+            if (BillsManager.Instance.GetBillCheckoutInfoModel(ddNo) != null)
+            {
+                return false;
+            }
             //订单状态设置为未结
             orderModel.i_status = 0;
             // The member link is dropped so the reopened bill can be settled again for any member
@@ -1037,7 +1041,7 @@ namespace VeltaVia.Modules.CheckoutManager
                     var dbData = MemberProfileManager.Instance.GetMemDiscountCouponListByMemCardNo(switchMemData.v_card_no);
                     if (dbData != null && dbData.Count > 0)
                     {
-                        foreach (var m in dbData)
+                        foreach (var m in memCouponModelList)
                         {
                             var memCoupon = dbData.FirstOrDefault(e => e.i_discount_coupon_pk == m.i_discount_coupon_pk);
                             if (memCoupon == null)
@@ -1209,9 +1213,9 @@ namespace VeltaVia.Modules.CheckoutManager
                 if (WebServiceManager.Instance.isAllowUpload())
                 {
                     errorBack = "";
-                    // The local balance is written only when the central update fails, or when
+                    // The local balance is written only when the central update succeeds, or when
                     // uploads are off.
-                    if (!WebServiceManager.Instance.UpdateWebMemberInfo(memberInfo, null, ref errorBack, false))
+                    if (WebServiceManager.Instance.UpdateWebMemberInfo(memberInfo, null, ref errorBack, false))
                     {
                         MemberProfileManager.Instance.UpdateMemMoney(memberInfo);
                         WebServiceManager.Instance.UpdateBossWebMemberInfo(memberInfo.v_card_no);
