@@ -283,38 +283,17 @@ namespace VeltaVia.Modules.ClockTelegraph
                 {
                     try
                     {
-                        // The lock is held for the whole pass, including the 5-second sleep after
-                        // each device, so the timer thread blocks on its own lock in the meantime.
-                        // With three devices queued, a pass holds it for at least 15 seconds.
+                        // The queue is copied and its keys removed under the lock; the sends and
+                        // the 5-second spacing run after the lock is released, so the timer thread
+                        // is not held by a pass and a key taken out is sent only once.
+                        List<KeyValuePair<string, List<string>>> pending;
+                        List<string> deleteKey = new List<string>();
                         lock (dicCallBellOrder)
                         {
-                            List<string> deleteKey = new List<string>();
-                            foreach (var item in dicCallBellOrder)
+                            pending = dicCallBellOrder.ToList();
+                            foreach (var entry in pending)
                             {
-                                if (item.Value == null || item.Value.Count == 0)
-                                    continue;
-
-                                // A single message is sent inline. Several are handed to a
-                                // separate task, which paces them 5 seconds apart without holding
-                                // the lock.
-                                if (item.Value.Count == 1) //判断是否只有一个发送指令
-                                {
-                                    DataServerHelper.IServer.SendSound(item.Key, item.Value[0]);
-                                }
-                                else //多个指令异步方法发送
-                                {
-                                    // The lambda takes the list object itself; the key is removed
-                                    // below, so later messages for that device go into a new list.
-                                    Task.Factory.StartNew(() =>
-                                    {
-                                        ShowBottomMessageAsync(item.Key, item.Value);
-                                    });
-                                }
-
-                                deleteKey.Add(item.Key);
-                                // Spaces devices 5 seconds apart; the blocking sleep ties up a
-                                // pool thread while the lock is held.
-                                Thread.Sleep(5000);
+                                deleteKey.Add(entry.Key);
                             }
 
                             //删除被发送过的id
@@ -326,6 +305,35 @@ namespace VeltaVia.Modules.ClockTelegraph
                                 }
                             }
 
+                        }
+
+                        foreach (var item in pending)
+                        {
+                            if (item.Value == null || item.Value.Count == 0)
+                                continue;
+
+                            // A single message is sent inline. Several are handed to a
+                            // separate task, which paces them 5 seconds apart.
+                            try
+                            {
+                                if (item.Value.Count == 1) //判断是否只有一个发送指令
+                                {
+                                    DataServerHelper.IServer.SendSound(item.Key, item.Value[0]);
+                                }
+                                else //多个指令异步方法发送
+                                {
+                                    // The lambda takes the list object itself; the key was removed
+                                    // above, so later messages for that device go into a new list.
+                                    Task.Factory.StartNew(() =>
+                                    {
+                                        ShowBottomMessageAsync(item.Key, item.Value);
+                                    });
+                                }
+                            }
+                            catch { }
+
+                            // Spaces devices 5 seconds apart without holding the lock.
+                            await Task.Delay(5000);
                         }
                     }
                     catch { }
