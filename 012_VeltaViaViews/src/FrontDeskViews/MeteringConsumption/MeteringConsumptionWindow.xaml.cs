@@ -940,7 +940,7 @@ namespace VeltaVia.Views.FrontDeskViews.MeteringConsumption
                                         // Service items with ratio commission are worked out by
                                         // CommissionManger. Other types get price × ratio / 100
                                         // once, not per unit.
-                                        CommissionManger.Instance.calculateServeRatioMoney(newModel, datagridModel.DataSource.i_good_pk.Value, (decimal)newModel.f_goods_money, item, datagridModel.Amount);
+                                        CommissionManger.Instance.calculateServeRatioMoney(newModel, datagridModel.DataSource.i_good_pk.Value, (decimal)newModel.f_goods_total_money, item, datagridModel.Amount);
                                     }
                                     else
                                     {

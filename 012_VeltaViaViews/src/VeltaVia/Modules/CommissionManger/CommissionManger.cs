@@ -443,6 +443,7 @@ namespace VeltaVia.Modules.CommissionManger
             {
                 using (System.Data.Entity.DbContextTransaction dbContextTransaction = dbContext.Database.BeginTransaction())
                 {
+                    bool committed = false;
                     try
                     {
                         emp_commission_record empCommissionRecord = null;
@@ -822,14 +823,19 @@ namespace VeltaVia.Modules.CommissionManger
                         //数据保存到数据库中
                         int result = dbContext.SaveChanges();
                         dbContextTransaction.Commit();
+                        committed = true;
                         // The web service is called only after the commit succeeds. If that call
-                        // throws, the catch below calls Rollback on a transaction that has already
-                        // been committed.
+                        // throws, the catch below passes the error on without a rollback, since
+                        // the transaction has already been committed.
                         ElmeVia.Modules.WebManager.WebServiceManager.Instance.batchAddEmpCommissionRecord(commissionModelList);
                     }
                     catch
                     {
-                        dbContextTransaction.Rollback();
+                        if (!committed)
+                        {
+                            dbContextTransaction.Rollback();
+                        }
+                        throw;
                     }
                 }
             }
@@ -986,9 +992,9 @@ namespace VeltaVia.Modules.CommissionManger
             }
             else if (commissionModel.i_good_type == 0)
             {
-                // The unit Price is passed as the base, so cost deduction subtracts cost times
-                // amount from a single unit's price.
-                Instance.calculateServeRatioMoney(commissionModel, datagridModel.DataSource.i_good_pk.Value, commissionModel.f_goods_money.Value, staffComModel, commissionModel.f_goods_amount.Value);
+                // The line total is passed as the base, so cost deduction subtracts cost times
+                // amount from the whole line's price.
+                Instance.calculateServeRatioMoney(commissionModel, datagridModel.DataSource.i_good_pk.Value, commissionModel.f_goods_total_money.Value, staffComModel, commissionModel.f_goods_amount.Value);
             }
             else
             {
