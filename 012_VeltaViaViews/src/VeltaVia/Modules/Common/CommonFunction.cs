@@ -8,12 +8,14 @@ namespace VeltaVia.Modules.Common
 {
     public class CommonFunction
     {
+        private static readonly Random _idRandom = new Random();
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string getDateRandomString()
         {
-            // The format has no hour, so the text repeats each hour; a random 1 to 999 is appended
-            // with no padding, giving 17 to 19 characters.
-            string dateString = DateTime.Now.ToString("yyyyMMddmmssffff");
+            // Date and time to the tenth of a millisecond; a random 1 to 999 is appended with no
+            // padding, giving 19 to 21 characters.
+            string dateString = DateTime.Now.ToString("yyyyMMddHHmmssffff");
             // A new Random seeded from the clock can repeat its value for calls made close
             // together.
             Random ran = new Random();
@@ -60,20 +62,22 @@ namespace VeltaVia.Modules.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static String getUniquenessIDString()
         {
-            // Same scheme as above but with milliseconds: 15 date digits plus 1 to 3 random
+            // Date and time to the millisecond: 17 date digits plus 1 to 3 random
             // digits.
-            string dateString = DateTime.Now.ToString("yyyyMMddmmssfff");
-            Random ran = new Random();
-            string str = string.Format("{0}{1}", dateString, ran.Next(1, 1000));
+            string dateString = DateTime.Now.ToString("yyyyMMddHHmmssfff");
+            Random ran = _idRandom;
+            string str;
+            lock (ran) { str = string.Format("{0}{1}", dateString, ran.Next(1, 1000)); }
             return str;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static String getUniquenessIDTimeString(DateTime dateTime)
         {
-            string dateString =dateTime.ToString("yyyyMMddmmssfff");
-            Random ran = new Random();
-            string str = string.Format("{0}{1}", dateString, ran.Next(1, 1000));
+            string dateString =dateTime.ToString("yyyyMMddHHmmssfff");
+            Random ran = _idRandom;
+            string str;
+            lock (ran) { str = string.Format("{0}{1}", dateString, ran.Next(1, 1000)); }
             return str;
         }
 
