@@ -58,7 +58,12 @@ namespace VeltaVia.Modules.Common
                 {
                     // now try to bring into view and retrieve the cell
                     grid.ScrollIntoView(row, grid.Columns[column]);
+                    grid.UpdateLayout();
                     presenter = GetVisualChild<DataGridCellsPresenter>(row);
+                    if (presenter == null)
+                    {
+                        return null;
+                    }
                 }
                 // column is the index among the presenter's cell containers.
                 DataGridCell cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
