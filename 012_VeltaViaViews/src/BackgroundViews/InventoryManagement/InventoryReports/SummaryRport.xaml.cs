@@ -1315,8 +1315,8 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                     }
                 }
                 // A binding path is collected for text columns and for template columns with one
-                // of the known headers. The path list therefore lines up with grid.Columns only as
-                // far as these matches go.
+                // of the known headers; any other column adds an empty path, so the path list
+                // lines up with grid.Columns.
                 if (current as DataGridTextColumn != null)
                 {
                     DataGridTextColumn dataGridTextColumn = current as DataGridTextColumn;
@@ -1353,10 +1353,18 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                                     {
                                         list.Add(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(234116));
                                     }
+                                    else
+                                    {
+                                        list.Add("");
+                                    }
                                 }
                             }
                         }
                     }
+                }
+                else
+                {
+                    list.Add("");
                 }
             }
             stringBuilder.Append(string.Join(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(15294), headerName.ToArray())).Append(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(3326));
@@ -1384,10 +1392,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                         {
                             // The rendered TextBlock is preferred, so the exported text keeps the
                             // grid's StringFormat, such as N2.
-                            TextBlock textBlock = dataGridColumn.GetCellContent(grid.Items[rowIndex]) as TextBlock;
+                            TextBlock textBlock = dataGridColumn.GetCellContent(item) as TextBlock;
                             if (textBlock == null)
                             {
-                                DataGridRow row = DataGridHelper.GetRow(grid, rowIndex);
+                                DataGridRow row = grid.Items.Contains(item) ? DataGridHelper.GetRow(grid, grid.Items.IndexOf(item)) : null;
                                 // For the first column, the value is read through reflection on
                                 // the bound item after fixed text is removed from the path. An
                                 // empty result becomes the row number, except on the grid with the
@@ -1525,6 +1533,8 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                     }
                     catch
                     {
+                        columnIndex++;
+                        dataColumnIndex++;
                         continue;
                     }
                     columnIndex++;

@@ -1395,6 +1395,14 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                     {
                         bindingList.Add("v_stor_no");
                     }
+                    else
+                    {
+                        bindingList.Add("");
+                    }
+                }
+                else
+                {
+                    bindingList.Add("");
                 }
             }
 
@@ -1426,11 +1434,11 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                         // GetCellContent returns null for cells that are not realized or not
                         // TextBlocks. The fallback reads the property by name or scrolls the row
                         // into view to create the cell.
-                        var c = dataGridColumn.GetCellContent(datagrid.Items[rowIndex]) as TextBlock;
+                        var c = dataGridColumn.GetCellContent(m) as TextBlock;
 
                         if (c == null)
                         {
-                            DataGridRow dataGridRow = DataGridHelper.GetRow(datagrid, rowIndex);
+                            DataGridRow dataGridRow = datagrid.Items.Contains(m) ? DataGridHelper.GetRow(datagrid, datagrid.Items.IndexOf(m)) : null;
                             if (tempColIndex == 0)
                             {
                                 if (binding.Contains("Tag1") || binding.Contains("Tag2"))
@@ -1573,6 +1581,8 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                     }
                     catch
                     {
+                        tempColIndex++;
+                        StartColIndex++;
                         continue;
                     }
 

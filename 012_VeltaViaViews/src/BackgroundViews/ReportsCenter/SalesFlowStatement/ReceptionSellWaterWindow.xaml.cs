@@ -1098,6 +1098,14 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     {
                         colList.Add("MatchupStatusText");
                     }
+                    else
+                    {
+                        colList.Add("");
+                    }
+                }
+                else
+                {
+                    colList.Add("");
                 }
             }
 
@@ -1128,10 +1136,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                             // the visible ones.
                             continue;
                         }
-                        TextBlock cellContent = dataGridColumn.GetCellContent(dataGrid.Items[rowIndex]) as TextBlock;
+                        TextBlock cellContent = dataGridColumn.GetCellContent(row) as TextBlock;
                         if (cellContent == null)
                         {
-                            var dataGridRow = DataGridHelper.GetRow(dataGrid, rowIndex);
+                            var dataGridRow = dataGrid.Items.Contains(row) ? DataGridHelper.GetRow(dataGrid, dataGrid.Items.IndexOf(row)) : null;
                             if (k == 0)
                             {
                                 // Dotted paths have their dots removed before reflection, so
@@ -1271,6 +1279,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                     catch
                     {
                         //截取的数据集有问题同样的都转换为""
+                        k++;
+                        j++;
                         continue;
                     }
                     k++;

@@ -73,7 +73,7 @@ namespace VeltaVia.Modules.Common
                     {
                         // Template columns have no binding to read, so the property is chosen by
                         // the header text. A template column whose header is not one of these five
-                        // adds no name.
+                        // adds an empty name.
                         if (col.Header.Equals("操作"))
                             getPropNames.Add("Flag");
                         else if (col.Header.Equals("打印次数"))
@@ -90,6 +90,12 @@ namespace VeltaVia.Modules.Common
                         }
                         else if (col.Header.Equals("操作人"))
                             getPropNames.Add("FullName");
+                        else
+                            getPropNames.Add("");
+                    }
+                    else
+                    {
+                        getPropNames.Add("");
                     }
                 }
 
@@ -124,11 +130,11 @@ namespace VeltaVia.Modules.Common
                             // GetCellContent returns null when the row has no container yet, which
                             // happens when virtualization has left the row off screen. The code
                             // then falls back to the row's cells or the bound property.
-                            var txtBlock = gridcol.GetCellContent(grid.Items[iIndex]) as TextBlock;
+                            var txtBlock = gridcol.GetCellContent(modelItem) as TextBlock;
                             string getValue = "";
                             if (txtBlock == null)
                             {
-                                DataGridRow row = DataGridHelper.GetRow(grid, iIndex);
+                                DataGridRow row = grid.Items.Contains(modelItem) ? DataGridHelper.GetRow(grid, grid.Items.IndexOf(modelItem)) : null;
                                 // The first column is numbered from the bound property; if that is
                                 // empty it becomes the 1-based row position. For example, the
                                 // third item becomes "3".
@@ -285,6 +291,8 @@ namespace VeltaVia.Modules.Common
                         }
                         catch (Exception e)
                         {
+                            rowsContent.Add("");
+                            i++;
                             continue;
                         }
                         i++;
@@ -517,6 +525,12 @@ namespace VeltaVia.Modules.Common
                     }
                     else if (col.Header.Equals("操作人"))
                         getPropNames.Add("FullName");
+                    else
+                        getPropNames.Add("");
+                }
+                else
+                {
+                    getPropNames.Add("");
                 }
             }
 
@@ -531,7 +545,7 @@ namespace VeltaVia.Modules.Common
                 List<string> rowsContent = new List<string>();
 
                 // colIndex is the DataTable column being filled, and i is the grid column being
-                // read. Both start at zero and advance together after each column that succeeds.
+                // read. Both start at zero and advance together after each column.
                 int colIndex = 0;
                 int i = 0;
                 DataRow dr = dt.NewRow();
@@ -544,13 +558,13 @@ namespace VeltaVia.Modules.Common
                         // All columns are read here, visible or not, which matches the table
                         // holding a column for every grid column.
                         DataGridColumn gridcol = grid.Columns[i];
-                        var txtBlock = gridcol.GetCellContent(grid.Items[iIndex]) as TextBlock;
+                        var txtBlock = gridcol.GetCellContent(modelItem) as TextBlock;
 
                         if (txtBlock == null)
                         {
                             // When the cell has no realized content, the row container is fetched
                             // so the cell can be reached through the visual tree.
-                            DataGridRow row = DataGridHelper.GetRow(grid, iIndex);
+                            DataGridRow row = grid.Items.Contains(modelItem) ? DataGridHelper.GetRow(grid, grid.Items.IndexOf(modelItem)) : null;
                             if (i == 0)
                             {
                                 #region 第一列，编号
@@ -723,6 +737,8 @@ namespace VeltaVia.Modules.Common
                         catch
                         {
                         }
+                        i++;
+                        colIndex++;
                         continue;
                     }
                     i++;

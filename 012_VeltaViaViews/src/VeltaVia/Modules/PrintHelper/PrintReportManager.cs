@@ -271,9 +271,8 @@ namespace VeltaVia.Modules.PrintHelper
                     }
                 }
 
-                // Only text columns and a fixed set of template headers produce a binding name;
-                // other columns add a data column but no value source, so later cells shift
-                // against the columns.
+                // Text columns and a fixed set of template headers produce a binding name; other
+                // columns add an empty name, so the names stay in step with the columns.
                 if (gridColumn is DataGridTextColumn)
                 {
                     DataGridTextColumn gridText = gridColumn as DataGridTextColumn;
@@ -300,6 +299,12 @@ namespace VeltaVia.Modules.PrintHelper
                     {
                         colBindColumnNameList.Add(StringTable.Get(458408));
                     }
+                    else
+                        colBindColumnNameList.Add("");
+                }
+                else
+                {
+                    colBindColumnNameList.Add("");
                 }
             }
 
@@ -324,7 +329,7 @@ namespace VeltaVia.Modules.PrintHelper
                         // A cell showing a plain text block is read as displayed; otherwise the
                         // value comes from the visual row or, failing that, from the bound
                         // property by reflection.
-                        TextBlock text = column.GetCellContent(grid.Items[i]) as TextBlock;
+                        TextBlock text = column.GetCellContent(item) as TextBlock;
                         if (text == null)
                         {
                             if (j == 0)
@@ -373,7 +378,7 @@ namespace VeltaVia.Modules.PrintHelper
                             else
                             {
                                 //使用DataGridHelper获取，这个比较完美
-                                DataGridRow dataGridRow = DataGridHelper.DataGridHelper.GetRow(grid, i);
+                                DataGridRow dataGridRow = grid.Items.Contains(item) ? DataGridHelper.DataGridHelper.GetRow(grid, grid.Items.IndexOf(item)) : null;
                                 TextBlock tmpTextBlock = null;
                                 if (dataGridRow != null)
                                 {
@@ -471,6 +476,8 @@ namespace VeltaVia.Modules.PrintHelper
                         catch
                         {
                         }
+                        j++;
+                        index++;
                         continue;
                     }
                     j++;
