@@ -198,6 +198,10 @@ namespace VeltaVia.Modules.Common
             // a stop does not overlap the old loop's last pass.
             await Task.Delay(1000);
             bAwaitRun = false;
+            if (start_auto_read)
+            {
+                StartLoopReadHand();
+            }
         }
 
         /// <summary>
