@@ -36,7 +36,7 @@ namespace VeltaVia.Modules.Common
             FieldInfo fi = obj.GetType().GetField(name, REFLECTION_ALL);
             // Convert.ChangeType needs the value to implement IConvertible unless it already has
             // the field's type; a null value works only for reference-type fields.
-            object fieldValue = Convert.ChangeType(value, fi.FieldType);
+            object fieldValue = Convert.ChangeType(value, Nullable.GetUnderlyingType(fi.FieldType) ?? fi.FieldType);
             fi.SetValue(obj, fieldValue);
         }
 
@@ -51,7 +51,7 @@ namespace VeltaVia.Modules.Common
             // Same lookup rules as SetField: an unknown or inherited property gives a null
             // PropertyInfo and a NullReferenceException.
             PropertyInfo fi = obj.GetType().GetProperty(name, REFLECTION_ALL);
-            object fieldValue = Convert.ChangeType(value, fi.PropertyType);
+            object fieldValue = Convert.ChangeType(value, Nullable.GetUnderlyingType(fi.PropertyType) ?? fi.PropertyType);
             fi.SetValue(obj, fieldValue, null);
         }
         /// <summary>
