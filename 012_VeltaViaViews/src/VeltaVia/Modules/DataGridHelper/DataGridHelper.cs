@@ -34,12 +34,17 @@ namespace VeltaVia.Modules.DataGridHelper
                 // while k walks every grid column.
                 int j = 0;
                 DataRow dr = dt.NewRow();
+                if (dataGrid.Items[i] != null)
+                {
+                    dataGrid.ScrollIntoView(dataGrid.Items[i]);
+                    dataGrid.UpdateLayout();
+                }
                 for (int k = 0; k < dataGrid.Columns.Count; k++)
                 {
                     if (dataGrid.Columns[k].Visibility == Visibility.Visible)
                     {
                         // GetCellContent returns null for rows that are not realized when the grid
-                        // virtualizes rows, so those rows export as blanks.
+                        // virtualizes rows, so each row is scrolled into view above before reading.
                         if (dataGrid.Items[i] != null && dataGrid.Columns[k].GetCellContent(dataGrid.Items[i]) is TextBlock)
                         {
                             dr[j] = (dataGrid.Columns[k].GetCellContent(dataGrid.Items[i]) as TextBlock).Text.ToString();
