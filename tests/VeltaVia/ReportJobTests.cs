@@ -85,5 +85,23 @@ namespace Zenraren.Tests.VeltaVia
             Assert.Equal(1m, row.OrderCount);
             Assert.Equal(new[] { 120m, 100m, 20m, 100m }, new[] { row.YSMoney, row.OrderAveragePrice, row.YHMoney, row.PaymentModel.XJMoney });
         }
+
+        [Fact]
+        public void ExcelExportToANameWithoutASpreadsheetExtensionReportsFailure()
+        {
+            // ExportDataHelper hands the report's table and the chosen file name to DataTableToExcel.
+            var table = new System.Data.DataTable();
+            table.Columns.Add("单号");
+            table.Rows.Add("RB1");
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "report" + Guid.NewGuid().ToString("N") + ".txt");
+            try
+            {
+                Assert.Equal(-1, new global::VeltaVia.Modules.DataOperation.ExcelDataExportHelper(path).DataTableToExcel(table, "导出数据", true));
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+        }
     }
 }

@@ -46,6 +46,11 @@ namespace VeltaVia.Modules.DataOperation
 			{
 				this.m_workbook = new HSSFWorkbook();
 			}
+			if (this.m_workbook == null)
+			{
+				this.m_fileStream.Close();
+				return -1;
+			}
 			ICellStyle cellStyle = this.m_workbook.CreateCellStyle();
 			cellStyle.BorderBottom = BorderStyle.Thin;
 			cellStyle.BorderLeft = BorderStyle.Thin;
@@ -190,6 +195,7 @@ namespace VeltaVia.Modules.DataOperation
 				else
 				{
 					// The file has already been created and truncated by the time this returns -1.
+					this.m_fileStream.Close();
 					return -1;
 				}
 				IFont font = this.m_workbook.CreateFont();
@@ -500,6 +506,7 @@ namespace VeltaVia.Modules.DataOperation
 				}
 				else
 				{
+					this.m_fileStream.Close();
 					return -1;
 				}
 				IFont font = this.m_workbook.CreateFont();
