@@ -97,12 +97,12 @@ namespace VeltaVia.Modules.DoubleScreenView
             }
             IsOpenDoubleScreen = (doubleScreenModel.i_open_double_screen == 1) ? true : false;
             IsOpenNoDoubleScreen = (doubleScreenModel.i_show_model == 1) ? true : false;
-            // These casts throw if the nullable columns are null; callers wrap only their window
+            // A null column keeps the previous or default value; callers wrap only their window
             // work in try/catch, not this load.
-            ShowSettingType = (int)doubleScreenModel.i_show_type;
-            NoServeSwitchAdvertisingInterval = (int)doubleScreenModel.i_no_cut_advertising_time;
-            SwitchAdvertisingInterval = (int)doubleScreenModel.i_cut_advertising_time;
-            AdvertisingShowType = (int)doubleScreenModel.i_advertising_show_type;
+            ShowSettingType = (int)(doubleScreenModel.i_show_type ?? ShowSettingType);
+            NoServeSwitchAdvertisingInterval = (int)(doubleScreenModel.i_no_cut_advertising_time ?? NoServeSwitchAdvertisingInterval);
+            SwitchAdvertisingInterval = (int)(doubleScreenModel.i_cut_advertising_time ?? SwitchAdvertisingInterval);
+            AdvertisingShowType = (int)(doubleScreenModel.i_advertising_show_type ?? AdvertisingShowType);
 
             glDoubleScreensImgList = DoubleScreenSettingManager.Instance.GetGlDoubleScreenSetList(doubleScreenModel.pk, 0);
             glDoubleScreensVideoList = DoubleScreenSettingManager.Instance.GetGlDoubleScreenSetList(doubleScreenModel.pk, 1);
@@ -110,7 +110,7 @@ namespace VeltaVia.Modules.DoubleScreenView
 
             isOrderItem = (doubleScreenModel.i_order_meal_show_image == 1) ? true : false;
             OrderItemImagePath = doubleScreenModel.v_serve_item_path;
-            ServeShowType = (int)doubleScreenModel.i_serve_itme_show_type;
+            ServeShowType = (int)(doubleScreenModel.i_serve_itme_show_type ?? ServeShowType);
         }
 
 
