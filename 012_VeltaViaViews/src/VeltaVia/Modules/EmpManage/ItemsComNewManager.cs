@@ -665,7 +665,7 @@ Item名称:{3}
                     r = true;
                     prestoreItemList.Add(prestoreItem);
 
-                    string msg = string.Format("操作员{0}[no:{1}]账单{2}:使用第三方方式购买【{3}】数量{4}，插入员工{5},消费平台{6},销售金额：{7}", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, prestoreItem.v_bills_no, prestoreItem.v_item_name, prestoreItem.f_amount, prestoreItem.v_salesman_name, prestoreItem.f_total_money);
+                    string msg = string.Format("操作员{0}[no:{1}]账单{2}:使用第三方方式购买【{3}】数量{4}，插入员工{5},消费平台{6},销售金额：{7}", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, prestoreItem.v_bills_no, prestoreItem.v_item_name, prestoreItem.f_amount, prestoreItem.v_salesman_name, "", prestoreItem.f_total_money);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("Tgd_Item_Change", msg, 0);
                 }
 
