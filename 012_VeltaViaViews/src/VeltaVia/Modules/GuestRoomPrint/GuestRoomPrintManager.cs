@@ -26,9 +26,8 @@ namespace VeltaVia.Modules.GuestRoomPrint
     {
         #region 入住小票打印功能
         /// <summary>
-        /// This holds the printer chosen by the most recent *PrintDo call. ActionPdlgPrint reads it
-        /// only when its queued call runs, not when the call is queued, so each print goes to
-        /// whichever name was stored last.
+        /// This holds the printer chosen by the most recent *PrintDo call, for its page margins.
+        /// Each queued print carries its own printer name to ActionPdlgPrint.
         /// </summary>
         private static string m_PrintName = "";
         /// <summary>
@@ -94,10 +93,9 @@ namespace VeltaVia.Modules.GuestRoomPrint
                                                 py_ptype = EPrintType.Report_A4;
                                             }
                                         }
-                                        // i_checkIn_printPage is passed on as the copy count, and
-                                        // CheckInPrintDo queues that many prints for each call
-                                        // made from this loop.
-                                        GuestRoomPrintManager.CheckInPrintDo(orderRecordInfo, v_printer_name, i_checkIn_printPage, py_ptype);
+                                        // Each pass of this loop asks CheckInPrintDo to queue one
+                                        // print, so this loop sets the copy count.
+                                        GuestRoomPrintManager.CheckInPrintDo(orderRecordInfo, v_printer_name, 1, py_ptype);
                                     }
                                 }
                             }
@@ -165,22 +163,23 @@ namespace VeltaVia.Modules.GuestRoomPrint
             // Each copy is a separate queued call that reuses the same dialog and paginator.
             for (int i = 0; i < printPage; i++)
             {
-                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Pdlg_Print(ActionPdlgPrint), pdlg, viewer.Document.DocumentPaginator);
+                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Pdlg_Print(ActionPdlgPrint), pdlg, viewer.Document.DocumentPaginator, printerName);
             }
         }
 
         /// <summary>
-        /// A typed delegate lets Dispatcher.BeginInvoke pass the dialog and paginator as arguments.
+        /// A typed delegate lets Dispatcher.BeginInvoke pass the dialog, paginator and printer name
+        /// as arguments.
         /// </summary>
-        delegate void Pdlg_Print(PrintDialog pdlg, DocumentPaginator paginator);
+        delegate void Pdlg_Print(PrintDialog pdlg, DocumentPaginator paginator, string printerName);
 
         /// <summary>
-        /// Runs on the dispatcher. If no queue is found for the stored name, the copy is dropped
+        /// Runs on the dispatcher. If no queue is found for the given name, the copy is dropped
         /// silently, with nothing logged.
         /// </summary>
-        private static void ActionPdlgPrint(PrintDialog pdlg, DocumentPaginator paginator)
+        private static void ActionPdlgPrint(PrintDialog pdlg, DocumentPaginator paginator, string printerName)
         {
-            PrintQueue printQueue = PrintHelper.PrintHelper.GetPrintQueue(m_PrintName);
+            PrintQueue printQueue = PrintHelper.PrintHelper.GetPrintQueue(printerName);
             if (printQueue != null)
             {
                 pdlg.PrintQueue = printQueue;
@@ -220,8 +219,8 @@ namespace VeltaVia.Modules.GuestRoomPrint
         private static void CheckInPrintReportSetContext(ref FixedDocument fdoc, EPrintType printWord, base_room_Info roomInfo)
         {
             // These rows are looked up by the room's order number. The first row supplies the
-            // start time, end time and cashier below, so the list is expected to hold at least one
-            // row when those fields exist.
+            // start time, end time and cashier below; with no rows those fields keep the template
+            // text.
             List<guest_room_checking_in_info> guestRoomInfoList = GuestRoomManager.Instance.GetDdNoGuestRoomInfoModelList(roomInfo.v_dd_no);
             sys_shop_reg_info shopInfo = SoftShopManagement.Instance.GetShopInfoModel();
 
@@ -267,9 +266,9 @@ namespace VeltaVia.Modules.GuestRoomPrint
                     ListBox lbSaleItem = page1.FindName("lbSaleItem") as ListBox;
                     lbSaleItem.ItemsSource = guestRoomInfoList;
                 }
-                if (lbStartTime != null)
+                if (lbStartTime != null && guestRoomInfoList != null && guestRoomInfoList.Count > 0)
                     lbStartTime.Text = guestRoomInfoList[0].t_start_time.Value.ToString("dd日HH点mm分");
-                if (lbEndTime != null)
+                if (lbEndTime != null && guestRoomInfoList != null && guestRoomInfoList.Count > 0)
                     lbEndTime.Text = guestRoomInfoList[0].t_end_time.Value.ToString("dd日HH点mm分");
                 //客用金额大写
                 string BilledMoneyStr = MoneyToUpper(roomInfo.f_guest_room_money.Value.ToString());
@@ -282,7 +281,7 @@ namespace VeltaVia.Modules.GuestRoomPrint
                     lbBilledMoney.Text = roomInfo.f_guest_room_money.Value.ToString("F2");
 
                 TextBlock cashier = page1.FindName("tb_cashier") as TextBlock;
-                if (cashier != null)
+                if (cashier != null && guestRoomInfoList != null && guestRoomInfoList.Count > 0)
                     cashier.Text = guestRoomInfoList[0].v_operater;
 
 
@@ -612,9 +611,9 @@ namespace VeltaVia.Modules.GuestRoomPrint
 
             for (int i = 0; i < printPage; i++)
             {
-                // Each copy is queued with the same dialog and paginator. The printer name is read
-                // when the queued call runs.
-                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Pdlg_Print(ActionPdlgPrint), pdlg, viewer.Document.DocumentPaginator);
+                // Each copy is queued with the same dialog and paginator, and with this call's
+                // printer name.
+                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Pdlg_Print(ActionPdlgPrint), pdlg, viewer.Document.DocumentPaginator, printerName);
             }
         }
 
