@@ -142,5 +142,26 @@ namespace Zenraren.Tests.VeltaVia
             Assert.Equal(new[] { b.empData.pk, c.empData.pk, a.empData.pk }, SchedulingWorkManager.m_trueWorkList.Select(w => w.empData.pk).ToArray());
             Assert.Equal(1, SchedulingWorkManager.m_trueWorkList[0].ItemData.i_now_number);
         }
+
+        [Fact]
+        public void HourlyRoomOvertimeAddsTheLeftoverMinutesToTheFullIntervals()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            // 60 minutes minimum at 60 an hour; overtime costs 30 an hour (0.5 a minute), and
+            // leftover minutes above 10 and up to 60 are charged as 60 minutes.
+            var rule = new guest_room_rule_info { v_no = "GZ" + tag, v_name = "钟点" + tag, i_billing_time = 60, i_longest_time = 600, i_exceed_minute_time = 60, f_exceed_minute_price = 30m,
+                i_exceed_minute_start_time = 0, i_exceed_minute_end_time = 10, i_exceed_minute_starts_time = 10, i_exceed_minute_ends_time = 60 };
+            Assert.True(GuestRoomManager.Instance.AddGuestRoomRule(rule));
+            Assert.True(RoomInfoManager.Instance.AddRoomInfo(new base_room_Info { v_no = "Z" + tag, v_name = "钟点房" + tag, i_status = 1, i_qingsao = 0, i_delete = 0, i_disable = 0, t_create_time = DateTime.Now }));
+            base_room_Info room = RoomInfoManager.Instance.getCzzlLbModelByNo("Z" + tag);
+            // Checked in 200 minutes ago for an hourly stay that ended 90 minutes ago.
+            var item = new global::VeltaVia.Views.FrontDeskViews.RoomInforClass { RoomInfoModel = room, RoomTypeInfo = new base_room_type { i_guest_room_rule_pk = rule.pk },
+                RoomCheckInfo = new guest_room_checking_in_info { i_in_type = 1, t_start_time = DateTime.Now.AddMinutes(-200), t_end_time = DateTime.Now.AddMinutes(-90), f_dd_money = 60m } };
+
+            global::VeltaVia.Modules.GuestRoomRuleManager.GuestRoomHourChargingManager.GuestRoomBillInfo(new List<global::VeltaVia.Views.FrontDeskViews.RoomInforClass> { item });
+
+            // 60 for the minimum, 30 for the one full overtime hour, 60 × 0.5 for the 30 minutes left.
+            Assert.Equal(120m, RoomInfoManager.Instance.GetRoomInfoModel(room.pk).f_guest_room_money);
+        }
     }
 }

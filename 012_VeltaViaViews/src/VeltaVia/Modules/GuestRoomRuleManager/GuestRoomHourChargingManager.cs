@@ -152,7 +152,7 @@ namespace VeltaVia.Modules.GuestRoomRuleManager
                     }
                     else if (chaochu > roomRuleInfo.i_exceed_minute_starts_time && chaochu <= roomRuleInfo.i_exceed_minute_ends_time)
                     {
-                        yunSuanMoney = unitPrice * roomRuleInfo.i_exceed_minute_ends_time.Value;
+                        yunSuanMoney += unitPrice * roomRuleInfo.i_exceed_minute_ends_time.Value;
                         var newMoney = yunSuanMoney + minMoney;
                         if (newMoney != item.RoomInfoModel.f_guest_room_money)
                         {
