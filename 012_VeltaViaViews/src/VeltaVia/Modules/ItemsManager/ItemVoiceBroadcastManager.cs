@@ -344,6 +344,7 @@ namespace VeltaVia.Modules.ItemsManager
                     //如果订单处于捆绑开房或者订单关闭
                     if (billsModel.i_status == 2 || billsModel.i_status == 3)
                     {
+                        playVoiceItem.PlayState = 2;
                         playVoiceItem = null;
                         i_voice_play_used_times = 0;
                         return;
@@ -501,6 +502,10 @@ namespace VeltaVia.Modules.ItemsManager
             }
             catch
             {
+                if (playVoiceItem != null)
+                {
+                    playVoiceItem.PlayState = 2;
+                }
                 return "";
             }
 
