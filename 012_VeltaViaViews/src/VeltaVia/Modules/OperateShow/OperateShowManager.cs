@@ -169,7 +169,7 @@ namespace VeltaVia.Modules.OperateShow
 											"]",
 											lockHandWindow.authorization.v_name,
 											"对消费操作[",
-											emp_staff_info.v_name,
+											(emp_staff_info != null) ? emp_staff_info.v_name : "",
 											"]进行了授权"
 										});
                                         SystemLogger.InsertLoggerToSystem("收银操作", content, 0);
@@ -206,7 +206,7 @@ namespace VeltaVia.Modules.OperateShow
 									"]",
 									lockHandWindow2.authorization.v_name,
 									"对消费操作[",
-									emp_staff_info.v_name,
+									(emp_staff_info != null) ? emp_staff_info.v_name : "",
 									"]进行了授权"
 								});
                                 SystemLogger.InsertLoggerToSystem("收银操作", content2, 0);
