@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
 using ElmeVia.Models.Model.MethodParameterClass;
@@ -12,6 +13,7 @@ using GarviTro.BLL.MemberManagement;
 using VallaNia.Models.Model;
 using VeltaVia.Modules.CheckoutManager;
 using VeltaVia.Modules.MemberManager;
+using VeltaVia.Modules.ReductionManager;
 using Zenraren.Tests.Database;
 using static Zenraren.Tests.Database.TestDatabase;
 using Xunit;
@@ -240,5 +242,26 @@ namespace Zenraren.Tests.VeltaVia
             Assert.DoesNotContain(BillsManager.Instance.GetHangBillOrderDataModelList(), b => b.v_no == billNo);
             Assert.Empty(BillsManager.Instance.GetBillOrderItemModelList(billNo));
         }
+
+        /// <summary>An open, unsettled checkout line of one unit with its prestore record.</summary>
+        private static SellProductInfoModel SaleLine(string name, int itemType, decimal money)
+        {
+            return new SellProductInfoModel { Name = name, ItemType = itemType, Price = money, Quantity = 1, AfterDiscountPrice = money, Status = 0,
+                Guid = Guid.NewGuid().ToString(), PrestoreItem = new bill_prestore_item { v_item_name = name, f_amount = 1, f_modify_price = money, v_order_no = "KT-R" } };
+        }
+
+        [Fact]
+        public void RoomFeeReductionCancelsOneRoomPerAttendantAndNoMoreOnRecalculation()
+        {
+            var lines = new ObservableCollection<SellProductInfoModel> { SaleLine("大床房", 1, 90m), SaleLine("套房", 1, 120m) };
+            var attendants = new List<base_hand_info> { new base_hand_info { v_no = "S01" }, new base_hand_info { v_no = "S02" } };
+
+            // The checkout list runs its reductions again on each recalculation.
+            BathFundReduction.ReductionHandCorrelationRoom(attendants, lines, null, false);
+            BathFundReduction.ReductionHandCorrelationRoom(attendants, lines, null, false);
+
+            Assert.Equal(new[] { "(房)大床房:-90", "(房)套房:-120" }, lines.Where(l => l.Quantity < 0).Select(l => l.Name + ":" + l.AfterDiscountPrice.ToString("0")).ToArray());
+        }
+
     }
 }

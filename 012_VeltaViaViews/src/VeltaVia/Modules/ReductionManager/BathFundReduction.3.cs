@@ -16,8 +16,8 @@ namespace VeltaVia.Modules.ReductionManager
         /// <summary>
         /// Cancels room charges (ItemType 1) for the selected attendants by adding one negative
         /// "(房)" offset line per unsettled room item. The list it works on is mutated in place;
-        /// when isHand is true, sellItemList is rebuilt from SellProductInfoList and the offsets
-        /// land only in that new local list.
+        /// when isHand is true, sellItemList is rebuilt from SellProductInfoList and each offset
+        /// is also added to the hand with the same Guid.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ReductionHandCorrelationRoom(List<GarviTro.base_hand_info> m_SelectHandInfoList, ObservableCollection<SellProductInfoModel> sellItemList, ObservableCollection<ListHandModel> SellProductInfoList, bool isHand = false)
@@ -61,11 +61,14 @@ namespace VeltaVia.Modules.ReductionManager
 
             // The attendant values themselves are never read, so each pass repeats the same scan;
             // the name check below keeps later passes from adding a second offset for an item
-            // already covered.
+            // already covered. An offset already in the list stands for one attendant, so running
+            // this again adds none for the same attendants.
+            var coveredNames = new List<string>();
             foreach (var items in m_SelectHandInfoList)
             {
-                // Where never returns null, so this check never skips.
-                var cnotall = sellItemList.Where(x => x.ItemType == 1).ToList();
+                // Where never returns null, so this check never skips. Offset lines (ccsumstatic
+                // 2) are left out, so no offset is made of an offset.
+                var cnotall = sellItemList.Where(x => x.ItemType == 1 && x.ccsumstatic != 2).ToList();
                 if (cnotall == null)
                 { continue; }
 
@@ -83,7 +86,7 @@ namespace VeltaVia.Modules.ReductionManager
                     { continue; }
                     string name = "(房)" + tt.Name;
                     // Offsets are found again by their "(房)" name, so an existing offset for this
-                    // item ends the scan of this pass rather than adding a duplicate.
+                    // item is not duplicated; one not yet counted in this call ends the pass.
                     var getone = sellItemList.FirstOrDefault(x => x.Name == name);
                     if (getone == null)
                     {
@@ -137,14 +140,28 @@ namespace VeltaVia.Modules.ReductionManager
                         en.f_total_money = en.f_amount * en.f_modify_price;
                         mto.PrestoreItem = en;
                         sellItemList.Add(mto);
+                        coveredNames.Add(name);
+                        if (isHand)
+                        {
+                            var hand = SellProductInfoList.FirstOrDefault(p => p.Guid == tt.Guid);
+                            if (hand != null && hand.SellProductInfoModelList != null)
+                            {
+                                hand.SellProductInfoModelList.Add(mto);
+                            }
+                        }
                         tt.IsDerate = false;
                         // At most one room offset is added per pass over the attendants.
                         break;
 
 
                     }
+                    else if (coveredNames.Contains(name))
+                    {
+                        continue;
+                    }
                     else
                     {
+                        coveredNames.Add(name);
                         break;
                     }
                   
@@ -173,7 +190,8 @@ namespace VeltaVia.Modules.ReductionManager
                     return;
                 }
 
-                var m_SellCustom = m_SellProductInfoModelList.Where(x => x.ItemType == 0).ToList();
+                // Gift lines (ccsumstatic 2) are left out, so no gift is made of a gift.
+                var m_SellCustom = m_SellProductInfoModelList.Where(x => x.ItemType == 0 && x.ccsumstatic != 2).ToList();
                 if (m_SellCustom == null)
                 { return; }
                 // Example: room items 120 plus roomMoney 50 plus fwfMoney 30 gives 200 against a
@@ -184,10 +202,9 @@ namespace VeltaVia.Modules.ReductionManager
                 {
                     if (freeEntryWay == 1)
                     {
-                        // Decimal division keeps the fraction, so 250 / 100 gives 2.5. The check
-                        // below only skips when the count is below zero, so with 2.5 the items are
-                        // freed at counts 2.5, 1.5 and 0.5, which is three items.
-                        Decimal Countsldcpmary = consum / m_i_free_entry_consumption_money;
+                        // The count is rounded down, so 250 / 100 gives 2, and items are freed
+                        // only while the count is above zero, which is two items.
+                        Decimal Countsldcpmary = Math.Floor(consum / m_i_free_entry_consumption_money);
                         foreach (var items in m_SellCustom)
                         {
 
@@ -201,13 +218,13 @@ namespace VeltaVia.Modules.ReductionManager
 
                             if (items.Quantity == 0 || items.AfterDiscountPrice == 0)
                             { continue; }
-                            if (Countsldcpmary < 0)
+                            if (Countsldcpmary <= 0)
                             {
                                 continue;
                             }
 
-                            // An existing "(赠)" line with the same name ends the loop, so running
-                            // this again does not free a second copy.
+                            // An existing "(赠)" line with the same name counts against the allowance,
+                            // so running this again does not free a second copy.
                             string name = "(赠)" + items.Name;
                             var getone = m_SellProductInfoModelList.FirstOrDefault(x => x.Name == name);
                             if (getone == null)
@@ -271,7 +288,7 @@ namespace VeltaVia.Modules.ReductionManager
                             }
                             else
                             {
-                                break;
+                                Countsldcpmary = Countsldcpmary - 1;
                             }
                         }
 
