@@ -263,5 +263,19 @@ namespace Zenraren.Tests.VeltaVia
             Assert.Equal(new[] { "(房)大床房:-90", "(房)套房:-120" }, lines.Where(l => l.Quantity < 0).Select(l => l.Name + ":" + l.AfterDiscountPrice.ToString("0")).ToArray());
         }
 
+        [Fact]
+        public void SharedReductionStillOffsetsProductsAfterAFreeOne()
+        {
+            SellProductInfoModel free = SaleLine("赠品", 2, 0m), paid = SaleLine("搓澡", 2, 30m);
+            free.Pk = 1; paid.Pk = 2;
+            free.IsDerate = paid.IsDerate = true;
+            var lines = new ObservableCollection<SellProductInfoModel> { free, paid };
+
+            BathFundReduction.ReductionBathItemForConsItem(lines);
+
+            SellProductInfoModel offset = Assert.Single(lines, l => l.Quantity < 0);
+            Assert.Equal("共搓澡", offset.Name);
+            Assert.Equal(-30m, offset.AfterDiscountPrice);
+        }
     }
 }

@@ -207,18 +207,16 @@ namespace VeltaVia.Modules.ReductionManager
 
                                 if (sellMode != null)
                                 {
-                                    // This break stops the rest of this wristband's items, not
-                                    // just this one. Any item after an already reduced name gets
-                                    // no line in this pass.
-                                    break;
+                                    // Only this item is skipped; the rest of this wristband's
+                                    // items are still reduced.
+                                    continue;
                                 }
 
                                 SellProductInfoModel model = new SellProductInfoModel();
 
 
                                 // A zero quantity or zero discounted price would give an empty
-                                // negative line, so those items get no line. The test runs after
-                                // the name check, so such an item never reaches the break.
+                                // negative line, so those items get no line.
                                 if (itemCon.Quantity == 0 || itemCon.AfterDiscountPrice == 0)
                                 {
                                     continue;
@@ -394,9 +392,9 @@ namespace VeltaVia.Modules.ReductionManager
 
                                 if (sellMode != null)
                                 {
-                                    // This break stops the rest of this wristband's items, not
-                                    // just this one.
-                                    break;
+                                    // Only this item is skipped; the rest of this wristband's
+                                    // items are still reduced.
+                                    continue;
                                 }
 
 

@@ -57,7 +57,7 @@ namespace VeltaVia.Modules.ReductionManager
 
                     // Lines of the same product are matched only within the same order number; for
                     // gift-balance items that is the bill number assigned above.
-                    List<SellProductInfoModel> sellItemListi = (from item in sellItemListo where item.Pk == itemd.Pk && item.PrestoreItem.v_order_no == itemd.PrestoreItem.v_order_no select item).ToList();
+                    List<SellProductInfoModel> sellItemListi = (from item in sellItemListo where item.Pk == itemd.Pk && item.PrestoreItem != null && item.PrestoreItem.v_order_no == itemd.PrestoreItem.v_order_no select item).ToList();
                     if (sellItemListi == null && sellItemListi.Count == 0)
                     {
                         continue;
@@ -76,21 +76,21 @@ namespace VeltaVia.Modules.ReductionManager
                     SellProductInfoModel itemq = new SellProductInfoModel();
 
                     // Guards the per-unit division below; a zero quantity or zero discounted price
-                    // ends the whole method, not just this product.
+                    // skips just this product.
                     if (itemItem.Quantity == 0m || itemItem.AfterDiscountPrice == 0m)
                     {
-                        return;
+                        continue;
                     }
 
                     string name = "共" + itemItem.Name;
 
                     // A line already named with the shared prefix means the offset was added on an
-                    // earlier pass, so the whole loop stops here and later products get none.
+                    // earlier pass, so this product is skipped and later products are still handled.
                     SellProductInfoModel itemIf = sellItemList.FirstOrDefault(x => x.Name == name);
                     if (itemIf != null)
                     {
 
-                        break;
+                        continue;
                     }
 
                     itemq.Quantity = -1m;

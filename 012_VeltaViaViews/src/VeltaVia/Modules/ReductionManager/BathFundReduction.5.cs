@@ -290,7 +290,7 @@ namespace VeltaVia.Modules.ReductionManager
 								SellProductInfoModel existing2 = sellItemList.FirstOrDefault((SellProductInfoModel a) => a.Name == name2 && a.PrestoreItem.v_item_no == firstProduct2.PrestoreItem.v_item_no);
 								if (existing2 != null)
 								{
-									break;
+									continue;
 								}
 								SellProductInfoModel sellProductInfoModel4 = new SellProductInfoModel();
 								bool flag27 = firstProduct2.Quantity == 0m || firstProduct2.AfterDiscountPrice == 0m;
@@ -396,7 +396,7 @@ namespace VeltaVia.Modules.ReductionManager
 								SellProductInfoModel existing3 = sellItemList.FirstOrDefault((SellProductInfoModel a) => a.Name == name3 && a.PrestoreItem.v_item_no == firstProduct3.PrestoreItem.v_item_no);
 								if (existing3 != null)
 								{
-									break;
+									continue;
 								}
 								SellProductInfoModel sellProductInfoModel6 = new SellProductInfoModel();
 								bool flag35 = firstProduct3.Quantity == 0m || firstProduct3.AfterDiscountPrice == 0m;
