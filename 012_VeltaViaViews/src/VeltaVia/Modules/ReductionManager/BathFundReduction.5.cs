@@ -148,9 +148,9 @@ namespace VeltaVia.Modules.ReductionManager
 								bool flag16 = firstProduct.Quantity == 0m || firstProduct.AfterDiscountPrice == 0m;
 								if (flag16)
 								{
-									// This return ends the whole method, not just this plan, so
-									// any plans after it are not applied.
-									return;
+									// This skips this group, leaving the remaining groups and
+									// plans to be processed.
+									break;
 								}
 								string name = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(162304) + firstProduct.Name;
 								// A reduction line is found by its prefixed name and item number.
@@ -296,7 +296,7 @@ namespace VeltaVia.Modules.ReductionManager
 								bool flag27 = firstProduct2.Quantity == 0m || firstProduct2.AfterDiscountPrice == 0m;
 								if (flag27)
 								{
-									return;
+									continue;
 								}
 								sellProductInfoModel4.Quantity = -num5;
 								sellProductInfoModel4.Price = firstProduct2.Price;
@@ -402,7 +402,7 @@ namespace VeltaVia.Modules.ReductionManager
 								bool flag35 = firstProduct3.Quantity == 0m || firstProduct3.AfterDiscountPrice == 0m;
 								if (flag35)
 								{
-									return;
+									continue;
 								}
 								sellProductInfoModel6.Quantity = -num8;
 								sellProductInfoModel6.Price = firstProduct3.Price;

@@ -128,12 +128,11 @@ namespace VeltaVia.Modules.ReductionManager
                                                         {
                                                             // A zero quantity would divide by zero below, and a
                                                             // zero amount has nothing to offset. Either case
-                                                            // returns from the whole method, skipping all
-                                                            // remaining groups and promotions, not just this
-                                                            // one.
+                                                            // skips this group, leaving the remaining groups
+                                                            // and promotions to be processed.
                                                             if ((model2.Quantity == 0M) || (model2.AfterDiscountPrice == 0M))
                                                             {
-                                                                return;
+                                                                break;
                                                             }
                                                             // For example, an amount of 120 over 3 units with
                                                             // num3 = 2 gives a line of quantity -2 and amount
@@ -259,11 +258,10 @@ namespace VeltaVia.Modules.ReductionManager
                                                     {
                                                         var info3 = new VallaNia.Models.Model.SellProductInfoModel();
                                                         // As in mode 1, a zero quantity or zero amount
-                                                        // returns from the whole method rather than skipping
-                                                        // this group.
+                                                        // skips this group.
                                                         if ((model2.Quantity == 0M) || (model2.AfterDiscountPrice == 0M))
                                                         {
-                                                            return;
+                                                            continue;
                                                         }
                                                         info3.Quantity = -num3;
                                                         info3.Price = model2.Price;
@@ -365,11 +363,11 @@ namespace VeltaVia.Modules.ReductionManager
                                                     if (num7 >= nullable2.GetValueOrDefault() && nullable2.HasValue)
                                                     {
                                                         var info5 = new VallaNia.Models.Model.SellProductInfoModel();
-                                                        // Again, a zero quantity or zero amount returns from
-                                                        // the whole method.
+                                                        // Again, a zero quantity or zero amount skips this
+                                                        // group.
                                                         if ((model2.Quantity == 0M) || (model2.AfterDiscountPrice == 0M))
                                                         {
-                                                            return;
+                                                            continue;
                                                         }
                                                         info5.Quantity = -num3;
                                                         info5.Price = model2.Price;

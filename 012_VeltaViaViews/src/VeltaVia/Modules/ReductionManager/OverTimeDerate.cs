@@ -439,11 +439,11 @@ namespace VeltaVia.Modules.ReductionManager
                             }
                             SellProductInfoModel newSellProductInfoModel = new SellProductInfoModel();
 
-                            // A zero quantity or zero price ends the whole method, not just this
-                            // row, so later package rows are left unwaived.
+                            // A zero quantity or zero price skips just this row, so later package
+                            // rows are still waived.
                             if (sellItem.Quantity == 0 || sellItem.AfterDiscountPrice == 0)
                             {
-                                return;
+                                continue;
                             }
                             // Unlike the other methods, the full quantity is reversed, and each
                             // offset is marked Tickets 1. For example, quantity 2 and
@@ -543,7 +543,7 @@ namespace VeltaVia.Modules.ReductionManager
 
                             if (sellItem.Quantity == 0 || sellItem.AfterDiscountPrice == 0)
                             {
-                                return;
+                                continue;
                             }
                             newSellProductInfoModel.Quantity = -sellItem.Quantity;
                             newSellProductInfoModel.Price = sellItem.Price;
@@ -640,7 +640,7 @@ namespace VeltaVia.Modules.ReductionManager
 
                             if (sellItem.Quantity == 0 || sellItem.AfterDiscountPrice == 0)
                             {
-                                return;
+                                continue;
                             }
                             newSellProductInfoModel.Quantity = -sellItem.Quantity;
                             newSellProductInfoModel.Price = sellItem.Price;
