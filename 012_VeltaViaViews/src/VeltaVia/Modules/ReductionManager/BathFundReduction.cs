@@ -60,7 +60,7 @@ namespace VeltaVia.Modules.ReductionManager
                     }
 
                     var data = itemList.Where(p =>
-                     p.PrestoreItem.v_order_no == wan.PrestoreItem.v_order_no
+                     p.PrestoreItem != null && p.PrestoreItem.v_order_no == wan.PrestoreItem.v_order_no
                      ).ToList();
 
                     if (data == null && data.Count == 0)
@@ -238,7 +238,7 @@ namespace VeltaVia.Modules.ReductionManager
                     }
 
                     var data = itemList.Where(p =>
-                    p.PrestoreItem.v_order_no == v1.PrestoreItem.v_order_no
+                    p.PrestoreItem != null && p.PrestoreItem.v_order_no == v1.PrestoreItem.v_order_no
                      ).ToList();
                     if (data == null && data.Count == 0)
                     {
