@@ -425,7 +425,7 @@ namespace VeltaVia.Modules.ReductionManager
                         if (detail == null)
                             continue;
                         // The counter starts at 0 and is checked before it is incremented, so with
-                        // a cap of N up to N+1 rows are offset. A cap of 0 or null means no limit.
+                        // a cap of N at most N rows are offset. A cap of 0 or null means no limit.
                         int breakCount = 0;
                         foreach (var sellItem in contractProductRoom)
                         {
@@ -433,7 +433,7 @@ namespace VeltaVia.Modules.ReductionManager
                             {
                                 continue;
                             }
-                            if (planbreakItem.f_max_jm_amount > 0 && breakCount > planbreakItem.f_max_jm_amount.Value)
+                            if (planbreakItem.f_max_jm_amount > 0 && breakCount >= planbreakItem.f_max_jm_amount.Value)
                             {
                                 return;
                             }
@@ -535,7 +535,7 @@ namespace VeltaVia.Modules.ReductionManager
                             {
                                 continue;
                             }
-                            if (planbreakItem.f_max_jm_amount > 0 && breakCount > planbreakItem.f_max_jm_amount.Value)
+                            if (planbreakItem.f_max_jm_amount > 0 && breakCount >= planbreakItem.f_max_jm_amount.Value)
                             {
                                 return;
                             }
@@ -632,7 +632,7 @@ namespace VeltaVia.Modules.ReductionManager
                             {
                                 continue;
                             }
-                            if (planbreakItem.f_max_jm_amount > 0 && breakCount > planbreakItem.f_max_jm_amount.Value)
+                            if (planbreakItem.f_max_jm_amount > 0 && breakCount >= planbreakItem.f_max_jm_amount.Value)
                             {
                                 return;
                             }
@@ -746,9 +746,9 @@ namespace VeltaVia.Modules.ReductionManager
             Dictionary<string, string> dic = new Dictionary<string, string>();
             if (goodsRoomPrice >= m_i_free_entry_consumption_Over_Time_money)
             {
-                // The ratio is not rounded, and the loop test is breakCount >= 0, so ratio k
-                // allows floor(k)+1 offsets. For example, spending 250 over threshold 100 gives
-                // 2.5, so offsets run at 2.5, 1.5 and 0.5, which is three.
+                // The ratio is not rounded, and the loop test is breakCount >= 1, so ratio k
+                // allows floor(k) offsets. For example, spending 250 over threshold 100 gives
+                // 2.5, so offsets run at 2.5 and 1.5, which is two.
                 decimal breakCount = goodsRoomPrice / m_i_free_entry_consumption_Over_Time_money;
                 foreach (var temp in contractProductRoom)
                 {
@@ -765,7 +765,7 @@ namespace VeltaVia.Modules.ReductionManager
                     SellProductInfoModel newSellProductInfoModel = new SellProductInfoModel();
 
                     {
-                        if (temp.Quantity != 0 && temp.AfterDiscountPrice != 0 && breakCount >= 0 && string.IsNullOrEmpty(temp.VTradeNo))
+                        if (temp.Quantity != 0 && temp.AfterDiscountPrice != 0 && breakCount >= 1 && string.IsNullOrEmpty(temp.VTradeNo))
                         {
                             // The allowance is used up before the hand lookup, so a row whose hand
                             // is missing still uses one up.
