@@ -11,7 +11,7 @@ namespace VeltaVia.Modules.ResourceManager
         public static string GetStringByKey(string key, string defaultStr = "")
         {
             string retStr = "";
-            object obj = Application.Current.FindResource(key);
+            object obj = Application.Current.TryFindResource(key);
             if (obj == null)
             {
                 if (!string.IsNullOrEmpty(defaultStr))
