@@ -141,10 +141,10 @@ namespace VeltaVia.Modules.ShoeCabinetLock.FandunSDK
             }
             catch
             {
-
+                iRet = false;
             }
-            // Exceptions are swallowed and iRet stays true, so a thrown error still reports
-            // success to the caller.
+            // Exceptions are swallowed and iRet is set to false, so a thrown error reports
+            // failure to the caller.
             return iRet;
         }
 
@@ -173,7 +173,7 @@ namespace VeltaVia.Modules.ShoeCabinetLock.FandunSDK
             }
             catch
             {
-
+                iRet = false;
             }
             return iRet;
         }
