@@ -326,7 +326,7 @@ namespace VeltaVia.Modules.SmartCabinetLock
             // Both dates are 10 ASCII digits. For example, 2:05 pm on 3 July 2024 becomes
             // "2407031405".
             string dateFormatStr = "yyMMddHHmm";
-            StringBuilder sb = new StringBuilder("");
+            StringBuilder sb = new StringBuilder(128);
             DateTime dtNow = DateTime.Now;
             // The stay starts at the local time of encoding, not at the check-in time.
             byte[] bDate = Encoding.UTF8.GetBytes(dtNow.ToString(dateFormatStr));
