@@ -103,8 +103,8 @@ namespace VeltaVia.Modules.SmartCabinetLock
         public static int CloseComPort()
         {
 
-                // This does not clear hasInitComPort, so a later InitConmPort still returns 0
-                // without reopening the port.
+                // Clears hasInitComPort so a later InitConmPort opens the port again.
+                hasInitComPort = false;
                 return mif_closecom();
            
         }
@@ -209,12 +209,12 @@ namespace VeltaVia.Modules.SmartCabinetLock
             {
                 byte[] nSName = new byte[10];
                 byte[] nCName = new byte[10];
-                // Reads the lock number and the card serial into two 10-byte buffers; both are
-                // decoded with any trailing zero bytes left in.
+                // Reads the lock number and the card serial into two 10-byte buffers; trailing zero
+                // bytes are trimmed from the lock number and left in the serial.
                 nRes = tem_readdoorcard_sdk(nSName, nCName, p_nLockAP);
                 if (nRes == 0)
                 {
-                    string c1 = Encoding.UTF8.GetString(nSName);
+                    string c1 = Encoding.UTF8.GetString(nSName).TrimEnd('\0');
                     string c2 = Encoding.UTF8.GetString(nCName);
                     //房间锁信息
                     model.LockNo = c1;
@@ -282,12 +282,12 @@ namespace VeltaVia.Modules.SmartCabinetLock
             if (nRes == 0)
             {
                 // This uses a 128-byte buffer for the same native read that ReadCardInfo gives 10
-                // bytes; the returned string keeps all unused trailing zero bytes.
+                // bytes; unused trailing zero bytes are trimmed from the returned string.
                 byte[] nOutput = new byte[128];
                 nRes = tem_readidcard_sdk(nOutput);
                 if (nRes == 0)
                 {
-                    res = Encoding.UTF8.GetString(nOutput);
+                    res = Encoding.UTF8.GetString(nOutput).TrimEnd('\0');
                 }
                 else
                 {
