@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using ElmeVia.Modules.EmployeeManagerMCB;
 using ElmeVia.Modules.HandManagers;
 using ElmeVia.Modules.ItemsManager;
@@ -10,6 +14,7 @@ using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.BillsManagement;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.GoodsManagement;
+using VeltaVia.Modules.SmartCabinetLock.SDK;
 using Zenraren.Tests.Database;
 using Xunit;
 
@@ -161,6 +166,45 @@ namespace Zenraren.Tests.VeltaVia
             base_hand_info charged = HandManager.Instance.GetHandModel(hand.pk);
             Assert.Equal(55m, charged.f_sp_money);
             Assert.Equal(55m, charged.f_dd_money);
+        }
+
+        [Fact]
+        public void LockerOpenQueuedAfterAHandOutsideEveryServerRangeIsStillSent()
+        {
+            var lockServer = new TcpListener(IPAddress.Loopback, 0);
+            lockServer.Start();
+            string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EnyunSmartLockConfig.json");
+            File.WriteAllText(config, "{\"smartLockServerList\":[{\"server\":\"127.0.0.1\",\"port\":\"" + ((IPEndPoint)lockServer.LocalEndpoint).Port + "\",\"minno\":1,\"maxno\":100}]}");
+            try
+            {
+                // InitLock starts the send loop, which runs for the life of the process, so it is
+                // started off the test's synchronization context.
+                Task.Run(() => DiPaiSocketSDK.InitLock()).Wait();
+            }
+            finally
+            {
+                File.Delete(config);
+            }
+
+            // OpenHandDoorView queues the hand number itself; hand 500 lies in no server's range.
+            DiPaiSocketSDK.OperDoor("500", false, true);
+            DiPaiSocketSDK.OperDoor("5", false, true);
+
+            Task<TcpClient> accept = lockServer.AcceptTcpClientAsync();
+            Assert.True(accept.Wait(15000), "the open request for hand 5 was never sent");
+            using (TcpClient client = accept.Result)
+            {
+                client.ReceiveTimeout = 5000;
+                var frame = new byte[11];
+                for (int read = 0; read < frame.Length;)
+                {
+                    int n = client.GetStream().Read(frame, read, frame.Length - read);
+                    Assert.True(n > 0);
+                    read += n;
+                }
+                Assert.Equal(new byte[] { 0, 0, 0, 5 }, frame.Skip(3).Take(4).ToArray());
+            }
+            lockServer.Stop();
         }
     }
 }

@@ -195,11 +195,18 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
                         // a server whose range includes 0.
                         int.TryParse(lockCode, out lockNo);
                         // The first server whose minno..maxno range, both ends inclusive, contains
-                        // the number wins. If none matches, the task is never removed and stays
-                        // first in the queue on every pass.
+                        // the number wins. If none matches, the task is removed from the queue
+                        // without sending.
                         LockServerInfo lockServerInfo = smartLockServerList.Where(l => lockNo >= l.minno && lockNo <= l.maxno).FirstOrDefault();
                         if (lockServerInfo == null)
+                        {
+                            QuaviNex.Log.LogHelper.WriteDebugLog(typeof(DiPaiSocketSDK), "智能猫眼编号不在任何服务端区间内，移出队列：" + lockCode);
+                            lock (OpenHandTasks)
+                            {
+                                OpenHandTasks.Remove(task);
+                            }
                             continue;
+                        }
 
                         string serverIP = lockServerInfo.server;
                         string serverPort = lockServerInfo.port;
@@ -290,9 +297,9 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
                             continue;
                         }
 
-                        // Each send opens a fresh connection into the shared static _Socket; a
-                        // failed connect is swallowed, and SendData then returns 0 unless the
-                        // previous socket is still connected.
+                        // Each send closes the previous connection and opens a fresh one into the
+                        // shared static _Socket; a failed connect is swallowed, and SendData then
+                        // returns 0.
                         InitSocket(serverIP, serverPortInt.ToString());
                         //调试打开柜子
                         int sendReuslt = SendData(sendMessageToServer);
@@ -418,6 +425,16 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
         {
             try
             {
+                if (_Socket != null)
+                {
+                    try
+                    {
+                        _Socket.Close();
+                    }
+                    catch
+                    {
+                    }
+                }
                 _Socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 IPAddress ip = IPAddress.Parse(serverIp);
                 IPEndPoint point = new IPEndPoint(ip, Convert.ToInt32(serverPort));
