@@ -101,7 +101,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
             // The device must be open before the configuration is pushed, so the load runs only
             // after a zero result; a failed open skips the load and returns the native code
             // unchanged.
-            long result = CabinetAndDoor_OpenUsbDevice();
+            long result = CabinetAndDoor_OpenUsbDevice() & 0xFF;
             if (result == 0)
             {
                 // Errors inside the load are swallowed, so a zero returned here proves only that
@@ -213,7 +213,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
             // expireTime, month, week, day, validate, counts: authMode is 0, both time slots are
             // empty, issue is now, expiry is now plus two days, and month, week, day, validate and
             // counts are each 1.
-            long result = CabinetAndDoor_WriteGuestCard_BindCard(enaVIPType, "", "", unmanagedArray, unmanagedArray1, CtrlStartTime, CtrlEndTime, (uint)CtrlStartTimeLen, (uint)CtrlEndTimeLen, (uint)TimeOutDeadTimeLen, (uint)CtrlStartTimeLen, (uint)otherDataLen);
+            long result = CabinetAndDoor_WriteGuestCard_BindCard(enaVIPType, "", "", unmanagedArray, unmanagedArray1, CtrlStartTime, CtrlEndTime, (uint)CtrlStartTimeLen, (uint)CtrlEndTimeLen, (uint)TimeOutDeadTimeLen, (uint)CtrlStartTimeLen, (uint)otherDataLen) & 0xFF;
             if (result == 0)
             {
                 Marshal.Copy(unmanagedArray1, totalBytes, 0, size);
@@ -241,7 +241,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
                 int[] totalBytes = new int[2];
                 IntPtr unmanagedArray = Marshal.AllocHGlobal(totalByteSize);
 
-                long result = CabinetAndDoor_GuestCardEraseEx(unmanagedArray);
+                long result = CabinetAndDoor_GuestCardEraseEx(unmanagedArray) & 0xFF;
 
                 if (result == 0)
                 {
@@ -275,7 +275,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
 
 
             IntPtr unmanagedArray = Marshal.AllocHGlobal(totalByteSize);
-            long result = CabinetAndDoor_ReadCardEx(unmanagedArray, unmanagedArra1, 512);
+            long result = CabinetAndDoor_ReadCardEx(unmanagedArray, unmanagedArra1, 512) & 0xFF;
             if (result != 0)
             {
                 CardID = "";
@@ -292,7 +292,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
         public static string ReadHandCardNo()
         {
             //检查是否有卡
-            long ret = CabinetAndDoor_IsNoCard();
+            long ret = CabinetAndDoor_IsNoCard() & 0xFF;
             //如果无卡则退出
             if (ret == 0)
             {
@@ -304,11 +304,11 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
             int totalByteSize = (sizeof(int) * 2);
             int[] totalBytes = new int[2];
             // 512 bytes for the app code, with 512 passed as its length; the eight-byte block
-            // receives the card number. Neither is freed.
+            // receives the card number. Both are freed after the read.
             IntPtr unmanagedArray = Marshal.AllocHGlobal(512);
             IntPtr unmanagedArray1 = Marshal.AllocHGlobal(totalByteSize);
 
-            long result = CabinetAndDoor_ReadCardEx(unmanagedArray1, unmanagedArray, 512);
+            long result = CabinetAndDoor_ReadCardEx(unmanagedArray1, unmanagedArray, 512) & 0xFF;
 
             if (result == 0)
             {
@@ -319,6 +319,8 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
             else
             {
             }
+            Marshal.FreeHGlobal(unmanagedArray);
+            Marshal.FreeHGlobal(unmanagedArray1);
             return CardID;
         }
 
@@ -358,7 +360,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
                 byte[] strbyte = new byte[s1.Length + 1];
                 s1.Read(strbyte, 0, (int)s1.Length);
                 string strFileText = Encoding.UTF8.GetString(strbyte);
-                long ret = CabinetAndDoor_LoadConfig(strFileText);
+                long ret = CabinetAndDoor_LoadConfig(strFileText) & 0xFF;
                 if (ret == 0)
                 {
                     HaeInitT4H = true;
