@@ -95,10 +95,10 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
                 result = InitComPort();
             }
             string CardID = "";
-            // Sixteen bytes for the serial and six for the data here, against thirty-two each in
-            // the other methods; native writes must fit these sizes.
-            byte[] Serial = new byte[16];//卡号缓存
-            byte[] Data = new byte[6];
+            // Thirty-two bytes each for the serial and the data, as in the other methods; native
+            // writes must fit these sizes.
+            byte[] Serial = new byte[32];//卡号缓存
+            byte[] Data = new byte[32];
             result = GetT57CardInfoEx(ReaderComPort, ref Serial[0], ref Data[0]);
             if (result == 0)
             {
