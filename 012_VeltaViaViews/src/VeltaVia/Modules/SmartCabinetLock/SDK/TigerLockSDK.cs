@@ -68,10 +68,10 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
 
                 if (isOpen)
                 {
-                    // The flag is set even when RegistryDLL returns false, so a failed
-                    // registration is never retried, while this call still returns false.
+                    // The flag is set only when RegistryDLL succeeds, so a failed
+                    // registration is tried again on the next call.
                     isOpen = RegistryDLL();
-                    m_HasInitReader = true;
+                    m_HasInitReader = isOpen;
 
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TigerLockSDK), "初始化读卡设备成功");
                 }
