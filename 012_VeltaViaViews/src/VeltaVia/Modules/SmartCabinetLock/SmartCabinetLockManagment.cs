@@ -287,11 +287,11 @@ namespace VeltaVia.Modules.SmartCabinetLock
                         break;
                     case CabinetLockType.RF008QRLock:
                         retValue = RF008QRReaderSDK.CleanGuestHandCard();
-                        // RF008QR sends false here, unlike RF008 and RF009 in the clean path, and
+                        // RF008QR sends true here, like RF008 and RF009 in the clean path, but
                         // it has no read-back fallback.
                         if (!string.IsNullOrEmpty(retValue))
                         {
-                            DiPaiSocketSDK.OperDoor(retValue, false, false);
+                            DiPaiSocketSDK.OperDoor(retValue, true, false);
                         }
                         break;
                     case CabinetLockType.T57Lock:
@@ -668,7 +668,9 @@ namespace VeltaVia.Modules.SmartCabinetLock
                 }
             }
             catch
-            { }
+            {
+                bOk = false;
+            }
             return bOk;
         }
 
@@ -756,7 +758,9 @@ namespace VeltaVia.Modules.SmartCabinetLock
                 }
             }
             catch
-            { }
+            {
+                bOk = false;
+            }
             return bOk;
         }
 
