@@ -278,9 +278,9 @@ namespace VeltaVia.Modules.SmartDoorCardLock.SDK
             {
                 model.Message = "卡型号设置错误" + getGr.ToString();
             }
-            else if (getGr > 0)
+            else
             {
-                // Any other negative code leaves Message empty, and the model is still returned.
+                // Any other non-zero code sets a read failure message, and the model is still returned.
                 model.Message = "读取卡失败" + getGr.ToString();
             }
 
