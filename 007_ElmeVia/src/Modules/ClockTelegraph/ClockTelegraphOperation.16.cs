@@ -45,15 +45,16 @@ namespace ElmeVia.Modules.ClockTelegraph
                 // 光选技师
                 if (item.v_no_specify_guest_pk != null)
                 {
-                    // The technician fields may hold several pks joined by commas; a match on any
-                    // one replaces the whole field with the single new technician, dropping the
+                    // The technician fields may hold several pks joined by commas; a match
+                    // replaces only the old technician's entry with the new one, keeping the
                     // others.
                     strPropertyArr = item.v_no_specify_guest_pk.Split(',');
                     if (strPropertyArr.Contains(empModel.pk.ToString()))
                     {
-                        item.v_no_specify_guest_pk = newEmpModel.pk.ToString();
-                        item.v_no_specify_guest_no = newEmpModel.v_no;
-                        item.v_no_specify_guest_name = newEmpModel.v_name;
+                        int idx = Array.IndexOf(strPropertyArr, empModel.pk.ToString());
+                        item.v_no_specify_guest_pk = ReplaceListEntry(item.v_no_specify_guest_pk, idx, newEmpModel.pk.ToString());
+                        item.v_no_specify_guest_no = ReplaceListEntry(item.v_no_specify_guest_no, idx, newEmpModel.v_no);
+                        item.v_no_specify_guest_name = ReplaceListEntry(item.v_no_specify_guest_name, idx, newEmpModel.v_name);
                         isSuccess = true;
                         // If several slots or items match, the new technician's item key, service
                         // time and serve state end up from the last match; the state numbers 1 to
@@ -72,9 +73,10 @@ namespace ElmeVia.Modules.ClockTelegraph
                     strPropertyArr = item.v_specify_guest_pk.Split(',');
                     if (strPropertyArr.Contains(empModel.pk.ToString()))
                     {
-                        item.v_specify_guest_pk = newEmpModel.pk.ToString();
-                        item.v_specify_guest_no = newEmpModel.v_no;
-                        item.v_specify_guest_name = newEmpModel.v_name;
+                        int idx = Array.IndexOf(strPropertyArr, empModel.pk.ToString());
+                        item.v_specify_guest_pk = ReplaceListEntry(item.v_specify_guest_pk, idx, newEmpModel.pk.ToString());
+                        item.v_specify_guest_no = ReplaceListEntry(item.v_specify_guest_no, idx, newEmpModel.v_no);
+                        item.v_specify_guest_name = ReplaceListEntry(item.v_specify_guest_name, idx, newEmpModel.v_name);
                         isSuccess = true;
                         newEmpModel.i_type = 1;
                         newEmpModel.v_prestore_item_key = item.v_dishes_key;
@@ -91,9 +93,10 @@ namespace ElmeVia.Modules.ClockTelegraph
 
                     if (strPropertyArr.Contains(empModel.pk.ToString()))
                     {
-                        item.v_overtime_pk = newEmpModel.pk.ToString();
-                        item.v_overtime_no = newEmpModel.v_no;
-                        item.v_overtime_name = newEmpModel.v_name;
+                        int idx = Array.IndexOf(strPropertyArr, empModel.pk.ToString());
+                        item.v_overtime_pk = ReplaceListEntry(item.v_overtime_pk, idx, newEmpModel.pk.ToString());
+                        item.v_overtime_no = ReplaceListEntry(item.v_overtime_no, idx, newEmpModel.v_no);
+                        item.v_overtime_name = ReplaceListEntry(item.v_overtime_name, idx, newEmpModel.v_name);
                         isSuccess = true;
                         newEmpModel.i_type = 1;
                         newEmpModel.v_prestore_item_key = item.v_dishes_key;
@@ -109,9 +112,10 @@ namespace ElmeVia.Modules.ClockTelegraph
                     strPropertyArr = item.v_call_clock_pk.Split(',');
                     if (strPropertyArr.Contains(empModel.pk.ToString()))
                     {
-                        item.v_call_clock_pk = newEmpModel.pk.ToString();
-                        item.v_call_clock_no = newEmpModel.v_no;
-                        item.v_call_clock_name = newEmpModel.v_name;
+                        int idx = Array.IndexOf(strPropertyArr, empModel.pk.ToString());
+                        item.v_call_clock_pk = ReplaceListEntry(item.v_call_clock_pk, idx, newEmpModel.pk.ToString());
+                        item.v_call_clock_no = ReplaceListEntry(item.v_call_clock_no, idx, newEmpModel.v_no);
+                        item.v_call_clock_name = ReplaceListEntry(item.v_call_clock_name, idx, newEmpModel.v_name);
                         isSuccess = true;
                         newEmpModel.i_type = 1;
                         newEmpModel.v_prestore_item_key = item.v_dishes_key;
@@ -127,9 +131,10 @@ namespace ElmeVia.Modules.ClockTelegraph
                     strPropertyArr = item.v_select_clock_pk.Split(',');
                     if (strPropertyArr.Contains(empModel.pk.ToString()))
                     {
-                        item.v_select_clock_pk = newEmpModel.pk.ToString();
-                        item.v_select_clock_no = newEmpModel.v_no;
-                        item.v_select_clock_name = newEmpModel.v_name;
+                        int idx = Array.IndexOf(strPropertyArr, empModel.pk.ToString());
+                        item.v_select_clock_pk = ReplaceListEntry(item.v_select_clock_pk, idx, newEmpModel.pk.ToString());
+                        item.v_select_clock_no = ReplaceListEntry(item.v_select_clock_no, idx, newEmpModel.v_no);
+                        item.v_select_clock_name = ReplaceListEntry(item.v_select_clock_name, idx, newEmpModel.v_name);
                         isSuccess = true;
                         newEmpModel.i_type = 1;
                         newEmpModel.v_prestore_item_key = item.v_dishes_key;
@@ -144,9 +149,10 @@ namespace ElmeVia.Modules.ClockTelegraph
                     strPropertyArr = item.v_addbell_clock_pk.Split(',');
                     if (strPropertyArr.Contains(empModel.pk.ToString()))
                     {
-                        item.v_addbell_clock_pk = newEmpModel.pk.ToString();
-                        item.v_addbell_clock_no = newEmpModel.v_no;
-                        item.v_addbell_clock_name = newEmpModel.v_name;
+                        int idx = Array.IndexOf(strPropertyArr, empModel.pk.ToString());
+                        item.v_addbell_clock_pk = ReplaceListEntry(item.v_addbell_clock_pk, idx, newEmpModel.pk.ToString());
+                        item.v_addbell_clock_no = ReplaceListEntry(item.v_addbell_clock_no, idx, newEmpModel.v_no);
+                        item.v_addbell_clock_name = ReplaceListEntry(item.v_addbell_clock_name, idx, newEmpModel.v_name);
                         isSuccess = true;
                         newEmpModel.i_type = 1;
                         newEmpModel.v_prestore_item_key = item.v_dishes_key;
@@ -512,6 +518,24 @@ namespace ElmeVia.Modules.ClockTelegraph
             room.i_qingsao = 0;
             room.i_qingsao_time = 0;
             RoomInfoManager.Instance.UpdateRoomInfo(room);
+        }
+
+        /// <summary>
+        /// Replaces one entry of a comma list; falls back to the value alone when the entry is missing.
+        /// </summary>
+        private static string ReplaceListEntry(string list, int index, string value)
+        {
+            if (list == null)
+            {
+                return value;
+            }
+            string[] parts = list.Split(',');
+            if (index < 0 || index >= parts.Length)
+            {
+                return value;
+            }
+            parts[index] = value;
+            return string.Join(",", parts);
         }
     }
 }

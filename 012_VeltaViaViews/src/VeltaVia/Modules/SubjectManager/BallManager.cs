@@ -96,6 +96,8 @@ namespace VeltaVia.Modules.SubjectManager
         /// </summary>
         public static async void CheckStaffStatus()
         {
+            try
+            {
             // Staff are reloaded from storage on each pass, so changes made elsewhere are picked
             // up here. A null result skips the whole pass.
             StaffList = EmployeeManager.Instance.GetEmployeeInfoModelList();
@@ -149,6 +151,10 @@ namespace VeltaVia.Modules.SubjectManager
                     EmployeeManager.Instance.UpdateEmployeeInfo(staff);
                     EmpMcbManager.EmpSystemLoggerMessage(staff, null, "定时器刷新--" + message);
                 }
+            }
+            }
+            catch
+            {
             }
             // This is the method's only await, so all the work above runs synchronously before it.
             await Task.Delay(1);
@@ -253,12 +259,12 @@ namespace VeltaVia.Modules.SubjectManager
                     s = preItem.v_no_specify_guest_pk.Split(',');
                     if (s.Contains(orderEmp.pk.ToString()))
                     {
-                        // A matching slot is replaced as a whole by the single receiver. Example:
-                        // "12,15," with orderEmp 12 becomes "20", and 15 is no longer on that
-                        // slot.
-                        preItem.v_no_specify_guest_pk = watenEmp.pk.ToString();
-                        preItem.v_no_specify_guest_no = watenEmp.v_no;
-                        preItem.v_no_specify_guest_name = watenEmp.v_name;
+                        // Only the ordering staff's entry in a matching slot is replaced by the
+                        // receiver. Example: "12,15," with orderEmp 12 becomes "20,15,".
+                        int idx = Array.IndexOf(s, orderEmp.pk.ToString());
+                        preItem.v_no_specify_guest_pk = ReplaceListEntry(preItem.v_no_specify_guest_pk, idx, watenEmp.pk.ToString());
+                        preItem.v_no_specify_guest_no = ReplaceListEntry(preItem.v_no_specify_guest_no, idx, watenEmp.v_no);
+                        preItem.v_no_specify_guest_name = ReplaceListEntry(preItem.v_no_specify_guest_name, idx, watenEmp.v_name);
                         o = true;
                         watenEmp.i_type = 1;
                         watenEmp.v_prestore_item_key = preItem.v_dishes_key;
@@ -274,9 +280,10 @@ namespace VeltaVia.Modules.SubjectManager
                     s = preItem.v_specify_guest_pk.Split(',');
                     if (s.Contains(orderEmp.pk.ToString()))
                     {
-                        preItem.v_specify_guest_pk = watenEmp.pk.ToString();
-                        preItem.v_specify_guest_no = watenEmp.v_no;
-                        preItem.v_specify_guest_name = watenEmp.v_name;
+                        int idx = Array.IndexOf(s, orderEmp.pk.ToString());
+                        preItem.v_specify_guest_pk = ReplaceListEntry(preItem.v_specify_guest_pk, idx, watenEmp.pk.ToString());
+                        preItem.v_specify_guest_no = ReplaceListEntry(preItem.v_specify_guest_no, idx, watenEmp.v_no);
+                        preItem.v_specify_guest_name = ReplaceListEntry(preItem.v_specify_guest_name, idx, watenEmp.v_name);
                         o = true;
                         watenEmp.i_type = 1;
                         watenEmp.v_prestore_item_key = preItem.v_dishes_key;
@@ -289,9 +296,10 @@ namespace VeltaVia.Modules.SubjectManager
                     s = preItem.v_overtime_pk.Split(',');
                     if (s.Contains(orderEmp.pk.ToString()))
                     {
-                        preItem.v_overtime_pk = watenEmp.pk.ToString();
-                        preItem.v_overtime_no = watenEmp.v_no;
-                        preItem.v_overtime_name = watenEmp.v_name;
+                        int idx = Array.IndexOf(s, orderEmp.pk.ToString());
+                        preItem.v_overtime_pk = ReplaceListEntry(preItem.v_overtime_pk, idx, watenEmp.pk.ToString());
+                        preItem.v_overtime_no = ReplaceListEntry(preItem.v_overtime_no, idx, watenEmp.v_no);
+                        preItem.v_overtime_name = ReplaceListEntry(preItem.v_overtime_name, idx, watenEmp.v_name);
                         o = true;
                         watenEmp.i_type = 1;
                         watenEmp.v_prestore_item_key = preItem.v_dishes_key;
@@ -304,9 +312,10 @@ namespace VeltaVia.Modules.SubjectManager
                     s = preItem.v_call_clock_pk.Split(',');
                     if (s.Contains(orderEmp.pk.ToString()))
                     {
-                        preItem.v_call_clock_pk = watenEmp.pk.ToString();
-                        preItem.v_call_clock_no = watenEmp.v_no;
-                        preItem.v_call_clock_name = watenEmp.v_name;
+                        int idx = Array.IndexOf(s, orderEmp.pk.ToString());
+                        preItem.v_call_clock_pk = ReplaceListEntry(preItem.v_call_clock_pk, idx, watenEmp.pk.ToString());
+                        preItem.v_call_clock_no = ReplaceListEntry(preItem.v_call_clock_no, idx, watenEmp.v_no);
+                        preItem.v_call_clock_name = ReplaceListEntry(preItem.v_call_clock_name, idx, watenEmp.v_name);
                         o = true;
                         watenEmp.i_type = 1;
                         watenEmp.v_prestore_item_key = preItem.v_dishes_key;
@@ -319,9 +328,10 @@ namespace VeltaVia.Modules.SubjectManager
                     s = preItem.v_select_clock_pk.Split(',');
                     if (s.Contains(orderEmp.pk.ToString()))
                     {
-                        preItem.v_select_clock_pk = watenEmp.pk.ToString();
-                        preItem.v_select_clock_no = watenEmp.v_no;
-                        preItem.v_select_clock_name = watenEmp.v_name;
+                        int idx = Array.IndexOf(s, orderEmp.pk.ToString());
+                        preItem.v_select_clock_pk = ReplaceListEntry(preItem.v_select_clock_pk, idx, watenEmp.pk.ToString());
+                        preItem.v_select_clock_no = ReplaceListEntry(preItem.v_select_clock_no, idx, watenEmp.v_no);
+                        preItem.v_select_clock_name = ReplaceListEntry(preItem.v_select_clock_name, idx, watenEmp.v_name);
                         o = true;
                         watenEmp.i_type = 1;
                         watenEmp.v_prestore_item_key = preItem.v_dishes_key;
@@ -334,9 +344,10 @@ namespace VeltaVia.Modules.SubjectManager
                     s = preItem.v_addbell_clock_pk.Split(',');
                     if (s.Contains(orderEmp.pk.ToString()))
                     {
-                        preItem.v_addbell_clock_pk = watenEmp.pk.ToString();
-                        preItem.v_addbell_clock_no = watenEmp.v_no;
-                        preItem.v_addbell_clock_name = watenEmp.v_name;
+                        int idx = Array.IndexOf(s, orderEmp.pk.ToString());
+                        preItem.v_addbell_clock_pk = ReplaceListEntry(preItem.v_addbell_clock_pk, idx, watenEmp.pk.ToString());
+                        preItem.v_addbell_clock_no = ReplaceListEntry(preItem.v_addbell_clock_no, idx, watenEmp.v_no);
+                        preItem.v_addbell_clock_name = ReplaceListEntry(preItem.v_addbell_clock_name, idx, watenEmp.v_name);
                         o = true;
                         watenEmp.i_type = 1;
                         watenEmp.v_prestore_item_key = preItem.v_dishes_key;
@@ -388,6 +399,24 @@ namespace VeltaVia.Modules.SubjectManager
                     }
 
                     return o;
+        }
+
+        /// <summary>
+        /// Replaces one entry of a comma list; falls back to the value alone when the entry is missing.
+        /// </summary>
+        private static string ReplaceListEntry(string list, int index, string value)
+        {
+            if (list == null)
+            {
+                return value;
+            }
+            string[] parts = list.Split(',');
+            if (index < 0 || index >= parts.Length)
+            {
+                return value;
+            }
+            parts[index] = value;
+            return string.Join(",", parts);
         }
 
         /// <summary>
