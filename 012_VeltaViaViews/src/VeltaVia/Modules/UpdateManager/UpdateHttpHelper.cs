@@ -75,21 +75,21 @@ namespace VeltaVia.Modules.UpdateManager
 
             // Sends with ishttps=false so the body goes out as form data, not JSON.
             string result = HttpPostRequest(url, strRefRequestData, false, null);
-            // A failed request returns text starting with "newErr" rather than null, which passes
-            // this check and reaches the JSON parse below.
+            // A failed request returns text starting with "newErr" rather than null; that text
+            // yields null here and never reaches the JSON parse below.
             if (result != null && result.Length > 0)
             {
-                if (result.ToLower().Contains("bad request"))
+                if (result.StartsWith("newErr") || result.ToLower().Contains("bad request"))
                 {
                     return null;
                 }
 
-                // The direct cast throws if the reply is not a JSON object, including the "newErr"
-                // error text; this method does not catch it.
+                // The direct cast throws if the reply is not a JSON object; this method does not
+                // catch it.
                 Newtonsoft.Json.Linq.JObject reJson = (Newtonsoft.Json.Linq.JObject)JsonConvert.DeserializeObject(result);
-                // Only a reply whose "success" is the JSON true value (ToString gives "true")
+                // Only a reply whose "success" is the JSON true value (ToString gives "True")
                 // yields a model; any other reply returns null.
-                if (reJson != null && reJson["success"] != null && reJson["success"].ToString() == "true")
+                if (reJson != null && reJson["success"] != null && string.Equals(reJson["success"].ToString(), "true", StringComparison.OrdinalIgnoreCase))
                 {
                     svModel = JsonConvert.DeserializeObject<ServerVersionModel>(reJson["retData"].ToString());
                 }
