@@ -233,18 +233,18 @@ namespace VeltaVia.UpClockReport
                             decimal staffGiftCount = 0m;
                             decimal staffCommission = 0m;
                             List<emp_commission_record> goodsRecords = placeOrderEmpComsRecord.Where((emp_commission_record r) => (int?)r.i_staff_pk == model.i_staff_pk).ToList<emp_commission_record>();
-                            // After this grouping each goods pk appears once, so the sums below
-                            // add up only the first record of each goods item, not all of its
-                            // records. Example: two records for one item with amounts 2 and 3
-                            // report an amount of 2.
-                            goodsRecords = (from r in goodsRecords
+                            // After this grouping each goods pk appears once in distinctGoods,
+                            // while the sums below add up all of the staff's records for that
+                            // item. Example: two records for one item with amounts 2 and 3
+                            // report an amount of 5.
+                            List<emp_commission_record> distinctGoods = (from r in goodsRecords
                             group r by r.i_goods_pk into g
                             select g.FirstOrDefault<emp_commission_record>()).ToList<emp_commission_record>();
                             if (goodsRecords != null)
                             {
                                 if (goodsRecords.Count != 0)
                                 {
-                                    foreach (emp_commission_record goodsRecord in goodsRecords)
+                                    foreach (emp_commission_record goodsRecord in distinctGoods)
                                     {
                                         emp_commission_record goods = goodsRecord;
                                         BillsReceiptItemModel itemModel = new BillsReceiptItemModel();
