@@ -145,15 +145,15 @@ namespace VeltaVia.Views.ViewTest
             LogHelper.WriteInfoLog(typeof(TestView), "单据查询：单击查询");
             try
             {
-                // The date check and the time check are separate, so a range from yesterday 22:00
-                // to today 06:00 is refused because the start time is later than the end time,
-                // even though the full start is earlier than the full end.
+                // The time check applies only when both dates fall on the same day, so a range from
+                // yesterday 22:00 to today 06:00 is accepted.
                 if (dtpStartDate.SelectedDateTime > dtpEndDate.SelectedDateTime)
                 {
                     MessageBoxHelper.ShowMessage("结束日期必须大于或等于开始日期");
                     return;
                 }
-                if(dtpStartTime.SelectedDateTime > dtpEndTime.SelectedDateTime)
+                if(dtpStartDate.SelectedDateTime.Date == dtpEndDate.SelectedDateTime.Date
+                    && string.CompareOrdinal(dtpStartTime.SelectedDateTime.ToString("HH:mm"), dtpEndTime.SelectedDateTime.ToString("HH:mm")) > 0)
                 {
                     MessageBoxHelper.ShowMessage("结束时间必须大于或等于开始时间");
                     return;

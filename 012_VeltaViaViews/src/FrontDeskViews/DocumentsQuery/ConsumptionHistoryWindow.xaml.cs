@@ -777,15 +777,14 @@ namespace VeltaVia.Views.FrontDeskViews.DocumentsQuery
                 this.BillOrderModelLists.Clear();
                 // Date and time are checked separately because the query range is built from the
                 // date part of the date pickers and the time part of the time pickers. A start
-                // time later than the end time is refused even when the end date is several days
-                // after the start date.
+                // time later than the end time is refused only when both dates are the same day.
                 if (dtpStartDate.SelectedDateTime > dtpEndDate.SelectedDateTime)
                 {
                     MessageBoxHelper.Alert("结束日期应该大于开始日期!", "提示");
                     return;
                 }
 
-                if (dtpStartTime.SelectedDateTime > dtpEndTime.SelectedDateTime)
+                if (dtpStartDate.SelectedDateTime.Date == dtpEndDate.SelectedDateTime.Date && dtpStartTime.SelectedDateTime.TimeOfDay > dtpEndTime.SelectedDateTime.TimeOfDay)
                 {
                     MessageBoxHelper.Alert("开始时间应该小于结束日期!", "提示");
                     return;

@@ -345,13 +345,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.Recheckout
             try
             {
                 // Dates and times are compared separately. A start time of 22:00 with an end time
-                // of 06:00 is rejected even when the dates differ.
+                // of 06:00 is rejected only when both dates are the same day.
                 if (dtpStartDate.SelectedDateTime > dtpEndDate.SelectedDateTime)
                 {
                     MessageBoxHelper.ShowAndAutoHide("开始日期不能大于截至日期！");
                     return;
                 }
-                if (dtpStartTime.SelectedDateTime > dtpEndTime.SelectedDateTime)
+                if (dtpStartDate.SelectedDateTime.Date == dtpEndDate.SelectedDateTime.Date && dtpStartTime.SelectedDateTime.TimeOfDay > dtpEndTime.SelectedDateTime.TimeOfDay)
                 {
 
                     MessageBoxHelper.ShowAndAutoHide("开始时间不能大于截至时间！");
