@@ -16,7 +16,7 @@ namespace Zenraren.Tests.GalroRel
 		}
 
 		// 16-bit stereo PCM at 8000 Hz; extra chunks and fmt bytes are put in when asked.
-		private void WriteWav(short[] samples, bool listBeforeFmt, int fmtExtra)
+		private void WriteWav(short[] samples, bool listBeforeFmt, int fmtExtra, byte[] beforeData = null)
 		{
 			using (BinaryWriter w = new BinaryWriter(File.Create(path)))
 			{
@@ -38,6 +38,7 @@ namespace Zenraren.Tests.GalroRel
 				w.Write((short)4);
 				w.Write((short)16);
 				w.Write(new byte[fmtExtra]);
+				if (beforeData != null) w.Write(beforeData);
 				w.Write(Encoding.ASCII.GetBytes("data"));
 				w.Write(samples.Length * 2);
 				foreach (short s in samples) w.Write(s);
@@ -80,6 +81,24 @@ namespace Zenraren.Tests.GalroRel
 			{
 				Assert.Equal(8000 * 4, r.AverageBytesPerSecond);
 				Assert.Equal(12 + 14 + 26 + 8, r.DataStart);
+				byte[] data = new byte[4];
+				Assert.Equal(4, r.GetDataBytes(ref data, 0, 4));
+				Assert.Equal(new byte[] { 5, 0, 6, 0 }, data);
+			}
+		}
+
+		// An odd-sized chunk between fmt and data whose body holds the text "data": the reader
+		// skips the body and its pad byte and finds the real data chunk.
+		[Fact]
+		public void ReaderSkipsChunkBodiesBeforeData()
+		{
+			byte[] junk = Encoding.ASCII.GetBytes("junk\x07\0\0\0data\x02\0\0\0");
+			WriteWav(new short[] { 5, 6 }, false, 0, junk);
+
+			using (RiffWaveReader r = new RiffWaveReader(path))
+			{
+				Assert.Equal(12 + 24 + 16 + 8, r.DataStart);
+				Assert.Equal(4, r.DataLength);
 				byte[] data = new byte[4];
 				Assert.Equal(4, r.GetDataBytes(ref data, 0, 4));
 				Assert.Equal(new byte[] { 5, 0, 6, 0 }, data);

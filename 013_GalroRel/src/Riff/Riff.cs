@@ -325,7 +325,12 @@ namespace GalroRel.Riff
 
 				// Find the data chunk if we can.
 				//--------------------------------
-				do { } while (m_Stream.Position < m_Stream.Length && Next4chars(m_Reader) != "data");
+				while (m_Stream.Position < m_Stream.Length && Next4chars(m_Reader) != "data")
+				{
+					int cbChunk = m_Reader.ReadInt32();
+
+					m_Stream.Position += cbChunk + (cbChunk & 1);	// chunk bodies are padded to an even length
+				}
 
 				// Reaching the end means no "data" id was seen within the stream.
 				if (m_Stream.Position >= m_Stream.Length)
