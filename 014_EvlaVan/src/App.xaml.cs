@@ -209,7 +209,7 @@ namespace EvlaVan
                     // catch ends this copy.
                     processStartInfo.Verb = "runas";
                     System.Diagnostics.Process.Start(processStartInfo);
-                    System.Windows.Forms.Application.Exit();
+                    Application.Current.Shutdown();
                 }
                 catch
                 {
