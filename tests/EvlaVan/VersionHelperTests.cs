@@ -30,6 +30,13 @@ namespace Zenraren.Tests.EvlaVan
 			Assert.False(VersionHelper.CompareVersion("5.0.9.3", "5.0.10.1"));
 		}
 
+		// The server's version equal to the client's asks for no update.
+		[Fact]
+		public void CompareVersion_EqualVersionMeansNoUpdate()
+		{
+			Assert.False(VersionHelper.CompareVersion("5.0.9.3", "5.0.9.3"));
+		}
+
 		[Fact]
 		public void CompareVersion_EmptyVersionMeansNoUpdate()
 		{

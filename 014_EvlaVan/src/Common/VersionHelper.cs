@@ -179,9 +179,9 @@ namespace EvlaVan.Common
 
                 Version nversion = new Version(new_version);
                 Version oversion = new Version(old_version);
-                // Equal versions also return true, and parts compare numerically: "5.0.10" beats
+                // Equal versions return false, and parts compare numerically: "5.0.10" beats
                 // "5.0.9", and "5.0" counts as lower than "5.0.0".
-                if (nversion >= oversion)//是否需要更新
+                if (nversion > oversion)//是否需要更新
                 {
                     return true;
                 }

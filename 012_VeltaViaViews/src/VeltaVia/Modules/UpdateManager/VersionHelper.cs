@@ -240,7 +240,7 @@ namespace VeltaVia.Modules.UpdateManager
                 // caller.
                 Version new_v = new Version(new_version);
                 Version old_v = new Version(old_version);
-                if (new_v >= old_v) return true;
+                if (new_v > old_v) return true;
                 return false;
             }
             catch (Exception ex)
