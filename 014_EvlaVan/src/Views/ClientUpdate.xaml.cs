@@ -254,6 +254,7 @@ namespace EvlaVan.Views
                         }
                     }
                     Thread.Sleep(2000);
+                    bool allMoved = true;
                     foreach (var item in allFiles)
                     {
                         try
@@ -341,10 +342,14 @@ namespace EvlaVan.Views
                         }
                         catch 
                         { 
+                            allMoved = false;
                         }
                     }
-                    VersionHelper.WriteIniFile("Info", "ver", svrVersion);
-                    VersionHelper.WriteIniFile("Info", "time", System.DateTime.Now.ToString("yyyy-MM-dd"));
+                    if (allMoved)
+                    {
+                        VersionHelper.WriteIniFile("Info", "ver", svrVersion);
+                        VersionHelper.WriteIniFile("Info", "time", System.DateTime.Now.ToString("yyyy-MM-dd"));
+                    }
                     VersionHelper.WriteIniFile("Other", "ignoreversion", "");
 
                     VersionHelper.OperateWindowsServer(true);
