@@ -61,11 +61,13 @@ namespace EvlaVan.Views
 
                 try
                 {
+                    string versionServer = getServerVersion();
+                    string versionClient = getClientVersion();
+                    string logHtml = softVersionModel != null && !string.IsNullOrEmpty(versionServer) ? getWebClient(softVersionModel.update_log_url) : "";
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(
                     () =>
                     {
 
-                        string versionServer = getServerVersion();
                         if (softVersionModel == null || string.IsNullOrEmpty(versionServer))
                         {
                             txtDes.Text = "无法连接到网络，请稍后重试！";
@@ -74,7 +76,6 @@ namespace EvlaVan.Views
                             return;
                         }
 
-                        string versionClient = getClientVersion();
                         this.lblMsg.Visibility = Visibility.Visible;
 
                         this.lblMsg.Content = "当前版本：V" + versionClient;
@@ -100,7 +101,7 @@ namespace EvlaVan.Views
                             return;
                         }
 
-                        if (clientVersionModel.ignoreversion == versionServer)
+                        if (clientVersionModel != null && clientVersionModel.ignoreversion == versionServer)
                         {
                             txtDes.Text = "最新版" + versionServer + "\r\n";
                             txtDes.Text += "该版本已经忽略更新，没有检测到更新的版本需要升级";
@@ -111,7 +112,7 @@ namespace EvlaVan.Views
                         }
 
                         string descUrl = softVersionModel.update_log_url;
-                        string html = getWebClient(descUrl);
+                        string html = logHtml;
 
                         lbVersion.Content = "最新版本：V" + versionServer;
 
@@ -198,7 +199,11 @@ namespace EvlaVan.Views
         {
             var wc = new WebClient();
             wc.DownloadProgressChanged += (sender, e) => updateProcess(e.BytesReceived, e.TotalBytesToReceive);
-            wc.DownloadDataCompleted += (sender, e) => downloadFile(e.Result);
+            wc.DownloadDataCompleted += (sender, e) =>
+            {
+                if (e.Error == null && !e.Cancelled)
+                    downloadFile(e.Result);
+            };
             wc.DownloadDataAsync(new Uri(url));
         }
 
@@ -361,6 +366,7 @@ namespace EvlaVan.Views
                 System.Threading.Thread.Sleep(2000);
 
 
+                bool moveFailed = false;
                 foreach (var item in files)
                 {
                     try
@@ -430,13 +436,16 @@ namespace EvlaVan.Views
                     }
                     catch
                     {
-
+                        moveFailed = true;
                     }
 
                 }
 
-                VersionHelper.WriteIniFile("Info", "ver", softVersionModel.newest_version);
-                VersionHelper.WriteIniFile("Info", "time", DateTime.Now.ToString("yyyy-MM-dd"));
+                if (!moveFailed)
+                {
+                    VersionHelper.WriteIniFile("Info", "ver", softVersionModel.newest_version);
+                    VersionHelper.WriteIniFile("Info", "time", DateTime.Now.ToString("yyyy-MM-dd"));
+                }
 
                 VersionHelper.WriteIniFile("Other", "ignoreversion", "");
 
