@@ -19,8 +19,16 @@ namespace QuaviNex.Common
             // or explicit layout.
             int size = Marshal.SizeOf(obj);
             byte[] bytes = new byte[size];
-            IntPtr structPtr = Marshal.UnsafeAddrOfPinnedArrayElement(bytes, 0);
-            Marshal.StructureToPtr(obj, structPtr, true);
+            GCHandle handle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
+            try
+            {
+                IntPtr structPtr = Marshal.UnsafeAddrOfPinnedArrayElement(bytes, 0);
+                Marshal.StructureToPtr(obj, structPtr, true);
+            }
+            finally
+            {
+                handle.Free();
+            }
             return bytes;
         }
 
@@ -34,8 +42,16 @@ namespace QuaviNex.Common
         {
             // buff must hold at least Marshal.SizeOf(typ) bytes, and typ must have a marshalable
             // layout.
-            IntPtr bytesPtr = Marshal.UnsafeAddrOfPinnedArrayElement(buff, 0);
-            return Marshal.PtrToStructure(bytesPtr, typ);
+            GCHandle handle = GCHandle.Alloc(buff, GCHandleType.Pinned);
+            try
+            {
+                IntPtr bytesPtr = Marshal.UnsafeAddrOfPinnedArrayElement(buff, 0);
+                return Marshal.PtrToStructure(bytesPtr, typ);
+            }
+            finally
+            {
+                handle.Free();
+            }
         }
 
         /// <summary>
