@@ -39,6 +39,8 @@ namespace QuaviNex.Common
                 retStr = "地理未知";
                 bFind = false;
             }
+            watcher.Stop();
+            watcher.Dispose();
             LogHelper.WriteInfoLog(typeof(LocationHelper), retStr);
             return bFind;
         }
