@@ -78,16 +78,21 @@ namespace QuaviNex.Common
         {
             //声明DataTable用于获取数据
             System.Data.DataTable myDataTable = null;
-            // The exact type name is compared, so a subclass of either type is not recognised.
-            if ("System.Data.DataTable".Equals(myDataGridView.DataSource.GetType().ToString()))
+            // A BindingSource is resolved to its list, and subclasses of either type are recognised.
+            object dataSource = myDataGridView.DataSource;
+            if (dataSource is BindingSource)
             {
-                myDataTable = (System.Data.DataTable)myDataGridView.DataSource;
+                dataSource = ((BindingSource)dataSource).List;
             }
-            else if ("System.Data.DataView".Equals(myDataGridView.DataSource.GetType().ToString()))
+            if (dataSource is System.Data.DataTable)
+            {
+                myDataTable = (System.Data.DataTable)dataSource;
+            }
+            else if (dataSource is DataView)
             {
                 // ToTable copies only the rows visible through the view, in its sort order, so the
                 // export matches what the grid shows.
-                myDataTable = ((DataView)myDataGridView.DataSource).ToTable();
+                myDataTable = ((DataView)dataSource).ToTable();
             }
 
             strMsg = "";
@@ -167,13 +172,18 @@ namespace QuaviNex.Common
             //声明DataTable用于获取数据
             System.Data.DataTable myDataTable = null;
             // Same export as the DataGridViewX overload, for a standard grid.
-            if ("System.Data.DataTable".Equals(myDataGridView.DataSource.GetType().ToString()))
+            object dataSource = myDataGridView.DataSource;
+            if (dataSource is BindingSource)
             {
-                myDataTable = (System.Data.DataTable)myDataGridView.DataSource;
+                dataSource = ((BindingSource)dataSource).List;
             }
-            else if ("System.Data.DataView".Equals(myDataGridView.DataSource.GetType().ToString()))
+            if (dataSource is System.Data.DataTable)
             {
-                myDataTable = ((DataView)myDataGridView.DataSource).ToTable();
+                myDataTable = (System.Data.DataTable)dataSource;
+            }
+            else if (dataSource is DataView)
+            {
+                myDataTable = ((DataView)dataSource).ToTable();
             }
 
             strMsg = "";
