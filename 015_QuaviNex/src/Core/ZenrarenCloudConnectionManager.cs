@@ -179,11 +179,18 @@ namespace QuaviNex.Core
                 return result;
             }
 
-            var v = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(returnHtmlStr);
+            Newtonsoft.Json.Linq.JObject v = null;
+            try
+            {
+                v = Newtonsoft.Json.JsonConvert.DeserializeObject(returnHtmlStr) as Newtonsoft.Json.Linq.JObject;
+            }
+            catch (Newtonsoft.Json.JsonException)
+            {
+            }
 
             // Success only when errcode reads "0". Otherwise msg takes the server's errmsg if
             // present, or stays empty.
-            if (v != null && v["errcode"].ToString() == "0")
+            if (v != null && v["errcode"] != null && v["errcode"].ToString() == "0")
             {
                 msg = "用户反馈信息提交成功，谢谢您的宝贵意见！";
                 result = true;
