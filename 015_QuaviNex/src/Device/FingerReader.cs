@@ -456,7 +456,12 @@ namespace QuaviNex.Device
             zkfp2.DBClear(mHDBCacheHandle);
             // This replaces the merge buffer with the decoded template. The single list entry
             // added below lets IdentifyFingerprintsInDB get past its empty check.
-            m_szBase64 = zkfp2.Base64ToBlob(strFingerprintBase64);
+            Byte[] blob = zkfp2.Base64ToBlob(strFingerprintBase64);
+            if (blob == null)
+            {
+                return;
+            }
+            m_szBase64 = blob;
             m_listStrFingerprintBase64.Add(strFingerprintBase64);
 
             LogHelper.WriteInfoLog(typeof(FingerReader), "Please press your finger!");
