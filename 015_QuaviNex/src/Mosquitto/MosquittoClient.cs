@@ -191,16 +191,15 @@ namespace QuaviNex.Mosquitto
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void mqtt_OnMessage(IMosquitto mqtt, Message message)
         {
-            // A retained message is answered by publishing an empty, non-retained payload to the
-            // configured topic and is not passed on to the message delegate. Messages on other
-            // topics still trigger this publish to arguments.Topic.
+            // A retained message is answered by publishing an empty, retained payload to the
+            // message's own topic and is not passed on to the message delegate.
             if (message.Retain)
             {
                 ushort num = 0;
                 // Encoding an empty string gives a zero-length array in any encoding, so the
                 // choice of Unicode has no effect here.
                 byte[] bytes = System.Text.Encoding.Unicode.GetBytes("");
-                mqtt.Publish(ref num, arguments.Topic, bytes, arguments.Qos, false);
+                mqtt.Publish(ref num, message.Topic, bytes, arguments.Qos, true);
             }
             else
             {
