@@ -701,6 +701,10 @@ namespace BelleRa.AiShouYinPayment
                 barCodePayResultInfo.is_pay_success = success;
                 barCodePayResultInfo.return_msg = return_msg;
                 barCodePayResultInfo.result_code = result_code;
+                if (timeOut == true)
+                {
+                    barCodePayResultInfo.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
+                }
                 //如果不是退款查询，则调用的一般退款信息，否则则调用退款查询的信息
                 if (isRefundQuery == false)
                 {

@@ -569,6 +569,10 @@ namespace BelleRa.CaiKeDuoPayment
                 barCodePayResult.is_pay_success = IsPayment;
                 barCodePayResult.return_msg = return_msg;
                 barCodePayResult.result_code = result_code;
+                if (IsTimeout)
+                {
+                    barCodePayResult.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
+                }
 
                 //解析返回的订单退款数据
                 if (IsPaymentQuery == false)

@@ -583,6 +583,10 @@ namespace BelleRa.FuXiaoManPayment
                 barCodePayResultInfo.is_pay_success = is_pay_success;
                 barCodePayResultInfo.return_msg = return_msg;
                 barCodePayResultInfo.result_code = result_code;
+                if (isTimeOut)
+                {
+                    barCodePayResultInfo.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
+                }
                 // Refund details come from the refund reply when no polling ran, otherwise from
                 // the last refund query. pay_type is copied from the request, not from the reply.
                 if (false == isRefundQuery)

@@ -598,6 +598,10 @@ namespace BelleRa.FuYouPayment
                 barCodePayResult.is_pay_success = isSuccess;
                 barCodePayResult.return_msg = return_msg;
                 barCodePayResult.result_code = result_code;
+                if (timeOut)
+                {
+                    barCodePayResult.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
+                }
 
                 // When polling ran, refund details come from the last refund-query reply, and may
                 // stay empty if every query failed.

@@ -628,6 +628,10 @@ namespace BelleRa.HaiKeTongRongPayment
                 payResult.is_pay_success = isRefundSuccess;
                 payResult.return_msg = result_msg;
                 payResult.result_code = result_code;
+                if (isTimeOut)
+                {
+                    payResult.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
+                }
 
                 // The order fields come from whichever response carried the final status, as in
                 // the barcode payment path.

@@ -646,6 +646,10 @@ namespace BelleRa.KaiDianBaoPayment
                 barCodePayResultInfo.is_pay_success = bFlag;
                 barCodePayResultInfo.return_msg = strReturnMsg;
                 barCodePayResultInfo.result_code = strResultCode;
+                if (bIsTimeOut)
+                {
+                    barCodePayResultInfo.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
+                }
 
                 // After polling, only the query response supplies details. The original refund
                 // response is not used.

@@ -600,6 +600,10 @@ namespace BelleRa.LaKaLaPayment
                 barCodePayResult.is_pay_success = isPaySuccess;
                 barCodePayResult.return_msg = returnMsg;
                 barCodePayResult.result_code = responseCode;
+                if (payTimeOut)
+                {
+                    barCodePayResult.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
+                }
 
                 // Reports the refund reply's fields unless polling decided the outcome. In that
                 // case the query reply's total amount is reported instead of the refunded amount.

@@ -462,6 +462,8 @@ namespace BelleRa.LeShuaPayment
 				barCodePayResultInfo.is_pay_success = payResult;
 				barCodePayResultInfo.return_msg = return_msg;
 				barCodePayResultInfo.result_code = result_code;
+				if (refundResult)
+					barCodePayResultInfo.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
 				// The parsed fields come from the refund response or from the refund query,
 				// following the path that was taken. pay_type always comes from the request,
 				// because refund replies carry no pay channel.

@@ -657,6 +657,10 @@ namespace BelleRa.ShengFuTongPayment
                 barCodePayResultInfo.is_pay_success = isPaySuccess;
                 barCodePayResultInfo.return_msg = return_msg;
                 barCodePayResultInfo.result_code = result_code;
+                if (pollingQueryPayingResultTimeOut)
+                {
+                    barCodePayResultInfo.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
+                }
                 // The fields come from the initial refund reply unless polling ran. In that case
                 // they come only from the last refund query, and stay empty if no query returned.
                 if (!isPaymentRefundQuery)

@@ -548,6 +548,10 @@ namespace BelleRa.WangPuGuanJiaPayment
                 payRefundResultInfo.is_pay_success = isSuccessful;
                 payRefundResultInfo.return_msg = return_msg;
                 payRefundResultInfo.result_code = result_code;
+                if (timeOut)
+                {
+                    payRefundResultInfo.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
+                }
                 
                 // pay_type is overwritten with the caller's m_pay_type after parsing, so the
                 // platform's payway_code is ignored for refunds.

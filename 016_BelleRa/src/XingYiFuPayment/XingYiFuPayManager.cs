@@ -517,6 +517,10 @@ namespace BelleRa.XingYiFuPayment
                 barCodePayResultInfo.is_pay_success = is_success;
                 barCodePayResultInfo.return_msg = return_msg;
                 barCodePayResultInfo.result_code = result_code;
+                if (timeOut)
+                {
+                    barCodePayResultInfo.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
+                }
 
                 if (!isRepeat)
                 {

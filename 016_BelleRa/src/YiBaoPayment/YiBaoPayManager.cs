@@ -554,6 +554,10 @@ namespace BelleRa.YiBaoPayment
                 refundResult.is_pay_success = is_pay_success;
                 refundResult.return_msg = return_msg;
                 refundResult.result_code = resultCode;
+                if (timeOut)
+                {
+                    refundResult.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
+                }
                 // is_refund_query picks the source for the channel fields. pay_type always comes
                 // from the request, because refund replies carry no channel.
                 if (is_refund_query == false)

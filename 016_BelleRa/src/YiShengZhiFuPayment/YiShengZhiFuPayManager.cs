@@ -520,6 +520,10 @@ namespace BelleRa.YiShengZhiFuPayment
                 barCodePayRefundResultInfo.is_pay_success = is_success;
                 barCodePayRefundResultInfo.return_msg = return_msg;
                 barCodePayRefundResultInfo.result_code = result_code;
+                if (isTimeOut)
+                {
+                    barCodePayRefundResultInfo.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
+                }
 
                 if (!isPaymentQuery)
                 {

@@ -442,7 +442,7 @@ namespace BelleRa.ZhangYinPayment
                         case "0002":     //等待用户补录或确认
                             refeundQuerySuccess = true;
                             // While a refund is pending, the refund query is polled. timeOut is
-                            // set there but is not passed on in the reported result.
+                            // set there and passed on in the reported result.
                             paymentRefund = PollingRefundQueryPaymentResult(payRefundInfo.m_paymentInfo,out payRefundQueryResult,out return_msg, out timeOut);
                             break;
                         default:
@@ -487,6 +487,10 @@ namespace BelleRa.ZhangYinPayment
                 payRefundResultInfo.is_pay_success = payResultSuccess;
                 payRefundResultInfo.return_msg = return_msg;
                 payRefundResultInfo.result_code = result_code;
+                if (timeOut)
+                {
+                    payRefundResultInfo.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
+                }
                 if (!refeundQuerySuccess)
                 {
                     if (null != payRefundReturnInfo)
