@@ -90,6 +90,7 @@ namespace BelleRa.AnHuiNongJinPay
                 catch (Exception exception2)
                 {
                     LogHelper.WriteErrorLog(typeof(AHNongJinPaymentAPI), "Error:" + exception2.Message, exception2);
+                    dictionary = new Dictionary<string, string> { { "status", "EXCEPTION" }, { "message", str5 } };
                 }
                 // The second log entry repeats the request together with the reply, pairing the
                 // two in one entry.
