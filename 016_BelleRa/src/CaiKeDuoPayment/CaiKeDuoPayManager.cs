@@ -496,8 +496,8 @@ namespace BelleRa.CaiKeDuoPayment
                     //退款状态(Accepted--已受理;Requested--已请求;Success--退款成功;Failure--退款失败;Refused--已拒绝)
                     string status = payRefundReturnInfo.status;
 
-                    // Statuses not listed, including "Success", leave IsPayment false and so fall
-                    // into the failure branch below.
+                    // Statuses not listed leave IsPayment false and so fall into the failure
+                    // branch below.
                     switch (status)
                     {
                         case "Accepted":
@@ -508,6 +508,7 @@ namespace BelleRa.CaiKeDuoPayment
                             IsPayment = PollingQueryCaiKeDuoBankPaymentRefundResult(payRefundInfo, refundTraceNO, out payQueryReturnInfo, out return_msg, out IsTimeout);
                             break;
                         case "Requested":
+                        case "Success":
                             IsPayment = true;
                             break;
                         case "Refused":
@@ -600,7 +601,7 @@ namespace BelleRa.CaiKeDuoPayment
 
         /// <summary>
         /// Polls the refund query up to 15 times, 5 s apart. The query is built from
-        /// payRefundInfo's own fields. Only "Requested" returns true.
+        /// payRefundInfo's own fields. Only "Requested" or "Success" returns true.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool PollingQueryCaiKeDuoBankPaymentRefundResult(PayRefundInfo payRefundInfo,
@@ -636,11 +637,12 @@ namespace BelleRa.CaiKeDuoPayment
                         return_msg = payQueryResult.error_msg;
                     }
 
-                    // "Success" and "Failure" are not listed, so they go to the default branch.
+                    // "Failure" is not listed, so it goes to the default branch.
                     // That branch keeps polling until the 15th round.
                     switch (status)
                     {
                         case "Requested":
+                        case "Success":
                             IsPayment = true;
                             timeOut = false;
                             IsPoll = false;
