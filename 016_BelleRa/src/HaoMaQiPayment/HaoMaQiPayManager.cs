@@ -247,7 +247,7 @@ namespace BelleRa.HaoMaQiPayment
             {
                 dictPayQueryResult = HaoMaQiPaymentAPI.HaoMaQiPayQuery(barCodePayInfo.m_merchant_no, barCodePayInfo.m_access_token,
                                                                        barCodePayInfo.m_terminal_trace, out_trade_no);
-                if (dictPayQueryResult != null && dictPayQueryResult.Count > 0)
+                if (dictPayQueryResult != null && dictPayQueryResult.Count > 0 && dictPayQueryResult.ContainsKey(HaoMaQiPayKey.return_code))
                 {
                     string return_code = dictPayQueryResult[HaoMaQiPayKey.return_code];
                     if (dictPayQueryResult.ContainsKey(HaoMaQiPayKey.return_msg))
@@ -317,7 +317,7 @@ namespace BelleRa.HaoMaQiPayment
             {
                 dictQueryResult = HaoMaQiPaymentAPI.HaoMaQiPayQuery(payQueryInfo.m_paymentInfo.m_merchant_no, payQueryInfo.m_paymentInfo.m_access_token,
                                                                     payQueryInfo.m_paymentInfo.m_terminal_trace, payQueryInfo.m_out_trade_no);
-                if (dictQueryResult != null && dictQueryResult.Count > 0)
+                if (dictQueryResult != null && dictQueryResult.Count > 0 && dictQueryResult.ContainsKey(HaoMaQiPayKey.return_code))
                 {
                     string return_code = dictQueryResult[HaoMaQiPayKey.return_code];
                     if (return_code == HaoMaQiPayKey.success)
@@ -345,7 +345,10 @@ namespace BelleRa.HaoMaQiPayment
                             }
                             // return_msg is read here only when result_code exists, so it keeps
                             // its blank default for replies without one.
-                            return_msg = dictQueryResult[HaoMaQiPayKey.return_msg];
+                            if (dictQueryResult.ContainsKey(HaoMaQiPayKey.return_msg))
+                            {
+                                return_msg = dictQueryResult[HaoMaQiPayKey.return_msg];
+                            }
                         }
                     }
                 }
@@ -402,7 +405,7 @@ namespace BelleRa.HaoMaQiPayment
                                                                       payRefundInfo.m_paymentInfo.m_terminal_trace, payRefundInfo.m_refund_fee,
                                                                       payRefundInfo.m_out_trade_no, payRefundInfo.m_refund_request_no,
                                                                       payRefundInfo.m_operatorIdAndName);
-                if (dictRefundResult != null && dictRefundResult.Count > 0)
+                if (dictRefundResult != null && dictRefundResult.Count > 0 && dictRefundResult.ContainsKey(HaoMaQiPayKey.return_code))
                 {
                     string return_code = dictRefundResult[HaoMaQiPayKey.return_code];
                     if (dictRefundResult.ContainsKey(HaoMaQiPayKey.return_msg))
