@@ -59,7 +59,7 @@ namespace BelleRa.HeZiHaoDaPayment
                         is_success = false;
                         is_polling_query_result = false;
                     }
-                    else if (trade_status == HeZiHaoDaResultCode.resultCode_Success_0000)
+                    else if (trade_status == HeZiHaoDaTradeStatus.tradeStatus_WaitingForPayment_DEALING)
                     {//交易处理中，需要查询支付结果
                         is_polling_query_result = true;
                         // When the pay call succeeded, the query uses the platform's outOrderNo
@@ -278,8 +278,7 @@ namespace BelleRa.HeZiHaoDaPayment
                     else if (trade_query_status == HeZiHaoDaTradeStatus.tradeStatus_WaitingForPayment_DEALING)
                     {
                         is_success = false;
-                        is_polling_continue = false;
-                        timeOut = false;
+                        is_polling_continue = true;
                     }
                     else if (trade_query_status == HeZiHaoDaTradeStatus.tradeStatus_FailedOrderNoExist_FAILED_NOORDER)
                     {
