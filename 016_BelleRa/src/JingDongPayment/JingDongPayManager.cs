@@ -192,9 +192,8 @@ namespace BelleRa.JingDongPayment
                 return;
             }
 
-            // payWay must not be null here, or Length throws. An empty value leaves pay_type at
-            // its default.
-            if (jdBarCodePayResult.data.payWay.Length > 0)
+            // A null or empty value leaves pay_type at its default.
+            if (false == string.IsNullOrEmpty(jdBarCodePayResult.data.payWay))
             {
                 string strPayType = jdBarCodePayResult.data.payWay;
                 barCodePayResultInfo.pay_type = getPayType(strPayType);
@@ -217,9 +216,9 @@ namespace BelleRa.JingDongPayment
             }
 
             // The check covers a null list but not an empty one. Indexing [0] assumes at least one
-            // pay record, and that its payWay is not null.
+            // pay record; a null or empty payWay leaves pay_type at its default.
             if (null != jdPayQueryResult.data.payRecordList
-                && jdPayQueryResult.data.payRecordList[0].payWay.Length > 0)
+                && false == string.IsNullOrEmpty(jdPayQueryResult.data.payRecordList[0].payWay))
             {
                 string strPayType = jdPayQueryResult.data.payRecordList[0].payWay;
                 barCodePayResultInfo.pay_type = getPayType(strPayType);
@@ -402,12 +401,11 @@ namespace BelleRa.JingDongPayment
                         && jdPayQueryResult.result == "000000")
                     {
                         // Unlike the polling path, data is not checked for null on a "000000"
-                        // reply. Only the Chinese success text counts as paid, so "SUCCESS"
-                        // reports failure here.
+                        // reply. Both the English code and the Chinese text count as paid.
                         string strPayQueryResultState = jdPayQueryResult.data.status;
                         strReturnXML = jdPayQueryResult.data.payRemark;
 
-                        if (strPayQueryResultState == "交易成功")
+                        if (strPayQueryResultState == "交易成功" || strPayQueryResultState == "SUCCESS")
                         {
                             success_bool = true;
                             result_code = "交易成功";
@@ -524,7 +522,7 @@ namespace BelleRa.JingDongPayment
                                 }
 
                                 // 如果调用支付结果出错，则调用支付查询接口
-                                if (true == OnlinePaymentManager.IsPaymentQuery(strReturnXML))
+                                if (null != jdPayRefundResult.data && true == OnlinePaymentManager.IsPaymentQuery(strReturnXML))
                                 {
                                     success_bool = PollingQueryJingDongPaymentRefundResult(barCodeRefundInfo,
                                                         jdPayRefundResult,
