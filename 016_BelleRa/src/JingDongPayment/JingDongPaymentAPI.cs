@@ -19,7 +19,7 @@ namespace BelleRa.JingDongPayment
     class JingDongPaymentAPI
     {
         static string ZENRAREN_HTTP_API_PROTOCOL = "http";
-        static string ZENRAREN_HTTP_API_ADDRESS = "payment.example";
+        static string ZENRAREN_HTTP_API_ADDRESS = "payment.example/";
         static string ZENRAREN_HTTP_API_PATH = "JingDongPay/Handler.ashx";
 
         /// <summary>
