@@ -448,8 +448,8 @@ namespace BelleRa.KaiDianBaoPayment
                                                                                                                             paymentInfo.m_terminal_id,//终端号
                                                                                                                             paymentInfo.m_terminal_trace,//终端订单号
                                                                                                                             paymentInfo.m_total_fee);//支付金额
-                // The presence of data.result alone counts as success. Its value is not inspected.
-                if (kdbUserScanQRCodeRetInfo != null && kdbUserScanQRCodeRetInfo.data != null && kdbUserScanQRCodeRetInfo.data.result != null)
+                // Success needs a result and an issued payCode; a reply without a code is a failure.
+                if (kdbUserScanQRCodeRetInfo != null && kdbUserScanQRCodeRetInfo.data != null && kdbUserScanQRCodeRetInfo.data.result != null && !string.IsNullOrEmpty(kdbUserScanQRCodeRetInfo.data.payCode))
                 {
                     //返回生成动态二维码成功的信息
                     if (OnlinePaymentManager.delegateOnlinePaymentUserScanQRCodePayResult != null)
