@@ -328,7 +328,7 @@ namespace BelleRa.LaKaLaPayment
 			{
 				if (!string.IsNullOrEmpty(payQueryInfo.m_out_trade_no)){
 					//查询支付结果
-					payQueryResult = LaKaLaPaymentAPI.LaKaLaPayQuery(payQueryInfo.m_paymentInfo.m_merchant_no, payQueryInfo.m_paymentInfo.m_terminal_id, payQueryInfo.m_paymentInfo.m_terminal_trace);
+					payQueryResult = LaKaLaPaymentAPI.LaKaLaPayQuery(payQueryInfo.m_paymentInfo.m_merchant_no, payQueryInfo.m_paymentInfo.m_terminal_id, payQueryInfo.m_out_trade_no);
 					// A single query with no polling. Success here means the query call returned
 					// "000000", not that the trade is paid; the trade state is not examined.
 					if (payQueryResult != null && null != payQueryResult.resp_data)
