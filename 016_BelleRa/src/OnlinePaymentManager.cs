@@ -1527,7 +1527,7 @@ namespace BelleRa
         {
             bool result = false;
             // Only threads stored in m_threadPayRefund are seen here, which covers SaoBei through
-            // AnHuiNongJin.
+            // QinHuangDaoBank.
             if (m_threadPayRefund != null && m_threadPayRefund.IsAlive)
             {
                 result = false;
@@ -1588,10 +1588,9 @@ namespace BelleRa
                 case ZENRARENPaymentPlatformEnum.ZENRARENPay_HaoMaQi:
                     {
                         // For HaoMaQi, HeZiHaoDa, JingDong and QinHuangDaoBank, the refund thread
-                        // is stored in m_threadPayQuery. While it runs, StartPayQueryThread
-                        // reports busy, and m_threadPayRefund is left untouched.
-                        m_threadPayQuery = new Thread(HaoMaQiPayManager.ThreadHaoMaQiPayRefundMethod);
-                        m_threadPayQuery.Start(payRefundInfo);
+                        // is stored in m_threadPayRefund, like the cases above.
+                        m_threadPayRefund = new Thread(HaoMaQiPayManager.ThreadHaoMaQiPayRefundMethod);
+                        m_threadPayRefund.Start(payRefundInfo);
                         result = true;
                     }
                     break;
@@ -1599,20 +1598,20 @@ namespace BelleRa
                     {
                         // Result is not set in this case and the next two. The method returns
                         // false here even though a thread was started.
-                        m_threadPayQuery = new Thread(HeZiHaoDaPayManager.ThreadHeZiHaoDaPayRefundMethod);
-                        m_threadPayQuery.Start(payRefundInfo);
+                        m_threadPayRefund = new Thread(HeZiHaoDaPayManager.ThreadHeZiHaoDaPayRefundMethod);
+                        m_threadPayRefund.Start(payRefundInfo);
                     }
                     break;
                 case ZENRARENPaymentPlatformEnum.ZENRARENPay_JingDong:
                     {
-                        m_threadPayQuery = new Thread(JingDongPayManager.ThreadJingDongPayRefundMethod);
-                        m_threadPayQuery.Start(payRefundInfo);
+                        m_threadPayRefund = new Thread(JingDongPayManager.ThreadJingDongPayRefundMethod);
+                        m_threadPayRefund.Start(payRefundInfo);
                     }
                     break;
                 case ZENRARENPaymentPlatformEnum.ZENRARENPay_QinHuangDaoBank:
                     {
-                        m_threadPayQuery = new Thread(QinHuangDaoBankPayManager.ThreadQinHuangDaoBankPayRefundMethod);
-                        m_threadPayQuery.Start(payRefundInfo);
+                        m_threadPayRefund = new Thread(QinHuangDaoBankPayManager.ThreadQinHuangDaoBankPayRefundMethod);
+                        m_threadPayRefund.Start(payRefundInfo);
                     }
                     break;
                 // From CaiKeDuo onward, refund threads are local, so overlapping refunds for these
