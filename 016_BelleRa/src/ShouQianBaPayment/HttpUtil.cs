@@ -29,9 +29,8 @@ namespace BelleRa.ShouQianBaPayment
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string httpPost(string url, string body, string sign, string vendor_sn)
         {
-            // Every exception, including network faults and HTTP error statuses, is caught and its
-            // message returned in place of the response, so callers get failure text as an
-            // ordinary string.
+            // Every exception, including network faults and HTTP error statuses, is caught, logged
+            // and rethrown, so callers never mistake failure text for a response.
             try
             {
                 HttpWebRequest httpWebRequest = null;
@@ -68,7 +67,7 @@ namespace BelleRa.ShouQianBaPayment
             catch (Exception ex)
             {
                 Console.WriteLine(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(33264), ex.Message, ex);
-                return ex.Message;
+                throw;
             }
         }
     }
