@@ -129,6 +129,23 @@ namespace Zenraren.Tests.BelleRa
         }
 
         [Fact]
+        public void BarCodePay_ShouQianBaGatewayFails_ReportsItsErrorWithoutTimeout()
+        {
+            // The WoSaiPay stand-in answers every pay and query with FAIL and an error message.
+            BarCodePayResult received = null;
+            ManualResetEvent done = new ManualResetEvent(false);
+            OnlinePaymentManager.BarCodePay("", "T100", "tk", NewTrace(), "134567890123456789", "1800",
+                r => { received = r; done.Set(); }, true, ZENRARENPaymentPlatformEnum.ZENRARENPay_ShouQianBa);
+
+            BarCodePayResult result = Wait(done, () => received);
+
+            Assert.False(result.is_pay_success);
+            Assert.Equal("FAIL", result.result_code);
+            Assert.NotEqual(ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout, result.pay_error_code);
+            Assert.Equal("交易:payment gateway not reachable.", result.return_msg);
+        }
+
+        [Fact]
         public void PayRefund_OfPaidOrder_SendsRefundAndReportsSuccess()
         {
             string trace = NewTrace();

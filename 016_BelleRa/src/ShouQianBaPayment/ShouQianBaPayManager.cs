@@ -185,11 +185,11 @@ namespace BelleRa.ShouQianBaPayment
                             is_success = true;
                             needPolling = false;
                             break;
-                        // USERPAYING is reported as not successful and is not polled here; the
-                        // caller gets the result as it stands.
+                        // USERPAYING means the customer is still confirming, so the order status
+                        // is queried until settled or timed out.
                         case "USERPAYING":
-                            is_success = false;
-                            needPolling = false;
+                            is_success = PollingQueryShouQianBaPaymentResult(m_barCodePayInfo, m_sqbBarCodePayResult.data != null ? m_sqbBarCodePayResult.data.sn : "", out polling_sqbBarCodePayResult, out return_msg, out timeOut);
+                            needPolling = true;
                             break;
                         case "ERROR":
                         case "FAIL":
@@ -198,7 +198,7 @@ namespace BelleRa.ShouQianBaPayment
                                 // ERROR and FAIL are not treated as final: the order may still
                                 // have been created on the platform, so its status is queried
                                 // until settled or timed out.
-                                string out_trade_no = m_sqbBarCodePayResult.data.sn;
+                                string out_trade_no = m_sqbBarCodePayResult.data != null ? m_sqbBarCodePayResult.data.sn : "";
 
                                 // The polled result replaces return_msg and decides success, so
                                 // after ERROR or FAIL the first pay response only supplies the
@@ -254,7 +254,7 @@ namespace BelleRa.ShouQianBaPayment
                     }
                    
                 }
-                else if (polling_sqbBarCodePayResult != null && polling_sqbBarCodePayResult.data.sn.Length > 0)
+                else if (polling_sqbBarCodePayResult != null && polling_sqbBarCodePayResult.data != null && !string.IsNullOrEmpty(polling_sqbBarCodePayResult.data.sn))
                 {
                     ParseShouQianBaPaymentResultInfo(polling_sqbBarCodePayResult, ref barCodePayResultInfo);
                 }
@@ -458,6 +458,7 @@ namespace BelleRa.ShouQianBaPayment
                     // Prefixes the platform message with the "交易" text set at the start, or with
                     // whatever message an earlier query left in return_msg.
                     return_msg = return_msg + ":" + sqbPayQueryResult.error_message + ".";
+                    return is_success;
                 }
 
 
@@ -467,7 +468,7 @@ namespace BelleRa.ShouQianBaPayment
                 System.Threading.Thread.Sleep(5000); //延迟五秒重试
 
                 retryCount++;
-                // Re-asserts the timeout on the last pass, because the error-message branch below
+                // Re-asserts the timeout on the last pass, because an unlisted order status
                 // may have cleared it on an earlier query.
                 if (retryCount == 15)
                 {
