@@ -300,6 +300,10 @@ namespace BelleRa.SuiXingFuPayment
                     {
                         Thread.Sleep(5000);
                         pollingQueryTimes++;
+                        if (pollingQueryTimes == 15)
+                        {
+                            timeOut = true;
+                        }
                         continue;
                     }
 
