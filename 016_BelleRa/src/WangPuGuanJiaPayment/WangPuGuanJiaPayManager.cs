@@ -493,12 +493,11 @@ namespace BelleRa.WangPuGuanJiaPayment
                     return_msg = payRefundResult.msg;
                     switch (payRefundResult.refund_status)
                     {
-                        // A SUCCESS reply also sets isPaymentRefundQuery. Because no query ran,
-                        // payRefundQueryResult stays null and the detail fields below are left
-                        // unset.
+                        // A SUCCESS reply is final, so no query runs and the detail fields below
+                        // are filled from the refund reply itself.
                         case "SUCCESS":
                             isSuccessful = true;
-                            isPaymentRefundQuery = true;
+                            isPaymentRefundQuery = false;
                             break;
                         case "REFUND_PROGRESS":
                             isPaymentRefundQuery = true;
