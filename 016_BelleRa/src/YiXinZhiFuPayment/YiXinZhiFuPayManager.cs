@@ -408,10 +408,9 @@ namespace BelleRa.YiXinZhiFuPayment
                         default:
                             {
                                 isOrderEnd = true;
-                                // A pending refund is settled by polling the original payment
-                                // order, so a "00" there (paid) is what is taken as refund
-                                // success.
-                                isRefundSuccess = PollingQueryPaymentResult(payRefundInfo.m_paymentInfo, out queryPaymentResult, out return_msg, out bIsTimeOut);
+                                // A pending refund polls the original payment order for its
+                                // details only; a "00" there (paid) does not confirm the refund.
+                                PollingQueryPaymentResult(payRefundInfo.m_paymentInfo, out queryPaymentResult, out return_msg, out bIsTimeOut);
                             }
                             break;
                     }
@@ -436,12 +435,7 @@ namespace BelleRa.YiXinZhiFuPayment
                         isOrderEnd = true;
                         // As in the barcode path, an error accepted by IsPaymentQuery is followed
                         // by polling the payment order before failure is reported.
-                        if (PollingQueryPaymentResult(payRefundInfo.m_paymentInfo, out queryPaymentResult, out return_msg, out bIsTimeOut))
-                        {
-                            result_code = "SUCCESS";
-                            return_msg = "退款成功";
-                            isPaySuccess = true;
-                        }
+                        PollingQueryPaymentResult(payRefundInfo.m_paymentInfo, out queryPaymentResult, out return_msg, out bIsTimeOut);
                     }
                 }
             }
