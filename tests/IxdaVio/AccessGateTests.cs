@@ -44,5 +44,33 @@ namespace Zenraren.Tests.IxdaVio
                 Assert.False(swipes.TryTake(out card, 300));
             }
         }
+
+        // The echo of a swipe carries no door status, so the door list read before it stays.
+        [Fact]
+        public void DoorListSurvivesAFrameWithoutStatus()
+        {
+            // A case run before may have closed its gate; the socket must have seen that first.
+            for (int i = 0; i < 50 && SmartAccessGateManager.GetAccessGateConnStatus(); i++) Thread.Sleep(100);
+            using (var controller = new GateController(18085))
+            {
+                var connected = new ManualResetEventSlim();
+                SmartAccessGateManager.NoticeAccessGateConnResDelegate = (ok, msg) => { if (ok) connected.Set(); };
+                SmartAccessGateManager.InitSmartGateDevice("127.0.0.1", 18085);
+                Assert.True(connected.Wait(5000));
+                // The controller has taken the connection once it has a request.
+                SmartAccessGateManager.GetAccessGateData();
+                string frame;
+                Assert.True(controller.Received.TryTake(out frame, 5000));
+
+                // Controller 223456789 has two doors.
+                controller.Push("[{\"refreshTime\":\"2024-05-01 10:00:00\",\"deviceNo\":223456789}]");
+                for (int i = 0; i < 10 && SmartAccessGateManager.GetAccessGateData().Count == 0; i++) { }
+                Assert.Equal(2, SmartAccessGateManager.GetAccessGateData().Count);
+
+                controller.Push("[{\"CardNo\":\"123456\",\"description\":\"SwipeCardToCloudApi\"}]");
+                Assert.Equal(2, SmartAccessGateManager.GetAccessGateData().Count);
+            }
+            for (int i = 0; i < 50 && SmartAccessGateManager.GetAccessGateConnStatus(); i++) Thread.Sleep(100);
+        }
     }
 }

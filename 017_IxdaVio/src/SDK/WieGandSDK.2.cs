@@ -9,6 +9,7 @@ using IxdaVio.Enum;
 using QuaviNex.Log;
 using IxdaVio.SDK;
 using IxdaVio.Model;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Text.RegularExpressions;
 
@@ -19,6 +20,9 @@ namespace IxdaVio.SDK
     /// </summary>
     public partial class WieGandSDK
     {
+        // 1 while a ReConnect call is waiting to reconnect; other calls return at once.
+        private static int reConnectPending;
+
         /// <summary>
         /// 连接信息智能门禁
         /// </summary>
@@ -83,12 +87,11 @@ namespace IxdaVio.SDK
                     isAutoReconnect = false;
                     if (y != null && NoticeAccessGateConnResDelegate != null)
                     {
-                        // If the error carries no Exception, the ToString call throws inside the
-                        // websocket event.
-                        NoticeAccessGateConnResDelegate(IsConnectedBool, y.Exception.ToString());
+                        // If the error carries no Exception, its message is passed instead.
+                        NoticeAccessGateConnResDelegate(IsConnectedBool, y.Exception != null ? y.Exception.ToString() : y.Message);
                     }
-                    // Both error and close start ReConnect, so one drop can start two overlapping
-                    // reconnect chains that share reConnectTimes.
+                    // Both error and close call ReConnect; ReConnect lets only one pending
+                    // attempt wait at a time.
                     ReConnect();
                 };
                 webSocket.OnClose += (o, y) =>
@@ -292,10 +295,8 @@ namespace IxdaVio.SDK
                                     #region 同步门状态
                                     else
                                     {
-                                        // The list is cleared before the parse, so a failed or
-                                        // non-status frame leaves it empty until the next status
-                                        // push.
-                                        controlDeviceList.Clear();
+                                        // The list is cleared only once the frame is seen to
+                                        // carry status data.
 
                                         // The raw frame is parsed again, so each non-key item
                                         // rebuilds the whole list from every element. Several
@@ -304,6 +305,8 @@ namespace IxdaVio.SDK
 
                                         if (jarrayStatus!=null && jarrayStatus.Count > 0 && jarrayStatus[0]["refreshTime"]!=null)
                                         {
+                                            controlDeviceList.Clear();
+
                                             for (var iLimit = 0; iLimit < jarrayStatus.Count; iLimit++)
                                             {
                                                 var refreshTime = DateTime.Parse((string)jarrayStatus[iLimit]["refreshTime"]);
@@ -357,6 +360,10 @@ namespace IxdaVio.SDK
             // and the random jitter has no effect.
             var delay = (int)Math.Min(60000, 1000 * Math.Pow(2, 2000) + new Random().Next(0, 1000));
             var isFailed = false;
+            if (Interlocked.CompareExchange(ref reConnectPending, 1, 0) != 0)
+            {
+                return;
+            }
             try
             {
                 // After 10000 attempts, reconnecting stops for good unless a new socket resets the
@@ -364,11 +371,13 @@ namespace IxdaVio.SDK
                 if (reConnectTimes >= 10000)
                 {
                     Console.WriteLine("reConnect次数已达上限");
+                    Interlocked.Exchange(ref reConnectPending, 0);
                     return;
                 }
                 reConnectTimes++;
                 Console.WriteLine(string.Format("重连第{0}次", reConnectTimes));
                 await Task.Delay(delay);
+                Interlocked.Exchange(ref reConnectPending, 0);
                 // ConnectAsync is not awaited; a failure shows up through OnError or OnClose,
                 // which call ReConnect again rather than reaching the catch here.
                 webSocket.ConnectAsync();
