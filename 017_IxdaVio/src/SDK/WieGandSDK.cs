@@ -235,8 +235,13 @@ namespace IxdaVio.SDK
             urlStr = string.Format(urlStr, logUrl, secretKey);
             string strResult = "";
 
-            // Unlike OpenAccessGate, there is no null check, so calling this before init throws
-            // NullReferenceException outside the try block.
+            // As in OpenAccessGate, no socket exists until InitSmartGateDevice has run, so an
+            // empty result is returned.
+            if (webSocket == null)
+            {
+                return strResult;
+            }
+
             if (!webSocket.IsAlive)
             {
                 webSocket.Connect();
@@ -414,6 +419,10 @@ namespace IxdaVio.SDK
             UPlcJObj_VolumeInfo.Add(new JProperty("cmd", "GetAccessGateData"));
             UPlcJObj_VolumeInfo.Add(new JProperty("key", 1001));
             string param = UPlcJObj_VolumeInfo.ToString();
+            if (webSocket == null)
+            {
+                return controlDeviceList.ToList();
+            }
             // The reply comes back only through OnMessage, which rebuilds controlDeviceList; the
             // fixed 500 ms wait is the only sync, so a slow reply returns the old or empty list.
             webSocket.Send(param);
