@@ -516,8 +516,13 @@ namespace voice_rec
                 string hdr = "{ \"filename\":\"" + filename + "\",\"data\":\"";
                 byte[] hdrbuff = Encoding.UTF8.GetBytes(hdr);
                 FileStream fs = new FileStream(@"c:\robot_wavlib\" + filename, FileMode.Open);
-                byte[] binBuff = new byte[0x14000];
-                int cnt = fs.Read(binBuff, 0, binBuff.Length);
+                byte[] binBuff = new byte[fs.Length];
+                int cnt = 0;
+                int n;
+                while ((cnt < binBuff.Length) && ((n = fs.Read(binBuff, cnt, binBuff.Length - cnt)) > 0))
+                {
+                    cnt += n;
+                }
                 fs.Close();
                 byte[] bintmp = new byte[cnt];
                 Array.Copy(binBuff, bintmp, cnt);
