@@ -50,13 +50,22 @@ namespace voice_rec
                 //Post请求的类型为application/json  
                 wReq.ContentType = "application/json";
                 wReq.ContentLength = postData.Length;
-                Stream reqStream = wReq.GetRequestStream();
-                reqStream.Write(postData, 0, postData.Length);
-                reqStream.Close();
-                WebResponse wResp = wReq.GetResponse();
-                Stream respStream = wResp.GetResponseStream();
-                StreamReader reader = new StreamReader(respStream, Encoding.GetEncoding("UTF-8"));
-                string readerString = reader.ReadToEnd();
+                string readerString;
+                try
+                {
+                    Stream reqStream = wReq.GetRequestStream();
+                    reqStream.Write(postData, 0, postData.Length);
+                    reqStream.Close();
+                    WebResponse wResp = wReq.GetResponse();
+                    Stream respStream = wResp.GetResponseStream();
+                    StreamReader reader = new StreamReader(respStream, Encoding.GetEncoding("UTF-8"));
+                    readerString = reader.ReadToEnd();
+                }
+                catch (System.Exception ee)
+                {
+                    basetool.wf_sqldo("update bzq_send set sendstate='已发',senddesc='" + MySqlHelper.EscapeString(ee.Message) + "',sendtime=" + getdate + " where id='" + MySqlHelper.EscapeString(sendapplyno) + "'");
+                    return;
+                }
 
                 // The row is marked sent as soon as the service answers. Failures in the speech
                 // synthesis or upload below do not change the recorded state.

@@ -248,6 +248,20 @@ namespace Zenraren.Tests.voicerec
             Assert.Equal(1, Convert.ToInt32(Sql("select retrynum from bzq_send")));
         }
 
+        // The robot speech service cannot be reached: the row is closed with the error.
+        [Fact]
+        public void RobotSpeechRequestToUnreachableServiceIsClosed()
+        {
+            Room("8001", 19323, 19333);
+            Start();
+            Sql("insert into bzq_send (sbno,roomno,ip,sendmessage,sendstate,dotime) values (1,'8001','127.0.0.1',@v,'未发',NOW() - INTERVAL 2 SECOND)", "机器人语音库:欢迎");
+
+            Call("hurry_timer_Tick", null, EventArgs.Empty);
+
+            Assert.True(WaitFor(() => (string)Sql("select sendstate from bzq_send") == "已发"), "closed");
+            Assert.NotEqual("成功", Sql("select senddesc from bzq_send"));
+        }
+
         [Fact]
         public void SettingsResetWritesTheProgramPath()
         {
