@@ -148,9 +148,9 @@ namespace voice_rec
                 }
                 try
                 {
-                    // The text must split into exactly four parts that parse as integers. A
-                    // non-numeric part throws and lands in the catch, which marks it '无效IP' the
-                    // same way.
+                    // The text must split into exactly four parts that parse as integers from 0
+                    // to 255. A non-numeric part throws and lands in the catch, which marks it
+                    // '无效IP' the same way.
                     ip = sendip.Split(ipsplit, StringSplitOptions.None);
                     if (ip.Length != 4)
                     {
@@ -159,7 +159,7 @@ namespace voice_rec
                     }
                     for (jj = 0; jj < 4; jj++)
                     {
-                        if (int.Parse(ip[jj]) < 0)
+                        if (int.Parse(ip[jj]) < 0 || int.Parse(ip[jj]) > 255)
                         {
                             sentdozt = "N";
                             tname = "无效IP";
@@ -482,7 +482,7 @@ namespace voice_rec
 
             // 设置为发送完成
             sqlg = "update bzq_send set sendstate='已发',senddesc='成功',sendtime=" + getdate + " where id=" + id;
-            basetool.wf_sqldo(sqlg);
+            if (needcreatelib != "Y") basetool.wf_sqldo(sqlg);
             wf_setkfsend(roomno, ip);
             return 0;
         }
@@ -875,7 +875,7 @@ namespace voice_rec
         private int wf_net_senddata(string toip, byte[] dz, int sendlen, string nowdevno)
         {
             // Sends one prepared frame and waits for an acknowledgement. Returns 1 once the frame
-            // is accepted and -1 on an outer socket error or a close error.
+            // is accepted and -1 after three misses, on an outer socket error or a close error.
             int sentwc = 0;
             int cw1 = 0;
             byte[] recdata = new byte[40];
@@ -893,8 +893,8 @@ namespace voice_rec
                     ie = new IPEndPoint(IPAddress.Parse(toip), 8000);   //创建网络连接
                     bool sendok = true;
                     // Each attempt reconnects from scratch. A zero-byte reply counts as a miss and
-                    // waits 400 ms. A reply that arrives but doesn't match causes a resend without
-                    // counting a miss.
+                    // waits 400 ms. A reply that arrives but doesn't match counts as a miss the
+                    // same way.
                     while (sendok && sentwc < 3)
                     {
                         try
@@ -925,6 +925,11 @@ namespace voice_rec
                                     System.Threading.Thread.Sleep(20);
                                     server.Disconnect(false);
                                     sendok = false;
+                                }
+                                else
+                                {
+                                    System.Threading.Thread.Sleep(400);
+                                    sentwc++;
                                 }
                             }
                             else
@@ -965,7 +970,7 @@ namespace voice_rec
             {
                 server.Disconnect(false);
                 server.Close();
-                if (sentwc >= 10)
+                if (sentwc >= 3)
                 {
                     writelog("超过10次重试");
                     return -1;

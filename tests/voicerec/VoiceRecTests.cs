@@ -248,6 +248,38 @@ namespace Zenraren.Tests.voicerec
             Assert.Equal(1, Convert.ToInt32(Sql("select retrynum from bzq_send")));
         }
 
+        // A terminal that takes the frame and closes without a reply has not acknowledged it.
+        [Fact]
+        public void QueuedSendToTerminalClosingWithoutReplyCountsARetry()
+        {
+            Room("8001", 19321, 19331);
+            Start();
+            var t = Terminal(3, s => s.Read(new byte[1024], 0, 1024));
+            Sql("insert into bzq_send (sbno,roomno,ip,sendmessage,sendstate,dotime) values (1,'8001','127.0.0.1',@v,'未发',NOW() - INTERVAL 2 SECOND)", "技师通知:8号上钟");
+
+            Call("hurry_timer_Tick", null, EventArgs.Empty);
+
+            Assert.True(WaitFor(() => (string)Sql("select sendstate from bzq_send") == "已发"), "closed");
+            t.Join(5000);
+            Assert.Equal("远程设备无响应", Sql("select senddesc from bzq_send"));
+        }
+
+        // Storing a voice on a terminal that does not answer: the row keeps the failed stage.
+        [Fact]
+        public void VoiceLibraryToSilentTerminalKeepsTheFailure()
+        {
+            Sql("update BZQ_Set set setvalue='是' where setitem='启用云功能'");
+            Room("8001", 19322, 19332);
+            try { Start(); } finally { Sql("update BZQ_Set set setvalue='否' where setitem='启用云功能'"); }
+            Sql("insert into bzq_send (sbno,roomno,ip,sendmessage,sendstate,dotime) values (1,'8001','127.0.0.1',@v,'未发',NOW() - INTERVAL 2 SECOND)", "语音库:欢迎光临");
+
+            Call("hurry_timer_Tick", null, EventArgs.Empty);
+
+            Assert.True(WaitFor(() => (string)Sql("select sendstate from bzq_send") == "失败" || (string)Sql("select senddesc from bzq_send") == "成功"), "closed");
+            Thread.Sleep(500);
+            Assert.Equal("发送文件头失败", Sql("select senddesc from bzq_send"));
+        }
+
         // The robot speech service cannot be reached: the row is closed with the error.
         [Fact]
         public void RobotSpeechRequestToUnreachableServiceIsClosed()
@@ -260,6 +292,22 @@ namespace Zenraren.Tests.voicerec
 
             Assert.True(WaitFor(() => (string)Sql("select sendstate from bzq_send") == "已发"), "closed");
             Assert.NotEqual("成功", Sql("select senddesc from bzq_send"));
+        }
+
+        // Queued data for an address with a part above 255 is closed as an invalid address.
+        [Fact]
+        public void QueuedTerminalDataForAnInvalidAddressIsClosed()
+        {
+            Room("8001", 19324, 19334);
+            Start();
+            Sql("insert into bzq_send (sbno,roomno,ip,sendmessage,sendstate,senddesc) values (1,'8001','127.0.0.300','文件:goods.txt 2:\\\\basedata\\\\商品数据.txt','已发','发送中...')");
+            int reid = Convert.ToInt32(Sql("select max(id) from bzq_send"));
+            Sql("insert into bzq_send_data (roomno,sbno,ip,senddata,datatype,sendstate,dotime,reid) values ('8001',1,'127.0.0.300',@v,'商品数据','未发',NOW(),@v1)", new string('A', 200), reid);
+
+            Call("hurry_timer_Tick", null, EventArgs.Empty);
+
+            Assert.True(WaitFor(() => (string)Sql("select senddesc from bzq_send_data") == "无效IP"), "closed");
+            Assert.Equal("无效IP", Sql("select senddesc from bzq_send where id=@v", reid));
         }
 
         [Fact]
