@@ -1395,7 +1395,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                             TextBlock textBlock = dataGridColumn.GetCellContent(item) as TextBlock;
                             if (textBlock == null)
                             {
-                                DataGridRow row = grid.Items.Contains(item) ? DataGridHelper.GetRow(grid, grid.Items.IndexOf(item)) : null;
+                                DataGridRow row = DataGridHelper.GetRow(grid, item);
                                 // For the first column, the value is read through reflection on
                                 // the bound item after fixed text is removed from the path. An
                                 // empty result becomes the row number, except on the grid with the

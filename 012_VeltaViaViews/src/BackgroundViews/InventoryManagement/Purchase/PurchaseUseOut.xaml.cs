@@ -1438,7 +1438,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
                         if (c == null)
                         {
-                            DataGridRow dataGridRow = datagrid.Items.Contains(m) ? DataGridHelper.GetRow(datagrid, datagrid.Items.IndexOf(m)) : null;
+                            DataGridRow dataGridRow = DataGridHelper.GetRow(datagrid, m);
                             if (tempColIndex == 0)
                             {
                                 if (binding.Contains("Tag1") || binding.Contains("Tag2"))

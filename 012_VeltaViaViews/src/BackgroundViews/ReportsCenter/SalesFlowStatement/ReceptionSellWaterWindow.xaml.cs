@@ -1139,7 +1139,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                         TextBlock cellContent = dataGridColumn.GetCellContent(row) as TextBlock;
                         if (cellContent == null)
                         {
-                            var dataGridRow = dataGrid.Items.Contains(row) ? DataGridHelper.GetRow(dataGrid, dataGrid.Items.IndexOf(row)) : null;
+                            var dataGridRow = DataGridHelper.GetRow(dataGrid, row);
                             if (k == 0)
                             {
                                 // Dotted paths have their dots removed before reflection, so

@@ -108,6 +108,15 @@ namespace VeltaVia.Modules.Common
         }
 
         /// <summary>
+        /// 根据数据项获取DataGrid中的行对象；表格中没有该项（如已被筛选掉）时为null
+        /// </summary>
+        public static DataGridRow GetRow(this DataGrid grid, object item)
+        {
+            int index = grid.Items.IndexOf(item);
+            return index < 0 ? null : grid.GetRow(index);
+        }
+
+        /// <summary>
         /// 获取当前的选中行
         /// </summary>
         /// <param name="grid"></param>

@@ -134,7 +134,7 @@ namespace VeltaVia.Modules.Common
                             string getValue = "";
                             if (txtBlock == null)
                             {
-                                DataGridRow row = grid.Items.Contains(modelItem) ? DataGridHelper.GetRow(grid, grid.Items.IndexOf(modelItem)) : null;
+                                DataGridRow row = DataGridHelper.GetRow(grid, modelItem);
                                 // The first column is numbered from the bound property; if that is
                                 // empty it becomes the 1-based row position. For example, the
                                 // third item becomes "3".
@@ -564,7 +564,7 @@ namespace VeltaVia.Modules.Common
                         {
                             // When the cell has no realized content, the row container is fetched
                             // so the cell can be reached through the visual tree.
-                            DataGridRow row = grid.Items.Contains(modelItem) ? DataGridHelper.GetRow(grid, grid.Items.IndexOf(modelItem)) : null;
+                            DataGridRow row = DataGridHelper.GetRow(grid, modelItem);
                             if (i == 0)
                             {
                                 #region 第一列，编号

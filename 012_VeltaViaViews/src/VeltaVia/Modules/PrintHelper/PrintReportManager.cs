@@ -378,7 +378,7 @@ namespace VeltaVia.Modules.PrintHelper
                             else
                             {
                                 //使用DataGridHelper获取，这个比较完美
-                                DataGridRow dataGridRow = grid.Items.Contains(item) ? DataGridHelper.DataGridHelper.GetRow(grid, grid.Items.IndexOf(item)) : null;
+                                DataGridRow dataGridRow = Common.DataGridHelper.GetRow(grid, item);
                                 TextBlock tmpTextBlock = null;
                                 if (dataGridRow != null)
                                 {
