@@ -523,7 +523,7 @@ namespace ElmeVia.Modules.ClockTelegraph
         /// <summary>
         /// Replaces one entry of a comma list; falls back to the value alone when the entry is missing.
         /// </summary>
-        private static string ReplaceListEntry(string list, int index, string value)
+        public static string ReplaceListEntry(string list, int index, string value)
         {
             if (list == null)
             {

@@ -65,9 +65,7 @@ namespace VeltaVia.Modules.Common
             // Date and time to the millisecond: 17 date digits plus 1 to 3 random
             // digits.
             string dateString = DateTime.Now.ToString("yyyyMMddHHmmssfff");
-            Random ran = _idRandom;
-            string str;
-            lock (ran) { str = string.Format("{0}{1}", dateString, ran.Next(1, 1000)); }
+            string str = string.Format("{0}{1}", dateString, NextIdSuffix());
             return str;
         }
 
@@ -75,10 +73,19 @@ namespace VeltaVia.Modules.Common
         public static String getUniquenessIDTimeString(DateTime dateTime)
         {
             string dateString =dateTime.ToString("yyyyMMddHHmmssfff");
-            Random ran = _idRandom;
-            string str;
-            lock (ran) { str = string.Format("{0}{1}", dateString, ran.Next(1, 1000)); }
+            string str = string.Format("{0}{1}", dateString, NextIdSuffix());
             return str;
+        }
+
+        /// <summary>
+        /// 1 to 999 from one shared generator, so calls close together are not seeded from the same clock tick.
+        /// </summary>
+        private static int NextIdSuffix()
+        {
+            lock (_idRandom)
+            {
+                return _idRandom.Next(1, 1000);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -262,9 +262,9 @@ namespace VeltaVia.Modules.SubjectManager
                         // Only the ordering staff's entry in a matching slot is replaced by the
                         // receiver. Example: "12,15," with orderEmp 12 becomes "20,15,".
                         int idx = Array.IndexOf(s, orderEmp.pk.ToString());
-                        preItem.v_no_specify_guest_pk = ReplaceListEntry(preItem.v_no_specify_guest_pk, idx, watenEmp.pk.ToString());
-                        preItem.v_no_specify_guest_no = ReplaceListEntry(preItem.v_no_specify_guest_no, idx, watenEmp.v_no);
-                        preItem.v_no_specify_guest_name = ReplaceListEntry(preItem.v_no_specify_guest_name, idx, watenEmp.v_name);
+                        preItem.v_no_specify_guest_pk = ClockTelegraphOperation.ReplaceListEntry(preItem.v_no_specify_guest_pk, idx, watenEmp.pk.ToString());
+                        preItem.v_no_specify_guest_no = ClockTelegraphOperation.ReplaceListEntry(preItem.v_no_specify_guest_no, idx, watenEmp.v_no);
+                        preItem.v_no_specify_guest_name = ClockTelegraphOperation.ReplaceListEntry(preItem.v_no_specify_guest_name, idx, watenEmp.v_name);
                         o = true;
                         watenEmp.i_type = 1;
                         watenEmp.v_prestore_item_key = preItem.v_dishes_key;
@@ -281,9 +281,9 @@ namespace VeltaVia.Modules.SubjectManager
                     if (s.Contains(orderEmp.pk.ToString()))
                     {
                         int idx = Array.IndexOf(s, orderEmp.pk.ToString());
-                        preItem.v_specify_guest_pk = ReplaceListEntry(preItem.v_specify_guest_pk, idx, watenEmp.pk.ToString());
-                        preItem.v_specify_guest_no = ReplaceListEntry(preItem.v_specify_guest_no, idx, watenEmp.v_no);
-                        preItem.v_specify_guest_name = ReplaceListEntry(preItem.v_specify_guest_name, idx, watenEmp.v_name);
+                        preItem.v_specify_guest_pk = ClockTelegraphOperation.ReplaceListEntry(preItem.v_specify_guest_pk, idx, watenEmp.pk.ToString());
+                        preItem.v_specify_guest_no = ClockTelegraphOperation.ReplaceListEntry(preItem.v_specify_guest_no, idx, watenEmp.v_no);
+                        preItem.v_specify_guest_name = ClockTelegraphOperation.ReplaceListEntry(preItem.v_specify_guest_name, idx, watenEmp.v_name);
                         o = true;
                         watenEmp.i_type = 1;
                         watenEmp.v_prestore_item_key = preItem.v_dishes_key;
@@ -297,9 +297,9 @@ namespace VeltaVia.Modules.SubjectManager
                     if (s.Contains(orderEmp.pk.ToString()))
                     {
                         int idx = Array.IndexOf(s, orderEmp.pk.ToString());
-                        preItem.v_overtime_pk = ReplaceListEntry(preItem.v_overtime_pk, idx, watenEmp.pk.ToString());
-                        preItem.v_overtime_no = ReplaceListEntry(preItem.v_overtime_no, idx, watenEmp.v_no);
-                        preItem.v_overtime_name = ReplaceListEntry(preItem.v_overtime_name, idx, watenEmp.v_name);
+                        preItem.v_overtime_pk = ClockTelegraphOperation.ReplaceListEntry(preItem.v_overtime_pk, idx, watenEmp.pk.ToString());
+                        preItem.v_overtime_no = ClockTelegraphOperation.ReplaceListEntry(preItem.v_overtime_no, idx, watenEmp.v_no);
+                        preItem.v_overtime_name = ClockTelegraphOperation.ReplaceListEntry(preItem.v_overtime_name, idx, watenEmp.v_name);
                         o = true;
                         watenEmp.i_type = 1;
                         watenEmp.v_prestore_item_key = preItem.v_dishes_key;
@@ -313,9 +313,9 @@ namespace VeltaVia.Modules.SubjectManager
                     if (s.Contains(orderEmp.pk.ToString()))
                     {
                         int idx = Array.IndexOf(s, orderEmp.pk.ToString());
-                        preItem.v_call_clock_pk = ReplaceListEntry(preItem.v_call_clock_pk, idx, watenEmp.pk.ToString());
-                        preItem.v_call_clock_no = ReplaceListEntry(preItem.v_call_clock_no, idx, watenEmp.v_no);
-                        preItem.v_call_clock_name = ReplaceListEntry(preItem.v_call_clock_name, idx, watenEmp.v_name);
+                        preItem.v_call_clock_pk = ClockTelegraphOperation.ReplaceListEntry(preItem.v_call_clock_pk, idx, watenEmp.pk.ToString());
+                        preItem.v_call_clock_no = ClockTelegraphOperation.ReplaceListEntry(preItem.v_call_clock_no, idx, watenEmp.v_no);
+                        preItem.v_call_clock_name = ClockTelegraphOperation.ReplaceListEntry(preItem.v_call_clock_name, idx, watenEmp.v_name);
                         o = true;
                         watenEmp.i_type = 1;
                         watenEmp.v_prestore_item_key = preItem.v_dishes_key;
@@ -329,9 +329,9 @@ namespace VeltaVia.Modules.SubjectManager
                     if (s.Contains(orderEmp.pk.ToString()))
                     {
                         int idx = Array.IndexOf(s, orderEmp.pk.ToString());
-                        preItem.v_select_clock_pk = ReplaceListEntry(preItem.v_select_clock_pk, idx, watenEmp.pk.ToString());
-                        preItem.v_select_clock_no = ReplaceListEntry(preItem.v_select_clock_no, idx, watenEmp.v_no);
-                        preItem.v_select_clock_name = ReplaceListEntry(preItem.v_select_clock_name, idx, watenEmp.v_name);
+                        preItem.v_select_clock_pk = ClockTelegraphOperation.ReplaceListEntry(preItem.v_select_clock_pk, idx, watenEmp.pk.ToString());
+                        preItem.v_select_clock_no = ClockTelegraphOperation.ReplaceListEntry(preItem.v_select_clock_no, idx, watenEmp.v_no);
+                        preItem.v_select_clock_name = ClockTelegraphOperation.ReplaceListEntry(preItem.v_select_clock_name, idx, watenEmp.v_name);
                         o = true;
                         watenEmp.i_type = 1;
                         watenEmp.v_prestore_item_key = preItem.v_dishes_key;
@@ -345,9 +345,9 @@ namespace VeltaVia.Modules.SubjectManager
                     if (s.Contains(orderEmp.pk.ToString()))
                     {
                         int idx = Array.IndexOf(s, orderEmp.pk.ToString());
-                        preItem.v_addbell_clock_pk = ReplaceListEntry(preItem.v_addbell_clock_pk, idx, watenEmp.pk.ToString());
-                        preItem.v_addbell_clock_no = ReplaceListEntry(preItem.v_addbell_clock_no, idx, watenEmp.v_no);
-                        preItem.v_addbell_clock_name = ReplaceListEntry(preItem.v_addbell_clock_name, idx, watenEmp.v_name);
+                        preItem.v_addbell_clock_pk = ClockTelegraphOperation.ReplaceListEntry(preItem.v_addbell_clock_pk, idx, watenEmp.pk.ToString());
+                        preItem.v_addbell_clock_no = ClockTelegraphOperation.ReplaceListEntry(preItem.v_addbell_clock_no, idx, watenEmp.v_no);
+                        preItem.v_addbell_clock_name = ClockTelegraphOperation.ReplaceListEntry(preItem.v_addbell_clock_name, idx, watenEmp.v_name);
                         o = true;
                         watenEmp.i_type = 1;
                         watenEmp.v_prestore_item_key = preItem.v_dishes_key;
@@ -399,24 +399,6 @@ namespace VeltaVia.Modules.SubjectManager
                     }
 
                     return o;
-        }
-
-        /// <summary>
-        /// Replaces one entry of a comma list; falls back to the value alone when the entry is missing.
-        /// </summary>
-        private static string ReplaceListEntry(string list, int index, string value)
-        {
-            if (list == null)
-            {
-                return value;
-            }
-            string[] parts = list.Split(',');
-            if (index < 0 || index >= parts.Length)
-            {
-                return value;
-            }
-            parts[index] = value;
-            return string.Join(",", parts);
         }
 
         /// <summary>
