@@ -58,8 +58,8 @@ namespace voice_rec
             return cmd;
         }
 
-        //执行不返回数据的语句，返回影响行数，出错返回-1
-        public int wf_sqldo(string strsql)
+        //执行不返回数据的语句，返回影响行数，出错返回-1；values 依次绑定到 @p0, @p1 …
+        public int wf_sqldo(string strsql, params object[] values)
         {
             lock (this)
             {
@@ -67,6 +67,13 @@ namespace voice_rec
                 {
                     using (IDbCommand cmd = wf_command(strsql))
                     {
+                        for (int i = 0; i < values.Length; i++)
+                        {
+                            IDbDataParameter p = cmd.CreateParameter();
+                            p.ParameterName = "@p" + i;
+                            p.Value = values[i];
+                            cmd.Parameters.Add(p);
+                        }
                         return cmd.ExecuteNonQuery();
                     }
                 }

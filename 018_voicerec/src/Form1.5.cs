@@ -63,7 +63,7 @@ namespace voice_rec
                 }
                 catch (System.Exception ee)
                 {
-                    basetool.wf_sqldo("update bzq_send set sendstate='已发',senddesc='" + MySqlHelper.EscapeString(ee.Message) + "',sendtime=" + getdate + " where id='" + MySqlHelper.EscapeString(sendapplyno) + "'");
+                    basetool.wf_sqldo("update bzq_send set sendstate='已发',senddesc=@p0,sendtime=" + getdate + " where id=@p1", ee.Message, sendapplyno);
                     return;
                 }
 
