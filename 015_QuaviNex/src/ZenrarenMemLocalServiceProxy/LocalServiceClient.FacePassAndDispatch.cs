@@ -13,25 +13,25 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy
         /// completion callback: the out DateTime first, the bool return second.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private object[] OnEndFacePass(IAsyncResult d)
+        private object[] OnEndFacePass(IAsyncResult result)
         {
             // Seeded only because a ref argument must be definitely assigned; EndFacePass
             // overwrites it.
-            DateTime e = base.GetDefaultValueForInitialization<DateTime>();
-            bool i = EndFacePass(ref e, d);
-            return new object[]{e, i};
+            DateTime dateTime = base.GetDefaultValueForInitialization<DateTime>();
+            bool retVal = EndFacePass(ref dateTime, result);
+            return new object[]{dateTime, retVal};
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnFacePassCompleted(object d)
+        private void OnFacePassCompleted(object state)
         {
             // Raising nothing when no handler is attached keeps the completion step from throwing
             // on a null delegate.
             if (FacePassCompleted != null)
             {
                 // The result order built by OnEndFacePass is what FacePassCompletedEventArgs
-                // receives as i.Results.
-                InvokeAsyncCompletedEventArgs i = (InvokeAsyncCompletedEventArgs)d; FacePassCompleted((object)this, new FacePassCompletedEventArgs(i.Results, i.Error, i.Cancelled, i.UserState));
+                // receives as e.Results.
+                InvokeAsyncCompletedEventArgs e = (InvokeAsyncCompletedEventArgs)state; FacePassCompleted((object)this, new FacePassCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
 
@@ -84,29 +84,29 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private IAsyncResult OnBeginUpDispatchSequenceEmpInfo(object[] d, AsyncCallback e, object i)
+        private IAsyncResult OnBeginUpDispatchSequenceEmpInfo(object[] inValues, AsyncCallback callback, object asyncState)
         {
             // Index 0 holds the boxed empPk placed there by UpDispatchSequenceEmpInfoAsync; any
             // other array shape fails this cast.
-            int o = (int)d[0];
-            return BeginUpDispatchSequenceEmpInfo(o, e, i);
+            int empPk = (int)inValues[0];
+            return BeginUpDispatchSequenceEmpInfo(empPk, callback, asyncState);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private object[] OnEndUpDispatchSequenceEmpInfo(IAsyncResult d)
+        private object[] OnEndUpDispatchSequenceEmpInfo(IAsyncResult result)
         {
-            EndUpDispatchSequenceEmpInfo(d);
+            EndUpDispatchSequenceEmpInfo(result);
             // The operation has no results, so the completion event gets a plain
             // AsyncCompletedEventArgs rather than a result array.
             return null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnUpDispatchSequenceEmpInfoCompleted(object d)
+        private void OnUpDispatchSequenceEmpInfoCompleted(object state)
         {
             if ((object)UpDispatchSequenceEmpInfoCompleted != null)
             {
-                InvokeAsyncCompletedEventArgs i = (InvokeAsyncCompletedEventArgs)d; UpDispatchSequenceEmpInfoCompleted((object)this, new AsyncCompletedEventArgs(i.Error, i.Cancelled, i.UserState));
+                InvokeAsyncCompletedEventArgs e = (InvokeAsyncCompletedEventArgs)state; UpDispatchSequenceEmpInfoCompleted((object)this, new AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
 
