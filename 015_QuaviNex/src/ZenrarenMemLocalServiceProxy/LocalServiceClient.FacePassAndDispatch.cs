@@ -31,7 +31,7 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy
             {
                 // The result order built by OnEndFacePass is what FacePassCompletedEventArgs
                 // receives as e.Results.
-                InvokeAsyncCompletedEventArgs e = (InvokeAsyncCompletedEventArgs)state; FacePassCompleted((object)this, new FacePassCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                InvokeAsyncCompletedEventArgs e = (InvokeAsyncCompletedEventArgs)state; FacePassCompleted(this, new FacePassCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
 
@@ -45,15 +45,15 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy
         public void FacePassAsync(string memNo, DateTime dateTime, object userState)
         {
             // The three delegates are created on first use and then reused on every later call.
-            if ((object)onBeginFacePassDelegate == (object)null)
+            if (onBeginFacePassDelegate == null)
             {
                 onBeginFacePassDelegate = OnBeginFacePass;
             }
-            if ((object)onEndFacePassDelegate == (object)null)
+            if (onEndFacePassDelegate == null)
             {
                 onEndFacePassDelegate = OnEndFacePass;
             }
-            if ((object)onFacePassCompletedDelegate == (object)null)
+            if (onFacePassCompletedDelegate == null)
             {
                 onFacePassCompletedDelegate = OnFacePassCompleted;
             }
@@ -104,9 +104,9 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnUpDispatchSequenceEmpInfoCompleted(object state)
         {
-            if ((object)UpDispatchSequenceEmpInfoCompleted != null)
+            if (UpDispatchSequenceEmpInfoCompleted != null)
             {
-                InvokeAsyncCompletedEventArgs e = (InvokeAsyncCompletedEventArgs)state; UpDispatchSequenceEmpInfoCompleted((object)this, new AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                InvokeAsyncCompletedEventArgs e = (InvokeAsyncCompletedEventArgs)state; UpDispatchSequenceEmpInfoCompleted(this, new AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
 
@@ -120,15 +120,15 @@ namespace QuaviNex.ZenrarenMemLocalServiceProxy
         public void UpDispatchSequenceEmpInfoAsync(int empPk, object userState)
         {
             // Delegates are cached lazily, as in FacePassAsync, so repeated calls allocate none.
-            if ((object)onBeginUpDispatchSequenceEmpInfoDelegate == (object)null)
+            if (onBeginUpDispatchSequenceEmpInfoDelegate == null)
             {
                 onBeginUpDispatchSequenceEmpInfoDelegate = OnBeginUpDispatchSequenceEmpInfo;
             }
-            if ((object)onEndUpDispatchSequenceEmpInfoDelegate == (object)null)
+            if (onEndUpDispatchSequenceEmpInfoDelegate == null)
             {
                 onEndUpDispatchSequenceEmpInfoDelegate = OnEndUpDispatchSequenceEmpInfo;
             }
-            if ((object)onUpDispatchSequenceEmpInfoCompletedDelegate == (object)null)
+            if (onUpDispatchSequenceEmpInfoCompletedDelegate == null)
             {
                 onUpDispatchSequenceEmpInfoCompletedDelegate = OnUpDispatchSequenceEmpInfoCompleted;
             }
