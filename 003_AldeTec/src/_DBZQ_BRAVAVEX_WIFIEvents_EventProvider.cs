@@ -41,7 +41,7 @@ namespace AldeTec
 		// Init runs only when no connection point is held, so it runs on the first add and again
 		// on the first add after full teardown.
 		m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pCP);
-		m_ConnectionPoint = (IConnectionPoint) pCP;
+		m_ConnectionPoint = pCP;
 		m_aEventSinkHelpers = new ArrayList();
         }
 
@@ -59,10 +59,10 @@ namespace AldeTec
 			dwCookie = 0;
 			// The cookie from Advise is the only handle Unadvise accepts later, so it is stored on
 			// its own helper.
-			m_ConnectionPoint.Advise((object)aEventSinkHelper, out dwCookie);
+			m_ConnectionPoint.Advise(aEventSinkHelper, out dwCookie);
 			aEventSinkHelper.m_dwCookie = dwCookie;
 			aEventSinkHelper.m_errormessageDelegate = value;
-			m_aEventSinkHelpers.Add((object)aEventSinkHelper);
+			m_aEventSinkHelpers.Add(aEventSinkHelper);
 		}
         }
         remove
@@ -90,7 +90,7 @@ namespace AldeTec
 						{
 							// nCount was taken before RemoveAt, so 1 means the list is now empty.
 							// Nulling both fields lets the next add call Init again.
-							Marshal.ReleaseComObject((object)m_ConnectionPoint);
+							Marshal.ReleaseComObject(m_ConnectionPoint);
 							m_ConnectionPoint = null;
 							m_aEventSinkHelpers = null;
 						}
@@ -115,10 +115,10 @@ namespace AldeTec
 
 			aEventSinkHelper = new _DBZQ_BRAVAVEX_WIFIEvents_SinkHelper();
 			dwCookie = 0;
-			m_ConnectionPoint.Advise((object)aEventSinkHelper, out dwCookie);
+			m_ConnectionPoint.Advise(aEventSinkHelper, out dwCookie);
 			aEventSinkHelper.m_dwCookie = dwCookie;
 			aEventSinkHelper.m_dataarrivalDelegate = value;
-			m_aEventSinkHelpers.Add((object)aEventSinkHelper);
+			m_aEventSinkHelpers.Add(aEventSinkHelper);
 		}
         }
         remove
@@ -142,7 +142,7 @@ namespace AldeTec
 						// If this is the last sink, tear down the connection point.
 						if(nCount == 1)
 						{
-							Marshal.ReleaseComObject((object)m_ConnectionPoint);
+							Marshal.ReleaseComObject(m_ConnectionPoint);
 							m_ConnectionPoint = null;
 							m_aEventSinkHelpers = null;
 						}
