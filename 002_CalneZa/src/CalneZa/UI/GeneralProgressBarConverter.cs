@@ -11,37 +11,37 @@ namespace CalneZa.UI
     class GeneralProgressBarConverter : IMultiValueConverter
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public object Convert(object[] e, Type o, object s, System.Globalization.CultureInfo @as)
+        public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // Both casts throw unless the bound values are a CornerRadius and then a
             // ProgressDirections, so the binding order matters.
-            CornerRadius bc = (CornerRadius)e[0];
-            ProgressDirections bd = (ProgressDirections)e[1];
+            CornerRadius cornerRadius = (CornerRadius)values[0];
+            ProgressDirections direction = (ProgressDirections)values[1];
 
-            bool be = (bd == ProgressDirections.LeftToRight);
+            bool be = (direction == ProgressDirections.LeftToRight);
             if (be)
             {
-                return new CornerRadius((bc).TopLeft, 0, 0, (bc).BottomLeft);
+                return new CornerRadius((cornerRadius).TopLeft, 0, 0, (cornerRadius).BottomLeft);
             }
 
-            bool bg = (bd == ProgressDirections.RightToLeft);
+            bool bg = (direction == ProgressDirections.RightToLeft);
             if (bg)
             {
-                return new CornerRadius(0, (bc).TopRight, (bc).BottomRight, 0);
+                return new CornerRadius(0, (cornerRadius).TopRight, (cornerRadius).BottomRight, 0);
             }
 
-            bool bh = (bd == ProgressDirections.TopToBottom);
+            bool bh = (direction == ProgressDirections.TopToBottom);
             if (bh)
             {
-                return new CornerRadius((bc).TopLeft, (bc).TopRight, 0, 0);
+                return new CornerRadius((cornerRadius).TopLeft, (cornerRadius).TopRight, 0, 0);
             }
 
             // Any other direction keeps only the bottom corners. The edge where the fill grows
             // always stays square.
-            return new CornerRadius(0, 0, (bc).BottomRight, (bc).BottomLeft);
+            return new CornerRadius(0, 0, (cornerRadius).BottomRight, (cornerRadius).BottomLeft);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public object[] ConvertBack(object e, Type[] o, object s, System.Globalization.CultureInfo @as)
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
         {
             return new object[] { DependencyProperty.UnsetValue, DependencyProperty.UnsetValue };
         }

@@ -24,14 +24,14 @@ namespace CalneZa.UI
         /// Runs only if the parent is already a Grid when the value is set. Each new value adds
         /// another column, and none are ever removed.
         /// </summary>
-        private static void OnSetColumnDefinitionCallBack(object e, DependencyPropertyChangedEventArgs o)
+        private static void OnSetColumnDefinitionCallBack(object d, DependencyPropertyChangedEventArgs e)
         {
-            if (!(o.NewValue is string tvalue))
+            if (!(e.NewValue is string tvalue))
             {
                 return;
             }
 
-            if (!(e is FrameworkElement frameworkElement))
+            if (!(d is FrameworkElement frameworkElement))
             {
                 return;
             }
@@ -79,14 +79,14 @@ namespace CalneZa.UI
 
         public static void SetRowDefinition(DependencyObject obj, string value) => obj.SetValue(RowDefinitionProperty, value);
 
-        private static void OnSetRowDefinitionCallBack(object e, DependencyPropertyChangedEventArgs o)
+        private static void OnSetRowDefinitionCallBack(object d, DependencyPropertyChangedEventArgs e)
         {
-            if (!(o.NewValue is string tvalue))
+            if (!(e.NewValue is string tvalue))
             {
                 return;
             }
 
-            if (!(e is FrameworkElement frameworkElement))
+            if (!(d is FrameworkElement frameworkElement))
             {
                 return;
             }
@@ -131,9 +131,9 @@ namespace CalneZa.UI
 
         public static void SetHeight(DependencyObject obj, double value) => obj.SetValue(HeightProperty, value);
 
-        private static void OnHeightChanged(object e, DependencyPropertyChangedEventArgs o)
+        private static void OnHeightChanged(object d, DependencyPropertyChangedEventArgs e)
         {
-            FrameworkElement element = e as FrameworkElement;
+            FrameworkElement element = d as FrameworkElement;
 
             if (element == null)
             {
@@ -151,7 +151,7 @@ namespace CalneZa.UI
             {
                 // Height is scaled from the parent's width, not its height. With ActualWidth 400
                 // and a value of 0.25 it becomes 100.
-                element.Height = parent.ActualWidth * (double)o.NewValue;
+                element.Height = parent.ActualWidth * (double)e.NewValue;
             }
 
             // Applied only when the parent's Loaded event fires. Each change subscribes another
@@ -167,9 +167,9 @@ namespace CalneZa.UI
 
         public static void SetWidth(DependencyObject obj, double value) => obj.SetValue(WidthProperty, value);
 
-        private static void OnWidthChanged(object e, DependencyPropertyChangedEventArgs o)
+        private static void OnWidthChanged(object d, DependencyPropertyChangedEventArgs e)
         {
-            FrameworkElement element = e as FrameworkElement;
+            FrameworkElement element = d as FrameworkElement;
 
             if (element == null)
             {
@@ -186,7 +186,7 @@ namespace CalneZa.UI
             void OnParentLoaded(object sender, RoutedEventArgs args)
             {
                 // With ActualWidth 400 and a value of 0.5, the width becomes 200.
-                element.Width = parent.ActualWidth * (double)o.NewValue;
+                element.Width = parent.ActualWidth * (double)e.NewValue;
             }
 
             parent.Loaded += OnParentLoaded;

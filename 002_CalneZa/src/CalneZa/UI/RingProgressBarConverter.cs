@@ -11,15 +11,15 @@ namespace CalneZa.UI
     class RingProgressBarConverter : IMultiValueConverter
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public object Convert(object[] e, Type o, object s, System.Globalization.CultureInfo @as)
+        public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // Each value must be a boxed double; any other type makes the cast throw.
-            double bc = (double)e[0];
-            double bd = (double)e[1];
-            double be = (double)e[2];
+            double bc = (double)values[0];
+            double bd = (double)values[1];
+            double be = (double)values[2];
             // Three bound values mean a full ring, fraction one. Fractions outside zero to one are
             // not clamped.
-            double bf = e.Length == 3 ? 1d : (double)e[3];
+            double bf = values.Length == 3 ? 1d : (double)values[3];
             // This is the arc end point, clockwise from the top, with radius (bd - be) / 2 around
             // (bd / 2, bd / 2). With bd 100, be 10 and fraction 0.25 it is (95, 50).
             double bi = (bd - be) / 2d * Math.Cos((2d * bf - 0.5) * 3.141592653589793) + bd / 2d;
@@ -46,7 +46,7 @@ namespace CalneZa.UI
             return Geometry.Parse(bk);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public object[] ConvertBack(object e, Type[] o, object s, System.Globalization.CultureInfo @as)
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
         {
             return new object[] { DependencyProperty.UnsetValue, DependencyProperty.UnsetValue };
         }
