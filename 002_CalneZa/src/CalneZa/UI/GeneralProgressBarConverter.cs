@@ -18,20 +18,17 @@ namespace CalneZa.UI
             CornerRadius cornerRadius = (CornerRadius)values[0];
             ProgressDirections direction = (ProgressDirections)values[1];
 
-            bool be = (direction == ProgressDirections.LeftToRight);
-            if (be)
+            if (direction == ProgressDirections.LeftToRight)
             {
                 return new CornerRadius((cornerRadius).TopLeft, 0, 0, (cornerRadius).BottomLeft);
             }
 
-            bool bg = (direction == ProgressDirections.RightToLeft);
-            if (bg)
+            if (direction == ProgressDirections.RightToLeft)
             {
                 return new CornerRadius(0, (cornerRadius).TopRight, (cornerRadius).BottomRight, 0);
             }
 
-            bool bh = (direction == ProgressDirections.TopToBottom);
-            if (bh)
+            if (direction == ProgressDirections.TopToBottom)
             {
                 return new CornerRadius((cornerRadius).TopLeft, (cornerRadius).TopRight, 0, 0);
             }

@@ -52,9 +52,7 @@ namespace CalneZa.UI
                 // A failed parse leaves value at 0, which the next step turns into 1.
                 double.TryParse(tvalue, out double value);
 
-                bool wasValueZero = value == 0;
-
-                if (wasValueZero)
+                if (value == 0)
                 {
                     value = 1;
                 }
@@ -106,9 +104,7 @@ namespace CalneZa.UI
 
                 double.TryParse(tvalue, out double value);
 
-                bool wasValueZero = value == 0;
-
-                if (wasValueZero)
+                if (value == 0)
                 {
                     value = 1;
                 }
