@@ -449,16 +449,16 @@ namespace voice_rec
             string wind = "0";
             if (result[4] == "运行")
             {
-                string str2 = result[2];
-                if (str2 == "最小")
+                string windSetting = result[2];
+                if (windSetting == "最小")
                 {
                     wind = "0";
                 }
-                else if (str2 == "适中")
+                else if (windSetting == "适中")
                 {
                     wind = "1";
                 }
-                else if (str2 == "最大")
+                else if (windSetting == "最大")
                 {
                     wind = "2";
                 }

@@ -728,7 +728,7 @@ namespace voice_rec
         //设置最后发送kf
         private void wf_setkfsend(string roomno, string roomip)
         {
-            string flag = "N";
+            string roomListed = "N";
             int i = 0;
             // The scan is retried until it completes without an exception, because other send
             // threads can change these arrays while it runs.
@@ -741,7 +741,7 @@ namespace voice_rec
                     {
                         if (hurryfh[i] == roomno || hurryip[i] == roomip)
                         {
-                            flag = "Y";
+                            roomListed = "Y";
                             break;
                         }
                     }
@@ -749,7 +749,7 @@ namespace voice_rec
                 }
                 catch { }
             }
-            if (flag == "Y")
+            if (roomListed == "Y")
             {
                 // At most three attempts are made to update the entry. If all three throw, the
                 // room's list entry is left unchanged.

@@ -289,7 +289,7 @@ namespace voice_rec
 
                 Socket myClientSocket1 = (Socket)clientSocket;
                 int portt;
-                bool flag = true;
+                bool connectionOpen = true;
                 // The slot is the one whose port the call came in on; the timeout read back from
                 // the socket is rounded by the system and does not keep the slot offset.
                 portt = Array.IndexOf(port, ((IPEndPoint)myClientSocket1.LocalEndPoint).Port);
@@ -298,7 +298,7 @@ namespace voice_rec
                 FileStream fs = null;
                 string canopen = "N";
                 portbagqty[portt] = 0;
-                while (flag)
+                while (connectionOpen)
                 {
                     try
                     {
@@ -363,7 +363,7 @@ namespace voice_rec
                                         canopen = "N";
                                         wf_recover(portt);
                                         i = iRecLen;
-                                        flag = false;
+                                        connectionOpen = false;
                                         break;
                                     }
                                     else if (buffer[i] == 0XAA && buffer[i + 1] == 0XAA && buffer[i + 2] == 0XAA && buffer[i + 3] == 0XAA)
@@ -393,7 +393,7 @@ namespace voice_rec
                                         k = k + 2;
                                     }
                                 }
-                                if (flag == false)
+                                if (connectionOpen == false)
                                 {
                                     break;
                                 }
@@ -461,7 +461,7 @@ namespace voice_rec
                         }
                         else
                         {
-                            flag = false;
+                            connectionOpen = false;
                             if (canopen == "Y")
                             {
                                 fs.Close();
