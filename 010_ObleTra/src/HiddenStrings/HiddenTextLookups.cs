@@ -1,5 +1,5 @@
 // Decoders of the hidden strings that single API and data-manager classes call by number:
-// Env.Value (APIAddRoomInfo), Lan.Get (APIAppOpenHand), Local.Str (BaseDataManager.4),
+// Env.Value (APIAddRoomInfo), Lan.Get (APIAppOpenHand), Local.Str (BaseDataManager.DutiesAndRoomAreas),
 // LocalLanguageManager.sLanguage (APIAddHandInfo), LangMsg.getMsg (APIAddHandRule). The hidden
 // text is not part of this program's sources: these bodies decode nothing and give the number
 // itself as text, so keys built from different numbers stay distinct.
