@@ -1,6 +1,6 @@
 // Names EmpDataManager.cs uses for the fields and values of its cloud requests and replies;
 // the cloud's own names are not in this program's sources, so each text constant holds its own name;
-// Item is the item mode GetItemPushMoneyListWebVersion takes (1, as EmpDataManager.2 passes it).
+// Item is the item mode GetItemPushMoneyListWebVersion takes (1, as EmpDataManager.CommissionVersions passes it).
 namespace ObleTra.Modules
 {
     public static class Define
