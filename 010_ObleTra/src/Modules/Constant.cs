@@ -1,4 +1,4 @@
-// Names MemberDataManager.3.cs uses for the fields and values of its cloud requests and replies;
+// Names MemberDataManager.MemberTypeUpdate.cs uses for the fields and values of its cloud requests and replies;
 // the cloud's own names are not in this program's sources, so each constant holds its own name.
 namespace ObleTra.Modules
 {

@@ -1,4 +1,4 @@
-// Names MemberDataManager.2.cs uses for the fields and values of its cloud requests and replies;
+// Names MemberDataManager.SmsAndMemberParams.cs uses for the fields and values of its cloud requests and replies;
 // SUCCESS_EXECUTE goes where the log takes a bill number: the entry belongs to no bill.
 namespace ObleTra.Modules
 {

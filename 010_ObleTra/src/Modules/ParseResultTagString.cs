@@ -1,4 +1,4 @@
-// Names MemberDataManager.6.cs uses for the log texts of the member changes it applies; the texts
+// Names MemberDataManager.ItemsTimeRollbackAndTypeDelete.cs uses for the log texts of the member changes it applies; the texts
 // are not in this program's sources, so each constant holds its own name, followed by the places
 // of the values it is formatted with.
 namespace ObleTra.Modules

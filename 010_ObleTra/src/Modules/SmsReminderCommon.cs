@@ -1,4 +1,4 @@
-// Keys MemberDataManager.2.cs stores the member SMS settings under in mem_basic_parameter: the
+// Keys MemberDataManager.SmsAndMemberParams.cs stores the member SMS settings under in mem_basic_parameter: the
 // names the member parameter settings of this program read them by.
 namespace ObleTra.Modules
 {
