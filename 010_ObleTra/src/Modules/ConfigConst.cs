@@ -1,4 +1,4 @@
-// Names RoomDataManager.4.cs uses for the fields and values of its cloud requests and replies;
+// Names RoomDataManager.TimeRules.cs uses for the fields and values of its cloud requests and replies;
 // the cloud's own names are not in this program's sources, so each constant holds its own name.
 namespace ObleTra.Modules
 {
