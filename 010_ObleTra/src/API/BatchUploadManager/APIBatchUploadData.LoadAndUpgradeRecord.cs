@@ -57,7 +57,7 @@ namespace ObleTra.API.BatchUploadManager
                     param.jsonParam = getBasicInfo2(jlModel);
                     if (param.jsonParam != null)
                     {
-                        b = gVa3L4Xkjt(param);
+                        b = UploadBasicData(param);
                     }
                     else
                     {
@@ -120,7 +120,7 @@ namespace ObleTra.API.BatchUploadManager
                         // The sync start date is set one day before the current time, so the next
                         // fetch overlaps the last day.
                         APIGetUpdateData.startDate = now.AddDays(-1d);
-                        BIkSngYEWTsnc7wP9jFD(WebSystemManager.Instance);
+                        ClearUploadRequest(WebSystemManager.Instance);
                         result = true;
                         break;
                     }
@@ -177,7 +177,7 @@ namespace ObleTra.API.BatchUploadManager
                                     param.jsonParam = getBasicInfo2(jlModel);
                                     if (jlModel != null)
                                     {
-                                        gVa3L4Xkjt(param);
+                                        UploadBasicData(param);
                                         bret = true;
                                     }
                                     else

@@ -62,7 +62,7 @@ namespace ObleTra.API.BatchUploadManager
                 if (error_code == "000000")
                 {
                     // Only the data part of a successful reply is passed on.
-                    wdo3z5eWVC(WebSystemManager.getDicValue(outDic, WebSystemManager.RESULT_PARAM_DATA));
+                    ApplyUploadedVersions(WebSystemManager.getDicValue(outDic, WebSystemManager.RESULT_PARAM_DATA));
                     OdEItHK20h = true;
                 }
                 else
@@ -119,7 +119,7 @@ namespace ObleTra.API.BatchUploadManager
                 // below is raised on every path.
                 if (error_code == "000000")
                 {
-                    wdo3z5eWVC(WebSystemManager.getDicValue(outDic, WebSystemManager.RESULT_PARAM_DATA));
+                    ApplyUploadedVersions(WebSystemManager.getDicValue(outDic, WebSystemManager.RESULT_PARAM_DATA));
                     T71IX4VLPN = true;
                 }
                 else

@@ -15,7 +15,7 @@ namespace ObleTra.API.BatchUploadManager
         /// flow as the kind-7 worker, but synchronous. True when the cloud answers the success
         /// code; the reply's data (the versions the cloud now holds) is then applied locally.
         /// </summary>
-        private static bool gVa3L4Xkjt(HttpRequestParam param)
+        private static bool UploadBasicData(HttpRequestParam param)
         {
             createUploadPath(param, "basic");
 
@@ -33,7 +33,7 @@ namespace ObleTra.API.BatchUploadManager
             string responseCode = WebSystemManager.getDicValue(dic, GetUploadText(5990));
             if (responseCode == GetUploadText(1856))
             {
-                wdo3z5eWVC(WebSystemManager.getDicValue(dic, GetUploadText(6002)));
+                ApplyUploadedVersions(WebSystemManager.getDicValue(dic, GetUploadText(6002)));
                 return true;
             }
             string message = WebSystemManager.getDicValue(dic, GetUploadText(6138));
@@ -46,7 +46,7 @@ namespace ObleTra.API.BatchUploadManager
         /// returns the versions it now holds, under the section's name, and each list goes to the
         /// version updater of that table. Sections the reply does not carry are left alone.
         /// </summary>
-        private static void wdo3z5eWVC(string data)
+        private static void ApplyUploadedVersions(string data)
         {
             Dictionary<string, object> sections = QuaviNex.Common.JsonHelper.FromJson<Dictionary<string, object>>(data);
             if (sections == null || sections.Count == 0)
@@ -78,7 +78,7 @@ namespace ObleTra.API.BatchUploadManager
         /// After every requested kind of a full upload has finished, the upload request (ztsc)
         /// is served, so the next sync does not upload everything again.
         /// </summary>
-        private static void BIkSngYEWTsnc7wP9jFD(WebSystemManager manager)
+        private static void ClearUploadRequest(WebSystemManager manager)
         {
             WebSystemManager.ztsc = 0;
         }

@@ -100,7 +100,7 @@ namespace ObleTra.API.BatchUploadManager
                 // through to the failure log.
                 if (responseCode == GetUploadText(1856))
                 {
-                    wdo3z5eWVC(WebSystemManager.getDicValue(dic, GetUploadText(6002)));
+                    ApplyUploadedVersions(WebSystemManager.getDicValue(dic, GetUploadText(6002)));
                     poII0S5EI2 = true;
                     return;
                 }
@@ -143,7 +143,7 @@ namespace ObleTra.API.BatchUploadManager
                 // Only this one code is treated as success.
                 if (responseCode == GetUploadText(1856))
                 {
-                    wdo3z5eWVC(WebSystemManager.getDicValue(dic, GetUploadText(6002)));
+                    ApplyUploadedVersions(WebSystemManager.getDicValue(dic, GetUploadText(6002)));
                     s24I7OgTwj = true;
                     return;
                 }
