@@ -38,10 +38,10 @@ namespace ObleTra.API.BatchUploadManager
 
                 // The wait loop below needs all four flags to be true. Each kind that is not
                 // requested is set to true here, so it does not hold up the wait.
-                poII0S5EI2 = false;
-                s24I7OgTwj = false;
-                OdEItHK20h = false;
-                T71IX4VLPN = false;
+                basicPayUploadDone = false;
+                businessUploadDone = false;
+                publicUploadDone = false;
+                memberUploadDone = false;
 
                 #endregion
 
@@ -76,7 +76,7 @@ namespace ObleTra.API.BatchUploadManager
                     }
                     else
                     {
-                        poII0S5EI2 = true;
+                        basicPayUploadDone = true;
                     }
 
                     if (sflag == "1")
@@ -85,7 +85,7 @@ namespace ObleTra.API.BatchUploadManager
                     }
                     else
                     {
-                        s24I7OgTwj = true;
+                        businessUploadDone = true;
                     }
 
                     if (ptype == "1")
@@ -94,7 +94,7 @@ namespace ObleTra.API.BatchUploadManager
                     }
                     else
                     {
-                        OdEItHK20h = true;
+                        publicUploadDone = true;
                     }
 
                     if (pflag == "1")
@@ -103,7 +103,7 @@ namespace ObleTra.API.BatchUploadManager
                     }
                     else
                     {
-                        T71IX4VLPN = true;
+                        memberUploadDone = true;
                     }
                 }
 
@@ -114,7 +114,7 @@ namespace ObleTra.API.BatchUploadManager
                 // result become true.
                 while (true)
                 {
-                    if (poII0S5EI2 && s24I7OgTwj && OdEItHK20h && T71IX4VLPN)
+                    if (basicPayUploadDone && businessUploadDone && publicUploadDone && memberUploadDone)
                     {
                         DateTime now = DateTime.Now;
                         // The sync start date is set one day before the current time, so the next
@@ -140,10 +140,10 @@ namespace ObleTra.API.BatchUploadManager
                 // On any exception all flags are set to true before logging, so nothing that later
                 // checks them is left waiting. The method still returns false.
                 result = false;
-                poII0S5EI2 = true;
-                s24I7OgTwj = true;
-                OdEItHK20h = true;
-                T71IX4VLPN = true;
+                basicPayUploadDone = true;
+                businessUploadDone = true;
+                publicUploadDone = true;
+                memberUploadDone = true;
                 QuaviNex.Log.LogHelper.WriteErrorLog(typeof(APIBatchUploadData), "" + ex.Message);
             }
             return result;

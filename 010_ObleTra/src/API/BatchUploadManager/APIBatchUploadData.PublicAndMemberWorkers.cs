@@ -24,9 +24,9 @@ namespace ObleTra.API.BatchUploadManager
                 Dictionary<string, object> outDic = null;
                 string responseContent = null;
                 //字典
-                httpParam.jlModel = gjfxXYsuJh;
+                httpParam.jlModel = recordModel;
                 //返回的json字符串
-                httpParam.jsonParam = getUploeadPublic(gjfxXYsuJh);
+                httpParam.jsonParam = getUploeadPublic(recordModel);
                 //记本地日志
                 createUploadPath(httpParam, EvsaNo.WebSystemManager.ZENRAREN_HTTP_API_PATH_UPLOAD_PUBLIC_DATA);
 
@@ -48,7 +48,7 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     // The completion flag is raised even when the reply is empty or cannot be
                     // parsed, so a waiting caller never blocks on a failed upload.
-                    OdEItHK20h = true;
+                    publicUploadDone = true;
                     return;
                 }
 
@@ -63,7 +63,7 @@ namespace ObleTra.API.BatchUploadManager
                 {
                     // Only the data part of a successful reply is passed on.
                     ApplyUploadedVersions(WebSystemManager.getDicValue(outDic, WebSystemManager.RESULT_PARAM_DATA));
-                    OdEItHK20h = true;
+                    publicUploadDone = true;
                 }
                 else
                 {
@@ -71,7 +71,7 @@ namespace ObleTra.API.BatchUploadManager
                     LogHelper.WriteDebugLog(typeof(APIBatchUploadData), "全量上传公共数据返回失败：" + error_code + "，" + error_msg);
                     // Failure still raises the completion flag; it marks that the upload finished,
                     // not that it succeeded.
-                    OdEItHK20h = true;
+                    publicUploadDone = true;
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace ObleTra.API.BatchUploadManager
                 if (outDic == null || outDic.Count == 0)
                 {
                     // The flag is raised on an empty reply too, so waiting on it never hangs.
-                    T71IX4VLPN = true;
+                    memberUploadDone = true;
                     return;
                 }
 
@@ -120,13 +120,13 @@ namespace ObleTra.API.BatchUploadManager
                 if (error_code == "000000")
                 {
                     ApplyUploadedVersions(WebSystemManager.getDicValue(outDic, WebSystemManager.RESULT_PARAM_DATA));
-                    T71IX4VLPN = true;
+                    memberUploadDone = true;
                 }
                 else
                 {
                     string error_msg = WebSystemManager.getDicValue(outDic, "error_msg");
                     LogHelper.WriteDebugLog(typeof(APIBatchUploadData), "全量上传会员数据返回失败：" + error_code + "，" + error_msg);
-                    T71IX4VLPN = true;
+                    memberUploadDone = true;
                 }
             }
         }

@@ -24,32 +24,32 @@ namespace ObleTra.API.BatchUploadManager
         /// Completion flags of the four background uploads (record kinds 7, 8, 9 and 10) that
         /// loadBatchUploadData waits on.
         /// </summary>
-        private static volatile bool poII0S5EI2;
-        private static volatile bool s24I7OgTwj;
-        private static volatile bool OdEItHK20h;
-        private static volatile bool T71IX4VLPN;
+        private static volatile bool basicPayUploadDone;
+        private static volatile bool businessUploadDone;
+        private static volatile bool publicUploadDone;
+        private static volatile bool memberUploadDone;
 
         /// <summary>基本信息同步上传 (kind 7) on its own thread</summary>
         private static void StartBasedataPayUpload(web_sjscjl jlModel)
         {
-            f4CNiAgAIewait8S8DD worker = new f4CNiAgAIewait8S8DD();
-            worker.rwbxU4SnWT = jlModel;
-            new System.Threading.Thread(worker.COfxfNjPYy).Start();
+            BasicPayUploadWorker worker = new BasicPayUploadWorker();
+            worker.recordModel = jlModel;
+            new System.Threading.Thread(worker.Run).Start();
         }
 
         /// <summary>业务信息同步上传 (kind 8) on its own thread</summary>
         private static void StartBusinessUpload(web_sjscjl jlModel)
         {
-            jFrbV0gmCBvGFeaPSla worker = new jFrbV0gmCBvGFeaPSla();
-            worker.eo5x7rbLA0 = jlModel;
-            new System.Threading.Thread(worker.dtjx0kjCFn).Start();
+            BusinessUploadWorker worker = new BusinessUploadWorker();
+            worker.recordModel = jlModel;
+            new System.Threading.Thread(worker.Run).Start();
         }
 
         /// <summary>总部信息同步上传 (kind 9) on its own thread</summary>
         private static void StartPublicUpload(web_sjscjl jlModel)
         {
             PublicUploadWorker worker = new PublicUploadWorker();
-            worker.gjfxXYsuJh = jlModel;
+            worker.recordModel = jlModel;
             new System.Threading.Thread(worker.Run).Start();
         }
 
@@ -61,19 +61,19 @@ namespace ObleTra.API.BatchUploadManager
             new System.Threading.Thread(worker.Run).Start();
         }
 
-        private sealed partial class f4CNiAgAIewait8S8DD
+        private sealed partial class BasicPayUploadWorker
         {
-            public web_sjscjl rwbxU4SnWT;
+            public web_sjscjl recordModel;
 
             /// <summary>
             /// Uploads one record's data file and handles the reply. Every path ends by setting
-            /// poII0S5EI2 to true, so the upload counts as finished even when it fails.
+            /// basicPayUploadDone to true, so the upload counts as finished even when it fails.
             /// </summary>
-            internal void COfxfNjPYy()
+            internal void Run()
             {
                 HttpRequestParam param = new HttpRequestParam();
-                param.jlModel = rwbxU4SnWT;
-                param.jsonParam = getSaleBasicInfo2(rwbxU4SnWT);
+                param.jlModel = recordModel;
+                param.jsonParam = getSaleBasicInfo2(recordModel);
                 createUploadPath(param, "upload");
 
                 string url = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/Upload/dataUpload" + WebSystemManager.Instance.getScode();
@@ -88,7 +88,7 @@ namespace ObleTra.API.BatchUploadManager
                 // finished and logs no code or message.
                 if (dic == null || dic.Count == 0)
                 {
-                    poII0S5EI2 = true;
+                    basicPayUploadDone = true;
                     return;
                 }
 
@@ -101,29 +101,29 @@ namespace ObleTra.API.BatchUploadManager
                 if (responseCode == GetUploadText(1856))
                 {
                     ApplyUploadedVersions(WebSystemManager.getDicValue(dic, GetUploadText(6002)));
-                    poII0S5EI2 = true;
+                    basicPayUploadDone = true;
                     return;
                 }
 
                 string message = WebSystemManager.getDicValue(dic, GetUploadText(6138));
                 LogHelper.WriteDebugLog(typeof(APIBatchUploadData), GetUploadText(97758) + responseCode + GetUploadText(6202) + message);
-                poII0S5EI2 = true;
+                basicPayUploadDone = true;
             }
         }
 
-        private sealed class jFrbV0gmCBvGFeaPSla
+        private sealed class BusinessUploadWorker
         {
-            public web_sjscjl eo5x7rbLA0;
+            public web_sjscjl recordModel;
 
             /// <summary>
-            /// Same flow as COfxfNjPYy, but it builds the request body with getUploeadBusiness and
-            /// marks the upload finished through s24I7OgTwj.
+            /// Same flow as BasicPayUploadWorker.Run, but it builds the request body with getUploeadBusiness and
+            /// marks the upload finished through businessUploadDone.
             /// </summary>
-            internal void dtjx0kjCFn()
+            internal void Run()
             {
                 HttpRequestParam param = new HttpRequestParam();
-                param.jlModel = eo5x7rbLA0;
-                param.jsonParam = getUploeadBusiness(eo5x7rbLA0);
+                param.jlModel = recordModel;
+                param.jsonParam = getUploeadBusiness(recordModel);
                 createUploadPath(param, GetUploadText(97848));
 
                 string url = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + GetUploadText(97880) + WebSystemManager.Instance.getScode();
@@ -134,7 +134,7 @@ namespace ObleTra.API.BatchUploadManager
                 Dictionary<string, object> dic = QuaviNex.Common.JsonHelper.FromJson<Dictionary<string, object>>(strResult);
                 if (dic == null || dic.Count == 0)
                 {
-                    s24I7OgTwj = true;
+                    businessUploadDone = true;
                     return;
                 }
 
@@ -144,19 +144,19 @@ namespace ObleTra.API.BatchUploadManager
                 if (responseCode == GetUploadText(1856))
                 {
                     ApplyUploadedVersions(WebSystemManager.getDicValue(dic, GetUploadText(6002)));
-                    s24I7OgTwj = true;
+                    businessUploadDone = true;
                     return;
                 }
 
                 string message = WebSystemManager.getDicValue(dic, GetUploadText(6138));
                 LogHelper.WriteDebugLog(typeof(APIBatchUploadData), GetUploadText(98088) + responseCode + GetUploadText(6202) + message);
-                s24I7OgTwj = true;
+                businessUploadDone = true;
             }
         }
 
         private sealed partial class PublicUploadWorker
         {
-            public web_sjscjl gjfxXYsuJh;
+            public web_sjscjl recordModel;
         }
     }
 }
