@@ -207,14 +207,14 @@ namespace ObleTra.ZenrarenMQManager
 
                 // The first query for a key registers an empty list and returns nothing, so only
                 // an existing key can report pending types.
-                if (!ppvjWPcdT.ContainsKey(keyGuid))
+                if (!updateMQMsgDictionary.ContainsKey(keyGuid))
                 {
-                    ppvjWPcdT.Add(keyGuid, daytime);
+                    updateMQMsgDictionary.Add(keyGuid, daytime);
 
                     return result;
                 }
 
-                daytime = ppvjWPcdT[keyGuid];
+                daytime = updateMQMsgDictionary[keyGuid];
 
                 if (daytime == null || daytime.Count == 0)
                 {
@@ -249,13 +249,13 @@ namespace ObleTra.ZenrarenMQManager
 
             // An unknown key is registered with an empty list just as on a read, and nothing is
             // cleared.
-            if (!ppvjWPcdT.ContainsKey(keyName))
+            if (!updateMQMsgDictionary.ContainsKey(keyName))
             {
-                ppvjWPcdT.Add(keyName, daytime);
+                updateMQMsgDictionary.Add(keyName, daytime);
                 return;
             }
 
-            daytime = ppvjWPcdT[keyName];
+            daytime = updateMQMsgDictionary[keyName];
 
             if (daytime == null || daytime.Count == 0)
             {

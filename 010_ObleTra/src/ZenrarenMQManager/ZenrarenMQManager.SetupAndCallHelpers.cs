@@ -34,10 +34,10 @@ namespace ObleTra.ZenrarenMQManager
         public static void setUpdateMQMsgDictionary(String signaling )
         {
             //如果LIst不为空
-            if (ppvjWPcdT != null && ppvjWPcdT.Count != 0)
+            if (updateMQMsgDictionary != null && updateMQMsgDictionary.Count != 0)
             {
                 //遍历信号量key， 添加同一批次发送的消息类型值
-                foreach (KeyValuePair<String, List<UpdateMQMsg>> entry in ppvjWPcdT)
+                foreach (KeyValuePair<String, List<UpdateMQMsg>> entry in updateMQMsgDictionary)
                 {
                     //先查找上一个信号量，然后进行复制添加 并且修改
                     UpdateMQMsg updateMQMsg = entry.Value.FirstOrDefault(a => a.msgType == signaling);
@@ -83,7 +83,7 @@ namespace ObleTra.ZenrarenMQManager
             // setUpdateMQMsgDictionary only marks entries in lists that are already here and never
             // adds keys, so the keys must be registered elsewhere before any signal can be
             // recorded.
-            ppvjWPcdT = new Dictionary<String, System.Collections.Generic.List<ObleTra.ParamManager.MQParam.UpdateMQMsg>>();
+            updateMQMsgDictionary = new Dictionary<String, System.Collections.Generic.List<ObleTra.ParamManager.MQParam.UpdateMQMsg>>();
             DelegateMQMsgAPPList = new List<DelegateMQMsg>();
             sCode = "";
             DelegateMQMsgBASEList = new List<DelegateMQMsg>();

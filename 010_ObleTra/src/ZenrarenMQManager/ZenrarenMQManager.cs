@@ -38,7 +38,7 @@ namespace ObleTra.ZenrarenMQManager
         public static Thread threadBASE;
         public static Thread threadMEM;
         // Pending update signals per terminal and kind (mac + type), read by GetDataUpdateStatus.
-        public static Dictionary<string, List<UpdateMQMsg>> ppvjWPcdT;
+        public static Dictionary<string, List<UpdateMQMsg>> updateMQMsgDictionary;
         public static Thread threadAPP;
         public static Thread threadORDER;
 
