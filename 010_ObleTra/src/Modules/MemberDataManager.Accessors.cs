@@ -69,13 +69,13 @@ namespace ObleTra.Modules
         /// stored (coupons, card items, children), in that order, through one uniform object-typed
         /// signature; the arguments are passed on unchanged.
         /// </summary>
-        internal static void InvokeHandler1(object o, object s) {
+        internal static void SaveCoupons(object o, object s) {
             saveMemberCoupons(o, s);
         }
-        internal static void InvokeHandler2(object o, object s) {
+        internal static void SaveItemsTimeData(object o, object s) {
             UpdateMemberItemsTimeData((GarviTro.mem_data)o, (ObleTra.ParamManager.ResultParam.MemberProfileParam)s);
         }
-        internal static void InvokeHandler3(object o, object s) {
+        internal static void SaveChildrenInfo(object o, object s) {
             saveMemberChildrenInfo(o, s);
         }
         /// <summary>
