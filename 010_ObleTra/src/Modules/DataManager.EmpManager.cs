@@ -216,8 +216,7 @@ namespace ObleTra.Modules
                 if (one == null) continue;
                 // Related data is removed and the change is logged only when the main row delete
                 // reports success.
-                bool line = new EmployeeManager().DeleteEmployeeInfo(one.pk);
-                if (line)
+                if (new EmployeeManager().DeleteEmployeeInfo(one.pk))
                 {
                     new EmployeeManager().DeleteEmpMemberModelLists(one.pk);
                     string sql = string.Format(I18N_EMPLOYEE_MSG_DELETE_FORMAT, one.v_no, one.v_name);

@@ -139,8 +139,7 @@ namespace ObleTra.Modules
                 }
                 // Member models are removed and the log entry written only if the staff record
                 // itself was removed. A failed removal is skipped without a log entry.
-                bool flag = EmployeeManager.Instance.DeleteEmployeeInfo(emp.pk);
-                if (flag)
+                if (EmployeeManager.Instance.DeleteEmployeeInfo(emp.pk))
                 {
                     EmployeeManager.Instance.DeleteEmpMemberModelLists(emp.pk);
                     var strExtend = string.Format(Define.moduleEmployee_result_deleteEmp_strExtend, emp.v_name, emp.v_no);

@@ -171,8 +171,7 @@ namespace ObleTra.Modules
                     foreach (string pkString in jfgzPks)
                     {
                         string p = pkString;
-                        bool sff = string.IsNullOrWhiteSpace(p);
-                        if (sff) continue;
+                        if (string.IsNullOrWhiteSpace(p)) continue;
                         // Takes the first pk that exists locally; for example "x1,5,7" with only 5
                         // and 7 known gives 5.
                         timeRule = timelist.FirstOrDefault(p2 => p2.pk == int.Parse(p));

@@ -58,8 +58,7 @@ namespace ObleTra.API.BaseDataRule
                 string scode = WebSystemManager.getDicValue(data, "scode");
                 // The scode is compared as the string "200"; any other value, including a missing
                 // key, counts as failure.
-                bool flag = scode == "200";
-                if (flag)
+                if (scode == "200")
                 {
                     // A successful delete needs no local follow-up, unlike the update path.
                     return;

@@ -60,8 +60,7 @@ namespace ObleTra.API.BaseDataRule
                 // Runs before the scode check, for both success and failure replies.
                 WebSystemManager.Instance.parseResponseData(result, (HttpRequestParam)o);
                 string scode = WebSystemManager.getDicValue(data, "scode");
-                bool flag = scode == "200";
-                if (flag)
+                if (scode == "200")
                 {
                     // Only a reply whose scode is "200" has its data applied locally, through the
                     // same parser used for additions.

@@ -22,8 +22,7 @@ namespace ObleTra.API.CheckoutManager
         public static void CheckoutProtocolBill(web_sjscjl jlModel)
         {
             HttpRequestParam hpr;
-            bool isURrL = (object)jlModel == null;
-            if (isURrL)
+            if (jlModel == null)
             {
                 return;
             }
@@ -37,8 +36,7 @@ namespace ObleTra.API.CheckoutManager
             // instead of posted, so an upload is never retried for a bill that does not exist.
             hpr.jsonParam = ParamGetProtocolBill(hpr);
 
-            bool isParam = (object)hpr.jsonParam != null;
-            if (isParam)
+            if (hpr.jsonParam != null)
             {
                 // The queued record is kept on this path whatever the reply, including an empty or
                 // failed one.

@@ -172,8 +172,7 @@ namespace ObleTra.API.GoodInfoManager
             string jsonParam = null, requestUrl = null, responseData = null;
             Dictionary<string, object> dic = null;
 
-            bool flag = param == null;
-            if (flag)
+            if (param == null)
             {
                 return;
             }

@@ -25,8 +25,7 @@ namespace ObleTra.API.GoodTypeManager
                 // The JSON must be stored on the request object before posting, because the post
                 // receives the whole object rather than the string.
                 httpRequestParam.jsonParam = GetJsonParam(httpRequestParam);
-                bool flag2 = httpRequestParam.jsonParam != null;
-                if (flag2)
+                if (httpRequestParam.jsonParam != null)
                 {
                     GetAPIAddGoodType(httpRequestParam);
                 }
@@ -87,8 +86,7 @@ namespace ObleTra.API.GoodTypeManager
             {
                 flag4 = true;
             }
-            bool flag5 = !flag4;
-            if (flag5)
+            if (!flag4)
             {
                 // This runs for every non-empty reply before the error code is checked, so failed
                 // replies are passed along too.
@@ -96,8 +94,7 @@ namespace ObleTra.API.GoodTypeManager
                 string dicValue = WebSystemManager.getDicValue(dictionary, "v_errCode");
                 // Only the code "00" counts as success; any other code, or a missing one, is just
                 // logged.
-                bool flag6 = dicValue == "00";
-                if (flag6)
+                if (dicValue == "00")
                 {
                     APIAddGoodType.atferSucc(WebSystemManager.getDicValue(dictionary, "v_data"));
                 }

@@ -95,8 +95,7 @@ namespace ObleTra.API.GoodTypeManager
                     String code = WebSystemManager.getDicValue(responseObj, "code");
                     // Only the literal string "200" counts as success; any other code, including a
                     // missing one, is logged with its message and no version is written.
-                    bool flag = code == "200";
-                    if (flag)
+                    if (code == "200")
                     {
                         // The "result" value is handed on as an object and cast back to a JSON
                         // string when the version is read.

@@ -21,8 +21,7 @@ namespace ObleTra.API.EmpInfoManager.APIEmpCardCom
         /// </summary>
         public static void UploadDataInfoWeb(web_sjscjl jlModel)
         {
-            bool vl_TEMP = jlModel == null;
-            if (vl_TEMP)
+            if (jlModel == null)
             {
                 return;
             }

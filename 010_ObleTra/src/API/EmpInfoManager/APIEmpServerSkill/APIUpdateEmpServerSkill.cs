@@ -25,9 +25,7 @@ namespace ObleTra.API.EmpInfoManager.APIEmpServerSkill
         {
             HttpRequestParam obj = null;
 
-            bool jlModelisNULL = jlModel == null;
-
-            if (jlModelisNULL)
+            if (jlModel == null)
             {
                 return;
             }

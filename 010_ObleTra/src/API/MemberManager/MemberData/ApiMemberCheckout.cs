@@ -81,8 +81,7 @@ namespace ObleTra.API.MemberManager.MemberData {
             // request is saved only if queuing fails.
             bool noFindSJS = WebApiConst.NO_FIND_SJS.Equals(type);
             if (noFindSJS) {
-                bool flag = APISelectMemeberCheckOut.AddSelectMemCheckOutData(memData.v_card_no, 1, id, ref message);
-                if (!flag) {
+                if (!APISelectMemeberCheckOut.AddSelectMemCheckOutData(memData.v_card_no, 1, id, ref message)) {
                     // 会员订单请求数据
                     bill_checkout_request requestData = new bill_checkout_request();
                     requestData.t_create_time = DateTime.Now;
