@@ -163,7 +163,7 @@ namespace JalvaRex
                         Dictionary<string, object> ro = JsonHelper.FromJson<Dictionary<string, object>>(sResult);
                         if (ro != null && ro.Count > 0)
                         {
-                            isSuccess = BossManager.isHttpResponseSuccess((string)BossManager.getDicValue(ro, "code"));
+                            isSuccess = BossManager.isHttpResponseSuccess(BossManager.getDicValue(ro, "code"));
                         }
                     }
 

@@ -138,7 +138,7 @@ namespace BossUploadService
                 //判断是否返回值正常
                 if (jsonresponse != null && jsonresponse.Count > 0)
                 {
-                    if (BossManager.isHttpResponseSuccess((string)BossManager.getDicValue(jsonresponse, GetResourceString(1166)))){
+                    if (BossManager.isHttpResponseSuccess(BossManager.getDicValue(jsonresponse, GetResourceString(1166)))){
                         isSuccess = true;
                     }
                 }
@@ -203,24 +203,24 @@ namespace BossUploadService
             memberProfile.no = ((mem_data)obj).v_no;
             if (((mem_data)obj).v_name != null)
             {
-                memberProfile.name = (string)((mem_data)obj).v_name;
+                memberProfile.name = ((mem_data)obj).v_name;
             }
             memberProfile.sex = ((mem_data)obj).i_sex.ToString();
-            memberProfile.password = (string)((mem_data)obj).v_password;
+            memberProfile.password = ((mem_data)obj).v_password;
             // When the telephone is empty, the mobile number is sent in its place, so the server
             // always gets a contact number if one exists.
             if (!string.IsNullOrEmpty(((mem_data)obj).v_telephone))
             {
-                memberProfile.telephone = (string)((mem_data)obj).v_telephone;
+                memberProfile.telephone = ((mem_data)obj).v_telephone;
             }
             else {
-                memberProfile.telephone = (string)((mem_data)obj).v_mobile;
+                memberProfile.telephone = ((mem_data)obj).v_mobile;
             }
-            memberProfile.mobile = (string)((mem_data)obj).v_mobile;
+            memberProfile.mobile = ((mem_data)obj).v_mobile;
             memberProfile.status = ((mem_data)obj).i_status.ToString();
             if (((mem_data)obj).v_id_card != null)
             {
-                memberProfile.idCard = (string)((mem_data)obj).v_id_card;
+                memberProfile.idCard = ((mem_data)obj).v_id_card;
             }
             // Null dates are left unset rather than converted, so those fields stay at their
             // default in the JSON.
@@ -230,22 +230,22 @@ namespace BossUploadService
             }
             if (((mem_data)obj).v_address != null)
             {
-                memberProfile.address = (string)((mem_data)obj).v_address;
+                memberProfile.address = ((mem_data)obj).v_address;
             }
             memberProfile.operatorNo = ((mem_data)obj).i_operator_pk.ToString();
             if (((mem_data)obj).v_operator_name != null)
             {
-                memberProfile.operatorName = (string)((mem_data)obj).v_operator_name;
+                memberProfile.operatorName = ((mem_data)obj).v_operator_name;
             }
             if (((mem_data)obj).v_inlay_no != null)
             {
-                memberProfile.inlayNo = (string)((mem_data)obj).v_inlay_no;
+                memberProfile.inlayNo = ((mem_data)obj).v_inlay_no;
             }
             memberProfile.cardType = ((mem_data)obj).i_card_type.ToString();
             memberProfile.cardStatus = ((mem_data)obj).i_card_status.ToString();
             if (((mem_data)obj).v_card_no != null)
             {
-                memberProfile.cardNo = (string)((mem_data)obj).v_card_no;
+                memberProfile.cardNo = ((mem_data)obj).v_card_no;
             }
             memberProfile.zsMoney = ((mem_data)obj).f_zs_money.ToString();
             memberProfile.scMoney = ((mem_data)obj).f_sc_money.ToString();
@@ -259,11 +259,11 @@ namespace BossUploadService
             }
             if ((((mem_data)obj).v_hy_lx_name != null))
             {
-                memberProfile.lxName = (string)((mem_data)obj).v_hy_lx_name;
+                memberProfile.lxName = ((mem_data)obj).v_hy_lx_name;
             }
             if ((((mem_data)obj).v_hy_lx_no != null))
             {
-                memberProfile.lxNo = (string)((mem_data)obj).v_hy_lx_no;
+                memberProfile.lxNo = ((mem_data)obj).v_hy_lx_no;
             }
             memberProfile.qiankuan = ((mem_data)obj).i_qiankuan.ToString();
             memberProfile.maxQKMoney = ((mem_data)obj).f_max_qk_money.ToString();

@@ -123,7 +123,7 @@ namespace MemberUpload
                 {
                     // An empty reply, one that cannot be parsed, or one with no success status
                     // counts as a failure.
-                    if (BossManager.isHttpResponseSuccess((string)BossManager.getDicValue(w, "status")))
+                    if (BossManager.isHttpResponseSuccess(BossManager.getDicValue(w, "status")))
                         v = true;
                 }
             }

@@ -354,7 +354,7 @@ namespace JalvaRex.API.Checkout
                 if( resultDic == null || resultDic.Count <=0) 
                 {
                     isSuccess = false;
-                } else if(BossManager.isHttpResponseSuccess((string)BossManager.getDicValue(resultDic,"XYxxgyWtmFuXssYggYoA"))== true) {
+                } else if(BossManager.isHttpResponseSuccess(BossManager.getDicValue(resultDic,"XYxxgyWtmFuXssYggYoA"))== true) {
 
                     isSuccess = true;
 

@@ -68,7 +68,7 @@ namespace JalvaRex.API.UploadTable
             if (!string.IsNullOrEmpty(rstJson))
             {
                 Dictionary<string, object> dicResult = JsonHelper.FromJson<Dictionary<string, object>>(rstJson);
-                if (dicResult != null && dicResult.Count > 0 && BossManager.isHttpResponseSuccess((string)BossManager.getDicValue(dicResult, "errcode")))
+                if (dicResult != null && dicResult.Count > 0 && BossManager.isHttpResponseSuccess(BossManager.getDicValue(dicResult, "errcode")))
                 {
                     isSuccess = true;
                 }
