@@ -52,7 +52,7 @@ namespace ObleTra.API.AreaManager
             // on the next upload without a restart.
             string url = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/area/add";
             LogHelper.WriteDebugLog(typeof(APIAddArea), "添加区域请求地址:" + url + ",请求参数:" + jsonParam);
-            string result = (string)HttpRequestManager.HttpPostRequest((HttpRequestParam)o, url);
+            string result = HttpRequestManager.HttpPostRequest((HttpRequestParam)o, url);
             LogHelper.WriteDebugLog(typeof(APIAddArea), "添加区域请求地址:" + url + ",响应结果:" + result);
             Dictionary<string, Object> resultJsonMap = JsonHelper.FromJson<Dictionary<string, Object>>(result);
             // An unparsable or empty reply leaves the upload record in place and stores no

@@ -43,7 +43,7 @@ namespace ObleTra.API.BossUploadManager
             string jsonParam = param.jsonParam;
             string _url = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/muacc/yx/openTable";
             LogHelper.WriteDebugLog(typeof(APIOpenTable), "云平台接口地址-" + _url + "====param=" + jsonParam);
-            string _result = (string)HttpRequestManager.HttpPostRequest(param, _url);
+            string _result = HttpRequestManager.HttpPostRequest(param, _url);
             LogHelper.WriteDebugLog(typeof(APIOpenTable), "云平台接口地址-" + _url + "====_result=" + _result);
 
             // Nothing further happens when the reply is not a non-empty JSON object; the response

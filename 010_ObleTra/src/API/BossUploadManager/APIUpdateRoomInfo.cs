@@ -298,7 +298,7 @@ namespace ObleTra.API.BossUploadManager
             if (remark != null)
                 responseDict.Add("remark", remark);
 
-            string requestParamsString = (string)QuaviNex.Common.JsonHelper.ToJson(responseDict);
+            string requestParamsString = QuaviNex.Common.JsonHelper.ToJson(responseDict);
             return requestParamsString;
         }
     }

@@ -56,7 +56,7 @@ namespace ObleTra.API.ServiceInfoManager
             var url = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/EvsaNo/AddServiceItem";
             LogHelper.WriteDebugLog(typeof(APIAddServiceInfo), "request :: " + url + " param :: " + jsonParam);
 
-            var reslut = (string)HttpRequestManager.HttpPostRequest(param, url);
+            var reslut = HttpRequestManager.HttpPostRequest(param, url);
             LogHelper.WriteDebugLog(typeof(APIAddServiceInfo), "request :: " + url + " response :: " + reslut);
 
             Dictionary<string, object> resultDic = null;

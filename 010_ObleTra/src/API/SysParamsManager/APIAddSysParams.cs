@@ -90,7 +90,7 @@ namespace ObleTra.API.SysParamsManager
                         // The current stored value is sent, not a value captured in the record. If
                         // a setting changes several times before upload, each record sends the
                         // latest value.
-                        strValue = (string)sysBasicParameterModel.v_value;
+                        strValue = sysBasicParameterModel.v_value;
                     }
 
                     //字典2个，kv，params 是个list

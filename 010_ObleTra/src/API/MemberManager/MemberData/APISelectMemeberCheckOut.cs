@@ -39,7 +39,7 @@ namespace ObleTra.API.MemberManager.MemberData
                         // Success is read from the status key built from the sync-data prefix plus
                         // "Status". Only the exact string "true" counts, so "True", "1" or a
                         // missing key all fall through to the failure branch.
-                        string OSArrDataStatus = WebSystemManager.getDicValue(jt, (string)WebCommon.ZENRAREN_SCSYNDATA + "Status");
+                        string OSArrDataStatus = WebSystemManager.getDicValue(jt, WebCommon.ZENRAREN_SCSYNDATA + "Status");
 
                         Boolean OSArrDataStatusResult = OSArrDataStatus == "true" ? true : false;
                         if (OSArrDataStatusResult)
@@ -48,7 +48,7 @@ namespace ObleTra.API.MemberManager.MemberData
                         }
                         else
                         {
-                            message = WebSystemManager.getDicValue(jt, (string)WebCommon.MESSAGE);
+                            message = WebSystemManager.getDicValue(jt, WebCommon.MESSAGE);
                             LogHelper.WriteDebugLog(typeof(APISelectMemeberCheckOut), "OSArrDataStatus: " + OSArrDataStatus + ", message: " + message);
                         }
                     }
@@ -87,7 +87,7 @@ namespace ObleTra.API.MemberManager.MemberData
         public static string getUpdateDataParam(string keyword, int type, string rollbackId)
         {
             Dictionary<string, object> dicParam = new Dictionary<string, object>();
-            dicParam.Add((string)WebCommon.ZENRAREN_REQ_PARAM_REQUEST, ((WebSystemManager)WebSystemManager.Instance).getScode());
+            dicParam.Add(WebCommon.ZENRAREN_REQ_PARAM_REQUEST, WebSystemManager.Instance.getScode());
             dicParam.Add("keyword", keyword);
             dicParam.Add("type", type);
             List<string> s = new List<string>();

@@ -91,12 +91,12 @@ namespace ObleTra.API.MemberManager.MemberType
     private static string BuildJsonParam(object o)
     {
       if (o == null || ((HttpRequestParam) o).jlModel == null)
-        return (string) null;
+        return null;
       // The upload record's v_info carries the card type number used to look up the local
       // mem_type.
       mem_type lxModel = MemberProfileManager.Instance.getLxModel(((HttpRequestParam) o).jlModel.v_info);
       if (lxModel == null)
-        return (string) null;
+        return null;
       Dictionary<string, object> dictionary = new Dictionary<string, object>();
       // The operator pk from the upload record is sent under the key "gui".
       dictionary.Add("gui", (object) ((HttpRequestParam) o).jlModel.i_operator_pk);
