@@ -201,33 +201,33 @@ namespace ObleTra.ZenrarenMQManager
             {
                 // The key is the device MAC joined directly to the type with no separator, so
                 // "AB"+"1C" and "A"+"B1C" produce the same key.
-                string keyGuid = (localMac + type.ToString());
+                string key = (localMac + type.ToString());
 
-                List<UpdateMQMsg> daytime = new List<UpdateMQMsg>();
+                List<UpdateMQMsg> messages = new List<UpdateMQMsg>();
 
                 // The first query for a key registers an empty list and returns nothing, so only
                 // an existing key can report pending types.
-                if (!updateMQMsgDictionary.ContainsKey(keyGuid))
+                if (!updateMQMsgDictionary.ContainsKey(key))
                 {
-                    updateMQMsgDictionary.Add(keyGuid, daytime);
+                    updateMQMsgDictionary.Add(key, messages);
 
                     return result;
                 }
 
-                daytime = updateMQMsgDictionary[keyGuid];
+                messages = updateMQMsgDictionary[key];
 
-                if (daytime == null || daytime.Count == 0)
+                if (messages == null || messages.Count == 0)
                 {
                     return result;
                 }
                 else
                 {
-                    foreach (UpdateMQMsg proxy in daytime)
+                    foreach (UpdateMQMsg message in messages)
                     {
                         // The result holds msgType once per flagged entry, in list order, so
                         // duplicate entries give duplicate results.
-                        if (proxy.isUpdate)
-                            result.Add(proxy.msgType);
+                        if (message.isUpdate)
+                            result.Add(message.msgType);
                     }
                 }
             }
@@ -243,21 +243,21 @@ namespace ObleTra.ZenrarenMQManager
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetDataUpdateStatus(string localMac, string signaling, string type)
         {
-            string keyName = (localMac + type.ToString());
+            string key = (localMac + type.ToString());
 
-            List<UpdateMQMsg> daytime = new List<UpdateMQMsg>();
+            List<UpdateMQMsg> messages = new List<UpdateMQMsg>();
 
             // An unknown key is registered with an empty list just as on a read, and nothing is
             // cleared.
-            if (!updateMQMsgDictionary.ContainsKey(keyName))
+            if (!updateMQMsgDictionary.ContainsKey(key))
             {
-                updateMQMsgDictionary.Add(keyName, daytime);
+                updateMQMsgDictionary.Add(key, messages);
                 return;
             }
 
-            daytime = updateMQMsgDictionary[keyName];
+            messages = updateMQMsgDictionary[key];
 
-            if (daytime == null || daytime.Count == 0)
+            if (messages == null || messages.Count == 0)
             {
                 return;
             }
@@ -271,15 +271,15 @@ namespace ObleTra.ZenrarenMQManager
             // first entry whose type matches.
             if (signaling == "ALL")
             {
-                daytime.ForEach(item => item.isUpdate = false);
+                messages.ForEach(item => item.isUpdate = false);
                 return;
             }
 
-            UpdateMQMsg proxy = daytime.FirstOrDefault(item => item.msgType == signaling);
+            UpdateMQMsg message = messages.FirstOrDefault(item => item.msgType == signaling);
 
-            if (proxy != null)
+            if (message != null)
             {
-                proxy.isUpdate = false;
+                message.isUpdate = false;
             }
         }
     }
