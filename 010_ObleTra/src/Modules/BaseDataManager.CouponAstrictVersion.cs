@@ -30,14 +30,14 @@ namespace ObleTra.Modules
             // fetched.
             if (dataString == null)
             {
-                ClearHelpData(localLst);
+                DeleteCouponLimitsByVersion(localLst);
                 return results;
             }
             List<ParamManager.ResultParam.VersionParam> lst = JsonHelper.FromJson<List<ParamManager.ResultParam.VersionParam>>(dataString);
             // An empty or unparsable list is treated like a null payload.
             if (lst == null || lst.Count == 0)
             {
-                ClearHelpData(localLst);
+                DeleteCouponLimitsByVersion(localLst);
                 return results;
             }
             // The LINQ calls below throw on a null source, so an empty list stands in.
@@ -54,11 +54,11 @@ namespace ObleTra.Modules
 
             List<string> removedNoList = localLst.Select(p => p.v_no).Except(lst.Select(p => p.no)).ToList();
             // Keeps only local coupons whose code the server no longer lists, and only these reach
-            // ClearHelpData. For example, local A, B, C against server A, C leaves B.
+            // DeleteCouponLimitsByVersion. For example, local A, B, C against server A, C leaves B.
             localLst = localLst.Where(q => removedNoList.Contains(q.v_no)).ToList();
             results.AddRange(sameVersionList);
             results.AddRange(otherList);
-            ClearHelpData(localLst);
+            DeleteCouponLimitsByVersion(localLst);
             return results;
             #endregion
         }
@@ -67,7 +67,7 @@ namespace ObleTra.Modules
         /// 清除优惠券相关辅助数据
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void ClearHelpData(List<base_cashier_way> aboutToDelCashierWayYhqLst)
+        private static void DeleteCouponLimitsByVersion(List<base_cashier_way> aboutToDelCashierWayYhqLst)
         {
             #region 清除优惠券相关辅助数据
             if (aboutToDelCashierWayYhqLst != null && aboutToDelCashierWayYhqLst.Count > 0)

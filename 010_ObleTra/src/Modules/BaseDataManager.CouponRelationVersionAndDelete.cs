@@ -29,16 +29,16 @@ namespace ObleTra.Modules
             List<string> infos = new List<string>();
             List<base_coupons_info> vehInfos = ThirdPartyPlatformManager.Instance.GetCouponsInfoModelList();
             // When the server sends no data or an empty list, nothing is reported, but every local
-            // coupon with a positive version is still deleted through UpdateLog.
+            // coupon with a positive version is still deleted through DeleteCouponsInfoByVersion.
             if (dataString == null)
             {//数据为空则返回现有的即可
-                UpdateLog(vehInfos);
+                DeleteCouponsInfoByVersion(vehInfos);
                 return infos;
             }
             List<VersionParam> lstVersion = JsonHelper.FromJson<List<VersionParam>>(dataString);
             if (lstVersion == null || lstVersion.Count == 0)
             {//数据为空则返回现有的即可
-                UpdateLog(vehInfos);
+                DeleteCouponsInfoByVersion(vehInfos);
                 return infos;
             }
             //更新变更数据
@@ -53,12 +53,12 @@ namespace ObleTra.Modules
             List<string> lstAdd = lstVersion.Select(e => e.v_coupon_name).Except(vehInfos.Select(e => e.v_coupon_name)).ToList();
             //获取删除数据
             List<string> lstDel = vehInfos.Select(e => e.v_coupon_name).Except(lstVersion.Select(e => e.v_coupon_name)).ToList();
-            // Only entries that are no longer on the server's list are kept, so UpdateLog can delete
+            // Only entries that are no longer on the server's list are kept, so DeleteCouponsInfoByVersion can delete
             // versioned coupons among them but never touches the ones still listed.
             vehInfos = vehInfos.Where(e => lstDel.Contains(e.v_coupon_name)).ToList();
             infos.AddRange(lstUpdate);
             infos.AddRange(lstAdd);
-            UpdateLog(vehInfos);
+            DeleteCouponsInfoByVersion(vehInfos);
             return infos;
         }
         /// <summary>
@@ -98,7 +98,7 @@ namespace ObleTra.Modules
         /// 更新日志
         /// </summary>
         /// <param name="devList"></param>
-        private static void UpdateLog(List<base_coupons_info> devList)
+        private static void DeleteCouponsInfoByVersion(List<base_coupons_info> devList)
         {
             if (devList == null || devList.Count == 0)
             {

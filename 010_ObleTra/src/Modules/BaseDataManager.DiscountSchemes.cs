@@ -35,7 +35,7 @@ namespace ObleTra.Modules
             if (dataString == null)
             {
                 //删除所有数据
-                DelAllItemOfApp(faLBList);
+                DeleteDiscountPackagesByVersion(faLBList);
                 return filterStr;
             }
 
@@ -46,7 +46,7 @@ namespace ObleTra.Modules
             if (itemResult == null || itemResult.Count == 0)
             {
                 //删除所有数据
-                DelAllItemOfApp(faLBList);
+                DeleteDiscountPackagesByVersion(faLBList);
                 return filterStr;
             }
 
@@ -67,13 +67,13 @@ namespace ObleTra.Modules
             filterStr.AddRange(nochange);
             filterStr.AddRange(change);
 
-            DelAllItemOfApp(faLBList);
+            DeleteDiscountPackagesByVersion(faLBList);
 
             return filterStr;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void DelAllItemOfApp(List<sale_discount_package> appItemList)
+        private static void DeleteDiscountPackagesByVersion(List<sale_discount_package> appItemList)
         {
             if (appItemList == null || appItemList.Count == 0) return;
 

@@ -136,7 +136,7 @@ namespace ObleTra.Modules
             if (dataString == null)
             {
                 //删除本地多余的模型
-                _clearError(dbModels);
+                DeleteRoomAreasByVersion(dbModels);
                 return list;
             }
 
@@ -144,7 +144,7 @@ namespace ObleTra.Modules
             if (queryModels == null || queryModels.Count == 0)
             {
                 //删除本地多余的模型
-                _clearError(dbModels);
+                DeleteRoomAreasByVersion(dbModels);
                 return list;
             }
 
@@ -172,13 +172,13 @@ namespace ObleTra.Modules
             list.AddRange(updateList_other);
 
             //删除本地多余的模型
-            _clearError(dbModels);
+            DeleteRoomAreasByVersion(dbModels);
 
             return list;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void _clearError(List<base_room_area> dbModels)
+        private static void DeleteRoomAreasByVersion(List<base_room_area> dbModels)
         {
             // Null or empty input is a no-op, which covers the null list returned when the local
             // table yields nothing.

@@ -29,7 +29,7 @@ namespace ObleTra.Modules
             List<sale_package_data> UpdatePackageList = MarketingProgramManager.Instance.GetPackageDataWebVersionList(1);
             if (dataString == null)
             {
-                deleteUpdateVersion(UpdatePackageList);
+                DeletePackagesByVersion(UpdatePackageList);
                 return result;
             }
             // A null, empty or all-empty server list is treated as "server lists nothing": every
@@ -37,7 +37,7 @@ namespace ObleTra.Modules
             List<VersionParam> versionParams = JsonHelper.FromJson<List<VersionParam>>(dataString);
             if (versionParams == null || versionParams.Count == 0)
             {
-                deleteUpdateVersion(UpdatePackageList);
+                DeletePackagesByVersion(UpdatePackageList);
                 return result;
             }
             if (UpdatePackageList == null)
@@ -51,7 +51,7 @@ namespace ObleTra.Modules
             //比较所有大版本红包和这次红包已有的
             List<string> deletePackageList = UpdatePackageList.Select(v => v.v_no).Except(versionParams.Select(a => a.no)).ToList();
             // Narrows the local list to entries whose v_no the server no longer lists, so only
-            // those reach deleteUpdateVersion; with server [A,B] and local [B,C], only C remains
+            // those reach DeletePackagesByVersion; with server [A,B] and local [B,C], only C remains
             // here.
             UpdatePackageList = UpdatePackageList.Where(a => deletePackageList.Contains(a.v_no)).ToList();
             // Result order is known packages with a non-empty status first, then new ones; a v_no
@@ -59,7 +59,7 @@ namespace ObleTra.Modules
             // first part, but only once among the new ones.
             result.AddRange(noPackageList);
             result.AddRange(newPackageList);
-            deleteUpdateVersion(UpdatePackageList);
+            DeletePackagesByVersion(UpdatePackageList);
             return result;
         }
 
@@ -68,7 +68,7 @@ namespace ObleTra.Modules
         /// </summary>
         /// <param name="list"></param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void deleteUpdateVersion(List<sale_package_data> list)
+        private static void DeletePackagesByVersion(List<sale_package_data> list)
         {
             if (list == null || list.Count == 0)
             {
