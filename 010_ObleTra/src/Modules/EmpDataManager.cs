@@ -69,15 +69,15 @@ namespace ObleTra.Modules
         public static List<string> parseUpdateDataVersionEmpInfoResult(string dataString)
         {
             // Loaded before the input checks because every exit path, including null or empty
-            // server data, passes local records to deleteError.
+            // server data, passes local records to DeleteStaffByVersion.
             var list2 = EmployeeManager.Instance.GetEmployeeInfoListWebVersion();
             List<string> r = new List<string>();
 
-            // With no server data, every local record loaded above goes to deleteError, and all of
+            // With no server data, every local record loaded above goes to DeleteStaffByVersion, and all of
             // them except those with version 0 are removed.
             if (dataString == null)
             {
-                deleteError(list2);
+                DeleteStaffByVersion(list2);
 
                 return r;
             }
@@ -88,7 +88,7 @@ namespace ObleTra.Modules
             // keys are returned.
             if (list1 == null || list1.Count == 0)
             {
-                deleteError(list2);
+                DeleteStaffByVersion(list2);
                 return r;
             }
 
@@ -114,7 +114,7 @@ namespace ObleTra.Modules
             r.AddRange(list4);
 
             // Removal runs after r is filled and does not change the keys returned.
-            deleteError(list2);
+            DeleteStaffByVersion(list2);
             return r;
         }
 
@@ -123,7 +123,7 @@ namespace ObleTra.Modules
         /// Null or empty input does nothing.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void deleteError(List<GarviTro.emp_staff_info> sus)
+        private static void DeleteStaffByVersion(List<GarviTro.emp_staff_info> sus)
         {
             if (sus == null || sus.Count == 0)
             {
