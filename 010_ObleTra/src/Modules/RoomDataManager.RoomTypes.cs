@@ -28,7 +28,7 @@ namespace ObleTra.Modules
             {
                 // With no server reply, every local entry that has a web version goes through the
                 // cleanup, which deletes each one with a version above 0.
-                roomTypeCheckWayMaxVersion(localremoteDataList);
+                DeleteRoomTypesByVersion(localremoteDataList);
                 return resultList;
             }
             List<VersionParam> serverDataList = JsonHelper.FromJson<List<VersionParam>>(dataString);
@@ -36,7 +36,7 @@ namespace ObleTra.Modules
             {
                 // An empty or unparsable server list is treated like no reply: local versioned
                 // entries are deleted rather than kept.
-                roomTypeCheckWayMaxVersion(localremoteDataList);
+                DeleteRoomTypesByVersion(localremoteDataList);
                 return resultList;
             }
             if (localremoteDataList == null) localremoteDataList = new List<base_room_type>();
@@ -53,7 +53,7 @@ namespace ObleTra.Modules
             List<base_room_type> delEntitys = localremoteDataList.Where(p => delNos.Contains(p.v_no)).ToList();
 
             //====进入本地版本不对最大的请求===
-            roomTypeCheckWayMaxVersion(delEntitys);
+            DeleteRoomTypesByVersion(delEntitys);
 
             //添加服务器独有的
             resultList.AddRange(modifyEntitys);
@@ -68,7 +68,7 @@ namespace ObleTra.Modules
         ///  检查直接把自己 pk 删除了,然后再次新建 这里要仔细,不能删除本地其他数据
         /// </summary>
         /// <param name="delEntitys"></param>
-        private static void roomTypeCheckWayMaxVersion(List<base_room_type> delEntitys)
+        private static void DeleteRoomTypesByVersion(List<base_room_type> delEntitys)
         {
             if (delEntitys == null || delEntitys.Count == 0) return;
             foreach (base_room_type ee in delEntitys)

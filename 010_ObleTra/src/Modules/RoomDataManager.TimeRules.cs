@@ -26,7 +26,7 @@ namespace ObleTra.Modules
             {
                 // With no server data, every local rule goes to deletion, except DEFAULT and rules
                 // whose version is not above zero.
-                sqliteTimeRule(timeRuleList);
+                DeleteTimeRulesByVersion(timeRuleList);
                 return getNeedUpdateTimeRuleVersions;
             }
             var getTimeRuleVersionParams = JsonHelper.FromJson<List<VersionParam>>(dataString);
@@ -34,7 +34,7 @@ namespace ObleTra.Modules
             {
                 // An empty or unparsable server list is treated the same as no data, so the local
                 // rules are cleared.
-                sqliteTimeRule(timeRuleList);
+                DeleteTimeRulesByVersion(timeRuleList);
                 return getNeedUpdateTimeRuleVersions;
             }
             if (timeRuleList == null)
@@ -59,12 +59,12 @@ namespace ObleTra.Modules
             // server {A:2, B:1} and local {A:1, C:3}, this returns [A, B] and deletes C.
             getNeedUpdateTimeRuleVersions.AddRange(getUpdateTimeRules);
             //delete old time rule
-            sqliteTimeRule(timeRuleList);
+            DeleteTimeRulesByVersion(timeRuleList);
             return getNeedUpdateTimeRuleVersions;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void sqliteTimeRule(List<base_time_rules> timeRuleList)
+        private static void DeleteTimeRulesByVersion(List<base_time_rules> timeRuleList)
         {
             if (timeRuleList == null || timeRuleList.Count == 0)
             {
