@@ -36,10 +36,10 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
          
             // The load is started only once for each value of this flag; the flag is set right
             // after the asynchronous start, before the load finishes.
-            if (!cE67IoZejm) {
+            if (!isPreDispatchLoadStarted) {
                 MethodInvoker method = new MethodInvoker(StartLoadStaff);
                 IAsyncResult result = method.BeginInvoke(null, null);
-                cE67IoZejm = true;
+                isPreDispatchLoadStarted = true;
             }
         }
 
@@ -71,12 +71,12 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                  return;
              }
              int firstWaitClock = Convert.ToInt32(WorkParamenterSetting.i_first_wait_clock.ToString());
-             wOC7ogRV9O = new List<WaitForClockProject>(WaitForClockProjectList);
+             preDispatchProjectList = new List<WaitForClockProject>(WaitForClockProjectList);
              // When i_first_wait_clock is 1, items with the highest itemClockCount are offered
              // first, because matching always takes the first item that fits.
-             if (wOC7ogRV9O != null && firstWaitClock == 1)
+             if (preDispatchProjectList != null && firstWaitClock == 1)
              {
-                 wOC7ogRV9O = wOC7ogRV9O.OrderByDescending(n => n.itemClockCount).ToList();
+                 preDispatchProjectList = preDispatchProjectList.OrderByDescending(n => n.itemClockCount).ToList();
              }
              List<PreDispatchListBoxsModel> tempList = new List<PreDispatchListBoxsModel>();
                 foreach (emp_staff_info cSEmployee in m_staffInfoList)
@@ -132,12 +132,12 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 AllClockDataLists = tempList.OrderBy(n => n.ClockItemOrder).ToList();//对点钟信息加以排序
                 foreach (var employee in AllClockDataLists)
                 {
-                    if (wOC7ogRV9O == null)
+                    if (preDispatchProjectList == null)
                     {
                         continue;
                     }
                     base_room_Info room;
-                    room = GetEmpWaitClockRoom(wOC7ogRV9O, employee.EmpStaffModel);
+                    room = GetEmpWaitClockRoom(preDispatchProjectList, employee.EmpStaffModel);
                     if (room != null)
                     {
                         employee.SetEmpAttendancedTips(room);
@@ -185,13 +185,13 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 }
             }
             room = clockProject.RoomModel;
-            // Looks the item up again in wOC7ogRV9O by i_item_pk because clockProject may come
+            // Looks the item up again in preDispatchProjectList by i_item_pk because clockProject may come
             // from a copied list; only the first entry with that item pk is removed.
-            clockProject = wOC7ogRV9O.FirstOrDefault(m => m.ItemModel.i_item_pk == clockProject.ItemModel.i_item_pk);
-            // Removes the matched item from the shared wOC7ogRV9O list, so an employee processed
+            clockProject = preDispatchProjectList.FirstOrDefault(m => m.ItemModel.i_item_pk == clockProject.ItemModel.i_item_pk);
+            // Removes the matched item from the shared preDispatchProjectList list, so an employee processed
             // later in the loop never gets the same waiting item; this makes the result depend on
             // the ClockItemOrder sort above.
-            wOC7ogRV9O.Remove(clockProject);
+            preDispatchProjectList.Remove(clockProject);
             return room;
         }
     }

@@ -213,7 +213,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
         {
             // Serialises dispatch passes so two callers cannot hand the same order to different
             // workers.
-            lock (M1L7WIa2cX)
+            lock (dispatchLock)
             {
                 setEmpWorkListValue(empinfo);
             }
@@ -226,11 +226,11 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             {
                 // On the first pass only, the worker queue is built. Later passes reuse
                 // m_empWorkList and only insert the named worker if it is missing.
-                if (!KfK7sKCtOS)
+                if (!isEmpWorkListBuilt)
                 {
-                    KfK7sKCtOS = true;
+                    isEmpWorkListBuilt = true;
                     loadEmpList();
-                    KfK7sKCtOS = m_empWorkList != null && m_empWorkList.Count > 0;
+                    isEmpWorkListBuilt = m_empWorkList != null && m_empWorkList.Count > 0;
                 }
                 loeadWaitForClockProject();
                 // The waiting-order list is reloaded on every pass. With no waiting orders,

@@ -7,14 +7,14 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
     public partial class DispatchSequenceManager
     {
         // 派钟员工队列是否已建立（首次派钟时建立）
-        private static bool KfK7sKCtOS;
+        private static bool isEmpWorkListBuilt;
         // 派钟锁：派钟与队列读写共用
-        private static object M1L7WIa2cX;
+        private static object dispatchLock;
         private static bool ALI77BHOoS;
         // 预派员工使用的待钟项目副本
-        private static List<WaitForClockProject> wOC7ogRV9O;
+        private static List<WaitForClockProject> preDispatchProjectList;
         // 预派员工加载是否已启动
-        private static bool cE67IoZejm;
+        private static bool isPreDispatchLoadStarted;
         private static bool rK47lgscCF;
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
         /// </summary>
         static DispatchSequenceManager()
         {
-            KfK7sKCtOS = false;
+            isEmpWorkListBuilt = false;
             i_waitfor_clock = true;
             isPZFlag = true;
             i_place_an_order_no_upper_bell = "";
@@ -32,11 +32,11 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             m_empWorkList = new List<WordStaffInfo>();
             // Dedicated lock object; code that shares the waiting and work lists must lock this
             // same instance.
-            M1L7WIa2cX = new object();
+            dispatchLock = new object();
             ALI77BHOoS = false;
             AllClockDataLists = new List<PreDispatchListBoxsModel>();
-            wOC7ogRV9O = null;
-            cE67IoZejm = false;
+            preDispatchProjectList = null;
+            isPreDispatchLoadStarted = false;
             rK47lgscCF = false;
         }
     }
