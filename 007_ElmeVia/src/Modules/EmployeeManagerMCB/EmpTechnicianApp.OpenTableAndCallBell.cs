@@ -29,8 +29,8 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
         static EmpTechnicianApp()
         {
             m_CallBellTimer = null;
-            XHL78Dv5kp = new Dictionary<string, string>();
-            bGc7SEgAKu = new Dictionary<string, string>();
+            nearReportNotifiedStaff = new Dictionary<string, string>();
+            overtimeNotifiedStaff = new Dictionary<string, string>();
         }
 
         /// <summary>

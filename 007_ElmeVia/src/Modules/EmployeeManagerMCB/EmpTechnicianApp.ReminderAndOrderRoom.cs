@@ -20,12 +20,12 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
         /// <summary>
         /// 已提醒“即将报钟”的员工（键：员工pk_服务状态）
         /// </summary>
-        private static Dictionary<string, string> XHL78Dv5kp = new Dictionary<string, string>();
+        private static Dictionary<string, string> nearReportNotifiedStaff = new Dictionary<string, string>();
 
         /// <summary>
         /// 已提醒“超时”的员工（键：员工pk_服务状态）
         /// </summary>
-        private static Dictionary<string, string> bGc7SEgAKu = new Dictionary<string, string>();
+        private static Dictionary<string, string> overtimeNotifiedStaff = new Dictionary<string, string>();
 
         /// <summary>
         /// 监听服务员报钟时间的定时器
@@ -62,15 +62,15 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 // cleared so a later state starts fresh.
                 if (empInfo.i_app_enable == 0)
                 {
-                    XHL78Dv5kp.Remove(staffKey);
-                    bGc7SEgAKu.Remove(staffKey);
+                    nearReportNotifiedStaff.Remove(staffKey);
+                    overtimeNotifiedStaff.Remove(staffKey);
                     continue;
                 }
 
                 if (empInfo.i_serve_state == null || empInfo.i_serve_state == 0)
                 {
-                    XHL78Dv5kp.Remove(staffKey);
-                    bGc7SEgAKu.Remove(staffKey);
+                    nearReportNotifiedStaff.Remove(staffKey);
+                    overtimeNotifiedStaff.Remove(staffKey);
                     continue;
                 }
 
@@ -87,8 +87,8 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 // the window.
                 if (surplusTimeValue > serverBaoZhongValue && surplusTimeValue > 0)
                 {
-                    XHL78Dv5kp.Remove(staffKey);
-                    bGc7SEgAKu.Remove(staffKey);
+                    nearReportNotifiedStaff.Remove(staffKey);
+                    overtimeNotifiedStaff.Remove(staffKey);
                     continue;
                 }
 
@@ -97,16 +97,16 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 {
                     message = "RemainingMinutes:" + surplusTimeValue;
 
-                    // XHL78Dv5kp records staff already told they are nearing report time, so each
+                    // nearReportNotifiedStaff records staff already told they are nearing report time, so each
                     // timer tick queues that message only once per key.
-                    if (XHL78Dv5kp.ContainsKey(staffKey))
+                    if (nearReportNotifiedStaff.ContainsKey(staffKey))
                     {
-                        bGc7SEgAKu.Remove(staffKey);
+                        overtimeNotifiedStaff.Remove(staffKey);
                         continue;
                     }
 
-                    XHL78Dv5kp.Add(staffKey, pkStaffInfo);
-                    bGc7SEgAKu.Remove(staffKey);
+                    nearReportNotifiedStaff.Add(staffKey, pkStaffInfo);
+                    overtimeNotifiedStaff.Remove(staffKey);
 
                     WebSystemStaffAppManager.PushStaffAppMainScreen(empInfo.v_no, null, "", 0, RCSynEmpTask.updateempstate, true, message);
                 }
@@ -114,17 +114,17 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 {
                     message = "Overtime:" + empInfo.pk;
 
-                    // bGc7SEgAKu does the same for the overtime message; adding here and removing
+                    // overtimeNotifiedStaff does the same for the overtime message; adding here and removing
                     // from the other set moves the key from "nearing" to "overtime" with one new
                     // task.
-                    if (bGc7SEgAKu.ContainsKey(staffKey))
+                    if (overtimeNotifiedStaff.ContainsKey(staffKey))
                     {
-                        XHL78Dv5kp.Remove(staffKey);
+                        nearReportNotifiedStaff.Remove(staffKey);
                         continue;
                     }
 
-                    bGc7SEgAKu.Add(staffKey, pkStaffInfo);
-                    XHL78Dv5kp.Remove(staffKey);
+                    overtimeNotifiedStaff.Add(staffKey, pkStaffInfo);
+                    nearReportNotifiedStaff.Remove(staffKey);
 
                     WebSystemStaffAppManager.PushStaffAppMainScreen(empInfo.v_no, null, "", 0, RCSynEmpTask.updateempstate, true, message);
                 }
