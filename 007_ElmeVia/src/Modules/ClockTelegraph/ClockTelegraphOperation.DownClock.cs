@@ -136,7 +136,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                         // empty.
                         if (room_info != null && string.Equals(room_info.v_name, bzq_room))
                         {
-                            if (nRa74WDb0g != 0)
+                            if (deviceDisplayMode != 0)
                             {
                                 waitClockStr = string.Format("待选钟房间:{0}", room_info.v_name);
                             }

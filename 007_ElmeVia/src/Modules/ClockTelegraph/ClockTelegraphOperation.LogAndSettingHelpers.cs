@@ -47,7 +47,7 @@ namespace ElmeVia.Modules.ClockTelegraph
         /// <summary>
         /// 报钟器显示方式：1 排钟结果截取前 15 位、选钟显示“待选钟房间”；其他截取前 3 位、显示“选钟房间”
         /// </summary>
-        private static int nRa74WDb0g;
+        private static int deviceDisplayMode;
 
         /// <summary>
         /// 写钟台日志

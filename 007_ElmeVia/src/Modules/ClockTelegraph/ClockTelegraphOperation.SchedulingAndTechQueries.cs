@@ -55,9 +55,9 @@ namespace ElmeVia.Modules.ClockTelegraph
             }
 
             //截取排钟结果
-            if (nRa74WDb0g == 1)
+            if (deviceDisplayMode == 1)
             {
-                // When nRa74WDb0g is 1 the queue is cut to its first 15 entries; any other value
+                // When deviceDisplayMode is 1 the queue is cut to its first 15 entries; any other value
                 // cuts it to the first 3. A shorter list is passed through whole, so 2 entries
                 // stay 2 in either mode.
                 if (workList.Count >= 15)
