@@ -174,7 +174,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                         m_item.empData = item;
                         // A worker not yet in the work list gets the current max sort from
                         // m_workList. This places it at or after existing workers, and its
-                        // WorkFlag 0 routes it through WorkFlag2.
+                        // WorkFlag 0 routes it through AssignWaitingClockOrder.
                         m_item.sort = SchedulingWorkManager.getEmpWorkListMaxSort(SchedulingWorkManager.m_workList);
                         m_item.WorkFlag = 0;
                     }
@@ -278,7 +278,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     {
                         continue;
                     }
-                    // A fresh snapshot is taken per worker, so WorkFlag sees the orders as they
+                    // A fresh snapshot is taken per worker, so AssignAutoClockOrder sees the orders as they
                     // stand before this worker's turn.
                     lockWaitForClockProjectList = System.Linq.Enumerable.ToList(m_waitForClockProjectList);
                     int status = SchedulingWorkManager.getEmpinfoStatus(EmployeeManager.Instance, item.empData.pk);
@@ -286,18 +286,18 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     // accepts statuses 6 and 7.
                     if (status != 5) continue;
                     // Flagged workers go straight to order assignment unless parameter
-                    // i_first_wait_clock is 1. Otherwise WorkFlag2 runs first, and assignment
+                    // i_first_wait_clock is 1. Otherwise AssignWaitingClockOrder runs first, and assignment
                     // follows only if it left a bill number and WorkFlag 1.
                     if (item.WorkFlag != 0 && firstWaitClock != 1)
                     {
-                        WorkFlag(item, lockWaitForClockProjectList, m_storeItem);
+                        AssignAutoClockOrder(item, lockWaitForClockProjectList, m_storeItem);
                     }
                     else
                     {
-                        noWorkFlag(item);
+                        AssignWaitingClockOrder(item);
                         if (!string.IsNullOrEmpty(item.empData.v_prestore_item_key) && item.WorkFlag == 1)
                         {
-                            WorkFlag(item, lockWaitForClockProjectList, m_storeItem);
+                            AssignAutoClockOrder(item, lockWaitForClockProjectList, m_storeItem);
                         }
                     }
                     // Once the named worker has received a bill, its number is copied back to the
@@ -365,14 +365,14 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 }
                 if (m_item.WorkFlag != 0 && firstWaitClock != 1)
                 {
-                    WorkFlag(m_item, lockWaitForClockProjectList, m_storeItem);
+                    AssignAutoClockOrder(m_item, lockWaitForClockProjectList, m_storeItem);
                 }
                 else
                 {
-                    noWorkFlag(m_item);
+                    AssignWaitingClockOrder(m_item);
                     if (!string.IsNullOrEmpty(m_item.empData.v_prestore_item_key) && m_item.WorkFlag == 1)
                     {
-                        WorkFlag(m_item, lockWaitForClockProjectList, m_storeItem);
+                        AssignAutoClockOrder(m_item, lockWaitForClockProjectList, m_storeItem);
                     }
                 }
             }

@@ -109,7 +109,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
         /// </summary>
         /// <param name="empWorkInfo">为空将查询可派的工作单丢钟</param>
         /// <param name="projectList">可派钟项目</param>
-        public static void WorkFlag(WordStaffInfo empWorkInfo, List<WaitForClockProject> projectList, emp_staff_info empModelInfo = null)
+        public static void AssignAutoClockOrder(WordStaffInfo empWorkInfo, List<WaitForClockProject> projectList, emp_staff_info empModelInfo = null)
         {
             // Gives one waiting auto-dispatch order to a staff member. Each retry first removes
             // the order just tried from projectList, so the recursion ends when no order of the
@@ -151,7 +151,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                         m_waitForClockProjectList.Remove(waitForClockProject);
                         projectList.Remove(waitForClockProject);
 
-                        WorkFlag(empWorkInfo, projectList, empModelInfo);
+                        AssignAutoClockOrder(empWorkInfo, projectList, empModelInfo);
 
                         return;
                     }
@@ -173,10 +173,10 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 if (waitForClockProject.EmpStaffModels != null 
                     && waitForClockProject.EmpStaffModels.pk > 0)
                 {
-                    // An order that already carries a called staff member is handed to noWorkFlag.
-                    // noWorkFlag serves the first waiting-clock order, which is not necessarily
+                    // An order that already carries a called staff member is handed to AssignWaitingClockOrder.
+                    // AssignWaitingClockOrder serves the first waiting-clock order, which is not necessarily
                     // this one.
-                    noWorkFlag(empWorkInfo);
+                    AssignWaitingClockOrder(empWorkInfo);
                 }
                 else
                 {
@@ -196,11 +196,11 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                         {
                             projectList.Remove(waitForClockProject);
 
-                            WorkFlag(empWorkInfo, projectList, empModelInfo);
+                            AssignAutoClockOrder(empWorkInfo, projectList, empModelInfo);
                         }
                         else
                         {
-                            noWorkFlag(empWorkInfo);
+                            AssignWaitingClockOrder(empWorkInfo);
                         }
 
 
@@ -229,11 +229,11 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                         {
                             projectList.Remove(waitForClockProject);
 
-                            WorkFlag(empWorkInfo, projectList, empModelInfo);
+                            AssignAutoClockOrder(empWorkInfo, projectList, empModelInfo);
                         }
                         else
                         {
-                            noWorkFlag(empWorkInfo);
+                            AssignWaitingClockOrder(empWorkInfo);
                         }
 
                         
@@ -315,7 +315,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
 
                         EmpMcbManager.AddEmpServeItem(model, waitForClockProject.ItemModel, i_place_an_order_no_upper_bell.ConvertStringToInt());
 
-                        // Setting 0 makes the checks at the top of WorkFlag and noWorkFlag skip
+                        // Setting 0 makes the checks at the top of AssignAutoClockOrder and AssignWaitingClockOrder skip
                         // this order from now on.
                         waitForClockProject.ItemModel.i_item_emp_serve = 0;
 
@@ -363,7 +363,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                         {
                             // The retry passes a copy of m_waitForClockProjectList, so skipped
                             // orders stay in the waiting list.
-                            WorkFlag(empWorkInfo, m_waitForClockProjectList.ToList(), empModelInfo);
+                            AssignAutoClockOrder(empWorkInfo, m_waitForClockProjectList.ToList(), empModelInfo);
                         }
                     }
                     else
@@ -470,7 +470,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
         /// 没有找到可派项目
         /// </summary>
         /// <param name="empWorkInfo"></param>
-        public static void noWorkFlag(WordStaffInfo empWorkInfo)
+        public static void AssignWaitingClockOrder(WordStaffInfo empWorkInfo)
         {
             // Serves the first waiting-clock order with the given staff member. Orders that are
             // gone, paid or already assigned are removed and the next one is tried, until none is
@@ -494,7 +494,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     {
                         m_waitForClockProjectList.Remove(waitForClockProject);
 
-                        noWorkFlag(empWorkInfo);
+                        AssignWaitingClockOrder(empWorkInfo);
 
                         return;
                     }
