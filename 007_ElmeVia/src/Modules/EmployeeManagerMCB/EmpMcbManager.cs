@@ -119,7 +119,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 case 0:
                     closeType = RCSynEmpTask.DispatchClock;
                     serveItem.t_pg_time = DateTime.Now;
-                    // i_clock_way is stored as serve state minus one. HandleEmployeeClockTime2
+                    // i_clock_way is stored as serve state minus one. RestorePreviousServeItem
                     // adds the one back when it restores the employee.
                     serveItem.i_clock_way = empModel.i_serve_state - 1;
                     break;
@@ -331,7 +331,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             // restored instead of time being deducted.
             if (preBillItem.v_dishes_key == prestoreItem.v_dishes_key)
             {
-                HandleEmployeeClockTime2(prestoreItem, empModel);
+                RestorePreviousServeItem(prestoreItem, empModel);
                 return;
             }
 
@@ -454,7 +454,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
         /// <param name="prestoreItem"></param>
         /// <param name="empModel"></param>
         /// <returns></returns>
-        private static void HandleEmployeeClockTime2(bill_prestore_item prestoreItem, emp_staff_info empModel)
+        private static void RestorePreviousServeItem(bill_prestore_item prestoreItem, emp_staff_info empModel)
         {
             bill_prestore_item preBillItem = null;
             emp_serve_item serveItem = null;
