@@ -162,7 +162,7 @@ namespace ElmeVia.Modules.ClockTelegraph
         }
 
         // 重组指令字符串
-        private string CmdByStr(string str, int CmdLength = 20)
+        private string PadToByteLength(string str, int CmdLength = 20)
         {
             string text = str;
             // Length is counted in bytes of the system default encoding, so double-byte characters
@@ -179,7 +179,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             return text;
         }
 
-        private string CmdByByte(string str, int CmdLength = 20)
+        private string CutToByteLength(string str, int CmdLength = 20)
         {
             string text = "";
             string source = str;
@@ -198,7 +198,7 @@ namespace ElmeVia.Modules.ClockTelegraph
             return text;
         }
 
-        private string CmdByByte2(List<string> checkName)
+        private string JoinNamesWithStars(List<string> checkName)
         {
             StringBuilder stringBuilder = new StringBuilder();
             string result = "";
