@@ -38,16 +38,14 @@ namespace ElmeVia.Modules.ClockTelegraph
 				// The operator is checked first; an unknown staff number ends the call before any
 				// bill is read.
 				emp_staff_info emp_staff_info = getBzOperation(strBuZhangNumber, ref str2, true);
-				bool flag2 = emp_staff_info == null;
-				if (flag2)
+				if (emp_staff_info == null)
 				{
 					WriteLog(str2);
 					bool result = false;
 					return result;
 				}
 				base_room_Info bzqRoomInfo = getBzqRoomInfo(strDeviceIPAddress, ref str2);
-				bool flag3 = bzqRoomInfo == null;
-				if (flag3)
+				if (bzqRoomInfo == null)
 				{
 					WriteLog(str2);
 					bool result = false;
@@ -56,8 +54,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 				base_hand_info base_hand_info = null;
 				// A wristband value selects that guest's bill, otherwise the bill of the room
 				// bound to the terminal's IP address is used.
-				bool flag4 = isHnadInfo(strKeRenCardID);
-				if (flag4)
+				if (isHnadInfo(strKeRenCardID))
 				{
 					base_hand_info = getHandInfo(strKeRenCardID, bzqRoomInfo, ref str2, emp_staff_info);
 					bool flag5 = base_hand_info == null;
@@ -69,8 +66,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 						WriteLog(str2);
 						return flag;
 					}
-					bool flag6 = base_hand_info != null;
-					if (flag6)
+					if (base_hand_info != null)
 					{
 						str = base_hand_info.v_dd_no;
 					}
@@ -79,8 +75,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 				{
 					str = bzqRoomInfo.v_dd_no;
 				}
-				bool flag7 = !string.IsNullOrEmpty(str);
-				if (flag7)
+				if (!string.IsNullOrEmpty(str))
 				{
 					str2 += "[钟台退单业务]查询账单信息完成，获取账单商品信息\n";
 					// Only lines with i_op_status == 1 are offered for return; QueryGoodsInfoList
@@ -88,8 +83,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 					List<bill_prestore_item> list = (from s in BillsManager.Instance.GetPrestoreItemsDDModel(str, false)
 					where s.i_op_status == 1
 					select s).ToList<bill_prestore_item>();
-					bool flag8 = list != null && list.Count > 0;
-					if (flag8)
+					if (list != null && list.Count > 0)
 					{
 						bill_prestore_item bill_prestore_item = null;
 						string text = "";
@@ -103,24 +97,20 @@ namespace ElmeVia.Modules.ClockTelegraph
 								// nGoodsID is matched against pk, the bill line
 								// key that QueryGoodsInfoList puts into GoodsInfo.nGoodsID.
 								bill_prestore_item = list.FirstOrDefault(p => p.pk == t.nGoodsID);
-								bool flag9 = bill_prestore_item != null;
-								if (flag9)
+								if (bill_prestore_item != null)
 								{
 									// A return larger than the line's amount is not applied; it
 									// falls through and only logs the shortfall below.
-									bool flag10 = bill_prestore_item.f_amount >= (decimal)t.nGoodsCount;
-									if (flag10)
+									if (bill_prestore_item.f_amount >= (decimal)t.nGoodsCount)
 									{
 										int? i_pay_status = bill_prestore_item.i_pay_status;
-										bool flag11 = i_pay_status != null;
-										if (flag11)
+										if (i_pay_status != null)
 										{
 											i_pay_status = bill_prestore_item.i_pay_status;
 											// A line whose i_pay_status is 1 is skipped and
 											// counted in num, so a repeated return of the same
 											// line is not applied twice.
-											bool flag12 = i_pay_status.Value == 1;
-											if (flag12)
+											if (i_pay_status.Value == 1)
 											{
 												text = text + "商品【" + bill_prestore_item.v_item_name + "】已退单；";
 												num++;
@@ -133,8 +123,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 										// amount and total are negated, so a line of 3 costing 90
 										// becomes -3 and -90, and the staff and clock links are
 										// cleared.
-										bool flag13 = bill_prestore_item.f_amount == (decimal)t.nGoodsCount;
-										if (flag13)
+										if (bill_prestore_item.f_amount == (decimal)t.nGoodsCount)
 										{
 											bill_prestore_item.f_amount = -bill_prestore_item.f_amount.Value;
 											bill_prestore_item.f_total_money = -bill_prestore_item.f_total_money.Value;
@@ -175,8 +164,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 											// line of -2 at -40.
 											bill_prestore_item.f_amount -= (decimal)t.nGoodsCount;
 											bill_prestore_item.f_total_money = bill_prestore_item.f_amount * bill_prestore_item.f_modify_price;
-											bool flag14 = bill_prestore_item.i_status == 2;
-											if (flag14)
+											if (bill_prestore_item.i_status == 2)
 											{
 												// A line with i_status 2 keeps a total of zero after
 												// being reduced.
@@ -200,8 +188,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 											bill_prestore_item2.f_item_integral = default(decimal);
 											// The negative line follows the original line's
 											// i_status, so a zero-total line stays zero here too.
-											bool flag15 = bill_prestore_item.i_status == 2;
-											if (flag15)
+											if (bill_prestore_item.i_status == 2)
 											{
 												bill_prestore_item2.f_total_money = default(decimal);
 											}
@@ -234,8 +221,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 										continue;
 									}
 								}
-								bool flag16 = bill_prestore_item == null;
-								if (flag16)
+								if (bill_prestore_item == null)
 								{
 									str2 += string.Format("[钟台退单业务]账单消费项为null,退单数量：{0}\n", t.nGoodsCount);
 								}
@@ -245,14 +231,12 @@ namespace ElmeVia.Modules.ClockTelegraph
 								}
 							}
 						}
-						bool flag17 = num > 0;
-						if (flag17)
+						if (num > 0)
 						{
 							// When every requested item was already returned, nothing changed and
 							// the call reports false; a partial overlap keeps the flag of the last
 							// item applied.
-							bool flag18 = num == goodsInfos.Count;
-							if (flag18)
+							if (num == goodsInfos.Count)
 							{
 								str2 = str2 + "本次所有退单商品均已退单：\n" + text;
 								flag = false;
@@ -264,15 +248,13 @@ namespace ElmeVia.Modules.ClockTelegraph
 						}
 						// The bill total is recalculated on the wristband bill when a wristband
 						// was given, otherwise on the room bill, even when no line changed.
-						bool flag19 = base_hand_info != null;
-						if (flag19)
+						if (base_hand_info != null)
 						{
 							ItemsComManager.Instance.calculateHandBillMoeny(base_hand_info);
 						}
 						else
 						{
-							bool flag20 = bzqRoomInfo != null;
-							if (flag20)
+							if (bzqRoomInfo != null)
 							{
 								ItemsComManager.Instance.calculateRoomBillMoeny(bzqRoomInfo);
 							}
@@ -312,21 +294,18 @@ namespace ElmeVia.Modules.ClockTelegraph
 			try
 			{
 				base_room_Info bzqRoomInfo = getBzqRoomInfo(strDeviceIPAddress, ref str2);
-				bool flag2 = bzqRoomInfo == null;
-				if (flag2)
+				if (bzqRoomInfo == null)
 				{
 					WriteLog(str2);
 					bool result = false;
 					return result;
 				}
-				bool flag3 = isHnadInfo(strKeRenCardID);
-				if (flag3)
+				if (isHnadInfo(strKeRenCardID))
 				{
 					// No staff member is passed here, unlike in ReturnGoods; an unmatched
 					// wristband simply leaves the list empty with a false result.
 					base_hand_info handInfo = getHandInfo(strKeRenCardID, bzqRoomInfo, ref str2, null);
-					bool flag4 = handInfo != null;
-					if (flag4)
+					if (handInfo != null)
 					{
 						str = handInfo.v_dd_no;
 					}
@@ -335,14 +314,12 @@ namespace ElmeVia.Modules.ClockTelegraph
 				{
 					str = bzqRoomInfo.v_dd_no;
 				}
-				bool flag5 = !string.IsNullOrEmpty(str);
-				if (flag5)
+				if (!string.IsNullOrEmpty(str))
 				{
 					List<bill_prestore_item> list = (from s in BillsManager.Instance.GetPrestoreItemsDDModel(str, false)
 					where s.i_op_status == 1
 					select s).ToList<bill_prestore_item>();
-					bool flag6 = list != null && list.Count > 0;
-					if (flag6)
+					if (list != null && list.Count > 0)
 					{
 						str2 += "[钟台查询业务]查询成功。\n";
 						flag = true;
