@@ -41,15 +41,13 @@ namespace ElmeVia.Modules.ClockTelegraph
 				if (emp_staff_info == null)
 				{
 					WriteLog(str2);
-					bool result = false;
-					return result;
+					return false;
 				}
 				base_room_Info bzqRoomInfo = getBzqRoomInfo(strDeviceIPAddress, ref str2);
 				if (bzqRoomInfo == null)
 				{
 					WriteLog(str2);
-					bool result = false;
-					return result;
+					return false;
 				}
 				base_hand_info base_hand_info = null;
 				// A wristband value selects that guest's bill, otherwise the bill of the room
@@ -297,8 +295,7 @@ namespace ElmeVia.Modules.ClockTelegraph
 				if (bzqRoomInfo == null)
 				{
 					WriteLog(str2);
-					bool result = false;
-					return result;
+					return false;
 				}
 				if (isHnadInfo(strKeRenCardID))
 				{
