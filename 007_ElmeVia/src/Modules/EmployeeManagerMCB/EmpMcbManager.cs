@@ -897,7 +897,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 }
 
                 //判断是否累加
-                string noaccumulate = (string)WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_add_Clock_Amount_no_accumulate);
+                string noaccumulate = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_add_Clock_Amount_no_accumulate);
                 if (noaccumulate != "1" || prestoreItem == null || prestoreItem.i_add_clock_flag != 1)
                 {
                     ElmeVia.Modules.SchedulingManager.SchedulingWorkManager.EditWorkInfo(empModel,
@@ -967,7 +967,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             AddEmpServeItem(empModel, prestoreItem, 1);
 
             //判断是否累加
-            string noaccumulate = (string)WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_add_Clock_Amount_no_accumulate);
+            string noaccumulate = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_add_Clock_Amount_no_accumulate);
             if (noaccumulate != "1" || prestoreItem.i_add_clock_flag != 1)
             {
                 ElmeVia.Modules.SchedulingManager.SchedulingWorkManager.EditWorkInfo(empModel,
