@@ -210,9 +210,9 @@ namespace ElmeVia.Modules.GuestRoomMcb
 
         public enum RoomOccupancyType
         {
-            normalOccupancy = (int)0,
-            weekendRoom = (int)1,
-            vacationRoom = (int)2
+            normalOccupancy = 0,
+            weekendRoom = 1,
+            vacationRoom = 2
         }
 
         /// <summary>
