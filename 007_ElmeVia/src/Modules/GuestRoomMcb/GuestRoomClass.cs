@@ -113,7 +113,7 @@ namespace ElmeVia.Modules.GuestRoomMcb
         /// </summary>
         public static int RoomType(DateTime dateTime)
         {
-            int roomPrice = 0;
+            int roomPrice = (int)RoomOccupancyType.normalOccupancy;
             DayOfWeek dayOfWeek = dateTime.DayOfWeek;
             int enabledWeekendRoomPrice = ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.GetSystemParameterSettingForKey(ElmeVia.Modules.ParameterSetting.GuestRoomParameterSetting.i_enabled_weekend_room_price).ConvertStringToInt();
 
@@ -403,20 +403,19 @@ namespace ElmeVia.Modules.GuestRoomMcb
             decimal? weeHoursRoomPrice;
             DateTime startTime = inModel.t_start_time.Value;
             int type = GuestRoomClass.RoomType(startTime);
-            // 0, 1 and 2 are the RoomOccupancyType values normal, weekend and holiday.
-            if (type == 0)
+            if (type == (int)RoomOccupancyType.normalOccupancy)
             {
                 dayRoomPrice = guestRoomRuleModel.f_normal_room_price;
                 hourRoomPrice = guestRoomRuleModel.f_normal_hour_room_price;
                 weeHoursRoomPrice = guestRoomRuleModel.f_normal_wee_hours_room_price;
             }
-            else if (type == 1)
+            else if (type == (int)RoomOccupancyType.weekendRoom)
             {
                 dayRoomPrice = guestRoomRuleModel.f_weekend_room_price;
                 hourRoomPrice = guestRoomRuleModel.f_weekend_hour_room_price;
                 weeHoursRoomPrice = guestRoomRuleModel.f_weekend_wee_hours_room_price;
             }
-            else if (type == 2)
+            else if (type == (int)RoomOccupancyType.vacationRoom)
             {
                 dayRoomPrice = guestRoomRuleModel.f_holidays_room_price;
                 hourRoomPrice = guestRoomRuleModel.f_holidays_hour_room_price;
@@ -462,12 +461,12 @@ namespace ElmeVia.Modules.GuestRoomMcb
                         //普通日
                         decAddBedMoney = guestRoomRuleModel.f_normal_bed_room_price.Value;
                         int roomPrice = RoomType(DateTime.Now);
-                        if (roomPrice == 1)
+                        if (roomPrice == (int)RoomOccupancyType.weekendRoom)
                         {
                             //周末日
                             decAddBedMoney = guestRoomRuleModel.f_weekend_bed_room_price.Value;
                         }
-                        else if (roomPrice == 2)
+                        else if (roomPrice == (int)RoomOccupancyType.vacationRoom)
                         {
                             //节假日
                             decAddBedMoney = guestRoomRuleModel.f_holidays_bed_room_price.Value;
