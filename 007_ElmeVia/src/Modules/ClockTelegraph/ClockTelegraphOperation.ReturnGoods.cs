@@ -55,10 +55,9 @@ namespace ElmeVia.Modules.ClockTelegraph
 				if (isHnadInfo(strKeRenCardID))
 				{
 					base_hand_info = getHandInfo(strKeRenCardID, bzqRoomInfo, ref str2, emp_staff_info);
-					bool flag5 = base_hand_info == null;
 					// An unmatched wristband fails outright instead of falling back to the room
 					// bill.
-					if (flag5)
+					if (base_hand_info == null)
 					{
 						str2 += "[钟台查询业务]查询失败！参数手牌与相关条件不符！\n";
 						WriteLog(str2);
