@@ -19,7 +19,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
         /// Set after the first start and never cleared, so the background loop starts at most once
         /// per process.
         /// </summary>
-        private static bool TimerTeacher = false;//开关
+        private static bool isIdleLoopStarted = false;//开关
         public static bool i_waitfor_clock = false;//判断是否有开启排钟功能
         public static bool isPZFlag;
         public static string i_place_an_order_no_upper_bell;
@@ -39,21 +39,21 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void AddLoeadTimer()
         {
-            MethodInvoker udpmethod = new MethodInvoker(CMD);
+            MethodInvoker udpmethod = new MethodInvoker(RunIdleLoop);
 
-            if (!TimerTeacher)
+            if (!isIdleLoopStarted)
             {
-                // BeginInvoke runs CMD on a thread-pool thread; because CMD is async void, the
+                // BeginInvoke runs RunIdleLoop on a thread-pool thread; because RunIdleLoop is async void, the
                 // call returns at its first await and later passes continue on pool threads.
                 udpmethod.BeginInvoke(null, null);
-                TimerTeacher = true;
+                isIdleLoopStarted = true;
             }
         }
         /// <summary>
         /// 后台执行
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static async void CMD()
+        private static async void RunIdleLoop()
         {
             // Never exits; the loop lives as long as the process.
             while (true)
