@@ -98,7 +98,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 // Marks the item as an item-serve clock when the waiting flag is set and the
                 // on-work count is not 5; such items skip the staff state changes in the 点钟, 选钟
                 // and Call钟 cases and the staff update at the end.
-                if (IsJSYPStartWith5(empModel.pk) != 5 && waitforClockFlag)
+                if (GetStaffClockStatus(empModel.pk) != 5 && waitforClockFlag)
                 {
                     prestoreItem.i_item_emp_serve = 1;
                 }

@@ -131,7 +131,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                 {
                     // Clock state 5 means the worker is free for this purpose; any other state
                     // marks the item as waiting, and the booking still proceeds.
-                    if (IsJSYPStartWith5(staffOperation.pk) != 5)
+                    if (GetStaffClockStatus(staffOperation.pk) != 5)
                     {
                         isWaitClockItem = true;
                     }

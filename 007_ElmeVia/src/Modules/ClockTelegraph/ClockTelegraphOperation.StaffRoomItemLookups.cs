@@ -120,7 +120,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                         }
                         if (wwi)
                         {
-                            int nsot = IsJSYPStartWith5(emp.pk);//4为结算员判断，2为技师判断，5 为拉牌员联牌判断
+                            int nsot = GetStaffClockStatus(emp.pk);//4为结算员判断，2为技师判断，5 为拉牌员联牌判断
                             bool isIC = ItemsComManager.getWaitforClockFlag(emp);//等钟标志
                             // The employee may start when the lookup returns 5 or the
                             // waiting-for-service flag is set; any other result rejects.
@@ -178,7 +178,7 @@ namespace ElmeVia.Modules.ClockTelegraph
         /// <summary>
         /// 员工上钟状态：空闲（i_type 0）的员工可以接钟，返回 5；其它返回员工的 i_type（1服务中，2迟到/休息）
         /// </summary>
-        private int IsJSYPStartWith5(int staffPk)
+        private int GetStaffClockStatus(int staffPk)
         {
             emp_staff_info staff = EmployeeManager.Instance.GetEmployeeInfoModel(staffPk);
             if (staff == null)
