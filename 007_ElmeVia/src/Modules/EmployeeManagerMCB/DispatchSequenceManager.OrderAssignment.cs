@@ -240,10 +240,10 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                         return;
                     }
 
-                    // flag decides whether the staff record is switched to the serving state and
+                    // isBellItem decides whether the staff record is switched to the serving state and
                     // whether the clock count is added. The order itself is marked assigned either
                     // way.
-                    bool flag = ItemsComManager.IsServerModelInBells(waitForClockProject.ItemModel);
+                    bool isBellItem = ItemsComManager.IsServerModelInBells(waitForClockProject.ItemModel);
 
                     //人员为钟上人员
                     if (forEmpWorkInfo.staff_pk != empWorkInfo.empData.pk)
@@ -252,7 +252,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                         // record.
                         emp_staff_info model = EmployeeManager.Instance.GetEmployeeInfoModel(forEmpWorkInfo.staff_pk);
 
-                        if(flag == false)
+                        if(isBellItem == false)
                         {
 
                         }
@@ -324,7 +324,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
 
                         var AddClock_Amount_no_accumulate = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_add_Clock_Amount_no_accumulate);
 
-                        if (flag == true)
+                        if (isBellItem == true)
                         {
                             // The clock count is skipped only when the setting is "1" and the
                             // order is an add-clock order.
@@ -370,7 +370,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                     {
                         // The picked staff member is the one being dispatched, so their own record
                         // is updated directly.
-                        if(flag == false)
+                        if(isBellItem == false)
                         {
 
                         }
@@ -433,7 +433,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
 
 
                         var AddClock_Amount_no_accumulate = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_add_Clock_Amount_no_accumulate);
-                        if (flag == true)
+                        if (isBellItem == true)
                         {
                             if (AddClock_Amount_no_accumulate != "1" || waitForClockProject.ItemModel.i_add_clock_flag != 1)   //单个服务项目累计钟数
                             {
@@ -507,9 +507,9 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
                 #endregion
 
                 /*          呼叫项目更新人员信息         */
-                bool flag = ItemsComManager.IsServerModelInBells(waitForClockProject.ItemModel);
+                bool isBellItem = ItemsComManager.IsServerModelInBells(waitForClockProject.ItemModel);
 
-                if (flag == true)
+                if (isBellItem == true)
                 {
                     emp_staff_info empstaffinfotemp = empWorkInfo.empData;
 
@@ -555,7 +555,7 @@ namespace ElmeVia.Modules.EmployeeManagerMCB
             // log entry and the screen refresh, and is swallowed.
             var AddClock_Amount_no_accumulate = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_add_Clock_Amount_no_accumulate);
 
-            if (flag == true)
+            if (isBellItem == true)
             {
                 // The count is skipped only when the setting is "1" and the order is an add-clock
                 // order.
