@@ -39,7 +39,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         private bool l8DCB2KgWJX;
         private FingerprintVerifyDelegate kLUCBcAQg2X;
 
-        // 买赠/减免/促销参数，由前台设置读入（见 GuestRoomCheckOut.8）。
+        // 买赠/减免/促销参数，由前台设置读入（见 GuestRoomCheckOut.ReducedMoney）。
         private int yZqCBScp0io;
         private int zHKCBrAVqR4;
         private decimal U9eCB4Y8iJD;
