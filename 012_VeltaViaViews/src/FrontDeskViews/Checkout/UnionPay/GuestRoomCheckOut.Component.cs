@@ -15,7 +15,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 		/// <summary>
 		/// 房间下拉：列出 RoomInfoList，选中项与 SelectRoomInfo 双向绑定，切换房间时重建账单。
 		/// </summary>
-		internal ComboBox klJCBqoV15D;
+		internal ComboBox cmbRoomNo;
 		internal TextBlock txtGuestName;
 		internal TextBlock txtGuestTelephone;
 		internal TextBlock txtRoomNo;
@@ -87,11 +87,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			guestInfoPanel.Children.Add(txtEndTime = new TextBlock());
 			root.Children.Add(guestInfoPanel);
 
-			klJCBqoV15D = new ComboBox { DisplayMemberPath = "RoomInfoModel.v_name" };
-			klJCBqoV15D.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("RoomInfoList") { Source = this });
-			klJCBqoV15D.SetBinding(Selector.SelectedItemProperty, new Binding("SelectRoomInfo") { Source = this, Mode = BindingMode.TwoWay });
-			klJCBqoV15D.SelectionChanged += CmbRoomNoSelectionChanged;
-			root.Children.Add(klJCBqoV15D);
+			cmbRoomNo = new ComboBox { DisplayMemberPath = "RoomInfoModel.v_name" };
+			cmbRoomNo.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("RoomInfoList") { Source = this });
+			cmbRoomNo.SetBinding(Selector.SelectedItemProperty, new Binding("SelectRoomInfo") { Source = this, Mode = BindingMode.TwoWay });
+			cmbRoomNo.SelectionChanged += CmbRoomNoSelectionChanged;
+			root.Children.Add(cmbRoomNo);
 
 			var selectAllCheckBox = new FrameworkElementFactory(typeof(CheckBox));
 			selectAllCheckBox.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(CheckedStateChangeCommodit));
@@ -105,7 +105,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 				HeaderTemplate = new DataTemplate { VisualTree = selectAllCheckBox },
 				CellTemplate = new DataTemplate { VisualTree = itemCheckBox }
 			});
-			DataGrid.SelectionChanged += IInCvwf6TUE;
+			DataGrid.SelectionChanged += DataGrid_SelectionChanged;
 			root.Children.Add(DataGrid);
 
 			var itemTypePanel = new StackPanel { Orientation = Orientation.Horizontal };
@@ -116,7 +116,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			itemTypePanel.Children.Add(CommodityItems = new ZenrarenRadioButton());
 			CommodityItems.Checked += ClickGoodsItems;
 			itemTypePanel.Children.Add(PackageItems = new ZenrarenRadioButton());
-			PackageItems.Checked += hEJCvj4Auae;
+			PackageItems.Checked += ClickPackageItems;
 			itemTypePanel.Children.Add(zenrarenButtonSave = new ZenrarenButtonSave());
 			zenrarenButtonSave.Click += BtnHandTransferInClick;
 			itemTypePanel.Children.Add(zenrarenButtonSave1 = new ZenrarenButtonSave());
@@ -173,7 +173,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 		/// <summary>
 		/// 商品列表选中行即当前商品
 		/// </summary>
-		private void IInCvwf6TUE(object sender, SelectionChangedEventArgs e)
+		private void DataGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			SelectSellProductInfo = DataGrid.SelectedItem as VallaNia.Models.Model.SellProductInfoModel;
 		}

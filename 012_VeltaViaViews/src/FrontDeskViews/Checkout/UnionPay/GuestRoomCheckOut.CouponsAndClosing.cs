@@ -421,7 +421,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             ServiceItems.Visibility = Visibility.Hidden;
             CommodityItems.Visibility = Visibility.Hidden;
             PackageItems.Visibility = Visibility.Hidden;
-            klJCBqoV15D.Visibility = Visibility.Hidden;
+            cmbRoomNo.Visibility = Visibility.Hidden;
             AllItems.IsChecked = true;
             // The manager's room and bill lists are rebuilt so they hold exactly the merged rooms,
             // in display order.
@@ -493,7 +493,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         /// </summary>
         private void loadComboBoxDataList()
         {
-            klJCBqoV15D.Items.Refresh();
+            cmbRoomNo.Items.Refresh();
         }
     }
 }

@@ -540,7 +540,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         /// <summary>
         /// 套餐项目
         /// </summary>
-        private void hEJCvj4Auae(object sender, RoutedEventArgs e)
+        private void ClickPackageItems(object sender, RoutedEventArgs e)
         {
             if (SelectRoomInfo == null)
                 return;
