@@ -129,7 +129,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             if (SelectSellProductInfo.I_item_list_type == 2)
             {
                 //找房租，房租是不可选，房租是一次过，下面的消费明细依赖于房租的选中状态
-                SellProductInfoModel roomModel = SellProductInfoList.FirstOrDefault(Cm9C88uqSck);
+                SellProductInfoModel roomModel = SellProductInfoList.FirstOrDefault(IsParentOfSelected);
 
                 //已经部分结账过了
                 if (roomModel != null && !String.IsNullOrEmpty(roomModel.VTradeNo))
@@ -191,17 +191,17 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                     case 0:
 
                         //底层商品
-                        SellProductInfoList.Where(XOQC8mhqx6p).ToList().ForEach(fZWC8OA05u6);
+                        SellProductInfoList.Where(HasSelectedGuid).ToList().ForEach(CopyCheckedToSameGuid);
                         break;
                     case 1:
 
                         //正常商品
-                        SellProductInfoList.Where(A6dC8kM4uBt).ToList().ForEach(sxfC8sECi2p);
+                        SellProductInfoList.Where(IsAttachedToSelected).ToList().ForEach(CopyCheckedToAttached);
                         break;
                     case 2:
 
                         //商品菜品
-                        SellProductInfoList.Where(FHIC8hBjcdf).ToList().ForEach(JssC8F1NvNP);
+                        SellProductInfoList.Where(SharesSelectedParent).ToList().ForEach(CopyCheckedToSameParent);
                         break;
                 }
             }
@@ -324,40 +324,40 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         /// <summary>
         /// 找房租：选中项所依附的母单（其 Guid 即选中项的 RelevanceGuid）。
         /// </summary>
-        private bool Cm9C88uqSck(SellProductInfoModel e)
+        private bool IsParentOfSelected(SellProductInfoModel e)
         {
             return e.Guid == SelectSellProductInfo.RelevanceGuid;
         }
 
         //底层商品：同一 Guid 的行
-        private bool XOQC8mhqx6p(SellProductInfoModel e)
+        private bool HasSelectedGuid(SellProductInfoModel e)
         {
             return e.Guid == SelectSellProductInfo.Guid;
         }
 
-        private void fZWC8OA05u6(SellProductInfoModel e)
+        private void CopyCheckedToSameGuid(SellProductInfoModel e)
         {
             e.IsChecked = SelectSellProductInfo.IsChecked;
         }
 
         //正常商品：依附于选中项的行
-        private bool A6dC8kM4uBt(SellProductInfoModel e)
+        private bool IsAttachedToSelected(SellProductInfoModel e)
         {
             return e.RelevanceGuid == SelectSellProductInfo.Guid;
         }
 
-        private void sxfC8sECi2p(SellProductInfoModel e)
+        private void CopyCheckedToAttached(SellProductInfoModel e)
         {
             e.IsChecked = SelectSellProductInfo.IsChecked;
         }
 
         //商品菜品：同一母单下的行及母单本身
-        private bool FHIC8hBjcdf(SellProductInfoModel e)
+        private bool SharesSelectedParent(SellProductInfoModel e)
         {
             return e.RelevanceGuid == SelectSellProductInfo.RelevanceGuid || e.Guid == SelectSellProductInfo.RelevanceGuid;
         }
 
-        private void JssC8F1NvNP(SellProductInfoModel e)
+        private void CopyCheckedToSameParent(SellProductInfoModel e)
         {
             e.IsChecked = SelectSellProductInfo.IsChecked;
         }
