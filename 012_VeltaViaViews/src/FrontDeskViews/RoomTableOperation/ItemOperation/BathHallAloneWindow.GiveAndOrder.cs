@@ -357,7 +357,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// <param name="bill_List"></param>
         private void batchUpdateBillItemInfo(List<bill_prestore_item> bill_List)
         {
-            bool IsComRecord = HGSsodRrsg();
+            bool IsComRecord = IsCheckNoAutomaticClockOn();
             int batch = 0;
             if (bill_List !=null && bill_List.Count>0)
             {
@@ -413,7 +413,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 {
                     foreach (var item in m_Selfempinfo)
                     {
-                        // The clock-in time and the staff log are written only when HGSsodRrsg
+                        // The clock-in time and the staff log are written only when IsCheckNoAutomaticClockOn
                         // reports true; the scheduling update always runs, and the serve-item
                         // operation type is 1 or 0 to match that choice.
                         if (IsComRecord)
