@@ -149,7 +149,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// </summary>
         private void ComboxSettingSave(List<bill_prestore_item> newItemList)
         {
-            bool isManagmentMachine = FD6I6dSCOd();//是否打卡
+            bool isManagmentMachine = IsCheckNoAutomaticClockOn();//是否打卡
             int i_serverWorkId = 0;
             if (newItemList != null && newItemList.Count > 0)
             {

@@ -834,7 +834,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// <summary>
         /// 下单时是否开始技师计时（参数 i_check_noAutomatic_theClock“未启用时钟前允许技师计时”为 1）
         /// </summary>
-        private bool FD6I6dSCOd()
+        private bool IsCheckNoAutomaticClockOn()
         {
             return ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.GetDeviceSettingForKey(ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.i_check_noAutomatic_theClock) == "1";
         }
