@@ -282,14 +282,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             if ((source != null) && source is DataGridCell)
             {
-                sCuUI86QBg();
+                RememberSelectedDishesKey();
             }
         }
 
         /// <summary>
         /// 记下点中的消费项目的菜品键（按下时选中行还没改变，等选中改变后再记）
         /// </summary>
-        void sCuUI86QBg()
+        void RememberSelectedDishesKey()
         {
             base.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Input, new Action(() =>
             {
