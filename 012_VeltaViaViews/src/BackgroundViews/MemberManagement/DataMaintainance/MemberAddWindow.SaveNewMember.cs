@@ -33,8 +33,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
     /// </summary>
     public partial class MemberAddWindow : WindowBase
     {
-        private int RBxX2j5KPEY = 0;              //付款类型
-        private string ocrX2iWAU2I = "";          //付款方式名称
+        private int paymentType = 0;              //付款类型
+        private string paymentWayName = "";          //付款方式名称
 
         #region 新增会员
         /// <summary>
@@ -52,20 +52,20 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             //类型
             if (this.SelectPaymentWay.CashierWayModel.v_no == Constants.payment_channel_preferential)
             {
-                RBxX2j5KPEY = 7;
+                paymentType = 7;
             }
             else if (this.SelectPaymentWay.CashierWayModel.i_payment_type == (int)EnumCashierWayType.AliPay)
             {
-                RBxX2j5KPEY = 6;
+                paymentType = 6;
             }
             else
             {
                 // .Value throws when the chosen payment way has no payment type.
-                RBxX2j5KPEY = this.SelectPaymentWay.CashierWayModel.i_payment_type.Value;
+                paymentType = this.SelectPaymentWay.CashierWayModel.i_payment_type.Value;
             }
-            ocrX2iWAU2I = SelectPaymentWay.CashierWayModel.v_payment_way;
-            int new_kind = RBxX2j5KPEY;
-            string new_kindString = ocrX2iWAU2I;
+            paymentWayName = SelectPaymentWay.CashierWayModel.v_payment_way;
+            int new_kind = paymentType;
+            string new_kindString = paymentWayName;
 
             decimal new_totalRecharge = textMoney.InputValue;
             decimal new_zengsong = textZengSongMoney.InputValue;
