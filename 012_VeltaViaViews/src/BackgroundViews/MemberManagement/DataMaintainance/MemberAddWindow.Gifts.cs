@@ -22,8 +22,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 {
 	public partial class MemberAddWindow : WindowBase
 	{
-		private string Do6X2RK3V4B = null;                   //充值赠送金额可修改
-		private CashierWayModelBase ehXXcXD09wD = null;      //上次选中的付款方式
+		private string giftMoneyEditSetting = null;                   //充值赠送金额可修改
+		private CashierWayModelBase lastPaymentWay = null;      //上次选中的付款方式
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ApplyGiftMoneyEditSetting()
@@ -69,11 +69,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 			else
 			{
 				CashierWayModelBase tempModel = null;
-				// ehXXcXD09wD holds the previously chosen way. Its tick is cleared first, so only
+				// lastPaymentWay holds the previously chosen way. Its tick is cleared first, so only
 				// one way stays checked.
-				if (ehXXcXD09wD != null)
+				if (lastPaymentWay != null)
 				{
-                    tempModel = PaymentWayList.FirstOrDefault((item) => item.CashierWayModel.pk == ehXXcXD09wD.CashierWayModel.pk);
+                    tempModel = PaymentWayList.FirstOrDefault((item) => item.CashierWayModel.pk == lastPaymentWay.CashierWayModel.pk);
 					if (tempModel != null)
 					{
 						tempModel.IsChecked = false;
@@ -85,7 +85,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 					tempModel.IsChecked = true;
 					// The previous-choice field only moves when the new way is found in
 					// PaymentWayList.
-					ehXXcXD09wD = SelectPaymentWay;
+					lastPaymentWay = SelectPaymentWay;
 				}
 			}
 		}
@@ -140,7 +140,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 		private void LoadGiftItemsByRule()
 		{
 			// A null flag, or one that converts to 0, leaves the current gift list as it is.
-			if (Do6X2RK3V4B == null || DataExtensions.ConvertStringToInt(Do6X2RK3V4B) == 0)
+			if (giftMoneyEditSetting == null || DataExtensions.ConvertStringToInt(giftMoneyEditSetting) == 0)
 			{
 
 			}
@@ -176,7 +176,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 			bool isTrue = false;
 			// Gifting is switched off when the rule flag is "0"; LoadGiftItemsByRule also skips on
 			// null or a non-numeric value.
-			if (Do6X2RK3V4B == "0")
+			if (giftMoneyEditSetting == "0")
 			{
 				isTrue = false;
 				return isTrue;
