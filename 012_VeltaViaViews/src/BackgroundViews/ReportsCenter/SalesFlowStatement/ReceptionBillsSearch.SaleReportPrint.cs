@@ -39,11 +39,11 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
         {
             IsBusyVisibility = Visibility.Collapsed;
         }
-        private static string nY1C0hn6r9T;
+        private static string salePrinterName;
         static ReceptionBillsSearch()
         {
             RuntimeSupport.RuntimeInitializer.Initialize();
-            nY1C0hn6r9T = "";
+            salePrinterName = "";
         }
         #endregion
 
@@ -64,7 +64,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             // The printer name is kept in a field because SendFixedPageToFixedDoc reads it for
             // margins and PrintPaginator reads it for the queue. That call runs later on the
             // dispatcher, so it uses whatever name is stored at that moment.
-            nY1C0hn6r9T = printerName;
+            salePrinterName = printerName;
             FixedDocument fixedDocument = new FixedDocument();
             DocumentViewer documentViewer = new DocumentViewer();
             PrintDialog printDialog = new PrintDialog();
@@ -119,7 +119,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             {
                 // Margins depend on the chosen printer, so the same layout can be shifted to fit
                 // each device.
-                fixedPage.Margin = PrintHelper.GetPrintThickNess(nY1C0hn6r9T);
+                fixedPage.Margin = PrintHelper.GetPrintThickNess(salePrinterName);
                 TextBlock textBlock = fixedPage.FindName(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(81708)) as TextBlock; //开始时间
                 if (textBlock != null)
                 {
@@ -169,7 +169,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
         {
             // If no print queue is found for the stored printer name, the copy is silently
             // dropped.
-            PrintQueue printQueue = PrintHelper.GetPrintQueue(nY1C0hn6r9T);
+            PrintQueue printQueue = PrintHelper.GetPrintQueue(salePrinterName);
             if (printQueue != null)
             {
                 printDialog.PrintQueue = printQueue;
