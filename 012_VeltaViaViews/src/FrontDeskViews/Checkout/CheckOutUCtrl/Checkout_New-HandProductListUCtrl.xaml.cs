@@ -238,31 +238,31 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         private void baseManagementInitBathFunPar()
         {
             var BathFundBetweenStr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_start_reduced_Tickets_item);
-            BQKCAkWXONI = BathFundBetweenStr.ConvertStringToInt();
+            m_startReducedTicketsItem = BathFundBetweenStr.ConvertStringToInt();
             var MoneyStr1 = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_FullReductionMoney);
-            AinCAsldTOh = MoneyStr1.ConvertStringToInt();
+            m_fullReductionMoney = MoneyStr1.ConvertStringToInt();
             var MoneyStr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_consumption_money);
-            SbWCAhIbScj = MoneyStr.ConvertStringToDecimal();
+            m_freeEntryConsumptionMoney = MoneyStr.ConvertStringToDecimal();
             var GiftsWayStr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_way);
-            slnCAFRieb8 = GiftsWayStr.ConvertStringToInt();
+            m_freeEntryWay = GiftsWayStr.ConvertStringToInt();
             var GiftsWayStrType = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_way_type);
-            ooICADGEjKe = GiftsWayStrType.ConvertStringToInt();
+            m_freeEntryWayType = GiftsWayStrType.ConvertStringToInt();
         }
         private void ReductionBathItemForConsMonry(ListHandModel listHandModel)
         {
-            // This pass runs only while slnCAFRieb8 is 0, and ReductionBatnItemForConsMonryToMoney
+            // This pass runs only while m_freeEntryWay is 0, and ReductionBatnItemForConsMonryToMoney
             // runs only while it is nonzero, so at most one of the two applies. f_room_money and
             // f_fwf_money must have values, or .Value throws.
-            if (BQKCAkWXONI == 0 || slnCAFRieb8 != 0 || !pOfCAIKJwUK)
+            if (m_startReducedTicketsItem == 0 || m_freeEntryWay != 0 || !m_runBuyGiftReduction)
             {
                 return;
             }
-            BathFundReduction.ReductionBathItemForConsMonry(listHandModel.SellProductInfoModelList, SbWCAhIbScj, listHandModel.HandData.f_room_money.Value, listHandModel.HandData.f_fwf_money.Value);
+            BathFundReduction.ReductionBathItemForConsMonry(listHandModel.SellProductInfoModelList, m_freeEntryConsumptionMoney, listHandModel.HandData.f_room_money.Value, listHandModel.HandData.f_fwf_money.Value);
         }
 
         private void ReductionBathItemForConsItem(ListHandModel listHandModel)
         {
-            if (BQKCAkWXONI == 0 || !pOfCAIKJwUK)
+            if (m_startReducedTicketsItem == 0 || !m_runBuyGiftReduction)
             {
                 return;
             }
@@ -271,13 +271,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 
         private void ReductionBatnItemForConsMonryToMoney()
         {
-            // This pass also requires ooICADGEjKe to be 0, and it works on the whole checkout's
+            // This pass also requires m_freeEntryWayType to be 0, and it works on the whole checkout's
             // room and service totals rather than on one hand.
-            if (BQKCAkWXONI == 0 || ooICADGEjKe != 0 || slnCAFRieb8 == 0 || !pOfCAIKJwUK)
+            if (m_startReducedTicketsItem == 0 || m_freeEntryWayType != 0 || m_freeEntryWay == 0 || !m_runBuyGiftReduction)
             {
                 return;
             }
-            BathFundReduction.ReductionBatnItemForConsMonryToMoney(m_SellProductInfoModelList, SbWCAhIbScj, CheckoutManager.roomMoney, CheckoutManager.fwfMoney, SellProductInfoList, slnCAFRieb8);
+            BathFundReduction.ReductionBatnItemForConsMonryToMoney(m_SellProductInfoModelList, m_freeEntryConsumptionMoney, CheckoutManager.roomMoney, CheckoutManager.fwfMoney, SellProductInfoList, m_freeEntryWay);
         }
         public void upDataSellProductInfoList()
         {
@@ -373,50 +373,50 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         private void baseManagementInitOverTimePar()
         {
             var BathFundBetweenStr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_start_reduced_Over_Time_item);
-            kISCAnZidsk = BathFundBetweenStr.ConvertStringToInt();
+            m_startReducedOverTimeItem = BathFundBetweenStr.ConvertStringToInt();
             var MoneyStr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_consumption_Over_Time_money);
-            x9vCAPveNbZ = MoneyStr.ConvertStringToDecimal();
+            m_freeEntryOverTimeMoney = MoneyStr.ConvertStringToDecimal();
             var GiftsWayStr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_Over_Time_way);
-            zW4CAUjlwqd = GiftsWayStr.ConvertStringToInt();
+            m_freeEntryOverTimeWay = GiftsWayStr.ConvertStringToInt();
             var GiftsWayStrType = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_Over_Time_way_type);
-            HAOCAdPWfM2 = GiftsWayStrType.ConvertStringToInt();
+            m_freeEntryOverTimeWayType = GiftsWayStrType.ConvertStringToInt();
             var nightFeeItem = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_overnight_fee_item);
-            H3rCA7qD5HY = nightFeeItem.ConvertStringToInt();
+            m_overnightFeeItem = nightFeeItem.ConvertStringToInt();
         }
 
 
         /// <summary>
-        /// This per-hand pass returns when zW4CAUjlwqd is 1, and HandOverTimeCheckMoneyDerate
+        /// This per-hand pass returns when m_freeEntryOverTimeWay is 1, and HandOverTimeCheckMoneyDerate
         /// returns when it is 0. A value of 0 therefore runs only this pass, 1 runs only the
         /// checkout-level one, and any other value runs both.
         /// </summary>
         private void HandOverTimeDerate(ListHandModel listHandModel)
         {
-            if (kISCAnZidsk == 0 || zW4CAUjlwqd == 1 || !UX1CA1iOjJu)
+            if (m_startReducedOverTimeItem == 0 || m_freeEntryOverTimeWay == 1 || !m_runOverTimeReduction)
             {
                 return;
             }
-            OverTimeDerate.HandOverTimeDerate(listHandModel.SellProductInfoModelList, x9vCAPveNbZ, listHandModel.HandData.f_room_money.Value, listHandModel.HandData.f_fwf_money.Value);
+            OverTimeDerate.HandOverTimeDerate(listHandModel.SellProductInfoModelList, m_freeEntryOverTimeMoney, listHandModel.HandData.f_room_money.Value, listHandModel.HandData.f_fwf_money.Value);
         }
 
         private void HandOverTimeFromMoneyDerate(ListHandModel listHandModel)
         {
-            if (kISCAnZidsk == 0 || !UX1CA1iOjJu)
+            if (m_startReducedOverTimeItem == 0 || !m_runOverTimeReduction)
             {
                 return;
             }
-            // This pass is gated only by kISCAnZidsk and UX1CA1iOjJu, whatever the way setting is,
-            // and it passes the overnight-fee item H3rCA7qD5HY.
-            OverTimeDerate.HandOverTimeFromMoneyDerate(listHandModel.SellProductInfoModelList, H3rCA7qD5HY, listHandModel.HandData.f_room_money.Value, listHandModel.HandData.f_fwf_money.Value);
+            // This pass is gated only by m_startReducedOverTimeItem and m_runOverTimeReduction, whatever the way setting is,
+            // and it passes the overnight-fee item m_overnightFeeItem.
+            OverTimeDerate.HandOverTimeFromMoneyDerate(listHandModel.SellProductInfoModelList, m_overnightFeeItem, listHandModel.HandData.f_room_money.Value, listHandModel.HandData.f_fwf_money.Value);
         }
 
         private void HandOverTimeCheckMoneyDerate()
         {
-            if (kISCAnZidsk == 0 || zW4CAUjlwqd == 0 || !UX1CA1iOjJu)
+            if (m_startReducedOverTimeItem == 0 || m_freeEntryOverTimeWay == 0 || !m_runOverTimeReduction)
             {
                 return;
             }
-            OverTimeDerate.HandOverTimeCheckMoneyDerate(m_SellProductInfoModelList, x9vCAPveNbZ, CheckoutManager.roomMoney, CheckoutManager.fwfMoney, SellProductInfoList);
+            OverTimeDerate.HandOverTimeCheckMoneyDerate(m_SellProductInfoModelList, m_freeEntryOverTimeMoney, CheckoutManager.roomMoney, CheckoutManager.fwfMoney, SellProductInfoList);
         }
 
         public void upDataSellProductInfoListOverTime()
@@ -455,8 +455,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         /// </summary>
         private void ResetReductionState()
         {
-            pOfCAIKJwUK = true;
-            UX1CA1iOjJu = true;
+            m_runBuyGiftReduction = true;
+            m_runOverTimeReduction = true;
 
             upDataSellProductInfoList();
             upDataSellProductInfoListOverTime();

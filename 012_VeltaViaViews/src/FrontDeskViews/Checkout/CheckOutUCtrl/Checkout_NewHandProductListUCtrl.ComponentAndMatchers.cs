@@ -117,25 +117,25 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 		/// <summary>
 		/// 买赠/超时优惠的参数，由 baseManagementInitBathFunPar 与 baseManagementInitOverTimePar 从前台设置读入。
 		/// </summary>
-		private int BQKCAkWXONI;          // i_start_reduced_Tickets_item
-		private int AinCAsldTOh;          // i_FullReductionMoney
-		private decimal SbWCAhIbScj;      // i_free_entry_consumption_money
-		private int slnCAFRieb8;          // i_free_entry_way
-		private int ooICADGEjKe;          // i_free_entry_way_type
-		private int kISCAnZidsk;          // i_start_reduced_Over_Time_item
-		private decimal x9vCAPveNbZ;      // i_free_entry_consumption_Over_Time_money
-		private int zW4CAUjlwqd;          // i_free_entry_Over_Time_way
-		private int HAOCAdPWfM2;          // i_free_entry_Over_Time_way_type
-		private int H3rCA7qD5HY;          // i_overnight_fee_item
-		private int F5fCAQgMHSP;          // i_derate_server
+		private int m_startReducedTicketsItem;          // i_start_reduced_Tickets_item
+		private int m_fullReductionMoney;          // i_FullReductionMoney
+		private decimal m_freeEntryConsumptionMoney;      // i_free_entry_consumption_money
+		private int m_freeEntryWay;          // i_free_entry_way
+		private int m_freeEntryWayType;          // i_free_entry_way_type
+		private int m_startReducedOverTimeItem;          // i_start_reduced_Over_Time_item
+		private decimal m_freeEntryOverTimeMoney;      // i_free_entry_consumption_Over_Time_money
+		private int m_freeEntryOverTimeWay;          // i_free_entry_Over_Time_way
+		private int m_freeEntryOverTimeWayType;          // i_free_entry_Over_Time_way_type
+		private int m_overnightFeeItem;          // i_overnight_fee_item
+		private int m_derateServer;          // i_derate_server
 		/// <summary>
 		/// Set by ResetReductionState and cleared after one RecalculationReduction: the buy-gift
-		/// (pOfCAIKJwUK) and overtime (UX1CA1iOjJu) passes run only while they are true.
+		/// (m_runBuyGiftReduction) and overtime (m_runOverTimeReduction) passes run only while they are true.
 		/// </summary>
-		private bool pOfCAIKJwUK;
-		private bool UX1CA1iOjJu;
-		private bool K3jCA6vh4t1;
-		private bool pNSCALPkgAM;
+		private bool m_runBuyGiftReduction;
+		private bool m_runOverTimeReduction;
+		private bool m_runServiceFeeReduction;
+		private bool m_hasHandWithoutOrder;
 		/// <summary>
 		/// 服务器时间：登录时本机时钟已与服务器对时，故取数据库当前时间。
 		/// </summary>
@@ -358,14 +358,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 		/// </summary>
 		private void MassiveAction()
 		{
-			pOfCAIKJwUK = true;
-			UX1CA1iOjJu = true;
+			m_runBuyGiftReduction = true;
+			m_runOverTimeReduction = true;
 		}
 
 		/// <summary>
 		/// 手动选择手牌（未启用智能锁时读卡）：选中的手牌号按查询框加入
 		/// </summary>
-		private void JyrC50sGETV(object sender, RoutedEventArgs e)
+		private void SelectHandManually(object sender, RoutedEventArgs e)
 		{
 			VeltaVia.Views.FrontDeskViews.HandOperation.HandSelectInput handSelectInput = new VeltaVia.Views.FrontDeskViews.HandOperation.HandSelectInput(VeltaVia.Views.FrontDeskViews.HandOperation.HandInputOperate.SelectHand);
 			handSelectInput.Owner = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentWindow;

@@ -26,58 +26,58 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         private void MoreHandEvent(ElmeVia.Models.Model.ListHandModel handModel)
         {
             ReNewReductionBathFunForCouponToMoney(handModel);
-            if (ooICADGEjKe == 0)
+            if (m_freeEntryWayType == 0)
             {
                 ReductionBathItemForConsMonry(handModel);
             }
-            else if (ooICADGEjKe == 1)
+            else if (m_freeEntryWayType == 1)
             {
                 ReductionBathItemForConsItem(handModel);
             }
-            else if (ooICADGEjKe == 2)
+            else if (m_freeEntryWayType == 2)
             {
-                // Modes 2 and 3 run only while the reduction flag is set and BQKCAkWXONI is not 0.
+                // Modes 2 and 3 run only while the reduction flag is set and m_startReducedTicketsItem is not 0.
                 // Mode 2 then only skips its own reduction; mode 3 returns here, and the overtime
                 // and service-fee steps below are skipped for this hand.
-                if (BQKCAkWXONI != 0 && pOfCAIKJwUK)
+                if (m_startReducedTicketsItem != 0 && m_runBuyGiftReduction)
                     VeltaVia.Modules.ReductionManager.BathFundReduction.ReductionBathItemForProgramme(handModel.SellProductInfoModelList);
             }
-            else if (ooICADGEjKe == 3)
+            else if (m_freeEntryWayType == 3)
             {
-                if (BQKCAkWXONI == 0 || !pOfCAIKJwUK)
+                if (m_startReducedTicketsItem == 0 || !m_runBuyGiftReduction)
                     return;
                 VeltaVia.Modules.ReductionManager.BathFundReduction.ReductionHandTypeForConsMoneryHandMoney(handModel.HandData, handModel.SellProductInfoModelList, handModel.HandData.f_room_money.Value, handModel.HandData.f_fwf_money.Value);
             }
-            else if (ooICADGEjKe == 4)
+            else if (m_freeEntryWayType == 4)
             {
                 List<GarviTro.base_hand_info> handList = new List<GarviTro.base_hand_info>();
                 if (handModel.HandData != null)
                 {
-                    // When slnCAFRieb8 is 0, only a hand bound to a room (i_room_pk > 0) takes
+                    // When m_freeEntryWay is 0, only a hand bound to a room (i_room_pk > 0) takes
                     // part in the room reduction.
-                    if (slnCAFRieb8 == 0)
+                    if (m_freeEntryWay == 0)
                     {
                         if (handModel.HandData.i_room_pk > 0)
                             handList.Add(handModel.HandData);
                     }
-                    else if (pNSCALPkgAM)
+                    else if (m_hasHandWithoutOrder)
                     {
                         handList.Add(handModel.HandData);
                     }
                 }
-                if (BQKCAkWXONI == 1 && pOfCAIKJwUK)
+                if (m_startReducedTicketsItem == 1 && m_runBuyGiftReduction)
                     VeltaVia.Modules.ReductionManager.BathFundReduction.ReductionHandCorrelationRoom(handList, handModel.SellProductInfoModelList, null, false);
             }
             // Overtime derating runs after the room-fee reduction chosen above.
-            if (HAOCAdPWfM2 == 0)
+            if (m_freeEntryOverTimeWayType == 0)
                 HandOverTimeDerate(handModel);
-            else if (HAOCAdPWfM2 == 1)
+            else if (m_freeEntryOverTimeWayType == 1)
                 HandOverTimeFromMoneyDerate(handModel);
-            else if (HAOCAdPWfM2 == 2)
+            else if (m_freeEntryOverTimeWayType == 2)
                 VeltaVia.Modules.ReductionManager.OverTimeDerate.HandOverTimeDprogrammeDerate(handModel.SellProductInfoModelList);
             // The service-fee reduction runs last, on this hand's products, after the room and
             // overtime reductions.
-            if (F5fCAQgMHSP == 1)
+            if (m_derateServer == 1)
                 VeltaVia.Modules.ReductionManager.BathFundReduction.ReductionServerItemForProgramme(handModel.SellProductInfoModelList);
         }
         //执行重新优惠计算
@@ -86,14 +86,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             ReductionBatnItemForConsMonryToMoney();
             HandOverTimeCheckMoneyDerate();
             //多手牌时服务费优惠
-            if (F5fCAQgMHSP == 1 && K3jCA6vh4t1)
+            if (m_derateServer == 1 && m_runServiceFeeReduction)
                 VeltaVia.Modules.ReductionManager.BathFundReduction.ReductionServerItemForProgramme(new ObservableCollection<SellProductInfoModel>(m_SellProductInfoModelList));
 
             // The flags are reset after one recalculation, so the next one runs only if something
             // sets them again.
-            pOfCAIKJwUK = false;
-            UX1CA1iOjJu = false;
-            K3jCA6vh4t1 = false;
+            m_runBuyGiftReduction = false;
+            m_runOverTimeReduction = false;
+            m_runServiceFeeReduction = false;
         }
         //优惠功能初始化
         private void ReductionFunctionInit()
@@ -101,9 +101,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             baseManagementInitBathFunPar();
             baseManagementInitOverTimePar();
             string derateServer = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_derate_server);
-            // F5fCAQgMHSP is read from device settings here; MoreHandEvent and
+            // m_derateServer is read from device settings here; MoreHandEvent and
             // RecalculationReduction use its value 1 to apply the service-fee reduction.
-            F5fCAQgMHSP = GarviTro.Common.DataExtensions.ConvertStringToInt(derateServer);
+            m_derateServer = GarviTro.Common.DataExtensions.ConvertStringToInt(derateServer);
         }
         /// <summary>
         /// 消费金额达到设定值时将开台扣减房费转入减免
@@ -267,9 +267,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 bool isEnable = SmartCabinetLockManagment.HasEnableSmartLock(out leastAmount);
                 if (!isEnable)
                 {
-                    // When the smart lock is not enabled, this falls back to JyrC50sGETV instead
+                    // When the smart lock is not enabled, this falls back to SelectHandManually instead
                     // of reading the cabinet lock.
-                    JyrC50sGETV(null, null);
+                    SelectHandManually(null, null);
                     return;
                 }
                 var selHandId = SmartCabinetLockManagment.GetCabinetLockUniqueCode();

@@ -206,7 +206,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             ListHandModel tmpListHandModel = SellProductInfoList.FirstOrDefault(x => x.HandData.v_dd_no == null);
             if (tmpListHandModel != null)
             {
-                pNSCALPkgAM = true;
+                m_hasHandWithoutOrder = true;
             }
 
             foreach (ListHandModel item in SellProductInfoList)
@@ -267,8 +267,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         /// <param name="e"></param>
         private void BtnMore_Click(object sender, RoutedEventArgs e)
         {
-            // Sets pOfCAIKJwUK before recalculating time money and reloading the selection.
-            pOfCAIKJwUK = true;
+            // Sets m_runBuyGiftReduction before recalculating time money and reloading the selection.
+            m_runBuyGiftReduction = true;
             CalTimeMoneyTotalData();
             RefreshSelectHandList();
             LoadedDataList();
@@ -368,7 +368,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 var selectProductInfo = tmpShowProductListItems.FirstOrDefault(x => x == btnSwith.Tag as SellProductInfoModel);
                 if (selectProductInfo == null)
                     return;
-                pOfCAIKJwUK = true;
+                m_runBuyGiftReduction = true;
                 // Commodity, add-service and pack items are exclusive: choosing one unchecks every
                 // other item of the hand.
                 switch (selectProductInfo.I_item_list_type)
