@@ -49,11 +49,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             // has items; an empty list hides it even when the setting is on.
             if (i_show_part_checkout == 1 && SellProductInfoList.Count > 0)
             {
-                this.sPYC8bMsr82.Visibility = Visibility.Visible;
+                this.partCheckoutPanel.Visibility = Visibility.Visible;
             }
             else
             {
-                this.sPYC8bMsr82.Visibility = Visibility.Collapsed;
+                this.partCheckoutPanel.Visibility = Visibility.Collapsed;
             }
         }
 
@@ -173,7 +173,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 //把线上标记上去
                 (SellProductInfoList.Where(x => x.PaymentList != null && !x.PaymentList.Contains(CommodityManger.Base_Payment_On))).ToList().ForEach(x => x.PaymentList.Add(CommodityManger.Base_Payment_On));
 
-                RgnC84SShUy = true;
+                m_runBuyGiftReduction = true;
             }
 
             ///反选底层之前，当前商品信息列表已经反选状态

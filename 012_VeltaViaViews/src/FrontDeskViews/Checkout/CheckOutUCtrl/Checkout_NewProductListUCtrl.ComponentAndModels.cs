@@ -59,7 +59,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         /// <summary>
         /// 部分结账：全选/反选（由 i_show_part_checkout 控制显示）。
         /// </summary>
-        internal StackPanel sPYC8bMsr82;
+        internal StackPanel partCheckoutPanel;
         internal StackPanel StackPanelSparring;
         internal TextBlock TextBlockPeople;
         internal TextBlock TextBlockTimeMoney;
@@ -94,14 +94,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             root.Children.Add(headPanel);
 
             var footPanel = new WrapPanel();
-            sPYC8bMsr82 = new StackPanel { Orientation = Orientation.Horizontal };
+            partCheckoutPanel = new StackPanel { Orientation = Orientation.Horizontal };
             var btnAllCheck = new Button { Content = "全选" };
             btnAllCheck.Click += LoadAllCheckItem;
-            sPYC8bMsr82.Children.Add(btnAllCheck);
+            partCheckoutPanel.Children.Add(btnAllCheck);
             var btnReverseCheck = new Button { Content = "反选" };
             btnReverseCheck.Click += LoadReverseCheckItem;
-            sPYC8bMsr82.Children.Add(btnReverseCheck);
-            footPanel.Children.Add(sPYC8bMsr82);
+            partCheckoutPanel.Children.Add(btnReverseCheck);
+            footPanel.Children.Add(partCheckoutPanel);
             var btnDeleteOrder = new Button { Content = "删除" };
             btnDeleteOrder.Click += BtnDeleteOrder_Click;
             footPanel.Children.Add(btnDeleteOrder);
@@ -160,24 +160,24 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 
         #region 优惠参数
         // 买赠参数（GetAvailableDiscounts 读入）
-        private int WSgC8N5ZKf7;          // i_start_reduced_Tickets_item
-        private int pjtC82kskGR;          // i_FullReductionMoney
-        private decimal wj8C8cFAgls;      // i_free_entry_consumption_money
-        private int P6MC8SsjoX4;          // i_free_entry_way
-        private int On4C8rKgMbD;          // i_free_entry_way_type
+        private int m_startReducedTicketsItem;          // i_start_reduced_Tickets_item
+        private int m_fullReductionMoney;          // i_FullReductionMoney
+        private decimal m_freeEntryConsumptionMoney;      // i_free_entry_consumption_money
+        private int m_freeEntryWay;          // i_free_entry_way
+        private int m_freeEntryWayType;          // i_free_entry_way_type
         // 超时减免参数（GetStartDeviceParameter 读入）
-        private int MmZC8TDvAAd;          // i_start_reduced_Over_Time_item
-        private decimal ab3C8xMNTK7;      // i_free_entry_consumption_Over_Time_money
-        private int im0C8lrmA1x;          // i_free_entry_Over_Time_way
-        private int esPC80LvKRx;          // i_free_entry_Over_Time_way_type
-        private int JJYC8J8GqGM;          // i_overnight_fee_item
-        private int yjBC8wtN1Nc;          // i_derate_server
+        private int m_startReducedOverTimeItem;          // i_start_reduced_Over_Time_item
+        private decimal m_freeEntryOverTimeMoney;      // i_free_entry_consumption_Over_Time_money
+        private int m_freeEntryOverTimeWay;          // i_free_entry_Over_Time_way
+        private int m_freeEntryOverTimeWayType;          // i_free_entry_Over_Time_way_type
+        private int m_overnightFeeItem;          // i_overnight_fee_item
+        private int m_derateServer;          // i_derate_server
         /// <summary>
-        /// The buy-gift (RgnC84SShUy) and overtime (cAaC8ZB5WTg, kKLC8yyG2tA) reductions run only
+        /// The buy-gift (m_runBuyGiftReduction) and overtime (m_runOverTimeReduction, kKLC8yyG2tA) reductions run only
         /// while set; CalculateReduction clears them after one pass.
         /// </summary>
-        private bool RgnC84SShUy;
-        private bool cAaC8ZB5WTg;
+        private bool m_runBuyGiftReduction;
+        private bool m_runOverTimeReduction;
         private bool kKLC8yyG2tA;
         #endregion
     }

@@ -153,7 +153,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         }
                         // After the change the list and selection are rebuilt, and the parent is
                         // notified through delegateSelectCheckoutItem when it is attached.
-                        RgnC84SShUy = true;
+                        m_runBuyGiftReduction = true;
                         Loaded();
                         LoadShowSelect();
                         if (delegateSelectCheckoutItem != null)
@@ -186,7 +186,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                 }
                 // The window may have changed items, so the list is always rebuilt when this
                 // branch ends.
-                RgnC84SShUy = true;
+                m_runBuyGiftReduction = true;
                 Loaded();
                 LoadShowSelect();
                 if (delegateSelectCheckoutItem != null)

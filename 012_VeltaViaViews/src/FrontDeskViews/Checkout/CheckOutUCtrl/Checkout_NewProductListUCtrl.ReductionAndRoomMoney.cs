@@ -31,23 +31,23 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         private void GetStartDeviceParameter()
         {
             string start_reduced_Over_Time_item = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_start_reduced_Over_Time_item);
-            MmZC8TDvAAd = start_reduced_Over_Time_item.ConvertStringToInt();
+            m_startReducedOverTimeItem = start_reduced_Over_Time_item.ConvertStringToInt();
 
             string item = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_consumption_Over_Time_money);
-            ab3C8xMNTK7 = item.ConvertStringToDecimal();
+            m_freeEntryOverTimeMoney = item.ConvertStringToDecimal();
 
             string way = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_Over_Time_way);
-            im0C8lrmA1x = way.ConvertStringToInt();
+            m_freeEntryOverTimeWay = way.ConvertStringToInt();
 
             string way_type = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_Over_Time_way_type);
-            esPC80LvKRx = way_type.ConvertStringToInt();
+            m_freeEntryOverTimeWayType = way_type.ConvertStringToInt();
 
             //过夜费
             string fee = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_overnight_fee_item);
             // The setting strings are converted with ConvertStringToInt and
-            // ConvertStringToDecimal. A blank setting will likely read as 0, which for MmZC8TDvAAd
+            // ConvertStringToDecimal. A blank setting will likely read as 0, which for m_startReducedOverTimeItem
             // turns the overtime reduction off.
-            JJYC8J8GqGM = fee.ConvertStringToInt();
+            m_overnightFeeItem = fee.ConvertStringToInt();
         }
 
         #region --20211018 手动减免超时费
@@ -57,14 +57,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         /// </summary>
         private void HandOverTimeDerateByMoney()
         {
-            // Manual overtime reduction runs only when MmZC8TDvAAd is non-zero and cAaC8ZB5WTg is
+            // Manual overtime reduction runs only when m_startReducedOverTimeItem is non-zero and m_runOverTimeReduction is
             // set.
-            if (MmZC8TDvAAd == 0 || !cAaC8ZB5WTg)
+            if (m_startReducedOverTimeItem == 0 || !m_runOverTimeReduction)
                 return;
 
-            // The configured consumption amount ab3C8xMNTK7 is checked against m_elseAllMoney,
+            // The configured consumption amount m_freeEntryOverTimeMoney is checked against m_elseAllMoney,
             // which CalculateReduction must set first.
-            OverTimeDerate.HandOverTimeDerate(SellProductInfoList, ab3C8xMNTK7, CheckoutManager.m_elseAllMoney, 0);
+            OverTimeDerate.HandOverTimeDerate(SellProductInfoList, m_freeEntryOverTimeMoney, CheckoutManager.m_elseAllMoney, 0);
         }
 
         #endregion
@@ -76,12 +76,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         private void HandOverTimeDerateByItem()
         {
 
-            if (MmZC8TDvAAd == 0 || !cAaC8ZB5WTg)
+            if (m_startReducedOverTimeItem == 0 || !m_runOverTimeReduction)
                 return;
 
             // The overnight-fee item read from settings is passed in, with m_elseAllMoney as the
             // money base.
-            OverTimeDerate.HandOverTimeFromMoneyDerate(SellProductInfoList, JJYC8J8GqGM, CheckoutManager.m_elseAllMoney, 0);
+            OverTimeDerate.HandOverTimeFromMoneyDerate(SellProductInfoList, m_overnightFeeItem, CheckoutManager.m_elseAllMoney, 0);
         }
 
         /// <summary>  
@@ -96,36 +96,36 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             // items already netted out.
             ADDOtherProoduct();
 
-            if (On4C8rKgMbD == 0)
+            if (m_freeEntryWayType == 0)
             {
                 FullDiscount();
             }
-            else if (On4C8rKgMbD == 1)
+            else if (m_freeEntryWayType == 1)
             {
                 FullDiscount1();
             }
-            else if (On4C8rKgMbD == 2)
+            else if (m_freeEntryWayType == 2)
             {
                 // In mode 2, when the bath-fund reduction is off, only the bath-item reduction is
                 // skipped.
-                if (WSgC8N5ZKf7 != 0 && RgnC84SShUy)
+                if (m_startReducedTicketsItem != 0 && m_runBuyGiftReduction)
                     BathFundReduction.ReductionBathItemForProgramme(SellProductInfoList);
 
             }
-            else if(On4C8rKgMbD==3)
+            else if(m_freeEntryWayType==3)
             {
                 List<base_hand_info> pHandInfoList = new List<base_hand_info>();
                 if (CheckoutManager.m_DataHandInfo != null)
                 {
                     pHandInfoList.Add(CheckoutManager.m_DataHandInfo);
                 }
-                // Modes 3 and 4 run only when WSgC8N5ZKf7 is exactly 1. Mode 2 runs for any
+                // Modes 3 and 4 run only when m_startReducedTicketsItem is exactly 1. Mode 2 runs for any
                 // non-zero value.
-                if (WSgC8N5ZKf7 == 1 && RgnC84SShUy)
+                if (m_startReducedTicketsItem == 1 && m_runBuyGiftReduction)
                     BathFundReduction.ReductionHandTypeForConsMoneryHandMoney(CheckoutManager.m_DataHandInfo, SellProductInfoList, CheckoutManager.m_elseAllMoney, 0);
 
             }
-            else if(On4C8rKgMbD == 4)
+            else if(m_freeEntryWayType == 4)
             {
                 List<base_hand_info> pHandInfoList = new List<base_hand_info>();
                 if (CheckoutManager.m_DataHandInfo != null)
@@ -149,22 +149,22 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
                         pHandInfoList.Add(CheckoutManager.m_DataHandInfo);
                     }
                 }
-                if (WSgC8N5ZKf7 == 1 && RgnC84SShUy)
+                if (m_startReducedTicketsItem == 1 && m_runBuyGiftReduction)
                     BathFundReduction.ReductionHandCorrelationRoom(pHandInfoList, SellProductInfoList, null, false);
             }
 
-            if (esPC80LvKRx == 0)
+            if (m_freeEntryOverTimeWayType == 0)
             {
                 HandOverTimeDerateByMoney();
             }
-            else if (esPC80LvKRx == 1)
+            else if (m_freeEntryOverTimeWayType == 1)
             {
                 HandOverTimeDerateByItem();
             }
-            else if (esPC80LvKRx == 2)
+            else if (m_freeEntryOverTimeWayType == 2)
             {
                 // This return also skips the server-item reduction and the flag reset below.
-                if (MmZC8TDvAAd == 0 || !cAaC8ZB5WTg)
+                if (m_startReducedOverTimeItem == 0 || !m_runOverTimeReduction)
                     return;
 
                 OverTimeDerate.HandOverTimeDprogrammeDerate(SellProductInfoList);
@@ -172,15 +172,15 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 
             // The server-item reduction runs after the bath-fund and overtime reductions, so it
             // sees the lines they produced.
-            if (yjBC8wtN1Nc == 1)
+            if (m_derateServer == 1)
             {
                 BathFundReduction.ReductionServerItemForProgramme(SellProductInfoList);
             }
 
-            RgnC84SShUy = false;
+            m_runBuyGiftReduction = false;
             // These flags are cleared only on this path. The early return in overtime mode 2
             // leaves them set and also skips the later reductions.
-            cAaC8ZB5WTg = false;
+            m_runOverTimeReduction = false;
             kKLC8yyG2tA = false;
         }
 
@@ -196,7 +196,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             GetStartDeviceParameter();
 
             string derate_server = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_derate_server);
-            yjBC8wtN1Nc = derate_server.ConvertStringToInt();
+            m_derateServer = derate_server.ConvertStringToInt();
         }
 
         /// <summary>

@@ -368,26 +368,26 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             // A setting that is missing keeps the previous value of the field. A setting that is
             // present but not numeric makes int.Parse or decimal.Parse throw.
             if (numberstrE != null)
-                WSgC8N5ZKf7 = int.Parse(numberstrE);
+                m_startReducedTicketsItem = int.Parse(numberstrE);
 
             string numberstrG = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_FullReductionMoney);
             if (numberstrG != null)
-                pjtC82kskGR = int.Parse(numberstrG);
+                m_fullReductionMoney = int.Parse(numberstrG);
 
 
             string i_free_entry_consumption_moneyStr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_consumption_money);
             if (i_free_entry_consumption_moneyStr != null)
-                wj8C8cFAgls = decimal.Parse(i_free_entry_consumption_moneyStr);
+                m_freeEntryConsumptionMoney = decimal.Parse(i_free_entry_consumption_moneyStr);
 
             string i_free_entry_wayStr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_way);
 
             if (i_free_entry_wayStr != null)
-                P6MC8SsjoX4 = int.Parse(i_free_entry_wayStr);
+                m_freeEntryWay = int.Parse(i_free_entry_wayStr);
 
             string i_free_entry_Typestr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_way_type);
             // Unlike the other settings, this one goes through ConvertStringToInt rather than
             // Parse.
-            On4C8rKgMbD = i_free_entry_Typestr.ConvertStringToInt();
+            m_freeEntryWayType = i_free_entry_Typestr.ConvertStringToInt();
         }
 
         /// <summary>
@@ -400,9 +400,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
             // Free entry is skipped when the reduced-ticket setting is 0 or when the flag is off.
             // The money threshold is checked against the item list together with the extra money
             // from room, service, wristband and sparring.
-            if (WSgC8N5ZKf7 == 0 || !RgnC84SShUy)
+            if (m_startReducedTicketsItem == 0 || !m_runBuyGiftReduction)
                 return;
-            BathFundReduction.ReductionBathItemForConsMonry(SellProductInfoList, wj8C8cFAgls, CheckoutManager.m_elseAllMoney, 0);
+            BathFundReduction.ReductionBathItemForConsMonry(SellProductInfoList, m_freeEntryConsumptionMoney, CheckoutManager.m_elseAllMoney, 0);
         }
 
 
@@ -414,7 +414,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
         {
             // This uses the same guard as FullDiscount but reduces by item count instead of by
             // amount spent.
-            if (WSgC8N5ZKf7 == 0 || !RgnC84SShUy)
+            if (m_startReducedTicketsItem == 0 || !m_runBuyGiftReduction)
                 return;
             BathFundReduction.ReductionBathItemForConsItem(SellProductInfoList);
 
