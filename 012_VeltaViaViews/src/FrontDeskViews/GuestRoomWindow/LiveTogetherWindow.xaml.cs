@@ -123,8 +123,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void BtnSave_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.CheckMustFilled();
-			if (flag)
+			if (this.CheckMustFilled())
 			{
 				this.roomCheck = new guest_room_checking_in_info
 				{
@@ -217,15 +216,13 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 			string text = "";
 			IDCardModel idCardModel = IDCardManager.GetIDCardModel(out text);
 			// A non-empty message from the reader means failure; the model is then ignored.
-			bool flag = !string.IsNullOrEmpty(text);
-			if (flag)
+			if (!string.IsNullOrEmpty(text))
 			{
 				MessageBoxHelper.ShowMessageBoxError(text, "提示");
 			}
 			else
 			{
-				bool flag2 = idCardModel != null;
-				if (flag2)
+				if (idCardModel != null)
 				{
 					bool isIdCard = idCardModel.IsIdCard;
 					if (isIdCard)
@@ -281,8 +278,7 @@ namespace VeltaVia.Views.FrontDeskViews.GuestRoomWindow
 				// The new guest copies room type, stay type, end time, discount and days from the
 				// order's existing stay record; without one nothing is saved.
 				guest_room_checking_in_info ddNoGuestRoomInfoModel = GuestRoomManager.Instance.GetDdNoGuestRoomInfoModel(this.roomInfo.v_dd_no);
-				bool flag = ddNoGuestRoomInfoModel == null;
-				if (!flag)
+				if (ddNoGuestRoomInfoModel != null)
 				{
 					myModel.t_create_time = new DateTime?(DateTime.Now);
 					myModel.v_dd_no = this.roomInfo.v_dd_no;
