@@ -175,8 +175,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
         /// </summary>
         private void Ellipse_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            bool flag = MessageBoxHelper.ShowConfirmMessage("请确认是否将此颜色设置该状态颜色？");
-            if (flag)
+            if (MessageBoxHelper.ShowConfirmMessage("请确认是否将此颜色设置该状态颜色？"))
             {
                 GridColor.Visibility = Visibility.Collapsed;
                 // Resetting to None is what lets the other edit buttons start a new edit.
