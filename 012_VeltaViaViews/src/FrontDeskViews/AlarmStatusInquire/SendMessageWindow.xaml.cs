@@ -30,8 +30,7 @@ namespace VeltaVia.Views.FrontDeskViews.AlarmStatusInquire
         {
            // Both send buttons run the same check, so neither call reaches the server with an
            // empty IP or empty content; the check and the send each trim the text themselves.
-           bool b= this.IsTrue(this.txtIP.Text.Trim(), this.txtContent.Text.Trim());
-           if (b)
+           if (this.IsTrue(this.txtIP.Text.Trim(), this.txtContent.Text.Trim()))
            {
                QuaviNex.Core.DataServerHelper.IServer.SendSound(this.txtIP.Text.Trim(), this.txtContent.Text.Trim());
            }
@@ -68,8 +67,7 @@ namespace VeltaVia.Views.FrontDeskViews.AlarmStatusInquire
         /// <param name="e"></param>
         private void btSendWrittenWords_Click(object sender, RoutedEventArgs e)
         {
-            bool b = this.IsTrue(this.txtIP.Text.Trim(), this.txtContent.Text.Trim());
-            if (b)
+            if (this.IsTrue(this.txtIP.Text.Trim(), this.txtContent.Text.Trim()))
             {
                 QuaviNex.Core.DataServerHelper.IServer.SendText(this.txtIP.Text.Trim(), this.txtContent.Text.Trim()); 
             }
