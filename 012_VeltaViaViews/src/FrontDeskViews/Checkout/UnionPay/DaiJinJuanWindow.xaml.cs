@@ -162,7 +162,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     maxAccount = (int)(hlX / money) + 1;
                 }
             }
-            maxAccount = ((string)maxAccount.ToString()).ConvertStringToDecimal();
+            maxAccount = maxAccount.ToString().ConvertStringToDecimal();
 
             if (m_memberData != null)
             {
