@@ -118,12 +118,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             {
                 this.RoomInfoList.Remove(this.SelectRoomInfo);
             }
-            // The window closes once no rooms are left, or when g3ECBLa2obr is set. fs5CBQTWy3G
+            // The window closes once no rooms are left, or when m_isMergedRoomCheckout is set. m_parentRefreshesOnClose
             // tells the parent window to refresh the grid.
-            if (this.RoomInfoList == null || this.RoomInfoList.Count == 0 || g3ECBLa2obr)
+            if (this.RoomInfoList == null || this.RoomInfoList.Count == 0 || m_isMergedRoomCheckout)
             {
                 //离店界面网格图标交给父窗口刷新
-                fs5CBQTWy3G = true;
+                m_parentRefreshesOnClose = true;
                 this.Close();
             }
             else

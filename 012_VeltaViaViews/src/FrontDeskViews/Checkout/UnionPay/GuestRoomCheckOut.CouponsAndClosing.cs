@@ -43,7 +43,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         {
             // Paid data is cleared only when this flag is not set; the flag keeps it when the
             // window closes.
-            if (!fs5CBQTWy3G)
+            if (!m_parentRefreshesOnClose)
             {
                 CheckoutManager.Instance().clearBillsInfo();
             }
@@ -105,7 +105,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             {
                 // In merged mode each room gets back only the items whose relevance key equals its
                 // bill number.
-                if (g3ECBLa2obr)
+                if (m_isMergedRoomCheckout)
                 {
                     CommodityManger.CurrentCommodityList =
                         CheckoutManager.loadCheckOutItem(paramItemList);
@@ -146,7 +146,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         private ObservableCollection<SellProductInfoModel> getCurrentSellProductList()
         {
             ObservableCollection<SellProductInfoModel> sellProductInfoModelList = null;
-            if (g3ECBLa2obr == false)
+            if (m_isMergedRoomCheckout == false)
             {
                 sellProductInfoModelList = SelectRoomInfo.SellProductInfoModelList;
             }
@@ -164,7 +164,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         private List<base_room_Info> getCurrentBaseRoomInfoModelList()
         {
             List<base_room_Info> baseRoomInfoModelList = new List<base_room_Info>();
-            if (g3ECBLa2obr == false)
+            if (m_isMergedRoomCheckout == false)
             {
                 CheckoutManager.m_DataRoomTable = SelectRoomInfo.RoomInfoModel;
                 baseRoomInfoModelList.Add(CheckoutManager.m_DataRoomTable);
@@ -417,7 +417,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
             // From here on, the shared list rather than the selected room is the source used by
             // getCurrentSellProductList and getCurrentBaseRoomInfoModelList.
-            g3ECBLa2obr = true;
+            m_isMergedRoomCheckout = true;
             ServiceItems.Visibility = Visibility.Hidden;
             CommodityItems.Visibility = Visibility.Hidden;
             PackageItems.Visibility = Visibility.Hidden;
@@ -452,8 +452,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             }
 
             SellProductInfoList = new ObservableCollection<SellProductInfoModel>(_sellInfoModelList);
-            OqHCBlVBDuA = true;
-            clcCBwrn4F7 = true;
+            m_runBuyGiftReduction = true;
+            m_runOverTimeReduction = true;
             CommodityManger.CurrentCommodityList =
                 SellProductInfoList.Where(o => !o.IsGuestRoom).ToList();
             loadComboBoxDataList();

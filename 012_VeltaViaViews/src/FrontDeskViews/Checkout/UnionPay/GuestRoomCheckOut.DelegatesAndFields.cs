@@ -24,38 +24,38 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         /// <summary>
         /// 房间合并结账：置位后以合并后的房间列表为准（allCheckboxConfig）。
         /// </summary>
-        private bool g3ECBLa2obr;
+        private bool m_isMergedRoomCheckout;
         /// <summary>
         /// 关闭时由父窗口刷新网格，且不清除已付数据。
         /// </summary>
-        private bool fs5CBQTWy3G;
+        private bool m_parentRefreshesOnClose;
         /// <summary>
         /// 套餐小票识别只做一次。
         /// </summary>
-        private bool GZwCBMG3ZdW;
+        private bool m_packageTicketChecked;
         /// <summary>
         /// 会员指纹验证进行中。
         /// </summary>
-        private bool l8DCB2KgWJX;
-        private FingerprintVerifyDelegate kLUCBcAQg2X;
+        private bool m_isVerifyingFingerprint;
+        private FingerprintVerifyDelegate m_fingerprintVerifyHandler;
 
         // 买赠/减免/促销参数，由前台设置读入（见 GuestRoomCheckOut.ReducedMoney）。
-        private int yZqCBScp0io;
-        private int zHKCBrAVqR4;
-        private decimal U9eCB4Y8iJD;
-        private int sjZCBTOmmQZ;
-        private int F87CBxCNMIR;
-        private int g3MCBVv6L2s;
-        private int GDWCB02ytZS;
-        private decimal DfdCBZeLgM8;
-        private int fVYCByxIJoo;
-        private int OdFCBJcUUHS;
-        private int fYlCBRvJrlR;
+        private int m_startReducedTicketsItem;
+        private int m_fullReductionMoney;
+        private decimal m_freeEntryConsumptionMoney;
+        private int m_freeEntryWay;
+        private int m_freeEntryWayType;
+        private int m_derateServer;
+        private int m_startReducedOverTimeItem;
+        private decimal m_freeEntryOverTimeMoney;
+        private int m_freeEntryOverTimeWay;
+        private int m_freeEntryOverTimeWayType;
+        private int m_overnightFeeItem;
         /// <summary>
         /// 买赠与减免各自只在置位时执行：换房或合并重建商品列表时置位，执行一次减免后清除。
         /// </summary>
-        private bool OqHCBlVBDuA;
-        private bool clcCBwrn4F7;
+        private bool m_runBuyGiftReduction;
+        private bool m_runOverTimeReduction;
 
         /// <summary>
         /// 结账商品行的来源类型（SellProductInfoModel.m_ItemType）：0 普通点单，1 团购；只有这两类可用代金券抵扣

@@ -68,7 +68,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
                         if (fingers.Count > 0)
                         {
-                            l8DCB2KgWJX = false;
+                            m_isVerifyingFingerprint = false;
                             MemberManager.MemberData = e;
                             //判断指纹
                             FingerReaderManager.FingerprintVerification(fingers, FingerprintVerification, FingerprintDeviceOpen);
@@ -305,7 +305,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     DiscountManager.Instance.CalAllDishesMemberPrice(memberType, ref orderItemCollection, MemberManager.MemberData, EntityCashierWayList);
 
                     //通过房客获取点的菜单则同时
-                    if (g3ECBLa2obr)
+                    if (m_isMergedRoomCheckout)
                     {
                         foreach (var item in RoomInfoList)
                         {
@@ -322,7 +322,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     DiscountManager.Instance.SetDiscountValue((int)memberType.i_guding_zhekou, ref orderItemCollection, MemberManager.MemberData, EntityCashierWayList);
 
                     //通过房客获取点的菜单则同时
-                    if (g3ECBLa2obr)
+                    if (m_isMergedRoomCheckout)
                     {
                         foreach (var item in RoomInfoList)
                         {
@@ -340,7 +340,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     DiscountManager.Instance.CalDiscountFA(memberType.i_zkfa_pk.Value, ref orderItemCollection, MemberManager.MemberData, EntityCashierWayList);
 
                     //通过房客获取点的菜单则同时
-                    if (g3ECBLa2obr)
+                    if (m_isMergedRoomCheckout)
                     {
                         foreach (var item in RoomInfoList)
                         {
@@ -372,7 +372,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             CommissionManger.Instance.ModeifyDdStaffCommission(orderItemCollection);
 
             //通过房客获取点的菜单则同时
-            if (g3ECBLa2obr)
+            if (m_isMergedRoomCheckout)
             {
                 foreach (var item in RoomInfoList)
                 {
@@ -393,8 +393,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         {
             if (PublicVariables.FingerprintDeviceFromView == this.GetType().ToString())
             {
-                kLUCBcAQg2X = new FingerprintVerifyDelegate(Checker);
-                this.Dispatcher.Invoke(kLUCBcAQg2X, new object[] { isValid, fingerprintCode, pk });
+                m_fingerprintVerifyHandler = new FingerprintVerifyDelegate(Checker);
+                this.Dispatcher.Invoke(m_fingerprintVerifyHandler, new object[] { isValid, fingerprintCode, pk });
             }
         }
 
@@ -410,7 +410,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
             PublicVariables.FingerprintDeviceFromView = this.GetType().ToString();
 
-            if (l8DCB2KgWJX)
+            if (m_isVerifyingFingerprint)
             {
                 if (fingerprintCode != null && fingerprintCode.Length > 0)
                 {

@@ -27,16 +27,16 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             string str_sean_data_collection = ConfigManager.Instance.GetSettingValueByKey("StringtypeSeandatacollection");
 
             // The package step runs only when this setting is "0", and only once per window,
-            // because GZwCBMG3ZdW is set after the dialog has been shown.
+            // because m_packageTicketChecked is set after the dialog has been shown.
             if (str_sean_data_collection == "0")
             {
-                if(!GZwCBMG3ZdW)
+                if(!m_packageTicketChecked)
                 {
                     List<PackageItemInfo> goodmodelList = GetCustomerData();
                     if (goodmodelList != null && goodmodelList.Count > 0)
                     {
                         SelectCustomerGoods(goodmodelList);
-                        GZwCBMG3ZdW = true;
+                        m_packageTicketChecked = true;
                         // Declining here stops the payment. The package lines that were already
                         // applied stay in place, and the step will not be offered again.
                         if (!MessageBoxHelper.ShowQuestion("是否继续支付？", "提示"))
@@ -443,10 +443,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                         add_merch_bill.IsDerate = false;
                         add_merch_bill.Tickets = info.Tickets;
                         add_merch_bill.SelectAllProductInfo = info.SelectAllProductInfo;
-                        // g3ECBLa2obr decides where the package line is added: either to the room
+                        // m_isMergedRoomCheckout decides where the package line is added: either to the room
                         // whose name matches the item's room, or to SelectRoomInfo. When no room
                         // is found, nothing is added, but the count below is still decremented.
-                        if (g3ECBLa2obr)
+                        if (m_isMergedRoomCheckout)
                         {
                             var roomInfo = RoomInfoList.FirstOrDefault(p => p.RoomInfoModel.v_name == info.StrRoomName);
 

@@ -189,7 +189,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             string payItemValue2 = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_derate_server);
             // Unlike the int.Parse calls in the gift settings, ConvertStringToInt is used here on
             // the raw setting value.
-            g3MCBVv6L2s = payItemValue2.ConvertStringToInt();
+            m_derateServer = payItemValue2.ConvertStringToInt();
 
         }
 
@@ -211,26 +211,26 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             {
                 // These settings use int.Parse and decimal.Parse, so a present but non-numeric
                 // value throws; a missing one keeps the field's current value.
-                yZqCBScp0io = int.Parse(payItemValue);
+                m_startReducedTicketsItem = int.Parse(payItemValue);
             }
             string payItemValue2 = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_FullReductionMoney);
             if (payItemValue2 != null)
             {
-                zHKCBrAVqR4 = int.Parse(payItemValue2);
+                m_fullReductionMoney = int.Parse(payItemValue2);
             }
             string payItemValue3 = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_consumption_money);
             if (payItemValue3 != null)
             {
-                U9eCB4Y8iJD = decimal.Parse(payItemValue3);
+                m_freeEntryConsumptionMoney = decimal.Parse(payItemValue3);
             }
             string payItemValue4 = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_way);
             if (payItemValue4 != null)
             {
-                sjZCBTOmmQZ = int.Parse(payItemValue4);
+                m_freeEntryWay = int.Parse(payItemValue4);
             }
 
             string payItemValue5 = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_way_type);
-            F87CBxCNMIR = payItemValue5.ConvertStringToInt();
+            m_freeEntryWayType = payItemValue5.ConvertStringToInt();
         }
 
 
@@ -240,12 +240,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         /// </summary>
         private void InPutMemberShipReductiondRoomMoneyItem()
         {
-            // Nothing is added unless the gift setting is non-zero and OqHCBlVBDuA is set.
-            if (yZqCBScp0io == 0 || !OqHCBlVBDuA)
+            // Nothing is added unless the gift setting is non-zero and m_runBuyGiftReduction is set.
+            if (m_startReducedTicketsItem == 0 || !m_runBuyGiftReduction)
             {
                 return;
             }
-            BathFundReduction.ReductionBathItemForConsMonry(SellProductInfoList, U9eCB4Y8iJD, CheckoutManager.m_elseAllMoney, 0m);
+            BathFundReduction.ReductionBathItemForConsMonry(SellProductInfoList, m_freeEntryConsumptionMoney, CheckoutManager.m_elseAllMoney, 0m);
         }
 
         /// <summary>
@@ -253,7 +253,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         /// </summary>
         private void InPutMemberShipReductiondRoomMoneyItemForCons()
         {
-            if (yZqCBScp0io == 0 || !OqHCBlVBDuA)
+            if (m_startReducedTicketsItem == 0 || !m_runBuyGiftReduction)
             {
                 return;
             }
@@ -267,19 +267,19 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         private void InPParameterForReducedOverTime()
         {
             string payItemValue = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_start_reduced_Over_Time_item);
-            GDWCB02ytZS = payItemValue.ConvertStringToInt();
+            m_startReducedOverTimeItem = payItemValue.ConvertStringToInt();
 
             string payItemValue2 = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_consumption_Over_Time_money);
-            DfdCBZeLgM8 = payItemValue2.ConvertStringToDecimal();
+            m_freeEntryOverTimeMoney = payItemValue2.ConvertStringToDecimal();
 
             string payItemValue3 = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_Over_Time_way);
-            fVYCByxIJoo = payItemValue3.ConvertStringToInt();
+            m_freeEntryOverTimeWay = payItemValue3.ConvertStringToInt();
 
             string payItemValue5 = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_free_entry_Over_Time_way_type);
-            OdFCBJcUUHS = payItemValue5.ConvertStringToInt();
+            m_freeEntryOverTimeWayType = payItemValue5.ConvertStringToInt();
 
             string payItemValue4 = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_overnight_fee_item);
-            fYlCBRvJrlR = payItemValue4.ConvertStringToInt();
+            m_overnightFeeItem = payItemValue4.ConvertStringToInt();
         }
 
         /// <summary>
@@ -287,7 +287,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         /// </summary>
         private void InPutReductiondOverRoomMoneyItem()
         {
-            if (GDWCB02ytZS == 0 || !clcCBwrn4F7)
+            if (m_startReducedOverTimeItem == 0 || !m_runOverTimeReduction)
             {
                 return;
             }
@@ -302,19 +302,19 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             decimal afterDiscountPriceTotal = SellProductInfoList.Where(r => r.StrHandNo == "0000" && r.StrRoomNo == "0000").Sum(r => r.AfterDiscountPrice) + CheckoutManager.roomMoney + CheckoutManager.fwfMoney + CheckoutManager.m_guestRoomMoney;//总不变化的消费金额
 
             decimal count = 0;
-            // Nothing is reduced below the threshold DfdCBZeLgM8; a threshold of zero allows one
+            // Nothing is reduced below the threshold m_freeEntryOverTimeMoney; a threshold of zero allows one
             // portion per room line, otherwise the base divided by the threshold, e.g. 900 over
             // 300 gives 3.
-            if (afterDiscountPriceTotal >= DfdCBZeLgM8)
+            if (afterDiscountPriceTotal >= m_freeEntryOverTimeMoney)
             {
                 //计算可以减多少份
-                if (DfdCBZeLgM8 == 0)
+                if (m_freeEntryOverTimeMoney == 0)
                 {
                     count = list.Count();
                 }
                 else
                 {
-                    count = afterDiscountPriceTotal / DfdCBZeLgM8;
+                    count = afterDiscountPriceTotal / m_freeEntryOverTimeMoney;
                 }
                 bool enterCount = false;
                 foreach (var p in list)
@@ -373,7 +373,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         /// </summary>
         private void InPutReductiondOverRoomMoneyItemForCons()
         {
-            if (GDWCB02ytZS == 0 || !clcCBwrn4F7)
+            if (m_startReducedOverTimeItem == 0 || !m_runOverTimeReduction)
             {
                 return;
             }
@@ -381,7 +381,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // Room lines not yet overnight-reduced can be reduced; list2 holds the lines of the
             // service item whose pk equals the overnight setting.
             var list = SellProductInfoList.Where(r => !r.IsReductionOvertime && r.SelectAllProductInfo != null && r.SelectAllProductInfo.Productinfo is base_room_Info).ToList();//可以减免的
-            var list2 = SellProductInfoList.Where(r => r.SelectAllProductInfo != null && r.SelectAllProductInfo.Productinfo is base_server_item_info && ((base_server_item_info)r.SelectAllProductInfo.Productinfo).pk == GDWCB02ytZS).ToList();//消费金额
+            var list2 = SellProductInfoList.Where(r => r.SelectAllProductInfo != null && r.SelectAllProductInfo.Productinfo is base_server_item_info && ((base_server_item_info)r.SelectAllProductInfo.Productinfo).pk == m_startReducedOverTimeItem).ToList();//消费金额
 
 
             if (list == null) return;
@@ -436,7 +436,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     return;
                 }
 
-                var serviceInfo = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(fYlCBRvJrlR);
+                var serviceInfo = GarviTro.BLL.GoodsManagement.GoodsManagement.Instance.GetServiceItemModel(m_overnightFeeItem);
                 // No line is added if the overnight fee item set in the settings cannot be found.
                 if (serviceInfo == null)
                 {
@@ -513,8 +513,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         private void CalJMMoneyTotal()
         {
             ReductionConsumption();
-            OqHCBlVBDuA = false;
-            clcCBwrn4F7 = false;
+            m_runBuyGiftReduction = false;
+            m_runOverTimeReduction = false;
         }
     }
 }

@@ -49,27 +49,27 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // Bath reduction mode: 0 reduces by item, 1 by money, 2 uses the promotion plan, 3
             // uses hand money, and 4 uses the linked room. Any other value applies no bath
             // reduction.
-            if (F87CBxCNMIR == 0)
+            if (m_freeEntryWayType == 0)
             {
                 InPutMemberShipReductiondRoomMoneyItem();
             }
-            else if (F87CBxCNMIR == 1)
+            else if (m_freeEntryWayType == 1)
             {
                 InPutMemberShipReductiondRoomMoneyItemForCons();
             }
-            else if (F87CBxCNMIR == 2)
+            else if (m_freeEntryWayType == 2)
             {
                 BathFundReduction.ReductionBathItemForProgramme(SellProductInfoList);
             }
-            else if (F87CBxCNMIR == 3)
+            else if (m_freeEntryWayType == 3)
             {
-                // Modes 3 and 4 run only when yZqCBScp0io is 1 and OqHCBlVBDuA is true.
-                if (yZqCBScp0io == 1 && OqHCBlVBDuA)
+                // Modes 3 and 4 run only when m_startReducedTicketsItem is 1 and m_runBuyGiftReduction is true.
+                if (m_startReducedTicketsItem == 1 && m_runBuyGiftReduction)
                 {
                     BathFundReduction.ReductionHandTypeForConsMoneryHandMoney(CheckoutManager.m_DataHandInfo, SellProductInfoList, CheckoutManager.m_elseAllMoney, 0);
                 }
             }
-            else if (F87CBxCNMIR == 4)
+            else if (m_freeEntryWayType == 4)
             {
                 List<base_hand_info> handInfoList = new List<base_hand_info>();
                 // A hand is passed on only if it is linked to a guest room (i_guest_room_pk > 0).
@@ -78,27 +78,27 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 {
                     handInfoList.Add(CheckoutManager.m_DataHandInfo);
                 }
-                if (yZqCBScp0io == 1 && OqHCBlVBDuA)
+                if (m_startReducedTicketsItem == 1 && m_runBuyGiftReduction)
                 {
                     BathFundReduction.ReductionHandCorrelationRoom(handInfoList, SellProductInfoList, null, false);
                 }
             }
             // Overtime reduction runs after bath reduction whatever bath mode was used. Mode 0
             // reduces by item, 1 by money, and 2 uses the plan.
-            if (OdFCBJcUUHS == 0)
+            if (m_freeEntryOverTimeWayType == 0)
             {
                 InPutReductiondOverRoomMoneyItem();
             }
-            else if (OdFCBJcUUHS == 1)
+            else if (m_freeEntryOverTimeWayType == 1)
             {
                 InPutReductiondOverRoomMoneyItemForCons();
             }
-            else if (OdFCBJcUUHS == 2)
+            else if (m_freeEntryOverTimeWayType == 2)
             {
                 OverTimeDerate.HandOverTimeDprogrammeDerate(SellProductInfoList);
             }
-            // The service-item plan reduction runs only when g3MCBVv6L2s is 1, and it runs last.
-            if (g3MCBVv6L2s == 1)
+            // The service-item plan reduction runs only when m_derateServer is 1, and it runs last.
+            if (m_derateServer == 1)
             {
                 BathFundReduction.ReductionServerItemForProgramme(SellProductInfoList);
             }
@@ -453,10 +453,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 {
                     ObservableCollection<SellProductInfoModel> sellProductInfoModels = getCurrentSellProductList();
                     // The rate of 100 is passed first to reset discounts across all consumption.
-                    // Then, when g3ECBLa2obr is set, each room's own list is reset too, before the
+                    // Then, when m_isMergedRoomCheckout is set, each room's own list is reset too, before the
                     // per-payment discount is applied.
                     DiscountManager.Instance.SetDiscountValue(100, ref sellProductInfoModels, MemberManager.MemberData);
-                    if (g3ECBLa2obr)
+                    if (m_isMergedRoomCheckout)
                     {
                         foreach (RoomInforClass roomInforClass in RoomInfoList)
                         {
@@ -513,7 +513,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     }
                     ObservableCollection<SellProductInfoModel> sellProductInfoModels = getCurrentSellProductList();
                     DiscountManager.Instance.SetDiscountValue(100, ref sellProductInfoModels, MemberManager.MemberData);
-                    if (g3ECBLa2obr)
+                    if (m_isMergedRoomCheckout)
                     {
                         foreach (RoomInforClass roomInforClass in RoomInfoList)
                         {
@@ -638,7 +638,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         {
             ObservableCollection<SellProductInfoModel> sellProductInfoModels = getCurrentSellProductList();
             DiscountManager.Instance.memberDiscount(memType, MemberManager.MemberData, sellProductInfoModels, baseCashierWays);
-            if (g3ECBLa2obr)
+            if (m_isMergedRoomCheckout)
             {
                 foreach (RoomInforClass roomInforClass in RoomInfoList)
                 {

@@ -32,10 +32,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             if (SelectRoomInfo == null)
                 return;
 
-            // When g3ECBLa2obr is set, changing the room only reloads items and checks for
+            // When m_isMergedRoomCheckout is set, changing the room only reloads items and checks for
             // unsigned plans. The bill, discount, member and payment reset in the other branch is
             // skipped.
-            if (g3ECBLa2obr)
+            if (m_isMergedRoomCheckout)
             {
                 m_isGuestRoomMoney = false;
                 _GetAllItemsTrue(SelectRoomInfo);
@@ -71,8 +71,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 setBillDiscount(100);
                 _GetAllItemsTrue(SelectRoomInfo);
                 SellProductInfoList = new ObservableCollection<VallaNia.Models.Model.SellProductInfoModel>(SelectRoomInfo.SellProductInfoModelList);
-                OqHCBlVBDuA = true;
-                clcCBwrn4F7 = true;
+                m_runBuyGiftReduction = true;
+                m_runOverTimeReduction = true;
 
                 this.AllItems.IsChecked = true;
 
@@ -189,12 +189,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                             SelectRoomInfo.SellProductInfoModelList.Add(itemModel);
                         }
 
-                        if (g3ECBLa2obr)
+                        if (m_isMergedRoomCheckout)
                         {
                             allCheckboxConfig();
                         }
                         // Calling the room selection handler again redisplays the room with the
-                        // new items added. When g3ECBLa2obr is set, the repeat-consume plan is
+                        // new items added. When m_isMergedRoomCheckout is set, the repeat-consume plan is
                         // applied first.
                         CmbRoomNoSelectionChanged(null, null);
                     }
@@ -228,7 +228,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                     }
 
 
-                    if (g3ECBLa2obr)
+                    if (m_isMergedRoomCheckout)
                     {
                         allCheckboxConfig();
                     }
@@ -327,7 +327,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 // Fingerprint matching runs through callbacks. The flag and the view name identify
                 // which window the result belongs to. Nothing happens when no member fingerprints
                 // are registered.
-                l8DCB2KgWJX = true;
+                m_isVerifyingFingerprint = true;
                 PublicVariables.FingerprintDeviceFromView = "GuestRoomCheckOut";
                 FingerReaderManager.FingerprintVerification(memberFingerList, FingerprintVerification, FingerprintDeviceOpen);
             }
@@ -382,11 +382,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         private void setDiscountPlan(sale_discount_package selectDiscountPlanModel)
         {
             ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> orgBillList = getCurrentSellProductList();
-            // The discount plan is applied to the current bill. When g3ECBLa2obr is set it is also
+            // The discount plan is applied to the current bill. When m_isMergedRoomCheckout is set it is also
             // applied to every room's list. Each list is passed by ref, so it may be replaced.
             ElmeVia.Modules.DiscountManager.DiscountManager.Instance.CalDiscountFA(selectDiscountPlanModel.pk, ref orgBillList, MemberManager.MemberManager.MemberData, getCheckOutPaymentWay());
             
-            if (g3ECBLa2obr == true)
+            if (m_isMergedRoomCheckout == true)
             {
                 foreach (RoomInforClass roomInfo in RoomInfoList)
                 {
@@ -422,7 +422,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             // becomes 85. The untruncated decimal is still passed to CalDiscountRequest.
             ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetDiscountValue((int)discountValue, ref orgBillList, MemberManager.MemberManager.MemberData, getCheckOutPaymentWay());
 
-            if (g3ECBLa2obr == true)
+            if (m_isMergedRoomCheckout == true)
             {
                 foreach (RoomInforClass roomInfo in RoomInfoList)
                 {
@@ -457,7 +457,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
             ObservableCollection<VallaNia.Models.Model.SellProductInfoModel> orgBillList = getCurrentSellProductList();
             ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetMoreItemDiscountValue(selectItem, ref orgBillList, MemberManager.MemberManager.MemberData);
 
-            if (g3ECBLa2obr == true)
+            if (m_isMergedRoomCheckout == true)
             {
                 foreach (RoomInforClass roomInfo in RoomInfoList)
                 {

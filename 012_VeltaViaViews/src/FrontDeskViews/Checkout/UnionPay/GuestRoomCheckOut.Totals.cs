@@ -137,7 +137,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
             // With no room selected and the flag false, both text fields stay at "0" and the money
             // info keeps its earlier values.
-            if (SelectRoomInfo == null && g3ECBLa2obr == false)
+            if (SelectRoomInfo == null && m_isMergedRoomCheckout == false)
             {
                 return;
             }
@@ -262,7 +262,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 n = SellProductInfoList.Where(m => m.IsCheckOut == true).Count();
             }
             bool p = true;
-            if (SelectRoomInfo == null && g3ECBLa2obr == false)
+            if (SelectRoomInfo == null && m_isMergedRoomCheckout == false)
             {
                 p = false;
             }

@@ -455,7 +455,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
         {
             ObservableCollection<SellProductInfoModel> sellProductInfoModels = getCurrentSellProductList();
             ElmeVia.Modules.DiscountManager.DiscountManager.Instance.SetDiscountValue(100, ref sellProductInfoModels, VeltaVia.Modules.MemberManager.MemberManager.MemberData);
-            if (g3ECBLa2obr)
+            if (m_isMergedRoomCheckout)
             {
                 foreach (RoomInforClass roomInforClass in RoomInfoList)
                 {
