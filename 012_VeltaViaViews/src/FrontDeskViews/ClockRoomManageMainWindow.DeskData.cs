@@ -32,15 +32,15 @@ namespace VeltaVia.Views.FrontDeskViews
         private string EOJewU7vjS;   // 员工派工
         private string CRBeV7iDdU;   // 员工上钟
         private int VGYeZZOumP;      // 0 显示编号，其他显示姓名
-        private int dNieTn1jGS;      // 1 按部门分组过滤
-        private string[] l6Rex0MJom; // 分组过滤的部门
+        private int m_selectDepartmentShow;      // 1 按部门分组过滤
+        private string[] m_selectDepartments; // 分组过滤的部门
         private int dbHelUwWJr;      // 选中员工的主键
         private List<WordStaffInfo> m_trueWorkStaffList;
         private List<ClockRoomAttendance> wAMBYgYele;
         // 语音播报
         private EmpStaffSpeakInfo m_currentStaffRecord;
         private List<EmpStaffSpeakInfo> LSpe7WBXEd = new List<EmpStaffSpeakInfo>();
-        private string KyhB3Ogrdm;
+        private string m_empSpeakMsg;
         private int NE9Bo2OPUS;
         // 列表选择与拖拽
         private int aANBenvBaa;
@@ -140,10 +140,10 @@ namespace VeltaVia.Views.FrontDeskViews
                     foreach (var dept in deptList)
                     {
                         // When grouping is on, a department is built only if its pk appears in
-                        // l6Rex0MJom; a null list hides every department.
-                        if (this.dNieTn1jGS == 1)
+                        // m_selectDepartments; a null list hides every department.
+                        if (this.m_selectDepartmentShow == 1)
                         {
-                            if (this.l6Rex0MJom == null || !this.l6Rex0MJom.Contains(dept.pk.ToString()))//分组过滤  是否在这一组中
+                            if (this.m_selectDepartments == null || !this.m_selectDepartments.Contains(dept.pk.ToString()))//分组过滤  是否在这一组中
                             {
                                 continue;
                             }

@@ -59,12 +59,12 @@ namespace VeltaVia.Views.FrontDeskViews
 				{
 					return;
 				}
-				KyhB3Ogrdm = empSpeakMsg;
+				m_empSpeakMsg = empSpeakMsg;
 				if (upEmpStaffInfoList != null && upEmpStaffInfoList.Count > 0)
 				{
 					// The trailing commas are trimmed only for the displayed text. The spoken text
 					// keeps them.
-					VoiceMsg = KyhB3Ogrdm.TrimEnd(',');
+					VoiceMsg = m_empSpeakMsg.TrimEnd(',');
 					EmpStaffInfo empStaffInfo = upEmpStaffInfoList.Where(info => info.StaffInfo.pk == staffPk).FirstOrDefault();
 					if (empStaffInfo != null)
 					{
@@ -155,10 +155,10 @@ namespace VeltaVia.Views.FrontDeskViews
 					{
 						return;
 					}
-					KyhB3Ogrdm = empSpeakMsg;
+					m_empSpeakMsg = empSpeakMsg;
                     if (upEmpStaffInfoList != null && upEmpStaffInfoList.Count > 0)
                         {
-                            VoiceMsg = KyhB3Ogrdm.TrimEnd(',');
+                            VoiceMsg = m_empSpeakMsg.TrimEnd(',');
                             // m_currentStaffRecord is non-null here: a non-empty message is only returned
                             // after GetEmpSpeakMsg has assigned it.
                             EmpStaffInfo empStaffInfo = upEmpStaffInfoList.Where(info => info.StaffInfo.pk == m_currentStaffRecord.StaffPk)
@@ -184,16 +184,16 @@ namespace VeltaVia.Views.FrontDeskViews
                                 }
                             }
                         }
-                        speechSynthersizer.SpeakAsync(KyhB3Ogrdm);
+                        speechSynthersizer.SpeakAsync(m_empSpeakMsg);
                         return;
                 }
                 NE9Bo2OPUS++;
                 speechSynthersizer.Rate = num;
-                // An empty KyhB3Ogrdm ends the cycle, and nothing more is spoken until
+                // An empty m_empSpeakMsg ends the cycle, and nothing more is spoken until
                 // SpeakEmpStaff is called again.
-                if (!string.IsNullOrEmpty(KyhB3Ogrdm))
+                if (!string.IsNullOrEmpty(m_empSpeakMsg))
                 {
-                    speechSynthersizer.SpeakAsync(KyhB3Ogrdm);
+                    speechSynthersizer.SpeakAsync(m_empSpeakMsg);
                 }
             }
             catch
@@ -267,16 +267,16 @@ namespace VeltaVia.Views.FrontDeskViews
 			return BillsManager.Instance.GetPrestoreItemModel(prestoreItemKey);
 		}
 		/// <summary>
-		/// A null department list setting leaves the previous l6Rex0MJom in place.
+		/// A null department list setting leaves the previous m_selectDepartments in place.
 		/// </summary>
 		private void LoadDepartmentSetting()
 		{
 			string systemParameterSettingForKey = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.v_select_department_show);
-			dNieTn1jGS = DataExtensions.ConvertStringToInt(systemParameterSettingForKey);
+			m_selectDepartmentShow = DataExtensions.ConvertStringToInt(systemParameterSettingForKey);
 			string systemParameterSettingForKey2 = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.v_select_department);
 			if (systemParameterSettingForKey2 != null)
 			{
-				l6Rex0MJom = systemParameterSettingForKey2.Split(',');
+				m_selectDepartments = systemParameterSettingForKey2.Split(',');
 			}
 		}
 		/// <summary>
