@@ -52,9 +52,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             List<bill_prestore_item> prestoreItems = GetPrestoreItemData(0, true);
             if (prestoreItems != null && prestoreItems.Count > 0)
             {
-                if (!bcisWIcuTX)
+                if (!m_orderPlaced)
                 {
-                    if (LlOhK6s3ge)
+                    if (m_isSelfService)
                     {
                         bool confirmExit = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Z7YIb4lB("REIZL"), Z7YIb4lB("FJFES")), Z7YIb4lB("CGN3K"));
                         if (confirmExit)
@@ -101,7 +101,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             else
             {
-                if (LlOhK6s3ge)
+                if (m_isSelfService)
                 {
                     bool confirmExit = FenteTia.MessageBoxs.ZenrarenMessageBox.ShowQuestion(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey(Z7YIb4lB("REIZL"), Z7YIb4lB("FJFES")), Z7YIb4lB("CGN3K"));
                     if (confirmExit)
@@ -157,7 +157,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 SystemLogger.InsertLoggerToSystem(Z7YIb4lB("VZ3EW"), logMessage, 0);
                 // The flag is set only after the log call succeeds. It stops Window_Closed from
                 // writing a second exit entry.
-                o8hhXtm0rA = true;
+                m_exitLogWritten = true;
             }
             catch { }
 
@@ -183,7 +183,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 VeltaVia.Modules.StaticVariables.PublicVariables.CurrentHallAloneView = null;
                 // This runs only when Window_Closing did not get as far as logging. The cleanup
                 // and the log entry are repeated here.
-                if (!o8hhXtm0rA)
+                if (!m_exitLogWritten)
                 {
                     empInfoPop.IsOpen = false;
                     SiteBillManager.DeleteServerBill();
@@ -193,7 +193,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         string target = _roomInfo == null ? Z7YIb4lB("KCJLN") + _handInfo.v_no : Z7YIb4lB("KBO56") + _roomInfo.v_no + Z7YIb4lB("L1S2M") + _roomInfo.v_name + Z7YIb4lB("QBD4A");
                         string logMessage = Z7YIb4lB("QQJ6D") + billNo + target + Z7YIb4lB("BBIQ0");
                         SystemLogger.InsertLoggerToSystem(Z7YIb4lB("VZ3EW"), logMessage, 0);
-                        o8hhXtm0rA = true;
+                        m_exitLogWritten = true;
                     }
                     catch { }
                 }

@@ -35,14 +35,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
     public partial class BathHallAloneWindow : WindowBase
     {
         /// <summary>
-        /// Waits until two seconds pass after the time in GShhk9dEwc, then runs the search once.
-        /// GShhk9dEwc is re-read on every pass, so a later value postpones the search.
+        /// Waits until two seconds pass after the time in m_lastSearchInputTime, then runs the search once.
+        /// m_lastSearchInputTime is re-read on every pass, so a later value postpones the search.
         /// </summary>
         private void PerformSearchIfCompleted()
         {
             while (true)
             {
-                if (DateTime.Now <= GShhk9dEwc.AddSeconds(2))
+                if (DateTime.Now <= m_lastSearchInputTime.AddSeconds(2))
                 {
                     // Polls every half second, so the search fires between 2 and 2.5 seconds after
                     // the last recorded time. The calling thread is blocked the whole time.

@@ -249,7 +249,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 return;
             }
-            bcisWIcuTX = true;
+            m_orderPlaced = true;
             // Each returned row still carries its own i_op_status; only the PlaceOrder rows are
             // printed as tickets and written by batchUpdateBillItemInfo.
             List<bill_prestore_item> bill_List = GetPrestoreItemData(0, false);
@@ -309,9 +309,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             PrestoreItemList.Clear();
             DoubleScreenManager.ShowDoubleScreenView();
             //如果公共包房界面进行重置界面
-            if (LlOhK6s3ge)
+            if (m_isSelfService)
             {
-                // _handInfo is cleared only on the LlOhK6s3ge path, so the hand-bill
+                // _handInfo is cleared only on the m_isSelfService path, so the hand-bill
                 // recalculation below runs only when that branch was not taken.
                 _handInfo = null;
                 lbHandNo.Content = "";
@@ -336,13 +336,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     ItemsComManager.Instance.calculateRoomBillMoeny(_roomInfo);
                 }
                 // If both _roomInfo and _handInfo are null, this line throws; the empty catch
-                // below then swallows it, so the log entry and the flag in o8hhXtm0rA are skipped
+                // below then swallows it, so the log entry and the flag in m_exitLogWritten are skipped
                 // while the window still closes.
                 string billsNo = _roomInfo == null ? _handInfo.v_dd_no : _roomInfo.v_dd_no;
                 string roomShowNo = _roomInfo == null ? "号牌：" + _handInfo.v_no : "房间号：" + _roomInfo.v_no + " 房间名：" + _roomInfo.v_name + " ";
                 string strLogsContextGuaZhang = "单号:" + billsNo + roomShowNo + " 报钟增送商品";
                 SystemLogger.InsertLoggerToSystem(Constants.ConsumptionInfo, strLogsContextGuaZhang, 0);
-                o8hhXtm0rA = true;
+                m_exitLogWritten = true;
             }
             catch
             {

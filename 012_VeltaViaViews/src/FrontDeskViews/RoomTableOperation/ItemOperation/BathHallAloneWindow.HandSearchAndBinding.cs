@@ -243,7 +243,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                 // Without this flag, the bill, room and salesman labels are hidden. With it, the
                 // editing buttons are hidden, so the window is used only for viewing.
-                if (!this.LlOhK6s3ge)
+                if (!this.m_isSelfService)
                 {
                     this.labelBillsNo.Visibility = Visibility.Collapsed;
                     this.labelRoomNo.Visibility = Visibility.Collapsed;

@@ -254,7 +254,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         {
             // Every key press records the time of the last input before the background wait is
             // started or continued.
-            GShhk9dEwc = DateTime.Now;
+            m_lastSearchInputTime = DateTime.Now;
             _BackGroundDoInput();
             txtSearch.GetFocus();
         }
@@ -322,22 +322,22 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 double _newSubClasFontSize = this._zoom * 13;
                 // Cached values are compared first, so bound properties are only set when the
                 // scaled size actually changes.
-                if (this.HeXsy0iTqc != _newSubClasFontSize)
+                if (this.m_lastSubClassFontSize != _newSubClasFontSize)
                 {
-                    this.HeXsy0iTqc = this._zoom * 13;
+                    this.m_lastSubClassFontSize = this._zoom * 13;
                     this.SubClasFontSize = this._zoom * 13;
                 }
                 _newSubClasFontSize = this._zoom * 45;
-                if (this.bK3slf3HXR != _newSubClasFontSize)
+                if (this.m_lastSubClassBarHeight != _newSubClasFontSize)
                 {
-                    this.bK3slf3HXR = this._zoom * 45;
+                    this.m_lastSubClassBarHeight = this._zoom * 45;
                     this.SubClassBarHeight = this._zoom * 45;
                 }
 
                 _newSubClasFontSize = this._zoom * 45;
-                if (this.WyYs0GZdLu != _newSubClasFontSize)
+                if (this.m_lastSubSelectedClassBarHeight != _newSubClasFontSize)
                 {
-                    this.WyYs0GZdLu = this._zoom * 45;
+                    this.m_lastSubSelectedClassBarHeight = this._zoom * 45;
                     this.SubSelectedClassBarHeight = this._zoom * 45;
                     // The selected-bar inner size is the selected bar height less 10. With factor
                     // 1 that is 35.

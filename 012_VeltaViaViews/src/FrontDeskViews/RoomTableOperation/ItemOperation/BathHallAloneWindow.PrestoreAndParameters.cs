@@ -584,13 +584,13 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             var roleStr = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_show_item_role);
             if (roleStr != null)
             {
-                Ym5ho1dI0N = int.Parse(roleStr);
+                m_showItemRole = int.Parse(roleStr);
             }
-            NbZhHOBJMO = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.v_select_Items_type_show);
-            if (!string.IsNullOrEmpty(NbZhHOBJMO))
+            m_selectItemsTypeShow = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.v_select_Items_type_show);
+            if (!string.IsNullOrEmpty(m_selectItemsTypeShow))
             {
                 // The field keeps its previous value when the setting is null or empty.
-                GoodsTypeList = NbZhHOBJMO.Split(',');
+                GoodsTypeList = m_selectItemsTypeShow.Split(',');
             }
         }
     }

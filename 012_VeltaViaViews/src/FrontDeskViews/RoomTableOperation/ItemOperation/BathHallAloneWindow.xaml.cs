@@ -370,7 +370,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         private void LoadGoodsDataSource()
         {
             getParamter();
-            CommodityManger.loadAllProductInfoList(IsDetermineActive, NbZhHOBJMO, false);
+            CommodityManger.loadAllProductInfoList(IsDetermineActive, m_selectItemsTypeShow, false);
             _allProductInfoList = new List<AllProductInfoModel>(CommodityManger.AllProductInfoList);
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
@@ -519,35 +519,35 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// <summary>
         /// 上次按分辨率算出的小类字号、小类栏高、选中小类栏高（与新值相同时不再改绑定属性）
         /// </summary>
-        private double HeXsy0iTqc;
-        private double bK3slf3HXR;
-        private double WyYs0GZdLu;
+        private double m_lastSubClassFontSize;
+        private double m_lastSubClassBarHeight;
+        private double m_lastSubSelectedClassBarHeight;
         /// <summary>
         /// 搜索框最后一次输入的时间（输入停止两秒后才执行搜索）
         /// </summary>
-        private DateTime GShhk9dEwc;
+        private DateTime m_lastSearchInputTime;
         /// <summary>
         /// 关闭时已写过退出日志（Window_Closed 不再补记）
         /// </summary>
-        private bool o8hhXtm0rA = false;
+        private bool m_exitLogWritten = false;
         /// <summary>
         /// 公共包房界面：结账或关闭后重置界面
         /// </summary>
-        private bool LlOhK6s3ge = false;
+        private bool m_isSelfService = false;
         /// <summary>
         /// 本次已下单（关闭时不再询问未下单项目）
         /// </summary>
-        private bool bcisWIcuTX = false;
+        private bool m_orderPlaced = false;
         /// <summary>
         /// 商品类别授权开关（参数 i_select_Items_type_show，1 为只显示授权的类别）与授权的类别主键（参数 v_select_Items_type_show）
         /// </summary>
         private int IsDetermineActive = 0;
         private string[] GoodsTypeList = null;
-        private string NbZhHOBJMO = null;
+        private string m_selectItemsTypeShow = null;
         /// <summary>
         /// 项目显示角色（参数 i_show_item_role）
         /// </summary>
-        private int Ym5ho1dI0N = 0;
+        private int m_showItemRole = 0;
         /// <summary>
         /// 1 为包区（显示全部客人的数据），其他为单间
         /// </summary>
@@ -630,7 +630,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// </summary>
         private void SetCurrentOperationPattern()
         {
-            LlOhK6s3ge = _isSelf;
+            m_isSelfService = _isSelf;
             if (_patternType == PatternType.RoomPattern && _roomInfo != null)
             {
                 BindControlData();
