@@ -184,7 +184,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // The member price is cleared so the list shows the modified price, unless the member
             // discount below sets a positive member price again.
             prestoreItemModel.f_member_price = 0;
-            if (UuGneRFsji != "")
+            if (m_openTableIsServerStaff != "")
             {
                 //不需要将服务员默认为提成人员，如果提成人员是服务员就用服务员的信息
                 prestoreItemModel.i_salesman_pk = 0;

@@ -34,7 +34,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             // The flag is set before any early return below, so Window_Closing will not warn about
             // unfinished new items even when the staff member then declines the prompt at line 57.
-            lG9nYLpgOV = true;
+            m_checkoutStarted = true;
             // 获取新增商品
             List<bill_prestore_item> newItemList = AllPrestoreItemModels(0, false);
             if (newItemList == null || newItemList.Count == 0)
@@ -418,7 +418,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // The warning appears only when there are still items waiting to be ordered and
                 // checkout was not started from this window. Choosing "no" keeps the window open.
-                if (!lG9nYLpgOV)
+                if (!m_checkoutStarted)
                 {
                     if (!MessageBoxHelper.ShowMessageBoxDialog("新下商品已经计算提成，请先完成结账！"))
                     {

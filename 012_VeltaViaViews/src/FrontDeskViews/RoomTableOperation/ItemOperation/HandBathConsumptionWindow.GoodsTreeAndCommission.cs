@@ -371,7 +371,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
             // Along with isYj, this setting decides whether the commission amount and the order's
             // salesperson are copied onto the line.
-            UuGneRFsji = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_open_table_is_server_staff);
+            m_openTableIsServerStaff = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_open_table_is_server_staff);
 
             base_goods_info trueModel = null;
             //设置消费项
@@ -395,7 +395,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                 // The commission amount comes from the cached goods list, looked up by the same
                 // pk.
-                if (UuGneRFsji == "1" || isYj == "1")
+                if (m_openTableIsServerStaff == "1" || isYj == "1")
                 {
                     //获取商品信息
                     var item = CommodityManger.AllGoodsModels.FirstOrDefault(r => r.pk == trueModel.pk);
@@ -434,7 +434,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
                 itemsModel.i_item_list_type = ((int)PackageItemTypeEnum.正常商品).ToString();
 
-                if ((UuGneRFsji == "1" || isYj == "1") && trueModel != null)
+                if ((m_openTableIsServerStaff == "1" || isYj == "1") && trueModel != null)
                 {
                     //获取商品信息
                     var item = CommodityManger.AllGoodsModels.FirstOrDefault(r => r.pk == trueModel.pk);
@@ -531,7 +531,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     // When the open-table setting is on, the order's own salesperson overwrites
                     // the current employee set just above. This applies only to normal goods, not
                     // to packages.
-                    if (UuGneRFsji == "1" && itemsModel.i_item_list_type == ((int)PackageItemTypeEnum.正常商品).ToString())
+                    if (m_openTableIsServerStaff == "1" && itemsModel.i_item_list_type == ((int)PackageItemTypeEnum.正常商品).ToString())
                     {
                         bill_order_data orderinfo = BillsManager.Instance.GetBillOrderDataModel(m_CurrentRoomModel.v_dd_no);
 
@@ -577,7 +577,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                         itemsModel.v_salesman_no = m_CurrentEmpModel.v_no;
                     }
 
-                    if (UuGneRFsji == "1" && itemsModel.i_item_list_type == ((int)PackageItemTypeEnum.正常商品).ToString())
+                    if (m_openTableIsServerStaff == "1" && itemsModel.i_item_list_type == ((int)PackageItemTypeEnum.正常商品).ToString())
                     {
                         bill_order_data orderinfo = BillsManager.Instance.GetBillOrderDataModel(m_CurrentHnadModel.v_dd_no);
 

@@ -337,10 +337,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 return;
             }
             //通过间隔时间500毫秒判定为是Double点击事件
-            if (unchecked((uint)(e.Timestamp - ryRnv9h9Gw)) < 500)
+            if (unchecked((uint)(e.Timestamp - m_lastTouchTimestamp)) < 500)
             {
                 btn_UpdateItem_Click();
-                ryRnv9h9Gw = 0;
+                m_lastTouchTimestamp = 0;
                 return;
             }
             try
@@ -365,7 +365,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             }
             // The stamp is recorded only for taps that land on a data cell, so header or
             // empty-area touches never pair up into a double tap.
-            ryRnv9h9Gw = e.Timestamp;
+            m_lastTouchTimestamp = e.Timestamp;
         }
 
         private void ResetScrollValue()

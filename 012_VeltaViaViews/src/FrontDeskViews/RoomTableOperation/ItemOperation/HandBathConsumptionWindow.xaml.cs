@@ -400,15 +400,15 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// <summary>
         /// 开台是否带服务员（参数 i_open_table_is_server_staff）
         /// </summary>
-        private string UuGneRFsji = null;
+        private string m_openTableIsServerStaff = null;
         /// <summary>
         /// 上一次触摸的时间戳（两次间隔小于 500 毫秒算双击）
         /// </summary>
-        private int ryRnv9h9Gw = 0;
+        private int m_lastTouchTimestamp = 0;
         /// <summary>
         /// 已从本窗口进入结账（关闭时不再提示未结账的新商品）
         /// </summary>
-        private bool lG9nYLpgOV = false;
+        private bool m_checkoutStarted = false;
         /// <summary>
         /// 加载后已自动选中一个商品类别
         /// </summary>
