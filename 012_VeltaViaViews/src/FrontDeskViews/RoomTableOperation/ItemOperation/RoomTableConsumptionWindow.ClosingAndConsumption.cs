@@ -54,9 +54,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             System.Collections.Generic.List<GarviTro.bill_prestore_item> list = GetUnCheckoutBill();
             if (list != null && list.Count > 0)
             {
-                // When GfYdraSNHd is set, the confirmation is skipped and the close goes ahead
+                // When m_submitStarted is set, the confirmation is skipped and the close goes ahead
                 // with no prompt, so the items are still cancelled below.
-                if (!GfYdraSNHd)
+                if (!m_submitStarted)
                 {
                     if (!CommonFunction.WarningMsgBox("关闭桌台操作窗口将取消还未结算的订单,是否关闭？"))
                     {

@@ -354,7 +354,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 return;
             }
 
-            GfYdraSNHd = true;
+            m_submitStarted = true;
             List<bill_prestore_item> consumeItems = GetPrestoreItems(0, false);
             // Nothing to submit: the window stays open so the staff member can add items.
             if (consumeItems == null || consumeItems.Count == UInt16.MinValue)

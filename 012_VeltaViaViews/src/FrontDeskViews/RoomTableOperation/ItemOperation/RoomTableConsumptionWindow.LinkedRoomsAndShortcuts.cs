@@ -452,11 +452,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // recorded one counts as a double tap and opens the item editor. Resetting the stored
             // time to 0 makes the next tap start a fresh pair instead of chaining into another
             // double tap.
-            int num = i.Timestamp - ntkdJWZ9cS;
+            int num = i.Timestamp - m_lastTouchTimestamp;
             if (unchecked((uint)num) < 500)
             {
                 UpdateItem();
-                ntkdJWZ9cS = 0;
+                m_lastTouchTimestamp = 0;
             }
             else
             {
@@ -482,7 +482,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 // Only a tap that did not complete a double tap records its time, so three quick
                 // taps give one edit followed by a new first tap.
-                ntkdJWZ9cS = i.Timestamp;
+                m_lastTouchTimestamp = i.Timestamp;
             }
         }
 

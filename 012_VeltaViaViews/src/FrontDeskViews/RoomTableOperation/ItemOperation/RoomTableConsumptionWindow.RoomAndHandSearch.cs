@@ -34,7 +34,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             {
                 // When the display type and saved type list match the last load, the cached
                 // products are filtered locally instead of being read again.
-                if (m_iLastShowType == m_ProductLoadType && oTldiA93cU == m_ProductLoadParam)
+                if (m_iLastShowType == m_ProductLoadType && m_lastProductLoadParam == m_ProductLoadParam)
                 {
                     //点击菜单已读取
                     if (GoodsTypeTreeLists != null && GoodsTypeTreeLists.Count > 0)
@@ -62,7 +62,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                 }
                 //如果是切换开牌页面重新加载
                 m_iLastShowType = m_ProductLoadType;
-                oTldiA93cU = m_ProductLoadParam;
+                m_lastProductLoadParam = m_ProductLoadParam;
                 Task.Factory.StartNew(加载营业页面);
                 txtSearch.GetFocus();
             }

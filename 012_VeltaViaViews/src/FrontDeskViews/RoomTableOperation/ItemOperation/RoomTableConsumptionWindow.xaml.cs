@@ -594,7 +594,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// </summary>
         private int m_ProductLoadType = 0;
         private string m_ProductLoadParam = null;
-        private string oTldiA93cU = null;
+        private string m_lastProductLoadParam = null;
         /// <summary>
         /// 商品类别树
         /// </summary>
@@ -630,11 +630,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// <summary>
         /// 已下单，关闭时不再询问
         /// </summary>
-        private bool GfYdraSNHd = false;
+        private bool m_submitStarted = false;
         /// <summary>
         /// 上一次触摸的时间戳（两次间隔小于 500 毫秒算双击）
         /// </summary>
-        private int ntkdJWZ9cS = 0;
+        private int m_lastTouchTimestamp = 0;
         /// <summary>
         /// 选中项目的菜品键
         /// </summary>
