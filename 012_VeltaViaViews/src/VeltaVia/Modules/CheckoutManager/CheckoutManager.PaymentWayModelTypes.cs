@@ -35,9 +35,9 @@ namespace VeltaVia.Modules.CheckoutManager
                 IsMember = false;
             }
 
-            private bill_deposit_data orhYOdPlAYe;
+            private bill_deposit_data depositData;
 
-            private bill_coupon_verification_record OwUYO1mkKk4;
+            private bill_coupon_verification_record couponData;
 
             /// <summary>
             /// 定金数据
@@ -46,8 +46,8 @@ namespace VeltaVia.Modules.CheckoutManager
             {
                 // DepositData has no validation and may be null when the payment does not use a
                 // deposit.
-                get { return orhYOdPlAYe; }
-                set { orhYOdPlAYe = value; }
+                get { return depositData; }
+                set { depositData = value; }
             }
 
             /// <summary>
@@ -55,8 +55,8 @@ namespace VeltaVia.Modules.CheckoutManager
             /// </summary>
             public bill_coupon_verification_record CouponData
             {
-                get { return OwUYO1mkKk4; }
-                set { OwUYO1mkKk4 = value; }
+                get { return couponData; }
+                set { couponData = value; }
             }
         }
 
