@@ -175,7 +175,7 @@ namespace VeltaVia.Modules.CheckoutManager
         /// <summary>
         /// 结账后“是否注销房卡”开关的取值（1 为结账时注销房卡、关灯）
         /// </summary>
-        private int QcrpLn8gpMb;
+        private int m_settleCancelCardEnabled;
 
         /// <summary>
         /// 写结账的系统日志
@@ -251,7 +251,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 msgContent = string.Format(EncryptedStrings.Get(492214), PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no);
 
                 ////开关是否打开，然后去取当前灯值里面的值
-                QcrpLn8gpMb = DataExtensions.ConvertStringToInt(GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.i_enabled_settle_accounts_cancel_card));
+                m_settleCancelCardEnabled = DataExtensions.ConvertStringToInt(GuestRoomParameterSetting.GetSystemParameterSettingForKey(GuestRoomParameterSetting.i_enabled_settle_accounts_cancel_card));
                 // With no hand tags in the checkout, the room list drives the release and the
                 // method returns before the hand tag loop, so that loop may assume at least one
                 // tag.
@@ -279,12 +279,12 @@ namespace VeltaVia.Modules.CheckoutManager
                                     // The card lamp lock refresh runs only when the
                                     // settle-and-cancel-card setting reads 1; any other value,
                                     // including one that cannot be parsed, skips it.
-                                    if (QcrpLn8gpMb == 1) MyCardLampLockOperation(modelItem);
+                                    if (m_settleCancelCardEnabled == 1) MyCardLampLockOperation(modelItem);
                                 }
                             }
                         }
 
-                        if (QcrpLn8gpMb == 1) MyCardLampLockOperation(item);
+                        if (m_settleCancelCardEnabled == 1) MyCardLampLockOperation(item);
 
                         msgContent = msgContent + string.Format(EncryptedStrings.Get(492242), item.v_no,
                             item.v_name,
