@@ -14,8 +14,8 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
         
         #pragma warning disable 169, 649, 1591
         // The room and the linked rooms of the checkout in progress; clearBillsUIInfo resets both.
-        private GarviTro.base_room_Info v0EjVwajNZ;
-        private List<GarviTro.base_room_Info> CpljRVFSje;
+        private GarviTro.base_room_Info m_checkoutRoom;
+        private List<GarviTro.base_room_Info> m_checkoutLinkedRooms;
 
         #pragma warning restore 169, 649, 1591
 
@@ -28,7 +28,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
             }
             // The selected room is stored before the order number is checked, so it stays set even
             // when checkout ends early below.
-            v0EjVwajNZ = room;
+            m_checkoutRoom = room;
             GarviTro.base_room_Info currentRoom = room;
             if (currentRoom.v_dd_no == null) {
                 return;
@@ -57,7 +57,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
 
             // The linked-room list is cleared for every attempt, so a single-room checkout never
             // reuses an earlier group.
-            CpljRVFSje = null;
+            m_checkoutLinkedRooms = null;
             var rooms = new List<GarviTro.base_room_Info>();
             if (multipleSelected) {
                 if (!string.IsNullOrEmpty(currentRoom.v_gl_no)) {
@@ -79,7 +79,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
                 }
                 // A copy of the linked list is kept in the field, so later changes to the local
                 // list do not alter it. clearBillsUIInfo resets the field after payment.
-                CpljRVFSje = new List<GarviTro.base_room_Info>(rooms);
+                m_checkoutLinkedRooms = new List<GarviTro.base_room_Info>(rooms);
             } else {
                 rooms.Add(currentRoom);
             }
@@ -244,8 +244,8 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews {
 
         public void clearBillsUIInfo() {
             VeltaVia.Modules.DoubleScreenView.DoubleScreenManager.CheckoutStartTime();
-            v0EjVwajNZ = null;
-            CpljRVFSje = null;
+            m_checkoutRoom = null;
+            m_checkoutLinkedRooms = null;
             UpdateTableInfoListUIControl();
         }
 
