@@ -332,12 +332,12 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
 
 
             // A single match is selected at once so that a scanned barcode can be picked without a
-            // click. gWMnGXKXeF records that this automatic selection happened.
+            // click. m_goodsTypeAutoSelected records that this automatic selection happened.
             if (AllProductInfoModelList.Count == 1)
             {
                 listBoxsGoods.SelectedIndex = 0;
 
-                gWMnGXKXeF = true;
+                m_goodsTypeAutoSelected = true;
             }
         }
 

@@ -217,8 +217,8 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             // staff choice list. The list is appended to on every call and never cleared here, so
             // calling this again adds the placeholder and staff a second time.
             NullEmpStaffInfo.v_no = "##";
-            JgPnovKASx.Add(NullEmpStaffInfo);
-            JgPnovKASx.AddRange(EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0));
+            m_technicianList.Add(NullEmpStaffInfo);
+            m_technicianList.AddRange(EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0));
             List<SellProductInfoModel> ItemList = new List<SellProductInfoModel>();
             SellProductInfoModel model = null;
             foreach (var item in list)
@@ -423,7 +423,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
             StaffCommissionModel model = new StaffCommissionModel();
             // Each model gets its own copy of the staff choice list, so choosing a staff member in
             // one row does not change another row's list.
-            model.AllEmpStaffInfo = new ObservableCollection<emp_staff_info>(JgPnovKASx);
+            model.AllEmpStaffInfo = new ObservableCollection<emp_staff_info>(m_technicianList);
             model.CommissionState = state;
 
             //标钟标识

@@ -412,11 +412,11 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
         /// <summary>
         /// 加载后已自动选中一个商品类别
         /// </summary>
-        private bool gWMnGXKXeF = false;
+        private bool m_goodsTypeAutoSelected = false;
         /// <summary>
         /// 技师列表（第一项为“##”空技师）
         /// </summary>
-        private List<emp_staff_info> JgPnovKASx = new List<emp_staff_info>();
+        private List<emp_staff_info> m_technicianList = new List<emp_staff_info>();
 
         private static DateTime _lastKeyInputTime;
 
