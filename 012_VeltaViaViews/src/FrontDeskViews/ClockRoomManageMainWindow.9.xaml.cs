@@ -60,10 +60,10 @@ namespace VeltaVia.Views.FrontDeskViews
 									staffScope.eBXpS0Gij9O.Number = IvXpSayNZHV.GkypSdf3iPQ.Nvee4HUdAU.Count + 1;
 									staffScope.eBXpS0Gij9O.ServerName = null;
 									staffScope.eBXpS0Gij9O.RoomNameAndHandNo = null;
-									EmpStaffSpeakInfo empStaffSpeakInfo = IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.FirstOrDefault(staffScope.jiQpS2bckqS);
+									EmpStaffSpeakInfo empStaffSpeakInfo = IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.FirstOrDefault(staffScope.jiQpS2bckqS);
 									if (empStaffSpeakInfo != null)
 									{
-										IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.Remove(empStaffSpeakInfo);
+										IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.Remove(empStaffSpeakInfo);
 									}
 								}
 								else if (workerScope.SaqpSVOIwow == null && staffScope.eBXpS0Gij9O.StaffModel.i_status != 0)
@@ -74,10 +74,10 @@ namespace VeltaVia.Views.FrontDeskViews
 									staffScope.eBXpS0Gij9O.Number = IvXpSayNZHV.GkypSdf3iPQ.Nvee4HUdAU.Count + 1;
 									staffScope.eBXpS0Gij9O.ServerName = null;
 									staffScope.eBXpS0Gij9O.RoomNameAndHandNo = null;
-									EmpStaffSpeakInfo empStaffSpeakInfo2 = IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.FirstOrDefault(staffScope.rAfpScjstja);
+									EmpStaffSpeakInfo empStaffSpeakInfo2 = IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.FirstOrDefault(staffScope.rAfpScjstja);
 									if (empStaffSpeakInfo2 != null)
 									{
-										IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.Remove(empStaffSpeakInfo2);
+										IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.Remove(empStaffSpeakInfo2);
 									}
 								}
 								else
@@ -134,10 +134,10 @@ namespace VeltaVia.Views.FrontDeskViews
 									{
 										workerScope.SaqpSVOIwow.ItemData.i_jia_clock_number = 0;
 									}
-									// The VGYeZZOumP setting picks staff number (0) or staff name
+									// The m_nameOrNoShow setting picks staff number (0) or staff name
 									// (any other value) as the label prefix; the turn number is
 									// added after it in both cases.
-									if (IvXpSayNZHV.GkypSdf3iPQ.VGYeZZOumP == 0)
+									if (IvXpSayNZHV.GkypSdf3iPQ.m_nameOrNoShow == 0)
 									{
 										staffScope.eBXpS0Gij9O.StaffNo = workerScope.SaqpSVOIwow.empData.v_no + string.Format(fLIYIYyCOPf(17292), workerScope.SaqpSVOIwow.ItemData.i_turn_number) + fLIYIYyCOPf(17308);
 									}
@@ -161,10 +161,10 @@ namespace VeltaVia.Views.FrontDeskViews
 										staffScope.eBXpS0Gij9O.ServerName = null;
 										staffScope.eBXpS0Gij9O.RoomNameAndHandNo = null;
 										staffScope.eBXpS0Gij9O.StateColor = fLIYIYyCOPf(17322);
-										EmpStaffSpeakInfo empStaffSpeakInfo3 = IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.FirstOrDefault(staffScope.tsmpSSxp6fk);
+										EmpStaffSpeakInfo empStaffSpeakInfo3 = IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.FirstOrDefault(staffScope.tsmpSSxp6fk);
 										if (empStaffSpeakInfo3 != null)
 										{
-											IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.Remove(empStaffSpeakInfo3);
+											IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.Remove(empStaffSpeakInfo3);
 										}
 									}
 									else if (workerScope.SaqpSVOIwow.Status == 2)
@@ -172,10 +172,10 @@ namespace VeltaVia.Views.FrontDeskViews
 										staffScope.eBXpS0Gij9O.i_State = 2;
 										staffScope.eBXpS0Gij9O.State = fLIYIYyCOPf(17372);
 										staffScope.eBXpS0Gij9O.StateColor = fLIYIYyCOPf(17380);
-										EmpStaffSpeakInfo empStaffSpeakInfo4 = IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.FirstOrDefault(staffScope.EOjpSreB0n0);
+										EmpStaffSpeakInfo empStaffSpeakInfo4 = IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.FirstOrDefault(staffScope.EOjpSreB0n0);
 										if (empStaffSpeakInfo4 != null)
 										{
-											IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.Remove(empStaffSpeakInfo4);
+											IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.Remove(empStaffSpeakInfo4);
 										}
 									}
 									else if (workerScope.SaqpSVOIwow.Status == 3)
@@ -184,10 +184,10 @@ namespace VeltaVia.Views.FrontDeskViews
 										staffScope.eBXpS0Gij9O.State = fLIYIYyCOPf(63948);
 										staffScope.eBXpS0Gij9O.ServerName = null;
 										staffScope.eBXpS0Gij9O.StateColor = fLIYIYyCOPf(17380);
-										EmpStaffSpeakInfo empStaffSpeakInfo5 = IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.FirstOrDefault(staffScope.n4VpS4UV4Ea);
+										EmpStaffSpeakInfo empStaffSpeakInfo5 = IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.FirstOrDefault(staffScope.n4VpS4UV4Ea);
 										if (empStaffSpeakInfo5 != null)
 										{
-											IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.Remove(empStaffSpeakInfo5);
+											IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.Remove(empStaffSpeakInfo5);
 										}
 									}
 									else if (workerScope.SaqpSVOIwow.Status == 6)
@@ -258,10 +258,10 @@ namespace VeltaVia.Views.FrontDeskViews
 												}
 											}
 										}
-										EmpStaffSpeakInfo empStaffSpeakInfo6 = IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.FirstOrDefault(staffScope.BBVpSTSEAGm);
+										EmpStaffSpeakInfo empStaffSpeakInfo6 = IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.FirstOrDefault(staffScope.BBVpSTSEAGm);
 										if (empStaffSpeakInfo6 != null)
 										{
-											IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.Remove(empStaffSpeakInfo6);
+											IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.Remove(empStaffSpeakInfo6);
 										}
 									}
 									else if (workerScope.SaqpSVOIwow.Status == 7)
@@ -300,13 +300,13 @@ namespace VeltaVia.Views.FrontDeskViews
 												}
 											}
 										}
-										EmpStaffSpeakInfo empStaffSpeakInfo7 = IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.FirstOrDefault(staffScope.TidpSxZNNFA);
+										EmpStaffSpeakInfo empStaffSpeakInfo7 = IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.FirstOrDefault(staffScope.TidpSxZNNFA);
 										// A call is queued only once per staff member. While its
 										// entry exists, later passes leave PlayState and PlayTime
 										// as they are.
 										if (empStaffSpeakInfo7 == null)
 										{
-											IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.Add(new EmpStaffSpeakInfo
+											IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.Add(new EmpStaffSpeakInfo
 											{
 												StaffPk = workerScope.SaqpSVOIwow.empData.pk,
 												StaffNo = workerScope.SaqpSVOIwow.empData.v_no,
@@ -330,10 +330,10 @@ namespace VeltaVia.Views.FrontDeskViews
 										staffScope.eBXpS0Gij9O.i_State = 4;
 										staffScope.eBXpS0Gij9O.State = fLIYIYyCOPf(63956);
 										staffScope.eBXpS0Gij9O.StateColor = fLIYIYyCOPf(17380);
-										EmpStaffSpeakInfo empStaffSpeakInfo8 = IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.FirstOrDefault(staffScope.qb3pSlegmYf);
+										EmpStaffSpeakInfo empStaffSpeakInfo8 = IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.FirstOrDefault(staffScope.qb3pSlegmYf);
 										if (empStaffSpeakInfo8 != null)
 										{
-											IvXpSayNZHV.GkypSdf3iPQ.LSpe7WBXEd.Remove(empStaffSpeakInfo8);
+											IvXpSayNZHV.GkypSdf3iPQ.m_speakInfoList.Remove(empStaffSpeakInfo8);
 										}
 									}
 								}

@@ -31,19 +31,19 @@ namespace VeltaVia.Views.FrontDeskViews
         private string Fx6eRDpwl1;   // 员工下班
         private string EOJewU7vjS;   // 员工派工
         private string CRBeV7iDdU;   // 员工上钟
-        private int VGYeZZOumP;      // 0 显示编号，其他显示姓名
+        private int m_nameOrNoShow;      // 0 显示编号，其他显示姓名
         private int m_selectDepartmentShow;      // 1 按部门分组过滤
         private string[] m_selectDepartments; // 分组过滤的部门
-        private int dbHelUwWJr;      // 选中员工的主键
+        private int m_selectedStaffPk;      // 选中员工的主键
         private List<WordStaffInfo> m_trueWorkStaffList;
-        private List<ClockRoomAttendance> wAMBYgYele;
+        private List<ClockRoomAttendance> m_clockRoomAttendanceList;
         // 语音播报
         private EmpStaffSpeakInfo m_currentStaffRecord;
-        private List<EmpStaffSpeakInfo> LSpe7WBXEd = new List<EmpStaffSpeakInfo>();
+        private List<EmpStaffSpeakInfo> m_speakInfoList = new List<EmpStaffSpeakInfo>();
         private string m_empSpeakMsg;
-        private int NE9Bo2OPUS;
+        private int m_speakCount;
         // 列表选择与拖拽
-        private int aANBenvBaa;
+        private int m_lastSelectedDepartmentPk;
         private bool m_isDragging;
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 {
                     // The pk of the selected staff is saved before the lists are rebuilt, so the
                     // selection can be matched again against the new cards.
-                    this.dbHelUwWJr = this.SelectEmpStaffModel.StaffModel.pk;
+                    this.m_selectedStaffPk = this.SelectEmpStaffModel.StaffModel.pk;
                 }
                 //获取所有配置
                 LoadDepartmentSetting();
@@ -105,10 +105,10 @@ namespace VeltaVia.Views.FrontDeskViews
                 this.zH9ejqmJqk = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_staff_xx);
 
                 string v_nameorno_show = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.v_nameorno_show);//技师显示（工号或者姓名显示）
-                // When the setting is missing, VGYeZZOumP keeps its previous value.
+                // When the setting is missing, m_nameOrNoShow keeps its previous value.
                 if (v_nameorno_show != null)
                 {
-                    this.VGYeZZOumP = v_nameorno_show.ConvertStringToInt();
+                    this.m_nameOrNoShow = v_nameorno_show.ConvertStringToInt();
                 }
 
                 this.ohsez5MbI2 = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_lun_clock);
@@ -189,9 +189,9 @@ namespace VeltaVia.Views.FrontDeskViews
                             attendanceStaffInfo.No = j;
                             attendanceStaffInfo.OClock = "-";
                             attendanceStaffInfo.SelectClock = "-";
-                            if (this.VGYeZZOumP == 0)
+                            if (this.m_nameOrNoShow == 0)
                             {
-                                // The "(0)" suffix is always a literal zero here; VGYeZZOumP equal
+                                // The "(0)" suffix is always a literal zero here; m_nameOrNoShow equal
                                 // to 0 shows the staff number, and any other value shows the name.
                                 attendanceStaffInfo.StaffNo = staffModel.empData.v_no + string.Format("({0}", 0) + ")";
                             }
@@ -220,13 +220,13 @@ namespace VeltaVia.Views.FrontDeskViews
 
 
                             attendanceStaffInfo.StaffModel = staffModel.empData;
-                            if (this.dbHelUwWJr != 0)
+                            if (this.m_selectedStaffPk != 0)
                             {
                                 if (selectEmpStaffModel == null)
                                 {
                                     selectEmpStaffModel =
                                         departmentClock.AttendanceStaffInfoList.FirstOrDefault(x =>
-                                            x.StaffModel.pk == this.dbHelUwWJr);
+                                            x.StaffModel.pk == this.m_selectedStaffPk);
                                 }
                             }
 
@@ -279,7 +279,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         attendanceStaffInfo.No = j;
                         attendanceStaffInfo.OClock = "-";
                         attendanceStaffInfo.SelectClock = "-";
-                        if (this.VGYeZZOumP == 0)
+                        if (this.m_nameOrNoShow == 0)
                         {
                             attendanceStaffInfo.StaffNo = empInfo.v_no + string.Format("({0}", 0) + ")";
                         }
@@ -305,13 +305,13 @@ namespace VeltaVia.Views.FrontDeskViews
 
 
                         attendanceStaffInfo.StaffModel = empInfo;
-                        if (this.dbHelUwWJr != 0)
+                        if (this.m_selectedStaffPk != 0)
                         {
                             if (selectEmpStaffModel == null)
                             {
                                 selectEmpStaffModel =
                                     departmentClock.AttendanceStaffInfoList.FirstOrDefault(x =>
-                                        x.StaffModel.pk == this.dbHelUwWJr);
+                                        x.StaffModel.pk == this.m_selectedStaffPk);
                             }
                         }
                         departmentClock.AttendanceStaffInfoList.Add(attendanceStaffInfo);
@@ -321,10 +321,10 @@ namespace VeltaVia.Views.FrontDeskViews
 
                     //过滤没有选中员工监控的部门
                     clockRoomAttendanceList = clockRoomAttendanceList.Where(x => x.AttendanceStaffInfoList.Count > 0).ToList();
-                    // Only the unfiltered type 0 result is kept in wAMBYgYele.
+                    // Only the unfiltered type 0 result is kept in m_clockRoomAttendanceList.
                     if (type == 0)
                     {
-                        this.wAMBYgYele = clockRoomAttendanceList;
+                        this.m_clockRoomAttendanceList = clockRoomAttendanceList;
                     }
                     this.ClockRoomAttendanceList = new ObservableCollection<ClockRoomAttendance>(clockRoomAttendanceList);
                     // The previous selection is restored only when a matching card was found;

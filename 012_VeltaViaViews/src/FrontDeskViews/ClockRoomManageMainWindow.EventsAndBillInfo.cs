@@ -293,17 +293,17 @@ namespace VeltaVia.Views.FrontDeskViews
                         dic_ListBoxAll.Add(eventList.StaffModel.i_department_pk.Value, listBoxEx);
                     }
                     // When the selection moves to another department, clear the selection in the
-                    // list box stored for the previous key in aANBenvBaa. That way only one list
+                    // list box stored for the previous key in m_lastSelectedDepartmentPk. That way only one list
                     // shows a selected staff member at a time.
-                    if (eventList.StaffModel.i_department_pk != aANBenvBaa)
+                    if (eventList.StaffModel.i_department_pk != m_lastSelectedDepartmentPk)
                     {
-                        if (dic_ListBoxAll.ContainsKey(aANBenvBaa))
+                        if (dic_ListBoxAll.ContainsKey(m_lastSelectedDepartmentPk))
                         {
-                            dic_ListBoxAll[aANBenvBaa].SelectedItem = null;
+                            dic_ListBoxAll[m_lastSelectedDepartmentPk].SelectedItem = null;
                         }
                         // Remember the new department key so the next change of department knows
                         // which list to clear.
-                        aANBenvBaa = eventList.StaffModel.i_department_pk.Value;
+                        m_lastSelectedDepartmentPk = eventList.StaffModel.i_department_pk.Value;
                     }
 
                     SelectEmpStaffModel = eventList;

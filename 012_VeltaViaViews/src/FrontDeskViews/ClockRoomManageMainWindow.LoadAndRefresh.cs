@@ -240,7 +240,7 @@ namespace VeltaVia.Views.FrontDeskViews
                             {
                                 worker.ItemData.i_jia_clock_number = 0;
                             }
-                            string staffName = VGYeZZOumP == 0 ? worker.empData.v_no : worker.empData.v_name;
+                            string staffName = m_nameOrNoShow == 0 ? worker.empData.v_no : worker.empData.v_name;
                             staff.StaffNo = staffName + string.Format(fLIYIYyCOPf(17292), worker.ItemData.i_turn_number) + fLIYIYyCOPf(17308);
                             staff.OClock = fLIYIYyCOPf(131700) + worker.ItemData.i_oclock_number.Value;
                             staff.WheelClock = fLIYIYyCOPf(131706) + worker.ItemData.i_clock_number.Value;
@@ -304,9 +304,9 @@ namespace VeltaVia.Views.FrontDeskViews
                                 staff.State = clockText + fLIYIYyCOPf(133162);
                                 staff.StateColor = fLIYIYyCOPf(63912);
                                 SetRoomNameAndHandNo(staff, prestoreItem, orderList);
-                                if (LSpe7WBXEd.FirstOrDefault(x => x.StaffPk == staff.StaffModel.pk) == null)
+                                if (m_speakInfoList.FirstOrDefault(x => x.StaffPk == staff.StaffModel.pk) == null)
                                 {
-                                    LSpe7WBXEd.Add(new EmpStaffSpeakInfo
+                                    m_speakInfoList.Add(new EmpStaffSpeakInfo
                                     {
                                         StaffPk = worker.empData.pk,
                                         StaffNo = worker.empData.v_no,
@@ -374,10 +374,10 @@ namespace VeltaVia.Views.FrontDeskViews
         /// </summary>
         private void RemoveSpeakInfo(int staffPk)
         {
-            EmpStaffSpeakInfo speakInfo = LSpe7WBXEd.FirstOrDefault(x => x.StaffPk == staffPk);
+            EmpStaffSpeakInfo speakInfo = m_speakInfoList.FirstOrDefault(x => x.StaffPk == staffPk);
             if (speakInfo != null)
             {
-                LSpe7WBXEd.Remove(speakInfo);
+                m_speakInfoList.Remove(speakInfo);
             }
         }
 

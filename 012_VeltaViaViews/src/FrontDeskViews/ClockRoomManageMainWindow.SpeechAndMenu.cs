@@ -51,7 +51,7 @@ namespace VeltaVia.Views.FrontDeskViews
 				// The counter goes up before the message is checked, so an empty result still
 				// leaves it raised. It counts this first utterance toward the repeat limit
 				// i_reportNumberTime.
-				NE9Bo2OPUS++;
+				m_speakCount++;
 				speechSynthersizer.Rate = rate;
 				speechSynthersizer.Volume = 100;
 				string empSpeakMsg = GetEmpSpeakMsg();
@@ -136,9 +136,9 @@ namespace VeltaVia.Views.FrontDeskViews
 				}
 				// The counter resets to 0 and then rises to 1, because starting the next entry is
 				// itself its first utterance.
-				if (NE9Bo2OPUS >= i_reportNumberTime)
+				if (m_speakCount >= i_reportNumberTime)
 				{
-					NE9Bo2OPUS = 0;
+					m_speakCount = 0;
 					if (speechSynthersizer.State != SynthesizerState.Ready)
 					{
 						return;
@@ -149,7 +149,7 @@ namespace VeltaVia.Views.FrontDeskViews
 					{
 						m_currentStaffRecord.PlayState = 2;
 					}
-					NE9Bo2OPUS++;
+					m_speakCount++;
 					string empSpeakMsg = GetEmpSpeakMsg();
 					if (string.IsNullOrEmpty(empSpeakMsg))
 					{
@@ -187,7 +187,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         speechSynthersizer.SpeakAsync(m_empSpeakMsg);
                         return;
                 }
-                NE9Bo2OPUS++;
+                m_speakCount++;
                 speechSynthersizer.Rate = num;
                 // An empty m_empSpeakMsg ends the cycle, and nothing more is spoken until
                 // SpeakEmpStaff is called again.
@@ -210,11 +210,11 @@ namespace VeltaVia.Views.FrontDeskViews
 		{
 			try
 			{
-				if (LSpe7WBXEd == null || LSpe7WBXEd.Count == 0)
+				if (m_speakInfoList == null || m_speakInfoList.Count == 0)
 				{
 					return "";
 				}
-				m_currentStaffRecord = (from speakInfo in LSpe7WBXEd
+				m_currentStaffRecord = (from speakInfo in m_speakInfoList
 					where speakInfo.PlayState == 0
 					orderby speakInfo.OrderTime
 					select speakInfo).FirstOrDefault();
@@ -228,7 +228,7 @@ namespace VeltaVia.Views.FrontDeskViews
 				{
 					// The entry is removed rather than flagged, because no employee record exists
 					// to check again.
-					LSpe7WBXEd.Remove(m_currentStaffRecord);
+					m_speakInfoList.Remove(m_currentStaffRecord);
 					return GetEmpSpeakMsg();
 				}
 				// Only employees with i_type 1, no t_alone_time and a resolvable
@@ -426,10 +426,10 @@ namespace VeltaVia.Views.FrontDeskViews
 							roomNameAndNoShowStyle = DataExtensions.ConvertStringToInt(roomNameShow);
 						}
 						// Resets the filter to "all" and clears dic_ListBoxAll together with
-						// aANBenvBaa, so the refreshed list starts from a clean state.
+						// m_lastSelectedDepartmentPk, so the refreshed list starts from a clean state.
 						type = 0;
 						SetDeskDatas(0, true);
-						aANBenvBaa = 0;
+						m_lastSelectedDepartmentPk = 0;
 						dic_ListBoxAll.Clear();
 						break;
 					case "ButtonName12":

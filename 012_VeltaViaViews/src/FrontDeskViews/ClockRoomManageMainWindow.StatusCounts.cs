@@ -29,9 +29,9 @@ namespace VeltaVia.Views.FrontDeskViews
         /// </summary>
         private object UpdateFreeCount()
         {
-            // Sums the staff in state "空闲" across every group in wAMBYgYele. The match is exact,
+            // Sums the staff in state "空闲" across every group in m_clockRoomAttendanceList. The match is exact,
             // so a state with extra text is not counted. An empty collection gives "0个".
-            string text = $"{wAMBYgYele.Sum(r => r.AttendanceStaffInfoList.Where(s => s.State == "空闲").ToList().Count)}个";
+            string text = $"{m_clockRoomAttendanceList.Sum(r => r.AttendanceStaffInfoList.Where(s => s.State == "空闲").ToList().Count)}个";
             btnFreeCount.Content = text;
             return text;
         }
@@ -42,7 +42,7 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             // Unlike the other three counts, this one matches any state containing "上钟", so
             // variants of that state are all counted here. A null State would throw here.
-            string text = $"{wAMBYgYele.Sum(r => r.AttendanceStaffInfoList.Where(s => s.State.Contains("上钟")).ToList().Count)}个";
+            string text = $"{m_clockRoomAttendanceList.Sum(r => r.AttendanceStaffInfoList.Where(s => s.State.Contains("上钟")).ToList().Count)}个";
             btnBebusyCount.Content = text;
             return text;
         }
@@ -53,7 +53,7 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             // Exact match on "派钟". Counts a snapshot of current states, for example 2 and 1 across
             // two groups shows "3个".
-            string text = $"{wAMBYgYele.Sum(r => r.AttendanceStaffInfoList.Where(s => s.State == "派钟").ToList().Count)}个";
+            string text = $"{m_clockRoomAttendanceList.Sum(r => r.AttendanceStaffInfoList.Where(s => s.State == "派钟").ToList().Count)}个";
             btnDispatchCount.Content = text;
             return text;
         }
@@ -64,7 +64,7 @@ namespace VeltaVia.Views.FrontDeskViews
         {
             // Exact match on "翻钟". The text is returned as well as shown, so a caller can reuse
             // the same label value.
-            string text = $"{wAMBYgYele.Sum(r => r.AttendanceStaffInfoList.Where(s => s.State == "翻钟").ToList().Count)}个";
+            string text = $"{m_clockRoomAttendanceList.Sum(r => r.AttendanceStaffInfoList.Where(s => s.State == "翻钟").ToList().Count)}个";
             btnGooffworkCount.Content = text;
             return text;
         }
