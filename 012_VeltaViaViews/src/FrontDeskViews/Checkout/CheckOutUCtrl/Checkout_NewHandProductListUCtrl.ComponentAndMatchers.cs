@@ -145,11 +145,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 		}
 		#endregion
 
-		private sealed partial class Sif2oAgfVfO7jRlMNF6
+		private sealed partial class ProductMatcher
 		{
-			public bill_prestore_item Ri9uk4HOe1T;
+			public bill_prestore_item prestoreItem;
 
-			public SellProductInfoModel HIcukTNMAmg;
+			public SellProductInfoModel product;
 
 			/// <summary>
 			/// Each predicate reads a captured field on every call, so changes to that field affect
@@ -158,13 +158,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal bool MatchesDishesKey(SellProductInfoModel e)
 			{
-				return e.PrestoreItem.v_dishes_key == Ri9uk4HOe1T.v_relevance_key;
+				return e.PrestoreItem.v_dishes_key == prestoreItem.v_relevance_key;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal bool MatchesPrestorePk(SellProductInfoModel e)
 			{
-				return e.PrestoreItem.pk == Ri9uk4HOe1T.pk;
+				return e.PrestoreItem.pk == prestoreItem.pk;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -172,19 +172,19 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 			{
 				// Null check on PrestoreItem lets this predicate run over products with no prepaid
 				// item; MatchesPrestorePk and MatchesDishesKey throw on those instead.
-				return (object)e.PrestoreItem != null && e.PrestoreItem.pk == Ri9uk4HOe1T.pk;
+				return (object)e.PrestoreItem != null && e.PrestoreItem.pk == prestoreItem.pk;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal bool MatchesGuid(SellProductInfoModel e)
 			{
-				return e.Guid == HIcukTNMAmg.Guid;
+				return e.Guid == product.Guid;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal void CopyCheckedState(SellProductInfoModel e)
 			{
-				e.IsChecked = HIcukTNMAmg.IsChecked;
+				e.IsChecked = product.IsChecked;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -192,13 +192,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 			{
 				// Selects products whose RelevanceGuid points at this product, that is, its
 				// dependants.
-				return e.RelevanceGuid == HIcukTNMAmg.Guid;
+				return e.RelevanceGuid == product.Guid;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal void CopyCheckedStateToRelated(SellProductInfoModel e)
 			{
-				e.IsChecked = HIcukTNMAmg.IsChecked;
+				e.IsChecked = product.IsChecked;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -206,13 +206,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.CheckOutUCtrl
 			{
 				// Matches both siblings sharing the same relevance link and the product this one
 				// is linked to, so checking any linked item updates the whole group.
-				return e.RelevanceGuid == HIcukTNMAmg.RelevanceGuid || e.Guid == HIcukTNMAmg.RelevanceGuid;
+				return e.RelevanceGuid == product.RelevanceGuid || e.Guid == product.RelevanceGuid;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal void CopyCheckedStateToSharing(SellProductInfoModel e)
 			{
-				e.IsChecked = HIcukTNMAmg.IsChecked;
+				e.IsChecked = product.IsChecked;
 			}
 		}
 
