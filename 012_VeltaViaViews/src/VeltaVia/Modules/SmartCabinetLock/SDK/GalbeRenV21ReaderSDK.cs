@@ -19,7 +19,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
         /// Set together with HaeInitSuccess only when the configuration loads; no method shown
         /// reads either flag, so calls are never blocked by them.
         /// </summary>
-        private static bool HaeInitT4H = false;
+        private static bool configLoaded = false;
         private static bool HaeInitSuccess = false;
 
         #region dll文件声明
@@ -363,7 +363,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
                 long ret = CabinetAndDoor_LoadConfig(strFileText) & 0xFF;
                 if (ret == 0)
                 {
-                    HaeInitT4H = true;
+                    configLoaded = true;
                     HaeInitSuccess = true;
                 }
             }

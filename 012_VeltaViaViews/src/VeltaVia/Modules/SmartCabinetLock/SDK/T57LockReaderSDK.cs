@@ -20,7 +20,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
         /// Once true, the port is never re-detected, so a reader moved to another port is not
         /// picked up until the process restarts.
         /// </summary>
-        private static bool HaeInitT4H = false;
+        private static bool comPortOpened = false;
 
         private static int ReaderComPort = 0;
         #endregion
@@ -53,7 +53,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
         public static int InitComPort()
         {
             int result = 0;
-            if (!HaeInitT4H)
+            if (!comPortOpened)
             {
                 int comport = GetReaderConnectPort();
                 ReaderComPort = comport;
@@ -62,7 +62,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
                 result = IniCom(ReaderComPort, 1);
                 if (result == 0)
                 {
-                    HaeInitT4H = true;
+                    comPortOpened = true;
                 }
                 else
                 {
@@ -79,7 +79,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
         public static string ReadHandCardNo()
         {
             int result = 0;
-            if (!HaeInitT4H)
+            if (!comPortOpened)
             {
                 // The init result is overwritten by the read that follows, so a failed init
                 // surfaces only as a read failure on port 0.
@@ -111,7 +111,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
         public static string SendGuestHandCard()
         {
             int result = 0;
-            if (!HaeInitT4H)
+            if (!comPortOpened)
             {
                 result = InitComPort();
             }
@@ -152,7 +152,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
         public static string CleanGuestHandCard()
         {
             int result = 0;
-            if (!HaeInitT4H)
+            if (!comPortOpened)
             {
                 result = InitComPort();
             }

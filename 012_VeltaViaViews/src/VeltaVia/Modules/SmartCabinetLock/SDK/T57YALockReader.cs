@@ -53,21 +53,21 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
         public static extern int AutoGetT57CardInfo(int ComPort, ref byte Serial, ref byte Date);
 
         private static int ReaderComPort = 0;
-        private static bool HaeInitT4H = false;
+        private static bool comPortOpened = false;
 
         //初始化串口
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static int InitComPort()
         {
             int result = 0;
-            if (!HaeInitT4H)
+            if (!comPortOpened)
             {
                 int comport = GetReaderConnectPort();
                 ReaderComPort = comport;
                 result = IniCom(ReaderComPort, 1);
                 if (result == 0)
                 {
-                    HaeInitT4H = true;
+                    comPortOpened = true;
                 }
                 else
                 {
@@ -90,7 +90,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
         public static string ReadHandCardNo()
         {
             int result = 0;
-            if (!HaeInitT4H)
+            if (!comPortOpened)
             {
                 result = InitComPort();
             }
@@ -123,7 +123,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
         private static string ReadHouseNo()
         {
             int result = 0;
-            if (!HaeInitT4H)
+            if (!comPortOpened)
             {
                 result = InitComPort();
             }
@@ -151,7 +151,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
         public static string SendGuestHandCard()
         {
             int result = 0;
-            if (!HaeInitT4H)
+            if (!comPortOpened)
             {
                 result = InitComPort();
             }
@@ -189,7 +189,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
         public static string CleanGuestHandCard()
         {
             int result = 0;
-            if (!HaeInitT4H)
+            if (!comPortOpened)
             {
                 result = InitComPort();
             }
@@ -232,7 +232,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
             // code.
             int result = 0;
 
-            if (!HaeInitT4H)
+            if (!comPortOpened)
             {
                 result = InitComPort();
             }
