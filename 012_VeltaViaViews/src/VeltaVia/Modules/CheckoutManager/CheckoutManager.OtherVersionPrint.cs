@@ -1,5 +1,5 @@
 // 另一版本的打印辅助：接单/外卖单小票与取鞋二维码页的组装，本程序无处调用（其纸型、页型与填充方法在任何文件中都不存在）。
-// 从 CheckoutManager.3.cs / CheckoutManager.4.cs 原样移出，不参与编译。
+// 不参与编译。
 using System;
 using System.Collections.Generic;
 using System.Management;
