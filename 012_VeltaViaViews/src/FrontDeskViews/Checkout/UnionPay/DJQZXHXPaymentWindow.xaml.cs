@@ -143,8 +143,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 				{
 					flag = false;
 				}
-				bool flag2 = flag;
-				if (flag2)
+				if (flag)
 				{
 					this.RadioButtonDY.IsChecked = false;
 					this.RadioButtonDY.IsEnabled = false;
@@ -165,8 +164,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 					{
 						flag3 = false;
 					}
-					bool flag4 = flag3;
-					if (flag4)
+					if (flag3)
 					{
 						this.RadioButtonDY.IsChecked = true;
 						this.RadioButtonDY.IsEnabled = true;
@@ -186,8 +184,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 						{
 							flag5 = false;
 						}
-						bool flag6 = flag5;
-						if (flag6)
+						if (flag5)
 						{
 							this.RadioButtonDY.IsChecked = true;
 							this.RadioButtonDY.IsEnabled = true;
@@ -304,16 +301,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			// passes 1. On an empty reply, text holds the server's error message, which is shown
 			// to the user.
 			string text2 = WebServiceManager.Instance.GetCouponVerificationPrepare(type_, this.tzxTextBoxAmount.Text, this.syfsModel.v_no, this.ddNo, 0, ref text);
-			bool flag = string.IsNullOrEmpty(text2);
-			if (flag)
+			if (string.IsNullOrEmpty(text2))
 			{
 				this.ShowResultMessage(false, text);
 				this.SetBusy(false);
 				return;
 			}
 			couponVerificationPrepare = JsonHelper.FromJson<CouponVerificationPrepare>(text2);
-			bool flag2 = couponVerificationPrepare == null;
-			if (flag2)
+			if (couponVerificationPrepare == null)
 			{
 				this.ShowResultMessage(false, ResourceStrings.Get(161110));
 				this.SetBusy(false);
@@ -339,8 +334,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			// string if the converter yields 0, stops the flow before the verify call redeems the
 			// code.
 			this.sumMoney = couponVerificationPrepare.couponPayable.ConvertStringToDecimal();
-			bool flag5 = this.sumMoney <= 0m;
-			if (flag5)
+			if (this.sumMoney <= 0m)
 			{
 				MessageBoxHelper.ShowMessage(ResourceStrings.Get(161172), ResourceStrings.Get(2122));
 				this.SetBusy(false);
@@ -350,16 +344,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			// The verify call consumes the coupon on the platform. It reuses the prepare call's
 			// tradeNo, so prepare must succeed first.
 			text2 = WebServiceManager.Instance.GetCouponVerificationResult(type_, this.tzxTextBoxAmount.Text, this.syfsModel.v_no, PublicVariables.CurrentUser.v_no, PublicVariables.CurrentUser.v_name, this.ddNo, couponVerificationPrepare.tradeNo, ResourceStrings.Get(3482), ref text);
-			bool flag6 = string.IsNullOrEmpty(text2);
-			if (flag6)
+			if (string.IsNullOrEmpty(text2))
 			{
 				this.ShowResultMessage(false, text);
 				this.SetBusy(false);
 				return;
 			}
 			CouponVerificationModel couponVerificationModel = JsonHelper.FromJson<CouponVerificationModel>(text2);
-			bool flag7 = couponVerificationModel == null;
-			if (flag7)
+			if (couponVerificationModel == null)
 			{
 				this.ShowResultMessage(false, ResourceStrings.Get(161200));
 				this.SetBusy(false);
@@ -411,20 +403,17 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			// amounts already paid with this way), then at lastMoney. For example, sumMoney 100,
 			// djqMoney 80, num 30 and lastMoney 40 give 50 after the first cap and 40 after the
 			// second.
-			bool flag9 = this.sumMoney > this.djqMoney - num;
-			if (flag9)
+			if (this.sumMoney > this.djqMoney - num)
 			{
 				money = this.djqMoney - num;
 			}
-			bool flag10 = money > this.lastMoney;
-			if (flag10)
+			if (money > this.lastMoney)
 			{
 				money = this.lastMoney;
 			}
 			this.ShowResultMessage(true, ResourceStrings.Get(161216));
 			this.SetBusy(false);
-			bool flag11 = this.delegateDaiJinJuanForm != null;
-			if (flag11)
+			if (this.delegateDaiJinJuanForm != null)
 			{
 				this.delegateDaiJinJuanForm(money, this.syfsModel, model);
 			}
@@ -446,23 +435,20 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			// A prepare type of 1 selects single-item verification. The reply must carry
 			// skuThirdId, which maps the coupon to a local goods item, service item or package.
 			string text2 = WebServiceManager.Instance.GetCouponVerificationPrepare(type_, this.tzxTextBoxAmount.Text, this.syfsModel.v_no, this.ddNo, 1, ref text);
-			bool flag = string.IsNullOrEmpty(text2);
-			if (flag)
+			if (string.IsNullOrEmpty(text2))
 			{
 				this.ShowResultMessage(false, text);
 				this.SetBusy(false);
 				return;
 			}
 			couponVerificationPrepare = JsonHelper.FromJson<CouponVerificationPrepare>(text2);
-			bool flag2 = couponVerificationPrepare == null;
-			if (flag2)
+			if (couponVerificationPrepare == null)
 			{
 				this.ShowResultMessage(false, ResourceStrings.Get(161110));
 				this.SetBusy(false);
 				return;
 			}
-			bool flag3 = string.IsNullOrEmpty(couponVerificationPrepare.skuThirdId);
-			if (flag3)
+			if (string.IsNullOrEmpty(couponVerificationPrepare.skuThirdId))
 			{
 				this.ShowResultMessage(false, ResourceStrings.Get(161288));
 				this.SetBusy(false);
@@ -470,8 +456,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			}
 			// The local mapping is checked before the verify call, so a coupon with no usable
 			// local item is never redeemed.
-			bool flag4 = !this.CheckCouponItem(couponVerificationPrepare.skuThirdId);
-			if (flag4)
+			if (!this.CheckCouponItem(couponVerificationPrepare.skuThirdId))
 			{
 				return;
 			}
@@ -479,16 +464,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			// relationType was set by LoadCouponRelation inside CheckCouponItem, so this call must
 			// come after that check.
 			text2 = WebServiceManager.Instance.GetCouponVerificationResult(type_, this.tzxTextBoxAmount.Text, this.syfsModel.v_no, PublicVariables.CurrentUser.v_no, PublicVariables.CurrentUser.v_name, this.ddNo, couponVerificationPrepare.tradeNo, this.relationType.ToString(), ref text);
-			bool flag5 = string.IsNullOrEmpty(text2);
-			if (flag5)
+			if (string.IsNullOrEmpty(text2))
 			{
 				this.ShowResultMessage(false, text);
 				this.SetBusy(false);
 				return;
 			}
 			CouponVerificationModel couponVerificationModel = JsonHelper.FromJson<CouponVerificationModel>(text2);
-			bool flag6 = couponVerificationModel == null;
-			if (flag6)
+			if (couponVerificationModel == null)
 			{
 				this.ShowResultMessage(false, ResourceStrings.Get(161200));
 				this.SetBusy(false);
@@ -526,8 +509,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			model.f_sjdk_money = model.f_quanmian_money;
 			// The link type follows the runtime type of m_objectModel: 1 for goods, 2 for a
 			// service item, 3 for a package. Any other object leaves the link fields unset.
-			bool flag8 = this.m_objectModel is base_goods_info;
-			if (flag8)
+			if (this.m_objectModel is base_goods_info)
 			{
 				base_goods_info goodsInfo = (base_goods_info)this.m_objectModel;
 				model.i_tg_type = new int?(1);
@@ -536,8 +518,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			}
 			else
 			{
-				bool flag9 = this.m_objectModel is base_server_item_info;
-				if (flag9)
+				if (this.m_objectModel is base_server_item_info)
 				{
 					base_server_item_info serverItemInfo = (base_server_item_info)this.m_objectModel;
 					model.i_tg_type = new int?(2);
@@ -546,8 +527,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 				}
 				else
 				{
-					bool flag10 = this.m_objectModel is sale_package_data;
-					if (flag10)
+					if (this.m_objectModel is sale_package_data)
 					{
 						sale_package_data packageData = (sale_package_data)this.m_objectModel;
 						model.i_tg_type = new int?(3);
@@ -582,8 +562,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 		{
 			// Enter runs the same path as Save, with null arguments, since the handler does not
 			// use them.
-			bool flag = e.Key == Key.Return;
-			if (flag)
+			if (e.Key == Key.Return)
 			{
 				this.tzxButtonSave_Click(null, null);
 			}
@@ -601,8 +580,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 		{
 			// Closing is confirmed only while the busy mask is visible, that is, during a
 			// verification.
-			bool flag = this.IsBusyVisibility == Visibility.Visible;
-			if (flag)
+			if (this.IsBusyVisibility == Visibility.Visible)
 			{
 				bool flag2 = !MessageBoxHelper.ShowConfirm(ResourceStrings.Get(161400), ResourceStrings.Get(2122));
 				if (flag2)
@@ -614,8 +592,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
 		private void SetBusy(bool isBusy = false)
 		{
-			bool flag = !isBusy;
-			if (flag)
+			if (!isBusy)
 			{
 				this.IsBusyVisibility = Visibility.Collapsed;
 			}
@@ -627,8 +604,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 
 		private void RadioButton_Checked(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.tzxTextBoxAmount != null;
-			if (flag)
+			if (this.tzxTextBoxAmount != null)
 			{
 				// Switching platform clears the code, since a code is valid only for one platform.
 				this.tzxTextBoxAmount.Text = "";
@@ -652,8 +628,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 				// m_objectModel is cleared so that a failed lookup cannot leave the previous
 				// coupon's item behind.
 				this.m_objectModel = null;
-				bool flag2 = !this.LoadCouponRelation(skuThirdId);
-				if (flag2)
+				if (!this.LoadCouponRelation(skuThirdId))
 				{
 					result2 = result;
 				}
@@ -679,12 +654,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 				// which error to show: whether a mapping exists with i_dy_zxhx (or i_mt_zxhx)
 				// equal to 0, or no mapping exists at all.
 				couponsInfo = ThirdPartyPlatformManager.Instance.getjstcModelByDouYinID(skuThirdId, 1);
-				bool flag2 = couponsInfo == null;
-				if (flag2)
+				if (couponsInfo == null)
 				{
 					couponsInfo = ThirdPartyPlatformManager.Instance.getjstcModelByDouYinID(skuThirdId, -1);
-					bool flag3 = couponsInfo != null && couponsInfo.i_dy_zxhx == 0;
-					if (flag3)
+					if (couponsInfo != null && couponsInfo.i_dy_zxhx == 0)
 					{
 						this.ShowResultMessage(false, ResourceStrings.Get(161454));
 					}
@@ -698,12 +671,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			else
 			{
 				couponsInfo = ThirdPartyPlatformManager.Instance.getjstcModelByMeiTuanID(skuThirdId, 1);
-				bool flag4 = couponsInfo == null;
-				if (flag4)
+				if (couponsInfo == null)
 				{
 					couponsInfo = ThirdPartyPlatformManager.Instance.getjstcModelByMeiTuanID(skuThirdId, -1);
-					bool flag5 = couponsInfo != null && couponsInfo.i_mt_zxhx == 0;
-					if (flag5)
+					if (couponsInfo != null && couponsInfo.i_mt_zxhx == 0)
 					{
 						this.ShowResultMessage(false, ResourceStrings.Get(161454));
 					}
@@ -722,16 +693,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			if (num.GetValueOrDefault() == 1 && num != null)
 			{
 				base_goods_info goodsInfo = GoodsManagement.Instance.GetGoodsNoModel(couponsInfo.v_item_code);
-				bool flag6 = goodsInfo == null;
-				if (flag6)
+				if (goodsInfo == null)
 				{
 					this.ShowResultMessage(false, ResourceStrings.Get(161514));
 					return result;
 				}
 				// A goods item with i_deactivate equal to 1 is refused, but a null value passes.
 				num = goodsInfo.i_deactivate;
-				bool flag7 = num.GetValueOrDefault() == 1;
-				if (flag7)
+				if (num.GetValueOrDefault() == 1)
 				{
 					this.ShowResultMessage(false, ResourceStrings.Get(161554));
 					return result;
@@ -745,8 +714,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 				if (num.GetValueOrDefault() == 2 && num != null)
 				{
 					base_server_item_info serviceItemNoModel = GoodsManagement.Instance.GetServiceItemNoModel(couponsInfo.v_item_code);
-					bool flag8 = serviceItemNoModel == null;
-					if (flag8)
+					if (serviceItemNoModel == null)
 					{
 						this.ShowResultMessage(false, ResourceStrings.Get(161582));
 						return result;
@@ -760,8 +728,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 					if (num.GetValueOrDefault() == 3 && num != null)
 					{
 						sale_package_data packageData = MarketingProgramManager.Instance.GetPackageDataModel(couponsInfo.v_item_code);
-						bool flag9 = packageData == null;
-						if (flag9)
+						if (packageData == null)
 						{
 							this.ShowResultMessage(false, ResourceStrings.Get(161622));
 							return result;
@@ -800,16 +767,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 					sale_package_data packageData = (sale_package_data)this.m_objectModel;
 					this.sellProductInfoModel = this.SellProductInfoList.FirstOrDefault(x => x.SelectAllProductInfo.Type == 2 && x.Tickets != 3 && x.SelectAllProductInfo.No == packageData.v_no && x.Status == 0 && x.Quantity == 1m && x.ccsumstatic == 0L && string.IsNullOrEmpty(x.VTradeNo) && x.IsDerate && x.i_item_list_type != 2);
 				}
-				bool flag4 = this.sellProductInfoModel == null;
-				if (flag4)
+				if (this.sellProductInfoModel == null)
 				{
 					this.ShowResultMessage(false, ResourceStrings.Get(161662));
 					return result;
 				}
 				// An order number on the matched line replaces ddNo, so the verify call and the
 				// record use that line's order.
-				bool flag5 = !string.IsNullOrEmpty(this.sellProductInfoModel.vDdNo);
-				if (flag5)
+				if (!string.IsNullOrEmpty(this.sellProductInfoModel.vDdNo))
 				{
 					this.ddNo = this.sellProductInfoModel.vDdNo;
 				}
@@ -829,16 +794,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 					if (couponVerificationTime == CouponVerificationTime.Induction)
 					{
 						bill_order_data billOrderDataModel = BillsManager.Instance.GetBillOrderDataModel(this.ddNo);
-						bool flag = billOrderDataModel == null;
-						if (flag)
+						if (billOrderDataModel == null)
 						{
 							MessageBoxHelper.ShowMessage(ResourceStrings.Get(135788), ResourceStrings.Get(2122));
 							return;
 						}
 						// Only orders with status 0 or 1 receive the coupon package. Other orders
 						// get nothing, and no message is shown.
-						bool flag2 = billOrderDataModel.i_status != 0 && billOrderDataModel.i_status != 1;
-						if (flag2)
+						if (billOrderDataModel.i_status != 0 && billOrderDataModel.i_status != 1)
 						{
 							return;
 						}
@@ -847,29 +810,25 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 				}
 				else
 				{
-					bool flag3 = this.sellProductInfoModel != null;
-					if (flag3)
+					if (this.sellProductInfoModel != null)
 					{
 						this.sellProductInfoModel.VTradeNo = record.v_trade_no;
 						this.sellProductInfoModel.Price = record.f_sjdk_money.Value;
 						this.sellProductInfoModel.AfterDiscountPrice = record.f_sjdk_money.Value;
-						bool flag4 = this.sellProductInfoModel.PrestoreItem != null;
-						if (flag4)
+						if (this.sellProductInfoModel.PrestoreItem != null)
 						{
 							this.sellProductInfoModel.PrestoreItem.f_modify_price = new decimal?(record.f_sjdk_money.Value);
 							this.sellProductInfoModel.PrestoreItem.f_total_money = new decimal?(record.f_sjdk_money.Value);
 							this.sellProductInfoModel.PrestoreItem.v_trade_no = record.v_trade_no;
 							// A pk above 0 means the prestore row already exists and is updated.
 							// Otherwise it is inserted.
-							bool flag5 = this.sellProductInfoModel.PrestoreItem.pk > 0;
-							if (flag5)
+							if (this.sellProductInfoModel.PrestoreItem.pk > 0)
 							{
 								BillsManager.Instance.UpdatePrestoreItem(this.sellProductInfoModel.PrestoreItem);
 							}
 							else
 							{
-								bool flag6 = this.sellProductInfoModel.PrestoreItem.i_item_classify == 2;
-								if (flag6)
+								if (this.sellProductInfoModel.PrestoreItem.i_item_classify == 2)
 								{
 									// Lines tied by RelevanceGuid are collected before the parent
 									// is inserted, so that children of a classify-2 parent are
@@ -878,8 +837,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 									where x.RelevanceGuid == this.sellProductInfoModel.Guid
 									select x).ToList<SellProductInfoModel>();
 									BillsManager.Instance.AddPrestoreItem(this.sellProductInfoModel.PrestoreItem);
-									bool flag7 = list != null && list.Count > 0;
-									if (flag7)
+									if (list != null && list.Count > 0)
 									{
 										foreach (SellProductInfoModel current in list)
 										{
@@ -888,8 +846,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 											bool flag8 = current.PrestoreItem.i_item_list_type != ResourceStrings.Get(7284);
 											if (!flag8)
 											{
-												bool flag9 = current.PrestoreItem.pk > 0;
-												if (flag9)
+												if (current.PrestoreItem.pk > 0)
 												{
 													BillsManager.Instance.UpdatePrestoreItem(current.PrestoreItem);
 												}
