@@ -458,8 +458,7 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                 }
                 else if (m_SelectStaffList != null && m_SelectStaffList.Count > 0)
                 {
-                    bool b = m_SelectStaffList.Contains(list[0].StaffModel.pk);
-                    if (b)
+                    if (m_SelectStaffList.Contains(list[0].StaffModel.pk))
                     {
                         MessageBoxHelper.ShowDialog("员工已存在", "系统提示");
                         return;
