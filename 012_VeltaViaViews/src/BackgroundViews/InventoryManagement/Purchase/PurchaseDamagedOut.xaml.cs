@@ -676,16 +676,14 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 // prompts to audit, which also posts its stock.
                 if (CurrentSelectOrder == null)
                 {
-                    bool b = MessageBoxHelper.TzxConfirm("正在保存单据？", "提示");
-                    if (b)
+                    if (MessageBoxHelper.TzxConfirm("正在保存单据？", "提示"))
                     {
                         KeepDocument_Pay(false);
                     }
                 }
                 else if (CurrentSelectOrder.i_state == 0)
                 {
-                    bool b = MessageBoxHelper.TzxConfirm("当前单据还未审核，是否现在审核？", "提示");
-                    if (b)
+                    if (MessageBoxHelper.TzxConfirm("当前单据还未审核，是否现在审核？", "提示"))
                     {
                         Stock_into_system(CurrentSelectOrder, 1);
                         SystemLogger.InsertLoggerToSystem("操作日志", PublicVariables.CurrentUser.v_name + "新增前审核损溢单" + CurrentSelectOrder.v_no, 0);
@@ -1858,8 +1856,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             {
                 if (CurrentSelectOrder == null)
                 {
-                    bool b = MessageBoxHelper.TzxConfirm("是否保存单据", "提示");
-                    if (b)
+                    if (MessageBoxHelper.TzxConfirm("是否保存单据", "提示"))
                     {
                         KeepDocument_Pay(false);
                     }
