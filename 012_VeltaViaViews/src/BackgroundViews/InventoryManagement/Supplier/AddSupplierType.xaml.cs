@@ -53,8 +53,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
             model.v_name = TypeName;
             // Showing, logging and resetting happen only when the add reports success; on false
             // the form keeps what was typed.
-            bool flag = GarviTro.BLL.InventoryManagement.InventoryManager.Instance.AddSupplierType(model);
-            if (flag)
+            if (GarviTro.BLL.InventoryManagement.InventoryManager.Instance.AddSupplierType(model))
             {
                 FenteTia.MessageBoxs.ZenrarenMessageBox.Show("新建供货企业类型成功！", "提示");
                 string content = string.Format("[{0}@{1}]新建了供应商类型:编号:{2},名称:{3}", StaticVariables.PublicVariables.CurrentUser.v_name, StaticVariables.PublicVariables.CurrentUser.v_no,
