@@ -822,8 +822,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             zenrarenTextBoxExMemberChongZhiTime.Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm");
 
             //读取会员信息
-            bool flag = VeltaVia.Modules.DeviceInterface.ICCardFunction.ReadInfoFromICCard(true, true);
-            if (!flag)
+            if (!VeltaVia.Modules.DeviceInterface.ICCardFunction.ReadInfoFromICCard(true, true))
             {
                 this.zenrarenButtonExReadCard.IsEnabled = true;
                 return;
