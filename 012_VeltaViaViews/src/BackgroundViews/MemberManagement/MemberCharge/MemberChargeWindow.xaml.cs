@@ -799,8 +799,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 				bool isUpdateSucess = MemberManager.IsUpdateMemberProfileMoney(this.currentMemberModel, reChargeModel, null,null);
 				if (!isUpdateSucess)
 					return;
-				bool flag0 = MemberProfileManager.Instance.UpdateMemMoney(currentMemberModel);
-				if (!flag0)
+				if (!MemberProfileManager.Instance.UpdateMemMoney(currentMemberModel))
 				{
 					MessageBoxHelper.ErrorMessageAjust("更新数据没有成功！", "提示");
 				}
@@ -1083,8 +1082,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 				// Each commission links to the recharge record through i_correlate_type 1 and the
 				// record's pk.
 				model.i_correlate_pk = reChargeModel.pk;
-				bool flag = EmployeeManager.Instance.AddEommissionRecord(model);
-				if (flag)
+				if (EmployeeManager.Instance.AddEommissionRecord(model))
 				{
 					// Only commissions that were saved are pushed to the web service and written
 					// to the log.
