@@ -80,8 +80,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.Operator
             }
 
             this.m_AccountModel.v_password = MD5Helper.MD5ToString(lastPwd);
-            bool flag = LoginManager.Instance.UpdateAccount(m_AccountModel);
-            if (flag)
+            if (LoginManager.Instance.UpdateAccount(m_AccountModel))
             {
                 FenteTia.MessageBoxs.ZenrarenMessageBox.ShowError("密码重置成功!", "密码重置");
 
