@@ -87,8 +87,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
             // Only one switch number is sent per test, although the service takes a list.
             lampSwitch.Add(this.TzxTextBoxExLampSwithNo.Text.Trim());
             string errMsg = "";
-            bool flag = ElmeVia.Modules.WebManager.WebServiceManager.Instance.testHardwareFourControlRelay(m_dksbModel, netMode, lampSwitch, ref errMsg);
-            if (!flag)
+            if (!ElmeVia.Modules.WebManager.WebServiceManager.Instance.testHardwareFourControlRelay(m_dksbModel, netMode, lampSwitch, ref errMsg))
             {
                 FenteTia.MessageBoxs.ZenrarenMessageBox.Show(errMsg, "错误提示");
                 return;
@@ -112,8 +111,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting.FourG
             paramModel.paramValue = this.tzxCheckBoxEKZDL.IsChecked.GetValueOrDefault() ? "1" : "0";
             paramList.Add(paramModel);
             string errMsg = "";
-            bool flag = ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdateHardwareFourSaveSetting(m_dksbModel, paramList, ref errMsg);
-            if (!flag)
+            if (!ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdateHardwareFourSaveSetting(m_dksbModel, paramList, ref errMsg))
             {
                 // The window stays open on failure so the setting can be retried.
                 FenteTia.MessageBoxs.ZenrarenMessageBox.Show(errMsg, "错误提示");
