@@ -147,8 +147,7 @@ namespace VeltaVia.Modules.OperateShow
 								string deviceSettingForKey = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_emp_order_accredit);
                                 if (deviceSettingForKey == "1")
 								{
-									bool flag2 = MessageBoxHelper.Warning("当前设置消费登记需要授权，是否继续？", "");
-									if (!flag2)
+									if (!MessageBoxHelper.Warning("当前设置消费登记需要授权，是否继续？", ""))
 									{
 										break;
 									}
@@ -159,8 +158,7 @@ namespace VeltaVia.Modules.OperateShow
 									{
 										break;
 									}
-									bool flag4 = lockHandWindow.authorization != null;
-									if (flag4)
+									if (lockHandWindow.authorization != null)
 									{
 										string content = string.Concat(new string[]
 										{
@@ -184,8 +182,7 @@ namespace VeltaVia.Modules.OperateShow
 						string deviceSettingForKey = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_emp_order_accredit);
 						if (deviceSettingForKey == "1")
 						{
-							bool flag4 = MessageBoxHelper.Warning("当前设置消费登记需要授权，是否继续？", "");
-							if (!flag4)
+							if (!MessageBoxHelper.Warning("当前设置消费登记需要授权，是否继续？", ""))
 							{
 								break;
 							}
@@ -196,8 +193,7 @@ namespace VeltaVia.Modules.OperateShow
 							{
 								break;
 							}
-							bool flag6 = lockHandWindow2.authorization != null;
-							if (flag6)
+							if (lockHandWindow2.authorization != null)
 							{
 								string content2 = string.Concat(new string[]
 								{
@@ -501,13 +497,11 @@ namespace VeltaVia.Modules.OperateShow
 				// Type 1 with i_tg_type 0 is refused, so no revocation dialog or service call is
 				// made for it. Other type-1 coupons fall through to the dialog like any other
 				// coupon.
-				bool flag2 = i_coupon_type.GetValueOrDefault() == 1 && i_coupon_type != null;
-				if (flag2)
+				if (i_coupon_type.GetValueOrDefault() == 1 && i_coupon_type != null)
 				{
 					int? i_tg_type = couponVerificationModel.i_tg_type;
 					int num = 0;
-					bool flag3 = i_tg_type.GetValueOrDefault() == num & i_tg_type != null;
-					if (flag3)
+					if (i_tg_type.GetValueOrDefault() == num & i_tg_type != null)
 					{
 						MessageBoxHelper.Error("通用抵用券不能撤销", "");
 
@@ -518,8 +512,7 @@ namespace VeltaVia.Modules.OperateShow
 				DJQZXHXDeleteWindow djqzxhxDeleteWindow = new DJQZXHXDeleteWindow();
 				djqzxhxDeleteWindow.Owner = from;
 				djqzxhxDeleteWindow.ShowDialog();
-				bool flag4 = !djqzxhxDeleteWindow.IsSaveFlag;
-				if (flag4)
+				if (!djqzxhxDeleteWindow.IsSaveFlag)
 				{
 					result2 = result;
 				}
@@ -531,8 +524,7 @@ namespace VeltaVia.Modules.OperateShow
 					// change only when that call succeeds. If it fails, the service's message is
 					// shown and nothing local is written.
 					result = WebServiceManager.Instance.UpdateThirdPartyCouponRecord(couponVerificationModel.v_trade_no, couponVerificationModel.v_no, couponVerificationModel.v_remark, ref message);
-					bool flag5 = !result;
-					if (flag5)
+					if (!result)
 					{
 						MessageBoxHelper.Error(message, "");
 
@@ -548,15 +540,13 @@ namespace VeltaVia.Modules.OperateShow
 						BillsManager.Instance.UpdateCouponVerification(couponVerificationModel);
 						i_coupon_type = couponVerificationModel.i_coupon_type;
 						int num = 1;
-						bool flag6 = i_coupon_type.GetValueOrDefault() == num & i_coupon_type != null;
-						if (flag6)
+						if (i_coupon_type.GetValueOrDefault() == num & i_coupon_type != null)
 						{
 							// For type-1 coupons, the linked pre-store item is found by bill
 							// number and trade number and restored to its list price, and then the
 							// bill total is recalculated.
 							bill_prestore_item tradeNoPrestoreItemModel = BillsManager.Instance.GetTradeNoPrestoreItemModel(couponVerificationModel.v_no, couponVerificationModel.v_trade_no);
-							bool flag7 = tradeNoPrestoreItemModel != null;
-							if (flag7)
+							if (tradeNoPrestoreItemModel != null)
 							{
 								tradeNoPrestoreItemModel.v_trade_no = "";
 								tradeNoPrestoreItemModel.f_modify_price = tradeNoPrestoreItemModel.f_price;
@@ -596,8 +586,7 @@ namespace VeltaVia.Modules.OperateShow
 			{
 				if (patternType2 == ElmeVia.Modules.HandManagers.PatternType.RoomPattern)
 				{
-					bool flag = roomInfoModel == null;
-					if (flag)
+					if (roomInfoModel == null)
 					{
 						return;
 					}
@@ -605,8 +594,7 @@ namespace VeltaVia.Modules.OperateShow
 			}
 			else
 			{
-				bool flag2 = handInfoModel == null;
-				if (flag2)
+				if (handInfoModel == null)
 				{
 					return;
 				}
@@ -629,15 +617,13 @@ namespace VeltaVia.Modules.OperateShow
 					// A record with a null i_status passes this test, because a null compared with
 					// 0 is not unequal. Booking and room change are allowed only from 0 or 3 for a
 					// lobby, and from 0 or 6 for a room.
-					bool flag = handInfoModel != null && handInfoModel.i_status != 0 && handInfoModel.i_status.GetValueOrDefault() != 3;
-					if (flag)
+					if (handInfoModel != null && handInfoModel.i_status != 0 && handInfoModel.i_status.GetValueOrDefault() != 3)
 					{
 						MessageBoxHelper.Error("大厅状态异常不是空闲状态(已计时除外)", "");
 
 						return;
 					}
-					bool flag5 = roomInfoModel != null && roomInfoModel.i_status != 0 && roomInfoModel.i_status.GetValueOrDefault() != 6;
-					if (flag5)
+					if (roomInfoModel != null && roomInfoModel.i_status != 0 && roomInfoModel.i_status.GetValueOrDefault() != 6)
 					{
 						MessageBoxHelper.Error("房台在抬钟锁账状态不允许操作！", "");
 
@@ -650,15 +636,13 @@ namespace VeltaVia.Modules.OperateShow
 				{
 					// Opening and reserve-open need lobby status 0 or 2 and room status 0 or 5.
 					// Other operation types open the window without any status check.
-					bool flag7 = handInfoModel != null && handInfoModel.i_status != 0 && handInfoModel.i_status.GetValueOrDefault() != 2;
-					if (flag7)
+					if (handInfoModel != null && handInfoModel.i_status != 0 && handInfoModel.i_status.GetValueOrDefault() != 2)
 					{
 						MessageBoxHelper.Error("大厅状态异常不是开牌状态！", "");
 
 						return;
 					}
-					bool flag9 = roomInfoModel != null && roomInfoModel.i_status != 0 && roomInfoModel.i_status.GetValueOrDefault() != 5;
-					if (flag9)
+					if (roomInfoModel != null && roomInfoModel.i_status != 0 && roomInfoModel.i_status.GetValueOrDefault() != 5)
 					{
 						MessageBoxHelper.Error("房台状态异常不是预开牌状态！", "");
 
