@@ -39,33 +39,28 @@ namespace VeltaVia.Modules.ReductionManager
 					// Type-specific plans are looked up only when a member is loaded and that
 					// member's type resolves.
 					mem_type lxModel = MemberProfileManager.Instance.getLxModel(memberData.v_hy_lx_no);
-					bool flag2 = lxModel != null;
-					if (flag2)
+					if (lxModel != null)
 					{
 						List<sale_plan_breaks> list2 = MarketingProgramManager.Instance.GetPlanBreakTakeEffectList(1, lxModel.pk);
-						bool flag3 = list2 != null && list2.Count > 0;
-						if (flag3)
+						if (list2 != null && list2.Count > 0)
 						{
 							list.AddRange(list2);
 						}
 					}
 				}
-				bool flag4 = list == null || list.Count == 0;
-				if (flag4)
+				if (list == null || list.Count == 0)
 				{
 					return;
 				}
 				// Only bill items with trans type 1 and play class 3 are bath items that can earn
 				// a reduction.
 				List<SellProductInfoModel> list3 = sellItemList.Where((SellProductInfoModel c) => c.PrestoreItem != null && c.PrestoreItem.i_trans_type == 1 && c.i_play_class == 3).ToList<SellProductInfoModel>();
-				bool flag5 = list3 == null || list3.Count == 0;
-				if (flag5)
+				if (list3 == null || list3.Count == 0)
 				{
 					return;
 				}
 				List<SellProductInfoModel> firstOfEachItem = list3.GroupBy((SellProductInfoModel item) => item.PrestoreItem.v_item_no).Select((IGrouping<string, SellProductInfoModel> g) => g.First()).ToList<SellProductInfoModel>();
-				bool flag6 = firstOfEachItem == null && firstOfEachItem.Count == 0;
-				if (flag6)
+				if (firstOfEachItem == null && firstOfEachItem.Count == 0)
 				{
 					return;
 				}
@@ -79,8 +74,7 @@ namespace VeltaVia.Modules.ReductionManager
 				{
 					// A plan with no detail rows names no items, so it is skipped.
 					List<sale_plan_breaks_detail> planBreakDetailModelList = MarketingProgramManager.Instance.GetPlanBreakDetailModelList(m.pk);
-					bool flag13 = planBreakDetailModelList == null || planBreakDetailModelList.Count == 0;
-					if (flag13)
+					if (planBreakDetailModelList == null || planBreakDetailModelList.Count == 0)
 					{
 						continue;
 					}
@@ -91,8 +85,7 @@ namespace VeltaVia.Modules.ReductionManager
 							// Only lines that belong to the current project count toward the
 							// quantity.
 							List<SellProductInfoModel> list5 = group.Items.Where((SellProductInfoModel p) => p.PrestoreItem.v_project_no == ProjectInfo.v_project_no).ToList<SellProductInfoModel>();
-							bool flag7 = list5 == null || list5.Count == 0;
-							if (flag7)
+							if (list5 == null || list5.Count == 0)
 							{
 								continue;
 							}
@@ -104,8 +97,7 @@ namespace VeltaVia.Modules.ReductionManager
 							// covered. Otherwise the covered quantity is the smaller of the cap
 							// and the group total. For example, a cap of 2 with 5 units gives 2,
 							// and a cap of 8 with 5 units gives 5.
-							bool flag8 = m.f_max_jm_amount == 0m || m.f_max_jm_amount > num;
-							if (flag8)
+							if (m.f_max_jm_amount == 0m || m.f_max_jm_amount > num)
 							{
 								num2 = num;
 							}
@@ -115,8 +107,7 @@ namespace VeltaVia.Modules.ReductionManager
 								num2 = m.f_max_jm_amount.Value;
 							}
 							SellProductInfoModel firstProduct = list5.FirstOrDefault<SellProductInfoModel>();
-							bool flag9 = firstProduct == null || firstProduct.PrestoreItem == null;
-							if (flag9)
+							if (firstProduct == null || firstProduct.PrestoreItem == null)
 							{
 								continue;
 							}
@@ -131,22 +122,19 @@ namespace VeltaVia.Modules.ReductionManager
 								}
 								// Only lines with status 0 and a nonzero join-tickets flag can
 								// trigger the reduction.
-								bool flag14 = sploItem.Status != 0 || sploItem.PrestoreItem == null || sploItem.IsJoinTickets == 0;
-								if (flag14)
+								if (sploItem.Status != 0 || sploItem.PrestoreItem == null || sploItem.IsJoinTickets == 0)
 								{
 									continue;
 								}
 								// In per-item mode, only an item number listed in the plan details
 								// earns a reduction.
 								sale_plan_breaks_detail sale_plan_breaks_detail = planBreakDetailModelList.FirstOrDefault((sale_plan_breaks_detail d) => sploItem.PrestoreItem.v_item_no == d.v_no);
-								bool flag15 = sale_plan_breaks_detail == null;
-								if (flag15)
+								if (sale_plan_breaks_detail == null)
 								{
 									continue;
 								}
 								SellProductInfoModel sellProductInfoModel = new SellProductInfoModel();
-								bool flag16 = firstProduct.Quantity == 0m || firstProduct.AfterDiscountPrice == 0m;
-								if (flag16)
+								if (firstProduct.Quantity == 0m || firstProduct.AfterDiscountPrice == 0m)
 								{
 									// This skips this group, leaving the remaining groups and
 									// plans to be processed.
@@ -157,8 +145,7 @@ namespace VeltaVia.Modules.ReductionManager
 								// If one already exists for this item, the loop stops so that
 								// running the method again never deducts twice.
 								SellProductInfoModel sellProductInfoModel2 = sellItemList.FirstOrDefault((SellProductInfoModel a) => a.Name == name && a.PrestoreItem.v_item_no == sploItem.PrestoreItem.v_item_no);
-								bool flag17 = sellProductInfoModel2 != null;
-								if (flag17)
+								if (sellProductInfoModel2 != null)
 								{
 									// This break leaves the whole group loop for the current plan,
 									// not just this item, so later groups get no line from this
@@ -203,13 +190,11 @@ namespace VeltaVia.Modules.ReductionManager
 								sellProductInfoModel.MrPrice = firstProduct.MrPrice;
 								// Missing times are stamped on the source item before the clone is
 								// made, so the source and the reduction line carry the same times.
-								bool flag18 = firstProduct.PrestoreItem.t_tc_time == null;
-								if (flag18)
+								if (firstProduct.PrestoreItem.t_tc_time == null)
 								{
 									firstProduct.PrestoreItem.t_tc_time = new DateTime?(DateTime.Now);
 								}
-								bool flag19 = firstProduct.PrestoreItem.t_place_order_time == null;
-								if (flag19)
+								if (firstProduct.PrestoreItem.t_place_order_time == null)
 								{
 									firstProduct.PrestoreItem.t_place_order_time = new DateTime?(DateTime.Now);
 								}
@@ -241,15 +226,13 @@ namespace VeltaVia.Modules.ReductionManager
 						foreach (var group2 in list4)
 						{
 							List<SellProductInfoModel> list6 = group2.Items.Where((SellProductInfoModel p) => p.PrestoreItem.v_project_no == ProjectInfo.v_project_no).ToList<SellProductInfoModel>();
-							bool flag20 = list6 == null || list6.Count == 0;
-							if (flag20)
+							if (list6 == null || list6.Count == 0)
 							{
 								continue;
 							}
 							decimal num4 = list6.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
 							decimal num5 = 1m;
-							bool flag21 = m.f_max_jm_amount == 0m || m.f_max_jm_amount > num4;
-							if (flag21)
+							if (m.f_max_jm_amount == 0m || m.f_max_jm_amount > num4)
 							{
 								num5 = num4;
 							}
@@ -258,8 +241,7 @@ namespace VeltaVia.Modules.ReductionManager
 								num5 = m.f_max_jm_amount.Value;
 							}
 							SellProductInfoModel firstProduct2 = list6.FirstOrDefault<SellProductInfoModel>();
-							bool flag22 = firstProduct2 == null || firstProduct2.PrestoreItem == null;
-							if (flag22)
+							if (firstProduct2 == null || firstProduct2.PrestoreItem == null)
 							{
 								continue;
 							}
@@ -277,14 +259,12 @@ namespace VeltaVia.Modules.ReductionManager
 								// item number. So this succeeds only when every detail row names
 								// that same item.
 								SellProductInfoModel sellProductInfoModel3 = group2.Items.FirstOrDefault((SellProductInfoModel d) => d.PrestoreItem.v_item_no == sale_plan_breaks_detail2.v_no);
-								bool flag25 = sellProductInfoModel3 == null || sellProductInfoModel3.PrestoreItem == null;
-								if (flag25)
+								if (sellProductInfoModel3 == null || sellProductInfoModel3.PrestoreItem == null)
 								{
 									flag23 = false;
 								}
 							}
-							bool flag26 = flag23;
-							if (flag26)
+							if (flag23)
 							{
 								string name2 = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(162304) + firstProduct2.Name;
 								SellProductInfoModel existing2 = sellItemList.FirstOrDefault((SellProductInfoModel a) => a.Name == name2 && a.PrestoreItem.v_item_no == firstProduct2.PrestoreItem.v_item_no);
@@ -293,8 +273,7 @@ namespace VeltaVia.Modules.ReductionManager
 									continue;
 								}
 								SellProductInfoModel sellProductInfoModel4 = new SellProductInfoModel();
-								bool flag27 = firstProduct2.Quantity == 0m || firstProduct2.AfterDiscountPrice == 0m;
-								if (flag27)
+								if (firstProduct2.Quantity == 0m || firstProduct2.AfterDiscountPrice == 0m)
 								{
 									continue;
 								}
@@ -324,13 +303,11 @@ namespace VeltaVia.Modules.ReductionManager
 								sellProductInfoModel4.IsMemZsMoney = firstProduct2.IsMemZsMoney;
 								sellProductInfoModel4.SelectAllProductInfo = firstProduct2.SelectAllProductInfo;
 								sellProductInfoModel4.MrPrice = firstProduct2.MrPrice;
-								bool flag28 = firstProduct2.PrestoreItem.t_tc_time == null;
-								if (flag28)
+								if (firstProduct2.PrestoreItem.t_tc_time == null)
 								{
 									firstProduct2.PrestoreItem.t_tc_time = new DateTime?(DateTime.Now);
 								}
-								bool flag29 = firstProduct2.PrestoreItem.t_place_order_time == null;
-								if (flag29)
+								if (firstProduct2.PrestoreItem.t_place_order_time == null)
 								{
 									firstProduct2.PrestoreItem.t_place_order_time = new DateTime?(DateTime.Now);
 								}
@@ -353,15 +330,13 @@ namespace VeltaVia.Modules.ReductionManager
 						foreach (var group3 in list4)
 						{
 							List<SellProductInfoModel> list7 = group3.Items.Where((SellProductInfoModel p) => p.PrestoreItem.v_project_no == ProjectInfo.v_project_no).ToList<SellProductInfoModel>();
-							bool flag30 = list7 == null || list7.Count == 0;
-							if (flag30)
+							if (list7 == null || list7.Count == 0)
 							{
 								continue;
 							}
 							decimal num7 = list7.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
 							decimal num8 = 1m;
-							bool flag31 = m.f_max_jm_amount == 0m || m.f_max_jm_amount > num7;
-							if (flag31)
+							if (m.f_max_jm_amount == 0m || m.f_max_jm_amount > num7)
 							{
 								num8 = num7;
 							}
@@ -370,8 +345,7 @@ namespace VeltaVia.Modules.ReductionManager
 								num8 = m.f_max_jm_amount.Value;
 							}
 							SellProductInfoModel firstProduct3 = list7.FirstOrDefault<SellProductInfoModel>();
-							bool flag32 = firstProduct3 == null || firstProduct3.PrestoreItem == null;
-							if (flag32)
+							if (firstProduct3 == null || firstProduct3.PrestoreItem == null)
 							{
 								continue;
 							}
@@ -381,16 +355,14 @@ namespace VeltaVia.Modules.ReductionManager
 							foreach (sale_plan_breaks_detail sale_plan_breaks_detail3 in planBreakDetailModelList)
 							{
 								SellProductInfoModel sellProductInfoModel5 = group3.Items.FirstOrDefault((SellProductInfoModel d) => d.PrestoreItem.v_item_no == sale_plan_breaks_detail3.v_no);
-								bool flag33 = sellProductInfoModel5 != null;
-								if (flag33)
+								if (sellProductInfoModel5 != null)
 								{
 									num9++;
 								}
 							}
 							// The count must reach the plan's amount. If that amount is null, the
 							// comparison is false and no line is added.
-							bool flag34 = num9 >= m.f_amount;
-							if (flag34)
+							if (num9 >= m.f_amount)
 							{
 								string name3 = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(162304) + firstProduct3.Name;
 								SellProductInfoModel existing3 = sellItemList.FirstOrDefault((SellProductInfoModel a) => a.Name == name3 && a.PrestoreItem.v_item_no == firstProduct3.PrestoreItem.v_item_no);
@@ -399,8 +371,7 @@ namespace VeltaVia.Modules.ReductionManager
 									continue;
 								}
 								SellProductInfoModel sellProductInfoModel6 = new SellProductInfoModel();
-								bool flag35 = firstProduct3.Quantity == 0m || firstProduct3.AfterDiscountPrice == 0m;
-								if (flag35)
+								if (firstProduct3.Quantity == 0m || firstProduct3.AfterDiscountPrice == 0m)
 								{
 									continue;
 								}
@@ -430,13 +401,11 @@ namespace VeltaVia.Modules.ReductionManager
 								sellProductInfoModel6.IsMemZsMoney = firstProduct3.IsMemZsMoney;
 								sellProductInfoModel6.SelectAllProductInfo = firstProduct3.SelectAllProductInfo;
 								sellProductInfoModel6.MrPrice = firstProduct3.MrPrice;
-								bool flag36 = firstProduct3.PrestoreItem.t_tc_time == null;
-								if (flag36)
+								if (firstProduct3.PrestoreItem.t_tc_time == null)
 								{
 									firstProduct3.PrestoreItem.t_tc_time = new DateTime?(DateTime.Now);
 								}
-								bool flag37 = firstProduct3.PrestoreItem.t_place_order_time == null;
-								if (flag37)
+								if (firstProduct3.PrestoreItem.t_place_order_time == null)
 								{
 									firstProduct3.PrestoreItem.t_place_order_time = new DateTime?(DateTime.Now);
 								}
