@@ -359,8 +359,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
             RF003QRReaderSDK.sRFID srfid = default(RF003QRReaderSDK.sRFID);
             // Only a return of 0 counts as success; any other code leaves the result empty.
             int num = ReadRFID(ref srfid);
-            bool flag = num == 0;
-            if (flag)
+            if (num == 0)
             {
                 // Each byte becomes two uppercase hex digits, high nibble first, so the result is
                 // always exactly 8 characters, for example bytes 0x1A,0x02,0xFF,0x00 give
@@ -385,8 +384,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
             // Issuing first reads the card's own number and writes the same four bytes back
             // through SetCard, so a failed read means nothing is issued.
             string hdCard = ReadHandCardNo();
-            bool flag = hdCard.Length > 0;
-            if (flag)
+            if (hdCard.Length > 0)
             {
                 // Turns the 8-character hex string back into bytes two digits at a time, for
                 // example "1A" is 1 * 16 + 10 = 26. The maximum is 15 * 16 + 15 = 255, so
@@ -408,8 +406,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
                 int a = a_1 + a_2;
                 scard.id4 = Convert.ToByte(a);
                 int num = RF003QRReaderSDK.SetCard(ref scard);
-                bool flag2 = num == 0;
-                if (flag2)
+                if (num == 0)
                 {
                     // On success, re-encodes the bytes just written, which repeats the number that
                     // was read.
@@ -433,8 +430,7 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
             // The struct starts zeroed; the hex string returned comes from whatever ClearCard
             // leaves in it.
             int num = RF003QRReaderSDK.ClearCard(ref srf1);
-            bool flag = num == 0;
-            if (flag)
+            if (num == 0)
             {
                 handCardNo = asciicode[srf1.id1 / 16].ToString() + asciicode[srf1.id1 % 16].ToString();
                 handCardNo += asciicode[srf1.id2 / 16].ToString() + asciicode[srf1.id2 % 16].ToString();
