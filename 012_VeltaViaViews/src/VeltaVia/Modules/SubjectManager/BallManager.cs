@@ -371,8 +371,7 @@ namespace VeltaVia.Modules.SubjectManager
             // The log text and the follow-up steps below use only the first item, even when
             // several are passed.
             string str = string.Format("时间{0} {1}，\r\n 下单技师：{2}({3}) \r\n 受钟技师：{4}({5}) \r\n", billPreItems[0].v_bills_no, billPreItems[0].v_item_name, orderEmp.v_name, orderEmp.v_no, watenEmp.v_name, watenEmp.v_no);
-            bool flag = o;
-                    if (flag)
+                    if (o)
                     {
                         // Order matters here. The ordering staff is reset and their serve item and
                         // timing for this item are removed before the receiver is saved and given
