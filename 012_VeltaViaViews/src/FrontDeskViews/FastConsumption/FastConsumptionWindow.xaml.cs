@@ -368,7 +368,7 @@ namespace VeltaVia.Views.FrontDeskViews.FastConsumption
                     }
                 }
 
-                if (paymentModel.i_payment_type != 1)
+                if (paymentModel.i_payment_type != (int)EnumCashierWayType.MemberPayment)
                 {
 
                     //同等级卡之间不限次数消费

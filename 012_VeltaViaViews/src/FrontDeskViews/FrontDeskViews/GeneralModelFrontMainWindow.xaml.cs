@@ -606,7 +606,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
 
                 // Any payment way whose type is not 1 goes through this branch while a member is
                 // bound.
-                if ( model.i_payment_type != 1 )
+                if ( model.i_payment_type != ( int ) EnumCashierWayType.MemberPayment )
                 {
                     string checkoutMemberType = FrontOfficeParameterSetting.GetDeviceSettingForKey( FrontOfficeParameterSetting.i_member_card_balance_allow_else_pay );
                     // Unless the setting is "1", checkout by another payment way is always stopped
