@@ -277,7 +277,7 @@ namespace VeltaVia.Views.FrontDeskViews
             }
 
             // Only rooms with status 3 can be cleaned; cleaning sets the status to 0.
-            if (SelectRoomInfo.RoomInfoModel.i_status != 3)
+            if (SelectRoomInfo.RoomInfoModel.i_status != (int)RoomTableState.TableStateTuiKe)
             {
                 MessageBoxHelper.showMessageBox("房态必须处于脏房状态才允许清理", "提示");
                 return;
@@ -332,14 +332,14 @@ namespace VeltaVia.Views.FrontDeskViews
                 {
                     // Status 0 rooms never get a ticker entry. The first matching branch wins, so
                     // an in-use room near its end time shows only the near-checkout entry.
-                    if (room.RoomInfoModel.i_status == 0)
+                    if (room.RoomInfoModel.i_status == (int)RoomTableState.TableStateKongXian)
                     {
                         continue;
                     }
                     // A room appears once its end time minus the reminder minutes has been
                     // reached. With an end time of 12:00 and a reminder of 30, it shows from 11:30
                     // onward.
-                    if (room.RoomInfoModel.i_status == 1 && room.RoomCheckInfo != null && room.RoomCheckInfo.t_end_time != null && room.RoomCheckInfo.t_end_time.Value.AddMinutes(-remind) <= DateTime.Now)
+                    if (room.RoomInfoModel.i_status == (int)RoomTableState.TableStateZaiZhu && room.RoomCheckInfo != null && room.RoomCheckInfo.t_end_time != null && room.RoomCheckInfo.t_end_time.Value.AddMinutes(-remind) <= DateTime.Now)
                     {
                         //到期提醒
                         Label label = new Label();
@@ -355,7 +355,7 @@ namespace VeltaVia.Views.FrontDeskViews
 
                         wpLable.Children.Add(label);
                     }
-                    else if (room.RoomInfoModel.i_status == 3)
+                    else if (room.RoomInfoModel.i_status == (int)RoomTableState.TableStateTuiKe)
                     {
                         //脏房提醒
                         Label label = new Label();
@@ -369,7 +369,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         //显示文本
                         wpLable.Children.Add(label);
                     }
-                    else if (room.RoomInfoModel.i_status == 5)
+                    else if (room.RoomInfoModel.i_status == (int)RoomTableState.TableStateWeiXiu)
                     {
                         //预订提醒
                         Label label = new Label();

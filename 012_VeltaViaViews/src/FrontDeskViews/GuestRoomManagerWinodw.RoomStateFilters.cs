@@ -48,7 +48,7 @@ namespace VeltaVia.Views.FrontDeskViews
             guestRoomState = new GuestRoomStateClass();
             guestRoomState.Pk = 0;
 
-            guestRoomState.RoomNum = allRoomModelList.Where(p => p.RoomInfoModel.i_status == 0).ToList().Count();
+            guestRoomState.RoomNum = allRoomModelList.Where(p => p.RoomInfoModel.i_status == (int)RoomTableState.TableStateKongXian).ToList().Count();
             guestRoomState.RoomState = "未清洁";
             guestRoomState.StateColor = "#FF4700";
             guestRoomState.IsSelect = false;
@@ -57,7 +57,7 @@ namespace VeltaVia.Views.FrontDeskViews
             guestRoomState = new GuestRoomStateClass();
             guestRoomState.Pk = 4;
 
-            guestRoomState.RoomNum = allRoomModelList.Where(p => p.RoomInfoModel.i_status == 4).ToList().Count();
+            guestRoomState.RoomNum = allRoomModelList.Where(p => p.RoomInfoModel.i_status == (int)RoomTableState.TableStateYuDing).ToList().Count();
             guestRoomState.RoomState = "已清洁";
             guestRoomState.StateColor = "#006E1C";
             guestRoomState.IsSelect = false;
@@ -66,7 +66,7 @@ namespace VeltaVia.Views.FrontDeskViews
             guestRoomState = new GuestRoomStateClass();
             guestRoomState.Pk = 1;
 
-            guestRoomState.RoomNum = allRoomModelList.Where(p => p.RoomInfoModel.i_status == 1).ToList().Count();
+            guestRoomState.RoomNum = allRoomModelList.Where(p => p.RoomInfoModel.i_status == (int)RoomTableState.TableStateZaiZhu).ToList().Count();
             guestRoomState.RoomState = "在住";
             guestRoomState.StateColor = "#FF4200";
             guestRoomState.IsSelect = false;
@@ -75,7 +75,7 @@ namespace VeltaVia.Views.FrontDeskViews
             guestRoomState = new GuestRoomStateClass();
             guestRoomState.Pk = 3;
 
-            guestRoomState.RoomNum = allRoomModelList.Where(p => p.RoomInfoModel.i_status == 3).ToList().Count();
+            guestRoomState.RoomNum = allRoomModelList.Where(p => p.RoomInfoModel.i_status == (int)RoomTableState.TableStateTuiKe).ToList().Count();
             guestRoomState.RoomState = "预订";
             guestRoomState.StateColor = "Blue";
             guestRoomState.IsSelect = false;
@@ -84,7 +84,7 @@ namespace VeltaVia.Views.FrontDeskViews
             guestRoomState = new GuestRoomStateClass();
             guestRoomState.Pk = 5;
 
-            guestRoomState.RoomNum = allRoomModelList.Where(p => p.RoomInfoModel.i_status == 5).ToList().Count();
+            guestRoomState.RoomNum = allRoomModelList.Where(p => p.RoomInfoModel.i_status == (int)RoomTableState.TableStateWeiXiu).ToList().Count();
             guestRoomState.RoomState = "维修";
             guestRoomState.StateColor = "#FF7000";
             guestRoomState.IsSelect = false;
@@ -595,7 +595,7 @@ namespace VeltaVia.Views.FrontDeskViews
 
                         // States 4 and 0 both open check-in, and state 1 opens the consumption
                         // window. Double-clicking a room in any other state only selects it.
-                        if (SelectRoomInfo.RoomInfoModel.i_status == 4)
+                        if (SelectRoomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateYuDing)
                         {
                             GuestCheckInWindow frm = new GuestCheckInWindow();
                             frm.SelectRoomInfo = SelectRoomInfo;
@@ -607,7 +607,7 @@ namespace VeltaVia.Views.FrontDeskViews
                             GetRsRoomList();
 
                         }
-                        else if (SelectRoomInfo.RoomInfoModel.i_status == 0)
+                        else if (SelectRoomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateKongXian)
                         {
                             GuestCheckInWindow frm = new GuestCheckInWindow();
                             frm.SelectRoomInfo = SelectRoomInfo;
@@ -616,7 +616,7 @@ namespace VeltaVia.Views.FrontDeskViews
 
                             GetRsRoomList();
                         }
-                        else if (SelectRoomInfo.RoomInfoModel.i_status == 1)
+                        else if (SelectRoomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateZaiZhu)
                         {
 
                             emp_staff_info OccupancyOperator = null;

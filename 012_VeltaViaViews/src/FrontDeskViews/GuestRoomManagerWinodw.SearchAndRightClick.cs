@@ -75,7 +75,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 // selection, opens the same window with no room, so the operator picks one there.
                 case "guestroom_CheckIn":
                     //客房入住 (客房右键)
-                    if (SelectRoomInfo != null && SelectRoomInfo.RoomInfoModel != null && (SelectRoomInfo.RoomInfoModel.i_status == 0 || SelectRoomInfo.RoomInfoModel.i_status == 4))
+                    if (SelectRoomInfo != null && SelectRoomInfo.RoomInfoModel != null && (SelectRoomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateKongXian || SelectRoomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateYuDing))
                     {
                         GuestRoomWindow.GuestCheckInWindow windrent = new GuestRoomWindow.GuestCheckInWindow();
                         windrent.Owner = PublicVariables.CurrentWindow;
@@ -114,7 +114,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     }
                     // Renewal needs status 1 and an existing check-in record. Both checks are
                     // required, because a room in status 1 can still have no RoomCheckInfo.
-                    if (SelectRoomInfo.RoomInfoModel.i_status != 1)
+                    if (SelectRoomInfo.RoomInfoModel.i_status != (int)RoomTableState.TableStateZaiZhu)
                     {
                         MessageBoxHelper.ShowError("当前客房不在状态，无法使用该业务");
                         return;
@@ -138,7 +138,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
-                    if (SelectRoomInfo.RoomInfoModel.i_status != 1)
+                    if (SelectRoomInfo.RoomInfoModel.i_status != (int)RoomTableState.TableStateZaiZhu)
                     {
                         MessageBoxHelper.ShowError("当前客房无消费记录，无法进行入住操作");
                         return;
@@ -196,7 +196,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
-                    if (SelectRoomInfo.RoomInfoModel.i_status != 1)
+                    if (SelectRoomInfo.RoomInfoModel.i_status != (int)RoomTableState.TableStateZaiZhu)
                     {
                         MessageBoxHelper.ShowError("当前客房不在状态，无法使用该业务");
                         return;
@@ -255,7 +255,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
-                    if (SelectRoomInfo.RoomInfoModel.i_status != 1)
+                    if (SelectRoomInfo.RoomInfoModel.i_status != (int)RoomTableState.TableStateZaiZhu)
                     {
                         MessageBoxHelper.ShowError("当前客房不在状态，无法使用该业务");
                         return;
@@ -274,7 +274,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
-                    if (SelectRoomInfo.RoomInfoModel.i_status != 1)
+                    if (SelectRoomInfo.RoomInfoModel.i_status != (int)RoomTableState.TableStateZaiZhu)
                     {
                         MessageBoxHelper.ShowError("当前客房不在状态，无法使用该业务");
                         return;
@@ -319,7 +319,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
-                    if (SelectRoomInfo.RoomInfoModel.i_status != 1)
+                    if (SelectRoomInfo.RoomInfoModel.i_status != (int)RoomTableState.TableStateZaiZhu)
                     {
                         MessageBoxHelper.ShowError("当前客房不在状态，无法使用该业务");
                         return;
@@ -345,7 +345,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
-                    if (SelectRoomInfo.RoomInfoModel.i_status != 1)
+                    if (SelectRoomInfo.RoomInfoModel.i_status != (int)RoomTableState.TableStateZaiZhu)
                     {
                         MessageBoxHelper.ShowError("当前客房不在状态，无法使用该业务");
                         return;
@@ -396,7 +396,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         MessageBoxHelper.ShowError("无客房信息，请刷新页面或重新选择一个客房");
                         return;
                     }
-                    if (SelectRoomInfo.RoomInfoModel.i_status != 1)
+                    if (SelectRoomInfo.RoomInfoModel.i_status != (int)RoomTableState.TableStateZaiZhu)
                     {
                         MessageBoxHelper.ShowError("当前客房不在状态，无法使用该业务");
                         return;

@@ -163,7 +163,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     // Only a selected room with status 0 or 4 is passed into check-in. With no
                     // selection, or any other status, the same dialog opens with no room attached,
                     // and a different line is logged.
-                    if (SelectRoomInfo != null && SelectRoomInfo.RoomInfoModel != null && (SelectRoomInfo.RoomInfoModel.i_status == 0 || SelectRoomInfo.RoomInfoModel.i_status == 4))
+                    if (SelectRoomInfo != null && SelectRoomInfo.RoomInfoModel != null && (SelectRoomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateKongXian || SelectRoomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateYuDing))
                     {
                         var windows = new GuestCheckInWindow();
                         windows.Owner = PublicVariables.CurrentWindow;
@@ -199,7 +199,7 @@ namespace VeltaVia.Views.FrontDeskViews
                     // Extending a stay, adding a shared guest, changing rooms and moving guest
                     // records all require status 1. Any other status shows the busy message and
                     // skips the refresh at the end.
-                    if (SelectRoomInfo.RoomInfoModel.i_status != 1)
+                    if (SelectRoomInfo.RoomInfoModel.i_status != (int)RoomTableState.TableStateZaiZhu)
                     {
                         MessageBoxHelper.Show("M_GuestRoomBusy", "M_MessageBoxTitle");
                         return;
@@ -267,7 +267,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         MessageBoxHelper.Show("M_SelectGuestRoom", "M_MessageBoxTitle");
                         return;
                     }
-                    if (SelectRoomInfo.RoomInfoModel.i_status != 1)
+                    if (SelectRoomInfo.RoomInfoModel.i_status != (int)RoomTableState.TableStateZaiZhu)
                     {
                         MessageBoxHelper.Show("M_GuestRoomBusy", "M_MessageBoxTitle");
                         return;
@@ -286,7 +286,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         MessageBoxHelper.Show("M_SelectGuestRoom", "M_MessageBoxTitle");
                         return;
                     }
-                    if (SelectRoomInfo.RoomInfoModel.i_status != 1)
+                    if (SelectRoomInfo.RoomInfoModel.i_status != (int)RoomTableState.TableStateZaiZhu)
                     {
                         MessageBoxHelper.Show("M_GuestRoomBusy", "M_MessageBoxTitle");
                         return;
@@ -306,7 +306,7 @@ namespace VeltaVia.Views.FrontDeskViews
                         MessageBoxHelper.Show("M_SelectGuestRoom", "M_MessageBoxTitle");
                         return;
                     }
-                    if (SelectRoomInfo.RoomInfoModel.i_status != 1)
+                    if (SelectRoomInfo.RoomInfoModel.i_status != (int)RoomTableState.TableStateZaiZhu)
                     {
                         MessageBoxHelper.Show("M_GuestRoomBusy", "M_MessageBoxTitle");
                         return;
@@ -343,7 +343,7 @@ namespace VeltaVia.Views.FrontDeskViews
             }
             // Statuses 4 and 0 both open check-in for the tapped room, and status 1 opens
             // ordering. Any other status does nothing beyond changing the selection.
-            if (SelectRoomInfo.RoomInfoModel.i_status == 4)
+            if (SelectRoomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateYuDing)
             {
                 var windows = new GuestCheckInWindow();
                 windows.SelectRoomInfo = SelectRoomInfo;
@@ -351,7 +351,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 windows.ShowDialog();
                 ReFreshTables();
             }
-            else if (SelectRoomInfo.RoomInfoModel.i_status == 0)
+            else if (SelectRoomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateKongXian)
             {
                 var windows = new GuestCheckInWindow();
                 windows.SelectRoomInfo = SelectRoomInfo;
@@ -360,7 +360,7 @@ namespace VeltaVia.Views.FrontDeskViews
                 ReFreshTables();
             }
             //客房已入住，直接餐厅点菜
-            else if (SelectRoomInfo.RoomInfoModel.i_status == 1)
+            else if (SelectRoomInfo.RoomInfoModel.i_status == (int)RoomTableState.TableStateZaiZhu)
             {
                 GarviTro.emp_staff_info m_empInfo = null;
                 // When the consumption item setting is exactly "1", an employee must be picked
