@@ -348,27 +348,27 @@ namespace VeltaVia.Views.FrontDeskViews
 							// Each filter is on only when its setting equals the same flag text,
 							// and the filters stack. Turning on two of them keeps only staff who
 							// pass both.
-							if (IvXpSayNZHV.GkypSdf3iPQ.IXIeJPsDUC == fLIYIYyCOPf(3482))
+							if (IvXpSayNZHV.GkypSdf3iPQ.m_showStaffIdle == fLIYIYyCOPf(3482))
 							{
 								list = list.Where(QbqV5gVrBKRMESRdxg2.EQtpcVGO1fS.vXgpcadgl2h).ToList<AttendanceStaffInfo>();
 							}
-							if (IvXpSayNZHV.GkypSdf3iPQ.EOJewU7vjS == fLIYIYyCOPf(3482))
+							if (IvXpSayNZHV.GkypSdf3iPQ.m_showStaffDispatched == fLIYIYyCOPf(3482))
 							{
 								list = list.Where(QbqV5gVrBKRMESRdxg2.EQtpcVGO1fS.c4BpcQuvuxa).ToList<AttendanceStaffInfo>();
 							}
-							if (IvXpSayNZHV.GkypSdf3iPQ.CRBeV7iDdU == fLIYIYyCOPf(3482))
+							if (IvXpSayNZHV.GkypSdf3iPQ.m_showStaffOnClock == fLIYIYyCOPf(3482))
 							{
 								list = list.Where(QbqV5gVrBKRMESRdxg2.EQtpcVGO1fS.jHnpc674QfO).ToList<AttendanceStaffInfo>();
 							}
-							if (IvXpSayNZHV.GkypSdf3iPQ.Fx6eRDpwl1 == fLIYIYyCOPf(3482))
+							if (IvXpSayNZHV.GkypSdf3iPQ.m_showStaffOffWork == fLIYIYyCOPf(3482))
 							{
 								list = list.Where(QbqV5gVrBKRMESRdxg2.EQtpcVGO1fS.NrRpcLh2rFf).ToList<AttendanceStaffInfo>();
 							}
-							if (IvXpSayNZHV.GkypSdf3iPQ.iYseqyRMFh == fLIYIYyCOPf(3482))
+							if (IvXpSayNZHV.GkypSdf3iPQ.m_showStaffOnLeave == fLIYIYyCOPf(3482))
 							{
 								list = list.Where(QbqV5gVrBKRMESRdxg2.EQtpcVGO1fS.aHmpcNapGls).ToList<AttendanceStaffInfo>();
 							}
-							if (IvXpSayNZHV.GkypSdf3iPQ.zH9ejqmJqk == fLIYIYyCOPf(3482))
+							if (IvXpSayNZHV.GkypSdf3iPQ.m_showStaffResting == fLIYIYyCOPf(3482))
 							{
 								list = list.Where(QbqV5gVrBKRMESRdxg2.EQtpcVGO1fS.qhrpc2VUFT9).ToList<AttendanceStaffInfo>();
 							}

@@ -19,18 +19,18 @@ namespace VeltaVia.Views.FrontDeskViews
     public partial class ClockRoomManageMainWindow : WindowBase
     {
         // 部门卡片刷新时读取的显示设置
-        private string ohsez5MbI2;   // 轮钟
-        private string n4dBpqssv2;   // 选钟
-        private string bBhBXteqkH;   // call钟
-        private string aoIBEranSd;   // 点钟
-        private string TWBBCaevZh;   // 加班
-        private string DxiBuHZ7LE;   // 加钟
-        private string zH9ejqmJqk;   // 员工休息
-        private string iYseqyRMFh;   // 员工请假
-        private string IXIeJPsDUC;   // 员工空闲
-        private string Fx6eRDpwl1;   // 员工下班
-        private string EOJewU7vjS;   // 员工派工
-        private string CRBeV7iDdU;   // 员工上钟
+        private string m_showWheelClock;   // 轮钟
+        private string m_showSelectClock;   // 选钟
+        private string m_showCallClock;   // call钟
+        private string m_showOClock;   // 点钟
+        private string m_showJiaBan;   // 加班
+        private string m_showJiaClock;   // 加钟
+        private string m_showStaffResting;   // 员工休息
+        private string m_showStaffOnLeave;   // 员工请假
+        private string m_showStaffIdle;   // 员工空闲
+        private string m_showStaffOffWork;   // 员工下班
+        private string m_showStaffDispatched;   // 员工派工
+        private string m_showStaffOnClock;   // 员工上钟
         private int m_nameOrNoShow;      // 0 显示编号，其他显示姓名
         private int m_selectDepartmentShow;      // 1 按部门分组过滤
         private string[] m_selectDepartments; // 分组过滤的部门
@@ -96,13 +96,13 @@ namespace VeltaVia.Views.FrontDeskViews
                         .i_staff_area_size_height);
                 int staffAreaHeight = i_staff_area_size_height.ConvertStringToInt();
 
-                this.IXIeJPsDUC = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_staff_kx);//值-不显示
+                this.m_showStaffIdle = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_staff_kx);//值-不显示
 
-                this.EOJewU7vjS = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_staff_pg);
-                this.CRBeV7iDdU = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_staff_sz);
-                this.Fx6eRDpwl1 = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_staff_xb);
-                this.iYseqyRMFh = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_staff_xj);
-                this.zH9ejqmJqk = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_staff_xx);
+                this.m_showStaffDispatched = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_staff_pg);
+                this.m_showStaffOnClock = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_staff_sz);
+                this.m_showStaffOffWork = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_staff_xb);
+                this.m_showStaffOnLeave = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_staff_xj);
+                this.m_showStaffResting = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_staff_xx);
 
                 string v_nameorno_show = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.v_nameorno_show);//技师显示（工号或者姓名显示）
                 // When the setting is missing, m_nameOrNoShow keeps its previous value.
@@ -111,12 +111,12 @@ namespace VeltaVia.Views.FrontDeskViews
                     this.m_nameOrNoShow = v_nameorno_show.ConvertStringToInt();
                 }
 
-                this.ohsez5MbI2 = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_lun_clock);
-                this.aoIBEranSd = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_dian_clock);
-                this.TWBBCaevZh = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_jia_ban);
-                this.bBhBXteqkH = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_call_clock);
-                this.n4dBpqssv2 = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_select_clock);
-                this.DxiBuHZ7LE = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_jia_clock);
+                this.m_showWheelClock = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_lun_clock);
+                this.m_showOClock = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_dian_clock);
+                this.m_showJiaBan = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_jia_ban);
+                this.m_showCallClock = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_call_clock);
+                this.m_showSelectClock = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_select_clock);
+                this.m_showJiaClock = WorkParamenterSetting.GetSystemParameterSettingForKey(WorkParamenterSetting.i_show_jia_clock);
 
                 this.m_trueWorkStaffList = SchedulingWorkManager.m_trueWorkList;
                 // Type 0 keeps every working therapist; any other type keeps only those whose
@@ -211,12 +211,12 @@ namespace VeltaVia.Views.FrontDeskViews
                             // Each card's show flags are true only when the matching setting
                             // equals resource key 57, the same value that hides ZenrarenButtonExCXPZ
                             // above.
-                            attendanceStaffInfo.IsShowWheelClock = this.ohsez5MbI2 == StringTable.Get(57);
-                            attendanceStaffInfo.IsShowOClock = this.aoIBEranSd == StringTable.Get(57);
-                            attendanceStaffInfo.IsShowJiaBan = this.TWBBCaevZh == StringTable.Get(57);
-                            attendanceStaffInfo.IsShowCallClock = this.bBhBXteqkH == StringTable.Get(57);
-                            attendanceStaffInfo.IsShowSelectClock = this.n4dBpqssv2 == StringTable.Get(57);
-                            attendanceStaffInfo.IsShowJiaClock = this.DxiBuHZ7LE == StringTable.Get(57);
+                            attendanceStaffInfo.IsShowWheelClock = this.m_showWheelClock == StringTable.Get(57);
+                            attendanceStaffInfo.IsShowOClock = this.m_showOClock == StringTable.Get(57);
+                            attendanceStaffInfo.IsShowJiaBan = this.m_showJiaBan == StringTable.Get(57);
+                            attendanceStaffInfo.IsShowCallClock = this.m_showCallClock == StringTable.Get(57);
+                            attendanceStaffInfo.IsShowSelectClock = this.m_showSelectClock == StringTable.Get(57);
+                            attendanceStaffInfo.IsShowJiaClock = this.m_showJiaClock == StringTable.Get(57);
 
 
                             attendanceStaffInfo.StaffModel = staffModel.empData;
@@ -296,12 +296,12 @@ namespace VeltaVia.Views.FrontDeskViews
                         attendanceStaffInfo.JiaClock = "-";
                         attendanceStaffInfo.CallClock = "-";
 
-                        attendanceStaffInfo.IsShowWheelClock = this.ohsez5MbI2 == StringTable.Get(57);
-                        attendanceStaffInfo.IsShowOClock = this.aoIBEranSd == StringTable.Get(57);
-                        attendanceStaffInfo.IsShowJiaBan = this.TWBBCaevZh == StringTable.Get(57);
-                        attendanceStaffInfo.IsShowCallClock = this.bBhBXteqkH == StringTable.Get(57);
-                        attendanceStaffInfo.IsShowSelectClock = this.n4dBpqssv2 == StringTable.Get(57);
-                        attendanceStaffInfo.IsShowJiaClock = this.DxiBuHZ7LE == StringTable.Get(57);
+                        attendanceStaffInfo.IsShowWheelClock = this.m_showWheelClock == StringTable.Get(57);
+                        attendanceStaffInfo.IsShowOClock = this.m_showOClock == StringTable.Get(57);
+                        attendanceStaffInfo.IsShowJiaBan = this.m_showJiaBan == StringTable.Get(57);
+                        attendanceStaffInfo.IsShowCallClock = this.m_showCallClock == StringTable.Get(57);
+                        attendanceStaffInfo.IsShowSelectClock = this.m_showSelectClock == StringTable.Get(57);
+                        attendanceStaffInfo.IsShowJiaClock = this.m_showJiaClock == StringTable.Get(57);
 
 
                         attendanceStaffInfo.StaffModel = empInfo;

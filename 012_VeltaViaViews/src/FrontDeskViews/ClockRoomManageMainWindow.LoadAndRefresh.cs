@@ -333,27 +333,27 @@ namespace VeltaVia.Views.FrontDeskViews
                     }
                     // 不显示的状态：空闲 2、派工 7、上钟 6、下班 3、请假 4、休息 5
                     List<AttendanceStaffInfo> list = clockRoomAttendance.AttendanceStaffInfoList.OrderBy(x => x.Number).ToList();
-                    if (IXIeJPsDUC == fLIYIYyCOPf(3482))
+                    if (m_showStaffIdle == fLIYIYyCOPf(3482))
                     {
                         list = list.Where(x => x.i_State != 2).ToList();
                     }
-                    if (EOJewU7vjS == fLIYIYyCOPf(3482))
+                    if (m_showStaffDispatched == fLIYIYyCOPf(3482))
                     {
                         list = list.Where(x => x.i_State != 7).ToList();
                     }
-                    if (CRBeV7iDdU == fLIYIYyCOPf(3482))
+                    if (m_showStaffOnClock == fLIYIYyCOPf(3482))
                     {
                         list = list.Where(x => x.i_State != 6).ToList();
                     }
-                    if (Fx6eRDpwl1 == fLIYIYyCOPf(3482))
+                    if (m_showStaffOffWork == fLIYIYyCOPf(3482))
                     {
                         list = list.Where(x => x.i_State != 3).ToList();
                     }
-                    if (iYseqyRMFh == fLIYIYyCOPf(3482))
+                    if (m_showStaffOnLeave == fLIYIYyCOPf(3482))
                     {
                         list = list.Where(x => x.i_State != 4).ToList();
                     }
-                    if (zH9ejqmJqk == fLIYIYyCOPf(3482))
+                    if (m_showStaffResting == fLIYIYyCOPf(3482))
                     {
                         list = list.Where(x => x.i_State != 5).ToList();
                     }
