@@ -1,7 +1,7 @@
 namespace ElmeVia.Modules.ItemsManager
 {
     /// <summary>
-    /// Resource texts of the item checks and item transfer (ItemsComManager.11), looked up by
+    /// Resource texts of the item checks and item transfer (ItemsComManager.AssignAndEditChecks.cs), looked up by
     /// their resource names. The texts are not held in this program: the lookup decodes nothing
     /// and returns the resource name as text.
     /// </summary>
