@@ -22,13 +22,13 @@ namespace ElmeVia.Modules.ParameterSetting
             MemberParameterSettingManager bmsParameterSetMgr = new MemberParameterSettingManager();
             // The dictionary is created on first use and is cleared rather than replaced after
             // that, so the same instance is always kept.
-            if (fI5suVlteH == null)
+            if (m_memberSettingCache == null)
             {
-                fI5suVlteH = new Dictionary<string, string>();
+                m_memberSettingCache = new Dictionary<string, string>();
             }
-            else if (fI5suVlteH.Count > 0)
+            else if (m_memberSettingCache.Count > 0)
             {
-                fI5suVlteH.Clear();
+                m_memberSettingCache.Clear();
             }
             //获取会员的基础参数
             strCmdText = GarviTro.BLL.BaseDataManagement.ClientSiteManager.Instance.getSiteNoByMac(QuaviNex.Common.GetSystemInfo.GetMacAddress());
@@ -49,9 +49,9 @@ namespace ElmeVia.Modules.ParameterSetting
                         {
                             continue;
                         }
-                        if (!fI5suVlteH.ContainsKey(basicpara.v_key))
+                        if (!m_memberSettingCache.ContainsKey(basicpara.v_key))
                         {
-                            fI5suVlteH.Add(basicpara.v_key, basicpara.v_value);
+                            m_memberSettingCache.Add(basicpara.v_key, basicpara.v_value);
                         }
                     }
                 }
@@ -74,11 +74,11 @@ namespace ElmeVia.Modules.ParameterSetting
             {
                 // The Count check avoids a lookup on an empty dictionary. An empty dictionary
                 // always falls through to a reload.
-                if (fI5suVlteH != null
-                    && fI5suVlteH.Count > 0
-                    && fI5suVlteH.ContainsKey(strKey))
+                if (m_memberSettingCache != null
+                    && m_memberSettingCache.Count > 0
+                    && m_memberSettingCache.ContainsKey(strKey))
                 {
-                    retValue = fI5suVlteH[strKey];
+                    retValue = m_memberSettingCache[strKey];
                 }
                 else
                 {
@@ -86,23 +86,23 @@ namespace ElmeVia.Modules.ParameterSetting
                     // clears every cached entry, including remembered misses, before filling it
                     // again.
                     UpdateMemberManagerParameterSettingFromDatabase();
-                    if (fI5suVlteH != null
-                    && fI5suVlteH.Count > 0
-                    && fI5suVlteH.ContainsKey(strKey))
+                    if (m_memberSettingCache != null
+                    && m_memberSettingCache.Count > 0
+                    && m_memberSettingCache.ContainsKey(strKey))
                     {
-                        retValue = fI5suVlteH[strKey];
+                        retValue = m_memberSettingCache[strKey];
                     }
                     //如果不存在就设置为NULL
                     if (retValue == null)
                     {
                         try
                         {
-                            if (!fI5suVlteH.ContainsKey(strKey))
+                            if (!m_memberSettingCache.ContainsKey(strKey))
                             {
                                 // A key missing from the database is remembered with a null value.
                                 // Later lookups then find it and return null without reloading,
                                 // until the next reload clears the dictionary.
-                                fI5suVlteH.Add(strKey, null);
+                                m_memberSettingCache.Add(strKey, null);
                             }
                         }
                         catch
@@ -154,13 +154,13 @@ namespace ElmeVia.Modules.ParameterSetting
                 if (bmsParameterSetMgr.jccsUpdate(bmsModel))
                 {
                     //更改字典数据
-                    if (fI5suVlteH.ContainsKey(strKey))
+                    if (m_memberSettingCache.ContainsKey(strKey))
                     {
-                        fI5suVlteH[strKey] = strValue;
+                        m_memberSettingCache[strKey] = strValue;
                     }
                     else
                     {
-                        fI5suVlteH.Add(strKey, strValue);
+                        m_memberSettingCache.Add(strKey, strValue);
                     }
                 }
                 bResult = true;
@@ -180,13 +180,13 @@ namespace ElmeVia.Modules.ParameterSetting
                     return bResult;
                 }
                 //更改字典数据
-                if (fI5suVlteH.ContainsKey(strKey))
+                if (m_memberSettingCache.ContainsKey(strKey))
                 {
-                    fI5suVlteH[strKey] = strValue;
+                    m_memberSettingCache[strKey] = strValue;
                 }
                 else
                 {
-                    fI5suVlteH.Add(strKey, strValue);
+                    m_memberSettingCache.Add(strKey, strValue);
                 }
                 bResult = true;
             }

@@ -6,7 +6,7 @@ namespace ElmeVia.Modules.ParameterSetting
         /// <summary>
         /// 会员参数缓存（键 → 值）
         /// </summary>
-        private static System.Collections.Generic.Dictionary<string, string> fI5suVlteH = new System.Collections.Generic.Dictionary<string, string>();
+        private static System.Collections.Generic.Dictionary<string, string> m_memberSettingCache = new System.Collections.Generic.Dictionary<string, string>();
 
         /// <summary>
         /// 初始化会员管理参数。程序里没有会员参数的默认值清单（参数键是隐藏字符串），
