@@ -43,7 +43,7 @@ namespace ElmeVia.Modules.SchedulingManager
         /// <summary>
         /// 运牌计数方式：0-不派 1-按待服务分钟数 2-按待服务项目数（与 DispatchSequenceManager.getMinOrderBillEmpInfo 一样按分钟）
         /// </summary>
-        private static int pHBP5BShQy = 1;
+        private static int m_preDispatchCountMode = 1;
 
         /// <summary>
         /// 运牌逻辑时间
@@ -61,7 +61,7 @@ namespace ElmeVia.Modules.SchedulingManager
                 return null;
             }
             // A zero counting mode means no staff is picked.
-            if (pHBP5BShQy == 0)
+            if (m_preDispatchCountMode == 0)
             {
                 return null;
             }
@@ -103,7 +103,7 @@ namespace ElmeVia.Modules.SchedulingManager
                 List<bill_prestore_item> billItemModelList = getBillPrestoreItemContainEmp(billItemList, staff.empData);
                 if (billItemModelList != null && billItemModelList.Count() != 0)
                 {
-                    if (pHBP5BShQy == 1)
+                    if (m_preDispatchCountMode == 1)
                     {
                         // Mode 1 measures pending minutes: the summed service times of the staff's
                         // open prestore items plus what is left of the current service.
@@ -125,7 +125,7 @@ namespace ElmeVia.Modules.SchedulingManager
                             columnClockCounter += staff.empData.i_service_time.Value;
                         }
                     }
-                    else if (pHBP5BShQy == 2)
+                    else if (m_preDispatchCountMode == 2)
                     {
                         // Mode 2 counts open prestore items instead of minutes, and the current
                         // service is not added.
@@ -137,7 +137,7 @@ namespace ElmeVia.Modules.SchedulingManager
                     // With no open items, mode 1 still counts the current service, while mode 2
                     // leaves the count at 0.
                     columnClockCounter = 0;
-                    if (pHBP5BShQy == 1)
+                    if (m_preDispatchCountMode == 1)
                     {
                         if (staff.empData.t_alone_time != null)
                         {
