@@ -172,7 +172,7 @@ namespace ElmeVia.Modules.RoomManager
                 return false;
             }
 
-            enableVoiceElectricControl = (string)DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_voice_electric_control);
+            enableVoiceElectricControl = DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_voice_electric_control);
             isMainDeviceConnected = QuaviNex.Core.DataServerHelper.IServer != null;
             lightControlDeviceManufacturers = LightControlDeviceManufacturers.云易通;
             // The 声电宝 manufacturer needs both the voice-electric flag set to 1 and a connected
@@ -186,14 +186,14 @@ namespace ElmeVia.Modules.RoomManager
             // 如果使用声电宝控制器
             if (lightControlDeviceManufacturers == LightControlDeviceManufacturers.声电宝)
             {
-                enableVoiceControl = (string)DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_voice_control);
+                enableVoiceControl = DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_voice_control);
                 // For 声电宝 the answer depends only on i_enable_voice_control, and
                 // i_enable_lamp_control is never read. Any value other than "0", including null,
                 // allows control.
                 return enableVoiceControl != "0";
             }
 
-            enableLampControl = (string)DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_lamp_control);
+            enableLampControl = DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_lamp_control);
             //如果没有设置车位光控制器
             if (enableLampControl == "0")
             {
@@ -213,7 +213,7 @@ namespace ElmeVia.Modules.RoomManager
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void OpenLightControlDevice(string m_strModuleNumber, string m_strSwitchNo, bool IsOpenLight)
         {
-            string hostLampControl = (string)DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_host_lamp_control);
+            string hostLampControl = DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_host_lamp_control);
             // The in-process data server is used only when host lamp control is exactly "0" and a
             // server instance exists. Otherwise a data-server connection is set up before the
             // helper sends the command.

@@ -32,7 +32,7 @@ namespace ElmeVia.Modules.RoomManager
             clearModel.v_room_no = roomInfo.v_no;
             if (CurrentUser != null)
             {
-                clearModel.i_operator_pk = (int)CurrentUser.pk;
+                clearModel.i_operator_pk = CurrentUser.pk;
                 clearModel.v_operator_name = CurrentUser.v_name;
             }
             clearModel.i_staff_pk = 0;
@@ -160,7 +160,7 @@ namespace ElmeVia.Modules.RoomManager
             reModel.i_op_type = nOperateType;
             // The signed-in user is read with no null check, so a current user must exist before
             // this runs.
-            reModel.i_operator_pk = (int)StaticVariables.PublicVariables.CurrentUser.pk;
+            reModel.i_operator_pk = StaticVariables.PublicVariables.CurrentUser.pk;
             reModel.i_people = ddModel.i_people;
             reModel.i_status = 1;
             // Marking the room as temporary means InitTableInfo deletes it after this settlement
