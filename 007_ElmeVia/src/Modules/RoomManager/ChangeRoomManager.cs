@@ -305,13 +305,13 @@ namespace ElmeVia.Modules.RoomManager
 			if (lampControlList != null && lampControlList.Count > 0)
 			{
 				bool longWait = false;
-				string enableLampControl = (string)DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_lamp_control);
+				string enableLampControl = DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_enable_lamp_control);
 				if (enableLampControl != null && enableLampControl == "1")
 				{
-					string system = (string)DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_lamp_control_manufacturer);
+					string system = DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_lamp_control_manufacturer);
 					if (system != null && DataExtensions.ConvertStringToInt(system) == 2)
 					{
-						string lampModel = (string)DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_lamp_model);
+						string lampModel = DeviceParamenterSetting.GetSystemParameterSettingForKey(DeviceParamenterSetting.i_lamp_model);
 						if (lampModel != null && lampModel == "1")
 						{
 							longWait = true;
