@@ -357,7 +357,7 @@ namespace ElmeVia.Modules.ParameterSetting
                 // for this key.
                 if (strKey.Equals(i_add_Clock_Amount_no_accumulate))
                 {
-                    return (string)AttendanceShiftManager.Instance.GetJccsValueByKey(strKey);
+                    return AttendanceShiftManager.Instance.GetJccsValueByKey(strKey);
                 }
                 #endregion
 
@@ -418,7 +418,7 @@ namespace ElmeVia.Modules.ParameterSetting
             string strValue = null;
 
             //【1】从数据库读取参数值
-            strValue = (string)AttendanceShiftManager.Instance.GetJccsValueByKey(strKey);
+            strValue = AttendanceShiftManager.Instance.GetJccsValueByKey(strKey);
 
             //【2】没有值时使用默认值
             if (string.IsNullOrEmpty(strValue)) strValue = "0";
@@ -437,7 +437,7 @@ namespace ElmeVia.Modules.ParameterSetting
             // of the one chosen inside the data layer. An empty result likewise becomes "0".
             string strValue = null;
             //【1】按传入的MAC从数据库读取参数值
-            strValue = (string)AttendanceShiftManager.Instance.GetJccsValueByKey(strKey, MAC);
+            strValue = AttendanceShiftManager.Instance.GetJccsValueByKey(strKey, MAC);
 
             //【2】没有值时使用默认值
             if (string.IsNullOrEmpty(strValue)) strValue = "0";
