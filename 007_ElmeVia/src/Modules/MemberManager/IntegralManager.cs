@@ -260,7 +260,7 @@ namespace ElmeVia.Modules.MemberManager
                         {
                             // Points scale linearly with the discounted amount. Example: 250
                             // spent, rule 100 money → 3 points, gives 250 / 100 × 3 = 7.5.
-                            jifen = ((decimal)afterDiscountMoney / (decimal)jfgzModel.f_xiaofei_money) * (decimal)jfgzModel.f_jifei_value;//消费金额*（积分/消费金额）
+                            jifen = (afterDiscountMoney / (decimal)jfgzModel.f_xiaofei_money) * (decimal)jfgzModel.f_jifei_value;//消费金额*（积分/消费金额）
                         }
                         break;
                     case 2: //按商品类别积分规则
@@ -281,7 +281,7 @@ namespace ElmeVia.Modules.MemberManager
                             // The spend amount must be positive before dividing.
                             if (cplbModel != null && cplbModel.f_xiaofei_money.HasValue && cplbModel.f_xiaofei_money.Value > 0)
                             {
-                                jifen = ((decimal)afterDiscountMoney / (decimal)cplbModel.f_xiaofei_money) * (decimal)cplbModel.f_jifei_value;//消费金额*（积分/消费金额）
+                                jifen = (afterDiscountMoney / (decimal)cplbModel.f_xiaofei_money) * (decimal)cplbModel.f_jifei_value;//消费金额*（积分/消费金额）
                             }
                             break;
                         }
