@@ -36,9 +36,7 @@ namespace ElmeVia.Modules.ParameterSetting
                 }
                 parameterSetting.v_value = strValue;
 
-                bool tag = new FrontOfficeParameterSettingManager().UpdateParameter(parameterSetting);
-
-                if (tag)
+                if (new FrontOfficeParameterSettingManager().UpdateParameter(parameterSetting))
                 {
                     // The in-memory cache is changed only when the database update succeeds, so it
                     // never holds a value the store rejected.
