@@ -928,8 +928,7 @@ namespace ElmeVia.Modules.SMSFunction
             var listParameter = GarviTro.BLL.MemberManagement.SmsGroupSendManager.Instance.getAllSmsCsModelList();
             foreach (var item in listParameter)
             {
-                var bll = msgContent.Contains(item.v_code);
-                if (bll)
+                if (msgContent.Contains(item.v_code))
                 {
                     switch (item.v_code)
                     {
