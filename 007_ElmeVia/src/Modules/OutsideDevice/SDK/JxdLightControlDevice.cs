@@ -963,23 +963,23 @@ namespace ElmeVia.Modules.OutsideDevice.SDK
         private static List<string> GetSubstrings(object source)
         {
             List<string> list = new List<string>();
-            int num1 = ((string)source).Length;
-            for (int index1 = 0; index1 < num1; ++index1)
+            int sourceLength = ((string)source).Length;
+            for (int index1 = 0; index1 < sourceLength; ++index1)
             {
-                int num2 = 1;
-                // num2 is the substring length, from 1 up to the characters left after index1, so
+                int substringLength = 1;
+                // substringLength runs from 1 up to the characters left after index1, so
                 // every contiguous substring is added exactly once.
-                for (int index2 = index1; index2 <= num1; ++index2)
+                for (int index2 = index1; index2 <= sourceLength; ++index2)
                 {
-                    if (num2 <= num1 - index1)
+                    if (substringLength <= sourceLength - index1)
                     {
-                        string str = ((string)source).Substring(index1, num2);
+                        string str = ((string)source).Substring(index1, substringLength);
                         if (!string.IsNullOrEmpty(str))
                             list.Add(str);
                     }
                     else
                         break;
-                    ++num2;
+                    ++substringLength;
                 }
             }
             return list;
