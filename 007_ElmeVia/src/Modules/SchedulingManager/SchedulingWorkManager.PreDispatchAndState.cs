@@ -74,7 +74,7 @@ namespace ElmeVia.Modules.SchedulingManager
             foreach (WordStaffInfo staff in m_trueWorkList)
             {
                 // Only statuses 5, 6 and 7 are considered; every other status is passed over.
-                if (staff.Status != 5 && staff.Status != 6 && staff.Status != 7)
+                if (staff.Status != (int)EmpStatus.EmpKongXian && staff.Status != (int)EmpStatus.EmpShiYong && staff.Status != (int)EmpStatus.EmpPaiGongZhong)
                 {
                     continue;
                 }

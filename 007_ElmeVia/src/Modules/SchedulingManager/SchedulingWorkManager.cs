@@ -320,7 +320,7 @@ namespace ElmeVia.Modules.SchedulingManager
                     work.ItemData.i_send_colck_number = work.ItemData.i_send_colck_number + 1;
                     work.ItemData.t_pz_clock_time = DateTime.Now;
                     AttendanceShiftManager.Instance.UpdateSendColckNumber(work.ItemData);
-                    work.Status = 6;
+                    work.Status = (int)EmpStatus.EmpShiYong;
                     work.empData.i_type = 1;
                 }
             }
