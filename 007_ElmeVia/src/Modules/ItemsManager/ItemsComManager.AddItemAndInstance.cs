@@ -216,14 +216,14 @@ namespace ElmeVia.Modules.ItemsManager
         /// <summary>
         /// 加载项目数据
         /// </summary>
-        /// <param name="e"></param>
-        /// <param name="o"></param>
-        private void LoadItemData(bill_prestore_item e, bool o)
+        /// <param name="prestoreItem"></param>
+        /// <param name="isAdd"></param>
+        private void LoadItemData(bill_prestore_item prestoreItem, bool isAdd)
         {
 
             // This does nothing when no handler is attached.
             if (ItemDataDalegateMothod != null)
-                ItemDataDalegateMothod(e, o);
+                ItemDataDalegateMothod(prestoreItem, isAdd);
            
         }
 
