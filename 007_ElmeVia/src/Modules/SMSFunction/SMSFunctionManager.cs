@@ -1236,9 +1236,9 @@ namespace ElmeVia.Modules.SMSFunction
         /// Writes each UTF-8 byte as "0x" plus lowercase hex with no zero padding. For example,
         /// "1-" becomes "0x310x2d", and a byte below 16 gives a single digit, such as "0xa".
         /// </summary>
-        private static string ToHexString(string e)
+        private static string ToHexString(string text)
         {
-            byte[] bytesToHash = Encoding.UTF8.GetBytes(e);
+            byte[] bytesToHash = Encoding.UTF8.GetBytes(text);
             StringBuilder sb = new StringBuilder();
             for (int i = 0; (i < bytesToHash.Length); i++)
             {
