@@ -659,7 +659,7 @@ namespace ElmeVia.Modules.ParameterSetting
                 // Only the first row with a matching key is updated. Any duplicate rows for the
                 // same key keep their old value. The comparison is ordinal and case-sensitive.
                 GarviTro.guest_room_basic_parameter model = dylist.Where(d => d.v_key == strKey).FirstOrDefault();
-                if ((object)model == null)
+                if (model == null)
                 {
                     // A key with no row yet is inserted. Its site value comes from the same
                     // resource string used when seeding, and t_create_time is not set on this
