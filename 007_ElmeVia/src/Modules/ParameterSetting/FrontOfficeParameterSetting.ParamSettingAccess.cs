@@ -40,17 +40,17 @@ namespace ElmeVia.Modules.ParameterSetting
                 {
                     // The in-memory cache is changed only when the database update succeeds, so it
                     // never holds a value the store rejected.
-                    if (m_parameterDictionary3 == null)
+                    if (m_successionSettingCache == null)
                     {
-                        m_parameterDictionary3 = new Dictionary<string, string>();
+                        m_successionSettingCache = new Dictionary<string, string>();
                     }
-                    if (!m_parameterDictionary3.ContainsKey(strKey))
+                    if (!m_successionSettingCache.ContainsKey(strKey))
                     {
-                        m_parameterDictionary3.Add(strKey, strValue);
+                        m_successionSettingCache.Add(strKey, strValue);
                     }
                     else
                     {
-                        m_parameterDictionary3[strKey] = strValue;
+                        m_successionSettingCache[strKey] = strValue;
                     }
                 }
 
@@ -67,7 +67,7 @@ namespace ElmeVia.Modules.ParameterSetting
 
         /// <summary>
         /// Only a non-empty macAddr sets the row's address; otherwise an updated or new row gets an
-        /// empty address. m_parameterDictionary4 is created here but never read or written afterwards in this
+        /// empty address. m_paramSettingCache is created here but never read or written afterwards in this
         /// method.
         /// </summary>
         public static bool SetParamSettingForKey(string strKey,string strValue,string macAddr = "")
@@ -79,9 +79,9 @@ namespace ElmeVia.Modules.ParameterSetting
                 loc_macAddres = macAddr;
             }
 
-            if (m_parameterDictionary4 == null)
+            if (m_paramSettingCache == null)
             {
-                m_parameterDictionary4 = new Dictionary<string, string>();
+                m_paramSettingCache = new Dictionary<string, string>();
             }
 
             // The lookup always passes an empty address, whatever macAddr is, so an existing row

@@ -75,7 +75,7 @@ namespace ElmeVia.Modules.ParameterSetting
                     }
                     // The dictionary is replaced only when the query returned at least one row. An
                     // empty or null result keeps the values already loaded.
-                    m_parameterDictionary1 = tmpDictionary;
+                    m_deviceSettingCache = tmpDictionary;
                 }
             }
             catch
@@ -93,9 +93,9 @@ namespace ElmeVia.Modules.ParameterSetting
             {
                 // A cached key is returned without touching the database. A missing key, or an
                 // empty or null dictionary, triggers one reload for this call.
-                if (m_parameterDictionary1 != null && m_parameterDictionary1.Count > 0 && m_parameterDictionary1.ContainsKey(strKey))
+                if (m_deviceSettingCache != null && m_deviceSettingCache.Count > 0 && m_deviceSettingCache.ContainsKey(strKey))
                 {
-                    strResult = m_parameterDictionary1[strKey];
+                    strResult = m_deviceSettingCache[strKey];
                 }
                 else
                 {
@@ -103,9 +103,9 @@ namespace ElmeVia.Modules.ParameterSetting
                     // since the last load become visible too.
                     UpdateDeviceSettingFromDatabase();
 
-                    if (m_parameterDictionary1 != null && m_parameterDictionary1.Count > 0 && m_parameterDictionary1.ContainsKey(strKey))
+                    if (m_deviceSettingCache != null && m_deviceSettingCache.Count > 0 && m_deviceSettingCache.ContainsKey(strKey))
                     {
-                        strResult = m_parameterDictionary1[strKey];
+                        strResult = m_deviceSettingCache[strKey];
                     }
 
                     if (strResult == null)
@@ -113,12 +113,12 @@ namespace ElmeVia.Modules.ParameterSetting
                         #region try
                         try
                         {
-                            if (m_parameterDictionary1.ContainsKey(strKey) == false)
+                            if (m_deviceSettingCache.ContainsKey(strKey) == false)
                             {
                                 // A key that the database does not hold is stored with a null
                                 // value. Later lookups then find the key in the dictionary and
                                 // return null straight away, with no new database read.
-                                m_parameterDictionary1.Add(strKey, null);
+                                m_deviceSettingCache.Add(strKey, null);
                             }
                         }
                         catch
@@ -199,17 +199,17 @@ namespace ElmeVia.Modules.ParameterSetting
                 // save leaves the old value in memory.
                 if (bResult == true)
                 {
-                    if (m_parameterDictionary1 == null)
+                    if (m_deviceSettingCache == null)
                     {
-                        m_parameterDictionary1 = new Dictionary<string, string>();
+                        m_deviceSettingCache = new Dictionary<string, string>();
                     }
-                    if (m_parameterDictionary1.ContainsKey(strKey) == false)
+                    if (m_deviceSettingCache.ContainsKey(strKey) == false)
                     {
-                        m_parameterDictionary1.Add(strKey, strValue);
+                        m_deviceSettingCache.Add(strKey, strValue);
                     }
                     else
                     {
-                        m_parameterDictionary1[strKey] = strValue;
+                        m_deviceSettingCache[strKey] = strValue;
                     }
                 }
             }
@@ -244,7 +244,7 @@ namespace ElmeVia.Modules.ParameterSetting
                 // As with device settings, the dictionary is replaced only when rows came back.
                 // Rows with a null key or value are dropped, and the first row wins for duplicate
                 // keys.
-                m_parameterDictionary2 = tmpDictionary;
+                m_generalSettingCache = tmpDictionary;
             }
 
         }
@@ -261,11 +261,11 @@ namespace ElmeVia.Modules.ParameterSetting
             {
                 // A cached key returns at once. Otherwise the general settings are reloaded once
                 // and looked up again.
-                if (m_parameterDictionary2 != null && m_parameterDictionary2.Count > 0)
+                if (m_generalSettingCache != null && m_generalSettingCache.Count > 0)
                 {
-                    if (m_parameterDictionary2.ContainsKey(strKey) == true)
+                    if (m_generalSettingCache.ContainsKey(strKey) == true)
                     {
-                        strResult = m_parameterDictionary2[strKey];
+                        strResult = m_generalSettingCache[strKey];
                         return strResult;
                     }
                 }
@@ -274,9 +274,9 @@ namespace ElmeVia.Modules.ParameterSetting
                 // the database again.
                 UpdateGeneralSettingFromDatabase();
 
-                if (m_parameterDictionary2 != null && m_parameterDictionary2.Count > 0 && m_parameterDictionary2.ContainsKey(strKey))
+                if (m_generalSettingCache != null && m_generalSettingCache.Count > 0 && m_generalSettingCache.ContainsKey(strKey))
                 {
-                    strResult = m_parameterDictionary2[strKey];
+                    strResult = m_generalSettingCache[strKey];
                 }
             }
             #endregion
@@ -308,9 +308,9 @@ namespace ElmeVia.Modules.ParameterSetting
             // With no rows for this address the method returns false and saves nothing.
             if (lstBPS != null && lstBPS.Count > 0)
             {
-                if (m_parameterDictionary2 == null)
+                if (m_generalSettingCache == null)
                 {
-                    m_parameterDictionary2 = new Dictionary<string, string>();
+                    m_generalSettingCache = new Dictionary<string, string>();
                 }
                 business_parameter_setting bpsCurrent = lstBPS.Where(n => n.v_key == strKey).FirstOrDefault();
                 if (bpsCurrent != null)
@@ -322,13 +322,13 @@ namespace ElmeVia.Modules.ParameterSetting
 
                     if (bResult == true)
                     {
-                        if (m_parameterDictionary2.ContainsKey(strKey) == false)
+                        if (m_generalSettingCache.ContainsKey(strKey) == false)
                         {
-                            m_parameterDictionary2.Add(strKey, strValue);
+                            m_generalSettingCache.Add(strKey, strValue);
                         }
                         // After the Add above, this assignment writes the same value again. It
                         // also covers the case where the key was already present.
-                        m_parameterDictionary2[strKey] = strValue;
+                        m_generalSettingCache[strKey] = strValue;
 
 
                     }
@@ -346,11 +346,11 @@ namespace ElmeVia.Modules.ParameterSetting
 
                     if (bResult == true)
                     {
-                        if (m_parameterDictionary2.ContainsKey(strKey) == false)
+                        if (m_generalSettingCache.ContainsKey(strKey) == false)
                         {
-                            m_parameterDictionary2.Add(strKey, strValue);
+                            m_generalSettingCache.Add(strKey, strValue);
                         }
-                        m_parameterDictionary2[strKey] = strValue;
+                        m_generalSettingCache[strKey] = strValue;
                     }
                 }
             }
@@ -386,7 +386,7 @@ namespace ElmeVia.Modules.ParameterSetting
 
                 // The stay-extension dictionary is replaced only when rows came back. Nulls are
                 // filtered and duplicates resolved just as in the other loaders.
-                m_parameterDictionary3 = tmpDictionary;
+                m_successionSettingCache = tmpDictionary;
             }
 
         }
@@ -404,17 +404,17 @@ namespace ElmeVia.Modules.ParameterSetting
                 // A cached key is returned without a database read. A missing key reloads the
                 // stay-extension settings once, and the result stays null if the key is still
                 // absent.
-                if (m_parameterDictionary3 != null && m_parameterDictionary3.Count > 0 && m_parameterDictionary3.ContainsKey(strKey))
+                if (m_successionSettingCache != null && m_successionSettingCache.Count > 0 && m_successionSettingCache.ContainsKey(strKey))
                 {
-                    strResult = m_parameterDictionary3[strKey];
+                    strResult = m_successionSettingCache[strKey];
                 }
                 else
                 {
                     UpdateCheckForSuccessionSettingFromDatabase();
 
-                    if (m_parameterDictionary3 != null && m_parameterDictionary3.Count > 0 && m_parameterDictionary3.ContainsKey(strKey))
+                    if (m_successionSettingCache != null && m_successionSettingCache.Count > 0 && m_successionSettingCache.ContainsKey(strKey))
                     {
-                        strResult = m_parameterDictionary3[strKey];
+                        strResult = m_successionSettingCache[strKey];
                     }
                 }
             }

@@ -33,10 +33,10 @@ namespace ElmeVia.Modules.ParameterSetting
         /// These four maps are private to the partial class and start as null, so they must be
         /// assigned before anything reads from them.
         /// </summary>
-        private static Dictionary<string, string> m_parameterDictionary1;
-        private static Dictionary<string, string> m_parameterDictionary2;
-        private static Dictionary<string, string> m_parameterDictionary3;
-        private static Dictionary<string, string> m_parameterDictionary4;
+        private static Dictionary<string, string> m_deviceSettingCache;
+        private static Dictionary<string, string> m_generalSettingCache;
+        private static Dictionary<string, string> m_successionSettingCache;
+        private static Dictionary<string, string> m_paramSettingCache;
 
         #region 前后台通用参数
 
