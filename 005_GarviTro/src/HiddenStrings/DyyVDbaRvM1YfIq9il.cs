@@ -1,4 +1,4 @@
-// Decoder of the hidden strings that ShiftManager.4 and ShiftManager.5 call by number. The hidden
+// Decoder of the hidden strings that ShiftManager.RoomLadderAndWaiveInfo and ShiftManager.GoodsItems call by number. The hidden
 // text is not part of this program's sources: this body decodes nothing and gives an empty string
 // for every number.
 namespace vJiGl01UUJfXfNWas3
