@@ -20,7 +20,7 @@ namespace GarviTro.Common
 			T t1 = Activator.CreateInstance<T>();
 			PropertyInfo[] properties = t1.GetType().GetProperties();
 			int i = 0;
-			while (i < (int)properties.Length)
+			while (i < properties.Length)
 			{
 				PropertyInfo propertyInfo = properties[i];
 				// Convert.ChangeType cannot target Nullable<>, so nullable properties are
@@ -66,7 +66,7 @@ namespace GarviTro.Common
                     T t1 = Activator.CreateInstance<T>();
                     PropertyInfo[] properties = t1.GetType().GetProperties();
                     int i = 0;
-                    while (i < (int)properties.Length)
+                    while (i < properties.Length)
                     {
                         PropertyInfo propertyInfo = properties[i];
                         // If a property fails, the error is logged and that property keeps its

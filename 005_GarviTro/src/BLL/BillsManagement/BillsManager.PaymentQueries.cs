@@ -180,7 +180,7 @@ namespace GarviTro.BLL.BillsManagement
                         // The fifth slice is the period total minus the first four slices, so it
                         // covers the fifth method and every smaller one. For example, with a total
                         // of 1000 and top four of 400, 200, 100 and 50, the fifth slice is 250.
-                        _item.f_realized_income_money =(( decimal)allPrice) - other;
+                        _item.f_realized_income_money = allPrice - other;
                     }
                     else
                     {

@@ -137,7 +137,7 @@ namespace GarviTro.BLL.SystemManagement
 
                         // The pk is cast to int to match the int list, so the Contains becomes an
                         // IN clause over the collected receipt keys.
-                        var invPurStor = db.inv_purchase_stor.Where(item => list.Contains((int)item.pk));
+                        var invPurStor = db.inv_purchase_stor.Where(item => list.Contains(item.pk));
                         db.BulkDelete(invPurStor);
 
                         var trans_items = db.inv_transfer_item.Where(item => goodsNos.Contains((int)item.i_goods));
@@ -157,7 +157,7 @@ namespace GarviTro.BLL.SystemManagement
                             }
                         }
 
-                        var transfer = db.inv_transfer.Where(item => list.Contains((int)item.pk));
+                        var transfer = db.inv_transfer.Where(item => list.Contains(item.pk));
                         db.BulkDelete(transfer);
 
                         var checkItems = db.inv_inventory_check_item.Where(item => goodsNos.Contains((int)item.i_goods));
@@ -178,7 +178,7 @@ namespace GarviTro.BLL.SystemManagement
                             }
                         }
 
-                        var check_ = db.inv_inventory_check.Where(item => list.Contains((int)item.pk));
+                        var check_ = db.inv_inventory_check.Where(item => list.Contains(item.pk));
                         db.BulkDelete(check_);
 
                         // Quantity log rows belong to single goods, so no header pass follows
