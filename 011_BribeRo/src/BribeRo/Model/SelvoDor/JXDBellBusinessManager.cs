@@ -8,7 +8,7 @@ namespace BribeRo.Model.SelvoDor
     public partial class JXDBellBusinessManager
     {
         //添加需要返回对象类型声明
-        // MESSAGE_CALLBACK_IF8Config is declared once, in JXDBellBusinessManager.12.cs, with the
+        // MESSAGE_CALLBACK_IF8Config is declared once, in JXDBellBusinessManager.MessageQueue.cs, with the
         // return_state argument that ReportResult raises message_callback with.
         //public delegate void MESSAGE_CALLBACK_IF8Config(object sender, object BaseMsg);
 

@@ -43,7 +43,7 @@ namespace BribeRo.Model.SelvoDor
             InitMainScreen();
         }
         // A second SendMsgToBellDeviceAsync / SendBellDeviceMsgAsync stands in
-        // JXDBellBusinessManager.7.cs / .8.cs and is the one built: it sends through senddata, the
+        // JXDBellBusinessManager.MainScreenSend.cs / .BellOperation.cs and is the one built: it sends through senddata, the
         // member the WiFi bell control has. This copy drives a 6-byte call protocol (SetLedNo,
         // SetBellMsg, SendMsgASC, ...) that the control does not offer.
 #if false
@@ -135,7 +135,7 @@ namespace BribeRo.Model.SelvoDor
         }
 
         // A second SendMsgToBellDeviceAsync / SendBellDeviceMsgAsync stands in
-        // JXDBellBusinessManager.7.cs / .8.cs and is the one built: it sends through senddata, the
+        // JXDBellBusinessManager.MainScreenSend.cs / .BellOperation.cs and is the one built: it sends through senddata, the
         // member the WiFi bell control has. This copy drives a 6-byte call protocol (SetLedNo,
         // SetBellMsg, SendMsgASC, ...) that the control does not offer.
 #if false
