@@ -68,7 +68,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 Itx0cVmXOyvcigxHlfy(page, VallaNia.Common.PublicInfoManager.GetPrintThickNess((string)s, 0));
 
             // Company header
-            TextBlock lb_company = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(532)) as TextBlock;
+            TextBlock lb_company = FindElement(page, u4MslRmZwVf1ZxQkqsr(532)) as TextBlock;
             if (lb_company != null)
             {
                 // Both flags are read with the same default-key argument. They are only read when
@@ -80,7 +80,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 // branch).
                 if (!nwPgLMmEP8sYiVP8wax(bTgUi8mzPoYoAGsmHNt(u)))
                 {
-                    OQ8KAsNVk00y6xKFQYb(lb_company, bTgUi8mzPoYoAGsmHNt(u));
+                    SetText(lb_company, bTgUi8mzPoYoAGsmHNt(u));
                     // Order state 3 takes its own subtitle text. In the combined-title case it
                     // also suppresses the QR code, because the subtitle is merged into the company
                     // line instead.
@@ -91,16 +91,16 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                         // company label through uUtyunN66dHJs1wTQYY.
                         if (showSubtitle && subtitleSeparate)
                         {
-                            TextBlock lb_state_subtitle = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4022)) as TextBlock;
+                            TextBlock lb_state_subtitle = FindElement(page, u4MslRmZwVf1ZxQkqsr(4022)) as TextBlock;
                             if (lb_state_subtitle != null)
                             {
-                                OQ8KAsNVk00y6xKFQYb(lb_state_subtitle, u4MslRmZwVf1ZxQkqsr(4050));
-                                TKg1f8NC35crOmNqXGb(lb_state_subtitle, Visibility.Visible);
+                                SetText(lb_state_subtitle, u4MslRmZwVf1ZxQkqsr(4050));
+                                SetVisibility(lb_state_subtitle, Visibility.Visible);
                             }
                         }
                         else if (showSubtitle)
                         {
-                            OQ8KAsNVk00y6xKFQYb(lb_company, uUtyunN66dHJs1wTQYY(bTgUi8mzPoYoAGsmHNt(u), u4MslRmZwVf1ZxQkqsr(4050)));
+                            SetText(lb_company, uUtyunN66dHJs1wTQYY(bTgUi8mzPoYoAGsmHNt(u), u4MslRmZwVf1ZxQkqsr(4050)));
                             // Merging the state-3 subtitle into the company line disables the QR
                             // code. The separate-subtitle path does not.
                             showQrCode = false;
@@ -110,7 +110,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     {
                         if (showSubtitle && subtitleSeparate)
                         {
-                            TextBlock lb_subtitle = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4022)) as TextBlock;
+                            TextBlock lb_subtitle = FindElement(page, u4MslRmZwVf1ZxQkqsr(4022)) as TextBlock;
                             if (lb_subtitle != null)
                             {
                                 // The checkout state is recomputed here with the same rule as the
@@ -125,10 +125,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                                 // Checked-out bills get one subtitle text and open bills another.
                                 // Only the open-bill, combined-title case turns the QR code off.
                                 if (isCheckedOut)
-                                    OQ8KAsNVk00y6xKFQYb(lb_subtitle, u4MslRmZwVf1ZxQkqsr(7458));
+                                    SetText(lb_subtitle, u4MslRmZwVf1ZxQkqsr(7458));
                                 else
-                                    OQ8KAsNVk00y6xKFQYb(lb_subtitle, u4MslRmZwVf1ZxQkqsr(4060));
-                                TKg1f8NC35crOmNqXGb(lb_subtitle, Visibility.Visible);
+                                    SetText(lb_subtitle, u4MslRmZwVf1ZxQkqsr(4060));
+                                SetVisibility(lb_subtitle, Visibility.Visible);
                             }
                         }
                         else if (showSubtitle)
@@ -141,11 +141,11 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                             }
                             if (isCheckedOut)
                             {
-                                OQ8KAsNVk00y6xKFQYb(lb_company, uUtyunN66dHJs1wTQYY(bTgUi8mzPoYoAGsmHNt(u), u4MslRmZwVf1ZxQkqsr(7458)));
+                                SetText(lb_company, uUtyunN66dHJs1wTQYY(bTgUi8mzPoYoAGsmHNt(u), u4MslRmZwVf1ZxQkqsr(7458)));
                             }
                             else
                             {
-                                OQ8KAsNVk00y6xKFQYb(lb_company, uUtyunN66dHJs1wTQYY(bTgUi8mzPoYoAGsmHNt(u), u4MslRmZwVf1ZxQkqsr(4060)));
+                                SetText(lb_company, uUtyunN66dHJs1wTQYY(bTgUi8mzPoYoAGsmHNt(u), u4MslRmZwVf1ZxQkqsr(4060)));
                                 // An unsettled bill printed with a combined title never shows the
                                 // access QR code.
                                 showQrCode = false;
@@ -159,7 +159,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     // company record exists, the label keeps its template text.
                     sys_comp_info company = ((CompanyManager)GNmKaUN0UTyTxaqIgev()).getGsxxLBList().FirstOrDefault();
                     if (company != null)
-                        OQ8KAsNVk00y6xKFQYb(lb_company, crhbQxNsbWaoh6bkdMX(company));
+                        SetText(lb_company, crhbQxNsbWaoh6bkdMX(company));
                     // Under the fallback header, state 3 and any unsettled bill both hide the QR
                     // code. Only a checked-out bill in a state other than 3 keeps it.
                     if (y8aFQbNQYoS1Q2eIXvo(P9hkkrm1cEq3e0UmdIg(u)) == 3)
@@ -183,7 +183,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             // this point, after all the subtitle merging above.
             if (x)
             {
-                OQ8KAsNVk00y6xKFQYb(lb_company, uUtyunN66dHJs1wTQYY(SOJ8QANtQoD0D9aO7qB(lb_company), u4MslRmZwVf1ZxQkqsr(1594)));
+                SetText(lb_company, uUtyunN66dHJs1wTQYY(SOJ8QANtQoD0D9aO7qB(lb_company), u4MslRmZwVf1ZxQkqsr(1594)));
             }
 
             // Each optional info line needs both a non-empty value and its setting flag. Otherwise
@@ -192,20 +192,20 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             {
                 if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4070), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    WrapPanel panel_line1 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(594)) as WrapPanel;
+                    WrapPanel panel_line1 = FindElement(page, u4MslRmZwVf1ZxQkqsr(594)) as WrapPanel;
                     if (panel_line1 != null)
                     {
-                        TKg1f8NC35crOmNqXGb(panel_line1, Visibility.Visible);
-                        TextBlock lb_line1 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(618)) as TextBlock;
+                        SetVisibility(panel_line1, Visibility.Visible);
+                        TextBlock lb_line1 = FindElement(page, u4MslRmZwVf1ZxQkqsr(618)) as TextBlock;
                         if (lb_line1 != null)
                         {
-                            OQ8KAsNVk00y6xKFQYb(lb_line1, ctHcvdNOK4YoKMaXJVK(u));
+                            SetText(lb_line1, ctHcvdNOK4YoKMaXJVK(u));
                             // A positive font size from the model overrides the template size for
                             // the value and its caption. Zero or less keeps the template size.
                             if (mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)) > 0)
                             {
                                 db7KTSNJD9e73X8u9Y4(lb_line1, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
-                                TextBlock lb_line1_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(14700)) as TextBlock;
+                                TextBlock lb_line1_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(14700)) as TextBlock;
                                 // Only line 1 resizes its caption. Lines 2 and 3 resize just the
                                 // value.
                                 if (lb_line1_title != null)
@@ -220,14 +220,14 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             {
                 if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4118), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    WrapPanel panel_line2 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(692)) as WrapPanel;
+                    WrapPanel panel_line2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(692)) as WrapPanel;
                     if (panel_line2 != null)
                     {
-                        TKg1f8NC35crOmNqXGb(panel_line2, Visibility.Visible);
-                        TextBlock lb_line2 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(644)) as TextBlock;
+                        SetVisibility(panel_line2, Visibility.Visible);
+                        TextBlock lb_line2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(644)) as TextBlock;
                         if (lb_line2 != null)
                         {
-                            OQ8KAsNVk00y6xKFQYb(lb_line2, iTaSbNNweqJLkHt4lZU(u));
+                            SetText(lb_line2, iTaSbNNweqJLkHt4lZU(u));
                             if (mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)) > 0)
                                 db7KTSNJD9e73X8u9Y4(lb_line2, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                         }
@@ -239,14 +239,14 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             {
                 if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4162), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    WrapPanel panel_line3 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4210)) as WrapPanel;
+                    WrapPanel panel_line3 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4210)) as WrapPanel;
                     if (panel_line3 != null)
                     {
-                        TKg1f8NC35crOmNqXGb(panel_line3, Visibility.Visible);
-                        TextBlock lb_line3 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(666)) as TextBlock;
+                        SetVisibility(panel_line3, Visibility.Visible);
+                        TextBlock lb_line3 = FindElement(page, u4MslRmZwVf1ZxQkqsr(666)) as TextBlock;
                         if (lb_line3 != null)
                         {
-                            OQ8KAsNVk00y6xKFQYb(lb_line3, Lj1tugNjH3KYasHDBi7(u));
+                            SetText(lb_line3, Lj1tugNjH3KYasHDBi7(u));
                             if (mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)) > 0)
                                 db7KTSNJD9e73X8u9Y4(lb_line3, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                         }
@@ -274,18 +274,18 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             }
             if (showRoomInfo && NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4234), u4MslRmZwVf1ZxQkqsr(1080)))
             {
-                WrapPanel panel_room = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4290)) as WrapPanel;
+                WrapPanel panel_room = FindElement(page, u4MslRmZwVf1ZxQkqsr(4290)) as WrapPanel;
                 if (panel_room != null)
                 {
-                    TKg1f8NC35crOmNqXGb(panel_room, Visibility.Visible);
-                    TextBlock lb_room = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4324)) as TextBlock;
+                    SetVisibility(panel_room, Visibility.Visible);
+                    TextBlock lb_room = FindElement(page, u4MslRmZwVf1ZxQkqsr(4324)) as TextBlock;
                     if (lb_room != null)
                     {
-                        OQ8KAsNVk00y6xKFQYb(lb_room, JVD41WN76loSc7WixSP(u));
+                        SetText(lb_room, JVD41WN76loSc7WixSP(u));
                         if (mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)) > 0)
                         {
                             db7KTSNJD9e73X8u9Y4(lb_room, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
-                            TextBlock lb_room_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(19628)) as TextBlock;
+                            TextBlock lb_room_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(19628)) as TextBlock;
                             if (lb_room_title != null)
                                 db7KTSNJD9e73X8u9Y4(lb_room_title, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                         }
@@ -294,12 +294,12 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     {
                         // If the room text block is missing from the template, the whole panel is
                         // collapsed again so an empty row is not printed.
-                        TKg1f8NC35crOmNqXGb(panel_room, Visibility.Collapsed);
+                        SetVisibility(panel_room, Visibility.Collapsed);
                     }
                 }
             }
 
-            WrapPanel panel_line4 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4360)) as WrapPanel;
+            WrapPanel panel_line4 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4360)) as WrapPanel;
             if (panel_line4 != null)
             {
                 bool showLine4 = NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4390), u4MslRmZwVf1ZxQkqsr(1080));
@@ -307,41 +307,41 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 // off, it keeps whatever visibility the template gives it.
                 if (!nwPgLMmEP8sYiVP8wax(y0Wgi8NkvhSFecrYUqc(u)) && showLine4)
                 {
-                    TKg1f8NC35crOmNqXGb(panel_line4, Visibility.Visible);
-                    TextBlock lb_line4 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4442)) as TextBlock;
+                    SetVisibility(panel_line4, Visibility.Visible);
+                    TextBlock lb_line4 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4442)) as TextBlock;
                     if (lb_line4 != null)
                     {
-                        OQ8KAsNVk00y6xKFQYb(lb_line4, y0Wgi8NkvhSFecrYUqc(u));
-                        TextBlock lb_line4_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(19674)) as TextBlock;
+                        SetText(lb_line4, y0Wgi8NkvhSFecrYUqc(u));
+                        TextBlock lb_line4_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(19674)) as TextBlock;
                         if (lb_line4_title != null && mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)) > 0)
                             db7KTSNJD9e73X8u9Y4(lb_line4_title, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                     }
                 }
             }
 
-            WrapPanel panel_line5 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4474)) as WrapPanel;
+            WrapPanel panel_line5 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4474)) as WrapPanel;
             if (panel_line5 != null)
             {
                 // The value is always filled in. Visibility is applied afterwards, so turning the
                 // setting off hides an already-populated row.
                 bool showLine5 = NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4504), u4MslRmZwVf1ZxQkqsr(1080));
-                TextBlock lb_line5 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4548)) as TextBlock;
+                TextBlock lb_line5 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4548)) as TextBlock;
                 if (lb_line5 != null)
                 {
-                    OQ8KAsNVk00y6xKFQYb(lb_line5, wXs4kpNfKaHddLOH5u4(u));
+                    SetText(lb_line5, wXs4kpNfKaHddLOH5u4(u));
                     if (mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)) > 0)
                     {
                         db7KTSNJD9e73X8u9Y4(lb_line5, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
-                        TextBlock lb_line5_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(19716)) as TextBlock;
+                        TextBlock lb_line5_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(19716)) as TextBlock;
                         if (lb_line5_title != null)
                             db7KTSNJD9e73X8u9Y4(lb_line5_title, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                     }
                 }
                 if (!showLine5)
-                    TKg1f8NC35crOmNqXGb(panel_line5, Visibility.Collapsed);
+                    SetVisibility(panel_line5, Visibility.Collapsed);
             }
 
-            TextBlock lb_bill_no = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(570)) as TextBlock;
+            TextBlock lb_bill_no = FindElement(page, u4MslRmZwVf1ZxQkqsr(570)) as TextBlock;
             if (lb_bill_no != null)
             {
                 // The bill number, footers and checkout remark size from the DDyf4mNxnm658YXOmDW
@@ -350,105 +350,105 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 if (mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)) > 0)
                 {
                     db7KTSNJD9e73X8u9Y4(lb_bill_no, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
-                    TextBlock lb_bill_no_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(14966)) as TextBlock;
+                    TextBlock lb_bill_no_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(14966)) as TextBlock;
                     if (lb_bill_no_title != null)
                         db7KTSNJD9e73X8u9Y4(lb_bill_no_title, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
                 }
-                OQ8KAsNVk00y6xKFQYb(lb_bill_no, pw8hsjNRG7LydG8UDM4(u));
+                SetText(lb_bill_no, pw8hsjNRG7LydG8UDM4(u));
             }
 
-            TextBlock lb_info1 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(1676)) as TextBlock;
+            TextBlock lb_info1 = FindElement(page, u4MslRmZwVf1ZxQkqsr(1676)) as TextBlock;
             if (lb_info1 != null)
             {
                 // When the setting is off, both the value and its caption are collapsed. The
                 // caption is only looked up inside the font-size branch, so with a size of 0 or
                 // less it stays visible.
                 bool showInfo1 = NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(19758), u4MslRmZwVf1ZxQkqsr(1080));
-                OQ8KAsNVk00y6xKFQYb(lb_info1, GgxU59N2eL64lQZSD8S(u));
+                SetText(lb_info1, GgxU59N2eL64lQZSD8S(u));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                 {
                     db7KTSNJD9e73X8u9Y4(lb_info1, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                    TextBlock lb_info1_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(15062)) as TextBlock;
+                    TextBlock lb_info1_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(15062)) as TextBlock;
                     if (lb_info1_title != null)
                     {
                         db7KTSNJD9e73X8u9Y4(lb_info1_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                         if (!showInfo1)
-                            TKg1f8NC35crOmNqXGb(lb_info1_title, Visibility.Collapsed);
+                            SetVisibility(lb_info1_title, Visibility.Collapsed);
                     }
                 }
                 if (!showInfo1)
-                    TKg1f8NC35crOmNqXGb(lb_info1, Visibility.Collapsed);
+                    SetVisibility(lb_info1, Visibility.Collapsed);
             }
 
-            TextBlock lb_info2 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4632)) as TextBlock;
+            TextBlock lb_info2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4632)) as TextBlock;
             if (lb_info2 != null)
             {
                 bool showInfo2 = NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(19810), u4MslRmZwVf1ZxQkqsr(1080));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                 {
                     db7KTSNJD9e73X8u9Y4(lb_info2, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                    TextBlock lb_info2_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(19860)) as TextBlock;
+                    TextBlock lb_info2_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(19860)) as TextBlock;
                     if (lb_info2_title != null)
                     {
                         db7KTSNJD9e73X8u9Y4(lb_info2_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                         // This has the same caption caveat as info 1: with no positive font size
                         // the caption is not collapsed.
                         if (!showInfo2)
-                            TKg1f8NC35crOmNqXGb(lb_info2_title, Visibility.Collapsed);
+                            SetVisibility(lb_info2_title, Visibility.Collapsed);
                     }
                 }
-                OQ8KAsNVk00y6xKFQYb(lb_info2, KlQaCGNI5qEXDXAYFyS(u));
+                SetText(lb_info2, KlQaCGNI5qEXDXAYFyS(u));
                 if (!showInfo2)
-                    TKg1f8NC35crOmNqXGb(lb_info2, Visibility.Collapsed);
+                    SetVisibility(lb_info2, Visibility.Collapsed);
             }
 
-            TextBlock lb_create_time = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(19894)) as TextBlock;
+            TextBlock lb_create_time = FindElement(page, u4MslRmZwVf1ZxQkqsr(19894)) as TextBlock;
             if (lb_create_time != null)
             {
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                 {
                     db7KTSNJD9e73X8u9Y4(lb_create_time, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                    TextBlock lb_create_time_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(19918)) as TextBlock;
+                    TextBlock lb_create_time_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(19918)) as TextBlock;
                     if (lb_create_time_title != null)
                         db7KTSNJD9e73X8u9Y4(lb_create_time_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
                 // The creation time comes from the checkout record and uses the same format key as
                 // the print time below.
                 if (gL2KQImMqhLrIY6stUy(u) != null)
-                    OQ8KAsNVk00y6xKFQYb(lb_create_time, ((bill_checkout_info)gL2KQImMqhLrIY6stUy(u)).t_create_time.Value.ToString((string)u4MslRmZwVf1ZxQkqsr(1718)));
+                    SetText(lb_create_time, ((bill_checkout_info)gL2KQImMqhLrIY6stUy(u)).t_create_time.Value.ToString((string)u4MslRmZwVf1ZxQkqsr(1718)));
             }
 
-            TextBlock lb_print_time = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(1700)) as TextBlock;
+            TextBlock lb_print_time = FindElement(page, u4MslRmZwVf1ZxQkqsr(1700)) as TextBlock;
             if (lb_print_time != null)
             {
                 // The print time is taken when the page is built, not when the document is sent to
                 // the printer.
-                OQ8KAsNVk00y6xKFQYb(lb_print_time, QTQoJDNm1Bo9tbqu2g3().ToString((string)u4MslRmZwVf1ZxQkqsr(1718)));
+                SetText(lb_print_time, QTQoJDNm1Bo9tbqu2g3().ToString((string)u4MslRmZwVf1ZxQkqsr(1718)));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                 {
                     db7KTSNJD9e73X8u9Y4(lb_print_time, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                    TextBlock lb_print_time_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(19952)) as TextBlock;
+                    TextBlock lb_print_time_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(19952)) as TextBlock;
                     if (lb_print_time_title != null)
                         db7KTSNJD9e73X8u9Y4(lb_print_time_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
             }
 
-            TextBlock lb_info3 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(732)) as TextBlock;
+            TextBlock lb_info3 = FindElement(page, u4MslRmZwVf1ZxQkqsr(732)) as TextBlock;
             if (lb_info3 != null)
             {
-                OQ8KAsNVk00y6xKFQYb(lb_info3, NpZ6iTNNAKDnCe4oIes(u));
+                SetText(lb_info3, NpZ6iTNNAKDnCe4oIes(u));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                 {
                     db7KTSNJD9e73X8u9Y4(lb_info3, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                    TextBlock lb_info3_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(15236)) as TextBlock;
+                    TextBlock lb_info3_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(15236)) as TextBlock;
                     if (lb_info3_title != null)
                         db7KTSNJD9e73X8u9Y4(lb_info3_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
             }
 
             // Amounts
-            WrapPanel panel_amount1 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4712)) as WrapPanel;
-            TextBlock lb_amount1 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4738)) as TextBlock;
+            WrapPanel panel_amount1 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4712)) as WrapPanel;
+            TextBlock lb_amount1 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4738)) as TextBlock;
             // The amount rows need both the value block and its panel in the template. If either
             // is missing, the row is neither filled nor collapsed.
             if (lb_amount1 != null && panel_amount1 != null)
@@ -457,97 +457,97 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 {
                     // All amounts use the same numeric format key 894, so a change to that format
                     // affects every money field on the receipt.
-                    OQ8KAsNVk00y6xKFQYb(lb_amount1, fx4owONicwB9ylMSrkQ(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                    SetText(lb_amount1, fx4owONicwB9ylMSrkQ(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                     {
                         db7KTSNJD9e73X8u9Y4(lb_amount1, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                        TextBlock lb_amount1_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(19990)) as TextBlock;
+                        TextBlock lb_amount1_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(19990)) as TextBlock;
                         if (lb_amount1_title != null)
                             db7KTSNJD9e73X8u9Y4(lb_amount1_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     }
                 }
                 else
                 {
-                    TKg1f8NC35crOmNqXGb(panel_amount1, Visibility.Collapsed);
+                    SetVisibility(panel_amount1, Visibility.Collapsed);
                 }
             }
 
-            TextBlock lb_amount2 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4820)) as TextBlock;
-            WrapPanel panel_amount2 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4848)) as WrapPanel;
+            TextBlock lb_amount2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4820)) as TextBlock;
+            WrapPanel panel_amount2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4848)) as WrapPanel;
             if (lb_amount2 != null && panel_amount2 != null)
             {
                 if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4874), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    OQ8KAsNVk00y6xKFQYb(lb_amount2, RWBv8ZNl67J5LYfe9yw(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                    SetText(lb_amount2, RWBv8ZNl67J5LYfe9yw(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                     {
                         db7KTSNJD9e73X8u9Y4(lb_amount2, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                        TextBlock lb_amount2_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20028)) as TextBlock;
+                        TextBlock lb_amount2_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20028)) as TextBlock;
                         if (lb_amount2_title != null)
                             db7KTSNJD9e73X8u9Y4(lb_amount2_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     }
                 }
                 else
                 {
-                    TKg1f8NC35crOmNqXGb(panel_amount2, Visibility.Collapsed);
+                    SetVisibility(panel_amount2, Visibility.Collapsed);
                 }
             }
 
-            TextBlock lb_amount3 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4926)) as TextBlock;
-            WrapPanel panel_amount3 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(4952)) as WrapPanel;
+            TextBlock lb_amount3 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4926)) as TextBlock;
+            WrapPanel panel_amount3 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4952)) as WrapPanel;
             if (lb_amount3 != null && panel_amount3 != null)
             {
                 if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4976), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    OQ8KAsNVk00y6xKFQYb(lb_amount3, hAbWcMNvwbiGKmGJf58(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                    SetText(lb_amount3, hAbWcMNvwbiGKmGJf58(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                     {
                         db7KTSNJD9e73X8u9Y4(lb_amount3, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                        TextBlock lb_amount3_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20066)) as TextBlock;
+                        TextBlock lb_amount3_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20066)) as TextBlock;
                         if (lb_amount3_title != null)
                             db7KTSNJD9e73X8u9Y4(lb_amount3_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     }
                 }
                 else
                 {
-                    TKg1f8NC35crOmNqXGb(panel_amount3, Visibility.Collapsed);
+                    SetVisibility(panel_amount3, Visibility.Collapsed);
                 }
             }
 
-            TextBlock lb_amount4 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5034)) as TextBlock;
-            WrapPanel panel_amount4 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5058)) as WrapPanel;
+            TextBlock lb_amount4 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5034)) as TextBlock;
+            WrapPanel panel_amount4 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5058)) as WrapPanel;
             if (lb_amount4 != null && panel_amount4 != null)
             {
                 if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(5080), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    OQ8KAsNVk00y6xKFQYb(lb_amount4, klKuiZNhnex6axMrkkh(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                    SetText(lb_amount4, klKuiZNhnex6axMrkkh(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                     {
                         db7KTSNJD9e73X8u9Y4(lb_amount4, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                        TextBlock lb_amount4_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20102)) as TextBlock;
+                        TextBlock lb_amount4_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20102)) as TextBlock;
                         if (lb_amount4_title != null)
                             db7KTSNJD9e73X8u9Y4(lb_amount4_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     }
                 }
                 else
                 {
-                    TKg1f8NC35crOmNqXGb(panel_amount4, Visibility.Collapsed);
+                    SetVisibility(panel_amount4, Visibility.Collapsed);
                 }
             }
 
-            TextBlock lb_amount5 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5126)) as TextBlock;
-            WrapPanel panel_amount5 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5150)) as WrapPanel;
+            TextBlock lb_amount5 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5126)) as TextBlock;
+            WrapPanel panel_amount5 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5150)) as WrapPanel;
             if (lb_amount5 != null && panel_amount5 != null)
             {
                 // Amount 5 applies no font-size override, unlike the other amount rows.
                 if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(5172), u4MslRmZwVf1ZxQkqsr(1080)))
-                    OQ8KAsNVk00y6xKFQYb(lb_amount5, uh4WA5NpPMMi98JkLwZ(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                    SetText(lb_amount5, uh4WA5NpPMMi98JkLwZ(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                 else
-                    TKg1f8NC35crOmNqXGb(panel_amount5, Visibility.Collapsed);
+                    SetVisibility(panel_amount5, Visibility.Collapsed);
             }
 
-            TextBlock lb_amount6 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20136)) as TextBlock;
-            WrapPanel panel_amount6 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20168)) as WrapPanel;
+            TextBlock lb_amount6 = FindElement(page, u4MslRmZwVf1ZxQkqsr(20136)) as TextBlock;
+            WrapPanel panel_amount6 = FindElement(page, u4MslRmZwVf1ZxQkqsr(20168)) as WrapPanel;
             if (lb_amount6 != null && panel_amount6 != null)
             {
                 if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(20198), u4MslRmZwVf1ZxQkqsr(1080)))
@@ -555,43 +555,43 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                     {
                         db7KTSNJD9e73X8u9Y4(lb_amount6, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                        TextBlock lb_amount6_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20256)) as TextBlock;
+                        TextBlock lb_amount6_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20256)) as TextBlock;
                         if (lb_amount6_title != null)
                             db7KTSNJD9e73X8u9Y4(lb_amount6_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     }
                     // Here the font is set before the text. The order makes no difference to the
                     // result.
-                    OQ8KAsNVk00y6xKFQYb(lb_amount6, WIEoLANB6Kp1xV5vPFh(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                    SetText(lb_amount6, WIEoLANB6Kp1xV5vPFh(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                 }
                 else
                 {
-                    TKg1f8NC35crOmNqXGb(panel_amount6, Visibility.Collapsed);
+                    SetVisibility(panel_amount6, Visibility.Collapsed);
                 }
             }
 
-            TextBlock lb_amount7 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5218)) as TextBlock;
-            WrapPanel panel_amount7 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5244)) as WrapPanel;
+            TextBlock lb_amount7 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5218)) as TextBlock;
+            WrapPanel panel_amount7 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5244)) as WrapPanel;
             if (lb_amount7 != null && panel_amount7 != null)
             {
                 if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(5268), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    OQ8KAsNVk00y6xKFQYb(lb_amount7, J2CEpxNoO0aBIh0OwJi(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                    SetText(lb_amount7, J2CEpxNoO0aBIh0OwJi(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                     {
                         db7KTSNJD9e73X8u9Y4(lb_amount7, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                        TextBlock lb_amount7_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20298)) as TextBlock;
+                        TextBlock lb_amount7_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20298)) as TextBlock;
                         if (lb_amount7_title != null)
                             db7KTSNJD9e73X8u9Y4(lb_amount7_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     }
                 }
                 else
                 {
-                    TKg1f8NC35crOmNqXGb(panel_amount7, Visibility.Collapsed);
+                    SetVisibility(panel_amount7, Visibility.Collapsed);
                 }
             }
 
             // Payment channels and hand items
-            ListBox channel_info = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5316)) as ListBox;
+            ListBox channel_info = FindElement(page, u4MslRmZwVf1ZxQkqsr(5316)) as ListBox;
             if (channel_info != null)
             {
                 // The payment list and totals are resized only when the model size is positive and
@@ -604,70 +604,70 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 krQtV8NLodxV8HZFRiQ(channel_info, ((BillCheckPrintModel)u).BillPayMentInfoList);
             }
 
-            ListBox lb_products = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5348)) as ListBox;
+            ListBox lb_products = FindElement(page, u4MslRmZwVf1ZxQkqsr(5348)) as ListBox;
             if (lb_products != null)
                 krQtV8NLodxV8HZFRiQ(lb_products, ((BillCheckPrintModel)u).BillHandItemInfoList);
 
-            TextBlock lb_total1 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5426)) as TextBlock;
+            TextBlock lb_total1 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5426)) as TextBlock;
             if (lb_total1 != null)
             {
-                OQ8KAsNVk00y6xKFQYb(lb_total1, N8UGavNul0r9ZCYpHSq(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                SetText(lb_total1, N8UGavNul0r9ZCYpHSq(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0 && em1TIlNSjgDCup0soGC(iq5iBjNPkumSArgju8H(u), u4MslRmZwVf1ZxQkqsr(2606)))
                 {
                     db7KTSNJD9e73X8u9Y4(lb_total1, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                    TextBlock lb_total1_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5380)) as TextBlock;
+                    TextBlock lb_total1_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(5380)) as TextBlock;
                     if (lb_total1_title != null)
                         db7KTSNJD9e73X8u9Y4(lb_total1_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
             }
 
-            TextBlock lb_total2 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5518)) as TextBlock;
+            TextBlock lb_total2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5518)) as TextBlock;
             if (lb_total2 != null)
             {
-                OQ8KAsNVk00y6xKFQYb(lb_total2, VV0yjgNFnaO5XJPtEfn(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                SetText(lb_total2, VV0yjgNFnaO5XJPtEfn(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0 && em1TIlNSjgDCup0soGC(iq5iBjNPkumSArgju8H(u), u4MslRmZwVf1ZxQkqsr(2606)))
                 {
                     db7KTSNJD9e73X8u9Y4(lb_total2, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                    TextBlock lb_total2_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5474)) as TextBlock;
+                    TextBlock lb_total2_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(5474)) as TextBlock;
                     if (lb_total2_title != null)
                         db7KTSNJD9e73X8u9Y4(lb_total2_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
             }
 
-            TextBlock lb_total3 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5452)) as TextBlock;
+            TextBlock lb_total3 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5452)) as TextBlock;
             if (lb_total3 != null)
             {
-                OQ8KAsNVk00y6xKFQYb(lb_total3, N9lTjnN8FODkyG06qZN(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                SetText(lb_total3, N9lTjnN8FODkyG06qZN(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0 && em1TIlNSjgDCup0soGC(iq5iBjNPkumSArgju8H(u), u4MslRmZwVf1ZxQkqsr(2606)))
                 {
                     db7KTSNJD9e73X8u9Y4(lb_total3, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                    TextBlock lb_total3_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20334)) as TextBlock;
+                    TextBlock lb_total3_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20334)) as TextBlock;
                     if (lb_total3_title != null)
                         db7KTSNJD9e73X8u9Y4(lb_total3_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
             }
 
-            TextBlock lb_total4 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(7112)) as TextBlock;
+            TextBlock lb_total4 = FindElement(page, u4MslRmZwVf1ZxQkqsr(7112)) as TextBlock;
             if (lb_total4 != null)
             {
-                OQ8KAsNVk00y6xKFQYb(lb_total4, gkLtceNrCc3MpnietPC(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                SetText(lb_total4, gkLtceNrCc3MpnietPC(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0 && em1TIlNSjgDCup0soGC(iq5iBjNPkumSArgju8H(u), u4MslRmZwVf1ZxQkqsr(2606)))
                 {
                     db7KTSNJD9e73X8u9Y4(lb_total4, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                    TextBlock lb_total4_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20366)) as TextBlock;
+                    TextBlock lb_total4_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20366)) as TextBlock;
                     if (lb_total4_title != null)
                         db7KTSNJD9e73X8u9Y4(lb_total4_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
             }
 
-            TextBlock lb_total5 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(7134)) as TextBlock;
+            TextBlock lb_total5 = FindElement(page, u4MslRmZwVf1ZxQkqsr(7134)) as TextBlock;
             if (lb_total5 != null)
             {
-                OQ8KAsNVk00y6xKFQYb(lb_total5, FJ2ISnNUMkPurCmq2fw(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                SetText(lb_total5, FJ2ISnNUMkPurCmq2fw(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0 && em1TIlNSjgDCup0soGC(iq5iBjNPkumSArgju8H(u), u4MslRmZwVf1ZxQkqsr(2606)))
                 {
                     db7KTSNJD9e73X8u9Y4(lb_total5, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
-                    TextBlock lb_total5_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20398)) as TextBlock;
+                    TextBlock lb_total5_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20398)) as TextBlock;
                     if (lb_total5_title != null)
                         db7KTSNJD9e73X8u9Y4(lb_total5_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
@@ -676,20 +676,20 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             // Member information
             if (OCwJfDNdjskM29GFKY9(u) == null)
             {
-                Grid grid_member = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5612)) as Grid;
+                Grid grid_member = FindElement(page, u4MslRmZwVf1ZxQkqsr(5612)) as Grid;
                 if (grid_member != null)
-                    TKg1f8NC35crOmNqXGb(grid_member, Visibility.Collapsed);
+                    SetVisibility(grid_member, Visibility.Collapsed);
             }
             else
             {
-                TextBlock lb_member1 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5630)) as TextBlock;
+                TextBlock lb_member1 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5630)) as TextBlock;
                 if (lb_member1 != null)
                 {
-                    OQ8KAsNVk00y6xKFQYb(lb_member1, gCv3ZkNZUKAFkdD4IwP(OCwJfDNdjskM29GFKY9(u)));
+                    SetText(lb_member1, gCv3ZkNZUKAFkdD4IwP(OCwJfDNdjskM29GFKY9(u)));
                     if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                     {
                         db7KTSNJD9e73X8u9Y4(lb_member1, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
-                        TextBlock lb_member1_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20434)) as TextBlock;
+                        TextBlock lb_member1_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20434)) as TextBlock;
                         if (lb_member1_title != null)
                             db7KTSNJD9e73X8u9Y4(lb_member1_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                     }
@@ -699,20 +699,20 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 // NMa9lSmHUn2Loh6BemV. When a row is off, its panel is collapsed.
                 if (!FLgjmsNgNP0WiPXHMYC(u4MslRmZwVf1ZxQkqsr(5654), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    WrapPanel panel_member2 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5696)) as WrapPanel;
+                    WrapPanel panel_member2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5696)) as WrapPanel;
                     if (panel_member2 != null)
-                        TKg1f8NC35crOmNqXGb(panel_member2, Visibility.Collapsed);
+                        SetVisibility(panel_member2, Visibility.Collapsed);
                 }
                 else
                 {
-                    TextBlock lb_member2 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5714)) as TextBlock;
+                    TextBlock lb_member2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5714)) as TextBlock;
                     if (lb_member2 != null)
                     {
-                        OQ8KAsNVk00y6xKFQYb(lb_member2, W8Cgt8NEdjiD9LDlQcy(OCwJfDNdjskM29GFKY9(u)));
+                        SetText(lb_member2, W8Cgt8NEdjiD9LDlQcy(OCwJfDNdjskM29GFKY9(u)));
                         if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                         {
                             db7KTSNJD9e73X8u9Y4(lb_member2, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
-                            TextBlock lb_member2_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20468)) as TextBlock;
+                            TextBlock lb_member2_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20468)) as TextBlock;
                             if (lb_member2_title != null)
                                 db7KTSNJD9e73X8u9Y4(lb_member2_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                         }
@@ -721,20 +721,20 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
 
                 if (!FLgjmsNgNP0WiPXHMYC(u4MslRmZwVf1ZxQkqsr(5734), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    WrapPanel panel_member3 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5784)) as WrapPanel;
+                    WrapPanel panel_member3 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5784)) as WrapPanel;
                     if (panel_member3 != null)
-                        TKg1f8NC35crOmNqXGb(panel_member3, Visibility.Collapsed);
+                        SetVisibility(panel_member3, Visibility.Collapsed);
                 }
                 else
                 {
-                    TextBlock lb_member3 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5812)) as TextBlock;
+                    TextBlock lb_member3 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5812)) as TextBlock;
                     if (lb_member3 != null)
                     {
-                        OQ8KAsNVk00y6xKFQYb(lb_member3, GjIQ5nN3D8jMZrBJ3CS(OCwJfDNdjskM29GFKY9(u)));
+                        SetText(lb_member3, GjIQ5nN3D8jMZrBJ3CS(OCwJfDNdjskM29GFKY9(u)));
                         if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                         {
                             db7KTSNJD9e73X8u9Y4(lb_member3, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
-                            TextBlock lb_member3_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20498)) as TextBlock;
+                            TextBlock lb_member3_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20498)) as TextBlock;
                             if (lb_member3_title != null)
                                 db7KTSNJD9e73X8u9Y4(lb_member3_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                         }
@@ -743,22 +743,22 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
 
                 if (!FLgjmsNgNP0WiPXHMYC(u4MslRmZwVf1ZxQkqsr(5842), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    WrapPanel panel_member4 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5892)) as WrapPanel;
+                    WrapPanel panel_member4 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5892)) as WrapPanel;
                     if (panel_member4 != null)
-                        TKg1f8NC35crOmNqXGb(panel_member4, Visibility.Collapsed);
+                        SetVisibility(panel_member4, Visibility.Collapsed);
                 }
                 else
                 {
-                    TextBlock lb_member4 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5918)) as TextBlock;
+                    TextBlock lb_member4 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5918)) as TextBlock;
                     if (lb_member4 != null)
                     {
                         // Member numeric values use the same money format key 894 as the bill
                         // amounts.
-                        OQ8KAsNVk00y6xKFQYb(lb_member4, amMqghN9Fl8EY0to4av(OCwJfDNdjskM29GFKY9(u)).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                        SetText(lb_member4, amMqghN9Fl8EY0to4av(OCwJfDNdjskM29GFKY9(u)).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                         if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                         {
                             db7KTSNJD9e73X8u9Y4(lb_member4, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
-                            TextBlock lb_member4_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20538)) as TextBlock;
+                            TextBlock lb_member4_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20538)) as TextBlock;
                             if (lb_member4_title != null)
                                 db7KTSNJD9e73X8u9Y4(lb_member4_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                         }
@@ -767,20 +767,20 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
 
                 if (!FLgjmsNgNP0WiPXHMYC(u4MslRmZwVf1ZxQkqsr(5946), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    WrapPanel panel_member5 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(5998)) as WrapPanel;
+                    WrapPanel panel_member5 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5998)) as WrapPanel;
                     if (panel_member5 != null)
-                        TKg1f8NC35crOmNqXGb(panel_member5, Visibility.Collapsed);
+                        SetVisibility(panel_member5, Visibility.Collapsed);
                 }
                 else
                 {
-                    TextBlock lb_member5 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(1822)) as TextBlock;
+                    TextBlock lb_member5 = FindElement(page, u4MslRmZwVf1ZxQkqsr(1822)) as TextBlock;
                     if (lb_member5 != null)
                     {
-                        OQ8KAsNVk00y6xKFQYb(lb_member5, QwxKZhNnvkJgUwlcF6N(OCwJfDNdjskM29GFKY9(u)).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                        SetText(lb_member5, QwxKZhNnvkJgUwlcF6N(OCwJfDNdjskM29GFKY9(u)).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                         if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                         {
                             db7KTSNJD9e73X8u9Y4(lb_member5, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
-                            TextBlock lb_member5_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20576)) as TextBlock;
+                            TextBlock lb_member5_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20576)) as TextBlock;
                             if (lb_member5_title != null)
                                 db7KTSNJD9e73X8u9Y4(lb_member5_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                         }
@@ -789,21 +789,21 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
 
                 if (!NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(7160), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    WrapPanel panel_member6 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(7212)) as WrapPanel;
+                    WrapPanel panel_member6 = FindElement(page, u4MslRmZwVf1ZxQkqsr(7212)) as WrapPanel;
                     if (panel_member6 != null)
-                        TKg1f8NC35crOmNqXGb(panel_member6, Visibility.Collapsed);
+                        SetVisibility(panel_member6, Visibility.Collapsed);
                 }
                 else
                 {
-                    TextBlock lb_member6 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(7234)) as TextBlock;
+                    TextBlock lb_member6 = FindElement(page, u4MslRmZwVf1ZxQkqsr(7234)) as TextBlock;
                     if (lb_member6 != null)
                     {
                         string memberText = (string)kxVlwmN55peyHJ69yIQ(OCwJfDNdjskM29GFKY9(u));
-                        OQ8KAsNVk00y6xKFQYb(lb_member6, memberText);
+                        SetText(lb_member6, memberText);
                         if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                         {
                             db7KTSNJD9e73X8u9Y4(lb_member6, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
-                            TextBlock lb_member6_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20616)) as TextBlock;
+                            TextBlock lb_member6_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20616)) as TextBlock;
                             if (lb_member6_title != null)
                                 db7KTSNJD9e73X8u9Y4(lb_member6_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                         }
@@ -812,36 +812,36 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
 
                 if (!NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(7258), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    WrapPanel panel_member7 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(7318)) as WrapPanel;
+                    WrapPanel panel_member7 = FindElement(page, u4MslRmZwVf1ZxQkqsr(7318)) as WrapPanel;
                     if (panel_member7 != null)
-                        TKg1f8NC35crOmNqXGb(panel_member7, Visibility.Collapsed);
+                        SetVisibility(panel_member7, Visibility.Collapsed);
                 }
                 else
                 {
                     // The caption and label of member row 7 are overwritten with fixed texts,
                     // whatever the template holds.
-                    TextBlock lb_member7_caption = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(7348)) as TextBlock;
+                    TextBlock lb_member7_caption = FindElement(page, u4MslRmZwVf1ZxQkqsr(7348)) as TextBlock;
                     if (lb_member7_caption != null)
-                        OQ8KAsNVk00y6xKFQYb(lb_member7_caption, u4MslRmZwVf1ZxQkqsr(7368));
-                    TextBlock lb_member7_label = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(7376)) as TextBlock;
+                        SetText(lb_member7_caption, u4MslRmZwVf1ZxQkqsr(7368));
+                    TextBlock lb_member7_label = FindElement(page, u4MslRmZwVf1ZxQkqsr(7376)) as TextBlock;
                     if (lb_member7_label != null)
-                        OQ8KAsNVk00y6xKFQYb(lb_member7_label, u4MslRmZwVf1ZxQkqsr(7396));
-                    TextBlock lb_member7 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(7406)) as TextBlock;
+                        SetText(lb_member7_label, u4MslRmZwVf1ZxQkqsr(7396));
+                    TextBlock lb_member7 = FindElement(page, u4MslRmZwVf1ZxQkqsr(7406)) as TextBlock;
                     if (lb_member7 != null)
                     {
                         if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                         {
                             db7KTSNJD9e73X8u9Y4(lb_member7, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
-                            TextBlock lb_member7_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(20650)) as TextBlock;
+                            TextBlock lb_member7_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20650)) as TextBlock;
                             if (lb_member7_title != null)
                                 db7KTSNJD9e73X8u9Y4(lb_member7_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                         }
                         // When the member's value matches key 7438, a fixed replacement text is
                         // printed instead of the raw value.
                         if (em1TIlNSjgDCup0soGC(jdP7vpNaVTx9lE7o0Qw(OCwJfDNdjskM29GFKY9(u)), u4MslRmZwVf1ZxQkqsr(7438)))
-                            OQ8KAsNVk00y6xKFQYb(lb_member7, u4MslRmZwVf1ZxQkqsr(7446));
+                            SetText(lb_member7, u4MslRmZwVf1ZxQkqsr(7446));
                         else
-                            OQ8KAsNVk00y6xKFQYb(lb_member7, jdP7vpNaVTx9lE7o0Qw(OCwJfDNdjskM29GFKY9(u)));
+                            SetText(lb_member7, jdP7vpNaVTx9lE7o0Qw(OCwJfDNdjskM29GFKY9(u)));
                     }
                 }
             }
@@ -851,37 +851,37 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 && ((BillCheckPrintModel)u).BillRemainTimesInfoList != null
                 && cu9OkENTxKGmshdPTAv(((BillCheckPrintModel)u).BillRemainTimesInfoList) > 0)
             {
-                Grid grid_times = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(6090)) as Grid;
+                Grid grid_times = FindElement(page, u4MslRmZwVf1ZxQkqsr(6090)) as Grid;
                 if (grid_times != null)
                 {
-                    TKg1f8NC35crOmNqXGb(grid_times, Visibility.Visible);
-                    ListBox lbtimes = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(6124)) as ListBox;
+                    SetVisibility(grid_times, Visibility.Visible);
+                    ListBox lbtimes = FindElement(page, u4MslRmZwVf1ZxQkqsr(6124)) as ListBox;
                     krQtV8NLodxV8HZFRiQ(lbtimes, ((BillCheckPrintModel)u).BillRemainTimesInfoList);
                     if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                         TrneReNK4fDvpQSay8a(lbtimes, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                 }
             }
 
-            WrapPanel panel_footer1 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(986)) as WrapPanel;
-            WrapPanel panel_footer2 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(1010)) as WrapPanel;
+            WrapPanel panel_footer1 = FindElement(page, u4MslRmZwVf1ZxQkqsr(986)) as WrapPanel;
+            WrapPanel panel_footer2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(1010)) as WrapPanel;
             if (panel_footer1 != null)
             {
                 // An empty footer text always collapses its panel. A non-empty one is shown only
                 // when the footer setting is on, and collapsed otherwise.
                 if (nwPgLMmEP8sYiVP8wax(SYLaUCNbo0j5ci2noiM(u)))
                 {
-                    TKg1f8NC35crOmNqXGb(panel_footer1, Visibility.Collapsed);
+                    SetVisibility(panel_footer1, Visibility.Collapsed);
                 }
                 else if (FLgjmsNgNP0WiPXHMYC(u4MslRmZwVf1ZxQkqsr(1114), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    TextBlock lb_footer1 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(1160)) as TextBlock;
+                    TextBlock lb_footer1 = FindElement(page, u4MslRmZwVf1ZxQkqsr(1160)) as TextBlock;
                     if (lb_footer1 != null)
                     {
-                        OQ8KAsNVk00y6xKFQYb(lb_footer1, SYLaUCNbo0j5ci2noiM(u));
+                        SetText(lb_footer1, SYLaUCNbo0j5ci2noiM(u));
                         if (mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)) > 0)
                         {
                             db7KTSNJD9e73X8u9Y4(lb_footer1, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
-                            TextBlock lb_footer1_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(15426)) as TextBlock;
+                            TextBlock lb_footer1_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(15426)) as TextBlock;
                             if (lb_footer1_title != null)
                                 db7KTSNJD9e73X8u9Y4(lb_footer1_title, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
                         }
@@ -889,25 +889,25 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 }
                 else
                 {
-                    TKg1f8NC35crOmNqXGb(panel_footer1, Visibility.Collapsed);
+                    SetVisibility(panel_footer1, Visibility.Collapsed);
                 }
             }
             if (panel_footer2 != null)
             {
                 if (nwPgLMmEP8sYiVP8wax(dyhA0HNMD176yVSmd52(u)))
                 {
-                    TKg1f8NC35crOmNqXGb(panel_footer2, Visibility.Collapsed);
+                    SetVisibility(panel_footer2, Visibility.Collapsed);
                 }
                 else if (FLgjmsNgNP0WiPXHMYC(u4MslRmZwVf1ZxQkqsr(1032), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
-                    TextBlock lb_footer2 = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(1090)) as TextBlock;
+                    TextBlock lb_footer2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(1090)) as TextBlock;
                     if (lb_footer2 != null)
                     {
-                        OQ8KAsNVk00y6xKFQYb(lb_footer2, dyhA0HNMD176yVSmd52(u));
+                        SetText(lb_footer2, dyhA0HNMD176yVSmd52(u));
                         if (mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)) > 0)
                         {
                             db7KTSNJD9e73X8u9Y4(lb_footer2, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
-                            TextBlock lb_footer2_title = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(15306)) as TextBlock;
+                            TextBlock lb_footer2_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(15306)) as TextBlock;
                             if (lb_footer2_title != null)
                                 db7KTSNJD9e73X8u9Y4(lb_footer2_title, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
                         }
@@ -915,7 +915,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 }
                 else
                 {
-                    TKg1f8NC35crOmNqXGb(panel_footer2, Visibility.Collapsed);
+                    SetVisibility(panel_footer2, Visibility.Collapsed);
                 }
             }
 
@@ -929,10 +929,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             // shows it.
             if (logoPath != null)
             {
-                Image logo_image = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(6172)) as Image;
+                Image logo_image = FindElement(page, u4MslRmZwVf1ZxQkqsr(6172)) as Image;
                 if (logo_image != null)
                 {
-                    TKg1f8NC35crOmNqXGb(logo_image, Visibility.Visible);
+                    SetVisibility(logo_image, Visibility.Visible);
                     xZc811NYc91xMavmJnF(logo_image, Mb75xsNAq08ZnT7KW2A(logoPath));
                 }
             }
@@ -966,7 +966,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                             // The gate data is requested by bill key. An empty result leaves the
                             // QR image hidden, and qrMessage is not read.
                             string qrData = QuaviNex.Core.DataServerHelper.IServer.MakeAccessGateQrData(billKey, ref qrMessage);
-                            Image qr_image = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(16090)) as Image;
+                            Image qr_image = FindElement(page, u4MslRmZwVf1ZxQkqsr(16090)) as Image;
                             if (qr_image != null && !nwPgLMmEP8sYiVP8wax(qrData))
                             {
                                 ZXing.Common.EncodingOptions qrOptions = null;
@@ -996,13 +996,13 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                                 Pg0J3IN1oxBRJKtpAr9(bd_code, qrOptions);
                                 qr_pic = bd_code.Write(qrData);
                                 xZc811NYc91xMavmJnF(qr_image, hhjssCiCKEHgpgyHNIx(qr_pic));
-                                TKg1f8NC35crOmNqXGb(qr_image, Visibility.Visible);
+                                SetVisibility(qr_image, Visibility.Visible);
 
                                 // The caption label under the code is shown only together with a
                                 // generated image.
-                                Label value_code = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(16134)) as Label;
+                                Label value_code = FindElement(page, u4MslRmZwVf1ZxQkqsr(16134)) as Label;
                                 if (value_code != null)
-                                    TKg1f8NC35crOmNqXGb(value_code, Visibility.Visible);
+                                    SetVisibility(value_code, Visibility.Visible);
                             }
                         }
                         catch (Exception e_qr)
@@ -1020,30 +1020,30 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             // Otherwise it keeps its template state.
             if (ymuLSdi6IId8dY8gHMO(u) != null)
             {
-                Grid grid_extra = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(6204)) as Grid;
+                Grid grid_extra = FindElement(page, u4MslRmZwVf1ZxQkqsr(6204)) as Grid;
                 if (grid_extra != null)
-                    TKg1f8NC35crOmNqXGb(grid_extra, Visibility.Visible);
-                TextBlock lb_extra_name = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(6220)) as TextBlock;
+                    SetVisibility(grid_extra, Visibility.Visible);
+                TextBlock lb_extra_name = FindElement(page, u4MslRmZwVf1ZxQkqsr(6220)) as TextBlock;
                 if (lb_extra_name != null)
-                    OQ8KAsNVk00y6xKFQYb(lb_extra_name, kyE0oKi0RB9LToxkfiZ(ymuLSdi6IId8dY8gHMO(u)));
-                TextBlock lb_extra_amount = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(6256)) as TextBlock;
+                    SetText(lb_extra_name, kyE0oKi0RB9LToxkfiZ(ymuLSdi6IId8dY8gHMO(u)));
+                TextBlock lb_extra_amount = FindElement(page, u4MslRmZwVf1ZxQkqsr(6256)) as TextBlock;
                 if (lb_extra_amount != null)
-                    OQ8KAsNVk00y6xKFQYb(lb_extra_amount, KPq5hXisg5scGWuQvTx(ymuLSdi6IId8dY8gHMO(u)).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
+                    SetText(lb_extra_amount, KPq5hXisg5scGWuQvTx(ymuLSdi6IId8dY8gHMO(u)).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
             }
 
             // The checkout remark is printed only when its setting is non-empty. Otherwise the
             // remark block is collapsed.
             string remarkSetting = (string)WiaC8gm4MLmYIQdXfie(u4MslRmZwVf1ZxQkqsr(3056), u4MslRmZwVf1ZxQkqsr(1080));
-            TextBlock lb_checkout_remark = hUPU5omDDdnVcXSBLQE(page, u4MslRmZwVf1ZxQkqsr(6292)) as TextBlock;
+            TextBlock lb_checkout_remark = FindElement(page, u4MslRmZwVf1ZxQkqsr(6292)) as TextBlock;
             if (lb_checkout_remark != null && !nwPgLMmEP8sYiVP8wax(remarkSetting))
             {
-                OQ8KAsNVk00y6xKFQYb(lb_checkout_remark, LC98xeitOXtYP1MA1Q5(u));
+                SetText(lb_checkout_remark, LC98xeitOXtYP1MA1Q5(u));
                 if (mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)) > 0)
                     db7KTSNJD9e73X8u9Y4(lb_checkout_remark, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
             }
             else if (lb_checkout_remark != null)
             {
-                TKg1f8NC35crOmNqXGb(lb_checkout_remark, Visibility.Collapsed);
+                SetVisibility(lb_checkout_remark, Visibility.Collapsed);
             }
 
             // The page is wrapped in a PageContent and appended last, so o grows by exactly one
