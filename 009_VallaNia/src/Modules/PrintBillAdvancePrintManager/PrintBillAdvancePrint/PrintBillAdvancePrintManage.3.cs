@@ -37,7 +37,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             // Applies the configured print thickness to the whole page before any field is filled.
             osglA66exbCpcTtPXux(fixedPage, VallaNia.Common.PublicInfoManager.GetPrintThickNess(wyMch65Bw, 0));
 
-            TextBlock titleBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(532)) as TextBlock;
+            TextBlock titleBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(532)) as TextBlock;
             if (titleBlock != null)
             {
                 // A non-empty value from printItem becomes the title. Otherwise the first company
@@ -46,22 +46,22 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                 {
                     bool showTitleSuffix = MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(3896), hiwWiO6GCcKP5qkkhvX(1080));
                     bool suffixOnOwnLine = MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(3952), hiwWiO6GCcKP5qkkhvX(1080));
-                    Brhagp0QyUDOSvebuxT(titleBlock, dYYuyp6DOgYNARlMUPX(printItem));
+                    SetText(titleBlock, dYYuyp6DOgYNARlMUPX(printItem));
                     // With both settings on, the suffix goes into its own text block and the title
                     // is left unchanged. With only the first setting on, the suffix is joined onto
                     // the title text. The second setting on its own has no effect.
                     if (showTitleSuffix && suffixOnOwnLine)
                     {
-                        TextBlock titleSuffixBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4022)) as TextBlock;
+                        TextBlock titleSuffixBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4022)) as TextBlock;
                         if (titleSuffixBlock != null)
                         {
-                            Brhagp0QyUDOSvebuxT(titleSuffixBlock, hiwWiO6GCcKP5qkkhvX(4060));
-                            mqRCw906xHf2f3WWA6I(titleSuffixBlock, Visibility.Visible);
+                            SetText(titleSuffixBlock, hiwWiO6GCcKP5qkkhvX(4060));
+                            SetVisibility(titleSuffixBlock, Visibility.Visible);
                         }
                     }
                     else if (showTitleSuffix)
                     {
-                        Brhagp0QyUDOSvebuxT(titleBlock, QgdOIr00Ni3lnwoyWSS(dYYuyp6DOgYNARlMUPX(printItem), hiwWiO6GCcKP5qkkhvX(4060)));
+                        SetText(titleBlock, QgdOIr00Ni3lnwoyWSS(dYYuyp6DOgYNARlMUPX(printItem), hiwWiO6GCcKP5qkkhvX(4060)));
                     }
                 }
                 else
@@ -69,7 +69,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                     sys_comp_info compInfo = Enumerable.FirstOrDefault<sys_comp_info>((IEnumerable<sys_comp_info>)((CompanyManager)a61dI30sup187hw6ySQ()).getGsxxLBList());
                     if (compInfo != null)
                     {
-                        Brhagp0QyUDOSvebuxT(titleBlock, rO5Be30tHMZ4Cy7sthm(compInfo));
+                        SetText(titleBlock, rO5Be30tHMZ4Cy7sthm(compInfo));
                     }
                 }
             }
@@ -78,64 +78,64 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             // after the title text set above, so this step must stay after the title branch.
             if (isHuizong)
             {
-                Brhagp0QyUDOSvebuxT(titleBlock, QgdOIr00Ni3lnwoyWSS(Q1iOpX0Oexgn2CrGB6C(titleBlock), hiwWiO6GCcKP5qkkhvX(1594)));
+                SetText(titleBlock, QgdOIr00Ni3lnwoyWSS(Q1iOpX0Oexgn2CrGB6C(titleBlock), hiwWiO6GCcKP5qkkhvX(1594)));
             }
 
             if (!YKmKHP6HHavQNu5RGcM(DNbWoA0HxbXn7jxPKEn(printItem)) && MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4070), hiwWiO6GCcKP5qkkhvX(1080)))
             {
-                WrapPanel firstInfoPanel = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(594)) as WrapPanel;
+                WrapPanel firstInfoPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(594)) as WrapPanel;
                 if (firstInfoPanel != null)
                 {
-                    mqRCw906xHf2f3WWA6I(firstInfoPanel, Visibility.Visible);
-                    TextBlock firstInfoBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(618)) as TextBlock;
+                    SetVisibility(firstInfoPanel, Visibility.Visible);
+                    TextBlock firstInfoBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(618)) as TextBlock;
                     if (firstInfoBlock != null)
                     {
-                        Brhagp0QyUDOSvebuxT(firstInfoBlock, DNbWoA0HxbXn7jxPKEn(printItem));
+                        SetText(firstInfoBlock, DNbWoA0HxbXn7jxPKEn(printItem));
                     }
                 }
             }
 
-            WrapPanel bookerPanel = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4474)) as WrapPanel;
+            WrapPanel bookerPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4474)) as WrapPanel;
             if (bookerPanel != null)
             {
                 bool showBooker = MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4504), hiwWiO6GCcKP5qkkhvX(1080));
-                TextBlock bookerBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4548)) as TextBlock;
+                TextBlock bookerBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4548)) as TextBlock;
                 if (bookerBlock != null)
                 {
-                    Brhagp0QyUDOSvebuxT(bookerBlock, BmRDGg0RqWQt4ahVJGi(printItem));
+                    SetText(bookerBlock, BmRDGg0RqWQt4ahVJGi(printItem));
                 }
                 // The booker text is filled even when the setting hides the panel. Hiding only
                 // collapses the panel and does not clear the text.
                 if (!showBooker)
                 {
-                    mqRCw906xHf2f3WWA6I(bookerPanel, Visibility.Collapsed);
+                    SetVisibility(bookerPanel, Visibility.Collapsed);
                 }
             }
 
             if (!YKmKHP6HHavQNu5RGcM(Nxhwv20wltBSaxP28jD(printItem)) && MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4118), hiwWiO6GCcKP5qkkhvX(1080)))
             {
-                WrapPanel secondInfoPanel = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(692)) as WrapPanel;
+                WrapPanel secondInfoPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(692)) as WrapPanel;
                 if (secondInfoPanel != null)
                 {
-                    mqRCw906xHf2f3WWA6I(secondInfoPanel, Visibility.Visible);
-                    TextBlock secondInfoBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(644)) as TextBlock;
+                    SetVisibility(secondInfoPanel, Visibility.Visible);
+                    TextBlock secondInfoBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(644)) as TextBlock;
                     if (secondInfoBlock != null)
                     {
-                        Brhagp0QyUDOSvebuxT(secondInfoBlock, Nxhwv20wltBSaxP28jD(printItem));
+                        SetText(secondInfoBlock, Nxhwv20wltBSaxP28jD(printItem));
                     }
                 }
             }
 
             if (!YKmKHP6HHavQNu5RGcM(MVm2Fo078y60F01bRLF(printItem)) && MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4162), hiwWiO6GCcKP5qkkhvX(1080)))
             {
-                WrapPanel thirdInfoPanel = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4210)) as WrapPanel;
+                WrapPanel thirdInfoPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4210)) as WrapPanel;
                 if (thirdInfoPanel != null)
                 {
-                    mqRCw906xHf2f3WWA6I(thirdInfoPanel, Visibility.Visible);
-                    TextBlock thirdInfoBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(666)) as TextBlock;
+                    SetVisibility(thirdInfoPanel, Visibility.Visible);
+                    TextBlock thirdInfoBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(666)) as TextBlock;
                     if (thirdInfoBlock != null)
                     {
-                        Brhagp0QyUDOSvebuxT(thirdInfoBlock, MVm2Fo078y60F01bRLF(printItem));
+                        SetText(thirdInfoBlock, MVm2Fo078y60F01bRLF(printItem));
                     }
                 }
             }
@@ -157,25 +157,25 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             }
             if (hasRoomOrHand && MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4234), hiwWiO6GCcKP5qkkhvX(1080)))
             {
-                WrapPanel roomPanel = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4290)) as WrapPanel;
+                WrapPanel roomPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4290)) as WrapPanel;
                 if (roomPanel != null)
                 {
-                    mqRCw906xHf2f3WWA6I(roomPanel, Visibility.Visible);
-                    TextBlock roomBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4324)) as TextBlock;
+                    SetVisibility(roomPanel, Visibility.Visible);
+                    TextBlock roomBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4324)) as TextBlock;
                     if (roomBlock != null)
                     {
-                        Brhagp0QyUDOSvebuxT(roomBlock, orJVQq0feOYf92LcHMU(printItem));
+                        SetText(roomBlock, orJVQq0feOYf92LcHMU(printItem));
                     }
                     else
                     {
                         // The room panel is made visible first and then collapsed again if its
                         // text block is missing, so it never shows empty.
-                        mqRCw906xHf2f3WWA6I(roomPanel, Visibility.Collapsed);
+                        SetVisibility(roomPanel, Visibility.Collapsed);
                     }
                 }
             }
 
-            WrapPanel fourthInfoPanel = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4360)) as WrapPanel;
+            WrapPanel fourthInfoPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4360)) as WrapPanel;
             if (fourthInfoPanel != null)
             {
                 bool showFourthInfo = MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4390), hiwWiO6GCcKP5qkkhvX(1080));
@@ -183,140 +183,140 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                 // setting is on. It is never collapsed explicitly here.
                 if (MFaXH40xrJYk1xBlHT7(printItem) != null && showFourthInfo)
                 {
-                    mqRCw906xHf2f3WWA6I(fourthInfoPanel, Visibility.Visible);
-                    TextBlock fourthInfoBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4442)) as TextBlock;
+                    SetVisibility(fourthInfoPanel, Visibility.Visible);
+                    TextBlock fourthInfoBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4442)) as TextBlock;
                     if (fourthInfoBlock != null)
                     {
-                        Brhagp0QyUDOSvebuxT(fourthInfoBlock, MFaXH40xrJYk1xBlHT7(printItem));
+                        SetText(fourthInfoBlock, MFaXH40xrJYk1xBlHT7(printItem));
                     }
                 }
             }
 
-            TextBlock guestBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(570)) as TextBlock;
+            TextBlock guestBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(570)) as TextBlock;
             if (guestBlock != null)
             {
-                Brhagp0QyUDOSvebuxT(guestBlock, B0b3vX02d6yjAIOY7Ll(printItem));
+                SetText(guestBlock, B0b3vX02d6yjAIOY7Ll(printItem));
             }
-            TextBlock guestDetailBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(1676)) as TextBlock;
+            TextBlock guestDetailBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(1676)) as TextBlock;
             if (guestDetailBlock != null)
             {
-                Brhagp0QyUDOSvebuxT(guestDetailBlock, L40uw80qEVBl2MpT79s(printItem));
+                SetText(guestDetailBlock, L40uw80qEVBl2MpT79s(printItem));
             }
-            TextBlock orderFirstBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4632)) as TextBlock;
+            TextBlock orderFirstBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4632)) as TextBlock;
             if (orderFirstBlock != null)
             {
                 // Both order fields fall back to an empty string when printItem has no order, so
                 // the template placeholder text is replaced in either case.
-                Brhagp0QyUDOSvebuxT(orderFirstBlock, PqMZDN0VCmZcGn78T2Q(printItem) != null ? KWJbby0I6aioBdbwGML(PqMZDN0VCmZcGn78T2Q(printItem)) : "");
+                SetText(orderFirstBlock, PqMZDN0VCmZcGn78T2Q(printItem) != null ? KWJbby0I6aioBdbwGML(PqMZDN0VCmZcGn78T2Q(printItem)) : "");
             }
-            TextBlock printDateBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(1700)) as TextBlock;
+            TextBlock printDateBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(1700)) as TextBlock;
             if (printDateBlock != null)
             {
                 // The print date comes from the current time at fill time, not from the bill.
-                Brhagp0QyUDOSvebuxT(printDateBlock, E0i8uJ0zrV3pNgMF89R().ToString((string)hiwWiO6GCcKP5qkkhvX(1718)));
+                SetText(printDateBlock, E0i8uJ0zrV3pNgMF89R().ToString((string)hiwWiO6GCcKP5qkkhvX(1718)));
             }
-            TextBlock orderSecondBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(732)) as TextBlock;
+            TextBlock orderSecondBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(732)) as TextBlock;
             if (orderSecondBlock != null)
             {
-                Brhagp0QyUDOSvebuxT(orderSecondBlock, PqMZDN0VCmZcGn78T2Q(printItem) != null ? LsN6WUsQQcYppBeRlD7(PqMZDN0VCmZcGn78T2Q(printItem)) : "");
+                SetText(orderSecondBlock, PqMZDN0VCmZcGn78T2Q(printItem) != null ? LsN6WUsQQcYppBeRlD7(PqMZDN0VCmZcGn78T2Q(printItem)) : "");
             }
 
-            StackPanel paymentPanel = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4678)) as StackPanel;
+            StackPanel paymentPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4678)) as StackPanel;
             // When the checkout is a payment made now, the whole amount block is collapsed and
             // none of the six amount rows below are filled.
             if (((BillCheckPrintModel)printItem).CheckoutTypeNowPayment)
             {
-                mqRCw906xHf2f3WWA6I(paymentPanel, Visibility.Collapsed);
+                SetVisibility(paymentPanel, Visibility.Collapsed);
             }
             else
             {
-                WrapPanel amountPanel1 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4712)) as WrapPanel;
-                TextBlock amountBlock1 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4738)) as TextBlock;
+                WrapPanel amountPanel1 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4712)) as WrapPanel;
+                TextBlock amountBlock1 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4738)) as TextBlock;
                 if (amountBlock1 != null && amountPanel1 != null)
                 {
                     if (MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4766), hiwWiO6GCcKP5qkkhvX(1080)))
                     {
-                        Brhagp0QyUDOSvebuxT(amountBlock1, j20puN0iZ66XWbPQKrw(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
+                        SetText(amountBlock1, j20puN0iZ66XWbPQKrw(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                     }
                     else
                     {
-                        mqRCw906xHf2f3WWA6I(amountPanel1, Visibility.Collapsed);
+                        SetVisibility(amountPanel1, Visibility.Collapsed);
                     }
                 }
 
-                TextBlock amountBlock2 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4820)) as TextBlock;
-                WrapPanel amountPanel2 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4848)) as WrapPanel;
+                TextBlock amountBlock2 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4820)) as TextBlock;
+                WrapPanel amountPanel2 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4848)) as WrapPanel;
                 if (amountBlock2 != null && amountPanel2 != null)
                 {
                     if (MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4874), hiwWiO6GCcKP5qkkhvX(1080)))
                     {
-                        Brhagp0QyUDOSvebuxT(amountBlock2, eIXd310lnEC2TNtYmPC(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
+                        SetText(amountBlock2, eIXd310lnEC2TNtYmPC(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                     }
                     else
                     {
-                        mqRCw906xHf2f3WWA6I(amountPanel2, Visibility.Collapsed);
+                        SetVisibility(amountPanel2, Visibility.Collapsed);
                     }
                 }
 
-                TextBlock amountBlock3 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4926)) as TextBlock;
-                WrapPanel amountPanel3 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(4952)) as WrapPanel;
+                TextBlock amountBlock3 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4926)) as TextBlock;
+                WrapPanel amountPanel3 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4952)) as WrapPanel;
                 if (amountBlock3 != null && amountPanel3 != null)
                 {
                     if (MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4976), hiwWiO6GCcKP5qkkhvX(1080)))
                     {
-                        Brhagp0QyUDOSvebuxT(amountBlock3, eV3wZN0vjnOH8iWR2XL(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
+                        SetText(amountBlock3, eV3wZN0vjnOH8iWR2XL(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                     }
                     else
                     {
-                        mqRCw906xHf2f3WWA6I(amountPanel3, Visibility.Collapsed);
+                        SetVisibility(amountPanel3, Visibility.Collapsed);
                     }
                 }
 
-                TextBlock amountBlock4 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5034)) as TextBlock;
-                WrapPanel amountPanel4 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5058)) as WrapPanel;
+                TextBlock amountBlock4 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5034)) as TextBlock;
+                WrapPanel amountPanel4 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5058)) as WrapPanel;
                 if (amountBlock4 != null && amountPanel4 != null)
                 {
                     if (MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(5080), hiwWiO6GCcKP5qkkhvX(1080)))
                     {
-                        Brhagp0QyUDOSvebuxT(amountBlock4, P1muGqsVKjvE15O9k6Z(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
+                        SetText(amountBlock4, P1muGqsVKjvE15O9k6Z(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                     }
                     else
                     {
-                        mqRCw906xHf2f3WWA6I(amountPanel4, Visibility.Collapsed);
+                        SetVisibility(amountPanel4, Visibility.Collapsed);
                     }
                 }
 
-                TextBlock amountBlock5 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5126)) as TextBlock;
-                WrapPanel amountPanel5 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5150)) as WrapPanel;
+                TextBlock amountBlock5 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5126)) as TextBlock;
+                WrapPanel amountPanel5 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5150)) as WrapPanel;
                 if (amountBlock5 != null && amountPanel5 != null)
                 {
                     if (MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(5172), hiwWiO6GCcKP5qkkhvX(1080)))
                     {
-                        Brhagp0QyUDOSvebuxT(amountBlock5, a7BU4N0Bjt9vnbKXXoa(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
+                        SetText(amountBlock5, a7BU4N0Bjt9vnbKXXoa(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                     }
                     else
                     {
-                        mqRCw906xHf2f3WWA6I(amountPanel5, Visibility.Collapsed);
+                        SetVisibility(amountPanel5, Visibility.Collapsed);
                     }
                 }
 
-                TextBlock amountBlock6 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5218)) as TextBlock;
-                WrapPanel amountPanel6 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5244)) as WrapPanel;
+                TextBlock amountBlock6 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5218)) as TextBlock;
+                WrapPanel amountPanel6 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5244)) as WrapPanel;
                 if (amountBlock6 != null && amountPanel6 != null)
                 {
                     if (MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(5268), hiwWiO6GCcKP5qkkhvX(1080)))
                     {
-                        Brhagp0QyUDOSvebuxT(amountBlock6, PZRiUf0oOMwl9ZbSZNV(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
+                        SetText(amountBlock6, PZRiUf0oOMwl9ZbSZNV(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                     }
                     else
                     {
-                        mqRCw906xHf2f3WWA6I(amountPanel6, Visibility.Collapsed);
+                        SetVisibility(amountPanel6, Visibility.Collapsed);
                     }
                 }
             }
 
-            Grid packageGrid = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(6708)) as Grid;
-            ListBox packageList = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(6742)) as ListBox;
+            Grid packageGrid = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6708)) as Grid;
+            ListBox packageList = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6742)) as ListBox;
             // An empty or null list collapses the whole grid, heading included. A list with items
             // is assigned to the ListBox as its items, so the template supplies the row layout.
             // The goods and serve blocks below follow the same rule.
@@ -324,7 +324,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             {
                 if (packageGrid != null)
                 {
-                    mqRCw906xHf2f3WWA6I(packageGrid, Visibility.Collapsed);
+                    SetVisibility(packageGrid, Visibility.Collapsed);
                 }
             }
             else if (packageList != null)
@@ -332,13 +332,13 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                 QiJdya0PDYaeq67pIFQ(packageList, ((BillCheckPrintModel)printItem).BillPackageInfoList);
             }
 
-            Grid goodsGrid = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(6784)) as Grid;
-            ListBox goodsList = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(1760)) as ListBox;
+            Grid goodsGrid = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6784)) as Grid;
+            ListBox goodsList = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(1760)) as ListBox;
             if (((BillCheckPrintModel)printItem).BillGoodsInfoList == null || cwDdILsC9HKn1WdFTkm(((BillCheckPrintModel)printItem).BillGoodsInfoList) == 0)
             {
                 if (goodsGrid != null)
                 {
-                    mqRCw906xHf2f3WWA6I(goodsGrid, Visibility.Collapsed);
+                    SetVisibility(goodsGrid, Visibility.Collapsed);
                 }
             }
             else if (goodsList != null)
@@ -346,13 +346,13 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                 QiJdya0PDYaeq67pIFQ(goodsList, ((BillCheckPrintModel)printItem).BillGoodsInfoList);
             }
 
-            Grid servesGrid = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(6814)) as Grid;
-            ListBox servesList = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(6846)) as ListBox;
+            Grid servesGrid = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6814)) as Grid;
+            ListBox servesList = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6846)) as ListBox;
             if (((BillCheckPrintModel)printItem).BillServesInfoList == null || cwDdILsC9HKn1WdFTkm(((BillCheckPrintModel)printItem).BillServesInfoList) == 0)
             {
                 if (servesGrid != null)
                 {
-                    mqRCw906xHf2f3WWA6I(servesGrid, Visibility.Collapsed);
+                    SetVisibility(servesGrid, Visibility.Collapsed);
                 }
             }
             else if (servesList != null)
@@ -360,15 +360,15 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                 QiJdya0PDYaeq67pIFQ(servesList, ((BillCheckPrintModel)printItem).BillServesInfoList);
             }
 
-            TextBlock totalBlock1 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(6884)) as TextBlock;
+            TextBlock totalBlock1 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6884)) as TextBlock;
             if (totalBlock1 != null)
             {
-                Brhagp0QyUDOSvebuxT(totalBlock1, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(6916), QPxBIMs6Dyq3ZpkpXQ5(printItem).ToString()));
+                SetText(totalBlock1, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(6916), QPxBIMs6Dyq3ZpkpXQ5(printItem).ToString()));
             }
-            TextBlock totalBlock2 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(6926)) as TextBlock;
+            TextBlock totalBlock2 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6926)) as TextBlock;
             if (totalBlock2 != null)
             {
-                Brhagp0QyUDOSvebuxT(totalBlock2, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(5416), A9B5wHs08rBlpDeC793(printItem).ToString()));
+                SetText(totalBlock2, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(5416), A9B5wHs08rBlpDeC793(printItem).ToString()));
             }
 
             // The block is hidden, not collapsed, only when the first setting is off and the
@@ -378,83 +378,83 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             string settingValue = (string)nd4B3q0bXq90x36F0ZO(hiwWiO6GCcKP5qkkhvX(2488), hiwWiO6GCcKP5qkkhvX(1080));
             if (!hideSettingOff && m8MpNisspoMWKHEheGH(settingValue, hiwWiO6GCcKP5qkkhvX(2606)))
             {
-                TextBlock hiddenBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(6956)) as TextBlock;
+                TextBlock hiddenBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6956)) as TextBlock;
                 if (hiddenBlock != null)
                 {
-                    mqRCw906xHf2f3WWA6I(hiddenBlock, Visibility.Hidden);
+                    SetVisibility(hiddenBlock, Visibility.Hidden);
                 }
             }
 
-            TextBlock totalBlock3 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(6976)) as TextBlock;
+            TextBlock totalBlock3 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6976)) as TextBlock;
             if (totalBlock3 != null)
             {
-                Brhagp0QyUDOSvebuxT(totalBlock3, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(6916), tFVNFjst8kdUvFCXCG7(printItem).ToString()));
+                SetText(totalBlock3, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(6916), tFVNFjst8kdUvFCXCG7(printItem).ToString()));
             }
-            TextBlock totalBlock4 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(7010)) as TextBlock;
+            TextBlock totalBlock4 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7010)) as TextBlock;
             if (totalBlock4 != null)
             {
-                Brhagp0QyUDOSvebuxT(totalBlock4, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(5416), KCXki7sOPhTplbYVQYR(printItem).ToString()));
+                SetText(totalBlock4, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(5416), KCXki7sOPhTplbYVQYR(printItem).ToString()));
             }
-            TextBlock totalBlock5 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(7042)) as TextBlock;
+            TextBlock totalBlock5 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7042)) as TextBlock;
             if (totalBlock5 != null)
             {
-                Brhagp0QyUDOSvebuxT(totalBlock5, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(6916), MKkp7NscWhMX9m2aqHj(printItem).ToString()));
+                SetText(totalBlock5, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(6916), MKkp7NscWhMX9m2aqHj(printItem).ToString()));
             }
-            TextBlock totalBlock6 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(7078)) as TextBlock;
+            TextBlock totalBlock6 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7078)) as TextBlock;
             if (totalBlock6 != null)
             {
-                Brhagp0QyUDOSvebuxT(totalBlock6, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(5416), AJiAG5sJ9iIWswdwLBR(printItem).ToString()));
+                SetText(totalBlock6, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(5416), AJiAG5sJ9iIWswdwLBR(printItem).ToString()));
             }
-            TextBlock prefixBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5380)) as TextBlock;
+            TextBlock prefixBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5380)) as TextBlock;
             if (prefixBlock != null)
             {
-                Brhagp0QyUDOSvebuxT(prefixBlock, hiwWiO6GCcKP5qkkhvX(5416));
+                SetText(prefixBlock, hiwWiO6GCcKP5qkkhvX(5416));
             }
-            TextBlock valueBlock1 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5426)) as TextBlock;
+            TextBlock valueBlock1 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5426)) as TextBlock;
             if (valueBlock1 != null)
             {
-                Brhagp0QyUDOSvebuxT(valueBlock1, Cixdfi0rhVjbdLoLP1J(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
+                SetText(valueBlock1, Cixdfi0rhVjbdLoLP1J(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
             }
-            TextBlock valueBlock2 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5452)) as TextBlock;
+            TextBlock valueBlock2 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5452)) as TextBlock;
             if (valueBlock2 != null)
             {
                 // The text is set twice. The first value is overwritten straight away by the
                 // formatted amount, so only the second call decides what is shown.
-                Brhagp0QyUDOSvebuxT(valueBlock2, hiwWiO6GCcKP5qkkhvX(894));
-                Brhagp0QyUDOSvebuxT(valueBlock2, ekAXqS0U8nnDqvfw2LE(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
+                SetText(valueBlock2, hiwWiO6GCcKP5qkkhvX(894));
+                SetText(valueBlock2, ekAXqS0U8nnDqvfw2LE(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
             }
-            TextBlock labelBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5474)) as TextBlock;
+            TextBlock labelBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5474)) as TextBlock;
             if (labelBlock != null)
             {
-                Brhagp0QyUDOSvebuxT(labelBlock, hiwWiO6GCcKP5qkkhvX(5508));
+                SetText(labelBlock, hiwWiO6GCcKP5qkkhvX(5508));
             }
-            TextBlock valueBlock3 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5518)) as TextBlock;
+            TextBlock valueBlock3 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5518)) as TextBlock;
             if (valueBlock3 != null)
             {
-                Brhagp0QyUDOSvebuxT(valueBlock3, hiwWiO6GCcKP5qkkhvX(894));
-                Brhagp0QyUDOSvebuxT(valueBlock3, eToM2p0dKG2sciUvh27(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
+                SetText(valueBlock3, hiwWiO6GCcKP5qkkhvX(894));
+                SetText(valueBlock3, eToM2p0dKG2sciUvh27(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
             }
             // These two panels are always collapsed, whatever the settings or data, although the
             // value blocks after each of them are still filled.
-            WrapPanel hiddenPanel1 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5542)) as WrapPanel;
+            WrapPanel hiddenPanel1 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5542)) as WrapPanel;
             if (hiddenPanel1 != null)
             {
-                mqRCw906xHf2f3WWA6I(hiddenPanel1, Visibility.Collapsed);
+                SetVisibility(hiddenPanel1, Visibility.Collapsed);
             }
-            TextBlock valueBlock4 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(7112)) as TextBlock;
+            TextBlock valueBlock4 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7112)) as TextBlock;
             if (valueBlock4 != null)
             {
-                Brhagp0QyUDOSvebuxT(valueBlock4, YlRsBdswuhCm0WPEqXm(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
+                SetText(valueBlock4, YlRsBdswuhCm0WPEqXm(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
             }
-            WrapPanel hiddenPanel2 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5562)) as WrapPanel;
+            WrapPanel hiddenPanel2 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5562)) as WrapPanel;
             if (hiddenPanel2 != null)
             {
-                mqRCw906xHf2f3WWA6I(hiddenPanel2, Visibility.Collapsed);
+                SetVisibility(hiddenPanel2, Visibility.Collapsed);
             }
-            TextBlock valueBlock5 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(7134)) as TextBlock;
+            TextBlock valueBlock5 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7134)) as TextBlock;
             if (valueBlock5 != null)
             {
-                Brhagp0QyUDOSvebuxT(valueBlock5, wZsytFsjqRqKbGgQFSr(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
+                SetText(valueBlock5, wZsytFsjqRqKbGgQFSr(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
             }
 
             // With no group data the whole group grid is collapsed. Otherwise each group row is
@@ -462,162 +462,162 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             // and the last two use another, so a setting has to be stored where its reader looks.
             if (re1ugU0ZGr50VAZQd9Y(printItem) == null)
             {
-                Grid groupGrid = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5612)) as Grid;
+                Grid groupGrid = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5612)) as Grid;
                 if (groupGrid != null)
                 {
-                    mqRCw906xHf2f3WWA6I(groupGrid, Visibility.Collapsed);
+                    SetVisibility(groupGrid, Visibility.Collapsed);
                 }
             }
             else
             {
-                TextBlock groupNameBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5630)) as TextBlock;
+                TextBlock groupNameBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5630)) as TextBlock;
                 if (groupNameBlock != null)
                 {
-                    Brhagp0QyUDOSvebuxT(groupNameBlock, HhYyk004EESrRI36sBM(re1ugU0ZGr50VAZQd9Y(printItem)));
+                    SetText(groupNameBlock, HhYyk004EESrRI36sBM(re1ugU0ZGr50VAZQd9Y(printItem)));
                 }
 
                 if (!uD3APF0g5gBF4hoLrg1(hiwWiO6GCcKP5qkkhvX(5654), hiwWiO6GCcKP5qkkhvX(1080)))
                 {
-                    WrapPanel groupPanel1 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5696)) as WrapPanel;
+                    WrapPanel groupPanel1 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5696)) as WrapPanel;
                     if (groupPanel1 != null)
                     {
-                        mqRCw906xHf2f3WWA6I(groupPanel1, Visibility.Collapsed);
+                        SetVisibility(groupPanel1, Visibility.Collapsed);
                     }
                 }
                 else
                 {
-                    TextBlock groupBlock1 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5714)) as TextBlock;
+                    TextBlock groupBlock1 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5714)) as TextBlock;
                     if (groupBlock1 != null)
                     {
-                        Brhagp0QyUDOSvebuxT(groupBlock1, LdWui50EoxKsZ1vYQpU(re1ugU0ZGr50VAZQd9Y(printItem)));
+                        SetText(groupBlock1, LdWui50EoxKsZ1vYQpU(re1ugU0ZGr50VAZQd9Y(printItem)));
                     }
                 }
 
                 if (!uD3APF0g5gBF4hoLrg1(hiwWiO6GCcKP5qkkhvX(5734), hiwWiO6GCcKP5qkkhvX(1080)))
                 {
-                    WrapPanel groupPanel2 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5784)) as WrapPanel;
+                    WrapPanel groupPanel2 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5784)) as WrapPanel;
                     if (groupPanel2 != null)
                     {
-                        mqRCw906xHf2f3WWA6I(groupPanel2, Visibility.Collapsed);
+                        SetVisibility(groupPanel2, Visibility.Collapsed);
                     }
                 }
                 else
                 {
-                    TextBlock groupBlock2 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5812)) as TextBlock;
+                    TextBlock groupBlock2 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5812)) as TextBlock;
                     if (groupBlock2 != null)
                     {
-                        Brhagp0QyUDOSvebuxT(groupBlock2, Ed1GoE03i4svfirZQCW(re1ugU0ZGr50VAZQd9Y(printItem)));
+                        SetText(groupBlock2, Ed1GoE03i4svfirZQCW(re1ugU0ZGr50VAZQd9Y(printItem)));
                     }
                 }
 
                 if (!uD3APF0g5gBF4hoLrg1(hiwWiO6GCcKP5qkkhvX(5842), hiwWiO6GCcKP5qkkhvX(1080)))
                 {
-                    WrapPanel groupPanel3 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5892)) as WrapPanel;
+                    WrapPanel groupPanel3 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5892)) as WrapPanel;
                     if (groupPanel3 != null)
                     {
-                        mqRCw906xHf2f3WWA6I(groupPanel3, Visibility.Collapsed);
+                        SetVisibility(groupPanel3, Visibility.Collapsed);
                     }
                 }
                 else
                 {
-                    TextBlock groupBlock3 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5918)) as TextBlock;
+                    TextBlock groupBlock3 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5918)) as TextBlock;
                     if (groupBlock3 != null)
                     {
-                        Brhagp0QyUDOSvebuxT(groupBlock3, dfSuap09EG8k93ETY7i(re1ugU0ZGr50VAZQd9Y(printItem)).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
+                        SetText(groupBlock3, dfSuap09EG8k93ETY7i(re1ugU0ZGr50VAZQd9Y(printItem)).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                     }
                 }
 
                 if (!uD3APF0g5gBF4hoLrg1(hiwWiO6GCcKP5qkkhvX(5946), hiwWiO6GCcKP5qkkhvX(1080)))
                 {
-                    WrapPanel groupPanel4 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(5998)) as WrapPanel;
+                    WrapPanel groupPanel4 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5998)) as WrapPanel;
                     if (groupPanel4 != null)
                     {
-                        mqRCw906xHf2f3WWA6I(groupPanel4, Visibility.Collapsed);
+                        SetVisibility(groupPanel4, Visibility.Collapsed);
                     }
                 }
                 else
                 {
-                    TextBlock groupBlock4 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(1822)) as TextBlock;
+                    TextBlock groupBlock4 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(1822)) as TextBlock;
                     if (groupBlock4 != null)
                     {
-                        Brhagp0QyUDOSvebuxT(groupBlock4, RLsYiM0nYH6gUfNtAg5(re1ugU0ZGr50VAZQd9Y(printItem)).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
+                        SetText(groupBlock4, RLsYiM0nYH6gUfNtAg5(re1ugU0ZGr50VAZQd9Y(printItem)).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                     }
                 }
 
                 if (!MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(7160), hiwWiO6GCcKP5qkkhvX(1080)))
                 {
-                    WrapPanel groupPanel5 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(7212)) as WrapPanel;
+                    WrapPanel groupPanel5 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7212)) as WrapPanel;
                     if (groupPanel5 != null)
                     {
-                        mqRCw906xHf2f3WWA6I(groupPanel5, Visibility.Collapsed);
+                        SetVisibility(groupPanel5, Visibility.Collapsed);
                     }
                 }
                 else
                 {
-                    TextBlock groupBlock5 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(7234)) as TextBlock;
+                    TextBlock groupBlock5 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7234)) as TextBlock;
                     if (groupBlock5 != null)
                     {
-                        Brhagp0QyUDOSvebuxT(groupBlock5, xM4VZUs7Uhq473XpDM1(re1ugU0ZGr50VAZQd9Y(printItem)));
+                        SetText(groupBlock5, xM4VZUs7Uhq473XpDM1(re1ugU0ZGr50VAZQd9Y(printItem)));
                     }
                 }
 
                 if (!MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(7258), hiwWiO6GCcKP5qkkhvX(1080)))
                 {
-                    WrapPanel groupPanel6 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(7318)) as WrapPanel;
+                    WrapPanel groupPanel6 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7318)) as WrapPanel;
                     if (groupPanel6 != null)
                     {
-                        mqRCw906xHf2f3WWA6I(groupPanel6, Visibility.Collapsed);
+                        SetVisibility(groupPanel6, Visibility.Collapsed);
                     }
                 }
                 else
                 {
-                    TextBlock groupLabelBlock1 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(7348)) as TextBlock;
+                    TextBlock groupLabelBlock1 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7348)) as TextBlock;
                     if (groupLabelBlock1 != null)
                     {
-                        Brhagp0QyUDOSvebuxT(groupLabelBlock1, hiwWiO6GCcKP5qkkhvX(7368));
+                        SetText(groupLabelBlock1, hiwWiO6GCcKP5qkkhvX(7368));
                     }
-                    TextBlock groupLabelBlock2 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(7376)) as TextBlock;
+                    TextBlock groupLabelBlock2 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7376)) as TextBlock;
                     if (groupLabelBlock2 != null)
                     {
-                        Brhagp0QyUDOSvebuxT(groupLabelBlock2, hiwWiO6GCcKP5qkkhvX(7396));
+                        SetText(groupLabelBlock2, hiwWiO6GCcKP5qkkhvX(7396));
                     }
-                    TextBlock groupBlock6 = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(7406)) as TextBlock;
+                    TextBlock groupBlock6 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7406)) as TextBlock;
                     if (groupBlock6 != null)
                     {
                         // When the group value equals the compared string, a fixed replacement
                         // text is printed instead of the raw value.
                         if (FVvn67sfvnxnRKlopiH(j135e5skYsUq4aS0fhv(re1ugU0ZGr50VAZQd9Y(printItem)), hiwWiO6GCcKP5qkkhvX(7438)))
                         {
-                            Brhagp0QyUDOSvebuxT(groupBlock6, hiwWiO6GCcKP5qkkhvX(7446));
+                            SetText(groupBlock6, hiwWiO6GCcKP5qkkhvX(7446));
                         }
                         else
                         {
-                            Brhagp0QyUDOSvebuxT(groupBlock6, j135e5skYsUq4aS0fhv(re1ugU0ZGr50VAZQd9Y(printItem)));
+                            SetText(groupBlock6, j135e5skYsUq4aS0fhv(re1ugU0ZGr50VAZQd9Y(printItem)));
                         }
                     }
                 }
             }
 
-            WrapPanel guestHeadPanel = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(986)) as WrapPanel;
-            WrapPanel guestTailPanel = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(1010)) as WrapPanel;
+            WrapPanel guestHeadPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(986)) as WrapPanel;
+            WrapPanel guestTailPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(1010)) as WrapPanel;
             // A guest line is collapsed when its value is empty, and also when its setting is off.
             // It is filled only when both pass.
             if (guestHeadPanel != null)
             {
                 if (YKmKHP6HHavQNu5RGcM(L2TtW30aNcU1MkkAhyp(printItem)))
                 {
-                    mqRCw906xHf2f3WWA6I(guestHeadPanel, Visibility.Collapsed);
+                    SetVisibility(guestHeadPanel, Visibility.Collapsed);
                 }
                 else if (!uD3APF0g5gBF4hoLrg1(hiwWiO6GCcKP5qkkhvX(1114), hiwWiO6GCcKP5qkkhvX(1080)))
                 {
-                    mqRCw906xHf2f3WWA6I(guestHeadPanel, Visibility.Collapsed);
+                    SetVisibility(guestHeadPanel, Visibility.Collapsed);
                 }
                 else
                 {
-                    TextBlock guestHeadBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(1160)) as TextBlock;
+                    TextBlock guestHeadBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(1160)) as TextBlock;
                     if (guestHeadBlock != null)
                     {
-                        Brhagp0QyUDOSvebuxT(guestHeadBlock, L2TtW30aNcU1MkkAhyp(printItem));
+                        SetText(guestHeadBlock, L2TtW30aNcU1MkkAhyp(printItem));
                     }
                 }
             }
@@ -625,18 +625,18 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             {
                 if (YKmKHP6HHavQNu5RGcM(cGqR1Y0TrnVrfJgESA5(printItem)))
                 {
-                    mqRCw906xHf2f3WWA6I(guestTailPanel, Visibility.Collapsed);
+                    SetVisibility(guestTailPanel, Visibility.Collapsed);
                 }
                 else if (!uD3APF0g5gBF4hoLrg1(hiwWiO6GCcKP5qkkhvX(1032), hiwWiO6GCcKP5qkkhvX(1080)))
                 {
-                    mqRCw906xHf2f3WWA6I(guestTailPanel, Visibility.Collapsed);
+                    SetVisibility(guestTailPanel, Visibility.Collapsed);
                 }
                 else
                 {
-                    TextBlock guestTailBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(1090)) as TextBlock;
+                    TextBlock guestTailBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(1090)) as TextBlock;
                     if (guestTailBlock != null)
                     {
-                        Brhagp0QyUDOSvebuxT(guestTailBlock, cGqR1Y0TrnVrfJgESA5(printItem));
+                        SetText(guestTailBlock, cGqR1Y0TrnVrfJgESA5(printItem));
                     }
                 }
             }
@@ -647,10 +647,10 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             string imageValue = (string)nd4B3q0bXq90x36F0ZO(hiwWiO6GCcKP5qkkhvX(2994), RHgZeAmnC);
             if (imageValue != null)
             {
-                Image image = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(6172)) as Image;
+                Image image = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6172)) as Image;
                 if (image != null)
                 {
-                    mqRCw906xHf2f3WWA6I(image, Visibility.Visible);
+                    SetVisibility(image, Visibility.Visible);
                     df6LhX0AF5JpFTMbm9W(image, vWfK8e0MNdi26Zt8xtw(imageValue));
                 }
             }
@@ -662,33 +662,33 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
 
             if (h1oMyX0yoapwYFKY8ov(printItem) != null)
             {
-                Grid memberGrid = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(6204)) as Grid;
+                Grid memberGrid = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6204)) as Grid;
                 if (memberGrid != null)
                 {
-                    mqRCw906xHf2f3WWA6I(memberGrid, Visibility.Visible);
+                    SetVisibility(memberGrid, Visibility.Visible);
                 }
-                TextBlock memberBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(6220)) as TextBlock;
+                TextBlock memberBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6220)) as TextBlock;
                 if (memberBlock != null)
                 {
-                    Brhagp0QyUDOSvebuxT(memberBlock, Lvyp8S0WZ7GUQZvytqa(h1oMyX0yoapwYFKY8ov(printItem)));
+                    SetText(memberBlock, Lvyp8S0WZ7GUQZvytqa(h1oMyX0yoapwYFKY8ov(printItem)));
                 }
-                TextBlock memberValueBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(6256)) as TextBlock;
+                TextBlock memberValueBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6256)) as TextBlock;
                 if (memberValueBlock != null)
                 {
-                    Brhagp0QyUDOSvebuxT(memberValueBlock, Q30inH0GNbxCYoBaXsa(h1oMyX0yoapwYFKY8ov(printItem)).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
+                    SetText(memberValueBlock, Q30inH0GNbxCYoBaXsa(h1oMyX0yoapwYFKY8ov(printItem)).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                 }
             }
 
-            TextBlock remarkBlock = QN1B8d6XOaGMOPiWJW5(fixedPage, hiwWiO6GCcKP5qkkhvX(6292)) as TextBlock;
+            TextBlock remarkBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6292)) as TextBlock;
             // If remarkBlock is missing from the template, the else branch still runs and passes
             // null to the visibility setter.
             if (remarkBlock != null && !YKmKHP6HHavQNu5RGcM(M8thWM01eHZlOYcWg5m(printItem)))
             {
-                Brhagp0QyUDOSvebuxT(remarkBlock, M8thWM01eHZlOYcWg5m(printItem));
+                SetText(remarkBlock, M8thWM01eHZlOYcWg5m(printItem));
             }
             else
             {
-                mqRCw906xHf2f3WWA6I(remarkBlock, Visibility.Collapsed);
+                SetVisibility(remarkBlock, Visibility.Collapsed);
             }
 
             // The page is wrapped in a PageContent and appended last, so every element is filled
