@@ -441,7 +441,7 @@ namespace BribeRo
                             return;
                         }
                         DownloadEquParam((string)GetEquName(q), _if8cfg, q);//下载IF8参数
-                        if (WaitForSignal(SharedValueStore.StoredValue1, m_i_MaxReplyTimeSpn * 1000, false))
+                        if (WaitForSignal(SharedValueStore.EquParamReply, m_i_MaxReplyTimeSpn * 1000, false))
                         {
                             m_taskcount++;
                             strInfo = string.Format((string)LookupText(676), strGorup, GetEquNo(q));
@@ -468,7 +468,7 @@ namespace BribeRo
                             return;
                         }
                         SendWelcomeItems(q, GetWelcomeItems(m_cfg));//下载欢迎词
-                        if (WaitForSignal(SharedValueStore.StoredValue2, m_i_MaxReplyTimeSpn * 1000, false))
+                        if (WaitForSignal(SharedValueStore.EquWelcomeReply, m_i_MaxReplyTimeSpn * 1000, false))
                         {
                             m_taskcount++;
                             strInfo = string.Format((string)LookupText(876), strGorup, GetEquNo(q));
@@ -492,7 +492,7 @@ namespace BribeRo
                             return;
                         }
                         SendProposalItems(q, GetProposalItems(m_cfg));//下载广告词
-                        if (WaitForSignal(SharedValueStore.StoredValue3, m_i_MaxReplyTimeSpn * 1000, false))
+                        if (WaitForSignal(SharedValueStore.EquProposalReply, m_i_MaxReplyTimeSpn * 1000, false))
                         {
                             m_taskcount++;
                             strInfo = string.Format((string)LookupText(958), strGorup, GetEquNo(q));
@@ -516,7 +516,7 @@ namespace BribeRo
                         if (m_thread_control)
                         {
                             RequestMoShiMain(q);
-                            if (WaitForSignal(SharedValueStore.StoredValue4, m_i_MaxReplyTimeSpn * 1000, false))
+                            if (WaitForSignal(SharedValueStore.MoShiMainReply, m_i_MaxReplyTimeSpn * 1000, false))
                             {
                                 strInfo = string.Format((string)LookupText(1044), strGorup, GetEquNo(q));
                                 NotifyUI(Config_Command_Type.IF8DLMoShiMain, return_Type.Info, strInfo);
@@ -543,7 +543,7 @@ namespace BribeRo
                                     return;
                                 }
                                 DownloadMoShiMain(q, m_cfg.IF8DlMoshis);
-                                if (WaitForSignal(SharedValueStore.StoredValue4, m_i_MaxReplyTimeSpn * 1000, false))
+                                if (WaitForSignal(SharedValueStore.MoShiMainReply, m_i_MaxReplyTimeSpn * 1000, false))
                                 {
                                     m_taskcount++;
                                     strInfo = string.Format((string)LookupText(1130), strGorup, GetEquNo(q), CountItems(m_cfg.IF8DlMoshis));
@@ -581,7 +581,7 @@ namespace BribeRo
                         if (m_thread_control)
                         {
                             RequestMoShiSub(q);
-                            if (WaitForSignal(SharedValueStore.StoredValue5, m_i_MaxReplyTimeSpn * 1000, false))
+                            if (WaitForSignal(SharedValueStore.MoShiSubReply, m_i_MaxReplyTimeSpn * 1000, false))
                             {
                                 strInfo = string.Format((string)LookupText(1270), strGorup, GetEquNo(q));
                                 NotifyUI(Config_Command_Type.IF8DLMoShiSub, return_Type.Info, strInfo);
@@ -615,7 +615,7 @@ namespace BribeRo
                             while (m_b_sending)
                             {
                                 DownloadMoShiSub(q, tmpmg.SubGroups, tmpmg.ID);
-                                if (WaitForSignal(SharedValueStore.StoredValue5, m_i_MaxReplyTimeSpn * 1000, false))
+                                if (WaitForSignal(SharedValueStore.MoShiSubReply, m_i_MaxReplyTimeSpn * 1000, false))
                                 {
                                     if (m_b_group_done)
                                     {
@@ -662,7 +662,7 @@ namespace BribeRo
                         if (m_thread_control)
                         {
                             RequestShangPinMain(q);
-                            if (WaitForSignal(SharedValueStore.StoredValue6, m_i_MaxReplyTimeSpn * 1000, false))
+                            if (WaitForSignal(SharedValueStore.ShangPinMainReply, m_i_MaxReplyTimeSpn * 1000, false))
                             {
                                 strInfo = string.Format((string)LookupText(1510), strGorup, GetEquNo(q));
                                 NotifyUI(Config_Command_Type.IF8DLShangPinMain, return_Type.Info, strInfo);
@@ -685,7 +685,7 @@ namespace BribeRo
                             {
 
                                 DownloadShangPinMain(q);
-                                if (WaitForSignal(SharedValueStore.StoredValue6, m_i_MaxReplyTimeSpn * 1000, false))
+                                if (WaitForSignal(SharedValueStore.ShangPinMainReply, m_i_MaxReplyTimeSpn * 1000, false))
                                 {
                                     m_taskcount++;
                                     strInfo = string.Format((string)LookupText(1596), strGorup, GetEquNo(q), CountItems(m_cfg.IF8DlShangPins));
@@ -722,7 +722,7 @@ namespace BribeRo
                         if (m_thread_control)
                         {
                             RequestShangPinSub(q);
-                            if (WaitForSignal(SharedValueStore.StoredValue7, m_i_MaxReplyTimeSpn * 1000, false))
+                            if (WaitForSignal(SharedValueStore.ShangPinSubReply, m_i_MaxReplyTimeSpn * 1000, false))
                             {
                                 strInfo = string.Format((string)LookupText(1736), strGorup, GetEquNo(q));
                                 NotifyUI(Config_Command_Type.IF8DLShangPinSub, return_Type.Info, strInfo);
@@ -749,7 +749,7 @@ namespace BribeRo
                             while (m_b_sending)
                             {
                                 DownloadShangPinSub(q, tmp.SubGroups, tmp.ID);
-                                if (WaitForSignal(SharedValueStore.StoredValue7, m_i_MaxReplyTimeSpn * 1000, false))
+                                if (WaitForSignal(SharedValueStore.ShangPinSubReply, m_i_MaxReplyTimeSpn * 1000, false))
                                 {
                                     if (m_b_group_done)
                                     {
@@ -796,7 +796,7 @@ namespace BribeRo
                             break;
                         }
                         DownloadService(q);//下载录入快捷键
-                        if (WaitForSignal(SharedValueStore.StoredValue10, m_i_MaxReplyTimeSpn * 1000, false))
+                        if (WaitForSignal(SharedValueStore.ShortcutReply, m_i_MaxReplyTimeSpn * 1000, false))
                         {
                             m_taskcount++;
                             strInfo = string.Format((string)LookupText(1976), strGorup, GetEquNo(q));
@@ -823,7 +823,7 @@ namespace BribeRo
                         if (m_thread_control)
                         {
                             SendFreeShangPin(q);//下载免费商品及销售信息
-                            if (WaitForSignal(SharedValueStore.StoredValue11, m_i_MaxReplyTimeSpn * 1000, false))
+                            if (WaitForSignal(SharedValueStore.FreeShangPinReply, m_i_MaxReplyTimeSpn * 1000, false))
                             {
                                 strInfo = string.Format((string)LookupText(2062), strGorup, GetEquNo(q));
                                 NotifyUI(Config_Command_Type.IF8DLFreeShangPin, return_Type.Info, strInfo);
@@ -843,7 +843,7 @@ namespace BribeRo
                         if (m_thread_control)
                         {
                             DownloadFreeShangPin(q, m_cfg);
-                            if (WaitForSignal(SharedValueStore.StoredValue11, m_i_MaxReplyTimeSpn * 1000, false))
+                            if (WaitForSignal(SharedValueStore.FreeShangPinReply, m_i_MaxReplyTimeSpn * 1000, false))
                             {
                                 m_taskcount++;
                                 strInfo = string.Format((string)LookupText(2148), strGorup, GetEquNo(q), ((System.Array)GetFreeShangPinItems(m_cfg)).Length);
@@ -875,7 +875,7 @@ namespace BribeRo
                             break;
                         }
                         DownloadJiShiType(q);//下载技师安排类型表
-                        if (WaitForSignal(SharedValueStore.StoredValue8, m_i_MaxReplyTimeSpn * 1000, false))
+                        if (WaitForSignal(SharedValueStore.JiShiTypeReply, m_i_MaxReplyTimeSpn * 1000, false))
                         {
                             m_taskcount++;
                             strInfo = string.Format((string)LookupText(2288), strGorup, GetEquNo(q));
@@ -897,7 +897,7 @@ namespace BribeRo
                             break;
                         }
                        DownloadJiShiLevel(q);//下载技师等级表
-                        if (WaitForSignal(SharedValueStore.StoredValue9, m_i_MaxReplyTimeSpn * 1000, false))
+                        if (WaitForSignal(SharedValueStore.JiShiLevelReply, m_i_MaxReplyTimeSpn * 1000, false))
                         {
                             m_taskcount++;
                             strInfo = string.Format((string)LookupText(2374), strGorup, GetEquNo(q));
@@ -917,7 +917,7 @@ namespace BribeRo
                         if (m_thread_control)
                         {
                             RequestRoomName(q);
-                            if (WaitForSignal(SharedValueStore.StoredValue12, m_i_MaxReplyTimeSpn * 1000, false))
+                            if (WaitForSignal(SharedValueStore.RoomNameReply, m_i_MaxReplyTimeSpn * 1000, false))
                             {
                                 strInfo = string.Format((string)LookupText(2460), strGorup, GetEquNo(q));
                                 NotifyUI(Config_Command_Type.IF8DLRoomName, return_Type.Info, strInfo);
@@ -943,7 +943,7 @@ namespace BribeRo
                             while (m_b_sending)
                             {
                                 DownloadRoomName(q);
-                                if (WaitForSignal(SharedValueStore.StoredValue12, m_i_MaxReplyTimeSpn * 1000, false))
+                                if (WaitForSignal(SharedValueStore.RoomNameReply, m_i_MaxReplyTimeSpn * 1000, false))
                                 {
                                     if (m_b_group_done)
                                     {
@@ -1445,7 +1445,7 @@ namespace BribeRo
             }
             // The handle is reset just before the send. A late reply from an earlier attempt would
             // otherwise satisfy the coming wait at once.
-            ResetWaitHandle(SharedValueStore.StoredValue1);
+            ResetWaitHandle(SharedValueStore.EquParamReply);
             // The length sent is the marshalled size of the struct, so it follows the struct
             // layout.
             len = Marshal.SizeOf(param);
@@ -1458,7 +1458,7 @@ namespace BribeRo
         private static void SendWelcome(object rOQhGJ2ICy, object IF8DlWelcom)
         {
             IntPtr ptr = ToAnsiPointer(IF8DlWelcom);
-            ResetWaitHandle(SharedValueStore.StoredValue2);
+            ResetWaitHandle(SharedValueStore.EquWelcomeReply);
             SmartBellNative.SendConfigMessage((string)GetEquIp(rOQhGJ2ICy), GetEquPort(rOQhGJ2ICy), GetServerPort(rOQhGJ2ICy), GetEquNo(rOQhGJ2ICy), Command_Type.COMMAND_DOWNLOAD_EQU_WELCOME, ptr, GetParamLength(IF8DlWelcom));
         }
 
@@ -1468,7 +1468,7 @@ namespace BribeRo
         private static void SendProposal(object rOQhGJ2ICy, object IF8DlPoposal)
         {
             IntPtr ptr = ToAnsiPointer(IF8DlPoposal);
-            ResetWaitHandle(SharedValueStore.StoredValue3);
+            ResetWaitHandle(SharedValueStore.EquProposalReply);
             SmartBellNative.SendConfigMessage((string)GetEquIp(rOQhGJ2ICy), GetEquPort(rOQhGJ2ICy), GetServerPort(rOQhGJ2ICy), GetEquNo(rOQhGJ2ICy), Command_Type.COMMAND_DOWNLOAD_EQU_PROPOSAL, ptr, GetParamLength(IF8DlPoposal));
         }
         /// <summary>
@@ -1482,7 +1482,7 @@ namespace BribeRo
             byte[] buffer = new byte[1024];
             int len = 0;
             len = 361;
-            ResetWaitHandle(SharedValueStore.StoredValue11);
+            ResetWaitHandle(SharedValueStore.FreeShangPinReply);
 
             IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(buffer, 0);
 
@@ -1535,7 +1535,7 @@ namespace BribeRo
             }
             if (buffer[0] > 0)
             {
-                ResetWaitHandle(SharedValueStore.StoredValue11);
+                ResetWaitHandle(SharedValueStore.FreeShangPinReply);
                 IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(buffer, 0);
                 SmartBellNative.SendConfigMessage((string)GetEquIp(e), GetEquPort(e), GetServerPort(e), GetEquNo(e), Command_Type.COMMAND_DOWNLOAD_FREE_SHANG_PIN, ptr, len);
             }
@@ -1582,7 +1582,7 @@ namespace BribeRo
             }
             if (buffer[0] > 0)
             {
-                ResetWaitHandle(SharedValueStore.StoredValue8);
+                ResetWaitHandle(SharedValueStore.JiShiTypeReply);
                 IntPtr ptrbUff = Marshal.UnsafeAddrOfPinnedArrayElement(buffer, 0);
                 SmartBellNative.SendConfigMessage((string)GetEquIp(e), GetEquPort(e), GetServerPort(e), GetEquNo(e), Command_Type.COMMAND_DOWNLOAD_JISHI_TYPE, ptrbUff, len);
             }
@@ -1622,7 +1622,7 @@ namespace BribeRo
 
                 TrimText(strCostType);
             }
-            ResetWaitHandle(SharedValueStore.StoredValue9);
+            ResetWaitHandle(SharedValueStore.JiShiLevelReply);
             IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(buffer, 0);
             SmartBellNative.SendConfigMessage((string)GetEquIp(e), GetEquPort(e), GetServerPort(e), GetEquNo(e), Command_Type.COMMAND_DOWNLOAD_JISHI_LEVEL, ptr, len);
         }
@@ -1666,7 +1666,7 @@ namespace BribeRo
                 iSize += 20;
                 TrimText(strCostType);
             }
-            ResetWaitHandle(SharedValueStore.StoredValue10);
+            ResetWaitHandle(SharedValueStore.ShortcutReply);
             IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(buffer, 0);
             SmartBellNative.SendConfigMessage((string)GetEquIp(e), GetEquPort(e), GetServerPort(e), GetEquNo(e), Command_Type.COMMAND_DOWNLOAD_SHORTCUR, ptr, len);
         }
@@ -1684,7 +1684,7 @@ namespace BribeRo
             int len = 0;
 
             len = 241;
-            ResetWaitHandle(SharedValueStore.StoredValue4);
+            ResetWaitHandle(SharedValueStore.MoShiMainReply);
             IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(buffer, 0);
             SmartBellNative.SendConfigMessage((string)GetEquIp(e), GetEquPort(e), GetServerPort(e), GetEquNo(e), Command_Type.COMMAND_DOWNLOAD_MOSHI_MAIN, ptr, len);
 
@@ -1731,7 +1731,7 @@ namespace BribeRo
             // wait that follows runs to its timeout.
             if (buffer[0] > 0)
             {
-                ((System.Threading.EventWaitHandle)SharedValueStore.StoredValue4).Reset();
+                ((System.Threading.EventWaitHandle)SharedValueStore.MoShiMainReply).Reset();
                 IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(buffer, 0);
                 SmartBellNative.SendConfigMessage(e.m_strEquIP, e.m_nEquPort, e.m_nServerPort, e.EquipmentNumber, Command_Type.COMMAND_DOWNLOAD_MOSHI_MAIN, ptr, len);
             }
@@ -1749,7 +1749,7 @@ namespace BribeRo
             byte[] buffer = new byte[1024];
             int len = 0;
             len = 245;
-            ResetWaitHandle(SharedValueStore.StoredValue5);
+            ResetWaitHandle(SharedValueStore.MoShiSubReply);
             IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(buffer, 0);
             SmartBellNative.SendConfigMessage((string)GetEquIp(e), GetEquPort(e), GetServerPort(e), GetEquNo(e), Command_Type.COMMAND_DOWNLOAD_MOSHI_SUB, ptr, len);
         }
@@ -1767,7 +1767,7 @@ namespace BribeRo
             if (m_i_sent_count >= o.Count)
             {
                 m_b_group_done = true;
-                ((System.Threading.EventWaitHandle)SharedValueStore.StoredValue5).Set();
+                ((System.Threading.EventWaitHandle)SharedValueStore.MoShiSubReply).Set();
                 return;
             }
             int nCount = 0;
@@ -1814,7 +1814,7 @@ namespace BribeRo
             }
             if (buffer[0] > 0)
             {
-                ((System.Threading.EventWaitHandle)SharedValueStore.StoredValue5).Reset();
+                ((System.Threading.EventWaitHandle)SharedValueStore.MoShiSubReply).Reset();
                 IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(buffer, 0);
                 SmartBellNative.SendConfigMessage(e.m_strEquIP, e.m_nEquPort, e.m_nServerPort, e.EquipmentNumber, Command_Type.COMMAND_DOWNLOAD_MOSHI_SUB, ptr, len);
                 // The sent count only moves on after a page has actually been sent. The next call
@@ -1829,7 +1829,7 @@ namespace BribeRo
             int len = 0;
 
             len = 241;
-            ResetWaitHandle(SharedValueStore.StoredValue6);
+            ResetWaitHandle(SharedValueStore.ShangPinMainReply);
             IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(buffer, 0);
             SmartBellNative.SendConfigMessage((string)GetEquIp(e), GetEquPort(e), GetServerPort(e), GetEquNo(e), Command_Type.COMMAND_DOWNLOAD_SHANG_PIN_MAIN, ptr, len);
 
@@ -1879,7 +1879,7 @@ namespace BribeRo
             }
             if (buffer[0] > 0)
             {
-                ResetWaitHandle(SharedValueStore.StoredValue6);
+                ResetWaitHandle(SharedValueStore.ShangPinMainReply);
                 IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(buffer, 0);
                 SmartBellNative.SendConfigMessage((string)GetEquIp(e), GetEquPort(e), GetServerPort(e), GetEquNo(e), Command_Type.COMMAND_DOWNLOAD_SHANG_PIN_MAIN, ptr, len);
             }
@@ -1895,7 +1895,7 @@ namespace BribeRo
             byte[] buffer = new byte[1024];
             int len = 0;
             len = 245;
-            ResetWaitHandle(SharedValueStore.StoredValue7);
+            ResetWaitHandle(SharedValueStore.ShangPinSubReply);
             IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(buffer, 0);
             SmartBellNative.SendConfigMessage((string)GetEquIp(e), GetEquPort(e), GetServerPort(e), GetEquNo(e), Command_Type.COMMAND_DOWNLOAD_SHANG_PIN_SUB, ptr, len);
         }
@@ -1913,7 +1913,7 @@ namespace BribeRo
             if (m_i_sent_count >= o.Count)
             {
                 m_b_group_done = true;
-                ((System.Threading.EventWaitHandle)SharedValueStore.StoredValue7).Set();
+                ((System.Threading.EventWaitHandle)SharedValueStore.ShangPinSubReply).Set();
                 return;
             }
             int nCount = 0;
@@ -1958,7 +1958,7 @@ namespace BribeRo
             }
             if (buffer[0] > 0)
             {
-                ((System.Threading.EventWaitHandle)SharedValueStore.StoredValue7).Reset();
+                ((System.Threading.EventWaitHandle)SharedValueStore.ShangPinSubReply).Reset();
                 IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(buffer, 0);
                 SmartBellNative.SendConfigMessage(e.m_strEquIP, e.m_nEquPort, e.m_nServerPort, e.EquipmentNumber, Command_Type.COMMAND_DOWNLOAD_SHANG_PIN_SUB, ptr, len);
                 m_i_sent_count = m_i_item_index;
@@ -1999,7 +1999,7 @@ namespace BribeRo
                 // are sent.
                 if (32 == nCount)
                 {
-                    ResetWaitHandle(SharedValueStore.StoredValue12);
+                    ResetWaitHandle(SharedValueStore.RoomNameReply);
                     buffer[0] = 32;
 
                     IntPtr ptrUsrBuf = Marshal.UnsafeAddrOfPinnedArrayElement(buffer, 0);
@@ -2032,7 +2032,7 @@ namespace BribeRo
             if (m_i_item_index >= ((System.Array)GetRoomNameItems(m_cfg)).Length)
             {
                 m_b_group_done = true;
-                SetEventHandle(SharedValueStore.StoredValue12);
+                SetEventHandle(SharedValueStore.RoomNameReply);
                 return;
             }
 
@@ -2084,7 +2084,7 @@ namespace BribeRo
                 }
                 if (end > 0)
                 {
-                    ResetWaitHandle(SharedValueStore.StoredValue12);
+                    ResetWaitHandle(SharedValueStore.RoomNameReply);
                     // The count byte is the planned page size end, not the number of entries that
                     // got written.
                     buffer[0] = (byte)end;
@@ -2144,67 +2144,67 @@ namespace BribeRo
             switch (lMesageType)
             {
                 case Command_Type.COMMAND_DOWNLOAD_MOSHI_MAIN:
-                    if (SharedValueStore.StoredValue4 == null)
+                    if (SharedValueStore.MoShiMainReply == null)
                         return;
-                    SetWaitHandle(SharedValueStore.StoredValue4);
+                    SetWaitHandle(SharedValueStore.MoShiMainReply);
                     break;
                 case Command_Type.COMMAND_DOWNLOAD_EQU_PROPOSAL:
-                    if (SharedValueStore.StoredValue3 == null)
+                    if (SharedValueStore.EquProposalReply == null)
                         return;
-                    SetWaitHandle(SharedValueStore.StoredValue3);
+                    SetWaitHandle(SharedValueStore.EquProposalReply);
                     break;
                 case Command_Type.COMMAND_DOWNLOAD_MOSHI_SUB:
-                    if (SharedValueStore.StoredValue5 == null)
+                    if (SharedValueStore.MoShiSubReply == null)
                         return;
-                    SetWaitHandle(SharedValueStore.StoredValue5);
+                    SetWaitHandle(SharedValueStore.MoShiSubReply);
                     break;
 
 
                 case Command_Type.COMMAND_DOWNLOAD_FREE_SHANG_PIN:
-                    if (SharedValueStore.StoredValue11 == null)
+                    if (SharedValueStore.FreeShangPinReply == null)
                         return;
-                    SetWaitHandle(SharedValueStore.StoredValue11);
+                    SetWaitHandle(SharedValueStore.FreeShangPinReply);
                     break;
 
                 case Command_Type.COMMAND_DOWNLOAD_SHORTCUR:
-                    if (SharedValueStore.StoredValue10 == null)
+                    if (SharedValueStore.ShortcutReply == null)
                         return;
-                    SetWaitHandle(SharedValueStore.StoredValue10);
+                    SetWaitHandle(SharedValueStore.ShortcutReply);
                     break;
                 case Command_Type.COMMAND_DOWNLOAD_JISHI_TYPE:
-                    if (SharedValueStore.StoredValue8 == null)
+                    if (SharedValueStore.JiShiTypeReply == null)
                         return;
-                    SetWaitHandle(SharedValueStore.StoredValue8);
+                    SetWaitHandle(SharedValueStore.JiShiTypeReply);
                     break;
                 case Command_Type.COMMAND_DOWNLOAD_JISHI_LEVEL:
-                    if (SharedValueStore.StoredValue9 == null)
+                    if (SharedValueStore.JiShiLevelReply == null)
                         return;
-                    SetWaitHandle(SharedValueStore.StoredValue9);
+                    SetWaitHandle(SharedValueStore.JiShiLevelReply);
                     break;
                 case Command_Type.COMMAND_DOWNLOAD_EQU_WELCOME:
-                    if (SharedValueStore.StoredValue2 == null)
+                    if (SharedValueStore.EquWelcomeReply == null)
                         return;
-                    SetWaitHandle(SharedValueStore.StoredValue2);
+                    SetWaitHandle(SharedValueStore.EquWelcomeReply);
                     break;
                 case Command_Type.COMMAND_DOWNLOAD_SHANG_PIN_SUB:
-                    if (SharedValueStore.StoredValue7 == null)
+                    if (SharedValueStore.ShangPinSubReply == null)
                         return;
-                    SetWaitHandle(SharedValueStore.StoredValue7);
+                    SetWaitHandle(SharedValueStore.ShangPinSubReply);
                     break;
                 case Command_Type.COMMAND_DOWNLOAD_SHANG_PIN_MAIN:
-                    if (SharedValueStore.StoredValue6 == null)
+                    if (SharedValueStore.ShangPinMainReply == null)
                         return;
-                    SetWaitHandle(SharedValueStore.StoredValue6);
+                    SetWaitHandle(SharedValueStore.ShangPinMainReply);
                     break;
                 case Command_Type.COMMAND_DOWNLOAD_ROOM_NAME:
-                    if (SharedValueStore.StoredValue12 == null)
+                    if (SharedValueStore.RoomNameReply == null)
                         return;
-                    SetWaitHandle(SharedValueStore.StoredValue12);
+                    SetWaitHandle(SharedValueStore.RoomNameReply);
                     break;
                 case Command_Type.COMMAND_DOWNLOAD_EQU_PARAM:
-                    if (SharedValueStore.StoredValue1 == null)
+                    if (SharedValueStore.EquParamReply == null)
                         return;
-                    SetWaitHandle(SharedValueStore.StoredValue1);
+                    SetWaitHandle(SharedValueStore.EquParamReply);
                     break;
                 case Command_Type.COMMAND_READ_EQU_PARAM:
                 case Command_Type.COMMAND_UPDATE_TIME:
@@ -2224,18 +2224,18 @@ namespace BribeRo
         /// </summary>
         private void InitSignals()
         {
-            SharedValueStore.StoredValue1 = new AutoResetEvent(false);
-            SharedValueStore.StoredValue2 = new AutoResetEvent(false);
-            SharedValueStore.StoredValue3 = new AutoResetEvent(false);
-            SharedValueStore.StoredValue4 = new AutoResetEvent(false);
-            SharedValueStore.StoredValue5 = new AutoResetEvent(false);
-            SharedValueStore.StoredValue6 = new AutoResetEvent(false);
-            SharedValueStore.StoredValue7 = new AutoResetEvent(false);
-            SharedValueStore.StoredValue8 = new AutoResetEvent(false);
-            SharedValueStore.StoredValue9 = new AutoResetEvent(false);
-            SharedValueStore.StoredValue10 = new AutoResetEvent(false);
-            SharedValueStore.StoredValue11 = new AutoResetEvent(false);
-            SharedValueStore.StoredValue12 = new AutoResetEvent(false);
+            SharedValueStore.EquParamReply = new AutoResetEvent(false);
+            SharedValueStore.EquWelcomeReply = new AutoResetEvent(false);
+            SharedValueStore.EquProposalReply = new AutoResetEvent(false);
+            SharedValueStore.MoShiMainReply = new AutoResetEvent(false);
+            SharedValueStore.MoShiSubReply = new AutoResetEvent(false);
+            SharedValueStore.ShangPinMainReply = new AutoResetEvent(false);
+            SharedValueStore.ShangPinSubReply = new AutoResetEvent(false);
+            SharedValueStore.JiShiTypeReply = new AutoResetEvent(false);
+            SharedValueStore.JiShiLevelReply = new AutoResetEvent(false);
+            SharedValueStore.ShortcutReply = new AutoResetEvent(false);
+            SharedValueStore.FreeShangPinReply = new AutoResetEvent(false);
+            SharedValueStore.RoomNameReply = new AutoResetEvent(false);
         }
 
 

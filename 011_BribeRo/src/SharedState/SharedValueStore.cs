@@ -6,28 +6,28 @@ namespace SharedState
     /// </summary>
     class SharedValueStore
     {
-        public static object StoredValue1;
+        public static object EquParamReply;
 
-        public static object StoredValue2;
+        public static object EquWelcomeReply;
 
-        public static object StoredValue3;
+        public static object EquProposalReply;
 
-        public static object StoredValue4;
+        public static object MoShiMainReply;
 
-        public static object StoredValue5;
+        public static object MoShiSubReply;
 
-        public static object StoredValue6;
+        public static object ShangPinMainReply;
 
-        public static object StoredValue7;
+        public static object ShangPinSubReply;
 
-        public static object StoredValue8;
+        public static object JiShiTypeReply;
 
-        public static object StoredValue9;
+        public static object JiShiLevelReply;
 
-        public static object StoredValue10;
+        public static object ShortcutReply;
 
-        public static object StoredValue11;
+        public static object FreeShangPinReply;
 
-        public static object StoredValue12;
+        public static object RoomNameReply;
     }
 }

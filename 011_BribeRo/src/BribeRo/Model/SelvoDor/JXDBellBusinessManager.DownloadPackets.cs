@@ -166,7 +166,7 @@ namespace BribeRo.Model.SelvoDor
             // method logs a failure with an empty packet.
             if (FirstNumber[0] > 0)
             {
-                ((EventWaitHandle)SharedValueStore.StoredValue4).Reset();
+                ((EventWaitHandle)SharedValueStore.MoShiMainReply).Reset();
                  // Packet form is "bzq:port,no:entries:1$", e.g. "bzq:3,12:1,Morning,:1$".
                  strFileName = "bzq:"
                         + string.Format("{0},{1}", equ.m_nEquPort, equ.EquipmentNumber)

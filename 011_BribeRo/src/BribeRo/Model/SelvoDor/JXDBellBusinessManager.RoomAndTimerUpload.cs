@@ -67,7 +67,7 @@ namespace BribeRo.Model.SelvoDor
 
             if (DataNum > 0)
             {
-                ResetEvent(SharedValueStore.StoredValue12);
+                ResetEvent(SharedValueStore.RoomNameReply);
 
                 string sSendHead = string.Format(ObjectFactory.StringTable.NjHTpf4qSg(10722), GetEquipmentPort(e), e.EquipmentNumber);
 
