@@ -1455,21 +1455,21 @@ namespace BribeRo
         /// <summary>
         /// 下载欢迎词
         /// </summary>
-        private static void SendWelcome(object rOQhGJ2ICy, object IF8DlWelcom)
+        private static void SendWelcome(object equipment, object IF8DlWelcom)
         {
             IntPtr ptr = ToAnsiPointer(IF8DlWelcom);
             ResetWaitHandle(SharedValueStore.EquWelcomeReply);
-            SmartBellNative.SendConfigMessage((string)GetEquIp(rOQhGJ2ICy), GetEquPort(rOQhGJ2ICy), GetServerPort(rOQhGJ2ICy), GetEquNo(rOQhGJ2ICy), Command_Type.COMMAND_DOWNLOAD_EQU_WELCOME, ptr, GetParamLength(IF8DlWelcom));
+            SmartBellNative.SendConfigMessage((string)GetEquIp(equipment), GetEquPort(equipment), GetServerPort(equipment), GetEquNo(equipment), Command_Type.COMMAND_DOWNLOAD_EQU_WELCOME, ptr, GetParamLength(IF8DlWelcom));
         }
 
         /// <summary>
         /// 下载广告词
         /// </summary>
-        private static void SendProposal(object rOQhGJ2ICy, object IF8DlPoposal)
+        private static void SendProposal(object equipment, object IF8DlPoposal)
         {
             IntPtr ptr = ToAnsiPointer(IF8DlPoposal);
             ResetWaitHandle(SharedValueStore.EquProposalReply);
-            SmartBellNative.SendConfigMessage((string)GetEquIp(rOQhGJ2ICy), GetEquPort(rOQhGJ2ICy), GetServerPort(rOQhGJ2ICy), GetEquNo(rOQhGJ2ICy), Command_Type.COMMAND_DOWNLOAD_EQU_PROPOSAL, ptr, GetParamLength(IF8DlPoposal));
+            SmartBellNative.SendConfigMessage((string)GetEquIp(equipment), GetEquPort(equipment), GetServerPort(equipment), GetEquNo(equipment), Command_Type.COMMAND_DOWNLOAD_EQU_PROPOSAL, ptr, GetParamLength(IF8DlPoposal));
         }
         /// <summary>
         /// 下载免费商品
