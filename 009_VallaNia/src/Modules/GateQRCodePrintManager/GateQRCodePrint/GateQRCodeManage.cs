@@ -76,8 +76,7 @@ namespace VallaNia.Modules.GateQRCodePrintManager.GateQRCodePrint
 						// returned string is encoded.
 						string text2 = QuaviNex.Core.DataServerHelper.IServer.MakeAccessGateQrData(vddNo, ref text);
 						Label label = fixedPage.FindName("lblGateQrCodeServerTitleTxt") as Label;
-						bool flag = label != null;
-						if (flag)
+						if (label != null)
 						{
 							label.Visibility = Visibility.Visible;
 						}
@@ -93,10 +92,9 @@ namespace VallaNia.Modules.GateQRCodePrintManager.GateQRCodePrint
 							// gives a meaningless pixel size.
 							qrCodeEncodingOptions.Width = (int)image.Width;
 							qrCodeEncodingOptions.Height = (int)image.Height;
-							EncodingOptions options = qrCodeEncodingOptions;
 							BarcodeWriter barcodeWriter = new BarcodeWriter();
 							barcodeWriter.Format = BarcodeFormat.QR_CODE;
-							barcodeWriter.Options = options;
+							barcodeWriter.Options = qrCodeEncodingOptions;
 							Bitmap bitmap = barcodeWriter.Write(text2);
 							image.Visibility = Visibility.Visible;
 							image.Source = ImageSourceHelper.BitmapToBitmapImage(bitmap);

@@ -71,11 +71,8 @@ namespace VallaNia.Modules.MemRechageTimePrintManager.MemRechageTimePrint
         /// </summary>
         public void PrintPayment(RechargeTimeModel m_RechargeTimeModel)
         {
-            bool isNull;
-
             // A null model means nothing is printed and no settings are read.
-            isNull = m_RechargeTimeModel == null;
-            if (isNull) return;
+            if (m_RechargeTimeModel == null) return;
 
             string site = MemberParameterSettingManager.Instance.jccsIsExistDataByKeyAndMacToValue(GarviTro.CommonFunction.JCC_ShopNo, siteNo);
             if (site == null) return;
@@ -130,9 +127,7 @@ namespace VallaNia.Modules.MemRechageTimePrintManager.MemRechageTimePrint
             // printer name.
             PrintEventFlag = (string)printerName;
 
-            bool isNull = model == null;
-
-            if (isNull) return;
+            if (model == null) return;
 
             DocumentViewer view;
             FixedDocument document;
@@ -159,9 +154,7 @@ namespace VallaNia.Modules.MemRechageTimePrintManager.MemRechageTimePrint
 
             //设置打印机纸张
             PrintDialog pdlg = new PrintDialog();
-            bool flagW = printWidth == VallaNia.Models.Model.EnumManager.EPrintType.Report_58;
-
-            if (flagW)
+            if (printWidth == VallaNia.Models.Model.EnumManager.EPrintType.Report_58)
             {
                 // The ticket's media size and the paginator's page size use the same width and
                 // height, so the printer's page matches the laid-out page.

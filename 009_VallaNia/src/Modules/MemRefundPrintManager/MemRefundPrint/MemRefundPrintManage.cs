@@ -113,8 +113,7 @@ namespace VallaNia.Modules.MemRefundPrintManager.MemRefundPrint
             PrintPassenger(ref document, printType, money, member, userName, currentType);
             //打印
             PrintDialog pdlg = new PrintDialog();
-            bool boo58 = printType == EnumManager.EPrintType.Report_58;
-            if (boo58)
+            if (printType == EnumManager.EPrintType.Report_58)
             {
                 // 219.21 device-independent units is 58 mm at 96 per inch (58 / 25.4 × 96); the
                 // 5000 height leaves room for a long receipt on roll paper.

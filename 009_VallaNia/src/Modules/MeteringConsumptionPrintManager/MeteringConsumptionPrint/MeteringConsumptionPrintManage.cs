@@ -155,8 +155,7 @@ namespace VallaNia.Modules.MeteringConsumptionPrintManager.MeteringConsumptionPr
             #region PrintDialog 对象的建立, 动态设置纸张大小
             //创建打印对象
             PrintDialog pdlg = new PrintDialog();
-            bool boolean_58 = ePrintType == EPrintType.Report_58;
-            if (boolean_58)
+            if (ePrintType == EPrintType.Report_58)
             {
                 // Widths are in WPF units of 1/96 inch. For 58 mm: 58 / 25.4 × 96 ≈ 219.21. The
                 // height is fixed at 5000 so the whole receipt fits on one page.
