@@ -572,7 +572,7 @@ namespace SmartBellCommands
             // The length is taken from the same status text that is converted next, so the length
             // and the native string describe the same reply. An empty status gives a length-0
             // reply.
-            int statusLength = GetTextLength(CommandDispatcher.statusMessage);
+            int statusLength = GetByteCount(CommandDispatcher.statusMessage);
             IntPtr statusPtr = StringToNativeAnsi(CommandDispatcher.statusMessage);
             SmartBellInterop.SmartBellNative.SendTextMessage(deviceId, port, statusPtr, statusLength);
             Marshal.FreeCoTaskMem(statusPtr);
@@ -678,7 +678,7 @@ namespace SmartBellCommands
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static int GetTextLength(object text)
+        internal static int GetByteCount(object text)
         {
             return StructMarshalling.StructMarshaler.CountEncodedBytes(text);
         }

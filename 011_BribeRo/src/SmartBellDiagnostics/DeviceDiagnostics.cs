@@ -111,7 +111,7 @@ namespace SmartBellDiagnostics
 				// one byte counts as width 1, more as width 2. "ab" gives 2, a CJK character that
 				// encodes to two bytes gives 2. A character the code page lacks still encodes to
 				// its replacement, usually one byte, so it counts as 1.
-				if (((Array)GetByteCount(GetDefaultEncoding(), GetSubstring(text, index, 1))).Length <= 1)
+				if (((Array)GetBytes(GetDefaultEncoding(), GetSubstring(text, index, 1))).Length <= 1)
 				{
 					width++;
 				}
@@ -250,7 +250,7 @@ namespace SmartBellDiagnostics
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		internal static object GetByteCount(object encoding, object text)
+		internal static object GetBytes(object encoding, object text)
 		{
 			return ((Encoding)encoding).GetBytes((string)text);
 		}
