@@ -127,7 +127,7 @@ namespace BribeRo.Model.SelvoDor
                     // whatever count the lookup left in i.
                     if (PublicVariables.BellHasLightStrip)
                         this.SendBellLightStripDevice(devicePort, deviceNo, this.wifiControl, i);
-                    bellAllRooms = (string)null;
+                    bellAllRooms = null;
                 }
                 await Task.Delay(1000);
             }
