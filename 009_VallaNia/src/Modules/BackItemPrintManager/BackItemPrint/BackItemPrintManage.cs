@@ -107,7 +107,7 @@ namespace VallaNia.Modules.BackItemPrintManager.BackItemPrint
         /// </summary>
         private static void PrintBackItemReceipt(List<bill_prestore_item> PrestoreList, string Name, int times, EPrintType type)
         {
-            _printerName = (string)Name;
+            _printerName = Name;
             BillsReceiptModel BillReceipt = BuildReceiptModel(PrestoreList);
             if (BillReceipt == null) return;
 
