@@ -15,13 +15,13 @@ namespace BelleRa.LiMaFuPayment
 		{
 			// Every call posts to the same gateway URL. The operation is picked by the "method"
 			// field in the body, not by the path.
-			string text = string.Format("{0}://{1}/{2}", LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PROTOCOL, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_ADDRESS, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PATH);
+			string url = string.Format("{0}://{1}/{2}", LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PROTOCOL, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_ADDRESS, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PATH);
 			LMFBarCodePayReturnInfo result = null;
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
 			// The timestamp is in local time to the second. This one value is both sent as
 			// terminal_time and fed into the signature, so it must not be regenerated between the
 			// two.
-			string text2 = DateTime.Now.ToString("yyyyMMddHHmmss");
+			string terminalTime = DateTime.Now.ToString("yyyyMMddHHmmss");
 			dictionary.Add("service", "allinpay.data.zenraren.creditApply");
 			dictionary.Add("method", "allinpay.data.zenraren.bscan");
 			dictionary.Add("version", "v1.2");
@@ -35,7 +35,7 @@ namespace BelleRa.LiMaFuPayment
 			}
 			dictionary.Add("terminal_ip", terminal_ip);
 			dictionary.Add("terminal_trace", terminal_trace);
-			dictionary.Add("terminal_time", text2);
+			dictionary.Add("terminal_time", terminalTime);
 			dictionary.Add("auth_no", auth_no);
 			dictionary.Add("total_fee", total_fee);
 			// The signature is the 32-character MD5 of the listed fields joined with no separator,
@@ -48,7 +48,7 @@ namespace BelleRa.LiMaFuPayment
 				merchant_no,
 				terminal_id,
 				terminal_trace,
-				text2,
+				terminalTime,
 				auth_no,
 				total_fee
 			}) + "&" + access_token);
@@ -58,15 +58,15 @@ namespace BelleRa.LiMaFuPayment
 			// throws, since the catch below leaves it unset.
 			if (json != null && json.Length > 0)
 			{
-				string text3 = string.Format("LiMaFu BarCodePay请求-> {0}, postDataStr = {1}", text, json);
-				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, text3);
-				string text4 = "";
+				string logText = string.Format("LiMaFu BarCodePay请求-> {0}, postDataStr = {1}", url, json);
+				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, logText);
+				string response = "";
 				try
 				{
 					// A transport failure is only logged. The reply text stays empty, so the
 					// caller receives an object whose return_msg is empty rather than an
 					// exception.
-					text4 = HttpHelper.PostDataGetHtml(text, json, true, null, 30);
+					response = HttpHelper.PostDataGetHtml(url, json, true, null, 30);
 				}
 				catch (Exception e)
 				{
@@ -74,16 +74,16 @@ namespace BelleRa.LiMaFuPayment
 				}
 				try
 				{
-					if (text4 != null && text4.Length > 0)
+					if (response != null && response.Length > 0)
 					{
-						result = JsonHelper.FromJson<LMFBarCodePayReturnInfo>(text4);
+						result = JsonHelper.FromJson<LMFBarCodePayReturnInfo>(response);
 					}
 					// A reply that is empty or deserializes to null still produces an object. Its
 					// return_msg carries the raw reply text, so the caller can inspect it.
 					if (result == null)
 					{
 						result = new LMFBarCodePayReturnInfo();
-						result.return_msg = text4;
+						result.return_msg = response;
 					}
 				}
 				catch (Exception e2)
@@ -92,8 +92,8 @@ namespace BelleRa.LiMaFuPayment
 				}
 				// The second log line repeats the request and adds the raw reply, whether or not
 				// parsing succeeded.
-				text3 = string.Format("LiMaFu BarCodePay请求-> {0}, postDataStr = {1}, HttpSending = {2}", text, json, text4);
-				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, text3);
+				logText = string.Format("LiMaFu BarCodePay请求-> {0}, postDataStr = {1}, HttpSending = {2}", url, json, response);
+				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, logText);
 			}
 			return result;
 		}
@@ -104,7 +104,7 @@ namespace BelleRa.LiMaFuPayment
 		/// </summary>
 		public static LMFUserScanQRCodeToPayReturnInfo LiMaFuUserScanQRCodeToPay(string merchant_no, string terminal_id, string access_token, string terminal_trace, string total_fee, out string strSystemTime)
 		{
-			string text = string.Format("{0}://{1}/{2}", LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PROTOCOL, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_ADDRESS, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PATH);
+			string url = string.Format("{0}://{1}/{2}", LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PROTOCOL, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_ADDRESS, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PATH);
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
 			LMFUserScanQRCodeToPayReturnInfo result = null;
 			// This is assigned before anything else, so the out value is set even when the request
@@ -132,12 +132,12 @@ namespace BelleRa.LiMaFuPayment
 			string json = JsonHelper.ToJson(dictionary);
 			if (json != null && json.Length > 0)
 			{
-				string text2 = string.Format("LiMaFu Active Scan请求-> {0}, postDataStr = {1}", text, json);
-				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, text2);
-				string text3 = "";
+				string logText = string.Format("LiMaFu Active Scan请求-> {0}, postDataStr = {1}", url, json);
+				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, logText);
+				string response = "";
 				try
 				{
-					text3 = HttpHelper.PostDataGetHtml(text, json, true, null, 30);
+					response = HttpHelper.PostDataGetHtml(url, json, true, null, 30);
 				}
 				catch (Exception e)
 				{
@@ -145,22 +145,22 @@ namespace BelleRa.LiMaFuPayment
 				}
 				try
 				{
-					if (text3 != null && text3.Length > 0)
+					if (response != null && response.Length > 0)
 					{
-						result = JsonHelper.FromJson<LMFUserScanQRCodeToPayReturnInfo>(text3);
+						result = JsonHelper.FromJson<LMFUserScanQRCodeToPayReturnInfo>(response);
 					}
 					if (result == null)
 					{
 						result = new LMFUserScanQRCodeToPayReturnInfo();
-						result.return_msg = text3;
+						result.return_msg = response;
 					}
 				}
 				catch (Exception e2)
 				{
 					LogHelper.WriteErrorLog(MethodInfo.GetCurrentMethod().DeclaringType, "解析Json Exception:" + e2.Message, e2);
 				}
-				text2 = string.Format("LiMaFu Active Scan请求-> {0}, postDataStr = {1}, HttpSending = {2}", text, json, text3);
-				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, text2);
+				logText = string.Format("LiMaFu Active Scan请求-> {0}, postDataStr = {1}, HttpSending = {2}", url, json, response);
+				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, logText);
 			}
 			return result;
 		}
@@ -170,17 +170,17 @@ namespace BelleRa.LiMaFuPayment
 		/// </summary>
 		public static LMFBarCodePayReturnInfo LiMaFuPayQuery(string merchant_no, string terminal_id, string access_token, string terminal_trace, string out_trade_no, string terminal_trace_time)
 		{
-			string text = string.Format("{0}://{1}/{2}", LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PROTOCOL, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_ADDRESS, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PATH);
+			string url = string.Format("{0}://{1}/{2}", LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PROTOCOL, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_ADDRESS, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PATH);
 			LMFBarCodePayReturnInfo result = null;
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			string text2 = DateTime.Now.ToString("yyyyMMddHHmmss");
+			string terminalTime = DateTime.Now.ToString("yyyyMMddHHmmss");
 			dictionary.Add("service", "allinpay.data.zenraren.creditApply");
 			dictionary.Add("method", "allinpay.data.zenraren.paySearch");
 			dictionary.Add("version", "v1.2");
 			dictionary.Add("merchant_no", merchant_no);
 			dictionary.Add("terminal_id", terminal_id);
 			dictionary.Add("terminal_trace", terminal_trace);
-			dictionary.Add("terminal_time", text2);
+			dictionary.Add("terminal_time", terminalTime);
 			// out_trade_no and out_trade_time are sent only when terminal_trace_time is non-empty.
 			// out_trade_no is given the terminal_trace value, while the out_trade_no parameter
 			// goes out as trade_no.
@@ -197,19 +197,19 @@ namespace BelleRa.LiMaFuPayment
 				merchant_no,
 				terminal_id,
 				terminal_trace,
-				text2,
+				terminalTime,
 				out_trade_no
 			}) + "&" + access_token);
 			dictionary.Add("sign_value", md5_);
 			string json = JsonHelper.ToJson(dictionary);
 			if (json != null && json.Length > 0)
 			{
-				string text3 = string.Format("LiMaFu PayQuery请求-> {0}, postDataStr = {1}", text, json);
-				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, text3);
-				string text4 = "";
+				string logText = string.Format("LiMaFu PayQuery请求-> {0}, postDataStr = {1}", url, json);
+				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, logText);
+				string response = "";
 				try
 				{
-					text4 = HttpHelper.PostDataGetHtml(text, json, true, null, 30);
+					response = HttpHelper.PostDataGetHtml(url, json, true, null, 30);
 				}
 				catch (Exception e)
 				{
@@ -217,22 +217,22 @@ namespace BelleRa.LiMaFuPayment
 				}
 				try
 				{
-					if (text4 != null && text4.Length > 0)
+					if (response != null && response.Length > 0)
 					{
-						result = JsonHelper.FromJson<LMFBarCodePayReturnInfo>(text4);
+						result = JsonHelper.FromJson<LMFBarCodePayReturnInfo>(response);
 					}
 					if (result == null)
 					{
 						result = new LMFBarCodePayReturnInfo();
-						result.return_msg = text4;
+						result.return_msg = response;
 					}
 				}
 				catch (Exception e2)
 				{
 					LogHelper.WriteErrorLog(MethodInfo.GetCurrentMethod().DeclaringType, "解析Json Exception:" + e2.Message, e2);
 				}
-				text3 = string.Format("LiMaFuPayment PayQuery请求-> {0}, postDataStr = {1}, HttpSending = {2}", text, json, text4);
-				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, text3);
+				logText = string.Format("LiMaFuPayment PayQuery请求-> {0}, postDataStr = {1}, HttpSending = {2}", url, json, response);
+				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, logText);
 			}
 			return result;
 		}
@@ -242,43 +242,43 @@ namespace BelleRa.LiMaFuPayment
 		/// </summary>
 		public static LMFPayRefundReturnInfo LiMaFuPayRefund(PayType pay_type, string merchant_no, string terminal_id, string access_token, string terminal_trace, string refund_fee, string out_trade_no)
 		{
-			string text = string.Format("{0}://{1}/{2}", LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PROTOCOL, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_ADDRESS, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PATH);
+			string url = string.Format("{0}://{1}/{2}", LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PROTOCOL, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_ADDRESS, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PATH);
 			LMFPayRefundReturnInfo result = null;
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
 			// Any payment type not matched below falls back to the cash method.
-			string text2 = "allinpay.data.zenraren.cash";
+			string method = "allinpay.data.zenraren.cash";
 			switch (pay_type)
 			{
 			case PayType.PayType_WeChat:
-				text2 = "allinpay.data.zenraren.wxpay";
+				method = "allinpay.data.zenraren.wxpay";
 				break;
 			case PayType.PayType_Alipay:
-				text2 = "allinpay.data.zenraren.zfbpay";
+				method = "allinpay.data.zenraren.zfbpay";
 				break;
 			case PayType.PayType_Cash:
-				text2 = "allinpay.data.zenraren.cash";
+				method = "allinpay.data.zenraren.cash";
 				break;
 			case PayType.PayType_QQWallet:
-				text2 = "allinpay.data.zenraren.qqpay";
+				method = "allinpay.data.zenraren.qqpay";
 				break;
 			case PayType.PayType_JDWallet:
-				text2 = "allinpay.data.zenraren.jdpay";
+				method = "allinpay.data.zenraren.jdpay";
 				break;
 			case PayType.PayType_PublicPraise:
-				text2 = "allinpay.data.zenraren.yluepay";
+				method = "allinpay.data.zenraren.yluepay";
 				break;
 			case PayType.PayType_UnionpayQRCode:
-				text2 = "allinpay.data.zenraren.unionpayqrcode";
+				method = "allinpay.data.zenraren.unionpayqrcode";
 				break;
 			}
-			string text3 = DateTime.Now.ToString("yyyyMMddHHmmss");
+			string terminalTime = DateTime.Now.ToString("yyyyMMddHHmmss");
 			dictionary.Add("service", "allinpay.data.zenraren.creditApply");
-			dictionary.Add("method", text2);
+			dictionary.Add("method", method);
 			dictionary.Add("version", "v1.2");
 			dictionary.Add("merchant_no", merchant_no);
 			dictionary.Add("terminal_id", terminal_id);
 			dictionary.Add("terminal_trace", terminal_trace);
-			dictionary.Add("terminal_time", text3);
+			dictionary.Add("terminal_time", terminalTime);
 			// The refund amount is sent under the total_fee key. The original trade number goes
 			// out as old_trade_no.
 			dictionary.Add("total_fee", refund_fee);
@@ -287,11 +287,11 @@ namespace BelleRa.LiMaFuPayment
 			// Changing the method mapping therefore changes both the request and the signature.
 			string md5_ = MessageDigestAlgorithm5.GetMd5_32(string.Format("{0}{1}{2}{3}{4}{5}{6}", new object[]
 			{
-				text2,
+				method,
 				merchant_no,
 				terminal_id,
 				terminal_trace,
-				text3,
+				terminalTime,
 				refund_fee,
 				out_trade_no
 			}) + "&" + access_token);
@@ -299,12 +299,12 @@ namespace BelleRa.LiMaFuPayment
 			string json = JsonHelper.ToJson(dictionary);
 			if (json != null && json.Length > 0)
 			{
-				string text4 = string.Format("LiMaFu PayRefund请求-> {0}, postDataStr = {1}", text, json);
-				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, text4);
-				string text5 = "";
+				string logText = string.Format("LiMaFu PayRefund请求-> {0}, postDataStr = {1}", url, json);
+				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, logText);
+				string response = "";
 				try
 				{
-					text5 = HttpHelper.PostDataGetHtml(text, json, true, null, 30);
+					response = HttpHelper.PostDataGetHtml(url, json, true, null, 30);
 				}
 				catch (Exception e)
 				{
@@ -312,22 +312,22 @@ namespace BelleRa.LiMaFuPayment
 				}
 				try
 				{
-					if (text5 != null && text5.Length > 0)
+					if (response != null && response.Length > 0)
 					{
-						result = JsonHelper.FromJson<LMFPayRefundReturnInfo>(text5);
+						result = JsonHelper.FromJson<LMFPayRefundReturnInfo>(response);
 					}
 					if (result == null)
 					{
 						result = new LMFPayRefundReturnInfo();
-						result.return_msg = text5;
+						result.return_msg = response;
 					}
 				}
 				catch (Exception e2)
 				{
 					LogHelper.WriteErrorLog(MethodInfo.GetCurrentMethod().DeclaringType, "解析Json Exception:" + e2.Message, e2);
 				}
-				text4 = string.Format("LiMaFuPayment PayRefund请求-> {0}, postDataStr = {1}, HttpSending = {2}", text, json, text5);
-				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, text4);
+				logText = string.Format("LiMaFuPayment PayRefund请求-> {0}, postDataStr = {1}, HttpSending = {2}", url, json, response);
+				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, logText);
 			}
 			return result;
 		}
@@ -338,36 +338,36 @@ namespace BelleRa.LiMaFuPayment
 		/// </summary>
 		public static LMFPayRefundReturnInfo LiMaFuPayRefundQuery(string merchant_no, string terminal_id, string access_token, string terminal_trace, string out_trade_no, string terminal_trace_time)
 		{
-			string text = string.Format("{0}://{1}/{2}", LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PROTOCOL, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_ADDRESS, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PATH);
+			string url = string.Format("{0}://{1}/{2}", LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PROTOCOL, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_ADDRESS, LiMaFuPaymentAPI.ZENRAREN_HTTP_API_PATH);
 			LMFPayRefundReturnInfo result = null;
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			string text2 = DateTime.Now.ToString("yyyyMMddHHmmss");
+			string terminalTime = DateTime.Now.ToString("yyyyMMddHHmmss");
 			dictionary.Add("service", "allinpay.data.zenraren.creditApply");
 			dictionary.Add("method", "allinpay.data.zenraren.refundSearch");
 			dictionary.Add("version", "v1.2");
 			dictionary.Add("merchant_no", merchant_no);
 			dictionary.Add("terminal_id", terminal_id);
 			dictionary.Add("terminal_trace", terminal_trace);
-			dictionary.Add("terminal_time", text2);
+			dictionary.Add("terminal_time", terminalTime);
 			dictionary.Add("trade_no", out_trade_no);
 			string md5_ = MessageDigestAlgorithm5.GetMd5_32(string.Format("{0}{1}{2}{3}{4}", new object[]
 			{
 				merchant_no,
 				terminal_id,
 				terminal_trace,
-				text2,
+				terminalTime,
 				out_trade_no
 			}) + "&" + access_token);
 			dictionary.Add("sign_value", md5_);
 			string json = JsonHelper.ToJson(dictionary);
 			if (json != null && json.Length > 0)
 			{
-				string text3 = string.Format("LiMaFu RefundSearch请求-> {0}, postDataStr = {1}", text, json);
-				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, text3);
-				string text4 = "";
+				string logText = string.Format("LiMaFu RefundSearch请求-> {0}, postDataStr = {1}", url, json);
+				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, logText);
+				string response = "";
 				try
 				{
-					text4 = HttpHelper.PostDataGetHtml(text, json, true, null, 30);
+					response = HttpHelper.PostDataGetHtml(url, json, true, null, 30);
 				}
 				catch (Exception e)
 				{
@@ -375,22 +375,22 @@ namespace BelleRa.LiMaFuPayment
 				}
 				try
 				{
-					if (text4 != null && text4.Length > 0)
+					if (response != null && response.Length > 0)
 					{
-						result = JsonHelper.FromJson<LMFPayRefundReturnInfo>(text4);
+						result = JsonHelper.FromJson<LMFPayRefundReturnInfo>(response);
 					}
 					if (result == null)
 					{
 						result = new LMFPayRefundReturnInfo();
-						result.return_msg = text4;
+						result.return_msg = response;
 					}
 				}
 				catch (Exception e2)
 				{
 					LogHelper.WriteErrorLog(MethodInfo.GetCurrentMethod().DeclaringType, "解析Json Exception:" + e2.Message, e2);
 				}
-				text3 = string.Format("LiMaFu RefundSearch请求-> {0}, postDataStr = {1}, HttpSending = {2}", text, json, text4);
-				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, text3);
+				logText = string.Format("LiMaFu RefundSearch请求-> {0}, postDataStr = {1}, HttpSending = {2}", url, json, response);
+				LogHelper.WriteDebugLog(MethodInfo.GetCurrentMethod().DeclaringType, logText);
 			}
 			return result;
 		}
