@@ -18,8 +18,8 @@ namespace BelleRa.SaoBeiPayment
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ThreadSaoBeiBarCodePayMethod(object threadObject)
         {
-            int num = 0;
-            int num2 = 0;
+            int paySuccess = 0;
+            int usedPolling = 0;
             string strReturnMsg = "";
             bool isTimeOut = false;
             PaymentInfo info = null;
@@ -43,21 +43,21 @@ namespace BelleRa.SaoBeiPayment
                         string str3 = resultData["result_code"];
                         if (str3 == "000000")
                         {
-                            num = 1;
-                            num2 = 0;
+                            paySuccess = 1;
+                            usedPolling = 0;
                         }
                         else if (str3 == "400002")
                         {
-                            num2 = 1;
+                            usedPolling = 1;
                             // Read without a key check, so a pending reply lacking "out_trade_no"
                             // throws on this worker thread and no callback is raised.
                             string zenraren_order_number = resultData["out_trade_no"];
-                            num = PollingQuerySaoBeiPaymentResult(info, zenraren_order_number, out dictSaoBeiBarCodePayResult, out strReturnMsg, out isTimeOut) ? 1 : 0;
+                            paySuccess = PollingQuerySaoBeiPaymentResult(info, zenraren_order_number, out dictSaoBeiBarCodePayResult, out strReturnMsg, out isTimeOut) ? 1 : 0;
                         }
                         else
                         {
-                            num = 0;
-                            num2 = 0;
+                            paySuccess = 0;
+                            usedPolling = 0;
                         }
                     }
                 }
@@ -69,13 +69,13 @@ namespace BelleRa.SaoBeiPayment
             {
                 BarCodePayResult barCodePayResultInfo = new BarCodePayResult();
                 barCodePayResultInfo.pay_platform_type = ZENRARENPaymentPlatformEnum.ZENRARENPay_SaoBei;
-                barCodePayResultInfo.is_pay_success = num != 0;
+                barCodePayResultInfo.is_pay_success = paySuccess != 0;
                 barCodePayResultInfo.return_msg = strReturnMsg;
                 if (isTimeOut)
                 {
                     barCodePayResultInfo.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
                 }
-                if (num != 0)
+                if (paySuccess != 0)
                 {
                     barCodePayResultInfo.result_code = "000000";
                 }
@@ -83,7 +83,7 @@ namespace BelleRa.SaoBeiPayment
                 {
                     barCodePayResultInfo.result_code = "400002";
                 }
-                if (num2 == 0)
+                if (usedPolling == 0)
                 {
                     if ((resultData != null) && (resultData.Count > 0))
                     {
@@ -190,15 +190,15 @@ namespace BelleRa.SaoBeiPayment
         {
             dictPayQueryResult = null;
             return_msg = "";
-            bool flag = false;
-            int num = 0;
+            bool paid = false;
+            int attempt = 0;
             // Starts as true and is cleared only when a query returns result_code "000000" or
             // "999999", so every other outcome, including null or empty replies, ends as a
             // timeout.
             timeOut = true;
             // Up to 15 queries with a 5000 ms sleep after each unfinished one, so a pending
             // payment is given about 75 seconds before it is reported as timed out.
-            while (num < 15)
+            while (attempt < 15)
             {
                 dictPayQueryResult = SaoBeiPaymentAPI.SaoBeiPayQuery(barCodePayInfo.m_merchant_no, barCodePayInfo.m_terminal_id, barCodePayInfo.m_access_token, barCodePayInfo.m_terminal_trace, out_trade_no, barCodePayInfo.m_terminal_trace_time);
                 if ((dictPayQueryResult != null) && (dictPayQueryResult.Count > 0))
@@ -213,7 +213,7 @@ namespace BelleRa.SaoBeiPayment
                         string str2 = dictPayQueryResult["result_code"];
                         if (str2 == "000000")
                         {
-                            flag = true;
+                            paid = true;
                             timeOut = false;
                             break;
                         }
@@ -221,7 +221,7 @@ namespace BelleRa.SaoBeiPayment
                         // result_code is treated as still pending and polled again.
                         if (str2 == "999999")
                         {
-                            flag = false;
+                            paid = false;
                             timeOut = false;
                             break;
                         }
@@ -230,9 +230,9 @@ namespace BelleRa.SaoBeiPayment
                 // The sleep also runs after failed or empty replies, so a network error counts
                 // against the 15 attempts just as a pending answer does.
                 Thread.Sleep(5000);
-                num++;
+                attempt++;
             }
-            return flag;
+            return paid;
         }
 
         /// <summary>
@@ -349,7 +349,7 @@ namespace BelleRa.SaoBeiPayment
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ThreadSaoBeiUserScanQRCodeToPayMethod(object threadObject)
         {
-            bool flag = false;
+            bool paid = false;
             string return_msg = "";
             bool timeOut = false;
             PaymentInfo barCodePayInfo = null;
@@ -360,19 +360,19 @@ namespace BelleRa.SaoBeiPayment
             }
             if (barCodePayInfo != null)
             {
-                flag = PollingQuerySaoBeiPaymentResult(barCodePayInfo, "", out dictSaoBeiBarCodePayResult, out return_msg, out timeOut);
+                paid = PollingQuerySaoBeiPaymentResult(barCodePayInfo, "", out dictSaoBeiBarCodePayResult, out return_msg, out timeOut);
             }
             if (OnlinePaymentManager.delegateOnlinePaymentBarCodePayResult != null)
             {
                 BarCodePayResult barCodePayResultInfo = new BarCodePayResult();
                 barCodePayResultInfo.pay_platform_type = ZENRARENPaymentPlatformEnum.ZENRARENPay_SaoBei;
-                barCodePayResultInfo.is_pay_success = flag;
+                barCodePayResultInfo.is_pay_success = paid;
                 barCodePayResultInfo.return_msg = return_msg;
                 if (timeOut)
                 {
                     barCodePayResultInfo.pay_error_code = ZENRARENPaymentErrorCode.ZENRARENPayErrorCode_Timeout;
                 }
-                if (flag)
+                if (paid)
                 {
                     barCodePayResultInfo.result_code = "000000";
                 }
