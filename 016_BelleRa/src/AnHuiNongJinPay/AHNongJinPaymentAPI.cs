@@ -32,7 +32,7 @@ namespace BelleRa.AnHuiNongJinPay
             // One timestamp is taken and used for both businessTime and the signature. Reading the
             // clock twice could let the two values differ by a second, and the signature would no
             // longer match.
-            string str2 = DateTime.Now.ToString("yyyyMMddHHmmss");
+            string terminalTime = DateTime.Now.ToString("yyyyMMddHHmmss");
             dictionary2.Add("batch_no", batch_no);
             dictionary2.Add("merchant_no", merchant_no);
             dictionary2.Add("terminal_no", terminal_id);
@@ -42,14 +42,14 @@ namespace BelleRa.AnHuiNongJinPay
             dictionary2.Add("terminal_trace", terminal_trace);
             dictionary2.Add("auth_code", auth_no);
             dictionary2.Add("amount", total_fee);
-            dictionary2.Add("businessTime", str2);
+            dictionary2.Add("businessTime", terminalTime);
             // The signed text joins the fields in this exact order with no separators, then
             // appends "&" and the access token before hashing. The order differs from the order of
             // the JSON keys and from the other methods, so the gateway's order must be kept when
             // editing. A null argument is formatted as an empty string, so it drops out of the
             // signed text.
-            string str3 = MessageDigestAlgorithm5.GetMd5_32(string.Format("{0}{1}{2}{3}{4}{5}{6}{7}", new object[] { batch_no, merchant_no, str2, terminal_trace, auth_no, terminal_id, trace_no, total_fee }) + "&" + access_token);
-            dictionary2.Add("sign", str3);
+            string sign = MessageDigestAlgorithm5.GetMd5_32(string.Format("{0}{1}{2}{3}{4}{5}{6}{7}", new object[] { batch_no, merchant_no, terminalTime, terminal_trace, auth_no, terminal_id, trace_no, total_fee }) + "&" + access_token);
+            dictionary2.Add("sign", sign);
             string jSON = JsonHelper.ToJson(dictionary2);
             // If serialisation yields nothing, no request is sent and no log is written. The
             // method then returns null.
@@ -57,14 +57,14 @@ namespace BelleRa.AnHuiNongJinPay
             {
                 // The request is logged before sending, so a call that hangs or throws still
                 // leaves a record of what was posted.
-                string str4 = string.Format("Address:{0},Post:{1}", siteUrl, jSON);
-                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), str4);
-                string str5 = null;
+                string logText = string.Format("Address:{0},Post:{1}", siteUrl, jSON);
+                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), logText);
+                string response = null;
                 try
                 {
                     // Post failures are logged and swallowed. The reply then stays null and is
                     // handled by the fallback below.
-                    str5 = HttpHelper.PostDataGetHtml(siteUrl, jSON, true, null, 30);
+                    response = HttpHelper.PostDataGetHtml(siteUrl, jSON, true, null, 30);
                 }
                 catch (Exception exception)
                 {
@@ -72,9 +72,9 @@ namespace BelleRa.AnHuiNongJinPay
                 }
                 try
                 {
-                    if ((str5 != null) && (str5.Length > 0))
+                    if ((response != null) && (response.Length > 0))
                     {
-                        dictionary = JsonHelper.FromJson<Dictionary<string, string>>(str5);
+                        dictionary = JsonHelper.FromJson<Dictionary<string, string>>(response);
                     }
                     // A missing, empty or non-object reply becomes status "EXCEPTION", with the
                     // raw reply text as the message. If no reply arrived at all, that message is
@@ -84,18 +84,18 @@ namespace BelleRa.AnHuiNongJinPay
                     {
                         dictionary = new Dictionary<string, string>();
                         dictionary.Add("status", "EXCEPTION");
-                        dictionary.Add("message", str5);
+                        dictionary.Add("message", response);
                     }
                 }
                 catch (Exception exception2)
                 {
                     LogHelper.WriteErrorLog(typeof(AHNongJinPaymentAPI), "Error:" + exception2.Message, exception2);
-                    dictionary = new Dictionary<string, string> { { "status", "EXCEPTION" }, { "message", str5 } };
+                    dictionary = new Dictionary<string, string> { { "status", "EXCEPTION" }, { "message", response } };
                 }
                 // The second log entry repeats the request together with the reply, pairing the
                 // two in one entry.
-                str4 = string.Format("Address:{0},Post:{1}\r\nResponse:{2}", siteUrl, jSON, str5);
-                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), str4);
+                logText = string.Format("Address:{0},Post:{1}\r\nResponse:{2}", siteUrl, jSON, response);
+                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), logText);
             }
             return dictionary;
         }
@@ -106,27 +106,27 @@ namespace BelleRa.AnHuiNongJinPay
             string siteUrl = ((ZENRAREN_HTTP_API_PROTOCOL + ZENRAREN_HTTP_API_ADDRESS) + ZENRAREN_HTTP_API_PATH) + "NS52";
             Dictionary<string, string> dictionary = null;
             Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
-            string str2 = DateTime.Now.ToString("yyyyMMddHHmmss");
+            string terminalTime = DateTime.Now.ToString("yyyyMMddHHmmss");
             dictionary2.Add("batch_no", batch_no);
             dictionary2.Add("merchant_no", merchant_no);
             dictionary2.Add("terminal_trace", terminal_trace);
             dictionary2.Add("terminal_no", terminal_id);
             dictionary2.Add("out_trade_no", trace_no);
-            dictionary2.Add("businessTime", str2);
+            dictionary2.Add("businessTime", terminalTime);
             dictionary2.Add("amount", total_fee);
             // Same scheme as the scanned-code payment, but without auth_code. The seven fields are
             // signed in this order and followed by "&" and the token.
-            string str3 = MessageDigestAlgorithm5.GetMd5_32(string.Format("{0}{1}{2}{3}{4}{5}{6}", new object[] { batch_no, merchant_no, str2, terminal_trace, terminal_id, trace_no, total_fee }) + "&" + access_token);
-            dictionary2.Add("sign", str3);
+            string sign = MessageDigestAlgorithm5.GetMd5_32(string.Format("{0}{1}{2}{3}{4}{5}{6}", new object[] { batch_no, merchant_no, terminalTime, terminal_trace, terminal_id, trace_no, total_fee }) + "&" + access_token);
+            dictionary2.Add("sign", sign);
             string jSON = JsonHelper.ToJson(dictionary2);
             if ((jSON != null) && (jSON.Length > 0))
             {
-                string str4 = string.Format("Address:{0},Post:{1}", siteUrl, jSON);
-                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), str4);
-                string str5 = null;
+                string logText = string.Format("Address:{0},Post:{1}", siteUrl, jSON);
+                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), logText);
+                string response = null;
                 try
                 {
-                    str5 = HttpHelper.PostDataGetHtml(siteUrl, jSON, true, null, 30);
+                    response = HttpHelper.PostDataGetHtml(siteUrl, jSON, true, null, 30);
                 }
                 catch (Exception exception)
                 {
@@ -134,15 +134,15 @@ namespace BelleRa.AnHuiNongJinPay
                 }
                 try
                 {
-                    if ((str5 != null) && (str5.Length > 0))
+                    if ((response != null) && (response.Length > 0))
                     {
-                        dictionary = JsonHelper.FromJson<Dictionary<string, string>>(str5);
+                        dictionary = JsonHelper.FromJson<Dictionary<string, string>>(response);
                     }
                     if (dictionary == null)
                     {
                         dictionary = new Dictionary<string, string>();
                         dictionary.Add("status", "EXCEPTION");
-                        dictionary.Add("message", str5);
+                        dictionary.Add("message", response);
                     }
                 }
                 catch (Exception exception2)
@@ -150,8 +150,8 @@ namespace BelleRa.AnHuiNongJinPay
                     LogHelper.WriteErrorLog(typeof(AHNongJinPaymentAPI), "Error:" + exception2.Message, exception2);
                 }
                 // Unlike the other methods, this second entry logs only the address and the reply.
-                str4 = string.Format("Address:{0}\r\nResponse:{1}", siteUrl, str5);
-                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), str4);
+                logText = string.Format("Address:{0}\r\nResponse:{1}", siteUrl, response);
+                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), logText);
             }
             return dictionary;
         }
@@ -169,28 +169,28 @@ namespace BelleRa.AnHuiNongJinPay
             }
             Dictionary<string, string> dictionary = null;
             Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
-            string str2 = DateTime.Now.ToString("yyyyMMddHHmmss");
+            string terminalTime = DateTime.Now.ToString("yyyyMMddHHmmss");
             dictionary2.Add("batch_no", batch_no);
             dictionary2.Add("merchant_no", merchant_no);
             dictionary2.Add("terminal_no", terminal_id);
             dictionary2.Add("out_trade_no", trace_no);
             dictionary2.Add("terminal_trace", terminal_trace);
             dictionary2.Add("refer_orderId", out_trade_no);
-            dictionary2.Add("businessTime", str2);
+            dictionary2.Add("businessTime", terminalTime);
             // Here out_trade_no is signed second, right after batch_no. trace_no is signed last
             // even though it is sent under the "out_trade_no" key. The caller's out_trade_no
             // travels as "refer_orderId".
-            string str3 = MessageDigestAlgorithm5.GetMd5_32(string.Format("{0}{1}{2}{3}{4}{5}{6}", new object[] { batch_no, out_trade_no, merchant_no, str2, terminal_trace, terminal_id, trace_no }) + "&" + access_token);
-            dictionary2.Add("sign", str3);
+            string sign = MessageDigestAlgorithm5.GetMd5_32(string.Format("{0}{1}{2}{3}{4}{5}{6}", new object[] { batch_no, out_trade_no, merchant_no, terminalTime, terminal_trace, terminal_id, trace_no }) + "&" + access_token);
+            dictionary2.Add("sign", sign);
             string jSON = JsonHelper.ToJson(dictionary2);
             if ((jSON != null) && (jSON.Length > 0))
             {
-                string str4 = string.Format("Address:{0},Post:{1}", siteUrl, jSON);
-                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), str4);
-                string str5 = null;
+                string logText = string.Format("Address:{0},Post:{1}", siteUrl, jSON);
+                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), logText);
+                string response = null;
                 try
                 {
-                    str5 = HttpHelper.PostDataGetHtml(siteUrl, jSON, true, null, 30);
+                    response = HttpHelper.PostDataGetHtml(siteUrl, jSON, true, null, 30);
                 }
                 catch (Exception exception)
                 {
@@ -198,23 +198,23 @@ namespace BelleRa.AnHuiNongJinPay
                 }
                 try
                 {
-                    if ((str5 != null) && (str5.Length > 0))
+                    if ((response != null) && (response.Length > 0))
                     {
-                        dictionary = JsonHelper.FromJson<Dictionary<string, string>>(str5);
+                        dictionary = JsonHelper.FromJson<Dictionary<string, string>>(response);
                     }
                     if (dictionary == null)
                     {
                         dictionary = new Dictionary<string, string>();
                         dictionary.Add("status", "EXCEPTION");
-                        dictionary.Add("message", str5);
+                        dictionary.Add("message", response);
                     }
                 }
                 catch (Exception exception2)
                 {
                     LogHelper.WriteErrorLog(typeof(AHNongJinPaymentAPI), "Error:" + exception2.Message, exception2);
                 }
-                str4 = string.Format("Address:{0},Post:{1}\r\nResponse:{2}", siteUrl, jSON, str5);
-                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), str4);
+                logText = string.Format("Address:{0},Post:{1}\r\nResponse:{2}", siteUrl, jSON, response);
+                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), logText);
             }
             return dictionary;
         }
@@ -225,28 +225,28 @@ namespace BelleRa.AnHuiNongJinPay
             string siteUrl = ((ZENRAREN_HTTP_API_PROTOCOL + ZENRAREN_HTTP_API_ADDRESS) + ZENRAREN_HTTP_API_PATH) + "NS51";
             Dictionary<string, string> dictionary = null;
             Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
-            string str2 = DateTime.Now.ToString("yyyyMMddHHmmss");
+            string terminalTime = DateTime.Now.ToString("yyyyMMddHHmmss");
             dictionary2.Add("batch_no", batch_no);
             dictionary2.Add("merchant_no", merchant_no);
             dictionary2.Add("terminal_trace", terminal_trace);
             dictionary2.Add("terminal_no", terminal_id);
             dictionary2.Add("out_trade_no", trace_no);
-            dictionary2.Add("businessTime", str2);
+            dictionary2.Add("businessTime", terminalTime);
             dictionary2.Add("refund_fee", refund_fee);
             dictionary2.Add("refer_orderId", out_trade_no);
             // The refund signature order is batch_no, out_trade_no, terminal_trace, merchant_no,
             // time, refund_fee, terminal_id, trace_no. This differs from the JSON key order.
-            string str3 = MessageDigestAlgorithm5.GetMd5_32(string.Format("{0}{1}{2}{3}{4}{5}{6}{7}", new object[] { batch_no, out_trade_no, terminal_trace, merchant_no, str2, refund_fee, terminal_id, trace_no }) + "&" + access_token);
-            dictionary2.Add("sign", str3);
+            string sign = MessageDigestAlgorithm5.GetMd5_32(string.Format("{0}{1}{2}{3}{4}{5}{6}{7}", new object[] { batch_no, out_trade_no, terminal_trace, merchant_no, terminalTime, refund_fee, terminal_id, trace_no }) + "&" + access_token);
+            dictionary2.Add("sign", sign);
             string jSON = JsonHelper.ToJson(dictionary2);
             if ((jSON != null) && (jSON.Length > 0))
             {
-                string str4 = string.Format("Address:{0},Post:{1}", siteUrl, jSON);
-                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), str4);
-                string str5 = null;
+                string logText = string.Format("Address:{0},Post:{1}", siteUrl, jSON);
+                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), logText);
+                string response = null;
                 try
                 {
-                    str5 = HttpHelper.PostDataGetHtml(siteUrl, jSON, true, null, 30);
+                    response = HttpHelper.PostDataGetHtml(siteUrl, jSON, true, null, 30);
                 }
                 catch (Exception exception)
                 {
@@ -254,23 +254,23 @@ namespace BelleRa.AnHuiNongJinPay
                 }
                 try
                 {
-                    if ((str5 != null) && (str5.Length > 0))
+                    if ((response != null) && (response.Length > 0))
                     {
-                        dictionary = JsonHelper.FromJson<Dictionary<string, string>>(str5);
+                        dictionary = JsonHelper.FromJson<Dictionary<string, string>>(response);
                     }
                     if (dictionary == null)
                     {
                         dictionary = new Dictionary<string, string>();
                         dictionary.Add("status", "EXCEPTION");
-                        dictionary.Add("message", str5);
+                        dictionary.Add("message", response);
                     }
                 }
                 catch (Exception exception2)
                 {
                     LogHelper.WriteErrorLog(typeof(AHNongJinPaymentAPI), "Error:" + exception2.Message, exception2);
                 }
-                str4 = string.Format("Address:{0},Post:{1}\r\nResponse:{2}", siteUrl, jSON, str5);
-                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), str4);
+                logText = string.Format("Address:{0},Post:{1}\r\nResponse:{2}", siteUrl, jSON, response);
+                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), logText);
             }
             return dictionary;
         }
@@ -287,19 +287,19 @@ namespace BelleRa.AnHuiNongJinPay
              };
             // Only the two identifiers are signed. For example, merchant "M1", terminal "T1" and
             // token "K" give the MD5 of "M1T1&K".
-            string str2 = MessageDigestAlgorithm5.GetMd5_32(string.Format("{0}{1}", merchant_no, terminal_no) + "&" + access_token);
-            dictionary2.Add("sign", str2);
+            string sign = MessageDigestAlgorithm5.GetMd5_32(string.Format("{0}{1}", merchant_no, terminal_no) + "&" + access_token);
+            dictionary2.Add("sign", sign);
             string jSON = JsonHelper.ToJson(dictionary2);
             if ((jSON != null) && (jSON.Length > 0))
             {
-                string str3 = string.Format("Address:{0},Post:{1}", siteUrl, jSON);
-                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), str3);
-                string str4 = null;
+                string logText = string.Format("Address:{0},Post:{1}", siteUrl, jSON);
+                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), logText);
+                string response = null;
                 try
                 {
                     // Sign-in waits up to 100 for the reply, while the payment, query and refund
                     // calls pass 30.
-                    str4 = HttpHelper.PostDataGetHtml(siteUrl, jSON, true, null, 100);
+                    response = HttpHelper.PostDataGetHtml(siteUrl, jSON, true, null, 100);
                 }
                 catch (Exception exception)
                 {
@@ -309,17 +309,17 @@ namespace BelleRa.AnHuiNongJinPay
                 {
                     // Sign-in has no "EXCEPTION" fallback. A failed post or an unparsable reply
                     // leaves the result null, so callers must check for null here.
-                    if ((str4 != null) && (str4.Length > 0))
+                    if ((response != null) && (response.Length > 0))
                     {
-                        dictionary = JsonHelper.FromJson<Dictionary<string, string>>(str4);
+                        dictionary = JsonHelper.FromJson<Dictionary<string, string>>(response);
                     }
                 }
                 catch (Exception exception2)
                 {
                     LogHelper.WriteErrorLog(typeof(AHNongJinPaymentAPI), "Error:" + exception2.Message, exception2);
                 }
-                str3 = string.Format("Address:{0},Post:{1}\r\nResponse:{2}", siteUrl, jSON, str4);
-                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), str3);
+                logText = string.Format("Address:{0},Post:{1}\r\nResponse:{2}", siteUrl, jSON, response);
+                LogHelper.WriteDebugLog(typeof(AHNongJinPaymentAPI), logText);
             }
             return dictionary;
         }
