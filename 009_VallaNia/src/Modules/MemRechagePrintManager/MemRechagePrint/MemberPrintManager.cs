@@ -125,7 +125,7 @@ namespace VallaNia.Modules.MemRechagePrintManager.MemRechagePrint
         /// <param name="isPatchwork">是否拼接</param>
         private static void Print(object sourceModel, object currentMemberModel, object printerName, int copies, EnumManager.EPrintType printType, decimal cMemQiankuanMoney, bool isPatchwork)
         {
-            // This field is shared with DoPrint1 and PrintMethod, which both read it by printer
+            // This field is shared with DoPrint and PrintMethod, which both read it by printer
             // name for the queue and the margins.
             mWindowPrinterName = (string)printerName;
             if (sourceModel == null)
@@ -159,10 +159,10 @@ namespace VallaNia.Modules.MemRechagePrintManager.MemRechagePrint
             }
             doc_view.Document = fixDoc;
             // The print is queued on the UI dispatcher rather than run here, so it happens after
-            // this method returns; DoPrint1 reads mWindowPrinterName when it runs, not when it is
+            // this method returns; DoPrint reads mWindowPrinterName when it runs, not when it is
             // queued.
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal,
-                new PrintDocumentHandler(DoPrint1), printDlg, new object[] { doc_view.Document.DocumentPaginator });
+                new PrintDocumentHandler(DoPrint), printDlg, new object[] { doc_view.Document.DocumentPaginator });
         }
         #endregion
 
@@ -173,7 +173,7 @@ namespace VallaNia.Modules.MemRechagePrintManager.MemRechagePrint
         /// </summary>
         /// <param name="pdlg"></param>
         /// <param name="paginator"></param>
-        private static void DoPrint1(object pdlg, object paginator)
+        private static void DoPrint(object pdlg, object paginator)
         {
             PrintDialog printDialog = (PrintDialog)pdlg;
             DocumentPaginator documentPaginator = (DocumentPaginator)paginator;
