@@ -70,8 +70,7 @@ namespace VallaNia.Modules.MemCardTransferPrintManager.MemCardTransferPrint
                         {
                             int iPrintType = 0;
                             int.TryParse(printType, out iPrintType);
-                            bool isInt = iPrintType == 1;
-                            if (isInt)
+                            if (iPrintType == 1)
                             {
                                 ePrintType = EnumManager.EPrintType.Report_80;
                             }
