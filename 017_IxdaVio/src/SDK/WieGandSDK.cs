@@ -133,12 +133,12 @@ namespace IxdaVio.SDK
                 int.TryParse(gateNo, out tempGateNo);
                 var controlMode = 3;
 
-                JObject UPlcJObj_VolumeInfo = new JObject();
-                UPlcJObj_VolumeInfo.Add(new JProperty("type", "DK"));
-                UPlcJObj_VolumeInfo.Add(new JProperty("cmd", "ManualOperateGate"));
-                UPlcJObj_VolumeInfo.Add(new JProperty("data", new JArray(new JObject(new JProperty("DeviceNo", tempDeviceNo), new JProperty("GateNo", tempGateNo), new JProperty("Remark", remark), new JProperty("ControlMode", controlMode)))));
-                UPlcJObj_VolumeInfo.Add(new JProperty("key", 1004));
-                string param = UPlcJObj_VolumeInfo.ToString();
+                JObject gateCommand = new JObject();
+                gateCommand.Add(new JProperty("type", "DK"));
+                gateCommand.Add(new JProperty("cmd", "ManualOperateGate"));
+                gateCommand.Add(new JProperty("data", new JArray(new JObject(new JProperty("DeviceNo", tempDeviceNo), new JProperty("GateNo", tempGateNo), new JProperty("Remark", remark), new JProperty("ControlMode", controlMode)))));
+                gateCommand.Add(new JProperty("key", 1004));
+                string param = gateCommand.ToString();
 
 
                 // PushDateToWebApi is given a timeout of 10000, and any exception it throws lands
@@ -202,12 +202,12 @@ namespace IxdaVio.SDK
                 Int64.TryParse((string)gateCardInfo.CardNo, out cardCode);
                 int.TryParse((string)gateCardInfo.GateNo, out gateNo);
 
-                JObject UPlcJObj_VolumeInfo = new JObject();
-                UPlcJObj_VolumeInfo.Add(new JProperty("type", "DK"));
-                UPlcJObj_VolumeInfo.Add(new JProperty("cmd", "SwipeCardToCloudApi"));
-                UPlcJObj_VolumeInfo.Add(new JProperty("data", new JArray(new JObject(new JProperty("DeviceNo", deviceNo), new JProperty("GateNo", gateNo), new JProperty("cardOverTime", gateCardInfo.SwipeMode), new JProperty("cardCode", cardCode)))));
-                UPlcJObj_VolumeInfo.Add(new JProperty("key", 1001));
-                string strJsonData = UPlcJObj_VolumeInfo.ToString();
+                JObject gateCommand = new JObject();
+                gateCommand.Add(new JProperty("type", "DK"));
+                gateCommand.Add(new JProperty("cmd", "SwipeCardToCloudApi"));
+                gateCommand.Add(new JProperty("data", new JArray(new JObject(new JProperty("DeviceNo", deviceNo), new JProperty("GateNo", gateNo), new JProperty("cardOverTime", gateCardInfo.SwipeMode), new JProperty("cardCode", cardCode)))));
+                gateCommand.Add(new JProperty("key", 1001));
+                string strJsonData = gateCommand.ToString();
                 webSocket.Send(strJsonData);
 
                 // True means the frame was handed to the socket, not that the server opened the
@@ -258,13 +258,13 @@ namespace IxdaVio.SDK
                 // number is sent as 0.
                 Int64.TryParse((string)gateCardInfo.CardNo, out tempDeviceNo);
 
-                JObject UPlcJObj_VolumeInfo = new JObject();
-                UPlcJObj_VolumeInfo.Add(new JProperty("type", "DK"));
-                UPlcJObj_VolumeInfo.Add(new JProperty("cmd", "MakeGateQrCode"));
-                UPlcJObj_VolumeInfo.Add(new JProperty("data", new JArray(new JObject(new JProperty("CardNo", tempDeviceNo), new JProperty("CardOverTime", gateCardInfo.CardOverTime)))));
-                UPlcJObj_VolumeInfo.Add(new JProperty("key", 4006));
+                JObject gateCommand = new JObject();
+                gateCommand.Add(new JProperty("type", "DK"));
+                gateCommand.Add(new JProperty("cmd", "MakeGateQrCode"));
+                gateCommand.Add(new JProperty("data", new JArray(new JObject(new JProperty("CardNo", tempDeviceNo), new JProperty("CardOverTime", gateCardInfo.CardOverTime)))));
+                gateCommand.Add(new JProperty("key", 4006));
 
-                string param = UPlcJObj_VolumeInfo.ToString();
+                string param = gateCommand.ToString();
 
 
                 string content = WieGandWebApiHelper.PushDateToWebApi(urlStr, param, 10000);
@@ -354,12 +354,12 @@ namespace IxdaVio.SDK
                 Int64.TryParse(deviceNo, out tempDeviceNo);
                 int.TryParse(gateNo, out tempGateNo);
 
-                JObject UPlcJObj_VolumeInfo = new JObject();
-                UPlcJObj_VolumeInfo.Add(new JProperty("type", "DK"));
-                UPlcJObj_VolumeInfo.Add(new JProperty("cmd", "SwipeCardToCloudApi"));
-                UPlcJObj_VolumeInfo.Add(new JProperty("data", new JArray(new JObject(new JProperty("DeviceNo", tempDeviceNo), new JProperty("GateNo", tempGateNo)))));
-                UPlcJObj_VolumeInfo.Add(new JProperty("key", 1001));
-                string param = UPlcJObj_VolumeInfo.ToString();
+                JObject gateCommand = new JObject();
+                gateCommand.Add(new JProperty("type", "DK"));
+                gateCommand.Add(new JProperty("cmd", "SwipeCardToCloudApi"));
+                gateCommand.Add(new JProperty("data", new JArray(new JObject(new JProperty("DeviceNo", tempDeviceNo), new JProperty("GateNo", tempGateNo)))));
+                gateCommand.Add(new JProperty("key", 1001));
+                string param = gateCommand.ToString();
 
                 // The reply is unescaped before parsing, so the nested "message" JSON string is in
                 // a form the second parse can read.
@@ -414,11 +414,11 @@ namespace IxdaVio.SDK
         /// <returns></returns>
         public static List<ControlDevice> GetAccessGateData()
         {
-            JObject UPlcJObj_VolumeInfo = new JObject();
-            UPlcJObj_VolumeInfo.Add(new JProperty("type", "DK"));
-            UPlcJObj_VolumeInfo.Add(new JProperty("cmd", "GetAccessGateData"));
-            UPlcJObj_VolumeInfo.Add(new JProperty("key", 1001));
-            string param = UPlcJObj_VolumeInfo.ToString();
+            JObject gateCommand = new JObject();
+            gateCommand.Add(new JProperty("type", "DK"));
+            gateCommand.Add(new JProperty("cmd", "GetAccessGateData"));
+            gateCommand.Add(new JProperty("key", 1001));
+            string param = gateCommand.ToString();
             if (webSocket == null)
             {
                 return controlDeviceList.ToList();
@@ -451,14 +451,14 @@ namespace IxdaVio.SDK
 
                 Int64.TryParse(deviceNo, out tempDeviceNo);
 
-                JObject UPlcJObj_VolumeInfo = new JObject();
-                UPlcJObj_VolumeInfo.Add(new JProperty("type", "DK"));
-                UPlcJObj_VolumeInfo.Add(new JProperty("cmd", "SetOpenMode"));
+                JObject gateCommand = new JObject();
+                gateCommand.Add(new JProperty("type", "DK"));
+                gateCommand.Add(new JProperty("cmd", "SetOpenMode"));
                 // The OpenMode value is sent to the server exactly as written; changing it changes
                 // how the device handles QR entry.
-                UPlcJObj_VolumeInfo.Add(new JProperty("data", new JArray(new JObject(new JProperty("DeviceNo", tempDeviceNo), new JProperty("OpenMode", "opX0XXXXXX")))));
-                UPlcJObj_VolumeInfo.Add(new JProperty("key", 1004));
-                string param = UPlcJObj_VolumeInfo.ToString();
+                gateCommand.Add(new JProperty("data", new JArray(new JObject(new JProperty("DeviceNo", tempDeviceNo), new JProperty("OpenMode", "opX0XXXXXX")))));
+                gateCommand.Add(new JProperty("key", 1004));
+                string param = gateCommand.ToString();
 
                 // This request has no timeout handling beyond the 10000 passed to the helper; its
                 // errors go to the catch and return false.
