@@ -1187,14 +1187,14 @@ namespace BribeRo.Model.SelvoDor
                                     break;
                                 case BellDeviceConstant.BELL_CMD_DIALWI:
                                     string soundText_3 = GetParamValue(data_arry_, BellDeviceConstant.BELL_PARAM_KEY_DIALWI_SOUND);
-                                    var bellDeviceChangeRoomDelegateValue100 = new TechnicianStatusResult();
-                                    bellDeviceChangeRoomDelegateValue100.bellDeviceInfo.strDeviceIPAddress = deviceAddress;
-                                    bellDeviceChangeRoomDelegateValue100.bellDeviceInfo.strDeviceID = deviceid;
-                                    bellDeviceChangeRoomDelegateValue100.strBuZhangNumber = JSCard;
-                                    bellDeviceChangeRoomDelegateValue100.strRoomNumber = "";
-                                    bellDeviceChangeRoomDelegateValue100.strKeRenCardID = BZCard;
-                                    bellDeviceChangeRoomDelegateValue100.strJiShiNumber = JSCard;
-                                    iRet = MiriRix.bellDeviceChangeRoomDelegate(bellDeviceChangeRoomDelegateValue100, "", soundText_3, BZCard);
+                                    var dialRequest = new TechnicianStatusResult();
+                                    dialRequest.bellDeviceInfo.strDeviceIPAddress = deviceAddress;
+                                    dialRequest.bellDeviceInfo.strDeviceID = deviceid;
+                                    dialRequest.strBuZhangNumber = JSCard;
+                                    dialRequest.strRoomNumber = "";
+                                    dialRequest.strKeRenCardID = BZCard;
+                                    dialRequest.strJiShiNumber = JSCard;
+                                    iRet = MiriRix.bellDeviceChangeRoomDelegate(dialRequest, "", soundText_3, BZCard);
                                     if (iRet == 0)
                                     {
                                         screenText = BellDeviceConstant.BELL_STR_VALUE_TECHSTATUS_SUCCESS;
