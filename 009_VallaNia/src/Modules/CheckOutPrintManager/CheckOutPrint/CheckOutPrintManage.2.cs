@@ -57,15 +57,15 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
 
             // A null result covers both a failed load and a resource that is not a FixedPage.
             // Returning here adds nothing to o, so the caller gets no page for this bill.
-            FixedPage page = kRhlkWmeorhCRfOFVRC(pageUri) as FixedPage;
+            FixedPage page = LoadComponent(pageUri) as FixedPage;
             if (page == null)
                 return;
             // The print-thickness lookup takes 1 for the app source and 0 otherwise. Page styling
             // therefore depends on v as well as on the printer name in s.
             if (v == CheckOutPrintSource.CheckOutSource_APP)
-                Itx0cVmXOyvcigxHlfy(page, VallaNia.Common.PublicInfoManager.GetPrintThickNess((string)s, 1));
+                SetMargin(page, VallaNia.Common.PublicInfoManager.GetPrintThickNess((string)s, 1));
             else
-                Itx0cVmXOyvcigxHlfy(page, VallaNia.Common.PublicInfoManager.GetPrintThickNess((string)s, 0));
+                SetMargin(page, VallaNia.Common.PublicInfoManager.GetPrintThickNess((string)s, 0));
 
             // Company header
             TextBlock lb_company = FindElement(page, u4MslRmZwVf1ZxQkqsr(532)) as TextBlock;
@@ -204,12 +204,12 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                             // the value and its caption. Zero or less keeps the template size.
                             if (mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)) > 0)
                             {
-                                db7KTSNJD9e73X8u9Y4(lb_line1, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
+                                SetFontSize(lb_line1, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                                 TextBlock lb_line1_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(14700)) as TextBlock;
                                 // Only line 1 resizes its caption. Lines 2 and 3 resize just the
                                 // value.
                                 if (lb_line1_title != null)
-                                    db7KTSNJD9e73X8u9Y4(lb_line1_title, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
+                                    SetFontSize(lb_line1_title, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                             }
                         }
                     }
@@ -229,7 +229,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                         {
                             SetText(lb_line2, iTaSbNNweqJLkHt4lZU(u));
                             if (mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)) > 0)
-                                db7KTSNJD9e73X8u9Y4(lb_line2, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
+                                SetFontSize(lb_line2, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                         }
                     }
                 }
@@ -248,7 +248,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                         {
                             SetText(lb_line3, Lj1tugNjH3KYasHDBi7(u));
                             if (mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)) > 0)
-                                db7KTSNJD9e73X8u9Y4(lb_line3, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
+                                SetFontSize(lb_line3, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                         }
                     }
                 }
@@ -284,10 +284,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                         SetText(lb_room, JVD41WN76loSc7WixSP(u));
                         if (mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)) > 0)
                         {
-                            db7KTSNJD9e73X8u9Y4(lb_room, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
+                            SetFontSize(lb_room, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                             TextBlock lb_room_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(19628)) as TextBlock;
                             if (lb_room_title != null)
-                                db7KTSNJD9e73X8u9Y4(lb_room_title, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
+                                SetFontSize(lb_room_title, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                         }
                     }
                     else
@@ -314,7 +314,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                         SetText(lb_line4, y0Wgi8NkvhSFecrYUqc(u));
                         TextBlock lb_line4_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(19674)) as TextBlock;
                         if (lb_line4_title != null && mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)) > 0)
-                            db7KTSNJD9e73X8u9Y4(lb_line4_title, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
+                            SetFontSize(lb_line4_title, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                     }
                 }
             }
@@ -331,10 +331,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     SetText(lb_line5, wXs4kpNfKaHddLOH5u4(u));
                     if (mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)) > 0)
                     {
-                        db7KTSNJD9e73X8u9Y4(lb_line5, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
+                        SetFontSize(lb_line5, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                         TextBlock lb_line5_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(19716)) as TextBlock;
                         if (lb_line5_title != null)
-                            db7KTSNJD9e73X8u9Y4(lb_line5_title, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
+                            SetFontSize(lb_line5_title, mBKv2BmgBPcX54BGx1N(YgbsMHNcCh2mTJ0qyKy(u)));
                     }
                 }
                 if (!showLine5)
@@ -349,10 +349,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 // oSh7q8N4yyaiTc3FSvP.
                 if (mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)) > 0)
                 {
-                    db7KTSNJD9e73X8u9Y4(lb_bill_no, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
+                    SetFontSize(lb_bill_no, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
                     TextBlock lb_bill_no_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(14966)) as TextBlock;
                     if (lb_bill_no_title != null)
-                        db7KTSNJD9e73X8u9Y4(lb_bill_no_title, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
+                        SetFontSize(lb_bill_no_title, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
                 }
                 SetText(lb_bill_no, pw8hsjNRG7LydG8UDM4(u));
             }
@@ -367,11 +367,11 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 SetText(lb_info1, GgxU59N2eL64lQZSD8S(u));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                 {
-                    db7KTSNJD9e73X8u9Y4(lb_info1, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                    SetFontSize(lb_info1, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     TextBlock lb_info1_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(15062)) as TextBlock;
                     if (lb_info1_title != null)
                     {
-                        db7KTSNJD9e73X8u9Y4(lb_info1_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_info1_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                         if (!showInfo1)
                             SetVisibility(lb_info1_title, Visibility.Collapsed);
                     }
@@ -386,11 +386,11 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 bool showInfo2 = NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(19810), u4MslRmZwVf1ZxQkqsr(1080));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                 {
-                    db7KTSNJD9e73X8u9Y4(lb_info2, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                    SetFontSize(lb_info2, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     TextBlock lb_info2_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(19860)) as TextBlock;
                     if (lb_info2_title != null)
                     {
-                        db7KTSNJD9e73X8u9Y4(lb_info2_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_info2_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                         // This has the same caption caveat as info 1: with no positive font size
                         // the caption is not collapsed.
                         if (!showInfo2)
@@ -407,10 +407,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             {
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                 {
-                    db7KTSNJD9e73X8u9Y4(lb_create_time, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                    SetFontSize(lb_create_time, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     TextBlock lb_create_time_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(19918)) as TextBlock;
                     if (lb_create_time_title != null)
-                        db7KTSNJD9e73X8u9Y4(lb_create_time_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_create_time_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
                 // The creation time comes from the checkout record and uses the same format key as
                 // the print time below.
@@ -426,10 +426,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 SetText(lb_print_time, QTQoJDNm1Bo9tbqu2g3().ToString((string)u4MslRmZwVf1ZxQkqsr(1718)));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                 {
-                    db7KTSNJD9e73X8u9Y4(lb_print_time, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                    SetFontSize(lb_print_time, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     TextBlock lb_print_time_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(19952)) as TextBlock;
                     if (lb_print_time_title != null)
-                        db7KTSNJD9e73X8u9Y4(lb_print_time_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_print_time_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
             }
 
@@ -439,10 +439,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 SetText(lb_info3, NpZ6iTNNAKDnCe4oIes(u));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                 {
-                    db7KTSNJD9e73X8u9Y4(lb_info3, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                    SetFontSize(lb_info3, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     TextBlock lb_info3_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(15236)) as TextBlock;
                     if (lb_info3_title != null)
-                        db7KTSNJD9e73X8u9Y4(lb_info3_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_info3_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
             }
 
@@ -460,10 +460,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     SetText(lb_amount1, fx4owONicwB9ylMSrkQ(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                     {
-                        db7KTSNJD9e73X8u9Y4(lb_amount1, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_amount1, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                         TextBlock lb_amount1_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(19990)) as TextBlock;
                         if (lb_amount1_title != null)
-                            db7KTSNJD9e73X8u9Y4(lb_amount1_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                            SetFontSize(lb_amount1_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     }
                 }
                 else
@@ -481,10 +481,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     SetText(lb_amount2, RWBv8ZNl67J5LYfe9yw(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                     {
-                        db7KTSNJD9e73X8u9Y4(lb_amount2, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_amount2, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                         TextBlock lb_amount2_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20028)) as TextBlock;
                         if (lb_amount2_title != null)
-                            db7KTSNJD9e73X8u9Y4(lb_amount2_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                            SetFontSize(lb_amount2_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     }
                 }
                 else
@@ -502,10 +502,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     SetText(lb_amount3, hAbWcMNvwbiGKmGJf58(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                     {
-                        db7KTSNJD9e73X8u9Y4(lb_amount3, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_amount3, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                         TextBlock lb_amount3_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20066)) as TextBlock;
                         if (lb_amount3_title != null)
-                            db7KTSNJD9e73X8u9Y4(lb_amount3_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                            SetFontSize(lb_amount3_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     }
                 }
                 else
@@ -523,10 +523,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     SetText(lb_amount4, klKuiZNhnex6axMrkkh(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                     {
-                        db7KTSNJD9e73X8u9Y4(lb_amount4, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_amount4, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                         TextBlock lb_amount4_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20102)) as TextBlock;
                         if (lb_amount4_title != null)
-                            db7KTSNJD9e73X8u9Y4(lb_amount4_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                            SetFontSize(lb_amount4_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     }
                 }
                 else
@@ -554,10 +554,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 {
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                     {
-                        db7KTSNJD9e73X8u9Y4(lb_amount6, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_amount6, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                         TextBlock lb_amount6_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20256)) as TextBlock;
                         if (lb_amount6_title != null)
-                            db7KTSNJD9e73X8u9Y4(lb_amount6_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                            SetFontSize(lb_amount6_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     }
                     // Here the font is set before the text. The order makes no difference to the
                     // result.
@@ -578,10 +578,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     SetText(lb_amount7, J2CEpxNoO0aBIh0OwJi(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                     {
-                        db7KTSNJD9e73X8u9Y4(lb_amount7, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_amount7, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                         TextBlock lb_amount7_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20298)) as TextBlock;
                         if (lb_amount7_title != null)
-                            db7KTSNJD9e73X8u9Y4(lb_amount7_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                            SetFontSize(lb_amount7_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     }
                 }
                 else
@@ -614,10 +614,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 SetText(lb_total1, N8UGavNul0r9ZCYpHSq(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0 && em1TIlNSjgDCup0soGC(iq5iBjNPkumSArgju8H(u), u4MslRmZwVf1ZxQkqsr(2606)))
                 {
-                    db7KTSNJD9e73X8u9Y4(lb_total1, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                    SetFontSize(lb_total1, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     TextBlock lb_total1_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(5380)) as TextBlock;
                     if (lb_total1_title != null)
-                        db7KTSNJD9e73X8u9Y4(lb_total1_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_total1_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
             }
 
@@ -627,10 +627,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 SetText(lb_total2, VV0yjgNFnaO5XJPtEfn(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0 && em1TIlNSjgDCup0soGC(iq5iBjNPkumSArgju8H(u), u4MslRmZwVf1ZxQkqsr(2606)))
                 {
-                    db7KTSNJD9e73X8u9Y4(lb_total2, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                    SetFontSize(lb_total2, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     TextBlock lb_total2_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(5474)) as TextBlock;
                     if (lb_total2_title != null)
-                        db7KTSNJD9e73X8u9Y4(lb_total2_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_total2_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
             }
 
@@ -640,10 +640,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 SetText(lb_total3, N9lTjnN8FODkyG06qZN(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0 && em1TIlNSjgDCup0soGC(iq5iBjNPkumSArgju8H(u), u4MslRmZwVf1ZxQkqsr(2606)))
                 {
-                    db7KTSNJD9e73X8u9Y4(lb_total3, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                    SetFontSize(lb_total3, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     TextBlock lb_total3_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20334)) as TextBlock;
                     if (lb_total3_title != null)
-                        db7KTSNJD9e73X8u9Y4(lb_total3_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_total3_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
             }
 
@@ -653,10 +653,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 SetText(lb_total4, gkLtceNrCc3MpnietPC(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0 && em1TIlNSjgDCup0soGC(iq5iBjNPkumSArgju8H(u), u4MslRmZwVf1ZxQkqsr(2606)))
                 {
-                    db7KTSNJD9e73X8u9Y4(lb_total4, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                    SetFontSize(lb_total4, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     TextBlock lb_total4_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20366)) as TextBlock;
                     if (lb_total4_title != null)
-                        db7KTSNJD9e73X8u9Y4(lb_total4_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_total4_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
             }
 
@@ -666,10 +666,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 SetText(lb_total5, FJ2ISnNUMkPurCmq2fw(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0 && em1TIlNSjgDCup0soGC(iq5iBjNPkumSArgju8H(u), u4MslRmZwVf1ZxQkqsr(2606)))
                 {
-                    db7KTSNJD9e73X8u9Y4(lb_total5, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                    SetFontSize(lb_total5, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                     TextBlock lb_total5_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20398)) as TextBlock;
                     if (lb_total5_title != null)
-                        db7KTSNJD9e73X8u9Y4(lb_total5_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
+                        SetFontSize(lb_total5_title, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
                 }
             }
 
@@ -688,10 +688,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     SetText(lb_member1, gCv3ZkNZUKAFkdD4IwP(OCwJfDNdjskM29GFKY9(u)));
                     if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                     {
-                        db7KTSNJD9e73X8u9Y4(lb_member1, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
+                        SetFontSize(lb_member1, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                         TextBlock lb_member1_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20434)) as TextBlock;
                         if (lb_member1_title != null)
-                            db7KTSNJD9e73X8u9Y4(lb_member1_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
+                            SetFontSize(lb_member1_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                     }
                 }
 
@@ -711,10 +711,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                         SetText(lb_member2, W8Cgt8NEdjiD9LDlQcy(OCwJfDNdjskM29GFKY9(u)));
                         if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                         {
-                            db7KTSNJD9e73X8u9Y4(lb_member2, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
+                            SetFontSize(lb_member2, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                             TextBlock lb_member2_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20468)) as TextBlock;
                             if (lb_member2_title != null)
-                                db7KTSNJD9e73X8u9Y4(lb_member2_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
+                                SetFontSize(lb_member2_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                         }
                     }
                 }
@@ -733,10 +733,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                         SetText(lb_member3, GjIQ5nN3D8jMZrBJ3CS(OCwJfDNdjskM29GFKY9(u)));
                         if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                         {
-                            db7KTSNJD9e73X8u9Y4(lb_member3, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
+                            SetFontSize(lb_member3, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                             TextBlock lb_member3_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20498)) as TextBlock;
                             if (lb_member3_title != null)
-                                db7KTSNJD9e73X8u9Y4(lb_member3_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
+                                SetFontSize(lb_member3_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                         }
                     }
                 }
@@ -757,10 +757,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                         SetText(lb_member4, amMqghN9Fl8EY0to4av(OCwJfDNdjskM29GFKY9(u)).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                         if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                         {
-                            db7KTSNJD9e73X8u9Y4(lb_member4, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
+                            SetFontSize(lb_member4, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                             TextBlock lb_member4_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20538)) as TextBlock;
                             if (lb_member4_title != null)
-                                db7KTSNJD9e73X8u9Y4(lb_member4_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
+                                SetFontSize(lb_member4_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                         }
                     }
                 }
@@ -779,10 +779,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                         SetText(lb_member5, QwxKZhNnvkJgUwlcF6N(OCwJfDNdjskM29GFKY9(u)).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                         if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                         {
-                            db7KTSNJD9e73X8u9Y4(lb_member5, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
+                            SetFontSize(lb_member5, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                             TextBlock lb_member5_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20576)) as TextBlock;
                             if (lb_member5_title != null)
-                                db7KTSNJD9e73X8u9Y4(lb_member5_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
+                                SetFontSize(lb_member5_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                         }
                     }
                 }
@@ -802,10 +802,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                         SetText(lb_member6, memberText);
                         if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                         {
-                            db7KTSNJD9e73X8u9Y4(lb_member6, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
+                            SetFontSize(lb_member6, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                             TextBlock lb_member6_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20616)) as TextBlock;
                             if (lb_member6_title != null)
-                                db7KTSNJD9e73X8u9Y4(lb_member6_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
+                                SetFontSize(lb_member6_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                         }
                     }
                 }
@@ -831,10 +831,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     {
                         if (mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)) > 0)
                         {
-                            db7KTSNJD9e73X8u9Y4(lb_member7, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
+                            SetFontSize(lb_member7, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                             TextBlock lb_member7_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(20650)) as TextBlock;
                             if (lb_member7_title != null)
-                                db7KTSNJD9e73X8u9Y4(lb_member7_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
+                                SetFontSize(lb_member7_title, mBKv2BmgBPcX54BGx1N(oSh7q8N4yyaiTc3FSvP(u)));
                         }
                         // When the member's value matches key 7438, a fixed replacement text is
                         // printed instead of the raw value.
@@ -880,10 +880,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                         SetText(lb_footer1, SYLaUCNbo0j5ci2noiM(u));
                         if (mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)) > 0)
                         {
-                            db7KTSNJD9e73X8u9Y4(lb_footer1, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
+                            SetFontSize(lb_footer1, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
                             TextBlock lb_footer1_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(15426)) as TextBlock;
                             if (lb_footer1_title != null)
-                                db7KTSNJD9e73X8u9Y4(lb_footer1_title, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
+                                SetFontSize(lb_footer1_title, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
                         }
                     }
                 }
@@ -906,10 +906,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                         SetText(lb_footer2, dyhA0HNMD176yVSmd52(u));
                         if (mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)) > 0)
                         {
-                            db7KTSNJD9e73X8u9Y4(lb_footer2, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
+                            SetFontSize(lb_footer2, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
                             TextBlock lb_footer2_title = FindElement(page, u4MslRmZwVf1ZxQkqsr(15306)) as TextBlock;
                             if (lb_footer2_title != null)
-                                db7KTSNJD9e73X8u9Y4(lb_footer2_title, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
+                                SetFontSize(lb_footer2_title, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
                         }
                     }
                 }
@@ -1039,7 +1039,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             {
                 SetText(lb_checkout_remark, LC98xeitOXtYP1MA1Q5(u));
                 if (mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)) > 0)
-                    db7KTSNJD9e73X8u9Y4(lb_checkout_remark, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
+                    SetFontSize(lb_checkout_remark, mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)));
             }
             else if (lb_checkout_remark != null)
             {
