@@ -42,11 +42,11 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             {
                 // A non-empty value from printItem becomes the title. Otherwise the first company
                 // record is used, and when there is none the template's own title text stays.
-                if (!YKmKHP6HHavQNu5RGcM(dYYuyp6DOgYNARlMUPX(printItem)))
+                if (!IsNullOrEmptyText(GetBillTitle(printItem)))
                 {
-                    bool showTitleSuffix = MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(3896), hiwWiO6GCcKP5qkkhvX(1080));
-                    bool suffixOnOwnLine = MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(3952), hiwWiO6GCcKP5qkkhvX(1080));
-                    SetText(titleBlock, dYYuyp6DOgYNARlMUPX(printItem));
+                    bool showTitleSuffix = IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(3896), hiwWiO6GCcKP5qkkhvX(1080));
+                    bool suffixOnOwnLine = IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(3952), hiwWiO6GCcKP5qkkhvX(1080));
+                    SetText(titleBlock, GetBillTitle(printItem));
                     // With both settings on, the suffix goes into its own text block and the title
                     // is left unchanged. With only the first setting on, the suffix is joined onto
                     // the title text. The second setting on its own has no effect.
@@ -61,7 +61,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                     }
                     else if (showTitleSuffix)
                     {
-                        SetText(titleBlock, QgdOIr00Ni3lnwoyWSS(dYYuyp6DOgYNARlMUPX(printItem), hiwWiO6GCcKP5qkkhvX(4060)));
+                        SetText(titleBlock, ConcatText(GetBillTitle(printItem), hiwWiO6GCcKP5qkkhvX(4060)));
                     }
                 }
                 else
@@ -78,10 +78,10 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             // after the title text set above, so this step must stay after the title branch.
             if (isHuizong)
             {
-                SetText(titleBlock, QgdOIr00Ni3lnwoyWSS(Q1iOpX0Oexgn2CrGB6C(titleBlock), hiwWiO6GCcKP5qkkhvX(1594)));
+                SetText(titleBlock, ConcatText(GetText(titleBlock), hiwWiO6GCcKP5qkkhvX(1594)));
             }
 
-            if (!YKmKHP6HHavQNu5RGcM(DNbWoA0HxbXn7jxPKEn(printItem)) && MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4070), hiwWiO6GCcKP5qkkhvX(1080)))
+            if (!IsNullOrEmptyText(DNbWoA0HxbXn7jxPKEn(printItem)) && IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(4070), hiwWiO6GCcKP5qkkhvX(1080)))
             {
                 WrapPanel firstInfoPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(594)) as WrapPanel;
                 if (firstInfoPanel != null)
@@ -98,7 +98,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             WrapPanel bookerPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4474)) as WrapPanel;
             if (bookerPanel != null)
             {
-                bool showBooker = MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4504), hiwWiO6GCcKP5qkkhvX(1080));
+                bool showBooker = IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(4504), hiwWiO6GCcKP5qkkhvX(1080));
                 TextBlock bookerBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4548)) as TextBlock;
                 if (bookerBlock != null)
                 {
@@ -112,7 +112,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                 }
             }
 
-            if (!YKmKHP6HHavQNu5RGcM(Nxhwv20wltBSaxP28jD(printItem)) && MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4118), hiwWiO6GCcKP5qkkhvX(1080)))
+            if (!IsNullOrEmptyText(Nxhwv20wltBSaxP28jD(printItem)) && IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(4118), hiwWiO6GCcKP5qkkhvX(1080)))
             {
                 WrapPanel secondInfoPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(692)) as WrapPanel;
                 if (secondInfoPanel != null)
@@ -126,7 +126,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                 }
             }
 
-            if (!YKmKHP6HHavQNu5RGcM(MVm2Fo078y60F01bRLF(printItem)) && MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4162), hiwWiO6GCcKP5qkkhvX(1080)))
+            if (!IsNullOrEmptyText(MVm2Fo078y60F01bRLF(printItem)) && IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(4162), hiwWiO6GCcKP5qkkhvX(1080)))
             {
                 WrapPanel thirdInfoPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4210)) as WrapPanel;
                 if (thirdInfoPanel != null)
@@ -147,15 +147,15 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             {
                 // Only reached when the value tested above is not null. The order object read here
                 // is cast to bill_order_data and is assumed not to be null.
-                int? roomPk = ((bill_order_data)PqMZDN0VCmZcGn78T2Q(printItem)).i_room_pk;
+                int? roomPk = ((bill_order_data)GetOrderData(printItem)).i_room_pk;
                 hasRoomOrHand = roomPk > 0;
                 if (!hasRoomOrHand)
                 {
-                    int? handPk = ((bill_order_data)PqMZDN0VCmZcGn78T2Q(printItem)).i_hand_pk;
+                    int? handPk = ((bill_order_data)GetOrderData(printItem)).i_hand_pk;
                     hasRoomOrHand = handPk > 0;
                 }
             }
-            if (hasRoomOrHand && MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4234), hiwWiO6GCcKP5qkkhvX(1080)))
+            if (hasRoomOrHand && IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(4234), hiwWiO6GCcKP5qkkhvX(1080)))
             {
                 WrapPanel roomPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4290)) as WrapPanel;
                 if (roomPanel != null)
@@ -178,7 +178,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             WrapPanel fourthInfoPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4360)) as WrapPanel;
             if (fourthInfoPanel != null)
             {
-                bool showFourthInfo = MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4390), hiwWiO6GCcKP5qkkhvX(1080));
+                bool showFourthInfo = IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(4390), hiwWiO6GCcKP5qkkhvX(1080));
                 // The panel stays in the template's default state unless there is a value and the
                 // setting is on. It is never collapsed explicitly here.
                 if (MFaXH40xrJYk1xBlHT7(printItem) != null && showFourthInfo)
@@ -207,7 +207,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             {
                 // Both order fields fall back to an empty string when printItem has no order, so
                 // the template placeholder text is replaced in either case.
-                SetText(orderFirstBlock, PqMZDN0VCmZcGn78T2Q(printItem) != null ? KWJbby0I6aioBdbwGML(PqMZDN0VCmZcGn78T2Q(printItem)) : "");
+                SetText(orderFirstBlock, GetOrderData(printItem) != null ? KWJbby0I6aioBdbwGML(GetOrderData(printItem)) : "");
             }
             TextBlock printDateBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(1700)) as TextBlock;
             if (printDateBlock != null)
@@ -218,7 +218,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             TextBlock orderSecondBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(732)) as TextBlock;
             if (orderSecondBlock != null)
             {
-                SetText(orderSecondBlock, PqMZDN0VCmZcGn78T2Q(printItem) != null ? LsN6WUsQQcYppBeRlD7(PqMZDN0VCmZcGn78T2Q(printItem)) : "");
+                SetText(orderSecondBlock, GetOrderData(printItem) != null ? LsN6WUsQQcYppBeRlD7(GetOrderData(printItem)) : "");
             }
 
             StackPanel paymentPanel = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4678)) as StackPanel;
@@ -234,7 +234,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                 TextBlock amountBlock1 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4738)) as TextBlock;
                 if (amountBlock1 != null && amountPanel1 != null)
                 {
-                    if (MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4766), hiwWiO6GCcKP5qkkhvX(1080)))
+                    if (IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(4766), hiwWiO6GCcKP5qkkhvX(1080)))
                     {
                         SetText(amountBlock1, j20puN0iZ66XWbPQKrw(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                     }
@@ -248,7 +248,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                 WrapPanel amountPanel2 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4848)) as WrapPanel;
                 if (amountBlock2 != null && amountPanel2 != null)
                 {
-                    if (MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4874), hiwWiO6GCcKP5qkkhvX(1080)))
+                    if (IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(4874), hiwWiO6GCcKP5qkkhvX(1080)))
                     {
                         SetText(amountBlock2, eIXd310lnEC2TNtYmPC(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                     }
@@ -262,7 +262,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                 WrapPanel amountPanel3 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(4952)) as WrapPanel;
                 if (amountBlock3 != null && amountPanel3 != null)
                 {
-                    if (MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(4976), hiwWiO6GCcKP5qkkhvX(1080)))
+                    if (IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(4976), hiwWiO6GCcKP5qkkhvX(1080)))
                     {
                         SetText(amountBlock3, eV3wZN0vjnOH8iWR2XL(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                     }
@@ -276,7 +276,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                 WrapPanel amountPanel4 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5058)) as WrapPanel;
                 if (amountBlock4 != null && amountPanel4 != null)
                 {
-                    if (MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(5080), hiwWiO6GCcKP5qkkhvX(1080)))
+                    if (IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(5080), hiwWiO6GCcKP5qkkhvX(1080)))
                     {
                         SetText(amountBlock4, P1muGqsVKjvE15O9k6Z(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                     }
@@ -290,7 +290,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                 WrapPanel amountPanel5 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5150)) as WrapPanel;
                 if (amountBlock5 != null && amountPanel5 != null)
                 {
-                    if (MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(5172), hiwWiO6GCcKP5qkkhvX(1080)))
+                    if (IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(5172), hiwWiO6GCcKP5qkkhvX(1080)))
                     {
                         SetText(amountBlock5, a7BU4N0Bjt9vnbKXXoa(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                     }
@@ -304,7 +304,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                 WrapPanel amountPanel6 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5244)) as WrapPanel;
                 if (amountBlock6 != null && amountPanel6 != null)
                 {
-                    if (MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(5268), hiwWiO6GCcKP5qkkhvX(1080)))
+                    if (IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(5268), hiwWiO6GCcKP5qkkhvX(1080)))
                     {
                         SetText(amountBlock6, PZRiUf0oOMwl9ZbSZNV(printItem).ToString((string)hiwWiO6GCcKP5qkkhvX(894)));
                     }
@@ -363,12 +363,12 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             TextBlock totalBlock1 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6884)) as TextBlock;
             if (totalBlock1 != null)
             {
-                SetText(totalBlock1, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(6916), QPxBIMs6Dyq3ZpkpXQ5(printItem).ToString()));
+                SetText(totalBlock1, ConcatText(hiwWiO6GCcKP5qkkhvX(6916), QPxBIMs6Dyq3ZpkpXQ5(printItem).ToString()));
             }
             TextBlock totalBlock2 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6926)) as TextBlock;
             if (totalBlock2 != null)
             {
-                SetText(totalBlock2, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(5416), A9B5wHs08rBlpDeC793(printItem).ToString()));
+                SetText(totalBlock2, ConcatText(hiwWiO6GCcKP5qkkhvX(5416), A9B5wHs08rBlpDeC793(printItem).ToString()));
             }
 
             // The block is hidden, not collapsed, only when the first setting is off and the
@@ -388,22 +388,22 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             TextBlock totalBlock3 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6976)) as TextBlock;
             if (totalBlock3 != null)
             {
-                SetText(totalBlock3, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(6916), tFVNFjst8kdUvFCXCG7(printItem).ToString()));
+                SetText(totalBlock3, ConcatText(hiwWiO6GCcKP5qkkhvX(6916), tFVNFjst8kdUvFCXCG7(printItem).ToString()));
             }
             TextBlock totalBlock4 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7010)) as TextBlock;
             if (totalBlock4 != null)
             {
-                SetText(totalBlock4, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(5416), KCXki7sOPhTplbYVQYR(printItem).ToString()));
+                SetText(totalBlock4, ConcatText(hiwWiO6GCcKP5qkkhvX(5416), KCXki7sOPhTplbYVQYR(printItem).ToString()));
             }
             TextBlock totalBlock5 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7042)) as TextBlock;
             if (totalBlock5 != null)
             {
-                SetText(totalBlock5, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(6916), MKkp7NscWhMX9m2aqHj(printItem).ToString()));
+                SetText(totalBlock5, ConcatText(hiwWiO6GCcKP5qkkhvX(6916), MKkp7NscWhMX9m2aqHj(printItem).ToString()));
             }
             TextBlock totalBlock6 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7078)) as TextBlock;
             if (totalBlock6 != null)
             {
-                SetText(totalBlock6, QgdOIr00Ni3lnwoyWSS(hiwWiO6GCcKP5qkkhvX(5416), AJiAG5sJ9iIWswdwLBR(printItem).ToString()));
+                SetText(totalBlock6, ConcatText(hiwWiO6GCcKP5qkkhvX(5416), AJiAG5sJ9iIWswdwLBR(printItem).ToString()));
             }
             TextBlock prefixBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(5380)) as TextBlock;
             if (prefixBlock != null)
@@ -544,7 +544,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                     }
                 }
 
-                if (!MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(7160), hiwWiO6GCcKP5qkkhvX(1080)))
+                if (!IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(7160), hiwWiO6GCcKP5qkkhvX(1080)))
                 {
                     WrapPanel groupPanel5 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7212)) as WrapPanel;
                     if (groupPanel5 != null)
@@ -561,7 +561,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
                     }
                 }
 
-                if (!MQDwDI6zBk5RnkVFt3C(hiwWiO6GCcKP5qkkhvX(7258), hiwWiO6GCcKP5qkkhvX(1080)))
+                if (!IsPrintOptionEnabled(hiwWiO6GCcKP5qkkhvX(7258), hiwWiO6GCcKP5qkkhvX(1080)))
                 {
                     WrapPanel groupPanel6 = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(7318)) as WrapPanel;
                     if (groupPanel6 != null)
@@ -604,7 +604,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             // It is filled only when both pass.
             if (guestHeadPanel != null)
             {
-                if (YKmKHP6HHavQNu5RGcM(L2TtW30aNcU1MkkAhyp(printItem)))
+                if (IsNullOrEmptyText(L2TtW30aNcU1MkkAhyp(printItem)))
                 {
                     SetVisibility(guestHeadPanel, Visibility.Collapsed);
                 }
@@ -623,7 +623,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             }
             if (guestTailPanel != null)
             {
-                if (YKmKHP6HHavQNu5RGcM(cGqR1Y0TrnVrfJgESA5(printItem)))
+                if (IsNullOrEmptyText(cGqR1Y0TrnVrfJgESA5(printItem)))
                 {
                     SetVisibility(guestTailPanel, Visibility.Collapsed);
                 }
@@ -682,7 +682,7 @@ namespace VallaNia.Modules.PrintBillAdvancePrintManager.PrintBillAdvancePrint
             TextBlock remarkBlock = FindElement(fixedPage, hiwWiO6GCcKP5qkkhvX(6292)) as TextBlock;
             // If remarkBlock is missing from the template, the else branch still runs and passes
             // null to the visibility setter.
-            if (remarkBlock != null && !YKmKHP6HHavQNu5RGcM(M8thWM01eHZlOYcWg5m(printItem)))
+            if (remarkBlock != null && !IsNullOrEmptyText(M8thWM01eHZlOYcWg5m(printItem)))
             {
                 SetText(remarkBlock, M8thWM01eHZlOYcWg5m(printItem));
             }
