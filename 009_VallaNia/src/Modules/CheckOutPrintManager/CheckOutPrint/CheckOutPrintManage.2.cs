@@ -73,12 +73,12 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             {
                 // Both flags are read with the same default-key argument. They are only read when
                 // the company label exists in the template.
-                bool showSubtitle = NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(3896), u4MslRmZwVf1ZxQkqsr(1080));
-                bool subtitleSeparate = NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(3952), u4MslRmZwVf1ZxQkqsr(1080));
+                bool showSubtitle = IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(3896), u4MslRmZwVf1ZxQkqsr(1080));
+                bool subtitleSeparate = IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(3952), u4MslRmZwVf1ZxQkqsr(1080));
                 // When the bill model carries its own company name, that name heads the receipt.
                 // Otherwise the first company record from CompanyManager is used (see the else
                 // branch).
-                if (!nwPgLMmEP8sYiVP8wax(bTgUi8mzPoYoAGsmHNt(u)))
+                if (!IsNullOrEmptyText(bTgUi8mzPoYoAGsmHNt(u)))
                 {
                     SetText(lb_company, bTgUi8mzPoYoAGsmHNt(u));
                     // Order state 3 takes its own subtitle text. In the combined-title case it
@@ -188,9 +188,9 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
 
             // Each optional info line needs both a non-empty value and its setting flag. Otherwise
             // the panel keeps the template's visibility.
-            if (!nwPgLMmEP8sYiVP8wax(ctHcvdNOK4YoKMaXJVK(u)))
+            if (!IsNullOrEmptyText(ctHcvdNOK4YoKMaXJVK(u)))
             {
-                if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4070), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(4070), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     WrapPanel panel_line1 = FindElement(page, u4MslRmZwVf1ZxQkqsr(594)) as WrapPanel;
                     if (panel_line1 != null)
@@ -216,9 +216,9 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 }
             }
 
-            if (!nwPgLMmEP8sYiVP8wax(iTaSbNNweqJLkHt4lZU(u)))
+            if (!IsNullOrEmptyText(iTaSbNNweqJLkHt4lZU(u)))
             {
-                if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4118), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(4118), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     WrapPanel panel_line2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(692)) as WrapPanel;
                     if (panel_line2 != null)
@@ -235,9 +235,9 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 }
             }
 
-            if (!nwPgLMmEP8sYiVP8wax(Lj1tugNjH3KYasHDBi7(u)))
+            if (!IsNullOrEmptyText(Lj1tugNjH3KYasHDBi7(u)))
             {
-                if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4162), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(4162), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     WrapPanel panel_line3 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4210)) as WrapPanel;
                     if (panel_line3 != null)
@@ -272,7 +272,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     showRoomInfo = orderValue > 0;
                 }
             }
-            if (showRoomInfo && NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4234), u4MslRmZwVf1ZxQkqsr(1080)))
+            if (showRoomInfo && IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(4234), u4MslRmZwVf1ZxQkqsr(1080)))
             {
                 WrapPanel panel_room = FindElement(page, u4MslRmZwVf1ZxQkqsr(4290)) as WrapPanel;
                 if (panel_room != null)
@@ -302,10 +302,10 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             WrapPanel panel_line4 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4360)) as WrapPanel;
             if (panel_line4 != null)
             {
-                bool showLine4 = NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4390), u4MslRmZwVf1ZxQkqsr(1080));
+                bool showLine4 = IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(4390), u4MslRmZwVf1ZxQkqsr(1080));
                 // The panel is never collapsed here. When the value is empty or the setting is
                 // off, it keeps whatever visibility the template gives it.
-                if (!nwPgLMmEP8sYiVP8wax(y0Wgi8NkvhSFecrYUqc(u)) && showLine4)
+                if (!IsNullOrEmptyText(y0Wgi8NkvhSFecrYUqc(u)) && showLine4)
                 {
                     SetVisibility(panel_line4, Visibility.Visible);
                     TextBlock lb_line4 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4442)) as TextBlock;
@@ -324,7 +324,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             {
                 // The value is always filled in. Visibility is applied afterwards, so turning the
                 // setting off hides an already-populated row.
-                bool showLine5 = NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4504), u4MslRmZwVf1ZxQkqsr(1080));
+                bool showLine5 = IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(4504), u4MslRmZwVf1ZxQkqsr(1080));
                 TextBlock lb_line5 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4548)) as TextBlock;
                 if (lb_line5 != null)
                 {
@@ -363,7 +363,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                 // When the setting is off, both the value and its caption are collapsed. The
                 // caption is only looked up inside the font-size branch, so with a size of 0 or
                 // less it stays visible.
-                bool showInfo1 = NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(19758), u4MslRmZwVf1ZxQkqsr(1080));
+                bool showInfo1 = IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(19758), u4MslRmZwVf1ZxQkqsr(1080));
                 SetText(lb_info1, GgxU59N2eL64lQZSD8S(u));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                 {
@@ -383,7 +383,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             TextBlock lb_info2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4632)) as TextBlock;
             if (lb_info2 != null)
             {
-                bool showInfo2 = NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(19810), u4MslRmZwVf1ZxQkqsr(1080));
+                bool showInfo2 = IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(19810), u4MslRmZwVf1ZxQkqsr(1080));
                 if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                 {
                     SetFontSize(lb_info2, mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)));
@@ -453,7 +453,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             // is missing, the row is neither filled nor collapsed.
             if (lb_amount1 != null && panel_amount1 != null)
             {
-                if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4766), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(4766), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     // All amounts use the same numeric format key 894, so a change to that format
                     // affects every money field on the receipt.
@@ -476,7 +476,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             WrapPanel panel_amount2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4848)) as WrapPanel;
             if (lb_amount2 != null && panel_amount2 != null)
             {
-                if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4874), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(4874), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     SetText(lb_amount2, RWBv8ZNl67J5LYfe9yw(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
@@ -497,7 +497,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             WrapPanel panel_amount3 = FindElement(page, u4MslRmZwVf1ZxQkqsr(4952)) as WrapPanel;
             if (lb_amount3 != null && panel_amount3 != null)
             {
-                if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(4976), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(4976), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     SetText(lb_amount3, hAbWcMNvwbiGKmGJf58(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
@@ -518,7 +518,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             WrapPanel panel_amount4 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5058)) as WrapPanel;
             if (lb_amount4 != null && panel_amount4 != null)
             {
-                if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(5080), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(5080), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     SetText(lb_amount4, klKuiZNhnex6axMrkkh(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
@@ -540,7 +540,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             if (lb_amount5 != null && panel_amount5 != null)
             {
                 // Amount 5 applies no font-size override, unlike the other amount rows.
-                if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(5172), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(5172), u4MslRmZwVf1ZxQkqsr(1080)))
                     SetText(lb_amount5, uh4WA5NpPMMi98JkLwZ(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                 else
                     SetVisibility(panel_amount5, Visibility.Collapsed);
@@ -550,7 +550,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             WrapPanel panel_amount6 = FindElement(page, u4MslRmZwVf1ZxQkqsr(20168)) as WrapPanel;
             if (lb_amount6 != null && panel_amount6 != null)
             {
-                if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(20198), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(20198), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
                     {
@@ -573,7 +573,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             WrapPanel panel_amount7 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5244)) as WrapPanel;
             if (lb_amount7 != null && panel_amount7 != null)
             {
-                if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(5268), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(5268), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     SetText(lb_amount7, J2CEpxNoO0aBIh0OwJi(u).ToString((string)u4MslRmZwVf1ZxQkqsr(894)));
                     if (mBKv2BmgBPcX54BGx1N(DsdwhmNqOyXuaaLXZbT(u)) > 0)
@@ -695,9 +695,9 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     }
                 }
 
-                // Member rows 2 to 5 are gated by FLgjmsNgNP0WiPXHMYC, and rows 6 and 7 by
-                // NMa9lSmHUn2Loh6BemV. When a row is off, its panel is collapsed.
-                if (!FLgjmsNgNP0WiPXHMYC(u4MslRmZwVf1ZxQkqsr(5654), u4MslRmZwVf1ZxQkqsr(1080)))
+                // Member rows 2 to 5 are gated by IsPrintSettingEnabled, and rows 6 and 7 by
+                // IsPrintOptionEnabled. When a row is off, its panel is collapsed.
+                if (!IsPrintSettingEnabled(u4MslRmZwVf1ZxQkqsr(5654), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     WrapPanel panel_member2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5696)) as WrapPanel;
                     if (panel_member2 != null)
@@ -719,7 +719,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     }
                 }
 
-                if (!FLgjmsNgNP0WiPXHMYC(u4MslRmZwVf1ZxQkqsr(5734), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (!IsPrintSettingEnabled(u4MslRmZwVf1ZxQkqsr(5734), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     WrapPanel panel_member3 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5784)) as WrapPanel;
                     if (panel_member3 != null)
@@ -741,7 +741,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     }
                 }
 
-                if (!FLgjmsNgNP0WiPXHMYC(u4MslRmZwVf1ZxQkqsr(5842), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (!IsPrintSettingEnabled(u4MslRmZwVf1ZxQkqsr(5842), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     WrapPanel panel_member4 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5892)) as WrapPanel;
                     if (panel_member4 != null)
@@ -765,7 +765,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     }
                 }
 
-                if (!FLgjmsNgNP0WiPXHMYC(u4MslRmZwVf1ZxQkqsr(5946), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (!IsPrintSettingEnabled(u4MslRmZwVf1ZxQkqsr(5946), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     WrapPanel panel_member5 = FindElement(page, u4MslRmZwVf1ZxQkqsr(5998)) as WrapPanel;
                     if (panel_member5 != null)
@@ -787,7 +787,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     }
                 }
 
-                if (!NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(7160), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (!IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(7160), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     WrapPanel panel_member6 = FindElement(page, u4MslRmZwVf1ZxQkqsr(7212)) as WrapPanel;
                     if (panel_member6 != null)
@@ -810,7 +810,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                     }
                 }
 
-                if (!NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(7258), u4MslRmZwVf1ZxQkqsr(1080)))
+                if (!IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(7258), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     WrapPanel panel_member7 = FindElement(page, u4MslRmZwVf1ZxQkqsr(7318)) as WrapPanel;
                     if (panel_member7 != null)
@@ -847,7 +847,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             }
 
             // Remaining times
-            if (NMa9lSmHUn2Loh6BemV(u4MslRmZwVf1ZxQkqsr(6026), u4MslRmZwVf1ZxQkqsr(1080))
+            if (IsPrintOptionEnabled(u4MslRmZwVf1ZxQkqsr(6026), u4MslRmZwVf1ZxQkqsr(1080))
                 && ((BillCheckPrintModel)u).BillRemainTimesInfoList != null
                 && cu9OkENTxKGmshdPTAv(((BillCheckPrintModel)u).BillRemainTimesInfoList) > 0)
             {
@@ -868,11 +868,11 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             {
                 // An empty footer text always collapses its panel. A non-empty one is shown only
                 // when the footer setting is on, and collapsed otherwise.
-                if (nwPgLMmEP8sYiVP8wax(SYLaUCNbo0j5ci2noiM(u)))
+                if (IsNullOrEmptyText(SYLaUCNbo0j5ci2noiM(u)))
                 {
                     SetVisibility(panel_footer1, Visibility.Collapsed);
                 }
-                else if (FLgjmsNgNP0WiPXHMYC(u4MslRmZwVf1ZxQkqsr(1114), u4MslRmZwVf1ZxQkqsr(1080)))
+                else if (IsPrintSettingEnabled(u4MslRmZwVf1ZxQkqsr(1114), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     TextBlock lb_footer1 = FindElement(page, u4MslRmZwVf1ZxQkqsr(1160)) as TextBlock;
                     if (lb_footer1 != null)
@@ -894,11 +894,11 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             }
             if (panel_footer2 != null)
             {
-                if (nwPgLMmEP8sYiVP8wax(dyhA0HNMD176yVSmd52(u)))
+                if (IsNullOrEmptyText(dyhA0HNMD176yVSmd52(u)))
                 {
                     SetVisibility(panel_footer2, Visibility.Collapsed);
                 }
-                else if (FLgjmsNgNP0WiPXHMYC(u4MslRmZwVf1ZxQkqsr(1032), u4MslRmZwVf1ZxQkqsr(1080)))
+                else if (IsPrintSettingEnabled(u4MslRmZwVf1ZxQkqsr(1032), u4MslRmZwVf1ZxQkqsr(1080)))
                 {
                     TextBlock lb_footer2 = FindElement(page, u4MslRmZwVf1ZxQkqsr(1090)) as TextBlock;
                     if (lb_footer2 != null)
@@ -967,7 +967,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
                             // QR image hidden, and qrMessage is not read.
                             string qrData = QuaviNex.Core.DataServerHelper.IServer.MakeAccessGateQrData(billKey, ref qrMessage);
                             Image qr_image = FindElement(page, u4MslRmZwVf1ZxQkqsr(16090)) as Image;
-                            if (qr_image != null && !nwPgLMmEP8sYiVP8wax(qrData))
+                            if (qr_image != null && !IsNullOrEmptyText(qrData))
                             {
                                 ZXing.Common.EncodingOptions qrOptions = null;
                                 // The first write runs with null options. Its bitmap is replaced
@@ -1035,7 +1035,7 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
             // remark block is collapsed.
             string remarkSetting = (string)WiaC8gm4MLmYIQdXfie(u4MslRmZwVf1ZxQkqsr(3056), u4MslRmZwVf1ZxQkqsr(1080));
             TextBlock lb_checkout_remark = FindElement(page, u4MslRmZwVf1ZxQkqsr(6292)) as TextBlock;
-            if (lb_checkout_remark != null && !nwPgLMmEP8sYiVP8wax(remarkSetting))
+            if (lb_checkout_remark != null && !IsNullOrEmptyText(remarkSetting))
             {
                 SetText(lb_checkout_remark, LC98xeitOXtYP1MA1Q5(u));
                 if (mBKv2BmgBPcX54BGx1N(DDyf4mNxnm658YXOmDW(u)) > 0)
