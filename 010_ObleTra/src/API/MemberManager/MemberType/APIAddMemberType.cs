@@ -27,12 +27,12 @@ namespace ObleTra.API.MemberManager.MemberType
         return;
       HttpRequestParam obj1 = new HttpRequestParam();
       obj1.jlModel = jlModel;
-      obj1.jsonParam = APIAddMemberType.BuildJsonParam((object) obj1);
+      obj1.jsonParam = APIAddMemberType.BuildJsonParam(obj1);
       // A null payload means the card type or its upload record could not be resolved. The pending
       // upload record is then deleted so it is not retried. A non-null payload is posted, and its
       // record is kept either way.
       if (obj1.jsonParam != null)
-        APIAddMemberType.SendRequest((object) obj1);
+        APIAddMemberType.SendRequest(obj1);
       else
         WebUploadRecordManager.Instance.DeleteWebSjscjl(jlModel.pk);
     }
@@ -60,7 +60,7 @@ namespace ObleTra.API.MemberManager.MemberType
       {
         // On success the "user" field holds a JSON string with the card type number and the
         // version assigned by the cloud.
-        APIAddMemberType.UpdateMemberTypeVersion((object) WebSystemManager.getDicValue(dictionary1, "user"));
+        APIAddMemberType.UpdateMemberTypeVersion(WebSystemManager.getDicValue(dictionary1, "user"));
         return;
       }
       string dicValue = WebSystemManager.getDicValue(dictionary1, "msg");
@@ -99,18 +99,18 @@ namespace ObleTra.API.MemberManager.MemberType
         return null;
       Dictionary<string, object> dictionary = new Dictionary<string, object>();
       // The operator pk from the upload record is sent under the key "gui".
-      dictionary.Add("gui", (object) ((HttpRequestParam) o).jlModel.i_operator_pk);
-      dictionary.Add("v_operator_name", (object) ((HttpRequestParam) o).jlModel.v_operator_name);
-      dictionary.Add("v_store_no", (object) WebSystemManager.Instance.getScode());
-      dictionary.Add("jsRen", (object) WebSystemManager.Instance.getCcode());
+      dictionary.Add("gui", ((HttpRequestParam) o).jlModel.i_operator_pk);
+      dictionary.Add("v_operator_name", ((HttpRequestParam) o).jlModel.v_operator_name);
+      dictionary.Add("v_store_no", WebSystemManager.Instance.getScode());
+      dictionary.Add("jsRen", WebSystemManager.Instance.getCcode());
       // The card type is sent under upload1, and its points rule under web_sjscjl. The bonus
       // tiers, gift rules and coupon rules are separate top-level lists.
-      dictionary.Add("upload1", (object) BuildMemberTypeInfo(lxModel));
-      dictionary.Add("web_sjscjl", (object) BuildIntegrationRule(lxModel));
-      dictionary.Add("glRenGZRule", (object) BuildGivenRules(lxModel));
-      dictionary.Add("mem_gift_item_rule_list", (object) BuildGiftItemRules(lxModel));
-      dictionary.Add("gzzsRule", (object) BuildDiscountCouponRules(lxModel));
-      return JsonHelper.ToJson((object) dictionary);
+      dictionary.Add("upload1", BuildMemberTypeInfo(lxModel));
+      dictionary.Add("web_sjscjl", BuildIntegrationRule(lxModel));
+      dictionary.Add("glRenGZRule", BuildGivenRules(lxModel));
+      dictionary.Add("mem_gift_item_rule_list", BuildGiftItemRules(lxModel));
+      dictionary.Add("gzzsRule", BuildDiscountCouponRules(lxModel));
+      return JsonHelper.ToJson(dictionary);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -173,48 +173,48 @@ namespace ObleTra.API.MemberManager.MemberType
       // A missing discount package is sent as an empty number rather than leaving the key out, so
       // the payload always has the same set of keys.
       if (faLBmodel == null)
-        dictionary.Add("v_zkfa_no", (object) "");
+        dictionary.Add("v_zkfa_no", "");
       else
-        dictionary.Add("v_zkfa_no", (object) faLBmodel.v_no);
-      dictionary.Add("i_time_counts", (object) ((mem_type)o).i_time_counts);
+        dictionary.Add("v_zkfa_no", faLBmodel.v_no);
+      dictionary.Add("i_time_counts", ((mem_type)o).i_time_counts);
       // Times are sent as numeric timestamps made by HttpRequestManager, not as date strings.
-      dictionary.Add("t_start_time", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_start_time.Value));
-      dictionary.Add("t_end_time", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_end_time.Value));
-      dictionary.Add("i_day_counts", (object) ((mem_type)o).i_day_counts);
+      dictionary.Add("t_start_time", HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_start_time.Value));
+      dictionary.Add("t_end_time", HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_end_time.Value));
+      dictionary.Add("i_day_counts", ((mem_type)o).i_day_counts);
       // Money and rate values are sent as text with two decimals; for example 12.5 becomes "12.50"
       // and 3 becomes "3.00".
-      dictionary.Add("f_money", (object) ((mem_type)o).f_money.Value.ToString("0.00"));
-      dictionary.Add("i_first_cons_limit", (object) ((mem_type)o).i_first_cons_limit);
+      dictionary.Add("f_money", ((mem_type)o).f_money.Value.ToString("0.00"));
+      dictionary.Add("i_first_cons_limit", ((mem_type)o).i_first_cons_limit);
       // The key is named i_cslxf_money, but it carries f_first_cons_limit_value as two-decimal
       // text.
-      dictionary.Add("i_cslxf_money", (object) ((mem_type)o).f_first_cons_limit_value.Value.ToString("0.00"));
-      dictionary.Add("i_balance_deficiency_hint", (object) ((mem_type)o).i_balance_deficiency_hint);
-      dictionary.Add("i_balance_no_slot_card", (object) ((mem_type)o).i_balance_no_slot_card);
-      dictionary.Add("i_qk_flag", (object) ((mem_type)o).i_qk_flag);
-      dictionary.Add("i_balance_no_discount", (object) ((mem_type)o).i_balance_no_discount);
-      dictionary.Add("i_xzfs", (object) ((mem_type)o).i_xzfs);
-      dictionary.Add("i_xzlx", (object) ((mem_type)o).i_xzlx);
-      dictionary.Add("i_time1", (object) ((mem_type)o).i_time1);
-      dictionary.Add("i_time2", (object) ((mem_type)o).i_time2);
-      dictionary.Add("i_time3", (object) ((mem_type)o).i_time3);
-      dictionary.Add("f_time1_value", (object) ((mem_type)o).f_time1_value.Value.ToString("0.00"));
-      dictionary.Add("f_time2_value", (object) ((mem_type)o).f_time2_value.Value.ToString("0.00"));
-      dictionary.Add("f_time3_value", (object) ((mem_type)o).f_time3_value.Value.ToString("0.00"));
-      dictionary.Add("t_time1_start", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time1_start.Value));
-      dictionary.Add("t_time2_start", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time2_start.Value));
-      dictionary.Add("t_time3_start", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time3_start.Value));
-      dictionary.Add("t_time1_end", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time1_end.Value));
-      dictionary.Add("t_time2_end", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time2_end.Value));
-      dictionary.Add("t_time3_end", (object) HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time3_end.Value));
-      dictionary.Add("i_sk_type", (object) ((mem_type)o).i_sk_type);
+      dictionary.Add("i_cslxf_money", ((mem_type)o).f_first_cons_limit_value.Value.ToString("0.00"));
+      dictionary.Add("i_balance_deficiency_hint", ((mem_type)o).i_balance_deficiency_hint);
+      dictionary.Add("i_balance_no_slot_card", ((mem_type)o).i_balance_no_slot_card);
+      dictionary.Add("i_qk_flag", ((mem_type)o).i_qk_flag);
+      dictionary.Add("i_balance_no_discount", ((mem_type)o).i_balance_no_discount);
+      dictionary.Add("i_xzfs", ((mem_type)o).i_xzfs);
+      dictionary.Add("i_xzlx", ((mem_type)o).i_xzlx);
+      dictionary.Add("i_time1", ((mem_type)o).i_time1);
+      dictionary.Add("i_time2", ((mem_type)o).i_time2);
+      dictionary.Add("i_time3", ((mem_type)o).i_time3);
+      dictionary.Add("f_time1_value", ((mem_type)o).f_time1_value.Value.ToString("0.00"));
+      dictionary.Add("f_time2_value", ((mem_type)o).f_time2_value.Value.ToString("0.00"));
+      dictionary.Add("f_time3_value", ((mem_type)o).f_time3_value.Value.ToString("0.00"));
+      dictionary.Add("t_time1_start", HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time1_start.Value));
+      dictionary.Add("t_time2_start", HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time2_start.Value));
+      dictionary.Add("t_time3_start", HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time3_start.Value));
+      dictionary.Add("t_time1_end", HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time1_end.Value));
+      dictionary.Add("t_time2_end", HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time2_end.Value));
+      dictionary.Add("t_time3_end", HttpRequestManager.DateTimeToLongTimeStamp(((mem_type)o).t_time3_end.Value));
+      dictionary.Add("i_sk_type", ((mem_type)o).i_sk_type);
       // v_boss_yuangong_ids is always sent as the number 0.
-      dictionary.Add("v_boss_yuangong_ids", (object) 0);
-      dictionary.Add("f_day_money", (object) ((mem_type)o).f_day_money.Value.ToString("0.00"));
+      dictionary.Add("v_boss_yuangong_ids", 0);
+      dictionary.Add("f_day_money", ((mem_type)o).f_day_money.Value.ToString("0.00"));
       // deptids always holds exactly one entry, the current store code, so the type is sent for
       // this store only.
       List<string> stringList = new List<string>();
       stringList.Add(ObleTra.EvsaNo.WebSystemManager.Instance.getScode());
-      dictionary.Add("deptids", (object) stringList);
+      dictionary.Add("deptids", stringList);
       return dictionary;
     }
 
@@ -228,35 +228,35 @@ namespace ObleTra.API.MemberManager.MemberType
         return dictionary;
         // i_kind, f_jf_zcz, i_jfqz and i_zdzye come from the card type itself. The other fields
         // come from its points rule.
-        dictionary.Add("i_kind", (object) ((mem_type) o).i_integral_kind);
-            dictionary.Add("f_xiaofei_money", (object) ruleModel.f_xiaofei_money.Value.ToString("0.00"));
-            dictionary.Add("f_jifei_value", (object) ruleModel.f_jifei_value.Value.ToString("0.00"));
-            dictionary.Add("f_jf_zcz", (object) ((mem_type) o).f_jf_zcz.Value.ToString("0.00"));
-            dictionary.Add("i_tjcp_flag", (object) ruleModel.i_tjcp_flag);
-            dictionary.Add("i_hyxf_bjf", (object) ruleModel.i_hyxf_bjf);
-            dictionary.Add("i_jfqz", (object) ((mem_type) o).i_jfqz);
-            dictionary.Add("i_zdzye", (object) ((mem_type) o).i_zdzye);
-            dictionary.Add("i_birthday_day", (object) ruleModel.i_birthday_day);
-            dictionary.Add("i_birthday_day_jf", (object) ruleModel.i_birthday_day_jf);
-            dictionary.Add("i_birthday_month", (object) ruleModel.i_birthday_month);
-            dictionary.Add("i_birthday_month_jf", (object) ruleModel.i_birthday_month_jf);
-            dictionary.Add("i_month", (object) ruleModel.i_month);
-            dictionary.Add("i_month_day", (object) ruleModel.i_month_day);
-            dictionary.Add("i_month_day_jf", (object) ruleModel.i_month_day_jf);
-            dictionary.Add("i_week", (object) ruleModel.i_week);
-            dictionary.Add("i_week_day", (object) ruleModel.i_week_day);
-            dictionary.Add("i_week_day_jf", (object) ruleModel.i_week_day_jf);
-            dictionary.Add("i_time", (object) ruleModel.i_time);
-            dictionary.Add("t_start_time", (object) HttpRequestManager.DateTimeToLongTimeStamp(ruleModel.t_start_time.Value));
-            dictionary.Add("t_end_time", (object) HttpRequestManager.DateTimeToLongTimeStamp(ruleModel.t_end_time.Value));
-            dictionary.Add("i_time_jf", (object) ruleModel.i_time_jf);
-            dictionary.Add("i_date", (object) ruleModel.i_date);
-            dictionary.Add("t_start_date", (object) HttpRequestManager.DateTimeToLongTimeStamp(ruleModel.t_start_date.Value));
-            dictionary.Add("t_end_date", (object) HttpRequestManager.DateTimeToLongTimeStamp(ruleModel.t_end_date.Value));
-            dictionary.Add("i_date_jf", (object) ruleModel.i_date_jf);
+        dictionary.Add("i_kind", ((mem_type) o).i_integral_kind);
+            dictionary.Add("f_xiaofei_money", ruleModel.f_xiaofei_money.Value.ToString("0.00"));
+            dictionary.Add("f_jifei_value", ruleModel.f_jifei_value.Value.ToString("0.00"));
+            dictionary.Add("f_jf_zcz", ((mem_type) o).f_jf_zcz.Value.ToString("0.00"));
+            dictionary.Add("i_tjcp_flag", ruleModel.i_tjcp_flag);
+            dictionary.Add("i_hyxf_bjf", ruleModel.i_hyxf_bjf);
+            dictionary.Add("i_jfqz", ((mem_type) o).i_jfqz);
+            dictionary.Add("i_zdzye", ((mem_type) o).i_zdzye);
+            dictionary.Add("i_birthday_day", ruleModel.i_birthday_day);
+            dictionary.Add("i_birthday_day_jf", ruleModel.i_birthday_day_jf);
+            dictionary.Add("i_birthday_month", ruleModel.i_birthday_month);
+            dictionary.Add("i_birthday_month_jf", ruleModel.i_birthday_month_jf);
+            dictionary.Add("i_month", ruleModel.i_month);
+            dictionary.Add("i_month_day", ruleModel.i_month_day);
+            dictionary.Add("i_month_day_jf", ruleModel.i_month_day_jf);
+            dictionary.Add("i_week", ruleModel.i_week);
+            dictionary.Add("i_week_day", ruleModel.i_week_day);
+            dictionary.Add("i_week_day_jf", ruleModel.i_week_day_jf);
+            dictionary.Add("i_time", ruleModel.i_time);
+            dictionary.Add("t_start_time", HttpRequestManager.DateTimeToLongTimeStamp(ruleModel.t_start_time.Value));
+            dictionary.Add("t_end_time", HttpRequestManager.DateTimeToLongTimeStamp(ruleModel.t_end_time.Value));
+            dictionary.Add("i_time_jf", ruleModel.i_time_jf);
+            dictionary.Add("i_date", ruleModel.i_date);
+            dictionary.Add("t_start_date", HttpRequestManager.DateTimeToLongTimeStamp(ruleModel.t_start_date.Value));
+            dictionary.Add("t_end_date", HttpRequestManager.DateTimeToLongTimeStamp(ruleModel.t_end_date.Value));
+            dictionary.Add("i_date_jf", ruleModel.i_date_jf);
             // Per-category point rules are nested under the key i_good_type as a list. The list is
             // empty when the type has none.
-            dictionary.Add("i_good_type", (object) BuildGoodTypeIntegrationRules(o));
+            dictionary.Add("i_good_type", BuildGoodTypeIntegrationRules(o));
             return dictionary;
     }
 
@@ -264,17 +264,17 @@ namespace ObleTra.API.MemberManager.MemberType
     private static List<Dictionary<string, object>> BuildGoodTypeIntegrationRules(object o)
     {
             List<Dictionary<string, object>> dictionaryList = new List<Dictionary<string, object>>();
-            Dictionary<string, object> dictionary = (Dictionary<string, object>)null;
+            Dictionary<string, object> dictionary = null;
             List<mem_goodtype_integration_rule> lxCplbgzModelList = MemberProfileManager.Instance.getAllLxCplbgzModelList(((mem_type)o).v_no);
             if (lxCplbgzModelList != null && lxCplbgzModelList.Count > 0)
             {
                 foreach (mem_goodtype_integration_rule integrationRuleModel in lxCplbgzModelList)
                 {
                     dictionary = new Dictionary<string, object>();
-                    dictionary.Add("i_goodtype", (object)integrationRuleModel.i_type);
-                    dictionary.Add("v_goodtype_no", (object)integrationRuleModel.v_cpdl_no);
-                    dictionary.Add("f_xiaofei_money", (object)integrationRuleModel.f_xiaofei_money.Value.ToString("0.00"));
-                    dictionary.Add("f_jifei_value", (object)integrationRuleModel.f_jifei_value.Value.ToString("0.00"));
+                    dictionary.Add("i_goodtype", integrationRuleModel.i_type);
+                    dictionary.Add("v_goodtype_no", integrationRuleModel.v_cpdl_no);
+                    dictionary.Add("f_xiaofei_money", integrationRuleModel.f_xiaofei_money.Value.ToString("0.00"));
+                    dictionary.Add("f_jifei_value", integrationRuleModel.f_jifei_value.Value.ToString("0.00"));
                     dictionaryList.Add(dictionary);
                 }
             }
@@ -285,7 +285,7 @@ namespace ObleTra.API.MemberManager.MemberType
     private static List<Dictionary<string, object>> BuildGivenRules(object o)
     {
             List<Dictionary<string, object>> dictionaryList = new List<Dictionary<string, object>>();
-            Dictionary<string, object> dictionary = (Dictionary<string, object>)null;
+            Dictionary<string, object> dictionary = null;
             // Top-up bonus tiers are looked up by the card type number. No tiers gives an empty
             // glRenGZRule list.
             List<mem_given_rules> czzsgzModelList = MemberProfileManager.Instance.getLxCzzsgzModelList(((mem_type)o).v_no);
@@ -294,10 +294,10 @@ namespace ObleTra.API.MemberManager.MemberType
                 foreach (mem_given_rules memGivenRules in czzsgzModelList)
                 {
                     dictionary = new Dictionary<string, object>();
-                    dictionary.Add("f_start_money", (object)memGivenRules.f_start_money.Value.ToString("0.00"));
-                    dictionary.Add("f_send_money", (object)memGivenRules.f_send_money.Value.ToString("0.00"));
-                    dictionary.Add("f_end_money", (object)memGivenRules.f_end_money.Value.ToString("0.00"));
-                    dictionary.Add("f_send_rate", (object)memGivenRules.f_send_rate.Value.ToString("0.00"));
+                    dictionary.Add("f_start_money", memGivenRules.f_start_money.Value.ToString("0.00"));
+                    dictionary.Add("f_send_money", memGivenRules.f_send_money.Value.ToString("0.00"));
+                    dictionary.Add("f_end_money", memGivenRules.f_end_money.Value.ToString("0.00"));
+                    dictionary.Add("f_send_rate", memGivenRules.f_send_rate.Value.ToString("0.00"));
                     dictionaryList.Add(dictionary);
                 }
             }
@@ -308,7 +308,7 @@ namespace ObleTra.API.MemberManager.MemberType
     private static List<Dictionary<string, object>> BuildGiftItemRules(object o)
     {
             List<Dictionary<string, object>> dictionaryList = new List<Dictionary<string, object>>();
-            Dictionary<string, object> dictionary = (Dictionary<string, object>)null;
+            Dictionary<string, object> dictionary = null;
             List<mem_gift_item_rule> givenRuleModelList = MemberProfileManager.Instance.giveRuleGetModelListbyMemNo(((mem_type)o).v_no);
             if (givenRuleModelList == null || givenRuleModelList.Count == 0)
                 return dictionaryList;
@@ -317,10 +317,10 @@ namespace ObleTra.API.MemberManager.MemberType
                 dictionary = new Dictionary<string, object>();
                 // Each gift rule carries the current store code. Its gift items are loaded by the
                 // rule's pk.
-                dictionary.Add("v_store_no", (object)WebSystemManager.Instance.getScode());
-                dictionary.Add("f_ks_money", (object)memGiftItemRule.f_ks_money.Value.ToString("0.00"));
-                dictionary.Add("f_js_money", (object)memGiftItemRule.f_js_money.Value.ToString("0.00"));
-                dictionary.Add("mem_given_list", (object)BuildGiftItems(memGiftItemRule.pk));
+                dictionary.Add("v_store_no", WebSystemManager.Instance.getScode());
+                dictionary.Add("f_ks_money", memGiftItemRule.f_ks_money.Value.ToString("0.00"));
+                dictionary.Add("f_js_money", memGiftItemRule.f_js_money.Value.ToString("0.00"));
+                dictionary.Add("mem_given_list", BuildGiftItems(memGiftItemRule.pk));
                 dictionaryList.Add(dictionary);
             }
             return dictionaryList;
@@ -330,7 +330,7 @@ namespace ObleTra.API.MemberManager.MemberType
     private static List<Dictionary<string, object>> BuildGiftItems(int o)
     {
             List<Dictionary<string, object>> dictionaryList = new List<Dictionary<string, object>>();
-            Dictionary<string, object> dictionary = (Dictionary<string, object>)null;
+            Dictionary<string, object> dictionary = null;
             List<mem_gift_item> itemModelListByRulePk = MemberProfileManager.Instance.getzspxModelListByRulePK(o);
             // A gift rule with no items is still sent, with an empty mem_given_list.
             if (itemModelListByRulePk == null || itemModelListByRulePk.Count == 0)
@@ -338,10 +338,10 @@ namespace ObleTra.API.MemberManager.MemberType
             foreach (mem_gift_item memGiftItem in itemModelListByRulePk)
             {
                 dictionary = new Dictionary<string, object>();
-                dictionary.Add("i_good_type", (object)memGiftItem.i_good_type);
-                dictionary.Add("v_goods_no", (object)memGiftItem.v_goods_no);
-                dictionary.Add("f_total_money", (object)memGiftItem.f_total_money.Value.ToString("0.00"));
-                dictionary.Add("f_amount", (object)memGiftItem.f_amount.Value.ToString("0.00"));
+                dictionary.Add("i_good_type", memGiftItem.i_good_type);
+                dictionary.Add("v_goods_no", memGiftItem.v_goods_no);
+                dictionary.Add("f_total_money", memGiftItem.f_total_money.Value.ToString("0.00"));
+                dictionary.Add("f_amount", memGiftItem.f_amount.Value.ToString("0.00"));
                 dictionaryList.Add(dictionary);
             }
             return dictionaryList;
@@ -369,9 +369,9 @@ namespace ObleTra.API.MemberManager.MemberType
                 foreach (mem_type_discount_coupon discountCoupon in typeDiscountCouponList)
                 {
                     Dictionary<string, object> dictionary1 = new Dictionary<string, object>();
-                    dictionary1.Add("v_store_no", (object)WebSystemManager.Instance.getScode());
-                    dictionary1.Add("f_start_money", (object)discountCoupon.f_start_money.Value.ToString("0.00"));
-                    dictionary1.Add("f_end_money", (object)discountCoupon.f_end_money.Value.ToString("0.00"));
+                    dictionary1.Add("v_store_no", WebSystemManager.Instance.getScode());
+                    dictionary1.Add("f_start_money", discountCoupon.f_start_money.Value.ToString("0.00"));
+                    dictionary1.Add("f_end_money", discountCoupon.f_end_money.Value.ToString("0.00"));
                     // Pairs a detail row with this coupon rule only when its rule pk is set and
                     // equals the rule's pk. A detail whose i_discount_coupon_rule_pk is null never
                     // matches, even when the rule pk is 0, because HasValue is also checked.
@@ -391,7 +391,7 @@ namespace ObleTra.API.MemberManager.MemberType
                         foreach (mem_type_discount_coupon_detail discountCouponDetail in list)
                         {
                             Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
-                            dictionary2.Add("f_amount", (object)discountCouponDetail.f_amount.Value.ToString("0.00"));
+                            dictionary2.Add("f_amount", discountCouponDetail.f_amount.Value.ToString("0.00"));
                             // Looks up the cashier way by pk. A detail whose i_discount_coupon_pk
                             // is null, or points at no coupon way, gets no v_coupon_no and is left
                             // out of mem_coupon_list, so the uploaded count can be smaller than
@@ -406,11 +406,11 @@ namespace ObleTra.API.MemberManager.MemberType
 
                             if (baseCashierWay != null)
                             {
-                                dictionary2.Add("v_coupon_no", (object)baseCashierWay.v_no);
+                                dictionary2.Add("v_coupon_no", baseCashierWay.v_no);
                                 dictionaryList2.Add(dictionary2);
                             }
                         }
-                        dictionary1.Add("mem_coupon_list", (object)dictionaryList2);
+                        dictionary1.Add("mem_coupon_list", dictionaryList2);
                         dictionaryList1.Add(dictionary1);
                     }
                 }
