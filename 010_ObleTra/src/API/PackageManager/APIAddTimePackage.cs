@@ -141,31 +141,31 @@ namespace ObleTra.API.PackageManager
 			Dictionary<string, object> jsonDict = new Dictionary<string, object>();
 
             jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.USER_ID,
-				(object)((HttpRequestParam)o).jlModel.i_operator_pk);
+				((HttpRequestParam)o).jlModel.i_operator_pk);
 
             jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.OPERATOR_NAME,
-                 (object)((HttpRequestParam)o).jlModel.v_operator_name);
+                 ((HttpRequestParam)o).jlModel.v_operator_name);
 
             jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.SCODE,
-				(object)WebSystemManager.Instance.getScode());
+				WebSystemManager.Instance.getScode());
 
-            jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.NO, (object)pdModel.v_no);
+            jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.NO, pdModel.v_no);
 
-            jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.NAME, (object)pdModel.v_name);
+            jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.NAME, pdModel.v_name);
 
-			jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.SHORT_CODES, (object)pdModel.v_shortcodes);
+			jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.SHORT_CODES, pdModel.v_shortcodes);
 
 			// Prices are sent as strings with at most two decimals and no trailing zeros, for
 			// example 12.50 becomes "12.5" and 8.00 becomes "8".
-			jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.PRICE, (object)pdModel.f_price.ToString("0.##"));
+			jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.PRICE, pdModel.f_price.ToString("0.##"));
 
-            jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.MEM_PRICE, (object)pdModel.f_mem_price.ToString("0.##"));
+            jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.MEM_PRICE, pdModel.f_mem_price.ToString("0.##"));
 
-            jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.COST_PRICE, (object)pdModel.f_cost_price.ToString("0.##"));
+            jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.COST_PRICE, pdModel.f_cost_price.ToString("0.##"));
 
-            jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.INTEGRAL_NUMBER, (object)pdModel.f_integral_number.ToString("0.##"));
+            jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.INTEGRAL_NUMBER, pdModel.f_integral_number.ToString("0.##"));
 
-            jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.ENABLE_INTEGRAL, (object)pdModel.i_enable_integral);
+            jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.ENABLE_INTEGRAL, pdModel.i_enable_integral);
 
 			List<Dictionary<string, object>> arrayList = new List<Dictionary<string, object>>();
 
@@ -182,18 +182,18 @@ namespace ObleTra.API.PackageManager
 					Dictionary<string, object> tempDict1 = new Dictionary<string, object>();
 
                     tempDict1.Add( Common.DataNames.DataJsonDictionaryKeyNames.GOOD_NO,
-						(object)p1.v_good_no );
+						p1.v_good_no );
 
                     tempDict1.Add( Common.DataNames.DataJsonDictionaryKeyNames.GOOD_NAME,
-						(object)p1.v_good_name );
+						p1.v_good_name );
 
-                    tempDict1.Add( Common.DataNames.DataJsonDictionaryKeyNames.COUNT, (object)p1.i_count );
+                    tempDict1.Add( Common.DataNames.DataJsonDictionaryKeyNames.COUNT, p1.i_count );
 
                     tempDict1.Add( Common.DataNames.DataJsonDictionaryKeyNames.GOOD_TYPE_NAME,
-						(object)p1.v_good_type_name );
+						p1.v_good_type_name );
 
 					tempDict1.Add( Common.DataNames.DataJsonDictionaryKeyNames.GOOD_TYPE,
-						(object)p1.i_type);
+						p1.i_type);
 
                     // A detail whose goods type pk matches no stored goods type is skipped
                     // entirely, so the uploaded goods list can be shorter than the stored detail
@@ -210,7 +210,7 @@ namespace ObleTra.API.PackageManager
                     // f_price is nullable here, so reading Value on a detail with no price throws
                     // and aborts the whole upload.
                     tempDict1.Add( Common.DataNames.DataJsonDictionaryKeyNames.PRICE,
-						(object)p1.f_price.Value.ToString("0.##"));
+						p1.f_price.Value.ToString("0.##"));
 
                     arrayList.Add(tempDict1);
                 }
