@@ -99,9 +99,9 @@ namespace ObleTra.API.EmpInfoManager.APIEmpServerSkill
         {
             Dictionary<string, object> empDic = new Dictionary<string, object>();
             empDic.Add("Scode", WebSystemManager.Instance.getScode());
-            empDic.Add("V_no", (object)info.v_no);
-            empDic.Add("I_Operator_PK", (object)jlModel.i_operator_pk);
-            empDic.Add("V_Operator_Name", (object)jlModel.v_operator_name);
+            empDic.Add("V_no", info.v_no);
+            empDic.Add("I_Operator_PK", jlModel.i_operator_pk);
+            empDic.Add("V_Operator_Name", jlModel.v_operator_name);
 
             // A null item list is treated as empty, so every assignment is skipped, not faulting.
             if (serverItemList == null)
