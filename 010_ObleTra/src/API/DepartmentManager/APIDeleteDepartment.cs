@@ -102,7 +102,7 @@ namespace ObleTra.API.DepartmentManager
             garyPks.Add(((HttpRequestParam)o).jlModel.v_info);
             string[] commands = garyPks.ToArray();
 
-            dicParam.Add(App_Method.I_OPERATIONKEY, (object)commands);
+            dicParam.Add(App_Method.I_OPERATIONKEY, commands);
             string filePath = JsonHelper.ToJson(dicParam);
             return filePath;
 
