@@ -73,7 +73,7 @@ namespace ObleTra.API.CheckoutManager
 
             // An empty or unparseable reply stops here, before parseResponseData, so nothing is
             // applied from it.
-            bool isDic = (object)dic != null && dic.Count != 0;
+            bool isDic = dic != null && dic.Count != 0;
             if (!isDic)
             {
                 return;
