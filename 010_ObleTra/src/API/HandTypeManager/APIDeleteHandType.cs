@@ -34,7 +34,7 @@ namespace ObleTra.API.HandTypeManager
 
         public static string getDeleteHandTypeParam(HttpRequestParam param)
         {
-            if (param == null || (object)param.jlModel == null)
+            if (param == null || param.jlModel == null)
             {
                 return null;
             }
