@@ -34,7 +34,7 @@ namespace ObleTra.API.PackageManager
 
             #region 获取参数
             param.jlModel = jlModel;
-            param.jsonParam = (string)GetPackageSynDataString(param);
+            param.jsonParam = GetPackageSynDataString(param);
             #endregion
 
             // A null payload means the package referenced by the record's v_info no longer exists,
@@ -67,7 +67,7 @@ namespace ObleTra.API.PackageManager
 
             LogHelper.WriteDebugLog(typeof(APIAddTimePackage), "url:" + url + " param:" + jsonParam);
 
-            string result = (string)Common.HttpRequestManager.HttpPostRequest(param, url);
+            string result = Common.HttpRequestManager.HttpPostRequest(param, url);
 
             LogHelper.WriteDebugLog(typeof(APIAddTimePackage), "url:" + url + " result:" + result);
 
@@ -131,7 +131,7 @@ namespace ObleTra.API.PackageManager
             sale_package_data pdModel = null;
             // v_info holds the package number and is used both for the package header and for its
             // detail rows.
-            pdModel = (sale_package_data)MarketingProgramManager.Instance.GetPackageDataModel( (string)((HttpRequestParam)o).jlModel.v_info );
+            pdModel = MarketingProgramManager.Instance.GetPackageDataModel( ((HttpRequestParam)o).jlModel.v_info );
 
             if (pdModel == null)
             {
@@ -170,7 +170,7 @@ namespace ObleTra.API.PackageManager
 			List<Dictionary<string, object>> arrayList = new List<Dictionary<string, object>>();
 
             List<sale_package_detail> pdList = null;
-            pdList = MarketingProgramManager.Instance.GetPackageDetailModelListByPackageNo( (string)((HttpRequestParam)o).jlModel.v_info );
+            pdList = MarketingProgramManager.Instance.GetPackageDetailModelListByPackageNo( ((HttpRequestParam)o).jlModel.v_info );
 
             List<base_goods_type> gtlist = GoodsManagement.Instance.GetGoodsTypeModelList();
 
@@ -218,7 +218,7 @@ namespace ObleTra.API.PackageManager
 
             jsonDict.Add(Common.DataNames.DataJsonDictionaryKeyNames.GOOD_LIST, arrayList);
 
-            resultString = (string)QuaviNex.Common.JsonHelper.ToJson(jsonDict);
+            resultString = QuaviNex.Common.JsonHelper.ToJson(jsonDict);
 
 			return resultString;
 		}
