@@ -438,7 +438,7 @@ namespace ObleTra.API
                 {
                     // Front-office parameters are looked up per key, so this branch makes one
                     // query for each matching entry.
-                    business_parameter_setting model = FrontOfficeParameterSettingManager.Instance.GetParameterModelByKey(versionParam.paramKey, (string)WebSystemManager.PARAM_KEY_FW_VERSION);
+                    business_parameter_setting model = FrontOfficeParameterSettingManager.Instance.GetParameterModelByKey(versionParam.paramKey, WebSystemManager.PARAM_KEY_FW_VERSION);
                     if (null == model)
                     {
                         needUpdateKey.Add(versionParam.paramKey);
@@ -477,9 +477,9 @@ namespace ObleTra.API
 
             // Both tables are read once before the loop, and matching then happens in memory
             // instead of with one query per key.
-            List<base_bzq_parameter_setting> bzqPSetListAll = ClockTelegraphManager.Instance.GetjccsModelList((string)WebSystemManager.PARAM_KEY_FW_VERSION);
+            List<base_bzq_parameter_setting> bzqPSetListAll = ClockTelegraphManager.Instance.GetjccsModelList(WebSystemManager.PARAM_KEY_FW_VERSION);
 
-            List<base_basic_device_parameter> baseDeviceParamAll = DeviceParamenterSettingManager.Instance.jccsGetModelList((string)WebSystemManager.PARAM_KEY_FW_VERSION);
+            List<base_basic_device_parameter> baseDeviceParamAll = DeviceParamenterSettingManager.Instance.jccsGetModelList(WebSystemManager.PARAM_KEY_FW_VERSION);
 
 
             foreach (ResultParam.VersionParam versionParam in jsonDic)
@@ -882,7 +882,7 @@ namespace ObleTra.API
 
             // Local rows are filtered by PARAM_KEY_FW_VERSION, and new rows are stamped with the
             // same value in v_mac, so later lookups find them.
-            List<sys_basic_parameter> listModel = SystemParameterSettingManager.Instance.jccsGetModelList((string)WebSystemManager.PARAM_KEY_FW_VERSION);
+            List<sys_basic_parameter> listModel = SystemParameterSettingManager.Instance.jccsGetModelList(WebSystemManager.PARAM_KEY_FW_VERSION);
             if (null == listModel)
             {
                 listModel = new List<sys_basic_parameter>();
@@ -897,7 +897,7 @@ namespace ObleTra.API
                     if (null == model)
                     {
                         model = new sys_basic_parameter();
-                        model.v_mac = (string)WebSystemManager.PARAM_KEY_FW_VERSION;
+                        model.v_mac = WebSystemManager.PARAM_KEY_FW_VERSION;
                         model.t_create_time = DateTime.Now;
                     }
                     model.v_key = settingParam.paramKey;
@@ -917,12 +917,12 @@ namespace ObleTra.API
                 }
                 else if (ObleTra.Common.ParameterSetting.m_strSysFrontParameter.Contains(settingParam.paramKey))
                 {
-                    business_parameter_setting model2 = FrontOfficeParameterSettingManager.Instance.GetParameterModelByKey(settingParam.paramKey, (string)WebSystemManager.PARAM_KEY_FW_VERSION);
+                    business_parameter_setting model2 = FrontOfficeParameterSettingManager.Instance.GetParameterModelByKey(settingParam.paramKey, WebSystemManager.PARAM_KEY_FW_VERSION);
 
                     if (null == model2)
                     {
                         model2 = new business_parameter_setting();
-                        model2.v_mac = (string)WebSystemManager.PARAM_KEY_FW_VERSION;
+                        model2.v_mac = WebSystemManager.PARAM_KEY_FW_VERSION;
                         model2.t_create_time = DateTime.Now;
                     }
                     model2.v_key = settingParam.paramKey;
@@ -957,8 +957,8 @@ namespace ObleTra.API
             if (jsonDic == null || jsonDic.Count == 0) { return; }
 
             // Unlike the system parameter path, neither list is replaced when null.
-            List<base_bzq_parameter_setting> listBzqModel = ClockTelegraphManager.Instance.GetjccsModelList((string)WebSystemManager.PARAM_KEY_FW_VERSION);
-            List<base_basic_device_parameter> listModel = DeviceParamenterSettingManager.Instance.jccsGetModelList((string)WebSystemManager.PARAM_KEY_FW_VERSION);
+            List<base_bzq_parameter_setting> listBzqModel = ClockTelegraphManager.Instance.GetjccsModelList(WebSystemManager.PARAM_KEY_FW_VERSION);
+            List<base_basic_device_parameter> listModel = DeviceParamenterSettingManager.Instance.jccsGetModelList(WebSystemManager.PARAM_KEY_FW_VERSION);
 
             foreach (ResultParam.SettingParam settingParam in jsonDic)
             {
@@ -968,7 +968,7 @@ namespace ObleTra.API
                     if (null == model)
                     {
                         model = new base_bzq_parameter_setting();
-                        model.v_mac = (string)WebSystemManager.PARAM_KEY_FW_VERSION;
+                        model.v_mac = WebSystemManager.PARAM_KEY_FW_VERSION;
                         model.t_create_time = DateTime.Now;
                     }
                     model.v_key = settingParam.paramKey;
@@ -991,7 +991,7 @@ namespace ObleTra.API
                     if (null == model)
                     {
                         model = new base_basic_device_parameter();
-                        model.v_mac = (string)WebSystemManager.PARAM_KEY_FW_VERSION;
+                        model.v_mac = WebSystemManager.PARAM_KEY_FW_VERSION;
                         model.t_create_time = DateTime.Now;
                     }
                     model.v_key = settingParam.paramKey;
