@@ -73,16 +73,16 @@ namespace ObleTra.API.EmpInfoManager
             // replies as well as successful ones.
             WebSystemManager.Instance.parseResponseData(resultMsg, o as HttpRequestParam);
 
-            String i_code = ObleTra.EvsaNo.WebSystemManager.getDicValue(RemoteDic, (string)"i_code"); //状态 1成功
+            String i_code = ObleTra.EvsaNo.WebSystemManager.getDicValue(RemoteDic, "i_code"); //状态 1成功
             // Only status "1" counts as success; the v_value content is then handed to the goods
             // commission parser.
             if (i_code == "1")
             {
-                parseDataResult(ObleTra.EvsaNo.WebSystemManager.getDicValue(RemoteDic, (string)"v_value")); //内容
+                parseDataResult(ObleTra.EvsaNo.WebSystemManager.getDicValue(RemoteDic, "v_value")); //内容
             }
             else
             {
-                String v_message = ObleTra.EvsaNo.WebSystemManager.getDicValue(RemoteDic, (string)"v_message"); //消息
+                String v_message = ObleTra.EvsaNo.WebSystemManager.getDicValue(RemoteDic, "v_message"); //消息
                 WriteDebugLog(typeof(APIEmpBatchUpdateEnabledGoodsCommission), "[Step12]=>返回状态==" + i_code + ",返回消息==" + v_message);
             }
         }
@@ -146,9 +146,9 @@ namespace ObleTra.API.EmpInfoManager
             }
 
             Dictionary<string, object> Remotejson = new Dictionary<string, object>();
-            Remotejson.Add((string)"i_scode", WebSystemManager.Instance.getScode());//s_code
-            Remotejson.Add((string)"i_operator_pk", jlModel.i_operator_pk);//操作者主键
-            Remotejson.Add((string)"v_operator_name", jlModel.v_operator_name);//操作者名称
+            Remotejson.Add("i_scode", WebSystemManager.Instance.getScode());//s_code
+            Remotejson.Add("i_operator_pk", jlModel.i_operator_pk);//操作者主键
+            Remotejson.Add("v_operator_name", jlModel.v_operator_name);//操作者名称
 
             //KEY 0, VALUE MAP
             var jsonMapArray = new List<Dictionary<string, object>>();
@@ -158,33 +158,33 @@ namespace ObleTra.API.EmpInfoManager
             {
                 jsonMap = new Dictionary<string, object>();
 
-                jsonMap.Add((string)"v_emp_no", emp_no);//v_emp_no
+                jsonMap.Add("v_emp_no", emp_no);//v_emp_no
 
                 //*? item
-                jsonMap.Add((string)"v_item_no", bytes.v_item_no);
+                jsonMap.Add("v_item_no", bytes.v_item_no);
 
                 // A rate or amount that is not set is sent as null; otherwise each is sent as a
                 // string with two decimals, e.g. 3.5 becomes "3.50".
-                jsonMap.Add((string)"f_fzdktc_rato", bytes.f_fzdktc_rato?.ToString("#0.00"));
-                jsonMap.Add((string)"f_fzdktc_money", bytes.f_fzdktc_money?.ToString("#0.00"));
+                jsonMap.Add("f_fzdktc_rato", bytes.f_fzdktc_rato?.ToString("#0.00"));
+                jsonMap.Add("f_fzdktc_money", bytes.f_fzdktc_money?.ToString("#0.00"));
                 
-                jsonMap.Add((string)"i_fzdktc_type", bytes.i_fzdktc_type);
+                jsonMap.Add("i_fzdktc_type", bytes.i_fzdktc_type);
 
-                jsonMap.Add((string)"i_enabled", bytes.i_enabled);
+                jsonMap.Add("i_enabled", bytes.i_enabled);
 
                 //?* pk
                 if (bytes.i_web_id != 0)
                 {
-                    jsonMap.Add((string)"i_web_id", bytes.i_web_id);
+                    jsonMap.Add("i_web_id", bytes.i_web_id);
                 }
-                jsonMap.Add((string)"i_pk", bytes.pk);
+                jsonMap.Add("i_pk", bytes.pk);
 
-                jsonMap.Add((string)"i_model_type", bytes.i_model_type);
+                jsonMap.Add("i_model_type", bytes.i_model_type);
 
                 jsonMapArray.Add(jsonMap);
             }
 
-            Remotejson.Add((string)"front_data", jsonMapArray);// 商品提成数据
+            Remotejson.Add("front_data", jsonMapArray);// 商品提成数据
 
             jsoninfo = Remotejson.ToJson();
             return jsoninfo;
