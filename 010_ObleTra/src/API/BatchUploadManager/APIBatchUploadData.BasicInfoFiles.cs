@@ -59,15 +59,13 @@ namespace ObleTra.API.BatchUploadManager
             {
                 // The cleanup runs even when the write or the compression failed, so a partial
                 // JSON file never stays on disk.
-                bool isExists = File.Exists(jsonFile);
-                if (isExists)
+                if (File.Exists(jsonFile))
                 {
                     FileAttributes attr = File.GetAttributes(jsonFile);
                     // The attributes are compared for equality, so this branch only runs when
                     // Directory is the only attribute set. Any other attribute flag sends the path
                     // to File.Delete.
-                    bool isDirectoryType = attr == FileAttributes.Directory;
-                    if (isDirectoryType)
+                    if (attr == FileAttributes.Directory)
                     {
                         Directory.Delete(jsonFile, true);
                     }
