@@ -137,9 +137,7 @@ namespace ObleTra.API.BossUploadManager
 
             // Only the exact string "0" counts as success; any other code, including a missing
             // one, is logged with its message.
-            bool resRight = (resCode == "0");
-
-            if (resRight)
+            if (resCode == "0")
             {
                 return;
             }
