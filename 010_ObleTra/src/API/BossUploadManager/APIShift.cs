@@ -198,8 +198,7 @@ namespace ObleTra.API.BossUploadManager
 
             // Only the string "0" counts as success. Any other status, or a missing one, is logged
             // with a_faPi.
-            bool isSuccess = Status == "0";
-            if (isSuccess)
+            if (Status == "0")
             {
                 return;
             }
