@@ -55,8 +55,7 @@ namespace ObleTra.API.BossUploadManager
             string rvalue = WebSystemManager.getDicValue(responseDic, "rvalue");
             // Only an rvalue of "200" counts as success; any other value is logged with its
             // description and nothing else is done here.
-            bool success = (rvalue == "200");
-            if (success)
+            if (rvalue == "200")
             {
                 return;
             }
