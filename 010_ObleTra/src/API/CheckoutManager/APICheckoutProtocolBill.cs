@@ -85,8 +85,7 @@ namespace ObleTra.API.CheckoutManager
             string code = WebSystemManager.getDicValue(dic, "Code");
             // Only the literal code "SUCCESS_CODE" counts as success; any other code, or a missing
             // one, falls through to the error log.
-            bool isSuccess = code == "SUCCESS_CODE";
-            if (isSuccess)
+            if (code == "SUCCESS_CODE")
             {
                 return;
             }
