@@ -72,8 +72,7 @@ namespace ObleTra.API.EmpInfoManager.APIEmpServerSkill
 
             info = (emp_staff_info)EmployeeManager.Instance.GetNoEmployeeInfoModel(((HttpRequestParam)obj).jlModel.v_info);
 
-            bool isEmptyStaffInfo = info == null;
-            if (isEmptyStaffInfo)
+            if (info == null)
             {
                 return null;
             }
