@@ -187,9 +187,7 @@ namespace ObleTra.API.GoodInfoManager
             LogHelper.WriteDebugLog(typeof(APIAddGoodInfo), "AddGoodInfo" + requestUrl + " result:" + responseData);
 
             dic = JsonHelper.FromJson<Dictionary<string, object>>(responseData);
-            bool isNilDic = dic == null || dic.Count == 0;
-
-            if (isNilDic)
+            if (dic == null || dic.Count == 0)
             {
                 return;
             }
