@@ -133,8 +133,7 @@ namespace ObleTra.API.GoodInfoManager
                     Ta.Add("vBarcode", unit.v_barcode);
                     // The barcode is added before this check, but a relation without a unit name
                     // is skipped as a whole, so that barcode is never sent.
-                    bool result = string.IsNullOrEmpty(unit.v_unit_name);
-                    if (result)
+                    if (string.IsNullOrEmpty(unit.v_unit_name))
                         continue;
                     Ta.Add("vUnitName", unit.v_unit_name);
                     Ta.Add("fConversionrate", unit.f_conversionrate.Value.ToString("0.00"));
