@@ -17,8 +17,7 @@ namespace ObleTra.API.GoodTypeManager
         public static void AddGoodType(web_sjscjl jlModel)
         {
             // A null record is ignored without logging.
-            bool flag = jlModel == null;
-            if (!flag)
+            if (jlModel != null)
             {
                 HttpRequestParam httpRequestParam = new HttpRequestParam();
                 httpRequestParam.jlModel = jlModel;
@@ -44,8 +43,7 @@ namespace ObleTra.API.GoodTypeManager
             HttpRequestParam httpRequestParam = (HttpRequestParam)o;
             // The record's v_info is used as the category number.
             base_goods_type base_goods_type = GoodsManagement.Instance.GetGoodsTypeModel(httpRequestParam.jlModel.v_info, 1);
-            bool flag = base_goods_type == null;
-            if (flag)
+            if (base_goods_type == null)
             {
                 return null;
             }
@@ -112,8 +110,7 @@ namespace ObleTra.API.GoodTypeManager
             // The category is looked up again by the number the server returns. If it was removed
             // locally while the request was in flight, the returned version is dropped.
             base_goods_type base_goods_type = GoodsManagement.Instance.GetGoodsTypeModel(versionParam.no, 1);
-            bool flag = base_goods_type != null;
-            if (flag)
+            if (base_goods_type != null)
             {
                 // The server sends the version as a string, and it is converted to an int before
                 // being stored.
