@@ -16,8 +16,7 @@ namespace ObleTra.API.GoodTypeManager
         /// </summary>
         public static void UpdateGoodType(web_sjscjl jlModel)
         {
-            bool isNullModel = (jlModel == null);
-            if (isNullModel)
+            if (jlModel == null)
                 return;
             HttpRequestParam httpParam = new HttpRequestParam();
             httpParam.jlModel = jlModel;
