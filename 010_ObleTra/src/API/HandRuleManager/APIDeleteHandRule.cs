@@ -91,9 +91,7 @@ namespace ObleTra.API.HandRuleManager
 
                 string result = WebSystemManager.getDicValue(d, "code");
                 // The code is compared as text, so only an exact "200" counts as success.
-                bool isSuccess = result == "200";
-
-                if (isSuccess)
+                if (result == "200")
                 {
                     // 成功
                     return;
