@@ -58,8 +58,7 @@ namespace ObleTra.API.MemberManager.MemberData
             string code;
             code = WebSystemManager.getDicValue(response, "code");
             // Only the exact string "0" counts as success; a missing or empty code is a failure.
-            bool isok = (!String.IsNullOrEmpty(code) && code.Equals("0"));
-            if (isok)
+            if (!String.IsNullOrEmpty(code) && code.Equals("0"))
             {
                 blret = true;
             }
