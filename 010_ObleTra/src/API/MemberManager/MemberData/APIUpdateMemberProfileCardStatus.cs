@@ -26,8 +26,7 @@ namespace ObleTra.API.MemberManager.MemberData
             // deleted if the body cannot be built.
             httpParam.jlModel = WebSystemManager.Instance.GetWebSjscj(78, zlModel.v_card_no, 0);
             httpParam.jsonParam = getUpdateDataParam(zlModel, auxiliaryInformationModel);
-            bool b1 = httpParam.jsonParam != null;
-            if (!b1)
+            if (httpParam.jsonParam == null)
             {
                 // The upload record created just above is removed when no request body could be
                 // built, so nothing is left pending for this card.
