@@ -71,16 +71,14 @@ namespace ObleTra.API.MemberManager.MemberData {
 
             string type = WebSystemManager.getDicValue(responseDic, WebApiConst.TYPE);
 
-            bool ok = WebApiConst.OK.Equals(type);
-            if (ok) {
+            if (WebApiConst.OK.Equals(type)) {
                 result = true;
                 return result;
             }
 
             // When the service does not know the store, the checkout is queued; a local bill
             // request is saved only if queuing fails.
-            bool noFindSJS = WebApiConst.NO_FIND_SJS.Equals(type);
-            if (noFindSJS) {
+            if (WebApiConst.NO_FIND_SJS.Equals(type)) {
                 if (!APISelectMemeberCheckOut.AddSelectMemCheckOutData(memData.v_card_no, 1, id, ref message)) {
                     // 会员订单请求数据
                     bill_checkout_request requestData = new bill_checkout_request();
