@@ -69,8 +69,7 @@ namespace ObleTra.API.MemberManager.MemberParams
             // checked, so it runs for both success and failure replies.
             WebSystemManager.Instance.parseResponseData(result, httpRequestParam);
             string resultCode = WebSystemManager.getDicValue(postRtn, ConstManageRC.WebSysXmlConst.URL_RESULT);
-            bool isSuc = ConstManageRC.WebSysXmlConst.TrueFalseString.sysTrue == resultCode;
-            if (isSuc)
+            if (ConstManageRC.WebSysXmlConst.TrueFalseString.sysTrue == resultCode)
             {
                 //代表成功保存，上报保存成功
                 UpdateParamVersions(WebSystemManager.getDicValue(postRtn, ConstManageRC.WebSysXmlConst.URL_RESULT_SUC));
