@@ -53,8 +53,7 @@ namespace ObleTra.API.OperManager
             }
             WebSystemManager.Instance.parseResponseData(response, op);
             string result = WebSystemManager.getDicValue(dic, "returncode");
-            bool isSucess = result == "0";
-            if (isSucess)
+            if (result == "0")
             {
                 DeleteVersion(WebSystemManager.getDicValue(dic, "result"));
             }
