@@ -60,8 +60,7 @@ namespace ObleTra.API.PackageManager
             string result = WebSystemManager.getDicValue(dicRespons, "result");
             // Only the exact string "1" counts as success; anything else, including a missing
             // result, is logged with its msg.
-            bool isOK = result == "1";
-            if (isOK)
+            if (result == "1")
             {
                 return;
             }
