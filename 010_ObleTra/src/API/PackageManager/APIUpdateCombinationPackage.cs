@@ -77,8 +77,7 @@ namespace ObleTra.API.PackageManager
             string errorcode = WebSystemManager.getDicValue(resultDic, "code");
             // Only the exact success code from SyncDataErrorCode counts as success; any other or
             // missing code goes to the failure log.
-            bool successed = errorcode == SyncDataErrorCode.NonError;
-            if (successed)
+            if (errorcode == SyncDataErrorCode.NonError)
             {
                 //同步成功，更新同步数据-销售版本
                 VersionUpdate(WebSystemManager.getDicValue(resultDic, "data"));
