@@ -35,9 +35,7 @@ namespace ObleTra.API.ServiceInfoManager
             #endregion
 
             // A record with no payload has nothing to send and is deleted, so it is not retried.
-            bool bIsJsonFlag = httpParam.jsonParam != null;
-
-            if (bIsJsonFlag)
+            if (httpParam.jsonParam != null)
             {
                 UploadData(httpParam);
                 return;
