@@ -132,9 +132,7 @@ namespace ObleTra.API.SysParamsHardwareManager {
             string stateCode = WebSystemManager.getDicValue(dic, "statusCode");
             // Only the status code "1000" counts as success. Any other code, or a missing one,
             // only logs the message.
-            bool isSuccess = stateCode == "1000";
-
-            if (isSuccess) {
+            if (stateCode == "1000") {
                 var versionString = WebSystemManager.getDicValue(dic, "version");
                 parseUpdateDataResult(versionString);
             }
@@ -165,8 +163,7 @@ namespace ObleTra.API.SysParamsHardwareManager {
                 // Each key is routed the same way as when the request was built: the clock/bell
                 // list first, then the basic device list. Keys in neither list, and keys with no
                 // local row, are skipped.
-                bool isBzqParam = ParameterSetting.m_strBzqParameter.Contains(item.paramKey);
-                if (isBzqParam) {
+                if (ParameterSetting.m_strBzqParameter.Contains(item.paramKey)) {
                     var bzqParam = GarviTro.BLL.BaseDataManagement.ClockTelegraphManager.Instance.GetjccsModelByKey(item.paramKey, "11042");
                     if (bzqParam != null) {
                         // The version string is turned into an int before it is saved.
@@ -176,8 +173,7 @@ namespace ObleTra.API.SysParamsHardwareManager {
                     }
                 }
                 else {
-                    bool isHaveParam = ParameterSetting.m_strBaseBasicParameter.Contains(item.paramKey);
-                    if (isHaveParam) {
+                    if (ParameterSetting.m_strBaseBasicParameter.Contains(item.paramKey)) {
                         var item2 = GarviTro.BLL.BaseDataManagement.DeviceParamenterSettingManager.Instance.jccsGetModel(item.paramKey);
                         if (item2 != null) {
                             item2.i_version = item.version.ConvertStringToInt();
