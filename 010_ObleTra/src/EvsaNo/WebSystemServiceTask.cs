@@ -49,9 +49,7 @@ namespace ObleTra.EvsaNo
         {
             // A null or empty store code ends the call silently, with nothing logged and no status
             // check.
-            bool shopIsEmpty = string.IsNullOrEmpty(scode);
-
-            if (shopIsEmpty)
+            if (string.IsNullOrEmpty(scode))
             {
                 return;
             }
