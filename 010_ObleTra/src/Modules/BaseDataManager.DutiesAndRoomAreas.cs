@@ -30,9 +30,7 @@ namespace ObleTra.Modules
             List<base_duty_info> oldModels = DutyManager.Instance.GetDutyInfoModelList();
             // A null list from the manager means no local duties, so every incoming entry is
             // added.
-            bool isAddFlag = oldModels == null;
-
-            if (isAddFlag)
+            if (oldModels == null)
             {
                 oldModels = new List<base_duty_info>();
             }
@@ -213,8 +211,7 @@ namespace ObleTra.Modules
             }
 
             List<base_room_area> oldModels = RoomInfoManager.Instance.GetRoomAreaModelList();
-            bool isAddFlag = oldModels == null;
-            if (isAddFlag)
+            if (oldModels == null)
             {
                 oldModels = new List<base_room_area>();
             }
