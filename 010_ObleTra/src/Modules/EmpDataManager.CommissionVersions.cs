@@ -134,8 +134,7 @@ namespace ObleTra.Modules
                 }
                 // A failed delete is neither logged nor retried, and the loop continues with the
                 // next row.
-                bool isSuccess = EmployeeManager.Instance.DeletePerformanceCommission(item.pk);
-                if (isSuccess)
+                if (EmployeeManager.Instance.DeletePerformanceCommission(item.pk))
                 {
                     // i_type 0 is logged as a fixed-amount commission; any other value is logged
                     // as a percentage commission.
