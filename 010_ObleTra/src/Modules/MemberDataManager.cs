@@ -29,15 +29,13 @@ namespace ObleTra.Modules
 			mem_basic_parameter entity = MemberParameterSettingManager.Instance.GetMemParamsModel (MemberParameterNameParam.MEMBER_BASIC_SETTING_SILVER_SPECIFIC_VISIT_TIME_INTERVAL);
 			// The check passes when the setting is missing, and a missing setting reports response
 			// code 3.
-			bool isValid = (entity == null);
-			if (isValid) {
+			if (entity == null) {
 				result = WebVerisonManager.getParamDescribeByCode (GlobalParam.OR2_RESPONSE_PARAM_CODE_3);
 				return result;
 			}
 			int ? nVersion = entity.i_version;
 			// A null local version becomes an empty string, so it only matches an empty web value.
-			bool isValidCheck = nVersion.ToString () == getDicValue (dicResultData, GlobalParam.DB_SAAS_MEMBERCORE_W_VERSION_COLUMN_NAME);
-			if (!isValidCheck) {
+			if (nVersion.ToString () != getDicValue (dicResultData, GlobalParam.DB_SAAS_MEMBERCORE_W_VERSION_COLUMN_NAME)) {
 				result = WebVerisonManager.getParamDescribeByCode (GlobalParam.OR2_RESPONSE_PARAM_CODE_3);
 			}
 			return result;
@@ -146,8 +144,7 @@ namespace ObleTra.Modules
 			foreach (var type in localVersionList) {
 				// A null or non-positive version fails this test, so such levels are never deleted
 				// or logged.
-				bool isValid = type.i_version > 0;
-				if (isValid) {
+				if (type.i_version > 0) {
 					MemberProfileManager.Instance.DeleteType (type.v_no);
 					string content = string.Format (MemberManagement.MemberLog.UPDATE_MEM_WEB_DELETE_TYPE_FORMAT , MemberManagement.MemberLog.UPDATE_MEM_WEB_DELETE_TYPE ,
 						MemberManagement.MemberLog.UPDATE_MEM_WEB_TYPE_DESCRIBE , type.v_name , type.v_no);
