@@ -81,8 +81,7 @@ namespace ObleTra.API.EmpInfoManager.APIEmpAutoServerCommission
 
             // Only a resultCode of "0" counts as success; any other code only logs the message,
             // and the commission rows keep their old id and version.
-            bool isSucc = (resultCode == "0");
-            if (isSucc == true)
+            if (resultCode == "0")
             {
                 //更新提成记录
                 UpdatePushMoneyData(WebSystemManager.getDicValue(resultDic, "data"));
