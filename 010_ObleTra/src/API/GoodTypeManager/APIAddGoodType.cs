@@ -74,9 +74,8 @@ namespace ObleTra.API.GoodTypeManager
             Dictionary<string, object> dictionary = JsonHelper.FromJson<Dictionary<string, object>>(text);
             // A null or empty reply is treated as no answer: nothing is parsed, no version is
             // saved, and the upload record stays in place.
-            bool flag3 = dictionary == null;
             bool flag4;
-            if (!flag3)
+            if (dictionary != null)
             {
                 flag4 = (dictionary.Count == 0);
             }
