@@ -173,8 +173,7 @@ namespace ObleTra.Modules
                 List<String> NumStr = new List<string>();
                 foreach (var item3 in caLists)
                 {
-                    bool flag = NumStr.Contains(item3.v_payment_way);
-                    if (flag == true)
+                    if (NumStr.Contains(item3.v_payment_way))
                     {
                         item3.v_shortcut_key = "";
                         GarviTro.BLL.BaseDataManagement.CashierWayManager.Instance.UpdateCashierWay(item3);
