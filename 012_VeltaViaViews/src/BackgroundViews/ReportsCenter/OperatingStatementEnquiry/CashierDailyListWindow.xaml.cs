@@ -233,14 +233,14 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 				List<string> source = this.CusDateColumns(int.Parse(cmbCashier.SelectedValue.ToString()));
 				DateTime startTime = dtpStartDate.SelectedDateTime;
 				DateTime endTime = dtpEndDate.SelectedDateTime;
-				List<bill_checkout_info> list = null;
-				List<bill_order_data> list2 = null;
-				List<bill_payment> list3 = null;
+				List<bill_checkout_info> dayCheckouts = null;
+				List<bill_order_data> dayOrders = null;
+				List<bill_payment> dayPayments = null;
 				base_user_account account = (from it in LoginManager.Instance.GetAccountModelList()
 				where it.pk == int.Parse(cmbCashier.SelectedValue.ToString())
 					select it).FirstOrDefault();
-				List<mem_recharge_record> list4 = null;
-				List<mem_recharge_time_record> list5 = null;
+				List<mem_recharge_record> dayRecharges = null;
+				List<mem_recharge_time_record> dayTimeRecharges = null;
 				string softVersion = "维修升级";
 				DataSource = new DataTable();
 				header_template = new List<HeaderTemplate>();
@@ -366,54 +366,54 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					HeaderName = "减免分记"
 				});
 				DataSource.Columns.Add("jmfjMoney");
-				var list6 = (from e in (from it in paymentList
+				var paymentKinds = (from e in (from it in paymentList
 				where !string.IsNullOrEmpty(it.v_cashierway_name)
 				select it).GroupBy((bill_payment it) => it.v_cashierway_name)
 				select new
 				{
 					name = e.Key
 				}).ToList();
-				var list7 = (from e in (from it in recordMemRechargeList
+				var payKinds = (from e in (from it in recordMemRechargeList
 				where !string.IsNullOrEmpty(it.v_pay_kind_name)
 				select it).GroupBy((mem_recharge_record it) => it.v_pay_kind_name)
 				select new
 				{
 					name = e.Key
 				}).ToList();
-				list7.AddRange((from e in (from it in recordTimeList
+				payKinds.AddRange((from e in (from it in recordTimeList
 				where !string.IsNullOrEmpty(it.v_pay_kind_name)
 				select it).GroupBy((mem_recharge_time_record it) => it.v_pay_kind_name)
 				select new
 				{
 					name = e.Key
 				}).ToList());
-				list7.AddRange(list6);
+				payKinds.AddRange(paymentKinds);
 				// Merges the pay-kind names from member recharges, timed recharges and bill
 				// payments, then groups again. A method found in more than one source still gets
 				// only one column.
-				list7 = (from e in list7.GroupBy(it => it.name)
+				payKinds = (from e in payKinds.GroupBy(it => it.name)
 				select new
 				{
 					name = e.Key
 				}).ToList();
 				DataRow dataRow;
-				foreach (var payKind in list7)
+				foreach (var payKind in payKinds)
 				{
 					// The DataTable column key swaps "扣款" for "余额", while the header keeps the raw
 					// pay-kind name. Two raw names that become equal after the swap would make
 					// Columns.Add throw DuplicateNameException, and the catch below would abandon
 					// the whole table.
-					string text = payKind.name.Replace("扣款", "余额");
+					string columnName = payKind.name.Replace("扣款", "余额");
 					header_template.Add(new HeaderTemplate
 					{
 						ColmunIndex = ++num,
 						ColmunSpan = 0,
-						PropertyName = text.ToString(),
+						PropertyName = columnName.ToString(),
 						ColmunUnitType = "Pixel",
 						ColmunWidth = 1,
 						HeaderName = payKind.name
 					});
-					DataSource.Columns.Add(text.ToString());
+					DataSource.Columns.Add(columnName.ToString());
 				}
 				dataRow = null;
 				num = 0;
@@ -422,8 +422,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					dataRow = DataSource.NewRow();
 					// softVersion is fixed just above, so only the daily branch runs. Each item is
 					// a "yyyy-MM-dd" string from CusDateColumns.
-					string text2 = softVersion;
-					switch (text2)
+					switch (softVersion)
 					{
 					case "维修升级":
 					{
@@ -450,24 +449,24 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 						break;
 					}
 					}
-					list = (from it in checkout_infoList
+					dayCheckouts = (from it in checkout_infoList
 					where it.t_create_time >= startTime && it.t_create_time <= endTime
 						select it).ToList();
-					list2 = (from it in order_dataList
+					dayOrders = (from it in order_dataList
 					where it.t_pay_time >= startTime && it.t_pay_time <= endTime
 						select it).ToList();
-					list3 = (from it in paymentList
+					dayPayments = (from it in paymentList
 					where it.t_time >= startTime && it.t_time <= endTime
 						select it).ToList();
-					list4 = (from it in recordMemRechargeList
+					dayRecharges = (from it in recordMemRechargeList
 					where it.t_pay_time >= startTime && it.t_pay_time <= endTime
 						select it).ToList();
-					list5 = (from it in recordTimeList
+					dayTimeRecharges = (from it in recordTimeList
 					where it.t_pay_time >= startTime && it.t_pay_time <= endTime && it.f_pay_money.HasValue
 						select it).ToList();
-					List<IGrouping<string, mem_recharge_record>> list8 = (from it in list4
+					List<IGrouping<string, mem_recharge_record>> rechargesByKind = (from it in dayRecharges
 					group it by it.v_pay_kind_name).ToList();
-					List<IGrouping<string, mem_recharge_time_record>> list9 = (from it in list5
+					List<IGrouping<string, mem_recharge_time_record>> timeRechargesByKind = (from it in dayTimeRecharges
 					group it by it.v_pay_kind_name).ToList();
 					dataRow["no"] = ++num;
 					// account comes from the selected cashier pk. If no account matches, this
@@ -475,41 +474,41 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					dataRow["userNo"] = account.v_no;
 					dataRow["userName"] = account.v_name;
 					dataRow["Date"] = item;
-					dataRow["viewTimes"] = list.Count();
+					dataRow["viewTimes"] = dayCheckouts.Count();
 					// This is the average actual income per checkout, rounded to 2 places; 300.00
 					// over 4 checkouts gives 75.00. An empty day gives 0. It is stored as a
 					// decimal, not an "f2" string like the money columns.
-					dataRow["viewTerm"] = ((list.Count != 0) ? Math.Round(list.Sum((bill_checkout_info it) => it.f_actual_income_money.Value) / (decimal)list.Count, 2) : 0.0m);
-					dataRow["receivableMoney"] = list.Sum((bill_checkout_info it) => it.f_receivable_money.Value).ToString("f2");
+					dataRow["viewTerm"] = ((dayCheckouts.Count != 0) ? Math.Round(dayCheckouts.Sum((bill_checkout_info it) => it.f_actual_income_money.Value) / (decimal)dayCheckouts.Count, 2) : 0.0m);
+					dataRow["receivableMoney"] = dayCheckouts.Sum((bill_checkout_info it) => it.f_receivable_money.Value).ToString("f2");
 					// Only checkouts with f_fixed_discount set are counted.
 					// f_yhq_discount_money.Value still has to be present on those rows, otherwise
 					// it throws and the catch at the end ends the build.
-					dataRow["cyMoney"] = list.Where((bill_checkout_info it) => it.f_fixed_discount.HasValue).Sum((bill_checkout_info it) => it.f_fixed_discount.Value + it.f_yhq_discount_money.Value).ToString("f2");
-					dataRow["maliMoney"] = list.Sum((bill_checkout_info it) => it.f_discount_money.Value).ToString("f2");
-					dataRow["zkMoney"] = list.Sum((bill_checkout_info it) => it.f_moling_money.Value).ToString("f2");
-					dataRow["yhMoney"] = (list2.Sum((bill_order_data it) => it.f_jm_kt_room_money.Value) + list.Sum((bill_checkout_info it) => it.f_guest_room_yh_money.Value)).ToString("f2");
-					dataRow["jmfjMoney"] = list.Sum((bill_checkout_info it) => it.f_actual_income_money.Value).ToString("f2");
-					foreach (var item2 in list7)
+					dataRow["cyMoney"] = dayCheckouts.Where((bill_checkout_info it) => it.f_fixed_discount.HasValue).Sum((bill_checkout_info it) => it.f_fixed_discount.Value + it.f_yhq_discount_money.Value).ToString("f2");
+					dataRow["maliMoney"] = dayCheckouts.Sum((bill_checkout_info it) => it.f_discount_money.Value).ToString("f2");
+					dataRow["zkMoney"] = dayCheckouts.Sum((bill_checkout_info it) => it.f_moling_money.Value).ToString("f2");
+					dataRow["yhMoney"] = (dayOrders.Sum((bill_order_data it) => it.f_jm_kt_room_money.Value) + dayCheckouts.Sum((bill_checkout_info it) => it.f_guest_room_yh_money.Value)).ToString("f2");
+					dataRow["jmfjMoney"] = dayCheckouts.Sum((bill_checkout_info it) => it.f_actual_income_money.Value).ToString("f2");
+					foreach (var item2 in payKinds)
 					{
 						string tmpName = item2.name.Replace("扣款", "余额");
-						decimal num2 = default(decimal);
+						decimal payKindMoney = default(decimal);
 						// A pay kind's daily cell adds three sources: member recharges, bill
 						// payments (f_should_income_money) and timed recharges. Each source
 						// matches on the raw name, not on the swapped column key.
-						IGrouping<string, mem_recharge_record> grouping = list8.FirstOrDefault((IGrouping<string, mem_recharge_record> it) => it.Key == item2.name);
+						IGrouping<string, mem_recharge_record> grouping = rechargesByKind.FirstOrDefault((IGrouping<string, mem_recharge_record> it) => it.Key == item2.name);
 						if (grouping != null)
 						{
-							num2 += grouping.ToList().Sum((mem_recharge_record it) => it.f_pay_money.Value);
+							payKindMoney += grouping.ToList().Sum((mem_recharge_record it) => it.f_pay_money.Value);
 						}
-						num2 += list3.Where((bill_payment it) => it.v_cashierway_name == item2.name).Sum((bill_payment it) => it.f_should_income_money.Value);
-						IGrouping<string, mem_recharge_time_record> grouping2 = list9.FirstOrDefault((IGrouping<string, mem_recharge_time_record> it) => it.Key == item2.name);
+						payKindMoney += dayPayments.Where((bill_payment it) => it.v_cashierway_name == item2.name).Sum((bill_payment it) => it.f_should_income_money.Value);
+						IGrouping<string, mem_recharge_time_record> grouping2 = timeRechargesByKind.FirstOrDefault((IGrouping<string, mem_recharge_time_record> it) => it.Key == item2.name);
 						if (grouping2 != null)
 						{
-							num2 += grouping2.ToList().Sum((mem_recharge_time_record it) => it.f_pay_money.Value);
+							payKindMoney += grouping2.ToList().Sum((mem_recharge_time_record it) => it.f_pay_money.Value);
 						}
 						// Written under the swapped key so it lands in the column created for this
 						// pay kind.
-						dataRow[tmpName] = num2.ToString("f2");
+						dataRow[tmpName] = payKindMoney.ToString("f2");
 					}
 					DataSource.Rows.Add(dataRow);
 				}
@@ -522,28 +521,28 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 					dataRow["Date"] = "总 计";
 					// Only "f2" string columns are summed here. viewTerm holds a decimal and
 					// viewTimes an int, so Field<string> would not suit them.
-					double num3 = DataSource.AsEnumerable().Select((DataRow e) => Convert.ToDouble(e.Field<string>("receivableMoney"))).Sum();
-					dataRow["receivableMoney"] = num3.ToString("f2");
-					num3 = DataSource.AsEnumerable().Select((DataRow e) => Convert.ToDouble(e.Field<string>("cyMoney"))).Sum();
-					dataRow["cyMoney"] = num3.ToString("f2");
-					num3 = DataSource.AsEnumerable().Select((DataRow e) => Convert.ToDouble(e.Field<string>("maliMoney"))).Sum();
-					dataRow["maliMoney"] = num3.ToString("f2");
-					num3 = DataSource.AsEnumerable().Select((DataRow e) => Convert.ToDouble(e.Field<string>("zkMoney"))).Sum();
-					dataRow["zkMoney"] = num3.ToString("f2");
-					num3 = DataSource.AsEnumerable().Select((DataRow e) => Convert.ToDouble(e.Field<string>("yhMoney"))).Sum();
-					dataRow["yhMoney"] = num3.ToString("f2");
-					num3 = DataSource.AsEnumerable().Select((DataRow e) => Convert.ToDouble(e.Field<string>("jmfjMoney"))).Sum();
-					dataRow["jmfjMoney"] = num3.ToString("f2");
+					double columnTotal = DataSource.AsEnumerable().Select((DataRow e) => Convert.ToDouble(e.Field<string>("receivableMoney"))).Sum();
+					dataRow["receivableMoney"] = columnTotal.ToString("f2");
+					columnTotal = DataSource.AsEnumerable().Select((DataRow e) => Convert.ToDouble(e.Field<string>("cyMoney"))).Sum();
+					dataRow["cyMoney"] = columnTotal.ToString("f2");
+					columnTotal = DataSource.AsEnumerable().Select((DataRow e) => Convert.ToDouble(e.Field<string>("maliMoney"))).Sum();
+					dataRow["maliMoney"] = columnTotal.ToString("f2");
+					columnTotal = DataSource.AsEnumerable().Select((DataRow e) => Convert.ToDouble(e.Field<string>("zkMoney"))).Sum();
+					dataRow["zkMoney"] = columnTotal.ToString("f2");
+					columnTotal = DataSource.AsEnumerable().Select((DataRow e) => Convert.ToDouble(e.Field<string>("yhMoney"))).Sum();
+					dataRow["yhMoney"] = columnTotal.ToString("f2");
+					columnTotal = DataSource.AsEnumerable().Select((DataRow e) => Convert.ToDouble(e.Field<string>("jmfjMoney"))).Sum();
+					dataRow["jmfjMoney"] = columnTotal.ToString("f2");
 					// Cleared first because the loop appends one "name：amount／" piece per pay
 					// kind.
 					LabelMoney.Content = "";
-					foreach (var payKindTotal in list7)
+					foreach (var payKindTotal in payKinds)
 					{
 						string totalName = payKindTotal.name.Replace("扣款", "余额");
 						// Summed before this row is filled in, so the running total covers day
 						// rows only.
-						num3 = DataSource.AsEnumerable().Select((DataRow e) => Convert.ToDouble(e.Field<string>(totalName))).Sum();
-						dataRow[totalName] = num3.ToString("f2");
+						columnTotal = DataSource.AsEnumerable().Select((DataRow e) => Convert.ToDouble(e.Field<string>(totalName))).Sum();
+						dataRow[totalName] = columnTotal.ToString("f2");
 						Label labelMoney = LabelMoney;
 						labelMoney.Content += $"{payKindTotal.name}：{dataRow[totalName]}／";
 					}
@@ -825,18 +824,18 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.OperatingStatementEnquiry
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void btnPrint_Click(object sender, RoutedEventArgs e)
 		{
-			string text = base.Title;
+			string reportTitle = base.Title;
 			// This checks the query result list, but the XAML dataGrid is what gets printed.
 			if (CashierDailyModelList == null || CashierDailyModelList.Count == 0)
 			{
 				MessageBoxHelper.ShowMessageBoxInfo("打印内容为空", "提示");
 				return;
 			}
-			string text2 = "";
-			text2 = "查询日期：" + dtpStartDate.SelectedDateTime.ToString("yyyy年MM月dd日 HH时mm分");
-			text2 = text2 + "-" + dtpEndDate.SelectedDateTime.ToString("yyyy年MM月dd日 HH时mm分");
+			string rangeText = "";
+			rangeText = "查询日期：" + dtpStartDate.SelectedDateTime.ToString("yyyy年MM月dd日 HH时mm分");
+			rangeText = rangeText + "-" + dtpEndDate.SelectedDateTime.ToString("yyyy年MM月dd日 HH时mm分");
 			// The second argument is the window title and the third is the queried range text.
-			PrintReportManager.PrintDataTableForA4(dataGrid, text, text2, "", false, true);
+			PrintReportManager.PrintDataTableForA4(dataGrid, reportTitle, rangeText, "", false, true);
 		}
 	}
 }
