@@ -600,7 +600,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
             // Sums one field of the purchase lines of a single document type and goods item.
             // isGive picks the gift fields over the input fields, and isMoney picks money over
             // quantity. A null list gives 0.
-            decimal num = 0;
+            decimal total = 0;
             if (items == null) {
                 return 0;
             }
@@ -616,7 +616,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                     ).ToList();
             if(itemList == null)
             {
-                num = 0;
+                total = 0;
             }
             else
             {
@@ -626,14 +626,14 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                     {
                         itemList.ForEach(t =>
                         {
-                            num += t.f_input_conv_num.Value;
+                            total += t.f_input_conv_num.Value;
                         });
                     }
                     else
                     {
                         itemList.ForEach(t =>
                         {
-                            num += t.f_storage_money.Value;
+                            total += t.f_storage_money.Value;
                         });
                     }
                 }
@@ -643,19 +643,19 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                     {
                         itemList.ForEach(t =>
                         {
-                            num += t.f_give_conv_num.Value;
+                            total += t.f_give_conv_num.Value;
                         });
                     }
                     else
                     {
                         itemList.ForEach(t =>
                         {
-                            num += t.f_give_money.Value;
+                            total += t.f_give_money.Value;
                         });
                     }
                 }
             }
-            return num;
+            return total;
         }
 
         /// <summary>
@@ -664,7 +664,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
         /// </summary>
         private decimal SumCheckItems(List<GarviTro.inv_inventory_check_item> items,int goodsId,bool isMoney = false)
         {
-            decimal num = 0;
+            decimal total = 0;
             if (items == null)
             {
                 return 0;
@@ -675,7 +675,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                     ).ToList();
             if (itemList == null)
             {
-                num = 0;
+                total = 0;
             }
             else
             {
@@ -683,18 +683,18 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                 {
                     itemList.ForEach(t =>
                     {
-                        num += t.f_offset.Value;
+                        total += t.f_offset.Value;
                     });
                 }
                 else
                 {
                     itemList.ForEach(t =>
                     {
-                        num += t.f_offset_money.Value;
+                        total += t.f_offset_money.Value;
                     });
                 }
             }
-            return num;
+            return total;
         }
 
         /// <summary>
@@ -703,7 +703,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
         /// </summary>
         private decimal SumTransferItems(List<GarviTro.inv_transfer_item> items, int goodsId, bool isMoney = false)
         {
-            decimal num = 0;
+            decimal total = 0;
             if (items == null)
             {
                 return 0;
@@ -714,7 +714,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                     ).ToList();
             if (itemList == null)
             {
-                num = 0;
+                total = 0;
             }
             else
             {
@@ -722,18 +722,18 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                 {
                     itemList.ForEach(t =>
                     {
-                        num += t.f_input_conv_num.Value;
+                        total += t.f_input_conv_num.Value;
                     });
                 }
                 else
                 {
                     itemList.ForEach(t =>
                     {
-                        num += t.f_input_money.Value;
+                        total += t.f_input_money.Value;
                     });
                 }
             }
-            return num;
+            return total;
         }
 
 
@@ -1062,9 +1062,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
             Microsoft.Win32.SaveFileDialog s = new Microsoft.Win32.SaveFileDialog();
             string file = rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(233694);
             s.Filter = file;
-            bool? flag = s.ShowDialog();
-            bool t = false;
-            if ((flag.GetValueOrDefault() == t && flag.HasValue))
+            if (s.ShowDialog() == false)
             {
                 return;
             }
