@@ -181,10 +181,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 				{
 					this.GoodTypeModel = this.GoodTypeList.FirstOrDefault<base_goods_type>();
 				}
-				List<inv_warehouse_info> list = InventoryManager.Instance.GetWarehouseModelList();
-				this.WarehouseDatas = new ObservableCollection<inv_warehouse_info>(list);
+				List<inv_warehouse_info> warehouseList = InventoryManager.Instance.GetWarehouseModelList();
+				this.WarehouseDatas = new ObservableCollection<inv_warehouse_info>(warehouseList);
 				this.SelectWarehouseItem = this.WarehouseDatas.FirstOrDefault<inv_warehouse_info>();
-				if (list == null || list.Count == 0)
+				if (warehouseList == null || warehouseList.Count == 0)
 				{
 					// With no warehouses, the start date goes back seven days. Otherwise it
 					// becomes the earliest creation date, with time dropped, among child
@@ -194,17 +194,17 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 				}
 				else
 				{
-					List<inv_warehouse_info> list2 = (from e in list
+					List<inv_warehouse_info> childWarehouses = (from e in warehouseList
 					where e.v_parent_no != "-1"
 					select e).ToList<inv_warehouse_info>();
-					if (list2 != null && list2.Count > 0)
+					if (childWarehouses != null && childWarehouses.Count > 0)
 					{
-						inv_warehouse_info earliest = (from e in list2
+						inv_warehouse_info earliest = (from e in childWarehouses
 						orderby e.t_create_time
 						select e).FirstOrDefault<inv_warehouse_info>();
 						if (earliest.t_create_time != null)
 						{
-							DateTime value = (from e in list2
+							DateTime value = (from e in childWarehouses
 							orderby e.t_create_time
 							select e).FirstOrDefault<inv_warehouse_info>().t_create_time.Value;
 							this.dateStart.SelectedDate = new DateTime?(Convert.ToDateTime(value.ToShortDateString()));
@@ -277,7 +277,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 			// Filtering always uses this.InvRecordsDatas; the datas argument only gates the early
 			// null return. Warehouse 0 means all warehouses. For 盘点, true keeps non-negative
 			// changes and false keeps non-positive ones, so a zero change counts in both.
-			decimal num = 0.0M;
+			decimal total = 0.0M;
 			if (datas == null)
 			{
 				return 0.0M;
@@ -321,9 +321,9 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                 {
                     e.f_stor_item_money = 0m;
                 }
-                num += e.f_stor_item_money.Value;
+                total += e.f_stor_item_money.Value;
             });
-			return num;
+			return total;
 		}
 
 		/// <summary>
@@ -605,9 +605,9 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 				select e).ToList<inv_warehouse_num_records>();
 				InventoryHelper.SetGoodsDicData(start, endTime);
 				this.GoodsNumDic = InventoryHelper.GetTotalGoodsDicData(start, endTime);
-				string text = this.btnTextSearch.Text;
+				string searchText = this.btnTextSearch.Text;
 				IEnumerable<base_goods_info> enumerable = from e in this.GoodsDatas
-				where e.v_name.Contains(text) || (e.v_barcode ?? "").Contains(text) || (e.v_short_code ?? "").Contains(text)
+				where e.v_name.Contains(searchText) || (e.v_barcode ?? "").Contains(searchText) || (e.v_short_code ?? "").Contains(searchText)
 				select e;
 				// A type whose v_no is "0" means all types, so no type filter is applied.
 				if (this.GoodTypeModel != null && this.GoodTypeModel.v_no != "0")
@@ -617,7 +617,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 					select e).ToList<base_goods_info>();
 				}
 				int parentPk = 0;
-				int num = 0;
+				int warehouseDefault = 0;
 				// A warehouse whose v_parent_no is "-1" leaves parentPk at 0, which means "all
 				// warehouses". Any other selection filters by its own pk.
 				if (this.SelectWarehouseItem.v_parent_no != "-1")
@@ -630,7 +630,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 				List<inv_transfer_item> transOList = InventoryManager.Instance.GetStorTransferListOut(start, endTime, parentPk);
 				if (this.SelectWarehouseItem.i_default != null)
 				{
-					num = this.SelectWarehouseItem.i_default.Value;
+					warehouseDefault = this.SelectWarehouseItem.i_default.Value;
 				}
                 foreach (base_goods_info goodsItem in enumerable)
                 {
@@ -643,7 +643,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 
                     // Sales figures are filled only for the whole-store view or the default
                     // warehouse. Other warehouses always show zero sales.
-                    if (parentPk == 0 || num == 1)
+                    if (parentPk == 0 || warehouseDefault == 1)
                     {
                         var saleItem = InventoryHelper.GetGoodsSaleItem(goodsItem.pk);
 
@@ -796,7 +796,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                     // The net-change dictionary is applied only for the whole-store view (parentPk
                     // 0) or the default warehouse (i_default 1), the same condition that gates
                     // sales.
-                    if (num == 1 || parentPk == 0)
+                    if (warehouseDefault == 1 || parentPk == 0)
                     {
                         if (this.GoodsNumDic.ContainsKey(goodsItem.pk))
                         {
