@@ -94,7 +94,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 		private void SelectGiftItemsClick(object sender, RoutedEventArgs e)
 		{
 			SelectCommodityProjectWindow sp = new SelectCommodityProjectWindow();
-			List<ItemInformation> list = new List<ItemInformation>();
+			List<ItemInformation> giftItems = new List<ItemInformation>();
 			foreach (mem_gift_item item in GiftItemList)
 			{
 				ItemInformation info = new ItemInformation();
@@ -107,9 +107,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 				info.v_name = item.v_goods_name;
 				info.v_type_name = item.v_dalei_name;
 				info.f_retail_price = item.f_total_money;
-				list.Add(info);
+				giftItems.Add(info);
 			}
-			sp.m_SelectItemList = list;
+			sp.m_SelectItemList = giftItems;
 			sp.Owner = this;
 			sp.ShowDialog();
 			if (sp.DialogResult.GetValueOrDefault())
@@ -354,15 +354,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 				// Each detail's f_amount is overwritten with the amount picked in the dialog.
 				SelectDiscountCouponModel.CouponDetailList.Clear();
 				List<GiveDiscountCouponModel> models = new List<GiveDiscountCouponModel>();
-				GiveDiscountCouponModel list = null;
+				GiveDiscountCouponModel pickedCoupon = null;
 				foreach (var item in add.m_SelectItemList)
 				{
 					item.CouponDetailModel.f_amount = item.Amount;
-					list = new GiveDiscountCouponModel();
-					list.CouponDetailModel = item.CouponDetailModel;
-					list.CouponName = item.CouponName;
-					list.Amount = item.Amount;
-					models.Add(list);
+					pickedCoupon = new GiveDiscountCouponModel();
+					pickedCoupon.CouponDetailModel = item.CouponDetailModel;
+					pickedCoupon.CouponName = item.CouponName;
+					pickedCoupon.Amount = item.Amount;
+					models.Add(pickedCoupon);
 				}
 				SelectDiscountCouponModel.CouponDetailList = models;
 			}
