@@ -61,17 +61,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 		{
 			// Returns 0 when no check applies, 1 when the card needs a password and 2 when it
 			// needs a fingerprint.
-			int num = 0;
-			MemberProfileManager.MemberCardMediumTypes memberCardMediumTypes = e;
-			MemberProfileManager.MemberCardMediumTypes memberCardMediumTypes2 = memberCardMediumTypes;
+			int verifyType = 0;
 			// Media from Password upward only yield a password check, and only for the Password
 			// medium itself with a non-blank password. Lower media check for a fingerprint when
 			// the reader is enabled and for a password otherwise.
-			if (memberCardMediumTypes2 >= MemberProfileManager.MemberCardMediumTypes.Password)
+			if (e >= MemberProfileManager.MemberCardMediumTypes.Password)
 			{
-				if (memberCardMediumTypes2 == MemberProfileManager.MemberCardMediumTypes.Password && !string.IsNullOrEmpty(zenrarenTextBoxPwd.Password.Trim()))
+				if (e == MemberProfileManager.MemberCardMediumTypes.Password && !string.IsNullOrEmpty(zenrarenTextBoxPwd.Password.Trim()))
 				{
-					num = 1;
+					verifyType = 1;
 				}
 			}
 			else if (isFingerprintEnabled)
@@ -80,14 +78,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 				// and 3 are not consulted here.
 				if (!string.IsNullOrEmpty(fingerprintTemplate1))
 				{
-					num = 2;
+					verifyType = 2;
 				}
 			}
 			else if (!string.IsNullOrEmpty(zenrarenTextBoxPwd.Password.Trim()))
 			{
-				num = 1;
+				verifyType = 1;
 			}
-			return num;
+			return verifyType;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -346,11 +344,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 				return;
 			}
 			int? i_discount_coupon_pk = couponModel.i_discount_coupon_pk;
-			int num = 0;
 			// A positive coupon id on the rule is first moved into a detail record, and then the
 			// rule's amount and id are cleared and saved. Later calls therefore reach only the
 			// detail list.
-			if (i_discount_coupon_pk.GetValueOrDefault() > num && i_discount_coupon_pk.HasValue)
+			if (i_discount_coupon_pk > 0)
 			{
 				base_cashier_way base_cashier_way2 = allCouponsModelList.FirstOrDefault((base_cashier_way OBX) => OBX.pk == couponModel.i_discount_coupon_pk);
 				if (base_cashier_way2 != null)
@@ -373,8 +370,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 			{
 				return;
 			}
-			List<GiveDiscountCouponModel> list = new List<GiveDiscountCouponModel>();
-			List<mem_type_discount_coupon_detail> list2 = new List<mem_type_discount_coupon_detail>();
+			List<GiveDiscountCouponModel> couponModels = new List<GiveDiscountCouponModel>();
+			List<mem_type_discount_coupon_detail> shownDetails = new List<mem_type_discount_coupon_detail>();
 			foreach (mem_type_discount_coupon_detail item in memDiscountCouponDetailList)
 			{
 				// Details whose coupon no longer matches a cashier way are skipped, so no coupon
@@ -386,15 +383,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 					giveDiscountCouponModel.CouponDetailModel = item;
 					giveDiscountCouponModel.CouponName = base_cashier_way3.v_payment_way;
 					giveDiscountCouponModel.Amount = item.f_amount.Value;
-					list.Add(giveDiscountCouponModel);
-					list2.Add(item);
+					couponModels.Add(giveDiscountCouponModel);
+					shownDetails.Add(item);
 				}
 			}
 			// SelectDiscountCouponModel is left null when there is no setting, member type, rule,
 			// cashier way or detail, because the method returns early in each of those cases.
 			SelectDiscountCouponModel = new GiveDiscountCouponClass();
 			SelectDiscountCouponModel.CouponModel = couponModel;
-			SelectDiscountCouponModel.CouponDetailList = list;
+			SelectDiscountCouponModel.CouponDetailList = couponModels;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -561,8 +558,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
 			{
 				return decimal.Zero;
 			}
-			int num = DataExtensions.ConvertStringToInt(memberManagerSettingForKey);
-			if (num == 0)
+			if (DataExtensions.ConvertStringToInt(memberManagerSettingForKey) == 0)
 			{
 				return decimal.Zero;
 			}
