@@ -163,7 +163,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 				dtpStartDate.SelectedDateTime = startData;
 				dtpEndDate.SelectedDateTime = endData;
 			}
-			List<base_cashier_way> list = CashierWayManager.Instance.GetCashierWayMemModelList();
+			List<base_cashier_way> paymentWays = CashierWayManager.Instance.GetCashierWayMemModelList();
 			base_cashier_way item = new base_cashier_way
 			{
 				v_no = "",
@@ -171,10 +171,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 			};
 			// A "全部" entry is put at index 0 with an empty v_no, so by default no payment-method
 			// filter applies.
-			list.Insert(0, item);
-			PaymentWayList = list;
-			SelectPaymentWay = list.FirstOrDefault();
-			List<base_user_account> list2 = LoginManager.Instance.GetAccountModelList();
+			paymentWays.Insert(0, item);
+			PaymentWayList = paymentWays;
+			SelectPaymentWay = paymentWays.FirstOrDefault();
+			List<base_user_account> accounts = LoginManager.Instance.GetAccountModelList();
 			base_user_account item2 = new base_user_account
 			{
 				v_no = "",
@@ -182,9 +182,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 			};
 			// This works like the payment list: the "全部" operator has an empty v_no, and the
 			// filter below skips it by that empty v_no.
-			list2.Insert(0, item2);
-			UserAccountInfoList = list2;
-			SelectUserAccountInfo = list2.FirstOrDefault();
+			accounts.Insert(0, item2);
+			UserAccountInfoList = accounts;
+			SelectUserAccountInfo = accounts.FirstOrDefault();
 			// On first load the card number is empty.
 			GetMemChargeDataByTime(dtpStartDate.SelectedDateTime, dtpEndDate.SelectedDateTime, "");
 		}
@@ -205,9 +205,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 						// _allRechargeList.
 						RechargeModelList = _allRechargeList.ToList();
 						int selectedIndex = comboBoxPaymentWay.SelectedIndex;
-						int num = selectedIndex;
 						// Index 0 is the "全部" entry, so only a real payment method filters.
-						if (num > 0)
+						if (selectedIndex > 0)
 						{
 							// Records are matched by the shown payment-method name against
 							// v_pay_kind_name, not by a code.
