@@ -97,11 +97,11 @@ namespace VeltaVia.Views.BackgroundViews.DataBaseManagement
 				isMySqlServiceRunning = new MySqlHelper().HasVipDataBaseExits();
 			}
 			string isRestored = ConfigManager.Instance.GetSettingValueByKey("IS_RESTORED");
-			int flag = 0;
-			int.TryParse(isRestored, out flag);
+			int restoredValue = 0;
+			int.TryParse(isRestored, out restoredValue);
 			// A full reset runs only when IS_RESTORED is missing, unparsable or 0 and the service
-			// still won't start after one start attempt; TryParse leaves flag at 0 on bad input.
-			if (flag == 0 && !isMySqlServiceRunning)
+			// still won't start after one start attempt; TryParse leaves restoredValue at 0 on bad input.
+			if (restoredValue == 0 && !isMySqlServiceRunning)
 			{
 				//如果是第一次启动设备则进行数据库的第一次初始化
 				new MySqlHelper().DeleteDataBase();
