@@ -280,8 +280,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
                     string text11 = string.Format("订单号:{0}，支付金额{1}", tzxTraceCode, m_payMoney);
-                    string text15 = string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text15, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     string deviceNo = m_strTerminalId; // 终端号
                     string strOper = m_strAccessToken; // 操作员
@@ -471,8 +470,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起中联刷卡支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
-                    string text13 = string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("detailmanagement", text13, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("detailmanagement", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     this.currentBillsNo = tzxTraceCode;
 
@@ -518,8 +516,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起招行聚合支付宝支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
-                    string text16 = string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text16, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     this.currentBillsNo = tzxTraceCode;
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
@@ -541,9 +538,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起招行聚合微信支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
-                    string text17 = string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney);
 
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text17, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     this.currentBillsNo = tzxTraceCode;
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
@@ -563,9 +559,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起招行聚合NCB银行卡支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
-                    string text19 = string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney);
 
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text19, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
                         ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB_NCB, "", "", "", "");
@@ -584,9 +579,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起招行聚合QQ支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
-                    string text18 = string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney);
 
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text18, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
                         ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB_QQ, "", "", "", "");
@@ -610,8 +604,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起招行聚合银联支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
-                    string text20 = string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text20, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
                         ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB_CUP, App.m_strPuIp, "", "", "");
@@ -634,8 +627,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起招行聚合支付(口碑)--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
-                    string text21 = string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text21, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
                         ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_CMB_PUCMPAY, App.m_strPuIp, "", "", "");
@@ -659,8 +651,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起优付支付宝支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
-                    string text22 = string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text22, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
                         ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_UOUPAY_ALI, App.m_strPuIp, "", "", "");
@@ -683,8 +674,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起优付微信支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
-                    string text23 = string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text23, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
                         ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_UOUPAY_WX, App.m_strPuIp, "", "", "");
@@ -709,8 +699,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起优付银联支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
-                    string text24 = string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text24, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
                         ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_UOUPAY_UNION, App.m_strPuIp, "", "", "");
@@ -733,8 +722,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起优付QQ支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
-                    string text25 = string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text25, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
                         ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_UOUPAY_QQ, App.m_strPuIp, "", "", "");
@@ -757,8 +745,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起刷脸支付宝支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
-                    string text26 = string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text26, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
                         ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_HFZFB, App.m_strPuIp, "", "", "");
@@ -781,8 +768,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起刷脸微信支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
-                    string text27 = string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney);
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", text27, 0);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
                         ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_HFZWX, App.m_strPuIp, "", "", "");
@@ -886,7 +872,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                         returnMessage = returnMessage.Replace("\r", "");
                         returnMessage = returnMessage.Replace("\n", "");
                         JObject jsonObject = (JObject)JsonConvert.DeserializeObject(returnMessage);
-                        showMessage = (string)jsonObject.Value<string>("msg");
+                        showMessage = jsonObject.Value<string>("msg");
                     }
                     catch
                     {
