@@ -197,12 +197,12 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 }
                 // Elapsed time is the difference between two timestamps from timeToTimeStamp,
                 // divided by 3600 to get hours. For example, 5400 seconds gives 1.5 hours.
-                long arg = long.Parse(QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now));
-                long num2 = long.Parse(QuaviNex.Common.ToolsFunction.timeToTimeStamp(billOrderDataModel.t_open_room_time));
-                long num3 = arg - num2;
+                long nowStamp = long.Parse(QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now));
+                long openStamp = long.Parse(QuaviNex.Common.ToolsFunction.timeToTimeStamp(billOrderDataModel.t_open_room_time));
+                long elapsedSeconds = nowStamp - openStamp;
                 // decimal.Parse of a double's string output depends on the current culture and may
                 // throw for values printed in exponent form.
-                decimal num4 = decimal.Parse(((((double) num3) * 1.0) / 3600.0).ToString());
+                decimal num4 = decimal.Parse(((((double) elapsedSeconds) * 1.0) / 3600.0).ToString());
                 this.LabelRoomNo.Content = e.v_no;
                 this.LabelRoomName.Content = e.v_name;
                 this.LabelDdNO.Content = e.v_dd_no;
@@ -268,12 +268,12 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
             }
             else
             {
-                long arg = long.Parse(QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now));
+                long nowStamp = long.Parse(QuaviNex.Common.ToolsFunction.timeToTimeStamp(DateTime.Now));
                 // In hand mode elapsed time starts at the room's opening time, not at the order's
                 // opening time.
-                long num2 = long.Parse(QuaviNex.Common.ToolsFunction.timeToTimeStamp(e.t_kaitai_time.Value));
-                long num3 = arg - num2;
-                decimal num4 = decimal.Parse(((((double) num3) * 1.0) / 3600.0).ToString());
+                long openStamp = long.Parse(QuaviNex.Common.ToolsFunction.timeToTimeStamp(e.t_kaitai_time.Value));
+                long elapsedSeconds = nowStamp - openStamp;
+                decimal num4 = decimal.Parse(((((double) elapsedSeconds) * 1.0) / 3600.0).ToString());
                 this.LabelRoomNo.Content = e.v_no;
                 this.LabelRoomName.Content = e.v_name;
                 this.TextBlockKaTaiTime.Text = e.t_kaitai_time.Value.ToString(QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(0x5aee));
@@ -284,7 +284,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 // Starts the total at zero with one decimal place, so the scale of the sum follows
                 // from this start.
                 decimal num5 = new decimal(0, 0, 0, false, (byte) 1);
-                int num6 = 0;
+                int peopleCount = 0;
                 this.labYXName.Content = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(0xf66c);
                 decimal num7 = new decimal();
                 foreach (GarviTro.base_hand_info info2 in roomPkHandInfoModelList)
@@ -298,7 +298,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     else
                     {
                         num5 += info2.f_dd_money.Value;
-                        num6 += billOrderDataModel.i_people.Value;
+                        peopleCount += billOrderDataModel.i_people.Value;
                         // The first card number is written without a separator and later ones are
                         // prefixed. This relies on ClearData having set the content to an empty
                         // string, since Content.ToString() on null would throw.
@@ -331,7 +331,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     if (data2 != null)
                     {
                         num5 += e.f_dd_money.Value;
-                        num6 += data2.i_people.Value;
+                        peopleCount += data2.i_people.Value;
                         if (!string.IsNullOrEmpty(data2.v_operator_name))
                         {
                             TextBlock lableMarketName = this.LableMarketName;
@@ -352,7 +352,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 }
                 // In hand mode this label shows the guest total, not an order number; labDdno's
                 // caption was set to match before loading.
-                this.LabelDdNO.Content = num6;
+                this.LabelDdNO.Content = peopleCount;
                 // The room's order is fetched a second time just to add its deposit. When it is
                 // missing, the card deposits alone are shown.
                 if (!string.IsNullOrEmpty(e.v_dd_no))
