@@ -33,8 +33,7 @@ namespace VeltaVia.Modules.ReductionManager
 				// appended to them, so both sets are applied in a single pass.
 				List<sale_plan_breaks> list = MarketingProgramManager.Instance.GetPlanBreakTakeEffectList(1, 0);
 				mem_data memberData = MemberManager.MemberManager.MemberData;
-				bool flag = memberData != null;
-				if (flag)
+				if (memberData != null)
 				{
 					// Type-specific plans are looked up only when a member is loaded and that
 					// member's type resolves.
@@ -91,20 +90,20 @@ namespace VeltaVia.Modules.ReductionManager
 							}
 							// A line whose amount is null throws here. The empty catch below then
 							// ends the whole pass without adding anything more.
-							decimal num = list5.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
-							decimal num2 = 1m;
+							decimal groupQuantity = list5.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
+							decimal coveredQuantity = 1m;
 							// A plan maximum of 0 means no cap, so all units in the group are
 							// covered. Otherwise the covered quantity is the smaller of the cap
 							// and the group total. For example, a cap of 2 with 5 units gives 2,
 							// and a cap of 8 with 5 units gives 5.
-							if (m.f_max_jm_amount == 0m || m.f_max_jm_amount > num)
+							if (m.f_max_jm_amount == 0m || m.f_max_jm_amount > groupQuantity)
 							{
-								num2 = num;
+								coveredQuantity = groupQuantity;
 							}
 							else
 							{
 								// The cap applies to quantity, not to money.
-								num2 = m.f_max_jm_amount.Value;
+								coveredQuantity = m.f_max_jm_amount.Value;
 							}
 							SellProductInfoModel firstProduct = list5.FirstOrDefault<SellProductInfoModel>();
 							if (firstProduct == null || firstProduct.PrestoreItem == null)
@@ -154,7 +153,7 @@ namespace VeltaVia.Modules.ReductionManager
 								}
 								// The quantity is negative so that the line lowers the bill total
 								// when it is summed with the other lines.
-								sellProductInfoModel.Quantity = -num2;
+								sellProductInfoModel.Quantity = -coveredQuantity;
 								sellProductInfoModel.Price = firstProduct.Price;
 								sellProductInfoModel.Pk = firstProduct.Pk;
 								sellProductInfoModel.Name = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(162304) + firstProduct.Name;
@@ -163,8 +162,7 @@ namespace VeltaVia.Modules.ReductionManager
 								// of 3, with 2 units covered, gives 90 / 3 * 2 = 60, stored as
 								// -60. The zero check just above keeps this division from dividing
 								// by zero.
-								decimal num3 = firstProduct.AfterDiscountPrice / firstProduct.Quantity * num2;
-								sellProductInfoModel.AfterDiscountPrice = -num3;
+								sellProductInfoModel.AfterDiscountPrice = -(firstProduct.AfterDiscountPrice / firstProduct.Quantity * coveredQuantity);
 								sellProductInfoModel.Discount = firstProduct.Discount;
 								sellProductInfoModel.StrDiscount = firstProduct.StrDiscount;
 								sellProductInfoModel.StrHandName = firstProduct.StrHandName;
@@ -230,15 +228,15 @@ namespace VeltaVia.Modules.ReductionManager
 							{
 								continue;
 							}
-							decimal num4 = list6.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
-							decimal num5 = 1m;
-							if (m.f_max_jm_amount == 0m || m.f_max_jm_amount > num4)
+							decimal groupQuantity = list6.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
+							decimal coveredQuantity = 1m;
+							if (m.f_max_jm_amount == 0m || m.f_max_jm_amount > groupQuantity)
 							{
-								num5 = num4;
+								coveredQuantity = groupQuantity;
 							}
 							else
 							{
-								num5 = m.f_max_jm_amount.Value;
+								coveredQuantity = m.f_max_jm_amount.Value;
 							}
 							SellProductInfoModel firstProduct2 = list6.FirstOrDefault<SellProductInfoModel>();
 							if (firstProduct2 == null || firstProduct2.PrestoreItem == null)
@@ -248,10 +246,10 @@ namespace VeltaVia.Modules.ReductionManager
 							// Mode 2 is the all-listed-items mode. Every item number in the plan
 							// details must be found in this group, and a single missing item stops
 							// the check from going further.
-							bool flag23 = true;
+							bool allItemsFound = true;
 							foreach (sale_plan_breaks_detail sale_plan_breaks_detail2 in planBreakDetailModelList)
 							{
-								if (!flag23)
+								if (!allItemsFound)
 								{
 									continue;
 								}
@@ -261,10 +259,10 @@ namespace VeltaVia.Modules.ReductionManager
 								SellProductInfoModel sellProductInfoModel3 = group2.Items.FirstOrDefault((SellProductInfoModel d) => d.PrestoreItem.v_item_no == sale_plan_breaks_detail2.v_no);
 								if (sellProductInfoModel3 == null || sellProductInfoModel3.PrestoreItem == null)
 								{
-									flag23 = false;
+									allItemsFound = false;
 								}
 							}
-							if (flag23)
+							if (allItemsFound)
 							{
 								string name2 = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(162304) + firstProduct2.Name;
 								SellProductInfoModel existing2 = sellItemList.FirstOrDefault((SellProductInfoModel a) => a.Name == name2 && a.PrestoreItem.v_item_no == firstProduct2.PrestoreItem.v_item_no);
@@ -277,12 +275,11 @@ namespace VeltaVia.Modules.ReductionManager
 								{
 									continue;
 								}
-								sellProductInfoModel4.Quantity = -num5;
+								sellProductInfoModel4.Quantity = -coveredQuantity;
 								sellProductInfoModel4.Price = firstProduct2.Price;
 								sellProductInfoModel4.Pk = firstProduct2.Pk;
 								sellProductInfoModel4.Name = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(162304) + firstProduct2.Name;
-								decimal num6 = firstProduct2.AfterDiscountPrice / firstProduct2.Quantity * num5;
-								sellProductInfoModel4.AfterDiscountPrice = -num6;
+								sellProductInfoModel4.AfterDiscountPrice = -(firstProduct2.AfterDiscountPrice / firstProduct2.Quantity * coveredQuantity);
 								sellProductInfoModel4.Discount = firstProduct2.Discount;
 								sellProductInfoModel4.StrDiscount = firstProduct2.StrDiscount;
 								sellProductInfoModel4.StrHandName = firstProduct2.StrHandName;
@@ -334,15 +331,15 @@ namespace VeltaVia.Modules.ReductionManager
 							{
 								continue;
 							}
-							decimal num7 = list7.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
-							decimal num8 = 1m;
-							if (m.f_max_jm_amount == 0m || m.f_max_jm_amount > num7)
+							decimal groupQuantity = list7.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
+							decimal coveredQuantity = 1m;
+							if (m.f_max_jm_amount == 0m || m.f_max_jm_amount > groupQuantity)
 							{
-								num8 = num7;
+								coveredQuantity = groupQuantity;
 							}
 							else
 							{
-								num8 = m.f_max_jm_amount.Value;
+								coveredQuantity = m.f_max_jm_amount.Value;
 							}
 							SellProductInfoModel firstProduct3 = list7.FirstOrDefault<SellProductInfoModel>();
 							if (firstProduct3 == null || firstProduct3.PrestoreItem == null)
@@ -351,18 +348,18 @@ namespace VeltaVia.Modules.ReductionManager
 							}
 							// Mode 3 counts how many detail rows match a line in this group.
 							// Duplicate detail rows for the same item each add one to the count.
-							int num9 = 0;
+							int matchCount = 0;
 							foreach (sale_plan_breaks_detail sale_plan_breaks_detail3 in planBreakDetailModelList)
 							{
 								SellProductInfoModel sellProductInfoModel5 = group3.Items.FirstOrDefault((SellProductInfoModel d) => d.PrestoreItem.v_item_no == sale_plan_breaks_detail3.v_no);
 								if (sellProductInfoModel5 != null)
 								{
-									num9++;
+									matchCount++;
 								}
 							}
 							// The count must reach the plan's amount. If that amount is null, the
 							// comparison is false and no line is added.
-							if (num9 >= m.f_amount)
+							if (matchCount >= m.f_amount)
 							{
 								string name3 = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(162304) + firstProduct3.Name;
 								SellProductInfoModel existing3 = sellItemList.FirstOrDefault((SellProductInfoModel a) => a.Name == name3 && a.PrestoreItem.v_item_no == firstProduct3.PrestoreItem.v_item_no);
@@ -375,12 +372,11 @@ namespace VeltaVia.Modules.ReductionManager
 								{
 									continue;
 								}
-								sellProductInfoModel6.Quantity = -num8;
+								sellProductInfoModel6.Quantity = -coveredQuantity;
 								sellProductInfoModel6.Price = firstProduct3.Price;
 								sellProductInfoModel6.Pk = firstProduct3.Pk;
 								sellProductInfoModel6.Name = QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(162304) + firstProduct3.Name;
-								decimal num10 = firstProduct3.AfterDiscountPrice / firstProduct3.Quantity * num8;
-								sellProductInfoModel6.AfterDiscountPrice = -num10;
+								sellProductInfoModel6.AfterDiscountPrice = -(firstProduct3.AfterDiscountPrice / firstProduct3.Quantity * coveredQuantity);
 								sellProductInfoModel6.Discount = firstProduct3.Discount;
 								sellProductInfoModel6.StrDiscount = firstProduct3.StrDiscount;
 								sellProductInfoModel6.StrHandName = firstProduct3.StrHandName;
