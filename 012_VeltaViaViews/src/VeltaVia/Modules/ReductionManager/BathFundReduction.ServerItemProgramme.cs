@@ -59,7 +59,7 @@ namespace VeltaVia.Modules.ReductionManager
                             // name group. Offset names carry a prefix, so they never join the
                             // group of the line they offset.
                             var list5 = list.GroupBy(m => m.Name).Select(m => m.ToList()).ToList();
-                            bool flag = false;
+                            bool offsetAdded = false;
                             // Shared across promotions and groups. It is reset before each mode 1
                             // group so that each group gets at most one offset per promotion.
                             foreach (var plan_break in planBreakTakeEffectList)
@@ -68,7 +68,7 @@ namespace VeltaVia.Modules.ReductionManager
                                 if ((planBreakDetailModelList != null) && (planBreakDetailModelList.Count != 0))
                                 {
                                     List<VallaNia.Models.Model.SellProductInfoModel> list7;
-                                    decimal num3;
+                                    decimal coveredQuantity;
                                     VallaNia.Models.Model.SellProductInfoModel model2;
                                     decimal? nullable2;
                                     decimal num;
@@ -83,8 +83,8 @@ namespace VeltaVia.Modules.ReductionManager
                                             list7 = list6.Where(m => ((m.Status == 0) && (m.PrestoreItem != null)) && (m.IsJoinTickets != 0)).ToList();
                                             // Only lines with ccsumstatic 2 count towards the
                                             // quantity to offset.
-                                            decimal num2 = list7.Where(it => it.ccsumstatic == 2).Sum(it => it.Quantity);
-                                            num3 = 1M;
+                                            decimal groupQuantity = list7.Where(it => it.ccsumstatic == 2).Sum(it => it.Quantity);
+                                            coveredQuantity = 1M;
                                             nullable2 = plan_break.f_max_jm_amount;
                                             num = 0M;
                                             // The offset quantity is the whole counted quantity
@@ -95,14 +95,14 @@ namespace VeltaVia.Modules.ReductionManager
                                             // 5. When the maximum is null, the else branch calls
                                             // .Value and throws, which ends the whole method
                                             // through the catch.
-                                            if (((nullable2.GetValueOrDefault() == num) && nullable2.HasValue) || ((nullable2.GetValueOrDefault() > num2) && nullable2.HasValue))
+                                            if (((nullable2.GetValueOrDefault() == num) && nullable2.HasValue) || ((nullable2.GetValueOrDefault() > groupQuantity) && nullable2.HasValue))
                                             {
-                                                num3 = num2;
+                                                coveredQuantity = groupQuantity;
                                             }
                                             else
                                             {
                                                 nullable2 = plan_break.f_max_jm_amount;
-                                                num3 = nullable2.Value;
+                                                coveredQuantity = nullable2.Value;
                                             }
                                             if ((list7 != null) && (list7.Count != 0))
                                             {
@@ -112,12 +112,12 @@ namespace VeltaVia.Modules.ReductionManager
                                                 model2 = list7.FirstOrDefault(it => it.ccsumstatic == 2);
                                                 if ((model2 != null) && (model2.PrestoreItem != null))
                                                 {
-                                                    flag = false;
+                                                    offsetAdded = false;
                                                     foreach (var model in list6.Where(m => ((m.Status == 0) && (m.PrestoreItem != null)) && (m.IsJoinTickets != 0)).ToList())
                                                     {
                                                         // Stops after the first matching detail so that a
                                                         // group receives only one offset for this promotion.
-                                                        if (flag)
+                                                        if (offsetAdded)
                                                         {
                                                             break;
                                                         }
@@ -135,17 +135,17 @@ namespace VeltaVia.Modules.ReductionManager
                                                                 break;
                                                             }
                                                             // For example, an amount of 120 over 3 units with
-                                                            // num3 = 2 gives a line of quantity -2 and amount
+                                                            // coveredQuantity = 2 gives a line of quantity -2 and amount
                                                             // -80. Room, hand and staff details are copied so
                                                             // that the offset sits with the original on the
                                                             // bill, while commission staff is cleared.
                                                             var info1 = new VallaNia.Models.Model.SellProductInfoModel
                                                             {
-                                                                Quantity = -num3,
+                                                                Quantity = -coveredQuantity,
                                                                 Price = model2.Price,
                                                                 Pk = model2.Pk,
                                                                 Name = "â€»" + model2.Name,
-                                                                AfterDiscountPrice = -((model2.AfterDiscountPrice / model2.Quantity) * num3),
+                                                                AfterDiscountPrice = -((model2.AfterDiscountPrice / model2.Quantity) * coveredQuantity),
                                                                 Discount = model2.Discount,
                                                                 StrDiscount = model2.StrDiscount,
                                                                 StrHandName = model2.StrHandName,
@@ -198,7 +198,7 @@ namespace VeltaVia.Modules.ReductionManager
                                                             model2.IsReductionOvertime = false;
                                                             model2.IsDerate = false;
                                                             model2.IsZDServerItem = false;
-                                                            flag = true;
+                                                            offsetAdded = true;
                                                         }
                                                     }
                                                 }
@@ -218,23 +218,23 @@ namespace VeltaVia.Modules.ReductionManager
                                             {
                                                 // The quantity is counted and capped the same way as
                                                 // in mode 1.
-                                                decimal num4 = list8.Where(it => it.ccsumstatic == 2).Sum(it => it.Quantity);
-                                                num3 = 1M;
+                                                decimal groupQuantity = list8.Where(it => it.ccsumstatic == 2).Sum(it => it.Quantity);
+                                                coveredQuantity = 1M;
                                                 nullable2 = plan_break.f_max_jm_amount;
                                                 num = 0M;
-                                                if (((nullable2.GetValueOrDefault() == num) && nullable2.HasValue) || ((nullable2.GetValueOrDefault() > num4) && nullable2.HasValue))
+                                                if (((nullable2.GetValueOrDefault() == num) && nullable2.HasValue) || ((nullable2.GetValueOrDefault() > groupQuantity) && nullable2.HasValue))
                                                 {
-                                                    num3 = num4;
+                                                    coveredQuantity = groupQuantity;
                                                 }
                                                 else
                                                 {
                                                     nullable2 = plan_break.f_max_jm_amount;
-                                                    num3 = nullable2.Value;
+                                                    coveredQuantity = nullable2.Value;
                                                 }
                                                 model2 = list8.FirstOrDefault(it => it.ccsumstatic == 2);
                                                 if ((model2 != null) && (model2.PrestoreItem != null))
                                                 {
-                                                    var flag2 = true;
+                                                    var allItemsFound = true;
                                                     using (var enumerator = planBreakDetailModelList.GetEnumerator())
                                                     {
                                                         while (enumerator.MoveNext())
@@ -242,7 +242,7 @@ namespace VeltaVia.Modules.ReductionManager
                                                             var info = enumerator.Current;
                                                             // Stops scanning at the first detail without a
                                                             // matching line.
-                                                            if (!flag2)
+                                                            if (!allItemsFound)
                                                             {
                                                                 break;
                                                             }
@@ -251,10 +251,10 @@ namespace VeltaVia.Modules.ReductionManager
                                                             {
                                                                 continue;
                                                             }
-                                                            flag2 = false;
+                                                            allItemsFound = false;
                                                         }
                                                     }
-                                                    if (flag2)
+                                                    if (allItemsFound)
                                                     {
                                                         var info3 = new VallaNia.Models.Model.SellProductInfoModel();
                                                         // As in mode 1, a zero quantity or zero amount
@@ -263,11 +263,11 @@ namespace VeltaVia.Modules.ReductionManager
                                                         {
                                                             continue;
                                                         }
-                                                        info3.Quantity = -num3;
+                                                        info3.Quantity = -coveredQuantity;
                                                         info3.Price = model2.Price;
                                                         info3.Pk = model2.Pk;
                                                         info3.Name = "â€»" + model2.Name;
-                                                        info3.AfterDiscountPrice = -((model2.AfterDiscountPrice / model2.Quantity) * num3);
+                                                        info3.AfterDiscountPrice = -((model2.AfterDiscountPrice / model2.Quantity) * coveredQuantity);
                                                         info3.Discount = model2.Discount;
                                                         info3.StrDiscount = model2.StrDiscount;
                                                         info3.StrHandName = model2.StrHandName;
@@ -324,23 +324,23 @@ namespace VeltaVia.Modules.ReductionManager
                                             var list9 = list6.Where(m => ((m.Status == 0) && (m.PrestoreItem != null)) && (m.IsJoinTickets == 0)).ToList();
                                             if ((list9 != null) && (list9.Count != 0))
                                             {
-                                                decimal num5 = list9.Where(it => it.ccsumstatic == 2).Sum(it => it.Quantity);
-                                                num3 = 1M;
+                                                decimal groupQuantity = list9.Where(it => it.ccsumstatic == 2).Sum(it => it.Quantity);
+                                                coveredQuantity = 1M;
                                                 nullable2 = plan_break.f_max_jm_amount;
                                                 num = 0M;
-                                                if (((nullable2.GetValueOrDefault() == num) && nullable2.HasValue) || ((nullable2.GetValueOrDefault() > num5) && nullable2.HasValue))
+                                                if (((nullable2.GetValueOrDefault() == num) && nullable2.HasValue) || ((nullable2.GetValueOrDefault() > groupQuantity) && nullable2.HasValue))
                                                 {
-                                                    num3 = num5;
+                                                    coveredQuantity = groupQuantity;
                                                 }
                                                 else
                                                 {
                                                     nullable2 = plan_break.f_max_jm_amount;
-                                                    num3 = nullable2.Value;
+                                                    coveredQuantity = nullable2.Value;
                                                 }
                                                 model2 = list9.FirstOrDefault(it => it.ccsumstatic == 2);
                                                 if ((model2 != null) && (model2.PrestoreItem != null))
                                                 {
-                                                    int num6 = 0;
+                                                    int matchCount = 0;
                                                     using (var enumerator = planBreakDetailModelList.GetEnumerator())
                                                     {
                                                         while (enumerator.MoveNext())
@@ -352,15 +352,14 @@ namespace VeltaVia.Modules.ReductionManager
                                                             var model4 = list6.FirstOrDefault(it => it.Pk == info.i_good_pk);
                                                             if (model4 != null)
                                                             {
-                                                                num6++;
+                                                                matchCount++;
                                                             }
                                                         }
                                                     }
                                                     nullable2 = plan_break.f_amount;
-                                                    decimal num7 = num6;
                                                     // When f_amount is null no offset is made, because
                                                     // HasValue is required.
-                                                    if (num7 >= nullable2.GetValueOrDefault() && nullable2.HasValue)
+                                                    if (matchCount >= nullable2.GetValueOrDefault() && nullable2.HasValue)
                                                     {
                                                         var info5 = new VallaNia.Models.Model.SellProductInfoModel();
                                                         // Again, a zero quantity or zero amount skips this
@@ -369,11 +368,11 @@ namespace VeltaVia.Modules.ReductionManager
                                                         {
                                                             continue;
                                                         }
-                                                        info5.Quantity = -num3;
+                                                        info5.Quantity = -coveredQuantity;
                                                         info5.Price = model2.Price;
                                                         info5.Pk = model2.Pk;
                                                         info5.Name = "â€»" + model2.Name;
-                                                        info5.AfterDiscountPrice = -((model2.AfterDiscountPrice / model2.Quantity) * num3);
+                                                        info5.AfterDiscountPrice = -((model2.AfterDiscountPrice / model2.Quantity) * coveredQuantity);
                                                         info5.Discount = model2.Discount;
                                                         info5.StrDiscount = model2.StrDiscount;
                                                         info5.StrHandName = model2.StrHandName;
