@@ -84,10 +84,9 @@ namespace VeltaVia.Modules.OperateShow
 				else
 				{
 					int? i_status = HandData.i_status;
-					int num = 0;
 					// An i_status of 0 means the wristband's clock has not been started, so no
 					// order may be opened. A null status is allowed through.
-					if (i_status.GetValueOrDefault() == num & i_status != null)
+					if (i_status.GetValueOrDefault() == 0 & i_status != null)
 					{
 						MessageBoxHelper.Error("没有开钟的大厅不能开单！", "");
 
@@ -133,8 +132,7 @@ namespace VeltaVia.Modules.OperateShow
 						else
 						{
 							int? i_status = HandData.i_status;
-							int num = 0;
-							if (i_status.GetValueOrDefault() == num & i_status != null)
+							if (i_status.GetValueOrDefault() == 0 & i_status != null)
 							{
 								MessageBoxHelper.Error("没有开钟的大厅不能开单！", "");
 
@@ -341,9 +339,7 @@ namespace VeltaVia.Modules.OperateShow
 			// is a new HandBathConsumptionWindow. A value that is neither opens no window, but the
 			// lock-screen step below still runs.
 			string deviceSettingForKey = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_new_or_old_hall_bealone_interface);
-			int num = DataExtensions.ConvertStringToInt(deviceSettingForKey);
-			int num2 = num;
-			switch (num2)
+			switch (DataExtensions.ConvertStringToInt(deviceSettingForKey))
 			{
 			case 0:
 				// Same retry pattern as the room-table window: the shared lobby window is replaced
@@ -483,9 +479,8 @@ namespace VeltaVia.Modules.OperateShow
 			// blocked coupon type, a cancelled dialog or a failed service call all return false.
 			bool result = false;
 			bill_coupon_verification_record couponVerificationModel = BillsManager.Instance.GetCouponVerificationModel(v_trade_no);
-			bool flag = couponVerificationModel == null;
 			bool result2;
-			if (flag)
+			if (couponVerificationModel == null)
 			{
 				MessageBoxHelper.Error("订单凭据异常！", "");
 
@@ -500,8 +495,7 @@ namespace VeltaVia.Modules.OperateShow
 				if (i_coupon_type.GetValueOrDefault() == 1 && i_coupon_type != null)
 				{
 					int? i_tg_type = couponVerificationModel.i_tg_type;
-					int num = 0;
-					if (i_tg_type.GetValueOrDefault() == num & i_tg_type != null)
+					if (i_tg_type.GetValueOrDefault() == 0 & i_tg_type != null)
 					{
 						MessageBoxHelper.Error("通用抵用券不能撤销", "");
 
@@ -539,8 +533,7 @@ namespace VeltaVia.Modules.OperateShow
 						couponVerificationModel.t_order_time = new DateTime?(DateTime.Now);
 						BillsManager.Instance.UpdateCouponVerification(couponVerificationModel);
 						i_coupon_type = couponVerificationModel.i_coupon_type;
-						int num = 1;
-						if (i_coupon_type.GetValueOrDefault() == num & i_coupon_type != null)
+						if (i_coupon_type.GetValueOrDefault() == 1 & i_coupon_type != null)
 						{
 							// For type-1 coupons, the linked pre-store item is found by bill
 							// number and trade number and restored to its list price, and then the
@@ -551,18 +544,18 @@ namespace VeltaVia.Modules.OperateShow
 								tradeNoPrestoreItemModel.v_trade_no = "";
 								tradeNoPrestoreItemModel.f_modify_price = tradeNoPrestoreItemModel.f_price;
 								bill_prestore_item bill_prestore_item = tradeNoPrestoreItemModel;
-								decimal? num2 = tradeNoPrestoreItemModel.f_amount;
+								decimal? amount = tradeNoPrestoreItemModel.f_amount;
 								decimal? f_price = tradeNoPrestoreItemModel.f_price;
 								decimal? f_total_money;
 								// Lifted decimal rule: a null amount or a null price gives a null
 								// total. For example, amount 2 at price 38.00 gives 76.00.
-								if (num2 == null | f_price == null)
+								if (amount == null | f_price == null)
 								{
 									f_total_money = null;
 								}
 								else
 								{
-									f_total_money = new decimal?(num2.GetValueOrDefault() * f_price.GetValueOrDefault());
+									f_total_money = new decimal?(amount.GetValueOrDefault() * f_price.GetValueOrDefault());
 								}
 								bill_prestore_item.f_total_money = f_total_money;
 								BillsManager.Instance.UpdatePrestoreItem(tradeNoPrestoreItemModel);
