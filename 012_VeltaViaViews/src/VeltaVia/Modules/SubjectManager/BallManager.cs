@@ -506,8 +506,7 @@ namespace VeltaVia.Modules.SubjectManager
                         // authorising staff member.
                         if (lockHandWindow.authorization != null)
                         {
-                            string text2 = "工号" + lockHandWindow.authorization.v_no + "," + lockHandWindow.authorization.v_name + "被授权下钟--技师" + emp.v_name + "";
-                            SystemLogger.InsertLoggerToSystem(Constants.Log_ClockManager, text2);
+                            SystemLogger.InsertLoggerToSystem(Constants.Log_ClockManager, "工号" + lockHandWindow.authorization.v_no + "," + lockHandWindow.authorization.v_name + "被授权下钟--技师" + emp.v_name + "");
                         }
                     }
                     else
@@ -537,8 +536,7 @@ namespace VeltaVia.Modules.SubjectManager
                 // The closing ticket prints before the serve item is closed (flag 2) and before
                 // the staff record is reset.
                 PrintManager.NextBellPrint(ticketString);
-                string text = "时间" + PublicVariables.CurrentUser.v_name + "\r\n 助理" + emp.v_name + "\r\n 服务项目：" + prestoreItemModel.v_item_name + "\r\n 房号：" + prestoreItemModel.v_room_no + "\r\n 项目号：" + prestoreItemModel.v_bills_no;
-                SystemLogger.InsertLoggerToSystem(Constants.Log_ClockManager, text);
+                SystemLogger.InsertLoggerToSystem(Constants.Log_ClockManager, "时间" + PublicVariables.CurrentUser.v_name + "\r\n 助理" + emp.v_name + "\r\n 服务项目：" + prestoreItemModel.v_item_name + "\r\n 房号：" + prestoreItemModel.v_room_no + "\r\n 项目号：" + prestoreItemModel.v_bills_no);
                 EmpMcbManager.AddEmpServeItem(emp, prestoreItemModel, 2);
                 // Only a specify-clock service (state 2) ends the specify-clock record in the
                 // rotation rules. i_item_pk must have a value.
@@ -640,8 +638,8 @@ namespace VeltaVia.Modules.SubjectManager
                 // still use up an index.
                 for (int j = 0; j < noSpecifyArray.Length; j++)
                 {
-                    string text = noSpecifyArray[j].Trim();
-                    if (string.IsNullOrEmpty(text))
+                    string staffNo = noSpecifyArray[j].Trim();
+                    if (string.IsNullOrEmpty(staffNo))
                     {
                         continue;
                     }
@@ -664,10 +662,10 @@ namespace VeltaVia.Modules.SubjectManager
                         MessageBoxHelper.ShowWarning(LanauageManager.GetStringByKey("T_C_00038", "技师钟提示") + "：您最多只能输入3个指定钟号码，多出的钟号码将被忽略", "警告");
                         return result;
                     }
-                    emp_staff_info noEmployeeInfoModel = EmployeeManager.Instance.GetNoEmployeeInfoModel(text);
+                    emp_staff_info noEmployeeInfoModel = EmployeeManager.Instance.GetNoEmployeeInfoModel(staffNo);
                     if (noEmployeeInfoModel == null)
                     {
-                        string desc = string.Format(LanauageManager.GetStringByKey("T_C_00038", "技师钟提示") + "：该工号【{0}】在系统中不存在", text);
+                        string desc = string.Format(LanauageManager.GetStringByKey("T_C_00038", "技师钟提示") + "：该工号【{0}】在系统中不存在", staffNo);
                         MessageBoxHelper.ShowWarning(desc, "警告");
                         return result;
                     }
@@ -698,8 +696,8 @@ namespace VeltaVia.Modules.SubjectManager
                 List<string> list2 = specifyArray.ToList();
                 for (int j = 0; j < specifyArray.Length; j++)
                 {
-                    string text2 = specifyArray[j].Trim();
-                    if (string.IsNullOrEmpty(text2))
+                    string staffNo = specifyArray[j].Trim();
+                    if (string.IsNullOrEmpty(staffNo))
                     {
                         continue;
                     }
@@ -714,7 +712,7 @@ namespace VeltaVia.Modules.SubjectManager
                     }
                     // Specify numbers are checked only against the no-specify list, which is
                     // passed in both array positions.
-                    if (!ValidateClockArrangement(text2, TechnicianType.DISP_TYPE_DIAN_ZHONG, noSpecifyArray, noSpecifyArray))
+                    if (!ValidateClockArrangement(staffNo, TechnicianType.DISP_TYPE_DIAN_ZHONG, noSpecifyArray, noSpecifyArray))
                     {
                         return false;
                     }
@@ -723,10 +721,10 @@ namespace VeltaVia.Modules.SubjectManager
                         MessageBoxHelper.ShowWarning(LanauageManager.GetStringByKey("T_C_00034", "助教钟提示") + "：您最多只能输入3个指定钟号码，多出的钟号码将被忽略", "警告");
                         return false;
                     }
-                    emp_staff_info noEmployeeInfoModel2 = EmployeeManager.Instance.GetNoEmployeeInfoModel(text2);
+                    emp_staff_info noEmployeeInfoModel2 = EmployeeManager.Instance.GetNoEmployeeInfoModel(staffNo);
                     if (noEmployeeInfoModel2 == null)
                     {
-                        string desc2 = string.Format(LanauageManager.GetStringByKey("T_C_00034", "助教钟提示") + "：该工号【{0}】在系统中不存在", text2);
+                        string desc2 = string.Format(LanauageManager.GetStringByKey("T_C_00034", "助教钟提示") + "：该工号【{0}】在系统中不存在", staffNo);
                         MessageBoxHelper.ShowWarning(desc2, "警告");
                         return result;
                     }
@@ -753,8 +751,8 @@ namespace VeltaVia.Modules.SubjectManager
                 List<string> list3 = overtimeArray.ToList();
                 for (int j = 0; j < overtimeArray.Length; j++)
                 {
-                    string text3 = overtimeArray[j].Trim();
-                    if (string.IsNullOrEmpty(text3))
+                    string staffNo = overtimeArray[j].Trim();
+                    if (string.IsNullOrEmpty(staffNo))
                     {
                         continue;
                     }
@@ -772,10 +770,10 @@ namespace VeltaVia.Modules.SubjectManager
                         MessageBoxHelper.ShowWarning("加班钟提示：您最多只能输入3个指定钟号码，多出的钟号码将被忽略", "警告");
                         return false;
                     }
-                    emp_staff_info noEmployeeInfoModel3 = EmployeeManager.Instance.GetNoEmployeeInfoModel(text3);
+                    emp_staff_info noEmployeeInfoModel3 = EmployeeManager.Instance.GetNoEmployeeInfoModel(staffNo);
                     if (noEmployeeInfoModel3 == null)
                     {
-                        string desc3 = string.Format("加班钟提示：该工号【{0}】在系统中不存在", text3);
+                        string desc3 = string.Format("加班钟提示：该工号【{0}】在系统中不存在", staffNo);
                         MessageBoxHelper.ShowWarning(desc3, "警告");
                         return result;
                     }
@@ -801,8 +799,8 @@ namespace VeltaVia.Modules.SubjectManager
                 List<string> list4 = callArray.ToList();
                 for (int j = 0; j < callArray.Length; j++)
                 {
-                    string text4 = callArray[j].Trim();
-                    if (string.IsNullOrEmpty(text4))
+                    string staffNo = callArray[j].Trim();
+                    if (string.IsNullOrEmpty(staffNo))
                     {
                         continue;
                     }
@@ -817,7 +815,7 @@ namespace VeltaVia.Modules.SubjectManager
                     }
                     // Call numbers are checked against the no-specify and specify lists, using
                     // exact untrimmed string matches.
-                    if (!ValidateClockArrangement(text4, TechnicianType.DISP_TYPE_CALL_ZHONG, noSpecifyArray, specifyArray))
+                    if (!ValidateClockArrangement(staffNo, TechnicianType.DISP_TYPE_CALL_ZHONG, noSpecifyArray, specifyArray))
                     {
                         return false;
                     }
@@ -826,10 +824,10 @@ namespace VeltaVia.Modules.SubjectManager
                         MessageBoxHelper.ShowWarning("召钟提示：您最多只能输入3个指定钟号码，多出的钟号码将被忽略", "警告");
                         return false;
                     }
-                    emp_staff_info noEmployeeInfoModel4 = EmployeeManager.Instance.GetNoEmployeeInfoModel(text4);
+                    emp_staff_info noEmployeeInfoModel4 = EmployeeManager.Instance.GetNoEmployeeInfoModel(staffNo);
                     if (noEmployeeInfoModel4 == null)
                     {
-                        string desc4 = string.Format("召钟提示：该工号【{0}】在系统中不存在", text4);
+                        string desc4 = string.Format("召钟提示：该工号【{0}】在系统中不存在", staffNo);
                         MessageBoxHelper.ShowWarning(desc4, "警告");
                         return result;
                     }
@@ -855,8 +853,8 @@ namespace VeltaVia.Modules.SubjectManager
                 List<string> list5 = selectArray.ToList();
                 for (int j = 0; j < selectArray.Length; j++)
                 {
-                    string text5 = selectArray[j].Trim();
-                    if (string.IsNullOrEmpty(text5))
+                    string staffNo = selectArray[j].Trim();
+                    if (string.IsNullOrEmpty(staffNo))
                     {
                         continue;
                     }
@@ -870,7 +868,7 @@ namespace VeltaVia.Modules.SubjectManager
                         }
                     }
                     // Select numbers are checked against the no-specify, specify and call lists.
-                    if (!ValidateClockArrangement(text5, TechnicianType.DISP_TYPE_XUAN_ZHONG, noSpecifyArray, specifyArray, callArray))
+                    if (!ValidateClockArrangement(staffNo, TechnicianType.DISP_TYPE_XUAN_ZHONG, noSpecifyArray, specifyArray, callArray))
                     {
                         return false;
                     }
@@ -879,10 +877,10 @@ namespace VeltaVia.Modules.SubjectManager
                         MessageBoxHelper.ShowWarning("助教提示：您最多只能输入3个指定钟号码，多出的钟号码将被忽略", "警告");
                         return false;
                     }
-                    emp_staff_info noEmployeeInfoModel5 = EmployeeManager.Instance.GetNoEmployeeInfoModel(text5);
+                    emp_staff_info noEmployeeInfoModel5 = EmployeeManager.Instance.GetNoEmployeeInfoModel(staffNo);
                     if (noEmployeeInfoModel5 == null)
                     {
-                        string desc5 = string.Format("助教提示：该工号【{0}】在系统中不存在", text5);
+                        string desc5 = string.Format("助教提示：该工号【{0}】在系统中不存在", staffNo);
                         MessageBoxHelper.ShowWarning(desc5, "警告");
                         return result;
                     }
@@ -908,8 +906,8 @@ namespace VeltaVia.Modules.SubjectManager
                 List<string> list6 = addBellArray.ToList();
                 for (int j = 0; j < addBellArray.Length; j++)
                 {
-                    string text6 = addBellArray[j].Trim();
-                    if (string.IsNullOrEmpty(text6))
+                    string staffNo = addBellArray[j].Trim();
+                    if (string.IsNullOrEmpty(staffNo))
                     {
                         continue;
                     }
@@ -923,7 +921,7 @@ namespace VeltaVia.Modules.SubjectManager
                         }
                     }
                     // Add-bell numbers are checked against all four earlier slots except overtime.
-                    if (!ValidateClockArrangement(text6, TechnicianType.DISP_TYPE_JIA_ZHONG, noSpecifyArray, specifyArray, callArray, selectArray))
+                    if (!ValidateClockArrangement(staffNo, TechnicianType.DISP_TYPE_JIA_ZHONG, noSpecifyArray, specifyArray, callArray, selectArray))
                     {
                         return false;
                     }
@@ -932,10 +930,10 @@ namespace VeltaVia.Modules.SubjectManager
                         MessageBoxHelper.ShowWarning("助教提示：您最多只能输入3个指定钟号码，多出的钟号码将被忽略", "警告");
                         return false;
                     }
-                    emp_staff_info noEmployeeInfoModel6 = EmployeeManager.Instance.GetNoEmployeeInfoModel(text6);
+                    emp_staff_info noEmployeeInfoModel6 = EmployeeManager.Instance.GetNoEmployeeInfoModel(staffNo);
                     if (noEmployeeInfoModel6 == null)
                     {
-                        string desc6 = string.Format("助教提示：该工号【{0}】在系统中不存在", text6);
+                        string desc6 = string.Format("助教提示：该工号【{0}】在系统中不存在", staffNo);
                         MessageBoxHelper.ShowWarning(desc6, "警告");
                         return result;
                     }
@@ -997,11 +995,11 @@ namespace VeltaVia.Modules.SubjectManager
         {
             // The staff number is kept for the message, because emp is replaced by a fresh copy
             // from storage next.
-            string text = emp.v_no;
+            string staffNo = emp.v_no;
             emp = EmployeeManager.Instance.GetEmployeeInfoModel(emp.pk);
             if (emp == null)
             {
-                string desc = string.Format("技师不存在：工号【'{0}'】", text);
+                string desc = string.Format("技师不存在：工号【'{0}'】", staffNo);
                 MessageBoxHelper.ShowWarning(desc, "警告");
                 return false;
             }
@@ -1057,8 +1055,8 @@ namespace VeltaVia.Modules.SubjectManager
                     int num2 = 0;
                     for (int j = 0; j < noSpecifyArray.Length; j++)
                     {
-                        text = noSpecifyArray[j].Trim();
-                        if (string.IsNullOrEmpty(text))
+                        staffNo = noSpecifyArray[j].Trim();
+                        if (string.IsNullOrEmpty(staffNo))
                         {
                             continue;
                         }
@@ -1071,8 +1069,8 @@ namespace VeltaVia.Modules.SubjectManager
                     }
                     for (int j = 0; j < specifyArray.Length; j++)
                     {
-                        text = specifyArray[j].Trim();
-                        if (string.IsNullOrEmpty(text))
+                        staffNo = specifyArray[j].Trim();
+                        if (string.IsNullOrEmpty(staffNo))
                         {
                             continue;
                         }
@@ -1085,8 +1083,8 @@ namespace VeltaVia.Modules.SubjectManager
                     }
                     for (int j = 0; j < overtimeArray.Length; j++)
                     {
-                        text = overtimeArray[j].Trim();
-                        if (string.IsNullOrEmpty(text))
+                        staffNo = overtimeArray[j].Trim();
+                        if (string.IsNullOrEmpty(staffNo))
                         {
                             continue;
                         }
@@ -1099,8 +1097,8 @@ namespace VeltaVia.Modules.SubjectManager
                     }
                     for (int j = 0; j < callArray.Length; j++)
                     {
-                        text = callArray[j].Trim();
-                        if (string.IsNullOrEmpty(text))
+                        staffNo = callArray[j].Trim();
+                        if (string.IsNullOrEmpty(staffNo))
                         {
                             continue;
                         }
@@ -1113,8 +1111,8 @@ namespace VeltaVia.Modules.SubjectManager
                     }
                     for (int j = 0; j < selectArray.Length; j++)
                     {
-                        text = selectArray[j].Trim();
-                        if (string.IsNullOrEmpty(text))
+                        staffNo = selectArray[j].Trim();
+                        if (string.IsNullOrEmpty(staffNo))
                         {
                             continue;
                         }
@@ -1127,8 +1125,8 @@ namespace VeltaVia.Modules.SubjectManager
                     }
                     for (int j = 0; j < addBellArray.Length; j++)
                     {
-                        text = addBellArray[j].Trim();
-                        if (string.IsNullOrEmpty(text))
+                        staffNo = addBellArray[j].Trim();
+                        if (string.IsNullOrEmpty(staffNo))
                         {
                             continue;
                         }
@@ -1157,8 +1155,7 @@ namespace VeltaVia.Modules.SubjectManager
                     {
                         return false;
                     }
-                    string text2 = "时间" + PublicVariables.CurrentUser.v_name + "\r\n 助理" + emp.v_name;
-                    SystemLogger.InsertLoggerToSystem(Constants.Log_ClockManager, text2);
+                    SystemLogger.InsertLoggerToSystem(Constants.Log_ClockManager, "时间" + PublicVariables.CurrentUser.v_name + "\r\n 助理" + emp.v_name);
                     bill_prestore_item prestoreItemModel = BillsManager.Instance.GetPrestoreItemModel(emp.v_prestore_item_key);
                     sys_shop_reg_info shopInfoModel = SoftShopManagement.Instance.GetShopInfoModel();
                     if (prestoreItemModel != null)
@@ -1197,8 +1194,7 @@ namespace VeltaVia.Modules.SubjectManager
                 }
                 else if (!string.IsNullOrEmpty(emp.v_prestore_item_key))
                 {
-                    string text3 = $"技师:{emp.v_no}已被服务，如果继续下单该技师上一笔将会作废";
-                    MessageBoxHelper.ShowWarning(text3, "警告");
+                    MessageBoxHelper.ShowWarning($"技师:{emp.v_no}已被服务，如果继续下单该技师上一笔将会作废", "警告");
                     return false;
                 }
             }
