@@ -121,10 +121,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			else if (this.m_couponVerificationType == CouponVerificationType.QuanMian)
 			{
 				decimal? f_shishou_momey = this.syfsModel.f_shishou_momey;
-				decimal num = 0m;
 				// A recorded amount of zero or less is replaced by f_djq_money. A null amount is
 				// left as it is, because the HasValue test fails for null.
-				if ((f_shishou_momey.GetValueOrDefault() <= num) & f_shishou_momey.HasValue)
+				if ((f_shishou_momey.GetValueOrDefault() <= 0m) & f_shishou_momey.HasValue)
 				{
 					this.syfsModel.f_shishou_momey = this.syfsModel.f_djq_money;
 				}
@@ -616,9 +615,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 		private bool CheckCouponItem(string skuThirdId)
 		{
 			bool result = false;
-			bool flag = string.IsNullOrEmpty(skuThirdId);
 			bool result2;
-			if (flag)
+			if (string.IsNullOrEmpty(skuThirdId))
 			{
 				this.ShowResultMessage(false, ResourceStrings.Get(161288));
 				result2 = result;
@@ -645,10 +643,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 		{
 			bool result = false;
 			base_coupons_info couponsInfo = null;
-			bool flag = this.RadioButtonDY.IsChecked.GetValueOrDefault();
 			int? i_relation_type;
 			int? num;
-			if (flag)
+			if (this.RadioButtonDY.IsChecked.GetValueOrDefault())
 			{
 				// An argument of 1 looks for an active mapping. The retry with -1 only decides
 				// which error to show: whether a mapping exists with i_dy_zxhx (or i_mt_zxhx)
