@@ -692,15 +692,14 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                     string timestap_yd = ToolsFunction.timeToTimeStamp(time);
                     long timestap_yds = long.Parse(timestap_yd);
                     //求出当前时间与应在时间的差距，并转换为秒
-                    long num3 = timestap_ys - timestap_yds;
+                    long elapsedSeconds = timestap_ys - timestap_yds;
                     //相减，求出当前时间与开始时间的差距，并转换为秒
-                    long num4 = day_h_s - num3;
-                    // num is the number of seconds left until the due time, e.g. 300 when due in 5
+                    long secondsLeft = day_h_s - elapsedSeconds;
+                    // secondsLeft is the number of seconds left until the due time, e.g. 300 when due in 5
                     // minutes.
-                    long num = num4;
                     //间隔弹窗时间（分钟）* 60 = 秒
                     //判断间隔弹窗时间是否大于 秒，是就给界面赋值，否者继续查询
-                    if (num < (item.i_dstx_time * 60))
+                    if (secondsLeft < (item.i_dstx_time * 60))
                     {
                         UpDataItemData(ddno, item);
                     }
