@@ -473,9 +473,8 @@ namespace VeltaVia.Modules.SmartCabinetLock.SDK
             RF003QRReaderSDK.sRFID srf1 = default(RF003QRReaderSDK.sRFID);
             int num = RF003QRReaderSDK.GetShoesBarPassword(ref srf1);
             string p = null;
-            bool flag = num == 0;
 
-            if (flag)
+            if (num == 0)
             {
                 p = (Convert.ToChar(srf1.id1).ToString());
                 p += Convert.ToChar(srf1.id2).ToString();
