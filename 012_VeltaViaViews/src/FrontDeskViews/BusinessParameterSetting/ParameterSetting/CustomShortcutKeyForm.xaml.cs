@@ -424,8 +424,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
             int num = 0;
             // Any text that parses as an integer is refused: the box is cleared and the input is
             // swallowed, so digits can never become a shortcut.
-            bool flag = Int32.TryParse(e.Text, out num);
-            if (flag)//濡傛灉杈撳叆鎴愬姛涓簄um鍒欒瑙嗙偣鎿嶄綔
+            if (Int32.TryParse(e.Text, out num))//濡傛灉杈撳叆鎴愬姛涓簄um鍒欒瑙嗙偣鎿嶄綔
             {
                 var node = sender as ZenrarenTextBoxEx;
                 if (node != null)
