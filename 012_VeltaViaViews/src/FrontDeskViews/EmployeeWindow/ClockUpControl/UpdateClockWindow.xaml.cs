@@ -303,8 +303,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
                 EmployeeManager.Instance.UpdateEmployeeInfoNoStatus(StaffModel);
                 EmpMcbManager.EmpSystemLoggerMessage(StaffModel, ClockModel.PrestoreModel, "员工服务项目修改");
                 EmpMcbManager.AddEmpServeItem(StaffModel, ClockModel.PrestoreModel, 1);
-                string text = "操作员" + PublicVariables.CurrentUser.v_name + "，修改了员工：" + ClockModel.StaffModel.v_name + "的钟类，由原来的：" + oldClockType + "变更为：" + newClockType;
-                SystemLogger.InsertLoggerToSystem(Constants.NormalOperationLog, text, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.NormalOperationLog, "操作员" + PublicVariables.CurrentUser.v_name + "，修改了员工：" + ClockModel.StaffModel.v_name + "的钟类，由原来的：" + oldClockType + "变更为：" + newClockType, 0);
             }
             else if (clockTypeModel == ClockType.updateClockTime)
             {
@@ -315,8 +314,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
                 EmployeeManager.Instance.UpdateEmployeeInfoNoStatus(StaffModel);
                 EmpMcbManager.EmpSystemLoggerMessage(StaffModel, ClockModel.PrestoreModel, "员工服务项目修改");
                 EmpMcbManager.AddEmpServeItem(StaffModel, ClockModel.PrestoreModel, 1);
-                string text = "操作员" + PublicVariables.CurrentUser.v_name + "，修改了员工：" + StaffModel.v_name + "的钟时，由原来的：" + oldEndDate.ToString() + "变更为：" + this.dtpEndDate.SelectedDateTime.ToString();
-                SystemLogger.InsertLoggerToSystem(Constants.NormalOperationLog, text, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.NormalOperationLog, "操作员" + PublicVariables.CurrentUser.v_name + "，修改了员工：" + StaffModel.v_name + "的钟时，由原来的：" + oldEndDate.ToString() + "变更为：" + this.dtpEndDate.SelectedDateTime.ToString(), 0);
             }
             else if (clockTypeModel == ClockType.updateSyTime)
             {
@@ -347,8 +345,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.ClockUpControl
                 EmpMcbManager.EmpSystemLoggerMessage(ClockModel.StaffModel, ClockModel.PrestoreModel, "员工服务项目修改");
                 EmpMcbManager.AddEmpServeItem(ClockModel.StaffModel, ClockModel.PrestoreModel, 1);
 
-                string text = "操作员" + PublicVariables.CurrentUser.v_name + "，修改了员工：" + ClockModel.StaffModel.v_name + "的上钟时间，由原来的：" + oldTime.ToString() + "变更为：" + newTime.ToString();
-                SystemLogger.InsertLoggerToSystem(Constants.NormalOperationLog, text, 0);
+                SystemLogger.InsertLoggerToSystem(Constants.NormalOperationLog, "操作员" + PublicVariables.CurrentUser.v_name + "，修改了员工：" + ClockModel.StaffModel.v_name + "的上钟时间，由原来的：" + oldTime.ToString() + "变更为：" + newTime.ToString(), 0);
 
             }
             // Every branch saves and then closes. Only the two validation returns keep the window
