@@ -252,7 +252,7 @@ namespace VeltaVia.Views.FrontDeskViews.FrontDeskViews
             ItemVoiceBroadcastManager.ItemVoiceBroadcastTimer();
 
             //最初最大化按钮功能
-            string str = (string)FrontOfficeParameterSetting.GetLoaclMacParamSetting(FrontOfficeParameterSetting.i_front_view_max);
+            string str = FrontOfficeParameterSetting.GetLoaclMacParamSetting(FrontOfficeParameterSetting.i_front_view_max);
             // Only "0" restores the normal window state. Any other value keeps the state set in
             // the markup.
             if (str == "0")
