@@ -215,10 +215,9 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     allList = allList.OrderBy(r => r.ShotNum).ToList();
                 }
 
-                object obj = new object();
                 // A new lock object is registered on every selection change, so each call replaces
                 // the synchronization object for this collection.
-                BindingOperations.EnableCollectionSynchronization(AllProductInfoModelList, obj);
+                BindingOperations.EnableCollectionSynchronization(AllProductInfoModelList, new object());
 
                 // The refill is queued at Background priority, so the list changes after the
                 // selection event has finished. A rapid second selection queues a second refill
@@ -261,8 +260,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomTableOperation.ItemOperation
                     allList = allList.OrderBy(r => r.ShotNum).ToList();
                 }
 
-                object obj = new object();
-                BindingOperations.EnableCollectionSynchronization(AllProductInfoModelList, obj);
+                BindingOperations.EnableCollectionSynchronization(AllProductInfoModelList, new object());
 
                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(delegate
                 {
