@@ -124,15 +124,13 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
                 return;
             }
             inv_supplier_info inv_supplier_info = this.BuildSupplierInfo();
-            bool flag = false;
             // A null model means add mode.
             if (this._supplierInfo == null)
             {
-                flag = InventoryManager.Instance.AddSupplierInfo(inv_supplier_info);
                 // After a successful add the dialog stays open for another entry. The text fields
                 // are cleared and a fresh number is suggested, but the type, region and
                 // payment-term selections are kept.
-                if (flag)
+                if (InventoryManager.Instance.AddSupplierInfo(inv_supplier_info))
                 {
                     base.ShowMsgBox("喅咑册唛吱呵呎咵喂呕呾咁咥呥呬噴咾喈呥呬丁呾嗚呚咯喟", "哔咺咂喈咬咾呆喊");
                     this.txbName.Text = "";
@@ -163,17 +161,16 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
             {
                 // On edit, BuildSupplierInfo has already written the form values onto
                 // _supplierInfo before this call, whether or not the update succeeds.
-                flag = InventoryManager.Instance.UpdateSupplierInfo(inv_supplier_info);
-                if (flag)
+                if (InventoryManager.Instance.UpdateSupplierInfo(inv_supplier_info))
                 {
-                    string logContent2 = string.Format("喑呂咰云可与呆呌呕噷合包叫含也呯嘭噴吋叝嚯嘆佛叿啤啐啳痚啪啳合咯咠呭咉噴下嗍噷咦咜叁嘙哯咾呆呥呬呯唁吋叝嚯嘆痚啐叿啤啳合咯咠呭咉噴行吱嘹下嗍昶丯嗤肌叏唅咯咠呭咉噴行嘆佛叿啤啐啳哜嘴咅丄", new object[]
+                    string logContent = string.Format("喑呂咰云可与呆呌呕噷合包叫含也呯嘭噴吋叝嚯嘆佛叿啤啐啳痚啪啳合咯咠呭咉噴下嗍噷咦咜叁嘙哯咾呆呥呬呯唁吋叝嚯嘆痚啐叿啤啳合咯咠呭咉噴行吱嘹下嗍昶丯嗤肌叏唅咯咠呭咉噴行嘆佛叿啤啐啳哜嘴咅丄", new object[]
                     {
                         PublicVariables.CurrentUser.v_name,
                         PublicVariables.CurrentUser.v_no,
                         inv_supplier_info.v_name,
                         this._supplierInfo.v_no
                     });
-                    SystemLogger.InsertLoggerToSystem("唆呇喝呯呬呈咲哜呷喉吾喌吪呬", logContent2, 0);
+                    SystemLogger.InsertLoggerToSystem("唆呇喝呯呬呈咲哜呷喉吾喌吪呬", logContent, 0);
                     base.Close();
                     return;
                 }
@@ -285,10 +282,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
             }
             else
             {
-                int num = 0;
+                int lastNo = 0;
                 string v_no = supplierInfoModelList.OrderByDescending((inv_supplier_info e) => GarviTro.Common.DataExtensions.ConvertStringToInt(e.v_no)).FirstOrDefault().v_no;
-                int.TryParse(v_no, out num);
-                text = (num + 1).ToString();
+                int.TryParse(v_no, out lastNo);
+                text = (lastNo + 1).ToString();
             }
             this.txbNo.Text = text;
         }
@@ -358,25 +355,23 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
         /// </summary>
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            bool flag = base.ShowMsgBoxYesNo("喅吹呥咴咰呇昶呆咯喖嗎哜呭噴呥咴咰呇吶哤呥呷吔噴吱呆呌呕呵呹噶吋哤呥喘哥哭呑昷咡哯呁呯呎呷噶", "哔咺咂喈咬咾呆喊");
-            if (flag)
+            if (base.ShowMsgBoxYesNo("喅吹呥咴咰呇昶呆咯喖嗎哜呭噴呥咴咰呇吶哤呥呷吔噴吱呆呌呕呵呹噶吋哤呥喘哥哭呑昷咡哯呁呯呎呷噶", "哔咺咂喈咬咾呆喊"))
             {
                 Button btn = sender as Button;
                 if (btn != null && btn.Tag != null)
                 {
-                    int num = 0;
-                    int.TryParse(btn.Tag.ToString(), out num);
-                    if (num != 0)
+                    int typeId = 0;
+                    int.TryParse(btn.Tag.ToString(), out typeId);
+                    if (typeId != 0)
                     {
                         // A type is not deleted while HasSupplierTypeData reports data for it. In
                         // that case only a message is shown.
-                        flag = InventoryManager.Instance.HasSupplierTypeData(num);
-                        if (flag)
+                        if (InventoryManager.Instance.HasSupplierTypeData(typeId))
                         {
                             base.ShowMsgBox("呀呂噴噶msg呀呂呍噶呅呠呥呉呬呞噴噶呭呕吋吩嚝呉噴呬咾哜吋喕哤呥呦噴噶咾呕丁呆吋吩嚝吭咀哜唅亱讧吿呯呁呯呎呷噶", "哔咺咂喈咬咾呆喊");
                             return;
                         }
-                        flag = InventoryManager.Instance.DeleteSupplierType(num);
+                        InventoryManager.Instance.DeleteSupplierType(typeId);
                         this.LoadSupplierTypes();
                     }
                 }
@@ -405,23 +400,21 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
         /// </summary>
         private void Button_Click_3(object sender, RoutedEventArgs e)
         {
-            bool flag = base.ShowMsgBoxYesNo("喅吹呥咴咰呇昶呆咯喖嗎哜呭噴呥咴咰呇吶哤呥呷吔噴吱呆呌呕呵呹噶吋哤呥喘哥哭呑昷咡哯呁呯呎呷噶", "哔咺咂喈咬咾呆喊");
-            if (flag)
+            if (base.ShowMsgBoxYesNo("喅吹呥咴咰呇昶呆咯喖嗎哜呭噴呥咴咰呇吶哤呥呷吔噴吱呆呌呕呵呹噶吋哤呥喘哥哭呑昷咡哯呁呯呎呷噶", "哔咺咂喈咬咾呆喊"))
             {
                 Button btn = sender as Button;
                 if (btn != null && btn.Tag != null)
                 {
-                    int num = 0;
-                    int.TryParse(btn.Tag.ToString(), out num);
-                    if (num != 0)
+                    int areaId = 0;
+                    int.TryParse(btn.Tag.ToString(), out areaId);
+                    if (areaId != 0)
                     {
-                        flag = InventoryManager.Instance.HasSupplierTypeData(num);
-                        if (flag)
+                        if (InventoryManager.Instance.HasSupplierTypeData(areaId))
                         {
                             base.ShowMsgBox("咱呇咾呤呄呎咓哜呥呦噴噶咾呕丁呆吋吩嚝呉噴呬咾哜吋喑呥嗍昶呉噴呜咀呥呦噴噶吋吩嚝哯呁呯呎呷噶", "哔咺咂喈咬咾呆喊");
                             return;
                         }
-                        flag = InventoryManager.Instance.DeleteSupplierArea(num);
+                        InventoryManager.Instance.DeleteSupplierArea(areaId);
                         this.LoadSupplierAreas();
                     }
                 }
