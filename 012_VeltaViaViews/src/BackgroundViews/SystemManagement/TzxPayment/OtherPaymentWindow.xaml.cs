@@ -614,14 +614,14 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
         /// </summary>
         private void SaveQianFangPaymentInfoToData()
         {
-            bool flag = false;
+            bool isNewRecord = false;
             // The QianFang record is per site. When none exists, a new one is added; otherwise the
             // same object is updated in place.
             zenraren_pay_other tzx = ZENRARENPaymentManager.Instance.getOtherModel((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_QianFang, this.m_strLocalMacAddress);
             if (tzx == null)
             {
                 tzx = new zenraren_pay_other();
-                flag = true;
+                isNewRecord = true;
             }
             tzx.v_code = this.qianFangPayment.m_code;
             tzx.i_operator_pk = PublicVariables.CurrentUser.pk;
@@ -634,7 +634,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             tzx.v_mac = this.m_strLocalMacAddress;
             tzx.v_merchant_no = qianFangPayment.m_mchid;
             tzx.v_udid = qianFangPayment.m_udid;
-            if (flag)
+            if (isNewRecord)
             {
                 ZENRARENPaymentManager.Instance.AddPayOther(tzx);
             }
@@ -965,7 +965,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             }
             else
             {
-                bool flag = false;
+                bool isNewRecord = false;
                 // All records of this type are fetched regardless of site, and the first one is
                 // reused. Saving from another site therefore overwrites that record's v_mac with
                 // this site's value rather than adding a second one.
@@ -978,7 +978,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 else
                 {
                     tzx = new zenraren_pay_other();
-                    flag = true;
+                    isNewRecord = true;
                 }
 
                 tzx.v_merchant_no = this.suiXingFuControl.m_merchant_no;
@@ -990,7 +990,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 tzx.i_type = (int)this.m_PaymentType;
                 tzx.v_mac = this.m_strLocalMacAddress;
 
-                if (flag)
+                if (isNewRecord)
                 {
                     ZENRARENPaymentManager.Instance.AddPayOther(tzx);
                 }
@@ -1108,7 +1108,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
             }
             else
             {
-                bool flag = false;
+                bool isNewRecord = false;
                 // One record per type across all sites; the first match is updated and takes this
                 // site's v_mac.
                 var list = ZENRARENPaymentManager.Instance.getOtherModel((int)ZENRARENPaymentPlatformEnum.ZENRARENPay_HeZiHaoDa);
@@ -1120,7 +1120,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 else
                 {
                     tzx = new zenraren_pay_other();
-                    flag = true;
+                    isNewRecord = true;
                 }
                 tzx.v_merchant_no = this.heZiHaoDaControl.m_merchant_no;
                 tzx.v_code = this.heZiHaoDaControl.m_code;
@@ -1132,7 +1132,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.TzxPayment
                 tzx.i_type = (int)ZENRARENPaymentPlatformEnum.ZENRARENPay_HeZiHaoDa;
                 tzx.v_mac = this.m_strLocalMacAddress;
 
-                if (flag)
+                if (isNewRecord)
                 {
                     ZENRARENPaymentManager.Instance.AddPayOther(tzx);
                 }
