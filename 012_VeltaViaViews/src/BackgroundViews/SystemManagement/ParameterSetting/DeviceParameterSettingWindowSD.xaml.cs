@@ -1533,8 +1533,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                 // The in-memory row is changed before the database update. It stays changed even
                 // if UpdateDevice returns false.
                 SelectVoiceElectricDevice.v_ip_address = view.m_sDeviceIpAddress;
-                bool reco1 = GarviTro.BLL.BaseDataManagement.BaseDeviceInfoManager.Instance.UpdateDevice(SelectVoiceElectricDevice);
-                if (reco1)
+                if (GarviTro.BLL.BaseDataManagement.BaseDeviceInfoManager.Instance.UpdateDevice(SelectVoiceElectricDevice))
                 {
                     this.tzxDataGridVoiceElectricEquipment.Items.Refresh();
                 }
@@ -1603,8 +1602,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             string retMsg = "";
             // The cloud query runs on the UI thread. On failure the grid is cleared so stale
             // devices are not shown. On success the grid is rebuilt from the local table.
-            bool flag = WebServiceManager.Instance.getHardwareFourDeviceList(ref retMsg);
-            if (flag == false)
+            if (!WebServiceManager.Instance.getHardwareFourDeviceList(ref retMsg))
             {
                 this.DataGridFourLampInfo.ItemsSource = null;
                 MessageBoxHelper.ShowPopWindow(retMsg);
@@ -1715,8 +1713,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
             List<DeviceGetSettingParam> paramList = null;
             // Parameters are fetched from the cloud before any settings dialog opens. On failure
             // no dialog is shown. Device types other than 1, 2 and 3 are fetched but not shown.
-            bool flag = WebServiceManager.Instance.getHardwareFourDeviceGetSetting(fourmodel, ref paramList, ref retMsg);
-            if (flag == false)
+            if (!WebServiceManager.Instance.getHardwareFourDeviceGetSetting(fourmodel, ref paramList, ref retMsg))
             {
                 MessageBoxHelper.ShowPopWindow(retMsg);
                 return;
@@ -1780,8 +1777,7 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.ParameterSetting
                     }
                     string paramtext = string.Format("解除灯控ID【{0}】设备名称【{1}】处置阻拦编号【{2}】的绑定关系", fourmodel.v_device_id, fourmodel.v_device_name, fourmodel.v_czzl_no);
                     string retMsg = "";
-                    bool flag = WebServiceManager.Instance.deleteHardwareFourRoom(fourmodel, ref retMsg);
-                    if (flag == false)
+                    if (!WebServiceManager.Instance.deleteHardwareFourRoom(fourmodel, ref retMsg))
                     {
                         MessageBoxHelper.ShowPopWindow(retMsg);
                         return;
