@@ -362,7 +362,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         private void TableControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             //默认成数量
-            int num = 1;
+            int conversionRate = 1;
 
             ZenrarenSearchComboBoxEx _editCombox = sender as ZenrarenSearchComboBoxEx;
             if (_editCombox == null)
@@ -406,14 +406,14 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
                 base_goods_unit_relation _unitmodel = new base_goods_unit_relation();
                 _unitmodel.v_unit_name = SelectInputModel.UnitName;
-                _unitmodel.f_conversionrate = num;
+                _unitmodel.f_conversionrate = conversionRate;
                 _unitmodel.f_purchase_price = _ginfo.f_purchase_price.HasValue ? _ginfo.f_purchase_price.Value : 0;
                 SelectInputModel.GoodsMultiUnits.Add(_unitmodel);
                 SelectInputModel.RelationObject = _unitmodel;
 
                 base_goods_unit_relation _gunitmodel = new base_goods_unit_relation();
                 _gunitmodel.v_unit_name = SelectInputModel.UnitName;
-                _gunitmodel.f_conversionrate = num;
+                _gunitmodel.f_conversionrate = conversionRate;
                 _gunitmodel.f_purchase_price = _ginfo.f_purchase_price.HasValue ? _ginfo.f_purchase_price.Value : 0;
                 SelectInputModel.GiveGoodsMultiUnits.Add(_unitmodel);
                 SelectInputModel.GiveRelationObject = _unitmodel;
@@ -544,11 +544,11 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 // quantity, column 5.
                 if (dataGridInput.CurrentCell.Column.DisplayIndex == 2)
                 {
-                    var editText1 = DataGridHelper.FindElementName(dataGridInput, ColumnIndex, _rowIndex, "_searchCombox");
+                    var nameCell = DataGridHelper.FindElementName(dataGridInput, ColumnIndex, _rowIndex, "_searchCombox");
 
-                    if (editText1 != null)
+                    if (nameCell != null)
                     {
-                        ZenrarenSearchComboBoxEx _editCombox = editText1 as ZenrarenSearchComboBoxEx;
+                        ZenrarenSearchComboBoxEx _editCombox = nameCell as ZenrarenSearchComboBoxEx;
 
                         if (_editCombox != null)
                         {
@@ -566,12 +566,12 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
                             focusedElement.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
 
-                            var editText3 = DataGridHelper.FindElementName(dataGridInput, 5, _rowIndex, "txb_InventoryNum");
+                            var quantityCell = DataGridHelper.FindElementName(dataGridInput, 5, _rowIndex, "txb_InventoryNum");
 
                             //在数量格焦点，加选
-                            if (editText3 != null)
+                            if (quantityCell != null)
                             {
-                                ZenrarenDecmalTextBoxEx _txbin1 = editText3 as ZenrarenDecmalTextBoxEx;
+                                ZenrarenDecmalTextBoxEx _txbin1 = quantityCell as ZenrarenDecmalTextBoxEx;
 
                                 if (_txbin1 != null)
                                 {
@@ -599,12 +599,12 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                     }
                     ColumnIndex = dataGridInput.Columns.IndexOf(dataGridInput.CurrentColumn);
 
-                    var editText1 = DataGridHelper.FindElementName(dataGridInput, ColumnIndex, _rowIndex, "txb_InventoryNum");
+                    var currentCellElement = DataGridHelper.FindElementName(dataGridInput, ColumnIndex, _rowIndex, "txb_InventoryNum");
 
                     //在数量格焦点，加选
-                    if (editText1 != null)
+                    if (currentCellElement != null)
                     {
-                        ZenrarenDecmalTextBoxEx _txbin1 = editText1 as ZenrarenDecmalTextBoxEx;
+                        ZenrarenDecmalTextBoxEx _txbin1 = currentCellElement as ZenrarenDecmalTextBoxEx;
 
                         if (_txbin1 == null)
                             return;
@@ -612,10 +612,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                         if (_txbin1.Tag != null && _txbin1.Tag.ToString().Contains("TotalMoney"))
                         {
                             _rowIndex = _rowIndex + 1;
-                            var editText4 = DataGridHelper.FindElementName(dataGridInput, 2, _rowIndex, "_searchCombox");
-                            if (editText4 != null)
+                            var nextNameCell = DataGridHelper.FindElementName(dataGridInput, 2, _rowIndex, "_searchCombox");
+                            if (nextNameCell != null)
                             {
-                                ZenrarenSearchComboBoxEx _editCombox4 = editText4 as ZenrarenSearchComboBoxEx;
+                                ZenrarenSearchComboBoxEx _editCombox4 = nextNameCell as ZenrarenSearchComboBoxEx;
                                 if (_editCombox4 != null)
                                 {
                                     SelectInputModel = InputGoodsDataSurces[_rowIndex];
@@ -664,9 +664,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                     return;
                 }
 
-                bool flag = MessageBoxHelper.ShowQuestionMsg("确认是否删除？", "提示");
-
-                if (!flag)
+                if (!MessageBoxHelper.ShowQuestionMsg("确认是否删除？", "提示"))
                     return;
 
                 inv_purchase_stor_item _purchase_stor_item = InventoryManager.Instance.GetPurchaseStorItemModel(SelectInputModel.Guid);
@@ -675,7 +673,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 // removed from the grid.
                 if (_purchase_stor_item != null)
                 {
-                    flag = InventoryManager.Instance.DeletePurchaseStorItem(_purchase_stor_item.pk);
+                    InventoryManager.Instance.DeletePurchaseStorItem(_purchase_stor_item.pk);
 
                     string _string = string.Format("{0}/{1}删除了{2}中的商品{3}（{4}）", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, _purchase_stor_item.v_no, _purchase_stor_item.v_goods_info, _purchase_stor_item.v_stor_no);
 
@@ -859,7 +857,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 return;
             }
             //默认成数量
-            int num = 1;
+            int conversionRate = 1;
 
             // Goods already on the document are passed to the picker.
             List<int> selectpks = new List<int>();
@@ -930,14 +928,14 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
                     base_goods_unit_relation _unitmodel = new base_goods_unit_relation();
                     _unitmodel.v_unit_name = kv.Value.v_unit_name;
-                    _unitmodel.f_conversionrate = num;
+                    _unitmodel.f_conversionrate = conversionRate;
                     _unitmodel.f_purchase_price = kv.Value.f_purchase_price.HasValue ? kv.Value.f_purchase_price.Value : 0;
                     _purchaseInput.GoodsMultiUnits.Add(_unitmodel);
                     _purchaseInput.RelationObject = _unitmodel;
 
                     base_goods_unit_relation _gunitmodel = new base_goods_unit_relation();
                     _gunitmodel.v_unit_name = kv.Value.v_unit_name;
-                    _gunitmodel.f_conversionrate = num;
+                    _gunitmodel.f_conversionrate = conversionRate;
                     _gunitmodel.f_purchase_price = kv.Value.f_purchase_price.HasValue ? kv.Value.f_purchase_price.Value : 0;
                     _purchaseInput.GiveGoodsMultiUnits.Add(_gunitmodel);
                     _purchaseInput.GiveRelationObject = _gunitmodel;
@@ -1184,13 +1182,13 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             IWorkbook workbook = new HSSFWorkbook();
 
             ISheet sheet = workbook.CreateSheet("Sheet1");
-            IRow row0 = sheet.CreateRow(0);
+            IRow headerRow = sheet.CreateRow(0);
 
             for (int i = 0; i < zenrarenDataGrid.Columns.Count; i++)
             {
                 // Column width is in 1/256 of a character, so 2560 is about 10 characters.
                 sheet.SetColumnWidth(i, 2560);
-                ICell cell = row0.CreateCell(i);
+                ICell cell = headerRow.CreateCell(i);
                 cell.SetCellValue(zenrarenDataGrid.Columns[i].Header.ToString());
             }
 
@@ -1198,7 +1196,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
             for (int i = 9; i < zenrarenDataGridDetial.Columns.Count + 9; i++)
             {
                 sheet.SetColumnWidth(i, 2560);
-                ICell cell = row0.CreateCell(i);
+                ICell cell = headerRow.CreateCell(i);
                 cell.SetCellValue(zenrarenDataGridDetial.Columns[i - 9].Header.ToString());
             }
 
@@ -1265,48 +1263,39 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                         {
                             case 0:
                                 sheet.SetColumnWidth(k + 9, 2560);
-                                ICell cell1 = rowtemp.CreateCell(k + 9);
-                                cell1.SetCellValue(tn + 1);
+                                rowtemp.CreateCell(k + 9).SetCellValue(tn + 1);
                                 break;
                             case 1:
                                 sheet.SetColumnWidth(k + 9, 2560);
-                                ICell cell2 = rowtemp.CreateCell(k + 9);
-                                cell2.SetCellValue(prizeLists[i].PurchaseStorItemList[tn].v_goods_no);
+                                rowtemp.CreateCell(k + 9).SetCellValue(prizeLists[i].PurchaseStorItemList[tn].v_goods_no);
                                 break;
                             case 2:
                                 sheet.SetColumnWidth(k + 9, 2560);
-                                ICell cell3 = rowtemp.CreateCell(k + 9);
-                                cell3.SetCellValue(prizeLists[i].PurchaseStorItemList[tn].v_goods_info);
+                                rowtemp.CreateCell(k + 9).SetCellValue(prizeLists[i].PurchaseStorItemList[tn].v_goods_info);
                                 break;
                             case 3:
                                 sheet.SetColumnWidth(k + 9, 2560);
-                                ICell cell3_2 = rowtemp.CreateCell(k + 9);
-                                cell3_2.SetCellValue(prizeLists[i].PurchaseStorItemList[tn].v_use_name);
+                                rowtemp.CreateCell(k + 9).SetCellValue(prizeLists[i].PurchaseStorItemList[tn].v_use_name);
                                 break;
                             case 4:
                                 sheet.SetColumnWidth(k + 9, 2560);
-                                ICell cell4 = rowtemp.CreateCell(k + 9);
-                                cell4.SetCellValue(prizeLists[i].PurchaseStorItemList[tn].v_input_unit);
+                                rowtemp.CreateCell(k + 9).SetCellValue(prizeLists[i].PurchaseStorItemList[tn].v_input_unit);
                                 break;
                             case 5:
                                 sheet.SetColumnWidth(k + 9, 2560);
-                                ICell cell5 = rowtemp.CreateCell(k + 9);
-                                cell5.SetCellValue(prizeLists[i].PurchaseStorItemList[tn].f_purchas_num.Value.ToString("0.00"));
+                                rowtemp.CreateCell(k + 9).SetCellValue(prizeLists[i].PurchaseStorItemList[tn].f_purchas_num.Value.ToString("0.00"));
                                 break;
                             case 6:
                                 sheet.SetColumnWidth(k + 9, 2560);
-                                ICell cell6 = rowtemp.CreateCell(k + 9);
-                                cell6.SetCellValue(prizeLists[i].PurchaseStorItemList[tn].f_purchas_price.Value.ToString("0.00"));
+                                rowtemp.CreateCell(k + 9).SetCellValue(prizeLists[i].PurchaseStorItemList[tn].f_purchas_price.Value.ToString("0.00"));
                                 break;
                             case 7:
                                 sheet.SetColumnWidth(k + 9, 2560);
-                                ICell cell8 = rowtemp.CreateCell(k + 9);
-                                cell8.SetCellValue(prizeLists[i].PurchaseStorItemList[tn].f_storage_money.Value.ToString("0.00"));
+                                rowtemp.CreateCell(k + 9).SetCellValue(prizeLists[i].PurchaseStorItemList[tn].f_storage_money.Value.ToString("0.00"));
                                 break;
                             case 8:
                                 sheet.SetColumnWidth(k + 9, 2560);
-                                ICell cell9 = rowtemp.CreateCell(k + 9);
-                                cell9.SetCellValue(prizeLists[i].PurchaseStorItemList[tn].v_remark);
+                                rowtemp.CreateCell(k + 9).SetCellValue(prizeLists[i].PurchaseStorItemList[tn].v_remark);
                                 break;
                         }
                     }
@@ -1446,10 +1435,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                                     string temp = binding.Replace("Tag1", "");
                                     temp = temp.Replace("Tag2", "");
 
-                                    var t1 = ReflectionUtil.GetProperty(m, temp);
-                                    if (t1 != null)
+                                    var propertyValue = ReflectionUtil.GetProperty(m, temp);
+                                    if (propertyValue != null)
                                     {
-                                        curStr = t1.ToString();
+                                        curStr = propertyValue.ToString();
                                     }
                                     else
                                     {
@@ -1528,10 +1517,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                                     {
                                         string temp = binding.Replace("Tag1", "");
                                         temp = temp.Replace("Tag2", "");
-                                        var t1 = ReflectionUtil.GetProperty(m, temp);
-                                        if (t1 != null)
+                                        var propertyValue = ReflectionUtil.GetProperty(m, temp);
+                                        if (propertyValue != null)
                                         {
-                                            curStr = t1.ToString();
+                                            curStr = propertyValue.ToString();
                                         }
                                         else
                                         {
@@ -2044,45 +2033,45 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 return;
             }
 
-            int num = 0;
-            bool flag = false;
+            int quantityRow = 0;
+            bool hasMissingQuantity = false;
             foreach (PurchaseInputModel _model in datas)
             {
-                num++;
+                quantityRow++;
 
                 // Rows are counted from 1 over the list without the blank row, so the reported row
                 // number is the position among real lines.
                 if (_model.InputNum == 0)
                 {
-                    flag = true;
+                    hasMissingQuantity = true;
                     break;
                 }
             }
 
-            if (flag)
+            if (hasMissingQuantity)
             {
-                MessageBoxHelper.ShowTipMsg("第" + num.ToString() + "行，数量没有输入，保存失败", "提示");
+                MessageBoxHelper.ShowTipMsg("第" + quantityRow.ToString() + "行，数量没有输入，保存失败", "提示");
                 return;
             }
 
-            int num1 = 0;
-            bool flag1 = false;
+            int staffRow = 0;
+            bool hasMissingStaff = false;
             foreach (PurchaseInputModel _model in datas)
             {
-                num1++;
+                staffRow++;
 
                 // Every real line needs a receiving employee with a name before anything is
                 // written.
                 if (string.IsNullOrEmpty(_model.StaffModel.v_name))
                 {
-                    flag1 = true;
+                    hasMissingStaff = true;
                     break;
                 }
             }
 
-            if (flag1)
+            if (hasMissingStaff)
             {
-                MessageBoxHelper.ShowTipMsg("第" + num1.ToString() + "行，请选择员工", "提示");
+                MessageBoxHelper.ShowTipMsg("第" + staffRow.ToString() + "行，请选择员工", "提示");
                 return;
             }
 
@@ -2458,22 +2447,22 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 return false;
             }
 
-            int num = 0;
-            bool flag = false;
+            int quantityRow = 0;
+            bool hasMissingQuantity = false;
             foreach (PurchaseInputModel _model in datas)
             {
-                num++;
+                quantityRow++;
 
                 if (_model.InputNum == 0)
                 {
-                    flag = true;
+                    hasMissingQuantity = true;
                     break;
                 }
             }
 
-            if (flag)
+            if (hasMissingQuantity)
             {
-                MessageBoxHelper.ShowTipMsg("第" + num.ToString() + "行，数量没有输入，保存失败", "提示");
+                MessageBoxHelper.ShowTipMsg("第" + quantityRow.ToString() + "行，数量没有输入，保存失败", "提示");
                 return false;
             }
 
@@ -2486,15 +2475,15 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
         /// <returns></returns>
         private bool CheckVerificationInputValue()
         {
-            bool flag = false;
+            bool isEmpty = false;
 
             //没有任何开单数据
             if (InputGoodsDataSurces == null && InputGoodsDataSurces.Count == 1)
             {
                 if (InputGoodsDataSurces.FirstOrDefault().CurrentObject.pk == 0)
                 {
-                    flag = true;
-                    return flag;
+                    isEmpty = true;
+                    return isEmpty;
                 }
             }
 
@@ -2510,11 +2499,11 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
 
             if (datas.Count == 0)
             {
-                flag = true;
-                return flag;
+                isEmpty = true;
+                return isEmpty;
             }
 
-            return flag;
+            return isEmpty;
 
         }
 #endregion
