@@ -191,12 +191,11 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             string fileExt = System.IO.Path.GetExtension(saveFileDialog.FileName);
 
             NPOI.SS.UserModel.IWorkbook xssFWorkbook = string.Equals(fileExt, ".xlsx", StringComparison.OrdinalIgnoreCase) ? (NPOI.SS.UserModel.IWorkbook)new NPOI.XSSF.UserModel.XSSFWorkbook() : new NPOI.HSSF.UserModel.HSSFWorkbook();
-            NPOI.SS.UserModel.ISheet sheet1 = xssFWorkbook.CreateSheet("Sheet1");
+            NPOI.SS.UserModel.ISheet sheet = xssFWorkbook.CreateSheet("Sheet1");
 
             {
-                int num0 = Mode.Headers0.Count;
-                int num1 = Mode.Headers1.Count;
-                NPOI.SS.UserModel.IRow row1;
+                int columnCount = Mode.Headers1.Count;
+                NPOI.SS.UserModel.IRow row;
                 #region //标题行
 
                 // Row 0 holds the group headers and row 1 the column headers. Columns 0-1 are
@@ -207,18 +206,18 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 {
                     if (i == 0)
                     {
-                        row1 = sheet1.CreateRow(i);
+                        row = sheet.CreateRow(i);
                         int hh = 2;
                         int t = 0;
-                        for (int j = 0; j < num1; j++)
+                        for (int j = 0; j < columnCount; j++)
                         {
-                            NPOI.SS.UserModel.ICell cell2 = row1.CreateCell(j);
+                            NPOI.SS.UserModel.ICell cell = row.CreateCell(j);
                            
                                 if (j == 0)
                                 {
                                     NPOI.SS.Util.CellRangeAddress region = new NPOI.SS.Util.CellRangeAddress(0, 0, 0, 1);
-                                    sheet1.AddMergedRegion(region);
-                                    cell2.SetCellValue(Mode.Headers0[t].HeaderName);
+                                    sheet.AddMergedRegion(region);
+                                    cell.SetCellValue(Mode.Headers0[t].HeaderName);
                                     t++;
                                 }
                             
@@ -226,21 +225,21 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 {  
                                     // t advances once per placed group, so Headers0 must have an
                                     // entry for every group reached.
-                                    if(j == hh && j+1 < num1)
+                                    if(j == hh && j+1 < columnCount)
                                     {
                                         if (Mode.Headers0.Count > 2)
                                         {
                                             NPOI.SS.Util.CellRangeAddress region = new NPOI.SS.Util.CellRangeAddress(0, 0, hh, hh+2);
-                                            sheet1.AddMergedRegion(region);
-                                            cell2.SetCellValue(Mode.Headers0[t].HeaderName);
+                                            sheet.AddMergedRegion(region);
+                                            cell.SetCellValue(Mode.Headers0[t].HeaderName);
                                             hh = (hh +2) + 1;
                                             t++;
                                         }
                                         else
                                         {
                                             NPOI.SS.Util.CellRangeAddress region = new NPOI.SS.Util.CellRangeAddress(0, 0, hh, hh + 2);
-                                            sheet1.AddMergedRegion(region);
-                                            cell2.SetCellValue(Mode.Headers0[1].HeaderName);
+                                            sheet.AddMergedRegion(region);
+                                            cell.SetCellValue(Mode.Headers0[1].HeaderName);
                                         }
                                        
                                     }
@@ -250,14 +249,14 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     // 标题行
                     else if (i == 1)
                     {
-                        row1 = sheet1.CreateRow(i);
-                        for (int j = 0; j < num1; j++)
+                        row = sheet.CreateRow(i);
+                        for (int j = 0; j < columnCount; j++)
                         {
                             // NPOI widths are in 1/256 of a character, so every column is set to
                             // ten characters wide.
-                            sheet1.SetColumnWidth(j, 10 * 256);
-                            NPOI.SS.UserModel.ICell cell2 = row1.CreateCell(j);
-                            cell2.SetCellValue(Mode.Headers1[j].HeaderName);
+                            sheet.SetColumnWidth(j, 10 * 256);
+                            NPOI.SS.UserModel.ICell cell = row.CreateCell(j);
+                            cell.SetCellValue(Mode.Headers1[j].HeaderName);
                         }
                     }
                 }
@@ -266,18 +265,18 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             }
             #region//数据
             {
-                int num1 = Mode.Headers1.Count;
+                int columnCount = Mode.Headers1.Count;
                 for (int i = 0; i < Mode.DataSource.Rows.Count; i++)
                 {
                     // 数据行
-                    NPOI.SS.UserModel.IRow row1 = sheet1.CreateRow(i + 2);
-                    for (int j = 0; j < num1; j++)
+                    NPOI.SS.UserModel.IRow row = sheet.CreateRow(i + 2);
+                    for (int j = 0; j < columnCount; j++)
                     {
-                        sheet1.SetColumnWidth(j, 10 * 256);
-                        NPOI.SS.UserModel.ICell cell2 = row1.CreateCell(j);
+                        sheet.SetColumnWidth(j, 10 * 256);
+                        NPOI.SS.UserModel.ICell cell = row.CreateCell(j);
                         // Cells are read by column position, so DataSource's column order must
-                        // match Headers1 and it must have at least num1 columns.
-                        cell2.SetCellValue(Mode.DataSource.Rows[i][j].ToString());
+                        // match Headers1 and it must have at least columnCount columns.
+                        cell.SetCellValue(Mode.DataSource.Rows[i][j].ToString());
                     }
                 }
             }
@@ -322,41 +321,40 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             string fileExt = System.IO.Path.GetExtension(saveFileDialog.FileName);
 
             NPOI.SS.UserModel.IWorkbook xssFWorkbook = string.Equals(fileExt, ".xlsx", StringComparison.OrdinalIgnoreCase) ? (NPOI.SS.UserModel.IWorkbook)new NPOI.XSSF.UserModel.XSSFWorkbook() : new NPOI.HSSF.UserModel.HSSFWorkbook();
-            NPOI.SS.UserModel.ISheet sheet1 = xssFWorkbook.CreateSheet("Sheet1");
+            NPOI.SS.UserModel.ISheet sheet = xssFWorkbook.CreateSheet("Sheet1");
 
             {
-                int num0 = Mode.Headers0.Count;
-                int num1 = Mode.Headers1.Count;
-                NPOI.SS.UserModel.IRow row1;
+                int columnCount = Mode.Headers1.Count;
+                NPOI.SS.UserModel.IRow row;
                 #region //标题行
-                row1 = sheet1.CreateRow(0);
+                row = sheet.CreateRow(0);
 
                 // In this layout, columns 0-1 form the first group and later groups span six
                 // columns: 2-7, 8-13, and so on. The last nine columns fall under one trailing
-                // header merged from the current bk to the final column. For example, with num1 =
+                // header merged from the current bk to the final column. For example, with columnCount =
                 // 23, the groups are 2-7 and 8-13, and then 14-22 takes Headers0[t].
                 int bk = 2;
                 int ste = 7;
 
                 int t = 0;
-                for (int j = 0; j < num1; j++)
+                for (int j = 0; j < columnCount; j++)
                 {
-                    NPOI.SS.UserModel.ICell cell2 = row1.CreateCell(j);
+                    NPOI.SS.UserModel.ICell cell = row.CreateCell(j);
 
                     if (j == 0)
                     {
                         NPOI.SS.Util.CellRangeAddress region = new NPOI.SS.Util.CellRangeAddress(0, 0, 0, 1);
-                        sheet1.AddMergedRegion(region);
-                        cell2.SetCellValue(Mode.Headers0[t].HeaderName);
+                        sheet.AddMergedRegion(region);
+                        cell.SetCellValue(Mode.Headers0[t].HeaderName);
                         t++;
                     }
-                    else if(j >= num1 - 9) 
+                    else if(j >= columnCount - 9) 
                     {
                         if (j == bk)
                         {
-                            NPOI.SS.Util.CellRangeAddress region = new NPOI.SS.Util.CellRangeAddress(0, 0, bk, num1 - 1);
-                            sheet1.AddMergedRegion(region);
-                            cell2.SetCellValue(Mode.Headers0[t].HeaderName);
+                            NPOI.SS.Util.CellRangeAddress region = new NPOI.SS.Util.CellRangeAddress(0, 0, bk, columnCount - 1);
+                            sheet.AddMergedRegion(region);
+                            cell.SetCellValue(Mode.Headers0[t].HeaderName);
                         }
                     }
                     else
@@ -364,8 +362,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         if (j == bk)
                         {
                             NPOI.SS.Util.CellRangeAddress region = new NPOI.SS.Util.CellRangeAddress(0, 0, bk, ste);
-                            sheet1.AddMergedRegion(region);
-                            cell2.SetCellValue(Mode.Headers0[t].HeaderName);
+                            sheet.AddMergedRegion(region);
+                            cell.SetCellValue(Mode.Headers0[t].HeaderName);
                             bk = ste + 1;
                             ste = bk + 5;
                             t++;
@@ -375,27 +373,27 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 #endregion
 
                 //标题行
-                row1 = sheet1.CreateRow(1);
-                for (int j = 0; j < num1; j++)
+                row = sheet.CreateRow(1);
+                for (int j = 0; j < columnCount; j++)
                 {
-                    sheet1.SetColumnWidth(j, 10 * 256);
-                    NPOI.SS.UserModel.ICell cell2 = row1.CreateCell(j);
-                    cell2.SetCellValue(Mode.Headers1[j].HeaderName);
+                    sheet.SetColumnWidth(j, 10 * 256);
+                    NPOI.SS.UserModel.ICell cell = row.CreateCell(j);
+                    cell.SetCellValue(Mode.Headers1[j].HeaderName);
                 }
 
             }
             #region//数据
             {
-                int num1 = Mode.Headers1.Count;
+                int columnCount = Mode.Headers1.Count;
                 for (int i = 0; i < Mode.DataSource.Rows.Count; i++)
                 {
                     // 数据行
-                    NPOI.SS.UserModel.IRow row1 = sheet1.CreateRow(i + 2);
-                    for (int j = 0; j < num1; j++)
+                    NPOI.SS.UserModel.IRow row = sheet.CreateRow(i + 2);
+                    for (int j = 0; j < columnCount; j++)
                     {
-                        sheet1.SetColumnWidth(j, 10 * 256);
-                        NPOI.SS.UserModel.ICell cell2 = row1.CreateCell(j);
-                        cell2.SetCellValue(Mode.DataSource.Rows[i][j].ToString());
+                        sheet.SetColumnWidth(j, 10 * 256);
+                        NPOI.SS.UserModel.ICell cell = row.CreateCell(j);
+                        cell.SetCellValue(Mode.DataSource.Rows[i][j].ToString());
                     }
                 }
             }
