@@ -290,8 +290,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                 return;
             }
             string strAll = "";
-            string str1 = "";
-            string str2 = "";
+            string periodText = "";
+            string totalText = "";
 
 
             // Only the first overtime entry is read. Any further entries are not shown.
@@ -306,9 +306,9 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                     else
                     {
                         strAll = "按逐分钟累加计费，";
-                        str1 = string.Format("{0}：00-{1}：00时段，每{2}分钟收取1次超出费用，", exceedList[0].i_ccfz_start, exceedList[0].i_ccfz_end, exceedList[0].i_fzjf);
+                        periodText = string.Format("{0}：00-{1}：00时段，每{2}分钟收取1次超出费用，", exceedList[0].i_ccfz_start, exceedList[0].i_ccfz_end, exceedList[0].i_fzjf);
                         
-                        str2 = string.Format("共计{0}元。", exceedList[0].i_ccfz_end);
+                        totalText = string.Format("共计{0}元。", exceedList[0].i_ccfz_end);
 
                     }
                     break;
@@ -322,8 +322,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                     else
                     {
                         strAll = string.Format("按{0}{1}元计费，", m_jfgzModel.i_bd_xs, exceedList[0].f_cc_mxs_money);
-                        str1 = string.Format("{0}：00-{1}：00时段，每{2}分钟收取1次超出费用，", exceedList[0].i_ccfz_start, exceedList[0].i_ccfz_end, exceedList[0].i_fzjf);
-                        str2 = string.Format("共计{0}元。", exceedList[0].i_ccfz_end);
+                        periodText = string.Format("{0}：00-{1}：00时段，每{2}分钟收取1次超出费用，", exceedList[0].i_ccfz_start, exceedList[0].i_ccfz_end, exceedList[0].i_fzjf);
+                        totalText = string.Format("共计{0}元。", exceedList[0].i_ccfz_end);
                     }
 
 
@@ -342,8 +342,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                             break;
                         case 2:
                             strAll = string.Format("按分钟营销计费每分钟{0}元，", exceedList[0].f_bc_mxs_fzd_money);
-                            str1 = string.Format("{0}：00-{1}：00时段，每{2}分钟收取1次超出费用，", exceedList[0].i_ccfz_start, exceedList[0].i_ccfz_end, exceedList[0].i_fzjf);
-                            str2 = string.Format("共计{0}元。", exceedList[0].i_ccfz_end);
+                            periodText = string.Format("{0}：00-{1}：00时段，每{2}分钟收取1次超出费用，", exceedList[0].i_ccfz_start, exceedList[0].i_ccfz_end, exceedList[0].i_fzjf);
+                            totalText = string.Format("共计{0}元。", exceedList[0].i_ccfz_end);
 
                             break;
 
@@ -373,8 +373,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                         else
                         {
                             strAll = "按逐分钟累加计费，";
-                            str1 = string.Format("{0}：00-{1}：00时段，每{2}分钟收取1次超出费用，", exceedList[0].i_ccfz_start, exceedList[0].i_ccfz_end, exceedList[0].i_fzjf);
-                            str2 = string.Format("共计{0}元。", exceedList[0].i_ccfz_end);
+                            periodText = string.Format("{0}：00-{1}：00时段，每{2}分钟收取1次超出费用，", exceedList[0].i_ccfz_start, exceedList[0].i_ccfz_end, exceedList[0].i_fzjf);
+                            totalText = string.Format("共计{0}元。", exceedList[0].i_ccfz_end);
 
                         }
                     }
@@ -392,8 +392,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                             else
                             {
                                 strAll = "按分钟营销加点计费，";
-                                str1 = string.Format("{0}：00-{1}：00时段，每{2}分钟收取1次超出费用，", exceedList[0].i_ccfz_start, exceedList[0].i_ccfz_end, exceedList[0].i_fzjf);
-                                str2 = string.Format("共计{0}元。", exceedList[0].i_ccfz_end);
+                                periodText = string.Format("{0}：00-{1}：00时段，每{2}分钟收取1次超出费用，", exceedList[0].i_ccfz_start, exceedList[0].i_ccfz_end, exceedList[0].i_fzjf);
+                                totalText = string.Format("共计{0}元。", exceedList[0].i_ccfz_end);
                                 }
 
 
@@ -410,14 +410,14 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                         strAll = string.Format("{0}分钟/{1}元分组计费,超出", exceedList[0].i_cc_fzn, exceedList[0].f_cc_fzn_mfz_money);
                         // string.Format ignores arguments that have no placeholder, so only
                         // i_cc_mfz and f_cc_mfz_money appear here.
-                        str1 = string.Format("每{1}分钟/{2}元计费", exceedList[0].i_cc_fzn, exceedList[0].i_cc_mfz, exceedList[0].f_cc_mfz_money);
+                        periodText = string.Format("每{1}分钟/{2}元计费", exceedList[0].i_cc_fzn, exceedList[0].i_cc_mfz, exceedList[0].f_cc_mfz_money);
 
                     }
                     else
                     {
                         strAll = string.Format("{0}分钟/{1}元,计费超出", exceedList[0].i_cc_mfz.ToString(), exceedList[0].f_cc_fzn_mfz_money.ToString());
-                        str1 = string.Format("{0}：00-{1}：00时段，每{2}分钟收取1次超出费用，", exceedList[0].i_ccfz_start, exceedList[0].i_ccfz_end, exceedList[0].i_fzjf);
-                        str2 = string.Format("共计{0}元。", exceedList[0].i_ccfz_end);
+                        periodText = string.Format("{0}：00-{1}：00时段，每{2}分钟收取1次超出费用，", exceedList[0].i_ccfz_start, exceedList[0].i_ccfz_end, exceedList[0].i_fzjf);
+                        totalText = string.Format("共计{0}元。", exceedList[0].i_ccfz_end);
 
                     }
 
@@ -430,7 +430,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
 
             // The three parts are joined with no separator. Each part ends in its own punctuation,
             // and the unused parts stay empty.
-            txtBkBeyond.Text=strAll+ str1+ str2;
+            txtBkBeyond.Text=strAll+ periodText+ totalText;
         }
 
         /// <summary>
@@ -439,8 +439,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
         private void LoadServiceFee(int e)
         {
             string strSerAll = "";
-            string strSerAll1 = "";
-            string strSerAll2 = "";
+            string servicePeriodText = "";
+            string serviceTotalText = "";
             //0不收取
             if (m_jfgzModel.i_xs_fwf == 0 || string.IsNullOrEmpty(m_jfgzModel.i_xs_fwf.ToString()) == true)
             {
@@ -467,8 +467,8 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
                 else
                 {
                     strSerAll = string.Format("前{0}-{1}时消费金额超{2}元", feeList[0].i_fwf_start, FormatString(feeList[0].i_fwf_end.Value), feeList[0].f_fwf_mxs_money);
-                    strSerAll1 = string.Format("{0}：00-{1}：00时段，每{2}分钟收取1次文明费，", feeList[0].i_fwf_fz_start, feeList[0].i_fwf_fz_end, feeList[0].i_fzjf);
-                    strSerAll2 = string.Format("共计{0}元。", feeList[0].i_fwf_fz_end);
+                    servicePeriodText = string.Format("{0}：00-{1}：00时段，每{2}分钟收取1次文明费，", feeList[0].i_fwf_fz_start, feeList[0].i_fwf_fz_end, feeList[0].i_fzjf);
+                    serviceTotalText = string.Format("共计{0}元。", feeList[0].i_fwf_fz_end);
                 }
 
 
@@ -476,7 +476,7 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules.TimingRulesUserC
 
             }
 
-            txtBkService.Text=strSerAll+ strSerAll1 + strSerAll2;
+            txtBkService.Text=strSerAll+ servicePeriodText + serviceTotalText;
         }
 
 
