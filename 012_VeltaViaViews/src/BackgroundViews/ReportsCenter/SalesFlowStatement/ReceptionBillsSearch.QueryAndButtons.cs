@@ -85,15 +85,15 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             {
                 ExportDataHelper.ExportDataGridSaveAs(true, TzxDataGrid, LoadingMask);
 
-                string msg2 = $"用户:{PublicVariables.CurrentUser.v_name}（店长、收银）{PublicVariables.CurrentUser.v_no}导出销售明细表";
-                SystemLogger.InsertLoggerToSystem("导出销售明细表", msg2, 0);
+                string logMessage = $"用户:{PublicVariables.CurrentUser.v_name}（店长、收银）{PublicVariables.CurrentUser.v_no}导出销售明细表";
+                SystemLogger.InsertLoggerToSystem("导出销售明细表", logMessage, 0);
             }
             else
             {
                 ExportDataHelper.ExportDataGridSaveAs(true, TzxDataItemSales, LoadingMask);
 
-                string msg2 = $"用户:{PublicVariables.CurrentUser.v_name}（店长、收银）{PublicVariables.CurrentUser.v_no}导出销售明细表";
-                SystemLogger.InsertLoggerToSystem("导出销售明细表", msg2, 0);
+                string logMessage = $"用户:{PublicVariables.CurrentUser.v_name}（店长、收银）{PublicVariables.CurrentUser.v_no}导出销售明细表";
+                SystemLogger.InsertLoggerToSystem("导出销售明细表", logMessage, 0);
             }
         }
 
@@ -242,16 +242,16 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
 
             // All remaining bill numbers are gathered once so items, commission records, checkout
             // info and payments come back in four batch calls instead of one per bill.
-            List<string> list2 = new List<string>();
+            List<string> billNos = new List<string>();
             foreach (bill_order_data theMainData in list)
             {
-                list2.Add(theMainData.v_no);
+                billNos.Add(theMainData.v_no);
             }
 
-            List<bill_order_item> modellist = BillsManager.Instance.GetModelByDDSList(list2);
-            List<emp_commission_record> withDDSList = EmployeeManager.Instance.GetEommissionRecordByDDS(list2);
-            List<bill_checkout_info> theCheckOut = BillsManager.Instance.GetBillCheckoutDDS(list2);
-            List<bill_payment> modelList = BillsManager.Instance.GetBillPaymentModelList(list2);
+            List<bill_order_item> modellist = BillsManager.Instance.GetModelByDDSList(billNos);
+            List<emp_commission_record> withDDSList = EmployeeManager.Instance.GetEommissionRecordByDDS(billNos);
+            List<bill_checkout_info> theCheckOut = BillsManager.Instance.GetBillCheckoutDDS(billNos);
+            List<bill_payment> modelList = BillsManager.Instance.GetBillPaymentModelList(billNos);
             decimal num = default(decimal);
             foreach (bill_order_data item in list)
             {
@@ -283,12 +283,12 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                             theOrderItem = theOrderItem.Where(row => row.i_consumer_code == count.v_no).ToList();
                         }
 
-                        List<emp_commission_record> list7 = withDDSList.Where((emp_commission_record p) => p.v_dd_no == item.v_no).ToList();
+                        List<emp_commission_record> commissionRecords = withDDSList.Where((emp_commission_record p) => p.v_dd_no == item.v_no).ToList();
                         // Only the first checkout record for a bill is used; it may be null when
                         // none exists.
                         bill_checkout_info theCheckoutInfo = theCheckOut.FirstOrDefault((bill_checkout_info p) => p.v_bills_no == item.v_no);
                         List<bill_payment> thePaymentslist = modelList.Where(p => p.v_bill_no == item.v_no).ToList();
-                        checkOut(item, theOrderItem, list7, theCheckoutInfo, thePaymentslist, false);
+                        checkOut(item, theOrderItem, commissionRecords, theCheckoutInfo, thePaymentslist, false);
                         #endregion
                     }
                 }
