@@ -84,7 +84,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList
         /// <summary>
         /// 加载数据
         /// </summary>
-        private void ReloadData(DateTime time1, DateTime time2, int index)
+        private void ReloadData(DateTime startTime, DateTime endTime, int index)
         {
             IsBusyVisibility = Visibility.Visible;
             // The query and sort run on a worker thread so the window stays responsive; only the
@@ -96,7 +96,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList
                     // Property assignments here raise change notification from the worker thread;
                     // the list is replaced wholesale rather than mutated, so bindings see a new
                     // instance each time.
-                    GoodsConsumptionModelList = BillsManager.Instance.GetGoodsConsumerRankingsModelList(time1, time2);
+                    GoodsConsumptionModelList = BillsManager.Instance.GetGoodsConsumerRankingsModelList(startTime, endTime);
                     // Sort index 0 ranks by quantity; any other index ranks by money.
                     if (index == 0)
                     {
@@ -243,15 +243,15 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.DataRankingList
                 return;
             }
 
-            string str1 = "";
+            string dateRangeText = "";
             DateTime start = dtpStartDate.SelectedDateTime;
             DateTime end = dtpEndDate.SelectedDateTime;
             // The printed subtitle shows the range currently in the pickers, which may differ from
             // the range of the loaded data if the dates changed without a reload.
-            str1 = "时间段: " + dtpStartDate.SelectedDateTime.ToString(DateTimeFormatHelper.DateFormat);
-            str1 = str1 + " -- " + dtpEndDate.SelectedDateTime.ToString(DateTimeFormatHelper.DateFormat);
+            dateRangeText = "时间段: " + dtpStartDate.SelectedDateTime.ToString(DateTimeFormatHelper.DateFormat);
+            dateRangeText = dateRangeText + " -- " + dtpEndDate.SelectedDateTime.ToString(DateTimeFormatHelper.DateFormat);
 
-            PrintReportManager.PrintDataTableForA4(this.dataGrid, reportTitle, str1, "", false, true);
+            PrintReportManager.PrintDataTableForA4(this.dataGrid, reportTitle, dateRangeText, "", false, true);
         }
 
         #endregion
