@@ -160,10 +160,10 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
             }
             else if (!string.IsNullOrEmpty(txtMeiTuanID.Text.Trim()))
             {
-                decimal num1 = 0;
+                decimal skuId = 0;
                 // The ID must parse as a number and contain no ".", so whole numbers pass and
                 // values like "123.0" are rejected.
-                if (!decimal.TryParse(txtMeiTuanID.Text.Trim(), out num1)||txtMeiTuanID.Text.Trim().Contains("."))
+                if (!decimal.TryParse(txtMeiTuanID.Text.Trim(), out skuId)||txtMeiTuanID.Text.Trim().Contains("."))
                 {
                     CommonFunction.ShowPromptWindow("请输入数字类型的美团SKU ID！", enumPromptWindowType.fail);
                     txtMeiTuanID.Focus();
@@ -177,8 +177,8 @@ namespace VeltaVia.Views.BackgroundViews.MarketingProgram.ThirdPartyPlatform
             }
             else if (!string.IsNullOrEmpty(txtDouYinID.Text.Trim()))
             {
-                decimal num1 = 0;
-                if (!decimal.TryParse(txtDouYinID.Text.Trim(), out num1) || txtDouYinID.Text.Trim().Contains("."))
+                decimal skuId = 0;
+                if (!decimal.TryParse(txtDouYinID.Text.Trim(), out skuId) || txtDouYinID.Text.Trim().Contains("."))
                 {
                     CommonFunction.ShowPromptWindow("请输入数字类型的抖音SKU ID！", enumPromptWindowType.fail);
                     txtDouYinID.Focus();
