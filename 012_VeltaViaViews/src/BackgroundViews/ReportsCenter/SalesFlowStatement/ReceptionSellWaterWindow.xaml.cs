@@ -253,8 +253,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                 case "餐饮菜品":
                     labelItemType.Visibility = Visibility.Visible;
                     TzxComboBoxItemType.Visibility = Visibility.Visible;
-                    List<base_goods_type> goodsTypeList2 = GoodsManagement.Instance.GetTypeModelList(1);
-                    this.TzxComboBoxItemType.ItemsSource = goodsTypeList2; ;
+                    List<base_goods_type> dishTypeList = GoodsManagement.Instance.GetTypeModelList(1);
+                    this.TzxComboBoxItemType.ItemsSource = dishTypeList; ;
                     TzxComboBoxItemType.SelectedIndex = 0;
                     break;
             }
@@ -1147,12 +1147,12 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                                 // BillItemv_bill_no.
                                 if (col.Contains(".") || col.Contains("show_"))
                                 {
-                                    string strCol2 = col.Replace(".", "");
-                                    strCol2 = strCol2.Replace("show_", "");
-                                    object obj2 = ReflectionUtil.GetProperty(row, strCol2);
-                                    if (obj2 != null)
+                                    string propertyName = col.Replace(".", "");
+                                    propertyName = propertyName.Replace("show_", "");
+                                    object propertyValue = ReflectionUtil.GetProperty(row, propertyName);
+                                    if (propertyValue != null)
                                     {
-                                        strValue = obj2.ToString();
+                                        strValue = propertyValue.ToString();
                                     }
                                     else
                                     {
@@ -1187,7 +1187,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                             }
                             else
                             {
-                                TextBlock tbHuiYuanName1 = null;
+                                TextBlock cellTextBlock = null;
                                 if (dataGridRow != null)
                                 {
                                     DataGridCellsPresenter visualChild = GetVisualChild<DataGridCellsPresenter>(dataGridRow);
@@ -1208,16 +1208,16 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
                                         }
                                         if (dgCell != null)
                                         {
-                                            tbHuiYuanName1 = dgCell.Content as TextBlock;
-                                            if (tbHuiYuanName1 != null)
+                                            cellTextBlock = dgCell.Content as TextBlock;
+                                            if (cellTextBlock != null)
                                             {
-                                                strValue = tbHuiYuanName1.Text;
+                                                strValue = cellTextBlock.Text;
                                             }
                                         }
                                     }
                                 }
 
-                                if (tbHuiYuanName1 == null)
+                                if (cellTextBlock == null)
                                 {
                                     if (col.Contains(".") || col.Contains("show_"))
                                     {
