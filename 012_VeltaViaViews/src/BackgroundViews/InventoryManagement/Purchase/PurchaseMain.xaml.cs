@@ -122,9 +122,9 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                 }
                 // A search equal to the placeholder text counts as empty, and an empty filter
                 // matches all goods.
-                var ss1 = GoodsInfoLists.Where(e => e.v_name.Contains(ss) || (e.v_barcode != null && e.v_barcode.Contains(ss)) || (e.v_short_code != null && e.v_short_code.Contains(ss)) || e.v_no.Contains(ss)).ToList();
+                var matchingGoods = GoodsInfoLists.Where(e => e.v_name.Contains(ss) || (e.v_barcode != null && e.v_barcode.Contains(ss)) || (e.v_short_code != null && e.v_short_code.Contains(ss)) || e.v_no.Contains(ss)).ToList();
                 if (SelectInputModel != null)
-                    SelectInputModel.GoodsInfoDataSource = new ObservableCollection<base_goods_info>(ss1);
+                    SelectInputModel.GoodsInfoDataSource = new ObservableCollection<base_goods_info>(matchingGoods);
                 OnPropertyChanged("SearchString");
             }
         }
@@ -467,10 +467,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                                 else
                                     return;
                                 currentControl.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
-                                object cellElement1 = VeltaVia.Modules.Common.DataGridHelper.FindElementName(dataGridInput, 5, currentI, "UnitPrice");
-                                if(cellElement1!=null)
+                                object unitPriceCell = VeltaVia.Modules.Common.DataGridHelper.FindElementName(dataGridInput, 5, currentI, "UnitPrice");
+                                if(unitPriceCell!=null)
                                 {
-                                    ZenrarenDecmalTextBoxEx item = cellElement1 as ZenrarenDecmalTextBoxEx;
+                                    ZenrarenDecmalTextBoxEx item = unitPriceCell as ZenrarenDecmalTextBoxEx;
                                     if(item!=null)
                                     {
                                         item.Focus();
@@ -498,18 +498,18 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                         object obj = VeltaVia.Modules.Common.DataGridHelper.FindElementName(dataGridInput, colIndex, currentI, "UnitPrice");
                         if (obj != null)
                         {
-                            ZenrarenDecmalTextBoxEx txb1 = obj as ZenrarenDecmalTextBoxEx;
-                            if (txb1 != null)
+                            ZenrarenDecmalTextBoxEx decimalBox = obj as ZenrarenDecmalTextBoxEx;
+                            if (decimalBox != null)
                             {
                                 // Tag "p" marks the amount box; Enter there moves to the next
                                 // row's name and opens its dropdown.
-                                if (txb1.Tag != null && txb1.Tag.ToString().Contains("p"))
+                                if (decimalBox.Tag != null && decimalBox.Tag.ToString().Contains("p"))
                                 {
                                     currentI += 1;
-                                    object obj1 = VeltaVia.Modules.Common.DataGridHelper.FindElementName(dataGridInput, 2, currentI, "cboName");
-                                    if (obj1 != null)
+                                    object nextNameCell = VeltaVia.Modules.Common.DataGridHelper.FindElementName(dataGridInput, 2, currentI, "cboName");
+                                    if (nextNameCell != null)
                                     {
-                                        ZenrarenSearchComboBoxEx searchComboBoxEx = obj1 as ZenrarenSearchComboBoxEx;
+                                        ZenrarenSearchComboBoxEx searchComboBoxEx = nextNameCell as ZenrarenSearchComboBoxEx;
                                         if (searchComboBoxEx != null)
                                         {
                                             // The next row is selected before focusing so edits
@@ -523,8 +523,8 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                                 else
                                 {
 
-                                    txb1.Focus();
-                                    txb1.SelectAll();
+                                    decimalBox.Focus();
+                                    decimalBox.SelectAll();
                                 }
 
                             }
@@ -1890,13 +1890,13 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Purchase
                     //加载商品名称
                     if (PurchaseStorItmesData != null && this.GoodsInfoLists != null)
                     {
-                        foreach (var item3 in PurchaseStorItmesData)
+                        foreach (var storItem in PurchaseStorItmesData)
                         {
                             //在加载商品数据
-                            var Goodsmodel = this.GoodsInfoLists.FirstOrDefault(e => e.v_no == item3.v_goods_no);
+                            var Goodsmodel = this.GoodsInfoLists.FirstOrDefault(e => e.v_no == storItem.v_goods_no);
                             if (Goodsmodel != null)
                             {
-                                item3.v_goods_info = Goodsmodel.v_name;
+                                storItem.v_goods_info = Goodsmodel.v_name;
                             }
                         }
                     }
