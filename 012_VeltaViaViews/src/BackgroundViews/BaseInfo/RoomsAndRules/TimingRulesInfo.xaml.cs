@@ -188,13 +188,13 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.RoomsAndRules
             }
             #endregion
             #region 是否已有员工在使用
-            var list2 = EmployeeManager.Instance.GetEmployeeInfoModelList();
-            if (list2 != null && list2.Count > 0)
+            var employees = EmployeeManager.Instance.GetEmployeeInfoModelList();
+            if (employees != null && employees.Count > 0)
             {
                 // Each employee has one default rule in i_mr_jfgz_pk and may list further allowed
                 // rules in v_kx_jfgz_pk as comma-separated keys. Either reference blocks the
                 // delete.
-                foreach (var student in list2)
+                foreach (var student in employees)
                 {
                     if (student.i_mr_jfgz_pk == model.pk)
                     {
