@@ -225,8 +225,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                         // digits the bound is 999, so Next returns 0 to 998. It is appended
                         // without padding, so its length varies from 1 to 3 digits.
                         int iMax = Convert.ToInt32("".PadLeft((System.Int32)inputDigits.InputValue, '9'));
-                        int num2 = random.Next(0, iMax);
-                        v_no = cardPriFix + num.ToString().PadLeft(CodeLength, '0') + cardPostFix + num2.ToString();
+                        int randomPart = random.Next(0, iMax);
+                        v_no = cardPriFix + num.ToString().PadLeft(CodeLength, '0') + cardPostFix + randomPart.ToString();
                     }
                     // Cards already issued are matched on the card number, not on v_no, and are
                     // skipped. Only the last one found is kept, and it serves just to trigger the
@@ -368,19 +368,19 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
         {
             int userPK = PublicVariables.CurrentUser.pk;
             string exitsCard = "";
-            System.Windows.Forms.SaveFileDialog saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
-            saveFileDialog1.Filter = "Excel(.xlsx)(*.xlsx)|*.xlsx||";
-            if (saveFileDialog1.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            System.Windows.Forms.SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog();
+            saveFileDialog.Filter = "Excel(.xlsx)(*.xlsx)|*.xlsx||";
+            if (saveFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
             {
                 return;
             }
-            exitsCard = saveFileDialog1.FileName;
+            exitsCard = saveFileDialog.FileName;
             IsBusyVisibility = System.Windows.Visibility.Visible;
             List<mem_data> delList = Memberlist.ToList();
             // The export runs asynchronously so the busy overlay can show. A positive return code
             // counts as success.
             MemberExportToExcel meeHandler = new MemberExportToExcel(VeltaVia.Modules.MemberManager.MemberManager.memberExportToExcel);
-            meeHandler.BeginInvoke(saveFileDialog1.FileName, Memberlist, _deleteCallBack, meeHandler);
+            meeHandler.BeginInvoke(saveFileDialog.FileName, Memberlist, _deleteCallBack, meeHandler);
 
         }
         private void _deleteCallBack(IAsyncResult result)
