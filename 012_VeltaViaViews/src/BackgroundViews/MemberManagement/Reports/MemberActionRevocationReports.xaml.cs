@@ -116,8 +116,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     //查询充值记录
                     List<GarviTro.mem_recharge_record> lstMrr = new List<GarviTro.mem_recharge_record>();
 
-                    List<GarviTro.mem_recharge_time_record> lstMrr2 = new List<GarviTro.mem_recharge_time_record>();
-                    List<GarviTro.mem_recharge_time_record> lstMrr3 = new List<GarviTro.mem_recharge_time_record>();
+                    List<GarviTro.mem_recharge_time_record> parkingRecords = new List<GarviTro.mem_recharge_time_record>();
+                    List<GarviTro.mem_recharge_time_record> packageRecords = new List<GarviTro.mem_recharge_time_record>();
 
                     if (index == 0)
                     {
@@ -125,8 +125,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                         // rows have i_type 0 and package rows have i_type 3. Index 0 loads all
                         // three kinds.
                         lstMrr = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getTimeHyczModelList(dtpBe, dtpEn).Where(p => p.i_operation_type == 9).ToList();
-                        lstMrr2 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetTimeRechargeModelList(dtpBe, dtpEn).Where(e => e.i_type == 0).ToList();
-                        lstMrr3 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetTimeRechargeModelList(dtpBe, dtpEn).Where(e => e.i_type == 3).ToList();
+                        parkingRecords = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetTimeRechargeModelList(dtpBe, dtpEn).Where(e => e.i_type == 0).ToList();
+                        packageRecords = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetTimeRechargeModelList(dtpBe, dtpEn).Where(e => e.i_type == 3).ToList();
                     }
                     else if (index == 1)
                     {
@@ -134,11 +134,11 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     }
                     else if (index == 2)
                     {
-                        lstMrr2 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetTimeRechargeModelList(dtpBe, dtpEn).Where(e => e.i_type == 0).ToList();
+                        parkingRecords = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetTimeRechargeModelList(dtpBe, dtpEn).Where(e => e.i_type == 0).ToList();
                     }
                     else if (index == 3)
                     {
-                        lstMrr3 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetTimeRechargeModelList(dtpBe, dtpEn).Where(e => e.i_type == 3).ToList();
+                        packageRecords = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetTimeRechargeModelList(dtpBe, dtpEn).Where(e => e.i_type == 3).ToList();
                     }
 
 
@@ -147,8 +147,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                         // The search matches on the member type number, the name or the card
                         // number; a null value in any of these fields is treated as empty.
                         lstMrr = lstMrr.Where(e => (e.v_hy_lx_no ?? "").Contains(search) || (e.v_hy_name ?? "").Contains(search) || (e.v_card_no ?? "").Contains(search)).ToList();
-                        lstMrr2 = lstMrr2.Where(e => (e.v_hy_lx_no ?? "").Contains(search) || (e.v_hy_name ?? "").Contains(search) || (e.v_card_no ?? "").Contains(search)).ToList();
-                        lstMrr3 = lstMrr3.Where(e => (e.v_hy_lx_no ?? "").Contains(search) || (e.v_hy_name ?? "").Contains(search) || (e.v_card_no ?? "").Contains(search)).ToList();
+                        parkingRecords = parkingRecords.Where(e => (e.v_hy_lx_no ?? "").Contains(search) || (e.v_hy_name ?? "").Contains(search) || (e.v_card_no ?? "").Contains(search)).ToList();
+                        packageRecords = packageRecords.Where(e => (e.v_hy_lx_no ?? "").Contains(search) || (e.v_hy_name ?? "").Contains(search) || (e.v_card_no ?? "").Contains(search)).ToList();
                     }
 
 
@@ -173,15 +173,15 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                             }
 
                             //停车会员记录
-                            if (lstMrr2 != null && lstMrr2.Count > 0)
+                            if (parkingRecords != null && parkingRecords.Count > 0)
                             {
-                                StopCarInfomation(lstMrr2, lstCrs);
+                                StopCarInfomation(parkingRecords, lstCrs);
                             }
 
                             //产康会员记录
-                            if (lstMrr3 != null && lstMrr3.Count > 0)
+                            if (packageRecords != null && packageRecords.Count > 0)
                             {
-                                StopCarInfomation(lstMrr3, lstCrs);
+                                StopCarInfomation(packageRecords, lstCrs);
                             }
 
                             // Replacing the collection, rather than sorting it in place, raises
@@ -338,7 +338,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             // revocation and replaces the selection.
             string reviType = SelectMemModelData.Revocation;
             GarviTro.mem_recharge_record item = SelectMemModelData.MemRecord;
-            GarviTro.mem_recharge_time_record item2 = SelectMemModelData.MemItemRecord;
+            GarviTro.mem_recharge_time_record timeRecord = SelectMemModelData.MemItemRecord;
             IsBusyVisibility = Visibility.Visible;
             Task.Factory.StartNew(() =>
             {
@@ -355,12 +355,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                             }
                         case "停车":
                             {
-                                RevocationRechargeTime(item2);//会员停车撤销
+                                RevocationRechargeTime(timeRecord);//会员停车撤销
                                 break;
                             }
                         case "产康":
                             {
-                                RevocationRechargeTime(item2);//产康撤销
+                                RevocationRechargeTime(timeRecord);//产康撤销
                                 break;
                             }
                         default:
@@ -452,12 +452,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 {
                     foreach (var mrdcr in lstMrdcr)
                     {
-                        GarviTro.mem_discount_coupon item2 =
+                        GarviTro.mem_discount_coupon heldCoupon =
                             lstMdc.FirstOrDefault(e => e.i_discount_coupon_pk == mrdcr.i_discount_coupon_pk);
                         // Every coupon granted by this recharge must still be held in at least the
                         // granted amount. Otherwise the reversal would drive the coupon count
                         // negative, so the whole revocation stops before any balance is touched.
-                        if (item2 == null || mrdcr.f_amount > item2.f_amount)
+                        if (heldCoupon == null || mrdcr.f_amount > heldCoupon.f_amount)
                         {
                             MessageBoxHelper.Show("营销优惠券||" +mrdcr.v_discount_coupon_name+ "||不足，不能撤销充值", "提示");
                             return;
@@ -560,7 +560,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 
                 //撤销营销优惠券
                 List<VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge.RechageDiscountCouponClass> lstRechageDiscountCouponClass = new List<RechageDiscountCouponClass>();
-                List<GarviTro.mem_discount_coupon> lstMdc2 = new List<GarviTro.mem_discount_coupon>();
+                List<GarviTro.mem_discount_coupon> reversedCoupons = new List<GarviTro.mem_discount_coupon>();
                 // Each coupon granted by the recharge is added back as a negative amount. It goes
                 // into an existing coupon row if one exists, otherwise into a new row.
                 foreach (var mrdc in lstMrdcr)
@@ -597,7 +597,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     lstRechageDiscountCouponClass.Add(modelClass);
 
                     //用优惠券充值记录表数据拼接优惠券充值记录数据
-                    lstMdc2.Add(memModel);
+                    reversedCoupons.Add(memModel);
 
                     GarviTro.mem_rechage_discount_coupon_record memrdc_record
                         = new GarviTro.mem_rechage_discount_coupon_record();
@@ -614,14 +614,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 
                 //更新会员的优惠券
                 if (!Modules.MemberManager.MemberManager.
-                    IsUpdateMemberProfileCoupon(mumdata, lstMdc2, 0))
+                    IsUpdateMemberProfileCoupon(mumdata, reversedCoupons, 0))
                 {
-                    List<GarviTro.mem_discount_coupon> lstmdc3 = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetMemDiscountCouponListByMemCardNo(mumdata.v_card_no);
-                    if (lstmdc3 != null && lstmdc3.Count > 0)
+                    List<GarviTro.mem_discount_coupon> memberCoupons = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetMemDiscountCouponListByMemCardNo(mumdata.v_card_no);
+                    if (memberCoupons != null && memberCoupons.Count > 0)
                     {
-                        foreach (var item_cw in lstMdc2)
+                        foreach (var item_cw in reversedCoupons)
                         {
-                            var cw = lstmdc3.FirstOrDefault(e => e.i_discount_coupon_pk == item_cw.i_discount_coupon_pk);
+                            var cw = memberCoupons.FirstOrDefault(e => e.i_discount_coupon_pk == item_cw.i_discount_coupon_pk);
                             if (cw == null)
                             {
                                 continue;
@@ -639,12 +639,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     }
                     MessageBoxHelper.Show("优惠券撤销失败，联系管理员！", "提示");
 
-                    string str2 = string.Format("撤销会员消费操作：\n" +
+                    string couponFailLog = string.Format("撤销会员消费操作：\n" +
                                        "操作人员【{0}】：工号【{1}】\n" +
                                        "将会员卡号【{2}】的消费记录执行撤销时，优惠券扣除失败", PublicVariables.CurrentUser.v_name
                                        , PublicVariables.CurrentUser.v_no, SelectMemModelData.CardNo);
 
-                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.EmpOperate, str2);
+                    VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem(Constants.EmpOperate, couponFailLog);
 
                     return;
                 }
@@ -765,70 +765,70 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 GetMemModelListItemsTimeData(MemItemRecord.v_hy_no);
 
                 //检查卡内项目剩余次数是否足够撤销
-                foreach (GarviTro.mem_recharge_time_detail_record model2 in lstRd)
+                foreach (GarviTro.mem_recharge_time_detail_record detail in lstRd)
                 {
                     GarviTro.mem_items_time_data itd = lstItd.FirstOrDefault(e =>
-                        e.v_good_no == model2.v_good_no && e.v_card_no == model2.v_card_no && e.i_type == model2.i_type);
+                        e.v_good_no == detail.v_good_no && e.v_card_no == detail.v_card_no && e.i_type == detail.i_type);
                     // A revocation is refused only when a matching item exists and holds fewer
                     // times than were granted. An item with no match on the card is not checked
                     // here, and later gets no time update.
-                    if (itd != null && model2.i_good_time > itd.i_total_time)
+                    if (itd != null && detail.i_good_time > itd.i_total_time)
                     {
-                        string msg = string.Format("项目【{0}】剩余次数不足，不能撤销", model2.v_good_name);
+                        string msg = string.Format("项目【{0}】剩余次数不足，不能撤销", detail.v_good_name);
                         MessageBoxHelper.Show(msg, "提示");
                         return;
                     }
                 }
 
                 //撤销记录
-                GarviTro.mem_recharge_time_record item2 = new GarviTro.mem_recharge_time_record();
-                item2.i_pay_kind = MemItemRecord.i_pay_kind;
-                item2.f_pay_money = -MemItemRecord.f_pay_money;
-                item2.t_pay_time = DateTime.Now;
-                item2.i_operator_pk = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.pk;
-                item2.i_type = MemItemRecord.i_type;
-                item2.v_dd_no = CommonFunction.getUniquenessIDString();
-                item2.v_card_no = MemItemRecord.v_card_no;
-                item2.v_hy_lx_name = MemItemRecord.v_hy_lx_name;
-                item2.v_hy_lx_no = MemItemRecord.v_hy_lx_no;
-                item2.v_hy_name = MemItemRecord.v_hy_name;
-                item2.v_hy_no = MemItemRecord.v_hy_no;
-                item2.v_pay_kind_name = MemItemRecord.v_pay_kind_name;
+                GarviTro.mem_recharge_time_record reversalRecord = new GarviTro.mem_recharge_time_record();
+                reversalRecord.i_pay_kind = MemItemRecord.i_pay_kind;
+                reversalRecord.f_pay_money = -MemItemRecord.f_pay_money;
+                reversalRecord.t_pay_time = DateTime.Now;
+                reversalRecord.i_operator_pk = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.pk;
+                reversalRecord.i_type = MemItemRecord.i_type;
+                reversalRecord.v_dd_no = CommonFunction.getUniquenessIDString();
+                reversalRecord.v_card_no = MemItemRecord.v_card_no;
+                reversalRecord.v_hy_lx_name = MemItemRecord.v_hy_lx_name;
+                reversalRecord.v_hy_lx_no = MemItemRecord.v_hy_lx_no;
+                reversalRecord.v_hy_name = MemItemRecord.v_hy_name;
+                reversalRecord.v_hy_no = MemItemRecord.v_hy_no;
+                reversalRecord.v_pay_kind_name = MemItemRecord.v_pay_kind_name;
                 GarviTro.emp_shift shift = PublicVariables.CurrentShiftModel;
                 if (shift != null)
                 {
-                    item2.i_jb_pk = shift.pk;
-                    item2.v_jb_name = shift.v_jiaoban_name;
+                    reversalRecord.i_jb_pk = shift.pk;
+                    reversalRecord.v_jb_name = shift.v_jiaoban_name;
                 }
-                item2.i_delete = 0;
-                item2.i_revocation_type = 2;  //记录是撤销 (2: the reversal record, the one the cloud upload sends with v_past_dd_no)
+                reversalRecord.i_delete = 0;
+                reversalRecord.i_revocation_type = 2;  //记录是撤销 (2: the reversal record, the one the cloud upload sends with v_past_dd_no)
 
                 int total = 0;
-                List<GarviTro.mem_recharge_time_detail_record> lstRd2 =
+                List<GarviTro.mem_recharge_time_detail_record> reversedDetails =
                     new List<GarviTro.mem_recharge_time_detail_record>();
-                foreach (GarviTro.mem_recharge_time_detail_record model2 in lstRd)
+                foreach (GarviTro.mem_recharge_time_detail_record detail in lstRd)
                 {
-                    GarviTro.mem_recharge_time_detail_record model3 =
+                    GarviTro.mem_recharge_time_detail_record reversedDetail =
                         new GarviTro.mem_recharge_time_detail_record();
 
-                    model3.v_good_no = model2.v_good_no;
-                    model3.i_good_pk = model2.i_good_pk;
+                    reversedDetail.v_good_no = detail.v_good_no;
+                    reversedDetail.i_good_pk = detail.i_good_pk;
                     //撤销后的i_good_time为相反的值
-                    model3.i_good_time = -model2.i_good_time;
-                    model3.i_operator_pk = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.pk;
-                    model3.t_create_time = DateTime.Now;
-                    model3.v_card_no = model2.v_card_no;
-                    model3.v_good_name = model2.v_good_name;
-                    model3.v_good_no = model2.v_good_no;
-                    model3.v_good_type_name = model2.v_good_type_name;
-                    model3.v_hy_no = model2.v_hy_no;
-                    model3.v_mark = model2.v_mark;
-                    model3.v_mem_name = model2.v_mem_name;
-                    model3.v_operator_name = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name;
-                    model3.i_type = model2.i_type;
-                    model3.i_delete = model2.i_delete;
-                    lstRd2.Add(model3);
-                    total += model3.i_good_time.Value;
+                    reversedDetail.i_good_time = -detail.i_good_time;
+                    reversedDetail.i_operator_pk = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.pk;
+                    reversedDetail.t_create_time = DateTime.Now;
+                    reversedDetail.v_card_no = detail.v_card_no;
+                    reversedDetail.v_good_name = detail.v_good_name;
+                    reversedDetail.v_good_no = detail.v_good_no;
+                    reversedDetail.v_good_type_name = detail.v_good_type_name;
+                    reversedDetail.v_hy_no = detail.v_hy_no;
+                    reversedDetail.v_mark = detail.v_mark;
+                    reversedDetail.v_mem_name = detail.v_mem_name;
+                    reversedDetail.v_operator_name = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name;
+                    reversedDetail.i_type = detail.i_type;
+                    reversedDetail.i_delete = detail.i_delete;
+                    reversedDetails.Add(reversedDetail);
+                    total += reversedDetail.i_good_time.Value;
                 }
 
                 // total is the sum of the negated detail times, so it is zero or negative; for
@@ -837,23 +837,23 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 item.i_total_time += total;
                 string dd = MemItemRecord.v_dd_no;
 
-                if (!Modules.MemberManager.MemberManager.IsUpdateMemberProfileTime(item, item2, lstRd2, total, dd))
+                if (!Modules.MemberManager.MemberManager.IsUpdateMemberProfileTime(item, reversalRecord, reversedDetails, total, dd))
                 {
                     return;
                 }
-                GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.AddRechargeTimeRecord(item2);
-                foreach (GarviTro.mem_recharge_time_detail_record model3 in lstRd2)
+                GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.AddRechargeTimeRecord(reversalRecord);
+                foreach (GarviTro.mem_recharge_time_detail_record reversedDetail in reversedDetails)
                 {
                     // Detail rows can only be linked to the reversal record after
-                    // AddRechargeTimeRecord has run, because item2.pk is read from that record.
-                    model3.i_correlate_pk = item2.pk;
-                    GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.AddRechargeTimeDetail(model3);
+                    // AddRechargeTimeRecord has run, because reversalRecord.pk is read from that record.
+                    reversedDetail.i_correlate_pk = reversalRecord.pk;
+                    GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.AddRechargeTimeDetail(reversedDetail);
 
                     GarviTro.mem_items_time_data itd = lstItd.FirstOrDefault(e =>
-                        e.v_good_no == model3.v_good_no && e.v_card_no == model3.v_card_no && e.i_type == model3.i_type);
+                        e.v_good_no == reversedDetail.v_good_no && e.v_card_no == reversedDetail.v_card_no && e.i_type == reversedDetail.i_type);
                     if (itd != null)
                     {
-                        itd.i_total_time = itd.i_total_time + model3.i_good_time;
+                        itd.i_total_time = itd.i_total_time + reversedDetail.i_good_time;
                         itd.i_operator_pk = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.pk;
                         itd.v_operator_name = VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name;
 
@@ -861,7 +861,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     }
                 }
 
-                ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdateBossMemberProfileTime(item2.pk);
+                ElmeVia.Modules.WebManager.WebServiceManager.Instance.UpdateBossMemberProfileTime(reversalRecord.pk);
                 MemItemRecord.i_revocation_type = 1;  //原记录已经被撤销 (1: the original record; 0 is not revoked)
                 GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.UpdateRechargeTimeRecord(MemItemRecord);
 
@@ -881,7 +881,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 else
                 {
                     //撤销会员卡套餐记录
-                    MemPackageRecordRevocation(MemItemRecord, item2);
+                    MemPackageRecordRevocation(MemItemRecord, reversalRecord);
                     RevMemberCommssionRecord(MemItemRecord.pk, 3,MemItemRecord.v_dd_no);
 
                     string str = string.Format("撤销会员卡舞蹈操作：\n" +
@@ -939,7 +939,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
 
             string reviType = SelectMemModelData.Revocation;
             GarviTro.mem_recharge_record item = SelectMemModelData.MemRecord;
-            GarviTro.mem_recharge_time_record item2 = SelectMemModelData.MemItemRecord;
+            GarviTro.mem_recharge_time_record timeRecord = SelectMemModelData.MemItemRecord;
 
             switch (reviType)
             {
@@ -959,13 +959,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 case "停车":
                     {
                         //会员停车重新打印
-                        PaymentRevocationRechargeTime(item2);
+                        PaymentRevocationRechargeTime(timeRecord);
                         break;
                     }
                 case "产康":
                     {
                         //产康重新打印
-                        PaymentPackage(item2);
+                        PaymentPackage(timeRecord);
                         break;
                     }
                 default:
@@ -1014,14 +1014,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
             List<GarviTro.mem_recharge_time_detail_record> lstRrd =
             GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.
             GetModelListRechargeTimeCorrelatePkDetail(MemItemRecord.pk);
-            foreach (GarviTro.mem_recharge_time_detail_record model2 in lstRrd)
+            foreach (GarviTro.mem_recharge_time_detail_record detail in lstRrd)
             {
                 item = new ElmeVia.Models.Model.RechargeTimeItemModel();
-                item.ItemName = model2.v_good_name;
-                item.ItemTime = model2.i_good_time.Value;
-                if (model2.i_now_total_time != null)
+                item.ItemName = detail.v_good_name;
+                item.ItemTime = detail.i_good_time.Value;
+                if (detail.i_now_total_time != null)
                 {
-                    item.ItemTotalTime = model2.i_now_total_time.Value;
+                    item.ItemTotalTime = detail.i_now_total_time.Value;
                 }
                 model.RechargeTimeItemModelList.Add(item);
             }
@@ -1066,28 +1066,28 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                 GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.GetModelListRechargePackageCorrelatePkDetail(MemItemRecord.pk);
             //打印会员充值套餐
             List<GarviTro.mem_recharge_time_detail_record> lstRpdr = null;
-            foreach (GarviTro.mem_recharge_package_record model3 in lstRpr)
+            foreach (GarviTro.mem_recharge_package_record packageRecord in lstRpr)
             {
                 item = new VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint.PackageItemModel();
-                item.ItemName = "套餐名称:" + model3.v_package_name;
-                item.ItemTime = model3.i_package_time.Value;
+                item.ItemName = "套餐名称:" + packageRecord.v_package_name;
+                item.ItemTime = packageRecord.i_package_time.Value;
                 
                 item.PackageDetailsItemModelList = new List<VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint.PackageDetailsItemModel>();
                 //打印会员充值套餐对应的套餐详情
                 lstRpdr =
                     GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.
-                    GetModelListRechargeTimeCorrelatePackagePkDetail(model3.i_correlate_pk.Value, model3.i_package_pk.Value);
+                    GetModelListRechargeTimeCorrelatePackagePkDetail(packageRecord.i_correlate_pk.Value, packageRecord.i_package_pk.Value);
 
-                VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint.PackageDetailsItemModel item2 = null;
-                foreach (GarviTro.mem_recharge_time_detail_record model4 in lstRpdr)
+                VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint.PackageDetailsItemModel detailItem = null;
+                foreach (GarviTro.mem_recharge_time_detail_record detail in lstRpdr)
                 {
-                    item2 = new VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint.PackageDetailsItemModel();
-                    item2.ItemDetailsName =  model4.v_good_name;
-                    item2.ItemDetailsTime = model4.i_good_time.Value;
+                    detailItem = new VallaNia.Modules.MemRechargePackagePrintManager.MemRechagePackagePrint.PackageDetailsItemModel();
+                    detailItem.ItemDetailsName =  detail.v_good_name;
+                    detailItem.ItemDetailsTime = detail.i_good_time.Value;
                     // A null current total in a package detail would throw here. The parking
                     // reprint checks for null and this one does not.
-                    item2.ItemDetailsTotalTime = model4.i_now_total_time.Value;
-                    item.PackageDetailsItemModelList.Add(item2);
+                    detailItem.ItemDetailsTotalTime = detail.i_now_total_time.Value;
+                    item.PackageDetailsItemModelList.Add(detailItem);
                 }
                 model.RechargeTimeItemModelList.Add(item);
             }
