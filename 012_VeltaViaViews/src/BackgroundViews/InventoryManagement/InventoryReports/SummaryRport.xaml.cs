@@ -1404,10 +1404,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                                     {
                                         string text3 = path.Replace(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(234130), "");
                                         text3 = text3.Replace(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(234156), "");
-                                        object property = ReflectionUtil.GetProperty(item, text3);
-                                        if (property != null)
+                                        object trimmedPathValue = ReflectionUtil.GetProperty(item, text3);
+                                        if (trimmedPathValue != null)
                                         {
-                                            text2 = property.ToString();
+                                            text2 = trimmedPathValue.ToString();
                                         }
                                         else
                                         {
@@ -1416,10 +1416,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                                     }
                                     else
                                     {
-                                        object property2 = ReflectionUtil.GetProperty(item, path);
-                                        if (property2 != null)
+                                        object pathValue = ReflectionUtil.GetProperty(item, path);
+                                        if (pathValue != null)
                                         {
-                                            text2 = property2.ToString();
+                                            text2 = pathValue.ToString();
                                         }
                                         else
                                         {
@@ -1440,7 +1440,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                                 }
                                 else
                                 {
-                                    TextBlock textBlock2 = null;
+                                    TextBlock cellTextBlock = null;
                                     if (row != null)
                                     {
                                         DataGridCellsPresenter visualChild = GetVisualChild<DataGridCellsPresenter>(row);
@@ -1462,26 +1462,26 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                                             }
                                             if (dataGridCell != null)
                                             {
-                                                textBlock2 = (dataGridCell.Content as TextBlock);
-                                                if (textBlock2 != null)
+                                                cellTextBlock = (dataGridCell.Content as TextBlock);
+                                                if (cellTextBlock != null)
                                                 {
-                                                    text2 = textBlock2.Text;
+                                                    text2 = cellTextBlock.Text;
                                                 }
                                             }
                                         }
                                     }
                                     // When no rendered cell text can be found, the raw property
                                     // value is used, without the grid's formatting.
-                                    if (textBlock2 == null)
+                                    if (cellTextBlock == null)
                                     {
                                         if (path.Contains(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(234130)) || path.Contains(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(234156)))
                                         {
                                             string text4 = path.Replace(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(234130), "");
                                             text4 = text4.Replace(rx3yOOWEHP65iZQubr8.QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(234156), "");
-                                            object property3 = ReflectionUtil.GetProperty(item, text4);
-                                            if (property3 != null)
+                                            object trimmedPathValue = ReflectionUtil.GetProperty(item, text4);
+                                            if (trimmedPathValue != null)
                                             {
-                                                text2 = property3.ToString();
+                                                text2 = trimmedPathValue.ToString();
                                             }
                                             else
                                             {
@@ -1490,10 +1490,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                                         }
                                         else
                                         {
-                                            object property4 = ReflectionUtil.GetProperty(item, path);
-                                            if (property4 != null)
+                                            object pathValue = ReflectionUtil.GetProperty(item, path);
+                                            if (pathValue != null)
                                             {
-                                                text2 = property4.ToString();
+                                                text2 = pathValue.ToString();
                                             }
                                             else
                                             {
