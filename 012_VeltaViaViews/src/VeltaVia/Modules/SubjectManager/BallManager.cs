@@ -202,14 +202,14 @@ namespace VeltaVia.Modules.SubjectManager
                     {
                         waitEmp = EmployeeManager.Instance.GetEmployeeInfoModel(serverStaffWorkModel.staff_pk);
                     }
-                    List<bill_prestore_item> list2 = new List<bill_prestore_item>();
-                    list2.Add(item);
-                    result = TransferClock(list2, orderEmp, waitEmp);
+                    List<bill_prestore_item> transferItems = new List<bill_prestore_item>();
+                    transferItems.Add(item);
+                    result = TransferClock(transferItems, orderEmp, waitEmp);
                     if (result)
                     {
                         // Runs only after a successful transfer, and uses the bill number of the
                         // single item passed in.
-                        SchedulingWorkManager.AddEmpNoBillNo(orderEmp, list2[0].v_bills_no);
+                        SchedulingWorkManager.AddEmpNoBillNo(orderEmp, transferItems[0].v_bills_no);
                     }
                 }
                 else
@@ -633,8 +633,8 @@ namespace VeltaVia.Modules.SubjectManager
             if (!string.IsNullOrEmpty(noSpecifyInput))
             {
                 noSpecifyArray = noSpecifyInput.Split(',');
-                List<string> list = noSpecifyArray.ToList();
-                // Input is a comma list of staff numbers. Blank entries are skipped, but they
+                List<string> noSpecifyLeft = noSpecifyArray.ToList();
+                // Input is a comma noSpecifyLeft of staff numbers. Blank entries are skipped, but they
                 // still use up an index.
                 for (int j = 0; j < noSpecifyArray.Length; j++)
                 {
@@ -646,10 +646,10 @@ namespace VeltaVia.Modules.SubjectManager
                     // Duplicates are found by removing one copy and checking whether another
                     // remains. The comparison uses the untrimmed entry, so "5" and " 5" are
                     // treated as different.
-                    if (list.Contains(noSpecifyArray[j]))
+                    if (noSpecifyLeft.Contains(noSpecifyArray[j]))
                     {
-                        list.Remove(noSpecifyArray[j]);
-                        if (list.Contains(noSpecifyArray[j]))
+                        noSpecifyLeft.Remove(noSpecifyArray[j]);
+                        if (noSpecifyLeft.Contains(noSpecifyArray[j]))
                         {
                             MessageBoxHelper.ShowWarning(LanauageManager.GetStringByKey("T_C_00038", "技师钟提示") + "：技师钟号码不能重复", "警告");
                             return result;
@@ -693,7 +693,7 @@ namespace VeltaVia.Modules.SubjectManager
             if (!string.IsNullOrEmpty(specifyInput))
             {
                 specifyArray = specifyInput.Split(',');
-                List<string> list2 = specifyArray.ToList();
+                List<string> specifyLeft = specifyArray.ToList();
                 for (int j = 0; j < specifyArray.Length; j++)
                 {
                     string staffNo = specifyArray[j].Trim();
@@ -701,10 +701,10 @@ namespace VeltaVia.Modules.SubjectManager
                     {
                         continue;
                     }
-                    if (list2.Contains(specifyArray[j]))
+                    if (specifyLeft.Contains(specifyArray[j]))
                     {
-                        list2.Remove(specifyArray[j]);
-                        if (list2.Contains(specifyArray[j]))
+                        specifyLeft.Remove(specifyArray[j]);
+                        if (specifyLeft.Contains(specifyArray[j]))
                         {
                             MessageBoxHelper.ShowWarning(LanauageManager.GetStringByKey("T_C_00034", "助教钟提示") + "：技师钟号码不能重复", "警告");
                             return false;
@@ -748,7 +748,7 @@ namespace VeltaVia.Modules.SubjectManager
             if (!string.IsNullOrEmpty(overtimeInput))
             {
                 overtimeArray = overtimeInput.Split(',');
-                List<string> list3 = overtimeArray.ToList();
+                List<string> overtimeLeft = overtimeArray.ToList();
                 for (int j = 0; j < overtimeArray.Length; j++)
                 {
                     string staffNo = overtimeArray[j].Trim();
@@ -756,10 +756,10 @@ namespace VeltaVia.Modules.SubjectManager
                     {
                         continue;
                     }
-                    if (list3.Contains(overtimeArray[j]))
+                    if (overtimeLeft.Contains(overtimeArray[j]))
                     {
-                        list3.Remove(overtimeArray[j]);
-                        if (list3.Contains(overtimeArray[j]))
+                        overtimeLeft.Remove(overtimeArray[j]);
+                        if (overtimeLeft.Contains(overtimeArray[j]))
                         {
                             MessageBoxHelper.ShowWarning("加班钟提示：加班钟号码不能重复", "警告");
                             return false;
@@ -796,7 +796,7 @@ namespace VeltaVia.Modules.SubjectManager
             if (!string.IsNullOrEmpty(callInput))
             {
                 callArray = callInput.Split(',');
-                List<string> list4 = callArray.ToList();
+                List<string> callLeft = callArray.ToList();
                 for (int j = 0; j < callArray.Length; j++)
                 {
                     string staffNo = callArray[j].Trim();
@@ -804,10 +804,10 @@ namespace VeltaVia.Modules.SubjectManager
                     {
                         continue;
                     }
-                    if (list4.Contains(callArray[j]))
+                    if (callLeft.Contains(callArray[j]))
                     {
-                        list4.Remove(callArray[j]);
-                        if (list4.Contains(callArray[j]))
+                        callLeft.Remove(callArray[j]);
+                        if (callLeft.Contains(callArray[j]))
                         {
                             MessageBoxHelper.ShowWarning("召钟提示：召钟号码不能重复", "警告");
                             return false;
@@ -850,7 +850,7 @@ namespace VeltaVia.Modules.SubjectManager
             if (!string.IsNullOrEmpty(selectInput))
             {
                 selectArray = selectInput.Split(',');
-                List<string> list5 = selectArray.ToList();
+                List<string> selectLeft = selectArray.ToList();
                 for (int j = 0; j < selectArray.Length; j++)
                 {
                     string staffNo = selectArray[j].Trim();
@@ -858,10 +858,10 @@ namespace VeltaVia.Modules.SubjectManager
                     {
                         continue;
                     }
-                    if (list5.Contains(selectArray[j]))
+                    if (selectLeft.Contains(selectArray[j]))
                     {
-                        list5.Remove(selectArray[j]);
-                        if (list5.Contains(selectArray[j]))
+                        selectLeft.Remove(selectArray[j]);
+                        if (selectLeft.Contains(selectArray[j]))
                         {
                             MessageBoxHelper.ShowWarning("助教提示：助教钟号码不能重复", "警告");
                             return false;
@@ -903,7 +903,7 @@ namespace VeltaVia.Modules.SubjectManager
             if (!string.IsNullOrEmpty(addBellInput))
             {
                 addBellArray = addBellInput.Split(',');
-                List<string> list6 = addBellArray.ToList();
+                List<string> addBellLeft = addBellArray.ToList();
                 for (int j = 0; j < addBellArray.Length; j++)
                 {
                     string staffNo = addBellArray[j].Trim();
@@ -911,10 +911,10 @@ namespace VeltaVia.Modules.SubjectManager
                     {
                         continue;
                     }
-                    if (list6.Contains(addBellArray[j]))
+                    if (addBellLeft.Contains(addBellArray[j]))
                     {
-                        list6.Remove(addBellArray[j]);
-                        if (list6.Contains(addBellArray[j]))
+                        addBellLeft.Remove(addBellArray[j]);
+                        if (addBellLeft.Contains(addBellArray[j]))
                         {
                             MessageBoxHelper.ShowWarning("助教提示：助教钟号码不能重复", "警告");
                             return false;
@@ -1052,7 +1052,7 @@ namespace VeltaVia.Modules.SubjectManager
                     string[] addBellArray = addBellInput.Split(',');
                     // Counts non-blank numbers across all six slots. A busy staff member can be
                     // ordered again only when they are the only number in the whole order.
-                    int num2 = 0;
+                    int staffNoCount = 0;
                     for (int j = 0; j < noSpecifyArray.Length; j++)
                     {
                         staffNo = noSpecifyArray[j].Trim();
@@ -1060,8 +1060,8 @@ namespace VeltaVia.Modules.SubjectManager
                         {
                             continue;
                         }
-                        num2++;
-                        if (num2 > 1)
+                        staffNoCount++;
+                        if (staffNoCount > 1)
                         {
                             MessageBoxHelper.ShowWarning(str, "警告");
                             return false;
@@ -1074,8 +1074,8 @@ namespace VeltaVia.Modules.SubjectManager
                         {
                             continue;
                         }
-                        num2++;
-                        if (num2 > 1)
+                        staffNoCount++;
+                        if (staffNoCount > 1)
                         {
                             MessageBoxHelper.ShowWarning(str, "警告");
                             return false;
@@ -1088,8 +1088,8 @@ namespace VeltaVia.Modules.SubjectManager
                         {
                             continue;
                         }
-                        num2++;
-                        if (num2 > 1)
+                        staffNoCount++;
+                        if (staffNoCount > 1)
                         {
                             MessageBoxHelper.ShowWarning(str, "警告");
                             return false;
@@ -1102,8 +1102,8 @@ namespace VeltaVia.Modules.SubjectManager
                         {
                             continue;
                         }
-                        num2++;
-                        if (num2 > 1)
+                        staffNoCount++;
+                        if (staffNoCount > 1)
                         {
                             MessageBoxHelper.ShowWarning(str, "警告");
                             return false;
@@ -1116,8 +1116,8 @@ namespace VeltaVia.Modules.SubjectManager
                         {
                             continue;
                         }
-                        num2++;
-                        if (num2 > 1)
+                        staffNoCount++;
+                        if (staffNoCount > 1)
                         {
                             MessageBoxHelper.ShowWarning(str, "警告");
                             return false;
@@ -1130,14 +1130,14 @@ namespace VeltaVia.Modules.SubjectManager
                         {
                             continue;
                         }
-                        num2++;
-                        if (num2 > 1)
+                        staffNoCount++;
+                        if (staffNoCount > 1)
                         {
                             MessageBoxHelper.ShowWarning(str, "警告");
                             return false;
                         }
                     }
-                    if (num2 > 1)
+                    if (staffNoCount > 1)
                     {
                         MessageBoxHelper.ShowWarning(str, "警告");
                         return false;
