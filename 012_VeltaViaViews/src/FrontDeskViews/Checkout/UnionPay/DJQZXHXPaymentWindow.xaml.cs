@@ -152,18 +152,18 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 				else
 				{
 					i_dy_coupon = this.syfsModel.i_dy_coupon;
-					bool flag3;
+					bool onlyDouyinOn;
 					if (i_dy_coupon.GetValueOrDefault() == 1)
 					{
 						i_dy_coupon = this.syfsModel.i_mt_coupon;
 						value = 0;
-						flag3 = (i_dy_coupon.GetValueOrDefault() == value & i_dy_coupon.HasValue);
+						onlyDouyinOn = (i_dy_coupon.GetValueOrDefault() == value & i_dy_coupon.HasValue);
 					}
 					else
 					{
-						flag3 = false;
+						onlyDouyinOn = false;
 					}
-					if (flag3)
+					if (onlyDouyinOn)
 					{
 						this.RadioButtonDY.IsChecked = true;
 						this.RadioButtonDY.IsEnabled = true;
@@ -173,17 +173,17 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 					else
 					{
 						i_dy_coupon = this.syfsModel.i_dy_coupon;
-						bool flag5;
+						bool bothCouponsOn;
 						if (i_dy_coupon.GetValueOrDefault() == 1)
 						{
 							i_dy_coupon = this.syfsModel.i_mt_coupon;
-							flag5 = (i_dy_coupon.GetValueOrDefault() == 1);
+							bothCouponsOn = (i_dy_coupon.GetValueOrDefault() == 1);
 						}
 						else
 						{
-							flag5 = false;
+							bothCouponsOn = false;
 						}
-						if (flag5)
+						if (bothCouponsOn)
 						{
 							this.RadioButtonDY.IsChecked = true;
 							this.RadioButtonDY.IsEnabled = true;
@@ -269,10 +269,9 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 				foreach (CheckoutManager.CheckOutPaymentWayModel current in CheckoutManager.checkOutPaymentWayList)
 				{
 					int? i_payment_type = current.baseCashierWay.i_payment_type;
-					int? num2 = i_payment_type;
 					// Only payment rows of type 6 that use this same cashier way (matching pk)
 					// count toward what has already been redeemed against djqMoney.
-					if (num2.GetValueOrDefault() == 6 && num2.HasValue && current.baseCashierWay.pk == this.syfsModel.pk)
+					if (i_payment_type.GetValueOrDefault() == 6 && i_payment_type.HasValue && current.baseCashierWay.pk == this.syfsModel.pk)
 					{
 						num += current.Money;
 					}
@@ -433,14 +432,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			string text = "";
 			// A prepare type of 1 selects single-item verification. The reply must carry
 			// skuThirdId, which maps the coupon to a local goods item, service item or package.
-			string text2 = WebServiceManager.Instance.GetCouponVerificationPrepare(type_, this.tzxTextBoxAmount.Text, this.syfsModel.v_no, this.ddNo, 1, ref text);
-			if (string.IsNullOrEmpty(text2))
+			string reply = WebServiceManager.Instance.GetCouponVerificationPrepare(type_, this.tzxTextBoxAmount.Text, this.syfsModel.v_no, this.ddNo, 1, ref text);
+			if (string.IsNullOrEmpty(reply))
 			{
 				this.ShowResultMessage(false, text);
 				this.SetBusy(false);
 				return;
 			}
-			couponVerificationPrepare = JsonHelper.FromJson<CouponVerificationPrepare>(text2);
+			couponVerificationPrepare = JsonHelper.FromJson<CouponVerificationPrepare>(reply);
 			if (couponVerificationPrepare == null)
 			{
 				this.ShowResultMessage(false, ResourceStrings.Get(161110));
@@ -462,14 +461,14 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 			text = "";
 			// relationType was set by LoadCouponRelation inside CheckCouponItem, so this call must
 			// come after that check.
-			text2 = WebServiceManager.Instance.GetCouponVerificationResult(type_, this.tzxTextBoxAmount.Text, this.syfsModel.v_no, PublicVariables.CurrentUser.v_no, PublicVariables.CurrentUser.v_name, this.ddNo, couponVerificationPrepare.tradeNo, this.relationType.ToString(), ref text);
-			if (string.IsNullOrEmpty(text2))
+			reply = WebServiceManager.Instance.GetCouponVerificationResult(type_, this.tzxTextBoxAmount.Text, this.syfsModel.v_no, PublicVariables.CurrentUser.v_no, PublicVariables.CurrentUser.v_name, this.ddNo, couponVerificationPrepare.tradeNo, this.relationType.ToString(), ref text);
+			if (string.IsNullOrEmpty(reply))
 			{
 				this.ShowResultMessage(false, text);
 				this.SetBusy(false);
 				return;
 			}
-			CouponVerificationModel couponVerificationModel = JsonHelper.FromJson<CouponVerificationModel>(text2);
+			CouponVerificationModel couponVerificationModel = JsonHelper.FromJson<CouponVerificationModel>(reply);
 			if (couponVerificationModel == null)
 			{
 				this.ShowResultMessage(false, ResourceStrings.Get(161200));
@@ -615,11 +614,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 		private bool CheckCouponItem(string skuThirdId)
 		{
 			bool result = false;
-			bool result2;
+			bool checkResult;
 			if (string.IsNullOrEmpty(skuThirdId))
 			{
 				this.ShowResultMessage(false, ResourceStrings.Get(161288));
-				result2 = result;
+				checkResult = result;
 			}
 			else
 			{
@@ -628,15 +627,15 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
 				this.m_objectModel = null;
 				if (!this.LoadCouponRelation(skuThirdId))
 				{
-					result2 = result;
+					checkResult = result;
 				}
 				else
 				{
 					result = this.FindSellProduct();
-					result2 = result;
+					checkResult = result;
 				}
 			}
-			return result2;
+			return checkResult;
 		}
 
 		private bool LoadCouponRelation(string skuThirdId)
