@@ -32,13 +32,13 @@ namespace VeltaVia.Modules.ReductionManager
                     var mem_Type = GarviTro.BLL.MemberManagement.MemberProfileManager.Instance.getLxModel(mem_Data.v_hy_lx_no);
                     if (mem_Type != null)
                     {
-                        var list2 = MarketingProgramManager.Instance.GetPlanBreakTakeEffectList(4, mem_Type.pk);
-                        if ((list2 != null) && (list2.Count > 0))
+                        var memberTypePlans = MarketingProgramManager.Instance.GetPlanBreakTakeEffectList(4, mem_Type.pk);
+                        if ((memberTypePlans != null) && (memberTypePlans.Count > 0))
                         {
                             // The member-type promotions are appended after the general ones, so
                             // they are processed later. With both kinds active, a line can receive
                             // one offset from each.
-                            planBreakTakeEffectList.AddRange(list2);
+                            planBreakTakeEffectList.AddRange(memberTypePlans);
                         }
                     }
                 }
@@ -52,13 +52,13 @@ namespace VeltaVia.Modules.ReductionManager
                     {
                         // This list only gates on there being at least one distinct name. Its
                         // contents are not used further.
-                        var list4 = list.GroupBy(m => m.Name).Select(m => m.FirstOrDefault()).ToList();
-                        if ((list4 != null) && (list4.Count != 0))
+                        var firstOfEachName = list.GroupBy(m => m.Name).Select(m => m.FirstOrDefault()).ToList();
+                        if ((firstOfEachName != null) && (firstOfEachName.Count != 0))
                         {
                             // Lines are grouped by display name, and each promotion is judged per
                             // name group. Offset names carry a prefix, so they never join the
                             // group of the line they offset.
-                            var list5 = list.GroupBy(m => m.Name).Select(m => m.ToList()).ToList();
+                            var nameGroups = list.GroupBy(m => m.Name).Select(m => m.ToList()).ToList();
                             bool offsetAdded = false;
                             // Shared across promotions and groups. It is reset before each mode 1
                             // group so that each group gets at most one offset per promotion.
@@ -67,7 +67,7 @@ namespace VeltaVia.Modules.ReductionManager
                                 var planBreakDetailModelList = MarketingProgramManager.Instance.GetPlanBreakDetailModelList(plan_break.pk);
                                 if ((planBreakDetailModelList != null) && (planBreakDetailModelList.Count != 0))
                                 {
-                                    List<VallaNia.Models.Model.SellProductInfoModel> list7;
+                                    List<VallaNia.Models.Model.SellProductInfoModel> ticketLines;
                                     decimal coveredQuantity;
                                     VallaNia.Models.Model.SellProductInfoModel model2;
                                     decimal? nullable2;
@@ -78,12 +78,12 @@ namespace VeltaVia.Modules.ReductionManager
                                     // lines with IsJoinTickets 0.
                                     if (plan_break.i_break_mode == 1)
                                     {
-                                        foreach (var list6 in list5)
+                                        foreach (var nameGroup in nameGroups)
                                         {
-                                            list7 = list6.Where(m => ((m.Status == 0) && (m.PrestoreItem != null)) && (m.IsJoinTickets != 0)).ToList();
+                                            ticketLines = nameGroup.Where(m => ((m.Status == 0) && (m.PrestoreItem != null)) && (m.IsJoinTickets != 0)).ToList();
                                             // Only lines with ccsumstatic 2 count towards the
                                             // quantity to offset.
-                                            decimal groupQuantity = list7.Where(it => it.ccsumstatic == 2).Sum(it => it.Quantity);
+                                            decimal groupQuantity = ticketLines.Where(it => it.ccsumstatic == 2).Sum(it => it.Quantity);
                                             coveredQuantity = 1M;
                                             nullable2 = plan_break.f_max_jm_amount;
                                             num = 0M;
@@ -104,16 +104,16 @@ namespace VeltaVia.Modules.ReductionManager
                                                 nullable2 = plan_break.f_max_jm_amount;
                                                 coveredQuantity = nullable2.Value;
                                             }
-                                            if ((list7 != null) && (list7.Count != 0))
+                                            if ((ticketLines != null) && (ticketLines.Count != 0))
                                             {
                                                 // The offset copies the first counted line and
                                                 // prices it at that line's unit price, even when the
                                                 // counted quantity spans several lines.
-                                                model2 = list7.FirstOrDefault(it => it.ccsumstatic == 2);
+                                                model2 = ticketLines.FirstOrDefault(it => it.ccsumstatic == 2);
                                                 if ((model2 != null) && (model2.PrestoreItem != null))
                                                 {
                                                     offsetAdded = false;
-                                                    foreach (var model in list6.Where(m => ((m.Status == 0) && (m.PrestoreItem != null)) && (m.IsJoinTickets != 0)).ToList())
+                                                    foreach (var model in nameGroup.Where(m => ((m.Status == 0) && (m.PrestoreItem != null)) && (m.IsJoinTickets != 0)).ToList())
                                                     {
                                                         // Stops after the first matching detail so that a
                                                         // group receives only one offset for this promotion.
@@ -211,14 +211,14 @@ namespace VeltaVia.Modules.ReductionManager
                                     // one blocks the offset.
                                     if (plan_break.i_break_mode == 2)
                                     {
-                                        foreach (var list6 in list5)
+                                        foreach (var nameGroup in nameGroups)
                                         {
-                                            var list8 = list6.Where(m => ((m.Status == 0) && (m.PrestoreItem != null)) && (m.IsJoinTickets == 0)).ToList();
-                                            if ((list8 != null) && (list8.Count != 0))
+                                            var nonTicketLines = nameGroup.Where(m => ((m.Status == 0) && (m.PrestoreItem != null)) && (m.IsJoinTickets == 0)).ToList();
+                                            if ((nonTicketLines != null) && (nonTicketLines.Count != 0))
                                             {
                                                 // The quantity is counted and capped the same way as
                                                 // in mode 1.
-                                                decimal groupQuantity = list8.Where(it => it.ccsumstatic == 2).Sum(it => it.Quantity);
+                                                decimal groupQuantity = nonTicketLines.Where(it => it.ccsumstatic == 2).Sum(it => it.Quantity);
                                                 coveredQuantity = 1M;
                                                 nullable2 = plan_break.f_max_jm_amount;
                                                 num = 0M;
@@ -231,7 +231,7 @@ namespace VeltaVia.Modules.ReductionManager
                                                     nullable2 = plan_break.f_max_jm_amount;
                                                     coveredQuantity = nullable2.Value;
                                                 }
-                                                model2 = list8.FirstOrDefault(it => it.ccsumstatic == 2);
+                                                model2 = nonTicketLines.FirstOrDefault(it => it.ccsumstatic == 2);
                                                 if ((model2 != null) && (model2.PrestoreItem != null))
                                                 {
                                                     var allItemsFound = true;
@@ -246,7 +246,7 @@ namespace VeltaVia.Modules.ReductionManager
                                                             {
                                                                 break;
                                                             }
-                                                            var model4 = list6.FirstOrDefault(it => it.Pk == info.i_good_pk);
+                                                            var model4 = nameGroup.FirstOrDefault(it => it.Pk == info.i_good_pk);
                                                             if ((model4 != null) && (model4.PrestoreItem != null))
                                                             {
                                                                 continue;
@@ -319,12 +319,12 @@ namespace VeltaVia.Modules.ReductionManager
                                     // promotion's f_amount.
                                     if (plan_break.i_break_mode == 3)
                                     {
-                                        foreach (var list6 in list5)
+                                        foreach (var nameGroup in nameGroups)
                                         {
-                                            var list9 = list6.Where(m => ((m.Status == 0) && (m.PrestoreItem != null)) && (m.IsJoinTickets == 0)).ToList();
-                                            if ((list9 != null) && (list9.Count != 0))
+                                            var nonTicketLines = nameGroup.Where(m => ((m.Status == 0) && (m.PrestoreItem != null)) && (m.IsJoinTickets == 0)).ToList();
+                                            if ((nonTicketLines != null) && (nonTicketLines.Count != 0))
                                             {
-                                                decimal groupQuantity = list9.Where(it => it.ccsumstatic == 2).Sum(it => it.Quantity);
+                                                decimal groupQuantity = nonTicketLines.Where(it => it.ccsumstatic == 2).Sum(it => it.Quantity);
                                                 coveredQuantity = 1M;
                                                 nullable2 = plan_break.f_max_jm_amount;
                                                 num = 0M;
@@ -337,7 +337,7 @@ namespace VeltaVia.Modules.ReductionManager
                                                     nullable2 = plan_break.f_max_jm_amount;
                                                     coveredQuantity = nullable2.Value;
                                                 }
-                                                model2 = list9.FirstOrDefault(it => it.ccsumstatic == 2);
+                                                model2 = nonTicketLines.FirstOrDefault(it => it.ccsumstatic == 2);
                                                 if ((model2 != null) && (model2.PrestoreItem != null))
                                                 {
                                                     int matchCount = 0;
@@ -349,7 +349,7 @@ namespace VeltaVia.Modules.ReductionManager
                                                             // A line that matches several details is counted
                                                             // once for each, and the prestore item is not
                                                             // required here, unlike in mode 2.
-                                                            var model4 = list6.FirstOrDefault(it => it.Pk == info.i_good_pk);
+                                                            var model4 = nameGroup.FirstOrDefault(it => it.Pk == info.i_good_pk);
                                                             if (model4 != null)
                                                             {
                                                                 matchCount++;
