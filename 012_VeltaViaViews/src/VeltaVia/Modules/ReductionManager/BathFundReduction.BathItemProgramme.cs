@@ -40,10 +40,10 @@ namespace VeltaVia.Modules.ReductionManager
 					mem_type lxModel = MemberProfileManager.Instance.getLxModel(memberData.v_hy_lx_no);
 					if (lxModel != null)
 					{
-						List<sale_plan_breaks> list2 = MarketingProgramManager.Instance.GetPlanBreakTakeEffectList(1, lxModel.pk);
-						if (list2 != null && list2.Count > 0)
+						List<sale_plan_breaks> memberTypePlans = MarketingProgramManager.Instance.GetPlanBreakTakeEffectList(1, lxModel.pk);
+						if (memberTypePlans != null && memberTypePlans.Count > 0)
 						{
-							list.AddRange(list2);
+							list.AddRange(memberTypePlans);
 						}
 					}
 				}
@@ -53,19 +53,19 @@ namespace VeltaVia.Modules.ReductionManager
 				}
 				// Only bill items with trans type 1 and play class 3 are bath items that can earn
 				// a reduction.
-				List<SellProductInfoModel> list3 = sellItemList.Where((SellProductInfoModel c) => c.PrestoreItem != null && c.PrestoreItem.i_trans_type == 1 && c.i_play_class == 3).ToList<SellProductInfoModel>();
-				if (list3 == null || list3.Count == 0)
+				List<SellProductInfoModel> bathItemLines = sellItemList.Where((SellProductInfoModel c) => c.PrestoreItem != null && c.PrestoreItem.i_trans_type == 1 && c.i_play_class == 3).ToList<SellProductInfoModel>();
+				if (bathItemLines == null || bathItemLines.Count == 0)
 				{
 					return;
 				}
-				List<SellProductInfoModel> firstOfEachItem = list3.GroupBy((SellProductInfoModel item) => item.PrestoreItem.v_item_no).Select((IGrouping<string, SellProductInfoModel> g) => g.First()).ToList<SellProductInfoModel>();
+				List<SellProductInfoModel> firstOfEachItem = bathItemLines.GroupBy((SellProductInfoModel item) => item.PrestoreItem.v_item_no).Select((IGrouping<string, SellProductInfoModel> g) => g.First()).ToList<SellProductInfoModel>();
 				if (firstOfEachItem == null && firstOfEachItem.Count == 0)
 				{
 					return;
 				}
 				// Lines are grouped by item number, so repeated orders of the same item are judged
 				// and reduced as one group.
-				var list4 = (from item in list3
+				var itemGroups = (from item in bathItemLines
 				group item by item.PrestoreItem.v_item_no into g
 				select new { Key = g.Key, Items = g.ToList() }).ToList();
 				bool added = false;
@@ -79,18 +79,18 @@ namespace VeltaVia.Modules.ReductionManager
 					}
 					if (m.i_break_mode.GetValueOrDefault() == 1)
 					{
-						foreach (var group in list4)
+						foreach (var group in itemGroups)
 						{
 							// Only lines that belong to the current project count toward the
 							// quantity.
-							List<SellProductInfoModel> list5 = group.Items.Where((SellProductInfoModel p) => p.PrestoreItem.v_project_no == ProjectInfo.v_project_no).ToList<SellProductInfoModel>();
-							if (list5 == null || list5.Count == 0)
+							List<SellProductInfoModel> projectLines = group.Items.Where((SellProductInfoModel p) => p.PrestoreItem.v_project_no == ProjectInfo.v_project_no).ToList<SellProductInfoModel>();
+							if (projectLines == null || projectLines.Count == 0)
 							{
 								continue;
 							}
 							// A line whose amount is null throws here. The empty catch below then
 							// ends the whole pass without adding anything more.
-							decimal groupQuantity = list5.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
+							decimal groupQuantity = projectLines.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
 							decimal coveredQuantity = 1m;
 							// A plan maximum of 0 means no cap, so all units in the group are
 							// covered. Otherwise the covered quantity is the smaller of the cap
@@ -105,7 +105,7 @@ namespace VeltaVia.Modules.ReductionManager
 								// The cap applies to quantity, not to money.
 								coveredQuantity = m.f_max_jm_amount.Value;
 							}
-							SellProductInfoModel firstProduct = list5.FirstOrDefault<SellProductInfoModel>();
+							SellProductInfoModel firstProduct = projectLines.FirstOrDefault<SellProductInfoModel>();
 							if (firstProduct == null || firstProduct.PrestoreItem == null)
 							{
 								continue;
@@ -221,14 +221,14 @@ namespace VeltaVia.Modules.ReductionManager
 					}
 					else if (m.i_break_mode.GetValueOrDefault() == 2)
 					{
-						foreach (var group2 in list4)
+						foreach (var group2 in itemGroups)
 						{
-							List<SellProductInfoModel> list6 = group2.Items.Where((SellProductInfoModel p) => p.PrestoreItem.v_project_no == ProjectInfo.v_project_no).ToList<SellProductInfoModel>();
-							if (list6 == null || list6.Count == 0)
+							List<SellProductInfoModel> projectLines = group2.Items.Where((SellProductInfoModel p) => p.PrestoreItem.v_project_no == ProjectInfo.v_project_no).ToList<SellProductInfoModel>();
+							if (projectLines == null || projectLines.Count == 0)
 							{
 								continue;
 							}
-							decimal groupQuantity = list6.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
+							decimal groupQuantity = projectLines.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
 							decimal coveredQuantity = 1m;
 							if (m.f_max_jm_amount == 0m || m.f_max_jm_amount > groupQuantity)
 							{
@@ -238,7 +238,7 @@ namespace VeltaVia.Modules.ReductionManager
 							{
 								coveredQuantity = m.f_max_jm_amount.Value;
 							}
-							SellProductInfoModel firstProduct2 = list6.FirstOrDefault<SellProductInfoModel>();
+							SellProductInfoModel firstProduct2 = projectLines.FirstOrDefault<SellProductInfoModel>();
 							if (firstProduct2 == null || firstProduct2.PrestoreItem == null)
 							{
 								continue;
@@ -324,14 +324,14 @@ namespace VeltaVia.Modules.ReductionManager
 					}
 					else if (m.i_break_mode.GetValueOrDefault() == 3)
 					{
-						foreach (var group3 in list4)
+						foreach (var group3 in itemGroups)
 						{
-							List<SellProductInfoModel> list7 = group3.Items.Where((SellProductInfoModel p) => p.PrestoreItem.v_project_no == ProjectInfo.v_project_no).ToList<SellProductInfoModel>();
-							if (list7 == null || list7.Count == 0)
+							List<SellProductInfoModel> projectLines = group3.Items.Where((SellProductInfoModel p) => p.PrestoreItem.v_project_no == ProjectInfo.v_project_no).ToList<SellProductInfoModel>();
+							if (projectLines == null || projectLines.Count == 0)
 							{
 								continue;
 							}
-							decimal groupQuantity = list7.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
+							decimal groupQuantity = projectLines.Sum((SellProductInfoModel p) => p.PrestoreItem.f_amount.Value);
 							decimal coveredQuantity = 1m;
 							if (m.f_max_jm_amount == 0m || m.f_max_jm_amount > groupQuantity)
 							{
@@ -341,7 +341,7 @@ namespace VeltaVia.Modules.ReductionManager
 							{
 								coveredQuantity = m.f_max_jm_amount.Value;
 							}
-							SellProductInfoModel firstProduct3 = list7.FirstOrDefault<SellProductInfoModel>();
+							SellProductInfoModel firstProduct3 = projectLines.FirstOrDefault<SellProductInfoModel>();
 							if (firstProduct3 == null || firstProduct3.PrestoreItem == null)
 							{
 								continue;
