@@ -223,8 +223,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 this.txbremarks.Text = billOrderDataModel.v_mark;
                 // Splits the hours into a whole part and a fractional part. For 1.5 hours the
                 // fraction 0.5 times 60 gives 30 whole minutes, shown as 1 and 30.
-                decimal num5 = num4 - ((int) num4);
-                int num6 = (int) (num5 * new decimal(0x3c));
+                int num6 = (int) ((num4 - ((int) num4)) * new decimal(0x3c));
                 this.labelUsedtime.Content = ((int) num4).ToString() + QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(0xf4be) + num6.ToString() + QOSgn1Wg85Us8jbLN6h.fLIYIYyCOPf(0xe144);
                 this.LableMarketName.Text = billOrderDataModel.v_yx_name;
                 TextBlock lableDeposit = this.LableDeposit;
