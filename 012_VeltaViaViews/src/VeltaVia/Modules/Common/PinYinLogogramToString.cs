@@ -81,36 +81,36 @@ namespace VeltaVia.Modules.Common
                     // with an empty string.
                     if (num > -10247)
                     {
-                        int num2 = Array.IndexOf<string>(PinYinLogogramToString.extraLogograms, ch.ToString());
-                        if (num2 != -1)
+                        int extraIndex = Array.IndexOf<string>(PinYinLogogramToString.extraLogograms, ch.ToString());
+                        if (extraIndex != -1)
                         {
-                            return PinYinLogogramToString.extraSpellNames[num2];
+                            return PinYinLogogramToString.extraSpellNames[extraIndex];
                         }
                     }
                     else
                     {
-                        int num2 = 11;
+                        int block = 11;
                         // Scans blocks from the highest down to the first whose start is at most
                         // num, then that block downward for the last entry at most num.
-                        while (num2 >= 0)
+                        while (block >= 0)
                         {
-                            int num3 = num2 * 33;
-                            if (num < PinYinLogogramToString.spellCodeValues[num3])
+                            int blockStart = block * 33;
+                            if (num < PinYinLogogramToString.spellCodeValues[blockStart])
                             {
-                                num2--;
+                                block--;
                             }
                             else
                             {
-                                int num4 = num3 + 32;
+                                int entry = blockStart + 32;
                                 do
                                 {
-                                    if (PinYinLogogramToString.spellCodeValues[num4] <= num)
+                                    if (PinYinLogogramToString.spellCodeValues[entry] <= num)
                                     {
-                                        return PinYinLogogramToString.spellCodeNames[num4];
+                                        return PinYinLogogramToString.spellCodeNames[entry];
                                     }
-                                    num4--;
+                                    entry--;
                                 }
-                                while (num4 >= num3);
+                                while (entry >= blockStart);
                                 break;
                             }
                         }
