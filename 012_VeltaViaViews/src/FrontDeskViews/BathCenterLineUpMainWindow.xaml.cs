@@ -893,34 +893,34 @@ namespace VeltaVia.Views.FrontDeskViews
 
 
             //删除非法的排队
-            List<base_hand_line_up> list2 = new List<base_hand_line_up>();
+            List<base_hand_line_up> orderedQueue = new List<base_hand_line_up>();
 
             // Waiting (0) and called (2) entries come first by creation time, then paused (1)
             // entries by pause time.
-            var list3 = list.Where(t => t.i_state == 0 || t.i_state == 2).ToList();//入队没有被删除的
-            var list4 = list.Where(t => t.i_state == 1).ToList();
+            var activeEntries = list.Where(t => t.i_state == 0 || t.i_state == 2).ToList();//入队没有被删除的
+            var pausedEntries = list.Where(t => t.i_state == 1).ToList();
 
-            if (list3 != null && list3.Count > 0)
+            if (activeEntries != null && activeEntries.Count > 0)
             {
-                list3 = list3.OrderBy(t => t.t_create_time.Value).ToList();
+                activeEntries = activeEntries.OrderBy(t => t.t_create_time.Value).ToList();
 
-                list2.AddRange(list3);
+                orderedQueue.AddRange(activeEntries);
             }
 
 
 
 
-            if (list4 != null && list4.Count > 0)
+            if (pausedEntries != null && pausedEntries.Count > 0)
             {
-                list4 = list4.OrderBy(t => t.t_zantin_time.Value).ToList();
-                list2.AddRange(list4);
+                pausedEntries = pausedEntries.OrderBy(t => t.t_zantin_time.Value).ToList();
+                orderedQueue.AddRange(pausedEntries);
             }
 
 
             if (showHanList != null && showHanList.Count > 0)
             {
                 int i = 0;
-                foreach (var item in list2)
+                foreach (var item in orderedQueue)
                 {
                     // Entries whose hand is not in the shown set are skipped, not deleted.
                     var tempModel = showHanList.FirstOrDefault(t => t.pk == item.i_hand_pk);
