@@ -88,7 +88,7 @@ namespace VeltaVia.Modules.SmartDoorCardLock.SDK
         public static bool MakeGuestCard(string lockNo, string leaveTime, string hotelNo, string cardNo, string cardTip, int ReLock)
         {
             bool result = false;
-            String str3 = "";
+            String cardCodeText = "";
             string mainNo;
             Int32 annexNo;
             string newCardTip;
@@ -165,16 +165,16 @@ namespace VeltaVia.Modules.SmartDoorCardLock.SDK
             {
                 // The code read back from the card is computed here but is not returned; the
                 // caller receives only true or false.
-                for (int i = 0; i < 44; i++) str3 += ((Char)cardinfo[i]).ToString();
+                for (int i = 0; i < 44; i++) cardCodeText += ((Char)cardinfo[i]).ToString();
 
                 if (port == 1)
                 {
-                    mainNo = str3.Substring(0, 10);
+                    mainNo = cardCodeText.Substring(0, 10);
                 }
 
                 if (port == 2)
                 {
-                    mainNo = str3.Substring(0, 8);
+                    mainNo = cardCodeText.Substring(0, 8);
                 }
 
                 result = true;
@@ -204,9 +204,9 @@ namespace VeltaVia.Modules.SmartDoorCardLock.SDK
 
             int hotelNoInt;
 
-            string str1 = "";
+            string recordText = "";
             string resultStrTemp = "";
-            string str3 = "";
+            string cardImageText = "";
             string CardSN = "";
             string LeaveDateTime = "";
             string CardType = "";
@@ -230,7 +230,7 @@ namespace VeltaVia.Modules.SmartDoorCardLock.SDK
 
             getGr = GetGuestCardinfovy(tPort, hotelNoInt, temp, cardinfo);
             // Only the first 44 bytes of the formatted card image are turned into text.
-            for (int i = 0; i < 44; i++) str3 += ((Char)temp[i]).ToString();
+            for (int i = 0; i < 44; i++) cardImageText += ((Char)temp[i]).ToString();
             // The returned record is read up to the first '/' or 54 bytes, whichever comes first.
             for (int i = 0; i < 54; i++)
             {
@@ -238,9 +238,9 @@ namespace VeltaVia.Modules.SmartDoorCardLock.SDK
                 {
                     break;
                 }
-                str1 += ((Char)cardinfo[i]).ToString();
+                recordText += ((Char)cardinfo[i]).ToString();
             }
-            resultStrTemp = str1.Trim().Substring(0, str1.Trim().Length);
+            resultStrTemp = recordText.Trim().Substring(0, recordText.Trim().Length);
             if (getGr == 0)
             {
                 // Field layout: 0-5 serial, 6-17 a timestamp, 18-29 checkout as yyyyMMddHHmm, 30
