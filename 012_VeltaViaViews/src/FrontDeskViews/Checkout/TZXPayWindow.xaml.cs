@@ -255,13 +255,13 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
                     // The order text carries the amount in yuan (m_payMoney). The AHNJ text below
                     // carries it in cents instead.
-                    string text3 = string.Format("订单号:{0}，支付金额{1}", tzxTraceCode, m_payMoney);
-                    string text4 = string.Format("操作员:{0}", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name);
+                    string klOrderInfo = string.Format("订单号:{0}，支付金额{1}", tzxTraceCode, m_payMoney);
+                    string klOperatorInfo = string.Format("操作员:{0}", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name);
 
                     this.currentBillsNo = tzxTraceCode;
 
                     BelleRa.OnlinePaymentManager.BarCodePay("", m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_KL, text3, text4, "", "");
+                        ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_KL, klOrderInfo, klOperatorInfo, "", "");
 
                     break;
                 case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_ZLB:
@@ -279,7 +279,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起 " + TzxPayManager.Instance.m_PaymentType.ToString() + "==" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney);
 
-                    string text11 = string.Format("订单号:{0}，支付金额{1}", tzxTraceCode, m_payMoney);
+                    string zlbOrderInfo = string.Format("订单号:{0}，支付金额{1}", tzxTraceCode, m_payMoney);
                     VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("checkout", string.Format("订单号:{0} ,第三方单号：{1}，支付金额{2}", tzxTraceCode, m_currentBillsNo, m_payMoney), 0);
 
                     string deviceNo = m_strTerminalId; // 终端号
@@ -290,7 +290,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     // For this channel, the access token is passed in the operator position and
                     // the terminal id as the device number.
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, strOper, "", tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        TzxPayManager.Instance.m_PaymentType, text11, "", deviceNo, "");
+                        TzxPayManager.Instance.m_PaymentType, zlbOrderInfo, "", deviceNo, "");
 
                     break;
                 case ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin:
@@ -309,8 +309,8 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
                     // Here the amount is given in cents (iPayMoney), not in yuan as in the other
                     // order texts.
-                    string text5 = string.Format("订单号:{0}，支付金额{1}", tzxTraceCode, iPayMoney);
-                    string text6 = string.Format("操作员:{0},账号:{1}", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name,
+                    string ahnjOrderInfo = string.Format("订单号:{0}，支付金额{1}", tzxTraceCode, iPayMoney);
+                    string ahnjOperatorInfo = string.Format("操作员:{0},账号:{1}", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name,
                         VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
                     // The system trace number is fetched before the log entry so the same value is
                     // logged and sent.
@@ -318,12 +318,12 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
 
                     QuaviNex.Log.LogHelper.WriteInfoLog(typeof(TZXPayWindow), "发起安徽农金支付--->" + " m_strMerchantNo=" + this.m_strMerchantNo + " m_strTerminalId=" + m_strTerminalId
                        + " m_strAccessToken=" + MaskValue(m_strAccessToken) + " tzxBillsNo=" + tzxTraceCode + " TzxCode=" + MaskValue(payCode) + " iPayMoney=" + iPayMoney
-                       + " orderInfo=" + text5 + " operatorInfo=" + text6 + " systemTraceNo=" + systemTraceNo);
+                       + " orderInfo=" + ahnjOrderInfo + " operatorInfo=" + ahnjOperatorInfo + " systemTraceNo=" + systemTraceNo);
 
                     this.currentBillsNo = tzxTraceCode;
 
                     BelleRa.OnlinePaymentManager.BarCodePay(m_strMerchantNo, m_strTerminalId, m_strAccessToken, tzxTraceCode, payCode, iPayMoney.ToString(), SafeSendOnlinePayInfoToUI, false,
-                        ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin, text5, text6, "", systemTraceNo);
+                        ZENRARENPaymentPlatformEnum.ZENRARENPay_AnHuiNongJin, ahnjOrderInfo, ahnjOperatorInfo, "", systemTraceNo);
 
                     break;
                 case ZENRARENPaymentPlatformEnum.ZENRARENPaymentPlatform_WXYS:
