@@ -132,25 +132,25 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 return;
             }
 
-            List<base_room_Info> list2 = (from e in RoomInfoManager.Instance.GetRoomInfoModelList()
+            List<base_room_Info> activeRooms = (from e in RoomInfoManager.Instance.GetRoomInfoModelList()
                                           where e.i_disable.GetValueOrDefault() != 1 && !(e.i_temp.GetValueOrDefault() == 1)
                                           select e).ToList();
 
-            List<base_hand_info> list3 = HandManager.Instance.GetStatusHandInfoModelList(
+            List<base_hand_info> hands = HandManager.Instance.GetStatusHandInfoModelList(
                 0,
                 1);
 
-            decimal num3 = 0.0m;
-            if (list2 != null)
+            decimal outstandingAmount = 0.0m;
+            if (activeRooms != null)
             {
-                num3 += (from e in list2
+                outstandingAmount += (from e in activeRooms
                          where e.i_status.GetValueOrDefault() == 1 || e.i_status.GetValueOrDefault() == 2
                          select e).Sum((base_room_Info e) => e.f_dd_money).Value;
             }
 
-            if (list3 != null)
+            if (hands != null)
             {
-                num3 += list3.Sum((base_hand_info e) => e.f_dd_money).Value;
+                outstandingAmount += hands.Sum((base_hand_info e) => e.f_dd_money).Value;
             }
 
             Application.Current.Dispatcher.BeginInvoke(
@@ -161,7 +161,7 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                             (bill_order_data e) => e.i_people).Value.ToString("0");
                         this.labelKnotAmount.Content = models.Where((bill_order_data e) => e.i_status >= 2).Sum(
                             (bill_order_data e) => e.f_money).Value.ToString("0.00");
-                        this.labelOutstandingAmount.Content = num3.ToString("0.00");
+                        this.labelOutstandingAmount.Content = outstandingAmount.ToString("0.00");
                         this.labelConsumptionStatistics.Content =
                             (Convert.ToDecimal(this.labelKnotAmount.Content) +
                              Convert.ToDecimal(
