@@ -389,12 +389,12 @@ namespace VeltaVia.Modules.Converter
         /// <summary>
         /// Never throws. A null, empty or unmatched name returns DiscountControl.
         /// </summary>
-        private ConvertLimitType GetLimitTypeFromString(string str1)
+        private ConvertLimitType GetLimitTypeFromString(string name)
         {
             ConvertLimitType clType = ConvertLimitType.DiscountControl;
             try
             {
-                clType = (ConvertLimitType)Enum.Parse(typeof(ConvertLimitType), str1);
+                clType = (ConvertLimitType)Enum.Parse(typeof(ConvertLimitType), name);
             }
             catch
             {
@@ -585,12 +585,12 @@ namespace VeltaVia.Modules.Converter
         /// <summary>
         /// Never throws. An unrecognized name returns cardKindEnum, the first member.
         /// </summary>
-        private MemConverterType GetMemConverterTypeFromString(string str1)
+        private MemConverterType GetMemConverterTypeFromString(string name)
         {
             MemConverterType mcType = MemConverterType.cardKindEnum;
             try
             {
-                mcType = (MemConverterType)Enum.Parse(typeof(MemConverterType), str1);
+                mcType = (MemConverterType)Enum.Parse(typeof(MemConverterType), name);
             }
             catch
             {
