@@ -362,7 +362,7 @@ namespace VeltaVia.Modules.ClockRowRulesManager
 
             #region 获取钟宝器
 
-            string text2 = "";
+            string remindedStaffNos = "";
 
             List<base_bzq_info> clockTreasureModelList = GarviTro.BLL.BaseDataManagement.ClockTelegraphManager.Instance.GetClockTreasureModelList();
             // With no bound devices, or (below) no staff records, there is nothing to remind.
@@ -480,13 +480,13 @@ namespace VeltaVia.Modules.ClockRowRulesManager
                                             notify = string.Format("200,温馨提示你好{0}号客户,准备上钟", emp_Staff.v_no);
                                         }
                                         DataServerHelper.IServer.SendSound(item.v_id, notify);
-                                        text2 += emp_Staff.v_no + ";";
+                                        remindedStaffNos += emp_Staff.v_no + ";";
                                     }
                                     else if (residueTime <= 0)
                                     {
                                         string zhongWai = string.Format("200,温馨提示你好{0}号客户，已超钟，如有特殊情况，请联系工作人员", emp_Staff.v_no);
                                         DataServerHelper.IServer.SendSound(item.v_id, zhongWai);
-                                        text2 += emp_Staff.v_no + ";";
+                                        remindedStaffNos += emp_Staff.v_no + ";";
                                     }
                                 }
                                 catch (Exception ex)
@@ -555,7 +555,7 @@ namespace VeltaVia.Modules.ClockRowRulesManager
                                                 notify = string.Format("200,温馨提示你好{0}号客户,准备上钟", emp_Staff.v_no);
                                             }
                                             DataServerHelper.IServer.SendSound(item.v_id, notify);
-                                            text2 += emp_Staff.v_no + ";";
+                                            remindedStaffNos += emp_Staff.v_no + ";";
                                         }
                                         else if (residueTime <= 0)
                                         {
