@@ -408,8 +408,8 @@ namespace VeltaVia.Modules.CheckoutManager
                 }
                 prestoreItem = new bill_prestore_item();
                 recheckItem = new bill_recheckout_items();
-                int flag = 1;
-                int flag2 = -1;
+                int unitAmount = 1;
+                int negativeUnitAmount = -1;
                 // A zero quantity becomes 1, or -1 when the item status is 1, so the pending item
                 // never has a quantity of zero.
                 if (m.f_amount != 0)
@@ -418,10 +418,10 @@ namespace VeltaVia.Modules.CheckoutManager
                 }
                 else
                 {
-                    prestoreItem.f_amount = flag;
+                    prestoreItem.f_amount = unitAmount;
                     if (m.i_status == 1)
                     {
-                        prestoreItem.f_amount = flag2;
+                        prestoreItem.f_amount = negativeUnitAmount;
                     }
                 }
 
@@ -538,7 +538,7 @@ namespace VeltaVia.Modules.CheckoutManager
                 prestoreItem.i_passage_gate_item = m.i_passage_gate_item;
                 // Each item gets two records: a pending item, so it is queued again, and a
                 // re-checkout item, which keeps the original line.
-                int flag3 = BillsManager.Instance.AddPrestoreItem(prestoreItem) ? 1 : 0;
+                BillsManager.Instance.AddPrestoreItem(prestoreItem);
                 //增加到明细表中
                 fixedBillOrderItem(m, recheckItem);
                 ReCheckOutManager.Instance.AddRecheckoutItem(recheckItem);
