@@ -189,10 +189,10 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                     m_intGuestShowType = int.Parse(str.ToString());
                     cmbGuestShowType.SelectedIndex = m_intGuestShowType;
                 }
-                string str1 = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_guest_show_port_index);
-                if (str1 != null)
+                string portIndexSetting = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_guest_show_port_index);
+                if (portIndexSetting != null)
                 {
-                    m_intGuestShowComPort = int.Parse(str1.ToString());
+                    m_intGuestShowComPort = int.Parse(portIndexSetting.ToString());
                     cmbGuestShowComPort.SelectedIndex = m_intGuestShowComPort;
                 }
 
