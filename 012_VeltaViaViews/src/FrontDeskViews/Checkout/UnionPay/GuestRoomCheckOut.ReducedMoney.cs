@@ -378,15 +378,15 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout.UnionPay
                 return;
             }
 
-            // Room lines not yet overnight-reduced can be reduced; list2 holds the lines of the
+            // Room lines not yet overnight-reduced can be reduced; overnightItemLines holds the lines of the
             // service item whose pk equals the overnight setting.
             var list = SellProductInfoList.Where(r => !r.IsReductionOvertime && r.SelectAllProductInfo != null && r.SelectAllProductInfo.Productinfo is base_room_Info).ToList();//可以减免的
-            var list2 = SellProductInfoList.Where(r => r.SelectAllProductInfo != null && r.SelectAllProductInfo.Productinfo is base_server_item_info && ((base_server_item_info)r.SelectAllProductInfo.Productinfo).pk == m_startReducedOverTimeItem).ToList();//消费金额
+            var overnightItemLines = SellProductInfoList.Where(r => r.SelectAllProductInfo != null && r.SelectAllProductInfo.Productinfo is base_server_item_info && ((base_server_item_info)r.SelectAllProductInfo.Productinfo).pk == m_startReducedOverTimeItem).ToList();//消费金额
 
 
             if (list == null) return;
 
-            decimal afterDiscountPrice2Total = list2.Where(r => r.StrHandNo == "0000" && r.StrRoomNo == "0000" && r.SelectAllProductInfo != null && !(r.SelectAllProductInfo.Productinfo is base_room_Info)).Sum(r => r.AfterDiscountPrice) + CheckoutManager.roomMoney + CheckoutManager.fwfMoney + CheckoutManager.m_guestRoomMoney;//减免后消费金额
+            decimal afterDiscountPrice2Total = overnightItemLines.Where(r => r.StrHandNo == "0000" && r.StrRoomNo == "0000" && r.SelectAllProductInfo != null && !(r.SelectAllProductInfo.Productinfo is base_room_Info)).Sum(r => r.AfterDiscountPrice) + CheckoutManager.roomMoney + CheckoutManager.fwfMoney + CheckoutManager.m_guestRoomMoney;//减免后消费金额
             decimal afterDiscountPriceTotal = list.Where(r => r.StrHandNo == "0000" && r.StrRoomNo == "0000").Sum(r => r.AfterDiscountPrice) + CheckoutManager.roomMoney + CheckoutManager.fwfMoney + CheckoutManager.m_guestRoomMoney;//总不变化的消费金额
 
 
