@@ -671,8 +671,7 @@ namespace VeltaVia.Views.FrontDeskViews.EmployeeWindow.EmpUserControl
                         EmpMcbManager.xiaClockEmpServeItem(empInfo.v_prestore_item_key, empInfo.pk);
                     }
                     //写入下钟日志
-                    String str1 = "管理人员" + PublicVariables.CurrentUser.v_name + "进行了下钟操作员工" + empInfo.v_name;
-                    SystemLogger.InsertLoggerToSystem("33300", str1, 0);
+                    SystemLogger.InsertLoggerToSystem("33300", "管理人员" + PublicVariables.CurrentUser.v_name + "进行了下钟操作员工" + empInfo.v_name, 0);
                     //修正临时工作中状态到空闲
                     SchedulingWorkManager.EditWorkInfo(empInfo, StaffClockType.First, true, true, false);
                     EmpMcbManager.resetEmpInfo(ref empInfo, RCSynEmpTask.updateempstate);
