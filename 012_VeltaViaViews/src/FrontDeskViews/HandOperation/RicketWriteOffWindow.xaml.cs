@@ -107,44 +107,44 @@ namespace VeltaVia.Views.FrontDeskViews.HandOperation
                 // Case-sensitive substring match on name or phone; null fields are skipped so
                 // Contains is never called on null.
                 ticketInforList = ticketInforList.Where(t => (t.v_name != null && t.v_name.Contains(keyword)) || (t.v_telephone != null && t.v_telephone.Contains(keyword))).ToList();
-                List<TicketRecordModelClass> list = new List<TicketRecordModelClass>();
-                List<TicketRecordModelClass> list2 = new List<TicketRecordModelClass>();
+                List<TicketRecordModelClass> unusedRecords = new List<TicketRecordModelClass>();
+                List<TicketRecordModelClass> usedRecords = new List<TicketRecordModelClass>();
                 // Where holders exist but none match, this block is skipped and the grids keep the
                 // previous search's rows.
                 if (ticketInforList != null && ticketInforList.Count > 0)
                 {
                     TicketRecordModelClass item;
-                    foreach (ticket_infor_surface item2 in ticketInforList)
+                    foreach (ticket_infor_surface ticketInfo in ticketInforList)
                     {
-                        List<ticket_record_surface> ticketRecordList = TicketInfoManager.Instance.GetTicketRecordList(item2.pk);
+                        List<ticket_record_surface> ticketRecordList = TicketInfoManager.Instance.GetTicketRecordList(ticketInfo.pk);
                         if (ticketRecordList == null || !(ticketRecordList.Count > 0))
                         {
                             continue;
                         }
 
-                        foreach (ticket_record_surface item3 in ticketRecordList)
+                        foreach (ticket_record_surface ticketRecord in ticketRecordList)
                         {
                             // Status 0 counts as unused; every other status value lands in the
-                            // used list.
-                            if (item3.i_status == 0)
+                            // used unusedRecords.
+                            if (ticketRecord.i_status == 0)
                             {
                                 item = new TicketRecordModelClass();
-                                item.TicketRecordModel = item3;
+                                item.TicketRecordModel = ticketRecord;
                                 item.State = "Unused";
-                                list.Add(item);
+                                unusedRecords.Add(item);
                             }
                             else
                             {
                                 item = new TicketRecordModelClass();
-                                item.TicketRecordModel = item3;
+                                item.TicketRecordModel = ticketRecord;
                                 item.State = "Used";
-                                list2.Add(item);
+                                usedRecords.Add(item);
                             }
                         }
                     }
 
-                    NotUsedTicketRecordList = list;
-                    UsedTicketRecordList = list2;
+                    NotUsedTicketRecordList = unusedRecords;
+                    UsedTicketRecordList = usedRecords;
                 }
             }
         }
