@@ -994,10 +994,10 @@ namespace VeltaVia.Views.FrontDeskViews.HandOverWork
                     if (txt_cash != null) txt_cash.Text = v.f_cash_money.ToString("0.00");
                 }
 
-                PageContent obj1 = new PageContent();
-                ((IAddChild)obj1).AddChild(fixedPage);
+                PageContent pageContent = new PageContent();
+                ((IAddChild)pageContent).AddChild(fixedPage);
 
-                fixedDoc.Pages.Add(obj1);
+                fixedDoc.Pages.Add(pageContent);
             }
         }
 
