@@ -270,10 +270,10 @@ namespace VeltaVia.Views.FrontDeskViews.RoomControls
                 {
                     i_StaffTypeSetWidth = int.Parse(strDeviceSettingForKey);
                 }
-                string str15 = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_staff_area_size_height);
-                if (str15 != null)
+                string heightSetting = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_staff_area_size_height);
+                if (heightSetting != null)
                 {
-                    i_StaffTypeSetHeight = int.Parse(str15);
+                    i_StaffTypeSetHeight = int.Parse(heightSetting);
                 }
 
                 string StaffTypeShow = FrontOfficeParameterSetting.GetDeviceSettingForKey(FrontOfficeParameterSetting.i_staff_type_show_set);
