@@ -203,11 +203,11 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                             select r).ToList();
                         if (list != null && list.Count > 0)
                         {
-                            using (List<SellProductInfoModel>.Enumerator enumerator3 = list.GetEnumerator())
+                            using (List<SellProductInfoModel>.Enumerator productEnumerator = list.GetEnumerator())
                             {
-                                while (enumerator3.MoveNext())
+                                while (productEnumerator.MoveNext())
                                 {
-                                   var productInfoModel = enumerator3.Current;
+                                   var productInfoModel = productEnumerator.Current;
                                     current2.SellProductInfoModelList.Remove(productInfoModel);
                                     // When a removed item has Tickets equal to 1, the remaining
                                     // item with the same OrderCode is flagged IsDerate.
@@ -571,30 +571,30 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             {
                 return;
             }
-            decimal num = 0.0m;
+            decimal changeAmount = 0.0m;
             // Decimal.Parse throws on text that is not a number, and the caller receives that
             // exception.
-            decimal num2 = Decimal.Parse(cashMoney);
+            decimal enteredAmount = Decimal.Parse(cashMoney);
             // An overpayment becomes change. For example, paying 120 against a balance of 100
             // gives 20 in change.
-            if (num2 > BalanceMoney)
+            if (enteredAmount > BalanceMoney)
             {
-                num = num2 - BalanceMoney;
+                changeAmount = enteredAmount - BalanceMoney;
             }
             // Change of 100 or more is rejected, and the agreement payment is not recorded.
-            if (num >= 100.0m)
+            if (changeAmount >= 100.0m)
             {
                 MessageBoxHelper.Warning("Checkout_LessNopass", "Tip");
                 return;
             }
-            if (num > 0.0m)
+            if (changeAmount > 0.0m)
             {
                 // When change is due, only the outstanding balance counts as received, and the
                 // change is shown on the customer display.
                 this.AmountReceivedMoney += this.BalanceMoney;
                 try
                 {
-                    Modules.OutsideDevice.CustomerDisplay.SetCustomerDisplay(Modules.OutsideDevice.CustomerDispiayType.Change, num.ToString("0.00"));
+                    Modules.OutsideDevice.CustomerDisplay.SetCustomerDisplay(Modules.OutsideDevice.CustomerDispiayType.Change, changeAmount.ToString("0.00"));
                 }
                 catch
                 {
@@ -602,10 +602,10 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
             }
             else
             {
-                this.AmountReceivedMoney += num2;
+                this.AmountReceivedMoney += enteredAmount;
             }
             // The line records the full entered amount together with the change amount.
-            this.initPanelPayWay(cashierWayModel, num2, false, num, null, 1m, false, false, null);
+            this.initPanelPayWay(cashierWayModel, enteredAmount, false, changeAmount, null, 1m, false, false, null);
             // A zero balance with recorded payments settles the bill; a zero balance without them
             // returns without refreshing.
             if (this.BalanceMoney == 0.0m)
