@@ -29,34 +29,34 @@ namespace ObleTra.Modules
                 return r;
             }
 
-            List<VersionParam> list1 = JsonHelper.FromJson<List<VersionParam>>(dataString);
+            List<VersionParam> serverParams = JsonHelper.FromJson<List<VersionParam>>(dataString);
 
-            if (list1 == null || list1.Count == 0)
+            if (serverParams == null || serverParams.Count == 0)
             {
                 return r;
             }
-            var list2 = EmployeeManager.Instance.GetjccsModelList(Define.EMP_TYPE_COMMISSION_LEVEL);
-            if (list2 == null)
+            var localParams = EmployeeManager.Instance.GetjccsModelList(Define.EMP_TYPE_COMMISSION_LEVEL);
+            if (localParams == null)
             {
-                list2 = new List<GarviTro.emp_basic_parameter>();
+                localParams = new List<GarviTro.emp_basic_parameter>();
             }
 
             // Keys the server and local data share, kept only where the server version is strictly
             // higher. A null local version counts as 0, so any server version above 0 makes it
             // outdated. A key repeated in the server list is returned once per repeat.
-            var list3 = (from c1 in list1
-                         join c2 in list2 on c1.paramKey equals c2.v_key
+            var outdatedKeys = (from c1 in serverParams
+                         join c2 in localParams on c1.paramKey equals c2.v_key
                          where c1.version.ToInt(0) > (c2.i_version ?? 0)
                          select c1.paramKey).ToList();
 
             // Server keys with no local record, without duplicates. They are added after the
             // outdated keys, so r lists updates first and new keys second.
-            var list4 = (from c3 in list1
-                         select c3.paramKey).Except(from c4 in list2 select c4.v_key).ToList();
+            var newKeys = (from c3 in serverParams
+                         select c3.paramKey).Except(from c4 in localParams select c4.v_key).ToList();
 
 
-            r.AddRange(list3);
-            r.AddRange(list4);
+            r.AddRange(outdatedKeys);
+            r.AddRange(newKeys);
             return r;
         }
 
@@ -70,51 +70,51 @@ namespace ObleTra.Modules
         {
             // Loaded before the input checks because every exit path, including null or empty
             // server data, passes local records to DeleteStaffByVersion.
-            var list2 = EmployeeManager.Instance.GetEmployeeInfoListWebVersion();
+            var localStaff = EmployeeManager.Instance.GetEmployeeInfoListWebVersion();
             List<string> r = new List<string>();
 
             // With no server data, every local record loaded above goes to DeleteStaffByVersion, and all of
             // them except those with version 0 are removed.
             if (dataString == null)
             {
-                DeleteStaffByVersion(list2);
+                DeleteStaffByVersion(localStaff);
 
                 return r;
             }
 
-            List<VersionParam> list1 = JsonHelper.FromJson<List<VersionParam>>(dataString);
+            List<VersionParam> serverStaff = JsonHelper.FromJson<List<VersionParam>>(dataString);
 
             // An empty server list is handled like null input: local records are removed and no
             // keys are returned.
-            if (list1 == null || list1.Count == 0)
+            if (serverStaff == null || serverStaff.Count == 0)
             {
-                DeleteStaffByVersion(list2);
+                DeleteStaffByVersion(localStaff);
                 return r;
             }
 
-            if (list2 == null)
+            if (localStaff == null)
             {
-                list2 = new List<GarviTro.emp_staff_info>();
+                localStaff = new List<GarviTro.emp_staff_info>();
             }
 
-            var list3 = (from c1 in list1
-                         join c2 in list2 on c1.no equals c2.v_no
+            var outdatedNos = (from c1 in serverStaff
+                         join c2 in localStaff on c1.no equals c2.v_no
                          where c1.version.ToInt(0) > (c2.i_version ?? 0)
                          select c1.no).ToList();
 
-            var list4 = (from c3 in list1
-                         select c3.no).Except(from c4 in list2 select c4.v_no).ToList();
+            var newNos = (from c3 in serverStaff
+                         select c3.no).Except(from c4 in localStaff select c4.v_no).ToList();
 
             // Local keys the server no longer lists. These are the only candidates for removal.
-            var list5 = (from c5 in list2 select c5.v_no).Except(from c6 in list1 select c6.no).ToList();
-            // list2 is narrowed only after list3 and list4 are built, since both need the full
+            var droppedNos = (from c5 in localStaff select c5.v_no).Except(from c6 in serverStaff select c6.no).ToList();
+            // localStaff is narrowed only after outdatedNos and newNos are built, since both need the full
             // local list.
-            list2 = list2.Where(m => list5.Contains(m.v_no)).ToList();
-            r.AddRange(list3);
-            r.AddRange(list4);
+            localStaff = localStaff.Where(m => droppedNos.Contains(m.v_no)).ToList();
+            r.AddRange(outdatedNos);
+            r.AddRange(newNos);
 
             // Removal runs after r is filled and does not change the keys returned.
-            DeleteStaffByVersion(list2);
+            DeleteStaffByVersion(localStaff);
             return r;
         }
 
@@ -163,30 +163,30 @@ namespace ObleTra.Modules
                 return r;
             }
 
-            List<VersionParam> list1 = JsonHelper.FromJson<List<VersionParam>>(dataString);
+            List<VersionParam> serverSalaries = JsonHelper.FromJson<List<VersionParam>>(dataString);
 
-            if (list1 == null || list1.Count == 0)
+            if (serverSalaries == null || serverSalaries.Count == 0)
             {
                 return r;
             }
             // Same comparison as staff parameters, against local other pay items.
-            var list2 = EmployeeManager.Instance.GetSalaryMoneyModelList();
-            if (list2 == null)
+            var localSalaries = EmployeeManager.Instance.GetSalaryMoneyModelList();
+            if (localSalaries == null)
             {
-                list2 = new List<GarviTro.emp_salary_money>();
+                localSalaries = new List<GarviTro.emp_salary_money>();
             }
 
-            var list3 = (from c1 in list1
-                         join c2 in list2 on c1.webId equals Convert.ToString(c2.i_web_id)
+            var outdatedIds = (from c1 in serverSalaries
+                         join c2 in localSalaries on c1.webId equals Convert.ToString(c2.i_web_id)
                          where c1.version.ToInt(0) > (c2.i_version ?? 0)
                          select c1.webId).ToList();
 
-            var list4 = (from c3 in list1
-                         select c3.webId).Except(from c4 in list2 select Convert.ToString(c4.i_web_id)).ToList();
+            var newIds = (from c3 in serverSalaries
+                         select c3.webId).Except(from c4 in localSalaries select Convert.ToString(c4.i_web_id)).ToList();
 
 
-            r.AddRange(list3);
-            r.AddRange(list4);
+            r.AddRange(outdatedIds);
+            r.AddRange(newIds);
             return r;
         }
 
@@ -204,30 +204,30 @@ namespace ObleTra.Modules
                 return r;
             }
 
-            List<VersionParam> list1 = JsonHelper.FromJson<List<VersionParam>>(dataString);
+            List<VersionParam> serverCommissions = JsonHelper.FromJson<List<VersionParam>>(dataString);
 
-            if (list1 == null || list1.Count == 0)
+            if (serverCommissions == null || serverCommissions.Count == 0)
             {
                 return r;
             }
             // Compared only against local commissions in Item push mode.
-            var list2 = EmployeeManager.Instance.GetItemPushMoneyListWebVersion((int)Define.emp_goods_push_mode.Item);
-            if (list2 == null || list2.Count == 0)
+            var localCommissions = EmployeeManager.Instance.GetItemPushMoneyListWebVersion((int)Define.emp_goods_push_mode.Item);
+            if (localCommissions == null || localCommissions.Count == 0)
             {
-                list2 = new List<GarviTro.emp_goods_push_money>();
+                localCommissions = new List<GarviTro.emp_goods_push_money>();
             }
 
-            var list3 = (from c1 in list1
-                         join c2 in list2 on c1.webId equals Convert.ToString(c2.i_web_id)
+            var outdatedIds = (from c1 in serverCommissions
+                         join c2 in localCommissions on c1.webId equals Convert.ToString(c2.i_web_id)
                          where c1.version.ToInt(0) > (c2.i_version ?? 0)
                          select c1.webId).ToList();
 
-            var list4 = (from c3 in list1
-                         select c3.webId).Except(from c4 in list2 select Convert.ToString(c4.i_web_id)).ToList();
+            var newIds = (from c3 in serverCommissions
+                         select c3.webId).Except(from c4 in localCommissions select Convert.ToString(c4.i_web_id)).ToList();
 
 
-            r.AddRange(list3);
-            r.AddRange(list4);
+            r.AddRange(outdatedIds);
+            r.AddRange(newIds);
             return r;
         }
     }
