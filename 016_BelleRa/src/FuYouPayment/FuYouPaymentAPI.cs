@@ -42,7 +42,7 @@ namespace BelleRa.FuYouPayment
             string format = "{0}://{1}/FUMAPI/pos/bcdpay";
             string info = String.Format(format, ZENRAREN_HTTP_API_PROTOCOL, ZENRAREN_HTTP_API_ADDRESS);
 
-            FYBarCodePayReturnInfo info2 = null;
+            FYBarCodePayReturnInfo result = null;
             Dictionary<string, string> map = new Dictionary<string, string>();
             PayType payType = OnlinePaymentManager.getPayType(auth_no);
             // The time string is built once and reused, so every parameter in this request carries
@@ -115,25 +115,25 @@ namespace BelleRa.FuYouPayment
             }
             try
             {
-                string str5 = xmlChangeJson(str4);
-                if ((str5 != null) && (str5.Length > 0))
+                string replyJson = xmlChangeJson(str4);
+                if ((replyJson != null) && (replyJson.Length > 0))
                 {
-                    info2 = JsonHelper.FromJson<FYBarCodePayReturnInfo>(str5);
+                    result = JsonHelper.FromJson<FYBarCodePayReturnInfo>(replyJson);
                 }
                 // When the reply cannot be turned into a result, an otherwise empty result is
                 // returned with the raw reply in result_msg, so callers get a non-null object
                 // unless object creation itself throws.
-                if (info2 == null)
+                if (result == null)
                 {
-                    info2 = new FYBarCodePayReturnInfo();
-                    info2.result_msg = str4;
+                    result = new FYBarCodePayReturnInfo();
+                    result.result_msg = str4;
                 }
             }
             catch (Exception exception2)
             {
                 LogHelper.WriteErrorLog(typeof(FuYouPaymentAPI), StringResource.Get(1526) + exception2.Message, exception2);
             }
-            return info2;
+            return result;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -141,7 +141,7 @@ namespace BelleRa.FuYouPayment
         {
             string format = "{0}://{1}/FUMAPI/pos/qrcpay";
             string info = String.Format(format, ZENRAREN_HTTP_API_PROTOCOL, ZENRAREN_HTTP_API_ADDRESS);
-            FYUserScanQRCodeToPayReturnInfo info2 = null;
+            FYUserScanQRCodeToPayReturnInfo result = null;
             Dictionary<string, string> map = new Dictionary<string, string>();
             string str2 = DateTime.Now.ToString(StringResource.Get(3846));
             map.Add(StringResource.Get(19812), StringResource.Get(25702));
@@ -194,22 +194,22 @@ namespace BelleRa.FuYouPayment
             }
             try
             {
-                string str5 = xmlChangeJson(str4);
-                if ((str5 != null) && (str5.Length > 0))
+                string replyJson = xmlChangeJson(str4);
+                if ((replyJson != null) && (replyJson.Length > 0))
                 {
-                    info2 = JsonHelper.FromJson<FYUserScanQRCodeToPayReturnInfo>(str5);
+                    result = JsonHelper.FromJson<FYUserScanQRCodeToPayReturnInfo>(replyJson);
                 }
-                if (info2 == null)
+                if (result == null)
                 {
-                    info2 = new FYUserScanQRCodeToPayReturnInfo();
-                    info2.result_msg = str4;
+                    result = new FYUserScanQRCodeToPayReturnInfo();
+                    result.result_msg = str4;
                 }
             }
             catch (Exception exception2)
             {
                 LogHelper.WriteErrorLog(typeof(FuYouPaymentAPI), StringResource.Get(1526) + exception2.Message, exception2);
             }
-            return info2;
+            return result;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -217,7 +217,7 @@ namespace BelleRa.FuYouPayment
         {
             string format = "{0}://{1}/FUMAPI/pos/trade";
             string info = String.Format(format, ZENRAREN_HTTP_API_PROTOCOL, ZENRAREN_HTTP_API_ADDRESS);
-            FYPayQueryReturnInfo info2 = null;
+            FYPayQueryReturnInfo result = null;
             Dictionary<string, string> map = new Dictionary<string, string>();
             DateTime.Now.ToString(StringResource.Get(3846));
             map.Add(StringResource.Get(19812), StringResource.Get(25702));
@@ -248,22 +248,22 @@ namespace BelleRa.FuYouPayment
             }
             try
             {
-                string str3 = xmlChangeJson(str);
-                if ((str3 != null) && (str3.Length > 0))
+                string replyJson = xmlChangeJson(str);
+                if ((replyJson != null) && (replyJson.Length > 0))
                 {
-                    info2 = JsonHelper.FromJson<FYPayQueryReturnInfo>(str3);
+                    result = JsonHelper.FromJson<FYPayQueryReturnInfo>(replyJson);
                 }
-                if (info2 == null)
+                if (result == null)
                 {
-                    info2 = new FYPayQueryReturnInfo();
-                    info2.result_msg = str;
+                    result = new FYPayQueryReturnInfo();
+                    result.result_msg = str;
                 }
             }
             catch (Exception exception2)
             {
                 LogHelper.WriteErrorLog(typeof(FuYouPaymentAPI), StringResource.Get(1526) + exception2.Message, exception2);
             }
-            return info2;
+            return result;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -271,7 +271,7 @@ namespace BelleRa.FuYouPayment
         {
             string format = "{0}://{1}/FUMAPI/pos/refund";
             string info = String.Format(format, ZENRAREN_HTTP_API_PROTOCOL, ZENRAREN_HTTP_API_ADDRESS);
-            FYPayRefundReturnInfo info2 = null;
+            FYPayRefundReturnInfo result = null;
             Dictionary<string, string> map = new Dictionary<string, string>();
             DateTime.Now.ToString(StringResource.Get(3846));
             map.Add(StringResource.Get(19812), StringResource.Get(25702));
@@ -312,22 +312,22 @@ namespace BelleRa.FuYouPayment
             }
             try
             {
-                string str3 = xmlChangeJson(str);
-                if ((str3 != null) && (str3.Length > 0))
+                string replyJson = xmlChangeJson(str);
+                if ((replyJson != null) && (replyJson.Length > 0))
                 {
-                    info2 = JsonHelper.FromJson<FYPayRefundReturnInfo>(str3);
+                    result = JsonHelper.FromJson<FYPayRefundReturnInfo>(replyJson);
                 }
-                if (info2 == null)
+                if (result == null)
                 {
-                    info2 = new FYPayRefundReturnInfo();
-                    info2.result_msg = str;
+                    result = new FYPayRefundReturnInfo();
+                    result.result_msg = str;
                 }
             }
             catch (Exception exception2)
             {
                 LogHelper.WriteErrorLog(typeof(FuYouPaymentAPI), StringResource.Get(1526) + exception2.Message, exception2);
             }
-            return info2;
+            return result;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -335,7 +335,7 @@ namespace BelleRa.FuYouPayment
         {
             string format = "{0}://{1}/FUMAPI/pos/void";
             string info = String.Format(format, ZENRAREN_HTTP_API_PROTOCOL, ZENRAREN_HTTP_API_ADDRESS);
-            FYPayCancelReturnInfo info2 = null;
+            FYPayCancelReturnInfo result = null;
             Dictionary<string, string> map = new Dictionary<string, string>();
             DateTime.Now.ToString(StringResource.Get(3846));
             map.Add(StringResource.Get(19812), StringResource.Get(25702));
@@ -370,22 +370,22 @@ namespace BelleRa.FuYouPayment
             }
             try
             {
-                string str3 = xmlChangeJson(str);
-                if ((str3 != null) && (str3.Length > 0))
+                string replyJson = xmlChangeJson(str);
+                if ((replyJson != null) && (replyJson.Length > 0))
                 {
-                    info2 = JsonHelper.FromJson<FYPayCancelReturnInfo>(str3);
+                    result = JsonHelper.FromJson<FYPayCancelReturnInfo>(replyJson);
                 }
-                if (info2 == null)
+                if (result == null)
                 {
-                    info2 = new FYPayCancelReturnInfo();
-                    info2.result_msg = str;
+                    result = new FYPayCancelReturnInfo();
+                    result.result_msg = str;
                 }
             }
             catch (Exception exception2)
             {
                 LogHelper.WriteErrorLog(typeof(FuYouPaymentAPI), StringResource.Get(1526) + exception2.Message, exception2);
             }
-            return info2;
+            return result;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -393,7 +393,7 @@ namespace BelleRa.FuYouPayment
         {
             string format = "{0}://{1}/FUMAPI/pos/refund/query";
             string info = String.Format(format, ZENRAREN_HTTP_API_PROTOCOL, ZENRAREN_HTTP_API_ADDRESS);
-            FYPayRefundQueryReturnInfo info2 = null;
+            FYPayRefundQueryReturnInfo result = null;
             Dictionary<string, string> map = new Dictionary<string, string>();
             DateTime.Now.ToString(StringResource.Get(3846));
             map.Add(StringResource.Get(19812), StringResource.Get(25702));
@@ -425,22 +425,22 @@ namespace BelleRa.FuYouPayment
             }
             try
             {
-                string str3 = xmlChangeJson(str);
-                if ((str3 != null) && (str3.Length > 0))
+                string replyJson = xmlChangeJson(str);
+                if ((replyJson != null) && (replyJson.Length > 0))
                 {
-                    info2 = JsonHelper.FromJson<FYPayRefundQueryReturnInfo>(str3);
+                    result = JsonHelper.FromJson<FYPayRefundQueryReturnInfo>(replyJson);
                 }
-                if (info2 == null)
+                if (result == null)
                 {
-                    info2 = new FYPayRefundQueryReturnInfo();
-                    info2.result_msg = str;
+                    result = new FYPayRefundQueryReturnInfo();
+                    result.result_msg = str;
                 }
             }
             catch (Exception exception2)
             {
                 LogHelper.WriteErrorLog(typeof(FuYouPaymentAPI), StringResource.Get(1526) + exception2.Message, exception2);
             }
-            return info2;
+            return result;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -465,13 +465,13 @@ namespace BelleRa.FuYouPayment
             }
             foreach (string str in map.Keys)
             {
-                string str2 = map[str];
+                string value = map[str];
                 // Keys shorter than eight characters cannot carry the excluded prefix, and the
                 // length check prevents Substring from throwing on them. The comparison ignores
                 // case, so a differently cased sign key is also excluded.
                 if (!str.Equals(StringResource.Get(7898), StringComparison.CurrentCultureIgnoreCase) && ((str.Length < 8) || !str.Substring(0, 8).Equals(StringResource.Get(71952), StringComparison.CurrentCultureIgnoreCase)))
                 {
-                    dictionary.Add(str, str2);
+                    dictionary.Add(str, value);
                 }
             }
             return dictionary;
@@ -585,9 +585,9 @@ namespace BelleRa.FuYouPayment
                 // Each parameter key becomes an element name, so keys must be valid XML names or
                 // CreateElement throws; values are set as InnerText, so the XML writer escapes
                 // them.
-                XmlElement element2 = document.CreateElement(pair.Key);
-                element2.InnerText = pair.Value;
-                newChild.AppendChild(element2);
+                XmlElement paramElement = document.CreateElement(pair.Key);
+                paramElement.InnerText = pair.Value;
+                newChild.AppendChild(paramElement);
             }
             // The prefix is placed in front of the serialized XML before URL encoding, so the
             // prefix is encoded together with the document.
