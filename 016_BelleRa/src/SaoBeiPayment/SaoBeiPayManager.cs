@@ -34,19 +34,19 @@ namespace BelleRa.SaoBeiPayment
                 resultData = SaoBeiPaymentAPI.SaoBeiBarCodePay(info.m_merchant_no, info.m_terminal_id, info.m_access_token, info.m_terminal_trace, info.m_auth_no, info.m_total_fee, info.m_terminalIP);
                 if ((resultData != null) && (resultData.Count > 0) && resultData.ContainsKey("return_code"))
                 {
-                    string str2 = resultData["return_code"];
+                    string returnCode = resultData["return_code"];
                     // Read without a key check once "return_code" is present; a reply without
                     // "return_msg" throws before any callback is made.
                     strReturnMsg = resultData["return_msg"];
-                    if ((str2 == "000000") && resultData.ContainsKey("result_code"))
+                    if ((returnCode == "000000") && resultData.ContainsKey("result_code"))
                     {
-                        string str3 = resultData["result_code"];
-                        if (str3 == "000000")
+                        string resultCode = resultData["result_code"];
+                        if (resultCode == "000000")
                         {
                             paySuccess = 1;
                             usedPolling = 0;
                         }
-                        else if (str3 == "400002")
+                        else if (resultCode == "400002")
                         {
                             usedPolling = 1;
                             // Read without a key check, so a pending reply lacking "out_trade_no"
@@ -206,12 +206,12 @@ namespace BelleRa.SaoBeiPayment
                     // Only the presence of the response is checked here, so a reply with no
                     // "return_code" or "return_msg" key throws KeyNotFoundException on this worker
                     // thread instead of counting as a failed poll.
-                    string str = dictPayQueryResult["return_code"];
+                    string returnCode = dictPayQueryResult["return_code"];
                     return_msg = dictPayQueryResult["return_msg"];
-                    if ((str == "000000") && dictPayQueryResult.ContainsKey("result_code"))
+                    if ((returnCode == "000000") && dictPayQueryResult.ContainsKey("result_code"))
                     {
-                        string str2 = dictPayQueryResult["result_code"];
-                        if (str2 == "000000")
+                        string resultCode = dictPayQueryResult["result_code"];
+                        if (resultCode == "000000")
                         {
                             paid = true;
                             timeOut = false;
@@ -219,7 +219,7 @@ namespace BelleRa.SaoBeiPayment
                         }
                         // "999999" ends polling at once as a settled failure; any other
                         // result_code is treated as still pending and polled again.
-                        if (str2 == "999999")
+                        if (resultCode == "999999")
                         {
                             paid = false;
                             timeOut = false;
