@@ -116,7 +116,7 @@ namespace ElmeVia.Modules.ClockTelegraph
                         }
                         else if (i_status.GetValueOrDefault() == 1 && i_status.HasValue)
                         {
-                            string text2 = "";
+                            string billingTime = "";
                             // An occupied room is expected to have an open time. If t_kaitai_time
                             // is null, .Value throws, the catch returns false, and res still holds
                             // the lines added so far.
@@ -126,39 +126,39 @@ namespace ElmeVia.Modules.ClockTelegraph
                                 timeSpan = DateTime.Now - bzqRoomInfo.t_kaitai_time.Value;
                                 // The cast truncates. 59.9 minutes shows as "59分钟", and 150
                                 // minutes shows as "2小时", not 2.5.
-                                text2 = (int)timeSpan.TotalMinutes + "分钟";
+                                billingTime = (int)timeSpan.TotalMinutes + "分钟";
                             }
                             else
                             {
                                 timeSpan = DateTime.Now - bzqRoomInfo.t_kaitai_time.Value;
-                                text2 = (int)timeSpan.TotalHours + "小时";
+                                billingTime = (int)timeSpan.TotalHours + "小时";
                             }
-                            decimal num = 0m;
+                            decimal settleMoney = 0m;
                             if (bzqRoomInfo.f_dd_money.HasValue)
                             {
-                                num = bzqRoomInfo.f_dd_money.Value;
+                                settleMoney = bzqRoomInfo.f_dd_money.Value;
                             }
-                            List<bill_prestore_item> list2 = (new BillsManager()).GetoomHandPrestoreItemModelList(bzqRoomInfo.pk, false);
-                            if (list2 != null)
+                            List<bill_prestore_item> roomItems = (new BillsManager()).GetoomHandPrestoreItemModelList(bzqRoomInfo.pk, false);
+                            if (roomItems != null)
                             {
                                 // Null items are dropped so the sum below never reads a field of a
                                 // null entry.
-                                list2 = list2.Where((bill_prestore_item a) => a != null).ToList();
+                                roomItems = roomItems.Where((bill_prestore_item a) => a != null).ToList();
                             }
-                            if (list2 != null && list2.Count > 0)
+                            if (roomItems != null && roomItems.Count > 0)
                             {
                                 decimal total = 0m;
-                                list2.ForEach(delegate (bill_prestore_item m)
+                                roomItems.ForEach(delegate (bill_prestore_item m)
                                 {
                                     // Each item adds price times quantity. For example, items (10,
                                     // 3) and (5, 2) add 30 + 10 = 40 to the deposit amount.
                                     total += (m.f_price * m.f_amount).GetValueOrDefault();
                                 });
-                                num += total;
+                                settleMoney += total;
                             }
                             list.Add("房间账单信息：");
-                            list.Add("房间计费时间：" + text2);
-                            list.Add("结算价格：" + num);
+                            list.Add("房间计费时间：" + billingTime);
+                            list.Add("结算价格：" + settleMoney);
                         }
                         // Any status, including an unknown one, counts as success once the room is
                         // found.
