@@ -168,10 +168,10 @@ namespace ElmeVia.Modules.ClockTelegraph
             // Length is counted in bytes of the system default encoding, so double-byte characters
             // count as two. For "AB" and the default 20, 18 '*' are added. Input already at or
             // over the length is returned unchanged, never trimmed.
-            int num = Encoding.Default.GetByteCount(text);
-            int num2 = CmdLength - num;
+            int byteCount = Encoding.Default.GetByteCount(text);
+            int padCount = CmdLength - byteCount;
             string padding = "";
-            for (int num3 = 0; num3 < num2; num3++)
+            for (int i = 0; i < padCount; i++)
             {
                 padding += "*";
             }
