@@ -103,7 +103,7 @@ namespace ElmeVia.Modules.HandManagers
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string SecondToHourMinute(int second)
         {
-            int num2 = 0;
+            int hours = 0;
             string str = "";
             TimeSpan span = new TimeSpan(0, 0, second);
             // Under one hour, the hour part is left out entirely. For example, 1500 seconds gives
@@ -114,8 +114,8 @@ namespace ElmeVia.Modules.HandManagers
             }
             else
             {
-                num2 = (int) span.TotalHours;
-                str = num2 + UserControlLanguageFunction.ToLanguage("hour") + span.Minutes;
+                hours = (int) span.TotalHours;
+                str = hours + UserControlLanguageFunction.ToLanguage("hour") + span.Minutes;
             }
             return str;
         }
