@@ -50,22 +50,22 @@ namespace ObleTra.Modules
                 return;
             }
 
-            foreach (var obj1 in obj.giftItems)
+            foreach (var giftItem in obj.giftItems)
 
             {
                 // Items are matched on good number only. If two local rows share a good number,
                 // the first one is updated and the second one is later zeroed as unlisted.
-                var item = itemlist.Where(x => x.v_good_no.Equals(obj1.goodNo)).FirstOrDefault();
+                var item = itemlist.Where(x => x.v_good_no.Equals(giftItem.goodNo)).FirstOrDefault();
                 if (item == null)
                 {
                     item = new mem_items_time_data();
                     item.t_create_time = DateTime.Now;
-                    item.i_type = obj1.type.ConvertStringToInt();
-                    item.v_good_no = obj1.goodNo;
-                    item.v_good_name = obj1.goodName;
+                    item.i_type = giftItem.type.ConvertStringToInt();
+                    item.v_good_no = giftItem.goodNo;
+                    item.v_good_name = giftItem.goodName;
 
-                    item.i_total_time = obj1.amount.ConvertStringToInt();
-                    item.f_price = obj1.price.ConvertStringToDecimal();
+                    item.i_total_time = giftItem.amount.ConvertStringToInt();
+                    item.f_price = giftItem.price.ConvertStringToDecimal();
 
                     item.v_hy_name = member.v_name;
                     item.v_card_no = member.v_card_no;
@@ -81,7 +81,7 @@ namespace ObleTra.Modules
                         {
                             //服务器卡卡项
                             case 0:
-                                base_server_item_info serverinfo = GoodsManagement.Instance.GetServiceItemNoModel(obj1.goodNo);
+                                base_server_item_info serverinfo = GoodsManagement.Instance.GetServiceItemNoModel(giftItem.goodNo);
                                 if (serverinfo != null)
                                 {
                                     item.i_good_pk = serverinfo.pk;
@@ -89,7 +89,7 @@ namespace ObleTra.Modules
                                 break;
                             //电子卡卡项
                             case 1:
-                                var electroninfo = GoodsManagement.Instance.GetGoodsNoModel(obj1.goodNo);
+                                var electroninfo = GoodsManagement.Instance.GetGoodsNoModel(giftItem.goodNo);
                                 if (electroninfo != null)
                                 {
                                     item.i_good_pk = electroninfo.pk;
@@ -97,7 +97,7 @@ namespace ObleTra.Modules
                                 break;
                             //分类卡卡项
                             case 2:
-                                base_goods_type typeinfo = GoodsManagement.Instance.GetGoodsTypeModel(obj1.goodNo);
+                                base_goods_type typeinfo = GoodsManagement.Instance.GetGoodsTypeModel(giftItem.goodNo);
                                 if (typeinfo != null)
                                 {
                                     item.i_good_pk = typeinfo.pk;
@@ -105,7 +105,7 @@ namespace ObleTra.Modules
                                 break;
                             //套餐卡卡项
                             case 3:
-                                var sale = MarketingProgramManager.Instance.GetPackageDataModel(obj1.goodNo);
+                                var sale = MarketingProgramManager.Instance.GetPackageDataModel(giftItem.goodNo);
                                 if (sale != null)
                                 {
                                     item.i_good_pk = sale.pk;
@@ -124,7 +124,7 @@ namespace ObleTra.Modules
                         {
                             //服务器卡卡项
                             case 0:
-                                base_server_item_info serverinfo = GoodsManagement.Instance.GetServiceItemNoModel(obj1.goodNo);
+                                base_server_item_info serverinfo = GoodsManagement.Instance.GetServiceItemNoModel(giftItem.goodNo);
                                 if (serverinfo != null)
                                 {
                                     item.i_good_pk = serverinfo.pk;
@@ -132,7 +132,7 @@ namespace ObleTra.Modules
                                 break;
                             //电子卡卡项
                             case 1:
-                                var electroninfo = GoodsManagement.Instance.GetGoodsNoModel(obj1.goodNo);
+                                var electroninfo = GoodsManagement.Instance.GetGoodsNoModel(giftItem.goodNo);
                                 if (electroninfo != null)
                                 {
                                     item.i_good_pk = electroninfo.pk;
@@ -140,7 +140,7 @@ namespace ObleTra.Modules
                                 break;
                             //分类卡卡项
                             case 2:
-                                base_goods_type typeinfo = GoodsManagement.Instance.GetGoodsTypeModel(obj1.goodNo);
+                                base_goods_type typeinfo = GoodsManagement.Instance.GetGoodsTypeModel(giftItem.goodNo);
                                 if (typeinfo != null)
                                 {
                                     item.i_good_pk = typeinfo.pk;
@@ -148,7 +148,7 @@ namespace ObleTra.Modules
                                 break;
                             //套餐卡卡项
                             case 3:
-                                var sale = MarketingProgramManager.Instance.GetPackageDataModel(obj1.goodNo);
+                                var sale = MarketingProgramManager.Instance.GetPackageDataModel(giftItem.goodNo);
 
                                 if (sale != null)
                                 {
@@ -164,10 +164,10 @@ namespace ObleTra.Modules
 
                     // Only the count, good number, name, price and member name are refreshed on an
                     // existing item. Card number and creation time keep their first values.
-                    item.i_total_time = obj1.amount.ConvertStringToInt();
-                    item.v_good_no = obj1.goodNo;
-                    item.v_good_name = obj1.goodName;
-                    item.f_price = obj1.price.ConvertStringToDecimal();
+                    item.i_total_time = giftItem.amount.ConvertStringToInt();
+                    item.v_good_no = giftItem.goodNo;
+                    item.v_good_name = giftItem.goodName;
+                    item.f_price = giftItem.price.ConvertStringToDecimal();
                     item.v_hy_name = member.v_name;
 
                     // Removing the matched item leaves itemlist holding only local items the
@@ -189,16 +189,16 @@ namespace ObleTra.Modules
             }
 
             //服务器已不存在的会员卡项次数清零
-            foreach (var obj2 in itemlist)
+            foreach (var localItem in itemlist)
             {
-                if (obj2.i_total_time > 0)
+                if (localItem.i_total_time > 0)
                 {
-                    obj2.i_total_time = 0;
+                    localItem.i_total_time = 0;
 
-                    var s = (string)StringExpand.GetFormat(ParseResultTagString.ParseMemberProfileResetItem, member.v_card_no, member.v_name, obj2.v_good_name);
+                    var s = (string)StringExpand.GetFormat(ParseResultTagString.ParseMemberProfileResetItem, member.v_card_no, member.v_name, localItem.v_good_name);
                     RabbitMqLog.Debug(s);
 
-                    MemberProfileManager.Instance.UpdateItemsTimeData(obj2);
+                    MemberProfileManager.Instance.UpdateItemsTimeData(localItem);
                 }
             }
         }
