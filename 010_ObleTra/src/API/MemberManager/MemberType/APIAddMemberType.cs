@@ -25,14 +25,14 @@ namespace ObleTra.API.MemberManager.MemberType
     {
       if (jlModel == null)
         return;
-      HttpRequestParam obj1 = new HttpRequestParam();
-      obj1.jlModel = jlModel;
-      obj1.jsonParam = APIAddMemberType.BuildJsonParam(obj1);
+      HttpRequestParam requestParam = new HttpRequestParam();
+      requestParam.jlModel = jlModel;
+      requestParam.jsonParam = APIAddMemberType.BuildJsonParam(requestParam);
       // A null payload means the card type or its upload record could not be resolved. The pending
       // upload record is then deleted so it is not retried. A non-null payload is posted, and its
       // record is kept either way.
-      if (obj1.jsonParam != null)
-        APIAddMemberType.SendRequest(obj1);
+      if (requestParam.jsonParam != null)
+        APIAddMemberType.SendRequest(requestParam);
       else
         WebUploadRecordManager.Instance.DeleteWebSjscjl(jlModel.pk);
     }
@@ -40,31 +40,31 @@ namespace ObleTra.API.MemberManager.MemberType
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void SendRequest(object o)
     {
-      string str2 = ((HttpRequestParam) o).jsonParam;
-      string str1 = ObleTra.EvsaNo.WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + ObleTra.EvsaNo.WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/addMemberType";
-      LogHelper.WriteDebugLog(MethodBase.GetCurrentMethod().DeclaringType, "EvsaNo addMemberType 同步开始,addMemberType url=" + str1 + " HttpRequestParam =" + str2);
-      string jsonString1 = HttpRequestManager.HttpPostRequest((HttpRequestParam) o, str1);
-      LogHelper.WriteDebugLog(MethodBase.GetCurrentMethod().DeclaringType, "EvsaNo addMemberType 同步开始,addMemberType url=" + str1 + " 返回结果:" + jsonString1);
-      Dictionary<string, object> dictionary1 = JsonHelper.FromJson<Dictionary<string, object>>(jsonString1);
+      string jsonParam = ((HttpRequestParam) o).jsonParam;
+      string url = ObleTra.EvsaNo.WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + ObleTra.EvsaNo.WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/addMemberType";
+      LogHelper.WriteDebugLog(MethodBase.GetCurrentMethod().DeclaringType, "EvsaNo addMemberType 同步开始,addMemberType url=" + url + " HttpRequestParam =" + jsonParam);
+      string replyJson = HttpRequestManager.HttpPostRequest((HttpRequestParam) o, url);
+      LogHelper.WriteDebugLog(MethodBase.GetCurrentMethod().DeclaringType, "EvsaNo addMemberType 同步开始,addMemberType url=" + url + " 返回结果:" + replyJson);
+      Dictionary<string, object> reply = JsonHelper.FromJson<Dictionary<string, object>>(replyJson);
       // An empty or unparseable reply leaves the card type unchanged. i_web_upload stays as it
       // was, so the type still counts as not uploaded.
-      if (dictionary1 == null || dictionary1.Count == 0)
+      if (reply == null || reply.Count == 0)
         return;
       // This runs before the result check, so a reply with a failing result is still passed to
       // parseResponseData.
-      WebSystemManager.Instance.parseResponseData(jsonString1, (HttpRequestParam) o);
-      string str3 = WebSystemManager.getDicValue(dictionary1, "result");
+      WebSystemManager.Instance.parseResponseData(replyJson, (HttpRequestParam) o);
+      string result = WebSystemManager.getDicValue(reply, "result");
       // Only the string "1" counts as success. Any other value, including a missing result, is
       // only logged.
-      if (str3 == "1")
+      if (result == "1")
       {
         // On success the "user" field holds a JSON string with the card type number and the
         // version assigned by the cloud.
-        APIAddMemberType.UpdateMemberTypeVersion(WebSystemManager.getDicValue(dictionary1, "user"));
+        APIAddMemberType.UpdateMemberTypeVersion(WebSystemManager.getDicValue(reply, "user"));
         return;
       }
-      string dicValue = WebSystemManager.getDicValue(dictionary1, "msg");
-      LogHelper.WriteDebugLog(MethodBase.GetCurrentMethod().DeclaringType, "失败 result:" + str3 + " resultMsg" + dicValue);
+      string dicValue = WebSystemManager.getDicValue(reply, "msg");
+      LogHelper.WriteDebugLog(MethodBase.GetCurrentMethod().DeclaringType, "失败 result:" + result + " resultMsg" + dicValue);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -350,7 +350,7 @@ namespace ObleTra.API.MemberManager.MemberType
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static List<Dictionary<string, object>> BuildDiscountCouponRules(object o)
     {
-      List<Dictionary<string, object>> dictionaryList1 = new List<Dictionary<string, object>>();
+      List<Dictionary<string, object>> rules = new List<Dictionary<string, object>>();
             // Coupon rules are keyed by the card type pk, while the other rule tables use its
             // number v_no.
             List<mem_type_discount_coupon> typeDiscountCouponList = MemberProfileManager.Instance.GetMemTypeDiscountCouponList(((mem_type)o).pk);
@@ -360,18 +360,18 @@ namespace ObleTra.API.MemberManager.MemberType
             // If there are no detail rows or no coupon ways at all, the whole gzzsRule list is
             // sent empty, even when the type has coupon rules of its own.
             if (typeDiscountCouponDetailList == null || typeDiscountCouponDetailList.Count == 0)
-                return dictionaryList1;
+                return rules;
             List<base_cashier_way> allCouponsModelList = CashierWayManager.Instance.GetAllCouponsModelList();
             if (allCouponsModelList == null || allCouponsModelList.Count == 0)
-                return dictionaryList1;
+                return rules;
             if (typeDiscountCouponList != null && typeDiscountCouponList.Count > 0)
             {
                 foreach (mem_type_discount_coupon discountCoupon in typeDiscountCouponList)
                 {
-                    Dictionary<string, object> dictionary1 = new Dictionary<string, object>();
-                    dictionary1.Add("v_store_no", WebSystemManager.Instance.getScode());
-                    dictionary1.Add("f_start_money", discountCoupon.f_start_money.Value.ToString("0.00"));
-                    dictionary1.Add("f_end_money", discountCoupon.f_end_money.Value.ToString("0.00"));
+                    Dictionary<string, object> rule = new Dictionary<string, object>();
+                    rule.Add("v_store_no", WebSystemManager.Instance.getScode());
+                    rule.Add("f_start_money", discountCoupon.f_start_money.Value.ToString("0.00"));
+                    rule.Add("f_end_money", discountCoupon.f_end_money.Value.ToString("0.00"));
                     // Pairs a detail row with this coupon rule only when its rule pk is set and
                     // equals the rule's pk. A detail whose i_discount_coupon_rule_pk is null never
                     // matches, even when the rule pk is 0, because HasValue is also checked.
@@ -387,11 +387,11 @@ namespace ObleTra.API.MemberManager.MemberType
                     // sent, with an empty mem_coupon_list.
                     if (list != null && list.Count != 0)
                     {
-                        List<Dictionary<string, object>> dictionaryList2 = new List<Dictionary<string, object>>();
+                        List<Dictionary<string, object>> couponEntries = new List<Dictionary<string, object>>();
                         foreach (mem_type_discount_coupon_detail discountCouponDetail in list)
                         {
-                            Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
-                            dictionary2.Add("f_amount", discountCouponDetail.f_amount.Value.ToString("0.00"));
+                            Dictionary<string, object> couponEntry = new Dictionary<string, object>();
+                            couponEntry.Add("f_amount", discountCouponDetail.f_amount.Value.ToString("0.00"));
                             // Looks up the cashier way by pk. A detail whose i_discount_coupon_pk
                             // is null, or points at no coupon way, gets no v_coupon_no and is left
                             // out of mem_coupon_list, so the uploaded count can be smaller than
@@ -406,16 +406,16 @@ namespace ObleTra.API.MemberManager.MemberType
 
                             if (baseCashierWay != null)
                             {
-                                dictionary2.Add("v_coupon_no", baseCashierWay.v_no);
-                                dictionaryList2.Add(dictionary2);
+                                couponEntry.Add("v_coupon_no", baseCashierWay.v_no);
+                                couponEntries.Add(couponEntry);
                             }
                         }
-                        dictionary1.Add("mem_coupon_list", dictionaryList2);
-                        dictionaryList1.Add(dictionary1);
+                        rule.Add("mem_coupon_list", couponEntries);
+                        rules.Add(rule);
                     }
                 }
             }
-      return dictionaryList1;
+      return rules;
     }
   }
 }
