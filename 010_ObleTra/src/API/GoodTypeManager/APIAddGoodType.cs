@@ -74,31 +74,30 @@ namespace ObleTra.API.GoodTypeManager
             Dictionary<string, object> dictionary = JsonHelper.FromJson<Dictionary<string, object>>(text);
             // A null or empty reply is treated as no answer: nothing is parsed, no version is
             // saved, and the upload record stays in place.
-            bool flag4;
+            bool noReply;
             if (dictionary != null)
             {
-                flag4 = (dictionary.Count == 0);
+                noReply = (dictionary.Count == 0);
             }
             else
             {
-                flag4 = true;
+                noReply = true;
             }
-            if (!flag4)
+            if (!noReply)
             {
                 // This runs for every non-empty reply before the error code is checked, so failed
                 // replies are passed along too.
                 WebSystemManager.Instance.parseResponseData(text, httpRequestParam);
-                string dicValue = WebSystemManager.getDicValue(dictionary, "v_errCode");
+                string errorCode = WebSystemManager.getDicValue(dictionary, "v_errCode");
                 // Only the code "00" counts as success; any other code, or a missing one, is just
                 // logged.
-                if (dicValue == "00")
+                if (errorCode == "00")
                 {
                     APIAddGoodType.atferSucc(WebSystemManager.getDicValue(dictionary, "v_data"));
                 }
                 else
                 {
-                    string dicValue2 = WebSystemManager.getDicValue(dictionary, "v_errDesc");
-                    LogHelper.WriteDebugLog(typeof(APIAddGoodType), "方法:新增商品分类 " + dicValue + "  " + dicValue2);
+                    LogHelper.WriteDebugLog(typeof(APIAddGoodType), "方法:新增商品分类 " + errorCode + "  " + WebSystemManager.getDicValue(dictionary, "v_errDesc"));
                 }
             }
         }
