@@ -81,18 +81,18 @@ namespace ObleTra.API.RoomTypeManager
                 // full-width comma; both separators must match how the values were stored.
                 // Entering this branch depends only on the name being non-empty, so the pk field
                 // must also be set here.
-                string[] list = room.v_kx_jfgz_pk.Split(',');
-                string[] list1 = room.v_kx_jfgz_name.Split('，');
-                List<string> lists = new List<string>(list);
-                List<string> lists1 = new List<string>(list1);
-                if (lists.Exists(p => p == "")) lists.RemoveAll(p => p == "");//去除空值
-                if (lists1.Exists(p => p == "")) lists1.RemoveAll(p => p == "");//去除空值
+                string[] pkParts = room.v_kx_jfgz_pk.Split(',');
+                string[] nameParts = room.v_kx_jfgz_name.Split('，');
+                List<string> rulePks = new List<string>(pkParts);
+                List<string> ruleNames = new List<string>(nameParts);
+                if (rulePks.Exists(p => p == "")) rulePks.RemoveAll(p => p == "");//去除空值
+                if (ruleNames.Exists(p => p == "")) ruleNames.RemoveAll(p => p == "");//去除空值
 
                 // The pk list goes under important_word_list and the name list under
                 // important_word_id_list. Both lists are sent as they are, so after empty entries
                 // are removed their counts can differ.
-                dicPostData.Add("important_word_list", lists);
-                dicPostData.Add("important_word_id_list", lists1);
+                dicPostData.Add("important_word_list", rulePks);
+                dicPostData.Add("important_word_id_list", ruleNames);
             }
             else
             {
