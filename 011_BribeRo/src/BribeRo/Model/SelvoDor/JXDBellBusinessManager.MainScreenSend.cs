@@ -39,43 +39,42 @@ namespace BribeRo.Model.SelvoDor
         {
             try
             {
-                string str1 = "ZQ_AP01" + devicePort + "=" + deviceNo + "-";
-                string str2 = "";
+                string prefix = "ZQ_AP01" + devicePort + "=" + deviceNo + "-";
+                string message = "";
                 // With a sound message whose sound code comes back empty, the text is sent
                 // without a sound code.
                 if (!string.IsNullOrEmpty(soundMsg))
                 {
-                    string str3 = SoundDictionaryHelper.GetSoundChar(soundMsg);
-                    if (!string.IsNullOrEmpty(str3))
+                    string soundCode = SoundDictionaryHelper.GetSoundChar(soundMsg);
+                    if (!string.IsNullOrEmpty(soundCode))
                     {
                         // Version 0 bells get the text padded to 28 before the sound code, unless
                         // it has "@" line breaks; every other case appends the sound code to the
                         // raw text.
                         if (PublicVariables.BellVsrsion == 0 && !reultMsg.Contains("@"))
                         {
-                            string str4 = this.PadMessage(reultMsg, 28);
-                            str2 = str1 + str4 + str3;
+                            message = prefix + this.PadMessage(reultMsg, 28) + soundCode;
                         }
                         else
-                            str2 = str1 + reultMsg + str3;
+                            message = prefix + reultMsg + soundCode;
                     }
                     else
-                        str2 = str1 + reultMsg;
+                        message = prefix + reultMsg;
                 }
                 else
-                    str2 = str1 + reultMsg;
+                    message = prefix + reultMsg;
                 // Newer bells take a carriage return (char 13) as the line break, so every "@"
                 // becomes one; version 0 keeps "@" as written.
                 if (PublicVariables.BellVsrsion != 0)
-                    str2 = str2.Replace("@", Convert.ToChar(13).ToString());
+                    message = message.Replace("@", Convert.ToChar(13).ToString());
                 // The length handed to the control is the byte count in the system default code
                 // page, not the character count, so it still matches when the text holds Chinese
                 // characters.
-                int num = Encoding.Default.GetByteCount(str2);
-                jxd_ax_ole_bzq.senddata(str2, num);
+                int byteCount = Encoding.Default.GetByteCount(message);
+                jxd_ax_ole_bzq.senddata(message, byteCount);
                 try
                 {
-                    Logger.Write(LogLevel.Info, "--------发送门铃消息" + str2 + "----------端口线程数：" + num.ToString());
+                    Logger.Write(LogLevel.Info, "--------发送门铃消息" + message + "----------端口线程数：" + byteCount.ToString());
                 }
                 catch
                 {
@@ -90,18 +89,18 @@ namespace BribeRo.Model.SelvoDor
                     int i = 0;
                     if (MiriRix.bellMainScreenDelegate(e, out i, out bellAllRooms) == 0)
                     {
-                        int num2 = soundMsg.Length;
-                        if (num2 < 1)
-                            num2 = 1;
+                        int soundLength = soundMsg.Length;
+                        if (soundLength < 1)
+                            soundLength = 1;
                         // Waits a second after the service-call text went straight out before
                         // queuing the room list, so the two messages reach the bell apart.
                         await Task.Delay(1000);
                         Console.WriteLine(bellAllRooms);
                         // The room list reuses the same port and device prefix as the call message
                         // but carries no sound code.
-                        str2 = str1 + bellAllRooms;
-                        num = Encoding.Default.GetByteCount(str2);
-                        this.AddBellMsgTask(str2, num);
+                        message = prefix + bellAllRooms;
+                        byteCount = Encoding.Default.GetByteCount(message);
+                        this.AddBellMsgTask(message, byteCount);
                         try
                         {
                             // Keeps the latest room list per device so it can be sent again; a key
@@ -109,13 +108,13 @@ namespace BribeRo.Model.SelvoDor
                             if (this.m_equInitialInfoMsg.ContainsKey(deviceNo))
                             {
                                 if (this.m_equInitialInfoMsg[deviceNo] != null)
-                                    this.m_equInitialInfoMsg[deviceNo].MainScreenInfo = str2;
+                                    this.m_equInitialInfoMsg[deviceNo].MainScreenInfo = message;
                             }
                             else
                             {
                                 var bellMainScreenInfo = new BellMainScreenInfoMsg();
                                 bellMainScreenInfo.DeviceNo = deviceNo;
-                                bellMainScreenInfo.MainScreenInfo = str2;
+                                bellMainScreenInfo.MainScreenInfo = message;
                                 this.m_equInitialInfoMsg.Add(deviceNo, bellMainScreenInfo);
                             }
                         }
