@@ -103,34 +103,34 @@ namespace GarviTro.BLL.InventoryManagement
                 // restricts to that warehouse.
                 if (warehouse > 0)
                 {
-                    var list1 = from println in dB_User_Read.inv_inventory_check_item
+                    var checkJoin = from println in dB_User_Read.inv_inventory_check_item
                                 join user in dB_User_Read.inv_inventory_check
                                     on println.v_check_no equals user.v_no
                                 select new { ips = println, ip = user };
-                    var list2 = (from p in list1
+                    var checkItems = (from p in checkJoin
                                 where p.ip.t_make >= dtStart && p.ip.t_make <= dtEnd && p.ip.i_warehouse == warehouse && p.ip.i_state == 1
                                 select p).Select(node => node.ips);
-                    if (list2 != null)
+                    if (checkItems != null)
                     {
                         // Distinct removes repeats that the join could produce if several orders
                         // shared one v_no.
-                        res = list2.Distinct().ToList();
+                        res = checkItems.Distinct().ToList();
                     }
                 }
                 else
                 {
-                    var list3 = from details in dB_User_Read.inv_inventory_check_item
+                    var checkJoin = from details in dB_User_Read.inv_inventory_check_item
                                 join user in dB_User_Read.inv_inventory_check
                                     on details.v_check_no equals user.v_no
                                 select new { ips = details, ip = user };
 
-                    var list4 = (from p in list3
+                    var checkItems = (from p in checkJoin
                                 where p.ip.t_make >= dtStart && p.ip.t_make <= dtEnd && p.ip.i_state == 1
                                 select p).Select(node => node.ips);
 
-                    if (list4 != null)
+                    if (checkItems != null)
                     {
-                        res = list4.Distinct().ToList();
+                        res = checkItems.Distinct().ToList();
                     }
                 }
             }
