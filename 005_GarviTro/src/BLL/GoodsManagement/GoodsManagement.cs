@@ -599,8 +599,7 @@ namespace GarviTro.BLL.GoodsManagement
             {
                 // Returns only the direct children of parent_no, not deeper levels, ordered by
                 // i_sort_num.
-                var list1 = dbentity.base_goods_type.Where(t => t.v_parent_no == parent_no && t.i_type == i_type);
-                list = list1.OrderBy(t => t.i_sort_num).ToList();
+                list = dbentity.base_goods_type.Where(t => t.v_parent_no == parent_no && t.i_type == i_type).OrderBy(t => t.i_sort_num).ToList();
             }
             return list;
         }
@@ -645,9 +644,8 @@ namespace GarviTro.BLL.GoodsManagement
             List<base_goods_type> list = null;
             using (zenraren_vip_proEntitiesConn dbentity = new zenraren_vip_proEntitiesConn())
             {
-                var list1 = dbentity.base_goods_type.OrderBy(t => t.i_sort_num);
                 // Drops root nodes of every i_type, keeping the ordering by i_sort_num.
-                list = list1.Where(t => t.v_parent_no != "0").ToList();
+                list = dbentity.base_goods_type.OrderBy(t => t.i_sort_num).Where(t => t.v_parent_no != "0").ToList();
             }
             return list;
         }
