@@ -178,16 +178,16 @@ namespace GarviTro.BLL.EmployeeManagement
 
             if (totalList != null && totalList.Count > 0)
             {
-                var list2 = totalList.GroupBy(p => p.i_emp_id).Select(t => new LadderPlayerInfo
+                var ladderPlayers = totalList.GroupBy(p => p.i_emp_id).Select(t => new LadderPlayerInfo
                 {
                     empPk = t.Key,
                     empTimeRuleList = t.ToList()
                 }).ToList();
 
                 List<emp_staff_info> employeeModelList = EmployeeManager.Instance.GetEmployeeInfoModelList();
-                if (list2 != null && list2.Count > 0)
+                if (ladderPlayers != null && ladderPlayers.Count > 0)
                 {
-                    foreach (var item in list2)
+                    foreach (var item in ladderPlayers)
                     {
                         LadderPlayerModel shiftModel = new LadderPlayerModel();
                         shiftModel.ladderPlayerNo = "";
