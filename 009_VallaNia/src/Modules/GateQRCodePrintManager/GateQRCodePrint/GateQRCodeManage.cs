@@ -74,14 +74,14 @@ namespace VallaNia.Modules.GateQRCodePrintManager.GateQRCodePrint
 						string text = "";
 						// The ref argument receives a second value from the server; only the
 						// returned string is encoded.
-						string text2 = QuaviNex.Core.DataServerHelper.IServer.MakeAccessGateQrData(vddNo, ref text);
+						string qrData = QuaviNex.Core.DataServerHelper.IServer.MakeAccessGateQrData(vddNo, ref text);
 						Label label = fixedPage.FindName("lblGateQrCodeServerTitleTxt") as Label;
 						if (label != null)
 						{
 							label.Visibility = Visibility.Visible;
 						}
 						System.Windows.Controls.Image image = fixedPage.FindName("imgKeFuQr") as System.Windows.Controls.Image;
-						if (!string.IsNullOrEmpty(text2))
+						if (!string.IsNullOrEmpty(qrData))
 						{
 							QrCodeEncodingOptions qrCodeEncodingOptions = new QrCodeEncodingOptions();
 							qrCodeEncodingOptions.DisableECI = true;
@@ -95,7 +95,7 @@ namespace VallaNia.Modules.GateQRCodePrintManager.GateQRCodePrint
 							BarcodeWriter barcodeWriter = new BarcodeWriter();
 							barcodeWriter.Format = BarcodeFormat.QR_CODE;
 							barcodeWriter.Options = qrCodeEncodingOptions;
-							Bitmap bitmap = barcodeWriter.Write(text2);
+							Bitmap bitmap = barcodeWriter.Write(qrData);
 							image.Visibility = Visibility.Visible;
 							image.Source = ImageSourceHelper.BitmapToBitmapImage(bitmap);
 						}
