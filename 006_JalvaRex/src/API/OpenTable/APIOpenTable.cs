@@ -28,8 +28,10 @@ namespace JalvaRex.API.OpenTable
             LogHelper.WriteDebugLog(typeof(APIOpenTable), "****************接口暂停使用********************");
             HttpRequestParam o = new HttpRequestParam();
             o.uploadDataType = 12;
-            o.msgId = BossManager.Instance.getMsgId(jlModel.v_msg_id);
-            o.jlModel = jlModel;
+            // Without a pending record an unsaved one stands in, with a new message id, the room
+            // type and the current time, so the message can be built; nothing is deleted for it.
+            o.jlModel = jlModel ?? new boss_data_update_records { v_dd_no = ddNo, t_create_time = DateTime.Now, v_msg_id = GarviTro.BLL.BossManagerment.BossManager.Instance.getMessageID() };
+            o.msgId = BossManager.Instance.getMsgId(o.jlModel.v_msg_id);
             o.jsonParam = LogMsgParam(ddNo, o);
             if (jlModel != null)
             {
