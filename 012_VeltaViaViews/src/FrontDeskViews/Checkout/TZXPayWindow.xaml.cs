@@ -437,10 +437,7 @@ namespace VeltaVia.Views.FrontDeskViews.Checkout
                     {
                         tzxTraceCode = model.v_shop_no + tzxTraceCode;
                     }
-                    // The access token goes in front of the shop number and timestamp, and the
-                    // total is cut to 30 characters. With a long token, most of the timestamp can
-                    // be cut off.
-                    tzxTraceCode = m_strAccessToken + tzxTraceCode;
+                    // The shop number and timestamp are cut to 30 characters.
                     if (tzxTraceCode.Length > 30)
                     {
                         tzxTraceCode = tzxTraceCode.Substring(0, 30);

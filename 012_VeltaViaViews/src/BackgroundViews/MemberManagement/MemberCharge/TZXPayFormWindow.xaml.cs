@@ -305,10 +305,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
                     {
                         strBillNo = shopInfo.v_shop_no + strBillNo;
                     }
-                    // The access token is placed in front of the order number, and the result is
-                    // cut to 30 characters. A long token can leave little or none of the
-                    // timestamp.
-                    strBillNo = m_strAccessToken + strBillNo;
+                    // The shop number and timestamp are cut to 30 characters.
                     if (strBillNo.Length > 30)
                     {
                         strBillNo = strBillNo.Substring(0, 30);
