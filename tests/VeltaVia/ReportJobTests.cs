@@ -4,6 +4,7 @@ using System.Linq;
 using ElmeVia.Modules.MarketingTimeHelper;
 using GarviTro;
 using GarviTro.BLL.BillsManagement;
+using GarviTro.BLL.MemberManagement;
 using Zenraren.Tests.Database;
 using Xunit;
 using Marketing = ElmeVia.Modules.StaticVariables.PublicVariables;
@@ -84,6 +85,19 @@ namespace Zenraren.Tests.VeltaVia
             CashierDailyModel row = Assert.Single(BillsManager.Instance.GetCashierDaily(day, day.AddHours(23), cashier));
             Assert.Equal(1m, row.OrderCount);
             Assert.Equal(new[] { 120m, 100m, 20m, 100m }, new[] { row.YSMoney, row.OrderAveragePrice, row.YHMoney, row.PaymentModel.XJMoney });
+        }
+
+        [Fact]
+        public void CashierDailyReportCountsAMemberRechargeOnceUnderTheWayItWasPaid()
+        {
+            // MemberChargeNewWindow.ChongZhi: operation 9 (充值), paid with the picked way, named by its v_payment_way.
+            DateTime day = new DateTime(2021, 7, 21);
+            int cashier = new Random().Next(100000, 900000);
+            Assert.True(MemberProfileManager.Instance.hyCzjlAdd(new mem_recharge_record { v_hy_no = TestDatabase.NewNo("CD"), t_pay_time = day.AddHours(12), i_operator_pk = cashier,
+                f_benci_money = 200m, f_pay_money = 200m, i_operation_type = 9, i_pay_kind = 13, v_pay_kind_name = "微信付款", i_delete = 0, i_revocation_type = 0 }));
+
+            PayModel pay = Assert.Single(BillsManager.Instance.GetCashierDaily(day, day.AddHours(23), cashier)).PaymentModel;
+            Assert.Equal(new[] { 0m, 200m, 0m, 0m }, new[] { pay.XJMoney, pay.WXMoney, pay.ZFBMoney, pay.YHKMoney });
         }
 
         [Fact]

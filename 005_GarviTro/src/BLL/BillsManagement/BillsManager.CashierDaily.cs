@@ -157,30 +157,25 @@ namespace GarviTro.BLL.BillsManagement
                     // 计时开柜开单即时消费时 付款方式为不可修改现金付款
                     cashierDailyModel.PaymentModel.XJMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "现金付款").Sum(s => s.f_should_income_money ?? 0) +
                                                                 getMemRechargeTimeRecord1.Where(w=> w.i_type== 0).Sum(s => s.f_pay_money ?? 0) +
-                                                             memRechargeRecords1.Where(w => w.i_operation_type == 4 ||
-                                                             w.i_operation_type == 6 ||
-                                                             w.i_operation_type == 9 ||
-                                                             w.i_operation_type == 10)
+                                                             memRechargeRecords1.Where(w => w.v_pay_kind_name == "现金付款")
                                                              .Sum(s => s.f_pay_money ?? 0);
                     // 微信
                     // 计时开柜开单即时消费时 付款方式为不可修改微信付款
                     cashierDailyModel.PaymentModel.WXMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "微信付款").Sum(s => s.f_should_income_money ?? 0) +
                                                                 getMemRechargeTimeRecord1.Where(w => w.i_type == 2).Sum(s => s.f_pay_money ?? 0) +
-                                                             memRechargeRecords1.Where(w => w.i_operation_type == 5 ||
-                                                             w.i_operation_type == 8)
+                                                             memRechargeRecords1.Where(w => w.v_pay_kind_name == "微信付款")
                                                              .Sum(s => s.f_pay_money ?? 0);
 
                     // 支付宝
                     // 计时开单开柜即时消费时 付款方式为不可修改支付宝付款
                     cashierDailyModel.PaymentModel.ZFBMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "支付宝付款").Sum(s => s.f_should_income_money ?? 0) +
                                                                 getMemRechargeTimeRecord1.Where(w=> w.i_type ==3).Sum(s=>s.f_pay_money ?? 0) +
-                                                                memRechargeRecords1.Where(w => w.i_operation_type == 6 ||
-                                                                w.i_operation_type ==10)
+                                                                memRechargeRecords1.Where(w => w.v_pay_kind_name == "支付宝付款")
                                                                 .Sum(s => s.f_pay_money ?? 0);
                     // 银联
                     cashierDailyModel.PaymentModel.YHKMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "银联付款").Sum(s => s.f_should_income_money ?? 0)+
                                                          getMemRechargeTimeRecord1.Where(w => w.i_type == 4).Sum(s => s.f_pay_money ?? 0) +
-                                                         memRechargeRecords1.Where(w => w.i_operation_type == 9)
+                                                         memRechargeRecords1.Where(w => w.v_pay_kind_name == "银联付款")
                                                          .Sum(s => s.f_pay_money ?? 0);
                     // 会员卡
                     cashierDailyModel.PaymentModel.HYKMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "会员付款").Sum(s => s.f_should_income_money ?? 0);
@@ -189,7 +184,7 @@ namespace GarviTro.BLL.BillsManagement
                     // 计时开单小程序预支付 开柜不可用小程序支付
                     cashierDailyModel.PaymentModel.XZFMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "小程序支付").Sum(s => s.f_should_income_money ?? 0) +
                                                              getMemRechargeTimeRecord1.Where(w=> w.i_type ==5).Sum(s=>s.f_pay_money ?? 0) +
-                                                             memRechargeRecords1.Where(w => w.i_operation_type == 7)
+                                                             memRechargeRecords1.Where(w => w.v_pay_kind_name == "小程序支付")
                                                              .Sum(s => s.f_pay_money ?? 0);
 
                     // 优惠劵
