@@ -88,16 +88,19 @@ namespace Zenraren.Tests.VeltaVia
         }
 
         [Fact]
-        public void CashierDailyReportCountsAMemberRechargeOnceUnderTheWayItWasPaid()
+        public void CashierDailyReportCountsMemberRechargesOnceUnderTheWayTheyWerePaid()
         {
             // MemberChargeNewWindow.ChongZhi: operation 9 (充值), paid with the picked way, named by its v_payment_way.
             DateTime day = new DateTime(2021, 7, 21);
             int cashier = new Random().Next(100000, 900000);
             Assert.True(MemberProfileManager.Instance.hyCzjlAdd(new mem_recharge_record { v_hy_no = TestDatabase.NewNo("CD"), t_pay_time = day.AddHours(12), i_operator_pk = cashier,
                 f_benci_money = 200m, f_pay_money = 200m, i_operation_type = 9, i_pay_kind = 13, v_pay_kind_name = "微信付款", i_delete = 0, i_revocation_type = 0 }));
+            // MemPackageTimeWindow: a package recharge (i_type 3) paid with the picked way.
+            Assert.True(MemberProfileManager.Instance.AddRechargeTimeRecord(new mem_recharge_time_record { t_pay_time = day.AddHours(13), i_operator_pk = cashier,
+                f_pay_money = 50m, i_type = 3, v_pay_kind_name = "微信付款", i_revocation_type = 0 }));
 
             PayModel pay = Assert.Single(BillsManager.Instance.GetCashierDaily(day, day.AddHours(23), cashier)).PaymentModel;
-            Assert.Equal(new[] { 0m, 200m, 0m, 0m }, new[] { pay.XJMoney, pay.WXMoney, pay.ZFBMoney, pay.YHKMoney });
+            Assert.Equal(new[] { 0m, 250m, 0m, 0m }, new[] { pay.XJMoney, pay.WXMoney, pay.ZFBMoney, pay.YHKMoney });
         }
 
         [Fact]

@@ -156,25 +156,25 @@ namespace GarviTro.BLL.BillsManagement
                     // 结账中市内消费应收 + 充值未开单（充值）+ 充值开单（续充）
                     // 计时开柜开单即时消费时 付款方式为不可修改现金付款
                     cashierDailyModel.PaymentModel.XJMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "现金付款").Sum(s => s.f_should_income_money ?? 0) +
-                                                                getMemRechargeTimeRecord1.Where(w=> w.i_type== 0).Sum(s => s.f_pay_money ?? 0) +
+                                                                getMemRechargeTimeRecord1.Where(w=> w.v_pay_kind_name == "现金付款").Sum(s => s.f_pay_money ?? 0) +
                                                              memRechargeRecords1.Where(w => w.v_pay_kind_name == "现金付款")
                                                              .Sum(s => s.f_pay_money ?? 0);
                     // 微信
                     // 计时开柜开单即时消费时 付款方式为不可修改微信付款
                     cashierDailyModel.PaymentModel.WXMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "微信付款").Sum(s => s.f_should_income_money ?? 0) +
-                                                                getMemRechargeTimeRecord1.Where(w => w.i_type == 2).Sum(s => s.f_pay_money ?? 0) +
+                                                                getMemRechargeTimeRecord1.Where(w => w.v_pay_kind_name == "微信付款").Sum(s => s.f_pay_money ?? 0) +
                                                              memRechargeRecords1.Where(w => w.v_pay_kind_name == "微信付款")
                                                              .Sum(s => s.f_pay_money ?? 0);
 
                     // 支付宝
                     // 计时开单开柜即时消费时 付款方式为不可修改支付宝付款
                     cashierDailyModel.PaymentModel.ZFBMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "支付宝付款").Sum(s => s.f_should_income_money ?? 0) +
-                                                                getMemRechargeTimeRecord1.Where(w=> w.i_type ==3).Sum(s=>s.f_pay_money ?? 0) +
+                                                                getMemRechargeTimeRecord1.Where(w=> w.v_pay_kind_name == "支付宝付款").Sum(s=>s.f_pay_money ?? 0) +
                                                                 memRechargeRecords1.Where(w => w.v_pay_kind_name == "支付宝付款")
                                                                 .Sum(s => s.f_pay_money ?? 0);
                     // 银联
                     cashierDailyModel.PaymentModel.YHKMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "银联付款").Sum(s => s.f_should_income_money ?? 0)+
-                                                         getMemRechargeTimeRecord1.Where(w => w.i_type == 4).Sum(s => s.f_pay_money ?? 0) +
+                                                         getMemRechargeTimeRecord1.Where(w => w.v_pay_kind_name == "银联付款").Sum(s => s.f_pay_money ?? 0) +
                                                          memRechargeRecords1.Where(w => w.v_pay_kind_name == "银联付款")
                                                          .Sum(s => s.f_pay_money ?? 0);
                     // 会员卡
@@ -183,7 +183,7 @@ namespace GarviTro.BLL.BillsManagement
                     // 小程序支付
                     // 计时开单小程序预支付 开柜不可用小程序支付
                     cashierDailyModel.PaymentModel.XZFMoney = getBillPayment.Where(w => w.t_time > dayStart && w.t_time < dayEnd && w.v_cashierway_name == "小程序支付").Sum(s => s.f_should_income_money ?? 0) +
-                                                             getMemRechargeTimeRecord1.Where(w=> w.i_type ==5).Sum(s=>s.f_pay_money ?? 0) +
+                                                             getMemRechargeTimeRecord1.Where(w=> w.v_pay_kind_name == "小程序支付").Sum(s=>s.f_pay_money ?? 0) +
                                                              memRechargeRecords1.Where(w => w.v_pay_kind_name == "小程序支付")
                                                              .Sum(s => s.f_pay_money ?? 0);
 
