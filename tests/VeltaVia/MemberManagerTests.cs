@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using GarviTro;
 using GarviTro.BLL.MemberManagement;
@@ -90,6 +91,22 @@ namespace Zenraren.Tests.VeltaVia
             Assert.True(MemberProfileManager.Instance.hyXfAdd(new mem_consumption { v_hy_no = member.v_no, v_card_no = member.v_card_no,
                 t_create_time = DateTime.Now, f_total_money = 10, f_xiaofei_money = 10, i_consume_type = 0, i_delete = 0 }));
             Assert.False(MemberManager.Instance.detectMemberSlotCardPayment(member, type));
+        }
+
+        [Fact]
+        public void MemberTypeIsNotLeftBehindWhenALaterRuleFailsToSave()
+        {
+            string no = TestDatabase.NewNo("LX");
+            var type = new mem_type { v_no = no, v_name = "金卡" };
+            var pointRule = new mem_integration_rule { v_hy_lx_no = no };
+
+            Assert.False(MemberProfileManager.Instance.AddMemberTran(type, pointRule, new List<mem_goodtype_integration_rule>(), null, null));
+
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                Assert.False(db.mem_type.Any(t => t.v_no == no));
+                Assert.False(db.mem_integration_rule.Any(r => r.v_hy_lx_no == no));
+            }
         }
 
         [Fact]

@@ -51,11 +51,12 @@ namespace GarviTro.BLL.MemberManagement
             List<mem_goodtype_integration_rule> dishesClassList, List<mem_given_rules> sendInfoList
             , Dictionary<mem_type_discount_coupon, List<mem_type_discount_coupon_detail>> discountCouponList)
         {
-            // This becomes true only once Commit has returned.
+            // This becomes true only once Complete has returned; the saves commit when the
+            // scope is disposed.
             bool flag = false;
             using (zenraren_vip_proEntitiesConn conn = new zenraren_vip_proEntitiesConn())
             {
-                using (var transaction = conn.Database.BeginTransaction())
+                using (var transaction = new System.Transactions.TransactionScope())
                 {
                     try
                     {
@@ -100,14 +101,14 @@ namespace GarviTro.BLL.MemberManagement
                                 }
                             }
                         }
-                        transaction.Commit();
+                        transaction.Complete();
                         flag = true;
                     }
                     catch
                     {
-                        // Any exception is swallowed after rollback. The caller only ever sees
-                        // false and gets no error detail.
-                        transaction.Rollback();
+                        // Any exception is swallowed; the scope, left without Complete, rolls back
+                        // every save above when disposed. The caller only ever sees false and gets
+                        // no error detail.
                     }
                 }
             }
