@@ -73,6 +73,20 @@ namespace Zenraren.Tests.ElmeVia
         }
 
         [Fact]
+        public void ServiceFeeRowIsTheOneOfTheRulesTypes()
+        {
+            var rule = new base_time_rules { v_name = "分时段包时", t_create_time = DateTime.Now, i_jfgz_type = 3, i_fsdjf_type = 1, i_xs_fwf = 1 };
+            TimeRulesManager.Instance.AddTimeRules(rule);
+            Assert.True(TimeRulesManager.Instance.AddTimeRulesFee(new base_time_rules_fee { i_jfgz_pk = rule.pk, i_jfgz_type = 3, i_fsdjf_type = 0, i_fwf_start = 8, i_fwf_end = 12 }));
+            Assert.True(TimeRulesManager.Instance.AddTimeRulesFee(new base_time_rules_fee { i_jfgz_pk = rule.pk, i_jfgz_type = 3, i_fsdjf_type = 1, i_fwf_start = 20, i_fwf_end = 26 }));
+
+            base_time_rules_fee fee = TimeRulesManager.Instance.getFwfModel(rule.pk, 3, 1);
+
+            Assert.Equal(20, fee.i_fwf_start);
+            Assert.Equal(26, fee.i_fwf_end);
+        }
+
+        [Fact]
         public void MinimumFeeRaisesALowerOpeningFee()
         {
             var rule = new base_time_rules { v_name = "陪练保底", t_create_time = DateTime.Now, i_ktfz = 30, f_ktfz_money = 25m, i_bd_xs = 1, f_bd_xs_money = 60m,

@@ -309,9 +309,7 @@ namespace GarviTro.BLL.BaseDataManagement
             base_time_rules_fee feeModel = null;
             using (var context = new zenraren_vip_proEntitiesConn())
             {
-                // The first fee row of the rule is returned in no defined order, so which row
-                // comes back is not fixed when the rule has several.
-                feeModel=context.base_time_rules_fee.Where(m=>m.i_jfgz_pk==jfgzPK).FirstOrDefault();
+                feeModel=context.base_time_rules_fee.Where(m=>m.i_jfgz_pk==jfgzPK && m.i_jfgz_type==jfgzType && m.i_fsdjf_type==fsdjType).FirstOrDefault();
                 if (feeModel == null)
                     return null;
             }

@@ -33,7 +33,7 @@ namespace ElmeVia.Modules.RulesManager
 
             if (jfgzModel != null)
             {
-                feeJFGZModel = GarviTro.BLL.BaseDataManagement.TimeRulesManager.Instance.getFwfModel(jfgzModel.pk, (int)jfgzModel.i_jfgz_type, 0);
+                feeJFGZModel = GarviTro.BLL.BaseDataManagement.TimeRulesManager.Instance.getFwfModel(jfgzModel.pk, (int)jfgzModel.i_jfgz_type, jfgzModel.i_fsdjf_type.GetValueOrDefault());
             }
             else
             {

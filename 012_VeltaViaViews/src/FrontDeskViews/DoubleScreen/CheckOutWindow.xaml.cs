@@ -157,9 +157,9 @@ namespace VeltaVia.Views.FrontDeskViews.DoubleScreen
 
                 if (rule != null && rule.i_xs_fwf == 1)
                 {
-                    // Only the fee row looked up with 0, 0 is shown, and only when the rule
-                    // enables the service fee display.
-                    base_time_rules_fee fee = TimeRulesManager.Instance.getFwfModel(rule.pk, 0, 0);
+                    // The rule's fee row is shown only when the rule enables the service fee
+                    // display.
+                    base_time_rules_fee fee = TimeRulesManager.Instance.getFwfModel(rule.pk, rule.i_jfgz_type.GetValueOrDefault(), rule.i_fsdjf_type.GetValueOrDefault());
                     if (fee != null)
                     {
                         labFWSD.Content = fee.i_fwf_start + "—" + fee.i_fwf_end + "段";
