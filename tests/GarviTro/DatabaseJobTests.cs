@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using ICSharpCode.SharpZipLib.Zip;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.DataExportManager;
 using GarviTro.BLL.EmployeeManagement;
 using GarviTro.BLL.InventoryManagement;
 using GarviTro.BLL.MemberManagement;
@@ -114,6 +117,31 @@ namespace Zenraren.Tests.GarviTro
             staff = EmployeeManager.Instance.GetEmployeeInfoModel(staff.pk);
             Assert.Equal(0, staff.i_type);
             Assert.Equal("", staff.v_sparring_dd_no);
+        }
+
+        [Fact]
+        public void ExportedDatesAndPhotosLoadBackUnchanged()
+        {
+            var stay = new guest_room_checking_in_info { v_dd_no = TestDatabase.NewNo("KF"), t_start_time = new DateTime(2026, 1, 2, 3, 4, 5), v_photo_data = new byte[] { 1, 0, 0x27, 0x5C, 0xFF } };
+            Assert.True(GuestRoomManager.Instance.AddGuestRoomInfo(stay));
+
+            string script;
+            using (ZipFile zip = new ZipFile(DataExportManager.StartExportData().Result))
+            using (StreamReader reader = new StreamReader(zip.GetInputStream(zip[0])))
+                script = reader.ReadToEnd();
+            int start = script.IndexOf("INSERT INTO guest_room_checking_in_info ");
+            int end = script.IndexOf(";INSERT INTO ", start);
+            string insert = "INSERT INTO export_copy " + script.Substring(start, (end < 0 ? script.TrimEnd().Length : end) - start).Substring("INSERT INTO guest_room_checking_in_info ".Length);
+
+            using (var db = new zenraren_vip_proEntitiesConn())
+            {
+                db.Database.Connection.Open();
+                db.Database.ExecuteSqlCommand("CREATE TEMPORARY TABLE export_copy LIKE guest_room_checking_in_info");
+                db.Database.ExecuteSqlCommand(insert);
+                var copy = db.Database.SqlQuery<guest_room_checking_in_info>("SELECT * FROM export_copy WHERE pk = " + stay.pk).Single();
+                Assert.Equal(stay.t_start_time, copy.t_start_time);
+                Assert.Equal(stay.v_photo_data, copy.v_photo_data);
+            }
         }
 
         private static inv_purchase_stor Purchase(string no, inv_warehouse_info house)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.IO;
@@ -9,6 +10,7 @@ using QuaviNex.Common;
 using System.Threading.Tasks;
 using System.Reflection;
 using MySql.Data.MySqlClient;
+using MySql.Data.Types;
 
 namespace GarviTro.BLL.DataExportManager
 {
@@ -222,12 +224,22 @@ namespace GarviTro.BLL.DataExportManager
                         {
                             sb.Append("null" + flag);
                         }
+                        else if (row[name] is byte[])
+                        {
+                            sb.Append("X'" + BitConverter.ToString((byte[])row[name]).Replace("-", "") + "'" + flag);
+                        }
+                        else if (row[name] is bool)
+                        {
+                            sb.Append(((bool)row[name] ? "1" : "0") + flag);
+                        }
                         else if (row[name] != null)
                         {
-                            // Every non-empty value is quoted as a string, numbers included.
+                            // Every other non-empty value is quoted as a string, numbers included,
+                            // written without the machine's culture; dates as 'yyyy-MM-dd HH:mm:ss'.
                             // Backslashes are doubled before quotes are doubled, so a value like
                             // O'B\x becomes 'O''B\\x'.
-                            sb.Append("'" + row[name]?.ToString().Replace("\\", "\\\\").Replace("'", "''") + "'" + flag);
+                            string value = row[name] is MySqlDateTime ? ((MySqlDateTime)row[name]).GetDateTime().ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) : Convert.ToString(row[name], CultureInfo.InvariantCulture);
+                            sb.Append("'" + value.Replace("\\", "\\\\").Replace("'", "''") + "'" + flag);
                         }
                     }
                 }
