@@ -7,6 +7,7 @@ using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
 using GarviTro.BLL.DataExportManager;
 using GarviTro.BLL.EmployeeManagement;
+using GarviTro.BLL.GoodsManagement;
 using GarviTro.BLL.InventoryManagement;
 using GarviTro.BLL.MemberManagement;
 using Zenraren.Tests.Database;
@@ -142,6 +143,17 @@ namespace Zenraren.Tests.GarviTro
                 Assert.Equal(stay.t_start_time, copy.t_start_time);
                 Assert.Equal(stay.v_photo_data, copy.v_photo_data);
             }
+        }
+
+        [Fact]
+        public void NewSiteAndServiceItemNumbersFollowTheLargest()
+        {
+            // As getSiteNoByMac for a machine with no site number configured.
+            Assert.True(ClientSiteManager.Instance.AddSiteInfo(new base_client_site_info { v_no = "50", v_mac = TestDatabase.NewNo("MAC") }));
+            Assert.Equal("51", ClientSiteManager.Instance.GetZdGLMaxNo(TestDatabase.NewNo("MAC")));
+
+            Assert.True(GoodsManagement.Instance.AddServiceItem(new base_server_item_info { v_no = int.MaxValue.ToString(), v_name = "足浴" }));
+            Assert.Equal(int.MaxValue.ToString(), GoodsManagement.Instance.GetServiceItemMaxNo());
         }
 
         private static inv_purchase_stor Purchase(string no, inv_warehouse_info house)

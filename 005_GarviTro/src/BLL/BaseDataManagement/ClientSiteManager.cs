@@ -346,10 +346,10 @@ namespace GarviTro.BLL.BaseDataManagement
             base_client_site_info result = null;
             using (var efbll = new zenraren_vip_proEntitiesConn())
             {
-                // The ordering depends on ConvertStringToInt being understood by the query
-                // provider. This method has no try/catch, so any query failure propagates to the
-                // caller.
-                result = efbll.base_client_site_info.OrderByDescending(t => t.v_no.ConvertStringToInt()).FirstOrDefault();
+                // The rows are loaded first and ordered in memory, since Entity Framework cannot
+                // translate ConvertStringToInt. This method has no try/catch, so any query failure
+                // propagates to the caller.
+                result = efbll.base_client_site_info.ToList().OrderByDescending(t => t.v_no.ConvertStringToInt()).FirstOrDefault();
                 if (result == null) return "";
             }
             return result.v_no;

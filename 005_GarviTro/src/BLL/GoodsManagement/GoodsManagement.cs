@@ -1258,9 +1258,9 @@ namespace GarviTro.BLL.GoodsManagement
         {
             using (zenraren_vip_proEntitiesConn dbentity = new zenraren_vip_proEntitiesConn())
             {
-                // The ordering is built on the IQueryable, not after ToList, so ConvertStringToInt
-                // is part of the query sent to Entity Framework.
-                var model = dbentity.base_server_item_info
+                // The rows are loaded first and ordered in memory, since Entity Framework cannot
+                // translate ConvertStringToInt.
+                var model = dbentity.base_server_item_info.ToList()
                     .OrderByDescending(t => t.v_no.ConvertStringToInt())
                     .FirstOrDefault();
                    
