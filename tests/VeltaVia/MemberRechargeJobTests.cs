@@ -145,6 +145,19 @@ namespace Zenraren.Tests.VeltaVia
         }
 
         [Fact]
+        public void ReversedBillsUsageLinesAreDeleted()
+        {
+            var header = new mem_recharge_time_record { i_type = 1, t_pay_time = DateTime.Now, v_hy_no = NewNo("T"), v_dd_no = NewNo("B") };
+            Assert.True(MemberProfileManager.Instance.AddRechargeTimeRecord(header));
+            Assert.True(MemberProfileManager.Instance.AddRechargeTimeDetail(new mem_recharge_time_detail_record { v_hy_no = header.v_hy_no, i_good_pk = 601, i_good_time = -1,
+                i_correlate_pk = header.pk, t_create_time = DateTime.Now }));
+
+            // ReCheckoutManager.updatePackageInfo: the bill's earlier usage lines are deleted first.
+            Assert.True(MemberProfileManager.Instance.DeleteRechargeTimeDetail(MemberProfileManager.Instance.GetModelListRechargeTimeCorrelatePkDetail(header.pk)));
+            Assert.Empty(MemberProfileManager.Instance.GetModelListRechargeTimeCorrelatePkDetail(header.pk));
+        }
+
+        [Fact]
         public void CheckoutTakesOneUseFromTheTimePackage()
         {
             string no = NewNo("T"), billNo = NewNo("B");

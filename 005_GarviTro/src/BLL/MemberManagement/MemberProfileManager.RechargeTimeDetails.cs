@@ -235,7 +235,7 @@ namespace GarviTro.BLL.MemberManagement
                 // BulkDelete matches the rows to delete by their keys, so each item in the list
                 // needs a valid pk.
                 db.BulkDelete(modelList);
-                tag = db.SaveChanges() > 0;
+                tag = db.SaveChanges() > 0 || modelList.Count > 0;
             }
             return tag;
         }
@@ -254,7 +254,7 @@ namespace GarviTro.BLL.MemberManagement
             // This uses the caller's context. The caller owns that context's lifetime and any
             // surrounding transaction, so this method does not dispose it.
             db.BulkDelete(modelList);
-            return db.SaveChanges() > 0;
+            return db.SaveChanges() > 0 || modelList.Count > 0;
         }
 
         /// <summary>
@@ -268,7 +268,7 @@ namespace GarviTro.BLL.MemberManagement
                 return false;
             }
             db.BulkDelete(modelList);
-            return db.SaveChanges() > 0;
+            return db.SaveChanges() > 0 || modelList.Count > 0;
         }
 
         /// <summary>
