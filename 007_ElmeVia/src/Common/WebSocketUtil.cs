@@ -24,46 +24,43 @@ namespace ElmeVia.Common
             {
                 port = "";
             }
-            // With no configured port, a listed edition keeps this empty value and the result ends
-            // in a bare colon.
+            // A configured port is used as it is; with none, a listed edition takes its fixed port.
             var realPort = port;
             SoftVersionType type = _versionFuc.CurrentSoftVersion;
             switch (type)
             {
                 case SoftVersionType.almeren:
-                    // A configured port only switches the edition's fixed port on; its own value
-                    // is never used in the address.
-                    if (!string.IsNullOrEmpty(port))
+                    if (string.IsNullOrEmpty(port))
                     {
                         realPort = "<port-a>";
                     }
                     break;
                 case SoftVersionType.思灵:
-                    if (!string.IsNullOrEmpty(port))
+                    if (string.IsNullOrEmpty(port))
                     {
                         realPort = "<port-b>";
                     }
                     break;
                 case SoftVersionType.佩星:
-                    if (!string.IsNullOrEmpty(port))
+                    if (string.IsNullOrEmpty(port))
                     {
                         realPort = "<port-c>";
                     }
                     break;
                 case SoftVersionType.柳职:
-                    if (!string.IsNullOrEmpty(port))
+                    if (string.IsNullOrEmpty(port))
                     {
                         realPort = "<port-d>";
                     }
                     break;
                 case SoftVersionType.游猫:
-                    if (!string.IsNullOrEmpty(port))
+                    if (string.IsNullOrEmpty(port))
                     {
                         realPort = "<port-e>";
                     }
                     break;
                 case SoftVersionType.云端计时:
-                    if (!string.IsNullOrEmpty(port))
+                    if (string.IsNullOrEmpty(port))
                     {
                         realPort = "<port-f>";
                     }
