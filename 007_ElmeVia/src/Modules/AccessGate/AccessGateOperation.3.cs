@@ -89,7 +89,7 @@ namespace ElmeVia.Modules.AccessGate
                 EmpShiftContext shiftCon = new EmpShiftContext();
 
                 // Picks the operator's most recent clock-in as the current shift; with no shift
-                // rows the result is null and the i_shift_pk read below throws.
+                // rows the result is null and the bill is created without a shift.
                 s = shiftCon.emp_shift.Where(t => t.i_employee_pk == PublicVariables.CurrentUser.i_id).OrderByDescending(t => t.t_clockin_datetime).FirstOrDefault();
 
                 // Caching the looked-up shift means later calls, including GetOrder_Jfzd, reuse it
@@ -113,7 +113,7 @@ namespace ElmeVia.Modules.AccessGate
                 s_receipt_no = "",
                 s_plan_no = "",
                 s_confirm = "",
-                i_shift_pk = ElmeVia.Modules.StaticVariables.PublicVariables.CurrentShiftModel.i_id,
+                i_shift_pk = ElmeVia.Modules.StaticVariables.PublicVariables.CurrentShiftModel?.i_id,
                 i_leave_order = 0,
                 f_kt_room_money = 0,
                 f_jm_kt_room_money = 0
@@ -142,9 +142,9 @@ namespace ElmeVia.Modules.AccessGate
             model.t_create_time = DateTime.Now;
             model.t_tuidan_time = DateTime.Now;
             order.i_checkout_pk = PublicVariables.CurrentUser.i_id;
-            // The shift id is read straight from CurrentShiftModel, so it must already be set
-            // (GetConsumerOrderModel caches it) or this line throws a NullReferenceException.
-            order.i_shift_pk = PublicVariables.CurrentShiftModel.i_id;
+            // The shift id is read from CurrentShiftModel (GetConsumerOrderModel caches it); with
+            // no shift the order keeps none.
+            order.i_shift_pk = PublicVariables.CurrentShiftModel?.i_id;
             order.i_leave_order = 0;
             // With a null item the checkout id and name stay at their defaults.
             if (item != null)
