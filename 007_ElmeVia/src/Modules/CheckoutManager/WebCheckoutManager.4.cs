@@ -87,7 +87,7 @@ namespace ElmeVia.Modules.CheckoutManager
                     item.v_relevance_key = billDetail.tcKey;
                     item.v_guid = billDetail.itemKey;
                     item.t_return_operator_time = DateTime.Now;
-                    item.v_commission_staff_pk = billDetail.serviceName;
+                    item.v_commission_staff_pk = billDetail.serviceNo;
                     item.v_commission_staff_name = billDetail.serviceName;
 
                     //如果有次卡编号，说明为次卡结算
