@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using ElmeVia.Models.Model;
 using ElmeVia.Modules.GuestRoomMcb;
 using ElmeVia.Modules.ParameterSetting;
 using GarviTro;
@@ -46,6 +48,16 @@ namespace Zenraren.Tests.ElmeVia
             Assert.True(GuestRoomManager.Instance.AddHolidaysTime(new guest_room_holidays_time { t_start_time = new DateTime(2026, 10, 1), t_end_time = new DateTime(2026, 10, 7) }));
 
             Assert.Equal(2, GuestRoomClass.RoomType(new DateTime(2026, 10, 3)));
+        }
+
+        [Fact]
+        public void CountryListNamesEachCountryWithItsRegionCode()
+        {
+            GuestRoomClass.m_DicCultures = new Dictionary<string, string> { { "China", "CN" } };
+            CountryClass china = GuestRoomClass.getCulturesList()[1];
+
+            Assert.Equal("CN", china.Code);
+            Assert.Equal("China", china.CountryName);
         }
     }
 }

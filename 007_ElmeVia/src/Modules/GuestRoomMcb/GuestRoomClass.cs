@@ -64,8 +64,8 @@ namespace ElmeVia.Modules.GuestRoomMcb
                 foreach (var kvp in m_DicCultures)
                 {
                     cciModel = new CountryClass();
-                    cciModel.Code = kvp.Key;
-                    cciModel.CountryName = kvp.Value;
+                    cciModel.Code = kvp.Value;
+                    cciModel.CountryName = kvp.Key;
                     G_DicCultures.Add(cciModel);
                 }
             }
