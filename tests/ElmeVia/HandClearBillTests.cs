@@ -1,5 +1,6 @@
 using System;
 using ElmeVia.Modules.HandManagers;
+using ElmeVia.Modules.ItemsManager;
 using ElmeVia.Modules.StaticVariables;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
@@ -41,6 +42,18 @@ namespace Zenraren.Tests.ElmeVia
             Assert.Equal(0, freed.i_status);
             Assert.Equal(0m, freed.f_room_money);
             Assert.Equal(0, HandManager.Instance.GetHandInfoModelByNo("H72").i_room_pk);
+        }
+
+        [Fact]
+        public void HandBillTakesTheItemMoneyOfItsLines()
+        {
+            Assert.True(HandManager.Instance.AddHand(new base_hand_info { v_no = "H81", v_name = "H81", i_status = 1, i_disable = 0, v_dd_no = "SP-H81" }));
+            Assert.True(BillsManager.Instance.AddBillOrderData(new bill_order_data { v_no = "SP-H81", i_status = 0, f_deposit_money = 0, i_leave_order = 0, t_start_time = DateTime.Now }));
+            Assert.True(BillsManager.Instance.AddPrestoreItem(new bill_prestore_item { v_bills_no = "SP-H81", v_hand_no = "H81", v_item_name = "茶水", i_item_classify = 1, i_item_emp_serve = 0, i_status = 0, f_total_money = 50, v_dishes_key = Guid.NewGuid().ToString(), t_create_time = DateTime.Now }));
+
+            ItemsComManager.Instance.calculateHandBillMoeny(HandManager.Instance.GetHandInfoModelByNo("H81"));
+
+            Assert.Equal(50m, BillsManager.Instance.GetBillOrderDataModel("SP-H81").f_items_money);
         }
     }
 }

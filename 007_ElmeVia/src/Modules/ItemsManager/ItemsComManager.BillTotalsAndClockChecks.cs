@@ -61,8 +61,9 @@ namespace ElmeVia.Modules.ItemsManager
             handModel.f_room_money = spMoney + fwf;
             //总金额=房费+商品金额
             handModel.f_dd_money = handModel.f_room_money + spMoney;
-            // The record is reloaded from the store, so the order below is written from stored
-            // amounts. The spMoney and fwf values computed above are not what gets saved.
+            // The amounts computed above are saved before the record is reloaded, so the order
+            // below is written from them.
+            HandManager.Instance.UpdateHand(handModel);
             handModel = HandManager.Instance.GetHandModel(handModel.pk);
 
             //handModel 实时更新账单。储值卡，销账记录，订单数据表，以及所有商品总和，找出来赋值
