@@ -229,7 +229,7 @@ namespace VallaNia.Modules.BellSendClockPrintManager.BellUpClockPrint
             {
                 //小票模板                              
                 Uri uri = null;
-                uri = new Uri("/VallaNia;component/Modules/BellSendClockPrintManager/BellSendClockBillsReceipt_80.xaml", UriKind.Relative);
+                uri = new Uri("/VallaNia;component/Modules/BellSendClockPrintManager/BellSendClockBillsReceipt_58.xaml", UriKind.Relative);
 
                 if (type == EPrintType.Report_80)
                 {
