@@ -119,5 +119,16 @@ namespace Zenraren.Tests.VallaNia
 
             Assert.Single(ItemsComManager.mergeAddTuiDishes(lines));
         }
+
+        [Fact]
+        public void PrestoreItemsKeepSingleAndPackageListTypesOnTheBillLine()
+        {
+            bill_prestore_item single = new bill_prestore_item();
+            ItemsComManager.AddPrestoreItem(single, new base_server_item_info(), null, null);
+            bill_prestore_item package = new bill_prestore_item();
+            ItemsComManager.AddPrestoreItem(package, null, null, new sale_package_data());
+
+            Assert.Equal(new int?[] { 1, 2 }, new[] { single, package }.Select(o => ItemsComManager.getPrestoreItemTransitionOrderItem(o).i_item_list_type));
+        }
     }
 }

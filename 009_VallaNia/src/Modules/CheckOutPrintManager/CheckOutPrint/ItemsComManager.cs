@@ -19,10 +19,11 @@ namespace VallaNia.Modules.CheckOutPrintManager.CheckOutPrint
     {
         /// <summary>
         /// These two values are the only list-type codes this class writes into i_item_list_type,
-        /// and they tell single items from packages.
+        /// and they tell single items (1) from packages (2). They are numeric text, so
+        /// getPrestoreItemTransitionOrderItem carries them to the bill line as 1 and 2.
         /// </summary>
-        private const string ItemListTypeSingle = "ITEM_LIST_TYPE_SINGLE";
-        private const string ItemListTypePackage = "ITEM_LIST_TYPE_PACKAGE";
+        private const string ItemListTypeSingle = "1";
+        private const string ItemListTypePackage = "2";
 
         /// <summary>
         /// 合并退菜项目
