@@ -9,6 +9,7 @@ using GarviTro.Common;
 using JalneLio;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using ObleTra.API;
 using ObleTra.ParamManager.MQParam;
 using Zenraren.Tests.Database;
 using Xunit;
@@ -73,6 +74,22 @@ namespace Zenraren.Tests.ObleTra
                 mq.delegateMQMsgBASE = null;
                 typeof(FWMQMsgManager).GetMethod("DestroyMQiModel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mq, null);
             }
+        }
+
+        [Fact]
+        public void DoorSyncKeepsTheGateChargeSettingSetHere()
+        {
+            TestDatabase.EnsureCreated();
+            // A gate with door 3, as the cloud's update reply lists it; the reply has no hours field.
+            string reply = "[{webId:'9101',deviceId:'G1',version:'1',doorList:[{id:'9102',doorNo:'3',doorFlag:'1',version:'1'}]}]";
+            APIGetUpdateData.parseUpdateDataResultMdzParam(reply);
+            base_mdz_device_info door = AccessGateManager.Instance.GetMdzInfoDeviceSetToInfoModelList().Single(d => d.i_web_id == 9102);
+            Assert.Equal(0, door.i_binding_hours);
+
+            door.i_binding_hours = 1;
+            AccessGateManager.Instance.UpdateMdzInfoDeviceSet(door);
+            APIGetUpdateData.parseUpdateDataResultMdzParam(reply);
+            Assert.Equal(1, AccessGateManager.Instance.GetMdzInfoDeviceSetModel(door.pk).i_binding_hours);
         }
     }
 }

@@ -1088,7 +1088,6 @@ namespace ObleTra.API
                 mdinModel.i_web_id = listParam.id.ConvertStringToInt();
                 mdinModel.i_mdz_info_pk = ((GarviTro.base_mdz_info)o).pk;
                 mdinModel.v_no = listParam.doorNo;
-                mdinModel.i_binding_hours = listParam.doorNo.ConvertStringToInt();
                 mdinModel.i_door_flag = listParam.doorFlag.ConvertStringToInt();
                 mdinModel.i_version = listParam.version.ConvertStringToInt();
 
