@@ -10,6 +10,7 @@ using GarviTro.BLL.WebUploadRecordManagement;
 using GarviTro.Common;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using ObleTra.API.APPManager;
 using ObleTra.API.BatchUploadManager;
 using ObleTra.API.BossUploadManager;
 using ObleTra.API.CheckoutManager;
@@ -184,6 +185,15 @@ namespace Zenraren.Tests.ObleTra
             APIDeleteEmpCommissionRecord.UploadDataInfoWeb(record);
 
             Received("/" + WebSystemManager.Instance.getScode() + "/7001");
+        }
+
+        [Fact]
+        public void QueueCancelIsSentUnderTheSiteCode()
+        {
+            // 007's WebManagerAPP queues a cancelled queue number with the room's fields as v_info.
+            APIAppCancelTable.AppCancelTable(new web_sjscjl { v_info = "{\"roomNo\":\"R01\",\"roomName\":\"A1\",\"bizNo\":\"B1\"}" });
+
+            Received("/" + WebSystemManager.Instance.getScode() + "/api/updateInfter");
         }
     }
 }

@@ -110,10 +110,10 @@ namespace ObleTra.API.APPManager
             string path = WebSystemManager.getDicValue(dic, "url");
             string jsonBody = param.jsonParam;
 
-            // The port is the value returned by getScode, and the path taken from v_info is
-            // appended after "/api/updateInfter" with no separator added, e.g. a path "/cancel"
-            // gives ".../api/updateInfter/cancel".
-            string url = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + ":" + WebSystemManager.Instance.getScode() + "/api/updateInfter" + path;
+            // The site code follows the address (which ends in "/") as the first path segment, and
+            // the path taken from v_info is appended after "/api/updateInfter" with no separator
+            // added, e.g. a path "/cancel" gives ".../{scode}/api/updateInfter/cancel".
+            string url = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + WebSystemManager.Instance.getScode() + "/api/updateInfter" + path;
 
             LogHelper.WriteDebugLog(typeof(APIAppCancelTable), "取消排队信息 url" + url + " jsonBody" + jsonBody);
 
