@@ -53,7 +53,9 @@ namespace Zenraren.Tests.ElmeVia
 
             ItemsComManager.Instance.calculateHandBillMoeny(HandManager.Instance.GetHandInfoModelByNo("H81"));
 
-            Assert.Equal(50m, BillsManager.Instance.GetBillOrderDataModel("SP-H81").f_items_money);
+            bill_order_data order = BillsManager.Instance.GetBillOrderDataModel("SP-H81");
+            Assert.Equal(50m, order.f_items_money);
+            Assert.Equal(50m, order.f_money);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace ElmeVia.Modules.ItemsManager
             if (handModel.i_room_pk != null)
                 handModel.f_fwf_money = 0;
             //房费
-            handModel.f_room_money = handModel.f_sp_money + handModel.f_fwf_money;
+            handModel.f_room_money = handModel.f_fwf_money;
             //总金额=房费+商品金额
             handModel.f_dd_money = handModel.f_room_money + handModel.f_sp_money;
             // The computed amounts are saved before the lines are read.
@@ -58,7 +58,7 @@ namespace ElmeVia.Modules.ItemsManager
                 handModel.f_fwf_money = 0;
             }
             //房费
-            handModel.f_room_money = spMoney + fwf;
+            handModel.f_room_money = fwf;
             //总金额=房费+商品金额
             handModel.f_dd_money = handModel.f_room_money + spMoney;
             // The amounts computed above are saved before the record is reloaded, so the order
