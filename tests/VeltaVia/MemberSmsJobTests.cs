@@ -89,6 +89,17 @@ namespace Zenraren.Tests.VeltaVia
         }
 
         [Fact]
+        public void AccountQueryWhoseRequestFailsIsNotReportedAsAnswered()
+        {
+            // Nothing listens on the discard port, so the request cannot be made.
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
+
+            SMSHttpAPI.SmsHttpAPIRespondResult result = SMSHttpAPI.zenrarenToJxtGetUserInfo("zenraren-shop", "secret");
+
+            Assert.Equal(SMSHttpAPI.Send_Sms_Code.Send_Sms_Code_Other_Error, result.errcode);
+        }
+
+        [Fact]
         public void NoticeSentWhileAnotherIsGoingOutStillReachesTheGateway()
         {
             var random = new Random(Guid.NewGuid().GetHashCode());

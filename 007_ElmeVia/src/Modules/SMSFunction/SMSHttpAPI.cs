@@ -293,8 +293,9 @@ namespace ElmeVia.Modules.SMSFunction
             result = httpSend(url, strSendContent);
             LogHelper.WriteDebugLog(typeof(SMSHttpAPI), string.Format("用户信息查询请求:{0}?{1}，返回:{2}", url, maskPassword(strSendContent, encodedPwd), result));
 
-            if (string.IsNullOrEmpty(result))
+            if (string.IsNullOrEmpty(result) || result == "网络连接的时候异常")
             {
+                respondResult.errcode = Send_Sms_Code.Send_Sms_Code_Other_Error;
                 return respondResult;
             }
 
