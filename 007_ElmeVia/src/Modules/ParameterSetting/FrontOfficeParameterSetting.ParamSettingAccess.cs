@@ -84,9 +84,9 @@ namespace ElmeVia.Modules.ParameterSetting
                 m_paramSettingCache = new Dictionary<string, string>();
             }
 
-            // The lookup always passes an empty address, whatever macAddr is, so an existing row
-            // for strKey under another address may be found and moved to loc_macAddres.
-            business_parameter_setting parameterSetting = new FrontOfficeParameterSettingManager().GetParameterModelByKey(strKey, "");
+            // A non-empty address looks up only that machine's row, so rows of other machines
+            // and the shared row are left as they are.
+            business_parameter_setting parameterSetting = new FrontOfficeParameterSettingManager().GetParameterModelByKey(strKey, loc_macAddres);
             if (parameterSetting != null)
             {
                 parameterSetting.v_key = strKey;
