@@ -61,13 +61,16 @@ namespace ElmeVia.Modules.Modules
         public static void SendMessageToClient(string message)
         {
             // Sends one copy to every session key in CurrentWSClientMap; the map must hold session
-            // IDs of this service.
+            // IDs of this service. The map is walked under the lock the sessions take to change it.
             var host = _server?.WebSocketServices["/FaceSvr"];
             if (host != null && host.Sessions != null)
             {
-                foreach (var client in PublicVariables.CurrentWSClientMap)
+                lock (PublicVariables.CurrentWSClientMap)
                 {
-                    host.Sessions.SendTo(message, client.Key);
+                    foreach (var client in PublicVariables.CurrentWSClientMap)
+                    {
+                        host.Sessions.SendTo(message, client.Key);
+                    }
                 }
             }
         }
