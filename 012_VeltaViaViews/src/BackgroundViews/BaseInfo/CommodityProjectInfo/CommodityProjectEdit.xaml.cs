@@ -432,10 +432,10 @@ namespace VeltaVia.Views.BackgroundViews.BaseInfo.CommodityProjectInfo
                 var goodsLists = GoodsManagement.Instance.GetGoodsModelList();
                 if (goodsLists != null)
                 {
-                    // Barcode match ignores case. Another product whose v_barcode is null throws
-                    // here. In edit mode the barcode is only reported when it differs from this
-                    // product's stored barcode, so keeping one's own barcode passes.
-                    var good = goodsLists.Where(e => e.v_barcode.ToLower() == barCode.ToLower()).FirstOrDefault();
+                    // Barcode match ignores case; products with no barcode are skipped. In edit
+                    // mode the barcode is only reported when it differs from this product's
+                    // stored barcode, so keeping one's own barcode passes.
+                    var good = goodsLists.Where(e => e.v_barcode != null && e.v_barcode.ToLower() == barCode.ToLower()).FirstOrDefault();
                     if (good != null)
                     {
                         //未修改的编辑不提示
