@@ -76,7 +76,7 @@ namespace VeltaVia.Views.BackgroundViews.CloudParam.CloudParamParameterSetting
                 // number, machine type and name. It is stored verbatim, so any change to those
                 // fields has to be made inside this string, and likewise in the other two
                 // environments.
-                iniFileManager.iniWriteValue("coming", "WriteNumberToBell", "https://vipcheck.orderhub.example/Take_Number?company_id=3_station_id=1&machcode=H62082100000124&num=1788&mach_type=screen&mach_name=test");//写号到门口机接口
+                iniFileManager.iniWriteValue("coming", "WriteNumberToBell", "https://vipcheck.orderhub.example/Take_Number?company_id=3&station_id=1&machcode=H62082100000124&num=1788&mach_type=screen&mach_name=test");//写号到门口机接口
             }
             else if (TzxRadioButtonKaiFa.IsChecked == true)
             {
@@ -88,7 +88,7 @@ namespace VeltaVia.Views.BackgroundViews.CloudParam.CloudParamParameterSetting
                 iniFileManager.iniWriteValue("web", "CheckHardKey", "https://vipcheck-kaifa.orderhub.example/checkHardKey");//检说硬件接口
 
                 iniFileManager.iniWriteValue("coming", "ComingQueueInfo", "https://vipcheck-kaifa.orderhub.example/getQueueStatus");//排队信息取得接口
-                iniFileManager.iniWriteValue("coming", "WriteNumberToBell", "https://vipcheck-kaifa.orderhub.example/Take_Number?company_id=3_station_id=1&machcode=H62082100000124&num=1788&mach_type=screen&mach_name=test"); //写号到门口机接口
+                iniFileManager.iniWriteValue("coming", "WriteNumberToBell", "https://vipcheck-kaifa.orderhub.example/Take_Number?company_id=3&station_id=1&machcode=H62082100000124&num=1788&mach_type=screen&mach_name=test"); //写号到门口机接口
             }
             else if (TzxRadioButtonCeShi.IsChecked == true)
             {
@@ -106,7 +106,7 @@ namespace VeltaVia.Views.BackgroundViews.CloudParam.CloudParamParameterSetting
                 iniFileManager.iniWriteValue("web", "CheckHardKey", "https://vipcheck-kaifa.orderhub.example/checkHardKey");//检说硬件接口
 
                 iniFileManager.iniWriteValue("coming", "ComingQueueInfo", "https://vipcheck-kaifa.orderhub.example/getQueueStatus");//排队信息取得接口
-                iniFileManager.iniWriteValue("coming", "WriteNumberToBell", "https://vipcheck-kaifa.orderhub.example/Take_Number?company_id=3_station_id=1&machcode=H62082100000124&num=1788&mach_type=screen&mach_name=test"); //写号到门口机接口
+                iniFileManager.iniWriteValue("coming", "WriteNumberToBell", "https://vipcheck-kaifa.orderhub.example/Take_Number?company_id=3&station_id=1&machcode=H62082100000124&num=1788&mach_type=screen&mach_name=test"); //写号到门口机接口
             }
             MessageBoxHelper.ShowMessage("保存成功!");
         }
