@@ -558,9 +558,10 @@ namespace VeltaVia.Views.FrontDeskViews.CommodityExpend
             else
             {
                 // The matching is case-sensitive except for the short code, which is compared in
-                // upper case. A null barcode, number or name throws. Exactly one match adds that
-                // item straight to the cart, so scanning a barcode adds it directly.
-                CommodityDataLists = goodsLists.Where(e => (e.v_barcode.Contains(search) || e.v_no.Contains(search) || e.v_name.Contains(search) || e.v_barcode.Contains(search) || (e.v_short_code != null && e.v_short_code.Contains(search.ToUpper()))) || (e.v_short_code != null && e.v_short_code.ToUpper().Contains(search.ToUpper()))).ToList();
+                // upper case. Goods with no barcode are matched by the other fields; a null number or
+                // name throws. Exactly one match adds that item straight to the cart, so scanning a
+                // barcode adds it directly.
+                CommodityDataLists = goodsLists.Where(e => ((e.v_barcode != null && e.v_barcode.Contains(search)) || e.v_no.Contains(search) || e.v_name.Contains(search) || (e.v_barcode != null && e.v_barcode.Contains(search)) || (e.v_short_code != null && e.v_short_code.Contains(search.ToUpper()))) || (e.v_short_code != null && e.v_short_code.ToUpper().Contains(search.ToUpper()))).ToList();
                 if (CommodityDataLists != null && CommodityDataLists.Count == 1)
                 {
                     zenrarenDataGrid.SelectedItem = CommodityDataLists.FirstOrDefault();
