@@ -340,12 +340,12 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
 
             Task.Factory.StartNew(() =>
             {
-                try
+                // The query runs on the UI thread once earlier pending work is done.
+                // tmp_iSelectedIndex is the tab captured when SwitchDataView was called, but
+                // the selected employee or duty is read when this delegate runs.
+                System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                 {
-                    // The query runs on the UI thread once earlier pending work is done.
-                    // tmp_iSelectedIndex is the tab captured when SwitchDataView was called, but
-                    // the selected employee or duty is read when this delegate runs.
-                    System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
+                    try
                     {
                         if (tmp_iSelectedIndex == 0)
                         {
@@ -358,14 +358,14 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeCommission
                             this.PerformanceDataLists = EmployeeManager.Instance.GetPerformanceCommissionModelLists(this.SelecedDutyData.pk,1);
                         }
                         this.IsBusyVisibility = Visibility.Collapsed;
-                    }));
-                }
-                catch (Exception er)
-                {
-                    this.IsBusyVisibility = Visibility.Collapsed;
-                    string strMessage = er.InnerException == null ? er.Message : er.InnerException.Message;
-                    QuaviNex.Log.LogHelper.WriteErrorLog(this.GetType(), "【业绩提成】【切换数据视图】" + strMessage, er);
-                }
+                    }
+                    catch (Exception er)
+                    {
+                        this.IsBusyVisibility = Visibility.Collapsed;
+                        string strMessage = er.InnerException == null ? er.Message : er.InnerException.Message;
+                        QuaviNex.Log.LogHelper.WriteErrorLog(this.GetType(), "【业绩提成】【切换数据视图】" + strMessage, er);
+                    }
+                }));
             });
         }
 
