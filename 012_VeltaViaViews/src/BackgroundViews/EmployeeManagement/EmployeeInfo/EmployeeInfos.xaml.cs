@@ -523,10 +523,10 @@ namespace VeltaVia.Views.BackgroundViews.EmployeeManagement.EmployeeInfo
             //Dispactcher负责切换到UI线程中执行
             this.Dispatcher.Invoke(new Action(() =>
             {
+                IsBusyVisibility = Visibility.Collapsed;
                 // Only a positive return counts as a completed export.
                 if (iReturn > 0)
                 {
-                    IsBusyVisibility = Visibility.Collapsed;
                     MessageBoxHelper.Show("导出成功");
                     string str = string.Format("员工导出了员工信息档案");
                     SystemLogger.InsertLoggerToSystem("操作员日志", str, 0);
