@@ -645,7 +645,7 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             }
 
             // CALL钟刷钟
-            string cALLClockBrushHandValue = ClockTelegraphSetting.GetClockTelegraphManagerSettingForKey(ClockTelegraphSetting.i_Add_Clock_Brush_Hand);
+            string cALLClockBrushHandValue = ClockTelegraphSetting.GetClockTelegraphManagerSettingForKey(ClockTelegraphSetting.i_CALL_Clock_Brush_Hand);
             if (cALLClockBrushHandValue != null)
             {
                 int cALLClockBrushHand = int.Parse(cALLClockBrushHandValue);
