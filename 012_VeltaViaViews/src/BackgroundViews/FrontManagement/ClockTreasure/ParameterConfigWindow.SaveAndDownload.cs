@@ -250,6 +250,17 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
                 MessageBoxHelper.ShowOnlyError("当前没有挂牌标展", "温馨提示");
                 return;
             }
+            // Saved before the reload and the download, so the terminals get the value now shown.
+            // The checkbox value is compared with the stored flag and written back only if it
+            // changed, and the field is updated first so a second press with the same value writes
+            // nothing.
+            int tempDispatching_Start_Number = cbxDispatchingStartNumber.IsChecked.GetValueOrDefault() ? 1 : 0;
+            if (tempDispatching_Start_Number != DispatchingStartNumber)
+            {
+                DispatchingStartNumber = tempDispatching_Start_Number;
+
+                ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Dispatching_Start_Number, DispatchingStartNumber.ToString());
+            }
             // Runs in the background without being awaited, so it can still be running while the
             // progress dialog is open. This dialog is given the room list, while the welcome and
             // recommendation dialogs are not.
@@ -260,16 +271,6 @@ namespace VeltaVia.Views.BackgroundViews.FrontManagement.ClockTreasure
             SynchronizationProgressBarWindow syncWindow = new SynchronizationProgressBarWindow(roomArray);
             syncWindow.Owner = this;
             syncWindow.ShowDialog();
-            // Read only after the dialog closes. The checkbox value is compared with the stored
-            // flag and written back only if it changed, and the field is updated first so a second
-            // press with the same value writes nothing.
-            int tempDispatching_Start_Number = cbxDispatchingStartNumber.IsChecked.GetValueOrDefault() ? 1 : 0;
-            if (tempDispatching_Start_Number != DispatchingStartNumber)
-            {
-                DispatchingStartNumber = tempDispatching_Start_Number;
-
-                ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.SetClockTelegraphManagerSettingForKey(ElmeVia.Modules.ParameterSetting.ClockTelegraphSetting.i_Dispatching_Start_Number, DispatchingStartNumber.ToString());
-            }
             // The text always says success once the dialog has closed. The shown code never checks
             // the outcome of the background task or the dialog.
             string strLoggerDesc = string.Format("下发计时计值配置{0},操作人：{1} {2}", "成功", VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no);
