@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using ElmeVia.Modules.StaticVariables;
 using GarviTro;
@@ -48,6 +49,24 @@ namespace Zenraren.Tests.VeltaVia
             inv_warehouse_num_records counted = Latest(house, goods);
             Assert.Equal(7m, counted.f_cost_num);
             Assert.Equal(3m, counted.f_change_num);
+        }
+
+        [Fact]
+        public void SavingADraftStockCountAgainKeepsItsEditedLine()
+        {
+            int house = AddWarehouse("盘点仓");
+            var sheet = new inv_inventory_check { v_no = "PD" + Guid.NewGuid().ToString("N").Substring(0, 10), v_guid = Guid.NewGuid().ToString(), i_warehouse = house, i_state = 0 };
+            var line = new inv_inventory_check_item { i_goods = 1, v_goods = "矿泉水", f_sys_amount = 10m, f_inventory_amount = 7m };
+            sheet = InventoryManager.Instance.AddCheckOrder(sheet, new List<inv_inventory_check_item> { line });
+            Assert.NotNull(sheet);
+
+            // InventoryMain.PackOrderItem: the edited line carries its key but not the sheet's.
+            var edited = new inv_inventory_check_item { pk = line.pk, i_goods = 1, v_goods = "矿泉水", f_sys_amount = 10m, f_inventory_amount = 8m };
+            Assert.True(InventoryManager.Instance.UpdataCheckOrder(sheet, new List<inv_inventory_check_item> { edited }));
+
+            var saved = Assert.Single(InventoryManager.Instance.GetCheckItemModelList(sheet.pk));
+            Assert.Equal(8m, saved.f_inventory_amount);
+            Assert.Equal(sheet.v_no, saved.v_check_no);
         }
 
         [Fact]

@@ -115,6 +115,9 @@ namespace GarviTro.BLL.InventoryManagement
 
                         foreach (var mitem in items)
                         {
+                            mitem.v_check_no = model.v_no;
+                            mitem.i_check_pk = model.pk;
+                            mitem.v_check_guid = Guid.NewGuid().ToString();
                             // A pk of 0 marks a new item to insert; any other pk updates that row.
                             // Rows missing from the list are left in the database.
                             if (mitem.pk==0)

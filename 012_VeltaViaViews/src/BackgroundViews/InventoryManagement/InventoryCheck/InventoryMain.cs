@@ -972,6 +972,10 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
                 {
                     this.InventoryCheckOrder = mode;
                     this.lbOrderTitle.Content = mode.v_no;
+                    // The grid rows take the keys of the saved lines, so a later save updates them
+                    // instead of adding them again.
+                    for (int i = 0; i < _list.Count; i++)
+                        _list[i].Pk = _orderItemList[i].pk;
 
                     isSuccess = MessageBoxHelper.SureOrCancle("盘点单保存成功，是否生效？（可以生效也可以稍后生效）", "提示");
                     string _record = string.Format("操作人：{0}，工号：{1}，操作内容：新建盘点单(编号：{2})", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, this.InventoryCheckOrder.v_no);
@@ -1002,13 +1006,15 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryCheck
                 }
                 return;
             }
-            isSuccess = AuditOrder(this.InventoryCheckOrder,1);
+            isSuccess = InventoryManager.Instance.UpdataCheckOrder(_orderModel, _orderItemList);
             if (isSuccess)
             {
+                for (int i = 0; i < _list.Count; i++)
+                    _list[i].Pk = _orderItemList[i].pk;
                 MessageBoxHelper.MessageTipDialogWindow("盘点单保存成功。", "提示");
                 string _record = string.Format("操作人：{0}，工号：{1}，操作内容：修改盘点单(编号：{2})", PublicVariables.CurrentUser.v_name, PublicVariables.CurrentUser.v_no, this.InventoryCheckOrder.v_no);
                 SystemLogger.InsertLoggerToSystem(Constants.KeHuGuanLi, _record);
-                TitletLable_Select(1);
+                TitletLable_Select(0);
             }
         }
 
