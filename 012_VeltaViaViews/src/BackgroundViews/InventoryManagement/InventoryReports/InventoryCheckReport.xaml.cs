@@ -237,7 +237,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                                               }
                                               else
                                               {
-                                                  var lastModel = _numRecordsList.OrderByDescending(e => e.i_warehouse == warehousePk && e.i_goods == gPk).FirstOrDefault();
+                                                  var lastModel = _numRecordsList.OrderByDescending(e => e.pk).FirstOrDefault(e => e.i_warehouse == warehousePk && e.i_goods == gPk);
 
                                                   if (lastModel != null)
                                                   {
