@@ -356,16 +356,16 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
                                 }
 
                                 model.InputNumber += GetInventorySummation(DbNewRecords, warehouseItem.pk, EInvRecordsType.InputType, wayType);
-                                model.SysNumber += model.InputNumber;
+                                model.SysNumber = model.InputNumber;
                                 model.ReturnNumber += GetInventorySummation(DbNewRecords, warehouseItem.pk, EInvRecordsType.ReturnType, wayType);
                                 model.UserNumber += GetInventorySummation(DbNewRecords, warehouseItem.pk, EInvRecordsType.UseType, wayType);
 
-                                model.OffsetNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.InventoryType, wayType);
+                                model.OffsetNumber += GetInventorySummation(DbNewRecords, warehouseItem.pk, EInvRecordsType.InventoryType, wayType);
 
-                                model.GiveNumber += GetInventorySummation(DbNewRecords, warehouse, EInvRecordsType.GiveType, wayType);
-                                model.GiveMoney += GetInventoryMoney(DbNewRecords, warehouse, EInvRecordsType.GiveType, wayType);
+                                model.GiveNumber += GetInventorySummation(DbNewRecords, warehouseItem.pk, EInvRecordsType.GiveType, wayType);
+                                model.GiveMoney += GetInventoryMoney(DbNewRecords, warehouseItem.pk, EInvRecordsType.GiveType, wayType);
 
-                                model.SysMoney += GetInventoryMoney(DbNewRecords, warehouse, EInvRecordsType.InputType, wayType);
+                                model.SysMoney += GetInventoryMoney(DbNewRecords, warehouseItem.pk, EInvRecordsType.InputType, wayType);
 
                             }
                         }
