@@ -396,7 +396,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
 
         /// <summary>
         /// Works the same way for the region combo: the Tag holds the selected region's pk. The
-        /// check before deletion calls HasSupplierTypeData.
+        /// check before deletion calls HasSupplierAreaData.
         /// </summary>
         private void Button_Click_3(object sender, RoutedEventArgs e)
         {
@@ -409,7 +409,7 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.Supplier
                     int.TryParse(btn.Tag.ToString(), out areaId);
                     if (areaId != 0)
                     {
-                        if (InventoryManager.Instance.HasSupplierTypeData(areaId))
+                        if (InventoryManager.Instance.HasSupplierAreaData(areaId))
                         {
                             base.ShowMsgBox("咱呇咾呤呄呎咓哜呥呦噴噶咾呕丁呆吋吩嚝呉噴呬咾哜吋喑呥嗍昶呉噴呜咀呥呦噴噶吋吩嚝哯呁呯呎呷噶", "哔咺咂喈咬咾呆喊");
                             return;
