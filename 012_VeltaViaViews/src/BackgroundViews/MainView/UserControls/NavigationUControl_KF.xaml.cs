@@ -103,46 +103,46 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
                 key.MousePressedBackground = new SolidColorBrush(Color.FromRgb(64, 73, 107)); 
             }
 
-            // Any name not listed below, such as tzxBtnSysMam, leaves the reported type as
+            // Any name not listed below, such as tzxBtnIndex, leaves the reported type as
             // IndexBtn.
             EnumsHelper.NavBarBtnType navBarBtnType = EnumsHelper.NavBarBtnType.IndexBtn;
 
             // This is a separate if, not part of the else-if chain. Because the names differ, at
             // most one branch matches.
-            if (CurrentNavigationBtn.Name=="tzxBtnIndex")
+            if (CurrentNavigationBtn.Name=="tzxBtnBaseData")
             {
                 navBarBtnType= EnumsHelper.NavBarBtnType.BaseDataBtn;
             }
 
-            if (CurrentNavigationBtn.Name == "tzxBtnBaseData")
+            if (CurrentNavigationBtn.Name == "tzxBtnStaffMam")
             {
                 navBarBtnType = EnumsHelper.NavBarBtnType.StaffBtn;
             }
-            else if (CurrentNavigationBtn.Name == "tzxBtnStaffMam")
+            else if (CurrentNavigationBtn.Name == "tzxBtnMemMam")
             {
                 navBarBtnType = EnumsHelper.NavBarBtnType.MemberBtn;
             }
-            else if (CurrentNavigationBtn.Name == "tzxBtnMemMam")
+            else if (CurrentNavigationBtn.Name == "tzxBtnPointsMam")
             {
                 navBarBtnType = EnumsHelper.NavBarBtnType.PointsBtn;
             }
-            else if (CurrentNavigationBtn.Name == "tzxBtnPointsMam")
+            else if (CurrentNavigationBtn.Name == "tzxBtnMarketingProgram")
             {
                 navBarBtnType = EnumsHelper.NavBarBtnType.MarketingBtn;
             }
-            else if (CurrentNavigationBtn.Name == "tzxBtnMarketingProgram")
+            else if (CurrentNavigationBtn.Name == "tzxBtnInvMam")
             {
                 navBarBtnType = EnumsHelper.NavBarBtnType.InventoryBtn;
             }
-            else if (CurrentNavigationBtn.Name == "tzxBtnInvMam")
+            else if (CurrentNavigationBtn.Name == "tzxBtnFrontMam")
             {
                 navBarBtnType = EnumsHelper.NavBarBtnType.FrontBtn;
             }
-            else if (CurrentNavigationBtn.Name == "tzxBtnFrontMam")
+            else if (CurrentNavigationBtn.Name == "tzxBtnFinaMam")
             {
                 navBarBtnType = EnumsHelper.NavBarBtnType.FinanceBtn;
             }
-            else if (CurrentNavigationBtn.Name == "tzxBtnFinaMam")
+            else if (CurrentNavigationBtn.Name == "tzxBtnSysMam")
             {
                 navBarBtnType = EnumsHelper.NavBarBtnType.SysBtn;
             }
@@ -244,39 +244,39 @@ namespace VeltaVia.Views.BackgroundViews.MainView.UserControls
             // The name checks here mirror those in BtnSelectNavChanged. Both must be edited
             // together, or LastPageType and the type reported in ToolsClick will disagree for the
             // same button.
-            if (btnName.Name=="tzxBtnIndex")
+            if (btnName.Name=="tzxBtnBaseData")
             {
                 btnType = EnumsHelper.NavBarBtnType.BaseDataBtn;
             }
-            if (btnName.Name == "tzxBtnBaseData")
+            if (btnName.Name == "tzxBtnStaffMam")
             {
                 btnType = EnumsHelper.NavBarBtnType.StaffBtn;
             }
-            else if (btnName.Name == "tzxBtnStaffMam")
+            else if (btnName.Name == "tzxBtnMemMam")
             {
                 btnType = EnumsHelper.NavBarBtnType.MemberBtn;
             }
-            else if (btnName.Name == "tzxBtnMemMam")
+            else if (btnName.Name == "tzxBtnPointsMam")
             {
                 btnType = EnumsHelper.NavBarBtnType.PointsBtn;
             }
-            else if (btnName.Name == "tzxBtnPointsMam")
+            else if (btnName.Name == "tzxBtnMarketingProgram")
             {
                 btnType = EnumsHelper.NavBarBtnType.MarketingBtn;
             }
-            else if (btnName.Name == "tzxBtnMarketingProgram")
+            else if (btnName.Name == "tzxBtnInvMam")
             {
                 btnType = EnumsHelper.NavBarBtnType.InventoryBtn;
             }
-            else if (btnName.Name == "tzxBtnInvMam")
+            else if (btnName.Name == "tzxBtnFrontMam")
             {
                 btnType = EnumsHelper.NavBarBtnType.FrontBtn;
             }
-            else if (btnName.Name == "tzxBtnFrontMam")
+            else if (btnName.Name == "tzxBtnFinaMam")
             {
                 btnType = EnumsHelper.NavBarBtnType.FinanceBtn;
             }
-            else if (btnName.Name == "tzxBtnFinaMam")
+            else if (btnName.Name == "tzxBtnSysMam")
             {
                 btnType = EnumsHelper.NavBarBtnType.SysBtn;
             }
