@@ -372,9 +372,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                                 decimal scyue = 0;
                                 try
                                 {
-                                    if (row.Table.Columns.Contains("赠送余额"))
+                                    if (row.Table.Columns.Contains("充值余额"))
                                     {
-                                        scyue = Convert.ToDecimal(row["赠送余额"].ToString());
+                                        scyue = Convert.ToDecimal(row["充值余额"].ToString());
                                     }
                                 }
                                 catch
@@ -385,9 +385,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                                 decimal zsyue = 0;
                                 try
                                 {
-                                    if (row.Table.Columns.Contains("充值余额"))
+                                    if (row.Table.Columns.Contains("赠送余额"))
                                     {
-                                        zsyue = Convert.ToDecimal(row["充值余额"].ToString());
+                                        zsyue = Convert.ToDecimal(row["赠送余额"].ToString());
                                     }
                                 }
                                 catch
@@ -401,7 +401,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                                 memData.v_no = V_card_no;
                                 memData.f_sc_money = scyue;
                                 memData.f_zs_money = zsyue;
-                                // Total is the sum of both balances. 100 in 赠送余额 and 20 in 充值余额
+                                // Total is the sum of both balances. 100 in 充值余额 and 20 in 赠送余额
                                 // give f_sc_money 100, f_zs_money 20 and f_total_money 120.
                                 memData.f_total_money = scyue + zsyue;
                                 memData.f_total_jifen = jifen;
