@@ -233,6 +233,9 @@ namespace VeltaVia.Views.BackgroundViews.InventoryManagement.InventoryReports
 
                                                       //调仓
                                                       report.OffsetNumber += GetNumType(goodsNumList, warehouse.pk, EInvRecordsType.TransferType, gPk);
+
+                                                      //赠送
+                                                      report.GiveNumber += GetNumType(goodsNumList, warehouse.pk, EInvRecordsType.GiveType, gPk);
                                                   }
                                               }
                                               else
