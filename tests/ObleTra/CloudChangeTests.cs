@@ -5,11 +5,13 @@ using System.Text;
 using System.Threading;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.SystemManagement;
 using GarviTro.Common;
 using JalneLio;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ObleTra.API;
+using ObleTra.Modules;
 using ObleTra.ParamManager.MQParam;
 using Zenraren.Tests.Database;
 using Xunit;
@@ -90,6 +92,20 @@ namespace Zenraren.Tests.ObleTra
             AccessGateManager.Instance.UpdateMdzInfoDeviceSet(door);
             APIGetUpdateData.parseUpdateDataResultMdzParam(reply);
             Assert.Equal(1, AccessGateManager.Instance.GetMdzInfoDeviceSetModel(door.pk).i_binding_hours);
+        }
+
+        [Fact]
+        public void ProviderRowTheCloudNoLongerListsIsRemoved()
+        {
+            TestDatabase.EnsureCreated();
+            // The provider rows compared are those of the type the shop's merchant key setting names.
+            SystemParameterSettingManager.Instance.jccsAdd(new sys_basic_parameter { v_key = SystemParameterSettingModel.payMerchantKey, v_mac = ZenrarenClientKeyMark.NodeKey, v_value = "13", t_create_time = DateTime.Now });
+            var stale = new zenraren_pay_other { i_type = 13, i_web_id = 9301, i_version = 1, v_mac = "M9301", v_merchant_no = "P9301", t_create_time = DateTime.Now };
+            Assert.True(ZENRARENPaymentManager.Instance.AddPayOther(stale));
+
+            ZenrarenPayOtherDataManager.parseUpdateDataVersionPayOtherResult("[{webId:'9302',version:'1'}]");
+
+            Assert.Null(ZENRARENPaymentManager.Instance.GetPayOtherModel(stale.pk));
         }
     }
 }

@@ -334,7 +334,7 @@ namespace ObleTra.Modules
                 var tempString = string.Format("ZENRAREN_PC运营商刷新数据，发现【{0}】运营商编号【{1}】云平台已经不存在了，delLocalIdentity", info.v_mac, info.v_merchant_no);
                 SystemLogger.InsertLoggerToSystem("运行日志", tempString, 0);
 
-                vlaue = ZENRARENPaymentManager.Instance.DeletePayBasicSetting(info.pk);
+                vlaue = ZENRARENPaymentManager.Instance.DeletePayOther(info.pk);
             }
         }
 
@@ -643,7 +643,7 @@ namespace ObleTra.Modules
 
                 SystemLogger.InsertLoggerToSystem("运行日志", LogString, 0);
 
-                ZENRARENPaymentManager.Instance.DeletePayBasicSetting(tempSetting.pk);
+                ZENRARENPaymentManager.Instance.DeletePayOther(tempSetting.pk);
 
             }
         }
