@@ -137,7 +137,10 @@ namespace ObleTra.ZenrarenMQManager
         /// </summary>
         public static void delegateMQMsgAPP(string result)
         {
-            AddMessage(result, dictionaryAPP, DelegateMQMsgAPPList);
+            lock (dictionaryAPP)
+            {
+                AddMessage(result, dictionaryAPP, DelegateMQMsgAPPList);
+            }
         }
 
         public static void StartDisposeMQMsgAPPThread()
@@ -174,7 +177,10 @@ namespace ObleTra.ZenrarenMQManager
         /// </summary>
         public static void delegateMQMsgORDER(string result)
         {
-            AddMessage(result, dictionaryORDER, DelegateMQMsgORDERList);
+            lock (dictionaryORDER)
+            {
+                AddMessage(result, dictionaryORDER, DelegateMQMsgORDERList);
+            }
         }
 
         public static void StartDisposeMQMsgORDERThread()
@@ -227,10 +233,16 @@ namespace ObleTra.ZenrarenMQManager
                 {
                     try
                     {
-                        setList(getList().OrderBy(o => o.msgTime).ToList());
+                        lock (dictionary)
+                        {
+                            setList(getList().OrderBy(o => o.msgTime).ToList());
+                        }
                         dispose(getList()[0]);
-                        dictionary.Remove(getList()[0].msgId);
-                        getList().RemoveAt(0);
+                        lock (dictionary)
+                        {
+                            dictionary.Remove(getList()[0].msgId);
+                            getList().RemoveAt(0);
+                        }
                     }
                     catch (Exception ex)
                     {

@@ -120,10 +120,13 @@ namespace ObleTra.ZenrarenMQManager
                 {
                     // A msgId that is already waiting is ignored, so a message delivered twice is
                     // handled only once while it is still pending.
-                    if (!dictionaryBASE.ContainsKey(d.msgId))
+                    lock (dictionaryBASE)
                     {
-                        dictionaryBASE.Add(d.msgId, d);
-                        DelegateMQMsgBASEList.Add(d);
+                        if (!dictionaryBASE.ContainsKey(d.msgId))
+                        {
+                            dictionaryBASE.Add(d.msgId, d);
+                            DelegateMQMsgBASEList.Add(d);
+                        }
                     }
                 }
             }
@@ -151,12 +154,18 @@ namespace ObleTra.ZenrarenMQManager
                         // Re-sorts by msgTime on each pass so that index 0 is always the oldest
                         // message. The list is rebuilt here, so later lines act on the new list
                         // object.
-                        DelegateMQMsgBASEList = DelegateMQMsgBASEList.OrderBy(o => o.msgTime).ToList();
+                        lock (dictionaryBASE)
+                        {
+                            DelegateMQMsgBASEList = DelegateMQMsgBASEList.OrderBy(o => o.msgTime).ToList();
+                        }
                         delegateMQMsgDispose(DelegateMQMsgBASEList[0]);
                         // Removes the key before the list entry so that a redelivery of the same
                         // msgId after this point is accepted again as a new message.
-                        dictionaryBASE.Remove(DelegateMQMsgBASEList[0].msgId);
-                        DelegateMQMsgBASEList.RemoveAt(0);
+                        lock (dictionaryBASE)
+                        {
+                            dictionaryBASE.Remove(DelegateMQMsgBASEList[0].msgId);
+                            DelegateMQMsgBASEList.RemoveAt(0);
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -223,10 +232,13 @@ namespace ObleTra.ZenrarenMQManager
                 {
                     // Same msgId rule as BASE: duplicates are ignored only while the earlier copy
                     // is still pending.
-                    if (!dictionaryMEM.ContainsKey(d.msgId))
+                    lock (dictionaryMEM)
                     {
-                        dictionaryMEM.Add(d.msgId, d);
-                        DelegateMQMsgMEMList.Add(d);
+                        if (!dictionaryMEM.ContainsKey(d.msgId))
+                        {
+                            dictionaryMEM.Add(d.msgId, d);
+                            DelegateMQMsgMEMList.Add(d);
+                        }
                     }
                 }
             }
@@ -249,10 +261,16 @@ namespace ObleTra.ZenrarenMQManager
                     {
                         // Oldest msgTime first. A message that keeps failing at index 0 is
                         // retried endlessly and holds back later messages.
-                        DelegateMQMsgMEMList = DelegateMQMsgMEMList.OrderBy(o => o.msgTime).ToList();
+                        lock (dictionaryMEM)
+                        {
+                            DelegateMQMsgMEMList = DelegateMQMsgMEMList.OrderBy(o => o.msgTime).ToList();
+                        }
                         delegateMQMsgDispose(DelegateMQMsgMEMList[0]);
-                        dictionaryMEM.Remove(DelegateMQMsgMEMList[0].msgId);
-                        DelegateMQMsgMEMList.RemoveAt(0);
+                        lock (dictionaryMEM)
+                        {
+                            dictionaryMEM.Remove(DelegateMQMsgMEMList[0].msgId);
+                            DelegateMQMsgMEMList.RemoveAt(0);
+                        }
                     }
                     catch (Exception ex)
                     {
