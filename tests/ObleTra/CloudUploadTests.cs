@@ -16,6 +16,7 @@ using ObleTra.API.BossUploadManager;
 using ObleTra.API.CheckoutManager;
 using ObleTra.API.EmpInfoManager.APIEmpComMoney;
 using ObleTra.API.MemberManager.MemberData;
+using ObleTra.API.SystemManager;
 using ObleTra.Common;
 using ObleTra.EvsaNo;
 using Zenraren.Tests.Database;
@@ -194,6 +195,16 @@ namespace Zenraren.Tests.ObleTra
             APIAppCancelTable.AppCancelTable(new web_sjscjl { v_info = "{\"roomNo\":\"R01\",\"roomName\":\"A1\",\"bizNo\":\"B1\"}" });
 
             Received("/" + WebSystemManager.Instance.getScode() + "/api/updateInfter");
+        }
+
+        [Fact]
+        public void DatabaseClearIsSentToItsPath()
+        {
+            // The upload task hands the clear over with the members' serial numbers as v_info.
+            APIDataBaseClearManager.DataBaseClearManager(new web_sjscjl { v_info = "{\"memSerialNoCollection\":[\"M7101\"]}" });
+
+            JObject sent = Received("/api/databaseclear");
+            Assert.Equal("M7101", (string)sent["memberInfos"][0]);
         }
     }
 }

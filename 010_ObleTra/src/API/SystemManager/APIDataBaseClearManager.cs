@@ -59,7 +59,7 @@ namespace ObleTra.API.SystemManager
             string respMsg;
             string strAPIUrl;
 
-            strAPIUrl = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "";
+            strAPIUrl = WebSystemManager.ZENRAREN_HTTP_API_PROTOCOL + WebSystemManager.ZENRAREN_HTTP_API_ADDRESS + "/api/databaseclear";
 
             QuaviNex.Log.LogHelper.WriteDebugLog(typeof(APIDataBaseClearManager), "数据库删除请求地址：" + strAPIUrl + "，请求参数：" + Param.jsonParam);
 
