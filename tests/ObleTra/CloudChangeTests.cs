@@ -107,5 +107,15 @@ namespace Zenraren.Tests.ObleTra
 
             Assert.Null(ZENRARENPaymentManager.Instance.GetPayOtherModel(stale.pk));
         }
+
+        [Fact]
+        public void SmsSettingAtTheCloudVersionIsNotReportedAsChanged()
+        {
+            TestDatabase.EnsureCreated();
+            MemberDataManager.parseUpdateDataResultSmsReminderParam("{smsAccount:'A9401',smsPassword:'P9401',smsSign:'S9401',version:'4'}");
+
+            Assert.Equal("", MemberDataManager.parseUpdateDataVersionSmsSettingResult("{" + GlobalParam.DB_SAAS_MEMBERCORE_W_VERSION_COLUMN_NAME + ":'4'}"));
+            Assert.NotEqual("", MemberDataManager.parseUpdateDataVersionSmsSettingResult("{" + GlobalParam.DB_SAAS_MEMBERCORE_W_VERSION_COLUMN_NAME + ":'5'}"));
+        }
     }
 }

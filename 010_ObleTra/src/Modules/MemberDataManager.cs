@@ -26,7 +26,7 @@ namespace ObleTra.Modules
 			if (dicResultData == null || dicResultData.Count == 0) {
 				return result;
 			}
-			mem_basic_parameter entity = MemberParameterSettingManager.Instance.GetMemParamsModel (MemberParameterNameParam.MEMBER_BASIC_SETTING_SILVER_SPECIFIC_VISIT_TIME_INTERVAL);
+			mem_basic_parameter entity = MemberParameterSettingManager.Instance.jccsGetModel (SmsReminderCommon.SmsAccount);
 			// The check passes when the setting is missing, and a missing setting reports response
 			// code 3.
 			if (entity == null) {

@@ -1,5 +1,5 @@
-// Names MemberDataManager.cs uses for the fields and values of its cloud requests and replies;
-// the cloud's own names are not in this program's sources, so each constant holds its own name.
+// A member setting name kept beside MemberDataManager.cs; the cloud's own names are not in this
+// program's sources, so the constant holds its own name.
 namespace ObleTra.Modules
 {
     public static class MemberParameterNameParam
