@@ -5,6 +5,9 @@ using System.Text;
 using System.Threading;
 using GarviTro;
 using GarviTro.BLL.BaseDataManagement;
+using GarviTro.BLL.EmployeeManagement;
+using GarviTro.BLL.GoodsManagement;
+using GarviTro.BLL.MarketingProgramManagement;
 using GarviTro.BLL.SystemManagement;
 using GarviTro.Common;
 using JalneLio;
@@ -116,6 +119,26 @@ namespace Zenraren.Tests.ObleTra
 
             Assert.Equal("", MemberDataManager.parseUpdateDataVersionSmsSettingResult("{" + GlobalParam.DB_SAAS_MEMBERCORE_W_VERSION_COLUMN_NAME + ":'4'}"));
             Assert.NotEqual("", MemberDataManager.parseUpdateDataVersionSmsSettingResult("{" + GlobalParam.DB_SAAS_MEMBERCORE_W_VERSION_COLUMN_NAME + ":'5'}"));
+        }
+
+        [Fact]
+        public void TimePackageSyncKeepsItsGoodsItems()
+        {
+            TestDatabase.EnsureCreated();
+            var type = new base_goods_type { v_no = TestDatabase.NewNo("T"), v_name = "酒水", i_type = 1, t_create_time = DateTime.Now };
+            Assert.True(GoodsManagement.Instance.AddGoodsType(type));
+            string goodsNo = TestDatabase.NewNo("G");
+            Assert.True(GoodsManagement.Instance.AddGoods(new base_goods_info { v_no = goodsNo, v_name = "啤酒", i_type_pk = type.pk, v_type_name = "酒水", f_retail_price = 8m, t_createtime = DateTime.Now }));
+
+            string packageNo = TestDatabase.NewNo("P");
+            BaseDataManager.parseUpdateDataResultPackageTime(JsonConvert.SerializeObject(new[]
+            {
+                new { no = packageNo, name = "欢唱套餐", price = "100", version = "1", timeList = new[] { new { goodNo = goodsNo, type = "1", count = "2", price = "8", required = "1" } } }
+            }));
+
+            sale_package_detail detail = MarketingProgramManager.Instance.GetPackageDetailModelListByPackageNo(packageNo).Single();
+            Assert.Equal(goodsNo, detail.v_good_no);
+            Assert.Equal(type.pk, detail.i_good_type_pk);
         }
     }
 }

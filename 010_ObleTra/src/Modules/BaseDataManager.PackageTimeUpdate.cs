@@ -96,8 +96,8 @@ namespace ObleTra.Modules
                     {
                         if (allServicePackageInfo == null || allServicePackageInfo.Count == 0) continue;
                         good = allServicePackageInfo.FirstOrDefault(o => o.v_no == timeInfoModel.goodNo);
-                        if (serviceItem == null) continue;
-                        type_good = allGoodsTypes.FirstOrDefault(m => m.pk == serviceItem.i_type_pk);
+                        if (good == null) continue;
+                        type_good = allGoodsTypes.FirstOrDefault(m => m.pk == good.i_type_pk);
                         if (type_good == null) continue;
                     }
                     else
