@@ -140,5 +140,27 @@ namespace Zenraren.Tests.ObleTra
             Assert.Equal(goodsNo, detail.v_good_no);
             Assert.Equal(type.pk, detail.i_good_type_pk);
         }
+
+        [Fact]
+        public void CardRechargeTierSyncLeavesAnotherStaffMembersTiers()
+        {
+            TestDatabase.EnsureCreated();
+            foreach (string no in new[] { "95401", "95402" })
+            {
+                var staff = new emp_staff_info { v_no = no, v_name = "技师", i_status = 1 };
+                Assert.True(EmployeeManager.Instance.AddEmployeeInfo(staff));
+                Assert.True(EmployeeManager.Instance.AddEmpMember(new emp_member_commission { i_staff_pk = staff.pk, v_staff_no = no, i_type = 0, i_web_id = int.Parse(no), f_start_money = 0m, f_end_money = 1000m, f_bktc_money = 5m, f_bktc_rate = 0m, f_cztc_money = 5m, f_cztc_rate = 0m, i_version = 1, t_create_time = DateTime.Now }));
+            }
+
+            // The second staff member's tier is changed in the cloud; the first one's has the same range.
+            EmpDataManager.parseUpdateDataResultCardRechargeCommission(JsonConvert.SerializeObject(new[]
+            {
+                new { id = "95402", type = "0", startMoney = "0", endMoney = "1000", bktcMoney = "8", bktcRate = "0", cztcMoney = "8", cztcRate = "0", version = "2" }
+            }));
+
+            var tiers = EmployeeManager.Instance.GetEmpMemberModelList();
+            Assert.Equal(5m, tiers.Single(t => t.v_staff_no == "95401").f_bktc_money);
+            Assert.Equal(8m, tiers.Single(t => t.v_staff_no == "95402").f_bktc_money);
+        }
     }
 }

@@ -97,7 +97,7 @@ namespace ObleTra.Modules
                 //查询出单个
                 List<emp_member_commission> empMemberCommissions = empMemberCommissioAdd
                     .Where(t =>
-                        t.i_type == it.type.ConvertStringToInt()).ToList();
+                        t.i_staff_pk == staffPk && t.i_type == it.type.ConvertStringToInt()).ToList();
                 // When no tier matches, a new record is built and stamped with the local creation
                 // time; its key stays unset until it is added.
                 emp_member_commission
