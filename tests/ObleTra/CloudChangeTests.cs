@@ -162,5 +162,24 @@ namespace Zenraren.Tests.ObleTra
             Assert.Equal(5m, tiers.Single(t => t.v_staff_no == "95401").f_bktc_money);
             Assert.Equal(8m, tiers.Single(t => t.v_staff_no == "95402").f_bktc_money);
         }
+
+        [Fact]
+        public void PerformanceTierEndingWhereTheNextStartsKeepsTheNextTier()
+        {
+            TestDatabase.EnsureCreated();
+            string no = TestDatabase.NewNo("E");
+            var staff = new emp_staff_info { v_no = no, v_name = "技师", i_status = 1 };
+            Assert.True(EmployeeManager.Instance.AddEmployeeInfo(staff));
+            Assert.True(EmployeeManager.Instance.AddPerformanceCommission(new emp_performance_commission { i_staff_pk = staff.pk, v_staff_name = "技师", i_type = 1, i_web_id = 96402, i_tc_type = 0, f_tc_money = 20m, f_tc_rate = 0m, f_start_money = 100m, f_end_money = 200m, i_version = 1, t_create_time = DateTime.Now }));
+
+            // The tier below it, 50 to 100, arrives from the cloud.
+            EmpDataManager.parseUpdateDataResultAchievementCommission(JsonConvert.SerializeObject(new[]
+            {
+                new { id = "96401", modelNo = no, type = "1", tcType = "0", tcMoney = "10", tcRate = "0", startMoney = "50", endMoney = "100", version = "1" }
+            }));
+
+            var tiers = EmployeeManager.Instance.GetPerformanceCommissionModelList().Where(t => t.i_staff_pk == staff.pk).ToList();
+            Assert.Equal(new int?[] { 96401, 96402 }, tiers.Select(t => t.i_web_id).OrderBy(i => i).ToArray());
+        }
     }
 }

@@ -112,11 +112,11 @@ namespace ObleTra.Modules
                         continue;
                     }
 
-                    // The end value counts as overlapping even when it only touches the existing
-                    // start. Example: an incoming tier of 50 to 100 removes an existing tier of
-                    // 100 to 200, because 100 <= 100 < 200. An incoming tier of 200 to 300 leaves
-                    // it in place.
-                    if (per_commission.f_start_money <= endMoney &&
+                    // The end value counts only when it falls past the existing start. Example:
+                    // an incoming tier of 50 to 150 removes an existing tier of 100 to 200,
+                    // because 100 < 150 < 200. An incoming tier of 50 to 100 only touches it and
+                    // leaves it in place.
+                    if (per_commission.f_start_money < endMoney &&
                         endMoney < per_commission.f_end_money)
                     {
                         delList.Add(per_commission);
