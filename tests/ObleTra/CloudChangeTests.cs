@@ -181,5 +181,20 @@ namespace Zenraren.Tests.ObleTra
             var tiers = EmployeeManager.Instance.GetPerformanceCommissionModelList().Where(t => t.i_staff_pk == staff.pk).ToList();
             Assert.Equal(new int?[] { 96401, 96402 }, tiers.Select(t => t.i_web_id).OrderBy(i => i).ToArray());
         }
+
+        [Fact]
+        public void TimeRuleSyncedWithoutItsFeeSectionDropsTheStoredFee()
+        {
+            TestDatabase.EnsureCreated();
+            string name = TestDatabase.NewNo("R");
+            var fee = new { jfgzType = "1", fwfStart = "0", fwfEnd = "0", fwfLx = "0", fwfMmfz = "60", fwfMmfzMoney = "10", fwfMxsMoney = "10", fwfFzStart = "0", fwfFzEnd = "0", fsdjfType = "0", fzjf = "0" };
+            RoomDataManager.parseUpdateDataResultTimeRule(JsonConvert.SerializeObject(new[] { new { name, jfgzType = "1", version = "1", timeRulesFee = fee } }));
+            int rulePk = TimeRulesManager.Instance.GetTimeRulesModelList().Single(r => r.v_name == name).pk;
+            Assert.Single(TimeRulesManager.Instance.getFwfModelList(rulePk));
+
+            // The rule is saved in the cloud with its service fee taken off.
+            RoomDataManager.parseUpdateDataResultTimeRule(JsonConvert.SerializeObject(new[] { new { name, jfgzType = "1", version = "2", timeRulesFee = (object)null } }));
+            Assert.Empty(TimeRulesManager.Instance.getFwfModelList(rulePk));
+        }
     }
 }

@@ -82,10 +82,11 @@ namespace ObleTra.Modules
                 }
                 else
                 {
-                    // A missing fee section is only logged as a delete. No stored fee row is
-                    // removed here.
+                    // A missing fee section means the rule has no fee any more, so its stored fee
+                    // rows are removed.
                     string deleteContent = string.Format("[{0}]服费规则删除", rule.pk);
                     LogHelper.WriteUserOperateLog(deleteContent, 0);
+                    TimeRulesManager.Instance.DeleteTimeRulesFee(rule.pk);
                 }
             }
             catch (Exception ex)
