@@ -196,5 +196,23 @@ namespace Zenraren.Tests.ObleTra
             RoomDataManager.parseUpdateDataResultTimeRule(JsonConvert.SerializeObject(new[] { new { name, jfgzType = "1", version = "2", timeRulesFee = (object)null } }));
             Assert.Empty(TimeRulesManager.Instance.getFwfModelList(rulePk));
         }
+
+        [Fact]
+        public void StaffSyncStoresTheDepartmentAndDutyNames()
+        {
+            TestDatabase.EnsureCreated();
+            string deptNo = TestDatabase.NewNo("B"), dutyNo = TestDatabase.NewNo("D"), staffNo = TestDatabase.NewNo("E");
+            Assert.True(DepartmentManager.Instance.AddDepartment(new base_department_info { v_no = deptNo, v_name = "前厅部", i_sort_num = 1, t_create_time = DateTime.Now }));
+            Assert.True(DutyManager.Instance.AddDutyInfo(new base_duty_info { v_no = dutyNo, v_name = "服务员", i_sort_num = 1, i_version = 1, t_create_time = DateTime.Now }));
+
+            EmpDataManager.parseUpdateDataResultEmpInfo(JsonConvert.SerializeObject(new[]
+            {
+                new { no = staffNo, name = "小李", sex = "1", departmentNo = deptNo, dutyNo, basePay = "3000", version = "1" }
+            }));
+
+            emp_staff_info staff = EmployeeManager.Instance.GetAllEmployeeInfoModelLists(0).Single(s => s.v_no == staffNo);
+            Assert.Equal("前厅部", staff.v_department_name);
+            Assert.Equal("服务员", staff.v_duty_name);
+        }
     }
 }

@@ -143,11 +143,11 @@ namespace ObleTra.Modules
                 
                 //部门
                 empInfo.i_department_pk = deptInfo.pk;
-                empInfo.v_department_name = deptInfo.v_no;
+                empInfo.v_department_name = deptInfo.v_name;
 
                 //职务
                 empInfo.i_duty_pk = dutyInfo.pk;
-                empInfo.v_duty_name = dutyInfo.v_no;
+                empInfo.v_duty_name = dutyInfo.v_name;
 
                 empInfo.f_base_pay = empInParam.basePay.ConvertStringToDecimal();
                 empInfo.i_version = empInParam.version.ToInt(0);
