@@ -103,8 +103,8 @@ namespace Zenraren.Tests.ObleTra
             TestDatabase.EnsureCreated();
             // The provider rows compared are those of the type the shop's merchant key setting names.
             SystemParameterSettingManager.Instance.jccsAdd(new sys_basic_parameter { v_key = SystemParameterSettingModel.payMerchantKey, v_mac = ZenrarenClientKeyMark.NodeKey, v_value = "13", t_create_time = DateTime.Now });
-            var stale = new zenraren_pay_other { i_type = 13, i_web_id = 9301, i_version = 1, v_mac = "M9301", v_merchant_no = "P9301", t_create_time = DateTime.Now };
-            Assert.True(ZENRARENPaymentManager.Instance.AddPayOther(stale));
+            ZenrarenPayOtherDataManager.parseUpdateDataResultPayOther("[{id:'9301',ptType:'13',merchantNo:'P9301',terminalId:'T9301',privateKey:'K',version:'1',site:'M9301'}]");
+            var stale = ZENRARENPaymentManager.Instance.getOtherModel(13, "M9301");
 
             ZenrarenPayOtherDataManager.parseUpdateDataVersionPayOtherResult("[{webId:'9302',version:'1'}]");
 

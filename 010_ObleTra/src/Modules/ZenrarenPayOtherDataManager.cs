@@ -395,6 +395,11 @@ namespace ObleTra.Modules
                     tempPayOther.v_mac = info.site;
                 }
 
+                // The cloud id and version are kept, as for wallet settings, so the version sync
+                // can match the row and remove it once the cloud no longer lists it.
+                tempPayOther.i_web_id = info.id.ConvertStringToInt();
+                tempPayOther.i_version = info.version.ConvertStringToInt();
+
                 // Types not listed in the switch (1, 2, 5, 6, 22, 24 and any new ones) fall
                 // through to default. They are skipped without a log line or a write.
                 bool isSupported = true;
