@@ -74,8 +74,14 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
                     VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_name, VeltaVia.Modules.StaticVariables.PublicVariables.CurrentUser.v_no, MemberData.v_card_no, MemberData.v_name, MemberData.v_hy_lx_name);
                 VeltaVia.Modules.LogManager.SystemLogger.InsertLoggerToSystem("会员管理", logInfo, 0);
             }
-            // Set and close even when UpdateMemInfo fails, so m_IsConfirm being true does not mean
-            // the password was stored.
+            else
+            {
+                // A failed update keeps the dialog open, so m_IsConfirm is set only once the
+                // password was stored.
+                FenteTia.MessageBoxs.ZenrarenMessageBox.Show(VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("PasswordModifyFailedInfo", "密码修改失败，请重试。"),
+                    VeltaVia.Modules.ResourceManager.LanauageManager.GetStringByKey("ErrorInfoTitle"));
+                return;
+            }
             m_IsConfirm = true;
             this.Close();
         }
