@@ -257,12 +257,12 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.DataMaintainance
             if (mem_DataModel.t_faka_time.HasValue && mem_DataModel.i_qyyxq == 1)
             {
                 // Only applies to members created at least one full day ago who have an issue time
-                // and i_qyyxq set to 1.
+                // and i_qyyxq set to 1. Issue and expiry times move on by the days since creation.
                 if (Math.Abs((DateTime.Now - mem_DataModel.t_create_time.Value).TotalDays) >= 1)
                 {
-                    double diffDays = (mem_DataModel.t_faka_time.Value - mem_DataModel.t_create_time.Value).TotalDays;
-                    mem_DataModel.t_faka_time.Value.AddDays(diffDays);
-                    mem_DataModel.t_youxiao_time.Value.AddDays(diffDays);
+                    double diffDays = (DateTime.Now - mem_DataModel.t_create_time.Value).TotalDays;
+                    mem_DataModel.t_faka_time = mem_DataModel.t_faka_time.Value.AddDays(diffDays);
+                    mem_DataModel.t_youxiao_time = mem_DataModel.t_youxiao_time.Value.AddDays(diffDays);
                 }
             }
             mem_DataModel.pk = memberId;
