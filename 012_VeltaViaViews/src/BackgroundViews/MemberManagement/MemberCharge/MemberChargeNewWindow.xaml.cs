@@ -1162,7 +1162,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             {
                 // currentCreditMoney is static, so every open instance of this window shares it.
                 // SetMemberDataToView sets it from the loaded member, and it still holds the
-                // pre-charge debt here even though the model's debt was zeroed above.
+                // pre-charge debt here even though the model's debt was zeroed above; it is
+                // cleared once this charge completes.
                 if (currentCreditMoney > 0)
                 {
                     UpdateCredit(currentCreditMoney);
@@ -1292,6 +1293,9 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
                 }
                 #endregion
+                // The debt is settled now; clearing it keeps a repeated save from skipping the
+                // zero-amount check and settling it again.
+                currentCreditMoney = 0;
                 string msg = "充值成功，是否返回充值页面";
                 if (isAddDetail)
                 {
