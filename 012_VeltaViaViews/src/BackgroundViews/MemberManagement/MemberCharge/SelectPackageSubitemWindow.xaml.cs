@@ -460,13 +460,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
             }
             // This checks for selected packages whose quantity is zero. It runs before the
             // selected list is built, so the error takes priority over the "select at least one"
-            // message.
-            if (PackageDataLists.Where(e => e.IsSelect && e.i_recharge_count == 0).ToList().Count > 0)
+            // message. Both read every package, so rows hidden by a search are kept.
+            if (_orginalData.Where(e => e.IsSelect && e.i_recharge_count == 0).ToList().Count > 0)
             {
                 MessageBoxHelper.ShowError("购买数量不能为空,且数量为大于0整数");
                 return;
             }
-            m_SelectItemInfo = PackageDataLists.Where(e => e.IsSelect == true).ToList();
+            m_SelectItemInfo = _orginalData.Where(e => e.IsSelect == true).ToList();
             if (m_SelectItemInfo.Count == 0)
             {
                 MessageBoxHelper.ShowError("请选择至少一个充值套餐");
