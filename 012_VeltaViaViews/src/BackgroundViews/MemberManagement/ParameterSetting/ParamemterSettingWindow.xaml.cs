@@ -2171,7 +2171,6 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.ParameterSetting
         /// <param name="e"></param>
         private void dg_LoadingRow(object sender, DataGridRowEventArgs e)
         {
-            tzxTextBoxExBirthdayReminderDays.Text = "0";
             // Row headers are numbered from 1 (index 0 becomes 1).
             e.Row.Header = e.Row.GetIndex() + 1;
         }
