@@ -240,13 +240,13 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                             switch (CurrentType)
                             {
                                 case 0:
-                                    MemModelList = MemModelList.Where(e => (e.MemberModel.f_total_money < totalMoney)).ToList();
-                                    break;
-                                case 1:
                                     MemModelList = MemModelList.Where(e => (e.MemberModel.f_total_money == totalMoney)).ToList();
                                     break;
-                                case 2:
+                                case 1:
                                     MemModelList = MemModelList.Where(e => (e.MemberModel.f_total_money > totalMoney)).ToList();
+                                    break;
+                                case 2:
+                                    MemModelList = MemModelList.Where(e => (e.MemberModel.f_total_money < totalMoney)).ToList();
                                     break;
 
                             }
