@@ -234,7 +234,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.Reports
                     if (!string.IsNullOrEmpty(Number))
                     {
                         #region  ~@int目前不存在余额大于等于，只有大于，小于，等于
-                        if (MemModelList.Count > 1)
+                        if (MemModelList.Count > 0)
                         {
                             decimal totalMoney = GarviTro.Common.DataExtensions.ConvertStringToDecimal(Number);
                             switch (CurrentType)
