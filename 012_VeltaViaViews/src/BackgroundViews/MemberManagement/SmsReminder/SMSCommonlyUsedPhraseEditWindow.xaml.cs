@@ -57,10 +57,10 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder {
         /// </summary>
         private void ReBuildSMSCommonTitleTypeCbx() {
             try {
-                cbxSMSTitleType.Items.Add("生日祝福");
-                cbxSMSTitleType.Items.Add("会员类型");
-                cbxSMSTitleType.Items.Add("续费提醒");
-                cbxSMSTitleType.Items.Add("通知");
+                cbxSMSTitleType.Items.Add("营销");
+                cbxSMSTitleType.Items.Add("祝福");
+                cbxSMSTitleType.Items.Add("客情");
+                cbxSMSTitleType.Items.Add("其他");
             } catch (Exception ex) {
                 string filename = (ex.InnerException == null) ? ex.Message : ex.InnerException.Message;
                 LogHelper.WriteErrorLog(this.GetType(), "异常，下拉框添加失败，其异常文字信息：" + filename, ex);
@@ -78,7 +78,7 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.SmsReminder {
                 this.zenrarenTextBoxExSMSTitle.Text = m_currentSMSCommonlyUsedPhrase.v_title;
                 this.zenrarenTextBoxExSMSContent.Text = m_currentSMSCommonlyUsedPhrase.v_content;
                 // i_type is stored 1-based while the combo index is 0-based, so type 1 maps to the
-                // first item ("生日祝福") and type 4 to the fourth; Save adds the 1 back.
+                // first item ("营销") and type 4 to the fourth; Save adds the 1 back.
                 this.cbxSMSTitleType.SelectedIndex = (int)m_currentSMSCommonlyUsedPhrase.i_type-1;
             } catch (Exception ex) {
                 string filename = (ex.InnerException == null) ? ex.Message : ex.InnerException.Message;
