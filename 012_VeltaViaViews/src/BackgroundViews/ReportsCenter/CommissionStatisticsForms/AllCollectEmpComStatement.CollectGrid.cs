@@ -84,10 +84,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 //进行数据表格中的数据计数输出
                 foreach (emp_staff_info emp in EmpModelList)
                 {
-                    // Records whose i_staff_pk is 0 are matched for every employee as well as
-                    // the employee's own records. So one such record shows up under each
-                    // employee's block and in each employee's total row.
-                    List<emp_commission_record> CommissionModelList = CommissionDataList.Where(x => x.i_staff_pk == 0 || x.i_staff_pk == emp.pk).ToList();
+                    // Only the employee's own records are matched, so each record counts under
+                    // one employee's block and total row.
+                    List<emp_commission_record> CommissionModelList = CommissionDataList.Where(x => x.i_staff_pk == emp.pk).ToList();
                     //判断支付流水列表为空和记录数为0就返回
                     if (CommissionModelList == null || CommissionModelList.Count == 0) continue;
                     //获取当前商品名称列表
