@@ -103,11 +103,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     //存储每个员工每个状态消费总额 
                     foreach (var currentOutOrderServiceItemCount in finishOutOrderServiceItemCountList)
                     {
-                        // SumList filters the whole filtered CommissionDataList by item id, not
-                        // this employee's CommissionModelList. The list-price value and the
-                        // per-role figures below therefore cover every record for the item that
-                        // passed the category and search filters.
-                        List<emp_commission_record> SumList = CommissionDataList.Where(x => x.i_goods_pk == currentOutOrderServiceItemCount.ProductId).ToList();
+                        // SumList filters this employee's CommissionModelList by item id, so the
+                        // list-price value and the per-role figures below cover only the
+                        // employee's own records for the item.
+                        List<emp_commission_record> SumList = CommissionModelList.Where(x => x.i_goods_pk == currentOutOrderServiceItemCount.ProductId).ToList();
 
                         // id records which role filled the item row, 0 to 5, so the switch below
                         // can add sub-rows only for the roles after it. It starts at 0, so when no
