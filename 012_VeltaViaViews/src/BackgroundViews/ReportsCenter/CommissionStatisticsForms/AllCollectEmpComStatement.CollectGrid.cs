@@ -369,7 +369,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                                 //当前的员工项目计数
                                 DataGridEmpAttendance.salesmanNumber = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.count);
                                 DataGridEmpAttendance.itemTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.f_goods_total_money) ?? 0;
-                                DataGridEmpAttendance.itemComTotalMoney = CommissionModelList.Where(x => x.employee_management_role_type == '5').Sum(x => x.f_commission_money) ?? 0;
+                                DataGridEmpAttendance.itemComTotalMoney = SumList.Where(x => x.employee_management_role_type == '5').Sum(x => x.f_commission_money) ?? 0;
                                 if (Pewter > 0)
                                 {
                                     DataGridEmpAttendanceList.Add(DataGridEmpAttendance);
