@@ -343,12 +343,12 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             };
             // The member's balance is lowered in memory before the update call.
             // IsUpdateMemberIntegral receives the already-reduced total, and f_value is negative,
-            // so adding it subtracts the gift's cost. If this call or hyJfAdd fails,
-            // m_modelMemberInfo keeps the reduced total until the next search or PageReset
-            // replaces it.
+            // so adding it subtracts the gift's cost. If this call or hyJfAdd fails, the same
+            // f_value is taken back off so a retry starts from the original total.
             m_modelMemberInfo.f_total_jifen = m_modelMemberInfo.f_total_jifen + hyJf.f_value;
             if (!MemberManager.IsUpdateMemberIntegral(m_modelMemberInfo,hyJf))
             {
+                m_modelMemberInfo.f_total_jifen = m_modelMemberInfo.f_total_jifen - hyJf.f_value;
                 return;
             }
             bool isOk = IntegralManager.Instance.hyJfAdd(hyJf);
@@ -366,6 +366,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             }
             else
             {
+                m_modelMemberInfo.f_total_jifen = m_modelMemberInfo.f_total_jifen - hyJf.f_value;
                 if (WebServiceManager.Instance.isAllowUpload())
                 {
                     MessageBoxHelper.Error("保存失败，请检查网络连接是否正常！", "提示");
