@@ -353,9 +353,11 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             //修改本地会员表积分
             m_modelMemberInfo.f_total_jifen = m_modelMemberInfo.f_total_jifen + memIntegral.f_value;
             // Point update and log insert run before any voucher is granted; a failure in either
-            // returns without touching vouchers.
+            // returns without touching vouchers, after taking the deduction back off the
+            // in-memory total so a retry starts from the original points.
             if (!MemberManager.IsUpdateMemberIntegral(m_modelMemberInfo, memIntegral))
             {    //更新积分
+                m_modelMemberInfo.f_total_jifen = m_modelMemberInfo.f_total_jifen - memIntegral.f_value;
                 return;
             }
 
@@ -373,6 +375,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             }
             else
             {
+                m_modelMemberInfo.f_total_jifen = m_modelMemberInfo.f_total_jifen - memIntegral.f_value;
                 if (WebServiceManager.Instance.isAllowUpload())
                 {
                     MessageBoxHelper.TzxInformation("会员兑换券操作失败！", "警告");
