@@ -399,16 +399,19 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             integralModel.f_exchange_money = lxModel.f_jf_zcz == 0 ? 0 : this.zenrarenDecimalTextBoxUsePointValue.InputValue / lxModel.f_jf_zcz;
             // The converted money raises both the total balance and the gift balance, and f_value
             // is negative, so the point total falls by the amount entered. These in-memory changes
-            // are made before the update call and are not undone if a later step returns early.
+            // are made before the update call and are undone if that call or hyJfAdd fails, so a
+            // retry starts from the original figures.
             m_modelMemberInfo.f_total_money = m_modelMemberInfo.f_total_money + integralModel.f_exchange_money;
             m_modelMemberInfo.f_zs_money = m_modelMemberInfo.f_zs_money + integralModel.f_exchange_money;//修改赠送余额
             m_modelMemberInfo.f_total_jifen = m_modelMemberInfo.f_total_jifen + integralModel.f_value;
 
             // The member's points and money are updated first; if this returns false, nothing else
-            // is written. The in-memory member is already changed, so the fields still hold the
-            // new figures.
+            // is written and the in-memory member is put back to its original figures.
             if (!VeltaVia.Modules.MemberManager.MemberManager.IsUpdateMemberIntegral(this.m_modelMemberInfo, integralModel))
             {
+                m_modelMemberInfo.f_total_money = m_modelMemberInfo.f_total_money - integralModel.f_exchange_money;
+                m_modelMemberInfo.f_zs_money = m_modelMemberInfo.f_zs_money - integralModel.f_exchange_money;
+                m_modelMemberInfo.f_total_jifen = m_modelMemberInfo.f_total_jifen - integralModel.f_value;
                 return;
             }
             //添加会员充值记录
@@ -431,6 +434,9 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             }
             else
             {
+                m_modelMemberInfo.f_total_money = m_modelMemberInfo.f_total_money - integralModel.f_exchange_money;
+                m_modelMemberInfo.f_zs_money = m_modelMemberInfo.f_zs_money - integralModel.f_exchange_money;
+                m_modelMemberInfo.f_total_jifen = m_modelMemberInfo.f_total_jifen - integralModel.f_value;
                 MessageBoxHelper.ShowMessageBox("积分倾倒失败", "提示");
                 return;
             }
