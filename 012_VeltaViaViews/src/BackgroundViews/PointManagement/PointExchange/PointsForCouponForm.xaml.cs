@@ -350,11 +350,30 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             memIntegral.v_djj_name = SelecedCouponData.v_payment_way;
             memIntegral.v_djj_no = SelecedCouponData.v_no;
             memIntegral.i_djj_amount = this.tzxDecimalTextBoxUsePointValue.InputValue.ConvertObjectToInt();
+            //赠送兑换券操作
+            mem_discount_coupon memDiscountCoupon = new mem_discount_coupon();
+            memDiscountCoupon.f_amount = memIntegral.i_djj_amount;
+            memDiscountCoupon.i_discount_coupon_pk = SelecedCouponData.pk;
+            memDiscountCoupon.v_mem_card_no = m_modelMemberInfo.v_card_no;
+            memDiscountCoupon.t_create_time = DateTime.Now;
+            memDiscountCoupon.i_operater_pk = PublicVariables.CurrentUser.pk;
+            memDiscountCoupon.v_operater = PublicVariables.CurrentUser.v_name;
+
+            List<mem_discount_coupon> memDiscountCouponlist = new List<mem_discount_coupon>();
+            memDiscountCouponlist.Add(memDiscountCoupon);
+
+            // The voucher is granted online before any point is deducted or logged, so a failure
+            // here returns with the member's points untouched.
+            if (!MemberManager.IsUpdateMemberProfileCoupon(m_modelMemberInfo, memDiscountCouponlist, 0))
+            {
+                MessageBoxHelper.TzxInformation("会员兑换券操作失败！没有找到上传Boss服务", "警告");
+                return;
+            }
             //修改本地会员表积分
             m_modelMemberInfo.f_total_jifen = m_modelMemberInfo.f_total_jifen + memIntegral.f_value;
-            // Point update and log insert run before any voucher is granted; a failure in either
-            // returns without touching vouchers, after taking the deduction back off the
-            // in-memory total so a retry starts from the original points.
+            // Point update and log insert run before the local voucher rows are written; a failure
+            // in either returns before them, after taking the deduction back off the in-memory
+            // total so a retry starts from the original points.
             if (!MemberManager.IsUpdateMemberIntegral(m_modelMemberInfo, memIntegral))
             {    //更新积分
                 m_modelMemberInfo.f_total_jifen = m_modelMemberInfo.f_total_jifen - memIntegral.f_value;
@@ -390,25 +409,6 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
             // stored total in step with the logged change.
             MemberProfileManager.Instance.UpdateMemJiFen(m_modelMemberInfo);
 
-            //赠送兑换券操作
-            mem_discount_coupon memDiscountCoupon = new mem_discount_coupon();
-            memDiscountCoupon.f_amount = memIntegral.i_djj_amount;
-            memDiscountCoupon.i_discount_coupon_pk = SelecedCouponData.pk;
-            memDiscountCoupon.v_mem_card_no = m_modelMemberInfo.v_card_no;
-            memDiscountCoupon.t_create_time = DateTime.Now;
-            memDiscountCoupon.i_operater_pk = PublicVariables.CurrentUser.pk;
-            memDiscountCoupon.v_operater = PublicVariables.CurrentUser.v_name;
-
-            List<mem_discount_coupon> memDiscountCouponlist = new List<mem_discount_coupon>();
-            memDiscountCouponlist.Add(memDiscountCoupon);
-
-            // The voucher step starts only after points are already deducted and logged; a failure
-            // here returns with the deduction kept.
-            if (!MemberManager.IsUpdateMemberProfileCoupon(m_modelMemberInfo, memDiscountCouponlist, 0))
-            {
-                MessageBoxHelper.TzxInformation("会员兑换券操作失败！没有找到上传Boss服务", "警告");
-                return;
-            }
             // One row per voucher kind and card: if a row exists its amount is increased,
             // otherwise a new row is added, so repeated exchanges pile into a single balance.
             mem_discount_coupon resultMemDiscountCoupon = MemberProfileManager.Instance.GetMemDiscountCouponModel(memDiscountCoupon.i_discount_coupon_pk.Value, memDiscountCoupon.v_mem_card_no);
