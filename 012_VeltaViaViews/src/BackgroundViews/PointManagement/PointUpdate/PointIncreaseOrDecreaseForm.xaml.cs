@@ -184,8 +184,11 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
         private void tzxButtonExSearch_Click(object sender, RoutedEventArgs e)
         {
             // Any member locked by an earlier search is released first, so that changing to a
-            // different member does not leave the previous one locked.
+            // different member does not leave the previous one locked. The previous member is
+            // deselected with it, so a search that stops below cannot leave an unlocked member
+            // to be saved.
             MemberLockManager.Instance.UnLockMemeber();  
+            m_modelMemberInfo = null;
             if (tzxTextBoxExSearch.Text.Trim().Length == 0)
             {
                 MessageBoxHelper.Show("请输入查询条件", "提示");
@@ -193,7 +196,8 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
             }
             bool cancelOperation = false;
             mem_data newMemInfo = MemberManager.searchMemberModel(tzxTextBoxExSearch.Text.Trim(), this,ref cancelOperation);
-            // If the user cancels inside searchMemberModel, the form is left unchanged.
+            // If the user cancels inside searchMemberModel, the search stops with no member
+            // selected.
             if (cancelOperation)
             {
                 return;
@@ -209,7 +213,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointUpdate
                 string sMemberNo = newMemInfo.v_no;
                 string sCardNo = newMemInfo.v_card_no;
                 // The member is locked in Recharge status. If that status cannot be obtained, the
-                // search stops and the form keeps the member it already had.
+                // search stops with no member selected.
                 bool canUse = MemberLockManager.Instance.GetMemberStatus(sMemberNo, sCardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Recharge);
                 if (!canUse)
                 {
