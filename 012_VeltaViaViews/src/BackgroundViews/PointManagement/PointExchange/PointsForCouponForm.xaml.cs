@@ -168,8 +168,10 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
         private void tzxButtonExSearch_Click(object sender, RoutedEventArgs e)
         {
             // Any member lock held from an earlier search is released first, so a new search never
-            // keeps two members locked.
+            // keeps two members locked; the previous member is deselected with it, so a search
+            // that stops below cannot leave an unlocked member to exchange for.
             MemberLockManager.Instance.UnLockMemeber();
+            m_modelMemberInfo = null;
             if (tzxTextBoxExSearch.Text.Trim().Length == 0)
             {
                 MessageBoxHelper.TzxInformation("请输入条码查询内容!", "警告");
@@ -192,7 +194,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
                 string memberNo = memberModel.v_no;
                 string cardNo = memberModel.v_card_no;
                 // The member is locked for coupon operation; when the lock is refused the search
-                // stops and the fields keep what they showed before.
+                // stops with no member selected.
                 bool bStatu = MemberLockManager.Instance.GetMemberStatus(memberNo, cardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Other);
                 if (!bStatu)
                 {
