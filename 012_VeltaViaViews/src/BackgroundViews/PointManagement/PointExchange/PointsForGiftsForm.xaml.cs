@@ -148,8 +148,9 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
         private void tzxButtonExSearch_Click(object sender, RoutedEventArgs e)
         {
             // Any member locked by an earlier search is released before a new lookup, even if this
-            // search fails validation.
+            // search fails validation, and is deselected with it so it cannot be saved unlocked.
             MemberLockManager.Instance.UnLockMemeber();
+            m_modelMemberInfo = null;
             if (tzxTextBoxExSearch.Text.Trim().Length == 0)
             {
                 MessageBoxHelper.Error("会员卡号或会员编号不能为空！", "提示");
@@ -174,7 +175,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
                 string vNo = model.v_no;
                 string cardNo = model.v_card_no;
                 // This is a status check for the points operation. A false result stops the search
-                // without binding, and the form keeps the previous member.
+                // without binding, with no member selected.
                 bool blStatusResult = MemberLockManager.Instance.GetMemberStatus(vNo, cardNo, QuaviNex.ZenrarenMemLocalServiceProxy.EMemberStatus.Recharge); //积分
                 if (!blStatusResult)
                 {
