@@ -153,6 +153,7 @@ namespace VeltaVia.Views.BackgroundViews.PointManagement.PointExchange
         {
             //如果有解锁操作信息，需要解锁
             MemberLockManager.Instance.UnLockMemeber();
+            m_modelMemberInfo = null;
             if (this.zenrarenTextBoxExSearch.Text.Trim().Length == 0)
             {
                 MessageBoxHelper.ShowMessageBox("请输入查询值", "提示");
