@@ -87,11 +87,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         decimal itemOriginalMoney = 0;
                         foreach (var specIdGroup in specIdDataGroups)
                         {
-                            // Records are matched on spec/service key and good type only, not
-                            // name, so two groups that share a key and type but differ in name
-                            // each receive the sums of both.
+                            // Records are matched on spec/service key, good type and name, the
+                            // same fields the groups are built from.
                             var specIdCommissionRecords = list.Where(s =>
-                                s.i_goods_pk == specIdGroup.i_goods_pk && s.i_good_type == specIdGroup.i_good_type).ToList();
+                                s.i_goods_pk == specIdGroup.i_goods_pk && s.i_good_type == specIdGroup.i_good_type && s.v_goods_name == specIdGroup.v_goods_name).ToList();
 
                             dataGridEmpAttendance = new DataGridEmpAttendance();
                             // Only the first item row of each employee carries number, name and
