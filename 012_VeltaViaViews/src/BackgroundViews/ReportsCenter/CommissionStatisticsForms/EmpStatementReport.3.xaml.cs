@@ -521,8 +521,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 
                     row = new DataGridEmpAttendance();
                     // "合计" marks the subtotal row. The grand total finds the subtotals by this
-                    // exact string and leaves them out, so changing the label here means changing
-                    // the filter as well.
+                    // exact string, so changing the label here means changing the filters as well.
                     row.V_no = "合计";
                     // The subtotal quantity comes from i_charge_att_way == 2, a different field
                     // from the i_goods_charge_way used in the item rows.
@@ -551,22 +550,25 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                     // This label differs from "合计", so the row is never taken for a subtotal. It
                     // is also added after the filter runs.
                     grandTotal.V_no = "总合计：不包含寄卖金额，项目有多种计算方式";
-                    // Only detail rows are summed, so each amount counts once and not again
-                    // through its employee's subtotal. Rows without a value, such as
-                    // itemOriginalMoney where no catalog match was found, add their default of
-                    // zero.
+                    // Each amount counts once. The clock count adds every detail row, as each
+                    // holds one charge way. Follow-up rows (no empPK) repeat their item's money
+                    // and sold count, so the money adds the item rows only and the sold count
+                    // adds the subtotals. Rows without a value, such as itemOriginalMoney where
+                    // no catalog match was found, add their default of zero.
                     List<DataGridEmpAttendance> detailRows = DataGridEmpAttendanceList.Where(d =>
                         d.V_no != "合计").ToList();
+                    List<DataGridEmpAttendance> itemRows = detailRows.Where(d =>
+                        d.empPK != 0).ToList();
                     grandTotal.clockNum =
                         detailRows.Sum(d => d.clockNum);
                     grandTotal.salesmanNumber =
-                        detailRows.Sum(d => d.salesmanNumber);
+                        DataGridEmpAttendanceList.Where(d => d.V_no == "合计").Sum(d => d.salesmanNumber);
                     grandTotal.itemTotalMoney =
-                        detailRows.Sum(d => d.itemTotalMoney);
+                        itemRows.Sum(d => d.itemTotalMoney);
                     grandTotal.itemOriginalMoney =
-                        detailRows.Sum(d => d.itemOriginalMoney);
+                        itemRows.Sum(d => d.itemOriginalMoney);
                     grandTotal.itemComTotalMoney =
-                        detailRows.Sum(d => d.itemComTotalMoney);
+                        itemRows.Sum(d => d.itemComTotalMoney);
                     DataGridEmpAttendanceList.Add(grandTotal);
                 }
 
