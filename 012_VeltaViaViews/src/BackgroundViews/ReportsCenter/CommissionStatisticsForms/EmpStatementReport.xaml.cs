@@ -123,8 +123,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 // Filtering always starts from the full master list, so a shorter keyword widens
                 // the result again. The placeholder text counts as an empty keyword, and an empty
                 // keyword matches every entry. Matching ignores case and checks the name, the
-                // number and the phone.
-                List<emp_staff_info> list = this._employeeDataListsAll.Where(p => p.v_name.ToUpper().Contains(str.ToUpper()) || p.v_no.ToUpper().Contains(str.ToUpper()) || p.v_mobile_telephone.ToUpper().Contains(str.ToUpper())).ToList<emp_staff_info>();
+                // number and the phone, where one is set.
+                List<emp_staff_info> list = this._employeeDataListsAll.Where(p => p.v_name.ToUpper().Contains(str.ToUpper()) || p.v_no.ToUpper().Contains(str.ToUpper()) || (p.v_mobile_telephone != null && p.v_mobile_telephone.ToUpper().Contains(str.ToUpper()))).ToList<emp_staff_info>();
                 // The visible list is replaced with a copy, not edited in place. This raises a
                 // property change for the binding and leaves the master list untouched.
                 if (this.EmployeeDataLists != null)
