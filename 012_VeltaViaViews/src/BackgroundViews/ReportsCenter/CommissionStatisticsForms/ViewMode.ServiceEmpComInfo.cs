@@ -144,7 +144,9 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         nRow[i] = tempFMoney2;
                         totalFMoney2 += tempFMoney2;
 
-                        index++;
+                        // index moves by three per item, in step with the column position, so
+                        // at each pass index / 3 is the current item's place in serverList.
+                        index += 3;
                     }
 
                     // The totals are the sums of the clock counts and the single and double
