@@ -24,13 +24,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 			headers0 = new List<HeaderTemplate>();
 			headers1 = new List<HeaderTemplate>();
 			List<emp_staff_info> emps = EmployeeManager.Instance.GetJSEmployeeInfoModelLists(0);
-			// The duty filter applies only to a real duty (pk > 0). pk_classes is tested as plain
-			// text, so an employee is kept when the duty key appears anywhere in that string.
+			// The duty filter applies only to a real duty (pk > 0). pk_classes is a comma-separated
+			// key list, so an employee is kept when the duty key is one of its entries.
 			if (dutyMdoel != null && dutyMdoel.pk > 0)
 			{
 				emps = emps.Where((x) =>
 				{
-					if (!String.IsNullOrEmpty(x.pk_classes) && x.pk_classes.Contains(dutyMdoel.pk.ToString()))
+					if (!String.IsNullOrEmpty(x.pk_classes) && x.pk_classes.Split(',').Contains(dutyMdoel.pk.ToString()))
 					{
 						return true;
 					}
