@@ -137,10 +137,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
 						if (!String.IsNullOrEmpty(x.help_emps))
 						{
 							// help_emps is matched as a comma-terminated text list. The staff
-							// number plus "," is searched for, so "12," finds staff 12 anywhere in
-							// the list. The record's own pk_staff is compared with the employee's
-							// pk instead.
-							if (Int32.Equals(x.pk_staff, item.pk) || String.Equals(x.pk_staff.ToString(), item.pk.ToString()) || x.help_emps.Contains(item.pk_staff.ToString() + ","))
+							// number between commas is searched for, so ",12," finds staff 12
+							// anywhere in the list but not staff 112. The record's own pk_staff is
+							// compared with the employee's pk instead.
+							if (Int32.Equals(x.pk_staff, item.pk) || String.Equals(x.pk_staff.ToString(), item.pk.ToString()) || ("," + x.help_emps).Contains("," + item.pk_staff.ToString() + ","))
 							{
 								return true;
 							}
