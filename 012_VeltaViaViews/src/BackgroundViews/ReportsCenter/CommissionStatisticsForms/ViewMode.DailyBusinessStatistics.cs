@@ -451,11 +451,10 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                             {
                                 foreach (var t_hand_I in hand_InfoList)
                                 {
-                                    // These hand orders come from the whole requested range and
-                                    // are not filtered to the current day. Each day row therefore
-                                    // gets the same count per staff type, and the total row adds
-                                    // that count once per day.
-                                    var order_dataL = bill_OrderData1.Where(orderData => orderData.v_hand_no.Equals(t_hand_I.v_no));
+                                    // The hand orders come from the whole requested range, so
+                                    // they are filtered to the current day by pay time, as the
+                                    // order list above is.
+                                    var order_dataL = bill_OrderData1.Where(orderData => orderData.v_hand_no == t_hand_I.v_no && orderData.t_pay_time >= startTime && orderData.t_pay_time <= endTime);
                                     if (order_dataL != null)
                                     {
                                         utilization_rate += order_dataL.Count();
