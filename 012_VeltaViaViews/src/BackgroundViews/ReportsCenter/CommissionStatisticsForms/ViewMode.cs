@@ -105,13 +105,13 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                 Headers1.Add(new HeaderTemplate { ColmunIndex = index, ColmunSpan = 0, PropertyName = index.ToString(), ColmunUnitType = "Auto", ColmunWidth = 1, HeaderName = "总提成" });
                 DataSource.Columns.Add(index.ToString());
                 // count ends on the last per-goods column index. When there are no goods the loop
-                // never runs, count stays 1, and the two total headers take indices 1 and 2.
+                // never runs, count stays 1, and the two total headers take indices 2 and 3.
                 count = index;
             }
-            // This header is placed after the post-increment, so with 3 goods it gets index 7 and
-            // the commission total gets 8.
-            Headers1.Add(new HeaderTemplate { ColmunIndex = count++, ColmunSpan = 0, PropertyName ="v_sell_num", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "合计数量" });
-            Headers1.Add(new HeaderTemplate { ColmunIndex = count++, ColmunSpan = 0, PropertyName = "f_money", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "合计提成" });
+            // The total headers take the indices after count, so with 3 goods the quantity total
+            // gets index 8 and the commission total gets 9.
+            Headers1.Add(new HeaderTemplate { ColmunIndex = ++count, ColmunSpan = 0, PropertyName ="v_sell_num", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "合计数量" });
+            Headers1.Add(new HeaderTemplate { ColmunIndex = ++count, ColmunSpan = 0, PropertyName = "f_money", ColmunUnitType = "Star", ColmunWidth = 1, HeaderName = "合计提成" });
             DataSource.Columns.Add("v_sell_num");
             DataSource.Columns.Add("f_money");
 
