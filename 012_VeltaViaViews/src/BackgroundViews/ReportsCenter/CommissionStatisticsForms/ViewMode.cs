@@ -77,8 +77,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
             Headers0.Add(new HeaderTemplate { ColmunIndex = 0, ColmunSpan = 2, HeaderName = "人员信息" });
             foreach (var item in result)
             {
-                // Rows are grouped by i_goods_pk alone, so two names sharing one id would both
-                // receive the combined totals.
+                // Rows are matched on the same id and name pair, so two names sharing one id
+                // each receive only their own totals.
                 var sample= records.FirstOrDefault(X => X.i_goods_pk == item.i_goods_pk && X.v_goods_name == item.v_goods_name);
                 // A match always exists, because result was grouped from these records. The prefix
                 // is stripped only for the header caption.
@@ -138,8 +138,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.CommissionStatisticsForms
                         // goodsIndex advances once per pass, and i advances twice, so goods k
                         // fills ordinals 2k+2 and 2k+3. This has to match the column order built
                         // in the header loop above.
-                        number = Convert.ToInt32(records1.Where(X => X.i_goods_pk == result[goodsIndex].i_goods_pk).Sum(X => X.v_sell_num));
-                        sum1 = records1.Where(X => X.i_goods_pk == result[goodsIndex].i_goods_pk).Sum(X => X.f_money ?? 0);
+                        number = Convert.ToInt32(records1.Where(X => X.i_goods_pk == result[goodsIndex].i_goods_pk && X.v_goods_name == result[goodsIndex].v_goods_name).Sum(X => X.v_sell_num));
+                        sum1 = records1.Where(X => X.i_goods_pk == result[goodsIndex].i_goods_pk && X.v_goods_name == result[goodsIndex].v_goods_name).Sum(X => X.f_money ?? 0);
                         dataRow[i] = number;
                         totalNumber += number;
                         i++;
