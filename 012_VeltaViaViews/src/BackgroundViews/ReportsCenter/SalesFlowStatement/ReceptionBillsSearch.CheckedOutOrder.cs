@@ -59,7 +59,7 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             // payments stay, so the payment column and the early exit below reflect the filter.
             if (PayMent != null && PayMent.pk > 0)
             {
-                paymentItemsInfo = paymentItemsInfo.Where(p => p.pk == PayMent.pk).ToList();
+                paymentItemsInfo = paymentItemsInfo.Where(p => p.i_cashierway_pk == PayMent.pk).ToList();
             }
 
             var OperateUser = _receptionSearch.OperateUser;
