@@ -121,8 +121,8 @@ namespace VeltaVia.Views.BackgroundViews.ReportsCenter.SalesFlowStatement
             if (!string.IsNullOrEmpty(handNo))
             {
                 // This is a substring match on either the hand number or the sp number, so "12"
-                // also keeps "A120".
-                orderItemsInfo = orderItemsInfo.Where(o => o.v_hand_no.Contains(handNo) || o.v_sp_no.Contains(handNo)).ToList();
+                // also keeps "A120". An item without either number does not match.
+                orderItemsInfo = orderItemsInfo.Where(o => (!string.IsNullOrEmpty(o.v_hand_no) && o.v_hand_no.Contains(handNo)) || (!string.IsNullOrEmpty(o.v_sp_no) && o.v_sp_no.Contains(handNo))).ToList();
                 if (orderItemsInfo == null || orderItemsInfo.Count == 0)
                 {
                     return;
