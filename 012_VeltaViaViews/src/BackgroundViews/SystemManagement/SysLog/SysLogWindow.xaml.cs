@@ -307,9 +307,19 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SysLog
         /// <param name="iasyncResult"></param>
         private void AfterLogExportToExcelLost(IAsyncResult iasyncResult)
         {
-            // EndInvoke returns the row count written by the export. If the export threw,
-            // EndInvoke rethrows that exception here.
-            int resultMessage = (iasyncResult.AsyncState as ExportToExcelDelegate).EndInvoke(iasyncResult);
+            // EndInvoke returns the row count written by the export, or -1 when the write
+            // failed. If the export threw, EndInvoke rethrows that exception here; it is caught
+            // so this pool thread does not end the application, and the count stays -1.
+            int resultMessage = -1;
+            try
+            {
+                resultMessage = (iasyncResult.AsyncState as ExportToExcelDelegate).EndInvoke(iasyncResult);
+            }
+            catch (Exception ee)
+            {
+                string str = ee.InnerException == null ? ee.Message : ee.InnerException.Message;
+                LogHelper.WriteErrorLog(this.GetType(), "导出日志错误。" + str, ee);
+            }
             // This callback runs on a pool thread, so the overlay and message box are switched
             // back to the UI thread.
             this.Dispatcher.Invoke(new Action(() =>
@@ -320,6 +330,10 @@ namespace VeltaVia.Views.BackgroundViews.SystemManagement.SysLog
                 if (resultMessage > 0)
                 {
                     MessageBoxHelper.ShowSucceedMessage("导出成功", "提示");
+                }
+                else if (resultMessage < 0)
+                {
+                    MessageBoxHelper.ShowError("导出失败", "提示");
                 }
             }));
         }
