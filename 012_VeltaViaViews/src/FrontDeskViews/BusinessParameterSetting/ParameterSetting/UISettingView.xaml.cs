@@ -229,8 +229,9 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
              #endregion
              #region 商品名称字体大小设置
              // SelectionBoxItem holds the selected item's content, e.g. "16". Trim removes spaces
-             // before int.Parse.
-             if (this.cbItemNameFontSize.SelectionBoxItem != null)
+             // before int.Parse. With no item selected it is an empty string, so the stored size
+             // is then left as it is.
+             if (this.cbItemNameFontSize.SelectedItem != null)
              {
                  int nameFontSizeValue = int.Parse(this.cbItemNameFontSize.SelectionBoxItem.ToString().Trim());
                  if (nameFontSizeValue != this.curr_item_name_size)
@@ -241,7 +242,7 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
              }
              #endregion
              #region 商品价格字体大小设置
-             if (this.cbItemPriceFontSize.SelectionBoxItem != null)
+             if (this.cbItemPriceFontSize.SelectedItem != null)
              {
                  int priceFontSizeValue = int.Parse(this.cbItemPriceFontSize.SelectionBoxItem.ToString().Trim());
                  if (priceFontSizeValue != this.curr_item_price_size)
