@@ -804,9 +804,9 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                 IsDataChanage = true;
             }
 
-            // SelectionBoxItem is null when no item is selected. In that case the stored font size
-            // is left alone.
-            if (this.cbTableFontSize.SelectionBoxItem != null)
+            // SelectionBoxItem is an empty string when no item is selected. In that case the
+            // stored font size is left alone.
+            if (this.cbTableFontSize.SelectedItem != null)
             {
                 int iFontSizeOption = int.Parse(this.cbTableFontSize.SelectionBoxItem.ToString().Trim());
 

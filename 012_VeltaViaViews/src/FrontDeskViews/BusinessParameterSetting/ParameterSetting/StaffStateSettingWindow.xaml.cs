@@ -758,9 +758,9 @@ namespace VeltaVia.Views.FrontDeskViews.BusinessParameterSetting.ParameterSettin
                         ElmeVia.Modules.ParameterSetting.FrontOfficeParameterSetting.i_staff_area_size_height, i_staff_area_size_height.ToString());
                 b = true;
             }//存储区域显示的大小(用户在保存区域大小的时候会保存height的大小)
-            // SelectionBoxItem is null when nothing is selected. The font size is then left as
-            // stored.
-            if (this.cbEmpFontSize.SelectionBoxItem != null)
+            // SelectionBoxItem is an empty string when nothing is selected. The font size is then
+            // left as stored.
+            if (this.cbEmpFontSize.SelectedItem != null)
             {
                 int i_staff_font_size = int.Parse(this.cbEmpFontSize.SelectionBoxItem.ToString().Trim());
                 if (i_staff_font_size != this._i_staff_font_size)//保存到数据里面
