@@ -118,5 +118,14 @@ namespace Zenraren.Tests.VeltaVia
             Assert.Equal(new[] { "本周足疗八折。【足道】" }, Received(first));
             Assert.Equal(new[] { "周末茶水免费。【足道】" }, Received(second));
         }
+
+        [Fact]
+        public void PhraseIsListedUnderItsTypeAndFoundByItsText()
+        {
+            var model = new mem_sms_common_text { v_title = "生日", v_content = "祝您生日快乐" + Guid.NewGuid().ToString("N"), i_type = 2, t_create_time = DateTime.Now };
+            Assert.True(SmsGroupSendManager.Instance.smsCydyAdd(model));
+            Assert.Contains(SmsGroupSendManager.Instance.getAllSmsCydyModelListByType(2, model.v_content.Substring(6)), p => p.pk == model.pk);
+            Assert.DoesNotContain(SmsGroupSendManager.Instance.getAllSmsCydyModelListByType(1, ""), p => p.pk == model.pk);
+        }
     }
 }

@@ -90,18 +90,18 @@ namespace GarviTro.BLL.MemberManagement
                 // A type of zero or less means no type filter. The value is an int, so formatting
                 // it into the SQL text adds only digits.
                 if (nType > 0)
-                    strSql += string.Format(" and v_type = {0} ", nType);
+                    strSql += string.Format(" and i_type = {0} ", nType);
 
                 // A null or empty keyword skips the filter. Otherwise it is matched anywhere in
-                // v_desc, through a parameter rather than in the SQL text.
+                // v_content, through a parameter rather than in the SQL text.
                 if (strKeyWord != null && strKeyWord.Length > 0)
                 {
-                    strSql += " and v_desc like @keyword ";
+                    strSql += " and v_content like @keyword ";
                     listParam.Add(new MySqlParameter("@keyword", "%" + strKeyWord + "%"));
                 }
 
-                // Sorted by type first, then most recently updated within each type.
-                listModel = dbconn.mem_sms_common_text.SqlQuery(string.Format("select * from mem_sms_common_text {0} order by v_type,d_update_time desc ", strSql), listParam.ToArray()).ToList();
+                // Sorted by type first, then most recently created within each type.
+                listModel = dbconn.mem_sms_common_text.SqlQuery(string.Format("select * from mem_sms_common_text {0} order by i_type,t_create_time desc ", strSql), listParam.ToArray()).ToList();
             }
             return listModel;
         }
