@@ -727,8 +727,8 @@ namespace VeltaVia.Views.BackgroundViews.MemberManagement.MemberCharge
 
         private void textMoney_LostFocus(object sender, RoutedEventArgs e)
         {
-            // Leaving the amount box puts the computed total back, so a typed amount does not
-            // survive a loss of focus.
+            // Leaving a row's count cell (the only box this handler is attached to) puts the
+            // computed total back; a typed amount is kept until a count or a tick changes.
             textMoney.Text = (ServerDataLists.Where(p => p.IsSelect == true).Sum(p => p.f_retail_price * p.i_recharge_count) + m_SelectItemInfo.Sum(p => p.f_retail_price * p.i_recharge_count)).ToString();
         }
 
